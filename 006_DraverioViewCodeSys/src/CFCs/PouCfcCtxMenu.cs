@@ -1,0 +1,18 @@
+using Draverio.Common;
+using Draverio.Common.Languages.Controls;
+using Draverio.Common.Programs.CodeSys.CFCs;
+using Draverio.Common.Programs.CodeSys.Factorys;
+using System.Windows.Controls;
+using CodeRes = Draverio.Common.Properties.Resources;
+
+namespace Draverio.View.CodeSys.CFCs
+{
+    /// <summary> POU_CFC 视图的 鼠标右键菜单 </summary>
+    public class PouCfcCtxMenu : ContextMenu
+    {
+        /// <summary> 构造函数 </summary>
+        public PouCfcCtxMenu()
+        {
+        }
+    }
+}

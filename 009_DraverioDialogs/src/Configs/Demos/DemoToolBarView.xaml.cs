@@ -1,0 +1,113 @@
+using Draverio.Common;
+using Draverio.Common.Configs;
+using Draverio.Common.UI;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+
+namespace Draverio.Dialogs.Configs.Demos
+{
+    /// <summary>
+    /// Interaction logic for DemoToolBarView.xaml
+    /// </summary>
+    public partial class DemoToolBarView : UserControl
+    {
+        public DemoToolBarView()
+        {
+            InitializeComponent();
+        }
+        bool istoolbarsetuped = false;
+        /// <summary>
+        /// Builds four groups in order: file, insert and remove, edit, then build and debug. Inside
+        /// each group, items appear in the order they are added.
+        /// </summary>
+        void InitializeToolBar()
+        {
+            var UI_Edit2Add = App.MC.GetCommand(Enum_MUICommand.EditBodyInsertStatus);
+            var UI_Edit2Remove = App.MC.GetCommand(Enum_MUICommand.EditBodyRemoveStatus);
+            var tb = new ToolBars.MToolBarTree();
+            var gfile = tb.AddG();
+            gfile.AddO().Command = App.MC.GetCommand(Enum_MUICommand.FileNew);
+            gfile.AddO().Command = App.MC.GetCommand(Enum_MUICommand.FileOpen);
+            gfile.AddO().Command = App.MC.GetCommand(Enum_MUICommand.FileSave);
+            gfile.AddO().Command = App.MC.GetCommand(Enum_MUICommand.FileSaveAs);
+
+            var gedit2 = tb.AddG();
+            // This item shows its name and holds the insert commands as children. The parent item
+            // and its first child share the same status command.
+            var gedit2Add = gedit2.AddO();
+            gedit2Add.Command = UI_Edit2Add;
+            gedit2Add.IsShowName = true;
+            gedit2Add.Name = App.LS["Command.Edit.Insert"];
+            gedit2Add.AddO().Command = UI_Edit2Add;
+            gedit2Add.AddO().Command = App.MC.GetCommand(Enum_MUICommand.EditBodyInsertEvent);
+            gedit2Add.AddO().Command = App.MC.GetCommand(Enum_MUICommand.EditBodyInsertField);
+            gedit2Add.AddO().Command = App.MC.GetCommand(Enum_MUICommand.EditBodyInsertNameSpace);
+            gedit2Add.AddO().Command = App.MC.GetCommand(Enum_MUICommand.EditBodyInsertClass);
+            gedit2Add.AddO().Command = App.MC.GetCommand(Enum_MUICommand.EditBodyInsertClassField);
+            gedit2Add.AddO().Command = App.MC.GetCommand(Enum_MUICommand.EditBodyInsertMethod);
+            // Same layout as the insert item, but for the remove commands.
+            var gedit2Remove = gedit2.AddO();
+            gedit2Remove.Command = UI_Edit2Remove;
+            gedit2Remove.IsShowName = true;
+            gedit2Remove.Name = App.LS["Command.Edit.Remove"];
+            gedit2Remove.AddO().Command = UI_Edit2Remove;
+            gedit2Remove.AddO().Command = App.MC.GetCommand(Enum_MUICommand.EditBodyRemoveThis);
+            gedit2Remove.AddO().Command = App.MC.GetCommand(Enum_MUICommand.EditBodyRemoveNode);
+            gedit2Remove.AddO().Command = App.MC.GetCommand(Enum_MUICommand.EditBodyRemoveSameLevel);
+            gedit2Remove.AddO().Command = App.MC.GetCommand(Enum_MUICommand.EditBodyEditThisAttribute);
+
+            var gedit = tb.AddG();
+            // These are the standard WPF commands, not ones from App.MC.
+            gedit.AddO().Command = ApplicationCommands.Undo;
+            gedit.AddO().Command = ApplicationCommands.Redo;
+            gedit.AddO().Command = ApplicationCommands.Cut;
+            gedit.AddO().Command = ApplicationCommands.Copy;
+            gedit.AddO().Command = ApplicationCommands.Paste;
+
+            var ggenerate = tb.AddG();
+            ggenerate.AddO().Command = App.MC.GetCommand(Enum_MUICommand.BuildDebug);
+            ggenerate.AddO().Command = App.MC.GetCommand(Enum_MUICommand.BuildRelease);
+            ggenerate.AddO().Command = App.MC.GetCommand(Enum_MUICommand.BuildRun);
+            ggenerate.AddO().Command = App.MC.GetCommand(Enum_MUICommand.DebugRunWithoutDebug);
+            ggenerate.AddO().Command = App.MC.GetCommand(Enum_MUICommand.DebugRunWithDebug);
+            ggenerate.AddO().Command = App.MC.GetCommand(Enum_MUICommand.DebugStart);
+            ggenerate.AddO().Command = App.MC.GetCommand(Enum_MUICommand.DebugPause);
+            ggenerate.AddO().Command = App.MC.GetCommand(Enum_MUICommand.DebugStop);
+            ggenerate.AddO().Command = App.MC.GetCommand(Enum_MUICommand.DebugRestart);
+            ggenerate.AddO().Command = App.MC.GetCommand(Enum_MUICommand.DebugStepInto);
+            ggenerate.AddO().Command = App.MC.GetCommand(Enum_MUICommand.DebugStepOver);
+
+            // The tree is assigned only after every group is filled, so the toolbar receives it
+            // complete.
+            UI_ToolBar.Tree = tb;
+        }
+        /// <summary>
+        /// Restyles the toolbar with the font and light control colour from cfg. This can be called
+        /// before the toolbar is built, and the styling stays on UI_ToolBar when the tree is set
+        /// later.
+        /// </summary>
+        public void Update(IAppConfig cfg)
+        {
+            cfg.GetFont(UI.Fonts.Enum_FontUsage.ControlN).Apply(UI_ToolBar);
+
+            var c = cfg.GetColor(UI.Colors.Enum_ColorUsage.ControlLight, UI.Colors.Enum_ColorStatus.Normal);
+            UI_ToolBar.Background = c.Brush;
+        }
+        protected override void OnPropertyChanged(DependencyPropertyChangedEventArgs e)
+        {
+            base.OnPropertyChanged(e);
+            // Only the first time the control becomes visible builds the toolbar, so the sample
+            // commands are fetched only once the preview is actually shown. Later show and hide
+            // cycles keep the same tree.
+            if (e.Property == IsVisibleProperty && IsVisible)
+                if (!istoolbarsetuped)
+                {
+                    // The flag is set before building, so a visibility change raised while the
+                    // tree is being built cannot start a second build.
+                    istoolbarsetuped = true;
+                    InitializeToolBar();
+                }
+        }
+    }
+}

@@ -1,0 +1,4 @@
+namespace Draverio.Dialogs.Configs.MenuBars
+{
+    public delegate void MenuBarTreeChangedEventHandler(object sender, DemoMenuBarTreeChangedEventArgs e);
+}

@@ -1,0 +1,3664 @@
+using Microsoft.Win32;
+using Draverio.Common;
+using Draverio.Common.Collection;
+using Draverio.Common.Comm;
+using Draverio.Common.Comm.Downloads;
+using Draverio.Common.Comm.Uploads;
+using Draverio.Common.Dialogs.Exports;
+using Draverio.Common.Dialogs.Imports;
+using Draverio.Common.Files;
+using Draverio.Common.Langs;
+using Draverio.Common.Mains.HelpTrees;
+using Draverio.Common.Mains.ProjTrees;
+using Draverio.Common.Mains.ValLists.ValElems;
+using Draverio.Common.Mains.ValLists.ValInits;
+using Draverio.Common.Mains.ValLists.ValMonis;
+using Draverio.Common.MessageBoxs;
+using Draverio.Common.MotionControls.LadderAxis;
+using Draverio.Common.Params;
+using Draverio.Common.Printers;
+using Draverio.Common.Programs.FBDs;
+using Draverio.Common.Programs.Ladders;
+using Draverio.Common.Programs.Modbuses;
+using Draverio.Common.Programs.STLs;
+using Draverio.Common.Programs.STs;
+using Draverio.Common.Programs.Values;
+using Draverio.Common.Simulate;
+using Draverio.Common.UDVs;
+using Draverio.Common.UI;
+using Draverio.Common.UI.Focus;
+using Draverio.Common.UI.TreeViews;
+using Draverio.Common.Wizard;
+using Draverio.Core;
+using Draverio.Core.Params;
+using Draverio.Core.Programs.Ladders;
+using Draverio.Core.Programs.STs;
+using Draverio.Core.Programs.Values;
+using Draverio.Dialogs.Configs;
+using Draverio.Dialogs.Creators;
+using Draverio.Dialogs.Projects;
+using Draverio.Dialogs.Projects.PlsBlocks;
+using Draverio.Dialogs.Projects.STs;
+using Draverio.Dialogs.Toplines;
+using Draverio.Dock;
+using Draverio.Extensions;
+using Draverio.Extensions.Interfaces;
+using Draverio.Files.SR3;
+using Draverio.UDVs;
+using Draverio.UDVs.Alerts;
+using Draverio.UDVs.Histories;
+using Draverio.UDVs.Plugins;
+using Draverio.View.Mains.Compares;
+using Draverio.View.Programs.STs;
+using Draverio.Wizard.Core;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Diagnostics;
+using System.Linq;
+using System.Text;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Documents;
+using System.Windows.Input;
+using System.Windows.Media;
+
+namespace Draverio
+{
+    /// <summary>
+    /// Central command dispatcher. CanExecute decides enablement from project, communication,
+    /// simulation and view state. Execute runs a command by testing cmd.E in a fixed sequence of
+    /// branches, each of which returns. A value with no branch does nothing.
+    /// </summary>
+    public class MainCommander : IMCommander
+    {
+        /// <summary>
+        /// Returns false for a null command, for any value the switch does not handle, and whenever
+        /// a check throws. A failing lookup disables the command instead of raising out of the
+        /// command system.
+        /// </summary>
+        public bool CanExecute(IMCommand cmd)
+        {
+            MainCore mc = App.MC as MainCore;
+            MainWindow mw = App.MW as MainWindow;
+            if (cmd == null)
+            {
+                return false;
+            }
+            try
+            {
+                Enum_MUICommand e = cmd.E;
+
+                // 内存镜像跨屏启动时不允许新建工程和打开最近工程
+                if (e == Enum_MUICommand.newPro || e == Enum_MUICommand.rct)
+                {
+                    if (App.MW.MainViewState != Enum_MainViewState.GXWorks3 && App.MitarixDrawStartInfo != null)
+                    {
+                        return false;
+                    }
+                }
+
+                // This runs before the group shortcut and the switch. While either runner is busy,
+                // the listed project-changing and compile-driven commands stay disabled whatever
+                // their own case below would return.
+                if (!App.MC.DownRunner.IsFree || !App.MC.UpRunner.IsFree)
+                {
+                    if (e == Enum_MUICommand.newPro || e == Enum_MUICommand.openPro || e == Enum_MUICommand.cls_projs
+                        || e == Enum_MUICommand.cmp || e == Enum_MUICommand.dcpSbr || e == Enum_MUICommand.upl
+                        || e == Enum_MUICommand.dca || e == Enum_MUICommand.cnrDwn || e == Enum_MUICommand.circTest)
+                    {
+                        return false;
+                    }
+                }
+
+                // This shortcut depends on enum order. Every value declared from grp_file through
+                // grp_help is treated as a menu group and is always enabled. Inserting or moving
+                // enum members changes which commands take this path.
+                if (e >= Enum_MUICommand.grp_file && e <= Enum_MUICommand.grp_help)
+                {
+                    return true;
+                }
+
+                switch (e)
+                {
+                    case Enum_MUICommand.newPro:
+                    case Enum_MUICommand.openPro:
+                    case Enum_MUICommand.rct:
+                        // New and open are allowed without a project. They are blocked only while
+                        // a project operation is in progress or an extension fills the view.
+                        if (mc.Pro?.Progress != null) { return false; }
+                        if (mw.FullExecutedEXT != null) { return false; }
+                        return true;
+
+                    case Enum_MUICommand.svr:
+                    case Enum_MUICommand.svrAs:
+                    case Enum_MUICommand.svrAs2SSR:
+                        if (mc.Pro == null) { return false; }
+                        if (mw.IsSingleUsed) { return false; }
+                        if (mw.FullExecutedEXT != null) { return false; }
+                        return true;
+
+                    case Enum_MUICommand.cls_projs:
+                        // In this main view state, closing depends only on mc.CAD, not on a
+                        // project.
+                        if (mw.MainViewState == Enum_MainViewState.GXWorks3)
+                        {
+                            if (mc.CAD == null) { return false; }
+                            return true;
+                        }
+                        if (mc.Pro == null) { return false; }
+                        if (mc.Pro.Progress != null) { return false; }
+                        if (mw.FullExecutedEXT != null) { return false; }
+                        return true;
+
+                    case Enum_MUICommand.cut:
+                    case Enum_MUICommand.cop:
+                    case Enum_MUICommand.pas:
+                    case Enum_MUICommand.ren:
+                    case Enum_MUICommand.del:
+                    case Enum_MUICommand.prjDel:
+                    case Enum_MUICommand.expand:
+                        if (mw.GetFocusView() == Enum_GlobalFocusTarget.None) { return false; }
+                        return true;
+
+                    case Enum_MUICommand.imp:
+                    case Enum_MUICommand.impFrmRtinMitarix2020:
+                    case Enum_MUICommand.impFrmHtxFile:
+                    case Enum_MUICommand.impFrmScxFile:
+                    case Enum_MUICommand.impFrmXca:
+                    case Enum_MUICommand.impFrmXcx:
+                    case Enum_MUICommand.impFrmE6FullFile:
+                    case Enum_MUICommand.impE6ModFile:
+                    case Enum_MUICommand.impPlf:
+                    case Enum_MUICommand.exp:
+                    case Enum_MUICommand.expToPlainText:
+                    case Enum_MUICommand.expToPdf:
+                    case Enum_MUICommand.expToHtml:
+                    case Enum_MUICommand.expToCsv:
+                    case Enum_MUICommand.expToWord:
+                    case Enum_MUICommand.expToMitarixVal:
+                    case Enum_MUICommand.expToRtf:
+                    case Enum_MUICommand.prt:
+                    case Enum_MUICommand.prtPvw:
+                        if (mc.Pro == null) { return false; }
+                        if (mc.Pro.Progress != null) { return false; }
+                        if (mw.IsSingleUsed) { return false; }
+                        if (mw.FullExecutedEXT != null) { return false; }
+                        return true;
+
+                    case Enum_MUICommand.prtSet:
+                        return true;
+
+                    case Enum_MUICommand.svrBin:
+                    case Enum_MUICommand.saveAsFol:
+                    case Enum_MUICommand.mdfLsc:
+                        if (mc.Pro == null) { return false; }
+                        if (mw.IsSingleUsed) { return false; }
+                        if (mc.Pro.IsLoading) { return false; }
+                        if (mw.FullExecutedEXT != null) { return false; }
+                        return true;
+
+                    case Enum_MUICommand.dca:
+                    case Enum_MUICommand.cnrDwn:
+                        if (mc.Pro == null) { return false; }
+                        if (mc.Pro.Progress != null) { return false; }
+                        if (!mc.DownRunner.IsFree) { return false; }
+                        if (!mc.UpRunner.IsFree) { return false; }
+                        // In single-use mode center download is never enabled. A normal download
+                        // also needs a DownloadAuthorized key and a DownloadRemains value that
+                        // parses to a positive Int32. For example "3" enables it, while "0", "-1",
+                        // "x" or a missing key disables it.
+                        if (mw.IsSingleUsed)
+                        {
+                            if (cmd.E == Enum_MUICommand.cnrDwn) { return false; }
+
+                            if (!mc.Pro.LicenseAttributes.ContainsKey("DownloadAuthorized"))
+                            {
+                                return false;
+                            }
+
+                            String remainsTimes = null;
+                            Int32 nTimes = 0;
+                            if (!mc.Pro.LicenseAttributes.TryGetValue("DownloadRemains", out remainsTimes)
+                                || !Int32.TryParse(remainsTimes, out nTimes)
+                                || nTimes <= 0
+                                )
+                            {
+                                return false;
+                            }
+                        }
+                        return true;
+
+                    case Enum_MUICommand.circTest:
+                        if (mc.Pro == null) { return false; }
+                        if (mc.Pro.Progress != null) { return false; }
+                        return true;
+
+                    case Enum_MUICommand.upl:
+                        if (mc.Pro?.Progress != null) { return false; }
+                        // Upload does not need an open project, but the communication runner must
+                        // be idle.
+                        if (App.MC.ComRunner.E != Enum_ICommRunner.None) { return false; }
+                        if (!mc.DownRunner.IsFree) { return false; }
+                        if (!mc.UpRunner.IsFree) { return false; }
+                        return true;
+
+                    case Enum_MUICommand.cmp:
+                    case Enum_MUICommand.dcpSbr:
+                        if (mc.Pro == null) { return false; }
+                        if (mc.Pro.Progress != null) { return false; }
+                        return true;
+
+                    case Enum_MUICommand.mon:
+                        if (mc.Pro == null) { return false; }
+                        if (mc.Pro.Progress != null) { return false; }
+                        if (mc.Pro.ProjectStatus == Enum_ProjectStatus.Off) { return false; }
+                        if (!mc.DownRunner.IsFree) { return false; }
+                        if (!mc.UpRunner.IsFree) { return false; }
+                        // A dialog that does not exist counts as not visible.
+                        if ((mc.downloaddialog?.IsVisible).GetValueOrDefault()) { return false; }
+                        if ((mc.uploaddialog?.IsVisible).GetValueOrDefault()) { return false; }
+                        return true;
+
+                    case Enum_MUICommand.ltm:
+                        if (mc.Pro == null) { return false; }
+                        if (mc.Pro.ProjectStatus == Enum_ProjectStatus.None) { return false; }
+                        return true;
+
+                    case Enum_MUICommand.dwn:
+                    case Enum_MUICommand.dwlSbr:
+                    case Enum_MUICommand.tstCom:
+                    case Enum_MUICommand.detRhy:
+                    case Enum_MUICommand.detNet:
+                    case Enum_MUICommand.dwlSet:
+                    case Enum_MUICommand.upr:
+                    case Enum_MUICommand.uplSbr:
+                    case Enum_MUICommand.switchToHMI:
+                    case Enum_MUICommand.switchToSolver:
+                        // Device communication commands are disabled while the link is alive. Of
+                        // them, only dwlSet also needs a project.
+                        if (mc.Com.IsAlive) { return false; }
+                        if (!mc.DownRunner.IsFree) { return false; }
+                        if (!mc.UpRunner.IsFree) { return false; }
+                        if (cmd.E == Enum_MUICommand.dwlSet && mc.Pro == null) { return false; }
+                        return true;
+
+                    case Enum_MUICommand.dbg:
+                        if (mc.Pro == null) { return false; }
+                        if (!mw.IsMonitor) { return false; }
+                        return true;
+
+                    case Enum_MUICommand.pjprsTreCls:
+                    case Enum_MUICommand.plsVasCls:
+                    case Enum_MUICommand.plsBlk:
+                        if (mc.Pro == null) { return false; }
+                        return true;
+
+                    case Enum_MUICommand.tstComDlg:
+                        return !mc.Com.IsConnected;
+
+                    case Enum_MUICommand.cfgImp:
+                    case Enum_MUICommand.cfgExp:
+                    case Enum_MUICommand.cfgSet:
+                        return true;
+
+                    case Enum_MUICommand.prm:
+                        if (mc.Pro == null) { return false; }
+                        if (mc.Pro.IsLoading) { return false; }
+                        return true;
+
+                    case Enum_MUICommand.ENG:
+                    case Enum_MUICommand.CHS:
+                    case Enum_MUICommand.Rus:
+                    case Enum_MUICommand.Tu:
+                        return true;
+
+                    case Enum_MUICommand.chgPlate_mitarix:
+                    case Enum_MUICommand.chgPlate_siem:
+                    case Enum_MUICommand.chgPlate_mit:
+                    case Enum_MUICommand.chgPlate_codesys:
+                        // The command for the style already in use is disabled. All four are
+                        // disabled during a project operation.
+                        if (mc.GS.CompanyStyle == Enum_CompanyStyle.Norrotor && cmd.E == Enum_MUICommand.chgPlate_mitarix) { return false; }
+                        if (mc.GS.CompanyStyle == Enum_CompanyStyle.Siemens && cmd.E == Enum_MUICommand.chgPlate_siem) { return false; }
+                        if (mc.GS.CompanyStyle == Enum_CompanyStyle.Mitsubishi && cmd.E == Enum_MUICommand.chgPlate_mit) { return false; }
+                        if (mc.GS.CompanyStyle == Enum_CompanyStyle.CoDeSys && cmd.E == Enum_MUICommand.chgPlate_codesys) { return false; }
+                        if (mc.Pro != null && mc.Pro.Progress != null) { return false; }
+                        return true;
+
+                    case Enum_MUICommand.chgLayout_siem:
+                    case Enum_MUICommand.chgLayout_tra:
+                        return true;
+
+                    case Enum_MUICommand.stp:
+                    case Enum_MUICommand.aid:
+                    case Enum_MUICommand.abt:
+                        return true;
+
+                    case Enum_MUICommand.mod:
+                    case Enum_MUICommand.hlmtop_rst:
+                    case Enum_MUICommand.hlmtop_lck:
+                    case Enum_MUICommand.hlmtop_set:
+                    case Enum_MUICommand.hlmtop_hid:
+                        return true;
+
+                    case Enum_MUICommand.hlpHom:
+                        return mw.MainViewState == Enum_MainViewState.Help;
+
+                    case Enum_MUICommand.hlpBk:
+                        if (mw.MainViewState != Enum_MainViewState.Help) { return false; }
+                        return mw.MainTab.Help_CanBack();
+
+                    case Enum_MUICommand.fwd:
+                        if (mw.MainViewState != Enum_MainViewState.Help) { return false; }
+                        return mw.MainTab.Help_CanNext();
+
+                    case Enum_MUICommand.stpPrt:
+                        return mw.MainViewState == Enum_MainViewState.Help;
+
+                    case Enum_MUICommand.zom_in:
+                    case Enum_MUICommand.zom_out:
+                        if (mw.MainViewState == Enum_MainViewState.Ladder) { return true; }
+                        if (mw.MainViewState == Enum_MainViewState.FuncBlock) { return true; }
+                        if (mw.MainViewState == Enum_MainViewState.St) { return true; }
+                        if (mw.MainViewState == Enum_MainViewState.ValList) { return true; }
+                        if (mw.MainViewState == Enum_MainViewState.Smart7) { return true; }
+                        // Any other view state falls through to the final return false.
+                        break;
+
+                    case Enum_MUICommand.ful:
+                        return true;
+
+                    case Enum_MUICommand.switchODPD:
+                    case Enum_MUICommand.switchNOshow:
+                    case Enum_MUICommand.switchODshow:
+                    case Enum_MUICommand.switchOshow:
+                    case Enum_MUICommand.moveTagAll:
+                    case Enum_MUICommand.uncefin:
+                    case Enum_MUICommand.hdh:
+                        if (mc.Pro == null) { return false; }
+                        return true;
+
+                    case Enum_MUICommand.grp_add:
+                    case Enum_MUICommand.grp_del:
+                    case Enum_MUICommand.cad_ins:
+                    case Enum_MUICommand.cad_dln:
+                    case Enum_MUICommand.ldrAdd:
+                    case Enum_MUICommand.fcbAdd:
+                    case Enum_MUICommand.stAdd:
+                    case Enum_MUICommand.modAdd:
+                    case Enum_MUICommand.sdomodAdd:
+                    case Enum_MUICommand.elaAdd:
+                    case Enum_MUICommand.iniAdd:
+                    case Enum_MUICommand.monAdd:
+                    case Enum_MUICommand.litAdd:
+                    case Enum_MUICommand.ladDel:
+                    case Enum_MUICommand.fcbDel:
+                    case Enum_MUICommand.modDel:
+                    case Enum_MUICommand.sdomodDel:
+                    case Enum_MUICommand.elmDel:
+                    case Enum_MUICommand.iniDel:
+                    case Enum_MUICommand.monDel:
+                    case Enum_MUICommand.litDel:
+                        if (mc.Pro == null) { return false; }
+                        return true;
+
+                    case Enum_MUICommand.lwd:
+                    case Enum_MUICommand.rwd:
+                        if (mw.maintab == null) { return false; }
+                        return true;
+
+                    case Enum_MUICommand.cad_adn:
+                        return true;
+
+                    case Enum_MUICommand.xpv:
+                    case Enum_MUICommand.xpv_code:
+                    case Enum_MUICommand.xpv_cntDg:
+                    case Enum_MUICommand.xpv_pgeCfg:
+                    case Enum_MUICommand.xbk:
+                    case Enum_MUICommand.xst:
+                    case Enum_MUICommand.xci:
+                        {
+                            if (App.MC.Pro == null) { return false; }
+                            ActivableCollection<IModbusView> nthModV = App.MV;
+                            // Enabled if the active item of either modbus view collection accepts
+                            // the command. Execute asks both the same way, so when both accept,
+                            // both run it.
+                            if ((nthModV != null) && nthModV.ActivedItem?.IvCanExecute(cmd) == true)
+                            {
+                                return true;
+                            }
+                            ActivableCollection<ISDOModbusView> nthModV_sdo = App.SDO_MV;
+                            if ((nthModV_sdo != null) && nthModV_sdo.ActivedItem?.IvCanExecute(cmd) == true)
+                            {
+                                return true;
+                            }
+                            return false;
+                        }
+
+                    case Enum_MUICommand.vwGrp:
+                    case Enum_MUICommand.vwPjtTre:
+                    case Enum_MUICommand.vwElmLst:
+                    case Enum_MUICommand.vwIniLst:
+                    case Enum_MUICommand.vwCtlCon:
+                    case Enum_MUICommand.vwMtrLst:
+                    case Enum_MUICommand.vwPlsBlk:
+                    case Enum_MUICommand.vwLog:
+                    case Enum_MUICommand.vwFindRst:
+                    case Enum_MUICommand.vwErrLst:
+                    case Enum_MUICommand.vwSrh:
+                    case Enum_MUICommand.vwCad:
+                    case Enum_MUICommand.findItem:
+                    case Enum_MUICommand.replItem:
+                        if (App.MC.Pro == null) { return false; }
+                        return true;
+
+                    case Enum_MUICommand.lad_grd:
+                    case Enum_MUICommand.lad_grl:
+                    case Enum_MUICommand.lad_grr:
+                        if (App.MC.Pro == null) { return false; }
+                        return App.MW.MainViewState == Enum_MainViewState.Ladder;
+
+                    case Enum_MUICommand.elmTblAdd:
+                    case Enum_MUICommand.itw_cfgFun:
+                    case Enum_MUICommand.fnd:
+                    case Enum_MUICommand.valShm:
+                    case Enum_MUICommand.valCcy:
+                        return App.MC.Pro != null;
+
+                    case Enum_MUICommand.elmTblDel:
+                        {
+                            if (App.MC.Pro == null) { return false; }
+                            IValElemTabItem item = App.MW.GetValElemTabItem();
+                            return item != null && item.E == Enum_ValElemTabItem.User;
+                        }
+
+                    case Enum_MUICommand.valFby:
+                    case Enum_MUICommand.mdfLis:
+                        {
+                            if (App.MC.Pro == null) { return false; }
+                            IValElemTabItem item = App.MW.GetValElemTabItem();
+                            if (item != null && item.E == Enum_ValElemTabItem.System) { return false; }
+                            return true;
+                        }
+
+                    case Enum_MUICommand.elaDel:
+                        {
+                            if (App.MC.Pro == null) { return false; }
+                            IValElemTabItem item = App.MW.GetValElemTabItem();
+                            if (item == null || item.E != Enum_ValElemTabItem.User) { return false; }
+                            if (App.MW.GetSelectedValElemItems().Count() == 0) { return false; }
+                            return true;
+                        }
+
+                    case Enum_MUICommand.viplcAdd:
+                    case Enum_MUICommand.iniFby:
+                    case Enum_MUICommand.itw_cfgIni:
+                    case Enum_MUICommand.viplcWrt:
+                    case Enum_MUICommand.fndIni:
+                        return App.MC.Pro != null;
+
+                    case Enum_MUICommand.ctrOut:
+                        if (App.MC.Pro == null) { return false; }
+                        if (App.MW.GetSelectedValInitItems().Count() == 0) { return false; }
+                        return true;
+
+                    case Enum_MUICommand.viplcDel:
+                        {
+                            if (App.MC.Pro == null) { return false; }
+                            IValInitTabItem item = App.MW.GetValInitTabItem();
+                            return item != null && item.E == Enum_ValInitTabItem.User;
+                        }
+
+                    case Enum_MUICommand.monTblAdd:
+                    case Enum_MUICommand.monFby:
+                    case Enum_MUICommand.itw_regModel2:
+                    case Enum_MUICommand.itw_regModel:
+                    case Enum_MUICommand.itw_regMon:
+                    case Enum_MUICommand.fndMon:
+                    case Enum_MUICommand.monClr:
+                    case Enum_MUICommand.monClrAll:
+                        return App.MC.Pro != null;
+
+                    case Enum_MUICommand.monItmDel:
+                        if (App.MC.Pro == null) { return false; }
+                        if (App.MW.GetSelectedValMoniItems().Count() == 0) { return false; }
+                        return true;
+
+                    case Enum_MUICommand.monTblDel:
+                        {
+                            if (App.MC.Pro == null) { return false; }
+                            IValMoniTabItem item = App.MW.GetValMoniTabItem();
+                            return item != null && item.E == Enum_ValMoniTabItem.User;
+                        }
+
+                    case Enum_MUICommand.monBit:
+                    case Enum_MUICommand.monUnl:
+                        return App.MC.Pro != null && App.MC.Pro.Status == Enum_LadStatus.Monitor
+                            && App.MW.GetSelectedValMoniItems().Count() > 0;
+
+                    case Enum_MUICommand.monWrt:
+                    case Enum_MUICommand.monUnlAll:
+                        return App.MC.Pro != null && App.MC.Pro.Status == Enum_LadStatus.Monitor;
+
+                    case Enum_MUICommand.monSet1:
+                    case Enum_MUICommand.monReset:
+                        if (App.MC.Pro == null || App.MC.Pro.Status != Enum_LadStatus.Monitor)
+                        {
+                            return false;
+                        }
+                        // Set and reset need at least one selected item whose base type is X or Y.
+                        // The next line then refuses the command if any selected item is a
+                        // bit-word store.
+                        if (App.MW.GetSelectedValMoniItems().Count(_item => _item.Store?.Bas?.E == Enum_IValBaseType.X
+                            || _item.Store?.Bas?.E == Enum_IValBaseType.Y) <= 0)
+                        {
+                            return false;
+                        }
+                        return App.MW.GetSelectedValMoniItems().Count(_item => _item.Store.IsBitWord) < 1;
+
+                    case Enum_MUICommand.argAdd:
+                    case Enum_MUICommand.argDel:
+                        if (App.MC.Pro == null) { return false; }
+                        if (App.MW.MainViewState != Enum_MainViewState.Ladder) { return false; }
+                        // Arguments can be added or removed only on a non-main ladder in the
+                        // ladder view. Removal also needs a selection.
+                        if (App.LV.ActivedItem == null) { return false; }
+                        if (App.LV.ActivedItem.Lad == null) { return false; }
+                        if (App.LV.ActivedItem.Lad.IsMain) { return false; }
+                        if (cmd.E == Enum_MUICommand.argDel && App.MW.GetSelectedLadArgItems().Count() == 0) { return false; }
+                        return true;
+
+                    case Enum_MUICommand.dif:
+                        return App.MC.Pro != null;
+
+                    case Enum_MUICommand.cmpDwn:
+                    case Enum_MUICommand.cmpUpl:
+                        if (App.MC.Pro == null) { return false; }
+                        if (mc.Pro.Progress != null) { return false; }
+                        // Comparison cannot start while mc.pss holds any entries.
+                        if (mc.pss.Count != 0) { return false; }
+                        return true;
+
+                    case Enum_MUICommand.cpdMow:
+                    case Enum_MUICommand.endCmp:
+                        return mw.Comparer != null;
+
+                    case Enum_MUICommand.prevDiff:
+                        if (mw.compare.Core == null) { return false; }
+                        if (mw.compare.SelectedProgramDifference != null) { return true; }
+                        if (mw.compare.SelectedFuncBlockDifference != null) { return true; }
+                        return false;
+
+                    case Enum_MUICommand.previous:
+                        if (mw.compare.Core == null) { return false; }
+                        if (mw.compare.ProgramLooking != null)
+                        {
+                            return mw.compare.ProgramLooking != mw.compare.ProgramDifferenceList.FirstOrDefault();
+                        }
+                        if (mw.compare.FuncBlockLooking != null)
+                        {
+                            return mw.compare.FuncBlockLooking != mw.compare.FuncBlockDifferenceList.FirstOrDefault();
+                        }
+                        return false;
+
+                    case Enum_MUICommand.next:
+                        if (mw.compare.Core == null) { return false; }
+                        if (mw.compare.ProgramLooking != null)
+                        {
+                            return mw.compare.ProgramLooking != mw.compare.ProgramDifferenceList.LastOrDefault();
+                        }
+                        if (mw.compare.FuncBlockLooking != null)
+                        {
+                            return mw.compare.FuncBlockLooking != mw.compare.FuncBlockDifferenceList.LastOrDefault();
+                        }
+                        return false;
+
+                    case Enum_MUICommand.dck_float:
+                    case Enum_MUICommand.dck_dock:
+                    case Enum_MUICommand.dck_hide:
+                    case Enum_MUICommand.dck_close:
+                        // Without a root dock panel, the dock commands are disabled.
+                        return MDockPanel.RootPanel?.CanExecute(cmd) ?? false;
+
+                    case Enum_MUICommand.ExFloat:
+                    case Enum_MUICommand.ExUnite:
+                    case Enum_MUICommand.ExClose:
+                    case Enum_MUICommand.ExCloseAll:
+                        if (App.MW.MainTab.ExecutedItem == null) { return false; }
+                        return true;
+
+                    case Enum_MUICommand.sim:
+                        // sim is offered whenever simulation is not running, which covers both
+                        // starting and resuming from pause. Step is offered only while running,
+                        // and stop whenever not stopped.
+                        return App.MC.Pro != null && App.MC.Sim.Status != Enum_SimulateStatus.Run;
+
+                    case Enum_MUICommand.simStep:
+                        return App.MC.Pro != null && App.MC.Sim.Status == Enum_SimulateStatus.Run;
+
+                    case Enum_MUICommand.simStop:
+                        return App.MC.Pro != null && App.MC.Sim.Status != Enum_SimulateStatus.Stop;
+
+                    case Enum_MUICommand.simPause:
+                    case Enum_MUICommand.simStepOver:
+                    case Enum_MUICommand.simStepIn:
+                    case Enum_MUICommand.simStepOut:
+                        return App.MC.Pro != null && App.MC.Sim.Status == Enum_SimulateStatus.Pause;
+
+                    case Enum_MUICommand.cslibCat:
+                    case Enum_MUICommand.cslibOpt:
+                    case Enum_MUICommand.cslibPref:
+                        if (App.MC.Pro == null) { return false; }
+                        if (App.MC.Pro.CodeSys == null) { return false; }
+                        if (App.MW.MainViewState != Enum_MainViewState.CodeSys) { return false; }
+                        return true;
+
+                    case Enum_MUICommand.cslibAdd:
+                    case Enum_MUICommand.cslibDel:
+                    case Enum_MUICommand.cslibUpd:
+                        if (App.MC.Pro == null) { return false; }
+                        if (App.MC.Pro.CodeSys == null) { return false; }
+                        if (App.MW.MainViewState != Enum_MainViewState.CodeSys) { return false; }
+                        if (App.CsLMV.ActivedItem?.Library == null) { return false; }
+                        return true;
+
+                    case Enum_MUICommand.gotItem:
+                        return mc.GXW3Pro != null;
+
+                    case Enum_MUICommand.udv_prj_crt:
+                        return true;
+
+                    case Enum_MUICommand.udv_prj_rmv:
+                        return mc.UDV != null;
+
+                    case Enum_MUICommand.udv_scn_new:
+                    case Enum_MUICommand.udv_win_new:
+                    case Enum_MUICommand.udv_hst:
+                    case Enum_MUICommand.udv_bitalert:
+                    case Enum_MUICommand.udv_cmpalert:
+                    case Enum_MUICommand.udv_disalert:
+                        return mc.UDV != null && mc.UDV.Status != Enum_UDVProjectStatus.Show;
+
+                    case Enum_MUICommand.udv_plg_imp:
+                    case Enum_MUICommand.udv_plg_exc:
+                        return true;
+
+                    case Enum_MUICommand.udv_exc_iom:
+                        return mc.UDV != null && mc.UDV.Status != Enum_UDVProjectStatus.Show;
+
+                    case Enum_MUICommand.udv_exc_rmv:
+                        return mc.UDV != null && mc.UDV.Status == Enum_UDVProjectStatus.Show;
+
+                    case Enum_MUICommand.udv_exc_sim:
+                        // Simulating a screen needs a screen project that is not independent and a
+                        // project that is not monitoring.
+                        return mc.UDV != null && mc.UDV.Status != Enum_UDVProjectStatus.Show && !mc.UDV.Independent
+                            && mc.Pro != null && mc.Pro.Status != Enum_LadStatus.Monitor;
+
+                    case Enum_MUICommand.udv_exc_mon:
+                        return mc.UDV != null && mc.UDV.Status != Enum_UDVProjectStatus.Show
+                            && mc.Pro != null && mc.Pro.Status != Enum_LadStatus.Monitor;
+
+                    case Enum_MUICommand.udv_sys_cfg:
+                        return mc.UDV != null;
+
+                    case Enum_MUICommand.mc_bs_lac_add:
+                    case Enum_MUICommand.mc_bs_ext_enb:
+                    case Enum_MUICommand.mc_bs_ext_add:
+                    case Enum_MUICommand.mc_bs_lac_cls:
+                        // Motion commands need a device that reports IsMC.
+                        return mc.Pro?.Device?.IsMC ?? false;
+
+                    case Enum_MUICommand.undo:
+                        return mc.Pro != null;
+
+                    case Enum_MUICommand.stInTab:
+                        {
+                            DependencyObject focused = Keyboard.FocusedElement as DependencyObject;
+                            StEditor editor = null;
+                            // The walk goes up the visual tree from the keyboard focus. A context
+                            // menu is not in the editor's visual tree, so its PlacementTarget is
+                            // used to reach the editor it was opened on. Execute repeats this same
+                            // walk.
+                            for (; focused != null; focused = VisualTreeHelper.GetParent(focused))
+                            {
+                                if (focused is StEditor)
+                                {
+                                    editor = focused as StEditor;
+                                    break;
+                                }
+                                if (focused is ContextMenu)
+                                {
+                                    ContextMenu menu = (ContextMenu)focused;
+                                    if (menu.PlacementTarget is StEditor)
+                                    {
+                                        editor = menu.PlacementTarget as StEditor;
+                                        break;
+                                    }
+                                }
+                            }
+                            return editor?.Core is ISTB;
+                        }
+
+                    case Enum_MUICommand.doxGui:
+                        return App.FV?.ActivedItem?.Fbk != null;
+
+                    case Enum_MUICommand.lchEzyChk:
+                    case Enum_MUICommand.lchDepChk:
+                        if (mc.Pro == null) { return false; }
+                        if (mc.Pro.Progress != null) { return false; }
+                        return true;
+
+                    case Enum_MUICommand.tst:
+                        return true;
+                    case Enum_MUICommand.initAux:
+                        return App.MC.Pro != null;
+                    case Enum_MUICommand.elfCycFil:
+                        return true;
+                    case Enum_MUICommand.sddToInt:
+                        return true;
+                    case Enum_MUICommand.binEdr:
+                        return App.MC.Pro != null;
+                    case Enum_MUICommand.trnSetGen:
+                        return true;
+                    case Enum_MUICommand.curDf:
+                        return true;
+                }
+                return false;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        public void Execute(IMCommand cmd)
+        {
+            MainCore mc = App.MC as MainCore;
+            MainWindow mw = App.MW as MainWindow;
+            // Execute repeats the CanExecute gate. That covers internal calls such as
+            // Execute(mc.GetCommand(...)) too: a disabled target is skipped with no message. Each
+            // branch below may rely on the preconditions its CanExecute case checked, for example
+            // a non-null mc.Pro.
+            if (!CanExecute(cmd))
+            {
+                return;
+            }
+
+            #region 工程文件
+
+            if (cmd.E == Enum_MUICommand.newPro)
+            {
+                // The creator dialog opens from the close callback. It is created on first use and
+                // reused after that.
+                App.MC.CloseProject(delegate
+                {
+                    if (mc.projcreator == null)
+                    {
+                        mc.projcreator = new ProjectCreator();
+                    }
+                    mw.DialogEnter(mc.projcreator, true);
+                });
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.openPro)
+            {
+                Boolean r = false;
+                String filename = mc.ShowOpenProjectDialog(out r);
+                if (r)
+                {
+                    // Extensions get the file first. Every preload info is preloaded and has its
+                    // assembly loaded before its creators are asked. The first creator whose
+                    // extension list matches the file name's ending, compared case-insensitively,
+                    // and that returns a non-null extension takes the file. Built-in opening is
+                    // then skipped. A null result moves on to the next candidate.
+                    foreach (ExtensionPreloadInfo info in mc.Exts.PreloadInfos)
+                    {
+                        info.Preload();
+                        info.LoadAssembly();
+                        foreach (IExtensionCreator creator in info.Creators)
+                        {
+                            foreach (String extName in creator.GetProjectFileExtensions())
+                            {
+                                if (filename.EndsWith(extName, StringComparison.CurrentCultureIgnoreCase))
+                                {
+                                    IExtension extension = creator.OpenFile(filename);
+                                    if (extension != null)
+                                    {
+                                        ((ExtensionManager)mc.Exts).CurrentPreloadInfo = info;
+                                        ((ExtensionManager)mc.Exts).Current = extension;
+                                        mw.Extension = extension;
+                                        return;
+                                    }
+                                }
+                            }
+                        }
+                    }
+                    // With a project already open, the open is queued through SetCloseToDo and the
+                    // close command is run. Opening directly would leave the old project loaded.
+                    if (mc.Pro != null)
+                    {
+                        mc.SetCloseToDo(delegate
+                        {
+                            mc.OpenProject(filename);
+                        });
+                        Execute(mc.GetCommand(Enum_MUICommand.cls_projs));
+                        return;
+                    }
+                    mc.OpenProject(filename);
+                    return;
+                }
+                // A cancelled open dialog clears the compare-preparation state, the same way
+                // cmpDwn does when its own dialog is cancelled.
+                mc.CmpPro = null;
+                mc.IsComparePrepare = false;
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.svr)
+            {
+                // A SaveAsSSRCommand also reports E as svr, so both reach this branch, and only
+                // the runtime type tells them apart. The plain save checks the file name and may
+                // fall back to Save As. The SSR save skips that check, never uses the SR3 saver
+                // and does not touch the recent list.
+                SaveAsSSRCommand ssrCommand = cmd as SaveAsSSRCommand;
+                if (ssrCommand == null)
+                {
+                    if (String.IsNullOrEmpty(mc.Pro.Filename) || !mc.AssertProjectFileName(mc.Pro.Filename))
+                    {
+                        Execute(mc.GetCommand(Enum_MUICommand.svrAs));
+                        return;
+                    }
+                }
+
+                if (ssrCommand != null)
+                {
+                    mc.Pro.SR3Saver = null;
+                }
+                else if (mc.Pro.IsSaveAsSR3Format())
+                {
+                    mc.Pro.SR3Saver = new SR3Saver(false);
+                }
+                else
+                {
+                    mc.Pro.SR3Saver = null;
+                }
+
+                // The project's stored attribute is reused, but the AutoSave, BackUp and SaveAs
+                // bits are cleared so a manual save is not tagged as one of those. All other bits
+                // pass through unchanged. The SSR path then adds SSR and SaveAs.
+                Enum_ProjectSaveAttribute attribute = mc.Pro.SaveAttribute;
+                attribute &= ~Enum_ProjectSaveAttribute.AutoSave;
+                attribute &= ~Enum_ProjectSaveAttribute.BackUp;
+                attribute &= ~Enum_ProjectSaveAttribute.SaveAs;
+                if (ssrCommand != null)
+                {
+                    attribute |= Enum_ProjectSaveAttribute.SSR;
+                    attribute |= Enum_ProjectSaveAttribute.SaveAs;
+                    mc.Pro.SSIIFilename = ssrCommand.FileName;
+                }
+                mc.Pro.SaveSync(attribute);
+                if (ssrCommand != null)
+                {
+                    return;
+                }
+                mc.SetRecent();
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.svrAs || cmd.E == Enum_MUICommand.svrAs2SSR)
+            {
+                Boolean r = false;
+                String filename = mc.ShowSaveProjectDialog(out r, cmd.E);
+                if (!r)
+                {
+                    return;
+                }
+                // The old file name's recent entry is removed before saving under the new name.
+                // The save branch then records the new recent entry.
+                if (!String.IsNullOrEmpty(mc.Pro.Filename))
+                {
+                    DatedFile recent = mc.Recents.FirstOrDefault(_recent => _recent.Filename.Equals(mc.Pro.Filename, StringComparison.CurrentCultureIgnoreCase));
+                    if (recent != null)
+                    {
+                        mc.Recents.Remove(recent);
+                    }
+                }
+                // The suffix is matched without a dot, case-insensitively. A file name ending in
+                // "ssr" takes the other-format path.
+                if (filename.EndsWith("ssr", StringComparison.CurrentCultureIgnoreCase))
+                {
+                    String reason = null;
+                    if (!mc.Pro.CanOpenInCalnoRioII(ref reason))
+                    {
+                        mw.ShowUnder(reason, Enum_MessageBoxIcon.Warning);
+                        return;
+                    }
+                    // Password-protected folders require confirmation, because the other format
+                    // drops their passwords. AssertFolder then decides whether the save delegate
+                    // runs.
+                    Action saveAsSSR = delegate
+                    {
+                        Execute(new SaveAsSSRCommand(filename));
+                    };
+                    List<IProjTreeFolder> folders = mw.GetProjTreeFolders().Where(_folder => _folder.UsePassword).ToList();
+                    if (folders.Count > 0)
+                    {
+                        if (mw.ShowYesNo(Common.Properties.Resources.Message_WhyErasePasswordsInCalnoRioIIFile) != Enum_MessageBoxResult.Yes)
+                        {
+                            return;
+                        }
+                        mc.AssertFolder(folders, saveAsSSR);
+                        return;
+                    }
+                    saveAsSSR.Invoke();
+                    return;
+                }
+                // The ordinary Save As sets the new name and reuses the save branch, which checks
+                // the name again.
+                mc.Pro.Filename = filename;
+                Execute(mc.GetCommand(Enum_MUICommand.svr));
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.cls_projs)
+            {
+                // A running comparison is ended before the close. The endCmp call only acts when a
+                // comparer exists, because its CanExecute checks mw.Comparer. While monitoring,
+                // the close is deferred: ProgEndToDo is set to ProjCls and monitoring is finalized
+                // first.
+                Execute(mc.GetCommand(Enum_MUICommand.endCmp));
+                if (mc.Pro.ProjectStatus == Enum_ProjectStatus.On)
+                {
+                    mc.Pro.ProgEndToDo = Enum_ProjectProgressEndToDo.ProjCls;
+                    mc.Pro.MonitorFinalize();
+                }
+                else
+                {
+                    mc.CloseProject();
+                }
+                // In single-use mode the application shuts down right after the close request,
+                // even when that close was only deferred behind monitor finalization.
+                if (mw.IsSingleUsed)
+                {
+                    App.Shutdown();
+                }
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.svrBin)
+            {
+                if (mc.Pro == null)
+                {
+                    return;
+                }
+
+                mc.MakeSureParamsDialog();
+
+                // 传给弹窗的参数中不会有无法序列化的字段
+                IProjectParams param = mc.Pro.Para.Clone();
+                // The clone goes both to the unit-type static and to the dialog, so edits in the
+                // dialog never reach mc.Pro.Para directly. prm uses the same setup without the
+                // password tab.
+                ExModUnitType.ProParams = param;
+                mc.paramsdialog.Core = param;
+                mc.paramsdialog.TabToPassword();
+                mc.paramsdialog.IsDownload = false;
+
+                mw.DialogEnter(mc.paramsdialog, true);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.saveAsFol)
+            {
+                if (mc.Pro == null)
+                {
+                    return;
+                }
+
+                mc.ModifyFolder(null);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.mdfLsc)
+            {
+                if (mc.Pro == null)
+                {
+                    return;
+                }
+
+                mw.DialogEnter(mc.authdialog, true);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.exp)
+            {
+                mw.DialogEnter(mc.exportdialog, true);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.expToPlainText || cmd.E == Enum_MUICommand.expToCsv ||
+                cmd.E == Enum_MUICommand.expToWord || cmd.E == Enum_MUICommand.expToHtml ||
+                cmd.E == Enum_MUICommand.expToPdf || cmd.E == Enum_MUICommand.expToRtf ||
+                cmd.E == Enum_MUICommand.expToMitarixVal)
+            {
+                if (cmd.E == Enum_MUICommand.expToMitarixVal) { mc.exportdialog.SelectedTypePreview = Enum_ExportType.MitarixVal; }
+                if (cmd.E == Enum_MUICommand.expToPlainText) { mc.exportdialog.SelectedTypePreview = Enum_ExportType.Txt; }
+                if (cmd.E == Enum_MUICommand.expToHtml) { mc.exportdialog.SelectedTypePreview = Enum_ExportType.Html; }
+                if (cmd.E == Enum_MUICommand.expToCsv) { mc.exportdialog.SelectedTypePreview = Enum_ExportType.Csv; }
+                if (cmd.E == Enum_MUICommand.expToWord) { mc.exportdialog.SelectedTypePreview = Enum_ExportType.Doc; }
+                if (cmd.E == Enum_MUICommand.expToPdf) { mc.exportdialog.SelectedTypePreview = Enum_ExportType.Pdf; }
+                if (cmd.E == Enum_MUICommand.expToRtf) { mc.exportdialog.SelectedTypePreview = Enum_ExportType.Rtf; }
+
+                mw.DialogEnter(mc.exportdialog, true);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.cfgExp)
+            {
+                mc.configexportdialog = new Dialogs.Configs.Views.ConfigExportDialog();
+                mw.DialogEnter(mc.configexportdialog, true);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.imp)
+            {
+                mw.DialogEnter(mc.importdialog, true);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.impFrmRtinMitarix2020 || cmd.E == Enum_MUICommand.impFrmHtxFile || cmd.E == Enum_MUICommand.impFrmScxFile
+                || cmd.E == Enum_MUICommand.impFrmXca || cmd.E == Enum_MUICommand.impFrmXcx || cmd.E == Enum_MUICommand.impFrmE6FullFile
+                || cmd.E == Enum_MUICommand.impE6ModFile)
+            {
+                if (cmd.E == Enum_MUICommand.impFrmHtxFile) { mc.importdialog.SelectedTypePreview = Enum_ImportType.HtxFile; }
+                if (cmd.E == Enum_MUICommand.impFrmScxFile) { mc.importdialog.SelectedTypePreview = Enum_ImportType.ScxFile; }
+                if (cmd.E == Enum_MUICommand.impFrmXca) { mc.importdialog.SelectedTypePreview = Enum_ImportType.Xca; }
+                if (cmd.E == Enum_MUICommand.impFrmXcx) { mc.importdialog.SelectedTypePreview = Enum_ImportType.Xcx; }
+                if (cmd.E == Enum_MUICommand.impFrmE6FullFile) { mc.importdialog.SelectedTypePreview = Enum_ImportType.E6FullFile; }
+                if (cmd.E == Enum_MUICommand.impE6ModFile) { mc.importdialog.SelectedTypePreview = Enum_ImportType.E6ModFile; }
+
+                mw.DialogEnter(mc.importdialog, true);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.impPlf)
+            {
+                //解析文件
+                OpenFileDialog dialog = new OpenFileDialog();
+                dialog.Filter = string.Format("{0}|*.{1}", Common.Properties.Resources.OpenDialog_LibraryFile, "ssl");
+                bool? bResult = dialog.ShowDialog();
+                if (bResult != true)
+                {
+                    //用户取消了选择
+                    return;
+                }
+                // The file dialog offers only ssl library files; cancelling it imports nothing.
+                mc.Pro.ImportLibrary(dialog.FileName);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.cfgImp)
+            {
+                mc.configimportdialog = new Dialogs.Configs.Views.ConfigImportDialog();
+                mw.DialogEnter(mc.configimportdialog, true);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.rct)
+            {
+                mc.recentdialog.ItemsSource = mc.Recents;
+                mc.recentdialog.SelectedItem = null;
+                mw.DialogEnter(mc.recentdialog, true);
+                return;
+            }
+
+            #endregion
+
+            #region 打印
+
+            if (cmd.E == Enum_MUICommand.prt)
+            {
+                // In the preview view, printing goes straight to the preview. Elsewhere the
+                // printer selection dialog opens.
+                if (App.MW.MainViewState == Enum_MainViewState.Preview)
+                {
+                    App.MW.MainTab.Preview_Print();
+                    return;
+                }
+                mw.DialogEnter(mc.printerselectdialog, true);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.prtPvw)
+            {
+                FlowDocument document = mc.GetPrintingDocument();
+                // Without a printable document nothing happens. Otherwise the first preview tab is
+                // reused or a new one is created.
+                if (document == null)
+                {
+                    return;
+                }
+
+                IPrinterPreviewTabItem preview = mw.MainTab.Preview_First();
+                if (preview == null)
+                {
+                    preview = new Draverio.View.Mains.Printers.PrinterPreviewTabItem(document);
+                    App.MW.MainTab.Item_Show(preview);
+                }
+                else
+                {
+                    preview.Document = document;
+                }
+
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.prtSet)
+            {
+                mc.printerpagedialog.Core = mc.PrinterPage;
+                App.MW.DialogEnter(mc.printerpagedialog);
+
+                return;
+            }
+
+            #endregion
+
+            #region 通信
+
+            if (cmd.E == Enum_MUICommand.dca)
+            {
+                // While monitoring is on, this command ends monitoring and stops there; no
+                // download starts. A second invocation is needed to download.
+                if (mc.Pro.ProjectStatus == Enum_ProjectStatus.On)
+                {
+                    mc.Pro.ProgEndToDo = Enum_ProjectProgressEndToDo.MoniFin;
+                    mc.Pro.MonitorFinalize();
+                    return;
+                }
+
+                if (mc.downloaddialog != null && mc.downloaddialog.IsVisible)
+                {
+                    return;
+                }
+
+                if (App.MitarixDrawStartInfo != null)
+                {
+                    App.MitarixDrawStartInfo.Code = MitarixDrawCode.LoadRemote;
+                }
+
+                if (mc.Pro == null || mc.Pro.Progress != null)
+                {
+                    return;
+                }
+
+                // The SR3 saver is rebuilt for every download. Comments are left out when the
+                // communication settings do not select Comment in DownloadSelect.
+                if (mc.Pro.IsSaveAsSR3Format())
+                {
+                    mc.Pro.SR3Saver = new SR3Saver(false);
+                    if ((mc.com.UICore.DownloadSelect & Enum_DownloadSelect.Comment) == 0)
+                    {
+                        mc.Pro.SR3Saver.DontSaveComment();
+                    }
+                }
+                else
+                {
+                    mc.Pro.SR3Saver = null;
+                }
+
+                // The download is not started here. It runs after the compile finishes, chosen by
+                // ProgEndToDo. cmp, cnrDwn, circTest, sim and the launch checks follow the same
+                // pattern with their own end actions.
+                mc.Pro.ProgEndToDo = Enum_ProjectProgressEndToDo.Dwn;
+                mc.Pro.Compile();
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.upl)
+            {
+                if (App.MitarixDrawStartInfo != null)
+                {
+                    App.MitarixDrawStartInfo.Code = MitarixDrawCode.LoadRemote;
+                }
+                // No dialog opens while any communication runner is active, or before the upload
+                // dialog exists.
+                if (App.MC.ComRunner.E != Enum_ICommRunner.None || mc.uploaddialog == null)
+                {
+                    return;
+                }
+
+                // IsComparing is copied before the visibility check, so it follows IsCompareUpload
+                // even when the dialog does not reopen.
+                mc.uploaddialog.IsComparing = mc.IsCompareUpload;
+                if (mc.uploaddialog.IsVisible)
+                {
+                    return;
+                }
+
+                mw.DialogEnter(mc.uploaddialog, true);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.cmp)
+            {
+                if (App.MitarixDrawStartInfo != null)
+                {
+                    App.MitarixDrawStartInfo.Code = MitarixDrawCode.LoadRemote;
+                }
+                if (mc.Pro == null || mc.Pro.Progress != null)
+                {
+                    return;
+                }
+
+                if (mc.Pro.IsSaveAsSR3Format())
+                {
+                    mc.Pro.SR3Saver = new SR3Saver(false);
+                }
+                else
+                {
+                    mc.Pro.SR3Saver = null;
+                }
+                mc.Pro.ProgEndToDo = Enum_ProjectProgressEndToDo.None;
+                mc.Pro.Compile();
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.dcpSbr)
+            {
+                if (mc.Pro == null || mc.Pro.Progress != null)
+                {
+                    return;
+                }
+
+                mc.libpackdialog.Core = mc.Pro.PresavedLibrary;
+                mw.DialogEnter(mc.libpackdialog, true);
+
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.mon)
+            {
+                if (mc.Pro == null || mc.Pro.Progress != null)
+                {
+                    return;
+                }
+                if (mc.Pro.ProjectStatus == Enum_ProjectStatus.On)
+                {
+                    mc.Pro.MonitorFinalize();
+                    return;
+                }
+
+                mc.Pro.MonitorPrepare();
+
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.ltm)
+            {
+                // Both edit-while-monitoring flags are toggled together. If only one of them was
+                // set, both become set.
+                if (mc.GS.CanEditWhileMonitor && mc.GS.MouseLeftEditWhileMonitor)
+                {
+                    mc.GS.CanEditWhileMonitor = false;
+                    mc.GS.MouseLeftEditWhileMonitor = false;
+                }
+                else
+                {
+                    mc.GS.CanEditWhileMonitor = true;
+                    mc.GS.MouseLeftEditWhileMonitor = true;
+                }
+                mc.InvalidateToggleCommands();
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.dwn)
+            {
+                // One runner instance is shared, so the target and the auto-detect option are set
+                // again before every Start.
+                DownloadRunner runner = (DownloadRunner)mc.DownRunner;
+                runner.EnumTarget = Enum_DownloadTarget.Pro_Routine;
+                runner.AutoDetectWhileCommFailed = mc.GS.IsAutoDetectWhileCommunicationFailed;
+                runner.Start();
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.dwlSbr)
+            {
+                DownloadRunner runner = (DownloadRunner)mc.DownRunner;
+                runner.EnumTarget = Enum_DownloadTarget.Pro_Subroutine;
+                runner.AutoDetectWhileCommFailed = mc.GS.IsAutoDetectWhileCommunicationFailed;
+                runner.Start();
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.dwlSet)
+            {
+                // Factory-reset download asks first; any answer other than Yes cancels it.
+                if (App.MW.ShowYesNo(Common.Properties.Resources.Quest_ResetFactory) != Enum_MessageBoxResult.Yes)
+                {
+                    return;
+                }
+                DownloadRunner runner = (DownloadRunner)mc.DownRunner;
+                runner.EnumTarget = Enum_DownloadTarget.Pro_Set;
+                runner.AutoDetectWhileCommFailed = mc.GS.IsAutoDetectWhileCommunicationFailed;
+                runner.Start();
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.upr)
+            {
+                UploadRunner runner = (UploadRunner)mc.UpRunner;
+                runner.EnumTarget = Enum_UploadTarget.Pro_Routine;
+                runner.AutoDetectWhileCommFailed = mc.GS.IsAutoDetectWhileCommunicationFailed;
+                runner.Start();
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.uplSbr)
+            {
+                UploadRunner runner = (UploadRunner)mc.UpRunner;
+                runner.EnumTarget = Enum_UploadTarget.Pro_Subroutine;
+                runner.AutoDetectWhileCommFailed = mc.GS.IsAutoDetectWhileCommunicationFailed;
+                runner.Start();
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.cnrDwn)
+            {
+                if (mc.Pro == null || mc.Pro.Progress != null)
+                {
+                    return;
+                }
+                if (mc.Pro.IsSaveAsSR3Format())
+                {
+                    mc.Pro.SR3Saver = new SR3Saver(false);
+                }
+                else
+                {
+                    mc.Pro.SR3Saver = null;
+                }
+                mc.Pro.ProgEndToDo = Enum_ProjectProgressEndToDo.CenterModeDwn;
+                mc.Pro.Compile();
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.circTest)
+            {
+                if (mc.Pro == null || mc.Pro.Progress != null)
+                {
+                    return;
+                }
+                if (mc.Pro.IsSaveAsSR3Format())
+                {
+                    mc.Pro.SR3Saver = new SR3Saver(false);
+                }
+                else
+                {
+                    mc.Pro.SR3Saver = null;
+                }
+                mc.Pro.ProgEndToDo = Enum_ProjectProgressEndToDo.CirTest;
+                mc.Pro.Compile();
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.tstCom)
+            {
+                if (((CommTestor)mc.ComTestor).Test())
+                {
+                    mw.ShowMsgBox(Common.Properties.Resources.Message_CommunicateSuccess);
+                    return;
+                }
+                mw.ShowError(Common.Properties.Resources.Message_CommunicateFailed);
+
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.detRhy)
+            {
+                DownloadSuperiorSystem superiorSystem = (DownloadSuperiorSystem)mc.DownSuper;
+                superiorSystem.DetectConnect();
+                {
+                    mc.commdetectdialog.Core = null;
+                    mc.commdetectdialog.Core = superiorSystem;
+                    App.MW.DialogEnter(mc.commdetectdialog);
+                }
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.detNet)
+            {
+                {
+                    if (mc.netdevresdialog == null)
+                    {
+                        mc.netdevresdialog = new Draverio.Dialogs.Projects.Detects.DetectNetworkResultDialog();
+                    }
+
+                    mc.netdevresdialog.Runner = mc.downrunner;
+                    // The dialog gets a clone of the network parameters, so its edits do not
+                    // change the runner's communication settings directly.
+                    mc.netdevresdialog.Params = mc.downrunner.Com.NetParams.Clone();
+
+                    mc.netdevresdialog.FindAddressFamily();
+
+                    App.MW.DialogEnter(mc.netdevresdialog);
+                }
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.switchToSolver)
+            {
+                mc.UsbSwitcher.SwitchPlc();
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.switchToHMI)
+            {
+                mc.UsbSwitcher.SwitchHmi();
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.dbg)
+            {
+                mw.DockCreateIfNotExists(Common.Enum.Enum_DockWindow.DebugCenter_Debug, mw.comdbg);
+                mw.DockShow(Common.Enum.Enum_DockWindow.DebugCenter_Debug);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.pjprsTreCls)
+            {
+                // The dialog edits clones, so the project's planes stay unchanged while it is
+                // open.
+                mc.planedialog.Items = mc.Pro.Planes.Select(_plane => _plane.Clone()).ToList();
+                mw.DialogEnter(mc.planedialog, true);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.plsVasCls)
+            {
+                mc.plsvirtualaxsdialog = new PlsVirtualAxisDialog();
+                // The dialog is recreated every time and gets cloned axes, so no state is left
+                // over from a previous session.
+                mc.plsvirtualaxsdialog.Items = mc.Pro.Pvas.Select(_pvas => _pvas.Clone()).ToList();
+                mw.DialogEnter(mc.plsvirtualaxsdialog, true);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.plsBlk)
+            {
+                mc.plsblkdialog.Project = mc.Pro;
+                mc.plsblkdialog.EditingImage = null;
+                mw.DialogEnter(mc.plsblkdialog, true);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.tstComDlg)
+            {
+                mw.DialogEnter(mc.commtestdialog, true);
+                return;
+            }
+
+            #endregion
+
+            #region 设置
+            if (cmd.E == Enum_MUICommand.cfgSet)
+            {
+                if (mc.configdialog == null)
+                {
+                    mc.configdialog = new AppConfigDialog();
+                }
+
+                // The dialog edits a clone of the global settings. The demo menu tree, fonts,
+                // colours, language and themes are reloaded on every open.
+                mc.configdialog.Core = mc.GS.Clone();
+                mc.configdialog.MenuBarTree = (Application.Current as AlmeRo.App).CreateDemoMenuBarTree();
+                mc.configdialog.ResetFontAndColor();
+                // Only codes 0 to 2 have a setter here. With code 3 the dialog keeps its default
+                // language texts.
+                if (App.LS.Lang == 0)
+                {
+                    mc.configdialog.SetEnglish();
+                }
+                if (App.LS.Lang == 1)
+                {
+                    mc.configdialog.SetSimplifyChinese();
+                }
+                if (App.LS.Lang == 2)
+                {
+                    mc.configdialog.SetRussian();
+                }
+                mc.configdialog.LoadThemes();
+
+                mw.DialogEnter(mc.configdialog, true);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.prm)
+            {
+                mc.MakeSureParamsDialog();
+
+                // 传给弹窗的参数中不会有无法序列化的字段
+                IProjectParams param = mc.Pro.Para.Clone();
+                ExModUnitType.ProParams = param;
+                mc.paramsdialog.Core = param;
+                mc.paramsdialog.IsDownload = false;
+
+                mw.DialogEnter(mc.paramsdialog, true);
+
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.CHS || cmd.E == Enum_MUICommand.ENG || cmd.E == Enum_MUICommand.Rus || cmd.E == Enum_MUICommand.Tu)
+            {
+                // Language codes are ENG 0, CHS 1, Rus 2 and Tu 3. The config dialog and the help
+                // path rely on the same numbers.
+                int lang = 0;
+                if (cmd.E == Enum_MUICommand.CHS)
+                {
+                    lang = 1;
+                }
+                if (cmd.E == Enum_MUICommand.Rus)
+                {
+                    lang = 2;
+                }
+                if (cmd.E == Enum_MUICommand.Tu)
+                {
+                    lang = 3;
+                }
+
+                App.LS.Lang = lang;
+                // Every registered command refreshes its texts for the new language, and so do the
+                // system register comments.
+                foreach (IMCommand item in mc.GetCommands())
+                {
+                    if (item is MUICommand)
+                    {
+                        (item as MUICommand).IvLang();
+                    }
+                    else if (item is MCommand)
+                    {
+                        (item as MCommand).IvLang();
+                    }
+                }
+                (App.VS as ValSystem).SystemRegistersCommentIvLang(null);
+
+                if (lang == 0)
+                {
+                    mw.ShowUnder("Switch language to English.");
+                }
+                if (lang == 1)
+                {
+                    mw.ShowUnder("切换语言为 中文");
+                }
+                if (lang == 2)
+                {
+                    mw.ShowUnder("Switch language to Russian.");
+                }
+                if (lang == 3)
+                {
+                    mw.ShowUnder("Switch language to Turkey.");
+                }
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.chgPlate_mitarix
+                || cmd.E == Enum_MUICommand.chgPlate_siem
+                || cmd.E == Enum_MUICommand.chgPlate_mit
+                || cmd.E == Enum_MUICommand.chgPlate_codesys)
+            {
+                Action<Enum_MUICommand> action = delegate (Enum_MUICommand e)
+                {
+                    switch (e)
+                    {
+                        default:
+                            return;
+                        case Enum_MUICommand.chgPlate_mitarix:
+                            mc.GS.CompanyStyle = Enum_CompanyStyle.Norrotor;
+                            mw.ShowUnder(Common.Properties.Resources.Message_SwitchCompanyStyleToNorrotor);
+                            if (mc.Pro != null && mc.Pro.CodeSys != null)
+                            {
+                                mw.ShowUnder(Common.Properties.Resources.Message_OpeningProjectIsCoDeSys);
+                            }
+                            break;
+                        case Enum_MUICommand.chgPlate_siem:
+                            mc.GS.CompanyStyle = Enum_CompanyStyle.Siemens;
+                            mw.ShowUnder(Common.Properties.Resources.Message_SwitchCompanyStyleToSiemens);
+                            if (mc.Pro != null && mc.Pro.CodeSys != null)
+                            {
+                                mw.ShowUnder(Common.Properties.Resources.Message_OpeningProjectIsCoDeSys);
+                            }
+                            break;
+                        case Enum_MUICommand.chgPlate_mit:
+                            mc.GS.CompanyStyle = Enum_CompanyStyle.Mitsubishi;
+                            mw.ShowUnder(Common.Properties.Resources.Message_SwitchCompanyStyleToMITSUBISHI);
+                            if (mc.Pro != null && mc.Pro.CodeSys != null)
+                            {
+                                mw.ShowUnder(Common.Properties.Resources.Message_OpeningProjectIsCoDeSys);
+                            }
+                            break;
+                        case Enum_MUICommand.chgPlate_codesys:
+                            mc.GS.CompanyStyle = Enum_CompanyStyle.CoDeSys;
+                            mw.ShowUnder(Common.Properties.Resources.Message_SwitchCompanyStyleToCoDeSys);
+                            if (mc.Pro != null && mc.Pro.CodeSys == null)
+                            {
+                                mw.ShowUnder(Common.Properties.Resources.Message_OpeningProjectIsNotCoDeSys);
+                            }
+                            break;
+                    }
+                };
+                // With a project open, the style changes only after a successful compile. The
+                // switch and the three stylize steps run from ProgEndNext, so a failed compile
+                // leaves the style unchanged and shows a message. InvalidateCompile comes first so
+                // that a compile is actually performed.
+                if (mc.Pro != null)
+                {
+                    if (mw.ShowYesNo(Common.Properties.Resources.Message_ChangeProjectCauseCompanyStyle) != Enum_MessageBoxResult.Yes)
+                    {
+                        return;
+                    }
+
+                    // The chgPlate_mit style is applied only after every ladder network is marked
+                    // used. If any network is unused, the user must agree to that, and refusing
+                    // cancels the whole switch.
+                    if (cmd.E == Enum_MUICommand.chgPlate_mit)
+                    {
+                        bool unused = false;
+                        // Only the network callback does work here. The unit callback is left
+                        // empty on purpose.
+                        mc.Pro.ForEachLadUnit(delegate (ILadUnit _unit)
+                        {
+
+                        }, delegate (ILadNet _net)
+                        {
+                            if (!_net.IsUsed) unused = true;
+                        });
+                        if (unused)
+                        {
+                            if (mw.ShowYesNo(Common.Properties.Resources.Message_UsedAllNetworkInMITSUBISHI) != Enum_MessageBoxResult.Yes)
+                            {
+                                return;
+                            }
+                            else
+                            {
+                                mc.Pro.ForEachLadUnit(delegate (ILadUnit _unit)
+                                {
+
+                                }, delegate (ILadNet _net)
+                                {
+                                    _net.IsUsed = true;
+                                });
+                            }
+                        }
+                    }
+
+                    mc.Pro.ProgEndNext = delegate
+                    {
+                        if (!mc.Pro.IsCompileSuccessed)
+                        {
+                            mw.ShowUnder(Common.Properties.Resources.Message_CompileFailedToSwitchCompanyStyle);
+                            return;
+                        }
+
+                        action.Invoke(cmd.E);
+                        // This order is kept: the style is set first, then Finalize,
+                        // StylelizePreview and Stylelize run in that sequence.
+                        mc.ProjectOtherCorpoFinalize();
+                        mc.ProjectOtherCorpoStylelizePreview();
+                        mc.ProjectOtherCorpoStylelize();
+                    };
+                    mc.Pro.InvalidateCompile();
+                    mc.Pro.CompileWithoutAutoSave();
+                }
+                else
+                {
+                    action.Invoke(cmd.E);
+                }
+
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.chgLayout_siem || cmd.E == Enum_MUICommand.chgLayout_tra)
+            {
+                Enum_LayoutStyle laoutstyle = Enum_LayoutStyle.Siemens;
+                string p = Common.Properties.Resources.Message_SwitchLayoutStyleToSiemens;
+
+                if (cmd.E == Enum_MUICommand.chgLayout_tra)
+                {
+                    laoutstyle = Enum_LayoutStyle.Tradition;
+                    p = Common.Properties.Resources.Message_SwitchLayoutStyleToTranditional;
+                }
+                mc.GS.LayoutStyle = laoutstyle;
+                mw.LayoutStyleChange();
+                mw.ShowUnder(p);
+
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.zom_in)
+            {
+                // Zoom moves in steps of 0.05 and is clamped to [0.5, 2]. For example, 1.98
+                // becomes 2.0 instead of 2.03.
+                App.MW.Scale = Math.Min(App.MW.Scale + 0.05, 2);
+
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.zom_out)
+            {
+                App.MW.Scale = Math.Max(App.MW.Scale - 0.05, 0.5);
+
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.ful)
+            {
+                mw.IsFullScreenMaximize = !mw.IsFullScreenMaximize;
+                return;
+            }
+            #endregion
+
+            if (cmd.E == Enum_MUICommand.switchODPD)
+            {
+                // The mode cycles Decimal, NO, Object, Decimal. Any other value stays as it is but
+                // is still copied to the global settings.
+                if (mc.Pro.ShowValueMode == Enum_ShowValueMode.Decimal)
+                {
+                    mc.Pro.ShowValueMode = Enum_ShowValueMode.NO;
+                }
+                else if (mc.Pro.ShowValueMode == Enum_ShowValueMode.NO)
+                {
+                    mc.Pro.ShowValueMode = Enum_ShowValueMode.Object;
+                }
+                else if (mc.Pro.ShowValueMode == Enum_ShowValueMode.Object)
+                {
+                    mc.Pro.ShowValueMode = Enum_ShowValueMode.Decimal;
+                }
+                mc.gs.ShowValueMode = mc.Pro.ShowValueMode;
+                App.LV.ForEach(delegate (ILadView _lv)
+                {
+                    _lv.Update();
+                });
+                return;
+            }
+            if (cmd.E == Enum_MUICommand.switchODshow)
+            {
+                mc.gs.ShowValueMode = mc.Pro.ShowValueMode = Enum_ShowValueMode.Decimal;
+                App.LV.ForEach(delegate (ILadView _lv)
+                {
+                    _lv.Update();
+                });
+                return;
+            }
+            if (cmd.E == Enum_MUICommand.switchNOshow)
+            {
+                mc.gs.ShowValueMode = mc.Pro.ShowValueMode = Enum_ShowValueMode.NO;
+                App.LV.ForEach(delegate (ILadView _lv)
+                {
+                    _lv.Update();
+                });
+                return;
+            }
+            if (cmd.E == Enum_MUICommand.switchOshow)
+            {
+                mc.gs.ShowValueMode = mc.Pro.ShowValueMode = Enum_ShowValueMode.Object;
+                App.LV.ForEach(delegate (ILadView _lv)
+                {
+                    _lv.Update();
+                });
+                return;
+            }
+            if (cmd.E == Enum_MUICommand.moveTagAll)
+            {
+                mc.Pro.ApplyAllLabel();
+                return;
+            }
+            if (cmd.E == Enum_MUICommand.uncefin)
+            {
+                mc.Pro.CreateUndefinedLabelList();
+                return;
+            }
+            if (cmd.E == Enum_MUICommand.hdh)
+            {
+                // XOR flips only this flag and keeps the other show-mode flags. The result is
+                // copied to the global settings, and all ladder views and the SV view are
+                // refreshed.
+                mc.Pro.ShowMode ^= Enum_ShowMode.HD;
+                mc.GS.ShowMode = mc.Pro.ShowMode;
+                App.LV.ForEach(delegate (ILadView _lv)
+                {
+                    _lv.Update();
+                });
+                App.SV.Update();
+                return;
+            }
+            if (cmd.E == Enum_MUICommand.lad_grd || cmd.E == Enum_MUICommand.lad_grl || cmd.E == Enum_MUICommand.lad_grr)
+            {
+                if (cmd.E == Enum_MUICommand.lad_grd)
+                {
+                    mc.Pro.ShowMode ^= Enum_ShowMode.Grid;
+                }
+                if (cmd.E == Enum_MUICommand.lad_grl)
+                {
+                    mc.Pro.ShowMode ^= Enum_ShowMode.GridLeft;
+                }
+                if (cmd.E == Enum_MUICommand.lad_grr)
+                {
+                    mc.Pro.ShowMode ^= Enum_ShowMode.GridRight;
+                }
+                mc.GS.ShowMode = mc.Pro.ShowMode;
+                App.LV.ForEach(delegate (ILadView _lv)
+                {
+                    _lv.Update();
+                });
+                App.SV.Update();
+                return;
+            }
+
+            #region 改变视野
+            if (cmd.E == Enum_MUICommand.vwPjtTre)
+            {
+                mw.DockShow(Common.Enum.Enum_DockWindow.Project_Tree);
+                return;
+            }
+            if (cmd.E == Enum_MUICommand.vwElmLst)
+            {
+                mw.DockShow(Common.Enum.Enum_DockWindow.Base_ElementList);
+                return;
+            }
+            if (cmd.E == Enum_MUICommand.vwIniLst)
+            {
+                mw.DockShow(Common.Enum.Enum_DockWindow.Base_InitList);
+                return;
+            }
+            if (cmd.E == Enum_MUICommand.vwMtrLst)
+            {
+                mw.DockShow(Common.Enum.Enum_DockWindow.Base_MonitorList);
+                return;
+            }
+            if (cmd.E == Enum_MUICommand.vwCtlCon)
+            {
+                mw.DockShow(Common.Enum.Enum_DockWindow.Base_OptionsConfig);
+                return;
+            }
+            if (cmd.E == Enum_MUICommand.vwPlsBlk)
+            {
+                mw.DockShow(Common.Enum.Enum_DockWindow.Motion_PulseBlock);
+                return;
+            }
+            if (cmd.E == Enum_MUICommand.vwLog)
+            {
+                mw.MainTab.Item_Show(mc.Pro.VPS);
+                return;
+            }
+            if (cmd.E == Enum_MUICommand.vwFindRst)
+            {
+                App.MW.DockShow(Common.Enum.Enum_DockWindow.Result_Find);
+                return;
+            }
+            if (cmd.E == Enum_MUICommand.vwErrLst)
+            {
+                mw.DockShow(Common.Enum.Enum_DockWindow.Result_Error);
+                return;
+            }
+            if (cmd.E == Enum_MUICommand.vwCad)
+            {
+                mw.DockShow(Common.Enum.Enum_DockWindow.View_Cad);
+                return;
+            }
+            if (cmd.E == Enum_MUICommand.vwSrh)
+            {
+                mw.DockShow(Common.Enum.Enum_DockWindow.Result_Search);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.findItem)
+            {
+                GatherFindItem();
+                mw.DockShow(Common.Enum.Enum_DockWindow.Base_Find);
+                return;
+            }
+            if (cmd.E == Enum_MUICommand.replItem)
+            {
+                GatherReplaceItem();
+                mw.DockShow(Common.Enum.Enum_DockWindow.Base_Replace);
+                return;
+            }
+            #endregion
+
+            #region 组态
+
+            if (cmd.E == Enum_MUICommand.ldrAdd)
+            {
+                IProjTreeItem nthItem = mw.GetProjTreeSelectedItem();
+                IProjTreeItem entry = mw.GetProjTreeSbrEntry();
+
+                var fallback = new List<IProjTreeItem>();
+                var name = new StringBuilder();
+                // When the selection is not a subroutine folder, the walk starts at the entry
+                // itself, so the name prefix is empty. Otherwise folder headers are gathered
+                // upward until the entry, or until a parent is not a tree item. They are then
+                // joined root-first with ".": folder B inside folder A gives "A.B".
+                if (!(nthItem != null && nthItem.E == Enum_ProjTreeItem.Folder && nthItem.F == Enum_ProjTreeFolder.Sbr))
+                {
+                    nthItem = entry;
+                }
+                while (nthItem != null && nthItem != entry)
+                {
+                    fallback.Add(nthItem);
+                    if (!(nthItem.View?.Parent?.Data is IProjTreeItem))
+                    {
+                        break;
+                    }
+                    nthItem = nthItem.View?.Parent?.Data as IProjTreeItem;
+                }
+                for (Int32 i = fallback.Count() - 1; i >= 0; i--)
+                {
+                    name.Append(fallback[i].Header.ToString());
+                    if (i > 0)
+                    {
+                        name.Append(".");
+                    }
+                }
+
+                {
+                    var nameStr = name.ToString();
+                    var nthLad = mc.Pro.AddLad(nameStr);
+
+                    // The new routine's tree node is found by its path under the entry, selected,
+                    // scrolled into view and put into rename mode.
+                    MTreeCore nthProjTreeItem = entry.View[nthLad.Path];
+                    nthProjTreeItem.Root.SelectedItem = nthProjTreeItem.Data;
+                    nthProjTreeItem.Root.ScrollIntoView(nthProjTreeItem);
+                    nthProjTreeItem.Root.Rename();
+                }
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.fcbAdd)
+            {
+                IProjTreeItem nthItem = mw.GetProjTreeSelectedItem();
+                IProjTreeItem entry = mw.GetProjTreeFbkEntry();
+
+                var fallback = new List<IProjTreeItem>();
+                var name = new StringBuilder();
+                // Same naming walk as ldrAdd, limited to function block folders.
+                if (!(nthItem != null && nthItem.E == Enum_ProjTreeItem.Folder && nthItem.F == Enum_ProjTreeFolder.Fbk))
+                {
+                    nthItem = entry;
+                }
+                while (nthItem != null && nthItem != entry)
+                {
+                    fallback.Add(nthItem);
+                    if (!(nthItem.View?.Parent?.Data is IProjTreeItem))
+                    {
+                        break;
+                    }
+                    nthItem = nthItem.View?.Parent?.Data as IProjTreeItem;
+                }
+
+                for (Int32 i = fallback.Count() - 1; i >= 0; i--)
+                {
+                    name.Append(fallback[i].Header.ToString());
+                    if (i > 0)
+                    {
+                        name.Append(".");
+                    }
+                }
+
+                {
+                    var nameStr = name.ToString();
+                    var nthFbk = mc.Pro.AddFbk(nameStr);
+
+                    MTreeCore nthProjTreeItem = entry.View[nthFbk.Path];
+                    nthProjTreeItem.Root.SelectedItem = nthProjTreeItem.Data;
+                    nthProjTreeItem.Root.ScrollIntoView(nthProjTreeItem);
+                    nthProjTreeItem.Root.Rename();
+                }
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.stAdd)
+            {
+                StBlockAttrDialog dialog = mc.stattrsdialog;
+                Project pro = mc.Pro as Project;
+                St item = new St(new Lad(pro, false));
+                // Both the block name and its function name are made unique among existing blocks
+                // before the dialog opens.
+                item.Name = pro.Sts.GetUniqueName(item.Name, _st => _st.Name, item);
+                item.FunctionName = pro.Sts.GetUniqueName(item.FunctionName, _st => _st.FunctionName, item);
+                dialog.IsNew = true;
+                dialog.Core = item;
+                mw.DialogEnter(dialog, true);
+
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.modAdd)
+            {
+                mc.modbusdialog.Core = null;
+                App.MW.DialogEnter(mc.modbusdialog);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.sdomodAdd)
+            {
+                mc.sdomodbusdialog.Core = null;
+                App.MW.DialogEnter(mc.sdomodbusdialog);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.elaAdd)
+            {
+                // These composite commands show the matching list first, then run the table
+                // command through the core.
+                App.MC.Execute(Enum_MUICommand.vwElmLst);
+                App.MC.Execute(Enum_MUICommand.elmTblAdd);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.iniAdd)
+            {
+                App.MC.Execute(Enum_MUICommand.vwIniLst);
+                App.MC.Execute(Enum_MUICommand.viplcAdd);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.monAdd)
+            {
+                App.MC.Execute(Enum_MUICommand.vwMtrLst);
+                App.MC.Execute(Enum_MUICommand.monTblAdd);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.litAdd)
+            {
+                App.MC.Execute(Enum_MUICommand.vwLog);
+                App.MC.WS.Start(Enum_IWizardSystem.ValuePath);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.ladDel)
+            {
+                if (App.MW.MainViewState != Enum_MainViewState.Ladder || App.LV.ActivedItem?.Lad == null)
+                {
+                    App.MW.ShowUnder(Common.Properties.Resources.Message_OpenSubRoutineToDelete);
+                    return;
+                }
+
+                if (App.LV.ActivedItem.Lad.IsMain)
+                {
+                    App.MW.ShowUnder(Common.Properties.Resources.Message_CannotDeleteMainRoutine, Enum_MessageBoxIcon.Warning);
+                    return;
+                }
+
+                if (App.MW.ShowYesNo(Common.Properties.Resources.Message_DeleteNeverRecovery) != Enum_MessageBoxResult.Yes)
+                {
+                    return;
+                }
+
+                App.MC.Pro.RemoveLad(App.LV.ActivedItem.Lad);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.fcbDel)
+            {
+                if (App.MW.MainViewState != Enum_MainViewState.FuncBlock || App.FV.ActivedItem?.Fbk == null)
+                {
+                    App.MW.ShowUnder(Common.Properties.Resources.Message_OpenFuncBlockToDelete);
+                    return;
+                }
+
+                if (App.FV.ActivedItem.Fbk.IsLib)
+                {
+                    App.MW.ShowUnder(Common.Properties.Resources.Message_CannotDeleteLibraryFunction, Enum_MessageBoxIcon.Warning);
+                    return;
+                }
+
+                if (App.MW.ShowYesNo(Common.Properties.Resources.Message_DeleteNeverRecovery) != Enum_MessageBoxResult.Yes)
+                {
+                    return;
+                }
+
+                App.MC.Pro.RemoveFbk(App.FV.ActivedItem.Fbk);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.modDel)
+            {
+                if (App.MW.MainViewState != Enum_MainViewState.Modbus || App.MW.MainTab.MbsView?.SelectedItem == null)
+                {
+                    App.MW.ShowUnder(Common.Properties.Resources.Message_OpenModbusToDelete);
+                    return;
+                }
+
+                if (App.MW.ShowYesNo(Common.Properties.Resources.Message_DeleteNeverRecovery) != Enum_MessageBoxResult.Yes)
+                {
+                    return;
+                }
+
+                App.MC.Pro.Modbus.Remove(App.MW.MainTab.MbsView.SelectedItem);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.sdomodDel)
+            {
+                if (App.MW.MainViewState != Enum_MainViewState.SDOModbus || App.MW.MainTab.SDOMbsView?.SelectedItem == null)
+                {
+                    App.MW.ShowUnder(Common.Properties.Resources.Message_OpenModbusToDelete);
+                    return;
+                }
+
+                if (App.MW.ShowYesNo(Common.Properties.Resources.Message_DeleteNeverRecovery) != Enum_MessageBoxResult.Yes)
+                {
+                    return;
+                }
+
+                App.MC.Pro.SDOModbus.Remove(App.MW.MainTab.SDOMbsView.SelectedItem);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.elmDel)
+            {
+                IValElemTabItem item = App.MW.GetValElemTabItem();
+                if (item == null)
+                {
+                    App.MW.ShowUnder(Common.Properties.Resources.Message_OpenElemListToDelete);
+                    return;
+                }
+
+                App.MC.Execute(Enum_MUICommand.vwElmLst);
+
+                // Built-in tables are recognised by their display text from the resources and
+                // cannot be deleted. The list view is shown before this check runs.
+                if (item.ToString().Equals(Common.Properties.Resources.ValElemTab_Base) || item.ToString().Equals(Common.Properties.Resources.ValElemTab_System))
+                {
+                    App.MW.ShowUnder(string.Format(Common.Properties.Resources.Format_CannotDeleteTable_0Name, (item.ToString())),
+                        Enum_MessageBoxIcon.Warning);
+                    return;
+                }
+
+                App.MC.Execute(Enum_MUICommand.elmTblDel);
+
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.iniDel)
+            {
+                IValInitTabItem item = App.MW.GetValInitTabItem();
+                if (item == null)
+                {
+                    App.MW.ShowUnder(Common.Properties.Resources.Message_OpenInitListToDelete);
+                    return;
+                }
+
+                App.MC.Execute(Enum_MUICommand.vwIniLst);
+
+                if (item.ToString().Equals(Common.Properties.Resources.ValInitTab_Default))
+                {
+                    App.MW.ShowUnder(string.Format(Common.Properties.Resources.Format_CannotDeleteTable_0Name, (item.ToString())),
+                        Enum_MessageBoxIcon.Warning);
+                    return;
+                }
+
+                App.MC.Execute(Enum_MUICommand.viplcDel);
+
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.monDel)
+            {
+                IValMoniTabItem item = App.MW.GetValMoniTabItem();
+                if (item == null)
+                {
+                    App.MW.ShowUnder(Common.Properties.Resources.Message_OpenMoniListToDelete);
+                    return;
+                }
+
+                App.MC.Execute(Enum_MUICommand.vwMtrLst);
+
+                if (item.ToString().Equals(Common.Properties.Resources.ValMoniTab_Default))
+                {
+                    App.MW.ShowUnder(string.Format(Common.Properties.Resources.Format_CannotDeleteTable_0Name, (item.ToString())),
+                        Enum_MessageBoxIcon.Warning);
+                    return;
+                }
+
+                App.MC.Execute(Enum_MUICommand.monTblDel);
+
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.litDel)
+            {
+                IEnumerable<IValPathItem> items = App.MW.GetSelectedValPathItems();
+                App.MC.Execute(Enum_MUICommand.vwLog);
+                if (items == null || items.Count() == 0)
+                {
+                    App.MW.ShowUnder(Common.Properties.Resources.Message_SelectValuePathAndDelete);
+                    return;
+                }
+
+                App.MW.RemoveValPathItems(items);
+
+                return;
+            }
+
+            #endregion
+
+            if (cmd.E == Enum_MUICommand.lwd)
+            {
+                // Index 0 or -1 (no selection) has no tab to the left.
+                int idx = mw.maintab.Items.IndexOf(mw.maintab.SelectedItem);
+                if (idx <= 0)
+                {
+                    return;
+                }
+
+                mw.MainTab.Item_Show(mw.maintab.Items[idx - 1]);
+                return;
+            }
+            if (cmd.E == Enum_MUICommand.rwd)
+            {
+                int idx = mw.maintab.Items.IndexOf(mw.maintab.SelectedItem);
+                // Moving right needs a selected tab that is not the last one.
+                if (idx < 0 ||
+                    idx + 1 >= mw.maintab.Items.Count())
+                {
+                    return;
+                }
+
+                mw.MainTab.Item_Show(mw.maintab.Items[idx + 1]);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.cad_adn)
+            {
+                IProjTreeItem nthItem_gxwCad = App.MW.GetProjTreeSelectedItem();
+                if ((nthItem_gxwCad != null) && (nthItem_gxwCad.Data is ILad))
+                {
+                    ILad nthLad_gxwCad = nthItem_gxwCad.Data as ILad;
+                    if (nthLad_gxwCad != null)
+                    {
+                        nthLad_gxwCad.CmdAddN(nthLad_gxwCad.Count);
+                    }
+                }
+                return;
+            }
+            if (cmd.E == Enum_MUICommand.xpv ||
+                cmd.E == Enum_MUICommand.xpv_code || cmd.E == Enum_MUICommand.xpv_cntDg || cmd.E == Enum_MUICommand.xpv_pgeCfg ||
+                cmd.E == Enum_MUICommand.xbk || cmd.E == Enum_MUICommand.xst || cmd.E == Enum_MUICommand.xci
+                )
+            {
+                ActivableCollection<IModbusView> nthModV = App.MV;
+                if ((nthModV != null) && nthModV.ActivedItem?.IvCanExecute(cmd) == true)
+                {
+                    App.MV?.ActivedItem?.IvExecute(cmd);
+                }
+                ActivableCollection<ISDOModbusView> nthModV_sdo = App.SDO_MV;
+                if ((nthModV_sdo != null) && nthModV_sdo.ActivedItem?.IvCanExecute(cmd) == true)
+                {
+                    App.SDO_MV?.ActivedItem?.IvExecute(cmd);
+                }
+
+                return;
+            }
+
+            #region 监控
+
+            if (cmd.E == Enum_MUICommand.elmTblAdd)
+            {
+                mc.Pro.VES.Create();
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.elmTblDel)
+            {
+                IValElemTabItem item = mw.GetValElemTabItem();
+                if (mw.ShowYesNo(string.Format(Common.Properties.Resources.Format_QuestDelete_0Prop_1Name, Common.Properties.Resources.Table,
+                    item.OldList.Name)) != Enum_MessageBoxResult.Yes)
+                {
+                    return;
+                }
+                mc.Pro.VES.Remove(item.OldList);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.valFby)
+            {
+                mw.Execute(cmd);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.mdfLis)
+            {
+                mc.valmultiadddialog.BaseList = ValBaseType.ListVar;
+                mc.valmultiadddialog.DataTypeSource = ValDataType.List;
+                mw.DialogEnter(mc.valmultiadddialog, true);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.elaDel)
+            {
+                IValElemTabItem item = mw.GetValElemTabItem();
+                IEnumerable<IValElemItem> items = mw.GetSelectedValElemItems();
+                item.Remove(items);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.itw_cfgFun)
+            {
+                mc.WS.Start(Enum_IWizardSystem.ElemData);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.fnd)
+            {
+                mc.searchdialog.E = Enum_SearchDialog.Element;
+                mw.DialogEnter(mc.searchdialog, true);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.valShm)
+            {
+                mw.valelem.SwitchShowUsedElementOnly();
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.valCcy)
+            {
+                mw.valelem.SwitchShowCommentElementOnly();
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.viplcAdd)
+            {
+                mc.Pro.VIS.Create();
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.viplcDel)
+            {
+                IValInitTabItem item = mw.GetValInitTabItem();
+                if (mw.ShowYesNo(string.Format(Common.Properties.Resources.Format_QuestDelete_0Prop_1Name, Common.Properties.Resources.Table,
+                    item.OldList.Name)) != Enum_MessageBoxResult.Yes)
+                {
+                    return;
+                }
+                mc.Pro.VIS.Remove(item.OldList);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.iniFby)
+            {
+                mw.Execute(cmd);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.ctrOut)
+            {
+                IValInitTabItem item = mw.GetValInitTabItem();
+                IEnumerable<IValInitItem> items = mw.GetSelectedValInitItems();
+                item.Remove(items);
+
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.itw_cfgIni)
+            {
+                mc.WS.Start(Enum_IWizardSystem.InitData);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.viplcWrt)
+            {
+                mc.viplcloaddialog.Core = mc.Pro.VIS;
+                mw.DialogEnter(mc.viplcloaddialog, true);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.fndIni)
+            {
+                mc.searchdialog.E = Enum_SearchDialog.Init;
+                mw.DialogEnter(mc.searchdialog, true);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.monTblAdd)
+            {
+                mc.Pro.VMS.Create();
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.monTblDel)
+            {
+                IValMoniTabItem item = mw.GetValMoniTabItem();
+                if (item == null || mw.ShowYesNo(string.Format(Common.Properties.Resources.Format_QuestDelete_0Prop_1Name, Common.Properties.Resources.Table,
+                    item.OldList.Name)) != Enum_MessageBoxResult.Yes)
+                {
+                    return;
+                }
+                mc.Pro.VMS.Remove(item.OldList);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.monClrAll)
+            {
+                if (mw.ShowYesNo(Common.Properties.Resources.Message_QuestDeleteAllTables) != Enum_MessageBoxResult.Yes)
+                {
+                    return;
+                }
+                IValMoniSystem vms = mc.Pro.VMS;
+                // The lists are copied to an array first, because the collection is changed while
+                // it is walked. The first list is kept and emptied; every other list is removed.
+                // With no lists the loop body never runs.
+                IValMoniList[] lists = new QListFace<IValMoniList>(vms).ToArray();
+                foreach (IValMoniList list in lists)
+                {
+                    if (list == lists[0])
+                    {
+                        list.Clear();
+                    }
+                    else
+                    {
+                        vms.Remove(list);
+                    }
+                }
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.monClr)
+            {
+                IValMoniTabItem item = mw.GetValMoniTabItem();
+                if (item == null || mw.ShowYesNo(Common.Properties.Resources.Message_QuestClearTable) != Enum_MessageBoxResult.Yes)
+                {
+                    return;
+                }
+                item.OldList?.Clear();
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.monFby)
+            {
+                mw.Execute(cmd);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.monItmDel)
+            {
+                IValMoniTabItem item = mw.GetValMoniTabItem();
+                IEnumerable<IValMoniItem> items = mw.GetSelectedValMoniItems();
+                item.Remove(items);
+
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.itw_regMon)
+            {
+                mc.WS.Start(Enum_IWizardSystem.ValueMonitor);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.itw_regModel)
+            {
+                Dictionary<string, object> args = new Dictionary<string, object>();
+                args.Add("Mode", ValMoniMode.List.FirstOrDefault(_mode => _mode.E == Enum_ValMoniMode.Model));
+                mc.WS.Start(Enum_IWizardSystem.ValueMonitor, args);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.itw_regModel2)
+            {
+                Dictionary<string, object> args = new Dictionary<string, object>();
+                args.Add("Mode", ValMoniMode.List.FirstOrDefault(_mode => _mode.E == Enum_ValMoniMode.Batch));
+                args.Add("IsMulti", true);
+                mc.WS.Start(Enum_IWizardSystem.ValueMonitor, args);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.fndMon)
+            {
+                mc.searchdialog.E = Enum_SearchDialog.Monitor;
+                mw.DialogEnter(mc.searchdialog, true);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.monBit)
+            {
+                foreach (IValMoniItem item in mw.GetSelectedValMoniItems())
+                {
+                    item.Write();
+                }
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.monWrt)
+            {
+                IValMoniTabItem item_writeAll = mw.GetValMoniTabItem();
+                if (item_writeAll?.OldList == null)
+                {
+                    return;
+                }
+                // The items are copied to an array before writing, so the writes do not walk a
+                // live collection.
+                foreach (IValMoniItem item in new QListFace<IValMoniItem>(item_writeAll.OldList).ToArray())
+                {
+                    item.Write();
+                }
+
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.monSet1)
+            {
+                foreach (IValMoniItem item in mw.GetSelectedValMoniItems())
+                {
+                    if (item.Store?.Bas == null)
+                    {
+                        continue;
+                    }
+                    if (item.Store.Bas.E == Enum_IValBaseType.X || item.Store.Bas.E == Enum_IValBaseType.Y)
+                    {
+                        // Only X and Y items are written. Other selected items, and items without
+                        // a store or base, are skipped without notice. Reset and unlock use the
+                        // same filter.
+                        mc.ComRunner.Write(item.Store, true);
+                    }
+                }
+
+                return;
+            }
+            if (cmd.E == Enum_MUICommand.monReset)
+            {
+                foreach (IValMoniItem item in mw.GetSelectedValMoniItems())
+                {
+                    if (item.Store?.Bas == null)
+                    {
+                        continue;
+                    }
+                    if (item.Store.Bas.E == Enum_IValBaseType.X || item.Store.Bas.E == Enum_IValBaseType.Y)
+                    {
+                        mc.ComRunner.Write(item.Store, false);
+                    }
+                }
+
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.monUnl)
+            {
+                foreach (IValMoniItem item in mw.GetSelectedValMoniItems())
+                {
+                    if (item.Store?.Bas == null)
+                    {
+                        continue;
+                    }
+                    if (item.Store.Bas.E == Enum_IValBaseType.X || item.Store.Bas.E == Enum_IValBaseType.Y)
+                    {
+                        mc.ComRunner.Unlock(item.Store);
+                    }
+                }
+
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.monUnlAll)
+            {
+                mc.ComRunner.UnlockAll();
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.argAdd || cmd.E == Enum_MUICommand.argDel)
+            {
+                mw.Execute(cmd);
+                return;
+            }
+
+            #endregion
+
+            #region 停靠、浮动
+
+            if (cmd.E == Enum_MUICommand.dck_float || cmd.E == Enum_MUICommand.dck_dock
+                || cmd.E == Enum_MUICommand.dck_hide || cmd.E == Enum_MUICommand.dck_close)
+            {
+                MDockPanel.RootPanel?.Execute(cmd);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.ExFloat)
+            {
+                object item = App.MW.MainTab.ExecutedItem;
+                if (item == null)
+                {
+                    return;
+                }
+                // The item is removed from the tab control before it is set floating. Uniting
+                // closes the float before showing the item as a tab again.
+                App.MW.MainTab.Item_Remove(item);
+                App.MW.MainTab.Floating_Set(item);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.ExUnite)
+            {
+                object item = App.MW.MainTab.ExecutedItem;
+                if (item == null)
+                {
+                    return;
+                }
+                App.MW.MainTab.Floating_Close(item);
+                App.MW.MainTab.Item_Show(item);
+                return;
+            }
+
+            #endregion
+
+            #region 仿真
+
+            if (cmd.E == Enum_MUICommand.sim)
+            {
+                // Open spots in the ladder views are closed before simulation starts or stops.
+                App.LV?.ForEach(delegate (ILadView _lv)
+                {
+                    _lv.CloseSpot();
+                });
+                // With no simulator alive, simulation starts through a compile with SimFin as the
+                // end action. A paused simulator resumes. A running one is left alone.
+                if (!mc.Sim.IsAlive)
+                {
+                    if (mc.Pro == null || mc.Pro.Progress != null)
+                    {
+                        return;
+                    }
+
+                    if (mc.Pro.IsSaveAsSR3Format())
+                    {
+                        mc.Pro.SR3Saver = new SR3Saver(false);
+                    }
+                    else
+                    {
+                        mc.Pro.SR3Saver = null;
+                    }
+                    mc.Pro.ProgEndToDo = Enum_ProjectProgressEndToDo.SimFin;
+                    mc.Pro.Compile();
+                    return;
+                }
+                if (mc.Sim.Status == Enum_SimulateStatus.Pause)
+                {
+                    mc.Sim.Resume();
+                }
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.simStep)
+            {
+                if (mc.Sim.Status == Enum_SimulateStatus.Run)
+                {
+                    mc.Sim.StepEnter();
+                }
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.simStop)
+            {
+                App.LV?.ForEach(delegate (ILadView _lv)
+                {
+                    _lv.CloseSpot();
+                });
+                if (!mc.Sim.IsAlive)
+                {
+                    return;
+                }
+                // ProgEndToDo is reset before finalizing, so no earlier end action runs when
+                // simulation stops.
+                mc.Pro.ProgEndToDo = Enum_ProjectProgressEndToDo.None;
+                mc.Pro.SimulateFinalize();
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.simStepIn)
+            {
+                mc.Sim.StepEnter();
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.simStepOver)
+            {
+                mc.Sim.StepFace();
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.simStepOut)
+            {
+                mc.Sim.JumpOut();
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.simPause)
+            {
+                mc.GotoSimulatePause();
+                return;
+            }
+
+            #endregion
+
+            #region 帮助
+
+            if (cmd.E == Enum_MUICommand.stp)
+            {
+                ILad lad = App.LV?.ActivedItem?.Lad;
+                ILadUnit unit = lad?.Select?.Selected;
+                // When the other project model is loaded, the selected unit comes from its ladder
+                // entry that matches the active lad.
+                if (App.MC.GXW3Pro != null)
+                {
+                    unit = App.MC.GXW3Pro.Lads.FirstOrDefault(_gxwlad => _gxwlad.Lad == lad).SelectedUnit;
+                }
+                String url = unit != null ? unit.Type?.HelpUrl : null;
+                var hp = App.MW.MainTab.Help_First();
+                if (hp == null)
+                {
+                    hp = App.MW.GetHelpHomePage();
+                }
+                App.MW.DockShow(Common.Enum.Enum_DockWindow.Base_Doc_Navigation);
+                App.MW.MainTab.Item_Show(hp);
+                // The help tab goes to its home page first. It only moves on to the instruction
+                // page when the selected unit has a help URL.
+                App.MW.MainTab.Help_Home();
+                if (String.IsNullOrEmpty(url))
+                {
+                    return;
+                }
+                // Chinese instruction pages are used only for language 1. Every other language
+                // uses the English documents folder.
+                if (App.LS.Lang == 1)
+                {
+                    url = string.Format("{0}\\Documents\\Inst\\{1}", App.Path, url);
+                }
+                else
+                {
+                    url = string.Format("{0}\\Documents_Eng\\Inst\\{1}", App.Path, url);
+                }
+                App.MW.MainTab.Help_Enter(url);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.aid)
+            {
+                Process proc = null;
+                proc = new Process();
+                // A hidden cmd.exe with redirected input runs "start", which hands the address to
+                // the system's default handler. The "exit" line then closes the shell.
+                proc.StartInfo.FileName = string.Format("cmd.exe", Array.Empty<object>());
+                proc.StartInfo.UseShellExecute = false;
+                proc.StartInfo.RedirectStandardInput = true;
+                proc.StartInfo.CreateNoWindow = true;
+                proc.Start();
+
+                proc.StandardInput.WriteLine(string.Format("start {0}", "www.vendor.example/index.html"));
+                proc.StandardInput.WriteLine(string.Format("exit", Array.Empty<object>()));
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.hlpBk)
+            {
+                App.MW.MainTab.Help_Back();
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.fwd)
+            {
+                App.MW.MainTab.Help_Next();
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.hlpHom)
+            {
+                App.MW.MainTab.Help_Home();
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.stpPrt)
+            {
+                // The help tree is cloned only once and then reused. Layout and catalog parameters
+                // are refreshed on every open.
+                if (mc.hdprintdialog.Tree == null)
+                {
+                    mc.hdprintdialog.Tree = mw.helptree.Tree.Clone();
+                }
+                mc.hdprintdialog.LayoutParams = mc.HDParams.Layout;
+                mc.hdprintdialog.CatalogParams = mc.HDParams.Catalog;
+                mw.DialogEnter(mc.hdprintdialog, true);
+
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.abt)
+            {
+                mw.DialogEnter(mc.aboutdialog, true);
+                return;
+            }
+
+            #endregion
+
+            #region 默认工具条、设置
+            if (cmd.E == Enum_MUICommand.mod)
+            {
+                mw.widget.ShowToplineContextMenu();
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.hlmtop_set)
+            {
+                // The left list holds every used non-group command. The right list holds the
+                // commands currently on the toolbar.
+                mc.topsetdialog.LeftList = new ObservableCollection<ToplineCommand>(mc.GetCommands().Where(_cmd => _cmd.IsUsed && !_cmd.IsGroup).Select(_cmd => new ToplineCommand(_cmd)));
+                mc.topsetdialog.RightList = new ObservableCollection<ToplineCommand>(mw.widget.GetToplineCommands().Select(_cmd => new ToplineCommand(MCommand.Get(_cmd))));
+
+                mw.DialogEnter(mc.topsetdialog, true);
+                return;
+            }
+
+            #endregion
+
+            #region 比较
+
+            if (cmd.E == Enum_MUICommand.dif)
+            {
+                mw.DockShow(Common.Enum.Enum_DockWindow.Result_Find);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.cmpDwn)
+            {
+                // The current project is kept as the comparison base before another one is opened.
+                // IsModified is cleared after the save question, then the chosen file is opened.
+                // Cancelling the file dialog drops the comparison state.
+                mc.CmpPro = mc.Pro;
+                mc.IsComparePrepare = true;
+                App.MC.QuestSave(delegate
+                {
+                    Boolean r = false;
+                    String fn = mc.ShowOpenProjectDialog(out r);
+                    if (mc.Pro != null)
+                    {
+                        mc.Pro.IsModified = false;
+                    }
+                    if (r)
+                    {
+                        mw.projtree.Cmp_SaveFolders();
+                        mc.OpenProject(fn);
+                    }
+                    else
+                    {
+                        mc.CmpPro = null;
+                        mc.IsComparePrepare = false;
+                    }
+                });
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.cmpUpl)
+            {
+                mc.CmpPro = mc.Pro;
+                // The flag is set before upl runs, because the upload branch copies
+                // IsCompareUpload into the dialog.
+                mc.IsCompareUpload = true;
+                Execute(mc.GetCommand(Enum_MUICommand.upl));
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.cpdMow)
+            {
+                mw.compare.ProgramLooking = null;
+                mw.compare.FuncBlockLooking = null;
+                mw.compare.ModbusLooking = null;
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.prevDiff)
+            {
+                var item = mw.compare.SelectedSeries;
+                if (item?.E == Enum_CompareSeries.Program &&
+                    mw.compare.SelectedProgramDifference != null)
+                {
+                    mw.compare.ProgramLooking = mw.compare.SelectedProgramDifference;
+                }
+                item = mw.compare.SelectedSeries;
+                if (item?.E == Enum_CompareSeries.FuncBlock && mw.compare.SelectedFuncBlockDifference != null)
+                {
+                    mw.compare.FuncBlockLooking = mw.compare.SelectedFuncBlockDifference;
+                }
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.previous)
+            {
+                if (mw.compare.ProgramLooking != null)
+                {
+                    int index = mw.compare.ProgramDifferenceList.IndexOf(mw.compare.ProgramLooking);
+                    if ((index - 1) >= 0)
+                    {
+                        mw.compare.ProgramLooking = mw.compare.ProgramDifferenceList[index - 1];
+                    }
+                }
+                if (mw.compare.FuncBlockLooking != null)
+                {
+                    int index = mw.compare.FuncBlockDifferenceList.IndexOf(mw.compare.FuncBlockLooking);
+                    if ((index - 1) >= 0)
+                    {
+                        mw.compare.FuncBlockLooking = mw.compare.FuncBlockDifferenceList[index - 1];
+                    }
+                }
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.next)
+            {
+                if (mw.compare.ProgramLooking != null)
+                {
+                    int index = mw.compare.ProgramDifferenceList.IndexOf(mw.compare.ProgramLooking);
+                    if ((index + 1) < mw.compare.ProgramDifferenceList.Count)
+                    {
+                        mw.compare.ProgramLooking = mw.compare.ProgramDifferenceList[index + 1];
+                    }
+                }
+                if (mw.compare.FuncBlockLooking != null)
+                {
+                    int index = mw.compare.FuncBlockDifferenceList.IndexOf(mw.compare.FuncBlockLooking);
+                    if ((index + 1) < mw.compare.FuncBlockDifferenceList.Count)
+                    {
+                        mw.compare.FuncBlockLooking = mw.compare.FuncBlockDifferenceList[index + 1];
+                    }
+                }
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.endCmp)
+            {
+                // The comparison project is disposed here. Since cls_projs routes through this
+                // command, it is only disposed when a comparer exists.
+                mw.Comparer = null;
+                mc.ProComparer = null;
+                mc.CmpPro?.Dispose();
+                mc.CmpPro = null;
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.cslibCat)
+            {
+                mw.DialogEnter(mc.cslibdialog0, true);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.cslibPref)
+            {
+                mw.DialogEnter(mc.cslibdialog2, true);
+                return;
+            }
+            #endregion
+
+            #region 撤回
+            if (cmd.E == Enum_MUICommand.undo)
+            {
+                // Every ladder view and independent ST view steps its code back first. After that,
+                // the first ladder view with an ST error under the mouse that has fixing schemes
+                // opens the fix dialog. Later views are not checked.
+                App.LV.ForEach(delegate (ILadView _lv)
+                {
+                    _lv.StbCodeBack();
+                });
+                App.STBV.ForEach(delegate (ISTBIndepView _stbv)
+                {
+                    _stbv.CodeBack();
+                });
+
+                {
+                    ISTB stb = null;
+                    IStError error = null;
+
+                    foreach (ILadView lv in App.LV)
+                    {
+                        stb = null;
+                        error = lv.StbMouseHitError(out stb);
+
+                        if (stb != null && error != null)
+                        {
+                            List<IStFixingScheme> schemes = (stb as IStCore).GetFixingSchemes(error).ToList();
+                            if (schemes.Count != 0)
+                            {
+                                if (mc.stfixdialog == null)
+                                {
+                                    mc.stfixdialog = new StErrorFixingDialog();
+                                }
+                                mc.stfixdialog.Schemes = schemes;
+                                mw.DialogEnter(mc.stfixdialog, true);
+                                return;
+                            }
+                        }
+                    }
+                }
+
+                return;
+            }
+            #endregion
+
+            if (cmd.E == Enum_MUICommand.stInTab)
+            {
+                DependencyObject focused = Keyboard.FocusedElement as DependencyObject;
+                StEditor editor = null;
+                for (; focused != null; focused = VisualTreeHelper.GetParent(focused))
+                {
+                    if (focused is StEditor)
+                    {
+                        editor = focused as StEditor;
+                        break;
+                    }
+                    if (focused is ContextMenu)
+                    {
+                        ContextMenu menu = (ContextMenu)focused;
+                        if (menu.PlacementTarget is StEditor)
+                        {
+                            editor = menu.PlacementTarget as StEditor;
+                            break;
+                        }
+                    }
+                }
+                if (!(editor?.Core is ISTB))
+                {
+                    return;
+                }
+                ISTB stb = editor.Core as ISTB;
+                mw.MainTab.Item_Show(stb);
+                editor.IsShowedInTab = true;
+                return;
+            }
+
+            #region 特殊功能
+
+            if (cmd.E == Enum_MUICommand.initAux)
+            {
+                mw.DialogEnter(new Test.InitAuxs.InitAuxWindow(), true);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.elfCycFil)
+            {
+                mw.DialogEnter(new Test.ElfCycleFills.ElfCycleFillsWindow(), true);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.sddToInt)
+            {
+                mw.DialogEnter(new Draverio.MarkDown.ImageRedraws.MMDRedrawViewer(), true);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.binEdr)
+            {
+                // The test windows are created fresh on every call. This one takes the current
+                // device name, which may be null.
+                mw.DialogEnter(new Test.DisasmBinaries.DisasmBinaryWindow() { DeviceName = App.MC.Pro?.Device?.Name }, true);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.trnSetGen)
+            {
+                mw.DialogEnter(new Test.AIs.TrainingSetGenDialog(), true);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.curDf)
+            {
+                mw.DialogEnter(new Draverio.LLM.Pythons.LLM_OpenAI_ConfigDialog(), true);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.gotItem)
+            {
+                mw.DialogEnter(mc.gotodialog, true);
+                return;
+            }
+
+            #endregion
+
+            #region 用户界面
+
+            if (cmd.E == Enum_MUICommand.udv_prj_crt)
+            {
+                bool free = false;
+                string filename = null;
+                // Cancel stops the command. Yes offers a file dialog, and cancelling that dialog
+                // still continues with no file. Without a project the screen project is always
+                // created with free set to true. With a project, free is true only when the user
+                // answers No.
+                Enum_MessageBoxResult result = mw.ShowMsgBox(Common.Properties.Resources.Quest_ImportExistedUDV, Enum_MessageBoxButton.YesNoCancel);//询问是否加载需要导入旧版本界面的udv file
+                if (result == Enum_MessageBoxResult.Cancel)
+                {
+                    return;
+                }
+                if (result == Enum_MessageBoxResult.Yes)
+                {
+                    //解析文件
+                    OpenFileDialog dialog = new OpenFileDialog();
+                    dialog.Filter = string.Format("{0}|*.{1}", Common.Properties.Resources.OpenDialog_UDVProject, "udv");
+                    bool? bResult_UDV = dialog.ShowDialog();
+                    if (bResult_UDV == true)
+                    {
+                        filename = dialog.FileName;
+                    }
+                }
+
+                if (mc.Pro == null)
+                {
+                    free = true;
+                }
+                else if (mw.ShowMsgBox(Common.Properties.Resources.Quest_IndependentUDV, Enum_MessageBoxButton.YesNo) == Enum_MessageBoxResult.No)
+                {
+                    free = true;
+                }
+
+                mc.UDVProjectCreate(filename, free);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.udv_prj_rmv)
+            {
+                if (mc.UDV == null)
+                {
+                    return;
+                }
+
+                if (mc.UDV.Independent)
+                {
+                    //独立界面 相当于关闭程序
+                    mc.CloseProject();
+                }
+                else
+                {
+                    //非独立界面 返回到普通的编程界面
+                    mc.UDVProjectRemove();
+                }
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.udv_scn_new)
+            {
+                if (mc.UDV == null)
+                {
+                    return;
+                }
+
+                {
+                    mc.udvscreendialog.Core = new UDVScreen(mc.UDV as UDVProject);
+                    mc.udvscreendialog.IsNew = true;
+                    mc.udvscreendialog.AllocUniqueId(0);
+                    mc.udvscreendialog.NewName = string.Empty;
+                    mc.udvscreendialog.AllocUniqueName();
+                    mw.DialogEnter(mc.udvscreendialog, true);
+                }
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.udv_win_new)
+            {
+                if (mc.UDV == null)
+                {
+                    return;
+                }
+
+                {
+                    mc.udvscreendialog.Core = new UDVWindow(mc.UDV as UDVProject);
+                    mc.udvscreendialog.IsNew = true;
+                    mc.udvscreendialog.AllocUniqueId(0);
+                    mc.udvscreendialog.NewName = string.Empty;
+                    mc.udvscreendialog.AllocUniqueName();
+
+                    mw.DialogEnter(mc.udvscreendialog, true);
+                }
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.udv_hst)
+            {
+                if (mc.UDV == null)
+                {
+                    return;
+                }
+
+                mc.udvhistorydialog.OldCore = null;
+
+                mc.udvhistorydialog.Core = new UDVHistory();
+                mw.DialogEnter(mc.udvhistorydialog, true);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.udv_bitalert)
+            {
+                if (mc.UDV == null)
+                {
+                    return;
+                }
+
+                if (mc.udvbitalertdialog == null)
+                {
+                    mc.udvbitalertdialog = new View.UDVs.Alerts.Dialogs.UDVBitAlertDialog();
+                }
+
+                mc.udvbitalertdialog.OldCore = null;
+                mc.udvbitalertdialog.Core = new UDVBitAlert();
+                mc.udvbitalertdialog.IsNew = true;
+                mw.DialogEnter(mc.udvbitalertdialog, true);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.udv_cmpalert)
+            {
+                if (mc.UDV == null)
+                {
+                    return;
+                }
+
+                if (mc.udvcmpalertdialog == null)
+                {
+                    mc.udvcmpalertdialog = new View.UDVs.Alerts.Dialogs.UDVCmpAlertDialog();
+                }
+
+                mc.udvcmpalertdialog.OldCore = null;
+                mc.udvcmpalertdialog.Core = new UDVCmpAlert();
+                mc.udvcmpalertdialog.IsNew = true;
+                mw.DialogEnter(mc.udvcmpalertdialog, true);
+                return;
+            }
+            if (cmd.E == Enum_MUICommand.udv_disalert)
+            {
+                if (mc.UDV == null)
+                {
+                    return;
+                }
+
+                if (mc.udvdisalertdialog == null)
+                {
+                    mc.udvdisalertdialog = new View.UDVs.Alerts.Dialogs.UDVDisAlertDialog();
+                }
+
+                mc.udvdisalertdialog.OldCore = null;
+                mc.udvdisalertdialog.Core = new UDVDisAlert();
+                mc.udvdisalertdialog.IsNew = true;
+                mw.DialogEnter(mc.udvdisalertdialog, true);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.udv_plg_imp)
+            {
+                //解析文件
+                OpenFileDialog dialog = new OpenFileDialog();
+                // The filter has two entries, one for udv files and one for sr3 files.
+                dialog.Filter = string.Format("{0}|*.{1};{2}|*.{3}", Common.Properties.Resources.OpenDialog_UDVFile, "udv", Common.Properties.Resources.OpenDialog_SR3File, "sr3");
+                bool? bResult = dialog.ShowDialog();
+                if (bResult != true)
+                {
+                    //用户取消了选择
+                    return;
+                }
+                mc.UDVImportAsPlugin(dialog.FileName);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.udv_plg_exc)
+            {
+                if (!(cmd is UDVPluginCommand))
+                {
+                    // Only plugin commands carry a plugin, so any other command with this value is
+                    // ignored.
+                    return;
+                }
+
+                mc.UDVExecutePlugin((cmd as UDVPluginCommand).Plugin);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.udv_exc_iom)
+            {
+                if (mc.UDV == null || mc.UDV.Status == Enum_UDVProjectStatus.Show)
+                {
+                    return;
+                }
+
+                // The screens open in the tab control are remembered before switching to Show.
+                // UDVExitDebugForce reopens them when execution ends.
+                lasteditscreens = mw.MainTab.VisibleItems.Where(delegate (object item)
+                {
+                    return item is IUDVScreen;
+                }).Cast<IUDVScreen>().ToList();
+                mc.UDV.Status = Enum_UDVProjectStatus.Show;
+
+                mw.MainTab.Item_Remove(delegate (object item)
+                {
+                    return item is IUDVScreen;
+                });
+                mw.MainTab.Item_Show(mc.UDV.Execution);
+
+                if (mc.UDV.ShowStatus == Enum_UDVShowStatus.Fullscreen)
+                {
+                    // Full-screen execution remembers the screen project, so ending execution can
+                    // leave full screen again.
+                    mw.FullExecutedUDV = mc.UDV;
+                    mw.IsFullScreenMaximize = true;
+                }
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.udv_exc_rmv)
+            {
+                if (mc.UDV == null || mc.UDV.Status != Enum_UDVProjectStatus.Show)
+                {
+                    return;
+                }
+
+                // Simulation takes precedence: the project counts as monitoring only when it is
+                // not simulating. The stop dialog therefore never offers both.
+                bool simulating = mc.Pro != null && mc.Sim.Status != Enum_SimulateStatus.Stop;
+                bool monitoring = mc.Pro != null && mc.Pro.ProjectStatus == Enum_ProjectStatus.On && !simulating;
+
+                if (simulating || monitoring)
+                {
+                    mc.udvstopdialog.IsSimulating = simulating;
+                    mc.udvstopdialog.IsMonitoring = monitoring;
+                    mc.udvstopdialog.IsStopSimulating = simulating;
+                    mc.udvstopdialog.IsStopMonitoring = monitoring;
+
+                    mw.DialogEnter(mc.udvstopdialog, true);
+                }
+                else
+                {
+                    UDVExitDebugForce();
+                }
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.udv_exc_sim)
+            {
+                // Both calls pass through CanExecute separately. If sim is disabled at that
+                // moment, the screen is still shown without simulation. udv_exc_mon behaves the
+                // same way for monitoring.
+                Execute(mc.GetCommand(Enum_MUICommand.udv_exc_iom));
+                Execute(mc.GetCommand(Enum_MUICommand.sim));
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.udv_exc_mon)
+            {
+                Execute(mc.GetCommand(Enum_MUICommand.udv_exc_iom));
+                Execute(mc.GetCommand(Enum_MUICommand.mon));
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.udv_sys_cfg)
+            {
+                App.MC.UDVProjectSetting(App.MC.UDV);
+                return;
+            }
+
+            #endregion
+
+            #region 运动控制
+
+            if (cmd.E == Enum_MUICommand.mc_bs_lac_add)
+            {
+                ILadderAxis lac = App.MC.Pro.MC.LAC.Create();
+                App.MW.MainTab.Item_Show(lac);
+                return;
+            }
+            if (cmd.E == Enum_MUICommand.mc_bs_ext_add)
+            {
+                App.MC.ShowEtherCATAddDeviceDialog();
+                return;
+            }
+            if (cmd.E == Enum_MUICommand.mc_bs_ext_enb)
+            {
+                if (mc.Pro?.MC?.LBC?.EtherCat == null)
+                {
+                    //如果还没选择EtherCAT主站
+                    return;
+                }
+                // The flag is flipped, and the toggle commands are invalidated so menu check
+                // states follow.
+                mc.Pro.MC.LBC.EtherCat.IsEnable = !mc.Pro.MC.LBC.EtherCat.IsEnable;
+                mc.InvalidateToggleCommands();
+                return;
+            }
+
+            #endregion
+
+            if (cmd.E == Enum_MUICommand.doxGui)
+            {
+                App.FV?.ActivedItem?.ShowDoxygenEditor();
+                return;
+            }
+            if (cmd.E == Enum_MUICommand.lchEzyChk || cmd.E == Enum_MUICommand.lchDepChk)
+            {
+                mw.errorlist.SetDeepThinking(cmd.E == Enum_MUICommand.lchDepChk);
+                // The check runs after compilation as its end action. The error list mode is set
+                // first.
+                mc.Pro.ProgEndToDo = Enum_ProjectProgressEndToDo.PreLchCtlAryChk;
+                mc.Pro.Compile();
+                return;
+            }
+        }
+
+        private List<IUDVScreen> lasteditscreens = new List<IUDVScreen>();
+        /// <summary>
+        /// Leaves full screen if it was entered for execution, removes the execution tab and
+        /// reopens the remembered edit screens. It then sets the status back to Simulate. The
+        /// remembered list is not cleared here; it is replaced on the next execution.
+        /// </summary>
+        public void UDVExitDebugForce()
+        {
+            MainCore mc = App.MC as MainCore;
+            MainWindow mw = App.MW as MainWindow;
+            if (mw.FullExecutedUDV != null)
+            {
+                mw.FullExecutedUDV = null;
+                mw.IsFullScreenMaximize = false;
+            }
+            mw.MainTab.Item_Remove(mc.UDV.Execution);
+            foreach (IUDVScreen scn in lasteditscreens)
+            {//恢复之前的打开视图
+                mw.MainTab.Item_Show(scn);
+            }
+            mc.UDV.Status = Enum_UDVProjectStatus.Simulate;
+        }
+
+        public void GatherFindItem()
+        {
+
+            MainWindow mw = App.MW as MainWindow;
+
+
+            String findStr_ = GatherSelectedWordlizeItem();
+            if (String.IsNullOrEmpty(findStr_) == true)
+            {
+                return;
+            }
+            mw.find.FindTextSet(findStr_);
+            mw.find.FindTextSelectAll();
+
+
+        }
+
+        public void GatherReplaceItem()
+        {
+
+            MainWindow mw = App.MW as MainWindow;
+
+
+            String replStr = GatherSelectedWordlizeItem();
+            if (String.IsNullOrEmpty(replStr) == true)
+            {
+                return;
+            }
+            mw.replace.FindTextSet(replStr);
+            mw.replace.FindTextSelectAll();
+
+
+        }
+
+        /// <summary>
+        /// The sources are tried in a fixed priority. The active alternate ladder view's selection
+        /// comes first. Next is an operand being typed, and reading it also closes the input. Then
+        /// come the selected ladder unit, STL unit and FBD unit. Lines, NopNop units, and variable
+        /// or string FBD units give an empty string. A single-operand unit gives its operand's
+        /// display name; otherwise the instruction type name is returned.
+        /// </summary>
+        public String GatherSelectedWordlizeItem()
+        {
+
+
+            ILadView lv = null;
+
+            if (App.GXW3LV.ActivedItem?.Core != null)
+            {
+                return App.GXW3LV.ActivedItem.Core.GetSelectedText();
+            }
+
+            lv = App.LV.ActivedItem;
+            if ((lv == null) || (lv.Lad == null))
+            {
+                return String.Empty;
+            }
+
+            ILad lad = lv.Lad;
+
+            // is editing:
+            String operand = String.Empty;
+            if (lv.GetAndCloseInputing(out operand))
+            {
+                return operand;
+            }
+
+            if (lad.Select.Selected != null)
+            {
+                ILadUnit selected = lad.Select.Selected;
+                if (selected.Count == 1)
+                {
+                    return selected[0].ShowName;
+                }
+
+                if (selected.IsHLine)
+                {
+                    return String.Empty;
+                }
+                if (selected.IsVLine)
+                {
+                    return String.Empty;
+                }
+                if (selected.Type?.E == Enum_LadUnitType.NopNop)
+                {
+                    return String.Empty;
+                }
+
+                // A multi-operand unit yields its instruction type name instead of an operand.
+                return selected.Type.Name;
+            }
+
+
+            if (lad.Select.SelectedStl != null)
+            {
+                IStlUnit selected = lad.Select.SelectedStl;
+                if (selected.Count == 1)
+                {
+                    return selected[0].ShowName;
+                }
+
+                return selected.Type.Name;
+            }
+
+            if (lad.Select.SelectedFbd != null)
+            {
+                IFbdUnit selected = lad.Select.SelectedFbd;
+                {
+                    if (selected.Type?.E == Enum_IFbdUnitType.Variable)
+                    {
+                        return String.Empty;
+                    }
+
+                    if (selected.Type?.E == Enum_IFbdUnitType.NopNop)
+                    {
+                        return String.Empty;
+                    }
+
+                    if (selected.Type?.E == Enum_IFbdUnitType.String)
+                    {
+                        return String.Empty;
+                    }
+
+                    // The first FBD value with a non-empty display name is returned. If all names
+                    // are empty, the result is an empty string.
+                    for (int i = 0; i < selected.Count; i++)
+                    {
+                        IFbdVal item = selected[i];
+                        if (String.IsNullOrEmpty(item.ShowName) == false)
+                        {
+                            return item.ShowName;
+                        }
+                    }
+
+                    return String.Empty;
+                }
+            }
+
+            return String.Empty;
+        }
+
+        /// <summary>
+        /// Carries the target file name for a save into the other format. E returns svr so Execute
+        /// routes it into the save branch, where the type check selects the SSR behaviour. The
+        /// display and gesture members are empty because this command is never shown in a menu or
+        /// toolbar.
+        /// </summary>
+        public class SaveAsSSRCommand : IMCommand
+        {
+            private String filename;
+
+            public SaveAsSSRCommand(String _filename)
+            {
+                this.filename = _filename;
+            }
+
+            public Enum_MUICommand E => Enum_MUICommand.svr;
+            public ImageSource Icon { get => null; set { } }
+            public ImageSource Icon_Dark { get => null; set { } }
+            public String MenuKey { get => String.Empty; set { } }
+            public LangText LangText { get => null; set { } }
+            public LangText ToolTip { get => null; set { } }
+            public LangText FullName { get => null; set { } }
+            public Boolean IsUsed => true;
+            public Boolean IsGroup => false;
+            public Boolean IsSystem => false;
+            public Boolean CanHotKey => false;
+            public Boolean CanPlacedInMenuBar => false;
+            public InputGestureCollection InputGestures => new InputGestureCollection();
+
+            public event EventHandler CanExecuteChanged;
+            public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+
+            public Boolean CanExecute(Object parameter)
+            {
+                return true;
+            }
+
+            public void Execute(Object parameter)
+            {
+            }
+
+            public ImageSource GetIcon()
+            {
+                return null;
+            }
+
+            public String FileName => this.filename;
+        }
+    }
+}

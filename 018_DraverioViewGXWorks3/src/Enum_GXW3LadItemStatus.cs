@@ -1,0 +1,30 @@
+using Binarys = Draverio.Common.Binarys;
+
+namespace Draverio.View.GXWorks3
+{
+    /// <summary>
+    /// Single-bit flags that can be OR-combined for one cell. Each value equals the same-named
+    /// member of Enum_GXW3FrameworkImage.
+    /// </summary>
+    public enum Enum_GXW3LadItemStatus : int
+    {
+        None = 0,
+        HorizontalLine = 0x00000001,
+        VerticalLine = 0x00000002,
+        ContinueBegin = 0x00000004,
+        ContinueEnd = 0x00000008,
+
+        Contact = 0x00000010,
+        Coil = 0x00000020,
+        BoxName = 0x00000040,
+        BoxItem = 0x00000080,
+
+        Pointer = 0x00000100,
+        Step = 0x00000200,
+        OutputLabel = 0x00000400,
+
+        BorderRight = 0x00001000,
+        BorderBottom = 0x00002000,
+        VerticalLineUp = 0x00080000,
+    }
+}

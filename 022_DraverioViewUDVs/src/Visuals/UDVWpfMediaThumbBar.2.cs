@@ -1,0 +1,37 @@
+using System;
+
+namespace Draverio.View.UDVs.Visuals
+{
+    /// <summary>
+    /// 媒体进度条的 Drag 事件 handler
+    /// </summary>
+    /// <param name="sender"></param>
+    /// <param name="e"></param>
+    public delegate void UDVWpfMediaThumbBarDragEventHandler(Object sender, UDVWpfMediaThumbBarDragEventArgs e);
+
+    /// <summary>
+    /// 模拟模式
+    /// </summary>
+    public enum Enum_RouteSimulateMode
+    {
+        /// <summary>
+        /// 不进行虚拟执行
+        /// </summary>
+        None,
+
+        /// <summary>
+        /// 当路劲类型为 GCode 时，进行 GCode 执行数据推送
+        /// </summary>
+        GCode,
+
+        /// <summary>
+        /// 当路劲类型为 Jog 时，进行 Jog 执行数据推送
+        /// </summary>
+        Jog,
+
+        /// <summary>
+        /// 当路劲类型为 Theme 时，进行 Theme 执行数据推送
+        /// </summary>
+        Theme,
+    }
+}

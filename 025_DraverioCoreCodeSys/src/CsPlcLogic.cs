@@ -1,0 +1,11 @@
+using Draverio.Common.Programs.CodeSys;
+
+namespace Draverio.Core.CodeSys
+{
+    /// <summary>
+    /// Empty class that implements ICsPlcLogic with no members of its own.
+    /// </summary>
+    public class CsPlcLogic : ICsPlcLogic
+    {
+    }
+}

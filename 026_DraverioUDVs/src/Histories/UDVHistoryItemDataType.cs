@@ -1,0 +1,48 @@
+using Draverio.Common;
+using Draverio.Common.UDVs.Histories;
+using System;
+
+namespace Draverio.UDVs.Histories
+{
+    public class UDVHistoryItemDataType : IUDVHistoryItemDataType
+    {
+        Enum_UDVHistoryItemDataType e;
+
+        public static Enum_UDVHistoryItemDataType ConvertIfOperands(Enum_UDVHistoryItemDataType e0, Enum_UDVHistoryItemDataType e1)
+        {
+            // Unknow is checked before CannotConvert, so Unknow with CannotConvert gives Unknow.
+            if (e0 == Enum_UDVHistoryItemDataType.Unknow || e1 == Enum_UDVHistoryItemDataType.Unknow) { return Enum_UDVHistoryItemDataType.Unknow; }
+            if (e0 == Enum_UDVHistoryItemDataType.CannotConvert || e1 == Enum_UDVHistoryItemDataType.CannotConvert) { return Enum_UDVHistoryItemDataType.CannotConvert; }
+            // Signed wins over unsigned: one Int8..Int32 operand makes the result Int32 even if
+            // the other is UInt32. This check must stay before the unsigned one.
+            if (e0 == Enum_UDVHistoryItemDataType.Int8 || e0 == Enum_UDVHistoryItemDataType.Int16 || e0 == Enum_UDVHistoryItemDataType.Int32 ||
+                e1 == Enum_UDVHistoryItemDataType.Int8 || e1 == Enum_UDVHistoryItemDataType.Int16 || e1 == Enum_UDVHistoryItemDataType.Int32)
+            {
+                return Enum_UDVHistoryItemDataType.Int32;
+            }
+            if (e0 == Enum_UDVHistoryItemDataType.UInt8 || e0 == Enum_UDVHistoryItemDataType.UInt16 || e0 == Enum_UDVHistoryItemDataType.UInt32 ||
+                e1 == Enum_UDVHistoryItemDataType.UInt8 || e1 == Enum_UDVHistoryItemDataType.UInt16 || e1 == Enum_UDVHistoryItemDataType.UInt32)
+            {
+                return Enum_UDVHistoryItemDataType.UInt32;
+            }
+
+            // Reached when neither operand is a listed integer type, for example String with
+            // String.
+            return Enum_UDVHistoryItemDataType.String;
+        }
+
+        public UDVHistoryItemDataType(Enum_UDVHistoryItemDataType _e)
+        {
+            e = _e;
+        }
+
+        public override string ToString()
+        {
+            // The lookup key is "UDV.DataType." plus the enum member name, so renaming a member
+            // changes the key. A missing entry gives null.
+            return ((object)App.LS["UDV.DataType." + e.ToString()])?.ToString();
+        }
+
+        public Enum_UDVHistoryItemDataType E { get { return e; } }
+    }
+}

@@ -1,0 +1,28 @@
+using Draverio.Common.UDVs.Objects;
+using Draverio.GCode.Objects;
+using Draverio.UDVs.Files;
+using Draverio.UDVs.Medias;
+
+
+using Draverio.Common.Converters.Objects;
+using QList = Draverio.Common.Collection.QList;
+using Draverio.Common.Xml;
+using System.Windows;
+using Draverio.Common.UDVs;
+using Source = Draverio.UDVs.Ress.QRes_UDVs;
+
+
+namespace Draverio.UDVs.Objects
+{
+    /// <summary>
+    /// Marker error type with no state of its own; it exists only to implement IUDVError.
+    /// </summary>
+    public class UDVError : IUDVError
+    {
+        
+        #region コンストラクタ
+        
+        public UDVError() { }
+        #endregion
+    }
+}

@@ -1,0 +1,214 @@
+using Draverio.Common;
+using Draverio.Common.UDVs.Plugins;
+using Draverio.Files.SR3;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Windows.Media;
+using System.Xml.Linq;
+
+namespace Draverio.UDVs.Plugins
+{
+    /// <summary>
+    /// 插件对象
+    /// </summary>
+    public class UDVPlugin : IUDVPlugin
+    {
+        /// <summary>
+        /// Version defaults to the application version until a plugin file supplies one.
+        /// </summary>
+        public UDVPlugin(string _filename)
+        {
+            filename = _filename;
+            version = App.Version_App;
+        }
+
+        #region FIELDS
+
+        /// <summary>
+        /// 文件名.
+        /// </summary>
+        private string filename;
+        /// <summary>
+        /// 版本.
+        /// </summary>
+        private Common.Version version;
+        private string name;
+        private string name_en;
+        private string comment;
+        private string comment_en;
+        private ImageSource icon;
+        private bool independent;
+
+        #endregion FIELDS
+
+        /// <summary>
+        /// Opens the plugin package without loading it as a project and reads each attached plugin
+        /// file. Any failure is only logged, so the plugin can keep null names and icon.
+        /// </summary>
+        public void Load()
+        {
+            var loader = new SR3ProjectLoader() { NotLoadProject = true };
+            var progress = new UDVPluginLoadProgress();
+            var files = new List<Common.Files.FileAttached>();
+            try
+            {
+                //加载项目。
+                var preloaded = loader.SecurityPreload(filename, progress, files);
+                // Load1 has to run before the attached files are read; the files list passed to
+                // the preload is only inspected after this call.
+                loader.Load1(preloaded, progress);
+
+                //加载插件文件
+                foreach (var file in files)
+                {
+                    if (file.E == Common.Files.Enum_FileAttached.UDVPluginFile)
+                    {
+                        LoadUDVFile(file.Filename);
+                    }
+                }
+
+                //转为结果：
+                loader.Load2(preloaded);
+            }
+            catch (Exception err)
+            {
+                // Errors are swallowed here, so callers such as the manager's collection handler
+                // continue with the next plugin.
+                App.Log.WriteLine(err.Message);
+                App.Log.WriteLine(err.StackTrace);
+            }
+        }
+
+        public void LoadUDVFile(string filename)
+        {
+            var unzipdir = Path.GetDirectoryName(filename);
+            var xdoc = XDocument.Load(filename);
+            var xroot = xdoc.Root;
+            var xdefs = xroot.Element("DefaultProperties");
+            // Throws a NullReferenceException when Datas or UDVProject is missing; Load catches it
+            // and logs it.
+            var xdata = xroot.Element("Datas").Element("UDVProject");
+            var iconurl = string.Empty;
+            foreach (var xpro in xdata.Elements())
+            {
+                switch (xpro.Name.LocalName)
+                {
+                    case "Version":
+                        version = Common.Version.Parse(xpro.Value);
+                        break;
+
+                    case "Name":
+                        name = xpro.Value;
+                        break;
+
+                    case "Comment":
+                        comment = xpro.Value;
+                        break;
+
+                    case "IconUrl":
+                        iconurl = xpro.Value;
+                        break;
+
+                    case "Independent":
+                        // bool.Parse accepts only "True" or "False", ignoring case; any other text
+                        // throws and ends the whole load.
+                        independent = bool.Parse(xpro.Value);
+                        break;
+
+                    default:
+                        break;
+                }
+            }
+
+            //icon
+            App.MW.DispatcherInvoke(() =>
+            {
+                // The icon is an ImageSource, so it is built on the main window's dispatcher
+                // thread.
+                this.icon = UDVProject.LoadIconFromUrl(iconurl, unzipdir);
+            });
+
+        }
+        #region IPLUGIN
+
+        public string Filename { get => filename; set => filename = value; }
+        public Common.Version Version { get => version; set => version = value; }
+        public string Name => name;
+        public string Name_En => name_en;
+        public string Comment => comment;
+        public string Comment_En => comment_en;
+        public ImageSource Icon => icon;
+        public bool Independent => independent;
+        #endregion IPLUGIN
+
+    }
+
+    /// <summary>
+    /// 插件命令
+    /// </summary>
+    public class UDVPluginCommand : Common.UI.MCommand
+    {
+        /// <summary>
+        /// The icon is copied once at construction time; a later change to the plugin's Icon is not
+        /// reflected.
+        /// </summary>
+        public UDVPluginCommand(IUDVPlugin _plugin) : base(Common.UI.Enum_MUICommand.Custom)
+        {
+            this.plugin = _plugin;
+
+            this.Icon = plugin.Icon;
+
+            UpdateLanguage();
+        }
+
+
+
+        private IUDVPlugin plugin;
+
+        public IUDVPlugin Plugin
+        {
+            get
+            {
+                return plugin;
+            }
+        }
+
+        public void UpdateLanguage()
+        {
+            // When Lang is 1 the plain Name and Comment are shown; for any other value the _En
+            // fields are used.
+            if (App.LS.Lang == 1)
+            {
+                this.LangText = new Common.Langs.LangText(plugin.Name);
+                this.FullName = new Common.Langs.LangText(plugin.Name);
+                this.ToolTip = new Common.Langs.LangText(plugin.Comment);
+            }
+            else
+            {
+                this.LangText = new Common.Langs.LangText(plugin.Name_En);
+                this.FullName = new Common.Langs.LangText(plugin.Name_En);
+                this.ToolTip = new Common.Langs.LangText(plugin.Comment_En);
+
+            }
+        }
+    }
+
+    /// <summary>
+    /// Minimal progress sink that only stores the last value set.
+    /// </summary>
+    public class UDVPluginLoadProgress : Common.IProjectWritableProgress
+    {
+        private double value;
+
+        public double GetValue()
+        {
+            return value;
+        }
+
+        public void SetValue(double value)
+        {
+            this.value = value;
+        }
+    }
+}

@@ -1,0 +1,33 @@
+using Draverio.Common.Params;
+using System.Collections.Generic;
+
+namespace Draverio.Core.Params
+{
+	//
+	// IO 信号反转模式
+	public class IOReverse : IIOReverse
+	{
+		private Enum_IOReverse e;
+
+		public override string ToString()
+		{
+			switch (this.e)
+			{
+				case Enum_IOReverse.RepresentationAdd: return "+";
+				case Enum_IOReverse.RepresentationMinus: return "-";
+			}
+			// Other modes fall back to the type name.
+			return base.ToString();
+		}
+
+		public Enum_IOReverse E { get { return this.e; } }
+
+		//
+		// Static
+		public static readonly List<IOReverse> List = new List<IOReverse>()
+		{
+			new IOReverse(){ e = Enum_IOReverse.RepresentationAdd },
+			new IOReverse(){ e = Enum_IOReverse.RepresentationMinus },
+		};
+	}
+}

@@ -1,0 +1,15 @@
+using Draverio.Common;
+
+namespace Draverio.Core.Progresses
+{
+    /// <summary>
+    /// Holds no state and implements no progress interface.
+    /// </summary>
+    public class DownloadProgress
+    {
+        public DownloadProgress()
+        {
+
+        }
+    }
+}

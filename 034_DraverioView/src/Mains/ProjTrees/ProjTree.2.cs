@@ -1,0 +1,378 @@
+using Draverio.Common;
+using Draverio.Common.Mains.ProjTrees;
+using Draverio.Common.Properties;
+using Draverio.Common.UI;
+using Draverio.Common.UI.EventArgs;
+using Draverio.Common.UI.TreeViews;
+
+using System.ComponentModel;
+
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+
+namespace Draverio.View.Mains.ProjTrees
+{
+    public partial class ProjTree : UserControl, Draverio.Dock.IMDockContent, INotifyPropertyChanged
+    {
+        /// <summary>
+        /// Creates each top-level group only while its field is null, so calling this again keeps
+        /// existing entries and their children. Only the main program, subroutine, function block,
+        /// structured-text and reference groups get a ProjTreeFolder as Data; the others keep
+        /// whatever Data the ProjTreeItem constructor leaves.
+        /// </summary>
+        protected void MakeSureEntriesNotNull()
+        {
+            if (prjentry == null)
+            {
+                prjentry = new ProjTreeItem(Enum_ProjTreeItem.create, Enum_ProjTreeFolder.prj, Draverio.Common.Properties.Resources.Project);
+                prjentry.View = new MTreeCore(null);
+            }
+            if (prgentry == null)
+            {
+                prgentry = new ProjTreeItem(Enum_ProjTreeItem.create, Enum_ProjTreeFolder.prg, Draverio.Common.Properties.Resources.Program);
+                prgentry.View = new MTreeCore(null);
+            }
+            if (mainentry == null)
+            {
+                mainentry = new ProjTreeItem(Enum_ProjTreeItem.create, Enum_ProjTreeFolder.main, Draverio.Common.Properties.Resources.MainProgram);
+                mainentry.Data = new ProjTreeFolder(mainentry, Draverio.Common.Properties.Resources.MainProgram);
+                mainentry.View = new MTreeCore(null);
+            }
+            if (sbrentry == null)
+            {
+                sbrentry = new ProjTreeItem(Enum_ProjTreeItem.create, Enum_ProjTreeFolder.sbr, Draverio.Common.Properties.Resources.SubProgram);
+                sbrentry.Data = new ProjTreeFolder(sbrentry, Draverio.Common.Properties.Resources.SubProgram);
+                sbrentry.View = new MTreeCore(null);
+            }
+            if (fbkentry == null)
+            {
+                fbkentry = new ProjTreeItem(Enum_ProjTreeItem.create, Enum_ProjTreeFolder.fbk, Draverio.Common.Properties.Resources.FuncBlock);
+                fbkentry.Data = new ProjTreeFolder(fbkentry, Draverio.Common.Properties.Resources.FuncBlock);
+                fbkentry.View = new MTreeCore(null);
+            }
+            if (stentry == null)
+            {
+                stentry = new ProjTreeItem(Enum_ProjTreeItem.create, Enum_ProjTreeFolder.stc, Draverio.Common.Properties.Resources.STBlock);
+                stentry.Data = new ProjTreeFolder(stentry, Draverio.Common.Properties.Resources.STBlock);
+                stentry.View = new MTreeCore(null);
+            }
+            if (refentry == null)
+            {
+                refentry = new ProjTreeItem(Enum_ProjTreeItem.create, Enum_ProjTreeFolder.lib, Draverio.Common.Properties.Resources.Reference);
+                refentry.Data = new ProjTreeFolder(refentry, Draverio.Common.Properties.Resources.Reference);
+                refentry.View = new MTreeCore(null);
+            }
+            if (mbsentry == null)
+            {
+                mbsentry = new ProjTreeItem(Enum_ProjTreeItem.create, Enum_ProjTreeFolder.mbs, Draverio.Common.Properties.Resources.Modbus);
+                mbsentry.View = new MTreeCore(null);
+            }
+            if (sdombsentry == null)
+            {
+                sdombsentry = new ProjTreeItem(Enum_ProjTreeItem.create, Enum_ProjTreeFolder.sdo, Draverio.Common.Properties.Resources.Modbus_SDO);
+                sdombsentry.View = new MTreeCore(null);
+            }
+            // The three G-code entries all use Enum_ProjTreeFolder.mcg and an empty name, so the
+            // folder kind alone cannot tell them apart; only the field holding each one does.
+            if (mc_gcodeentry == null)
+            {
+                mc_gcodeentry = new ProjTreeItem(Enum_ProjTreeItem.create, Enum_ProjTreeFolder.mcg, string.Empty);
+                mc_gcodeentry.View = new MTreeCore(null);
+            }
+            if (mc_gcodelocalentry == null)
+            {
+                mc_gcodelocalentry = new ProjTreeItem(Enum_ProjTreeItem.create, Enum_ProjTreeFolder.mcg, string.Empty);
+                mc_gcodelocalentry.View = new MTreeCore(null);
+            }
+            if (mc_gcoderemoteentry == null)
+            {
+                mc_gcoderemoteentry = new ProjTreeItem(Enum_ProjTreeItem.create, Enum_ProjTreeFolder.mcg, string.Empty);
+                mc_gcoderemoteentry.View = new MTreeCore(null);
+            }
+            // The operator-screen groups also start with an empty name; each has its own folder
+            // kind.
+            if (udv_prjentry == null)
+            {
+                udv_prjentry = new ProjTreeItem(Enum_ProjTreeItem.create, Enum_ProjTreeFolder.udvprj, string.Empty);
+                udv_prjentry.View = new MTreeCore(null);
+            }
+            if (udv_srnentry == null)
+            {
+                udv_srnentry = new ProjTreeItem(Enum_ProjTreeItem.create, Enum_ProjTreeFolder.udvscn, string.Empty);
+                udv_srnentry.View = new MTreeCore(null);
+            }
+            if (udv_wndentry == null)
+            {
+                udv_wndentry = new ProjTreeItem(Enum_ProjTreeItem.create, Enum_ProjTreeFolder.udvwnd, string.Empty);
+                udv_wndentry.View = new MTreeCore(null);
+            }
+            if (udv_hisentry == null)
+            {
+                udv_hisentry = new ProjTreeItem(Enum_ProjTreeItem.create, Enum_ProjTreeFolder.udvhis, string.Empty);
+                udv_hisentry.View = new MTreeCore(null);
+            }
+            if (udv_altentry == null)
+            {
+                udv_altentry = new ProjTreeItem(Enum_ProjTreeItem.create, Enum_ProjTreeFolder.udvalt, string.Empty);
+                udv_altentry.View = new MTreeCore(null);
+            }
+
+        }
+
+        /// <summary>
+        /// Builds the default tree menu plus five menus kept in fields. Every menu gets its own
+        /// MenuItem instances, even for the same command, because a WPF MenuItem can have only one
+        /// parent.
+        /// </summary>
+        protected void InitializeCommands()
+        {
+            ContextMenu ctx;
+            ctx = new ContextMenu()
+            {
+                Focusable = false
+            };
+            // Only the default menu gets this Opened handler; the menus built further down are not
+            // hooked to it.
+            ctx.Opened += OnTreeContextMenuOpened;
+            ctxmenu_default = ctx;
+
+            // The Add item carries a command as well as a submenu. WPF disables a MenuItem whose
+            // command cannot execute, so when nnstructureadd's CanExecute is false the whole Add
+            // submenu is unreachable.
+            mi_add = new MenuItem()
+            {
+                Command = App.MC.GetCommand(Enum_MUICommand.nnstructureadd ),
+            };
+            // This separator is kept in a field, unlike the one before the property item, so it
+            // can still be reached after the menu is built.
+            sp_add = new Separator();
+            mi_add_program = new MenuItem()
+            {
+                Command = App.MC.GetCommand(Enum_MUICommand.nnadd_program),
+            };
+            mi_add_network = new MenuItem()
+            {
+                Command = App.MC.GetCommand(Enum_MUICommand.nnadd_network),
+            };
+            mi_add_funcblock = new MenuItem()
+            {
+                Command = App.MC.GetCommand(Enum_MUICommand.nnadd_funcblock),
+            };
+            mi_add_stblock = new MenuItem()
+            {
+                Command = App.MC.GetCommand(Enum_MUICommand.nnadd_stblock),
+            };
+            mi_add_modbus = new MenuItem()
+            {
+                Command = App.MC.GetCommand(Enum_MUICommand.nnadd_modbus),
+            };
+            mi_add_sdo_modbus = new MenuItem()
+            {
+                Command = App.MC.GetCommand(Enum_MUICommand.nnadd_sdo),
+            };
+            mi_add_folder = new MenuItem()
+            {
+                Command = App.MC.GetCommand(Enum_MUICommand.nnadd_pftfolder),
+            };
+            mi_add_udv_screen = new MenuItem()
+            {
+                Command = App.MC.GetCommand(Enum_MUICommand.nnadd_udv_screen),
+            };
+            mi_add_udv_window = new MenuItem()
+            {
+                Command = App.MC.GetCommand(Enum_MUICommand.nnadd_udv_window),
+            };
+            mi_add_udv_history = new MenuItem()
+            {
+                Command = App.MC.GetCommand(Enum_MUICommand.nnadd_udv_history),
+            };
+            mi_add_udv_bitalert = new MenuItem()
+            {
+                Command = App.MC.GetCommand(Enum_MUICommand.nnadd_udv_alert_bit),
+            };
+            mi_add_udv_cmpalert = new MenuItem()
+            {
+                Command = App.MC.GetCommand(Enum_MUICommand.nnadd_udv_alert_cmp),
+            };
+            mi_add_udv_disalert = new MenuItem()
+            {
+                Command = App.MC.GetCommand(Enum_MUICommand.nnadd_udv_alert_dis),
+            };
+            mi_add_mc_plcaxis = new MenuItem()
+            {
+                Command = App.MC.GetCommand(Enum_MUICommand.mcadd_plcaxis),
+            };
+            // The order of these Add calls is the order shown in the submenu.
+            mi_add.Items.Add(mi_add_program);
+            mi_add.Items.Add(mi_add_network);
+            mi_add.Items.Add(mi_add_funcblock);
+            mi_add.Items.Add(mi_add_stblock);
+            mi_add.Items.Add(mi_add_modbus);
+            mi_add.Items.Add(mi_add_sdo_modbus);
+            mi_add.Items.Add(mi_add_folder);
+            mi_add.Items.Add(mi_add_udv_screen);
+            mi_add.Items.Add(mi_add_udv_window);
+            mi_add.Items.Add(mi_add_udv_history);
+            mi_add.Items.Add(mi_add_udv_bitalert);
+            mi_add.Items.Add(mi_add_udv_cmpalert);
+            mi_add.Items.Add(mi_add_udv_disalert);
+            mi_add.Items.Add(mi_add_mc_plcaxis);
+            ctx.Items.Add(mi_add);
+            ctx.Items.Add(sp_add);
+            ctx.Items.Add(new MenuItem()
+            {
+                Command = App.MC.GetCommand(Enum_MUICommand.projcut),
+            });
+            ctx.Items.Add(new MenuItem()
+            {
+                Command = App.MC.GetCommand(Enum_MUICommand.projcopy),
+            });
+            ctx.Items.Add(new MenuItem()
+            {
+                Command = App.MC.GetCommand(Enum_MUICommand.projpaste),
+            });
+            ctx.Items.Add(new MenuItem()
+            {
+                Command = App.MC.GetCommand(Enum_MUICommand.nnparameter),
+            });
+            ctx.Items.Add(new MenuItem()
+            {
+                Command = App.MC.GetCommand(Enum_MUICommand.nndelete),
+            });
+            ctx.Items.Add(new Separator());
+            ctx.Items.Add(new MenuItem()
+            {
+                Command = App.MC.GetCommand(Enum_MUICommand.nnproperty),
+            });
+
+            // All bindings share one Executed and one CanExecute handler, so those handlers have
+            // to branch on the command. Of the Add submenu commands, only nnadd_pftfolder is bound
+            // on this control. The rest bubble up to ancestors, and a command with no binding on
+            // the route stays disabled.
+            this.CommandBindings.Add(new CommandBinding(
+                App.MC.GetCommand(Enum_MUICommand.projcut),
+                CommandBinding_Executed,
+                CommandBinding_CanExecute));
+            this.CommandBindings.Add(new CommandBinding(
+                App.MC.GetCommand(Enum_MUICommand.projcopy),
+                CommandBinding_Executed,
+                CommandBinding_CanExecute));
+            this.CommandBindings.Add(new CommandBinding(
+                App.MC.GetCommand(Enum_MUICommand.projpaste),
+                CommandBinding_Executed,
+                CommandBinding_CanExecute));
+            this.CommandBindings.Add(new CommandBinding(
+                App.MC.GetCommand(Enum_MUICommand.nnparameter),
+                CommandBinding_Executed,
+                CommandBinding_CanExecute));
+            this.CommandBindings.Add(new CommandBinding(
+                App.MC.GetCommand(Enum_MUICommand.nndelete),
+                CommandBinding_Executed,
+                CommandBinding_CanExecute));
+            this.CommandBindings.Add(new CommandBinding(
+                App.MC.GetCommand(Enum_MUICommand.nnproperty),
+                CommandBinding_Executed,
+                CommandBinding_CanExecute));
+            this.CommandBindings.Add(new CommandBinding(
+                App.MC.GetCommand(Enum_MUICommand.nnstructureadd),
+                CommandBinding_Executed,
+                CommandBinding_CanExecute));
+            this.CommandBindings.Add(new CommandBinding(
+                App.MC.GetCommand(Enum_MUICommand.nnadd_pftfolder),
+                CommandBinding_Executed,
+                CommandBinding_CanExecute));
+            // nninstadd only appears in ctxmenu_inst, but it is bound here on the control so that
+            // menu's item can execute.
+            this.CommandBindings.Add(new CommandBinding(
+                App.MC.GetCommand(Enum_MUICommand.nninstadd),
+                CommandBinding_Executed,
+                CommandBinding_CanExecute));
+            // The default menu is attached to the tree before the ctx variable is reused. The
+            // later menus are only stored in fields.
+            UI_Tree.ContextMenu = ctx;
+
+            ctx = new ContextMenu()
+            {
+                Focusable = false
+            };
+            ctx.Items.Add(new MenuItem()
+            {
+                Command = App.MC.GetCommand(Enum_MUICommand.nncompile),
+            });
+            // The library folder menu offers only the compile command.
+            ctxmenu_libraryfolder = ctx;
+
+            ctx = new ContextMenu()
+            {
+                Focusable = false
+            };
+            ctx.Items.Add(new MenuItem()
+            {
+                Command = App.MC.GetCommand(Enum_MUICommand.nnparameter),
+            });
+            ctxmenu_library = ctx;
+
+            ctx = new ContextMenu()
+            {
+                Focusable = false
+            };
+            ctx.Items.Add(new MenuItem()
+            {
+                Command = App.MC.GetCommand(Enum_MUICommand.nnsyncslavemaste),
+            });
+            ctx.Items.Add(new MenuItem()
+            {
+                Command = App.MC.GetCommand(Enum_MUICommand.nnopenslavemastereng),
+            });
+            ctx.Items.Add(new MenuItem()
+            {
+                Command = App.MC.GetCommand(Enum_MUICommand.nnopenslavemasteretg),
+            });
+            ctx.Items.Add(new MenuItem()
+            {
+                Command = App.MC.GetCommand(Enum_MUICommand.nnproperty),
+            });
+            // The EtherCAT master menu ends with the same property command as the default menu,
+            // but in a separate MenuItem.
+            ctxmenu_ethercatmaste = ctx;
+
+            ctx = new ContextMenu()
+            {
+                Focusable = false
+            };
+            ctx.Items.Add(new MenuItem()
+            {
+                Command = App.MC.GetCommand(Enum_MUICommand.nnparameter),
+            });
+            ctx.Items.Add(new MenuItem()
+            {
+                Command = App.MC.GetCommand(Enum_MUICommand.nnproperty),
+            });
+            ctxmenu_ethercatslave = ctx;
+
+            ctx = new ContextMenu()
+            {
+                Focusable = false
+            };
+            ctx.Items.Add(new MenuItem()
+            {
+                Command = App.MC.GetCommand(Enum_MUICommand.nninstadd),
+            });
+            ctxmenu_inst = ctx;
+
+        }
+
+        /// <summary>
+        /// Freezes the tree while the instruction entries are rebuilt. Afterwards the tree takes
+        /// this control's IsFreeze value rather than plain false, so a freeze requested on the
+        /// control stays in effect.
+        /// </summary>
+        public void InitializeInstructions()
+        {
+            UI_Tree.IsFreeze = true;
+            _InitializeInstructions();
+            UI_Tree.IsFreeze = IsFreeze;
+        }
+    }
+}

@@ -1,0 +1,29 @@
+using System.Windows;
+using System.Windows.Controls;
+using Draverio.Common;
+using Draverio.Common.App;
+using Draverio.Common.Programs.Ladders;
+using Draverio.Common.UI;
+
+namespace Draverio.View.Programs.Ladders
+{
+	/// <summary>
+	/// LadCommander ：ICommander 的摘要说明
+	/// </summary>
+	public class LadCommander : IMCommander
+	{
+		public bool CanExecute(IMCommand cmd)
+		{
+			// Commands are disabled with no project, under the YkL company style, or when the
+			// active item is not a LadView.
+			if (MC.Pro == null) return false;
+			if (MC.GS.CompanyStyle == Enum_CompanyStyle.YkL) return false;
+			return (LV.ActivedItem as LadView)?.CanExecute(cmd)??false;
+		}
+
+		public void Execute(IMCommand cmd)
+		{
+			(LV.ActivedItem as LadView)?.Execute(cmd);
+		}
+	}
+}

@@ -1,0 +1,46 @@
+namespace Draverio.Translators.Delta
+{
+	/// <summary>
+	/// 台达元件区间
+	/// </summary>
+	public class DeltaRange
+	{
+		private Enum_DeltaValue bas;
+		public Enum_DeltaValue Base
+		{
+			get { return bas; }
+			set { bas = value; }
+		}
+
+		private bool issystem;
+		public bool IsSystem
+		{
+			get { return issystem; }
+			set { issystem = value; }
+		}
+
+		/// <summary>
+		/// Start and Count describe the half-open index span [Start, Start + Count).
+		/// </summary>
+		private int start;
+		public int Start
+		{
+			get { return start; }
+			set { start = value; }
+		}
+
+		private int count;
+		public int Count
+		{
+			get { return count; }
+			set { count = value; }
+		}
+
+		public DeltaRange(Enum_DeltaValue _bas, int _start, int _count)
+		{
+			bas = _bas;
+			start = _start;
+			count = _count;
+		}
+	}
+}

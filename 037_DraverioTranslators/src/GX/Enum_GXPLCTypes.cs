@@ -1,0 +1,10 @@
+namespace Draverio.Translators.GX
+{
+    /// <summary>
+    /// FX2N is the only member, and its value 0 is also the default.
+    /// </summary>
+    public enum Enum_GXPLCTypes
+    {
+        FX2N,
+    }
+}

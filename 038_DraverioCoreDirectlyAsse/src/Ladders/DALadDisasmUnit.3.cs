@@ -1,0 +1,458 @@
+using Draverio.Common.App;
+using Draverio.Common.Collection;
+using Draverio.Common.Convert;
+using Draverio.Common.Programs.Ladders;
+using Draverio.Common.Programs.Values;
+using Draverio.Common.ProjectStructs.Ladders;
+using Draverio.Common.Text;
+using Draverio.Core.DirectlyAsse.Assemblies;
+using Draverio.Core.DirectlyAsse.Disassemblies;
+using Draverio.Core.DirectlyAsse.Programs.Ladders.LadExs;
+using Draverio.Core.DirectlyAsse.Programs.Values;
+using Draverio.Core.DirectlyAsse.Texts;
+using Draverio.Core.Programs.Ladders;
+using Draverio.Core.Programs.Ladders.LadExs;
+using Draverio.Core.Programs.Values;
+using Draverio.Core.Texts;
+using Draverio.Core.Tools;
+using Draverio.Kernel.Collection;
+using Draverio.Kernel.Convert;
+using Draverio.Kernel.Text;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace Draverio.Core.DirectlyAsse.Ladders
+{
+	public partial class DALadDisasmUnit
+	{
+		#region Build 取值可指
+
+		public void BuildSave(DADMemoryStream ms, DADAmulateValue value, DADEntry entry, LadNet net, string output, Enum_IValDataType datatype)
+		{
+			Enum_ILadUnitType enumunittype = Enum_ILadUnitType.__null;
+			string arg0 = null;
+			string arg1 = null;
+			#region
+			// A bit-addressed Bool operand or a Meta access forces the data type to Bool, whatever
+			// the caller passed, and that type then drives every unit choice below.
+			IValAna ana = MC.Pro.VS.GetAna(output);
+			if (ana != null && ana.Error == null)
+			{
+				if (ana.Bas != null && ana.Bas.DefaultDataType?.E == Enum_IValDataType.Bool)
+				{
+					if (ana.Acc != null && ana.Acc.E == Enum_IValAccessType.Bit)
+					{
+						datatype = Enum_IValDataType.Bool;
+					}
+				}
+				if (ana.Acc != null && ana.Acc.E == Enum_IValAccessType.Meta)
+				{
+					datatype = Enum_IValDataType.Bool;
+				}
+			}
+			#endregion
+			switch (value.EnumOper)
+			{
+				case Enum_DAThumb.ADD:
+					#region ADD
+					if (value.Items[1].E == Enum_DADAmulateValue.Integer && value.Items[1].Binary == 1)
+					{
+						if (datatype == Enum_IValDataType.Int)
+						{
+							enumunittype = Enum_ILadUnitType.INCL;
+						}
+						else
+						{
+							enumunittype = Enum_ILadUnitType.INCP;
+						}
+					}
+					else if (value.Items[1].E == Enum_DADAmulateValue.Integer && value.Items[1].Binary == 0xffffffffu)
+					{
+						if (datatype == Enum_IValDataType.Int)
+						{
+							enumunittype = Enum_ILadUnitType.DECL;
+						}
+						else
+						{
+							enumunittype = Enum_ILadUnitType.DECP;
+						}
+					}
+					else if (datatype == Enum_IValDataType.Int) enumunittype = Enum_ILadUnitType.ADDL;
+					else enumunittype = Enum_ILadUnitType.ADDS;
+					break;
+				#endregion
+				case Enum_DAThumb.SUB:
+					#region SUB
+					if (value.Items[1].E == Enum_DADAmulateValue.Integer && value.Items[1].Binary == 1)
+					{
+						if (datatype == Enum_IValDataType.Int)
+						{
+							enumunittype = Enum_ILadUnitType.DECL;
+						}
+						else
+						{
+							enumunittype = Enum_ILadUnitType.DECP;
+						}
+					}
+					else if (datatype == Enum_IValDataType.Int) enumunittype = Enum_ILadUnitType.SUBL;
+					else enumunittype = Enum_ILadUnitType.SUBS;
+					break;
+				#endregion
+				case Enum_DAThumb.MUL:
+					#region MUL
+					if (this.IsUnitOf(Enum_IValDataType.Point)) enumunittype = Enum_ILadUnitType.MULP;
+					else if (datatype == Enum_IValDataType.Double) enumunittype = Enum_ILadUnitType.MULD;
+					else enumunittype = Enum_ILadUnitType.MULL;
+					break;
+				#endregion
+				case Enum_DAThumb.SDIV:
+					#region SDIV
+					if (datatype == Enum_IValDataType.Int) enumunittype = Enum_ILadUnitType.DIVL;
+					else enumunittype = Enum_ILadUnitType.DIVS;
+					break;
+				#endregion
+				case Enum_DAThumb.AND:
+					#region AND
+					// An AND into a Bool output, or into an output that cannot hold the requested
+					// type, becomes SETB; if the output cannot hold Bool either, there is no unit
+					// to build and this throws.
+					if (datatype == Enum_IValDataType.Bool || !this.CanAsDataType(net, output, datatype))
+					{
+						if (this.CanAsDataType(net, output, Enum_IValDataType.Bool)) enumunittype = Enum_ILadUnitType.SETB;
+						else throw new Exception(string.Format("{0}不能作为AND指令（类型{1}）的输出使用。", output, datatype));
+					}
+					else if (datatype == Enum_IValDataType.Int) enumunittype = Enum_ILadUnitType.ANDL;
+					else enumunittype = Enum_ILadUnitType.ANDS;
+					break;
+				#endregion
+				case Enum_DAThumb.ORR:
+					#region OR
+					if (datatype == Enum_IValDataType.Int) enumunittype = Enum_ILadUnitType.ORL;
+					else enumunittype = Enum_ILadUnitType.ORS;
+					break;
+				#endregion
+				case Enum_DAThumb.EOR:
+					#region EOR
+					// XOR with 0xFFFFFFFF flips all 32 bits, so it is shown as a NEG unit; any
+					// other mask stays a plain XOR.
+					if (value.Items[1].E == Enum_DADAmulateValue.Integer && value.Items[1].Binary == 0xfffffffful)
+					{
+						if (datatype == Enum_IValDataType.Int) enumunittype = Enum_ILadUnitType.NEGL;
+						else enumunittype = Enum_ILadUnitType.NEGS;
+					}
+					else
+					{
+						if (datatype == Enum_IValDataType.Int) enumunittype = Enum_ILadUnitType.XORL;
+						else enumunittype = Enum_ILadUnitType.XORS;
+					}
+					break;
+				#endregion
+				case Enum_DAThumb.LSL:
+					#region LSL
+					if (datatype == Enum_IValDataType.Int) enumunittype = Enum_ILadUnitType.SLLL;
+					else enumunittype = Enum_ILadUnitType.SLLS;
+					break;
+				#endregion
+				case Enum_DAThumb.LSR:
+					#region LSR
+					// A right shift applied to a CLZ result becomes a single CLZ unit only when
+					// the CLZ operand resolves to the same symbol as the output; otherwise it
+					// falls through to an ordinary right shift.
+					if (value.Items[0].EnumOper == Enum_DAThumb.CLZ)
+					{
+						arg0 = this.GetValueSymbol(0, value.Items[0].Items[0], entry, net, Enum_IValDataType.Bool);
+						if (output.Equals(arg0))
+						{
+							enumunittype = Enum_ILadUnitType.CLZ;
+							// This break leaves the switch directly, so the SRLL/SRLS choice below
+							// is skipped.
+							break;
+						}
+					}
+					if (datatype == Enum_IValDataType.Int) enumunittype = Enum_ILadUnitType.SRLL;
+					else enumunittype = Enum_ILadUnitType.SRLS;
+					break;
+				#endregion
+				case Enum_DAThumb.MVN:
+					#region MVN
+					if (datatype == Enum_IValDataType.Int) enumunittype = Enum_ILadUnitType.NEGL;
+					else enumunittype = Enum_ILadUnitType.NEGS;
+					break;
+				#endregion
+				case Enum_DAThumb.ADC:
+				case Enum_DAThumb.SBC:
+				case Enum_DAThumb.RSB:
+				case Enum_DAThumb.UDIV:
+				case Enum_DAThumb.ORN:
+				case Enum_DAThumb.BIC:
+				case Enum_DAThumb.ASR:
+					break;
+				default: break;
+			}
+			// Only reached when the operator gave no unit. A Bool store of the integer 0 becomes
+			// RST, of 1 becomes SET, and of anything else becomes SETB.
+			if (enumunittype == Enum_ILadUnitType.__null && datatype == Enum_IValDataType.Bool)
+			{
+				#region
+				if (value.E == Enum_DADAmulateValue.Integer && value.Binary == 0)
+				{
+					enumunittype = Enum_ILadUnitType.RST;
+				}
+				else if (value.E == Enum_DADAmulateValue.Integer && value.Binary == 1)
+				{
+					enumunittype = Enum_ILadUnitType.SET;
+				}
+				else enumunittype = Enum_ILadUnitType.SETB;
+				#endregion
+			}
+			// Any store still unmatched, including ADC, SBC, RSB, UDIV, ORN, BIC and ASR, is shown
+			// as a move of the whole value.
+			if (enumunittype == Enum_ILadUnitType.__null)
+			{
+				#region
+				if (this.IsUnitOf(Enum_IValDataType.Point))
+				{
+					enumunittype = Enum_ILadUnitType.MOVP;
+				}
+				else if (datatype == Enum_IValDataType.Int)
+				{
+					enumunittype = Enum_ILadUnitType.MOVL;
+				}
+				else enumunittype = Enum_ILadUnitType.MOVS;
+				#endregion
+			}
+			switch (enumunittype)
+			{
+				case Enum_ILadUnitType.SETB:
+				case Enum_ILadUnitType.CLZ:
+					#region
+					this.BuildOne(net, enumunittype, output);
+					break;
+				#endregion
+				case Enum_ILadUnitType.SET:
+				case Enum_ILadUnitType.RST:
+					#region
+					// SET and RST always receive the fixed second operand "K1".
+					this.BuildOne(net, enumunittype, output, "K1");
+					break;
+				#endregion
+				case Enum_ILadUnitType.MOVL:
+				case Enum_ILadUnitType.MOVS:
+					arg0 = this.GetValueSymbol(0, value, entry, net, datatype);
+					this.BuildOne(net, enumunittype, arg0, output);
+					break;
+				case Enum_ILadUnitType.MOVP:
+					#region
+					// MOVP resolves its source as Point, replacing the type worked out above.
+					datatype = Enum_IValDataType.Point;
+					arg0 = this.GetValueSymbol(0, value, entry, net, datatype);
+					this.BuildOne(net, enumunittype, arg0, output);
+					break;
+				#endregion
+				case Enum_ILadUnitType.NEGS:
+				case Enum_ILadUnitType.NEGL:
+				case Enum_ILadUnitType.INCL:
+				case Enum_ILadUnitType.INCP:
+				case Enum_ILadUnitType.DECL:
+				case Enum_ILadUnitType.DECP:
+					#region
+					arg0 = this.GetValueSymbol(0, value.Items[0], entry, net, datatype);
+					this.BuildOne(net, enumunittype, arg0, output);
+					break;
+				#endregion
+				case Enum_ILadUnitType.MULP:
+					// MULP resolves both factors as Double even though the unit itself was chosen
+					// because this unit is of Point type.
+					arg0 = this.GetValueSymbol(0, value.Items[0], entry, net, Enum_IValDataType.Double);
+					arg1 = this.GetValueSymbol(1, value.Items[1], entry, net, Enum_IValDataType.Double);
+					this.BuildOne(net, enumunittype, arg0, arg1, output);
+					break;
+				case Enum_ILadUnitType.ANDL:
+				case Enum_ILadUnitType.ANDS:
+				case Enum_ILadUnitType.ORL:
+				case Enum_ILadUnitType.ORS:
+				case Enum_ILadUnitType.XORL:
+				case Enum_ILadUnitType.XORS:
+					#region
+					arg0 = this.GetValueSymbol(0, value.Items[0], entry, net, datatype);
+					arg1 = this.GetValueSymbol(1, value.Items[1], entry, net, datatype);
+					// XOR needs both operands and the output to fit the chosen width; when any of
+					// them does not, the output is shown as SETB, or nothing is built if the
+					// output cannot hold Bool.
+					if (enumunittype == Enum_ILadUnitType.XORS)
+					{
+						if (!this.CanAsDataType(net, arg0, Enum_IValDataType.Double) ||
+							!this.CanAsDataType(net, arg1, Enum_IValDataType.Double) ||
+							!this.CanAsDataType(net, output, Enum_IValDataType.Double))
+						{
+							if (!this.CanAsDataType(net, output, Enum_IValDataType.Bool)) break;
+							this.BuildOne(net, Enum_ILadUnitType.SETB, output);
+							break;
+						}
+					}
+					if (enumunittype == Enum_ILadUnitType.XORL)
+					{
+						if (!this.CanAsDataType(net, arg0, Enum_IValDataType.Int) ||
+							!this.CanAsDataType(net, arg1, Enum_IValDataType.Int) ||
+							!this.CanAsDataType(net, output, Enum_IValDataType.Int))
+						{
+							if (!this.CanAsDataType(net, output, Enum_IValDataType.Bool)) break;
+							this.BuildOne(net, Enum_ILadUnitType.SETB, output);
+							break;
+						}
+					}
+					// True for names made of "S" followed by an integer, such as "S12"; the letter
+					// is matched without regard to case.
+					Func<string, bool> hasana = (name) =>
+					{
+						int sep = 0;
+						if (string.IsNullOrEmpty(name)) return false;
+						if (!name.StartsWith("S", StringComparison.CurrentCultureIgnoreCase)) return false;
+						if (!int.TryParse(name.SafeSub(1), out sep)) return false;
+						return true;
+					};
+					// An operand that resolved to no symbol, or to an "S" name as above, is shown
+					// as SETB on the output instead of a two-operand logic unit.
+					if (string.IsNullOrEmpty(arg0) || string.IsNullOrEmpty(arg1))
+					{
+						this.BuildOne(net, Enum_ILadUnitType.SETB, output);
+						break;
+					}
+					if (hasana(arg0) || hasana(arg1))
+					{
+						this.BuildOne(net, Enum_ILadUnitType.SETB, output);
+						break;
+					}
+					this.BuildOne(net, enumunittype, arg0, arg1, output);
+					break;
+				#endregion
+				case Enum_ILadUnitType.ADDL:
+				case Enum_ILadUnitType.ADDS:
+				case Enum_ILadUnitType.SUBL:
+				case Enum_ILadUnitType.SUBS:
+				case Enum_ILadUnitType.MULD:
+				case Enum_ILadUnitType.MULL:
+				case Enum_ILadUnitType.DIVL:
+				case Enum_ILadUnitType.DIVS:
+				case Enum_ILadUnitType.SLLL:
+				case Enum_ILadUnitType.SLLS:
+				case Enum_ILadUnitType.SRLL:
+				case Enum_ILadUnitType.SRLS:
+					#region
+					arg0 = this.GetValueSymbol(0, value.Items[0], entry, net, datatype);
+					arg1 = this.GetValueSymbol(1, value.Items[1], entry, net, datatype);
+					this.BuildOne(net, enumunittype, arg0, arg1, output);
+					break;
+				#endregion
+				default: break;
+			}
+		}
+
+		/// <summary>
+		/// Arguments fill the unit's operands in order. Extra arguments are ignored, and operands
+		/// with no argument keep their defaults.
+		/// </summary>
+		public void BuildOne(LadNet net, Enum_ILadUnitType enumunittype, params string[] arguments)
+		{
+			LadUnitType type = LadUnitType.Get(enumunittype);
+			LadUnit one = LadUnit.Create(net, type);
+			for (int i = 0; i < one.Count; i++)
+			{
+				if (i >= arguments.Length) break;
+				one[i].Text = arguments[i];
+			}
+			this.one = one;
+			// The unit is stored in this.one before the pulse id, repair and rebuild are applied,
+			// so later reads of this.one see the finished unit.
+			if (this.IsPlsId()) this.one.PlsId = this.plsid;
+			this.one.AnothorRepair();
+			this.one.Rebuild();
+			this.one.Ex?.Load(this.one);
+		}
+
+		/// <summary>
+		/// Replays a clone of the emulator from the instruction after the current one. The first
+		/// call to a polyline routine with more than two items yields one unit, whose operand is
+		/// item 2 resolved as Double. If there is no such call, nothing is built and this.one is
+		/// left unchanged.
+		/// </summary>
+		public void BuildPolar(DADEntry entry, DADAmulate amulate, LadNet net, Enum_ILadUnitType enumunittype)
+		{
+			// Cloning keeps the Spi assignment and the replay from changing the caller's emulator.
+			amulate = amulate.Clone() as DADAmulate;
+			amulate.Spi = this.Spi;
+			List<DADAmulateAction> actions = amulate.Amulate(entry, this.thumbindex + 1, this.thumbcount);
+			var savevalues = actions.Where((_action) => { return _action.E == Enum_DADAmulateAction.Save; }).ToList();
+			var loadvalues = actions.Where((_action) => { return _action.E == Enum_DADAmulateAction.Load; }).ToList();
+			var savecalls = actions.Where((_action) => { return _action.E == Enum_DADAmulateAction.Call; }).ToList();
+			var savecallnames = savecalls.Select((_action) => { return this.GetAddressSymbol(-1, _action.Items[0], entry, net); }).ToList();
+			List<string> values = new List<string>();
+			for (int i = 0; i < savecallnames.Count(); i++)
+			{
+				var n = savecallnames[i];
+				var m = savecalls[i];
+				string o = null;
+				if (n == "_CI_POLYLINEI" || n == "_CI_POLYLINEF")
+				{
+					if (m.Items.Count() > 2)
+					{
+						o = this.GetValueSymbol(0, m.Items[2], entry, net, Enum_IValDataType.Double);
+						this.BuildOne(net, enumunittype, o);
+						// Set again here because BuildOne sets the pulse id only when IsPlsId
+						// holds.
+						if (this.one != null) this.one.PlsId = this.plsid;
+						return;
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Rebuilds a custom call unit. Operand 0 is the call name, and operand i comes from call
+		/// item i + 1, since item 0 is the called address.
+		/// </summary>
+		public void BuildCallm(DADEntry entry, DADAmulate amulate, LadNet net, string callname)
+		{
+			LadUnitType type = LadUnitType.Get(Enum_ILadUnitType._callm);
+			type = type.GetReal(callname) as LadUnitType;
+			amulate = amulate.Clone() as DADAmulate;
+			amulate.Spi = this.Spi;
+			List<DADAmulateAction> actions = amulate.Amulate(entry, this.thumbindex + 1, this.thumbcount);
+			var savevalues = actions.Where((_action) => { return _action.E == Enum_DADAmulateAction.Save; }).ToList();
+			var loadvalues = actions.Where((_action) => { return _action.E == Enum_DADAmulateAction.Load; }).ToList();
+			var savecalls = actions.Where((_action) => { return _action.E == Enum_DADAmulateAction.Call; }).ToList();
+			var savecallnames = savecalls.Select((_action) => { return this.GetAddressSymbol(-1, _action.Items[0], entry, net); }).ToList();
+			List<string> values = new List<string>();
+			// A call to "_callm" is used first and "_callm8" is tried only when there is none.
+			// With neither, the method returns and this.one is left unchanged.
+			int index = savecallnames.IndexOf("_callm");
+			if (index < 0) index = savecallnames.IndexOf("_callm8");
+			if (index < 0) return;
+			var call = savecalls[index];
+			var ctype = type.CTypeFinal;
+			for (int i = 1; i < type.Count; i++)
+			{
+				var cpara = ctype[i];
+				// Parameters are read in order until the first parameter with no C type, so later
+				// parameters stay empty.
+				if (cpara == null) break;
+				var value = this.GetValueSymbol(i, call.Items[i + 1], entry, net, cpara);
+				values.Add(value);
+			}
+			var onenew = LadUnit.Create(net, type);
+			for (int i = 1; i < onenew.Count; i++)
+			{
+				if (i - 1 >= values.Count()) break;
+				onenew[i].Text = values[i - 1];
+			}
+			// Operand 0 is set after the loop because the loop starts at index 1 and never writes
+			// it.
+			onenew[0].Text = callname;
+			// Unlike BuildOne, this unit gets no pulse id, repair, rebuild or extension load.
+			this.one = onenew;
+		}
+		#endregion
+	}
+}

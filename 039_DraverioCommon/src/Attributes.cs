@@ -1,0 +1,78 @@
+using System;
+
+namespace Draverio.Common
+{
+    /// <summary>
+    /// 进度管理器。
+    /// </summary>
+    public interface IProjectProgress
+    {
+        /// <summary>
+        /// 获取值。
+        /// </summary>
+        /// <returns>值 [0, 1]。</returns>
+        double GetValue();
+    }
+    /// <summary>
+    /// 可写入的进度管理器。
+    /// </summary>
+    public interface IProjectWritableProgress : IProjectProgress
+    {
+        /// <summary>
+        /// 设置值。
+        /// </summary>
+        /// <param name="value">值 [0, 1]。</param>
+        void SetValue(double value);
+    }
+    /// <summary>
+    /// 工程进度处理。
+    /// </summary>
+    /// <param name="sender">事件发送者。</param>
+    /// <param name="e">事件对象。</param>
+    public delegate void ProjectProgressEventHandler(object sender, ProjectProgressEventArgs e);
+    /// <summary>
+    /// 表示SamDraw版本信息的枚举。
+    /// </summary>
+    public enum MitarixDrawVersion
+    {
+        /// <summary>
+        /// No explicit values are set, so Satool is 0 and Sktool is 1.
+        /// </summary>
+        Satool, // GSc101：Satool
+        Sktool, // GSc103：Sktool
+    }
+    /// <summary>
+    /// 表示SamDraw语言信息的枚举。
+    /// </summary>
+    public enum MitarixDrawLanguage
+    {
+        /// <summary>
+        /// The numbers follow declaration order from Chinese = 0. Add new languages at the end.
+        /// </summary>
+        Chinese,    // 中文
+        English,    // 英语
+        Russian,    // ロシア
+        Turkey,     // トルコ
+    }
+    /// <summary>
+    /// 表示SamDraw的绘制程序操控代码的枚举。
+    /// </summary>
+    public enum MitarixDrawCode
+    {
+        /// <summary>
+        /// These values are explicit and leave a gap between 4 and 8. A new code must not reuse a
+        /// value that is already taken.
+        /// </summary>
+        Create = 0,     // 创建程序
+        Compile = 1,    // 编译程序
+        OpenI = 2,      // 打开工程模式1
+        ChangeDevice = 3, // 设备发生变化
+        OpenII = 4,     // 打开工程模式2
+        Convert = 8,    // 转移程序
+        Download = 9,   // 下载程序
+        Upload = 10,    // 上传程序
+        CompileAndDownload = 11, // 编译并下载程序
+        SwitchUsbToHmi = 12,     // 切换USB通道：HMI通道 [USB Channel:HMI]
+        SwitchUsbToPlc = 13,     // 切换USB通道：PLC通道 [USB Channel:PLC]
+    }
+}

@@ -1,0 +1,18 @@
+namespace Draverio.Common.Comm
+{
+    /// <summary>
+    /// 通訊接続手法です。
+    /// </summary>
+    public enum Enum_CommWay
+    {
+        /// <summary>
+        /// Simulate and Superior follow the physical links, so their values depend on this order.
+        /// </summary>
+        Serial, // シリアル通訊
+        Usb, // USB通訊
+        UsbSerial, // USBシリアル通訊
+        Net, // イーサネット通訊
+        Simulate, // 時間試験
+        Superior, // 上位リンク通訊
+    }
+}

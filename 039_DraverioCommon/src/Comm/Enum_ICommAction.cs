@@ -1,0 +1,13 @@
+namespace Draverio.Common.Comm
+{
+    /// <summary>
+    /// Selects how an action is handled; the values are only named here, their handling lives in
+    /// the runner.
+    /// </summary>
+    public enum Enum_ICommAction
+    {
+        Async,
+        AsyncImme,
+        Sync,
+    }
+}

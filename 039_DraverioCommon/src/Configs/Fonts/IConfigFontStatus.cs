@@ -1,0 +1,9 @@
+using Draverio.Common.UI.Fonts;
+
+namespace Draverio.Common.Configs.Fonts
+{
+    public interface IConfigFontStatus
+    {
+        FontStatus Status { get; }
+    }
+}

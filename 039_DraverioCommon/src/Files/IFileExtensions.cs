@@ -1,0 +1,275 @@
+using System;
+
+namespace Draverio.Common.Files
+{
+    /// <summary>
+    /// Block types stored in a file header. The values after TypeLP are implicit and count up from
+    /// 2, so a new member must go just before EndOfEnums. Inserting or reordering members shifts
+    /// the values that saved files already hold.
+    /// </summary>
+    public enum FileHeaderTypes
+    {
+        /// <summary>
+        /// Null is zero, so a zero read from a file maps to no block type.
+        /// </summary>
+        Null = 0,
+        TypeLP = 1,
+        FileHeaderEnumerable,
+        File,
+        Project,
+        LadderDiagram,
+        LadderNetwork,
+        InstructionNetwork,
+        LadderUnit,
+        LadderLine,
+        FuncBlock,
+        Func,
+        Modbus,
+        ModbusItem,
+        ValueManager,
+        Value,
+        Monitor,
+        MonitorTable,
+        MonitorItem,
+        PLSBlock,
+        PolylineSystem,
+        PolylineAxis,
+        ValueBrpo,
+        ValueBrpoElement,
+        SFCLadder,
+        SFCUnit,
+        SFCBranch,
+        SFCAndBranch,
+        SFCOrBranch,
+        SFCMerge,
+        SFCAndMerge,
+        SFCOrMerge,
+        POLYLINEI,
+        POLYLINEF,
+        IntLine,
+        IntArch,
+        FloatLine,
+        FloatArch,
+        LINEI,
+        LINEF,
+        ARCI,
+        ARCF,
+        TBL,
+        TBLElement,
+        ZRNR,
+        CAM,
+        CAMElement,
+
+        // v2.6
+        ProjectParams,
+        ComParams,
+        UsbParams,
+        PasswordParams,
+        OtherParams,
+        HoldingParams,
+        AnalogParams,
+        ExpansionParams,
+        ExpansionUnitParams,
+        ExpansionUnitAIParams,
+        ExpansionUnitAOParams,
+        FilterParams,
+
+        // v2.7
+        FileExtension,
+        QuickTreeViewInfo,
+        Folder,
+
+        // v2.8
+        ValueLine,
+        ValueStory,
+
+        // v2.9
+        ValueBoard,
+
+        // v5.3
+        HSCSItem,
+        HSCS,
+        ECAMItem,
+        ECAM,
+        PolylineProject,
+        PolylineImage,
+        PolylineEntity,
+        PolylineLine,
+        PolylineCircle,
+        PolylineArch,
+        PolylineEllipse,
+        PolylineEllipseArch,
+        PolylinePolygon,
+        PolylineRect,
+        PolylineBSpline,
+        PolylineGroup,
+
+        // v5.5
+        HMIPLINEArgument,
+        HMIPLINEImageArgument,
+        HMIPLINELadderArgument,
+
+        // v5.6
+        SFCOutput,
+
+        // v5.9
+        SFCStateExtend,
+        SFCTransformExtend,
+
+        // v6.0
+        NetParams,
+        PolylineUserData,
+        PolylineUserFormat,
+        PolylineImportCore,
+        PolylineImportColumn,
+        PolylineExportCore,
+        PolylineExportColumn,
+        StringMonitorCore,
+        StringMonitorElement,
+
+        // v6.2
+        LadderDiagramArgument,
+        CALLTable,
+        LadderArgumentUsedTable,
+
+        // v6.5
+        HSCSTable,
+        AIOAnalogParams,
+        AIOAnalogInputParams,
+        AIOAnalogOutputParams,
+
+        // v7.0
+        FBDDiagram,
+        FBDNetwork,
+        FBDUnit,
+        FBDBaseValue,
+        EPID,
+        EPIDItem,
+        NetworkCommentList,
+        PreNetList,
+
+        // v7.1
+        ExtendLineList,
+
+        // v7.3
+        TECAMParams_Fly,
+        TECAMParams_Follow,
+        TECAMParams_Free,
+        TECAMParams_Mid,
+        TECAMParams_Free_KeyPoint,
+        TECAMParams_Mid_MidPoint,
+        TECAMAttributeParams,
+
+        // v7.5
+        FolderItem,
+
+        // v7.6
+        DVITTable,
+
+        // v7.8
+        ValElemSystem,
+        ValElemList,
+        ValElemItem,
+        ValInitSystem,
+        ValInitList,
+        ValInitItem,
+        ValMoniSystem,
+        ValMoniList,
+        ValMoniItem,
+        Sfc_V3,
+        SfcUnit_V3,
+        Stl_V3,
+        StlNet_V3,
+        StlUnit_V3,
+        Fbd_V3,
+        FbdNet_V3,
+        FbdUnit_V3,
+        FbdLine_V3,
+        FbdArg_V3,
+        FbdLadExs_V3,
+
+        // v7.9
+        HighCounterParams,
+        HighCounter,
+        SinglePhaseHighCounter,
+        ABPhaseHighCounter,
+        ABZPhaseHighCounter,
+        InternalClock,
+        IORelinkParams,
+
+        // v8.2
+        PlaneContactParams,
+        PlaneContact,
+        PulseParams,
+        PulseAxis,
+        PulseSuit,
+        ValInitPlcLoad,
+        STB,
+        License,
+        CANCommParams,
+        DispersedIndices,
+        WordBitInfo,
+
+        // v8.3
+        SDOModbus,
+        SDOModbusItem,
+
+        // v8.4
+        PLSBlock_Line,
+        PLSBlock_Circle,
+        PLSBlock_Arch,
+
+        // v8.5
+        Library,
+        LibraryLadder,
+        LibraryLadderThumbInfo,
+        LibraryLadderArgument,
+
+        // v8.6
+        LibraryFuncBlock,
+        LibraryFunc,
+        LibraryFuncArgument,
+        LibraryValueRange,
+        LibraryRely,
+
+        // v8.8
+        CodeSys_Project,
+        CodeSys_Pou,
+        CodeSys_PouNetwork,
+        CodeSys_PouObject,
+        CodeSys_PouSequence,
+        CodeSys_PouSingle,
+        CodeSys_PouRectangle,
+        CodeSys_PouArgument,
+        CodeSys_PouAssign,
+        CodeSys_SfcObject,
+        CodeSys_SfcSequence,
+        CodeSys_SfcUnit,
+        CodeSys_SfcAction,
+        CodeSys_SfcTran,
+        CodeSys_Cfc,
+        CodeSys_CfcObject,
+        CodeSys_CfcSingle,
+        CodeSys_CfcRectangle,
+        CodeSys_CfcCombiner,
+        CodeSys_CfcSelector,
+        CodeSys_CfcArgument,
+        CodeSys_CfcRoute,
+        CodeSys_CfcRouteTarget,
+        CodeSys_Struct,
+        CodeSys_Visual,
+        CodeSys_Global,
+
+        // ここまで
+        EndOfEnums,
+    }
+    /// <summary>
+    /// The values are given explicitly, so they stay fixed whatever order the members are written
+    /// in.
+    /// </summary>
+    public enum Enum_FileAttached
+    {
+        ExecutedBinary = 0,
+        UDVProject = 1,
+    }
+}

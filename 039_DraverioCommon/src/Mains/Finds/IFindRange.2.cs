@@ -1,0 +1,7 @@
+namespace Draverio.Common.Mains.Finds
+{
+    public interface IFindRange
+    {
+        Enum_FindRange E { get; }
+    }
+}

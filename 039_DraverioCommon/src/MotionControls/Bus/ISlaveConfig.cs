@@ -1,0 +1,13 @@
+using Draverio.Common.Comm.Buffers;
+using Draverio.Common.MotionControls.BaseLibrary;
+
+namespace Draverio.Common.MotionControls.Bus
+{
+  /// <summary>
+  /// A slave configuration is always reachable from its owning master.
+  /// </summary>
+  public interface ISlaveConfig : IConfigBase
+  {
+    IMasterConfig Master { get; }
+  }
+}

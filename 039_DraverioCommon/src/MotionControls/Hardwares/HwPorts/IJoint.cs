@@ -1,0 +1,7 @@
+namespace Draverio.Common.MotionControls.Hardwares.HwPorts
+{
+    public interface IJoint
+    {
+        int ID { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Draverio.Common.MotionControls.Hardwares.HwPorts
+{
+    public interface IPulseInputMode
+    {
+        Enum_PulseInputMode E { get; }
+    }
+}

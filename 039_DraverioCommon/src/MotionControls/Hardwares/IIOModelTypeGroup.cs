@@ -1,0 +1,7 @@
+namespace Draverio.Common.MotionControls.Hardwares
+{
+    public interface IIOModelTypeGroup
+    {
+        Enum_IOModelTypeGroup E { get; }
+    }
+}

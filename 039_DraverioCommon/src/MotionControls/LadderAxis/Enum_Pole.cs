@@ -1,0 +1,8 @@
+namespace Draverio.Common.MotionControls.LadderAxis
+{
+    public enum Enum_Pole
+    {
+        pos = 0,
+        neg = 1,
+    }
+}

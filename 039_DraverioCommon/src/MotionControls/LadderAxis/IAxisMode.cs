@@ -1,0 +1,7 @@
+namespace Draverio.Common.MotionControls.LadderAxis
+{
+    public interface IAxisMode
+    {
+        Enum_AxisMode E { get; }
+    }
+}

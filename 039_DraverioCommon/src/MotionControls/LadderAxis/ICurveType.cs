@@ -1,0 +1,7 @@
+namespace Draverio.Common.MotionControls.LadderAxis
+{
+    public interface ICurveType
+    {
+        Enum_CurveType E { get; }
+    }
+}

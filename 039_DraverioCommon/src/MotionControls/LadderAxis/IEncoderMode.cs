@@ -1,0 +1,7 @@
+namespace Draverio.Common.MotionControls.LadderAxis
+{
+    public interface IEncoderMode
+    {
+        Enum_EncoderMode E { get; }
+    }
+}

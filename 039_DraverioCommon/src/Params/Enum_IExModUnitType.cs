@@ -1,0 +1,90 @@
+namespace Draverio.Common.Params
+{
+    /// <summary>
+    /// Expansion module types. Numbers are stored, so never renumber; the gaps are kept free.
+    /// </summary>
+    public enum Enum_IExModUnitType
+    {
+        /// <summary>
+        /// Values 0 to 14 are the first family.
+        /// </summary>
+        FGs_E4AI = 0,
+        FGs_E8R = 1,
+        FGs_E8T = 2,
+        FGs_E8X = 3,
+        FGs_E8X8T = 4,
+        FGs_E16R = 5,
+        FGs_E16T = 6,
+        FGs_E2AO = 7,
+        FGs_E4AI2AO = 8,
+        FGs_E4TC = 9,
+        FGs_E8X8R = 10,
+        FGs_E16X = 11,
+        FGs_E16X16T = 12,
+        FGs_E16X16R = 13,
+        FGs_E8AI = 14,
+
+        /// <summary>
+        /// Values 20 to 40 are the second family; 28 to 35 are unused.
+        /// </summary>
+        FGr_E8X8R = 20,
+        FGr_E8X8T = 21,
+        FGr_E16X = 22,
+        FGr_E16T = 23,
+        FGr_E12R = 24,
+        FGr_E8R = 25,
+        FGr_E8T = 26,
+        FGr_E8X = 27,
+        FGr_E4AI2AO = 36,
+        FGr_E4AI = 37,
+        FGr_E2AO = 38,
+        FGr_E4TC = 39,
+        FGr_E8AI = 40,
+
+        /// <summary>
+        /// Values 41 to 60 and 73 are the third family.
+        /// </summary>
+        S_8X8T_C = 41,
+        S_8X8T = 42,
+        S_16T_C = 43,
+        S_16T = 44,
+        S_E16X_C = 45,
+        S_E16X = 46,
+        S_E4PT4T = 47,
+        S_E4AI2AO = 48,
+        S_E4TC4T = 49,
+        S_E8X8T = 50,
+        S_E4AI4T = 51,
+        S_E16T = 52,
+        S_E12R = 53,
+        S_E8X8R = 54,
+        S_E8X8T_C = 55,
+        S_E4PT10004T = 56,
+        S_E4AO = 57,
+        S_E16R = 58,
+        S_E8AI = 59,
+        S_E8PT = 60,
+        S_E8PT1000 = 73,
+
+
+        /// <summary>
+        /// Values 167 to 170 are the fourth family.
+        /// </summary>
+        F_2AI1AO = 167,
+        F_2AO = 168,
+        F_4R = 169,
+        F_4NTC = 170,
+
+
+
+        /// <summary>
+        /// Listed apart from the other values of its family.
+        /// </summary>
+        FGs_E4PT = 254,
+
+        /// <summary>
+        /// 255 marks no module.
+        /// </summary>
+        None = 255
+    }
+}

@@ -1,0 +1,20 @@
+namespace Draverio.Common.Params
+{
+    /// <summary>
+    /// Define the point status to point status curve
+    /// </summary>
+    public enum Enum_PulseSuitArg
+    {
+        /// <summary>
+        /// Curve type, T type or S type
+        /// </summary>
+        CurveType = 0,
+        /// <summary>
+        /// Velocity and acceleration settings of the curve.
+        /// </summary>
+        MaxinumVelocity = 1,
+        StartVelocity = 2,
+        EndVelocity = 3,
+        IntervalAcceTime = 4
+    }
+}

@@ -1,0 +1,10 @@
+namespace Draverio.Common.Params
+{
+    /// <summary>
+    /// One Modbus data type option.
+    /// </summary>
+    public interface IModbusDataType
+    {
+        Enum_ModbusDataType E { get; }
+    }
+}

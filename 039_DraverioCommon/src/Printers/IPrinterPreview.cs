@@ -1,0 +1,11 @@
+using NetStruct;
+
+namespace Draverio.Common.Printers
+{
+    /// <summary>
+    /// Declared as an internal class with no members.
+    /// </summary>
+    class IPrinterPreview
+    {
+    }
+}

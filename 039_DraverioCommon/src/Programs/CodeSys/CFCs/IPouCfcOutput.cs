@@ -1,0 +1,28 @@
+using System.ComponentModel;
+using System.Windows;
+using Draverio.Common.Programs.CodeSys.Values;
+
+namespace Draverio.Common.Programs.CodeSys.CFCs
+{
+    /// <summary>
+    /// 出力を表す。
+    /// </summary>
+    public interface IPouCfcOutput : IPouCfcObject, INotifyPropertyChanged
+    {
+        /// <summary>
+        /// ENTranslatedに設定された四角の中を表す名前
+        /// </summary>
+        string Text { get; set; }
+
+        /// <summary>
+        /// ENTranslatedに設定された下流routeengen
+        /// </summary>
+        IPouCfcArgument RouteTarget { get; }
+
+        /// <summary>
+        /// 指名されたendpinから入るrouteenengen
+        /// つまりrouteの先
+        /// </summary>
+        IPouCfcRoute Route { get; set; }
+    }
+}

@@ -1,0 +1,21 @@
+using System;
+
+namespace Draverio.Common.Programs.CodeSys.LDs
+{
+    /// <summary>
+    /// Flag、ブロック、コイルの変換に関する属性を表す
+    /// </summary>
+	[Flags]
+    public enum Enum_LDBaseLogicAttributes
+    {
+        /// <summary>
+        /// No attribute; the flags below may be combined.
+        /// </summary>
+        None = 0,
+        P = 1 << 0,
+        N = 1 << 1,
+        S = 1 << 2,
+        R = 1 << 3,
+        I = 1 << 4,
+    }
+}

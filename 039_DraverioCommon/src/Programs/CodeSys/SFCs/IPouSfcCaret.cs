@@ -1,0 +1,40 @@
+namespace Draverio.Common.Programs.CodeSys.SFCs
+{
+
+    public interface IPouSfcCaret
+    {
+        Enum_PouSfcCaret E { get; }
+
+        IPouSfcObj Obj { get; }
+
+        IPouSfcSequ Sequ { get; }
+
+        /// <summary>
+        /// SequStart and SequCount describe the selected range inside Sequ when the caret is a
+        /// Range.
+        /// </summary>
+        int SequStart { get; }
+
+        int SequCount { get; }
+
+        bool IsOriginRight { get; }
+
+    }
+
+    public enum Enum_PouSfcCaret
+    {
+        None,
+
+        Unit,
+
+        Text,
+
+        Flag,
+
+        BranchTop,
+
+        BranchBottom,
+
+        Range,
+    }
+}

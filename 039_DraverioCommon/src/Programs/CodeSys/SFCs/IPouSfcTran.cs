@@ -1,0 +1,10 @@
+using System.ComponentModel;
+
+namespace Draverio.Common.Programs.CodeSys.SFCs
+{
+    public interface IPouSfcTran : IPouSfcObj, INotifyPropertyChanged
+    {
+        string Condition { get; set; }
+
+    }
+}

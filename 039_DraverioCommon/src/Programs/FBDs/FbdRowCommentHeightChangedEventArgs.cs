@@ -1,0 +1,36 @@
+using NetStruct;
+using System;
+
+namespace Draverio.Common.Programs.FBDs
+{
+    /// <summary>
+    /// 行注释文字区范围变化事件参数
+    /// </summary>
+    public class FbdRowCommentHeightChangedEventArgs : EventArgs
+    {
+        /// <summary>
+        /// 构造
+        /// </summary>
+        /// <param name="_net"></param>
+        /// <param name="_row"></param>
+        /// <param name="_countdelta"></param>
+        /// <param name="_heightdelta"></param>
+        public FbdRowCommentHeightChangedEventArgs(IFbdNet _net, IFbdRow _row, int _countdelta, double _heightdelta) { Net = _net; Row = _row; CountDelta = _countdelta; HeightDelta = _heightdelta; }
+        /// <summary>
+        /// 网络
+        /// </summary>
+        public IFbdNet Net { get; private set; }
+        /// <summary>
+        /// 行
+        /// </summary>
+        public IFbdRow Row { get; private set; }
+        /// <summary>
+        /// 变化行数
+        /// </summary>
+        public int CountDelta { get; private set; }
+        /// <summary>
+        /// 变化高度
+        /// </summary>
+        public double HeightDelta { get; private set; }
+    }
+}

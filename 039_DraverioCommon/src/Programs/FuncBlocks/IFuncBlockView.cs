@@ -1,0 +1,34 @@
+using System.Collections.Generic;
+using System.Windows;
+using Draverio.Extensions;
+using Draverio.Common.Programs.FuncBlocks.Trees;
+
+namespace Draverio.Common.Programs.FuncBlocks;
+
+/// <summary>
+/// The WPF input element that edits the source of a function block.
+/// </summary>
+public interface
+    IFuncBlockView
+    :
+    IInputElement
+{
+    IFuncBlock Fbk { get; }
+    IList<char> CharList { get; }
+    string Text { get; set; }
+    double Scale { get; set; }
+    int CaretOffset { get; }
+    int CaretCount{ get; }
+    void SetOffset( int offset );
+    /// <summary>
+    /// Places the caret at offset, and selects count characters when count is given.
+    /// </summary>
+    void SetOffset( int offset , int count );
+    void SetPosition( int line , int column );
+    /// <summary>
+    /// CodeBack and CodeReload move text between this view and the block's Code.
+    /// </summary>
+    void CodeBack();
+    void CodeReload();
+    void ApplyFontAndColor();
+}

@@ -1,0 +1,10 @@
+namespace Draverio.Common.Programs.FuncBlocks.Trees;
+
+/// <summary>
+/// The source dialect: C, or CodeSys structured text.
+/// </summary>
+public enum Enum_CodeTreeCultureInfo
+{
+    C = 0,
+    CodeSys
+}

@@ -1,0 +1,40 @@
+namespace Draverio.Common.Programs.FuncBlocks.Trees;
+
+/// <summary>
+/// Kinds of paired regions. The _ZONE members are structured-text blocks from an opening keyword to
+/// its END keyword.
+/// </summary>
+public enum Enum_CodeTreePair
+{
+    Round = 0,
+    Rect,
+    Flower,
+    CommentLine,
+    CommentLine1,
+    CommentGraph,
+    Macro,
+    Macro1,
+    Char,
+    String,
+    VAR_ZONE,
+    VAR_INPUT_ZONE,
+    VAR_OUTPUT_ZONE,
+    VAR_IN_OUT_ZONE,
+    VAR_GLOBAL_ZONE,
+    VAR_TEMP_ZONE,
+    VAR_STAT_ZONE,
+    VAR_EXTERNAL_ZONE,
+    VAR_INST_ZONE,
+    VAR_CONFIG_ZONE,
+    IF_ZONE ,
+    WHILE_ZONE,
+    FOR_ZONE ,
+    REPEAT_ZONE ,
+    CASE_ZONE ,
+    TYPE_ZONE,
+    STRUCT_ZONE,
+    CLASS_ZONE,
+    FUNCTION_ZONE,
+    FUNCTION_BLOCK_ZONE,
+    METHOD_ZONE
+}

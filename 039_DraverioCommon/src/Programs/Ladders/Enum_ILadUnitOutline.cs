@@ -1,0 +1,33 @@
+namespace Draverio.Common.Programs.Ladders;
+
+/// <summary>
+/// Instruction categories. NULL is the last member, so insert new categories before it.
+/// </summary>
+public enum    
+    Enum_ILadUnitOutline
+{
+    BitOperation = 0,
+    Compare,
+    Convert,
+    LogicOperation,
+    Move,
+    FloatCalculation,
+    IntegerCalculation,
+    Timer,
+    Counter,
+    List,
+    ProgramControl,
+    Shift,
+    Interrupt,
+    RealTime,
+    Communication,
+    Pulse,
+    HighCount ,
+    Auxiliar,
+    PID,
+    DataControl,
+    ExternalIO,
+    String,
+    MotionControl,
+    NULL
+}

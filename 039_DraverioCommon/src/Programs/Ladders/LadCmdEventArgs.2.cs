@@ -1,0 +1,15 @@
+using Enum_NetDirection = Draverio.Common.Programs.Ladders.Enum_NetDirection;
+using Enum_NetStatus = Draverio.Common.Programs.Ladders.Enum_NetStatus;
+
+using System.Windows;
+
+using Draverio.Common;
+
+namespace Draverio.Common.Programs.Ladders
+{
+	/// <summary>
+	/// Handler for ladder editor commands.
+	/// </summary>
+	public delegate void LadCmdEventHandler(object sender, LadCmdEventArgs e);
+
+}

@@ -1,0 +1,23 @@
+namespace Draverio.Common.Programs.Ladders.SpotBoards
+{
+	/// <summary>
+	/// Kind of hint board.
+	/// </summary>
+	public enum Enum_LadSpotBoardCore : int
+	{
+		/// <summary>検索表示</summary>
+		Find = 0,
+		/// <summary>置換表示</summary>
+		Replace = 1,
+		/// <summary>異常箇所表示</summary>
+		Error = 2,
+		/// <summary>一時停止中</summary>
+		Pause = 3,
+		/// <summary>事故発生中</summary>
+		Exception = 4,
+		/// <summary>問題点抽出フェーズにあるプロジェクトマネージャー</summary>
+		ProjectManager = 5,
+		/// <summary>ネット受信情報ポップアップを開く。</summary>
+		Interaction = 6,
+	}
+}

@@ -1,0 +1,3 @@
+namespace Draverio.Common.Programs.STLs
+{
+}

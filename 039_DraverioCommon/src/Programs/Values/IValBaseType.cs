@@ -1,0 +1,79 @@
+using System;
+using Draverio.Common.Programs.Devices;
+namespace Draverio.Common.Programs.Values
+{
+  ///<summary> 信号の種類を列挙します。 </summary>
+	public enum Enum_IValBaseType
+	{
+		/// <summary>
+		/// NULL is 0. The following members keep fixed numbers from 1 to 33.
+		/// </summary>
+		NULL = 0,
+		X=1, Y=2, S=3, M=4, C=5, T=6, D=7, CV=8, TV=9,
+		AI=10, AO=11, V=12, Z=13, K=14, H=15, LB=16,
+		LW=17, LD=18, LF=19, SM=20, SD=21, FD=22, FSD=23,
+		EX=24, EY=25, MD=26, GH=27, ER=28, EC=29, EP=30,
+		EM=31, DM=32, ARG=33
+	}
+  ///<summary> 信号のデータの種類を列挙します。 </summary>
+	public enum Enum_IValDataType
+	{
+		/// <summary>
+		/// BOOL is 0. NULL has no set number and follows BYTE at 16.
+		/// </summary>
+		BOOL = 0,
+		WORD=1, UWORD=2, DWORD=3, UDWORD=4, BCD=5, DBCD=6, FLOAT=7,
+		HEX=8, DHEX=9, STRING=10, REALTIME=11, WEEKTIME=12, CLOCKTIME=13,
+		CALENDAR=14, BYTE=15,
+		NULL
+	}
+	/// <summary>
+	/// Describes one signal kind: the range of addresses it covers, its extended range and how its
+	/// addresses are written.
+	/// </summary>
+	public interface IValBaseType : IComparable, IComparable<IValBaseType>
+	{
+    ///<summary> 信号の種類を、列挙型を通して示すプロパティです。 </summary>
+		Enum_IValBaseType E { get; }
+    ///<summary> 信号の説明文を、文字列を通して取得するプロパティです。 </summary>
+		string Description { get; }
+		/// <summary>
+		/// NBase is the number base used when addresses are written as text.
+		/// </summary>
+		int NBase { get; }
+		int NLess { get; }
+		int Count { get; }
+		int Start { get; }
+		int End { get; }
+		/// <summary>
+		/// The extended range is checked separately by ContainEx.
+		/// </summary>
+		int EStart { get; }
+		int EEnd { get; }
+		int ECount { get; }
+		bool IsConst { get; }
+		bool IsIO { get; }
+		bool IsTimer { get; }
+		bool IsCounter { get; }
+		bool IsLocal { get; }
+		bool IsMC { get; }
+		bool HasEx { get; }
+		IValDataType DefaultDataType { get; }
+    ///<summary> インデックス値を、アドレス番号の文字列に変換します。 </summary>
+		string I2S(int idx);
+    ///<summary> アドレス番号の文字列を、インデックス値に変換します。 </summary>
+		int S2I(string text);
+    ///<summary> 指定のインデックスが、このインスタンスに含まれるか判定します。 </summary>
+		bool Contain(int idx);
+		/// <summary>
+		/// Returns whether the range of _count items starting at _index lies within this kind.
+		/// </summary>
+		bool Contain(int _index, int _count);
+		bool ContainEx(int idx);
+		bool ContainEx(int _index, int _count);
+		bool IsSupportedInDevice(IDevice dev);
+		string GetPhysicalAddress();
+		string GetExtendAddress();
+		string GetCV32Address();
+	}
+}

@@ -1,0 +1,25 @@
+using Draverio.Common.Programs.Enums;
+using Draverio.Common.Programs.Ladders;
+using Draverio.Common.Programs.Values;
+using Draverio.Common.UDVs.Collections;
+using Draverio.Common.Extensions;
+using Draverio.Common.Mains.Monitor;
+
+namespace Draverio.Common.UDVs.Objects
+{
+	/// <summary>
+	/// Plc值。
+	/// </summary>
+	public interface IUDVPlcValue : IUDVValue, IMonitorViewportElement
+	{
+		/// <summary>
+		/// Plc值。
+		/// </summary>
+		ILadVal PlcValue { get; }
+		/// <summary>
+		/// Controller data type used to read and write PlcValue.
+		/// </summary>
+		IValDataType DataType { get; set; }
+	}
+
+}

@@ -1,0 +1,8 @@
+namespace Draverio.Common.UDVs.Objects
+{
+	public interface IUDVRouteMaterialShape
+	{
+		Enum_UDVRouteMaterialShape E { get; }
+	}
+
+}

@@ -1,0 +1,24 @@
+using Draverio.Common.Cores;
+using Draverio.Common.Cores.Modules.Projects;
+using Draverio.Common.Extensions;
+using Draverio.Common.Programs.Scripts;
+using Draverio.Common.UDVs.Collections;
+using Newtonsoft.Json;
+using System.Ext;
+
+namespace Draverio.Common.UDVs.Objects
+{
+	/// <summary>
+	/// 调用脚本程序命令对象。
+	/// </summary>
+	public interface IUDVScriptAction : IUDVAction
+	{
+		#region script name
+		/// <summary>
+		/// Name of the script this action calls.
+		/// </summary>
+		string ScriptName { get; set; }
+		#endregion
+	}
+
+}

@@ -1,0 +1,26 @@
+using Draverio.Common.Cores;
+using Draverio.Common.Cores.Modules.Projects;
+using Draverio.Common.Extensions;
+using Draverio.Common.Programs.Scripts;
+using Newtonsoft.Json;
+using System.Ext;
+
+namespace Draverio.Common.UDVs.Objects
+{
+	/// <summary>
+	/// 脚本值。
+	/// </summary>
+	public interface IUDVScriptValue : IUDVValue
+	{
+		#region getter name
+		/// <summary>
+		/// Names of the scripts that read and write the value.
+		/// </summary>
+		string GetterName { get; set; }
+		#endregion
+		#region setter name
+		string SetterName { get; set; }
+		#endregion
+	}
+
+}

@@ -1,0 +1,61 @@
+using Draverio.Common.Programs.Enums;
+using Draverio.Common.Cores.Modules.Projects;
+using Draverio.UDVs.Interfaces.Routes;
+using Draverio.UDVs.Interfaces;
+using MP;
+using MR;
+using Draverio.Common.MotionControls;
+using Draverio.Common.Cores;
+using Draverio.Common.Programs.Values;
+using Newtonsoft.Json;
+using Draverio.Common.Extensions;
+using Draverio.Common.UDVs.Collections;
+using Draverio.Common.Programs.Ladders;
+using System.Ext;
+
+namespace Draverio.Common.UDVs.Objects
+{
+	/// <summary>
+	/// 设置值命令对象。
+	/// </summary>
+	public interface IUDVSetValue : IUDVAction
+	{
+		#region setter
+		/// <summary>
+		/// Action that writes the Getter value into Setter.
+		/// </summary>
+		IUDVValue Setter { get; set; }
+		#endregion
+		#region getter
+		IUDVValue Getter { get; set; }
+		#endregion
+	}
+
+	/// <summary>
+	/// 选择时设置值设置命令对象。
+	/// </summary>
+	public interface IUDVSetValueSp : IUDVSetValue
+	{
+		#region value
+		/// <summary>
+		/// Variant of the set action used on selection, with E picking the mode and Args its
+		/// arguments.
+		/// </summary>
+		Enum_UDVSetValueSp E { get; set; }
+		object[] Args { get; set; }
+		#endregion
+	}
+
+	/// <summary>
+	/// Typed form; Setter and Getter hide the untyped ones.
+	/// </summary>
+	public interface IUDVSetValue<T> : IUDVSetValue
+	{
+		#region setter
+		new IUDVValue<T> Setter { get; set; }
+		#endregion
+		#region getter
+		new IUDVValue<T> Getter { get; set; }
+		#endregion
+	}
+}

@@ -1,0 +1,22 @@
+using System.Ext;
+using Draverio.Common.Programs.Values;
+
+namespace Draverio.Common.UDVs.Objects
+{
+	public interface IUDVToString : IUDVConvert
+	{
+		#region is hex
+		/// <summary>
+		/// NumberBase is the base numbers are written in, NumberLess the digits to pad to,
+		/// AccuracyAfterDot the decimals.
+		/// </summary>
+		int NumberBase { get; set; }
+		#endregion
+		#region align
+		int NumberLess { get; set; }
+		#endregion
+		#region accuracy after dot
+		int AccuracyAfterDot { get; set; }
+		#endregion
+	}
+}

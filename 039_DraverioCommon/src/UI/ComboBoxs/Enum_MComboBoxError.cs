@@ -1,0 +1,11 @@
+namespace Draverio.Common.UI.ComboBoxs
+{
+    /// <summary>
+    /// Result of a combo box lookup: Ok, or NotExist when no item matches.
+    /// </summary>
+    public enum Enum_MComboBoxError
+    {
+        Ok,
+        NotExist
+    }
+}

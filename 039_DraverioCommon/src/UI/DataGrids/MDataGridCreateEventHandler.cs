@@ -1,0 +1,5 @@
+namespace Draverio.Common.UI.DataGrids
+{
+    public delegate void MDataGridCreateEventHandler(
+        object sender, UI.DataGrids.MDataGridCreateEventArgs e);
+}

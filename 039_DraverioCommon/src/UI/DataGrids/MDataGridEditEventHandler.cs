@@ -1,0 +1,5 @@
+namespace Draverio.Common.UI.DataGrids
+{
+    public delegate void MDataGridEditEventHandler(
+        object sender, UI.DataGrids.MDataGridEditEventArgs e);
+}

@@ -1,0 +1,5 @@
+namespace Draverio.Common.UI.DataGrids
+{
+    public delegate void MDataGridMoveEventHandler(
+    object sender, UI.DataGrids.MDataGridMoveEventArgs e);
+}

@@ -1,0 +1,5 @@
+namespace Draverio.Common.UI.ListGrids
+{
+    public delegate void MListGridEditEventHandler(
+        object sender, UI.ListGrids.MListGridEditEventArgs e);
+}

@@ -1,0 +1,5 @@
+namespace Draverio.Common.UI.ListGrids
+{
+    public delegate void MListGridSelectionChangedEventHandler(
+    object sender, UI.ListGrids.MListGridSelectionChangedEventArgs e);
+}

@@ -1,0 +1,11 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+
+namespace Draverio.Common.UI
+{
+    /// <summary>
+    /// Handler signature for find requests; the arguments travel in FindRequestEventArgs.
+    /// </summary>
+    public delegate void FindRequestEventHandler(object sender, FindRequestEventArgs e);
+}

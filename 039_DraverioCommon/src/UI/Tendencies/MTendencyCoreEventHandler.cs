@@ -1,0 +1,5 @@
+namespace Draverio.Common.UI.Tendencies
+{
+    public delegate void MTendencyCoreEventHandler(
+       object sender, UI.Tendencies.MTendencyCoreEventArgs e);
+}

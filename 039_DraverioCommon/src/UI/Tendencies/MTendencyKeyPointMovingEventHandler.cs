@@ -1,0 +1,5 @@
+namespace Draverio.Common.UI.Tendencies
+{
+    public delegate void MTendencyKeyPointMovingEventHandler(
+    object sender, UI.Tendencies.MTendencyKeyPointMovingEventArgs e);
+}

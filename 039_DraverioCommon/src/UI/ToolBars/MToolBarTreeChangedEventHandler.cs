@@ -1,0 +1,5 @@
+namespace Draverio.Common.UI.ToolBars
+{
+    public delegate void MToolBarTreeChangedEventHandler(
+    object sender, UI.ToolBars.MToolBarTreeChangedEventArgs e);
+}

@@ -1,0 +1,5 @@
+namespace Draverio.Common.UI.VirStacks
+{
+    public delegate void MVirStackEventHandler(
+    object sender, UI.VirStacks.MVirStackEventArgs e);
+}

@@ -1,0 +1,5 @@
+namespace Draverio.Common.UI.VirStacks
+{
+    public delegate void MVirStackMouseFollowEventHandler(
+        object sender, UI.VirStacks.MVirStackMouseFollowEventArgs e);
+}

@@ -1,0 +1,14 @@
+namespace Draverio.Common.Wizard
+{
+    /// <summary>
+    /// Wizards that can be started.
+    /// </summary>
+    public enum Enum_IWizardSystem
+    {
+        ValElem,
+        ValInit,
+        ValMoni,
+        ValPath,
+        EPID,
+    }
+}

@@ -1,0 +1,507 @@
+using Draverio.Common;
+using Draverio.Common.UI;
+using Draverio.Common.Properties;
+using Draverio.Common.Comm.Downloads;
+using Draverio.Core.Progresses;
+using Draverio.Dialogs.Projects;
+using Draverio.View.CodeSys.Libraries;
+using System;
+using System.Linq;
+using System.Windows;
+
+namespace Draverio
+{
+    //窗体对话框事件
+    public partial class MainCore : IMainCore, IDisposable
+    {
+        /// <summary>
+        /// 通讯设置
+        /// </summary>
+        void CommTestDialog_CommSetting(object sender, RoutedEventArgs e)
+        {
+            // The dialog matches the current communication way. It receives a clone, so edits do
+            // not touch the live parameters.
+            if (com.UICore.Way == Draverio.Common.Comm.Enum_CommWay.EtherNet)
+            {
+                netdialog.Params = com.NetParams.Clone();
+                Common.App.MW.DialogEnter(netdialog);
+            }
+            else
+            {
+                portdialog.Params = com.PortParams.Clone();
+                Common.App.MW.DialogEnter(portdialog);
+            }
+        }
+
+        /// <summary>
+        /// 工程设置
+        /// </summary>
+        void DownloadDialog_ProjSetting(object sender, RoutedEventArgs e)
+        {
+            MakeSureParamsDialog();
+            // The dialog edits a clone of the project parameters. IsDownload marks that it was
+            // opened from the download flow.
+            paramsdialog.Core = pro.Para.Clone();
+            paramsdialog.IsDownload = true;
+            Common.App.MW.DialogEnter(paramsdialog);
+        }
+
+        /// <summary>
+        /// 内存评估
+        /// </summary>
+        void DownloadDialog_MemoryAccessment(object sender, RoutedEventArgs e)
+        {
+            // A new builder is created on each open, so no earlier assessment state carries over.
+            memaccdialog.Builder = new MemoryAccessmentBuilder();
+            App.MW.DialogEnter(memaccdialog);
+        }
+        
+        /// <summary>
+        /// 测试
+        /// </summary>
+        void DownloadDialog_Test(object sender, RoutedEventArgs e)
+        {
+            Execute(Enum_MUICommand.TestCommunicate);
+        }
+
+        /// <summary>
+        /// 侦测
+        /// </summary>
+        void DownloadDialog_Detect(object sender, RoutedEventArgs e)
+        {
+            Execute(Enum_MUICommand.DetectCommunicate);
+        }
+
+        void DownloadDialog_DetectDevicesInNetworks(object sender, RoutedEventArgs e)
+        {
+            Execute(MUICommands.DedectDevInNets);
+        }
+
+        void UploadDialog_Test(object sender, RoutedEventArgs e)
+        {
+            Execute(Enum_MUICommand.TestCommunicate);
+        }
+
+        void UploadDialog_Detect(object sender, RoutedEventArgs e)
+        {
+            Execute(Enum_MUICommand.DetectCommunicate);
+        }
+
+        void UploadDialog_DetectDevicesInNetworks(object sender, RoutedEventArgs e)
+        {
+            Execute(MUICommands.DedectDevInNets);
+        }
+
+        /// <summary>
+        /// 测试
+        /// </summary>
+        void CommTestDialog_Test(object sender, RoutedEventArgs e)
+        {
+            Execute(Enum_MUICommand.TestCommunicate);
+        }
+
+        /// <summary>
+        /// 侦测
+        /// </summary>
+        void CommTestDialog_Detect(object sender, RoutedEventArgs e)
+        {
+            Execute(Enum_MUICommand.DetectCommunicate);
+        }
+
+        void CommTestDialog_DetectDevicesInNetworks(object sender, RoutedEventArgs e)
+        {
+            Execute(MUICommands.DedectDevInNets);
+        }
+
+        /// <summary>
+        /// 其他端口设置
+        /// </summary>
+        void PortDialog_More(object sender, RoutedEventArgs e)
+        {
+            // Both port parameter sets are cloned for the same reason as the main settings.
+            iapdialog.Params = com.IapPortParams.Clone();
+            iapdialog.Others = com.PortDownloadParams.Clone();
+            App.MW.DialogEnter(iapdialog);
+        }
+
+        /// <summary>
+        /// 模块扩展改变
+        /// </summary>
+        void ParamsDialog_ExModChecked(object sender, RoutedEventArgs e)
+        {
+            // When the project is OnEdit, detection is not run directly. If the user agrees,
+            // ProgEndToDo is set to ExtensionDetect before MonitorFinalize starts, so detection
+            // follows from the ExtensionDetect case in IvProgressEnd. Answering No does nothing.
+            if (pro != null && pro.ProjectStatus == Enum_ProjectStatus.OnEdit)
+            {
+                if (App.MW.ShowYesNo(Resources.Message_MonitorStop2DetectExpansion) == Common.MessageBoxs.Enum_MessageBoxResult.Yes)
+                {
+                    pro.ProgEndToDo = Enum_ProjectProgressEndToDo.ExtensionDetect;
+                    pro.MonitorFinalize();
+                }
+                return;
+            }
+            else ExtensionDetect();
+        }
+
+        void OpeningNoticeDialog_LaterMore(object sender, RoutedEventArgs e)
+        {
+            // Events from any other sender type are ignored.
+            if (!(sender is OpeningNoticeDialog)) return;
+            OpeningNoticeDialog notice = (OpeningNoticeDialog)sender;
+            versionmessagedialog.Core = notice.Core;
+            // IsLowerVersion is the only difference from the LowerMore handler.
+            versionmessagedialog.IsLowerVersion = false;
+            App.MW.DialogEnter(versionmessagedialog);
+        }
+
+        void OpeningNoticeDialog_LowerMore(object sender, RoutedEventArgs e)
+        {
+            if (!(sender is OpeningNoticeDialog)) return;
+            OpeningNoticeDialog notice = (OpeningNoticeDialog)sender;
+            versionmessagedialog.Core = notice.Core;
+            versionmessagedialog.IsLowerVersion = true;
+            App.MW.DialogEnter(versionmessagedialog);
+        }
+
+        void LadExDialog_CreateSub(object sender, RoutedEventArgs e)
+        {
+            if (!(sender is LadExDialog)) return;
+            LadExDialog dialog = (LadExDialog)sender;
+            // Nothing happens unless the new extension can create sub items.
+            if (!(dialog.NewEx is Common.Programs.Ladders.ILadExSubCreator)) return;
+            Common.Programs.Ladders.ILadExSubCreator child = (Common.Programs.Ladders.ILadExSubCreator)dialog.NewEx;
+            subcreatedialog.SubCreates = child.GetCreates();
+            App.MW.DialogEnter(subcreatedialog);
+        }
+
+        void LadExDialog_Write(object sender, RoutedEventArgs e)
+        {
+            if (!(sender is LadExDialog)) return;
+            LadExDialog dialog = (LadExDialog)sender;
+            if (!(dialog.NewEx is Common.Programs.Ladders.ILadExWritable)) return;
+            Common.Programs.Ladders.ILadExWritable exw = (Common.Programs.Ladders.ILadExWritable)dialog.NewEx;
+            // The busy flag is raised before any communication. If the link is not alive, a
+            // connection test runs first and the write only follows a successful test.
+            dialog.IsWriting = true;
+            if (com.IsAlive) comrunner.Write(exw);
+            else ComTestor.Test((bool issuccess) =>
+            {
+                if (!issuccess)
+                {
+                    // On a failed test the message and the flag reset are marshalled through
+                    // DispatcherInvoke, because the test callback is not assumed to run on the UI
+                    // thread. On success the flag is not cleared here.
+                    Common.App.MW.DispatcherInvoke(() =>
+                    {
+                        Common.App.MW.ShowUnder(Resources.Message_CommunicateFailed, Common.MessageBoxs.Enum_MessageBoxIcon.Error);
+                        dialog.IsWriting = false;
+                    });
+                    return;
+                }
+                comrunner.Write(exw);
+            });
+        }
+
+        void LadExDialog_Read(object sender, RoutedEventArgs e)
+        {
+            if (!(sender is LadExDialog)) return;
+            LadExDialog dialog = (LadExDialog)sender;
+            if (!(dialog.NewEx is Common.Programs.Ladders.ILadExReadable)) return;
+            Common.Programs.Ladders.ILadExReadable exr = (Common.Programs.Ladders.ILadExReadable)dialog.NewEx;
+            // Mirrors the write path: the flag is raised first, the link is tested when not alive,
+            // and on failure the flag is cleared on the UI thread.
+            dialog.IsReading = true;
+            if (com.IsAlive) comrunner.Read(exr);
+            else ComTestor.Test((bool issuccess) =>
+            {
+                if (!issuccess)
+                {
+                    Common.App.MW.DispatcherInvoke(() =>
+                    {
+                        Common.App.MW.ShowUnder(Resources.Message_CommunicateFailed, Common.MessageBoxs.Enum_MessageBoxIcon.Error);
+                        dialog.IsReading = false;
+                    });
+                    return;
+                }
+                comrunner.Read(exr);
+            });
+        }
+
+        void LadExDialog_Help(object sender, RoutedEventArgs e)
+        {
+            if (!(sender is LadExDialog)) return;
+            // Every step of the chain may be null. A null or empty name leaves the help tab on its
+            // home page.
+            string htmlname = ((LadExDialog)sender)?.NewEx?.Parent?.Type?.HelpUrl;
+            // Falls back to the home page when there is no first help page. The dock and tab are
+            // shown, and home is entered, before any specific page is opened.
+            Draverio.Common.Mains.HelpTrees.IHelpPage item = App.MW.MainTab.Help_First();
+            if (item == null) item = App.MW.GetHelpHomePage();
+            App.MW.DockShow(Common.Mains.DockTypes.Enum_MainDockType.TabHelp);
+            App.MW.MainTab.Item_Show(item);
+            App.MW.MainTab.Help_Home();
+            if (!string.IsNullOrEmpty(htmlname))
+            {
+                // Simplified Chinese reads from Documents; every other language reads from
+                // Documents_Eng.
+                if (App.LS.Lang == Common.Languages.Enum_LanguageType.ChineseSim)
+                    htmlname = string.Format("{0}\\Documents\\Inst\\{1}", App.Path, htmlname);
+                else htmlname = string.Format("{0}\\Documents_Eng\\Inst\\{1}", App.Path, htmlname);
+                App.MW.MainTab.Help_Enter(htmlname);
+            }
+        }
+
+        void LadExDialog_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+            if (!(sender is LadExDialog)) return;
+            LadExDialog dialog = (LadExDialog)sender;
+            if (!dialog.IsVisible) return;
+            // Runs only when the dialog becomes visible. The select dialog opens about 1000 ms
+            // later, through the dispatcher, from a background task so that the UI thread is not
+            // blocked during the wait.
+            if (dialog.Core?.Ex is Core.Programs.Ladders.LadExs.TECAMs.TECAMDataSetEmpty)
+            {
+                System.Threading.Tasks.Task.Factory.StartNew(() =>
+                {
+                    System.Threading.Thread.Sleep(1000);
+                    Common.App.MW.DispatcherInvoke(() => { Common.App.MW.DialogEnter(tecamselectdialog); });
+                });
+            }
+            else if (dialog.Core?.Ex is Core.Programs.Ladders.LadExs.ECAMs.ECAM)
+            {
+                Core.Programs.Ladders.LadExs.ECAMs.ECAM ecamex = (Core.Programs.Ladders.LadExs.ECAMs.ECAM)dialog.Core.Ex;
+                if (ecamex.CAMType.E == Core.Programs.Ladders.LadExs.ECAMs.Enum_ECAMType.ECAM_DataChange)
+                {
+                    System.Threading.Tasks.Task.Factory.StartNew(() =>
+                    {
+                        System.Threading.Thread.Sleep(1000);
+                        Common.App.MW.DispatcherInvoke(() => { Common.App.MW.DialogEnter(ecamselectdialog); });
+                    });
+                }
+            }
+        }
+
+        void ValMultiAddDialog_Help(object sender, RoutedEventArgs e)
+        {
+            Draverio.Common.Mains.HelpTrees.IHelpPage item = App.MW.MainTab.Help_First();
+            if (item == null) item = App.MW.GetHelpHomePage();
+            App.MW.DockShow(Common.Mains.DockTypes.Enum_MainDockType.TabHelp);
+            App.MW.MainTab.Item_Show(item);
+            App.MW.MainTab.Help_Home();
+            string htmlname = string.Format("{0}\\Documents\\ProgramKnowledge\\SoftElementNameAndUse\\SoftElementManager\\MultiAdd.md", App.Path);
+            if (App.LS.Lang != Common.Languages.Enum_LanguageType.ChineseSim)
+                htmlname = string.Format("{0}\\Documents_Eng\\ProgramKnowledge\\SoftElementNameAndUse\\SoftElementManager\\MultiAdd.md", App.Path);
+            App.MW.MainTab.Help_Enter(htmlname);
+            // All open dialogs are closed after navigating, so that the help tab is not hidden
+            // behind them.
+            App.MW.DialogCloseAll();
+        }
+
+        void PlaneDialog_Help(object sender, RoutedEventArgs e)
+        {
+            Draverio.Common.Mains.HelpTrees.IHelpPage item = App.MW.MainTab.Help_First();
+            if (item == null) item = App.MW.GetHelpHomePage();
+            App.MW.DockShow(Common.Mains.DockTypes.Enum_MainDockType.TabHelp);
+            App.MW.MainTab.Item_Show(item);
+            App.MW.MainTab.Help_Home();
+            string htmlname = string.Format("{0}\\Documents\\Inst\\Pulse\\PlaneSystem.md", App.Path);
+            if (App.LS.Lang != Common.Languages.Enum_LanguageType.ChineseSim)
+                htmlname = string.Format("{0}\\Documents_Eng\\Inst\\Pulse\\PlaneSystem.md", App.Path);
+            App.MW.MainTab.Help_Enter(htmlname);
+            App.MW.DialogCloseAll();
+        }
+
+        /// <summary>
+        /// 按键点击系统下载确定按键时执行
+        /// </summary>
+        void DownSuperDialog_Executed(object sender, RoutedEventArgs e)
+        {
+            if (!(sender is DownloadSuperiorDialog)) return;
+            DownloadSuperiorDialog downsuperdialog = (DownloadSuperiorDialog)sender;
+            // Targets are rebuilt on every confirmation and entries marked NotDownload are
+            // dropped. The download starts only if at least one target remains and at least one
+            // runner has SuperiorEnabled; otherwise an error is shown.
+            downsuper.Targets.Clear();
+            foreach (var item in downsuperdialog.Targets)
+            {
+                if (item.Target.E == Common.Comm.Downloads.Enum_DownloadTarget.NotDownload) continue;
+                downsuper.Targets.Add(item);
+            }
+            if (downsuper.Targets.Count() == 0)
+            {
+                Common.App.MW.ShowError(Resources.Message_DownloadOpeationsEmpty);
+                return;
+            }
+            if (downsuper.Runners.FirstOrDefault(_runner => _runner.SuperiorEnabled) == null)
+            {
+                Common.App.MW.ShowError(Resources.Message_CommunicationRouteEmpty);
+                return;
+            }
+            downsuper.Start();
+        }
+
+        /// <summary>
+        /// 当执行到某对象上时执行
+        /// </summary>
+        void DownSuperDialog_TargetExecuted(object sender, Dialogs.Projects.Downloads.DownloadTargetEventArgs e)
+        {
+            // Runs a single target. A null target or one marked NotDownload counts as an empty
+            // operation list.
+            if (e.Target == null || e.Target.Target.E == Common.Comm.Downloads.Enum_DownloadTarget.NotDownload)
+            {
+                Common.App.MW.ShowError(Resources.Message_DownloadOpeationsEmpty);
+                return;
+            }
+            // The shared target list is cleared so that only this one target is downloaded.
+            downsuper.Targets.Clear();
+            downsuper.Targets.Add(e.Target);
+            downsuper.Start();
+        }
+
+        /// <summary>
+        /// 预览
+        /// </summary>
+        void PrinterSelectDialog_Preview(object sender, RoutedEventArgs e)
+        {
+            // The current dialog is closed before the preview is generated.
+            Common.App.MW.DialogClose();
+            Execute(MUICommands.GeneratePrintPreview);
+        }
+    }
+
+    //CODESYS库文件
+    public partial class MainCore : IMainCore, IDisposable
+    {
+        void OnCodeSysLibraryInstall(object sender, CsLibraryInstallEventArgs e)
+        {
+            // The translator is given the file from the event before the project loads the
+            // library.
+            Common.Translators.IOtherCorpoTranslator tran = new Draverio.Translators.CoDeSys.CsV3CompiledLibraryTranslator()
+            {
+                Filename = e.Filename
+            };
+            Pro.LoadCodeSysLibrary(tran);
+        }
+    }
+
+    //工程事件
+    public partial class MainCore : IMainCore, IDisposable
+    {
+        /// <summary>
+        /// 工程进度结束时
+        /// </summary>
+        void IvProgressEnd(Common.ProjectProgressEventArgs e)
+        {
+            // Maps each known progress type to its follow-up callback and end action. Any other
+            // progress type leaves both empty, so nothing further happens.
+            System.Action endNext = null;
+            Common.Enum_ProjectProgressEndToDo todo = Common.Enum_ProjectProgressEndToDo.None;
+            if (e.Progress is CompileProgress)
+            {
+                CompileProgress pro = (CompileProgress)e.Progress;
+                endNext = pro.EndNext;
+                if (pro.IsSuccess) todo = pro.EndToDo;
+            }
+            else if (e.Progress is MonitorFinalizeProgress)
+            {
+                MonitorFinalizeProgress pro = (MonitorFinalizeProgress)e.Progress;
+                endNext = pro.EndNext;
+                todo = pro.EndToDo;
+            }
+            else if (e.Progress is SimulateFinalizeProgress)
+            {
+                SimulateFinalizeProgress pro = (SimulateFinalizeProgress)e.Progress;
+                endNext = pro.EndNext;
+                todo = pro.EndToDo;
+            }
+            else if (e.Progress is SaveProgress)
+            {
+                SaveProgress pro = (SaveProgress)e.Progress;
+                endNext = pro.EndNext;
+                todo = pro.EndToDo;
+            }
+            // The callback runs before the switch, so any work it does is finished before the end
+            // action starts.
+            if (endNext != null) endNext();
+            switch (todo)
+            {
+                case Enum_ProjectProgressEndToDo.StartSimulate:
+                    Pro.SimulatePrepare();
+                    break;
+                case Enum_ProjectProgressEndToDo.PrepareDownloading:
+                    // The download dialog is created once and its handlers are attached only at
+                    // creation. This keeps repeated downloads from subscribing the same handler
+                    // twice.
+                    if (downloaddialog == null)
+                    {
+                        downloaddialog = new DownloadDialog();
+                        downloaddialog.Core = com.UICore;
+                        downloaddialog.CommSetting += DownloadDialog_CommSetting;
+                        downloaddialog.InitSetting += DownloadDialog_InitSetting;
+                        downloaddialog.ProjSetting += DownloadDialog_ProjSetting;
+                        downloaddialog.MemoryAccessment += DownloadDialog_MemoryAccessment;
+                        downloaddialog.Test += DownloadDialog_Test;
+                        downloaddialog.Detect += DownloadDialog_Detect;
+                        downloaddialog.DetectDevicesInNetworks += DownloadDialog_DetectDevicesInNetworks;
+                    }
+                    Common.App.MW.DialogEnterAsync(downloaddialog);
+                    break;
+                case Enum_ProjectProgressEndToDo.StartDownload:
+                    downrunner.EnumTarget = Enum_DownloadTarget.Project;
+                    downrunner.AutoDetectWhileCommFailed = GS.IsAutoDetectWhileCommunicationFailed;
+                    downrunner.Start();
+                    break;
+                case Enum_ProjectProgressEndToDo.Upload:
+                    Execute(Enum_MUICommand.Upload);
+                    break;
+                case Enum_ProjectProgressEndToDo.SuperDownload:
+                    Common.App.MW.DialogEnterAsync(downsuperdialog);
+                    break;
+                case Enum_ProjectProgressEndToDo.PrepareGenerateUsb:
+                    // HasAppBinary is preset to true and NotClearHolding is seeded from the
+                    // current config. After DialogEnter returns, both flags are written back. For
+                    // example, HasAppBinary = false sets OnlyBootloader, and NotClearHolding =
+                    // true sets NotClearHoldingMemory.
+                    genusbdialog.HasAppBinary = true;//有应用二进制
+                    //是否不擦除
+                    genusbdialog.NotClearHolding = (com.UICore.DownloadConfig & Common.Comm.Downloads.Enum_DownloadConfig.NotClearHoldingMemory) != 0;
+                    Common.App.MW.DialogEnter(genusbdialog);
+                    if (genusbdialog.HasAppBinary) com.UICore.DownloadSelect &= ~Common.Comm.Downloads.Enum_DownloadSelect.OnlyBootloader;
+                    else com.UICore.DownloadSelect |= Common.Comm.Downloads.Enum_DownloadSelect.OnlyBootloader; //下载时候，下载的数据
+                    if (genusbdialog.NotClearHolding) com.UICore.DownloadConfig |= Common.Comm.Downloads.Enum_DownloadConfig.NotClearHoldingMemory;
+                    else com.UICore.DownloadConfig &= ~Common.Comm.Downloads.Enum_DownloadConfig.NotClearHoldingMemory; //下载配置下载之前，是否不清除保持型存储器
+                    break;
+                case Enum_ProjectProgressEndToDo.MonitorPrepare:
+                    Pro.MonitorPrepare();
+                    break;
+                case Enum_ProjectProgressEndToDo.MP_Export:
+                    // ProgEndToDo is reset before the export starts, so that a later progress end
+                    // does not repeat this action.
+                    Pro.ProgEndToDo = Enum_ProjectProgressEndToDo.None; //改变为正常
+                    Pro.ExportStart();
+                    break;
+                case Enum_ProjectProgressEndToDo.ExtensionDetect:
+                    ExtensionDetect();
+                    break;
+                case Enum_ProjectProgressEndToDo.CloseProWin:
+                    // ProgEndToDo is reset before the project closes, for the same reason.
+                    Pro.ProgEndToDo = Enum_ProjectProgressEndToDo.None; //改变为正常
+                    CloseProject();
+                    break;
+                case Enum_ProjectProgressEndToDo.CloseSoftWinExit:
+                    App.MW.Close();
+                    break;
+            }
+        }
+        /// <summary>
+        /// 工程进度开始时
+        /// </summary>
+        void OnProjectProgressStart(object sender, Common.ProjectProgressEventArgs e)
+        {
+            // Makes WPF re-query CanExecute, so command states update as soon as a progress
+            // starts.
+            System.Windows.Input.CommandManager.InvalidateRequerySuggested();
+        }
+    }
+}

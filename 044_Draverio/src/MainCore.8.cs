@@ -1,0 +1,758 @@
+using System;
+using System.Linq;
+using System.Text;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media.Animation;
+using System.Windows.Shapes;
+using System.Windows.Threading;
+using System.IO;
+using System.Collections.Specialized;
+using Microsoft.Win32;
+
+using Draverio;
+using Draverio.Common;
+using Draverio.Common.Properties;
+using Draverio.Common.Crc16s;
+using Draverio.Common.Programs.Devices;
+using Draverio.Core;
+using Draverio.Common.Programs;
+using Draverio.Common.Programs.Functions.Selections;
+using Draverio.Core.Compare;
+using Draverio.Common.Programs.Devices.Maps;
+using Draverio.Core.Programs.Devices.Maps;
+using Draverio.Core.Programs.POUs;
+using Draverio.Common.Programs.POUs;
+using Draverio.Core.Programs.Devices;
+using Draverio.Core.Programs.Values;
+using Draverio.Common.Programs.Values;
+using Draverio.Core.Programs.Ladders.LadExs;
+using Draverio.Common.Programs.Ladders.LadExs;
+using Draverio.Common.Programs.Ladders;
+using Draverio.Dialogs.Projects.Ladders;
+using Draverio.Core.Programs.Ladders;
+using Draverio.Common.Programs.Syncs;
+using Draverio.Core.Programs.Syncs;
+using Draverio.Sign;
+using Draverio.Common.Comm;
+using Draverio.Comm;
+using Draverio.Comm.Serial;
+using Draverio.Common.Dialogs.Ranges;
+using Draverio.Common.Dialogs.Projects;
+using Draverio.Wizard;
+using Draverio.Wizard.Pagies;
+using Draverio.Common.Mains.HelpTrees;
+using Draverio.Common.Mains.LeftTrees;
+using Draverio.Common.MessageBoxs;
+using Draverio.Common.CommonProperties;
+using Draverio.Dialogs;
+using Draverio.Dialogs.Projects;
+using Draverio.Dialogs.Ranges;
+using Draverio.Dialogs.Progresses;
+using Draverio.Files.CodeSys;
+using Draverio.Sign.Security;
+using Draverio.Sign.Code;
+using Draverio.Common.Programs.Instructions;
+using Draverio.Common.Datas;
+using Draverio.Common.Downloads;
+using Draverio.Common.Commands;
+using Draverio.Dialogs.Projects.Params.ExMods;
+using Draverio.Larkin;
+using Draverio.Common.Debugs;
+using Draverio.Simulate;
+using Draverio.Core.Ladders;
+using Draverio.Export;
+using Draverio.Dialogs.Diagnosticses.Detects;
+using Draverio.Common.Compares;
+using Draverio.Core.Compares;
+using Draverio.Core.Compile;
+using Draverio.Core.Comm;
+using Draverio.Dialogs.Projects.Params;
+using Draverio.Common.Programs.Instructions.Labels;
+using Draverio.Core.Updates;
+using Draverio.Common.Updates;
+using Draverio.Update.Main;
+using Update = Draverio.Update;
+using Draverio.Core.Update;
+using Draverio.Core.Update.Requests;
+using Draverio.Common.T005;
+using Draverio.Extensions;
+using Draverio.Extensions.Interfaces;
+using Draverio.Dock.Docking;
+using Draverio.Tips;
+using Draverio.Dialogs.Diagnosticses;
+using Draverio.Core.Detects;
+using Draverio.Common.Observer;
+using Draverio.Common.Files;
+using Draverio.Common.Programs.Ladders.LadNets;
+using Draverio.Common.Files.SR3;
+using Draverio.Dialogs.Diagnosticses.Detects.VPN00s;
+using Draverio.Common.Detects.VPN000s;
+using Draverio.Server;
+using Draverio.Dialogs.Mains;
+using Draverio.Common.Messages;
+using Draverio.Files.SR3;
+using Draverio.Common.UIs;
+using Draverio.Common.Dockings.Mains;
+using Draverio.Dock.Mains;
+using Draverio.Common.Compile;
+using Draverio.Common.Compile.Results;
+using Draverio.Common.Compile.Phys;
+using Draverio.Common.Compile.Reorderings;
+using Draverio.Common.Ladders;
+using Draverio.Core.Compile.Phys;
+using Draverio.Core.Compile.Reorderings;
+using Draverio.Core.Compile.Results;
+using Draverio.Common.MotionControls;
+using Draverio.Core.MotionControls;
+using Draverio.Common.Comm.Downloads;
+using Draverio.Common.Comm.Uploads;
+using Draverio.Common.Core;
+using Draverio.Common.Comm.Downloads.Items;
+using Draverio.Common.Comm.Uploads.Items;
+using Draverio.Common.Comm.Stubs;
+using Draverio.Common.Comm.Downloads.Exs;
+using Draverio.Common.Programs.Parameters;
+using Draverio.View.GXWorks3.Dialogs;
+using Draverio.Common.Documents;
+using Draverio.Dialogs.Apps;
+using Draverio.Common.AIO;
+using Draverio.Common.UIs.Texts;
+using Draverio.GCode;
+using Draverio.View.GCode.Units;
+using Draverio.Common.Logs;
+using Draverio.View.GCode;
+using Draverio.Common.IDs;
+using Draverio.Common.Transactions;
+using Draverio.Common.GX;
+using Draverio.Common.GX.GXW3;
+using Draverio.View.GXWorks3.Units;
+using Draverio.Common.HardwareIO;
+using Draverio.Core.Programs.Ladders.LadNets;
+using Draverio.Dialogs.Diagnosticses.Traces;
+using Draverio.Common.Center.Trace;
+using Draverio.Common.Programs.POUs.StructTemplates;
+using Draverio.Common.Programs.Instructions.Parameters;
+using Draverio.Common.Programs.Instructions.Spec;
+using Draverio.Dialogs.LadExTemplates;
+using Draverio.Common.Programs.MotionControls;
+using Draverio.Dock.Splitting;
+using Draverio.Html.DocumentViews;
+using Draverio.Common.SFCs;
+using System.Windows.Forms;
+using Draverio.GL;
+using Draverio.Common.Programs.Ladders.Nets.Text;
+using Draverio.Sign.Response;
+using System.Windows.Media.Media3D;
+using Draverio.Common.Dialogs.UpdateDialogs;
+using Draverio.Common.Mains.TerminalAdd;
+using Draverio.Notice;
+using Draverio.Common.Mains;
+
+namespace Draverio
+{
+    public partial class MainCore : IMainCore, IDisposable
+    {
+        /// <summary>
+        /// Only items listed in OldItems and NewItems are unhooked or hooked. This keeps each lad's
+        /// SelectChanged bound to one handler.
+        /// </summary>
+        void OnLadCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (e.OldItems != null)
+                foreach (ILad item in e.OldItems)
+                    item.Select.SelectChanged -= OnLadSelectionChanged;
+            if (e.NewItems != null)
+                foreach (ILad item in e.NewItems)
+                    item.Select.SelectChanged += OnLadSelectionChanged;
+        }
+
+        /// <summary>
+        /// Senders other than ILadSelect are ignored. The status text is always set through the
+        /// dispatcher.
+        /// </summary>
+        void OnLadSelectionChanged(object sender, EventArgs e)
+        {
+            if (!(sender is ILadSelect))
+                return;
+            var lads = (ILadSelect)sender;
+            switch (lads.E)
+            {
+                // The Point format takes the net, then the line (Y0), then the column (X0), so Y
+                // comes before X.
+                case Enum_ILadSelect.Point:
+                    App.MW.DispatcherInvoke(new Action(
+                        () => App.MW.LocationMessage = string.Format(
+                            Resources.Format_Location_0Net_1Line_2Column, lads.N0, lads.Y0, lads.X0)
+                    ));
+                    break;
+                // The Area format takes the net, then the X range, then the Y range.
+                case Enum_ILadSelect.Area:
+                    App.MW.DispatcherInvoke(new Action(
+                        () => App.MW.LocationMessage = string.Format(
+                            Resources.Format_Location_0Net_1X0_2X1_3Y0_4Y1,
+                            lads.N0, lads.X0, lads.X1, lads.Y0, lads.Y1)
+                    ));
+                    break;
+                case Enum_ILadSelect.NetAeroTop:
+                    App.MW.DispatcherInvoke(new Action(
+                        () => App.MW.LocationMessage = string.Format(
+                            Resources.Format_Location_0N0_1N1, lads.N0, lads.N1)
+                    ));
+                    break;
+                // Any other selection kind clears the location text.
+                default:
+                    App.MW.DispatcherInvoke(new Action(
+                        () => App.MW.LocationMessage = string.Empty
+                    ));
+                    break;
+            }
+        }
+
+        void OnComAborted(object sender, EventArgs e)
+        {
+
+        }
+
+        void OnSimAborted(object sender, EventArgs e)
+        {
+
+        }
+
+        /// <summary>
+        /// The pause view is entered on the UI dispatcher.
+        /// </summary>
+        void OnSimPaused(object sender, EventArgs e)
+        {
+            App.MW.DispatcherInvoke(new Action(
+                () => GotoSimulatePause()
+            ));
+        }
+
+        /// <summary>
+        /// When the upload runner is in CompletedForStop, the handler does nothing at all: no
+        /// abort, no list setup, no message.
+        /// </summary>
+        void OnExReadCompleted(object sender, EventArgs e)
+        {
+            App.MW.DispatcherInvoke(new Action(
+                () =>
+                {
+                    if (uprunner.E == Enum_IUploadRunner.CompletedForStop)
+                        return;
+                    // The link is aborted only if the comm runner is not already stopped, so a
+                    // stopped link is never aborted twice.
+                    if (comrunner.E != Enum_ICommRunner.Stopped)
+                        com.AbortForReason("OnExReadCompleted");
+                    // A pending viplcloader receives the read result instead of the dialog. It is
+                    // cleared afterwards, so the next result goes to the LadEx dialog again.
+                    if (viplcloader != null)
+                    {
+                        viplcloader.SetupList();
+                        viplcloader = null;
+                    }
+                    else
+                    {
+                        ladexdialog.IsReading = false;
+                        App.MW.ShowMsgBox(
+                            Resources.Message_LadExReadCompleted);
+                    }
+                }
+            ));
+        }
+
+        void OnExReadFailed(object sender, EventArgs e)
+        {
+            App.MW.DispatcherInvoke(new Action(
+                () =>
+                {
+                    // Same rules as a completed read, but with the failure message.
+                    if (uprunner.E == Enum_IUploadRunner.CompletedForStop)
+                        return;
+                    if (comrunner.E != Enum_ICommRunner.Stopped)
+                        com.AbortForReason("OnExReadFailed");
+                    if (viplcloader != null)
+                    {
+                        viplcloader.SetupList();
+                        viplcloader = null;
+                    }
+                    else
+                    {
+                        ladexdialog.IsReading = false;
+                        App.MW.ShowMsgBox(
+                            Resources.Message_LadExReadFailed);
+                    }
+                }
+            ));
+        }
+
+        void OnExWriteCompleted(object sender, EventArgs e)
+        {
+            App.MW.DispatcherInvoke(new Action(
+                () =>
+                {
+                    // CompletedForStop on the download runner suppresses the whole handler.
+                    // Otherwise the dialog's writing flag is cleared and the message shown before
+                    // the link is aborted.
+                    if (downrunner.E == Enum_IDownloadRunner.CompletedForStop)
+                        return;
+                    ladexdialog.IsWriting = false;
+                    App.MW.ShowMsgBox(
+                        Resources.Message_LadExWriteCompleted);
+                    if (comrunner.E != Enum_ICommRunner.Stopped)
+                        com.AbortForReason("OnExWriteCompleted");
+                }
+            ));
+        }
+
+        void OnExWriteFailed(object sender, EventArgs e)
+        {
+            App.MW.DispatcherInvoke(new Action(
+                () =>
+                {
+                    // Same ordering as a completed write: reset the flag, report, then abort
+                    // unless already stopped.
+                    if (downrunner.E == Enum_IDownloadRunner.CompletedForStop)
+                        return;
+                    ladexdialog.IsWriting = false;
+                    App.MW.ShowMsgBox(
+                        Resources.Message_LadExWriteFailed);
+                    if (comrunner.E != Enum_ICommRunner.Stopped)
+                        com.AbortForReason("OnExWriteFailed");
+                }
+            ));
+        }
+
+        /// <summary>
+        /// While a download is running, a failed detection does not stop it. The runner is moved to
+        /// DownloadReady on a worker task. Outside a download the link is aborted and a failure
+        /// message is shown.
+        /// </summary>
+        void ExpaDector_Failed(object sender, EventArgs e)
+        {
+            App.MW.DispatcherInvoke(new Action(
+                () =>
+                {
+                    if (!downrunner.IsFree)
+                        Task.Factory.StartNew(new Action(
+                            () => downrunner.IvNextStage(Enum_IDownloadRunner.DownloadReady)
+                        ));
+                    else
+                    {
+                        com.AbortForReason("ExpaDector_Failed");
+                        App.MW.ShowUnder(Resources.Message_CommunicateFailed, Enum_MessageBoxIcon.Fail);
+                    }
+                }
+            ));
+        }
+
+        /// <summary>
+        /// The flag is set inside the dispatched lambda and read after DispatcherInvoke returns, so
+        /// the download only advances here once that lambda has run. When the report shows
+        /// differences, the report dialog is shown and the download is not advanced by this
+        /// handler.
+        /// </summary>
+        void ExpaDector_Completed(object sender, EventArgs e)
+        {
+            var isallsame = false;
+            App.MW.DispatcherInvoke(new Action(
+                () =>
+                {
+                    MakeSureParamsDialog();
+                    if (!downrunner.IsFree)
+                    {
+                        // A non-free download runner means detection ran as part of a download.
+                        // Modules are compared against the open project, and a null or all-same
+                        // report lets the download continue.
+                        var r = expadector.Analyze(Pro);
+                        if (r == null || r.IsAllSame)
+                        {
+                            isallsame = true;
+                            return;
+                        }
+                        if (exmodreportdialog == null)
+                            exmodreportdialog = new ExModDetectReportDialog();
+                        exmodreportdialog.Report = r;
+                        App.MW.DialogEnter(exmodreportdialog);
+                    }
+                    else
+                    {
+                        // A standalone detection compares against the parameters dialog's core,
+                        // which MakeSureParamsDialog must have set up first. A null report shows
+                        // nothing.
+                        com.AbortForReason("ExpaDector_Completed");
+                        var r = expadector.Analyze(paramsdialog.Core);
+                        if (r == null)
+                            return;
+                        if (exmodreportdialog == null)
+                            exmodreportdialog = new ExModDetectReportDialog();
+                        exmodreportdialog.Report = r;
+                        App.MW.DialogEnter(exmodreportdialog);
+                    }
+                }
+            ));
+            if (isallsame)
+                downrunner.IvNextStage(Enum_IDownloadRunner.DownloadReady);
+        }
+
+
+        /// <summary>
+        /// Upload success only matters while preparing a compare. The project is compiled first
+        /// when it must be compiled after opening; otherwise the compare is finalized at once.
+        /// </summary>
+        void UpRunner_Succeed(object sender, EventArgs e)
+        {
+            App.MW.DispatcherInvoke(new Action(
+                () =>
+                {
+                    if (IsComparePrepare)
+                    {
+                        if (MustCompileAfterOpenned())
+                        {
+                            var c = Enum_ProjectCompileAttribute.WithParams;
+                            c |= Enum_ProjectCompileAttribute.WithIap;
+                            c |= Enum_ProjectCompileAttribute.Compile;
+                            // A traditional CPU never gets the IAP, and gets parameters only when
+                            // it allows online download. For example, with
+                            // OnlineDownloadInTranditional true the flags end as WithParams |
+                            // Compile; otherwise only Compile is left.
+                            if (App.MC.Pro?.Device?.Cpu?.Tranditional == true)
+                            {
+                                if (App.MC.Pro?.Device?.Cpu?.OnlineDownloadInTranditional != true)
+                                    c &= ~Enum_ProjectCompileAttribute.WithParams;
+                                c &= ~Enum_ProjectCompileAttribute.WithIap;
+                            }
+                            Pro.CompileEx(c);
+                        }
+                        else
+                            ComparePrepareFinalize();
+                    }
+                }
+            ));
+        }
+
+        /// <summary>
+        /// The downloader is detached and the downloading flag is cleared before the dialog closes.
+        /// </summary>
+        void UpgrateDialog_DownloadCompleted(object sender, EventArgs e)
+        {
+            App.MW.DispatcherInvoke(new Action(
+                () =>
+                {
+                    var d = upgratedialog.Downloader;
+                    upgratedialog.Downloader = null;
+                    upgratedialog.IsDownloading = false;
+                    App.MW.DialogClose();
+                }
+            ));
+        }
+
+
+        /// <summary>
+        /// Joins the selector's texts with single spaces, using "?" for null or empty entries so
+        /// positions are kept. For example, MOV, empty and D0 give "MOV ? D0". The dialog closes
+        /// even when there is no active item.
+        /// </summary>
+        void GXW3UnitSelector_Simple(object sender, RoutedEventArgs e)
+        {
+            if (!(sender is GXW3UnitSelector))
+                return;
+            var s = (GXW3UnitSelector)sender;
+            var ss = s.GetTextList();
+            var sb = new StringBuilder();
+            foreach (var i in ss)
+            {
+                if (sb.Length > 0)
+                    sb.Append(" ");
+                sb.Append(string.IsNullOrEmpty(i) ? "?" : i);
+            }
+            App.GXW3LV.ActivedItem?.UI_LineBox_Open(sb.ToString());
+            App.MW.DialogClose();
+        }
+
+
+        /// <summary>
+        /// Resolves the value store from the original store fields with the requested data type.
+        /// With no value service or no store, nothing is written or unlocked.
+        /// </summary>
+        void LadUnitWriteValueDialog_RequestValue(object sender, LadUnitWriteEventArgs e)
+        {
+            var vs = App.VS;
+            if (vs == null)
+                return;
+            var vp = vs.GetStore
+            (
+                e.OriginStore.Bas, e.OriginStore.Idx,
+                e.OriginStore.Vzb, e.OriginStore.Vzi, e.DataType,
+                e.OriginStore.Acc, e.OriginStore.Arg, false
+            );
+            if (vp == null)
+                return;
+            switch (e.E)
+            {
+                // Both OK variants write the entered text.
+                case LadUnitWriteEvent.OK_ForRead:
+                case LadUnitWriteEvent.OK_ForWrite:
+                    comrunner.Write(vp, e.WriteText);
+                    break;
+                case LadUnitWriteEvent.Unlock:
+                    comrunner.Unlock(vp);
+                    break;
+                // UnlockAll does not use the resolved store, but it still runs only when that
+                // store resolved.
+                case LadUnitWriteEvent.UnlockAll:
+                    comrunner.UnlockAll();
+                    break;
+            }
+        }
+
+
+        /// <summary>
+        /// The first help page is reused, or the home page when none exists. The page is shown and
+        /// reset to home before any instruction page is entered.
+        /// </summary>
+        void LadUnitParamsDialog_Help(object sender, RoutedEventArgs e)
+        {
+            if (!(sender is LadUnitParamsDialog))
+                return;
+            var ladunit = (LadUnitParamsDialog)sender;
+            var u = ladunit.CurrentType?.Type?.HelpUrl;
+            var page = App.MW.MainTab.Help_First();
+            if (page == null)
+                page = App.MW.GetHelpHomePage();
+            App.MW.DockShow(13);
+            App.MW.MainTab.Item_Show(page);
+            App.MW.MainTab.Help_Home();
+            if (!string.IsNullOrEmpty(u))
+            {
+                // Language value 1 reads from Documents\Inst; every other value reads from
+                // Documents_Eng\Inst.
+                if (App.LS.Lang != 1)
+                    u = string.Format("{0}\\Documents_Eng\\Inst\\{1}", App.Path, u);
+                else
+                    u = string.Format("{0}\\Documents\\Inst\\{1}", App.Path, u);
+                App.MW.MainTab.Help_Enter(u);
+            }
+        }
+
+
+        /// <summary>
+        /// Dispatches commands received from the HMI designer over the pipe. Most cases return
+        /// early when there is no MitarixDrawStartInfo.
+        /// </summary>
+        void OnMitarixDrawPipeReceived(object sender, MitarixDrawPipeEventArgs e)
+        {
+            switch (e.E)
+            {
+                case MitarixDrawPipeEvent.LoadSR3:
+                    {
+                        if (App.MitarixDrawStartInfo == null) return;
+                        if (e.Args.Length < 1 || string.IsNullOrEmpty(e.Args[0])) return; string name = e.Args[0];
+                        // For example, the name Main becomes <LadderPath>\Main.ssr.
+                        string path = string.Format(@"{0}\{1}.ssr", App.MitarixDrawStartInfo.LadderPath, name);
+                        // The project is created on the application dispatcher, because the pipe
+                        // event handler is separate from UI code.
+                        System.Windows.Application.Current.Dispatcher.Invoke(new Action(() => Pro = CreateNewProject(
+                            Enum_POUType.Program, path, RDC(path)
+                        )));
+                    }
+                    break;
+
+                case MitarixDrawPipeEvent.SaveSR3:
+                case MitarixDrawPipeEvent.SavePOU4MitarixDraw:
+                    {
+                        if (App.MitarixDrawStartInfo == null || Pro == null) return;
+                        // A pending SaveLadderReady becomes SaveLadder. Any other code is left
+                        // unchanged.
+                        if (App.MitarixDrawStartInfo.Code == MitarixDrawCode.SaveLadderReady)
+                            App.MitarixDrawStartInfo.Code = MitarixDrawCode.SaveLadder;
+                        // The name argument is optional. When given, it retargets the project file
+                        // and records it as the opened file; otherwise the current filename is
+                        // kept.
+                        if (e.Args.Length >= 1 && !string.IsNullOrEmpty(e.Args[0]))
+                        {
+                            string name = e.Args[0];
+                            string path = string.Format(@"{0}\{1}.ssr", App.MitarixDrawStartInfo.LadderPath, name);
+                            Pro.Filename = path;
+                            if (App.CalnoRioStartInfo != null)
+                                App.CalnoRioStartInfo.OpennedFilename = path;
+                        }
+                        // HMI-driven saves run silently, with no backup and no compile, and are
+                        // queued on Pss rather than saved here.
+                        var attr = Pro.SaveAttribute;
+                        attr |= Enum_ProjectSaveAttribute.Silent;
+                        attr &= ~Enum_ProjectSaveAttribute.Backup;
+                        attr &= ~Enum_ProjectSaveAttribute.Compile;
+                        var task = new ProgramSaveSyncTask(Pro);
+                        task.Attribute = attr;
+                        Pss.Add(task);
+                    }
+                    break;
+
+                case MitarixDrawPipeEvent.LoadPOU:
+                case MitarixDrawPipeEvent.LoadPOU4MitarixDraw:
+                    {
+                        if (App.MitarixDrawStartInfo == null) return;
+                        // The first argument is the POU path. At least two arguments are required
+                        // even though only the first is read here.
+                        if (e.Args.Length < 2 || string.IsNullOrEmpty(e.Args[0])) return; string path = e.Args[0];
+                        System.Windows.Application.Current.Dispatcher.Invoke(new Action(() => Pro = CreateNewProject(
+                             Enum_POUType.POU4Mach508, path, RDC(path), RDP(path)
+                        )));
+                    }
+                    break;
+
+                case MitarixDrawPipeEvent.UpdateHmiDevice:
+                    {
+                        if (App.MitarixDrawStartInfo == null) return;
+                        if (e.Args.Length < 1 || string.IsNullOrEmpty(e.Args[0])) return;
+                        App.MitarixDrawStartInfo.HMIDeviceName = e.Args[0];
+                        System.Windows.Application.Current.Dispatcher.Invoke(
+                            new Action(() => App.MC.UserSetPdevice(App.MitarixDrawStartInfo.HMIDeviceName)));
+                    }
+                    break;
+
+                case MitarixDrawPipeEvent.CompileForSimulate:
+                    {
+                        if (App.MitarixDrawStartInfo == null) return;
+                        App.MitarixDrawStartInfo.Code = MitarixDrawCode.SimulateReady;
+                        Pro.IsCompileCommand4Hmi = true;
+                        System.Windows.Application.Current.Dispatcher.Invoke(new Action(() => ProCompile()));
+                    }
+                    break;
+
+                case MitarixDrawPipeEvent.CompileForWireless:
+                    {
+                        App.MitarixDrawStartInfo.Code = MitarixDrawCode.CompileForWireless;
+                        System.Windows.Application.Current.Dispatcher.Invoke(new Action(() => ProCompile4Wireless()));
+                    }
+                    break;
+
+                case MitarixDrawPipeEvent.CompileForDisconnect:
+                    {
+                        App.MitarixDrawStartInfo.Code = MitarixDrawCode.CompileForDisconnect;
+                        System.Windows.Application.Current.Dispatcher.Invoke(
+                            new Action(() => ProCompile4Disconnect()));
+                    }
+                    break;
+
+                // A compile for download is ignored while a download is already running, or before
+                // the progress dialog exists.
+                case MitarixDrawPipeEvent.CompileForDownload:
+                    {
+                        if (App.MitarixDrawStartInfo == null || Pro == null) return;
+                        if (!downrunner.IsFree) return;
+                        if (schedialog == null) return;
+                        // In background mode the cleared progress dialog is shown if hidden;
+                        // otherwise the main window is brought forward instead.
+                        if (Backwork)
+                        {
+                            schedialog.Clear();
+                            schedialog.Append(Enum_ProgressStatus.Start, "正在编译...");
+                            if (!schedialog.IsVisible)
+                                App.MW.DialogEnterAsync(schedialog);
+                        }
+                        else
+                            App.MW.DispatcherInvoke(new Action(() => App.MW.Activate()));
+                        App.MitarixDrawStartInfo.Code = MitarixDrawCode.DownloadReady;
+                        // The SR3 saver keeps comments only when the download selection includes
+                        // Comment. Projects not saved as SR3 get no saver.
+                        if (Pro.IsSaveAsSR3Format())
+                        {
+                            Pro.SR3Saver = new SR3Saver(false);
+                            if ((com.UICore.DownloadSelect & Enum_CommUIDownload.Comment) == 0)
+                                Pro.SR3Saver.DontSaveComment();
+                        }
+                        else
+                            Pro.SR3Saver = null;
+                        System.Windows.Application.Current.Dispatcher.Invoke(new Action(() => ProCompile4Download()));
+                    }
+                    break;
+
+                // Both variants use the same steps and differ only in the communication way chosen
+                // below. The command is ignored while a download runs or when no progress dialog
+                // exists.
+                case MitarixDrawPipeEvent.FullSystemDownload:
+                case MitarixDrawPipeEvent.FullSystemDownload4Wireless:
+                    {
+                        if (App.MitarixDrawStartInfo == null || Pro == null) return;
+                        if (!downrunner.IsFree) return;
+                        if (schedialog == null) return;
+                        if (Backwork)
+                        {
+                            schedialog.Clear();
+                            if (!schedialog.IsVisible)
+                                App.MW.DialogEnterAsync(schedialog);
+                        }
+                        else
+                            App.MW.DispatcherInvoke(new Action(() => App.MW.Activate()));
+                        App.MitarixDrawStartInfo.Code = MitarixDrawCode.DownloadFullSystem;
+                        var d = App.MC.Pro?.Device?.Cpu;
+                        // The compiler version comes from the project CPU's AppVersion, or from
+                        // App.Version_Iap when there is no CPU. The ELF path is
+                        // <App.Path>\Compiler\plc\bin\<ver>\<device name>\execute.elf.
+                        var ver = d == null ? App.Version_Iap : d.AppVersion;
+                        var elfPath = System.IO.Path.Combine(System.IO.Path.Combine(
+                            App.Path, "Compiler", "plc", "bin",
+                            ver.ToString(), pro.Device.Name),
+                            "execute.elf");
+                        // These flags mark the project as already compiled for the HMI, so the
+                        // download uses the HMI's binaries in CompilePath.
+                        pro.IsCompileSuccessed = true;
+                        pro.IsCompiledFile2Hmi = true;
+                        pro.IsDownloadCommand4Hmi = true;
+                        // IapVersion is replaced only when an ELF reader exists and the file is
+                        // present; otherwise it keeps its previous value.
+                        if (CompileSystem.ElfReader != null && File.Exists(elfPath))
+                            pro.IapVersion = CompileSystem.ElfReader.GetVersion(elfPath);
+                        App.Log.WriteLine("ElfReader = {0}", CompileSystem.ElfReader);
+                        App.Log.WriteLine("Program Version = {0}", pro.IapVersion);
+                        pro.BinFile = System.IO.Path.Combine(App.MitarixDrawStartInfo.CompilePath, "deviceexec.bin");
+                        pro.UserBinFile = System.IO.Path.Combine(App.MitarixDrawStartInfo.CompilePath, "execute.bin");
+                        if (e.E == MitarixDrawPipeEvent.FullSystemDownload)
+                            com.UICore.Way = Enum_CommWay.Serial;
+                        else
+                            com.UICore.Way = Enum_CommWay.Wireless;
+                        // The wireless way adds NewPassword to the download selection.
+                        if (com.UICore.Way == Enum_CommWay.Wireless)
+                            downrunner.EnumSelect |= Enum_DownloadSelect.NewPassword;
+                        com.UICore.DownloadConfig &= ~Enum_DownloadConfig.FileReload;
+                        com.Way = com.Ways.FirstOrDefault(_way => _way.E == Enum_CommWay.Serial);
+                        // The target is the all-in-one image, and no automatic device detection
+                        // happens if communication fails.
+                        downrunner.EnumTarget = Enum_DownloadTarget.AllInOne;
+                        downrunner.AutoDetectWhileCommFailed = false;
+                        System.Windows.Application.Current.Dispatcher.Invoke(
+                            new Action(() => ProCompile4DownloadFullSystem()));
+                    }
+                    break;
+
+                // A local online upgrade is ignored while an upload runs. It always uses the
+                // serial way, turns off FileReload, targets the all-in-one image and has automatic
+                // detection off.
+                case MitarixDrawPipeEvent.OnlineUpgradeLocal:
+                    {
+                        if (App.MitarixDrawStartInfo == null) return;
+                        if (!uprunner.IsFree) return;
+                        com.UICore.Way = Enum_CommWay.Serial;
+                        com.UICore.DownloadConfig &= ~Enum_DownloadConfig.FileReload;
+                        com.Way = com.Ways.FirstOrDefault(_way => _way.E == Enum_CommWay.Serial);
+                        uprunner.EnumTarget = Enum_UploadTarget.AllInOne;
+                        uprunner.AutoDetectWhileCommFailed = false;
+                        System.Windows.Application.Current.Dispatcher.Invoke(
+                            new Action(() => ProCompile4OnlineUpgradeLocal()));
+                    }
+                    break;
+
+
+                #region System
+                case MitarixDrawPipeEvent.Exit:
+                    App.Shutdown();
+                    break;
+                #endregion
+
+            }
+        }
+    }
+}
