@@ -1,6 +1,4 @@
 using Draverio.Common.Collection;
-using Draverio.Common.Extensions;
-using Draverio.Common.Tools.Templates;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

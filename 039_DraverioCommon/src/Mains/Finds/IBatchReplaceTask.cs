@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Draverio.Common.Mains.Errors;
 using Draverio.Common.Programs.Ladders;
 
 namespace Draverio.Common.Mains.Finds

@@ -1,5 +1,4 @@
 using System;
-using Draverio.Common.Mains.Errors;
 using Draverio.Common.Programs.FBDs;
 using Draverio.Common.Programs.FuncBlocks;
 using Draverio.Common.Programs.Ladders;

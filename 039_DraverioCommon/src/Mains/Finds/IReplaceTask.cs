@@ -1,6 +1,5 @@
 using System;
 using Draverio.Common.Collection;
-using Draverio.Common.Mains.Errors;
 
 namespace Draverio.Common.Mains.Finds
   {

@@ -1,7 +1,6 @@
 using Draverio.Common.Collection;
 using Draverio.Common.LLM.Gens;
 using Draverio.Common.Mains.HelpTrees;
-using Draverio.Common.Mains.Processes;
 using Draverio.Common.Printers;
 using Draverio.Common.Programs.FuncBlocks;
 using Draverio.Common.Programs.Ladders;

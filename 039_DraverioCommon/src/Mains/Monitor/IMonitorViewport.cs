@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Windows.Controls;
 
 using Draverio.Common.Files;
-using Draverio.Common.Files.Headers;
 using Draverio.Common.Programs.Values;
 
 namespace Draverio.Common.Mains.Monitor

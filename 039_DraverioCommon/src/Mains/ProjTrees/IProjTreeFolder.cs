@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using Draverio.Common.Interfaces.Collections;
 using Draverio.Common.UI.TreeViews;
 
 namespace Draverio.Common.Mains.ProjTrees

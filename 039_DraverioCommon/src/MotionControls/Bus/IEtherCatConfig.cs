@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Draverio.Common.Comm.Buffers;
 using Draverio.Common.MotionControls.Parser.ESI.ESC;
 using Draverio.Common.MotionControls.Bus.Wrappers;
 

@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Draverio.Common.ExtensionMethod;
-using Draverio.Common.Comm.Buffers;
-using Draverio.Common.MotionControls.Capsules;
 using Draverio.Common.MotionControls.Hardwares;
 using Draverio.Common.MotionControls.Parser.ESI;
 using Draverio.Common.MotionControls.Parser.ESI.Base;

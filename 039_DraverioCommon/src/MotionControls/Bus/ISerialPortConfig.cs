@@ -1,5 +1,4 @@
 using Draverio.Common.Comm.Ports;
-using Draverio.Common.MotionControls.Capsules;
 
 namespace Draverio.Common.MotionControls.Bus
 {

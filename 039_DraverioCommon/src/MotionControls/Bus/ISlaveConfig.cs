@@ -1,5 +1,3 @@
-using Draverio.Common.Comm.Buffers;
-using Draverio.Common.MotionControls.BaseLibrary;
 
 namespace Draverio.Common.MotionControls.Bus
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using Draverio.Common.MotionControls.GCode;
-using Draverio.Common.MotionControls.Layers.CNCs;
 
 namespace Draverio.Common.MotionControls.CNCs
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using Draverio.Common.Comm.Buffers;
 
 namespace Draverio.Common.MotionControls.CNCs
 {

@@ -1,10 +1,7 @@
 using System;
 using Microsoft.Win32;
-using Draverio.Common.ExtensionMethod;
 using Draverio.Common.MessageBoxs;
 using Draverio.Common.MotionControls.CNCs;
-using Draverio.Common.MotionControls.GCode.Exceptions;
-using Draverio.Common.MotionControls.Layers.CNCs;
 namespace Draverio.Common.MotionControls.GCode
 {
   /// <summary>

@@ -1,10 +1,6 @@
 using Microsoft.Win32;
-using Draverio.Common.ExtensionMethod;
 using Draverio.Common.MessageBoxs;
-using Draverio.Common.Utility.Objects;
 using Draverio.Common.MotionControls.CNCs;
-using Draverio.Common.MotionControls.GCode.Exceptions;
-using Draverio.Common.MotionControls.Layers.CNCs;
 using System.Windows.Media.Media3D;
 using Draverio.Common.Mains.ProjTrees;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using Draverio.Common.Comm.Buffers;
 using Draverio.Common.MotionControls.Parser.ESI.Base;
 
 namespace Draverio.Common.MotionControls.Bus.Wrappers

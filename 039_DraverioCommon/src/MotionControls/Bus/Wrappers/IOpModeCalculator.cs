@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using Draverio.Common.Comm.Buffers;
 using Draverio.Common.MotionControls.Parser.ESI.Base;
 
 namespace Draverio.Common.MotionControls.Bus.Wrappers

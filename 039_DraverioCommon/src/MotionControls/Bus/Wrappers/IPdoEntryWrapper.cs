@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Draverio.Common.Comm.Buffers;
-using Draverio.Common.ExtensionMethod;
 using Draverio.Common.MotionControls.Hardwares;
 using Draverio.Common.MotionControls.Parser.ESI.Base;
 

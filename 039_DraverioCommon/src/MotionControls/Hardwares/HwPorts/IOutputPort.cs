@@ -1,0 +1,6 @@
+namespace Draverio.Common.MotionControls.Hardwares.HwPorts
+{
+    public interface IOutputPort : IUniversalPort
+    {
+    }
+}
