@@ -14,6 +14,7 @@ namespace Draverio.Common.MotionControls.Parser.ESI.Base
         /// </summary>
         RO = 0,
         RW = 1,
+        ReadWrite = RW,
         WO = 2
     }
 #pragma warning restore
