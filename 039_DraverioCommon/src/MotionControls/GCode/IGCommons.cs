@@ -23,7 +23,9 @@ namespace Draverio.Common.MotionControls.GCode
   /// </summary>
   public enum Enum_GSymbol
   {
-    Undefined, Variable, Filename
+    Undefined, Variable, Filename,
+    UserDefinitionFunction,
+    GVariable = Variable
   }
 
   /// <summary>
@@ -92,7 +94,14 @@ namespace Draverio.Common.MotionControls.GCode
     /// <summary>
     /// The line ended before the statement was complete.
     /// </summary>
-    EndOfLine
+    EndOfLine,
+    CharacterExpectedButEnd, CharacterExpectedButLineFeed, CharacterExpectedButOthers,
+    CharacterUnmatchedButEnd, CharacterUnmatchedButLineFeed, CharacterUnmatchedButOthers,
+    ExpressionExpectedButEnd, ExpressionExpectedButLineFeed, ExpressionExpectedButOthers,
+    FunctionExpectedButLineFeed, IfExpectedButOthers, LineFeedExpectedButOthers,
+    PreProcessorExpectedButOthers,
+    UnnecessaryCharacter, UnnecessaryDecimalPoint, UnnecessaryExpression, UnnecessaryNames,
+    UnnecessaryPeriod, UnnecessaryText, UnsolvedExpression
   }
 
   /// <summary>
@@ -102,7 +111,11 @@ namespace Draverio.Common.MotionControls.GCode
   {
     Invalid,
     AND, OR, XOR, EQ, NE, GT, GE, LT, LE,    // 回路演算子
-    Plus, Subtract, Multiply, Divide, Mod, Pow // 計算演算子
+    Plus, Subtract, Multiply, Divide, Mod, Pow, // 計算演算子
+    And = AND, Or = OR, XOr = XOR,
+    Equal = EQ, NotEqual = NE, GreaterThan = GT, GreaterThanOrEqual = GE, LessThan = LT, LessThanOrEqual = LE,
+    Add = Plus, Subtraction = Subtract, Module = Mod, Power = Pow,
+    PLUS = Plus, MINUS = Subtract, STAR = Multiply, SLASH = Divide, MOD = Mod, POW = Pow
   }
 
   /// <summary>
@@ -110,7 +123,8 @@ namespace Draverio.Common.MotionControls.GCode
   /// </summary>
   public enum Enum_WorkPlane
   {
-    XY, ZX, YZ
+    XY, ZX, YZ,
+    XZ = ZX
   }
 
   public enum Enum_RadiusCompensate
@@ -124,7 +138,9 @@ namespace Draverio.Common.MotionControls.GCode
   /// </summary>
   public enum Enum_MotionState
   {
-    Stopped, G0_RapidMove, G1_LinearMove, G2_ArcMove, G3_ArcMoveCCW, DrillingCycle
+    Stopped, G0_RapidMove, G1_LinearMove, G2_ArcMove, G3_ArcMoveCCW, DrillingCycle,
+    Invalid,
+    RapidMove = G0_RapidMove, LinearFeed = G1_LinearMove, ArcCW = G2_ArcMove, ArcCCW = G3_ArcMoveCCW
   }
 
   public enum Enum_BoltHolePattern
@@ -140,7 +156,8 @@ namespace Draverio.Common.MotionControls.GCode
   {
     a, b, c, d, e, f, g, h, i, j, k, l, m, n, p, q, r, s, t, u, v, w, x, y, z,
     // polar command
-    polar_len, polar_angle
+    polar_len, polar_angle,
+    G = g, M = m
   }
 
   /// <summary>
@@ -148,7 +165,13 @@ namespace Draverio.Common.MotionControls.GCode
   /// </summary>
   public enum Enum_GO : int
   {
-    sub, endsub, _while, endwhile, _do, repeat, endrepeat, _if, elseif, _else, endif, _break, _continue, _return, call
+    sub, endsub, _while, endwhile, _do, repeat, endrepeat, _if, elseif, _else, endif, _break, _continue, _return, call,
+    // bracket heads and tails of the parser, and a function call
+    FuncLeftChunkHead, FuncRightChunkTail, FuncLeftBracketHead, FuncLeftAngleHead, FuncRightAngleTail,
+    StartAndEndHead, StartAndEndTail, InvertHead, InvertTail, ExecuteFunction,
+    Begin = sub, While = _while, Do = _do, Repeat = repeat,
+    If = _if, ElseIf = elseif, Else = _else, IF = _if, ELSEIF = elseif, ELSE = _else, ENDIF = endif, IfHead = _if,
+    Exit = _break, Continue = _continue, Return = _return, Call = call
   }
 
   public enum Enum_AbsOrRel
@@ -161,7 +184,8 @@ namespace Draverio.Common.MotionControls.GCode
   /// </summary>
   public enum Enum_CoordinateUnit
   {
-    Inch, MM
+    Inch, MM,
+    Imperial = Inch, Metric = MM
   }
   #endregion
 }

@@ -4,5 +4,7 @@ namespace Draverio.Common.MotionControls.LadderAxis
     {
         pos = 0,
         neg = 1,
+        Pos = pos,
+        Neg = neg,
     }
 }
