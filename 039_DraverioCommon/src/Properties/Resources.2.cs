@@ -1937,52 +1937,11 @@ namespace Draverio.Common.Properties {
         }
         
         /// <summary>
-        ///   查找类似 MICROMETER 的本地化字符串。
-        /// </summary>
-        public static string TECAM_Micrometer {
-            // Upper-case English word stored untranslated in this culture, returned as is.
-            get {
-                return ResourceManager.GetString("TECAM_Micrometer", resourceCulture);
-            }
-        }
-        
-        /// <summary>
         ///   查找类似 名称 的本地化字符串。
         /// </summary>
         public static string TECAM_Name {
             get {
                 return ResourceManager.GetString("TECAM_Name", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   查找类似 NONE 的本地化字符串。
-        /// </summary>
-        public static string TECAM_None {
-            get {
-                // NONE is stored as an upper-case English word. If the entry were removed, callers
-                // would receive null, not an empty string.
-                return ResourceManager.GetString("TECAM_None", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   查找类似 NOTHOLDING 的本地化字符串。
-        /// </summary>
-        public static string TECAM_NotHolding {
-            get {
-                // The upper-case counterpart of HOLDING. It is kept distinct from SNotHolding,
-                // which returns a Chinese text for a similar state.
-                return ResourceManager.GetString("TECAM_NotHolding", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   查找类似 NOTPROHIBIT 的本地化字符串。
-        /// </summary>
-        public static string TECAM_NotProhibit {
-            get {
-                return ResourceManager.GetString("TECAM_NotProhibit", resourceCulture);
             }
         }
         
@@ -2010,15 +1969,6 @@ namespace Draverio.Common.Properties {
         public static string TECAM_ParaIndex_Comment {
             get {
                 return ResourceManager.GetString("TECAM_ParaIndex_Comment", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   查找类似 PERIODSTOP 的本地化字符串。
-        /// </summary>
-        public static string TECAM_PeriodStop {
-            get {
-                return ResourceManager.GetString("TECAM_PeriodStop", resourceCulture);
             }
         }
         

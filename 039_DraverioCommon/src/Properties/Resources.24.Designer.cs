@@ -413,15 +413,6 @@ namespace Draverio.Common.Properties {
         }
         
         /// <summary>
-        ///   查找类似 请选择一种主题：。
-        /// </summary>
-        public static string ThemeSelecting_Please {
-            get {
-                return ResourceManager.GetString("ThemeSelecting_Please", resourceCulture);
-            }
-        }
-        
-        /// <summary>
         ///   查找类似 主题选择 的本地化字符串。
         /// </summary>
         public static string ThemeSelecting_Title {
@@ -1240,21 +1231,6 @@ namespace Draverio.Common.Properties {
             }
         }
         
-        public static string ValElemMode_TECAM {
-            get {
-                return ResourceManager.GetString("ValElemMode_TECAM", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   查找类似 批量增加数量 （设置注释前先试运行一次，确认编号为 0 ）。
-        /// </summary>
-        public static string ValElemMultiAddDialog_AddNumber {
-            get {
-                return ResourceManager.GetString("ValElemMultiAddDialog_AddNumber", resourceCulture);
-            }
-        }
-        
         /// <summary>
         ///   查找类似 每可增加间隔 的本地化字符串。
         /// </summary>
@@ -1288,15 +1264,6 @@ namespace Draverio.Common.Properties {
         public static string ValElemMultiAddDialog_Base {
             get {
                 return ResourceManager.GetString("ValElemMultiAddDialog_Base", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   查找类似 批量增加注释 （单排前置部分）。
-        /// </summary>
-        public static string ValElemMultiAddDialog_Comment {
-            get {
-                return ResourceManager.GetString("ValElemMultiAddDialog_Comment", resourceCulture);
             }
         }
         
@@ -1414,12 +1381,6 @@ namespace Draverio.Common.Properties {
         public static string ValInitMode_NewTable {
             get {
                 return ResourceManager.GetString("ValInitMode_NewTable", resourceCulture);
-            }
-        }
-        
-        public static string ValInitMode_TECAM {
-            get {
-                return ResourceManager.GetString("ValInitMode_TECAM", resourceCulture);
             }
         }
         
@@ -1564,12 +1525,6 @@ namespace Draverio.Common.Properties {
         public static string ValMoniMode_Quick {
             get {
                 return ResourceManager.GetString("ValMoniMode_Quick", resourceCulture);
-            }
-        }
-        
-        public static string ValMoniMode_TECAM {
-            get {
-                return ResourceManager.GetString("ValMoniMode_TECAM", resourceCulture);
             }
         }
         
