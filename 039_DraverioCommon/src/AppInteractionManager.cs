@@ -1,4 +1,3 @@
-using Draverio.Common.Converters.Xml;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -1183,11 +1182,4 @@ namespace Draverio.Common
             }
         }
     }
-
-    /// <summary>
-    /// 应用程序交互事件处理器。
-    /// </summary>
-    /// <param name="sender">事件触发者。</param>
-    /// <param name="e">事件参数。</param>
-    public delegate void AppInteractionEventHandler(object sender, AppInteractionEventArgs e);
 }

@@ -40,6 +40,9 @@ namespace Draverio.Common
         /// </summary>
         Satool, // GSc101：Satool
         Sktool, // GSc103：Sktool
+        Simple = Satool,
+        Professional = Sktool,
+        DRAW_Pro = Sktool,
     }
     /// <summary>
     /// 表示SamDraw语言信息的枚举。
@@ -53,6 +56,10 @@ namespace Draverio.Common
         English,    // 英语
         Russian,    // ロシア
         Turkey,     // トルコ
+        zh_cn = Chinese,
+        en_us = English,
+        ru_ru = Russian,
+        tr_tr = Turkey,
     }
     /// <summary>
     /// 表示SamDraw的绘制程序操控代码的枚举。
@@ -74,5 +81,37 @@ namespace Draverio.Common
         CompileAndDownload = 11, // 编译并下载程序
         SwitchUsbToHmi = 12,     // 切换USB通道：HMI通道 [USB Channel:HMI]
         SwitchUsbToPlc = 13,     // 切换USB通道：PLC通道 [USB Channel:PLC]
+        SwitchDevice = ChangeDevice,
+        UploadProject = Upload,
+        Communicate = 14,
+        CompileAutoClose = 15,
+        CompileForDisconnect = 16,
+        CompileForWireless = 17,
+        CompileOnOpenned = 18,
+        ConnectHMI = 19,
+        ConvertayAndExecute = 20,
+        DISCRETE_RUN = 21,
+        DownloadFullSystem = 22,
+        DownloadPrepare = 23,
+        DownloadReady = 24,
+        FunctionsMapping = 25,
+        HMIProject = 26,
+        LoadRemote = 27,
+        MitarixHmiOver = 28,
+        MonitorProject = 29,
+        OnLifeTimeOut = 30,
+        OnLifeTimeTouchOut = 31,
+        ReadCode = 32,
+        RebootAsCompare = 33,
+        Roll = 34,
+        STEP_RUN = 35,
+        SaveLadder = 36,
+        SaveLadderReady = 37,
+        ScreenCapture = 38,
+        ScreenRecording = 39,
+        SimulateReady = 40,
+        SimulationStart = 41,
+        TemporarilyModifyPOU = 42,
+        WriteCode = 43,
     }
 }

@@ -7,6 +7,11 @@ using System.Windows.Input;
 
 namespace Draverio.Common
 {
+    /// <summary>
+    /// 应用程序交互事件处理器。
+    /// </summary>
+    /// <param name="sender">事件触发者。</param>
+    /// <param name="e">事件参数。</param>
     public delegate void AppInteractionEventHandler(object sender, AppInteractionEventArgs e);
     public delegate void CNCToolReadEventHandler(object sender, CNCToolReadEventArgs e);
     public delegate void CNCToolWriteEventHandler(object sender, CNCToolWriteEventArgs e);

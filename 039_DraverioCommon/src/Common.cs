@@ -14,8 +14,6 @@ using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using Draverio.UDVs;
 using Draverio.Extensions;
-using Draverio.Extensions.MDataRowExtensions;
-using Draverio.Interfaces;
 using ns = Draverio.Common;
 using Draverio.Common.Properties;
 

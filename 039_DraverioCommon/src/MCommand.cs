@@ -1,18 +1,12 @@
 using Draverio.Common.Langs;
-using Draverio.Common.Resources;
 using System;
 using System.Collections.Generic;
 using System.Windows.Input;
 using System.Windows.Controls.Primitives;
-using Draverio.Common.Controls;
-using Draverio.Common.UI.Dialogs;
 using Draverio.Common.UI.Themes;
 using System.Windows.Media;
-using Draverio.Common.UI.Langs;
 using Draverio.Extensions.Interfaces;
-using Draverio.Common.Langs.UI;
 using Draverio.Common.UI;
-using Draverio.Common.Core;
 
 namespace Draverio.Common.
     UI

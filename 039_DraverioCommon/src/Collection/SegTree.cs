@@ -409,6 +409,10 @@ namespace Draverio.Common.Collection
                 array[index++] = kvp;
             }
         }
+        public bool Contains(KeyValuePair<TKey, TValue> kvp)
+        {
+            return ContainsKey(kvp.Key);
+        }
         public bool Remove(KeyValuePair<TKey, TValue> kvp)
         {
             return Remove(kvp.Key);

@@ -11,7 +11,7 @@ using System.Windows.Media.Imaging;
 
 namespace Draverio.Common.Maths
 {
-    using Win32Helper;
+    using static Win32Helper;
 
     public class ImagePatternAlgorithm
     {

@@ -4,7 +4,7 @@ using System.Windows.Media.Imaging;
 
 namespace Draverio.Common.Maths
 {
-    using Win32Helper;
+    using static Win32Helper;
 
     /// <summary>
     /// Pairs a template picture (src) with the picture painted over each match (dst). Both are

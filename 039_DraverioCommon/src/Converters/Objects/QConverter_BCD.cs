@@ -1,4 +1,3 @@
-using Draverio.Common.Interfaces;
 
 namespace Draverio.Common.Converters.Objects {
     /// <summary>

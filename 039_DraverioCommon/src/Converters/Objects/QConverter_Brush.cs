@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Text;
-using Draverio.Common.Interfaces;
 using System.Windows.Media;
 using System.Windows;
 using System.Windows.Threading;

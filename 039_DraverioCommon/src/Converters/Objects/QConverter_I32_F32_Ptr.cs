@@ -1,4 +1,3 @@
-using Draverio.Common.Interfaces;
 
 namespace Draverio.Common.Converters.Objects {
     public class QConverter_I32_F32_Ptr : QConverter_F, IQConverter<int, float> {

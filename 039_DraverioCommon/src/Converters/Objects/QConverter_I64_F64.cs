@@ -1,4 +1,3 @@
-using Draverio.Common.Interfaces;
 
 namespace Draverio.Common.Converters.Objects {
     public class QConverter_I64_F64 : QConverter_F, IQConverter<long, double> {

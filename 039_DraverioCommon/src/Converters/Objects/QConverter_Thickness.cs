@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Draverio.Common.Interfaces;
 using System.Windows;
 
 namespace Draverio.Common.Converters.Objects {

@@ -1,4 +1,3 @@
-using Draverio.Common.Resources;
 
 namespace Draverio.Common.Maths.QR
 {
