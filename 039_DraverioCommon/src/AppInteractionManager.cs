@@ -271,7 +271,7 @@ namespace Draverio.Common
         private void CreateServer()
         {
             App.Log.WriteDate("创建Pipe Server...");
-            this.smserver = new NamedPipeServerStream(
+            this.smserver = NamedPipeServerStreamAcl.Create(
                 PipeName,
                 PipeDirection.InOut,
                 16,
@@ -765,7 +765,7 @@ namespace Draverio.Common
             }
             // This must be re-armed on every connection, because each server stream accepts only
             // one client. The 16 is the instance cap on the pipe name.
-            smserver = new NamedPipeServerStream(PipeName, PipeDirection.InOut, 16, PipeTransmissionMode.Message,PipeOptions.WriteThrough | PipeOptions.Asynchronous, 10000, 10000, CreatePipeSecurity());
+            smserver = NamedPipeServerStreamAcl.Create(PipeName, PipeDirection.InOut, 16, PipeTransmissionMode.Message,PipeOptions.WriteThrough | PipeOptions.Asynchronous, 10000, 10000, CreatePipeSecurity());
             iarcon = this.smserver.BeginWaitForConnection(ClientConnected, this.smserver);
             // Every client gets the new ID list, with each message addressed to that client's own
             // ID.

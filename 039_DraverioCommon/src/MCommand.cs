@@ -432,6 +432,10 @@ namespace Draverio.Common.
         /// </summary>
         public static Boolean EnumIsSystem(Enum_MUICommand _e) { return GetPrototype(_e) != null; }
         /// <summary>
+        /// Whether the value may be put on the menu bar; no command is kept off it.
+        /// </summary>
+        public static Boolean EnumCanPlacedInMenuBar(Enum_MUICommand _e) { return true; }
+        /// <summary>
         /// Lists the values that may not be bound to a hotkey. The default is true, so every value
         /// not named here, groups included, accepts a hotkey.
         /// </summary>
