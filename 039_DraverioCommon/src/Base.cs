@@ -351,6 +351,8 @@ namespace Draverio.Common
 		void ModifyFolder(Mains.ProjTrees.IProjTreeFolder folder);
 		void ModifyLadderAttributes(Programs.Ladders.ILad lad);
 		void ModifyFuncBlockAttributes(Programs.FuncBlocks.IFuncBlock fbk);
+		void ModifyFuncDoxygen(Programs.FuncBlocks.IFunc func);
+		bool ModifyFuncHeaderYesNo(Programs.FuncBlocks.IFunc func, string oldhead, string newhead);
         void QuestMove(Programs.Values.IValInfoMove move);
         IEnumerable<Mains.ProjTrees.IProjTreeFolder> GetPasswordFolders();
         void LoadPasswordFolders();
@@ -449,5 +451,12 @@ namespace Draverio.Common
         void RaiseFromBackwork();
         void XDDetermine(object xd_object);
         void QuestDockClose(Action<bool> next, Type type, string messge);
+        void UserSetPdevice(string devicename);
+        LLM.Gens.ILLM_ChatsCore GetAIChats();
+        LLM.Agents.ILLM_Agent GetAIAgent();
+        void QA(LLM.Gens.ILLM_ChatsCore chats, string question, object aiTodo, bool deepThinking);
+        void QA(LLM.Gens.ILLM_ChatsCore chats, string question, object aiTodo, bool deepThinking, IList<LLM.Gens.ILLM_ChatsQA> qa_histories);
+        void QAAsync(LLM.Gens.ILLM_ChatsCore chats, string question, object aiTodo, bool deepThinking, IList<LLM.Gens.ILLM_ChatsQA> qa_histories, object tag);
+        void RunAgent(LLM.Gens.ILLM_ChatsCore chats, LLM.Agents.ILLM_Agent agent, string user_input, object aiTodo);
     }
 }

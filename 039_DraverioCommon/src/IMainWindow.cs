@@ -61,6 +61,7 @@ namespace Draverio.Common
         /// Dispatcher above; callers only hand over the action.
         /// </summary>
         void DispatcherInvoke(Action action);
+        bool Activate();
 
         double ActualWidth { get; }
 
