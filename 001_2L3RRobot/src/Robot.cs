@@ -443,8 +443,8 @@ namespace _2L3RRobot
 			return new double[] {
 				j0per.JogMultiply * j0.PlacedOfArm.Y + j0per.JogAddition,
 				this.a1.GetSize(0),
-				this.j2.RotateLimit.Angle,
-				this.j3.RotateLimit.Angle
+				this.j2.SpiralLimit.Angle,
+				this.j3.SpiralLimit.Angle
 			};
 		}
 
@@ -470,7 +470,7 @@ namespace _2L3RRobot
 			if (!RobotHelper.KeptDegreeIncludedAndNearestTo(ref j[3], this.j3.SpiralLimit.AngleMininum, this.j3.SpiralLimit.AngleMaxinum, this.j3.SpiralLimit.Angle))
 				throw new Exception("J3 angle error.");
 			// SET.
-			this.j0.PlacedOfArm = new Point3D(this.j0.PlacedOfArm.X, this.j0.PlacedOfArm.Y, j[0]);
+			this.j0.PlacedOfArm = new Point3D(this.j0.PlacedOfArm.X, j[0], this.j0.PlacedOfArm.Z);
 			this.a1.SetSize(0, j[1]);
 			this.j2.SpiralLimit.Angle = j[2];
 			this.j3.SpiralLimit.Angle = j[3];
@@ -541,9 +541,9 @@ namespace _2L3RRobot
 				m.OffsetX,
 				m.OffsetY,
 				m.OffsetZ,
-				RobotHelper.RadianToDegree(abc[0]),
+				abc[0],
 				0,
-				RobotHelper.RadianToDegree(abc[2])
+				abc[2]
 			};
 		}
 		public void SetPenAimAbs(double[] pts, int flags)

@@ -139,7 +139,7 @@ namespace Draverio.UDVs.Interfaces.Robots
 {
     public enum Enum_RobotArmShape
     {
-        Ball, Cube, Cylinder
+        Ball, Cube, Cylinder, Box = Cube
     }
 }
 namespace Draverio.UDVs.Interfaces.Robots
@@ -654,6 +654,19 @@ namespace Draverio.UDVs.Interfaces.Robots
         }
 
         double Maxinum
+        {
+            get;
+        }
+
+        /// <summary>
+        /// The joint value the plug-ins show is JogMultiply × place + JogAddition.
+        /// </summary>
+        double JogAddition
+        {
+            get;
+        }
+
+        double JogMultiply
         {
             get;
         }

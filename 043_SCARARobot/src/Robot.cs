@@ -360,7 +360,7 @@ namespace SCARARobot
         public void SetPenAimAbs(double[] pts, int flags)
         {
             double[] abc = new double[3];
-            double[] joints = new double[6];
+            double[] joints = new double[4];
             abc[0] = RobotHelper.DegreeToRadian(pts[3]);
             // The middle Euler angle is forced to 0 because this arm cannot tilt; any tilt in
             // pts[4] is ignored.

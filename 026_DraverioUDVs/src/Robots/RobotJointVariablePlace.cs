@@ -74,6 +74,26 @@ namespace Draverio.UDVs.Robots
 
 
         /// <summary>
+        /// Nothing gives a place its own jog scale, so the joint value is the place itself.
+        /// </summary>
+        public double JogAddition
+        {
+            get
+            {
+                return 0;
+            }
+        }
+
+        public double JogMultiply
+        {
+            get
+            {
+                return 1;
+            }
+        }
+
+
+        /// <summary>
         /// 转换为可操作对象。
         /// </summary>
         public IRobotJointVariablePlaceHandleObject ToHandleObject(IRobotJoint _joint)
