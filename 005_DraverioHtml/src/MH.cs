@@ -525,6 +525,7 @@ namespace Draverio.Html
                             break;
                         case '"':
                             isString = !isString;
+                            if (braceFull > 0) { splitter.Append(c); break; }
                             _add_items_opers();
                             isspecial = false;
                             break;
@@ -550,7 +551,7 @@ namespace Draverio.Html
                                 braceSquare ++;
                             }
                             if (braceFull < 0) throw new ArgumentException("左括号丢失。");
-                            splitter.Append(c);
+                            if (braceFull > 0) splitter.Append(c);
                             break;
                         default:
                             if (isString || braceFull > 0) { splitter.Append(c); break; }
