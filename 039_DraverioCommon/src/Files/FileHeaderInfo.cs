@@ -560,6 +560,7 @@ namespace Draverio.Common.Files
                     break;
                 case (int)FileHeaderTypes.StlUnit_V3:
                     items.Add(new StlUnitHeader_V3());
+                    items.Add(new StlUnitHeader_V3_22_0());
                     break;
                 case (int)FileHeaderTypes.Fbd_V3:
                     items.Add(new FbdHeader_V3());
@@ -569,6 +570,7 @@ namespace Draverio.Common.Files
                     break;
                 case (int)FileHeaderTypes.FbdUnit_V3:
                     items.Add(new FbdUnitHeader_V3());
+                    items.Add(new FbdUnitHeader_V3_22_0());
                     break;
                 case (int)FileHeaderTypes.FbdLine_V3:
                     items.Add(new FbdLineHeader_V3());
@@ -725,7 +727,7 @@ namespace Draverio.Common.Files
                     items.Add(new FileHeader_CodeSys_SfcTran());
                     break;
                 case (int)FileHeaderTypes.CodeSys_SfcAction:
-                    // CodeSys_SfcAction registers nothing and always yields null.
+                    items.Add(new FileHeader_CodeSys_SfcAction());
                     break;
                 case (int)FileHeaderTypes.CodeSys_Cfc:
                     items.Add(new FileHeader_CodeSys_Cfc());

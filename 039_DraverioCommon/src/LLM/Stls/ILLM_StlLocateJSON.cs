@@ -1,4 +1,3 @@
-using Draverio.Common.Files.Jsons;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.STLs;
 using Draverio.Extensions.Interfaces;

@@ -1,0 +1,31 @@
+namespace Draverio.Common.Files
+{
+    /// <summary>
+    /// The CodeSys_CfcSingle section header.
+    /// </summary>
+    public class FileHeader_CodeSys_CfcSingle : FileHeader_CodeSys_CfcLocate
+    {
+        public int lpRoute;
+        public int spText = -1;
+
+        public override FileHeaderTypes HeaderType => FileHeaderTypes.CodeSys_CfcSingle;
+        public override IFileHeader Create() { return new FileHeader_CodeSys_CfcSingle(); }
+        public override FileVersion MinorSupportedVersion() { return new FileVersion(0, 0, 0); }
+
+        public override void SetStrPtr(int id, int sp)
+        {
+            switch (id)
+            {
+                case 0: spText = sp; break;
+                default: base.SetStrPtr(id, sp); break;
+            }
+        }
+
+        protected override void Exchange(FileHeaderFields fields)
+        {
+            base.Exchange(fields);
+            fields.Int(ref lpRoute);
+            fields.Int(ref spText);
+        }
+    }
+}

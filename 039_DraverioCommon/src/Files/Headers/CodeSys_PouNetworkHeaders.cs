@@ -1,0 +1,12 @@
+namespace Draverio.Common.Files
+{
+    /// <summary>
+    /// The CodeSys_PouNetwork section header.
+    /// </summary>
+    public class FileHeader_CodeSys_PouNetwork : FileHeaderBase
+    {
+        public override FileHeaderTypes HeaderType => FileHeaderTypes.CodeSys_PouNetwork;
+        public override IFileHeader Create() { return new FileHeader_CodeSys_PouNetwork(); }
+        public override FileVersion MinorSupportedVersion() { return new FileVersion(0, 0, 0); }
+    }
+}

@@ -1,0 +1,12 @@
+namespace Draverio.Common.Files
+{
+    /// <summary>
+    /// The FbdNet_V3 section header of files from version 3.0.0 on.
+    /// </summary>
+    public class FbdNetHeader_V3 : FileHeaderBase
+    {
+        public override FileHeaderTypes HeaderType => FileHeaderTypes.FbdNet_V3;
+        public override IFileHeader Create() { return new FbdNetHeader_V3(); }
+        public override FileVersion MinorSupportedVersion() { return new FileVersion(3, 0, 0); }
+    }
+}

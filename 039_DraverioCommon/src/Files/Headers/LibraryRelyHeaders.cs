@@ -1,0 +1,29 @@
+namespace Draverio.Common.Files
+{
+    /// <summary>
+    /// The LibraryRely section header.
+    /// </summary>
+    public class LibraryRelyHeader : FileHeaderBase
+    {
+        public int spName = -1;
+
+        public override FileHeaderTypes HeaderType => FileHeaderTypes.LibraryRely;
+        public override IFileHeader Create() { return new LibraryRelyHeader(); }
+        public override FileVersion MinorSupportedVersion() { return new FileVersion(0, 0, 0); }
+
+        public override void SetStrPtr(int id, int sp)
+        {
+            switch (id)
+            {
+                case 0: spName = sp; break;
+                default: base.SetStrPtr(id, sp); break;
+            }
+        }
+
+        protected override void Exchange(FileHeaderFields fields)
+        {
+            base.Exchange(fields);
+            fields.Int(ref spName);
+        }
+    }
+}

@@ -1,0 +1,282 @@
+namespace Draverio.Common.Files
+{
+    /// <summary>
+    /// The Project section header.
+    /// </summary>
+    public class ProjectHeader : FileHeaderBase
+    {
+        public int spName = -1;
+        public int dwPasswordFlag;
+        public int spPassword = -1;
+        public int dwModbusCount;
+        public int lpModbus;
+
+        public override FileHeaderTypes HeaderType => FileHeaderTypes.Project;
+        public override IFileHeader Create() { return new ProjectHeader(); }
+        public override FileVersion MinorSupportedVersion() { return new FileVersion(0, 0, 0); }
+
+        public override void SetStrPtr(int id, int sp)
+        {
+            switch (id)
+            {
+                case 0: spName = sp; break;
+                case 1: spPassword = sp; break;
+                default: base.SetStrPtr(id, sp); break;
+            }
+        }
+
+        protected override void Exchange(FileHeaderFields fields)
+        {
+            base.Exchange(fields);
+            fields.Int(ref spName);
+            fields.Int(ref dwPasswordFlag);
+            fields.Int(ref spPassword);
+            fields.Int(ref dwModbusCount);
+            fields.Int(ref lpModbus);
+        }
+    }
+
+    /// <summary>
+    /// The Project section header of files from version 2.2.30 on.
+    /// </summary>
+    public class ProjectHeader_Version_2_2_30 : ProjectHeader
+    {
+        public int spFilename = -1;
+
+        public override IFileHeader Create() { return new ProjectHeader_Version_2_2_30(); }
+        public override FileVersion MinorSupportedVersion() { return new FileVersion(2, 2, 30); }
+
+        public override void SetStrPtr(int id, int sp)
+        {
+            switch (id)
+            {
+                case 2: spFilename = sp; break;
+                default: base.SetStrPtr(id, sp); break;
+            }
+        }
+
+        protected override void Exchange(FileHeaderFields fields)
+        {
+            base.Exchange(fields);
+            fields.Int(ref spFilename);
+        }
+    }
+
+    /// <summary>
+    /// The Project section header of files from version 2.2.46 on.
+    /// </summary>
+    public class ProjectHeader_Version_2_2_46 : ProjectHeader_Version_2_2_30
+    {
+        public int dwFolderCount;
+        public int lpFolder;
+        public FileVersion stMinorAppVersion = new FileVersion();
+
+        public override IFileHeader Create() { return new ProjectHeader_Version_2_2_46(); }
+        public override FileVersion MinorSupportedVersion() { return new FileVersion(2, 2, 46); }
+
+        protected override void Exchange(FileHeaderFields fields)
+        {
+            base.Exchange(fields);
+            fields.Int(ref dwFolderCount);
+            fields.Int(ref lpFolder);
+            fields.Version(ref stMinorAppVersion);
+        }
+    }
+
+    /// <summary>
+    /// The Project section header of files from version 2.2.50 on.
+    /// </summary>
+    public class ProjectHeader_Version_2_2_50 : ProjectHeader_Version_2_2_46
+    {
+        public override IFileHeader Create() { return new ProjectHeader_Version_2_2_50(); }
+        public override FileVersion MinorSupportedVersion() { return new FileVersion(2, 2, 50); }
+    }
+
+    /// <summary>
+    /// The Project section header of files from version 2.2.56 on.
+    /// </summary>
+    public class ProjectHeader_Version_2_2_56 : ProjectHeader_Version_2_2_50
+    {
+        public override IFileHeader Create() { return new ProjectHeader_Version_2_2_56(); }
+        public override FileVersion MinorSupportedVersion() { return new FileVersion(2, 2, 56); }
+    }
+
+    /// <summary>
+    /// The Project section header of files from version 2.3.9 on.
+    /// </summary>
+    public class ProjectHeader_Version_2_3_9 : ProjectHeader_Version_2_2_56
+    {
+        public override IFileHeader Create() { return new ProjectHeader_Version_2_3_9(); }
+        public override FileVersion MinorSupportedVersion() { return new FileVersion(2, 3, 9); }
+    }
+
+    /// <summary>
+    /// The Project section header of files from version 2.3.11 on.
+    /// </summary>
+    public class ProjectHeader_Version_2_3_11 : ProjectHeader_Version_2_3_9
+    {
+        public override IFileHeader Create() { return new ProjectHeader_Version_2_3_11(); }
+        public override FileVersion MinorSupportedVersion() { return new FileVersion(2, 3, 11); }
+    }
+
+    /// <summary>
+    /// The Project section header of files from version 2.3.12 on.
+    /// </summary>
+    public class ProjectHeader_Version_2_3_12 : ProjectHeader_Version_2_3_11
+    {
+        public int spWhyVer = -1;
+
+        public override IFileHeader Create() { return new ProjectHeader_Version_2_3_12(); }
+        public override FileVersion MinorSupportedVersion() { return new FileVersion(2, 3, 12); }
+
+        public override void SetStrPtr(int id, int sp)
+        {
+            switch (id)
+            {
+                case 3: spWhyVer = sp; break;
+                default: base.SetStrPtr(id, sp); break;
+            }
+        }
+
+        protected override void Exchange(FileHeaderFields fields)
+        {
+            base.Exchange(fields);
+            fields.Int(ref spWhyVer);
+        }
+    }
+
+    /// <summary>
+    /// The Project section header of files from version 3.0.0 on.
+    /// </summary>
+    public class ProjectHeader_V3 : ProjectHeader_Version_2_3_12
+    {
+        public override IFileHeader Create() { return new ProjectHeader_V3(); }
+        public override FileVersion MinorSupportedVersion() { return new FileVersion(3, 0, 0); }
+    }
+
+    /// <summary>
+    /// The Project section header of files from version 3.0.1 on.
+    /// </summary>
+    public class ProjectHeader_V3_0_1 : ProjectHeader_V3
+    {
+        public override IFileHeader Create() { return new ProjectHeader_V3_0_1(); }
+        public override FileVersion MinorSupportedVersion() { return new FileVersion(3, 0, 1); }
+    }
+
+    /// <summary>
+    /// The Project section header of files from version 3.0.3 on.
+    /// </summary>
+    public class ProjectHeader_V3_0_3 : ProjectHeader_V3_0_1
+    {
+        public int spMd5Password = -1;
+
+        public override IFileHeader Create() { return new ProjectHeader_V3_0_3(); }
+        public override FileVersion MinorSupportedVersion() { return new FileVersion(3, 0, 3); }
+
+        public override void SetStrPtr(int id, int sp)
+        {
+            switch (id)
+            {
+                case 4: spMd5Password = sp; break;
+                default: base.SetStrPtr(id, sp); break;
+            }
+        }
+
+        protected override void Exchange(FileHeaderFields fields)
+        {
+            base.Exchange(fields);
+            fields.Int(ref spMd5Password);
+        }
+    }
+
+    /// <summary>
+    /// The Project section header of files from version 3.0.4 on.
+    /// </summary>
+    public class ProjectHeader_V3_0_4 : ProjectHeader_V3_0_3
+    {
+        public override IFileHeader Create() { return new ProjectHeader_V3_0_4(); }
+        public override FileVersion MinorSupportedVersion() { return new FileVersion(3, 0, 4); }
+    }
+
+    /// <summary>
+    /// The Project section header of files from version 3.0.7 on.
+    /// </summary>
+    public class ProjectHeader_V3_0_7 : ProjectHeader_V3_0_4
+    {
+        public override IFileHeader Create() { return new ProjectHeader_V3_0_7(); }
+        public override FileVersion MinorSupportedVersion() { return new FileVersion(3, 0, 7); }
+    }
+
+    /// <summary>
+    /// The Project section header of files from version 3.0.9 on.
+    /// </summary>
+    public class ProjectHeader_V3_0_9 : ProjectHeader_V3_0_7
+    {
+        public int lpLicense;
+
+        public override IFileHeader Create() { return new ProjectHeader_V3_0_9(); }
+        public override FileVersion MinorSupportedVersion() { return new FileVersion(3, 0, 9); }
+
+        protected override void Exchange(FileHeaderFields fields)
+        {
+            base.Exchange(fields);
+            fields.Int(ref lpLicense);
+        }
+    }
+
+    /// <summary>
+    /// The Project section header of files from version 3.0.12 on.
+    /// </summary>
+    public class ProjectHeader_V3_0_12 : ProjectHeader_V3_0_9
+    {
+        public override IFileHeader Create() { return new ProjectHeader_V3_0_12(); }
+        public override FileVersion MinorSupportedVersion() { return new FileVersion(3, 0, 12); }
+    }
+
+    /// <summary>
+    /// The Project section header of files from version 3.0.35 on.
+    /// </summary>
+    public class ProjectHeader_V3_0_35 : ProjectHeader_V3_0_12
+    {
+        public int dwSDOModbusCount;
+        public int lpSDOModbuses;
+
+        public override IFileHeader Create() { return new ProjectHeader_V3_0_35(); }
+        public override FileVersion MinorSupportedVersion() { return new FileVersion(3, 0, 35); }
+
+        protected override void Exchange(FileHeaderFields fields)
+        {
+            base.Exchange(fields);
+            fields.Int(ref dwSDOModbusCount);
+            fields.Int(ref lpSDOModbuses);
+        }
+    }
+
+    /// <summary>
+    /// The Project section header of files from version 3.0.62 on.
+    /// </summary>
+    public class ProjectHeader_V3_0_62 : ProjectHeader_V3_0_35
+    {
+        public int dwPCCodeUsed;
+        public int spPCCode = -1;
+
+        public override IFileHeader Create() { return new ProjectHeader_V3_0_62(); }
+        public override FileVersion MinorSupportedVersion() { return new FileVersion(3, 0, 62); }
+
+        public override void SetStrPtr(int id, int sp)
+        {
+            switch (id)
+            {
+                case 5: spPCCode = sp; break;
+                default: base.SetStrPtr(id, sp); break;
+            }
+        }
+
+        protected override void Exchange(FileHeaderFields fields)
+        {
+            base.Exchange(fields);
+            fields.Int(ref dwPCCodeUsed);
+            fields.Int(ref spPCCode);
+        }
+    }
+}
