@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Shapes;
+using DXFEntityType = Draverio.Common.DXF.EntityType;
 
 namespace Draverio.Common.DXF {
     /// <summary>

@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;
 using System.Windows.Shapes;
+using DXFEntityType = Draverio.Common.DXF.EntityType;
 
 namespace Draverio.Common.DXF {
     /// <summary>

@@ -8,5 +8,12 @@ namespace Draverio.Common.DXF
         Circle = 3,
         Spline = 4,
         Section = 5,
+
+        // The names the callers use.
+        LINE = Line,
+        ARC = Arc,
+        ELLIPSE = Ellipse,
+        CIRCLE = Circle,
+        SPLINE2 = Spline,
     }
 }
