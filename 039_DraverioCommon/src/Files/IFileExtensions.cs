@@ -342,5 +342,13 @@ namespace Draverio.Common.Files
     {
         ExecutedBinary = 0,
         UDVProject = 1,
+
+        // The names the callers use.
+        SR3GenRunBinary = ExecutedBinary,
+        UDV2 = UDVProject,
+        UDV工程 = UDVProject,
+        UDVPluginFile = UDVProject,
+        Plugin = UDVProject,
+        ValAutoCorrespondent = UDVProject,
     }
 }
