@@ -13,6 +13,11 @@ namespace Draverio.Common.MessageBoxs
 
     YesNo = Yes | No,
     YesNoCancel = Yes | No | Cancel,
-    OKCancel = OK | Cancel
+    OKCancel = OK | Cancel,
+
+    // The names the callers use.
+    Ok = OK,
+    OKOnly = OK,
+    Default = OK,
   }
 }

@@ -5,6 +5,9 @@ namespace Draverio.Common.MessageBoxs
   /// </summary>
   public enum Enum_MessageBoxResult
   {
-    None, Cancel, Yes, No, Waiting
+    None, Cancel, Yes, No, Waiting, OK,
+
+    // The names the callers use.
+    Default = None, YES = Yes, YESNO_YES = Yes, To_Yes = Yes, Confirmed = OK,
   }
 }
