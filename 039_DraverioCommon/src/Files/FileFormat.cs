@@ -36,7 +36,7 @@ namespace Draverio.Common.Files
 
         static Flags flags;
         static FileHeader fileheader = new FileHeader();
-        static FileVersion fileversion = GenerateVersion;
+        static FileVersion fileversion;
         static readonly List<LocatedFileHeader> savedheaders = new List<LocatedFileHeader>();
         static readonly Dictionary<int, int> headersizes = new Dictionary<int, int>();
         static int headerslength;
@@ -50,9 +50,12 @@ namespace Draverio.Common.Files
         }
 
         /// <summary>
-        /// The version the files are saved in; it is at least the newest reader's version.
+        /// The version the files are saved in: the application's.
         /// </summary>
-        public static FileVersion GenerateVersion => new FileVersion(3, 22, 0);
+        public static FileVersion GenerateVersion
+        {
+            get { return new FileVersion(App.Version_App.Ver_Main, App.Version_App.Ver_Sub, App.Version_App.Ver_Modify); }
+        }
 
         /// <summary>
         /// The lowest version that reads an SR3 file saved now, and why.
@@ -63,7 +66,7 @@ namespace Draverio.Common.Files
         /// <summary>
         /// The version of the file loaded last, or GenerateVersion while saving.
         /// </summary>
-        public static FileVersion FileVersion => fileversion;
+        public static FileVersion FileVersion => fileversion ?? GenerateVersion;
 
         public static FileHeader FileHeader => fileheader;
 
@@ -222,7 +225,7 @@ namespace Draverio.Common.Files
         {
             int size;
             if (!headersizes.TryGetValue(lp, out size) || lp < 0 || lp + size > headers.Length) return null;
-            var header = new FileHeaderInfo(type).CreateExpectedHeader(fileversion);
+            var header = new FileHeaderInfo(type).CreateExpectedHeader(FileVersion);
             if (header == null) return null;
             header.HeaderSize = size;
             var handle = GCHandle.Alloc(headers, GCHandleType.Pinned);

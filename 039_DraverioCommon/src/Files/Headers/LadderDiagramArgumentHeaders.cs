@@ -39,7 +39,7 @@ namespace Draverio.Common.Files
     /// </summary>
     public class LadderDiagramArgumentHeader_V3_0_30 : LadderDiagramArgumentHeader
     {
-        public int dwArgDataType;
+        public uint dwArgDataType;
         public uint dwRealizeCount;
 
         public override IFileHeader Create() { return new LadderDiagramArgumentHeader_V3_0_30(); }
@@ -48,7 +48,7 @@ namespace Draverio.Common.Files
         protected override void Exchange(FileHeaderFields fields)
         {
             base.Exchange(fields);
-            fields.Int(ref dwArgDataType);
+            fields.UInt(ref dwArgDataType);
             fields.UInt(ref dwRealizeCount);
         }
     }
