@@ -200,11 +200,10 @@ namespace Draverio.Common.Files.CSVs
                 char c2 = i > 0 ? line[i - 1] : '\0';
                 if (c == '\"')
                 {
+                    // The quotes that open and close a cell are not its text; a doubled quote
+                    // inside one stands for a single quote.
                     inStr = !inStr;
-                }
-                if (c == '\"' && i > 0 && inStr && c2 == '\"')
-                {
-                    sb.Append('\"');
+                    if (inStr && c2 == '\"') sb.Append('\"');
                 }
                 else if (c == ',' && inStr == false)
                     break;

@@ -25,9 +25,7 @@ namespace Draverio.Tests.Common.Files
                 using (var stream = new DeflateStream(new MemoryStream(ProjectSerializeFile.Decrypt(bytes)), CompressionMode.Decompress))
                 {
                     var formatter = new BinaryFormatter() { Binder = new BinderFromMitarixProIDE() };
-#pragma warning disable SYSLIB0011
                     var loaded = (ProjectSerializeFile)formatter.Deserialize(stream);
-#pragma warning restore SYSLIB0011
                     Assert.Equal(0, loaded.Version.CompareTo(new Version(3, 1, 6)));
                     Assert.Null(loaded.Project);
                 }
