@@ -1,4 +1,3 @@
-using NetStruct;
 using System.Text;
 
 namespace Draverio.Common.Programs.Authorizes

@@ -10,7 +10,6 @@ namespace Draverio.Common.Programs.Devices
     using System.Collections.Generic;
     using System.ComponentModel;
     using Values;
-    using Extensions.Rights;
     
     /// <summary>
     /// 设备型号

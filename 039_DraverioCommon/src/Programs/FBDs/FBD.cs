@@ -3,14 +3,12 @@ namespace Draverio.Common.Programs.FBDs
     using Collection;
     using Devices;
     using Mains.Monitor;
-    using Mains.V8LS;
     using Params;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;
     using System.IO;
     using Values;
-    using Extensions.Rights;
     
     /// <summary>
     /// 方向

@@ -2,10 +2,8 @@ using System;
 using System.IO;
 using System.ComponentModel;
 using System.Collections.Generic;
-using Draverio.Common.Mains.files;
 using Draverio.Common.Programs.FuncBlocks.Trees;
 using Draverio.Common.Collection;
-using Draverio.Extensions.File;
 using Draverio.Common.Compares.FuncBlocks;
 using Draverio.Common.Programs.Ladders;
 

@@ -2,11 +2,9 @@ using Enum_ILadUnitCPara = Draverio.Common.Programs.Ladders.Enum_ILadUnitCPara;
 using System.Windows.Controls;
 using Draverio.Common;
 using Draverio.Common.UI;
-using Draverio.Common.Comm.Toshibas;
 using Draverio.Common.Compile;
 using Draverio.Common.Collection;
 using Draverio.Common.IO;
-using Draverio.Common.Log;
 using Draverio.Common.Programs;
 using Draverio.Common.Programs.Values;
 

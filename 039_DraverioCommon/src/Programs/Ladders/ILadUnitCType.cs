@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using Draverio.Common;
 using Draverio.Common.UI;
 using Draverio.Common.Collection;
-using Draverio.Common.Mathematic;
 using Draverio.Common.Programs;
 using Draverio.Common.Programs.Values;
 

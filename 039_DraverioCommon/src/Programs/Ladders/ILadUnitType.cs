@@ -8,7 +8,6 @@ using Draverio.Common;
 using Draverio.Common.UI;
 using Draverio.Common.Collection;
 using Draverio.Common.Compile;
-using Draverio.Common.Structures;
 
 using Draverio.Common.Programs.FBDs;
 

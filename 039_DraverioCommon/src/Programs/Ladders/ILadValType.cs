@@ -10,6 +10,7 @@ using Draverio.Common.UI;
 using Draverio.Common.Collection;
 
 using Draverio.Common.Programs.FBDs;
+using Draverio.Common.Programs.Values;
 using System;
 
 namespace Draverio.Common.Programs.Ladders

@@ -10,7 +10,6 @@ using System.Windows.Threading;
 
 using Draverio.Common;
 using Draverio.Common.UI;
-using Draverio.Common.Extension.D2;
 using Draverio.Common.Mains.Monitor;
 using Draverio.Common.Programs.Values;
 using Draverio.Common.Programs.Ladders.ImageBooster;

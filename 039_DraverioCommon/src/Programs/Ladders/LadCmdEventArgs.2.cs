@@ -1,5 +1,3 @@
-using Enum_NetDirection = Draverio.Common.Programs.Ladders.Enum_NetDirection;
-using Enum_NetStatus = Draverio.Common.Programs.Ladders.Enum_NetStatus;
 
 using System.Windows;
 

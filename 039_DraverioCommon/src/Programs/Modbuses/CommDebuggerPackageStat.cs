@@ -19,13 +19,13 @@ namespace Draverio.Common.Programs.Modbuses
             switch (e)
             {
                 case Enum_CommDebuggerPackageStat.Aborted:
-                    return Resources.CommDebugger_PackStatus_Aborted;
+                    return Resources.CommDebugger_PackageStatus_Aborted;
                 case Enum_CommDebuggerPackageStat.Ready:
-                    return Resources.CommDebugger_PackStatus_Ready;
+                    return Resources.CommDebugger_PackageStatus_Ready;
                 case Enum_CommDebuggerPackageStat.Receiving:
-                    return Resources.CommDebugger_PackStatus_Receiving;
+                    return Resources.CommDebugger_PackageStatus_Receiving;
                 case Enum_CommDebuggerPackageStat.ReceivedOk:
-                    return Resources.CommDebugger_PackStatus_ReceivedOk;
+                    return Resources.CommDebugger_PackageStatus_ReceivedOk;
                 // A value outside the named members, such as a cast integer, falls back to its
                 // numeric text.
                 default:

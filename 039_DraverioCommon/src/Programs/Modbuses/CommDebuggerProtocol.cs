@@ -1,4 +1,3 @@
-using NetStruct;
 
 namespace Draverio.Common.Programs.Modbuses
 {

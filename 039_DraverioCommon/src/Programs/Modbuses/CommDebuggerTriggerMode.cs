@@ -1,4 +1,3 @@
-using NetStruct;
 using System;
 
 namespace Draverio.Common.Programs.Modbuses

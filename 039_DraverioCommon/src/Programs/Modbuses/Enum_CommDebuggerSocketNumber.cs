@@ -11,5 +11,6 @@ namespace Draverio.Common.Programs.Modbuses
 		Socket3 = 3,
 		Socket4 = 4,
 		Socket5 = 5,
+		DEFAULT = Socket0,
 	}
 }

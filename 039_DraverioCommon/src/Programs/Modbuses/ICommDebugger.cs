@@ -10,9 +10,7 @@ using Draverio.Common;
 
 using Draverio.Common.Collection;
 using Draverio.Common.UI;
-using Draverio.Common.Log;
 using Draverio.Common.Comm;
-using Draverio.Common.Comm.Toshibas;
 using Draverio.Common.Mains.Monitor;
 using Draverio.Common.Programs.Values;
 using Draverio.Common.Programs.Ladders;

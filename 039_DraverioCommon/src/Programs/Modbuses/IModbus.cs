@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Collections.Specialized;
+using System.IO;
 
 using Draverio.Common.Collection;
 using Draverio.Common.Programs;

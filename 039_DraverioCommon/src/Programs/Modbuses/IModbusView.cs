@@ -2,7 +2,6 @@ using System.Windows.Controls;
 using Draverio.Common;
 using Draverio.Common.UI;
 using Draverio.Common.Collection;
-using Draverio.Common.Log;
 
 using Draverio.Common.Programs.Ladders;
 

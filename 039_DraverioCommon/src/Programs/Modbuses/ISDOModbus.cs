@@ -3,11 +3,11 @@ using Enum_ILadUnitType = Draverio.Common.Programs.Ladders.Enum_ILadUnitType;
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.IO;
 using System.ComponentModel;
 
 using Draverio.Common;
 using Draverio.Common.UI;
-using Draverio.Common.Data;
 using Draverio.Common.Collection;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.Values;

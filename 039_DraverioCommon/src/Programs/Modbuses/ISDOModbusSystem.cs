@@ -5,7 +5,6 @@ using Draverio.Common;
 using Draverio.Common.UI;
 using Draverio.Common.Comm.Datas;
 using Draverio.Common.Collection;
-using Draverio.Common.Data;
 
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.Values;

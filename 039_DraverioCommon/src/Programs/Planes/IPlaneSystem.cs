@@ -1,8 +1,5 @@
 using Draverio.Common.Comm.Datas;
 using Draverio.Common.Programs.Ladders;
-using Draverio.Common.Programs.Planes.Grounds;
-using Draverio.Common.Programs.Planes.Mappings;
-using Draverio.Common.Programs.Planes.Syncelland.Axis;
 using System.Collections.Generic;
 namespace Draverio.Common.Programs.Planes
 {

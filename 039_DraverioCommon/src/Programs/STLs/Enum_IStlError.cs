@@ -1,4 +1,3 @@
-using Draverio.Common.Utility;
 namespace Draverio.Common.Programs.STLs
 {
     /// <summary>

@@ -1,5 +1,4 @@
 using M = Draverio.Common.Mains.Monitor;
-using Mss = Draverio.Common.Mains.Monitor.Support;
 using System.Windows;
 using Draverio.Common.Programs.Ladders;
 

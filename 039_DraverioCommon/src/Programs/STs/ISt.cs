@@ -2,13 +2,13 @@ using System ;
 using System.Collections.Generic ;
 using SCore = System.Windows.Media ;
 using System.ComponentModel ;
+using Draverio.Common.Collection ;
 using System.IO ;
 using Draverio.Common.Programs.Ladders ;
 using Draverio.Common.Programs.FuncBlocks.Trees ;
 using Draverio.Common.Mains.Finds ;
 using Draverio.Common.Programs.CodeSys ;
 using Draverio.Common.Programs.FuncBlocks ;
-using Mss = Draverio.Common.Mains.Monitor.Support ;
 using M = Draverio.Common.Mains.Monitor ;
 using Draverio.Common.Programs.Values ;
 

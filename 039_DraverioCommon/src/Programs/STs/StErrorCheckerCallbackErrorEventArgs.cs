@@ -1,5 +1,3 @@
-using Common;
-using NetStruct;
 using System;
 
 namespace Draverio.Common.Programs.STs

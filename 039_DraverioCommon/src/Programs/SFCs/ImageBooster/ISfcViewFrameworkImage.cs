@@ -1,4 +1,3 @@
-using Draverio.Common.Mains.Utilities;
 using System.Windows;
 using System.Windows.Media;
 namespace Draverio.Common.Programs.SFCs.ImageBooster

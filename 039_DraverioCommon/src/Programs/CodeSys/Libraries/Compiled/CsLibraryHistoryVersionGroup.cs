@@ -1,4 +1,3 @@
-using NetStruct;
 using System.Collections.Generic;
 
 namespace Draverio.Common.Programs.CodeSys.Libraries.Compiled

@@ -1,4 +1,3 @@
-using NetStruct;
 using System;
 using System.Collections.Generic;
 using System.Linq;
