@@ -15,5 +15,8 @@ namespace Draverio.Common.UI
         UpToDown,
 
         DownToUp,
+
+        WestToEast = LeftToRight,
+        XAxis_Minus = LeftToRight,
     }
 }

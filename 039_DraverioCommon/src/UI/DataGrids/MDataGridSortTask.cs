@@ -14,6 +14,9 @@ namespace Draverio.Common.UI.DataGrids
         /// 降序排序
         /// </summary>
         Desc,
+
+        Increase = Asc,
+        Decrease = Desc,
     }
 
     /// <summary>

@@ -1,6 +1,5 @@
 namespace Draverio.Common.UI.Resizes
 {
-	using Draverio.Common.UI.DocPoses;
 	using System;
     using System.Windows;
     using System.Windows.Controls;

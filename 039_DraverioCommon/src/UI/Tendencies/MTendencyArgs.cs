@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 
-using Draverio.Mathematics;
 
 namespace Draverio.Common.UI.Tendencies
 { 

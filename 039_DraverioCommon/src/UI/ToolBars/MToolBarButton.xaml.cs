@@ -14,10 +14,8 @@ namespace Draverio.Common.UI.ToolBars {
     using System.Windows.Shapes;
     using System.Windows.Interop;
     using Microsoft.Win32;
-    using WinForm = System.Windows.Forms;
     using Draverio.UDVs.Interfaces;
     using Draverio.Common.UI.Commands;
-    using Draverio.Common.UI.Parameters;
     using Draverio.Common.UI.Themes;
     using Draverio.Extensions;
     using Draverio.Extensions.Interfaces;

@@ -1,0 +1,140 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Windows;
+using System.Windows.Media;
+using Draverio.Common.Collection;
+using Draverio.Common.Programs.Values;
+
+namespace Draverio.Common.UI
+{
+    /// <summary>
+    /// One curve of a tendency box: points kept in X order in an RBTree, so the Y range over any
+    /// X span comes from the tree's combined context. A point added at an X already present
+    /// replaces it. IsModified is set by every change and cleared by the drawing image.
+    /// </summary>
+    public class MQuickTendencyPath : IEnumerable<Point>, INotifyPropertyChanged
+    {
+        private readonly RBTree<double, MQuickTendencyPoint> points = new RBTree<double, MQuickTendencyPoint>();
+        private Brush foreground = Brushes.Black;
+        private Rect dimension = Rect.Empty;
+
+        public Brush Foreground
+        {
+            get { return foreground; }
+            set { foreground = value; IsModified = true; IvProp(nameof(Foreground)); }
+        }
+
+        public bool IsModified { get; set; }
+
+        /// <summary>
+        /// The bounds of all points; Empty while the path has none.
+        /// </summary>
+        public Rect Dimension
+        {
+            get { return dimension; }
+            private set
+            {
+                if (dimension == value) return;
+                dimension = value;
+                IvProp(nameof(Dimension));
+            }
+        }
+
+        public int Count { get { return points.Count; } }
+
+        public Point this[int index]
+        {
+            get { return ((IQList<MQuickTendencyPoint>)points)[index].Point; }
+        }
+
+        public void Add(Point point)
+        {
+            Add(point, null);
+        }
+
+        public void Add(Point point, IValDataType type)
+        {
+            points[point.X] = new MQuickTendencyPoint(point, type);
+            Rect d = dimension;
+            d.Union(point);
+            Changed(d);
+        }
+
+        public void RemoveAt(int index)
+        {
+            points.Remove(this[index].X);
+            Changed(GetBounds());
+        }
+
+        public void Clear()
+        {
+            points.Clear();
+            Changed(Rect.Empty);
+        }
+
+        /// <summary>
+        /// The lowest and highest Y of the points with X in [x0, x1]; where no point lies in the
+        /// span, the curve's value there is the last point before x0 (a step), and false is
+        /// returned only when there is none.
+        /// </summary>
+        public bool GetMinAndMax(double x0, double x1, out double ymin, out double ymax)
+        {
+            ymin = ymax = 0;
+            IContextValue context = points.Count > 0 ? points.GetRangeContext(x0, x1) : null;
+            if (context is MQuickTendencyPointContext)
+            {
+                ymin = ((MQuickTendencyPointContext)context).ymin;
+                ymax = ((MQuickTendencyPointContext)context).ymax;
+                return true;
+            }
+            MQuickTendencyPoint point = context as MQuickTendencyPoint ?? GetPointBefore(x0);
+            if (point == null) return false;
+            ymin = ymax = point.Y;
+            return true;
+        }
+
+        /// <summary>
+        /// The data type of the point that holds the value at x (the last one at or before it).
+        /// </summary>
+        public IValDataType GetPointDataType(double x)
+        {
+            return GetPointBefore(x)?.DataType;
+        }
+
+        private MQuickTendencyPoint GetPointBefore(double x)
+        {
+            if (points.Count == 0) return null;
+            double key;
+            if (!points.GetLessKey(x, out key)) return null;
+            return points[key];
+        }
+
+        private Rect GetBounds()
+        {
+            Rect d = Rect.Empty;
+            foreach (Point p in this) d.Union(p);
+            return d;
+        }
+
+        private void Changed(Rect d)
+        {
+            IsModified = true;
+            Dimension = d;
+            IvProp(nameof(Count));
+        }
+
+        public IEnumerator<Point> GetEnumerator()
+        {
+            for (int i = 0; i < points.Count; i++) yield return this[i];
+        }
+        IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+        protected void IvProp(string name)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
+        }
+    }
+}
