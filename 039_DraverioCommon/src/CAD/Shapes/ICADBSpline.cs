@@ -1,6 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using System.Windows;
+using Draverio.Common.Maths.Geometries;
 
 namespace Draverio.Common.CAD.Shapes
 {
@@ -17,7 +17,7 @@ namespace Draverio.Common.CAD.Shapes
         /// <summary>
         /// 制御リストを取得します。
         /// </summary>
-        IList<Point> ControlPoints { get; }
+        IList<PointF> ControlPoints { get; }
 
         /// <summary>
         /// フラグを取得し、または設定します。
@@ -33,7 +33,7 @@ namespace Draverio.Common.CAD.Shapes
         /// 指定の制御点を追加します。
         /// </summary>
         /// <param name="p">制御点。</param>
-        void AddControlPoint(Point p);
+        void AddControlPoint(PointF p);
 
         /// <summary>
         /// 指定の制御点を削除します。
@@ -46,7 +46,7 @@ namespace Draverio.Common.CAD.Shapes
         /// </summary>
         /// <param name="i">位置。</param>
         /// <param name="p">制御点。</param>
-        void SetControlPoint(int i, Point p);
+        void SetControlPoint(int i, PointF p);
 
         /// <summary>
         /// 制御点が変更されたときのイベントを発火します。
