@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Draverio.Common.Collection;
 using Draverio.Common.Programs.Values;
-using MP;
 
 namespace Draverio.Common.UDVs.Objects
 {

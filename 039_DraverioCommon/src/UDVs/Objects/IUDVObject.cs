@@ -2,8 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using System.Ext;
-using Draverio.Common.Extensions;
 using System.ComponentModel;
 
 namespace Draverio.Common.UDVs.Objects

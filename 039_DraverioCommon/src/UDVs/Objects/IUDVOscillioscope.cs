@@ -3,10 +3,8 @@ using Draverio.Common.Programs.Values;
 using Draverio.Common.Mains.Monitor;
 using Draverio.Common.UI;
 using System.Windows;
-using System.Ext;
 using Draverio.Common.Mains;
 using System.Windows.Controls;
-using Draverio.Common.Cores;
 
 namespace Draverio.Common.UDVs.Objects
 {

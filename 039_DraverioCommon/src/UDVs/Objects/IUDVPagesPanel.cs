@@ -1,5 +1,4 @@
 using System.Windows;
-using System.Ext;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.ComponentModel;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Windows;
 using Draverio.Common.Collection;
-using Draverio.Common.Files.Xmls;
 
 namespace Draverio.Common.UDVs.Objects
 {

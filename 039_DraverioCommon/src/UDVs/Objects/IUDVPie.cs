@@ -2,11 +2,9 @@ using System;
 using System.Windows;
 using System.Windows.Media;
 using System.ComponentModel;
-using System.Windows.Devices;
 using Draverio.Common.Mains.Monitor;
 using System.Windows.Controls.Primitives;
 using Draverio.Common.UI;
-using System.Ext;
 using Draverio.Common.Mains;
 using Draverio.Common.Collection;
 

@@ -1,6 +1,4 @@
 using Draverio.Common.Programs.Ladders;
-using System.Ext;
-using Newtonsoft.Json;
 
 namespace Draverio.Common.UDVs.Objects
 {

@@ -1,8 +1,5 @@
-using Draverio.Common.Programs.Enums;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.Values;
-using Draverio.Common.UDVs.Collections;
-using Draverio.Common.Extensions;
 using Draverio.Common.Mains.Monitor;
 
 namespace Draverio.Common.UDVs.Objects

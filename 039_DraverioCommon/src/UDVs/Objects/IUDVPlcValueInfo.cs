@@ -1,9 +1,6 @@
-using Draverio.Common.Programs.Enums;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.Values;
-using Draverio.Common.UDVs.Collections;
 using Draverio.Common.UDVs.Objects;
-using Draverio.Common.Extensions;
 
 namespace Draverio.Common.UDVs.Objects
 {

@@ -1,9 +1,7 @@
 using Draverio.UDVs.Interfaces;
 using Draverio.Common.Programs.Values;
 using Draverio.Common.MotionControls;
-using System.Ext;
 using Draverio.Common.Programs.Ladders;
-using Draverio.Common.Cores.Modules.Projects;
 
 namespace Draverio.Common.UDVs.Objects
 {

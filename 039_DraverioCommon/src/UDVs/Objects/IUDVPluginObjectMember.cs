@@ -1,7 +1,5 @@
-using Draverio.Common.Extensions;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.Values;
-using Draverio.Common.UDVs.Collections;
 using Draverio.UDVs.Interfaces;
 using System.Reflection;
 

@@ -1,7 +1,5 @@
-using System.Ext;
 using System.Windows;
 using System.Windows.Controls;
-using Draverio.Common.Extensions;
 using Draverio.UDVs.Interfaces;
 
 namespace Draverio.Common.UDVs.Objects

@@ -1,6 +1,3 @@
-using System.Extensions.Files.Xmls;
-using Draverio.Common.Files.Xmls;
-using Draverio.Common.Extensions;
 
 namespace Draverio.Common.UDVs.Objects
 {

@@ -1,9 +1,5 @@
 using System.Windows;
-using System.Extensions.Widgets.Implements.Win.Controls.Wpf;
-using System.Extensions.Widgets;
-using System.Ext;
 using Draverio.Common.Programs.Values;
-using Newtonsoft.Json;
 
 namespace Draverio.Common.UDVs.Objects
 {

@@ -1,7 +1,4 @@
 using System.Windows;
-using System.Extensions.Widgets.Implements.Win.Controls.Wpf;
-using System.Extensions.Widgets;
-using Draverio.Common.Extensions;
 using Draverio.Common.Collection;
 
 namespace Draverio.Common.UDVs.Objects

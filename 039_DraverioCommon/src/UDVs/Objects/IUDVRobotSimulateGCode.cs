@@ -1,4 +1,3 @@
-using Draverio.Common.Cores;
 using Draverio.Common.Mains;
 using Draverio.Common.MotionControls;
 using Draverio.Common.MotionControls.GCode;
@@ -6,8 +5,6 @@ using Draverio.Common.UDVs.Objects;
 using Draverio.Common.UI;
 using Draverio.UDVs.Interfaces;
 using Draverio.UDVs.Interfaces.Robots;
-using MP;
-using MR;
 using System.Windows.Media.Media3D;
 
 namespace Draverio.Common.UDVs.Objects

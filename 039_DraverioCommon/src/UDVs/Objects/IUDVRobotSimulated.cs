@@ -1,4 +1,3 @@
-using Draverio.Common.Cores;
 using Draverio.Common.Mains;
 using Draverio.UDVs.Interfaces;
 using Draverio.UDVs.Interfaces.Robots;

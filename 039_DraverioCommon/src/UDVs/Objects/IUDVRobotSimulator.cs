@@ -1,10 +1,7 @@
-using Draverio.Common.Cores;
 using Draverio.Common.Mains;
 using Draverio.Common.UDVs.Objects;
 using Draverio.UDVs.Interfaces;
 using Draverio.UDVs.Interfaces.Robots;
-using MP;
-using MR;
 using System.Windows;
 using System.Windows.Media.Media3D;
 

@@ -1,4 +1,3 @@
-using Draverio.Common.Cores;
 using Draverio.Common.Mains;
 using Draverio.Common.MotionControls;
 using Draverio.Common.UI;

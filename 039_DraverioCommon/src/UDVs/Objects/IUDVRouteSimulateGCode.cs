@@ -1,11 +1,7 @@
-using Draverio.Common.Cores;
 using Draverio.Common.Mains;
 using Draverio.Common.MotionControls;
 using Draverio.Common.MotionControls.GCode;
 using Draverio.UDVs.Interfaces;
-using Draverio.UDVs.Interfaces.Routes;
-using MP;
-using MR;
 using System.Windows.Media.Media3D;
 
 namespace Draverio.Common.UDVs.Objects

@@ -1,11 +1,8 @@
 using Draverio.Common.Converters;
-using Draverio.Common.Cores;
 using Draverio.Common.MotionControls.GCode;
 using Draverio.Common.UDVs.Objects;
 using Draverio.Common.UI;
 using Draverio.UDVs.Interfaces;
-using Draverio.UDVs.Interfaces.Routes;
-using MP;
 using System.Windows;
 using System.Windows.Media.Media3D;
 

@@ -1,6 +1,4 @@
-using Draverio.Common.Cores;
 using Draverio.Common.Files.CSVs;
-using Draverio.Common.Files.Csvs;
 using Draverio.Common.Mains;
 using Draverio.Common.MotionControls;
 using Draverio.Common.UI;

@@ -1,10 +1,3 @@
-using Draverio.Common.Cores;
-using Draverio.Common.Cores.Modules.Projects;
-using Draverio.Common.Extensions;
-using Draverio.Common.Programs.Scripts;
-using Draverio.Common.UDVs.Collections;
-using Newtonsoft.Json;
-using System.Ext;
 
 namespace Draverio.Common.UDVs.Objects
 {

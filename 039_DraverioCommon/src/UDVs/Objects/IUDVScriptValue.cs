@@ -1,9 +1,3 @@
-using Draverio.Common.Cores;
-using Draverio.Common.Cores.Modules.Projects;
-using Draverio.Common.Extensions;
-using Draverio.Common.Programs.Scripts;
-using Newtonsoft.Json;
-using System.Ext;
 
 namespace Draverio.Common.UDVs.Objects
 {

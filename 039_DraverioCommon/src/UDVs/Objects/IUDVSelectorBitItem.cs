@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using System.Ext;
-using Newtonsoft.Json;
 using Draverio.Common.Programs.Values;
 
 namespace Draverio.Common.UDVs.Objects

@@ -1,9 +1,5 @@
-using Draverio.Common.Programs.Enums;
 using Draverio.Common.Programs.Values;
-using Newtonsoft.Json;
 using System.ComponentModel;
-using Draverio.Common.UDVs.Collections;
-using Draverio.Common.Extensions;
 
 namespace Draverio.Common.UDVs.Objects
 {

@@ -1,6 +1,4 @@
 using Draverio.Common.Programs.Values;
-using Newtonsoft.Json;
-using System.Ext;
 
 namespace Draverio.Common.UDVs.Objects
 {

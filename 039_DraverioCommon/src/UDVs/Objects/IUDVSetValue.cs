@@ -1,17 +1,7 @@
-using Draverio.Common.Programs.Enums;
-using Draverio.Common.Cores.Modules.Projects;
-using Draverio.UDVs.Interfaces.Routes;
 using Draverio.UDVs.Interfaces;
-using MP;
-using MR;
 using Draverio.Common.MotionControls;
-using Draverio.Common.Cores;
 using Draverio.Common.Programs.Values;
-using Newtonsoft.Json;
-using Draverio.Common.Extensions;
-using Draverio.Common.UDVs.Collections;
 using Draverio.Common.Programs.Ladders;
-using System.Ext;
 
 namespace Draverio.Common.UDVs.Objects
 {

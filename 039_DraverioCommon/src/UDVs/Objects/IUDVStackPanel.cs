@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using System.Ext;
 using Draverio.Common.UI;
 using Draverio.Common.Collection;
 

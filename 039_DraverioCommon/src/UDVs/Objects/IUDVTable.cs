@@ -1,7 +1,4 @@
-using Draverio.Common.Programs.Enums;
-using Draverio.Common.UDVs.Collections;
 using Draverio.Common.UI.DataGrids;
-using MP;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -2,16 +2,11 @@ using Draverio.Common.Mains.Monitor;
 using Draverio.Common.Programs.Values;
 using Draverio.Common.UI;
 using Draverio.Common.UDVs.Objects;
-using Newtonsoft.Json;
 using System.Windows;
 using System.Windows.Media;
 using System.ComponentModel;
 using System.Windows.Controls;
-using System.Ext;
-using Draverio.Common.Cores;
 using Draverio.Common.Mains;
-using Draverio.Common.Extensions;
-using Draverio.Common.UDVs.Collections;
 using System.Windows.Documents;
 using Draverio.Common.Programs.Ladders;
 

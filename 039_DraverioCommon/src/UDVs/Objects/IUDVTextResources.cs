@@ -1,9 +1,6 @@
-using Draverio.Common.Extensions;
-using Draverio.Common.Files.Xmls;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Ext;
 using System.Windows;
 using System.Xml.Linq;
 

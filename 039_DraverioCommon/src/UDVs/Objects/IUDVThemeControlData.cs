@@ -1,13 +1,10 @@
-using Draverio.Common.Files.Csvs;
 using Draverio.Common.Files.CSVs;
 using Draverio.Common.MotionControls;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.Values;
 using Draverio.Common.UDVs.Objects;
-using Draverio.Common.Extensions;
 using System;
 using System.Windows;
-using Newtonsoft.Json;
 
 namespace Draverio.Common.UDVs.Objects
 {

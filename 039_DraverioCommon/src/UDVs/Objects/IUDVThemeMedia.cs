@@ -1,13 +1,9 @@
-using Draverio.Common.Files.Csvs;
 using Draverio.Common.MotionControls.GCode;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.Values;
-using Draverio.Common.Extensions;
 using System.Collections.Generic;
 using System.Windows.Media.Media3D;
-using Draverio.Common.Cores.Modules.Projects;
 using Draverio.Common.UI;
-using Newtonsoft.Json;
 using Draverio.Common.Mains.Monitor;
 
 namespace Draverio.Common.UDVs.Objects

@@ -1,4 +1,3 @@
-using System.Ext;
 using Draverio.Common.Programs.Values;
 
 namespace Draverio.Common.UDVs.Objects

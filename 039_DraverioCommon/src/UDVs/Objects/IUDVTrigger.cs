@@ -1,4 +1,3 @@
-using System.Extensions.Widgets.Wpf;
 using System.Windows;
 using System.ComponentModel;
 

@@ -1,4 +1,3 @@
-using Draverio.Common.Files.Xmls;
 using System.Windows;
 using System.Windows.Controls;
 using Draverio.Common.Collection;
