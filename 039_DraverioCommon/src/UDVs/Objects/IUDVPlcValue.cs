@@ -19,4 +19,11 @@ namespace Draverio.Common.UDVs.Objects
 		IValDataType DataType { get; set; }
 	}
 
+	/// <summary>
+	/// 类型为 T 的 Plc值。
+	/// </summary>
+	public interface IUDVPlcValue<T> : IUDVPlcValue, IUDVValue<T>
+	{
+	}
+
 }
