@@ -163,5 +163,10 @@ namespace Draverio.Common.Maths.Geometries
     public static bool operator ==(Matrix3F m0, Matrix3F m1) => m0.GetData().AsSpan().SequenceEqual(m1.GetData());
 
     public static bool operator !=(Matrix3F m0, Matrix3F m1) => !(m0 == m1);
+
+    // 既定値と単位行列は格納値が違っても等しいので、フィールド比較の既定の Equals は使えません。
+    public override bool Equals(object obj) => obj is Matrix3F m && this == m;
+
+    public override int GetHashCode() => HashCode.Combine(M11, M22, M33, OffsetX, OffsetY, OffsetZ, M44);
   }
 }

@@ -115,6 +115,11 @@ namespace Draverio.Common.Maths.Geometries
 
     public static bool operator !=(MatrixF m0, MatrixF m1) => !(m0 == m1);
 
+    // 既定値と単位行列は格納値が違っても等しいので、フィールド比較の既定の Equals は使えません。
+    public override bool Equals(object obj) => obj is MatrixF m && this == m;
+
+    public override int GetHashCode() => HashCode.Combine(M11, M12, M21, M22, OffsetX, OffsetY);
+
 
     /// <summary>
     /// GL の mat3 として列優先で並べた要素です。各列は (M11, M12, 0), (M21, M22, 0), (OffsetX, OffsetY, 1)。

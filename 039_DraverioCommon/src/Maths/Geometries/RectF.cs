@@ -72,7 +72,7 @@ namespace Draverio.Common.Maths.Geometries
     public bool IntersectsWith(RectF r) => !IsEmpty && !r.IsEmpty && r.Left <= Right && r.Right >= Left && r.Top <= Bottom && r.Bottom >= Top;
 
     /// <summary>
-    /// 指定の矩形も囲むように広げます。空の矩形は相手そのものになります。
+    /// 指定の矩形も囲むように広げます。空の矩形は相手そのものになり、空の相手では変わりません。
     /// </summary>
     public void Union(RectF r)
     {
@@ -81,7 +81,6 @@ namespace Draverio.Common.Maths.Geometries
         this = r;
         return;
       }
-      if (r.IsEmpty) return;
       float x0 = Math.Min(X, r.X), y0 = Math.Min(Y, r.Y);
       float x1 = Math.Max(Right, r.Right), y1 = Math.Max(Bottom, r.Bottom);
       this = new RectF(x0, y0, x1 - x0, y1 - y0);
