@@ -1,0 +1,11 @@
+namespace Draverio.Common.UDVs.Objects
+{
+    /// <summary>
+    /// UDV error
+    /// 
+    /// UDV 错误
+    /// </summary>
+    public interface IUDVError
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace Draverio.Common.UDVs.Objects
+{
+	/// <summary>
+	/// A robot simulation driven by jogging.
+	/// </summary>
+	public interface IUDVRobotJog : IUDVRobotSimulated
+	{
+	}
+
+}
