@@ -12,7 +12,7 @@ namespace Draverio.Common.UI
         {
         }
 
-        public bool IsChecked
+        public virtual bool IsChecked
         {
             get { return ischecked; }
             set
