@@ -1,4 +1,3 @@
-using Draverio.Common.Converters.Xml;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -272,7 +271,7 @@ namespace Draverio.Common
         private void CreateServer()
         {
             App.Log.WriteDate("创建Pipe Server...");
-            this.smserver = new NamedPipeServerStream(
+            this.smserver = NamedPipeServerStreamAcl.Create(
                 PipeName,
                 PipeDirection.InOut,
                 16,
@@ -766,7 +765,7 @@ namespace Draverio.Common
             }
             // This must be re-armed on every connection, because each server stream accepts only
             // one client. The 16 is the instance cap on the pipe name.
-            smserver = new NamedPipeServerStream(PipeName, PipeDirection.InOut, 16, PipeTransmissionMode.Message,PipeOptions.WriteThrough | PipeOptions.Asynchronous, 10000, 10000, CreatePipeSecurity());
+            smserver = NamedPipeServerStreamAcl.Create(PipeName, PipeDirection.InOut, 16, PipeTransmissionMode.Message,PipeOptions.WriteThrough | PipeOptions.Asynchronous, 10000, 10000, CreatePipeSecurity());
             iarcon = this.smserver.BeginWaitForConnection(ClientConnected, this.smserver);
             // Every client gets the new ID list, with each message addressed to that client's own
             // ID.
@@ -1183,11 +1182,4 @@ namespace Draverio.Common
             }
         }
     }
-
-    /// <summary>
-    /// 应用程序交互事件处理器。
-    /// </summary>
-    /// <param name="sender">事件触发者。</param>
-    /// <param name="e">事件参数。</param>
-    public delegate void AppInteractionEventHandler(object sender, AppInteractionEventArgs e);
 }
