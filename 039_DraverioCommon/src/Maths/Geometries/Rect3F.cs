@@ -30,12 +30,8 @@ namespace Draverio.Common.Maths.Geometries
 
     public float SizeZ { get; set; }
 
-    public bool IsEmpty => SizeX < 0 || SizeY < 0 || SizeZ < 0;
+    public bool Contains(Rect3F r) => r.X >= X && r.Y >= Y && r.Z >= Z && r.X + r.SizeX <= X + SizeX && r.Y + r.SizeY <= Y + SizeY && r.Z + r.SizeZ <= Z + SizeZ;
 
-    public bool Contains(Rect3F r) => !IsEmpty && !r.IsEmpty
-      && r.X >= X && r.Y >= Y && r.Z >= Z && r.X + r.SizeX <= X + SizeX && r.Y + r.SizeY <= Y + SizeY && r.Z + r.SizeZ <= Z + SizeZ;
-
-    public bool IntersectsWith(Rect3F r) => !IsEmpty && !r.IsEmpty
-      && r.X <= X + SizeX && r.X + r.SizeX >= X && r.Y <= Y + SizeY && r.Y + r.SizeY >= Y && r.Z <= Z + SizeZ && r.Z + r.SizeZ >= Z;
+    public bool IntersectsWith(Rect3F r) => r.X <= X + SizeX && r.X + r.SizeX >= X && r.Y <= Y + SizeY && r.Y + r.SizeY >= Y && r.Z <= Z + SizeZ && r.Z + r.SizeZ >= Z;
   }
 }

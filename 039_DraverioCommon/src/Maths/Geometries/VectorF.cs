@@ -43,11 +43,6 @@ namespace Draverio.Common.Maths.Geometries
     public static VectorF operator /(VectorF v, float f) => new VectorF(v.X / f, v.Y / f);
 
     /// <summary>
-    /// 内積です。
-    /// </summary>
-    public static float operator *(VectorF v0, VectorF v1) => v0.X * v1.X + v0.Y * v1.Y;
-
-    /// <summary>
     /// 行列で変換したベクトルです。平行移動は含みません。
     /// </summary>
     public static VectorF operator *(VectorF v, MatrixF m) => new VectorF(v.X * m.M11 + v.Y * m.M21, v.X * m.M12 + v.Y * m.M22);

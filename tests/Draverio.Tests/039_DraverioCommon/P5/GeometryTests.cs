@@ -82,7 +82,6 @@ namespace Draverio.Tests.Common.Geometries
             Assert.Equal(5, d.Length, 5);
             Assert.Equal(b, a + d);
             Assert.Equal(a, b - d);
-            Assert.Equal(25, d * d, 5);
 
             d.Normalize();
             Assert.Equal(0.6f, d.X, 5);
