@@ -7,8 +7,10 @@ namespace Draverio.Common.Files
     /// Base of the section headers. A header is stored as its fields one after another, in the
     /// order its Exchange method names them, the fields of a base class first. HeaderSize is the
     /// size of its section in the file: fields that do not fit in it are left at their defaults,
-    /// and an array without a fixed length takes the rest of it.
+    /// and an array without a fixed length takes the rest of it. The layout is sequential so that a
+    /// header class that is measured with Marshal.SizeOf can be.
     /// </summary>
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public abstract class FileHeaderBase : IFileHeader
     {
         int headersize = -1;

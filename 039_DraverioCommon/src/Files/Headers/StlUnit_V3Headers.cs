@@ -1,11 +1,17 @@
+using System.Runtime.InteropServices;
+
 namespace Draverio.Common.Files
 {
     /// <summary>
     /// The StlUnit_V3 section header of files from version 3.0.0 on.
+    /// A unit without a ladder form is given Marshal.SizeOf of this class (StlUnit.GetHeaderSize),
+    /// so its layout is sequential, with one argument slot.
     /// </summary>
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class StlUnitHeader_V3 : FileHeaderBase
     {
         public ushort wUnitType;
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 1)]
         public int[] lpArgs;
 
         public override FileHeaderTypes HeaderType => FileHeaderTypes.StlUnit_V3;

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Runtime.InteropServices;
 using Draverio.Common.Files;
 using Xunit;
 
@@ -51,6 +52,9 @@ namespace Draverio.Tests.Common.Files
                 library.dwMemorySize = 3;
                 var suit = FileFormat.AllocHeader(FileHeaderTypes.PulseSuit, (1 + 3) * 4);
                 ((PulseSuitHeader)suit.Header).dwData[3] = 42;
+                // An STL unit without a ladder form is sized by Marshal.SizeOf of its header.
+                var unit = FileFormat.AllocHeader(FileHeaderTypes.StlUnit_V3, Marshal.SizeOf(typeof(StlUnitHeader_V3)));
+                ((StlUnitHeader_V3)unit.Header).wUnitType = 0xFFFE;
                 FileFormat.SaveFile(file);
 
                 FileFormat.LoadReset(FileFormat.Flags.GB18030);
@@ -71,6 +75,7 @@ namespace Draverio.Tests.Common.Files
                 var loadedsuit = (PulseSuitHeader)FileFormat.GetHeader(suit.LPHeader, FileHeaderTypes.PulseSuit);
                 Assert.Equal(4, loadedsuit.dwData.Length);
                 Assert.Equal(42, loadedsuit.dwData[3]);
+                Assert.Equal(0xFFFE, ((StlUnitHeader_V3)FileFormat.GetHeader(unit.LPHeader, FileHeaderTypes.StlUnit_V3)).wUnitType);
                 Assert.Null(FileFormat.GetHeader(lp + 1, FileHeaderTypes.LibraryRely));
             }
             finally
