@@ -131,13 +131,13 @@ namespace Draverio.Common.Maths.QR {
                 Array.Copy(bytes, rcka, rika, 0, rika.Length);
                 rcka += rika.Length;
 
-                QRPolynomial m = new QRPolynomial(rika, 0);
+                QRPolynomial m = new QRPolynomial(rika, rikb.Length);
                 QRPolynomial g = QRPolynomial.GetErrorCorrect(rikb.Length);
                 QRPolynomial r = m % g;
                 for (int i = 0; i < rikb.Length; i++) {
                     // The remainder is right-aligned into the EC bytes, and positions that have no
                     // remainder term are set to zero.
-                    int j = r.Count - g.Count + i;
+                    int j = r.Count - rikb.Length + i;
                     rikb[i] = (byte)(j < 0 || j >= r.Count ? 0 : r[j]);
                 }
 
@@ -233,8 +233,9 @@ namespace Draverio.Common.Maths.QR {
             int[] pos = QRUtils.GetPatternPosition(this.Version);
             for (int ii = 0; ii < pos.Length; ii++) {
                 for (int jj = 0; jj < pos.Length; jj++) {
-                    // Both coordinates come from pos[ii], and jj is not used.
-                    int d = pos[ii], f = pos[ii];
+                    // A centre that falls on a position probe pattern is left out.
+                    int d = pos[ii], f = pos[jj];
+                    if (bw[d, f].HasValue) continue;
                     for (int i = -2; i <= 2; i++) {
                         if (d + i < 0) continue;
                         if (d + i >= bw.GetLength(0)) break;
@@ -283,6 +284,8 @@ namespace Draverio.Common.Maths.QR {
                 else if (i < 9) bw[8, 15 - i] = mod;
                 else bw[8, 15 - i - 1] = mod;
             }
+            // The dark module beside the bottom-left probe pattern is always set.
+            bw[Size - 8, 8] = true;
         }
         protected void SetupTypeNumber(bool?[,] bw) {
             int d = QRUtils.GetBCHNumberInfo(this.Version);
