@@ -289,7 +289,7 @@ namespace Draverio.Common.Maths
                 if (transMat._innerData[i, i] == 0)
                 {
                     int val = -1;
-                    for (int j = 0; j < n; j++)
+                    for (int j = i + 1; j < n; j++)
                     {
                         if (transMat._innerData[j, i] != 0)
                         {
@@ -297,7 +297,8 @@ namespace Draverio.Common.Maths
                             break;
                         }
                     }
-                    // A column that is zero in every row means the matrix has no inverse.
+                    // A column that is zero in every row below the pivot means the matrix has no
+                    // inverse; the rows above are already reduced and must not move.
                     if (val < 0)
                     {
                         //矩阵奇异
