@@ -78,12 +78,15 @@ namespace Draverio.Common.Langs {
 					return;
 				}
 
-				// The search starts before the trailing dot, so "menu.file." becomes "menu.". A
-				// path shorter than two characters has no segment to remove.
+				// The search starts before the trailing dot, so "menu.file." becomes "menu." and
+				// "menu." becomes the root path. A path shorter than two characters has no segment
+				// to remove.
 				int index = this.currentpath.LastIndexOf('.', this.currentpath.Length - 2);
 
 				if (index >= 0) {
 					this.currentpath = this.currentpath.Substring(0, index + 1);
+				} else {
+					this.currentpath = string.Empty;
 				}
 			}
 
