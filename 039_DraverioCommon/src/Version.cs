@@ -6,6 +6,7 @@ namespace Draverio.Common
     /// A three-part version (main.sub.modify) of the application, the IAP firmware or a file.
     /// Versions compare part by part, main first.
     /// </summary>
+    [Serializable]
     public class Version : IComparable<Version>
     {
         public int Ver_Main { get; set; }
