@@ -28,6 +28,13 @@ namespace System.Windows
     /// </summary>
     public static class WPFExtends
     {
+        /// <summary>
+        /// The text laid out in one run, left to right, in the current culture at 96 dpi.
+        /// </summary>
+        public static FormattedText GetFormattedText(this string text, Typeface typeface, double size, Brush foreground)
+        {
+            return new FormattedText(text, System.Globalization.CultureInfo.CurrentCulture, FlowDirection.LeftToRight, typeface, size, foreground, 1.0);
+        }
         public static T FindAncestor<T>(this DependencyObject obj) where T : DependencyObject
         {
             return obj.FindAncestor(typeof(T)) as T;
@@ -461,7 +468,7 @@ namespace System.Windows
 
             return pt;
         }
-        public static void HighestOptimize(DependencyObject obj, bool cached = true)
+        public static void HighestOptimize(this DependencyObject obj, bool cached = true)
         {
             RenderOptions.SetBitmapScalingMode(obj, BitmapScalingMode.LowQuality);
             RenderOptions.SetEdgeMode(obj, EdgeMode.Aliased);
