@@ -712,5 +712,7 @@ namespace Draverio.Common
 
         void GatherExrUnits();
         #endregion
+
+        LLM.Stls.ILLM_StlFixer LLM_StlFixer { get; set; }
     }
 }
