@@ -1300,5 +1300,90 @@ namespace Draverio.Common.Properties {
                 return ResourceManager.GetString("CommDebugger_Package_ICMP_Code", resourceCulture);
             }
         }
+    
+        
+        public static string AI_Chats {
+            get {
+                return ResourceManager.GetString("AI_Chats", resourceCulture);
+            }
+        }
+        
+        public static string AI_Generate {
+            get {
+                return ResourceManager.GetString("AI_Generate", resourceCulture);
+            }
+        }
+        
+        public static string AI_Generating {
+            get {
+                return ResourceManager.GetString("AI_Generating", resourceCulture);
+            }
+        }
+        
+        public static string AI_GenerationStoping {
+            get {
+                return ResourceManager.GetString("AI_GenerationStoping", resourceCulture);
+            }
+        }
+        
+        public static string AI_Modifing {
+            get {
+                return ResourceManager.GetString("AI_Modifing", resourceCulture);
+            }
+        }
+        
+        public static string AI_StopedGenerationNeverRestart {
+            get {
+                return ResourceManager.GetString("AI_StopedGenerationNeverRestart", resourceCulture);
+            }
+        }
+        
+        public static string Assertions_Paths {
+            get {
+                return ResourceManager.GetString("Assertions_Paths", resourceCulture);
+            }
+        }
+        
+        public static string Command_Base {
+            get {
+                return ResourceManager.GetString("Command_Base", resourceCulture);
+            }
+        }
+        
+        public static string Command_Tool {
+            get {
+                return ResourceManager.GetString("Command_Tool", resourceCulture);
+            }
+        }
+        
+        public static string Command_LAD {
+            get {
+                return ResourceManager.GetString("Command_LAD", resourceCulture);
+            }
+        }
+        
+        public static string Command_FBD {
+            get {
+                return ResourceManager.GetString("Command_FBD", resourceCulture);
+            }
+        }
+        
+        public static string Command_Simu {
+            get {
+                return ResourceManager.GetString("Command_Simu", resourceCulture);
+            }
+        }
+        
+        public static string Error_LcdCursorOutOfRange1 {
+            get {
+                return ResourceManager.GetString("Error_LcdCursorOutOfRange1", resourceCulture);
+            }
+        }
+        
+        public static string Error_LcdDefineOutOfRange119 {
+            get {
+                return ResourceManager.GetString("Error_LcdDefineOutOfRange119", resourceCulture);
+            }
+        }
     }
 }
