@@ -413,17 +413,17 @@ namespace Draverio.Common
                 case TYPE_STRING:
                     // The length is read first, which advances rlen, and is then checked against
                     // the bytes that remain after it.
-                    Int32 slen = _CheckLength(data, rlen, (Int32)_ReadDataArg(data, ref rlen), 1);
+                    Int32 slen = _CheckLength((Int32)_ReadDataArg(data, ref rlen), data, rlen, 1);
                     Encoding enc = Encoding.UTF8; Byte[] binsa = new Byte[slen]; Array.Copy(data, rlen, binsa, 0, slen); rlen += slen;
                     return enc.GetString(binsa);
                 case TYPE_BYTES:
-                    Int32 blen = _CheckLength(data, rlen, (Int32)_ReadDataArg(data, ref rlen), 1); Byte[] bytes = new Byte[blen];
+                    Int32 blen = _CheckLength((Int32)_ReadDataArg(data, ref rlen), data, rlen, 1); Byte[] bytes = new Byte[blen];
                     for (Int32 i = 0; i < blen; ++i) { bytes[i] = data[rlen++]; }
                     return bytes;
                 case TYPE_DWORDS:
                     // Size 4 makes sure the count times 4 bytes fits in what remains, so the array
                     // allocation cannot be oversized.
-                    Int32 ulen = _CheckLength(data, rlen, (Int32)_ReadDataArg(data, ref rlen), 4); UInt32[] uints = new UInt32[ulen];
+                    Int32 ulen = _CheckLength((Int32)_ReadDataArg(data, ref rlen), data, rlen, 4); UInt32[] uints = new UInt32[ulen];
                     for (Int32 i = 0; i < ulen; ++i)
                     {
                         uints[i] = 0; for (Int32 j = rlen + 3; j >= rlen; --j) { uints[i] <<= 8; uints[i] |= data[j]; } rlen += 4;
@@ -453,7 +453,7 @@ namespace Draverio.Common
                     {
                         // Items take at least one byte each, so this check only limits how much is
                         // allocated; a short buffer can still run out part way through the items.
-                        Int32 len = _CheckLength(data, rlen, (Int32)_ReadDataArg(data, ref rlen), 1);
+                        Int32 len = _CheckLength((Int32)_ReadDataArg(data, ref rlen), data, rlen, 1);
                         ModbusInteractionItem[] items = new ModbusInteractionItem[len];
                         for (Int32 i = 0; i < len; ++i) { items[i] = (ModbusInteractionItem)_ReadDataArg(data, ref rlen); }
                         return new ModbusInteractionTable(items);
@@ -469,7 +469,7 @@ namespace Draverio.Common
                     return new ModbusInteractionItem(slaveid, masterid, slaveaddress, slavelength, masteraddress, datas);
                 case TYPE_M2TABLE:
                     Byte slaveid2 = data[rlen++];
-                    Int32 len2 = _CheckLength(data, rlen, (Int32)_ReadDataArg(data, ref rlen), 1);
+                    Int32 len2 = _CheckLength((Int32)_ReadDataArg(data, ref rlen), data, rlen, 1);
                     ModbusReturnItem[] items2 = new ModbusReturnItem[len2];
                     for (Int32 i = 0; i < len2; ++i) { items2[i] = (ModbusReturnItem)_ReadDataArg(data, ref rlen); }
                     return new ModbusReturnTable(slaveid2, items2);
@@ -490,9 +490,10 @@ namespace Draverio.Common
         }
         /// <summary>
         /// Throws when the length is negative or larger than the remaining bytes divided by the
-        /// element size. Division is used so that len times size cannot overflow.
+        /// element size. Division is used so that len times size cannot overflow. The length comes
+        /// first, so at the call sites it is read (advancing rlen) before rlen is taken.
         /// </summary>
-        private static Int32 _CheckLength(Byte[] data, Int32 rlen, Int32 len, Int32 size)
+        private static Int32 _CheckLength(Int32 len, Byte[] data, Int32 rlen, Int32 size)
         {
             if (len < 0 || rlen > data.Length || len > (data.Length - rlen) / size) { throw new ArgumentOutOfRangeException("data"); }
             return len;
