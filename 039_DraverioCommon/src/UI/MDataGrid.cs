@@ -9,3 +9,10 @@ namespace Draverio.Common.UI
     /// </summary>
     public delegate void FindRequestEventHandler(object sender, FindRequestEventArgs e);
 }
+
+namespace Draverio.Common.UI
+{
+    public class MDataGrid : Control
+    {
+    }
+}
