@@ -10,5 +10,7 @@ namespace Draverio.Common.UI
         ErrorRedWaveLine,
 
         BlueUnderline,
+
+        Error = ErrorRedWaveLine,
     }
 }

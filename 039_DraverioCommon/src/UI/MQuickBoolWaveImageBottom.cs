@@ -86,7 +86,7 @@ namespace Draverio.Common.UI{
 			int sizex=(int)actualviewport.Width+1;
 			int sizey=1;
 			ClearPixels();
-			Color color=Colors.Black;
+			Color color=System.Windows.Media.Colors.Black;
 			if(core.Foreground is SolidColorBrush){
 				color=((SolidColorBrush)core.Foreground).Color;
 			}//if(core.Foreground is SolidColorBrush)

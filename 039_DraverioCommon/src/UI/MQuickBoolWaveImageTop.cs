@@ -97,7 +97,7 @@ namespace Draverio.Common.UI
             var width = (int)actualviewport.Width + 1;
             var height = 1;
             ClearPixels();
-            var color = Colors.Black;
+            var color = System.Windows.Media.Colors.Black;
             if (tendency.Foreground is SolidColorBrush brush) { color = brush.Color; }
             // Each pixel column covers an equal slice of the logical range. With a range of 0 to
             // 100 over 200 columns, column 5 covers 2.5 to 3.0. A pixel is set when the slice has

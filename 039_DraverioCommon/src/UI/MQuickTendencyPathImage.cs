@@ -199,7 +199,7 @@ namespace Draverio.Common.UI
                         iymin0 = Math.Max(iymin0, 0);
                         iymax0 = Math.Min(iymax0, count_height - 1);
 
-                        Color c = Colors.Black;
+                        Color c = System.Windows.Media.Colors.Black;
                         if (path.Foreground is SolidColorBrush) c = ((SolidColorBrush)path.Foreground).Color;
 
                         // The span is widened by one row on each side so the edge pixels are also

@@ -15,7 +15,7 @@ namespace Draverio.Common.UI
         private int spendms;
         private double flowvelocity = 1200;
         private double flowbandwidth = 400;
-        private Color backgroundcolor = Colors.White;
+        private Color backgroundcolor = System.Windows.Media.Colors.White;
         private MScrollFlowDirection flowdirection = MScrollFlowDirection.LeftToRight;
 
         public Rect Rect

@@ -171,8 +171,8 @@ namespace Draverio.Common.UI.Colors
             // Set by OnBrushChanged, so that a type synced from an incoming brush does not convert
             // that brush.
             if (ignorebrushtypechanged) return;
-            Color color_from = Colors.Black;
-            Color color_to = Colors.White;
+            Color color_from = System.Windows.Media.Colors.Black;
+            Color color_to = System.Windows.Media.Colors.White;
             if (Brush is SolidColorBrush)
             {
                 SolidColorBrush brush = (SolidColorBrush)Brush;
@@ -514,7 +514,7 @@ namespace Draverio.Common.UI.Colors
             offset = Math.Min(offset, 1);
             GradientStop stop_from = null;
             GradientStop stop_to = null;
-            Color stop_color = Colors.Transparent;
+            Color stop_color = System.Windows.Media.Colors.Transparent;
             // Finds the nearest stops at or below the offset and at or above it. A click exactly
             // on a stop picks that stop for both.
             foreach (var stop in palatte.GradientStops)

@@ -6,6 +6,9 @@ namespace Draverio.Common.UI.ComboBoxs
     public enum Enum_MComboBoxError
     {
         Ok,
-        NotExist
+        NotExist,
+
+        None = Ok,
+        Normal = Ok,
     }
 }

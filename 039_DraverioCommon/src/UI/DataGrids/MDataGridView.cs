@@ -1,8 +1,166 @@
+using System.Collections.Generic;
+using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
+using System.Windows.Input;
+using System.Windows.Media;
 
 namespace Draverio.Common.UI.DataGrids
 {
+    /// <summary>
+    /// One cell of an <see cref="MDataGrid"/>: the item of row Row (its DataContext, set by the
+    /// MVirStack) shown through Column's bindings (ReadonlyTextBinding, else Binding; a check box
+    /// for CheckBox columns), as wide as the column. A click selects the cell (with Shift, extends
+    /// the selection); a double click on a TextBox column edits Binding in place: Enter or
+    /// leaving the box writes it back, Escape drops it. Views are pooled by Create and Free.
+    /// </summary>
     public class MDataGridView : Border
     {
+        public static Brush Background_Default = Brushes.White;
+        public static Brush Background_Selected = new SolidColorBrush(Color.FromArgb(255, 51, 153, 255));
+        public static Brush Foreground_Default = Brushes.Black;
+        public static Brush Foreground_Selected = Brushes.White;
+        public static Brush BorderBrush_Default = new SolidColorBrush(Color.FromArgb(255, 208, 208, 208));
+
+        private static readonly Stack<MDataGridView> pool = new Stack<MDataGridView>();
+
+        public static MDataGridView Create()
+        {
+            return pool.Count > 0 ? pool.Pop() : new MDataGridView();
+        }
+
+        public static void Free(MDataGridView view)
+        {
+            view.EndEdit(false);
+            view.Column = null;
+            view.DataContext = null;
+            pool.Push(view);
+        }
+
+        private readonly TextBlock text;
+        private readonly CheckBox check;
+        private TextBox editor;
+        private MDataGridColumn column;
+
+        public MDataGridView()
+        {
+            text = new TextBlock() { VerticalAlignment = VerticalAlignment.Center, Margin = new Thickness(2, 0, 2, 0), TextTrimming = TextTrimming.CharacterEllipsis };
+            check = new CheckBox() { VerticalAlignment = VerticalAlignment.Center, HorizontalAlignment = HorizontalAlignment.Center };
+            Child = text;
+            BorderThickness = new Thickness(0, 0, 1, 1);
+            DataContextChanged += (s, e) => UpdateContent();
+        }
+
+        public MDataGridColumn Column
+        {
+            get { return column; }
+            set
+            {
+                column = value;
+                if (column != null) BindingOperations.SetBinding(this, WidthProperty, new Binding(nameof(MDataGridColumn.Width)) { Source = column, Mode = BindingMode.OneWay });
+                else BindingOperations.ClearBinding(this, WidthProperty);
+                UpdateContent();
+            }
+        }
+
+        public int Row { get; set; }
+
+        private MDataGrid Root { get { return column?.Parent; } }
+
+        private int X
+        {
+            get
+            {
+                MDataGrid root = Root;
+                if (root == null) return -1;
+                return root.Columns.IndexOf(column) - (root.HasLeftRow() ? 1 : 0);
+            }
+        }
+
+        private void UpdateContent()
+        {
+            BindingOperations.ClearBinding(text, TextBlock.TextProperty);
+            BindingOperations.ClearBinding(check, ToggleButtonIsChecked);
+            text.Text = string.Empty;
+            if (column == null || DataContext == null || DataContext is MDataGridNewline) { Child = text; UpdateBase(); return; }
+            if ((column.E & Enum_MDataGridColumn.CheckBox) != 0 && column.Binding != null)
+            {
+                Child = check;
+                check.SetBinding(ToggleButtonIsChecked, column.Binding);
+            }
+            else
+            {
+                Child = text;
+                BindingBase binding = column.ReadonlyTextBinding ?? column.Binding;
+                if (binding != null) text.SetBinding(TextBlock.TextProperty, binding);
+                else text.Text = DataContext.ToString();
+            }
+            UpdateBase();
+        }
+
+        private static DependencyProperty ToggleButtonIsChecked { get { return System.Windows.Controls.Primitives.ToggleButton.IsCheckedProperty; } }
+
+        internal void UpdateBase()
+        {
+            bool selected = Root?.IsSelected(X, Row) == true;
+            Background = selected ? (Root.GetBrushListItem(2) ?? Background_Selected) : (Root?.GetBrushListItem(0) ?? Background_Default);
+            text.Foreground = selected ? (Root.GetBrushListItem(3) ?? Foreground_Selected) : (Root?.GetBrushListItem(1) ?? Foreground_Default);
+            BorderBrush = BorderBrush_Default;
+        }
+
+        protected override void OnMouseLeftButtonDown(MouseButtonEventArgs e)
+        {
+            base.OnMouseLeftButtonDown(e);
+            MDataGrid root = Root;
+            if (root == null) return;
+            root.Focus();
+            if ((Keyboard.Modifiers & ModifierKeys.Shift) != 0) root.Multi(X, Row);
+            else root.Select(X, Row);
+            if (e.ClickCount == 2 && (column.E & Enum_MDataGridColumn.TextBox) != 0 && column.Binding != null && DataContext != null) StartEdit();
+            e.Handled = true;
+        }
+
+        protected override void OnMouseEnter(MouseEventArgs e)
+        {
+            base.OnMouseEnter(e);
+            Root?.MouseTaskEnter(X, Row);
+        }
+
+        private void StartEdit()
+        {
+            if (DataContext is MDataGridNewline)
+            {
+                Root.CreateItem(column, string.Empty);
+                return;
+            }
+            editor = new TextBox() { VerticalContentAlignment = VerticalAlignment.Center };
+            BindingOperations.SetBinding(editor, TextBox.TextProperty, column.Binding);
+            editor.KeyDown += Editor_KeyDown;
+            editor.LostKeyboardFocus += (s, e) => EndEdit(true);
+            Child = editor;
+            Root.IvEditStart(DataContext, column);
+            editor.Focus();
+            editor.SelectAll();
+        }
+
+        private void Editor_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.Key == Key.Enter) { EndEdit(true); e.Handled = true; }
+            else if (e.Key == Key.Escape) { EndEdit(false); e.Handled = true; }
+        }
+
+        private void EndEdit(bool commit)
+        {
+            if (editor == null) return;
+            TextBox box = editor;
+            editor = null;
+            if (commit) BindingOperations.GetBindingExpression(box, TextBox.TextProperty)?.UpdateSource();
+            BindingOperations.ClearBinding(box, TextBox.TextProperty);
+            Child = text;
+            MDataGrid root = Root;
+            if (root == null) return;
+            if (commit) root.IvEditEnd(DataContext, column);
+            root.Focus();
+        }
     }
 }

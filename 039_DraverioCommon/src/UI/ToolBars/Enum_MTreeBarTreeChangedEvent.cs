@@ -8,5 +8,7 @@ namespace Draverio.Common.UI.ToolBars
         Insert,
         Remove,
         Reset,
+
+        Add = Insert,
     }
 }

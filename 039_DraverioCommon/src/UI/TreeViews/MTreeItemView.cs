@@ -53,13 +53,7 @@ namespace Draverio.Common.UI.TreeViews
             if (core != null && core.View == this) core.View = null;
             core = DataContext as MTreeCore;
             if (core != null) core.View = this;
-            icon.Source = core?.Data?.Icon;
-            header.Content = core?.Data?.Header;
-            ToolTip = core?.Data?.ToolTip;
-            UpdateExpand();
-            UpdateSelect();
-            UpdateDropping();
-            UpdateChecked();
+            Update();
         }
 
         private int GetLevel()
@@ -68,6 +62,20 @@ namespace Draverio.Common.UI.TreeViews
             for (MTreeCore node = core?.Parent; node != null; node = node.Parent) level++;
             if (core?.Root?.IsRootIgnore == true) level--;
             return level < 0 ? 0 : level;
+        }
+
+        /// <summary>
+        /// Shows the node's data anew (header, icon, marks) after it changed.
+        /// </summary>
+        public void Update()
+        {
+            icon.Source = core?.Data?.Icon;
+            header.Content = core?.Data?.Header;
+            ToolTip = core?.Data?.ToolTip;
+            UpdateExpand();
+            UpdateSelect();
+            UpdateDropping();
+            UpdateChecked();
         }
 
         public void UpdateExpand()

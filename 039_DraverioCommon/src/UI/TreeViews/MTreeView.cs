@@ -39,6 +39,18 @@ namespace Draverio.Common.UI
         public IDictionary<IMTreeCoreData, MTreeCore> Dict { get; private set; }
 
         /// <summary>
+        /// The node that holds the data, or null.
+        /// </summary>
+        public MTreeCore this[IMTreeCoreData data]
+        {
+            get
+            {
+                MTreeCore core;
+                return data != null && Dict.TryGetValue(data, out core) ? core : null;
+            }
+        }
+
+        /// <summary>
         /// Brushes the rows read by slot (route lines, node marks, button highlight); a missing
         /// slot falls back to the row's own default.
         /// </summary>

@@ -8,5 +8,7 @@ namespace Draverio.Common.UI.VirStacks
         Default = 0,
         LeftCover = 1,
         RightCover = 2,
+
+        None = Default,
     }
 }

@@ -8,5 +8,7 @@ namespace Draverio.Common.UI.VirStacks
         Default = 0,
         UpCover = 1,
         DownCover = 2,
+
+        None = Default,
     }
 }
