@@ -19,6 +19,7 @@ namespace Draverio.Common.UI
     using System.Collections.Specialized;
     using System.Linq;
     using System.Windows.Data;
+    using System.Windows.Documents;
     using System.Windows.Input;
     using System.Windows.Media;
     using Draverio.Common.Maths;
@@ -183,6 +184,36 @@ namespace Draverio.Common.UI
         public ControlTemplate TemplateX0 { get; set; }
         public ControlTemplate Template0Y { get; set; }
 
+        /// <summary>
+        /// Whether the context menu offers the row commands (create, insert, remove, move).
+        /// </summary>
+        public bool CanMenuEdit { get; set; } = true;
+
+        public static readonly DependencyProperty HeaderTextAlignmentProperty = DependencyProperty.Register(nameof(HeaderTextAlignment), typeof(TextAlignment), typeof(MDataGrid), new PropertyMetadata(TextAlignment.Left));
+        public TextAlignment HeaderTextAlignment { get => (TextAlignment)GetValue(HeaderTextAlignmentProperty); set => SetValue(HeaderTextAlignmentProperty, value); }
+
+        public static readonly DependencyProperty ItemTextAlignmentProperty = DependencyProperty.Register(nameof(ItemTextAlignment), typeof(TextAlignment), typeof(MDataGrid), new PropertyMetadata(TextAlignment.Left, OnPropertyChanged_ItemTextAlignment));
+        public TextAlignment ItemTextAlignment { get => (TextAlignment)GetValue(ItemTextAlignmentProperty); set => SetValue(ItemTextAlignmentProperty, value); }
+        private static void OnPropertyChanged_ItemTextAlignment(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            if (d is MDataGrid g) g.InvalidateViews();
+        }
+
+        /// <summary>
+        /// The font of the header and row-number rulers.
+        /// </summary>
+        public void SetRulerFont(Typeface typeface, double size)
+        {
+            foreach (FrameworkElement ruler in new FrameworkElement[] { rulerx0, ruler0y })
+            {
+                TextElement.SetFontFamily(ruler, typeface.FontFamily);
+                TextElement.SetFontStyle(ruler, typeface.Style);
+                TextElement.SetFontWeight(ruler, typeface.Weight);
+                TextElement.SetFontStretch(ruler, typeface.Stretch);
+                TextElement.SetFontSize(ruler, size);
+            }
+        }
+
         public IList<Brush> BrushList { get; set; }
 
         public Brush GetBrushListItem(int id)
@@ -229,6 +260,14 @@ namespace Draverio.Common.UI
         private void OnSourceCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             if (!IsFreeze) InvalidateItems();
+        }
+
+        /// <summary>
+        /// Rebuilds the rows even while IsFreeze is set.
+        /// </summary>
+        public void InvalidateItemsForce()
+        {
+            InvalidateItems();
         }
 
         public void InvalidateItems()
@@ -352,6 +391,46 @@ namespace Draverio.Common.UI
                 if (child is MDataGridView view) yield return view;
                 else foreach (var v in FindViews(child)) yield return v;
             }
+        }
+
+        /// <summary>
+        /// The items of the selected rows, top to bottom.
+        /// </summary>
+        public IList<object> SelectedItems
+        {
+            get
+            {
+                var list = new List<object>();
+                for (int y = SelectedRect.Y; y < SelectedRect.Y + SelectedRect.H && y < Items.Count; y++)
+                    if (y >= 0 && !(Items[y] is MDataGridNewline)) list.Add(Items[y]);
+                return list;
+            }
+        }
+
+        public int SelectedRow { get { return SelectedRect.H > 0 ? SelectedRect.Y : -1; } }
+
+        public void SelectIntoView()
+        {
+            if (SelectedRow >= 0) gridxy.ScrollIntoView(Math.Max(0, SelectedRect.X), SelectedRow);
+        }
+
+        public void SelectIntoCenter()
+        {
+            if (SelectedRow >= 0) gridxy.ScrollCenter(Math.Max(0, SelectedRect.X), SelectedRow);
+        }
+
+        /// <summary>
+        /// The first shown column and row and how many are shown.
+        /// </summary>
+        public IntRect GetVisibleRect()
+        {
+            return new IntRect(gridxy.X, gridxy.Y, gridxy.VW, gridxy.VH);
+        }
+
+        public void SetLeftTop(int x, int y)
+        {
+            gridxy.X = x;
+            gridxy.Y = y;
         }
 
         public void MouseTaskEnter(int x, int y)

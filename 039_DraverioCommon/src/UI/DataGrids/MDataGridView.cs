@@ -103,6 +103,7 @@ namespace Draverio.Common.UI.DataGrids
         internal void UpdateBase()
         {
             bool selected = Root?.IsSelected(X, Row) == true;
+            text.TextAlignment = Root?.ItemTextAlignment ?? TextAlignment.Left;
             Background = selected ? (Root.GetBrushListItem(2) ?? Background_Selected) : (Root?.GetBrushListItem(0) ?? Background_Default);
             text.Foreground = selected ? (Root.GetBrushListItem(3) ?? Foreground_Selected) : (Root?.GetBrushListItem(1) ?? Foreground_Default);
             BorderBrush = BorderBrush_Default;
