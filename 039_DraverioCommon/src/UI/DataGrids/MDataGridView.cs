@@ -115,10 +115,36 @@ namespace Draverio.Common.UI.DataGrids
             MDataGrid root = Root;
             if (root == null) return;
             root.Focus();
+            column.IvMouseDown(CreateGroupEventArgs(e));
+            pressed = true;
             if ((Keyboard.Modifiers & ModifierKeys.Shift) != 0) root.Multi(X, Row);
             else root.Select(X, Row);
             if (e.ClickCount == 2 && (column.E & Enum_MDataGridColumn.TextBox) != 0 && column.Binding != null && DataContext != null) StartEdit();
             e.Handled = true;
+        }
+
+        private bool pressed;
+
+        /// <summary>
+        /// A press and release on the same cell is a click of the column (its Click event).
+        /// </summary>
+        protected override void OnMouseLeftButtonUp(MouseButtonEventArgs e)
+        {
+            base.OnMouseLeftButtonUp(e);
+            if (!pressed || column == null || DataContext == null) return;
+            pressed = false;
+            column.IvClick(CreateGroupEventArgs<RoutedEventArgs>(e));
+        }
+
+        protected override void OnMouseLeave(MouseEventArgs e)
+        {
+            base.OnMouseLeave(e);
+            pressed = false;
+        }
+
+        private MDataGridControlGroupEventArgs<T> CreateGroupEventArgs<T>(T e)
+        {
+            return new MDataGridControlGroupEventArgs<T>() { InternalEvent = e, Data = DataContext, ItemView = this, Border = this };
         }
 
         protected override void OnMouseEnter(MouseEventArgs e)
