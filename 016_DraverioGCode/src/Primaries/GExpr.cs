@@ -1,6 +1,5 @@
 using Draverio.Common.Collection;
 using Draverio.Common.MotionControls.GCode;
-using Draverio.Common.Tool;
 using System;
 using System.Collections.Generic;
 using System.Linq;

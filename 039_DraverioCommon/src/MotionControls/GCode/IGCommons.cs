@@ -27,7 +27,8 @@ namespace Draverio.Common.MotionControls.GCode
   /// </summary>
   public enum Enum_GSymbol
   {
-    Undefined, Variable, Filename
+    Undefined, Variable, Filename,
+    GVariable = Variable, UserDefinitionFunction = Filename
   }
 
   /// <summary>
@@ -96,7 +97,13 @@ namespace Draverio.Common.MotionControls.GCode
     /// <summary>
     /// The line ended before the statement was complete.
     /// </summary>
-    EndOfLine
+    EndOfLine,
+    CharacterExpectedButLineFeed, CharacterExpectedButEnd, CharacterExpectedButOthers,
+    ExpressionExpectedButEnd, ExpressionExpectedButLineFeed, ExpressionExpectedButOthers,
+    FunctionExpectedButLineFeed, IfExpectedButOthers, LineFeedExpectedButOthers,
+    CharacterUnmatchedButEnd, CharacterUnmatchedButLineFeed, CharacterUnmatchedButOthers,
+    PreProcessorExpectedButOthers, UnnecessaryCharacter, UnnecessaryExpression, UnsolvedExpression,
+    UnnecessaryDecimalPoint, UnnecessaryNames, UnnecessaryPeriod, UnnecessaryText
   }
 
   /// <summary>
@@ -106,7 +113,10 @@ namespace Draverio.Common.MotionControls.GCode
   {
     Invalid,
     AND, OR, XOR, EQ, NE, GT, GE, LT, LE,    // 回路演算子
-    Plus, Subtract, Multiply, Divide, Mod, Pow // 計算演算子
+    Plus, Subtract, Multiply, Divide, Mod, Pow, // 計算演算子
+    And = AND, Or = OR, XOr = XOR, Equal = EQ, NotEqual = NE, GreaterThan = GT, GreaterThanOrEqual = GE,
+    LessThan = LT, LessThanOrEqual = LE, PLUS = Plus, Add = Plus, MINUS = Subtract, Subtraction = Subtract,
+    STAR = Multiply, SLASH = Divide, MOD = Mod, Module = Mod, POW = Pow, Power = Pow
   }
 
   /// <summary>
@@ -114,7 +124,8 @@ namespace Draverio.Common.MotionControls.GCode
   /// </summary>
   public enum Enum_WorkPlane
   {
-    XY, ZX, YZ
+    XY, ZX, YZ,
+    XZ = ZX
   }
 
   public enum Enum_RadiusCompensate
@@ -128,7 +139,8 @@ namespace Draverio.Common.MotionControls.GCode
   /// </summary>
   public enum Enum_MotionState
   {
-    Stopped, G0_RapidMove, G1_LinearMove, G2_ArcMove, G3_ArcMoveCCW, DrillingCycle
+    Stopped, G0_RapidMove, G1_LinearMove, G2_ArcMove, G3_ArcMoveCCW, DrillingCycle,
+    Invalid = Stopped, RapidMove = G0_RapidMove, LinearFeed = G1_LinearMove, ArcCW = G2_ArcMove, ArcCCW = G3_ArcMoveCCW
   }
 
   public enum Enum_BoltHolePattern
@@ -152,7 +164,15 @@ namespace Draverio.Common.MotionControls.GCode
   /// </summary>
   public enum Enum_GO : int
   {
-    sub, endsub, _while, endwhile, _do, repeat, endrepeat, _if, elseif, _else, endif, _break, _continue, _return, call
+    sub, endsub, _while, endwhile, _do, repeat, endrepeat, _if, elseif, _else, endif, _break, _continue, _return, call,
+    // Block pairs: sub..endsub, while..endwhile, do..while, repeat..endrepeat, if..endif.
+    Begin = sub, FuncLeftChunkHead = sub, FuncRightChunkTail = endsub,
+    While = _while, FuncLeftAngleHead = _while, FuncRightAngleTail = endwhile,
+    Do = _do, FuncLeftBracketHead = _do,
+    Repeat = repeat, InvertHead = repeat, InvertTail = endrepeat,
+    If = _if, IF = _if, StartAndEndHead = _if, StartAndEndTail = endif, ENDIF = endif,
+    ElseIf = elseif, ELSEIF = elseif, IfHead = elseif, Else = _else, ELSE = _else,
+    Exit = _break, Continue = _continue, Return = _return, Call = call, ExecuteFunction = call
   }
 
   public enum Enum_AbsOrRel
@@ -165,7 +185,8 @@ namespace Draverio.Common.MotionControls.GCode
   /// </summary>
   public enum Enum_CoordinateUnit
   {
-    Inch, MM
+    Inch, MM,
+    Imperial = Inch, Metric = MM
   }
   #endregion
 }

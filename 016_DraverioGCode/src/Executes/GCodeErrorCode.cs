@@ -1,0 +1,10 @@
+namespace Draverio.GCode.Executes
+{
+    /// <summary>
+    /// Why an execution stopped.
+    /// </summary>
+    public enum GCodeErrorCode
+    {
+        FeedRate_Zero, StackOverflow, Unknown
+    }
+}
