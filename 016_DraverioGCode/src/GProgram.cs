@@ -95,8 +95,12 @@ namespace Draverio.GCode
             this.FindGrammers(block);
         }
 
+        /// <summary>
+        /// A pending shift is applied first, since pairing takes the positions of the children.
+        /// </summary>
         private static void Archive(GBlock block)
         {
+            block.DownMove();
             block.Archive();
             foreach (IGObject item in block.Items)
             {

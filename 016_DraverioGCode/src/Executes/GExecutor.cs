@@ -545,6 +545,22 @@ namespace Draverio.GCode.Executes
                     return (T)(object)(result.Value != 0);
                 }
             }
+            else if (obj is IGNegative neg)
+            {
+                double value = -GetValue<double>(neg.Value);
+                if (typeof(T) == typeof(double))
+                {
+                    return (T)(object)(value);
+                }
+                if (typeof(T) == typeof(int))
+                {
+                    return (T)(object)((int)value);
+                }
+                if (typeof(T) == typeof(bool))
+                {
+                    return (T)(object)(value != 0);
+                }
+            }
             return default;
         }
         /// <summary>判断两个double是否相等</summary>

@@ -128,10 +128,6 @@ namespace Draverio.GCode.Primaries
                 count += 1;
             }
 
-            int oldLines = 1;
-            for (int i = start; i < start + count + delta; i++)
-                oldLines += text[i] == '\n' ? 1 : 0; // compute old lines.
-
             // Narrows [left, right] to the children that overlap the edited range by dropping
             // those wholly before it and those wholly after it.
             int left = 0, right = Count - 1;
@@ -174,29 +170,39 @@ namespace Draverio.GCode.Primaries
                 return;
             }
             // Otherwise children outside [left, right] are kept and everything between them is
-            // parsed again from the text.
+            // parsed again from the text, so the region takes in the whole of each child it
+            // touches.
+            if (left <= right)
+            {
+                int regionEnd = Math.Max(start + count, this.items[right].TextOffset + this.items[right].TextLength);
+                start = Math.Min(start, this.items[left].TextOffset);
+                count = regionEnd - start;
+            }
             IList<IGObject> headObjects = new List<IGObject>();
             IList<IGObject> tailObjects = new List<IGObject>();
             for (int i = 0; i < left; i++) headObjects.Add(this.items[i]);
             for (int i = right + 1; i < items.Count; i++) tailObjects.Add(this.items[i]);
             IGObject headLast = headObjects.LastOrDefault();
-            // Lines between the end of the last kept leading object and the first kept trailing
-            // one, or the block's whole height when nothing trails.
-            int tailLine = tailObjects.FirstOrDefault()?.Line ?? this.LineHeight;
-            if (headLast != null) tailLine -= headLast.Line + headLast.LineHeight;
-
-            // Line shift applied to every object after the re-parsed region.
-            int deltaLine = oldLines - tailLine;
-
-            int headLine = 0;
+            IGObject tailFirst = tailObjects.FirstOrDefault();
+            // Parsing starts at the last line of headLast, or at the block's first line, plus any
+            // newlines between there and start.
+            int headLine = this.Line;
+            int from = this.TextOffset;
             if (headLast != null)
             {
-                // Parsing starts at the last line of headLast plus any newlines between its end
-                // and start.
                 headLine = headLast.Line + headLast.LineHeight - 1;
-                for (int i = headLast.TextOffset + headLast.TextLength; i < start; i++)
-                    if (text[i] == '\n') headLine += 1;
+                from = headLast.TextOffset + headLast.TextLength;
             }
+            for (int i = from; i < start; i++)
+                if (text[i] == '\n') headLine += 1;
+
+            // Line shift applied to every object after the re-parsed region: the line the first
+            // kept trailing object (or the block's end) stands on now, less the line it stood on.
+            int endOffset = tailFirst != null ? tailFirst.TextOffset + delta : Math.Min(text.Count, this.TextOffset + this.TextLength + delta);
+            int endLine = headLine;
+            for (int i = start; i < endOffset; i++)
+                if (text[i] == '\n') endLine += 1;
+            int deltaLine = endLine - (tailFirst?.Line ?? this.Line + this.LineHeight - 1);
             IList<IGObject> modifiedObjects = GObject.ParseList(text, start, count + delta, headLine);
             this.LineHeight += deltaLine;
             this.TextLength += delta;

@@ -63,8 +63,9 @@ namespace Draverio.GCode.Primaries
         }
         /// <summary>
         /// opers[i] is the operator between _items[i] and _items[i+1], so count items use count-1
-        /// operators from opers[start]. Splits at every occurrence of the first loosest operator:
-        /// a*b+c*d+e gives PLUS with children a*b, c*d and e.
+        /// operators from opers[start]. Splits at every occurrence of the last run of one loosest
+        /// operator: a*b+c*d+e gives PLUS with children a*b, c*d and e, and a-b+c gives PLUS with
+        /// children a-b and c, so operators of equal priority apply from left to right.
         /// </summary>
         public void Build(IList<GObject> _items, IList<Enum_GOperator> opers, int start, int count)
         {
@@ -89,12 +90,13 @@ namespace Draverio.GCode.Primaries
                 }
                 else if (GetPriority(opers[i]) == priomost)
                 {
-                    // Only the same operator is split on; a different operator of equal priority
-                    // stays inside the child that follows it.
-                    if (opers[i] == opers[lastoperindics[0]])
+                    // A different operator of equal priority starts a new run, and what stands
+                    // before it becomes the first child.
+                    if (opers[i] != opers[lastoperindics[0]])
                     {
-                        lastoperindics.Add(i);
+                        lastoperindics.Clear();
                     }
+                    lastoperindics.Add(i);
                 }
             }
             if (lastoperindics.Count() > 0)
