@@ -86,6 +86,16 @@ namespace Draverio.GCode
         private void Rebuild(GBlock block, IList<char> text)
         {
             Archive(block);
+            // A program that is one block as a whole takes that block's place when archived;
+            // the root holds it again, so that it runs as the block it is.
+            if (block.Head != null)
+            {
+                GBlock whole = new GBlock();
+                foreach (IGObject item in block.Items) whole.Items.Add(item);
+                whole.Archive();
+                block.Items.Clear();
+                block.Items.Add(whole);
+            }
             block.Line = 0;
             block.Column = 0;
             block.TextOffset = 0;

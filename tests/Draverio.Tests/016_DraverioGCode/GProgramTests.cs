@@ -67,7 +67,7 @@ namespace Draverio.Tests.GCode
         [Fact]
         public void Load_IfBlockRecordsItsElseBranches()
         {
-            IGBlock block = (IGBlock)Load("o2 if [#1 EQ 1]\nG0 X1\no2 elseif [#1 EQ 2]\nG0 X2\no2 else\nG0 X3\no2 endif\n").Root;
+            IGBlock block = (IGBlock)((IGBlock)Load("o2 if [#1 EQ 1]\nG0 X1\no2 elseif [#1 EQ 2]\nG0 X2\no2 else\nG0 X3\no2 endif\n").Root)[0];
 
             Assert.Equal(Enum_GO.If, block.Head.E);
             Assert.Equal(new[] { 2, 4 }, block.SpIndics);
@@ -127,7 +127,7 @@ namespace Draverio.Tests.GCode
             string added = text + "o3 endrepeat\n";
             prog.IvChange(added.ToCharArray(), text.Length, 0, added.Length - text.Length);
 
-            IGBlock block = (IGBlock)prog.Root;
+            IGBlock block = (IGBlock)((IGBlock)prog.Root)[0];
             Assert.Equal(Enum_GO.Repeat, block.Head.E);
             Assert.Empty(prog.GetErrors(0, added.Length));
         }
