@@ -86,6 +86,7 @@ namespace Draverio.GCode
         private void Rebuild(GBlock block, IList<char> text)
         {
             Archive(block);
+            Index(block);
             // A program that is one block as a whole takes that block's place when archived;
             // the root holds it again, so that it runs as the block it is.
             if (block.Head != null)
@@ -106,15 +107,29 @@ namespace Draverio.GCode
         }
 
         /// <summary>
-        /// A pending shift is applied first, since pairing takes the positions of the children.
+        /// Children first, so that a child block an edit has left unpaired is opened into this
+        /// one. A pending shift is applied before, since pairing takes the children's positions.
         /// </summary>
         private static void Archive(GBlock block)
         {
             block.DownMove();
-            block.Archive();
             foreach (IGObject item in block.Items)
             {
                 if (item is GBlock) Archive((GBlock)item);
+            }
+            block.Archive();
+        }
+
+        /// <summary>
+        /// Archives again from the top down, so that the blocks the pairing has just made find
+        /// their else and elseif items.
+        /// </summary>
+        private static void Index(GBlock block)
+        {
+            block.Archive();
+            foreach (IGObject item in block.Items)
+            {
+                if (item is GBlock) Index((GBlock)item);
             }
         }
 

@@ -170,13 +170,25 @@ namespace Draverio.GCode.Primaries
                 return;
             }
             // Otherwise children outside [left, right] are kept and everything between them is
-            // parsed again from the text, so the region takes in the whole of each child it
-            // touches.
-            if (left <= right)
+            // parsed again from the text, so the region grows to the whole of each child it
+            // touches and to whole lines, until it cuts no child and no line.
+            while (true)
             {
-                int regionEnd = Math.Max(start + count, this.items[right].TextOffset + this.items[right].TextLength);
-                start = Math.Min(start, this.items[left].TextOffset);
-                count = regionEnd - start;
+                if (left <= right)
+                {
+                    int regionEnd = Math.Max(start + count, this.items[right].TextOffset + this.items[right].TextLength);
+                    start = Math.Min(start, this.items[left].TextOffset);
+                    count = regionEnd - start;
+                }
+                while (start - 1 >= 0 && text[start - 1] != '\n') { start -= 1; count += 1; }
+                while (start + count + delta < text.Count && text[start + count + delta] != '\r' && text[start + count + delta] != '\n') count += 1;
+                // A block that begins or ends within a line keeps the rest of that line out.
+                if (start < this.TextOffset) { count -= this.TextOffset - start; start = this.TextOffset; }
+                count = Math.Min(count, this.TextOffset + this.TextLength - start);
+                bool grown = false;
+                while (left - 1 >= 0 && this.items[left - 1].TextOffset + this.items[left - 1].TextLength > start) { left -= 1; grown = true; }
+                while (right + 1 < this.items.Count && this.items[right + 1].TextOffset < start + count) { right += 1; grown = true; }
+                if (!grown) break;
             }
             IList<IGObject> headObjects = new List<IGObject>();
             IList<IGObject> tailObjects = new List<IGObject>();
@@ -279,9 +291,9 @@ namespace Draverio.GCode.Primaries
                     }
                 }
             }
-            // When everything collapses into a single item, this block takes on that item's state
-            // instead of wrapping it.
-            if (newItems.Count() == 1)
+            // When everything collapses into a single block, this block takes on that block's
+            // state instead of wrapping it; a single statement becomes its only item.
+            if (newItems.Count() == 1 && newItems[0] is GBlock)
             {
                 this.Load(newItems[0] as GObject);
             }
