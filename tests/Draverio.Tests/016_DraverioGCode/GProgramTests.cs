@@ -118,6 +118,28 @@ namespace Draverio.Tests.GCode
         }
 
         [Fact]
+        public void IvChange_OpensABlockWhoseHeadIsDeleted()
+        {
+            GProgram prog = Load(Program);
+            IGObject sub = ((IGBlock)prog.Root)[7];
+            string head = "o1 while [#<r> GT 0]\n";
+            int at = Program.IndexOf(head);
+            string text = Program.Remove(at, head.Length);
+
+            prog.IvChange(text.ToCharArray(), at, head.Length, -head.Length);
+
+            IGBlock root = (IGBlock)prog.Root;
+            Assert.Equal(11, root.Count);
+            Assert.Equal(4, root[5].Line);
+            Assert.Equal(Enum_GO.endwhile, ((IGO)root[8]).E);
+            Assert.Same(sub, root[10]);
+            Assert.Equal(9, sub.Line);
+            IGObject error = Assert.Single(prog.GetErrors(0, text.Length));
+            Assert.Equal(7, error.Line);
+            Assert.IsAssignableFrom<IGGrammerError>(error);
+        }
+
+        [Fact]
         public void IvChange_PairsABlockCompletedByTheEdit()
         {
             string text = "o3 repeat [2]\nG1 X1\n";
