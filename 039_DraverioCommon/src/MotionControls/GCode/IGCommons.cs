@@ -24,7 +24,8 @@ namespace Draverio.Common.MotionControls.GCode
   public enum Enum_GSymbol
   {
     Undefined, Variable, Filename,
-    GVariable = Variable, UserDefinitionFunction = Filename
+    UserDefinitionFunction,
+    GVariable = Variable
   }
 
   /// <summary>
@@ -94,12 +95,13 @@ namespace Draverio.Common.MotionControls.GCode
     /// The line ended before the statement was complete.
     /// </summary>
     EndOfLine,
-    CharacterExpectedButLineFeed, CharacterExpectedButEnd, CharacterExpectedButOthers,
+    CharacterExpectedButEnd, CharacterExpectedButLineFeed, CharacterExpectedButOthers,
+    CharacterUnmatchedButEnd, CharacterUnmatchedButLineFeed, CharacterUnmatchedButOthers,
     ExpressionExpectedButEnd, ExpressionExpectedButLineFeed, ExpressionExpectedButOthers,
     FunctionExpectedButLineFeed, IfExpectedButOthers, LineFeedExpectedButOthers,
-    CharacterUnmatchedButEnd, CharacterUnmatchedButLineFeed, CharacterUnmatchedButOthers,
-    PreProcessorExpectedButOthers, UnnecessaryCharacter, UnnecessaryExpression, UnsolvedExpression,
-    UnnecessaryDecimalPoint, UnnecessaryNames, UnnecessaryPeriod, UnnecessaryText
+    PreProcessorExpectedButOthers,
+    UnnecessaryCharacter, UnnecessaryDecimalPoint, UnnecessaryExpression, UnnecessaryNames,
+    UnnecessaryPeriod, UnnecessaryText, UnsolvedExpression
   }
 
   /// <summary>
@@ -110,9 +112,10 @@ namespace Draverio.Common.MotionControls.GCode
     Invalid,
     AND, OR, XOR, EQ, NE, GT, GE, LT, LE,    // 回路演算子
     Plus, Subtract, Multiply, Divide, Mod, Pow, // 計算演算子
-    And = AND, Or = OR, XOr = XOR, Equal = EQ, NotEqual = NE, GreaterThan = GT, GreaterThanOrEqual = GE,
-    LessThan = LT, LessThanOrEqual = LE, PLUS = Plus, Add = Plus, MINUS = Subtract, Subtraction = Subtract,
-    STAR = Multiply, SLASH = Divide, MOD = Mod, Module = Mod, POW = Pow, Power = Pow
+    And = AND, Or = OR, XOr = XOR,
+    Equal = EQ, NotEqual = NE, GreaterThan = GT, GreaterThanOrEqual = GE, LessThan = LT, LessThanOrEqual = LE,
+    Add = Plus, Subtraction = Subtract, Module = Mod, Power = Pow,
+    PLUS = Plus, MINUS = Subtract, STAR = Multiply, SLASH = Divide, MOD = Mod, POW = Pow
   }
 
   /// <summary>
@@ -136,7 +139,8 @@ namespace Draverio.Common.MotionControls.GCode
   public enum Enum_MotionState
   {
     Stopped, G0_RapidMove, G1_LinearMove, G2_ArcMove, G3_ArcMoveCCW, DrillingCycle,
-    Invalid = Stopped, RapidMove = G0_RapidMove, LinearFeed = G1_LinearMove, ArcCW = G2_ArcMove, ArcCCW = G3_ArcMoveCCW
+    Invalid,
+    RapidMove = G0_RapidMove, LinearFeed = G1_LinearMove, ArcCW = G2_ArcMove, ArcCCW = G3_ArcMoveCCW
   }
 
   public enum Enum_BoltHolePattern
@@ -152,7 +156,8 @@ namespace Draverio.Common.MotionControls.GCode
   {
     a, b, c, d, e, f, g, h, i, j, k, l, m, n, p, q, r, s, t, u, v, w, x, y, z,
     // polar command
-    polar_len, polar_angle
+    polar_len, polar_angle,
+    G = g, M = m
   }
 
   /// <summary>
