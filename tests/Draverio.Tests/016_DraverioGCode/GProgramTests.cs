@@ -1,7 +1,6 @@
 using Draverio.Common.MotionControls.GCode;
 using Draverio.GCode;
 using Draverio.GCode.Executes;
-using Draverio.GCode.Primaries;
 using System.Collections.Generic;
 using System.Linq;
 using Xunit;
