@@ -26,8 +26,6 @@ namespace Draverio.GCode
             this.parent = _parent;
         }
 
-        public IProjectMC Parent { get { return this.parent; } }
-
         public string Name
         {
             get { return this.name; }

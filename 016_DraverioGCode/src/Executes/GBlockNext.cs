@@ -20,7 +20,6 @@ namespace Draverio.GCode.Executes
         }
 
         public IGBlock Block { get { return this.block; } }
-        public int Index { get { return this.index; } }
 
         public override void Next(GExecutor exe, ref IGObject obj)
         {

@@ -18,8 +18,6 @@ namespace Draverio.GCode.Executes
             this.oldvalues = _oldvalues;
         }
 
-        public GStackItem BaseItem { get { return this.item; } }
-
         public override void Next(GExecutor exe, ref IGObject obj)
         {
             for (int i = 0; i < this.oldvalues.Count; i++)

@@ -25,7 +25,6 @@ namespace Draverio.GCode.Executes
             this.p1 = _p1.Clone();
         }
 
-        public IGObject GCodeObject { get { return this.gcodeobject; } }
         /// <summary>
         /// The statement's line, counted from 0.
         /// </summary>

@@ -80,10 +80,5 @@ namespace Draverio.GCode.Executes
         {
             return !(p0 == p1);
         }
-
-        public override string ToString()
-        {
-            return string.Format("({0},{1},{2},{3},{4},{5})", this.X, this.Y, this.Z, this.A, this.B, this.C);
-        }
     }
 }

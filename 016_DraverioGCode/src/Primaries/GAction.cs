@@ -17,15 +17,6 @@ namespace Draverio.GCode.Primaries
             return string.Format("{0}{1}", this.E, this.V);
         }
 
-        public override bool Equals(IGObject other)
-        {
-            if (!(other is GAction)) return false;
-            GAction act = (GAction)other;
-            if (this.E != act.E) return false;
-            if (this.V == null || act.V == null) return this.V == null && act.V == null;
-            return this.V.Equals(act.V);
-        }
-
         /// <summary>
         /// G codes set the modes (0 rapid, 1 line, 2 and 3 arcs, 4 dwell, 17 to 19 plane, 20 inch,
         /// 21 mm, 90 and 91 axis words absolute or relative, 90.1 and 91.1 the same for arc
