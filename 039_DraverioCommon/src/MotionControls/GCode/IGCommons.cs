@@ -166,12 +166,14 @@ namespace Draverio.Common.MotionControls.GCode
   public enum Enum_GO : int
   {
     sub, endsub, _while, endwhile, _do, repeat, endrepeat, _if, elseif, _else, endif, _break, _continue, _return, call,
-    // bracket heads and tails of the parser, and a function call
-    FuncLeftChunkHead, FuncRightChunkTail, FuncLeftBracketHead, FuncLeftAngleHead, FuncRightAngleTail,
-    StartAndEndHead, StartAndEndTail, InvertHead, InvertTail, ExecuteFunction,
-    Begin = sub, While = _while, Do = _do, Repeat = repeat,
-    If = _if, ElseIf = elseif, Else = _else, IF = _if, ELSEIF = elseif, ELSE = _else, ENDIF = endif, IfHead = _if,
-    Exit = _break, Continue = _continue, Return = _return, Call = call
+    // Block pairs: sub..endsub, while..endwhile, do..while, repeat..endrepeat, if..endif.
+    Begin = sub, FuncLeftChunkHead = sub, FuncRightChunkTail = endsub,
+    While = _while, FuncLeftAngleHead = _while, FuncRightAngleTail = endwhile,
+    Do = _do, FuncLeftBracketHead = _do,
+    Repeat = repeat, InvertHead = repeat, InvertTail = endrepeat,
+    If = _if, IF = _if, StartAndEndHead = _if, StartAndEndTail = endif, ENDIF = endif,
+    ElseIf = elseif, ELSEIF = elseif, IfHead = elseif, Else = _else, ELSE = _else,
+    Exit = _break, Continue = _continue, Return = _return, Call = call, ExecuteFunction = call
   }
 
   public enum Enum_AbsOrRel
