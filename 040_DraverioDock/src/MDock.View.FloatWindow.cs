@@ -4,7 +4,6 @@ using System.Windows;
 using System.Threading.Tasks;
 using System.Threading;
 using System.Windows.Interop;
-using System.Runtime.Remoting.Contexts;
 using Microsoft.Win32;
 using Draverio.Common;
 using System.Windows.Input;
