@@ -23,5 +23,12 @@ namespace Draverio.Dock
         /// <para>！！不能与其他值进行合并！！</para>
         /// </summary>
         Title = 0b_0100_0000,
+        /// <summary>
+        /// 布局定义（DockDefines）所用的名字，分别与 Content、Down、Tab、Float 同值
+        /// </summary>
+        Center = Content,
+        Bottom = Down,
+        Tabbed = Tab,
+        Floating = Float,
     }
 }

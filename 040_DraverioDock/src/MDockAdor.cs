@@ -15,7 +15,7 @@ using System.Linq;
 namespace Draverio.Dock
 {
     /// <summary> <see cref="MDockTree"/> 的容器。</summary>
-    public partial class MDockAdor : UserControl, IMResizeObject, IMDockAdor
+    public partial class MDockAdor : UserControl, IMResizeObject, IMDockAdor, IDisposable
     {
         #region 属性
 

@@ -1912,5 +1912,23 @@ namespace Draverio.Common.UI
 
         #endregion
 
+        // 停靠区命令在 Draverio.Dock（MDockPanel、MDockAdor）中的名字，与 Dock_* 同值
+
+        DOCKCOMP_FLOAT = Dock_Float,
+
+        DOCKCOMP_DOCK = Dock_Pinned,
+
+        DOCKCOMP_AUTOHIDE = Dock_AutoHide,
+
+        DOCKCOMP_HIDE = Dock_Hide,
+
+        MDock_BreakOut = Dock_Float,
+
+        MDock_Pinner = Dock_Pinned,
+
+        MDock_AutoHide = Dock_AutoHide,
+
+        MDock_Close = Dock_Hide,
+
     }
 }
