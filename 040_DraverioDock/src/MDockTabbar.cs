@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Draverio.Common;
 
 namespace Draverio.Dock
 {
@@ -22,6 +21,7 @@ namespace Draverio.Dock
         private List<MDockTree> members = new List<MDockTree>();
         private MDockTree selecteditem;
         private MDockTree shown;
+        private MDockTree handover;
         private bool ispending;
         private MDockTabButton pressed;
         private Point pressstart;
@@ -89,6 +89,18 @@ namespace Draverio.Dock
         {
             if (tree == null || (e.Tree != tree && e.Tree.Parent != tree)) return;
             if (e.E == Enum_MDockEvent.PropChanging) return;
+            // A group that leaves whole gets a new bar wherever MDockPanel adds it again.
+            if (e.Tree == tree && (e.E == Enum_MDockEvent.Remove || e.E == Enum_MDockEvent.RemoveTab))
+            {
+                Tree = null;
+                return;
+            }
+            // When only the holder leaves, the tree that takes its place (as RemoveOnly picks it)
+            // holds the tabs, and this bar follows it.
+            if (e.Tree == tree && e.E == Enum_MDockEvent.RemoveOnly)
+                handover = tree.Children.FirstOrDefault(_child => _child.E == Enum_MDock.Tab) ?? tree.Children.FirstOrDefault();
+            // A tree that joins the group comes to the front.
+            if (e.E == Enum_MDockEvent.Insert && e.Tree.Parent == tree) shown = e.Tree;
             if (e.E == Enum_MDockEvent.PropChanged)
             {
                 if (e.PropName != nameof(MDockTree.IsVisible) && e.PropName != nameof(MDockTree.Content)
@@ -107,6 +119,16 @@ namespace Draverio.Dock
         private void Rebuild()
         {
             ispending = false;
+            if (handover != null)
+            {
+                MDockTree next = handover;
+                handover = null;
+                if (next.Parent != null && tree != null && tree.Children.All(_child => _child.E != Enum_MDock.Tab))
+                {
+                    Tree = next.Children.Any(_child => _child.E == Enum_MDock.Tab) ? next : null;
+                    return;
+                }
+            }
             List<MDockTree> old = members;
             members = new List<MDockTree>();
             if (tree != null)
