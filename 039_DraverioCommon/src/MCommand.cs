@@ -1,18 +1,12 @@
 using Draverio.Common.Langs;
-using Draverio.Common.Resources;
 using System;
 using System.Collections.Generic;
 using System.Windows.Input;
 using System.Windows.Controls.Primitives;
-using Draverio.Common.Controls;
-using Draverio.Common.UI.Dialogs;
 using Draverio.Common.UI.Themes;
 using System.Windows.Media;
-using Draverio.Common.UI.Langs;
 using Draverio.Extensions.Interfaces;
-using Draverio.Common.Langs.UI;
 using Draverio.Common.UI;
-using Draverio.Common.Core;
 
 namespace Draverio.Common.
     UI
@@ -437,6 +431,10 @@ namespace Draverio.Common.
         /// PrintPreview).
         /// </summary>
         public static Boolean EnumIsSystem(Enum_MUICommand _e) { return GetPrototype(_e) != null; }
+        /// <summary>
+        /// Whether the value may be put on the menu bar; no command is kept off it.
+        /// </summary>
+        public static Boolean EnumCanPlacedInMenuBar(Enum_MUICommand _e) { return true; }
         /// <summary>
         /// Lists the values that may not be bound to a hotkey. The default is true, so every value
         /// not named here, groups included, accepts a hotkey.

@@ -1,8 +1,5 @@
-using Draverio.Common.Programs.Enums;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.Values;
-using Draverio.Common.UDVs.Collections;
-using Draverio.Common.Extensions;
 using Draverio.Common.Mains.Monitor;
 
 namespace Draverio.Common.UDVs.Objects
@@ -20,6 +17,13 @@ namespace Draverio.Common.UDVs.Objects
 		/// Controller data type used to read and write PlcValue.
 		/// </summary>
 		IValDataType DataType { get; set; }
+	}
+
+	/// <summary>
+	/// 类型为 T 的 Plc值。
+	/// </summary>
+	public interface IUDVPlcValue<T> : IUDVPlcValue, IUDVValue<T>
+	{
 	}
 
 }
