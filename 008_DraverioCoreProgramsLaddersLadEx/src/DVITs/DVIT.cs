@@ -4,7 +4,6 @@ using Draverio.Common.Files;
 using Draverio.Common.IO;
 using Draverio.Common.Programs.Devices;
 using Draverio.Common.Programs.Ladders;
-using Draverio.Common.Programs.Ladders.LadRungs;
 using Draverio.Common.Properties;
 using System;
 using System.Collections.Generic;

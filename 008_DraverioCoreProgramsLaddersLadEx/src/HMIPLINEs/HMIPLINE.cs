@@ -13,8 +13,6 @@ using System.Linq;
 using Draverio.Common.Collection;
 using Draverio.Common.Comm;
 using Draverio.Common.Programs;
-using Draverio.Common.Programs.Values.Devices;
-using Draverio.Common.Programs.Values.Polymers;
 
 namespace Draverio.Core.Programs.Ladders.LadExs.HMIPLINEs
 {

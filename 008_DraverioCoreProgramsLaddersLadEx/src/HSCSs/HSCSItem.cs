@@ -5,7 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Files;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.Values;

@@ -3,10 +3,7 @@ using System.Windows.Controls;
 using Draverio.Common;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.Values;
-using Draverio.Common.Programs.Properties;
-using Draverio.Common.Programs.Patterns;
 using Draverio.Common.Programs;
-using Draverio.Common.Programs.StdLibrary;
 
 namespace Draverio.Core.Programs.Ladders.LadExs.TECAMs
 {

@@ -8,9 +8,7 @@ using Draverio.Common;
 using Draverio.Common.Programs;
 using Draverio.Common.Programs.Devices;
 using Draverio.Common.Programs.Ladders;
-using Draverio.Common.Programs.StdLibrary;
 using Draverio.Common.Programs.Values;
-using Draverio.Common.Programs.Patterns;
 
 namespace Draverio.Core.Programs.Ladders.LadExs.TECAMs
 {

@@ -2,8 +2,7 @@ using System;
 
 using Draverio.Common.Properties;
 
-using Draverio.Common.App;
-using Draverio.Common.App.Xmls;
+using static Draverio.Common.App;
 using Draverio.Common.Programs.Values;
 using Draverio.Common.Programs.Ladders;
 

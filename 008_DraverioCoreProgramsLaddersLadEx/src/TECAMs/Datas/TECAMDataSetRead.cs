@@ -1,9 +1,7 @@
 using System.Linq;
 
 using Draverio.Common.Properties;
-using Draverio.Common.App.Xmls;
-using Draverio.Common.App;
-using Draverio.Common.Programs.DatasControls.Enums;
+using static Draverio.Common.App;
 using Draverio.Common.Programs.Values;
 using Draverio.Common.Programs.Ladders;
 

@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.Values;
 

@@ -1,4 +1,3 @@
-using Draverio.Common.HexadecimalUtil;
 using Draverio.Common.IO;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Core.Programs.Ladders.LadExs.TECAMs.Curves;

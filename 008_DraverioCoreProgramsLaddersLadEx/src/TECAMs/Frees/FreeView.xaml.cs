@@ -22,11 +22,11 @@ namespace Draverio.Core.Programs.Ladders.LadExs.TECAMs.Frees
 
         #region Dependency Property : Core
         public static readonly DependencyProperty CoreProperty =
-                DependencyProperty.Register("Core", typeof(TECAMDataSet), typeof(FreeView),
+                DependencyProperty.Register("Core", typeof(FreeParams), typeof(FreeView),
                 new PropertyMetadata(null, new PropertyChangedCallback(FreeView.OnPropertyChanged_Core)));
-        public TECAMDataSet Core
+        public FreeParams Core
         {
-            get { return (TECAMDataSet)this.GetValue(FreeView.CoreProperty); }
+            get { return (FreeParams)this.GetValue(FreeView.CoreProperty); }
             set { this.SetValue(FreeView.CoreProperty, value); }
         }
         private static void OnPropertyChanged_Core(DependencyObject d, DependencyPropertyChangedEventArgs e)

@@ -1,0 +1,4 @@
+namespace Draverio.Core.Programs.Ladders.LadExs.PLSRs
+{
+    public class PLSRParams { }
+}

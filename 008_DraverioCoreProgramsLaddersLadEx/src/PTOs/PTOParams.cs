@@ -1,0 +1,4 @@
+namespace Draverio.Core.Programs.Ladders.LadExs.PTOs
+{
+    public class PTOParams { }
+}

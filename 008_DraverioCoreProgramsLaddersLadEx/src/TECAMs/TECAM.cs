@@ -1,0 +1,4 @@
+namespace Draverio.Core.Programs.Ladders.LadExs.TECAMs
+{
+    public class TECAM { public TECAM(Draverio.Common.Programs.Ladders.ILadUnit parent){} }
+}

@@ -1,0 +1,4 @@
+namespace Draverio.Core.Programs.Ladders.LadExs.ZRNRs
+{
+    public class ZRNR { public ZRNR(Draverio.Common.Programs.Ladders.ILadUnit parent){} }
+}
