@@ -48,5 +48,12 @@ namespace Draverio.Startup.Unit
         LDFL = 28,
 
         START = 29, // 起始
+
+        // The names LadderUnit uses for the one-operand kinds: F-n is kind n + 2.
+        F2_RisingTriggerContact = LDIM,
+        F3_FallingTriggerContact = LDIIM,
+        F6_InverseContact = INV,
+        F7_RisingEdgeContact = MEP,
+        F8_FallingEdgeContact = MEF,
     }
 }
