@@ -141,13 +141,4 @@ namespace Draverio.Core.Programs.Ladders.LadExs.TECAMs.Frees
             return this;
         }
     }
-
-    /// <summary>
-    /// The state between two modes: a free table whose axis rows are not shown.
-    /// </summary>
-    public class MidParams : FreeParams
-    {
-        public override Enum_TECAMDataSet E { get { return Enum_TECAMDataSet.Middle; } }
-        public override TECAMDataSet Create() { return new MidParams(); }
-    }
 }

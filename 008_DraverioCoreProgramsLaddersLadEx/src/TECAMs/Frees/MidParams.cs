@@ -1,0 +1,112 @@
+using Draverio.Core.Programs.Ladders.LadExs.TECAMs.Curves;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+
+namespace Draverio.Core.Programs.Ladders.LadExs.TECAMs.Frees
+{
+    /// <summary>
+    /// Middle-point cam: the curve is the straight lines through a list of points, as taken from a
+    /// drawing. The first and the last point always stay.
+    /// </summary>
+    public class MidParams : TECAMDataSet
+    {
+        private readonly ObservableCollection<MidParamsPoint> points = new ObservableCollection<MidParamsPoint>();
+
+        public MidParams()
+        {
+            points.Add(new MidParamsPoint(this));
+            points.Add(new MidParamsPoint(this) { X = 1000, Y = 1000 });
+            Renumber();
+        }
+
+        public override Enum_TECAMDataSet E { get { return Enum_TECAMDataSet.Middle; } }
+        public IList<MidParamsPoint> Points { get { return points; } }
+
+        private void Renumber()
+        {
+            for (int i = 0; i < points.Count; i++) points[i].ID = i;
+        }
+        public void AddLeft(MidParamsPoint p) { if (p != null && p.ID > 0) Insert(p.ID); }
+        public void AddRight(MidParamsPoint p) { if (p != null && p.ID + 1 < points.Count) Insert(p.ID + 1); }
+        /// <summary>A new point halfway between the points at index - 1 and index.</summary>
+        private void Insert(int index)
+        {
+            var a = points[index - 1];
+            var b = points[index];
+            points.Insert(index, new MidParamsPoint(this) { X = (a.X + b.X) / 2, Y = (a.Y + b.Y) / 2 });
+            Renumber();
+            CurveUpdate();
+        }
+        public void Remove(MidParamsPoint p)
+        {
+            if (p == null || p.ID == 0 || p.ID + 1 >= points.Count) return;
+            points.Remove(p);
+            Renumber();
+            CurveUpdate();
+        }
+
+        public override IList<KeyPoint> GetKeyPoints()
+        {
+            return points.Select(p => new KeyPoint(p.ID == 0 ? Enum_KeyPoint.Start : Enum_KeyPoint.Free, p.X, p.Y, 0, Enum_LineType.Line, 1)).ToList();
+        }
+        public override void GetDimension(out double x0, out double x1, out double y0, out double y1)
+        {
+            x0 = points.Min(p => p.X); x1 = points.Max(p => p.X);
+            y0 = points.Min(p => p.Y); y1 = points.Max(p => p.Y);
+        }
+        public override TECAMDataSet Create() { return new MidParams(); }
+
+        public override void Load(TECAMDataSet _that)
+        {
+            base.Load(_that);
+            if (!(_that is MidParams)) return;
+            SetPoints(((MidParams)_that).points.Select(p => (p.X, p.Y)).ToList());
+        }
+        protected void SetPoints(IList<(double X, double Y)> list)
+        {
+            points.Clear();
+            foreach (var p in list) points.Add(new MidParamsPoint(this) { X = p.X, Y = p.Y });
+            Renumber();
+            CurveUpdate();
+        }
+        public override void Save(BinaryWriter bw)
+        {
+            base.Save(bw);
+            bw.Write(points.Count);
+            foreach (var p in points) { bw.Write(p.X); bw.Write(p.Y); }
+        }
+        public override void Load(BinaryReader br)
+        {
+            base.Load(br);
+            int n = br.ReadInt32();
+            var list = new List<(double, double)>();
+            for (int i = 0; i < n; i++) list.Add((br.ReadDouble(), br.ReadDouble()));
+            SetPoints(list);
+        }
+        public unsafe override int WritePara_KeyPoint(byte[] data, IList<KeyPoint> kps)
+        {
+            fixed (byte* pd = &data[0]) { *(float*)(pd + 28) = (float)yrmov; }
+            return base.WritePara_KeyPoint(data, kps);
+        }
+    }
+
+    public class MidParamsPoint : INotifyPropertyChanged
+    {
+        private readonly MidParams parent;
+        private int id;
+        private double x, y;
+
+        public MidParamsPoint(MidParams _parent) { parent = _parent; }
+
+        public int ID { get { return id; } set { id = value; IvProp(nameof(ID)); } }
+        public double X { get { return x; } set { x = value; IvProp(nameof(X)); parent?.CurveUpdate(); } }
+        public double Y { get { return y; } set { y = value; IvProp(nameof(Y)); parent?.CurveUpdate(); } }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+        private void IvProp(string name) { PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name)); }
+    }
+}
