@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using static Draverio.Common.DataBase;
 
 namespace Draverio.GL
 {

@@ -187,6 +187,11 @@ namespace Draverio.GL
             parent.CopyFrom( that, _start + dataoffset, _count );
         }
 
+        public void CopyFrom( int _herestart, IGLData<T> that, int _start, int _count )
+        {
+            parent.CopyFrom( _herestart + dataoffset, that, _start, _count );
+        }
+
         protected void _SetSource( object value )
         {
             source  = value;

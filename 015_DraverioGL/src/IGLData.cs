@@ -31,5 +31,10 @@ namespace Draverio.GL
 		/// </summary>
 		void CopyFrom(IGLData<T> that, int start, int count);
 
+		/// <summary>
+		/// Copies count elements from another instance, starting at start, to herestart here.
+		/// </summary>
+		void CopyFrom(int herestart, IGLData<T> that, int start, int count);
+
 	}
 }

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Media;
-using static Draverio.Common.DataBase;
+using Draverio.Common.Maths.Geometries;
 
 namespace Draverio.GL
 {

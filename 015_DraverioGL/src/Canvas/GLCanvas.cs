@@ -1,3 +1,5 @@
+using Draverio.Common;
+using Draverio.Common.Collection;
 using Draverio.Common.UI;
 using Draverio.GL.HitTest;
 using Draverio.GL.Spirits;
@@ -16,6 +18,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Interop;
 using System.Windows.Media;
 using System.Windows.Threading;
+using Draverio.Common.Maths.Geometries;
 
 namespace Draverio.GL.Canvas
 {
@@ -82,17 +85,17 @@ namespace Draverio.GL.Canvas
                     // callback unhooks the collection events and removes its spirits from the
                     // hit-test tree.
                     Children = null;
-                    children.DisposeInner();
+                    children.Dispose();
                     children.Clear();
                 }
                 ObservableCollection<GLLayer> layers = Layers;
                 if (!(layers is null))
                 {
                     Layers = null;
-                    layers.DisposeInner();
+                    layers.Dispose();
                     layers.Clear();
                 }
-                shaders.DisposeInner();
+                shaders.Dispose();
                 shaders.Clear();
                 lineshader = null;
                 fillshader = null;

@@ -1,6 +1,6 @@
 using Draverio.GL.Spirits;
 
-using System.Drawing;
+using Draverio.Common.Maths.Geometries;
 
 namespace Draverio.GL.Canvas
 {

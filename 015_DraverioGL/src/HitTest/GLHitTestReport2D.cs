@@ -1,4 +1,5 @@
 using Draverio.Common;
+using Draverio.Common.Maths.Geometries;
 
 namespace Draverio.GL.HitTest
 {

@@ -1,8 +1,10 @@
-using Draverio.Common.App;
+using Draverio.Common.Collection;
+using static Draverio.Common.App;
 using Draverio.GL.Shapes;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Draverio.Common.Maths.Geometries;
 
 namespace Draverio.GL.HitTest
 {
@@ -25,7 +27,7 @@ namespace Draverio.GL.HitTest
             left?.Dispose();
             right?.Dispose();
             partpts?.Clear();
-            parts?.DisposeInner();
+            parts?.Dispose();
             parts?.Clear();
             left = null;
             right = null;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Dynamic;
 using System.Linq;
+using Draverio.Common.Maths.Geometries;
 
 namespace Draverio.GL.HitTest
 {

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using Draverio.GL.HitTest;
 using Draverio.Common;
+using Draverio.Common.Maths.Geometries;
 
 namespace Draverio.GL.Shapes
 {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Draverio.Common;
+using Draverio.Common.Maths.Geometries;
 
 namespace Draverio.GL.Shapes
 {

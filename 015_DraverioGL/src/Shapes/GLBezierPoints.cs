@@ -2,6 +2,7 @@ using Draverio.Common;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Draverio.Common.Maths.Geometries;
 
 namespace Draverio.GL.Shapes
 {

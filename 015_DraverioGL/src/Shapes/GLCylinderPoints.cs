@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Draverio.Gcore;
-using Draverio.Utils;
+using Draverio.Common.Maths.Geometries;
 
 namespace Draverio.GL.Shapes
 {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Draverio.Gcore;
-using Draverio.Utils;
+using Draverio.Common.Maths.Geometries;
 
 namespace Draverio.GL.Shapes
 {

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Windows;
 using System.Linq;
+using Draverio.Common.Maths.Geometries;
 
 namespace Draverio.GL.Shapes
 {

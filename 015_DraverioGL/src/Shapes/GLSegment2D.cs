@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Draverio.GL.HitTest;
+using Draverio.Common.Maths.Geometries;
 
 namespace Draverio.GL.Shapes
 {

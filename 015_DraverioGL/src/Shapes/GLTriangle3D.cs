@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Draverio.GL.HitTest;
 using Draverio.GL.HitTest._3D;
+using Draverio.Common.Maths.Geometries;
 
 namespace Draverio.GL.Shapes
 {

@@ -1,5 +1,6 @@
 using System.ComponentModel;
 using System.Windows;
+using Draverio.Common.Maths.Geometries;
 
 namespace Draverio.GL.Spirits
 {

@@ -1,6 +1,4 @@
 using Draverio.GL.Canvas;
-using Draverio.GL.Str;
-using Draverio.GL.Uti;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

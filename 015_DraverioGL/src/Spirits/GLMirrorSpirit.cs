@@ -1,5 +1,4 @@
 using Draverio.GL.Canvas;
-using Draverio.GL.Uti;
 using System.Windows;
 
 namespace Draverio.GL.Spirits

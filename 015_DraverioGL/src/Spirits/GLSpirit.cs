@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Windows;
 using Draverio.GL.Canvas;
 using Draverio.GL.HitTest;
+using Draverio.Common.Maths.Geometries;
 
 namespace Draverio.GL.Spirits
 {

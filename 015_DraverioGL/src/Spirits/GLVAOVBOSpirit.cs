@@ -1,5 +1,4 @@
 using Draverio.GL.Canvas;
-using Draverio.GL.Direct;
 using Draverio.GL.HitTest;
 using Draverio.GL.Shapes;
 using System;
@@ -9,6 +8,7 @@ using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Media;
+using Draverio.Common.Maths.Geometries;
 
 namespace Draverio.GL.Spirits
 {

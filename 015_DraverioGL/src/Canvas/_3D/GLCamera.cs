@@ -3,6 +3,7 @@ using System;
 using System.Linq;
 using System.Windows;
 using System.Xml.Linq;
+using Draverio.Common.Maths.Geometries;
 
 namespace Draverio.GL.Canvas._3D
 {

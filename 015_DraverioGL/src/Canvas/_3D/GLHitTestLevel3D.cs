@@ -1,3 +1,5 @@
+using Draverio.Common.Collection;
+using Draverio.Common;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -5,6 +7,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Interop;
 using Draverio.GL.Spirits._3D;
+using Draverio.Common.Maths.Geometries;
 
 namespace Draverio.GL.Canvas._3D
 {
@@ -71,7 +74,7 @@ namespace Draverio.GL.Canvas._3D
                 GL.DeleteContext(context);
 
                 // Dispose Shader list
-                shaders.DisposeInner();
+                shaders.Dispose();
                 shaders.Clear();
                 idenshader = null;
             });

@@ -3,6 +3,7 @@ using Draverio.GL.Shapes;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Draverio.Common.Maths.Geometries;
 namespace Draverio.GL.HitTest._3D
 {
 	/// <summary>

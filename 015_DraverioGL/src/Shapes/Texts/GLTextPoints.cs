@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Media;
+using Draverio.Common.Maths.Geometries;
 
 namespace Draverio.GL.Shapes.Texts
 {

@@ -5,9 +5,8 @@ using System.Windows.Media;
 
 using Draverio.Common;
 
-using Draverio.GL.Properties;
-using Draverio.GL.Geometries._3D;
 using Draverio.GL.Canvas._3D;
+using Draverio.Common.Maths.Geometries;
 
 namespace Draverio.GL.Spirits._3D
 {

@@ -1,5 +1,5 @@
 using Draverio.GL.Canvas._3D;
-using Draverio.GL.Direct;
+using Draverio.Common.Maths.Geometries;
 
 namespace Draverio.GL.Spirits._3D
 {

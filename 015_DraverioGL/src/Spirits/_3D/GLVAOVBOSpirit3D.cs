@@ -9,6 +9,7 @@ using System.Windows.Media;
 using Draverio.GL._3D;
 using Draverio.GL._3D.Textures;
 using Draverio.GL.Canvas._3D;
+using Draverio.Common.Maths.Geometries;
 
 namespace Draverio.GL.Spirits._3D
 {

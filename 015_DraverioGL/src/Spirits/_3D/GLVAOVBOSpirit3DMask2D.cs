@@ -6,6 +6,7 @@ using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Linq;
 using System.Windows.Media;
+using Draverio.Common.Maths.Geometries;
 
 namespace Draverio.GL.Spirits._3D
 {
