@@ -261,10 +261,10 @@ namespace Draverio.GL.Canvas._3D
             GLFunc.BlendFunc(Define.GL_SRC_ALPHA, Define.GL_ONE_MINUS_SRC_ALPHA);
 
             defaultshader = GenShader("Default.vert", "Default.frag");
-            uniformcolor3dshader = GenShader("UniformColor3D.vert", "Default.frag");
-            lineshader = GenShader("Line.vert", "Line.frag");
-            line2dshader = GenShader("Mask2D.vert", "Line.frag");
-            fill2dshader = GenShader("Mask2D.vert", "Line.frag");
+            uniformcolor3dshader = GenShader("UniformColor3D.vert", "UniformColor3D.frag");
+            lineshader = GenShader("Line.vert", "Color.frag");
+            line2dshader = GenShader("Mask2D.vert", "Color.frag");
+            fill2dshader = GenShader("Mask2D.vert", "Color.frag");
 
             uniformblockobj = new uint[2];
             GLFunc.GenBuffers(2, uniformblockobj);

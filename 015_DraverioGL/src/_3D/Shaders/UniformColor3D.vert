@@ -1,0 +1,16 @@
+#version 330 core
+layout(location = 0) in vec3 aPos;
+layout(location = 3) in float aMouseOver;
+layout(std140) uniform Matrices
+{
+    mat4 V;
+    mat4 P;
+    mat4 F;
+};
+uniform mat4 transform;
+out float mouseOver;
+void main()
+{
+    mouseOver = aMouseOver;
+    gl_Position = F * transform * vec4(aPos, 1.0);
+}
