@@ -46,7 +46,7 @@ namespace Draverio.GL.Shapes
 
         public int TexIndexStart { get; set; }
 
-        public bool UsedIndicsData { get; set; } = true;
+        public bool UsedIndicsData { get; set; }
 
         public bool UsedTexture { get; set; }
 
