@@ -9,6 +9,12 @@ namespace Draverio.GL.Canvas
         MoveY,
         ScaleX,
         ScaleY,
+        TranslateX = MoveX,
+        TranslateY = MoveY,
+        Translate_X = MoveX,
+        Translate_Y = MoveY,
+        Scale_X = ScaleX,
+        Scale_Y = ScaleY,
     }
 }
 

@@ -26,7 +26,7 @@ namespace Draverio.GL
     /// <summary>
     /// Creates, selects and deletes the GL contexts of the canvases.
     /// </summary>
-    public class GL : Define
+    public class GL : GLFunc
     {
         private GL() { }
 

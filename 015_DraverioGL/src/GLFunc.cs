@@ -5,12 +5,28 @@ using System.Runtime.InteropServices;
 namespace Draverio.GL
 {
     /// <summary>
-    /// The GL enum values the drawing code names. GL, GLFunc, GLPoints, NativeMethods, GL_API,
-    /// OpenGL, GLDefine and Gcore.Core are the same list under the names their callers use.
+    /// Define, GL, GLPoints, NativeMethods, GL_API, OpenGL, GLDefine and Gcore.Core carry GLFunc's
+    /// GL enum values under the names their callers use.
     /// </summary>
-    public class Define
+    public class Define : GLFunc { }
+
+    public class GL_API : GLFunc { }
+
+    public class OpenGL : GLFunc { }
+
+    public class GLDefine : GLFunc { }
+
+    internal class NativeMethods : GLFunc { }
+
+    /// <summary>
+    /// The GL enum values the drawing code names, and the GL entry points. Init loads every static
+    /// field named after a GL function, from wglGetProcAddress for the functions past GL 1.1 and
+    /// from opengl32's own exports for the rest, so it must run while a context is current. The
+    /// wrappers pin managed arrays for the calls that take a data pointer.
+    /// </summary>
+    public class GLFunc
     {
-        protected Define() { }
+        protected GLFunc() { }
 
         public const uint GL_TRUE = 1;
         public const uint GL_POINTS = 0x0000;
@@ -64,25 +80,7 @@ namespace Draverio.GL
         public const uint GL_FRAMEBUFFER_SRGB = 0x8DB9;
         public const uint GL_GEOMETRY_SHADER = 0x8DD9;
         public const uint GL_UNIFORM_BUFFER = 0x8A11;
-    }
 
-    public class GL_API : Define { }
-
-    public class OpenGL : Define { }
-
-    public class GLDefine : Define { }
-
-    internal class NativeMethods : Define { }
-
-    /// <summary>
-    /// The GL entry points. Init loads every static field named after a GL function, from
-    /// wglGetProcAddress for the functions past GL 1.1 and from opengl32's own exports for the rest,
-    /// so it must run while a context is current. The wrappers pin managed arrays for the calls
-    /// that take a data pointer.
-    /// </summary>
-    public class GLFunc : Define
-    {
-        private GLFunc() { }
 
         [DllImport("opengl32.dll", CharSet = CharSet.Ansi)]
         private static extern IntPtr wglGetProcAddress(string name);
@@ -241,5 +239,5 @@ namespace Draverio.GL
 
 namespace Draverio.Gcore
 {
-    public class Core : Draverio.GL.Define { }
+    public class Core : Draverio.GL.GLFunc { }
 }

@@ -11,9 +11,10 @@ namespace Draverio.GL.Shapes
     /// the vertex numbers when UsedIndicsData is set, and GL_DrawCode how GL joins them. A spirit
     /// that takes the set swaps Data for its part of the spirit's shared buffer and sets
     /// IndexStart, so the indices written through LocalIndexToGlobal count in that buffer.
-    /// Updating and Updated go around every rebuild.
+    /// Updating and Updated go around every rebuild. GLPoints.GL_LINES and the other GL values are
+    /// the draw codes.
     /// </summary>
-    public abstract class GLPoints : Define, INotifyPropertyChanged
+    public abstract class GLPoints : GLFunc, INotifyPropertyChanged, IDisposable
     {
         protected IGLData<float> data = new GLData<float>();
         protected IGLData<uint> indicsdata = new GLData<uint>();
@@ -142,6 +143,18 @@ namespace Draverio.GL.Shapes
         /// A vertex number of this set as a number in the buffer its data lies in.
         /// </summary>
         protected uint LocalIndexToGlobal(uint index) => (uint)(IndexStart + index);
+
+        /// <summary>
+        /// Lets go of the listeners and the spirit that held the set.
+        /// </summary>
+        public virtual void Dispose()
+        {
+            PropertyChanged = null;
+            Updating = null;
+            Updated = null;
+            Spirit = null;
+            Spirit3D = null;
+        }
 
         public event PropertyChangedEventHandler PropertyChanged;
         public event EventHandler Updating;

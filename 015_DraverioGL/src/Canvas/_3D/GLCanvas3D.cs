@@ -111,12 +111,10 @@ namespace Draverio.GL.Canvas._3D
         /// </summary>
         public float[] CameraVelocities { get; } = new float[] { 1f, 0.5f };
 
-        public GLHitTestLevel3D HitTestLevel3D
-        {
-            get { return (GLHitTestLevel3D)GetValue(HitTestLevel3DProperty); }
-            set { SetValue(HitTestLevel3DProperty, value); }
-        }
-        public static readonly DependencyProperty HitTestLevel3DProperty = DependencyProperty.Register(nameof(HitTestLevel3D), typeof(GLHitTestLevel3D), typeof(GLCanvas3D), new PropertyMetadata(null, (d, e) => { if (e.NewValue is GLHitTestLevel3D h) h.Canvas3D = (GLCanvas3D)d; }));
+        /// <summary>
+        /// The hidden level the spirits also draw their hit-test codes into, when one is given.
+        /// </summary>
+        public GLHitTestLevel3D HitTestLevel3D { get; set; }
 
         /// <summary>
         /// The size of the GL viewport in device pixels.
