@@ -97,6 +97,8 @@ namespace Draverio.GL
         public static extern void glEnd();
         [DllImport("opengl32.dll")]
         public static extern void glVertex2f(float x, float y);
+        [DllImport("opengl32.dll")]
+        public static extern void glVertex3f(float x, float y, float z);
 
         public static PFNGLLOGICOPPROC glLogicOp;
         public static PFNGLPIXELSTOREIPROC glPixelStorei;

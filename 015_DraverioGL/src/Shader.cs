@@ -148,7 +148,7 @@ namespace Draverio.GL
     /// Opens the shader sources embedded in this assembly. The canvases call it on their own
     /// Resources property, which names the same thing; the dictionary itself is not read.
     /// </summary>
-    internal static class Resources
+    internal static class GLResources
     {
         public static Stream OpenStream(this ResourceDictionary resources, string prefix, string name)
         {
