@@ -152,7 +152,7 @@ namespace Draverio.GL
     {
         public static Stream OpenStream(this ResourceDictionary resources, string prefix, string name)
         {
-            return typeof(Resources).Assembly.GetManifestResourceStream(prefix + name)
+            return typeof(GLResources).Assembly.GetManifestResourceStream(prefix + name)
                 ?? throw new FileNotFoundException("embedded resource " + prefix + name);
         }
     }
