@@ -123,17 +123,17 @@ namespace Draverio.GL
         public void SetMat4(string name, Matrix3F[] value) => GLFunc.glUniformMatrix4fv(Location(name), value.Length, 0, value.SelectMany(m => m.GetData()).ToArray());
 
         /// <summary>
-        /// Sets the line program's colour, width in device pixels and dash pattern from the pen.
-        /// A dashed pen's bytes go into the canvas's dash texture, one texel each.
+        /// Sets the line program's colour, width (in the units of its screenSize) and dash pattern
+        /// from the pen. A dashed pen's bytes go into the canvas's dash texture, one texel each.
         /// </summary>
-        public void SetPen(GLCanvas parent, PenF pen) => SetPen(pen, parent.TransformToDevice.M11, parent.Texture_Dash);
+        public void SetPen(GLCanvas parent, PenF pen) => SetPen(pen, parent.Texture_Dash);
 
-        public void SetPen(GLCanvas3D parent, PenF pen) => SetPen(pen, parent.TransformToDevice.M11, parent.Texture_Dash);
+        public void SetPen(GLCanvas3D parent, PenF pen) => SetPen(pen, parent.Texture_Dash);
 
-        private void SetPen(PenF pen, float devicescale, uint[] dashtexture)
+        private void SetPen(PenF pen, uint[] dashtexture)
         {
             SetVec4("color", 1, pen.Color.GetData());
-            SetFloat("thickness", pen.Thickness * (devicescale == 0 ? 1 : devicescale));
+            SetFloat("thickness", pen.Thickness);
             SetBool("dashed", pen.Data != null);
             if (pen.Data == null || dashtexture == null) return;
             SetFloat("dashedFactor", pen.Data.Length * 8);
