@@ -3,7 +3,6 @@ using System.Linq;
 using System.Windows;
 using Draverio.Common.DXF;
 using Draverio.Common.Exceptions;
-using Draverio.Common.Maths.Geometries;
 
 namespace Draverio.GL.Shapes
 {
