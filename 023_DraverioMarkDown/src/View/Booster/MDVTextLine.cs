@@ -1,5 +1,4 @@
 using Draverio.MarkDown.Core;
-using Draverio.Util;
 using System;
 using System.Collections.Generic;
 using System.Linq;
