@@ -1,6 +1,7 @@
 using System.Windows.Documents;
+using Draverio.MarkDown.Core;
 
-namespace Draverio.MarkDown.Core
+namespace Draverio.MarkDown
 {
     /// <summary>
     /// The program side of a document: tables made by the EXCEL macro and the drawn views of a

@@ -1,4 +1,4 @@
-namespace Draverio.MarkDown.Core
+namespace Draverio.MarkDown
 {
     /// <summary>
     /// What the document that asks IMMarkDownProvider for a program view is: a help page on screen,
