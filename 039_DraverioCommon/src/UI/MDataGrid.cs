@@ -124,7 +124,28 @@ namespace Draverio.Common.UI
 
         public IList Items { get; private set; }
 
-        public ObservableCollection<MDataGridColumn> Columns { get; private set; }
+        /// <summary>
+        /// The columns; each added column gets this grid as its Parent.
+        /// </summary>
+        public static readonly DependencyProperty ColumnsProperty = DependencyProperty.Register(nameof(Columns), typeof(ObservableCollection<MDataGridColumn>), typeof(MDataGrid), new PropertyMetadata(null, OnPropertyChanged_Columns));
+        public ObservableCollection<MDataGridColumn> Columns { get => (ObservableCollection<MDataGridColumn>)GetValue(ColumnsProperty); set => SetValue(ColumnsProperty, value); }
+        private static void OnPropertyChanged_Columns(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            if (!(d is MDataGrid g)) return;
+            if (e.OldValue is ObservableCollection<MDataGridColumn> o) o.CollectionChanged -= g.OnColumnsCollectionChanged;
+            if (e.NewValue is ObservableCollection<MDataGridColumn> n)
+            {
+                n.CollectionChanged += g.OnColumnsCollectionChanged;
+                foreach (var column in n) column.Parent = g;
+            }
+            g.scanner?.IvChanged();
+        }
+        private void OnColumnsCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (e.OldItems != null) foreach (MDataGridColumn column in e.OldItems) if (column.Parent == this) column.Parent = null;
+            if (e.NewItems != null) foreach (MDataGridColumn column in e.NewItems) column.Parent = this;
+            scanner?.IvChanged();
+        }
 
         public static readonly DependencyProperty SelectedItemProperty = DependencyProperty.Register(nameof(SelectedItem), typeof(object), typeof(MDataGrid), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnPropertyChanged_SelectedItem));
         public object SelectedItem { get => GetValue(SelectedItemProperty); set => SetValue(SelectedItemProperty, value); }
