@@ -75,23 +75,35 @@ namespace Draverio.Common.UI
         }
 
         /// <summary>
-        /// The lowest and highest Y of the points with X in [x0, x1]; where no point lies in the
-        /// span, the curve's value there is the last point before x0 (a step), and false is
-        /// returned only when there is none.
+        /// The lowest and highest value the curve takes over [x0, x1]: the points inside the span
+        /// and the value held from the last point before it (the curve steps from point to
+        /// point). False when the curve has no point at or before x1.
         /// </summary>
         public bool GetMinAndMax(double x0, double x1, out double ymin, out double ymax)
         {
-            ymin = ymax = 0;
+            ymin = double.MaxValue;
+            ymax = double.MinValue;
             IContextValue context = points.Count > 0 ? points.GetRangeContext(x0, x1) : null;
             if (context is MQuickTendencyPointContext)
             {
                 ymin = ((MQuickTendencyPointContext)context).ymin;
                 ymax = ((MQuickTendencyPointContext)context).ymax;
-                return true;
             }
-            MQuickTendencyPoint point = context as MQuickTendencyPoint ?? GetPointBefore(x0);
-            if (point == null) return false;
-            ymin = ymax = point.Y;
+            else if (context is MQuickTendencyPoint)
+            {
+                ymin = ymax = ((MQuickTendencyPoint)context).Y;
+            }
+            MQuickTendencyPoint before = GetPointBefore(x0);
+            if (before != null)
+            {
+                ymin = Math.Min(ymin, before.Y);
+                ymax = Math.Max(ymax, before.Y);
+            }
+            if (context == null && before == null)
+            {
+                ymin = ymax = 0;
+                return false;
+            }
             return true;
         }
 
