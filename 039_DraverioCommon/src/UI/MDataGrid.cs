@@ -33,7 +33,7 @@ namespace Draverio.Common.UI
     /// Without a template it builds these parts itself. Items wraps the source (with a last empty
     /// row while AutoNewline is set). The selection is a rectangle of cells (SelectedRect; whole
     /// rows when E has FullLineSelecting); Executed asks the owner to create, insert, remove or
-    /// move rows, which an MDataGridCommandRunner does on the owner's list.
+    /// move rows (from its context menu), which an MDataGridCommandRunner does on the owner's list.
     /// </summary>
     public class MDataGrid : Control, IMDataGrid
     {
@@ -73,6 +73,7 @@ namespace Draverio.Common.UI
             host.Children.Add(covercanvas);
             AddVisualChild(host);
             AttachGridXY();
+            CreateEditMenu();
         }
 
         protected override int VisualChildrenCount { get { return 1; } }
@@ -208,7 +209,51 @@ namespace Draverio.Common.UI
         /// <summary>
         /// Whether the context menu offers the row commands (create, insert, remove, move).
         /// </summary>
-        public bool CanMenuEdit { get; set; } = true;
+        public bool CanMenuEdit
+        {
+            get { return canmenuedit; }
+            set
+            {
+                canmenuedit = value;
+                if (!value && ContextMenu == editmenu) ContextMenu = null;
+                if (value && ContextMenu == null) ContextMenu = editmenu;
+            }
+        }
+        private bool canmenuedit = true;
+        private readonly ContextMenu editmenu = new ContextMenu();
+
+        /// <summary>
+        /// The row commands of the context menu; each asks the owner (CanExecute) before it is
+        /// offered and runs on the selected rows.
+        /// </summary>
+        private void CreateEditMenu()
+        {
+            var commands = new (Enum_MUICommand, string)[]
+            {
+                (Enum_MUICommand.DataGrid_Insert, Properties.Resources.MDataGrid_Insert),
+                (Enum_MUICommand.DataGrid_Remove, Properties.Resources.MDataGrid_Remove),
+                (Enum_MUICommand.DataGrid_MoveUp, Properties.Resources.MDataGrid_MoveUp),
+                (Enum_MUICommand.DataGrid_MoveDown, Properties.Resources.MDataGrid_MoveDown),
+                (Enum_MUICommand.DataGrid_MoveTop, Properties.Resources.MDataGrid_MoveTop),
+                (Enum_MUICommand.DataGrid_MoveBottom, Properties.Resources.MDataGrid_MoveBottom),
+            };
+            foreach (var (command, header) in commands)
+            {
+                var item = new MenuItem() { Header = header, Tag = command };
+                item.Click += (s, e) => Execute(command, Math.Max(0, SelectedRect.Y), Math.Max(1, SelectedRect.H));
+                editmenu.Items.Add(item);
+            }
+            editmenu.Opened += (s, e) =>
+            {
+                foreach (MenuItem item in editmenu.Items)
+                {
+                    var ask = new MDataGridCommandCanExecuteEventArgs((Enum_MUICommand)item.Tag, Math.Max(0, SelectedRect.Y), Math.Max(1, SelectedRect.H));
+                    CanExecute?.Invoke(this, ask);
+                    item.IsEnabled = ask.CanExecute;
+                }
+            };
+            ContextMenu = editmenu;
+        }
 
         public static readonly DependencyProperty HeaderTextAlignmentProperty = DependencyProperty.Register(nameof(HeaderTextAlignment), typeof(TextAlignment), typeof(MDataGrid), new PropertyMetadata(TextAlignment.Left));
         public TextAlignment HeaderTextAlignment { get => (TextAlignment)GetValue(HeaderTextAlignmentProperty); set => SetValue(HeaderTextAlignmentProperty, value); }
@@ -493,8 +538,6 @@ namespace Draverio.Common.UI
                 case Key.Down: if (y + 1 < Items.Count) { if (shift) MultiLine(y + 1); else Select(x, y + 1); } break;
                 case Key.Left: if (x > 0) Select(x - 1, y); break;
                 case Key.Right: if (x + 1 < xcount) Select(x + 1, y); break;
-                case Key.Insert: Execute(Enum_MUICommand.DataGrid_Insert, Math.Max(0, y), 1); break;
-                case Key.Delete: if (SelectedRect.H > 0) Execute(Enum_MUICommand.DataGrid_Remove, SelectedRect.Y, SelectedRect.H); break;
                 default: return;
             }
             e.Handled = true;
