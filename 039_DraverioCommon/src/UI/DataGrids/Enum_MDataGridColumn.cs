@@ -27,5 +27,7 @@ namespace Draverio.Common.UI.DataGrids
         /// Image, TreeHeader, Button and Row lie above the mask.
         /// </summary>
         EditableMask = 0xffff,
+
+        Text = None,
     }
 }

@@ -11,8 +11,9 @@ namespace Draverio.Common.UI.DataGrids
     /// One cell of an <see cref="MDataGrid"/>: the item of row Row (its DataContext, set by the
     /// MVirStack) shown through Column's bindings (ReadonlyTextBinding, else Binding; a check box
     /// for CheckBox columns), as wide as the column. A click selects the cell (with Shift, extends
-    /// the selection); a double click on a TextBox column edits Binding in place: Enter or
-    /// leaving the box writes it back, Escape drops it. Views are pooled by Create and Free.
+    /// the selection); a double click on an editable column edits Binding in place (text, value,
+    /// combo or ladder value box, by the column's E): Enter or leaving the editor writes it back,
+    /// Escape drops it. Views are pooled by Create and Free.
     /// </summary>
     public class MDataGridView : Border
     {
@@ -39,7 +40,8 @@ namespace Draverio.Common.UI.DataGrids
 
         private readonly TextBlock text;
         private readonly CheckBox check;
-        private TextBox editor;
+        private Control editor;
+        private DependencyProperty editorproperty;
         private MDataGridColumn column;
 
         public MDataGridView()
@@ -119,7 +121,7 @@ namespace Draverio.Common.UI.DataGrids
             pressed = true;
             if ((Keyboard.Modifiers & ModifierKeys.Shift) != 0) root.Multi(X, Row);
             else root.Select(X, Row);
-            if (e.ClickCount == 2 && (column.E & Enum_MDataGridColumn.TextBox) != 0 && column.Binding != null && DataContext != null) StartEdit();
+            if (e.ClickCount == 2 && (column.E & Enum_MDataGridColumn.EditableMask & ~Enum_MDataGridColumn.CheckBox) != 0 && column.Binding != null && DataContext != null) StartEdit();
             e.Handled = true;
         }
 
@@ -160,14 +162,47 @@ namespace Draverio.Common.UI.DataGrids
                 Root.CreateItem(column, string.Empty);
                 return;
             }
-            editor = new TextBox() { VerticalContentAlignment = VerticalAlignment.Center };
-            BindingOperations.SetBinding(editor, TextBox.TextProperty, column.Binding);
+            editor = CreateEditor(out editorproperty);
+            BindingOperations.SetBinding(editor, editorproperty, column.Binding);
             editor.KeyDown += Editor_KeyDown;
-            editor.LostKeyboardFocus += (s, e) => EndEdit(true);
+            editor.LostKeyboardFocus += (s, e) => { if (!editor?.IsKeyboardFocusWithin ?? false) EndEdit(true); };
             Child = editor;
             Root.IvEditStart(DataContext, column);
             editor.Focus();
-            editor.SelectAll();
+            (editor as TextBox)?.SelectAll();
+        }
+
+        /// <summary>
+        /// The editor the column's E asks for, and the property its Binding goes to: an
+        /// MLadValBox (LadVal), a combo box over ItemsSourceBinding (SelectedItem), an MValueBox
+        /// for Int or Double columns (ValueI, ValueD, within the column's range bindings) or a
+        /// text box (Text).
+        /// </summary>
+        private Control CreateEditor(out DependencyProperty property)
+        {
+            if ((column.E & Enum_MDataGridColumn.LadValBox) != 0)
+            {
+                property = MLadValBox.LadValProperty;
+                return new MLadValBox();
+            }
+            if ((column.E & Enum_MDataGridColumn.ComboBox) != 0)
+            {
+                var combo = new ComboBox();
+                if (column.ItemsSourceBinding != null) combo.SetBinding(ItemsControl.ItemsSourceProperty, column.ItemsSourceBinding);
+                property = System.Windows.Controls.Primitives.Selector.SelectedItemProperty;
+                return combo;
+            }
+            if ((column.E & (Enum_MDataGridColumn.Int | Enum_MDataGridColumn.Double)) != 0)
+            {
+                var box = new MValueBox() { OnlyInt = (column.E & Enum_MDataGridColumn.Int) != 0 };
+                if (column.MininumBinding != null) box.SetBinding(MValueBox.MininumProperty, column.MininumBinding);
+                if (column.MaxinumBinding != null) box.SetBinding(MValueBox.MaxinumProperty, column.MaxinumBinding);
+                if (column.NBaseBinding != null) box.SetBinding(MValueBox.NBaseProperty, column.NBaseBinding);
+                property = box.OnlyInt ? MValueBox.ValueIProperty : MValueBox.ValueDProperty;
+                return box;
+            }
+            property = TextBox.TextProperty;
+            return new TextBox() { VerticalContentAlignment = VerticalAlignment.Center };
         }
 
         private void Editor_KeyDown(object sender, KeyEventArgs e)
@@ -179,10 +214,10 @@ namespace Draverio.Common.UI.DataGrids
         private void EndEdit(bool commit)
         {
             if (editor == null) return;
-            TextBox box = editor;
+            Control box = editor;
             editor = null;
-            if (commit) BindingOperations.GetBindingExpression(box, TextBox.TextProperty)?.UpdateSource();
-            BindingOperations.ClearBinding(box, TextBox.TextProperty);
+            if (commit) BindingOperations.GetBindingExpression(box, editorproperty)?.UpdateSource();
+            BindingOperations.ClearBinding(box, editorproperty);
             Child = text;
             MDataGrid root = Root;
             if (root == null) return;
