@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -10,7 +11,8 @@ namespace Draverio.Common.UI.TreeViews
     /// header. Its DataContext is the MTreeCore of the row (set by the MVirStack), which keeps
     /// the row as its View while shown. A click selects the node, a click on the mark (or a
     /// double click on a node with children) expands or collapses it, and a double click is
-    /// passed to the data.
+    /// passed to the data. A node is dragged onto another (or files onto it) when the data
+    /// allows it (CanDrag, CanDrop, Drop); F2 on the tree renames the selected node here.
     /// </summary>
     public class MTreeItemView : Grid
     {
@@ -42,6 +44,7 @@ namespace Draverio.Common.UI.TreeViews
             Children.Add(icon);
             Children.Add(header);
             Background = Brushes.Transparent;
+            AllowDrop = true;
             expander.MouseLeftButtonDown += Expander_MouseLeftButtonDown;
             DataContextChanged += OnDataContextChanged;
         }
@@ -123,5 +126,91 @@ namespace Draverio.Common.UI.TreeViews
             else core.Root.SelectedItem = core;
             e.Handled = true;
         }
+
+        #region drag and drop, rename
+
+        private Point dragstart;
+
+        protected override void OnPreviewMouseLeftButtonDown(MouseButtonEventArgs e)
+        {
+            base.OnPreviewMouseLeftButtonDown(e);
+            dragstart = e.GetPosition(this);
+        }
+
+        /// <summary>
+        /// Dragging a node whose data allows it (CanDrag) carries the data to another row.
+        /// </summary>
+        protected override void OnMouseMove(MouseEventArgs e)
+        {
+            base.OnMouseMove(e);
+            if (e.LeftButton != MouseButtonState.Pressed || core?.Data == null) return;
+            Vector moved = e.GetPosition(this) - dragstart;
+            if (System.Math.Abs(moved.X) < SystemParameters.MinimumHorizontalDragDistance
+                && System.Math.Abs(moved.Y) < SystemParameters.MinimumVerticalDragDistance) return;
+            if (!core.Data.CanDrag()) return;
+            MTreeCore source = core;
+            source.IsDragging = true;
+            DragDrop.DoDragDrop(this, new DataObject(typeof(IMTreeCoreData), source.Data), DragDropEffects.Move);
+            source.IsDragging = false;
+        }
+
+        private bool CanDropHere(DragEventArgs e)
+        {
+            if (core?.Data == null) return false;
+            if (e.Data.GetData(typeof(IMTreeCoreData)) is IMTreeCoreData that) return that != core.Data && core.Data.CanDrop(that);
+            if (e.Data.GetData(DataFormats.FileDrop) is string[] files) return files.Length > 0 && files.All(core.Data.CanDrop);
+            return false;
+        }
+
+        protected override void OnDragOver(DragEventArgs e)
+        {
+            base.OnDragOver(e);
+            bool can = CanDropHere(e);
+            e.Effects = can ? DragDropEffects.Move : DragDropEffects.None;
+            if (core != null) core.IsDropping = can;
+            e.Handled = true;
+        }
+
+        protected override void OnDragLeave(DragEventArgs e)
+        {
+            base.OnDragLeave(e);
+            if (core != null) core.IsDropping = false;
+        }
+
+        protected override void OnDrop(DragEventArgs e)
+        {
+            base.OnDrop(e);
+            if (core == null) return;
+            core.IsDropping = false;
+            if (!CanDropHere(e)) return;
+            if (e.Data.GetData(typeof(IMTreeCoreData)) is IMTreeCoreData that) core.Data.Drop(that);
+            else foreach (string file in (string[])e.Data.GetData(DataFormats.FileDrop)) core.Data.Drop(file);
+            e.Handled = true;
+        }
+
+        /// <summary>
+        /// Shows a text box over the header; Enter hands the new name to the data (IvRename),
+        /// Escape or leaving the box keeps the old one.
+        /// </summary>
+        public void BeginRename()
+        {
+            if (core?.Data == null) return;
+            var box = new TextBox() { Text = core.Data.Header?.ToString() ?? string.Empty, VerticalContentAlignment = VerticalAlignment.Center };
+            SetColumn(box, 3);
+            Children.Add(box);
+            box.KeyDown += (s, e) =>
+            {
+                if (e.Key != Key.Enter && e.Key != Key.Escape) return;
+                if (e.Key == Key.Enter) core?.Data?.IvRename(box.Text);
+                Children.Remove(box);
+                core?.Root?.Focus();
+                e.Handled = true;
+            };
+            box.LostKeyboardFocus += (s, e) => Children.Remove(box);
+            box.Focus();
+            box.SelectAll();
+        }
+
+        #endregion
     }
 }

@@ -128,6 +128,11 @@ namespace Draverio.Common.UI
                 SelectedItem.Data.IvKeyEnter();
                 e.Handled = true;
             }
+            else if (e.Key == System.Windows.Input.Key.F2 && SelectedItem?.View != null)
+            {
+                SelectedItem.View.BeginRename();
+                e.Handled = true;
+            }
         }
 
         /// <summary>
