@@ -201,7 +201,20 @@ namespace Draverio.Common.UI
             }
         }
 
-        public MDataGridSortTask SortTask { get; set; }
+        private MDataGridSortTask sorttask;
+        /// <summary>
+        /// The column the rows are ordered by (set by a click on its header); null keeps the
+        /// source order.
+        /// </summary>
+        public MDataGridSortTask SortTask
+        {
+            get { return sorttask; }
+            set
+            {
+                sorttask = value;
+                InvalidateItems();
+            }
+        }
 
         public ControlTemplate TemplateX0 { get; set; }
         public ControlTemplate Template0Y { get; set; }
@@ -339,11 +352,46 @@ namespace Draverio.Common.UI
         public void InvalidateItems()
         {
             IList list = ItemsSource as IList ?? ItemsSource?.Cast<object>().ToList() ?? (IList)new object[] { };
+            if (SortTask != null && SortTask.ColumnId >= 0 && SortTask.ColumnId < Columns.Count)
+                list = Sort(list, Columns[SortTask.ColumnId], SortTask.E == Enum_MDataGridSortTask.Decrease);
             (Items as IDisposable)?.Dispose();
             Items = new MDataGridItemsCollection(this, list);
             scanner?.IvChanged();
             ItemsChanged?.Invoke(this, new RoutedEventArgs());
             if (SelectedRect.Y >= Items.Count) SelectLine(Items.Count - 1);
+        }
+
+        /// <summary>
+        /// A copy of the rows ordered by the value the column's Binding reads from each, compared
+        /// by the column's ObjectComparer, else as comparable values, else as text.
+        /// </summary>
+        private static IList Sort(IList list, MDataGridColumn column, bool decrease)
+        {
+            var getter = new MDataGridValueGetter();
+            var keyed = list.Cast<object>().Select(item =>
+            {
+                object value = item;
+                if (column.Binding is Binding binding)
+                {
+                    Binding b = binding.Clone();
+                    b.Source = item;
+                    b.Mode = BindingMode.OneTime;
+                    BindingOperations.SetBinding(getter, MDataGridValueGetter.ValueProperty, b);
+                    value = getter.Value;
+                    BindingOperations.ClearBinding(getter, MDataGridValueGetter.ValueProperty);
+                }
+                return new KeyValuePair<object, object>(value, item);
+            }).ToList();
+            IComparer comparer = column.ObjectComparer;
+            Comparison<KeyValuePair<object, object>> compare = (a, b) =>
+            {
+                if (comparer != null) return comparer.Compare(a.Key, b.Key);
+                if (a.Key is IComparable ca && a.Key?.GetType() == b.Key?.GetType()) return ca.CompareTo(b.Key);
+                return string.Compare(a.Key?.ToString(), b.Key?.ToString(), StringComparison.CurrentCulture);
+            };
+            var ordered = keyed.OrderBy(k => k, Comparer<KeyValuePair<object, object>>.Create(compare)).Select(k => k.Value).ToList();
+            if (decrease) ordered.Reverse();
+            return ordered;
         }
 
         /// <summary>
