@@ -1,5 +1,4 @@
 using Draverio.Common.Collection;
-using Draverio.Common.Helpers.Extensions;
 using Draverio.Common.Programs.CodeSys.Values;
 using Draverio.Common.Programs.STs;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using Draverio.Common.Helpers.Extensions;
 using Draverio.Common.Programs.STs;
 using System;
 

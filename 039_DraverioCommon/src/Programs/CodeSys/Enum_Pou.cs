@@ -30,5 +30,8 @@ namespace Draverio.Common.Programs.CodeSys
         Class,
         /// <summary>グローバル</summary>
         Global,
+        /// <summary>インターフェース</summary>
+        Interface,
+        None,
     }
 }

@@ -982,7 +982,10 @@ namespace Draverio.Common.Programs.Ladders
         DxfBlockName,
         ShowAsString, //[以String方式显示]
         STBlock, //[Use ST Program as Block]
-        JumpToLabel //[Use Label as arg]
+        JumpToLabel, //[Use Label as arg]
+        ConvertBy,
+        ConvertTo,
+        ConvertToBy,
     }
 
     /// <summary>

@@ -11,6 +11,7 @@ namespace Draverio.Common.Programs.STs
     {
         VariableCode,
         Code,
+        CompileTime,
     }
     /// <summary>
     /// Compile error kinds; names starting with More point to a keyword or symbol that appears too
@@ -77,6 +78,34 @@ namespace Draverio.Common.Programs.STs
         ST_ModbusNotExists,
         ST_SDOModbusNotExists,
         ST_DxfBlockNotExists,
+        Null,
+        HeadOut,
+        IdentifierExpected,
+        UnknownExpression,
+        UnknownExprProhibitRelation,
+        InvalidUsingExpression,
+        NotAllowOperator,
+        MustHaveVarInExpr,
+        VarNameEndError,
+        TypeShortMention,
+        RedundantCase,
+        LocateRepeated,
+        CannotAsInlineFunctionArgument,
+        LessInlineMethodArgument,
+        MoreInlineMethodArgument,
+        MoreParameterForVisiter,
+        CannotUpOrderWithoutPointer,
+        MissingOperatorUpOrderArgument,
+        TooManyOperatorUpOrderArgument,
+        ExpressionWithoutTypeInDataTypeArray,
+
+        // Names the 027 analyzer and checker report; the aliases mean the errors above
+        Unknown = Unexpected,
+        ThenNotFound = MissThen, DoNotFound = MissDo, ToNotFound = MissTo, OfNotFound = MissOf,
+        UntilNotFound = MissUntil, AssignNotFound = MissAssign,
+        ThenRepeated = MoreThen, DoRepeated = MoreDo, ToRepeated = MoreTo, ByRepeated = MoreBy,
+        AtRepeated = MoreAt, AssignRepeated = MoreAssign, ElseRepeated = MoreElse, ElseIfRepeated = MoreElsif,
+        UntilOnce = MoreUntil,
     }
     /// <summary>
     /// Lower-case names, so they can serve directly as the method names used in source text.
@@ -84,7 +113,8 @@ namespace Draverio.Common.Programs.STs
     public enum Enum_StInlineMethod
     {
         abs, pow,
-        get_date_time
+        get_date_time,
+        Abs = abs, Pow = pow,
     }
     public enum Enum_StType
     {
@@ -94,12 +124,16 @@ namespace Draverio.Common.Programs.STs
         MethodVoid,
         CalcBlock,
         Control,
+        StTypeDataType,
+        StTypeRefType,
+        Constant = Value, Sigle = Value, Variable = Object,
     }
     public enum Enum_StControl
     {
         Exit,
         Continue,
         Return,
+        Break = Exit,
     }
     public enum Enum_StCallInOut
     {

@@ -122,7 +122,60 @@ namespace Draverio.Common.Programs.STs
         Min,
         Max,
         Limit,
-        Mux
+        Mux,
+
+        /// <summary>
+        /// Dereference of a pointer (^)
+        /// </summary>
+        Deref,
+        EqualsRef,
+        NotEqualsRef,
+        /// <summary>
+        /// Bitwise not (~)
+        /// </summary>
+        Tilda,
+        Pow,
+        AssignPow,
+        AssignLeft,
+        AssignRight,
+        AssignMod,
+        Today,
+        Next,
+        SetTo,
+        Append,
+        In,
+        Positive,
+        VisitParameter,
+        CalcComma,
+        SimpleExpression,
+        OP_QUESTION,
+        OP_ANDDEC,
+        // Names the 027 parser, checker and folder use for the operators above
+        Plus = Add, OP_PLUS = Add,
+        Minus = Sub, OP_MINUS = Sub,
+        Times = Mul, OP_MULTI = Mul,
+        Divide = Div, OP_DEVIDE = Div,
+        OP_MOD = Mod,
+        Negative = Neg, SubExpression = Neg, OP_NEGATIVE = Neg,
+        BoolNot = Not,
+        AndThen = And_Then, OP_AND = And_Then,
+        OrElse = Or_Else, OP_OR = Or_Else,
+        OP_BIT_AND = And, OP_BIT_OR = Or, OP_BIT_XOR = Xor,
+        Equ = Eq, EqualsValue = Eq, OP_EQUAL = Eq,
+        NotEq = Ne, NtEqu = Ne, NotEqualsValue = Ne, OP_NOT_EQUAL = Ne,
+        MoreThan = Gt, Gre = Gt, BigThan = Gt, OP_GRETHAN = Gt,
+        LessThan = Lt, Lss = Lt, OP_LESSTHAN = Lt,
+        MoreOrEq = Ge, GrE = Ge, BigEquals = Ge, OP_GREATEREQUAL = Ge,
+        LessOrEq = Le, LsE = Le, OP_LEQUAL = Le,
+        AssignValue = Assign, Assignment = Assign,
+        AssignIn = CallInput, AssignOut = CallOutput,
+        AddrOf = Address, ADR = Address,
+        Part = Member, Ref = Member,
+        Left = Shl, Right = Shr,
+        Across = Range,
+        Post = Deref, UpOrder = Deref, Pointer = Deref,
+        OP_BIT_NOT = Tilda,
+        MarkInit = SetTo,
     }
     public interface IStAddress : IStObject , INotifyPropertyChanged
     {

@@ -160,5 +160,11 @@ namespace Draverio.Common.Programs.CodeSys.Values
         /// </summary>
         Member,
         #endregion
+
+        A,
+        TR,
+        // Short names of the VAR sections (027 analyzer)
+        G = Global, I = In, O = Out, IO = InOut, L = Local, T = Temp, E = External, C = Config,
+        VarInput = In, VarOutput = Out, Var = Local,
     }
 }

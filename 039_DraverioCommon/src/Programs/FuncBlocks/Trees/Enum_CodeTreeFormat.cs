@@ -113,5 +113,31 @@ public enum Enum_CodeTreeFormat
     Instance
      ,
     AND_THEN,
-    OR_ELSE
+    OR_ELSE,
+    /// <summary>
+    /// The comma between arguments, variables and array elements
+    /// </summary>
+    ArgVarDivider,
+    /// <summary>
+    /// The pointer dereference mark (^)
+    /// </summary>
+    DerefOrAttr,
+    /// <summary>
+    /// The power operator (**)
+    /// </summary>
+    OperPower,
+    OperSetto,
+    /// <summary>
+    /// The keyword that starts a POU header
+    /// </summary>
+    Pou,
+    // Names the 027 structured-text analyzer reads for the tokens above
+    EndLine = Divider,
+    At = AT, LocateAt = AT, By = BY, Constant = CONSTANT, DownTo = DOWNTO, To = TO, Until = UNTIL,
+    ElseIf = ELSIF, IfThen = THEN, Exit = EXIT, Retain = RETAIN, Persistent = PERSISTANT,
+    PointerTo = POINTER, ArrayOf = ARRAY,
+    OperAdd = Plus, OperSub = Minus, OperMul = Star, OperDiv = Divide, OperMod = Mod,
+    OperAnd = And, OperOr = Or, OperXor = Xor, OperNot = Not,
+    OperEq = Equal, OperNotEq = NotEqual, OperGr = More, OperLs = Less, OperNotGr = LessEqual, OperNotLe = MoreEqual,
+    OperAssign = ASSIGN, OperAssignOut = ASSIGN_OUT,
 }

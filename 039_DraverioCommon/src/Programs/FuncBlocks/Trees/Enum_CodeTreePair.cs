@@ -36,5 +36,15 @@ public enum Enum_CodeTreePair
     CLASS_ZONE,
     FUNCTION_ZONE,
     FUNCTION_BLOCK_ZONE,
-    METHOD_ZONE
+    METHOD_ZONE,
+    VarAccess,
+    VarTrans,
+    PouProgram,
+    TypeInterface,
+    // Names the 027 structured-text analyzer reads for the pairs above
+    PrioLevel0 = Round, PrioLevel1 = Rect,
+    If = IF_ZONE, Case = CASE_ZONE, While = WHILE_ZONE, For = FOR_ZONE, Do = REPEAT_ZONE,
+    VarLocal = VAR_ZONE, VarIn = VAR_INPUT_ZONE, VarOut = VAR_OUTPUT_ZONE, VarInOut = VAR_IN_OUT_ZONE,
+    VarGlobal = VAR_GLOBAL_ZONE, VarTemp = VAR_TEMP_ZONE, VarExternal = VAR_EXTERNAL_ZONE, VarConfig = VAR_CONFIG_ZONE,
+    PouFunction = FUNCTION_ZONE, PouFunctionBlock = FUNCTION_BLOCK_ZONE, TypeClass = CLASS_ZONE, TypePou = TYPE_ZONE,
 }
