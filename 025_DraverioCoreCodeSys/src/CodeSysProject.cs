@@ -1,6 +1,5 @@
 using System;
 using Draverio.Common.Files;
-using Draverio.Common.Logical;
 using Draverio.Core.CodeSys.Directories;
 using Draverio.Core.CodeSys.Globals;
 using Draverio.Core.CodeSys.Intermaps;

@@ -1,6 +1,5 @@
 using Draverio.Common.Programs.CodeSys;
 using Draverio.Common.Programs.CodeSys.Libraries.Compiled;
-using Draverio.Common.Programs.CodeSys.Options;
 using Draverio.Common.Programs.CodeSys.Tasks;
 using Draverio.Core.CodeSys.Libraries.Compiled;
 using Draverio.Core.CodeSys.Tasks;

@@ -2,7 +2,6 @@ namespace Draverio.Core.CodeSys
 {
     using Microsoft.CSharp;
     using System.Xml.Serialization;
-    using Draverio.Common.IntermediateCode;
     using Draverio.Common.Programs.CodeSys;
     using Draverio.Common.Programs.STLs;
     using Draverio.Common.Programs.CodeSys.STs;

@@ -1,11 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Collection;
 using Draverio.Common.Programs.CodeSys;
 using Draverio.Common.Programs.CodeSys.CFCs;
-using Draverio.Common.TypeExtent;
 using Draverio.Common.Files;
 
 namespace Draverio.Core.CodeSys.CFCs

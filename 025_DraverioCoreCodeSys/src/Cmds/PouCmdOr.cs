@@ -1,6 +1,5 @@
 using Draverio.Common.Programs.CodeSys;
 using Draverio.Common.Collection;
-using Draverio.Common.CollectionEx;
 using Draverio.Common.Programs.CodeSys.LDs;
 
 namespace Draverio.Core.CodeSys.Cmds

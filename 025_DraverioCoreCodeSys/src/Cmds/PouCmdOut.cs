@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Draverio.Common.Programs.CodeSys;
 using Draverio.Common.Collection;
-using Draverio.Common.CollectionEx;
 using Draverio.Common.Programs.CodeSys.LDs;
 
 namespace Draverio.Core.CodeSys.Cmds

@@ -1,5 +1,4 @@
 using Draverio.Common.Collection;
-using Draverio.Common.CollectionEx;
 using Draverio.Common.Programs.CodeSys;
 using Draverio.Common.Programs.CodeSys.LDs;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Draverio.Common.Collection;
-using Draverio.Common.CollectionEx;
 using Draverio.Common.Programs.CodeSys;
 using Draverio.Common.Programs.CodeSys.LDs;
 

@@ -1,5 +1,4 @@
 using Draverio.Common;
-using Draverio.Common.Serialization;
 using Draverio.Common.Programs.CodeSys.Directories;
 using System.ComponentModel;
 

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Programs.CodeSys.Memories;
 using Draverio.Common.Programs.Devices;
 using Draverio.Common.Programs.Values;

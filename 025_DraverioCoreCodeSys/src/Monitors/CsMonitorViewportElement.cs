@@ -1,5 +1,5 @@
 using System.Linq;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Mains.Monitor;
 using Draverio.Common.Programs.CodeSys.Memories;
 using Draverio.Common.Programs.CodeSys.Monitors;

@@ -6,20 +6,15 @@ using System.ComponentModel.Design;
 using System.Collections.Generic;
 
 using Draverio.Common;
-using Draverio.Common.Events;
 using Draverio.Common.Files;
-using Draverio.Common.Strings;
-using Draverio.Common.Streams;
 using Draverio.Common.Collection;
 using Draverio.Common.Programs;
 using Draverio.Common.Programs.CodeSys;
 using Draverio.Common.Programs.CodeSys.SFCs;
-using Draverio.Common.Programs.CodeSys.CSVs;
 using Draverio.Common.Programs.CodeSys.STs;
 
 using Draverio.Core;
 using Draverio.Core.CodeSys;
-using Draverio.Core.CodeSys.CSVs;
 using Draverio.Core.CodeSys.STs;
 
 namespace Draverio.Core.CodeSys.SFCs

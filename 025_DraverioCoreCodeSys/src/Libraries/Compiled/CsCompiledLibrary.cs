@@ -1,5 +1,5 @@
 using Draverio.Common;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Programs.CodeSys;
 using Draverio.Common.Programs.CodeSys.Globals;
 using Draverio.Common.Programs.CodeSys.Libraries;

@@ -7,12 +7,10 @@
 #region << 引用 >>
 using Draverio.Common;
 using Draverio.Common.Collection;
-using Draverio.Common.Converts;
 using Draverio.Common.IO;
 using Draverio.Common.Programs;
 using Draverio.Common.Programs.CodeSys;
 using Draverio.Common.Programs.CodeSys.SFCs;
-using Draverio.Common.Symbols;
 using Draverio.Core.CodeSys.Cmds;
 using System;
 using System.Collections.Generic;

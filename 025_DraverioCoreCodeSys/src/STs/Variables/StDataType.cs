@@ -2,7 +2,7 @@ using System;
 using Draverio.Common.Programs.CodeSys;
 using Draverio.Common.Programs.CodeSys.STs;
 using Draverio.Common.Programs.CodeSys.Values;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Core.CodeSys.Values;
 
 namespace Draverio.Core.CodeSys.STs.Variables
