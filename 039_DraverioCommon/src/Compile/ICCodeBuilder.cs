@@ -174,6 +174,13 @@ namespace Draverio.Common.Compile
         Func = 0x10,
         Else = 0x20,
         ElseIf = Else | If,
+        ICBeforeMain = 0x40,
+        ICMain = 0x80,
+        ICBlock = 0x100,
+        ICLoop = 0x200,
+        ICConversionParam = 0x400,
+        // Names 025 (CodeSys POU model) uses
+        Function = Func, ICCallParam = Call, ICElseBlock = Else, ICElseIfBlock = ElseIf,
     }
 
     /// <summary>

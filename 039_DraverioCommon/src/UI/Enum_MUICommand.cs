@@ -1911,6 +1911,30 @@ namespace Draverio.Common.UI
         AI_GenerateCProgram,
 
         #endregion
-
+        Replace_Block,
+        Replace_BlockWithEN,
+        Add_PlaceUp,
+        Add_PlaceDown,
+        Add_PlaceBefore,
+        Add_PlaceAfter,
+        Remove_Sequ,
+        Insert_SfcStep,
+        Insert_SfcStepAfter,
+        Insert_SfcTran,
+        Insert_SfcTranLeft,
+        Insert_SfcTranRight,
+        Insert_SfcTrans,
+        Insert_SfcAct,
+        Insert_SfcJump,
+        Insert_SfcJumpLeft,
+        Insert_SfcJumpRight,
+        // Names the CodeSys POU model (025) uses for the CodeSysV3 commands above
+        Add_Contact = CodeSysV3_InsertContact, Add_ReverseContact = CodeSysV3_InsertReverseContact, Add_RightContact = CodeSysV3_InsertRightContact,
+        Add_ParallelContact = CodeSysV3_InsertParallelContact, Add_ParallelReverseContact = CodeSysV3_InsertReverseParallelContact,
+        Add_ParallelUpwardContact = CodeSysV3_InsertUpwardParallelContact, Add_ParallelUpwardReverseContact = CodeSysV3_InsertUpwardReverseParallelContact,
+        Add_Coil = CodeSysV3_InsertCoil, Add_Set = CodeSysV3_InsertSet, Add_Reset = CodeSysV3_InsertReset, Add_Jump = CodeSysV3_InsertJump, Add_Return = CodeSysV3_InsertReturn,
+        Add_Block = CodeSysV3_InsertCalculateBlock, Add_BlockWithEN = CodeSysV3_InsertFunctionBlockWithEN,
+        Insert_SfcStepInitial = CodeSysV3_SfcInitStep, Insert_SfcBranch = CodeSysV3_SfcInsertBranch, Insert_SfcBranchAfter = CodeSysV3_SfcInsertBranchAfter,
+        Insert_SfcMacro = CodeSysV3_SfcInsertMacro, Insert_SfcMacroAfter = CodeSysV3_SfcInsertMacroAfter,
     }
 }

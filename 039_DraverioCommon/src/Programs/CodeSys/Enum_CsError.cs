@@ -40,6 +40,11 @@ namespace Draverio.Common.Programs.CodeSys
         /// <summary>
         /// 该模块的结构异常。
         /// </summary>
-        StructureInvalid = 8
+        StructureInvalid = 8,
+        NormalError = 9,
+        PouArgError = 10,
+        PouArgInputErrorAsSt = 11,
+        // Names 025 (CodeSys POU model) uses
+        IlligalDataType = UnsupportedDataType, Link_OutputMissed = MissOutput, StError = SyntaxError,
     }
 }

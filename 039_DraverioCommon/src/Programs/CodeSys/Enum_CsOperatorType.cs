@@ -101,5 +101,9 @@ namespace Draverio.Common.Programs.CodeSys
         /// Time operator, placed last among the operator kinds.
         /// </summary>
         TIME,
+        OPERTYPE_CONVERSION,
+        OPERTYPE_GETTIME,
+        // Names 025 (CodeSys POU model) uses
+        CONVERT_TO_X = XXX_TO_XXX,
     }
 }

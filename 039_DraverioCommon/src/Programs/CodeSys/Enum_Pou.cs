@@ -33,5 +33,11 @@ namespace Draverio.Common.Programs.CodeSys
         /// <summary>インターフェース</summary>
         Interface,
         None,
+        ProgNorm,
+        Type,
+        Enum,
+        // Names 025 (CodeSys POU model) uses
+        PROGRAM = Program, FUNC = Function, FB = FunctionBlock, FUNC_BLOCK = FunctionBlock, Function_Block = FunctionBlock,
+        GlobalVariable = Global, GlobalVariables = Global,
     }
 }

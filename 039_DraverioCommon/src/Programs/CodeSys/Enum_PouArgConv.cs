@@ -25,5 +25,8 @@ namespace Draverio.Common.Programs.CodeSys
         R = 1 << 3,
         /// <summary>反転</summary>
         I = 1 << 4,
+        Fn = 1 << 5,
+        // Names 025 (CodeSys POU model) uses
+        Fe = N, Neg = I,
     }
 }

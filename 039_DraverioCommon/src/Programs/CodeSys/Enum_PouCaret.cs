@@ -22,5 +22,18 @@ namespace Draverio.Common.Programs.CodeSys
         BlockName,
         /// <summary>入力中の文字列</summary>
         Text,
+        Null,
+        Single,
+        Variable,
+        Arg,
+        In,
+        Out,
+        Obj,
+        Miss_Link,
+        OnNameArgNum,
+        OutputConvert,
+        SequBranch,
+        // Names 025 (CodeSys POU model) uses
+        Net = Network, Left = LeftLine, Right = RightLine,
     }
 }

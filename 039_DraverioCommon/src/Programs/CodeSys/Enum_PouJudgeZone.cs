@@ -25,5 +25,9 @@ namespace Draverio.Common.Programs.CodeSys
         RightSide,
         /// <summary>値引数部のText領域</summary>
         Value,
+        Bottom,
+        Center,
+        // Names 025 (CodeSys POU model) uses
+        Top = RectTop, Left = LeftSide, Right = RightSide,
     }
 }

@@ -23,5 +23,17 @@ namespace Draverio.Common.Programs.CodeSys
         Unit,
         /// <summary>文字列</summary>
         Text,
+        PouArg,
+        Sequ,
+        Sequence,
+        Root,
+        Fork,
+        Parallel,
+        SomeParallel,
+        Convert,
+        PositiveOut,
+        NegativeOut,
+        // Names 025 (CodeSys POU model) uses
+        Serial = And, Concurrent = Or,
     }
 }

@@ -18,5 +18,9 @@ namespace Draverio.Common.Programs.CodeSys
         ST,
         /// <summary>CFC</summary>
         CFC,
+        ST_Auto,
+        Condition,
+        // Names 025 (CodeSys POU model) uses
+        LadderDiagram = LD,
     }
 }

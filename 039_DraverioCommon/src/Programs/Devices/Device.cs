@@ -276,6 +276,9 @@ namespace Draverio.Common.Programs.Devices
         /// (19) DownGDir
         /// </summary>
         DownGDir = 19,
+        LINKERSCRIPT_L = 20,
+        LINKERSCRIPT_M = 21,
+        LINKERSCRIPT_S = 22,
     }
     
     /// <summary>

@@ -553,7 +553,8 @@ namespace Draverio.Common.Programs.Ladders
     {
         Readonly = 0,
         Editable = 1,
-        Monitor = 2
+        Monitor = 2,
+        Normal = Editable,
     }
 
     public enum Enum_LadEADirection

@@ -97,5 +97,10 @@ namespace Draverio.Common.Programs.STLs
         MPush,
         MLoad,
         MPop,
+        Stack,
+        STLA,
+        STLAN,
+        // Names 025 (CodeSys POU model) uses
+        AND = And, OR = Or, NONE = Null, Push = MPush,
     }
 }

@@ -40,5 +40,6 @@ namespace Draverio.Common.Programs.Syncs
 		CodeSys_Check = 62, CodeSys_GenerateFile = 63, CodeSys_GenerateSimu = 64,
 		CodeSys_GenerateBin = 65, CodeSys_LoadLibrary = 66,
 		Batch_Replace = 67, UpdateBatchReplaceList = 68,
+		CmdExecute = 69,
 	}
 }

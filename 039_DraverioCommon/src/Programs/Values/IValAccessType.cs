@@ -11,6 +11,8 @@ namespace Draverio.Common.Programs.Values
 		Local = 0x08, Argument = 0x10, ArgumentBitWord = Argument | IsBitWord,
 		Part = 0x20,
 		NullPtr = 0x40,
+		Write = 0x80,
+		Bit = 0x100,
 	}
   ///<summary> Acc属性を公開するインターフェイスです。 </summary>
 	public interface IValAccessType : IComparable, IComparable<IValAccessType>

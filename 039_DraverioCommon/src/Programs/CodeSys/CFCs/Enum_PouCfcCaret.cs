@@ -11,5 +11,6 @@ namespace Draverio.Common.Programs.CodeSys.CFCs
         RouteSource = 1,
         /// <summary>routeTarget</summary>
         RouteTarget = 2,
+        None = Default,
     }
 }

@@ -31,5 +31,6 @@ namespace Draverio.Common.Programs.CodeSys.CFCs
         Combiner = 18,
         /// <summary>入出力作用のない入力Route</summary>
         RouteTarget = 19,
+        Rect = Rectangle,
     }
 }

@@ -13,5 +13,19 @@ namespace Draverio.Common.Programs.CodeSys.LDs
         Coil = 2,
         /// <summary>その他</summary>
         Block = 4,
+        And = 8,
+        Or = 16,
+        Equal = 32,
+        Exec = 64,
+        EXPRESSION = 128,
+        LOAD = 256,
+        LOGIC = 512,
+        SET = 1024,
+        STORE = 2048,
+        To = 4096,
+        com = 8192,
+        nod = 16384,
+        // Names 025 (CodeSys POU model) uses
+        NONE = None, COIL = Coil, LD_Function = Block,
     }
 }

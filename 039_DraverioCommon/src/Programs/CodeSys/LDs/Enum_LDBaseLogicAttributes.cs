@@ -17,5 +17,8 @@ namespace Draverio.Common.Programs.CodeSys.LDs
         S = 1 << 2,
         R = 1 << 3,
         I = 1 << 4,
+        Negative = 1 << 5,
+        // Names 025 (CodeSys POU model) uses
+        NONE = None, SET = S, Set = S, RESET = R, Reset = R, INVERT = I,
     }
 }

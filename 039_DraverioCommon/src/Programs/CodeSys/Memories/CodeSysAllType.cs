@@ -15,6 +15,11 @@ namespace Draverio.Common.Programs.CodeSys.Memories
         CompiledLibrary_GlobalStart,
         CompiledLibrary_RetainStart,
         CompiledLibrary_PersistentStart,
+        Global,
+        Retain,
+        Persistent,
+        // Names 025 (CodeSys POU model) uses
+        ExMemory = EXMemory,
     }
 
     /// <summary>
@@ -103,6 +108,9 @@ namespace Draverio.Common.Programs.CodeSys.Memories
         Pou,
         Variable,
         Symbol,
+        Address,
+        Function,
+        FunctionBlock,
     }
 
     /// <summary>

@@ -17,6 +17,9 @@ namespace Draverio.Common.Programs.CodeSys.Monitors
     {
         ArrayElement,
         PointerInstance,
+        Value,
+        // Names 025 (CodeSys POU model) uses
+        Pointer = PointerInstance,
     }
 
 }

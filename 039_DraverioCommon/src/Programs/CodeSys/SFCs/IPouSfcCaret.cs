@@ -36,5 +36,12 @@ namespace Draverio.Common.Programs.CodeSys.SFCs
         BranchBottom,
 
         Range,
+        Center,
+        JumpLeft,
+        JumpRight,
+        SequEdit,
+        迂_元件,
+        // Names 025 (CodeSys POU model) uses
+        Null = None, Single = Unit, Top = BranchTop,
     }
 }

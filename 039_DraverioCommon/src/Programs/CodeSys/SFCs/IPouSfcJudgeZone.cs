@@ -35,5 +35,8 @@ namespace Draverio.Common.Programs.CodeSys.SFCs
         Text,
 
         Flag,
+        Center,
+        Left,
+        Right,
     }
 }

@@ -68,7 +68,25 @@ namespace Draverio.Common.Programs.CodeSys.SFCs
         ExitAction,
 
         AssocienceAction,
-
+        Act,
+        ActionAssign,
+        ActionDown,
+        ActionUp,
+        ActionWorking,
+        Branch,
+        ParallelSequ,
+        SequAssign,
+        SequInit,
+        SequWorking,
+        Series,
+        SfcUnit,
+        StepTranSequ,
+        TransionCondition,
+        TransionStepSequ,
+        动_元,
+        步_序,
+        // Names 025 (CodeSys POU model) uses
+        Transition = Tran, Parallel = Parallal,
     }
 
 }

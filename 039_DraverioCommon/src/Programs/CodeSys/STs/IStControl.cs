@@ -11,6 +11,7 @@ namespace Draverio.Common.Programs.CodeSys.STs
 
         // 函数体的控制
         Return,
+        BREAK = Exit, CONTINUE = Continue, RETURN = Return,
     }
 
     public interface IStControl : IStExpr, IStObject, INotifyPropertyChanged, IQList<IStExpr>

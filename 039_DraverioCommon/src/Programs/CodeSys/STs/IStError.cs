@@ -256,7 +256,17 @@ namespace Draverio.Common.Programs.CodeSys.STs
         /// 参数重复输出
         /// </summary>
         AlreadyArgumentOutput,
-
+        ASSIGN_ID_INVALID,
+        ASSIGN_SHOULD_BE_MORE_OPERAND,
+        AT_LEAST_TWO_OPERAND,
+        BEFORE_SHOULD_BE_TYPE,
+        DotOperandShouldBeStructOrFB,
+        NEED_INT,
+        REPEATED_INIT,
+        REPEATED_RETAIN,
+        // Names 025 (CodeSys POU model) uses
+        UNEXPECTED_OBJECT = Unexpected, NotDeclared = UndefinedVariable, VARIABLE_NOT_EXISTS = UndefinedVariable, CANNOT_VISITED_BY_INDEX = CannotArray,
+        NEED_WRITE_POSITION = CannotAssign, ONLY_ACCEPT_INPUT_AND_INOUT = CannotArgumentInput, ONLY_ACCEPT_OUTPUT_AND_INOUT = CannotArgumentOutput, TOO_MORE_OPERAND = OverArgument,
     }
 
     /// <summary>

@@ -202,7 +202,26 @@ namespace Draverio.Common.Programs.CodeSys.STs
         /// 多路选择::IStCase专用
         /// </summary>
         Mux,
-
+        POSITIVE,
+        Deref1,
+        POINTER_OF,
+        MOVE,
+        CONCLUSION,
+        TypeConvertTo,
+        UNDEFINED,
+        BracketLeft,
+        BracketRight,
+        BracketSmall,
+        BracketMiddle,
+        BracketLarge,
+        // Names 025 (CodeSys POU model) uses
+        NONE = None, Function = Call,
+        ADDITION = Add, Add01 = Add, SUBSTRACTION = Sub, Minus0 = Sub, MULTIPLICATION = Mul, Multiply = Mul, DIVISION = Div, Divide = Div, MODULO = Mod, Modulo = Mod,
+        NEGTIVE = Neg, Neg1 = Neg, NOT = Not, AND = And, STAnd = And, AndThen = And_Then, OR = Or, OrElse = Or_Else, XOR = Xor,
+        EQUAL = Eq, Equal = Eq, NOT_EQUAL = Ne, NotEqual = Ne, GREATER = Gt, GreaterThen = Gt, LESS = Lt, LessThen = Lt,
+        GREATER_OR_EQUAL = Ge, GreaterThenOrEqual = Ge, LESS_OR_EQUAL = Le, LessThenOrEqual = Le,
+        ASSIGN = Assign, ADDRESS = Address, ADDRESS_OF = Address, Addr1 = Address, ACCESS_BY_INDEX = MemberOfArray, ACCESS_COM_STRUCT = Member,
+        SHL = Shl, SHR = Shr, ROL = Rol, ROR = Ror, SEL = Sel, MIN = Min, MAX = Max, LIMIT = Limit, MUX = Mux,
     }
 
 }

@@ -49,6 +49,16 @@ namespace Draverio.Common.Programs.CodeSys.STs
         /// 它为元语句留余地。
         /// </summary>
         Control,
+        PRIMARY,
+        EXPR,
+        ADDRESS,
+        ARRAY,
+        Struct,
+        TYPE,
+        FUNCTION,
+        VOID,
+        PouName,
+        CallOfLib,
     }
 
 }

@@ -81,6 +81,11 @@ namespace Draverio.Common.Programs.CodeSys.Tasks
         Sequentially_Pinned,
         Free_Floating,
         Leveled,
+        Core_1,
+        Core_2,
+        Core_3,
+        // Names 025 (CodeSys POU model) uses
+        Core_Level = Leveled,
     }
 
     /// <summary>

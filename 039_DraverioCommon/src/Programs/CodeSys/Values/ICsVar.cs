@@ -85,6 +85,12 @@ namespace Draverio.Common.Programs.CodeSys.Values
 
         // 自定義大型類型		Synonym		最大位数，范围是动态的
         BLOCK,	//	block type
+        ANY,
+        VOID,
+        DTNone,
+        Unknown,
+        FromLibStd,
+        __NULL,
     }
 
     public enum Enum_CsVar
@@ -163,8 +169,14 @@ namespace Draverio.Common.Programs.CodeSys.Values
 
         A,
         TR,
-        // Short names of the VAR sections (027 analyzer)
+        FB_INSTANCE,
+        PROG_INSTANCE,
+        InputConst,
+        Return,
+        __NONE,
+        // Short names of the VAR sections (027 analyzer) and names 025 uses
         G = Global, I = In, O = Out, IO = InOut, L = Local, T = Temp, E = External, C = Config,
         VarInput = In, VarOutput = Out, Var = Local,
+        INPUT = In, Input = In, OUTPUT = Out, Output = Out, INOUT = InOut, In_Out = InOut, Extern = External,
     }
 }

@@ -6,5 +6,6 @@ namespace Draverio.Common.Programs.FuncBlocks.Trees;
 public enum Enum_CodeTreeCultureInfo
 {
     C = 0,
-    CodeSys
+    CodeSys,
+    ST = CodeSys,
 }
