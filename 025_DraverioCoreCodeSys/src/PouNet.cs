@@ -1,0 +1,120 @@
+namespace Draverio.Core.CodeSys
+{
+    using System.Collections.Generic;
+    using System.ComponentModel;
+    using System.Linq;
+    using Draverio.Common.Files;
+    using Draverio.Common.Programs.CodeSys;
+    using Draverio.Common.Programs.Ladders;
+
+    /// <summary>
+    /// One network of a LD/FBD POU: the elements that stand on it from the left rail, the POU
+    /// that owns it, and the ladder network it maps to. Every setter raises PropertyChanged.
+    /// </summary>
+    public class PouNet : IPouNet
+    {
+        private List<PouObj> objs;
+        private Pou parent;
+        private ILadNet origin;
+        private int id;
+        private bool isvalueinvalidated;
+
+        public PouNet(ILadNet _origin, Pou _parent)
+        {
+            this.objs = new List<PouObj>();
+            this.origin = _origin;
+            this.parent = _parent;
+        }
+
+        #region attributes
+        public IList<PouObj> Objs { get { return this.objs; } }
+        public int Count { get { return this.objs.Count; } }
+
+        /// <summary>
+        /// Returns null for an id outside the list instead of throwing.
+        /// </summary>
+        public PouObj this[int id]
+        {
+            get
+            {
+                if (id < 0 || id >= this.objs.Count) { return null; }
+                return this.objs[id];
+            }
+        }
+        IPouObj Draverio.Common.Collection.IQList<IPouObj>.this[int id] { get { return this[id]; } }
+
+        public Pou Parent { get { return this.parent; } set { this.parent = value; this.IvProp("Parent"); } }
+        IPou IPouNet.Parent { get { return this.Parent; } }
+        public ILadNet Origin { get { return this.origin; } }
+        public Enum_PouProgStyle ProgStyle { get { return this.parent?.ProgStyle ?? Enum_PouProgStyle.LD; } }
+        public int ID { get { return this.id; } set { this.id = value; this.IvProp("ID"); } }
+        public bool IsValueInvalidated { get { return this.isvalueinvalidated; } set { this.isvalueinvalidated = value; this.IvProp("IsValueInvalidated"); } }
+        #endregion
+
+        /// <summary>
+        /// Elements reached through FROM and TO connectors stand at a level other than 0; their
+        /// signal is routed, and the generated code then keeps the route flags of the stack.
+        /// </summary>
+        public bool HasRouteToLockStack()
+        {
+            return this.objs.Any(obj => obj.FromToLevel != 0);
+        }
+
+        /// <summary>
+        /// Each element reports its own errors, then those of an input or output left open.
+        /// </summary>
+        public void Check(IList<ICsError> errors)
+        {
+            foreach (PouObj obj in this.objs)
+            {
+                obj.Check(errors);
+                obj.CheckInputMissed(errors);
+                obj.CheckOutputMissed(errors);
+            }
+        }
+
+        /// <summary>
+        /// Drops the cached drawings of all the elements, so the view draws them again.
+        /// </summary>
+        public void InvalidateVisual()
+        {
+            foreach (PouObj obj in this.objs)
+            {
+                obj.InvalidateViewDownward();
+            }
+        }
+
+        #region monitor
+        public void InitializeMonitor()
+        {
+            foreach (PouObj obj in this.objs) { obj.InitializeMonitor(); }
+        }
+        public void DisposeMonitor()
+        {
+            foreach (PouObj obj in this.objs) { obj.DisposeMonitor(); }
+        }
+        public void AnalogMonitor()
+        {
+            foreach (PouObj obj in this.objs) { obj.AnalogMonitor(); }
+        }
+        #endregion
+
+        #region file
+        /// <summary>
+        /// The network header holds no field, so a network writes nothing into it and reads
+        /// nothing back.
+        /// </summary>
+        public void Save(FileHeader_CodeSys_PouNetwork hd) { }
+        public void Load(FileHeader_CodeSys_PouNetwork hd) { }
+        #endregion
+
+        #region INotifyPropertyChanged
+        public event PropertyChangedEventHandler PropertyChanged;
+        protected void IvProp(string name)
+        {
+            // Raised on every set, even when the value is unchanged.
+            this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
+        }
+        #endregion
+    }
+}
