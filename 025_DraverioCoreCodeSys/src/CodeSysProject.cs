@@ -27,6 +27,7 @@ using Draverio.Common.Programs.CodeSys.Values;
 using System.Text;
 using Draverio.Common.Programs.CodeSys.Visuals;
 using Draverio.Common.Programs.CodeSys.Globals;
+using Draverio.Common.Programs.CodeSys.STs;
 
 namespace Draverio.Core.CodeSys
 {
