@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.IO;
-using static Draverio.Common.App;
+using Draverio.Common;
 using Draverio.Common.Compile;
 using Draverio.Common.MessageBoxs;
 using Draverio.Common.Programs.CodeSys;
