@@ -87,7 +87,7 @@ namespace Draverio.Core.CodeSys
 
                     if (obj is PouSequ)
                     {
-                        obj = ((PouSequ)obj)[navi];
+                        obj = (PouObj)((PouSequ)obj)[navi];
                     }
                     else if (obj is PouUnit)
                     {
@@ -97,7 +97,7 @@ namespace Draverio.Core.CodeSys
                     {
                         // For an argument element the number is ignored, and the step always moves
                         // to its Ex element.
-                        obj = ((PouArg)obj).Ex;
+                        obj = (PouObj)((PouArg)obj).Ex;
                     }
                 }
             }

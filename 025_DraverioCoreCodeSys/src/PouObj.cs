@@ -139,10 +139,8 @@ namespace Draverio.Core.CodeSys
         /// <summary>
         /// A single element is itself the part joined on either side; groups override these.
         /// </summary>
-        public virtual PouObj GetAttachLeft() { return this; }
-        public virtual PouObj GetAttachRight() { return this; }
-        IPouObj IPouObj.GetAttachLeft() { return this.GetAttachLeft(); }
-        IPouObj IPouObj.GetAttachRight() { return this.GetAttachRight(); }
+        public virtual IPouObj GetAttachLeft() { return this; }
+        public virtual IPouObj GetAttachRight() { return this; }
 
         /// <summary>
         /// True when a drawing stands right before this element in a serial chain, or before the
