@@ -3160,7 +3160,7 @@ namespace Draverio.Core.CodeSys
                         CheckSt();
                         foreach (IStError error in sterrors)
                         {
-                            PouErrorAsSt err = new PouErrorAsSt(Enum_CsError.StError, error, this);
+                            PouErrorAsSt err = new PouErrorAsSt(Enum_CsError.StError, error.Message, this, error);
                             errors.Add(err);
                         }
                         if (cp != null)

@@ -621,7 +621,7 @@ namespace Draverio.Core.CodeSys
                     }
                     foreach (IStError err in sterrors)
                     {
-                        PouArgInputErrorAsSt cerror = new PouArgInputErrorAsSt(Enum_CsError.PouArgInputErrorAsSt, err, this);
+                        PouArgInputErrorAsSt cerror = new PouArgInputErrorAsSt(Enum_CsError.PouArgInputErrorAsSt, err.Message, this, err);
                         errors.Add(cerror);
                     }
                 }
@@ -707,7 +707,7 @@ namespace Draverio.Core.CodeSys
                     }
                     foreach (IStError err in sterrors)
                     {
-                        PouArgInputErrorAsSt cerror = new PouArgInputErrorAsSt(Enum_CsError.PouArgInputErrorAsSt, err, this);
+                        PouArgInputErrorAsSt cerror = new PouArgInputErrorAsSt(Enum_CsError.PouArgInputErrorAsSt, err.Message, this, err);
                         errors.Add(cerror);
                     }
                 }

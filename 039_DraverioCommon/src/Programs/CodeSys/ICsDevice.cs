@@ -1,0 +1,9 @@
+namespace Draverio.Common.Programs.CodeSys
+{
+    /// <summary>
+    /// CodeSysプロジェクトのデバイス
+    /// </summary>
+    public interface ICsDevice
+    {
+    }
+}

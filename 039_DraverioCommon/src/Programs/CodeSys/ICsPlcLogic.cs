@@ -1,0 +1,9 @@
+namespace Draverio.Common.Programs.CodeSys
+{
+    /// <summary>
+    /// CodeSysプロジェクトのPLCロジック
+    /// </summary>
+    public interface ICsPlcLogic
+    {
+    }
+}
