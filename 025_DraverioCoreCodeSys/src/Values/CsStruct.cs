@@ -1,39 +1,29 @@
+using Draverio.Common.Programs.CodeSys;
+using Draverio.Common.Programs.CodeSys.Values;
+using PD = Draverio.Common.Files;
+
 namespace Draverio.Core.CodeSys.Values
 {
-    using Draverio.Common.Files;
-    using Draverio.Common.Programs.CodeSys.Values;
-    using Draverio.Common.Programs.FuncBlocks.Trees;
-    using static Draverio.Common.App;
-
     /// <summary>
-    /// A user structure: its name and its declaration text, with the code tree of that text.
+    /// A user structure: a POU of kind Struct whose variable code declares its members, so the
+    /// project handles it beside the other POUs (variable lists, references, memory).
     /// </summary>
-    public class CsStruct : ICsStruct
+    public class CsStruct : Pou, ICsStruct
     {
-        private string name;
-        private string code;
-        private ICodeTree codetree;
-
-        public string Name { get { return this.name; } set { this.name = value; } }
-
-        /// <summary>
-        /// Setting the text builds its code tree again.
-        /// </summary>
-        public string Code
+        /// <param name="_name">The structure's name.</param>
+        public CsStruct(string _name) : base(null, null, Enum_Pou.Struct, Enum_PouProgStyle.ST)
         {
-            get { return this.code; }
-            set
-            {
-                this.code = value;
-                this.codetree = MC.Pro?.CreateCodeTree(Enum_CodeTreeCultureInfo.ST, value);
-            }
+            // Name is set after the base constructor, which receives null for name and parent.
+            name = _name;
+            InitializeVarCode();
         }
 
-        public ICodeTree CodeTree { get { return this.codetree; } }
-
         /// <summary>
-        /// The structure header holds no field, so a structure writes nothing into it.
+        /// The structure header holds no field, so a structure writes nothing into it, as a global
+        /// variable list does.
         /// </summary>
-        public void Save(FileHeader_CodeSys_Struct hd) { }
+        public void Save(PD.FileHeader_CodeSys_Struct hd)
+        {
+        }
     }
 }
