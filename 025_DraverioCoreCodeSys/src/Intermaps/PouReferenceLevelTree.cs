@@ -271,6 +271,17 @@ namespace Draverio.Core.CodeSys.Intermaps
                 return child[path];
             }
         }
+        /// <summary>
+        /// Walks the children in order.
+        /// </summary>
+        public IEnumerator<IPouReferenceLevelTree> GetEnumerator()
+        {
+            return children.Cast<IPouReferenceLevelTree>().GetEnumerator();
+        }
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
         #region Setter and ...
         protected void _SetMemoryEntry(ICsMemoryEntry value)
         {

@@ -7,7 +7,7 @@ namespace Draverio.Common.Programs.CodeSys.Intermaps
     /// <summary>
     /// 中間変数を解析して得られるトレンドデータ
     /// </summary>
-    public interface IPouReferenceLevelTree : IQList<IPouReferenceLevelTree>
+    public interface IPouReferenceLevelTree : IQList<IPouReferenceLevelTree>, System.Collections.Generic.IEnumerable<IPouReferenceLevelTree>
     {
         /// <summary>親の分類</summary>
         IPouReferenceLevelTree Parent { get; }
