@@ -955,7 +955,7 @@ namespace Draverio.Core.CodeSys
                     // The CPU's LadderConfigs are applied before the files are added, so the
                     // indices used below point at this pou's entries.
                     foreach (var cfgi in cpu.LadderConfigs)
-                        cfgi.Apply(task);
+                        cfgi.Apply(task, false);
                     task.SourceFiles.Add(fh);
                     task.TargetFiles.Add(f0);
                     // The indices pick the source and target just added, which are the last in
@@ -1017,7 +1017,7 @@ namespace Draverio.Core.CodeSys
                     task.AddArg(Common.App.MC.Cpl.Empty.Clone(task).Input(OFilesStartIndex, task.SourceFiles.Count() - OFilesStartIndex));
                 }
                 else
-                    cfgi.Apply(task);
+                    cfgi.Apply(task, false);
             }
             Common.App.MC.Cpl.Add(task);
             //objcopy that dwnfgct.elf to *.bin

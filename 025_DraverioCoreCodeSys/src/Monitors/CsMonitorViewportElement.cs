@@ -101,7 +101,7 @@ namespace Draverio.Core.CodeSys.Monitors
 
             // If no matching data type exists, FirstOrDefault leaves dataT null and that null is
             // passed on to the store.
-            store = vs.GetStore( baset , index , null , 0 , dataT , access , accesssize );
+            store = vs.GetStore( baset , index , null , 0 , dataT , access , accesssize , false );
             tick = 0;
             
         }

@@ -41,7 +41,7 @@ namespace Draverio.Core.CodeSys.SFCs
                 while (++n < syms.Length && int.TryParse(syms[n], out index))
                 {
                     if (targetobj == null) { return null; }
-                    if (targetobj is PouSfcSequ) { targetobj = ((PouSfcSequ)targetobj)[index]; }
+                    if (targetobj is PouSfcSequ) { targetobj = (PouSfcObj)((PouSfcSequ)targetobj)[index]; }
                 }
             }
             // If the path does not start with a number, the result is a None caret.

@@ -673,7 +673,7 @@ namespace Draverio.Core.CodeSys.CFCs.Cmds
 
                 foreach (var args in obj.GetArguments())
                 {
-                    this.TryAdd(args);
+                    this.TryAdd((PouCfcArgument)args);
                 }
             }
 

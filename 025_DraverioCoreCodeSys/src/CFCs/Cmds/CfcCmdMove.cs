@@ -109,7 +109,7 @@ namespace Draverio.Core.CodeSys.CFCs.Cmds
                             // ライン外しコマンドを追加
                             var cmd = new CfcCmdRemoveRoute(
                                  this.parent ,
-                                 arg ,
+                                 (PouCfcArgument)arg ,
                                  target.Target );
                             cmds.Items.Add( cmd );
                         }
@@ -120,7 +120,7 @@ namespace Draverio.Core.CodeSys.CFCs.Cmds
                         var cmd = new CfcCmdRemoveRoute(
                              this.parent ,
                              arg.Route.Source as PouCfcArgument ,
-                             arg );
+                             (PouCfcArgument)arg );
                         cmds.Items.Add( cmd );
                     }
                 }
@@ -186,7 +186,7 @@ namespace Draverio.Core.CodeSys.CFCs.Cmds
                             // ライン挿入コマンドを追加
                             var cmd = new CfcCmdInsertRoute(
                                  this.parent ,
-                                 arg ,
+                                 (PouCfcArgument)arg ,
                                  target.Target );
                             cmds.Items.Add( cmd );
                         }
@@ -197,7 +197,7 @@ namespace Draverio.Core.CodeSys.CFCs.Cmds
                         var cmd = new CfcCmdInsertRoute(
                              this.parent ,
                              arg.Route.Source as PouCfcArgument ,
-                             arg );
+                             (PouCfcArgument)arg );
                         cmds.Items.Add( cmd );
                     }
                 }

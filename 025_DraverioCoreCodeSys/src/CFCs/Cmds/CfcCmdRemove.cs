@@ -69,7 +69,7 @@ namespace Draverio.Core.CodeSys.CFCs.Cmds
                             // ライン外しコマンドを追加
                             var cmd = new CfcCmdRemoveRoute(
                                  this.parent ,
-                                 arg ,
+                                 (PouCfcArgument)arg ,
                                  target.Target );
                             cmds.Items.Add( cmd );
                         }
@@ -80,7 +80,7 @@ namespace Draverio.Core.CodeSys.CFCs.Cmds
                         var cmd = new CfcCmdRemoveRoute(
                              this.parent ,
                              arg.Route.Source as PouCfcArgument ,
-                             arg );
+                             (PouCfcArgument)arg );
                         cmds.Items.Add( cmd );
                     }
                 }

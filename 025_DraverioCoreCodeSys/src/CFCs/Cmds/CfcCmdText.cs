@@ -112,7 +112,7 @@ namespace Draverio.Core.CodeSys.CFCs.Cmds
         /// <returns>検出結果</returns>
         public Pou FindPou( string name )
         {
-            return ( this.parent == null ) ? null : this.parent.FindPou( name );
+            return ( this.parent == null ) ? null : (Pou)this.parent.FindPou( name );
         }
 
         /// <summary>
