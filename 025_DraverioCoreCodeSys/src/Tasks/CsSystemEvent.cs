@@ -12,12 +12,6 @@ namespace Draverio.Core.CodeSys.Tasks
         private ICsSystemEventInfo info;
         private string calledfunction;
 
-        public CsSystemEvent()
-        {
-            info = new CsSystemEventInfo();
-            calledfunction = string.Empty;
-        }
-
         public ICsSystemEventInfo Info
         {
             get { return info; }
