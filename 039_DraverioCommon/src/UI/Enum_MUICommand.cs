@@ -1936,5 +1936,24 @@ namespace Draverio.Common.UI
         Add_Block = CodeSysV3_InsertCalculateBlock, Add_BlockWithEN = CodeSysV3_InsertFunctionBlockWithEN,
         Insert_SfcStepInitial = CodeSysV3_SfcInitStep, Insert_SfcBranch = CodeSysV3_SfcInsertBranch, Insert_SfcBranchAfter = CodeSysV3_SfcInsertBranchAfter,
         Insert_SfcMacro = CodeSysV3_SfcInsertMacro, Insert_SfcMacroAfter = CodeSysV3_SfcInsertMacroAfter,
+
+        // 停靠区命令在 Draverio.Dock（MDockPanel、MDockAdor）中的名字，与 Dock_* 同值
+
+        DOCKCOMP_FLOAT = Dock_Float,
+
+        DOCKCOMP_DOCK = Dock_Pinned,
+
+        DOCKCOMP_AUTOHIDE = Dock_AutoHide,
+
+        DOCKCOMP_HIDE = Dock_Hide,
+
+        MDock_BreakOut = Dock_Float,
+
+        MDock_Pinner = Dock_Pinned,
+
+        MDock_AutoHide = Dock_AutoHide,
+
+        MDock_Close = Dock_Hide,
+
     }
 }
