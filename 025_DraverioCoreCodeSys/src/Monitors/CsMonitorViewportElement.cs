@@ -1,5 +1,5 @@
 using System.Linq;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Mains.Monitor;
 using Draverio.Common.Programs.CodeSys.Memories;
 using Draverio.Common.Programs.CodeSys.Monitors;
@@ -101,7 +101,7 @@ namespace Draverio.Core.CodeSys.Monitors
 
             // If no matching data type exists, FirstOrDefault leaves dataT null and that null is
             // passed on to the store.
-            store = vs.GetStore( baset , index , null , 0 , dataT , access , accesssize );
+            store = vs.GetStore( baset , index , null , 0 , dataT , access , accesssize , false );
             tick = 0;
             
         }

@@ -30,5 +30,14 @@ namespace Draverio.Common.Programs.CodeSys
         Class,
         /// <summary>グローバル</summary>
         Global,
+        /// <summary>インターフェース</summary>
+        Interface,
+        None,
+        ProgNorm,
+        Type,
+        Enum,
+        // Names 025 (CodeSys POU model) uses
+        PROGRAM = Program, FUNC = Function, FB = FunctionBlock, FUNC_BLOCK = FunctionBlock, Function_Block = FunctionBlock,
+        GlobalVariable = Global, GlobalVariables = Global,
     }
 }
