@@ -5,5 +5,7 @@ public enum
 {
     IN = 0,
     OUT,
-    INOUT
+    INOUT,
+    // Names 008 (HSCS, ATCH) uses: an argument that is only read
+    Get = IN, ReadOnly = IN,
 }

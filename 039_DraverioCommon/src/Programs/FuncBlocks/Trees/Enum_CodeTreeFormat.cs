@@ -140,4 +140,10 @@ public enum Enum_CodeTreeFormat
     OperAnd = And, OperOr = Or, OperXor = Xor, OperNot = Not,
     OperEq = Equal, OperNotEq = NotEqual, OperGr = More, OperLs = Less, OperNotGr = LessEqual, OperNotLe = MoreEqual,
     OperAssign = ASSIGN, OperAssignOut = ASSIGN_OUT,
+    // Names the 008 C-code readers (FOLLOW, EPLSR) use
+    STAR = Star, STMT = Divider,
+    /// <summary>
+    /// The DWORD type keyword of a table entry, and the BLMV/LMV macro that opens its value
+    /// </summary>
+    Type_DWord_03 = Pou + 1, BLMV_LMV,
 }

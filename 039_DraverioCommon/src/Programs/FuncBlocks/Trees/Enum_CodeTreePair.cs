@@ -47,4 +47,6 @@ public enum Enum_CodeTreePair
     VarLocal = VAR_ZONE, VarIn = VAR_INPUT_ZONE, VarOut = VAR_OUTPUT_ZONE, VarInOut = VAR_IN_OUT_ZONE,
     VarGlobal = VAR_GLOBAL_ZONE, VarTemp = VAR_TEMP_ZONE, VarExternal = VAR_EXTERNAL_ZONE, VarConfig = VAR_CONFIG_ZONE,
     PouFunction = FUNCTION_ZONE, PouFunctionBlock = FUNCTION_BLOCK_ZONE, TypeClass = CLASS_ZONE, TypePou = TYPE_ZONE,
+    // Names the 008 C-code readers (FOLLOW, EPLSR) use
+    ROUND = Round, SQUARE = Rect, BRACE = Flower, Bracket_LeftSquare = Rect, Bracket_LeftBrace = Flower,
 }
