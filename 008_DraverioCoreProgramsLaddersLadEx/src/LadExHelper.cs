@@ -8,7 +8,7 @@ namespace Draverio.Core.Programs.Ladders.LadExs
     /// <summary>
     /// 梯形图扩展协助类。
     /// </summary>
-    public static class LadExHelper
+    public static partial class LadExHelper
     {
         #region ILadEx 扩展方法
 

@@ -302,21 +302,8 @@ namespace Draverio.Core.Programs.Ladders.LadExs.TECAMs
             return ret;
         }
         public void Load(ILadEx that) { Load(that as TECAMDataSet); }
-        public void Save(XElement xe)
-        {
-            using (var ms = new MemoryStream())
-            {
-                using (var bw = new BinaryWriter(ms)) Save(bw);
-                xe.SetAttributeValue("Type", E);
-                xe.SetAttributeValue("Data", Convert.ToBase64String(ms.ToArray()));
-            }
-        }
-        public void Load(XElement xe)
-        {
-            var data = (string)xe.Attribute("Data");
-            if (data == null || (string)xe.Attribute("Type") != E.ToString()) return;
-            using (var br = new BinaryReader(new MemoryStream(Convert.FromBase64String(data)))) Load(br);
-        }
+        public void Save(XElement xe) { xe.SetAttributeValue("Type", E); this.SaveBinary(xe); }
+        public void Load(XElement xe) { if ((string)xe.Attribute("Type") == E.ToString()) this.LoadBinary(xe); }
         public int SaveFile() { return -1; }
         public void LoadFile(int lpheader) { }
         public void Save(ICommProjectData data) { }
