@@ -261,5 +261,9 @@ namespace Draverio.Core.Programs.Ladders.LadExs.TECAMs
         /// 预留
         /// </summary>
         M13_M31_Reserved,
+        /// <summary>
+        /// 凸轮起始编号（读写）
+        /// </summary>
+        CAMStartNumber_RW,
     }
 }

@@ -2,6 +2,7 @@ using Draverio.Common.Comm.Datas;
 using Draverio.Common.IO;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Core.Programs.Ladders.LadExs.TECAMs.Curves;
+using Draverio.Core.Programs.Ladders.LadExs.TECAMs.Datas;
 using Draverio.Core.Programs.Ladders.LadExs.TECAMs.Flys;
 using Draverio.Core.Programs.Ladders.LadExs.TECAMs.Follows;
 using Draverio.Core.Programs.Ladders.LadExs.TECAMs.Frees;
@@ -20,7 +21,7 @@ namespace Draverio.Core.Programs.Ladders.LadExs.TECAMs
     /// index, key point count, X power, Y power, unit, X mov, X pls, Y mov (written by the mode),
     /// Y pls, Y limited velocity, then the key points (X, Y, line type, K, resolution).
     /// </summary>
-    public abstract class TECAMDataSet : ILadEx, INotifyPropertyChanged
+    public abstract class TECAMDataSet : ILadEx, ILadExReadable, INotifyPropertyChanged
     {
         public const int ParaHeadSize = 40;
         public const int KeyPointSize = 20;
@@ -287,6 +288,14 @@ namespace Draverio.Core.Programs.Ladders.LadExs.TECAMs
         }
         public virtual TECAMDataSet ReadData_KeyPoint_AfterDataProcessed(byte[] data, int bytecount) { return this; }
         #endregion
+
+        /// <summary>Reads back the parameter block and the data block of the unit this table belongs to.</summary>
+        public IEnumerable<ILadExRead> GetReads()
+        {
+            if (Parent == null) yield break;
+            yield return new TECAMDataSetRead(Parent, Enum_TECAMDataSetRead.Para);
+            yield return new TECAMDataSetRead(Parent, Enum_TECAMDataSetRead.Data);
+        }
 
         #region ILadEx
         public ILadUnit Parent { get; set; }
