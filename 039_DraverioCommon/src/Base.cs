@@ -65,7 +65,9 @@ namespace Draverio.Common
         EditingEnd,
         GotKeyboardFocus,
         LostKeyboardFocus,
-        TextChanged
+        TextChanged,
+        // The name 008 (EPLSRParams) uses when it rewrites a function's code
+        CodeChanged = TextChanged,
     }
     public enum Enum_ILadEvent
     {

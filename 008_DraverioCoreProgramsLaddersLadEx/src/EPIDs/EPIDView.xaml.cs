@@ -181,7 +181,7 @@ namespace Draverio.Core.Programs.Ladders.LadExs.EPIDs
             UI_Tree.IsFreeze = false;
             // After a rebuild the selection always returns to Home, so the page the user was on is
             // lost when a loop is added or removed.
-            UI_Tree.SelectedItem = page0;
+            UI_Tree.SelectedItem = core0;
         }
 
         /// <summary>
@@ -341,7 +341,7 @@ namespace Draverio.Core.Programs.Ladders.LadExs.EPIDs
             // At the first node, GetPrevious gives null and the selection stays put.
             cr = cr.GetPrevious();
             if (cr == null) return;
-            UI_Tree.SelectedItem = cr.Data;
+            UI_Tree.SelectedItem = cr;
         }
 
         /// <summary>
@@ -355,11 +355,19 @@ namespace Draverio.Core.Programs.Ladders.LadExs.EPIDs
             // At the last node, GetNext gives null and the selection stays put.
             cr = cr.GetNext();
             if (cr == null) return;
-            UI_Tree.SelectedItem = cr.Data;
+            UI_Tree.SelectedItem = cr;
         }
         /// <summary>
         /// サブ作成ボタン押下
         /// </summary>
+        /// <summary>
+        /// The page follows the node selected in the tree.
+        /// </summary>
+        private void UI_Tree_Changed(object sender, MTreeViewEventArgs e)
+        {
+            Page = UI_Tree.SelectedItem?.Data as EPIDPage;
+        }
+
         private void BN_CreateSub_Click(object sender, RoutedEventArgs e)
         {
             CreateSub?.Invoke(this, e);

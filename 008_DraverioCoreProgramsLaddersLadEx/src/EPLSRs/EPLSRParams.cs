@@ -23,6 +23,11 @@ namespace Draverio.Core.Programs.Ladders.LadExs.EPLSRs
     {
         public static ILadValType ValType_Address;
 
+        /// <summary>
+        /// The attribute that marks the parameter function in the code.
+        /// </summary>
+        protected virtual string AttrName { get { return "EPLSRParams"; } }
+
         public EPLSRParams(ILadUnit _parent)
         {
             // 注册元件类型。
@@ -340,7 +345,7 @@ namespace Draverio.Core.Programs.Ladders.LadExs.EPLSRs
             var newcode = new StringBuilder();
             // Slot layout: in[i*3] is the acceleration time, in[i*3+1] the frequency and in[i*3+2]
             // the pulse count of phase i. Load(ILadUnit) decodes the same layout.
-            newcode.Append(string.Format("[EPLSRParams]\nvoid {0}(DWORD in)\n", func.Name));
+            newcode.Append(string.Format("[{1}]\nvoid {0}(DWORD in)\n", func.Name, AttrName));
             newcode.Append("{\n");
             for (int i = 0; i < items.Count; i++)
             {

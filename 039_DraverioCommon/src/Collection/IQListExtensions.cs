@@ -109,6 +109,15 @@ namespace Draverio.Common.Collection
             }
         }
 
+        /// <summary>
+        /// Lets foreach walk an IQList in index order.
+        /// </summary>
+        public static IEnumerator<T> GetEnumerator<T>(this IQList<T> list)
+        {
+            for (int i = 0; i < list.Count; i++)
+                yield return list[i];
+        }
+
         public static void Dispose<T>(this IQList<T> objects)
             where T : IDisposable
         {

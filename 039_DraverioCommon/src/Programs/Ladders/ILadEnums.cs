@@ -555,6 +555,7 @@ namespace Draverio.Common.Programs.Ladders
         Editable = 1,
         Monitor = 2,
         Normal = Editable,
+        Edit = Editable,
     }
 
     public enum Enum_LadEADirection
