@@ -21,6 +21,11 @@ namespace Draverio.Core.Programs.Ladders.LadExs
         /// </summary>
         /// <param name="_name">名称。</param>
         /// <param name="_data">菜单对应的数据。</param>
+        /// <summary>
+        /// 初始化不带数据的梯形图树形菜单。
+        /// </summary>
+        public LadExTree(string _name) : this(_name, null) { }
+
         public LadExTree(string _name, object _data)
         {
             name = _name;

@@ -26,7 +26,7 @@ namespace Draverio.Core.Programs.Ladders.LadExs.DVITs
 		{
 			get
 			{
-				return e != Enum_DVITEnableSignal.NONE;
+				return e != Enum_DVITEnableSignal.AlwaysOn;
 			}
 		}
 		public string SignalBase

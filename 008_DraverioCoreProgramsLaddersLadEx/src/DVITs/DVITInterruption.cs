@@ -139,7 +139,7 @@ namespace Draverio.Core.Programs.Ladders.LadExs.DVITs
 			// sources.
 			if ( dev.Cpu.Tranditional && !dev.Cpu.OnlineDownloadInTranditional )
 			{
-				if ( this.E >= Enum_DVITInterruption.K1 && this.E <= Enum_DVITInterruption.K24 )
+				if ( this.E >= Enum_DVITInterruption.K1_X0FallingEdge && this.E <= Enum_DVITInterruption.K24_X7FallingEdge )
 				{
 					return false;
 				}

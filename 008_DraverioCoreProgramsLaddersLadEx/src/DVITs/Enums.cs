@@ -202,6 +202,16 @@ namespace Draverio.Core.Programs.Ladders.LadExs.DVITs
         /// </summary>
         K26_M_Edge_Old = 1026,
         #endregion
+        #region 输入断开（K1 与 X0..X7 断开）
+        /// <summary>
+        /// X0 断开
+        /// </summary>
+        K1_X0Off = 1100,
+        /// <summary>
+        /// X7 断开
+        /// </summary>
+        K1_X7Off = 1107,
+        #endregion
     }
     /// <summary>
     /// 输入中断

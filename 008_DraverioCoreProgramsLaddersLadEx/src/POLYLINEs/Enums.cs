@@ -13,6 +13,7 @@ namespace Draverio.Core.Programs.Ladders.LadExs.POLYLINEs
         /// 顺时针
         /// </summary>
         Clockwise = 1,
+        Counterclockwise = Co_Clockwise,
     }
     /// <summary>
     /// 二点式正反圆弧和中心圆弧的校准方式

@@ -23,9 +23,9 @@ namespace Draverio.Core.Programs.Ladders.LadExs.TBLs
         {
             switch (e)
             {
-                case Enum_TBLWaitEvent.Wait: return Common.Properties.Resources.TBL_WaitSignal;
-                case Enum_TBLWaitEvent.ATC: return Common.Properties.Resources.TBL_ATCTime;
-                case Enum_TBLWaitEvent.Finish: return Common.Properties.Resources.TBL_PulseFinish;
+                case Enum_TBLWaitEvent.Wait: return Common.Properties.Resources.MC_TBL_WaitSignal;
+                case Enum_TBLWaitEvent.ATC: return Common.Properties.Resources.MC_TBL_ATCTime;
+                case Enum_TBLWaitEvent.Finish: return Common.Properties.Resources.MC_TBL_PulseFinish;
                 default: return e.ToString();
             }
         }

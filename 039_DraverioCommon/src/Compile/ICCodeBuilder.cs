@@ -193,5 +193,7 @@ namespace Draverio.Common.Compile
         Write,
         ReadToFloatBuffer,
         WriteFromFloatBuffer,
+        // The name 008 (CCaller) uses for a write
+        Assign = Write,
     }
 }

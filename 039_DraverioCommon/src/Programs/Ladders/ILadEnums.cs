@@ -988,6 +988,8 @@ namespace Draverio.Common.Programs.Ladders
         ConvertBy,
         ConvertTo,
         ConvertToBy,
+        // The name 008 (HSCS) uses
+        String = ShowAsString,
     }
 
     /// <summary>

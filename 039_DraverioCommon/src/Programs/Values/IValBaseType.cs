@@ -16,6 +16,8 @@ namespace Draverio.Common.Programs.Values
 		EM=31, DM=32, ARG=33,
 		W = 34,
 		X2 = 35,
+		// The name 008 (FOLLOW) uses for the D store
+		DSTORE = D,
 	}
   ///<summary> 信号のデータの種類を列挙します。 </summary>
 	public enum Enum_IValDataType

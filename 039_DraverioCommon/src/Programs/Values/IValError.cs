@@ -18,7 +18,9 @@ namespace Draverio.Common.Programs.Values
 		ArrayCannotBeConst,
 		MustBeCounter, MustBeCounterWord, MustBeCounterDword,
 		MustBeTimer, MustBeTimer100ms, MustBeTimer10ms, MustBeTimer1ms,
-    ST_AlreadyLabel
+    ST_AlreadyLabel,
+		// The name 008 (ZRNR) uses
+		SameInput = ZRNR_SameInput,
 	}
 	public interface IValError
 	{
