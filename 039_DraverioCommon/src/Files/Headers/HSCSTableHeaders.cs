@@ -8,6 +8,10 @@ namespace Draverio.Common.Files
         public int dwNetworkID;
         public ushort wX;
         public ushort wY;
+        /// <summary>
+        /// The item headers of the table, one pointer each (the rest of the section).
+        /// </summary>
+        public int[] lpItems = new int[0];
 
         public override FileHeaderTypes HeaderType => FileHeaderTypes.HSCSTable;
         public override IFileHeader Create() { return new HSCSTableHeader(); }
@@ -19,6 +23,7 @@ namespace Draverio.Common.Files
             fields.Int(ref dwNetworkID);
             fields.UShort(ref wX);
             fields.UShort(ref wY);
+            fields.Ints(ref lpItems);
         }
     }
 }
