@@ -30,7 +30,7 @@ namespace Draverio.Core.Programs.Ladders.LadExs.TECAMs
         }
 
         public IList<TECAMItem> Items { get { return items; } }
-        public TECAMItem this[Enum_TECAMItem e] { get { return items.FirstOrDefault(i => i.E == e); } }
+        public TECAMItem this[Enum_TECAMItem e] { get { return items?.FirstOrDefault(i => i.E == e); } }
 
         /// <summary>First D register of the data block, and first M bit of the status block.</summary>
         public int DataParamsAddr { get { return dataparamsaddr; } set { dataparamsaddr = value; IvProp(nameof(DataParamsAddr)); IvItems("Address"); } }

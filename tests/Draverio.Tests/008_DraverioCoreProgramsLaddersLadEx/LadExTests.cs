@@ -1,0 +1,189 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Xml.Linq;
+using Draverio.Common.Compile;
+using Draverio.Common.Programs.Ladders;
+using Draverio.Core.Programs.Ladders.LadExs;
+using Draverio.Core.Programs.Ladders.LadExs.EPIDs;
+using Draverio.Core.Programs.Ladders.LadExs.TECAMs;
+using Draverio.Core.Programs.Ladders.LadExs.TECAMs.Curves;
+using Draverio.Core.Programs.Ladders.LadExs.TECAMs.Follows;
+using Draverio.Core.Programs.Ladders.LadExs.TECAMs.Frees;
+using Draverio.Core.Programs.Ladders.LadExs.ZRNRs;
+using Xunit;
+
+namespace Draverio.Tests.LadEx
+{
+    /// <summary>
+    /// Answers an interface's calls through a handler, so CCaller can be given a code builder and
+    /// ladder values without the program's compiler.
+    /// </summary>
+    public class Fake<T> : DispatchProxy where T : class
+    {
+        private Func<MethodInfo, object[], object> handler;
+        protected override object Invoke(MethodInfo method, object[] args) { return handler(method, args); }
+        public static T Of(Func<MethodInfo, object[], object> handler)
+        {
+            var proxy = Create<T, Fake<T>>();
+            ((Fake<T>)(object)proxy).handler = handler;
+            return proxy;
+        }
+    }
+
+    public class LadExTests
+    {
+        private static byte[] SaveBinary(ILadEx ex)
+        {
+            using (var ms = new MemoryStream())
+            {
+                using (var bw = new BinaryWriter(ms)) ex.Save(bw);
+                return ms.ToArray();
+            }
+        }
+
+        private static void LoadBinary(ILadEx ex, byte[] data)
+        {
+            using (var br = new BinaryReader(new MemoryStream(data))) ex.Load(br);
+        }
+
+        [Fact]
+        public void CCallerWritesTheEnableThenEachArgumentInTheBuildsForm()
+        {
+            foreach (bool simu in new[] { true, false })
+            {
+                var text = new StringBuilder();
+                var cb = Fake<ICCodeBuilder>.Of((m, a) =>
+                {
+                    if (m.Name == "get_IsSimu") return simu;
+                    if (m.Name == "Write" || m.Name == "WriteLine")
+                    {
+                        if (a.Length == 2) text.Append(string.Format((string)a[0], (object[])a[1]));
+                        else if (a.Length == 1) text.Append((string)a[0]);
+                        if (m.Name == "WriteLine") text.Append('\n');
+                    }
+                    return null;
+                });
+                var para = Fake<ILadUnitCPara>.Of((m, a) => null);
+                var arg = Fake<ILadArgVal>.Of((m, a) => m.Name == "ToCCallerPara" ? para : null);
+                var vals = new[] { "D10", "D20" }.Select(name => Fake<ILadVal>.Of((m, a) =>
+                    m.Name == "ToCSimuRead" && a.Length == 1 ? "s" + name : m.Name == "ToCFinalRead" && a.Length == 1 ? "f" + name : null)).ToList();
+
+                using (var caller = new CCaller())
+                    caller.Call(cb, "_CI_EPID", "M0", new List<ILadArgVal> { arg, arg }, vals);
+
+                string p = simu ? "s" : "f";
+                Assert.Equal($"_CI_EPID(M0,{p}D10,{p}D20);\n", text.ToString());
+            }
+        }
+
+        [Fact]
+        public void ModelsKeepTheirValuesThroughSaveAndLoad()
+        {
+            // A cam table (free curve), through the binary stream and through its XML node.
+            var free = new FreeParams { XRMov = 20, YRPls = 4000, CurveType = Enum_LineType.Sin };
+            free.AddRight(free.KeyPoints[0]);
+            free.KeyPoints[1].Y = 300;
+            foreach (Func<FreeParams, FreeParams> roundtrip in new Func<FreeParams, FreeParams>[] {
+                f => { var g = new FreeParams(); LoadBinary(g, SaveBinary(f)); return g; },
+                f => { var xe = new XElement("Ex"); f.Save(xe); var g = new FreeParams(); g.Load(xe); return g; } })
+            {
+                var copy = roundtrip(free);
+                Assert.Equal(20, copy.XRMov);
+                Assert.Equal(4000, copy.YRPls);
+                Assert.Equal(Enum_LineType.Sin, copy.CurveType);
+                Assert.Equal(free.KeyPoints.Select(k => (k.ID, k.X, k.Y)), copy.KeyPoints.Select(k => (k.ID, k.X, k.Y)));
+            }
+
+            // PID loops.
+            var epid = new EPID(null);
+            var loop = new EPIDItem(epid) { LoopIndex = 3, Name = "Loop 3", TS = 250, KB = 1.5f, TD = 0.25f, NSP = 7 };
+            loop.Direct = loop.DirectionList[1];
+            loop.PIDMode = loop.PIDModeList[2];
+            epid.Items.Add(loop);
+            var epid2 = new EPID(null);
+            LoadBinary(epid2, SaveBinary(epid));
+            var back = Assert.Single(epid2.Items);
+            Assert.Equal((3, "Loop 3", 250, 1.5f, 0.25f, 7), (back.LoopIndex, back.Name, back.TS, back.KB, back.TD, back.NSP));
+            Assert.Equal(Enum_EPIDDirection.Positive, back.Direct.E);
+            Assert.Equal(Enum_EPIDMode.Suitilize, back.PIDMode.E);
+
+            // Homing settings.
+            var zrnr = new ZRNR(null) { BackVelocity = 5000, UseZeroSignal = true };
+            zrnr.Direction = zrnr.DirectionList[1];
+            var zrnr2 = new ZRNR(null);
+            LoadBinary(zrnr2, SaveBinary(zrnr));
+            Assert.Equal((5000, true, Enum_ZRNRDirection.Negative), (zrnr2.BackVelocity, zrnr2.UseZeroSignal, zrnr2.Direction.E));
+        }
+
+        [Fact]
+        public void EPIDReadTakesBackTheBlockEPIDWriteSends()
+        {
+            var loop = new EPIDItem(new EPID(null)) { TS = 500, KB = 2.5f, TI = 12f, V0 = -3f, CalcVolume = 42, SelfSt = 9, SeOutAdj = 0.125f };
+            loop.Direct = loop.DirectionList[1];
+            loop.CtrlMode = loop.CtrlModeList[2];
+            loop.CalcMode = loop.CalcModeList[1];
+
+            var other = new EPIDItem(new EPID(null));
+            var read = new EPIDRead(other);
+            Array.Copy(new EPIDWrite(loop).Data, read.Data, read.Data.Length);
+            read.Read();
+
+            Assert.Equal((500, 2.5f, 12f, -3f, 42, 9, 0.125f), (other.TS, other.KB, other.TI, other.V0, other.CalcVolume, other.SelfSt, other.SeOutAdj));
+            Assert.Equal((Enum_EPIDDirection.Positive, Enum_EPIDControlMode.P, Enum_EPIDCalcMode.IncreasePID), (other.Direct.E, other.CtrlMode.E, other.CalcMode.E));
+        }
+
+        [Fact]
+        public void FollowCurveRunsTheStrokeAndComesBackToZero()
+        {
+            var follow = new FollowParams();
+            var kps = follow.GetKeyPoints();
+
+            Assert.Equal(new[] {
+                Enum_KeyPoint.Start, Enum_KeyPoint.Follow_InitialWait, Enum_KeyPoint.Follow_Accelerate, Enum_KeyPoint.Follow_Synchorous,
+                Enum_KeyPoint.Follow_Decelerate, Enum_KeyPoint.Follow_PositiveToNegative, Enum_KeyPoint.Follow_Return, Enum_KeyPoint.Follow_Return,
+                Enum_KeyPoint.Follow_NegativeToPositive }, kps.Select(k => k.E));
+            // X only grows, the synchronous part runs at the line ratio, and the stroke ends where it began.
+            Assert.True(kps.Zip(kps.Skip(1), (a, b) => b.X >= a.X).All(x => x));
+            Assert.Equal(follow.XYRate, kps[3].K);
+            Assert.Equal(follow.Xmm2pls(follow.XTotalLen), kps.Last().X);
+            Assert.Equal(0, kps.Last().Y);
+            // Each drawn segment ends on its key point.
+            var mids = follow.GetMidPoints(kps[1], kps[2]);
+            Assert.Equal((kps[2].X, kps[2].Y), (mids.Last().X, mids.Last().Y));
+        }
+
+        [Fact]
+        public void FreeTableKeepsItsEndsAndInsertsHalfway()
+        {
+            var free = new FreeParams();
+            free.AddLeft(free.KeyPoints[0]);
+            free.Remove(free.KeyPoints[0]);
+            free.Remove(free.KeyPoints[1]);
+            Assert.Equal(2, free.KeyPoints.Count);
+
+            free.AddRight(free.KeyPoints[0]);
+            Assert.Equal(new[] { 0, 1, 2 }, free.KeyPoints.Select(k => k.ID));
+            Assert.Equal(500, free.KeyPoints[1].X);
+            free.Remove(free.KeyPoints[1]);
+            Assert.Equal(new[] { 0.0, 1000.0 }, free.KeyPoints.Select(k => k.X));
+        }
+
+        [Fact]
+        public void ParameterBlockComesBackFromThePlcsWordOrder()
+        {
+            var sent = new FreeParams { XRMov = 12.5, XRPls = 2000, YRPls = 3000, XPower = 2, Unit = 1 };
+            var data = new byte[TECAMDataSet.ParaHeadSize + sent.GetKeyPoints().Count * TECAMDataSet.KeyPointSize];
+            Assert.Equal(data.Length, sent.WritePara_KeyPoint(data, sent.GetKeyPoints()));
+            TECAMDataSet.SwapWordBytes(data, data.Length);
+
+            var got = TECAMDataSet.Create(Enum_TECAMDataSet.Free);
+            got.ReadPara_KeyPoint(data, data.Length);
+            Assert.IsType<FreeParams>(got);
+            Assert.Equal((12.5, 2000, 3000, 2.0, 1), (got.XRMov, got.XRPls, got.YRPls, got.XPower, got.Unit));
+        }
+    }
+}
