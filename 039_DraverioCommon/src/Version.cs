@@ -12,6 +12,7 @@ namespace Draverio.Common
         public int Ver_Main { get; set; }
         public int Ver_Sub { get; set; }
         public int Ver_Modify { get; set; }
+        public int Ver_Temporary { get; set; }
 
         public Version()
         {

@@ -1425,6 +1425,15 @@ namespace Draverio.Comm.Datas {
         /// <summary>
         /// 寫入
         /// </summary>
+        /// <param name="s">無符號短整數</param>
+        public void WriteUShort(ushort s)
+        {
+            this.WriteShort((short)s);
+        }
+
+        /// <summary>
+        /// 寫入
+        /// </summary>
         /// <param name="i">整數</param>
         public void WriteInt(int i)
         {

@@ -3,7 +3,6 @@ using Draverio.Common.Comm;
 using Draverio.Common.Comm.Catchs;
 using Draverio.Common.Comm.Nets;
 using Draverio.Common.Params;
-using Draverio.Common.Params.Enums;
 using System.ComponentModel;
 using System.Net;
 using System.Xml.Linq;

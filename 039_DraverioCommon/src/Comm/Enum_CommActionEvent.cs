@@ -52,5 +52,21 @@ namespace Draverio.Common.Comm
         /// Enum_CommError:エラーコード。
         /// </summary>
         Failed,
+        SendBefore = SendBegin,
+        SendAfter = SendSuccess,
+        SendRetryFail = SendFailed,
+        RecvBefore = ReceiveBegin,
+        RecvAfter = ReceiveSuccess,
+        RetryFail = ReceiveFailed,
+        ActionSuc = Success,
+        ReTryTimeOut = Failed,
+        /// <summary>
+        /// One send done, before its reply is read.
+        /// </summary>
+        OneAction,
+        /// <summary>
+        /// The action is over (after ActionSuc).
+        /// </summary>
+        ActionEnd,
     }
 }

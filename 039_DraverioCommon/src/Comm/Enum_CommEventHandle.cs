@@ -13,5 +13,9 @@ namespace Draverio.Common.Comm
         Skip, // 飛ばす
         SkipAll, // 全て飛ばす
         ForceRetry, // 無理に再送する
+        Wait = Pause,
+        NextRetry = Skip,
+        Cancel = SkipAll,
+        ForceNextRetry = ForceRetry,
     } // Enum_CommEventHandle
 }

@@ -14,5 +14,13 @@ namespace Draverio.Common.Comm
         Net, // イーサネット通訊
         Simulate, // 時間試験
         Superior, // 上位リンク通訊
+        TcpIp = Net,
+        SerialToIAP = UsbSerial, // through a USB serial converter
+        USBToIAP = Usb,
+        SerialToCan = Superior + 1,
+        /// <summary>
+        /// Every way at once (CommSystem.UIApply sets up all cores).
+        /// </summary>
+        All,
     }
 }

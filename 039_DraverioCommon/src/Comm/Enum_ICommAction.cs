@@ -9,5 +9,8 @@ namespace Draverio.Common.Comm
         Async,
         AsyncImme,
         Sync,
+        Normal = Async,
+        Send = Async,
+        Syn = Sync,
     }
 }

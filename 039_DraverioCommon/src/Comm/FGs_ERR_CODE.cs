@@ -43,5 +43,29 @@ namespace Draverio.Common.Comm
         /// The controller is busy.
         /// </summary>
         COMCODE_BUSY = 0x71,                    /* PLC 设备处于忙状态 */
+        FGs_NO_ERR = FGs_CARRY_OK,
+        FGs_RFCS_ERR = FGs_CRC_ERR,
+        /// <summary>
+        /// Result byte of an F0F1F2 reply. The controller's numbers are not in this code: these
+        /// are this program's, and a controller must use the same ones.
+        /// </summary>
+        RC_OK = 0x00,
+        RC_ERR_TIMEOUT = 0x01,
+        RC_ERR_INVALID_CODE = 0x02,
+        RC_ERR_LOST_CODE = 0x03,
+        RC_ERR_INVALID_COUNT = 0x04,
+        RC_ERR_INVALID_SUM = 0x05,
+        RC_ERR_INVALID_ADDR = 0x06,
+        RC_ERR_INVALID_CMD = 0x07,
+        RC_ERR_WORKING = 0x08,
+        RC_ERR_ARGCNT = 0x09,
+        RC_ERR_LOST_CNT = 0x0A,
+        RC_ERR_INVALID_STRIDE = 0x0B,
+        RC_ERR_INVALID_PARA = 0x0C,
+        RC_ERR_INVALID_ARRAYSIZE = 0x0D,
+        RC_ERR_INVALID_ARRAYDIM = 0x0E,
+        RC_ERR_OUT_OF_REMAIN_PROG = 0x0F,
+        RC_ERR_OUT_OF_MEM = 0x10,
+        RC_ERR_OUT_OF_VAR = 0x11,
     }
 }

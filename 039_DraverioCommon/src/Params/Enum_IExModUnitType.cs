@@ -85,6 +85,19 @@ namespace Draverio.Common.Params
         /// <summary>
         /// 255 marks no module.
         /// </summary>
-        None = 255
+        None = 255,
+        Invalid = None,
+        /// <summary>
+        /// Function modules reported by their type code (0xB1 to 0xBF): the value is the code.
+        /// </summary>
+        普通传输单元 = 0xB1, ModBus主站_ModBus_TCP主站 = 0xB2, 通讯型专用连接单元 = 0xB3,
+        通用8通道K型热电偶输入模块 = 0xB4, 通用16路模拟量输入模块 = 0xB5, 通用16路PNPNPN输出 = 0xB6,
+        通用16路继电器输出 = 0xB7, 模拟量单元 = 0xB8, 功能单元 = 0xB9, Profibus主站 = 0xBA,
+        RFID单元 = 0xBB, DeviceNet主站 = 0xBC, CANOPEN单元 = 0xBD, 条码阅读器单元 = 0xBE, EIP = 0xBF,
+        /// <summary>
+        /// Plug-in modules reported by their type code (0xA1 to 0xAA): the value is 0x100 plus the code.
+        /// </summary>
+        Camera = 0x1A1, Reagent = 0x1A2, Temperature = 0x1A3, AD = 0x1A4, IOModule = 0x1A5,
+        DA = 0x1A6, ModBus = 0x1A7, TemperatueCamera = 0x1A8, RHTConducting = 0x1A9, RHTTemperature = 0x1AA
     }
 }

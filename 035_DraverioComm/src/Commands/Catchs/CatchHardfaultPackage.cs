@@ -29,7 +29,7 @@ namespace Draverio.Comm.Commands.Catchs
             // bytes before the record count.
             var ms = new MemoryStream(data);
             var br = new BinaryReader(ms);
-            var d = Draverio.Core.Programs.Devices.Device.Get(this.DeviceIdenCode);
+            var d = Draverio.Common.App.MC.GetDeviceFromCode(this.DeviceIdenCode);
             // Read errors are swallowed, and Hardfaults keeps the records parsed before the
             // failure. Devices that are neither HPM nor XHSC give an empty list.
             try

@@ -2,7 +2,6 @@ using Draverio.Common.Comm;
 using Draverio.Common.Comm.Datas;
 using Draverio.Common.Programs;
 using Draverio.Common.Programs.Devices;
-using Draverio.Common.Projects;
 using System;
 
 namespace Draverio.Comm.Commands.Downloads

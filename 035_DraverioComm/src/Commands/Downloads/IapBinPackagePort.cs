@@ -1,7 +1,6 @@
 using Draverio.Common.Comm;
 using Draverio.Common.Comm.Datas;
 using Draverio.Common.Programs.Devices;
-using Draverio.Common.Projects;
 
 namespace Draverio.Comm.Commands.Downloads
 {

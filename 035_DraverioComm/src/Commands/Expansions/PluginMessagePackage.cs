@@ -1,8 +1,5 @@
 using Draverio.Common.Comm;
-using Draverio.Common.Extends;
 using Draverio.Common.Params;
-using Draverio.Common.Params.Extends;
-using Draverio.Common.Params.Parents;
 using System;
 
 namespace Draverio.Comm.Commands.Expansions

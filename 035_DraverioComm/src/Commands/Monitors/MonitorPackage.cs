@@ -7,7 +7,6 @@ using Draverio.Common.Comm.Commands;
 using Draverio.Common.Comm.Commands.Monitors;
 using Draverio.Common.Mains.Monitor;
 using Draverio.Common.Programs.Values;
-using Draverio.Common.Extensions;
 
 namespace Draverio.Comm.Commands.Monitors
 {

@@ -1,7 +1,6 @@
 using Draverio.Common;
 using Draverio.Common.Comm;
 using Draverio.Common.Comm.Commands.Monitors;
-using Draverio.Common.Extensions;
 using Draverio.Common.Mains.Monitor;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.Values;

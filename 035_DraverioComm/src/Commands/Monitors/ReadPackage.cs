@@ -1,6 +1,5 @@
 using Draverio.Common.Comm;
 using Draverio.Common.Comm.Commands.Monitors;
-using Draverio.Comm.Devices;
 using System;
 using System.Linq;
 

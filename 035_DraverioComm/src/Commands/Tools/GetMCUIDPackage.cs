@@ -1,4 +1,3 @@
-using Draverio.Common.Data;
 using System;
 
 namespace Draverio.Comm.Commands.Tools

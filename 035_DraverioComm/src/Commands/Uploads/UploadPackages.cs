@@ -1,7 +1,6 @@
 using Draverio.Common.Comm;
 using Draverio.Common.Comm.Datas;
 using Draverio.Common.Programs.Devices;
-using Draverio.Comm.Devices;
 using System;
 
 namespace Draverio.Comm.Commands.Uploads

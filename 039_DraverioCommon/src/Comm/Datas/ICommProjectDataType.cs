@@ -33,5 +33,12 @@ namespace Draverio.Common.Comm.Datas
         /// entry.
         /// </summary>
         All = 0x0d,
+        Binary = ExecutedBinary,
+        UserBinary = UserExecutedBinary,
+        PlsTable = Table,
+        PlsBlock = Block,
+        SDOModbus = SDO_Modbus,
+        BinaryReadFromFlash = All, // the combined image read back
+        IAP_BIN_STRM = 0x0e,
     }
 }

@@ -8,5 +8,6 @@ namespace Draverio.Common.Comm.Downloads
         None,
         Running,
         Error,
+        Finished,
     }
 }

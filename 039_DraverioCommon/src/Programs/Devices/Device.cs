@@ -7,6 +7,7 @@ namespace Draverio.Common.Programs.Devices
     using Mains.Monitor;
     using Params;
     using System;
+    using Version = Draverio.Common.Version;
     using System.Collections.Generic;
     using System.ComponentModel;
     using Values;
@@ -359,6 +360,8 @@ namespace Draverio.Common.Programs.Devices
         /// 总线模块
         /// </summary>
         PLC_Bus = 1 << 17,
+        GT2 = 1 << 14,
+        MT2 = 1 << 15,
     }
 
     /// <summary>

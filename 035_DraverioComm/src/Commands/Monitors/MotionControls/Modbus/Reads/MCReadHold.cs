@@ -1,9 +1,7 @@
 using Draverio.Common.Comm;
 using Draverio.Common.Comm.Datas;
 using Draverio.Common.Comm.Modbus;
-using Draverio.Common.Enums;
 using Draverio.Common.Params;
-using Draverio.Common.Regs;
 using System;
 
 namespace Draverio.Comm.Commands.Monitors.MotionControls.Modbus.Reads
