@@ -15,8 +15,8 @@ namespace Draverio.Comm.Commands
         private Enum_RunStatus  status;
         private int deviceidencode;
         private Enum_PlcComm    plccomm;
-        private Version appversion;
-        private Version iapversion;
+        private Version appversion = new Version();
+        private Version iapversion = new Version();
         private int     devversion;
         private byte[]  hashcode;
         private int fpgaversion;

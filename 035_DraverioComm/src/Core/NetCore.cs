@@ -36,7 +36,7 @@ namespace Draverio.Comm.Core
                 return null;
             try
             {
-                client = new TcpClient(ip.AddressFamily) { NoDelay = true, ReceiveTimeout = timeout, SendTimeout = timeout };
+                client = new TcpClient(ip.AddressFamily) { NoDelay = true, SendTimeout = timeout };
                 if (!client.ConnectAsync(ip, port).Wait(timeout) || !client.Connected)
                 {
                     Close();
@@ -81,12 +81,11 @@ namespace Draverio.Comm.Core
                 return new CommError(Enum_CommError.NotConnected);
             try
             {
+                // Waits by Poll rather than by a timed-out read, which may leave the socket unusable.
+                if (client.Available == 0 && !client.Client.Poll(timeout * 1000, SelectMode.SelectRead))
+                    return new CommError(Enum_CommError.Timeout);
                 nread = stream.Read(data, start, count);
                 return nread > 0 ? null : new CommError(Enum_CommError.NotConnected);
-            }
-            catch (IOException)
-            {
-                return new CommError(Enum_CommError.Timeout);
             }
             catch (Exception)
             {

@@ -1193,7 +1193,7 @@ namespace Draverio.Comm.Datas {
             if(e == Draverio.Common.Programs.Values.Enum_IValBaseType.K
             || e == Draverio.Common.Programs.Values.Enum_IValBaseType.H)
             {
-                if(v.Type.Dat.E == Draverio.Common.Programs.Values.Enum_IValDataType.Float)
+                if(v.Type.Dat.E == Draverio.Common.Programs.Values.Enum_IValDataType.FLOAT)
                 {
                     v.Text = "K" + Draverio.Common.Converters.Objects.QConverters.IFP.ToTarget(this.ReadInt()).ToString();
                 }
@@ -1206,7 +1206,7 @@ namespace Draverio.Comm.Datas {
             }
 
             Draverio.Common.Programs.Values.IValBaseType       ebase = Draverio.Common.App.VS.GetBase(e.ToString());
-            Draverio.Common.Programs.Values.IValAccessType    eaccs = Draverio.Common.App.VS.GetAccessType(Draverio.Common.Programs.Values.Enum_IValAccessType.Register);
+            Draverio.Common.Programs.Values.IValAccessType    eaccs = Draverio.Common.App.VS.GetAccessType(Draverio.Common.Programs.Values.Enum_IValAccessType.Normal);
             int index  = this.ReadInt();
             Draverio.Common.Programs.Values.IValStore store = Draverio.Common.App.VS.GetStore(ebase,index,null,0,v.Type.Dat,eaccs,0,false);
             // If no store is found for the index, v.Text keeps its previous value.
@@ -1597,7 +1597,7 @@ namespace Draverio.Comm.Datas {
             {
                 // Constants store the value itself, not an index, so ReadValue has to treat K and
                 // H bases accordingly.
-                if(vs.Dat.E == Draverio.Common.Programs.Values.Enum_IValDataType.Float)
+                if(vs.Dat.E == Draverio.Common.Programs.Values.Enum_IValDataType.FLOAT)
                 {
                     this.WriteInt(Draverio.Common.Converters.Objects.QConverters.IFP.ToSource(vs.GetFloat()));
                 }

@@ -20,16 +20,16 @@ namespace Draverio.Comm.Extensions
 			{
 				case Enum_IValBaseType.FastBit: return 0x00;
 				case Enum_IValBaseType.FastCoil: return 0x01;
-				case Enum_IValBaseType.FastInput: return 0x03;
-				case Enum_IValBaseType.FastOutput: return 0x02;
+				case Enum_IValBaseType.X: return 0x03;
+				case Enum_IValBaseType.Y: return 0x02;
 				case Enum_IValBaseType.FloatValueL: return 0x04;
 				case Enum_IValBaseType.FloatValueM: return 0x05;
-				case Enum_IValBaseType.MCoil: return 0x09;
+				case Enum_IValBaseType.M: return 0x09;
 				case Enum_IValBaseType.MWord: return 0x10;
-				case Enum_IValBaseType.LRRegisterW: return 0x08;
-				case Enum_IValBaseType.Timer: return 0x06;
-				case Enum_IValBaseType.Counter: return 0x07;
-				case Enum_IValBaseType.FastChar: return 0x11;
+				case Enum_IValBaseType.LW: return 0x08;
+				case Enum_IValBaseType.T: return 0x06;
+				case Enum_IValBaseType.C: return 0x07;
+				case Enum_IValBaseType.D: return 0x11;
 				case Enum_IValBaseType.FastShort: return 0x12;
 				case Enum_IValBaseType.SMCoil_Power: return 0x32;
 				case Enum_IValBaseType.MMCoil_Power: return 0x14;
@@ -52,16 +52,16 @@ namespace Draverio.Comm.Extensions
 			{
 				case Enum_IValBaseType.FastBit: return 0x20;
 				case Enum_IValBaseType.FastCoil: return 0x21;
-				case Enum_IValBaseType.FastInput: return 0x23;
-				case Enum_IValBaseType.FastOutput: return 0x22;
+				case Enum_IValBaseType.X: return 0x23;
+				case Enum_IValBaseType.Y: return 0x22;
 				case Enum_IValBaseType.FloatValueL: return 0x24;
 				case Enum_IValBaseType.FloatValueM: return 0x25;
-				case Enum_IValBaseType.MCoil: return 0x19;
+				case Enum_IValBaseType.M: return 0x19;
 				case Enum_IValBaseType.MWord: return 0x1A;
-				case Enum_IValBaseType.LRRegisterW: return 0x18;
-				case Enum_IValBaseType.Timer: return 0x16;
-				case Enum_IValBaseType.Counter: return 0x17;
-				case Enum_IValBaseType.FastChar: return 0x1B;
+				case Enum_IValBaseType.LW: return 0x18;
+				case Enum_IValBaseType.T: return 0x16;
+				case Enum_IValBaseType.C: return 0x17;
+				case Enum_IValBaseType.D: return 0x1B;
 				case Enum_IValBaseType.FastShort: return 0x1C;
 				default: return 0x00;
 			}
@@ -74,7 +74,7 @@ namespace Draverio.Comm.Extensions
 		public static byte GetPartCode(this IValBaseType bas)
 		{
 			// Only LRRegisterW has a part code; every other type gets 0x00.
-			if (bas.E == Enum_IValBaseType.LRRegisterW) return 0x48;
+			if (bas.E == Enum_IValBaseType.LW) return 0x48;
 			return 0x00;
 		}
 
@@ -92,8 +92,8 @@ namespace Draverio.Comm.Extensions
 		/// <returns>代码</returns>
 		public static byte GetHandleCode(this IValInfo v)
 		{
-			// FastChar at index 200 or above gets its own code instead of the FastChar code 0x11.
-			if (v.Bas.E == Enum_IValBaseType.FastChar && v.Idx >= 200) return 0x13; // 幽灵寄存器D200～D249
+			// D at index 200 or above gets its own code instead of the D code 0x11.
+			if (v.Bas.E == Enum_IValBaseType.D && v.Idx >= 200) return 0x13; // 幽灵寄存器D200～D249
 			return v.Bas.GetHandleCode();
 		}
 		/// <summary>

@@ -86,7 +86,6 @@ namespace Draverio.Common.Params
         /// 255 marks no module.
         /// </summary>
         None = 255,
-        Invalid = None,
         /// <summary>
         /// Function modules reported by their type code (0xB1 to 0xBF): the value is the code.
         /// </summary>

@@ -93,7 +93,7 @@ namespace Draverio.Comm.Commands.Expansions
         /// <returns>扩展功能模块类型</returns>
         protected Enum_IExModUnitType GetExModUnitTypeEnum(byte code)
         {
-            if (code == 0x00) return Enum_IExModUnitType.Invalid;
+            if (code == 0x00) return Enum_IExModUnitType.None;
             if (code == 0xB6) return Enum_IExModUnitType.通用16路PNPNPN输出;
             if (code == 0xBC) return Enum_IExModUnitType.DeviceNet主站;
             if (code == 0xBA) return Enum_IExModUnitType.Profibus主站;

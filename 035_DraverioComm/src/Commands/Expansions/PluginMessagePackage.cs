@@ -92,7 +92,7 @@ namespace Draverio.Comm.Commands.Expansions
         {
             switch (code)
             {
-                case 0x00: return Enum_IExModUnitType.Invalid;
+                case 0x00: return Enum_IExModUnitType.None;
                 case 0xA1: return Enum_IExModUnitType.Camera;
                 case 0xA2: return Enum_IExModUnitType.Reagent;
                 case 0xA3: return Enum_IExModUnitType.Temperature;

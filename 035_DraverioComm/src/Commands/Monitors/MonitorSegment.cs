@@ -50,11 +50,11 @@ namespace Draverio.Comm.Commands.Monitors
                     int nheadsize = IsMCWrite ? 0 : 4;
                     if (valuesegment is IMonitorImmeDataSegment)
                         return nheadsize + ((IMonitorImmeDataSegment)valuesegment).Data.Length;
-                    else if (bas.Bas.DefaultDataType.E == Enum_IValDataType.Bit)
+                    else if (bas.Bas.DefaultDataType.E == Enum_IValDataType.BOOL)
                         return nheadsize + ((valuesegment.Length - 1) >> 3) + 1;
                     else if (bas.Bas.E == Enum_IValBaseType.D && bas.Idx >= 200)
                         return nheadsize + valuesegment.Length * 4;
-                    else if (bas.Bas.DefaultDataType.E == Enum_IValDataType.Float)
+                    else if (bas.Bas.DefaultDataType.E == Enum_IValDataType.FLOAT)
                         return nheadsize + valuesegment.Length * 4;
                     else
                         return nheadsize + valuesegment.Length * 2;
@@ -72,11 +72,11 @@ namespace Draverio.Comm.Commands.Monitors
                     int nheadsize = IsMCRead ? 0 : 2;
                     if (valuesegment is IMonitorImmeDataSegment)
                         return nheadsize + ((IMonitorImmeDataSegment)valuesegment).Data.Length;
-                    else if (bas.Bas.DefaultDataType.E == Enum_IValDataType.Bit)
+                    else if (bas.Bas.DefaultDataType.E == Enum_IValDataType.BOOL)
                         return nheadsize + ((valuesegment.Length - 1) >> 3) + 1;
                     else if (bas.Bas.E == Enum_IValBaseType.D && bas.Idx >= 200)
                         return nheadsize + valuesegment.Length * 4;
-                    else if (bas.Bas.DefaultDataType.E == Enum_IValDataType.Float)
+                    else if (bas.Bas.DefaultDataType.E == Enum_IValDataType.FLOAT)
                         return nheadsize + valuesegment.Length * 4;
                     else
                         return nheadsize + valuesegment.Length * 2;
@@ -113,7 +113,7 @@ namespace Draverio.Comm.Commands.Monitors
 
                     nstart += _segment.Data.Length;
                 }
-                else if (bas.Bas.DefaultDataType.E == Enum_IValDataType.Bit)
+                else if (bas.Bas.DefaultDataType.E == Enum_IValDataType.BOOL)
                 {
                     byte btmp = 0, bget = 1;
                     IValInfo info_w = bas;
@@ -140,7 +140,7 @@ namespace Draverio.Comm.Commands.Monitors
                         data[nstart++] = btmp;
                 }
                 else if ((bas.Bas.E == Enum_IValBaseType.D && bas.Idx >= 200) ||
-                         bas.Bas.DefaultDataType.E == Enum_IValDataType.Float)
+                         bas.Bas.DefaultDataType.E == Enum_IValDataType.FLOAT)
                 {
                     IValInfo info_w = bas;
                     for (int i = 0; i < valuesegment.Length; ++i)
@@ -204,7 +204,7 @@ namespace Draverio.Comm.Commands.Monitors
 
                     nstart += _segment.Data.Length;
                 }
-                else if (bas.Bas.DefaultDataType.E == Enum_IValDataType.Bit)
+                else if (bas.Bas.DefaultDataType.E == Enum_IValDataType.BOOL)
                 {
                     byte btmp = data[nstart++], bget = 0x01;
                     for (int i = 0; i < valuesegment.Length; ++i)
@@ -225,7 +225,7 @@ namespace Draverio.Comm.Commands.Monitors
                     }
                 }
                 else if ((bas.Bas.E == Enum_IValBaseType.D && bas.Idx >= 200) ||
-                         bas.Bas.DefaultDataType.E == Enum_IValDataType.Float)
+                         bas.Bas.DefaultDataType.E == Enum_IValDataType.FLOAT)
                 {
                     for (int i = 0; i < valuesegment.Length; ++i)
                     {

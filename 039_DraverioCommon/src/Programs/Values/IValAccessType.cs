@@ -7,7 +7,6 @@ namespace Draverio.Common.Programs.Values
 	public enum Enum_IValAccessType
 	{
 		Normal = 0x00,
-		Register = Normal,
 		IsWordBit = 0x01, IsBitWord = 0x02, Const = 0x04,
 		Local = 0x08, Argument = 0x10, ArgumentBitWord = Argument | IsBitWord,
 		Part = 0x20,

@@ -14,10 +14,7 @@ namespace Draverio.Common.Programs.Values
 		LW=17, LD=18, LF=19, SM=20, SD=21, FD=22, FSD=23,
 		EX=24, EY=25, MD=26, GH=27, ER=28, EC=29, EP=30,
 		EM=31, DM=32, ARG=33,
-		// Names the monitor packages use (035): the same kinds as above, or new.
-		FastInput = X, FastOutput = Y, MCoil = M, Timer = T, Counter = C,
-		FastChar = D, // D200 and above are the ghost registers
-		LRRegisterW = LW,
+		// Kinds the monitor packages (035) have a code for.
 		FastBit = 34, FastCoil = 35, FloatValueL = 36, FloatValueM = 37, MWord = 38, FastShort = 39,
 		SMCoil_Power = 40, MMCoil_Power = 41, MMArray_Power = 42, OC_StringM = 43, SMArray_Power = 44
 	}
@@ -31,8 +28,7 @@ namespace Draverio.Common.Programs.Values
 		WORD=1, UWORD=2, DWORD=3, UDWORD=4, BCD=5, DBCD=6, FLOAT=7,
 		HEX=8, DHEX=9, STRING=10, REALTIME=11, WEEKTIME=12, CLOCKTIME=13,
 		CALENDAR=14, BYTE=15,
-		NULL,
-		Bit = BOOL, Float = FLOAT
+		NULL
 	}
 	/// <summary>
 	/// Describes one signal kind: the range of addresses it covers, its extended range and how its
