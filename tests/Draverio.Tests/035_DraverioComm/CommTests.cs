@@ -1,0 +1,136 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using Draverio.Comm;
+using Draverio.Comm.Commands;
+using Draverio.Comm.Commands.Monitors.MotionControls.Modbus.Reads;
+using Draverio.Comm.Core;
+using Draverio.Common.Comm;
+using Draverio.Common.Comm.Modbus;
+using Xunit;
+
+namespace Draverio.Tests.Comm
+{
+    public class CommTests
+    {
+        /// <summary>
+        /// A reply to the comm test: F0 F1 F2, length 47, result code, echoed handle code 0x01,
+        /// 38 payload bytes (status, application version 3.0.37, station 5 ...), CRC16.
+        /// </summary>
+        private static byte[] TestReply(FGs_ERR_CODE rc)
+        {
+            var frame = new byte[47];
+            frame[0] = 0xF0; frame[1] = 0xF1; frame[2] = 0xF2;
+            frame[3] = 47;
+            frame[5] = (byte)rc;
+            frame[6] = 0x01;
+            frame[8] = 3; frame[12] = 37; frame[14] = 5;
+            CRC16.WriteCRC(frame, 0, 45, frame, 45);
+            return frame;
+        }
+
+        [Fact]
+        public void F0F1F2FramesAreBuiltAndParsedWithTheirCrc()
+        {
+            var request = new byte[16];
+            new CommTestPackage().Write(request, 0, request.Length, out int nwrite);
+            Assert.Equal(new byte[] { 0xF0, 0xF1, 0xF2, 0x08, 0x00, 0x01, 0x1B, 0x84 }, request.Take(nwrite));
+
+            var test = new CommTestPackage();
+            var reply = TestReply(FGs_ERR_CODE.RC_OK);
+            Assert.Null(test.Read(reply, 0, reply.Length));
+            Assert.Equal(new Draverio.Common.Version(3, 0, 37), test.AppVersion);
+            Assert.Equal(5, test.Station);
+
+            // A frame not yet complete asks for more bytes rather than failing.
+            Assert.Equal(Enum_CommError.NotFinish, new CommTestPackage().Read(reply, 0, 20).E);
+
+            reply[10] ^= 0xFF;
+            Assert.Equal(Enum_CommError.CommUncorrect, new CommTestPackage().Read(reply, 0, reply.Length).E);
+
+            var busy = TestReply(FGs_ERR_CODE.RC_ERR_WORKING);
+            Assert.Equal(Enum_CommError.DevBusy, new CommTestPackage().Read(busy, 0, busy.Length).E);
+        }
+
+        [Fact]
+        public void ModbusReadFramesCarryTheirCrcOrLrc()
+        {
+            var data = new byte[32];
+            var rtu = new MCReadHold(1, 0, 2);
+            rtu.Write(data, 0, data.Length, out int nwrite);
+            Assert.Equal(new byte[] { 0x01, 0x03, 0x00, 0x00, 0x00, 0x02, 0xC4, 0x0B }, data.Take(nwrite));
+
+            var reply = new byte[] { 0x01, 0x03, 0x04, 0x00, 0x0A, 0x00, 0x0B, 0, 0 };
+            CRC16_Modbus.WriteCRC(reply, 0, 7, reply, 7);
+            Assert.Null(rtu.Read(reply, 0, reply.Length));
+            Assert.Equal(new byte[] { 0x00, 0x0A, 0x00, 0x0B }, rtu.ReadData);
+            reply[4] = 0x0C;
+            Assert.Equal(Enum_CommError.ModbusChecksum, rtu.Read(reply, 0, reply.Length).E);
+
+            new MCReadHold(1, 0, 2, ModbusMode.ASCII).Write(data, 0, data.Length, out nwrite);
+            Assert.Equal(":010300000002FA\r\n", Encoding.ASCII.GetString(data, 0, nwrite));
+        }
+
+        [Fact]
+        public void CommSystemExchangesATestFrameOverTcp()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var received = new byte[8];
+            var plc = new Thread(() =>
+            {
+                using (var client = listener.AcceptTcpClient())
+                using (var stream = client.GetStream())
+                {
+                    int n = 0;
+                    while (n < received.Length)
+                        n += stream.Read(received, n, received.Length - n);
+                    var reply = TestReply(FGs_ERR_CODE.RC_OK);
+                    // Sent in two pieces, as a network may deliver it.
+                    stream.Write(reply, 0, 10);
+                    Thread.Sleep(50);
+                    stream.Write(reply, 10, reply.Length - 10);
+                    Thread.Sleep(200);
+                }
+            }) { IsBackground = true };
+            plc.Start();
+
+            var com = new CommSystem();
+            com.Ways.First(_way => _way.E == Enum_CommWay.TcpIp).Core = new NetCore();
+            com.NetParams.IPAddress = 0x7F000001; // 127.0.0.1
+            com.NetParams.Port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            com.UICore.Way = Enum_CommWay.TcpIp;
+            com.UIApply();
+
+            var test = new CommTestPackage();
+            var done = new ManualResetEventSlim();
+            Enum_CommActionEvent? outcome = null;
+            com.Event += (sender, e) =>
+            {
+                if (e.E == Enum_CommActionEvent.ActionSuc || e.E == Enum_CommActionEvent.ReTryTimeOut)
+                {
+                    outcome = e.E;
+                    done.Set();
+                }
+            };
+            try
+            {
+                com.Start();
+                Assert.True(com.IsConnected);
+                com.Add(new CommAction(test));
+                Assert.True(done.Wait(10000));
+            }
+            finally
+            {
+                com.Abort();
+                listener.Stop();
+            }
+            Assert.Equal(Enum_CommActionEvent.ActionSuc, outcome);
+            Assert.Equal(new byte[] { 0xF0, 0xF1, 0xF2, 0x08, 0x00, 0x01, 0x1B, 0x84 }, received);
+            Assert.Equal(new Draverio.Common.Version(3, 0, 37), test.AppVersion);
+        }
+    }
+}
