@@ -8,7 +8,8 @@ namespace Draverio.Comm.Datas
     /// <summary>
     /// A kind of download data: its slot in CommProjectData and the code the download and upload
     /// packets announce it with. The controller's code table is not in this code: each kind's code
-    /// is its number, and a controller must use the same one.
+    /// is its number, and its upload code 0x80 plus that number, kept apart from the result codes
+    /// (RC_*) that share byte 5 of an upload reply; a controller must use the same ones.
     /// </summary>
     public class CommProjectDataType : ICommProjectDataType
     {
@@ -24,7 +25,7 @@ namespace Draverio.Comm.Datas
 
         public byte HandleCode { get { return (byte)this.e; } }
 
-        public byte HandleCodeUpload { get { return (byte)this.e; } }
+        public byte HandleCodeUpload { get { return (byte)(0x80 | (int)this.e); } }
 
         public int MaxinumCapacity { get { return this.maxinumcapacity; } set { this.maxinumcapacity = value; } }
 
