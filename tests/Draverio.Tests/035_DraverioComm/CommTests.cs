@@ -4,11 +4,15 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using System.Xml.Linq;
 using Draverio.Comm;
 using Draverio.Comm.Commands;
 using Draverio.Comm.Commands.Monitors.MotionControls.Modbus.Reads;
 using Draverio.Comm.Core;
+using Draverio.Comm.Nets;
+using Draverio.Comm.Ports;
 using Draverio.Common.Comm;
+using Draverio.Common.Comm.Downloads;
 using Draverio.Common.Comm.Modbus;
 using Xunit;
 
@@ -72,6 +76,39 @@ namespace Draverio.Tests.Comm
 
             new MCReadHold(1, 0, 2, ModbusMode.ASCII).Write(data, 0, data.Length, out nwrite);
             Assert.Equal(":010300000002FA\r\n", Encoding.ASCII.GetString(data, 0, nwrite));
+        }
+
+        [Fact]
+        public void CommSettingsSurviveSaveAndLoad()
+        {
+            var port = new PortParams();
+            port.PortName = "COM7";
+            port.BaudRate = port.BaudRateList.First(_v => _v.Value == 9600);
+            port.Parity = port.ParityList.First(_v => _v.Value == System.IO.Ports.Parity.Even);
+            port.DataBits = port.DataBitsList.First(_v => _v.Value == 7);
+            var ui = new CommUserInterface { Way = Enum_CommWay.TcpIp, DownloadSelect = Enum_DownloadSelect.Program | Enum_DownloadSelect.Config };
+            var net = new NetParams { IPAddress = 0x7F000001, Port = 502 };
+            net.RemoteDownload = true;
+            net.IPAddress_UserInput = 0x0A000002;
+            XElement xport = new XElement("PortsParams"), xui = new XElement("CommmuicationUserInterface"), xnet = new XElement("NetParams");
+            port.Save(xport); ui.Save(xui); net.Save(xnet);
+
+            var port2 = new PortParams();
+            var ui2 = new CommUserInterface();
+            var net2 = new NetParams();
+            port2.Load(xport); ui2.Load(xui); net2.Load(xnet);
+            Assert.Equal("COM7", port2.PortName);
+            Assert.Equal(9600, port2.BaudRate.Value);
+            Assert.Equal(System.IO.Ports.Parity.Even, port2.Parity.Value);
+            Assert.Equal(7, port2.DataBits.Value);
+            Assert.Equal(Enum_CommWay.TcpIp, ui2.Way);
+            Assert.Equal(Enum_DownloadSelect.Program | Enum_DownloadSelect.Config, ui2.DownloadSelect);
+            // Remote download talks to this machine and keeps the user's address apart.
+            Assert.True(net2.RemoteDownload);
+            Assert.Equal(0x7F000001, net2.IPAddress);
+            Assert.Equal(0x0A000002, net2.IPAddress_UserInput);
+            net2.RemoteDownload = false;
+            Assert.Equal(0x0A000002, net2.IPAddress);
         }
 
         [Fact]
