@@ -9,7 +9,7 @@ namespace Draverio.Comm.Core
 {
     /// <summary>
     /// TCP transport over System.Net.Sockets: Open connects to IP:Port within Timeout, Read waits
-    /// up to Timeout for data and returns what has arrived.
+    /// up to Timeout for data and returns the bytes up to the next short silence.
     /// </summary>
     public class NetCore : CommCore
     {
@@ -18,6 +18,7 @@ namespace Draverio.Comm.Core
         private IPAddress ip = IPAddress.Loopback;
         private int port = 2022;
         private int timeout = 2000;
+        private const int FrameGap = 5;
 
         public IPAddress IP { get { return ip; } set { ip = value; } }
         public int Port { get { return port; } set { port = value; } }
@@ -85,7 +86,12 @@ namespace Draverio.Comm.Core
                 if (client.Available == 0 && !client.Client.Poll(timeout * 1000, SelectMode.SelectRead))
                     return new CommError(Enum_CommError.Timeout);
                 nread = stream.Read(data, start, count);
-                return nread > 0 ? null : new CommError(Enum_CommError.NotConnected);
+                if (nread <= 0)
+                    return new CommError(Enum_CommError.NotConnected);
+                // Bytes that follow within a short silence belong to the same frame.
+                while (nread < count && client.Client.Poll(FrameGap * 1000, SelectMode.SelectRead) && client.Available > 0)
+                    nread += stream.Read(data, start + nread, Math.Min(client.Available, count - nread));
+                return null;
             }
             catch (Exception)
             {

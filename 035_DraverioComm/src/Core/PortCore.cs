@@ -1,12 +1,13 @@
 using Draverio.Common.Comm;
 using System;
 using System.IO.Ports;
+using System.Threading;
 
 namespace Draverio.Comm.Core
 {
     /// <summary>
     /// Serial transport over System.IO.Ports: Open opens PortName with the current settings, Read
-    /// waits up to Timeout for the first byte and returns what has arrived.
+    /// waits up to Timeout for the first byte and returns the bytes up to the next silence.
     /// </summary>
     public class PortCore : CommCore
     {
@@ -97,6 +98,17 @@ namespace Draverio.Comm.Core
             try
             {
                 nread = port.Read(data, start, count);
+                // A frame ends with a silence: bytes that follow within about four character
+                // times belong to the same frame.
+                int gap = Math.Max(5, 40000 / Math.Max(1, baudrate));
+                while (nread < count)
+                {
+                    Thread.Sleep(gap);
+                    int n = port.BytesToRead;
+                    if (n <= 0)
+                        break;
+                    nread += port.Read(data, start + nread, Math.Min(n, count - nread));
+                }
                 return null;
             }
             catch (TimeoutException)
