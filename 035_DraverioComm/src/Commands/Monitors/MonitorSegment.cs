@@ -1,7 +1,6 @@
 using Draverio.Common;
 using Draverio.Common.Comm;
 using Draverio.Common.Comm.Commands.Monitors;
-using Draverio.Common.Extensions;
 using Draverio.Common.Mains.Monitor;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.Values;
@@ -51,11 +50,11 @@ namespace Draverio.Comm.Commands.Monitors
                     int nheadsize = IsMCWrite ? 0 : 4;
                     if (valuesegment is IMonitorImmeDataSegment)
                         return nheadsize + ((IMonitorImmeDataSegment)valuesegment).Data.Length;
-                    else if (bas.Bas.DefaultDataType.E == Enum_IValDataType.Bit)
+                    else if (bas.Bas.DefaultDataType.E == Enum_IValDataType.BOOL)
                         return nheadsize + ((valuesegment.Length - 1) >> 3) + 1;
                     else if (bas.Bas.E == Enum_IValBaseType.D && bas.Idx >= 200)
                         return nheadsize + valuesegment.Length * 4;
-                    else if (bas.Bas.DefaultDataType.E == Enum_IValDataType.Float)
+                    else if (bas.Bas.DefaultDataType.E == Enum_IValDataType.FLOAT)
                         return nheadsize + valuesegment.Length * 4;
                     else
                         return nheadsize + valuesegment.Length * 2;
@@ -73,11 +72,11 @@ namespace Draverio.Comm.Commands.Monitors
                     int nheadsize = IsMCRead ? 0 : 2;
                     if (valuesegment is IMonitorImmeDataSegment)
                         return nheadsize + ((IMonitorImmeDataSegment)valuesegment).Data.Length;
-                    else if (bas.Bas.DefaultDataType.E == Enum_IValDataType.Bit)
+                    else if (bas.Bas.DefaultDataType.E == Enum_IValDataType.BOOL)
                         return nheadsize + ((valuesegment.Length - 1) >> 3) + 1;
                     else if (bas.Bas.E == Enum_IValBaseType.D && bas.Idx >= 200)
                         return nheadsize + valuesegment.Length * 4;
-                    else if (bas.Bas.DefaultDataType.E == Enum_IValDataType.Float)
+                    else if (bas.Bas.DefaultDataType.E == Enum_IValDataType.FLOAT)
                         return nheadsize + valuesegment.Length * 4;
                     else
                         return nheadsize + valuesegment.Length * 2;
@@ -114,7 +113,7 @@ namespace Draverio.Comm.Commands.Monitors
 
                     nstart += _segment.Data.Length;
                 }
-                else if (bas.Bas.DefaultDataType.E == Enum_IValDataType.Bit)
+                else if (bas.Bas.DefaultDataType.E == Enum_IValDataType.BOOL)
                 {
                     byte btmp = 0, bget = 1;
                     IValInfo info_w = bas;
@@ -141,7 +140,7 @@ namespace Draverio.Comm.Commands.Monitors
                         data[nstart++] = btmp;
                 }
                 else if ((bas.Bas.E == Enum_IValBaseType.D && bas.Idx >= 200) ||
-                         bas.Bas.DefaultDataType.E == Enum_IValDataType.Float)
+                         bas.Bas.DefaultDataType.E == Enum_IValDataType.FLOAT)
                 {
                     IValInfo info_w = bas;
                     for (int i = 0; i < valuesegment.Length; ++i)
@@ -205,7 +204,7 @@ namespace Draverio.Comm.Commands.Monitors
 
                     nstart += _segment.Data.Length;
                 }
-                else if (bas.Bas.DefaultDataType.E == Enum_IValDataType.Bit)
+                else if (bas.Bas.DefaultDataType.E == Enum_IValDataType.BOOL)
                 {
                     byte btmp = data[nstart++], bget = 0x01;
                     for (int i = 0; i < valuesegment.Length; ++i)
@@ -226,7 +225,7 @@ namespace Draverio.Comm.Commands.Monitors
                     }
                 }
                 else if ((bas.Bas.E == Enum_IValBaseType.D && bas.Idx >= 200) ||
-                         bas.Bas.DefaultDataType.E == Enum_IValDataType.Float)
+                         bas.Bas.DefaultDataType.E == Enum_IValDataType.FLOAT)
                 {
                     for (int i = 0; i < valuesegment.Length; ++i)
                     {
