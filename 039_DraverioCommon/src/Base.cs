@@ -452,6 +452,7 @@ namespace Draverio.Common
         void XDDetermine(object xd_object);
         void QuestDockClose(Action<bool> next, Type type, string messge);
         void UserSetPdevice(string devicename);
+        void RefreshNetParams();
         LLM.Gens.ILLM_ChatsCore GetAIChats();
         LLM.Agents.ILLM_Agent GetAIAgent();
         void QA(LLM.Gens.ILLM_ChatsCore chats, string question, object aiTodo, bool deepThinking);

@@ -63,6 +63,23 @@ namespace Draverio.Common
         void DispatcherInvoke(Action action);
         bool Activate();
 
+        /// <summary>
+        /// The status bar's progress bar, with its caption.
+        /// </summary>
+        MProgressBar Pp { get; }
+        void SyncLock(IProjectProgress progress);
+        void RefreshTreeView();
+        void RefreshFindResults(IProjectProgress progress);
+        void RefreshReplaceResults(IProjectProgress progress);
+        void RefreshLogicMachineEdit(ILad lad);
+        void RemoveLogicMachineEdit(ILad lad);
+        void RefreshDAInfoEdit();
+        void RefreshApplylabels();
+        void RefreshCreateUndefinedLabels();
+        void RefreshCodeSysLib();
+        void RefreshCodeSys();
+        void SetValElemTabItem(IValElemTabItem item);
+
         double ActualWidth { get; }
 
         double ActualHeight { get; }

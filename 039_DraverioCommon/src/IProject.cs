@@ -714,5 +714,14 @@ namespace Draverio.Common
         #endregion
 
         LLM.Stls.ILLM_StlFixer LLM_StlFixer { get; set; }
+
+        LLM.Values.ILLM_ValRemapper LLM_ValRemapper { get; set; }
+
+        IList<LLM.Stls.ILLM_StlLocateJSON> JSON_Locator_List { get; }
+
+        /// <summary>
+        /// The i-th function block in order of its first C line; null outside the range.
+        /// </summary>
+        IFuncBlock GetFbkOrderByCLineStart(int i);
     }
 }

@@ -13,6 +13,12 @@ namespace Draverio.Common
         public int Ver_Sub { get; set; }
         public int Ver_Modify { get; set; }
 
+        /// <summary>
+        /// A fourth number some firmware reports and the download sends back; comparisons and
+        /// text leave it out.
+        /// </summary>
+        public int Ver_Temporary { get; set; }
+
         public Version()
         {
         }

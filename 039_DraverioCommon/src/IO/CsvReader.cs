@@ -32,6 +32,18 @@ namespace Draverio.Common.IO
         }
 
         /// <summary>
+        /// The text encoding of a file, from its byte order mark; UTF-8 when it has none.
+        /// </summary>
+        public static Encoding GetEncoding(string filename)
+        {
+            using (StreamReader reader = new StreamReader(filename, Encoding.UTF8, true))
+            {
+                reader.Peek();
+                return reader.CurrentEncoding;
+            }
+        }
+
+        /// <summary>
         /// Opens the files as one reader, their rows in the order given.
         /// </summary>
         public static CsvReader OpenMulti(params string[] filenames)

@@ -1385,5 +1385,12 @@ namespace Draverio.Common.Properties {
                 return ResourceManager.GetString("Error_LcdDefineOutOfRange119", resourceCulture);
             }
         }
+    
+        
+        public static string __COMPILING_ {
+            get {
+                return ResourceManager.GetString("__COMPILING_", resourceCulture);
+            }
+        }
     }
 }
