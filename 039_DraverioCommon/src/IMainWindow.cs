@@ -498,7 +498,7 @@ namespace Draverio.Common
         void DisposeDispatcherTimer(DispatcherTimer timer);
 
         //####### IvLad #######
-        void IvLad(ILad lad, Enum_ILadEvent e);
+        void IvLad(ILad lad, Enum_ILadEvent e = Enum_ILadEvent.NetworkChanged);
 
         void IvFbk(IFuncBlock fbk, Enum_IFuncBlockEvent e);
 
