@@ -222,7 +222,7 @@ namespace System.Windows
         /// Blends two brushes at tick/tickmax. Both stop lists are first aligned to a shared set of
         /// offsets, then each aligned target stop is moved toward its source stop.
         /// </summary>
-        public static Brush BrushGradientTransform(Brush from, Brush to, int tick, int tickmax)
+        public static Brush BrushGradientTransform(this Brush from, Brush to, int tick, int tickmax)
         {
             if (tick <= 0) return from;
             if (tick >= tickmax) return to;
