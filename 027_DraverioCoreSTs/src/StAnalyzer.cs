@@ -505,7 +505,7 @@ namespace Draverio.Core.STs
                             {
                                 case Enum_CodeTreeFormat.IfThen:
                                     if (case_en >= 0 || case_across_s >= 0)
-                                    { _ReportError(subnode, Enum_StError.ThenRepeated); }
+                                    { _ReportError(subnode, Enum_StError.MoreThen); }
                                     else
                                     {
                                         // A condition runs from just after the ELSIF, or from the
@@ -524,9 +524,9 @@ namespace Draverio.Core.STs
                                     continue;
                                 case Enum_CodeTreeFormat.ElseIf:
                                     if (case_en < 0)
-                                    { _ReportError(subnode, Enum_StError.ThenNotFound); }
+                                    { _ReportError(subnode, Enum_StError.MissThen); }
                                     else if (case_across_en >= 0)
-                                    { _ReportError(subnode, Enum_StError.ElseIfRepeated); }
+                                    { _ReportError(subnode, Enum_StError.MoreElsif); }
                                     else if (stcur != null)
                                     {
                                         int start0 = case_en + 1;
@@ -541,7 +541,7 @@ namespace Draverio.Core.STs
                                     continue;
                                 case Enum_CodeTreeFormat.Else:
                                     if (case_across_s >= 0)
-                                    { _ReportError(subnode, Enum_StError.ElseRepeated); }
+                                    { _ReportError(subnode, Enum_StError.MoreElse); }
                                     else if (stcur != null)
                                     {
                                         int start0 = case_en + 1;
@@ -559,7 +559,7 @@ namespace Draverio.Core.STs
                             }
                         }
                         // No THEN and no ELSE at all means the condition was never closed.
-                        if (case_en < 0 && case_across_s < 0) { _ReportError(node, Enum_StError.ThenNotFound); }
+                        if (case_en < 0 && case_across_s < 0) { _ReportError(node, Enum_StError.MissThen); }
                         else if (stcur != null)
                         {
                             int startb2 = case_across_s + 1;
@@ -584,7 +584,7 @@ namespace Draverio.Core.STs
                             if (subnode.Format?.E == Enum_CodeTreeFormat.Do)
                             {
                                 if (case_condition >= 0)
-                                { _ReportError(subnode, Enum_StError.DoRepeated); }
+                                { _ReportError(subnode, Enum_StError.MoreDo); }
                                 else
                                 {
                                     case_condition = i;
@@ -601,7 +601,7 @@ namespace Draverio.Core.STs
                             foreach (StObject item in _Analyze(node, case_condition + 1, node.Count - case_condition))
                             { stobj.Statements.Add(item); }
                         }
-                        else { _ReportError(node, Enum_StError.DoNotFound); }
+                        else { _ReportError(node, Enum_StError.MissDo); }
                         stobj.TextIndex = node.Index;
                         stobj.TextLength = node.Length;
                         return stobj;
@@ -619,7 +619,7 @@ namespace Draverio.Core.STs
                                     // Assignments after DO belong to the body, not to the loop
                                     // header.
                                     if (endstatement >= 0) { continue; }
-                                    if (case_assign >= 0) { _ReportError(subnode, Enum_StError.AssignRepeated); }
+                                    if (case_assign >= 0) { _ReportError(subnode, Enum_StError.MoreAssign); }
                                     else
                                     {
                                         case_assign = i;
@@ -628,8 +628,8 @@ namespace Draverio.Core.STs
                                     continue;
                                 case Enum_CodeTreeFormat.To:
                                 case Enum_CodeTreeFormat.DownTo:
-                                    if (case_assign < 0) { _ReportError(subnode, Enum_StError.AssignNotFound); }
-                                    else if (case_to >= 0) { _ReportError(subnode, Enum_StError.ToRepeated); }
+                                    if (case_assign < 0) { _ReportError(subnode, Enum_StError.MissAssign); }
+                                    else if (case_to >= 0) { _ReportError(subnode, Enum_StError.MoreTo); }
                                     else
                                     {
                                         case_to = i;
@@ -644,8 +644,8 @@ namespace Draverio.Core.STs
                                     }
                                     continue;
                                 case Enum_CodeTreeFormat.By:
-                                    if (case_to < 0) { _ReportError(subnode, Enum_StError.ToNotFound); }
-                                    else if (case_by >= 0) { _ReportError(subnode, Enum_StError.ByRepeated); }
+                                    if (case_to < 0) { _ReportError(subnode, Enum_StError.MissTo); }
+                                    else if (case_by >= 0) { _ReportError(subnode, Enum_StError.MoreBy); }
                                     else
                                     {
                                         int t1 = case_to + 1;
@@ -655,8 +655,8 @@ namespace Draverio.Core.STs
                                     }
                                     continue;
                                 case Enum_CodeTreeFormat.Do:
-                                    if (case_to < 0) { _ReportError(subnode, Enum_StError.ToNotFound); }
-                                    else if (endstatement >= 0) { _ReportError(subnode, Enum_StError.DoRepeated); }
+                                    if (case_to < 0) { _ReportError(subnode, Enum_StError.MissTo); }
+                                    else if (endstatement >= 0) { _ReportError(subnode, Enum_StError.MoreDo); }
                                     else
                                     {
                                         int t1 = case_by + 1;
@@ -674,7 +674,7 @@ namespace Draverio.Core.STs
                             foreach (StObject item in _Analyze(node, endstatement + 1, node.Count - endstatement))
                             { stobj.Statements.Add(item); }
                         }
-                        else { _ReportError(node, Enum_StError.DoNotFound); }
+                        else { _ReportError(node, Enum_StError.MissDo); }
                         stobj.TextIndex = node.Index;
                         stobj.TextLength = node.Length;
                         return stobj;
@@ -688,7 +688,7 @@ namespace Draverio.Core.STs
                             ICodeTree subnode = node[i];
                             if (subnode.Format?.E == Enum_CodeTreeFormat.Until)
                             {
-                                if (condition_start >= 0) { _ReportError(subnode, Enum_StError.UntilOnce); }
+                                if (condition_start >= 0) { _ReportError(subnode, Enum_StError.MoreUntil); }
                                 else
                                 {
                                     // The REPEAT body is everything before UNTIL and the condition
@@ -703,7 +703,7 @@ namespace Draverio.Core.STs
                         {
                             stobj.Condition = _Build(node, condition_start + 1, node.Count - condition_start) as StObject;
                         }
-                        else { _ReportError(node, Enum_StError.UntilNotFound); }
+                        else { _ReportError(node, Enum_StError.MissUntil); }
                         stobj.TextIndex = node.Index;
                         stobj.TextLength = node.Length;
                         return stobj;
@@ -735,12 +735,12 @@ namespace Draverio.Core.STs
                                 case Enum_CodeTreeFormat.EndLine:
                                     // An EndLine or a nested block marks the end of a statement,
                                     // so a colon after it starts a new branch.
-                                    if (case_of_ennode < 0) { _ReportError(subnode, Enum_StError.OfNotFound); }
+                                    if (case_of_ennode < 0) { _ReportError(subnode, Enum_StError.MissOf); }
                                     else { case_iter_start = i; }
                                     continue;
                                 case Enum_CodeTreeFormat.Colon:
-                                    if (case_of_ennode < 0) { _ReportError(subnode, Enum_StError.OfNotFound); }
-                                    else if (case_else_ennode >= 0) { _ReportError(subnode, Enum_StError.ElseRepeated); }
+                                    if (case_of_ennode < 0) { _ReportError(subnode, Enum_StError.MissOf); }
+                                    else if (case_else_ennode >= 0) { _ReportError(subnode, Enum_StError.MoreElse); }
                                     else if (stofcur != null && case_iter_start < 0)
                                     { _ReportError(subnode, Enum_StError.UnknownExpression); }
                                     else
@@ -768,9 +768,9 @@ namespace Draverio.Core.STs
                                     continue;
                                 case Enum_CodeTreeFormat.Else:
                                     if (case_of_ennode < 0)
-                                    { _ReportError(subnode, Enum_StError.OfNotFound); }
+                                    { _ReportError(subnode, Enum_StError.MissOf); }
                                     else if (case_else_ennode >= 0)
-                                    { _ReportError(subnode, Enum_StError.ElseRepeated); }
+                                    { _ReportError(subnode, Enum_StError.MoreElse); }
                                     else if (stofcur != null && case_iter_start < 0)
                                     { _ReportError(subnode, Enum_StError.UnknownExpression); }
                                     else
@@ -798,7 +798,7 @@ namespace Draverio.Core.STs
                                 case Enum_CodeTreePair.Do:
                                 case Enum_CodeTreePair.Case:
                                     if (case_of_ennode < 0)
-                                    { _ReportError(subnode, Enum_StError.OfNotFound); }
+                                    { _ReportError(subnode, Enum_StError.MissOf); }
                                     else { case_iter_start = i; }
                                     continue;
                             }
@@ -1418,7 +1418,7 @@ namespace Draverio.Core.STs
                         if (case_colon >= 0)
                         { _ReportError(subnode, Enum_StError.VarNameEndError); continue; }
                         else if (case_at >= 0)
-                        { _ReportError(subnode, Enum_StError.AtRepeated); continue; }
+                        { _ReportError(subnode, Enum_StError.MoreAt); continue; }
                         else
                         {
                             int t1 = case_comma_end >= 0 ? case_comma_end + 1 : start;
@@ -1453,7 +1453,7 @@ namespace Draverio.Core.STs
                         if (case_colon < 0 || stobj.Names.Count() == 0)
                         { _ReportError(subnode, Enum_StError.VarNameEndError); continue; }
                         else if (case_assign >= 0)
-                        { _ReportError(subnode, Enum_StError.AssignRepeated); continue; }
+                        { _ReportError(subnode, Enum_StError.MoreAssign); continue; }
                         else
                         {
                             int t1 = case_colon + 1;

@@ -93,7 +93,7 @@ namespace Draverio.Core.STs
 		public void UpdateMessage()
 		{
 			// Looks up the resource key "Message_" plus the enum name, e.g. "Message_Unknown" for
-			// Enum_StError.Unknown. A missing or empty resource falls back to the enum name, so
+			// Enum_StError.Unexpected. A missing or empty resource falls back to the enum name, so
 			// Message is never empty after this.
 			message = Common.Properties.Resources.ResourceManager.GetString("Message_" + e.ToString());
 			if (string.IsNullOrEmpty(message))

@@ -250,7 +250,7 @@ namespace Draverio.Core.STs
 					default:
 						// When left is the pointer, an unknown error flagged IsLeft is raised
 						// instead of a conversion error.
-						return left.DataType.IsPointer() ? CallbackErrorAndReturnNull(Enum_StError.Unknown, true) : CallbackConversionErrorAndReturnNull(left.DataType, right.DataType);
+						return left.DataType.IsPointer() ? CallbackErrorAndReturnNull(Enum_StError.Unexpected, true) : CallbackConversionErrorAndReturnNull(left.DataType, right.DataType);
 				}
 			}
 			if (left.DataType.IsReal() || right.DataType.IsReal())
@@ -320,7 +320,7 @@ namespace Draverio.Core.STs
 						}
 
 					default:
-						return left.DataType.IsReal() ? CallbackErrorAndReturnNull(Enum_StError.Unknown, true) : CallbackConversionErrorAndReturnNull(left.DataType, right.DataType);
+						return left.DataType.IsReal() ? CallbackErrorAndReturnNull(Enum_StError.Unexpected, true) : CallbackConversionErrorAndReturnNull(left.DataType, right.DataType);
 				}
 			}
 			if (left.DataType.IsBoolean() || right.DataType.IsBoolean())
@@ -476,9 +476,9 @@ namespace Draverio.Core.STs
 					type.DataType = (left.DataType as StDataTypePointer).To;
 					return type;
 				}
-				return CallbackErrorAndReturnNull(Enum_StError.Unknown, true);
+				return CallbackErrorAndReturnNull(Enum_StError.Unexpected, true);
 			}
-			return CallbackErrorAndReturnNull(Enum_StError.Unknown, true);
+			return CallbackErrorAndReturnNull(Enum_StError.Unexpected, true);
 		}
 
 		/// <summary>
@@ -573,7 +573,7 @@ namespace Draverio.Core.STs
 		/// Returns null so callers can return the call directly; with no subscriber the error is
 		/// silent.
 		/// </summary>
-		public IStType CallbackErrorAndReturnNull(Enum_StError enumerror = Enum_StError.Unknown, bool isleft = false)
+		public IStType CallbackErrorAndReturnNull(Enum_StError enumerror = Enum_StError.Unexpected, bool isleft = false)
 		{
 			var e = new StErrorCheckerCallbackErrorEventArgs();
 			e.EnumError = enumerror;
@@ -588,7 +588,7 @@ namespace Draverio.Core.STs
 		public IStType CallbackConversionErrorAndReturnNull(IStDataType source, IStDataType target, bool isleft = false)
 		{
 			var e = new StErrorCheckerCallbackErrorEventArgs();
-			e.EnumError = Enum_StError.Unknown;
+			e.EnumError = Enum_StError.Unexpected;
 			e.IsLeft = isleft;
 			e.ConvertSource = source;
 			e.ConvertTarget = target;

@@ -50,7 +50,7 @@ namespace Draverio.Tests.STs
             var (type, errors) = Middle(Enum_StOper.Plus, "BOOL", "INT");
             Assert.Null(type);
             var error = Assert.Single(errors);
-            Assert.Equal(Enum_StError.Unknown, error.EnumError);
+            Assert.Equal(Enum_StError.Unexpected, error.EnumError);
             Assert.Equal("BOOL", error.ConvertSource.Text);
             Assert.Equal("INT", error.ConvertTarget.Text);
         }

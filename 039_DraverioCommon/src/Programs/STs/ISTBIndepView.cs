@@ -98,14 +98,6 @@ namespace Draverio.Common.Programs.STs
         MissingOperatorUpOrderArgument,
         TooManyOperatorUpOrderArgument,
         ExpressionWithoutTypeInDataTypeArray,
-
-        // Names the 027 analyzer and checker report; the aliases mean the errors above
-        Unknown = Unexpected,
-        ThenNotFound = MissThen, DoNotFound = MissDo, ToNotFound = MissTo, OfNotFound = MissOf,
-        UntilNotFound = MissUntil, AssignNotFound = MissAssign,
-        ThenRepeated = MoreThen, DoRepeated = MoreDo, ToRepeated = MoreTo, ByRepeated = MoreBy,
-        AtRepeated = MoreAt, AssignRepeated = MoreAssign, ElseRepeated = MoreElse, ElseIfRepeated = MoreElsif,
-        UntilOnce = MoreUntil,
     }
     /// <summary>
     /// Lower-case names, so they can serve directly as the method names used in source text.
