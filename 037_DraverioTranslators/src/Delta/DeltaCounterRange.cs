@@ -32,5 +32,13 @@ namespace Draverio.Translators.Delta
 			start = _start;
 			count = _count;
 		}
+
+		/// <summary>
+		/// A catalogue row: _first to _last inside, _kind the Enum_DeltaCounter value.
+		/// </summary>
+		public DeltaCounterRange(string _group, string _name, string _caption, int _first, int _last, ushort _min, ushort _max, int _kind)
+			: this((Enum_DeltaCounter)_kind, _first, _last - _first + 1)
+		{
+		}
 	}
 }

@@ -23,6 +23,21 @@ namespace Draverio.Translators.Delta
 		}
 
 		/// <summary>
+		/// A catalogue model; a null list adds nothing. A later system element with the same
+		/// register replaces an earlier one.
+		/// </summary>
+		public DeltaDevice(string _name, List<DeltaRange> _ranges, List<DeltaSystemElement> _systems, List<DeltaTimerRange> _timers, List<DeltaCounterRange> _counters)
+			: this(_name)
+		{
+			if (_ranges != null) ranges.AddRange(_ranges);
+			if (_timers != null) timerranges.AddRange(_timers);
+			if (_counters != null) counterranges.AddRange(_counters);
+			if (_systems != null)
+				foreach (var item in _systems)
+					systemelements[item.Source] = item;
+		}
+
+		/// <summary>
 		/// 转换到字符串
 		/// </summary>
 		/// <returns></returns>

@@ -42,5 +42,21 @@ namespace Draverio.Translators.Delta
 			start = _start;
 			count = _count;
 		}
+
+		/// <summary>
+		/// A catalogue row: the device letter leads _name ("D", "N0"); _first to _last are both
+		/// inside. The group, caption and value bounds are not kept.
+		/// </summary>
+		public DeltaRange(string _group, string _name, string _caption, int _first, int _last, ushort _min, ushort _max)
+			: this(DeltaValueLetter(_name), _first, _last - _first + 1)
+		{
+		}
+
+		internal static Enum_DeltaValue DeltaValueLetter(string _name)
+		{
+			Enum_DeltaValue e;
+			System.Enum.TryParse(_name.Substring(0, 1), out e);
+			return e;
+		}
 	}
 }

@@ -48,5 +48,17 @@ namespace Draverio.Translators.Delta
 			source = _source;
 			target = _target;
 		}
+
+		/// <summary>
+		/// A catalogue row: the register D_address described by _comment, with no target.
+		/// </summary>
+		public DeltaSystemElement(string _comment, int _address)
+			: this("D" + _address, null)
+		{
+			comment = _comment;
+		}
+
+		/// <summary>The number of registers the element spans beyond its first.</summary>
+		public int Weight { get; set; }
 	}
 }

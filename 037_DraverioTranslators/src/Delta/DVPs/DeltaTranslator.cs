@@ -1,4 +1,4 @@
-using SXY = Draverio.Common.Converters.Objects.QConverters.SXY;
+using static Draverio.Common.Converters.Objects.QConverters;
 using System;
 using System.Collections.Generic;
 using System.IO;

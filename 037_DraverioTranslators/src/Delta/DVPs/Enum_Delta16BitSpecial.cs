@@ -3,6 +3,7 @@ namespace Draverio.Translators.Delta.DVPs
     public enum Enum_Delta16BitSpecial
     {
         Default = 0,
+        UnityFE = Default,
         /// <summary>
         /// These codes run one apart, from 0xFFF6 to 0xFFFD, at the top of the 16-bit range.
         /// </summary>

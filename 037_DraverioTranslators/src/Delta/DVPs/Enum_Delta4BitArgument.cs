@@ -16,5 +16,6 @@ namespace Draverio.Translators.Delta.DVPs
         Rect_Address_Bool = 0x4,
         Rect_Address_Word = 0x6,
         Rect_Address_P = 0x8,
+        Rect_K = Rect_Address_K,
     }
 }

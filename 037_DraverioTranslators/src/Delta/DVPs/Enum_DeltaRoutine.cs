@@ -9,5 +9,6 @@ namespace Draverio.Translators.Delta.DVPs
         Sbr,
         /// <summary>代表台达PLC的定时中断程序。</summary>
         Int,
+        Sub = Sbr,
     }
 }

@@ -21,5 +21,14 @@ namespace Draverio.Translators.Delta.ISPs
         RST = 16,
         EMPTY = 20,
         COMBINE_OUT = 29,
+        NCon = LD,
+        NContC = LDI,
+        PCon = LDP,
+        PContC = LDF,
+        HLine = HLINE,
+        Output = COMBINE_OUT,
+        Call = 30,
+        LCall2 = 31,
+        MCAL = 32,
     }
 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Draverio.Common.Programs.Values;
-using Draverio.Translators.XD.Parsing;
 
 namespace Draverio.Translators.XD.Remap
 {
