@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Draverio.Common;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Files;
 using Draverio.Common.Programs;
 using Draverio.Common.Programs.CodeSys;
-using Draverio.Common.Programs.CodeSys.CTs;
-using Draverio.Common.Programs.CodeSys.ILs;
 using Draverio.Common.Programs.CodeSys.LDs;
 using Draverio.Common.Programs.CodeSys.Memories;
 using Draverio.Common.Programs.CodeSys.Monitors;
@@ -17,8 +15,6 @@ using Draverio.Common.Programs.CodeSys.Values;
 using Draverio.Common.Programs.STLs;
 using Draverio.Common.Properties;
 using Draverio.Core.CodeSys.Compile;
-using Draverio.Core.CodeSys.CTs;
-using Draverio.Core.CodeSys.ILs;
 using Draverio.Core.CodeSys.LDs;
 using Draverio.Core.CodeSys.Monitors;
 using Draverio.Core.CodeSys.STs;
@@ -625,7 +621,7 @@ namespace Draverio.Core.CodeSys
                     }
                     foreach (IStError err in sterrors)
                     {
-                        PouArgInputErrorAsSt cerror = new PouArgInputErrorAsSt(Enum_CsError.PouArgInputErrorAsSt, err, this);
+                        PouArgInputErrorAsSt cerror = new PouArgInputErrorAsSt(Enum_CsError.PouArgInputErrorAsSt, err.Message, this, err);
                         errors.Add(cerror);
                     }
                 }
@@ -711,7 +707,7 @@ namespace Draverio.Core.CodeSys
                     }
                     foreach (IStError err in sterrors)
                     {
-                        PouArgInputErrorAsSt cerror = new PouArgInputErrorAsSt(Enum_CsError.PouArgInputErrorAsSt, err, this);
+                        PouArgInputErrorAsSt cerror = new PouArgInputErrorAsSt(Enum_CsError.PouArgInputErrorAsSt, err.Message, this, err);
                         errors.Add(cerror);
                     }
                 }

@@ -553,7 +553,8 @@ namespace Draverio.Common.Programs.Ladders
     {
         Readonly = 0,
         Editable = 1,
-        Monitor = 2
+        Monitor = 2,
+        Normal = Editable,
     }
 
     public enum Enum_LadEADirection
@@ -982,7 +983,10 @@ namespace Draverio.Common.Programs.Ladders
         DxfBlockName,
         ShowAsString, //[以String方式显示]
         STBlock, //[Use ST Program as Block]
-        JumpToLabel //[Use Label as arg]
+        JumpToLabel, //[Use Label as arg]
+        ConvertBy,
+        ConvertTo,
+        ConvertToBy,
     }
 
     /// <summary>
