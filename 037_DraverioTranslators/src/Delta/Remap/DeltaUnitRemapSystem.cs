@@ -29,6 +29,22 @@ namespace Draverio.Translators.Delta.Remap
 		private Enum_IValDataType[] DataTypes_Float3;
 
 		/// <summary>
+		/// Registers the instructions whose operands need more than a one-to-one conversion.
+		/// </summary>
+		public DeltaUnitRemapSystem()
+		{
+			remaps = new Dictionary<string, DeltaUnitRemap>();
+			foreach (var remap in new DeltaUnitRemap[] {
+				new DeltaUnitRemapMC(), new DeltaUnitRemapMCR(), new DeltaUnitRemapZRST(), new DeltaUnitRemapBON(), new DeltaUnitRemapSQR(),
+				new DeltaUnitRemapInc("INC", "INC"), new DeltaUnitRemapInc("DEC", "DEC"),
+				new DeltaUnitRemapInc("DINC", "DINC", Enum_IValDataType.DValue), new DeltaUnitRemapInc("DDEC", "DDEC", Enum_IValDataType.DValue),
+				new DeltaUnitRemapShift("SFTL", "SFTL"), new DeltaUnitRemapShift("SFTR", "SFTR"),
+				new DeltaUnitRemapSET("SET", "SET"), new DeltaUnitRemapSET("RST", "RST"),
+				new DeltaUnitRemapDRVI("DRVI", "DRVI"), new DeltaUnitRemapDRVI("DDRVI", "DDRVI", Enum_IValDataType.DValue) })
+				remaps[remap.Source] = remap;
+		}
+
+		/// <summary>
 		/// 转换
 		/// </summary>
 		/// <param name="unit">单元项</param>

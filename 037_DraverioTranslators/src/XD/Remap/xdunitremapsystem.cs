@@ -43,6 +43,27 @@ namespace Draverio.Translators.XD.Remap
         /// </summary>
         private Enum_IValDataType[] DataTypes_Float3 = new Enum_IValDataType[] { Enum_IValDataType.Float, Enum_IValDataType.Float };
 
+        /// <summary>
+        /// Registers the instructions whose operands need typed or reshaped conversion, each under
+        /// its own name.
+        /// </summary>
+        public XDUnitRemapSystem()
+        {
+            remaps = new Dictionary<string, XDUnitRemap>();
+            foreach (var remap in new XDUnitRemap[] {
+                new XDSetRstRemap("SET", "SET"), new XDSetRstRemap("RST", "RST"), new XDOutRemap("OUT", "OUT"),
+                new XDINCRemap("INC", "INC", Enum_IValDataType.Word), new XDINCRemap("DEC", "DEC", Enum_IValDataType.Word),
+                new XDINCRemap("DINC", "DINC", Enum_IValDataType.DWord), new XDINCRemap("DDEC", "DDEC", Enum_IValDataType.DWord),
+                new XDMSETRemap("MSET", "MSET"), new XDPWMRemap("PWM", "PWM"), new XDSENDRemap("SEND", "SEND"), new XDDRVIRemap("DRVI", "DRVI"),
+                new XDSHLRemap("SHL", "SHL", Enum_IValDataType.Word), new XDSHLRemap("SHR", "SHR", Enum_IValDataType.Word), new XDTMRRemap("TMR", "TMR"),
+                new XDUnitRemap("FROM", "FROM", DataTypes_Load), new XDUnitRemap("TO", "TO", DataTypes_Load), new XDUnitRemap("SFT", "SFT", DataTypes_Word),
+                new XDUnitRemap("TSEND", "TSEND", DataTypes_Word2), new XDUnitRemap("TRCV", "TRCV", DataTypes_Word2), new XDUnitRemap("MV1", "MV1", DataTypes_Word2),
+                new XDUnitRemap("DEG", "DEG", DataTypes_DWord2), new XDUnitRemap("ZRN", "ZRN", DataTypes_Float2), new XDUnitRemap("RND", "RND", DataTypes_DWord3),
+                new XDUnitRemap("MIN", "MIN", DataTypes_DWord3), new XDUnitRemap("MAX", "MAX", DataTypes_DWord3), new XDUnitRemap("COS", "COS", DataTypes_Float3),
+                new XDUnitRemap("SIN", "SIN", DataTypes_Float3) })
+                remaps[remap.Source] = remap;
+        }
+
         public string[] Convert(XDUnit unit, XDValueRemapSystem vr)
         {
             XDUnitRemap remap = null;
