@@ -193,7 +193,7 @@ namespace Draverio.Translators.Delta.Remap
 				return string.Empty;
 
 			string ret = unit.Items[iindex++];
-			if (datatype == Enum_IValDataType.DValue ||
+			if (datatype == Enum_IValDataType.DWORD ||
 				datatype == Enum_IValDataType.DNIndirections ||
 				datatype == Enum_IValDataType.DIndexing)
 			{
@@ -298,7 +298,7 @@ namespace Draverio.Translators.Delta.Remap
 		/// 构造
 		/// </summary>
 		public DeltaUnitRemapInc(string _source, string _target)
-			: this(_source, _target, Enum_IValDataType.MValue)
+			: this(_source, _target, Enum_IValDataType.WORD)
 		{ }
 
 		/// <summary>
@@ -351,7 +351,7 @@ namespace Draverio.Translators.Delta.Remap
 		/// 构造
 		/// </summary>
 		public DeltaUnitRemapShift(string _source, string _target)
-			: this(_source, _target, Enum_IValDataType.MValue)
+			: this(_source, _target, Enum_IValDataType.WORD)
 		{ }
 
 		/// <summary>
@@ -430,7 +430,7 @@ namespace Draverio.Translators.Delta.Remap
 				dv2 = new DeltaValue(rect.Inputs[1]);
 				// The second operand becomes a count, for example D10 to D14 gives K5; it assumes
 				// both ends are the same element type.
-				return new[] { target, vr.Convert(rect.Inputs[0], Enum_IValDataType.Bit), @"K" + (dv2.Index - dv1.Index + 1) };
+				return new[] { target, vr.Convert(rect.Inputs[0], Enum_IValDataType.BOOL), @"K" + (dv2.Index - dv1.Index + 1) };
 			}
 			else
 			{
@@ -450,7 +450,7 @@ namespace Draverio.Translators.Delta.Remap
 			dv1 = new DeltaValue(unit.Items[0]);
 			dv2 = new DeltaValue(unit.Items[1]);
 			// Items[0] and Items[1] are both required.
-			return new[] { unit.IsPulse ? target + "P" : target, vr.Convert(unit.Items[0], Enum_IValDataType.Bit), @"K" + (dv2.Index - dv1.Index + 1) };
+			return new[] { unit.IsPulse ? target + "P" : target, vr.Convert(unit.Items[0], Enum_IValDataType.BOOL), @"K" + (dv2.Index - dv1.Index + 1) };
 		}
 	}
 
@@ -479,10 +479,10 @@ namespace Draverio.Translators.Delta.Remap
 				ISPs.DeltaRect rect = (ISPs.DeltaRect)unit;
 				DeltaValue dv2;
 				dv2 = new DeltaValue(rect.Inputs[1]);
-				string tmp = vr.Convert(rect.Inputs[0], Enum_IValDataType.MValue);
+				string tmp = vr.Convert(rect.Inputs[0], Enum_IValDataType.WORD);
 				// The bit number is appended after a dot to the word operand, for example "D0.3".
 				tmp = string.Format("{0}.{1}", tmp, dv2.Value);
-				return new[] { target, tmp, vr.Convert(rect.Outputs[0], Enum_IValDataType.Bit) };
+				return new[] { target, tmp, vr.Convert(rect.Outputs[0], Enum_IValDataType.BOOL) };
 			}
 			else
 			{
@@ -501,7 +501,7 @@ namespace Draverio.Translators.Delta.Remap
 			DeltaValue dv1, dv2;
 			dv1 = new DeltaValue(unit.Items[0]);
 			dv2 = new DeltaValue(unit.Items[1]);
-			return new[] { unit.IsPulse ? target + "P" : target, vr.Convert(unit.Items[0], Enum_IValDataType.Bit), @"K" + (dv2.Index - dv1.Index + 1) };
+			return new[] { unit.IsPulse ? target + "P" : target, vr.Convert(unit.Items[0], Enum_IValDataType.BOOL), @"K" + (dv2.Index - dv1.Index + 1) };
 		}
 	}
 
@@ -530,7 +530,7 @@ namespace Draverio.Translators.Delta.Remap
 				ISPs.DeltaRect rect = (ISPs.DeltaRect)unit;
 				// Squaring is written as a multiply of the input by itself into a double-word
 				// destination.
-				return new[] { target, vr.Convert(rect.Inputs[0], Enum_IValDataType.MValue), vr.Convert(rect.Inputs[0], Enum_IValDataType.MValue), vr.Convert(rect.Outputs[0], Enum_IValDataType.DValue) };
+				return new[] { target, vr.Convert(rect.Inputs[0], Enum_IValDataType.WORD), vr.Convert(rect.Inputs[0], Enum_IValDataType.WORD), vr.Convert(rect.Outputs[0], Enum_IValDataType.DWORD) };
 			}
 			else
 			{
@@ -580,7 +580,7 @@ namespace Draverio.Translators.Delta.Remap
 		public override string[] Convert(ISPs.DeltaUnit unit, DeltaValueRemapSystem vr)
 		{
 			// Reset-style output is written with a fixed count of K1.
-			return new[] { target, vr.Convert(unit.DevName, Enum_IValDataType.Bit), @"K1" };
+			return new[] { target, vr.Convert(unit.DevName, Enum_IValDataType.BOOL), @"K1" };
 		}
 
 		/// <summary>
@@ -591,7 +591,7 @@ namespace Draverio.Translators.Delta.Remap
 		/// <returns></returns>
 		public override string[] Convert(DVPs.DeltaUnit unit, DeltaValueRemapSystem vr)
 		{
-			return new[] { unit.IsPulse ? target + "P" : target, vr.Convert(unit.Items.FirstOrDefault(), Enum_IValDataType.Bit), @"K1" };
+			return new[] { unit.IsPulse ? target + "P" : target, vr.Convert(unit.Items.FirstOrDefault(), Enum_IValDataType.BOOL), @"K1" };
 		}
 	}
 
@@ -604,7 +604,7 @@ namespace Draverio.Translators.Delta.Remap
 		/// 构造
 		/// </summary>
 		public DeltaUnitRemapDRVI(string _source, string _target)
-			: this(_source, _target, Enum_IValDataType.MValue)
+			: this(_source, _target, Enum_IValDataType.WORD)
 		{ }
 
 		/// <summary>
@@ -656,9 +656,9 @@ namespace Draverio.Translators.Delta.Remap
 			ret[5] = ConvertOne(unit, vr, ref iindex, datatypes[2]);
 			// For double-word units each output skips one more item, keeping later reads aligned
 			// with their source positions.
-			if (datatypes[0] == Enum_IValDataType.DValue) iindex++;
+			if (datatypes[0] == Enum_IValDataType.DWORD) iindex++;
 			ret[6] = ConvertOne(unit, vr, ref iindex, datatypes[3]);
-			if (datatypes[0] == Enum_IValDataType.DValue) iindex++;
+			if (datatypes[0] == Enum_IValDataType.DWORD) iindex++;
 			return ret;
 		}
 	}

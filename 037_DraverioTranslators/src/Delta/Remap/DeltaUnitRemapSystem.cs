@@ -37,10 +37,10 @@ namespace Draverio.Translators.Delta.Remap
 			foreach (var remap in new DeltaUnitRemap[] {
 				new DeltaUnitRemapMC(), new DeltaUnitRemapMCR(), new DeltaUnitRemapZRST(), new DeltaUnitRemapBON(), new DeltaUnitRemapSQR(),
 				new DeltaUnitRemapInc("INC", "INC"), new DeltaUnitRemapInc("DEC", "DEC"),
-				new DeltaUnitRemapInc("DINC", "DINC", Enum_IValDataType.DValue), new DeltaUnitRemapInc("DDEC", "DDEC", Enum_IValDataType.DValue),
+				new DeltaUnitRemapInc("DINC", "DINC", Enum_IValDataType.DWORD), new DeltaUnitRemapInc("DDEC", "DDEC", Enum_IValDataType.DWORD),
 				new DeltaUnitRemapShift("SFTL", "SFTL"), new DeltaUnitRemapShift("SFTR", "SFTR"),
 				new DeltaUnitRemapSET("SET", "SET"), new DeltaUnitRemapSET("RST", "RST"),
-				new DeltaUnitRemapDRVI("DRVI", "DRVI"), new DeltaUnitRemapDRVI("DDRVI", "DDRVI", Enum_IValDataType.DValue) })
+				new DeltaUnitRemapDRVI("DRVI", "DRVI"), new DeltaUnitRemapDRVI("DDRVI", "DDRVI", Enum_IValDataType.DWORD) })
 				remaps[remap.Source] = remap;
 		}
 

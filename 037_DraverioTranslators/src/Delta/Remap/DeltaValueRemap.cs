@@ -157,7 +157,7 @@ namespace Draverio.Translators.Delta.Remap
 			// A timer or counter used as a value is written with a "V" suffix to its name; as a
 			// bit it falls through to the plain name.
 			if (v.E == Enum_DeltaValue.C || v.E == Enum_DeltaValue.T)
-				if (dat != Enum_IValDataType.Bit)
+				if (dat != Enum_IValDataType.BOOL)
 					return string.Format(@"{0}V{1}", target, targetstart + (v.Index - sourcestart));
 			return Convert(v);
 		}
@@ -270,12 +270,12 @@ namespace Draverio.Translators.Delta.Remap
 		public string Convert(DeltaValue v, Enum_IValDataType dat)
 		{
 			if (v.E == Enum_DeltaValue.C || v.E == Enum_DeltaValue.T)
-				if (dat != Enum_IValDataType.Bit)
+				if (dat != Enum_IValDataType.BOOL)
 				{
 					// A timer or counter used as a value gets a fixed base type name rather than
 					// the stored target.
-					Enum_IValBaseType bas = Enum_IValBaseType.Counter16_32;
-					if (v.E == Enum_DeltaValue.T) bas = Enum_IValBaseType.Timer;
+					Enum_IValBaseType bas = Enum_IValBaseType.C;
+					if (v.E == Enum_DeltaValue.T) bas = Enum_IValBaseType.T;
 					return string.Format(@"{0}{1}", bas, targetindex);
 				}
 			return Convert(v);

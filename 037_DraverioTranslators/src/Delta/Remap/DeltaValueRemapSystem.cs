@@ -53,7 +53,7 @@ namespace Draverio.Translators.Delta.Remap
 					{
 						return obj;
 					}
-					return Enum_IValBaseType.__;
+					return Enum_IValBaseType.NULL;
 			}
 		}
 		protected void InitializeCustomRegisters(DeltaDevice dev)
@@ -63,7 +63,7 @@ namespace Draverio.Translators.Delta.Remap
 				Enum_IValBaseType Bas = ConvertBaseType(item.Base);
 				// A range whose base has no counterpart is left out, so GetRemap finds nothing for
 				// it.
-				if (Bas != Enum_IValBaseType.__)
+				if (Bas != Enum_IValBaseType.NULL)
 				{
 					DeltaValueRemap remap = new DeltaValueRemap(item.Base, item.Start, item.Count, Bas, 0, item.Count);
 					remaps.Add(remap);
@@ -157,31 +157,31 @@ namespace Draverio.Translators.Delta.Remap
 						case Enum_DeltaTimer.ms_1:
 							if (n1ms < 16)
 							{
-								points.Add(new DeltaValueRemapPoint(Enum_DeltaValue.T, item2.Index, Enum_IValBaseType.bit, 240 + n1ms++));
+								points.Add(new DeltaValueRemapPoint(Enum_DeltaValue.T, item2.Index, Enum_IValBaseType.M, 240 + n1ms++));
 							}
 							else
 							{
-								points.Add(new DeltaValueRemapPoint(Enum_DeltaValue.T, item2.Index, Enum_IValBaseType.bit, 1000 + item2.Index));
+								points.Add(new DeltaValueRemapPoint(Enum_DeltaValue.T, item2.Index, Enum_IValBaseType.M, 1000 + item2.Index));
 							}
 							break;
 						case Enum_DeltaTimer.ms_10:
 							if (n10ms < 16)
 							{
-								points.Add(new DeltaValueRemapPoint(Enum_DeltaValue.T, item2.Index, Enum_IValBaseType.bit, 200 + n10ms++)); 
+								points.Add(new DeltaValueRemapPoint(Enum_DeltaValue.T, item2.Index, Enum_IValBaseType.M, 200 + n10ms++)); 
 							}
 							else
 							{
-								points.Add(new DeltaValueRemapPoint(Enum_DeltaValue.T, item2.Index, Enum_IValBaseType.bit, 1000 + item2.Index));
+								points.Add(new DeltaValueRemapPoint(Enum_DeltaValue.T, item2.Index, Enum_IValBaseType.M, 1000 + item2.Index));
 							}
 							break;
 						case Enum_DeltaTimer.ms_100:
 							if (n100ms < 16)
 							{
-								points.Add(new DeltaValueRemapPoint(Enum_DeltaValue.T, item2.Index, Enum_IValBaseType.bit, n100ms++));
+								points.Add(new DeltaValueRemapPoint(Enum_DeltaValue.T, item2.Index, Enum_IValBaseType.M, n100ms++));
 							}
 							else
 							{
-								points.Add(new DeltaValueRemapPoint(Enum_DeltaValue.T, item2.Index, Enum_IValBaseType.bit, 1000 + item2.Index));
+								points.Add(new DeltaValueRemapPoint(Enum_DeltaValue.T, item2.Index, Enum_IValBaseType.M, 1000 + item2.Index));
 							}
 							break;
 					}

@@ -56,43 +56,43 @@ namespace Draverio.Translators.XD.Remap
         protected void InitializeCustomRegisters()
         {
             /// for x/y, each section holds 4096 addresses
-            remaps.Add(new XDValueRemap(Enum_XDValue.X,  0x0000,  0x1000, Enum_IValBaseType.ani,           0x0000, 0x1000));
-            remaps.Add(new XDValueRemap(Enum_XDValue.X, 0x1000,  0x1000, Enum_IValBaseType.ani,           0x1000, 0x1000));
-            remaps.Add(new XDValueRemap(Enum_XDValue.X, 0x2000,  0x1000, Enum_IValBaseType.ani,           0x2000, 0x1000));
-            remaps.Add(new XDValueRemap(Enum_XDValue.X, 0x3000,  0x1000, Enum_IValBaseType.ani,           0x3000, 0x1000));
+            remaps.Add(new XDValueRemap(Enum_XDValue.X,  0x0000,  0x1000, Enum_IValBaseType.X,           0x0000, 0x1000));
+            remaps.Add(new XDValueRemap(Enum_XDValue.X, 0x1000,  0x1000, Enum_IValBaseType.X,           0x1000, 0x1000));
+            remaps.Add(new XDValueRemap(Enum_XDValue.X, 0x2000,  0x1000, Enum_IValBaseType.X,           0x2000, 0x1000));
+            remaps.Add(new XDValueRemap(Enum_XDValue.X, 0x3000,  0x1000, Enum_IValBaseType.X,           0x3000, 0x1000));
 
-            remaps.Add(new XDValueRemap(Enum_XDValue.Y,  0x0000,  0x1000, Enum_IValBaseType.dgt,           0x0000, 0x1000));
-            remaps.Add(new XDValueRemap(Enum_XDValue.Y, 0x1000,  0x1000, Enum_IValBaseType.dgt,           0x1000, 0x1000));
-            remaps.Add(new XDValueRemap(Enum_XDValue.Y, 0x2000,  0x1000, Enum_IValBaseType.dgt,           0x2000, 0x1000));
-            remaps.Add(new XDValueRemap(Enum_XDValue.Y, 0x3000,  0x1000, Enum_IValBaseType.dgt,           0x3000, 0x1000));
+            remaps.Add(new XDValueRemap(Enum_XDValue.Y,  0x0000,  0x1000, Enum_IValBaseType.Y,           0x0000, 0x1000));
+            remaps.Add(new XDValueRemap(Enum_XDValue.Y, 0x1000,  0x1000, Enum_IValBaseType.Y,           0x1000, 0x1000));
+            remaps.Add(new XDValueRemap(Enum_XDValue.Y, 0x2000,  0x1000, Enum_IValBaseType.Y,           0x2000, 0x1000));
+            remaps.Add(new XDValueRemap(Enum_XDValue.Y, 0x3000,  0x1000, Enum_IValBaseType.Y,           0x3000, 0x1000));
 
             /// for indexed registers, id and qd each have their own spaces
-            remaps.Add(new XDValueRemap(Enum_XDValue.ID, 0x0000,  0x2710, Enum_IValBaseType.n,        0x0000, 0x63));
+            remaps.Add(new XDValueRemap(Enum_XDValue.ID, 0x0000,  0x2710, Enum_IValBaseType.AI,        0x0000, 0x63));
             // The first two ID blocks pair 0x2710 (10000) with 0x63 (99) and 0x3E8 (1000), and the
             // second block's other start is 0x64 (100). The last two blocks keep equal starts and
             // sizes.
-            remaps.Add(new XDValueRemap(Enum_XDValue.ID, 0x2710,  0x2710, Enum_IValBaseType.n,        0x0064, 0x3E8));
-            remaps.Add(new XDValueRemap(Enum_XDValue.ID, 0x4E20,  0x2710, Enum_IValBaseType.n,        0x4E20, 0x2710));
-            remaps.Add(new XDValueRemap(Enum_XDValue.ID, 0x7530,  0x2710, Enum_IValBaseType.n,        0x7530, 0x2710));
+            remaps.Add(new XDValueRemap(Enum_XDValue.ID, 0x2710,  0x2710, Enum_IValBaseType.AI,        0x0064, 0x3E8));
+            remaps.Add(new XDValueRemap(Enum_XDValue.ID, 0x4E20,  0x2710, Enum_IValBaseType.AI,        0x4E20, 0x2710));
+            remaps.Add(new XDValueRemap(Enum_XDValue.ID, 0x7530,  0x2710, Enum_IValBaseType.AI,        0x7530, 0x2710));
 
             // QD repeats the four-block ID layout with its own base type.
-            remaps.Add(new XDValueRemap(Enum_XDValue.QD,  0x0000,  0x2710, Enum_IValBaseType.qd,        0x0000, 0x63));
-            remaps.Add(new XDValueRemap(Enum_XDValue.QD,  0x2710,  0x2710, Enum_IValBaseType.qd,        0x0064, 0x3E8));
-            remaps.Add(new XDValueRemap(Enum_XDValue.QD,  0x4E20,  0x2710, Enum_IValBaseType.qd,        0x4E20, 0x2710));
-            remaps.Add(new XDValueRemap(Enum_XDValue.QD,  0x7530,  0x2710, Enum_IValBaseType.qd,        0x7530, 0x2710));
+            remaps.Add(new XDValueRemap(Enum_XDValue.QD,  0x0000,  0x2710, Enum_IValBaseType.AO,        0x0000, 0x63));
+            remaps.Add(new XDValueRemap(Enum_XDValue.QD,  0x2710,  0x2710, Enum_IValBaseType.AO,        0x0064, 0x3E8));
+            remaps.Add(new XDValueRemap(Enum_XDValue.QD,  0x4E20,  0x2710, Enum_IValBaseType.AO,        0x4E20, 0x2710));
+            remaps.Add(new XDValueRemap(Enum_XDValue.QD,  0x7530,  0x2710, Enum_IValBaseType.AO,        0x7530, 0x2710));
 
-            remaps.Add(new XDValueRemap(Enum_XDValue.M,  0x0000,  0x1F40, Enum_IValBaseType.bit, 0x0000, 0x1F40));
-            remaps.Add(new XDValueRemap(Enum_XDValue.S,  0x0000,  0x03E8, Enum_IValBaseType.step,        0x0000, 0x03E8));
-            remaps.Add(new XDValueRemap(Enum_XDValue.T,  0x0000, 0x0258, Enum_IValBaseType.tmr,           0x0000, 0x0258));
-            remaps.Add(new XDValueRemap(Enum_XDValue.TD, 0x0000, 0x0258, Enum_IValBaseType.td,            0x0000, 0x0258));
-            remaps.Add(new XDValueRemap(Enum_XDValue.C,  0x0000, 0x0258, Enum_IValBaseType.cnt,           0x0000, 0x0258));
-            remaps.Add(new XDValueRemap(Enum_XDValue.CD, 0x0000, 0x0258, Enum_IValBaseType.cd,            0x0000, 0x0258));
+            remaps.Add(new XDValueRemap(Enum_XDValue.M,  0x0000,  0x1F40, Enum_IValBaseType.M, 0x0000, 0x1F40));
+            remaps.Add(new XDValueRemap(Enum_XDValue.S,  0x0000,  0x03E8, Enum_IValBaseType.S,        0x0000, 0x03E8));
+            remaps.Add(new XDValueRemap(Enum_XDValue.T,  0x0000, 0x0258, Enum_IValBaseType.T,           0x0000, 0x0258));
+            remaps.Add(new XDValueRemap(Enum_XDValue.TD, 0x0000, 0x0258, Enum_IValBaseType.TV,            0x0000, 0x0258));
+            remaps.Add(new XDValueRemap(Enum_XDValue.C,  0x0000, 0x0258, Enum_IValBaseType.C,           0x0000, 0x0258));
+            remaps.Add(new XDValueRemap(Enum_XDValue.CD, 0x0000, 0x0258, Enum_IValBaseType.CV,            0x0000, 0x0258));
             // HSC pairs start 0x0000 and size 0x00C8 (200) with start 0x00C8 (200) and size 0x0064
             // (100).
-            remaps.Add(new XDValueRemap(Enum_XDValue.HSC,0x0000,  0x00C8, Enum_IValBaseType.cnt,           0x00C8, 0x0064));
+            remaps.Add(new XDValueRemap(Enum_XDValue.HSC,0x0000,  0x00C8, Enum_IValBaseType.C,           0x00C8, 0x0064));
             // D pairs 0xEA60 (60000) with 0x1F40 (8000), the same size M uses. Every SM and SD
             // point below targets an address above 0x1F40.
-            remaps.Add(new XDValueRemap(Enum_XDValue.D,   0x0000, 0xEA60, Enum_IValBaseType.d,             0x0000, 0x1F40));
+            remaps.Add(new XDValueRemap(Enum_XDValue.D,   0x0000, 0xEA60, Enum_IValBaseType.D,             0x0000, 0x1F40));
         }
 
         /// <summary>
@@ -101,52 +101,52 @@ namespace Draverio.Translators.XD.Remap
         protected void InitializeSystemRegisters()
         {
             /// M
-            points.Add(new XDValueRemapPoint(Enum_XDValue.SM, 0x0000, Enum_IValBaseType.bit, 0x1FD7));
-            points.Add(new XDValueRemapPoint(Enum_XDValue.SM, 0x0001, Enum_IValBaseType.bit, 0x1FD8));
-            points.Add(new XDValueRemapPoint(Enum_XDValue.SM, 0x0002, Enum_IValBaseType.bit, 0x1FD6));
+            points.Add(new XDValueRemapPoint(Enum_XDValue.SM, 0x0000, Enum_IValBaseType.M, 0x1FD7));
+            points.Add(new XDValueRemapPoint(Enum_XDValue.SM, 0x0001, Enum_IValBaseType.M, 0x1FD8));
+            points.Add(new XDValueRemapPoint(Enum_XDValue.SM, 0x0002, Enum_IValBaseType.M, 0x1FD6));
 
-            points.Add(new XDValueRemapPoint(Enum_XDValue.SM, 0x000B, Enum_IValBaseType.bit, 0x1FDE));
-            points.Add(new XDValueRemapPoint(Enum_XDValue.SM, 0x000C, Enum_IValBaseType.bit, 0x1FDF));
-            points.Add(new XDValueRemapPoint(Enum_XDValue.SM, 0x000D, Enum_IValBaseType.bit, 0x1FE0));
-            points.Add(new XDValueRemapPoint(Enum_XDValue.SM, 0x000E, Enum_IValBaseType.bit, 0x1FE1));
+            points.Add(new XDValueRemapPoint(Enum_XDValue.SM, 0x000B, Enum_IValBaseType.M, 0x1FDE));
+            points.Add(new XDValueRemapPoint(Enum_XDValue.SM, 0x000C, Enum_IValBaseType.M, 0x1FDF));
+            points.Add(new XDValueRemapPoint(Enum_XDValue.SM, 0x000D, Enum_IValBaseType.M, 0x1FE0));
+            points.Add(new XDValueRemapPoint(Enum_XDValue.SM, 0x000E, Enum_IValBaseType.M, 0x1FE1));
 
-            points.Add(new XDValueRemapPoint(Enum_XDValue.SM, 0x0014, Enum_IValBaseType.bit, 0x1FEB));
-            points.Add(new XDValueRemapPoint(Enum_XDValue.SM, 0x0015, Enum_IValBaseType.bit, 0x1FEA));
-            points.Add(new XDValueRemapPoint(Enum_XDValue.SM, 0x0016, Enum_IValBaseType.bit, 0x1FE9));
+            points.Add(new XDValueRemapPoint(Enum_XDValue.SM, 0x0014, Enum_IValBaseType.M, 0x1FEB));
+            points.Add(new XDValueRemapPoint(Enum_XDValue.SM, 0x0015, Enum_IValBaseType.M, 0x1FEA));
+            points.Add(new XDValueRemapPoint(Enum_XDValue.SM, 0x0016, Enum_IValBaseType.M, 0x1FE9));
 
-            points.Add(new XDValueRemapPoint(Enum_XDValue.SM, 0x0020, Enum_IValBaseType.bit, 0x1FE3));
-            points.Add(new XDValueRemapPoint(Enum_XDValue.SM, 0x0022, Enum_IValBaseType.bit, 0x1FE4));
+            points.Add(new XDValueRemapPoint(Enum_XDValue.SM, 0x0020, Enum_IValBaseType.M, 0x1FE3));
+            points.Add(new XDValueRemapPoint(Enum_XDValue.SM, 0x0022, Enum_IValBaseType.M, 0x1FE4));
 
-            points.Add(new XDValueRemapPoint(Enum_XDValue.SM, 0x0082, Enum_IValBaseType.bit, 0x1FF5));
-            points.Add(new XDValueRemapPoint(Enum_XDValue.SM, 0x008C, Enum_IValBaseType.bit, 0x1FF6));
+            points.Add(new XDValueRemapPoint(Enum_XDValue.SM, 0x0082, Enum_IValBaseType.M, 0x1FF5));
+            points.Add(new XDValueRemapPoint(Enum_XDValue.SM, 0x008C, Enum_IValBaseType.M, 0x1FF6));
 
-            points.Add(new XDValueRemapPoint(Enum_XDValue.SM, 0x0190, Enum_IValBaseType.bit, 0x1FDB));
-            points.Add(new XDValueRemapPoint(Enum_XDValue.SM, 0x019A, Enum_IValBaseType.bit, 0x1FED));
+            points.Add(new XDValueRemapPoint(Enum_XDValue.SM, 0x0190, Enum_IValBaseType.M, 0x1FDB));
+            points.Add(new XDValueRemapPoint(Enum_XDValue.SM, 0x019A, Enum_IValBaseType.M, 0x1FED));
 
             // Ten groups spaced 0x14 (20) apart from 0x03E8 (1000), with each group's targets
             // stepping by one. Example: i = 2 maps SM 0x0410 (1040) to 0x1FC5 (8133) and SM 0x0411
             // to 0x1FA8.
             for (int i = 0; i < 10; i++)
             {
-                points.Add(new XDValueRemapPoint(Enum_XDValue.SM, 0x03E8 + i * 0x14, Enum_IValBaseType.bit, 0x1FC3 + i));
-                points.Add(new XDValueRemapPoint(Enum_XDValue.SM, 0x03E9 + i * 0x14, Enum_IValBaseType.bit, 0x1FA6 + i));
-                points.Add(new XDValueRemapPoint(Enum_XDValue.SM, 0x03EA + i * 0x14, Enum_IValBaseType.bit, 0x1FB6 + i));
-                points.Add(new XDValueRemapPoint(Enum_XDValue.SM, 0x03EB + i * 0x14, Enum_IValBaseType.bit, 0x1FB6 + i));
-                points.Add(new XDValueRemapPoint(Enum_XDValue.SM, 0x03F2 + i * 0x14, Enum_IValBaseType.bit, 0x1F96 + i));
+                points.Add(new XDValueRemapPoint(Enum_XDValue.SM, 0x03E8 + i * 0x14, Enum_IValBaseType.M, 0x1FC3 + i));
+                points.Add(new XDValueRemapPoint(Enum_XDValue.SM, 0x03E9 + i * 0x14, Enum_IValBaseType.M, 0x1FA6 + i));
+                points.Add(new XDValueRemapPoint(Enum_XDValue.SM, 0x03EA + i * 0x14, Enum_IValBaseType.M, 0x1FB6 + i));
+                points.Add(new XDValueRemapPoint(Enum_XDValue.SM, 0x03EB + i * 0x14, Enum_IValBaseType.M, 0x1FB6 + i));
+                points.Add(new XDValueRemapPoint(Enum_XDValue.SM, 0x03F2 + i * 0x14, Enum_IValBaseType.M, 0x1F96 + i));
             }
             /// D
-            points.Add(new XDValueRemapPoint(Enum_XDValue.SD, 0x000A, Enum_IValBaseType.d, 0x1FEF));
-            points.Add(new XDValueRemapPoint(Enum_XDValue.SD, 0x000C, Enum_IValBaseType.d, 0x1FF1));
-            points.Add(new XDValueRemapPoint(Enum_XDValue.SD, 0x0028, Enum_IValBaseType.d, 0x1F68));
+            points.Add(new XDValueRemapPoint(Enum_XDValue.SD, 0x000A, Enum_IValBaseType.D, 0x1FEF));
+            points.Add(new XDValueRemapPoint(Enum_XDValue.SD, 0x000C, Enum_IValBaseType.D, 0x1FF1));
+            points.Add(new XDValueRemapPoint(Enum_XDValue.SD, 0x0028, Enum_IValBaseType.D, 0x1F68));
 
             // Same ten-group pattern for SD, but the 0x03EA and 0x03EC entries step their target
             // by two. For example, i = 3 gives 0x1FD2 (8146).
             for (int i = 0; i < 10; i++)
             {
-                points.Add(new XDValueRemapPoint(Enum_XDValue.SD, 0x03E8 + i * 0x14, Enum_IValBaseType.d, 0x1FBC + i));
-                points.Add(new XDValueRemapPoint(Enum_XDValue.SD, 0x03EA + i * 0x14, Enum_IValBaseType.d, 0x1FCC + i * 2));
-                points.Add(new XDValueRemapPoint(Enum_XDValue.SD, 0x03EC + i * 0x14, Enum_IValBaseType.d, 0x1FCC + i * 2));
-                points.Add(new XDValueRemapPoint(Enum_XDValue.SD, 0x03F3 + i * 0x14, Enum_IValBaseType.d, 0x1FAC + i));
+                points.Add(new XDValueRemapPoint(Enum_XDValue.SD, 0x03E8 + i * 0x14, Enum_IValBaseType.D, 0x1FBC + i));
+                points.Add(new XDValueRemapPoint(Enum_XDValue.SD, 0x03EA + i * 0x14, Enum_IValBaseType.D, 0x1FCC + i * 2));
+                points.Add(new XDValueRemapPoint(Enum_XDValue.SD, 0x03EC + i * 0x14, Enum_IValBaseType.D, 0x1FCC + i * 2));
+                points.Add(new XDValueRemapPoint(Enum_XDValue.SD, 0x03F3 + i * 0x14, Enum_IValBaseType.D, 0x1FAC + i));
             }
         }
 
@@ -274,18 +274,18 @@ namespace Draverio.Translators.XD.Remap
                                 // T and TD share one slot because the counter is post-incremented
                                 // only on the TD line. Example: the third 1 ms timer maps both to
                                 // 242.
-                                points.Add(new XDValueRemapPoint(Enum_XDValue.T, iit.Value.Ofs, Enum_IValBaseType.tmr,  240 + n1ms));
-                                points.Add(new XDValueRemapPoint(Enum_XDValue.TD, iit.Value.Ofs, Enum_IValBaseType.td, 240 + (n1ms++)));
+                                points.Add(new XDValueRemapPoint(Enum_XDValue.T, iit.Value.Ofs, Enum_IValBaseType.T,  240 + n1ms));
+                                points.Add(new XDValueRemapPoint(Enum_XDValue.TD, iit.Value.Ofs, Enum_IValBaseType.TV, 240 + (n1ms++)));
                             }
                             else if (sca10)
                             {
-                                points.Add(new XDValueRemapPoint(Enum_XDValue.T, iit.Value.Ofs, Enum_IValBaseType.tmr, 200 + n10ms));
-                                points.Add(new XDValueRemapPoint(Enum_XDValue.TD, iit.Value.Ofs, Enum_IValBaseType.td, 200 + (n10ms++)));
+                                points.Add(new XDValueRemapPoint(Enum_XDValue.T, iit.Value.Ofs, Enum_IValBaseType.T, 200 + n10ms));
+                                points.Add(new XDValueRemapPoint(Enum_XDValue.TD, iit.Value.Ofs, Enum_IValBaseType.TV, 200 + (n10ms++)));
                             }
                             else if (sca100)
                             {
-                                points.Add(new XDValueRemapPoint(Enum_XDValue.T, iit.Value.Ofs, Enum_IValBaseType.tmr,  n100ms));
-                                points.Add(new XDValueRemapPoint(Enum_XDValue.TD, iit.Value.Ofs, Enum_IValBaseType.td, (n100ms++)));
+                                points.Add(new XDValueRemapPoint(Enum_XDValue.T, iit.Value.Ofs, Enum_IValBaseType.T,  n100ms));
+                                points.Add(new XDValueRemapPoint(Enum_XDValue.TD, iit.Value.Ofs, Enum_IValBaseType.TV, (n100ms++)));
                             }
                         }
                     }

@@ -155,7 +155,7 @@ namespace Draverio.Translators.XD.Remap
     public class XDOutRemap : XDUnitRemap
     {
         public XDOutRemap(string _source, string _target)
-            : base(_source, _target, new Enum_IValDataType[] { Enum_IValDataType.Word, Enum_IValDataType.DWord })
+            : base(_source, _target, new Enum_IValDataType[] { Enum_IValDataType.WORD, Enum_IValDataType.DWORD })
         {
         }
 
@@ -375,7 +375,7 @@ namespace Draverio.Translators.XD.Remap
             {
                 result[0] = target;
                 // The shift count is always converted as DWord, whatever data type was configured.
-                result[2] = vr.Convert(unit.Args[1], Enum_IValDataType.DWord);
+                result[2] = vr.Convert(unit.Args[1], Enum_IValDataType.DWORD);
                 // The first source argument is both the operand and the destination.
                 result[1] = result[3] = vr.Convert(unit.Args[0], datatypes.FirstOrDefault());
             }
@@ -457,14 +457,14 @@ namespace Draverio.Translators.XD.Remap
                     if (!int.TryParse(unit.Args[2].SafeSub(1), out n))
                         return this.ConvertDefault(unit, vr);
                     result[0] = "TON";
-                    result[1] = vr.Convert(unit.Args[0], Enum_IValDataType.DWord);
+                    result[1] = vr.Convert(unit.Args[0], Enum_IValDataType.DWORD);
                     result[2] = "K" + n;
                 }
                 else
                 {
                     result[0] = "TON";
-                    result[1] = vr.Convert(unit.Args[0], Enum_IValDataType.DWord);
-                    result[2] = vr.Convert(unit.Args[2], Enum_IValDataType.DWord);
+                    result[1] = vr.Convert(unit.Args[0], Enum_IValDataType.DWORD);
+                    result[2] = vr.Convert(unit.Args[2], Enum_IValDataType.DWORD);
                 }
 
             }

@@ -16,32 +16,32 @@ namespace Draverio.Translators.XD.Remap
         /// <summary>
         /// 针对FROM TO
         /// </summary>
-        private Enum_IValDataType[] DataTypes_Load = new Enum_IValDataType[] { Enum_IValDataType.Word, Enum_IValDataType.Word, Enum_IValDataType.DWord };
+        private Enum_IValDataType[] DataTypes_Load = new Enum_IValDataType[] { Enum_IValDataType.WORD, Enum_IValDataType.WORD, Enum_IValDataType.DWORD };
         /// <summary>
         /// 针对SFT
         /// </summary>
-        private Enum_IValDataType[] DataTypes_Word = new Enum_IValDataType[] { Enum_IValDataType.Word };
+        private Enum_IValDataType[] DataTypes_Word = new Enum_IValDataType[] { Enum_IValDataType.WORD };
         /// <summary>
         /// 针对TSEND,TRCV，MV1,DEG等
         /// </summary>
-        private Enum_IValDataType[] DataTypes_Word2 = new Enum_IValDataType[] { Enum_IValDataType.Word, Enum_IValDataType.Word };
-        private Enum_IValDataType[] DataTypes_DWord2 = new Enum_IValDataType[] { Enum_IValDataType.Word, Enum_IValDataType.DWord };
+        private Enum_IValDataType[] DataTypes_Word2 = new Enum_IValDataType[] { Enum_IValDataType.WORD, Enum_IValDataType.WORD };
+        private Enum_IValDataType[] DataTypes_DWord2 = new Enum_IValDataType[] { Enum_IValDataType.WORD, Enum_IValDataType.DWORD };
         /// <summary>
         /// 针对ZRN
         /// </summary>
-        private Enum_IValDataType[] DataTypes_Float2 = new Enum_IValDataType[] { Enum_IValDataType.Float, Enum_IValDataType.Float };
+        private Enum_IValDataType[] DataTypes_Float2 = new Enum_IValDataType[] { Enum_IValDataType.FLOAT, Enum_IValDataType.FLOAT };
         /// <summary>
         /// 针对SHL，SHR
         /// </summary>
-        private Enum_IValDataType[] DataTypes_Word3 = new Enum_IValDataType[] { Enum_IValDataType.Word, Enum_IValDataType.Word };
+        private Enum_IValDataType[] DataTypes_Word3 = new Enum_IValDataType[] { Enum_IValDataType.WORD, Enum_IValDataType.WORD };
         /// <summary>
         /// 针对RND，MIN，MAX
         /// </summary>
-        private Enum_IValDataType[] DataTypes_DWord3 = new Enum_IValDataType[] { Enum_IValDataType.DWord, Enum_IValDataType.DWord };
+        private Enum_IValDataType[] DataTypes_DWord3 = new Enum_IValDataType[] { Enum_IValDataType.DWORD, Enum_IValDataType.DWORD };
         /// <summary>
         /// 针对ARCN，COS，DCOS,SIN,DSIN
         /// </summary>
-        private Enum_IValDataType[] DataTypes_Float3 = new Enum_IValDataType[] { Enum_IValDataType.Float, Enum_IValDataType.Float };
+        private Enum_IValDataType[] DataTypes_Float3 = new Enum_IValDataType[] { Enum_IValDataType.FLOAT, Enum_IValDataType.FLOAT };
 
         /// <summary>
         /// Registers the instructions whose operands need typed or reshaped conversion, each under
@@ -52,10 +52,10 @@ namespace Draverio.Translators.XD.Remap
             remaps = new Dictionary<string, XDUnitRemap>();
             foreach (var remap in new XDUnitRemap[] {
                 new XDSetRstRemap("SET", "SET"), new XDSetRstRemap("RST", "RST"), new XDOutRemap("OUT", "OUT"),
-                new XDINCRemap("INC", "INC", Enum_IValDataType.Word), new XDINCRemap("DEC", "DEC", Enum_IValDataType.Word),
-                new XDINCRemap("DINC", "DINC", Enum_IValDataType.DWord), new XDINCRemap("DDEC", "DDEC", Enum_IValDataType.DWord),
+                new XDINCRemap("INC", "INC", Enum_IValDataType.WORD), new XDINCRemap("DEC", "DEC", Enum_IValDataType.WORD),
+                new XDINCRemap("DINC", "DINC", Enum_IValDataType.DWORD), new XDINCRemap("DDEC", "DDEC", Enum_IValDataType.DWORD),
                 new XDMSETRemap("MSET", "MSET"), new XDPWMRemap("PWM", "PWM"), new XDSENDRemap("SEND", "SEND"), new XDDRVIRemap("DRVI", "DRVI"),
-                new XDSHLRemap("SHL", "SHL", Enum_IValDataType.Word), new XDSHLRemap("SHR", "SHR", Enum_IValDataType.Word), new XDTMRRemap("TMR", "TMR"),
+                new XDSHLRemap("SHL", "SHL", Enum_IValDataType.WORD), new XDSHLRemap("SHR", "SHR", Enum_IValDataType.WORD), new XDTMRRemap("TMR", "TMR"),
                 new XDUnitRemap("FROM", "FROM", DataTypes_Load), new XDUnitRemap("TO", "TO", DataTypes_Load), new XDUnitRemap("SFT", "SFT", DataTypes_Word),
                 new XDUnitRemap("TSEND", "TSEND", DataTypes_Word2), new XDUnitRemap("TRCV", "TRCV", DataTypes_Word2), new XDUnitRemap("MV1", "MV1", DataTypes_Word2),
                 new XDUnitRemap("DEG", "DEG", DataTypes_DWord2), new XDUnitRemap("ZRN", "ZRN", DataTypes_Float2), new XDUnitRemap("RND", "RND", DataTypes_DWord3),

@@ -105,7 +105,7 @@ namespace Draverio.Translators.XD.Remap
         public string Convert(XDValue v, Enum_IValDataType dat)
         {
             if (v.E == Enum_XDValue.C || v.E == Enum_XDValue.T)
-                if (dat != Enum_IValDataType.Word)
+                if (dat != Enum_IValDataType.WORD)
                 {
                     Enum_IValBaseType x = Enum_IValBaseType.K;
                     if (v.E == Enum_XDValue.T) x = Enum_IValBaseType.V;

@@ -16,9 +16,6 @@ namespace Draverio.Common.Programs.Values
 		EM=31, DM=32, ARG=33,
 		W = 34,
 		X2 = 35,
-		// 037 Translators
-		__ = NULL, bit = M, d = D, tmr = T, td = TV, cnt = C, cd = CV, step = S,
-		ani = X, dgt = Y, n = AI, qd = AO, Timer = T, Counter16_32 = C,
 		P = 36,
 	}
   ///<summary> 信号のデータの種類を列挙します。 </summary>
@@ -34,8 +31,6 @@ namespace Draverio.Common.Programs.Values
 		NULL,
 		X1,
 		X4,
-		// 037 Translators
-		Bit = BOOL, Word = WORD, DWord = DWORD, Float = FLOAT, MValue = WORD, DValue = DWORD,
 		DNIndirections, DIndexing,
 	}
 	/// <summary>
