@@ -4,9 +4,9 @@ using Draverio.Common;
 namespace Draverio.Translators.XD
 {
     /// <summary>
-    /// Reads a project file of the other tool into an XDProject. The layout of that file is not
-    /// known to this program, so Translate refuses it; the model, the register gathering and the
-    /// remap that follow are complete.
+    /// Reads a project file of the other tool into an XDProject: its ladders, then which
+    /// instructions use each register. The layout of that file is not known to this program, so
+    /// reading the ladders refuses it.
     /// </summary>
     public class XDTranslator : IDisposable
     {
@@ -24,8 +24,16 @@ namespace Draverio.Translators.XD
             filename = null;
         }
 
-        /// <exception cref="NotSupportedException">Always: the file layout is not known.</exception>
+        /// <exception cref="NotSupportedException">The file layout is not known.</exception>
         public XDProject Translate(IProjectWritableProgress prog)
+        {
+            XDProject project = new XDProject();
+            ReadLadders(project);
+            project.GatherInteracts();
+            return project;
+        }
+
+        protected void ReadLadders(XDProject project)
         {
             throw new NotSupportedException(string.Format("{0}: the layout of this project file is not known.", filename));
         }

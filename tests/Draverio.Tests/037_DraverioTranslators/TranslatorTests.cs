@@ -89,8 +89,8 @@ namespace Draverio.Tests.Translators
             project.Routines.Add(routine);
             var vr = new DeltaValueRemapSystem(project);
             Assert.Equal("D10", vr.Convert("D10"));
-            Assert.Equal("D5V2", vr.Convert("D9905E2"));
-            Assert.Equal("M0", vr.Convert("TV5"));
+            Assert.Equal("D10V2", vr.Convert("D10E2"));
+            Assert.Equal("T0", vr.Convert("TV5"));
             Assert.Equal("K131073", vr.Convert("K1", "K2", Draverio.Common.Programs.Values.Enum_IValDataType.DWORD));
         }
 

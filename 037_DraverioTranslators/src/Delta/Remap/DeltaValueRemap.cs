@@ -274,8 +274,8 @@ namespace Draverio.Translators.Delta.Remap
 				{
 					// A timer or counter used as a value gets a fixed base type name rather than
 					// the stored target.
-					Enum_IValBaseType bas = Enum_IValBaseType.C;
-					if (v.E == Enum_DeltaValue.T) bas = Enum_IValBaseType.T;
+					Enum_IValBaseType bas = Enum_IValBaseType.CV;
+					if (v.E == Enum_DeltaValue.T) bas = Enum_IValBaseType.TV;
 					return string.Format(@"{0}{1}", bas, targetindex);
 				}
 			return Convert(v);

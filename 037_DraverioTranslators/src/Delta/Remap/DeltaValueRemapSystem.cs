@@ -126,7 +126,7 @@ namespace Draverio.Translators.Delta.Remap
 		}
 		/// <summary>
 		/// Every timer in a range gets a point, grouped by resolution. The first 16 of each
-		/// resolution take fast bits: 1 ms from 240, 10 ms from 200, 100 ms from 0. Later timers
+		/// resolution take fast timers: 1 ms from 240, 10 ms from 200, 100 ms from 0. Later timers
 		/// fall back to 1000 plus their index.
 		/// </summary>
 		protected void InitializeTimerAfterGather(DeltaDevice dev)
@@ -142,7 +142,7 @@ namespace Draverio.Translators.Delta.Remap
 				}
 			}
 			// Sorting by index hands the fast slots to the lowest-numbered timers. For example,
-			// the third 10 ms timer in index order gets bit 202.
+			// the third 10 ms timer in index order gets timer 202.
 			list.Sort((DeltaValue v0, DeltaValue v1) => v0.Index.CompareTo(v1.Index));
 			foreach (var item2 in list)
 			{
@@ -157,31 +157,31 @@ namespace Draverio.Translators.Delta.Remap
 						case Enum_DeltaTimer.ms_1:
 							if (n1ms < 16)
 							{
-								points.Add(new DeltaValueRemapPoint(Enum_DeltaValue.T, item2.Index, Enum_IValBaseType.M, 240 + n1ms++));
+								points.Add(new DeltaValueRemapPoint(Enum_DeltaValue.T, item2.Index, Enum_IValBaseType.T, 240 + n1ms++));
 							}
 							else
 							{
-								points.Add(new DeltaValueRemapPoint(Enum_DeltaValue.T, item2.Index, Enum_IValBaseType.M, 1000 + item2.Index));
+								points.Add(new DeltaValueRemapPoint(Enum_DeltaValue.T, item2.Index, Enum_IValBaseType.T, 1000 + item2.Index));
 							}
 							break;
 						case Enum_DeltaTimer.ms_10:
 							if (n10ms < 16)
 							{
-								points.Add(new DeltaValueRemapPoint(Enum_DeltaValue.T, item2.Index, Enum_IValBaseType.M, 200 + n10ms++)); 
+								points.Add(new DeltaValueRemapPoint(Enum_DeltaValue.T, item2.Index, Enum_IValBaseType.T, 200 + n10ms++)); 
 							}
 							else
 							{
-								points.Add(new DeltaValueRemapPoint(Enum_DeltaValue.T, item2.Index, Enum_IValBaseType.M, 1000 + item2.Index));
+								points.Add(new DeltaValueRemapPoint(Enum_DeltaValue.T, item2.Index, Enum_IValBaseType.T, 1000 + item2.Index));
 							}
 							break;
 						case Enum_DeltaTimer.ms_100:
 							if (n100ms < 16)
 							{
-								points.Add(new DeltaValueRemapPoint(Enum_DeltaValue.T, item2.Index, Enum_IValBaseType.M, n100ms++));
+								points.Add(new DeltaValueRemapPoint(Enum_DeltaValue.T, item2.Index, Enum_IValBaseType.T, n100ms++));
 							}
 							else
 							{
-								points.Add(new DeltaValueRemapPoint(Enum_DeltaValue.T, item2.Index, Enum_IValBaseType.M, 1000 + item2.Index));
+								points.Add(new DeltaValueRemapPoint(Enum_DeltaValue.T, item2.Index, Enum_IValBaseType.T, 1000 + item2.Index));
 							}
 							break;
 					}
@@ -212,7 +212,7 @@ namespace Draverio.Translators.Delta.Remap
 						existtimers.Add(item2);
 					}
 				}
-				foreach (var item3 in dr.Inputs)
+				foreach (var item3 in dr.Outputs)
 				{
 					if (item3.StartsWith("T", StringComparison.CurrentCultureIgnoreCase) && !existtimers.Contains(item3))
 					{
