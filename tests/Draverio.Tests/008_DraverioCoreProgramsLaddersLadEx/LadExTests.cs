@@ -9,6 +9,8 @@ using Draverio.Common.Compile;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Core.Programs.Ladders.LadExs;
 using Draverio.Core.Programs.Ladders.LadExs.EPIDs;
+using Draverio.Core.Programs.Ladders.LadExs.POLYLINEs;
+using Enum_LineType = Draverio.Core.Programs.Ladders.LadExs.TECAMs.Curves.Enum_LineType;
 using Draverio.Core.Programs.Ladders.LadExs.TECAMs;
 using Draverio.Core.Programs.Ladders.LadExs.TECAMs.Curves;
 using Draverio.Core.Programs.Ladders.LadExs.TECAMs.Follows;
@@ -110,6 +112,15 @@ namespace Draverio.Tests.LadEx
             Assert.Equal((3, "Loop 3", 250, 1.5f, 0.25f, 7), (back.LoopIndex, back.Name, back.TS, back.KB, back.TD, back.NSP));
             Assert.Equal(Enum_EPIDDirection.Positive, back.Direct.E);
             Assert.Equal(Enum_EPIDMode.Suitilize, back.PIDMode.E);
+
+            // Polyline segments.
+            var poly = new LadPolyline(null) { ReflectMode = Enum_ReflictMode.Reflict };
+            poly.Items.Add(new LadPolylineItem { LineType = Draverio.Core.Programs.Ladders.LadExs.POLYLINEs.Enum_LineType.CircleArch, X = 10.5, Y = -3, Radius = 7 });
+            poly.Items[0].ArchDirection = poly.Items[0].ArchDirectionList[1];
+            var poly2 = new LadPolyline(null);
+            LoadBinary(poly2, SaveBinary(poly));
+            var seg = Assert.Single(poly2.Items);
+            Assert.Equal((Enum_ReflictMode.Reflict, 10.5, -3.0, 7.0, Enum_ArchDirection.Clockwise), (poly2.ReflectMode, seg.X, seg.Y, seg.Radius, seg.ArchDirection.E));
 
             // Homing settings.
             var zrnr = new ZRNR(null) { BackVelocity = 5000, UseZeroSignal = true };
