@@ -19,14 +19,24 @@ namespace Draverio.Core.Programs.Ladders.LadExs.EPIDs
     public class EPID : ILadEx, ILadExReadable, ILadExWritable, ILadExSubCreator, INotifyPropertyChanged
     {
         public static ILadValType ValType_ArgStart;
+        public static ILadValType ValType_Target;
+        public static ILadValType ValType_Measure;
+        public static ILadValType ValType_Output;
+        public static ILadValType ValType_Output_D;
 
         private ILadUnit parent;
         private readonly ObservableCollection<EPIDItem> items = new ObservableCollection<EPIDItem>();
 
         public EPID(ILadUnit _parent)
         {
-            if (_parent != null && ValType_ArgStart == null)
-                ValType_ArgStart = _parent.CreateValType(Enum_IValDataType.WORD, "D0");
+            if (_parent != null)
+            {
+                ValType_ArgStart = ValType_ArgStart ?? _parent.CreateValType(Enum_IValDataType.WORD, "D0");
+                ValType_Target = ValType_Target ?? _parent.CreateValType(Enum_IValDataType.WORD, "D0", "K0");
+                ValType_Measure = ValType_Measure ?? _parent.CreateValType(Enum_IValDataType.WORD, "D0", "AI0");
+                ValType_Output = ValType_Output ?? _parent.CreateValType(Enum_IValDataType.BOOL, "Y0", "M0");
+                ValType_Output_D = ValType_Output_D ?? _parent.CreateValType(Enum_IValDataType.WORD, "D0", "AO0");
+            }
             parent = _parent;
         }
 
@@ -110,14 +120,13 @@ namespace Draverio.Core.Programs.Ladders.LadExs.EPIDs
         public bool CanEdit(ILadExView view) { return view is EPIDView; }
         public ILadExError GetError()
         {
-            foreach (var item in items)
-                if (item.VM_ArgStart?.Error != null) return new LadExError(item.VM_ArgStart.Error.ToString());
-            return null;
+            var val = items.SelectMany(i => i.Vals).FirstOrDefault(v => v.Error != null);
+            return val == null ? null : new LadExError(val.Error.ToString());
         }
         public void ForEachLadVal(Action<ILadVal> action)
         {
             if (action == null) return;
-            foreach (var item in items) if (item.VM_ArgStart != null) action(item.VM_ArgStart);
+            foreach (var val in items.SelectMany(i => i.Vals)) action(val);
         }
         public void NoticeDeviceChanged() { }
         public ILadExTree GetTree()
@@ -172,15 +181,17 @@ namespace Draverio.Core.Programs.Ladders.LadExs.EPIDs
             { Enum_EPIDArg.Deriv, 42 }, { Enum_EPIDArg.Res1, 44 } };
 
         private readonly EPID parent;
-        private readonly ILadVal vm_argstart;
+        private readonly ILadVal vm_argstart, vm_target, vm_measure, vm_output;
         private int loopindex = -1;
         private string name;
 
         public EPIDItem(EPID _parent)
         {
             parent = _parent;
-            vm_argstart = parent?.Parent != null && EPID.ValType_ArgStart != null ? parent.Parent.CreateVal(EPID.ValType_ArgStart) : null;
-            if (vm_argstart != null) vm_argstart.Text = "D4000";
+            vm_argstart = NewVal(EPID.ValType_ArgStart, "D4000");
+            vm_target = NewVal(EPID.ValType_Target, "D4100");
+            vm_measure = NewVal(EPID.ValType_Measure, "D4101");
+            vm_output = NewVal(EPID.ValType_Output, "Y0");
             Direct = G_Directions[0];
             CtrlMode = G_CtrlModes[0];
             CalcMode = G_CalcModes[0];
@@ -191,11 +202,28 @@ namespace Draverio.Core.Programs.Ladders.LadExs.EPIDs
             TS = 100; KB = 1;
         }
 
+        private ILadVal NewVal(ILadValType type, string text)
+        {
+            var val = parent?.Parent != null && type != null ? parent.Parent.CreateVal(type) : null;
+            if (val != null) val.Text = text;
+            return val;
+        }
+
         public EPID Parent { get { return parent; } }
         public int LoopIndex { get { return loopindex; } set { loopindex = value; IvProp(nameof(LoopIndex)); } }
         public string Name { get { return name; } set { name = value; IvProp(nameof(Name)); } }
         /// <summary>The first D register of the argument block.</summary>
         public ILadVal VM_ArgStart { get { return vm_argstart; } }
+        /// <summary>The set value, the measured value and the output of the loop.</summary>
+        public ILadVal VM_Target { get { return vm_target; } }
+        public ILadVal VM_Measure { get { return vm_measure; } }
+        public ILadVal VM_Output { get { return vm_output; } }
+        internal IEnumerable<ILadVal> Vals { get { return new[] { vm_argstart, vm_target, vm_measure, vm_output }.Where(v => v != null); } }
+        /// <summary>The register numbers the four values resolve to.</summary>
+        public int ArgStart { get; set; }
+        public int Target { get; set; }
+        public int Measure { get; set; }
+        public int OutputAddr { get; set; }
 
         public int TS { get; set; }
         public float KB { get; set; }
@@ -247,7 +275,8 @@ namespace Draverio.Core.Programs.Ladders.LadExs.EPIDs
         }
         public void Save(BinaryWriter bw)
         {
-            bw.Write(loopindex); bw.WriteSizedString(name ?? string.Empty); bw.WriteSizedString(vm_argstart?.Text ?? string.Empty);
+            bw.Write(loopindex); bw.WriteSizedString(name ?? string.Empty);
+            foreach (var val in new[] { vm_argstart, vm_target, vm_measure, vm_output }) bw.WriteSizedString(val?.Text ?? string.Empty);
             bw.Write(TS); bw.Write(KB); bw.Write(TI); bw.Write(CI); bw.Write(TD); bw.Write(CD); bw.Write(DZ); bw.Write(V1); bw.Write(V0);
             bw.Write(CalcVolume); bw.Write(CalcRange); bw.Write(SelfSt); bw.Write(NSP); bw.Write(SeOutAdj);
             bw.Write((int)Direct.E); bw.Write((int)CtrlMode.E); bw.Write((int)CalcMode.E); bw.Write((int)AdjustSt.E);
@@ -256,8 +285,11 @@ namespace Draverio.Core.Programs.Ladders.LadExs.EPIDs
         public void Load(BinaryReader br)
         {
             LoopIndex = br.ReadInt32(); Name = br.ReadSizedString();
-            string start = br.ReadSizedString();
-            if (vm_argstart != null) vm_argstart.Text = start;
+            foreach (var val in new[] { vm_argstart, vm_target, vm_measure, vm_output })
+            {
+                string text = br.ReadSizedString();
+                if (val != null) val.Text = text;
+            }
             TS = br.ReadInt32(); KB = br.ReadSingle(); TI = br.ReadSingle(); CI = br.ReadSingle(); TD = br.ReadSingle(); CD = br.ReadSingle();
             DZ = br.ReadSingle(); V1 = br.ReadSingle(); V0 = br.ReadSingle();
             CalcVolume = br.ReadInt32(); CalcRange = br.ReadSingle(); SelfSt = br.ReadInt32(); NSP = br.ReadInt32(); SeOutAdj = br.ReadSingle();

@@ -25,6 +25,10 @@ namespace Draverio.Core.Programs.Ladders.LadExs.TECAMs
         /// 中间状态
         /// </summary>
         Middle,
+        /// <summary>
+        /// 输入时（新建的数据集尚未选定模式）
+        /// </summary>
+        Input = Empty,
     }
     /// <summary>
     /// 表格的编辑模式

@@ -1,4 +1,5 @@
 using Draverio.Common.Comm.Datas;
+using Draverio.Common.Files;
 using Draverio.Common.IO;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Core.Programs.Ladders.LadExs.TECAMs.Curves;
@@ -27,7 +28,7 @@ namespace Draverio.Core.Programs.Ladders.LadExs.TECAMs
         public const int KeyPointSize = 20;
 
         protected double xrmov = 10, yrmov = 10, xpower = 1, ypower = 1, ylimitedvelocity;
-        protected int xrpls = 10000, yrpls = 10000, unit, paraaddr, dataaddr = 100;
+        protected int xrpls = 10000, yrpls = 10000, unit, paraaddr, dataaddr = 100, order;
         protected Enum_LineType curvetype = Enum_LineType.Line;
         protected int curveresolution = 512;
 
@@ -44,6 +45,63 @@ namespace Draverio.Core.Programs.Ladders.LadExs.TECAMs
                 case Enum_TECAMDataSet.Middle: return new MidParams();
                 default: return new TECAMDataSetEmpty();
             }
+        }
+
+        /// <summary>
+        /// A data set as Save(BinaryWriter) wrote it, of the mode named at its start.
+        /// </summary>
+        public static TECAMDataSet Create(BinaryReader br)
+        {
+            long start = br.BaseStream.Position;
+            var ret = Create((Enum_TECAMDataSet)br.ReadInt32());
+            br.BaseStream.Position = start;
+            ret.Load(br);
+            return ret;
+        }
+        /// <summary>
+        /// A data set as Save(CsvWriter) wrote it, of the mode its first row names.
+        /// </summary>
+        public static TECAMDataSet Create(CsvReader cr)
+        {
+            string[] ss = cr.ReadLine();
+            var e = Enum_TECAMDataSet.Empty;
+            if (ss != null && ss.Length >= 2) Enum.TryParse(ss[1], out e);
+            var ret = Create(e);
+            int totalline = ret.GetCsvTableLength();
+            ret.LoadCsvContent(cr, ref totalline);
+            ret.IvCurveUpdated();
+            return ret;
+        }
+        /// <summary>
+        /// A data set from a tree, of the mode its TypeName child names.
+        /// </summary>
+        public static TECAMDataSet Create(ILadExTree tree)
+        {
+            string typename = null;
+            for (int i = 0; i < tree.Count; i++)
+                if (tree[i]?.Name == "TypeName") typename = tree[i].Data as string;
+            TECAMDataSet ret;
+            switch (typename)
+            {
+                case nameof(FlyParams): ret = new FlyParams(); break;
+                case nameof(FollowParams): ret = new FollowParams(); break;
+                case nameof(FreeParams): ret = new FreeParams(); break;
+                case nameof(MidParams): ret = new MidParams(); break;
+                default: ret = new TECAMDataSetEmpty(); break;
+            }
+            ret.Load(tree);
+            return ret;
+        }
+        /// <summary>
+        /// A data set stored in the project file by SaveFile.
+        /// </summary>
+        public static TECAMDataSet CreateFromFileHeader(int lpheader)
+        {
+            if (lpheader <= 0) return new TECAMDataSetEmpty();
+            var h = (TECAMAttributeHeader)FileFormat.GetHeader(lpheader, FileHeaderTypes.TECAMAttributeParams);
+            string data = FileFormat.GetString(h.spData);
+            if (string.IsNullOrEmpty(data)) return new TECAMDataSetEmpty();
+            using (var br = new BinaryReader(new MemoryStream(Convert.FromBase64String(data)))) return Create(br);
         }
 
         public abstract Enum_TECAMDataSet E { get; }
@@ -65,6 +123,8 @@ namespace Draverio.Core.Programs.Ladders.LadExs.TECAMs
         /// <summary>D number of the parameter block and of the data block.</summary>
         public int ParaAddr { get { return paraaddr; } set { paraaddr = value; IvProp(nameof(ParaAddr)); } }
         public int DataAddr { get { return dataaddr; } set { dataaddr = value; IvProp(nameof(DataAddr)); } }
+        /// <summary>The table's number among the project's TECAM tables; no two may share one.</summary>
+        public int Order { get { return order; } set { order = value; IvProp(nameof(Order)); } }
 
         protected virtual void _SetYRMov(double value)
         {
@@ -127,17 +187,24 @@ namespace Draverio.Core.Programs.Ladders.LadExs.TECAMs
             XPower = that.XPower; YPower = that.YPower; Unit = that.Unit;
             YLimitedVelocity = that.YLimitedVelocity;
             CurveType = that.CurveType; CurveResolution = that.CurveResolution;
-            ParaAddr = that.ParaAddr; DataAddr = that.DataAddr;
+            ParaAddr = that.ParaAddr; DataAddr = that.DataAddr; Order = that.Order;
         }
 
+        /// <summary>
+        /// The mode first, so that Create(BinaryReader) knows what to build, then the settings.
+        /// </summary>
         public virtual void Save(BinaryWriter bw)
         {
+            bw.Write((int)E);
+            bw.Write(order);
             bw.Write(xrmov); bw.Write(xrpls); bw.Write(yrmov); bw.Write(yrpls);
             bw.Write(xpower); bw.Write(ypower); bw.Write(unit); bw.Write(ylimitedvelocity);
             bw.Write((int)curvetype); bw.Write(curveresolution); bw.Write(paraaddr); bw.Write(dataaddr);
         }
         public virtual void Load(BinaryReader br)
         {
+            br.ReadInt32();
+            order = br.ReadInt32();
             xrmov = br.ReadDouble(); xrpls = br.ReadInt32(); yrmov = br.ReadDouble(); yrpls = br.ReadInt32();
             xpower = br.ReadDouble(); ypower = br.ReadDouble(); unit = br.ReadInt32(); ylimitedvelocity = br.ReadDouble();
             curvetype = (Enum_LineType)br.ReadInt32(); curveresolution = br.ReadInt32(); paraaddr = br.ReadInt32(); dataaddr = br.ReadInt32();
@@ -302,7 +369,7 @@ namespace Draverio.Core.Programs.Ladders.LadExs.TECAMs
         public bool IsPlsTable { get { return false; } }
         public bool IsPlsBlock { get { return false; } }
         public bool IsPlsIdUsed { get { return false; } }
-        public bool IsFileUsed { get { return false; } }
+        public bool IsFileUsed { get { return true; } }
         public ILadEx Clone(ILadUnit parent)
         {
             var ret = Create();
@@ -313,8 +380,21 @@ namespace Draverio.Core.Programs.Ladders.LadExs.TECAMs
         public void Load(ILadEx that) { Load(that as TECAMDataSet); }
         public void Save(XElement xe) { xe.SetAttributeValue("Type", E); this.SaveBinary(xe); }
         public void Load(XElement xe) { if ((string)xe.Attribute("Type") == E.ToString()) this.LoadBinary(xe); }
-        public int SaveFile() { return -1; }
-        public void LoadFile(int lpheader) { }
+        /// <summary>
+        /// Stores the binary form in a TECAM attribute header; returns where it stands.
+        /// </summary>
+        public int SaveFile()
+        {
+            var lh = FileFormat.AllocHeader(FileHeaderTypes.TECAMAttributeParams);
+            using (var ms = new MemoryStream())
+            {
+                using (var bw = new BinaryWriter(ms)) Save(bw);
+                FileFormat.AllocHeaderString(lh.Header, 0, Convert.ToBase64String(ms.ToArray()));
+            }
+            return lh.LPHeader;
+        }
+        /// <summary>Loads what SaveFile stored, when it is of this mode.</summary>
+        public void LoadFile(int lpheader) { Load(CreateFromFileHeader(lpheader)); }
         public void Save(ICommProjectData data) { }
         public void Load(ICommProjectData data) { }
         public void Save(ILadUnit unit) { }

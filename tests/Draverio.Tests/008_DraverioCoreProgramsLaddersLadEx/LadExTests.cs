@@ -85,16 +85,16 @@ namespace Draverio.Tests.LadEx
         [Fact]
         public void ModelsKeepTheirValuesThroughSaveAndLoad()
         {
-            // A cam table (free curve), through the binary stream and through its XML node.
-            var free = new FreeParams { XRMov = 20, YRPls = 4000, CurveType = Enum_LineType.Sin };
+            // A cam table (free curve), through the binary stream, which names its mode, and through its XML node.
+            var free = new FreeParams { XRMov = 20, YRPls = 4000, CurveType = Enum_LineType.Sin, Order = 2 };
             free.AddRight(free.KeyPoints[0]);
             free.KeyPoints[1].Y = 300;
             foreach (Func<FreeParams, FreeParams> roundtrip in new Func<FreeParams, FreeParams>[] {
-                f => { var g = new FreeParams(); LoadBinary(g, SaveBinary(f)); return g; },
+                f => (FreeParams)TECAMDataSet.Create(new BinaryReader(new MemoryStream(SaveBinary(f)))),
                 f => { var xe = new XElement("Ex"); f.Save(xe); var g = new FreeParams(); g.Load(xe); return g; } })
             {
                 var copy = roundtrip(free);
-                Assert.Equal(20, copy.XRMov);
+                Assert.Equal((20.0, 2), (copy.XRMov, copy.Order));
                 Assert.Equal(4000, copy.YRPls);
                 Assert.Equal(Enum_LineType.Sin, copy.CurveType);
                 Assert.Equal(free.KeyPoints.Select(k => (k.ID, k.X, k.Y)), copy.KeyPoints.Select(k => (k.ID, k.X, k.Y)));

@@ -89,6 +89,12 @@ namespace Draverio.Core.Programs.Ladders.LadExs.TECAMs.Frees
             y0 = kps.Min(k => k.Y); y1 = kps.Max(k => k.Y);
         }
         public override TECAMDataSet Create() { return new FreeParams(); }
+        public override ILadExTree GetTree()
+        {
+            var tree = (LadExTree)base.GetTree();
+            tree.Children.Add(new LadExTree("TypeName", nameof(FreeParams)));
+            return tree;
+        }
 
         public override void Load(TECAMDataSet _that)
         {

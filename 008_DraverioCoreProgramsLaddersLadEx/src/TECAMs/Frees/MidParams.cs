@@ -1,3 +1,4 @@
+using Draverio.Common.Programs.Ladders;
 using Draverio.Core.Programs.Ladders.LadExs.TECAMs.Curves;
 using System;
 using System.Collections.Generic;
@@ -59,6 +60,12 @@ namespace Draverio.Core.Programs.Ladders.LadExs.TECAMs.Frees
             y0 = points.Min(p => p.Y); y1 = points.Max(p => p.Y);
         }
         public override TECAMDataSet Create() { return new MidParams(); }
+        public override ILadExTree GetTree()
+        {
+            var tree = (LadExTree)base.GetTree();
+            tree.Children.Add(new LadExTree("TypeName", nameof(MidParams)));
+            return tree;
+        }
 
         public override void Load(TECAMDataSet _that)
         {
