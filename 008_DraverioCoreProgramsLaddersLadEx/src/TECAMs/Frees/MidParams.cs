@@ -1,3 +1,5 @@
+using Draverio.Common.CAD;
+using Draverio.Common.Maths.Geometries;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Core.Programs.Ladders.LadExs.TECAMs.Curves;
 using System;
@@ -48,6 +50,38 @@ namespace Draverio.Core.Programs.Ladders.LadExs.TECAMs.Frees
             points.Remove(p);
             Renumber();
             CurveUpdate();
+        }
+
+        /// <summary>The drawing the points are edited in, and how many points each drawn object gives.</summary>
+        public ICAD CAD { get; set; }
+        public int CADAccuracy { get; set; } = 64;
+
+        /// <summary>Draws the points into CAD as the lines between them.</summary>
+        public void SaveToCAD()
+        {
+            if (CAD == null) return;
+            var builder = CAD.GetObjectBuilder();
+            for (int i = 1; i < points.Count; i++)
+                CAD.AddObject(builder.BuildLine(new PointF((float)points[i - 1].X, (float)points[i - 1].Y), new PointF((float)points[i].X, (float)points[i].Y), false));
+        }
+
+        /// <summary>
+        /// Takes the points from the drawing: CADAccuracy points along each object, end points
+        /// included, in order of X; a later point at an X already taken is dropped.
+        /// </summary>
+        public void LoadFromCAD()
+        {
+            if (CAD == null) return;
+            int n = Math.Max(1, CADAccuracy);
+            var list = new SortedDictionary<double, double>();
+            foreach (var obj in CAD.Objects)
+                for (int i = 0; i <= n; i++)
+                {
+                    var p = i == n ? obj.EndPoint : obj.GetPointOfDist(obj.Length * i / n);
+                    if (!list.ContainsKey(p.X)) list.Add(p.X, p.Y);
+                }
+            if (list.Count < 2) return;
+            SetPoints(list.Select(p => (p.Key, p.Value)).ToList());
         }
 
         public override IList<KeyPoint> GetKeyPoints()
