@@ -25,6 +25,7 @@ namespace Draverio.Startup
 
 		private static void OnPropertyChanged_Core(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
+			if (d is StartupView view) view.UI_Fw.Data = (e.NewValue as StartupCore)?.Geometry;
 		}
 
 		private DispatcherTimer timer;

@@ -48,5 +48,12 @@ namespace Draverio.Startup.Unit
         LDFL = 28,
 
         START = 29, // 起始
+
+        // The names LadderUnit.Rand uses for the one-operand kinds above
+        F2_RisingTriggerContact = LDP,
+        F3_FallingTriggerContact = LDF,
+        F6_InverseContact = INV,
+        F7_RisingEdgeContact = MEP,
+        F8_FallingEdgeContact = MEF,
     }
 }
