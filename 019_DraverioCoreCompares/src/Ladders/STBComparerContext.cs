@@ -1,4 +1,3 @@
-using Draverio.Common.Compares.IEC61131_3;
 using Draverio.Common.Compares.Ladders;
 using Draverio.Common.Maths;
 using Draverio.Common.Programs.Ladders;

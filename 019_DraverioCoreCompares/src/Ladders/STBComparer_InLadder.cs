@@ -1,7 +1,6 @@
 using Draverio.Common.Compares.Ladders;
 using Draverio.Common.Maths;
 using Draverio.Common.Programs.Ladders;
-using Draverio.Common.Programs.Networks;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -307,7 +306,7 @@ namespace Draverio.Core.Compares.Ladders
                         if (n == n1 && y == y1 && x > x1) { break; }
                         var unit = net.GetU(x, y);
                         if (unit == null) { continue; }
-                        if (unit.Type.E != LadUnitType.E.STB)
+                        if (unit.Type.E != Enum_ILadUnitType.STB)
                         { continue; }
                         var stb = unit.Ex as ISTB;
                         if (stb == null) { continue; }

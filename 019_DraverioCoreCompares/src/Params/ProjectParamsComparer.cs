@@ -188,10 +188,10 @@ namespace Draverio.Core.Compares.Params
                     profix, Resources.ProjectParamsCompare_DownloadPassword, new string('*', p1.MD5Download.OriginLength), new string('*', p0.MD5Download.OriginLength))));
             if (p0.HasMonitor != p1.HasMonitor)
                 results.Add(new ProjectParamsDifference(p0.Parent, p1.Parent, string.Format("{0},{1},{2},({3}=>{4})",
-                    profix, Resources.ProjectParamsCompare_DownloadPassword, Resources.ProjectParamsCompare_Used, GetName(p1.HasMonitor), GetName(p0.HasMonitor))));
+                    profix, Resources.ProjectParamsCompare_MonitorPassword, Resources.ProjectParamsCompare_Used, GetName(p1.HasMonitor), GetName(p0.HasMonitor))));
             if (!p0.MD5Monitor.Equals(p1.MD5Monitor))
                 results.Add(new ProjectParamsDifference(p0.Parent, p1.Parent, string.Format("{0},{1},({2}=>{3})",
-                    profix, Resources.ProjectParamsCompare_DownloadPassword, new string('*', p1.MD5Monitor.OriginLength), new string('*', p0.MD5Monitor.OriginLength))));
+                    profix, Resources.ProjectParamsCompare_MonitorPassword, new string('*', p1.MD5Monitor.OriginLength), new string('*', p0.MD5Monitor.OriginLength))));
         }
 
         /// <summary>
@@ -404,7 +404,7 @@ namespace Draverio.Core.Compares.Params
             // appears as an empty string.
             if (p0.RTCFormat != p1.RTCFormat)
                 results.Add(new ProjectParamsDifference(p0.Parent, p1.Parent, string.Format("{0},{1}({2}=>{3})",
-                    profix, Resources.ProjectParamsCompare_UsedRealTimeErrorDetect, GetRealTimeFormat(p1.RTCFormat), GetRealTimeFormat(p0.RTCFormat))));
+                    profix, Resources.ProjectParamsCompare_RealTimeFormat, GetRealTimeFormat(p1.RTCFormat), GetRealTimeFormat(p0.RTCFormat))));
         }
 
         /// <summary>

@@ -9,6 +9,11 @@ namespace Draverio.Common.Params
         Master = 1,
         FreePort = 2,
         TCPIPSlave = 3,
-        TCPIPMaster = 4
+        TCPIPMaster = 4,
+        COMTYPE_MODBUS_SLAVE = Slave,
+        COMTYPE_MODBUS_MASTER = Master,
+        COMTYPE_FREE = FreePort,
+        COMTYPE_TCP_SLAVE = TCPIPSlave,
+        COMTYPE_TCP_MASTER = TCPIPMaster
     }
 }

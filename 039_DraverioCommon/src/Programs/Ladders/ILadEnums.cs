@@ -962,7 +962,12 @@ namespace Draverio.Common.Programs.Ladders
         Stl = 0x2,
         Fbd = 0x4,
         Sfc = 0x8,
-        CodeSys = 0x10
+        CodeSys = 0x10,
+        NON = None,
+        Ladder = Lad,
+        LADDER = Lad,
+        STL = Stl,
+        FBD = Fbd
     }
 
     /// <summary>

@@ -10,7 +10,12 @@ namespace Draverio.Common.Programs.SFCs
         /// analyzers and by Enum_SfcBranch and Enum_SfcMerge. VLine is vertical. The rest are node
         /// units.
         /// </summary>
-        HLine1, HLine2, VLine, Step, Jump, Start, End, Tran
+        HLine1, HLine2, VLine, Step, Jump, Start, End, Tran,
+        /// <summary>
+        /// Names the compare engine uses for the two unit kinds that own ladder networks and a
+        /// numbered slot: 梯子 the step (its action), グラフ the transition (its condition).
+        /// </summary>
+        梯子 = Step, グラフ = Tran
     }
     /// <summary>
     /// 單元顯示方式所需參數以文字標示類型。

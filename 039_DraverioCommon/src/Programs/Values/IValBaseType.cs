@@ -13,7 +13,8 @@ namespace Draverio.Common.Programs.Values
 		AI=10, AO=11, V=12, Z=13, K=14, H=15, LB=16,
 		LW=17, LD=18, LF=19, SM=20, SD=21, FD=22, FSD=23,
 		EX=24, EY=25, MD=26, GH=27, ER=28, EC=29, EP=30,
-		EM=31, DM=32, ARG=33
+		EM=31, DM=32, ARG=33,
+		ConstantInt = K
 	}
   ///<summary> 信号のデータの種類を列挙します。 </summary>
 	public enum Enum_IValDataType
