@@ -33,7 +33,7 @@ namespace Draverio.Common.UI
     /// Without a template it builds these parts itself. Items wraps the source (with a last empty
     /// row while AutoNewline is set). The selection is a rectangle of cells (SelectedRect; whole
     /// rows when E has FullLineSelecting); Executed asks the owner to create, insert, remove or
-    /// move rows, which an MDataGridCommandRunner does on the owner's list.
+    /// move rows (from its context menu), which an MDataGridCommandRunner does on the owner's list.
     /// </summary>
     public class MDataGrid : Control, IMDataGrid
     {
@@ -73,6 +73,7 @@ namespace Draverio.Common.UI
             host.Children.Add(covercanvas);
             AddVisualChild(host);
             AttachGridXY();
+            CreateEditMenu();
         }
 
         protected override int VisualChildrenCount { get { return 1; } }
@@ -124,7 +125,28 @@ namespace Draverio.Common.UI
 
         public IList Items { get; private set; }
 
-        public ObservableCollection<MDataGridColumn> Columns { get; private set; }
+        /// <summary>
+        /// The columns; each added column gets this grid as its Parent.
+        /// </summary>
+        public static readonly DependencyProperty ColumnsProperty = DependencyProperty.Register(nameof(Columns), typeof(ObservableCollection<MDataGridColumn>), typeof(MDataGrid), new PropertyMetadata(null, OnPropertyChanged_Columns));
+        public ObservableCollection<MDataGridColumn> Columns { get => (ObservableCollection<MDataGridColumn>)GetValue(ColumnsProperty); set => SetValue(ColumnsProperty, value); }
+        private static void OnPropertyChanged_Columns(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            if (!(d is MDataGrid g)) return;
+            if (e.OldValue is ObservableCollection<MDataGridColumn> o) o.CollectionChanged -= g.OnColumnsCollectionChanged;
+            if (e.NewValue is ObservableCollection<MDataGridColumn> n)
+            {
+                n.CollectionChanged += g.OnColumnsCollectionChanged;
+                foreach (var column in n) column.Parent = g;
+            }
+            g.scanner?.IvChanged();
+        }
+        private void OnColumnsCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (e.OldItems != null) foreach (MDataGridColumn column in e.OldItems) if (column.Parent == this) column.Parent = null;
+            if (e.NewItems != null) foreach (MDataGridColumn column in e.NewItems) column.Parent = this;
+            scanner?.IvChanged();
+        }
 
         public static readonly DependencyProperty SelectedItemProperty = DependencyProperty.Register(nameof(SelectedItem), typeof(object), typeof(MDataGrid), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnPropertyChanged_SelectedItem));
         public object SelectedItem { get => GetValue(SelectedItemProperty); set => SetValue(SelectedItemProperty, value); }
@@ -179,7 +201,20 @@ namespace Draverio.Common.UI
             }
         }
 
-        public MDataGridSortTask SortTask { get; set; }
+        private MDataGridSortTask sorttask;
+        /// <summary>
+        /// The column the rows are ordered by (set by a click on its header); null keeps the
+        /// source order.
+        /// </summary>
+        public MDataGridSortTask SortTask
+        {
+            get { return sorttask; }
+            set
+            {
+                sorttask = value;
+                InvalidateItems();
+            }
+        }
 
         public ControlTemplate TemplateX0 { get; set; }
         public ControlTemplate Template0Y { get; set; }
@@ -187,7 +222,51 @@ namespace Draverio.Common.UI
         /// <summary>
         /// Whether the context menu offers the row commands (create, insert, remove, move).
         /// </summary>
-        public bool CanMenuEdit { get; set; } = true;
+        public bool CanMenuEdit
+        {
+            get { return canmenuedit; }
+            set
+            {
+                canmenuedit = value;
+                if (!value && ContextMenu == editmenu) ContextMenu = null;
+                if (value && ContextMenu == null) ContextMenu = editmenu;
+            }
+        }
+        private bool canmenuedit = true;
+        private readonly ContextMenu editmenu = new ContextMenu();
+
+        /// <summary>
+        /// The row commands of the context menu; each asks the owner (CanExecute) before it is
+        /// offered and runs on the selected rows.
+        /// </summary>
+        private void CreateEditMenu()
+        {
+            var commands = new (Enum_MUICommand, string)[]
+            {
+                (Enum_MUICommand.DataGrid_Insert, Properties.Resources.MDataGrid_Insert),
+                (Enum_MUICommand.DataGrid_Remove, Properties.Resources.MDataGrid_Remove),
+                (Enum_MUICommand.DataGrid_MoveUp, Properties.Resources.MDataGrid_MoveUp),
+                (Enum_MUICommand.DataGrid_MoveDown, Properties.Resources.MDataGrid_MoveDown),
+                (Enum_MUICommand.DataGrid_MoveTop, Properties.Resources.MDataGrid_MoveTop),
+                (Enum_MUICommand.DataGrid_MoveBottom, Properties.Resources.MDataGrid_MoveBottom),
+            };
+            foreach (var (command, header) in commands)
+            {
+                var item = new MenuItem() { Header = header, Tag = command };
+                item.Click += (s, e) => Execute(command, Math.Max(0, SelectedRect.Y), Math.Max(1, SelectedRect.H));
+                editmenu.Items.Add(item);
+            }
+            editmenu.Opened += (s, e) =>
+            {
+                foreach (MenuItem item in editmenu.Items)
+                {
+                    var ask = new MDataGridCommandCanExecuteEventArgs((Enum_MUICommand)item.Tag, Math.Max(0, SelectedRect.Y), Math.Max(1, SelectedRect.H));
+                    CanExecute?.Invoke(this, ask);
+                    item.IsEnabled = ask.CanExecute;
+                }
+            };
+            ContextMenu = editmenu;
+        }
 
         public static readonly DependencyProperty HeaderTextAlignmentProperty = DependencyProperty.Register(nameof(HeaderTextAlignment), typeof(TextAlignment), typeof(MDataGrid), new PropertyMetadata(TextAlignment.Left));
         public TextAlignment HeaderTextAlignment { get => (TextAlignment)GetValue(HeaderTextAlignmentProperty); set => SetValue(HeaderTextAlignmentProperty, value); }
@@ -273,11 +352,46 @@ namespace Draverio.Common.UI
         public void InvalidateItems()
         {
             IList list = ItemsSource as IList ?? ItemsSource?.Cast<object>().ToList() ?? (IList)new object[] { };
+            if (SortTask != null && SortTask.ColumnId >= 0 && SortTask.ColumnId < Columns.Count)
+                list = Sort(list, Columns[SortTask.ColumnId], SortTask.E == Enum_MDataGridSortTask.Decrease);
             (Items as IDisposable)?.Dispose();
             Items = new MDataGridItemsCollection(this, list);
             scanner?.IvChanged();
             ItemsChanged?.Invoke(this, new RoutedEventArgs());
             if (SelectedRect.Y >= Items.Count) SelectLine(Items.Count - 1);
+        }
+
+        /// <summary>
+        /// A copy of the rows ordered by the value the column's Binding reads from each, compared
+        /// by the column's ObjectComparer, else as comparable values, else as text.
+        /// </summary>
+        private static IList Sort(IList list, MDataGridColumn column, bool decrease)
+        {
+            var getter = new MDataGridValueGetter();
+            var keyed = list.Cast<object>().Select(item =>
+            {
+                object value = item;
+                if (column.Binding is Binding binding)
+                {
+                    Binding b = binding.Clone();
+                    b.Source = item;
+                    b.Mode = BindingMode.OneTime;
+                    BindingOperations.SetBinding(getter, MDataGridValueGetter.ValueProperty, b);
+                    value = getter.Value;
+                    BindingOperations.ClearBinding(getter, MDataGridValueGetter.ValueProperty);
+                }
+                return new KeyValuePair<object, object>(value, item);
+            }).ToList();
+            IComparer comparer = column.ObjectComparer;
+            Comparison<KeyValuePair<object, object>> compare = (a, b) =>
+            {
+                if (comparer != null) return comparer.Compare(a.Key, b.Key);
+                if (a.Key is IComparable ca && a.Key?.GetType() == b.Key?.GetType()) return ca.CompareTo(b.Key);
+                return string.Compare(a.Key?.ToString(), b.Key?.ToString(), StringComparison.CurrentCulture);
+            };
+            var ordered = keyed.OrderBy(k => k, Comparer<KeyValuePair<object, object>>.Create(compare)).Select(k => k.Value).ToList();
+            if (decrease) ordered.Reverse();
+            return ordered;
         }
 
         /// <summary>
@@ -472,8 +586,6 @@ namespace Draverio.Common.UI
                 case Key.Down: if (y + 1 < Items.Count) { if (shift) MultiLine(y + 1); else Select(x, y + 1); } break;
                 case Key.Left: if (x > 0) Select(x - 1, y); break;
                 case Key.Right: if (x + 1 < xcount) Select(x + 1, y); break;
-                case Key.Insert: Execute(Enum_MUICommand.DataGrid_Insert, Math.Max(0, y), 1); break;
-                case Key.Delete: if (SelectedRect.H > 0) Execute(Enum_MUICommand.DataGrid_Remove, SelectedRect.Y, SelectedRect.H); break;
                 default: return;
             }
             e.Handled = true;
