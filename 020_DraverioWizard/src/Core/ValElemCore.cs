@@ -1,4 +1,4 @@
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Programs;
 using Draverio.Common.Programs.Values;
 using Draverio.Common.Properties;
@@ -25,8 +25,8 @@ namespace Draverio.Wizard.Core
             // filtered out above.
             _vzblist = new List<IValBaseType>
             {
-                _baslist.FirstOrDefault(_bas => _bas.E == Enum_IValBaseType.R16M),
-                _baslist.FirstOrDefault(_bas => _bas.E == Enum_IValBaseType.E),
+                _baslist.FirstOrDefault(_bas => _bas.E == Enum_IValBaseType.V),
+                _baslist.FirstOrDefault(_bas => _bas.E == Enum_IValBaseType.Z),
             };
 
             // Each selection starts on the first entry of its list, or null when the list is
@@ -103,16 +103,16 @@ namespace Draverio.Wizard.Core
         /// The area has its own default data type but no data type is chosen, so a single bit of a
         /// word is addressed.
         /// </summary>
-        public bool IsWb => _bas.DefaultDataType.E != Enum_IValDataType.NONE && _dat.E == Enum_IValDataType.NONE;
+        public bool IsWb => _bas.DefaultDataType.E != Enum_IValDataType.BOOL && _dat.E == Enum_IValDataType.BOOL;
         public bool IsBw => IsBw16 || IsBw32;
 
         /// <summary>
         /// A bit-only area read as word data, so Arg is the number of bits.
         /// </summary>
-        public bool IsBw16 => _bas.DefaultDataType.E == Enum_IValDataType.NONE && (_dat.E == Enum_IValDataType.W || _dat.E == Enum_IValDataType.R);
-        public bool IsBw32 => _bas.DefaultDataType.E == Enum_IValDataType.NONE && (_dat.E == Enum_IValDataType.L || _dat.E == Enum_IValDataType.F);
+        public bool IsBw16 => _bas.DefaultDataType.E == Enum_IValDataType.BOOL && (_dat.E == Enum_IValDataType.WORD || _dat.E == Enum_IValDataType.UWORD);
+        public bool IsBw32 => _bas.DefaultDataType.E == Enum_IValDataType.BOOL && (_dat.E == Enum_IValDataType.DWORD || _dat.E == Enum_IValDataType.UDWORD);
 
-        public IValAccessType Acc => IsWb ? VS.GetAccessType(Enum_IValAccessType.Bit) : IsBw ? VS.GetAccessType(Enum_IValAccessType.BitByte) : VS.GetAccessType(Enum_IValAccessType.Byte);
+        public IValAccessType Acc => IsWb ? VS.GetAccessType(Enum_IValAccessType.IsWordBit) : IsBw ? VS.GetAccessType(Enum_IValAccessType.IsBitWord) : VS.GetAccessType(Enum_IValAccessType.Normal);
 
         bool _ismulti;
         public bool IsMulti
@@ -146,7 +146,7 @@ namespace Draverio.Wizard.Core
                 // Z addresses from 200 upward take one address per entry whatever the data type.
                 if (Bas.E == Enum_IValBaseType.Z && Idx >= 200)
                     return 1;
-                if (Bas.DefaultDataType.E == Enum_IValDataType.NONE)
+                if (Bas.DefaultDataType.E == Enum_IValDataType.BOOL)
                     return 1;
                 // SizeOf 4 gives a span of 2.
                 return Dat.SizeOf / 2;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Programs.Values;
 using Draverio.Common.Wizard;
 using Draverio.Common.Properties;
@@ -31,17 +31,17 @@ namespace Draverio.Wizard.Core
         /// </summary>
         public ValInitCore()
         {
-            baslist   = VS.GetBaseTypes().Where(_bas => _bas.E != V.Enum_IValBaseType.None).ToList();
+            baslist   = VS.GetBaseTypes().Where(_bas => _bas.E != V.Enum_IValBaseType.NULL).ToList();
             datlist = VS.GetDataTypes().ToList();
-            // This list always has exactly two slots, InTensity then OutTensity. A slot is null
+            // This list always has exactly two slots, V then Z. A slot is null
             // when that type is not in baslist.
             vzblist   = new List<V::IValBaseType>() {
-                baslist.FirstOrDefault(_bas => _bas.E == V::Enum_IValBaseType.InTensity),
-                baslist.FirstOrDefault(_bas => _bas.E == V::Enum_IValBaseType.OutTensity),
+                baslist.FirstOrDefault(_bas => _bas.E == V::Enum_IValBaseType.V),
+                baslist.FirstOrDefault(_bas => _bas.E == V::Enum_IValBaseType.Z),
             };
             bas    = baslist    .FirstOrDefault();
             dat    = datlist    .FirstOrDefault();
-            // This starts on the InTensity slot, so it is null if that type is absent.
+            // This starts on the V slot, so it is null if that type is absent.
             vzb    = VzbList    .FirstOrDefault();
             // A new table starts with the localized default name from the resources.
             tablename = Resources.NewTable;
@@ -231,26 +231,26 @@ namespace Draverio.Wizard.Core
         ///   긋뺌訝暠잚謹.
         /// </summary>
         // --------------------------------------------------
-        public bool IsWb { get { return (bas.DefaultDataType.E != V::Enum_IValDataType.None      && dat.E == V::Enum_IValDataType.None    ); } }
+        public bool IsWb { get { return (bas.DefaultDataType.E != V::Enum_IValDataType.BOOL      && dat.E == V::Enum_IValDataType.BOOL    ); } }
         /// <summary>
-        /// IsWb needs a base whose default data type is not None and a Dat of None. IsBw16 and
-        /// IsBw32 need a base default of None, so Wb and Bw never hold at once.
+        /// IsWb needs a base whose default data type is not BOOL and a Dat of BOOL. IsBw16 and
+        /// IsBw32 need a base default of BOOL, so Wb and Bw never hold at once.
         /// </summary>
         public bool IsBw { get { return (IsBw16 || IsBw32); } }
-        public bool IsBw16 { get { return (bas.DefaultDataType.E == V::Enum_IValDataType.None    && (dat.E == V::Enum_IValDataType.Int16  || dat.E == V::Enum_IValDataType.UInt16));} }
-        public bool IsBw32 { get { return (bas.DefaultDataType.E == V::Enum_IValDataType.None    && (dat.E == V::Enum_IValDataType.Int32 || dat.E == V::Enum_IValDataType.UInt32));} }
+        public bool IsBw16 { get { return (bas.DefaultDataType.E == V::Enum_IValDataType.BOOL    && (dat.E == V::Enum_IValDataType.WORD  || dat.E == V::Enum_IValDataType.UWORD));} }
+        public bool IsBw32 { get { return (bas.DefaultDataType.E == V::Enum_IValDataType.BOOL    && (dat.E == V::Enum_IValDataType.DWORD || dat.E == V::Enum_IValDataType.UDWORD));} }
 
         // --------------------------------------------------
         /// <summary>
         ///   긋뺌댄롸잚謹.
         /// </summary>
         // --------------------------------------------------
-        public bool IsBool { get { return (dat?.E == V::Enum_IValDataType.None); } }
+        public bool IsBool { get { return (dat?.E == V::Enum_IValDataType.BOOL); } }
         /// <summary>
-        /// A Dat of None counts as boolean. IsInt then covers every remaining type, not only the
+        /// A Dat of BOOL counts as boolean. IsInt then covers every remaining type, not only the
         /// four integer types listed below.
         /// </summary>
-        public bool IsFloat { get { return (dat?.E == V::Enum_IValDataType.Float32); } }
+        public bool IsFloat { get { return (dat?.E == V::Enum_IValDataType.FLOAT); } }
         public bool IsInt { get { return !(IsBool || IsFloat); } }
         // --------------------------------------------------
         /// <summary>
@@ -290,12 +290,12 @@ namespace Draverio.Wizard.Core
                 // listed.
                 switch (dat?.E)
                 {
-                case V::Enum_IValDataType.UInt16:
-                case V::Enum_IValDataType.UInt32:
+                case V::Enum_IValDataType.UWORD:
+                case V::Enum_IValDataType.UDWORD:
                     return 0;
-                case V::Enum_IValDataType.Int16:
+                case V::Enum_IValDataType.WORD:
                     return (int)Int16.MinValue;
-                case V::Enum_IValDataType.Int32:
+                case V::Enum_IValDataType.DWORD:
                     return Int32.MinValue;
                 }
                 return 0;
@@ -305,13 +305,13 @@ namespace Draverio.Wizard.Core
         {
             get
             {
-                // UInt32 uses Int32.MaxValue as its ceiling because the value is held in an int.
+                // UDWORD uses Int32.MaxValue as its ceiling because the value is held in an int.
                 // Int32 and unlisted types fall through to the same ceiling.
                 switch (dat?.E)
                 {
-                case V::Enum_IValDataType.Int16:
+                case V::Enum_IValDataType.WORD:
                     return (int)Int16.MaxValue;
-                case V::Enum_IValDataType.UInt16:
+                case V::Enum_IValDataType.UWORD:
                     return (int)UInt16.MaxValue;
                 }
                 return Int32.MaxValue;
@@ -357,11 +357,11 @@ namespace Draverio.Wizard.Core
         {
             get
             {
-                // Wb gives Write, Bw gives Read, and plain items give None. The checks cannot both
+                // Wb gives IsWordBit, Bw gives IsBitWord, and plain items give Normal. The checks cannot both
                 // match, so their order does not change the result.
-                if (IsWb) { return VS.GetAccessType(V::Enum_IValAccessType.Write); }
-                if (IsBw) { return VS.GetAccessType(V::Enum_IValAccessType.Read); }
-                return VS.GetAccessType(V::Enum_IValAccessType.None);
+                if (IsWb) { return VS.GetAccessType(V::Enum_IValAccessType.IsWordBit); }
+                if (IsBw) { return VS.GetAccessType(V::Enum_IValAccessType.IsBitWord); }
+                return VS.GetAccessType(V::Enum_IValAccessType.Normal);
             }
         }
 
@@ -415,10 +415,10 @@ namespace Draverio.Wizard.Core
                 if (IsWb) { return 1; }
                 if (IsBw) { return Math.Max(1, Arg); }
 
-                // OutData at index 200 or above always takes one index per item, whatever the size
+                // Z at index 200 or above always takes one index per item, whatever the size
                 // of Dat.
-                if (Bas.E == V::Enum_IValBaseType.OutData && Idx >= 200) { return 1; }
-                if (Bas.DefaultDataType.E == V::Enum_IValDataType.None) { return 1; }
+                if (Bas.E == V::Enum_IValBaseType.Z && Idx >= 200) { return 1; }
+                if (Bas.DefaultDataType.E == V::Enum_IValDataType.BOOL) { return 1; }
                 // SizeOf is halved, for example 4 gives 2 and 2 gives 1. A size of 1 gives 0,
                 // which is raised to 1.
                 return Math.Max(1, Dat.SizeOf / 2);
@@ -611,7 +611,7 @@ namespace Draverio.Wizard.Core
 
         protected void _SetIdx(int value)
         {
-            // Idx feeds MultiCountMax, and MultiSpan through the OutData index threshold.
+            // Idx feeds MultiCountMax, and MultiSpan through the Z index threshold.
             idx = value;
             IvProp("Idx");
             IvProp("MultiCountMax");

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Programs.Values;
 using Draverio.Common.Wizard;
 using Draverio.Common.Properties;
@@ -28,13 +28,13 @@ namespace Draverio.Wizard.Core
         /// </summary>
         public ValPathCore()
         {
-            baslist  = VS.GetBaseTypes().Where(_bas => _bas.E != V.Enum_IValBaseType.None).ToList();
+            baslist  = VS.GetBaseTypes().Where(_bas => _bas.E != V.Enum_IValBaseType.NULL).ToList();
             datlist  = VS.GetDataTypes().ToList();
-            // This list always has two slots, InTensity then OutTensity. A slot is null when that
+            // This list always has two slots, V then Z. A slot is null when that
             // type is missing from baslist.
             vzblist  = new List<V::IValBaseType>() {
-                baslist.FirstOrDefault(_bas => _bas.E == V::Enum_IValBaseType.InTensity),
-                baslist.FirstOrDefault(_bas => _bas.E == V::Enum_IValBaseType.OutTensity),
+                baslist.FirstOrDefault(_bas => _bas.E == V::Enum_IValBaseType.V),
+                baslist.FirstOrDefault(_bas => _bas.E == V::Enum_IValBaseType.Z),
             };
             bas = baslist.FirstOrDefault();
             dat = datlist.FirstOrDefault();
@@ -203,14 +203,14 @@ namespace Draverio.Wizard.Core
         ///   긋뺌訝暠잚謹.
         /// </summary>
         // --------------------------------------------------
-        public bool IsWb { get { return (bas.DefaultDataType.E != V::Enum_IValDataType.None && dat.E == V::Enum_IValDataType.None); } }
+        public bool IsWb { get { return (bas.DefaultDataType.E != V::Enum_IValDataType.BOOL && dat.E == V::Enum_IValDataType.BOOL); } }
         /// <summary>
-        /// Wb needs a base default other than None, and Bw needs a base default of None, so the two
+        /// Wb needs a base default other than BOOL, and Bw needs a base default of BOOL, so the two
         /// never hold together.
         /// </summary>
         public bool IsBw { get { return (IsBw16 || IsBw32); } }
-        public bool IsBw16 { get { return (bas.DefaultDataType.E == V::Enum_IValDataType.None && (dat.E == V::Enum_IValDataType.Int16 || dat.E == V::Enum_IValDataType.UInt16));} }
-        public bool IsBw32 { get { return (bas.DefaultDataType.E == V::Enum_IValDataType.None && (dat.E == V::Enum_IValDataType.Int32 || dat.E == V::Enum_IValDataType.UInt32));} }
+        public bool IsBw16 { get { return (bas.DefaultDataType.E == V::Enum_IValDataType.BOOL && (dat.E == V::Enum_IValDataType.WORD || dat.E == V::Enum_IValDataType.UWORD));} }
+        public bool IsBw32 { get { return (bas.DefaultDataType.E == V::Enum_IValDataType.BOOL && (dat.E == V::Enum_IValDataType.DWORD || dat.E == V::Enum_IValDataType.UDWORD));} }
 
         // --------------------------------------------------
         /// <summary>
@@ -221,9 +221,9 @@ namespace Draverio.Wizard.Core
         {
             get
             {
-                if (IsWb) { return VS.GetAccessType(V::Enum_IValAccessType.Write); }
-                if (IsBw) { return VS.GetAccessType(V::Enum_IValAccessType.Read); }
-                return VS.GetAccessType(V::Enum_IValAccessType.None);
+                if (IsWb) { return VS.GetAccessType(V::Enum_IValAccessType.IsWordBit); }
+                if (IsBw) { return VS.GetAccessType(V::Enum_IValAccessType.IsBitWord); }
+                return VS.GetAccessType(V::Enum_IValAccessType.Normal);
             }
         }
 
@@ -275,9 +275,9 @@ namespace Draverio.Wizard.Core
                 if (IsWb) { return 1; }
                 if (IsBw) { return Math.Max(1, Arg); }
 
-                // OutData at index 200 or above always takes one index per item.
-                if (Bas.E == V::Enum_IValBaseType.OutData && Idx >= 200) { return 1; }
-                if (Bas.DefaultDataType.E == V::Enum_IValDataType.None) { return 1; }
+                // Z at index 200 or above always takes one index per item.
+                if (Bas.E == V::Enum_IValBaseType.Z && Idx >= 200) { return 1; }
+                if (Bas.DefaultDataType.E == V::Enum_IValDataType.BOOL) { return 1; }
                 return Math.Max(1, Dat.SizeOf / 2);
             }
         }

@@ -10,5 +10,10 @@ namespace Draverio.Common.Wizard
         ValMoni,
         ValPath,
         EPID,
+        ValidateElem = ValElem,
+        ValidateInit = ValInit,
+        ValidateInit_Moni = ValMoni,
+        ValidatePath_Moni = ValPath,
+        ExportPID = EPID,
     }
 }

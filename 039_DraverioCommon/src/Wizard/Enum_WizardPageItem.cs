@@ -32,5 +32,17 @@ namespace Draverio.Common.Wizard
 
         Horizontal,
         Vertical,
+        Selecter = ComboBox,
+        ValueInt = ValueBox,
+        ValueIntRange = ValueRangeBox,
+        ValueDouble = FloatBox,
+        ValueDoubleRange = FloatRangeBox,
+        Choice = RadioBox,
+        Option = CheckBox,
+        Group = RadioGroup,
+        GroupCheck = CheckGroup,
+        MultiChoice = CheckGroupH,
+        MultiOption = RadioGroupH,
+        Horizental = Horizontal,
     }
 }
