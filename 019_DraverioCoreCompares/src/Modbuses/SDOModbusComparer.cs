@@ -117,7 +117,7 @@ namespace Draverio.Core.Compares.Modbuses
             }
             else if(v.IsConst)
             {
-                bw.Write((ushort)Enum_IValBaseType.ConstantInt);
+                bw.Write((ushort)Enum_IValBaseType.K);
                 bw.Write((uint)v.GetInt());
                 return;
             }

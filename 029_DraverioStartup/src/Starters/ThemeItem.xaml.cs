@@ -6,20 +6,13 @@ namespace Draverio.Startup.Starters
 	using System.Windows.Media;
 
 	/// <summary>
-	/// A choice on a starter page: a demo picture that is selected by a click and framed while
-	/// selected. IsSelectedChanged tells the page of each change.
+	/// One choice on a starter page: a demo image over its name. A click selects it, and the page
+	/// clears the other choices from IsSelectedChanged.
 	/// </summary>
 	public partial class ThemeItem : UserControl
 	{
 		public static readonly DependencyProperty DemoImageProperty =
 			DependencyProperty.Register("DemoImage", typeof(ImageSource), typeof(ThemeItem), new PropertyMetadata(null));
-		public static readonly DependencyProperty IsSelectedProperty =
-			DependencyProperty.Register("IsSelected", typeof(bool), typeof(ThemeItem), new PropertyMetadata(false, OnPropertyChanged_IsSelected));
-
-		public ThemeItem()
-		{
-			InitializeComponent();
-		}
 
 		public ImageSource DemoImage
 		{
@@ -27,19 +20,41 @@ namespace Draverio.Startup.Starters
 			set => SetValue(DemoImageProperty, value);
 		}
 
+		public static readonly DependencyProperty HeaderProperty =
+			DependencyProperty.Register("Header", typeof(string), typeof(ThemeItem), new PropertyMetadata(null));
+
+		public string Header
+		{
+			get => (string)GetValue(HeaderProperty);
+			set => SetValue(HeaderProperty, value);
+		}
+
+		public static readonly DependencyProperty IsSelectedProperty =
+			DependencyProperty.Register("IsSelected", typeof(bool), typeof(ThemeItem),
+				new PropertyMetadata(false, OnPropertyChanged_IsSelected));
+
 		public bool IsSelected
 		{
 			get => (bool)GetValue(IsSelectedProperty);
 			set => SetValue(IsSelectedProperty, value);
 		}
 
-		public event DependencyPropertyChangedEventHandler IsSelectedChanged;
-
 		private static void OnPropertyChanged_IsSelected(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
-			var item = (ThemeItem)d;
-			item.BD_Frame.BorderBrush = (bool)e.NewValue ? SystemColors.HighlightBrush : null;
-			item.IsSelectedChanged?.Invoke(item, e);
+			if (d is ThemeItem item) item.OnIsSelectedChanged(e);
+		}
+
+		public event DependencyPropertyChangedEventHandler IsSelectedChanged;
+
+		public ThemeItem()
+		{
+			InitializeComponent();
+		}
+
+		protected virtual void OnIsSelectedChanged(DependencyPropertyChangedEventArgs e)
+		{
+			this.BD_Main.BorderBrush = this.IsSelected ? SystemColors.HighlightBrush : Brushes.Transparent;
+			this.IsSelectedChanged?.Invoke(this, e);
 		}
 
 		protected override void OnMouseLeftButtonUp(MouseButtonEventArgs e)

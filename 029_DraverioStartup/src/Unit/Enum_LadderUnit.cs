@@ -49,9 +49,9 @@ namespace Draverio.Startup.Unit
 
         START = 29, // 起始
 
-        // The names LadderUnit uses for the one-operand kinds: F-n is kind n + 2.
-        F2_RisingTriggerContact = LDIM,
-        F3_FallingTriggerContact = LDIIM,
+        // The names LadderUnit.Rand uses for the one-operand kinds above
+        F2_RisingTriggerContact = LDP,
+        F3_FallingTriggerContact = LDF,
         F6_InverseContact = INV,
         F7_RisingEdgeContact = MEP,
         F8_FallingEdgeContact = MEF,
