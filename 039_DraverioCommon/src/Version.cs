@@ -12,7 +12,6 @@ namespace Draverio.Common
         public int Ver_Main { get; set; }
         public int Ver_Sub { get; set; }
         public int Ver_Modify { get; set; }
-        public int Ver_Temporary { get; set; }
 
         /// <summary>
         /// A fourth number some firmware reports and the download sends back; comparisons and
