@@ -533,7 +533,7 @@ namespace Draverio.Html
                             if (isString) { splitter.Append(c); break; }
                             // Only the outermost parentheses split tokens; nested ones stay inside
                             // the current token.
-                            if (braceFull++ != 0) break;
+                            if (braceFull++ != 0) { splitter.Append(c); break; }
                             _add_items_opers();
                             isspecial = false;
                             splitter.Append(c);

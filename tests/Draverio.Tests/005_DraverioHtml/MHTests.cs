@@ -103,6 +103,7 @@ namespace Draverio.Tests.Html
             Assert.Equal(new[] { "/b" }, Hrefs(MHRegex.Parse("$name = a and href = \"/b\"").Find(menu)));
             Assert.Equal(new[] { "/a", "/b" }, Hrefs(MHRegex.Parse("href = \"/a\" or rank = 5").Find(menu)));
             Assert.Equal(new[] { "/a", "/b" }, Hrefs(MHRegex.Parse("(href = \"/a\") or (rank = 5)").Find(menu)));
+            Assert.Equal(new[] { "/a", "/b" }, Hrefs(MHRegex.Parse("$name = a and (rank = 1 or (href = \"/b\"))").Find(menu)));
             Assert.Equal(new[] { "/b" }, Hrefs(MHRegex.Parse("$name = a xor rank < 3").Find(menu)));
             // "and" binds tighter than "or"
             Assert.Equal(new[] { "/a", "/b" }, Hrefs(MHRegex.Parse("rank = 1 or $name = a and rank = 5").Find(menu)));
