@@ -176,7 +176,7 @@ namespace Draverio.Core.CodeSys.STs
                                 int start_in = 0;
                                 IStPouPreviewHeader header = _BuildPreviewHeader(node, i + 1, start + count - i - 1, Enum_Pou.None, out start_in);
                                 if (header == null) { continue; }
-                                list.Add(header);
+                                list.Add((IStObject)header);
                                 // The loop increments i, so this resumes exactly at start_in, the
                                 // first token after the header.
                                 i = start_in - 1;
@@ -640,7 +640,6 @@ namespace Draverio.Core.CodeSys.STs
                                         case_else_ennode = i;
                                         stofcur = new StCaseOf();
                                         stofcur.TextIndex = subnode.Index;
-                                        stofcur.IsElse = true;
                                         stobj.Cases.Add(stofcur);
                                         case_else_ennode = i; case_iter_start = -1;
                                     }
@@ -787,15 +786,6 @@ namespace Draverio.Core.CodeSys.STs
             text = stb.ToString();
             text_index = start_length;
             text_end = end_length;
-            // Tested before any operator split, so a literal that contains operator characters is
-            // never broken apart by the split below.
-            StConstRTC rtc_c = StConstRTC.Parse(text);
-            if (rtc_c != null)
-            {
-                rtc_c.TextIndex = text_index;
-                rtc_c.TextLength = text_end - text_index + 1;
-                return rtc_c;
-            }
             // Only at the entry level, priority -1. Two Dot tokens with nothing between them form
             // "..", so "1..10" becomes an Across group. That group is returned before the Ref
             // operator could split it at a single dot.
@@ -1165,7 +1155,7 @@ namespace Draverio.Core.CodeSys.STs
                         }
                         // Blank text still gives an object with a position, so callers can test
                         // IsEmpty instead of null.
-                        if (string.IsNullOrWhiteSpace(text2)) { return new StEmpty() { TextIndex = text_index2, TextLength = text_end2 - text_index2 + 1 }; }
+                        if (string.IsNullOrWhiteSpace(text2)) { return new StName() { Text = string.Empty, TextIndex = text_index2, TextLength = text_end2 - text_index2 + 1 }; }
                         else
                         {
                             StConst stconst = StConst.Parse(text2);

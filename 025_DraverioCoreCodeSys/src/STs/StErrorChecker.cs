@@ -427,14 +427,14 @@ namespace Draverio.Core.CodeSys.STs
 			{
 				return null;
 			}
-			// Only an StDataTypePointer qualifies; its clone keeps left's other settings, but the
-			// data type becomes the pointed-to type To.
+			// Only a pointer type qualifies; its clone keeps left's other settings, but the data
+			// type becomes the pointed-to type.
 			if (oper.E == Enum_StOper.Pointer)
 			{
-				if (left.DataType is StDataTypePointer)
+				if (left.DataType != null && left.DataType.IsPointer())
 				{
 					var type = left.Clone() as StType;
-					type.DataType = (left.DataType as StDataTypePointer).To;
+					type.DataType = Inner(left.DataType);
 					return type;
 				}
 				return CallbackErrorAndReturnNull(Enum_StError.Unexpected, true);
@@ -496,9 +496,9 @@ namespace Draverio.Core.CodeSys.STs
 			{
 				return res;
 			}
-			if (data is ICsDataTypeArray dataarray && target is ICsDataTypeArray targetarray && dataarray.Of != null && targetarray.Of != null)
+			if (data.IsArray() && target.IsArray())
 			{
-				return CheckAutoConversion(new StType(dataarray.Of), targetarray.Of);
+				return CheckAutoConversion(new StType(Inner(data)), Inner(target));
 			}
 			return CallbackConversionErrorAndReturnNull(data, target);
 		}
@@ -544,15 +544,13 @@ namespace Draverio.Core.CodeSys.STs
 		}
 
 		/// <summary>
-		/// EnumError stays Unknown; the two data types tell the handler which conversion failed.
+		/// The handler is told that a conversion failed.
 		/// </summary>
 		public IStType CallbackConversionErrorAndReturnNull(ICsDataType source, ICsDataType target, bool isleft = false)
 		{
 			var e = new StErrorCheckerCallbackErrorEventArgs();
-			e.EnumError = Enum_StError.Unknown;
+			e.EnumError = Enum_StError.CannotConvert;
 			e.IsLeft = isleft;
-			e.ConvertSource = source;
-			e.ConvertTarget = target;
 			Callback?.Invoke(this, e);
 			return null;
 		}
@@ -561,6 +559,16 @@ namespace Draverio.Core.CodeSys.STs
 		/// Operator results are values, never references. sttype must be non-null and must clone to
 		/// an StType.
 		/// </summary>
+		/// <summary>
+		/// The type a pointer points to, or an array holds: the type less its last converter.
+		/// </summary>
+		private static ICsDataType Inner(ICsDataType type)
+		{
+			ICsDataType inner = type.Clone();
+			inner.Converters.RemoveAt(inner.Converters.Count - 1);
+			return inner;
+		}
+
 		public IStType CloneToValue(IStType sttype)
 		{
 			var st = sttype.Clone() as StType;

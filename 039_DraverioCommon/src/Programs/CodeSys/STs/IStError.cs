@@ -264,9 +264,20 @@ namespace Draverio.Common.Programs.CodeSys.STs
         NEED_INT,
         REPEATED_INIT,
         REPEATED_RETAIN,
+        // Names the CodeSys StAnalyzer and StErrorChecker (025) take from 027's
+        VarNameEndError,
+        TypeShortMention,
+        RedundantCase,
+        IdentifierExpected,
         // Names 025 (CodeSys POU model) uses
         UNEXPECTED_OBJECT = Unexpected, NotDeclared = UndefinedVariable, VARIABLE_NOT_EXISTS = UndefinedVariable, CANNOT_VISITED_BY_INDEX = CannotArray,
         NEED_WRITE_POSITION = CannotAssign, ONLY_ACCEPT_INPUT_AND_INOUT = CannotArgumentInput, ONLY_ACCEPT_OUTPUT_AND_INOUT = CannotArgumentOutput, TOO_MORE_OPERAND = OverArgument,
+        Unknown = Unexpected, UnknownExpression = Unexpected,
+        ThenNotFound = MissThen, DoNotFound = MissDo, ToNotFound = MissTo, OfNotFound = MissOf,
+        UntilNotFound = MissUntil, AssignNotFound = MissAssign,
+        ThenRepeated = MoreThen, DoRepeated = MoreDo, ToRepeated = MoreTo, ByRepeated = MoreBy,
+        AtRepeated = MoreAt, AssignRepeated = MoreAssign, ElseRepeated = MoreElse, ElseIfRepeated = MoreElsif,
+        UntilOnce = MoreUntil, LocateRepeated = MoreAddressStart,
     }
 
     /// <summary>

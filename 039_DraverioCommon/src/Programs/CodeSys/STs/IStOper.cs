@@ -214,6 +214,20 @@ namespace Draverio.Common.Programs.CodeSys.STs
         BracketSmall,
         BracketMiddle,
         BracketLarge,
+        // Operators the CodeSys StAnalyzer and StErrorChecker (025) take from 027's
+        EqualsRef,
+        NotEqualsRef,
+        Tilda,
+        Pow,
+        AssignPow,
+        AssignLeft,
+        AssignRight,
+        AssignMod,
+        Today,
+        Next,
+        SetTo,
+        Append,
+        Range,
         // Names 025 (CodeSys POU model) uses
         NONE = None, Function = Call,
         ADDITION = Add, Add01 = Add, SUBSTRACTION = Sub, Minus0 = Sub, MULTIPLICATION = Mul, Multiply = Mul, DIVISION = Div, Divide = Div, MODULO = Mod, Modulo = Mod,
@@ -222,6 +236,10 @@ namespace Draverio.Common.Programs.CodeSys.STs
         GREATER_OR_EQUAL = Ge, GreaterThenOrEqual = Ge, LESS_OR_EQUAL = Le, LessThenOrEqual = Le,
         ASSIGN = Assign, ADDRESS = Address, ADDRESS_OF = Address, Addr1 = Address, ACCESS_BY_INDEX = MemberOfArray, ACCESS_COM_STRUCT = Member,
         SHL = Shl, SHR = Shr, ROL = Rol, ROR = Ror, SEL = Sel, MIN = Min, MAX = Max, LIMIT = Limit, MUX = Mux,
+        Minus = Sub, BoolNot = Not, Equ = Eq, EqualsValue = Eq, NtEqu = Ne, NotEqualsValue = Ne,
+        Gre = Gt, BigThan = Gt, Lss = Lt, GrE = Ge, BigEquals = Ge, LsE = Le,
+        AssignValue = Assign, AssignIn = CallInput, AssignOut = CallOutput, Ref = Member,
+        Left = Shl, Right = Shr, Deref = Deref1, Pointer = Deref1, Across = Range,
     }
 
 }
