@@ -16,6 +16,10 @@ namespace Draverio.Common.Programs.Values
 		EM=31, DM=32, ARG=33,
 		W = 34,
 		X2 = 35,
+		// Kinds the monitor packages (035) have a code for.
+		FastBit = 36, FastCoil = 37, FloatValueL = 38, FloatValueM = 39, MWord = 40, FastShort = 41,
+		SMCoil_Power = 42, MMCoil_Power = 43, MMArray_Power = 44, OC_StringM = 45, SMArray_Power = 46,
+		P = 47,
 	}
   ///<summary> 信号のデータの種類を列挙します。 </summary>
 	public enum Enum_IValDataType
@@ -30,6 +34,7 @@ namespace Draverio.Common.Programs.Values
 		NULL,
 		X1,
 		X4,
+		DNIndirections, DIndexing,
 	}
 	/// <summary>
 	/// Describes one signal kind: the range of addresses it covers, its extended range and how its
