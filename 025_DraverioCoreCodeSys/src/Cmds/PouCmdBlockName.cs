@@ -13,12 +13,12 @@ namespace Draverio.Core.CodeSys.Cmds
         private string newname = null;   // 程序单位名称,在构造函数中初始化为构造参数
         /// <summary>
         /// The null-conditional only protects the base argument; a null unit still fails on the
-        /// next line's unit.Name.
+        /// next line's unit.BlockName.
         /// </summary>
         public PouCmdBlockName(PouUnit _unit, string _newname) : base(_unit?.Network?.Parent)
         {
             unit = _unit;
-            oldname = unit.Name;
+            oldname = unit.BlockName;
             newname = _newname;
         }
         /// <summary>程序单位</summary>
