@@ -228,18 +228,23 @@ namespace Draverio.Core.CodeSys
         internal virtual void InitGtxSimu(CsCGlobalContext gtx) { this.InitGtxFinal(gtx); }
 
         /// <summary>
-        /// A network's top element opens the stack with its own value; the simulation build lays
-        /// out the same stack.
+        /// A network's top element opens the stack with its own value, and the stack is taken
+        /// back to its depth when the network ends, so every network starts from the same slot;
+        /// the simulation build lays out the same stack.
         /// </summary>
         internal virtual void InitLtxFinal(CsCLocalContext ltx)
         {
+            int depth = ltx.StackIndex;
             this._InitLtxFinalStack(ltx, Enum_StlLogicType.Push, Enum_StlLogicType.NONE);
+            while (ltx.StackIndex > depth) { ltx.StackPop(); }
         }
         internal virtual void InitLtxSimu(CsCLocalContext ltx) { this.InitLtxFinal(ltx); }
 
         internal virtual void ToCFinal(CsCCodeBuilder cb)
         {
+            int depth = cb.Ltx.StackIndex;
             this._ToCFinalStack(cb, Enum_StlLogicType.Push, Enum_StlLogicType.NONE);
+            while (cb.Ltx.StackIndex > depth) { cb.StackPop(); }
         }
         internal virtual void ToCSimu(CsCCodeBuilder cb) { this.ToCFinal(cb); }
 
@@ -248,16 +253,17 @@ namespace Draverio.Core.CodeSys
         /// </summary>
         internal virtual void _InitLtxFinalStack(CsCLocalContext ltx, Enum_StlLogicType stackaction, Enum_StlLogicType stackback) { }
         internal virtual void _InitLtxFinalOperator(CsCLocalContext ltx, IStOper stoper) { }
-        internal virtual void _InitLtxFinalPushStack(CsCLocalContext ltx) { }
+        internal virtual void _InitLtxFinalPushStack(CsCLocalContext ltx) { this._InitLtxFinalStack(ltx, Enum_StlLogicType.Push, Enum_StlLogicType.NONE); }
         internal virtual void _InitLtxFinalReadStack(CsCLocalContext ltx) { }
 
         /// <summary>
         /// An element with no logic of its own writes nothing and yields the constant "1", the
-        /// neutral value of a serial chain.
+        /// neutral value of a serial chain. An element held by a pin (its Ex) is pushed as it is
+        /// at the head of a network.
         /// </summary>
         internal virtual string _ToCFinalStack(CsCCodeBuilder cb, Enum_StlLogicType stackaction, Enum_StlLogicType stackback) { return "1"; }
         internal virtual string _ToCFinalOperator(CsCCodeBuilder cb, IStOper stoper) { return cb.GetStackTop(); }
-        internal virtual string _ToCFinalPushStack(CsCCodeBuilder cb) { return "1"; }
+        internal virtual string _ToCFinalPushStack(CsCCodeBuilder cb) { return this._ToCFinalStack(cb, Enum_StlLogicType.Push, Enum_StlLogicType.NONE); }
         internal virtual string _ToCFinalReadStack(CsCCodeBuilder cb) { return cb.GetStackTop(); }
         #endregion
 

@@ -59,8 +59,11 @@ namespace Draverio.Core.CodeSys
         public string Name { get { return this.name; } set { this.name = value; this.IvProp("Name"); this.InvalidateView(); } }
         public string BlockName { get { return this.blockname; } set { this.blockname = value; this.IvProp("BlockName"); } }
         public ICsVar Block { get { return this.block; } set { this.block = value; this.IvProp("Block"); } }
-        public IPou CallPou { get { return this.callpou; } set { this.callpou = value; this.IvProp("CallPou"); } }
-        public ICsOperator Operator { get { return this.oper; } set { this.oper = value; this.IvProp("Operator"); } }
+        /// <summary>
+        /// Setting the called POU or the operator gives the unit its pins.
+        /// </summary>
+        public IPou CallPou { get { return this.callpou; } set { this.callpou = value; this._FitPins(); this.IvProp("CallPou"); } }
+        public ICsOperator Operator { get { return this.oper; } set { this.oper = value; this._FitPins(); this.IvProp("Operator"); } }
         public bool IsWithEN { get { return this.iswithen; } set { this.iswithen = value; this.IvProp("IsWithEN"); } }
         public IPouObj InputChild { get { return this.inputchild; } set { this.inputchild = value; this.IvProp("InputChild"); } }
         public IPouObj OutputChild { get { return this.outputchild; } set { this.outputchild = value; this.IvProp("OutputChild"); } }
@@ -129,19 +132,29 @@ namespace Draverio.Core.CodeSys
 
         /// <summary>
         /// Gives the unit one pin for each input and output variable of the called POU, or the
-        /// operator's count of pins, each pin bound to its variable. Returns the first BOOL input
-        /// after the EN pin, the slot that takes the logic a new block wraps; null when there is
-        /// none.
+        /// operator's count of pins (EN and ENO besides), each pin bound to its variable.
+        /// Returns the first BOOL input after the EN pin, the slot that takes the logic a new
+        /// block wraps; null when there is none.
         /// </summary>
         public IPouArg ExtendBoolInputWithoutFirst()
+        {
+            this._FitPins();
+            return this.Inputs.FirstOrDefault(arg => arg.Variable == null || arg.Variable.DataType == null || arg.Variable.DataType.IsBoolean());
+        }
+
+        /// <summary>
+        /// Adds or drops pins at the end of the inputs and of the outputs until they match the
+        /// called POU's variables or the operator's counts; a unit that calls nothing keeps its
+        /// pins.
+        /// </summary>
+        private void _FitPins()
         {
             int en = this.iswithen ? 1 : 0;
             if (this.callpou != null)
             {
                 List<ICsVar> invars = this.callpou.Variables.Where(v => v.E == Enum_CsVar.In).ToList();
                 List<ICsVar> outvars = this.callpou.Variables.Where(v => v.E == Enum_CsVar.Out).ToList();
-                this.FillInput(invars.Count + en);
-                this.FillOutput(outvars.Count + en);
+                this._FitPins(invars.Count + en, outvars.Count + en);
                 List<PouArg> ins = this.Inputs.ToList();
                 List<PouArg> outs = this.Outputs.ToList();
                 for (int i = 0; i < invars.Count && i < ins.Count; i++) { ins[i].Variable = invars[i]; }
@@ -149,10 +162,32 @@ namespace Draverio.Core.CodeSys
             }
             else if (this.oper != null)
             {
-                this.FillInput(this.oper.InputCount + en);
-                this.FillOutput(this.oper.OutputCount + en);
+                this._FitPins(this.oper.InputCount + en, this.oper.OutputCount + en);
             }
-            return this.Inputs.FirstOrDefault(arg => arg.Variable == null || arg.Variable.DataType == null || arg.Variable.DataType.IsBoolean());
+        }
+
+        private void _FitPins(int inputs, int outputs)
+        {
+            this.FillInput(inputs);
+            this.FillOutput(outputs);
+            while (this.items.OfType<PouArg>().Count(arg => arg.IsInput) > inputs)
+            {
+                this._RemovePin(this.items.FindLastIndex(item => item is PouArg && ((PouArg)item).IsInput));
+            }
+            while (this.items.OfType<PouArg>().Count(arg => arg.IsOutput) > outputs)
+            {
+                this._RemovePin(this.items.FindLastIndex(item => item is PouArg && ((PouArg)item).IsOutput));
+            }
+        }
+
+        private void _RemovePin(int index)
+        {
+            PouObj pin = this.items[index];
+            if (pin == this.inputchild) { this.inputchild = null; }
+            if (pin == this.outputchild) { this.outputchild = null; }
+            pin.Parent = null;
+            this.items.RemoveAt(index);
+            this.InvalidateView();
         }
         #endregion
 
@@ -211,34 +246,31 @@ namespace Draverio.Core.CodeSys
 
         #region check
         /// <summary>
-        /// Contacts and coils take BOOL; a block's output type is the operator's conversion
-        /// target, else its first output pin's type, else the type of its first input.
+        /// Contacts and coils take BOOL; a block's result is the operator's conversion target,
+        /// else the type of its first input. Inputs are checked first, then each output pin
+        /// takes the result (ENO the incoming value) as the value it writes.
         /// </summary>
         public override void Check(IList<ICsError> errors)
         {
             base.Check(errors);
             ICsDataType booltype = new CsDataType(Enum_CsDataType.BOOL);
-            foreach (PouArg arg in this.items.OfType<PouArg>())
+            ICsDataType incoming = this.InputType ?? booltype;
+            foreach (PouArg arg in this.items.OfType<PouArg>().Where(arg => arg.IsInput))
             {
-                arg.InputType = arg.IsEN || arg.IsConnectedInput ? (this.InputType ?? booltype) : null;
+                arg.InputType = arg.IsEN || arg.IsConnectedInput ? incoming : null;
                 arg.Check(errors);
             }
-            if (this.IsContact)
+            ICsDataType result;
+            if (this.IsContact) { result = booltype; }
+            else if (this.IsCoil) { result = incoming; }
+            else if (this.oper?.Type?.ConvertTo != null) { result = this.oper.Type.ConvertTo; }
+            else { result = this.Inputs.FirstOrDefault()?.OutputType ?? incoming; }
+            foreach (PouArg arg in this.items.OfType<PouArg>().Where(arg => arg.IsOutput))
             {
-                this.OutputType = booltype;
+                arg.InputType = arg.IsENO ? incoming : (arg.Variable?.DataType ?? result);
+                arg.Check(errors);
             }
-            else if (this.IsCoil || this.iswithen)
-            {
-                this.OutputType = this.InputType ?? booltype;
-            }
-            else if (this.oper?.Type?.ConvertTo != null)
-            {
-                this.OutputType = this.oper.Type.ConvertTo;
-            }
-            else
-            {
-                this.OutputType = this.Outputs.FirstOrDefault()?.OutputType ?? this.Inputs.FirstOrDefault()?.OutputType ?? this.InputType;
-            }
+            this.OutputType = this.IsContact || this.IsCoil || this.iswithen ? (this.IsContact ? booltype : incoming) : result;
         }
 
         /// <summary>
@@ -482,6 +514,18 @@ namespace Draverio.Core.CodeSys
                 }
                 return cb.GetStackTop();
             }
+        }
+
+        /// <summary>
+        /// Held by an output pin, the unit takes the pin's value as its incoming value.
+        /// </summary>
+        internal override void _InitLtxFinalReadStack(CsCLocalContext ltx)
+        {
+            this._InitLtxFinalStack(ltx, Enum_StlLogicType.AND, Enum_StlLogicType.NONE);
+        }
+        internal override string _ToCFinalReadStack(CsCCodeBuilder cb)
+        {
+            return this._ToCFinalStack(cb, Enum_StlLogicType.AND, Enum_StlLogicType.NONE);
         }
 
         internal override string _ToCFinalOperator(CsCCodeBuilder cb, IStOper stoper)

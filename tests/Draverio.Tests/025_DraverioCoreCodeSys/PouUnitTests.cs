@@ -17,10 +17,15 @@ namespace Draverio.Tests.CodeSys
     public class PouUnitTests
     {
         [Fact]
-        public void ABlockWithENGetsTheOperatorsPinsAndWrapsLogicInTheFirstInputAfterEN()
+        public void ABlockWithENTakesItsOperatorsPinsAndWrapsLogicInTheFirstInputAfterEN()
         {
             PouUnit unit = new PouUnit();
             unit.IsWithEN = true;
+            CsOperator wide = new CsOperator(CsOperatorType.Get(Enum_CsOperatorType.ADD));
+            wide.InputCount = wide.InputCount + 2;
+            unit.Operator = wide;
+            Assert.Equal(wide.InputCount + 1, unit.Items.Cast<PouArg>().Count(arg => arg.IsInput));
+            // Another operator refits the pins to its own counts.
             unit.Operator = new CsOperator(CsOperatorType.Get(Enum_CsOperatorType.ADD));
             IPouArg slot = unit.ExtendBoolInputWithoutFirst();
 
