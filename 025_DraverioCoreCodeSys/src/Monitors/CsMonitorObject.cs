@@ -129,9 +129,10 @@ namespace Draverio.Core.CodeSys.Monitors
 
         #region memory
         /// <summary>
-        /// A variable of the watched POU lies at its offset from that POU's entry; a global one
-        /// (stored statically) at its own offset in the global memory. A POU takes the entry
-        /// itself, and its children are placed from it.
+        /// A variable held in the instance memory of the watched POU lies at its offset from
+        /// that POU's entry. Constants and the retain, persistent, static and stack variables
+        /// live elsewhere and get no entry, so they show no value. A POU takes the entry itself,
+        /// and its children are placed from it.
         /// </summary>
         public void LocateMemoryEntry(IPou localpou, ICsMemoryEntry localpou_mementry, ICsMemoryMap mmap)
         {
@@ -140,10 +141,11 @@ namespace Draverio.Core.CodeSys.Monitors
             {
                 this.MemoryEntry = localpou_mementry;
             }
-            else if (var != null && localpou_mementry != null)
+            else if (var != null && localpou_mementry != null && var.OwnerPou == localpou
+                && !var.IsConstant && !var.IsRetain && !var.IsPersistant && !var.IsStaticStored() && !var.IsLocalStored())
             {
                 ICsMemoryEntry entry = localpou_mementry.Clone();
-                entry.Offset = var.IsStaticStored() && var.OwnerPou != localpou ? var.MemoryOffset : localpou_mementry.Offset + var.MemoryOffset;
+                entry.Offset = localpou_mementry.Offset + var.MemoryOffset;
                 this.MemoryEntry = entry;
             }
             foreach (CsMonitorObject child in this.children)
