@@ -714,6 +714,17 @@ namespace Draverio.Core.CodeSys
             }
         }
 
+        /// <summary>
+        /// Fn and Fe each keep the previous value in one global bit, counted here so the C
+        /// declares enough of them.
+        /// </summary>
+        internal override void InitGtxFinal(CsCGlobalContext gtx)
+        {
+            if ((Conv & Enum_PouArgConv.Fn) != 0) { gtx.BitCount++; }
+            if ((Conv & Enum_PouArgConv.Fe) != 0) { gtx.BitCount++; }
+            ((PouObj)Ex)?.InitGtxFinal(gtx);
+        }
+
         internal override void _InitLtxFinalStack(CsCLocalContext ltx, Enum_StlLogicType stackaction, Enum_StlLogicType stackback)
         {
             switch (stackaction)
