@@ -1,14 +1,11 @@
-using Draverio.Common.App.MC.Pro;
 using Draverio.Common.Collection;
 using Draverio.Common.Files;
-using Draverio.Common.Hardwares.Base;
 using Draverio.Common.MotionControls.Bus;
 using Draverio.Common.MotionControls.Bus.Wrappers;
 using Draverio.Common.MotionControls.Hardwares;
 using Draverio.Common.MotionControls.Parser.ESI;
 using Draverio.Common.MotionControls.Parser.ESI.Base;
 using Draverio.Common.MotionControls.Parser.ESI.ESC;
-using Draverio.Common.Physical;
 using Draverio.Core.MotionControls.Bus.Wrappers;
 using Draverio.Core.MotionControls.Hardwares;
 using System;

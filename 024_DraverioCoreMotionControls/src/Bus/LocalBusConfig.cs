@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Runtime.Serialization;
 using Draverio.Common;
-using Draverio.Common.MotionControls.Dispatcher;
 using Draverio.Common.MotionControls.Bus;
 
 namespace Draverio.Core.MotionControls.Bus

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Comm.Ports;
 using Draverio.Common.MotionControls.Bus;
 

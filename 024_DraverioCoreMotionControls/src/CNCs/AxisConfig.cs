@@ -2,11 +2,8 @@ using Draverio.Common;
 using Draverio.Common.MotionControls.CNCs;
 using System;
 using System.Xml.Serialization;
-using Draverio.Common.Config;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using Draverio.Common.Motions.Axis;
-using Draverio.Common.Performer;
 
 namespace Draverio.Core.MotionControls.CNCs
 {

@@ -1,6 +1,5 @@
 using Draverio.Common;
 using Draverio.Common.MotionControls.GCode;
-using Draverio.Common.RemoteFiles;
 using Draverio.GCode;
 using System;
 

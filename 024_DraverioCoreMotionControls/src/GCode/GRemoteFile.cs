@@ -1,5 +1,4 @@
 using Draverio.Common;
-using Draverio.Common.RemoteFiles;
 using Draverio.Common.MotionControls.GCode;
 
 namespace Draverio.Core.MotionControls.GCode

@@ -1,15 +1,10 @@
 using Draverio.Common;
-using Draverio.Common.CharacterControls;
-using Draverio.Common.MathControls;
 using Draverio.Common.MotionControls;
 using Draverio.Common.MotionControls.Hardwares;
 using Draverio.Common.MotionControls.Hardwares.HwPorts;
 using Draverio.Common.Programs;
 using Draverio.Common.Programs.Devices;
-using Draverio.Core.MotionControls.Hardwares.BaseIOs;
-using Draverio.Core.XmlControls;
 using System;
-using MrnMath = Draverio.Common.MathControls.Math;
 
 namespace Draverio.Core.MotionControls.Hardwares.HwPorts
 {

@@ -1,18 +1,13 @@
 using Draverio.Common;
-using Draverio.Common.CharacterControls;
-using Draverio.Common.MathControls;
 using Draverio.Common.MotionControls;
 using Draverio.Common.MotionControls.Hardwares;
 using Draverio.Common.MotionControls.Hardwares.HwPorts;
 using Draverio.Common.Programs;
 using Draverio.Common.Programs.Devices;
-using Draverio.Core.MotionControls.Hardwares.BaseIOs;
-using Draverio.Core.XmlControls;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using MrnMath = Draverio.Common.MathControls.Math;
 
 namespace Draverio.Core.MotionControls.Hardwares.HwPorts
 {

@@ -1,7 +1,5 @@
 using Draverio.Common;
 using Draverio.Common.MotionControls.Parser.ESI;
-using Draverio.Common.Stringer;
-using Draverio.Common.Xml;
 using System;
 using System.Collections.Generic;
 using System.Xml.Linq;

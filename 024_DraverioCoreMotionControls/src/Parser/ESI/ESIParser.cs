@@ -2,8 +2,6 @@ using Draverio.Common;
 using Draverio.Common.Converters.Objects;
 using Draverio.Common.Files;
 using Draverio.Common.MotionControls.Parser.ESI;
-using Draverio.Common.Stringer;
-using Draverio.Common.Xml;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,8 +1,6 @@
 using Draverio.Common.Files;
 using Draverio.Common.MotionControls.Parser.ESI;
 using Draverio.Common.MotionControls.Parser.ESI.Base;
-using Draverio.Common.Stringer;
-using Draverio.Common.Xml;
 using System;
 using System.Collections.Generic;
 using System.Xml.Linq;

@@ -3,8 +3,6 @@ using Draverio.Common.Converters.Objects;
 using Draverio.Common.Files;
 using Draverio.Common.MotionControls.Parser.ESI;
 using Draverio.Common.MotionControls.Parser.ESI.Base;
-using Draverio.Common.Stringer;
-using Draverio.Common.Xml;
 using System;
 using System.Xml.Linq;
 
