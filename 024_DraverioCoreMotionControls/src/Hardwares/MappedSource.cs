@@ -261,7 +261,7 @@ namespace Draverio.Core.MotionControls.Hardwares
         {
             switch (E)
             {
-                case Enum_SupportedCategory.Null:
+                case Enum_SupportedCategory.NULL:
                     return "null";
                 case Enum_SupportedCategory.R:
                 // These six share one format: the enum name followed by the register text.

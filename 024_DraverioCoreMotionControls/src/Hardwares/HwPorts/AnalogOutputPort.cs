@@ -113,7 +113,7 @@ namespace Draverio.Core.MotionControls.Hardwares.HwPorts
         {
             //保持可能カテゴリ初期化
             supportedcategories = new List<SupportedCategory>();
-            supportedcategories.Add(SupportedCategory.Get(Enum_SupportedCategory.Null));
+            supportedcategories.Add(SupportedCategory.Get(Enum_SupportedCategory.NULL));
             supportedcategories.Add(SupportedCategory.Get(Enum_SupportedCategory.L));
             supportedcategories.Add(SupportedCategory.Get(Enum_SupportedCategory.MW));
             supportedcategories.Add(SupportedCategory.Get(Enum_SupportedCategory.Out_SYNC));
