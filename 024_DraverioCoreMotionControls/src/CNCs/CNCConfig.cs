@@ -97,7 +97,7 @@ namespace Draverio.Core.MotionControls.CNCs
             get { return Axis; }
         }
 
-        [MPropTree(MPropType.Double, "MC_Max_Feedrate", 0)]
+        [MPropTree(MPropType.ValueD, "MC_Max_Feedrate", 0)]
         public double MaxFeedOverride
         {
             set
@@ -108,7 +108,7 @@ namespace Draverio.Core.MotionControls.CNCs
             get { return this.maxfeedoverride; }
         }
 
-        [MPropTree(MPropType.Double, "MC_Spindle_Max_Maginification", 1)]
+        [MPropTree(MPropType.ValueD, "MC_Spindle_Max_Maginification", 1)]
         public double MaxSpindleOverride
         {
             set
@@ -119,7 +119,7 @@ namespace Draverio.Core.MotionControls.CNCs
             get { return this.maxspindleoverride; }
         }
 
-        [MPropTree(MPropType.Enum, "MC_Unit_Length", 2)]
+        [MPropTree(MPropType.SelectedItem, "MC_Unit_Length", 2)]
         public ICNCUnit Unit
         {
             set
@@ -129,13 +129,13 @@ namespace Draverio.Core.MotionControls.CNCs
             }
             get { return this.unit; }
         }
-        [MPropTree(MPropType.List, "MC_Unit_Length", 3)]
+        [MPropTree(MPropType.ItemsSource, "MC_Unit_Length", 3)]
         public IList<CNCUnit> UnitList
         {
             get { return CNCUnit.List; }
         }
 
-        [MPropTree(MPropType.Double, "MC_Default_Linear_Speed", 4)]
+        [MPropTree(MPropType.ValueD, "MC_Default_Linear_Speed", 4)]
         public double DefaultLinearVelocity
         {
             set
@@ -146,7 +146,7 @@ namespace Draverio.Core.MotionControls.CNCs
             get { return this.defaultlinearvelocity; }
         }
 
-        [MPropTree(MPropType.Double, "MC_Default_Linear_Acceleration", 5)]
+        [MPropTree(MPropType.ValueD, "MC_Default_Linear_Acceleration", 5)]
         public double DefaultLinearAccelerate
         {
             set
@@ -157,7 +157,7 @@ namespace Draverio.Core.MotionControls.CNCs
             get { return this.defaultlinearaccelerate; }
         }
 
-        [MPropTree(MPropType.Double, "MC_Default_Rotation_Speed", 6)]
+        [MPropTree(MPropType.ValueD, "MC_Default_Rotation_Speed", 6)]
         public double DefaultAngularVelocity
         {
             set
@@ -168,7 +168,7 @@ namespace Draverio.Core.MotionControls.CNCs
             get { return this.defaultangularvelocity; }
         }
 
-        [MPropTree(MPropType.Double, "MC_Max_Linear_Speed", 7)]
+        [MPropTree(MPropType.ValueD, "MC_Max_Linear_Speed", 7)]
         public double MaxLinearVelocity
         {
             set
@@ -179,7 +179,7 @@ namespace Draverio.Core.MotionControls.CNCs
             get { return this.maxlinearvelocity; }
         }
 
-        [MPropTree(MPropType.Double, "MC_Max_Linear_Acceleration", 8)]
+        [MPropTree(MPropType.ValueD, "MC_Max_Linear_Acceleration", 8)]
         public double MaxLinearAccelerate
         {
             set
@@ -190,7 +190,7 @@ namespace Draverio.Core.MotionControls.CNCs
             get { return this.maxlinearaccelerate; }
         }
 
-        [MPropTree(MPropType.Double, "MC_Max_Rotation_Speed", 9)]
+        [MPropTree(MPropType.ValueD, "MC_Max_Rotation_Speed", 9)]
         public double MaxAngularVelocity
         {
             set
