@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Draverio.Core.MotionControls.Hardwares.BaseIOs;
 using Draverio.Common.MotionControls.Hardwares;
 using Draverio.Common.MotionControls.Hardwares.HwPorts;
 using System.Runtime.Serialization;

@@ -1,5 +1,6 @@
 using Draverio.Common;
 using Draverio.Common.MotionControls;
+using Draverio.Core.MotionControls.Hardwares.BaseIOs;
 using Draverio.Common.MotionControls.Hardwares;
 using Draverio.Common.MotionControls.Hardwares.HwPorts;
 using Draverio.Common.Programs;
