@@ -1,5 +1,4 @@
 using Draverio.Common.CAD.IO;
-using Draverio.Common.CAD.Principals;
 using Draverio.Common.CAD.Routes;
 using Draverio.Common.CAD.Shapes;
 using Draverio.Core.CAD.IO.Dxfs;

@@ -1,4 +1,4 @@
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.CAD.GCodes;
 using Draverio.Common.CAD.Routes;
 using Draverio.Common.Properties;
@@ -20,7 +20,7 @@ namespace Draverio.Core.CAD.Routes
             name = _name;
         }
         public override string XName => "Complex";
-        public override Enum_CADManuAction E => Enum_CADManuAction.ACT_COMPLEX;
+        public override Enum_CADManuAction E => Enum_CADManuAction.Complex;
         public string Name { get => name; set { _SetName(value); } }
 
         /// <summary>

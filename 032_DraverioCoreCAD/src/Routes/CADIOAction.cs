@@ -61,7 +61,7 @@ namespace Draverio.Core.CAD.Routes
         {
             // A pulse action becomes an M66 wait on an input, with the timeout given in
             // milliseconds and written in seconds: 2500 becomes Q2.5.
-            if (E == Enum_CADManuAction.ACT_IO_PULSE)
+            if (E == Enum_CADManuAction.Input)
             {
                 // For a digital wait, modes 0 and 1 map to L3 and L4 and every higher mode maps to
                 // its value minus one, so mode 2 gives L1 and mode 3 gives L2.
@@ -92,7 +92,7 @@ namespace Draverio.Core.CAD.Routes
     }
     public class CADDelayAction : CADSingleAction, ICADDelayAction, INotifyPropertyChanged
     {
-        public override Enum_CADManuAction E => Enum_CADManuAction.ACT_DELAY;
+        public override Enum_CADManuAction E => Enum_CADManuAction.Delay;
         public override string XName => "Delay";
 
         /// <summary>
@@ -127,7 +127,7 @@ namespace Draverio.Core.CAD.Routes
     public class CADCustomAction : CADSingleAction, ICADCustomAction, INotifyPropertyChanged
     {
         private string code;
-        public override Enum_CADManuAction E => Enum_CADManuAction.ACT_CUSTOM;
+        public override Enum_CADManuAction E => Enum_CADManuAction.Custom;
         public override string XName => "Custom";
         public string Code { get => code; set { code = value; IvProp("Code"); } }
 
@@ -159,7 +159,7 @@ namespace Draverio.Core.CAD.Routes
         private string refname;
         private ICADManuAction reference;
         public override string XName => "Reference";
-        public override Enum_CADManuAction E => Enum_CADManuAction.ACT_REFERENCE;
+        public override Enum_CADManuAction E => Enum_CADManuAction.Reference;
         /// <summary>
         /// While a composite is referenced, its live name wins over the stored refname, so renaming
         /// the composite carries through to the reference.

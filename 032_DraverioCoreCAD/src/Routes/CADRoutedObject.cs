@@ -1,15 +1,13 @@
 using Draverio.Common.CAD;
-using Draverio.Common.CAD.Principals;
 using Draverio.Common.CAD.Routes;
 using Draverio.Common.CAD.Shapes;
-using Draverio.Common.Extensions;
 using Draverio.Common.Maths.Geometries;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows;
-using static Draverio.Common.App.MC;
+using static Draverio.Common.App;
 
 namespace Draverio.Core.CAD.Routes
 {

@@ -4,7 +4,6 @@ using Draverio.Common.CAD.Shapes;
 using Draverio.Common.CAD.Shapes.Commands;
 using Draverio.Common.Maths;
 using Draverio.Common.Maths.Geometries;
-using Draverio.Common.Tools;
 using Draverio.Core.CAD.IO.Dxfs;
 using Draverio.Core.CAD.IO.Spds;
 using Draverio.Core.CAD.Shapes.Commands;

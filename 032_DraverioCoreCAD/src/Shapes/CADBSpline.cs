@@ -10,10 +10,9 @@ using Draverio.GL.Shapes;
 using System.Collections.Specialized;
 using System.Linq;
 using System;
-using Draverio.Common.Helpers;
 using Draverio.Common.CAD;
 using Draverio.Common.MessageBoxs;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Properties;
 
 namespace Draverio.Core.CAD.Shapes

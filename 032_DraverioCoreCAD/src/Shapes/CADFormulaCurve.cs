@@ -7,7 +7,7 @@ using Draverio.Common.CAD.Shapes.Commands;
 using Draverio.Common.Maths.Geometries;
 using Draverio.Core.CAD.IO.Spds;
 using Draverio.Core.CAD.Shapes.Commands;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.MessageBoxs;
 using Draverio.Common.Properties;
 

@@ -14,7 +14,6 @@ namespace Draverio.Core.CAD.Shapes
     using System.Drawing.Drawing2D;
 
     using Draverio.Common.Properties;
-    using Events;
     using IO.Spds;
 
     /// <summary>

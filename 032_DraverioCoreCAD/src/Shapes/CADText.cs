@@ -12,6 +12,7 @@ using System.Windows.Media;
 using Draverio.Common;
 using Draverio.Common.CAD;
 using Draverio.Common.CAD.Shapes;
+using Draverio.Common.CAD.Shapes.Commands;
 using Draverio.Common.Maths.Geometries;
 
 using Draverio.GL.Shapes;

@@ -1,9 +1,6 @@
 using Draverio.Common;
-using Draverio.Common.CAD.Data;
 using Draverio.Common.CAD.Shapes;
 using Draverio.Common.IO;
-using Draverio.Common.Maths.Analysis;
-using Draverio.Common.Maths.Graphs;
 using Draverio.Common.Maths.Geometries;
 using Draverio.Core.CAD.Shapes;
 using System;

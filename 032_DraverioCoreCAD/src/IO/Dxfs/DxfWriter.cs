@@ -1,8 +1,6 @@
 using Draverio.Common.CAD;
 using Draverio.Common.CAD.Shapes;
 using Draverio.Common.IO;
-using Draverio.Common.Maths.Analysis;
-using Draverio.Common.Maths.Graphs;
 using Draverio.Common.Maths.Geometries;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using Draverio.Common.CAD.IO.Spds;
 using Draverio.Common.Maths.Geometries;
 using Draverio.Core.CAD.Shapes;
 using System;

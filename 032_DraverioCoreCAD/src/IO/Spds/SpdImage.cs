@@ -1,8 +1,6 @@
-using Draverio.App;
 using System;
 using Draverio.Common.Maths;
 using Draverio.Common.Maths.Geometries;
-using Draverio.Common.Maths.Expressions;
 
 namespace Draverio.Core.CAD.IO.Spds
 {

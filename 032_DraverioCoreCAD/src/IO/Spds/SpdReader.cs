@@ -1,5 +1,5 @@
 using Draverio.Common;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.CAD;
 using Draverio.Common.CAD.Shapes;
 using Draverio.Core.CAD.Shapes;

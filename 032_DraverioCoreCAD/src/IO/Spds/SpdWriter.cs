@@ -1,4 +1,4 @@
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.CAD;
 using Draverio.Common.CAD.Shapes;
 using System;
@@ -7,8 +7,6 @@ using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
 using Draverio.Common.Maths.Geometries;
 using Draverio.Core.CAD.Shapes;
-using Draverio.App;
-using Draverio.Common.Maths.Expressions.Analysis;
 using System.IO;
 
 namespace Draverio.Core.CAD.IO.Spds
