@@ -65,18 +65,18 @@ namespace Draverio.Core.CAD.Routes
             {
                 // For a digital wait, modes 0 and 1 map to L3 and L4 and every higher mode maps to
                 // its value minus one, so mode 2 gives L1 and mode 3 gives L2.
-                if (IOType == Enum_CADIOActionType.VALUE)
+                if (IOType == Enum_CADIOActionType.Digital)
                     sw.WriteLine("M66 P{0} L{1} Q{2}", port, (int)mode < 2 ? (int)mode + 3 : (int)mode - 1, timeout / 1000.0);
                 else
                     sw.WriteLine("M66 E{0} L0 Q{1}", port, timeout / 1000.0);
             }
             else
             {
-                if (IOType == Enum_CADIOActionType.VALUE)
+                if (IOType == Enum_CADIOActionType.Digital)
                 {
                     // IO_OFF writes M62 and every other mode writes M63; this mapping has to stay
                     // in step with what the controller expects for these ports.
-                    if (Mode == Enum_CADIOMode.IO_OFF)
+                    if (Mode == Enum_CADIOMode.Low)
                         sw.WriteLine("M62 P{0}", port);
                     else
                         sw.WriteLine("M63 P{0}", port);

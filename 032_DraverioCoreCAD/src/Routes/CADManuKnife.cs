@@ -26,7 +26,7 @@ namespace Draverio.Core.CAD.Routes
             return Resources.MC_None;
         }
 
-        public override Enum_CADManuKnife E => Enum_CADManuKnife.KNIFE_NONE;
+        public override Enum_CADManuKnife E => Enum_CADManuKnife.None;
         public override string XName => "None";
         /// <summary>
         /// The "none" tool has no data, so nothing is written beyond its element.

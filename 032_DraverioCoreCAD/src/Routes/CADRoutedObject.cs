@@ -223,9 +223,9 @@ namespace Draverio.Core.CAD.Routes
         /// </summary>
         public override void Reset()
         {
-            this.StartAction = CADMAM.Empty;
-            this.EndAction = CADMAM.Empty;
-            this.Knife = CADMKM.None;
+            this.StartAction = MC.CADMAM.Empty;
+            this.EndAction = MC.CADMAM.Empty;
+            this.Knife = MC.CADMKM.None;
             this.IsSpeedEnabled = false;
             this.IsZDepthEnabled = false;
             this.Speed = 0;

@@ -308,7 +308,7 @@ namespace Draverio.Core.CAD.Shapes {
 				this.pts.GL_DrawCode = 1u;
 				this.pts.ControlPoints.Clear();
 				foreach ( var p in this.ControlPoints) {
-					this.pts.ControlPoints.Add( new Draverio.GL.Point3F( p.X, p.Y, 0.0f));
+					this.pts.ControlPoints.Add( new Point3F( p.X, p.Y, 0.0f));
 				}
 				this.pts.IsFrozen = false;
 				this.pts.UpdateData();

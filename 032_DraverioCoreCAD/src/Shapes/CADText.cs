@@ -390,7 +390,7 @@ namespace Draverio.Core.CAD.Shapes
             fragment.Flag = Enum_CADPointFragmentFlag.GL_DRAWCODE_LINE_STRIP;
             // Closed figures carry the CLOSED flag so the strip can join its last point back to
             // its first. The closing edge is not added to data.
-            if (pf.IsClosed) fragment.Flag |= Enum_CADPointFragmentFlag.CLOSED;
+            if (pf.IsClosed) fragment.Flag |= Enum_CADPointFragmentFlag.Closed;
             foreach (PathSegment ps in pf.Segments) Build(ps,ref p0);
             fragment.DataCount = data.Count()-fragment.DataStart;
             fragments.Add(fragment);
@@ -426,10 +426,10 @@ namespace Draverio.Core.CAD.Shapes
                 gbp.UsedIndicsData = false;
                 // The control points are flipped against boundary.Height, the same as
                 // Build(Point), so the curve and line pieces share one Y-up space.
-                gbp.ControlPoints.Add(new GL.Point3F((float)p0.X, (float)(boundary.Height - p0.Y), 0));
-                gbp.ControlPoints.Add(new GL.Point3F((float)bs.Point1.X, (float)(boundary.Height - bs.Point1.Y), 0));
-                gbp.ControlPoints.Add(new GL.Point3F((float)bs.Point2.X, (float)(boundary.Height - bs.Point2.Y), 0));
-                gbp.ControlPoints.Add(new GL.Point3F((float)bs.Point3.X, (float)(boundary.Height - bs.Point3.Y), 0));
+                gbp.ControlPoints.Add(new Point3F((float)p0.X, (float)(boundary.Height - p0.Y), 0));
+                gbp.ControlPoints.Add(new Point3F((float)bs.Point1.X, (float)(boundary.Height - bs.Point1.Y), 0));
+                gbp.ControlPoints.Add(new Point3F((float)bs.Point2.X, (float)(boundary.Height - bs.Point2.Y), 0));
+                gbp.ControlPoints.Add(new Point3F((float)bs.Point3.X, (float)(boundary.Height - bs.Point3.Y), 0));
                 gbp.UpdateData();
                 for (int i = 0; i < gbp.Data.Count; i++) data.Add(gbp.Data[i]);
                 // The next segment starts at the curve's end point, kept unflipped in WPF
@@ -443,9 +443,9 @@ namespace Draverio.Core.CAD.Shapes
                 gbp.Accuracy = 8;
                 gbp.GL_DrawCode = 1;
                 gbp.UsedIndicsData = false;
-                gbp.ControlPoints.Add(new GL.Point3F((float)p0.X, (float)(boundary.Height - p0.Y), 0));
-                gbp.ControlPoints.Add(new GL.Point3F((float)qbs.Point1.X, (float)(boundary.Height - qbs.Point1.Y), 0));
-                gbp.ControlPoints.Add(new GL.Point3F((float)qbs.Point2.X, (float)(boundary.Height - qbs.Point2.Y), 0));
+                gbp.ControlPoints.Add(new Point3F((float)p0.X, (float)(boundary.Height - p0.Y), 0));
+                gbp.ControlPoints.Add(new Point3F((float)qbs.Point1.X, (float)(boundary.Height - qbs.Point1.Y), 0));
+                gbp.ControlPoints.Add(new Point3F((float)qbs.Point2.X, (float)(boundary.Height - qbs.Point2.Y), 0));
                 gbp.UpdateData();
                 for (int i = 0; i < gbp.Data.Count; i++) data.Add(gbp.Data[i]);
                 p0 = qbs.Point2;
@@ -462,10 +462,10 @@ namespace Draverio.Core.CAD.Shapes
                     gbp.Accuracy = 8;
                     gbp.GL_DrawCode = 1;
                     gbp.UsedIndicsData = false;
-                    gbp.ControlPoints.Add(new GL.Point3F((float)p0.X, (float)(boundary.Height - p0.Y), 0));
-                    gbp.ControlPoints.Add(new GL.Point3F((float)pbs.Points[i].X, (float)(boundary.Height - pbs.Points[i].Y), 0));
-                    gbp.ControlPoints.Add(new GL.Point3F((float)pbs.Points[i + 1].X, (float)(boundary.Height - pbs.Points[i + 1].Y), 0));
-                    gbp.ControlPoints.Add(new GL.Point3F((float)pbs.Points[i + 2].X, (float)(boundary.Height - pbs.Points[i + 2].Y), 0));
+                    gbp.ControlPoints.Add(new Point3F((float)p0.X, (float)(boundary.Height - p0.Y), 0));
+                    gbp.ControlPoints.Add(new Point3F((float)pbs.Points[i].X, (float)(boundary.Height - pbs.Points[i].Y), 0));
+                    gbp.ControlPoints.Add(new Point3F((float)pbs.Points[i + 1].X, (float)(boundary.Height - pbs.Points[i + 1].Y), 0));
+                    gbp.ControlPoints.Add(new Point3F((float)pbs.Points[i + 2].X, (float)(boundary.Height - pbs.Points[i + 2].Y), 0));
                     gbp.UpdateData();
                     for (int j = 0; j < gbp.Data.Count; j++) data.Add(gbp.Data[j]);
                     p0 = pbs.Points[i + 2];
@@ -481,9 +481,9 @@ namespace Draverio.Core.CAD.Shapes
                     gbp.Accuracy = 8;
                     gbp.GL_DrawCode = 1;
                     gbp.UsedIndicsData = false;
-                    gbp.ControlPoints.Add(new GL.Point3F((float)p0.X, (float)(boundary.Height - p0.Y), 0));
-                    gbp.ControlPoints.Add(new GL.Point3F((float)pqbs.Points[i].X, (float)(boundary.Height - pqbs.Points[i].Y), 0));
-                    gbp.ControlPoints.Add(new GL.Point3F((float)pqbs.Points[i + 1].X, (float)(boundary.Height - pqbs.Points[i + 1].Y), 0));
+                    gbp.ControlPoints.Add(new Point3F((float)p0.X, (float)(boundary.Height - p0.Y), 0));
+                    gbp.ControlPoints.Add(new Point3F((float)pqbs.Points[i].X, (float)(boundary.Height - pqbs.Points[i].Y), 0));
+                    gbp.ControlPoints.Add(new Point3F((float)pqbs.Points[i + 1].X, (float)(boundary.Height - pqbs.Points[i + 1].Y), 0));
                     gbp.UpdateData();
                     for (int j = 0; j < gbp.Data.Count; j++) data.Add(gbp.Data[j]);
                     p0 = pqbs.Points[i + 1];

@@ -142,9 +142,9 @@ namespace Draverio.Core.CAD.IO.Csvs
                 // are skipped.
                 Action<CADRoutedObject> HandleScanInXY = delegate (CADRoutedObject item)
                 {
-                    if (config.Orientation == Enum_CsvOrientation.X)
+                    if (config.Orientation == Enum_CsvScanOrientation.Horizontal)
                     {
-                        if (config.Direction == Enum_CsvDirection.Normal)
+                        if (config.Direction == Enum_CsvScanDirection.Positive)
                         {
                             // Steps forward until it passes this item's far edge; the overshoot
                             // carries into the next item.
@@ -173,7 +173,7 @@ namespace Draverio.Core.CAD.IO.Csvs
                     }
                     else // if Orientation == Y
                     {
-                        if (config.Direction == Enum_CsvDirection.Normal)
+                        if (config.Direction == Enum_CsvScanDirection.Positive)
                         {
                             while (scanpoint.Y <= item.Object.Bounds.Bottom)
                             {
@@ -203,9 +203,9 @@ namespace Draverio.Core.CAD.IO.Csvs
                 // Picks which end of the route the scan starts from: the first item if it already
                 // heads in the scan direction, otherwise the last item. If neither does, scanpoint
                 // stays at (0,0) and the scan runs forward from the origin.
-                if (config.Orientation == Enum_CsvOrientation.X)
+                if (config.Orientation == Enum_CsvScanOrientation.Horizontal)
                 {
-                    if (config.Direction == Enum_CsvDirection.Normal)
+                    if (config.Direction == Enum_CsvScanDirection.Positive)
                     {
                         if (startdir.X > 0)
                         {
@@ -234,7 +234,7 @@ namespace Draverio.Core.CAD.IO.Csvs
                 }
                 else // if Orientation == Y
                 {
-                    if (config.Direction == Enum_CsvDirection.Normal)
+                    if (config.Direction == Enum_CsvScanDirection.Positive)
                     {
                         if (startdir.Y > 0)
                         {

@@ -85,7 +85,7 @@ namespace Draverio.Core.CAD.IO.Dxfs
             {
                 foreach(var stmt in stmts)
                 {
-                    if(stmt.DataType == DxfAttributeType.Regular)
+                    if(stmt.DataType == Enum_DxfDataType.String)
                     {
                         if(_attr_invoke.Invoke(stmt.Code,(T)(object)stmt.Data))
                         {

@@ -15,5 +15,8 @@ namespace Draverio.Common.CAD.GCodes
         Custom,
         AB0,
         XY,
+        Native,
+        MachineNativeWithRecord,
+        MachineNativeWithRecordAndLaser,
     }
 }

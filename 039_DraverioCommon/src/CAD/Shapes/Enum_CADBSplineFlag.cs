@@ -13,5 +13,6 @@ namespace Draverio.Common.CAD.Shapes
         /// 始端ビーフルパラメータ統一。
         /// </summary>
         CenterwardParametilize,
+        Periodic,
     }
 }

@@ -36,5 +36,11 @@ namespace Draverio.Common.CAD.Shapes
         /// Y減少。
         /// </summary>
         DecreasedY = 0x20,
+        FORWARD = 0x40,
+        BACKWARD = 0x80,
+        LOOPFORWARD = 0x100,
+        LOOPBACKWARD = 0x200,
+        Figure = 0x400,
+        GL_DRAWCODE_LINE_STRIP = 0x800,
     }
 }
