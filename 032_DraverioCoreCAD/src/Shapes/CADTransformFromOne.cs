@@ -161,7 +161,7 @@ namespace Draverio.Core.CAD.Shapes
             xe.Add(xtrans);
             foreach (MatrixF m in transforms)
             {
-                xtrans.Add(MatrixF.LoadData(xe));
+                xtrans.Add(MatrixF.GetData(m, "Matrix"));
             }
         }
 

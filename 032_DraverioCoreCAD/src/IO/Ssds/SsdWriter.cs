@@ -271,7 +271,7 @@ namespace Draverio.Core.CAD.IO.Ssds
                 this.Write((int)0);
                 return;
             }
-            this.Write(store.Bas.GetPlsTableValue());
+            this.Write(Draverio.Common.Comm.CommDefines.GetPlsTableValue(store.Bas));
             if (store.IsConst)
             {
                 if (store.Dat.E == Enum_IValDataType.Float) this.Write(store.GetFloat());

@@ -14,5 +14,6 @@ namespace Draverio.Common.CAD.Shapes
         /// </summary>
         CenterwardParametilize,
         Periodic,
+        Chord,
     }
 }

@@ -6,7 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace Draverio.View.CAD.Algorithms
+namespace Draverio.Core.CAD.Shapes
 {
     /// <summary>
     /// Turns an ICADBSpline into the cubic control points and clamped knot vector that GLNURBPoints
@@ -300,7 +300,7 @@ namespace Draverio.View.CAD.Algorithms
             points.Knots.Clear();
 
             foreach (Common.Maths.Geometries.PointF pt in ctls)
-                points.ControlPoints.Add(new GL.PointF(pt.X, pt.Y));
+                points.ControlPoints.Add(new PointF(pt.X, pt.Y));
 
             foreach (float knot in knots)
                 points.Knots.Add(knot);
