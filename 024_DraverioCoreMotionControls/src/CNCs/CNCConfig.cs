@@ -215,7 +215,7 @@ namespace Draverio.Core.MotionControls.CNCs
         {
             this.MaxFeedOverride = 1.2;
             this.MaxSpindleOverride = 1;
-            this.Unit = CNCUnit.Get(Enum_CNCUnit.MM);
+            this.Unit = CNCUnit.Get(Enum_CNCUnit.mm);
             this.DefaultLinearVelocity = 20;
             this.DefaultLinearAccelerate = 10;
             this.DefaultAngularVelocity = 45;

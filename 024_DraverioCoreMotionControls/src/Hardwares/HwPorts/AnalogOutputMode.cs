@@ -27,15 +27,15 @@ namespace Draverio.Core.MotionControls.Hardwares.HwPorts
         {
             switch (e)
             {
-                case Enum_AnalogOutputMode.OutputLow5V:
+                case Enum_AnalogOutputMode._0_5V:
                     return "0-5V";
-                case Enum_AnalogOutputMode.OutputLow10V:
+                case Enum_AnalogOutputMode._0_10V:
                     return "0-10V";
-                case Enum_AnalogOutputMode.Output5V:
+                case Enum_AnalogOutputMode._5V:
                     return "±5V";
-                case Enum_AnalogOutputMode.Output10V:
+                case Enum_AnalogOutputMode._10V:
                     return "±10V";
-                case Enum_AnalogOutputMode.Output420mAh:
+                case Enum_AnalogOutputMode._4_20mA:
                     return "4-20mA";
             }
             // Reached for any enum value not listed above, so a newly added range shows this text

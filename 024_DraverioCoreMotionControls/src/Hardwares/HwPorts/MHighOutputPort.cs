@@ -35,7 +35,7 @@ namespace Draverio.Core.MotionControls.Hardwares.HwPorts
         {
             pulseoutputmode = PulseOutputMode.Get(Enum_PulseOutputMode.Pulse);
             // Defaults pair AB encoder input with x4 doubling, the largest entry in DoublingList.
-            pulseinputmode = MPulseInputMode.Get(Enum_MPulseInputMode.EncoderAB);
+            pulseinputmode = MPulseInputMode.Get(Enum_MPulseInputMode.ab);
             doubling = 4;
             pulseequivalent = 0.0005;
             cmddir = false;
@@ -92,7 +92,7 @@ namespace Draverio.Core.MotionControls.Hardwares.HwPorts
             // parsing.
             string inmode = info.GetString("InMode");
             Enum_PulseOutputMode omode = Enum_PulseOutputMode.SignDoubleDir;
-            Enum_MPulseInputMode imode = Enum_MPulseInputMode.EncoderAB;
+            Enum_MPulseInputMode imode = Enum_MPulseInputMode.ab;
             Enum.TryParse(outmode, out omode);
             Enum.TryParse(inmode, out imode);
             // "this." marks the property. PulseOutputMode.Get on the right still binds to the

@@ -5,7 +5,7 @@ namespace Draverio.Common.MotionControls.Bus
   /// </summary>
   public enum Enum_LinkStatus
   {
-    Unlinked, Linked
+    Unlinked, Linked, IP_ADDR_NOT_ASSIGNED
   }
 
   public interface ILinkStatus

@@ -5,7 +5,7 @@ namespace Draverio.Common.MotionControls.Bus
   /// </summary>
   public enum Enum_ModbusMode
   {
-    RTU, ASCII
+    RTU, ASCII, Unknown
   }
 
   public interface IModbusMode
