@@ -57,7 +57,7 @@ namespace Draverio.Core.MotionControls.Hardwares
                 case Enum_IOModelType.FeedStop:
                     return IOModelTypeGroup.Get(Enum_IOModelTypeGroup.GeneralSignal);
                 default:
-                    return IOModelTypeGroup.Get(Enum_IOModelTypeGroup.None);
+                    return IOModelTypeGroup.Get(Enum_IOModelTypeGroup.Unknown);
             }
         }
     }

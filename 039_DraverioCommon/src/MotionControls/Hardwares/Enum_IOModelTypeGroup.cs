@@ -11,5 +11,9 @@ namespace Draverio.Common.MotionControls.Hardwares
         Temperature = 3,
         Axis = 4,
         Local = 5,
+        Encoder = 6,
+        Limit = 7,
+        Home = 8,
+        GeneralSignal = 9,
     }
 }
