@@ -10,11 +10,11 @@ namespace Draverio.Simulate.Breakpoints
     {
         public static readonly IList<IBreakpointCondition> G_CondList = new List<IBreakpointCondition>()
         {
-            new BreakpointCondition(Enum_BreakpointCondition.Always),
-            new BreakpointCondition(Enum_BreakpointCondition.Rising),
-            new BreakpointCondition(Enum_BreakpointCondition.Falling),
-            new BreakpointCondition(Enum_BreakpointCondition.Enabled),
-            new BreakpointCondition(Enum_BreakpointCondition.Disabled)
+            new BreakpointCondition(Enum_BreakpointCondition.None),
+            new BreakpointCondition(Enum_BreakpointCondition.RisingEdge),
+            new BreakpointCondition(Enum_BreakpointCondition.FallingEdge),
+            new BreakpointCondition(Enum_BreakpointCondition.On),
+            new BreakpointCondition(Enum_BreakpointCondition.Off)
         };
 
         public SimulateBreakpoint(Common.Programs.Ladders.ILadUnit _unit)

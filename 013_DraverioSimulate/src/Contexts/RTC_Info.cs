@@ -1,7 +1,7 @@
 using System;
 
 using Draverio.Common.Converters.Objects;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 
 namespace Draverio.Simulate.Contexts
 {

@@ -4,7 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Comm;
 using Draverio.Common.Comm;
 using Draverio.Common.Programs.Devices;

@@ -67,5 +67,6 @@ namespace Draverio.Common.Comm
         RC_ERR_OUT_OF_REMAIN_PROG = 0x0F,
         RC_ERR_OUT_OF_MEM = 0x10,
         RC_ERR_OUT_OF_VAR = 0x11,
+        ERR_CODE_CMD = RC_ERR_INVALID_CMD,
     }
 }

@@ -41,6 +41,12 @@ namespace Draverio.Common.UI.Colors
         Gradient5,
         Gradient6,
         Gradient7,
+
+        Normal,
+        Shine,
+        Lock,
+        Window,
+        Grid,
     }
 
     /// <summary>
@@ -192,6 +198,13 @@ namespace Draverio.Common.UI.Colors
 
         SfcView, // 矿石绿
         SfcView_MultiSelected, // 矿石绿
+
+        Grid_SelectNormalFrameLine,
+        Grid_SelectNormalDrawing,
+        Grid_SelectCurrentFrameLine,
+        Grid_SelectCurrentDrawing,
+        Grid_MultiSelectDrawing,
+        Grid_Background,
     }
 
     /// <summary>

@@ -15,5 +15,7 @@ namespace Draverio.Common.UI.Fonts
         Warning,
         Used,
         BoolOn,
+        Normal,
+        Shine,
     }
 }

@@ -44,5 +44,8 @@ namespace Draverio.Common.UI.Fonts
         PrintImageName,
 
         DockAdornatorTitle,
+
+        DataView,
+        DataHeader,
     }
 }
