@@ -1664,12 +1664,12 @@ namespace Draverio.Core.CodeSys
                 case Enum_MUICommand.Add_ReverseContact:
                 case Enum_MUICommand.Add_RightContact:
                 case Enum_MUICommand.Add_Coil:
-                case Enum_MUICommand.Add_Set:
-                case Enum_MUICommand.Add_Reset:
+                case Enum_MUICommand.CodeSysV3_InsertSet:
+                case Enum_MUICommand.CodeSysV3_InsertReset:
                 case Enum_MUICommand.Add_Jump:
                 case Enum_MUICommand.Add_Return:
                 case Enum_MUICommand.Add_Block:
-                case Enum_MUICommand.Add_BlockWithEN:
+                case Enum_MUICommand.CodeSysV3_InsertFunctionBlockWithEN:
                 case Enum_MUICommand.Replace_Block:
                 case Enum_MUICommand.Replace_BlockWithEN:
                     {
@@ -1683,10 +1683,10 @@ namespace Draverio.Core.CodeSys
                         }
                     }
                     break;
-                case Enum_MUICommand.Add_ParallelContact:
+                case Enum_MUICommand.CodeSysV3_InsertParallelContact:
                 case Enum_MUICommand.Add_ParallelReverseContact:
                 case Enum_MUICommand.Add_ParallelUpwardContact:
-                case Enum_MUICommand.Add_ParallelUpwardReverseContact:
+                case Enum_MUICommand.CodeSysV3_InsertUpwardReverseParallelContact:
                     {
                         if (caret == null)
                         {
@@ -1717,17 +1717,17 @@ namespace Draverio.Core.CodeSys
                 case Enum_MUICommand.Add_Contact:
                 case Enum_MUICommand.Add_ReverseContact:
                 case Enum_MUICommand.Add_RightContact:
-                case Enum_MUICommand.Add_ParallelContact:
+                case Enum_MUICommand.CodeSysV3_InsertParallelContact:
                 case Enum_MUICommand.Add_ParallelReverseContact:
                 case Enum_MUICommand.Add_ParallelUpwardContact:
-                case Enum_MUICommand.Add_ParallelUpwardReverseContact:
+                case Enum_MUICommand.CodeSysV3_InsertUpwardReverseParallelContact:
                 case Enum_MUICommand.Add_Coil:
-                case Enum_MUICommand.Add_Set:
-                case Enum_MUICommand.Add_Reset:
+                case Enum_MUICommand.CodeSysV3_InsertSet:
+                case Enum_MUICommand.CodeSysV3_InsertReset:
                 case Enum_MUICommand.Add_Jump:
                 case Enum_MUICommand.Add_Return:
                 case Enum_MUICommand.Add_Block:
-                case Enum_MUICommand.Add_BlockWithEN:
+                case Enum_MUICommand.CodeSysV3_InsertFunctionBlockWithEN:
                 case Enum_MUICommand.Replace_Block:
                 case Enum_MUICommand.Replace_BlockWithEN:
                     return true;
@@ -1743,13 +1743,13 @@ namespace Draverio.Core.CodeSys
                 case Enum_MUICommand.Insert_SfcStepAfter:
                 case Enum_MUICommand.Insert_SfcJumpLeft:
                 case Enum_MUICommand.Insert_SfcJumpRight:
-                case Enum_MUICommand.Insert_SfcBranch:
-                case Enum_MUICommand.Insert_SfcBranchAfter:
+                case Enum_MUICommand.CodeSysV3_SfcInsertBranch:
+                case Enum_MUICommand.CodeSysV3_SfcInsertBranchAfter:
                 case Enum_MUICommand.Insert_SfcAct:
                 case Enum_MUICommand.Insert_SfcTrans:
                 case Enum_MUICommand.Insert_SfcJump:
                 case Enum_MUICommand.Insert_SfcTran:
-                case Enum_MUICommand.Insert_SfcMacro:
+                case Enum_MUICommand.CodeSysV3_SfcInsertMacro:
                 case Enum_MUICommand.Insert_SfcMacroAfter:
                     {
                         if (sfccaret == null)
@@ -1789,8 +1789,8 @@ namespace Draverio.Core.CodeSys
                         return false;
                     }
                     break;
-                case Enum_MUICommand.Insert_SfcBranch:
-                case Enum_MUICommand.Insert_SfcBranchAfter:
+                case Enum_MUICommand.CodeSysV3_SfcInsertBranch:
+                case Enum_MUICommand.CodeSysV3_SfcInsertBranchAfter:
                     // For a range inside a sequence other than Branch or Parallel, a branch is
                     // refused when exactly one of two things holds: the first selected element
                     // IsStepFirst, or the last one IsStepLast. If both or neither hold, it is
@@ -1813,13 +1813,13 @@ namespace Draverio.Core.CodeSys
                 case Enum_MUICommand.Insert_SfcStepAfter:
                 case Enum_MUICommand.Insert_SfcJumpLeft:
                 case Enum_MUICommand.Insert_SfcJumpRight:
-                case Enum_MUICommand.Insert_SfcBranch:
-                case Enum_MUICommand.Insert_SfcBranchAfter:
+                case Enum_MUICommand.CodeSysV3_SfcInsertBranch:
+                case Enum_MUICommand.CodeSysV3_SfcInsertBranchAfter:
                 case Enum_MUICommand.Insert_SfcAct:
                 case Enum_MUICommand.Insert_SfcTrans:
                 case Enum_MUICommand.Insert_SfcJump:
                 case Enum_MUICommand.Insert_SfcTran:
-                case Enum_MUICommand.Insert_SfcMacro:
+                case Enum_MUICommand.CodeSysV3_SfcInsertMacro:
                 case Enum_MUICommand.Insert_SfcMacroAfter:
                     return true;
             }
@@ -1873,7 +1873,7 @@ namespace Draverio.Core.CodeSys
                     _RightContact();
                     break;
                 // 增加常开触点并联。
-                case Enum_MUICommand.Add_ParallelContact:
+                case Enum_MUICommand.CodeSysV3_InsertParallelContact:
                     _ParallelContact();
                     break;
                 // 增加常闭触点并联。
@@ -1885,7 +1885,7 @@ namespace Draverio.Core.CodeSys
                     _ParallelUpwardContact();
                     break;
                 // 增加常闭上触点并联。
-                case Enum_MUICommand.Add_ParallelUpwardReverseContact:
+                case Enum_MUICommand.CodeSysV3_InsertUpwardReverseParallelContact:
                     _ParallelUpwardReverseContact();
                     break;
                 // 增加线圈。
@@ -1893,11 +1893,11 @@ namespace Draverio.Core.CodeSys
                     _Coil();
                     break;
                 // 增加Set。
-                case Enum_MUICommand.Add_Set:
+                case Enum_MUICommand.CodeSysV3_InsertSet:
                     _Set();
                     break;
                 // 增加Reset。
-                case Enum_MUICommand.Add_Reset:
+                case Enum_MUICommand.CodeSysV3_InsertReset:
                     _Reset();
                     break;
                 // 增加方块。
@@ -1911,7 +1911,7 @@ namespace Draverio.Core.CodeSys
                     _Block();
                     break;
                 // 增加带EN方块。
-                case Enum_MUICommand.Add_BlockWithEN:
+                case Enum_MUICommand.CodeSysV3_InsertFunctionBlockWithEN:
                     _BlockWithEN();
                     break;
 
@@ -1924,11 +1924,11 @@ namespace Draverio.Core.CodeSys
                     _StepTranAfter();
                     break;
                 // 分支转移。
-                case Enum_MUICommand.Insert_SfcBranch:
+                case Enum_MUICommand.CodeSysV3_SfcInsertBranch:
                     _SfcBranch();
                     break;
                 // 向后分支转移。
-                case Enum_MUICommand.Insert_SfcBranchAfter:
+                case Enum_MUICommand.CodeSysV3_SfcInsertBranchAfter:
                     _SfcBranchAfter();
                     break;
 

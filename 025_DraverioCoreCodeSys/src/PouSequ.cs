@@ -239,7 +239,7 @@ namespace Draverio.Core.CodeSys
                 }
                 this.OutputType = inputtype;
             }
-            else if (this.e == Enum_PouObj.Concurrent)
+            else if (this.e == Enum_PouObj.Or)
             {
                 // Concurrent: every item receives the same input type. The first item's output
                 // type becomes the reference, and any later non-null output type that differs from
@@ -292,7 +292,7 @@ namespace Draverio.Core.CodeSys
             base.CheckOutputMissed(errors);
             // A concurrent group always reports its output as missed, since nothing is taken from
             // its joined result here.
-            if (this.e == Enum_PouObj.Concurrent)
+            if (this.e == Enum_PouObj.Or)
             {
                 Draverio.Core.CodeSys.PouCaret caret = new PouCaret(Draverio.Common.Programs.CodeSys.Enum_PouCaret.Miss_Link, this.Network, this);
                 Draverio.Core.CodeSys.PouCaretError error = new PouCaretError(Draverio.Common.Programs.CodeSys.Enum_CsError.Link_OutputMissed, Draverio.Common.Properties.Resources.Message_MissOutput, caret);
@@ -324,7 +324,7 @@ namespace Draverio.Core.CodeSys
         public override void CheckInputMissed(System.Collections.Generic.IList<Draverio.Common.Programs.CodeSys.ICsError> errors)
         {
             base.CheckInputMissed(errors);
-            if (this.e == Enum_PouObj.Concurrent)
+            if (this.e == Enum_PouObj.Or)
             {
                 // Every branch of a concurrent group takes the shared input, so each one is
                 // checked. Serial and Convert groups feed only their first item from outside.
@@ -359,7 +359,7 @@ namespace Draverio.Core.CodeSys
             // Otherwise the first child opens a new stack level carrying the outer operation as
             // its back-op, the remaining children combine with this group's own logic, and the
             // level is popped afterwards.
-            if (this.e == Enum_PouObj.Serial || this.e == Enum_PouObj.Concurrent)
+            if (this.e == Enum_PouObj.Serial || this.e == Enum_PouObj.Or)
             {
                 Enum_StlLogicType logictype = this.e == Enum_PouObj.Serial ? Enum_StlLogicType.AND : Enum_StlLogicType.OR;
                 if (this.items.Count() == 0)
@@ -439,7 +439,7 @@ namespace Draverio.Core.CodeSys
         }
         internal override void _InitLtxFinalOperator(Compile.CsCLocalContext ltx, Draverio.Common.Programs.CodeSys.STs.IStOper stoper)
         {
-            if (this.e == Enum_PouObj.Serial || this.e == Enum_PouObj.Concurrent)
+            if (this.e == Enum_PouObj.Serial || this.e == Enum_PouObj.Or)
             {
                 Enum_StlLogicType logictype = this.e == Enum_PouObj.Serial ? Enum_StlLogicType.AND : Enum_StlLogicType.OR;
                 if (this.items.Count() == 0)
@@ -501,7 +501,7 @@ namespace Draverio.Core.CodeSys
         }
         internal override string _ToCFinalStack(Compile.CsCCodeBuilder cb, Enum_StlLogicType stackaction, Enum_StlLogicType stackback)
         {
-            if (this.e == Enum_PouObj.Serial || this.e == Enum_PouObj.Concurrent)
+            if (this.e == Enum_PouObj.Serial || this.e == Enum_PouObj.Or)
             {
                 Enum_StlLogicType logictype = this.e == Enum_PouObj.Serial ? Enum_StlLogicType.AND : Enum_StlLogicType.OR;
                 if (this.items.Count() == 0)
@@ -596,7 +596,7 @@ namespace Draverio.Core.CodeSys
         }
         internal override string _ToCFinalOperator(Compile.CsCCodeBuilder cb, Draverio.Common.Programs.CodeSys.STs.IStOper stoper)
         {
-            if (this.e == Enum_PouObj.Serial || this.e == Enum_PouObj.Concurrent)
+            if (this.e == Enum_PouObj.Serial || this.e == Enum_PouObj.Or)
             {
                 Enum_StlLogicType logictype = this.e == Enum_PouObj.Serial ? Enum_StlLogicType.AND : Enum_StlLogicType.OR;
                 if (this.items.Count() == 0)
@@ -699,7 +699,7 @@ namespace Draverio.Core.CodeSys
                 }
                 this.OutputValue = value;
             }
-            else if (this.e == Enum_PouObj.Concurrent)
+            else if (this.e == Enum_PouObj.Or)
             {
                 // Concurrent monitoring ORs Int32 outputs together bitwise; for example, 3 | 4
                 // gives 7. A non-Int32 output after the first leaves the current result unchanged.

@@ -961,7 +961,7 @@ namespace Draverio.Core.STs
                                     var expr0 = _BuildAbovePriority(node, start, i - start, 0);
                                     var expr1 = _BuildAbovePriority(node, i + 1, start + count - i - 1, 0);
                                     var group1 = new StExprGroup(core);
-                                    var oper1 = new StOper(core, Enum_StOper.Across);
+                                    var oper1 = new StOper(core, Enum_StOper.Range);
                                     group1.Oper = oper1;
                                     group1.Items.Add(expr0 as StExpr);
                                     group1.Items.Add(expr1 as StExpr);
@@ -1379,7 +1379,7 @@ namespace Draverio.Core.STs
                 stobj.In = _Build(node, start, case_dot - start + 1) as StObject;
                 stobj.Out = _Build(node, case_dot + 1, start + count - case_dot) as StObject;
                 if (stobj.E == Enum_StCallInOut.In) { stobj.Oper = new StOper(core, Enum_StOper.AssignIn); }
-                if (stobj.E == Enum_StCallInOut.Out) { stobj.Oper = new StOper(core, Enum_StOper.AssignOut); }
+                if (stobj.E == Enum_StCallInOut.Out) { stobj.Oper = new StOper(core, Enum_StOper.CallOutput); }
                 _TextLocateWithRightContains(node, start, count, stobj);
                 return stobj;
             }

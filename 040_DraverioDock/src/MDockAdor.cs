@@ -264,7 +264,7 @@ namespace Draverio.Dock
             MenuItem mi_hide = new() { Command = cmd_hide };
             ctxmenu.Items.Add(mi_hide);
 
-            ICommand cmd_close = App.MC.GetCommand(Enum_MUICommand.MDock_Close);
+            ICommand cmd_close = App.MC.GetCommand(Enum_MUICommand.Dock_Hide);
             MenuItem mi_close = new() { Command = cmd_close };
             ctxmenu.Items.Add(mi_close);
         }
@@ -690,7 +690,7 @@ namespace Draverio.Dock
                 // The menu button only opens the context menu; the other buttons run their
                 // commands through the root panel.
                 case Enum_MDockAdorButton.Menu: if (ctxmenu != null) ctxmenu.IsOpen = true; break;
-                case Enum_MDockAdorButton.Close: MDockPanel.RootPanel.Execute(App.MC.GetCommand(Enum_MUICommand.MDock_Close)); break;  
+                case Enum_MDockAdorButton.Close: MDockPanel.RootPanel.Execute(App.MC.GetCommand(Enum_MUICommand.Dock_Hide)); break;  
                 case Enum_MDockAdorButton.Pinned: MDockPanel.RootPanel.Execute(App.MC.GetCommand(Enum_MUICommand.MDock_Pinner)); break;
                 case Enum_MDockAdorButton.AutoHide: MDockPanel.RootPanel.Execute(App.MC.GetCommand(Enum_MUICommand.MDock_AutoHide)); break;
                 case Enum_MDockAdorButton.Maximize: 

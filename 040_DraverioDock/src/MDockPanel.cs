@@ -959,7 +959,7 @@ namespace Draverio.Dock
             if(focus == null) return false;
             switch(cmd?.E)
             {
-            case Enum_MUICommand.DOCKCOMP_HIDE:
+            case Enum_MUICommand.Dock_Hide:
                 return true;
             case Enum_MUICommand.DOCKCOMP_FLOAT:
                 // A pane that already floats alone cannot float again. Auto-hide requires a docked
@@ -987,7 +987,7 @@ namespace Draverio.Dock
             if(focus == null) return;
             switch(cmd?.E)
             {
-            case Enum_MUICommand.DOCKCOMP_HIDE:
+            case Enum_MUICommand.Dock_Hide:
                 Type tp;
                 tp = focus.Content?.GetType();
                 // This content type is matched by name. While that feature is enabled, the user is

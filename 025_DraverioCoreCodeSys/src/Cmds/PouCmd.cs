@@ -180,7 +180,7 @@ namespace Draverio.Core.CodeSys.Cmds
 				// front here means the new element sits before the target.
 				if (logic == Enum_PouObj.And && caret.E == Enum_PouCaret.Left)
 					return this.RedoCombineLogic(target, obj, logic, false);
-				else if (logic == Enum_PouObj.And && caret.E == Enum_PouCaret.Right)
+				else if (logic == Enum_PouObj.And && caret.E == Enum_PouCaret.RightLine)
 					return this.RedoCombineLogic(target, obj, logic, true);
 				else if (logic == Enum_PouObj.And && this is PouCmdAnd && ((PouCmdAnd)this).PlaceRight)
 					return this.RedoCombineLogic(target, obj, logic, false);

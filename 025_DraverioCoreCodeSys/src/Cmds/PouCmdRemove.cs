@@ -34,7 +34,7 @@ namespace Draverio.Core.CodeSys.Cmds
                 var aright = obj.GetAttachRight() as PouObj;
                 if (aleft != null)
                 {
-                    var cc = new PouCaret(Enum_PouCaret.Right, aleft.Network, aleft);
+                    var cc = new PouCaret(Enum_PouCaret.RightLine, aleft.Network, aleft);
                     reverse = new PouCmdAnd(parent, cc, obj);
                 }
                 else if (aright != null)

@@ -1930,12 +1930,12 @@ namespace Draverio.Common.UI
         Insert_SfcJumpRight,
         // Names the CodeSys POU model (025) uses for the CodeSysV3 commands above
         Add_Contact = CodeSysV3_InsertContact, Add_ReverseContact = CodeSysV3_InsertReverseContact, Add_RightContact = CodeSysV3_InsertRightContact,
-        Add_ParallelContact = CodeSysV3_InsertParallelContact, Add_ParallelReverseContact = CodeSysV3_InsertReverseParallelContact,
-        Add_ParallelUpwardContact = CodeSysV3_InsertUpwardParallelContact, Add_ParallelUpwardReverseContact = CodeSysV3_InsertUpwardReverseParallelContact,
-        Add_Coil = CodeSysV3_InsertCoil, Add_Set = CodeSysV3_InsertSet, Add_Reset = CodeSysV3_InsertReset, Add_Jump = CodeSysV3_InsertJump, Add_Return = CodeSysV3_InsertReturn,
-        Add_Block = CodeSysV3_InsertCalculateBlock, Add_BlockWithEN = CodeSysV3_InsertFunctionBlockWithEN,
-        Insert_SfcStepInitial = CodeSysV3_SfcInitStep, Insert_SfcBranch = CodeSysV3_SfcInsertBranch, Insert_SfcBranchAfter = CodeSysV3_SfcInsertBranchAfter,
-        Insert_SfcMacro = CodeSysV3_SfcInsertMacro, Insert_SfcMacroAfter = CodeSysV3_SfcInsertMacroAfter,
+        Add_ParallelReverseContact = CodeSysV3_InsertReverseParallelContact,
+        Add_ParallelUpwardContact = CodeSysV3_InsertUpwardParallelContact,
+        Add_Coil = CodeSysV3_InsertCoil, Add_Jump = CodeSysV3_InsertJump, Add_Return = CodeSysV3_InsertReturn,
+        Add_Block = CodeSysV3_InsertCalculateBlock,
+        Insert_SfcStepInitial = CodeSysV3_SfcInitStep,
+        Insert_SfcMacroAfter = CodeSysV3_SfcInsertMacroAfter,
 
         // 停靠区命令在 Draverio.Dock（MDockPanel、MDockAdor）中的名字，与 Dock_* 同值
 
@@ -1945,7 +1945,6 @@ namespace Draverio.Common.UI
 
         DOCKCOMP_AUTOHIDE = Dock_AutoHide,
 
-        DOCKCOMP_HIDE = Dock_Hide,
 
         MDock_BreakOut = Dock_Float,
 
@@ -1953,7 +1952,6 @@ namespace Draverio.Common.UI
 
         MDock_AutoHide = Dock_AutoHide,
 
-        MDock_Close = Dock_Hide,
 
     }
 }

@@ -153,7 +153,7 @@ namespace Draverio.Core.CodeSys.STs.Expressions
                     }
                     if (items.Count() > 1)
                     {
-                        ReportError(errors, Enum_StError.TOO_MORE_OPERAND);
+                        ReportError(errors, Enum_StError.OverArgument);
                     }
                     // items[0] is read even after the count errors above. With no items this
                     // throws, because ReportError does not stop the check.
@@ -208,7 +208,7 @@ namespace Draverio.Core.CodeSys.STs.Expressions
                                 }
                                 if (items.Count() > 2)
                                 {
-                                    ReportError(errors, Enum_StError.TOO_MORE_OPERAND);
+                                    ReportError(errors, Enum_StError.OverArgument);
                                 }
                                 // ADR wraps the operand type in one more pointer converter. The
                                 // operand is items[1], because items[0] is the ADR name itself.
@@ -232,7 +232,7 @@ namespace Draverio.Core.CodeSys.STs.Expressions
                                 }
                                 if (!oper.EnableInputExtend && items.Count() > oper.DefaultInputCount + 1)
                                 {
-                                    ReportError(errors, Enum_StError.TOO_MORE_OPERAND);
+                                    ReportError(errors, Enum_StError.OverArgument);
                                 }
                                 // The argument types are folded left to right through
                                 // CheckOperatorMiddle. leftindex and leftlength grow to cover
@@ -265,7 +265,7 @@ namespace Draverio.Core.CodeSys.STs.Expressions
                                 }
                                 if (items.Count() > 2)
                                 {
-                                    ReportError(errors, Enum_StError.TOO_MORE_OPERAND);
+                                    ReportError(errors, Enum_StError.OverArgument);
                                 }
                                 if (items.Count() > 1)
                                 {
@@ -330,7 +330,7 @@ namespace Draverio.Core.CodeSys.STs.Expressions
                                 ICsVar var = callpou.Variables.FirstOrDefault(_var => _var.Name.Equals(varname.Text, StringComparison.CurrentCultureIgnoreCase));
                                 if (var == null)
                                 {
-                                    varname.ReportError(errors, Enum_StError.VARIABLE_NOT_EXISTS);
+                                    varname.ReportError(errors, Enum_StError.UndefinedVariable);
                                     continue;
                                 }
                                 varname.Variable = var;
@@ -448,7 +448,7 @@ namespace Draverio.Core.CodeSys.STs.Expressions
                                     item.SyntaxCheck(errors, localpou);
                                     if (counter >= failvars.Count())
                                     {
-                                        ReportError(errors, Enum_StError.TOO_MORE_OPERAND);
+                                        ReportError(errors, Enum_StError.OverArgument);
                                         break;
                                     }
                                     ICsVar failvar = failvars[counter];

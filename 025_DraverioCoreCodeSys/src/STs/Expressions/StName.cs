@@ -281,7 +281,7 @@ namespace Draverio.Core.CodeSys.STs.Expressions
             // If nothing resolved, NotDeclared is reported and the type is left untouched.
             if (this.Variable == null && this.CallPou == null && this.OperType == null)
             {
-                this.ReportError(errors, Enum_StError.NotDeclared);
+                this.ReportError(errors, Enum_StError.UndefinedVariable);
                 return;
             }
             //-- variable ok

@@ -34,6 +34,6 @@ namespace Draverio.Common.Programs.CodeSys
         OutputConvert,
         SequBranch,
         // Names 025 (CodeSys POU model) uses
-        Net = Network, Left = LeftLine, Right = RightLine,
+        Net = Network, Left = LeftLine,
     }
 }

@@ -34,6 +34,6 @@ namespace Draverio.Common.Programs.CodeSys
         PositiveOut,
         NegativeOut,
         // Names 025 (CodeSys POU model) uses
-        Serial = And, Concurrent = Or,
+        Serial = And,
     }
 }

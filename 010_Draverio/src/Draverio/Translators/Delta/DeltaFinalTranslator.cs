@@ -366,7 +366,7 @@ namespace Draverio.Translators.Delta
                 {
                     net.SetV(rect.X - 1, rect.Y, refy1);
                 }
-                if (unit.E == Enum_DeltaUnit.Output)
+                if (unit.E == Enum_DeltaUnit.COMBINE_OUT)
                 {
                     net.SetV(rect.X + rect.W - 1, rect.Y, refy1);
                 }
@@ -444,13 +444,13 @@ namespace Draverio.Translators.Delta
                     }
                     else
                     {
-                        if (unit.E == Enum_DeltaUnit.NCon || unit.E == Enum_DeltaUnit.PCon || unit.E == Enum_DeltaUnit.NContC || unit.E == Enum_DeltaUnit.PContC)
+                        if (unit.E == Enum_DeltaUnit.NCon || unit.E == Enum_DeltaUnit.PCon || unit.E == Enum_DeltaUnit.LDI || unit.E == Enum_DeltaUnit.PContC)
                         {
                             var t = LadUnitType.Get(Enum_ILadUnitType.C);
                             switch (unit.E)
                             {
                                 case Enum_DeltaUnit.PCon: t = LadUnitType.Get(Enum_ILadUnitType.CON); break;
-                                case Enum_DeltaUnit.NContC: t = LadUnitType.Get(Enum_ILadUnitType.CNC); break;
+                                case Enum_DeltaUnit.LDI: t = LadUnitType.Get(Enum_ILadUnitType.CNC); break;
                                 case Enum_DeltaUnit.PContC: t = LadUnitType.Get(Enum_ILadUnitType.CPC); break;
                             }
                             var u = LadUnit.Create(net, t);

@@ -265,8 +265,8 @@ namespace Draverio.Common.Programs.CodeSys.STs
         REPEATED_INIT,
         REPEATED_RETAIN,
         // Names 025 (CodeSys POU model) uses
-        UNEXPECTED_OBJECT = Unexpected, NotDeclared = UndefinedVariable, VARIABLE_NOT_EXISTS = UndefinedVariable, CANNOT_VISITED_BY_INDEX = CannotArray,
-        NEED_WRITE_POSITION = CannotAssign, ONLY_ACCEPT_INPUT_AND_INOUT = CannotArgumentInput, ONLY_ACCEPT_OUTPUT_AND_INOUT = CannotArgumentOutput, TOO_MORE_OPERAND = OverArgument,
+        UNEXPECTED_OBJECT = Unexpected, CANNOT_VISITED_BY_INDEX = CannotArray,
+        NEED_WRITE_POSITION = CannotAssign, ONLY_ACCEPT_INPUT_AND_INOUT = CannotArgumentInput, ONLY_ACCEPT_OUTPUT_AND_INOUT = CannotArgumentOutput,
     }
 
     /// <summary>
