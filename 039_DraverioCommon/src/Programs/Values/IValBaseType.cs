@@ -20,6 +20,8 @@ namespace Draverio.Common.Programs.Values
 		FastBit = 36, FastCoil = 37, FloatValueL = 38, FloatValueM = 39, MWord = 40, FastShort = 41,
 		SMCoil_Power = 42, MMCoil_Power = 43, MMArray_Power = 44, OC_StringM = 45, SMArray_Power = 46,
 		P = 47,
+		// The name 008 (FOLLOW) uses for the D store
+		DSTORE = D,
 	}
   ///<summary> 信号のデータの種類を列挙します。 </summary>
 	public enum Enum_IValDataType
@@ -35,6 +37,16 @@ namespace Draverio.Common.Programs.Values
 		X1,
 		X4,
 		DNIndirections, DIndexing,
+		/// <summary>
+		/// Any data type, and a comment-only argument (008 HSCS, ATCH)
+		/// </summary>
+		Any,
+		Annotation,
+		// Names 008 uses for the types above
+		Bool = BOOL, Boolean = BOOL, BIT = BOOL, A = BOOL,
+		Word = WORD, Int16 = WORD, SInt = WORD, SignInt = WORD, Integer = WORD, Decimal = WORD, Device = WORD, K = WORD,
+		DWord = DWORD, DInt = DWORD, DINT = DWORD, Int_32 = DWORD, Register = DWORD,
+		Float = FLOAT, Float32 = FLOAT, String = STRING,
 	}
 	/// <summary>
 	/// Describes one signal kind: the range of addresses it covers, its extended range and how its
