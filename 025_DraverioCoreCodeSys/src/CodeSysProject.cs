@@ -603,7 +603,7 @@ namespace Draverio.Core.CodeSys
                         case Enum_CsVar.Global: vtzp = "VAR_GLOBAL"; break;
                         case Enum_CsVar.Temp: vtzp = "VAR_TEMP"; break;
                         case Enum_CsVar.Static: vtzp = "VAR_STAT"; break;
-                        case Enum_CsVar.Extern: vtzp = "VAR_EXTERNAL"; break;
+                        case Enum_CsVar.External: vtzp = "VAR_EXTERNAL"; break;
                         case Enum_CsVar.Instance: vtzp = "VAR_INST"; break;
                         case Enum_CsVar.Config: vtzp = "VAR_CONFIG"; break;
                     }

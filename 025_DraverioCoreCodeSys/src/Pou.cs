@@ -1181,7 +1181,7 @@ namespace Draverio.Core.CodeSys
         {
             // Selects the network itself, with no object.
             PouNet _net = (PouNet)net;
-            PouCaret caret = new PouCaret(Enum_PouCaret.Net, _net, (PouObj)null);
+            PouCaret caret = new PouCaret(Enum_PouCaret.Network, _net, (PouObj)null);
             this.Caret = caret;
         }
         /// <summary>
@@ -1660,15 +1660,15 @@ namespace Draverio.Core.CodeSys
                         }
                     }
                     break;
-                case Enum_MUICommand.Add_Contact:
-                case Enum_MUICommand.Add_ReverseContact:
-                case Enum_MUICommand.Add_RightContact:
-                case Enum_MUICommand.Add_Coil:
+                case Enum_MUICommand.CodeSysV3_InsertContact:
+                case Enum_MUICommand.CodeSysV3_InsertReverseContact:
+                case Enum_MUICommand.CodeSysV3_InsertRightContact:
+                case Enum_MUICommand.CodeSysV3_InsertCoil:
                 case Enum_MUICommand.CodeSysV3_InsertSet:
                 case Enum_MUICommand.CodeSysV3_InsertReset:
-                case Enum_MUICommand.Add_Jump:
-                case Enum_MUICommand.Add_Return:
-                case Enum_MUICommand.Add_Block:
+                case Enum_MUICommand.CodeSysV3_InsertJump:
+                case Enum_MUICommand.CodeSysV3_InsertReturn:
+                case Enum_MUICommand.CodeSysV3_InsertCalculateBlock:
                 case Enum_MUICommand.CodeSysV3_InsertFunctionBlockWithEN:
                 case Enum_MUICommand.Replace_Block:
                 case Enum_MUICommand.Replace_BlockWithEN:
@@ -1684,8 +1684,8 @@ namespace Draverio.Core.CodeSys
                     }
                     break;
                 case Enum_MUICommand.CodeSysV3_InsertParallelContact:
-                case Enum_MUICommand.Add_ParallelReverseContact:
-                case Enum_MUICommand.Add_ParallelUpwardContact:
+                case Enum_MUICommand.CodeSysV3_InsertReverseParallelContact:
+                case Enum_MUICommand.CodeSysV3_InsertUpwardParallelContact:
                 case Enum_MUICommand.CodeSysV3_InsertUpwardReverseParallelContact:
                     {
                         if (caret == null)
@@ -1714,19 +1714,19 @@ namespace Draverio.Core.CodeSys
                 case Enum_MUICommand.Add_PlaceBefore:
                 case Enum_MUICommand.Add_PlaceDown:
                 case Enum_MUICommand.Add_PlaceAfter:
-                case Enum_MUICommand.Add_Contact:
-                case Enum_MUICommand.Add_ReverseContact:
-                case Enum_MUICommand.Add_RightContact:
+                case Enum_MUICommand.CodeSysV3_InsertContact:
+                case Enum_MUICommand.CodeSysV3_InsertReverseContact:
+                case Enum_MUICommand.CodeSysV3_InsertRightContact:
                 case Enum_MUICommand.CodeSysV3_InsertParallelContact:
-                case Enum_MUICommand.Add_ParallelReverseContact:
-                case Enum_MUICommand.Add_ParallelUpwardContact:
+                case Enum_MUICommand.CodeSysV3_InsertReverseParallelContact:
+                case Enum_MUICommand.CodeSysV3_InsertUpwardParallelContact:
                 case Enum_MUICommand.CodeSysV3_InsertUpwardReverseParallelContact:
-                case Enum_MUICommand.Add_Coil:
+                case Enum_MUICommand.CodeSysV3_InsertCoil:
                 case Enum_MUICommand.CodeSysV3_InsertSet:
                 case Enum_MUICommand.CodeSysV3_InsertReset:
-                case Enum_MUICommand.Add_Jump:
-                case Enum_MUICommand.Add_Return:
-                case Enum_MUICommand.Add_Block:
+                case Enum_MUICommand.CodeSysV3_InsertJump:
+                case Enum_MUICommand.CodeSysV3_InsertReturn:
+                case Enum_MUICommand.CodeSysV3_InsertCalculateBlock:
                 case Enum_MUICommand.CodeSysV3_InsertFunctionBlockWithEN:
                 case Enum_MUICommand.Replace_Block:
                 case Enum_MUICommand.Replace_BlockWithEN:
@@ -1736,7 +1736,7 @@ namespace Draverio.Core.CodeSys
             // that and reads sfccaret.Obj without further checks.
             switch (cmd?.E)
             {
-                case Enum_MUICommand.Insert_SfcStepInitial:
+                case Enum_MUICommand.CodeSysV3_SfcInitStep:
                 case Enum_MUICommand.Insert_SfcTranLeft:
                 case Enum_MUICommand.Insert_SfcTranRight:
                 case Enum_MUICommand.Insert_SfcStep:
@@ -1750,7 +1750,7 @@ namespace Draverio.Core.CodeSys
                 case Enum_MUICommand.Insert_SfcJump:
                 case Enum_MUICommand.Insert_SfcTran:
                 case Enum_MUICommand.CodeSysV3_SfcInsertMacro:
-                case Enum_MUICommand.Insert_SfcMacroAfter:
+                case Enum_MUICommand.CodeSysV3_SfcInsertMacroAfter:
                     {
                         if (sfccaret == null)
                         {
@@ -1765,7 +1765,7 @@ namespace Draverio.Core.CodeSys
             }
             switch (cmd?.E)
             {
-                case Enum_MUICommand.Insert_SfcStepInitial:
+                case Enum_MUICommand.CodeSysV3_SfcInitStep:
                     if (sfccaret.Obj.E != Enum_PouSfcObj.Step)
                     {
                         return false;
@@ -1806,7 +1806,7 @@ namespace Draverio.Core.CodeSys
             }
             switch (cmd?.E)
             {
-                case Enum_MUICommand.Insert_SfcStepInitial:
+                case Enum_MUICommand.CodeSysV3_SfcInitStep:
                 case Enum_MUICommand.Insert_SfcTranLeft:
                 case Enum_MUICommand.Insert_SfcTranRight:
                 case Enum_MUICommand.Insert_SfcStep:
@@ -1820,7 +1820,7 @@ namespace Draverio.Core.CodeSys
                 case Enum_MUICommand.Insert_SfcJump:
                 case Enum_MUICommand.Insert_SfcTran:
                 case Enum_MUICommand.CodeSysV3_SfcInsertMacro:
-                case Enum_MUICommand.Insert_SfcMacroAfter:
+                case Enum_MUICommand.CodeSysV3_SfcInsertMacroAfter:
                     return true;
             }
             // Any command not listed above, Remove_Sequ included, yields false.
@@ -1861,15 +1861,15 @@ namespace Draverio.Core.CodeSys
                     _NetworkAfter();
                     break;
                 // 增加常开触点。
-                case Enum_MUICommand.Add_Contact:
+                case Enum_MUICommand.CodeSysV3_InsertContact:
                     _Contact();
                     break;
                 // 增加常闭触点。
-                case Enum_MUICommand.Add_ReverseContact:
+                case Enum_MUICommand.CodeSysV3_InsertReverseContact:
                     _ReverseContact();
                     break;
                 // 增加右侧触点。
-                case Enum_MUICommand.Add_RightContact:
+                case Enum_MUICommand.CodeSysV3_InsertRightContact:
                     _RightContact();
                     break;
                 // 增加常开触点并联。
@@ -1877,11 +1877,11 @@ namespace Draverio.Core.CodeSys
                     _ParallelContact();
                     break;
                 // 增加常闭触点并联。
-                case Enum_MUICommand.Add_ParallelReverseContact:
+                case Enum_MUICommand.CodeSysV3_InsertReverseParallelContact:
                     _ParallelReverseContact();
                     break;
                 // 增加常开上触点并联。
-                case Enum_MUICommand.Add_ParallelUpwardContact:
+                case Enum_MUICommand.CodeSysV3_InsertUpwardParallelContact:
                     _ParallelUpwardContact();
                     break;
                 // 增加常闭上触点并联。
@@ -1889,7 +1889,7 @@ namespace Draverio.Core.CodeSys
                     _ParallelUpwardReverseContact();
                     break;
                 // 增加线圈。
-                case Enum_MUICommand.Add_Coil:
+                case Enum_MUICommand.CodeSysV3_InsertCoil:
                     _Coil();
                     break;
                 // 增加Set。
@@ -1901,7 +1901,7 @@ namespace Draverio.Core.CodeSys
                     _Reset();
                     break;
                 // 增加方块。
-                case Enum_MUICommand.Add_Block:
+                case Enum_MUICommand.CodeSysV3_InsertCalculateBlock:
                     // Opens block selection. _Block is passed twice, and C# binds each one to the
                     // overload matching that parameter's delegate type.
                     App.MC.CodeSysSelectBlock(_Block, _Block);

@@ -60,7 +60,7 @@ namespace Draverio.Core.CodeSys
             // An empty network always gives a caret on the network itself, whatever the path says.
             if (net.Count <= 0)
             {
-                return new PouCaret(Enum_PouCaret.Net, net, null);
+                return new PouCaret(Enum_PouCaret.Network, net, null);
             }
 
             PouObj obj = null;
@@ -104,14 +104,14 @@ namespace Draverio.Core.CodeSys
 
             if (obj == null)
             {
-                return new PouCaret(Enum_PouCaret.Net, net, null);
+                return new PouCaret(Enum_PouCaret.Network, net, null);
             }
 
             // A path made only of numbers, with no kind after them, falls back to a caret on the
             // network.
             if (pathindex >= pathnames.Length)
             {
-                return new PouCaret(Enum_PouCaret.Net, net, null);
+                return new PouCaret(Enum_PouCaret.Network, net, null);
             }
 
             Enum_PouCaret e;
@@ -322,7 +322,7 @@ namespace Draverio.Core.CodeSys
 
             // A network caret counts as a centered branch only when its first element is a
             // sequence whose kind is Sequ.
-            if (this.e == Enum_PouCaret.Net && this.net != null && this.net[0] is IPouSequ)
+            if (this.e == Enum_PouCaret.Network && this.net != null && this.net[0] is IPouSequ)
             {
                 sequ = (IPouSequ)this.net[0];
             }

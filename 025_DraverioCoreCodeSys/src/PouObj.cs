@@ -150,7 +150,7 @@ namespace Draverio.Core.CodeSys
         {
             if (!(this.parent is PouSequ)) { return false; }
             PouSequ sequ = (PouSequ)this.parent;
-            if (sequ.E == Enum_PouObj.Serial && sequ.IndexOf(this) > 0) { return true; }
+            if (sequ.E == Enum_PouObj.And && sequ.IndexOf(this) > 0) { return true; }
             return sequ.ConnectParentLeft();
         }
 
@@ -162,7 +162,7 @@ namespace Draverio.Core.CodeSys
         {
             if (!(this.parent is PouSequ)) { return false; }
             PouSequ sequ = (PouSequ)this.parent;
-            if (sequ.E == Enum_PouObj.Serial && sequ.IndexOf(this) < sequ.Count - 1) { return true; }
+            if (sequ.E == Enum_PouObj.And && sequ.IndexOf(this) < sequ.Count - 1) { return true; }
             return sequ.ConnectParentRight();
         }
 

@@ -225,7 +225,7 @@ namespace Draverio.Core.CodeSys
             {
                 this.OutputType = this.InputType;
             }
-            else if (this.e == Enum_PouObj.Serial)
+            else if (this.e == Enum_PouObj.And)
             {
                 // Serial: each item's output type becomes the next item's input type, and the last
                 // output is the sequence's output.
@@ -298,7 +298,7 @@ namespace Draverio.Core.CodeSys
                 Draverio.Core.CodeSys.PouCaretError error = new PouCaretError(Draverio.Common.Programs.CodeSys.Enum_CsError.Link_OutputMissed, Draverio.Common.Properties.Resources.Message_MissOutput, caret);
                 errors.Add(error);
             }
-            else if (this.e == Enum_PouObj.Serial)
+            else if (this.e == Enum_PouObj.And)
             {
                 // In a serial chain only the last item's output leaves the sequence, so only that
                 // item is checked.
@@ -333,7 +333,7 @@ namespace Draverio.Core.CodeSys
                     this.items[i].CheckInputMissed(errors);
                 }
             }
-            else if (this.e == Enum_PouObj.Serial)
+            else if (this.e == Enum_PouObj.And)
             {
                 this.items.FirstOrDefault()?.CheckInputMissed(errors);
             }
@@ -359,9 +359,9 @@ namespace Draverio.Core.CodeSys
             // Otherwise the first child opens a new stack level carrying the outer operation as
             // its back-op, the remaining children combine with this group's own logic, and the
             // level is popped afterwards.
-            if (this.e == Enum_PouObj.Serial || this.e == Enum_PouObj.Or)
+            if (this.e == Enum_PouObj.And || this.e == Enum_PouObj.Or)
             {
-                Enum_StlLogicType logictype = this.e == Enum_PouObj.Serial ? Enum_StlLogicType.AND : Enum_StlLogicType.OR;
+                Enum_StlLogicType logictype = this.e == Enum_PouObj.And ? Enum_StlLogicType.AND : Enum_StlLogicType.OR;
                 if (this.items.Count() == 0)
                 {
                     base._InitLtxFinalStack(ltx, stackaction, stackback);
@@ -439,9 +439,9 @@ namespace Draverio.Core.CodeSys
         }
         internal override void _InitLtxFinalOperator(Compile.CsCLocalContext ltx, Draverio.Common.Programs.CodeSys.STs.IStOper stoper)
         {
-            if (this.e == Enum_PouObj.Serial || this.e == Enum_PouObj.Or)
+            if (this.e == Enum_PouObj.And || this.e == Enum_PouObj.Or)
             {
-                Enum_StlLogicType logictype = this.e == Enum_PouObj.Serial ? Enum_StlLogicType.AND : Enum_StlLogicType.OR;
+                Enum_StlLogicType logictype = this.e == Enum_PouObj.And ? Enum_StlLogicType.AND : Enum_StlLogicType.OR;
                 if (this.items.Count() == 0)
                 {
                     base._InitLtxFinalOperator(ltx, stoper);
@@ -501,9 +501,9 @@ namespace Draverio.Core.CodeSys
         }
         internal override string _ToCFinalStack(Compile.CsCCodeBuilder cb, Enum_StlLogicType stackaction, Enum_StlLogicType stackback)
         {
-            if (this.e == Enum_PouObj.Serial || this.e == Enum_PouObj.Or)
+            if (this.e == Enum_PouObj.And || this.e == Enum_PouObj.Or)
             {
-                Enum_StlLogicType logictype = this.e == Enum_PouObj.Serial ? Enum_StlLogicType.AND : Enum_StlLogicType.OR;
+                Enum_StlLogicType logictype = this.e == Enum_PouObj.And ? Enum_StlLogicType.AND : Enum_StlLogicType.OR;
                 if (this.items.Count() == 0)
                 {
                     return base._ToCFinalStack(cb, stackaction, stackback);
@@ -596,9 +596,9 @@ namespace Draverio.Core.CodeSys
         }
         internal override string _ToCFinalOperator(Compile.CsCCodeBuilder cb, Draverio.Common.Programs.CodeSys.STs.IStOper stoper)
         {
-            if (this.e == Enum_PouObj.Serial || this.e == Enum_PouObj.Or)
+            if (this.e == Enum_PouObj.And || this.e == Enum_PouObj.Or)
             {
-                Enum_StlLogicType logictype = this.e == Enum_PouObj.Serial ? Enum_StlLogicType.AND : Enum_StlLogicType.OR;
+                Enum_StlLogicType logictype = this.e == Enum_PouObj.And ? Enum_StlLogicType.AND : Enum_StlLogicType.OR;
                 if (this.items.Count() == 0)
                 {
                     return base._ToCFinalOperator(cb, stoper);
@@ -685,7 +685,7 @@ namespace Draverio.Core.CodeSys
         }
         public override void AnalogMonitor()
         {
-            if (this.e == Enum_PouObj.Serial)
+            if (this.e == Enum_PouObj.And)
             {
                 // Serial monitoring passes each item's output value into the next item, just as
                 // Check does with types.

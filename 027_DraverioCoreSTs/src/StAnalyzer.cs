@@ -830,15 +830,15 @@ namespace Draverio.Core.STs
                         StVariableGroup stobj = new StVariableGroup(core);
                         switch (node.Pair.E)
                         {
-                            case Enum_CodeTreePair.VarGlobal: stobj.MainAttribute = Enum_CsVar.G; break;
+                            case Enum_CodeTreePair.VarGlobal: stobj.MainAttribute = Enum_CsVar.Global; break;
                             case Enum_CodeTreePair.VarAccess: stobj.MainAttribute = Enum_CsVar.A; break;
-                            case Enum_CodeTreePair.VarConfig: stobj.MainAttribute = Enum_CsVar.C; break;
-                            case Enum_CodeTreePair.VarExternal: stobj.MainAttribute = Enum_CsVar.E; break;
+                            case Enum_CodeTreePair.VarConfig: stobj.MainAttribute = Enum_CsVar.Config; break;
+                            case Enum_CodeTreePair.VarExternal: stobj.MainAttribute = Enum_CsVar.External; break;
                             case Enum_CodeTreePair.VarIn: stobj.MainAttribute = Enum_CsVar.I; break;
                             case Enum_CodeTreePair.VarInOut: stobj.MainAttribute = Enum_CsVar.IO; break;
-                            case Enum_CodeTreePair.VarLocal: stobj.MainAttribute = Enum_CsVar.L; break;
+                            case Enum_CodeTreePair.VarLocal: stobj.MainAttribute = Enum_CsVar.Local; break;
                             case Enum_CodeTreePair.VarOut: stobj.MainAttribute = Enum_CsVar.O; break;
-                            case Enum_CodeTreePair.VarTemp: stobj.MainAttribute = Enum_CsVar.T; break;
+                            case Enum_CodeTreePair.VarTemp: stobj.MainAttribute = Enum_CsVar.Temp; break;
                             case Enum_CodeTreePair.VarTrans: stobj.MainAttribute = Enum_CsVar.TR; break;
                         }
                         // RETAIN, PERSISTENT and CONSTANT only move the start, so the first
@@ -1378,7 +1378,7 @@ namespace Draverio.Core.STs
                 if (dott.Format?.E == Enum_CodeTreeFormat.OperAssignOut) { stobj.E = Enum_StCallInOut.Out; }
                 stobj.In = _Build(node, start, case_dot - start + 1) as StObject;
                 stobj.Out = _Build(node, case_dot + 1, start + count - case_dot) as StObject;
-                if (stobj.E == Enum_StCallInOut.In) { stobj.Oper = new StOper(core, Enum_StOper.AssignIn); }
+                if (stobj.E == Enum_StCallInOut.In) { stobj.Oper = new StOper(core, Enum_StOper.CallInput); }
                 if (stobj.E == Enum_StCallInOut.Out) { stobj.Oper = new StOper(core, Enum_StOper.CallOutput); }
                 _TextLocateWithRightContains(node, start, count, stobj);
                 return stobj;

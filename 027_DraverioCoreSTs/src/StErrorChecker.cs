@@ -78,7 +78,7 @@ namespace Draverio.Core.STs
 				return null;
 			}
 			// Assignment is decided only by whether right auto-converts to left's data type.
-			if (oper.E == Enum_StOper.AssignValue)
+			if (oper.E == Enum_StOper.Assign)
 			{
 				return CheckAutoConversion(right, left.DataType);
 			}
@@ -86,7 +86,7 @@ namespace Draverio.Core.STs
 			{
 				switch (oper.E)
 				{
-					case Enum_StOper.AssignValue:
+					case Enum_StOper.Assign:
 						if (left.DataType.CompareTo(right.DataType) != 0)
 						{
 							return CallbackConversionErrorAndReturnNull(left.DataType, right.DataType);
@@ -129,7 +129,7 @@ namespace Draverio.Core.STs
 			{
 				switch (oper.E)
 				{
-					case Enum_StOper.AssignValue:
+					case Enum_StOper.Assign:
 						{
 							if (left.DataType.IsInteger())
 							{
@@ -242,7 +242,7 @@ namespace Draverio.Core.STs
 							return CallbackConversionErrorAndReturnNull(left.DataType, right.DataType);
 						}
 
-					case Enum_StOper.AssignValue:
+					case Enum_StOper.Assign:
 						{
 							return left.Clone();
 						}
@@ -327,7 +327,7 @@ namespace Draverio.Core.STs
 			{
 				switch (oper.E)
 				{
-					case Enum_StOper.AssignValue:
+					case Enum_StOper.Assign:
 						{
 							if (left.DataType.IsBoolean() && right.DataType.IsBoolean())
 							{
@@ -388,8 +388,8 @@ namespace Draverio.Core.STs
 					case Enum_StOper.Or:
 					case Enum_StOper.Xor:
 					case Enum_StOper.Tilda:
-					case Enum_StOper.Left:
-					case Enum_StOper.Right:
+					case Enum_StOper.Shl:
+					case Enum_StOper.Shr:
 					case Enum_StOper.AssignLeft:
 					case Enum_StOper.AssignRight:
 					case Enum_StOper.AssignMod:

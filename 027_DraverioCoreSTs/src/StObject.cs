@@ -163,7 +163,7 @@ namespace Draverio.Core.STs
 				{
 					return false;
 				}
-				if (expr.Oper?.E == Enum_StOper.AssignValue)
+				if (expr.Oper?.E == Enum_StOper.Assign)
 				{
 					return true;
 				}

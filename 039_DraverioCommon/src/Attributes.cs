@@ -81,7 +81,6 @@ namespace Draverio.Common
         CompileAndDownload = 11, // 编译并下载程序
         SwitchUsbToHmi = 12,     // 切换USB通道：HMI通道 [USB Channel:HMI]
         SwitchUsbToPlc = 13,     // 切换USB通道：PLC通道 [USB Channel:PLC]
-        SwitchDevice = ChangeDevice,
         UploadProject = Upload,
         Communicate = 14,
         CompileAutoClose = 15,

@@ -252,15 +252,15 @@ namespace Draverio.Dock
             ctxmenu.Focusable = false;
 
             // Items keep this order: break out, pin, auto-hide, close.
-            ICommand cmd_single = App.MC.GetCommand(Enum_MUICommand.MDock_BreakOut);
+            ICommand cmd_single = App.MC.GetCommand(Enum_MUICommand.Dock_Float);
             MenuItem mi_single = new() { Command = cmd_single };
             ctxmenu.Items.Add(mi_single);
 
-            ICommand cmd_float = App.MC.GetCommand(Enum_MUICommand.MDock_Pinner);
+            ICommand cmd_float = App.MC.GetCommand(Enum_MUICommand.Dock_Pinned);
             MenuItem mi_float = new() { Command = cmd_float };
             ctxmenu.Items.Add(mi_float);
 
-            ICommand cmd_hide = App.MC.GetCommand(Enum_MUICommand.MDock_AutoHide);
+            ICommand cmd_hide = App.MC.GetCommand(Enum_MUICommand.Dock_AutoHide);
             MenuItem mi_hide = new() { Command = cmd_hide };
             ctxmenu.Items.Add(mi_hide);
 
@@ -691,8 +691,8 @@ namespace Draverio.Dock
                 // commands through the root panel.
                 case Enum_MDockAdorButton.Menu: if (ctxmenu != null) ctxmenu.IsOpen = true; break;
                 case Enum_MDockAdorButton.Close: MDockPanel.RootPanel.Execute(App.MC.GetCommand(Enum_MUICommand.Dock_Hide)); break;  
-                case Enum_MDockAdorButton.Pinned: MDockPanel.RootPanel.Execute(App.MC.GetCommand(Enum_MUICommand.MDock_Pinner)); break;
-                case Enum_MDockAdorButton.AutoHide: MDockPanel.RootPanel.Execute(App.MC.GetCommand(Enum_MUICommand.MDock_AutoHide)); break;
+                case Enum_MDockAdorButton.Pinned: MDockPanel.RootPanel.Execute(App.MC.GetCommand(Enum_MUICommand.Dock_Pinned)); break;
+                case Enum_MDockAdorButton.AutoHide: MDockPanel.RootPanel.Execute(App.MC.GetCommand(Enum_MUICommand.Dock_AutoHide)); break;
                 case Enum_MDockAdorButton.Maximize: 
                 case Enum_MDockAdorButton.Restore: break;
             }

@@ -961,13 +961,13 @@ namespace Draverio.Dock
             {
             case Enum_MUICommand.Dock_Hide:
                 return true;
-            case Enum_MUICommand.DOCKCOMP_FLOAT:
+            case Enum_MUICommand.Dock_Float:
                 // A pane that already floats alone cannot float again. Auto-hide requires a docked
                 // pane, and Dock requires a floating or auto-hidden pane.
                 return !focus.IsSingleFloat();
-            case Enum_MUICommand.DOCKCOMP_AUTOHIDE:
+            case Enum_MUICommand.Dock_AutoHide:
                 return !focus.IsFloat() && !focus.IsAutoHide;
-            case Enum_MUICommand.DOCKCOMP_DOCK:
+            case Enum_MUICommand.Dock_Pinned:
                 return focus.IsFloat() || focus.IsAutoHide;
             }
             return false;
@@ -1008,15 +1008,15 @@ namespace Draverio.Dock
                 focus.IsAutoShow = false;
                 focus.IsVisible  = false;
                 break;
-            case Enum_MUICommand.DOCKCOMP_FLOAT:
+            case Enum_MUICommand.Dock_Float:
                 // Floating and docking both append the tree after this tree's last child. Dock
                 // returns it to the side it was last docked on.
                 focus.MoveTab(this.Tree, this.Tree.Count, Enum_MDock.Float);
                 break;
-            case Enum_MUICommand.DOCKCOMP_AUTOHIDE:
+            case Enum_MUICommand.Dock_AutoHide:
                 focus.AutoHide();
                 break;
-            case Enum_MUICommand.DOCKCOMP_DOCK:
+            case Enum_MUICommand.Dock_Pinned:
                 focus.MoveTab(this.Tree, this.Tree.Count, focus.LastSide);
                 break;
             }

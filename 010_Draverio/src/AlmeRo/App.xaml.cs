@@ -3537,7 +3537,7 @@ namespace AlmeRo
 				case MitarixDrawCode.HMIProject:
 				case MitarixDrawCode.UploadProject:
 				case MitarixDrawCode.MitarixHmiOver:
-				case MitarixDrawCode.SwitchDevice:
+				case MitarixDrawCode.ChangeDevice:
 				case MitarixDrawCode.FunctionsMapping:
 				case MitarixDrawCode.ScreenCapture:
 				case MitarixDrawCode.ScreenRecording:
@@ -3731,7 +3731,7 @@ namespace AlmeRo
 				case MitarixDrawCode.HMIProject:
 				case MitarixDrawCode.UploadProject:
 				case MitarixDrawCode.MitarixHmiOver:
-				case MitarixDrawCode.SwitchDevice:
+				case MitarixDrawCode.ChangeDevice:
 				case MitarixDrawCode.FunctionsMapping:
 				case MitarixDrawCode.ScreenCapture:
 				case MitarixDrawCode.ScreenRecording:

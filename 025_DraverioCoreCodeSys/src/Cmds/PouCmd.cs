@@ -178,7 +178,7 @@ namespace Draverio.Core.CodeSys.Cmds
 
 				// A Left caret puts an And behind the target and a Right caret puts it in front;
 				// front here means the new element sits before the target.
-				if (logic == Enum_PouObj.And && caret.E == Enum_PouCaret.Left)
+				if (logic == Enum_PouObj.And && caret.E == Enum_PouCaret.LeftLine)
 					return this.RedoCombineLogic(target, obj, logic, false);
 				else if (logic == Enum_PouObj.And && caret.E == Enum_PouCaret.RightLine)
 					return this.RedoCombineLogic(target, obj, logic, true);

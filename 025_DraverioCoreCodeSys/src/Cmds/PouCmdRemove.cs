@@ -39,7 +39,7 @@ namespace Draverio.Core.CodeSys.Cmds
                 }
                 else if (aright != null)
                 {
-                    var cc = new PouCaret(Enum_PouCaret.Left, aright.Network, aright);
+                    var cc = new PouCaret(Enum_PouCaret.LeftLine, aright.Network, aright);
                     reverse = new PouCmdAnd(parent, cc, obj);
                 }
                 // With no left or right neighbour, removal falls back on the container type.

@@ -173,7 +173,7 @@ namespace Draverio.Core.STs.Classes
                             case Enum_CsVar.VarOutput:
                                 this.varouts.Add(variable);
                                 break;
-                            case Enum_CsVar.Var:
+                            case Enum_CsVar.Local:
                                 this.vars.Add(variable);
                                 break;
                         }

@@ -270,7 +270,7 @@ namespace Draverio.Core.STs.Expressions
                 return true;
             // The writability of an assignment chain depends on its last item. For parameter
             // visits (indexing), it depends on the indexed base, which is the first item.
-            if (Oper?.E == Enum_StOper.Assignment)
+            if (Oper?.E == Enum_StOper.Assign)
                 return items.LastOrDefault().IsWritable();
             if (Oper?.E == Enum_StOper.VisitParameter)
                 return items.FirstOrDefault().IsWritable();
@@ -288,7 +288,7 @@ namespace Draverio.Core.STs.Expressions
             this.errors = errors;
             try
             {
-                if (Oper?.E == Enum_StOper.Assignment)
+                if (Oper?.E == Enum_StOper.Assign)
                 {
                     IStExpr previous = null;
                     foreach (StExpr item in items)

@@ -1928,30 +1928,5 @@ namespace Draverio.Common.UI
         Insert_SfcJump,
         Insert_SfcJumpLeft,
         Insert_SfcJumpRight,
-        // Names the CodeSys POU model (025) uses for the CodeSysV3 commands above
-        Add_Contact = CodeSysV3_InsertContact, Add_ReverseContact = CodeSysV3_InsertReverseContact, Add_RightContact = CodeSysV3_InsertRightContact,
-        Add_ParallelReverseContact = CodeSysV3_InsertReverseParallelContact,
-        Add_ParallelUpwardContact = CodeSysV3_InsertUpwardParallelContact,
-        Add_Coil = CodeSysV3_InsertCoil, Add_Jump = CodeSysV3_InsertJump, Add_Return = CodeSysV3_InsertReturn,
-        Add_Block = CodeSysV3_InsertCalculateBlock,
-        Insert_SfcStepInitial = CodeSysV3_SfcInitStep,
-        Insert_SfcMacroAfter = CodeSysV3_SfcInsertMacroAfter,
-
-        // 停靠区命令在 Draverio.Dock（MDockPanel、MDockAdor）中的名字，与 Dock_* 同值
-
-        DOCKCOMP_FLOAT = Dock_Float,
-
-        DOCKCOMP_DOCK = Dock_Pinned,
-
-        DOCKCOMP_AUTOHIDE = Dock_AutoHide,
-
-
-        MDock_BreakOut = Dock_Float,
-
-        MDock_Pinner = Dock_Pinned,
-
-        MDock_AutoHide = Dock_AutoHide,
-
-
     }
 }

@@ -154,7 +154,7 @@ namespace Draverio.Core.CodeSys.STs.Expressions
             }
             else
             {
-                ReportError(errors, Enum_StError.UNEXPECTED_OBJECT);
+                ReportError(errors, Enum_StError.Unexpected);
             }
         }
 

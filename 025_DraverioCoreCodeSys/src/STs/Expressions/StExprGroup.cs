@@ -339,7 +339,7 @@ namespace Draverio.Core.CodeSys.STs.Expressions
                                 {
                                     if (var.E != Enum_CsVar.INPUT && var.E != Enum_CsVar.INOUT)
                                     {
-                                        varname.ReportError(errors, Enum_StError.ONLY_ACCEPT_INPUT_AND_INOUT);
+                                        varname.ReportError(errors, Enum_StError.CannotArgumentInput);
                                         continue;
                                     }
                                     // A parameter may be given by name once as an input and once
@@ -356,7 +356,7 @@ namespace Draverio.Core.CodeSys.STs.Expressions
                                 {
                                     if (var.E != Enum_CsVar.OUTPUT && var.E != Enum_CsVar.INOUT)
                                     {
-                                        varname.ReportError(errors, Enum_StError.ONLY_ACCEPT_OUTPUT_AND_INOUT);
+                                        varname.ReportError(errors, Enum_StError.CannotArgumentOutput);
                                         continue;
                                     }
                                     if (retainvars.Contains(var))
@@ -393,7 +393,7 @@ namespace Draverio.Core.CodeSys.STs.Expressions
                                     {
                                         if (!item2.IsWritable())
                                         {
-                                            item2.ReportError(errors, Enum_StError.NEED_WRITE_POSITION);
+                                            item2.ReportError(errors, Enum_StError.CannotAssign);
                                             continue;
                                         }
                                         leftindex = item2.TextIndex;
@@ -476,7 +476,7 @@ namespace Draverio.Core.CodeSys.STs.Expressions
                         // receives Count-1, because items[0] is the array itself.
                         if (!left.Type.DataType.IsArrayWithVisitLevel(items.Count() - 1))
                         {
-                            left.ReportError(errors, Enum_StError.CANNOT_VISITED_BY_INDEX);
+                            left.ReportError(errors, Enum_StError.CannotArray);
                             return;
                         }
                         for (int ind = 1; ind < items.Count(); ind++)

@@ -407,7 +407,7 @@ namespace Draverio.Core.Programs.STs
                 if (obj is IStVariableGroup)
                 {
                     IStVariableGroup vars = (IStVariableGroup)obj;
-                    if (vars.MainAttribute == Enum_CsVar.Var)
+                    if (vars.MainAttribute == Enum_CsVar.Local)
                     {
                         for (int i = 0; i < vars.Count; i++)
                         {

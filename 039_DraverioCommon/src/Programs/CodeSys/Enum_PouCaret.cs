@@ -33,7 +33,5 @@ namespace Draverio.Common.Programs.CodeSys
         OnNameArgNum,
         OutputConvert,
         SequBranch,
-        // Names 025 (CodeSys POU model) uses
-        Net = Network, Left = LeftLine,
     }
 }

@@ -33,7 +33,5 @@ namespace Draverio.Common.Programs.CodeSys
         Convert,
         PositiveOut,
         NegativeOut,
-        // Names 025 (CodeSys POU model) uses
-        Serial = And,
     }
 }

@@ -167,13 +167,9 @@ namespace Draverio.Common.Programs.STs
         LessThan = Lt, Lss = Lt, OP_LESSTHAN = Lt,
         MoreOrEq = Ge, GrE = Ge, BigEquals = Ge, OP_GREATEREQUAL = Ge,
         LessOrEq = Le, LsE = Le, OP_LEQUAL = Le,
-        AssignValue = Assign, Assignment = Assign,
-        AssignIn = CallInput,
         AddrOf = Address, ADR = Address,
         Part = Member, Ref = Member,
-        Left = Shl, Right = Shr,
         Post = Deref, UpOrder = Deref, Pointer = Deref,
-        OP_BIT_NOT = Tilda,
         MarkInit = SetTo,
     }
     public interface IStAddress : IStObject , INotifyPropertyChanged

@@ -264,9 +264,6 @@ namespace Draverio.Common.Programs.CodeSys.STs
         NEED_INT,
         REPEATED_INIT,
         REPEATED_RETAIN,
-        // Names 025 (CodeSys POU model) uses
-        UNEXPECTED_OBJECT = Unexpected, CANNOT_VISITED_BY_INDEX = CannotArray,
-        NEED_WRITE_POSITION = CannotAssign, ONLY_ACCEPT_INPUT_AND_INOUT = CannotArgumentInput, ONLY_ACCEPT_OUTPUT_AND_INOUT = CannotArgumentOutput,
     }
 
     /// <summary>

@@ -175,8 +175,8 @@ namespace Draverio.Common.Programs.CodeSys.Values
         Return,
         __NONE,
         // Short names of the VAR sections (027 analyzer) and names 025 uses
-        G = Global, I = In, O = Out, IO = InOut, L = Local, T = Temp, E = External, C = Config,
-        VarInput = In, VarOutput = Out, Var = Local,
-        INPUT = In, Input = In, OUTPUT = Out, Output = Out, INOUT = InOut, In_Out = InOut, Extern = External,
+        I = In, O = Out, IO = InOut,
+        VarInput = In, VarOutput = Out,
+        INPUT = In, Input = In, OUTPUT = Out, Output = Out, INOUT = InOut, In_Out = InOut,
     }
 }

@@ -97,7 +97,7 @@ namespace Draverio.Core.CodeSys.STs
                 }
             }
             // ~
-            if (oper.E == Enum_StOper.OP_BIT_NOT)
+            if (oper.E == Enum_StOper.Tilda)
             {
                 outputtype = righttype;
                 // Bitwise not goes through ToLong or ToInt. A real operand therefore reads as 0
