@@ -13,7 +13,7 @@ namespace Draverio.Core.CodeSys
 {
     /// <summary>
     /// Ordered group of diagram elements. The kind passed to the constructor decides the wiring:
-    /// Serial chains each item's output into the next item, Concurrent gives every item the same
+    /// And (serial) chains each item's output into the next item, Or (concurrent) gives every item the same
     /// input and joins the results, and Convert feeds the first item's output to each later item.
     /// </summary>
     public class PouSequ : PouObj, IPouSequ
@@ -241,7 +241,7 @@ namespace Draverio.Core.CodeSys
             }
             else if (this.e == Enum_PouObj.Or)
             {
-                // Concurrent: every item receives the same input type. The first item's output
+                // Or (concurrent): every item receives the same input type. The first item's output
                 // type becomes the reference, and any later non-null output type that differs from
                 // it is reported on that item.
                 this.OutputType = null;
@@ -701,7 +701,7 @@ namespace Draverio.Core.CodeSys
             }
             else if (this.e == Enum_PouObj.Or)
             {
-                // Concurrent monitoring ORs Int32 outputs together bitwise; for example, 3 | 4
+                // Or (concurrent) monitoring ORs Int32 outputs together bitwise; for example, 3 | 4
                 // gives 7. A non-Int32 output after the first leaves the current result unchanged.
                 this.OutputValue = null;
                 for (int i = 0; i < this.Count; i++)

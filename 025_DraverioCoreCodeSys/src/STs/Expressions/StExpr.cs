@@ -144,7 +144,7 @@ namespace Draverio.Core.CodeSys.STs.Expressions
 
         /// <summary>
         /// By default an expression may only stand first. Any preceding expression is reported as
-        /// UNEXPECTED_OBJECT.
+        /// Unexpected.
         /// </summary>
         public virtual void SyntaxCheckRelatePrevious(IList<IStError> errors, IPou localpou, IStExpr previous)
         {

@@ -278,7 +278,7 @@ namespace Draverio.Core.CodeSys.STs.Expressions
 
         protected void VariableOrCallOrOperator(IList<IStError> errors)
         {
-            // If nothing resolved, NotDeclared is reported and the type is left untouched.
+            // If nothing resolved, UndefinedVariable is reported and the type is left untouched.
             if (this.Variable == null && this.CallPou == null && this.OperType == null)
             {
                 this.ReportError(errors, Enum_StError.UndefinedVariable);
