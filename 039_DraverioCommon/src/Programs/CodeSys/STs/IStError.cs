@@ -264,6 +264,11 @@ namespace Draverio.Common.Programs.CodeSys.STs
         NEED_INT,
         REPEATED_INIT,
         REPEATED_RETAIN,
+        // Names the CodeSys StAnalyzer and StErrorChecker (025) take from 027's
+        VarNameEndError,
+        TypeShortMention,
+        RedundantCase,
+        IdentifierExpected,
     }
 
     /// <summary>
