@@ -685,15 +685,15 @@ namespace Draverio.Core.CodeSys.STs
                         StVariableGroup stobj = new StVariableGroup();
                         switch (node.Pair.E)
                         {
-                            case Enum_CodeTreePair.VarGlobal: stobj.MainAttribute = Enum_CsVar.G; break;
+                            case Enum_CodeTreePair.VarGlobal: stobj.MainAttribute = Enum_CsVar.Global; break;
                             case Enum_CodeTreePair.VarAccess: stobj.MainAttribute = Enum_CsVar.A; break;
-                            case Enum_CodeTreePair.VarConfig: stobj.MainAttribute = Enum_CsVar.C; break;
-                            case Enum_CodeTreePair.VarExternal: stobj.MainAttribute = Enum_CsVar.E; break;
+                            case Enum_CodeTreePair.VarConfig: stobj.MainAttribute = Enum_CsVar.Config; break;
+                            case Enum_CodeTreePair.VarExternal: stobj.MainAttribute = Enum_CsVar.External; break;
                             case Enum_CodeTreePair.VarIn: stobj.MainAttribute = Enum_CsVar.I; break;
                             case Enum_CodeTreePair.VarInOut: stobj.MainAttribute = Enum_CsVar.IO; break;
-                            case Enum_CodeTreePair.VarLocal: stobj.MainAttribute = Enum_CsVar.L; break;
+                            case Enum_CodeTreePair.VarLocal: stobj.MainAttribute = Enum_CsVar.Local; break;
                             case Enum_CodeTreePair.VarOut: stobj.MainAttribute = Enum_CsVar.O; break;
-                            case Enum_CodeTreePair.VarTemp: stobj.MainAttribute = Enum_CsVar.T; break;
+                            case Enum_CodeTreePair.VarTemp: stobj.MainAttribute = Enum_CsVar.Temp; break;
                             case Enum_CodeTreePair.VarTrans: stobj.MainAttribute = Enum_CsVar.TR; break;
                         }
                         // RETAIN, PERSISTENT and CONSTANT only move the start, so the first
