@@ -95,7 +95,7 @@ namespace Draverio.Core
                 // that does not resolve to a store, drops only that row.
                 var v1 = vs.Length > 1 ? vs[1] : string.Empty;
                 var v2 = vs.Length > 2 ? vs[2] : string.Empty;
-                var _vt = Enum_IValDataType.BIT;
+                var _vt = Enum_IValDataType.BOOL;
                 if (!Enum_IValDataType.TryParse(v1, out _vt))
                     continue;
 
@@ -185,7 +185,7 @@ namespace Draverio.Core
                 var v2 = vs.Length > 2 ? vs[2] : string.Empty;
                 var v3 = vs.Length > 3 ? vs[3] : string.Empty;
                 var v4 = vs.Length > 4 ? vs[4] : string.Empty;
-                var _vt = Enum_IValDataType.BIT;
+                var _vt = Enum_IValDataType.BOOL;
                 if (!Enum_IValDataType.TryParse(v1, out _vt))
                     continue;
 

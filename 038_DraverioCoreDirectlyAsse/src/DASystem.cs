@@ -600,7 +600,7 @@ namespace Draverio.Core.DirectlyAsse
                     addr = mapper.GetAddress(paddr);
                 }
                 DAValueAddress valueaddr = new DAValueAddress(valbasetype);
-                if (valbasetype.DefaultDataType.E == Enum_IValDataType.BIT && dev.CanBitBelt())
+                if (valbasetype.DefaultDataType.E == Enum_IValDataType.BOOL && dev.CanBitBelt())
                 {
                     // On bit-band devices a bit-typed base is addressed through its alias word
                     // rather than its SRAM byte. Each SRAM byte above 0x20000000 expands to 32
@@ -616,7 +616,7 @@ namespace Draverio.Core.DirectlyAsse
                     paddr = valbasetype.GetExtendAddress();
                     addrex = mapper.GetAddress(paddr);
 
-                    if (valbasetype.DefaultDataType.E == Enum_IValDataType.BIT && dev.CanBitBelt())
+                    if (valbasetype.DefaultDataType.E == Enum_IValDataType.BOOL && dev.CanBitBelt())
                     {
                         addrex = ((addrex - 536870912/*0x20000000*/) << 5) + 570425344/*0x22000000*/;
                     }

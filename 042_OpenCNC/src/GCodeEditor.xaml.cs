@@ -300,7 +300,7 @@ namespace OpenCNC
                     // that exactly fills the area is also rejected.
                     if (buffer.Length >= item.DM_Count * 2) throw new Exception(string.Format("Size overflowed({0} bytes)", buffer.Length));
                     // The block is written as Int16 registers starting at DM plus DM_Start.
-                    var vstore = vs.GetStore("DM" + item.DM_Start, vs.GetDataTypes().FirstOrDefault(_dt => _dt.E == Enum_IValDataType.Int16));
+                    var vstore = vs.GetStore("DM" + item.DM_Start, vs.GetDataTypes().FirstOrDefault(_dt => _dt.E == Enum_IValDataType.WORD));
                     comrunner.Write(vstore, 0, buffer, 0, buffer.Length);
                 }
 

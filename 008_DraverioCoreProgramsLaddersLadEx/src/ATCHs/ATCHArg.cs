@@ -42,42 +42,42 @@ namespace Draverio.Core.Programs.Ladders.LadExs.ATCHs
                 {
                     // Each set is created only when still null, so later instances reuse the first
                     // root's sets even if their own root differs.
-                    ValType_Bool_In = root.CreateValType( Enum_IValDataType.Bool, "M0", "X0", "Y0", "S0", "C0", "T0" );
+                    ValType_Bool_In = root.CreateValType( Enum_IValDataType.BOOL, "M0", "X0", "Y0", "S0", "C0", "T0" );
                 }
                 // ビット列 入出力用の設定を搭載
                 if( ValType_Bool_InOut == null )
                 {
-                    ValType_Bool_InOut = root.CreateValType( Enum_IValDataType.Bool, "M0", "Y0", "S0" );
+                    ValType_Bool_InOut = root.CreateValType( Enum_IValDataType.BOOL, "M0", "Y0", "S0" );
                 }
                 // ワード型 入力用の設定を搭載
                 if( ValType_Word_In == null )
                 {
-                    ValType_Word_In = root.CreateValType( Enum_IValDataType.Word, "D0", "V0", "Z0", "CV0", "TV0", "AI0", "AO0", "K0", "H0", "K4M0", "K4X0", "K4Y0" );
+                    ValType_Word_In = root.CreateValType( Enum_IValDataType.WORD, "D0", "V0", "Z0", "CV0", "TV0", "AI0", "AO0", "K0", "H0", "K4M0", "K4X0", "K4Y0" );
                 }
                 // ワード型 入出力用の設定を搭載
                 if( ValType_Word_InOut == null )
                 {
-                    ValType_Word_InOut = root.CreateValType( Enum_IValDataType.Word, "D0", "V0", "Z0", "AO0" );
+                    ValType_Word_InOut = root.CreateValType( Enum_IValDataType.WORD, "D0", "V0", "Z0", "AO0" );
                 }
                 // ダブルワード型 入力用の設定を搭載
                 if( ValType_DWord_In == null )
                 {
-                    ValType_DWord_In = root.CreateValType( Enum_IValDataType.DWord, "D0", "CV200", "K0", "H0", "K4M0", "K4X0", "K4Y0" );
+                    ValType_DWord_In = root.CreateValType( Enum_IValDataType.DWORD, "D0", "CV200", "K0", "H0", "K4M0", "K4X0", "K4Y0" );
                 }
                 // ダブルワード型 入出力用の設定を搭載
                 if( ValType_DWord_InOut == null )
                 {
-                    ValType_DWord_InOut = root.CreateValType( Enum_IValDataType.DWord, "D0" );
+                    ValType_DWord_InOut = root.CreateValType( Enum_IValDataType.DWORD, "D0" );
                 }
                 // 浮動少数点型 入力用の設定を搭載
                 if( ValType_Float_In == null )
                 {
-                    ValType_Float_In = root.CreateValType( Enum_IValDataType.Float, "D0", "K0" );
+                    ValType_Float_In = root.CreateValType( Enum_IValDataType.FLOAT, "D0", "K0" );
                 }
                 // 浮動少数点型 入出力用の設定を搭載
                 if( ValType_Float_InOut == null )
                 {
-                    ValType_Float_InOut = root.CreateValType( Enum_IValDataType.Float, "D0" );
+                    ValType_Float_InOut = root.CreateValType( Enum_IValDataType.FLOAT, "D0" );
                 }
                 if( ladarg != null )
                 {
@@ -88,7 +88,7 @@ namespace Draverio.Core.Programs.Ladders.LadExs.ATCHs
                         // 波線型注釈の時は引数ではない
                         case Enum_IValDataType.Annotation:
                             break;
-                        case Enum_IValDataType.Bool:
+                        case Enum_IValDataType.BOOL:
                             // Any access value other than ReadOnly gets the read-write set, which
                             // allows fewer device kinds than the read-only one.
                             if( ladarg.Acc.E == Enum_ILadArgAccess.ReadOnly )
@@ -100,7 +100,7 @@ namespace Draverio.Core.Programs.Ladders.LadExs.ATCHs
                                 val = root.CreateVal( ValType_Bool_InOut );
                             }
                             break;
-                        case Enum_IValDataType.Word:
+                        case Enum_IValDataType.WORD:
                             if( ladarg.Acc.E == Enum_ILadArgAccess.ReadOnly )
                             {
                                 val = root.CreateVal( ValType_Word_In );
@@ -110,7 +110,7 @@ namespace Draverio.Core.Programs.Ladders.LadExs.ATCHs
                                 val = root.CreateVal( ValType_Word_InOut );
                             }
                             break;
-                        case Enum_IValDataType.DWord:
+                        case Enum_IValDataType.DWORD:
                             if( ladarg.Acc.E == Enum_ILadArgAccess.ReadOnly )
                             {
                                 val = root.CreateVal( ValType_DWord_In );
@@ -120,7 +120,7 @@ namespace Draverio.Core.Programs.Ladders.LadExs.ATCHs
                                 val = root.CreateVal( ValType_DWord_InOut );
                             }
                             break;
-                        case Enum_IValDataType.Float:
+                        case Enum_IValDataType.FLOAT:
                             if( ladarg.Acc.E == Enum_ILadArgAccess.ReadOnly )
                             {
                                 val = root.CreateVal( ValType_Float_In );

@@ -45,19 +45,19 @@ namespace Draverio.Core.Programs.Ladders.LadExs.CAMs
 			{
 				if(ValType_Counter == null)
 				{
-					ValType_Counter = _parent?.CreateValType( Enum_IValDataType.Register, "CV235" );
+					ValType_Counter = _parent?.CreateValType( Enum_IValDataType.DWORD, "CV235" );
 				}
 				if(ValType_NumStore == null)
 				{
-					ValType_NumStore = _parent?.CreateValType( Enum_IValDataType.Decimal, "D0" );
+					ValType_NumStore = _parent?.CreateValType( Enum_IValDataType.WORD, "D0" );
 				}
 				if(ValType_Target == null)
 				{
-					ValType_Target = _parent?.CreateValType( Enum_IValDataType.Register, "D0", "K0" );
+					ValType_Target = _parent?.CreateValType( Enum_IValDataType.DWORD, "D0", "K0" );
 				}
 				if(ValType_RefAddr == null)
 				{
-					ValType_RefAddr = _parent?.CreateValType( Enum_IValDataType.Decimal, "D0" );
+					ValType_RefAddr = _parent?.CreateValType( Enum_IValDataType.WORD, "D0" );
 				}
 			}
 

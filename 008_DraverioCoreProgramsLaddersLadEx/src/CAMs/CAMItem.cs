@@ -35,8 +35,8 @@ namespace Draverio.Core.Programs.Ladders.LadExs.CAMs
             parent = _parent;
 
             // 未作成の場合, 初期化する
-            if (ValType_Target == null) ValType_Target = Root?.CreateValType(Enum_IValDataType.K, "K0");
-            if (ValType_Address == null) ValType_Address = Root?.CreateValType(Enum_IValDataType.A, "Y0", "M0");
+            if (ValType_Target == null) ValType_Target = Root?.CreateValType(Enum_IValDataType.WORD, "K0");
+            if (ValType_Address == null) ValType_Address = Root?.CreateValType(Enum_IValDataType.BOOL, "Y0", "M0");
 
             // Without a root, target and address stay null, and every Save and Load call fails on
             // them.

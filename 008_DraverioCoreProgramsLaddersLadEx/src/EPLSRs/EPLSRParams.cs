@@ -32,7 +32,7 @@ namespace Draverio.Core.Programs.Ladders.LadExs.EPLSRs
         {
             // 注册元件类型。
             if (_parent != null && ValType_Address == null)
-                ValType_Address = _parent.CreateValType(Enum_IValDataType.Word, "D0");
+                ValType_Address = _parent.CreateValType(Enum_IValDataType.WORD, "D0");
 
             // 设置控件。
             Parent = _parent;

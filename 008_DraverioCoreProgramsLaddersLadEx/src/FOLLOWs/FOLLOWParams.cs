@@ -53,7 +53,7 @@ namespace Draverio.Core.Programs.Ladders.LadExs.FOLLOWs
 					ValType_Address = _parent.CreateValType(Enum_IValDataType.WORD,
 						"D0");
 				if(ValType_Target == null)
-					ValType_Target = _parent.CreateValType(Enum_IValDataType.DINT,
+					ValType_Target = _parent.CreateValType(Enum_IValDataType.DWORD,
 						"D0");
 				if(ValType_Others == null)
 					ValType_Others = _parent.CreateValType(Enum_IValDataType.WORD,
@@ -551,7 +551,7 @@ namespace Draverio.Core.Programs.Ladders.LadExs.FOLLOWs
 			string type = "int16_t*";
 			if(val?.Type?.Dat?.E == Enum_IValDataType.DWORD)
 				type = "uint32_t*";
-			else if(val?.Type?.Dat?.E == Enum_IValDataType.DINT)
+			else if(val?.Type?.Dat?.E == Enum_IValDataType.DWORD)
 				type = "int32_t*";
 
 			string text = val.GetInt().ToString();

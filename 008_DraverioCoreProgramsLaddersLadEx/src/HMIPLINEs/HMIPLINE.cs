@@ -54,20 +54,20 @@ namespace Draverio.Core.Programs.Ladders.LadExs.HMIPLINEs
 			// later instance shares them.
 			if (_parent != null)
 			{
-				if (ValType_MotionPlot == null) { ValType_MotionPlot = _parent.CreateValType(Enum_IValDataType.Integer, "D0"); }
-				if (ValType_AutoSwitch == null) { ValType_AutoSwitch = _parent.CreateValType(Enum_IValDataType.Bool, "M0"); }
-				if (ValType_NextBit == null) { ValType_NextBit = _parent.CreateValType(Enum_IValDataType.Bool, "M0"); }
-				if (ValType_PrevBit == null) { ValType_PrevBit = _parent.CreateValType(Enum_IValDataType.Bool, "M0"); }
-				if (ValType_NextBit == null) { ValType_NextBit = _parent.CreateValType(Enum_IValDataType.Bool, "M0"); }
-				if (ValType_DestAddr == null) { ValType_DestAddr = _parent.CreateValType(Enum_IValDataType.Integer, "D0"); }
-				if (ValType_SaveToFile == null) { ValType_SaveToFile = _parent.CreateValType(Enum_IValDataType.Bool, "M0"); }
-				if (ValType_ExportFile == null) { ValType_ExportFile = _parent.CreateValType(Enum_IValDataType.Bool, "M0"); }
-				if (ValType_FileAddr == null) { ValType_FileAddr = _parent.CreateValType(Enum_IValDataType.Integer, "D0"); }
-				if (ValType_FileFirst == null) { ValType_FileFirst = _parent.CreateValType(Enum_IValDataType.Integer, "D0"); }
-				if (ValType_RefreshIndex == null) { ValType_RefreshIndex = _parent.CreateValType(Enum_IValDataType.Bool, "M0"); }
-				if (ValType_ClearIndex == null) { ValType_ClearIndex = _parent.CreateValType(Enum_IValDataType.Bool, "M0"); }
-				if (ValType_DeleteIndex == null) { ValType_DeleteIndex = _parent.CreateValType(Enum_IValDataType.Bool, "M0"); }
-				if (ValType_EndIndex == null) { ValType_EndIndex = _parent.CreateValType(Enum_IValDataType.Bool, "M0"); }
+				if (ValType_MotionPlot == null) { ValType_MotionPlot = _parent.CreateValType(Enum_IValDataType.WORD, "D0"); }
+				if (ValType_AutoSwitch == null) { ValType_AutoSwitch = _parent.CreateValType(Enum_IValDataType.BOOL, "M0"); }
+				if (ValType_NextBit == null) { ValType_NextBit = _parent.CreateValType(Enum_IValDataType.BOOL, "M0"); }
+				if (ValType_PrevBit == null) { ValType_PrevBit = _parent.CreateValType(Enum_IValDataType.BOOL, "M0"); }
+				if (ValType_NextBit == null) { ValType_NextBit = _parent.CreateValType(Enum_IValDataType.BOOL, "M0"); }
+				if (ValType_DestAddr == null) { ValType_DestAddr = _parent.CreateValType(Enum_IValDataType.WORD, "D0"); }
+				if (ValType_SaveToFile == null) { ValType_SaveToFile = _parent.CreateValType(Enum_IValDataType.BOOL, "M0"); }
+				if (ValType_ExportFile == null) { ValType_ExportFile = _parent.CreateValType(Enum_IValDataType.BOOL, "M0"); }
+				if (ValType_FileAddr == null) { ValType_FileAddr = _parent.CreateValType(Enum_IValDataType.WORD, "D0"); }
+				if (ValType_FileFirst == null) { ValType_FileFirst = _parent.CreateValType(Enum_IValDataType.WORD, "D0"); }
+				if (ValType_RefreshIndex == null) { ValType_RefreshIndex = _parent.CreateValType(Enum_IValDataType.BOOL, "M0"); }
+				if (ValType_ClearIndex == null) { ValType_ClearIndex = _parent.CreateValType(Enum_IValDataType.BOOL, "M0"); }
+				if (ValType_DeleteIndex == null) { ValType_DeleteIndex = _parent.CreateValType(Enum_IValDataType.BOOL, "M0"); }
+				if (ValType_EndIndex == null) { ValType_EndIndex = _parent.CreateValType(Enum_IValDataType.BOOL, "M0"); }
 			}
 			this.Parent = _parent;
 			// With a null parent every address field stays null, and nearly every other member

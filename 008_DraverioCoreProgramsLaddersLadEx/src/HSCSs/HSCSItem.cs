@@ -81,18 +81,18 @@ namespace Draverio.Core.Programs.Ladders.LadExs.HSCSs
 			{
 				if( ValType_Target == null )
 				{
-					ValType_Target = Root.CreateValType( Enum_IValDataType.DInt, "K0", "D0" );
+					ValType_Target = Root.CreateValType( Enum_IValDataType.DWORD, "K0", "D0" );
 				}
 
 				if( ValType_CallName == null )
 				{
-					ValType_CallName = Root.CreateValType( Enum_IValDataType.String );
+					ValType_CallName = Root.CreateValType( Enum_IValDataType.STRING );
 					ValType_CallName.Ex = Enum_ILadValTypeEx.String;
 				}
 
 				if( ValType_Coil == null )
 				{
-					ValType_Coil = Root.CreateValType( Enum_IValDataType.Bool, "M0", "Y0" );
+					ValType_Coil = Root.CreateValType( Enum_IValDataType.BOOL, "M0", "Y0" );
 				}
 
 				target	= Root.CreateVal( ValType_Target );

@@ -43,42 +43,42 @@ namespace Draverio.Core.Programs.Ladders.LadExs.HSCSs
 				{
 					// Get-only parameters accept more operands, including constants such as K0 and
 					// H0. The InOut types list only writable operands.
-					ValType_Bool_In = Root.CreateValType( Enum_IValDataType.Bool, "M0", "X0", "Y0", "S0", "C0", "T0", "LB0" );
+					ValType_Bool_In = Root.CreateValType( Enum_IValDataType.BOOL, "M0", "X0", "Y0", "S0", "C0", "T0", "LB0" );
 				}
 
 				if( ValType_Bool_InOut == null )
 				{
-					ValType_Bool_InOut = Root.CreateValType( Enum_IValDataType.Bool, "M0", "Y0", "S0", "LB0" );
+					ValType_Bool_InOut = Root.CreateValType( Enum_IValDataType.BOOL, "M0", "Y0", "S0", "LB0" );
 				}
 
 				if( ValType_Word_In == null )
 				{
-					ValType_Word_In = Root.CreateValType( Enum_IValDataType.SInt, "D0", "V0", "Z0", "CV0", "TV0", "AI0", "AO0", "LW0", "K0", "H0", "K4M0", "K4X0", "K4Y0" );
+					ValType_Word_In = Root.CreateValType( Enum_IValDataType.WORD, "D0", "V0", "Z0", "CV0", "TV0", "AI0", "AO0", "LW0", "K0", "H0", "K4M0", "K4X0", "K4Y0" );
 				}
 
 				if( ValType_Word_InOut == null )
 				{
-					ValType_Word_InOut = Root.CreateValType( Enum_IValDataType.SInt, "D0", "V0", "Z0", "AO0", "LW0" );
+					ValType_Word_InOut = Root.CreateValType( Enum_IValDataType.WORD, "D0", "V0", "Z0", "AO0", "LW0" );
 				}
 
 				if( ValType_DWord_In == null )
 				{
-					ValType_DWord_In = Root.CreateValType( Enum_IValDataType.DInt, "D0", "CV200", "LD0", "K0", "H0", "K4M0", "K4X0", "K4Y0" );
+					ValType_DWord_In = Root.CreateValType( Enum_IValDataType.DWORD, "D0", "CV200", "LD0", "K0", "H0", "K4M0", "K4X0", "K4Y0" );
 				}
 
 				if( ValType_DWord_InOut == null )
 				{
-					ValType_DWord_InOut = Root.CreateValType( Enum_IValDataType.DInt, "D0", "LD0" );
+					ValType_DWord_InOut = Root.CreateValType( Enum_IValDataType.DWORD, "D0", "LD0" );
 				}
 
 				if( ValType_Float_In == null )
 				{
-					ValType_Float_In = Root.CreateValType( Enum_IValDataType.Float32, "D0", "LF0", "K0" );
+					ValType_Float_In = Root.CreateValType( Enum_IValDataType.FLOAT, "D0", "LF0", "K0" );
 				}
 
 				if( ValType_Float_InOut == null )
 				{
-					ValType_Float_InOut = Root.CreateValType( Enum_IValDataType.Float32, "D0", "LF0" );
+					ValType_Float_InOut = Root.CreateValType( Enum_IValDataType.FLOAT, "D0", "LF0" );
 				}
 
 				if( ValType_Any == null )
@@ -93,10 +93,10 @@ namespace Draverio.Core.Programs.Ladders.LadExs.HSCSs
 					// Data types not listed here leave val null.
 					switch( ladarg.Dat.E )
 					{
-						case Enum_IValDataType.Bool		: val = Root.CreateVal( ladarg.Acc.E == Enum_ILadArgAccess.Get ? ValType_Bool_In	: ValType_Bool_InOut	);	break;
-						case Enum_IValDataType.SInt		: val = Root.CreateVal( ladarg.Acc.E == Enum_ILadArgAccess.Get ? ValType_Word_In	: ValType_Word_InOut	);	break;
-						case Enum_IValDataType.DInt		: val = Root.CreateVal( ladarg.Acc.E == Enum_ILadArgAccess.Get ? ValType_DWord_In	: ValType_DWord_InOut	);	break;
-						case Enum_IValDataType.Float32	: val = Root.CreateVal( ladarg.Acc.E == Enum_ILadArgAccess.Get ? ValType_Float_In	: ValType_Float_InOut	);	break;
+						case Enum_IValDataType.BOOL		: val = Root.CreateVal( ladarg.Acc.E == Enum_ILadArgAccess.Get ? ValType_Bool_In	: ValType_Bool_InOut	);	break;
+						case Enum_IValDataType.WORD		: val = Root.CreateVal( ladarg.Acc.E == Enum_ILadArgAccess.Get ? ValType_Word_In	: ValType_Word_InOut	);	break;
+						case Enum_IValDataType.DWORD		: val = Root.CreateVal( ladarg.Acc.E == Enum_ILadArgAccess.Get ? ValType_DWord_In	: ValType_DWord_InOut	);	break;
+						case Enum_IValDataType.FLOAT	: val = Root.CreateVal( ladarg.Acc.E == Enum_ILadArgAccess.Get ? ValType_Float_In	: ValType_Float_InOut	);	break;
 					}
 				}
 				else

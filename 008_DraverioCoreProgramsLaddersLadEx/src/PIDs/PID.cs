@@ -68,11 +68,11 @@ namespace Draverio.Core.Programs.Ladders.LadExs.PIDs
 			// Later PIDs reuse them whatever their parent.
 			if (_parent != null)
 			{
-				ValType_Address = ValType_Address ?? _parent.CreateValType(Enum_IValDataType.Int16, "D0");
-				ValType_Input = ValType_Input ?? _parent.CreateValType(Enum_IValDataType.Float, "D0", "AI0");
-				ValType_Output_Bool = ValType_Output_Bool ?? _parent.CreateValType(Enum_IValDataType.Boolean, "Y000", "M0");
-				ValType_Output_DWord = ValType_Output_DWord ?? _parent.CreateValType(Enum_IValDataType.Int16, "D0", "AO0");
-				ValType_Target = ValType_Target ?? _parent.CreateValType(Enum_IValDataType.Float, "D0", "AI0", "AO0", "K0");
+				ValType_Address = ValType_Address ?? _parent.CreateValType(Enum_IValDataType.WORD, "D0");
+				ValType_Input = ValType_Input ?? _parent.CreateValType(Enum_IValDataType.FLOAT, "D0", "AI0");
+				ValType_Output_Bool = ValType_Output_Bool ?? _parent.CreateValType(Enum_IValDataType.BOOL, "Y000", "M0");
+				ValType_Output_DWord = ValType_Output_DWord ?? _parent.CreateValType(Enum_IValDataType.WORD, "D0", "AO0");
+				ValType_Target = ValType_Target ?? _parent.CreateValType(Enum_IValDataType.FLOAT, "D0", "AI0", "AO0", "K0");
 			}
 			this.Parent = _parent;
 			// Without a parent the four values stay null, and every member that reads them needs a

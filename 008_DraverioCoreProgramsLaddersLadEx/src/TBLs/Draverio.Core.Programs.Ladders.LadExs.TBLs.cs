@@ -57,15 +57,15 @@ namespace Draverio.Core.Programs.Ladders.LadExs.TBLs
 			// stay null, so members that use them need a parent.
 			if( _parent != null )
 			{
-				if( ValType_Address                    == null ) ValType_Address                    = _parent.CreateValType( Enum_IValDataType.Device, "D0" );
-				if( ValType_Pulse                      == null ) ValType_Pulse                      = _parent.CreateValType( Enum_IValDataType.Bool, "Y0" );
-				if( ValType_Frequency                  == null ) ValType_Frequency                  = _parent.CreateValType( Enum_IValDataType.Device, "K0" );
-				if( ValType_Number                     == null ) ValType_Number                     = _parent.CreateValType( Enum_IValDataType.Device, "K0" );
-				if( ValType_Jump                       == null ) ValType_Jump                       = _parent.CreateValType( Enum_IValDataType.Device, "K0" );
-				if( ValType_End                        == null ) ValType_End                        = _parent.CreateValType( Enum_IValDataType.Bool, "M0" );
-				if( ValType_Condition_WaitSignal       == null ) ValType_Condition_WaitSignal       = _parent.CreateValType( Enum_IValDataType.Bool, "M0" );
-				if( ValType_Condition_ATCTime          == null ) ValType_Condition_ATCTime          = _parent.CreateValType( Enum_IValDataType.Device, "D0", "K0" );
-				if( ValType_Condition_PulseFinish      == null ) ValType_Condition_PulseFinish      = _parent.CreateValType( Enum_IValDataType.Int_32, "K0" );
+				if( ValType_Address                    == null ) ValType_Address                    = _parent.CreateValType( Enum_IValDataType.WORD, "D0" );
+				if( ValType_Pulse                      == null ) ValType_Pulse                      = _parent.CreateValType( Enum_IValDataType.BOOL, "Y0" );
+				if( ValType_Frequency                  == null ) ValType_Frequency                  = _parent.CreateValType( Enum_IValDataType.WORD, "K0" );
+				if( ValType_Number                     == null ) ValType_Number                     = _parent.CreateValType( Enum_IValDataType.WORD, "K0" );
+				if( ValType_Jump                       == null ) ValType_Jump                       = _parent.CreateValType( Enum_IValDataType.WORD, "K0" );
+				if( ValType_End                        == null ) ValType_End                        = _parent.CreateValType( Enum_IValDataType.BOOL, "M0" );
+				if( ValType_Condition_WaitSignal       == null ) ValType_Condition_WaitSignal       = _parent.CreateValType( Enum_IValDataType.BOOL, "M0" );
+				if( ValType_Condition_ATCTime          == null ) ValType_Condition_ATCTime          = _parent.CreateValType( Enum_IValDataType.WORD, "D0", "K0" );
+				if( ValType_Condition_PulseFinish      == null ) ValType_Condition_PulseFinish      = _parent.CreateValType( Enum_IValDataType.DWORD, "K0" );
 			}
 
 			items = new ObservableCollection<TBLItem>();

@@ -371,15 +371,15 @@ namespace Draverio
                                     case Enum_IValDataType.Int:
                                         bw = (uint)ValueLimit(vi, (short)bw);
                                         break;
-                                    case Enum_IValDataType.DInt:
+                                    case Enum_IValDataType.DWORD:
                                         bw = (uint)ValueLimit(vi, (int)bw);
                                         break;
                                     case Enum_IValDataType.UInt:
-                                    case Enum_IValDataType.Word:
+                                    case Enum_IValDataType.WORD:
                                         bw = ValueLimit(vi, (ushort)bw);
                                         break;
                                     case Enum_IValDataType.UDInt:
-                                    case Enum_IValDataType.DWord:
+                                    case Enum_IValDataType.DWORD:
                                         bw = ValueLimit(vi, bw);
                                         break;
                                 }
@@ -394,13 +394,13 @@ namespace Draverio
             }
             switch (store.Dat?.E)
             {
-                case Enum_IValDataType.Word:
+                case Enum_IValDataType.WORD:
                     // Rewrites the value as packed BCD, one decimal digit per nibble, so 1234
                     // becomes 0x1234. Digits above the fourth are dropped for Word, so 12345
                     // becomes 0x2345.
                     bw = (bw % 10) | ((bw / 10 % 10) << 4) | ((bw / 100 % 10) << 8) | ((bw / 1000 % 10) << 12);
                     break;
-                case Enum_IValDataType.DWord:
+                case Enum_IValDataType.DWORD:
                     // Eight-digit BCD for DWord. For example, 12345678 becomes 0x12345678; any
                     // digit above the eighth is dropped.
                     bw = (bw % 10) | ((bw / 10 % 10) << 4) | ((bw / 100 % 10) << 8) | ((bw / 1000 % 10) << 12) | ((bw / 10000 % 10) << 16) | ((bw / 100000 % 10) << 20) | ((bw / 1000000 % 10) << 24) | ((bw / 10000000 % 10) << 28);

@@ -1291,7 +1291,7 @@ namespace Draverio
                         object init = valinits.FirstOrDefault();
                         // The data type follows the CLR type of the first value. Values of any
                         // other type are skipped.
-                        if (init is bool) dat = ValDataType.Get(Enum_IValDataType.BIT);
+                        if (init is bool) dat = ValDataType.Get(Enum_IValDataType.BOOL);
                         if (init is Int16) dat = ValDataType.Get(Enum_IValDataType.SINT);
                         if (init is UInt16) dat = ValDataType.Get(Enum_IValDataType.UINT);
                         if (init is Int32) dat = ValDataType.Get(Enum_IValDataType.LINT);
@@ -1374,7 +1374,7 @@ namespace Draverio
                         if (valinits.Count() == 0) continue;
                         IValDataType dat = null;
                         object init = valinits.FirstOrDefault();
-                        if (init is bool) dat = ValDataType.Get(Enum_IValDataType.BIT);
+                        if (init is bool) dat = ValDataType.Get(Enum_IValDataType.BOOL);
                         if (init is Int16) dat = ValDataType.Get(Enum_IValDataType.SINT);
                         if (init is UInt16) dat = ValDataType.Get(Enum_IValDataType.UINT);
                         if (init is Int32) dat = ValDataType.Get(Enum_IValDataType.LINT);

@@ -87,7 +87,7 @@ namespace Draverio.Test.Diagrams
                 // Store names step by two, so the nth item gets "D" + 2n; with three items already
                 // added, the next is "D6". The type is the first integer data type, or null if
                 // there is none.
-                IValStore store = vs.GetStore("D" + (items.Count * 2).ToString(), vs.GetDataTypes().FirstOrDefault((_type) => _type.E == Enum_IValDataType.Integer));
+                IValStore store = vs.GetStore("D" + (items.Count * 2).ToString(), vs.GetDataTypes().FirstOrDefault((_type) => _type.E == Enum_IValDataType.WORD));
                 if (store != null)
                 {
                     tabitem.Create(store);

@@ -708,7 +708,7 @@ namespace Draverio.Core.Compile
                                     "((uint16_t)(_buffer[{0}]))",
                                     val.ID);
                             // 如果位值为浮数。
-                            else if (((IMonitorViewportElement)val).Store.Dat.E == Enum_IValDataType.Float)
+                            else if (((IMonitorViewportElement)val).Store.Dat.E == Enum_IValDataType.FLOAT)
                                 Write(
                                     "*((uint32_t*)(&_buffer[{0}]))",
                                     val.ID);
@@ -1171,13 +1171,13 @@ namespace Draverio.Core.Compile
             // Declarations are grouped by type in the fixed order Byte, Word, Long, Float. Word
             // and Long are signed in C, and locals of any other data type are not declared.
             foreach (var iter in locs)
-                if (iter?.Dat?.E == Enum_IValDataType.Word)
+                if (iter?.Dat?.E == Enum_IValDataType.WORD)
                     WriteLine("int16_t {0};", iter.Name);
             foreach (var iter in locs)
                 if (iter?.Dat?.E == Enum_IValDataType.Long)
                     WriteLine("int32_t {0};", iter.Name);
             foreach (var iter in locs)
-                if (iter?.Dat?.E == Enum_IValDataType.Float)
+                if (iter?.Dat?.E == Enum_IValDataType.FLOAT)
                     WriteLine("float {0};", iter.Name);
         }
         #endregion

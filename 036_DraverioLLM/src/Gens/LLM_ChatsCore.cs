@@ -787,7 +787,7 @@ namespace Draverio.LLM.Gens
                             break;
                         }
 
-                    case Enum_IValDataType.Float:
+                    case Enum_IValDataType.FLOAT:
                         {
                             _typename = "FLOAT";
                             break;

@@ -323,7 +323,7 @@ namespace Draverio.LLM.Stls
                 switch (ha.Bas?.E)
                 {
                     case Enum_IValBaseType.T:
-                        if (ladval.Type.Dat.E != Enum_IValDataType.Bool)
+                        if (ladval.Type.Dat.E != Enum_IValDataType.BOOL)
                             continue;
                         IValStore hsBoolTogether_T = es.GetStore(es.GetBase("T"), ha.Idx, ha.Vzb, ha.Vzi, ValDataType.Bool, ha.Acc, ha.Arg, ha.IsHighHalf);
                         if (hsBoolTogether_T == null)
@@ -334,7 +334,7 @@ namespace Draverio.LLM.Stls
                         args[i] = ladval.Text;
                         break;
                     case Enum_IValBaseType.C:
-                        if (ladval.Type.Dat.E != Enum_IValDataType.Bool)
+                        if (ladval.Type.Dat.E != Enum_IValDataType.BOOL)
                             continue;
                         IValStore hsBoolTogether_C = es.GetStore(es.GetBase("C"), ha.Idx, ha.Vzb, ha.Vzi, ValDataType.Bool, ha.Acc, ha.Arg, ha.IsHighHalf);
                         if (hsBoolTogether_C == null)
@@ -345,7 +345,7 @@ namespace Draverio.LLM.Stls
                         args[i] = ladval.Text;
                         break;
                     case Enum_IValBaseType.CV:
-                        if (ladval.Type.Dat.E == Enum_IValDataType.Bool)
+                        if (ladval.Type.Dat.E == Enum_IValDataType.BOOL)
                             continue;
                         // Indexes below 200 are word counters and the rest are double words, e.g.
                         // CV199 is Word and CV200 is DWord.
@@ -358,7 +358,7 @@ namespace Draverio.LLM.Stls
                         args[i] = ladval.Text;
                         break;
                     case Enum_IValBaseType.TV:
-                        if (ladval.Type.Dat.E == Enum_IValDataType.Bool)
+                        if (ladval.Type.Dat.E == Enum_IValDataType.BOOL)
                             continue;
                         IValStore hsWordTogether_TV = es.GetStore(es.GetBase("TV"), ha.Idx, ha.Vzb, ha.Vzi, ValDataType.Word, ha.Acc, ha.Arg, ha.IsHighHalf);
                         if (hsWordTogether_TV == null)

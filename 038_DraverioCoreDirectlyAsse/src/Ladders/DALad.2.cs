@@ -341,7 +341,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                         Enum_DAThumb_Condition.None);
                                     // Bool stores use their bit-band source address; every other
                                     // type uses the plain address.
-                                    uint Address = storeT.Bas.DefaultDataType.E == Enum_IValDataType.Bool? 
+                                    uint Address = storeT.Bas.DefaultDataType.E == Enum_IValDataType.BOOL? 
                                         address.GetBitBeltSourceAddress(storeT) : address.GetAddress(storeT);
 
                                     thumb.Operands.Add(r1);
@@ -646,7 +646,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                     int r1num = int.Parse(r1.SafeSub(1));
                                     string endlabel = string.Format(".Init_Status_{0}", initcount++);
                                     val0.Type = new LadValType(Enum_ILadValType.D, "FirstScan");
-                                    val0.Type.Dat = ValDataType.Get(Enum_IValDataType.Bool);
+                                    val0.Type.Dat = ValDataType.Get(Enum_IValDataType.BOOL);
                                     val0.Type.InstanceInputs.Add(new List<string>() { "M0" });
                                     val0.Type.InvalidateInstances();
                                     // The LadVal is built by hand so that BuildThumbLoad reads
@@ -654,7 +654,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                     // "S<Arg0>".
                                     val0.Text = "M8150";
                                     val1.Type = new LadValType(Enum_ILadValType.S, "InitStatus");
-                                    val1.Type.Dat = ValDataType.Get(Enum_IValDataType.Bool);
+                                    val1.Type.Dat = ValDataType.Get(Enum_IValDataType.BOOL);
                                     val1.Type.InstanceInputs.Add(new List<string>() { "S0" });
                                     val1.Type.InvalidateInstances();
                                     val1.Text = "S" + unit.Arg0;

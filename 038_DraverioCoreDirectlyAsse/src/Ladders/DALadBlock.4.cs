@@ -331,8 +331,8 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             // A float source going to a non-float target is converted with __aeabi_f2iz. An int
             // source going to a float target uses __aeabi_i2f. Both calls take their argument in
             // r0 and return in r0, so r0 is reserved when it is not the target.
-            if (val.Store.Dat.E == Enum_IValDataType.Float &&
-                dat.E != Enum_IValDataType.Float)
+            if (val.Store.Dat.E == Enum_IValDataType.FLOAT &&
+                dat.E != Enum_IValDataType.FLOAT)
             {
                 if (rid != 0)
                 {
@@ -382,8 +382,8 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                     exectx.UsingRegisterEnd(list, $"r{0}");
                 }
             }
-            else if (val.Store.Dat.E != Enum_IValDataType.Float &&
-                    dat.E == Enum_IValDataType.Float)
+            else if (val.Store.Dat.E != Enum_IValDataType.FLOAT &&
+                    dat.E == Enum_IValDataType.FLOAT)
             {
                 if (rid != 0)
                 {
@@ -436,8 +436,8 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             string s = $"s{sid}";
 
             //*** 加载一般内容给寄存器
-            if (val.Store.Dat.E == Enum_IValDataType.Float &&
-                dat.E != Enum_IValDataType.Float)
+            if (val.Store.Dat.E == Enum_IValDataType.FLOAT &&
+                dat.E != Enum_IValDataType.FLOAT)
             {
                 // Conversions, UART receive flags, pulse counts and high counts all go through a
                 // core register first and are then moved to the s register. Only the remaining
@@ -445,8 +445,8 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                 BuildThumbLoad(list, exectx, val, dat, rid);
                 BuildThumbR2S(list, exectx, rid, sid);
             }
-            else if (val.Store.Dat.E != Enum_IValDataType.Float &&
-                    dat.E == Enum_IValDataType.Float)
+            else if (val.Store.Dat.E != Enum_IValDataType.FLOAT &&
+                    dat.E == Enum_IValDataType.FLOAT)
             {
                 BuildThumbLoad(list, exectx, val, dat, rid);
                 BuildThumbR2S(list, exectx, rid, sid);

@@ -101,7 +101,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                             // A float input travels in a VFP register only when the CPU property
                             // UseVFPRegister is true and the parameter is neither memory-in nor
                             // memory-out. Every other input is taken from the call's Items list.
-                            bool isvfpinput = (hasvfpregister && valtype != null && valtype.Dat.E == Enum_IValDataType.Float && ((paraty.E & (Enum_ILadUnitCParaType.Memoryin | Enum_ILadUnitCParaType.Memoryout)) == 0));
+                            bool isvfpinput = (hasvfpregister && valtype != null && valtype.Dat.E == Enum_IValDataType.FLOAT && ((paraty.E & (Enum_ILadUnitCParaType.Memoryin | Enum_ILadUnitCParaType.Memoryout)) == 0));
 
                             string argtext = string.Empty; // 函数参数文本
 
@@ -996,8 +996,8 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                 }
                                 else
                                 {
-                                    ar = this.GetValueSymbol(0, callaction.Items[1], entry, net, Enum_IValDataType.Float);
-                                    br = this.GetValueSymbol(1, callaction.Items[2], entry, net, Enum_IValDataType.Float);
+                                    ar = this.GetValueSymbol(0, callaction.Items[1], entry, net, Enum_IValDataType.FLOAT);
+                                    br = this.GetValueSymbol(1, callaction.Items[2], entry, net, Enum_IValDataType.FLOAT);
                                     cr = this.GetAddressSymbol(2, callaction.Items[3], entry, net);
                                 }
                                 this.BuildOne(net, Enum_ILadUnitType.CMPWF, ar, br, cr);
@@ -1029,9 +1029,9 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                 }
                                 else
                                 {
-                                    ar = this.GetValueSymbol(0, callaction.Items[1], entry, net, Enum_IValDataType.Float);
-                                    br = this.GetValueSymbol(1, callaction.Items[2], entry, net, Enum_IValDataType.Float);
-                                    cr = this.GetValueSymbol(2, callaction.Items[3], entry, net, Enum_IValDataType.Float);
+                                    ar = this.GetValueSymbol(0, callaction.Items[1], entry, net, Enum_IValDataType.FLOAT);
+                                    br = this.GetValueSymbol(1, callaction.Items[2], entry, net, Enum_IValDataType.FLOAT);
+                                    cr = this.GetValueSymbol(2, callaction.Items[3], entry, net, Enum_IValDataType.FLOAT);
                                     dr = this.GetAddressSymbol(3, callaction.Items[4], entry, net);
                                 }
                                 this.BuildOne(net, Enum_ILadUnitType.ZCPF, ar, br, cr, dr);
@@ -1071,8 +1071,8 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                 }
                                 else
                                 {
-                                    ar = this.GetValueSymbol(0, callaction.Items[1], entry, net, Enum_IValDataType.Float);
-                                    br = this.GetValueSymbol(1, callaction.Items[2], entry, net, Enum_IValDataType.Float);
+                                    ar = this.GetValueSymbol(0, callaction.Items[1], entry, net, Enum_IValDataType.FLOAT);
+                                    br = this.GetValueSymbol(1, callaction.Items[2], entry, net, Enum_IValDataType.FLOAT);
                                     tempitems.Clear();
                                     tempitems.Add(callaction.Items[3]);
                                     tempitems.Add(callaction.Items[4]);
@@ -1116,9 +1116,9 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                 }
                                 else
                                 {
-                                    ar = this.GetValueSymbol(0, callaction.Items[1], entry, net, Enum_IValDataType.Float);
-                                    br = this.GetValueSymbol(1, callaction.Items[2], entry, net, Enum_IValDataType.Float);
-                                    cr = this.GetValueSymbol(2, callaction.Items[3], entry, net, Enum_IValDataType.Float);
+                                    ar = this.GetValueSymbol(0, callaction.Items[1], entry, net, Enum_IValDataType.FLOAT);
+                                    br = this.GetValueSymbol(1, callaction.Items[2], entry, net, Enum_IValDataType.FLOAT);
+                                    cr = this.GetValueSymbol(2, callaction.Items[3], entry, net, Enum_IValDataType.FLOAT);
                                     tempitems.Clear();
                                     tempitems.Add(callaction.Items[4]);
                                     tempitems.Add(callaction.Items[5]);
@@ -1335,8 +1335,8 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                             Enum_DAThumb_Condition treat = Enum_DAThumb_Condition.EQ;
                             Enum_ILadUnitType type = Enum_ILadUnitType.F_LD_EQ;
                             string
-                                ar = this.GetValueSymbol(0, action.Items[1], entry, net, Enum_IValDataType.Float),
-                                br = this.GetValueSymbol(1, action.Items[2], entry, net, Enum_IValDataType.Float);
+                                ar = this.GetValueSymbol(0, action.Items[1], entry, net, Enum_IValDataType.FLOAT),
+                                br = this.GetValueSymbol(1, action.Items[2], entry, net, Enum_IValDataType.FLOAT);
 
                             if (name.EndsWith("eq"))
                             {
@@ -1473,8 +1473,8 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                             bool lbni = this.TryGetImme(0, cpsr_value.Items[0], entry, out lbn);
                             bool lbvi = this.TryGetImme(1, cpsr_value.Items[1], entry, out lbv);
 
-                            string firstaddr = this.GetValueSymbol(0, cpsr_value.Items[0], entry, net, Enum_IValDataType.Float);
-                            string secondaddr = this.GetValueSymbol(1, cpsr_value.Items[1], entry, net, Enum_IValDataType.Float);
+                            string firstaddr = this.GetValueSymbol(0, cpsr_value.Items[0], entry, net, Enum_IValDataType.FLOAT);
+                            string secondaddr = this.GetValueSymbol(1, cpsr_value.Items[1], entry, net, Enum_IValDataType.FLOAT);
 
                             switch (condition)
                             {

@@ -40,16 +40,16 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 			IValAna ana = MC.Pro.VS.GetAna(output);
 			if (ana != null && ana.Error == null)
 			{
-				if (ana.Bas != null && ana.Bas.DefaultDataType?.E == Enum_IValDataType.Bool)
+				if (ana.Bas != null && ana.Bas.DefaultDataType?.E == Enum_IValDataType.BOOL)
 				{
 					if (ana.Acc != null && ana.Acc.E == Enum_IValAccessType.Bit)
 					{
-						datatype = Enum_IValDataType.Bool;
+						datatype = Enum_IValDataType.BOOL;
 					}
 				}
 				if (ana.Acc != null && ana.Acc.E == Enum_IValAccessType.Meta)
 				{
-					datatype = Enum_IValDataType.Bool;
+					datatype = Enum_IValDataType.BOOL;
 				}
 			}
 			#endregion
@@ -118,9 +118,9 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 					// An AND into a Bool output, or into an output that cannot hold the requested
 					// type, becomes SETB; if the output cannot hold Bool either, there is no unit
 					// to build and this throws.
-					if (datatype == Enum_IValDataType.Bool || !this.CanAsDataType(net, output, datatype))
+					if (datatype == Enum_IValDataType.BOOL || !this.CanAsDataType(net, output, datatype))
 					{
-						if (this.CanAsDataType(net, output, Enum_IValDataType.Bool)) enumunittype = Enum_ILadUnitType.SETB;
+						if (this.CanAsDataType(net, output, Enum_IValDataType.BOOL)) enumunittype = Enum_ILadUnitType.SETB;
 						else throw new Exception(string.Format("{0}不能作为AND指令（类型{1}）的输出使用。", output, datatype));
 					}
 					else if (datatype == Enum_IValDataType.Int) enumunittype = Enum_ILadUnitType.ANDL;
@@ -162,7 +162,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 					// falls through to an ordinary right shift.
 					if (value.Items[0].EnumOper == Enum_DAThumb.CLZ)
 					{
-						arg0 = this.GetValueSymbol(0, value.Items[0].Items[0], entry, net, Enum_IValDataType.Bool);
+						arg0 = this.GetValueSymbol(0, value.Items[0].Items[0], entry, net, Enum_IValDataType.BOOL);
 						if (output.Equals(arg0))
 						{
 							enumunittype = Enum_ILadUnitType.CLZ;
@@ -193,7 +193,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 			}
 			// Only reached when the operator gave no unit. A Bool store of the integer 0 becomes
 			// RST, of 1 becomes SET, and of anything else becomes SETB.
-			if (enumunittype == Enum_ILadUnitType.__null && datatype == Enum_IValDataType.Bool)
+			if (enumunittype == Enum_ILadUnitType.__null && datatype == Enum_IValDataType.BOOL)
 			{
 				#region
 				if (value.E == Enum_DADAmulateValue.Integer && value.Binary == 0)
@@ -287,7 +287,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 							!this.CanAsDataType(net, arg1, Enum_IValDataType.Double) ||
 							!this.CanAsDataType(net, output, Enum_IValDataType.Double))
 						{
-							if (!this.CanAsDataType(net, output, Enum_IValDataType.Bool)) break;
+							if (!this.CanAsDataType(net, output, Enum_IValDataType.BOOL)) break;
 							this.BuildOne(net, Enum_ILadUnitType.SETB, output);
 							break;
 						}
@@ -298,7 +298,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 							!this.CanAsDataType(net, arg1, Enum_IValDataType.Int) ||
 							!this.CanAsDataType(net, output, Enum_IValDataType.Int))
 						{
-							if (!this.CanAsDataType(net, output, Enum_IValDataType.Bool)) break;
+							if (!this.CanAsDataType(net, output, Enum_IValDataType.BOOL)) break;
 							this.BuildOne(net, Enum_ILadUnitType.SETB, output);
 							break;
 						}

@@ -126,13 +126,13 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                         // Float, and any other data type accepts everything except Bool.
                         case Enum_IValBaseType.Float:
                         case Enum_IValBaseType.Double:
-                            if (ana.Dat?.E == Enum_IValDataType.Float)
+                            if (ana.Dat?.E == Enum_IValDataType.FLOAT)
                             {
-                                return dat == Enum_IValDataType.Float;
+                                return dat == Enum_IValDataType.FLOAT;
                             }
                             else
                             {
-                                return dat != Enum_IValDataType.Bool;
+                                return dat != Enum_IValDataType.BOOL;
                             }
                     }
 
@@ -140,10 +140,10 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                     // need an exact match.
                     switch (ana.Dat?.E)
                     {
-                        case Enum_IValDataType.Bool:
-                            return dat == Enum_IValDataType.Bool;
+                        case Enum_IValDataType.BOOL:
+                            return dat == Enum_IValDataType.BOOL;
                         case Enum_IValDataType.Short:
-                            return dat != Enum_IValDataType.Bool;
+                            return dat != Enum_IValDataType.BOOL;
                     }
 
                     return dat == ana.Dat?.E;
@@ -170,7 +170,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                 switch (GetAddressSymbol(vi, value.Items[0], entry, net))
                 {
                     case "_get_wbit":
-                        return Enum_IValDataType.Bool;
+                        return Enum_IValDataType.BOOL;
 
                     case "_get_bword":
                         return Enum_IValDataType.Short;
@@ -182,7 +182,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 
             if (value.Size == 1)
             {
-                return Enum_IValDataType.Bool;
+                return Enum_IValDataType.BOOL;
             }
             else if (value.Size == 2)
             {
@@ -452,7 +452,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                         var device = App.MC.Pro.Device;
                         // Realized Bool arguments take 4 bytes per element except on the RT1061
                         // device, where the data type's own size is used.
-                        if (larg.ArgDat.Dat.E == Enum_IValDataType.Bool && !device.IsRT1061)
+                        if (larg.ArgDat.Dat.E == Enum_IValDataType.BOOL && !device.IsRT1061)
                         {
                             bspan = 4;
                         }
@@ -551,7 +551,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                             }
                         }
 
-                    case Enum_IValDataType.Float:
+                    case Enum_IValDataType.FLOAT:
                         {
                             return $"K{*(float*)&value2}";
                         }
@@ -574,7 +574,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             {
                 return GetAddressSymbol(vi, value.Items[0], entry, net);
             }
-            else if (dat == Enum_IValDataType.Bool &&
+            else if (dat == Enum_IValDataType.BOOL &&
                      value.E == Enum_DADAmulateValue.Operation &&
                      value.EnumOper == Enum_DAThumb.AND &&
                      value.Items.Count == 2 &&

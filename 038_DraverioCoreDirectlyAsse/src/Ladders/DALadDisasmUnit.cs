@@ -118,7 +118,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                 case Enum_IValDataType.WORD:
                 case Enum_IValDataType.REAL:
                 case Enum_IValDataType.BIT16: return (unitlabel & 0b_0000_0011) == 2;
-                case Enum_IValDataType.DINT: return (unitlabel & 0b_0000_0011) == 3;
+                case Enum_IValDataType.DWORD: return (unitlabel & 0b_0000_0011) == 3;
                 default: return false;
             }
         }

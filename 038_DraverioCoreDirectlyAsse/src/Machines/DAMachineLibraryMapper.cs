@@ -165,7 +165,7 @@ namespace Draverio.Core.DirectlyAsse.Machines
                     // is multiplied by 32 (or is 4 for a bit type).
                     if (device.CanBitBelt() && val >= 570425344)
                     {
-                        if (range.Bas.DefaultDataType.E == Common.Programs.Values.Enum_IValDataType.BIT)
+                        if (range.Bas.DefaultDataType.E == Common.Programs.Values.Enum_IValDataType.BOOL)
                             k = 4;
                         else
                             k *= 32;

@@ -952,7 +952,7 @@ namespace Draverio.Core.DirectlyAsse.STs
                                         step = val.Store.Arg * 4;
                                     }
                                     else
-                                    if ((val.Store.Bas.E != Enum_IValBaseType.Z || val.Store.Idx < 200) && val.Store.Bas.DefaultDataType.E != Enum_IValDataType.BIT)
+                                    if ((val.Store.Bas.E != Enum_IValBaseType.Z || val.Store.Idx < 200) && val.Store.Bas.DefaultDataType.E != Enum_IValDataType.BOOL)
                                     {
                                         step = val.Store.Dat.SizeOf;
                                     }
@@ -999,7 +999,7 @@ namespace Draverio.Core.DirectlyAsse.STs
                                 Enum_DAThumb_Size size = Enum_DAThumb_Size.Default;
                                 switch (val.Store.Dat.E)
                                 {
-                                    case Enum_IValDataType.BIT: 
+                                    case Enum_IValDataType.BOOL: 
                                         if(Common.App.MC.Pro.Device.IsRT1061)
                                         {
                                             size = Enum_DAThumb_Size.B;
@@ -1526,7 +1526,7 @@ namespace Draverio.Core.DirectlyAsse.STs
                                     step = val.Store.Arg * 4;
                                 }
                                 else
-                                if ((val.Store.Bas.E != Enum_IValBaseType.Z || val.Store.Idx < 200) && val.Store.Bas.DefaultDataType.E != Enum_IValDataType.BIT)
+                                if ((val.Store.Bas.E != Enum_IValBaseType.Z || val.Store.Idx < 200) && val.Store.Bas.DefaultDataType.E != Enum_IValDataType.BOOL)
                                 {
                                     step = val.Store.Dat.SizeOf;
                                 }
@@ -1583,7 +1583,7 @@ namespace Draverio.Core.DirectlyAsse.STs
                             // WORD and ENUM, and byte for BIT on RT1061 devices only.
                             switch (val.Store?.Dat?.E)
                             {
-                                case Enum_IValDataType.BIT:
+                                case Enum_IValDataType.BOOL:
                                     if (!device.IsRT1061)
                                         break;
                                     size = Enum_DAThumb_Size.B;

@@ -345,7 +345,7 @@ namespace Draverio.Core.DirectlyAsse.Values
 					{
 						case Enum_IValDataType.BOOL: if (device != null && device.IsRT1061) { loadSize = Enum_DAThumb_Size.B; } break;
 						case Enum_IValDataType.INT16: loadSize = Enum_DAThumb_Size.SH; break;
-						case Enum_IValDataType.UINT16: case Enum_IValDataType.DINT: case Enum_IValDataType.UDINT: loadSize = Enum_DAThumb_Size.H; break;
+						case Enum_IValDataType.UINT16: case Enum_IValDataType.DWORD: case Enum_IValDataType.UDINT: loadSize = Enum_DAThumb_Size.H; break;
 					}
 
 					// An address known only at run time needs a memory-protect check; a fixed
@@ -529,7 +529,7 @@ namespace Draverio.Core.DirectlyAsse.Values
 				{
 					case Enum_IValDataType.BOOL: loadSize = Enum_DAThumb_Size.B; break;
 					case Enum_IValDataType.INT16: loadSize = Enum_DAThumb_Size.SH; break;
-					case Enum_IValDataType.UINT16: case Enum_IValDataType.DINT: case Enum_IValDataType.UDINT: loadSize = Enum_DAThumb_Size.H; break;
+					case Enum_IValDataType.UINT16: case Enum_IValDataType.DWORD: case Enum_IValDataType.UDINT: loadSize = Enum_DAThumb_Size.H; break;
 				}
 
 				if (val.Store.IsVz || (val.Store.IsArrayIndex && val.Store.Vzb.E != Enum_IValBaseType.RB_UINT32))
@@ -595,7 +595,7 @@ namespace Draverio.Core.DirectlyAsse.Values
 					switch (store.Dat.E)
 					{
 						case Enum_IValDataType.BOOL: if (device.IsRT1061) { loadSize = Enum_DAThumb_Size.B; } break;
-						case Enum_IValDataType.INT16: case Enum_IValDataType.UINT16: case Enum_IValDataType.DINT: case Enum_IValDataType.UDINT: loadSize = Enum_DAThumb_Size.H; break;
+						case Enum_IValDataType.INT16: case Enum_IValDataType.UINT16: case Enum_IValDataType.DWORD: case Enum_IValDataType.UDINT: loadSize = Enum_DAThumb_Size.H; break;
 					}
 
 					// A RAM store on a device with a CAN module also takes the checked path, even

@@ -49,7 +49,7 @@ namespace Draverio.Core.Programs.Ladders.LadExs.TECAMs.Datas
             {
                 // Both blocks are read as signed ints starting at the block base, which is why
                 // StoreOffset is 0.
-                var sint = VS.GetDataTypes().FirstOrDefault(_dat => _dat.E == Enum_IValDataType.SignInt);
+                var sint = VS.GetDataTypes().FirstOrDefault(_dat => _dat.E == Enum_IValDataType.WORD);
                 switch (this.e)
                 {
                     case Enum_TECAMDataSetRead.Para:

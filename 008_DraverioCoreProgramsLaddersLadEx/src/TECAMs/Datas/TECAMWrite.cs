@@ -127,7 +127,7 @@ namespace Draverio.Core.Programs.Ladders.LadExs.TECAMs.Datas
                         // D0 and D48 share the same base store, and StoreOffset tells them apart.
                         return VS.GetStore("D" + parent.DataParamsAddr.ToString(), et);
                     case Enum_TECAMWrite.M4:
-                        et = VS.GetDataTypes().FirstOrDefault<IValDataType>(_dat => _dat.E == Enum_IValDataType.BIT);
+                        et = VS.GetDataTypes().FirstOrDefault<IValDataType>(_dat => _dat.E == Enum_IValDataType.BOOL);
                         return VS.GetStore("M" + parent.StatusBitAddr.ToString(), et);
                 }
 

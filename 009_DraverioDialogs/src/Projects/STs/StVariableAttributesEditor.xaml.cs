@@ -63,7 +63,7 @@ namespace Draverio.Dialogs.Projects.STs
 					ValDataType.Get( Enum_IValDataType.UShort ),
 					ValDataType.Get( Enum_IValDataType.Int ),
 					ValDataType.Get( Enum_IValDataType.UInt ),
-					ValDataType.Get( Enum_IValDataType.Float ),
+					ValDataType.Get( Enum_IValDataType.FLOAT ),
 				};
 				this.CB_DataTypes.ItemsSource = datatypes;
 				// Setting DataType here makes OnDataTypeChanged rebuild AddressEntry and set
@@ -215,7 +215,7 @@ namespace Draverio.Dialogs.Projects.STs
 				case Enum_IValDataType.UInt:
 					StDataType = "UDINT";
 					break;
-				case Enum_IValDataType.Float:
+				case Enum_IValDataType.FLOAT:
 					StDataType = "REAL";
 					break;
 			}
@@ -262,7 +262,7 @@ namespace Draverio.Dialogs.Projects.STs
 					DataType = ValDataType.Get( Enum_IValDataType.UInt );
 					break;
 				case "REAL":
-					DataType = ValDataType.Get( Enum_IValDataType.Float );
+					DataType = ValDataType.Get( Enum_IValDataType.FLOAT );
 					break;
 			}
 

@@ -324,15 +324,15 @@ namespace Draverio.Core.Programs.Ladders
 				case Enum_IValDataType.Bit:
 					vtname = "uint8_t";
 					break;
-				case Enum_IValDataType.Word:
+				case Enum_IValDataType.WORD:
 				case Enum_IValDataType.Byte:
 					vtname = "int16_t";
 					break;
-				case Enum_IValDataType.DWord:
+				case Enum_IValDataType.DWORD:
 				case Enum_IValDataType.Long:
 					vtname = "int32_t";
 					break;
-				case Enum_IValDataType.Float:
+				case Enum_IValDataType.FLOAT:
 					vtname = "float";
 					break;
 			}
@@ -539,7 +539,7 @@ namespace Draverio.Core.Programs.Ladders
 					switch (dat?.E)
 					{
 						case Enum_IValDataType.Bit:
-						case Enum_IValDataType.Word:
+						case Enum_IValDataType.WORD:
 						case Enum_IValDataType.Byte:
 						case Enum_IValDataType.WordBcd:
 						case Enum_IValDataType.WordHex:
@@ -550,7 +550,7 @@ namespace Draverio.Core.Programs.Ladders
 					switch (dat?.E)
 					{
 						case Enum_IValDataType.Bit:
-						case Enum_IValDataType.DWord:
+						case Enum_IValDataType.DWORD:
 						case Enum_IValDataType.Long:
 						case Enum_IValDataType.DWordBcd:
 						case Enum_IValDataType.DWordHex:
@@ -674,7 +674,7 @@ namespace Draverio.Core.Programs.Ladders
 			int indexunit = 1;
 			if (store.Dat.SizeOf > 2)
 			{
-				if (lv.Store.Bas.DefaultDataType.E != Enum_IValDataType.DWord)
+				if (lv.Store.Bas.DefaultDataType.E != Enum_IValDataType.DWORD)
 				{
 					if (lv.Store.Bas.E != Enum_IValBaseType.CVW || lv.Store.Idx < 200)
 					{
@@ -764,15 +764,15 @@ namespace Draverio.Core.Programs.Ladders
 				case "INT":
 				case "UINT":
 				case "WORD":
-					argdat = ArgDatList_Arg.FirstOrDefault(_dat => _dat.Dat.E == Enum_IValDataType.Word && _dat.IsArray == st_array);
+					argdat = ArgDatList_Arg.FirstOrDefault(_dat => _dat.Dat.E == Enum_IValDataType.WORD && _dat.IsArray == st_array);
 					break;
 				case "DINT":
 				case "UDINT":
 				case "DWORD":
-					argdat = ArgDatList_Arg.FirstOrDefault(_dat => _dat.Dat.E == Enum_IValDataType.DWord && _dat.IsArray == st_array);
+					argdat = ArgDatList_Arg.FirstOrDefault(_dat => _dat.Dat.E == Enum_IValDataType.DWORD && _dat.IsArray == st_array);
 					break;
 				case "REAL":
-					argdat = ArgDatList_Arg.FirstOrDefault(_dat => _dat.Dat.E == Enum_IValDataType.Float && _dat.IsArray == st_array);
+					argdat = ArgDatList_Arg.FirstOrDefault(_dat => _dat.Dat.E == Enum_IValDataType.FLOAT && _dat.IsArray == st_array);
 					break;
 			}
 			// Both unsupported scopes and unsupported types throw before any property is changed,

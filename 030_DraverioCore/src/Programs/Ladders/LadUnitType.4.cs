@@ -69,16 +69,16 @@ namespace Draverio.Core.Programs.Ladders
 				// Data types not listed here get no instance inputs.
 				switch (arg.DataType?.E)
 				{
-					case Enum_IValDataType.Bool:
+					case Enum_IValDataType.BOOL:
 						if (arg.IsPtr) maintype.InstanceInputs.Add(LadValType.Bools_CALLM);
 						else maintype.InstanceInputs.Add(LadValType.Bools_LD);
 						break;
-					case Enum_IValDataType.Word:
+					case Enum_IValDataType.WORD:
 					case Enum_IValDataType.UWord:
 						if (arg.IsPtr) maintype.InstanceInputs.Add(LadValType.Words_CALLM);
 						else maintype.InstanceInputs.Add(LadValType.Words_In);
 						break;
-					case Enum_IValDataType.DWord:
+					case Enum_IValDataType.DWORD:
 					case Enum_IValDataType.UDWord:
 						if (arg.IsPtr) maintype.InstanceInputs.Add(LadValType.DWords_D);
 						else maintype.InstanceInputs.Add(LadValType.DWords_In);
@@ -150,16 +150,16 @@ namespace Draverio.Core.Programs.Ladders
 				maintype.Dat = (ValDataType)arg.DataType;
 				switch (arg.DataType?.E)
 				{
-					case Enum_IValDataType.Bool:
+					case Enum_IValDataType.BOOL:
 						if (arg.IsPtr) maintype.InstanceInputs.Add(LadValType.Bools_CALLM);
 						else maintype.InstanceInputs.Add(LadValType.Bools_LD);
 						break;
-					case Enum_IValDataType.Word:
+					case Enum_IValDataType.WORD:
 					case Enum_IValDataType.UWord:
 						if (arg.IsPtr) maintype.InstanceInputs.Add(LadValType.Words_CALLM);
 						else maintype.InstanceInputs.Add(LadValType.Words_In);
 						break;
-					case Enum_IValDataType.DWord:
+					case Enum_IValDataType.DWORD:
 					case Enum_IValDataType.UDWord:
 						if (arg.IsPtr) maintype.InstanceInputs.Add(LadValType.DWords_D);
 						else maintype.InstanceInputs.Add(LadValType.DWords_In);

@@ -49,7 +49,7 @@ namespace Draverio.Core.Programs.Ladders {
                     // direction, while double words, pointers and floats share one array set for
                     // both. Data types not listed add nothing.
                     switch (Dat.E) {
-                        case Draverio.Common.Programs.Values.Enum_IValDataType.Boolean:
+                        case Draverio.Common.Programs.Values.Enum_IValDataType.BOOL:
                             InstanceInputs.Add(arg.IsRealize ? (E == Draverio.Common.Programs.Ladders.Enum_ILadValType.Normal ? LadValType.Bools_In_Array : LadValType.Bools_Out_Array) : (E == Draverio.Common.Programs.Ladders.Enum_ILadValType.Normal ? LadValType.Bools : LadValType.Bools_Out));
                             break;
                         case Draverio.Common.Programs.Values.Enum_IValDataType.SingleWord:
@@ -181,7 +181,7 @@ namespace Draverio.Core.Programs.Ladders {
             // The input set depends only on data type and direction. Data types not listed add no
             // inputs.
             switch (Dat.E) {
-                case Draverio.Common.Programs.Values.Enum_IValDataType.Boolean:
+                case Draverio.Common.Programs.Values.Enum_IValDataType.BOOL:
                     InstanceInputs.Add(E == Draverio.Common.Programs.Ladders.Enum_ILadValType.Normal ? LadValType.Bools : LadValType.Bools_Out);
                     break;
                 case Draverio.Common.Programs.Values.Enum_IValDataType.SingleWord:

@@ -241,7 +241,7 @@ namespace Draverio.Core.Programs.Modbuses
       if (v00 == null || v01 == null || delta1 == null) return;
       IValStore _delta = App.VS.GetStore(((IMonitorViewportElement)v00).Store, delta1);
       if (_delta == null) return;
-      if (_delta.IsConst && _delta.Dat.E == Enum_IValDataType.Float)
+      if (_delta.IsConst && _delta.Dat.E == Enum_IValDataType.FLOAT)
       {
         v01.Text = _delta.GetFloat().ToString();
         return;
@@ -312,7 +312,7 @@ namespace Draverio.Core.Programs.Modbuses
       if (v00 == null && delta1 == null) return string.Empty;
       IValStore _delta = App.VS.GetStore(((IMonitorViewportElement)v00).Store, delta1, multiply);
       if (_delta == null) return string.Empty;
-      if (_delta.IsConst && _delta.Dat.E == Enum_IValDataType.Float)
+      if (_delta.IsConst && _delta.Dat.E == Enum_IValDataType.FLOAT)
       {
         return _delta.GetFloat().ToString();
       }

@@ -46,9 +46,9 @@ namespace Draverio.Core.Programs.Planes
             ValType_Lim_mm = PlaneSystem.CreateValType(Draverio.Common.Programs.Values.Enum_IValDataType.Single, "D0", "K0");
             ValType_Clm_mm = PlaneSystem.CreateValType(Draverio.Common.Programs.Values.Enum_IValDataType.Single, "D0", "K0");
             ValType_Itv_mm = PlaneSystem.CreateValType(Draverio.Common.Programs.Values.Enum_IValDataType.Single, "D0", "K0");
-            ValType_Lim_pls = PlaneSystem.CreateValType(Draverio.Common.Programs.Values.Enum_IValDataType.Int16, "D0", "K0");
-            ValType_Clm_pls = PlaneSystem.CreateValType(Draverio.Common.Programs.Values.Enum_IValDataType.Int16, "D0", "K0");
-            ValType_Itv_pls = PlaneSystem.CreateValType(Draverio.Common.Programs.Values.Enum_IValDataType.Int16, "D0", "K0");
+            ValType_Lim_pls = PlaneSystem.CreateValType(Draverio.Common.Programs.Values.Enum_IValDataType.WORD, "D0", "K0");
+            ValType_Clm_pls = PlaneSystem.CreateValType(Draverio.Common.Programs.Values.Enum_IValDataType.WORD, "D0", "K0");
+            ValType_Itv_pls = PlaneSystem.CreateValType(Draverio.Common.Programs.Values.Enum_IValDataType.WORD, "D0", "K0");
         }
 
         private PlaneSystem parent;
@@ -90,15 +90,15 @@ namespace Draverio.Core.Programs.Planes
             }
             if (ValType_Lim_pls == null)
             {
-                ValType_Lim_pls = PlaneSystem.CreateValType(Draverio.Common.Programs.Values.Enum_IValDataType.Int16, "D0", "K0");
+                ValType_Lim_pls = PlaneSystem.CreateValType(Draverio.Common.Programs.Values.Enum_IValDataType.WORD, "D0", "K0");
             }
             if (ValType_Clm_pls == null)
             {
-                ValType_Clm_pls = PlaneSystem.CreateValType(Draverio.Common.Programs.Values.Enum_IValDataType.Int16, "D0", "K0");
+                ValType_Clm_pls = PlaneSystem.CreateValType(Draverio.Common.Programs.Values.Enum_IValDataType.WORD, "D0", "K0");
             }
             if (ValType_Itv_pls == null)
             {
-                ValType_Itv_pls = PlaneSystem.CreateValType(Draverio.Common.Programs.Values.Enum_IValDataType.Int16, "D0", "K0");
+                ValType_Itv_pls = PlaneSystem.CreateValType(Draverio.Common.Programs.Values.Enum_IValDataType.WORD, "D0", "K0");
             }
 
             parent = _parent;

@@ -41,7 +41,7 @@ namespace Draverio.Core.Programs.PlsBlocks
             // K reads its payload as a float only when the operand's data type is Float, and as an
             // integer otherwise. KF always reads an integer.
             if (egt == Enum_IValBaseType.K)
-                if (val.Type?.Dat?.E == Enum_IValDataType.Float)
+                if (val.Type?.Dat?.E == Enum_IValDataType.FLOAT)
                 {
                     var fv = br.ReadSingle();
                     val.Text = string.Format("K{0}", fv);

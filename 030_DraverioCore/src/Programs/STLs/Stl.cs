@@ -1025,7 +1025,7 @@ namespace Draverio.Core.Programs.STLs
                         foreach (var item in exw.GetWrites())
                         {
                             var dtype = item.Store.Bas.DefaultDataType;
-                            if (dtype?.E == Enum_IValDataType.BIT)
+                            if (dtype?.E == Enum_IValDataType.BOOL)
                             {
                                 for (int j = 0; j < item.Data.Length; j++)
                                 {

@@ -350,7 +350,7 @@ namespace Draverio.Core.Programs.STs
 		protected string _ToCRead(IValDataType _newdat, ILadUnitCPara _newcpara, bool _issimu)
 		{
 			var cpara = _newcpara.E;
-			if(MC.Pro.Device.IsHPM && _newdat != null && _newdat.E == Enum_IValDataType.Float) {
+			if(MC.Pro.Device.IsHPM && _newdat != null && _newdat.E == Enum_IValDataType.FLOAT) {
 				if((_newcpara.E & Enum_ILadUnitCPara.Pointer) == 0 || IsConst == false) {
 					if(Expr is IStName) {
 						cpara &= ~Enum_ILadUnitCPara.Buffer;
@@ -434,7 +434,7 @@ namespace Draverio.Core.Programs.STs
 				if(!_issimu && MC?.Pro?.Device?.IsRT1061 != true) return "uint32_t";
 				return "uint8_t";
 
-			case Enum_IValDataType.Int16:
+			case Enum_IValDataType.WORD:
 				return "int16_t";
 			case Enum_IValDataType.Int32:
 				return "int32_t";
@@ -444,7 +444,7 @@ namespace Draverio.Core.Programs.STs
 			case Enum_IValDataType.Uint32:
 				return " uint32_t";
 
-			case Enum_IValDataType.Float:
+			case Enum_IValDataType.FLOAT:
 				return "float";
 			}
 			return "uint16_t";
@@ -506,7 +506,7 @@ namespace Draverio.Core.Programs.STs
 			if(xpara == null) xpara = parent?.Type?.CTypeFinal[ID];
 			if(xpara != null) xpara = Redist(xpara);
 
-			if(MC.Pro.Device.IsHPM && xpara != null && (xpara.E & Enum_ILadUnitCPara.Pointer) != 0 && xdat != null && xdat.E == Enum_IValDataType.Float) {
+			if(MC.Pro.Device.IsHPM && xpara != null && (xpara.E & Enum_ILadUnitCPara.Pointer) != 0 && xdat != null && xdat.E == Enum_IValDataType.FLOAT) {
 				if(!(Expr is IStName)) {
 					return string.Format("_buffer[{0}] = {1};", ID, _ToCRead_St2CCode(false));
 				}
@@ -691,7 +691,7 @@ namespace Draverio.Core.Programs.STs
 			if(v1 == null) return;
 			if(v1.Store == null) return;
 			if(v1.IsConst) {
-				if(v1.Store.Dat?.E == Enum_IValDataType.Float) {
+				if(v1.Store.Dat?.E == Enum_IValDataType.FLOAT) {
 					float i = 1;
 					if(v0 != null && v0.IsConst) {
 						i = v1.GetFloat() - v0.GetFloat();

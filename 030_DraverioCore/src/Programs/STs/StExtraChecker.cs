@@ -653,7 +653,7 @@ namespace Draverio.Core.Programs.STs
                 case Enum_IValDataType.UINT:
                     datatypetext = @"UINT";
                     break;
-                case Enum_IValDataType.DINT:
+                case Enum_IValDataType.DWORD:
                     datatypetext = @"DINT";
                     break;
                 case Enum_IValDataType.UDINT:
@@ -946,7 +946,7 @@ namespace Draverio.Core.Programs.STs
                             return false;
                         }
                         break;
-                    case Enum_IValDataType.DINT:
+                    case Enum_IValDataType.DWORD:
                     case Enum_IValDataType.UDINT:
                     case Enum_IValDataType.TIME:
                     case Enum_IValDataType.DATE_AND_TIME:

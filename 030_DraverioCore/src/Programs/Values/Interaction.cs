@@ -132,7 +132,7 @@ namespace Draverio.Core.Programs.Values
                     // enum's numeric order ranking the levels.
                     switch (ladval.Store.Dat?.E)
                     {
-                    case Enum_IValDataType.BIT: after = Enum_InteractionOccupied.READ; break;
+                    case Enum_IValDataType.BOOL: after = Enum_InteractionOccupied.READ; break;
                     case Enum_IValDataType.WORD:
                     case Enum_IValDataType.BCD:
                     case Enum_IValDataType.DWORD:

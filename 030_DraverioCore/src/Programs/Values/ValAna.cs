@@ -285,7 +285,7 @@ namespace Draverio.Core.Programs.Values
 			case "K":
 				// Bit group such as K4M100: s1 is the group count stored in arg, s2 must name a
 				// base whose default type is Bool, and s3 is its index.
-				if (bas2 != null && bas2.DefaultDataType?.E == Enum_IValDataType.Bool &&
+				if (bas2 != null && bas2.DefaultDataType?.E == Enum_IValDataType.BOOL &&
 					int.TryParse(s1, out n1) && int.TryParse(s3, out n3))
 				{
 					if (!this._AnalyzeIdx(bas2, s3))
@@ -362,7 +362,7 @@ namespace Draverio.Core.Programs.Values
 					return;
 				}
 				// ◎：Bit材料確保
-				if (bas0.DefaultDataType?.E == Enum_IValDataType.Word &&
+				if (bas0.DefaultDataType?.E == Enum_IValDataType.WORD &&
 					!string.IsNullOrEmpty(s1) && int.TryParse(s1, out n1) &&
 					!string.IsNullOrEmpty(s2) && s2.StartsWith(".") &&
 					string.IsNullOrWhiteSpace(s4) && string.IsNullOrWhiteSpace(s5))
@@ -446,7 +446,7 @@ namespace Draverio.Core.Programs.Values
 			error = null;
 			switch (vs.Dat.E)
 			{
-			case Enum_IValDataType.Bool:
+			case Enum_IValDataType.BOOL:
 				if (b1 && valI == 1) return 1;
 				if (b1 && valI == 0) return 0;
 				if (b1)
@@ -477,7 +477,7 @@ namespace Draverio.Core.Programs.Values
 				else return (int)valI;
 				break;
 
-			case Enum_IValDataType.Word:
+			case Enum_IValDataType.WORD:
 			case Enum_IValDataType.Int:
 				if (!b1)
 				{
@@ -489,10 +489,10 @@ namespace Draverio.Core.Programs.Values
 					error = new ValError(Enum_IValError.定数値の値域範囲外,
 						talker?.GetMessage(Enum_IValError.定数値の値域範囲外, this, text, vs));
 				}
-				else return vs.Dat.E == Enum_IValDataType.Word ? (int)(short)valI : (int)(ushort)valI;
+				else return vs.Dat.E == Enum_IValDataType.WORD ? (int)(short)valI : (int)(ushort)valI;
 				break;
 
-			case Enum_IValDataType.DWord:
+			case Enum_IValDataType.DWORD:
 			case Enum_IValDataType.UDWord:
 				if (!b1)
 				{
@@ -507,7 +507,7 @@ namespace Draverio.Core.Programs.Values
 				else return vs.Dat.E == Enum_IValDataType.UDWord ? (object)(uint)valI : (int)valI;
 				break;
 
-			case Enum_IValDataType.Float:
+			case Enum_IValDataType.FLOAT:
 				if (!b0)
 				{
 					error = new ValError(Enum_IValError.GenericPrimaryError,

@@ -14,16 +14,16 @@ namespace Draverio.Core.Programs.Values
         /// values must run contiguously from 0.
         /// </summary>
         public static List<ValDataType> List = Enum.GetValues(typeof(Enum_IValDataType)).Cast<Enum_IValDataType>().Select((e) => new ValDataType(e)).ToList();
-        public static ValDataType Bool => List[(int)Enum_IValDataType.Bool];
+        public static ValDataType Bool => List[(int)Enum_IValDataType.BOOL];
         public static ValDataType Byte => List[(int)Enum_IValDataType.Byte];
-        public static ValDataType Word => List[(int)Enum_IValDataType.Word];
-        public static ValDataType DWord => List[(int)Enum_IValDataType.DWord];
+        public static ValDataType Word => List[(int)Enum_IValDataType.WORD];
+        public static ValDataType DWord => List[(int)Enum_IValDataType.DWORD];
         public static ValDataType UWord => List[(int)Enum_IValDataType.UWord];
         public static ValDataType UDWord => List[(int)Enum_IValDataType.UDWord];
         public static ValDataType Hex => List[(int)Enum_IValDataType.Hex];
         public static ValDataType DHex => List[(int)Enum_IValDataType.DHex];
-        public static ValDataType Float => List[(int)Enum_IValDataType.Float];
-        public static ValDataType String => List[(int)Enum_IValDataType.String];
+        public static ValDataType Float => List[(int)Enum_IValDataType.FLOAT];
+        public static ValDataType String => List[(int)Enum_IValDataType.STRING];
         public static ValDataType BCD => List[(int)Enum_IValDataType.BCD];
         public static ValDataType DBCD => List[(int)Enum_IValDataType.DBCD];
 
@@ -78,16 +78,16 @@ namespace Draverio.Core.Programs.Values
         {
             switch (e)
             {
-                case Enum_IValDataType.Bool: return typeof(bool);
-                case Enum_IValDataType.Word: return typeof(short);
+                case Enum_IValDataType.BOOL: return typeof(bool);
+                case Enum_IValDataType.WORD: return typeof(short);
                 case Enum_IValDataType.UWord:
                 case Enum_IValDataType.Hex:
                 case Enum_IValDataType.BCD: return typeof(ushort);
-                case Enum_IValDataType.DWord:
+                case Enum_IValDataType.DWORD:
                 case Enum_IValDataType.DHex: return typeof(int);
                 case Enum_IValDataType.UDWord:
                 case Enum_IValDataType.DBCD: return typeof(uint);
-                case Enum_IValDataType.Float: return typeof(float);
+                case Enum_IValDataType.FLOAT: return typeof(float);
 
                 default: return typeof(int);
             }
@@ -106,9 +106,9 @@ namespace Draverio.Core.Programs.Values
         public int GetOccupiedCount(IValBaseType bas, int offset)
         {
             if (bas == null) return 0;
-            if (bas.DefaultDataType.E == Enum_IValDataType.Bool)
+            if (bas.DefaultDataType.E == Enum_IValDataType.BOOL)
             {
-                if (E == Enum_IValDataType.Bool) return 1;
+                if (E == Enum_IValDataType.BOOL) return 1;
                 else return SizeOf * 8;
             }
             if (bas.E == Enum_IValBaseType.CV && offset >= 200) return 1;
@@ -125,14 +125,14 @@ namespace Draverio.Core.Programs.Values
             {
                 switch (e)
                 {
-                    case Enum_IValDataType.Bool: return 1;
-                    case Enum_IValDataType.Word:
+                    case Enum_IValDataType.BOOL: return 1;
+                    case Enum_IValDataType.WORD:
                     case Enum_IValDataType.UWord:
                     case Enum_IValDataType.Hex:
                     case Enum_IValDataType.BCD: return 2;
-                    case Enum_IValDataType.DWord:
+                    case Enum_IValDataType.DWORD:
                     case Enum_IValDataType.UDWord:
-                    case Enum_IValDataType.Float:
+                    case Enum_IValDataType.FLOAT:
                     case Enum_IValDataType.DHex:
                     case Enum_IValDataType.DBCD: return 4;
                     default: return 1;

@@ -39,12 +39,12 @@ namespace Draverio.Core.Programs.Values
                     case Enum_IValError.BadDataType:
                         if (val.Dat?.E is Enum_IValDataType dat1) switch (dat1)
                             {
-                                case Enum_IValDataType.Boolean: return string.Format(Properties.Resources.Format_ArgumentBOOL_0Arg_1Dat, info.ShowName, dat?.E);
-                                case Enum_IValDataType.Word:
+                                case Enum_IValDataType.BOOL: return string.Format(Properties.Resources.Format_ArgumentBOOL_0Arg_1Dat, info.ShowName, dat?.E);
+                                case Enum_IValDataType.WORD:
                                 case Enum_IValDataType.WordU: return string.Format(Properties.Resources.Format_ArgumentWORD_0Arg_1Dat, info.ShowName, dat?.E);
-                                case Enum_IValDataType.DWord:
+                                case Enum_IValDataType.DWORD:
                                 case Enum_IValDataType.DWordU: return string.Format(Properties.Resources.Format_ArgumentDWORD_0Arg_1Dat, info.ShowName, dat?.E);
-                                case Enum_IValDataType.Float: return string.Format(Properties.Resources.Format_ArgumentFLOAT_0Arg_1Dat, info.ShowName, dat?.E);
+                                case Enum_IValDataType.FLOAT: return string.Format(Properties.Resources.Format_ArgumentFLOAT_0Arg_1Dat, info.ShowName, dat?.E);
                             }
                         // The parameter's own declared type picks the message, and dat is only the
                         // requested type. If the declared type is null or unlisted, null is
@@ -63,12 +63,12 @@ namespace Draverio.Core.Programs.Values
                     case Enum_IValError.BadDataType:
                         if (val.Dat?.E is Enum_IValDataType dat1) switch (dat1)
                             {
-                                case Enum_IValDataType.Boolean: return string.Format(Properties.Resources.Format_LocalVarBOOL_0Arg_1Dat, info.ShowName, dat?.E);
-                                case Enum_IValDataType.Word:
+                                case Enum_IValDataType.BOOL: return string.Format(Properties.Resources.Format_LocalVarBOOL_0Arg_1Dat, info.ShowName, dat?.E);
+                                case Enum_IValDataType.WORD:
                                 case Enum_IValDataType.WordU: return string.Format(Properties.Resources.Format_LocalVarWORD_0Arg_1Dat, info.ShowName, dat?.E);
-                                case Enum_IValDataType.DWord:
+                                case Enum_IValDataType.DWORD:
                                 case Enum_IValDataType.DWordU: return string.Format(Properties.Resources.Format_LocalVarDWORD_0Arg_1Dat, info.ShowName, dat?.E);
-                                case Enum_IValDataType.Float: return string.Format(Properties.Resources.Format_LocalVarFLOAT_0Arg_1Dat, info.ShowName, dat?.E);
+                                case Enum_IValDataType.FLOAT: return string.Format(Properties.Resources.Format_LocalVarFLOAT_0Arg_1Dat, info.ShowName, dat?.E);
                             }
                         return null;
                     default: return null;
@@ -86,7 +86,7 @@ namespace Draverio.Core.Programs.Values
             // This branch sits before the C, T, CT and TC branches. A base whose default data type
             // is Boolean gets its BadDataType answer here, before any counter or timer rule is
             // tried.
-            if (info != null && info.DataTypeAsDefault?.E == Enum_IValDataType.Boolean)
+            if (info != null && info.DataTypeAsDefault?.E == Enum_IValDataType.BOOL)
             {
                 switch (err)
                 {
@@ -96,8 +96,8 @@ namespace Draverio.Core.Programs.Values
                         if (acc?.E == Enum_IValAccessType.BitAccessWord)
                             switch (dat?.E)
                             {
-                                case Enum_IValDataType.Boolean: return string.Format(Properties.Resources.Format_BitWordAsBOOL_0Adr_1Com, info.Address, arg);
-                                case Enum_IValDataType.Float: return string.Format(Properties.Resources.Format_BitWordAsFLOAT_0Adr_1Com, info.Address, arg);
+                                case Enum_IValDataType.BOOL: return string.Format(Properties.Resources.Format_BitWordAsBOOL_0Adr_1Com, info.Address, arg);
+                                case Enum_IValDataType.FLOAT: return string.Format(Properties.Resources.Format_BitWordAsFLOAT_0Adr_1Com, info.Address, arg);
                             }
                         return string.Format(Properties.Resources.Format_RegisterBOOL_0Adr_1Dat, info.Address, dat?.E);
                     case Enum_IValError.ArgumentCannotBitWord: return string.Format(Properties.Resources.Format_XYSMCTBitWord_0Bas, info.Bas?.E);
@@ -111,8 +111,8 @@ namespace Draverio.Core.Programs.Values
             {
                 switch (dat?.E)
                 {
-                    case Enum_IValDataType.Boolean: return string.Format(Properties.Resources.Format_CVtoC_0Offset, info.Idx);
-                    case Enum_IValDataType.Word:
+                    case Enum_IValDataType.BOOL: return string.Format(Properties.Resources.Format_CVtoC_0Offset, info.Idx);
+                    case Enum_IValDataType.WORD:
                     case Enum_IValDataType.WordU: return string.Format(Properties.Resources.Format_CounterDWORDCannotWORD_0Adr, info.Address);
                 }
                 return string.Format(Properties.Resources.Format_CounterDWORDInteger_0Adr_1Dat, info.Address, dat?.E);
@@ -121,8 +121,8 @@ namespace Draverio.Core.Programs.Values
             {
                 switch (dat?.E)
                 {
-                    case Enum_IValDataType.Boolean: return string.Format(Properties.Resources.Format_CVtoC_0Offset, info.Idx);
-                    case Enum_IValDataType.DWord:
+                    case Enum_IValDataType.BOOL: return string.Format(Properties.Resources.Format_CVtoC_0Offset, info.Idx);
+                    case Enum_IValDataType.DWORD:
                     case Enum_IValDataType.DWordU: return string.Format(Properties.Resources.Format_CounterWORDCannotDWORD_0Adr, info.Address);
                 }
                 return string.Format(Properties.Resources.Format_CounterWORDInteger_0Adr_1Dat, info.Address, dat?.E);
@@ -134,9 +134,9 @@ namespace Draverio.Core.Programs.Values
                 // end.
                 if (dat?.E is Enum_IValDataType dat1) switch (dat1)
                     {
-                        case Enum_IValDataType.Word:
+                        case Enum_IValDataType.WORD:
                         case Enum_IValDataType.WordU:
-                        case Enum_IValDataType.DWord:
+                        case Enum_IValDataType.DWORD:
                         case Enum_IValDataType.DWordU: return string.Format(Properties.Resources.Format_CtoCV_0Offset, info.Idx);
                     }
             }
@@ -144,8 +144,8 @@ namespace Draverio.Core.Programs.Values
             {
                 switch (dat?.E)
                 {
-                    case Enum_IValDataType.Boolean: return string.Format(Properties.Resources.Format_TVtoT_0Offset, info.Idx);
-                    case Enum_IValDataType.DWord:
+                    case Enum_IValDataType.BOOL: return string.Format(Properties.Resources.Format_TVtoT_0Offset, info.Idx);
+                    case Enum_IValDataType.DWORD:
                     case Enum_IValDataType.DWordU: return string.Format(Properties.Resources.Format_TimerWORDCannotDWORD_0Adr, info.Address);
                 }
                 return string.Format(Properties.Resources.Format_TimerWORDInteger_0Adr_1Dat, info.Address, dat?.E);
@@ -154,9 +154,9 @@ namespace Draverio.Core.Programs.Values
             {
                 if (dat?.E is Enum_IValDataType dat1) switch (dat1)
                     {
-                        case Enum_IValDataType.Word:
+                        case Enum_IValDataType.WORD:
                         case Enum_IValDataType.WordU:
-                        case Enum_IValDataType.DWord:
+                        case Enum_IValDataType.DWORD:
                         case Enum_IValDataType.DWordU: return string.Format(Properties.Resources.Format_TtoTV_0Offset, info.Idx);
                     }
             }

@@ -468,7 +468,7 @@ namespace Draverio.Core.Programs.Values
                 // The tests run in order. A Bool-default base wins first, and CV at 200 or above
                 // must be tested before the general CV/TV case. Word bases then split on parity,
                 // so index 7 gets the odd-address list.
-                if (this.bas?.DefaultDataType?.E == Common.Programs.Values.Enum_IValDataType.Bool)
+                if (this.bas?.DefaultDataType?.E == Common.Programs.Values.Enum_IValDataType.BOOL)
                     return ValDataType.ListForUser_Bool.Cast<Common.Programs.Values.IValDataType>().ToList();
                 else if (this.bas?.E == Common.Programs.Values.Enum_IValBaseType.CV && this.idx >= 200)
                     return ValDataType.ListForUser_CV200.Cast<Common.Programs.Values.IValDataType>().ToList();
@@ -824,7 +824,7 @@ namespace Draverio.Core.Programs.Values
             // Quoted or empty text for a String type becomes a literal store before any parsing,
             // so it never reaches GetAna. A lone quote character has length 1 and is parsed
             // normally.
-            if (dat.E == Common.Programs.Values.Enum_IValDataType.String)
+            if (dat.E == Common.Programs.Values.Enum_IValDataType.STRING)
             {
                 if (string.IsNullOrEmpty(text))
                     return _GetStringStore(text);
@@ -970,10 +970,10 @@ namespace Draverio.Core.Programs.Values
 
                 switch (dat?.E)
                 {
-                    case Common.Programs.Values.Enum_IValDataType.Bool:
-                    case Common.Programs.Values.Enum_IValDataType.Word:
-                    case Common.Programs.Values.Enum_IValDataType.Int16:
-                    case Common.Programs.Values.Enum_IValDataType.DWord:
+                    case Common.Programs.Values.Enum_IValDataType.BOOL:
+                    case Common.Programs.Values.Enum_IValDataType.WORD:
+                    case Common.Programs.Values.Enum_IValDataType.WORD:
+                    case Common.Programs.Values.Enum_IValDataType.DWORD:
                     case Common.Programs.Values.Enum_IValDataType.Int32:
                     case Common.Programs.Values.Enum_IValDataType.LWord:
                         break;
@@ -984,12 +984,12 @@ namespace Draverio.Core.Programs.Values
                         return false;
                 }
             }
-            else if (this.Bas.DefaultDataType.E == Common.Programs.Values.Enum_IValDataType.Bool)
+            else if (this.Bas.DefaultDataType.E == Common.Programs.Values.Enum_IValDataType.BOOL)
             {
                 switch (acc.E)
                 {
                     case Common.Programs.Values.Enum_IValAccessType.Direct:
-                        if (dat == null || dat.E == Common.Programs.Values.Enum_IValDataType.Undef || dat.E == Common.Programs.Values.Enum_IValDataType.Bool)
+                        if (dat == null || dat.E == Common.Programs.Values.Enum_IValDataType.Undef || dat.E == Common.Programs.Values.Enum_IValDataType.BOOL)
                             break;
                         this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.NotSupported_DifferentDataType,
                             this.Parent?.ErrorTalker?.GetMessage(
@@ -1005,7 +1005,7 @@ namespace Draverio.Core.Programs.Values
                                     Common.Programs.Values.Enum_IValError.NotSupported_AccessType, this, vzb, vzi, dat, acc, arg, ishighhalf));
                             return false;
                         }
-                        if (dat == null || dat.E == Common.Programs.Values.Enum_IValDataType.Bool)
+                        if (dat == null || dat.E == Common.Programs.Values.Enum_IValDataType.BOOL)
                             break;
                         this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.NotSupported_DifferentDataType,
                             this.Parent?.ErrorTalker?.GetMessage(
@@ -1016,9 +1016,9 @@ namespace Draverio.Core.Programs.Values
                     // is checked first, so a wrong type reports a data-type error even on a base
                     // that forbids the access.
                     case Common.Programs.Values.Enum_IValAccessType.BitAccess_Byte:
-                        if (dat.E == Common.Programs.Values.Enum_IValDataType.Word ||
-                            dat.E == Common.Programs.Values.Enum_IValDataType.Int16 ||
-                            dat.E == Common.Programs.Values.Enum_IValDataType.DWord ||
+                        if (dat.E == Common.Programs.Values.Enum_IValDataType.WORD ||
+                            dat.E == Common.Programs.Values.Enum_IValDataType.WORD ||
+                            dat.E == Common.Programs.Values.Enum_IValDataType.DWORD ||
                             dat.E == Common.Programs.Values.Enum_IValDataType.Int32)
                             ;
                         else
@@ -1060,7 +1060,7 @@ namespace Draverio.Core.Programs.Values
                 switch (acc.E)
                 {
                     case Common.Programs.Values.Enum_IValAccessType.Direct:
-                        if (dat.E == Common.Programs.Values.Enum_IValDataType.DWord ||
+                        if (dat.E == Common.Programs.Values.Enum_IValDataType.DWORD ||
                             dat.E == Common.Programs.Values.Enum_IValDataType.Int32 ||
                             dat.E == Common.Programs.Values.Enum_IValDataType.UInt32)
                             break;
@@ -1091,8 +1091,8 @@ namespace Draverio.Core.Programs.Values
                 switch (acc.E)
                 {
                     case Common.Programs.Values.Enum_IValAccessType.Direct:
-                        if (dat.E == Common.Programs.Values.Enum_IValDataType.Word ||
-                            dat.E == Common.Programs.Values.Enum_IValDataType.Int16 ||
+                        if (dat.E == Common.Programs.Values.Enum_IValDataType.WORD ||
+                            dat.E == Common.Programs.Values.Enum_IValDataType.WORD ||
                             dat.E == Common.Programs.Values.Enum_IValDataType.UInt16)
                             break;
                         this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.NotSupported_DifferentDataType,
@@ -1192,7 +1192,7 @@ namespace Draverio.Core.Programs.Values
                     switch (acc.E)
                     {
                         case Common.Programs.Values.Enum_IValAccessType.Direct:
-                            if (dat.E == Common.Programs.Values.Enum_IValDataType.Bool)
+                            if (dat.E == Common.Programs.Values.Enum_IValDataType.BOOL)
                             {
                                 this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.NotSupported_DifferentDataType,
                                     this.Parent?.ErrorTalker?.GetMessage(
@@ -1200,7 +1200,7 @@ namespace Draverio.Core.Programs.Values
                             }
                             break;
                         case Common.Programs.Values.Enum_IValAccessType.BitAccess_Word:
-                            if (dat.E != Common.Programs.Values.Enum_IValDataType.Bool)
+                            if (dat.E != Common.Programs.Values.Enum_IValDataType.BOOL)
                             {
                                 this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.NotSupported_DifferentDataType,
                                     this.Parent?.ErrorTalker?.GetMessage(
@@ -1373,7 +1373,7 @@ namespace Draverio.Core.Programs.Values
                 return -1;
             switch (datatype.E)
             {
-                case Common.Programs.Values.Enum_IValDataType.Bool:
+                case Common.Programs.Values.Enum_IValDataType.BOOL:
                     return 0;
                 case Common.Programs.Values.Enum_IValDataType.LWord:
                     return 4;

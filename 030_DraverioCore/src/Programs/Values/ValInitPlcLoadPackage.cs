@@ -63,7 +63,7 @@ namespace Draverio.Core.Programs.Values
             int idx = 0;
             int shift = 0;
 
-            if (core.Bas.DefaultDataType.E == Enum_IValDataType.BIT && core.Dat.E == Enum_IValDataType.BIT)
+            if (core.Bas.DefaultDataType.E == Enum_IValDataType.BOOL && core.Dat.E == Enum_IValDataType.BOOL)
             {
                 int k = 0;
                 // Both limits apply, so data shorter than count gives fewer items.

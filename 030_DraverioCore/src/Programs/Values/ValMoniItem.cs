@@ -101,7 +101,7 @@ namespace Draverio.Core.Programs.Values
                 if (this.Store == null) return new IValDataType[0]; // EmptyList
                 if (this.Store.Acc.E == Enum_IValAccessType.Word) return ValDataType.ListWordBit;
                 if (this.Store.Acc.E == Enum_IValAccessType.Bit) return ValDataType.ListBitWord;
-                if (this.Store.Bas.DefaultDataType.E == Enum_IValDataType.BIT) return ValDataType.ListM;
+                if (this.Store.Bas.DefaultDataType.E == Enum_IValDataType.BOOL) return ValDataType.ListM;
                 if (this.Store.Bas.E == Enum_IValBaseType.CV && this.Store.Idx >= 200) return ValDataType.ListCV200;
                 if (this.Store.Bas.E == Enum_IValBaseType.CV) return ValDataType.ListCV0;
                 if (this.Store.Bas.E == Enum_IValBaseType.TV) return ValDataType.ListTV;
@@ -119,7 +119,7 @@ namespace Draverio.Core.Programs.Values
                 ColorUnit vr = App.RS[Enum_ColorUsage.Monitor, Enum_ColorStatus.Reversed];
                 // Only BIT stores switch to the reversed color, and only when their value is
                 // nonzero.
-                if (this.Store == null || this.Store.Dat.E != Enum_IValDataType.BIT)
+                if (this.Store == null || this.Store.Dat.E != Enum_IValDataType.BOOL)
                 {
                     return v0?.Brush;
                 }

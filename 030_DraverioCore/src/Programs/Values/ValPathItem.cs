@@ -98,7 +98,7 @@ namespace Draverio.Core.Programs.Values
 
                 if      (Store.Acc.E        == Enum_IValAccessType.Word)    return ValDataType.ListWordBit;
                 else if (Store.Acc.E        == Enum_IValAccessType.Bit)     return ValDataType.ListBitWord;
-                else if (Store.Bas.DefaultDataType.E == Enum_IValDataType.BIT) return ValDataType.ListM;
+                else if (Store.Bas.DefaultDataType.E == Enum_IValDataType.BOOL) return ValDataType.ListM;
                 else if (Store.Bas.E        == Enum_IValBaseType.CV
                     && Store.Idx           >= 200)      return ValDataType.ListCV200;
                 else if (Store.Bas.E        == Enum_IValBaseType.TV)        return ValDataType.ListTV;

@@ -100,7 +100,7 @@ namespace Draverio.Core.Programs.Values
                         // ".A". With one, it prints in decimal.
                         return (HasVZ) ? $"{parent.Address}.{arg}{vzb}{vzi}" : $"{parent.Address}.{arg:X}";
                     case Enum_IValAccessType.Const:
-                        if (Dat?.E == Enum_IValDataType.String)
+                        if (Dat?.E == Enum_IValDataType.STRING)
                         {
                             return GetText();
                         }
@@ -139,7 +139,7 @@ namespace Draverio.Core.Programs.Values
                     case Enum_IValAccessType.WordBit:
                         return (HasVZ) ? $"{parent.Address}.{arg}{vzb}{vzi}" : $"{parent.Address}.{arg:X}";
                     case Enum_IValAccessType.Const:
-                        if (Dat?.E == Enum_IValDataType.String)
+                        if (Dat?.E == Enum_IValDataType.STRING)
                         {
                             return GetText();
                         }
@@ -227,7 +227,7 @@ namespace Draverio.Core.Programs.Values
             {
                 switch (Dat?.E)
                 {
-                    case Enum_IValDataType.Bool:
+                    case Enum_IValDataType.BOOL:
                         return (GetInt() == 1) ? "ON" : "OFF";
                     case Enum_IValDataType.Int:
                     case Enum_IValDataType.Short:
@@ -235,7 +235,7 @@ namespace Draverio.Core.Programs.Values
                     case Enum_IValDataType.UInt:
                     case Enum_IValDataType.UShort:
                         return GetUInt().ToString();
-                    case Enum_IValDataType.Float:
+                    case Enum_IValDataType.FLOAT:
                         return QConverters.FS.ToTarget(GetFloat());
                     case Enum_IValDataType.Binary16:
                         return $"0x{GetUInt():X4}";
@@ -245,7 +245,7 @@ namespace Draverio.Core.Programs.Values
                         return $"{GetUInt():X4}";
                     case Enum_IValDataType.Hex32:
                         return $"{GetUInt():X8}";
-                    case Enum_IValDataType.String:
+                    case Enum_IValDataType.STRING:
                         return $"{Value}";
                 }
                 return string.Empty;
@@ -284,7 +284,7 @@ namespace Draverio.Core.Programs.Values
         /// Acc is a flag set, so the tests use bitwise AND. Bas must not be null here.
         /// </summary>
         public bool IsConst => Bas.E == Enum_IValBaseType.K || Bas.E == Enum_IValBaseType.HexConst || Bas.E == Enum_IValBaseType.OctConst || (Acc != null && (Acc.E & Enum_IValAccessType.Const) != 0);
-        public bool IsConstString => (IsConst) ? (Dat == null) ? false : Dat.E == Enum_IValDataType.String : false;
+        public bool IsConstString => (IsConst) ? (Dat == null) ? false : Dat.E == Enum_IValDataType.STRING : false;
         public bool IsWordBit => Acc != null && (Acc.E & Enum_IValAccessType.WordBit) != 0;
         public bool IsBitWord => Acc != null && (Acc.E & Enum_IValAccessType.BitWord) != 0;
         public bool IsLocal => Acc != null && (Acc.E & Enum_IValAccessType.Local) != 0;
@@ -458,8 +458,8 @@ namespace Draverio.Core.Programs.Values
             // Constants hash by value alone.
             if (IsConst)
             {
-                if (Dat.E == Enum_IValDataType.Float) return GetFloat().GetHashCode();
-                if (Dat.E == Enum_IValDataType.String) return GetText().GetHashCode();
+                if (Dat.E == Enum_IValDataType.FLOAT) return GetFloat().GetHashCode();
+                if (Dat.E == Enum_IValDataType.STRING) return GetText().GetHashCode();
                 return GetInt().GetHashCode();
             }
             int r = parent.GetHashCode();
@@ -625,7 +625,7 @@ namespace Draverio.Core.Programs.Values
             if (ou != 0) return ou;
             ou = Dat.E.CompareTo(o.Dat.E);
             if (ou != 0) return ou;
-            if (Dat.E == Enum_IValDataType.Float)
+            if (Dat.E == Enum_IValDataType.FLOAT)
             {
                 ou = GetFloat().CompareTo(o.GetFloat());
                 if (ou != 0) return ou;
@@ -710,7 +710,7 @@ namespace Draverio.Core.Programs.Values
             if (store0.Dat.E != o.store0.Dat.E) return false;
             if (store0.IsConst)
             {
-                if (store0.Dat.E == Enum_IValDataType.Float)
+                if (store0.Dat.E == Enum_IValDataType.FLOAT)
                 {
                     float a = store1.GetFloat() - store0.GetFloat();
                     return (Math.Abs(o.store1.GetFloat() - o.store0.GetFloat() - a) <= 1e-8);

@@ -843,7 +843,7 @@ namespace Draverio.Core.Programs.Values
 				// if the HardFloat property is missing. The store is still returned, with the
 				// error set. Example: D1 as float is flagged, D2 is not.
 				if (err == null && store != null
-					&& store.Dat.E == Enum_IValDataType.Float
+					&& store.Dat.E == Enum_IValDataType.FLOAT
 					&& (store.Idx & 1) != 0)
 				{
 					bool hardfloat = false;
@@ -966,7 +966,7 @@ namespace Draverio.Core.Programs.Values
 				// Example: K5 with a delta from K1 to K3 and multiply 2 gives K9.
 				if (from.IsConst)
 				{
-					if (from.Dat.E == Enum_IValDataType.Float)
+					if (from.Dat.E == Enum_IValDataType.FLOAT)
 						return GetStore("K" + (from.GetFloat() + (delta.Store1.GetFloat() - delta.Store0.GetFloat()) * multiply),
 							from.Dat);
 					else
@@ -1330,19 +1330,19 @@ namespace Draverio.Core.Programs.Values
 			// unknown names give null.
 			switch (sttype?.Text?.ToUpper())
 			{
-				case "BOOL": return ValDataType.Get(Enum_IValDataType.Bool);
+				case "BOOL": return ValDataType.Get(Enum_IValDataType.BOOL);
 				case "INT": return ValDataType.Get(Enum_IValDataType.Short);
 				case "UINT":
-				case "WORD": return ValDataType.Get(Enum_IValDataType.Word);
+				case "WORD": return ValDataType.Get(Enum_IValDataType.WORD);
 				case "DINT": return ValDataType.Get(Enum_IValDataType.Long);
 				case "UDINT":
-				case "DWORD": return ValDataType.Get(Enum_IValDataType.DWord);
-				case "REAL": return ValDataType.Get(Enum_IValDataType.Float);
+				case "DWORD": return ValDataType.Get(Enum_IValDataType.DWORD);
+				case "REAL": return ValDataType.Get(Enum_IValDataType.FLOAT);
 				case "TIME":
 				case "TIME_OF_DAY":
 				case "DATE":
 				case "DATE_AND_TIME":
-				case "DT": return ValDataType.Get(Enum_IValDataType.DWord);
+				case "DT": return ValDataType.Get(Enum_IValDataType.DWORD);
 				default: return null;
 			}
 		}
@@ -1684,11 +1684,11 @@ namespace Draverio.Core.Programs.Values
 				FileFormat.AllocHeaderString(valhdr, 3, initlist[i].SetValue);
 				// bInitType is the enum value of the data type for Bool, that value plus 1 for
 				// other non-float types, and is left untouched for Float.
-				if (initlist[i].DataType.E == Enum_IValDataType.Bool) // Boolか
+				if (initlist[i].DataType.E == Enum_IValDataType.BOOL) // Boolか
 				{
 					valhdr.bInitType = (byte)initlist[i].DataType.E;
 				}
-				else if (initlist[i].DataType.E != Enum_IValDataType.Float) // 浮動小数点
+				else if (initlist[i].DataType.E != Enum_IValDataType.FLOAT) // 浮動小数点
 				{
 					valhdr.bInitType = (byte)(initlist[i].DataType.E + 1);
 				}
@@ -1724,7 +1724,7 @@ namespace Draverio.Core.Programs.Values
 				if (valhdr is ValueHeader_V3_0_5)
 				{
 					string strtyp = FileFormat.GetString(((ValueHeader_V3_0_5)valhdr).spDataType);
-					var dtt = Enum_IValDataType.Bool;
+					var dtt = Enum_IValDataType.BOOL;
 					// Type text that does not parse leaves DataTypeFromUser unchanged.
 					if (Enum.TryParse(strtyp, out dtt))
 					{
@@ -1891,7 +1891,7 @@ namespace Draverio.Core.Programs.Values
 					bool write = xe_each.GetB("CanWrite");
 					bool mathmode = xe_each.GetB("Mathmatic");
 					bool shiftmode = xe_each.GetB("Shift");
-					var datatype_enum = Enum_IValDataType.Bool;
+					var datatype_enum = Enum_IValDataType.BOOL;
 					// Language 0 takes the English description.
 					if (App.LS.Lang == 0) desc = xe_each.GetV("Describe_En");
 					IValInfo info = GetInfo(name);
@@ -1930,16 +1930,16 @@ namespace Draverio.Core.Programs.Values
 		{
 			switch (index)
 			{
-				case 0: return Enum_IValDataType.Bool;
+				case 0: return Enum_IValDataType.BOOL;
 				case 2: return Enum_IValDataType.Short;
-				case 3: return Enum_IValDataType.Word;
+				case 3: return Enum_IValDataType.WORD;
 				case 4: return Enum_IValDataType.Long;
-				case 5: return Enum_IValDataType.DWord;
+				case 5: return Enum_IValDataType.DWORD;
 				case 6: return Enum_IValDataType.AB;
-				case 7: return Enum_IValDataType.Float;
+				case 7: return Enum_IValDataType.FLOAT;
 				case 8: return Enum_IValDataType.Double;
-				case 9: return Enum_IValDataType.String;
-				default: return Enum_IValDataType.Bool;
+				case 9: return Enum_IValDataType.STRING;
+				default: return Enum_IValDataType.BOOL;
 			}
 		}
 
@@ -2345,7 +2345,7 @@ namespace Draverio.Core.Programs.Values
 			// Every entry written here is stamped with WriteTime, including each half of a split
 			// 32-bit write. A bit base accepts only bool; any other type leaves the entry
 			// unchanged.
-			if (vi.Bas.DefaultDataType.E == Enum_IValDataType.Bool)
+			if (vi.Bas.DefaultDataType.E == Enum_IValDataType.BOOL)
 			{
 				if (val is bool) vi.Binary = (uint)(((bool)(object)val) ? 1 : 0);
 				return;
@@ -2480,7 +2480,7 @@ namespace Draverio.Core.Programs.Values
 			// Example: count 5 over words reads 2 entries and leaves the fifth byte 0.
 			int offdat = 2;
 			if (vi.Bas.E == Enum_IValBaseType.CV && vi.Idx >= 200) offdat = 4;
-			else if (vi.Bas.DefaultDataType.E == Enum_IValDataType.Bool) offdat = 1;
+			else if (vi.Bas.DefaultDataType.E == Enum_IValDataType.BOOL) offdat = 1;
 
 			for (int u = 0; u < count / offdat; u++)
 			{
@@ -3087,7 +3087,7 @@ namespace Draverio.Core.Programs.Values
 			else if (data is float) { float f = (float)data; csdata = *((uint*)(&f)); }
 			else if (data != null)
 			{
-				if (store.Dat.E == Enum_IValDataType.Float)
+				if (store.Dat.E == Enum_IValDataType.FLOAT)
 				{
 					Single f = 0;
 					if (Single.TryParse(data.ToString(), out f))
@@ -3157,7 +3157,7 @@ namespace Draverio.Core.Programs.Values
 						int countmore = Math.Min(mptck, rd.Count - i);
 
 						byte[] xb = new byte[0];
-						if (rd.Start.Bas.DefaultDataType.E == Enum_IValDataType.Bool)
+						if (rd.Start.Bas.DefaultDataType.E == Enum_IValDataType.BOOL)
 						{
 							// Bit entries are packed eight per byte, with the lowest entry in bit
 							// 0. Example: 10 entries need (10-1)/8+1 = 2 bytes.

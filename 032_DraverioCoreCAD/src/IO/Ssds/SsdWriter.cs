@@ -274,7 +274,7 @@ namespace Draverio.Core.CAD.IO.Ssds
             this.Write(store.Bas.GetPlsTableValue());
             if (store.IsConst)
             {
-                if (store.Dat.E == Enum_IValDataType.Float) this.Write(store.GetFloat());
+                if (store.Dat.E == Enum_IValDataType.FLOAT) this.Write(store.GetFloat());
                 else this.Write(store.GetInt());
             }
             else

@@ -707,7 +707,7 @@ namespace Draverio.View.Mains.Finds
                     return false;
 
                 double d0 = StartValue, d1 = EndValue;
-                if (store.Dat.E == Enum_IValDataType.Float)
+                if (store.Dat.E == Enum_IValDataType.FLOAT)
                 {
                     float f = store.GetFloat();
                     // Float constants get a 0.01 tolerance at both ends.
@@ -955,7 +955,7 @@ namespace Draverio.View.Mains.Finds
                     // value stays fractional only when the target type is Float and is truncated
                     // otherwise; a range 10..20 with delta 3 gives "K13".
                     return string.Format("K{0}",
-                        val.Type?.Dat?.E == Enum_IValDataType.Float ?
+                        val.Type?.Dat?.E == Enum_IValDataType.FLOAT ?
                         (object)(StartValue == EndValue ? StartValue : StartValue + valdelta) :
                         (int)(StartValue == EndValue ? StartValue : StartValue + valdelta));
                 case Enum_IValBaseType.Hex_Word:
@@ -1163,7 +1163,7 @@ namespace Draverio.View.Mains.Finds
             if (val.Store == null)
             {
                 // 如果是Float常量
-                if (val.Type.Dat.E == Enum_IValDataType.Float
+                if (val.Type.Dat.E == Enum_IValDataType.FLOAT
                     && replace.Bas == Enum_IValBaseType.Value)
                     return replace.GetText(val, 0d);
 
@@ -1171,7 +1171,7 @@ namespace Draverio.View.Mains.Finds
             }
             // Float constants carry a fractional offset. For a find range 1.5..2.5, a matched 2.0
             // and a replacement range 10..20, the result is "K10.5".
-            if (Bas == Enum_IValBaseType.Value && val.Store.Dat.E == Enum_IValDataType.Float)
+            if (Bas == Enum_IValBaseType.Value && val.Store.Dat.E == Enum_IValDataType.FLOAT)
                 return replace.GetText(val, val.Store.GetFloat() - StartValue);
             // For integer constants the offset is truncated to int. A find range 10..20 matching
             // 13, with a replacement range 100..110, gives "K103".

@@ -1091,12 +1091,12 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Amulates
                     String Var_Name = null, Var_Name2 = null;
 
                     // String 类型
-                    if (dasm_unit.IsUnitOf(Enum_IValDataType.String)
-                        || (!get1 && v_type == Enum_IValDataType.String)
-                        || (!get2 && v_type2 == Enum_IValDataType.String))
+                    if (dasm_unit.IsUnitOf(Enum_IValDataType.STRING)
+                        || (!get1 && v_type == Enum_IValDataType.STRING)
+                        || (!get2 && v_type2 == Enum_IValDataType.STRING))
                     {
-                        Var_Name = dasm_unit.GetValueSymbol(0, vlhs, j_entry, net, Enum_IValDataType.String);
-                        Var_Name2 = dasm_unit.GetValueSymbol(1, vrhs, j_entry, net, Enum_IValDataType.String);
+                        Var_Name = dasm_unit.GetValueSymbol(0, vlhs, j_entry, net, Enum_IValDataType.STRING);
+                        Var_Name2 = dasm_unit.GetValueSymbol(1, vrhs, j_entry, net, Enum_IValDataType.STRING);
                         if (SLTU1.Count > 0)
                         {
                             op = Enum_ILadUnitType.CMP_G;
@@ -1107,8 +1107,8 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Amulates
                         }
                         if (String.IsNullOrEmpty(Var_Name) == false
                             && String.IsNullOrEmpty(Var_Name2) == false
-                            && dasm_unit.CanAsDataType(net, Var_Name, Enum_IValDataType.String)
-                            && dasm_unit.CanAsDataType(net, Var_Name2, Enum_IValDataType.String))
+                            && dasm_unit.CanAsDataType(net, Var_Name, Enum_IValDataType.STRING)
+                            && dasm_unit.CanAsDataType(net, Var_Name2, Enum_IValDataType.STRING))
                         {
                             IntCompare_SwitchLR(dasm_unit, net, ref Var_Name, ref Var_Name2, ref op);
                             dasm_unit.BuildOne(net, op, new String[] { Var_Name, Var_Name2 });
@@ -1168,17 +1168,17 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Amulates
                         String Var_Name = null, Var_Name2 = null;
 
                         // String 类型
-                        if (dasm_unit.IsUnitOf(Enum_IValDataType.String)
-                            || (!get1 && v_type == Enum_IValDataType.String)
-                            || (!get2 && v_type2 == Enum_IValDataType.String))
+                        if (dasm_unit.IsUnitOf(Enum_IValDataType.STRING)
+                            || (!get1 && v_type == Enum_IValDataType.STRING)
+                            || (!get2 && v_type2 == Enum_IValDataType.STRING))
                         {
-                            Var_Name = dasm_unit.GetValueSymbol(0, vlhs, j_entry, net, Enum_IValDataType.String);
-                            Var_Name2 = dasm_unit.GetValueSymbol(1, vrhs, j_entry, net, Enum_IValDataType.String);
+                            Var_Name = dasm_unit.GetValueSymbol(0, vlhs, j_entry, net, Enum_IValDataType.STRING);
+                            Var_Name2 = dasm_unit.GetValueSymbol(1, vrhs, j_entry, net, Enum_IValDataType.STRING);
 
                             if (String.IsNullOrEmpty(Var_Name) == false
                                 && String.IsNullOrEmpty(Var_Name2) == false
-                                && dasm_unit.CanAsDataType(net, Var_Name, Enum_IValDataType.String)
-                                && dasm_unit.CanAsDataType(net, Var_Name2, Enum_IValDataType.String))
+                                && dasm_unit.CanAsDataType(net, Var_Name, Enum_IValDataType.STRING)
+                                && dasm_unit.CanAsDataType(net, Var_Name2, Enum_IValDataType.STRING))
                             {
                                 op = Enum_ILadUnitType.CMP_E;
                                 IntCompare_SwitchLR(dasm_unit, net, ref Var_Name, ref Var_Name2, ref op);
@@ -1226,17 +1226,17 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Amulates
                     String Var_Name = null, Var_Name2 = null;
 
                     // STR 类型
-                    if (dasm_unit.IsUnitOf(Enum_IValDataType.String)
-                        || (!get1 && v_type == Enum_IValDataType.String)
-                        || (!get2 && v_type2 == Enum_IValDataType.String))
+                    if (dasm_unit.IsUnitOf(Enum_IValDataType.STRING)
+                        || (!get1 && v_type == Enum_IValDataType.STRING)
+                        || (!get2 && v_type2 == Enum_IValDataType.STRING))
                     {
-                        Var_Name = dasm_unit.GetValueSymbol(0, vlhs, j_entry, net, Enum_IValDataType.String);
-                        Var_Name2 = dasm_unit.GetValueSymbol(1, vrhs, j_entry, net, Enum_IValDataType.String);
+                        Var_Name = dasm_unit.GetValueSymbol(0, vlhs, j_entry, net, Enum_IValDataType.STRING);
+                        Var_Name2 = dasm_unit.GetValueSymbol(1, vrhs, j_entry, net, Enum_IValDataType.STRING);
                         op = Enum_ILadUnitType.CMP_Gab;
                         if (String.IsNullOrEmpty(Var_Name) == false
                             && String.IsNullOrEmpty(Var_Name2) == false
-                            && dasm_unit.CanAsDataType(net, Var_Name, Enum_IValDataType.String)
-                            && dasm_unit.CanAsDataType(net, Var_Name2, Enum_IValDataType.String))
+                            && dasm_unit.CanAsDataType(net, Var_Name, Enum_IValDataType.STRING)
+                            && dasm_unit.CanAsDataType(net, Var_Name2, Enum_IValDataType.STRING))
                         {
                             IntCompare_SwitchLR(dasm_unit, net, ref Var_Name, ref Var_Name2, ref op);
                             dasm_unit.BuildOne(net, op, new String[] { Var_Name, Var_Name2 });
@@ -1275,11 +1275,11 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Amulates
                     String Var_Name = null, Var_Name2 = null;
 
                     // STR 类型
-                    if (dasm_unit.IsUnitOf(Enum_IValDataType.String)
-                        || (!get && v_type == Enum_IValDataType.String))
+                    if (dasm_unit.IsUnitOf(Enum_IValDataType.STRING)
+                        || (!get && v_type == Enum_IValDataType.STRING))
                     {
-                        Var_Name = dasm_unit.GetValueSymbol(0, vlhs, j_entry, net, Enum_IValDataType.String);
-                        if (String.IsNullOrEmpty(Var_Name) == false && dasm_unit.CanAsDataType(net, Var_Name, Enum_IValDataType.String))
+                        Var_Name = dasm_unit.GetValueSymbol(0, vlhs, j_entry, net, Enum_IValDataType.STRING);
+                        if (String.IsNullOrEmpty(Var_Name) == false && dasm_unit.CanAsDataType(net, Var_Name, Enum_IValDataType.STRING))
                         {
                             cmp = Enum_ILadUnitType.CMP_E;
                             Var_Name2 = "K0";
@@ -1323,11 +1323,11 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Amulates
                     String Var_Name = null, Var_Name2 = null;
 
                     // STR 类型
-                    if (dasm_unit.IsUnitOf(Enum_IValDataType.String)
-                        || (!get && v_type == Enum_IValDataType.String))
+                    if (dasm_unit.IsUnitOf(Enum_IValDataType.STRING)
+                        || (!get && v_type == Enum_IValDataType.STRING))
                     {
-                        Var_Name = dasm_unit.GetValueSymbol(0, vlhs, j_entry, net, Enum_IValDataType.String);
-                        if (String.IsNullOrEmpty(Var_Name) == false && dasm_unit.CanAsDataType(net, Var_Name, Enum_IValDataType.String))
+                        Var_Name = dasm_unit.GetValueSymbol(0, vlhs, j_entry, net, Enum_IValDataType.STRING);
+                        if (String.IsNullOrEmpty(Var_Name) == false && dasm_unit.CanAsDataType(net, Var_Name, Enum_IValDataType.STRING))
                         {
                             cmp = Enum_ILadUnitType.CMP_Gab;
                             // The zero literal here has no K prefix, unlike the equality case
@@ -1443,7 +1443,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Amulates
                         DARV32AmulateAction act_t_save = SAVE.FirstOrDefault((_save) => { return (!String.IsNullOrEmpty(_save.VarName)) && !_save.VarName.StartsWith("_global"); });
                         
                         // 获得 正常变量
-                        if (act_t_save != null && dasm_unit.CanAsDataType(net, act_t_save.VarName, Enum_IValDataType.Bool))
+                        if (act_t_save != null && dasm_unit.CanAsDataType(net, act_t_save.VarName, Enum_IValDataType.BOOL))
                         {
                             // 动态“存储全局变量”
                             if (global_compare)
@@ -1477,16 +1477,16 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Amulates
                             String v_name2 = act_t_load.VarName;
                             Boolean peval_hex = false;
 
-                            if (dasm_unit.CanAsDataType(net, v_name2, Enum_IValDataType.Bool) == false
+                            if (dasm_unit.CanAsDataType(net, v_name2, Enum_IValDataType.BOOL) == false
                                 && peval != null)
                             {
                                 DADAmulateValue value = peval.ToDADValue();
                                 DADEntry j_entry = entry.ToDADEntry();
                                 peval_hex = dasm_unit.IsHex(0);
-                                v_name2 = DALadDisasmUnit.GetValueSymbol(0, value, j_entry, net, Enum_IValDataType.Bool, peval_hex);
+                                v_name2 = DALadDisasmUnit.GetValueSymbol(0, value, j_entry, net, Enum_IValDataType.BOOL, peval_hex);
                             }
                             
-                            if (dasm_unit.CanAsDataType(net, v_name2, Enum_IValDataType.Bool))
+                            if (dasm_unit.CanAsDataType(net, v_name2, Enum_IValDataType.BOOL))
                             {
                                 if (SLTU1.Count >= 2)
                                 {
@@ -1579,7 +1579,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Amulates
                 if (act_load != null)
                 {
                     // 获得 正常变量
-                    if (dasm_unit.CanAsDataType(net, act_load.VarName, Enum_IValDataType.Bool))
+                    if (dasm_unit.CanAsDataType(net, act_load.VarName, Enum_IValDataType.BOOL))
                     {
                         dasm_unit.BuildOne(net, Enum_ILadUnitType.SET_FROM_BIT_TO_OTH,
                             new String[] { act_load.VarName }
@@ -1592,9 +1592,9 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Amulates
                         DADEntry j_entry = entry.ToDADEntry();
                         Boolean value_hex = dasm_unit.IsHex(0);
 
-                        String name = DALadDisasmUnit.GetValueSymbol(0, value, j_entry, net, Enum_IValDataType.Bool, value_hex);
+                        String name = DALadDisasmUnit.GetValueSymbol(0, value, j_entry, net, Enum_IValDataType.BOOL, value_hex);
 
-                        if (!String.IsNullOrEmpty(name) && dasm_unit.CanAsDataType(net, name, Enum_IValDataType.Bool))
+                        if (!String.IsNullOrEmpty(name) && dasm_unit.CanAsDataType(net, name, Enum_IValDataType.BOOL))
                         {
                             dasm_unit.BuildOne(net, Enum_ILadUnitType.SET_FROM_BIT_TO_OTH,
                                 new String[] { name }
@@ -1629,8 +1629,8 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Amulates
                     DADAmulateValue value = ANDS.LastOrDefault().Items.FirstOrDefault().ToDADValue();
                     DADEntry j_entry = entry.ToDADEntry();
                     Boolean value_hex = dasm_unit.IsHex(0);
-                    String name = DALadDisasmUnit.GetValueSymbol(0, value, j_entry, net, Enum_IValDataType.Bool, value_hex);
-                    if (!String.IsNullOrEmpty(name) && dasm_unit.CanAsDataType(net, name, Enum_IValDataType.Bool))
+                    String name = DALadDisasmUnit.GetValueSymbol(0, value, j_entry, net, Enum_IValDataType.BOOL, value_hex);
+                    if (!String.IsNullOrEmpty(name) && dasm_unit.CanAsDataType(net, name, Enum_IValDataType.BOOL))
                     {
                         dasm_unit.BuildOne(net, Enum_ILadUnitType.ASM_QUESTION, new String[] { name });
                         return true;

@@ -42,11 +42,6 @@ namespace Draverio.Common.Programs.Values
 		/// </summary>
 		Any,
 		Annotation,
-		// Names 008 uses for the types above
-		Bool = BOOL, Boolean = BOOL, BIT = BOOL, A = BOOL,
-		Word = WORD, Int16 = WORD, SInt = WORD, SignInt = WORD, Integer = WORD, Decimal = WORD, Device = WORD, K = WORD,
-		DWord = DWORD, DInt = DWORD, DINT = DWORD, Int_32 = DWORD, Register = DWORD,
-		Float = FLOAT, Float32 = FLOAT, String = STRING,
 	}
 	/// <summary>
 	/// Describes one signal kind: the range of addresses it covers, its extended range and how its

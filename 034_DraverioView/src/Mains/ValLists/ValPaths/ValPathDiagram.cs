@@ -75,7 +75,7 @@ namespace Draverio.View.Mains.ValLists.ValPaths
             this.dimension = new Rect(0, -1, 10000, 2);
             foreach (IValPathItem item in this.items.Concat(this.bools))
             {
-                if (item.DataType?.E == Enum_IValDataType.Float)
+                if (item.DataType?.E == Enum_IValDataType.FLOAT)
                     this.havefloat = true;
                 MQuickTendencyPath mqtp = item.Data;
                 // Under a timeline, an unmapped item is left out of the extent instead of falling
@@ -99,7 +99,7 @@ namespace Draverio.View.Mains.ValLists.ValPaths
                     }
                     // Bool paths only widen the time axis; their levels never stretch the value
                     // axis.
-                    if (item.DataType == null || item.DataType.E != Enum_IValDataType.Bool)
+                    if (item.DataType == null || item.DataType.E != Enum_IValDataType.BOOL)
                         while (this.dimension.Y > mqtp.Dimension.Y || this.dimension.Bottom < mqtp.Dimension.Bottom)
                         {
                             this.dimension.Y *= 2;
@@ -166,7 +166,7 @@ namespace Draverio.View.Mains.ValLists.ValPaths
             foreach (var item in items)
             {
                 item.Data.PropertyChanged += OnPathDataPropertyChanged;
-                if (item.DataType?.E == Enum_IValDataType.Bool)
+                if (item.DataType?.E == Enum_IValDataType.BOOL)
                     bools.Add(item);
                 else
                     core.Paths.Add(item.Data);
@@ -241,7 +241,7 @@ namespace Draverio.View.Mains.ValLists.ValPaths
         {
             // Float shows three decimals; other types are rounded with Math.Round's default
             // to-even rule, so 2.5 shows 2.
-            if (datatype?.E == Enum_IValDataType.Float)
+            if (datatype?.E == Enum_IValDataType.FLOAT)
                 return string.Format(@"{0:f3}({1})", f64, datatype.ToString());
             else
                 return string.Format(@"{0}({1})", Math.Round(f64).ToString(), datatype.ToString());
@@ -265,12 +265,12 @@ namespace Draverio.View.Mains.ValLists.ValPaths
                     item.Data.PropertyChanged -= OnPathDataPropertyChanged;
                     // Bool items live in bools, and so in the strips; the rest live in the core. A
                     // timeline's mapped non-bool path is mirrored in its UICore.
-                    if (item.DataType?.E == Enum_IValDataType.Bool)
+                    if (item.DataType?.E == Enum_IValDataType.BOOL)
                         bools.Remove(item);
                     else
                         core.Paths.Remove(item.Data);
                     if (timeline != null && timeline.Item2Paths.ContainsKey(item))
-                        if (item.DataType?.E != Enum_IValDataType.Bool)
+                        if (item.DataType?.E != Enum_IValDataType.BOOL)
                             timeline.UICore.Paths.Remove(timeline.Item2Paths[item]);
                 }
             if (e.NewItems != null)
@@ -278,12 +278,12 @@ namespace Draverio.View.Mains.ValLists.ValPaths
                 {
                     item.PropertyChanged += OnPathPropertyChanged;
                     item.Data.PropertyChanged += OnPathDataPropertyChanged;
-                    if (item.DataType?.E == Enum_IValDataType.Bool)
+                    if (item.DataType?.E == Enum_IValDataType.BOOL)
                         bools.Add(item);
                     else
                         core.Paths.Add(item.Data);
                     if (timeline != null && timeline.Item2Paths.ContainsKey(item))
-                        if (item.DataType?.E != Enum_IValDataType.Bool)
+                        if (item.DataType?.E != Enum_IValDataType.BOOL)
                             timeline.UICore.Paths.Add(timeline.Item2Paths[item]);
                 }
             UpdateDimension();
@@ -332,7 +332,7 @@ namespace Draverio.View.Mains.ValLists.ValPaths
             // Switching an item to Bool moves its path from the chart core to a strip; switching
             // away moves it back.
             if (e.PropertyName.Equals(nameof(item.DataType)))
-                if (item.DataType?.E == Enum_IValDataType.Bool)
+                if (item.DataType?.E == Enum_IValDataType.BOOL)
                 {
                     if (core.Paths.Contains(item.Data))
                         core.Paths.Remove(item.Data);
