@@ -1,15 +1,13 @@
 using Draverio.Common.CAD;
-using Draverio.Common.CAD.Principals;
 using Draverio.Common.CAD.Routes;
 using Draverio.Common.CAD.Shapes;
-using Draverio.Common.Extensions;
 using Draverio.Common.Maths.Geometries;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows;
-using static Draverio.Common.App.MC;
+using static Draverio.Common.App;
 
 namespace Draverio.Core.CAD.Routes
 {
@@ -225,9 +223,9 @@ namespace Draverio.Core.CAD.Routes
         /// </summary>
         public override void Reset()
         {
-            this.StartAction = CADMAM.Empty;
-            this.EndAction = CADMAM.Empty;
-            this.Knife = CADMKM.None;
+            this.StartAction = MC.CADMAM.Empty;
+            this.EndAction = MC.CADMAM.Empty;
+            this.Knife = MC.CADMKM.None;
             this.IsSpeedEnabled = false;
             this.IsZDepthEnabled = false;
             this.Speed = 0;
