@@ -13,7 +13,7 @@ namespace Draverio.Core.CodeSys
 {
     /// <summary>
     /// Ordered group of diagram elements. The kind passed to the constructor decides the wiring:
-    /// Serial chains each item's output into the next item, Concurrent gives every item the same
+    /// And (serial) chains each item's output into the next item, Or (concurrent) gives every item the same
     /// input and joins the results, and Convert feeds the first item's output to each later item.
     /// </summary>
     public class PouSequ : PouObj, IPouSequ
@@ -225,7 +225,7 @@ namespace Draverio.Core.CodeSys
             {
                 this.OutputType = this.InputType;
             }
-            else if (this.e == Enum_PouObj.Serial)
+            else if (this.e == Enum_PouObj.And)
             {
                 // Serial: each item's output type becomes the next item's input type, and the last
                 // output is the sequence's output.
@@ -239,9 +239,9 @@ namespace Draverio.Core.CodeSys
                 }
                 this.OutputType = inputtype;
             }
-            else if (this.e == Enum_PouObj.Concurrent)
+            else if (this.e == Enum_PouObj.Or)
             {
-                // Concurrent: every item receives the same input type. The first item's output
+                // Or (concurrent): every item receives the same input type. The first item's output
                 // type becomes the reference, and any later non-null output type that differs from
                 // it is reported on that item.
                 this.OutputType = null;
@@ -292,13 +292,13 @@ namespace Draverio.Core.CodeSys
             base.CheckOutputMissed(errors);
             // A concurrent group always reports its output as missed, since nothing is taken from
             // its joined result here.
-            if (this.e == Enum_PouObj.Concurrent)
+            if (this.e == Enum_PouObj.Or)
             {
                 Draverio.Core.CodeSys.PouCaret caret = new PouCaret(Draverio.Common.Programs.CodeSys.Enum_PouCaret.Miss_Link, this.Network, this);
                 Draverio.Core.CodeSys.PouCaretError error = new PouCaretError(Draverio.Common.Programs.CodeSys.Enum_CsError.Link_OutputMissed, Draverio.Common.Properties.Resources.Message_MissOutput, caret);
                 errors.Add(error);
             }
-            else if (this.e == Enum_PouObj.Serial)
+            else if (this.e == Enum_PouObj.And)
             {
                 // In a serial chain only the last item's output leaves the sequence, so only that
                 // item is checked.
@@ -324,7 +324,7 @@ namespace Draverio.Core.CodeSys
         public override void CheckInputMissed(System.Collections.Generic.IList<Draverio.Common.Programs.CodeSys.ICsError> errors)
         {
             base.CheckInputMissed(errors);
-            if (this.e == Enum_PouObj.Concurrent)
+            if (this.e == Enum_PouObj.Or)
             {
                 // Every branch of a concurrent group takes the shared input, so each one is
                 // checked. Serial and Convert groups feed only their first item from outside.
@@ -333,7 +333,7 @@ namespace Draverio.Core.CodeSys
                     this.items[i].CheckInputMissed(errors);
                 }
             }
-            else if (this.e == Enum_PouObj.Serial)
+            else if (this.e == Enum_PouObj.And)
             {
                 this.items.FirstOrDefault()?.CheckInputMissed(errors);
             }
@@ -359,9 +359,9 @@ namespace Draverio.Core.CodeSys
             // Otherwise the first child opens a new stack level carrying the outer operation as
             // its back-op, the remaining children combine with this group's own logic, and the
             // level is popped afterwards.
-            if (this.e == Enum_PouObj.Serial || this.e == Enum_PouObj.Concurrent)
+            if (this.e == Enum_PouObj.And || this.e == Enum_PouObj.Or)
             {
-                Enum_StlLogicType logictype = this.e == Enum_PouObj.Serial ? Enum_StlLogicType.AND : Enum_StlLogicType.OR;
+                Enum_StlLogicType logictype = this.e == Enum_PouObj.And ? Enum_StlLogicType.AND : Enum_StlLogicType.OR;
                 if (this.items.Count() == 0)
                 {
                     base._InitLtxFinalStack(ltx, stackaction, stackback);
@@ -439,9 +439,9 @@ namespace Draverio.Core.CodeSys
         }
         internal override void _InitLtxFinalOperator(Compile.CsCLocalContext ltx, Draverio.Common.Programs.CodeSys.STs.IStOper stoper)
         {
-            if (this.e == Enum_PouObj.Serial || this.e == Enum_PouObj.Concurrent)
+            if (this.e == Enum_PouObj.And || this.e == Enum_PouObj.Or)
             {
-                Enum_StlLogicType logictype = this.e == Enum_PouObj.Serial ? Enum_StlLogicType.AND : Enum_StlLogicType.OR;
+                Enum_StlLogicType logictype = this.e == Enum_PouObj.And ? Enum_StlLogicType.AND : Enum_StlLogicType.OR;
                 if (this.items.Count() == 0)
                 {
                     base._InitLtxFinalOperator(ltx, stoper);
@@ -501,9 +501,9 @@ namespace Draverio.Core.CodeSys
         }
         internal override string _ToCFinalStack(Compile.CsCCodeBuilder cb, Enum_StlLogicType stackaction, Enum_StlLogicType stackback)
         {
-            if (this.e == Enum_PouObj.Serial || this.e == Enum_PouObj.Concurrent)
+            if (this.e == Enum_PouObj.And || this.e == Enum_PouObj.Or)
             {
-                Enum_StlLogicType logictype = this.e == Enum_PouObj.Serial ? Enum_StlLogicType.AND : Enum_StlLogicType.OR;
+                Enum_StlLogicType logictype = this.e == Enum_PouObj.And ? Enum_StlLogicType.AND : Enum_StlLogicType.OR;
                 if (this.items.Count() == 0)
                 {
                     return base._ToCFinalStack(cb, stackaction, stackback);
@@ -596,9 +596,9 @@ namespace Draverio.Core.CodeSys
         }
         internal override string _ToCFinalOperator(Compile.CsCCodeBuilder cb, Draverio.Common.Programs.CodeSys.STs.IStOper stoper)
         {
-            if (this.e == Enum_PouObj.Serial || this.e == Enum_PouObj.Concurrent)
+            if (this.e == Enum_PouObj.And || this.e == Enum_PouObj.Or)
             {
-                Enum_StlLogicType logictype = this.e == Enum_PouObj.Serial ? Enum_StlLogicType.AND : Enum_StlLogicType.OR;
+                Enum_StlLogicType logictype = this.e == Enum_PouObj.And ? Enum_StlLogicType.AND : Enum_StlLogicType.OR;
                 if (this.items.Count() == 0)
                 {
                     return base._ToCFinalOperator(cb, stoper);
@@ -685,7 +685,7 @@ namespace Draverio.Core.CodeSys
         }
         public override void AnalogMonitor()
         {
-            if (this.e == Enum_PouObj.Serial)
+            if (this.e == Enum_PouObj.And)
             {
                 // Serial monitoring passes each item's output value into the next item, just as
                 // Check does with types.
@@ -699,9 +699,9 @@ namespace Draverio.Core.CodeSys
                 }
                 this.OutputValue = value;
             }
-            else if (this.e == Enum_PouObj.Concurrent)
+            else if (this.e == Enum_PouObj.Or)
             {
-                // Concurrent monitoring ORs Int32 outputs together bitwise; for example, 3 | 4
+                // Or (concurrent) monitoring ORs Int32 outputs together bitwise; for example, 3 | 4
                 // gives 7. A non-Int32 output after the first leaves the current result unchanged.
                 this.OutputValue = null;
                 for (int i = 0; i < this.Count; i++)

@@ -34,12 +34,12 @@ namespace Draverio.Core.CodeSys.Cmds
                 var aright = obj.GetAttachRight() as PouObj;
                 if (aleft != null)
                 {
-                    var cc = new PouCaret(Enum_PouCaret.Right, aleft.Network, aleft);
+                    var cc = new PouCaret(Enum_PouCaret.RightLine, aleft.Network, aleft);
                     reverse = new PouCmdAnd(parent, cc, obj);
                 }
                 else if (aright != null)
                 {
-                    var cc = new PouCaret(Enum_PouCaret.Left, aright.Network, aright);
+                    var cc = new PouCaret(Enum_PouCaret.LeftLine, aright.Network, aright);
                     reverse = new PouCmdAnd(parent, cc, obj);
                 }
                 // With no left or right neighbour, removal falls back on the container type.

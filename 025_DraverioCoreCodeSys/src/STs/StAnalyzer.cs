@@ -110,7 +110,7 @@ namespace Draverio.Core.CodeSys.STs
                                 // whole span.
                                 if (stmterrstart >= 0)
                                 {
-                                    StError error = new StError(Enum_StError.UnknownExpression);
+                                    StError error = new StError(Enum_StError.Unexpected);
                                     error.Index = stmterrstart;
                                     error.Length = subnode.Index - error.Index;
                                     errors.Add(error);
@@ -126,7 +126,7 @@ namespace Draverio.Core.CodeSys.STs
                                         if (nextformat != null && nextformat.E == Enum_CodeTreeFormat.EndLine) { }
                                         else
                                         {
-                                            StError error = new StError(Enum_StError.UnknownExpression);
+                                            StError error = new StError(Enum_StError.Unexpected);
                                             error.Index = subnode.Right;
                                             error.Length = subnode.Pair.Right.Text.Length;
                                             errors.Add(error);
@@ -134,7 +134,7 @@ namespace Draverio.Core.CodeSys.STs
                                     }
                                     else
                                     {
-                                        StError error = new StError(Enum_StError.UnknownExpression);
+                                        StError error = new StError(Enum_StError.Unexpected);
                                         error.Index = subnode.Right;
                                         error.Length = subnode.Pair.Right.Text.Length;
                                         errors.Add(error);
@@ -207,10 +207,10 @@ namespace Draverio.Core.CodeSys.STs
             if (stmterrstart >= 0)
             {
                 // Pending text at the end of the range is built and also reported as
-                // UnknownExpression, because no EndLine closed it.
+                // Unexpected, because no EndLine closed it.
                 IStObject stobj = _Build(node, stmtstart, start + count - stmtstart);
                 if (stobj != null) { list.Add(stobj); }
-                StError error = new StError(Enum_StError.UnknownExpression);
+                StError error = new StError(Enum_StError.Unexpected);
                 error.Index = stobj.TextIndex;
                 error.Length = stobj.TextLength;
                 errors.Add(error);
@@ -361,7 +361,7 @@ namespace Draverio.Core.CodeSys.STs
                             {
                                 case Enum_CodeTreeFormat.IfThen:
                                     if (case_en >= 0 || case_across_s >= 0)
-                                    { _ReportError(subnode, Enum_StError.ThenRepeated); }
+                                    { _ReportError(subnode, Enum_StError.MoreThen); }
                                     else
                                     {
                                         // A condition runs from just after the ELSIF, or from the
@@ -380,9 +380,9 @@ namespace Draverio.Core.CodeSys.STs
                                     continue;
                                 case Enum_CodeTreeFormat.ElseIf:
                                     if (case_en < 0)
-                                    { _ReportError(subnode, Enum_StError.ThenNotFound); }
+                                    { _ReportError(subnode, Enum_StError.MissThen); }
                                     else if (case_across_en >= 0)
-                                    { _ReportError(subnode, Enum_StError.ElseIfRepeated); }
+                                    { _ReportError(subnode, Enum_StError.MoreElsif); }
                                     else if (stcur != null)
                                     {
                                         int start0 = case_en + 1;
@@ -397,7 +397,7 @@ namespace Draverio.Core.CodeSys.STs
                                     continue;
                                 case Enum_CodeTreeFormat.Else:
                                     if (case_across_s >= 0)
-                                    { _ReportError(subnode, Enum_StError.ElseRepeated); }
+                                    { _ReportError(subnode, Enum_StError.MoreElse); }
                                     else if (stcur != null)
                                     {
                                         int start0 = case_en + 1;
@@ -415,7 +415,7 @@ namespace Draverio.Core.CodeSys.STs
                             }
                         }
                         // No THEN and no ELSE at all means the condition was never closed.
-                        if (case_en < 0 && case_across_s < 0) { _ReportError(node, Enum_StError.ThenNotFound); }
+                        if (case_en < 0 && case_across_s < 0) { _ReportError(node, Enum_StError.MissThen); }
                         else if (stcur != null)
                         {
                             int startb2 = case_across_s + 1;
@@ -440,7 +440,7 @@ namespace Draverio.Core.CodeSys.STs
                             if (subnode.Format?.E == Enum_CodeTreeFormat.Do)
                             {
                                 if (case_condition >= 0)
-                                { _ReportError(subnode, Enum_StError.DoRepeated); }
+                                { _ReportError(subnode, Enum_StError.MoreDo); }
                                 else
                                 {
                                     case_condition = i;
@@ -457,7 +457,7 @@ namespace Draverio.Core.CodeSys.STs
                             foreach (StObject item in _Analyze(node, case_condition + 1, node.Count - case_condition))
                             { stobj.Statements.Add(item); }
                         }
-                        else { _ReportError(node, Enum_StError.DoNotFound); }
+                        else { _ReportError(node, Enum_StError.MissDo); }
                         stobj.TextIndex = node.Index;
                         stobj.TextLength = node.Length;
                         return stobj;
@@ -475,7 +475,7 @@ namespace Draverio.Core.CodeSys.STs
                                     // Assignments after DO belong to the body, not to the loop
                                     // header.
                                     if (endstatement >= 0) { continue; }
-                                    if (case_assign >= 0) { _ReportError(subnode, Enum_StError.AssignRepeated); }
+                                    if (case_assign >= 0) { _ReportError(subnode, Enum_StError.MoreAssign); }
                                     else
                                     {
                                         case_assign = i;
@@ -484,8 +484,8 @@ namespace Draverio.Core.CodeSys.STs
                                     continue;
                                 case Enum_CodeTreeFormat.To:
                                 case Enum_CodeTreeFormat.DownTo:
-                                    if (case_assign < 0) { _ReportError(subnode, Enum_StError.AssignNotFound); }
-                                    else if (case_to >= 0) { _ReportError(subnode, Enum_StError.ToRepeated); }
+                                    if (case_assign < 0) { _ReportError(subnode, Enum_StError.MissAssign); }
+                                    else if (case_to >= 0) { _ReportError(subnode, Enum_StError.MoreTo); }
                                     else
                                     {
                                         case_to = i;
@@ -500,8 +500,8 @@ namespace Draverio.Core.CodeSys.STs
                                     }
                                     continue;
                                 case Enum_CodeTreeFormat.By:
-                                    if (case_to < 0) { _ReportError(subnode, Enum_StError.ToNotFound); }
-                                    else if (case_by >= 0) { _ReportError(subnode, Enum_StError.ByRepeated); }
+                                    if (case_to < 0) { _ReportError(subnode, Enum_StError.MissTo); }
+                                    else if (case_by >= 0) { _ReportError(subnode, Enum_StError.MoreBy); }
                                     else
                                     {
                                         int t1 = case_to + 1;
@@ -511,8 +511,8 @@ namespace Draverio.Core.CodeSys.STs
                                     }
                                     continue;
                                 case Enum_CodeTreeFormat.Do:
-                                    if (case_to < 0) { _ReportError(subnode, Enum_StError.ToNotFound); }
-                                    else if (endstatement >= 0) { _ReportError(subnode, Enum_StError.DoRepeated); }
+                                    if (case_to < 0) { _ReportError(subnode, Enum_StError.MissTo); }
+                                    else if (endstatement >= 0) { _ReportError(subnode, Enum_StError.MoreDo); }
                                     else
                                     {
                                         int t1 = case_by + 1;
@@ -530,7 +530,7 @@ namespace Draverio.Core.CodeSys.STs
                             foreach (StObject item in _Analyze(node, endstatement + 1, node.Count - endstatement))
                             { stobj.Statements.Add(item); }
                         }
-                        else { _ReportError(node, Enum_StError.DoNotFound); }
+                        else { _ReportError(node, Enum_StError.MissDo); }
                         stobj.TextIndex = node.Index;
                         stobj.TextLength = node.Length;
                         return stobj;
@@ -544,7 +544,7 @@ namespace Draverio.Core.CodeSys.STs
                             ICodeTree subnode = node[i];
                             if (subnode.Format?.E == Enum_CodeTreeFormat.Until)
                             {
-                                if (condition_start >= 0) { _ReportError(subnode, Enum_StError.UntilOnce); }
+                                if (condition_start >= 0) { _ReportError(subnode, Enum_StError.MoreUntil); }
                                 else
                                 {
                                     // The REPEAT body is everything before UNTIL and the condition
@@ -559,7 +559,7 @@ namespace Draverio.Core.CodeSys.STs
                         {
                             stobj.Condition = _Build(node, condition_start + 1, node.Count - condition_start) as StObject;
                         }
-                        else { _ReportError(node, Enum_StError.UntilNotFound); }
+                        else { _ReportError(node, Enum_StError.MissUntil); }
                         stobj.TextIndex = node.Index;
                         stobj.TextLength = node.Length;
                         return stobj;
@@ -591,14 +591,14 @@ namespace Draverio.Core.CodeSys.STs
                                 case Enum_CodeTreeFormat.EndLine:
                                     // An EndLine or a nested block marks the end of a statement,
                                     // so a colon after it starts a new branch.
-                                    if (case_of_ennode < 0) { _ReportError(subnode, Enum_StError.OfNotFound); }
+                                    if (case_of_ennode < 0) { _ReportError(subnode, Enum_StError.MissOf); }
                                     else { case_iter_start = i; }
                                     continue;
                                 case Enum_CodeTreeFormat.Colon:
-                                    if (case_of_ennode < 0) { _ReportError(subnode, Enum_StError.OfNotFound); }
-                                    else if (case_else_ennode >= 0) { _ReportError(subnode, Enum_StError.ElseRepeated); }
+                                    if (case_of_ennode < 0) { _ReportError(subnode, Enum_StError.MissOf); }
+                                    else if (case_else_ennode >= 0) { _ReportError(subnode, Enum_StError.MoreElse); }
                                     else if (stofcur != null && case_iter_start < 0)
-                                    { _ReportError(subnode, Enum_StError.UnknownExpression); }
+                                    { _ReportError(subnode, Enum_StError.Unexpected); }
                                     else
                                     {
                                         if (stofcur != null)
@@ -624,11 +624,11 @@ namespace Draverio.Core.CodeSys.STs
                                     continue;
                                 case Enum_CodeTreeFormat.Else:
                                     if (case_of_ennode < 0)
-                                    { _ReportError(subnode, Enum_StError.OfNotFound); }
+                                    { _ReportError(subnode, Enum_StError.MissOf); }
                                     else if (case_else_ennode >= 0)
-                                    { _ReportError(subnode, Enum_StError.ElseRepeated); }
+                                    { _ReportError(subnode, Enum_StError.MoreElse); }
                                     else if (stofcur != null && case_iter_start < 0)
-                                    { _ReportError(subnode, Enum_StError.UnknownExpression); }
+                                    { _ReportError(subnode, Enum_StError.Unexpected); }
                                     else
                                     {
                                         if (stofcur != null)
@@ -653,7 +653,7 @@ namespace Draverio.Core.CodeSys.STs
                                 case Enum_CodeTreePair.Do:
                                 case Enum_CodeTreePair.Case:
                                     if (case_of_ennode < 0)
-                                    { _ReportError(subnode, Enum_StError.OfNotFound); }
+                                    { _ReportError(subnode, Enum_StError.MissOf); }
                                     else { case_iter_start = i; }
                                     continue;
                             }
@@ -685,15 +685,15 @@ namespace Draverio.Core.CodeSys.STs
                         StVariableGroup stobj = new StVariableGroup();
                         switch (node.Pair.E)
                         {
-                            case Enum_CodeTreePair.VarGlobal: stobj.MainAttribute = Enum_CsVar.G; break;
+                            case Enum_CodeTreePair.VarGlobal: stobj.MainAttribute = Enum_CsVar.Global; break;
                             case Enum_CodeTreePair.VarAccess: stobj.MainAttribute = Enum_CsVar.A; break;
-                            case Enum_CodeTreePair.VarConfig: stobj.MainAttribute = Enum_CsVar.C; break;
-                            case Enum_CodeTreePair.VarExternal: stobj.MainAttribute = Enum_CsVar.E; break;
+                            case Enum_CodeTreePair.VarConfig: stobj.MainAttribute = Enum_CsVar.Config; break;
+                            case Enum_CodeTreePair.VarExternal: stobj.MainAttribute = Enum_CsVar.External; break;
                             case Enum_CodeTreePair.VarIn: stobj.MainAttribute = Enum_CsVar.I; break;
                             case Enum_CodeTreePair.VarInOut: stobj.MainAttribute = Enum_CsVar.IO; break;
-                            case Enum_CodeTreePair.VarLocal: stobj.MainAttribute = Enum_CsVar.L; break;
+                            case Enum_CodeTreePair.VarLocal: stobj.MainAttribute = Enum_CsVar.Local; break;
                             case Enum_CodeTreePair.VarOut: stobj.MainAttribute = Enum_CsVar.O; break;
-                            case Enum_CodeTreePair.VarTemp: stobj.MainAttribute = Enum_CsVar.T; break;
+                            case Enum_CodeTreePair.VarTemp: stobj.MainAttribute = Enum_CsVar.Temp; break;
                             case Enum_CodeTreePair.VarTrans: stobj.MainAttribute = Enum_CsVar.TR; break;
                         }
                         // RETAIN, PERSISTENT and CONSTANT only move the start, so the first
@@ -1262,7 +1262,7 @@ namespace Draverio.Core.CodeSys.STs
                         if (case_colon >= 0)
                         { _ReportError(subnode, Enum_StError.VarNameEndError); continue; }
                         else if (case_at >= 0)
-                        { _ReportError(subnode, Enum_StError.AtRepeated); continue; }
+                        { _ReportError(subnode, Enum_StError.MoreAt); continue; }
                         else
                         {
                             int t1 = case_comma_end >= 0 ? case_comma_end + 1 : start;
@@ -1297,7 +1297,7 @@ namespace Draverio.Core.CodeSys.STs
                         if (case_colon < 0 || stobj.Names.Count() == 0)
                         { _ReportError(subnode, Enum_StError.VarNameEndError); continue; }
                         else if (case_assign >= 0)
-                        { _ReportError(subnode, Enum_StError.AssignRepeated); continue; }
+                        { _ReportError(subnode, Enum_StError.MoreAssign); continue; }
                         else
                         {
                             int t1 = case_colon + 1;
@@ -1353,7 +1353,7 @@ namespace Draverio.Core.CodeSys.STs
                 {
                     case Enum_CodeTreeFormat.LocateAt:
                         if (case_address >= 0)
-                        { _ReportError(subnode, Enum_StError.LocateRepeated); continue; }
+                        { _ReportError(subnode, Enum_StError.MoreAddressStart); continue; }
                         else
                         {
                             int t1 = start;
