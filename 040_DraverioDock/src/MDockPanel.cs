@@ -959,15 +959,15 @@ namespace Draverio.Dock
             if(focus == null) return false;
             switch(cmd?.E)
             {
-            case Enum_MUICommand.DOCKCOMP_HIDE:
+            case Enum_MUICommand.Dock_Hide:
                 return true;
-            case Enum_MUICommand.DOCKCOMP_FLOAT:
+            case Enum_MUICommand.Dock_Float:
                 // A pane that already floats alone cannot float again. Auto-hide requires a docked
                 // pane, and Dock requires a floating or auto-hidden pane.
                 return !focus.IsSingleFloat();
-            case Enum_MUICommand.DOCKCOMP_AUTOHIDE:
+            case Enum_MUICommand.Dock_AutoHide:
                 return !focus.IsFloat() && !focus.IsAutoHide;
-            case Enum_MUICommand.DOCKCOMP_DOCK:
+            case Enum_MUICommand.Dock_Pinned:
                 return focus.IsFloat() || focus.IsAutoHide;
             }
             return false;
@@ -987,7 +987,7 @@ namespace Draverio.Dock
             if(focus == null) return;
             switch(cmd?.E)
             {
-            case Enum_MUICommand.DOCKCOMP_HIDE:
+            case Enum_MUICommand.Dock_Hide:
                 Type tp;
                 tp = focus.Content?.GetType();
                 // This content type is matched by name. While that feature is enabled, the user is
@@ -1008,15 +1008,15 @@ namespace Draverio.Dock
                 focus.IsAutoShow = false;
                 focus.IsVisible  = false;
                 break;
-            case Enum_MUICommand.DOCKCOMP_FLOAT:
+            case Enum_MUICommand.Dock_Float:
                 // Floating and docking both append the tree after this tree's last child. Dock
                 // returns it to the side it was last docked on.
                 focus.MoveTab(this.Tree, this.Tree.Count, Enum_MDock.Float);
                 break;
-            case Enum_MUICommand.DOCKCOMP_AUTOHIDE:
+            case Enum_MUICommand.Dock_AutoHide:
                 focus.AutoHide();
                 break;
-            case Enum_MUICommand.DOCKCOMP_DOCK:
+            case Enum_MUICommand.Dock_Pinned:
                 focus.MoveTab(this.Tree, this.Tree.Count, focus.LastSide);
                 break;
             }

@@ -144,7 +144,7 @@ namespace Draverio.Core.CodeSys.STs.Expressions
 
         /// <summary>
         /// By default an expression may only stand first. Any preceding expression is reported as
-        /// UNEXPECTED_OBJECT.
+        /// Unexpected.
         /// </summary>
         public virtual void SyntaxCheckRelatePrevious(IList<IStError> errors, IPou localpou, IStExpr previous)
         {
@@ -154,7 +154,7 @@ namespace Draverio.Core.CodeSys.STs.Expressions
             }
             else
             {
-                ReportError(errors, Enum_StError.UNEXPECTED_OBJECT);
+                ReportError(errors, Enum_StError.Unexpected);
             }
         }
 

@@ -274,7 +274,7 @@ namespace Draverio.Core.CAD.IO.Ssds
             this.Write(Draverio.Common.Comm.CommDefines.GetPlsTableValue(store.Bas));
             if (store.IsConst)
             {
-                if (store.Dat.E == Enum_IValDataType.Float) this.Write(store.GetFloat());
+                if (store.Dat.E == Enum_IValDataType.FLOAT) this.Write(store.GetFloat());
                 else this.Write(store.GetInt());
             }
             else
