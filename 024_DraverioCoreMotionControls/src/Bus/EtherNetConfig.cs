@@ -42,11 +42,11 @@ namespace Draverio.Core.MotionControls.Bus
         public bool IsModbusTcpServer
         {
             // A null protocol makes both flags false.
-            get { return protocol?.E == Enum_ProtocolType.Server; }
+            get { return protocol?.E == Enum_ProtocolType.Modbus_Tcp_Server; }
         }
         public bool IsModbusTcpClient
         {
-            get { return protocol?.E == Enum_ProtocolType.Client; }
+            get { return protocol?.E == Enum_ProtocolType.Modbus_Tcp_Client; }
         }
 
         private int ipaddress;

@@ -137,7 +137,7 @@ namespace Draverio.Core.MotionControls.Bus
             {
                 // Protocol must be non-null here and in the two flags below, or reading the flag
                 // throws.
-                return this.Protocol.E == Enum_ProtocolType.RTUSlave;
+                return this.Protocol.E == Enum_ProtocolType.Modbus_RTU_Slave;
             }
         }
 
@@ -146,7 +146,7 @@ namespace Draverio.Core.MotionControls.Bus
         {
             get
             {
-                return this.Protocol.E == Enum_ProtocolType.RTUMaster;
+                return this.Protocol.E == Enum_ProtocolType.Modbus_RTU_Master;
             }
         } 
 
@@ -155,7 +155,7 @@ namespace Draverio.Core.MotionControls.Bus
         {
             get
             {
-                return this.Protocol.E == Enum_ProtocolType.Free;
+                return this.Protocol.E == Enum_ProtocolType.Free_Port;
             }
         }
 
