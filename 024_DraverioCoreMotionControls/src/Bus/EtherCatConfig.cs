@@ -10,6 +10,7 @@ using Draverio.Common;
 using Draverio.Common.MotionControls.Bus;
 using Draverio.Common.MotionControls.Bus.Wrappers;
 using Draverio.Common.MotionControls.Parser.ESI.ESC;
+using Draverio.Core.MotionControls.Parser.ESI.ESC;
 
 namespace Draverio.Core.MotionControls.Bus
 {

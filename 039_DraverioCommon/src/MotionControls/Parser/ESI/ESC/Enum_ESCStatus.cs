@@ -29,6 +29,7 @@ namespace Draverio.Common.MotionControls.Parser.ESI.ESC
         /// <summary>
         /// Operational
         /// </summary>
-        Op = 0x08
+        Op = 0x08,
+        InitializingCtrl = 0x10,
     }
 }
