@@ -238,13 +238,13 @@ namespace Draverio.Core.CAD.Shapes
         public override IEnumerable<ICADMouseAction> GetMouseEnabledActions(ICAD cad)
         {
             // The formula edit handle sits at the top-left corner of the bounding box.
-            yield return new CADMouseAction(CADChangeProperty.Create(cad, this, Enum_CADChangeProperty._Formula), Boundary.TopLeft);
+            yield return new CADMouseAction(CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.Formula), Boundary.TopLeft);
         }
         public override IEnumerable<ICADChangeProperty> GetTableProperties(ICAD cad)
         {
-            yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty._Formula);
-            yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty._FormulaCurveStartValue);
-            yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty._FormulaCurveEndValue);
+            yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.Formula);
+            yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.StartValue);
+            yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.EndValue);
             yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty._FormulaCurveAccuracy);
         }
         public override IEnumerable<ICADObject> GetEditingAuxiliaries()

@@ -408,13 +408,13 @@ namespace Draverio.Core.CAD.Shapes
             yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.ImageBoundaryTopLeft);
             yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.ImageBoundaryTopRight);
             yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.ImageBoundaryBottomLeft);
-            yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.ImageImportConfigsToleranceColor);
-            yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.ImageImportConfigsToleranceNoise);
-            yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.ImageImportConfigsBoldline);
-            yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.ImageImportConfigsConfuseRange);
-            yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.ImageImportConfigsConfusePower);
-            yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.ImageImportConfigsIntelegentConnect);
-            yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.ImageImportConfigsFilled);
+            yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.Tolerance_Color);
+            yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.Tolerance_Noise);
+            yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.Boldline);
+            yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.Confuse_Range);
+            yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.Confuse_Power);
+            yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.Intelegent_Connect);
+            yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.Filled);
         }
         /// <summary>
         /// Four lines outlining the boundary, shown only as editing aids. New objects are created

@@ -294,15 +294,15 @@ namespace Draverio.Core.CAD.Shapes
         // 命令
         public override IEnumerable<ICADMouseAction> GetMouseEnabledActions(ICAD cad)
         {
-            yield return new CADMouseAction(CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.ShapeStartPoint));
-            yield return new CADMouseAction(CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.ShapeEndPoint));
-            yield return new CADMouseAction(CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.ShapeCenterPoint));
+            yield return new CADMouseAction(CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.StartPoint));
+            yield return new CADMouseAction(CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.EndPoint));
+            yield return new CADMouseAction(CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.Center));
         }
         public override IEnumerable<ICADChangeProperty> GetTableProperties(ICAD cad)
         {
-            yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.ShapeStartPoint);
-            yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.ShapeEndPoint);
-            yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.LineIsVirtual);
+            yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.StartPoint);
+            yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.EndPoint);
+            yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.IsVirtual);
         }
     }
 }

@@ -45,7 +45,7 @@ namespace Draverio.Core.CAD.Shapes.Commands
                     case Enum_CADChangeProperty.EndAngle: return Resources.MC_EndAngle;
                     case Enum_CADChangeProperty.RotateAngle: return Resources.MC_Rotate_Angle;
                     case Enum_CADChangeProperty.TotalAngle: return Resources.MC_Total_Angle;
-                    case Enum_CADChangeProperty.Font_Size: return Resources.MC_Font_Size;
+                    case Enum_CADChangeProperty.FontSize: return Resources.MC_Font_Size;
                     case Enum_CADChangeProperty.Boundary_Width: return Resources.MC_CAD_Width;
                     case Enum_CADChangeProperty.Boundary_Height: return Resources.MC_CAD_Height;
                     case Enum_CADChangeProperty.Confuse_Range: return Resources.MC_CAD_Confuse_Range;
@@ -179,7 +179,7 @@ namespace Draverio.Core.CAD.Shapes.Commands
                     }
                     break;
 
-                case Enum_CADChangeProperty.Font_Size:
+                case Enum_CADChangeProperty.FontSize:
                     {
                         if (target is CADText)
                         {
@@ -403,7 +403,7 @@ namespace Draverio.Core.CAD.Shapes.Commands
                         }
                         break;
 
-                    case Enum_CADChangeProperty.Font_Size:
+                    case Enum_CADChangeProperty.FontSize:
                         {
                             if (target is CADText)
                             {

@@ -96,5 +96,39 @@ namespace Draverio.Common.CAD.Shapes.Commands
         /// numbers unchanged.
         /// </summary>
         EndValue,
+        /// <summary>
+        /// Kinds used by Draverio.Core.CAD's shapes and change commands (appended, so earlier numbers stay).
+        /// </summary>
+        LargeAxis,
+        ShortAxis,
+        AxisAngle,
+        Round,
+        TotalAngle,
+        SIZE,
+        POINT,
+        ANGLE,
+        SCALE,
+        COLOR,
+        Boundary_TopLeft,
+        Boundary_Width,
+        Boundary_Height,
+        ImageBoundaryTopLeft,
+        ImageBoundaryTopRight,
+        ImageBoundaryBottomLeft,
+        _FormulaCurveAccuracy,
+        变换中心序列,
+        重心平衡点,
+        坐标系位置,
+        直径点位,
+        文本字体名称,
+        文本字体样式,
+        坐标系水平缩放,
+        坐标系垂直缩放,
+        复数重复X,
+        复数重复Y,
+        图层名称,
+        文本内容,
+        图层绑定,
+        图层打印开关,
     }
 }
