@@ -308,5 +308,16 @@ namespace Draverio.Core.CAD.Shapes
             points.IsFrozen = isFrozen;
             points.UpdateData();
         }
+
+        /// <summary>
+        /// The knot vector that Draw gives this spline (four 0s, the normalized running lengths,
+        /// four 1s).
+        /// </summary>
+        public IList<float> GetKnots(ICADBSpline spline)
+        {
+            GLNURBPoints points = new GLNURBPoints(3, 0, false);
+            Draw(spline, points);
+            return points.Knots.ToList();
+        }
     }
 }

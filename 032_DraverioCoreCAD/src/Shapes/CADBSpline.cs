@@ -366,14 +366,14 @@ namespace Draverio.Core.CAD.Shapes
                 // The end directions need at least two sampled points, which is four floats. They
                 // use the first and last sampled chords, for example (0,0) to (1,2) gives start
                 // direction (1,2).
-                if (pts.Data.Count() >= 4)
+                if (pts.Data.Count >= 4)
                 {
                     float temp0, temp1, temp2, temp3;
                     temp0 = pts.Data[0]; temp1 = pts.Data[1];
                     temp2 = pts.Data[2]; temp3 = pts.Data[3];
                     startdirection = new PointF(temp2, temp3) - new PointF(temp0, temp1);
-                    temp0 = pts.Data[pts.Data.Count() - 4]; temp1 = pts.Data[pts.Data.Count() - 3];
-                    temp2 = pts.Data[pts.Data.Count() - 2]; temp3 = pts.Data[pts.Data.Count() - 1];
+                    temp0 = pts.Data[pts.Data.Count - 4]; temp1 = pts.Data[pts.Data.Count - 3];
+                    temp2 = pts.Data[pts.Data.Count - 2]; temp3 = pts.Data[pts.Data.Count - 1];
                     enddirection = new PointF(temp2, temp3) - new PointF(temp0, temp1);
                 }
             }

@@ -74,6 +74,75 @@ namespace Draverio.Core.CAD.Shapes.Images2
 		/// </summary>
 		static List<Delegate> PinnedDelegates = new List<Delegate>();
 
+
+		#endregion
+		#region Draw
+
+		/// <summary>
+		/// Traces the image's outlines with the native carver. One HGlobal block holds the
+		/// native structs, the pixels and the sub-pixel maps; DllExecutor.Run reads the borders
+		/// into paths on a worker thread, closes the wait dialog and frees the block.
+		/// </summary>
+		public unsafe IList<CADImagePath2> Draw()
+		{
+			BitmapSource bmp = core.Image;
+			if (bmp.Format != System.Windows.Media.PixelFormats.Bgra32)
+				bmp = new FormatConvertedBitmap(bmp, System.Windows.Media.PixelFormats.Bgra32, null, 0);
+			int w = bmp.PixelWidth, h = bmp.PixelHeight, stride = w * 4;
+			int offtool = sizeof(DllImage), offconfig = offtool + sizeof(DllTool);
+			int offprogress = offconfig + sizeof(DllConfig), offpixels = offprogress + sizeof(DllProgress);
+			int offmapx = offpixels + stride * h, offmapy = offmapx + w * h * sizeof(float);
+			IntPtr hgptr = DllMalloc(offmapy + w * h * sizeof(float));
+			byte* mem = (byte*)hgptr;
+			IntPtr pixels = (IntPtr)(mem + offpixels);
+			bmp.CopyPixels(System.Windows.Int32Rect.Empty, pixels, stride * h, stride);
+			PixelFormatArgb32(bmp, pixels, stride);
+
+			Handler_Malloc malloc = DllMalloc;
+			Handler_Free free = DllFree;
+			Handler_BreakAt breakat = DllBreakAt;
+			lock (PinnedDelegates) PinnedDelegates.AddRange(new Delegate[] { malloc, free, breakat });
+
+			var executor = new DllExecutor
+			{
+				image = (DllImage*)mem,
+				tool = (DllTool*)(mem + offtool),
+				config = (DllConfig*)(mem + offconfig),
+				progress = (DllProgress*)(mem + offprogress),
+				w = w,
+				paths = new List<CADImagePath2>(),
+				hgptr = hgptr,
+			};
+			*executor.image = new DllImage { Width = w, Height = h, Stride = stride, Pixels = pixels };
+			// The pools are left empty: the carver takes its working memory through Handler_Malloc.
+			*executor.tool = new DllTool
+			{
+				Handler_Malloc = Marshal.GetFunctionPointerForDelegate(malloc),
+				Handler_Free = Marshal.GetFunctionPointerForDelegate(free),
+				Handler_BreakAt = Marshal.GetFunctionPointerForDelegate(breakat),
+				MapX = (float*)(mem + offmapx),
+				MapXSize = w * h,
+				MapY = (float*)(mem + offmapy),
+				MapYSize = w * h,
+			};
+			*executor.config = new DllConfig
+			{
+				ColorTolerance = core.Tolerance_Color,
+				BoldLine = core.Boldline,
+				NoiceTolerance = core.Tolerance_Noise,
+				ConfuseRange = (int)core.Confuse_Range,
+				ConfusePower = core.Confuse_Power,
+				IntelegentConnect = core.Intelegent_Connect,
+			};
+			*executor.progress = new DllProgress();
+
+			var thread = new System.Threading.Thread(executor.Run) { IsBackground = true };
+			thread.Start();
+			Draverio.Common.App.MC.ShowWaitCADImageDrawer2Dialog((IntPtr)executor.progress);
+			thread.Join();
+			return executor.paths;
+		}
+
 		#endregion
 		#region PixelFormat
 
