@@ -223,7 +223,7 @@ namespace Draverio.Core.CAD.IO.Dxfs
         {
             bool useoldstream = false;
             StreamWriter writer = null;
-            var cad = _cad as CAD;
+            var cad = _cad as Draverio.Core.CAD.CAD;
             DxfSection entities = null;
             // The elements loaded from the source drawing are reused, so headers, tables and
             // blocks go back out as they were read. Only the entities are replaced.
