@@ -915,27 +915,27 @@ namespace Draverio.Core.CAD.Shapes
             if(Closed)
             {
                 yield return new CADMouseAction(CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.Center));
-                yield return new CADMouseAction(CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.LargeAxis), GetPoint(0));
-                yield return new CADMouseAction(CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.ShortAxis), GetPoint(90));
-                yield return new CADMouseAction(CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.LargeAxis), GetPoint(180));
-                yield return new CADMouseAction(CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.ShortAxis), GetPoint(270));
+                yield return new CADMouseAction(CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.LargeRadius), GetPoint(0));
+                yield return new CADMouseAction(CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.ShortRadius), GetPoint(90));
+                yield return new CADMouseAction(CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.LargeRadius), GetPoint(180));
+                yield return new CADMouseAction(CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.ShortRadius), GetPoint(270));
             }
             else if(KeptSquare)
             {
                 yield return new CADMouseAction(CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.Center));
                 yield return new CADMouseAction(CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.StartPoint));
                 yield return new CADMouseAction(CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.EndPoint));
-                yield return new CADMouseAction(CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.LargeAxis), GetPoint((StartAngle+EndAngle)/2));
+                yield return new CADMouseAction(CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.LargeRadius), GetPoint((StartAngle+EndAngle)/2));
             }
             else
             {
                 // The endpoints are captured once before any handle is yielded.
                 PointF p0 = StartPoint, p1 = EndPoint;
                 yield return new CADMouseAction(CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.Center));
-                yield return new CADMouseAction(CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.LargeAxis), GetPoint(0));
-                yield return new CADMouseAction(CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.ShortAxis), GetPoint(90));
-                yield return new CADMouseAction(CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.LargeAxis), GetPoint(180));
-                yield return new CADMouseAction(CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.ShortAxis), GetPoint(270));
+                yield return new CADMouseAction(CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.LargeRadius), GetPoint(0));
+                yield return new CADMouseAction(CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.ShortRadius), GetPoint(90));
+                yield return new CADMouseAction(CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.LargeRadius), GetPoint(180));
+                yield return new CADMouseAction(CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.ShortRadius), GetPoint(270));
                 yield return new CADMouseAction(CADChangeProperty.Create(
                     cad, this, Enum_CADChangeProperty.StartPoint), p0, new VectorF(p0.Y, -p0.X), true);
                 yield return new CADMouseAction(CADChangeProperty.Create(
@@ -949,7 +949,7 @@ namespace Draverio.Core.CAD.Shapes
             if(Closed && KeptSquare)
             {
                 yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.Center);
-                yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.LargeAxis);
+                yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.LargeRadius);
                 yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.Diameter);
                 yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.Length);
                 yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.Area);
@@ -957,19 +957,19 @@ namespace Draverio.Core.CAD.Shapes
             else if (Closed)
             {
                 yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.Center);
-                yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.LargeAxis);
-                yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.ShortAxis);
-                yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.AxisAngle);
+                yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.LargeRadius);
+                yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.ShortRadius);
+                yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.RotateAngle);
             }
             else if(KeptSquare)
             {
                 yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.StartPoint);
                 yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.Center);
                 yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.EndPoint);
-                yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.LargeAxis);
+                yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.LargeRadius);
                 yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.StartAngle);
                 yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.EndAngle);
-                yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.Round);
+                yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.ContainsAngle);
                 yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.Length);
             }
             else
@@ -977,11 +977,11 @@ namespace Draverio.Core.CAD.Shapes
                 yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.StartPoint);
                 yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.Center);
                 yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.EndPoint);
-                yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.LargeAxis);
-                yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.ShortAxis);
+                yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.LargeRadius);
+                yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.ShortRadius);
                 yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.StartAngle);
                 yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.EndAngle);
-                yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.AxisAngle);
+                yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.RotateAngle);
             }
         }
         #endregion

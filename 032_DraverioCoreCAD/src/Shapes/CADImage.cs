@@ -398,14 +398,14 @@ namespace Draverio.Core.CAD.Shapes
         /// </summary>
         public override IEnumerable<ICADMouseAction> GetMouseEnabledActions(ICAD cad)
         {
-            yield return new CADMouseAction(CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.ImageBoundaryTopLeft), Boundary.TopLeft);
+            yield return new CADMouseAction(CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.Origin), Boundary.TopLeft);
             yield return new CADMouseAction(CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.ImageBoundaryTopRight), Boundary.TopRight);
             yield return new CADMouseAction(CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.ImageBoundaryBottomLeft), Boundary.BottomLeft);
             yield return new CADMouseAction(CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.ImageBoundaryBottomLeft), Boundary.BottomRight);
         }
         public override IEnumerable<ICADChangeProperty> GetTableProperties(ICAD cad)
         {
-            yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.ImageBoundaryTopLeft);
+            yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.Origin);
             yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.ImageBoundaryTopRight);
             yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.ImageBoundaryBottomLeft);
             yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.Tolerance_Color);

@@ -44,10 +44,10 @@ namespace Draverio.Core.CAD.Shapes.Commands
                     case Enum_CADChangeProperty.StartAngle: return Resources.MC_StartAngle;
                     case Enum_CADChangeProperty.EndAngle: return Resources.MC_EndAngle;
                     case Enum_CADChangeProperty.RotateAngle: return Resources.MC_Rotate_Angle;
-                    case Enum_CADChangeProperty.TotalAngle: return Resources.MC_Total_Angle;
+                    case Enum_CADChangeProperty.ContainsAngle: return Resources.MC_Total_Angle;
                     case Enum_CADChangeProperty.FontSize: return Resources.MC_Font_Size;
-                    case Enum_CADChangeProperty.Boundary_Width: return Resources.MC_CAD_Width;
-                    case Enum_CADChangeProperty.Boundary_Height: return Resources.MC_CAD_Height;
+                    case Enum_CADChangeProperty.Width: return Resources.MC_CAD_Width;
+                    case Enum_CADChangeProperty.Height: return Resources.MC_CAD_Height;
                     case Enum_CADChangeProperty.Confuse_Range: return Resources.MC_CAD_Confuse_Range;
                     case Enum_CADChangeProperty.Confuse_Power: return Resources.MC_CAD_Confuse_Power;
                     case Enum_CADChangeProperty.StartValue: return Resources.MC_StartValue;
@@ -89,7 +89,7 @@ namespace Draverio.Core.CAD.Shapes.Commands
                 // Length is read from every shape, with no type check.
                 case Enum_CADChangeProperty.Length: return target.Length;
 
-                case Enum_CADChangeProperty.Boundary_Width:
+                case Enum_CADChangeProperty.Width:
                     {
                         if (target is ICADPointMap)
                         {
@@ -97,7 +97,7 @@ namespace Draverio.Core.CAD.Shapes.Commands
                         }
                     }
                     break;
-                case Enum_CADChangeProperty.Boundary_Height:
+                case Enum_CADChangeProperty.Height:
                     {
                         if (target is ICADPointMap)
                         {
@@ -167,7 +167,7 @@ namespace Draverio.Core.CAD.Shapes.Commands
                         }
                     }
                     break;
-                case Enum_CADChangeProperty.TotalAngle:
+                case Enum_CADChangeProperty.ContainsAngle:
                     {
                         if (target is ICADArc)
                         {
@@ -274,7 +274,7 @@ namespace Draverio.Core.CAD.Shapes.Commands
 
                     // From here on the setters use the base target field, so the _target argument
                     // is ignored for these kinds.
-                    case Enum_CADChangeProperty.Boundary_Width:
+                    case Enum_CADChangeProperty.Width:
                         {
                             if (target is ICADPointMap)
                             {
@@ -286,7 +286,7 @@ namespace Draverio.Core.CAD.Shapes.Commands
                             }
                         }
                         break;
-                    case Enum_CADChangeProperty.Boundary_Height:
+                    case Enum_CADChangeProperty.Height:
                         {
                             if (target is ICADPointMap)
                             {
@@ -383,7 +383,7 @@ namespace Draverio.Core.CAD.Shapes.Commands
                             }
                         }
                         break;
-                    case Enum_CADChangeProperty.TotalAngle:
+                    case Enum_CADChangeProperty.ContainsAngle:
                         {
                             if (target is ICADArc)
                             {

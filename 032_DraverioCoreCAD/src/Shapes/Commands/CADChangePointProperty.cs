@@ -40,7 +40,7 @@ namespace Draverio.Core.CAD.Shapes.Commands
                     case Enum_CADChangeProperty.StartPoint: return Resources.MC_StartPoint;
                     case Enum_CADChangeProperty.EndPoint: return Resources.MC_EndPoint;
                     case Enum_CADChangeProperty.Center: return Resources.MC_Center;
-                    case Enum_CADChangeProperty.Boundary_TopLeft: return Resources.MC_Origin_Point;
+                    case Enum_CADChangeProperty.Origin: return Resources.MC_Origin_Point;
                     case Enum_CADChangeProperty.ControlPoint: return Resources.MC_ControlPoint;
                     default: return string.Empty;
                 }
@@ -92,7 +92,7 @@ namespace Draverio.Core.CAD.Shapes.Commands
                     // A Center request on a shape that is neither line nor arc falls through to
                     // the default empty point.
                     break;
-                case Enum_CADChangeProperty.Boundary_TopLeft:
+                case Enum_CADChangeProperty.Origin:
                     {
                         if (_target is ICADPointMap)
                         {
@@ -140,7 +140,7 @@ namespace Draverio.Core.CAD.Shapes.Commands
                             }
                             break;
                         }
-                    case Enum_CADChangeProperty.Boundary_TopLeft:
+                    case Enum_CADChangeProperty.Origin:
                         {
                             if (_target is ICADPointMap)
                             {

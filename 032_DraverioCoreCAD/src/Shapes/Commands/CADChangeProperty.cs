@@ -24,6 +24,10 @@ namespace Draverio.Core.CAD.Shapes.Commands
 			// Any value not listed falls through to the float command, so a new enum value that
 			// needs another value type must get its own case here.
 			switch (_e) {
+				case Enum_CADChangeProperty.StartPoint:
+				case Enum_CADChangeProperty.EndPoint:
+				case Enum_CADChangeProperty.Center:
+				case Enum_CADChangeProperty.Origin:
 				case Enum_CADChangeProperty.变换中心序列:
 				case Enum_CADChangeProperty.重心平衡点:
 				case Enum_CADChangeProperty.坐标系位置:
@@ -36,6 +40,10 @@ namespace Draverio.Core.CAD.Shapes.Commands
 				case Enum_CADChangeProperty.文本字体样式: {
 					return new CADChangeFontStyleProperty(_cad, _target, _e);
 				}
+				case Enum_CADChangeProperty.Tolerance_Color:
+				case Enum_CADChangeProperty.Tolerance_Noise:
+				case Enum_CADChangeProperty.Boldline:
+				case Enum_CADChangeProperty.Intelegent_Connect:
 				case Enum_CADChangeProperty.坐标系水平缩放: 
 				case Enum_CADChangeProperty.坐标系垂直缩放:
 				case Enum_CADChangeProperty.复数重复X:

@@ -99,20 +99,11 @@ namespace Draverio.Common.CAD.Shapes.Commands
         /// <summary>
         /// Kinds used by Draverio.Core.CAD's shapes and change commands (appended, so earlier numbers stay).
         /// </summary>
-        LargeAxis,
-        ShortAxis,
-        AxisAngle,
-        Round,
-        TotalAngle,
         SIZE,
         POINT,
         ANGLE,
         SCALE,
         COLOR,
-        Boundary_TopLeft,
-        Boundary_Width,
-        Boundary_Height,
-        ImageBoundaryTopLeft,
         ImageBoundaryTopRight,
         ImageBoundaryBottomLeft,
         _FormulaCurveAccuracy,
