@@ -398,23 +398,23 @@ namespace Draverio.Core.CAD.Shapes
         /// </summary>
         public override IEnumerable<ICADMouseAction> GetMouseEnabledActions(ICAD cad)
         {
-            yield return new CADMouseAction(CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.ImageBoundaryTopLeft), Boundary.TopLeft);
+            yield return new CADMouseAction(CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.Origin), Boundary.TopLeft);
             yield return new CADMouseAction(CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.ImageBoundaryTopRight), Boundary.TopRight);
             yield return new CADMouseAction(CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.ImageBoundaryBottomLeft), Boundary.BottomLeft);
             yield return new CADMouseAction(CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.ImageBoundaryBottomLeft), Boundary.BottomRight);
         }
         public override IEnumerable<ICADChangeProperty> GetTableProperties(ICAD cad)
         {
-            yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.ImageBoundaryTopLeft);
+            yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.Origin);
             yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.ImageBoundaryTopRight);
             yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.ImageBoundaryBottomLeft);
-            yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.ImageImportConfigsToleranceColor);
-            yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.ImageImportConfigsToleranceNoise);
-            yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.ImageImportConfigsBoldline);
-            yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.ImageImportConfigsConfuseRange);
-            yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.ImageImportConfigsConfusePower);
-            yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.ImageImportConfigsIntelegentConnect);
-            yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.ImageImportConfigsFilled);
+            yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.Tolerance_Color);
+            yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.Tolerance_Noise);
+            yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.Boldline);
+            yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.Confuse_Range);
+            yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.Confuse_Power);
+            yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.Intelegent_Connect);
+            yield return CADChangeProperty.Create(cad, this, Enum_CADChangeProperty.Filled);
         }
         /// <summary>
         /// Four lines outlining the boundary, shown only as editing aids. New objects are created
