@@ -477,7 +477,7 @@ namespace Draverio.Core.MotionControls.Bus
         /// <param name="value">欲設定的值</param>
         protected void _SetMapped(IIOMapped value)
         {
-            IIOMappedAssigned ioa = MC.IOMA;
+            IIOMappedAssigned ioa = Parent.Parent.IOMA;
 
             // 若是已被分配
             if (ioa.IsAssigned(value))
