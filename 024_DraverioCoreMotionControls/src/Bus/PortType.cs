@@ -20,7 +20,16 @@ namespace Draverio.Core.MotionControls.Bus
         public Enum_PortType E { get { return e; } }
 
         /// <summary>
-        /// Shared static list: Slave first, then MasterA to MasterC.
+        /// Positions in List.
+        /// </summary>
+        public enum PortTypeEnum
+        {
+            Slave, MasterA, MasterB, MasterC, EtherCAT
+        }
+
+        /// <summary>
+        /// Shared static list: Slave first, then MasterA to MasterC, then EtherCAT; the order
+        /// follows PortTypeEnum.
         /// </summary>
         public static readonly List<PortType> List = new List<PortType>
         {
@@ -28,6 +37,7 @@ namespace Draverio.Core.MotionControls.Bus
             new PortType(Enum_PortType.MasterA),
             new PortType(Enum_PortType.MasterB),
             new PortType(Enum_PortType.MasterC),
+            new PortType(Enum_PortType.EtherCAT),
         };
 
     }

@@ -5,7 +5,7 @@ namespace Draverio.Common.MotionControls.Bus
   /// </summary>
   public enum Enum_PortType
   {
-    Serialport, EtherNet, EtherCAT, EtherCAT_Slave
+    Serialport, EtherNet, EtherCAT, EtherCAT_Slave, Slave, MasterA, MasterB, MasterC
   }
 
   public interface IPortType

@@ -67,7 +67,7 @@ namespace Draverio.Common.MotionControls.CNCs
   /// </summary>
   public enum Enum_HomeHardLimitProc
   {
-    IgnoreLimitSignal, SlowlyStopAndAlert, SlowlyStopAndReverse
+    IgnoreLimitSignal, SlowlyStopAndAlert, SlowlyStopAndReverse, StopAtOtherLimit
   }
 
   public interface IHomeHardLimitProc

@@ -365,6 +365,7 @@ namespace Draverio.Common.Programs.Devices
         PLC_Bus = 1 << 17,
         GT2 = 1 << 14,
         MT2 = 1 << 15,
+        Q = 1 << 18,
     }
 
     /// <summary>

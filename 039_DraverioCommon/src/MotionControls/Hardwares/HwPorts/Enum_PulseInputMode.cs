@@ -5,5 +5,6 @@ namespace Draverio.Common.MotionControls.Hardwares.HwPorts
         cp = 0,
         cpdir = 1,
         ab = 2,
+        DoubleDirection = 3,
     }
 }

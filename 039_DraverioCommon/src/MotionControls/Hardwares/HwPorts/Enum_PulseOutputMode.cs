@@ -6,5 +6,7 @@ namespace Draverio.Common.MotionControls.Hardwares.HwPorts
         cpdir = 1,
         cwccw = 2,
         ab = 3,
+        Pulse = 4,
+        SignDoubleDir = 5,
     }
 }
