@@ -15,8 +15,8 @@ namespace Draverio.Core.MotionControls.LadderAxis
     {
         private LadderAxisCollection parent;
         private string name;
-        private IEncoderMode encodermode = EncoderMode.Get(Enum_EncoderMode.inc);
-        private IAxisMode axismode = AxisMode.Get(Enum_AxisMode.linear);
+        private IEncoderMode encodermode = global::Draverio.Core.MotionControls.LadderAxis.EncoderMode.Get(Enum_EncoderMode.inc);
+        private IAxisMode axismode = global::Draverio.Core.MotionControls.LadderAxis.AxisMode.Get(Enum_AxisMode.linear);
         private int id = 0;
         private bool isvirtual = false;
         private bool isreverse = false;
