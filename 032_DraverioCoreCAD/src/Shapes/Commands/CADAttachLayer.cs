@@ -56,12 +56,12 @@ namespace Draverio.Core.CAD.Shapes.Commands
 
 		public override void Undo()
 		{
-			cad.AttachLayer(target, newlayer);
+			cad.AttachLayer(target, oldlayer);
 		}
 
 		public override void Redo()
 		{
-			cad.AttachLayer(target, oldlayer);
+			cad.AttachLayer(target, newlayer);
 		}
 
 		#endregion
