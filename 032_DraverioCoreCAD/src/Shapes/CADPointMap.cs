@@ -566,6 +566,24 @@ namespace Draverio.Core.CAD.Shapes
             DataChanged?.Invoke (this, new EventArgs ());
         }
 
+        /// <summary>Moves every data point, the ends and their directions by the matrix; the
+        /// boundary becomes the envelope of its moved corners.</summary>
+        public void TransformData (MatrixF m)
+        {
+            for (int i = 0; i + 1 < data.Count (); i += 2) {
+                var p = m.Transform (new PointF (data[i], data[i + 1]));
+                data[i] = p.X;
+                data[i + 1] = p.Y;
+            }
+            boundary.Transform (m);
+            StartPoint = m.Transform (startpoint);
+            EndPoint = m.Transform (endpoint);
+            StartDirection = startdirection * m;
+            EndDirection = enddirection * m;
+            InvalidateDistCounter ();
+            DataChanged?.Invoke (this, new EventArgs ());
+        }
+
         #endregion // ICADPointMap
 
         #region persistence
