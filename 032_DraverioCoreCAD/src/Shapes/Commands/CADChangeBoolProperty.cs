@@ -6,8 +6,7 @@ using Draverio.Common.Properties;
 namespace Draverio.Core.CAD.Shapes.Commands
 {
     /// <summary>
-    /// Undoable edit of an on/off property. The layer binding and layer print kinds have no
-    /// backing value on the shapes yet, so they read as false and a write is ignored.
+    /// Undoable edit of an on/off property: the binding or print switch of the target's layer.
     /// </summary>
     public class CADChangeBoolProperty : CADChangeProperty, ICADChangeProperty<bool>, ICADChangeProperty, ICADCommand
     {
@@ -43,14 +42,34 @@ namespace Draverio.Core.CAD.Shapes.Commands
             set { newvalue = value; }
         }
 
+        /// <summary>
+        /// A target without a layer of this kind reads null, which leaves the values false.
+        /// </summary>
         public override object GetValue(ICADObject _target)
         {
-            return false;
+            if (!(_target?.Layer is CADLayer layer)) return null;
+            switch (e)
+            {
+                case Enum_CADChangeProperty.图层绑定:
+                    return layer.IsBound;
+                case Enum_CADChangeProperty.图层打印开关:
+                    return layer.IsPrinted;
+            }
+            return null;
         }
 
         public override void SetValue(ICADObject _target, object _value)
         {
-            // No shape holds these switches, so there is nothing to write.
+            if (!(_target?.Layer is CADLayer layer) || !(_value is bool v)) return;
+            switch (e)
+            {
+                case Enum_CADChangeProperty.图层绑定:
+                    layer.IsBound = v;
+                    break;
+                case Enum_CADChangeProperty.图层打印开关:
+                    layer.IsPrinted = v;
+                    break;
+            }
         }
 
         public override void Redo()
