@@ -220,5 +220,30 @@ namespace Draverio.Common.Simulate
 
 
 		void UninstallCNCPipe();
+
+
+		/// <summary>
+		/// Reads values.Length elements of area e from index on into values. A word area gives two
+		/// words (low word first) to each int; a bit area gives 0 or 1. Elements outside the area
+		/// are left as they are.
+		/// </summary>
+		void FC_BoolArray(Programs.Values.Enum_IValBaseType e, int index, bool[] values);
+
+		void FC_ShortArray(Programs.Values.Enum_IValBaseType e, int index, short[] values);
+
+		void FC_IntArray(Programs.Values.Enum_IValBaseType e, int index, int[] values);
+
+
+		/// <summary>
+		/// Writes values into area e from index on, in the same layout as the FC_*Array reads; a
+		/// float takes two words as its bits. Elements outside the area are skipped.
+		/// </summary>
+		void FC_SetBoolArray(Programs.Values.Enum_IValBaseType e, int index, bool[] values);
+
+		void FC_SetShortArray(Programs.Values.Enum_IValBaseType e, int index, short[] values);
+
+		void FC_SetIntArray(Programs.Values.Enum_IValBaseType e, int index, int[] values);
+
+		void FC_SetFloatArray(Programs.Values.Enum_IValBaseType e, int index, float[] values);
 	}
 }
