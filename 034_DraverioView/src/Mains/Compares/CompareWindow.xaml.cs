@@ -1749,7 +1749,7 @@ namespace Draverio.View.Mains.Compares
 		/// </summary>
 		public void ApplyConfig()
 		{
-			Mains.ValLists.DataGridConfigurator configurator = new Mains.ValLists.DataGridConfigurator();
+			Draverio.Simulate.DataGridConfigurator configurator = new Draverio.Simulate.DataGridConfigurator();
 			configurator.ApplyConfig( DG_Programs );
 			configurator.ApplyConfig( DG_FuncBlock );
 			configurator.ApplyConfig( DG_Modbus );

@@ -12,6 +12,7 @@ using Draverio.Common.UI;
 using Draverio.LLM.Gens;
 using Draverio.Common.UI.ToolBars;
 using Draverio.Dock;
+using Draverio.Simulate;
 using Draverio.View.Mains.ValLists;
 using Draverio.View.Programs.FuncBlocks;
 using Draverio.View.Programs.Ladders;

@@ -9,6 +9,7 @@ using Draverio.Common.UI;
 using Draverio.Common.UI.ToolBars;
 using Draverio.Core.Programs.Ladders;
 using Draverio.Dock;
+using Draverio.Simulate;
 using Draverio.View.Mains.ValLists;
 
 namespace Draverio.View.Mains.Ladders

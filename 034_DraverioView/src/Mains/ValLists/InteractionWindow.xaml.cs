@@ -3,6 +3,7 @@ using Draverio.Common.UI;
 using Draverio.Common.UI.ToolBars;
 using Draverio.Core.Programs.Values;
 using Draverio.Dock;
+using Draverio.Simulate;
 using Draverio.View.Mains.ValLists.Interactions;
 using Draverio.View.Mains.ValLists.ValElems;
 using System;
