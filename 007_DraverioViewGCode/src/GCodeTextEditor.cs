@@ -10,7 +10,6 @@ using ICSharpCode.AvalonEdit.Document;
 using ICSharpCode.AvalonEdit.Editing;
 using ICSharpCode.AvalonEdit.Highlighting;
 using ICSharpCode.AvalonEdit.Rendering;
-using ICSharpCode.AvalonEdit.Search;
 using ICSharpCode.AvalonEdit.Folding;
 using System.Windows.Threading;
 using Draverio.Common;
@@ -269,7 +268,7 @@ namespace Draverio.View.GCode
             try {
                 cu = App.RS[Enum_ColorUsage.ListViewContent, Enum_ColorStatus.Background];
                 this.Background = cu.Brush;
-                cu = App.RS[Enum_ColorUsage.ListViewContent, Enum_ColorStatus.Selection];
+                cu = App.RS[Enum_ColorUsage.ListViewContent, Enum_ColorStatus.Selected];
                 this.SelectionBrush = cu.Brush;
                 cu = App.RS[Enum_ColorUsage.Caret, Enum_ColorStatus.Normal];
                 this.CaretBrush = cu.Brush;

@@ -13,7 +13,7 @@ namespace Draverio.View.GCode.Robots
     using Draverio.Common.MessageBoxs;
     using Draverio.GCode.Executes;
     using Draverio.GL;
-    using Draverio.GL.Algorithms;
+    using Draverio.Common.Maths.Geometries;
     using Draverio.GL.Canvas._3D;
     using Draverio.GL.Spirits._3D;
     using Draverio.UDVs.Interfaces.Robots;
@@ -273,7 +273,7 @@ namespace Draverio.View.GCode.Robots
 
             // The arm sprite takes a single precision matrix, so the offsets are narrowed to float
             // and lose precision on large coordinates.
-            Draverio.GL.Matrix3F mat1 = new Draverio.GL.Matrix3F(
+            Matrix3F mat1 = new Matrix3F(
                 (float)mat.M11, (float)mat.M12, (float)mat.M13, (float)mat.M14,
                 (float)mat.M21, (float)mat.M22, (float)mat.M23, (float)mat.M24,
                 (float)mat.M31, (float)mat.M32, (float)mat.M33, (float)mat.M34,

@@ -2,6 +2,7 @@ using System;
 using System.Windows.Media.Media3D;
 using Draverio.Common.MotionControls.GCode;
 using Draverio.GL;
+using Draverio.Common.Maths.Geometries;
 using Draverio.GL.Shapes;
 
 namespace Draverio.View.GCode.Routes

@@ -11,12 +11,9 @@ using Draverio.GL.Canvas._3D;
 using Draverio.GL.Shapes;
 using Draverio.GL.Spirits;
 using Draverio.Common;
-using Draverio.Common.Text;
 using Draverio.Common.Files;
 using Draverio.Common.UI;
-using Draverio.Common.Graphic;
 using Draverio.Common.MotionControls.GCode;
-using Draverio.Common.ShapeControls;
 using Draverio.View.GCode;
 
 namespace Draverio.View.GCode.Routes

@@ -7,21 +7,17 @@ using System.Windows.Threading;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using Draverio.GL;
+using Draverio.Common.Maths.Geometries;
 using Draverio.GL.Canvas;
 using Draverio.GL.Canvas._3D;
 using Draverio.GL.Shapes;
 using Draverio.GL.Spirits;
-using Draverio.GL.Spirits._2D;
 using Draverio.GL.Spirits._3D;
 using Draverio.Common;
-using Draverio.Common.Text;
 using Draverio.Common.Files;
 using Draverio.Common.UI;
-using Draverio.Common.Graphic;
 using Draverio.Common.MotionControls.GCode;
-using Draverio.Common.ShapeControls;
-using Draverio.GL.CsgMer;
-using Draverio.GL.Algorithms;
+using Draverio.GCode.Executes;
 
 namespace Draverio.View.GCode.Routes
 {
@@ -240,6 +236,37 @@ namespace Draverio.View.GCode.Routes
         {
             // With no player, no rebuild is queued.
             this.player?.AddTask(this, Enum_RouteTask.RebuildModel);
+        }
+
+        /// <summary>
+        /// Builds the material's outline anew from its shape, dropping the cuts: the rectangle of
+        /// its location for a cube, the ellipse in it for a squire, the builder's segments for a
+        /// model; no material leaves none. It runs on the player's task thread, so the material is
+        /// read and the point sources replaced on the UI thread.
+        /// </summary>
+        public void RebuildModel()
+        {
+            IGMaterial material = this.Dispatcher.Invoke(this.GetMaterial);
+            GL2DModelPoints[] pts_olds = this.pts.ToArray();
+            this.pts.Clear();
+            if (material != null)
+            {
+                GL2DModelPoints outline = new GL2DModelPoints();
+                RectF rect = new RectF((float)material.Location.X, (float)material.Location.Y, (float)material.Location.SizeX, (float)material.Location.SizeY);
+                if (material is IGModel2DMaterial)
+                    RouteKnife2D.AddModel(outline.Segments, ((IGModel2DMaterial)material).ModelBuilder);
+                else if (material is GSquireMaterial)
+                    RouteKnife2D.AddEllipse(outline.Segments, rect, this.sinarray, this.cosarray);
+                else
+                    RouteKnife2D.AddRectangle(outline.Segments, rect);
+                outline.UpdateData();
+                this.pts.Add(outline);
+            }
+            this.Dispatcher.Invoke(() =>
+            {
+                this.PointSources_RemoveRange(0, pts_olds.Count());
+                this.PointSources_AddRange(0, pts);
+            });
         }
 
         /// <summary>

@@ -3,6 +3,7 @@ using Draverio.Common.MessageBoxs;
 using Draverio.Common.MotionControls.GCode;
 using Draverio.Common.UDVs.Objects;
 using Draverio.GL;
+using Draverio.Common.Maths.Geometries;
 using Draverio.GL.Canvas._3D;
 using Draverio.GL.Canvas;
 using Draverio.GL.Spirits;
@@ -423,19 +424,19 @@ namespace Draverio.View.GCode.Routes
         }
         protected void InitializeCommands()
         {
-            CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.RouteMediaPlayer_RebuildCADModel)
+            CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.UDV_RouteSimulator_RecoverMaterial)
                 , Command_Executed, Command_CanExecute));
-            CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.RouteMediaPlayer_RebuildCADModelAgain)
+            CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.UDV_RouteSimulator_ImportMaterialExpectedShape)
                 , Command_Executed, Command_CanExecute));
-            CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.RouteMediaPlayer_Export)
+            CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.UDV_RouteSimulator_ExportMotionData)
                 , Command_Executed, Command_CanExecute));
         }
         protected void InitializeContextMenu()
         {
             var contextMenu = new ContextMenu();
-            contextMenu.Items.Add(new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.RouteMediaPlayer_RebuildCADModel) });
-            contextMenu.Items.Add(new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.RouteMediaPlayer_RebuildCADModelAgain) });
-            contextMenu.Items.Add(new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.RouteMediaPlayer_Export) });
+            contextMenu.Items.Add(new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.UDV_RouteSimulator_RecoverMaterial) });
+            contextMenu.Items.Add(new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.UDV_RouteSimulator_ImportMaterialExpectedShape) });
+            contextMenu.Items.Add(new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.UDV_RouteSimulator_ExportMotionData) });
             ContextMenu = contextMenu;
         }
 
@@ -520,16 +521,16 @@ namespace Draverio.View.GCode.Routes
                 {
                     switch (c.E)
                     {
-                    case Enum_UDVThemeControlData.Tweezer_X:
+                    case Enum_UDVThemeControlData.MaterialX:
                         liners[0] = c;
                         break;
-                    case Enum_UDVThemeControlData.Tweezer_Y:
+                    case Enum_UDVThemeControlData.MaterialY:
                         liners[1] = c;
                         break;
-                    case Enum_UDVThemeControlData.Tweezer_Z:
+                    case Enum_UDVThemeControlData.MaterialZ:
                         liners[2] = c;
                         break;
-                    case Enum_UDVThemeControlData.Tweezer_R:
+                    case Enum_UDVThemeControlData.MaterialC:
                         liners[3] = c;
                         break;
                     case Enum_UDVThemeControlData.Tweezer_S:
@@ -1189,7 +1190,7 @@ namespace Draverio.View.GCode.Routes
             {
                 IsDragingViewport2D = true;
                 previousp2d = e.GetPosition(UI_Panel2D);
-                UI_Panel.CaptureMouse();
+                UI_Panel2D.CaptureMouse();
             }
         }
 
@@ -1197,7 +1198,7 @@ namespace Draverio.View.GCode.Routes
         {
             if (e.ChangedButton == MouseButton.Left && IsDragingViewport2D)
             {
-                UI_Panel.ReleaseMouseCapture();
+                UI_Panel2D.ReleaseMouseCapture();
                 IsDragingViewport2D = false;
             }
         }
@@ -1255,12 +1256,12 @@ namespace Draverio.View.GCode.Routes
             // An unknown command gives null and matches no case.
             switch (MCommand.Get(e.Command)?.E)
             {
-                case Enum_MUICommand.RouteMediaPlayer_RebuildCADModel:
+                case Enum_MUICommand.UDV_RouteSimulator_RecoverMaterial:
                     {
                         AddTask(ui_material2d, Enum_RouteTask.RebuildModel);
                     }
                     break;
-                case Enum_MUICommand.RouteMediaPlayer_RebuildCADModelAgain:
+                case Enum_MUICommand.UDV_RouteSimulator_ImportMaterialExpectedShape:
                     {
                         try
                         {
@@ -1289,7 +1290,7 @@ namespace Draverio.View.GCode.Routes
                         }
                     }
                     break;
-                case Enum_MUICommand.RouteMediaPlayer_Export:
+                case Enum_MUICommand.UDV_RouteSimulator_ExportMotionData:
                     {
                         App.MC.Export(this.media);
                     }
@@ -1300,18 +1301,18 @@ namespace Draverio.View.GCode.Routes
         {
             switch (MCommand.Get(e.Command)?.E)
             {
-                case Enum_MUICommand.RouteMediaPlayer_RebuildCADModel:
+                case Enum_MUICommand.UDV_RouteSimulator_RecoverMaterial:
                     {
                         // Rebuild is only enabled when the media has a material.
                         e.CanExecute = media?.Material != null;
                     }
                     break;
-                case Enum_MUICommand.RouteMediaPlayer_RebuildCADModelAgain:
+                case Enum_MUICommand.UDV_RouteSimulator_ImportMaterialExpectedShape:
                     {
                         e.CanExecute = this.media is IUDVThemeMedia;
                     }
                     break;
-                case Enum_MUICommand.RouteMediaPlayer_Export:
+                case Enum_MUICommand.UDV_RouteSimulator_ExportMotionData:
                     {
                         e.CanExecute = this.media is IUDVThemeMedia;
                     }

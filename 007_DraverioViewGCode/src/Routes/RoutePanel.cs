@@ -4,17 +4,15 @@ using System.Windows.Threading;
 using System.Windows.Input;
 using System.Windows.Controls;
 using Draverio.GL;
+using Draverio.Common.Maths.Geometries;
 using Draverio.GL.Canvas;
 using Draverio.GL.Canvas._3D;
 using Draverio.GL.Shapes;
 using Draverio.GL.Spirits;
 using Draverio.Common;
-using Draverio.Common.Text;
 using Draverio.Common.Files;
 using Draverio.Common.UI;
-using Draverio.Common.Graphic;
 using Draverio.Common.MotionControls.GCode;
-using Draverio.Common.ShapeControls;
 
 namespace Draverio.View.GCode.Routes
 {

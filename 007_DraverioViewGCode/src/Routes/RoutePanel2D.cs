@@ -1,12 +1,11 @@
 using Draverio.GL;
+using Draverio.Common.Maths.Geometries;
 using Draverio.GL.Canvas;
 using Draverio.GL.Spirits;
-using Draverio.GL.Utils;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using GLPipeline = Draverio.GL._Pipeline._GLPipeline;
 using static Draverio.GL.GLFunc;
 
 namespace Draverio.View.GCode.Routes

@@ -1,11 +1,10 @@
 using Draverio.Common.MotionControls.GCode;
 using Draverio.GL;
+using Draverio.Common.Maths.Geometries;
 using Draverio.GL.Canvas;
 using Draverio.GL.Canvas._3D;
 using Draverio.GL.Spirits._3D;
-using Draverio.GL.Utils;
 using System.Windows.Media;
-using GLPipeline = Draverio.GL._Pipeline._GLPipeline;
 using static Draverio.GL.GLFunc;
 
 namespace Draverio.View.GCode.Routes

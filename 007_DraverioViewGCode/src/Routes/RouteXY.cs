@@ -1,8 +1,8 @@
 using Draverio.GL;
+using Draverio.Common.Maths.Geometries;
 using Draverio.GL.Canvas;
 using Draverio.GL.Spirits;
 using System.Windows.Media;
-using GLPipeline = Draverio.GL._Pipeline._GLPipeline;
 using static Draverio.GL.GLFunc;
 
 namespace Draverio.View.GCode.Routes

@@ -1,9 +1,8 @@
 using Draverio.GL;
+using Draverio.Common.Maths.Geometries;
 using Draverio.GL.Canvas;
 using Draverio.GL.Canvas._3D;
-using Draverio.GL.Shapes._3D;
 using Draverio.GL.Spirits._3D;
-using GLPipeline = Draverio.GL._Pipeline._GLPipeline;
 using static Draverio.GL.GLFunc;
 
 namespace Draverio.View.GCode.Routes

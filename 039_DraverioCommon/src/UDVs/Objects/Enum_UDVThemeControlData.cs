@@ -23,5 +23,11 @@ namespace Draverio.Common.UDVs.Objects
         MaterialA,
         MaterialB,
         MaterialC,
+        /// <summary>
+        /// The material holder's S axis and its vacuum, which the route player reads beside the
+        /// material's position.
+        /// </summary>
+        Tweezer_S,
+        Vacuum,
     }
 }

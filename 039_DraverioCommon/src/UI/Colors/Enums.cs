@@ -205,6 +205,15 @@ namespace Draverio.Common.UI.Colors
         Grid_SelectCurrentDrawing,
         Grid_MultiSelectDrawing,
         Grid_Background,
+
+        /// <summary>
+        /// The content of a list or text view: its background and its selection.
+        /// </summary>
+        ListViewContent,
+        /// <summary>
+        /// A text editor's caret.
+        /// </summary>
+        Caret,
     }
 
     /// <summary>

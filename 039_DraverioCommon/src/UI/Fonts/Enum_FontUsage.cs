@@ -36,6 +36,11 @@ namespace Draverio.Common.UI.Fonts
         FuncBlock,
         FuncBlockCompletation,
 
+        /// <summary>
+        /// The G-code editor's text.
+        /// </summary>
+        GCode,
+
         PrintTitle0,
         PrintTitle1,
         PrintTitle2,
