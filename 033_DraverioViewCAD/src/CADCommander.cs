@@ -26,16 +26,15 @@ namespace Draverio.View.CAD
             if (t != null)
                 switch (t.Value)
                 {
-                    case Enum_MUICommand.Create_CAD:
-                    case Enum_MUICommand.Open_CAD:
-                    case Enum_MUICommand.Save_CAD:
-                    case Enum_MUICommand.SaveAs_CAD:
-                    case Enum_MUICommand.Close_CAD:
+                    case Enum_MUICommand.CAD_New:
+                    case Enum_MUICommand.CAD_Open:
+                    case Enum_MUICommand.CAD_Save:
+                    case Enum_MUICommand.CAD_SaveAs:
+                    case Enum_MUICommand.CAD_Close:
                     case Enum_MUICommand.CADAddSelected:
                     case Enum_MUICommand.CADAddFinding:
                         return true;
 
-                    case Enum_MUICommand.Layer_Manager:
                     case Enum_MUICommand.Cut_CAD:
                     case Enum_MUICommand.Copy_CAD:
                     case Enum_MUICommand.Paste_CAD:
@@ -45,43 +44,84 @@ namespace Draverio.View.CAD
                     case Enum_MUICommand.Deselect_All:
                     case Enum_MUICommand.Unite_CADObjects:
                     case Enum_MUICommand.Align_CADObjects:
-                    case Enum_MUICommand.Move_CADObjects:
+                    case Enum_MUICommand.CAD_Move:
                     case Enum_MUICommand.Offset_CADObject:
                     case Enum_MUICommand.AngledOffset_CADObject:
-                    case Enum_MUICommand.Rotate_CADObjects:
-                    case Enum_MUICommand.Mirror_CADObject:
-                    case Enum_MUICommand.Enlarge_CADObject:
+                    case Enum_MUICommand.CAD_Rotate:
+                    case Enum_MUICommand.CAD_Mirror:
+                    case Enum_MUICommand.CAD_Scale:
                     case Enum_MUICommand.Divide_CADObjects:
                     case Enum_MUICommand.Divide_At:
                     case Enum_MUICommand.HandSelect_StartPoint:
-                    case Enum_MUICommand.EditStart:
-                    case Enum_MUICommand.EditFinish:
-                    case Enum_MUICommand.EditCancel:
+                    case Enum_MUICommand.RouteStartPointSelect:
+                    case Enum_MUICommand.CAD_AutoSort:
+                    case Enum_MUICommand.CAD_Quit:
                     case Enum_MUICommand.CADAddAuto:
+                    // The drawing and array commands run as editing steps of the editor (CADEditingStep.FirstStep).
+                    case Enum_MUICommand.CAD_CreateLine:
+                    case Enum_MUICommand.CAD_CreateParallelLines:
+                    case Enum_MUICommand.CAD_CreateSequenceLine:
+                    case Enum_MUICommand.CAD_CreatePolygon:
+                    case Enum_MUICommand.CAD_CreatePolygonFromCenter:
+                    case Enum_MUICommand.CAD_CreatePolygonFromEdge:
+                    case Enum_MUICommand.CAD_CreateEllipse:
+                    case Enum_MUICommand.CAD_CreateEllipseFromCenter:
+                    case Enum_MUICommand.CAD_CreateEllipseFromAxis:
+                    case Enum_MUICommand.CAD_CreateEllipseArc:
+                    case Enum_MUICommand.CAD_CreateCurve:
+                    case Enum_MUICommand.CAD_CreateBSplineControl:
+                    case Enum_MUICommand.CAD_CreateBSplineFit:
+                    case Enum_MUICommand.CAD_CreateBezier:
+                    case Enum_MUICommand.CAD_CreateFormulaCurve:
+                    case Enum_MUICommand.CAD_CreateCircle:
+                    case Enum_MUICommand.CAD_CreateCircleFromRadius:
+                    case Enum_MUICommand.CAD_CreateCircleFromDiameter:
+                    case Enum_MUICommand.CAD_CreateCircleFrom2Points:
+                    case Enum_MUICommand.CAD_CreateCircleFrom3Points:
+                    case Enum_MUICommand.CAD_CreateCircleArc:
+                    case Enum_MUICommand.CAD_CreateCircleArcFrom3Points:
+                    case Enum_MUICommand.CAD_CreateCircleArcFromSCE:
+                    case Enum_MUICommand.CAD_CreateCircleArcFromSCA:
+                    case Enum_MUICommand.CAD_CreateCircleArcFromSCL:
+                    case Enum_MUICommand.CAD_CreateCircleArcFromSEA:
+                    case Enum_MUICommand.CAD_CreateCircleArcFromSED:
+                    case Enum_MUICommand.CAD_CreateCircleArcFromSER:
+                    case Enum_MUICommand.CAD_CreateCircleArcFromCSE:
+                    case Enum_MUICommand.CAD_CreateCircleArcFromCSA:
+                    case Enum_MUICommand.CAD_CreateCircleArcFromCSL:
+                    case Enum_MUICommand.CAD_CreateText:
+                    case Enum_MUICommand.CAD_CreateImage:
+                    case Enum_MUICommand.CAD_MoveFromPoint:
+                    case Enum_MUICommand.CAD_Army:
+                    case Enum_MUICommand.CAD_MatrixArmy:
+                    case Enum_MUICommand.CAD_RouteArmy:
+                    case Enum_MUICommand.CAD_CycleArmy:
                         return App.CADEditor?.ActivedItem?.Core != null;
 
-                    case Enum_MUICommand.ResetStartPoint:
+                    case Enum_MUICommand.CAD_HandleSort_ResetStart:
                     case Enum_MUICommand.MoveStartPointPrevious:
                     case Enum_MUICommand.MoveStartPointNext:
+                    case Enum_MUICommand.CAD_SelectSort:
+                    case Enum_MUICommand.CAD_HandleSort:
                         return App.CADEditor?.ActivedItem?.Route != null && App.CADEditor.ActivedItem.IsRouteMode;
 
-                    case Enum_MUICommand.CADSelect:
-                    case Enum_MUICommand.CADSelectingAdd:
+                    case Enum_MUICommand.CAD_SelectSort_Sort:
+                    case Enum_MUICommand.CAD_SelectSort_Combine:
                         return App.CADEditor?.ActivedItem?.Route != null && App.CADEditor.ActivedItem.IsRouteSelectingMode;
 
                     case Enum_MUICommand.CADMove:
-                    case Enum_MUICommand.CADDistance:
-                    case Enum_MUICommand.CADConnectedAction:
+                    case Enum_MUICommand.CAD_HandleSort_Clip:
+                    case Enum_MUICommand.CAD_HandleSort_Combine:
                         return App.CADEditor?.ActivedItem?.Route != null && App.CADEditor.ActivedItem.IsRouteHandleMode;
 
-                    case Enum_MUICommand.Export_CADObjectsToG:
-                    case Enum_MUICommand.Export_CADObjectsToCsv:
-                    case Enum_MUICommand.Export_CADObjectsToSSD:
+                    case Enum_MUICommand.CAD_BuildGCode:
+                    case Enum_MUICommand.CAD_BuildCsv:
+                    case Enum_MUICommand.CAD_BuildSSD:
                         // Export is offered only once the route reports Completed; a partial route
                         // cannot be exported.
                         return App.CADEditor?.ActivedItem?.Route?.Completed == true;
 
-                    case Enum_MUICommand.EditReplaceModel:
+                    case Enum_MUICommand.CAD_OpenLayerManager:
                         return App.CADEditor?.ActivedItem?.Core != null;
                 }
             return false;
@@ -92,7 +132,7 @@ namespace Draverio.View.CAD
             if (t != null)
                 switch (t.Value)
                 {
-                    case Enum_MUICommand.Create_CAD:
+                    case Enum_MUICommand.CAD_New:
                         // The new drawing is created inside the callback, so it only appears when
                         // CloseCAD runs that callback for the current drawing.
                         App.MC.CloseCAD(() => 
@@ -100,7 +140,7 @@ namespace Draverio.View.CAD
                             App.MC.CreateCAD();
                         });
                         break;
-                    case Enum_MUICommand.Open_CAD:
+                    case Enum_MUICommand.CAD_Open:
                         App.MC.CloseCAD(() => 
                         {
                             var f = App.MC.ShowOpenCADDialog(out var b);
@@ -110,7 +150,7 @@ namespace Draverio.View.CAD
                             App.MC.OpenCAD(f);
                         });
                         break;
-                    case Enum_MUICommand.Save_CAD:
+                    case Enum_MUICommand.CAD_Save:
                         {
                             // There are three save targets: an image being edited, a ladder item
                             // being edited as a drawing, and a plain file.
@@ -119,12 +159,12 @@ namespace Draverio.View.CAD
                                 var ed = App.CADEditor?.ActivedItem;
                                 if (ed == null) break;
                                 // Saving back to the image needs a finished route. Enter route
-                                // mode first, then finish editing unless the editor is already in
-                                // Doing.
+                                // mode first, then sort the route unless the editor has already
+                                // left every mode (Normal).
                                 if (!ed.IsRouteMode)
-                                    Execute(App.MC.GetCommand(Enum_MUICommand.EditStart));
-                                if (ed.GlobalMode != CADGlobalMode.Doing)
-                                    Execute(App.MC.GetCommand(Enum_MUICommand.EditFinish));
+                                    Execute(App.MC.GetCommand(Enum_MUICommand.RouteStartPointSelect));
+                                if (ed.GlobalMode != CADGlobalMode.Normal)
+                                    Execute(App.MC.GetCommand(Enum_MUICommand.CAD_AutoSort));
                                 // The start point must still be picked by hand, so the save cannot
                                 // finish now. A one-shot handler completes it when the mode
                                 // changes.
@@ -161,22 +201,21 @@ namespace Draverio.View.CAD
                                 }
                             }
                             else if (string.IsNullOrEmpty(App.MC.CAD.Filename))
-                                Execute(App.MC.GetCommand(Enum_MUICommand.SaveAs_CAD));
+                                Execute(App.MC.GetCommand(Enum_MUICommand.CAD_SaveAs));
                             else
                                 App.MC.SaveCAD(App.MC.CAD.Filename);
                         }
                         break;
-                    case Enum_MUICommand.SaveAs_CAD:
+                    case Enum_MUICommand.CAD_SaveAs:
                         {
                             var f = App.MC.ShowSaveCADDialog(out var b);
                             if (!b) break;
                             App.MC.SaveCAD(f);
                         }
                         break;
-                    case Enum_MUICommand.Close_CAD:
+                    case Enum_MUICommand.CAD_Close:
                         App.MC.CloseCAD();
                         break;
-                    case Enum_MUICommand.Layer_Manager:
                     case Enum_MUICommand.Cut_CAD:
                     case Enum_MUICommand.Copy_CAD:
                     case Enum_MUICommand.Paste_CAD:
@@ -186,41 +225,82 @@ namespace Draverio.View.CAD
                     case Enum_MUICommand.Deselect_All:
                     case Enum_MUICommand.Unite_CADObjects:
                     case Enum_MUICommand.Align_CADObjects:
-                    case Enum_MUICommand.Move_CADObjects:
+                    case Enum_MUICommand.CAD_Move:
                     case Enum_MUICommand.Offset_CADObject:
                     case Enum_MUICommand.AngledOffset_CADObject:
-                    case Enum_MUICommand.Rotate_CADObjects:
-                    case Enum_MUICommand.Mirror_CADObject:
-                    case Enum_MUICommand.Enlarge_CADObject:
+                    case Enum_MUICommand.CAD_Rotate:
+                    case Enum_MUICommand.CAD_Mirror:
+                    case Enum_MUICommand.CAD_Scale:
                     case Enum_MUICommand.Divide_CADObjects:
                     case Enum_MUICommand.Divide_At:
                     case Enum_MUICommand.HandSelect_StartPoint:
-                    case Enum_MUICommand.ResetStartPoint:
+                    case Enum_MUICommand.CAD_HandleSort_ResetStart:
                     case Enum_MUICommand.MoveStartPointPrevious:
                     case Enum_MUICommand.MoveStartPointNext:
-                    case Enum_MUICommand.EditStart:
-                    case Enum_MUICommand.EditFinish:
-                    case Enum_MUICommand.EditCancel:
-                    case Enum_MUICommand.CADSelect:
-                    case Enum_MUICommand.CADSelectingAdd:
+                    case Enum_MUICommand.CAD_SelectSort:
+                    case Enum_MUICommand.CAD_HandleSort:
+                    case Enum_MUICommand.RouteStartPointSelect:
+                    case Enum_MUICommand.CAD_AutoSort:
+                    case Enum_MUICommand.CAD_Quit:
+                    case Enum_MUICommand.CAD_SelectSort_Sort:
+                    case Enum_MUICommand.CAD_SelectSort_Combine:
                     case Enum_MUICommand.CADMove:
-                    case Enum_MUICommand.CADDistance:
-                    case Enum_MUICommand.CADConnectedAction:
+                    case Enum_MUICommand.CAD_HandleSort_Clip:
+                    case Enum_MUICommand.CAD_HandleSort_Combine:
                     case Enum_MUICommand.CADAddAuto:
+                    // The drawing and array commands run as editing steps of the editor (CADEditingStep.FirstStep).
+                    case Enum_MUICommand.CAD_CreateLine:
+                    case Enum_MUICommand.CAD_CreateParallelLines:
+                    case Enum_MUICommand.CAD_CreateSequenceLine:
+                    case Enum_MUICommand.CAD_CreatePolygon:
+                    case Enum_MUICommand.CAD_CreatePolygonFromCenter:
+                    case Enum_MUICommand.CAD_CreatePolygonFromEdge:
+                    case Enum_MUICommand.CAD_CreateEllipse:
+                    case Enum_MUICommand.CAD_CreateEllipseFromCenter:
+                    case Enum_MUICommand.CAD_CreateEllipseFromAxis:
+                    case Enum_MUICommand.CAD_CreateEllipseArc:
+                    case Enum_MUICommand.CAD_CreateCurve:
+                    case Enum_MUICommand.CAD_CreateBSplineControl:
+                    case Enum_MUICommand.CAD_CreateBSplineFit:
+                    case Enum_MUICommand.CAD_CreateBezier:
+                    case Enum_MUICommand.CAD_CreateFormulaCurve:
+                    case Enum_MUICommand.CAD_CreateCircle:
+                    case Enum_MUICommand.CAD_CreateCircleFromRadius:
+                    case Enum_MUICommand.CAD_CreateCircleFromDiameter:
+                    case Enum_MUICommand.CAD_CreateCircleFrom2Points:
+                    case Enum_MUICommand.CAD_CreateCircleFrom3Points:
+                    case Enum_MUICommand.CAD_CreateCircleArc:
+                    case Enum_MUICommand.CAD_CreateCircleArcFrom3Points:
+                    case Enum_MUICommand.CAD_CreateCircleArcFromSCE:
+                    case Enum_MUICommand.CAD_CreateCircleArcFromSCA:
+                    case Enum_MUICommand.CAD_CreateCircleArcFromSCL:
+                    case Enum_MUICommand.CAD_CreateCircleArcFromSEA:
+                    case Enum_MUICommand.CAD_CreateCircleArcFromSED:
+                    case Enum_MUICommand.CAD_CreateCircleArcFromSER:
+                    case Enum_MUICommand.CAD_CreateCircleArcFromCSE:
+                    case Enum_MUICommand.CAD_CreateCircleArcFromCSA:
+                    case Enum_MUICommand.CAD_CreateCircleArcFromCSL:
+                    case Enum_MUICommand.CAD_CreateText:
+                    case Enum_MUICommand.CAD_CreateImage:
+                    case Enum_MUICommand.CAD_MoveFromPoint:
+                    case Enum_MUICommand.CAD_Army:
+                    case Enum_MUICommand.CAD_MatrixArmy:
+                    case Enum_MUICommand.CAD_RouteArmy:
+                    case Enum_MUICommand.CAD_CycleArmy:
                         // Execute relies on CanExecute having returned true; ActivedItem is not
                         // null-checked here.
                         App.CADEditor.ActivedItem.StartEditing(cmd);
                         break;
-                    case Enum_MUICommand.Export_CADObjectsToG:
+                    case Enum_MUICommand.CAD_BuildGCode:
                         App.CADEditor.ActivedItem.Route2GCode();
                         break;
-                    case Enum_MUICommand.Export_CADObjectsToCsv:
+                    case Enum_MUICommand.CAD_BuildCsv:
                         App.CADEditor.ActivedItem.Route2Csv();
                         break;
-                    case Enum_MUICommand.Export_CADObjectsToSSD:
+                    case Enum_MUICommand.CAD_BuildSSD:
                         App.CADEditor.ActivedItem.Route2SSD();
                         break;
-                    case Enum_MUICommand.EditReplaceModel:
+                    case Enum_MUICommand.CAD_OpenLayerManager:
                         App.CADEditor.ActivedItem.OpenLayerManager();
                         break;
                 }
@@ -233,9 +313,9 @@ namespace Draverio.View.CAD
             if (!(sender is ICADEditor)) return;
             var ed = (ICADEditor)sender;
             // Unsubscribed before the mode check, so it runs at most once per deferred save. A
-            // change to any mode other than Doing ends the pending save without loading the route.
+            // change to any mode other than Normal ends the pending save without loading the route.
             ed.GlobalModeChanged -= CAD_Editor_GlobalModeChanged;
-            if (ed.GlobalMode != CADGlobalMode.Doing) return;
+            if (ed.GlobalMode != CADGlobalMode.Normal) return;
             var r = ed.Route;
             if (r == null) return;
             App.MC.EditingImage?.Load(r);

@@ -1,10 +1,9 @@
+using Draverio.Common.Maths.Geometries;
 using Draverio.Common;
 using Draverio.Common.CAD;
 using Draverio.Common.CAD.Shapes;
 using Draverio.GL;
-using Draverio.GL.Brushs;
 using Draverio.GL.Canvas;
-using Draverio.GL.Passes;
 using Draverio.GL.Spirits;
 using System;
 using System.Runtime.CompilerServices;

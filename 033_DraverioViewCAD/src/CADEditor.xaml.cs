@@ -1,3 +1,4 @@
+using Draverio.Common.Maths.Geometries;
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -75,32 +76,32 @@ namespace Draverio.View.CAD
         * 属性
         * *********************/
 
-        public static readonly GL.PenF HintPen = new GL.PenF(1f, System.Windows.Media.Color.FromArgb(64, 169, 169, 169), null);
-        public static readonly GL.PenF BluePen = new GL.PenF(1f, System.Windows.Media.Color.FromArgb(255, 23, 95, 220), null);
-        public static readonly GL.PenF RedPen = new GL.PenF(1f, System.Windows.Media.Colors.Red, null);
-        public static readonly GL.PenF DarkPen = new GL.PenF(1f, System.Windows.Media.Color.FromArgb(255, 96, 96, 96), null);
-        public static readonly GL.PenF GreenPen = new GL.PenF(1f, System.Windows.Media.Colors.Green, null);
-        public static readonly GL.PenF GreenDashPen = new GL.PenF(1f, System.Windows.Media.Colors.Green, new Byte[] { 1, 1 });
-        public static readonly GL.PenF ActivePen = new GL.PenF(1f, System.Windows.Media.Colors.Orange, null);
-        public static readonly GL.PenF ActiveDashPen = new GL.PenF(1f, System.Windows.Media.Colors.Orange, new Byte[] { 1, 1 });
-        public static readonly GL.PenF SelectedPen = new GL.PenF(1f, System.Windows.Media.Color.FromArgb(255, 45, 107, 182), null);
-        public static readonly GL.PenF SelectedDashPen = new GL.PenF(1f, System.Windows.Media.Color.FromArgb(255, 45, 107, 182), new Byte[] { 1, 1 });
-        public static readonly GL.PenF WhitePen = new GL.PenF(1f, System.Windows.Media.Colors.White, null);
-        public static readonly GL.PenF WhiteDashPen = new GL.PenF(1f, System.Windows.Media.Color.FromArgb(128, 255, 255, 255), new Byte[] { 1, 1 });
-        public static readonly GL.PenF DisablePen = new GL.PenF(1f, System.Windows.Media.Color.FromArgb(255, 160, 160, 160), null);
-        public static readonly GL.PenF GridPen0 = new GL.PenF(1f, System.Windows.Media.Color.FromArgb(32, 64, 64, 64), null);
-        public static readonly GL.PenF GridPen1 = new GL.PenF(1f, System.Windows.Media.Color.FromArgb(32, 128, 128, 128), null);
-        public static readonly GL.PenF ArrowPen = new GL.PenF(1f, System.Windows.Media.Color.FromArgb(255, 255, 200, 200), null);
-        public static readonly GL.PenF XYPen = new GL.PenF(2f, System.Windows.Media.Color.FromArgb(255, 255, 200, 200), null);
-        public static readonly GL.PenF EditingPen = new GL.PenF(1f, System.Windows.Media.Color.FromArgb(128, 255, 255, 128), null);
-        public static readonly GL.PenF EditingNormalizePen = new GL.PenF(1f, System.Windows.Media.Colors.Green, null);
-        public static readonly GL.PenF EditingNormalizeDashPen = new GL.PenF(1f, System.Windows.Media.Colors.Green, new Byte[] { 1, 1 });
-        public static readonly GL.PenF AuxPen0 = new GL.PenF(1f, System.Windows.Media.Color.FromArgb(128, 192, 255, 192), new Byte[] { 1, 1 });
-        public static readonly GL.PenF AuxPen1 = new GL.PenF(1f, System.Windows.Media.Color.FromArgb(128, 192, 192, 192), new Byte[] { 1, 1 });
-        public static readonly GL.PenF HitPen = new GL.PenF(2f, System.Windows.Media.Color.FromArgb(255, 128, 255, 128), null);
-        public static readonly GL.PenF SelectPen = new GL.PenF(2f, System.Windows.Media.Color.FromArgb(255, 255, 128, 128), null);
-        public static readonly GL.PenF SelectingRectPen = new GL.PenF(1f, System.Windows.Media.Color.FromArgb(128, 255, 255, 255), new Byte[] { 1, 1 });
-        public static readonly GL.PenF SelectingRectFullPen = new GL.PenF(1f, System.Windows.Media.Color.FromArgb(128, 255, 255, 255), null);
+        public static readonly PenF HintPen = new PenF(1f, System.Windows.Media.Color.FromArgb(64, 169, 169, 169), null);
+        public static readonly PenF BluePen = new PenF(1f, System.Windows.Media.Color.FromArgb(255, 23, 95, 220), null);
+        public static readonly PenF RedPen = new PenF(1f, System.Windows.Media.Colors.Red, null);
+        public static readonly PenF DarkPen = new PenF(1f, System.Windows.Media.Color.FromArgb(255, 96, 96, 96), null);
+        public static readonly PenF GreenPen = new PenF(1f, System.Windows.Media.Colors.Green, null);
+        public static readonly PenF GreenDashPen = new PenF(1f, System.Windows.Media.Colors.Green, new Byte[] { 1, 1 });
+        public static readonly PenF ActivePen = new PenF(1f, System.Windows.Media.Colors.Orange, null);
+        public static readonly PenF ActiveDashPen = new PenF(1f, System.Windows.Media.Colors.Orange, new Byte[] { 1, 1 });
+        public static readonly PenF SelectedPen = new PenF(1f, System.Windows.Media.Color.FromArgb(255, 45, 107, 182), null);
+        public static readonly PenF SelectedDashPen = new PenF(1f, System.Windows.Media.Color.FromArgb(255, 45, 107, 182), new Byte[] { 1, 1 });
+        public static readonly PenF WhitePen = new PenF(1f, System.Windows.Media.Colors.White, null);
+        public static readonly PenF WhiteDashPen = new PenF(1f, System.Windows.Media.Color.FromArgb(128, 255, 255, 255), new Byte[] { 1, 1 });
+        public static readonly PenF DisablePen = new PenF(1f, System.Windows.Media.Color.FromArgb(255, 160, 160, 160), null);
+        public static readonly PenF GridPen0 = new PenF(1f, System.Windows.Media.Color.FromArgb(32, 64, 64, 64), null);
+        public static readonly PenF GridPen1 = new PenF(1f, System.Windows.Media.Color.FromArgb(32, 128, 128, 128), null);
+        public static readonly PenF ArrowPen = new PenF(1f, System.Windows.Media.Color.FromArgb(255, 255, 200, 200), null);
+        public static readonly PenF XYPen = new PenF(2f, System.Windows.Media.Color.FromArgb(255, 255, 200, 200), null);
+        public static readonly PenF EditingPen = new PenF(1f, System.Windows.Media.Color.FromArgb(128, 255, 255, 128), null);
+        public static readonly PenF EditingNormalizePen = new PenF(1f, System.Windows.Media.Colors.Green, null);
+        public static readonly PenF EditingNormalizeDashPen = new PenF(1f, System.Windows.Media.Colors.Green, new Byte[] { 1, 1 });
+        public static readonly PenF AuxPen0 = new PenF(1f, System.Windows.Media.Color.FromArgb(128, 192, 255, 192), new Byte[] { 1, 1 });
+        public static readonly PenF AuxPen1 = new PenF(1f, System.Windows.Media.Color.FromArgb(128, 192, 192, 192), new Byte[] { 1, 1 });
+        public static readonly PenF HitPen = new PenF(2f, System.Windows.Media.Color.FromArgb(255, 128, 255, 128), null);
+        public static readonly PenF SelectPen = new PenF(2f, System.Windows.Media.Color.FromArgb(255, 255, 128, 128), null);
+        public static readonly PenF SelectingRectPen = new PenF(1f, System.Windows.Media.Color.FromArgb(128, 255, 255, 255), new Byte[] { 1, 1 });
+        public static readonly PenF SelectingRectFullPen = new PenF(1f, System.Windows.Media.Color.FromArgb(128, 255, 255, 255), null);
         public static readonly System.Windows.Media.Color MousePointColor = System.Windows.Media.Color.FromArgb(255, 160, 160, 160);
         public static readonly System.Windows.Media.Color MousePointHitColor = System.Windows.Media.Color.FromArgb(255, 128, 255, 128);
         public static readonly System.Windows.Media.Color SelectingRectColor = System.Windows.Media.Color.FromArgb(255, 16, 108, 24);
@@ -399,17 +400,17 @@ namespace Draverio.View.CAD
 
         protected virtual void OnGlobalModeChanged(System.Windows.DependencyPropertyChangedEventArgs e)
         {
-            // The selection rectangle is shown only in Selecting mode.
-            this.selectingrect.IsVisible = (this.GlobalMode == CADGlobalMode.Selecting);
+            // The selection rectangle is shown only in Select mode.
+            this.selectingrect.IsVisible = (this.GlobalMode == CADGlobalMode.Select);
             this.UpdateCursor();
             this.GlobalModeChanged?.Invoke(this, e);
         }
 
-        public static readonly System.Windows.DependencyProperty MousePointProperty = System.Windows.DependencyProperty.Register("MousePoint", typeof(GL.PointF), typeof(CADEditor), new System.Windows.PropertyMetadata(default(GL.PointF), new System.Windows.PropertyChangedCallback(CADEditor.OnPropertyChanged_MousePoint)));
+        public static readonly System.Windows.DependencyProperty MousePointProperty = System.Windows.DependencyProperty.Register("MousePoint", typeof(PointF), typeof(CADEditor), new System.Windows.PropertyMetadata(default(PointF), new System.Windows.PropertyChangedCallback(CADEditor.OnPropertyChanged_MousePoint)));
 
-        public GL.PointF MousePoint
+        public PointF MousePoint
         {
-            get { return ((GL.PointF)(this.GetValue(CADEditor.MousePointProperty))); }
+            get { return ((PointF)(this.GetValue(CADEditor.MousePointProperty))); }
             set { this.SetValue(CADEditor.MousePointProperty, value); }
         }
 
@@ -440,7 +441,7 @@ namespace Draverio.View.CAD
         protected void Initialize()
         {
             // view
-            Draverio.GL.RectF rect = UI_CADPanel.GetViewport();
+            RectF rect = UI_CADPanel.GetViewport();
             // objects
             this.cad2glsps = new Dictionary<ICADObject, CADObject2GLSpirit>();
             this.glspshareds = new Dictionary<GLSpirit, List<CADObject2GLSpirit>>();
@@ -448,10 +449,10 @@ namespace Draverio.View.CAD
             this.alignxs = new Draverio.Common.Collection.RBTree<CADAlignPoint, CADAlignPoint>();
             this.alignys = new Draverio.Common.Collection.RBTree<CADAlignPoint, CADAlignPoint>();
             // panel
-            UI_CADPanel.SetViewport(new GL.PointF(-100, -100), 1);
+            UI_CADPanel.SetViewport(new PointF(-100, -100), 1);
             // These initial zoom limits are replaced by Viewport_Reset once a Core is set.
-            UI_CADPanel.ViewportMininum = new GL.RectF(-100, -100, 0.00001f, 0.00001f);
-            UI_CADPanel.ViewportMaxinum = new GL.RectF(-100, -100, 10000, 10000);
+            UI_CADPanel.ViewportMininum = new RectF(-100, -100, 0.00001f, 0.00001f);
+            UI_CADPanel.ViewportMaxinum = new RectF(-100, -100, 10000, 10000);
             // Three GL layers are created. Layer 0 holds the CAD object spirits.
             UI_CADPanel.Layers.Add(new GLLayer());
             UI_CADPanel.Layers.Add(new GLLayer());
@@ -461,13 +462,13 @@ namespace Draverio.View.CAD
             this.grid1 = new CADGrid(UI_CADPanel);
             this.cadxy = new CADXY(UI_CADPanel);
             this.grid0.UniformPen = GridPen0;
-            this.grid0.GridSize = new GL.SizeF(50, 50);
+            this.grid0.GridSize = new SizeF(50, 50);
             this.grid0.GridNumX = 50;
             this.grid0.GridNumY = 50;
             this.grid0.Viewport = rect;
             this.grid0.InvalidatePointSources();
             this.grid1.UniformPen = GridPen1;
-            this.grid1.GridSize = new GL.SizeF(250, 250);
+            this.grid1.GridSize = new SizeF(250, 250);
             this.grid1.GridNumX = 10;
             this.grid1.GridNumY = 10;
             this.grid1.Viewport = rect;
@@ -831,19 +832,19 @@ namespace Draverio.View.CAD
             {
                 if (this.IsRouteSelectingMode)
                 {
-                    this.GlobalMode = CADGlobalMode.ProgressSelect;
+                    this.GlobalMode = CADGlobalMode.RouteSelecting;
                 }
                 else if (this.IsRouteHandleMode)
                 {
-                    this.GlobalMode = CADGlobalMode.ProgressHandle;
+                    this.GlobalMode = CADGlobalMode.RouteHandle;
                 }
                 else if (this.Route?.Completed ?? false)
                 {
-                    this.GlobalMode = CADGlobalMode.ProgressResultView;
+                    this.GlobalMode = CADGlobalMode.RouteDone;
                 }
                 else
                 {
-                    this.GlobalMode = CADGlobalMode.ProgressSelectStartPoint;
+                    this.GlobalMode = CADGlobalMode.RoutePreview;
                 }
             }
             else
@@ -858,7 +859,7 @@ namespace Draverio.View.CAD
         public void StartSelecting()
         {
             // 模式
-            this.GlobalMode = CADGlobalMode.Selecting;
+            this.GlobalMode = CADGlobalMode.Select;
             // 绘制
             this.selectingrect.StartPoint = this.MousePoint;
             // 编辑
@@ -876,28 +877,28 @@ namespace Draverio.View.CAD
                 this.select.Clear();
                 this.IsRouteMode = true;
                 this.Route = new CADRoute();
-                this.GlobalMode = CADGlobalMode.ProgressSelectStartPoint;
+                this.GlobalMode = CADGlobalMode.RoutePreview;
                 break;
-            case Common.UI.Enum_MUICommand.RouteSortAuto:
+            case Common.UI.Enum_MUICommand.CAD_AutoSort:
             case Common.UI.Enum_MUICommand.OrbRouteSortAuto:
             case Common.UI.Enum_MUICommand.ChipRouteSortAuto:
                 {
                     App.MW.DialogEnter(this.selectp0dialog);
                 }
                 break;
-            case Common.UI.Enum_MUICommand.Select:
+            case Common.UI.Enum_MUICommand.CAD_SelectSort:
                 {
                     this.IsRouteSelectingMode = true;
-                    this.GlobalMode = CADGlobalMode.ProgressSelect;
+                    this.GlobalMode = CADGlobalMode.RouteSelecting;
                 }
                 break;
-            case Common.UI.Enum_MUICommand.Handle:
+            case Common.UI.Enum_MUICommand.CAD_HandleSort:
                 {
                     this.IsRouteHandleMode = true;
-                    this.GlobalMode = CADGlobalMode.ProgressHandle;
+                    this.GlobalMode = CADGlobalMode.RouteHandle;
                 }
                 break;
-            case Common.UI.Enum_MUICommand.SelectSortAuto:
+            case Common.UI.Enum_MUICommand.CAD_SelectSort_Sort:
                 {
                     // Builds an automatic route that covers only the selected objects. It needs a
                     // Core, an existing Route and a non-empty selection, and otherwise does
@@ -917,26 +918,26 @@ namespace Draverio.View.CAD
                     }
                 }
                 break;
-            case Common.UI.Enum_MUICommand.Cut:
+            case Common.UI.Enum_MUICommand.CAD_HandleSort_Clip:
                 {
                     // Clips the last route step by 0.1.
                     this.Route?.ClipLast(0.1f);
                 }
                 break;
-            case Common.UI.Enum_MUICommand.Clear:
+            case Common.UI.Enum_MUICommand.CAD_HandleSort_ResetStart:
                 {
                     this.Route?.ResetStartObject();
                 }
                 break;
-            case Common.UI.Enum_MUICommand.Not:
+            case Common.UI.Enum_MUICommand.CAD_Quit:
                 {
                     switch (this.GlobalMode)
                     {
-                    case CADGlobalMode.Selecting:
+                    case CADGlobalMode.Select:
                         this.CancelEditing();
                         break;
-                    case CADGlobalMode.ProgressSelect:
-                    case CADGlobalMode.ProgressHandle:
+                    case CADGlobalMode.RouteSelecting:
+                    case CADGlobalMode.RouteHandle:
                         this.CancelRouteSubmode();
                         break;
                     default:
@@ -945,7 +946,7 @@ namespace Draverio.View.CAD
                     }
                 }
                 break;
-            case Common.UI.Enum_MUICommand.Formula:
+            case Common.UI.Enum_MUICommand.CAD_CreateFormulaCurve:
                 {
                     this.formuladialog.TX_Formula.Text = string.Empty;
                     App.MW.DialogEnter(this.formuladialog);
@@ -962,12 +963,12 @@ namespace Draverio.View.CAD
             case Common.UI.Enum_MUICommand.AuxRect4:
             case Common.UI.Enum_MUICommand.AuxFormulaCurve:
                 {
-                    // Auxiliary drawing commands run in ProgressAux mode. Other commands run in
-                    // Progress. A null first step leaves the mode unchanged.
+                    // Auxiliary drawing commands run in Operation mode. Other commands run in
+                    // Create. A null first step leaves the mode unchanged.
                     CADEditingStep step = CADEditingStep.FirstStep(command, this.Core);
                     if (step != null)
                     {
-                        this.GlobalMode = CADGlobalMode.ProgressAux;
+                        this.GlobalMode = CADGlobalMode.Operation;
                         this.editing.Step = step;
                     }
                 }
@@ -977,7 +978,7 @@ namespace Draverio.View.CAD
                     CADEditingStep step = CADEditingStep.FirstStep(command, this.Core);
                     if (step != null)
                     {
-                        this.GlobalMode = CADGlobalMode.Progress;
+                        this.GlobalMode = CADGlobalMode.Create;
                         this.editing.Step = step;
                     }
                 }
@@ -995,14 +996,14 @@ namespace Draverio.View.CAD
             if (tp.Count == 0) {
                 return;
             }
-            this.GlobalMode = CADGlobalMode.ProgressAux;
+            this.GlobalMode = CADGlobalMode.Operation;
             this.editing.Step = tp[0].Item1;
         }
 
         //
         // 物体获取：完全包围
         //
-        public IList<ICADObject> HitFull(GL.RectF rect)
+        public IList<ICADObject> HitFull(RectF rect)
         {
             List<ICADObject> res = new List<ICADObject>();
             foreach (CADObject2GLSpirit gsp in this.cad2glsps.Values)
@@ -1013,7 +1014,7 @@ namespace Draverio.View.CAD
                     {
                         // Only whole containment counts here. An object with an empty boundary is
                         // never matched.
-                        GL.RectF fbound = new GL.RectF(gpt.Boundary.X, gpt.Boundary.Y, gpt.Boundary.Width, gpt.Boundary.Height);
+                        RectF fbound = new RectF(gpt.Boundary.X, gpt.Boundary.Y, gpt.Boundary.Width, gpt.Boundary.Height);
                         if (rect.Contains(fbound))
                         {
                             res.Add(gpt.Source);
@@ -1027,7 +1028,7 @@ namespace Draverio.View.CAD
         //
         // 物体获取：部分包围
         //
-        public IList<ICADObject> HitTest(GL.RectF rect)
+        public IList<ICADObject> HitTest(RectF rect)
         {
             HashSet<ICADObject> res = new HashSet<ICADObject>();
             // Partial hits can return several parts of one object. The set keeps each object once.
@@ -1327,16 +1328,16 @@ namespace Draverio.View.CAD
         {
             switch (this.GlobalMode)
             {
-            case CADGlobalMode.Progress:
-            case CADGlobalMode.ProgressAux:
+            case CADGlobalMode.Create:
+            case CADGlobalMode.Operation:
                 UI_CADPanel.Cursor = System.Windows.Input.Cursors.None;
                 this.cursor.Type = Enum_CADCursorType.Cross;
                 break;
-            case CADGlobalMode.Selecting:
+            case CADGlobalMode.Select:
                 UI_CADPanel.Cursor = System.Windows.Input.Cursors.None;
                 this.cursor.Type = Enum_CADCursorType.Select;
                 break;
-            case CADGlobalMode.Handling:
+            case CADGlobalMode.Move:
                 UI_CADPanel.Cursor = System.Windows.Input.Cursors.Hand;
                 this.cursor.Type = Enum_CADCursorType.None;
                 break;
@@ -1414,11 +1415,11 @@ namespace Draverio.View.CAD
                 view.Width += nw;
                 view.Height += nh;
             }
-            UI_CADPanel.SetViewport(new Draverio.GL.PointF(view.X, view.Y), 1);
+            UI_CADPanel.SetViewport(new PointF(view.X, view.Y), 1);
             // The minimum viewport is 1e-8 of the fitted size, which limits zoom-in. The maximum
             // viewport is the fitted size, which limits zoom-out.
-            UI_CADPanel.ViewportMininum = new Draverio.GL.RectF(view.X, view.Y, view.Width * 0.00000001f, view.Height * 0.00000001f);
-            UI_CADPanel.ViewportMaxinum = new Draverio.GL.RectF(view.X, view.Y, view.Width, view.Height);
+            UI_CADPanel.ViewportMininum = new RectF(view.X, view.Y, view.Width * 0.00000001f, view.Height * 0.00000001f);
+            UI_CADPanel.ViewportMaxinum = new RectF(view.X, view.Y, view.Width, view.Height);
             UI_CADPanel.RenderAsync();
         }
 
@@ -1782,10 +1783,10 @@ namespace Draverio.View.CAD
             switch (this.GlobalMode)
             {
             case CADGlobalMode.Normal:
-            case CADGlobalMode.ProgressSelectStartPoint:
-            case CADGlobalMode.ProgressSelect:
-            case CADGlobalMode.ProgressHandle:
-            case CADGlobalMode.ProgressResultView:
+            case CADGlobalMode.RoutePreview:
+            case CADGlobalMode.RouteSelecting:
+            case CADGlobalMode.RouteHandle:
+            case CADGlobalMode.RouteDone:
                 // Keyboard focus follows the mouse in the non-drawing modes, so Escape and the
                 // arrow keys reach the canvas.
                 Keyboard.Focus(UI_CADPanel);
@@ -1817,9 +1818,9 @@ namespace Draverio.View.CAD
                     }
                 }
                 break;
-            case CADGlobalMode.ProgressSelectStartPoint:
-            case CADGlobalMode.ProgressSelect:
-            case CADGlobalMode.ProgressResultView:
+            case CADGlobalMode.RoutePreview:
+            case CADGlobalMode.RouteSelecting:
+            case CADGlobalMode.RouteDone:
                 if (this.editing.Step != null) {
                     this.editing.Decide();
                 }
@@ -1832,16 +1833,16 @@ namespace Draverio.View.CAD
                     }
                 }
                 break;
-            case CADGlobalMode.ProgressHandle:
+            case CADGlobalMode.RouteHandle:
                 if (obj != null) {
                     this.select.Add(obj);
                     // In handle mode, the clicked object is also passed to the route.
                     this.Route?.Handle(obj);
                 }
                 break;
-            case CADGlobalMode.Progress:
-            case CADGlobalMode.Selecting:
-            case CADGlobalMode.ProgressAux:
+            case CADGlobalMode.Create:
+            case CADGlobalMode.Select:
+            case CADGlobalMode.Operation:
                 this.editing.Decide();
                 break;
             }
@@ -1895,7 +1896,7 @@ namespace Draverio.View.CAD
                     case CADGlobalMode.Normal:
                         this.select.Clear();
                         break;
-                    case CADGlobalMode.ProgressSelect:
+                    case CADGlobalMode.RouteSelecting:
                         // The first Escape clears the selection, and the next one leaves the mode.
                         if (this.select.Count > 0) {
                             this.select.Clear();
@@ -1904,11 +1905,11 @@ namespace Draverio.View.CAD
                             this.CancelRouteSubmode();
                         }
                         break;
-                    case CADGlobalMode.ProgressHandle:
+                    case CADGlobalMode.RouteHandle:
                         this.CancelRouteSubmode();
                         break;
-                    case CADGlobalMode.ProgressSelectStartPoint:
-                    case CADGlobalMode.ProgressResultView:
+                    case CADGlobalMode.RoutePreview:
+                    case CADGlobalMode.RouteDone:
                         if (this.select.Count > 0) {
                             this.select.Clear();
                         }
@@ -2179,7 +2180,7 @@ namespace Draverio.View.CAD
             {
                 this.Route = sor.Create(this.Core);
             }
-            this.GlobalMode = CADGlobalMode.ProgressResultView;
+            this.GlobalMode = CADGlobalMode.RouteDone;
         }
 
         //
@@ -2236,8 +2237,8 @@ namespace Draverio.View.CAD
             CADFormulaCurve object0 = new CADFormulaCurve();
             object0.IsY2X = dlg.IsY2X;
             object0.Formula = dlg.Formula;
-            FormulaCurveStep step0 = new FormulaCurveStep(App.MC.GetCommand(Enum_MUICommand.Formula), this.Core, object0, 0);
-            this.GlobalMode = CADGlobalMode.Progress;
+            FormulaCurveStep step0 = new FormulaCurveStep(App.MC.GetCommand(Enum_MUICommand.CAD_CreateFormulaCurve), this.Core, object0, 0);
+            this.GlobalMode = CADGlobalMode.Create;
             this.editing.Step = step0;
         }
     }

@@ -3,9 +3,7 @@ using Draverio.Common.CAD;
 using Draverio.Common.CAD.Shapes;
 using Draverio.Common.CAD.Shapes.Commands;
 using Draverio.GL;
-using Draverio.GL.Brushs;
 using Draverio.GL.Canvas;
-using Draverio.GL.Passes;
 using Draverio.GL.Spirits;
 using System.Windows;
 

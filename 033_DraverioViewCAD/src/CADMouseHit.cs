@@ -3,10 +3,7 @@ using System.Windows.Controls;
 
 using Draverio.Common.CAD;
 using Draverio.Common.CAD.Shapes;
-using Draverio.Common.CAD.Mouse;
 using Draverio.Common.CAD.Shapes.Commands;
-using Draverio.View.CAD.Shapes;
-using Draverio.View.CAD.Shapes.Mouse;
 using Draverio.Common.Maths.Geometries;
 using Draverio.GL.Canvas;
 using Draverio.GL.HitTest;

@@ -1,3 +1,6 @@
+using Draverio.GL.Spirits;
+using Draverio.GL.Shapes;
+using Draverio.Common.Maths.Geometries;
 using System;
 using System.Collections.Generic;
 using System.Linq;

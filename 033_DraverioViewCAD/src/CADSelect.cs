@@ -11,18 +11,16 @@ using System.Windows.Documents;
 using Draverio.Common.CAD;
 using Draverio.Common.CAD.Shapes;
 using Draverio.Common.CAD.Routes;
-using Draverio.Common.CAD.Mouse;
 using Draverio.Common.CAD.Shapes.Commands;
 using Draverio.Common.Collection;
 using Draverio.Core.CAD.Routes;
-using Draverio.View.CAD.Shapes.Mouse;
 using Draverio.View.CAD.Routes;
 using Draverio.Common.Maths.Geometries;
 using Draverio.GL.Canvas;
 using Draverio.GL.HitTest;
 using Draverio.GL.Spirits;
 using Draverio.GL.Shapes;
-using RectF = Draverio.GL.RectF;
+using RectF = Draverio.Common.Maths.Geometries.RectF;
 
 namespace Draverio.View.CAD
 {
@@ -410,13 +408,13 @@ namespace Draverio.View.CAD
             if (ma.Arrow)
             {
                 float length = 16f / this.parent.ScaleX;
-                GL.VectorF vec = new GL.VectorF(ma.Vector.X, ma.Vector.Y);
+                VectorF vec = new VectorF(ma.Vector.X, ma.Vector.Y);
                 // The vector is scaled to the tip length. half1 and half2 are its two
                 // perpendiculars, rescaled to length half, and give the base corners either side
                 // of the point.
                 vec = vec * length / vec.Length;
-                GL.VectorF half1 = new GL.VectorF(-vec.Y, vec.X);
-                GL.VectorF half2 = new GL.VectorF(vec.Y, -vec.X);
+                VectorF half1 = new VectorF(-vec.Y, vec.X);
+                VectorF half2 = new VectorF(vec.Y, -vec.X);
                 half1 = half1 * half / length;
                 half2 = half2 * half / length;
                 this.mp_points.Data[di++] = x + half1.X;

@@ -1,3 +1,4 @@
+using Draverio.Common.Maths.Geometries;
 using System;
 using System.Linq;
 using System.Windows;

@@ -39,17 +39,17 @@ namespace Draverio.View.CAD.Dialogs
             // The radio buttons and the visibility of the zero check boxes are rebuilt from the
             // new config. With a null config, every button is cleared and both zero boxes are
             // collapsed.
-            RX_X.IsChecked = Config?.Orientation == Enum_CsvScanOrientation.X;
-            RX_Y.IsChecked = Config?.Orientation == Enum_CsvScanOrientation.Y;
-            RX_Inc.IsChecked = Config?.Direction == Enum_CsvScanDirection.Increase;
-            RX_Dec.IsChecked = Config?.Direction == Enum_CsvScanDirection.Decrease;
-            RX_PointAsRow.IsChecked = Config?.Layout == Enum_CsvLayoutOrientation.Row;
-            RX_PointAxColumn.IsChecked = Config?.Layout == Enum_CsvLayoutOrientation.Column;
+            RX_X.IsChecked = Config?.Orientation == Enum_CsvScanOrientation.Horizontal;
+            RX_Y.IsChecked = Config?.Orientation == Enum_CsvScanOrientation.Vertical;
+            RX_Inc.IsChecked = Config?.Direction == Enum_CsvScanDirection.Positive;
+            RX_Dec.IsChecked = Config?.Direction == Enum_CsvScanDirection.Negative;
+            RX_PointAsRow.IsChecked = Config?.Layout == Enum_CsvLayoutOrientation.PointAsRow;
+            RX_PointAxColumn.IsChecked = Config?.Layout == Enum_CsvLayoutOrientation.PointAsColumn;
             RX_Span.IsChecked = Config?.SizeFrom == Enum_CsvSizeFrom.Span;
             RX_Number.IsChecked = Config?.SizeFrom == Enum_CsvSizeFrom.Number;
-            CK_X_Zero.Visibility = Config?.Orientation==Enum_CsvScanOrientation.X?
+            CK_X_Zero.Visibility = Config?.Orientation==Enum_CsvScanOrientation.Horizontal?
                 Visibility.Visible:Visibility.Collapsed;
-            CK_Y_Zero.Visibility = Config?.Orientation==Enum_CsvScanOrientation.Y?
+            CK_Y_Zero.Visibility = Config?.Orientation==Enum_CsvScanOrientation.Vertical?
                 Visibility.Visible:Visibility.Collapsed;
             // Both zero check boxes mirror the one flag, so they are always set to the same value.
             CK_X_Zero.IsChecked = Config?.MinimumRemap2Zero ?? false;
@@ -78,36 +78,36 @@ namespace Draverio.View.CAD.Dialogs
         /// </summary>
         private void RX_X_Checked(object sender, RoutedEventArgs e)
         {
-            if (Config != null) Config.Orientation = Enum_CsvScanOrientation.X;
+            if (Config != null) Config.Orientation = Enum_CsvScanOrientation.Horizontal;
             CK_X_Zero.Visibility = Visibility.Visible;
             CK_Y_Zero.Visibility = Visibility.Collapsed;
         }
 
         private void RX_Y_Checked(object sender, RoutedEventArgs e)
         {
-            if (Config != null) Config.Orientation = Enum_CsvScanOrientation.Y;
+            if (Config != null) Config.Orientation = Enum_CsvScanOrientation.Vertical;
             CK_X_Zero.Visibility = Visibility.Collapsed;
             CK_Y_Zero.Visibility = Visibility.Visible;
         }
 
         private void RX_Inc_Checked(object sender, RoutedEventArgs e)
         {
-            if (Config != null) Config.Direction = Enum_CsvScanDirection.Increase;
+            if (Config != null) Config.Direction = Enum_CsvScanDirection.Positive;
         }
 
         private void RX_Dec_Checked(object sender, RoutedEventArgs e)
         {
-            if (Config != null) Config.Direction = Enum_CsvScanDirection.Decrease;
+            if (Config != null) Config.Direction = Enum_CsvScanDirection.Negative;
         }
 
         private void RX_PointAsRow_Checked(object sender, RoutedEventArgs e)
         {
-            if (Config != null) Config.Layout = Enum_CsvLayoutOrientation.Row;
+            if (Config != null) Config.Layout = Enum_CsvLayoutOrientation.PointAsRow;
         }
 
         private void RX_PointAxColumn_Checked(object sender, RoutedEventArgs e)
         {
-            if (Config != null) Config.Layout = Enum_CsvLayoutOrientation.Column;
+            if (Config != null) Config.Layout = Enum_CsvLayoutOrientation.PointAsColumn;
         }
 
         /// <summary>

@@ -1,7 +1,6 @@
 using Draverio.Common;
 using Draverio.Common.CAD;
 using Draverio.Common.CAD.Routes;
-using Draverio.Common.Controls;
 using Draverio.Common.Dialogs;
 using Draverio.Common.UI;
 using Draverio.Core.CAD;

@@ -1,8 +1,6 @@
 using Draverio.Common;
 using Draverio.Common.CAD;
-using Draverio.Common.CAD.MapEditor;
 using Draverio.Common.CAD.Routes;
-using Draverio.Common.CAD.XAML;
 using Draverio.Common.UI;
 using Draverio.Core.CAD;
 using Draverio.Core.CAD.Shapes;

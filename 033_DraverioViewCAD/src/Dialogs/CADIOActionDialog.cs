@@ -1,7 +1,6 @@
 using Draverio.Common;
 using Draverio.Common.CAD;
 using Draverio.Common.CAD.Routes;
-using Draverio.Common.Controls;
 using Draverio.Common.Dialogs;
 using Draverio.Common.UI;
 using Draverio.Core.CAD;
@@ -105,8 +104,8 @@ namespace Draverio.View.CAD.Dialogs
             {
                 TL_Port.Text = "输出口：";
                 TL_Mode.Text = "输出模式：";
-                TL_Mode.Visibility = CB_Mode.Visibility = NewCore.IOType == Enum_CADIOActionType.DigitalIO ? Visibility.Visible : Visibility.Collapsed;
-                TL_Volume.Visibility = VX_Volume.Visibility = NewCore.IOType == Enum_CADIOActionType.AnalogIO ? Visibility.Visible : Visibility.Collapsed;
+                TL_Mode.Visibility = CB_Mode.Visibility = NewCore.IOType == Enum_CADIOActionType.Digital ? Visibility.Visible : Visibility.Collapsed;
+                TL_Volume.Visibility = VX_Volume.Visibility = NewCore.IOType == Enum_CADIOActionType.Analog ? Visibility.Visible : Visibility.Collapsed;
             }
             else if(NewCore?.E == Enum_CADManuAction.Input)
             {
@@ -130,7 +129,7 @@ namespace Draverio.View.CAD.Dialogs
         /// IO 行为的类型列表。 的依赖属性。
         /// </summary>
         public static readonly DependencyProperty TypeListProperty =
-            DependencyProperty.Register("TypeList", typeof(IList<CADIOTypeItem>), typeof(CADIOActionDialog), new PropertyMetadata(new List<CADIOTypeItem>() { new CADIOTypeItem(Enum_CADIOActionType.DigitalIO), new CADIOTypeItem(Enum_CADIOActionType.AnalogIO), }, OnPropertyChanged_TypeList));
+            DependencyProperty.Register("TypeList", typeof(IList<CADIOTypeItem>), typeof(CADIOActionDialog), new PropertyMetadata(new List<CADIOTypeItem>() { new CADIOTypeItem(Enum_CADIOActionType.Digital), new CADIOTypeItem(Enum_CADIOActionType.Analog), }, OnPropertyChanged_TypeList));
         /// <summary>
         /// 执行 TypeList 更改后。
         /// </summary>
@@ -160,7 +159,7 @@ namespace Draverio.View.CAD.Dialogs
         /// IO 输出时的模式列表。 的依赖属性。
         /// </summary>
         public static readonly DependencyProperty ModeListProperty =
-            DependencyProperty.Register("ModeList", typeof(IList<CADIOModeItem>), typeof(CADIOActionDialog), new PropertyMetadata(new List<CADIOModeItem>() { new CADIOModeItem(Enum_CADIOMode.Switch), new CADIOModeItem(Enum_CADIOMode.SwitchOn), new CADIOModeItem(Enum_CADIOMode.Flash), new CADIOModeItem(Enum_CADIOMode.SwitchOff), }, OnPropertyChanged_ModeList));
+            DependencyProperty.Register("ModeList", typeof(IList<CADIOModeItem>), typeof(CADIOActionDialog), new PropertyMetadata(new List<CADIOModeItem>() { new CADIOModeItem(Enum_CADIOMode.RisingEdge), new CADIOModeItem(Enum_CADIOMode.High), new CADIOModeItem(Enum_CADIOMode.FallingEdge), new CADIOModeItem(Enum_CADIOMode.Low), }, OnPropertyChanged_ModeList));
         /// <summary>
         /// 执行 ModeList 更改后。
         /// </summary>
@@ -229,8 +228,8 @@ namespace Draverio.View.CAD.Dialogs
                     // For input the rows do not depend on IOType, so nothing changes.
                     if (core.E == Enum_CADManuAction.Output)
                     {
-                        TL_Mode.Visibility = CB_Mode.Visibility = core.IOType == Enum_CADIOActionType.DigitalIO ? Visibility.Visible : Visibility.Collapsed;
-                        TL_Volume.Visibility = VX_Volume.Visibility = core.IOType == Enum_CADIOActionType.AnalogIO ? Visibility.Visible : Visibility.Collapsed;
+                        TL_Mode.Visibility = CB_Mode.Visibility = core.IOType == Enum_CADIOActionType.Digital ? Visibility.Visible : Visibility.Collapsed;
+                        TL_Volume.Visibility = VX_Volume.Visibility = core.IOType == Enum_CADIOActionType.Analog ? Visibility.Visible : Visibility.Collapsed;
                     }
                     break;
             }
@@ -271,7 +270,7 @@ namespace Draverio.View.CAD.Dialogs
         {
             // A missing or foreign selection maps back to DigitalIO.
             if (!(value is CADIOTypeItem _value))
-                return Enum_CADIOActionType.DigitalIO;
+                return Enum_CADIOActionType.Digital;
             return _value.E;
         }
     }
@@ -296,7 +295,7 @@ namespace Draverio.View.CAD.Dialogs
             // null rather than a bool.
             if (!(value is Enum_CADIOActionType _value))
                 return default(CADIOTypeItem);
-            return _value == Enum_CADIOActionType.DigitalIO;
+            return _value == Enum_CADIOActionType.Digital;
         }
         /// <summary>
         /// 将一个值从绑定目标传播到绑定源。
@@ -310,8 +309,8 @@ namespace Draverio.View.CAD.Dialogs
         {
             // A non-bool value maps back to AnalogIO, the reverse of the default in CADIOTypeE2O.
             if (!(value is bool _value))
-                return Enum_CADIOActionType.AnalogIO;
-            return _value ? Enum_CADIOActionType.DigitalIO : Enum_CADIOActionType.AnalogIO;
+                return Enum_CADIOActionType.Analog;
+            return _value ? Enum_CADIOActionType.Digital : Enum_CADIOActionType.Analog;
         }
     }
 }

@@ -1,6 +1,5 @@
 using Draverio.Common;
 using Draverio.Common.CAD;
-using Draverio.Common.Controls;
 using Draverio.Common.Dialogs;
 using Draverio.Common.UI;
 using Draverio.Core.CAD;

@@ -252,8 +252,8 @@ namespace Draverio.View.CAD.Dialogs
             // enum. Unmatched values leave newone null, and nothing is added.
             switch (e.E)
             {
-                case Enum_CADManuAction.IO_Local:
-                case Enum_CADManuAction.IO_Regis:
+                case Enum_CADManuAction.Input:
+                case Enum_CADManuAction.Output:
                     newone = new CADIOAction(e.E);
                     break;
                 case Enum_CADManuAction.Delay:

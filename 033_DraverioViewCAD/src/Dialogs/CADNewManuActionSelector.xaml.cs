@@ -44,7 +44,7 @@ namespace Draverio.View.CAD.Dialogs
             foreach (var me in System.Enum.GetValues(typeof(MCR.Enum_CADManuAction)))
             {
                 var e = (MCR.Enum_CADManuAction)me;
-                if (e != MCR.Enum_CADManuAction.Unknown && e != MCR.Enum_CADManuAction.Custom)
+                if (e != MCR.Enum_CADManuAction.Empty && e != MCR.Enum_CADManuAction.Custom)
                 {
                     var model = new CADManuActionTypeItem(e);
                     var button = new MC.UI.MButton();

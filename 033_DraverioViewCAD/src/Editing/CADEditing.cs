@@ -1,3 +1,4 @@
+using Draverio.Common.Maths.Geometries;
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -71,7 +72,7 @@ namespace Draverio.View.CAD.Editing
                             if (glms.Source == null)
                                 break;
                             glms.Source = null;
-                            glms.Transform = Draverio.GL.MatrixF.Identity;
+                            glms.Transform = MatrixF.Identity;
                         }
                     }
                     else
@@ -242,7 +243,7 @@ namespace Draverio.View.CAD.Editing
                 GLMirrorSpirit mirs = mirrors[i];
                 if (i < tfo.GetTransCount())
                 {
-                    mirs.Transform = (Draverio.GL.MatrixF)tfo.GetTransform(i);
+                    mirs.Transform = (MatrixF)tfo.GetTransform(i);
                     mirs.Source = cad2glsp.Target;
                 }
                 else
@@ -250,7 +251,7 @@ namespace Draverio.View.CAD.Editing
                     if (mirs.Source == null)
                         break;
                     mirs.Source = null;
-                    mirs.Transform = Draverio.GL.MatrixF.Identity;
+                    mirs.Transform = MatrixF.Identity;
                 }
             }
         }
@@ -287,7 +288,7 @@ namespace Draverio.View.CAD.Editing
                 case System.Collections.Specialized.NotifyCollectionChangedAction.Add: { int index = tfo.GetTransCount(); if (e.OldItems != null) index = Math.Min(index, e.OldStartingIndex); if (e.NewItems != null) index = Math.Min(index, e.NewStartingIndex); index = Math.Max(index, 0); ResetFrom(tfo, index); break; }
                 case System.Collections.Specialized.NotifyCollectionChangedAction.Move: { int index = tfo.GetTransCount(); if (e.OldItems != null) index = Math.Min(index, e.OldStartingIndex); if (e.NewItems != null) index = Math.Min(index, e.NewStartingIndex); index = Math.Max(index, 0); ResetFrom(tfo, index); break; }
                 // Only the transform changes, and the mirror keeps its Source.
-                case System.Collections.Specialized.NotifyCollectionChangedAction.Replace: { mirrors[e.NewStartingIndex].Transform = (Draverio.GL.MatrixF)tfo.GetTransform(e.NewStartingIndex); break; }
+                case System.Collections.Specialized.NotifyCollectionChangedAction.Replace: { mirrors[e.NewStartingIndex].Transform = (MatrixF)tfo.GetTransform(e.NewStartingIndex); break; }
                 case System.Collections.Specialized.NotifyCollectionChangedAction.Remove: { int index = tfo.GetTransCount(); if (e.OldItems != null) index = Math.Min(index, e.OldStartingIndex); if (e.NewItems != null) index = Math.Min(index, e.NewStartingIndex); index = Math.Max(index, 0); ResetFrom(tfo, index); break; }
                 case System.Collections.Specialized.NotifyCollectionChangedAction.Reset: { ResetFrom(tfo, 0); break; }
             }

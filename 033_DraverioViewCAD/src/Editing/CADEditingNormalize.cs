@@ -1,3 +1,4 @@
+using Draverio.Common.Maths.Geometries;
 using Draverio.GL;
 using Draverio.GL.Canvas;
 using Draverio.GL.Spirits;

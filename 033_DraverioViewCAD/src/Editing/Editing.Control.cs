@@ -1,3 +1,4 @@
+using Draverio.Common.Maths.Geometries;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -5,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Draverio.Core.CAD;
-using Draverio.Core.CAD.Documents;
 using Draverio.Common.Properties;
 using Draverio.GL;
 using Draverio.View.CAD.Editing.Steps;

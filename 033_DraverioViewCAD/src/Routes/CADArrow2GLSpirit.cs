@@ -174,12 +174,12 @@ namespace Draverio.View.CAD.Routes
         }
         public GLArrow GetArrow(Draverio.Common.Maths.Geometries.PointF p, Draverio.Common.Maths.Geometries.VectorF v)
         {
-            var p2 = (Draverio.GL.PointF)p;
-            var v2 = (Draverio.GL.VectorF)v;
+            var p2 = (PointF)p;
+            var v2 = (VectorF)v;
             // Only the direction is kept. The arrowhead size is fixed at 16 by 10 whatever the
             // vector's length.
             v2.Normalize();
-            return new GLArrow(p2, v2, new Draverio.GL.SizeF(16.0F, 10.0F));
+            return new GLArrow(p2, v2, new SizeF(16.0F, 10.0F));
         }
 
         private void OnCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)

@@ -1,16 +1,12 @@
+using Draverio.Common.Maths.Geometries;
 using System;
 using System.Collections.Generic;
 using Draverio.Common.CAD;
 using Draverio.Common.CAD.Shapes;
-using Draverio.Common.Drawing;
 using Draverio.Common.Properties;
 using Draverio.Common.UI;
 using Draverio.Core.CAD.Shapes;
-using Draverio.Core.Logging;
 using Draverio.GL;
-using Draverio.View.CAD.Drawing;
-using Draverio.View.CAD.Rendering;
-using Draverio.View.CAD.UI;
 
 namespace Draverio.View.CAD.Editing.Steps
 {
@@ -59,8 +55,8 @@ namespace Draverio.View.CAD.Editing.Steps
             {
                 switch (command?.E)
                 {
-                    case Enum_MUICommand.ArcByThreePoints:
-                    case Enum_MUICommand.ArcNormal:
+                    case Enum_MUICommand.CAD_CreateCircleArcFrom3Points:
+                    case Enum_MUICommand.CAD_CreateCircleArc:
                         switch (step)
                         {
                             case 0:
@@ -70,7 +66,7 @@ namespace Draverio.View.CAD.Editing.Steps
                             default:
                                 return Enum_ArcStepInputMode.EndPoint;
                         }
-                    case Enum_MUICommand.ArcByCenterStartAngle:
+                    case Enum_MUICommand.CAD_CreateCircleArcFromCSA:
                         switch (step)
                         {
                             case 0:
@@ -80,7 +76,7 @@ namespace Draverio.View.CAD.Editing.Steps
                             default:
                                 return Enum_ArcStepInputMode.ContainsAngle;
                         }
-                    case Enum_MUICommand.ArcByCenterStartEnd:
+                    case Enum_MUICommand.CAD_CreateCircleArcFromCSE:
                         switch (step)
                         {
                             case 0:
@@ -90,7 +86,7 @@ namespace Draverio.View.CAD.Editing.Steps
                             default:
                                 return Enum_ArcStepInputMode.EndPoint;
                         }
-                    case Enum_MUICommand.ArcByCenterStartLength:
+                    case Enum_MUICommand.CAD_CreateCircleArcFromCSL:
                         switch (step)
                         {
                             case 0:
@@ -100,7 +96,7 @@ namespace Draverio.View.CAD.Editing.Steps
                             default:
                                 return Enum_ArcStepInputMode.RoundLength;
                         }
-                    case Enum_MUICommand.ArcByStartCenterAngle:
+                    case Enum_MUICommand.CAD_CreateCircleArcFromSCA:
                         switch (step)
                         {
                             case 0:
@@ -110,7 +106,7 @@ namespace Draverio.View.CAD.Editing.Steps
                             default:
                                 return Enum_ArcStepInputMode.ContainsAngle;
                         }
-                    case Enum_MUICommand.ArcByStartCenterEnd:
+                    case Enum_MUICommand.CAD_CreateCircleArcFromSCE:
                         switch (step)
                         {
                             case 0:
@@ -120,7 +116,7 @@ namespace Draverio.View.CAD.Editing.Steps
                             default:
                                 return Enum_ArcStepInputMode.EndPoint;
                         }
-                    case Enum_MUICommand.ArcByStartCenterLength:
+                    case Enum_MUICommand.CAD_CreateCircleArcFromSCL:
                         switch (step)
                         {
                             case 0:
@@ -130,7 +126,7 @@ namespace Draverio.View.CAD.Editing.Steps
                             default:
                                 return Enum_ArcStepInputMode.RoundLength;
                         }
-                    case Enum_MUICommand.ArcByStartEndAngle:
+                    case Enum_MUICommand.CAD_CreateCircleArcFromSEA:
                         switch (step)
                         {
                             case 0:
@@ -140,7 +136,7 @@ namespace Draverio.View.CAD.Editing.Steps
                             default:
                                 return Enum_ArcStepInputMode.ContainsAngle;
                         }
-                    case Enum_MUICommand.ArcByStartEndDirection:
+                    case Enum_MUICommand.CAD_CreateCircleArcFromSED:
                         switch (step)
                         {
                             case 0:
@@ -150,7 +146,7 @@ namespace Draverio.View.CAD.Editing.Steps
                             default:
                                 return Enum_ArcStepInputMode.StartShootDirection;
                         }
-                    case Enum_MUICommand.ArcByStartEndRadius:
+                    case Enum_MUICommand.CAD_CreateCircleArcFromSER:
                         switch (step)
                         {
                             case 0:
@@ -484,7 +480,7 @@ namespace Draverio.View.CAD.Editing.Steps
         public override PointF GetBasePoint()
         {
             if (!(target is ICADArc)) return new PointF();
-            if (step == 2 && Mode == Enum_ArcStepInputMode.StartShootDirection && command?.E == Enum_MUICommand.ArcByStartEndDirection)
+            if (step == 2 && Mode == Enum_ArcStepInputMode.StartShootDirection && command?.E == Enum_MUICommand.CAD_CreateCircleArcFromSED)
                 return p0;
             switch (step)
             {
@@ -566,10 +562,10 @@ namespace Draverio.View.CAD.Editing.Steps
                     case Enum_ArcStepInputMode.EndPoint:
                         switch (command?.E)
                         {
-                            case Enum_MUICommand.ArcByStartCenterEnd:
+                            case Enum_MUICommand.CAD_CreateCircleArcFromSCE:
                                 SetSCE(p0, p1, p2);
                                 break;
-                            case Enum_MUICommand.ArcByCenterStartEnd:
+                            case Enum_MUICommand.CAD_CreateCircleArcFromCSE:
                                 SetSCE(p1, p0, p2);
                                 break;
                             default:
@@ -580,13 +576,13 @@ namespace Draverio.View.CAD.Editing.Steps
                     case Enum_ArcStepInputMode.ContainsAngle:
                         switch (command?.E)
                         {
-                            case Enum_MUICommand.ArcByStartCenterAngle:
+                            case Enum_MUICommand.CAD_CreateCircleArcFromSCA:
                                 SetSCA(p0, p1, a);
                                 break;
-                            case Enum_MUICommand.ArcByCenterStartAngle:
+                            case Enum_MUICommand.CAD_CreateCircleArcFromCSA:
                                 SetSCA(p1, p0, a);
                                 break;
-                            case Enum_MUICommand.ArcByStartEndAngle:
+                            case Enum_MUICommand.CAD_CreateCircleArcFromSEA:
                                 SetSEA(p0, p1, a);
                                 break;
                             default:
@@ -596,10 +592,10 @@ namespace Draverio.View.CAD.Editing.Steps
                     case Enum_ArcStepInputMode.RoundLength:
                         switch (command?.E)
                         {
-                            case Enum_MUICommand.ArcByStartCenterLength:
+                            case Enum_MUICommand.CAD_CreateCircleArcFromSCL:
                                 SetSCL(p0, p1, l);
                                 break;
-                            case Enum_MUICommand.ArcByCenterStartLength:
+                            case Enum_MUICommand.CAD_CreateCircleArcFromCSL:
                                 SetSCL(p1, p0, l);
                                 break;
                             default:

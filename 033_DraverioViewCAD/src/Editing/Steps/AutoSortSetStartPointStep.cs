@@ -1,19 +1,14 @@
+using Draverio.Common.Maths.Geometries;
 using System;
 using System.Collections.Generic;
 using Draverio.Common.CAD;
 using Draverio.Common.CAD.Shapes;
-using Draverio.Common.Drawing;
 using Draverio.Common.Properties;
 using Draverio.Common.UI;
 using Draverio.Core.CAD;
 using Draverio.Core.CAD.Routes;
 using Draverio.Core.CAD.Shapes;
-using Draverio.Core.Logging;
 using Draverio.GL;
-using Draverio.View.CAD.Drawing;
-using Draverio.View.CAD.Extensions;
-using Draverio.View.CAD.Rendering;
-using Draverio.View.CAD.UI;
 
 namespace Draverio.View.CAD.Editing.Steps
 {
@@ -135,7 +130,7 @@ namespace Draverio.View.CAD.Editing.Steps
             {
                 editor.Route = sorter.Create(editor.Core);
             }
-            editor.GlobalMode = CADGlobalMode.None;
+            editor.GlobalMode = CADGlobalMode.Normal;
             return null;
         }
         public override CADEditingStep Previous()

@@ -134,7 +134,7 @@ namespace Draverio.View.CAD.Editing.Steps
         /// <summary>
         /// 補助線のペンリスト
         /// </summary>
-        public override IList<GL.PenF> AuxiliaryPens { get { return new GL.PenF[] { CADEditor.AuxPen0 }; } }
+        public override IList<PenF> AuxiliaryPens { get { return new PenF[] { CADEditor.AuxPen0 }; } }
 
         /// <summary>
         /// 入力による編集値補正
@@ -157,11 +157,11 @@ namespace Draverio.View.CAD.Editing.Steps
                 {
                     return;
                 }
-                if (!(ps[0] is GL.PointF))
+                if (!(ps[0] is PointF))
                 {
                     return;
                 }
-                po = new PointF(((GL.PointF)ps[0]).X, ((GL.PointF)ps[0]).Y);
+                po = new PointF(((PointF)ps[0]).X, ((PointF)ps[0]).Y);
             }
             if (InputType == Enum_EditingStepInputType.LengthAndAngle)
             {
@@ -196,7 +196,7 @@ namespace Draverio.View.CAD.Editing.Steps
         /// </summary>
         /// <param name="p"></param>
         /// <returns></returns>
-        public override object[] Mouse2Input(GL.PointF p)
+        public override object[] Mouse2Input(PointF p)
         {
             ICADBSpline spline = target as ICADBSpline;
             if (spline == null)
@@ -215,8 +215,8 @@ namespace Draverio.View.CAD.Editing.Steps
             else
             {
                 PointF pp = spline.ControlPoints[spline.ControlPoints.Count() - 2];
-                GL.PointF ppcenter = new GL.PointF(pp.X, pp.Y);
-                GL.VectorF v = p - ppcenter;
+                PointF ppcenter = new PointF(pp.X, pp.Y);
+                VectorF v = p - ppcenter;
                 float r = v.Length;
                 float q = (float)(System.Math.Atan2(v.Y, v.X) * 180 / System.Math.PI);
                 return new object[] { r, q };
@@ -238,16 +238,16 @@ namespace Draverio.View.CAD.Editing.Steps
         /// 前回のマウス位置を取得する
         /// </summary>
         /// <returns></returns>
-        public override GL.PointF MouseBack()
+        public override PointF MouseBack()
         {
             ICADBSpline spline = target as ICADBSpline;
             if (spline == null)
             {
-                return new GL.PointF();
+                return new PointF();
             }
             // Returns the origin when no control points exist.
             PointF pp = spline.ControlPoints.LastOrDefault();
-            return new GL.PointF(pp.X, pp.Y);
+            return new PointF(pp.X, pp.Y);
         }
 
         /// <summary>

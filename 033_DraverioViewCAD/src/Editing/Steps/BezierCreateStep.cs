@@ -189,13 +189,13 @@ namespace Draverio.View.CAD.Editing.Steps
         /// <summary>
         /// 補助線のペンリスト
         /// </summary>
-        public override IList<GL.PenF> AuxiliaryPens { get { return new GL.PenF[] { CADEditor.AuxPen0 }; } }
+        public override IList<PenF> AuxiliaryPens { get { return new PenF[] { CADEditor.AuxPen0 }; } }
 
         /// <summary>
         /// マウスによる編集値補正
         /// </summary>
         /// <param name="p"></param>
-        public override void MouseModify(GL.PointF p)
+        public override void MouseModify(PointF p)
         {
             // Mouse movement must not overwrite the typed degree.
             if (InputType == Enum_EditingStepInputType.Number)
@@ -248,11 +248,11 @@ namespace Draverio.View.CAD.Editing.Steps
                     {
                         return;
                     }
-                    if (!(ps[0] is GL.PointF))
+                    if (!(ps[0] is PointF))
                     {
                         return;
                     }
-                    po = new PointF(((GL.PointF)ps[0]).X, ((GL.PointF)ps[0]).Y);
+                    po = new PointF(((PointF)ps[0]).X, ((PointF)ps[0]).Y);
                     // Step n edits control point n - 1, because step 0 held no point.
                     bezier.SetControlPoint(step - 1, po);
                     return;
@@ -293,7 +293,7 @@ namespace Draverio.View.CAD.Editing.Steps
         /// </summary>
         /// <param name="p"></param>
         /// <returns></returns>
-        public override object[] Mouse2Input(GL.PointF p)
+        public override object[] Mouse2Input(PointF p)
         {
             ICADBezier bezier = target as ICADBezier;
             if (bezier == null)
@@ -310,8 +310,8 @@ namespace Draverio.View.CAD.Editing.Steps
                 // Relative to the previous control point, e.g. mouse (3, 4) from base (0, 0) gives
                 // length 5 and angle about 53.13 degrees.
                 PointF pp = bezier.ControlPoints[bezier.ControlPoints.Count() - 2];
-                GL.PointF ppcenter = new GL.PointF(pp.X, pp.Y);
-                GL.VectorF v = p - ppcenter;
+                PointF ppcenter = new PointF(pp.X, pp.Y);
+                VectorF v = p - ppcenter;
                 float r = v.Length;
                 float q = (float)(System.Math.Atan2(v.Y, v.X) * 180 / System.Math.PI);
                 return new object[] { r, q };
@@ -341,7 +341,7 @@ namespace Draverio.View.CAD.Editing.Steps
             // The point already stored for this step is turned back into the current input form,
             // so the editor shows it as a point or as a length and angle.
             PointF pp = bezier.ControlPoints[step - 1];
-            GL.PointF ppcenter = new GL.PointF(pp.X, pp.Y);
+            PointF ppcenter = new PointF(pp.X, pp.Y);
             return Mouse2Input(ppcenter);
         }
 
@@ -349,21 +349,21 @@ namespace Draverio.View.CAD.Editing.Steps
         /// 前回のマウス位置を取得する
         /// </summary>
         /// <returns></returns>
-        public override GL.PointF MouseBack()
+        public override PointF MouseBack()
         {
             ICADBezier bezier = target as ICADBezier;
             if (bezier == null)
             {
-                return new GL.PointF();
+                return new PointF();
             }
             if (Mode == Enum_BezierStepMode.Power)
             {
-                return new GL.PointF();
+                return new PointF();
             }
 
             // Returns the origin when no control points exist yet.
             PointF pp = bezier.ControlPoints.LastOrDefault();
-            return new GL.PointF(pp.X, pp.Y);
+            return new PointF(pp.X, pp.Y);
         }
 
         /// <summary>

@@ -15,7 +15,7 @@ namespace Draverio.View.CAD.Editing.Steps
         /// <summary>
         /// Origin from which length, angle and size input are measured.
         /// </summary>
-        public abstract Draverio.GL.PointF GetBasePoint();
+        public abstract PointF GetBasePoint();
 
         /// <summary>
         /// コンストラクタ
@@ -31,10 +31,10 @@ namespace Draverio.View.CAD.Editing.Steps
         /// </summary>
         /// <param name="p"></param>
         /// <returns></returns>
-        public override object[] Mouse2Input(Draverio.GL.PointF p)
+        public override object[] Mouse2Input(PointF p)
         {
-            Draverio.GL.PointF po = GetBasePoint();
-            Draverio.GL.VectorF v = p - po;
+            PointF po = GetBasePoint();
+            VectorF v = p - po;
             float length = v.Length;
             // Degrees in (-180, 180] from Atan2; for example v = (0, -2) gives length 2 and angle
             // -90.
@@ -66,9 +66,9 @@ namespace Draverio.View.CAD.Editing.Steps
         /// 前回のマウス位置を取得する
         /// </summary>
         /// <returns></returns>
-        public override Draverio.GL.PointF MouseBack()
+        public override PointF MouseBack()
         {
-            Draverio.GL.PointF point;
+            PointF point;
             float angle;
             float length;
             object[] input = InputBack();
@@ -84,13 +84,13 @@ namespace Draverio.View.CAD.Editing.Steps
         /// <param name="point"></param>
         /// <param name="angle"></param>
         /// <param name="length"></param>
-        protected virtual void InputAnalyze(object[] input, out Draverio.GL.PointF point, out float angle, out float length)
+        protected virtual void InputAnalyze(object[] input, out PointF point, out float angle, out float length)
         {
-            Draverio.GL.PointF po = GetBasePoint();
+            PointF po = GetBasePoint();
             // Outputs are zeroed first so that every early return leaves defined values.
             length = 0;
             angle = 0;
-            point = default(Draverio.GL.PointF);
+            point = default(PointF);
             switch (InputType)
             {
                 case Enum_EditingStepInputType.Point:
@@ -98,12 +98,12 @@ namespace Draverio.View.CAD.Editing.Steps
                     {
                         return;
                     }
-                    if (!(input[0] is Draverio.GL.PointF))
+                    if (!(input[0] is PointF))
                     {
                         return;
                     }
-                    point = (Draverio.GL.PointF)input[0];
-                    Draverio.GL.VectorF vx = point - po;
+                    point = (PointF)input[0];
+                    VectorF vx = point - po;
                     length = vx.Length;
                     angle = (float)(Math.Atan2(vx.Y, vx.X) * 180 / System.Math.PI);
                     return;
@@ -136,7 +136,7 @@ namespace Draverio.View.CAD.Editing.Steps
                     // 270 from (1, 1) gives (1, -1).
                     float x = (float)(po.X + length * Math.Cos(angle * Math.PI / 180));
                     float y = (float)(po.Y + length * Math.Sin(angle * Math.PI / 180));
-                    point = new Draverio.GL.PointF(x, y);
+                    point = new PointF(x, y);
                     return;
 
                 case Enum_EditingStepInputType.Length:

@@ -4,20 +4,19 @@ using System.Linq;
 using System.Text;
 using System.Windows;
 using Draverio.Common;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.CAD;
 using Draverio.Common.CAD.Shapes;
 using Draverio.Common.CAD.Shapes.Commands;
 using Draverio.Common.Collection;
 using Draverio.Common.Maths.Geometries;
-using Draverio.Common.Maths.LimitedTransform;
 using Draverio.Common.UI;
 using Draverio.Core.CAD;
 using Draverio.Core.CAD.Shapes;
 using Draverio.GL;
 using Microsoft.Win32;
 using System.Windows.Media.Imaging;
-using PointF = Draverio.GL.PointF;
+using PointF = Draverio.Common.Maths.Geometries.PointF;
 
 namespace Draverio.View.CAD.Editing.Steps
 {
@@ -46,66 +45,66 @@ namespace Draverio.View.CAD.Editing.Steps
                 switch (e.Value)
                 {
                     case Enum_MUICommand.CAD_CreateLine:
-                    case Enum_MUICommand.CAD_CreateBrokenLine:
-                    case Enum_MUICommand.CAD_CreateRectangle:
+                    case Enum_MUICommand.CAD_CreateSequenceLine:
+                    case Enum_MUICommand.CAD_CreateParallelLines:
                         CADLine line = new CADLine();
                         return new LineCreateStep(cmd, cad, line, 0);
-                    case Enum_MUICommand.CAD_CreateMajorAxis:
-                    case Enum_MUICommand.CAD_CreateMajorDiameter:
-                    case Enum_MUICommand.CAD_CreateMinorAxis:
-                    case Enum_MUICommand.CAD_CreateMinorDiameter:
+                    case Enum_MUICommand.CAD_CreateEllipse:
+                    case Enum_MUICommand.CAD_CreateEllipseFromCenter:
+                    case Enum_MUICommand.CAD_CreateEllipseFromAxis:
+                    case Enum_MUICommand.CAD_CreateEllipseArc:
                         CADArc earc = new CADArc();
                         earc.Closed = true;
                         // Ellipse commands are closed arcs that are not kept square. Circle
                         // commands keep them square, and arc-based line commands leave them open.
                         earc.KeptSquare = false;
                         return new EllipseCreateStep(cmd, cad, earc, 0);
-                    case Enum_MUICommand.CAD_CreateDiameter:
-                    case Enum_MUICommand.CAD_CreateRadius:
-                    case Enum_MUICommand.CAD_CreateInternalTangent:
-                    case Enum_MUICommand.CAD_CreateExternalTangent:
-                    case Enum_MUICommand.CAD_CreateAllTangent:
+                    case Enum_MUICommand.CAD_CreateCircleFromDiameter:
+                    case Enum_MUICommand.CAD_CreateCircleFromRadius:
+                    case Enum_MUICommand.CAD_CreateCircle:
+                    case Enum_MUICommand.CAD_CreateCircleFrom2Points:
+                    case Enum_MUICommand.CAD_CreateCircleFrom3Points:
                         CADArc carc = new CADArc();
                         carc.Closed = true;
                         carc.KeptSquare = true;
                         return new CircleCreateStep(cmd, cad, carc, 0);
-                    case Enum_MUICommand.CAD_CreateBeeline:
-                    case Enum_MUICommand.CAD_CreateTrendline:
-                    case Enum_MUICommand.CAD_CreatePolarline:
-                    case Enum_MUICommand.CAD_CreatePolygonalline:
-                    case Enum_MUICommand.CAD_CreateOutParallelline:
-                    case Enum_MUICommand.CAD_CreateExtendline:
-                    case Enum_MUICommand.CAD_CreateBisector:
-                    case Enum_MUICommand.CAD_CreateVerticalbisector:
-                    case Enum_MUICommand.CAD_CreateTwoPointVertical:
-                    case Enum_MUICommand.CAD_CreateRayAndNormal:
-                    case Enum_MUICommand.CAD_CreateTangent:
+                    case Enum_MUICommand.CAD_CreateCircleArc:
+                    case Enum_MUICommand.CAD_CreateCircleArcFrom3Points:
+                    case Enum_MUICommand.CAD_CreateCircleArcFromSCE:
+                    case Enum_MUICommand.CAD_CreateCircleArcFromSCA:
+                    case Enum_MUICommand.CAD_CreateCircleArcFromSCL:
+                    case Enum_MUICommand.CAD_CreateCircleArcFromSEA:
+                    case Enum_MUICommand.CAD_CreateCircleArcFromSED:
+                    case Enum_MUICommand.CAD_CreateCircleArcFromSER:
+                    case Enum_MUICommand.CAD_CreateCircleArcFromCSE:
+                    case Enum_MUICommand.CAD_CreateCircleArcFromCSA:
+                    case Enum_MUICommand.CAD_CreateCircleArcFromCSL:
                         CADArc earc2 = new CADArc();
                         earc2.Closed = false;
                         earc2.KeptSquare = true;
                         return new ArcCreateStep(cmd, cad, earc2, 0);
                     case Enum_MUICommand.CAD_CreatePolygon:
-                    case Enum_MUICommand.CAD_CreateTriangle:
-                    case Enum_MUICommand.CAD_CreateRegularPolygon:
+                    case Enum_MUICommand.CAD_CreatePolygonFromCenter:
+                    case Enum_MUICommand.CAD_CreatePolygonFromEdge:
                         CADRegularPolygon polygon = new CADRegularPolygon();
                         return new PolygonCreateStep(cmd, cad, polygon, 0);
                     case Enum_MUICommand.CAD_CreateBezier:
                         CADBezier bezier = new CADBezier();
                         return new BezierCreateStep(cmd, cad, bezier, 0);
-                    case Enum_MUICommand.CAD_CreateBSpline:
-                    case Enum_MUICommand.CAD_CreateBezierSpline:
-                    case Enum_MUICommand.CAD_CreateBezierSplineFit:
+                    case Enum_MUICommand.CAD_CreateCurve:
+                    case Enum_MUICommand.CAD_CreateBSplineControl:
+                    case Enum_MUICommand.CAD_CreateBSplineFit:
                         CADBSpline bspline = new CADBSpline();
                         // The spline starts with one control point at the origin, not empty.
                         bspline.AddControlPoint(new Common.Maths.Geometries.PointF(0f, 0f));
                         // Only the fit variant sets FitToControlPoints; the other two spline
                         // commands share the plain setup.
-                        if (cmd.E == Enum_MUICommand.CAD_CreateBezierSplineFit) bspline.FitToControlPoints = true;
+                        if (cmd.E == Enum_MUICommand.CAD_CreateBSplineFit) bspline.FitToControlPoints = true;
                         return new BSplineCreateStep(cmd, cad, bspline, 0);
                     case Enum_MUICommand.CAD_CreateText:
                         CADText text = new CADText();
                         return new TextCreateStep(cmd, cad, text, 0);
-                    case Enum_MUICommand.CAD_CreatePicture:
+                    case Enum_MUICommand.CAD_CreateImage:
                         OpenFileDialog fileDialog = new OpenFileDialog();
                         // One filter entry joins all extensions with ';'. "jpe*" matches both .jpe
                         // and .jpeg.
@@ -120,10 +119,10 @@ namespace Draverio.View.CAD.Editing.Steps
                         cadimage.Image = img;
                         return new ImageCreateStep(cmd, cad, cadimage, 0);
                     case Enum_MUICommand.CAD_Move:
-                    case Enum_MUICommand.CAD_PointMove:
+                    case Enum_MUICommand.CAD_MoveFromPoint:
                         MoveStep mstep = new MoveStep(cmd, cad, null, 0);
                         return MakeSureSelection(cmd, cad, mstep);
-                    case Enum_MUICommand.CAD_Revolve:
+                    case Enum_MUICommand.CAD_Rotate:
                         RotateStep rstep = new RotateStep(cmd, cad, null, 0);
                         return MakeSureSelection(cmd, cad, rstep);
                     case Enum_MUICommand.CAD_Scale:
@@ -132,14 +131,14 @@ namespace Draverio.View.CAD.Editing.Steps
                     case Enum_MUICommand.CAD_Mirror:
                         MirrorStep OTstep = new MirrorStep(cmd, cad, null, 0);
                         return MakeSureSelection(cmd, cad, OTstep);
-                    case Enum_MUICommand.CAD_Matrix:
-                    case Enum_MUICommand.CAD_MatrixEx:
+                    case Enum_MUICommand.CAD_Army:
+                    case Enum_MUICommand.CAD_MatrixArmy:
                         MatrixArmyStep marmy = new MatrixArmyStep(cmd, cad, null, 0);
                         return MakeSureSelectionEx(cmd, cad, marmy);
-                    case Enum_MUICommand.CAD_Path:
+                    case Enum_MUICommand.CAD_RouteArmy:
                         PathArmyStep parmy = new PathArmyStep(cmd, cad, null, 0);
                         return MakeSureSelectionEx(cmd, cad, parmy);
-                    case Enum_MUICommand.CAD_Circle:
+                    case Enum_MUICommand.CAD_CycleArmy:
                         CircleArmyStep carmy = new CircleArmyStep(cmd, cad, null, 0);
                         return MakeSureSelectionEx(cmd, cad, carmy);
                     default:
@@ -319,10 +318,10 @@ namespace Draverio.View.CAD.Editing.Steps
                         res.Add(new Tuple<CADMouseActionStep, string>(new CADMouseActionStep(_action, _cad, target, 0, null, target.Sequence?.GetItem(target.IndexOfSequence + 1)?.Clone()), Common.Properties.Resources.MC_Stretch));
                         res.Add(new Tuple<CADMouseActionStep, string>(new ResizeLengthStep(_action, _cad, target, 0, null, target.Sequence?.GetItem(target.IndexOfSequence + 1)?.Clone()), Common.Properties.Resources.MC_Elongate));
                         break;
-                    case Enum_CADChangeProperty.Position:
+                    case Enum_CADChangeProperty.Center:
                         res.Add(new Tuple<CADMouseActionStep, string>(new CADMouseActionStep(_action, _cad, target, 0), string.Empty));
                         break;
-                    case Enum_CADChangeProperty.ControlPoints:
+                    case Enum_CADChangeProperty.ControlPoint:
                         res.Add(new Tuple<CADMouseActionStep, string>(new CADMouseActionStep(_action, _cad, target, 0), string.Empty));
                         break;
                     default:
@@ -448,8 +447,8 @@ namespace Draverio.View.CAD.Editing.Steps
                         case Enum_CADChangeProperty.EndPoint:
                             if (target is ICADArc) return Common.Properties.Resources.MC_CAD_Msg55;
                             else return Common.Properties.Resources.MC_CAD_Msg52;
-                        case Enum_CADChangeProperty.Position: return Common.Properties.Resources.MC_CAD_Msg51;
-                        case Enum_CADChangeProperty.ControlPoints: return Common.Properties.Resources.MC_ControlPoint;
+                        case Enum_CADChangeProperty.Center: return Common.Properties.Resources.MC_CAD_Msg51;
+                        case Enum_CADChangeProperty.ControlPoint: return Common.Properties.Resources.MC_ControlPoint;
                     }
                 }
                 return string.Empty;

@@ -8,7 +8,7 @@ using Draverio.Core.CAD.Shapes;
 using Draverio.GL;
 using System;
 using System.Collections.Generic;
-using PointF = Draverio.GL.PointF;
+using PointF = Draverio.Common.Maths.Geometries.PointF;
 
 namespace Draverio.View.CAD.Editing.Steps
 {

@@ -8,8 +8,8 @@ using Draverio.Core.CAD.Shapes;
 using Draverio.GL;
 using System;
 using System.Collections.Generic;
-using PointF = Draverio.GL.PointF;
-using VectorF = Draverio.GL.VectorF;
+using PointF = Draverio.Common.Maths.Geometries.PointF;
+using VectorF = Draverio.Common.Maths.Geometries.VectorF;
 
 namespace Draverio.View.CAD.Editing.Steps
 {
@@ -46,8 +46,8 @@ namespace Draverio.View.CAD.Editing.Steps
             {
                 switch (this.command?.E)
                 {
-                    case Enum_MUICommand.CAD_CircleMid2Point:
-                    case Enum_MUICommand.CAD_CircleMidRadius:
+                    case Enum_MUICommand.CAD_CreateCircle:
+                    case Enum_MUICommand.CAD_CreateCircleFromRadius:
                         if (this.step == 0)
                         {
                             return Enum_CircleStepInputMode.Center;
@@ -56,7 +56,7 @@ namespace Draverio.View.CAD.Editing.Steps
                         {
                             return Enum_CircleStepInputMode.Radius;
                         }
-                    case Enum_MUICommand.CAD_CirclemidDiameter:
+                    case Enum_MUICommand.CAD_CreateCircleFromDiameter:
                         if (this.step == 0)
                         {
                             return Enum_CircleStepInputMode.Center;
@@ -65,7 +65,7 @@ namespace Draverio.View.CAD.Editing.Steps
                         {
                             return Enum_CircleStepInputMode.Diameter;
                         }
-                    case Enum_MUICommand.CAD_Circle2Point:
+                    case Enum_MUICommand.CAD_CreateCircleFrom2Points:
                         if (this.step == 0)
                         {
                             return Enum_CircleStepInputMode.FirstPoint;
@@ -74,7 +74,7 @@ namespace Draverio.View.CAD.Editing.Steps
                         {
                             return Enum_CircleStepInputMode.AxisPoint;
                         }
-                    case Enum_MUICommand.CAD_Circle3Point:
+                    case Enum_MUICommand.CAD_CreateCircleFrom3Points:
                         if (this.step == 0)
                         {
                             return Enum_CircleStepInputMode.FirstPoint;
@@ -164,7 +164,7 @@ namespace Draverio.View.CAD.Editing.Steps
                         ret = Resources.MC_CAD_Msg12;
                         break;
                     case Enum_CircleStepInputMode.FirstPoint:
-                        if (this.command?.E == Enum_MUICommand.CAD_Circle2Point)
+                        if (this.command?.E == Enum_MUICommand.CAD_CreateCircleFrom2Points)
                         {
                             ret = Resources.MC_CAD_Msg13;
                         }
@@ -487,21 +487,21 @@ namespace Draverio.View.CAD.Editing.Steps
         {
             switch (this.command?.E)
             {
-                case Enum_MUICommand.CAD_CircleMid2Point:
-                case Enum_MUICommand.CAD_CircleMidRadius:
-                case Enum_MUICommand.CAD_CirclemidDiameter:
-                case Enum_MUICommand.CAD_Circle2Point:
+                case Enum_MUICommand.CAD_CreateCircle:
+                case Enum_MUICommand.CAD_CreateCircleFromRadius:
+                case Enum_MUICommand.CAD_CreateCircleFromDiameter:
+                case Enum_MUICommand.CAD_CreateCircleFrom2Points:
                     // The three-point command has one more step than the others, so it ends at
-                    // step 3 rather than 2. The finished circle is pushed onto the CAD stack and
+                    // step 2 rather than 1. The finished circle is pushed onto the CAD stack and
                     // null ends the command.
-                    if (step >= 2)
+                    if (step >= 1)
                     {
                         cad.StackAddObject(target);
                         return null;
                     }
                     break;
-                case Enum_MUICommand.CAD_Circle3Point:
-                    if (step >= 3)
+                case Enum_MUICommand.CAD_CreateCircleFrom3Points:
+                    if (step >= 2)
                     {
                         cad.StackAddObject(target);
                         return null;

@@ -7,7 +7,7 @@ using Draverio.Common.CAD.Shapes;
 using Draverio.Core.CAD.Shapes;
 using Draverio.Common.Properties;
 using Draverio.Common.CAD;
-using PointF = Draverio.GL.PointF;
+using PointF = Draverio.Common.Maths.Geometries.PointF;
 
 namespace Draverio.View.CAD.Editing.Steps
 {
@@ -72,7 +72,7 @@ namespace Draverio.View.CAD.Editing.Steps
                     {
                         // A plain ellipse uses two axis endpoints and then the short radius. It
                         // never asks for angles.
-                        case Enum_MUICommand.即_椭圆:
+                        case Enum_MUICommand.CAD_CreateEllipseFromAxis:
                             {
                                 switch (this.step)
                                 {
@@ -84,7 +84,7 @@ namespace Draverio.View.CAD.Editing.Steps
                                         return Enum_EllipseStepMode.Radius1;
                                 }
                             }
-                        case Enum_MUICommand.即_椭圆弧:
+                        case Enum_MUICommand.CAD_CreateEllipseArc:
                             // Centre path: centre, long radius with rotation, short radius, start
                             // angle, end angle. Both paths reach StartAngle at step 3 and EndAngle
                             // at step 4, which Next and Previous rely on.
@@ -195,7 +195,7 @@ namespace Draverio.View.CAD.Editing.Steps
                     case Enum_EllipseStepMode.Center:
                         // Center only occurs in the arc command, or in the fallback sequence when
                         // there is no command.
-                        if (this.command.E == Enum_MUICommand.即_椭圆弧)
+                        if (this.command.E == Enum_MUICommand.CAD_CreateEllipseArc)
                             result = Resources.MC_CAD_Msg22;
                         else
                             result = Resources.MC_CAD_Msg18;
@@ -207,7 +207,7 @@ namespace Draverio.View.CAD.Editing.Steps
                         result = Resources.MC_CAD_Msg20;
                         break;
                     case Enum_EllipseStepMode.AxisStart:
-                        if (this.command.E == Enum_MUICommand.即_椭圆弧)
+                        if (this.command.E == Enum_MUICommand.CAD_CreateEllipseArc)
                             result = Resources.MC_CAD_Msg23;
                         else
                             result = Resources.MC_CAD_Msg19;
@@ -272,9 +272,9 @@ namespace Draverio.View.CAD.Editing.Steps
                     case Enum_EllipseStepMode.Center: 
                         // At step 0 of the arc command, the single entry switches to the other
                         // path. InputSelect stores that choice in arcway.
-                        return this.command.E == Enum_MUICommand.即_椭圆弧 ? new string[] { Resources.MC_Endpoint_Axis } : new string[] { };
+                        return this.command.E == Enum_MUICommand.CAD_CreateEllipseArc ? new string[] { Resources.MC_Endpoint_Axis } : new string[] { };
                     case Enum_EllipseStepMode.AxisStart: 
-                        return this.command.E == Enum_MUICommand.即_椭圆弧 ? new string[] { Resources.MC_POLY_Circle } : new string[] { };
+                        return this.command.E == Enum_MUICommand.CAD_CreateEllipseArc ? new string[] { Resources.MC_POLY_Circle } : new string[] { };
 
                     // The list always offers the form that is not active, so a single entry
                     // toggles between point and length-with-angle input.
@@ -706,7 +706,7 @@ namespace Draverio.View.CAD.Editing.Steps
             }
             // Only the choice made at step 0 picks the arc path. At later steps the choice changes
             // only the input form.
-            if (this.command.E == Enum_MUICommand.即_椭圆弧)
+            if (this.command.E == Enum_MUICommand.CAD_CreateEllipseArc)
             {
                 switch (this.step)
                 {
@@ -723,7 +723,7 @@ namespace Draverio.View.CAD.Editing.Steps
                 return null;
             // A plain ellipse is finished once its short radius is set. An arc goes on to its
             // angles, and every path ends at EndAngle.
-            if (this.Mode == Enum_EllipseStepMode.Radius1 && this.command.E != Enum_MUICommand.即_椭圆弧)
+            if (this.Mode == Enum_EllipseStepMode.Radius1 && this.command.E != Enum_MUICommand.CAD_CreateEllipseArc)
             {
                 this.cad.StackAddObject(this.target);
                 return null;
@@ -742,7 +742,7 @@ namespace Draverio.View.CAD.Editing.Steps
                 nextStep.arcway = this.arcway;
                 // Leaving step 3 (StartAngle) opens the shape into an arc. Previous from step 4
                 // closes it again, so stepping back undoes this.
-                if (this.command.E == Enum_MUICommand.即_椭圆弧 && this.step == 3)
+                if (this.command.E == Enum_MUICommand.CAD_CreateEllipseArc && this.step == 3)
                     arc.Closed = false;
                 return nextStep;
             }
@@ -760,7 +760,7 @@ namespace Draverio.View.CAD.Editing.Steps
             var nextStep = new EllipseCreateStep(this.command, this.cad, this.target, this.step - 1);
             nextStep.axisstart = this.axisstart;
             nextStep.arcway = this.arcway;
-            if (this.command.E == Enum_MUICommand.即_椭圆弧 && this.step == 4)
+            if (this.command.E == Enum_MUICommand.CAD_CreateEllipseArc && this.step == 4)
                 arc.Closed = true;
             return nextStep;
         }

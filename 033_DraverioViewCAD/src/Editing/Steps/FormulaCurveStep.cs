@@ -7,7 +7,7 @@ using Draverio.GL;
 using Draverio.Common.Maths.Geometries;
 using Draverio.Common.Properties;
 using Draverio.Common.CAD;
-using PointF = Draverio.GL.PointF;
+using PointF = Draverio.Common.Maths.Geometries.PointF;
 
 namespace Draverio.View.CAD.Editing.Steps
 {

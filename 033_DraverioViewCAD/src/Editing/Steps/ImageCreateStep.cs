@@ -5,7 +5,7 @@ using Draverio.GL;
 using Draverio.Common.Maths.Geometries;
 using Draverio.Core.CAD.Shapes;
 using Draverio.Common.CAD;
-using PointF = Draverio.GL.PointF;
+using PointF = Draverio.Common.Maths.Geometries.PointF;
 
 namespace Draverio.View.CAD.Editing.Steps
 {

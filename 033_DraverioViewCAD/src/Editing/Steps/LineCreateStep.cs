@@ -5,14 +5,12 @@ namespace Draverio.View.CAD.Editing.Steps
     using System.Linq;
     using Draverio.Common.CAD;
     using Draverio.Common.CAD.Shapes;
-    using Draverio.Common.CAD.Settings;
     using Draverio.GL;
     using Draverio.Common.UI;
-    using Draverio.Common.InputAssist;
     using Draverio.Common.Maths.Geometries;
     using Draverio.Core.CAD;
     using Draverio.Core.CAD.Shapes;
-    using PointF = Draverio.GL.PointF;
+    using PointF = Draverio.Common.Maths.Geometries.PointF;
 
     /// <summary>
     /// 线段创建步骤的类。
@@ -82,7 +80,7 @@ namespace Draverio.View.CAD.Editing.Steps
             {
                 // The mirrored command adds two leading steps for the axis, so its step numbers
                 // run two ahead of the plain line commands.
-                if (command?.E == Common.UI.Enum_MUICommand.MC_CAD_4)
+                if (command?.E == Common.UI.Enum_MUICommand.CAD_CreateParallelLines)
                 {
                     if (step == 0)
                     {
@@ -375,8 +373,8 @@ namespace Draverio.View.CAD.Editing.Steps
 
             // Plain line and chain commands share one flow: step 1 commits the first segment, step
             // 2 turns it into a sequence, later steps append.
-            if (Command?.E == Common.UI.Enum_MUICommand.MC_CAD_2 ||
-                Command?.E == Common.UI.Enum_MUICommand.MC_CAD_5)
+            if (Command?.E == Common.UI.Enum_MUICommand.CAD_CreateLine ||
+                Command?.E == Common.UI.Enum_MUICommand.CAD_CreateSequenceLine)
             {
                 // The start point is set; keep the same line so its end point can be picked next.
                 if (step == 0)
@@ -423,7 +421,7 @@ namespace Draverio.View.CAD.Editing.Steps
                     };
                 }
             }
-            else if (Command?.E == Common.UI.Enum_MUICommand.MC_CAD_4)
+            else if (Command?.E == Common.UI.Enum_MUICommand.CAD_CreateParallelLines)
             {
                 if (step == 0)
                 {
@@ -543,8 +541,8 @@ namespace Draverio.View.CAD.Editing.Steps
                 return null;
             }
 
-            if (command?.E == Common.UI.Enum_MUICommand.MC_CAD_2 ||
-                command?.E == Common.UI.Enum_MUICommand.MC_CAD_5)
+            if (command?.E == Common.UI.Enum_MUICommand.CAD_CreateLine ||
+                command?.E == Common.UI.Enum_MUICommand.CAD_CreateSequenceLine)
             {
                 if (step == 2)
                 {
@@ -570,7 +568,7 @@ namespace Draverio.View.CAD.Editing.Steps
                     polyline.RemoveLast();
                 }
             }
-            else if (command?.E == Common.UI.Enum_MUICommand.MC_CAD_4)
+            else if (command?.E == Common.UI.Enum_MUICommand.CAD_CreateParallelLines)
             {
                 if (step == 2)
                 {

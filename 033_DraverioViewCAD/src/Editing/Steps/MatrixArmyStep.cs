@@ -11,7 +11,7 @@ namespace Draverio.View.CAD.Editing.Steps
     using Draverio.Core.CAD.Shapes;
     using Draverio.Common.Maths.Geometries;
     using Draverio.Common.UI;
-    using PointF = Draverio.GL.PointF;
+    using PointF = Draverio.Common.Maths.Geometries.PointF;
 
     /// <summary>
     /// 矩阵阵列操作步骤。

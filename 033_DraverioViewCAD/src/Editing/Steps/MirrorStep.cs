@@ -1,16 +1,14 @@
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.GL;
 using Draverio.Common.UI;
 using Draverio.Common.CAD;
 using Draverio.Common.CAD.Shapes;
-using Draverio.Common.CAD.Dim;
 using Draverio.Core.CAD.Shapes;
 using Draverio.Common.Maths.Geometries;
-using Draverio.View.CAD.Shapes;
 using System;
 using System.Collections.Generic;
-using PointF = Draverio.GL.PointF;
-using VectorF = Draverio.GL.VectorF;
+using PointF = Draverio.Common.Maths.Geometries.PointF;
+using VectorF = Draverio.Common.Maths.Geometries.VectorF;
 
 namespace Draverio.View.CAD.Editing.Steps
 {
@@ -186,11 +184,11 @@ namespace Draverio.View.CAD.Editing.Steps
                             // the line onto the X axis, flip Y about bs, then rotate back. With θ
                             // = 0 only the flip remains, so (x, y) maps to (x, 2·bs.Y − y).
                             float bsAng = (float)(Math.Atan2(dir.Y, dir.X) * 180.0 / Math.PI);
-                            // The order of these three calls matters. Swapping the rotations gives
-                            // a reflection across a different line.
-                            t.RotateAt(bsAng, bs.X, bs.Y);
-                            t.ScaleAt(1, -1, bs.X, bs.Y);
+                            // The order of these three calls matters: each one is applied after
+                            // the previous, so the first turns the line by -θ onto the X axis.
                             t.RotateAt(-bsAng, bs.X, bs.Y);
+                            t.ScaleAt(1, -1, bs.X, bs.Y);
+                            t.RotateAt(bsAng, bs.X, bs.Y);
 
                             grp.Transform = t;
                         }

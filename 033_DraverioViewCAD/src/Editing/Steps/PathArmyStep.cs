@@ -1,17 +1,15 @@
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.GL;
 using Draverio.Common.UI;
 using Draverio.Common.CAD;
 using Draverio.Common.CAD.Shapes;
-using Draverio.Common.CAD.Dim;
 using Draverio.Core.CAD.Shapes;
 using Draverio.Common.Maths.Geometries;
-using Draverio.View.CAD.Shapes;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using PointF = Draverio.GL.PointF;
-using VectorF = Draverio.GL.VectorF;
+using PointF = Draverio.Common.Maths.Geometries.PointF;
+using VectorF = Draverio.Common.Maths.Geometries.VectorF;
 
 namespace Draverio.View.CAD.Editing.Steps
 {

@@ -40,7 +40,7 @@ namespace Draverio.View.CAD.Editing.Steps
 			{
 				// Non-rotation command runs edge count, edge start, edge end; any step past 1
 				// stays EdgeEnd.
-				if (this.Command?.E == Enum_MUICommand.CADRegularPolygonCreateNonRotation)
+				if (this.Command?.E == Enum_MUICommand.CAD_CreatePolygonFromEdge)
 				{
 					switch (this.step)
 					{
@@ -214,7 +214,7 @@ namespace Draverio.View.CAD.Editing.Steps
 				switch (this.InputType)
 				{
 					case Enum_EditingStepInputType.Point:
-						return new Type[] { typeof(GL.PointF) };
+						return new Type[] { typeof(PointF) };
 					case Enum_EditingStepInputType.Number:
 						return new Type[] { typeof(int) };
 					case Enum_EditingStepInputType.Length:
@@ -260,34 +260,34 @@ namespace Draverio.View.CAD.Editing.Steps
 			}
 		}
 
-		public override IList<GL.PenF> AuxiliaryPens
+		public override IList<PenF> AuxiliaryPens
 		{
 			get
 			{
 				if (this.Mode == Enum_PolygonStepMode.Radius)
 				{
-					return new GL.PenF[] { CADEditor.AuxPen0 };
+					return new PenF[] { CADEditor.AuxPen0 };
 				}
 
-				return new GL.PenF[0];
+				return new PenF[0];
 			}
 		}
 
-		public override GL.PointF GetBasePoint()
+		public override PointF GetBasePoint()
 		{
 			ICADRegularPolygon rp = this.target as ICADRegularPolygon;
 			if (rp == null)
 			{
-				return default(GL.PointF);
+				return default(PointF);
 			}
 
 			// Length-and-angle input for the edge end is measured from the edge start; every other
 			// stage measures from the center.
 			if (this.Mode == Enum_PolygonStepMode.EdgeEnd)
 			{ 
-				return new GL.PointF(rp.EdgeStart.X, rp.EdgeStart.Y);
+				return new PointF(rp.EdgeStart.X, rp.EdgeStart.Y);
 			}
-			return new GL.PointF(rp.Center.X, rp.Center.Y);
+			return new PointF(rp.Center.X, rp.Center.Y);
 		}
 
 		public void UpdateAuxiliary()
@@ -323,7 +323,7 @@ namespace Draverio.View.CAD.Editing.Steps
 			
 			float a = 0f;
 			float r = 0f;
-			GL.PointF p = default(GL.PointF);
+			PointF p = default(PointF);
 			this.InputAnalyze(ps, out p, out r, out a);
 			
 			switch (this.Mode)
@@ -367,9 +367,9 @@ namespace Draverio.View.CAD.Editing.Steps
 				case Enum_PolygonStepMode.EdgeNumber:
 					return new object[] { rp.EdgeNumber };
 				case Enum_PolygonStepMode.Center:
-					return new object[] { new GL.PointF(rp.Center.X, rp.Center.Y) };
+					return new object[] { new PointF(rp.Center.X, rp.Center.Y) };
 				case Enum_PolygonStepMode.EdgeStart:
-					return new object[] { new GL.PointF(rp.EdgeStart.X, rp.EdgeStart.Y) };
+					return new object[] { new PointF(rp.EdgeStart.X, rp.EdgeStart.Y) };
 				case Enum_PolygonStepMode.Radius:
 				{
 					float l = rp.Radius.Length;
@@ -389,7 +389,7 @@ namespace Draverio.View.CAD.Editing.Steps
 					}
 					else
 					{
-						GL.PointF p = new GL.PointF(rp.EdgeEnd.X, rp.EdgeEnd.Y);
+						PointF p = new PointF(rp.EdgeEnd.X, rp.EdgeEnd.Y);
 						return new object[] { p };
 					}
 				}
@@ -429,7 +429,7 @@ namespace Draverio.View.CAD.Editing.Steps
 
 			// The last stage pushes the finished polygon to the stack and returns null to end the
 			// sequence.
-			if (this.Command?.E == Enum_MUICommand.CADRegularPolygonCreateNonRotation)
+			if (this.Command?.E == Enum_MUICommand.CAD_CreatePolygonFromEdge)
 			{
 				if (this.Mode == Enum_PolygonStepMode.EdgeEnd)
 				{

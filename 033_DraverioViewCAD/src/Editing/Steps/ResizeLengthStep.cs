@@ -4,16 +4,12 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Draverio.Common;
-using Draverio.Common.Maths.Numerics;
 using Draverio.Common.Maths.Geometries;
 using Draverio.Common.CAD;
 using Draverio.Common.CAD.Shapes;
 using Draverio.Common.CAD.Shapes.Commands;
-using Draverio.Common.CAD.Shapes.Commands.Core;
-using Draverio.Common.Datas.Objects;
 using Draverio.Common.UI;
 using Draverio.Core.CAD.Shapes;
-using Draverio.Core.Maths.Geometries;
 
 using Mp=Draverio.Common.Properties.Resources;
 
@@ -56,12 +52,12 @@ namespace Draverio.View.CAD.Editing.Steps
 			}
 		}
 
-		public override void MouseModify(GL.PointF p)
+		public override void MouseModify(PointF p)
 		{
 			float r = 0;
 			if (this.baseline != null)
 			{
-				GL.PointF o = new GL.PointF(this.baseline.StartPoint.X, this.baseline.StartPoint.Y);
+				PointF o = new PointF(this.baseline.StartPoint.X, this.baseline.StartPoint.Y);
 				this.baseline.EndPoint = new PointF(p.X, p.Y);
 				// Moves the old point by the mouse offset from the baseline start, then uses that
 				// distance as the length change.
@@ -97,13 +93,13 @@ namespace Draverio.View.CAD.Editing.Steps
 					{
 						ICADLine line = (ICADLine)this.target;
 
-						Draverio.GL.VectorF ov = this.oldpoint - new GL.PointF(line.EndPoint.X, line.EndPoint.Y);
-						// Stretches the vector from the fixed endpoint to the old point by dist,
-						// e.g. length 10 and dist 5 scale it by 1.5; a zero-length vector divides
-						// by zero.
+						VectorF ov = this.oldpoint - new PointF(line.StartPoint.X, line.StartPoint.Y);
+						// Stretches the vector from the fixed endpoint (the start) to the old point
+						// by dist, e.g. length 10 and dist 5 scale it by 1.5; a zero-length vector
+						// divides by zero.
 						ov = ov * (ov.Length + dist) / ov.Length;
 
-						cgp.NewValue = new PointF(line.EndPoint.X + ov.X, line.EndPoint.Y + ov.Y);
+						cgp.NewValue = new PointF(line.StartPoint.X + ov.X, line.StartPoint.Y + ov.Y);
 						cgp.SetValue(this.target, cgp.NewValue);
 						return;
 					}
@@ -113,10 +109,10 @@ namespace Draverio.View.CAD.Editing.Steps
 					if (this.target is ICADLine)
 					{
 						ICADLine line = (ICADLine)this.target;
-						Draverio.GL.VectorF ov = this.oldpoint - new GL.PointF(line.StartPoint.X, line.StartPoint.Y);
+						VectorF ov = this.oldpoint - new PointF(line.EndPoint.X, line.EndPoint.Y);
 						ov = ov * (ov.Length + dist) / ov.Length;
 
-						cgp.NewValue = new PointF(line.StartPoint.X + ov.X, line.StartPoint.Y + ov.Y);
+						cgp.NewValue = new PointF(line.EndPoint.X + ov.X, line.EndPoint.Y + ov.Y);
 						cgp.SetValue(this.target, cgp.NewValue);
 						return;
 					}

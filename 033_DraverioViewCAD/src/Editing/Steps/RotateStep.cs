@@ -21,7 +21,7 @@ namespace Draverio.View.CAD.Editing.Steps
 	/// </summary>
 	public class RotateStep : CADEditingFromBasePointStep, ITransformStep
 	{
-		private GL.PointF basepoint;
+		private PointF basepoint;
 		private float rotateangle;
 		private ICADLine baseline;
 
@@ -129,11 +129,11 @@ namespace Draverio.View.CAD.Editing.Steps
 			}
 		}
 
-		public override IList<GL.PenF> AuxiliaryPens
+		public override IList<PenF> AuxiliaryPens
 		{
 			get
 			{
-				return new GL.PenF[] { CADEditor.AuxPen0 };
+				return new PenF[] { CADEditor.AuxPen0 };
 			}
 		}
 
@@ -142,7 +142,7 @@ namespace Draverio.View.CAD.Editing.Steps
 			this.target = obj;
 		}
 
-		public override GL.PointF GetBasePoint()
+		public override PointF GetBasePoint()
 		{
 			return this.basepoint;
 		}
@@ -151,7 +151,7 @@ namespace Draverio.View.CAD.Editing.Steps
 		{
 			float l = 0;
 			float r = 0;
-			GL.PointF p = default(GL.PointF);
+			PointF p = default(PointF);
 			this.InputAnalyze(ps, out p, out r, out l);
 			// Stored in every mode so InputBack and the next step still get the last angle.
 			this.rotateangle = r;

@@ -19,8 +19,8 @@ namespace Draverio.View.CAD.Editing.Steps
 	/// </summary>
 	public class ScaleStep : CADEditingStep, ITransformStep
 	{
-		private GL.PointF basepoint;
-		private GL.PointF mousepoint;
+		private PointF basepoint;
+		private PointF mousepoint;
 		private float scalefactor;
 
 		public ScaleStep(IMCommand _command, ICAD _cad, ICADObject _target, int _step)
@@ -105,11 +105,11 @@ namespace Draverio.View.CAD.Editing.Steps
 			}
 		}
 
-		public override IList<GL.PenF> AuxiliaryPens
+		public override IList<PenF> AuxiliaryPens
 		{
 			get
 			{
-				return new GL.PenF[0];
+				return new PenF[0];
 			}
 		}
 
@@ -124,9 +124,9 @@ namespace Draverio.View.CAD.Editing.Steps
 			{
 				case Enum_ScaleStepMode.BasePoint:
 					if (ps.Length >= 1 &&
-						ps[0] is GL.PointF)
+						ps[0] is PointF)
 					{
-						this.basepoint = (GL.PointF)ps[0];
+						this.basepoint = (PointF)ps[0];
 					}
 					break;
 				case Enum_ScaleStepMode.ScaleFactor:
@@ -164,7 +164,7 @@ namespace Draverio.View.CAD.Editing.Steps
 
 		}
 
-		public override object[] Mouse2Input(GL.PointF p)
+		public override object[] Mouse2Input(PointF p)
 		{
 			this.mousepoint = p;
 			switch (this.InputType)
@@ -179,7 +179,7 @@ namespace Draverio.View.CAD.Editing.Steps
 			return new object[0];
 		}
 
-		public override GL.PointF MouseBack()
+		public override PointF MouseBack()
 		{
 			return this.mousepoint;
 		}

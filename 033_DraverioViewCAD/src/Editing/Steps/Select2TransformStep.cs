@@ -3,13 +3,11 @@ using System;
 using System.Collections.Generic;
 
 using Draverio.Common;
-using Draverio.Common.Maths.Numerics;
 using Draverio.Common.Maths.Geometries;
 using Draverio.Common.CAD;
 using Draverio.Common.CAD.Shapes;
 using Draverio.Common.CAD.Shapes.Commands;
 using Draverio.Common.UI;
-using Draverio.Core.Maths.Geometries;
 using Draverio.Core.CAD.Shapes;
 
 using GL = Draverio.GL;
@@ -26,7 +24,7 @@ namespace Draverio.View.CAD.Editing.Steps
 		private CADEditor editor;
 		private CADSelectingRect rectview;
 		private ITransformStep nextstep;
-		private GL.PointF hitpoint;
+		private PointF hitpoint;
 		private bool ismultiselecting;
 		private bool iscollection;
 		
@@ -107,15 +105,15 @@ namespace Draverio.View.CAD.Editing.Steps
 			}
 		}
 
-		public override IList<GL.PenF> AuxiliaryPens
+		public override IList<PenF> AuxiliaryPens
 		{
 			get
 			{
-				return new GL.PenF[0];
+				return new PenF[0];
 			}
 		}
 
-		public override void MouseModify(GL.PointF p)
+		public override void MouseModify(PointF p)
 		{
 			this.hitpoint = p;
 			// Only while a rectangle is open does the pointer move its corner.
@@ -131,18 +129,18 @@ namespace Draverio.View.CAD.Editing.Steps
 			{
 				return;
 			}
-			if (!(ps[0] is GL.PointF))
+			if (!(ps[0] is PointF))
 			{
 				return;
 			}
-			this.hitpoint = (GL.PointF)ps[0];
+			this.hitpoint = (PointF)ps[0];
 			if (this.ismultiselecting)
 			{
-				this.rectview.EndPoint = (GL.PointF)ps[0];
+				this.rectview.EndPoint = (PointF)ps[0];
 			}
 		}
 
-		public override object[] Mouse2Input(GL.PointF p)
+		public override object[] Mouse2Input(PointF p)
 		{
 			return new object[] { p };
 		}
@@ -152,7 +150,7 @@ namespace Draverio.View.CAD.Editing.Steps
 			return new object[] { this.hitpoint };
 		}
 
-		public override GL.PointF MouseBack()
+		public override PointF MouseBack()
 		{
 			return this.hitpoint;
 		}

@@ -5,7 +5,6 @@ using Draverio.Common.CAD.Shapes;
 using Draverio.Common.UI;
 using Draverio.Common.Properties;
 using Draverio.View.CAD;
-using Draverio.View.CAD.Operation;
 using Draverio.Common.Maths.Geometries;
 using Draverio.GL;
 using Draverio.Core.CAD.Shapes;

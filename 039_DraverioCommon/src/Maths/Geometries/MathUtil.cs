@@ -19,6 +19,15 @@ namespace Draverio.Common.Maths.Geometries
     public static double RadiansToDegrees(double radians) => radians * 180 / Math.PI;
 
     /// <summary>
+    /// The same angle in degrees brought into [0, 360): -90 gives 270, 450 gives 90.
+    /// </summary>
+    public static double MakeIn0to360(double degrees)
+    {
+      double a = degrees % 360;
+      return a < 0 ? a + 360 : a;
+    }
+
+    /// <summary>
     /// Whether the ray from start along raycast meets the box (the slab test): on each axis the
     /// ray's entry and exit parameters are clipped, and the ray hits when an interval at t >= 0
     /// is left over.
