@@ -1,7 +1,5 @@
-using Draverio.Common.DataBuilding;
 using Draverio.Common.UDVs.Alerts;
 using Draverio.Common.UDVs.Objects;
-using Draverio.Files;
 using Draverio.UDVs.Objects;
 using System;
 using System.Xml.Linq;

@@ -1,10 +1,6 @@
 using System.Collections.Generic;
 using Draverio.Common.UDVs.Alerts;
-using Draverio.UDVs.UDVControllers.UDVControllerItems;
-using Draverio.Common.DM;
 using System.Windows;
-using Draverio.Common.Demos;
-using Draverio.Common.Extensions;
 using Draverio.Common.UDVs;
 
 namespace Draverio.UDVs.Alerts

@@ -1,9 +1,7 @@
-using Draverio.Common.DataBuilding;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.Values;
 using Draverio.Common.UDVs.Alerts;
 using Draverio.Common.UDVs.Objects;
-using Draverio.Files;
 using Draverio.UDVs.Objects;
 using System;
 using System.ComponentModel;

@@ -1,20 +1,13 @@
-using Draverio.Common.Demos;
-using Draverio.Common.Extensions;
 using Draverio.Common.UDVs;
 using Draverio.Common.UDVs.Alerts;
-using Draverio.Common.UDVs.Datas;
 using Draverio.Common.UDVs.Objects;
-using Draverio.Common.UDVs.PlcValues;
-using Draverio.UDVs.Datas;
 using Draverio.UDVs.Objects;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
 using System.Windows;
-using Draverio.Common.DM;
 using System.Windows.Controls;
-using Draverio.Files.SR3;
 
 namespace Draverio.UDVs.Alerts
 {

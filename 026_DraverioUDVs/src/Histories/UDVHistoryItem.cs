@@ -1,5 +1,3 @@
-using Draverio.Files.SR3.BasicTypes;
-using Draverio.Files.SR3.BasicTypes.Interfaces;
 using Draverio.Common.UDVs.Histories;
 using Draverio.UDVs.Objects;
 using System;

@@ -2,10 +2,8 @@ using Draverio.Common;
 using Draverio.Common.UDVs.Objects;
 using Draverio.Common.Collection;
 using Draverio.UDVs.Alerts;
-using Draverio.UDVs.Factories;
 using Draverio.UDVs.Files;
 using Draverio.UDVs.Medias;
-using Draverio.UDVs.Pads;
 using System;
 using System.ComponentModel;
 

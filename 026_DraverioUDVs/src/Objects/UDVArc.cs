@@ -1,7 +1,6 @@
 namespace Draverio.UDVs.Objects
 {
     using Draverio.Common.UDVs.Objects;
-    using Draverio.GCode.Values.Numbers.Abstract;
     using System;
     using System.Collections.Generic;
     using System.Linq;

@@ -1,4 +1,3 @@
-using Draverio.Common.Containers;
 using Draverio.Common.IO;
 using Draverio.Common.UDVs.Objects;
 using Draverio.UDVs.Files;

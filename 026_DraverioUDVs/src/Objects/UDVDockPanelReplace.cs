@@ -1,7 +1,5 @@
 using Draverio.Common.UDVs.Objects;
-using Draverio.UDVs.Events;
 using Draverio.UDVs.Files;
-using Draverio.Files.SR3;
 using System.Windows.Controls;
 
 namespace Draverio.UDVs.Objects

@@ -6,7 +6,6 @@ using Draverio.Common.Converters;
 using Draverio.Common.Converters.Objects;
 using Draverio.Common.UDVs;
 using Draverio.Common.UDVs.Objects;
-using Draverio.Files.SR3;
 using Draverio.GCode;
 using Draverio.UDVs.Files;
 using WPF = System.Windows;

@@ -1,5 +1,4 @@
 using Draverio.Common.UDVs.Objects;
-using Draverio.UDVs.Events;
 using Draverio.UDVs.Files;
 using System;
 using System.Xml.Linq;

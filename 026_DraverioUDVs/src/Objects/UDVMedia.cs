@@ -3,7 +3,6 @@ using System.Xml.Linq;
 using Draverio.Common;
 using Draverio.Common.UDVs;
 using Draverio.Common.UDVs.Objects;
-using Draverio.Files.SR3;
 using Draverio.UDVs.Files;
 
 namespace Draverio.UDVs.Objects

@@ -1,17 +1,13 @@
 using Draverio.Common.UDVs.Objects;
-using Draverio.GCode.Objects;
 using Draverio.UDVs.Files;
 using Draverio.UDVs.Medias;
 
 
 using System;
 using Draverio.Common.Converters.Objects;
-using QList = Draverio.Common.Collection.QList;
 using System.Xml.Linq;
-using Draverio.Common.Xml;
 using System.Windows;
 using Draverio.Common.UDVs;
-using Source = Draverio.UDVs.Ress.QRes_UDVs;
 
 
 namespace Draverio.UDVs.Objects

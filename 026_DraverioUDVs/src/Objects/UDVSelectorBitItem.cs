@@ -1,5 +1,4 @@
 using Draverio.Common.UDVs.Objects;
-using Draverio.UDVs.Display;
 using System;
 using System.Collections.Generic;
 using System.Xml.Linq;
@@ -37,8 +36,8 @@ namespace Draverio.UDVs.Objects
             // A null or unrecognised set mode, or a null bit, never counts as selected.
             switch (setmode?.E)
             {
-                case Enum_UDVSelectorBitSetMode.输出打开: return udvbit.Value;
-                case Enum_UDVSelectorBitSetMode.输出关闭: return !udvbit.Value;
+                case Enum_UDVSelectorBitSetMode.Set: return udvbit.Value;
+                case Enum_UDVSelectorBitSetMode.Reset: return !udvbit.Value;
                 default: return false;
             }
         }

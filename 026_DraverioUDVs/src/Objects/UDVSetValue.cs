@@ -1,7 +1,4 @@
-using Draverio.Common.Datas.Units;
 using Draverio.Common.UDVs.Objects;
-using Draverio.UDVs.LogicMGCode;
-using Draverio.UDVs.Modules.Logic.Pages;
 using Draverio.UDVs.Objects;
 using System.Xml.Linq;
 

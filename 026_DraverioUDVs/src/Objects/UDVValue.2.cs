@@ -354,11 +354,11 @@ namespace Draverio.UDVs.Objects
                         switch (left)
                         {
                             case "+":
-                                exp.Operator = UDVOperator.Plus;
+                                exp.Operator = UDVOperator.Add;
                                 break;
 
                             case "-":
-                                exp.Operator = UDVOperator.Minus;
+                                exp.Operator = UDVOperator.Sub;
                                 break;
 
                             case "*":

@@ -1,6 +1,5 @@
 using Draverio.Common;
 using Draverio.Common.UDVs.Plugins;
-using Draverio.Files.SR3;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -24,7 +24,7 @@ namespace Draverio.UDVs.Robots
             // Rotate and Spiral share one default name, X, Y and Z share another, and every other
             // axis type falls back to a third.
             case Enum_RobotJointAxis.Rotate: case Enum_RobotJointAxis.Spiral: return "旋转轴";
-            case Enum_RobotJointAxis.X: case Enum_RobotJointAxis.Y: case Enum_RobotJointAxis.Z: return "位移轴";
+            case Enum_RobotJointAxis.MoveX: case Enum_RobotJointAxis.MoveY: case Enum_RobotJointAxis.MoveZ: return "位移轴";
             default: return "控制轴";
             }
         }
@@ -95,13 +95,13 @@ namespace Draverio.UDVs.Robots
                     return joint.RotateLimit;
                 case Enum_RobotJointAxis.Spiral:
                     return joint.SpiralLimit;
-                case Enum_RobotJointAxis.X:
+                case Enum_RobotJointAxis.MoveX:
                     // A null place means the joint cannot move along this axis, so null is passed
                     // on instead of a handle.
                     return joint.GetVariablePlace(XYZ.X)?.ToHandleObject(joint);
-                case Enum_RobotJointAxis.Y:
+                case Enum_RobotJointAxis.MoveY:
                     return joint.GetVariablePlace(XYZ.Y)?.ToHandleObject(joint);
-                case Enum_RobotJointAxis.Z:
+                case Enum_RobotJointAxis.MoveZ:
                     return joint.GetVariablePlace(XYZ.Z)?.ToHandleObject(joint);
                 default:
                     return null;
@@ -189,17 +189,17 @@ namespace Draverio.UDVs.Robots
                 switch (e)
                 {
                 // L0 to L4 map to the segment indices 0 to 4 of the arm; other types get no range.
-                case Enum_RobotArmAxis.L0:
+                case Enum_RobotArmAxis.Size0:
                     // A null size means this segment cannot change length, so null is passed on
                     // instead of a handle.
                     return arm.GetVariableSize(0)?.ToHandleObject(arm);
-                case Enum_RobotArmAxis.L1:
+                case Enum_RobotArmAxis.Size1:
                     return arm.GetVariableSize(1)?.ToHandleObject(arm);
-                case Enum_RobotArmAxis.L2:
+                case Enum_RobotArmAxis.Size2:
                     return arm.GetVariableSize(2)?.ToHandleObject(arm);
-                case Enum_RobotArmAxis.L3:
+                case Enum_RobotArmAxis.Size3:
                     return arm.GetVariableSize(3)?.ToHandleObject(arm);
-                case Enum_RobotArmAxis.L4:
+                case Enum_RobotArmAxis.Size4:
                     return arm.GetVariableSize(4)?.ToHandleObject(arm);
                 default:
                     return null;

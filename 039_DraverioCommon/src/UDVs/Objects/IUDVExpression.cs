@@ -39,4 +39,13 @@ namespace Draverio.Common.UDVs.Objects
         /// <returns>The operand, 操作数</returns>
         IUDVValue GetOperand(int id);
     }
+
+    /// <summary>
+    /// UDV expression of type T, whose operands are values of T
+    /// 
+    /// 类型为 T 的 UDV 通用表达式，操作数为 T 类型的值
+    /// </summary>
+    public interface IUDVExpression<T> : IUDVExpression, IUDVValue<T>, Draverio.Common.Collection.IQList<IUDVValue<T>>
+    {
+    }
 }

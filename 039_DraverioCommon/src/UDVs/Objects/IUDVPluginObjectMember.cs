@@ -23,4 +23,11 @@ namespace Draverio.Common.UDVs.Objects
 		PropertyInfo PropertyInfo { get; set; }
 		#endregion
 	}
+
+	/// <summary>
+	/// 类型为 T 的插件对象成员。
+	/// </summary>
+	public interface IUDVPluginObjectMember<T> : IUDVPluginObjectMember, IUDVValue<T>
+	{
+	}
 }

@@ -17,4 +17,11 @@ namespace Draverio.Common.UDVs.Objects
 		#endregion
 	}
 
+
+	/// <summary>
+	/// 类型为 T 的脚本值。
+	/// </summary>
+	public interface IUDVScriptValue<T> : IUDVScriptValue, IUDVValue<T>
+	{
+	}
 }

@@ -48,4 +48,11 @@ namespace Draverio.Common.UDVs.Objects
 		new IUDVValue<T> Getter { get; set; }
 		#endregion
 	}
+
+	/// <summary>
+	/// 类型为 T 的特殊置值动作。
+	/// </summary>
+	public interface IUDVSetValueSp<T> : IUDVSetValueSp, IUDVSetValue<T>
+	{
+	}
 }

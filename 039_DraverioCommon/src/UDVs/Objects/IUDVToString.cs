@@ -18,4 +18,11 @@ namespace Draverio.Common.UDVs.Objects
 		int AccuracyAfterDot { get; set; }
 		#endregion
 	}
+
+	/// <summary>
+	/// 类型为 T 的源转换为文本。
+	/// </summary>
+	public interface IUDVToString<T> : IUDVToString, IUDVConvert<T, string>
+	{
+	}
 }
