@@ -35,7 +35,7 @@ namespace Draverio.UDVs.Alerts
             // carried over.
             switch (edatatype)
             {
-                case Enum_UDVAlertDataType.Bit:
+                case Enum_UDVAlertDataType.Boolean:
                     // A constant bit is a plain value with no controller link, so no address text
                     // is copied into it.
                     if (isconst)
@@ -50,31 +50,31 @@ namespace Draverio.UDVs.Alerts
                     }
                     break;
                 // The integer and float types ignore isconst and are always controller-linked.
-                case Enum_UDVAlertDataType.UInt16:
+                case Enum_UDVAlertDataType.UnsignedShort:
                     {
                         newplc = new UDVPlcValue<ushort>();
                         newvalue = newplc;
                     }
                     break;
-                case Enum_UDVAlertDataType.UInt32:
+                case Enum_UDVAlertDataType.UnsignedInt:
                     {
                         newplc = new UDVPlcValue<uint>();
                         newvalue = newplc;
                     }
                     break;
-                case Enum_UDVAlertDataType.Int16:
+                case Enum_UDVAlertDataType.Short:
                     {
                         newplc = new UDVPlcValue<short>();
                         newvalue = newplc;
                     }
                     break;
-                case Enum_UDVAlertDataType.Int32:
+                case Enum_UDVAlertDataType.Int:
                     {
                         newplc = new UDVPlcValue<int>();
                         newvalue = newplc;
                     }
                     break;
-                case Enum_UDVAlertDataType.BCD16:
+                case Enum_UDVAlertDataType.BcdShort:
                     {
                         // A constant BCD value is the bare controller value. A linked one wraps
                         // the controller value in a BCD value that reads from it.
@@ -90,7 +90,7 @@ namespace Draverio.UDVs.Alerts
                         }
                     }
                     break;
-                 case Enum_UDVAlertDataType.BCD32:
+                 case Enum_UDVAlertDataType.BcdInt:
                     {
                         if (isconst)
                         {
@@ -104,7 +104,7 @@ namespace Draverio.UDVs.Alerts
                         }
                     }
                     break;
-                case Enum_UDVAlertDataType.FLOAT:
+                case Enum_UDVAlertDataType.Float:
                     {
                         newplc = new UDVPlcValue<float>();
                         newvalue = newplc;

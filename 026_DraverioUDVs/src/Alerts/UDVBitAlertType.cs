@@ -11,9 +11,9 @@ namespace Draverio.UDVs.Alerts
 		/// </summary>
 		public readonly static List<IUDVBitAlertType> List = new List<IUDVBitAlertType>()
 		{
-			new UDVBitAlertType(Enum_UDVBitAlertType.Bits),
-			new UDVBitAlertType(Enum_UDVBitAlertType.WordBits),
-			new UDVBitAlertType(Enum_UDVBitAlertType.WordGet),
+			new UDVBitAlertType(Enum_UDVBitAlertType.SequentlyBit),
+			new UDVBitAlertType(Enum_UDVBitAlertType.SequentlyWordBit),
+			new UDVBitAlertType(Enum_UDVBitAlertType.Word),
 		};
 
 		private Enum_UDVBitAlertType e;
@@ -24,9 +24,9 @@ namespace Draverio.UDVs.Alerts
 		{
 			switch (e)
 			{
-				case Enum_UDVBitAlertType.Bits: return "连续位";
-				case Enum_UDVBitAlertType.WordBits: return "连续字的位";
-				case Enum_UDVBitAlertType.WordGet: return "字取值";
+				case Enum_UDVBitAlertType.SequentlyBit: return "连续位";
+				case Enum_UDVBitAlertType.SequentlyWordBit: return "连续字的位";
+				case Enum_UDVBitAlertType.Word: return "字取值";
 			}
 			// Values outside the three named ones show the type name.
 			return base.ToString();

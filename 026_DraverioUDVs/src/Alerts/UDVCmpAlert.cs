@@ -175,10 +175,10 @@ namespace Draverio.UDVs.Alerts
 				base_tagname = valstore.Bas.E.ToString(); base_index = valstore.Idx;
 				switch (DataType?.E)
 				{
-					case Common.UDVs.Alerts.Enum_UDVAlertDataType.Int32:
-					case Common.UDVs.Alerts.Enum_UDVAlertDataType.Single:
-					case Common.UDVs.Alerts.Enum_UDVAlertDataType.UInt32:
-					case Common.UDVs.Alerts.Enum_UDVAlertDataType.Hex32:
+					case Common.UDVs.Alerts.Enum_UDVAlertDataType.Int:
+					case Common.UDVs.Alerts.Enum_UDVAlertDataType.Float:
+					case Common.UDVs.Alerts.Enum_UDVAlertDataType.UnsignedInt:
+					case Common.UDVs.Alerts.Enum_UDVAlertDataType.BcdInt:
 						// 32-bit types step two registers per entry, except on D200 and above,
 						// where the step stays one: Int32 at D100 with count 3 gives D100, D102,
 						// D104, and at D200 gives D200, D201, D202.
@@ -224,7 +224,7 @@ namespace Draverio.UDVs.Alerts
 							base_index += offset_index;
 						}
 						break;
-					case Common.UDVs.Alerts.Enum_UDVCmpAlertType.Comparation:
+					case Common.UDVs.Alerts.Enum_UDVCmpAlertType.ValueCompare:
 						for (int i = 0; i < newcount; i++)
 						{
 							foreach (var itemtype in UDVCmpAlertCmpItemType.List)
@@ -314,9 +314,9 @@ namespace Draverio.UDVs.Alerts
 		public void Load(XElement xe)
 		{
 			// Defaults used when an attribute is absent; a failed enum parse overwrites them.
-			Enum_UDVCmpAlertType etype = Enum_UDVCmpAlertType.Comparation;
+			Enum_UDVCmpAlertType etype = Enum_UDVCmpAlertType.ValueCompare;
 			Enum_UDVAlertLanguage elanguage = Enum_UDVAlertLanguage.Chinese;
-			Enum_UDVAlertDataType edatatype = Enum_UDVAlertDataType.Int16;
+			Enum_UDVAlertDataType edatatype = Enum_UDVAlertDataType.Short;
 			foreach (XAttribute attr in xe.Attributes())
 			{
 				switch (attr.Name.LocalName)

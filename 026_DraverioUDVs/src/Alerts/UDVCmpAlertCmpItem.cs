@@ -132,7 +132,7 @@ namespace Draverio.UDVs.Alerts
         {
             base.Load(xe);
 
-            var etype = Enum_UDVCmpAlertCmpItemType.低低;
+            var etype = Enum_UDVCmpAlertCmpItemType.LowLow;
             foreach (var i in xe.Attributes())
             {
                 switch (i.Name.LocalName)
@@ -192,11 +192,11 @@ namespace Draverio.UDVs.Alerts
                 // Low and low-low both fire when the reading is at or below the limit, high and
                 // high-high at or above it; for example a reading of 10 against a limit of 10
                 // fires under all four types. An unknown or null Type leaves flag false.
-                if (Type?.E == Enum_UDVCmpAlertCmpItemType.低低 ||
-                    Type?.E == Enum_UDVCmpAlertCmpItemType.低)
+                if (Type?.E == Enum_UDVCmpAlertCmpItemType.LowLow ||
+                    Type?.E == Enum_UDVCmpAlertCmpItemType.Low)
                     flag = dcmp <= 0;
-                else if (Type?.E == Enum_UDVCmpAlertCmpItemType.高 ||
-                    Type?.E == Enum_UDVCmpAlertCmpItemType.高高)
+                else if (Type?.E == Enum_UDVCmpAlertCmpItemType.High ||
+                    Type?.E == Enum_UDVCmpAlertCmpItemType.HighHigh)
                     flag = dcmp >= 0;
             }
 

@@ -26,13 +26,13 @@ namespace Draverio.UDVs.Alerts
         {
             switch (e)
             {
-                case Enum_UDVCmpAlertCmpItemType.低低:
+                case Enum_UDVCmpAlertCmpItemType.LowLow:
                     return "低低";
-                case Enum_UDVCmpAlertCmpItemType.低:
+                case Enum_UDVCmpAlertCmpItemType.Low:
                     return "低";
-                case Enum_UDVCmpAlertCmpItemType.高:
+                case Enum_UDVCmpAlertCmpItemType.High:
                     return "高";
-                case Enum_UDVCmpAlertCmpItemType.高高:
+                case Enum_UDVCmpAlertCmpItemType.HighHigh:
                     return "高高";
             }
             // Values outside the four known ones show the class name instead.
@@ -47,10 +47,10 @@ namespace Draverio.UDVs.Alerts
         /// </summary>
         public static readonly List<IUDVCmpAlertCmpItemType> List = new List<IUDVCmpAlertCmpItemType>()
         {
-            new UDVCmpAlertCmpItemType(Enum_UDVCmpAlertCmpItemType.低低),
-            new UDVCmpAlertCmpItemType(Enum_UDVCmpAlertCmpItemType.低),
-            new UDVCmpAlertCmpItemType(Enum_UDVCmpAlertCmpItemType.高),
-            new UDVCmpAlertCmpItemType(Enum_UDVCmpAlertCmpItemType.高高),
+            new UDVCmpAlertCmpItemType(Enum_UDVCmpAlertCmpItemType.LowLow),
+            new UDVCmpAlertCmpItemType(Enum_UDVCmpAlertCmpItemType.Low),
+            new UDVCmpAlertCmpItemType(Enum_UDVCmpAlertCmpItemType.High),
+            new UDVCmpAlertCmpItemType(Enum_UDVCmpAlertCmpItemType.HighHigh),
         };
     }
 }

@@ -131,7 +131,7 @@ namespace Draverio.UDVs.Alerts
         {
             base.Load(xe);
 
-            var etype = Enum_UDVCmpAlertValItemType.值1;
+            var etype = Enum_UDVCmpAlertValItemType.Value1;
             foreach (var i in xe.Attributes())
             {
                 switch (i.Name.LocalName)

@@ -26,13 +26,13 @@ namespace Draverio.UDVs.Alerts
         {
             switch (e)
             {
-                case Enum_UDVCmpAlertValItemType.值1:
+                case Enum_UDVCmpAlertValItemType.Value1:
                     return "值1";
-                case Enum_UDVCmpAlertValItemType.值2:
+                case Enum_UDVCmpAlertValItemType.Value2:
                     return "值2";
-                case Enum_UDVCmpAlertValItemType.值3:
+                case Enum_UDVCmpAlertValItemType.Value3:
                     return "值3";
-                case Enum_UDVCmpAlertValItemType.值4:
+                case Enum_UDVCmpAlertValItemType.Value4:
                     return "值4";
             }
             // Values outside the four known ones show the class name instead.
@@ -47,10 +47,10 @@ namespace Draverio.UDVs.Alerts
         /// </summary>
         public static readonly List<IUDVCmpAlertValItemType> List = new List<IUDVCmpAlertValItemType>()
         {
-            new UDVCmpAlertValItemType(Enum_UDVCmpAlertValItemType.值1),
-            new UDVCmpAlertValItemType(Enum_UDVCmpAlertValItemType.值2),
-            new UDVCmpAlertValItemType(Enum_UDVCmpAlertValItemType.值3),
-            new UDVCmpAlertValItemType(Enum_UDVCmpAlertValItemType.值4),
+            new UDVCmpAlertValItemType(Enum_UDVCmpAlertValItemType.Value1),
+            new UDVCmpAlertValItemType(Enum_UDVCmpAlertValItemType.Value2),
+            new UDVCmpAlertValItemType(Enum_UDVCmpAlertValItemType.Value3),
+            new UDVCmpAlertValItemType(Enum_UDVCmpAlertValItemType.Value4),
         };
     }
 }

@@ -25,8 +25,8 @@ namespace Draverio.UDVs.Alerts
             {
                 switch (e)
                 {
-                    case Enum_UDVDisAlertCondition.X_Between___And___:
-                    case Enum_UDVDisAlertCondition.X_LessThan___Or_GreaterThan___:
+                    case Enum_UDVDisAlertCondition.RangeValue:
+                    case Enum_UDVDisAlertCondition.OutOfRangeValue:
                         // Label of the upper-limit field, shown only for the two range conditions;
                         // other conditions get an empty label.
                         return "上限值";
@@ -41,10 +41,10 @@ namespace Draverio.UDVs.Alerts
             {
                 switch (e)
                 {
-                    case Enum_UDVDisAlertCondition.X_Between___And___:
+                    case Enum_UDVDisAlertCondition.RangeValue:
                         return string.Format("当 X>={0} and X<={1} 时报警",
                             value0, value1);
-                    case Enum_UDVDisAlertCondition.X_LessThan___Or_GreaterThan___:
+                    case Enum_UDVDisAlertCondition.OutOfRangeValue:
                         return string.Format("当 X<{0} or X>{1} 时报警",
                             value0, value1);
                 }
@@ -127,11 +127,11 @@ namespace Draverio.UDVs.Alerts
             int _cmp1 = ((IComparable)_vget).CompareTo(_v1);
             switch (e)
             {
-                case Enum_UDVDisAlertCondition.X_Between___And___:
+                case Enum_UDVDisAlertCondition.RangeValue:
                     // Both ends are inclusive: with limits 10 and 20, readings 10 and 20 alarm and
                     // 21 does not.
                     return _cmp0 >= 0 && _cmp1 <= 0;
-                case Enum_UDVDisAlertCondition.X_LessThan___Or_GreaterThan___:
+                case Enum_UDVDisAlertCondition.OutOfRangeValue:
                     // The reverse of the between test: with limits 10 and 20, readings 9 and 21
                     // alarm, while 10 and 20 do not.
                     return _cmp0 < 0 || _cmp1 > 0;

@@ -30,8 +30,8 @@ namespace Draverio.UDVs.Histories
             this.parent = _parent;
             this.language = LanguageList.FirstOrDefault();
             this.getter = new UDVPlcValue<short>();
-            this.datatype = DataTypeList.FirstOrDefault(_dt => _dt.E == Enum_UDVHistoryItemDataType.SHORT);
-            this.showtype = ShowTypeList.FirstOrDefault(_st => _st.E == Enum_UDVHistoryItemShowType.DEC);
+            this.datatype = DataTypeList.FirstOrDefault(_dt => _dt.E == Enum_UDVHistoryItemDataType.Short);
+            this.showtype = ShowTypeList.FirstOrDefault(_st => _st.E == Enum_UDVHistoryItemShowType.ShortBase10);
             this.totalpoints = 5;
             this.decimalpoints = 0;
             this.isscaled = false;
@@ -84,14 +84,12 @@ namespace Draverio.UDVs.Histories
         private static readonly List<IUDVHistoryItemDataType> _g_datatypelist
             = new List<IUDVHistoryItemDataType>()
             {
-                new UDVHistoryItemDataType(Enum_UDVHistoryItemDataType.BOOL ),
-                new UDVHistoryItemDataType(Enum_UDVHistoryItemDataType.SHORT ),
-                new UDVHistoryItemDataType(Enum_UDVHistoryItemDataType.INT ),
-                new UDVHistoryItemDataType(Enum_UDVHistoryItemDataType.USHORT ),
-                new UDVHistoryItemDataType(Enum_UDVHistoryItemDataType.UDINT ),
-                new UDVHistoryItemDataType(Enum_UDVHistoryItemDataType.WORD ),
-                new UDVHistoryItemDataType(Enum_UDVHistoryItemDataType.DWORD ),
-                new UDVHistoryItemDataType(Enum_UDVHistoryItemDataType.REAL ),
+                new UDVHistoryItemDataType(Enum_UDVHistoryItemDataType.Boolean ),
+                new UDVHistoryItemDataType(Enum_UDVHistoryItemDataType.Short ),
+                new UDVHistoryItemDataType(Enum_UDVHistoryItemDataType.Int ),
+                new UDVHistoryItemDataType(Enum_UDVHistoryItemDataType.UnsignedShort ),
+                new UDVHistoryItemDataType(Enum_UDVHistoryItemDataType.UnsignedInt ),
+                new UDVHistoryItemDataType(Enum_UDVHistoryItemDataType.Float ),
             };
         public IList<IUDVHistoryItemDataType> DataTypeList { get { return _g_datatypelist; } }
         public IList<IUDVHistoryItemShowType> ShowTypeList { get { return _GetShowTypeList(); } }
@@ -195,8 +193,8 @@ namespace Draverio.UDVs.Histories
             {
                 ShowType = ShowTypeList
                     .FirstOrDefault(_showtype
-                        => _showtype.E == Enum_UDVHistoryItemShowType.FLOAT
-                        || _showtype.E == Enum_UDVHistoryItemShowType.DEC);
+                        => _showtype.E == Enum_UDVHistoryItemShowType.IntBase10
+                        || _showtype.E == Enum_UDVHistoryItemShowType.ShortBase10);
             }
             else
             {
@@ -208,14 +206,14 @@ namespace Draverio.UDVs.Histories
                 {
                     ShowType = ShowTypeList
                         .FirstOrDefault(_showtype => _showtype.E
-                            == (_last_showtype.E == Enum_UDVHistoryItemShowType.FLOAT_BASE ? Enum_UDVHistoryItemShowType.BASE :
-                                _last_showtype.E == Enum_UDVHistoryItemShowType.FLOAT_HEX ? Enum_UDVHistoryItemShowType.HEX :
-                                _last_showtype.E == Enum_UDVHistoryItemShowType.FLOAT ? Enum_UDVHistoryItemShowType.DEC :
-                                _last_showtype.E == Enum_UDVHistoryItemShowType.FLOAT_SCI ? Enum_UDVHistoryItemShowType.SCI :
-                                _last_showtype.E == Enum_UDVHistoryItemShowType.BASE ? Enum_UDVHistoryItemShowType.FLOAT_BASE :
-                                _last_showtype.E == Enum_UDVHistoryItemShowType.HEX ? Enum_UDVHistoryItemShowType.FLOAT_HEX :
-                                _last_showtype.E == Enum_UDVHistoryItemShowType.DEC ? Enum_UDVHistoryItemShowType.FLOAT :
-                                _last_showtype.E == Enum_UDVHistoryItemShowType.SCI ? Enum_UDVHistoryItemShowType.FLOAT_SCI :
+                            == (_last_showtype.E == Enum_UDVHistoryItemShowType.IntBase2 ? Enum_UDVHistoryItemShowType.ShortBase2 :
+                                _last_showtype.E == Enum_UDVHistoryItemShowType.IntBase16 ? Enum_UDVHistoryItemShowType.ShortBase16 :
+                                _last_showtype.E == Enum_UDVHistoryItemShowType.IntBase10 ? Enum_UDVHistoryItemShowType.ShortBase10 :
+                                _last_showtype.E == Enum_UDVHistoryItemShowType.IntBase8 ? Enum_UDVHistoryItemShowType.ShortBase8 :
+                                _last_showtype.E == Enum_UDVHistoryItemShowType.ShortBase2 ? Enum_UDVHistoryItemShowType.IntBase2 :
+                                _last_showtype.E == Enum_UDVHistoryItemShowType.ShortBase16 ? Enum_UDVHistoryItemShowType.IntBase16 :
+                                _last_showtype.E == Enum_UDVHistoryItemShowType.ShortBase10 ? Enum_UDVHistoryItemShowType.IntBase10 :
+                                _last_showtype.E == Enum_UDVHistoryItemShowType.ShortBase8 ? Enum_UDVHistoryItemShowType.IntBase8 :
                                 _last_showtype.E));
                 }
             }
@@ -267,43 +265,40 @@ namespace Draverio.UDVs.Histories
             var _text = ((Common.UDVs.Objects.IUDVPlcValue)getter).PlcValue.Text;
             switch (datatype?.E)
             {
-                case Enum_UDVHistoryItemDataType.BOOL:
+                case Enum_UDVHistoryItemDataType.Boolean:
                     getter = new UDVPlcValue<bool>();
                     break;
-                case Enum_UDVHistoryItemDataType.USINT:
+                case Enum_UDVHistoryItemDataType.Byte:
                     getter = new UDVPlcValue<byte>();
                     break;
-                case Enum_UDVHistoryItemDataType.SINT:
-                case Enum_UDVHistoryItemDataType.BYTE:
+                case Enum_UDVHistoryItemDataType.SignedByte:
                     getter = new UDVPlcValue<sbyte>();
                     break;
-                case Enum_UDVHistoryItemDataType.USHORT:
-                case Enum_UDVHistoryItemDataType.WORD:
+                case Enum_UDVHistoryItemDataType.UnsignedShort:
                     getter = new UDVPlcValue<ushort>();
                     break;
-                case Enum_UDVHistoryItemDataType.SHORT:
+                case Enum_UDVHistoryItemDataType.Short:
                     getter = new UDVPlcValue<short>();
                     break;
-                case Enum_UDVHistoryItemDataType.UDINT:
-                case Enum_UDVHistoryItemDataType.DWORD:
+                case Enum_UDVHistoryItemDataType.UnsignedInt:
                     getter = new UDVPlcValue<uint>();
                     break;
-                case Enum_UDVHistoryItemDataType.INT:
+                case Enum_UDVHistoryItemDataType.Int:
                     getter = new UDVPlcValue<int>();
                     break;
-                case Enum_UDVHistoryItemDataType.LONG:
+                case Enum_UDVHistoryItemDataType.Long:
                     getter = new UDVPlcValue<long>();
                     break;
-                case Enum_UDVHistoryItemDataType.ULONG:
+                case Enum_UDVHistoryItemDataType.UnsignedLong:
                     getter = new UDVPlcValue<ulong>();
                     break;
-                case Enum_UDVHistoryItemDataType.REAL:
+                case Enum_UDVHistoryItemDataType.Float:
                     getter = new UDVPlcValue<float>();
                     break;
-                case Enum_UDVHistoryItemDataType.LREAL:
+                case Enum_UDVHistoryItemDataType.Double:
                     getter = new UDVPlcValue<double>();
                     break;
-                case Enum_UDVHistoryItemDataType.STRING:
+                case Enum_UDVHistoryItemDataType.String:
                     getter = new UDVPlcValue<string>();
                     break;
                 // Types with no case here keep the current getter unchanged.
@@ -318,18 +313,18 @@ namespace Draverio.UDVs.Histories
         private static readonly List<IUDVHistoryItemShowType> _g_showtypelist_short
             = new List<IUDVHistoryItemShowType>()
             {
-                new UDVHistoryItemShowType(Enum_UDVHistoryItemShowType.BASE ),
-                new UDVHistoryItemShowType(Enum_UDVHistoryItemShowType.HEX ),
-                new UDVHistoryItemShowType(Enum_UDVHistoryItemShowType.DEC ),
-                new UDVHistoryItemShowType(Enum_UDVHistoryItemShowType.SCI ),
+                new UDVHistoryItemShowType(Enum_UDVHistoryItemShowType.ShortBase2 ),
+                new UDVHistoryItemShowType(Enum_UDVHistoryItemShowType.ShortBase16 ),
+                new UDVHistoryItemShowType(Enum_UDVHistoryItemShowType.ShortBase10 ),
+                new UDVHistoryItemShowType(Enum_UDVHistoryItemShowType.ShortBase8 ),
             };
         private static readonly List<IUDVHistoryItemShowType> _g_showtypelist_int
             = new List<IUDVHistoryItemShowType>()
             {
-                new UDVHistoryItemShowType(Enum_UDVHistoryItemShowType.FLOAT_BASE ),
-                new UDVHistoryItemShowType(Enum_UDVHistoryItemShowType.FLOAT_HEX ),
-                new UDVHistoryItemShowType(Enum_UDVHistoryItemShowType.FLOAT ),
-                new UDVHistoryItemShowType(Enum_UDVHistoryItemShowType.FLOAT_SCI ),
+                new UDVHistoryItemShowType(Enum_UDVHistoryItemShowType.IntBase2 ),
+                new UDVHistoryItemShowType(Enum_UDVHistoryItemShowType.IntBase16 ),
+                new UDVHistoryItemShowType(Enum_UDVHistoryItemShowType.IntBase10 ),
+                new UDVHistoryItemShowType(Enum_UDVHistoryItemShowType.IntBase8 ),
             };
         /// <summary>
         /// Only 16-bit types get the integer display formats. BOOL and all other types get the
@@ -339,15 +334,14 @@ namespace Draverio.UDVs.Histories
         {
             switch (datatype?.E)
             {
-                case Enum_UDVHistoryItemDataType.BOOL:
+                case Enum_UDVHistoryItemDataType.Boolean:
                     return _g_showtypelist_int;
-                case Enum_UDVHistoryItemDataType.SHORT:
-                case Enum_UDVHistoryItemDataType.USHORT:
-                case Enum_UDVHistoryItemDataType.WORD:
+                case Enum_UDVHistoryItemDataType.Short:
+                case Enum_UDVHistoryItemDataType.UnsignedShort:
                     return _g_showtypelist_short;
-                case Enum_UDVHistoryItemDataType.LONG:
-                case Enum_UDVHistoryItemDataType.ULONG:
-                case Enum_UDVHistoryItemDataType.LREAL:
+                case Enum_UDVHistoryItemDataType.Long:
+                case Enum_UDVHistoryItemDataType.UnsignedLong:
+                case Enum_UDVHistoryItemDataType.Double:
                     return _g_showtypelist_int;
                 default:
                     return _g_showtypelist_int;
@@ -362,13 +356,12 @@ namespace Draverio.UDVs.Histories
         {
             switch (datatype?.E)
             {
-                case Enum_UDVHistoryItemDataType.SHORT:
-                case Enum_UDVHistoryItemDataType.USHORT:
-                case Enum_UDVHistoryItemDataType.WORD:
+                case Enum_UDVHistoryItemDataType.Short:
+                case Enum_UDVHistoryItemDataType.UnsignedShort:
                     return 5;
-                case Enum_UDVHistoryItemDataType.LONG:
-                case Enum_UDVHistoryItemDataType.ULONG:
-                case Enum_UDVHistoryItemDataType.LREAL:
+                case Enum_UDVHistoryItemDataType.Long:
+                case Enum_UDVHistoryItemDataType.UnsignedLong:
+                case Enum_UDVHistoryItemDataType.Double:
                     return 20;
                 default:
                     return 10;
@@ -432,9 +425,9 @@ namespace Draverio.UDVs.Histories
         {
             // These defaults apply when an attribute is absent. If TryParse fails, the result is
             // the enum's zero value, not these defaults.
-            var _elanguage = Enum_UDVHistoryLanguage.CHT;
-            var _edatatype = Enum_UDVHistoryItemDataType.SHORT;
-            var _eshowtype = Enum_UDVHistoryItemShowType.DEC;
+            var _elanguage = Enum_UDVHistoryLanguage.Chinese;
+            var _edatatype = Enum_UDVHistoryItemDataType.Short;
+            var _eshowtype = Enum_UDVHistoryItemShowType.ShortBase10;
             foreach (var _attr in xe.Attributes())
                 switch (_attr.Name.LocalName)
                 {
@@ -500,7 +493,7 @@ namespace Draverio.UDVs.Histories
             var _bit_packed_word_boolean = (_oldstore.Bas.DefaultDataType.E != Common.Programs.Values.Enum_IValDataType.BOOL &&
                 _oldstore.Dat.E == Common.Programs.Values.Enum_IValDataType.BOOL);
             var _byte_packed_word_ushort = (_oldstore.Bas.DefaultDataType.E == Common.Programs.Values.Enum_IValDataType.BOOL &&
-                (_oldstore.Dat.E == Common.Programs.Values.Enum_IValDataType.USHORT || _oldstore.Dat.E == Common.Programs.Values.Enum_IValDataType.WORD));
+                (_oldstore.Dat.E == Common.Programs.Values.Enum_IValDataType.UWORD || _oldstore.Dat.E == Common.Programs.Values.Enum_IValDataType.WORD));
             var _byte_packed_word_uint_udint = (_oldstore.Bas.DefaultDataType.E == Common.Programs.Values.Enum_IValDataType.BOOL &&
                 (_oldstore.Dat.E == Common.Programs.Values.Enum_IValDataType.WORD || _oldstore.Dat.E == Common.Programs.Values.Enum_IValDataType.DWORD));
             var _byte_packed_word = (_byte_packed_word_ushort || _byte_packed_word_uint_udint);

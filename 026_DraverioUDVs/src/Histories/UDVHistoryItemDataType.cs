@@ -15,15 +15,15 @@ namespace Draverio.UDVs.Histories
             if (e0 == Enum_UDVHistoryItemDataType.CannotConvert || e1 == Enum_UDVHistoryItemDataType.CannotConvert) { return Enum_UDVHistoryItemDataType.CannotConvert; }
             // Signed wins over unsigned: one Int8..Int32 operand makes the result Int32 even if
             // the other is UInt32. This check must stay before the unsigned one.
-            if (e0 == Enum_UDVHistoryItemDataType.Int8 || e0 == Enum_UDVHistoryItemDataType.Int16 || e0 == Enum_UDVHistoryItemDataType.Int32 ||
-                e1 == Enum_UDVHistoryItemDataType.Int8 || e1 == Enum_UDVHistoryItemDataType.Int16 || e1 == Enum_UDVHistoryItemDataType.Int32)
+            if (e0 == Enum_UDVHistoryItemDataType.SignedByte || e0 == Enum_UDVHistoryItemDataType.Short || e0 == Enum_UDVHistoryItemDataType.Int ||
+                e1 == Enum_UDVHistoryItemDataType.SignedByte || e1 == Enum_UDVHistoryItemDataType.Short || e1 == Enum_UDVHistoryItemDataType.Int)
             {
-                return Enum_UDVHistoryItemDataType.Int32;
+                return Enum_UDVHistoryItemDataType.Int;
             }
-            if (e0 == Enum_UDVHistoryItemDataType.UInt8 || e0 == Enum_UDVHistoryItemDataType.UInt16 || e0 == Enum_UDVHistoryItemDataType.UInt32 ||
-                e1 == Enum_UDVHistoryItemDataType.UInt8 || e1 == Enum_UDVHistoryItemDataType.UInt16 || e1 == Enum_UDVHistoryItemDataType.UInt32)
+            if (e0 == Enum_UDVHistoryItemDataType.Byte || e0 == Enum_UDVHistoryItemDataType.UnsignedShort || e0 == Enum_UDVHistoryItemDataType.UnsignedInt ||
+                e1 == Enum_UDVHistoryItemDataType.Byte || e1 == Enum_UDVHistoryItemDataType.UnsignedShort || e1 == Enum_UDVHistoryItemDataType.UnsignedInt)
             {
-                return Enum_UDVHistoryItemDataType.UInt32;
+                return Enum_UDVHistoryItemDataType.UnsignedInt;
             }
 
             // Reached when neither operand is a listed integer type, for example String with

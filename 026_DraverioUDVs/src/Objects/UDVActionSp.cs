@@ -14,9 +14,9 @@ namespace Draverio.UDVs.Objects
     {
 
         /// <summary>
-        /// Until Load runs, the action defaults to TextChange with no arguments.
+        /// Until Load runs, the action defaults to ShowScreen with no arguments.
         /// </summary>
-        private Enum_UDVActionSp e = Enum_UDVActionSp.TextChange;
+        private Enum_UDVActionSp e = Enum_UDVActionSp.ShowScreen;
         private object[] args=new object[0];
 
         #region INTERFACE
@@ -118,8 +118,8 @@ namespace Draverio.UDVs.Objects
             {
                 default:
                     break;
-                case Enum_UDVActionSp.WindowTurnon:
-                case Enum_UDVActionSp.WindowTurnoff:
+                case Enum_UDVActionSp.ShowWindow:
+                case Enum_UDVActionSp.CloseWindow:
                     if (args.Count() >= 1)
                     {
                         // Equals is called with an object argument, so it only matches when
@@ -127,11 +127,8 @@ namespace Draverio.UDVs.Objects
                         args[0] = prj.Windows.FirstOrDefault(_window => _window.Name.Equals(args[0]));
                     }
                     break;
-
-                case Enum_UDVActionSp.SoftKeyBoard:
-                case Enum_UDVActionSp.NumKeyBoard:
-                case Enum_UDVActionSp.ScreenTurnon:
-                case Enum_UDVActionSp.ScreenTurnoff:
+                case Enum_UDVActionSp.ShowScreen:
+                case Enum_UDVActionSp.CloseScreen:
                     if (args.Count() >= 1)
                     {
                         args[0] = prj.Screens.FirstOrDefault(_screen => _screen.Name.Equals(args[0]));

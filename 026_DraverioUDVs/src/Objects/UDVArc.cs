@@ -368,7 +368,7 @@ namespace Draverio.UDVs.Objects
             {
                 UDVShapeControlPoint cp = new UDVShapeControlPoint(
                     this,
-                    Enum_UDVShapeControlPoint.FREEPOINT,
+                    Enum_UDVShapeControlPoint.Point,
                     0);
 
                 cp.X = new UDVValue<float>() { Value = (float)startpoint.X };
@@ -380,7 +380,7 @@ namespace Draverio.UDVs.Objects
             {
                 UDVShapeControlPoint cp = new UDVShapeControlPoint(
                                     this,
-                                    Enum_UDVShapeControlPoint.XYMOVEONLY,
+                                    Enum_UDVShapeControlPoint.Radius,
                                     0);
 
                 // The centre handle shares the CX and CY objects themselves, so moving it moves
@@ -394,7 +394,7 @@ namespace Draverio.UDVs.Objects
             {
                 UDVShapeControlPoint cp = new UDVShapeControlPoint(
                     this,
-                    Enum_UDVShapeControlPoint.FREEPOINT,
+                    Enum_UDVShapeControlPoint.Point,
                     1);
 
                 cp.X = new UDVValue<float>() { Value = (float)endpoint.X };

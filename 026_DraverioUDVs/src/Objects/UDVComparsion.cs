@@ -29,22 +29,22 @@ namespace Draverio.UDVs.Objects
             switch (op)
             {
                 case "==":
-                    ret.Operator = Enum_UDVComparsion.eq;
+                    ret.Operator = Enum_UDVComparsion.Equal;
                     break;
                 case "!=":
-                    ret.Operator = Enum_UDVComparsion.ne;
+                    ret.Operator = Enum_UDVComparsion.NotEqual;
                     break;
                 case ">":
-                    ret.Operator = Enum_UDVComparsion.gt;
+                    ret.Operator = Enum_UDVComparsion.Greator;
                     break;
                 case "<":
-                    ret.Operator = Enum_UDVComparsion.lt;
+                    ret.Operator = Enum_UDVComparsion.Less;
                     break;
                 case ">=":
-                    ret.Operator = Enum_UDVComparsion.ge;
+                    ret.Operator = Enum_UDVComparsion.NotLess;
                     break;
                 case "<=":
-                    ret.Operator = Enum_UDVComparsion.le;
+                    ret.Operator = Enum_UDVComparsion.NotGreator;
                     break;
             }
             // Operands beyond the second are ignored. A missing operand stays null, which makes
@@ -71,22 +71,22 @@ namespace Draverio.UDVs.Objects
             string oper = "==";
             switch (this.Operator)
             {
-                case Enum_UDVComparsion.eq:
+                case Enum_UDVComparsion.Equal:
                     oper = "==";
                     break;
-                case Enum_UDVComparsion.ne:
+                case Enum_UDVComparsion.NotEqual:
                     oper = "!=";
                     break;
-                case Enum_UDVComparsion.lt:
+                case Enum_UDVComparsion.Less:
                     oper = "<";
                     break;
-                case Enum_UDVComparsion.gt:
+                case Enum_UDVComparsion.Greator:
                     oper = ">";
                     break;
-                case Enum_UDVComparsion.ge:
+                case Enum_UDVComparsion.NotLess:
                     oper = ">=";
                     break;
-                case Enum_UDVComparsion.le:
+                case Enum_UDVComparsion.NotGreator:
                     oper = "<=";
                     break;
             }
@@ -320,27 +320,27 @@ namespace Draverio.UDVs.Objects
 
                 switch (this.oper)
                 {
-                    case Enum_UDVComparsion.eq:
+                    case Enum_UDVComparsion.Equal:
                         // operand0 == operand1
                         return operand0.Value.CompareTo(operand1.Value) == 0;
 
-                    case Enum_UDVComparsion.ne:
+                    case Enum_UDVComparsion.NotEqual:
                         // operand0 != operand1
                         return operand0.Value.CompareTo(operand1.Value) != 0;
 
-                    case Enum_UDVComparsion.lt:
+                    case Enum_UDVComparsion.Less:
                         // operand0 < operand1
                         return operand0.Value.CompareTo(operand1.Value) < 0;
 
-                    case Enum_UDVComparsion.gt:
+                    case Enum_UDVComparsion.Greator:
                         // operand0 > operand1
                         return operand0.Value.CompareTo(operand1.Value) > 0;
 
-                    case Enum_UDVComparsion.ge:
+                    case Enum_UDVComparsion.NotLess:
                         // operand0 >= operand1
                         return operand0.Value.CompareTo(operand1.Value) >= 0;
 
-                    case Enum_UDVComparsion.le:
+                    case Enum_UDVComparsion.NotGreator:
                         // operand0 <= operand1
                         return operand0.Value.CompareTo(operand1.Value) <= 0;
 
@@ -361,7 +361,7 @@ namespace Draverio.UDVs.Objects
 
                 switch (this.oper)
                 {
-                    case Enum_UDVComparsion.eq:
+                    case Enum_UDVComparsion.Equal:
                         // operand0 == operand1
                         operand0.Value = operand1.Value;
                         break;

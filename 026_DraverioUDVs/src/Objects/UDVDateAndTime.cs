@@ -72,7 +72,7 @@ namespace Draverio.UDVs.Objects
                 }
 
                 // 12小时制
-                if ((this.format & UDVTimeFormat.Clock12) != 0)
+                if ((this.format & UDVTimeFormat.Clock_12) != 0)
                 {
                     if (sb.Length > 0)
                     {
@@ -91,7 +91,7 @@ namespace Draverio.UDVs.Objects
                 }
 
                 // 24小时制
-                if ((this.format & UDVTimeFormat.Clock24) != 0)
+                if ((this.format & UDVTimeFormat.Clock_24) != 0)
                 {
                     if (sb.Length > 0)
                     {

@@ -57,10 +57,10 @@ namespace Draverio.UDVs.Objects
             }
             if (t == typeof(bool))
             {
-                bool r = operands[0]?.Value is bool b0 && b0;
+                bool r = ValueOf(operands[0]) is bool b0 && b0;
                 foreach (var operand in operands.Skip(1))
                 {
-                    bool b = operand?.Value is bool bb && bb;
+                    bool b = ValueOf(operand) is bool bb && bb;
                     switch (op)
                     {
                         case UDVOperator.And: r = r && b; break;
@@ -72,14 +72,14 @@ namespace Draverio.UDVs.Objects
             }
             if (t == typeof(string))
             {
-                return (T)(object)string.Concat(operands.Select(_o => _o?.Value as string));
+                return (T)(object)string.Concat(operands.Select(_o => ValueOf(_o) as string));
             }
             if (IsIntegral(t))
             {
-                long r = Convert.ToInt64(operands[0]?.Value, CultureInfo.InvariantCulture);
+                long r = Convert.ToInt64(ValueOf(operands[0]), CultureInfo.InvariantCulture);
                 foreach (var operand in operands.Skip(1))
                 {
-                    long v = Convert.ToInt64(operand?.Value, CultureInfo.InvariantCulture);
+                    long v = Convert.ToInt64(ValueOf(operand), CultureInfo.InvariantCulture);
                     switch (op)
                     {
                         case UDVOperator.Add: r += v; break;
@@ -96,10 +96,10 @@ namespace Draverio.UDVs.Objects
             }
             try
             {
-                double d = Convert.ToDouble(operands[0]?.Value, CultureInfo.InvariantCulture);
+                double d = Convert.ToDouble(ValueOf(operands[0]), CultureInfo.InvariantCulture);
                 foreach (var operand in operands.Skip(1))
                 {
-                    double v = Convert.ToDouble(operand?.Value, CultureInfo.InvariantCulture);
+                    double v = Convert.ToDouble(ValueOf(operand), CultureInfo.InvariantCulture);
                     switch (op)
                     {
                         case UDVOperator.Add: d += v; break;
@@ -114,6 +114,11 @@ namespace Draverio.UDVs.Objects
             {
                 return default(T);
             }
+        }
+
+        private static object ValueOf(IUDVValue<T> operand)
+        {
+            return operand == null ? null : (object)operand.Value;
         }
 
         private static bool IsIntegral(Type t)

@@ -93,7 +93,7 @@ namespace Draverio.UDVs.Objects
             {
                 var p = points[i];
                 // One Floating handle per vertex; the index i ties the handle back to this point.
-                yield return new UDVShapeControlPoint(this, Enum_UDVShapeControlPoint.Floating, i) { X = p.X, Y = p.Y };
+                yield return new UDVShapeControlPoint(this, Enum_UDVShapeControlPoint.Point, i) { X = p.X, Y = p.Y };
             }
         }
 

@@ -175,8 +175,8 @@ namespace Draverio.UDVs.Objects
         /// </summary>
         public override IEnumerable<IUDVShapeControlPoint> GetControlPoints()
         {
-            yield return new UDVShapeControlPoint(this, Enum_UDVShapeControlPoint.SIZE, 0) { X = X0, Y = Y0 };
-            yield return new UDVShapeControlPoint(this, Enum_UDVShapeControlPoint.SIZE, 1) { X = X1, Y = Y1 };
+            yield return new UDVShapeControlPoint(this, Enum_UDVShapeControlPoint.Point, 0) { X = X0, Y = Y0 };
+            yield return new UDVShapeControlPoint(this, Enum_UDVShapeControlPoint.Point, 1) { X = X1, Y = Y1 };
         }
         public override IEnumerable<IUDVShapeDashLine> GetDashLines()
         {

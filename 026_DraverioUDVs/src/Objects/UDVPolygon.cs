@@ -102,7 +102,7 @@ namespace Draverio.UDVs.Objects
             Double rad = Radius?.Value ?? 0;
             Double cx = CX?.Value ?? 0;
             Double cy = CY?.Value ?? 0;
-            yield return new UDVShapeControlPoint(this, Enum_UDVShapeControlPoint.POS,0)
+            yield return new UDVShapeControlPoint(this, Enum_UDVShapeControlPoint.Center,0)
             {
                 X = new UDVValue<float>() { Value = (float)(cx + rad * Math.Cos(ang * Math.PI / 180)) },
                 Y = new UDVValue<float>() { Value = (float)(cy + rad * Math.Sin(ang * Math.PI / 180)) }

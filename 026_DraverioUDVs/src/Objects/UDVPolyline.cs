@@ -71,7 +71,7 @@ namespace Draverio.UDVs.Objects
         {
             for(int i=0;i<Count;i++)
             {
-                yield return new UDVShapeControlPoint(this, Enum_UDVShapeControlPoint.Floating, i) { X = this[i].X, Y = this[i].Y };
+                yield return new UDVShapeControlPoint(this, Enum_UDVShapeControlPoint.Point, i) { X = this[i].X, Y = this[i].Y };
             }
         }
         public override IEnumerable<IUDVShapeDashLine> GetDashLines()

@@ -195,8 +195,8 @@ namespace Draverio.UDVs.Objects
         /// </summary>
         private static List<UDVRouteKnifeShape> _G_ShapeList = new List<UDVRouteKnifeShape>()
         {
-            new UDVRouteKnifeShape(Enum_UDVRouteKnifeShape.Cuboid),
-            new UDVRouteKnifeShape(Enum_UDVRouteKnifeShape.Cylinder)
+            new UDVRouteKnifeShape(Enum_UDVRouteKnifeShape.Cube),
+            new UDVRouteKnifeShape(Enum_UDVRouteKnifeShape.Squire)
         };
     }
 }

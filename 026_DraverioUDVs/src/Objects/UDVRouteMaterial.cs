@@ -22,8 +22,8 @@ namespace Draverio.UDVs.Objects
         /// </summary>
         private static List<UDVRouteMaterialShape> _G_ShapeList = new List<UDVRouteMaterialShape>
         {
-            new UDVRouteMaterialShape(Enum_UDVRouteMaterialShape.Tunnel),
-            new UDVRouteMaterialShape(Enum_UDVRouteMaterialShape.Wall),
+            new UDVRouteMaterialShape(Enum_UDVRouteMaterialShape.Squire),
+            new UDVRouteMaterialShape(Enum_UDVRouteMaterialShape.Cube),
         };
 
         private bool isused;
@@ -134,7 +134,7 @@ namespace Draverio.UDVs.Objects
             xe.SetB("IsUsed", IsUsed);
             xe.SetB("IsRegularCenter", IsRegularCenter);
 
-            xe.SetV("Shape", (Shape == null) ? Enum_UDVRouteMaterialShape.Tunnel.ToString() : Shape.E.ToString());
+            xe.SetV("Shape", (Shape == null) ? Enum_UDVRouteMaterialShape.Squire.ToString() : Shape.E.ToString());
             xe.SetV("Location", Location.ToString());
             xe.SetV("Center", Center.ToString());
         }
@@ -153,7 +153,7 @@ namespace Draverio.UDVs.Objects
                     case "IsRegularCenter": IsRegularCenter = Boolean.Parse(at.Value); break;
                     case "Shape":
                         {
-                            Enum_UDVRouteMaterialShape enumshape = Enum_UDVRouteMaterialShape.Tunnel;
+                            Enum_UDVRouteMaterialShape enumshape = Enum_UDVRouteMaterialShape.Squire;
                             Enum.TryParse(at.Value, out enumshape);
                             // If no entry matches the parsed value, the first shape in the list is
                             // used.

@@ -651,7 +651,7 @@ namespace Draverio.UDVs.Objects
                 // Unlike the other tags, this prefix is compared case-sensitively, so only the
                 // lowercase form matches.
                 var t = ParseFlower(text, attrs);     // テキスト
-                var fmt = UDVTimeFormat.HHmmSS;
+                var fmt = UDVTimeFormat.Clock_24_Sec;
 
                 // TryParse always writes fmt. For a name that does not parse, fmt becomes the
                 // enum's zero value.

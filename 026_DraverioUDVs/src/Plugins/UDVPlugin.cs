@@ -11,7 +11,7 @@ namespace Draverio.UDVs.Plugins
     /// <summary>
     /// 插件对象
     /// </summary>
-    public class UDVPlugin : IUDVPlugin
+    public partial class UDVPlugin : IUDVPlugin
     {
         /// <summary>
         /// Version defaults to the application version until a plugin file supplies one.
@@ -42,42 +42,14 @@ namespace Draverio.UDVs.Plugins
         #endregion FIELDS
 
         /// <summary>
-        /// Opens the plugin package without loading it as a project and reads each attached plugin
-        /// file. Any failure is only logged, so the plugin can keep null names and icon.
+        /// Reads the plugin package (UDVPlugin.SR3.cs, with the SR3 project loader of 017).
         /// </summary>
         public void Load()
         {
-            var loader = new SR3ProjectLoader() { NotLoadProject = true };
-            var progress = new UDVPluginLoadProgress();
-            var files = new List<Common.Files.FileAttached>();
-            try
-            {
-                //加载项目。
-                var preloaded = loader.SecurityPreload(filename, progress, files);
-                // Load1 has to run before the attached files are read; the files list passed to
-                // the preload is only inspected after this call.
-                loader.Load1(preloaded, progress);
-
-                //加载插件文件
-                foreach (var file in files)
-                {
-                    if (file.E == Common.Files.Enum_FileAttached.UDVPluginFile)
-                    {
-                        LoadUDVFile(file.Filename);
-                    }
-                }
-
-                //转为结果：
-                loader.Load2(preloaded);
-            }
-            catch (Exception err)
-            {
-                // Errors are swallowed here, so callers such as the manager's collection handler
-                // continue with the next plugin.
-                App.Log.WriteLine(err.Message);
-                App.Log.WriteLine(err.StackTrace);
-            }
+            LoadPackage();
         }
+
+        partial void LoadPackage();
 
         public void LoadUDVFile(string filename)
         {
@@ -152,7 +124,7 @@ namespace Draverio.UDVs.Plugins
         /// The icon is copied once at construction time; a later change to the plugin's Icon is not
         /// reflected.
         /// </summary>
-        public UDVPluginCommand(IUDVPlugin _plugin) : base(Common.UI.Enum_MUICommand.Custom)
+        public UDVPluginCommand(IUDVPlugin _plugin) : base(Common.UI.Enum_MUICommand.UDV_ExecutePlugin)
         {
             this.plugin = _plugin;
 

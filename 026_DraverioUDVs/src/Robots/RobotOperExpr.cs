@@ -14,7 +14,7 @@ namespace Draverio.UDVs.Robots
         /// <summary>
         /// Neg is only the field's initial value; the constructor always overwrites it.
         /// </summary>
-        private Enum_RobotOper oper = Enum_RobotOper.Neg;
+        private Enum_RobotOper oper = Enum_RobotOper.Inv;
 
         private List<IRobotValueExpr> subs;
 
@@ -52,7 +52,7 @@ namespace Draverio.UDVs.Robots
         {
             switch (oper)
             {
-                case Enum_RobotOper.Neg:
+                case Enum_RobotOper.Inv:
                     if (subs.Count() == 0)
                     {
                         return value;
@@ -111,7 +111,7 @@ namespace Draverio.UDVs.Robots
         /// </summary>
         public override double GetValueBack(double value)
         {
-            if (oper == Enum_RobotOper.Neg)
+            if (oper == Enum_RobotOper.Inv)
             {
                 if (subs.Count() == 0)
                 {

@@ -238,7 +238,7 @@ namespace Draverio.UDVs.Robots
                     RobotValueExpr expr = ParseRight(text.SafeSub(minus_cnt));
                     if (neg)
                     {
-                        return new RobotOperExpr(Enum_RobotOper.Neg) { Subs = { expr } };
+                        return new RobotOperExpr(Enum_RobotOper.Inv) { Subs = { expr } };
                     }
                     return expr;
                 }

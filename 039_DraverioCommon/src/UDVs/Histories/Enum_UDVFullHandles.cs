@@ -20,7 +20,13 @@ namespace Draverio.Common.UDVs.Histories
         Float,
         Double,
         Char,
-        String
+        String,
+        /// <summary>
+        /// Results of reconciling two operands' types: one of them has no type yet, or the two
+        /// cannot be converted to one.
+        /// </summary>
+        Unknow,
+        CannotConvert
     }
 
     /// <summary>
