@@ -91,7 +91,7 @@ namespace Draverio
         internal Draverio.Printers.PrinterPage printerpage;
         internal Draverio.Printers.HelpDocs.HDParams hdparams;
         internal Draverio.Core.CodeSys.Libraries.Compiled.CsLibraryResources cslibs;
-        internal Draverio.UDVs.Plugins.UDVPluginsManager plugins;
+        internal Draverio.UDVs.Plugins.UDVPluginsManager plugins = new Draverio.UDVs.Plugins.UDVPluginsManager();
         internal Draverio.Extensions.ExtensionManager exts;
         internal MitarixDrawPipe sdp;
 

@@ -311,7 +311,7 @@ namespace Draverio
         /// <summary>
         /// 取得UDV插件
         /// </summary>
-        internal Draverio.UDVs.Plugins.UDVPluginsManager plugins;
+        internal Draverio.UDVs.Plugins.UDVPluginsManager plugins = new Draverio.UDVs.Plugins.UDVPluginsManager();
         /// <summary>
         /// 取得UDV插件
         /// </summary>
