@@ -29,7 +29,18 @@ namespace Draverio.UDVs.Objects
 
         public UDVStyle Clone()
         {
-            return new UDVStyle() { Name = Name, Condition = Condition?.Clone(), Background = Background?.Clone(), Foreground = Foreground?.Clone() };
+            UDVStyle ret = new UDVStyle();
+            ret.Load(this);
+            return ret;
+        }
+
+        /// <summary>Takes the other style's settings, with its own condition and brushes.</summary>
+        public void Load(IUDVStyle that)
+        {
+            Name = that.Name;
+            Condition = that.Condition?.Clone();
+            Background = that.Background?.Clone();
+            Foreground = that.Foreground?.Clone();
         }
 
         public void Save(XElement xe)
@@ -126,7 +137,17 @@ namespace Draverio.UDVs.Objects
         /// <summary>A copy with its own condition and object.</summary>
         public UDVTrigger Clone()
         {
-            return new UDVTrigger() { Name = Name, Condition = Condition?.Clone(), Value = Value?.Clone() };
+            UDVTrigger ret = new UDVTrigger();
+            ret.Load(this);
+            return ret;
+        }
+
+        /// <summary>Takes the other trigger's name, and copies of its condition and object.</summary>
+        public void Load(IUDVTrigger that)
+        {
+            Name = that.Name;
+            Condition = that.Condition?.Clone();
+            Value = that.Value?.Clone();
         }
 
         public event PropertyChangingEventHandler PropertyChanging;
