@@ -1473,6 +1473,124 @@ namespace Draverio.Common.UI
         CodeSysV3_LibraryResources,
 
 
+        // 编辑器2 - CodeSys - POU 工具箱 (CsToolBoxTreeView)
+
+        CODES_POU_PROPERTY,
+        CODES_POU_VARIABLE,
+        CODES_POU_COMMENT,
+        CODES_LAD_NETWORK_COMMENT,
+        CODES_LAD_BRANCHP,
+        CODES_LAD_BRANCHN,
+        CODES_CFC_MACRO,
+        CODES_CFC_IN_LABEL,
+        CODES_CFC_IN_CONSTANT,
+        CODES_CFC_OUT_LABEL,
+        CODES_CFC_OUT_CONSTANT,
+        CODES_CFC_INOUT_LABEL,
+        CODES_CFC_INOUT_VARIABLE,
+
+
+        // 编辑器2 - CodeSys - POU 网络 (PouGraphicView, PouNetDropView, PouNetCtxMenu)
+
+        CodeSys_NoneExecute,
+        CodeSys_ContactStyle,
+        CodeSys_CoilStyle,
+        CodeSys_BlockStyle,
+        CodeSys_AddExecuteOutput,
+        CodeSys_RemoveExecuteOutput,
+        CodeSys_DeleteLine,
+        CodeSys_InsertVarTable,
+        CodeSys_ReplaceVarTable,
+        CodeSys_AddLeftCoil,
+        CodeSys_AddRightCoil,
+        CodeSys_RemoveLeftCoil,
+        CodeSys_RemoveRightCoil,
+        CodeSys_RemoveInput,
+        CodeSys_RemoveOutput,
+        PouInsertUp,
+        PouInsertDown,
+        PouInsertParallel,
+        PouInsertStartHere,
+
+
+        // 编辑器2 - CodeSys - POU 单元菜单 (PouMouseViewCtxMenu)
+
+        CodeSys_Unit_InsertElseLine,
+        CodeSys_Unit_InsertElseRow,
+        CodeSys_Unit_InsertRiseLine,
+        CodeSys_Unit_InsertRiseRow,
+        CodeSys_Unit_InsertLineNumber,
+        CodeSys_Unit_InsertOperator,
+        CodeSys_Unit_InsertFunction,
+        CodeSys_Unit_InsertCoil,
+        CodeSys_Unit_InsertCallBlockFb,
+        CodeSys_Unit_InsertCallBlockFc,
+        CodeSys_Unit_InsertInRising,
+        CodeSys_Unit_InsertInFalling,
+        CodeSys_Unit_InsertEdgeClockwise,
+        CodeSys_Unit_InsertEdgeAnCountClockwise,
+        CodeSys_Unit_InsertEdgeCross,
+        CodeSys_Unit_InsertInputExtend,
+        CodeSys_Unit_InsertInputReduce,
+        CodeSys_Unit_Call_OperatorProperty,
+        CodeSys_Unit_Call_CoilProperty,
+        CodeSys_Unit_Call_FunctionProperty,
+
+
+        // 编辑器2 - CodeSys - POU SFC (PouSfcView, PouSfcCtxMenu)
+
+        CodeSysSetFBD,
+        CodeSysSetLD,
+        CodeSysSetSFC,
+        CodeSysModeSelect,
+        CodeSysModeEdit,
+        CodeSysModeMove,
+        CodeSysInsertSfcBranchL,
+        CodeSysInsertSfcBranchA,
+        CodeSysInsertSfcBranchR,
+        CodeSysInsertSfcNext,
+        CodeSysInsertSfcObjDeleteL,
+        CodeSysInsertSfcObjDeleteR,
+        CodeSysInsertSfcObjDeleteD,
+        CodeSysInsertSfcObjMoveL,
+        CodeSysInsertSfcObjMoveR,
+        CodeSysInsertSfcObjMoveU,
+        CodeSysInsertSfcObjMoveD,
+        SfcInsAuxiliaryActionTo,
+        SfcInsAuxiliaryTimeTo,
+        SfcInsAuxiliaryStepCondTo,
+        SfcInsActionCondTo,
+        SfcInsJumpBefore,
+        SfcInsJumpAfter,
+        SfcInsTransitionBefore,
+        SfcInsTransitionAfter,
+        SfcInsSeparateStart,
+        SfcInsSeparateEnd,
+        SfcInsParallelStart,
+        SfcInsParallelEnd,
+
+
+        // 编辑器2 - CodeSys - POU CFC (PouCfcView)
+
+        X0,
+        X1,
+        X2,
+        X6,
+        X7,
+
+
+        // 编辑器2 - CodeSys - 监视表 (CsMonitorTable)
+
+        Monitor_Change,
+        Monitor_NewVar,
+        Monitor_NewTask,
+        Monitor_DownTask,
+        Monitor_ShowText,
+        Monitor_ShowText_Value,
+        Monitor_ShowText_Address,
+        Monitor_ShowText_Comment,
+
+
         // 编辑器2 - GXW3 - 粘贴菜单
 
         /// <summary>以组添加梯形图触点（可以循环的添加）</summary>

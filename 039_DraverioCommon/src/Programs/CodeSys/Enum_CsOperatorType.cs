@@ -103,6 +103,13 @@ namespace Draverio.Common.Programs.CodeSys
         TIME,
         OPERTYPE_CONVERSION,
         OPERTYPE_GETTIME,
+        // Names 006 (CodeSys POU editor) uses
+        NEG,
+        CAL,
+        JMP,
+        JMPC,
+        RET,
+        CPCOMP,
         // Names 025 (CodeSys POU model) uses
         CONVERT_TO_X = XXX_TO_XXX,
     }

@@ -33,5 +33,11 @@ namespace Draverio.Common.Programs.CodeSys
         OnNameArgNum,
         OutputConvert,
         SequBranch,
+        // Names 006 (CodeSys POU editor) uses
+        ALL,
+        Condition,
+        Node,
+        Up,
+        Down,
     }
 }

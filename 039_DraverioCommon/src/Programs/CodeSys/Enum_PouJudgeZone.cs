@@ -27,6 +27,23 @@ namespace Draverio.Common.Programs.CodeSys
         Value,
         Bottom,
         Center,
+        // Names 006 (CodeSys POU editor) uses
+        Up,
+        Down,
+        Ex,
+        EX_TEXT,
+        Condition,
+        Node,
+        JudgeConv,
+        LeftVerticalLine,
+        RightVerticalLine,
+        LeftLineUnitContainer,
+        RightLineUnitContainer,
+        TextBox,
+        Wire,
+        Coil,
+        Set,
+        Label,
         // Names 025 (CodeSys POU model) uses
         Top = RectTop, Left = LeftSide, Right = RightSide,
     }

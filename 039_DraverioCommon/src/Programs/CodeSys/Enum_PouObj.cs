@@ -33,5 +33,9 @@ namespace Draverio.Common.Programs.CodeSys
         Convert,
         PositiveOut,
         NegativeOut,
+        // Names 006 (CodeSys POU editor) uses
+        IF,
+        WHILE,
+        FOR,
     }
 }

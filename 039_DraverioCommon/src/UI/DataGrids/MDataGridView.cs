@@ -100,6 +100,11 @@ namespace Draverio.Common.UI.DataGrids
             UpdateBase();
         }
 
+        /// <summary>
+        /// Whether this cell is inside the grid's selection.
+        /// </summary>
+        public bool IsSelected { get { return Root?.IsSelected(X, Row) == true; } }
+
         private static DependencyProperty ToggleButtonIsChecked { get { return System.Windows.Controls.Primitives.ToggleButton.IsCheckedProperty; } }
 
         internal void UpdateBase()

@@ -150,7 +150,11 @@ namespace Draverio.Common.UI.TreeViews
             if (!core.Data.CanDrag()) return;
             MTreeCore source = core;
             source.IsDragging = true;
-            DragDrop.DoDragDrop(this, new DataObject(typeof(IMTreeCoreData), source.Data), DragDropEffects.Move);
+            // The header text goes along for targets that take a dropped name (the POU editor's
+            // toolbox drops).
+            DataObject data = new DataObject(typeof(IMTreeCoreData), source.Data);
+            data.SetData(typeof(string), source.Data.Header?.ToString() ?? string.Empty);
+            DragDrop.DoDragDrop(this, data, DragDropEffects.Move);
             source.IsDragging = false;
         }
 

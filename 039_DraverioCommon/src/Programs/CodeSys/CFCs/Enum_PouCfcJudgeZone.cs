@@ -13,5 +13,7 @@ namespace Draverio.Common.Programs.CodeSys.CFCs
         BlockName,
         /// <summary>endpin</summary>
         Pin,
+        // Names 006 (CodeSys POU editor) uses
+        Change,
     }
 }

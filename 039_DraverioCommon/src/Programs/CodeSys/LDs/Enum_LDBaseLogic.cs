@@ -25,6 +25,13 @@ namespace Draverio.Common.Programs.CodeSys.LDs
         To = 4096,
         com = 8192,
         nod = 16384,
+        // Names 006 (CodeSys POU editor) uses
+        I = 32768,
+        R = 65536,
+        Jump = 131072,
+        RET = 262144,
+        NormalBox = 524288,
+        ProgressLR = 1048576,
         // Names 025 (CodeSys POU model) uses
         NONE = None, COIL = Coil, LD_Function = Block,
     }

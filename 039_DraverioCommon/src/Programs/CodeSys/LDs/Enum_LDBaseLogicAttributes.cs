@@ -18,6 +18,8 @@ namespace Draverio.Common.Programs.CodeSys.LDs
         R = 1 << 3,
         I = 1 << 4,
         Negative = 1 << 5,
+        // Names 006 (CodeSys POU editor) uses
+        F = 1 << 6,
         // Names 025 (CodeSys POU model) uses
         NONE = None, SET = S, Set = S, RESET = R, Reset = R, INVERT = I,
     }

@@ -41,6 +41,9 @@ namespace Draverio.Common.Programs.CodeSys.SFCs
         JumpRight,
         SequEdit,
         迂_元件,
+        // Names 006 (CodeSys POU editor) uses
+        Transition,
+        StepCond,
         // Names 025 (CodeSys POU model) uses
         Null = None, Single = Unit, Top = BranchTop,
     }

@@ -38,5 +38,9 @@ namespace Draverio.Common.Programs.CodeSys.SFCs
         Center,
         Left,
         Right,
+        // Names 006 (CodeSys POU editor) uses
+        Out,
+        Transition,
+        CondDef,
     }
 }

@@ -85,6 +85,10 @@ namespace Draverio.Common.Programs.CodeSys.SFCs
         TransionStepSequ,
         动_元,
         步_序,
+        // Names 006 (CodeSys POU editor) uses
+        AuxiliaryAction,
+        AuxiliaryTime,
+        AuxiliaryStepCond,
         // Names 025 (CodeSys POU model) uses
         Transition = Tran, Parallel = Parallal,
     }
