@@ -9,7 +9,6 @@ using ICSharpCode.AvalonEdit.Rendering;
 using Draverio.Common;
 using Draverio.Common.Programs.CodeSys;
 using Draverio.Common.Programs.FuncBlocks.Trees;
-using Draverio.Core.Common;
 
 namespace Draverio.View.CodeSys
 {
@@ -45,12 +44,12 @@ namespace Draverio.View.CodeSys
             tree.UpdateDelta();
             switch (tree.Pair?.E)
             {
-                case Enum_CodeTreePair.ForChain:
-                case Enum_CodeTreePair.IFChain:
-                case Enum_CodeTreePair.WhileChain:
-                case Enum_CodeTreePair.RepeatChain:
-                case Enum_CodeTreePair.CaseStmt:
-                case Enum_CodeTreePair.Proccess:
+                case Enum_CodeTreePair.FOR_ZONE:
+                case Enum_CodeTreePair.IF_ZONE:
+                case Enum_CodeTreePair.WHILE_ZONE:
+                case Enum_CodeTreePair.REPEAT_ZONE:
+                case Enum_CodeTreePair.CASE_ZONE:
+                case Enum_CodeTreePair.PouProgram:
                     {
                         // The fold spans the whole block, from its start offset to Index + Length,
                         // e.g. Index 10 and Length 40 fold offsets 10 to 50.

@@ -23,7 +23,7 @@ namespace Draverio.View.CodeSys
             DashStyle = new DashStyle(new double[] { 1, 1 }, 0),
             DashCap = PenLineCap.Flat,
         };
-        public static Brush SelectionBrush => App.RS[Draverio.Common.UI.Colors.Enum_ColorUsage.PouCaret, Draverio.Common.UI.Colors.Enum_ColorStatus.Selected]?.Brush ?? new SolidColorBrush(Color.FromArgb(96, 96, 64, 64));
+        public static Brush SelectionBrush => App.RS[Draverio.Common.UI.Colors.Enum_ColorUsage.LadView_PLCOpen_Selected, Draverio.Common.UI.Colors.Enum_ColorStatus.Selected]?.Brush ?? new SolidColorBrush(Color.FromArgb(96, 96, 64, 64));
 
         public PouCaretView()
         {
@@ -75,7 +75,7 @@ namespace Draverio.View.CodeSys
             {
                 if (vpo_branch.View is PouViewObject pvo)
                 {
-                    listJudges.Add(pvo.JudgeZones.FirstOrDefault(_judge => _judge.E == Enum_PouJudgeZone.Self && _judge.Obj == vpo_branch));
+                    listJudges.Add(pvo.JudgeZones.FirstOrDefault(_judge => _judge.E == Enum_PouJudgeZone.Center && _judge.Obj == vpo_branch));
                 }
             }
             else if (this.Core.Caret.Sequ != null)
@@ -94,14 +94,14 @@ namespace Draverio.View.CodeSys
                 {
                     // The first and last positions of a sequence highlight the left or right line
                     // area directly instead of a judge zone.
-                    case Enum_PouCaret.Sequ_First:
+                    case Enum_PouCaret.LeftLine:
                         if (this.Core.Caret.Obj.View is PouViewObject pvoSF)
                         {
                             boo_hasRoot = true;
                             rec_root = pvoSF.GetLeftLineFullArea(this.Core.Caret.Obj);
                         }
                         break;
-                    case Enum_PouCaret.Sequ_Last:
+                    case Enum_PouCaret.RightLine:
                         if (this.Core.Caret.Obj.View is PouViewObject pvoSL)
                         {
                             boo_hasRoot = true;
@@ -146,7 +146,7 @@ namespace Draverio.View.CodeSys
                             {
                                 listJudges.Add(pvoNodObj.JudgeZones.FirstOrDefault(_judge =>
                                     {
-                                        return _judge.E == Enum_PouJudgeZone.Self && _judge.Obj == this.Core.Caret.Obj;
+                                        return _judge.E == Enum_PouJudgeZone.Center && _judge.Obj == this.Core.Caret.Obj;
                                     }));
                             }
                         }
@@ -167,7 +167,7 @@ namespace Draverio.View.CodeSys
                         {
                             listJudges.Add(pvoObj.JudgeZones.FirstOrDefault(_judge =>
                                 {
-                                    return _judge.E == Enum_PouJudgeZone.Self && _judge.Obj == this.Core.Caret.Obj;
+                                    return _judge.E == Enum_PouJudgeZone.Center && _judge.Obj == this.Core.Caret.Obj;
                                 }));
                         }
                         break;

@@ -180,43 +180,43 @@ namespace Draverio.View.CodeSys {
             this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CodeSys_CoilStyle), CommandBinding_Executed, CommandBinding_CanExecute));
             this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CodeSys_BlockStyle), CommandBinding_Executed, CommandBinding_CanExecute));
             this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CodeSys_AddExecuteOutput), CommandBinding_Executed, CommandBinding_CanExecute));
-            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CodeSys_InsertNetwork), CommandBinding_Executed, CommandBinding_CanExecute));
+            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.InsertNetwork), CommandBinding_Executed, CommandBinding_CanExecute));
             this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CodeSys_RemoveExecuteOutput), CommandBinding_Executed, CommandBinding_CanExecute));
             this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CodeSys_DeleteLine), CommandBinding_Executed, CommandBinding_CanExecute));
-            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CodeSys_InsertParallelUp), CommandBinding_Executed, CommandBinding_CanExecute));
-            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CodeSys_InsertParallelDown), CommandBinding_Executed, CommandBinding_CanExecute));
-            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CodeSys_InsertFunctionBlock), CommandBinding_Executed, CommandBinding_CanExecute));
-            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CodeSys_InsertFunction), CommandBinding_Executed, CommandBinding_CanExecute));
+            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertUpwardParallelContact), CommandBinding_Executed, CommandBinding_CanExecute));
+            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertParallelContact), CommandBinding_Executed, CommandBinding_CanExecute));
+            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertCalculateBlock), CommandBinding_Executed, CommandBinding_CanExecute));
+            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertFunctionBlockWithEN), CommandBinding_Executed, CommandBinding_CanExecute));
             this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CodeSys_InsertVarTable), CommandBinding_Executed, CommandBinding_CanExecute));
             this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CodeSys_ReplaceVarTable), CommandBinding_Executed, CommandBinding_CanExecute));
-            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CodeSys_ReplaceFunction), CommandBinding_Executed, CommandBinding_CanExecute));
-            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CodeSys_ReplaceFunctionBlock), CommandBinding_Executed, CommandBinding_CanExecute));
-            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CodeSys_InsertUpLine), CommandBinding_Executed, CommandBinding_CanExecute));
-            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CodeSys_InsertDownLine), CommandBinding_Executed, CommandBinding_CanExecute));
-            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CodeSys_InsertUpNetwork), CommandBinding_Executed, CommandBinding_CanExecute));
-            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CodeSys_InsertDownNetwork), CommandBinding_Executed, CommandBinding_CanExecute));
-            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CodeSys_DeleteNetwork), CommandBinding_Executed, CommandBinding_CanExecute));
+            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.Replace_BlockWithEN), CommandBinding_Executed, CommandBinding_CanExecute));
+            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.Replace_Block), CommandBinding_Executed, CommandBinding_CanExecute));
+            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.Add_PlaceUp), CommandBinding_Executed, CommandBinding_CanExecute));
+            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.Add_PlaceDown), CommandBinding_Executed, CommandBinding_CanExecute));
+            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.Add_PlaceBefore), CommandBinding_Executed, CommandBinding_CanExecute));
+            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.Add_PlaceAfter), CommandBinding_Executed, CommandBinding_CanExecute));
+            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.RemoveNetwork), CommandBinding_Executed, CommandBinding_CanExecute));
             this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CodeSys_AddLeftCoil), CommandBinding_Executed, CommandBinding_CanExecute));
             this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CodeSys_AddRightCoil), CommandBinding_Executed, CommandBinding_CanExecute));
             this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CodeSys_RemoveRightCoil), CommandBinding_Executed, CommandBinding_CanExecute));
-            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CodeSys_AddInput), CommandBinding_Executed, CommandBinding_CanExecute));
+            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertInput), CommandBinding_Executed, CommandBinding_CanExecute));
             this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CodeSys_RemoveInput), CommandBinding_Executed, CommandBinding_CanExecute));
-            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CodeSys_AddOutput), CommandBinding_Executed, CommandBinding_CanExecute));
+            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertOutput), CommandBinding_Executed, CommandBinding_CanExecute));
             this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CodeSys_RemoveOutput), CommandBinding_Executed, CommandBinding_CanExecute));
-            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CodeSys_ToggleNegation), CommandBinding_Executed, CommandBinding_CanExecute));
+            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CodeSysV3_Reverse), CommandBinding_Executed, CommandBinding_CanExecute));
             // Clearing first keeps the list free of duplicates if initialisation runs again.
             this.dropcmds.Clear();
-            this.dropcmds.Add(App.MC.GetCommand(Enum_MUICommand.CodeSys_InsertNetwork));
-            this.dropcmds.Add(App.MC.GetCommand(Enum_MUICommand.CodeSys_InsertFunctionBlock));
-            this.dropcmds.Add(App.MC.GetCommand(Enum_MUICommand.CodeSys_InsertFunction));
+            this.dropcmds.Add(App.MC.GetCommand(Enum_MUICommand.InsertNetwork));
+            this.dropcmds.Add(App.MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertCalculateBlock));
+            this.dropcmds.Add(App.MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertFunctionBlockWithEN));
             this.dropcmds.Add(App.MC.GetCommand(Enum_MUICommand.CodeSys_InsertVarTable));
             this.dropcmds.Add(App.MC.GetCommand(Enum_MUICommand.CodeSys_ReplaceVarTable));
-            this.dropcmds.Add(App.MC.GetCommand(Enum_MUICommand.CodeSys_ReplaceFunction));
-            this.dropcmds.Add(App.MC.GetCommand(Enum_MUICommand.CodeSys_ReplaceFunctionBlock));
-            this.dropcmds.Add(App.MC.GetCommand(Enum_MUICommand.CodeSys_InsertUpLine));
-            this.dropcmds.Add(App.MC.GetCommand(Enum_MUICommand.CodeSys_InsertDownLine));
-            this.dropcmds.Add(App.MC.GetCommand(Enum_MUICommand.CodeSys_InsertUpNetwork));
-            this.dropcmds.Add(App.MC.GetCommand(Enum_MUICommand.CodeSys_InsertDownNetwork));
+            this.dropcmds.Add(App.MC.GetCommand(Enum_MUICommand.Replace_BlockWithEN));
+            this.dropcmds.Add(App.MC.GetCommand(Enum_MUICommand.Replace_Block));
+            this.dropcmds.Add(App.MC.GetCommand(Enum_MUICommand.Add_PlaceUp));
+            this.dropcmds.Add(App.MC.GetCommand(Enum_MUICommand.Add_PlaceDown));
+            this.dropcmds.Add(App.MC.GetCommand(Enum_MUICommand.Add_PlaceBefore));
+            this.dropcmds.Add(App.MC.GetCommand(Enum_MUICommand.Add_PlaceAfter));
             this.dropcmds.Add(App.MC.GetCommand(Enum_MUICommand.CodeSys_AddLeftCoil));
             this.dropcmds.Add(App.MC.GetCommand(Enum_MUICommand.CodeSys_AddRightCoil));
         }
@@ -282,13 +282,13 @@ namespace Draverio.View.CodeSys {
             if (this.UI_Value.Mode == Enum_PouValueBox.Edit) {
                 if (core == null) { return; }
                 if (coreview == null) { return; }
-                judge = coreview.JudgeZones.FirstOrDefault(_judge => _judge.E == Enum_PouJudgeZone.Object);
+                judge = coreview.JudgeZones.FirstOrDefault(_judge => _judge.E == Enum_PouJudgeZone.Center);
             } else if (this.UI_Value.Mode == Enum_PouValueBox.BlockName) {
                 coreview = unitview;
-                judge = coreview.JudgeZones.FirstOrDefault(_judge => _judge.E == Enum_PouJudgeZone.BlockName);
+                judge = coreview.JudgeZones.FirstOrDefault(_judge => _judge.E == Enum_PouJudgeZone.RectName);
             } else if (this.UI_Value.Mode == Enum_PouValueBox.UnitName) {
                 coreview = unitview;
-                judge = coreview.JudgeZones.FirstOrDefault(_judge => _judge.E == Enum_PouJudgeZone.UnitName);
+                judge = coreview.JudgeZones.FirstOrDefault(_judge => _judge.E == Enum_PouJudgeZone.RectName);
             }
             if (coreview == null) { return; }
             if (judge == null) { return; }
@@ -347,11 +347,11 @@ namespace Draverio.View.CodeSys {
         public void StartEditFromCaret() {
             if (this.Core == null) { return; }
             if (this.Core.Caret == null) { return; }
-            if (this.Core.Caret.Obj is IPouArg && this.Core.Caret.E == Enum_PouCaret.Object) {
+            if (this.Core.Caret.Obj is IPouArg && this.Core.Caret.E == Enum_PouCaret.Obj) {
                 this.StartEdit((IPouArg)this.Core.Caret.Obj);
             } else if (this.Core.Caret.Obj is IPouUnit && this.Core.Caret.E == Enum_PouCaret.BlockName) {
                 this.StartEditBlockName((IPouUnit)this.Core.Caret.Obj);
-            } else if (this.Core.Caret.Obj is IPouUnit && this.Core.Caret.E == Enum_PouCaret.Object && ((IPouUnit)this.Core.Caret.Obj).LDBaseLogic.E == Enum_LDBaseLogic.Function) {
+            } else if (this.Core.Caret.Obj is IPouUnit && this.Core.Caret.E == Enum_PouCaret.Obj && ((IPouUnit)this.Core.Caret.Obj).LDBaseLogic.E == Enum_LDBaseLogic.Block) {
                 this.StartEditName((IPouUnit)this.Core.Caret.Obj);
             }
         }
@@ -372,14 +372,14 @@ namespace Draverio.View.CodeSys {
             if (this.Core == null) { return; }
             IPouCaret caret = this.Core.Caret;
             if (caret == null) { return; }
-            if (caret.E == Enum_PouCaret.NoCaret) { return; }
+            if (caret.E == Enum_PouCaret.Null) { return; }
             IPouArg arg = null, arg2 = null;
             // When the caret sits on a branch centered between two elements, Left and Right jump
             // to the element on that side, and Up and Down do nothing.
             IPouSequ branch = caret.GetCenteredBranch();
             if (branch != null) {
                 IPouObj target;
-                Enum_PouCaret start = Enum_PouCaret.NetworkStart;
+                Enum_PouCaret start = Enum_PouCaret.Network;
                 switch (dir) {
                     case Enum_PouDirection.Left:
                         target = Arrive(branch[0], Enum_PouDirection.Left, ref start, 0, false);
@@ -396,7 +396,7 @@ namespace Draverio.View.CodeSys {
             // later in this method reads them.
             if (caret.Obj is IPouUnit) {
                 IPouUnit unit = (IPouUnit)caret.Obj;
-                if (unit.LDBaseLogic.E == Enum_LDBaseLogic.Function) {
+                if (unit.LDBaseLogic.E == Enum_LDBaseLogic.Block) {
                     for (int i = 0; i < unit.Count; i++) {
                         IPouObj child = unit[i];
                         if (child is IPouArg) {
@@ -412,11 +412,11 @@ namespace Draverio.View.CodeSys {
             // applying its text.
             if (this.IsValBoxOpened) {
                 if (this.UI_Value.Mode == Enum_PouValueBox.Edit || this.UI_Value.Mode == Enum_PouValueBox.WriteValue) {
-                    this.Core.MoveCaret(this.UI_Value.Core, Enum_PouCaret.Object);
+                    this.Core.MoveCaret(this.UI_Value.Core, Enum_PouCaret.Obj);
                 } else if (this.UI_Value.Mode == Enum_PouValueBox.BlockName) {
                     this.Core.MoveCaret(this.UI_Value.Unit, Enum_PouCaret.BlockName);
                 } else if (this.UI_Value.Mode == Enum_PouValueBox.UnitName) {
-                    this.Core.MoveCaret(this.UI_Value.Unit, Enum_PouCaret.Object);
+                    this.Core.MoveCaret(this.UI_Value.Unit, Enum_PouCaret.Obj);
                 }
                 this.IsValBoxOpened = false;
                 Keyboard.Focus(this);
@@ -439,7 +439,7 @@ namespace Draverio.View.CodeSys {
             if (this.Core == null) { return; }
             IPouCaret caret = this.Core.Caret;
             if (caret == null) { return; }
-            if (caret.E == Enum_PouCaret.NoCaret) { return; }
+            if (caret.E == Enum_PouCaret.Null) { return; }
             if (caret.Obj == null) { return; }
             if (this.IsValBoxOpened) { return; }
             if (caret.GetCenteredBranch() != null) {
@@ -457,7 +457,7 @@ namespace Draverio.View.CodeSys {
                 if (obj is IPouSequ) {
                     IPouSequ sequ = (IPouSequ)obj;
                     if (this.Core.ProgStyle == Enum_PouProgStyle.LD) {
-                        if (sequ.E == Enum_PouObj.SerialNet) {
+                        if (sequ.E == Enum_PouObj.And) {
                             // Serial nets select horizontally. Example: range i=2, c=1 anchored
                             // right, Left gives i=1, c=2.
                             if (dir == Enum_PouDirection.Left & right & i - 1 >= 0) {
@@ -477,8 +477,8 @@ namespace Draverio.View.CodeSys {
                         // Parallel branches select vertically. In a ParallelBranchWithDown, index
                         // 0 is the upper rung and not part of the stacked list, so growing upward
                         // stops at index 1 (ni).
-                        if (sequ.E == Enum_PouObj.ParallelBranchNoDown || sequ.E == Enum_PouObj.ParallelBranchWithDown && i > 0) {
-                            int ni = sequ.E == Enum_PouObj.ParallelBranchWithDown ? 1 : 0;
+                        if (sequ.E == Enum_PouObj.Or || sequ.E == Enum_PouObj.Parallel && i > 0) {
+                            int ni = sequ.E == Enum_PouObj.Parallel ? 1 : 0;
                             if (dir == Enum_PouDirection.Up & right & i - 1 >= ni) {
                                 this.Core.RangeCaret(sequ, i - 1, c + 1, true);
                                 break;
@@ -533,33 +533,33 @@ namespace Draverio.View.CodeSys {
             }
             // Contact and coil variable slots sit above (index 0) and below (index 1) the symbol,
             // so moving toward the symbol returns to the unit itself.
-            if (enumcaret == Enum_PouCaret.Object && obj is IPouArg && obj.Parent is IPouUnit) {
+            if (enumcaret == Enum_PouCaret.Obj && obj is IPouArg && obj.Parent is IPouUnit) {
                 IPouArg arg = (IPouArg)obj;
                 IPouUnit unit = (IPouUnit)obj.Parent;
                 if (unit.LDBaseLogic.E == Enum_LDBaseLogic.Contact || unit.LDBaseLogic.E == Enum_LDBaseLogic.Coil) {
                     if (arg == unit[0] && dir == Enum_PouDirection.Down) {
-                        enumcaret = Enum_PouCaret.NetworkStart;
+                        enumcaret = Enum_PouCaret.Network;
                         return unit;
                     }
                     if (arg == unit[1] && dir == Enum_PouDirection.Up) {
-                        enumcaret = Enum_PouCaret.NetworkStart;
+                        enumcaret = Enum_PouCaret.Network;
                         return unit;
                     }
                 }
-                if (unit.LDBaseLogic.E == Enum_LDBaseLogic.Function) {
+                if (unit.LDBaseLogic.E == Enum_LDBaseLogic.Block) {
                     if (arg.IsInput && dir == Enum_PouDirection.Right) {
-                        enumcaret = Enum_PouCaret.NetworkStart;
+                        enumcaret = Enum_PouCaret.Network;
                         return arg;
                     }
                     if (arg.IsOutput && dir == Enum_PouDirection.Left) {
-                        enumcaret = Enum_PouCaret.NetworkStart;
+                        enumcaret = Enum_PouCaret.Network;
                         return arg;
                     }
                 }
                 // Up and Down among the inputs or outputs of a function step through the same-side
                 // pin list. A connected pin (Ex) descends into its expression, and the first input
                 // above an EN pin lands on the unit's EN spot.
-                if (unit.LDBaseLogic.E == Enum_LDBaseLogic.Function) {
+                if (unit.LDBaseLogic.E == Enum_LDBaseLogic.Block) {
                     List<IPouObj> inputs = new List<IPouObj>();
                     List<IPouObj> outputs = new List<IPouObj>();
                     for (int i = 0; i < unit.Count; i++) {
@@ -575,13 +575,13 @@ namespace Draverio.View.CodeSys {
                             if (ix > 0 && dir == Enum_PouDirection.Up && inputs[ix - 1] is IPouArg) {
                                 IPouArg beforearg = (IPouArg)inputs[ix - 1];
                                 if (beforearg.IsEN) {
-                                    enumcaret = Enum_PouCaret.NetworkEN;
+                                    enumcaret = Enum_PouCaret.In;
                                     return unit;
                                 }
                                 if (beforearg.Ex != null) {
                                     return Arrive(beforearg.Ex, dir, ref enumcaret);
                                 }
-                                enumcaret = Enum_PouCaret.Object;
+                                enumcaret = Enum_PouCaret.Obj;
                                 return beforearg;
                             }
                             if (ix + 1 < inputs.Count() && dir == Enum_PouDirection.Down && inputs[ix + 1] is IPouArg) {
@@ -589,7 +589,7 @@ namespace Draverio.View.CodeSys {
                                 if (beforearg.Ex != null) {
                                     return Arrive(beforearg.Ex, dir, ref enumcaret);
                                 }
-                                enumcaret = Enum_PouCaret.Object;
+                                enumcaret = Enum_PouCaret.Obj;
                                 return beforearg;
                             }
                         }
@@ -600,13 +600,13 @@ namespace Draverio.View.CodeSys {
                             if (ix > 0 && dir == Enum_PouDirection.Up && outputs[ix - 1] is IPouArg) {
                                 IPouArg beforearg = (IPouArg)outputs[ix - 1];
                                 if (beforearg.IsENO) {
-                                    enumcaret = Enum_PouCaret.NetworkENO;
+                                    enumcaret = Enum_PouCaret.Out;
                                     return unit;
                                 }
                                 if (beforearg.Ex != null) {
                                     return Arrive(beforearg.Ex, dir, ref enumcaret);
                                 }
-                                enumcaret = Enum_PouCaret.Object;
+                                enumcaret = Enum_PouCaret.Obj;
                                 return beforearg;
                             }
                             if (ix + 1 < outputs.Count() && dir == Enum_PouDirection.Down && outputs[ix + 1] is IPouArg) {
@@ -614,7 +614,7 @@ namespace Draverio.View.CodeSys {
                                 if (beforearg.Ex != null) {
                                     return Arrive(beforearg.Ex, dir, ref enumcaret);
                                 }
-                                enumcaret = Enum_PouCaret.Object;
+                                enumcaret = Enum_PouCaret.Obj;
                                 return beforearg;
                             }
                         }
@@ -624,17 +624,17 @@ namespace Draverio.View.CodeSys {
             // NetworkStart on a pin means the caret is on the wire, not on the variable. Moving
             // outward enters the variable or its expression, and moving inward returns to the
             // block.
-            if (enumcaret == Enum_PouCaret.NetworkStart && obj is IPouArg && obj.Parent is IPouUnit) {
+            if (enumcaret == Enum_PouCaret.Network && obj is IPouArg && obj.Parent is IPouUnit) {
                 IPouArg arg = (IPouArg)obj;
                 IPouUnit unit = (IPouUnit)obj.Parent;
-                if (unit.LDBaseLogic.E == Enum_LDBaseLogic.Function) {
+                if (unit.LDBaseLogic.E == Enum_LDBaseLogic.Block) {
                     if (arg.Ex == null && !arg.IsEN && !arg.IsENO) {
                         if (arg.IsInput && dir == Enum_PouDirection.Left) {
-                            enumcaret = Enum_PouCaret.Object;
+                            enumcaret = Enum_PouCaret.Obj;
                             return arg;
                         }
                         if (arg.IsOutput && dir == Enum_PouDirection.Right) {
-                            enumcaret = Enum_PouCaret.Object;
+                            enumcaret = Enum_PouCaret.Obj;
                             return arg;
                         }
                     }
@@ -647,14 +647,14 @@ namespace Draverio.View.CodeSys {
                         }
                     }
                     if (arg.IsInput && dir == Enum_PouDirection.Right) {
-                        enumcaret = Enum_PouCaret.NetworkStart;
+                        enumcaret = Enum_PouCaret.Network;
                         return arg.Parent;
                     }
                     if (arg.IsOutput && dir == Enum_PouDirection.Left) {
-                        enumcaret = Enum_PouCaret.NetworkStart;
+                        enumcaret = Enum_PouCaret.Network;
                         return arg.Parent;
                     }
-                    if (unit.LDBaseLogic.E == Enum_LDBaseLogic.Function) {
+                    if (unit.LDBaseLogic.E == Enum_LDBaseLogic.Block) {
                         List<IPouObj> inputs = new List<IPouObj>();
                         List<IPouObj> outputs = new List<IPouObj>();
                         for (int i = 0; i < unit.Count; i++) {
@@ -668,11 +668,11 @@ namespace Draverio.View.CodeSys {
                             int ix = inputs.IndexOf(arg);
                             if (ix >= 0) {
                                 if (ix > 0 && dir == Enum_PouDirection.Up) {
-                                    enumcaret = Enum_PouCaret.NetworkStart;
+                                    enumcaret = Enum_PouCaret.Network;
                                     return inputs[ix - 1];
                                 }
                                 if (ix + 1 < inputs.Count() && dir == Enum_PouDirection.Down) {
-                                    enumcaret = Enum_PouCaret.NetworkStart;
+                                    enumcaret = Enum_PouCaret.Network;
                                     return inputs[ix + 1];
                                 }
                             }
@@ -681,11 +681,11 @@ namespace Draverio.View.CodeSys {
                             int ix = outputs.IndexOf(arg);
                             if (ix >= 0) {
                                 if (ix > 0 && dir == Enum_PouDirection.Up) {
-                                    enumcaret = Enum_PouCaret.NetworkStart;
+                                    enumcaret = Enum_PouCaret.Network;
                                     return outputs[ix - 1];
                                 }
                                 if (ix + 1 < outputs.Count() && dir == Enum_PouDirection.Down) {
-                                    enumcaret = Enum_PouCaret.NetworkStart;
+                                    enumcaret = Enum_PouCaret.Network;
                                     return outputs[ix + 1];
                                 }
                             }
@@ -695,19 +695,19 @@ namespace Draverio.View.CodeSys {
             }
             // From a unit's wire position, Up and Down reach the contact or coil variable, Left
             // and Right reach the first pin, and Up on any other unit selects its body.
-            if (enumcaret == Enum_PouCaret.NetworkStart && obj is IPouUnit) {
+            if (enumcaret == Enum_PouCaret.Network && obj is IPouUnit) {
                 IPouUnit unit = (IPouUnit)obj;
                 if (unit.LDBaseLogic.E == Enum_LDBaseLogic.Contact || unit.LDBaseLogic.E == Enum_LDBaseLogic.Coil) {
                     if (unit.Count > 0 && dir == Enum_PouDirection.Up) {
-                        enumcaret = Enum_PouCaret.Object;
+                        enumcaret = Enum_PouCaret.Obj;
                         return unit[0];
                     }
                     if (unit.Count > 1 && dir == Enum_PouDirection.Down) {
-                        enumcaret = Enum_PouCaret.Object;
+                        enumcaret = Enum_PouCaret.Obj;
                         return unit[1];
                     }
                 }
-                if (unit.LDBaseLogic.E == Enum_LDBaseLogic.Function) {
+                if (unit.LDBaseLogic.E == Enum_LDBaseLogic.Block) {
                     IPouArg inp = null;
                     IPouArg outp = null;
                     for (int i = 0; i < unit.Count; i++) {
@@ -720,36 +720,36 @@ namespace Draverio.View.CodeSys {
                         }
                     }
                     if (inp != null && dir == Enum_PouDirection.Left) {
-                        enumcaret = Enum_PouCaret.NetworkStart;
+                        enumcaret = Enum_PouCaret.Network;
                         return inp;
                     }
                     if (outp != null && dir == Enum_PouDirection.Right) {
-                        enumcaret = Enum_PouCaret.NetworkStart;
+                        enumcaret = Enum_PouCaret.Network;
                         return outp;
                     }
                 }
                 if (dir == Enum_PouDirection.Up) {
-                    enumcaret = Enum_PouCaret.Object;
+                    enumcaret = Enum_PouCaret.Obj;
                     return unit;
                 }
             }
-            if (enumcaret == Enum_PouCaret.Object && obj is IPouUnit) {
+            if (enumcaret == Enum_PouCaret.Obj && obj is IPouUnit) {
                 IPouUnit unit = (IPouUnit)obj;
                 if (dir == Enum_PouDirection.Up && !string.IsNullOrEmpty(unit.BlockName)) {
                     enumcaret = Enum_PouCaret.BlockName;
                     return obj;
                 }
                 if (dir == Enum_PouDirection.Down) {
-                    enumcaret = Enum_PouCaret.NetworkStart;
+                    enumcaret = Enum_PouCaret.Network;
                     return obj;
                 }
-                if (unit.LDBaseLogic.E == Enum_LDBaseLogic.Function) {
+                if (unit.LDBaseLogic.E == Enum_LDBaseLogic.Block) {
                     if (argin != null && dir == Enum_PouDirection.Left) {
-                        enumcaret = Enum_PouCaret.NetworkStart;
+                        enumcaret = Enum_PouCaret.Network;
                         return argin;
                     }
                     if (argout != null && dir == Enum_PouDirection.Right) {
-                        enumcaret = Enum_PouCaret.NetworkStart;
+                        enumcaret = Enum_PouCaret.Network;
                         return argout;
                     }
                 }
@@ -757,37 +757,37 @@ namespace Draverio.View.CodeSys {
             if (enumcaret == Enum_PouCaret.BlockName && obj is IPouUnit) {
                 IPouUnit unit = (IPouUnit)obj;
                 if (dir == Enum_PouDirection.Down) {
-                    enumcaret = Enum_PouCaret.Object;
+                    enumcaret = Enum_PouCaret.Obj;
                     return unit;
                 }
-                if (unit.LDBaseLogic.E == Enum_LDBaseLogic.Function) {
+                if (unit.LDBaseLogic.E == Enum_LDBaseLogic.Block) {
                     if (argin != null && dir == Enum_PouDirection.Left) {
-                        enumcaret = Enum_PouCaret.NetworkStart;
+                        enumcaret = Enum_PouCaret.Network;
                         return argin;
                     }
                     if (argout != null && dir == Enum_PouDirection.Right) {
-                        enumcaret = Enum_PouCaret.NetworkStart;
+                        enumcaret = Enum_PouCaret.Network;
                         return argout;
                     }
                 }
             }
             // From EN or ENO, moving back across the unit resolves with ignorehline set, so the
             // result is the unit's content and not its horizontal-line spot again.
-            if (enumcaret == Enum_PouCaret.NetworkEN && dir == Enum_PouDirection.Right) {
+            if (enumcaret == Enum_PouCaret.In && dir == Enum_PouDirection.Right) {
                 return Arrive(obj, dir, ref enumcaret, 0, true);
             }
-            if (enumcaret == Enum_PouCaret.NetworkENO && dir == Enum_PouDirection.Left) {
+            if (enumcaret == Enum_PouCaret.Out && dir == Enum_PouDirection.Left) {
                 return Arrive(obj, dir, ref enumcaret, 0, true);
             }
             // Inside a serial net, Left and Right go to siblings. Up and Down climb to the net,
             // passing this element's index as location so the parallel level below can pick the
             // matching row.
-            if (obj.Parent is IPouSequ && obj.Parent.E == Enum_PouObj.SerialNet) {
+            if (obj.Parent is IPouSequ && obj.Parent.E == Enum_PouObj.And) {
                 IPouSequ parentser = (IPouSequ)obj.Parent;
                 int ser_i = parentser.IndexOf(obj);
                 bool shiftnet = false;
-                if (enumcaret == Enum_PouCaret.NetworkEN) { shiftnet = true; }
-                if (enumcaret == Enum_PouCaret.NetworkENO) { shiftnet = true; }
+                if (enumcaret == Enum_PouCaret.In) { shiftnet = true; }
+                if (enumcaret == Enum_PouCaret.Out) { shiftnet = true; }
                 if (dir == Enum_PouDirection.Left && ser_i > 0) {
                     IPouObj target = parentser[ser_i - 1];
                     if (target != null) { return Arrive(target, dir, ref enumcaret, location, shiftnet); }
@@ -797,11 +797,11 @@ namespace Draverio.View.CodeSys {
                     if (target != null) { return Arrive(target, dir, ref enumcaret, location, shiftnet); }
                 }
                 if (dir == Enum_PouDirection.Up || dir == Enum_PouDirection.Down) {
-                    enumcaret = Enum_PouCaret.NetworkStart;
+                    enumcaret = Enum_PouCaret.Network;
                     return this.GetNear(obj.Parent, dir, ref enumcaret, ser_i);
                 }
             }
-            if (obj.Parent is IPouSequ && obj.Parent.E == Enum_PouObj.ParallelBranchNoDown) {
+            if (obj.Parent is IPouSequ && obj.Parent.E == Enum_PouObj.Or) {
                 IPouSequ parentpar = (IPouSequ)obj.Parent;
                 int par_i = parentpar.IndexOf(obj);
                 if (dir == Enum_PouDirection.Up && par_i > 0) {
@@ -813,22 +813,22 @@ namespace Draverio.View.CodeSys {
                     if (target != null) { return Arrive(target, dir, ref enumcaret, location); }
                 }
                 if (dir == Enum_PouDirection.Left || dir == Enum_PouDirection.Right) {
-                    enumcaret = Enum_PouCaret.NetworkStart;
+                    enumcaret = Enum_PouCaret.Network;
                     return this.GetNear(obj.Parent, dir, ref enumcaret, par_i);
                 }
             }
             // In a ParallelBranchWithDown, child 0 is the main path and the rest hang below it.
             // Leaving sideways selects the branch itself, and vertical moves stay within the lower
             // children.
-            if (obj.Parent is IPouSequ && obj.Parent.E == Enum_PouObj.ParallelBranchWithDown) {
+            if (obj.Parent is IPouSequ && obj.Parent.E == Enum_PouObj.Parallel) {
                 IPouSequ parentpar = (IPouSequ)obj.Parent;
                 int par_i = parentpar.IndexOf(obj);
                 if (par_i == 0 && dir == Enum_PouDirection.Right) {
-                    enumcaret = Enum_PouCaret.NetworkStart;
+                    enumcaret = Enum_PouCaret.Network;
                     return parentpar;
                 }
                 if (par_i > 0 && dir == Enum_PouDirection.Left) {
-                    enumcaret = Enum_PouCaret.NetworkStart;
+                    enumcaret = Enum_PouCaret.Network;
                     return parentpar;
                 }
                 if (par_i > 1 && dir == Enum_PouDirection.Up) {
@@ -841,11 +841,11 @@ namespace Draverio.View.CodeSys {
             if (obj.Parent is IPouArg) {
                 IPouArg arg = (IPouArg)obj.Parent;
                 if (arg.IsInput && dir == Enum_PouDirection.Right) {
-                    enumcaret = Enum_PouCaret.NetworkStart;
+                    enumcaret = Enum_PouCaret.Network;
                     return arg;
                 }
                 if (arg.IsOutput && dir == Enum_PouDirection.Left) {
-                    enumcaret = Enum_PouCaret.NetworkStart;
+                    enumcaret = Enum_PouCaret.Network;
                     return arg;
                 }
             }
@@ -858,7 +858,7 @@ namespace Draverio.View.CodeSys {
             // No rule matched at this level, so the search retries from the parent with the caret
             // reset to NoCaret.
             if (obj.Parent != null) {
-                enumcaret = Enum_PouCaret.NoCaret;
+                enumcaret = Enum_PouCaret.Null;
                 return GetNear(obj.Parent, dir, ref enumcaret);
             }
             return null;
@@ -870,7 +870,7 @@ namespace Draverio.View.CodeSys {
         /// </summary>
         public IPouObj Arrive(IPouObj obj, Enum_PouDirection dir, ref Enum_PouCaret enumcaret, int location = 0, bool ignorehline = false) {
             if (obj == null) { return null; }
-            if (obj is IPouSequ && obj.E == Enum_PouObj.SerialNet) {
+            if (obj is IPouSequ && obj.E == Enum_PouObj.And) {
                 IPouSequ ladder = (IPouSequ)obj;
                 if (dir == Enum_PouDirection.Up || dir == Enum_PouDirection.Down) {
                     // location falls back to the first child when the indexer yields null for that
@@ -884,7 +884,7 @@ namespace Draverio.View.CodeSys {
                     return Arrive(ladder[0], dir, ref enumcaret, location);
                 }
             }
-            if (obj is IPouSequ && obj.E == Enum_PouObj.ParallelBranchNoDown) {
+            if (obj is IPouSequ && obj.E == Enum_PouObj.Or) {
                 IPouSequ serialnet = (IPouSequ)obj;
                 if (dir == Enum_PouDirection.Left || dir == Enum_PouDirection.Right) {
                     return Arrive(serialnet[location] ?? serialnet[0], dir, ref enumcaret);
@@ -896,7 +896,7 @@ namespace Draverio.View.CodeSys {
                     return Arrive(serialnet[0], dir, ref enumcaret, location);
                 }
             }
-            if (obj is IPouSequ && obj.E == Enum_PouObj.ParallelBranchWithDown) {
+            if (obj is IPouSequ && obj.E == Enum_PouObj.Parallel) {
                 IPouSequ parallel = (IPouSequ)obj;
                 if (dir == Enum_PouDirection.Up || dir == Enum_PouDirection.Down) {
                     return Arrive(parallel[location] ?? parallel[0], dir, ref enumcaret);
@@ -918,25 +918,25 @@ namespace Draverio.View.CodeSys {
                 IPouUnit unit = (IPouUnit)obj;
                 if (!ignorehline) {
                     if (dir == Enum_PouDirection.Left) {
-                        enumcaret = Enum_PouCaret.NetworkENO;
+                        enumcaret = Enum_PouCaret.Out;
                         return unit;
                     }
                     if (dir == Enum_PouDirection.Right) {
-                        enumcaret = Enum_PouCaret.NetworkEN;
+                        enumcaret = Enum_PouCaret.In;
                         return unit;
                     }
                 }
                 if (unit.LDBaseLogic.E == Enum_LDBaseLogic.Contact || unit.LDBaseLogic.E == Enum_LDBaseLogic.Coil) {
                     if (unit.Count > 0 && dir == Enum_PouDirection.Down) {
-                        enumcaret = Enum_PouCaret.Object;
+                        enumcaret = Enum_PouCaret.Obj;
                         return unit[0];
                     }
                     if (unit.Count > 1 && dir == Enum_PouDirection.Up) {
-                        enumcaret = Enum_PouCaret.Object;
+                        enumcaret = Enum_PouCaret.Obj;
                         return unit[1];
                     }
                 }
-                if (unit.LDBaseLogic.E == Enum_LDBaseLogic.Function) {
+                if (unit.LDBaseLogic.E == Enum_LDBaseLogic.Block) {
                     IPouArg inp = null;
                     IPouArg outp = null;
                     for (int i = 0; i < unit.Count; i++) {
@@ -949,21 +949,21 @@ namespace Draverio.View.CodeSys {
                         }
                     }
                     if (inp != null && dir == Enum_PouDirection.Right) {
-                        enumcaret = Enum_PouCaret.NetworkStart;
+                        enumcaret = Enum_PouCaret.Network;
                         return inp;
                     }
                     if (outp != null && dir == Enum_PouDirection.Left) {
-                        enumcaret = Enum_PouCaret.NetworkStart;
+                        enumcaret = Enum_PouCaret.Network;
                         return outp;
                     }
                 }
-                enumcaret = Enum_PouCaret.NetworkStart;
+                enumcaret = Enum_PouCaret.Network;
                 return unit;
             }
             if (obj is IPouFrom) {
                 IPouFrom from = (IPouFrom)obj;
                 if (dir == Enum_PouDirection.Left) {
-                    enumcaret = Enum_PouCaret.NetworkStart;
+                    enumcaret = Enum_PouCaret.Network;
                     return from.Parent;
                 }
                 if (dir == Enum_PouDirection.Right) {
@@ -976,7 +976,7 @@ namespace Draverio.View.CodeSys {
                     case Enum_PouDirection.Left:
                         return Arrive(to.From, dir, ref enumcaret, location, ignorehline);
                     case Enum_PouDirection.Right:
-                        enumcaret = Enum_PouCaret.NetworkStart;
+                        enumcaret = Enum_PouCaret.Network;
                         return to.Parent;
                 }
             }
@@ -990,11 +990,11 @@ namespace Draverio.View.CodeSys {
         public void SwitchContextMenu() {
             IPouCaret caret = this.Core?.Caret;
             if (caret == null) { return; }
-            if (caret.E == Enum_PouCaret.NetworkEN || caret.E == Enum_PouCaret.NetworkENO) {
+            if (caret.E == Enum_PouCaret.In || caret.E == Enum_PouCaret.Out) {
                 this.ContextMenu = this.ctxmenu7.GetContextMenu();
                 return;
             }
-            if (caret.Sequ?.E == Enum_PouObj.ParallelBranchWithDown && caret.SequStart > 0) {
+            if (caret.Sequ?.E == Enum_PouObj.Parallel && caret.SequStart > 0) {
                 this.ContextMenu = this.ctxmenu6.GetContextMenu();
                 return;
             }
@@ -1010,7 +1010,7 @@ namespace Draverio.View.CodeSys {
                 this.ContextMenu = this.ctxmenu2.GetContextMenu();
                 return;
             }
-            if (caret.Obj is IPouUnit && ((IPouUnit)caret.Obj).LDBaseLogic.E == Enum_LDBaseLogic.Function) {
+            if (caret.Obj is IPouUnit && ((IPouUnit)caret.Obj).LDBaseLogic.E == Enum_LDBaseLogic.Block) {
                 this.ctxmenu3.Rect = caret.Obj;
                 this.ContextMenu = this.ctxmenu3.GetContextMenu();
                 return;
@@ -1325,19 +1325,19 @@ namespace Draverio.View.CodeSys {
                     if (Keyboard.PrimaryDevice.Modifiers == ModifierKeys.Shift) {
                         this.Core.ShiftCaret(this.MouseHit);
                     } else {
-                        if (this.MouseHit.E == Enum_PouJudgeZone.BlockName) {
+                        if (this.MouseHit.E == Enum_PouJudgeZone.RectName) {
                             if (this.IsMonitor) { return; }
                             if (!(this.MouseHit.Obj is IPouUnit)) { return; }
                             this.Core.MoveCaret(this.MouseHit.Obj, Enum_PouCaret.BlockName);
                             this.StartEditFromCaret();
                             e.Handled = true;
-                        } else if (this.MouseHit.E == Enum_PouJudgeZone.UnitName) {
+                        } else if (this.MouseHit.E == Enum_PouJudgeZone.RectName) {
                             if (this.IsMonitor) { return; }
                             if (!(this.MouseHit.Obj is IPouUnit)) { return; }
-                            this.Core.MoveCaret(this.MouseHit.Obj, Enum_PouCaret.Object);
+                            this.Core.MoveCaret(this.MouseHit.Obj, Enum_PouCaret.Obj);
                             this.StartEditFromCaret();
                             e.Handled = true;
-                        } else if (this.MouseHit.E == Enum_PouJudgeZone.Object && this.IsMonitor) {
+                        } else if (this.MouseHit.E == Enum_PouJudgeZone.Center && this.IsMonitor) {
                             if (!(this.MouseHit.Obj is IPouArg)) { return; }
                             IPouArg arg = (IPouArg)this.MouseHit.Obj;
                             if (!(arg.StObject is IStName)) { return; }
@@ -1345,9 +1345,9 @@ namespace Draverio.View.CodeSys {
                             if (arg.Monitor == null) { return; }
                             App.MC.CodeSysMonitorExpressionOperation(name, arg.Monitor);
                             e.Handled = true;
-                        } else if (this.MouseHit.E == Enum_PouJudgeZone.Object) {
+                        } else if (this.MouseHit.E == Enum_PouJudgeZone.Center) {
                             if (!(this.MouseHit.Obj is IPouArg)) { return; }
-                            this.Core.MoveCaret(this.MouseHit.Obj, Enum_PouCaret.Object);
+                            this.Core.MoveCaret(this.MouseHit.Obj, Enum_PouCaret.Obj);
                             this.StartEditFromCaret();
                             e.Handled = true;
                         } else {
@@ -1422,7 +1422,7 @@ namespace Draverio.View.CodeSys {
                 CsOperator opn = new CsOperator(opr);
                 if (funcinscount > 0) { opn.InputCount = funcinscount; }
                 this.DropOperator = opn;
-                this.DropCommand = App.MC.GetCommand(Enum_MUICommand.CodeSys_InsertFunction);
+                this.DropCommand = App.MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertFunctionBlockWithEN);
                 return;
             }
             si = text.IndexOf(']');
@@ -1434,7 +1434,7 @@ namespace Draverio.View.CodeSys {
                 IPou uninsscope = this.Core.FindPou(uninsname);
                 if (uninsscope != null) {
                     this.DropPou = uninsscope;
-                    this.DropCommand = App.MC.GetCommand(Enum_MUICommand.CodeSys_InsertFunctionBlock);
+                    this.DropCommand = App.MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertCalculateBlock);
                     return;
                 }
                 si = text.IndexOf('.', si + 1);
@@ -1465,12 +1465,12 @@ namespace Draverio.View.CodeSys {
             if (drop is NetworkInsertUp) {
                 IPouNet negon = this.Core.CreateNetwork(net.ID);
                 this.Core.MoveCaret(negon);
-                if (cmd.E != Enum_MUICommand.CodeSys_InsertNetwork) { this._DropInsert(); }
+                if (cmd.E != Enum_MUICommand.InsertNetwork) { this._DropInsert(); }
             }
             if (drop is NetworkInsertDown) {
                 IPouNet negon = this.Core.CreateNetwork(net.ID + 1);
                 this.Core.MoveCaret(negon);
-                if (cmd.E != Enum_MUICommand.CodeSys_InsertNetwork) { this._DropInsert(); }
+                if (cmd.E != Enum_MUICommand.InsertNetwork) { this._DropInsert(); }
             }
             if (drop is StartHere) {
                 this.Core.MoveCaret(net);
@@ -1536,8 +1536,8 @@ namespace Draverio.View.CodeSys {
             }
             if (this.DropCommand != null) {
                 IMCommand cmd = MCommand.Get(this.DropCommand);
-                if (cmd.E == Enum_MUICommand.CodeSys_InsertFunctionBlock) { this.Core.ReplaceBlock(); }
-                if (cmd.E == Enum_MUICommand.CodeSys_InsertFunction) { this.Core.ReplaceBlockWithEN(); }
+                if (cmd.E == Enum_MUICommand.CodeSysV3_InsertCalculateBlock) { this.Core.ReplaceBlock(); }
+                if (cmd.E == Enum_MUICommand.CodeSysV3_InsertFunctionBlockWithEN) { this.Core.ReplaceBlockWithEN(); }
             }
         }
         /// <summary>

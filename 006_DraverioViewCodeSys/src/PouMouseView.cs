@@ -2,7 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using Draverio.Common.Programs.CodeSys;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 
 namespace Draverio.View.CodeSys
 {
@@ -123,7 +123,7 @@ namespace Draverio.View.CodeSys
                 ctx.DrawRectangle(MouseOverBrush, null, r);
             }
             else if (Hit.E == Enum_PouJudgeZone.TextBox ||
-                Hit.E == Enum_PouJudgeZone.Unit ||
+                Hit.E == Enum_PouJudgeZone.Center ||
                 Hit.E == Enum_PouJudgeZone.Wire ||
                 Hit.E == Enum_PouJudgeZone.Coil ||
                 Hit.E == Enum_PouJudgeZone.Set ||

@@ -1,4 +1,4 @@
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.UI;
 using Draverio.Common.Programs.CodeSys;
 using System.Windows;
@@ -35,19 +35,19 @@ namespace Draverio.View.CodeSys
 
             this.ctxmenu.Items.Add(new MenuItem()
             {
-                Command = MC.GetCommand(Enum_MUICommand.CodeSys_Edit_Undo),
+                Command = MC.GetCommand(Enum_MUICommand.Undo),
             });
             this.ctxmenu.Items.Add(new MenuItem()
             {
-                Command = MC.GetCommand(Enum_MUICommand.CodeSys_Edit_Redo),
+                Command = MC.GetCommand(Enum_MUICommand.Redo),
             });
             this.ctxmenu.Items.Add(new MenuItem()
             {
-                Command = MC.GetCommand(Enum_MUICommand.CodeSys_Edit_Paste),
+                Command = MC.GetCommand(Enum_MUICommand.Paste),
             });
             this.ctxmenu.Items.Add(new MenuItem()
             {
-                Command = MC.GetCommand(Enum_MUICommand.CodeSys_Edit_SelectAll),
+                Command = MC.GetCommand(Enum_MUICommand.SelectAll),
             });
 
             this.ctxmenu.Items.Add(new Separator());
@@ -88,11 +88,11 @@ namespace Draverio.View.CodeSys
             // calls further down, not by this order.
             this.mi_contact0 = new MenuItem()
             {
-                Command = MC.GetCommand(Enum_MUICommand.CodeSys_Unit_InsertIn),
+                Command = MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertContact),
             };
             this.mi_contact1 = new MenuItem()
             {
-                Command = MC.GetCommand(Enum_MUICommand.CodeSys_Unit_InsertInNot),
+                Command = MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertReverseContact),
             };
             this.mi_contact2 = new MenuItem()
             {
@@ -100,15 +100,15 @@ namespace Draverio.View.CodeSys
             };
             this.mi_coil = new MenuItem()
             {
-                Command = MC.GetCommand(Enum_MUICommand.CodeSys_Unit_InsertImplicitCoil),
+                Command = MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertCoil),
             };
             this.mi_set = new MenuItem()
             {
-                Command = MC.GetCommand(Enum_MUICommand.CodeSys_Unit_InsertImplicitSet),
+                Command = MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertSet),
             };
             this.mi_reset = new MenuItem()
             {
-                Command = MC.GetCommand(Enum_MUICommand.CodeSys_Unit_InsertImplicitReset),
+                Command = MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertReset),
             };
 
 
@@ -144,7 +144,7 @@ namespace Draverio.View.CodeSys
             });
             this.ctxmenu.Items.Add(new MenuItem()
             {
-                Command = MC.GetCommand(Enum_MUICommand.CodeSys_Unit_InsertAssignment),
+                Command = MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertAssignment),
             });
 
 
@@ -168,7 +168,7 @@ namespace Draverio.View.CodeSys
             this.ctxmenu.Items.Add(this.mi_contact2);
             this.ctxmenu.Items.Add(new MenuItem()
             {
-                Command = MC.GetCommand(Enum_MUICommand.CodeSys_Unit_InsertLabel),
+                Command = MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertLabel),
             });
 
             return ctxmenu;
@@ -186,7 +186,7 @@ namespace Draverio.View.CodeSys
                 net = value;
                 // Contact, coil, set and reset insertion is offered only in LD networks. A null
                 // Net, or any other style, collapses them.
-                Visibility vis = (net?.ProgStyle == Enum_PouProgStyle.PROGRAMMING_LD) ? Visibility.Visible : Visibility.Collapsed;
+                Visibility vis = (net?.ProgStyle == Enum_PouProgStyle.LD) ? Visibility.Visible : Visibility.Collapsed;
                 // Visibility is applied only to items that already exist. Items are created
                 // Visible, so Net must be assigned after the menu is built for hiding to take
                 // effect.
@@ -250,15 +250,15 @@ namespace Draverio.View.CodeSys
             });
             this.ctxmenu.Items.Add(new MenuItem()
             {
-                Command = MC.GetCommand(Enum_MUICommand.CodeSys_Unit_InsertAssignment),
+                Command = MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertAssignment),
             });
             this.ctxmenu.Items.Add(new MenuItem()
             {
-                Command = MC.GetCommand(Enum_MUICommand.CodeSys_Unit_InsertIn),
+                Command = MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertContact),
             });
             this.ctxmenu.Items.Add(new MenuItem()
             {
-                Command = MC.GetCommand(Enum_MUICommand.CodeSys_Unit_InsertInNot),
+                Command = MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertReverseContact),
             });
             this.ctxmenu.Items.Add(new MenuItem()
             {
@@ -270,18 +270,18 @@ namespace Draverio.View.CodeSys
             });
             this.ctxmenu.Items.Add(new MenuItem()
             {
-                Command = MC.GetCommand(Enum_MUICommand.CodeSys_Unit_InsertInParallel),
+                Command = MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertParallelContact),
             });
             this.ctxmenu.Items.Add(new MenuItem()
             {
-                Command = MC.GetCommand(Enum_MUICommand.CodeSys_Unit_InsertInParallelNot),
+                Command = MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertReverseParallelContact),
             });
 
             // The edge command opens a submenu of three edge variants instead of being a single
             // entry.
             var mi_edge = new MenuItem()
             {
-                Command = MC.GetCommand(Enum_MUICommand.CodeSys_Unit_InsertEdge),
+                Command = MC.GetCommand(Enum_MUICommand.CodeSysV3_EdgeDetect),
             };
             mi_edge.Items.Add(new MenuItem()
             {
@@ -349,7 +349,7 @@ namespace Draverio.View.CodeSys
             });
             this.ctxmenu.Items.Add(new MenuItem()
             {
-                Command = MC.GetCommand(Enum_MUICommand.CodeSys_Unit_InsertAssignment),
+                Command = MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertAssignment),
             });
             this.ctxmenu.Items.Add(new MenuItem()
             {
@@ -358,15 +358,15 @@ namespace Draverio.View.CodeSys
 
             this.ctxmenu.Items.Add(new MenuItem()
             {
-                Command = MC.GetCommand(Enum_MUICommand.CodeSys_Unit_InsertImplicitCoil),
+                Command = MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertCoil),
             });
             this.ctxmenu.Items.Add(new MenuItem()
             {
-                Command = MC.GetCommand(Enum_MUICommand.CodeSys_Unit_InsertImplicitSet),
+                Command = MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertSet),
             });
             this.ctxmenu.Items.Add(new MenuItem()
             {
-                Command = MC.GetCommand(Enum_MUICommand.CodeSys_Unit_InsertImplicitReset),
+                Command = MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertReset),
             });
             this.ctxmenu.Items.Add(new MenuItem()
             {
@@ -415,13 +415,13 @@ namespace Draverio.View.CodeSys
 
             this.ctxmenu.Items.Add(new MenuItem()
             {
-                Command = MC.GetCommand(Enum_MUICommand.CodeSys_Unit_InsertOutput),
+                Command = MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertOutput),
             });
             // Assigning inside Add keeps a reference for the Rect setter, while the item still
             // goes in at this position.
             this.ctxmenu.Items.Add(this.mi_insertinput = new MenuItem()
             {
-                Command = MC.GetCommand(Enum_MUICommand.CodeSys_Unit_InsertInput),
+                Command = MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertInput),
             });
             this.ctxmenu.Items.Add(new Separator());
 
@@ -435,7 +435,7 @@ namespace Draverio.View.CodeSys
             });
             this.ctxmenu.Items.Add(this.mi_contact2 = new MenuItem()
             {
-                Command = MC.GetCommand(Enum_MUICommand.CodeSys_Unit_InsertInParallelNot),
+                Command = MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertReverseParallelContact),
             });
             this.ctxmenu.Items.Add(new Separator());
 
@@ -473,7 +473,7 @@ namespace Draverio.View.CodeSys
                     // collapsed for a null object or network.
                     this.mi_contact2.Visibility = 
                         this.mi_contact1.Visibility = this.mi_contact0.Visibility =
-                        (Rect?.Network?.ProgStyle == Enum_PouProgStyle.PROGRAMMING_LD) ? Visibility.Visible : Visibility.Collapsed;
+                        (Rect?.Network?.ProgStyle == Enum_PouProgStyle.LD) ? Visibility.Visible : Visibility.Collapsed;
                 }
             }
         }

@@ -43,22 +43,22 @@ namespace Draverio.View.CodeSys
             // The items below are added to the ctxmenu field after this call, so the base call has
             // to leave that field non-null.
             base.GetContextMenu();
-            mi_input      = new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.PouInsertInput)  };
-            mi_output     = new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.PouInsertOutput) };
-            mi_branch     = new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.PouInsertBranch) };
-            mi_calcblock  = new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.AllInsertCalcBlock) };
-            mi_emptyblock = new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.AllInsertEmptyBlock) };
-            mi_enblock    = new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.AllInsertEnBlock) };
-            mi_exebox     = new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.AllInsertExeBox) };
-            mi_coil       = new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.AllInsertCoil) };
-            mi_set        = new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.AllInsertSet) };
-            mi_reset      = new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.AllInsertReset) };
-            mi_jump       = new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.AllInsertJump) };
-            mi_return     = new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.AllInsertReturn) };
+            mi_input      = new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertInput)  };
+            mi_output     = new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertOutput) };
+            mi_branch     = new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertBranch) };
+            mi_calcblock  = new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertCalculateBlock) };
+            mi_emptyblock = new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertEmptyCalculateBlock) };
+            mi_enblock    = new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertFunctionBlockWithEN) };
+            mi_exebox     = new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertExecuteBox) };
+            mi_coil       = new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertCoil) };
+            mi_set        = new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertSet) };
+            mi_reset      = new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertReset) };
+            mi_jump       = new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertJump) };
+            mi_return     = new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertReturn) };
             seperator     = new Separator();
-            mi_reverse    = new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.PouInsertReverse) };
-            mi_setreset   = new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.PouInsertSetReset) };
-            mi_edgedetect = new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.PouInsertEdgeDetect) };
+            mi_reverse    = new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.CodeSysV3_Reverse) };
+            mi_setreset   = new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.CodeSysV3_SetAndReset) };
+            mi_edgedetect = new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.CodeSysV3_EdgeDetect) };
             // This add order sets the on-screen order, which differs from the field order above.
             // Blocks come first, then arguments and outputs, then the separator and the modifiers.
             ctxmenu.Items.Add(mi_calcblock);
@@ -222,20 +222,20 @@ namespace Draverio.View.CodeSys
             if (ctxmenu != null)
                 return ctxmenu;
             base.GetContextMenu();
-            ctxmenu.Items.Add(new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.AllInsertCalcBlock)  });
-            ctxmenu.Items.Add(new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.AllInsertEmptyBlock) });
-            ctxmenu.Items.Add(new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.AllInsertEnBlock)    });
-            ctxmenu.Items.Add(new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.AllInsertExeBox)     });
-            ctxmenu.Items.Add(new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.AllInsertCoil)       });
-            ctxmenu.Items.Add(new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.AllInsertSet)        });
-            ctxmenu.Items.Add(new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.AllInsertReset)      });
-            ctxmenu.Items.Add(new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.AllInsertJump)       });
-            ctxmenu.Items.Add(new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.AllInsertReturn)     });
+            ctxmenu.Items.Add(new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertCalculateBlock)  });
+            ctxmenu.Items.Add(new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertEmptyCalculateBlock) });
+            ctxmenu.Items.Add(new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertFunctionBlockWithEN)    });
+            ctxmenu.Items.Add(new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertExecuteBox)     });
+            ctxmenu.Items.Add(new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertCoil)       });
+            ctxmenu.Items.Add(new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertSet)        });
+            ctxmenu.Items.Add(new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertReset)      });
+            ctxmenu.Items.Add(new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertJump)       });
+            ctxmenu.Items.Add(new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertReturn)     });
             ctxmenu.Items.Add(new Separator());
-            ctxmenu.Items.Add(new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.PouInsertContact)     });
-            ctxmenu.Items.Add(new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.PouInsertNegContact)  });
+            ctxmenu.Items.Add(new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertContact)     });
+            ctxmenu.Items.Add(new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertReverseContact)  });
             ctxmenu.Items.Add(new Separator());
-            ctxmenu.Items.Add(new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.PouInsertBranch)      });
+            ctxmenu.Items.Add(new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertBranch)      });
             return ctxmenu;
         }
         #endregion

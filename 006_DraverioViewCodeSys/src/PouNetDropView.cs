@@ -175,7 +175,7 @@ namespace Draverio.View.CodeSys
                                 this.drops.Add(drop);
                             }
                             break;
-                        case Enum_PouJudgeZone.None:
+                        case Enum_PouJudgeZone.Center:
                             if (cmd.E != Enum_MUICommand.PouInsertStartHere && jz.Obj is IPouUnit)
                             {
                                 IPouUnit unit = (IPouUnit)jz.Obj;

@@ -12,7 +12,6 @@ using System.Security.Policy;
 using ICSharpCode.AvalonEdit.Document;
 using Draverio.Common.Programs;
 using Draverio.Common;
-using Draverio.Common.UI.WPF;
 
 namespace Draverio.View.CodeSys
 {

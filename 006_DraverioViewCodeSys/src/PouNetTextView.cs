@@ -1,4 +1,3 @@
-using Draverio.Common.UI.WPF;
 using System;
 using System.Windows;
 using System.Windows.Controls;
@@ -130,7 +129,7 @@ namespace Draverio.View.CodeSys
 						{
 							if ( zone.Obj is IPouArg )
 							{
-								var font = App.FS[ Enum_FontUsage.DIALOG, Enum_FontStatus.NORMAL ];
+								var font = App.FS[ Enum_FontUsage.DataView, Enum_FontStatus.Normal ];
 								var arg = (IPouArg)zone.Obj;
 
 								Brush backgroundBrush = Background_MonitorValue;

@@ -14,7 +14,6 @@ namespace Draverio.View.CodeSys
 	using Common.UI.Colors;
 	using Common.UI.Themes;
 	using Common.Programs.CodeSys;
-	using Common.WPF.Tools;
 
 	public partial class PouNetView
 		: UserControl, IPouNetView
@@ -269,9 +268,9 @@ namespace Draverio.View.CodeSys
 
 		public void UpdateColors()
 		{
-			UI_Path.Fill = App.RS[Enum_ColorUsage.BACKGROUND, Enum_ColorStatus.DEFAULT]?.Brush ?? LadView_Path_Fill_Default;
-			UI_Path.Stroke = App.RS[Enum_ColorUsage.FONT, Enum_ColorStatus.EDIT]?.Brush ?? LadView_Path_Stroke_Default;
-			UI_AccessPath.Stroke = App.RS[Enum_ColorUsage.FONT, Enum_ColorStatus.POSITIVE]?.Brush ?? LadView_AccPath_Stroke_Default;
+			UI_Path.Fill = App.RS[Enum_ColorUsage.LadView_PLCOpen, Enum_ColorStatus.Background]?.Brush ?? LadView_Path_Fill_Default;
+			UI_Path.Stroke = App.RS[Enum_ColorUsage.LadView_PLCOpen, Enum_ColorStatus.Foreground]?.Brush ?? LadView_Path_Stroke_Default;
+			UI_AccessPath.Stroke = App.RS[Enum_ColorUsage.LadView_PLCOpen, Enum_ColorStatus.BoolOn]?.Brush ?? LadView_AccPath_Stroke_Default;
 			// The border is white on a dark theme, and black when the theme is light or absent.
 			BD_Border.BorderBrush = (MUITheme.Now?.IsBackgroundDark ?? false) ? Brushes.White : Brushes.Black;
 		}
@@ -345,7 +344,7 @@ namespace Draverio.View.CodeSys
 				// 只有转入在转出的层上,才定位
 				if (from.To != null && from.To.FromToLevel > from.FromToLevel)
 				{
-					var rootnet = from.To;
+					IPouObj rootnet = from.To;
 					while (rootnet.Parent != null) rootnet = rootnet.Parent;
 
 					PouViewObject rootView = root.View as PouViewObject;
@@ -384,7 +383,7 @@ namespace Draverio.View.CodeSys
 				// 只有转出在转入的层上,才定位
 				if (to.From != null && to.From.FromToLevel > to.FromToLevel)
 				{
-					var rootnet = to.From;
+					IPouObj rootnet = to.From;
 					while (rootnet.Parent != null) rootnet = rootnet.Parent;
 
 					PouViewObject rootView = root.View as PouViewObject;

@@ -93,15 +93,15 @@ namespace Draverio.View.CodeSys
             // a null Core, hides all four.
             switch (this.Core?.ProgStyle)
             {
-                case Enum_PouProgStyle.GraphicST:
-                case Enum_PouProgStyle.GraphicLD:
+                case Enum_PouProgStyle.FBD:
+                case Enum_PouProgStyle.LD:
                     this.UI_Graphic.Visibility = Visibility.Visible;
                     this.UI_PouCode.Visibility = Visibility.Collapsed;
                     this.UI_SFC.Visibility = Visibility.Collapsed;
                     this.UI_CFC.Visibility = Visibility.Collapsed;
                     break;
-                case Enum_PouProgStyle.Function_ST:
-                case Enum_PouProgStyle.Program_ST:
+                case Enum_PouProgStyle.ST:
+                case Enum_PouProgStyle.ST_Auto:
                     this.UI_Graphic.Visibility = Visibility.Collapsed;
                     this.UI_PouCode.Visibility = Visibility.Visible;
                     this.UI_SFC.Visibility = Visibility.Collapsed;
@@ -109,13 +109,13 @@ namespace Draverio.View.CodeSys
                     this.ErrorWaveTransformer = new ErrorWaveTransformer(this.Core);
                     this.UI_PouCode.TextArea.TextView.LineTransformers.Add(this.ErrorWaveTransformer);
                     break;
-                case Enum_PouProgStyle.Sfc:
+                case Enum_PouProgStyle.SFC:
                     this.UI_Graphic.Visibility = Visibility.Collapsed;
                     this.UI_PouCode.Visibility = Visibility.Collapsed;
                     this.UI_SFC.Visibility = Visibility.Visible;
                     this.UI_CFC.Visibility = Visibility.Collapsed;
                     break;
-                case Enum_PouProgStyle.Cfc:
+                case Enum_PouProgStyle.CFC:
                     this.UI_Graphic.Visibility = Visibility.Collapsed;
                     this.UI_PouCode.Visibility = Visibility.Collapsed;
                     this.UI_SFC.Visibility = Visibility.Collapsed;
@@ -158,7 +158,7 @@ namespace Draverio.View.CodeSys
         {
             // Changing mode clears the ST monitor's Core, so it does not keep showing the previous
             // binding.
-            this.PouViewObject.IsMonitorMode = this.IsMonitor;
+            PouViewObject.IsMonitorMode = this.IsMonitor;
             this.UI_StMonitor.Core = null;
         }
 
@@ -215,13 +215,13 @@ namespace Draverio.View.CodeSys
         {
             // Every command shares one CanExecute and one Executed handler, which switch on the
             // command id.
-            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CD0003), this.CommandBinding_Executed, this.CommandBinding_CanExecute));
-            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CD0004), this.CommandBinding_Executed, this.CommandBinding_CanExecute));
-            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CD0005), this.CommandBinding_Executed, this.CommandBinding_CanExecute));
-            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CD0006), this.CommandBinding_Executed, this.CommandBinding_CanExecute));
-            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CD0007), this.CommandBinding_Executed, this.CommandBinding_CanExecute));
-            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CD0008), this.CommandBinding_Executed, this.CommandBinding_CanExecute));
-            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CD0009), this.CommandBinding_Executed, this.CommandBinding_CanExecute));
+            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CodeSysV3_WriteAllPrepareValue), this.CommandBinding_Executed, this.CommandBinding_CanExecute));
+            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CodeSysV3_ForceAllPrepareValue), this.CommandBinding_Executed, this.CommandBinding_CanExecute));
+            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CodeSysV3_UnforceAll), this.CommandBinding_Executed, this.CommandBinding_CanExecute));
+            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CodeSysV3_ShowMode), this.CommandBinding_Executed, this.CommandBinding_CanExecute));
+            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CodeSysV3_Bin), this.CommandBinding_Executed, this.CommandBinding_CanExecute));
+            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CodeSysV3_Dec), this.CommandBinding_Executed, this.CommandBinding_CanExecute));
+            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CodeSysV3_Hex), this.CommandBinding_Executed, this.CommandBinding_CanExecute));
         }
 
         void InitializeTextEditor()
@@ -271,7 +271,7 @@ namespace Draverio.View.CodeSys
             ColorUnit cu = null;
 
             // フォント
-            fu = App.FS[Enum_FontUsage.CodeSys, Enum_FontStatus.None];
+            fu = App.FS[Enum_FontUsage.FuncBlock, Enum_FontStatus.Default];
             this.UI_PouCode.FontSize =
                 this.UI_VarCode.FontSize = fu.FontSize;
             this.UI_PouCode.FontFamily =
@@ -290,13 +290,13 @@ namespace Draverio.View.CodeSys
             try
             {
                 // 色
-                cu = App.RS[Enum_ColorUsage.PrgEdit, Enum_ColorStatus.WindowBack];
+                cu = App.RS[Enum_ColorUsage.FuncBlock, Enum_ColorStatus.Background];
                 this.UI_PouCode.Background =
                     this.UI_VarCode.Background = cu.Brush;
-                cu = App.RS[Enum_ColorUsage.PrgEdit, Enum_ColorStatus.Select];
+                cu = App.RS[Enum_ColorUsage.FuncBlock, Enum_ColorStatus.Selected];
                 this.UI_PouCode.SelectionBrush =
                     this.UI_VarCode.SelectionBrush = cu.Brush;
-                cu = App.RS[Enum_ColorUsage.TextEdit, Enum_ColorStatus.TextBoxText];
+                cu = App.RS[Enum_ColorUsage.FuncBlock, Enum_ColorStatus.Foreground];
                 this.UI_PouCode.CaretBrush =
                     this.UI_VarCode.CaretBrush = cu.Brush;
             }
@@ -363,7 +363,7 @@ namespace Draverio.View.CodeSys
             this.UI_Monitor.Visibility = this.IsMonitor ? Visibility.Visible : Visibility.Collapsed;
             // The text body is only shown for Program_ST here, even though OnCoreChanged also
             // shows it for Function_ST.
-            this.UI_PouCode.Visibility = !this.IsMonitor && this.Core?.ProgStyle == Enum_PouProgStyle.Program_ST ? Visibility.Visible : Visibility.Collapsed;
+            this.UI_PouCode.Visibility = !this.IsMonitor && this.Core?.ProgStyle == Enum_PouProgStyle.ST_Auto ? Visibility.Visible : Visibility.Collapsed;
             this.UI_StMonitor.Visibility = this.IsMonitor ? Visibility.Visible : Visibility.Collapsed;
 
             // 表示更新
@@ -394,18 +394,18 @@ namespace Draverio.View.CodeSys
         {
             switch (this.Core?.ProgStyle)
             {
-                case Enum_PouProgStyle.GraphicLD:
-                case Enum_PouProgStyle.GraphicST:
+                case Enum_PouProgStyle.LD:
+                case Enum_PouProgStyle.FBD:
                     Keyboard.Focus(this.UI_Graphic);
                     break;
-                case Enum_PouProgStyle.Cfc:
+                case Enum_PouProgStyle.CFC:
                     Keyboard.Focus(this.UI_CFC);
                     break;
-                case Enum_PouProgStyle.Sfc:
+                case Enum_PouProgStyle.SFC:
                     Keyboard.Focus(this.UI_SFC);
                     break;
-                case Enum_PouProgStyle.Function_ST:
-                case Enum_PouProgStyle.Program_ST:
+                case Enum_PouProgStyle.ST:
+                case Enum_PouProgStyle.ST_Auto:
                     Keyboard.Focus(this.UI_PouCode);
                     break;
                 default:
@@ -450,17 +450,17 @@ namespace Draverio.View.CodeSys
             yield return this.Dispatcher.Invoke(() => this.UI_Monitor);
             switch (core.ProgStyle)
             {
-                case Enum_PouProgStyle.GraphicLD:
-                case Enum_PouProgStyle.GraphicST:
+                case Enum_PouProgStyle.LD:
+                case Enum_PouProgStyle.FBD:
                     yield return this.Dispatcher.Invoke(() => this.UI_Graphic);
                     break;
-                case Enum_PouProgStyle.Sfc:
+                case Enum_PouProgStyle.SFC:
                     yield return this.Dispatcher.Invoke(() => this.UI_SFC);
                     break;
-                case Enum_PouProgStyle.Cfc:
+                case Enum_PouProgStyle.CFC:
                     yield return this.Dispatcher.Invoke(() => this.UI_CFC);
                     break;
-                case Enum_PouProgStyle.Program_ST:
+                case Enum_PouProgStyle.ST_Auto:
                     yield return this.Dispatcher.Invoke(() => this.UI_StMonitor);
                     break;
             }
@@ -732,18 +732,18 @@ namespace Draverio.View.CodeSys
             var cmd = Common.UI.MCommand.Get(e.Command);
             switch (cmd?.E)
             {
-                case Enum_MUICommand.CD0003:
+                case Enum_MUICommand.CodeSysV3_WriteAllPrepareValue:
                     e.CanExecute = true;
                     break;
-                case Enum_MUICommand.CD0004:
-                case Enum_MUICommand.CD0005:
+                case Enum_MUICommand.CodeSysV3_ForceAllPrepareValue:
+                case Enum_MUICommand.CodeSysV3_UnforceAll:
                     // These two commands are bound but always disabled in this view.
                     e.CanExecute = false;
                     break;
-                case Enum_MUICommand.CD0006:
-                case Enum_MUICommand.CD0007:
-                case Enum_MUICommand.CD0008:
-                case Enum_MUICommand.CD0009:
+                case Enum_MUICommand.CodeSysV3_ShowMode:
+                case Enum_MUICommand.CodeSysV3_Bin:
+                case Enum_MUICommand.CodeSysV3_Dec:
+                case Enum_MUICommand.CodeSysV3_Hex:
                     e.CanExecute = true;
                     break;
                 default:
@@ -756,7 +756,7 @@ namespace Draverio.View.CodeSys
             var cmd = Common.UI.MCommand.Get(e.Command);
             switch (cmd?.E)
             {
-                case Enum_MUICommand.CD0003:
+                case Enum_MUICommand.CodeSysV3_WriteAllPrepareValue:
                     // Writes all prepared values, then refreshes every view.
                     App.MC.Pro?.CodeSys?.WriteAllPrepareValue();
                     this.Update();

@@ -2,15 +2,11 @@ using Draverio.Common;
 using Draverio.Common.Collection;
 using Draverio.Common.Properties;
 using Draverio.Common.Programs.CodeSys;
-using Draverio.Common.Programs.CodeSys.Environments;
-using Draverio.Common.Programs.CodeSys.Instructions;
 using Draverio.Common.Programs.CodeSys.LDs;
-using Draverio.Common.Programs.CodeSys.Procedures;
 using Draverio.Common.Programs.CodeSys.STs;
 using Draverio.Common.Programs.CodeSys.Values;
 using Draverio.Common.UI;
 using Draverio.Common.UI.Fonts;
-using Draverio.Common.Units;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -298,13 +294,13 @@ namespace Draverio.View.CodeSys
             else if (core is IPouUnit)
             {
                 IPouUnit unit = (IPouUnit)core;
-                FontUnit font = App.FS[Enum_FontUsage.Body, Enum_FontStatus.Normal];
+                FontUnit font = App.FS[Enum_FontUsage.LadUnit, Enum_FontStatus.Normal];
                 double geo_x = 0, geo_y = 0, geo_w = LD_UnitMinWidth, geo_h = LD_UnitMinHeight;
                 GeometryGroup ggeo = new GeometryGroup();
                 // S/R-style element (contact or coil shape): child 0 is the label above the
                 // symbol, child 1 the label below it, and the width is the widest of these (at
                 // least LD_UnitMinWidth).
-                if (unit.LDBaseLogic.E == Enum_LDBaseLogic.S || unit.LDBaseLogic.E == Enum_LDBaseLogic.R)
+                if (unit.LDBaseLogic.E == Enum_LDBaseLogic.SET || unit.LDBaseLogic.E == Enum_LDBaseLogic.R)
                 {
                     for (int i = 0; i < unit.Count; ++i)
                     {
@@ -428,7 +424,7 @@ namespace Draverio.View.CodeSys
                     // the bars still hit.
                     pouJudge.Rect = new Rect(geo_cl - 2, geo_y - 2, geo_cr - geo_cl + 4, geo_h + 4);
                     pouJudge.Obj = core;
-                    pouJudge.E = Enum_PouJudgeZone.RootObject;
+                    pouJudge.E = Enum_PouJudgeZone.Center;
                     this.judgezones.Add(pouJudge);
                     geo_y += geo_h;
                     if (unit[1]?.View != null)
@@ -630,7 +626,7 @@ namespace Draverio.View.CodeSys
                     pouJudge1.Rect = new Rect(geo_x, geo_y, layoutwidths[2], layoutheights[0]);
                     pouJudge1.Text = pt_text;
                     pouJudge1.Obj = this.core;
-                    pouJudge1.E = Enum_PouJudgeZone.UnitName;
+                    pouJudge1.E = Enum_PouJudgeZone.RectName;
                     this.judgezones.Add(pouJudge1);
                 }
                 geo_y += layoutheights[0];
@@ -644,7 +640,7 @@ namespace Draverio.View.CodeSys
                     pouJudge1.Rect = new Rect(geo_x, geo_y, layoutwidths[2], layoutheights[1]);
                     pouJudge1.Text = opt_text;
                     pouJudge1.Obj = this.core;
-                    pouJudge1.E = Enum_PouJudgeZone.OptName;
+                    pouJudge1.E = Enum_PouJudgeZone.RectTop;
                     this.judgezones.Add(pouJudge1);
                 }
                 // output_y begins at the top of the first pin row. It grows below to the middle of
@@ -775,9 +771,9 @@ namespace Draverio.View.CodeSys
                         Point piv = new Point(geo_x + LD_UnitRectMargin / 2, output_cur);
                         switch (inp.Conv)
                         {
-                            case Enum_PouArgConv.Rising: ggeo.Children.Add(this.DrawRising(piv)); break;
-                            case Enum_PouArgConv.Falling: ggeo.Children.Add(this.DrawFalling(piv)); break;
-                            case Enum_PouArgConv.Inverse: ggeo.Children.Add(this.DrawInverse(piv)); break;
+                            case Enum_PouArgConv.P: ggeo.Children.Add(this.DrawRising(piv)); break;
+                            case Enum_PouArgConv.N: ggeo.Children.Add(this.DrawFalling(piv)); break;
+                            case Enum_PouArgConv.I: ggeo.Children.Add(this.DrawInverse(piv)); break;
                         }
                         if (i == inputs.Count() - 1)
                         {
@@ -890,9 +886,9 @@ namespace Draverio.View.CodeSys
                         Point piv = new Point(geo_x + layoutwidths[2] - LD_UnitRectMargin / 2, output_cur);
                         switch (outp.Conv)
                         {
-                            case Enum_PouArgConv.Rising: ggeo.Children.Add(this.DrawRising(piv)); break;
-                            case Enum_PouArgConv.Falling: ggeo.Children.Add(this.DrawFalling(piv)); break;
-                            case Enum_PouArgConv.Inverse: ggeo.Children.Add(this.DrawInverse(piv)); break;
+                            case Enum_PouArgConv.P: ggeo.Children.Add(this.DrawRising(piv)); break;
+                            case Enum_PouArgConv.N: ggeo.Children.Add(this.DrawFalling(piv)); break;
+                            case Enum_PouArgConv.I: ggeo.Children.Add(this.DrawInverse(piv)); break;
                         }
                         if (i == outputs.Count() - 1)
                         {
@@ -921,7 +917,7 @@ namespace Draverio.View.CodeSys
                         layoutwidths[2] - LD_UnitRectMargin * 2,
                         output_y - input_y - layoutheights[1]);
                     jobj.Obj = core;
-                    jobj.E = Enum_PouJudgeZone.RootObject;
+                    jobj.E = Enum_PouJudgeZone.Center;
                     this.judgezones.Add(jobj);
                 }
                 // These are kept for GetAccessPathClip, which rebuilds the energized pin areas
@@ -933,7 +929,7 @@ namespace Draverio.View.CodeSys
             else if (core is IPouArg)
             {
                 IPouArg pouArg = (IPouArg)core;
-                FontUnit font = App.FS[Enum_FontUsage.Body, Enum_FontStatus.Normal];
+                FontUnit font = App.FS[Enum_FontUsage.LadUnit, Enum_FontStatus.Normal];
                 double geo_x = 0, geo_y = 0, geo_w = LD_UnitMinWidth, geo_h = LD_UnitMinHeight;
                 GeometryGroup ggeo = new GeometryGroup();
                 if (pouArg.Ex != null)
@@ -1055,12 +1051,12 @@ namespace Draverio.View.CodeSys
                     this.judgezones.Add(pouJudge);
                 }
             }
-            else if (core is IPouSequ && core.E == Enum_PouObj.Normal)
+            else if (core is IPouSequ && core.E == Enum_PouObj.And)
             {
                 // Series chain: the children are placed left to right, and each one's input point
                 // sits on the wire level left by the one before.
                 IPouSequ branch = (IPouSequ)core;
-                FontUnit font = App.FS[Enum_FontUsage.Body, Enum_FontStatus.Normal];
+                FontUnit font = App.FS[Enum_FontUsage.LadUnit, Enum_FontStatus.Normal];
                 double geo_x = 0, geo_y = 0;
                 var geo = new GeometryGroup();
                 double maxY = 0;
@@ -1162,7 +1158,7 @@ namespace Draverio.View.CodeSys
                 // Parallel branch: the children are stacked on top of each other, all starting at
                 // X 0. Shorter rows are extended with a wire on the right to the widest child.
                 IPouSequ branch = (IPouSequ)core;
-                FontUnit font = App.FS[Enum_FontUsage.Body, Enum_FontStatus.Normal];
+                FontUnit font = App.FS[Enum_FontUsage.LadUnit, Enum_FontStatus.Normal];
                 double geo_x = 0, geo_y = 0;
                 double input_top = 0, input_bottom = 0, output_top = 0, output_bottom = 0;
                 double maxW = 0;
@@ -1277,13 +1273,13 @@ namespace Draverio.View.CodeSys
                 this.outputpoint.X = maxW;
                 this.outputpoint.Y = output_top;
             }
-            else if (core is IPouSequ && core.E == Enum_PouObj.Outputs)
+            else if (core is IPouSequ && core.E == Enum_PouObj.Fork)
             {
                 // Outputs group: child 0 is the shared condition on the left. Children 1 and up
                 // are output rungs stacked in a column at X inx, joined by a vertical line. Here
                 // geo_x and width_all are used as Y positions, not widths.
                 IPouSequ normal = (IPouSequ)core;
-                FontUnit font = App.FS[Enum_FontUsage.Body, Enum_FontStatus.Normal];
+                FontUnit font = App.FS[Enum_FontUsage.LadUnit, Enum_FontStatus.Normal];
                 double geo_x = 0;
                 double input_y = 0, output_y = 0, inx = 0, outw = 0;
                 var geo = new GeometryGroup();
@@ -1326,7 +1322,7 @@ namespace Draverio.View.CodeSys
                     inx = inx_all + LD_UnitMinWidth;
                 }
                 var crossjz = new PouJudgeZone(this);
-                crossjz.E = Enum_PouJudgeZone.RootObject;
+                crossjz.E = Enum_PouJudgeZone.Center;
                 crossjz.Obj = core;
                 crossjz.Rect = new Rect(inx - LD_UnitMinWidth, width_all - LD_UnitMinHeight / 2, LD_UnitMinWidth, LD_UnitMinHeight);
                 this.judgezones.Add(crossjz);
@@ -1570,7 +1566,7 @@ namespace Draverio.View.CodeSys
                             continue;
                         }
                     }
-                    if (unit.LDBaseLogic.E == Enum_LDBaseLogic.S || unit.LDBaseLogic.E == Enum_LDBaseLogic.R)
+                    if (unit.LDBaseLogic.E == Enum_LDBaseLogic.SET || unit.LDBaseLogic.E == Enum_LDBaseLogic.R)
                     {
                         judge.Rect = new Rect(0, 0, this.rect.Width, this.rect.Height);
                     }
@@ -1713,7 +1709,7 @@ namespace Draverio.View.CodeSys
                 }
                 else
                 {
-                    PouJudgeZone pouJudge = this.judgezones.FirstOrDefault(_judge => _judge.Obj == obj && _judge.E == Enum_PouJudgeZone.RootObject);
+                    PouJudgeZone pouJudge = this.judgezones.FirstOrDefault(_judge => _judge.Obj == obj && _judge.E == Enum_PouJudgeZone.Center);
                     if (pouJudge == null)
                     {
                         return new Rect();
@@ -1760,7 +1756,7 @@ namespace Draverio.View.CodeSys
         /// </summary>
         public Rect GetLeftLineFullArea(IPouObj obj)
         {
-            if (obj.E == Enum_PouObj.Normal && obj is IPouSequ && ((IPouSequ)obj).Count > 0)
+            if (obj.E == Enum_PouObj.And && obj is IPouSequ && ((IPouSequ)obj).Count > 0)
             {
                 return this.GetLeftLineFullArea(((IPouSequ)obj)[0]);
             }
@@ -1771,7 +1767,7 @@ namespace Draverio.View.CodeSys
             }
             List<PouJudgeZone> res = new List<PouJudgeZone>();
             res.Add(this.judgezones.FirstOrDefault(_judge => _judge.Obj == obj && _judge.E == Enum_PouJudgeZone.LeftLine));
-            if (obj.Parent?.E == Enum_PouObj.Normal && obj.Parent is IPouSequ)
+            if (obj.Parent?.E == Enum_PouObj.And && obj.Parent is IPouSequ)
             {
                 IPouSequ sequ = (IPouSequ)obj.Parent;
                 int oi = sequ.IndexOf(obj);
@@ -1885,7 +1881,7 @@ namespace Draverio.View.CodeSys
         /// </summary>
         public Rect GetRightLineFullArea(IPouObj obj)
         {
-            if (obj.E == Enum_PouObj.Normal && obj is IPouSequ && ((IPouSequ)obj).Count > 0)
+            if (obj.E == Enum_PouObj.And && obj is IPouSequ && ((IPouSequ)obj).Count > 0)
             {
                 return this.GetRightLineFullArea(((IPouSequ)obj)[((IPouSequ)obj).Count - 1]);
             }
@@ -1896,7 +1892,7 @@ namespace Draverio.View.CodeSys
             }
             List<PouJudgeZone> res = new List<PouJudgeZone>();
             res.Add(this.judgezones.FirstOrDefault(_judge => _judge.Obj == obj && _judge.E == Enum_PouJudgeZone.RightLine));
-            if (obj.Parent?.E == Enum_PouObj.Normal && obj.Parent is IPouSequ)
+            if (obj.Parent?.E == Enum_PouObj.And && obj.Parent is IPouSequ)
             {
                 IPouSequ sequ = (IPouSequ)obj.Parent;
                 int oi = sequ.IndexOf(obj);
@@ -2007,21 +2003,21 @@ namespace Draverio.View.CodeSys
             double width = 40;
             switch (obj.OutputType?.E)
             {
-                case Enum_CsDataType.Bool: width = 40; break;
-                case Enum_CsDataType.Byte:
-                case Enum_CsDataType.Sint:
-                case Enum_CsDataType.Usint: width = 32; break;
-                case Enum_CsDataType.Word:
-                case Enum_CsDataType.Int:
-                case Enum_CsDataType.Uint: width = 64; break;
-                case Enum_CsDataType.Dword:
-                case Enum_CsDataType.Dint:
-                case Enum_CsDataType.Udint:
-                case Enum_CsDataType.Real: width = 128; break;
-                case Enum_CsDataType.Lword:
-                case Enum_CsDataType.Lint:
-                case Enum_CsDataType.Ulint:
-                case Enum_CsDataType.LReal: width = 256; break;
+                case Enum_CsDataType.BOOL: width = 40; break;
+                case Enum_CsDataType.BYTE:
+                case Enum_CsDataType.SINT:
+                case Enum_CsDataType.USINT: width = 32; break;
+                case Enum_CsDataType.WORD:
+                case Enum_CsDataType.INT:
+                case Enum_CsDataType.UINT: width = 64; break;
+                case Enum_CsDataType.DWORD:
+                case Enum_CsDataType.DINT:
+                case Enum_CsDataType.UDINT:
+                case Enum_CsDataType.REAL: width = 128; break;
+                case Enum_CsDataType.LWORD:
+                case Enum_CsDataType.LINT:
+                case Enum_CsDataType.ULINT:
+                case Enum_CsDataType.LREAL: width = 256; break;
             }
             if (obj is IPouArg)
             {
@@ -2063,7 +2059,7 @@ namespace Draverio.View.CodeSys
             else if (this.core is IPouUnit)
             {
                 IPouUnit unit = (IPouUnit)this.core;
-                if (unit.LDBaseLogic.E == Enum_LDBaseLogic.S || unit.LDBaseLogic.E == Enum_LDBaseLogic.R)
+                if (unit.LDBaseLogic.E == Enum_LDBaseLogic.SET || unit.LDBaseLogic.E == Enum_LDBaseLogic.R)
                 {
                     double cx = this.rect.Width / 2 - LD_UnitCenterWidth / 2;
                     if (unit.EnBool && unit.EnoBool)
@@ -2175,7 +2171,7 @@ namespace Draverio.View.CodeSys
                 }
                 return geo;
             }
-            else if (this.core is IPouSequ && this.core.E == Enum_PouObj.Normal)
+            else if (this.core is IPouSequ && this.core.E == Enum_PouObj.And)
             {
                 IPouSequ branch = (IPouSequ)this.core;
                 for (int i = 0; i < branch.Count; ++i)
@@ -2221,7 +2217,7 @@ namespace Draverio.View.CodeSys
                 }
                 return geo;
             }
-            else if (this.core is IPouSequ && this.core.E == Enum_PouObj.Outputs)
+            else if (this.core is IPouSequ && this.core.E == Enum_PouObj.Fork)
             {
                 IPouSequ branch = (IPouSequ)this.core;
                 bool isexe = false;

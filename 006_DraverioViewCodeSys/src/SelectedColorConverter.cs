@@ -10,7 +10,6 @@ namespace Draverio.View.CodeSys
 	using Common.UI.Colors;
 	using Common.UI.Themes;
 	using Common.Programs.CodeSys;
-	using Common.WPF.Tools;
 
 	[ValueConversion(typeof(bool), typeof(Brush))]
 	public class SelectedColorConverter
@@ -33,12 +32,12 @@ namespace Draverio.View.CodeSys
 		{
 			// The brush is read on every call, so a colour-set change applies to the next
 			// conversion.
-			get { return App.RS[Enum_ColorUsage.FONT, Enum_ColorStatus.DEFAULT]?.Brush ?? Brush_Unselected_Default; }
+			get { return App.RS[Enum_ColorUsage.LadView_PLCOpen, Enum_ColorStatus.Foreground]?.Brush ?? Brush_Unselected_Default; }
 		}
 
 		public static Brush Brush_Selected
 		{
-			get { return App.RS[Enum_ColorUsage.HIGHLIGHT, Enum_ColorStatus.DEFAULT]?.Brush ?? Brush_Selected_Default; }
+			get { return App.RS[Enum_ColorUsage.LadView_PLCOpen_Selected, Enum_ColorStatus.Selected]?.Brush ?? Brush_Selected_Default; }
 		}
 
 		public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)

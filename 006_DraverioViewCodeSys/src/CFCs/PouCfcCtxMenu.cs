@@ -1,7 +1,5 @@
 using Draverio.Common;
-using Draverio.Common.Languages.Controls;
 using Draverio.Common.Programs.CodeSys.CFCs;
-using Draverio.Common.Programs.CodeSys.Factorys;
 using System.Windows.Controls;
 using CodeRes = Draverio.Common.Properties.Resources;
 

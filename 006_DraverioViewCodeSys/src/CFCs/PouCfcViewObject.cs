@@ -196,7 +196,7 @@ namespace Draverio.View.CodeSys.CFCs
                 List<IPouCfcArgument> inputs = new List<IPouCfcArgument>();
                 List<IPouCfcArgument> outputs = new List<IPouCfcArgument>();
 
-                FontUnit font = App.FS[Enum_FontUsage.FunctionName, Enum_FontStatus.None];
+                FontUnit font = App.FS[Enum_FontUsage.FbdUnit, Enum_FontStatus.Default];
 
                 for (int i = 0; i < rectcore.Count; i++)
                 {
@@ -231,7 +231,7 @@ namespace Draverio.View.CodeSys.CFCs
                     // a width of 128.
                     rect.Width = Math.Max(rect.Width, blockname.Width + RectTopTextMargin * 2);
 
-                    zone.E = Enum_PouCfcJudgeZone.FblockText1;
+                    zone.E = Enum_PouCfcJudgeZone.BlockName;
                     zone.Obj = rectcore;
                     zone.Text = blockname;
                     // These zones are placed at X = 0 with the width known so far. The pass after
@@ -248,7 +248,7 @@ namespace Draverio.View.CodeSys.CFCs
 
                     rect.Width = Math.Max(rect.Width, name.Width + RectTopTextMargin * 2);
 
-                    zone.E = Enum_PouCfcJudgeZone.FblockText2;
+                    zone.E = Enum_PouCfcJudgeZone.Text;
                     zone.Obj = rectcore;
                     zone.Text = name;
                     zone.Rect = new Rect(0, UnitHeight, rect.Width, UnitHeight);
@@ -271,7 +271,7 @@ namespace Draverio.View.CodeSys.CFCs
                         FormattedText text = GetFormattedText(input.Name, font);
                         PouCfcJudgeZone zone = new PouCfcJudgeZone(this);
 
-                        zone.E = Enum_PouCfcJudgeZone.FblockText2;
+                        zone.E = Enum_PouCfcJudgeZone.Text;
                         zone.Obj = input;
                         zone.Text = text;
                         // Argument rows are offset by the two header rows, so input i is at Y = 20
@@ -299,7 +299,7 @@ namespace Draverio.View.CodeSys.CFCs
                         FormattedText text = GetFormattedText(output.Name, font);
                         PouCfcJudgeZone zone = new PouCfcJudgeZone(this);
 
-                        zone.E = Enum_PouCfcJudgeZone.FblockText2;
+                        zone.E = Enum_PouCfcJudgeZone.Text;
                         zone.Obj = output;
                         zone.Text = text;
                         // Output labels and pins use the current width, which can still grow. The
@@ -354,7 +354,7 @@ namespace Draverio.View.CodeSys.CFCs
                     z1r.Height -= UnitHeight;
                 }
 
-                z1.E = Enum_PouCfcJudgeZone.Fblock;
+                z1.E = Enum_PouCfcJudgeZone.Default;
                 z1.Obj = core;
                 z1.Rect = z1r;
 
@@ -421,7 +421,7 @@ namespace Draverio.View.CodeSys.CFCs
                 {
                     IPouCfcInput input = (IPouCfcInput)core;
 
-                    FontUnit font = App.FS[Enum_FontUsage.FunctionName, Enum_FontStatus.None];
+                    FontUnit font = App.FS[Enum_FontUsage.FbdUnit, Enum_FontStatus.Default];
                     FormattedText text = GetFormattedText(input.Text, font);
 
                     intwidth = InputMinIntWidth;
@@ -439,13 +439,13 @@ namespace Draverio.View.CodeSys.CFCs
                     PouCfcJudgeZone z1;
 
                     z1 = new PouCfcJudgeZone(this);
-                    z1.E = Enum_PouCfcJudgeZone.Fblock;
+                    z1.E = Enum_PouCfcJudgeZone.Default;
                     z1.Obj = input;
                     z1.Rect = rect;
                     judgezones.Add(z1);
 
                     z1 = new PouCfcJudgeZone(this);
-                    z1.E = Enum_PouCfcJudgeZone.FblockText2;
+                    z1.E = Enum_PouCfcJudgeZone.Text;
                     z1.Obj = input;
                     z1.Text = text;
                     // The label fills the block minus both margins, and the pin to its right sits
@@ -465,7 +465,7 @@ namespace Draverio.View.CodeSys.CFCs
                 {
                     IPouCfcOutput output = (IPouCfcOutput)core;
 
-                    FontUnit font = App.FS[Enum_FontUsage.FunctionName, Enum_FontStatus.None];
+                    FontUnit font = App.FS[Enum_FontUsage.FbdUnit, Enum_FontStatus.Default];
                     FormattedText text = GetFormattedText(output.Text, font);
 
                     intwidth = OutputMinIntWidth;
@@ -484,13 +484,13 @@ namespace Draverio.View.CodeSys.CFCs
                     PouCfcJudgeZone z1;
 
                     z1 = new PouCfcJudgeZone(this);
-                    z1.E = Enum_PouCfcJudgeZone.Fblock;
+                    z1.E = Enum_PouCfcJudgeZone.Default;
                     z1.Obj = output;
                     z1.Rect = rect;
                     judgezones.Add(z1);
 
                     z1 = new PouCfcJudgeZone(this);
-                    z1.E = Enum_PouCfcJudgeZone.FblockText2;
+                    z1.E = Enum_PouCfcJudgeZone.Text;
                     z1.Obj = output;
                     z1.Text = text;
                     // The label starts on the second row, Y = 20.
@@ -508,7 +508,7 @@ namespace Draverio.View.CodeSys.CFCs
                 {
                     IPouCfcJump jump = (IPouCfcJump)core;
 
-                    FontUnit font = App.FS[Enum_FontUsage.FunctionName, Enum_FontStatus.None];
+                    FontUnit font = App.FS[Enum_FontUsage.FbdUnit, Enum_FontStatus.Default];
                     FormattedText text = GetFormattedText(jump.Text, font);
 
                     // Jumps use the same minimum cells as outputs.
@@ -525,13 +525,13 @@ namespace Draverio.View.CodeSys.CFCs
                     PouCfcJudgeZone z1;
 
                     z1 = new PouCfcJudgeZone(this);
-                    z1.E = Enum_PouCfcJudgeZone.Fblock;
+                    z1.E = Enum_PouCfcJudgeZone.Default;
                     z1.Obj = jump;
                     z1.Rect = rect;
                     judgezones.Add(z1);
 
                     z1 = new PouCfcJudgeZone(this);
-                    z1.E = Enum_PouCfcJudgeZone.FblockText2;
+                    z1.E = Enum_PouCfcJudgeZone.Text;
                     z1.Obj = jump;
                     z1.Text = text;
                     z1.Rect = new Rect(JumpTextLeftMargin, UnitHeight, rect.Width - JumpTextRightMargin, rect.Height);
@@ -547,7 +547,7 @@ namespace Draverio.View.CodeSys.CFCs
                 {
                     IPouCfcReturn ret = (IPouCfcReturn)core;
 
-                    FontUnit font = App.FS[Enum_FontUsage.FunctionName, Enum_FontStatus.None];
+                    FontUnit font = App.FS[Enum_FontUsage.FbdUnit, Enum_FontStatus.Default];
                     // A return always shows the fixed word, so its size does not depend on any
                     // text from the core.
                     FormattedText text = GetFormattedText("RETURN", font);
@@ -567,13 +567,13 @@ namespace Draverio.View.CodeSys.CFCs
                     PouCfcJudgeZone z1;
 
                     z1 = new PouCfcJudgeZone(this);
-                    z1.E = Enum_PouCfcJudgeZone.Fblock;
+                    z1.E = Enum_PouCfcJudgeZone.Default;
                     z1.Obj = ret;
                     z1.Rect = rect;
                     judgezones.Add(z1);
 
                     z1 = new PouCfcJudgeZone(this);
-                    z1.E = Enum_PouCfcJudgeZone.FblockText2;
+                    z1.E = Enum_PouCfcJudgeZone.Text;
                     z1.Obj = ret;
                     z1.Text = text;
                     z1.Rect = new Rect(ReturnTextLeftMargin, UnitHeight, rect.Width - ReturnTextRightMargin - ReturnArrowWidth, rect.Height);
@@ -589,7 +589,7 @@ namespace Draverio.View.CodeSys.CFCs
                 {
                     IPouCfcCombiner combiner = (IPouCfcCombiner)core;
 
-                    FontUnit font = App.FS[Enum_FontUsage.FunctionName, Enum_FontStatus.None];
+                    FontUnit font = App.FS[Enum_FontUsage.FbdUnit, Enum_FontStatus.Default];
 
                     // The block is split into a left column for input labels and a right column
                     // for the name, each at least 40 wide.
@@ -609,7 +609,7 @@ namespace Draverio.View.CodeSys.CFCs
                     FormattedText text = GetFormattedText(combiner.Name, font);
                     PouCfcJudgeZone zone = new PouCfcJudgeZone(this);
 
-                    zone.E = Enum_PouCfcJudgeZone.FblockText2;
+                    zone.E = Enum_PouCfcJudgeZone.Text;
                     zone.Obj = combiner;
                     zone.Text = text;
                     // The X set here is provisional; the final pass moves the text to the left
@@ -631,7 +631,7 @@ namespace Draverio.View.CodeSys.CFCs
                                 text = GetFormattedText(input.Name, font);
                                 zone = new PouCfcJudgeZone(this);
 
-                                zone.E = Enum_PouCfcJudgeZone.FblockText2;
+                                zone.E = Enum_PouCfcJudgeZone.Text;
                                 zone.Obj = input;
                                 zone.Text = text;
                                 zone.Rect = new Rect(0, height, text.Width, UnitHeight);
@@ -722,7 +722,7 @@ namespace Draverio.View.CodeSys.CFCs
                 {
                     IPouCfcSelector selector = (IPouCfcSelector)core;
 
-                    FontUnit font = App.FS[Enum_FontUsage.FunctionName, Enum_FontStatus.None];
+                    FontUnit font = App.FS[Enum_FontUsage.FbdUnit, Enum_FontStatus.Default];
 
                     // This mirrors the combiner: the name is on the left and the output labels are
                     // in the right column.
@@ -739,7 +739,7 @@ namespace Draverio.View.CodeSys.CFCs
                     FormattedText text = GetFormattedText(selector.Name, font);
                     PouCfcJudgeZone zone = new PouCfcJudgeZone(this);
 
-                    zone.E = Enum_PouCfcJudgeZone.FblockText2;
+                    zone.E = Enum_PouCfcJudgeZone.Text;
                     zone.Obj = selector;
                     zone.Text = text;
                     zone.Rect = new Rect(CombinerTextMargin, UnitHeight, text.Width, UnitHeight);
@@ -759,7 +759,7 @@ namespace Draverio.View.CodeSys.CFCs
                                 text = GetFormattedText(output.Name, font);
                                 zone = new PouCfcJudgeZone(this);
 
-                                zone.E = Enum_PouCfcJudgeZone.FblockText2;
+                                zone.E = Enum_PouCfcJudgeZone.Text;
                                 zone.Obj = output;
                                 zone.Text = text;
                                 // Output label and pin X use the column widths so far. The final

@@ -1,5 +1,5 @@
 using Draverio.Common;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Collection;
 using Draverio.Common.Programs.CodeSys.CFCs;
 using Draverio.Common.UI.Fonts;
@@ -537,7 +537,7 @@ namespace Draverio.View.CodeSys.CFCs
         }
       }
       ctx.DrawGeometry(_b, _pen, _geo);
-      FontUnit _font = FS[Enum_FontUsage.Source, Enum_FontStatus.Normal];
+      FontUnit _font = FS[Enum_FontUsage.FbdUnit, Enum_FontStatus.Normal];
       {
         // MaxTextWidth equal to the badge width, together with centre alignment, centres the
         // identifier in the 20-wide badge at the right edge. Longer text wraps.

@@ -1,5 +1,5 @@
 using Draverio.Common;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Collection;
 using Draverio.Common.Mains.Monitor;
 using Draverio.Common.Programs.CodeSys.CFCs;
@@ -464,7 +464,7 @@ namespace Draverio.View.CodeSys.CFCs
             // which ends the method the same way.
             switch (_cmd.Value)
             {
-                case Enum_MUICommand.V0450:
+                case Enum_MUICommand.CodeSysV3_CfcBlock:
                     _rect = new PouCfcRect((PouCfc)Cfc);
                     // This block type gets one output and three inputs.
                     _rect.FillOutput(1);
@@ -473,37 +473,37 @@ namespace Draverio.View.CodeSys.CFCs
                     newrectview.Core = _rect;
                     IsAddRect = true;
                     return;
-                case Enum_MUICommand.V0448:
+                case Enum_MUICommand.CodeSysV3_CfcInput:
                     _input = new PouCfcInput((PouCfc)Cfc);
                     _input.InvalidateView();
                     newrectview.Core = _input;
                     IsAddRect = true;
                     return;
-                case Enum_MUICommand.V0449:
+                case Enum_MUICommand.CodeSysV3_CfcOutput:
                     _output = new PouCfcOutput((PouCfc)Cfc);
                     _output.InvalidateView();
                     newrectview.Core = _output;
                     IsAddRect = true;
                     return;
-                case Enum_MUICommand.V0451:
+                case Enum_MUICommand.CodeSysV3_CfcJump:
                     _jump = new PouCfcJump((PouCfc)Cfc);
                     _jump.InvalidateView();
                     newrectview.Core = _jump;
                     IsAddRect = true;
                     return;
-                case Enum_MUICommand.V0452:
+                case Enum_MUICommand.CodeSysV3_CfcReturn:
                     _return = new PouCfcReturn((PouCfc)Cfc);
                     _return.InvalidateView();
                     newrectview.Core = _return;
                     IsAddRect = true;
                     return;
-                case Enum_MUICommand.V0454:
+                case Enum_MUICommand.CodeSysV3_CfcSelector:
                     _selector = new PouCfcSelector((PouCfc)Cfc);
                     _selector.InvalidateView();
                     newrectview.Core = _selector;
                     IsAddRect = true;
                     break;
-                case Enum_MUICommand.V0453:
+                case Enum_MUICommand.CodeSysV3_CfcCombiner:
                     _combiner = new PouCfcCombiner((PouCfc)Cfc);
                     _combiner.InvalidateView();
                     newrectview.Core = _combiner;

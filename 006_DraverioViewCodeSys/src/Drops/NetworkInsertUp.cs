@@ -1,4 +1,3 @@
-using Draverio.Common.UI.Bases;
 using System.Windows;
 using System.Windows.Media;
 

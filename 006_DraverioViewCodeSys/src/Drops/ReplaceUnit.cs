@@ -1,6 +1,5 @@
 using Draverio.Common;
 using Draverio.Common.Programs.CodeSys;
-using Draverio.Common.UI.Bases;
 using Draverio.Common.UI.Fonts;
 using System.Windows;
 using System.Windows.Media;
@@ -66,7 +65,7 @@ namespace Draverio.View.CodeSys.Drops
             base.OnRender(ctx);
             // The label uses the inactive content font, so it does not change with the marker's
             // state.
-            FontUnit fu = App.FS[Enum_FontUsage.内容, Enum_FontStatus.非活动];
+            FontUnit fu = App.FS[Enum_FontUsage.LadUnit, Enum_FontStatus.Disable];
             FormattedText text = new FormattedText(CodeRes.ReplaceWindow_Replace,
                 System.Threading.Thread.CurrentThread.CurrentCulture,
                 FlowDirection.LeftToRight, fu.Typeface, fu.FontSize, fu.Foreground);

@@ -1,5 +1,4 @@
 using Draverio.Common;
-using Draverio.Common.UI.Bases;
 using Draverio.Common.UI.Fonts;
 using System.Windows;
 using System.Windows.Media;
@@ -27,7 +26,7 @@ namespace Draverio.View.CodeSys.Drops
         protected override void OnRender(DrawingContext ctx)
         {
             base.OnRender(ctx);
-            FontUnit fu = App.FS[Enum_FontUsage.内容, Enum_FontStatus.非活动];
+            FontUnit fu = App.FS[Enum_FontUsage.LadUnit, Enum_FontStatus.Disable];
             FormattedText text = new FormattedText(CodeRes.StartHere,
                 System.Threading.Thread.CurrentThread.CurrentCulture,
                 FlowDirection.LeftToRight, fu.Typeface, fu.FontSize, fu.Foreground);

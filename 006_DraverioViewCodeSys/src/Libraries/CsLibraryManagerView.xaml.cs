@@ -3,7 +3,6 @@ using Draverio.Common.Programs.CodeSys.Libraries.Compiled;
 using Draverio.Common.Properties;
 using Draverio.Common.UI;
 using Draverio.Common.UI.DataGrids;
-using Draverio.Common.UI.Docking;
 using Draverio.Common.UI.TreeViews;
 using System.Collections;
 using System.Collections.Generic;

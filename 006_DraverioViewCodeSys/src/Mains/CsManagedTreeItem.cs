@@ -1,4 +1,4 @@
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Collection;
 using Draverio.Common.Programs.CodeSys;
 using Draverio.Common.Programs.CodeSys.Directories;
@@ -117,7 +117,7 @@ namespace Draverio.View.CodeSys.Mains {
 			if (Data is CsLibraryHistoryVersionGroup) return ((CsLibraryHistoryVersionGroup)Data).Name;
 			if (Data is CsLibraryHistoryVersion) return ((CsLibraryHistoryVersion)Data).NameInfo.Version;
 			switch (E) {
-			case Enum_CsManagedTreeItem.__PlcLogic: return Draverio.Common.Properties.Resources.CodeSys_PlcLogic;
+			case Enum_CsManagedTreeItem.PlcLogic: return Draverio.Common.Properties.Resources.CodeSys_PlcLogic;
 			case Enum_CsManagedTreeItem.LibraryManager: return Draverio.Common.Properties.Resources.CodeSys_LibraryManager;
 			case Enum_CsManagedTreeItem.TaskConfiguration: return Draverio.Common.Properties.Resources.CodeSys_TaskConfiguration;
 			default: return (Data != null) ? Data : "<null>";
@@ -130,21 +130,21 @@ namespace Draverio.View.CodeSys.Mains {
 		/// </summary>
 		protected Enum_CsManagedTreeItem _GetE() {
 			if (Data is ICodeSysProject) return Enum_CsManagedTreeItem.Project;
-			if (Data is ICsGlobal) return Enum_CsManagedTreeItem.Global;
+			if (Data is ICsGlobal) return Enum_CsManagedTreeItem.GVL;
 			if (Data is IPou) return Enum_CsManagedTreeItem.Pou;
 			if (Data is ICsFolder) return Enum_CsManagedTreeItem.Folder;
 			if (Data is ICsDevice) return Enum_CsManagedTreeItem.Device;
-			if (Data is ICsPlcLogic) return Enum_CsManagedTreeItem.__PlcLogic;
-			if (Data is ICsApplication) return Enum_CsManagedTreeItem.__Application;
+			if (Data is ICsPlcLogic) return Enum_CsManagedTreeItem.PlcLogic;
+			if (Data is ICsApplication) return Enum_CsManagedTreeItem.Application;
 			if (Data is ICsTaskConfiguration) return Enum_CsManagedTreeItem.TaskConfiguration;
 			if (Data is ICsTaskCall) return Enum_CsManagedTreeItem.TaskCall;
 			if (Data is ICsTask) return Enum_CsManagedTreeItem.Task;
-			if (Data is ICsCompiledLibrary) return Enum_CsManagedTreeItem.CompiledLibrary;
+			if (Data is ICsCompiledLibrary) return Enum_CsManagedTreeItem.Library;
 			if (Data is ICsLibraryManager) return Enum_CsManagedTreeItem.LibraryManager;
 			if (Data is CsLibraryResourcesFolder) return Enum_CsManagedTreeItem.Folder;
-			if (Data is CsLibraryHistoryVersionGroup) return Enum_CsManagedTreeItem.LibraryHistoryVersionGroup;
-			if (Data is CsLibraryHistoryVersion) return Enum_CsManagedTreeItem.CompiledLibrary;
-			return Enum_CsManagedTreeItem.CodeSysProject;
+			if (Data is CsLibraryHistoryVersionGroup) return Enum_CsManagedTreeItem.LibraryGroup;
+			if (Data is CsLibraryHistoryVersion) return Enum_CsManagedTreeItem.Library;
+			return Enum_CsManagedTreeItem.Project;
 		}
 
 		/// <summary>
@@ -154,27 +154,27 @@ namespace Draverio.View.CodeSys.Mains {
 			switch (E) {
 			case Enum_CsManagedTreeItem.Project: return Icon_Project;
 			case Enum_CsManagedTreeItem.Folder: return Icon_Folder;
-			case Enum_CsManagedTreeItem.Global: return Icon_GVL;
+			case Enum_CsManagedTreeItem.GVL: return Icon_GVL;
 			case Enum_CsManagedTreeItem.Pou:
 				// The cast holds because E is Pou only when Data is an IPou.
 				switch (((IPou)Data).ProgStyle) {
-				case Enum_PouProgStyle.__Em0FBD: return Icon_Program;
-				case Enum_PouProgStyle.__Em1IL: return Icon_Program;
+				case Enum_PouProgStyle.Condition: return Icon_Program;
+				case Enum_PouProgStyle.ST_Auto: return Icon_Program;
 				case Enum_PouProgStyle.FBD: return Icon_FBD;
-				case Enum_PouProgStyle.__LD: return Icon_FBD;
+				case Enum_PouProgStyle.LD: return Icon_FBD;
 				case Enum_PouProgStyle.IL: return Icon_IL;
 				case Enum_PouProgStyle.ST: return Icon_ST;
 				default: return Icon_Program;
 				}
 			case Enum_CsManagedTreeItem.Operator: return Icon_Operator;
 			case Enum_CsManagedTreeItem.Device: return Icon_Device;
-			case Enum_CsManagedTreeItem.__PlcLogic: return Icon_PlcLogic;
-			case Enum_CsManagedTreeItem.__Application: return Icon_Application;
+			case Enum_CsManagedTreeItem.PlcLogic: return Icon_PlcLogic;
+			case Enum_CsManagedTreeItem.Application: return Icon_Application;
 			case Enum_CsManagedTreeItem.Task: return Icon_Task;
 			case Enum_CsManagedTreeItem.TaskCall: return Icon_TaskCall;
 			case Enum_CsManagedTreeItem.TaskConfiguration: return Icon_TaskConfiguration;
-			case Enum_CsManagedTreeItem.CompiledLibrary: return Icon_Library;
-			case Enum_CsManagedTreeItem.LibraryHistoryVersionGroup: return Icon_LibraryGroup;
+			case Enum_CsManagedTreeItem.Library: return Icon_Library;
+			case Enum_CsManagedTreeItem.LibraryGroup: return Icon_LibraryGroup;
 			case Enum_CsManagedTreeItem.LibraryManager: return Icon_LibraryManager;
 			}
 			return Icon_Program;

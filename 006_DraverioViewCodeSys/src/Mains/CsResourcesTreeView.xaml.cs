@@ -1,4 +1,4 @@
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Programs.CodeSys;
 using Draverio.Common.Programs.CodeSys.Globals;
 using Draverio.Common.UI.TreeViews;

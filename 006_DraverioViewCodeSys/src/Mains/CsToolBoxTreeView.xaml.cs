@@ -119,18 +119,18 @@ namespace Draverio.View.CodeSys.Mains
         /// </summary>
         protected virtual void OnCfcCommandChanged(DependencyPropertyChangedEventArgs e)
         {
-            if (this.CfcCommand == null && this.UI_Tree.SelectedItem is ToolBoxTreeItem)
+            if (this.CfcCommand == null && this.UI_Tree.SelectedItem?.Data is ToolBoxTreeItem)
             {
-                var cmd = ((ToolBoxTreeItem)this.UI_Tree.SelectedItem).Command;
-                if ((cmd == null) || (cmd.E != Enum_MUICommand.CODES_CFC))
+                var cmd = ((ToolBoxTreeItem)this.UI_Tree.SelectedItem.Data).Command;
+                if ((cmd == null) || (cmd.E != Enum_MUICommand.CodeSysV3_CfcMouse))
                 {
                     // Tree nodes wrap their items in Data, so the match is tested on the node's
                     // Data and the selection is set to it.
                     this.UI_Tree.SelectedItem = this.treecfc?.Children?.FirstOrDefault(_tree =>
                     {
-                        if (_tree.Data is ToolBoxTreeItem) return (((ToolBoxTreeItem)_tree.Data).Command?.E == Enum_MUICommand.CODES_CFC);
+                        if (_tree.Data is ToolBoxTreeItem) return (((ToolBoxTreeItem)_tree.Data).Command?.E == Enum_MUICommand.CodeSysV3_CfcMouse);
                         return false;
-                    })?.Data;
+                    });
                 }
             }
         }
@@ -176,17 +176,17 @@ namespace Draverio.View.CodeSys.Mains
             if (this.Pou?.ProgStyle == Enum_PouProgStyle.CFC)
             {
                 this.treecfc = core.Add(new ToolBoxTreeItem(this) { Data = "CFCs" });
-                this.treecfc.Add(new ToolBoxTreeItem(this) { Data = App.MC.GetCommand(Enum_MUICommand.CODES_CFC) });
-                this.treecfc.Add(new ToolBoxTreeItem(this) { Data = App.MC.GetCommand(Enum_MUICommand.CODES_CFC_JUMP) });
-                this.treecfc.Add(new ToolBoxTreeItem(this) { Data = App.MC.GetCommand(Enum_MUICommand.CODES_CFC_LABEL) });
-                this.treecfc.Add(new ToolBoxTreeItem(this) { Data = App.MC.GetCommand(Enum_MUICommand.CODES_CFC_RETURN) });
+                this.treecfc.Add(new ToolBoxTreeItem(this) { Data = App.MC.GetCommand(Enum_MUICommand.CodeSysV3_CfcMouse) });
+                this.treecfc.Add(new ToolBoxTreeItem(this) { Data = App.MC.GetCommand(Enum_MUICommand.CodeSysV3_CfcJump) });
+                this.treecfc.Add(new ToolBoxTreeItem(this) { Data = App.MC.GetCommand(Enum_MUICommand.CodeSysV3_CfcConnectLabel) });
+                this.treecfc.Add(new ToolBoxTreeItem(this) { Data = App.MC.GetCommand(Enum_MUICommand.CodeSysV3_CfcReturn) });
                 this.treecfc.Add(new ToolBoxTreeItem(this) { Data = App.MC.GetCommand(Enum_MUICommand.CODES_CFC_MACRO) });
-                this.treecfc.Add(new ToolBoxTreeItem(this) { Data = App.MC.GetCommand(Enum_MUICommand.CODES_CFC_COMMENT) });
+                this.treecfc.Add(new ToolBoxTreeItem(this) { Data = App.MC.GetCommand(Enum_MUICommand.CodeSysV3_CfcComment) });
                 this.treecfc.Add(new ToolBoxTreeItem(this) { Data = App.MC.GetCommand(Enum_MUICommand.CODES_CFC_IN_LABEL) });
-                this.treecfc.Add(new ToolBoxTreeItem(this) { Data = App.MC.GetCommand(Enum_MUICommand.CODES_CFC_IN_VARIABLE) });
+                this.treecfc.Add(new ToolBoxTreeItem(this) { Data = App.MC.GetCommand(Enum_MUICommand.CodeSysV3_CfcInput) });
                 this.treecfc.Add(new ToolBoxTreeItem(this) { Data = App.MC.GetCommand(Enum_MUICommand.CODES_CFC_IN_CONSTANT) });
                 this.treecfc.Add(new ToolBoxTreeItem(this) { Data = App.MC.GetCommand(Enum_MUICommand.CODES_CFC_OUT_LABEL) });
-                this.treecfc.Add(new ToolBoxTreeItem(this) { Data = App.MC.GetCommand(Enum_MUICommand.CODES_CFC_OUT_VARIABLE) });
+                this.treecfc.Add(new ToolBoxTreeItem(this) { Data = App.MC.GetCommand(Enum_MUICommand.CodeSysV3_CfcOutput) });
                 this.treecfc.Add(new ToolBoxTreeItem(this) { Data = App.MC.GetCommand(Enum_MUICommand.CODES_CFC_OUT_CONSTANT) });
                 this.treecfc.Add(new ToolBoxTreeItem(this) { Data = App.MC.GetCommand(Enum_MUICommand.CODES_CFC_INOUT_LABEL) });
                 this.treecfc.Add(new ToolBoxTreeItem(this) { Data = App.MC.GetCommand(Enum_MUICommand.CODES_CFC_INOUT_VARIABLE) });
@@ -201,15 +201,15 @@ namespace Draverio.View.CodeSys.Mains
                 this.treeladelem = core.Add(new ToolBoxTreeItem(this) { Data = "梯形图元素" });
                 this.treepous = core.Add(new ToolBoxTreeItem(this) { Data = "POUs" });
 
-                this.treegeneral.Add(new ToolBoxTreeItem(this) { Data = App.MC.GetCommand(Enum_MUICommand.CODES_POU_OPEN) });
-                this.treegeneral.Add(new ToolBoxTreeItem(this) { Data = App.MC.GetCommand(Enum_MUICommand.CODES_POU_CLOSE) });
-                this.treegeneral.Add(new ToolBoxTreeItem(this) { Data = App.MC.GetCommand(Enum_MUICommand.CODES_POU_SAVE) });
-                this.treegeneral.Add(new ToolBoxTreeItem(this) { Data = App.MC.GetCommand(Enum_MUICommand.CODES_POU_SAVEAS) });
-                this.treegeneral.Add(new ToolBoxTreeItem(this) { Data = App.MC.GetCommand(Enum_MUICommand.CODES_POU_COMPILE) });
+                this.treegeneral.Add(new ToolBoxTreeItem(this) { Data = App.MC.GetCommand(Enum_MUICommand.Open) });
+                this.treegeneral.Add(new ToolBoxTreeItem(this) { Data = App.MC.GetCommand(Enum_MUICommand.Close) });
+                this.treegeneral.Add(new ToolBoxTreeItem(this) { Data = App.MC.GetCommand(Enum_MUICommand.Save) });
+                this.treegeneral.Add(new ToolBoxTreeItem(this) { Data = App.MC.GetCommand(Enum_MUICommand.SaveAs) });
+                this.treegeneral.Add(new ToolBoxTreeItem(this) { Data = App.MC.GetCommand(Enum_MUICommand.Compile) });
                 this.treegeneral.Add(new ToolBoxTreeItem(this) { Data = App.MC.GetCommand(Enum_MUICommand.CODES_POU_PROPERTY) });
                 this.treegeneral.Add(new ToolBoxTreeItem(this) { Data = App.MC.GetCommand(Enum_MUICommand.CODES_POU_VARIABLE) });
                 this.treegeneral.Add(new ToolBoxTreeItem(this) { Data = App.MC.GetCommand(Enum_MUICommand.CODES_POU_COMMENT) });
-                this.treegeneral.Add(new ToolBoxTreeItem(this) { Data = App.MC.GetCommand(Enum_MUICommand.CODES_POU_PRINT) });
+                this.treegeneral.Add(new ToolBoxTreeItem(this) { Data = App.MC.GetCommand(Enum_MUICommand.Print) });
 
                 // The operator groups stay empty without a project, because each entry is created
                 // by the project.
@@ -230,7 +230,7 @@ namespace Draverio.View.CodeSys.Mains
                     this.treeopermath.Add(new ToolBoxTreeItem(this) { Data = this.Project.CreateOperator(Enum_CsOperatorType.MUL) });
                     this.treeopermath.Add(new ToolBoxTreeItem(this) { Data = this.Project.CreateOperator(Enum_CsOperatorType.MOD) });
                     this.treeopermath.Add(new ToolBoxTreeItem(this) { Data = this.Project.CreateOperator(Enum_CsOperatorType.DIV) });
-                    this.treeopermath.Add(new ToolBoxTreeItem(this) { Data = this.Project.CreateOperator(Enum_CsOperatorType.POWER) });
+                    this.treeopermath.Add(new ToolBoxTreeItem(this) { Data = this.Project.CreateOperator(Enum_CsOperatorType.EXPT) });
                     this.treeopermath.Add(new ToolBoxTreeItem(this) { Data = this.Project.CreateOperator(Enum_CsOperatorType.MOVE) });
                     this.treeopermath.Add(new ToolBoxTreeItem(this) { Data = this.Project.CreateOperator(Enum_CsOperatorType.NEG) });
                     this.treeopermath.Add(new ToolBoxTreeItem(this) { Data = this.Project.CreateOperator(Enum_CsOperatorType.NOT) });
@@ -250,12 +250,12 @@ namespace Draverio.View.CodeSys.Mains
                 // set.
                 if (this.Project != null)
                 {
-                    this.treeladelem.Add(new ToolBoxTreeItem(this) { Data = App.MC.GetCommand(Enum_MUICommand.CODES_POU_OPEN) });
-                    this.treeladelem.Add(new ToolBoxTreeItem(this) { Data = App.MC.GetCommand(Enum_MUICommand.CODES_POU_NETWORK) });
+                    this.treeladelem.Add(new ToolBoxTreeItem(this) { Data = App.MC.GetCommand(Enum_MUICommand.Open) });
+                    this.treeladelem.Add(new ToolBoxTreeItem(this) { Data = App.MC.GetCommand(Enum_MUICommand.InsertNetwork) });
                     this.treeladelem.Add(new ToolBoxTreeItem(this) { Data = App.MC.GetCommand(Enum_MUICommand.CODES_LAD_NETWORK_COMMENT) });
-                    this.treeladelem.Add(new ToolBoxTreeItem(this) { Data = App.MC.GetCommand(Enum_MUICommand.CODES_LAD_NETWORK_LABEL) });
-                    this.treeladelem.Add(new ToolBoxTreeItem(this) { Data = App.MC.GetCommand(Enum_MUICommand.CODES_LAD_CONTACT) });
-                    this.treeladelem.Add(new ToolBoxTreeItem(this) { Data = App.MC.GetCommand(Enum_MUICommand.CODES_LAD_BRANCH) });
+                    this.treeladelem.Add(new ToolBoxTreeItem(this) { Data = App.MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertLabel) });
+                    this.treeladelem.Add(new ToolBoxTreeItem(this) { Data = App.MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertContact) });
+                    this.treeladelem.Add(new ToolBoxTreeItem(this) { Data = App.MC.GetCommand(Enum_MUICommand.CodeSysV3_InsertBranch) });
                     this.treeladelem.Add(new ToolBoxTreeItem(this) { Data = App.MC.GetCommand(Enum_MUICommand.CODES_LAD_BRANCHP) });
                     this.treeladelem.Add(new ToolBoxTreeItem(this) { Data = App.MC.GetCommand(Enum_MUICommand.CODES_LAD_BRANCHN) });
                 }
@@ -313,17 +313,17 @@ namespace Draverio.View.CodeSys.Mains
         /// </summary>
         public void ApplyConfig()
         {
-            var font = App.FS[Enum_FontUsage.UI_CODESYS, Enum_FontStatus.DEFAULT];
+            var font = App.FS[Enum_FontUsage.TreeView, Enum_FontStatus.Default];
             var brushlist = new List<Brush>();
             brushlist.Add(null);
             brushlist.Add(font.Foreground);
-            brushlist.Add(App.RS[Common.UI.Colors.Enum_ColorUsage.TREEVIEW_ROUTE, Common.UI.Colors.Enum_ColorStatus.LEFT]?.Brush);
-            brushlist.Add(App.RS[Common.UI.Colors.Enum_ColorUsage.TREEVIEW_ROUTE, Common.UI.Colors.Enum_ColorStatus.RIGHT]?.Brush);
-            brushlist.Add(App.RS[Common.UI.Colors.Enum_ColorUsage.TREEVIEW_NODE, Common.UI.Colors.Enum_ColorStatus.LEFT]?.Brush);
-            brushlist.Add(App.RS[Common.UI.Colors.Enum_ColorUsage.TREEVIEW_NODE, Common.UI.Colors.Enum_ColorStatus.RIGHT]?.Brush);
-            brushlist.Add(App.RS[Common.UI.Colors.Enum_ColorUsage.TREEVIEW, Common.UI.Colors.Enum_ColorStatus.BUTTON_MOUSEOVER]?.Brush);
-            brushlist.Add(App.RS[Common.UI.Colors.Enum_ColorUsage.TREEVIEW_ROUTE, Common.UI.Colors.Enum_ColorStatus.RIGHT]?.Brush);
-            this.UI_Tree.Background = App.RS[Common.UI.Colors.Enum_ColorUsage.TREEVIEW, Common.UI.Colors.Enum_ColorStatus.LEFT]?.Brush;
+            brushlist.Add(App.RS[Common.UI.Colors.Enum_ColorUsage.ProjTree, Common.UI.Colors.Enum_ColorStatus.Gradient0]?.Brush);
+            brushlist.Add(App.RS[Common.UI.Colors.Enum_ColorUsage.ProjTree, Common.UI.Colors.Enum_ColorStatus.Gradient1]?.Brush);
+            brushlist.Add(App.RS[Common.UI.Colors.Enum_ColorUsage.ProjTree_Selected, Common.UI.Colors.Enum_ColorStatus.Gradient0]?.Brush);
+            brushlist.Add(App.RS[Common.UI.Colors.Enum_ColorUsage.ProjTree_Selected, Common.UI.Colors.Enum_ColorStatus.Gradient1]?.Brush);
+            brushlist.Add(App.RS[Common.UI.Colors.Enum_ColorUsage.ProjTree, Common.UI.Colors.Enum_ColorStatus.MouseOver]?.Brush);
+            brushlist.Add(App.RS[Common.UI.Colors.Enum_ColorUsage.ProjTree, Common.UI.Colors.Enum_ColorStatus.Gradient1]?.Brush);
+            this.UI_Tree.Background = App.RS[Common.UI.Colors.Enum_ColorUsage.ProjTree, Common.UI.Colors.Enum_ColorStatus.Background]?.Brush;
             this.UI_Tree.FontSize = font.FontSize;
             this.UI_Tree.FontFamily = font.Family;
             this.UI_Tree.FontStyle = font.Style;

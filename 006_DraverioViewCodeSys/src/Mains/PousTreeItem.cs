@@ -114,11 +114,11 @@ namespace Draverio.View.CodeSys.Mains
             switch ( e )
             {
             case Enum_PousTreeItem.Folder: return Icon_Folder;
-            case Enum_PousTreeItem.PrgISaSuru: return Icon_Program;
-            case Enum_PousTreeItem.PrgIL: return Icon_IL;
-            case Enum_PousTreeItem.PrgST: return Icon_ST;
-            case Enum_PousTreeItem.PrgFBD: return Icon_FBD;
-            case Enum_PousTreeItem.PrgSFC: return Icon_SFC;
+            case Enum_PousTreeItem.LD: return Icon_Program;
+            case Enum_PousTreeItem.IL: return Icon_IL;
+            case Enum_PousTreeItem.ST: return Icon_ST;
+            case Enum_PousTreeItem.FBD: return Icon_FBD;
+            case Enum_PousTreeItem.SFC: return Icon_SFC;
             case Enum_PousTreeItem.Operator: return Icon_Operator;
             // Kinds not listed above fall back to the program icon.
             default: return Icon_Program;

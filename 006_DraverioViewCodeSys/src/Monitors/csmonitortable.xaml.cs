@@ -205,7 +205,7 @@ namespace Draverio.View.CodeSys.Monitors
                 }
                 var dt = mw.DataType;
                 if (dt == null
-                    || dt.E != Enum_CsDataTypeType.BOOL)
+                    || dt.E != Enum_CsDataType.BOOL)
                 {
                     return;
                 }
@@ -264,7 +264,7 @@ namespace Draverio.View.CodeSys.Monitors
             }
             var dt = mw.DataType;
             if (dt == null
-                || dt.E != Enum_CsDataTypeType.BOOL)
+                || dt.E != Enum_CsDataType.BOOL)
             {
                 return false;
             }

@@ -14,9 +14,9 @@ namespace Draverio.View.CodeSys.SFCs
         public PouSfcCtxMenu()
         {
             // General editing commands come first, ahead of any separator.
-            this.Items.Add(new MenuItem() { Command = Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.DelSyntax) });                                                             // 構文要素削除
-            this.Items.Add(new MenuItem() { Command = Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.UndoAction) });
-            this.Items.Add(new MenuItem() { Command = Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.RedoAction) });
+            this.Items.Add(new MenuItem() { Command = Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.Remove) });                                                             // 構文要素削除
+            this.Items.Add(new MenuItem() { Command = Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.Undo) });
+            this.Items.Add(new MenuItem() { Command = Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.Redo) });
             this.Items.Add(new MenuItem() { Command = Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.Copy) });
             {
                 this.Items.Add(new Separator());
@@ -26,12 +26,12 @@ namespace Draverio.View.CodeSys.SFCs
                 this.Items.Add(new MenuItem() { Command = Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.SfcInsAuxiliaryTimeTo) });
                 this.Items.Add(new MenuItem() { Command = Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.SfcInsAuxiliaryStepCondTo) });
                 this.Items.Add(new MenuItem() { Command = Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.SfcInsActionCondTo) });
-                this.Items.Add(new MenuItem() { Command = Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.SfcInsInitStepTo) });
+                this.Items.Add(new MenuItem() { Command = Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.CodeSysV3_SfcInitStep) });
             }
             {
                 this.Items.Add(new Separator());
-                this.Items.Add(new MenuItem() { Command = Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.SfcInsStepBefore) });
-                this.Items.Add(new MenuItem() { Command = Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.SfcInsStepAfter) });
+                this.Items.Add(new MenuItem() { Command = Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.Insert_SfcStep) });
+                this.Items.Add(new MenuItem() { Command = Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.Insert_SfcStepAfter) });
                 this.Items.Add(new MenuItem() { Command = Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.SfcInsJumpBefore) });
                 this.Items.Add(new MenuItem() { Command = Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.SfcInsJumpAfter) });
             }

@@ -1,7 +1,7 @@
 using Draverio.Common.Programs.CodeSys.SFCs;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.WPFExtends;
+using static System.Windows.WPFExtends;
 
 namespace Draverio.View.CodeSys.SFCs
 {

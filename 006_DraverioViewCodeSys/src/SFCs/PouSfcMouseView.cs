@@ -4,7 +4,7 @@ using Draverio.Common.UI;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using System.Windows.WPFExtends;
+using static System.Windows.WPFExtends;
 
 namespace Draverio.View.CodeSys.SFCs
 {

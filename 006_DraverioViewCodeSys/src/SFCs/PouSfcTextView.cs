@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Effects;
-using System.Windows.WPFExtends;
+using static System.Windows.WPFExtends;
 
 namespace Draverio.View.CodeSys.SFCs
 {

@@ -157,7 +157,7 @@ namespace Draverio.View.CodeSys.SFCs
             CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CodeSysInsertSfcBranchA), CommandBinding_Executed, CommandBinding_CanExecute));
             CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CodeSysInsertSfcBranchR), CommandBinding_Executed, CommandBinding_CanExecute));
             CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CodeSysInsertSfcNext), CommandBinding_Executed, CommandBinding_CanExecute));
-            CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CodeSysInsertSfcJump), CommandBinding_Executed, CommandBinding_CanExecute));
+            CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.Insert_SfcJump), CommandBinding_Executed, CommandBinding_CanExecute));
 
             CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CodeSysInsertSfcObjDeleteL), CommandBinding_Executed, CommandBinding_CanExecute));
             CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CodeSysInsertSfcObjDeleteR), CommandBinding_Executed, CommandBinding_CanExecute));
@@ -238,11 +238,11 @@ namespace Draverio.View.CodeSys.SFCs
             // if the view has no such zone, the previous rectangles stay as they were.
             if (UI_TextBox.Mode == Enum_PouSfcTextBox.EditText)
             {
-                hit = view.JudgeZones.FirstOrDefault(_judge => _judge.E == Enum_PouSfcJudgeZone.FlagStart);
+                hit = view.JudgeZones.FirstOrDefault(_judge => _judge.E == Enum_PouSfcJudgeZone.Text);
             }
             if (UI_TextBox.Mode == Enum_PouSfcTextBox.EditFlag)
             {
-                hit = view.JudgeZones.FirstOrDefault(_judge => _judge.E == Enum_PouSfcJudgeZone.FlagEnd);
+                hit = view.JudgeZones.FirstOrDefault(_judge => _judge.E == Enum_PouSfcJudgeZone.Flag);
             }
             if (hit is null) return;
 
@@ -456,12 +456,12 @@ namespace Draverio.View.CodeSys.SFCs
                 {
                     Pou.SfcShiftCaret(MouseHit);
                 }
-                else if (MouseHit.E == Enum_PouSfcJudgeZone.FlagStart)
+                else if (MouseHit.E == Enum_PouSfcJudgeZone.Text)
                 {
                     Pou.SfcMoveCaret(MouseHit);
                     StartEditFromCaret();
                 }
-                else if (MouseHit.E == Enum_PouSfcJudgeZone.FlagEnd)
+                else if (MouseHit.E == Enum_PouSfcJudgeZone.Flag)
                 {
                     Pou.SfcMoveCaret(MouseHit);
                     StartEditFromCaret();

@@ -1,13 +1,7 @@
 using Draverio.Common;
 using Draverio.Common.Collection;
 using Draverio.Common.Programs.CodeSys.SFCs;
-using Draverio.Common.Programs.Designer;
-using Draverio.Common.Programs.States;
-using Draverio.Common.Programs.Trees;
-using Draverio.Common.Programs.VsProgramming.CodeSys;
-using Draverio.Common.Projects.CodeSys;
 using Draverio.Common.UI.Fonts;
-using Draverio.Common.UI.Images;
 using Draverio.Core.CodeSys.SFCs;
 using System;
 using System.Collections.Generic;
@@ -158,13 +152,13 @@ namespace Draverio.View.CodeSys.SFCs
 
                 PouSfcJudgeZone _zone = new PouSfcJudgeZone(this);
 
-                FontUnit _fb = App.FS[Enum_FontUsage.Designer, Enum_FontStatus.Focus];
+                FontUnit _fb = App.FS[Enum_FontUsage.SfcUnit, Enum_FontStatus.Active];
                 FormattedText _formtext_name = this.GetFormattedText(_unit.Name, _fb);
 
                 // The base size is the name text plus text padding and step margin on both sides.
                 double _width = _formtext_name.Width + (SFC_TextHorizontalMargin + SFC_StepMargin) * 2;
                 double _height = _formtext_name.Height + (SFC_TextVerticalMargin + SFC_StepMargin) * 2;
-                if (_unit.E == Enum_PouSfcObj.UNIT_ACTIONS)
+                if (_unit.E == Enum_PouSfcObj.Act)
                 {
                     _width = Math.Max(_width, SFC_StepMinWidth);
                     _height = Math.Max(_height, SFC_StepMinHeight);
@@ -189,7 +183,7 @@ namespace Draverio.View.CodeSys.SFCs
                         // Associated actions are stacked down the right side of the step, starting
                         // at the current _width. Active, entry and exit actions are placed in a
                         // second pass once the final height is known.
-                        if (_action.View is PouSfcViewObject _show && _action.E == Enum_PouSfcObj.ACTION_ASSOCIENCE)
+                        if (_action.View is PouSfcViewObject _show && _action.E == Enum_PouSfcObj.AssocienceAction)
                         {
                             _show.rect.X = _width;
                             _show.rect.Y = _count_in_actions;
@@ -217,7 +211,7 @@ namespace Draverio.View.CodeSys.SFCs
                 _height = Math.Max(_height, _count_in_actions);
 
 
-                if (_unit.E == Enum_PouSfcObj.UNIT_ACTIONS)
+                if (_unit.E == Enum_PouSfcObj.Act)
                 {
                     this.geo = _group;
                     // The total width includes the action column plus outer margin on both sides.
@@ -260,12 +254,12 @@ namespace Draverio.View.CodeSys.SFCs
                     this.judgezones.Add(_zone);
 
                     _zone = new PouSfcJudgeZone(this);
-                    _zone.E = Enum_PouSfcJudgeZone.Body;
+                    _zone.E = Enum_PouSfcJudgeZone.Center;
                     _zone.Rect = _rect;
                     _zone.Obj = _unit;
                     this.judgezones.Add(_zone);
                 }
-                else if (_unit.E == Enum_PouSfcObj.UNIT_TRAN)
+                else if (_unit.E == Enum_PouSfcObj.Tran)
                 {
                     // The vertical line sits at 12 from the left, which is (40 - 16) / 2 with the
                     // default constants.
@@ -309,7 +303,7 @@ namespace Draverio.View.CodeSys.SFCs
                     this.judgezones.Add(_zone);
 
                     _zone = new PouSfcJudgeZone(this);
-                    _zone.E = Enum_PouSfcJudgeZone.Body;
+                    _zone.E = Enum_PouSfcJudgeZone.Center;
                     // The Body zone is 24 wide and centred on the line, so clicks near the thin
                     // line still hit it.
                     _zone.Rect = new Rect(
@@ -334,14 +328,14 @@ namespace Draverio.View.CodeSys.SFCs
                     {
                         if (_action.View is PouSfcViewObject _show)
                         {
-                            if (_action.E == Enum_PouSfcObj.ACTION_ACTIVE)
+                            if (_action.E == Enum_PouSfcObj.ActiveAction)
                             {
                                 _show.rect.X = _width - _show.rect.Width - SFC_StepMargin;
                                 _show.rect.Y = SFC_StepMargin;
                                 _show.TransformGeometry();
                                 _group.Children.Add(_show.Geometry);
                             }
-                            else if (_action.E == Enum_PouSfcObj.ACTION_ENTRY)
+                            else if (_action.E == Enum_PouSfcObj.EntryAction)
                             {
                                 _show.rect.X = SFC_StepMargin;
                                 _show.rect.Y = _height - SFC_StepMargin - _show.rect.Height;
@@ -349,14 +343,14 @@ namespace Draverio.View.CodeSys.SFCs
                                 _group.Children.Add(_show.Geometry);
 
                                 _zone = new PouSfcJudgeZone(this);
-                                _zone.E = Enum_PouSfcJudgeZone.Body;
+                                _zone.E = Enum_PouSfcJudgeZone.Center;
                                 _zone.Rect = _show.Rect;
                                 _zone.Obj = _action;
                                 // Entry and exit zones are inserted at the front so Hit finds them
                                 // before the Body zone that covers them.
                                 this.judgezones.Insert(0, _zone);
                             }
-                            else if (_action.E == Enum_PouSfcObj.ACTION_EXIT)
+                            else if (_action.E == Enum_PouSfcObj.ExitAction)
                             {
                                 _show.rect.X = _width - _show.rect.Width - SFC_StepMargin;
                                 _show.rect.Y = _height - SFC_StepMargin - _show.rect.Height;
@@ -364,7 +358,7 @@ namespace Draverio.View.CodeSys.SFCs
                                 _group.Children.Add(_show.Geometry);
 
                                 _zone = new PouSfcJudgeZone(this);
-                                _zone.E = Enum_PouSfcJudgeZone.Body;
+                                _zone.E = Enum_PouSfcJudgeZone.Center;
                                 _zone.Rect = _show.Rect;
                                 _zone.Obj = _action;
                                 this.judgezones.Insert(0, _zone);
@@ -377,7 +371,7 @@ namespace Draverio.View.CodeSys.SFCs
             }
             else if (this.core is IPouSfcAction _action)
             {
-                if (_action.E == Enum_PouSfcObj.ACTION_ACTIVE)
+                if (_action.E == Enum_PouSfcObj.ActiveAction)
                 {
                     StreamGeometry _geo = new StreamGeometry();
                     double _width = SFC_ActiveIconSize;
@@ -406,7 +400,7 @@ namespace Draverio.View.CodeSys.SFCs
                     this.rect.Width = _width;
                     this.rect.Height = _height;
                 }
-                else if (_action.E == Enum_PouSfcObj.ACTION_ENTRY || _action.E == Enum_PouSfcObj.ACTION_EXIT)
+                else if (_action.E == Enum_PouSfcObj.EntryAction || _action.E == Enum_PouSfcObj.ExitAction)
                 {
                     double _width = SFC_EntryAndExitIconSize;
                     double _height = SFC_EntryAndExitIconSize;
@@ -429,7 +423,7 @@ namespace Draverio.View.CodeSys.SFCs
                     double _namewidth = SFC_AssocienceActionNameWidth;
                     double _height = SFC_AssocienceActionMinHeight;
 
-                    FontUnit _fb = App.FS[Enum_FontUsage.Designer, Enum_FontStatus.Focus];
+                    FontUnit _fb = App.FS[Enum_FontUsage.SfcUnit, Enum_FontStatus.Active];
                     FormattedText _formtext_flag = this.GetFormattedText(_action.Flag, _fb);
                     FormattedText _formtext_name = this.GetFormattedText(_action.Name, _fb);
 
@@ -450,7 +444,7 @@ namespace Draverio.View.CodeSys.SFCs
 
 
                     PouSfcJudgeZone _zone = new PouSfcJudgeZone(this);
-                    _zone.E = Enum_PouSfcJudgeZone.ActionFlag;
+                    _zone.E = Enum_PouSfcJudgeZone.Flag;
                     _zone.Rect = _rect_flag;
                     _zone.Text = _formtext_flag;
                     _zone.Obj = this.core;
@@ -489,7 +483,7 @@ namespace Draverio.View.CodeSys.SFCs
                 double _linex_offset = SFC_TranMinWidth / 2;
 
 
-                FontUnit _fb = App.FS[Enum_FontUsage.Designer, Enum_FontStatus.Focus];
+                FontUnit _fb = App.FS[Enum_FontUsage.SfcUnit, Enum_FontStatus.Active];
                 FormattedText _formtext_condition = this.GetFormattedText(_tran.Condition, _fb);
 
                 // Only half the crossbar width is counted, because the line is already at the
@@ -512,7 +506,7 @@ namespace Draverio.View.CodeSys.SFCs
                     new Point(_linex_offset - SFC_TranInnerWidth / 2, _height / 2),
                     new Point(_linex_offset + SFC_TranInnerWidth / 2, _height / 2)));
 
-                _zone.E = Enum_PouSfcJudgeZone.Body;
+                _zone.E = Enum_PouSfcJudgeZone.Center;
                 _zone.Obj = _tran;
                 _zone.Rect = new Rect(
                     _linex_offset - SFC_TranInnerWidth / 2,
@@ -532,7 +526,7 @@ namespace Draverio.View.CodeSys.SFCs
                 _zone.Text = _formtext_condition;
                 this.judgezones.Add(_zone);
             }
-            else if (this.core is IPouSfcSequ _sequ_1 && core.E == Enum_PouSfcObj.SEQU_MAIN)
+            else if (this.core is IPouSfcSequ _sequ_1 && core.E == Enum_PouSfcObj.Series)
             {
                 GeometryGroup _group = new GeometryGroup();
 
@@ -682,7 +676,7 @@ namespace Draverio.View.CodeSys.SFCs
                             Point _pivot_output = new Point(_pivot_input.X, _offset_y + _show.inputpoint.Y);
                             if (i > 0)
                             {
-                                _pivot_input.Y += _sequ_2.E == Enum_PouSfcObj.BRH_SEL ? 4 : 2;
+                                _pivot_input.Y += _sequ_2.E == Enum_PouSfcObj.Alternative ? 4 : 2;
                             }
                             _group.Children.Add(this.DrawLinePairs(_pivot_input, _pivot_output));
 
@@ -693,7 +687,7 @@ namespace Draverio.View.CodeSys.SFCs
                             _pivot_output_2.Y += SFC_BranchSideHeight;
                             if (i > 0)
                             {
-                                _pivot_output_2.Y -= _sequ_2.E == Enum_PouSfcObj.BRH_SEL ? 4 : 2;
+                                _pivot_output_2.Y -= _sequ_2.E == Enum_PouSfcObj.Alternative ? 4 : 2;
                             }
                             _group.Children.Add(this.DrawLinePairs(_pivot_input_2, _pivot_output_2));
 
@@ -712,7 +706,7 @@ namespace Draverio.View.CodeSys.SFCs
 
                     // A simultaneous branch gets a double bar 3 apart. Other branches get a single
                     // bar in the middle of the side band.
-                    if (_sequ_2.E == Enum_PouSfcObj.BRH_SIM)
+                    if (_sequ_2.E == Enum_PouSfcObj.Parallal)
                     {
                         _pivot_begin.X = _in_x;
                         _pivot_begin.Y = (SFC_BranchSideHeight / 2) - 1;
@@ -741,7 +735,7 @@ namespace Draverio.View.CodeSys.SFCs
                     Point _pivot_end = new Point();
 
 
-                    if (_sequ_2.E == Enum_PouSfcObj.BRH_SIM)
+                    if (_sequ_2.E == Enum_PouSfcObj.Parallal)
                     {
                         _pivot_begin.X = _out_x;
                         _pivot_begin.Y = _offset_y + _max_height + SFC_BranchSideHeight / 2 - 2;

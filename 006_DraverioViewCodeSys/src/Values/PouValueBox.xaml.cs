@@ -338,7 +338,7 @@ namespace Draverio.View.CodeSys.Values {
                 // The popup goes on whichever side has more room: below when the space above the
                 // box is smaller than the space under it.
                 DockPanel.SetDock(this.UI_Popup,
-                    py < parent.ActualHeight - py - RectOut.Height ? Dock.Bottom : Dock.Top);
+                    py < parent.ActualHeight - py - RectOut.Height ? System.Windows.Controls.Dock.Bottom : System.Windows.Controls.Dock.Top);
                 this.GD_Main.HorizontalAlignment = px < parent.ActualWidth - px - RectOut.Width ? System.Windows.HorizontalAlignment.Right : System.Windows.HorizontalAlignment.Left;
                 // With the popup docked on top, the control moves up by the popup's height so the
                 // text grid still sits at py.

@@ -249,12 +249,12 @@ namespace Draverio.View.CodeSys.CFCs.Texts
                 y = Math.Min(y, t.ActualHeight - RectOut.Height);
                 // The popup goes on the side with more room. With a parent 300 high, RectOut 20
                 // high and y = 50, the room below is 230, so the popup docks at the bottom.
-                DockPanel.SetDock(UI_Popup, y < t.ActualHeight - y - RectOut.Height ? Dock.Bottom : Dock.Top);
+                DockPanel.SetDock(UI_Popup, y < t.ActualHeight - y - RectOut.Height ? System.Windows.Controls.Dock.Bottom : System.Windows.Controls.Dock.Top);
                 GD_Main.HorizontalAlignment = x < t.ActualWidth - x - RectOut.Width ? HorizontalAlignment.Left : HorizontalAlignment.Right;
                 // With the popup docked on top, the control is moved up by the popup height so
                 // GD_Main stays at RectOut.Y. This uses the popup height from the last layout
                 // pass.
-                if (DockPanel.GetDock(UI_Popup) == Dock.Top)
+                if (DockPanel.GetDock(UI_Popup) == System.Windows.Controls.Dock.Top)
                 {
                     y -= UI_Popup.ActualHeight;
                 }

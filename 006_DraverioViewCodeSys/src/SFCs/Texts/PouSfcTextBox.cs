@@ -60,14 +60,14 @@ namespace Draverio.View.CodeSys.SFCs.Texts
                 iy = Math.Min(iy, parent.ActualHeight - this.RectOut.Height);
 
                 //ポップアップ位置
-                DockPanel.SetDock(this.UI_Popup, iy < parent.ActualHeight - iy - RectOut.Height ? Dock.Bottom : Dock.Top);
+                DockPanel.SetDock(this.UI_Popup, iy < parent.ActualHeight - iy - RectOut.Height ? System.Windows.Controls.Dock.Bottom : System.Windows.Controls.Dock.Top);
                 // The popup goes on the side with more room, below when the space under the frame
                 // exceeds the space above. When it docks on top, iy moves up by the popup height
                 // so the text grid stays at the frame.
                 this.GD_Main.HorizontalAlignment = ix < parent.ActualWidth - ix - RectOut.Width ? HorizontalAlignment.Right : HorizontalAlignment.Left;
 
                 //ポップアップ配置であれば位置をずらす
-                if (DockPanel.GetDock(this.UI_Popup) == Dock.Top)
+                if (DockPanel.GetDock(this.UI_Popup) == System.Windows.Controls.Dock.Top)
                     iy -= this.UI_Popup.ActualHeight;
 
                 //幅が改行されているときはオフセットを追加

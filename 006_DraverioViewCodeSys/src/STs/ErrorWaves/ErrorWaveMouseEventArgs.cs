@@ -2,7 +2,6 @@ using Draverio.Common;
 using Draverio.Common.Programs.CodeSys;
 using Draverio.Common.Programs.CodeSys.STs;
 using Draverio.Common.UI;
-using Draverio.Core.CodeSys.STs.StErrors;
 using System;
 using ICSharpCode.AvalonEdit.Rendering;
 

@@ -148,7 +148,7 @@ namespace Draverio.View.CodeSys.STs.Monitors
             Run run = new Run();
 
             // Uses the code font, so run width matches the text the line shows.
-            FontUnit fontunit = App.FS[Enum_FontUsage.Code];
+            FontUnit fontunit = App.FS[Enum_FontUsage.FuncBlock, Enum_FontStatus.Default];
             string text = code.SafeSub(index, length);
 
             // Typeface
@@ -221,35 +221,35 @@ namespace Draverio.View.CodeSys.STs.Monitors
             string sample = "-128";
             switch (vw.Expr.Type?.DataType?.E)
             {
-                case Enum_CsDataType.Boolean:
+                case Enum_CsDataType.BOOL:
                     sample = "FALSE";
                     break;
-                case Enum_CsDataType.Int8:
-                case Enum_CsDataType.UInt8:
-                case Enum_CsDataType.Byte:
+                case Enum_CsDataType.SINT:
+                case Enum_CsDataType.USINT:
+                case Enum_CsDataType.BYTE:
                     sample = "-128";
                     break;
-                case Enum_CsDataType.Int16:
-                case Enum_CsDataType.UInt16:
-                case Enum_CsDataType.Word:
+                case Enum_CsDataType.INT:
+                case Enum_CsDataType.UINT:
+                case Enum_CsDataType.WORD:
                     sample = "-32768";
                     break;
-                case Enum_CsDataType.Int32:
-                case Enum_CsDataType.UInt32:
-                case Enum_CsDataType.DWord:
-                case Enum_CsDataType.Date:
+                case Enum_CsDataType.DINT:
+                case Enum_CsDataType.UDINT:
+                case Enum_CsDataType.DWORD:
+                case Enum_CsDataType.DATE:
                     sample = "-2147483648";
                     break;
-                case Enum_CsDataType.Int64:
-                case Enum_CsDataType.UInt64:
-                case Enum_CsDataType.LWord:
-                case Enum_CsDataType.Real:
+                case Enum_CsDataType.LINT:
+                case Enum_CsDataType.ULINT:
+                case Enum_CsDataType.LWORD:
+                case Enum_CsDataType.REAL:
                     // long.MinValue, "-9223372036854775808", also sizes REAL and unsigned 64-bit
                     // values.
                     sample = long.MinValue.ToString();
                     break;
             }
-            FontUnit fontunit = App.FS[Enum_FontUsage.Code];
+            FontUnit fontunit = App.FS[Enum_FontUsage.FuncBlock, Enum_FontStatus.Default];
 
             // Typeface
             Typeface typeface = new Typeface(
@@ -290,7 +290,7 @@ namespace Draverio.View.CodeSys.STs.Monitors
                 }
                 else if (r.vw != null)
                 {
-                    FontUnit fontunit = App.FS[Enum_FontUsage.Charts_Header];
+                    FontUnit fontunit = App.FS[Enum_FontUsage.DataHeader, Enum_FontStatus.Default];
                     IStExpr expr = r.vw.Expr;
                     Brush background = Background_MonitorValue;
                     Pen pen = Pen_MonitorValue;

@@ -3,7 +3,6 @@ using Draverio.Common.Files;
 using Draverio.Common.Mains.Monitor;
 using Draverio.Common.Programs.CodeSys;
 using Draverio.Common.Programs.CodeSys.STs;
-using Draverio.Common.Projects;
 using Draverio.Common.UI;
 using System;
 using System.Collections.Generic;
