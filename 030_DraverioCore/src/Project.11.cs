@@ -710,7 +710,7 @@ namespace Draverio.Core
                                 // Extension data sits in the rows right after the unit row, so it
                                 // must be read here, before the loop reads the next unit. Export
                                 // writes it in the same place.
-                                if (_unit.LadUnit?.Type?.E == Enum_ILadUnitType.カスタムブロック)
+                                if (_unit.LadUnit?.Type?.E == Enum_ILadUnitType.TECAM_DATASET)
                                     _unit.LadUnit.Ex = TECAMDataSet.Create(csvreader);
                                 else
                                     _unit.LadUnit?.Ex?.Load(csvreader);

@@ -318,7 +318,7 @@ namespace Draverio.Core
         {
             ForEachLadUnit((unit) =>
             {
-                if (unit?.Type?.E != Enum_ILadUnitType.MODBUS && unit?.Type?.E != Enum_ILadUnitType.MODWRT)
+                if (unit?.Type?.E != Enum_ILadUnitType.MBUS && unit?.Type?.E != Enum_ILadUnitType.MODWRT)
                     return;
                 // Operand 1 holds the table index as K-decimal, H-hex or plain decimal text. For
                 // example, "K3" and "H3" both give 3, and "H1F" gives 31. Text that does not
@@ -356,7 +356,7 @@ namespace Draverio.Core
         {
             ForEachLadUnit((unit) =>
             {
-                if (unit?.Type?.E != Enum_ILadUnitType.SMODBUS)
+                if (unit?.Type?.E != Enum_ILadUnitType.SDO_MODBUS)
                     return;
                 // For SMODBUS the index sits in operand 0, not operand 1 as in MODBUS and MODWRT.
                 var val = unit[0];
@@ -467,7 +467,7 @@ namespace Draverio.Core
             });/*获取atchs的函数*/
             var get_stbs = new Action<ILadUnit>((unit) =>
             {
-                if (unit.Type.E != Enum_ILadUnitType.IFST)
+                if (unit.Type.E != Enum_ILadUnitType.STB)
                     return;
                 if (!(unit.Ex is ISTB ladstb))
                     return;

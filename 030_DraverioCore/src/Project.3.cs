@@ -64,7 +64,7 @@ namespace Draverio.Core
         {
             // Reset first, so removing the last Ist unit clears the flag. Null units are skipped.
             this.hasist = false;
-            this.ForEachLadUnit(_unit => { if (_unit != null && _unit.Type?.E == Enum_ILadUnitType.Ist) this.hasist = true; }, _net => { });
+            this.ForEachLadUnit(_unit => { if (_unit != null && _unit.Type?.E == Enum_ILadUnitType.IST) this.hasist = true; }, _net => { });
         }
 
         public void ReplaceLabel(IValInfo vi, string oldlabel, string newlabel)
@@ -163,7 +163,7 @@ namespace Draverio.Core
                         foreach (LadUnit unit in net.SR3UpdatedUnits)
                         {
                             var oldunit = net.GetU(unit.X, unit.Y) as LadUnit;
-                            if (unit.Type.E == Enum_ILadUnitType.Nop)
+                            if (unit.Type.E == Enum_ILadUnitType.NOP)
                             {
                                 net.Set(unit);
                                 int xend = unit.X - 1, xend2 = unit.X;
@@ -188,7 +188,7 @@ namespace Draverio.Core
                             if (unit.LadUnit != null)
                             {
                                 var oldstlunit = net.StlNet[unit.ID] as StlUnit;
-                                if(unit.LadUnit.Type.E==Enum_ILadUnitType.Nop)
+                                if(unit.LadUnit.Type.E==Enum_ILadUnitType.NOP)
                                 {
                                     // Nop units in a statement-list net are inserted at their own
                                     // ID instead of being placed at a cell.
@@ -208,7 +208,7 @@ namespace Draverio.Core
                             {
                                 var oldfbdunit = net.FbdNet.GetU(unit.X, unit.Y) as FbdUnit;
                             
-                            if (unit.LadUnit.Type.E == Enum_ILadUnitType.Nop)
+                            if (unit.LadUnit.Type.E == Enum_ILadUnitType.NOP)
                             {
                                 net.FbdNet.Set(unit);
                                     IFbdVal val = null;
@@ -258,7 +258,7 @@ namespace Draverio.Core
                     dst.Ex?.Load(src.Ex);
                     dst.Ex?.Save(dst);
                     break;
-                case Enum_ILadUnitType.Follow:
+                case Enum_ILadUnitType.FOLLOW:
                     dst.Ex?.Load(src.Ex);
                     break;
                 default:
@@ -273,7 +273,7 @@ namespace Draverio.Core
             {
                 switch (_unit.Type.E)
                 {
-                    case Enum_ILadUnitType.Callsub:
+                    case Enum_ILadUnitType.CALL:
                         // Return only skips this unit. Any exception reading or writing operand 0
                         // leaves the unit unchanged and the walk continues.
                         try { if (_unit[0].Text != oldname) return; _unit[0].Text = lad.Name; }
@@ -283,7 +283,7 @@ namespace Draverio.Core
                         try { if (_unit[0].Text != oldname) return; _unit[0].Text = lad.Name; }
                         catch (Exception) { }
                         break;
-                    case Enum_ILadUnitType.Hsccall:
+                    case Enum_ILadUnitType.HSCS:
                         var hscs = _unit.Ex as HSCS;
                         if (hscs == null) break;
                         foreach (var item in hscs.Items)
@@ -304,7 +304,7 @@ namespace Draverio.Core
         {
             this.ForEachLadUnit(_unit =>
             {
-                if (_unit.Type.E == Enum_ILadUnitType.Callst)
+                if (_unit.Type.E == Enum_ILadUnitType.CALLST)
                 {
                     try { if (_unit[0].Text != oldname) return; _unit[0].Text = st.Name; }
                     catch (Exception) { }
@@ -417,7 +417,7 @@ namespace Draverio.Core
             this.ForEachLadUnit(unit =>
             {
                 if (unit?.Parent == null) return;
-                if (unit.Type.E != Enum_ILadUnitType.Calldef) return;
+                if (unit.Type.E != Enum_ILadUnitType.CALLM) return;
                 if (string.IsNullOrEmpty(unit[0]?.Text)) return;
                 if (!funcnames.Contains(unit[0].Text)) return;
                 if (hitnets.Contains(unit.Parent)) return;

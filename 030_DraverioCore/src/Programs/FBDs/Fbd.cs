@@ -229,7 +229,7 @@ namespace Draverio.Core.Programs.FBDs
                             // Stamping Tick0 with this call's tick skips a unit met again at a
                             // later cell, so each bundle compiles at most once per call.
                             u.Tick0 = v;
-                            if (u.LadUnit?.Type?.E == Enum_ILadUnitType.STBundle)
+                            if (u.LadUnit?.Type?.E == Enum_ILadUnitType.STB)
                                 if (u.LadUnit?.Ex is ISTB bundle)
                                     lad.St.Compile(bundle, new StringIListFace(bundle.Code));
                         }

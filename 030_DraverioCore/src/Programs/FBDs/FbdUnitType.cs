@@ -286,24 +286,24 @@ namespace Draverio.Core.Programs.FBDs
             {
                 switch (elad)
                 {
-                    case Enum_ILadUnitType.LDW_EQ:
-                    case Enum_ILadUnitType.LDW_NE:
-                    case Enum_ILadUnitType.LDW_GT:
-                    case Enum_ILadUnitType.LDW_LT:
-                    case Enum_ILadUnitType.LDW_GE:
-                    case Enum_ILadUnitType.LDW_LE:
-                    case Enum_ILadUnitType.LDD_EQ:
-                    case Enum_ILadUnitType.LDD_NE:
-                    case Enum_ILadUnitType.LDD_GT:
-                    case Enum_ILadUnitType.LDD_LT:
-                    case Enum_ILadUnitType.LDD_GE:
-                    case Enum_ILadUnitType.LDD_LE:
-                    case Enum_ILadUnitType.LDF_EQ:
-                    case Enum_ILadUnitType.LDF_NE:
-                    case Enum_ILadUnitType.LDF_GT:
-                    case Enum_ILadUnitType.LDF_LT:
-                    case Enum_ILadUnitType.LDF_GE:
-                    case Enum_ILadUnitType.LDF_LE:
+                    case Enum_ILadUnitType.LDWEQ:
+                    case Enum_ILadUnitType.LDWNE:
+                    case Enum_ILadUnitType.LDWG:
+                    case Enum_ILadUnitType.LDWL:
+                    case Enum_ILadUnitType.LDWGE:
+                    case Enum_ILadUnitType.LDWLE:
+                    case Enum_ILadUnitType.LDDEQ:
+                    case Enum_ILadUnitType.LDDNE:
+                    case Enum_ILadUnitType.LDDG:
+                    case Enum_ILadUnitType.LDDL:
+                    case Enum_ILadUnitType.LDDGE:
+                    case Enum_ILadUnitType.LDDLE:
+                    case Enum_ILadUnitType.LDFEQ:
+                    case Enum_ILadUnitType.LDFNE:
+                    case Enum_ILadUnitType.LDFG:
+                    case Enum_ILadUnitType.LDFL:
+                    case Enum_ILadUnitType.LDFGE:
+                    case Enum_ILadUnitType.LDFLE:
                         return true;
                 }
 

@@ -142,8 +142,8 @@ namespace Draverio.Core.Programs.Ladders
                             case (Enum_MUICommand.Lad_Insert_U_LoadCOn): w = Enum_ILadUnitType.LoadCOn; break;
                             case (Enum_MUICommand.Lad_Insert_U_LoadCOnNot): w = Enum_ILadUnitType.LoadCOnNot; break;
                             case (Enum_MUICommand.Lad_Insert_U_Branch): w = Enum_ILadUnitType.Branch; break;
-                            case (Enum_MUICommand.Lad_Insert_U_Jump): w = Enum_ILadUnitType.Jump; break;
-                            case (Enum_MUICommand.Lad_Insert_U_Label): w = Enum_ILadUnitType.Label; break;
+                            case (Enum_MUICommand.Lad_Insert_U_Jump): w = Enum_ILadUnitType.JMP; break;
+                            case (Enum_MUICommand.Lad_Insert_U_Label): w = Enum_ILadUnitType.LBL; break;
                             default: break;
                         }
                         ut = LadUnitType.Get(w);

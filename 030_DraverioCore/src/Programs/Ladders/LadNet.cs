@@ -1867,7 +1867,7 @@ namespace Draverio.Core.Programs.Ladders
                     for (int x = Width - 1; x >= 0; x--)
                     {
                         ILadUnit u = GetU(x, y);
-                        if (u != null && u.Type.E != Enum_ILadUnitType.LINE)
+                        if (u != null && u.Type.E != Enum_ILadUnitType.HLINE)
                         {
                             // Only U1 and U2 shapes are aligned. With S7 settings, a unit spanning
                             // rows is aligned only on its own top row.

@@ -619,39 +619,39 @@ namespace Draverio.Core.Programs.Ladders
         {
             switch (Type.E)
             {
-                case Enum_ILadUnitType.INPUT_B:
-                case Enum_ILadUnitType.INPUT_AI: return "/";
-                case Enum_ILadUnitType.INPUT_BI: return "/|";
-                case Enum_ILadUnitType.INPUT_AB:
-                case Enum_ILadUnitType.OUTPUT_A: return "|";
-                case Enum_ILadUnitType.INPUT_U:
-                case Enum_ILadUnitType.INPUT_PEDGE: return "↑";
-                case Enum_ILadUnitType.INPUT_D:
-                case Enum_ILadUnitType.INPUT_NEDGE: return "↓";
+                case Enum_ILadUnitType.LDI:
+                case Enum_ILadUnitType.INV: return "/";
+                case Enum_ILadUnitType.LDIIM: return "/|";
+                case Enum_ILadUnitType.LDIM:
+                case Enum_ILadUnitType.OUT: return "|";
+                case Enum_ILadUnitType.LDP:
+                case Enum_ILadUnitType.MEP: return "↑";
+                case Enum_ILadUnitType.LDF:
+                case Enum_ILadUnitType.MEF: return "↓";
                 case Enum_ILadUnitType.INPUT_BU: return "/↑";
                 case Enum_ILadUnitType.INPUT_BD: return "/↓";
-                case Enum_ILadUnitType.OUTPUT_S: return "S";
-                case Enum_ILadUnitType.OUTPUT_R: return "R";
-                case Enum_ILadUnitType.OUTPUT_SI: return "SI";
-                case Enum_ILadUnitType.OUTPUT_RI: return "RI";
-                case Enum_ILadUnitType.B_EQUAL: return "W＝";
-                case Enum_ILadUnitType.B_UNEQUAL: return "W≠";
-                case Enum_ILadUnitType.B_GREATER_EQUAL: return "W≥";
-                case Enum_ILadUnitType.B_LESS_EQUAL: return "W≤";
-                case Enum_ILadUnitType.B_GREATER: return "W＞";
-                case Enum_ILadUnitType.B_LESS: return "W＜";
-                case Enum_ILadUnitType.DW_EQUAL: return "D＝";
-                case Enum_ILadUnitType.DW_UNEQUAL: return "D≠";
-                case Enum_ILadUnitType.DW_GREATER_EQUAL: return "D≥";
-                case Enum_ILadUnitType.DW_LESS_EQUAL: return "D≤";
-                case Enum_ILadUnitType.DW_GREATER: return "D＞";
-                case Enum_ILadUnitType.DW_LESS: return "D＜";
-                case Enum_ILadUnitType.F_EQUAL: return "F＝";
-                case Enum_ILadUnitType.F_UNEQUAL: return "F≠";
-                case Enum_ILadUnitType.F_GREATER_EQUAL: return "F≥";
-                case Enum_ILadUnitType.F_LESS_EQUAL: return "F≤";
-                case Enum_ILadUnitType.F_GREATER: return "F＞";
-                case Enum_ILadUnitType.F_LESS: return "F＜";
+                case Enum_ILadUnitType.SET: return "S";
+                case Enum_ILadUnitType.RST: return "R";
+                case Enum_ILadUnitType.SETIM: return "SI";
+                case Enum_ILadUnitType.RSTIM: return "RI";
+                case Enum_ILadUnitType.LDWEQ: return "W＝";
+                case Enum_ILadUnitType.LDWNE: return "W≠";
+                case Enum_ILadUnitType.LDWGE: return "W≥";
+                case Enum_ILadUnitType.LDWLE: return "W≤";
+                case Enum_ILadUnitType.LDWG: return "W＞";
+                case Enum_ILadUnitType.LDWL: return "W＜";
+                case Enum_ILadUnitType.LDDEQ: return "D＝";
+                case Enum_ILadUnitType.LDDNE: return "D≠";
+                case Enum_ILadUnitType.LDDGE: return "D≥";
+                case Enum_ILadUnitType.LDDLE: return "D≤";
+                case Enum_ILadUnitType.LDDG: return "D＞";
+                case Enum_ILadUnitType.LDDL: return "D＜";
+                case Enum_ILadUnitType.LDFEQ: return "F＝";
+                case Enum_ILadUnitType.LDFNE: return "F≠";
+                case Enum_ILadUnitType.LDFGE: return "F≥";
+                case Enum_ILadUnitType.LDFLE: return "F≤";
+                case Enum_ILadUnitType.LDFG: return "F＞";
+                case Enum_ILadUnitType.LDFL: return "F＜";
                 default: return string.Empty;
             }
         }
@@ -697,18 +697,18 @@ namespace Draverio.Core.Programs.Ladders
             {
                 switch (this.Type?.E)
                 {
-                    case Enum_ILadUnitType.INPUT_U:
-                    case Enum_ILadUnitType.INPUT_D:
-                    case Enum_ILadUnitType.INPUT_PEDGE:
-                    case Enum_ILadUnitType.INPUT_NEDGE:
+                    case Enum_ILadUnitType.LDP:
+                    case Enum_ILadUnitType.LDF:
+                    case Enum_ILadUnitType.MEP:
+                    case Enum_ILadUnitType.MEF:
                     case Enum_ILadUnitType.INPUT_BU:
                     case Enum_ILadUnitType.INPUT_BD:
-                    case Enum_ILadUnitType.OUTPUT_ALT:
-                    case Enum_ILadUnitType.FUNC_CTU:
-                    case Enum_ILadUnitType.FUNC_CTD:
-                    case Enum_ILadUnitType.FUNC_CTUD:
-                    case Enum_ILadUnitType.BLOCK_MST:
-                    case Enum_ILadUnitType.ADVANCE_AIST:
+                    case Enum_ILadUnitType.ALT:
+                    case Enum_ILadUnitType.CTU:
+                    case Enum_ILadUnitType.CTD:
+                    case Enum_ILadUnitType.CTUD:
+                    case Enum_ILadUnitType.STL:
+                    case Enum_ILadUnitType.IST:
                     case Enum_ILadUnitType.INPUT_STLU:
                     case Enum_ILadUnitType.INPUT_STLD:
                     case Enum_ILadUnitType.SFC_STEP:
@@ -748,7 +748,7 @@ namespace Draverio.Core.Programs.Ladders
             get
             {
                 // MCR is excluded before the subroutine-outline rule applies.
-                if (this.Type?.E == Enum_ILadUnitType.OUTPUT_MCR) { return false; }
+                if (this.Type?.E == Enum_ILadUnitType.MCR) { return false; }
                 if (this.Type?.Outline?.E == Enum_ILadUnitOutline.SUBROUTINE) { return true; }
                 return false;
             }
@@ -770,12 +770,12 @@ namespace Draverio.Core.Programs.Ladders
                 if (Type?.E == Enum_ILadUnitType.OUTPUT_MMSS_H) { return true; }
                 if (Type?.E == Enum_ILadUnitType.BLOCK_MMSE) { return true; }
                 if (Type?.E == Enum_ILadUnitType.BLOCK_MTCP) { return true; }//Pl3/公版/S7 一致
-                if (Type?.E == Enum_ILadUnitType.BLOCK_SDO_MODBUS) { return true; }
+                if (Type?.E == Enum_ILadUnitType.SDO_MODBUS) { return true; }
                 if (Type?.E == Enum_ILadUnitType.BLOCK_MBUSCTL) { return true; }
                 if (Type?.E == Enum_ILadUnitType.BLOCK_MBUSCTL_NP) { return true; }
                 if (Type?.E == Enum_ILadUnitType.BLOCK_PA_READ) { return true; }
                 if (Type?.E == Enum_ILadUnitType.BLOCK_PA_WRITE) { return true; }
-                if (Type?.E == Enum_ILadUnitType.BLOCK_MBUSTCP) { return true; }
+                if (Type?.E == Enum_ILadUnitType.MBUSTCP) { return true; }
                 if (Type?.E == Enum_ILadUnitType.MMSC) { return true; }
                 if (Type?.E == Enum_ILadUnitType.MMRC) { return true; }
                 if (Type?.E == Enum_ILadUnitType.BLOCK_CALLP) { return true; }
@@ -791,7 +791,7 @@ namespace Draverio.Core.Programs.Ladders
         {
             get
             {
-                if (Type?.E == Enum_ILadUnitType.BLOCK_ATCH) { return true; }
+                if (Type?.E == Enum_ILadUnitType.ATCH) { return true; }
                 return false;
             }
         }
@@ -802,10 +802,10 @@ namespace Draverio.Core.Programs.Ladders
         {
             get
             {
-                if (Type?.E == Enum_ILadUnitType.LADDER_JUMP) { return true; }
+                if (Type?.E == Enum_ILadUnitType.JMP) { return true; }
                 if (Type?.E == Enum_ILadUnitType.LADDER_JUMP_NP) { return true; }
-                if (Type?.E == Enum_ILadUnitType.LADDER_LABEL) { return true; }
-                if (Type?.E == Enum_ILadUnitType.BLOCK_FOR) { return true; }
+                if (Type?.E == Enum_ILadUnitType.LBL) { return true; }
+                if (Type?.E == Enum_ILadUnitType.FOR) { return true; }
                 if (Type?.E == Enum_ILadUnitType.ADVANCE_AISC) { return true; }
                 return false;
             }
@@ -817,10 +817,10 @@ namespace Draverio.Core.Programs.Ladders
         {
             get
             {
-                if (Type?.E == Enum_ILadUnitType.LADDER_JUMP) { return true; }
+                if (Type?.E == Enum_ILadUnitType.JMP) { return true; }
                 if (Type?.E == Enum_ILadUnitType.LADDER_JUMP_NP) { return true; }
                 if (Type?.E == Enum_ILadUnitType.BLOCK_FORIN) { return true; }
-                if (Type?.E == Enum_ILadUnitType.BLOCK_FOR) { return true; }
+                if (Type?.E == Enum_ILadUnitType.FOR) { return true; }
                 return false;
             }
         }
@@ -841,7 +841,7 @@ namespace Draverio.Core.Programs.Ladders
             {
                 switch (Type.E)
                 {
-                    case Enum_ILadUnitType.ADVANCE_AIST: return 16;
+                    case Enum_ILadUnitType.IST: return 16;
                     default:
                         return 1;
                 }
@@ -942,41 +942,41 @@ namespace Draverio.Core.Programs.Ladders
                 switch (this.Type?.E)
                 {
                     //输入元素是否满足判断
-                    case Enum_ILadUnitType.INPUT_A:
-                    case Enum_ILadUnitType.INPUT_AB:
+                    case Enum_ILadUnitType.LD:
+                    case Enum_ILadUnitType.LDIM:
                         return (this[0].GetInt() == 1);
-                    case Enum_ILadUnitType.INPUT_B:
-                    case Enum_ILadUnitType.INPUT_BI:
+                    case Enum_ILadUnitType.LDI:
+                    case Enum_ILadUnitType.LDIIM:
                         return (this[0].GetInt() == 0);
                     //输出元素
                     case Enum_ILadUnitType.OUTPUT_B:
-                    case Enum_ILadUnitType.OUTPUT_A:
-                    case Enum_ILadUnitType.OUTPUT_S:
-                    case Enum_ILadUnitType.OUTPUT_SI:
-                    case Enum_ILadUnitType.OUTPUT_R:
-                    case Enum_ILadUnitType.OUTPUT_RI:
+                    case Enum_ILadUnitType.OUT:
+                    case Enum_ILadUnitType.SET:
+                    case Enum_ILadUnitType.SETIM:
+                    case Enum_ILadUnitType.RST:
+                    case Enum_ILadUnitType.RSTIM:
                         return (this[0].GetInt() == 1);
                     //比较等
-                    case Enum_ILadUnitType.B_EQUAL: return (this[0].GetInt() == this[1].GetInt());
-                    case Enum_ILadUnitType.B_UNEQUAL: return (this[0].GetInt() != this[1].GetInt());
-                    case Enum_ILadUnitType.B_GREATER_EQUAL: return (this[0].GetInt() >= this[1].GetInt());
-                    case Enum_ILadUnitType.B_LESS_EQUAL: return (this[0].GetInt() <= this[1].GetInt());
-                    case Enum_ILadUnitType.B_GREATER: return (this[0].GetInt() > this[1].GetInt());
-                    case Enum_ILadUnitType.B_LESS: return (this[0].GetInt() < this[1].GetInt());
-                    case Enum_ILadUnitType.DW_EQUAL: return (this[0].GetInt() == this[1].GetInt());
-                    case Enum_ILadUnitType.DW_UNEQUAL: return (this[0].GetInt() != this[1].GetInt());
-                    case Enum_ILadUnitType.DW_GREATER_EQUAL: return (this[0].GetInt() >= this[1].GetInt());
-                    case Enum_ILadUnitType.DW_LESS_EQUAL: return (this[0].GetInt() <= this[1].GetInt());
-                    case Enum_ILadUnitType.DW_GREATER: return (this[0].GetInt() > this[1].GetInt());
-                    case Enum_ILadUnitType.DW_LESS: return (this[0].GetInt() < this[1].GetInt());
+                    case Enum_ILadUnitType.LDWEQ: return (this[0].GetInt() == this[1].GetInt());
+                    case Enum_ILadUnitType.LDWNE: return (this[0].GetInt() != this[1].GetInt());
+                    case Enum_ILadUnitType.LDWGE: return (this[0].GetInt() >= this[1].GetInt());
+                    case Enum_ILadUnitType.LDWLE: return (this[0].GetInt() <= this[1].GetInt());
+                    case Enum_ILadUnitType.LDWG: return (this[0].GetInt() > this[1].GetInt());
+                    case Enum_ILadUnitType.LDWL: return (this[0].GetInt() < this[1].GetInt());
+                    case Enum_ILadUnitType.LDDEQ: return (this[0].GetInt() == this[1].GetInt());
+                    case Enum_ILadUnitType.LDDNE: return (this[0].GetInt() != this[1].GetInt());
+                    case Enum_ILadUnitType.LDDGE: return (this[0].GetInt() >= this[1].GetInt());
+                    case Enum_ILadUnitType.LDDLE: return (this[0].GetInt() <= this[1].GetInt());
+                    case Enum_ILadUnitType.LDDG: return (this[0].GetInt() > this[1].GetInt());
+                    case Enum_ILadUnitType.LDDL: return (this[0].GetInt() < this[1].GetInt());
                     // Floats within 0.00001 count as equal. For example, 1.000004 and 1.0 are
                     // equal, so greater-or-equal and less-or-equal also accept them.
-                    case Enum_ILadUnitType.F_EQUAL: return (Math.Abs(this[0].GetFloat() - this[1].GetFloat()) <= 0.00001f);
-                    case Enum_ILadUnitType.F_UNEQUAL: return (Math.Abs(this[0].GetFloat() - this[1].GetFloat()) > 0.00001f);
-                    case Enum_ILadUnitType.F_GREATER_EQUAL: return (this[0].GetFloat() > this[1].GetFloat() || Math.Abs(this[0].GetFloat() - this[1].GetFloat()) <= 0.00001f);
-                    case Enum_ILadUnitType.F_LESS_EQUAL: return (this[0].GetFloat() < this[1].GetFloat() || Math.Abs(this[0].GetFloat() - this[1].GetFloat()) <= 0.00001f);
-                    case Enum_ILadUnitType.F_GREATER: return (this[0].GetFloat() > this[1].GetFloat());
-                    case Enum_ILadUnitType.F_LESS: return (this[0].GetFloat() < this[1].GetFloat());
+                    case Enum_ILadUnitType.LDFEQ: return (Math.Abs(this[0].GetFloat() - this[1].GetFloat()) <= 0.00001f);
+                    case Enum_ILadUnitType.LDFNE: return (Math.Abs(this[0].GetFloat() - this[1].GetFloat()) > 0.00001f);
+                    case Enum_ILadUnitType.LDFGE: return (this[0].GetFloat() > this[1].GetFloat() || Math.Abs(this[0].GetFloat() - this[1].GetFloat()) <= 0.00001f);
+                    case Enum_ILadUnitType.LDFLE: return (this[0].GetFloat() < this[1].GetFloat() || Math.Abs(this[0].GetFloat() - this[1].GetFloat()) <= 0.00001f);
+                    case Enum_ILadUnitType.LDFG: return (this[0].GetFloat() > this[1].GetFloat());
+                    case Enum_ILadUnitType.LDFL: return (this[0].GetFloat() < this[1].GetFloat());
                 };
                 return false;
             }
@@ -1219,51 +1219,51 @@ namespace Draverio.Core.Programs.Ladders
             switch (Type.E)
             {
                 //真值
-                case Enum_ILadUnitType.INPUT_A: return string.Format("{0}", findA);
-                case Enum_ILadUnitType.INPUT_AB:
+                case Enum_ILadUnitType.LD: return string.Format("{0}", findA);
+                case Enum_ILadUnitType.LDIM:
                     // For an X operand, the expression assigns ScanIm_X of its index into the
                     // variable and tests the value just read.
                     if (v1_getA.Store.Bas.E == Enum_IValBaseType.IX) { return string.Format("({0}=ScanIm_X({1}))",findA, v1_getA.ToCIndex()); }
                     return string.Format("{0}", findA);
-                case Enum_ILadUnitType.INPUT_B: return string.Format("!{0}", findA);
-                case Enum_ILadUnitType.INPUT_BI:
+                case Enum_ILadUnitType.LDI: return string.Format("!{0}", findA);
+                case Enum_ILadUnitType.LDIIM:
                     if (v1_getA.Store.Bas.E == Enum_IValBaseType.IX) { return string.Format("!({0}=ScanIm_X({1}))", findA, v1_getA.ToCIndex()); }
                     return string.Format("!({0})", findA);
                 // The edge forms compare the stored global bit with _signal. For example, bit 0
                 // and _signal 1 is a rising edge. For U, D, BU and BD, _signal comes from the
                 // statement in _ToCLogicInputPreviewWork, which must be written before this
                 // expression.
-                case Enum_ILadUnitType.INPUT_U: return string.Format("((({0}==0)&&(_signal==1)))", cb.GetGlobalBit(0), findA);
-                case Enum_ILadUnitType.INPUT_D: return string.Format("((({0}==1)&&(_signal==0)))", cb.GetGlobalBit(0), findA);
+                case Enum_ILadUnitType.LDP: return string.Format("((({0}==0)&&(_signal==1)))", cb.GetGlobalBit(0), findA);
+                case Enum_ILadUnitType.LDF: return string.Format("((({0}==1)&&(_signal==0)))", cb.GetGlobalBit(0), findA);
                 case Enum_ILadUnitType.INPUT_BU: return string.Format("!((({0}==0)&&(_signal==1)))", cb.GetGlobalBit(0), findA);
                 case Enum_ILadUnitType.INPUT_BD: return string.Format("!((({0}==1)&&(_signal==0)))", cb.GetGlobalBit(0), findA);
-                case Enum_ILadUnitType.INPUT_PEDGE: return string.Format("(({0}==0)&&(_signal==1))", cb.GetGlobalBit(0));
-                case Enum_ILadUnitType.INPUT_NEDGE: return string.Format("(({0}==1)&&(_signal==0))", cb.GetGlobalBit(0));
-                case Enum_ILadUnitType.INPUT_AI: return "!_signal";
-                case Enum_ILadUnitType.B_EQUAL:
-                case Enum_ILadUnitType.DW_EQUAL: return string.Format("(({0})==({1}))", findA, findB);
-                case Enum_ILadUnitType.B_UNEQUAL:
-                case Enum_ILadUnitType.DW_UNEQUAL: return string.Format("(({0})!=({1}))", findA, findB);
-                case Enum_ILadUnitType.B_GREATER_EQUAL:
-                case Enum_ILadUnitType.DW_GREATER_EQUAL: return string.Format("(({0})>=({1}))", findA, findB);
-                case Enum_ILadUnitType.B_LESS_EQUAL:
-                case Enum_ILadUnitType.DW_LESS_EQUAL: return string.Format("(({0})<=({1}))", findA, findB);
-                case Enum_ILadUnitType.B_GREATER:
-                case Enum_ILadUnitType.DW_GREATER:
-                case Enum_ILadUnitType.F_GREATER: return string.Format("(({0})>({1}))", findA, findB);
-                case Enum_ILadUnitType.B_LESS:
-                case Enum_ILadUnitType.DW_LESS:
-                case Enum_ILadUnitType.F_LESS: return string.Format("(({0})<({1}))", findA, findB);
+                case Enum_ILadUnitType.MEP: return string.Format("(({0}==0)&&(_signal==1))", cb.GetGlobalBit(0));
+                case Enum_ILadUnitType.MEF: return string.Format("(({0}==1)&&(_signal==0))", cb.GetGlobalBit(0));
+                case Enum_ILadUnitType.INV: return "!_signal";
+                case Enum_ILadUnitType.LDWEQ:
+                case Enum_ILadUnitType.LDDEQ: return string.Format("(({0})==({1}))", findA, findB);
+                case Enum_ILadUnitType.LDWNE:
+                case Enum_ILadUnitType.LDDNE: return string.Format("(({0})!=({1}))", findA, findB);
+                case Enum_ILadUnitType.LDWGE:
+                case Enum_ILadUnitType.LDDGE: return string.Format("(({0})>=({1}))", findA, findB);
+                case Enum_ILadUnitType.LDWLE:
+                case Enum_ILadUnitType.LDDLE: return string.Format("(({0})<=({1}))", findA, findB);
+                case Enum_ILadUnitType.LDWG:
+                case Enum_ILadUnitType.LDDG:
+                case Enum_ILadUnitType.LDFG: return string.Format("(({0})>({1}))", findA, findB);
+                case Enum_ILadUnitType.LDWL:
+                case Enum_ILadUnitType.LDDL:
+                case Enum_ILadUnitType.LDFL: return string.Format("(({0})<({1}))", findA, findB);
                 case Enum_ILadUnitType.INPUT_STLU: return string.Format("(!({0})&&({1}))", cb.GetGlobalBit(0), cb.GetStackValue(-1));
                 case Enum_ILadUnitType.INPUT_STLD: return string.Format("(({0})&&!({1}))", cb.GetGlobalBit(0), cb.GetStackValue(-1));
                 case Enum_ILadUnitType.INPUT_BOOLT: return string.Format("(({0})&&(({1})||({2})))", cb.GetEnable(), findB, findA);
                 case Enum_ILadUnitType.INPUT_BOOLTI: return string.Format("(({0})&&(({1})||!({2})))", cb.GetEnable(), findB, findA);
                 case Enum_ILadUnitType.INPUT_BOOLP: return string.Format("(({0})&&(({1})||(!({2})&&({3}))))", cb.GetEnable(), findA, cb.GetGlobalBit(0), findB);
                 case Enum_ILadUnitType.INPUT_BOOLPI: return string.Format("(({0})&&(({1})||(({2})&&!({3}))))", cb.GetEnable(), findA, cb.GetGlobalBit(0), findB);
-                case Enum_ILadUnitType.F_EQUAL: return string.Format("(fabsf(({0}) - ({1})) <= 0.00001)", findA, findB);
-                case Enum_ILadUnitType.F_UNEQUAL: return string.Format("(fabsf(({0}) - ({1})) > 0.00001)", findA, findB);
-                case Enum_ILadUnitType.F_GREATER_EQUAL: return string.Format("((({0})>=({1}) || fabsf(({0}) - ({1})) <= 0.00001))", findA, findB);
-                case Enum_ILadUnitType.F_LESS_EQUAL: return string.Format("((({0})<=({1})) || fabsf(({0}) - ({1})) <= 0.00001)", findA, findB);
+                case Enum_ILadUnitType.LDFEQ: return string.Format("(fabsf(({0}) - ({1})) <= 0.00001)", findA, findB);
+                case Enum_ILadUnitType.LDFNE: return string.Format("(fabsf(({0}) - ({1})) > 0.00001)", findA, findB);
+                case Enum_ILadUnitType.LDFGE: return string.Format("((({0})>=({1}) || fabsf(({0}) - ({1})) <= 0.00001))", findA, findB);
+                case Enum_ILadUnitType.LDFLE: return string.Format("((({0})<=({1})) || fabsf(({0}) - ({1})) <= 0.00001)", findA, findB);
             }
             // A fallback of "1" leaves the rung condition unchanged.
             return "1";
@@ -1280,8 +1280,8 @@ namespace Draverio.Core.Programs.Ladders
             var findB = cb.IsSimu ? v1_getB?.ToCSimuRead() : v1_getB?.ToCFinalRead();
             switch (Type.E)
             {
-                case Enum_ILadUnitType.INPUT_U:
-                case Enum_ILadUnitType.INPUT_D:
+                case Enum_ILadUnitType.LDP:
+                case Enum_ILadUnitType.LDF:
                 case Enum_ILadUnitType.INPUT_BU:
                 case Enum_ILadUnitType.INPUT_BD:
                     return string.Format("_signal={0};", findA);
@@ -1414,7 +1414,7 @@ namespace Draverio.Core.Programs.Ladders
                             cb.WriteLine(outstr);
                         }
                         cb.Set(cb.GetStackValue(0), this._ToCLogicInput(cb));
-                        if (this.Type.E == Enum_ILadUnitType.INPUT_U || this.Type.E == Enum_ILadUnitType.INPUT_D)
+                        if (this.Type.E == Enum_ILadUnitType.LDP || this.Type.E == Enum_ILadUnitType.LDF)
                         {
                             // The old bit is updated only after the condition has read it.
                             // BitIndex then advances so the next edge element uses a fresh global
@@ -1440,7 +1440,7 @@ namespace Draverio.Core.Programs.Ladders
                         }
                         // LOGICPUSH overwrites the current top slot instead of pushing a new one.
                         cb.Set(cb.GetStackValue(-1), this._ToCLogicInput(cb));
-                        if (this.Type.E == Enum_ILadUnitType.INPUT_U || this.Type.E == Enum_ILadUnitType.INPUT_D)
+                        if (this.Type.E == Enum_ILadUnitType.LDP || this.Type.E == Enum_ILadUnitType.LDF)
                         {
                             cb.Set(cb.GetGlobalBit(0), "_signal");
                             cb.Gtx.BitIndex++;
@@ -1458,7 +1458,7 @@ namespace Draverio.Core.Programs.Ladders
                         // set, it also ORs it into the message slot.
                         cb.Set(cb.GetStackValue(-1), string.Format("{0}||{1}", cb.GetStackValue(-1), this._ToCLogicInput(cb)));
                         if (cb.Ltx.HasRoute) { cb.Set(cb.GetStackMsg(-1), string.Format("{0}||{1}", cb.GetStackMsg(-1), this._ToCLogicInput(cb))); }
-                        if (this.Type.E == Enum_ILadUnitType.INPUT_U || this.Type.E == Enum_ILadUnitType.INPUT_D)
+                        if (this.Type.E == Enum_ILadUnitType.LDP || this.Type.E == Enum_ILadUnitType.LDF)
                         {
                             cb.Set(cb.GetGlobalBit(0), "_signal");
                             cb.Gtx.BitIndex++;
@@ -1481,7 +1481,7 @@ namespace Draverio.Core.Programs.Ladders
                                 }
                                 cb.Action(v1_getA, new CValueAction(Enum_ICValueAction.SET, cb.GetEnable()));
                                 break;
-                            case Enum_ILadUnitType.OUTPUT_A:
+                            case Enum_ILadUnitType.OUT:
                                 // Inside an STL step, the output write is guarded so it runs only
                                 // while StlValue or StlDownEdge is true.
                                 if (!string.IsNullOrEmpty(cb.Ltx.StlValue)) { cb.Write("if (unlikely(({0}) || ({1}))) {{", cb.Ltx.StlValue, cb.Ltx.StlDownEdge); }
@@ -1511,8 +1511,8 @@ namespace Draverio.Core.Programs.Ladders
                                 }
                                 if (!string.IsNullOrEmpty(cb.Ltx.StlValue)) { cb.Write("}"); }
                                 break;
-                            case Enum_ILadUnitType.OUTPUT_S:
-                            case Enum_ILadUnitType.OUTPUT_SI:
+                            case Enum_ILadUnitType.SET:
+                            case Enum_ILadUnitType.SETIM:
                                 if (v1_getA.Store.IsLocal)
                                 {
                                     cb.Action(v1_getA, new CValueAction(Enum_ICValueAction.SET, "1"));
@@ -1546,7 +1546,7 @@ namespace Draverio.Core.Programs.Ladders
                                     cb.Write(string.Format("{0}, 1", findB));
                                     cb.Leave();
                                 }
-                                else if (!cb.IsSimu && this.Type.E == Enum_ILadUnitType.OUTPUT_SI && v1_getA.Store.Bas.E == Enum_IValBaseType.Y)
+                                else if (!cb.IsSimu && this.Type.E == Enum_ILadUnitType.SETIM && v1_getA.Store.Bas.E == Enum_IValBaseType.Y)
                                 {
                                     cb.Write("_imyset({0}, {1});\n", v1_getA.ToCIndex(), findB);
                                 }
@@ -1576,8 +1576,8 @@ namespace Draverio.Core.Programs.Ladders
 
                                 cb.Leave();
                                 break;
-                            case Enum_ILadUnitType.OUTPUT_R:
-                            case Enum_ILadUnitType.OUTPUT_RI:
+                            case Enum_ILadUnitType.RST:
+                            case Enum_ILadUnitType.RSTIM:
                                 if (v1_getA.Store.IsLocal)
                                 {
                                     cb.Action(v1_getA, new CValueAction(Enum_ICValueAction.SET, "0"));
@@ -1605,7 +1605,7 @@ namespace Draverio.Core.Programs.Ladders
                                 {
                                     cb.Write("_bitrst(&{0}, &{2}, {1});\n", findA, findB, v1_getA.ToCSimuEnable());
                                 }
-                                else if (!cb.IsSimu && this.Type.E == Enum_ILadUnitType.OUTPUT_RI && v1_getA.Store.Bas.E == Enum_IValBaseType.Y)
+                                else if (!cb.IsSimu && this.Type.E == Enum_ILadUnitType.RSTIM && v1_getA.Store.Bas.E == Enum_IValBaseType.Y)
                                 {
                                     cb.Write("_imyrst({0}, {1});\n", v1_getA.ToCIndex(), findB);
                                 }
@@ -1623,31 +1623,31 @@ namespace Draverio.Core.Programs.Ladders
                                 if (v1_getA.Store.Bas.E == Enum_IValBaseType.TN) { cb.Write("_trst({0}, {1});\n", v1_getA.ToCIndex(), findB); }
                                 cb.Leave();
                                 break;
-                            case Enum_ILadUnitType.B_EQUAL:
-                            case Enum_ILadUnitType.B_UNEQUAL:
-                            case Enum_ILadUnitType.B_GREATER_EQUAL:
-                            case Enum_ILadUnitType.B_LESS_EQUAL:
-                            case Enum_ILadUnitType.B_GREATER:
-                            case Enum_ILadUnitType.B_LESS:
-                            case Enum_ILadUnitType.DW_EQUAL:
-                            case Enum_ILadUnitType.DW_UNEQUAL:
-                            case Enum_ILadUnitType.DW_GREATER_EQUAL:
-                            case Enum_ILadUnitType.DW_LESS_EQUAL:
-                            case Enum_ILadUnitType.DW_GREATER:
-                            case Enum_ILadUnitType.DW_LESS:
-                            case Enum_ILadUnitType.F_EQUAL:
-                            case Enum_ILadUnitType.F_UNEQUAL:
-                            case Enum_ILadUnitType.F_GREATER_EQUAL:
-                            case Enum_ILadUnitType.F_LESS_EQUAL:
-                            case Enum_ILadUnitType.F_GREATER:
-                            case Enum_ILadUnitType.F_LESS:
+                            case Enum_ILadUnitType.LDWEQ:
+                            case Enum_ILadUnitType.LDWNE:
+                            case Enum_ILadUnitType.LDWGE:
+                            case Enum_ILadUnitType.LDWLE:
+                            case Enum_ILadUnitType.LDWG:
+                            case Enum_ILadUnitType.LDWL:
+                            case Enum_ILadUnitType.LDDEQ:
+                            case Enum_ILadUnitType.LDDNE:
+                            case Enum_ILadUnitType.LDDGE:
+                            case Enum_ILadUnitType.LDDLE:
+                            case Enum_ILadUnitType.LDDG:
+                            case Enum_ILadUnitType.LDDL:
+                            case Enum_ILadUnitType.LDFEQ:
+                            case Enum_ILadUnitType.LDFNE:
+                            case Enum_ILadUnitType.LDFGE:
+                            case Enum_ILadUnitType.LDFLE:
+                            case Enum_ILadUnitType.LDFG:
+                            case Enum_ILadUnitType.LDFL:
                             case Enum_ILadUnitType.INPUT_BOOLT:
                             case Enum_ILadUnitType.INPUT_BOOLTI:
                             case Enum_ILadUnitType.INPUT_BOOLP:
                             case Enum_ILadUnitType.INPUT_BOOLPI:
                                 cb.Action(v1_getA, new CValueAction(Enum_ICValueAction.SET, v1_enable));//有一部分处理还是靠此赋值
                                 break;
-                            case Enum_ILadUnitType.FUNC_CTU:
+                            case Enum_ILadUnitType.CTU:
                             case Enum_ILadUnitType.FUNC_CTU_R:
                                 // Operand A is counted on a rising edge of the stack top. The
                                 // count saturates at 0x7fffffff, and M[A] is set once the count
@@ -1659,7 +1659,7 @@ namespace Draverio.Core.Programs.Ladders
                                 cb.Set(cb.GetGlobalBit(0), cb.GetStackValue(-1));
                                 cb.Gtx.BitIndex++;
                                 break;
-                            case Enum_ILadUnitType.FUNC_CTD:
+                            case Enum_ILadUnitType.CTD:
                             case Enum_ILadUnitType.FUNC_CTD_R:
                                 // Counting down stops at -2147483648, and M[A] is set once the
                                 // count is at or below 0.
@@ -1668,7 +1668,7 @@ namespace Draverio.Core.Programs.Ladders
                                 cb.Set(cb.GetGlobalBit(0), cb.GetStackValue(-1));
                                 cb.Gtx.BitIndex++;
                                 break;
-                            case Enum_ILadUnitType.FUNC_CTUD:
+                            case Enum_ILadUnitType.CTUD:
                                 //0~4294967295
                                 cb.Write("if (!{0} && {1} && {2}_c < 4294967295) {2}_c++;", cb.GetGlobalBit(0), cb.GetStackValue(-1), v1_getA.ToCIndex());
                                 cb.Write("if(!{0} && {1} && {2}_c > 0) {2}_c--;", cb.GetGlobalBit(0), cb.GetStackValue(-1), v1_getA.ToCIndex());
@@ -1685,7 +1685,7 @@ namespace Draverio.Core.Programs.Ladders
                             case Enum_ILadUnitType.BLOCK_WHEN_END:
                                 cb.Leave();
                                 break;
-                            case Enum_ILadUnitType.FUNC_TON:
+                            case Enum_ILadUnitType.TON:
                                 // _signal is the old bit OR the enable, and the body runs while
                                 // either is true. So the body runs once more on the scan after the
                                 // enable drops. Each level declares _mc_N from an incremented
@@ -1699,15 +1699,15 @@ namespace Draverio.Core.Programs.Ladders
                                 cb.Leave();
                                 cb.Ltx.McIndex--;
                                 break;
-                            case Enum_ILadUnitType.LADDER_JUMP:
+                            case Enum_ILadUnitType.JMP:
                                 // Jumps and labels both build "LABEL_" plus operand 0's text, so a
                                 // jump reaches the label with the same text.
                                 cb.WriteLine("goto LABEL_{0};", this[0].GetText());
                                 break;
-                            case Enum_ILadUnitType.LADDER_LABEL:
+                            case Enum_ILadUnitType.LBL:
                                 cb.WriteLine("LABEL_{0}:", this[0].GetText());
                                 break;
-                            case Enum_ILadUnitType.ADVANCE_AIST:
+                            case Enum_ILadUnitType.IST:
                                 var AISTSIGNAL = new StringBuilder();
                                 // Eight consecutive bytes starting at findA are packed into one
                                 // byte, with element i going to bit i. For example, elements 1,0,1
@@ -1766,7 +1766,7 @@ namespace Draverio.Core.Programs.Ladders
                             case Enum_ILadUnitType.BLOCK_MOV_INVW:
                                 cb.Action(v1_getB, new CValueAction(Enum_ICValueAction.SET, string.Format("~({0})", findA)));
                                 break;
-                            case Enum_ILadUnitType.BLOCK_SWAP_W:
+                            case Enum_ILadUnitType.SWAP:
                                 if (cb.IsSimu)
                                 {
                                     if (v1_getA.IsBitWord && v1_getB.IsBitWord) { cb.Write("_xch_bword_to_bword({0},&{1},{2},&{3});", v1_getA.ToCParas(), v1_getA.ToCSimuEnable(), v1_getB.ToCParas(), v1_getB.ToCSimuEnable()); }
@@ -1780,7 +1780,7 @@ namespace Draverio.Core.Programs.Ladders
                                 else if (v1_getB.IsBitWord) { cb.Write("_xch_bword_to_word({0},{1});", v1_getB.ToCParas(), findA); }
                                 else { cb.Write("_xchw({0},{1});", findA, findB); }
                                 break;
-                            case Enum_ILadUnitType.BLOCK_SWAP_D:
+                            case Enum_ILadUnitType.SWAPD:
                                 if (cb.IsSimu)
                                 {
                                     if (v1_getA.IsBitWord && v1_getB.IsBitWord) { cb.Write("_xchd_bdword_to_bdword({0},&{1},{2},&{3});", v1_getA.ToCParas(), v1_getA.ToCSimuEnable(), v1_getB.ToCParas(), v1_getB.ToCSimuEnable()); }
@@ -1893,7 +1893,7 @@ namespace Draverio.Core.Programs.Ladders
                                 cb.Action(this[0], new CValueAction(Enum_ICValueAction.SET, cb.IsSimu ? v1_ntoc.ToCSimuRead() : v1_ntoc.ToCFinalRead()));
                                 cb.Action(v1_ntoc, new CValueAction(Enum_ICValueAction.SET, "0"));
                                 break;
-                            case Enum_ILadUnitType.BLOCK_CALLM:
+                            case Enum_ILadUnitType.CALLM:
                                 // An unknown function name writes nothing. Up to four arguments
                                 // use _callm, which takes 4 arguments after the id; more use
                                 // _callm8, which takes 8. Missing slots are padded with 0. For
@@ -1994,7 +1994,7 @@ namespace Draverio.Core.Programs.Ladders
                                 }
                                 cb.WriteLine("CI_MODBUS_MASTER({0},{1},{2},{3},{4});\n", v1_enable, findA, modbusbas43, findC, findD);
                                 break;
-                            case Enum_ILadUnitType.BLOCK_MBUSTCP:
+                            case Enum_ILadUnitType.MBUSTCP:
                                 var modbusbas40 = -1;
                                 for (int x = 0; x < Draverio.Common.App.MC.Pro.Modbus.Count; x++)
                                 {
@@ -2019,7 +2019,7 @@ namespace Draverio.Core.Programs.Ladders
                                 }
                                 cb.WriteLine("_CI_BLOCK({0},{1},{2},{3});\n", v1_enable, blockid, findB, this.PlsId);
                                 break;
-                            case Enum_ILadUnitType.ADVANCE_EPID:
+                            case Enum_ILadUnitType.EPID:
                                 if(!(Ex is EPID)) { break; }
                                 foreach(var item in ((EPID)Ex).Items)
                                 {
@@ -2042,18 +2042,18 @@ namespace Draverio.Core.Programs.Ladders
                                     }
                                 }
                                 break;
-                            case Enum_ILadUnitType.FUNC_TRTC:
+                            case Enum_ILadUnitType.TRDS:
                                 // The BCD flag comes from _ToRealTimeIsBCD. The read runs only
                                 // while MBit[8151] is set and MBit[8152] is clear.
                                 cb.WriteLine("if (MBit[8151] && !MBit[8152] && {0}) _trds(&{1}, {2});\n", v1_enable, findA, this._ToRealTimeIsBCD());
                                 break;
-                            case Enum_ILadUnitType.FUNC_TWTC:
+                            case Enum_ILadUnitType.TWRS:
                                 cb.WriteLine("if (MBit[8151] && !MBit[8152] && {0}) _twrs(&{1}, {2});\n", v1_enable, findA, this._ToRealTimeIsBCD());
                                 break;
-                            case Enum_ILadUnitType.FUNC_TOSEC:
+                            case Enum_ILadUnitType.TSEC:
                                 cb.WriteLine("if ({0}) _tsec({1}, {2}, {3});", v1_enable, findA, findB, this._ToRealTimeIsBCD());
                                 break;
-                            case Enum_ILadUnitType.FUNC_OSEC:
+                            case Enum_ILadUnitType.RSEC:
                                 cb.WriteLine("if ({0}) _rsec({1}, {2}, {3});", v1_enable, findA, findB, this._ToRealTimeIsBCD());
                                 break;
                             case Enum_ILadUnitType.B_MOD:
@@ -2241,8 +2241,8 @@ namespace Draverio.Core.Programs.Ladders
                                 // match the BitCount reserved in InitGtxFinal.
                                 switch (Type?.E)
                                 {
-                                    case Enum_ILadUnitType.INPUT_U:
-                                    case Enum_ILadUnitType.INPUT_D:
+                                    case Enum_ILadUnitType.LDP:
+                                    case Enum_ILadUnitType.LDF:
                                     case Enum_ILadUnitType.INPUT_BU:
                                     case Enum_ILadUnitType.INPUT_BD:
                                         cb.Set(cb.GetGlobalBit(0), "_signal");
@@ -2428,24 +2428,24 @@ namespace Draverio.Core.Programs.Ladders
             if (_ctype.HasCondition) { return; }
             switch (this.Type.E)
             {
-                case Enum_ILadUnitType.OUTPUT_S:
-                case Enum_ILadUnitType.OUTPUT_SI:
-                case Enum_ILadUnitType.OUTPUT_R:
-                case Enum_ILadUnitType.OUTPUT_RI:
+                case Enum_ILadUnitType.SET:
+                case Enum_ILadUnitType.SETIM:
+                case Enum_ILadUnitType.RST:
+                case Enum_ILadUnitType.RSTIM:
                 case Enum_ILadUnitType.OUTPUT_INV:
-                case Enum_ILadUnitType.OUTPUT_ALT:
-                case Enum_ILadUnitType.FUNC_CTU:
-                case Enum_ILadUnitType.FUNC_CTD:
-                case Enum_ILadUnitType.FUNC_CTUD:
+                case Enum_ILadUnitType.ALT:
+                case Enum_ILadUnitType.CTU:
+                case Enum_ILadUnitType.CTD:
+                case Enum_ILadUnitType.CTUD:
                 case Enum_ILadUnitType.BLOCK_WHEN:
                 case Enum_ILadUnitType.BLOCK_WHEN_END:
-                case Enum_ILadUnitType.LADDER_JUMP:
-                case Enum_ILadUnitType.LADDER_LABEL:
-                case Enum_ILadUnitType.BLOCK_MST:
-                case Enum_ILadUnitType.BLOCK_MST_END:
+                case Enum_ILadUnitType.JMP:
+                case Enum_ILadUnitType.LBL:
+                case Enum_ILadUnitType.STL:
+                case Enum_ILadUnitType.STLE:
                 case Enum_ILadUnitType.INPUT_STLU:
                 case Enum_ILadUnitType.INPUT_STLD:
-                case Enum_ILadUnitType.FUNC_TON:
+                case Enum_ILadUnitType.TON:
                 case Enum_ILadUnitType.FUNC_TON_END:
                     break;
                 default: this._ToCCode(cb, _ctype); break;
@@ -2482,7 +2482,7 @@ namespace Draverio.Core.Programs.Ladders
             // as they do for the target, then the embedded units are visited.
             switch (type.E)
             {
-                case Enum_ILadUnitType.BLOCK_ATCH:
+                case Enum_ILadUnitType.ATCH:
                 case Enum_ILadUnitType.OUTPUT_MEM_SFTWM:
                 case Enum_ILadUnitType.OUTPUT_MEM_SFTWR:
                 case Enum_ILadUnitType.OUTPUT_MEM_SFTWRM:
@@ -2499,15 +2499,15 @@ namespace Draverio.Core.Programs.Ladders
             // bit that _ToCCode uses.
             switch (Type.E)
             {
-                case Enum_ILadUnitType.INPUT_U:
-                case Enum_ILadUnitType.INPUT_D:
-                case Enum_ILadUnitType.INPUT_PEDGE:
-                case Enum_ILadUnitType.INPUT_NEDGE:
+                case Enum_ILadUnitType.LDP:
+                case Enum_ILadUnitType.LDF:
+                case Enum_ILadUnitType.MEP:
+                case Enum_ILadUnitType.MEF:
                 case Enum_ILadUnitType.INPUT_BU:
                 case Enum_ILadUnitType.INPUT_BD:
-                case Enum_ILadUnitType.OUTPUT_ALT:
-                case Enum_ILadUnitType.FUNC_CTU:
-                case Enum_ILadUnitType.FUNC_CTUD:
+                case Enum_ILadUnitType.ALT:
+                case Enum_ILadUnitType.CTU:
+                case Enum_ILadUnitType.CTUD:
                 case Enum_ILadUnitType.INPUT_STLU:
                 case Enum_ILadUnitType.INPUT_STLD:
                 case Enum_ILadUnitType.SFC_STEP:
@@ -2516,22 +2516,22 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.INPUT_BOOLPI:
                     gtx.BitCount++;
                     break;
-                case Enum_ILadUnitType.FUNC_CTD:
+                case Enum_ILadUnitType.CTD:
                     var countva = this[0];
                     if (countva?.Store != null) { gtx.CtdUsed[countva.Store.Idx] = true; }
                     gtx.BitCount++;
                     break;
-                case Enum_ILadUnitType.BLOCK_MST:
+                case Enum_ILadUnitType.STL:
                     var mstr = this[0];
                     // The step word is the index shifted right by 5. For example, Idx 70 marks
                     // word 2.
                     if (mstr?.Store != null) { gtx.StlUsed[mstr.Store.Idx >> 5] = true; }
                     gtx.BitCount++;//like the input A
                     break;
-                case Enum_ILadUnitType.ADVANCE_AIST:
+                case Enum_ILadUnitType.IST:
                     gtx.HasIST = true;
                     break;
-                case Enum_ILadUnitType.FUNC_TON:
+                case Enum_ILadUnitType.TON:
                     gtx.BitCount++;
                     break;
                 default:
@@ -2565,7 +2565,7 @@ namespace Draverio.Core.Programs.Ladders
                 {
                     if (!ltx.Externs.Contains(Type.CTypeSimu)) { ltx.Externs.Add(Type.CTypeSimu); }
                 }
-                if (Type.E == Enum_ILadUnitType.BLOCK_ATCH)
+                if (Type.E == Enum_ILadUnitType.ATCH)
                 {
                     if(!ltx.ExternAttachs.Contains(Type.CTypeSimu))
                     {
@@ -2584,7 +2584,7 @@ namespace Draverio.Core.Programs.Ladders
                 {
                     if (!ltx.Externs.Contains(Type.CTypeFinal)) { ltx.Externs.Add(Type.CTypeFinal); }
                 }
-                if (Type.E == Enum_ILadUnitType.BLOCK_ATCH)
+                if (Type.E == Enum_ILadUnitType.ATCH)
                 {
                     if(!ltx.ExternAttachs.Contains(Type.CTypeFinal))
                     {
@@ -2604,7 +2604,7 @@ namespace Draverio.Core.Programs.Ladders
                 else { ltx.StackLoads[ltx.StackIndex] = StlUnit; }
                 ltx.StackCount = Math.Max(ltx.StackCount, ++ltx.StackIndex);
             }
-            if (Type.E == Enum_ILadUnitType.INPUT_PEDGE || Type.E == Enum_ILadUnitType.INPUT_NEDGE || Type.E == Enum_ILadUnitType.INPUT_AI)
+            if (Type.E == Enum_ILadUnitType.MEP || Type.E == Enum_ILadUnitType.MEF || Type.E == Enum_ILadUnitType.INV)
             {
                 ltx.HasRoute = true;
             }
@@ -2783,7 +2783,7 @@ namespace Draverio.Core.Programs.Ladders
                 if (val != null) { val.Text = text; }
             }
             br.Enter();
-            if (Type?.E == Enum_ILadUnitType.BLOCK_TECAM)
+            if (Type?.E == Enum_ILadUnitType.TECAM)
             {
                 // A TECAM extension is built from the stream itself. Other extensions are loaded
                 // from the operands first and then from the stream.
@@ -2860,7 +2860,7 @@ namespace Draverio.Core.Programs.Ladders
             Y = header.wY;
             if (Ex?.IsFileUsed ?? false)
             {
-                if (Type?.E == Enum_ILadUnitType.BLOCK_TECAM)
+                if (Type?.E == Enum_ILadUnitType.TECAM)
                 {
                     if (id < header.lpArgs.Length) { Ex = TECAMDataSet.CreateFromFileHeader(header.lpArgs[id++]); }
                 }
@@ -3005,7 +3005,7 @@ namespace Draverio.Core.Programs.Ladders
             info.AddValue("X", (byte)x);
             info.AddValue("Y", (ushort)y);
             info.AddValue("ChildrenCount", Count);
-            if (Type?.E == Enum_ILadUnitType.BLOCK_CALLM)
+            if (Type?.E == Enum_ILadUnitType.CALLM)
             {
                 // CALLM also stores each argument's data type byte and name, for every operand
                 // except 0.

@@ -33,7 +33,7 @@ namespace Draverio.Core.Programs.Ladders
             // here. The rising-edge block relies on that.
             this.shape = LadUnitShape.Get(Enum_ILadUnitShape.GENERAL);
             // oname keeps the enum identifier as written. name may be replaced by the renaming
-            // switch below, for example "CJ_" shown as "CJ" or "LDEQ" as "LD=". The default help
+            // switch below, for example "CJ_" shown as "CJ" or "LDWEQ" as "LDW=". The default help
             // path is built from name after that renaming.
             this.name = this.oname = _e.ToString();
             this.defaultwidth = 2;
@@ -57,12 +57,12 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.ANI:
                 case Enum_ILadUnitType.OR:
                 case Enum_ILadUnitType.ORI:
-                case Enum_ILadUnitType.LDEQ:
-                case Enum_ILadUnitType.LDNE:
-                case Enum_ILadUnitType.LDGT:
-                case Enum_ILadUnitType.LDLT:
-                case Enum_ILadUnitType.LDG:
-                case Enum_ILadUnitType.LDL:
+                case Enum_ILadUnitType.LDWEQ:
+                case Enum_ILadUnitType.LDWNE:
+                case Enum_ILadUnitType.LDWGE:
+                case Enum_ILadUnitType.LDWLE:
+                case Enum_ILadUnitType.LDWG:
+                case Enum_ILadUnitType.LDWL:
                 case Enum_ILadUnitType.ANDEQ:
                 case Enum_ILadUnitType.ANDNE:
                 case Enum_ILadUnitType.ANDGT:
@@ -145,12 +145,12 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.LDBI:
                     outline = LadUnitOutline.Get(Enum_ILadUnitOutline.COMMON);
                     break;
-                case Enum_ILadUnitType.LDEQ:
-                case Enum_ILadUnitType.LDNE:
-                case Enum_ILadUnitType.LDGT:
-                case Enum_ILadUnitType.LDLT:
-                case Enum_ILadUnitType.LDG:
-                case Enum_ILadUnitType.LDL:
+                case Enum_ILadUnitType.LDWEQ:
+                case Enum_ILadUnitType.LDWNE:
+                case Enum_ILadUnitType.LDWGE:
+                case Enum_ILadUnitType.LDWLE:
+                case Enum_ILadUnitType.LDWG:
+                case Enum_ILadUnitType.LDWL:
                 case Enum_ILadUnitType.ANDEQ:
                 case Enum_ILadUnitType.ANDNE:
                 case Enum_ILadUnitType.ANDGT:
@@ -278,7 +278,7 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.CJP:
                 case Enum_ILadUnitType.CALL:
                 case Enum_ILadUnitType.CALLP:
-                case Enum_ILadUnitType.SRET:
+                case Enum_ILadUnitType.RET:
                 case Enum_ILadUnitType.IRET:
                 case Enum_ILadUnitType.WDT:
                 case Enum_ILadUnitType.EI:
@@ -315,7 +315,7 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.TRD:
                 case Enum_ILadUnitType.TWR:
                 case Enum_ILadUnitType.TRDS:
-                case Enum_ILadUnitType.TWRT:
+                case Enum_ILadUnitType.TWRS:
                 case Enum_ILadUnitType.TSEC:
                 case Enum_ILadUnitType.RSEC:
                 case Enum_ILadUnitType.TADD:
@@ -330,12 +330,12 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.MODBUSSLAVE:
                 case Enum_ILadUnitType.SERIAL:
                 case Enum_ILadUnitType.ETHERNET:
-                case Enum_ILadUnitType.MODBUSTCP:
+                case Enum_ILadUnitType.MBUSTCP:
                 case Enum_ILadUnitType.CANOPEN:
-                case Enum_ILadUnitType.SDOREAD:
-                case Enum_ILadUnitType.SDOWRITE:
+                case Enum_ILadUnitType.SDO_READ:
+                case Enum_ILadUnitType.SDO_WRITE:
                 case Enum_ILadUnitType.PDOMAP:
-                case Enum_ILadUnitType.SDOMODBUS:
+                case Enum_ILadUnitType.SDO_MODBUS:
                 case Enum_ILadUnitType.ECATREAD:
                 case Enum_ILadUnitType.ECATWRITE:
                 case Enum_ILadUnitType.ECATSTATE:
@@ -546,62 +546,62 @@ namespace Draverio.Core.Programs.Ladders
                 case E.ASC_:
                     this.name = "ASC";
                     break;
-                case E.LDEQ:
+                case E.LDWEQ:
+                case E.LDFEQ:
                 case E.ANDEQ:
                 case E.OREQ:
                     // Cuts the last two characters of the enum identifier and appends the symbol.
-                    // "LDEQ" becomes "LD=", "ANDEQ" becomes "AND=", "OREQ" becomes "OR=". SafeSub
+                    // "LDWEQ" becomes "LDW=", "LDFEQ" becomes "LDF=", "ANDEQ" becomes "AND=". SafeSub
                     // is given a length two less than the name, so the prefix is always the part
                     // before the suffix.
                     this.name = this.name.SafeSub(0, this.name.Length - 2) + "=";
                     break;
-                case E.LDFE:
                 case E.ANDFE:
-                    // The float forms end in a single "E", so only one character is cut: "LDFE"
-                    // becomes "LDF=", "ANDFE" becomes "ANDF=".
+                    // ANDFE ends in a single "E", so only one character is cut: "ANDFE" becomes
+                    // "ANDF=".
                     this.name = this.name.SafeSub(0, this.name.Length - 1) + "=";
                     break;
-                case E.LDNE:
+                case E.LDWNE:
                 case E.ANDNE:
                 case E.ORNE:
                 case E.LDFNE:
                 case E.ANDFNE:
-                    // Two-letter suffix: "LDNE" becomes "LD<>", "ORNE" becomes "OR<>", "LDFNE"
+                    // Two-letter suffix: "LDWNE" becomes "LDW<>", "ORNE" becomes "OR<>", "LDFNE"
                     // becomes "LDF<>".
                     this.name = this.name.SafeSub(0, this.name.Length - 2) + "<>";
                     break;
-                case E.LDGT:
+                case E.LDWGE:
                 case E.ANDGT:
                 case E.ORGT:
-                case E.LDFGT:
+                case E.LDFGE:
                 case E.ANDFGT:
-                    // GT is shown as ">=", not ">". "LDGT" becomes "LD>=", "ORGT" becomes "OR>=",
-                    // "ANDFGT" becomes "ANDF>=".
+                    // GE and GT are shown as ">=", not ">". "LDWGE" becomes "LDW>=", "ORGT" becomes
+                    // "OR>=", "ANDFGT" becomes "ANDF>=".
                     this.name = this.name.SafeSub(0, this.name.Length - 2) + ">=";
                     break;
-                case E.LDLT:
+                case E.LDWLE:
                 case E.ANDLT:
                 case E.ORLT:
-                case E.LDFLT:
+                case E.LDFLE:
                 case E.ANDFLT:
-                    // LT is shown as "<=": "ANDLT" becomes "AND<=", "LDFLT" becomes "LDF<=".
+                    // LE and LT are shown as "<=": "ANDLT" becomes "AND<=", "LDFLE" becomes "LDF<=".
                     this.name = this.name.SafeSub(0, this.name.Length - 2) + "<=";
                     break;
-                case E.LDG:
+                case E.LDWG:
                 case E.ANDG:
                 case E.ORG:
                 case E.LDFG:
                 case E.ANDFG:
                     // The one-letter suffix G is the strict comparison. Only one character is cut:
-                    // "LDG" becomes "LD>", "ANDFG" becomes "ANDF>".
+                    // "LDWG" becomes "LDW>", "ANDFG" becomes "ANDF>".
                     this.name = this.name.SafeSub(0, this.name.Length - 1) + ">";
                     break;
-                case E.LDL:
+                case E.LDWL:
                 case E.ANDL:
                 case E.ORL:
                 case E.LDFL:
                 case E.ANDFL:
-                    // One-letter suffix L: "ORL" becomes "OR<", "LDFL" becomes "LDF<".
+                    // One-letter suffix L: "ORL" becomes "OR<", "LDWL" becomes "LDW<".
                     this.name = this.name.SafeSub(0, this.name.Length - 1) + "<";
                     break;
                 case E.LDSEQ:
@@ -822,8 +822,8 @@ namespace Draverio.Core.Programs.Ladders
                 case E.ALARMSET:
                 case E.ALARMRST:
                 case E.CANOPEN:
-                case E.SDOREAD:
-                case E.SDOWRITE:
+                case E.SDO_READ:
+                case E.SDO_WRITE:
                 case E.PDOMAP:
                 case E.ECATREAD:
                 case E.ECATWRITE:
@@ -894,12 +894,12 @@ namespace Draverio.Core.Programs.Ladders
                     ctypesimu.HasCondition = false;
                     ctypefinal.HasCondition = false;
                     break;
-                case E.LDEQ:
-                case E.LDNE:
-                case E.LDGT:
-                case E.LDLT:
-                case E.LDG:
-                case E.LDL:
+                case E.LDWEQ:
+                case E.LDWNE:
+                case E.LDWGE:
+                case E.LDWLE:
+                case E.LDWG:
+                case E.LDWL:
                 case E.ANDEQ:
                 case E.ANDNE:
                 case E.ANDGT:
@@ -942,7 +942,7 @@ namespace Draverio.Core.Programs.Ladders
                     ctypefinal.CallName = "_CI_INTR_ATCH";
                     ctypefinal.HasCondition = true;
                     break;
-                case E.SRET:
+                case E.RET:
                 case E.IRET:
                 case E.WDT:
                     ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
@@ -1165,7 +1165,7 @@ namespace Draverio.Core.Programs.Ladders
                     ctypefinal.CallName = "_CI_MODBUS_MASTER";
                     ctypefinal.HasCondition = false;
                     break;
-                case E.MODBUSTCP:
+                case E.MBUSTCP:
                     ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
                     ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
                     ctypesimu.CallName = "_CI_MBUSTCP";
@@ -1173,7 +1173,7 @@ namespace Draverio.Core.Programs.Ladders
                     ctypefinal.CallName = "_CI_MBUSTCP";
                     ctypefinal.HasCondition = false;
                     break;
-                case E.SDOMODBUS:
+                case E.SDO_MODBUS:
                     ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
                     ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
                     ctypesimu.CallName = "_CI_SDO_MODBUS";
@@ -1234,11 +1234,9 @@ namespace Draverio.Core.Programs.Ladders
                     ctypefinal.CallName = "_trds";
                     ctypefinal.HasCondition = true;
                     break;
-                case E.TWRT:
+                case E.TWRS:
                     ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
                     ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    // The routine name does not follow the type name: TWRT calls "_twrs" on both
-                    // sides.
                     ctypesimu.CallName = "_twrs";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_twrs";
@@ -1338,7 +1336,7 @@ namespace Draverio.Core.Programs.Ladders
                 case E.TRD:
                 case E.TWR:
                     // TRD and TWR pass -1 as the last constructor argument and set NC = 8 instead.
-                    // TRDS and TWRT, which call routines of their own, get no range entry.
+                    // TRDS and TWRS, which call routines of their own, get no range entry.
                     this.ranges.Add(new LadValRangeInfo(this, 0, -1) { NC = 8 });
                     break;
                 case E.CMP:
@@ -1469,36 +1467,36 @@ namespace Draverio.Core.Programs.Ladders
             switch (_e)
             {
                 // Every path is built from the outline's HelpUrl, so the outline switch must run
-                // before this one. Variants of one instruction share a page: LDEQ, ANDEQ and OREQ
-                // all resolve to "<outline folder>\E.md". GT, LT, G and L map to GE, LE, G and L
+                // before this one. Variants of one instruction share a page: LDWEQ, ANDEQ and OREQ
+                // all resolve to "<outline folder>\E.md". GE/GT, LE/LT, G and L map to GE, LE, G and L
                 // pages, matching the ">=", "<=", ">" and "<" names given above. A type that fell
                 // to the UnDefined outline still gets a path, under that outline's folder.
-                case E.LDEQ:
+                case E.LDWEQ:
                 case E.ANDEQ:
                 case E.OREQ:
                     this.helpurl = $"{this.outline.HelpUrl}\\E.md";
                     break;
-                case E.LDNE:
+                case E.LDWNE:
                 case E.ANDNE:
                 case E.ORNE:
                     this.helpurl = $"{this.outline.HelpUrl}\\NE.md";
                     break;
-                case E.LDGT:
+                case E.LDWGE:
                 case E.ANDGT:
                 case E.ORGT:
                     this.helpurl = $"{this.outline.HelpUrl}\\GE.md";
                     break;
-                case E.LDLT:
+                case E.LDWLE:
                 case E.ANDLT:
                 case E.ORLT:
                     this.helpurl = $"{this.outline.HelpUrl}\\LE.md";
                     break;
-                case E.LDG:
+                case E.LDWG:
                 case E.ANDG:
                 case E.ORG:
                     this.helpurl = $"{this.outline.HelpUrl}\\G.md";
                     break;
-                case E.LDL:
+                case E.LDWL:
                 case E.ANDL:
                 case E.ORL:
                     this.helpurl = $"{this.outline.HelpUrl}\\L.md";
@@ -1746,20 +1744,20 @@ namespace Draverio.Core.Programs.Ladders
                 case E.FILLD2:
                 case E.JUMP:
                 case E.LDEQP:
-                case E.LDEQD:
+                case E.LDDEQ:
                 case E.LDNEP:
-                case E.LDNED:
+                case E.LDDNE:
                 case E.LDGTP:
-                case E.LDGTD:
+                case E.LDDGE:
                 case E.LDLTP:
-                case E.LDLTD:
+                case E.LDDLE:
                 case E.ANDEQP:
                 case E.ANDEQD:
                 case E.ANDNEP:
-                case E.LDFE:
+                case E.LDFEQ:
                 case E.LDFNE:
-                case E.LDFGT:
-                case E.LDFLT:
+                case E.LDFGE:
+                case E.LDFLE:
                 case E.LDFG:
                 case E.LDFL:
                 case E.ANDFE:
@@ -1782,10 +1780,6 @@ namespace Draverio.Core.Programs.Ladders
                 case E.ORGTD:
                 case E.ORLTP:
                 case E.ORLTD:
-                case E.LDEQF:
-                case E.LDNEF:
-                case E.LDGTF:
-                case E.LDLTF:
                 case E.ANDEQF:
                 case E.ANDNEF:
                 case E.ANDGTF:

@@ -247,7 +247,7 @@ namespace Draverio.Core.Programs.Ladders
 						return (LadUnitType)func.GetLadType();
 					}
 			}
-			if (e == Enum_ILadUnitType.CallProgram || e == Enum_ILadUnitType.Atch)
+			if (e == Enum_ILadUnitType.CALL || e == Enum_ILadUnitType.ATCH)
 			{
 				IProject pro = App.MC.Pro ?? App.MC.HelpPro;
 				// A program in the project takes priority over a library program of the same name.
@@ -258,7 +258,7 @@ namespace Draverio.Core.Programs.Ladders
 				if (libLad != null)
 					return libLad.GetLadType(e);
 			}
-			if (e == Enum_ILadUnitType.Member_St)
+			if (e == Enum_ILadUnitType.CALLST)
 			{
 				IProject pro = App.MC.Pro ?? App.MC.HelpPro;
 				var st = pro.Sts.FirstOrDefault(_st => _st.Name == keyarg);
@@ -308,36 +308,36 @@ namespace Draverio.Core.Programs.Ladders
 		{
 			switch (e)
 			{
-				case Enum_ILadUnitType.Pid:
+				case Enum_ILadUnitType.PID:
 					return new PID(parent);
-				case Enum_ILadUnitType.Cam:
+				case Enum_ILadUnitType.CAM:
 					return new CAM(parent);
-				case Enum_ILadUnitType.EPid:
+				case Enum_ILadUnitType.EPID:
 					return new EPID(parent);
-				case Enum_ILadUnitType.ECam:
+				case Enum_ILadUnitType.ECAM:
 					return new ECAM(parent);
-				case Enum_ILadUnitType.Polyline:
-				case Enum_ILadUnitType.Polyline2:
+				case Enum_ILadUnitType.POLYLINEF:
+				case Enum_ILadUnitType.POLYLINEI:
 				case Enum_ILadUnitType.Polyline3:
 				case Enum_ILadUnitType.Polyline4:
 				case Enum_ILadUnitType.Polyline5:
 				case Enum_ILadUnitType.Polyline6:
 					return new LadPolyline(parent);
-				case Enum_ILadUnitType.Zrnr:
+				case Enum_ILadUnitType.ZRNR:
 					return new ZRNR(parent);
-				case Enum_ILadUnitType.HmiLine:
+				case Enum_ILadUnitType.HMIPLINE:
 					return new HMIPLINE(parent);
-				case Enum_ILadUnitType.Tbl:
+				case Enum_ILadUnitType.TBL:
 					return new TBL(parent);
-				case Enum_ILadUnitType.High:
+				case Enum_ILadUnitType.HSCS:
 					return new HSCS(parent);
-				case Enum_ILadUnitType.Tecam:
+				case Enum_ILadUnitType.TECAM:
 					return new TECAM(parent);
-				case Enum_ILadUnitType.TecDat:
+				case Enum_ILadUnitType.TECAM_DATASET:
 					return TECAMDataSet.Create(Enum_TECAMDataSet.Input);
-				case Enum_ILadUnitType.Dvit:
+				case Enum_ILadUnitType.DVIT:
 					return new DVIT(parent);
-				case Enum_ILadUnitType.Stb:
+				case Enum_ILadUnitType.STB:
 					return new STB(parent);
 				default:
 					return null;
@@ -404,35 +404,35 @@ namespace Draverio.Core.Programs.Ladders
 			// unless it is added to this switch.
 			switch (e)
 			{
-				case Enum_ILadUnitType.Goto:
-				case Enum_ILadUnitType.Label://とにかく移動命令はダメ
+				case Enum_ILadUnitType.JMP:
+				case Enum_ILadUnitType.LBL://とにかく移動命令はダメ
 				case Enum_ILadUnitType.If://やっぱり流れを阻害する物はダメ
 				case Enum_ILadUnitType.IfEnd:
-				case Enum_ILadUnitType.Call:
-				case Enum_ILadUnitType.For:
+				case Enum_ILadUnitType.CALL:
+				case Enum_ILadUnitType.FOR:
 				case Enum_ILadUnitType.TryCatch:
 				case Enum_ILadUnitType.SetErrMsg:
 				case Enum_ILadUnitType.ResetErr:
 					return false;
-				case Enum_ILadUnitType.Stb:
+				case Enum_ILadUnitType.STB:
 					return false;
-				case Enum_ILadUnitType.Tbl:
-				case Enum_ILadUnitType.Polyline:
-				case Enum_ILadUnitType.Polyline2:
+				case Enum_ILadUnitType.TBL:
+				case Enum_ILadUnitType.POLYLINEF:
+				case Enum_ILadUnitType.POLYLINEI:
 				case Enum_ILadUnitType.Polyline3:
 				case Enum_ILadUnitType.Polyline4:
 				case Enum_ILadUnitType.Polyline5:
 				case Enum_ILadUnitType.Polyline6:
-				case Enum_ILadUnitType.Zrnr:
-				case Enum_ILadUnitType.Cam:
-				case Enum_ILadUnitType.High:
-				case Enum_ILadUnitType.HmiLine:
-				case Enum_ILadUnitType.ECam:
-				case Enum_ILadUnitType.EPid:
-				case Enum_ILadUnitType.Tecam:
-				case Enum_ILadUnitType.TecDat:
-				case Enum_ILadUnitType.Pid:
-				case Enum_ILadUnitType.Dvit:
+				case Enum_ILadUnitType.ZRNR:
+				case Enum_ILadUnitType.CAM:
+				case Enum_ILadUnitType.HSCS:
+				case Enum_ILadUnitType.HMIPLINE:
+				case Enum_ILadUnitType.ECAM:
+				case Enum_ILadUnitType.EPID:
+				case Enum_ILadUnitType.TECAM:
+				case Enum_ILadUnitType.TECAM_DATASET:
+				case Enum_ILadUnitType.PID:
+				case Enum_ILadUnitType.DVIT:
 					return false;//データ量が多いので
 			}
 			return true;
@@ -449,23 +449,23 @@ namespace Draverio.Core.Programs.Ladders
 		public LadUnitTypeCallOrAtch(ILadUnitType origintype, ILad _called) : base(origintype.E)
 		{
 			this.called = _called;
-			if (e == Enum_ILadUnitType.CallProgram || e == Enum_ILadUnitType.Member_St || e == Enum_ILadUnitType.Atch)
+			if (e == Enum_ILadUnitType.CALL || e == Enum_ILadUnitType.CALLST || e == Enum_ILadUnitType.ATCH)
 			{
-				if (e == Enum_ILadUnitType.CallProgram)
+				if (e == Enum_ILadUnitType.CALL)
 				{
 					LadValType maintype = new LadValType(Enum_ILadValType.DInput, "NAME") { Dat = ValDataType.String };
 					maintype.FullName = maintype.Description = App.LS["Lad.Name"];
 					maintype.Ex = Enum_ILadValTypeEx.AnotherButtonConst;
 					vals.Add(maintype);
 				}
-				if (e == Enum_ILadUnitType.Member_St)
+				if (e == Enum_ILadUnitType.CALLST)
 				{
 					LadValType maintype = new LadValType(Enum_ILadValType.DInput, "NAME") { Dat = ValDataType.String };
 					maintype.FullName = maintype.Description = App.LS["Lad.Name"];
 					maintype.Ex = Enum_ILadValTypeEx.AnotherButtonSt;
 					vals.Add(maintype);
 				}
-				if (e == Enum_ILadUnitType.Atch)
+				if (e == Enum_ILadUnitType.ATCH)
 				{
 					LadValType maintype = new LadValType(Enum_ILadValType.DInput, "EV") { Dat = ValDataType.String };
 					maintype.FullName = maintype.Description = App.LS["Lad.Prog"];
@@ -487,12 +487,12 @@ namespace Draverio.Core.Programs.Ladders
 				{
 					// Atch with arguments keeps the origin type's call name. Otherwise the called
 					// program's CName is used.
-					if (e == Enum_ILadUnitType.Atch && called.Args.Count() > 0) ctypesimu.CallName = origintype.CTypeSimu.CallName;
+					if (e == Enum_ILadUnitType.ATCH && called.Args.Count() > 0) ctypesimu.CallName = origintype.CTypeSimu.CallName;
 					else ctypesimu.CallName = called.CName;
 				}
 				if (ctypefinal != null)
 				{
-					if (e == Enum_ILadUnitType.Atch && called.Args.Count() > 0) ctypefinal.CallName = origintype.CTypeFinal.CallName;
+					if (e == Enum_ILadUnitType.ATCH && called.Args.Count() > 0) ctypefinal.CallName = origintype.CTypeFinal.CallName;
 					else ctypefinal.CallName = called.CName;
 				}
 				// Index 0 is the leading NAME or EV slot and stays out of CallInputs. For Atch,

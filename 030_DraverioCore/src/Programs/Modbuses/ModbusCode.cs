@@ -90,24 +90,24 @@ namespace Draverio.Core.Programs.Modbuses
                 switch (e)
                 {
                     case Enum_ModbusCode._01_ReadOperatingStatus:
-                        return Enum_ILadUnitType.ModbusRead01_LowUse;
+                        return Enum_ILadUnitType.MODBUSTABLE_READCOIL;
                     case Enum_ModbusCode._02_ReadInputStatus:
-                        return Enum_ILadUnitType.ModbusRead02_LowUse;
+                        return Enum_ILadUnitType.MODBUSTABLE_READDISPERSE;
                     case Enum_ModbusCode._03_ReadHoldingRegister:
-                        return Enum_ILadUnitType.ModbusRead03_LowUse;
+                        return Enum_ILadUnitType.MODBUSTABLE_READHOLDING;
                     case Enum_ModbusCode._04_ReadInputRegister:
-                        return Enum_ILadUnitType.ModbusRead04_LowUse;
+                        return Enum_ILadUnitType.MODBUSTABLE_READINPUT;
 
                     case Enum_ModbusCode._05_WriteOperatingStatus:
-                        return Enum_ILadUnitType.ModbusWrite05_LowUse;
+                        return Enum_ILadUnitType.MODBUSTABLE_WRITESINGLECOIL;
                     case Enum_ModbusCode._06_WriteRegisterStatus:
-                        return Enum_ILadUnitType.ModbusWrite06_LowUse;
+                        return Enum_ILadUnitType.MODBUSTABLE_WRITESINGLEVALUE;
                     case Enum_ModbusCode._15_WriteOperatingStatusOfMoreCoils:
-                        return Enum_ILadUnitType.ModbusWrite15_LowUse;
+                        return Enum_ILadUnitType.MODBUSTABLE_WRITEMULTIPLECOIL;
                     case Enum_ModbusCode._16_WriteStatusesOfMoreRegisters:
-                        return Enum_ILadUnitType.ModbusWrite16_LowUse;
+                        return Enum_ILadUnitType.MODBUSTABLE_WRITEMULTIPLEVALUE;
                     default:
-                        return Enum_ILadUnitType.ModbusRead01_LowUse;
+                        return Enum_ILadUnitType.MODBUSTABLE_READCOIL;
                 }
             }
         }

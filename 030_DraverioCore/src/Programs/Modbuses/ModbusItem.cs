@@ -380,7 +380,7 @@ namespace Draverio.Core.Programs.Modbuses
             handlecode = value;
             virtualunit?.Dispose();
             // A null code builds an UNTYPED unit instead of failing.
-            virtualunit = new LadU((LadNet)Parent?.Virtual, LadUnitType.Get(value?.VirtualUnitType ?? Enum_ILadUnitType.UNTYPED));
+            virtualunit = new LadU((LadNet)Parent?.Virtual, LadUnitType.Get(value?.VirtualUnitType ?? Enum_ILadUnitType.NULL));
             slaveport = (LadVal)virtualunit[0];
             slaveaddress = (LadVal)virtualunit[1];
             slavecount = (LadVal)virtualunit[2];

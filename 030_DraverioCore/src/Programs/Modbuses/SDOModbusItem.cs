@@ -39,7 +39,7 @@ namespace Draverio.Core.Programs.Modbuses
       Parent = _parent;
       RW = new SDOModbusRW(Enum_ISDOModbusRW.Shift);
       // With no parent, a null net is passed to the unit.
-      virtualunit = new LadU((LadNet)Parent?.Virtual, LadUnitType.Get(Enum_ILadUnitType.SDOModbusItem));
+      virtualunit = new LadU((LadNet)Parent?.Virtual, LadUnitType.Get(Enum_ILadUnitType.SDO_MODBUS_VIRTUAL_ITEM));
       // Operand slots 0..3 fix the field order that every Save and Load below relies on.
       nodeid = (LadVal)virtualunit[0];
       slaveaddress = (LadVal)virtualunit[1];

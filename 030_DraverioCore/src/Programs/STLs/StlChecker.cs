@@ -253,7 +253,7 @@ namespace Draverio.Core.Programs.STLs
                                         else istb_for--;
                                         break;
 
-                                    case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.BLOCK_BEGIN://BLOCK.
+                                    case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.BLOCK://BLOCK.
                                         // Any BLOCK opened while another is still open is flagged.
                                         // The counter still rises, so the later ENDBLOCKs stay
                                         // balanced.
@@ -272,7 +272,7 @@ namespace Draverio.Core.Programs.STLs
                                         istb_call++;
                                         break;
 
-                                    case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.SRET://SRET.
+                                    case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.RET://SRET.
                                         if (istb_call == 0)//CAL并没有与之对应.
                                             iUnit.LadUnit.Error = new LadError(Enum_ILadError.STB_FOR_NEXT_PARAM);//FOR-NEXT语法错误.
                                         else istb_call--;
@@ -351,7 +351,7 @@ namespace Draverio.Core.Programs.STLs
                                     istb_skip_into_label_ok = false;//指令设置为无效.
                                     break;
 
-                                case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.BLOCK_BEGIN://BLOCK.
+                                case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.BLOCK://BLOCK.
                                     if (istb_block == 0)//BLOCK并没有与之对应.
                                         stl_unit.LadUnit.Error = new LadError(Enum_ILadError.STB_FOR_NEXT_PARAM);//FOR-NEXT语法错误.
                                     else if (--istb_block > 0)//衔接了多余的BLOCK.
@@ -360,7 +360,7 @@ namespace Draverio.Core.Programs.STLs
                                     istb_skip_err = false;
                                     break;
 
-                                case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.SRET://SRET.
+                                case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.RET://SRET.
                                     istb_call++;
                                     istb_skip_into_label_ok = false;//指令设置为无效.
                                     break;
@@ -470,11 +470,11 @@ namespace Draverio.Core.Programs.STLs
                     Check_CTD(unit);//检查CTD指令.
                     break;
 
-                case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.UIP://TCP_CONNECT.
+                case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.TCP_CONNECT://TCP_CONNECT.
                     Check_TCP_CONNECT(unit);//检查TCP_CONNECT指令.
                     break;
 
-                case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.EIP://DESTIP.
+                case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.DESTIP://DESTIP.
                     Check_DESTIP(unit);//检查DESTIP指令.
                     break;
 
@@ -636,7 +636,7 @@ namespace Draverio.Core.Programs.STLs
         /// <param name="_unit">检查指令.</param>
         protected void Check_TCP_CONNECT(ILadUnit _unit)
         {
-            if (_unit?.Type?.E != Draverio.Common.Programs.Ladders.Enum_ILadUnitType.UIP)//无效指令.
+            if (_unit?.Type?.E != Draverio.Common.Programs.Ladders.Enum_ILadUnitType.TCP_CONNECT)//无效指令.
                 return;
             // The socket is registered before the existing-error return, so a TCP_CONNECT that
             // already has an error still causes conflicts for a later DESTIP on the same channel.
@@ -669,7 +669,7 @@ namespace Draverio.Core.Programs.STLs
         /// <param name="_unit">检查指令.</param>
         protected void Check_DESTIP(ILadUnit _unit)
         {
-            if (_unit?.Type?.E != Draverio.Common.Programs.Ladders.Enum_ILadUnitType.EIP)//无效指令.
+            if (_unit?.Type?.E != Draverio.Common.Programs.Ladders.Enum_ILadUnitType.DESTIP)//无效指令.
                 return;
             // DESTIP registers its second operand, while TCP_CONNECT registers its first. A DESTIP
             // with client ID 3 therefore conflicts with a TCP_CONNECT on socket 3.

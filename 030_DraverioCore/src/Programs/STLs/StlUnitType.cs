@@ -212,22 +212,22 @@ namespace Draverio.Core.Programs.STLs {
                 case Enum_IStlUnitType.LD:
                 case Enum_IStlUnitType.AND:
                 case Enum_IStlUnitType.OR:
-                    LadType = LadUnitType.Get( Enum_ILadUnitType.LMakePoint );
+                    LadType = LadUnitType.Get( Enum_ILadUnitType.LD );
                     break;
                 case Enum_IStlUnitType.LDI:
                 case Enum_IStlUnitType.ANI:
                 case Enum_IStlUnitType.ORI:
-                    LadType = LadUnitType.Get( Enum_ILadUnitType.LBreakPoint );
+                    LadType = LadUnitType.Get( Enum_ILadUnitType.LDI );
                     break;
                 case Enum_IStlUnitType.LDP:
                 case Enum_IStlUnitType.ANP:
                 case Enum_IStlUnitType.ORP:
-                    LadType = LadUnitType.Get( Enum_ILadUnitType.LRise );
+                    LadType = LadUnitType.Get( Enum_ILadUnitType.LDP );
                     break;
                 case Enum_IStlUnitType.LDF:
                 case Enum_IStlUnitType.ANF:
                 case Enum_IStlUnitType.ORF:
-                    LadType = LadUnitType.Get( Enum_ILadUnitType.LDown );
+                    LadType = LadUnitType.Get( Enum_ILadUnitType.LDF );
                     break;
                 case Enum_IStlUnitType.LDD:
                 case Enum_IStlUnitType.AND_:
@@ -252,92 +252,92 @@ namespace Draverio.Core.Programs.STLs {
                 case Enum_IStlUnitType.LDWEQ:
                 case Enum_IStlUnitType.ANDWEQ:
                 case Enum_IStlUnitType.ORWEQ:
-                    LadType = LadUnitType.Get( Enum_ILadUnitType.LWEQ );
+                    LadType = LadUnitType.Get( Enum_ILadUnitType.LDWEQ );
                     break;
                 case Enum_IStlUnitType.LDWNE:
                 case Enum_IStlUnitType.ANDWNE:
                 case Enum_IStlUnitType.ORWNE:
-                    LadType = LadUnitType.Get( Enum_ILadUnitType.LWNE );
+                    LadType = LadUnitType.Get( Enum_ILadUnitType.LDWNE );
                     break;
                 case Enum_IStlUnitType.LDWGE:
                 case Enum_IStlUnitType.ANDWGE:
                 case Enum_IStlUnitType.ORWGE:
-                    LadType = LadUnitType.Get( Enum_ILadUnitType.LWGE );
+                    LadType = LadUnitType.Get( Enum_ILadUnitType.LDWGE );
                     break;
                 case Enum_IStlUnitType.LDWLE:
                 case Enum_IStlUnitType.ANDWLE:
                 case Enum_IStlUnitType.ORWLE:
-                    LadType = LadUnitType.Get( Enum_ILadUnitType.LWLE );
+                    LadType = LadUnitType.Get( Enum_ILadUnitType.LDWLE );
                     break;
                 case Enum_IStlUnitType.LDWG:
                 case Enum_IStlUnitType.ANDWG:
                 case Enum_IStlUnitType.ORWG:
-                    LadType = LadUnitType.Get( Enum_ILadUnitType.LWG );
+                    LadType = LadUnitType.Get( Enum_ILadUnitType.LDWG );
                     break;
                 case Enum_IStlUnitType.LDWL:
                 case Enum_IStlUnitType.ANDWL:
                 case Enum_IStlUnitType.ORWL:
-                    LadType = LadUnitType.Get( Enum_ILadUnitType.LWL );
+                    LadType = LadUnitType.Get( Enum_ILadUnitType.LDWL );
                     break;
                 case Enum_IStlUnitType.LDDEQ:
                 case Enum_IStlUnitType.ANDDEQ:
                 case Enum_IStlUnitType.ORDEQ:
-                    LadType = LadUnitType.Get( Enum_ILadUnitType.LDEQ );
+                    LadType = LadUnitType.Get( Enum_ILadUnitType.LDDEQ );
                     break;
                 case Enum_IStlUnitType.LDDNE:
                 case Enum_IStlUnitType.ANDDNE:
                 case Enum_IStlUnitType.ORDNE:
-                    LadType = LadUnitType.Get( Enum_ILadUnitType.LDNE );
+                    LadType = LadUnitType.Get( Enum_ILadUnitType.LDDNE );
                     break;
                 case Enum_IStlUnitType.LDDGE:
                 case Enum_IStlUnitType.ANDDGE:
                 case Enum_IStlUnitType.ORDGE:
-                    LadType = LadUnitType.Get( Enum_ILadUnitType.LDGE );
+                    LadType = LadUnitType.Get( Enum_ILadUnitType.LDDGE );
                     break;
                 case Enum_IStlUnitType.LDDLE:
                 case Enum_IStlUnitType.ANDDLE:
                 case Enum_IStlUnitType.ORDLE:
-                    LadType = LadUnitType.Get( Enum_ILadUnitType.LDLE );
+                    LadType = LadUnitType.Get( Enum_ILadUnitType.LDDLE );
                     break;
                 case Enum_IStlUnitType.LDDG:
                 case Enum_IStlUnitType.ANDDG:
                 case Enum_IStlUnitType.ORDG:
-                    LadType = LadUnitType.Get( Enum_ILadUnitType.LDG );
+                    LadType = LadUnitType.Get( Enum_ILadUnitType.LDDG );
                     break;
                 case Enum_IStlUnitType.LDDL:
                 case Enum_IStlUnitType.ANDDL:
                 case Enum_IStlUnitType.ORDL:
-                    LadType = LadUnitType.Get( Enum_ILadUnitType.LDL );
+                    LadType = LadUnitType.Get( Enum_ILadUnitType.LDDL );
                     break;
                 case Enum_IStlUnitType.LDFEQ:
                 case Enum_IStlUnitType.ANDFEQ:
                 case Enum_IStlUnitType.ORFEQ:
-                    LadType = LadUnitType.Get( Enum_ILadUnitType.LFEQ );
+                    LadType = LadUnitType.Get( Enum_ILadUnitType.LDFEQ );
                     break;
                 case Enum_IStlUnitType.LDFNE:
                 case Enum_IStlUnitType.ANDFNE:
                 case Enum_IStlUnitType.ORFNE:
-                    LadType = LadUnitType.Get( Enum_ILadUnitType.LFNE );
+                    LadType = LadUnitType.Get( Enum_ILadUnitType.LDFNE );
                     break;
                 case Enum_IStlUnitType.LDFGE:
                 case Enum_IStlUnitType.ANDFGE:
                 case Enum_IStlUnitType.ORFGE:
-                    LadType = LadUnitType.Get( Enum_ILadUnitType.LFGE );
+                    LadType = LadUnitType.Get( Enum_ILadUnitType.LDFGE );
                     break;
                 case Enum_IStlUnitType.LDFLE:
                 case Enum_IStlUnitType.ANDFLE:
                 case Enum_IStlUnitType.ORFLE:
-                    LadType = LadUnitType.Get( Enum_ILadUnitType.LFLE );
+                    LadType = LadUnitType.Get( Enum_ILadUnitType.LDFLE );
                     break;
                 case Enum_IStlUnitType.LDFG:
                 case Enum_IStlUnitType.ANDFG:
                 case Enum_IStlUnitType.ORFG:
-                    LadType = LadUnitType.Get( Enum_ILadUnitType.LFG );
+                    LadType = LadUnitType.Get( Enum_ILadUnitType.LDFG );
                     break;
                 case Enum_IStlUnitType.LDFL:
                 case Enum_IStlUnitType.ANDFL:
                 case Enum_IStlUnitType.ORFL:
-                    LadType = LadUnitType.Get( Enum_ILadUnitType.LFL );
+                    LadType = LadUnitType.Get( Enum_ILadUnitType.LDFL );
                     break;
                 case Enum_IStlUnitType.LDSAD:
                 case Enum_IStlUnitType.ANSAD:
@@ -364,11 +364,11 @@ namespace Draverio.Core.Programs.STLs {
                     // This maps by position, so OUT+3 becomes LOut+3. Both enums must keep this
                     // range in the same order. LDWEQ itself is excluded.
                     if ( e >= Enum_IStlUnitType.OUT && e < Enum_IStlUnitType.LDWEQ )
-                        LadType = LadUnitType.Get( Enum_ILadUnitType.LOut + ( e - Enum_IStlUnitType.OUT ) );
+                        LadType = LadUnitType.Get( Enum_ILadUnitType.OUT + ( e - Enum_IStlUnitType.OUT ) );
                     // Same positional mapping from MOV onward, with ANDB excluded. For example,
                     // MOV+2 becomes LMOV+2.
                     if ( e >= Enum_IStlUnitType.MOV && e < Enum_IStlUnitType.ANDB )
-                        LadType = LadUnitType.Get( Enum_ILadUnitType.LMOV + ( e - Enum_IStlUnitType.MOV ) );
+                        LadType = LadUnitType.Get( Enum_ILadUnitType.MOV + ( e - Enum_IStlUnitType.MOV ) );
                     // Only this default branch takes the ladder element's name. Types matched by
                     // explicit cases above keep their enum text as the name.
                     if ( LadType != null )

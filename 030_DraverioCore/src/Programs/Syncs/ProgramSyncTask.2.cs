@@ -818,7 +818,7 @@ namespace Draverio.Core.Programs.Syncs
                                     {
                                         continue;
                                     }
-                                    if ( lv.Parent.Type.E != Enum_ILadUnitType.O)
+                                    if ( lv.Parent.Type.E != Enum_ILadUnitType.OUT)
                                     {
                                         continue;
                                     }
@@ -868,7 +868,7 @@ namespace Draverio.Core.Programs.Syncs
 
                                     var lt = lv.Parent.Type.E;
 
-                                    if ( lt != Enum_ILadUnitType.TMR && lt != Enum_ILadUnitType.SMR && lt != Enum_ILadUnitType.SS)
+                                    if ( lt != Enum_ILadUnitType.TON && lt != Enum_ILadUnitType.SMR && lt != Enum_ILadUnitType.SS)
                                     {
                                         continue;
                                     }
@@ -3334,14 +3334,14 @@ namespace Draverio.Core.Programs.Syncs
                             // A float first value gives FADD, int or uint gives ADD, and bool
                             // gives SET or RST. Any other non-null value stays DADD. A key with a
                             // null first value gets no statement.
-                            var ee = Enum_ILadUnitType.DADD;
+                            var ee = Enum_ILadUnitType.ADDD;
                             {
                                 
                                 if ( o != null)
                                 {
                                     if( o is float)
                                     {
-                                        ee = Enum_ILadUnitType.FADD;
+                                        ee = Enum_ILadUnitType.ADDF;
                                     }
                                     else if ( o is int || o is uint)
                                     {

@@ -223,16 +223,16 @@ namespace Draverio.Core.Programs.Values
                 {
                     switch (ladval?.Parent?.Type?.E)
                     {
-                        case Enum_ILadUnitType.Modbus_ReadCoil: return Common.Properties.Resources.ModbusCode_ReadCoil;
-                        case Enum_ILadUnitType.Modbus_ReadDisperse: return Common.Properties.Resources.ModbusCode_ReadDisperse;
-                        case Enum_ILadUnitType.Modbus_ReadHolding: return Common.Properties.Resources.ModbusCode_ReadHolding;
-                        case Enum_ILadUnitType.Modbus_ReadInput: return Common.Properties.Resources.ModbusCode_ReadInput;
+                        case Enum_ILadUnitType.MODBUSTABLE_READCOIL: return Common.Properties.Resources.ModbusCode_ReadCoil;
+                        case Enum_ILadUnitType.MODBUSTABLE_READDISPERSE: return Common.Properties.Resources.ModbusCode_ReadDisperse;
+                        case Enum_ILadUnitType.MODBUSTABLE_READHOLDING: return Common.Properties.Resources.ModbusCode_ReadHolding;
+                        case Enum_ILadUnitType.MODBUSTABLE_READINPUT: return Common.Properties.Resources.ModbusCode_ReadInput;
 
-                        case Enum_ILadUnitType.Modbus_WriteSingleCoil: return Common.Properties.Resources.ModbusCode_WriteSingleCoil;
-                        case Enum_ILadUnitType.Modbus_WriteSingleValue: return Common.Properties.Resources.ModbusCode_WriteSingleValue;
+                        case Enum_ILadUnitType.MODBUSTABLE_WRITESINGLECOIL: return Common.Properties.Resources.ModbusCode_WriteSingleCoil;
+                        case Enum_ILadUnitType.MODBUSTABLE_WRITESINGLEVALUE: return Common.Properties.Resources.ModbusCode_WriteSingleValue;
 
-                        case Enum_ILadUnitType.Modbus_WriteMultipleCoil: return Common.Properties.Resources.ModbusCode_WriteMultipleCoil;
-                        case Enum_ILadUnitType.Modbus_WriteMultipleValue: return Common.Properties.Resources.ModbusCode_WriteMultipleValue;
+                        case Enum_ILadUnitType.MODBUSTABLE_WRITEMULTIPLECOIL: return Common.Properties.Resources.ModbusCode_WriteMultipleCoil;
+                        case Enum_ILadUnitType.MODBUSTABLE_WRITEMULTIPLEVALUE: return Common.Properties.Resources.ModbusCode_WriteMultipleValue;
                     }
                 }
                 if ((sms = GetSDOModbusSystem(ladval)) != null)

@@ -1211,7 +1211,7 @@ namespace Draverio.Core.Programs.Converts.FBDs
             val.Text = valueblock.LadUnit[0].Text;
             switch (valueblock.LadUnit.Type.E)
             {
-                case Enum_ILadUnitType.NONE:
+                case Enum_ILadUnitType.NULL:
                     val.Conv = Enum_FbdValConv.None;
                     break;
 

@@ -470,20 +470,20 @@ namespace Draverio.Core.Programs.Converts.Logics
                 return null;
             switch (type.Value)
             {
-                case Enum_ILadUnitType.Nl: return "{0}";
-                case Enum_ILadUnitType.Nb: return "!{0}";
-                case Enum_ILadUnitType.NlI: return "{0}I";
-                case Enum_ILadUnitType.NbI: return "!{0}I";
-                case Enum_ILadUnitType.Pl: return "{0}P";
+                case Enum_ILadUnitType.LD: return "{0}";
+                case Enum_ILadUnitType.LDI: return "!{0}";
+                case Enum_ILadUnitType.LDIM: return "{0}I";
+                case Enum_ILadUnitType.LDIIM: return "!{0}I";
+                case Enum_ILadUnitType.LDP: return "{0}P";
                 case Enum_ILadUnitType.PlI: return "{0}PI";
-                case Enum_ILadUnitType.Fl: return "{0}F";
+                case Enum_ILadUnitType.LDF: return "{0}F";
                 case Enum_ILadUnitType.FlI: return "{0}FI";
-                case Enum_ILadUnitType.O: return "{0}O";
-                case Enum_ILadUnitType.OI: return "{0}OI";
-                case Enum_ILadUnitType.S: return "{0}S";
-                case Enum_ILadUnitType.SI: return "{0}SI";
-                case Enum_ILadUnitType.R: return "{0}R";
-                case Enum_ILadUnitType.RI: return "{0}RI";
+                case Enum_ILadUnitType.OUT: return "{0}O";
+                case Enum_ILadUnitType.OUTIM: return "{0}OI";
+                case Enum_ILadUnitType.SET: return "{0}S";
+                case Enum_ILadUnitType.SETIM: return "{0}SI";
+                case Enum_ILadUnitType.RST: return "{0}R";
+                case Enum_ILadUnitType.RSTIM: return "{0}RI";
             }
             return null;
         }
@@ -967,11 +967,11 @@ namespace Draverio.Core.Programs.Converts.Logics
             // P or F edge block. The immediate forms map to the same P or F. Other nodes have
             // their children replaced in place and return themselves.
             var _ladunit = V3GetLadUnit();
-            if (_ladunit != null && (_ladunit.Type?.E == Enum_ILadUnitType.Pl || _ladunit.Type?.E == Enum_ILadUnitType.Fl || _ladunit.Type?.E == Enum_ILadUnitType.PlI || _ladunit.Type?.E == Enum_ILadUnitType.FlI))
+            if (_ladunit != null && (_ladunit.Type?.E == Enum_ILadUnitType.LDP || _ladunit.Type?.E == Enum_ILadUnitType.LDF || _ladunit.Type?.E == Enum_ILadUnitType.PlI || _ladunit.Type?.E == Enum_ILadUnitType.FlI))
             {
                 var _ladunittype = Enum_ILadUnitType.P;
                 LogicExpr _expr = new LogicExpr(parent, Enum_ILogicExpr.Al1);
-                if (_ladunit.Type.E == Enum_ILadUnitType.Fl)
+                if (_ladunit.Type.E == Enum_ILadUnitType.LDF)
                     _ladunittype = Enum_ILadUnitType.F;
                 if (_ladunit.Type.E == Enum_ILadUnitType.FlI)
                     _ladunittype = Enum_ILadUnitType.F;
@@ -1022,19 +1022,19 @@ namespace Draverio.Core.Programs.Converts.Logics
             var _ladunit = LadUnit ?? V3GetLadUnit();
             if (_ladunit == null)
                 return false;
-            if (_ladunit.Type.E == Enum_ILadUnitType.Nl) // 常开
+            if (_ladunit.Type.E == Enum_ILadUnitType.LD) // 常开
                 return true;
-            if (_ladunit.Type.E == Enum_ILadUnitType.Nb) // 常闭
+            if (_ladunit.Type.E == Enum_ILadUnitType.LDI) // 常闭
                 return true;
-            if (_ladunit.Type.E == Enum_ILadUnitType.NlI) // 常开立即
+            if (_ladunit.Type.E == Enum_ILadUnitType.LDIM) // 常开立即
                 return true;
-            if (_ladunit.Type.E == Enum_ILadUnitType.NbI) // 常闭立即
+            if (_ladunit.Type.E == Enum_ILadUnitType.LDIIM) // 常闭立即
                 return true;
-            if (_ladunit.Type.E == Enum_ILadUnitType.Pl) // 正脉冲
+            if (_ladunit.Type.E == Enum_ILadUnitType.LDP) // 正脉冲
                 return true;
             if (_ladunit.Type.E == Enum_ILadUnitType.PlI) // 正脉冲直接
                 return true;
-            if (_ladunit.Type.E == Enum_ILadUnitType.Fl) // 负脉冲
+            if (_ladunit.Type.E == Enum_ILadUnitType.LDF) // 负脉冲
                 return true;
             if (_ladunit.Type.E == Enum_ILadUnitType.FlI) // 负脉冲直接
                 return true;
