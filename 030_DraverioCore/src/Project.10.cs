@@ -433,7 +433,7 @@ namespace Draverio.Core
                                 // Each ladder gets a Change_Progress task queued before its
                                 // Change_ProgramType task. The Update_Each_Item_Type task is added
                                 // once, after every ladder.
-                                var ccmd = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.Change_Progress);
+                                var ccmd = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.Import);
                                 ccmd.Lad = lad;
                                 ccmd.Progress = importprog;
                                 App.MC.Pss.Add(ccmd);

@@ -140,17 +140,17 @@ namespace Draverio.Core
                 // Each program gets a menget task with progress reporting, queued before its
                 // progchk task, which gets the program's current type. One sbchkall task for the
                 // first program follows them all.
-                var pst1 = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.menget);
+                var pst1 = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.Import);
                 pst1.Lad = _lad;
                 pst1.Progress = importprog;
                 App.MC.Pss.Add(pst1);
-                var pst2 = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.progchk);
+                var pst2 = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.Change_ProgramType);
                 pst2.Lad = _lad;
                 pst2.NewProgType = _lad.ProgType;
                 App.MC.Pss.Add(pst2);
             }
             {
-                var pst = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.sbchkall);
+                var pst = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.Update_Each_Item_Type);
                 pst.Lad = importladders.FirstOrDefault();
                 pst.Progress = Progress;
                 App.MC.Pss.Add(pst);

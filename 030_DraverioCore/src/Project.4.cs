@@ -261,7 +261,7 @@ namespace Draverio.Core
             if (sr3loader == null)
                 progress = new FormattedFileLoadProgress();
             App.MC.Pss.Add(new ProgramSyncTask(
-                Enum_IProgramSyncTask.LoadFormatted)
+                Enum_IProgramSyncTask.Load)
             { Lad = this.Main });
         }
 
@@ -1031,7 +1031,7 @@ namespace Draverio.Core
             {
                 StartProgress(_progress);
             });
-            var ts = new ProgramSyncTask(Enum_IProgramSyncTask.LoadFormatted);
+            var ts = new ProgramSyncTask(Enum_IProgramSyncTask.Load);
             ts.Lad = this.main;
             ts.Progress = _progress;
             App.MC.Pss.Add(ts);

@@ -42,7 +42,7 @@ namespace Draverio.Core
             // The progress display is started through the main window's dispatcher. The rebuild
             // itself is only queued here, so this returns before it runs.
             Draverio.Common.App.MW.DispatcherInvoke(() => StartProgress(progress));
-            ProgramSyncTask pst_stl_rebuild2 = new ProgramSyncTask(Enum_IProgramSyncTask.Ladder_STLCompilerrRebuild2);
+            ProgramSyncTask pst_stl_rebuild2 = new ProgramSyncTask(Enum_IProgramSyncTask.CodeSys_LoadLibrary);
             pst_stl_rebuild2.Lad = main;
             // The queued rebuild works on the main diagram and reports through this progress.
             pst_stl_rebuild2.Progress = progress;

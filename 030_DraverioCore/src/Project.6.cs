@@ -335,7 +335,7 @@ namespace Draverio.Core
 			{
 				this.StartProgress(_progress);
 			});
-			var code_import = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.IMPORT);
+			var code_import = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.ImportLibrary);
 			code_import.Lad = this.Main;
 			code_import.Progress = _progress;
 			App.MC.Pss.Add(code_import);

@@ -238,22 +238,22 @@ namespace Draverio.Core
                     // link, trim or download steps below are queued for it.
                     if (codesys != null)
                     {
-                        var cpoutask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.G_CpuInitCompile);
+                        var cpoutask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.CodeSys_Check);
                         cpoutask.Lad = Main;
                         cpoutask.Progress = Progress;
                         App.MC.Pss.Add(cpoutask);
 
-                        var lpourouitask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.G_LadIntrNoLadInitCompile);
+                        var lpourouitask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.CodeSys_GenerateFile);
                         lpourouitask.Lad = Main;
                         lpourouitask.Progress = Progress;
                         App.MC.Pss.Add(lpourouitask);
 
-                        var lpourouminutask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.G_LadMainNoLadInitCompile);
+                        var lpourouminutask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.CodeSys_GenerateSimu);
                         lpourouminutask.Lad = Main;
                         lpourouminutask.Progress = Progress;
                         App.MC.Pss.Add(lpourouminutask);
 
-                        var lpoutextfunccominutask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.G_LadTextFuncInitCompile);
+                        var lpoutextfunccominutask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.CodeSys_GenerateBin);
                         lpoutextfunccominutask.Lad = Main;
                         lpoutextfunccominutask.Progress = Progress;
                         App.MC.Pss.Add(lpoutextfunccominutask);
@@ -268,7 +268,7 @@ namespace Draverio.Core
                         {
                             var lad = GetLad(i);
 
-                            var lctask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.G_LadInitCompile);
+                            var lctask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.Convert);
                             lctask.Lad = lad;
                             lctask.Progress = Progress;
                             App.MC.Pss.Add(lctask);
@@ -382,7 +382,7 @@ namespace Draverio.Core
                         {
                             var lad = GetLad(i);
 
-                            t = Common.Programs.Syncs.Enum_IProgramSyncTask.G_LadSourceCompile;
+                            t = Common.Programs.Syncs.Enum_IProgramSyncTask.GenerateFile;
                             if(attribute.HasFlag(Common.Enum_ProjectCompileAttribute.PreCompile))
                             {
                                 t = Common.Programs.Syncs.Enum_IProgramSyncTask.G_LadPreCompile;
@@ -546,22 +546,22 @@ namespace Draverio.Core
 
                 #region 开始剖析任务列表
                 {
-                    var ctask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.G_CpuInitCompile);
+                    var ctask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.CodeSys_Check);
                     ctask.Lad = Main;
                     ctask.Progress = Progress;
                     App.MC.Pss.Add(ctask);
 
-                    var liuctask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.G_LadIntrNoLadInitCompile);
+                    var liuctask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.CodeSys_GenerateFile);
                     liuctask.Lad = Main;
                     liuctask.Progress = Progress;
                     App.MC.Pss.Add(liuctask);
 
-                    var lmuctask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.G_LadMainNoLadInitCompile);
+                    var lmuctask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.CodeSys_GenerateSimu);
                     lmuctask.Lad = Main;
                     lmuctask.Progress = Progress;
                     App.MC.Pss.Add(lmuctask);
 
-                    var lmuftask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.G_LadTextFuncInitCompile);
+                    var lmuftask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.CodeSys_GenerateBin);
                     lmuftask.Lad = Main;
                     lmuftask.Progress = Progress;
                     App.MC.Pss.Add(lmuftask);

@@ -178,7 +178,7 @@ namespace Draverio.Core
                 {
                     ILad lad = this.GetLad( l );
 
-                    IProgramSyncTask ptask = App.MC.Pss.CreateTask( Enum_IProgramSyncTask.FindStep3 );
+                    IProgramSyncTask ptask = App.MC.Pss.CreateTask( Enum_IProgramSyncTask.Find );
 
                     //什麼命令都不加
                     for( int i = 0 ; i < lad.Count ; i++ )
@@ -277,7 +277,7 @@ namespace Draverio.Core
                     return;
                 }
 
-                IProgramSyncTask ptask = App.MC.Pss.CreateTask( Enum_IProgramSyncTask.FindStep3 );
+                IProgramSyncTask ptask = App.MC.Pss.CreateTask( Enum_IProgramSyncTask.Find );
 
                 pg.LadderCount = 1;
                 pg.FuncBlockCount = 0;
@@ -807,7 +807,7 @@ namespace Draverio.Core
             {
                 // Ladders are rewritten by ReplaceStep2 sync tasks, one per ladder, and the single
                 // ReplaceStep3 task for Main is added after all of them.
-                IProgramSyncTask ptask = App.MC.Pss.CreateTask( Enum_IProgramSyncTask.ReplaceStep2 );
+                IProgramSyncTask ptask = App.MC.Pss.CreateTask( Enum_IProgramSyncTask.Replace );
 
                 ptask.Lad = lads[ i ];
                 ptask.Progress = this.Progress;
@@ -816,7 +816,7 @@ namespace Draverio.Core
             }
 
             {
-                IProgramSyncTask ptask = App.MC.Pss.CreateTask( Enum_IProgramSyncTask.ReplaceStep3 );
+                IProgramSyncTask ptask = App.MC.Pss.CreateTask( Enum_IProgramSyncTask.UpdateReplaceList );
 
                 ptask.Lad = Main;
                 ptask.Progress = this.Progress;

@@ -88,7 +88,7 @@ namespace Draverio.Core
 			for (int k = 0; k < LadCount; k++)
 			{
 				var lad = GetLad(k);
-				var _ipst = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.Project_Compare);
+				var _ipst = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.Compare);
 				_ipst.Lad = lad;
 				_ipst.Progress = Progress;
 				App.MC.Pss.Add(_ipst);
@@ -138,7 +138,7 @@ namespace Draverio.Core
 			_progress.LabelOnly = true;
 			_progress.Count = lads.Sum(_lad => _lad.Count);
 			_progress.ValInfo = vi;
-			var _ipst = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.Project_ReplaceLabel);
+			var _ipst = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.ReplaceLabel);
 			_ipst.Lad = Main;
 			_ipst.Progress = _progress;
 			App.MC.Pss.Add(_ipst);
@@ -154,7 +154,7 @@ namespace Draverio.Core
 			_progress.Task = task;
 			_progress.Finished = 0;
 			_progress.Count = lads.Sum(_lad => _lad.Count);
-			var _ipst = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.Project_DetermineLabel);
+			var _ipst = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.DetermineLabel);
 			_ipst.Lad = Main;
 			_ipst.Progress = _progress;
 			App.MC.Pss.Add(_ipst);
@@ -171,7 +171,7 @@ namespace Draverio.Core
 			var _progress = new ApplyLabelProgress();
 			StartProgress(_progress);
 			_progress.Count = lads.Sum(_lad => _lad.Count);
-			var _ipst = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.Project_ApplyAllLabel);
+			var _ipst = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.ApplyLabel);
 			_ipst.Lad = Main;
 			_ipst.Progress = Progress;
 			App.MC.Pss.Add(_ipst);
@@ -188,7 +188,7 @@ namespace Draverio.Core
 			var _progress = new CreateUndefinedLabelListProgress();
 			StartProgress(_progress);
 			_progress.Count = lads.Sum(_lad => _lad.Count);
-			var _ipst = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.Project_CreateUndefinedLabelList);
+			var _ipst = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.CreateUndefinedLabelList);
 			_ipst.Lad = Main;
 			_ipst.Progress = Progress;
 			App.MC.Pss.Add(_ipst);
@@ -283,11 +283,11 @@ namespace Draverio.Core
 					AddLad(lad);
 				}
 				_progress.SubCreates.Add(lad, create);
-				var _ipst = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.Project_CreateSubRoutineItems);
+				var _ipst = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.CreateLadExSubRoutine);
 				_ipst.Lad = lad;
 				_ipst.Progress = _progress;
 				App.MC.Pss.Add(_ipst);
-				_ipst = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.Lad_ChangeProgType);
+				_ipst = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.Change_ProgramType);
 				_ipst.Lad = lad;
 				_ipst.NewProgType = Enum_ProgramType.LD;
 				_ipst.Progress = _progress;
@@ -329,7 +329,7 @@ namespace Draverio.Core
 				for (int i = 0; i < LadCount; i++)
 				{
 					var lad = GetLad(i);
-					var _ipst = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.Lad_BatchReplace);
+					var _ipst = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.Batch_Replace);
 					for (int j = 0; j < lad.Count; j++)
 					{
 						var n = lad[j];
@@ -347,7 +347,7 @@ namespace Draverio.Core
 					App.MC.Pss.Add(_ipst);
 				}
 				// The project-level replace task is queued after every per-program task.
-				var _ipst0 = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.Project_BatchReplace);
+				var _ipst0 = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.UpdateBatchReplaceList);
 				_ipst0.Lad = Main;
 				_ipst0.Progress = Progress;
 				App.MC.Pss.Add(_ipst0);
@@ -363,7 +363,7 @@ namespace Draverio.Core
 						_progress.Finished = 0;
 						return;
 					}
-					var _ipst = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.Lad_BatchReplace);
+					var _ipst = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.Batch_Replace);
 					if (task.Range.E == Enum_FindRange.LadderA)
 					{
 						// A cross selection counts whole nets from N0 to N1 inclusive.
@@ -398,7 +398,7 @@ namespace Draverio.Core
 					_ipst.Lad = ladderA;
 					_ipst.Progress = Progress;
 					App.MC.Pss.Add(_ipst);
-					var _ipst0 = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.Project_BatchReplace);
+					var _ipst0 = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.UpdateBatchReplaceList);
 					_ipst0.Lad = Main;
 					_ipst0.Progress = Progress;
 					App.MC.Pss.Add(_ipst0);
@@ -449,7 +449,7 @@ namespace Draverio.Core
 			progress = _progress;
 			foreach (var lad in exportladders)
 			{
-				var _ipst = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.Lad_Compile);
+				var _ipst = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.Convert);
 				_ipst.Lad = lad;
 				_ipst.Progress = Progress;
 				App.MC.Pss.Add(_ipst);
@@ -466,7 +466,7 @@ namespace Draverio.Core
 				App.MC.Pss.Add(_ipst);
 				foreach (var lad in exportladders)
 				{
-					var _ipst1 = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.Lad_Describe);
+					var _ipst1 = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.Export);
 					_ipst1.Lad = lad;
 					_ipst1.Progress = exportprog;
 					App.MC.Pss.Add(_ipst1);

@@ -289,7 +289,7 @@ namespace Draverio.Core.Programs.Ladders
                 this.sfcunit.CmdSync(cmd);
                 return;
             }
-            ProgramSyncTask t = new ProgramSyncTask(Enum_IProgramSyncTask.Execute);
+            ProgramSyncTask t = new ProgramSyncTask(Enum_IProgramSyncTask.Modify);
             t.Lad = this;
             t.Cmd = cmd;
             t.StartAction = startaction;

@@ -36,7 +36,7 @@ namespace Draverio.Core.Programs.Ladders
         {
             // The conversion is queued as a sync task here, not carried out, so the program type
             // is unchanged when this method returns.
-            ProgramSyncTask ss = new ProgramSyncTask(Enum_IProgramSyncTask.LAD);
+            ProgramSyncTask ss = new ProgramSyncTask(Enum_IProgramSyncTask.Change_ProgramType);
             ss.Lad = this;
             ss.NewProgType = e;
             App.MC.Pss.Add(ss);

@@ -69,17 +69,17 @@ namespace Draverio.Core.Programs.Syncs
             // and endaction.
             if (startaction != null)
             {
-                startaction(this);
+                startaction.Invoke(this);
             }
 
         try{
 
-            switch( (Enum_IProgramSyncTask) this.Enum)
+            switch( this.E)
             {
                 default: break;
 
                 // When both sfcunit and lad are set, only sfcunit receives the command.
-                case Enum_IProgramSyncTask.ACT:
+                case Enum_IProgramSyncTask.Modify:
                 if (cmd != null)
                 {
                     if (sfcunit != null)
@@ -92,7 +92,7 @@ namespace Draverio.Core.Programs.Syncs
                 }
                 break;
 
-            case Enum_IProgramSyncTask.UNDO:
+            case Enum_IProgramSyncTask.Undo:
                 if (sfcunit != null)
                 {
                     // The returned command replaces cmd, so after the task cmd holds what CmdUndo
@@ -105,7 +105,7 @@ namespace Draverio.Core.Programs.Syncs
                 }
                 break;
 
-            case Enum_IProgramSyncTask.REDO:
+            case Enum_IProgramSyncTask.Redo:
                 if (sfcunit != null)
                 {
                     cmd = sfcunit.CmdRedo();
@@ -116,7 +116,7 @@ namespace Draverio.Core.Programs.Syncs
                 }
                 break;
 
-            case Enum_IProgramSyncTask.SfcACT:
+            case Enum_IProgramSyncTask.SfcModify:
                 // This needs both a command and an SFC on the program; otherwise it does nothing.
                 if (sfccmd != null)
                 {
@@ -127,21 +127,21 @@ namespace Draverio.Core.Programs.Syncs
                 }
                 break;
 
-            case Enum_IProgramSyncTask.SfcUNDO:
+            case Enum_IProgramSyncTask.SfcUndo:
                 if (lad?.Sfc != null)
                 {
                     sfccmd = lad.Sfc.CmdUndo();
                 }
                 break;
 
-            case Enum_IProgramSyncTask.SfcREDO:
+            case Enum_IProgramSyncTask.SfcRedo:
                 if (lad?.Sfc != null)
                 {
                     sfccmd = lad.Sfc.CmdRedo();
                 }
                 break;
 
-                case Enum_IProgramSyncTask.POU_ACT:
+                case Enum_IProgramSyncTask.CodeSysModify:
                 // This needs both a command and a POU on the program; otherwise it does nothing.
                 if (poucmd != null)
                 {
@@ -152,14 +152,14 @@ namespace Draverio.Core.Programs.Syncs
                 }
                 break;
 
-            case Enum_IProgramSyncTask.POU_UNDO:
+            case Enum_IProgramSyncTask.CodeSysUndo:
                 if (lad?.Pou != null)
                 {
                     poucmd = lad.Pou.CmdUndo();
                 }
                 break;
 
-            case Enum_IProgramSyncTask.POU_REDO:
+            case Enum_IProgramSyncTask.CodeSysRedo:
                 if (lad?.Pou != null)
                 {
                     poucmd = lad.Pou.CmdRedo();
@@ -175,7 +175,7 @@ namespace Draverio.Core.Programs.Syncs
                 }
                 break;
 
-            case Enum_IProgramSyncTask.CONVERT:
+            case Enum_IProgramSyncTask.Convert:
             try{
 
                 if (lad != null)
@@ -593,7 +593,7 @@ namespace Draverio.Core.Programs.Syncs
                 }
                 break;
 
-                case Enum_IProgramSyncTask.COMPILE_BIN:
+                case Enum_IProgramSyncTask.G_FbkSourceCompile:
                     var curprog = MC.Pro;
 
                     if ( curprog != null)
@@ -777,7 +777,7 @@ namespace Draverio.Core.Programs.Syncs
 
                 break;
 
-                case Enum_IProgramSyncTask.REFRESH_SEGTREE_CHECK:
+                case Enum_IProgramSyncTask.CheckMultiReference:
 
                     var up = MC.Pro.VS.ErrorTalker;
 
@@ -998,7 +998,7 @@ namespace Draverio.Core.Programs.Syncs
                 break;
             
 
-                case Enum_IProgramSyncTask.CONVERT_BACKWORK:
+                case Enum_IProgramSyncTask.Change_ProgramType:
                     if ( lad != null)
                     {
                         _OtherCorpoStylelizePreview();
@@ -1945,17 +1945,17 @@ namespace Draverio.Core.Programs.Syncs
 
                 break;
 
-                case Enum_IProgramSyncTask.FIND_ALL_COMPLETED:
+                case Enum_IProgramSyncTask.UpdateFindList:
                     var findprog = progress as FindProgress;
                     MW.DispatcherInvoke(()=>{ MW.RefreshFindResults(findprog); });
                 break;
 
-                case Enum_IProgramSyncTask.REPLACE_ALL_COMPLETED:
+                case Enum_IProgramSyncTask.UpdateReplaceList:
                     var replprog = progress as ReplaceProgress;
                     MW.DispatcherInvoke(()=>{ MW.RefreshReplaceResults(replprog); });
                 break;
 
-                case Enum_IProgramSyncTask.REFRESH_IA:
+                case Enum_IProgramSyncTask.UpdateInteraction:
                     // The list is not rebuilt while MC.Backwork is set.
                     if ( !MC.Backwork)
                     {
@@ -1973,7 +1973,7 @@ namespace Draverio.Core.Programs.Syncs
                     }
                 break;
 
-                case Enum_IProgramSyncTask.REFRESH_CALLSOURCE:
+                case Enum_IProgramSyncTask.UpdateCallSourceList:
                     var procs = MC.Pro as Project;
                     // All call-source lists are cleared first, including those of ST programs.
                     // Without this, rerunning would add each caller again.
@@ -1999,7 +1999,7 @@ namespace Draverio.Core.Programs.Syncs
                     MW.DispatcherInvoke(()=>{ MW.RefreshTreeView(); });
                 break;
 
-                case Enum_IProgramSyncTask.COMPILE_COUNTER_RESET:
+                case Enum_IProgramSyncTask.GenerateCounterReset:
                     // This runs unless direct machine binary mode is on without CTD. Direct mode
                     // only writes the source, while the project path also queues its compile.
                     if ( !DAS.IsDirectlyCreateMachineBinary() || DAS.UsedCtd)
@@ -2027,7 +2027,7 @@ namespace Draverio.Core.Programs.Syncs
                     }
                 break;
 
-                case Enum_IProgramSyncTask.COMPILE_BIN_FAKESBRK:
+                case Enum_IProgramSyncTask.GenerateFakeSbrk:
                     
                     pc =  MC.Pro;
                     cpur = pc.Device.Cpu;
@@ -2049,7 +2049,7 @@ namespace Draverio.Core.Programs.Syncs
 
                 break;
 
-                case Enum_IProgramSyncTask.MEM_PROTECT:                
+                case Enum_IProgramSyncTask.GenerateMemoryProtect:                
                     pc =  MC.Pro;
                     cpur = pc.Device.Cpu;
                     if ( cpur != null)
@@ -2070,7 +2070,7 @@ namespace Draverio.Core.Programs.Syncs
 
                 break;
 
-                case Enum_IProgramSyncTask.ISR_INITIALIZE:
+                case Enum_IProgramSyncTask.GenerateItrProgramShell:
                 
                     pc =  MC.Pro;
                     cpur = pc.Device.Cpu;
@@ -2117,7 +2117,7 @@ namespace Draverio.Core.Programs.Syncs
 
                 break;
 
-                case Enum_IProgramSyncTask.COMPILE_BIN_SIMU:
+                case Enum_IProgramSyncTask.GenerateSimu:
                     if ( lad != null)
                     {
                         if ( lad.Parent.IsCompileSuccessed)
@@ -2138,7 +2138,7 @@ namespace Draverio.Core.Programs.Syncs
                 
                 break;
 
-                case Enum_IProgramSyncTask.COMPILE_ITRSHELL_SIMU:
+                case Enum_IProgramSyncTask.GenerateSimuItrProgramShell:
 
                     if ( lad != null)
                     {
@@ -2154,7 +2154,7 @@ namespace Draverio.Core.Programs.Syncs
 
                 // Every break in this block still runs the finally. GccWorkingLevel is lowered and
                 // IvDownloadDataPrepare runs on every exit, including early ones.
-                case Enum_IProgramSyncTask.COMPILE_BIN_FINAL:                
+                case Enum_IProgramSyncTask.GenerateBin:                
 
                     try{   
 
@@ -2414,7 +2414,7 @@ namespace Draverio.Core.Programs.Syncs
                     }
                 break;  
 
-                case Enum_IProgramSyncTask.COMPILE_BIN_USER:
+                case Enum_IProgramSyncTask.GenerateUserBin:
 
                     var appp =  MC.Pro;
                     var mppp = appp?.Device?.Cpu;
@@ -2462,7 +2462,7 @@ namespace Draverio.Core.Programs.Syncs
 
                 break;
                 
-                case Enum_IProgramSyncTask.COMPILE_BINARYINFOS: // 生成二进制映射文件
+                case Enum_IProgramSyncTask.GenerateDisassemblyAuxiliaries: // 生成二进制映射文件
                     {
                         var disasm_aux = string.Format( "{0}\\disasm_aux.bin", CompileSystem.Dir_Build);
                         var map_aux = string.Format( "{0}\\map_aux.bin", CompileSystem.Dir_Build);
@@ -2835,7 +2835,7 @@ namespace Draverio.Core.Programs.Syncs
 
 
                 
-            case Enum_IProgramSyncTask.TREE_COMPLILE:
+            case Enum_IProgramSyncTask.DetermineITPR:
 
                     if ( lad != null)
                     {
@@ -2879,7 +2879,7 @@ namespace Draverio.Core.Programs.Syncs
                 break;
 
 
-            case Enum_IProgramSyncTask.COMPILE_STBS:
+            case Enum_IProgramSyncTask.AllocPulseUsedId:
 
                     if ( lad != null)
                     {
@@ -2905,7 +2905,7 @@ namespace Draverio.Core.Programs.Syncs
                 break;
 
 
-               case Enum_IProgramSyncTask.SAVE_NORMAL:
+               case Enum_IProgramSyncTask.Save:
                 MW.ProjectSaveingBegin();
                 // A failed save is only written to the log. ProjectSaveingEnd runs either way.
                 try{
@@ -2929,7 +2929,7 @@ namespace Draverio.Core.Programs.Syncs
                 break;
 
 
-                case Enum_IProgramSyncTask.OPEN_NORMAL: // 执行加载进度
+                case Enum_IProgramSyncTask.Load: // 执行加载进度
                 
                     MW.ProjectOpeningBegin();
                     if ( lad.Parent.Progress is TranslatorProgress)
@@ -3000,7 +3000,7 @@ namespace Draverio.Core.Programs.Syncs
                
 
 
-                case Enum_IProgramSyncTask.OPEN_SYNCTAR_REF:
+                case Enum_IProgramSyncTask.Find:
                 
                 
                 var findi = progress as FindProgress;
@@ -3046,7 +3046,7 @@ namespace Draverio.Core.Programs.Syncs
 
                 #region REPLACE_SINGLE
 
-                case Enum_IProgramSyncTask.REPLACE_SINGLE:
+                case Enum_IProgramSyncTask.Replace:
                 
                 var rept = progress as ReplaceProgress;
                 var req = rept.Task;                
@@ -3142,7 +3142,7 @@ namespace Draverio.Core.Programs.Syncs
 
                 #region REPLACE_SINGLE
 
-                case Enum_IProgramSyncTask.REPLACE_SINGLE_LABEL:
+                case Enum_IProgramSyncTask.ReplaceLabel:
                     var repplt = progress as ReplaceLabelProgress;
                     var req4 = repplt.Task;
 
@@ -3154,7 +3154,7 @@ namespace Draverio.Core.Programs.Syncs
 
                     break;
 
-                case Enum_IProgramSyncTask.DETERMINE_LABELS:
+                case Enum_IProgramSyncTask.DetermineLabel:
                     var dets = progress as DetermineLabelProgress;
                     var det = dets.Task;
                     lad.Parent.DetermineLabel(det.Label);
@@ -3166,7 +3166,7 @@ namespace Draverio.Core.Programs.Syncs
                 #region FIND_SINGLE
 
                 
-                case Enum_IProgramSyncTask.OPEN_SYNCTAR_SINGLE:                
+                case Enum_IProgramSyncTask.Compare:                
                 {
 
                     var c = MC.ProComparer;
@@ -3198,7 +3198,7 @@ namespace Draverio.Core.Programs.Syncs
                  #endregion
 
 
-                case Enum_IProgramSyncTask.WIZARD_NORMAL:
+                case Enum_IProgramSyncTask.Wizard:
                 if( progress is IWizardProgress)
                 {
                     var w0 = (IWizardProgress)progress;
@@ -3217,23 +3217,23 @@ namespace Draverio.Core.Programs.Syncs
 
                 break;
 
-                case Enum_IProgramSyncTask.REPLACING_END:
+                case Enum_IProgramSyncTask.OtherCorpoStylelize:
                     _OtherCorpoStylelizePreview();
                     _OtherCorpoStylelize();
                 break;
 
-                case Enum_IProgramSyncTask.IMPORT_PROGRAMS:
+                case Enum_IProgramSyncTask.Import:
                     MC.Pro.Import(lad);                
                 break;
 
-                case Enum_IProgramSyncTask.EXPORT_PROGRAMS:
+                case Enum_IProgramSyncTask.Export:
                     MC.Pro.Export(lad);
                 break;
 
-                case Enum_IProgramSyncTask.IMPORT_LIBRARY:
+                case Enum_IProgramSyncTask.ImportLibrary:
                     MC.Pro.ImportLibrarySync();
                 break;
-                case Enum_IProgramSyncTask.EXPORT_LIBRARY:
+                case Enum_IProgramSyncTask.ExportLibrary:
                     MC.Pro.ExportLibrary();
                 break;
 
@@ -3244,7 +3244,7 @@ namespace Draverio.Core.Programs.Syncs
                 MW.DispatcherInvoke(()=>{ MW.RemoveLogicMachineEdit(lad); });
                 break;
 
-                case Enum_IProgramSyncTask.APPLY_LABEL:
+                case Enum_IProgramSyncTask.ApplyLabel:
                 var prog2 = progress as ApplyLabelProgress;
                 
                     lad.Parent.ForEachLadVal( 
@@ -3269,7 +3269,7 @@ namespace Draverio.Core.Programs.Syncs
                 }
                 break;
 
-                case Enum_IProgramSyncTask.CREATE_UNDEFFINED_TOPTIONS_LABEL_COMPLETED:
+                case Enum_IProgramSyncTask.CreateUndefinedLabelList:
 
                 if (progress is CreateUndefinedLabelListProgress)
                 {
@@ -3305,7 +3305,7 @@ namespace Draverio.Core.Programs.Syncs
                 break;
                 
 
-                case Enum_IProgramSyncTask.CREATE_SUBROUTINE_COMPLETED:
+                case Enum_IProgramSyncTask.CreateLadExSubRoutine:
 
                 if (progress is CreateSubroutineProgress)
                 {
@@ -3421,7 +3421,7 @@ namespace Draverio.Core.Programs.Syncs
                 break;
 
 
-                case Enum_IProgramSyncTask.COMPILE_CODESYS_LIBRARY:
+                case Enum_IProgramSyncTask.CodeSys_Check:
 
                 IList<ICsError> errors;
                 var codesys_prog = progress as CompileProgress;
@@ -3445,7 +3445,7 @@ namespace Draverio.Core.Programs.Syncs
                 break;
 
 
-                case Enum_IProgramSyncTask.COMPILE_CODESYS_LIBRARY_FROM_FINAL:
+                case Enum_IProgramSyncTask.CodeSys_GenerateFile:
 
                 var codesys_prog3 = progress as CompileCodeSysLibraryProgress;
                 iproject = codesys_prog3?.Library;
@@ -3458,7 +3458,7 @@ namespace Draverio.Core.Programs.Syncs
 
                 break;
 
-                case Enum_IProgramSyncTask.COMPILE_CODESYS_LIBRARY_FROM_SIMU:
+                case Enum_IProgramSyncTask.CodeSys_GenerateSimu:
 
                 codesys_prog3 = progress as CompileCodeSysLibraryProgress;
                 iproject = codesys_prog3?.Library;
@@ -3470,7 +3470,7 @@ namespace Draverio.Core.Programs.Syncs
 
                 break;
 
-                case Enum_IProgramSyncTask.COMPILE_CODESYS_LIBRARY_FROM_BIN:
+                case Enum_IProgramSyncTask.CodeSys_GenerateBin:
 
                 codesys_prog3 = progress as CompileCodeSysLibraryProgress;
                 iproject = codesys_prog3?.Library;
@@ -3487,7 +3487,7 @@ namespace Draverio.Core.Programs.Syncs
                 break;
 
 
-                case Enum_IProgramSyncTask.COMPILE_ITFALLBACK:
+                case Enum_IProgramSyncTask.CodeSys_LoadLibrary:
                 
                     if ( lad.Parent.Progress is TranslatorProgress)
                     {
@@ -3607,7 +3607,7 @@ namespace Draverio.Core.Programs.Syncs
 
 
 
-                case Enum_IProgramSyncTask.ALL_MODIFIED:
+                case Enum_IProgramSyncTask.RebuildCallThis:
                 
                     if( lad != null)
                     {
@@ -3642,7 +3642,7 @@ namespace Draverio.Core.Programs.Syncs
                 DAS.ClearAttachShells();                
                 break;
 
-                case Enum_IProgramSyncTask.ZAO_PROGSHELL_CREATE_LAD:
+                case Enum_IProgramSyncTask.GenerateFile:
                     var devcpu = MC.Pro.Device.Cpu;
                     if ( lad != null && devcpu != null)
                     {
@@ -3668,7 +3668,7 @@ namespace Draverio.Core.Programs.Syncs
                     }
                 break; // 生成梯形图块二进制文件
 
-                case Enum_IProgramSyncTask.ZAO_CPUSHELL_CREATE_BIN:
+                case Enum_IProgramSyncTask.GenerateDirectlyAsse:
                 
                     var mpsh = MC.Pro;
                     if ( mpsh != null)
@@ -3736,15 +3736,15 @@ namespace Draverio.Core.Programs.Syncs
 
              
 
-                case Enum_IProgramSyncTask.DELETE_LIST_DOWNLOAD_CRITICAL:
+                case Enum_IProgramSyncTask.RemoveDA:
                 DAS.Remove(lad);                                    
                 break; // 从下载缓冲中删除程序块
 
-                case Enum_IProgramSyncTask.DETACH_LIST_DOWNLOAD_CRITICAL:
+                case Enum_IProgramSyncTask.ClearDA:
                 DAS.Clear();                                    
                 break; // 缓冲中全部删除
 
-                case Enum_IProgramSyncTask.MAP_LAD_INFORMATION:
+                case Enum_IProgramSyncTask.InitializeDA:
                 {
                     var mld_v = Dev?.Cpu;
                     var mld_version = mld_v != null ? mld_v.AppVersion : Common.App.Version_Iap;
@@ -3757,7 +3757,7 @@ namespace Draverio.Core.Programs.Syncs
                 }
                 break;
 
-                case Enum_IProgramSyncTask.TRY_REPLACE:
+                case Enum_IProgramSyncTask.Batch_Replace:
 
                 var rt = progress as BatchReplaceProgress;
                 // The selection is handled as in the find task: whole nets for a cross-net
@@ -3796,7 +3796,7 @@ namespace Draverio.Core.Programs.Syncs
 
                 break;
 
-                case Enum_IProgramSyncTask.TRY_REPLACE_END:
+                case Enum_IProgramSyncTask.UpdateBatchReplaceList:
                     ((Project)lad?.Parent)?.IvBatchReplaceCompleted((Lad)lad);
                 break;
 
@@ -3806,9 +3806,9 @@ namespace Draverio.Core.Programs.Syncs
             // After undo and redo style kinds, error items whose unit or value no longer has an
             // error are dropped. Which kinds fall in this range depends on the order the enum
             // declares them.
-            var e = this.Enum;
+            var e = this.E;
 
-            if ( e >= Enum_IProgramSyncTask.ACT && e <= Enum_IProgramSyncTask.SfcREDO)
+            if ( e >= Enum_IProgramSyncTask.Modify && e <= Enum_IProgramSyncTask.SfcRedo)
             {
                 var ies = MW.GetErrorItems();
                 var ieis = new List<object>();
@@ -3857,7 +3857,7 @@ namespace Draverio.Core.Programs.Syncs
             MW?.DispatcherInvoke(()=>{ MSG.Error(err); });
             
             // A failed open clears the backup state.
-            if ( this.Enum == Enum_IProgramSyncTask.OPEN_NORMAL)
+            if ( this.E == Enum_IProgramSyncTask.Load)
             {
                 App.MC.IsBackupLoaded = false;
                 App.MC.BackupFile = null;
@@ -3866,7 +3866,7 @@ namespace Draverio.Core.Programs.Syncs
 
             // The two download-list kinds never release the load or translator lock. The others
             // do, when the project is loading or translating.
-            if( this.Enum != Enum_IProgramSyncTask.DELETE_LIST_DOWNLOAD_CRITICAL && this.Enum != Enum_IProgramSyncTask.DETACH_LIST_DOWNLOAD_CRITICAL)
+            if( this.E != Enum_IProgramSyncTask.RemoveDA && this.E != Enum_IProgramSyncTask.ClearDA)
             {
             if( lad?.Parent != null)
             {
@@ -3879,14 +3879,14 @@ namespace Draverio.Core.Programs.Syncs
             }
             }
             // SDP starts after every open, even a failed one.
-            if(this.Enum == Enum_IProgramSyncTask.OPEN_NORMAL)
+            if(this.E == Enum_IProgramSyncTask.Load)
                 {
                    MC.SDP.Start();
                 }
             // endaction runs even after an exception.
             if( endaction != null)
             {
-                endaction(this);
+                endaction.Invoke(this);
             }
         }
         }

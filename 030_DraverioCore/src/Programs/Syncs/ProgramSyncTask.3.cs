@@ -100,9 +100,9 @@ namespace Draverio.Core.Programs.Syncs
             else if (e == Enum_IProgramSyncTask.StmChange)
                 App.MW.IvLad(lad);
 
-            if (e == Enum_IProgramSyncTask.LadCmdDo ||
-                e == Enum_IProgramSyncTask.LadCmdUndo ||
-                e == Enum_IProgramSyncTask.LadCmdRedo ||
+            if (e == Enum_IProgramSyncTask.Modify ||
+                e == Enum_IProgramSyncTask.Undo ||
+                e == Enum_IProgramSyncTask.Redo ||
                 e == Enum_IProgramSyncTask.LadElementNetAndShapeReset)
             {
                 App.MC.Pro.NoticeModifyLad(lad);
@@ -110,9 +110,9 @@ namespace Draverio.Core.Programs.Syncs
                 App.DAS.Remove(lad);
             }
 
-            if (e == Enum_IProgramSyncTask.StlCmdDo ||
-                e == Enum_IProgramSyncTask.StlCmdRedo ||
-                e == Enum_IProgramSyncTask.StlCmdUndo)
+            if (e == Enum_IProgramSyncTask.SfcModify ||
+                e == Enum_IProgramSyncTask.SfcRedo ||
+                e == Enum_IProgramSyncTask.SfcUndo)
             {
                 // STL commands report the SFC, so a null lad passes null here.
                 App.MC.Pro.NoticeModifySfc(lad?.Sfc);
@@ -120,9 +120,9 @@ namespace Draverio.Core.Programs.Syncs
                 App.DAS.Remove(lad);
             }
 
-            if (e == Enum_IProgramSyncTask.PouCmdDo ||
-                e == Enum_IProgramSyncTask.PouCmdRedo ||
-                e == Enum_IProgramSyncTask.PouCmdUndo)
+            if (e == Enum_IProgramSyncTask.CodeSysModify ||
+                e == Enum_IProgramSyncTask.CodeSysRedo ||
+                e == Enum_IProgramSyncTask.CodeSysUndo)
             {
                 App.MC.Pro.NoticeModifyLad(lad);
 
@@ -137,12 +137,12 @@ namespace Draverio.Core.Programs.Syncs
                     App.MW.DockShow(5);
             }
 
-            if (e == Enum_IProgramSyncTask.LadCmdDo ||
-                e == Enum_IProgramSyncTask.LadCmdUndo ||
-                e == Enum_IProgramSyncTask.LadCmdRedo ||
-                e == Enum_IProgramSyncTask.StlCmdDo ||
-                e == Enum_IProgramSyncTask.StlCmdUndo ||
-                e == Enum_IProgramSyncTask.StlCmdRedo ||
+            if (e == Enum_IProgramSyncTask.Modify ||
+                e == Enum_IProgramSyncTask.Undo ||
+                e == Enum_IProgramSyncTask.Redo ||
+                e == Enum_IProgramSyncTask.SfcModify ||
+                e == Enum_IProgramSyncTask.SfcUndo ||
+                e == Enum_IProgramSyncTask.SfcRedo ||
                 e == Enum_IProgramSyncTask.LadNetworkAdded
             )
             {
@@ -153,17 +153,17 @@ namespace Draverio.Core.Programs.Syncs
 
             // POU command callbacks run only after the modify notice, the DAS removal and any find
             // refresh above.
-            if (e == Enum_IProgramSyncTask.PouCmdDo)
+            if (e == Enum_IProgramSyncTask.CodeSysModify)
             {
                 poucmd?.AfterExecuted();
             }
 
-            if (e == Enum_IProgramSyncTask.PouCmdRedo)
+            if (e == Enum_IProgramSyncTask.CodeSysRedo)
             {
                 poucmd?.AfterRedo();
             }
 
-            if (e == Enum_IProgramSyncTask.PouCmdUndo)
+            if (e == Enum_IProgramSyncTask.CodeSysUndo)
             {
                 poucmd?.AfterUndo();
             }
@@ -171,7 +171,7 @@ namespace Draverio.Core.Programs.Syncs
             // Exactly one notice goes to the companion tool per save. A temporary POU edit ends
             // the session, a physical save cancels the command, and any other save reports it as
             // opened.
-            if (e == Enum_IProgramSyncTask.Startup_Save && App.MitarixDrawStartInfo != null)
+            if (e == Enum_IProgramSyncTask.Save && App.MitarixDrawStartInfo != null)
             {
                 if (App.MitarixDrawStartInfo.Code == MitarixDrawCode.TemporarilyModifyPOU)
                 {
@@ -190,7 +190,7 @@ namespace Draverio.Core.Programs.Syncs
 
             // The opened filename is written only when both start infos exist. Without a lad, the
             // main project takes it.
-            if (e == Enum_IProgramSyncTask.Startup_Open && App.MitarixDrawStartInfo != null && App.CalnoRioStartInfo != null)
+            if (e == Enum_IProgramSyncTask.Load && App.MitarixDrawStartInfo != null && App.CalnoRioStartInfo != null)
             {
                 var project = lad?.Parent ?? App.MC.Pro;
                 if (project != null)
@@ -252,7 +252,7 @@ namespace Draverio.Core.Programs.Syncs
         /// The save task always starts from the project's main program. The save attribute is
         /// captured once here, so later changes on the project do not reach it.
         /// </summary>
-        public ProgramSaveSyncTask(IProject project) : base(Enum_IProgramSyncTask.Startup_Save)
+        public ProgramSaveSyncTask(IProject project) : base(Enum_IProgramSyncTask.Save)
         {
             Lad = project.Main;
             Attribute = project.SaveAttribute;

@@ -41,5 +41,29 @@ namespace Draverio.Common.Programs.Syncs
 		CodeSys_GenerateBin = 65, CodeSys_LoadLibrary = 66,
 		Batch_Replace = 67, UpdateBatchReplaceList = 68,
 		CmdExecute = 69,
+		/// <summary>
+		/// A program's type is converted to NewProgType, net by net.
+		/// </summary>
+		Change_ProgramType = 70,
+		/// <summary>
+		/// Compile steps.
+		/// </summary>
+		CLEAR_CONVERT = 71, COMPILE = 72, G_FbkSourceCompile = 73, COMPILE_BIN_USER_EXECONLY = 74,
+		COMPILE_LIBMEM = 75, Compile_RecompileLads = 76, G_CompileCheckSafeCheckMainR = 77,
+		G_CompileForTestSourceConvert = 78, G_CompileBkupChecker = 79, G_InitiateSelection = 80,
+		G_LadNoLadInitCompile = 81, G_AddrRefScan = 82, G_AddrRefInit = 83, G_EmuInfoCreator = 84,
+		G_AddrAddSource = 85, G_LadPreCompileSource = 86, F_ScanFuncs = 87, G_CpuSourceCompile = 88,
+		G_CompileSourceCompile = 89, G_CompilePreCompile = 90, G_LadPreCompile = 91, G_UlibSourceCompile = 92,
+		G_EmuInfoLibBuilder = 93, G_AddrLibSourceCompile = 94, G_EmuInfoCTrimer = 95, G_EmuInfoCSTrimer = 96,
+		G_AddrCopy2Downlib = 97, G_CompileDownlibToNL = 98, G_CompileSimulateInstantiate = 99, Sim_Pre = 100,
+		DETACH_SHELL_BIN = 101, ProCompileSuccess = 102, ProCompileFailed = 103,
+		/// <summary>
+		/// Project, tree and view updates.
+		/// </summary>
+		PROJECT_EQUALS = 104, REMOVING = 105, TREE_REFRESH = 106, REFRESH_TREEVIEW = 107,
+		Update_Each_Item_Type = 108, SaveAuthorize = 109, OtherChanged = 110, Lad_ExportCheck = 111,
+		LadNetworkChanged = 112, LadNetworkAdded = 113, LadAfterElementChanged = 114,
+		LadElementNetAndShapeReset = 115, StmChange = 116, LadFindReplaceSelectedUndo = 117,
+		LadFindReplaceSelectedRedo = 118, StlFindReplaceSelectedUndo = 119, StlFindReplaceSelectedRedo = 120,
 	}
 }
