@@ -674,7 +674,7 @@ namespace Draverio.Core
                             // rows after the later header remain.
                             _net = lad.Nets[_min_of_network_id + _nid];
                             // プロパティを変更
-                            _net.ProgType = Enum_ProgramType.NotCompiled;
+                            _net.ProgType = Enum_ProgramType.Stl;
                             // 全削除
                             _net.StlNet.Clear();
                         }

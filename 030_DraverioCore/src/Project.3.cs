@@ -159,7 +159,7 @@ namespace Draverio.Core
             foreach (var lad in this.Lads) { foreach (LadNet net in lad.Nets) {
                 switch (net.ProgType)
                 {
-                    case Enum_ProgramType.Ld:
+                    case Enum_ProgramType.Lad:
                         foreach (LadUnit unit in net.SR3UpdatedUnits)
                         {
                             var oldunit = net.GetU(unit.X, unit.Y) as LadUnit;

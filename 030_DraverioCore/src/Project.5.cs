@@ -708,7 +708,7 @@ namespace Draverio.Core
                 whynot = Resources.CalnoRioII_FBD_Unsupported;
                 return false;
             }
-            if (lads.Any(_lad => _lad.ProgType == Enum_ProgramType.SFC))
+            if (lads.Any(_lad => _lad.ProgType == Enum_ProgramType.Sfc))
             {
                 whynot = Resources.CalnoRioII_SFC_Unsupported;
                 return false;

@@ -289,7 +289,7 @@ namespace Draverio.Core
 				App.MC.Pss.Add(_ipst);
 				_ipst = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.Change_ProgramType);
 				_ipst.Lad = lad;
-				_ipst.NewProgType = Enum_ProgramType.LD;
+				_ipst.NewProgType = Enum_ProgramType.Lad;
 				_ipst.Progress = _progress;
 				App.MC.Pss.Add(_ipst);
 				InvalidateCompile();
@@ -335,7 +335,7 @@ namespace Draverio.Core
 						var n = lad[j];
 						// Progress counts rows: net height for LD, STL net height for STL, FBD net
 						// height for FBD. Other program types add nothing.
-						if (lad.ProgType == Enum_ProgramType.LD)
+						if (lad.ProgType == Enum_ProgramType.Lad)
 							_progress.LadCount += n.Height;
 						if (lad.ProgType == Enum_ProgramType.STL)
 							_progress.LadCount += n.StlNet.Height;
@@ -372,7 +372,7 @@ namespace Draverio.Core
 							for (int k = ladderA.Select.N0; k <= ladderA.Select.N1; k++)
 							{
 								var n = ladderA[k];
-								if (ladderA.ProgType == Enum_ProgramType.LD)
+								if (ladderA.ProgType == Enum_ProgramType.Lad)
 									_progress.LadCount += n.Height;
 								if (ladderA.ProgType == Enum_ProgramType.STL)
 									_progress.LadCount += n.StlNet.Height;
@@ -387,7 +387,7 @@ namespace Draverio.Core
 						for (int j = 0; j < ladderA.Count; j++)
 						{
 							var n = ladderA[j];
-							if (ladderA.ProgType == Enum_ProgramType.LD)
+							if (ladderA.ProgType == Enum_ProgramType.Lad)
 								_progress.LadCount += n.Height;
 							if (ladderA.ProgType == Enum_ProgramType.STL)
 								_progress.LadCount += n.StlNet.Height;

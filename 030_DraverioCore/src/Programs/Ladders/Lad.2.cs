@@ -34,99 +34,110 @@ namespace Draverio.Core.Programs.Ladders
             {
                 // Undo and redo go through the sync queue or the enclosing unit, not straight to
                 // CmdUndo and CmdRedo.
-                case (Enum_MUICommand.Commands_Undo): this.CmdSyncUndo(); break;
-                case (Enum_MUICommand.Commands_Redo): this.CmdSyncRedo(); break;
-                case (Enum_MUICommand.Commands_SelectAll):
+                case (Enum_MUICommand.Undo): this.CmdSyncUndo(); break;
+                case (Enum_MUICommand.Redo): this.CmdSyncRedo(); break;
+                case (Enum_MUICommand.SelectAll):
                     this.select.Enter(this[0]);
                     this.select.Shift(this[this.Count - 1]);
                     break;
-                case (Enum_MUICommand.Lad_Line_Horizontal): this.CmdLine(Enum_ILadDirect.Right); break;
-                case (Enum_MUICommand.Lad_Line_Vertical): this.CmdInsertV(); break;
-                case (Enum_MUICommand.Lad_Line_VerticalRemove): this.CmdRemoveV(); break;
-                case (Enum_MUICommand.Lad_Line_Branch): this.CmdInsertBranch(); break;
-                case (Enum_MUICommand.Lad_Edit_Cut): case (Enum_MUICommand.Commands_Cut): this.CmdCut(); break;
-                case (Enum_MUICommand.Lad_Edit_Copy): case (Enum_MUICommand.Commands_Copy): this.CmdCopy(); break;
-                case (Enum_MUICommand.Lad_Edit_Paste): case (Enum_MUICommand.Commands_Paste): this.CmdPaste(); break;
-                case (Enum_MUICommand.Lad_Edit_PasteMore): this.PasteMore(); break;
-                case (Enum_MUICommand.Lad_Edit_Delete): case (Enum_MUICommand.Commands_Delete): case (Enum_MUICommand.Lad_Remove_Unit): this.CmdRemove(); break;
-                case (Enum_MUICommand.Lad_Edit_AddNetworkOnTop): case (Enum_MUICommand.Lad_Edit_AddNetwork): this.CmdAddN(this.select.N0); break;
-                case (Enum_MUICommand.Lad_Edit_AddNetworkOnBottom): this.CmdAddN(this.select.N1 + 1); break;
+                case (Enum_MUICommand.InsertHLine): this.CmdLine(Enum_ILadDirect.Right); break;
+                case (Enum_MUICommand.InsertVLine): this.CmdInsertV(); break;
+                case (Enum_MUICommand.RemoveVLine): this.CmdRemoveV(); break;
+                case (Enum_MUICommand.InsertBranch): this.CmdInsertBranch(); break;
+                case (Enum_MUICommand.UnitCut): case (Enum_MUICommand.Cut): this.CmdCut(); break;
+                case (Enum_MUICommand.UnitCopy): case (Enum_MUICommand.Copy): this.CmdCopy(); break;
+                case (Enum_MUICommand.UnitPaste): case (Enum_MUICommand.Paste): this.CmdPaste(); break;
+                case (Enum_MUICommand.GXW3_PasteMore): this.PasteMore(); break;
+                case (Enum_MUICommand.UnitDelete): case (Enum_MUICommand.Remove): case (Enum_MUICommand.RemoveUnit): this.CmdRemove(); break;
+                case (Enum_MUICommand.InsertNetworkBefore): case (Enum_MUICommand.InsertNetwork): this.CmdAddN(this.select.N0); break;
+                case (Enum_MUICommand.InsertNetworkAfter): this.CmdAddN(this.select.N1 + 1); break;
                 // Inside a step-chart unit the end is just past the unit's last network. For
                 // example, NetStart 10 with NetCount 3 gives index 13, so the new network stays
                 // within the unit.
-                case (Enum_MUICommand.Lad_Edit_AddNetworkOnEnd): if (this.SfcUnit != null) this.CmdAddN(this.SfcUnit.NetStart + this.SfcUnit.NetCount); else this.CmdAddN(this.Count); break;
+                case (Enum_MUICommand.InsertNetworkEnd): if (this.SfcUnit != null) this.CmdAddN(this.SfcUnit.NetStart + this.SfcUnit.NetCount); else this.CmdAddN(this.Count); break;
                 // Same positions as the single-network commands, but adds 5 networks.
-                case (Enum_MUICommand.Lad_Network_AddOnTop): this.CmdAddN(this.select.N0, 5); break;
-                case (Enum_MUICommand.Lad_Network_AddOnBottom): this.CmdAddN(this.select.N1 + 1, 5); break;
-                case (Enum_MUICommand.Lad_Network_AddOnEnd): if (this.SfcUnit != null) this.CmdAddN(this.SfcUnit.NetStart + this.SfcUnit.NetCount, 5); else this.CmdAddN(this.Count, 5); break;
+                case (Enum_MUICommand.NetInsertBefore5): this.CmdAddN(this.select.N0, 5); break;
+                case (Enum_MUICommand.NetInsertAfter5): this.CmdAddN(this.select.N1 + 1, 5); break;
+                case (Enum_MUICommand.NetInsertEnd5): if (this.SfcUnit != null) this.CmdAddN(this.SfcUnit.NetStart + this.SfcUnit.NetCount, 5); else this.CmdAddN(this.Count, 5); break;
                 // The row index is clamped to 0..height of the network's current form. With Y 7
                 // and a height of 4, the row goes in at 4, after the last row. Ladder uses
                 // n.Height, while Stl and Fbd use the height of StlNet and FbdNet. Other program
                 // types insert nothing.
-                case (Enum_MUICommand.Lad_Insert_RowTop): case (Enum_MUICommand.Lad_Insert_Row): if (n == null) break;
+                case (Enum_MUICommand.InsertRowBefore): case (Enum_MUICommand.InsertRow): if (n == null) break;
                     if (n.ProgType == Enum_ProgramType.Ladder) { this.CmdInsertR(n, System.Math.Max(0, System.Math.Min(this.select.Y, n.Height)), 1); break; }
                     if (n.ProgType == Enum_ProgramType.Stl) { this.CmdInsertR(n, System.Math.Max(0, System.Math.Min(this.select.Y, n.StlNet.Height)), 1); break; }
                     if (n.ProgType == Enum_ProgramType.Fbd) { this.CmdInsertR(n, System.Math.Max(0, System.Math.Min(this.select.Y, n.FbdNet.Height)), 1); break; }
                     break;
                 // Inserts below the selection at Y + 1, clamped the same way.
-                case (Enum_MUICommand.Lad_Insert_RowBottom): if (n == null) break;
+                case (Enum_MUICommand.InsertRowAfter): if (n == null) break;
                     if (n.ProgType == Enum_ProgramType.Ladder) { this.CmdInsertR(n, System.Math.Max(0, System.Math.Min(this.select.Y + 1, n.Height)), 1); break; }
                     if (n.ProgType == Enum_ProgramType.Stl) { this.CmdInsertR(n, System.Math.Max(0, System.Math.Min(this.select.Y + 1, n.StlNet.Height)), 1); break; }
                     if (n.ProgType == Enum_ProgramType.Fbd) { this.CmdInsertR(n, System.Math.Max(0, System.Math.Min(this.select.Y + 1, n.FbdNet.Height)), 1); break; }
                     break;
                 // Appends after the last row of the network's current form.
-                case (Enum_MUICommand.Lad_Insert_RowEnd): if (n == null) break;
+                case (Enum_MUICommand.InsertRowEnd): if (n == null) break;
                     if (n.ProgType == Enum_ProgramType.Ladder) { this.CmdInsertR(n, n.Height, 1); break; }
                     if (n.ProgType == Enum_ProgramType.Stl) { this.CmdInsertR(n, n.StlNet.Height, 1); break; }
                     if (n.ProgType == Enum_ProgramType.Fbd) { this.CmdInsertR(n, n.FbdNet.Height, 1); break; }
                     break;
                 // Same as the single-row commands, but inserts 5 rows at a time.
-                case (Enum_MUICommand.Lad_Row_InsertTop): if (n == null) break;
+                case (Enum_MUICommand.RowInsertBefore5): if (n == null) break;
                     if (n.ProgType == Enum_ProgramType.Ladder) { this.CmdInsertR(n, System.Math.Max(0, System.Math.Min(this.select.Y, n.Height)), 5); break; }
                     if (n.ProgType == Enum_ProgramType.Stl) { this.CmdInsertR(n, System.Math.Max(0, System.Math.Min(this.select.Y, n.StlNet.Height)), 5); break; }
                     if (n.ProgType == Enum_ProgramType.Fbd) { this.CmdInsertR(n, System.Math.Max(0, System.Math.Min(this.select.Y, n.FbdNet.Height)), 5); break; }
                     break;
-                case (Enum_MUICommand.Lad_Row_InsertBottom): if (n == null) break;
+                case (Enum_MUICommand.RowInsertAfter5): if (n == null) break;
                     if (n.ProgType == Enum_ProgramType.Ladder) { this.CmdInsertR(n, System.Math.Max(0, System.Math.Min(this.select.Y + 1, n.Height)), 5); break; }
                     if (n.ProgType == Enum_ProgramType.Stl) { this.CmdInsertR(n, System.Math.Max(0, System.Math.Min(this.select.Y + 1, n.StlNet.Height)), 5); break; }
                     if (n.ProgType == Enum_ProgramType.Fbd) { this.CmdInsertR(n, System.Math.Max(0, System.Math.Min(this.select.Y + 1, n.FbdNet.Height)), 5); break; }
                     break;
-                case (Enum_MUICommand.Lad_Row_InsertEnd): if (n == null) break;
+                case (Enum_MUICommand.RowInsertEnd5): if (n == null) break;
                     if (n.ProgType == Enum_ProgramType.Ladder) { this.CmdInsertR(n, n.Height, 5); break; }
                     if (n.ProgType == Enum_ProgramType.Stl) { this.CmdInsertR(n, n.StlNet.Height, 5); break; }
                     if (n.ProgType == Enum_ProgramType.Fbd) { this.CmdInsertR(n, n.FbdNet.Height, 5); break; }
                     break;
-                case (Enum_MUICommand.Lad_Insert_ColumnLeft): case (Enum_MUICommand.Lad_Insert_Column): this.CmdInsertCXY(n, this.select.X, this.select.Y, 1); break;
-                case (Enum_MUICommand.Lad_Insert_ColumnRight): this.CmdInsertCXY(n, this.select.X+1, this.select.Y, 1); break;
+                case (Enum_MUICommand.InsertColumnBefore): case (Enum_MUICommand.InsertColumn): this.CmdInsertCXY(n, this.select.X, this.select.Y, 1); break;
+                case (Enum_MUICommand.InsertColumnAfter): this.CmdInsertCXY(n, this.select.X+1, this.select.Y, 1); break;
                 // Selection bounds are inclusive, so Y0 2 and Y1 4 remove 3 rows.
-                case (Enum_MUICommand.Lad_Remove_Row): case (Enum_MUICommand.Lad_Row_Remove): this.CmdRemoveR(n, this.select.Y0, this.select.Y1 - this.select.Y0 + 1); break;
+                case (Enum_MUICommand.RemoveRow): case (Enum_MUICommand.RowDelete): this.CmdRemoveR(n, this.select.Y0, this.select.Y1 - this.select.Y0 + 1); break;
                 // Column bounds are inclusive as well, so X0 1 and X1 1 remove one column.
-                case (Enum_MUICommand.Lad_Remove_Column): case (Enum_MUICommand.Lad_Column_Remove): this.CmdRemoveC(n, this.select.X0, this.select.X1 - this.select.X0 + 1); break;
-                case (Enum_MUICommand.Lad_Remove_Network): case (Enum_MUICommand.Lad_Network_Remove): this.CmdNetRemove(); break;
-                case (Enum_MUICommand.Lad_Network_Copy): this.CmdNetCopy(true); break;
-                case (Enum_MUICommand.Lad_Network_Cut): this.CmdNetCut(); break;
-                case (Enum_MUICommand.Lad_Network_Use): this.CmdNetUse(); break;
-                case (Enum_MUICommand.Lad_Network_Merge): this.CmdNetMerge(); break;
-                case (Enum_MUICommand.Lad_Network_Split): this.CmdNetSplit(); break;
-                case (Enum_MUICommand.Lad_Line_Up): this.CmdLine(Enum_ILadDirect.Up); break;
-                case (Enum_MUICommand.Lad_Line_Left): this.CmdLine(Enum_ILadDirect.Left); break;
-                case (Enum_MUICommand.Lad_Line_Right): this.CmdLine(Enum_ILadDirect.Right); break;
-                case (Enum_MUICommand.Lad_Line_Down): this.CmdLine(Enum_ILadDirect.Down); break;
+                case (Enum_MUICommand.RemoveColumn): case (Enum_MUICommand.ColDelete): this.CmdRemoveC(n, this.select.X0, this.select.X1 - this.select.X0 + 1); break;
+                case (Enum_MUICommand.RemoveNetwork): case (Enum_MUICommand.NetDelete): this.CmdNetRemove(); break;
+                case (Enum_MUICommand.NetCopy): this.CmdNetCopy(true); break;
+                case (Enum_MUICommand.NetCut): this.CmdNetCut(); break;
+                case (Enum_MUICommand.NetDisable): this.CmdNetUse(); break;
+                case (Enum_MUICommand.NetMerge): this.CmdNetMerge(); break;
+                case (Enum_MUICommand.NetSplit): this.CmdNetSplit(); break;
+                case (Enum_MUICommand.LineUp): this.CmdLine(Enum_ILadDirect.Up); break;
+                case (Enum_MUICommand.LineLeft): this.CmdLine(Enum_ILadDirect.Left); break;
+                case (Enum_MUICommand.LineRight): this.CmdLine(Enum_ILadDirect.Right); break;
+                case (Enum_MUICommand.LineDown): this.CmdLine(Enum_ILadDirect.Down); break;
                 // The selection follows the moved content, and the view scrolls to it when one is
                 // attached.
-                case (Enum_MUICommand.Lad_Move_Up): this.CmdMove(Enum_ILadDirect.Up); this.Select.MoveWithOverflow(Enum_ILadDirect.Up); if (this.View != null) this.View.SelectIntoView(); break;
-                case (Enum_MUICommand.Lad_Move_Left): this.CmdMove(Enum_ILadDirect.Left); this.Select.MoveWithOverflow(Enum_ILadDirect.Left); if (this.View != null) this.View.SelectIntoView(); break;
-                case (Enum_MUICommand.Lad_Move_Right): this.CmdMove(Enum_ILadDirect.Right); this.Select.MoveWithOverflow(Enum_ILadDirect.Right); if (this.View != null) this.View.SelectIntoView(); break;
-                case (Enum_MUICommand.Lad_Move_Down): this.CmdMove(Enum_ILadDirect.Down); this.Select.MoveWithOverflow(Enum_ILadDirect.Down); if (this.View != null) this.View.SelectIntoView(); break;
-                case (Enum_MUICommand.Lad_Convert_ToLadder): this.CmdSyncConvertProgType(Enum_ProgramType.Ladder); break;
-                case (Enum_MUICommand.Lad_Convert_ToStl): this.CmdSyncConvertProgType(Enum_ProgramType.Stl); break;
-                case (Enum_MUICommand.Lad_Convert_ToFbd): this.CmdSyncConvertProgType(Enum_ProgramType.Fbd); break;
+                case (Enum_MUICommand.MoveUp): this.CmdMove(Enum_ILadDirect.Up); this.Select.MoveWithOverflow(Enum_ILadDirect.Up); if (this.View != null) this.View.SelectIntoView(); break;
+                case (Enum_MUICommand.MoveLeft): this.CmdMove(Enum_ILadDirect.Left); this.Select.MoveWithOverflow(Enum_ILadDirect.Left); if (this.View != null) this.View.SelectIntoView(); break;
+                case (Enum_MUICommand.MoveRight): this.CmdMove(Enum_ILadDirect.Right); this.Select.MoveWithOverflow(Enum_ILadDirect.Right); if (this.View != null) this.View.SelectIntoView(); break;
+                case (Enum_MUICommand.MoveDown): this.CmdMove(Enum_ILadDirect.Down); this.Select.MoveWithOverflow(Enum_ILadDirect.Down); if (this.View != null) this.View.SelectIntoView(); break;
+                case (Enum_MUICommand.ProgramLAD): this.CmdSyncConvertProgType(Enum_ProgramType.Ladder); break;
+                case (Enum_MUICommand.ProgramSTL): this.CmdSyncConvertProgType(Enum_ProgramType.Stl); break;
+                case (Enum_MUICommand.ProgramFBD): this.CmdSyncConvertProgType(Enum_ProgramType.Fbd); break;
                 case (Enum_MUICommand.Lad_Insert_U_LoadS): case(Enum_MUICommand.Lad_Insert_U_LoadSNot):
                 case (Enum_MUICommand.Lad_Insert_U_LoadR): case(Enum_MUICommand.Lad_Insert_U_LoadRNot):
                 case (Enum_MUICommand.Lad_Insert_U_LoadTOn): case(Enum_MUICommand.Lad_Insert_U_LoadTOnNot):
                 case (Enum_MUICommand.Lad_Insert_U_LoadCOn): case (Enum_MUICommand.Lad_Insert_U_LoadCOnNot):
                 case (Enum_MUICommand.Lad_Insert_U_Branch): case (Enum_MUICommand.Lad_Insert_U_Jump):
                 case (Enum_MUICommand.Lad_Insert_U_Label):
+                case (Enum_MUICommand.InsertLD):
+                case (Enum_MUICommand.InsertLDI):
+                case (Enum_MUICommand.InsertLDIM):
+                case (Enum_MUICommand.InsertLDIIM):
+                case (Enum_MUICommand.InsertLDP):
+                case (Enum_MUICommand.InsertLDF):
+                case (Enum_MUICommand.InsertMEP):
+                case (Enum_MUICommand.InsertMEF):
+                case (Enum_MUICommand.InsertINV):
+                case (Enum_MUICommand.InsertOUT):
+                case (Enum_MUICommand.InsertOUTIM):
                     {
                         // Branch is the fallback if the command is not matched below.
                         Enum_ILadUnitType w = Enum_ILadUnitType.Branch;
@@ -144,6 +155,17 @@ namespace Draverio.Core.Programs.Ladders
                             case (Enum_MUICommand.Lad_Insert_U_Branch): w = Enum_ILadUnitType.Branch; break;
                             case (Enum_MUICommand.Lad_Insert_U_Jump): w = Enum_ILadUnitType.JMP; break;
                             case (Enum_MUICommand.Lad_Insert_U_Label): w = Enum_ILadUnitType.LBL; break;
+                            case (Enum_MUICommand.InsertLD): w = Enum_ILadUnitType.LD; break;
+                            case (Enum_MUICommand.InsertLDI): w = Enum_ILadUnitType.LDI; break;
+                            case (Enum_MUICommand.InsertLDIM): w = Enum_ILadUnitType.LDIM; break;
+                            case (Enum_MUICommand.InsertLDIIM): w = Enum_ILadUnitType.LDIIM; break;
+                            case (Enum_MUICommand.InsertLDP): w = Enum_ILadUnitType.LDP; break;
+                            case (Enum_MUICommand.InsertLDF): w = Enum_ILadUnitType.LDF; break;
+                            case (Enum_MUICommand.InsertMEP): w = Enum_ILadUnitType.MEP; break;
+                            case (Enum_MUICommand.InsertMEF): w = Enum_ILadUnitType.MEF; break;
+                            case (Enum_MUICommand.InsertINV): w = Enum_ILadUnitType.INV; break;
+                            case (Enum_MUICommand.InsertOUT): w = Enum_ILadUnitType.OUT; break;
+                            case (Enum_MUICommand.InsertOUTIM): w = Enum_ILadUnitType.OUTIM; break;
                             default: break;
                         }
                         ut = LadUnitType.Get(w);
@@ -152,13 +174,13 @@ namespace Draverio.Core.Programs.Ladders
                         if (Lad.IsInsertMode) { this.CmdInsertU(ut); } else { this.CmdAddU(ut); }
                         break;
                     }
-                case (Enum_MUICommand.Fbd_Insert_U_And): case (Enum_MUICommand.Fbd_Insert_U_Or):
+                case (Enum_MUICommand.FbdInsertAnd): case (Enum_MUICommand.FbdInsertOr):
                     {
                         FbdUnitType ut = null;
                         switch (cmd.E)
                         {
-                            case (Enum_MUICommand.Fbd_Insert_U_And): ut = FbdUnitType.And; break;
-                            case (Enum_MUICommand.Fbd_Insert_U_Or): ut = FbdUnitType.Or; break;
+                            case (Enum_MUICommand.FbdInsertAnd): ut = FbdUnitType.And; break;
+                            case (Enum_MUICommand.FbdInsertOr): ut = FbdUnitType.Or; break;
                             default: break;
                         }
                         // Same choice between CmdInsertU and CmdAddU for the block-diagram unit
@@ -166,11 +188,11 @@ namespace Draverio.Core.Programs.Ladders
                         if (Lad.IsInsertMode) { this.CmdInsertU(ut); } else { this.CmdAddU(ut); }
                         break;
                     }
-                case (Enum_MUICommand.Lad_Breakpoint_Add): MC.BreakpointAdd(this.select.Selected); break;
-                case (Enum_MUICommand.Lad_Breakpoint_Remove): MC.BreakpointRemove(this.select.Selected); break;
+                case (Enum_MUICommand.BpCreate): MC.BreakpointAdd(this.select.Selected); break;
+                case (Enum_MUICommand.BpRemove): MC.BreakpointRemove(this.select.Selected); break;
                 // Without a selected unit or a breakpoint on it, the command does nothing.
-                case (Enum_MUICommand.Lad_Breakpoint_Activate): if (u == null || u.Breakpoint == null) break; u.Breakpoint.IsActive = true; break;
-                case (Enum_MUICommand.Lad_Breakpoint_Deactivate): if (u == null || u.Breakpoint == null) break; u.Breakpoint.IsActive = false; break;
+                case (Enum_MUICommand.BpActive): if (u == null || u.Breakpoint == null) break; u.Breakpoint.IsActive = true; break;
+                case (Enum_MUICommand.BpUnactive): if (u == null || u.Breakpoint == null) break; u.Breakpoint.IsActive = false; break;
                 default: break;
             }
         }

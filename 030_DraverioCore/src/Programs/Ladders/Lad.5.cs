@@ -320,7 +320,7 @@ namespace Draverio.Core.Programs.Ladders
         {
             switch (ProgType)
             {
-                case ProgLads.Enum_ProgramType.simply_text:
+                case ProgLads.Enum_ProgramType.Lad:
                     {
                         // Grid cells can map to the same unit, so each unit is stamped with this
                         // pass's tick and compiled once per pass.
@@ -349,14 +349,11 @@ namespace Draverio.Core.Programs.Ladders
                         }
                     }
                     break;
-                case ProgLads.Enum_ProgramType.instruction_list:
+                case ProgLads.Enum_ProgramType.Stl:
                     stl.CompileStbs();
                     break;
-                case ProgLads.Enum_ProgramType.function_block:
+                case ProgLads.Enum_ProgramType.Fbd:
                     fbd.CompileStbs();
-                    break;
-                // Ladder programs have no text blocks to compile here.
-                case ProgLads.Enum_ProgramType.ladder_chart:
                     break;
                 default:
                     return;
@@ -1019,15 +1016,15 @@ namespace Draverio.Core.Programs.Ladders
             Draverio.Common.App.DAS.Remove(this);
             switch (ProgType)
             {
-                case ProgLads.Enum_ProgramType.simply_text:
+                case ProgLads.Enum_ProgramType.Lad:
                     IsModified = true;
                     IsAccepted = false;
                     break;
-                case ProgLads.Enum_ProgramType.instruction_list:
+                case ProgLads.Enum_ProgramType.Stl:
                     Stl.IsModified = true;
                     Stl.IsAccepted = false;
                     break;
-                case ProgLads.Enum_ProgramType.function_block:
+                case ProgLads.Enum_ProgramType.Fbd:
                     Fbd.IsModified = true;
                     Fbd.IsAccepted = false;
                     break;

@@ -213,7 +213,7 @@ namespace Draverio.Core.Programs.Ladders
 				// elements reach the argument through LadVal.
 				switch (net.ProgType)
 				{
-					case Enum_ProgramType.LD:
+					case Enum_ProgramType.Lad:
 						foreach (LadUnit unit in net.GetAll())
 						{
 							for (int i = 0; i < unit.Count; ++i)
@@ -222,7 +222,7 @@ namespace Draverio.Core.Programs.Ladders
 							}
 						}
 						break;
-					case Enum_ProgramType.ST:
+					case Enum_ProgramType.Stl:
 						foreach (StlUnit unit in net.StlNet.Children)
 						{
 							for (int i = 0; i < unit.Count; ++i)
@@ -262,7 +262,7 @@ namespace Draverio.Core.Programs.Ladders
 			{
 				switch (net.ProgType)
 				{
-					case Enum_ProgramType.LD:
+					case Enum_ProgramType.Lad:
 						foreach (LadUnit unit in net.GetAll())
 						{
 							for (int i = 0; i < unit.Count; ++i)
@@ -276,7 +276,7 @@ namespace Draverio.Core.Programs.Ladders
 							}
 						}
 						break;
-					case Enum_ProgramType.ST:
+					case Enum_ProgramType.Stl:
 						foreach (StlUnit unit in net.StlNet.Children)
 						{
 							for (int i = 0; i < unit.Count; ++i)

@@ -31,10 +31,10 @@ namespace Draverio.Core.Programs.Ladders
             // false.
             switch ((Enum_MUICommand?)cmd?.E)
             {
-                case Enum_MUICommand.MCRedo:
+                case Enum_MUICommand.Redo:
                     return this.CanSyncRedo();
 
-                case Enum_MUICommand.MCUndo:
+                case Enum_MUICommand.Undo:
                     return this.CanSyncUndo();
 
                 case Enum_MUICommand.MCRefresh:
@@ -45,18 +45,25 @@ namespace Draverio.Core.Programs.Ladders
                 // hold.
                 case Enum_MUICommand.CMD_LAD_FIND_ERROR:
                 
-                case Enum_MUICommand.ICMD_LAD_SELECAll:
+                case Enum_MUICommand.SelectAll:
                 case Enum_MUICommand.CMD_LAD_RECORD:
                 case Enum_MUICommand.CMD_LAD_RECORD_INVERSE:
                 case Enum_MUICommand.CMD_LAD_CREATE_RECORDDESCR:
                 case Enum_MUICommand.CMD_LAD_CREATE_NETREMARK:
+                case Enum_MUICommand.ProgramLAD:
+                case Enum_MUICommand.ProgramSTL:
+                case Enum_MUICommand.ProgramFBD:
                     if (!this.CanSyncExecute()) return false;
                     return true;
 
-                case Enum_MUICommand.MCCut:
-                case Enum_MUICommand.MCCopy:
+                case Enum_MUICommand.Cut:
+                case Enum_MUICommand.Copy:
                 case Enum_MUICommand.CMD_LAD_FIND_REFER_FORW:
                 case Enum_MUICommand.CMD_LAD_FIND_REFER_BACK:
+                case Enum_MUICommand.UnitCut:
+                case Enum_MUICommand.UnitCopy:
+                case Enum_MUICommand.NetCut:
+                case Enum_MUICommand.NetCopy:
                     if (!this.CanSyncExecute()) return false;
                     if (seltype == Enum_ILadSelect.None) return false;
                     if (seltype == Enum_ILadSelect.RenameTemp) return false;
@@ -66,12 +73,12 @@ namespace Draverio.Core.Programs.Ladders
                     if (seltype == Enum_ILadSelect.Unit)
                     {
                         if (this.progtype == Enum_ProgramType.LADDER && selunit == null) return false;
-                        if (this.progtype == Enum_ProgramType.CS_STAT && selstl == null) return false;
-                        if (this.progtype == Enum_ProgramType.FBD_FUNC && selfbd == null) return false;
+                        if (this.progtype == Enum_ProgramType.Stl && selstl == null) return false;
+                        if (this.progtype == Enum_ProgramType.Fbd && selfbd == null) return false;
                     }
                     return true;
 
-                case Enum_MUICommand.MCPaste:
+                case Enum_MUICommand.Paste:
                 case Enum_MUICommand.CMD_LAD_CREATEUNIT_PARALLEL:
                 case Enum_MUICommand.CMD_LAD_CREATEUNIT_INLINE:
                 case Enum_MUICommand.CMD_LAD_CREATEUNIT_BLOCK:
@@ -86,6 +93,8 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_MUICommand.CMD_LAD_EDIT_UNIT_COMMENT:
                 case Enum_MUICommand.CMD_LAD_EDIT_NET_TITLE:
                 case Enum_MUICommand.CMD_LAD_EDIT_NET_COMMENT:
+                case Enum_MUICommand.UnitPaste:
+                case Enum_MUICommand.GXW3_PasteMore:
                     if (!this.CanSyncExecute()) return false;
                     if (seltype == Enum_ILadSelect.None) return false;
                     if (seltype == Enum_ILadSelect.RenameTemp) return false;
@@ -95,50 +104,98 @@ namespace Draverio.Core.Programs.Ladders
                 // is never offered for function block diagrams.
                 case Enum_MUICommand.CMD_LAD_NET_MOVE_TO:
                     if (seltype != Enum_ILadSelect.Net && seltype != Enum_ILadSelect.Unit) return false;
-                    if (this.ProgType == Enum_ProgramType.FBD_FUNC) return false;
+                    if (this.ProgType == Enum_ProgramType.Fbd) return false;
                     return true;
 
                 // These use the same rule as the group above, but are kept as a separate group.
-                case Enum_MUICommand.MCDelete:
-                case Enum_MUICommand.CMD_LAD_INSERT_NET:
-                case Enum_MUICommand.CMD_LAD_INSERT_NET_BEFORE:
-                case Enum_MUICommand.CMD_LAD_INSERT_NET_AFTER:
+                case Enum_MUICommand.Remove:
+                case Enum_MUICommand.InsertNetwork:
+                case Enum_MUICommand.InsertNetworkBefore:
+                case Enum_MUICommand.InsertNetworkAfter:
                 case Enum_MUICommand.CMD_LAD_REPLACE_UNIT:
+                case Enum_MUICommand.UnitDelete:
+                case Enum_MUICommand.RemoveNetwork:
+                case Enum_MUICommand.NetDelete:
+                case Enum_MUICommand.NetMerge:
+                case Enum_MUICommand.NetSplit:
+                case Enum_MUICommand.NetDisable:
+                case Enum_MUICommand.InsertNetworkEnd:
+                case Enum_MUICommand.NetInsertBefore5:
+                case Enum_MUICommand.NetInsertAfter5:
+                case Enum_MUICommand.NetInsertEnd5:
+                case Enum_MUICommand.InsertRowBefore:
+                case Enum_MUICommand.InsertRowAfter:
+                case Enum_MUICommand.InsertRowEnd:
+                case Enum_MUICommand.RowInsertBefore5:
+                case Enum_MUICommand.RowInsertAfter5:
+                case Enum_MUICommand.RowInsertEnd5:
                     if (!this.CanSyncExecute()) return false;
                     if (seltype == Enum_ILadSelect.None) return false;
                     if (seltype == Enum_ILadSelect.RenameTemp) return false;
                     return true;
 
-                case Enum_MUICommand.CMD_LAD_CREATEUNIT_CONTACT:
-                case Enum_MUICommand.CMD_LAD_CREATEUNIT_CONTACT_NOT:
-                case Enum_MUICommand.CMD_LAD_CREATEUNIT_COIL:
+                case Enum_MUICommand.InsertLD:
+                case Enum_MUICommand.InsertLDI:
+                case Enum_MUICommand.InsertOUT:
                 case Enum_MUICommand.CMD_LAD_CREATEUNIT_BOX:
-                case Enum_MUICommand.CMD_LAD_CREATEUNIT_HLINE:
-                case Enum_MUICommand.CMD_LAD_CREATEUNIT_VLINE:
-                case Enum_MUICommand.CMD_LAD_DELETE_UNIT:
-                case Enum_MUICommand.CMD_LAD_MOVE_UNIT_LEFT:
-                case Enum_MUICommand.CMD_LAD_MOVE_UNIT_RIGHT:
+                case Enum_MUICommand.InsertHLine:
+                case Enum_MUICommand.InsertVLine:
+                case Enum_MUICommand.RemoveUnit:
+                case Enum_MUICommand.MoveLeft:
+                case Enum_MUICommand.MoveRight:
                 case Enum_MUICommand.CMD_LAD_EDIT_UNIT_REMARK:
+                case Enum_MUICommand.InsertBranch:
+                case Enum_MUICommand.RemoveVLine:
+                case Enum_MUICommand.LineDown:
+                case Enum_MUICommand.LineLeft:
+                case Enum_MUICommand.LineRight:
+                case Enum_MUICommand.MoveUp:
+                case Enum_MUICommand.MoveDown:
+                case Enum_MUICommand.InsertLDIM:
+                case Enum_MUICommand.InsertLDIIM:
+                case Enum_MUICommand.InsertLDP:
+                case Enum_MUICommand.InsertLDF:
+                case Enum_MUICommand.InsertMEP:
+                case Enum_MUICommand.InsertMEF:
+                case Enum_MUICommand.InsertINV:
+                case Enum_MUICommand.InsertOUTIM:
+                case Enum_MUICommand.FbdInsertAnd:
+                case Enum_MUICommand.FbdInsertOr:
+                case Enum_MUICommand.Lad_Insert_U_LoadS:
+                case Enum_MUICommand.Lad_Insert_U_LoadSNot:
+                case Enum_MUICommand.Lad_Insert_U_LoadR:
+                case Enum_MUICommand.Lad_Insert_U_LoadRNot:
+                case Enum_MUICommand.Lad_Insert_U_LoadTOn:
+                case Enum_MUICommand.Lad_Insert_U_LoadTOnNot:
+                case Enum_MUICommand.Lad_Insert_U_LoadCOn:
+                case Enum_MUICommand.Lad_Insert_U_LoadCOnNot:
+                case Enum_MUICommand.Lad_Insert_U_Branch:
+                case Enum_MUICommand.Lad_Insert_U_Jump:
+                case Enum_MUICommand.Lad_Insert_U_Label:
                     if (!this.CanSyncExecute()) return false;
                     if (seltype != Enum_ILadSelect.Unit) return false;
                     return true;
 
-                case Enum_MUICommand.CMD_LAD_INSERT_ROW:
-                case Enum_MUICommand.CMD_LAD_INSERT_COLUMN:
-                case Enum_MUICommand.CMD_LAD_DELETE_ROW:
-                case Enum_MUICommand.CMD_LAD_DELETE_COLUMN:
+                case Enum_MUICommand.InsertRow:
+                case Enum_MUICommand.InsertColumn:
+                case Enum_MUICommand.RemoveRow:
+                case Enum_MUICommand.RemoveColumn:
+                case Enum_MUICommand.InsertColumnBefore:
+                case Enum_MUICommand.InsertColumnAfter:
+                case Enum_MUICommand.RowDelete:
+                case Enum_MUICommand.ColDelete:
                     if (!this.CanSyncExecute()) return false;
                     if (seltype != Enum_ILadSelect.Unit && seltype != Enum_ILadSelect.Net) return false;
                     return true;
 
-                case Enum_MUICommand.CMD_LAD_LINK_UNIT_UP:
+                case Enum_MUICommand.LineUp:
                     if (!this.CanSyncExecute()) return false;
                     if (seltype != Enum_ILadSelect.Unit) return false;
                     // Linking upward needs a cell left of and above the selection, so column 0 and
                     // row 0 are rejected.
                     if (selx <= 0) return false;
                     if (sely <= 0) return false;
-                    if (this.progtype == Enum_ProgramType.CS_STAT) return false;
+                    if (this.progtype == Enum_ProgramType.Stl) return false;
                     return true;
 
                 case Enum_MUICommand.ICMD_LAD_SELECTALL_NET:
@@ -154,21 +211,21 @@ namespace Draverio.Core.Programs.Ladders
                     }
                     else if (selx <= 0) return false;
                     if (selnet == null) return false;
-                    if (this.progtype == Enum_ProgramType.CS_STAT) return false;
+                    if (this.progtype == Enum_ProgramType.Stl) return false;
                     // The row limit comes from the net height for ladder and from the FBD net
                     // height for function block diagrams. The test is ">", so sely equal to the
                     // height is still accepted.
                     if (this.progtype == Enum_ProgramType.LADDER && sely > selnet.Height) return false;
-                    if (this.progtype == Enum_ProgramType.FBD_FUNC && sely > selnet.FbdNet.Height) return false;
+                    if (this.progtype == Enum_ProgramType.Fbd && sely > selnet.FbdNet.Height) return false;
                     return true;
 
                 case Enum_MUICommand.ICMD_LAD_SELECT_NET_ROW:
                     if (!this.CanSyncExecute()) return false;
                     if (seltype != Enum_ILadSelect.Unit) return false;
                     if (selnet == null) return false;
-                    if (this.progtype == Enum_ProgramType.CS_STAT) return false;
+                    if (this.progtype == Enum_ProgramType.Stl) return false;
                     if (this.progtype == Enum_ProgramType.LADDER && sely > selnet.Height) return false;
-                    if (this.progtype == Enum_ProgramType.FBD_FUNC && sely > selnet.FbdNet.Height) return false;
+                    if (this.progtype == Enum_ProgramType.Fbd && sely > selnet.FbdNet.Height) return false;
                     return true;
 
                 case Enum_MUICommand.ICMD_LAD_MOVE_RIGHT:
@@ -177,24 +234,24 @@ namespace Draverio.Core.Programs.Ladders
                     // Moving right needs a column after the current one. With Width = 10, selx = 9
                     // is rejected and selx = 8 is accepted.
                     if (selx+1 >= this.Width) return false;
-                    if (this.progtype == Enum_ProgramType.CS_STAT) return false;
+                    if (this.progtype == Enum_ProgramType.Stl) return false;
                     return true;
 
                 case Enum_MUICommand.CMD_LAD_GOTO_NETIN:
                     if (!this.CanSyncExecute()) return false;
                     if (selx <= 0) return false;
-                    if (this.progtype == Enum_ProgramType.CS_STAT) return false;
+                    if (this.progtype == Enum_ProgramType.Stl) return false;
                     return true;
                 case Enum_MUICommand.ICMD_LAD_IL_PRE:
                 case Enum_MUICommand.ICMD_LAD_IL_NEXT:
                 case Enum_MUICommand.ICMD_LAD_LAD_PRE:
                 case Enum_MUICommand.ICMD_LAD_LAD_NEXT:
                     if (!this.CanSyncExecute()) return false;
-                    if (this.progtype == Enum_ProgramType.CS_STAT) return false;
+                    if (this.progtype == Enum_ProgramType.Stl) return false;
                     return true;
                 // The view toggles are always available, even when CanSyncExecute is false.
-                case Enum_MUICommand.CMD_LAD_VISIBLE_UNIT_REMARKS:
-                case Enum_MUICommand.CMD_LAD_VISIBLE_NET_REMARKS:
+                case Enum_MUICommand.ShowElementComment:
+                case Enum_MUICommand.ShowNetworkComment:
                 case Enum_MUICommand.CMD_LAD_VISIBLE_NUMBER:
                     return true;
                 // These commands are offered only in ladder programs and only with a unit
@@ -219,45 +276,46 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_MUICommand.CMD_FBD_SHIFTCOOR:
                 case Enum_MUICommand.CMD_FBD_TILE_ENABLE:
                     if (!this.CanSyncExecute()) return false;
-                    if (this.progtype != Enum_ProgramType.FBD_FUNC) return false;
+                    if (this.progtype != Enum_ProgramType.Fbd) return false;
                     if (seltype != Enum_ILadSelect.Unit) return false;
                     return true;
                 // Breakpoint commands need a running simulator but do not check CanSyncExecute. In
                 // statement list and FBD programs, the breakpoint is read from the LadUnit behind
                 // the selected line or block, not from the selected object itself.
-                case Enum_MUICommand.CMD_STL_BP_TRIGGER:
+                case Enum_MUICommand.BpCreate:
                     if (!App.MC.Sim.IsAlive) return false;
                     if (seltype != Enum_ILadSelect.Unit) return false;
                     // Trigger is offered only when the unit has no breakpoint yet, so a unit never
                     // gets a second one.
                     if (this.progtype == Enum_ProgramType.LADDER && (selunit == null || selunit.Breakpoint != null)) return false;
-                    if (this.progtype == Enum_ProgramType.CS_STAT && (selstl?.LadUnit == null || selstl.LadUnit.Breakpoint != null)) return false;
-                    if (this.progtype == Enum_ProgramType.FBD_FUNC && (selfbd?.LadUnit == null || selfbd.LadUnit.Breakpoint != null)) return false;
+                    if (this.progtype == Enum_ProgramType.Stl && (selstl?.LadUnit == null || selstl.LadUnit.Breakpoint != null)) return false;
+                    if (this.progtype == Enum_ProgramType.Fbd && (selfbd?.LadUnit == null || selfbd.LadUnit.Breakpoint != null)) return false;
                     return true;
                 case Enum_MUICommand.CMD_STL_BP_CONTINUE:
+                case Enum_MUICommand.BpUnactive:
                     if (!App.MC.Sim.IsAlive) return false;
                     if (seltype != Enum_ILadSelect.Unit) return false;
                     // Continue is offered for any unit that already has a breakpoint, whether
                     // active or not.
                     if (this.progtype == Enum_ProgramType.LADDER && (selunit == null || selunit.Breakpoint == null)) return false;
-                    if (this.progtype == Enum_ProgramType.CS_STAT && (selstl?.LadUnit == null || selstl.LadUnit.Breakpoint == null)) return false;
-                    if (this.progtype == Enum_ProgramType.FBD_FUNC && (selfbd?.LadUnit == null || selfbd.LadUnit.Breakpoint == null)) return false;
+                    if (this.progtype == Enum_ProgramType.Stl && (selstl?.LadUnit == null || selstl.LadUnit.Breakpoint == null)) return false;
+                    if (this.progtype == Enum_ProgramType.Fbd && (selfbd?.LadUnit == null || selfbd.LadUnit.Breakpoint == null)) return false;
                     return true;
-                case Enum_MUICommand.CMD_STL_BP_REMOVE:
+                case Enum_MUICommand.BpRemove:
                     if (!App.MC.Sim.IsAlive) return false;
                     if (seltype != Enum_ILadSelect.Unit) return false;
                     // Remove is offered only for an existing breakpoint whose IsActive is false.
                     if (this.progtype == Enum_ProgramType.LADDER && (selunit == null || selunit.Breakpoint == null || selunit.Breakpoint.IsActive)) return false;
-                    if (this.progtype == Enum_ProgramType.CS_STAT && (selstl?.LadUnit == null || selstl.LadUnit.Breakpoint == null || selstl.LadUnit.Breakpoint.IsActive)) return false;
-                    if (this.progtype == Enum_ProgramType.FBD_FUNC && (selfbd?.LadUnit == null || selfbd.LadUnit.Breakpoint == null || selfbd.LadUnit.Breakpoint.IsActive)) return false;
+                    if (this.progtype == Enum_ProgramType.Stl && (selstl?.LadUnit == null || selstl.LadUnit.Breakpoint == null || selstl.LadUnit.Breakpoint.IsActive)) return false;
+                    if (this.progtype == Enum_ProgramType.Fbd && (selfbd?.LadUnit == null || selfbd.LadUnit.Breakpoint == null || selfbd.LadUnit.Breakpoint.IsActive)) return false;
                     return true;
-                case Enum_MUICommand.CMD_STL_BP_ENABLE:
+                case Enum_MUICommand.BpActive:
                     if (!App.MC.Sim.IsAlive) return false;
                     if (seltype != Enum_ILadSelect.Unit) return false;
                     // Enable is offered only for an existing breakpoint whose IsActive is true.
                     if (this.progtype == Enum_ProgramType.LADDER && (selunit == null || selunit.Breakpoint == null || !selunit.Breakpoint.IsActive)) return false;
-                    if (this.progtype == Enum_ProgramType.CS_STAT && (selstl?.LadUnit == null || selstl.LadUnit.Breakpoint == null || !selstl.LadUnit.Breakpoint.IsActive)) return false;
-                    if (this.progtype == Enum_ProgramType.FBD_FUNC && (selfbd?.LadUnit == null || selfbd.LadUnit.Breakpoint == null || !selfbd.LadUnit.Breakpoint.IsActive)) return false;
+                    if (this.progtype == Enum_ProgramType.Stl && (selstl?.LadUnit == null || selstl.LadUnit.Breakpoint == null || !selstl.LadUnit.Breakpoint.IsActive)) return false;
+                    if (this.progtype == Enum_ProgramType.Fbd && (selfbd?.LadUnit == null || selfbd.LadUnit.Breakpoint == null || !selfbd.LadUnit.Breakpoint.IsActive)) return false;
                     return true;
             }
             // Any command not listed above is reported as not executable.

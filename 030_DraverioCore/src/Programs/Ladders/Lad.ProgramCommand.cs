@@ -30,7 +30,7 @@ namespace Draverio.Core.Programs.Ladders
             // combination does nothing.
             if (dat != null && dat.E == Enum_ClipboardDataType.Lad)
             {
-                if (ProgType != Enum_ProgramType.Ld)
+                if (ProgType != Enum_ProgramType.Lad)
                     return;
 
                 // When S7Pro is set, the ladder paste goes to the active item's S7Lad instead.
@@ -75,7 +75,7 @@ namespace Draverio.Core.Programs.Ladders
             }
             else if (dat != null && dat.E == Enum_ClipboardDataType.Net)
             {
-                if (ProgType != Enum_ProgramType.Ld)
+                if (ProgType != Enum_ProgramType.Lad)
                     return;
 
                 // A network paste needs a position inside a network, so no selection or a
@@ -98,7 +98,7 @@ namespace Draverio.Core.Programs.Ladders
 
                         n = new LadNet(this);
                         n.Load(r);
-                        n.ProgType = Enum_ProgramType.Ld;
+                        n.ProgType = Enum_ProgramType.Lad;
 
                         cmd.Adds.Add(n);
                         // Pasted networks keep their spacing relative to the first copied network
@@ -337,7 +337,7 @@ namespace Draverio.Core.Programs.Ladders
             if (net == null)
                 return;
 
-            if (ProgType == Enum_ProgramType.Ld)
+            if (ProgType == Enum_ProgramType.Lad)
             {
                 if (select.E != Enum_ILadSelect.Single && select.E != Enum_ILadSelect.Multi)
                     return;
@@ -590,7 +590,7 @@ namespace Draverio.Core.Programs.Ladders
             if (net == null)
                 return;
 
-            if (ProgType == Enum_ProgramType.Ld)
+            if (ProgType == Enum_ProgramType.Lad)
             {
                 if (App.MC.S7Pro != null)
                 {
@@ -628,7 +628,7 @@ namespace Draverio.Core.Programs.Ladders
             if (net == null)
                 return;
 
-            if (ProgType == Enum_ProgramType.Ld)
+            if (ProgType == Enum_ProgramType.Lad)
             {
                 if (App.MC.S7Pro != null)
                 {
@@ -666,7 +666,7 @@ namespace Draverio.Core.Programs.Ladders
             if (net == null)
                 return;
 
-            if (ProgType == Enum_ProgramType.Ld)
+            if (ProgType == Enum_ProgramType.Lad)
             {
                 if (App.MC.S7Pro != null)
                 {
@@ -704,7 +704,7 @@ namespace Draverio.Core.Programs.Ladders
             if (net == null)
                 return;
 
-            if (ProgType == Enum_ProgramType.Ld)
+            if (ProgType == Enum_ProgramType.Lad)
             {
                 LadCmdInsertBranch cmd;
 

@@ -803,7 +803,7 @@ namespace Draverio.Core.Programs.Ladders
                             }
                             break;
                         }
-                    case Enum_ProgramType.Statement:
+                    case Enum_ProgramType.Stl:
                         {
                             foreach (Draverio.Common.Programs.STLs.IStlUnit unit in net.StlNet.Children)
                             {
@@ -812,7 +812,7 @@ namespace Draverio.Core.Programs.Ladders
                             }                        
                             break;
                         }
-                    case Enum_ProgramType.Function:
+                    case Enum_ProgramType.Fbd:
                         {
                             foreach (Draverio.Common.Programs.FBDs.IFbdUnit unit in net.FbdNet.GetAll())
                             {
@@ -853,7 +853,7 @@ namespace Draverio.Core.Programs.Ladders
                             }
                             break;
                         }
-                    case Enum_ProgramType.Statement:
+                    case Enum_ProgramType.Stl:
                         {
                             foreach (ILadUnit unit in net.StlNet.Children.Select(v => v.LadUnit))
                             {
@@ -863,7 +863,7 @@ namespace Draverio.Core.Programs.Ladders
                             }
                             break;
                         }
-                    case Enum_ProgramType.Function:
+                    case Enum_ProgramType.Fbd:
                         {
                             foreach (Draverio.Common.Programs.FBDs.IFbdUnit unit in net.FbdNet.GetAll())
                             {

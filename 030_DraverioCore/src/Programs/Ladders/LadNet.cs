@@ -192,7 +192,7 @@ namespace Draverio.Core.Programs.Ladders
             ismodified = false;
             isaccepted = false;
             logicerror = null;
-            progtype = parent != null ? parent.ProgType : Enum_ProgramType.Ladders;
+            progtype = parent != null ? parent.ProgType : Enum_ProgramType.Lad;
             tabletree = new RBTree<string, ValNetKey>();
             rowcommentmeasuredcount = 0;
             rowcommentmeasuredheight = 0;
@@ -796,7 +796,7 @@ namespace Draverio.Core.Programs.Ladders
         public IEnumerable<ILadUnit> GetAll()
         {
             List<ILadUnit> units = new List<ILadUnit>();
-            if (ProgType == Enum_ProgramType.Statements)
+            if (ProgType == Enum_ProgramType.Stl)
             {
                 if (StlNet != null)
                 {
@@ -810,7 +810,7 @@ namespace Draverio.Core.Programs.Ladders
                     }
                 }
             }
-            else if (ProgType == Enum_ProgramType.FBDS)
+            else if (ProgType == Enum_ProgramType.Fbd)
             {
                 if (FbdNet != null)
                 {
@@ -861,7 +861,7 @@ namespace Draverio.Core.Programs.Ladders
             List<ILadUnit> units = new List<ILadUnit>();
             units.AddRange(GetAll().Where(_unit => _unit.IsGMId));
             // 功能块关系图的支持。
-            if (this.ProgType == Enum_ProgramType.FBDS && this.FbdNet != null)
+            if (this.ProgType == Enum_ProgramType.Fbd && this.FbdNet != null)
             {
                 foreach (var u in this.FbdNet.GetAll())
                 {
@@ -1103,9 +1103,9 @@ namespace Draverio.Core.Programs.Ladders
 #region * << 判断是否为空 >>
         public bool IsEmpty()
         {
-            if (ProgType == Enum_ProgramType.Statements)
+            if (ProgType == Enum_ProgramType.Stl)
                 return stlnet?.IsEmpty() ?? true;
-            else if (ProgType == Enum_ProgramType.FBDS)
+            else if (ProgType == Enum_ProgramType.Fbd)
                 return fbdnet?.IsEmpty() ?? true;
             else
             {
@@ -1130,11 +1130,11 @@ namespace Draverio.Core.Programs.Ladders
         /// </summary>
         public void Rebuild()
         {
-            if (this.ProgType == Enum_ProgramType.Statements)
+            if (this.ProgType == Enum_ProgramType.Stl)
             {
                 this.StlNet.Rebuild();
             }
-            else if (this.ProgType == Enum_ProgramType.FBDS)
+            else if (this.ProgType == Enum_ProgramType.Fbd)
             {
                 this.FbdNet.Rebuild();
             }
@@ -1902,12 +1902,12 @@ namespace Draverio.Core.Programs.Ladders
             List<ILadUnit> units = new List<ILadUnit>();
             switch (progtype)
             {
-                case Enum_ProgramType.Ladders:
+                case Enum_ProgramType.Lad:
                     units.AddRange(GetAll().Where(unit =>
                         unit.Type.E == Enum_ILadUnitType.CALL ||
                         unit.Type.E == Enum_ILadUnitType.ATCH));
                     break;
-                case Enum_ProgramType.Statements:
+                case Enum_ProgramType.Stl:
                     units.AddRange(this.stlnet.Children
                         .Where(unit =>
                             unit.LadUnit != null && (
@@ -1915,7 +1915,7 @@ namespace Draverio.Core.Programs.Ladders
                             unit.LadUnit.Type.E == Enum_ILadUnitType.ATCH))
                         .Select(unit => unit.LadUnit));
                     break;
-                case Enum_ProgramType.FBDS:
+                case Enum_ProgramType.Fbd:
                     units.AddRange(this.fbdnet.GetAll()
                         .Where(unit =>
                             unit.LadUnit != null && (
@@ -1965,13 +1965,13 @@ namespace Draverio.Core.Programs.Ladders
             header.wX = (UInt16)unit.X; //父级X坐标
             header.wY = (UInt16)unit.Y; //父级Y坐标
             // STL语言格式的语句对应坐标[0,ID]
-            if (unit.Parent.ProgType == Enum_ProgramType.Statements)
+            if (unit.Parent.ProgType == Enum_ProgramType.Stl)
             {
                 header.wX = 0;
                 header.wY = (UInt16)unit.StlUnit.ID;
             }
             // 功能块关系图的对应特定坐标、块序号。
-            if (unit.Parent.ProgType == Enum_ProgramType.FBDS)
+            if (unit.Parent.ProgType == Enum_ProgramType.Fbd)
             {
                 header.wX = (UInt16)unit.FbdUnit.X;
                 header.wY = (UInt16)unit.FbdUnit.Y;
@@ -2014,17 +2014,17 @@ namespace Draverio.Core.Programs.Ladders
             header.lpHSCSTables = -1;
             switch (progtype)
             {
-                case Enum_ProgramType.Ladders:
+                case Enum_ProgramType.Lad:
                     hscses.AddRange(GetAll()
                     .Where(unit => unit?.Ex is HSCS)
                     .Select(unit => (HSCS)unit.Ex));
                     break;
-                case Enum_ProgramType.Statements:
+                case Enum_ProgramType.Stl:
                     hscses.AddRange(this.stlnet.Children
                     .Where(unit => unit?.LadUnit?.Ex is HSCS)
                     .Select(unit => (HSCS)unit.LadUnit.Ex));
                     break;
-                case Enum_ProgramType.FBDS:
+                case Enum_ProgramType.Fbd:
                     hscses.AddRange(fbdnet.GetAll()
                     .Where(unit => unit?.LadUnit?.Ex is HSCS)
                     .Select(unit => (HSCS)unit.LadUnit.Ex));
@@ -2147,7 +2147,7 @@ namespace Draverio.Core.Programs.Ladders
             List<LadUnit> units = new List<LadUnit>();
             List<LadUnit> us2 = new List<LadUnit>();
             List<LadUnit> us3 = new List<LadUnit>();
-            if (ProgType == Enum_ProgramType.Ladders)
+            if (ProgType == Enum_ProgramType.Lad)
             {
                 foreach (LadUnit u in GetAll())
                     switch (u.Type.E)

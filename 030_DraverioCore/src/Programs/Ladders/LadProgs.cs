@@ -30,7 +30,7 @@ namespace Draverio.Core.Programs.Ladders
             if (net != null) select.Enter(net);
             switch (ProgType)
             {
-                case Enum_ProgramType.LAD:
+                case Enum_ProgramType.Lad:
                     var c1 = new LadCmdNetMerge(this, y0, y1);
                     this.CmdSync(c1);
                     break;
@@ -42,7 +42,7 @@ namespace Draverio.Core.Programs.Ladders
                     var c3 = new FbdCmdNetMerge(this, y0, y1);
                     this.CmdSync(c3);
                     break;
-                case Enum_ProgramType.NULL:
+                case Enum_ProgramType.None:
                 default:
                     break;
             }
@@ -53,7 +53,7 @@ namespace Draverio.Core.Programs.Ladders
             if (!CanSyncExecute()) return;
             switch (ProgType)
             {
-                case Enum_ProgramType.LAD:
+                case Enum_ProgramType.Lad:
                     var c1 = new LadCmdNetSplit(this.select.Net, this.select.Y0);
                     this.CmdSync(c1);
                     break;
@@ -65,7 +65,7 @@ namespace Draverio.Core.Programs.Ladders
                     var c3 = new FbdCmdNetSplit(this.select.Net.FbdNet, this.select.Y0);
                     this.CmdSync(c3);
                     break;
-                case Enum_ProgramType.NULL:
+                case Enum_ProgramType.None:
                 default:
                     break;
             }
@@ -115,7 +115,7 @@ namespace Draverio.Core.Programs.Ladders
         {
             if (!CanSyncExecute()) return;
             var g = new LadCmdGroup(this);
-            if (this.ProgType == Enum_ProgramType.LAD)
+            if (this.ProgType == Enum_ProgramType.Lad)
             {
                 var c1 = new LadCmdRow((LadNet)net, y, count);
                 g.Cmds.Add(c1);
@@ -148,7 +148,7 @@ namespace Draverio.Core.Programs.Ladders
         {
             if (!CanSyncExecute()) return;
             var g = new LadCmdGroup(this);
-            if (this.ProgType == Enum_ProgramType.LAD)
+            if (this.ProgType == Enum_ProgramType.Lad)
             {
                 var c1 = new LadCmdColumn(net as LadNet, x, count);
                 g.Cmds.Add(c1);
@@ -165,7 +165,7 @@ namespace Draverio.Core.Programs.Ladders
         {
             if (!CanSyncExecute()) return;
             var g = new LadCmdGroup(this);
-            if (this.ProgType == Enum_ProgramType.LAD)
+            if (this.ProgType == Enum_ProgramType.Lad)
             {
                 var c = new LadCmdColumnXY(net as LadNet, x, y, count);
                 g.Cmds.Add(c);
@@ -183,7 +183,7 @@ namespace Draverio.Core.Programs.Ladders
         {
             if (!CanSyncExecute()) return;
             var g = new LadCmdGroup(this);
-            if (this.ProgType == Enum_ProgramType.LAD)
+            if (this.ProgType == Enum_ProgramType.Lad)
             {
                 // The same row command removes rows when given a negative count.
                 var c1 = new LadCmdRow(net as LadNet, y, -count);
@@ -202,13 +202,13 @@ namespace Draverio.Core.Programs.Ladders
             // With S7Pro loaded, LAD column removal goes through the active item's S7Lad editor,
             // which gets only net and x. The early return keeps the local command from also
             // running.
-            if (this.ProgType == Enum_ProgramType.LAD && App.MC.S7Pro != null)
+            if (this.ProgType == Enum_ProgramType.Lad && App.MC.S7Pro != null)
             {
                 App.LV.ActivedItem?.S7Lad?.CmdRemoveColumn(net, x);
                 return;
             }
             var g = new LadCmdGroup(this);
-            if (this.ProgType == Enum_ProgramType.LAD)
+            if (this.ProgType == Enum_ProgramType.Lad)
             {
                 // A negative count makes the column command remove columns instead of inserting
                 // them.
@@ -263,7 +263,7 @@ namespace Draverio.Core.Programs.Ladders
             BinaryWriter bw = new BinaryWriter(memory);
             var sb = new StringBuilder();
             var t = Enum_ClipboardDataType.NULL;
-            if (ProgType == Enum_ProgramType.LAD)
+            if (ProgType == Enum_ProgramType.Lad)
             {
                 if (select.E == Enum_ILadSelect.UNIT)
                 {
@@ -387,7 +387,7 @@ namespace Draverio.Core.Programs.Ladders
             BinaryWriter bw = new BinaryWriter(memory);
             var sb = new StringBuilder();
             var t = Enum_ClipboardDataType.NULL;
-            if (ProgType == Enum_ProgramType.LAD)
+            if (ProgType == Enum_ProgramType.Lad)
             {
                 var us = new List<ILadNet>();
                 for (int r = select.N0; r <= select.N1; r++)

@@ -2256,15 +2256,15 @@ namespace Draverio.Core.Programs.Ladders
                             // types are always inlined. Condition-plus-in/out types are inlined
                             // only on a traditional CPU without online download. Any other in/out
                             // or out-only type is emitted as a function call.
-                            if ((_ctype.E & Enum_ILadUnitCType.PARA_CONDITION) != 0 && (_ctype.E & Enum_ILadUnitCType.PARA_INOUT) == 0)
+                            if ((_ctype.E & Enum_ILadUnitCType.Inline) != 0 && (_ctype.E & Enum_ILadUnitCType.Call) == 0)
                             {
                                 this._ToCInline(cb, _ctype);
                             }
-                            else if ((_ctype.E & Enum_ILadUnitCType.PARA_CONDITION) != 0 && (_ctype.E & Enum_ILadUnitCType.PARA_INOUT) != 0 && cpu.Tranditional && !cpu.OnlineDownloadInTranditional)
+                            else if ((_ctype.E & Enum_ILadUnitCType.Inline) != 0 && (_ctype.E & Enum_ILadUnitCType.Call) != 0 && cpu.Tranditional && !cpu.OnlineDownloadInTranditional)
                             {
                                 this._ToCInline(cb, _ctype);
                             }
-                            else if ((_ctype.E & (Enum_ILadUnitCType.PARA_INOUT | Enum_ILadUnitCType.PARA_OUTONLY)) != 0)
+                            else if ((_ctype.E & (Enum_ILadUnitCType.Call | Enum_ILadUnitCType.CallExtern)) != 0)
                             {
                                 if (Type is ILadUnitTypeCallOrAtch)
                                 {

@@ -735,8 +735,8 @@ namespace Draverio.Core.Programs.Ladders
                 case E.ATRSTSTR:
                 case E.LOOP:
                     // Both sides expand as a macro and take the rung condition.
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.MACRO);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.MACRO);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Inline);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Inline);
                     ctypesimu.HasCondition = true;
                     ctypefinal.HasCondition = true;
                     break;
@@ -748,8 +748,8 @@ namespace Draverio.Core.Programs.Ladders
                 case E.STOH:
                 case E.TCMP:
                 case E.TZCP:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.MACRO);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.MACRO);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Inline);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Inline);
                     ctypesimu.HasCondition = true;
                     ctypefinal.HasCondition = true;
                     break;
@@ -828,20 +828,20 @@ namespace Draverio.Core.Programs.Ladders
                 case E.ECATREAD:
                 case E.ECATWRITE:
                 case E.ECATSTATE:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.MACRO);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Inline);
                     // For this group, simulation is a macro that takes the condition. The
                     // controller uses a class that does not. The two sides differ in both kind and
                     // HasCondition.
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.CLASS);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.CallExtern);
                     ctypesimu.HasCondition = true;
                     ctypefinal.HasCondition = false;
                     break;
                 case E.ARCZ:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.MACRO);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Inline);
                     // ARCZ alone in the arc family uses a controller function without its own
                     // CallName. ARCF and ARCI are mapped further down to the shared _CI_POLYLINEF
                     // and _CI_POLYLINEI routines.
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = true;
                     ctypefinal.HasCondition = false;
                     break;
@@ -861,10 +861,10 @@ namespace Draverio.Core.Programs.Ladders
                 case E.MOD:
                 case E.MODP:
                 case E.HYPOT:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.MACRO);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Inline);
                     // Same kinds as the pulse and file group above, but here the controller side
                     // keeps HasCondition true.
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.CLASS);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.CallExtern);
                     ctypesimu.HasCondition = true;
                     ctypefinal.HasCondition = true;
                     break;
@@ -889,8 +889,8 @@ namespace Draverio.Core.Programs.Ladders
                 case E.WSFT:
                     // Contacts, coils and WSFT are plain function calls without a condition on
                     // both sides.
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = false;
                     ctypefinal.HasCondition = false;
                     break;
@@ -912,8 +912,8 @@ namespace Draverio.Core.Programs.Ladders
                 case E.ORLT:
                 case E.ORG:
                 case E.ORL:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = false;
                     ctypefinal.HasCondition = false;
                     break;
@@ -921,20 +921,20 @@ namespace Draverio.Core.Programs.Ladders
                 case E.SMOVP:
                 case E.SCOPY:
                 case E.SCMP:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = false;
                     ctypefinal.HasCondition = false;
                     break;
                 case E.CALLP:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = true;
                     ctypefinal.HasCondition = true;
                     break;
                 case E.ATCH:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     // Simulation and controller call different routines here, as with EPID further
                     // down.
                     ctypesimu.CallName = "_atch";
@@ -945,54 +945,54 @@ namespace Draverio.Core.Programs.Ladders
                 case E.RET:
                 case E.IRET:
                 case E.WDT:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = false;
                     ctypefinal.HasCondition = false;
                     break;
                 case E.MOV:
                 case E.MOVP:
                 case E.MOVD:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = true;
                     ctypefinal.HasCondition = true;
                     break;
                 case E.ENCO:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_enco_b";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_enco_b";
                     ctypefinal.HasCondition = true;
                     break;
                 case E.DECO:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_deco_b";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_deco_b";
                     ctypefinal.HasCondition = true;
                     break;
                 case E.XCHD:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_xchd";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_xchd";
                     ctypefinal.HasCondition = true;
                     break;
                 case E.XCHF:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_xchf";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_xchf";
                     ctypefinal.HasCondition = true;
                     break;
                 case E.XCH:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_xchw";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_xchw";
@@ -1001,32 +1001,32 @@ namespace Draverio.Core.Programs.Ladders
                 case E.TON:
                 case E.TOF:
                 case E.TP:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
                     // Timers are a function in simulation but a class on the controller, with no
                     // condition on either side.
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.CLASS);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.CallExtern);
                     ctypesimu.HasCondition = false;
                     ctypefinal.HasCondition = false;
                     break;
                 case E.CTU:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_ctu";
                     ctypesimu.HasCondition = false;
                     ctypefinal.CallName = "_ctu";
                     ctypefinal.HasCondition = false;
                     break;
                 case E.CTD:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_ctd";
                     ctypesimu.HasCondition = false;
                     ctypefinal.CallName = "_ctd";
                     ctypefinal.HasCondition = false;
                     break;
                 case E.CTUD:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_ctud";
                     ctypesimu.HasCondition = false;
                     ctypefinal.CallName = "_ctud";
@@ -1034,111 +1034,111 @@ namespace Draverio.Core.Programs.Ladders
                     break;
                 case E.NEXT:
                 case E.BREAK:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = false;
                     ctypefinal.HasCondition = false;
                     break;
                 case E.ZRST:
                 case E.ZRSTP:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = false;
                     ctypefinal.HasCondition = false;
                     break;
                 case E.CJP:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = false;
                     ctypefinal.HasCondition = false;
                     break;
                 case E.CJ_:
                 case E.EI:
                 case E.DI:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = true;
                     ctypefinal.HasCondition = true;
                     break;
                 case E.IST:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_ist";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_ist";
                     ctypefinal.HasCondition = true;
                     break;
                 case E.JUMP:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = true;
                     ctypefinal.HasCondition = true;
                     break;
                 case E.TECALET:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = true;
                     ctypefinal.HasCondition = true;
                     break;
                 case E.SFTL:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_bitshl";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_bitshl";
                     ctypefinal.HasCondition = true;
                     break;
                 case E.SFTR:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_bitshr";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_bitshr";
                     ctypefinal.HasCondition = true;
                     break;
                 case E.CMP:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_cmpw";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_cmpw";
                     ctypefinal.HasCondition = true;
                     break;
                 case E.CMPD:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_cmpd";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_cmpd";
                     ctypefinal.HasCondition = true;
                     break;
                 case E.CMPF:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_cmpf";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_cmpf";
                     ctypefinal.HasCondition = true;
                     break;
                 case E.ZCP:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_zcpw";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_zcpw";
                     ctypefinal.HasCondition = true;
                     break;
                 case E.ZCPD:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_zcpd";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_zcpd";
                     ctypefinal.HasCondition = true;
                     break;
                 case E.ZCPF:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_zcpf";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_zcpf";
@@ -1152,46 +1152,46 @@ namespace Draverio.Core.Programs.Ladders
                 case E.ORWP:
                 case E.XORW:
                 case E.XORWP:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = true;
                     ctypefinal.HasCondition = true;
                     break;
                 case E.MODBUSMASTER:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_CI_MODBUS_MASTER";
                     ctypesimu.HasCondition = false;
                     ctypefinal.CallName = "_CI_MODBUS_MASTER";
                     ctypefinal.HasCondition = false;
                     break;
                 case E.MBUSTCP:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_CI_MBUSTCP";
                     ctypesimu.HasCondition = false;
                     ctypefinal.CallName = "_CI_MBUSTCP";
                     ctypefinal.HasCondition = false;
                     break;
                 case E.SDO_MODBUS:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_CI_SDO_MODBUS";
                     ctypesimu.HasCondition = false;
                     ctypefinal.CallName = "_CI_SDO_MODBUS";
                     ctypefinal.HasCondition = false;
                     break;
                 case E.PID:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
                     // PID becomes a class on the controller. EPID below stays a function, with a
                     // different routine name on each side.
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.CLASS);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.CallExtern);
                     ctypesimu.HasCondition = false;
                     ctypefinal.HasCondition = false;
                     break;
                 case E.EPID:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_epid";
                     ctypesimu.HasCondition = false;
                     ctypefinal.CallName = "_CI_EPID";
@@ -1200,10 +1200,10 @@ namespace Draverio.Core.Programs.Ladders
                 case E.POLYLINEI:
                 case E.LINEI:
                 case E.ARCI:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.MACRO);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Inline);
                     // Only the controller side gets a CallName. Polyline, line and arc all share
                     // "_CI_POLYLINEI", so on the controller the three reach one routine.
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = false;
                     ctypefinal.CallName = "_CI_POLYLINEI";
                     ctypefinal.HasCondition = false;
@@ -1211,8 +1211,8 @@ namespace Draverio.Core.Programs.Ladders
                 case E.POLYLINEF:
                 case E.LINEF:
                 case E.ARCF:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.MACRO);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Inline);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = false;
                     // The float forms share "_CI_POLYLINEF" in the same way. The simulation side
                     // is a macro with no CallName.
@@ -1220,39 +1220,39 @@ namespace Draverio.Core.Programs.Ladders
                     ctypefinal.HasCondition = false;
                     break;
                 case E.HMIPLINE:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.MACRO);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Inline);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = false;
                     ctypefinal.CallName = "_CI_HMIPLINE";
                     ctypefinal.HasCondition = false;
                     break;
                 case E.TRDS:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_trds";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_trds";
                     ctypefinal.HasCondition = true;
                     break;
                 case E.TWRS:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_twrs";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_twrs";
                     ctypefinal.HasCondition = true;
                     break;
                 case E.TSEC:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_tsec";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_tsec";
                     ctypefinal.HasCondition = true;
                     break;
                 case E.RSEC:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_rsec";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_rsec";
@@ -1262,29 +1262,29 @@ namespace Draverio.Core.Programs.Ladders
                 case E.MVBLKP:
                 case E.FMOV:
                 case E.FMOVP:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = true;
                     ctypefinal.HasCondition = true;
                     break;
                 case E.SORT:
                 case E.SORTTYPE:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.CLASS);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.CallExtern);
                     ctypesimu.HasCondition = false;
                     ctypefinal.HasCondition = false;
                     break;
                 case E.DVIT:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_CI_DVIT";
                     ctypesimu.HasCondition = false;
                     ctypefinal.CallName = "_CI_DVIT";
                     ctypefinal.HasCondition = false;
                     break;
                 case E.CALLS:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = true;
                     ctypefinal.HasCondition = true;
                     break;
@@ -1292,14 +1292,14 @@ namespace Draverio.Core.Programs.Ladders
                 case E.RANDGETP:
                     // The two kind values are joined with a bitwise OR, so the value carries both
                     // kinds together rather than one of them.
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION | Enum_ILadUnitCType.MACRO);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION | Enum_ILadUnitCType.MACRO);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call | Enum_ILadUnitCType.Inline);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call | Enum_ILadUnitCType.Inline);
                     ctypesimu.HasCondition = true;
                     ctypefinal.HasCondition = true;
                     break;
                 default:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.NONE);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.NONE);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Unsupported);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Unsupported);
                     break;
             }
 

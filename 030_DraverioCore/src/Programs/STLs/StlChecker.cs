@@ -118,11 +118,11 @@ namespace Draverio.Core.Programs.STLs
                     bool accepted = false;//是否可以检查.
                     // Statement-list networks are always checked structurally. Ladder and FBD
                     // networks are checked only when the network reports IsAccepted.
-                    accepted |= iLad.ProgType == Draverio.Common.Programs.Ladders.Enum_ProgramType.StL;//语句表 - 总是可以检查.
-                    accepted |= iLad.ProgType == Draverio.Common.Programs.Ladders.Enum_ProgramType.LaD && iLad.IsAccepted;//梯形图 - 第一块或允许执行程序的第一块 - 可以检查.
-                    accepted |= iLad.ProgType == Draverio.Common.Programs.Ladders.Enum_ProgramType.FbD && iFbd.IsAccepted;//功能块图 - 第一块或允许执行程序的第一块 - 可以检查.
+                    accepted |= iLad.ProgType == Draverio.Common.Programs.Ladders.Enum_ProgramType.Stl;//语句表 - 总是可以检查.
+                    accepted |= iLad.ProgType == Draverio.Common.Programs.Ladders.Enum_ProgramType.Lad && iLad.IsAccepted;//梯形图 - 第一块或允许执行程序的第一块 - 可以检查.
+                    accepted |= iLad.ProgType == Draverio.Common.Programs.Ladders.Enum_ProgramType.Fbd && iFbd.IsAccepted;//功能块图 - 第一块或允许执行程序的第一块 - 可以检查.
 
-                    if (iLad.ProgType == Draverio.Common.Programs.Ladders.Enum_ProgramType.LaD)//梯形图.
+                    if (iLad.ProgType == Draverio.Common.Programs.Ladders.Enum_ProgramType.Lad)//梯形图.
                     {
                         //本网络的梯形图.
                         foreach (ILadUnit iUnit in iLad.GetAll())//每个指令.
@@ -132,7 +132,7 @@ namespace Draverio.Core.Programs.STLs
                             ok &= CheckSingle(iUnit);//检查.
                         }
                     }
-                    else if (iLad.ProgType == Draverio.Common.Programs.Ladders.Enum_ProgramType.FbD)//功能块图.
+                    else if (iLad.ProgType == Draverio.Common.Programs.Ladders.Enum_ProgramType.Fbd)//功能块图.
                     {
                         //本网络的功能块图.
                         foreach (Draverio.Common.Programs.FBDs.IFbdUnit iUnit in iFbd.GetAll())//每个指令.
@@ -140,7 +140,7 @@ namespace Draverio.Core.Programs.STLs
                             ok &= CheckSingle(iUnit);//检查.
                         }
                     }
-                    else if (iLad.ProgType == Draverio.Common.Programs.Ladders.Enum_ProgramType.StL)//语句表.
+                    else if (iLad.ProgType == Draverio.Common.Programs.Ladders.Enum_ProgramType.Stl)//语句表.
                     {
                         //检查所有的语句.
                         for (int j = 0; j < iNet.Count; j++)//每个语句.
@@ -316,9 +316,9 @@ namespace Draverio.Core.Programs.STLs
                 if (iLad.IsUsed)//程序块被使用.
                 {
                     bool accepted = false;//是否可以检查.
-                    accepted |= iLad.ProgType == Draverio.Common.Programs.Ladders.Enum_ProgramType.StL;//语句表 - 总是可以检查.
-                    accepted |= iLad.ProgType == Draverio.Common.Programs.Ladders.Enum_ProgramType.LaD && iLad.IsAccepted;//梯形图 - 第一块或允许执行程序的第一块 - 可以检查.
-                    accepted |= iLad.ProgType == Draverio.Common.Programs.Ladders.Enum_ProgramType.FbD && iFbd.IsAccepted;//功能块图 - 第一块或允许执行程序的第一块 - 可以检查.
+                    accepted |= iLad.ProgType == Draverio.Common.Programs.Ladders.Enum_ProgramType.Stl;//语句表 - 总是可以检查.
+                    accepted |= iLad.ProgType == Draverio.Common.Programs.Ladders.Enum_ProgramType.Lad && iLad.IsAccepted;//梯形图 - 第一块或允许执行程序的第一块 - 可以检查.
+                    accepted |= iLad.ProgType == Draverio.Common.Programs.Ladders.Enum_ProgramType.Fbd && iFbd.IsAccepted;//功能块图 - 第一块或允许执行程序的第一块 - 可以检查.
                     if (accepted)//--总是被检查的语言.
                     {
                         for (int j = iNet.Count - 1; j >= 0; j--)
@@ -804,7 +804,7 @@ namespace Draverio.Core.Programs.STLs
                     continue;
                 switch (iLad.ProgType)
                 {
-                    case Draverio.Common.Programs.Ladders.Enum_ProgramType.LaD:
+                    case Draverio.Common.Programs.Ladders.Enum_ProgramType.Lad:
                         {
                             foreach (ILadUnit i_unit in iLad.GetAll())
                             {
@@ -812,7 +812,7 @@ namespace Draverio.Core.Programs.STLs
                             }
                             break;
                         }
-                    case Draverio.Common.Programs.Ladders.Enum_ProgramType.StL:
+                    case Draverio.Common.Programs.Ladders.Enum_ProgramType.Stl:
                         {
                             for (int i_stl = 0; i_stl < iLad.StlNet.Count; i_stl++)
                             {
@@ -821,7 +821,7 @@ namespace Draverio.Core.Programs.STLs
                             break;
                         }
 
-                    case Draverio.Common.Programs.Ladders.Enum_ProgramType.FbD:
+                    case Draverio.Common.Programs.Ladders.Enum_ProgramType.Fbd:
                         {
                             foreach (Draverio.Common.Programs.FBDs.IFbdUnit i_unit in iLad.FbdNet.GetAll())
                             {

@@ -196,7 +196,7 @@ namespace Draverio.Core.Programs.Syncs
                         
                         switch(ln.ProgType)
                         {
-                            case Enum_ProgramType.LD:
+                            case Enum_ProgramType.Lad:
                                 foreach(var lu in ln.GetAll())
                                 {
                                     lu.Tick1 = -1;
@@ -266,7 +266,7 @@ namespace Draverio.Core.Programs.Syncs
                     
                                 switch( ln.ProgType)
                                 {
-                                    case Enum_ProgramType.LD:
+                                    case Enum_ProgramType.Lad:
                                         // k1 is exclusive but GetR takes the last row to include,
                                         // the same way the column bound is given as Width - 1.
                                         foreach(var lu in ln.GetR(0,ln.Width-1,k0,k1-1))
@@ -351,7 +351,7 @@ namespace Draverio.Core.Programs.Syncs
                         var ln = lad[i];
                         switch( ln.ProgType)
                         {
-                            case Enum_ProgramType.LD:
+                            case Enum_ProgramType.Lad:
                                 foreach(var lu in ln.GetAll())
                                 {
                                     if (lu.Tick1 < 0)
@@ -468,7 +468,7 @@ namespace Draverio.Core.Programs.Syncs
 
                     // The conversion result goes to the ladder for LD programs and to the block
                     // diagram for FBD programs.
-                    if ( lad.ProgType == Enum_ProgramType.LD)
+                    if ( lad.ProgType == Enum_ProgramType.Lad)
                     {
                         lad.IsAccepted = flag;
                     }
@@ -1012,7 +1012,7 @@ namespace Draverio.Core.Programs.Syncs
                         
                             switch(ln.ProgType)
                             {
-                                case Enum_ProgramType.LD:
+                                case Enum_ProgramType.Lad:
                                     foreach(var lu in ln.GetAll())
                                     {
                                         lu.Tick1 = -1;
@@ -1074,7 +1074,7 @@ namespace Draverio.Core.Programs.Syncs
                     
                                     switch( ln.ProgType)
                                     {
-                                        case Enum_ProgramType.LD:
+                                        case Enum_ProgramType.Lad:
                                             foreach(var lu in ln.GetR(0,ln.Width-1,k0,k1-1))
                                             {
                                                 if (lu.IsHLine)
@@ -1156,7 +1156,7 @@ namespace Draverio.Core.Programs.Syncs
                             var ln = lad[i];
                             switch( ln.ProgType)
                             {
-                                case Enum_ProgramType.LD:
+                                case Enum_ProgramType.Lad:
                                     foreach(var lu in ln.GetAll())
                                     {
                                         if (lu.Tick1 < 0)
@@ -1333,7 +1333,7 @@ namespace Draverio.Core.Programs.Syncs
 
                                 switch( ln.ProgType)
                                 {
-                                    case Enum_ProgramType.LD:
+                                    case Enum_ProgramType.Lad:
                                         foreach( var lu in ln.GetAll())
                                         {
                                             // STB units with ST or checker errors get ST_ERROR
@@ -2183,7 +2183,7 @@ namespace Draverio.Core.Programs.Syncs
                     // ends this step.
                     if( CompileSystem.IsOnlineDownloadStrategy == false)
                     {
-                        var l_LAD = pc.Lads.FirstOrDefault(x=>x.ProgType != Enum_ProgramType.NONE);
+                        var l_LAD = pc.Lads.FirstOrDefault(x=>x.ProgType != Enum_ProgramType.None);
                         if ( l_LAD != null)
                         {
                             break;

@@ -66,7 +66,7 @@ namespace Draverio.Core.Programs.Values
             // A null net or an unlisted program type falls through to the empty string.
             switch (ladnet?.ProgType)
             {
-            case Enum_ProgramType.LAD:
+            case Enum_ProgramType.Lad:
                 if (ladnet == null)
                     return string.Empty;
                 return string.Format(Draverio.Common.Properties.Resources.Format_InteractionPosition_0Net_1Y_2X, ladnet.ID, ladunit.Y, ladunit.X);
@@ -153,7 +153,7 @@ namespace Draverio.Core.Programs.Values
             // and net ID here.
             switch (ladnet_0?.ProgType)
             {
-            case Enum_ProgramType.LAD:
+            case Enum_ProgramType.Lad:
                 if (ladunit_0 == null && ladunit_1 == null)
                     return 0;
                 else if (ladunit_0 == null && ladunit_1 != null)

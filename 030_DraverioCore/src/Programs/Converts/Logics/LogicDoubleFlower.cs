@@ -460,7 +460,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                             ILogicExpr _cexpr = _cseq.GetO(_id);
                             if (_cexpr != null)
                             {
-                                if (this.progtype == Enum_ProgramType.LAD
+                                if (this.progtype == Enum_ProgramType.Lad
                                     && _cexpr.E == Enum_ILogicExpr.Any)
                                 {
                                     _isvalid = false;
@@ -472,7 +472,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                                 ILogicExpr _e = _cseq.Root;
                                 while (_e != null && _e != _cexpr)
                                 {
-                                    if (this.progtype == Enum_ProgramType.LAD
+                                    if (this.progtype == Enum_ProgramType.Lad
                                         && _e.E == Enum_ILogicExpr.Any)
                                     {
                                         _isvalid = false;

@@ -201,7 +201,7 @@ namespace Draverio.Core.Programs.Converts.Logics
             }
             // AND results in a ladder are ordered by grid position (left, then top). All other
             // results are ordered by CompareTo.
-            if (e == Enum_ILogicExpr.Al1 && progtype == Enum_ProgramType.LAD)
+            if (e == Enum_ILogicExpr.Al1 && progtype == Enum_ProgramType.Lad)
                 _result.SortOrderdX();
             else
                 _result.Sort();

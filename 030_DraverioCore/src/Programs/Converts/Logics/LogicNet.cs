@@ -120,7 +120,7 @@ namespace Draverio.Core.Programs.Converts.Logics
             if (parent == null) 
                 return;
             switch (ProgramType) {
-            case Common.Programs.Ladders.Enum_ProgramType.LAD:
+            case Common.Programs.Ladders.Enum_ProgramType.Lad:
                 BuildLad();
                 break;
             case Common.Programs.Ladders.Enum_ProgramType.FBD:
@@ -1039,7 +1039,7 @@ namespace Draverio.Core.Programs.Converts.Logics
         {
             // In LAD, a node nothing leaves that is fed by an INPUT- or OUTPUT-shaped unit is
             // reported open; terminal nodes fed by other shapes pass.
-            if (ProgramType == Common.Programs.Ladders.Enum_ProgramType.LAD) {
+            if (ProgramType == Common.Programs.Ladders.Enum_ProgramType.Lad) {
                 foreach (var node in nodes) {
                     if (error != null) 
                         break;
@@ -1094,7 +1094,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                 case Common.Programs.Ladders.Enum_ProgramType.STL:
                     error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.FUSION) { StlUnit = unit.StlUnit };
                     break;
-                case Common.Programs.Ladders.Enum_ProgramType.LAD:
+                case Common.Programs.Ladders.Enum_ProgramType.Lad:
                     error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.FUSION) { LadUnit = unit };
                     break;
                 case Common.Programs.Ladders.Enum_ProgramType.FBD: // STL AND LAD CONTWORK FBD
@@ -1127,7 +1127,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                 case Common.Programs.Ladders.Enum_ProgramType.STL:
                     error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.FBDUNSUPPORTED) { StlUnit = unit.StlUnit };
                     break;
-                case Common.Programs.Ladders.Enum_ProgramType.LAD:
+                case Common.Programs.Ladders.Enum_ProgramType.Lad:
                     error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.FBDUNSUPPORTED) { LadUnit = unit };
                     break;
                 case Common.Programs.Ladders.Enum_ProgramType.FBD: // STL AND LAD CONTWORK FBD
@@ -1156,7 +1156,7 @@ namespace Draverio.Core.Programs.Converts.Logics
             case Common.Programs.Ladders.Enum_ProgramType.STL:
                 BuildExpStl();
                 break;
-            case Common.Programs.Ladders.Enum_ProgramType.LAD:
+            case Common.Programs.Ladders.Enum_ProgramType.Lad:
                 BuildExpLad();
                 break;
             case Common.Programs.Ladders.Enum_ProgramType.FBD:
@@ -1198,7 +1198,7 @@ namespace Draverio.Core.Programs.Converts.Logics
             Action eatemps_merged = () => {
                 var expr0 = new LogicExpr(this) { LadUnit = eaunit };
                 eatemps.Add(expr0);
-                var expr2 = (LogicExpr)LogicExpr.Merge(eatemps, Common.Programs.Converts.Logics.Enum_ILogicExpr.EA, Common.Programs.Ladders.Enum_ProgramType.LAD);
+                var expr2 = (LogicExpr)LogicExpr.Merge(eatemps, Common.Programs.Converts.Logics.Enum_ILogicExpr.EA, Common.Programs.Ladders.Enum_ProgramType.Lad);
                 temps.Add(expr2);
                 eatemps.Clear();
             };
@@ -1230,7 +1230,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                 if (eaunit != null) {
                     eatemps_merged();
                 }
-                var expr3 = (LogicExpr)LogicExpr.Merge(temps, Common.Programs.Converts.Logics.Enum_ILogicExpr.OR, Common.Programs.Ladders.Enum_ProgramType.LAD);
+                var expr3 = (LogicExpr)LogicExpr.Merge(temps, Common.Programs.Converts.Logics.Enum_ILogicExpr.OR, Common.Programs.Ladders.Enum_ProgramType.Lad);
                 node.Expr = expr3;
             });
         }
@@ -1606,8 +1606,8 @@ namespace Draverio.Core.Programs.Converts.Logics
             // Sequences that come from a ladder, directly or through an instruction list last laid
             // out as ladder, go through ConvertFbd first. A conversion error stops with FUSION on
             // the unit ConvertFbd names, before the net is touched.
-            bool transtlad = _ladnet.ProgType == Common.Programs.Ladders.Enum_ProgramType.LAD ||
-                 (_ladnet.ProgType == Common.Programs.Ladders.Enum_ProgramType.STL && _stlnet.LastProgType == Common.Programs.Ladders.Enum_ProgramType.LAD);
+            bool transtlad = _ladnet.ProgType == Common.Programs.Ladders.Enum_ProgramType.Lad ||
+                 (_ladnet.ProgType == Common.Programs.Ladders.Enum_ProgramType.STL && _stlnet.LastProgType == Common.Programs.Ladders.Enum_ProgramType.Lad);
             if (transtlad) {
                 var exprseqs = new List<Common.Programs.Converts.Logics.ILogicExprSequ>();
                 bool flowerchanged = false;
@@ -1636,7 +1636,7 @@ namespace Draverio.Core.Programs.Converts.Logics
             // Value info of the source units is unregistered before the net is cleared, and
             // registered for the new units only after they are placed.
             switch (_ladnet.ProgType) {
-            case Common.Programs.Ladders.Enum_ProgramType.LAD:
+            case Common.Programs.Ladders.Enum_ProgramType.Lad:
                 foreach (var ladunit in _ladnet.GetAll())
                     Core.Programs.Ladders.LadUnit.ValInfoUnregist(ladunit);
                 break;

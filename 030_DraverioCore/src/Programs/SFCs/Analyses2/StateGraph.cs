@@ -191,7 +191,7 @@ namespace Draverio.Core.Programs.SFCs.Analyses2
                     };
                     switch(net.ProgType)
                     {
-                        case _Enum_ProgramType.LD:
+                        case _Enum_ProgramType.Lad:
                             for (int j = 0; j < net.Height; j++)
                             {
                                 LadRow row = net[j] as LadRow;
@@ -225,7 +225,7 @@ namespace Draverio.Core.Programs.SFCs.Analyses2
                                 }
                             }
                             break;
-                        case _Enum_ProgramType.ST:
+                        case _Enum_ProgramType.Stl:
                             StlNet stln = net.StlNet;
                             for(int j = 0; j < stln.Count; j ++)
                             {
