@@ -140,7 +140,7 @@ namespace Draverio.Core
                 App.STBV.ForEach( _stbv => _stbv.CodeBack() );
             } ) );
 
-            if( task.Range.E == Enum_FindRange.EveryWhere )
+            if( task.Range.E == Enum_FindRange.All )
             {
                 // These are snapshots of the ladder and block lists. The block search iterates
                 // this copy, while the register tables are copied only when their own task starts.

@@ -364,7 +364,7 @@ namespace Draverio.Core
 						return;
 					}
 					var _ipst = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.Batch_Replace);
-					if (task.Range.E == Enum_FindRange.LadderA)
+					if (task.Range.E == Enum_FindRange.Current)
 					{
 						// A cross selection counts whole nets from N0 to N1 inclusive.
 						if (ladderA.Select.IsCross)

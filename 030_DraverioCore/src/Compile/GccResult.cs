@@ -45,9 +45,9 @@ namespace Draverio.Core.Compile
         /// </summary>
         public GccResult()
         {
-            // A result whose type is never assigned reports GccBadError, so an unfilled result
+            // A result whose type is never assigned reports Error, so an unfilled result
             // reads as a failure rather than a success.
-            e = Enum_GccResult.GccBadError;
+            e = Enum_GccResult.Error;
         }
 
         /// <summary>
@@ -136,7 +136,7 @@ namespace Draverio.Core.Compile
         /// </summary>
         public GccOverflow()
         {
-            e = Enum_GccResult.GccMemoryOverflow;
+            e = Enum_GccResult.MemoryOverflow;
 
         }
 

@@ -411,7 +411,7 @@ namespace Draverio.Core.Compile
                     }
 
                     GccResult gr = new GccResult();
-                    gr.E = Enum_GccResult.error;
+                    gr.E = Enum_GccResult.Error;
                     gr.Message = message.Trim();
                     gr.Line = line;
                     gr.Column = column;
@@ -450,7 +450,7 @@ namespace Draverio.Core.Compile
                     }
 
                     GccResult gr = new GccResult();
-                    gr.E = Enum_GccResult.warning;
+                    gr.E = Enum_GccResult.Warning;
                     gr.Message = message.Trim();
                     gr.Line = line;
                     gr.Column = column;
@@ -493,7 +493,7 @@ namespace Draverio.Core.Compile
                     GccResult gr = new GccResult();
                     // These results carry a function and a referenced symbol but no line or
                     // column.
-                    gr.E = Enum_GccResult.command;
+                    gr.E = Enum_GccResult.UndefinedReference;
                     gr.Message = note.Groups[3].Value.Trim();
                     gr.Function = findex;
                     gr.Reference = ff;

@@ -10,7 +10,7 @@ namespace Draverio.Core.Programs.CAN
     {
         public static CANAccessPDO Parse(string text)
         {
-            Enum_CANAccessPDO result = Enum_CANAccessPDO.R;
+            Enum_CANAccessPDO result = Enum_CANAccessPDO.r;
             // Null text throws here. Text that matches no member throws nothing and leaves
             // default(Enum_CANAccessPDO), replacing the R set above.
             Enum.TryParse<Enum_CANAccessPDO>(text.ToLower(), out result);

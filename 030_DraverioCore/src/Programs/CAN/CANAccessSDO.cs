@@ -10,7 +10,7 @@ namespace Draverio.Core.Programs.CAN
     {
         public static CANAccessSDO Parse(string text)
         {
-            Enum_CANAccessSDO result = Enum_CANAccessSDO.R;
+            Enum_CANAccessSDO result = Enum_CANAccessSDO.ro;
             // Null text throws here. Text that matches no member throws nothing and leaves
             // default(Enum_CANAccessSDO), replacing the R set above.
             Enum.TryParse<Enum_CANAccessSDO>(text.ToLower(), out result);

@@ -97,7 +97,7 @@ namespace Draverio.Core.Programs.CAN
                     if (sub == null) continue;
                     // An ARRAY whose entry 0 is not SDO read-write gets no RAM storage, though it
                     // still gets a descriptor in OD_objs_t.
-                    if (node.ObjectType.E == Enum_CANObjectType.ARRAY && sub.AccessSDO.E != Enum_CANAccessSDO.RW) continue;
+                    if (node.ObjectType.E == Enum_CANObjectType.ARRAY && sub.AccessSDO.E != Enum_CANAccessSDO.rw) continue;
                     switch (node.ObjectType.E)
                     {
                         case Enum_CANObjectType.VAR:
@@ -235,7 +235,7 @@ namespace Draverio.Core.Programs.CAN
                     if (node.Count == 0) continue;
                     var sub = node[0];
                     if (sub == null) continue;
-                    if (node.ObjectType.E == Enum_CANObjectType.ARRAY && sub.AccessSDO.E != Enum_CANAccessSDO.RW) continue;
+                    if (node.ObjectType.E == Enum_CANObjectType.ARRAY && sub.AccessSDO.E != Enum_CANAccessSDO.rw) continue;
                     string varname = null;
                     string subvarname = null;
                     switch (node.ObjectType.E)

@@ -17,7 +17,7 @@ namespace Draverio.Core.Programs.CAN
         {
             // UNSIGNED32 is kept for null or empty text and for a "0x" string whose hex part fails
             // to parse.
-            Enum_CANDataType v = Enum_CANDataType.DEFTYPE_UNSIGNED32;
+            Enum_CANDataType v = Enum_CANDataType.UNSIGNED32;
             if (!string.IsNullOrEmpty(text))
             {
                 if (text.StartsWith("0x", StringComparison.CurrentCultureIgnoreCase))
@@ -62,15 +62,15 @@ namespace Draverio.Core.Programs.CAN
             {
                 switch (e)
                 {
-                    case Enum_CANDataType.DEFTYPE_BOOLEAN:
-                    case Enum_CANDataType.DEFTYPE_INTEGER8:
-                    case Enum_CANDataType.DEFTYPE_UNSIGNED8:
+                    case Enum_CANDataType.BOOLEAN:
+                    case Enum_CANDataType.INTEGER8:
+                    case Enum_CANDataType.UNSIGNED8:
                         return 1;
-                    case Enum_CANDataType.DEFTYPE_INTEGER16:
-                    case Enum_CANDataType.DEFTYPE_UNSIGNED16:
+                    case Enum_CANDataType.INTEGER16:
+                    case Enum_CANDataType.UNSIGNED16:
                         return 2;
-                    case Enum_CANDataType.DEFTYPE_TIME_OF_DAY:
-                    case Enum_CANDataType.DEFTYPE_VISIBLE_STRING:
+                    case Enum_CANDataType.TIME_OF_DAY:
+                    case Enum_CANDataType.VISIBLE_STRING:
                     case Enum_CANDataType.DOMAIN:
                         return 8;
                     // Every type not listed, UNSIGNED32 included, takes 4 bytes.

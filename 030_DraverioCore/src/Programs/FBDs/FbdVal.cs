@@ -53,7 +53,7 @@ namespace Draverio.Core.Programs.FBDs
             // position all read them.
             _SetParent(_parent);
             _SetId(_id);
-            _SetConv(Enum_FbdValConv.Normal);
+            _SetConv(Enum_FbdValConv.None);
 
             // Pin ids follow the order built by FbdUnitType.InvalidateArguments: 0 is the output
             // (ENO), 1 is the EN input, then one id per EA argument, then the ladder arguments.
@@ -488,7 +488,7 @@ namespace Draverio.Core.Programs.FBDs
             Enum_ILadUnitType ffc = Enum_ILadUnitType.LD;
             switch (conv)
             {
-                case Enum_FbdValConv.Invert:
+                case Enum_FbdValConv.Not:
                     ffc = Enum_ILadUnitType.LDI;
                     break;
                 case Enum_FbdValConv.Continue:

@@ -15,7 +15,7 @@ namespace Draverio.Core.Programs.Modbuses {
     /// </summary>
     public class CommDebuggerNetPortPackage : ICommDebuggerPackage, INotifyPropertyChanged {
         private CommDebuggerPackageReceiveStat stat =
-            new CommDebuggerPackageReceiveStat(Enum_CommDebuggerPackageReceiveStat.SUCCESSFUL);
+            new CommDebuggerPackageReceiveStat(Enum_CommDebuggerPackageReceiveStat.ReceivedOk);
         /// <summary>
         /// Stat and Length raise PropertyChanged on every set. Protocol_Net and HandleCode below do
         /// not.
@@ -145,7 +145,7 @@ namespace Draverio.Core.Programs.Modbuses {
                 datatree.Clear();
 
             // NONE leaves the tree cleared and empty.
-            if (protocol_net.E == Enum_CommDebuggerProtocol_Net.NONE) {
+            if (protocol_net.E == Enum_CommDebuggerProtocol_Net.None) {
                 return;
             }
 
@@ -846,7 +846,7 @@ namespace Draverio.Core.Programs.Modbuses {
         protected void PopulateData() {
             if (data == null)
                 return;
-            if (protocol_net.E == Enum_CommDebuggerProtocol_Net.NONE) {
+            if (protocol_net.E == Enum_CommDebuggerProtocol_Net.None) {
                 return;
             }
 

@@ -18,7 +18,7 @@ namespace Draverio.Core.Programs.Modbuses
     /// </summary>
     public class CommDebuggerPackage : ICommDebuggerPackage, INotifyPropertyChanged
     {
-        private CommDebuggerPackageReceiveStat stat = new CommDebuggerPackageReceiveStat(Enum_CommDebuggerPackageReceiveStat.WaitHead);
+        private CommDebuggerPackageReceiveStat stat = new CommDebuggerPackageReceiveStat(Enum_CommDebuggerPackageReceiveStat.Ready);
         public CommDebuggerPackageReceiveStat Stat
         {
             get { return stat; }
@@ -147,7 +147,7 @@ namespace Draverio.Core.Programs.Modbuses
             if (data == null) return;
             if (data.Length == 0) return;
             if (datatree.Count != 0) datatree.Clear();
-            if (protocol.E == Enum_CommDebuggerProtocol.Unknow)
+            if (protocol.E == Enum_CommDebuggerProtocol.None)
             { datatree.Clear(); return; }
             var root = new DataTreeItem() { Name = protocol.E.ToString() };
             switch (protocol.E)
@@ -338,7 +338,7 @@ namespace Draverio.Core.Programs.Modbuses
         protected void PopulateData()
         {
             if (data == null) return;
-            if (protocol.E == Enum_CommDebuggerProtocol.Unknow) return;
+            if (protocol.E == Enum_CommDebuggerProtocol.None) return;
             var root = datatree.FirstOrDefault();
             switch (protocol.E)
             {
@@ -454,7 +454,7 @@ namespace Draverio.Core.Programs.Modbuses
             }
         }
 
-        private CommDebuggerPackageSendStat stat_send = new CommDebuggerPackageSendStat(Enum_CommDebuggerPackageSendStat.Unsend);
+        private CommDebuggerPackageSendStat stat_send = new CommDebuggerPackageSendStat(Enum_CommDebuggerPackageSendStat.Ready);
         public CommDebuggerPackageSendStat Stat_Send
         {
             get { return stat_send; }

@@ -30,8 +30,8 @@ namespace Draverio.Core.Programs.Modbuses
         /// <returns></returns>
         public override string ToString()
         {
-            // The key is "ModbusCode_" plus the enum member name, so _01_ReadOperatingStatus gives
-            // "ModbusCode__01_ReadOperatingStatus". Renaming a member needs a matching resource
+            // The key is "ModbusCode_" plus the enum member name, so ReadCoil gives
+            // "ModbusCode_ReadCoil". Renaming a member needs a matching resource
             // entry, and a missing entry yields null.
             return Resources.ResourceManager.GetString(
                 string.Format("ModbusCode_{0}", e));
@@ -57,21 +57,21 @@ namespace Draverio.Core.Programs.Modbuses
                 // 0, the same index as code 01, so the two cannot be told apart.
                 switch (e)
                 {
-                    case Enum_ModbusCode._01_ReadOperatingStatus:
+                    case Enum_ModbusCode.ReadCoil:
                         return 0;
-                    case Enum_ModbusCode._02_ReadInputStatus:
+                    case Enum_ModbusCode.ReadDisperse:
                         return 1;
-                    case Enum_ModbusCode._03_ReadHoldingRegister:
+                    case Enum_ModbusCode.ReadHolding:
                         return 2;
-                    case Enum_ModbusCode._04_ReadInputRegister:
+                    case Enum_ModbusCode.ReadInput:
                         return 4;
-                    case Enum_ModbusCode._05_WriteOperatingStatus:
+                    case Enum_ModbusCode.WriteSingleCoil:
                         return 6;
-                    case Enum_ModbusCode._06_WriteRegisterStatus:
+                    case Enum_ModbusCode.WriteSingleValue:
                         return 7;
-                    case Enum_ModbusCode._15_WriteOperatingStatusOfMoreCoils:
+                    case Enum_ModbusCode.WriteMultipleCoil:
                         return 9;
-                    case Enum_ModbusCode._16_WriteStatusesOfMoreRegisters:
+                    case Enum_ModbusCode.WriteMultipleValue:
                         return 10;
                     default:
                         return 0;
@@ -89,22 +89,22 @@ namespace Draverio.Core.Programs.Modbuses
                 // Members not listed fall back to the 01 read unit, the same as code 01.
                 switch (e)
                 {
-                    case Enum_ModbusCode._01_ReadOperatingStatus:
+                    case Enum_ModbusCode.ReadCoil:
                         return Enum_ILadUnitType.ModbusRead01_LowUse;
-                    case Enum_ModbusCode._02_ReadInputStatus:
+                    case Enum_ModbusCode.ReadDisperse:
                         return Enum_ILadUnitType.ModbusRead02_LowUse;
-                    case Enum_ModbusCode._03_ReadHoldingRegister:
+                    case Enum_ModbusCode.ReadHolding:
                         return Enum_ILadUnitType.ModbusRead03_LowUse;
-                    case Enum_ModbusCode._04_ReadInputRegister:
+                    case Enum_ModbusCode.ReadInput:
                         return Enum_ILadUnitType.ModbusRead04_LowUse;
 
-                    case Enum_ModbusCode._05_WriteOperatingStatus:
+                    case Enum_ModbusCode.WriteSingleCoil:
                         return Enum_ILadUnitType.ModbusWrite05_LowUse;
-                    case Enum_ModbusCode._06_WriteRegisterStatus:
+                    case Enum_ModbusCode.WriteSingleValue:
                         return Enum_ILadUnitType.ModbusWrite06_LowUse;
-                    case Enum_ModbusCode._15_WriteOperatingStatusOfMoreCoils:
+                    case Enum_ModbusCode.WriteMultipleCoil:
                         return Enum_ILadUnitType.ModbusWrite15_LowUse;
-                    case Enum_ModbusCode._16_WriteStatusesOfMoreRegisters:
+                    case Enum_ModbusCode.WriteMultipleValue:
                         return Enum_ILadUnitType.ModbusWrite16_LowUse;
                     default:
                         return Enum_ILadUnitType.ModbusRead01_LowUse;
@@ -124,21 +124,21 @@ namespace Draverio.Core.Programs.Modbuses
                 // real code.
                 switch (e)
                 {
-                    case Enum_ModbusCode._01_ReadOperatingStatus:
+                    case Enum_ModbusCode.ReadCoil:
                         return 1;
-                    case Enum_ModbusCode._02_ReadInputStatus:
+                    case Enum_ModbusCode.ReadDisperse:
                         return 2;
-                    case Enum_ModbusCode._03_ReadHoldingRegister:
+                    case Enum_ModbusCode.ReadHolding:
                         return 3;
-                    case Enum_ModbusCode._04_ReadInputRegister:
+                    case Enum_ModbusCode.ReadInput:
                         return 4;
-                    case Enum_ModbusCode._05_WriteOperatingStatus:
+                    case Enum_ModbusCode.WriteSingleCoil:
                         return 5;
-                    case Enum_ModbusCode._06_WriteRegisterStatus:
+                    case Enum_ModbusCode.WriteSingleValue:
                         return 6;
-                    case Enum_ModbusCode._15_WriteOperatingStatusOfMoreCoils:
+                    case Enum_ModbusCode.WriteMultipleCoil:
                         return 15;
-                    case Enum_ModbusCode._16_WriteStatusesOfMoreRegisters:
+                    case Enum_ModbusCode.WriteMultipleValue:
                         return 16;
                     default:
                         return 0;

@@ -309,7 +309,7 @@ namespace Draverio.Core.Programs.Modbuses
             else triggermode = value;
             IvProp("TriggerMode");
             // Pulse mode does not use the trigger bit, so its editing is turned off.
-            if (triggermode.E == Enum_ModbusTriggerMode.PULSE)
+            if (triggermode.E == Enum_ModbusTriggerMode.Loop)
                 IsTriggerbitEnable = false;
             else IsTriggerbitEnable = true;
             IvProp("IsTriggerbitEnable");
@@ -827,14 +827,14 @@ namespace Draverio.Core.Programs.Modbuses
                             default:
                                 // In pulse mode the trigger bit is unused, so its error is
                                 // cleared.
-                                if (triggermode?.E == Enum_ModbusTriggerMode.PULSE)
+                                if (triggermode?.E == Enum_ModbusTriggerMode.Loop)
                                     triggerbit.Error = null;
                                 break;
                         }
                     }
                     if (err == null || err.E != Enum_IValErrorType.NonExist)
                     {
-                        if (triggermode?.E == Enum_ModbusTriggerMode.LEVEL)
+                        if (triggermode?.E == Enum_ModbusTriggerMode.Single)
                         {
                             // Assigning the text to itself re-runs the Text setter, so the bit is
                             // checked again in level mode. This is skipped when the error is

@@ -24,8 +24,8 @@ namespace Draverio.Core.Programs.Modbuses
         }
         public Enum_ModbusTriggerMode E => e;
         /// <summary>
-        /// Index used in saved files: FirstFrame 0, EveryFrame 1. Any other value also gives 0, the
-        /// same as FirstFrame.
+        /// Index used in saved files: Single 0, Loop 1. Any other value also gives 0, the
+        /// same as Single.
         /// </summary>
         public int SavedIndex
         {
@@ -33,9 +33,9 @@ namespace Draverio.Core.Programs.Modbuses
             {
                 switch (e)
                 {
-                    case Enum_ModbusTriggerMode.FirstFrame:
+                    case Enum_ModbusTriggerMode.Single:
                         return 0;
-                    case Enum_ModbusTriggerMode.EveryFrame:
+                    case Enum_ModbusTriggerMode.Loop:
                         return 1;
                     default:
                         return 0;
@@ -43,7 +43,7 @@ namespace Draverio.Core.Programs.Modbuses
             }
         }
         /// <summary>
-        /// Byte code: FirstFrame 1, EveryFrame 2, anything else 0.
+        /// Byte code: Single 1, Loop 2, anything else 0.
         /// </summary>
         public byte Mode
         {
@@ -51,9 +51,9 @@ namespace Draverio.Core.Programs.Modbuses
             {
                 switch (e)
                 {
-                    case Enum_ModbusTriggerMode.FirstFrame:
+                    case Enum_ModbusTriggerMode.Single:
                         return 1;
-                    case Enum_ModbusTriggerMode.EveryFrame:
+                    case Enum_ModbusTriggerMode.Loop:
                         return 2;
                     default:
                         return 0;

@@ -37,7 +37,7 @@ namespace Draverio.Core.Programs.Modbuses
     public SDOModbusItem(SDOModbus _parent)
     {
       Parent = _parent;
-      RW = new SDOModbusRW(Enum_ISDOModbusRW.Shift);
+      RW = new SDOModbusRW(Enum_ISDOModbusRW.Read);
       // With no parent, a null net is passed to the unit.
       virtualunit = new LadU((LadNet)Parent?.Virtual, LadUnitType.Get(Enum_ILadUnitType.SDOModbusItem));
       // Operand slots 0..3 fix the field order that every Save and Load below relies on.

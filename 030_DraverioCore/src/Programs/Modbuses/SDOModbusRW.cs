@@ -23,8 +23,8 @@ namespace Draverio.Core.Programs.Modbuses
     /// </summary>
     public static readonly List<SDOModbusRW> List = new List<SDOModbusRW>()
     {
-      new SDOModbusRW(Enum_ISDOModbusRW.Shift),
-      new SDOModbusRW(Enum_ISDOModbusRW.Tag)
+      new SDOModbusRW(Enum_ISDOModbusRW.Read),
+      new SDOModbusRW(Enum_ISDOModbusRW.Write)
     };
   }
 }

@@ -1596,14 +1596,14 @@ namespace Draverio.Core.Programs.Syncs
                                             {
                                                 continue;
                                             }
-                                            re = Enum_GccResult.ERROR;
+                                            re = Enum_GccResult.Error;
                                         }
                                         switch( re)
                                         {
-                                            case Enum_GccResult.ERROR:
+                                            case Enum_GccResult.Error:
                                                 ei = errc.Create( (IFuncBlock)fb, r.Line - ph.LineStart + ph.OriginLineStart, r.Column);
                                             break;
-                                            case Enum_GccResult.WARNING:
+                                            case Enum_GccResult.Warning:
                                                 ei = warc.Create( (IFuncBlock)fb, r.Line - ph.LineStart + ph.OriginLineStart, r.Column);
                                             break;
                                         }
@@ -1653,14 +1653,14 @@ namespace Draverio.Core.Programs.Syncs
                                         {
                                             continue;
                                         }
-                                        re = Enum_GccResult.ERROR;
+                                        re = Enum_GccResult.Error;
                                     }
                                     switch( re)
                                     {
-                                        case Enum_GccResult.ERROR:
+                                        case Enum_GccResult.Error:
                                             ei = errc.Create( (IFuncBlock)fb, r.Line - fb.CLineStart, r.Column);
                                         break;
-                                        case Enum_GccResult.WARNING:
+                                        case Enum_GccResult.Warning:
                                             ei = warc.Create( (IFuncBlock)fb, r.Line - fb.CLineStart, r.Column);
                                         break;
                                     }
@@ -1710,7 +1710,7 @@ namespace Draverio.Core.Programs.Syncs
                                         {
                                             continue;
                                         }
-                                        re = Enum_GccResult.ERROR;
+                                        re = Enum_GccResult.Error;
                                     }
                                     List<int> lines = null;
                                     List<int> cols = null;
@@ -1723,10 +1723,10 @@ namespace Draverio.Core.Programs.Syncs
                                     }
                                     switch( re)
                                     {
-                                        case Enum_GccResult.ERROR:
+                                        case Enum_GccResult.Error:
                                             ei = errc.Create( fb, line, col);
                                         break;
-                                        case Enum_GccResult.WARNING:
+                                        case Enum_GccResult.Warning:
                                             ei = warc.Create( fb, line, col);
                                         break;
                                     }
@@ -1781,7 +1781,7 @@ namespace Draverio.Core.Programs.Syncs
                             for( int i = 0; i < results.Count; i++)
                             {
                                 var gccitem = results[i];
-                                if ( gccitem.E != Enum_GccResult.UNDEFINED_REFERENCE)
+                                if ( gccitem.E != Enum_GccResult.UndefinedReference)
                                 {
                                     continue;
                                 }
@@ -3007,7 +3007,7 @@ namespace Draverio.Core.Programs.Syncs
                 // A selection that crosses nets searches whole nets N0 through N1 inclusive, so N0
                 // = 2 and N1 = 4 searches nets 2, 3 and 4. A selection inside one net searches
                 // only its rectangle.
-                if ( findi.Task.Range.E == Enum_FindRange.SELECTRECT)
+                if ( findi.Task.Range.E == Enum_FindRange.Selection)
                 {
                     if ( lad.Select.IsCross)
                     {
@@ -3762,7 +3762,7 @@ namespace Draverio.Core.Programs.Syncs
                 var rt = progress as BatchReplaceProgress;
                 // The selection is handled as in the find task: whole nets for a cross-net
                 // selection, and only the rectangle otherwise.
-                if ( rt.Task.Range.E == Enum_FindRange.SELECTRECT)
+                if ( rt.Task.Range.E == Enum_FindRange.Selection)
                 {
                     if ( lad.Select.IsCross)
                     {

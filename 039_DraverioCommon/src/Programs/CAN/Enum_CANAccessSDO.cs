@@ -8,6 +8,7 @@ namespace Draverio.Common.Programs.CAN
         no,
         ro,
         wo,
-        rw
+        rw,
+        Constant,
     }
 }

@@ -20,5 +20,6 @@ namespace Draverio.Common.Programs.CAN
         OCTET_STRING,
         UNICODE_STRING,
         DOMAIN,
+        TIME_OF_DAY,
     }
 }

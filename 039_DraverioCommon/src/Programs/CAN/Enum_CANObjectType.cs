@@ -8,5 +8,6 @@ namespace Draverio.Common.Programs.CAN
         VAR,
         ARRAY,
         RECORD,
+        NULL,
     }
 }

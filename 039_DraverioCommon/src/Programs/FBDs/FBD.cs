@@ -102,6 +102,91 @@ namespace Draverio.Common.Programs.FBDs
         /// (0x08) 下降沿脉冲
         /// </summary>
         FallingEdge = 0x08,
+
+        /// <summary>
+        /// (0x10) RED
+        /// </summary>
+        RED = 0x10,
+
+        /// <summary>
+        /// (0x20) UP
+        /// </summary>
+        UP = 0x20,
+
+        /// <summary>
+        /// (0x40) DOWN
+        /// </summary>
+        DOWN = 0x40,
+
+        /// <summary>
+        /// (0x80) RLOAD
+        /// </summary>
+        RLOAD = 0x80,
+
+        /// <summary>
+        /// (0x100) Continue
+        /// </summary>
+        Continue = 0x100,
+
+        /// <summary>
+        /// (0x200) Latch
+        /// </summary>
+        Latch = 0x200,
+
+        /// <summary>
+        /// (0x400) Unlatch
+        /// </summary>
+        Unlatch = 0x400,
+
+        /// <summary>
+        /// (0x800) Trigger
+        /// </summary>
+        Trigger = 0x800,
+
+        /// <summary>
+        /// (0x1000) WidthBack
+        /// </summary>
+        WidthBack = 0x1000,
+
+        /// <summary>
+        /// (0x2000) Width8
+        /// </summary>
+        Width8 = 0x2000,
+
+        /// <summary>
+        /// (0x4000) Bin
+        /// </summary>
+        Bin = 0x4000,
+
+        /// <summary>
+        /// (0x8000) Hex
+        /// </summary>
+        Hex = 0x8000,
+
+        /// <summary>
+        /// (0x10000) Dec
+        /// </summary>
+        Dec = 0x10000,
+
+        /// <summary>
+        /// (0x20000) Real
+        /// </summary>
+        Real = 0x20000,
+
+        /// <summary>
+        /// (0x40000) String
+        /// </summary>
+        String = 0x40000,
+
+        /// <summary>
+        /// (0x80000) Addr
+        /// </summary>
+        Addr = 0x80000,
+
+        /// <summary>
+        /// (0x100000) KeepString
+        /// </summary>
+        KeepString = 0x100000,
     }
 
     /// <summary>

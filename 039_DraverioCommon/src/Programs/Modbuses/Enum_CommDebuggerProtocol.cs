@@ -10,5 +10,7 @@ namespace Draverio.Common.Programs.Modbuses
 		ModbusMaste = 2,
 		FreePort = 3,
 		MitarixFGsSlave = 4,
+		Modbus_Rtu = 5,
+		Modbus_Tcp = 6,
 	}
 }

@@ -12,5 +12,7 @@ namespace Draverio.Common.Programs.Modbuses
 		ICMP = 4,
 		UDP = 5,
 		TCP = 6,
+		RTU_TCP = 7,
+		ASCII_TCP = 8,
 	}
 }

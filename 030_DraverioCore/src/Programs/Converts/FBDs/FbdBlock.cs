@@ -174,13 +174,13 @@ namespace Draverio.Core.Programs.Converts.FBDs
             }
             switch (e)
             {
-                case Enum_FbdBlock.Validity:
+                case Enum_FbdBlock.Routed:
                     // A Validity block is routed on both sides, and this assignment replaces any
                     // other bits.
                     flag = Enum_FbdBlockFlag.RoutedEnumLeft | Enum_FbdBlockFlag.RoutedEnumRight;
                     break;
 
-                case Enum_FbdBlock.Series:
+                case Enum_FbdBlock.And:
                     if (Count > 0)
                     {
                         FbdBlock front = children.FirstOrDefault();
@@ -198,7 +198,7 @@ namespace Draverio.Core.Programs.Converts.FBDs
 
                 // The left side follows only the shared first child, while the right side is
                 // routed if any branch is.
-                case Enum_FbdBlock.Parallel:
+                case Enum_FbdBlock.Branch:
                     foreach (FbdBlock v in children)
                     {
                         if (v == children[0])
@@ -274,7 +274,7 @@ namespace Draverio.Core.Programs.Converts.FBDs
                     // and follows a rectangle block. Anywhere else it is turned into a Unit block
                     // in place. The change to e is permanent, so later passes treat this block as
                     // a Unit.
-                    if (parent == null || parent.E != Enum_FbdBlock.Series || parent.Count < 2 || this != parent[parent.Count-1] || !parent.Children[parent.Count - 2].IsRectangleBlock())
+                    if (parent == null || parent.E != Enum_FbdBlock.And || parent.Count < 2 || this != parent[parent.Count-1] || !parent.Children[parent.Count - 2].IsRectangleBlock())
                     {
                         e = Enum_FbdBlock.Unit;
                         unit = LadUnit.FbdUnit;
@@ -284,8 +284,8 @@ namespace Draverio.Core.Programs.Converts.FBDs
 
             switch (e)
             {
-                case Enum_FbdBlock.Invalidity:
-                case Enum_FbdBlock.Validity:
+                case Enum_FbdBlock.Empty:
+                case Enum_FbdBlock.Routed:
                 case Enum_FbdBlock.Value:
                     // A leaf takes one cell, and its wire enters and leaves on its own row.
                     width = 1;
@@ -298,7 +298,7 @@ namespace Draverio.Core.Programs.Converts.FBDs
                     aa_rightheight = 0;
                     break;
 
-                case Enum_FbdBlock.Series:
+                case Enum_FbdBlock.And:
                 {
                     // ey is the row that the next child must enter on.
                     int ey = y;
@@ -381,7 +381,7 @@ namespace Draverio.Core.Programs.Converts.FBDs
                 }
                 break;
 
-                case Enum_FbdBlock.Parallel:
+                case Enum_FbdBlock.Branch:
                 {
                     int sety = 0;
                     int setx = 0;
@@ -399,7 +399,7 @@ namespace Draverio.Core.Programs.Converts.FBDs
                             v.leftnear = leftnear;
                             v.MeasureOverride(net, this);
                             setx = v.IsRectangleBlock() ? (v.x + v.width) : x;
-                            if (v.E != Enum_FbdBlock.Value && v.E != Enum_FbdBlock.Invalidity)
+                            if (v.E != Enum_FbdBlock.Value && v.E != Enum_FbdBlock.Empty)
                             {
                                 // A Parallel whose shared part is not a plain Value or Invalidity
                                 // leaves two spare columns before its branches. ArrangeOverride
@@ -492,7 +492,7 @@ namespace Draverio.Core.Programs.Converts.FBDs
                         {
                             lrect.Add(v);
                         }
-                        else if (v.E == Enum_FbdBlock.Validity)
+                        else if (v.E == Enum_FbdBlock.Routed)
                         {
                             // A Validity input stands for the signal coming from the left. The
                             // nearest rectangle block to the left is therefore checked in its
@@ -675,7 +675,7 @@ namespace Draverio.Core.Programs.Converts.FBDs
         {
             switch (e)
             {
-                case Enum_FbdBlock.Series:
+                case Enum_FbdBlock.And:
                 {
                     FbdBlock first = null;
                     FbdBlock firstval = null;
@@ -757,7 +757,7 @@ namespace Draverio.Core.Programs.Converts.FBDs
                 }
                 break;
 
-                case Enum_FbdBlock.Parallel:
+                case Enum_FbdBlock.Branch:
                 {
                     FbdBlock first = null;
                     FbdBlock val = null;
@@ -791,7 +791,7 @@ namespace Draverio.Core.Programs.Converts.FBDs
                                 // first spare column.
                                 net.SetH(v.outputentry, v.x + v.width, v.x + v.width);
                             }
-                            else if (val != null && val.E == Enum_FbdBlock.Validity && (flag & Enum_FbdBlockFlag.ConnectLeft) != 0 && x <= val.x)
+                            else if (val != null && val.E == Enum_FbdBlock.Routed && (flag & Enum_FbdBlockFlag.ConnectLeft) != 0 && x <= val.x)
                             {
                                 net.SetH(val.y, x, val.x);
                             }
@@ -801,7 +801,7 @@ namespace Draverio.Core.Programs.Converts.FBDs
                             // Branches get wires only when the shared part is a rectangle or a
                             // Validity. When it is a Value, the value is instead attached as each
                             // branch's input operand.
-                            if (first != null || (val != null && val.E == Enum_FbdBlock.Validity))
+                            if (first != null || (val != null && val.E == Enum_FbdBlock.Routed))
                             {
                                 v.flag |= Enum_FbdBlockFlag.ConnectLeft;
                             }
@@ -817,7 +817,7 @@ namespace Draverio.Core.Programs.Converts.FBDs
                                 }
                             }
                             v.ArrangeOverride(net, this);
-                            if (first != null || (val != null && val.E == Enum_FbdBlock.Validity))
+                            if (first != null || (val != null && val.E == Enum_FbdBlock.Routed))
                             {
                                 net.SetH(v.inputentry, v.x - 1, v.x - 1);
                                 // The vertical bus joins this branch's input row to the previous
@@ -853,7 +853,7 @@ namespace Draverio.Core.Programs.Converts.FBDs
                             net.SetH(lastrect.outputentry, lastrect.x + lastrect.width, x + width - 1);
                         }
                     }
-                    if (val != null && val.E == Enum_FbdBlock.Validity && (flag & Enum_FbdBlockFlag.ConnectLeft) != 0 && x <= val.x)
+                    if (val != null && val.E == Enum_FbdBlock.Routed && (flag & Enum_FbdBlockFlag.ConnectLeft) != 0 && x <= val.x)
                     {
                         net.SetH(val.y, x, val.x);
                     }
@@ -993,11 +993,11 @@ namespace Draverio.Core.Programs.Converts.FBDs
                             net.SetH(last.outputentry, last.x + last.width, x + width - 1);
                         }
                     }
-                    if (val != null && val.E == Enum_FbdBlock.Validity && (flag & Enum_FbdBlockFlag.ConnectLeft) != 0 && x <= val.x)
+                    if (val != null && val.E == Enum_FbdBlock.Routed && (flag & Enum_FbdBlockFlag.ConnectLeft) != 0 && x <= val.x)
                     {
                         net.SetH(val.y, x, val.x);
                     }
-                    if (valr != null && valr.E == Enum_FbdBlock.Validity && (flag & Enum_FbdBlockFlag.ConnectRight) != 0 && valr.x < x + width)
+                    if (valr != null && valr.E == Enum_FbdBlock.Routed && (flag & Enum_FbdBlockFlag.ConnectRight) != 0 && valr.x < x + width)
                     {
                         net.SetH(valr.y, valr.x, x + width - 1);
                     }
@@ -1045,8 +1045,8 @@ namespace Draverio.Core.Programs.Converts.FBDs
             // single cells that do not advance a Series' column.
             switch (e)
             {
-                case Enum_FbdBlock.Series:
-                case Enum_FbdBlock.Parallel:
+                case Enum_FbdBlock.And:
+                case Enum_FbdBlock.Branch:
                 case Enum_FbdBlock.Unit:
                     return true;
             }
@@ -1061,7 +1061,7 @@ namespace Draverio.Core.Programs.Converts.FBDs
         {
             switch (e)
             {
-                case Enum_FbdBlock.Series:
+                case Enum_FbdBlock.And:
                     for (int i = 0; i < Count; i++)
                     {
                         FbdBlock v = children[i];
@@ -1074,7 +1074,7 @@ namespace Draverio.Core.Programs.Converts.FBDs
                     }
                     break;
 
-                case Enum_FbdBlock.Parallel:
+                case Enum_FbdBlock.Branch:
                     if (Count >= 1)
                     {
                         // For a Parallel, the operand goes to the shared part.
@@ -1092,7 +1092,7 @@ namespace Draverio.Core.Programs.Converts.FBDs
                         {
                             // A Validity input means the value takes that input's slot on this
                             // unit.
-                            if (v.E == Enum_FbdBlock.Validity)
+                            if (v.E == Enum_FbdBlock.Routed)
                             {
                                 ValueAsIndex(valueblock, i);
                             }
@@ -1122,7 +1122,7 @@ namespace Draverio.Core.Programs.Converts.FBDs
         {
             switch (e)
             {
-                case Enum_FbdBlock.Series:
+                case Enum_FbdBlock.And:
                     for (int i = Count - 1; i >= 0; i--)
                     {
                         FbdBlock v = children[i];
@@ -1134,7 +1134,7 @@ namespace Draverio.Core.Programs.Converts.FBDs
                     }
                     break;
 
-                case Enum_FbdBlock.Parallel:
+                case Enum_FbdBlock.Branch:
                     for (int i = 1; i < Count; i++)
                     {
                         FbdBlock v = children[i];

@@ -461,7 +461,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                             if (_cexpr != null)
                             {
                                 if (this.progtype == Enum_ProgramType.LAD
-                                    && _cexpr.E == Enum_ILogicExpr.Any)
+                                    && _cexpr.E == Enum_ILogicExpr.Ex)
                                 {
                                     _isvalid = false;
                                 }
@@ -473,7 +473,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                                 while (_e != null && _e != _cexpr)
                                 {
                                     if (this.progtype == Enum_ProgramType.LAD
-                                        && _e.E == Enum_ILogicExpr.Any)
+                                        && _e.E == Enum_ILogicExpr.Ex)
                                     {
                                         _isvalid = false;
                                     }
@@ -957,7 +957,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                 return;
             }
             // This is reached only when there are no outputs.
-            this.fbdblock = new FbdBlock(Enum_FbdBlock.UnUse);
+            this.fbdblock = new FbdBlock(Enum_FbdBlock.Empty);
         }
     }
 }

@@ -104,7 +104,7 @@ namespace Draverio.Core.Programs.Converts.Logics
             var _result = new LogicExpr(exprs[0].Parent as LogicNet, e) as ILogicExpr;
 
             // 全拼
-            if (e == Enum_ILogicExpr.HlLine0)
+            if (e == Enum_ILogicExpr.Ex)
             {
                 // HlLine0 keeps the given order and any duplicates, with no sorting or
                 // simplifying.
@@ -118,8 +118,8 @@ namespace Draverio.Core.Programs.Converts.Logics
             // Relies on the sort above: CompareO groups items by kind, so each kind forms one run.
             // The caller's list stays reordered in place.
             int _andfrom, _andto, _orfrom, _orto;
-            GetRangeO(exprs, Enum_ILogicExpr.Al1, out _andfrom, out _andto);
-            GetRangeO(exprs, Enum_ILogicExpr.Bl2, out _orfrom, out _orto);
+            GetRangeO(exprs, Enum_ILogicExpr.And, out _andfrom, out _andto);
+            GetRangeO(exprs, Enum_ILogicExpr.Or, out _orfrom, out _orto);
             // The static set is shared by all calls and is cleared here. It removes duplicates by
             // reference, and its enumeration order is undefined, which the sort further down makes
             // up for.
@@ -128,7 +128,7 @@ namespace Draverio.Core.Programs.Converts.Logics
             {
                 var _child = exprs[_i];
                 // 1 合并逻辑与
-                if (_child.E == e && e == Enum_ILogicExpr.Xl3)
+                if (_child.E == e && e == Enum_ILogicExpr.Xor)
                 {
                     // 清除重复元素, 剩下其他元素
                     for (int _j = 0; _j < _child.Count; _j++)
@@ -169,9 +169,9 @@ namespace Draverio.Core.Programs.Converts.Logics
                     }
                 }
                 // 2 直接插入(逻辑与里的逻辑或, 逻辑或里的逻辑与, 不合并)
-                else if (_child.E == Enum_ILogicExpr.Al1 && e == Enum_ILogicExpr.Bl2)
+                else if (_child.E == Enum_ILogicExpr.And && e == Enum_ILogicExpr.Or)
                     continue;
-                else if (_child.E == Enum_ILogicExpr.Bl2 && e == Enum_ILogicExpr.Al1)
+                else if (_child.E == Enum_ILogicExpr.Or && e == Enum_ILogicExpr.And)
                     continue;
                 else
                 {
@@ -183,25 +183,25 @@ namespace Draverio.Core.Programs.Converts.Logics
                 _result.Add(_child);
 
             // 合并与块
-            if (e == Enum_ILogicExpr.Bl2 && _andfrom < exprs.Count())
+            if (e == Enum_ILogicExpr.Or && _andfrom < exprs.Count())
             {
                 // AND items under an OR were skipped in the loop and are factored here by their
                 // common leading children. Example: items (A&B), (A&C) and D, with the same A,
                 // give D | A&(B|C).
-                var _children = MergeEx(exprs, 0, _andfrom, _andto, Enum_ILogicExpr.Bl2, Enum_ILogicExpr.Al1);
+                var _children = MergeEx(exprs, 0, _andfrom, _andto, Enum_ILogicExpr.Or, Enum_ILogicExpr.And);
                 foreach (var _child in _children)
                     _result.Add(_child);
             }
             // 合并或块
-            if (e == Enum_ILogicExpr.Al1 && _orfrom < exprs.Count())
+            if (e == Enum_ILogicExpr.And && _orfrom < exprs.Count())
             {
-                var _children = MergeEx(exprs, 0, _orfrom, _orto, Enum_ILogicExpr.Al1, Enum_ILogicExpr.Bl2);
+                var _children = MergeEx(exprs, 0, _orfrom, _orto, Enum_ILogicExpr.And, Enum_ILogicExpr.Or);
                 foreach (var _child in _children)
                     _result.Add(_child);
             }
             // AND results in a ladder are ordered by grid position (left, then top). All other
             // results are ordered by CompareTo.
-            if (e == Enum_ILogicExpr.Al1 && progtype == Enum_ProgramType.LAD)
+            if (e == Enum_ILogicExpr.And && progtype == Enum_ProgramType.LAD)
                 _result.SortOrderdX();
             else
                 _result.Sort();
@@ -226,8 +226,8 @@ namespace Draverio.Core.Programs.Converts.Logics
             // null and the operand ends in an output: it is then nested, so that output still
             // closes its own group. Children are not deduplicated, and a null operand returns the
             // other one unchanged.
-            var _result = new LogicExpr(e0.Parent as LogicNet, Enum_ILogicExpr.Al1) as ILogicExpr;
-            if (e0.E == Enum_ILogicExpr.Al1)
+            var _result = new LogicExpr(e0.Parent as LogicNet, Enum_ILogicExpr.And) as ILogicExpr;
+            if (e0.E == Enum_ILogicExpr.And)
             {
                 if (MC.S7Pro == null && e0.Count > 0 && e0[e0.Count - 1].IsOutput() == true)
                     _result.Add(e0);
@@ -236,7 +236,7 @@ namespace Draverio.Core.Programs.Converts.Logics
             }
             else
                 _result.Add(e0);
-            if (e1.E == Enum_ILogicExpr.Al1)
+            if (e1.E == Enum_ILogicExpr.And)
             {
                 if (MC.S7Pro == null && e1.Count > 0 && e1[e1.Count - 1].IsOutput() == true)
                     _result.Add(e1);
@@ -258,8 +258,8 @@ namespace Draverio.Core.Programs.Converts.Logics
             if (e1 == null)
                 return e0;
             // Same rules as MergeAnd, applied to OR.
-            var _result = new LogicExpr(e0.Parent as LogicNet, Enum_ILogicExpr.Bl2) as ILogicExpr;
-            if (e0.E == Enum_ILogicExpr.Bl2)
+            var _result = new LogicExpr(e0.Parent as LogicNet, Enum_ILogicExpr.Or) as ILogicExpr;
+            if (e0.E == Enum_ILogicExpr.Or)
             {
                 if (MC.S7Pro == null && e0.Count > 0 && e0[e0.Count - 1].IsOutput() == true)
                     _result.Add(e0);
@@ -268,7 +268,7 @@ namespace Draverio.Core.Programs.Converts.Logics
             }
             else
                 _result.Add(e0);
-            if (e1.E == Enum_ILogicExpr.Bl2)
+            if (e1.E == Enum_ILogicExpr.Or)
             {
                 if (MC.S7Pro == null && e1.Count > 0 && e1[e1.Count - 1].IsOutput() == true)
                     _result.Add(e1);
@@ -427,11 +427,11 @@ namespace Draverio.Core.Programs.Converts.Logics
             {
                 var _builder = new StringBuilder();
                 var _op = "&&";
-                if (e == Enum_ILogicExpr.Bl2)
+                if (e == Enum_ILogicExpr.Or)
                     _op = "||";
-                if (e == Enum_ILogicExpr.Xl3)
+                if (e == Enum_ILogicExpr.Xor)
                     _op = "^";
-                if (e == Enum_ILogicExpr.HlLine0)
+                if (e == Enum_ILogicExpr.Ex)
                     _op = ".";
                 _builder.Append("(");
                 for (int _i = 0; _i < Count; _i++)
@@ -970,7 +970,7 @@ namespace Draverio.Core.Programs.Converts.Logics
             if (_ladunit != null && (_ladunit.Type?.E == Enum_ILadUnitType.Pl || _ladunit.Type?.E == Enum_ILadUnitType.Fl || _ladunit.Type?.E == Enum_ILadUnitType.PlI || _ladunit.Type?.E == Enum_ILadUnitType.FlI))
             {
                 var _ladunittype = Enum_ILadUnitType.P;
-                LogicExpr _expr = new LogicExpr(parent, Enum_ILogicExpr.Al1);
+                LogicExpr _expr = new LogicExpr(parent, Enum_ILogicExpr.And);
                 if (_ladunit.Type.E == Enum_ILadUnitType.Fl)
                     _ladunittype = Enum_ILadUnitType.F;
                 if (_ladunit.Type.E == Enum_ILadUnitType.FlI)
@@ -1073,7 +1073,7 @@ namespace Draverio.Core.Programs.Converts.Logics
         {
             // An AND or OR group counts as an output when every child is one, so an empty group
             // also counts.
-            if (E == Enum_ILogicExpr.Al1 || E == Enum_ILogicExpr.Bl2)
+            if (E == Enum_ILogicExpr.And || E == Enum_ILogicExpr.Or)
                 if (children.FirstOrDefault(_child => _child.IsOutput() == false) == null)
                     return true;
             var _ladunit = LadUnit ?? V3GetLadUnit();
@@ -1092,7 +1092,7 @@ namespace Draverio.Core.Programs.Converts.Logics
         public bool IsSpecial()
         {
             // As in IsOutput, an empty AND or OR group counts as special.
-            if (E == Enum_ILogicExpr.Al1 || E == Enum_ILogicExpr.Bl2)
+            if (E == Enum_ILogicExpr.And || E == Enum_ILogicExpr.Or)
                 if (children.FirstOrDefault(_child => _child.IsSpecial() == false) == null)
                     return true;
             var _ladunit = LadUnit ?? V3GetLadUnit();
@@ -1110,7 +1110,7 @@ namespace Draverio.Core.Programs.Converts.Logics
         {
             // A group passes when each child is an output or a special, even with both kinds
             // mixed.
-            if (E == Enum_ILogicExpr.Al1 || E == Enum_ILogicExpr.Bl2)
+            if (E == Enum_ILogicExpr.And || E == Enum_ILogicExpr.Or)
                 if (children.FirstOrDefault(_child => _child.IsOutputOrSpecial() == false) == null)
                     return true;
             if (IsOutput() == true)
@@ -1167,7 +1167,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                     isconvert = true;
                     if (firstroute != null)
                         firstroute = _child;
-                    var _tempexpr = new LogicExpr(parent, Enum_ILogicExpr.Al1) as ILogicExpr;
+                    var _tempexpr = new LogicExpr(parent, Enum_ILogicExpr.And) as ILogicExpr;
                     if (_result != null)
                         _tempexpr.Add(_result);
                     for (int _i = _initindex; _i <= _index; _i++)
@@ -1181,7 +1181,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                     _child = (children[_index]._ConvertFromLadToFbd(out _isconvertex, out _errorexpr, out _firstroute) as LogicExpr);
                     children[_index] = _child;
                     isconvert |= _isconvertex;
-                    if (_firstroute != null && _index > 0 && e == Enum_ILogicExpr.Al1 && _errorexpr == null)
+                    if (_firstroute != null && _index > 0 && e == Enum_ILogicExpr.And && _errorexpr == null)
                         _errorexpr = _firstroute;
                     if (firstroute == null && _firstroute != null)
                         firstroute = _firstroute;
@@ -1195,7 +1195,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                 return this;
             if (_initindex >= Count)
                 return _result;
-            var _tempexpr0 = new LogicExpr(parent, Enum_ILogicExpr.Al1) as ILogicExpr;
+            var _tempexpr0 = new LogicExpr(parent, Enum_ILogicExpr.And) as ILogicExpr;
             if (_result != null)
                 _tempexpr0.Add(_result);
             for (int _i = _initindex; _i < Count; _i++)
@@ -1280,7 +1280,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                     _result = _effect;
                 // Inside an AND, an OR child that is not first and holds a special overrides the
                 // result. The leftmost such child wins because the scan ends on the left.
-                if (_sp != null && _i > 0 && children[_i].E == Enum_ILogicExpr.Bl2 && e == Enum_ILogicExpr.Al1)
+                if (_sp != null && _i > 0 && children[_i].E == Enum_ILogicExpr.Or && e == Enum_ILogicExpr.And)
                     _result = _sp;
             }
             return _result;
@@ -1317,7 +1317,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                 width = ladunit.Width;
                 height = ladunit.Height;
             }
-            else if (e == Enum_ILogicExpr.Al1)
+            else if (e == Enum_ILogicExpr.And)
             {
                 // AND places children left to right, with height taken from the tallest. Example:
                 // widths 1 and 2 give x = 0 and 1 and a total width of 3.
@@ -1330,7 +1330,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                     height = Math.Max(height, _child.height);
                 }
             }
-            else if (e == Enum_ILogicExpr.Bl2)
+            else if (e == Enum_ILogicExpr.Or)
             {
                 // OR stacks children, with width taken from the widest. Example: heights 1 and 2
                 // give y = 0 and 1 and a total height of 3.
@@ -1343,7 +1343,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                     width = Math.Max(width, _child.width);
                 }
             }
-            else if (e == Enum_ILogicExpr.HlLine0)
+            else if (e == Enum_ILogicExpr.Ex)
             {
                 // The last child is the box unit and is not measured. The other children are its
                 // stacked inputs.
@@ -1376,7 +1376,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                     _child.x = 0;
                     height += _child.height;
                     // 赋值
-                    width = Math.Max(width, _child.width + (_child.E == Enum_ILogicExpr.Bl2 ? 1 : 0));
+                    width = Math.Max(width, _child.width + (_child.E == Enum_ILogicExpr.Or ? 1 : 0));
                 }
                 // One more column is added for the box, which ArrangeLad draws in the last column.
                 width++;
@@ -1420,7 +1420,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                 _cnt.MeasureStl(stlnet, this);
                 // The extra row is added to the child's own height.
                 if (_i > 0 && _cnt.E != Enum_ILogicExpr.Unit)
-                    if (e == Enum_ILogicExpr.Al1 || e == Enum_ILogicExpr.Bl2)
+                    if (e == Enum_ILogicExpr.And || e == Enum_ILogicExpr.Or)
                         _cnt.height++;
                 height += _cnt.Height;
             }
@@ -1452,12 +1452,12 @@ namespace Draverio.Core.Programs.Converts.Logics
                 }
                 ladnet.Set(ladunit);
             }
-            else if (e == Enum_ILogicExpr.Al1)
+            else if (e == Enum_ILogicExpr.And)
             {
                 foreach (var _child in children)
                     _child.ArrangeLad(ladnet, this, _x + _child.x, _y + _child.y);
             }
-            else if (e == Enum_ILogicExpr.Bl2)
+            else if (e == Enum_ILogicExpr.Or)
             {
                 foreach (var _child in children)
                 {
@@ -1476,7 +1476,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                     ladnet.SetV(_x + width - 1, _y, _y + _splastchild.y);
                 }
             }
-            else if (e == Enum_ILogicExpr.HlLine0)
+            else if (e == Enum_ILogicExpr.Ex)
             {
                 var _ladunit = children.LastOrDefault()?.LadUnit;
                 var _toplist = new List<ILadVal>();
@@ -1558,13 +1558,13 @@ namespace Draverio.Core.Programs.Converts.Logics
                 // and with no parent it is left as is.
                 switch (_parent?.E)
                 {
-                    case Enum_ILogicExpr.Al1:
+                    case Enum_ILogicExpr.And:
                         stlunit?.ToLogic(_parent[0] == this ? Enum_StlLogicType.FL : Enum_StlLogicType.BL);
                         break;
-                    case Enum_ILogicExpr.Bl2:
+                    case Enum_ILogicExpr.Or:
                         stlunit?.ToLogic(_parent[0] == this ? Enum_StlLogicType.FL : Enum_StlLogicType.ML);
                         break;
-                    case Enum_ILogicExpr.HlLine0:
+                    case Enum_ILogicExpr.Ex:
                         stlunit?.ToLogic(Enum_StlLogicType.FL);
                         break;
                 }
@@ -1578,10 +1578,10 @@ namespace Draverio.Core.Programs.Converts.Logics
             if (_parent != null && _parent[0] != this)
                 switch (_parent?.E)
                 {
-                    case Enum_ILogicExpr.Al1:
+                    case Enum_ILogicExpr.And:
                         stlnet.Add(new StlUnit(stlnet as StlNet, Programs.STLs.StlUnitType.ANDB));
                         break;
-                    case Enum_ILogicExpr.Bl2:
+                    case Enum_ILogicExpr.Or:
                         stlnet.Add(new StlUnit(stlnet as StlNet, Programs.STLs.StlUnitType.ORB));
                         break;
                 }
@@ -1676,16 +1676,16 @@ namespace Draverio.Core.Programs.Converts.Logics
                 // EQUAL block whose second child is initblock, or OBJ when there is none. A unit
                 // with neither falls through to initblock or EMPTY.
                 if (IsDirectlyInput() == true || IsDirectlyOutput() == true)
-                    return new FbdBlock(Enum_FbdBlock.UNIT) { LadUnit = V3GetLadUnit() };
+                    return new FbdBlock(Enum_FbdBlock.Value) { LadUnit = V3GetLadUnit() };
                 else if (FbdUnit != null)
                 {
                     // initblock 追加到block的子表达块里
-                    var _result = new FbdBlock(Enum_FbdBlock.EQUAL);
-                    _result.Children.Add(new FbdBlock(Enum_FbdBlock.OBJ));
-                    if (initblock != null && initblock.E != Enum_FbdBlock.EMPTY)
+                    var _result = new FbdBlock(Enum_FbdBlock.Unit);
+                    _result.Children.Add(new FbdBlock(Enum_FbdBlock.Empty));
+                    if (initblock != null && initblock.E != Enum_FbdBlock.Empty)
                         _result.Children.Add(initblock as FbdBlock);
                     else
-                        _result.Children.Add(new FbdBlock(Enum_FbdBlock.OBJ));
+                        _result.Children.Add(new FbdBlock(Enum_FbdBlock.Empty));
                     _result.Unit = FbdUnit; // 左式区块的单位填充功能块
                     return _result;
                 }
@@ -1693,13 +1693,13 @@ namespace Draverio.Core.Programs.Converts.Logics
             else if (start <= end)
             {
                 // V3特殊情况
-                if (E == Enum_ILogicExpr.HlLine0)
+                if (E == Enum_ILogicExpr.Ex)
                 {
                     return BuildFbdBlockEx(fbdnet, initblock);
                 }
                 // V2类型的逻辑&&的输出暂存器采用&&||的指令结束左式计算
                 // 暂存器处理，inituseful中包含了输出和暂存器，list不再包含
-                if (E == Enum_ILogicExpr.Al1 && this[end].IsOutputOrSpecial() == true)
+                if (E == Enum_ILogicExpr.And && this[end].IsOutputOrSpecial() == true)
                 {
                     // This walks back over the trailing outputs and specials, so _temp ends on the
                     // last ordinary child.
@@ -1721,7 +1721,7 @@ namespace Draverio.Core.Programs.Converts.Logics
             }
             if (initblock != null)
                 return initblock;
-            return new FbdBlock(Enum_FbdBlock.EMPTY);
+            return new FbdBlock(Enum_FbdBlock.Empty);
         }
 
         /// <summary>
@@ -1732,21 +1732,21 @@ namespace Draverio.Core.Programs.Converts.Logics
             // Only AND and OR produce a gate. Any other kind returns initblock or EMPTY.
             switch (e)
             {
-                case Enum_ILogicExpr.Al1:
-                case Enum_ILogicExpr.Bl2:
+                case Enum_ILogicExpr.And:
+                case Enum_ILogicExpr.Or:
                     IFbdUnit _fbdunit = null;
                     switch (e)
                     {
-                        case Enum_ILogicExpr.Al1:
+                        case Enum_ILogicExpr.And:
                             _fbdunit = Programs.FBDs.FbdUnit.Create(fbdnet as FbdNet, Programs.FBDs.FbdUnitType.And);
                             break;
-                        case Enum_ILogicExpr.Bl2:
+                        case Enum_ILogicExpr.Or:
                             _fbdunit = Programs.FBDs.FbdUnit.Create(fbdnet as FbdNet, Programs.FBDs.FbdUnitType.Or);
                             break;
                     }
-                    var _result = new FbdBlock(Enum_FbdBlock.EQUAL) { Unit = _fbdunit };
-                    _result.Children.Add(new FbdBlock(Enum_FbdBlock.OBJ));
-                    if (initblock != null && initblock.E != Enum_FbdBlock.EMPTY)
+                    var _result = new FbdBlock(Enum_FbdBlock.Unit) { Unit = _fbdunit };
+                    _result.Children.Add(new FbdBlock(Enum_FbdBlock.Empty));
+                    if (initblock != null && initblock.E != Enum_FbdBlock.Empty)
                         _result.Children.Add(initblock as FbdBlock);
                     for (int _i = start; _i <= end; _i++)
                         _result.Children.Add(this[_i].BuildFbdBlock(fbdnet, null) as FbdBlock);
@@ -1757,7 +1757,7 @@ namespace Draverio.Core.Programs.Converts.Logics
             }
             if (initblock != null)
                 return initblock;
-            return new FbdBlock(Enum_FbdBlock.EMPTY);
+            return new FbdBlock(Enum_FbdBlock.Empty);
         }
 
         /// <summary>
@@ -1766,8 +1766,8 @@ namespace Draverio.Core.Programs.Converts.Logics
         protected IFbdBlock BuildFbdBlockAnd(IFbdNet fbdnet, IFbdBlock initblock, int start, int end)
         {
             // Unlike BuildFbdBlockBase, a single input still gets an AND block here.
-            var _result = new FbdBlock(Enum_FbdBlock.AND);
-            if (initblock != null  && initblock.E != Enum_FbdBlock.EMPTY)
+            var _result = new FbdBlock(Enum_FbdBlock.And);
+            if (initblock != null  && initblock.E != Enum_FbdBlock.Empty)
                 _result.Children.Add(initblock as FbdBlock);
             for (int _i = start; _i <= end; _i++)
                 _result.Children.Add(this[_i].BuildFbdBlock(fbdnet, null) as FbdBlock);
@@ -1781,7 +1781,7 @@ namespace Draverio.Core.Programs.Converts.Logics
         {
             if (initblock != null)
                 return initblock;
-            return new FbdBlock(Enum_FbdBlock.EMPTY);
+            return new FbdBlock(Enum_FbdBlock.Empty);
         }
     }
 }

@@ -201,7 +201,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                         if (foundsp == null && stackfoundsp != null) { foundsp = stackfoundsp; }
                         // An OR child after the first child of an AND lets its special unit
                         // override the fusion unit. The last such child wins.
-                        if (stackfoundsp != null && i > 0 && e[i].E == Enum_ILogicExpr.O && e.E == Enum_ILogicExpr.A){ fusionunit = stackfoundsp; }
+                        if (stackfoundsp != null && i > 0 && e[i].E == Enum_ILogicExpr.Or && e.E == Enum_ILogicExpr.And){ fusionunit = stackfoundsp; }
                     }
                 }
             });
@@ -290,14 +290,14 @@ namespace Draverio.Core.Programs.Converts.Logics
             _Measure(start, end, (ILogicExpr e, int i0, int i1) =>
             {
                 // A span that does not start at the first leaf may not open inside an OR.
-                if (start > 0 && e.E == Enum_ILogicExpr.O && i0 <= i1) { parent.Error = new LogicError(Enum_ILogicError.OPERATOR_NOT_FIRST); }
+                if (start > 0 && e.E == Enum_ILogicExpr.Or && i0 <= i1) { parent.Error = new LogicError(Enum_ILogicError.ConvertInvalid); }
 
                 // Each range extends the totals of the ranges before it. AND adds widths, OR
                 // stacks heights. Example: a AND b with widths 2 and 3, height 1, gives 5x1; an
                 // outer OR adding c (4x1) gives 5x2.
                 w1 = w0;
                 h1 = h0;
-                if (e.E == Enum_ILogicExpr.A)
+                if (e.E == Enum_ILogicExpr.And)
                 {
                     for (int i = i0; i <= i1; i++)
                     {
@@ -308,7 +308,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                         }
                     }
                 }
-                else if (e.E == Enum_ILogicExpr.O)
+                else if (e.E == Enum_ILogicExpr.Or)
                 {
                     for (int i = i0; i <= i1; i++)
                     {
@@ -319,10 +319,10 @@ namespace Draverio.Core.Programs.Converts.Logics
                         }
                     }
                 }
-                else if (e.E == Enum_ILogicExpr.P)
+                else if (e.E == Enum_ILogicExpr.Ex)
                 {
                     // A partial range of a P node is an error; the node keeps its full size.
-                    if (i0 > 0 || i1 + 1 < e.Count) { parent.Error = new LogicError(Enum_ILogicError.NOT_TOPEXPR); }
+                    if (i0 > 0 || i1 + 1 < e.Count) { parent.Error = new LogicError(Enum_ILogicError.ConvertInvalid); }
 
                     w1 = e.Width;
                     h1 = e.Height;
@@ -373,7 +373,7 @@ namespace Draverio.Core.Programs.Converts.Logics
             {
                 w1 = w0;
                 h1 = h0;
-                if (e.E == Enum_ILogicExpr.A)
+                if (e.E == Enum_ILogicExpr.And)
                 {
                     for (int i = i0; i <= i1; i++)
                     {
@@ -387,7 +387,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                         }
                     }
                 }
-                else if (e.E == Enum_ILogicExpr.O)
+                else if (e.E == Enum_ILogicExpr.Or)
                 {
                     ILogicExpr lastvalid = null;
                     for (int i = i0; i <= i1; i++)
@@ -416,7 +416,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                         }
                     }
                 }
-                else if (e.E == Enum_ILogicExpr.P)
+                else if (e.E == Enum_ILogicExpr.Ex)
                 {
                     e.ArrangeLad(ladnet, e, x, y);
                     w1 = e.Width;
@@ -444,7 +444,7 @@ namespace Draverio.Core.Programs.Converts.Logics
 
         public IFbdBlock BuildFbdBlock(IFbdNet fbdnet, int start, int end, bool routed)
         {
-            FbdBlock block = new FbdBlock(Enum_FbdBlock.Root);
+            FbdBlock block = new FbdBlock(Enum_FbdBlock.Empty);
             if (routed) { block = new FbdBlock(Enum_FbdBlock.Routed); }
 
             if (start > end) { return block; }

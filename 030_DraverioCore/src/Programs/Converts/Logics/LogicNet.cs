@@ -201,11 +201,11 @@ namespace Draverio.Core.Programs.Converts.Logics
                         tasks.Add(new LogicTaskLad(Enum_LogicTaskLad.Left, ladunit, nodes.Count()));
                         nodes.Add(new LogicNode(this) { ID = nodes.Count() });   //创建新节点。
                     }
-                    // An output's right pin still gets its own node. Unless CompanyStyle is OTHER
+                    // An output's right pin still gets its own node. Unless CompanyStyle is Siemens
                     // it gets no task, so nothing to its right is joined to it.
                     if (ladunit.LID1 < 0) {   //布线状态。
                         ladunit.LID1 = nodes.Count();//{节点数量}
-                        if (!ladunit.IsOutput || Common.App.MC.GS.CompanyStyle == Common.Programs.Ladders.Enum_CompanyStyle.OTHER)
+                        if (!ladunit.IsOutput || Common.App.MC.GS.CompanyStyle == Common.Programs.Ladders.Enum_CompanyStyle.Siemens)
                             tasks.Add(new LogicTaskLad(Enum_LogicTaskLad.Right, ladunit, nodes.Count()));
                         nodes.Add(new LogicNode(this) { ID = nodes.Count() });   //创建新节点。
                     }
@@ -326,7 +326,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                         }
                         foreach (Common.Programs.Ladders.ILadEA x in temp_tostarts) {
                             if (x.LID < 0) {
-                                error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.OPENCIRCUIT) { LadUnit = ladunit };
+                                error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.Open) { LadUnit = ladunit };
                                 exit = true;
                                 break;
                             }
@@ -334,7 +334,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                         if (!exit) {
                             foreach (Common.Programs.Ladders.ILadEA x in temp_toends) {
                                 if (x.LID < 0) {
-                                    error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.OPENCIRCUIT) { LadUnit = ladunit };
+                                    error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.Open) { LadUnit = ladunit };
                                     exit = true;
                                     break;
                                 }
@@ -358,10 +358,10 @@ namespace Draverio.Core.Programs.Converts.Logics
                         // sides on one node is a short (NODESTIKING). Each error overwrites the
                         // previous one and the loop goes on, so the last faulty unit is the one
                         // reported.
-                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.OPENCIRCUIT) { LadUnit = ladunit };
+                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.Open) { LadUnit = ladunit };
                     }
                     else if (ladunit.LID0 == ladunit.LID1) {
-                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.NODESTIKING) { LadUnit = ladunit };
+                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.Short) { LadUnit = ladunit };
                     }
                     else {
                         LogicNode n0 = nodes[ladunit.LID0];
@@ -546,7 +546,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                     var u1 = fbdnet.GetV(fbdunit.X - 1, fbdunit.Y - 1);
                     var u2 = fbdnet.GetV(fbdunit.X - 1, fbdunit.Y);
                     if ((u0 == null || !u0.CanRoute(fbdunit.X - 1, fbdunit.Y, Common.Programs.FBDs.Enum_FbdDirection.RIGHT)) && u1 == null && u2 == null) {
-                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.OPENCIRCUIT) { FbdUnit = fbdunit };
+                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.Open) { FbdUnit = fbdunit };
                         continue;
                     }
                     //水平线右侧测试
@@ -554,7 +554,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                     u1 = fbdnet.GetV(fbdunit.X, fbdunit.Y - 1);
                     u2 = fbdnet.GetV(fbdunit.X, fbdunit.Y);
                     if ((u3 == null || !u3.CanRoute(fbdunit.X, fbdunit.Y, Common.Programs.FBDs.Enum_FbdDirection.LEFT)) && u1 == null && u2 == null) {
-                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.OPENCIRCUIT) { FbdUnit = fbdunit };
+                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.Open) { FbdUnit = fbdunit };
                         continue;
                     }
 #endregion
@@ -570,7 +570,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                     var u3 = fbdnet.GetU(fbdunit.X + 1, fbdunit.Y);
                     if ((u4 == null || !u4.CanRoute(fbdunit.X, fbdunit.Y, Common.Programs.FBDs.Enum_FbdDirection.RIGHT)) &&
                         ((u3 == null || !u3.CanRoute(fbdunit.X, fbdunit.Y, Common.Programs.FBDs.Enum_FbdDirection.LEFT)) && u1 == null)) {
-                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.OPENCIRCUIT) { FbdUnit = fbdunit };
+                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.Open) { FbdUnit = fbdunit };
                         continue;
                     }
                     //垂直线下侧测试
@@ -579,7 +579,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                     u3 = fbdnet.GetU(fbdunit.X + 1, fbdunit.Y + 1);
                     if ((u4 == null || !u4.CanRoute(fbdunit.X, fbdunit.Y + 1, Common.Programs.FBDs.Enum_FbdDirection.RIGHT)) &&
                         ((u3 == null || !u3.CanRoute(fbdunit.X, fbdunit.Y + 1, Common.Programs.FBDs.Enum_FbdDirection.LEFT)) && u1 == null)) {
-                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.OPENCIRCUIT) { FbdUnit = fbdunit };
+                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.Open) { FbdUnit = fbdunit };
                         continue;
                     }
 #endregion
@@ -591,7 +591,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                     for (int i = 0; i < fbdunit.Count; i++) {
                         for (int j = i + 1; j < fbdunit.Count; j++) {
                             if (fbdunit[i].LID == fbdunit[j].LID)//输入的是一样的节点
-    error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.NODESTIKING) { FbdUnit = fbdunit };
+    error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.Short) { FbdUnit = fbdunit };
                         }
                     }
                 }
@@ -602,7 +602,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                             if (fbdunit[i].Type.LadEAType != null) { //矩形类型 * 其中之一
                                 for (int j = i + 1; j < fbdunit.Count; j++) {
                                     if (fbdunit[j].Type.LadEAType != null && fbdunit[i].LID == fbdunit[j].LID)//同属于一个新的点。
-                                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.NODESTIKING) { FbdUnit = fbdunit };
+                                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.Short) { FbdUnit = fbdunit };
                                 }
                             }
                         }
@@ -610,7 +610,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                     else if (fbdunit[0].LID == fbdunit[1].LID) {//这种类型就是引出了两根导线，可是它们居然还是相同的。
                         // A box without bypass pins whose EN and ENO share a node is shorted and
                         // gets no edges.
-                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.NODESTIKING) { FbdUnit = fbdunit };
+                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.Short) { FbdUnit = fbdunit };
                         continue;
                     }
                 }
@@ -746,7 +746,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                 case Common.Programs.STLs.Enum_StlLogicType.AND:
                     stackitem = stack.LastOrDefault();
                     if (stackitem == null) {
-                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.NOSTACK) { StlUnit = stlunit };
+                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.StackEmpty) { StlUnit = stlunit };
                     }
                     else {
                         p0 = new LogicNode(this) { ID = nodeindex++ };
@@ -762,7 +762,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                 case Common.Programs.STLs.Enum_StlLogicType.ANB:
                     stackitem = stack.LastOrDefault();
                     if (stackitem == null) {
-                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.NOSTACK) { StlUnit = stlunit };
+                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.StackEmpty) { StlUnit = stlunit };
                     }
                     else {
                         stackitem0 = new LogicStackItem();
@@ -785,7 +785,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                 // item's exit, the lower item takes the top's exit, and the top is popped.
                 case Common.Programs.STLs.Enum_StlLogicType.OUTPUT:
                     if (stack.Count() < 2) {
-                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.NOSTACK) { StlUnit = stlunit };
+                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.StackEmpty) { StlUnit = stlunit };
                     }
                     else {
                         stackitem = stack.LastOrDefault();
@@ -799,7 +799,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                 // with the new item.
                 case Common.Programs.STLs.Enum_StlLogicType.OB:
                     if (stack.Count() < 2) {
-                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.NOSTACK) { StlUnit = stlunit };
+                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.StackEmpty) { StlUnit = stlunit };
                     }
                     else {
                         stackitem0 = new LogicStackItem();
@@ -828,7 +828,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                 // Drops the top item without linking it to anything.
                 case Common.Programs.STLs.Enum_StlLogicType.ALD:
                     if (stack.Count() == 0) {
-                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.NOSTACK) { StlUnit = stlunit };
+                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.StackEmpty) { StlUnit = stlunit };
                     }
                     else {
                         stack.RemoveAt(stack.Count() - 1);
@@ -863,7 +863,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                                 ds.Add(ea);
                         }
                         if (stack.Count() < ss.Count()) {
-                            error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.NOSTACK) { StlUnit = stlunit };
+                            error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.StackEmpty) { StlUnit = stlunit };
                         }
                         else {
                             Common.Programs.Ladders.ILadEA dst = ds.LastOrDefault();
@@ -919,7 +919,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                     // 外部栈是    :      3 -> 5
                     stackitem = stack.LastOrDefault();
                     if (stackitem == null) {
-                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.NOSTACK) { StlUnit = stlunit };
+                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.StackEmpty) { StlUnit = stlunit };
                     }
                     else {
                         stackitem = (LogicStackItem)stackitem.Clone();
@@ -929,10 +929,10 @@ namespace Draverio.Core.Programs.Converts.Logics
                 case Common.Programs.STLs.Enum_StlLogicType.MRD:
                     stackitem = stack_mps.LastOrDefault();
                     if (stackitem == null) {
-                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.NOSTACK_MPS) { StlUnit = stlunit };
+                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.MStackEmpty) { StlUnit = stlunit };
                     }
                     else if (stack.Count() == 0) {
-                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.NOSTACK) { StlUnit = stlunit };
+                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.StackEmpty) { StlUnit = stlunit };
                     }
                     else {
                         stackitem = (LogicStackItem)stackitem.Clone();
@@ -942,10 +942,10 @@ namespace Draverio.Core.Programs.Converts.Logics
                 case Common.Programs.STLs.Enum_StlLogicType.MPP:
                     stackitem = stack_mps.LastOrDefault();
                     if (stackitem == null) {
-                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.NOSTACK_MPS) { StlUnit = stlunit };
+                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.MStackEmpty) { StlUnit = stlunit };
                     }
                     else if (stack.Count() == 0) {
-                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.NOSTACK) { StlUnit = stlunit };
+                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.StackEmpty) { StlUnit = stlunit };
                     }
                     else {
                         stackitem = (LogicStackItem)stackitem.Clone();
@@ -986,7 +986,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                         }
                     }
                     if (error == null || error.StlUnit == null || (src?.StlUnit != null && error.StlUnit.ID < src.StlUnit.ID)) {  //去深度最深的东西作为错误检查对象。
-                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.OPENCIRCUIT);
+                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.Open);
                         error.StlUnit = src?.StlUnit;
                     }
                     var item = new LogicStackItem();
@@ -1047,7 +1047,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                         var edge = node.BackEdges.FirstOrDefault(e => e.LadUnit?.Type?.Shape?.E == Common.Programs.Ladders.Enum_ILadUnitShape.OUTPUT
                         || e.LadUnit?.Type?.Shape?.E == Common.Programs.Ladders.Enum_ILadUnitShape.INPUT); // 能进没出口，梯形图除设置复位外终端节点必须输出口
                         if (edge != null) {
-                            error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.OPENCIRCUIT) { LadUnit = edge.LadUnit };
+                            error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.Open) { LadUnit = edge.LadUnit };
                         }
                     }
                 }
@@ -1061,7 +1061,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                     if (node.NextEdges.Count() <= 0) {
                         var edge = node.BackEdges.FirstOrDefault(e => e.FbdUnit?.IsBase ?? false);
                         if (edge != null) {
-                            error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.OPENCIRCUIT) { FbdUnit = edge.FbdUnit };
+                            error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.Open) { FbdUnit = edge.FbdUnit };
                         }
                     }
                 }
@@ -1073,7 +1073,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                 // unit to report, through its first incoming edge.
                 if (topos.Count() < nodes.Count()) {
                     var edge = ((Common.Programs.Converts.Logics.ILogicNode)nodes.FirstOrDefault(n => n.Tick0 > 0)).BackEdges.FirstOrDefault();
-                    error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.NODESTIKING) { LadUnit = edge.LadUnit, FbdUnit = edge.FbdUnit, StlUnit = edge.StlUnit };
+                    error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.Short) { LadUnit = edge.LadUnit, FbdUnit = edge.FbdUnit, StlUnit = edge.StlUnit };
                 }
             }
         }
@@ -1092,22 +1092,22 @@ namespace Draverio.Core.Programs.Converts.Logics
             if (unit != null) {
                 switch (ProgramType) {
                 case Common.Programs.Ladders.Enum_ProgramType.STL:
-                    error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.FUSION) { StlUnit = unit.StlUnit };
+                    error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.Fusion) { StlUnit = unit.StlUnit };
                     break;
                 case Common.Programs.Ladders.Enum_ProgramType.LAD:
-                    error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.FUSION) { LadUnit = unit };
+                    error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.Fusion) { LadUnit = unit };
                     break;
                 case Common.Programs.Ladders.Enum_ProgramType.FBD: // STL AND LAD CONTWORK FBD
                     if (unit.FbdUnit != null) {
                         // LAD CONTWORK or CONTWORK OUTPUT in FBD
-                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.FUSION) { FbdUnit = unit.FbdUnit };
+                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.Fusion) { FbdUnit = unit.FbdUnit };
                     }
                     else if (unit[0]?.FbdVal?.Parent != null) {
                         // CONTWORK OUTPUT
-                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.FUSION) { FbdUnit = unit[0].FbdVal.Parent };
+                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.Fusion) { FbdUnit = unit[0].FbdVal.Parent };
                     }
                     else {
-                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.FUSION); // LAD
+                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.Fusion); // LAD
                     }
                     break;
                 }
@@ -1125,22 +1125,22 @@ namespace Draverio.Core.Programs.Converts.Logics
             if (unit != null) {
                 switch (ProgramType) {
                 case Common.Programs.Ladders.Enum_ProgramType.STL:
-                    error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.FBDUNSUPPORTED) { StlUnit = unit.StlUnit };
+                    error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.SpecialInstEffectBeforeOr) { StlUnit = unit.StlUnit };
                     break;
                 case Common.Programs.Ladders.Enum_ProgramType.LAD:
-                    error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.FBDUNSUPPORTED) { LadUnit = unit };
+                    error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.SpecialInstEffectBeforeOr) { LadUnit = unit };
                     break;
                 case Common.Programs.Ladders.Enum_ProgramType.FBD: // STL AND LAD CONTWORK FBD
                     if (unit.FbdUnit != null) {
                         // LAD CONTWORK or CONTWORK OUTPUT in FBD
-                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.FBDUNSUPPORTED) { FbdUnit = unit.FbdUnit };
+                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.SpecialInstEffectBeforeOr) { FbdUnit = unit.FbdUnit };
                     }
                     else if (unit[0]?.FbdVal?.Parent != null) {
                         // CONTWORK OUTPUT
-                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.FBDUNSUPPORTED) { FbdUnit = unit[0].FbdVal.Parent };
+                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.SpecialInstEffectBeforeOr) { FbdUnit = unit[0].FbdVal.Parent };
                     }
                     else {
-                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.FBDUNSUPPORTED); // LAD
+                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.SpecialInstEffectBeforeOr); // LAD
                     }
                     break;
                 }
@@ -1198,7 +1198,7 @@ namespace Draverio.Core.Programs.Converts.Logics
             Action eatemps_merged = () => {
                 var expr0 = new LogicExpr(this) { LadUnit = eaunit };
                 eatemps.Add(expr0);
-                var expr2 = (LogicExpr)LogicExpr.Merge(eatemps, Common.Programs.Converts.Logics.Enum_ILogicExpr.EA, Common.Programs.Ladders.Enum_ProgramType.LAD);
+                var expr2 = (LogicExpr)LogicExpr.Merge(eatemps, Common.Programs.Converts.Logics.Enum_ILogicExpr.Ex, Common.Programs.Ladders.Enum_ProgramType.LAD);
                 temps.Add(expr2);
                 eatemps.Clear();
             };
@@ -1230,7 +1230,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                 if (eaunit != null) {
                     eatemps_merged();
                 }
-                var expr3 = (LogicExpr)LogicExpr.Merge(temps, Common.Programs.Converts.Logics.Enum_ILogicExpr.OR, Common.Programs.Ladders.Enum_ProgramType.LAD);
+                var expr3 = (LogicExpr)LogicExpr.Merge(temps, Common.Programs.Converts.Logics.Enum_ILogicExpr.Or, Common.Programs.Ladders.Enum_ProgramType.LAD);
                 node.Expr = expr3;
             });
         }
@@ -1264,13 +1264,13 @@ namespace Draverio.Core.Programs.Converts.Logics
                         if (expr != null && expr.IsDirectlyInput() && expr.LadUnit != null) { // INPUT
                             Common.Programs.Ladders.Enum_ILadUnitType type = expr.LadUnit.Type.E;
                             switch (val.Conv) {
-                            case Common.Programs.FBDs.Enum_FbdValConv.NOT:
+                            case Common.Programs.FBDs.Enum_FbdValConv.Not:
                                 type = Common.Programs.Ladders.Enum_ILadUnitType.NO; break;
                             case Common.Programs.FBDs.Enum_FbdValConv.RED:
                                 type = Common.Programs.Ladders.Enum_ILadUnitType.NOT; break;
-                            case Common.Programs.FBDs.Enum_FbdValConv.CLIMB:
+                            case Common.Programs.FBDs.Enum_FbdValConv.RisingEdge:
                                 type = Common.Programs.Ladders.Enum_ILadUnitType.NO_UP; break;
-                            case Common.Programs.FBDs.Enum_FbdValConv.DROP:
+                            case Common.Programs.FBDs.Enum_FbdValConv.FallingEdge:
                                 type = Common.Programs.Ladders.Enum_ILadUnitType.NO_DOWN; break;
                             case Common.Programs.FBDs.Enum_FbdValConv.RLOAD:
                                 type = Common.Programs.Ladders.Enum_ILadUnitType.RESET_IF; break;
@@ -1285,7 +1285,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                         else if (expr != null) {
                             // Otherwise a NOT bit in Conv ANDs the pin's inverting unit after the
                             // expression.
-                            if ((val.Conv & Common.Programs.FBDs.Enum_FbdValConv.NOT) != 0) {
+                            if ((val.Conv & Common.Programs.FBDs.Enum_FbdValConv.Not) != 0) {
                                 var work0 = new LogicExpr(this) { LadUnit = val.LadInv };
                                 expr = (LogicExpr)LogicExpr.MergeAnd(expr, work0);
                             }
@@ -1319,12 +1319,12 @@ namespace Draverio.Core.Programs.Converts.Logics
                             if (lastunit.LadUnit != null && lastunit.LadUnit.CountEA > 0) {
                                 var work0 = new LogicExpr(this) { FbdUnit = lastunit };
                                 temps.Add(work0);
-                                var work1 = (LogicExpr)LogicExpr.Merge(temps, Common.Programs.Converts.Logics.Enum_ILogicExpr.EA, Common.Programs.Ladders.Enum_ProgramType.STL);
+                                var work1 = (LogicExpr)LogicExpr.Merge(temps, Common.Programs.Converts.Logics.Enum_ILogicExpr.Ex, Common.Programs.Ladders.Enum_ProgramType.STL);
                                 ors.Add(work1);
                                 temps.Clear();
                             }
                             else {
-                                var work = LogicExpr.Merge(temps, lastunit.Type.E == Common.Programs.FBDs.Enum_IFbdUnitType.TONOT ? Common.Programs.Converts.Logics.Enum_ILogicExpr.AND : Common.Programs.Converts.Logics.Enum_ILogicExpr.OR, Common.Programs.Ladders.Enum_ProgramType.STL);//当数量大于一的时候，认为非门没有设置。// 带有非门的图形非置入与门队列中，因为非门本身是一个组合门。组合门不影响与门队列
+                                var work = LogicExpr.Merge(temps, lastunit.Type.E == Common.Programs.FBDs.Enum_IFbdUnitType.TONOT ? Common.Programs.Converts.Logics.Enum_ILogicExpr.And : Common.Programs.Converts.Logics.Enum_ILogicExpr.Or, Common.Programs.Ladders.Enum_ProgramType.STL);//当数量大于一的时候，认为非门没有设置。// 带有非门的图形非置入与门队列中，因为非门本身是一个组合门。组合门不影响与门队列
                                 ors.Add(work);
                                 temps.Clear();
                             }
@@ -1365,17 +1365,17 @@ namespace Draverio.Core.Programs.Converts.Logics
                         if (lastunit.LadUnit != null && lastunit.LadUnit.CountEA > 0) {
                             var temp = new LogicExpr(this) { FbdUnit = lastunit };
                             temps.Add(temp);
-                            var expr = (LogicExpr)LogicExpr.Merge(temps, Common.Programs.Converts.Logics.Enum_ILogicExpr.EA, Common.Programs.Ladders.Enum_ProgramType.FBD);
+                            var expr = (LogicExpr)LogicExpr.Merge(temps, Common.Programs.Converts.Logics.Enum_ILogicExpr.Ex, Common.Programs.Ladders.Enum_ProgramType.FBD);
                             ors.Add(expr);
                             temps.Clear();
                         }
                         else {
-                            var expr = LogicExpr.Merge(temps, lastunit.Type.E == Common.Programs.FBDs.Enum_IFbdUnitType.TONOT ? Common.Programs.Converts.Logics.Enum_ILogicExpr.AND : Common.Programs.Converts.Logics.Enum_ILogicExpr.OR, Common.Programs.Ladders.Enum_ProgramType.FBD);//当数量大于一的时候，认为非门没有设置。
+                            var expr = LogicExpr.Merge(temps, lastunit.Type.E == Common.Programs.FBDs.Enum_IFbdUnitType.TONOT ? Common.Programs.Converts.Logics.Enum_ILogicExpr.And : Common.Programs.Converts.Logics.Enum_ILogicExpr.Or, Common.Programs.Ladders.Enum_ProgramType.FBD);//当数量大于一的时候，认为非门没有设置。
                             ors.Add(expr);
                             temps.Clear();
                         }
                     }
-                    var expr0 = LogicExpr.Merge(ors, Common.Programs.Converts.Logics.Enum_ILogicExpr.OR, Common.Programs.Ladders.Enum_ProgramType.FBD);
+                    var expr0 = LogicExpr.Merge(ors, Common.Programs.Converts.Logics.Enum_ILogicExpr.Or, Common.Programs.Ladders.Enum_ProgramType.FBD);
                     node.Expr = expr0;
                     // A node feeding more than one edge is marked as a branch point.
                     if (node.NextEdges.Count() > 1) {
@@ -1395,7 +1395,7 @@ namespace Draverio.Core.Programs.Converts.Logics
             Action eatemps_merged = () => {
                 var expr0 = new LogicExpr(this) { LadUnit = eaunit };
                 eatemps.Add(expr0);
-                var expr2 = (LogicExpr)LogicExpr.Merge(eatemps, Common.Programs.Converts.Logics.Enum_ILogicExpr.EA, Common.Programs.Ladders.Enum_ProgramType.STL);
+                var expr2 = (LogicExpr)LogicExpr.Merge(eatemps, Common.Programs.Converts.Logics.Enum_ILogicExpr.Ex, Common.Programs.Ladders.Enum_ProgramType.STL);
                 temps.Add(expr2);
                 eatemps.Clear();
             };
@@ -1429,7 +1429,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                 if (eaunit != null) {
                     eatemps_merged();
                 }
-                var expr2 = (LogicExpr)LogicExpr.Merge(temps, Common.Programs.Converts.Logics.Enum_ILogicExpr.OR, Common.Programs.Ladders.Enum_ProgramType.STL);
+                var expr2 = (LogicExpr)LogicExpr.Merge(temps, Common.Programs.Converts.Logics.Enum_ILogicExpr.Or, Common.Programs.Ladders.Enum_ProgramType.STL);
                 node.Expr = expr2;
             });
         }
@@ -1459,7 +1459,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                 for (int i = 0; i < flower.OutputCount; i++) {
                     var exprseq = flower.GetOutput(i);
                     var org = exprseq.Root;
-                    if (org.E == Common.Programs.Converts.Logics.Enum_ILogicExpr.ROOT) {
+                    if (org.E == Common.Programs.Converts.Logics.Enum_ILogicExpr.Unit) {
                         exprseqs.Add(exprseq);
                     }
                     else {
@@ -1469,31 +1469,31 @@ namespace Draverio.Core.Programs.Converts.Logics
                         // output gets its own sequence over a shared condition. Example:
                         // AND(AND(AND(a,b), o1), o2) leaves temps = [outer, inner] and org =
                         // AND(a,b), and yields AND(AND(a,b), o1) and AND(AND(a,b), o2).
-                        while (org.Count >= 2 && org.E == Common.Programs.Converts.Logics.Enum_ILogicExpr.AND && org[org.Count - 1].IsOutput()) {
+                        while (org.Count >= 2 && org.E == Common.Programs.Converts.Logics.Enum_ILogicExpr.And && org[org.Count - 1].IsOutput()) {
                             temps.Add(org);
                             org = org[0];
                         }
                         for (int j = 0; j < org.Count; j++) { // 不重新创建是因为，如果后续使用这些EXPR，会是grep生成而丢失parent指针
                             var expr = org[j];
                             Common.Programs.Ladders.ILadUnit erroru = null;
-                            if (j == org.Count - 1 && org.E == Common.Programs.Converts.Logics.Enum_ILogicExpr.AND && expr.IsOutput()) {
+                            if (j == org.Count - 1 && org.E == Common.Programs.Converts.Logics.Enum_ILogicExpr.And && expr.IsOutput()) {
                                 break;
                             }
                             // An output left inside the condition stops the rebuild with FUSION on
                             // that unit.
                             if ((erroru = expr.FirstOutput()) != null) {//检查是否有在执行列表中有输出的情况，如果有直接报错
-                                error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.FUSION);
+                                error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.Fusion);
                                 error.LadUnit = erroru;
                                 return;
                             }
                         }
                         var slice0 = new LogicExpr(this, org.E);
-                        if (org.E == Common.Programs.Converts.Logics.Enum_ILogicExpr.ROOT) {
+                        if (org.E == Common.Programs.Converts.Logics.Enum_ILogicExpr.Unit) {
                             slice0.Add(org);
                         }
                         else {
                             for (int j = 0; j < org.Count; j++) {
-                                if (j == org.Count - 1 && org.E == Common.Programs.Converts.Logics.Enum_ILogicExpr.AND && org[j].IsOutput()) {
+                                if (j == org.Count - 1 && org.E == Common.Programs.Converts.Logics.Enum_ILogicExpr.And && org[j].IsOutput()) {
                                     break;
                                 }
                                 slice0.Add((LogicExpr)org[j]);
@@ -1508,7 +1508,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                         while (slice0.Count == 1) {
                             slice0 = (LogicExpr)slice0[0];
                         }
-                        if (org.Count >= 2 && org.E == Common.Programs.Converts.Logics.Enum_ILogicExpr.AND && org[org.Count - 1].IsOutput()) {
+                        if (org.Count >= 2 && org.E == Common.Programs.Converts.Logics.Enum_ILogicExpr.And && org[org.Count - 1].IsOutput()) {
                             if (temps.Count() == 0) {
                                 var slice1 = new LogicExprSequ(org);
                                 exprseqs0.Add(slice1);
@@ -1532,8 +1532,8 @@ namespace Draverio.Core.Programs.Converts.Logics
                             var slice1 = new LogicExprSequ(work0);
                             exprseqs0.Add(slice1);
                             if (exprx.Count > 2) {
-                                LogicExpr expr2 = new LogicExpr(this, Common.Programs.Converts.Logics.Enum_ILogicExpr.AND);
-                                if (slice0.E != Common.Programs.Converts.Logics.Enum_ILogicExpr.AND) {
+                                LogicExpr expr2 = new LogicExpr(this, Common.Programs.Converts.Logics.Enum_ILogicExpr.And);
+                                if (slice0.E != Common.Programs.Converts.Logics.Enum_ILogicExpr.And) {
                                     expr2.Children.Add(slice0);
                                 }
                                 else {
@@ -1618,7 +1618,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                     bool newroot = false;
                     expr = expr.ConvertFbd(out newroot, out converr);
                     if (converr != null) {
-                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.FUSION);
+                        error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.Fusion);
                         error.FbdUnit = converr.V3GetFbdUnit();
                         return;
                     }

@@ -21,6 +21,10 @@ namespace Draverio.Core.Programs.Converts.Logics
         /// 位于块下侧的逻辑。
         /// </summary>
         Down = 1 << 3,
+        /// <summary>
+        /// 块的输出端：不属于四个方向，向四个方向探出线。
+        /// </summary>
+        LeftHand = 1 << 4,
     }
 
     /// <summary>
