@@ -7,7 +7,6 @@ using Draverio.Common.Programs;
 using Draverio.Common.Programs.CodeSys;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Collection;
-using Draverio.Common.Compare;
 using Draverio.Common.Exceptions;
 using Draverio.Common.Structures;
 

@@ -2,7 +2,6 @@ using System;
 
 using Draverio.Common.Collection;
 using Draverio.Common.Programs.CAN;
-using Draverio.Common.Serialize;
 
 namespace Draverio.Core.Programs.CAN
 {

@@ -4,10 +4,11 @@ using System.Linq;
 using System.IO;
 using System.Xml.Linq;
 
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Collection;
 using Draverio.Common.Params;
 using Draverio.Common.Programs.CAN;
+using CRC16 = Draverio.Common.Files.Pys.PyCaller.CRC16;
 
 namespace Draverio.Core.Programs.CAN
 {

@@ -21,8 +21,7 @@ using Draverio.Common.Compares;
 using System.Windows.Controls;
 using Draverio.Common.Programs;
 using Draverio.Core.Programs.Ladders;
-using Draverio.Core.LogicCodes.LadLogs;
-using Draverio.Common.Collection.Sorts;
+using Draverio.Common.Programs.Ladders;
 
 namespace Draverio.Core.Programs.Modbuses
 {

@@ -308,7 +308,7 @@ namespace Draverio.Core.Programs.Modbuses
                 triggermode = (ModbusTriggerMode)TriggerModeList.FirstOrDefault();
             else triggermode = value;
             IvProp("TriggerMode");
-            // Pulse mode does not use the trigger bit, so its editing is turned off.
+            // Loop mode does not use the trigger bit, so its editing is turned off.
             if (triggermode.E == Enum_ModbusTriggerMode.Loop)
                 IsTriggerbitEnable = false;
             else IsTriggerbitEnable = true;
@@ -825,19 +825,19 @@ namespace Draverio.Core.Programs.Modbuses
                         switch (err.E)
                         {
                             default:
-                                // In pulse mode the trigger bit is unused, so its error is
+                                // In loop mode the trigger bit is unused, so its error is
                                 // cleared.
                                 if (triggermode?.E == Enum_ModbusTriggerMode.Loop)
                                     triggerbit.Error = null;
                                 break;
                         }
                     }
-                    if (err == null || err.E != Enum_IValErrorType.NonExist)
+                    if (err == null || err.E != Enum_IValError.Undefined)
                     {
                         if (triggermode?.E == Enum_ModbusTriggerMode.Single)
                         {
                             // Assigning the text to itself re-runs the Text setter, so the bit is
-                            // checked again in level mode. This is skipped when the error is
+                            // checked again in single mode. This is skipped when the error is
                             // NonExist.
                             triggerbit.Text = triggerbit.Text;
                         }

@@ -5,7 +5,8 @@ using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
-using Draverio.Common.App;
+using Draverio.Common;
+using static Draverio.Common.App;
 using Draverio.Common.Collection;
 using Draverio.Common.Comm.Datas;
 using Draverio.Common.Files;
@@ -74,7 +75,7 @@ namespace Draverio.Core.Programs.Modbuses
         /// </summary>
         public void Clear()
         {
-            children?.Each(c => c.Dispose());
+            children?.ToList().ForEach(c => c.Dispose());
             children?.Clear();
 
             if (children == null)

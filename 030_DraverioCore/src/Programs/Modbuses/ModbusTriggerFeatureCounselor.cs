@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Programs.Devices;
 using Draverio.Common.Properties;
 

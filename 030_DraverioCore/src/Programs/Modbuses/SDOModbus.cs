@@ -7,7 +7,7 @@ using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Collection;
 using Draverio.Common.Compares;
 using Draverio.Common.Files;

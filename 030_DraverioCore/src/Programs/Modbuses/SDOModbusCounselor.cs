@@ -1,10 +1,7 @@
 using Draverio.Common.Programs;
 using Draverio.Common.Programs.Devices;
-using Draverio.Common.Programs.Devices.Generals;
 using Draverio.Common.Programs.Modbuses;
-using Draverio.Common.Programs.Usbs;
 using System.Collections.Generic;
-using Draverio.Common.Datas;
 using Draverio.Common.Properties;
 
 namespace Draverio.Core.Programs.Modbuses

@@ -16,7 +16,6 @@ using Draverio.Core.Programs.SFCs;
 using Draverio.Core.Programs.SFCs.Analyses2;
 using Draverio.Core.Programs.STs;
 using Draverio.Core.Programs.Converts.Logics;
-using Draverio.Common.Converts.Ladders;
 using Draverio.Common.Collection;
 using Draverio.Common.Programs.SFCs;
 using Draverio.Common.Programs.SFCs.Analyses;
@@ -31,25 +30,14 @@ using Draverio.Core.Compile;
 using Draverio.Common.Compile.DirectlyAsse;
 using System.Linq;
 using Draverio.Common.Properties;
-using Draverio.Common.Wizard.Tancs;
 using Draverio.Common.Programs.Values;
-using Draverio.Common.Programs.Ladders.LadExs.AoCalcs;
 using Draverio.Core.Programs.FuncBlocks;
-using Draverio.Common.Compare;
-using Draverio.Common.Compile.Arms;
-using Draverio.Common.ToolExtension;
-using Draverio.Core.Compile.GccHistory;
-using Draverio.Common.Test.Simulations;
-using Draverio.Common.Programs.FuncBlocks.XmlForms;
-using Draverio.Core.Programs.FuncBlocks.XmlForms;
-using Draverio.Common.Programs.FuncBlocks.Runtimes;
-using Draverio.Core.Programs.FuncBlocks.Runtimes;
 using Draverio.Common.Programs;
 using Draverio.Common.Programs.Syncs;
+using Draverio.Common.Programs.Devices;
+using Draverio.Common.Libraries.Values;
+using Draverio.Common.Programs.Converts.Logics;
 using Draverio.Common.Mains.Finds;
-using Draverio.Common.Programs.Mains;
-using Draverio.Core.Programs.Ladders.LadExs.DeviceVariables;
-using Draverio.Core.Programs.Mains;
 using static Draverio.Common.App;
 
 namespace Draverio.Core.Programs.Syncs
@@ -583,7 +571,7 @@ namespace Draverio.Core.Programs.Syncs
                         // styling.
                         Exception err = exce;
                         MW.DispatcherInvoke(()=>{
-                            MSG.Error(err);
+                            MW.ShowError(err.Message);
                         });
                 }finally{
 
@@ -734,7 +722,7 @@ namespace Draverio.Core.Programs.Syncs
                     var prot =  MC.Pro;
 
                     // For each library memory region, c sums the counts of every library range
-                    // shared TOGETHER over that base and block.
+                    // shared (Shared) over that base and block.
                     foreach(var lt in prot.LibMems)
                     {
                         var c = 0;
@@ -751,7 +739,7 @@ namespace Draverio.Core.Programs.Syncs
                             {
                                 vr.SetPrivateMode();
                             }
-                            if ( vr.ShareMode.E != Enum_LibValRangeShareMode.TOGETHER)
+                            if ( vr.ShareMode.E != Enum_LibValRangeShareMode.Shared)
                             {
                                 continue;
                             }
@@ -792,7 +780,7 @@ namespace Draverio.Core.Programs.Syncs
                             {
                                 continue;
                             }
-                            if (vb.DefaultDataType.E != Enum_ValDataType.BIT)
+                            if (vb.DefaultDataType.E != Enum_IValDataType.BOOL)
                             {
                                 continue;
                             }
@@ -1273,12 +1261,12 @@ namespace Draverio.Core.Programs.Syncs
                             if ( prog.Finished >= prog.Total)
                             {
                                 MW.DispatcherInvoke(()=>{
-                                    Common.Mains.LogicDesigner.UCHelps.UserTask.Instance.Close();
+                                    MW.DialogClose();
                                 });
                             }
                         }
 
-                        MW.DispatcherInvoke(new Action( Te));
+                        MW.DispatcherInvoke(new Action( th));
                     
                     }
 
@@ -3205,12 +3193,12 @@ namespace Draverio.Core.Programs.Syncs
 
                     MW.WizardBegin();                    
                     MW.DispatcherInvoke(()=>{
-                        W0.ShowStep(w0);
+                        MW.DialogEnter((FrameworkElement)w0.Core.View);
                     });
 
                     // The runner runs on this worker thread between showing and hiding the step.
                     w0.Runner.Run();
-                    MW.DispatcherInvoke(()=>{ W0.Hide(); });
+                    MW.DispatcherInvoke(()=>{ MW.DialogClose(); });
 
                     MW.WizardEnd();            
                 }
@@ -3854,7 +3842,7 @@ namespace Draverio.Core.Programs.Syncs
 
         }catch(Exception ex1){
             Exception err = ex1;
-            MW?.DispatcherInvoke(()=>{ MSG.Error(err); });
+            MW?.DispatcherInvoke(()=>{ MW.ShowError(err.Message); });
             
             // A failed open clears the backup state.
             if ( this.E == Enum_IProgramSyncTask.Load)

@@ -9,30 +9,20 @@ using Draverio.Common.Programs.FuncBlocks;
 using Draverio.Core.Programs.STs;
 using Draverio.Common.Programs.CodeSys;
 using Draverio.Core.Programs.Ladders;
-using Draverio.Common.STs;
 using Draverio.Common.AIO;
 using Draverio.Common.Programs.STLs;
-using Draverio.Common.Programs.FuncBlocks.CodeSys;
 using Draverio.Common.Programs.Converts;
 using Draverio.Common.Programs.Converts.Logics;
 using Draverio.Core.Programs.Converts.Logics;
-using Draverio.Core.Programs.FuncBlocks.CC_LIN;
-using Draverio.Core.Programs.LadderElements;
-using Draverio.Core.Programs.LadderElements.T;
-using Draverio.Core.Programs.Symbols;
-using Draverio.Core.Programs.CodeSys;
-using Draverio.Common.Programs.Recovers;
-using Draverio.Common.CodeSys;
 using Draverio.Common.Mains;
+using Draverio.Common.Mains.Finds;
 using Draverio.Common.Programs;
 using Draverio.Common.Compile;
-using Draverio.Common.Projects;
 using Draverio.Common.Wizard;
 using System.Windows.Input;
 using Draverio.Core.Compile;
 using App = Draverio.Common.App;
 using Draverio.Common.MessageBoxs;
-using Draverio.Core.Programs.DataSources;
 
 namespace Draverio.Core.Programs.Syncs
 {
@@ -206,6 +196,167 @@ namespace Draverio.Core.Programs.Syncs
                 e != Enum_IProgramSyncTask.StlFindReplaceSelectedRedo)
             {
                 CommandManager.InvalidateRequerySuggested();
+            }
+        }
+
+        #endregion
+
+        #region Convert
+
+        /// <summary>
+        /// Sizes every unit of the program in the style of the other vendor's open project, before
+        /// its nets are converted or rewritten. Nothing happens while no such project is open.
+        /// </summary>
+        private void _OtherCorpoStylelizePreview()
+        {
+            if (lad == null || (App.MC.GXW3Pro == null && App.MC.S7Pro == null))
+                return;
+            for (int i = 0; i < lad.Count; i++)
+            {
+                foreach (var lu in lad[i].GetAll())
+                    lu.OtherCorpoStylelize();
+            }
+        }
+
+        /// <summary>
+        /// Lays every net of the program out again through the other vendor's open project, the
+        /// GX Works 3 one first.
+        /// </summary>
+        private void _OtherCorpoStylelize()
+        {
+            if (lad == null)
+                return;
+            for (int i = 0; i < lad.Count; i++)
+            {
+                if (App.MC.GXW3Pro != null)
+                    App.MC.GXW3Pro.Rebuild(lad[i]);
+                else if (App.MC.S7Pro != null)
+                    App.MC.S7Pro.Rebuild(lad[i]);
+            }
+        }
+
+        /// <summary>
+        /// Converts one net to _newtype through its logic net. A ladder or block net accepted as
+        /// STL only switches its type. The type changes, when _tochanged, only after a build with
+        /// no error; false is returned otherwise and the error stays on the net.
+        /// </summary>
+        private bool _Convert(ILogicCore _logiccore, ILadNet _net, Enum_ProgramType _newtype, bool _tochanged)
+        {
+            if (_net.ProgType == Enum_ProgramType.Lad && _newtype == Enum_ProgramType.Stl && _net.IsAccepted)
+            {
+                if (_tochanged) _net.ProgType = _newtype;
+                return true;
+            }
+            if (_net.ProgType == Enum_ProgramType.Fbd && _newtype == Enum_ProgramType.Stl && _net.FbdNet.IsAccepted)
+            {
+                if (_tochanged) _net.ProgType = _newtype;
+                return true;
+            }
+            var _logicnet = new LogicNet((LogicCore)_logiccore, _net) { TargetType = _newtype };
+            _logicnet.Build();
+            if (_newtype == Enum_ProgramType.Lad || (_net.ProgType == Enum_ProgramType.Lad && !_tochanged)) _logicnet.BuildBackLad();
+            if (_newtype == Enum_ProgramType.Fbd || (_net.ProgType == Enum_ProgramType.Fbd && !_tochanged)) _logicnet.BuildBackFbd();
+            if (_newtype == Enum_ProgramType.Stl || (_net.ProgType == Enum_ProgramType.Stl && !_tochanged)) _logicnet.BuildBackStl();
+            _net.LogicError = _logicnet.Error;
+            if (_net.ProgType == Enum_ProgramType.Lad) _net.IsModified = false;
+            if (_net.ProgType == Enum_ProgramType.Stl) _net.StlNet.IsModified = false;
+            if (_net.ProgType == Enum_ProgramType.Fbd) _net.FbdNet.IsModified = false;
+            if (_logicnet.Error != null)
+                return false;
+            _net.IsAccepted = _net.ProgType == Enum_ProgramType.Lad && _newtype == Enum_ProgramType.Stl;
+            _net.FbdNet.IsAccepted = _net.ProgType == Enum_ProgramType.Fbd && _newtype == Enum_ProgramType.Stl;
+            if (_newtype == Enum_ProgramType.Stl) _net.StlNet.LastProgType = _net.ProgType;
+            if (_tochanged) _net.ProgType = _newtype;
+            if (_newtype == Enum_ProgramType.Lad) { _net.IsModified = true; _net.IsAccepted = false; }
+            if (_newtype == Enum_ProgramType.Stl) { _net.StlNet.IsModified = true; _net.StlNet.IsAccepted = false; }
+            if (_newtype == Enum_ProgramType.Fbd) { _net.FbdNet.IsModified = true; _net.FbdNet.IsAccepted = false; }
+            return true;
+        }
+
+        #endregion
+
+        #region Find
+
+        /// <summary>
+        /// The counterpart of this task's program in the compared project has the same KeyID.
+        /// </summary>
+        private bool tf(ILad other)
+        {
+            return other != null && lad != null && other.KeyID == lad.KeyID;
+        }
+
+        private void _Find(FindProgress prog, ILadNet net)
+        {
+            _Find(prog, net, 0, net.Width - 1, 0, _Rows(net) - 1);
+        }
+
+        /// <summary>
+        /// Reports every unit of the net inside columns x0..x1 and rows y0..y1 that the task's
+        /// format matches; an instruction-list net is searched by rows only. Each row visited
+        /// counts one in Finished.
+        /// </summary>
+        private void _Find(FindProgress prog, ILadNet net, int x0, int x1, int y0, int y1)
+        {
+            var task = prog?.Task;
+            var fm = task?.Format;
+            if (fm == null || net == null)
+                return;
+            _Each(net, x0, x1, y0, y1,
+                lu => { if (fm.Assert(lu)) task.Report(lu); },
+                su => { if (fm.Assert(su)) task.Report(su); },
+                fu => { if (fm.Assert(fu)) task.Report(fu); });
+            prog.Finished += Math.Max(0, Math.Min(y1, _Rows(net) - 1) - y0 + 1);
+        }
+
+        private void _Find_And_Replace(BatchReplaceProgress prog, ILadNet net)
+        {
+            _Find_And_Replace(prog, net, 0, net.Width - 1, 0, _Rows(net) - 1);
+        }
+
+        /// <summary>
+        /// Reports each unit with the index of the first find format that matches it; the
+        /// replacement itself is made when the batch replace completes.
+        /// </summary>
+        private void _Find_And_Replace(BatchReplaceProgress prog, ILadNet net, int x0, int x1, int y0, int y1)
+        {
+            var task = prog?.Task;
+            if (task?.FindFormat == null || net == null)
+                return;
+            var fms = task.FindFormat;
+            _Each(net, x0, x1, y0, y1,
+                lu => { int i = fms.FindIndex(f => f.Assert(lu)); if (i >= 0) task.Report(lu, i); },
+                su => { int i = fms.FindIndex(f => f.Assert(su)); if (i >= 0) task.Report(su, i); },
+                fu => { int i = fms.FindIndex(f => f.Assert(fu)); if (i >= 0) task.Report(fu, i); });
+            prog.Finished += Math.Max(0, Math.Min(y1, _Rows(net) - 1) - y0 + 1);
+        }
+
+        private static int _Rows(ILadNet net)
+        {
+            switch (net.ProgType)
+            {
+                case Enum_ProgramType.Stl: return net.StlNet.Count;
+                case Enum_ProgramType.Fbd: return net.FbdNet.Height;
+                default: return net.Height;
+            }
+        }
+
+        private static void _Each(ILadNet net, int x0, int x1, int y0, int y1,
+            Action<ILadUnit> onlad, Action<IStlUnit> onstl, Action<Common.Programs.FBDs.IFbdUnit> onfbd)
+        {
+            switch (net.ProgType)
+            {
+                case Enum_ProgramType.Stl:
+                    for (int i = Math.Max(0, y0); i <= y1 && i < net.StlNet.Count; i++)
+                    {
+                        if (net.StlNet[i] != null) onstl(net.StlNet[i]);
+                    }
+                    break;
+                case Enum_ProgramType.Fbd:
+                    foreach (var fu in net.FbdNet.GetR(x0, x1, y0, y1).ToList()) onfbd(fu);
+                    break;
+                default:
+                    foreach (var lu in net.GetR(x0, x1, y0, y1).ToList()) onlad(lu);
+                    break;
             }
         }
 

@@ -1,5 +1,3 @@
-using Draverio.Common.Converts.FBDs;
-
 namespace Draverio.Core.Programs.Converts.FBDs
 {
     /// <summary>

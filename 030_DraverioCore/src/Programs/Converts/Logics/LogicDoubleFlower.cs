@@ -653,7 +653,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                 {
                     // A child shares the previous child's row only when App.MC.S7Pro is set, there
                     // is a previous child, and that child does not destroy the stack. The child's
-                    // first unit after the branch column must also exist and prefer the Left
+                    // first unit after the branch column must also exist and prefer the input
                     // position. The first child therefore always opens a new row.
                     bool _isnewbranch = true;
                     ILadUnit _unit = _child.GetOutput(0)[this.branchindex + 1].V3GetLadUnit();
@@ -675,7 +675,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                     }
                     if (_isnewbranch)
                     {
-                        _isnewbranch &= (_unit.PositionPreferred & Enum_LadUnitPositionPreferred.Left) != 0;
+                        _isnewbranch &= (_unit.PositionPreferred & Enum_LadPositionPreferred.AsInput) != 0;
                     }
                     _child.isladnewbranch = !_isnewbranch;
                     _child.branchmovey = 0;

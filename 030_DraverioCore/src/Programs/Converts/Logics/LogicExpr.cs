@@ -8,23 +8,18 @@ using System.Linq;
 using System.Text;
 
 using Draverio.Common;
-using Draverio.Common.App;
-using Draverio.Common.DataStructure;
+using static Draverio.Common.App;
 using Draverio.Common.Collection;
 using Draverio.Common.Programs;
 using Draverio.Common.Programs.Converts.FBDs;
 using Draverio.Common.Programs.Converts.Logics;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Core.Programs.Ladders;
-using Draverio.Core.Programs.Ladders.Units;
 using Draverio.Common.Programs.FBDs;
 using Draverio.Core.Programs.Converts.FBDs;
 using Draverio.Core.Programs.FBDs;
-using Draverio.Core.Programs.FBDs.Units;
 using Draverio.Common.Programs.STLs;
 using Draverio.Core.Programs.STLs;
-using Draverio.Core.Programs.STLs.Nets;
-using Draverio.Core.Programs.STLs.Units;
 
 namespace Draverio.Core.Programs.Converts.Logics
 {
@@ -373,7 +368,7 @@ namespace Draverio.Core.Programs.Converts.Logics
         /// <summary>
         /// 构造
         /// </summary>
-        public LogicExpr(LogicNet _parent, Enum_ILogicExpr _e)
+        public LogicExpr(LogicNet _parent, Enum_ILogicExpr _e = Enum_ILogicExpr.Unit)
         {
             e = _e;
             parent = _parent;

@@ -4,7 +4,6 @@ using Draverio.Core.Programs.FBDs;
 using Draverio.Core.Programs.FBDs.FbdUnits;
 using Draverio.Core.Programs.Ladders.LadExs;
 using Draverio.Core.Programs.Ladders.LadUnits;
-using Draverio.Core.Programs.Ladders.Units;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -1,6 +1,5 @@
 using Draverio.Common;
 using Draverio.Common.App;
-using Draverio.Common.Datas;
 using Draverio.Common.Programs;
 using Draverio.Common.Programs.Datas.Commands;
 using Draverio.Common.Programs.STs;
