@@ -307,31 +307,31 @@ namespace Draverio.Core {
 				bool flags = true;
 				int block = 0;
 				switch(bas.E) {
-					case Enum_IValBaseType.BYTE:
-					case Enum_IValBaseType.UBYTE:
-					case Enum_IValBaseType.WORD:
-					case Enum_IValBaseType.UWORD:
-					case Enum_IValBaseType.DWORD:
-					case Enum_IValBaseType.UDWORD:
+					case Enum_IValBaseType.Y:
+					case Enum_IValBaseType.C:
+					case Enum_IValBaseType.T:
+					case Enum_IValBaseType.D:
+					case Enum_IValBaseType.CV:
+					case Enum_IValBaseType.TV:
 						block = 2;
 						break;
-					case Enum_IValBaseType.INT:
-					case Enum_IValBaseType.UINT:
+					case Enum_IValBaseType.V:
+					case Enum_IValBaseType.Z:
 						block = 0;
 						break;
 					default:
 						block = 1;
 						break;
-					case Enum_IValBaseType.CHAR:
-					case Enum_IValBaseType.BOOL:
-					case Enum_IValBaseType.FLOAT:
-					case Enum_IValBaseType.DOUBLE:
-					case Enum_IValBaseType.LONG:
-					case Enum_IValBaseType.ULONG:
-					case Enum_IValBaseType.STRING:
-					case Enum_IValBaseType.BYTES:
-					case Enum_IValBaseType.POINTER:
-					case Enum_IValBaseType.STRUCT:
+					case Enum_IValBaseType.SM:
+					case Enum_IValBaseType.LB:
+					case Enum_IValBaseType.LF:
+					case Enum_IValBaseType.LD:
+					case Enum_IValBaseType.LW:
+					case Enum_IValBaseType.ARG:
+					case Enum_IValBaseType.SD:
+					case Enum_IValBaseType.FD:
+					case Enum_IValBaseType.FSD:
+					case Enum_IValBaseType.P:
 						flags = false;
 						break;
 				}

@@ -79,7 +79,7 @@ namespace Draverio.Core
                              "{" + $"{Environment.NewLine}");
                 // IST_ClearOutput zeroes the whole YBit area as ValBaseType defines it, not only
                 // the outputs the program uses.
-                var yvt = ValBaseType.Get(Enum_IValBaseType.YBit);
+                var yvt = ValBaseType.Get(Enum_IValBaseType.Y);
                 writer.Write($"int i = 0;{Environment.NewLine}" +
                              $"for (i = {yvt.Start}; i < {yvt.Start + yvt.Count}; i++) YBit[i] = 0;{Environment.NewLine}");
 

@@ -74,7 +74,7 @@ namespace Draverio.Core
                 (v =>
                 {
                     if (v == null) return;
-                    if (v.Type.Dat.E == Enum_IValDataType.Status) return;
+                    if (v.Type.Dat.E == Enum_IValDataType.Annotation) return;
                     if (string.IsNullOrEmpty(v.Text)) return;
                     // This matches values stored under vi and values whose text is either label.
                     // Remove happens before the text change and Add after, so the store's parent
@@ -83,7 +83,7 @@ namespace Draverio.Core
                     {
                         v.Store?.Parent?.Remove(v);
                         if (!string.IsNullOrEmpty(v.Text))
-                            if (v.Store?.Acc?.E == Enum_IValAccessType.Virtual)
+                            if (v.Store?.Acc?.E == Enum_IValAccessType.Normal)
                                 if (v.Store != null)
                                     if (!v.Text.Equals(v.Store.Address, StringComparison.CurrentCultureIgnoreCase))
                                     { v.Text = v.Store.ShowName; }
@@ -99,7 +99,7 @@ namespace Draverio.Core
                 (v =>
                 {
                     if (v == null) return;
-                    if (v.Type.Dat.E == Enum_IValDataType.Status) return;
+                    if (v.Type.Dat.E == Enum_IValDataType.Annotation) return;
                     if (string.IsNullOrEmpty(v.Text)) return;
                     // The text is set to the value it already holds. What this changes is the
                     // Remove/Add pair around it plus whatever the Text setter does.

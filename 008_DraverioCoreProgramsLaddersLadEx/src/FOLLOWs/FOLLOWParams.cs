@@ -557,7 +557,7 @@ namespace Draverio.Core.Programs.Ladders.LadExs.FOLLOWs
 			string text = val.GetInt().ToString();
 			// A value in a D register reads from the DWord array. Anything else is written as its
 			// integer value.
-			if(val?.Store?.Bas?.E == Enum_IValBaseType.DSTORE)
+			if(val?.Store?.Bas?.E == Enum_IValBaseType.D)
 			{
 				if(val?.Type?.Dat?.E == Enum_IValDataType.WORD)
 					text = string.Format("DWord[{0}]", val.Store.Idx);

@@ -661,7 +661,7 @@ namespace Draverio.Core.Compile
                 // 操作方式是入栈时。
                 case Enum_ICValueAction.Push:
                     // PLC实现：判定为直接访问模式时。
-                    if (((IMonitorViewportElement)val).Store.Acc.E == Enum_IValAccessType.Direct)
+                    if (((IMonitorViewportElement)val).Store.Acc.E == Enum_IValAccessType.Normal)
                         // 编写为缓冲区的相应变量等于取地址引用 的部分。
                         Set(
                             $"*((uint32_t*)(_buffer+{val.ID}))",
@@ -690,7 +690,7 @@ namespace Draverio.Core.Compile
                 // 操作方式是出栈时。
                 case Enum_ICValueAction.Pop:
                     // PLC实现：判定为直接访问模式时。
-                    if (((IMonitorViewportElement)val).Store.Acc.E == Enum_IValAccessType.Direct)
+                    if (((IMonitorViewportElement)val).Store.Acc.E == Enum_IValAccessType.Normal)
                         if (((IMonitorViewportElement)val).Store.Bas.E == Enum_IValBaseType.D)
                         {
                             // 编写为需要赋地址位运算符优先，否则只要直接赋值引用的部分。
@@ -1166,7 +1166,7 @@ namespace Draverio.Core.Compile
             }
             // 写入局部变量。
             foreach (var iter in locs)
-                if (iter?.Dat?.E == Enum_IValDataType.Byte)
+                if (iter?.Dat?.E == Enum_IValDataType.BYTE)
                     WriteLine("uint8_t {0};", iter.Name);
             // Declarations are grouped by type in the fixed order Byte, Word, Long, Float. Word
             // and Long are signed in C, and locals of any other data type are not declared.
@@ -1174,7 +1174,7 @@ namespace Draverio.Core.Compile
                 if (iter?.Dat?.E == Enum_IValDataType.WORD)
                     WriteLine("int16_t {0};", iter.Name);
             foreach (var iter in locs)
-                if (iter?.Dat?.E == Enum_IValDataType.Long)
+                if (iter?.Dat?.E == Enum_IValDataType.DWORD)
                     WriteLine("int32_t {0};", iter.Name);
             foreach (var iter in locs)
                 if (iter?.Dat?.E == Enum_IValDataType.FLOAT)

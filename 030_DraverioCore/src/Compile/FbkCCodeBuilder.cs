@@ -457,7 +457,7 @@ namespace Draverio.Core.Compile
             // A float passed by value arrives as its bit pattern in an int32_t, so it is
             // reinterpreted through a pointer rather than converted. 0x3F800000 thus yields 1.0f,
             // not 1065353216.0f.
-            if (arg.DataType?.E == Enum_IValDataType.f4 && !arg.IsPtr)
+            if (arg.DataType?.E == Enum_IValDataType.FLOAT && !arg.IsPtr)
                 this.Write("*(({0}*)(&{1}))", ConvertCType(arg.GetFullTypeName(), this.IsSimu), v);
             else
                 this.Write("(({0})({1}))", ConvertCType(arg.GetFullTypeName(), this.IsSimu), v);
@@ -597,15 +597,15 @@ namespace Draverio.Core.Compile
                     // "(*((int*)(&DWord[10])))".
                     if (i + 1 < text.Length && text[i + 1] == 'D')
                     {
-                        sb.Append(this.TryConvertSimplify(text, ref i, Enum_IValBaseType.D, Enum_IValDataType.i4));
+                        sb.Append(this.TryConvertSimplify(text, ref i, Enum_IValBaseType.D, Enum_IValDataType.DWORD));
                     }
                     else if (i + 2 < text.Length && text[i + 1] == 'A' && text[i + 2] == 'I')
                     {
-                        sb.Append(this.TryConvertSimplify(text, ref i, Enum_IValBaseType.AI, Enum_IValDataType.i4));
+                        sb.Append(this.TryConvertSimplify(text, ref i, Enum_IValBaseType.AI, Enum_IValDataType.DWORD));
                     }
                     else if (i + 2 < text.Length && text[i + 1] == 'A' && text[i + 2] == 'O')
                     {
-                        sb.Append(this.TryConvertSimplify(text, ref i, Enum_IValBaseType.AO, Enum_IValDataType.i4));
+                        sb.Append(this.TryConvertSimplify(text, ref i, Enum_IValBaseType.AO, Enum_IValDataType.DWORD));
                     }
                     else
                     {
@@ -618,7 +618,7 @@ namespace Draverio.Core.Compile
                     // "(*((float*)(&DWord[4])))".
                     if (i + 1 < text.Length && text[i + 1] == 'D')
                     {
-                        sb.Append(this.TryConvertSimplify(text, ref i, Enum_IValBaseType.D, Enum_IValDataType.f4));
+                        sb.Append(this.TryConvertSimplify(text, ref i, Enum_IValBaseType.D, Enum_IValDataType.FLOAT));
                     }
                     else
                     {
@@ -768,9 +768,9 @@ namespace Draverio.Core.Compile
             i = j;
             switch (dat)
             {
-                case Enum_IValDataType.i4:
+                case Enum_IValDataType.DWORD:
                     return String.Format("(*((int*)(&{0})))", ret);
-                case Enum_IValDataType.f4:
+                case Enum_IValDataType.FLOAT:
                     return String.Format("(*((float*)(&{0})))", ret);
             }
             return ret;

@@ -856,8 +856,8 @@ namespace Draverio.Core.Compile
 
             switch (bas.E)
             {
-                case Enum_IValBaseType.DI:
-                case Enum_IValBaseType.DO:
+                case Enum_IValBaseType.EX:
+                case Enum_IValBaseType.EY:
                 case Enum_IValBaseType.Y:
                 case Enum_IValBaseType.X:
                     // Extended inputs and outputs use their own base and an index counted from
@@ -868,7 +868,7 @@ namespace Draverio.Core.Compile
                         idx -= bas.EStart;
                     }
                     break;
-                case Enum_IValBaseType.HD:
+                case Enum_IValBaseType.CV:
                     // Indexes from 200 use the CV32 base and are counted from 200.
                     if (vs.Idx >= 200)
                     {
@@ -884,7 +884,7 @@ namespace Draverio.Core.Compile
 
             // Non-bit types step 2 bytes per index, so idx 10 adds 20. HD from index 200 steps 4
             // bytes, so HD205 lands at the CV32 base plus 20.
-            if (bas.DefaultDataType.E == Enum_IValDataType.Bit)
+            if (bas.DefaultDataType.E == Enum_IValDataType.BOOL)
             {
                 // HPM uses 4 bytes per bit from the base. Devices known not to be RT1061 use the
                 // Cortex-M bit-band alias: base 0x20000100 with idx 3 gives 0x22000000 + (0x100 <<
@@ -899,7 +899,7 @@ namespace Draverio.Core.Compile
                 }
                 else v += (uint)idx;
             }
-            else if (bas.E == Enum_IValBaseType.HD && vs.Idx >= 200)
+            else if (bas.E == Enum_IValBaseType.CV && vs.Idx >= 200)
                 v += (uint)(4 * idx);
             else v += (uint)(2 * idx);
 

@@ -185,7 +185,7 @@ namespace Draverio.Core.Params
             if (t != null) foreach (IExModUnitUsedRegister urd in t.UsedRegs)
                 {
                     var bp = urd.Bas;
-                    if (bp != null && bp.E == Enum_IValBaseType.FE)
+                    if (bp != null && bp.E == Enum_IValBaseType.AO)
                     {
                         ept += urd.Offset + urd.Factor * Parent.ID;
                     }

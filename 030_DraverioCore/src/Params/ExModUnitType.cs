@@ -318,54 +318,54 @@ namespace Draverio.Core.Params
 					// on a MasterLink device and 8 otherwise.
 					if (Device?.E == Enum_IExModUnitTypeDevice.MasterLink)
 					{
-						usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.Bool), 512, 64, 8));
-						usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.Signal), 512, 64, 8));
-						usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.Bool), 64, 8, 4));
-						usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.Signal), 64, 8, 4));
+						usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.X), 512, 64, 8));
+						usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.Y), 512, 64, 8));
+						usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.X), 64, 8, 4));
+						usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.Y), 64, 8, 4));
 					}
 					else
 					{
-						usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.Bool), 512, 64, 8));
-						usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.Signal), 512, 64, 8));
-						usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.Bool), 64, 8, 8));
-						usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.Signal), 64, 8, 8));
+						usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.X), 512, 64, 8));
+						usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.Y), 512, 64, 8));
+						usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.X), 64, 8, 8));
+						usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.Y), 64, 8, 8));
 					}
 					break;
 				case Enum_IExModUnitTypeSeries.MasterLink:
-					usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.Bool), 512, 64, 8));
-					usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.Bool), 64, 8, 8));
+					usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.X), 512, 64, 8));
+					usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.X), 64, 8, 8));
 					break;
 				// Nothing is added to the plugin list, so a plugin of this series reports no used
 				// registers.
 				case Enum_IExModUnitTypeSeries.PCLink:
-					usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.Bool), 512, 64, 16));
+					usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.X), 512, 64, 16));
 					break;
 				case Enum_IExModUnitTypeSeries.DnOut:
 				case Enum_IExModUnitTypeSeries.SOut:
-					usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.Signal), 512, 64, 8));
-					usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.Signal), 64, 8, 8));
+					usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.Y), 512, 64, 8));
+					usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.Y), 64, 8, 8));
 					break;
 				case Enum_IExModUnitTypeSeries.Seg:
 				case Enum_IExModUnitTypeSeries.Task:
-					usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.Signal), 512, 64, 16));
-					usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.Signal), 512, 64, 16));
+					usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.Y), 512, 64, 16));
+					usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.Y), 512, 64, 16));
 					break;
 				case Enum_IExModUnitTypeSeries.NetIW:
-					usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.Signal), 512, 64, 12));
-					usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.Signal), 512, 64, 12));
+					usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.Y), 512, 64, 12));
+					usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.Y), 512, 64, 12));
 					break;
 				case Enum_IExModUnitTypeSeries.NetWise:
 					// On a PC or PCLink device the first register argument is 120 instead of 100.
 					// The same split repeats in the NetData and NetWord cases below.
 					if (this.Device?.E == Enum_IExModUnitTypeDevice.PC || this.Device?.E == Enum_IExModUnitTypeDevice.PCLink)
 					{
-						usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.NetData), 120, 10, 8));
-						usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.NetData), 120, 10, 8));
+						usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.AI), 120, 10, 8));
+						usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.AI), 120, 10, 8));
 					}
 					else
 					{
-						usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.NetData), 100, 10, 8));
-						usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.NetData), 100, 10, 8));
+						usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.AI), 100, 10, 8));
+						usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.AI), 100, 10, 8));
 					}
 					break;
 				case Enum_IExModUnitTypeSeries.Colera:
@@ -374,13 +374,13 @@ namespace Draverio.Core.Params
 				case Enum_IExModUnitTypeSeries.SIn:
 					if (this.Device?.E == Enum_IExModUnitTypeDevice.PC ||this.Device?.E==Enum_IExModUnitTypeDevice.PCLink)
 					{
-						usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.NetData), 120, 10, 4));
-						usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.NetData), 120, 10, 4));
+						usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.AI), 120, 10, 4));
+						usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.AI), 120, 10, 4));
 					}
 					else
 					{
-						usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.NetData), 100, 10, 4));
-						usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.NetData), 100, 10, 4));
+						usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.AI), 100, 10, 4));
+						usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.AI), 100, 10, 4));
 					}
 					break;
 				case Enum_IExModUnitTypeSeries.Trimetazidine:
@@ -388,82 +388,82 @@ namespace Draverio.Core.Params
 				case Enum_IExModUnitTypeSeries.DelapiniHypochlorite:
 					if (this.Device?.E == Enum_IExModUnitTypeDevice.PC || this.Device?.E == Enum_IExModUnitTypeDevice.PCLink)
 					{
-						usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.NetData), 120, 10, 4));
-						usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.Signal), 512, 64, 4));
-						usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.NetData), 120, 10, 4));
-						usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.Signal), 512, 64, 4));
+						usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.AI), 120, 10, 4));
+						usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.Y), 512, 64, 4));
+						usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.AI), 120, 10, 4));
+						usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.Y), 512, 64, 4));
 					}
 					else
 					{
-						usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.NetData), 100, 10, 4));
-						usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.Signal), 512, 64, 4));
-						usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.NetData), 100, 10, 4));
-						usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.Signal), 512, 64, 4));
+						usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.AI), 100, 10, 4));
+						usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.Y), 512, 64, 4));
+						usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.AI), 100, 10, 4));
+						usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.Y), 512, 64, 4));
 
 					}
 					break;
 				case Enum_IExModUnitTypeSeries.CefaDroxil:
 					if (this.Device?.E == Enum_IExModUnitTypeDevice.PC || this.Device?.E == Enum_IExModUnitTypeDevice.PCLink)
 					{
-						usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.NetData), 120, 10, 4));
-						usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.NetWord), 120, 10, 2));
-						usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.NetData), 120, 10, 4));
-						usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.NetWord), 120, 10, 2));
+						usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.AI), 120, 10, 4));
+						usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.AO), 120, 10, 2));
+						usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.AI), 120, 10, 4));
+						usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.AO), 120, 10, 2));
 					}
 					else
 					{
-						usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.NetData), 100, 10, 4));
-						usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.NetWord), 100, 10, 2));
-						usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.NetData), 100, 10, 4));
-						usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.NetWord), 100, 10, 2));
+						usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.AI), 100, 10, 4));
+						usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.AO), 100, 10, 2));
+						usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.AI), 100, 10, 4));
+						usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.AO), 100, 10, 2));
 
 					}
 					break;
 				case Enum_IExModUnitTypeSeries.Paracetamole:
 					if (this.Device?.E == Enum_IExModUnitTypeDevice.PC || this.Device?.E == Enum_IExModUnitTypeDevice.PCLink)
 					{
-						usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.NetData), 120, 10, 2));
-						usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.NetWord), 120, 10, 1));
-						usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.NetData), 120, 10, 2));
-						usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.NetWord), 120, 10, 1));
+						usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.AI), 120, 10, 2));
+						usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.AO), 120, 10, 1));
+						usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.AI), 120, 10, 2));
+						usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.AO), 120, 10, 1));
 					}
 					else
 					{
-						usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.NetData), 100, 10, 2));
-						usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.NetWord), 100, 10, 1));
-						usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.NetData), 100, 10, 2));
-						usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.NetWord), 100, 10, 1));
+						usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.AI), 100, 10, 2));
+						usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.AO), 100, 10, 1));
+						usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.AI), 100, 10, 2));
+						usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.AO), 100, 10, 1));
 					}
 					break;
 				case Enum_IExModUnitTypeSeries.Cefradine:
 					if (this.Device?.E == Enum_IExModUnitTypeDevice.PC || this.Device?.E == Enum_IExModUnitTypeDevice.PCLink)
 					{
-						usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.NetWord), 120, 10, 2));
-						usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.NetWord), 120, 10, 2));
+						usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.AO), 120, 10, 2));
+						usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.AO), 120, 10, 2));
 					}
 					else
 					{
-						usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.NetWord), 100, 10, 2));
-						usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.NetWord), 100, 10, 2));
+						usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.AO), 100, 10, 2));
+						usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.AO), 100, 10, 2));
 
 					}
 					break;
 				case Enum_IExModUnitTypeSeries.KetoconazoleGroup:
 					if (this.Device?.E == Enum_IExModUnitTypeDevice.PC || this.Device?.E == Enum_IExModUnitTypeDevice.PCLink)
 					{
-						usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.NetWord), 120, 10, 4));
-						usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.NetWord), 120, 10, 4));
+						usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.AO), 120, 10, 4));
+						usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.AO), 120, 10, 4));
 					}
 					else
 					{
-						usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.NetWord), 100, 10, 4));
-						usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.NetWord), 100, 10, 4));
+						usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.AO), 100, 10, 4));
+						usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.AO), 100, 10, 4));
 
 					}
 					break;
 				case Enum_IExModUnitTypeSeries.PCLink_S:
-					usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.Signal), 512, 64, 4));
-					usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.Signal), 64, 8, 4));
+					usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.Y), 512, 64, 4));
+					usedregs_plugin.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.Y), 64, 8, 4));
 					break;
 				case Enum_IExModUnitTypeSeries.NetTime:
 				case Enum_IExModUnitTypeSeries.Iopamidol:
@@ -471,7 +471,7 @@ namespace Draverio.Core.Params
 					// plugin list.
 					if (this.Device?.E == Enum_IExModUnitTypeDevice.PC)
 					{
-						usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.NetData), 120, 10, 8));
+						usedregs.Add(new ExModUnitUsedRegister(ValBaseType.Get(Enum_IValBaseType.AI), 120, 10, 8));
 					}
 					break;
 				default:

@@ -72,26 +72,26 @@ namespace Draverio.Core.Params
 		//
 		// GetHoldingItem
 		protected IDeviceHoldingItem GetHoldingItem(Enum_IValBaseType e) => this.HoldingCapacity?.Items?.FirstOrDefault(item => item?.Core?.E == e);
-		protected IDeviceHoldingItem GetHoldingItem(Enum_IDeviceHoldingItem e) => this.HoldingCapacity?.Items?.FirstOrDefault(item => item?.Core?.E == Enum_IValBaseType.HOLD && item?.E == e);
+		protected IDeviceHoldingItem GetHoldingItem(Enum_IDeviceHoldingItem e) => this.HoldingCapacity?.Items?.FirstOrDefault(item => item?.Core?.E == Enum_IValBaseType.CV && item?.E == e);
 		//
 		// - 最大值
-		public int M0_Mininum { get { return this.GetHoldingItem(Enum_IValBaseType.MID)?.Start ?? 0; } }
+		public int M0_Mininum { get { return this.GetHoldingItem(Enum_IValBaseType.M)?.Start ?? 0; } }
 		/// <summary>
 		/// Fallbacks when the device gives no item: M and D span 0-7999, S and the CV ranges 0-999.
 		/// </summary>
-		public int M0_Maxinum { get { return this.GetHoldingItem(Enum_IValBaseType.MID)?.End ?? 7999; } }
+		public int M0_Maxinum { get { return this.GetHoldingItem(Enum_IValBaseType.M)?.End ?? 7999; } }
 		public int NM_Mininum { get { return 0; } }
 		/// <summary>
 		/// Largest length that fits both the device capacity and the space left to the end.
 		/// Example: M0 7500, end 7999 gives min(8000, 500) = 500.
 		/// </summary>
-		public int NM_Maxinum { get { return Math.Min(this.GetHoldingItem(Enum_IValBaseType.MID)?.Capacity ?? 8000, this.M0_Maxinum - this.M0 + 1); } }
-		public int D0_Mininum { get { return this.GetHoldingItem(Enum_IValBaseType.REG)?.Start ?? 0; } }
-		public int D0_Maxinum { get { return this.GetHoldingItem(Enum_IValBaseType.REG)?.End ?? 7999; } }
+		public int NM_Maxinum { get { return Math.Min(this.GetHoldingItem(Enum_IValBaseType.M)?.Capacity ?? 8000, this.M0_Maxinum - this.M0 + 1); } }
+		public int D0_Mininum { get { return this.GetHoldingItem(Enum_IValBaseType.D)?.Start ?? 0; } }
+		public int D0_Maxinum { get { return this.GetHoldingItem(Enum_IValBaseType.D)?.End ?? 7999; } }
 		public int ND_Mininum { get { return 0; } }
-		public int ND_Maxinum { get { return Math.Min(this.GetHoldingItem(Enum_IValBaseType.REG)?.Capacity ?? 8000, this.D0_Maxinum - this.D0 + 1); } }
-		public int S0_Mininum { get { return this.GetHoldingItem(Enum_IValBaseType.BUS)?.Start ?? 0; } }
-		public int S0_Maxinum { get { return this.GetHoldingItem(Enum_IValBaseType.BUS)?.End ?? 999; } }
+		public int ND_Maxinum { get { return Math.Min(this.GetHoldingItem(Enum_IValBaseType.D)?.Capacity ?? 8000, this.D0_Maxinum - this.D0 + 1); } }
+		public int S0_Mininum { get { return this.GetHoldingItem(Enum_IValBaseType.S)?.Start ?? 0; } }
+		public int S0_Maxinum { get { return this.GetHoldingItem(Enum_IValBaseType.S)?.End ?? 999; } }
 		public int NS_Mininum { get { return 0; } }
 		/// <summary>
 		/// No capacity term here, only the room left after S0.
@@ -340,15 +340,15 @@ namespace Draverio.Core.Params
 			// false.
 			switch (store?.Bas?.E)
 			{
-				case Enum_IValBaseType.REG:
+				case Enum_IValBaseType.D:
 					return (store.Idx >= this.D0) && (store.Idx < this.D0 + this.ND);
-				case Enum_IValBaseType.MID:
+				case Enum_IValBaseType.M:
 					return (store.Idx >= this.M0) && (store.Idx < this.M0 + this.NM);
-				case Enum_IValBaseType.BUS:
+				case Enum_IValBaseType.S:
 					return (store.Idx >= this.S0) && (store.Idx < this.S0 + this.NS);
-				case Enum_IValBaseType.EXT:
+				case Enum_IValBaseType.C:
 					return (store.Idx >= this.C0) && (store.Idx < this.C0 + this.NC);
-				case Enum_IValBaseType.HOLD:
+				case Enum_IValBaseType.CV:
 					// The three CV ranges are checked independently; any match counts.
 					if ((store.Idx >= this.CV0) && (store.Idx < this.CV0 + this.NCV0))
 						return true;

@@ -62,8 +62,8 @@ namespace Draverio.Core.Libraries.Values
                 // A null bas becomes a null enum, matches no case, and reaches the fallback below.
                 switch( ( Enum_IValBaseType? )bas?.E )
                 {
-                case Enum_IValBaseType.Timer1MS:
-                case Enum_IValBaseType.Timer1Base:
+                case Enum_IValBaseType.T:
+                case Enum_IValBaseType.TV:
                     switch( block )
                     {
                     case 0: return Draverio.Common.Properties.Resources.Timer100ms;
@@ -71,8 +71,8 @@ namespace Draverio.Core.Libraries.Values
                     case 2: return Draverio.Common.Properties.Resources.Timer1ms;
                     default: return "Timer";
                     }
-                case Enum_IValBaseType.Counter1Base:
-                case Enum_IValBaseType.Counter2Base:
+                case Enum_IValBaseType.C:
+                case Enum_IValBaseType.CV:
                     switch( block )
                     {
                     case 0: return Draverio.Common.Properties.Resources.CounterWord;
@@ -80,14 +80,14 @@ namespace Draverio.Core.Libraries.Values
                     case 2: return Draverio.Common.Properties.Resources.CounterHigh;
                     default: return "Counter";
                     }
-                case Enum_IValBaseType.SinglePhase:
+                case Enum_IValBaseType.X:
                     switch( block )
                     {
                     case 0: return String.Format( "{0}(X{1}~X{2})" , Draverio.Common.Properties.Resources.XCustom , bas.I2S( Mininum ) , bas.I2S( Maxinum ) );
                     case 1: return String.Format( "{0}(X{1}~X{2})" , Draverio.Common.Properties.Resources.XExtend , bas.I2S( Mininum ) , bas.I2S( Maxinum ) );
                     default: return "I/O Input(X)";
                     }
-                case Enum_IValBaseType.Output:
+                case Enum_IValBaseType.Y:
                     switch( block )
                     {
                     case 0: return String.Format( "{0}(Y{1}~Y{2})" , Draverio.Common.Properties.Resources.YCustom , bas.I2S( Mininum ) , bas.I2S( Maxinum ) );
@@ -95,21 +95,21 @@ namespace Draverio.Core.Libraries.Values
                     case 2: return Draverio.Common.Properties.Resources.PulseAllocateId;
                     default: return "I/O Output(Y)";
                     }
-                case Enum_IValBaseType.AIChannel:
+                case Enum_IValBaseType.AI:
                     switch( block )
                     {
                     case 0: return String.Format( "{0}(AI{1}~AI{2})" , Draverio.Common.Properties.Resources.AICustom , Mininum , Maxinum );
                     case 1: return String.Format( "{0}(AI{1}~AI{2})" , Draverio.Common.Properties.Resources.AIExtend , Mininum , Maxinum );
                     default: return "Analog input(AI)";
                     }
-                case Enum_IValBaseType.AOChannel:
+                case Enum_IValBaseType.AO:
                     switch( block )
                     {
                     case 0: return String.Format( "{0}(AO{1}~AO{2})" , Draverio.Common.Properties.Resources.AOCustom , Mininum , Maxinum );
                     case 1: return String.Format( "{0}(AO{1}~AO{2})" , Draverio.Common.Properties.Resources.AOExtend , Mininum , Maxinum );
                     default: return "Analog output(AO)";
                     }
-                case Enum_IValBaseType.Memory:
+                case Enum_IValBaseType.D:
                     switch( block )
                     {
                     case 0: return Draverio.Common.Properties.Resources.DNotHolding;
@@ -117,14 +117,14 @@ namespace Draverio.Core.Libraries.Values
                     case 2: return Draverio.Common.Properties.Resources.HiddenGlobalMemory;
                     default: return "Data(D)";
                     }
-                case Enum_IValBaseType.InternalRelay:
+                case Enum_IValBaseType.M:
                     switch( block )
                     {
                     case 0: return Draverio.Common.Properties.Resources.MNotHolding;
                     case 1: return Draverio.Common.Properties.Resources.MHolding;
                     default: return "Memory(M)";
                     }
-                case Enum_IValBaseType.SpecialRelay:
+                case Enum_IValBaseType.S:
                     switch( block )
                     {
                     case 0: return Draverio.Common.Properties.Resources.SNotHolding;
@@ -148,21 +148,21 @@ namespace Draverio.Core.Libraries.Values
             {
                 switch( ( Enum_IValBaseType? )bas?.E )
                 {
-                case Enum_IValBaseType.Timer1MS:
-                case Enum_IValBaseType.Timer1Base: switch( block ) { case 0: return 0; case 1: return 200; case 2: return 250; default: return 0; }
-                case Enum_IValBaseType.Counter1Base:
-                case Enum_IValBaseType.Counter2Base: switch( block ) { case 0: return 0; case 1: return 200; case 2: return 235; default: return 0; }
+                case Enum_IValBaseType.T:
+                case Enum_IValBaseType.TV: switch( block ) { case 0: return 0; case 1: return 200; case 2: return 250; default: return 0; }
+                case Enum_IValBaseType.C:
+                case Enum_IValBaseType.CV: switch( block ) { case 0: return 0; case 1: return 200; case 2: return 235; default: return 0; }
                 // For I/O and analog channels, block 0 is the base range Start..End and block 1 is
                 // the extended range EStart..EEnd.
-                case Enum_IValBaseType.SinglePhase: switch( block ) { case 0: return bas.Start; case 1: return bas.EStart; default: return 0; }
-                case Enum_IValBaseType.Output: switch( block ) { case 0: return bas.Start; case 1: return bas.EStart; case 2: return 0; default: return 0; }
-                case Enum_IValBaseType.AIChannel: switch( block ) { case 0: return bas.Start; case 1: return bas.EStart; default: return 0; }
-                case Enum_IValBaseType.AOChannel: switch( block ) { case 0: return bas.Start; case 1: return bas.EStart; default: return 0; }
+                case Enum_IValBaseType.X: switch( block ) { case 0: return bas.Start; case 1: return bas.EStart; default: return 0; }
+                case Enum_IValBaseType.Y: switch( block ) { case 0: return bas.Start; case 1: return bas.EStart; case 2: return 0; default: return 0; }
+                case Enum_IValBaseType.AI: switch( block ) { case 0: return bas.Start; case 1: return bas.EStart; default: return 0; }
+                case Enum_IValBaseType.AO: switch( block ) { case 0: return bas.Start; case 1: return bas.EStart; default: return 0; }
                 // Memory and relay blocks 0 and 1 both begin at Start. Memory block 2, the hidden
                 // global memory, begins at 0.
-                case Enum_IValBaseType.Memory: switch( block ) { case 0: return bas.Start; case 1: return bas.Start; case 2: return 0; default: return 0; }
-                case Enum_IValBaseType.InternalRelay: switch( block ) { case 0: return bas.Start; case 1: return bas.Start; default: return 0; }
-                case Enum_IValBaseType.SpecialRelay: switch( block ) { case 0: return bas.Start; case 1: return bas.Start; default: return 0; }
+                case Enum_IValBaseType.D: switch( block ) { case 0: return bas.Start; case 1: return bas.Start; case 2: return 0; default: return 0; }
+                case Enum_IValBaseType.M: switch( block ) { case 0: return bas.Start; case 1: return bas.Start; default: return 0; }
+                case Enum_IValBaseType.S: switch( block ) { case 0: return bas.Start; case 1: return bas.Start; default: return 0; }
                 }
                 return bas?.Start ?? 0;
             }
@@ -173,19 +173,19 @@ namespace Draverio.Core.Libraries.Values
             {
                 switch( ( Enum_IValBaseType? )bas?.E )
                 {
-                case Enum_IValBaseType.Timer1MS:
-                case Enum_IValBaseType.Timer1Base: switch( block ) { case 0: return 199; case 1: return 249; case 2: return bas.End; default: return 0; }
-                case Enum_IValBaseType.Counter1Base:
-                case Enum_IValBaseType.Counter2Base: switch( block ) { case 0: return 199; case 1: return 234; case 2: return bas.End; default: return 0; }
-                case Enum_IValBaseType.SinglePhase: switch( block ) { case 0: return bas.End; case 1: return bas.EEnd; default: return 0; }
+                case Enum_IValBaseType.T:
+                case Enum_IValBaseType.TV: switch( block ) { case 0: return 199; case 1: return 249; case 2: return bas.End; default: return 0; }
+                case Enum_IValBaseType.C:
+                case Enum_IValBaseType.CV: switch( block ) { case 0: return 199; case 1: return 234; case 2: return bas.End; default: return 0; }
+                case Enum_IValBaseType.X: switch( block ) { case 0: return bas.End; case 1: return bas.EEnd; default: return 0; }
                 // Output block 2 and Memory block 2 have no upper limit and use int.MaxValue.
-                case Enum_IValBaseType.Output: switch( block ) { case 0: return bas.End; case 1: return bas.EEnd; case 2: return int.MaxValue; default: return 0; }
-                case Enum_IValBaseType.AIChannel: switch( block ) { case 0: return bas.End; case 1: return bas.EEnd; default: return 0; }
-                case Enum_IValBaseType.AOChannel: switch( block ) { case 0: return bas.End; case 1: return bas.EEnd; default: return 0; }
+                case Enum_IValBaseType.Y: switch( block ) { case 0: return bas.End; case 1: return bas.EEnd; case 2: return int.MaxValue; default: return 0; }
+                case Enum_IValBaseType.AI: switch( block ) { case 0: return bas.End; case 1: return bas.EEnd; default: return 0; }
+                case Enum_IValBaseType.AO: switch( block ) { case 0: return bas.End; case 1: return bas.EEnd; default: return 0; }
                 // D and M blocks 0 and 1 both end at 7999.
-                case Enum_IValBaseType.Memory: switch( block ) { case 0: return 7999; case 1: return 7999; case 2: return int.MaxValue; default: return 0; }
-                case Enum_IValBaseType.InternalRelay: switch( block ) { case 0: return 7999; case 1: return 7999; default: return 0; }
-                case Enum_IValBaseType.SpecialRelay: switch( block ) { case 0: return bas.End; case 1: return bas.End; default: return 0; }
+                case Enum_IValBaseType.D: switch( block ) { case 0: return 7999; case 1: return 7999; case 2: return int.MaxValue; default: return 0; }
+                case Enum_IValBaseType.M: switch( block ) { case 0: return 7999; case 1: return 7999; default: return 0; }
+                case Enum_IValBaseType.S: switch( block ) { case 0: return bas.End; case 1: return bas.End; default: return 0; }
                 }
                 return bas?.End ?? 0;
             }
@@ -252,10 +252,10 @@ namespace Draverio.Core.Libraries.Values
         }
 
         // グローバルメモリ判別
-        public bool IsGlobalMemory() { return ( bas?.E == Enum_IValBaseType.Memory ) && ( block == 2 ); }
+        public bool IsGlobalMemory() { return ( bas?.E == Enum_IValBaseType.D ) && ( block == 2 ); }
 
         // パルス割り出し判別
-        public bool IsPulseAllocateIndex() { return ( bas?.E == Enum_IValBaseType.Output ) && ( block == 2 ); }
+        public bool IsPulseAllocateIndex() { return ( bas?.E == Enum_IValBaseType.Y ) && ( block == 2 ); }
 
         // 非共有設定にする
         public void SetPrivateMode() { ShareMode = ShareModeList[ 0 ]; }

@@ -230,8 +230,8 @@ namespace Draverio.Core.Programs.Devices
                             ehold = default(Enum_IDeviceHoldingItem);
                             switch (key)
                             {
-                                case "CV200": { ebase = Enum_IValBaseType.Reg_CV32; ehold = Enum_IDeviceHoldingItem.CVBackup; break; }
-                                case "CV235": { ebase = Enum_IValBaseType.Reg_CV32; ehold = Enum_IDeviceHoldingItem.SuperHeavyDutyCVBackup; break; }
+                                case "CV200": { ebase = Enum_IValBaseType.CV; ehold = Enum_IDeviceHoldingItem.CVBackup; break; }
+                                case "CV235": { ebase = Enum_IValBaseType.CV; ehold = Enum_IDeviceHoldingItem.SuperHeavyDutyCVBackup; break; }
                                 default:
                                     {
                                         Enum.TryParse(key, out ebase);
@@ -412,26 +412,26 @@ namespace Draverio.Core.Programs.Devices
             // never get a range.
             foreach (ValBaseType vb in this.vals)
             {
-                if (!vb.IsConst && !vb.IsLocal && vb.E != Enum_IValBaseType.View)
+                if (!vb.IsConst && !vb.IsLocal && vb.E != Enum_IValBaseType.ARG)
                 {
                     // Non-RT1061 models drop HL, ZL and HLL; RT1061 models drop D and VL instead.
                     if (!this.IsRT1061)
                     {
-                        if (vb.E == Enum_IValBaseType.Reg_HL) { continue; }
-                        if (vb.E == Enum_IValBaseType.Reg_ZL) { continue; }
-                        if (vb.E == Enum_IValBaseType.Reg_HLL) { continue; }
+                        if (vb.E == Enum_IValBaseType.RT1LI) { continue; }
+                        if (vb.E == Enum_IValBaseType.RT1LW) { continue; }
+                        if (vb.E == Enum_IValBaseType.RT1LWD) { continue; }
                     }
                     else
                     {
-                        if (vb.E == Enum_IValBaseType.Reg_D) { continue; }
-                        if (vb.E == Enum_IValBaseType.Reg_VL) { continue; }
+                        if (vb.E == Enum_IValBaseType.D) { continue; }
+                        if (vb.E == Enum_IValBaseType.RT2LW) { continue; }
                     }
 
                     // Only MC models keep the Bit and UInt register types.
                     if(!this.IsMC)
                     {
-                        if (vb.E == Enum_IValBaseType.Reg_Bit8 || vb.E == Enum_IValBaseType.Reg_Bit16 || vb.E == Enum_IValBaseType.Reg_Bit32 || vb.E == Enum_IValBaseType.Reg_Bit64
-                            || vb.E == Enum_IValBaseType.Reg_UInt8 || vb.E == Enum_IValBaseType.Reg_UInt16 || vb.E == Enum_IValBaseType.Reg_UInt32) { continue; }
+                        if (vb.E == Enum_IValBaseType.R || vb.E == Enum_IValBaseType.W || vb.E == Enum_IValBaseType.LZ || vb.E == Enum_IValBaseType.SD
+                            || vb.E == Enum_IValBaseType.SW || vb.E == Enum_IValBaseType.SR || vb.E == Enum_IValBaseType.ZR) { continue; }
                     }
 
                     var ri = new DeviceRegisterRangeItem(Enum_IDeviceRegisterRangeItem.Main, vb);

@@ -50,10 +50,10 @@ using Draverio.Core.Programs.SFCs;
             switch(ana.Bas.E)
             {
                     #region Single
-                case Enum_IValBaseType.Bool:
-                case Enum_IValBaseType.Byte:
-                case Enum_IValBaseType.Double:
-                case Enum_IValBaseType.Float:
+                case Enum_IValBaseType.LB:
+                case Enum_IValBaseType.LW:
+                case Enum_IValBaseType.LD:
+                case Enum_IValBaseType.LF:
                     {
                         LadLocalVal lv = new LadLocalVal(this);
                         lv.Bas = (ValBaseType)ana.Bas;
@@ -140,18 +140,18 @@ using Draverio.Core.Programs.SFCs;
             IValAna ana = vs.GetAna(name1);
             if (ana == null) return null;
             if (ana.Error != null) return null;
-            if (ana.Acc?.E == Enum_IValAccessType.Get)
+            if (ana.Acc?.E == Enum_IValAccessType.Normal)
             {
-                if (ana.Bas?.E == Enum_IValBaseType.Word)
+                if (ana.Bas?.E == Enum_IValBaseType.D)
                 {
                     vzb = ana.Bas;
                     vzi = ana.Idx;
                     return GetArg(name0);
                 }
             }
-            if (ana.Acc?.E == Enum_IValAccessType.Int)
+            if (ana.Acc?.E == Enum_IValAccessType.Const)
             {
-                if (ana.Bas?.E == Enum_IValBaseType.Hydrid)
+                if (ana.Bas?.E == Enum_IValBaseType.K)
                 {
                     vzb = ana.Bas;
                     if (!int.TryParse(ana.Val.ToString(), out vzi)) return null;

@@ -33,7 +33,7 @@ namespace Draverio.Core.Programs.Ladders
 
 		public LadArgVal(Lad _parent) : base(_parent)
 		{
-			this.Bas = ValBaseType.Get(Enum_IValBaseType.SystemArg);//メモリ域選択
+			this.Bas = ValBaseType.Get(Enum_IValBaseType.ARG);//メモリ域選択
 			this.Idx = 0;									//メモリインデックス
 
 			// The first entries of DatList_Arg and AccList are the defaults.
@@ -305,7 +305,7 @@ namespace Draverio.Core.Programs.Ladders
 				// Headers older than V3_0_30 carry no array or special-use data, so the argument
 				// loads as a non-array of the stored type with one element. Bit is the fallback
 				// when Dat is null.
-				Enum_IValDataType evaldat = this.Dat?.E ?? Enum_IValDataType.Bit;
+				Enum_IValDataType evaldat = this.Dat?.E ?? Enum_IValDataType.BOOL;
 				this.ArgDat = ArgDatList.FirstOrDefault(_argdat => _argdat.Dat?.E == evaldat && _argdat.IsArray == false);
 				this.RealizeCount = 1;
 			}
@@ -321,15 +321,15 @@ namespace Draverio.Core.Programs.Ladders
 			}
 			switch (this.Dat?.E)
 			{
-				case Enum_IValDataType.Bit:
+				case Enum_IValDataType.BOOL:
 					vtname = "uint8_t";
 					break;
 				case Enum_IValDataType.WORD:
-				case Enum_IValDataType.Byte:
+				case Enum_IValDataType.UWORD:
 					vtname = "int16_t";
 					break;
 				case Enum_IValDataType.DWORD:
-				case Enum_IValDataType.Long:
+				case Enum_IValDataType.UDWORD:
 					vtname = "int32_t";
 					break;
 				case Enum_IValDataType.FLOAT:
@@ -341,7 +341,7 @@ namespace Draverio.Core.Programs.Ladders
 			// never become pointers.
 			if (this.Acc.E != Enum_ILadArgAccess.InArg || this.IsRealize)
 			{
-				if (this.Dat?.E == Enum_IValDataType.Bit && this.Parent?.Device?.IsRT1061 != true)
+				if (this.Dat?.E == Enum_IValDataType.BOOL && this.Parent?.Device?.IsRT1061 != true)
 				{
 					vtname = "uint32_t*";
 				}
@@ -388,8 +388,8 @@ namespace Draverio.Core.Programs.Ladders
 					return string.Format("{0}[{1}]", argname, vzi);
 
 				case Enum_IValBaseType.W:
-				case Enum_IValBaseType.TN:
-				case Enum_IValBaseType.TC:
+				case Enum_IValBaseType.V:
+				case Enum_IValBaseType.Z:
 					// The element index is read from the word register named by vzb and vzi. An
 					// index that is neither a constant nor a register always selects element 0.
 					return string.Format("{0}[{1}Word[{2}]]", argname, vzb, vzi);
@@ -429,13 +429,13 @@ namespace Draverio.Core.Programs.Ladders
 					}
 					if (cpara != null && (cpara.E & Enum_ILadUnitCPara.Auto) != 0)
 					{
-						if (dat != null && dat.E == Enum_IValDataType.Bit)
+						if (dat != null && dat.E == Enum_IValDataType.BOOL)
 						{
 							return string.Format("&TBit[{0}]", this.ToCFuncName());
 						}
 						return string.Format("&TVWord[{0}]", this.ToCFuncName());
 					}
-					if (dat != null && dat.E == Enum_IValDataType.Bit)
+					if (dat != null && dat.E == Enum_IValDataType.BOOL)
 					{
 						return string.Format("TBit[{0}]", this.ToCFuncName());
 					}
@@ -448,7 +448,7 @@ namespace Draverio.Core.Programs.Ladders
 					}
 					if (cpara != null && (cpara.E & Enum_ILadUnitCPara.Auto) != 0)
 					{
-						if (dat != null && dat.E == Enum_IValDataType.Bit)
+						if (dat != null && dat.E == Enum_IValDataType.BOOL)
 						{
 							return string.Format("&CBit[{0}]", this.ToCFuncName());
 						}
@@ -460,7 +460,7 @@ namespace Draverio.Core.Programs.Ladders
 						// element 0. This matches the CVW threshold of 200 in GetDeterminedStore.
 						return string.Format("&CVDoubleWord[{0}-200]", this.ToCFuncName());
 					}
-					if (dat != null && dat.E == Enum_IValDataType.Bit)
+					if (dat != null && dat.E == Enum_IValDataType.BOOL)
 					{
 						return string.Format("CBit[{0}]", this.ToCFuncName());
 					}
@@ -513,18 +513,18 @@ namespace Draverio.Core.Programs.Ladders
 				{
 					// Write access is accepted only for Bool arrays. Any other write, and any read
 					// access, is rejected with an error stored in lasterror.
-					if (this.ArgDat?.IsArray == true && this.ArgDat.Dat?.E == Enum_IValDataType.Bit)
+					if (this.ArgDat?.IsArray == true && this.ArgDat.Dat?.E == Enum_IValDataType.BOOL)
 					{
 						lasterror = null; return true;
 					}
-					lasterror = new ValError(Enum_IValError.IOAccessType,
-						this.Parent?.ErrorTalker?.GetMessage(Enum_IValError.IOAccessType, this, vzb, vzi, dat, acc, arg, ishighhalf));
+					lasterror = new ValError(Enum_IValError.CannotWrite,
+						this.Parent?.ErrorTalker?.GetMessage(Enum_IValError.CannotWrite, this, vzb, vzi, dat, acc, arg, ishighhalf));
 					return false;
 				}
 				if ((acc.E & Enum_IValAccessType.Read) != 0)
 				{
-					lasterror = new ValError(Enum_IValError.SpInputEnabled,
-						this.Parent?.ErrorTalker?.GetMessage(Enum_IValError.SpInputEnabled, this, vzb, vzi, dat, acc, arg, ishighhalf));
+					lasterror = new ValError(Enum_IValError.IllegalUsage,
+						this.Parent?.ErrorTalker?.GetMessage(Enum_IValError.IllegalUsage, this, vzb, vzi, dat, acc, arg, ishighhalf));
 					return false;
 				}
 			}
@@ -538,22 +538,22 @@ namespace Draverio.Core.Programs.Ladders
 				case Enum_LadArgSpecialUse.PLD:
 					switch (dat?.E)
 					{
-						case Enum_IValDataType.Bit:
+						case Enum_IValDataType.BOOL:
 						case Enum_IValDataType.WORD:
-						case Enum_IValDataType.Byte:
-						case Enum_IValDataType.WordBcd:
-						case Enum_IValDataType.WordHex:
+						case Enum_IValDataType.UWORD:
+						case Enum_IValDataType.BCD:
+						case Enum_IValDataType.HEX:
 							return true;
 					}
 					break;
 				case Enum_LadArgSpecialUse.PLDPlus:
 					switch (dat?.E)
 					{
-						case Enum_IValDataType.Bit:
+						case Enum_IValDataType.BOOL:
 						case Enum_IValDataType.DWORD:
-						case Enum_IValDataType.Long:
-						case Enum_IValDataType.DWordBcd:
-						case Enum_IValDataType.DWordHex:
+						case Enum_IValDataType.UDWORD:
+						case Enum_IValDataType.DBCD:
+						case Enum_IValDataType.DHEX:
 							return true;
 					}
 					break;
@@ -623,20 +623,20 @@ namespace Draverio.Core.Programs.Ladders
 				case Enum_LadArgSpecialUse.AxesServo:
 					// Special-use arguments are redirected to the T or C tables at the caller's
 					// index, with bits and words in separate areas.
-					if (store.Dat?.E == Enum_IValDataType.Bit)
+					if (store.Dat?.E == Enum_IValDataType.BOOL)
 					{
-						if (lv.Store?.Bas?.E != Enum_IValBaseType.TB)
+						if (lv.Store?.Bas?.E != Enum_IValBaseType.T)
 						{
-							return valsys.GetStore(ValBaseType.Get(Enum_IValBaseType.TB), lv.Store.Idx, lv.Store.Vzb, lv.Store.Vzi,
+							return valsys.GetStore(ValBaseType.Get(Enum_IValBaseType.T), lv.Store.Idx, lv.Store.Vzb, lv.Store.Vzi,
 								store.Dat,
 								lv.Store.Acc, lv.Store.Arg, lv.Store.IsHighHalf);
 						}
 					}
 					else
 					{
-						if (lv.Store?.Bas?.E != Enum_IValBaseType.TVW)
+						if (lv.Store?.Bas?.E != Enum_IValBaseType.TV)
 						{
-							return valsys.GetStore(ValBaseType.Get(Enum_IValBaseType.TVW), lv.Store.Idx, lv.Store.Vzb, lv.Store.Vzi,
+							return valsys.GetStore(ValBaseType.Get(Enum_IValBaseType.TV), lv.Store.Idx, lv.Store.Vzb, lv.Store.Vzi,
 								store.Dat,
 								lv.Store.Acc, lv.Store.Arg, lv.Store.IsHighHalf);
 						}
@@ -645,20 +645,20 @@ namespace Draverio.Core.Programs.Ladders
 
 				case Enum_LadArgSpecialUse.PLD:
 				case Enum_LadArgSpecialUse.PLDPlus:
-					if (store.Dat?.E == Enum_IValDataType.Bit)
+					if (store.Dat?.E == Enum_IValDataType.BOOL)
 					{
-						if (lv.Store?.Bas?.E != Enum_IValBaseType.CB)
+						if (lv.Store?.Bas?.E != Enum_IValBaseType.C)
 						{
-							return valsys.GetStore(ValBaseType.Get(Enum_IValBaseType.CB), lv.Store.Idx, lv.Store.Vzb, lv.Store.Vzi,
+							return valsys.GetStore(ValBaseType.Get(Enum_IValBaseType.C), lv.Store.Idx, lv.Store.Vzb, lv.Store.Vzi,
 								store.Dat,
 								lv.Store.Acc, lv.Store.Arg, lv.Store.IsHighHalf);
 						}
 					}
 					else
 					{
-						if (lv.Store?.Bas?.E != Enum_IValBaseType.CVW)
+						if (lv.Store?.Bas?.E != Enum_IValBaseType.CV)
 						{
-							return valsys.GetStore(ValBaseType.Get(Enum_IValBaseType.CVW), lv.Store.Idx, lv.Store.Vzb, lv.Store.Vzi,
+							return valsys.GetStore(ValBaseType.Get(Enum_IValBaseType.CV), lv.Store.Idx, lv.Store.Vzb, lv.Store.Vzi,
 								store.Dat,
 								lv.Store.Acc, lv.Store.Arg, lv.Store.IsHighHalf);
 						}
@@ -676,7 +676,7 @@ namespace Draverio.Core.Programs.Ladders
 			{
 				if (lv.Store.Bas.DefaultDataType.E != Enum_IValDataType.DWORD)
 				{
-					if (lv.Store.Bas.E != Enum_IValBaseType.CVW || lv.Store.Idx < 200)
+					if (lv.Store.Bas.E != Enum_IValBaseType.CV || lv.Store.Idx < 200)
 					{
 						indexunit = 2;
 					}
@@ -759,7 +759,7 @@ namespace Draverio.Core.Programs.Ladders
 			switch (dat?.Text?.Trim()?.ToUpper())
 			{
 				case "BOOL":
-					argdat = ArgDatList_Arg.FirstOrDefault(_dat => _dat.Dat.E == Enum_IValDataType.Bit && _dat.IsArray == st_array);
+					argdat = ArgDatList_Arg.FirstOrDefault(_dat => _dat.Dat.E == Enum_IValDataType.BOOL && _dat.IsArray == st_array);
 					break;
 				case "INT":
 				case "UINT":

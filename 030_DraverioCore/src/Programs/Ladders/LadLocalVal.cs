@@ -59,14 +59,14 @@ namespace Draverio.Core.Programs.Ladders
 			lasterror = null;
 			// Access is checked before type, so W or R reports its access error even if the type
 			// also mismatches; a null access skips both checks.
-			if (acc != null && acc.E == Common.Programs.Values.Enum_IValAccessType.W)
+			if (acc != null && acc.E == Common.Programs.Values.Enum_IValAccessType.Write)
 			{
-				lasterror = new Values.ValError(Common.Programs.Values.Enum_IValError.L0000_0011, Parent?.ErrorTalker?.GetMessage(Common.Programs.Values.Enum_IValError.L0000_0011, this, vzb, vzi, dat, acc, arg, ishighhalf));
+				lasterror = new Values.ValError(Common.Programs.Values.Enum_IValError.CannotWrite, Parent?.ErrorTalker?.GetMessage(Common.Programs.Values.Enum_IValError.CannotWrite, this, vzb, vzi, dat, acc, arg, ishighhalf));
 				return false;
 			}
-			if (acc != null && acc.E == Common.Programs.Values.Enum_IValAccessType.R)
+			if (acc != null && acc.E == Common.Programs.Values.Enum_IValAccessType.Read)
 			{
-				lasterror = new Values.ValError(Common.Programs.Values.Enum_IValError.L0000_0010, Parent?.ErrorTalker?.GetMessage(Common.Programs.Values.Enum_IValError.L0000_0010, this, vzb, vzi, dat, acc, arg, ishighhalf));
+				lasterror = new Values.ValError(Common.Programs.Values.Enum_IValError.IllegalUsage, Parent?.ErrorTalker?.GetMessage(Common.Programs.Values.Enum_IValError.IllegalUsage, this, vzb, vzi, dat, acc, arg, ishighhalf));
 				return false;
 			}
 			// Requested types are grouped, each needing one declared Dat: BOOL needs BOOL, INT or
@@ -77,39 +77,39 @@ namespace Draverio.Core.Programs.Ladders
 			case Common.Programs.Values.Enum_IValDataType.BOOL:
 				if (Dat?.E != Common.Programs.Values.Enum_IValDataType.BOOL)
 				{
-					lasterror = new Values.ValError(Common.Programs.Values.Enum_IValError.L0000_0006, Parent?.ErrorTalker?.GetMessage(Common.Programs.Values.Enum_IValError.L0000_0006, this, vzb, vzi, dat, acc, arg, ishighhalf));
+					lasterror = new Values.ValError(Common.Programs.Values.Enum_IValError.UnsupportedDatatype, Parent?.ErrorTalker?.GetMessage(Common.Programs.Values.Enum_IValError.UnsupportedDatatype, this, vzb, vzi, dat, acc, arg, ishighhalf));
 					return false;
 				}
 				else
 					break;
-			case Common.Programs.Values.Enum_IValDataType.INT:
-			case Common.Programs.Values.Enum_IValDataType.REAL:
-				if (Dat?.E != Common.Programs.Values.Enum_IValDataType.INT)
+			case Common.Programs.Values.Enum_IValDataType.WORD:
+			case Common.Programs.Values.Enum_IValDataType.FLOAT:
+				if (Dat?.E != Common.Programs.Values.Enum_IValDataType.WORD)
 				{
-					lasterror = new Values.ValError(Common.Programs.Values.Enum_IValError.L0000_0006, Parent?.ErrorTalker?.GetMessage(Common.Programs.Values.Enum_IValError.L0000_0006, this, vzb, vzi, dat, acc, arg, ishighhalf));
+					lasterror = new Values.ValError(Common.Programs.Values.Enum_IValError.UnsupportedDatatype, Parent?.ErrorTalker?.GetMessage(Common.Programs.Values.Enum_IValError.UnsupportedDatatype, this, vzb, vzi, dat, acc, arg, ishighhalf));
 					return false;
 				}
 				else
 					break;
-			case Common.Programs.Values.Enum_IValDataType.STR:
-			case Common.Programs.Values.Enum_IValDataType.CHR:
-				if (Dat?.E != Common.Programs.Values.Enum_IValDataType.STR)
+			case Common.Programs.Values.Enum_IValDataType.STRING:
+			case Common.Programs.Values.Enum_IValDataType.BYTE:
+				if (Dat?.E != Common.Programs.Values.Enum_IValDataType.STRING)
 				{
-					lasterror = new Values.ValError(Common.Programs.Values.Enum_IValError.L0000_0006, Parent?.ErrorTalker?.GetMessage(Common.Programs.Values.Enum_IValError.L0000_0006, this, vzb, vzi, dat, acc, arg, ishighhalf));
+					lasterror = new Values.ValError(Common.Programs.Values.Enum_IValError.UnsupportedDatatype, Parent?.ErrorTalker?.GetMessage(Common.Programs.Values.Enum_IValError.UnsupportedDatatype, this, vzb, vzi, dat, acc, arg, ishighhalf));
 					return false;
 				}
 				else
 					break;
-			case Common.Programs.Values.Enum_IValDataType.VAR:
-				if (Dat?.E != Common.Programs.Values.Enum_IValDataType.VAR)
+			case Common.Programs.Values.Enum_IValDataType.Any:
+				if (Dat?.E != Common.Programs.Values.Enum_IValDataType.Any)
 				{
-					lasterror = new Values.ValError(Common.Programs.Values.Enum_IValError.L0000_0006, Parent?.ErrorTalker?.GetMessage(Common.Programs.Values.Enum_IValError.L0000_0006, this, vzb, vzi, dat, acc, arg, ishighhalf));
+					lasterror = new Values.ValError(Common.Programs.Values.Enum_IValError.UnsupportedDatatype, Parent?.ErrorTalker?.GetMessage(Common.Programs.Values.Enum_IValError.UnsupportedDatatype, this, vzb, vzi, dat, acc, arg, ishighhalf));
 					return false;
 				}
 				else
 					break;
 			default:
-				lasterror = new Values.ValError(Common.Programs.Values.Enum_IValError.L0000_0006, Parent?.ErrorTalker?.GetMessage(Common.Programs.Values.Enum_IValError.L0000_0006, this, vzb, vzi, dat, acc, arg, ishighhalf));
+				lasterror = new Values.ValError(Common.Programs.Values.Enum_IValError.UnsupportedDatatype, Parent?.ErrorTalker?.GetMessage(Common.Programs.Values.Enum_IValError.UnsupportedDatatype, this, vzb, vzi, dat, acc, arg, ishighhalf));
 				return false;
 			}
 			return true;

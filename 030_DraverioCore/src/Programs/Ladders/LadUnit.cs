@@ -1223,11 +1223,11 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.INPUT_AB:
                     // For an X operand, the expression assigns ScanIm_X of its index into the
                     // variable and tests the value just read.
-                    if (v1_getA.Store.Bas.E == Enum_IValBaseType.IX) { return string.Format("({0}=ScanIm_X({1}))",findA, v1_getA.ToCIndex()); }
+                    if (v1_getA.Store.Bas.E == Enum_IValBaseType.X) { return string.Format("({0}=ScanIm_X({1}))",findA, v1_getA.ToCIndex()); }
                     return string.Format("{0}", findA);
                 case Enum_ILadUnitType.INPUT_B: return string.Format("!{0}", findA);
                 case Enum_ILadUnitType.INPUT_BI:
-                    if (v1_getA.Store.Bas.E == Enum_IValBaseType.IX) { return string.Format("!({0}=ScanIm_X({1}))", findA, v1_getA.ToCIndex()); }
+                    if (v1_getA.Store.Bas.E == Enum_IValBaseType.X) { return string.Format("!({0}=ScanIm_X({1}))", findA, v1_getA.ToCIndex()); }
                     return string.Format("!({0})", findA);
                 // The edge forms compare the stored global bit with _signal. For example, bit 0
                 // and _signal 1 is a rising edge. For U, D, BU and BD, _signal comes from the
@@ -1619,8 +1619,8 @@ namespace Draverio.Core.Programs.Ladders
                                 }
                                 // A TS or TN operand also gets CRST or _trst with its index and
                                 // findB after the bit reset.
-                                if (v1_getA.Store.Bas.E == Enum_IValBaseType.TS) { cb.Write("CRST({0}, {1});\n", v1_getA.ToCIndex(), findB); }
-                                if (v1_getA.Store.Bas.E == Enum_IValBaseType.TN) { cb.Write("_trst({0}, {1});\n", v1_getA.ToCIndex(), findB); }
+                                if (v1_getA.Store.Bas.E == Enum_IValBaseType.C) { cb.Write("CRST({0}, {1});\n", v1_getA.ToCIndex(), findB); }
+                                if (v1_getA.Store.Bas.E == Enum_IValBaseType.T) { cb.Write("_trst({0}, {1});\n", v1_getA.ToCIndex(), findB); }
                                 cb.Leave();
                                 break;
                             case Enum_ILadUnitType.B_EQUAL:
@@ -2118,8 +2118,8 @@ namespace Draverio.Core.Programs.Ladders
             for (int i = 0; i < Count; i++)
             {
                 var val = this[i];
-                if (val?.Store?.Vzb?.E == Enum_IValBaseType.TS) { continue; }
-                if (val?.Store?.Vzb?.E == Enum_IValBaseType.TN) { continue; }
+                if (val?.Store?.Vzb?.E == Enum_IValBaseType.V) { continue; }
+                if (val?.Store?.Vzb?.E == Enum_IValBaseType.Z) { continue; }
                 if (val?.Store?.Vzb?.E == Enum_IValBaseType.T) { continue; }
                 var endis = val?.Store?.Bas;
                 if (endis == null) { continue; }
@@ -2167,8 +2167,8 @@ namespace Draverio.Core.Programs.Ladders
                 var ed = endis.End.ToString();
                 var s1 = di.ToCIndex();
                 var warnend = false;
-                if (di?.Store?.Vzb?.E == Enum_IValBaseType.TS) { warnend = true; }
-                if (di?.Store?.Vzb?.E == Enum_IValBaseType.TN) { warnend = true; }
+                if (di?.Store?.Vzb?.E == Enum_IValBaseType.V) { warnend = true; }
+                if (di?.Store?.Vzb?.E == Enum_IValBaseType.Z) { warnend = true; }
                 if (di?.Store?.Vzb?.E == Enum_IValBaseType.T) { warnend = true; }
                 var niconst = ni?.IsConst == true;
                 if (endis.ContainEx(di.Store.Idx))

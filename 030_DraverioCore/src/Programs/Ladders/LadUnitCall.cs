@@ -328,20 +328,20 @@ namespace Draverio.Core.Programs.Ladders
             {
                 // On RT1061 or MC devices a Byte is widened to int32_t, otherwise it stays int8_t.
                 // This path reads App.MC.Pro.Device without null checks, unlike CallName.
-                case Enum_IValDataType.Byte: if (App.MC.Pro.Device.IsRT1061 || App.MC.Pro.Device.IsMC) return "int32_t" + ex; else return "int8_t" + ex;
+                case Enum_IValDataType.BYTE: if (App.MC.Pro.Device.IsRT1061 || App.MC.Pro.Device.IsMC) return "int32_t" + ex; else return "int8_t" + ex;
                 case Enum_IValDataType.WORD: return "int16_t" + ex;
-                case Enum_IValDataType.UInt16:
-                case Enum_IValDataType.Bit16:
-                case Enum_IValDataType.BCD16:
+                case Enum_IValDataType.UWORD:
+                case Enum_IValDataType.HEX:
+                case Enum_IValDataType.BCD:
                     return "uint16_t" + ex;
-                case Enum_IValDataType.Int32: return "int32_t" + ex;
-                case Enum_IValDataType.UInt32:
-                case Enum_IValDataType.Bit32:
-                case Enum_IValDataType.BCD32:
+                case Enum_IValDataType.DWORD: return "int32_t" + ex;
+                case Enum_IValDataType.UDWORD:
+                case Enum_IValDataType.DHEX:
+                case Enum_IValDataType.DBCD:
                     return "uint32_t" + ex;
                 case Enum_IValDataType.FLOAT: return "float" + ex;
                 // StrConst is always "int8_t*", whether or not IndexValToArray is set.
-                case Enum_IValDataType.StrConst: return "int8_t*";
+                case Enum_IValDataType.STRING: return "int8_t*";
             }
 
             // Data types with no case here map to an empty type string.

@@ -74,16 +74,16 @@ namespace Draverio.Core.Programs.Ladders
 						else maintype.InstanceInputs.Add(LadValType.Bools_LD);
 						break;
 					case Enum_IValDataType.WORD:
-					case Enum_IValDataType.UWord:
+					case Enum_IValDataType.UWORD:
 						if (arg.IsPtr) maintype.InstanceInputs.Add(LadValType.Words_CALLM);
 						else maintype.InstanceInputs.Add(LadValType.Words_In);
 						break;
 					case Enum_IValDataType.DWORD:
-					case Enum_IValDataType.UDWord:
+					case Enum_IValDataType.UDWORD:
 						if (arg.IsPtr) maintype.InstanceInputs.Add(LadValType.DWords_D);
 						else maintype.InstanceInputs.Add(LadValType.DWords_In);
 						break;
-					case Enum_IValDataType.LReal:
+					case Enum_IValDataType.FLOAT:
 						if (arg.IsPtr) maintype.InstanceInputs.Add(LadValType.Floats_D);
 						else maintype.InstanceInputs.Add(LadValType.Floats_In);
 						break;
@@ -96,7 +96,7 @@ namespace Draverio.Core.Programs.Ladders
 					p = new LadUnitCPara(Enum_ILadUnitCPara.PtrIn);
 					// A by-value LReal input is marked NoPtr, and pointer-style slots are marked
 					// NeedConvert.
-					if (maintype.E == Enum_ILadValType.DInput && maintype.Dat.E == Enum_IValDataType.LReal) p.E |= Enum_ILadUnitCPara.NoPtr;
+					if (maintype.E == Enum_ILadValType.DInput && maintype.Dat.E == Enum_IValDataType.FLOAT) p.E |= Enum_ILadUnitCPara.NoPtr;
 					if (maintype.E == Enum_ILadValType.PDot || maintype.E == Enum_ILadValType.PLeft) p.E |= Enum_ILadUnitCPara.NeedConvert;
 					p.DataType = maintype.Dat;
 					ctypesimu.Paras.Add(p);
@@ -108,7 +108,7 @@ namespace Draverio.Core.Programs.Ladders
 				{
 					LadUnitCPara p;
 					p = new LadUnitCPara(Enum_ILadUnitCPara.PtrIn);
-					if (maintype.E == Enum_ILadValType.DInput && maintype.Dat.E == Enum_IValDataType.LReal) p.E |= Enum_ILadUnitCPara.NoPtr;
+					if (maintype.E == Enum_ILadValType.DInput && maintype.Dat.E == Enum_IValDataType.FLOAT) p.E |= Enum_ILadUnitCPara.NoPtr;
 					if (maintype.E == Enum_ILadValType.PDot || maintype.E == Enum_ILadValType.PLeft) p.E |= Enum_ILadUnitCPara.NeedConvert;
 					p.DataType = maintype.Dat;
 					ctypefinal.Paras.Add(p);
@@ -155,16 +155,16 @@ namespace Draverio.Core.Programs.Ladders
 						else maintype.InstanceInputs.Add(LadValType.Bools_LD);
 						break;
 					case Enum_IValDataType.WORD:
-					case Enum_IValDataType.UWord:
+					case Enum_IValDataType.UWORD:
 						if (arg.IsPtr) maintype.InstanceInputs.Add(LadValType.Words_CALLM);
 						else maintype.InstanceInputs.Add(LadValType.Words_In);
 						break;
 					case Enum_IValDataType.DWORD:
-					case Enum_IValDataType.UDWord:
+					case Enum_IValDataType.UDWORD:
 						if (arg.IsPtr) maintype.InstanceInputs.Add(LadValType.DWords_D);
 						else maintype.InstanceInputs.Add(LadValType.DWords_In);
 						break;
-					case Enum_IValDataType.LReal:
+					case Enum_IValDataType.FLOAT:
 						if (arg.IsPtr) maintype.InstanceInputs.Add(LadValType.Floats_D);
 						else maintype.InstanceInputs.Add(LadValType.Floats_In);
 						break;
@@ -175,7 +175,7 @@ namespace Draverio.Core.Programs.Ladders
 				{
 					LadUnitCPara p;
 					p = new LadUnitCPara(Enum_ILadUnitCPara.PtrIn);
-					if (maintype.E == Enum_ILadValType.DInput && maintype.Dat.E == Enum_IValDataType.LReal) p.E |= Enum_ILadUnitCPara.NoPtr;
+					if (maintype.E == Enum_ILadValType.DInput && maintype.Dat.E == Enum_IValDataType.FLOAT) p.E |= Enum_ILadUnitCPara.NoPtr;
 					if (maintype.E == Enum_ILadValType.PDot || maintype.E == Enum_ILadValType.PLeft) p.E |= Enum_ILadUnitCPara.NeedConvert;
 					p.DataType = maintype.Dat;
 					ctypesimu.Paras.Add(p);
@@ -185,7 +185,7 @@ namespace Draverio.Core.Programs.Ladders
 				{
 					LadUnitCPara p;
 					p = new LadUnitCPara(Enum_ILadUnitCPara.PtrIn);
-					if (maintype.E == Enum_ILadValType.DInput && maintype.Dat.E == Enum_IValDataType.LReal) p.E |= Enum_ILadUnitCPara.NoPtr;
+					if (maintype.E == Enum_ILadValType.DInput && maintype.Dat.E == Enum_IValDataType.FLOAT) p.E |= Enum_ILadUnitCPara.NoPtr;
 					if (maintype.E == Enum_ILadValType.PDot || maintype.E == Enum_ILadValType.PLeft) p.E |= Enum_ILadUnitCPara.NeedConvert;
 					p.DataType = maintype.Dat;
 					ctypefinal.Paras.Add(p);
@@ -511,7 +511,7 @@ namespace Draverio.Core.Programs.Ladders
 						{
 							// A realize argument is never marked NoPtr. It is marked NeedConvert
 							// instead, whatever its slot kind.
-							if (argtype.E == Enum_ILadValType.DInput && argtype.Dat.E == Enum_IValDataType.LReal)
+							if (argtype.E == Enum_ILadValType.DInput && argtype.Dat.E == Enum_IValDataType.FLOAT)
 								if (arg?.IsRealize != true)
 									p.E |= Enum_ILadUnitCPara.NoPtr;
 							if (argtype.E == Enum_ILadValType.ILeft || argtype.E == Enum_ILadValType.PLeft || argtype.E == Enum_ILadValType.PDot || arg?.IsRealize == true)
@@ -527,7 +527,7 @@ namespace Draverio.Core.Programs.Ladders
 						if (arg != null && arg.SpUse != Enum_LadArgSpecialUse.None) p.E |= Enum_ILadUnitCPara.NoSoftDevice;
 						else
 						{
-							if (argtype.E == Enum_ILadValType.DInput && argtype.Dat.E == Enum_IValDataType.LReal)
+							if (argtype.E == Enum_ILadValType.DInput && argtype.Dat.E == Enum_IValDataType.FLOAT)
 								if (arg?.IsRealize != true)
 									p.E |= Enum_ILadUnitCPara.NoPtr;
 							if (argtype.E == Enum_ILadValType.ILeft || argtype.E == Enum_ILadValType.PLeft || argtype.E == Enum_ILadValType.PDot || arg?.IsRealize == true)

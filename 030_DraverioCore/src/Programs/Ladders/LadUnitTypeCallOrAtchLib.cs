@@ -74,7 +74,7 @@ namespace Draverio.Core.Programs.Ladders
 							if (ctypesimu != null)
 							{
 								LadUnitCPara para1 = new LadUnitCPara(Enum_ILadUnitCPara.MUST);
-								if (val.E == Enum_ILadValType.KeyDevice && val.Dat.E == Enum_IValDataType.Bit)
+								if (val.E == Enum_ILadValType.KeyDevice && val.Dat.E == Enum_IValDataType.BOOL)
 									para1.E |= Enum_ILadUnitCPara.NEAR_BIT;
 								if (val.E == Enum_ILadValType.Word || val.E == Enum_ILadValType.Address)
 									para1.E |= Enum_ILadUnitCPara.NEAR_WORD;
@@ -85,7 +85,7 @@ namespace Draverio.Core.Programs.Ladders
 							if (ctypefinal != null)
 							{
 								LadUnitCPara para1 = new LadUnitCPara(Enum_ILadUnitCPara.MUST);
-								if (val.E == Enum_ILadValType.KeyDevice && val.Dat.E == Enum_IValDataType.Bit)
+								if (val.E == Enum_ILadValType.KeyDevice && val.Dat.E == Enum_IValDataType.BOOL)
 									para1.E |= Enum_ILadUnitCPara.NEAR_BIT;
 								if (val.E == Enum_ILadValType.Word || val.E == Enum_ILadValType.Address)
 									para1.E |= Enum_ILadUnitCPara.NEAR_WORD;

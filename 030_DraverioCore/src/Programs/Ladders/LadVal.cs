@@ -33,7 +33,7 @@ namespace Draverio.Core.Programs.Ladders
             ID = _id;
             text = string.Empty;
             // Text starts empty, so the error starts as StringEmpty until text is set.
-            error = new ValError(Enum_IValError.StringEmpty);
+            error = new ValError(Enum_IValError.Empty);
         }
 
         /// <summary>
@@ -248,21 +248,21 @@ namespace Draverio.Core.Programs.Ladders
         /// </summary>
         public bool IsConst
         {
-            get { return Store?.Acc?.E == Enum_IValAccessType.CON; }
+            get { return Store?.Acc?.E == Enum_IValAccessType.Const; }
         }
         /// <summary>
         /// 这是常量字符串。
         /// </summary>
         public bool IsConstString
         {
-            get { return Store?.Acc?.E == Enum_IValAccessType.CON && Store?.Dat?.E == Enum_IValDataType.STRING; }
+            get { return Store?.Acc?.E == Enum_IValAccessType.Const && Store?.Dat?.E == Enum_IValDataType.STRING; }
         }
         /// <summary>
         /// 这是字内指定位。
         /// </summary>
         public bool IsWordBit
         {
-            get { return Store?.Acc?.E == Enum_IValAccessType.WXD; }
+            get { return Store?.Acc?.E == Enum_IValAccessType.IsWordBit; }
         }
         /// <summary>
         /// BIT-X-WORD-X也是字内指定位。
@@ -270,7 +270,7 @@ namespace Draverio.Core.Programs.Ladders
         /// </summary>
         public bool IsBitWord
         {
-            get { return Store?.Acc?.E == Enum_IValAccessType.BIT; }
+            get { return Store?.Acc?.E == Enum_IValAccessType.IsBitWord; }
         }
         /// <summary>
         /// 这是演示变量变量。
@@ -293,7 +293,7 @@ namespace Draverio.Core.Programs.Ladders
         /// </summary>
         public bool IsNull
         {
-            get { return Store?.Acc?.E == Enum_IValAccessType.NUL; }
+            get { return Store?.Acc?.E == Enum_IValAccessType.NullPtr; }
         }
         /// <summary>
         /// 这是参数。
@@ -407,42 +407,42 @@ namespace Draverio.Core.Programs.Ladders
                 switch (Type?.Ex)
                 {
                     case Enum_ILadValTypeEx.Lad:
-                        if (string.IsNullOrEmpty(Text)) { Error = new ValError(Enum_IValError.StringEmpty); return; }
+                        if (string.IsNullOrEmpty(Text)) { Error = new ValError(Enum_IValError.Empty); return; }
                         if (App.MC.Pro?.Lads?.FirstOrDefault(_lad => _lad.Name?.Equals(Text) == true) == null)
-                        { Error = new ValError(Enum_IValError.NoLadder); return; }
+                        { Error = new ValError(Enum_IValError.CannotFoundSubRoutine); return; }
                         break;
                     case Enum_ILadValTypeEx.Func:
-                        if (string.IsNullOrEmpty(Text)) { Error = new ValError(Enum_IValError.StringEmpty); return; }
+                        if (string.IsNullOrEmpty(Text)) { Error = new ValError(Enum_IValError.Empty); return; }
                         if (App.MC.Pro?.Funcs?.FirstOrDefault(_func => _func.Name?.Equals(Text) == true) == null)
-                        { Error = new ValError(Enum_IValError.NoFunc); return; }
+                        { Error = new ValError(Enum_IValError.CannotFoundFuncBlock); return; }
                         break;
                     case Enum_ILadValTypeEx.STx:
-                        if (string.IsNullOrEmpty(Text)) { Error = new ValError(Enum_IValError.StringEmpty); return; }
+                        if (string.IsNullOrEmpty(Text)) { Error = new ValError(Enum_IValError.Empty); return; }
                         if (App.MC.Pro?.Sts?.FirstOrDefault(_st => _st.Name?.Equals(Text) == true) == null)
-                        { Error = new ValError(Enum_IValError.NoFunc); return; }
+                        { Error = new ValError(Enum_IValError.CannotFoundFuncBlock); return; }
                         break;
                     case Enum_ILadValTypeEx.MBS:
-                        if (string.IsNullOrEmpty(Text)) { Error = new ValError(Enum_IValError.StringEmpty); return; }
+                        if (string.IsNullOrEmpty(Text)) { Error = new ValError(Enum_IValError.Empty); return; }
                         if (new QListFace<IModbus>(App.MC.Pro?.Modbus)?.FirstOrDefault(_mbs => _mbs.Name?.Equals(Text) == true) == null)
-                        { Error = new ValError(Enum_IValError.NoMBS); return; }
+                        { Error = new ValError(Enum_IValError.CannotFoundModbus); return; }
                         break;
                     case Enum_ILadValTypeEx.ModbusSDO:
-                        if (string.IsNullOrEmpty(Text)) { Error = new ValError(Enum_IValError.StringEmpty); return; }
+                        if (string.IsNullOrEmpty(Text)) { Error = new ValError(Enum_IValError.Empty); return; }
                         if (new QListFace<ISDOModbus>(App.MC.Pro?.SDOModbus)?.FirstOrDefault(_mbs => _mbs.Name?.Equals(Text) == true) == null)
-                        { Error = new ValError(Enum_IValError.NoMBS); return; }
+                        { Error = new ValError(Enum_IValError.CannotFoundModbus); return; }
                         break;
                     case Enum_ILadValTypeEx.TCT:
-                        if (string.IsNullOrEmpty(Text)) { Error = new ValError(Enum_IValError.StringEmpty); return; }
+                        if (string.IsNullOrEmpty(Text)) { Error = new ValError(Enum_IValError.Empty); return; }
                         if (App.MC.Pro?.Pbks?.FirstOrDefault(_pbk => _pbk.Name == Text) == null)
-                        { Error = new ValError(Enum_IValError.NoTCT); return; }
+                        { Error = new ValError(Enum_IValError.CannotFoundPlsBlock); return; }
                         break;
                     case Enum_ILadValTypeEx.OwnLabel:
-                        if (string.IsNullOrEmpty(Text)) { Error = new ValError(Enum_IValError.StringEmpty); return; }
+                        if (string.IsNullOrEmpty(Text)) { Error = new ValError(Enum_IValError.Empty); return; }
                         // char.IsUpper and char.IsLower are false for letters without case, so
                         // such letters fail here along with punctuation, e.g. "Motor_1" passes and
                         // "A-B" gives InvalidChar.
                         if (Text.Any(c => !char.IsUpper(c) && !char.IsLower(c) && !char.IsDigit(c) && c != '_'))
-                        { Error = new ValError(Enum_IValError.InvalidChar); return; }
+                        { Error = new ValError(Enum_IValError.AlphaDigitUDLOnly); return; }
                         break;
                     // Other string kinds accept any text, including an empty one.
                     default: break;
@@ -476,7 +476,7 @@ namespace Draverio.Core.Programs.Ladders
                 // A Modbus virtual unit with a 16-bit declared type gets a second try as a DWord
                 // when the 16-bit lookup fails. Demo values never retry.
                 if (Error != null && !IsDemo && Parent?.Type?.IsModbusVirtual == true
-                    && (Type.Dat.E == Enum_IValDataType.U16 || Type.Dat.E == Enum_IValDataType.S16))
+                    && (Type.Dat.E == Enum_IValDataType.UWORD || Type.Dat.E == Enum_IValDataType.WORD))
                 {
                     Store = App.VS.GetStore(text, ValDataType.DWord);
                     Error = App.VS.GetLastError();
@@ -503,7 +503,7 @@ namespace Draverio.Core.Programs.Ladders
                         // DS_SensorAddrR or DS_SensorAddrA; any other argument gives DSCom.
                         if (ID == 0 && Store.Parent is ILadArgVal arg 
                             && arg.SpUse != Enum_LadArgSpecialUse.DS_SensorAddrR && arg.SpUse != Enum_LadArgSpecialUse.DS_SensorAddrA)
-                            Error = new ValError(Enum_IValError.DSCom);
+                            Error = new ValError(Enum_IValError.IllegalUsage);
                         break;
 
                     // ID 0~3		错误字
@@ -516,43 +516,43 @@ namespace Draverio.Core.Programs.Ladders
                         // pass.
                         if (ID == 0 && Store.Parent is ILadArgVal arg1 && arg1.SpUse != Enum_LadArgSpecialUse.NotSp)
                             if (arg1.SpUse != Enum_LadArgSpecialUse.Err_BitWord)
-                                Error = new ValError(Enum_IValError.DSCom);
+                                Error = new ValError(Enum_IValError.IllegalUsage);
                         break;
 
                     // ID 0		光标位,开关[LCD0,LCD1]
-                    case Enum_ILadUnitType.LCDCursor: if (ID == 0) { if (!Store.IsConst) { Error = new ValError(Enum_IValError.IDOutBit); break; } if (Store.GetInt() < 0) { Error = new ValError(Enum_IValError.IDOut, Draverio.Common.Properties.Resources.Error_LcdCursorOutOfRange1); break; } if (Store.GetInt() < 2) break; Error = new ValError(Enum_IValError.IDOut, Draverio.Common.Properties.Resources.Error_LcdCursorOutOfRange1); } break;
+                    case Enum_ILadUnitType.LCDCursor: if (ID == 0) { if (!Store.IsConst) { Error = new ValError(Enum_IValError.IllegalUsage); break; } if (Store.GetInt() < 0) { Error = new ValError(Enum_IValError.OutOfRange, Draverio.Common.Properties.Resources.Error_LcdCursorOutOfRange1); break; } if (Store.GetInt() < 2) break; Error = new ValError(Enum_IValError.OutOfRange, Draverio.Common.Properties.Resources.Error_LcdCursorOutOfRange1); } break;
 
                     // ID 0~119		参数
                     // ID 0~1		开关[LCD0,LCD1]
-                    case Enum_ILadUnitType.LCDDefine: if (ID == 0) { if (!Store.IsConst) { Error = new ValError(Enum_IValError.UnknownError1); break; } if (Store.GetInt() < 0) { Error = new ValError(Enum_IValError.IDOut, Draverio.Common.Properties.Resources.Error_LcdDefineOutOfRange119); break; } if (Store.GetInt() < 120) break; Error = new ValError(Enum_IValError.IDOut, Draverio.Common.Properties.Resources.Error_LcdDefineOutOfRange119); } break;
+                    case Enum_ILadUnitType.LCDDefine: if (ID == 0) { if (!Store.IsConst) { Error = new ValError(Enum_IValError.Unknown); break; } if (Store.GetInt() < 0) { Error = new ValError(Enum_IValError.OutOfRange, Draverio.Common.Properties.Resources.Error_LcdDefineOutOfRange119); break; } if (Store.GetInt() < 120) break; Error = new ValError(Enum_IValError.OutOfRange, Draverio.Common.Properties.Resources.Error_LcdDefineOutOfRange119); } break;
                     // Same 0..1 range and message as LCDCursor, but a non-constant gives
                     // UnknownError1.
-                    case Enum_ILadUnitType.LCDClear:  if (ID == 0) { if (!Store.IsConst) { Error = new ValError(Enum_IValError.UnknownError1); break; } if (Store.GetInt() < 0) { Error = new ValError(Enum_IValError.IDOut, Draverio.Common.Properties.Resources.Error_LcdCursorOutOfRange1); break; } if (Store.GetInt() < 2) break; Error = new ValError(Enum_IValError.IDOut, Draverio.Common.Properties.Resources.Error_LcdCursorOutOfRange1); } break;
+                    case Enum_ILadUnitType.LCDClear:  if (ID == 0) { if (!Store.IsConst) { Error = new ValError(Enum_IValError.Unknown); break; } if (Store.GetInt() < 0) { Error = new ValError(Enum_IValError.OutOfRange, Draverio.Common.Properties.Resources.Error_LcdCursorOutOfRange1); break; } if (Store.GetInt() < 2) break; Error = new ValError(Enum_IValError.OutOfRange, Draverio.Common.Properties.Resources.Error_LcdCursorOutOfRange1); } break;
 
                     // ID 0~3		MBUS端口号
-                    case Enum_ILadUnitType.MBUS_ENABLE: if (ID == 0) { string m = Draverio.Common.Properties.Resources.Error_MBUSPortIdOutOfRange; if (!Store.IsConst) { Error = new ValError(Enum_IValError.IDOutBit); break; } if (Store.GetInt() < 0) { Error = new ValError(Enum_IValError.IDOut, m); break; } if (Store.GetInt() < 4) break; Error = new ValError(Enum_IValError.IDOut, m); } break;
-                    case Enum_ILadUnitType.MBUS_READ: if (ID == 0) { string m = Draverio.Common.Properties.Resources.Error_MBUSPortIdOutOfRange; if (!Store.IsConst) { Error = new ValError(Enum_IValError.IDOutBit); break; } if (Store.GetInt() < 0) { Error = new ValError(Enum_IValError.IDOut, m); break; } if (Store.GetInt() < 4) break; Error = new ValError(Enum_IValError.IDOut, m); } break;
-                    case Enum_ILadUnitType.MBUS_WRITE: if (ID == 0) { string m = Draverio.Common.Properties.Resources.Error_MBUSPortIdOutOfRange; if (!Store.IsConst) { Error = new ValError(Enum_IValError.IDOutBit); break; } if (Store.GetInt() < 0) { Error = new ValError(Enum_IValError.IDOut, m); break; } if (Store.GetInt() < 4) break; Error = new ValError(Enum_IValError.IDOut, m); } break;
+                    case Enum_ILadUnitType.MBUS_ENABLE: if (ID == 0) { string m = Draverio.Common.Properties.Resources.Error_MBUSPortIdOutOfRange; if (!Store.IsConst) { Error = new ValError(Enum_IValError.IllegalUsage); break; } if (Store.GetInt() < 0) { Error = new ValError(Enum_IValError.OutOfRange, m); break; } if (Store.GetInt() < 4) break; Error = new ValError(Enum_IValError.OutOfRange, m); } break;
+                    case Enum_ILadUnitType.MBUS_READ: if (ID == 0) { string m = Draverio.Common.Properties.Resources.Error_MBUSPortIdOutOfRange; if (!Store.IsConst) { Error = new ValError(Enum_IValError.IllegalUsage); break; } if (Store.GetInt() < 0) { Error = new ValError(Enum_IValError.OutOfRange, m); break; } if (Store.GetInt() < 4) break; Error = new ValError(Enum_IValError.OutOfRange, m); } break;
+                    case Enum_ILadUnitType.MBUS_WRITE: if (ID == 0) { string m = Draverio.Common.Properties.Resources.Error_MBUSPortIdOutOfRange; if (!Store.IsConst) { Error = new ValError(Enum_IValError.IllegalUsage); break; } if (Store.GetInt() < 0) { Error = new ValError(Enum_IValError.OutOfRange, m); break; } if (Store.GetInt() < 4) break; Error = new ValError(Enum_IValError.OutOfRange, m); } break;
 
                     // ID 0~7		MBTCP端口号
-                    case Enum_ILadUnitType.MBUSTCP_CONN_IP: if (ID == 0) { string m = Draverio.Common.Properties.Resources.Error_MBUSTCPPortIdOutOfRange; if (!Store.IsConst) { Error = new ValError(Enum_IValError.IDOutBit); break; } if (Store.GetInt() < 0) { Error = new ValError(Enum_IValError.IDOut, m); break; } if (Store.GetInt() < 8) break; Error = new ValError(Enum_IValError.IDOut, m); } break;
-                    case Enum_ILadUnitType.MBUSTCP_CONN_DNS: if (ID == 1) { string m = Draverio.Common.Properties.Resources.Error_MBUSTCPPortIdOutOfRange; if (!Store.IsConst) { Error = new ValError(Enum_IValError.IDOutBit); break; } if (Store.GetInt() < 0) { Error = new ValError(Enum_IValError.IDOut, m); break; } if (Store.GetInt() < 8) break; Error = new ValError(Enum_IValError.IDOut, m); } break;
+                    case Enum_ILadUnitType.MBUSTCP_CONN_IP: if (ID == 0) { string m = Draverio.Common.Properties.Resources.Error_MBUSTCPPortIdOutOfRange; if (!Store.IsConst) { Error = new ValError(Enum_IValError.IllegalUsage); break; } if (Store.GetInt() < 0) { Error = new ValError(Enum_IValError.OutOfRange, m); break; } if (Store.GetInt() < 8) break; Error = new ValError(Enum_IValError.OutOfRange, m); } break;
+                    case Enum_ILadUnitType.MBUSTCP_CONN_DNS: if (ID == 1) { string m = Draverio.Common.Properties.Resources.Error_MBUSTCPPortIdOutOfRange; if (!Store.IsConst) { Error = new ValError(Enum_IValError.IllegalUsage); break; } if (Store.GetInt() < 0) { Error = new ValError(Enum_IValError.OutOfRange, m); break; } if (Store.GetInt() < 8) break; Error = new ValError(Enum_IValError.OutOfRange, m); } break;
                     case Enum_ILadUnitType.MBUSTCP_READ:
                     // An argument at ID 0 must have special use MBUSTCP_Read or MBUSTCP_Write.
-                    case Enum_ILadUnitType.MBUSTCP_WRITE: if (ID == 0 && Store.Parent is ILadArgVal argtcp && argtcp.SpUse != Enum_LadArgSpecialUse.MBUSTCP_Read && argtcp.SpUse != Enum_LadArgSpecialUse.MBUSTCP_Write) { Error = new ValError(Enum_IValError.IDOutBit); break; } break;
+                    case Enum_ILadUnitType.MBUSTCP_WRITE: if (ID == 0 && Store.Parent is ILadArgVal argtcp && argtcp.SpUse != Enum_LadArgSpecialUse.MBUSTCP_Read && argtcp.SpUse != Enum_LadArgSpecialUse.MBUSTCP_Write) { Error = new ValError(Enum_IValError.IllegalUsage); break; } break;
 
                     // ID 0~0		均衡控制参数 0~范围
                     case Enum_ILadUnitType.WI3_BALANCE_ENABLE:
                     case Enum_ILadUnitType.WI3_BALANCE_ENABLE_GD:
                     // Any argument of special use at ID 0 is rejected.
-                    case Enum_ILadUnitType.WI3_BALANCE_ALARM: if (ID == 0 && Store.Parent is ILadArgVal && ((ILadArgVal)Store.Parent).SpUse != Enum_LadArgSpecialUse.NotSp) Error = new ValError(Enum_IValError.IDOutBit); break;
+                    case Enum_ILadUnitType.WI3_BALANCE_ALARM: if (ID == 0 && Store.Parent is ILadArgVal && ((ILadArgVal)Store.Parent).SpUse != Enum_LadArgSpecialUse.NotSp) Error = new ValError(Enum_IValError.IllegalUsage); break;
                 }
                 if (Error != null) return;
 
                 if (Store != null && Store.IsArgument == true && Store.Parent is ILadArgVal)
                 {
                     IValBaseType bas = Store.Vzb;
-                    if (bas?.E == Enum_IValBaseType.Arg)
+                    if (bas?.E == Enum_IValBaseType.K)
                     {
                         ILadArgVal arg = (ILadArgVal)Store.Parent;
                         if (arg.ArgDat?.IsArray == true)
@@ -563,7 +563,7 @@ namespace Draverio.Core.Programs.Ladders
                             // nothing for it.
                             int index = Store.Vzi;
                             if (Store.IsBitWord) index += Store.Arg - 1;
-                            if (index >= arg.RealizeCount) { Error = new ValError(Enum_IValError.IDOutBit); Store = null; }
+                            if (index >= arg.RealizeCount) { Error = new ValError(Enum_IValError.IllegalUsage); Store = null; }
                         }
                     }
                 }
@@ -573,7 +573,7 @@ namespace Draverio.Core.Programs.Ladders
             {
                 // Any exception in analysis becomes a MeetException error. Store keeps whatever
                 // was assigned before the throw.
-                Error = new ValError(Enum_IValError.MeetException, ex.Message);
+                Error = new ValError(Enum_IValError.Unknown, ex.Message);
                 return;
             }
             finally
@@ -677,10 +677,10 @@ namespace Draverio.Core.Programs.Ladders
                     if (!_issimu && App.MC?.Pro?.Device?.IsRT1061 != true)
                         return "uint32_t";
                     return "uint8_t";
-                case Enum_IValDataType.S16: return "int16_t";
-                case Enum_IValDataType.S32: return "int32_t";
-                case Enum_IValDataType.U16: return "uint16_t";
-                case Enum_IValDataType.U32: return " uint32_t";
+                case Enum_IValDataType.WORD: return "int16_t";
+                case Enum_IValDataType.DWORD: return "int32_t";
+                case Enum_IValDataType.UWORD: return "uint16_t";
+                case Enum_IValDataType.UDWORD: return " uint32_t";
                 case Enum_IValDataType.FLOAT: return "float";
             }
             return "uint16_t";
@@ -732,22 +732,22 @@ namespace Draverio.Core.Programs.Ladders
             c = string.Format("{0}[{1}]", _ToCBase(), _ToCIndexFromBase());
             // A bit inside a word is read with a helper taking base+index and the bit number Arg.
             // The double-word helper is used when the requested type is wider than two bytes.
-            if (Store?.Acc?.E == Enum_IValAccessType.BIT) c = string.Format(_newdat.SizeOf > 2 ? "_get_bdword({0}+{1}, {2})" : "_get_bword({0}+{1}, {2})", _ToCBase(), _ToCIndexFromBase(), Store.Arg);
-            else if (Store?.Acc?.E == Enum_IValAccessType.WXD) c = string.Format("_get_wbit({0}+{1}, {2})", _ToCBase(), _ToCIndexFromBase(), Store.Arg);
-            else if (Store?.Acc?.E == Enum_IValAccessType.ADR) c = Text;
-            else if (Store?.Acc?.E == Enum_IValAccessType.VZB || Store?.Acc?.E == Enum_IValAccessType.BXD)
+            if (Store?.Acc?.E == Enum_IValAccessType.IsBitWord) c = string.Format(_newdat.SizeOf > 2 ? "_get_bdword({0}+{1}, {2})" : "_get_bword({0}+{1}, {2})", _ToCBase(), _ToCIndexFromBase(), Store.Arg);
+            else if (Store?.Acc?.E == Enum_IValAccessType.IsWordBit) c = string.Format("_get_wbit({0}+{1}, {2})", _ToCBase(), _ToCIndexFromBase(), Store.Arg);
+            else if (Store?.Acc?.E == Enum_IValAccessType.Local) c = Text;
+            else if (Store?.Acc?.E == Enum_IValAccessType.Argument || Store?.Acc?.E == Enum_IValAccessType.ArgumentBitWord)
             {
                 if (Store.Parent is ILadArgVal arg)
                 {
                     // An argument of special use delegates the whole read, including the parameter
                     // mode, to the argument.
                     if (arg.ArgDat.SpUse != Enum_LadArgSpecialUse.NotSp) return arg.ToCSpRead(_newdat, _newcpara, _issimu);
-                    if (Store.Vzb != null && Store.Vzb.E != Enum_IValBaseType.NotEmpty) c = arg.ToCArrayElement(Store.Vzb, Store.Vzi);
+                    if (Store.Vzb != null && Store.Vzb.E != Enum_IValBaseType.NULL) c = arg.ToCArrayElement(Store.Vzb, Store.Vzi);
                     else c = arg.ToCFuncName();
                 }
                 // BXD applies the bit helper to the address of the resolved array element or
                 // function name.
-                if (Store.Acc.E == Enum_IValAccessType.BXD) c = string.Format(_newdat.SizeOf > 2 ? "_get_bdword(&{0}, {1})" : "_get_bword(&{0}, {1})", c, Store.Arg);
+                if (Store.Acc.E == Enum_IValAccessType.ArgumentBitWord) c = string.Format(_newdat.SizeOf > 2 ? "_get_bdword(&{0}, {1})" : "_get_bword(&{0}, {1})", c, Store.Arg);
             }
 
             switch (np)
@@ -756,14 +756,14 @@ namespace Draverio.Core.Programs.Ladders
                     // For VAR, ADR and VZB the memory is reinterpreted through a pointer cast, so
                     // the bits are read as the requested type. Other access types get a value
                     // cast.
-                    if (Store?.Acc?.E == Enum_IValAccessType.VAR || Store?.Acc?.E == Enum_IValAccessType.ADR || Store?.Acc?.E == Enum_IValAccessType.VZB)
+                    if (Store?.Acc?.E == Enum_IValAccessType.Normal || Store?.Acc?.E == Enum_IValAccessType.Local || Store?.Acc?.E == Enum_IValAccessType.Argument)
                         c = string.Format("(*(({0}*)(&{1})))", _ToCDataType(_newdat, _issimu), c);
                     else
                         c = string.Format("({0})({1})", _ToCDataType(_newdat, _issimu), c);
                     break;
                 case Enum_ILadUnitCPara.Pointer:
                 case Enum_ILadUnitCPara.ConstPointer:
-                    if (Store?.Acc?.E == Enum_IValAccessType.VAR || Store?.Acc?.E == Enum_IValAccessType.ADR || Store?.Acc?.E == Enum_IValAccessType.VZB)
+                    if (Store?.Acc?.E == Enum_IValAccessType.Normal || Store?.Acc?.E == Enum_IValAccessType.Local || Store?.Acc?.E == Enum_IValAccessType.Argument)
                         c = string.Format("(({0}*)(&{1}))", _ToCDataType(_newdat, _issimu), c);
                     // Other access types keep the plain expression in pointer mode.
                     break;
@@ -813,7 +813,7 @@ namespace Draverio.Core.Programs.Ladders
 
             if (Store.IsConst == true) { _iscall = false; return string.Empty; }
             string c = string.Format("{0}[{1}]", _ToCBase(), _ToCIndexFromBase());
-            if (Store?.Acc?.E == Enum_IValAccessType.BIT)
+            if (Store?.Acc?.E == Enum_IValAccessType.IsBitWord)
             {
                 // Bit targets use a setter call unless a pointer is requested.
                 if ((np & Enum_ILadUnitCPara.Pointer) == 0)
@@ -822,7 +822,7 @@ namespace Draverio.Core.Programs.Ladders
                     _iscall = true; return c;
                 }
             }
-            else if (Store?.Acc?.E == Enum_IValAccessType.WXD)
+            else if (Store?.Acc?.E == Enum_IValAccessType.IsWordBit)
             {
                 if ((np & Enum_ILadUnitCPara.Pointer) == 0)
                 {
@@ -830,17 +830,17 @@ namespace Draverio.Core.Programs.Ladders
                     _iscall = true; return c;
                 }
             }
-            else if (Store?.Acc?.E == Enum_IValAccessType.ADR) c = Text;
-            else if (Store?.Acc?.E == Enum_IValAccessType.VZB || Store?.Acc?.E == Enum_IValAccessType.BXD)
+            else if (Store?.Acc?.E == Enum_IValAccessType.Local) c = Text;
+            else if (Store?.Acc?.E == Enum_IValAccessType.Argument || Store?.Acc?.E == Enum_IValAccessType.ArgumentBitWord)
             {
                 if (Store.Parent is ILadArgVal arg)
                 {
                     // An argument of special use delegates the whole write to the argument.
                     if (arg.ArgDat.SpUse != Enum_LadArgSpecialUse.NotSp) return arg.ToCSpWrite(_newdat, _newcpara, _issimu, out _iscall);
-                    if (Store.Vzb != null && Store.Vzb.E != Enum_IValBaseType.NotEmpty) c = arg.ToCArrayElement(Store.Vzb, Store.Vzi);
+                    if (Store.Vzb != null && Store.Vzb.E != Enum_IValBaseType.NULL) c = arg.ToCArrayElement(Store.Vzb, Store.Vzi);
                     else c = arg.ToCFuncName();
                 }
-                if (Store.Acc.E == Enum_IValAccessType.BXD && (np & Enum_ILadUnitCPara.Pointer) == 0)
+                if (Store.Acc.E == Enum_IValAccessType.ArgumentBitWord && (np & Enum_ILadUnitCPara.Pointer) == 0)
                 {
                     c = string.Format(_newdat.SizeOf > 2 ? "_set_bdword(&{0}, {1}, " : "_set_bword(&{0}, {1}, ", c, Store.Arg);
                     _iscall = true; return c;
@@ -911,15 +911,15 @@ namespace Draverio.Core.Programs.Ladders
             switch (dt?.E)
             {
                 case Enum_IValDataType.BOOL: if (Type?.E == Enum_ILadValType.VarRW || Type?.E == Enum_ILadValType.Address) return "int8_t"; return "int8_t*";
-                case Enum_IValDataType.S16: if (Type?.E == Enum_ILadValType.VarRW || Type?.E == Enum_ILadValType.Address) return "int16_t"; return "int16_t*";
-                case Enum_IValDataType.U16:
-                case Enum_IValDataType.CAT:
-                case Enum_IValDataType.PLS:
+                case Enum_IValDataType.WORD: if (Type?.E == Enum_ILadValType.VarRW || Type?.E == Enum_ILadValType.Address) return "int16_t"; return "int16_t*";
+                case Enum_IValDataType.UWORD:
+                case Enum_IValDataType.HEX:
+                case Enum_IValDataType.BCD:
                     if (Type?.E == Enum_ILadValType.VarRW || Type?.E == Enum_ILadValType.Address) return "uint16_t"; return "uint16_t*";
-                case Enum_IValDataType.S32: if (Type?.E == Enum_ILadValType.VarRW || Type?.E == Enum_ILadValType.Address) return "int32_t"; return "int32_t*";
-                case Enum_IValDataType.U32:
-                case Enum_IValDataType.DIN:
-                case Enum_IValDataType.DST:
+                case Enum_IValDataType.DWORD: if (Type?.E == Enum_ILadValType.VarRW || Type?.E == Enum_ILadValType.Address) return "int32_t"; return "int32_t*";
+                case Enum_IValDataType.UDWORD:
+                case Enum_IValDataType.DHEX:
+                case Enum_IValDataType.DBCD:
                     if (Type?.E == Enum_ILadValType.VarRW || Type?.E == Enum_ILadValType.Address) return "uint32_t"; return "uint32_t*";
                 case Enum_IValDataType.FLOAT: if (Type?.E == Enum_ILadValType.VarRW || Type?.E == Enum_ILadValType.Address) return "float"; return "float*";
                 case Enum_IValDataType.STRING: return "int8_t*";

@@ -224,7 +224,7 @@ namespace Draverio.Core.Programs.Ladders
             IValAna ana = valsys.GetAna(inputtext);
             // If the text parses as a full address, only the matching address ranges are offered.
             // infos stays empty and the area-name search below is skipped.
-            if (ana.Error == null && ana.E == Enum_IValAna.PASS)
+            if (ana.Error == null && ana.E == Enum_IValAna.Address)
             {
                 ValBaseMatchList vbml = new ValBaseMatchList(
                     valsys.GetSegTree(ana.Bas), ana.Bas, ana.Idx);

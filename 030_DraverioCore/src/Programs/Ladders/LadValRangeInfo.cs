@@ -73,7 +73,7 @@ namespace Draverio.Core.Programs.Ladders
                 return 0;
             }
             // 这里考虑到了位图上的处理!
-            if (vald.Store.Bas.E != Enum_IValBaseType.BIT ||
+            if (vald.Store.Bas.E != Enum_IValBaseType.CV ||
                 vald.Store.Idx < 200)  // MB0.0的特殊判断!
             {
                 // Reached unless the area is BIT with Idx 200 or above, where the count stays

@@ -221,22 +221,22 @@ namespace Draverio.Core.Programs.Ladders
             // The checks run in this order, and the first failure wins. Without a connected device
             // nothing else can be judged.
             if (device == null)
-                return new Programs.Values.ValError(Enum_IValError.デバイス無し, vet?.GetMessage(Enum_IValError.デバイス無し, this, val));
+                return new Programs.Values.ValError(Enum_IValError.Unknown, vet?.GetMessage(Enum_IValError.Unknown, this, val));
 
             if (val.Store == null)
-                return new Programs.Values.ValError(Enum_IValError.変数解析失敗, vet?.GetMessage(Enum_IValError.変数解析失敗, this, val));
+                return new Programs.Values.ValError(Enum_IValError.SyntaxError, vet?.GetMessage(Enum_IValError.SyntaxError, this, val));
 
             // SD access is accepted only on HPM devices. Elsewhere it reports the same parse
             // failure as an unmatched operand.
-            if (!device.IsHPM && (val.Store.Acc?.E == Enum_IValAccessType.SD))
-                return new Programs.Values.ValError(Enum_IValError.変数解析失敗, vet?.GetMessage(Enum_IValError.変数解析失敗, this, val));
+            if (!device.IsHPM && (val.Store.Acc?.E == Enum_IValAccessType.Part))
+                return new Programs.Values.ValError(Enum_IValError.SyntaxError, vet?.GetMessage(Enum_IValError.SyntaxError, this, val));
 
             // Parameters that are written to reject an argument whose parent cannot be written.
             // Read-only parameters skip this check.
             if (this.E == Enum_ILadValType.変数 || this.E == Enum_ILadValType.構造)
             {
                 if (val.Store.Parent is ILadArgVal && !val.Store.Parent.CanWrite)
-                    return new Programs.Values.ValError(Enum_IValError.引数定数, vet?.GetMessage(Enum_IValError.引数定数, this, val));
+                    return new Programs.Values.ValError(Enum_IValError.CannotWrite, vet?.GetMessage(Enum_IValError.CannotWrite, this, val));
             }
 
             // The operand is accepted as soon as any sample has the same base kind and access
@@ -256,7 +256,7 @@ namespace Draverio.Core.Programs.Ladders
             }
 
             // Reached when no sample matches, including when there are no samples at all.
-            return new Programs.Values.ValError(Enum_IValError.変数解析失敗, vet?.GetMessage(Enum_IValError.変数解析失敗, this, val));
+            return new Programs.Values.ValError(Enum_IValError.SyntaxError, vet?.GetMessage(Enum_IValError.SyntaxError, this, val));
         }
 
         /// <summary>
@@ -278,7 +278,7 @@ namespace Draverio.Core.Programs.Ladders
                     return null;
             }
 
-            return new Programs.Values.ValError(Enum_IValError.変数解析失敗);
+            return new Programs.Values.ValError(Enum_IValError.SyntaxError);
         }
 
         #endregion

@@ -52,15 +52,15 @@ namespace Draverio.Core.Programs.Ladders {
                         case Draverio.Common.Programs.Values.Enum_IValDataType.BOOL:
                             InstanceInputs.Add(arg.IsRealize ? (E == Draverio.Common.Programs.Ladders.Enum_ILadValType.Normal ? LadValType.Bools_In_Array : LadValType.Bools_Out_Array) : (E == Draverio.Common.Programs.Ladders.Enum_ILadValType.Normal ? LadValType.Bools : LadValType.Bools_Out));
                             break;
-                        case Draverio.Common.Programs.Values.Enum_IValDataType.SingleWord:
-                        case Draverio.Common.Programs.Values.Enum_IValDataType.DoubleWord:
+                        case Draverio.Common.Programs.Values.Enum_IValDataType.WORD:
+                        case Draverio.Common.Programs.Values.Enum_IValDataType.UWORD:
                             InstanceInputs.Add(arg.IsRealize ? (E == Draverio.Common.Programs.Ladders.Enum_ILadValType.Normal ? LadValType.Words_In_Array : LadValType.Words_Out_Array) : (E == Draverio.Common.Programs.Ladders.Enum_ILadValType.Normal ? LadValType.Words_In : LadValType.Words_Out));
                             break;
-                        case Draverio.Common.Programs.Values.Enum_IValDataType.SingleDoubleWord:
-                        case Draverio.Common.Programs.Values.Enum_IValDataType.DataPointer:
+                        case Draverio.Common.Programs.Values.Enum_IValDataType.DWORD:
+                        case Draverio.Common.Programs.Values.Enum_IValDataType.UDWORD:
                             InstanceInputs.Add(arg.IsRealize ? LadValType.DWords_Array : (E == Draverio.Common.Programs.Ladders.Enum_ILadValType.Normal ? LadValType.DWords_In : LadValType.DWords_Out));
                             break;
-                        case Draverio.Common.Programs.Values.Enum_IValDataType.Single:
+                        case Draverio.Common.Programs.Values.Enum_IValDataType.FLOAT:
                             InstanceInputs.Add(arg.IsRealize ? LadValType.Floats_Array : (E == Draverio.Common.Programs.Ladders.Enum_ILadValType.Normal ? LadValType.Floats_In : LadValType.Floats_Out));
                             break;
                     }
@@ -88,46 +88,46 @@ namespace Draverio.Core.Programs.Ladders {
 
             // A realized argument is given a storage area, so a constant operand is refused.
             if (Arg.IsRealize) {
-                if (val.Store.IsConst) return new Values.ValError(Draverio.Common.Programs.Values.Enum_IValError.ReadOnlyButRealize);
+                if (val.Store.IsConst) return new Values.ValError(Draverio.Common.Programs.Values.Enum_IValError.CannotWrite);
             }
             if (Arg.IsRealize) {
                 var lad = val.Store.Bas;
-                if (lad == null) return new Values.ValError(Draverio.Common.Programs.Values.Enum_IValError.CannotSpecify);
+                if (lad == null) return new Values.ValError(Draverio.Common.Programs.Values.Enum_IValError.IllegalUsage);
                 // The start must not sit inside the base's range while the last element falls
                 // outside it. With RealizeCount 4 at Idx 10, elements 10..13 must all lie in the
                 // same range. Contain and ContainEx are tested separately, so each range is
                 // checked on its own.
                 if (lad.Contain(val.Store.Idx) &&
-                    !lad.Contain(val.Store.Idx + Arg.RealizeCount - 1)) return new Values.ValError(Draverio.Common.Programs.Values.Enum_IValError.RealizeOverFlow) { Bas = lad };
+                    !lad.Contain(val.Store.Idx + Arg.RealizeCount - 1)) return new Values.ValError(Draverio.Common.Programs.Values.Enum_IValError.Overflow) { Bas = lad };
                 if (lad.ContainEx(val.Store.Idx) &&
-                    !lad.ContainEx(val.Store.Idx + Arg.RealizeCount - 1)) return new Values.ValError(Draverio.Common.Programs.Values.Enum_IValError.RealizeOverFlow) { Bas = lad };
+                    !lad.ContainEx(val.Store.Idx + Arg.RealizeCount - 1)) return new Values.ValError(Draverio.Common.Programs.Values.Enum_IValError.Overflow) { Bas = lad };
             }
             // Operands with IsVz set are refused for every argument of this type.
-            if (val.Store.IsVz) return new Values.ValError(Draverio.Common.Programs.Values.Enum_IValError.VariableZ);
+            if (val.Store.IsVz) return new Values.ValError(Draverio.Common.Programs.Values.Enum_IValError.UnsupportedVZ);
             // Array-index operands need a realized argument. With a BaseDirect index base, Vzi
             // must be 0..RealizeCount-1, for example 0..3 for a count of 4. Other index bases get
             // no range check here.
             if (val.Store.IsArrayIndex) {
-                if (!Arg.IsRealize) return new Values.ValError(Draverio.Common.Programs.Values.Enum_IValError.CannotSpecify);
-                if (val.Store.Vzb?.E == Draverio.Common.Programs.Values.Enum_IValBaseType.BaseDirect) {
+                if (!Arg.IsRealize) return new Values.ValError(Draverio.Common.Programs.Values.Enum_IValError.IllegalUsage);
+                if (val.Store.Vzb?.E == Draverio.Common.Programs.Values.Enum_IValBaseType.K) {
                     if (val.Store.Vzi < 0 ||
-                        val.Store.Vzi >= Arg.RealizeCount) return new Values.ValError(Draverio.Common.Programs.Values.Enum_IValError.RealizeIndexOverFlow);
+                        val.Store.Vzi >= Arg.RealizeCount) return new Values.ValError(Draverio.Common.Programs.Values.Enum_IValError.OutOfArray);
                 }
             }
             // Special-use operands need a base. The base kind must match the use first (Timer or
             // ETimer, Counter or ECounter), and only then is the number range checked.
             if (Arg.SpUse != Draverio.Common.Programs.Ladders.Enum_LadArgSpecialUse.None) {
                 var bas = val.Store.Bas;
-                if (bas == null) return new Values.ValError(Draverio.Common.Programs.Values.Enum_IValError.CannotSpecify);
+                if (bas == null) return new Values.ValError(Draverio.Common.Programs.Values.Enum_IValError.IllegalUsage);
                 switch (Arg.SpUse) {
                     case Draverio.Common.Programs.Ladders.Enum_LadArgSpecialUse.Timer:
                     case Draverio.Common.Programs.Ladders.Enum_LadArgSpecialUse.TimerPV:
                     case Draverio.Common.Programs.Ladders.Enum_LadArgSpecialUse.ETimerPV:
-                        if (bas.E != Draverio.Common.Programs.Values.Enum_IValBaseType.Timer && bas.E != Draverio.Common.Programs.Values.Enum_IValBaseType.ETimer) return new Values.ValError(Draverio.Common.Programs.Values.Enum_IValError.TimeRequiredButAnotherIs);
+                        if (bas.E != Draverio.Common.Programs.Values.Enum_IValBaseType.T && bas.E != Draverio.Common.Programs.Values.Enum_IValBaseType.TV) return new Values.ValError(Draverio.Common.Programs.Values.Enum_IValError.MustBeTimer);
                         break;
                     case Draverio.Common.Programs.Ladders.Enum_LadArgSpecialUse.Counter:
                     case Draverio.Common.Programs.Ladders.Enum_LadArgSpecialUse.CounterPV:
-                        if (bas.E != Draverio.Common.Programs.Values.Enum_IValBaseType.Counter && bas.E != Draverio.Common.Programs.Values.Enum_IValBaseType.ECounter) return new Values.ValError(Draverio.Common.Programs.Values.Enum_IValError.CountRequiredButAnotherIs);
+                        if (bas.E != Draverio.Common.Programs.Values.Enum_IValBaseType.C && bas.E != Draverio.Common.Programs.Values.Enum_IValBaseType.CV) return new Values.ValError(Draverio.Common.Programs.Values.Enum_IValError.MustBeCounter);
                         break;
                 }
                 // Number ranges, upper bound excluded: Counter 0..199, CounterPV 200..234, Timer
@@ -135,23 +135,23 @@ namespace Draverio.Core.Programs.Ladders {
                 switch (Arg.SpUse) {
                     case Draverio.Common.Programs.Ladders.Enum_LadArgSpecialUse.Counter:
                         if (val.Store.Idx < 0 ||
-                            val.Store.Idx >= 200) return new Values.ValError(Draverio.Common.Programs.Values.Enum_IValError.Count200Required);
+                            val.Store.Idx >= 200) return new Values.ValError(Draverio.Common.Programs.Values.Enum_IValError.MustBeCounterWord);
                         break;
                     case Draverio.Common.Programs.Ladders.Enum_LadArgSpecialUse.CounterPV:
                         if (val.Store.Idx < 200 ||
-                            val.Store.Idx >= 235) return new Values.ValError(Draverio.Common.Programs.Values.Enum_IValError.Count235Required);
+                            val.Store.Idx >= 235) return new Values.ValError(Draverio.Common.Programs.Values.Enum_IValError.MustBeCounterDword);
                         break;
                     case Draverio.Common.Programs.Ladders.Enum_LadArgSpecialUse.Timer:
                         if (val.Store.Idx < 0 ||
-                            val.Store.Idx >= 200) return new Values.ValError(Draverio.Common.Programs.Values.Enum_IValError.Time200Required);
+                            val.Store.Idx >= 200) return new Values.ValError(Draverio.Common.Programs.Values.Enum_IValError.MustBeTimer100ms);
                         break;
                     case Draverio.Common.Programs.Ladders.Enum_LadArgSpecialUse.TimerPV:
                         if (val.Store.Idx < 200 ||
-                            val.Store.Idx >= 250) return new Values.ValError(Draverio.Common.Programs.Values.Enum_IValError.Time250Required);
+                            val.Store.Idx >= 250) return new Values.ValError(Draverio.Common.Programs.Values.Enum_IValError.MustBeTimer10ms);
                         break;
                     case Draverio.Common.Programs.Ladders.Enum_LadArgSpecialUse.ETimerPV:
                         if (val.Store.Idx < 250 ||
-                            val.Store.Idx >= 256) return new Values.ValError(Draverio.Common.Programs.Values.Enum_IValError.Time256Required);
+                            val.Store.Idx >= 256) return new Values.ValError(Draverio.Common.Programs.Values.Enum_IValError.MustBeTimer1ms);
                         break;
                 }
             }
@@ -184,15 +184,15 @@ namespace Draverio.Core.Programs.Ladders {
                 case Draverio.Common.Programs.Values.Enum_IValDataType.BOOL:
                     InstanceInputs.Add(E == Draverio.Common.Programs.Ladders.Enum_ILadValType.Normal ? LadValType.Bools : LadValType.Bools_Out);
                     break;
-                case Draverio.Common.Programs.Values.Enum_IValDataType.SingleWord:
-                case Draverio.Common.Programs.Values.Enum_IValDataType.DoubleWord:
+                case Draverio.Common.Programs.Values.Enum_IValDataType.WORD:
+                case Draverio.Common.Programs.Values.Enum_IValDataType.UWORD:
                     InstanceInputs.Add(E == Draverio.Common.Programs.Ladders.Enum_ILadValType.Normal ? LadValType.Words_In : LadValType.Words_Out);
                     break;
-                case Draverio.Common.Programs.Values.Enum_IValDataType.SingleDoubleWord:
-                case Draverio.Common.Programs.Values.Enum_IValDataType.DataPointer:
+                case Draverio.Common.Programs.Values.Enum_IValDataType.DWORD:
+                case Draverio.Common.Programs.Values.Enum_IValDataType.UDWORD:
                     InstanceInputs.Add(E == Draverio.Common.Programs.Ladders.Enum_ILadValType.Normal ? LadValType.DWords_In : LadValType.DWords_Out);
                     break;
-                case Draverio.Common.Programs.Values.Enum_IValDataType.Single:
+                case Draverio.Common.Programs.Values.Enum_IValDataType.FLOAT:
                     InstanceInputs.Add(E == Draverio.Common.Programs.Ladders.Enum_ILadValType.Normal ? LadValType.Floats_In : LadValType.Floats_Out);
                     break;
             }

@@ -37,19 +37,19 @@ namespace Draverio.Core.Programs.Modbuses
             switch (bas?.E)
             {
                 case Enum_IValBaseType.K: return 0;
-                case Enum_IValBaseType.KX: return 1;
-                case Enum_IValBaseType.KY: return 3;
+                case Enum_IValBaseType.EX: return 1;
+                case Enum_IValBaseType.EY: return 3;
                 case Enum_IValBaseType.M: return 2;
                 case Enum_IValBaseType.X: return 4;
                 case Enum_IValBaseType.Y: return 5;
                 case Enum_IValBaseType.C: return 9;
-                case Enum_IValBaseType.CC: return 16;
+                case Enum_IValBaseType.CV: return 16;
                 case Enum_IValBaseType.T: return 8;
                 case Enum_IValBaseType.D: return 6;
-                case Enum_IValBaseType.z: return 7;
+                case Enum_IValBaseType.Z: return 7;
                 case Enum_IValBaseType.SM: return 17;
                 case Enum_IValBaseType.SD: return 18;
-                case Enum_IValBaseType.VD: return 50;
+                case Enum_IValBaseType.V: return 50;
                 case Enum_IValBaseType.e: return 20;        // 浮点格式
                 case Enum_IValBaseType.EW: return 21;       // 二进制浮点格式
                 case Enum_IValBaseType.BCD: return 51;      // 二进制整数格式
@@ -69,19 +69,19 @@ namespace Draverio.Core.Programs.Modbuses
             switch (code)
             {
                 case 0: return Enum_IValBaseType.K;
-                case 1: return Enum_IValBaseType.KX;
-                case 3: return Enum_IValBaseType.KY;
+                case 1: return Enum_IValBaseType.EX;
+                case 3: return Enum_IValBaseType.EY;
                 case 2: return Enum_IValBaseType.M;
                 case 4: return Enum_IValBaseType.X;
                 case 5: return Enum_IValBaseType.Y;
                 case 9: return Enum_IValBaseType.C;
-                case 16: return Enum_IValBaseType.CC;
+                case 16: return Enum_IValBaseType.CV;
                 case 8: return Enum_IValBaseType.T;
                 case 6: return Enum_IValBaseType.D;
-                case 7: return Enum_IValBaseType.z;
+                case 7: return Enum_IValBaseType.Z;
                 case 17: return Enum_IValBaseType.SM;
                 case 18: return Enum_IValBaseType.SD;
-                case 50: return Enum_IValBaseType.VD;
+                case 50: return Enum_IValBaseType.V;
                 case 20: return Enum_IValBaseType.e;
                 case 21: return Enum_IValBaseType.EW;
                 case 51: return Enum_IValBaseType.BCD;
@@ -585,7 +585,7 @@ namespace Draverio.Core.Programs.Modbuses
                 var idx = data.ReadUShort();
                 // K and KX indexes go through the SXY converter; other types are written as
                 // decimal.
-                if (bas == Enum_IValBaseType.K || bas == Enum_IValBaseType.KX)
+                if (bas == Enum_IValBaseType.K || bas == Enum_IValBaseType.EX)
                     MasteAddress.Text = bas.ToString() + QConverters.SXY.ToSource(idx);
                 else MasteAddress.Text = bas.ToString() + idx;
             }
@@ -651,7 +651,7 @@ namespace Draverio.Core.Programs.Modbuses
                 // HandleCode is set after the texts because its setter rebuilds the operands but
                 // copies their texts over.
                 HandleCode = (ModbusCode)HandleCodeList.FirstOrDefault(_item => _item.HandleCode == _Handlecode);
-                if (bas == Enum_IValBaseType.K || bas == Enum_IValBaseType.KX)
+                if (bas == Enum_IValBaseType.K || bas == Enum_IValBaseType.EX)
                     MasteAddress.Text = bas.ToString() + QConverters.SXY.ToSource(idx);
                 else MasteAddress.Text = bas.ToString() + idx;
             }

@@ -40,12 +40,12 @@ namespace Draverio.Core.Programs.Planes
         /// </summary>
         static PlaneAxis()
         {
-            ValType_Pls = PlaneSystem.CreateValType(Draverio.Common.Programs.Values.Enum_IValDataType.Int32, "Y000", "D0");
-            ValType_Dir = PlaneSystem.CreateValType(Draverio.Common.Programs.Values.Enum_IValDataType.Int32, "Y000", "D0");
-            ValType_Wei = PlaneSystem.CreateValType(Draverio.Common.Programs.Values.Enum_IValDataType.Single, "D0", "K0");
-            ValType_Lim_mm = PlaneSystem.CreateValType(Draverio.Common.Programs.Values.Enum_IValDataType.Single, "D0", "K0");
-            ValType_Clm_mm = PlaneSystem.CreateValType(Draverio.Common.Programs.Values.Enum_IValDataType.Single, "D0", "K0");
-            ValType_Itv_mm = PlaneSystem.CreateValType(Draverio.Common.Programs.Values.Enum_IValDataType.Single, "D0", "K0");
+            ValType_Pls = PlaneSystem.CreateValType(Draverio.Common.Programs.Values.Enum_IValDataType.DWORD, "Y000", "D0");
+            ValType_Dir = PlaneSystem.CreateValType(Draverio.Common.Programs.Values.Enum_IValDataType.DWORD, "Y000", "D0");
+            ValType_Wei = PlaneSystem.CreateValType(Draverio.Common.Programs.Values.Enum_IValDataType.FLOAT, "D0", "K0");
+            ValType_Lim_mm = PlaneSystem.CreateValType(Draverio.Common.Programs.Values.Enum_IValDataType.FLOAT, "D0", "K0");
+            ValType_Clm_mm = PlaneSystem.CreateValType(Draverio.Common.Programs.Values.Enum_IValDataType.FLOAT, "D0", "K0");
+            ValType_Itv_mm = PlaneSystem.CreateValType(Draverio.Common.Programs.Values.Enum_IValDataType.FLOAT, "D0", "K0");
             ValType_Lim_pls = PlaneSystem.CreateValType(Draverio.Common.Programs.Values.Enum_IValDataType.WORD, "D0", "K0");
             ValType_Clm_pls = PlaneSystem.CreateValType(Draverio.Common.Programs.Values.Enum_IValDataType.WORD, "D0", "K0");
             ValType_Itv_pls = PlaneSystem.CreateValType(Draverio.Common.Programs.Values.Enum_IValDataType.WORD, "D0", "K0");
@@ -66,27 +66,27 @@ namespace Draverio.Core.Programs.Planes
             // constructor ran is rebuilt here before use.
             if (ValType_Pls == null)
             {
-                ValType_Pls = PlaneSystem.CreateValType(Draverio.Common.Programs.Values.Enum_IValDataType.Int32, "Y000", "D0");
+                ValType_Pls = PlaneSystem.CreateValType(Draverio.Common.Programs.Values.Enum_IValDataType.DWORD, "Y000", "D0");
             }
             if (ValType_Dir == null)
             {
-                ValType_Dir = PlaneSystem.CreateValType(Draverio.Common.Programs.Values.Enum_IValDataType.Int32, "Y000", "D0");
+                ValType_Dir = PlaneSystem.CreateValType(Draverio.Common.Programs.Values.Enum_IValDataType.DWORD, "Y000", "D0");
             }
             if (ValType_Wei == null)
             {
-                ValType_Wei = PlaneSystem.CreateValType(Draverio.Common.Programs.Values.Enum_IValDataType.Single, "D0", "K0");
+                ValType_Wei = PlaneSystem.CreateValType(Draverio.Common.Programs.Values.Enum_IValDataType.FLOAT, "D0", "K0");
             }
             if (ValType_Lim_mm == null)
             {
-                ValType_Lim_mm = PlaneSystem.CreateValType(Draverio.Common.Programs.Values.Enum_IValDataType.Single, "D0", "K0");
+                ValType_Lim_mm = PlaneSystem.CreateValType(Draverio.Common.Programs.Values.Enum_IValDataType.FLOAT, "D0", "K0");
             }
             if (ValType_Clm_mm == null)
             {
-                ValType_Clm_mm = PlaneSystem.CreateValType(Draverio.Common.Programs.Values.Enum_IValDataType.Single, "D0", "K0");
+                ValType_Clm_mm = PlaneSystem.CreateValType(Draverio.Common.Programs.Values.Enum_IValDataType.FLOAT, "D0", "K0");
             }
             if (ValType_Itv_mm == null)
             {
-                ValType_Itv_mm = PlaneSystem.CreateValType(Draverio.Common.Programs.Values.Enum_IValDataType.Single, "D0", "K0");
+                ValType_Itv_mm = PlaneSystem.CreateValType(Draverio.Common.Programs.Values.Enum_IValDataType.FLOAT, "D0", "K0");
             }
             if (ValType_Lim_pls == null)
             {

@@ -71,7 +71,7 @@ namespace Draverio.Core.Programs.Planes
         public PlaneSystem(Project _parent, int _id)
         {
             // ValType_Hmi is public and writable, so it is rebuilt here if cleared.
-            if (ValType_Hmi == null) { ValType_Hmi = CreateValType(Enum_IValDataType.UInt16, "D0"); }
+            if (ValType_Hmi == null) { ValType_Hmi = CreateValType(Enum_IValDataType.UWORD, "D0"); }
             id = _id;
             plsid = -1;
             hmi = CreateVal(ValType_Hmi);

@@ -48,8 +48,8 @@ namespace Draverio.Core.Programs.PlsBlocks
         {
             switch(val?.Store?.Bas?.E)
             {
-                case _Enum_IValBaseType.DI: bw.Write(PLC_REG_X); break;
-                case _Enum_IValBaseType.DO: bw.Write(PLC_REG_Y); break;
+                case _Enum_IValBaseType.X: bw.Write(PLC_REG_X); break;
+                case _Enum_IValBaseType.Y: bw.Write(PLC_REG_Y); break;
                 case _Enum_IValBaseType.AI: bw.Write(PLC_REG_AI); break;
                 case _Enum_IValBaseType.AO: bw.Write(PLC_REG_AO); break;
                 case _Enum_IValBaseType.M: bw.Write(PLC_REG_M); break;
@@ -59,15 +59,15 @@ namespace Draverio.Core.Programs.PlsBlocks
                 case _Enum_IValBaseType.C: bw.Write(PLC_REG_C); break;
                 case _Enum_IValBaseType.TV: bw.Write(PLC_REG_TV); break;
                 case _Enum_IValBaseType.CV: bw.Write(PLC_REG_CV); break;
-                case _Enum_IValBaseType.USER: bw.Write(PLC_REG_K); break;
-                case _Enum_IValBaseType.INDEX: bw.Write(PLC_REG_H); break;
+                case _Enum_IValBaseType.K: bw.Write(PLC_REG_K); break;
+                case _Enum_IValBaseType.H: bw.Write(PLC_REG_H); break;
                 case _Enum_IValBaseType.V: bw.Write(PLC_REG_V); break;
                 case _Enum_IValBaseType.Z: bw.Write(PLC_REG_Z); break;
                 default: bw.Write(PLC_REG_K); break;
             }
             if (val.IsConst)
             {
-                if (val?.Store?.Dat?.E == _Enum_IValDataType.F)
+                if (val?.Store?.Dat?.E == _Enum_IValDataType.FLOAT)
                 {
                     bw.Write(val.GetFloat());
                 }

@@ -26,9 +26,9 @@ namespace Draverio.Core.Programs.PlsBlocks
     /// </summary>
     public class PlsBlockImage : IPlsBlockImage, IDisposable, INotifyPropertyChanged
     {
-        public static ILadValType ValType_V = Planes.PlaneSystem.CreateValType(Enum_IValDataType.ASC, "D0", "K0");
-        public static ILadValType ValType_Ac = Planes.PlaneSystem.CreateValType(Enum_IValDataType.ASC, "D0", "K0");
-        public static ILadValType ValType_Dc = Planes.PlaneSystem.CreateValType(Enum_IValDataType.ASC, "D0", "K0");
+        public static ILadValType ValType_V = Planes.PlaneSystem.CreateValType(Enum_IValDataType.FLOAT, "D0", "K0");
+        public static ILadValType ValType_Ac = Planes.PlaneSystem.CreateValType(Enum_IValDataType.FLOAT, "D0", "K0");
+        public static ILadValType ValType_Dc = Planes.PlaneSystem.CreateValType(Enum_IValDataType.FLOAT, "D0", "K0");
         private Project parent;
         private IPlaneSystem ps;
         private DXFModel dxf;
@@ -185,9 +185,9 @@ namespace Draverio.Core.Programs.PlsBlocks
         /// <param name="_filename"></param>
         public PlsBlockImage(Project _parent, string _filename)
         {
-            if (ValType_V == null) { ValType_V = PlaneSystem.CreateValType(Enum_IValDataType.ASC, "D0", "K0"); }
-            if (ValType_Ac == null) { ValType_Ac = PlaneSystem.CreateValType(Enum_IValDataType.ASC, "D0", "K0"); }
-            if (ValType_Dc == null) { ValType_Dc = PlaneSystem.CreateValType(Enum_IValDataType.ASC, "D0", "K0"); }
+            if (ValType_V == null) { ValType_V = PlaneSystem.CreateValType(Enum_IValDataType.FLOAT, "D0", "K0"); }
+            if (ValType_Ac == null) { ValType_Ac = PlaneSystem.CreateValType(Enum_IValDataType.FLOAT, "D0", "K0"); }
+            if (ValType_Dc == null) { ValType_Dc = PlaneSystem.CreateValType(Enum_IValDataType.FLOAT, "D0", "K0"); }
             this.v = PlaneSystem.CreateVal(PlsBlockImage.ValType_V);
             this.ac = PlaneSystem.CreateVal(PlsBlockImage.ValType_Ac);
             this.dc = PlaneSystem.CreateVal(PlsBlockImage.ValType_Dc);

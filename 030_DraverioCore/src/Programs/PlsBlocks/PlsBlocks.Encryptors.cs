@@ -19,7 +19,7 @@ namespace Draverio.Core.Programs.PlsBlocks
             // Each operand is a 16-bit type tag followed by a 4-byte payload. An unrecognised tag
             // keeps Empty and still consumes four bytes, so the fields after it stay aligned.
             var t = br.ReadUInt16();
-            Enum_IValBaseType egt = Enum_IValBaseType.Empty;
+            Enum_IValBaseType egt = Enum_IValBaseType.NULL;
             switch (t)
             {
                 case 0: egt = Enum_IValBaseType.X; break;
@@ -34,9 +34,9 @@ namespace Draverio.Core.Programs.PlsBlocks
                 case 60512: egt = Enum_IValBaseType.BD; break;
                 case 60768: egt = Enum_IValBaseType.ND; break;
                 case 16: egt = Enum_IValBaseType.K; break;
-                case 17: egt = Enum_IValBaseType.KF; break;
-                case 48192: egt = Enum_IValBaseType.FX; break;
-                case 48200: egt = Enum_IValBaseType.FY; break;
+                case 17: egt = Enum_IValBaseType.H; break;
+                case 48192: egt = Enum_IValBaseType.EX; break;
+                case 48200: egt = Enum_IValBaseType.EY; break;
             }
             // K reads its payload as a float only when the operand's data type is Float, and as an
             // integer otherwise. KF always reads an integer.
@@ -51,7 +51,7 @@ namespace Draverio.Core.Programs.PlsBlocks
                     var iv = br.ReadInt32();
                     val.Text = string.Format("K{0}", iv);
                 }
-            else if (egt == Enum_IValBaseType.KF)
+            else if (egt == Enum_IValBaseType.H)
             {
                 var fv = br.ReadInt32();
                 val.Text = string.Format("K{0}", fv);

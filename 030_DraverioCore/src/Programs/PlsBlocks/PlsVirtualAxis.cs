@@ -40,43 +40,43 @@ namespace Draverio.Core.Programs.PlsBlocks
         /// </summary>
         static PlsVirtualAxis()
         {
-            ValType_enRegOffset = PlaneSystem.CreateValType(Enum_IValDataType._16Bit, "M0");
-            ValType_startFreq = PlaneSystem.CreateValType(Enum_IValDataType._32Bit, "D0");
-            ValType_targeFreq = PlaneSystem.CreateValType(Enum_IValDataType._32Bit, "D0");
-            ValType_curFreq = PlaneSystem.CreateValType(Enum_IValDataType._32Bit, "D0");
-            ValType_maxFreq = PlaneSystem.CreateValType(Enum_IValDataType._32Bit, "D0");
-            ValType_accTime = PlaneSystem.CreateValType(Enum_IValDataType._32Bit, "D0");
-            ValType_dccTime = PlaneSystem.CreateValType(Enum_IValDataType._32Bit, "D0");
-            ValType_curPos = PlaneSystem.CreateValType(Enum_IValDataType._32Bit, "D0");
-            ValType_stepLen = PlaneSystem.CreateValType(Enum_IValDataType._32Bit, "D0");
-            ValType_initPosOffset = PlaneSystem.CreateValType(Enum_IValDataType._32Bit, "D0");
-            ValType_manDec = PlaneSystem.CreateValType(Enum_IValDataType._16Bit, "M0");
+            ValType_enRegOffset = PlaneSystem.CreateValType(Enum_IValDataType.WORD, "M0");
+            ValType_startFreq = PlaneSystem.CreateValType(Enum_IValDataType.DWORD, "D0");
+            ValType_targeFreq = PlaneSystem.CreateValType(Enum_IValDataType.DWORD, "D0");
+            ValType_curFreq = PlaneSystem.CreateValType(Enum_IValDataType.DWORD, "D0");
+            ValType_maxFreq = PlaneSystem.CreateValType(Enum_IValDataType.DWORD, "D0");
+            ValType_accTime = PlaneSystem.CreateValType(Enum_IValDataType.DWORD, "D0");
+            ValType_dccTime = PlaneSystem.CreateValType(Enum_IValDataType.DWORD, "D0");
+            ValType_curPos = PlaneSystem.CreateValType(Enum_IValDataType.DWORD, "D0");
+            ValType_stepLen = PlaneSystem.CreateValType(Enum_IValDataType.DWORD, "D0");
+            ValType_initPosOffset = PlaneSystem.CreateValType(Enum_IValDataType.DWORD, "D0");
+            ValType_manDec = PlaneSystem.CreateValType(Enum_IValDataType.WORD, "M0");
         }
 
         public PlsVirtualAxis(Project _parent, int _axisnum)
         {
             if (ValType_enRegOffset == null)
-                ValType_enRegOffset = PlaneSystem.CreateValType(Enum_IValDataType._16Bit, "M0");
+                ValType_enRegOffset = PlaneSystem.CreateValType(Enum_IValDataType.WORD, "M0");
             if (ValType_startFreq == null)
-                ValType_startFreq = PlaneSystem.CreateValType(Enum_IValDataType._32Bit, "D10000");
+                ValType_startFreq = PlaneSystem.CreateValType(Enum_IValDataType.DWORD, "D10000");
             if (ValType_targeFreq == null)
-                ValType_targeFreq = PlaneSystem.CreateValType(Enum_IValDataType._32Bit, "D10002");
+                ValType_targeFreq = PlaneSystem.CreateValType(Enum_IValDataType.DWORD, "D10002");
             if (ValType_curFreq == null)
-                ValType_curFreq = PlaneSystem.CreateValType(Enum_IValDataType._32Bit, "D10004");
+                ValType_curFreq = PlaneSystem.CreateValType(Enum_IValDataType.DWORD, "D10004");
             if (ValType_maxFreq == null)
-                ValType_maxFreq = PlaneSystem.CreateValType(Enum_IValDataType._32Bit, "D10006");
+                ValType_maxFreq = PlaneSystem.CreateValType(Enum_IValDataType.DWORD, "D10006");
             if (ValType_accTime == null)
-                ValType_accTime = PlaneSystem.CreateValType(Enum_IValDataType._32Bit, "D10008");
+                ValType_accTime = PlaneSystem.CreateValType(Enum_IValDataType.DWORD, "D10008");
             if (ValType_dccTime == null)
-                ValType_dccTime = PlaneSystem.CreateValType(Enum_IValDataType._32Bit, "D10010");
+                ValType_dccTime = PlaneSystem.CreateValType(Enum_IValDataType.DWORD, "D10010");
             if (ValType_curPos == null)
-                ValType_curPos = PlaneSystem.CreateValType(Enum_IValDataType._32Bit, "D10012");
+                ValType_curPos = PlaneSystem.CreateValType(Enum_IValDataType.DWORD, "D10012");
             if (ValType_stepLen == null)
-                ValType_stepLen = PlaneSystem.CreateValType(Enum_IValDataType._32Bit, "D10014");
+                ValType_stepLen = PlaneSystem.CreateValType(Enum_IValDataType.DWORD, "D10014");
             if (ValType_initPosOffset == null)
-                ValType_initPosOffset = PlaneSystem.CreateValType(Enum_IValDataType._32Bit, "D10016");
+                ValType_initPosOffset = PlaneSystem.CreateValType(Enum_IValDataType.DWORD, "D10016");
             if (ValType_manDec == null)
-                ValType_manDec = PlaneSystem.CreateValType(Enum_IValDataType._16Bit, "M1");
+                ValType_manDec = PlaneSystem.CreateValType(Enum_IValDataType.WORD, "M1");
             this.parent = _parent;
             this.axisnum = _axisnum;
             // -1 means no PLS id has been assigned yet. Load(ICommProjectData) and
@@ -481,7 +481,7 @@ namespace Draverio.Core.Programs.PlsBlocks
             this.data = _data;
             this.textlist = new string[] { };
             // The edit style follows the register's base type, not the item's default value.
-            if ((this.ladval as IMonitorViewportElement).Store.Bas.E == Enum_IValBaseType.Bit)
+            if ((this.ladval as IMonitorViewportElement).Store.Bas.E == Enum_IValBaseType.M)
             {
                 this.editstyle = Enum_PlsVirtualAxisItemEditStyle.Bool;
                 this.textlist = new string[] { "False", "True" };

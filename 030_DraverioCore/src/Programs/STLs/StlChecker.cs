@@ -576,7 +576,7 @@ namespace Draverio.Core.Programs.STLs
                 int iOccupied = iRange.GetOccupiedCount(unit);//本值占用.
                 if (iDi.Error != null || iDi.Store == null)//设置的有误...则不必再进行错误协查了.
                     continue;
-                if (iDi.Store.Bas.E == Enum_IValBaseType.RealFlash1 && iDi.Store.Parent is ILadArgVal)//位置参数--独特的判断.
+                if (iDi.Store.Bas.E == Enum_IValBaseType.FD && iDi.Store.Parent is ILadArgVal)//位置参数--独特的判断.
                 {
                     ILadArgVal i_pos_val = (ILadArgVal)iDi.Store.Parent;
                     if (unit.Error != null)
@@ -585,7 +585,7 @@ namespace Draverio.Core.Programs.STLs
                     // Example: 3 occupied non-float gives 6; with 2 realized arguments of SizeOf
                     // 4, the limit is 8, which passes.
                     int size = iOccupied * 2;//闪存1位置-总占用空间.
-                    if (iDi.Store.Dat.E == Enum_IValDataType.F32)//数据float类型.
+                    if (iDi.Store.Dat.E == Enum_IValDataType.FLOAT)//数据float类型.
                     {
                         size = iOccupied;//数据float类型.
                     }
@@ -700,7 +700,7 @@ namespace Draverio.Core.Programs.STLs
             // No operand of ATCH may use local (LocalC) access.
             for (int i = 0; i < _unit.Count; i++)
             {
-                if (_unit[i].Store?.Acc?.E == Enum_IValAccessType.LocalC)
+                if (_unit[i].Store?.Acc?.E == Enum_IValAccessType.Local)
                 {
                     _unit.Error = new LadError(Enum_ILadError.Ladder_Format, Resources.UnsupportLocalVarToATCH);
                     return;

@@ -258,7 +258,7 @@ namespace Draverio.Core.Programs.STs
 			{
 				var t = Store;
 				if(t == null) return false;
-				if(t.Acc?.E == Enum_IValAccessType.Word) return true;
+				if(t.Acc?.E == Enum_IValAccessType.IsWordBit) return true;
 				return false;
 			}
 		}
@@ -269,7 +269,7 @@ namespace Draverio.Core.Programs.STs
 			{
 				var t = Store;
 				if(t == null) return false;
-				if(t.Acc?.E == Enum_IValAccessType.Bit) return true;
+				if(t.Acc?.E == Enum_IValAccessType.IsBitWord) return true;
 				return false;
 			}
 		}
@@ -291,7 +291,7 @@ namespace Draverio.Core.Programs.STs
 			{
 				var t = Store;
 				if(t == null) return false;
-				if(t.Acc?.E == Enum_IValAccessType.Null) return true;
+				if(t.Acc?.E == Enum_IValAccessType.NullPtr) return true;
 				return false;
 			}
 		}
@@ -430,18 +430,18 @@ namespace Draverio.Core.Programs.STs
 		protected string _ToCDataType(IValDataType _newdat, bool _issimu)
 		{
 			switch(_newdat.E) {
-			case Enum_IValDataType.Bit:
+			case Enum_IValDataType.BOOL:
 				if(!_issimu && MC?.Pro?.Device?.IsRT1061 != true) return "uint32_t";
 				return "uint8_t";
 
 			case Enum_IValDataType.WORD:
 				return "int16_t";
-			case Enum_IValDataType.Int32:
+			case Enum_IValDataType.DWORD:
 				return "int32_t";
 
-			case Enum_IValDataType.Uint16:
+			case Enum_IValDataType.UWORD:
 				return "uint16_t";
-			case Enum_IValDataType.Uint32:
+			case Enum_IValDataType.UDWORD:
 				return " uint32_t";
 
 			case Enum_IValDataType.FLOAT:
@@ -703,7 +703,7 @@ namespace Draverio.Core.Programs.STs
 					if(v0 != null && v0.IsConst) {
 						i = v1.GetInt() - v0.GetInt();
 					}
-					if(v1.Store.Bas?.E == Enum_IValBaseType.HEX) {
+					if(v1.Store.Bas?.E == Enum_IValBaseType.H) {
 						Text = string.Format("H{0:X}", v1.GetInt() + i);
 					}
 					else {

@@ -647,19 +647,19 @@ namespace Draverio.Core.Programs.STs
             IStDataType stdt;
             switch (datatype?.E)
             {
-                case Enum_IValDataType.INT:
+                case Enum_IValDataType.WORD:
                     datatypetext = @"INT";
                     break;
-                case Enum_IValDataType.UINT:
+                case Enum_IValDataType.UWORD:
                     datatypetext = @"UINT";
                     break;
                 case Enum_IValDataType.DWORD:
                     datatypetext = @"DINT";
                     break;
-                case Enum_IValDataType.UDINT:
+                case Enum_IValDataType.UDWORD:
                     datatypetext = @"UDINT";
                     break;
-                case Enum_IValDataType.REAL:
+                case Enum_IValDataType.FLOAT:
                     datatypetext = @"REAL";
                     break;
                 // Types not listed above use their enum name as the ST type name.
@@ -919,7 +919,7 @@ namespace Draverio.Core.Programs.STs
                         break;
                     // A REAL slot accepts integer or real constants. A non-constant must be typed
                     // exactly REAL.
-                    case Enum_IValDataType.REAL:
+                    case Enum_IValDataType.FLOAT:
                         if (expr is IStConst)
                         {
                             if (!expr.Type.DataType.IsReal() && !expr.Type.DataType.IsInteger())
@@ -937,19 +937,19 @@ namespace Draverio.Core.Programs.STs
                         break;
                     // 16-bit slots, and STRING and DATE slots, accept only INT, UINT or WORD
                     // arguments.
-                    case Enum_IValDataType.INT:
-                    case Enum_IValDataType.UINT:
+                    case Enum_IValDataType.WORD:
+                    case Enum_IValDataType.UWORD:
                     case Enum_IValDataType.STRING:
-                    case Enum_IValDataType.DATE:
+                    case Enum_IValDataType.CALENDAR:
                         if (argumenttype != "INT" && argumenttype != "UINT" && argumenttype != "WORD")
                         {
                             return false;
                         }
                         break;
                     case Enum_IValDataType.DWORD:
-                    case Enum_IValDataType.UDINT:
-                    case Enum_IValDataType.TIME:
-                    case Enum_IValDataType.DATE_AND_TIME:
+                    case Enum_IValDataType.UDWORD:
+                    case Enum_IValDataType.REALTIME:
+                    case Enum_IValDataType.CLOCKTIME:
                         switch (argumenttype)
                         {
                             case "INT":

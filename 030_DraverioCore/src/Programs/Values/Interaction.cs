@@ -137,11 +137,11 @@ namespace Draverio.Core.Programs.Values
                     case Enum_IValDataType.BCD:
                     case Enum_IValDataType.DWORD:
                     case Enum_IValDataType.FLOAT: after = Enum_InteractionOccupied.WRITE; break;
-                    case Enum_IValDataType.MBIT:
-                    case Enum_IValDataType.REGI:
-                    case Enum_IValDataType.CSTI:
-                    case Enum_IValDataType.DREG: after = Enum_InteractionOccupied.READWRITE; break;
-                    case Enum_IValDataType.VOID: after = Enum_InteractionOccupied.OPTIONLESS; break;
+                    case Enum_IValDataType.UWORD:
+                    case Enum_IValDataType.UDWORD:
+                    case Enum_IValDataType.HEX:
+                    case Enum_IValDataType.DHEX: after = Enum_InteractionOccupied.READWRITE; break;
+                    case Enum_IValDataType.NULL: after = Enum_InteractionOccupied.OPTIONLESS; break;
                     }
                     occupied[idx] = (Enum_InteractionOccupied)Math.Max((byte)occupied[idx], (byte)after);
                     // A bit-word use claims Arg addresses from Idx. For example, Idx 10 with Arg 4
@@ -160,7 +160,7 @@ namespace Draverio.Core.Programs.Values
                         // but idx 200 marks only itself.
                         if (after == Enum_InteractionOccupied.WRITE || after == Enum_InteractionOccupied.READWRITE)
                         {
-                            if (ladval.Store.Bas.E != Enum_IValBaseType.CStimer || idx < 200)
+                            if (ladval.Store.Bas.E != Enum_IValBaseType.CV || idx < 200)
                             {
                                 occupied[idx + 1] = (Enum_InteractionOccupied)Math.Max((byte)occupied[idx + 1], (byte)after);
                             }

@@ -488,9 +488,9 @@ namespace Draverio.Core.Programs.Values
         public bool IsForced(IValInfo vi)
         {
             // 检查参数
-            if (vi.Bas.E == Enum_IValBaseType.Coil && vi.Idx >= 0 && vi.Idx < 32)
+            if (vi.Bas.E == Enum_IValBaseType.X && vi.Idx >= 0 && vi.Idx < 32)
             { return (xforcemask >> vi.Idx & 1) != 0; }
-            else if (vi.Bas.E == Enum_IValBaseType.Coup && vi.Idx >= 0 && vi.Idx < 32)
+            else if (vi.Bas.E == Enum_IValBaseType.Y && vi.Idx >= 0 && vi.Idx < 32)
             { return (yforcemask >> vi.Idx & 1) != 0; }
             else
             { return false; }

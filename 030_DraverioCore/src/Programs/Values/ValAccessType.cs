@@ -18,14 +18,14 @@ namespace Draverio.Core.Programs.Values
         /// <summary>
         /// Yields null if the enum lacks the member.
         /// </summary>
-        public static ValAccessType Normal => List.FirstOrDefault(a => a.E == Enum_IValAccessType.X);
-        public static ValAccessType WordBit => List.FirstOrDefault(a => a.E == Enum_IValAccessType.WB);
-        public static ValAccessType BitWord => List.FirstOrDefault(a => a.E == Enum_IValAccessType.BW);
-        public static ValAccessType Const => List.FirstOrDefault(a => a.E == Enum_IValAccessType.CONST);
-        public static ValAccessType Local => List.FirstOrDefault(a => a.E == Enum_IValAccessType.LOCAL);
-        public static ValAccessType Argument => List.FirstOrDefault(a => a.E == Enum_IValAccessType.ARGU);
-        public static ValAccessType ArgumentBitWord => List.FirstOrDefault(a => a.E == Enum_IValAccessType.ARGUBW);
-        public static ValAccessType NullPtr => List.FirstOrDefault(a => a.E == Enum_IValAccessType.NULLPTR);
+        public static ValAccessType Normal => List.FirstOrDefault(a => a.E == Enum_IValAccessType.Normal);
+        public static ValAccessType WordBit => List.FirstOrDefault(a => a.E == Enum_IValAccessType.IsWordBit);
+        public static ValAccessType BitWord => List.FirstOrDefault(a => a.E == Enum_IValAccessType.IsBitWord);
+        public static ValAccessType Const => List.FirstOrDefault(a => a.E == Enum_IValAccessType.Const);
+        public static ValAccessType Local => List.FirstOrDefault(a => a.E == Enum_IValAccessType.Local);
+        public static ValAccessType Argument => List.FirstOrDefault(a => a.E == Enum_IValAccessType.Argument);
+        public static ValAccessType ArgumentBitWord => List.FirstOrDefault(a => a.E == Enum_IValAccessType.ArgumentBitWord);
+        public static ValAccessType NullPtr => List.FirstOrDefault(a => a.E == Enum_IValAccessType.NullPtr);
         public static void Reset()
             => List = Enum.GetValues(typeof(Enum_IValAccessType)).Cast<Enum_IValAccessType>().Select(e => new ValAccessType(e)).ToList();
 

@@ -47,7 +47,7 @@ namespace Draverio.Core.Programs.Values
 		{
 			e = _e;
 			// Variable-value and argument kinds show the label, and all others show the address.
-			if (e == Enum_IValAna.変数値変数 || e == Enum_IValAna.式引数)
+			if (e == Enum_IValAna.Label || e == Enum_IValAna.Argument)
 			{
 				text = vi.Label;
 			}
@@ -67,10 +67,10 @@ namespace Draverio.Core.Programs.Values
 			val = null;
 			error = null;
 			// Argument BIT accesses are exposed against a 16-bit word, with bits 0-15.
-			if (e == Enum_IValAna.式引数)
+			if (e == Enum_IValAna.Argument)
 			{
 				// 引数BIT系の個別変数はWORDで管理するのでBIT系は16bit領域に対する引数(0-15)で公開する前提に修正
-				if (acc != null && (acc.E & Enum_IValAccessType.BIT) != 0)
+				if (acc != null && (acc.E & Enum_IValAccessType.IsBitWord) != 0)
 				{
 					acc = ValAccessType.ArgumentBitWord;
 				}
@@ -89,11 +89,11 @@ namespace Draverio.Core.Programs.Values
 		/// <summary>
 		/// Text is replaced by the value, and val is computed only for the 定数単体値 kind.
 		/// </summary>
-		public ValAna(IValStore vs, string value, Enum_IValAna _e) : this(vs.Parent, Enum_IValAna.通常)
+		public ValAna(IValStore vs, string value, Enum_IValAna _e) : this(vs.Parent, Enum_IValAna.Address)
 		{
 			e = _e;
 			text = value;
-			if (e == Enum_IValAna.定数単体値)
+			if (e == Enum_IValAna.Value)
 			{
 				val = AnalyzeValue(vs);
 			}
@@ -150,8 +150,8 @@ namespace Draverio.Core.Programs.Values
 			// △：変数正規表現が成立していない
 			if (string.IsNullOrEmpty(text))
 			{
-				error = new ValError(Enum_IValError.変数が空値,
-					talker?.GetMessage(Enum_IValError.変数が空値, this, text, new string[0], new int[0]));
+				error = new ValError(Enum_IValError.Empty,
+					talker?.GetMessage(Enum_IValError.Empty, this, text, new string[0], new int[0]));
 				return;
 			}
 
@@ -160,7 +160,7 @@ namespace Draverio.Core.Programs.Values
 			{
 				bas = ValBaseType.Get(Enum_IValBaseType.NULL);
 				acc = ValAccessType.NullPtr;
-				e = Enum_IValAna.NULL参照;
+				e = Enum_IValAna.NullPtr;
 				return;
 			}
 
@@ -169,7 +169,7 @@ namespace Draverio.Core.Programs.Values
 			{
 				bas = ValBaseType.Get(Enum_IValBaseType.NULL);
 				acc = ValAccessType.Const;
-				e = Enum_IValAna.文字列;
+				e = Enum_IValAna.String;
 				return;
 			}
 
@@ -178,7 +178,7 @@ namespace Draverio.Core.Programs.Values
 			{
 				bas = ValBaseType.Get(Enum_IValBaseType.NULL);
 				acc = ValAccessType.Const;
-				e = Enum_IValAna.DNS参照;
+				e = Enum_IValAna.DNS;
 				return;
 			}
 
@@ -187,7 +187,7 @@ namespace Draverio.Core.Programs.Values
 			{
 				bas = ValBaseType.Get(Enum_IValBaseType.K);
 				acc = ValAccessType.Const;
-				e = Enum_IValAna.定数値;
+				e = Enum_IValAna.Const;
 				return;
 			}
 			int k = 0;
@@ -241,7 +241,7 @@ namespace Draverio.Core.Programs.Values
 			// 例外宣言
 			Func<Enum_IValError, string> f = _e =>
 			{
-				return talker?.GetMessage(Enum_IValError.GenericPrimaryError, this, text,
+				return talker?.GetMessage(Enum_IValError.SyntaxError, this, text,
 					new string[8] { s0, s1, s2, s3, s4, s5, sa0, sa1 },
 					new int[8] { n0, n1, n2, n3, n4, n5, na0, na1 });
 			};
@@ -258,13 +258,13 @@ namespace Draverio.Core.Programs.Values
 				if (k < text.Length && !string.IsNullOrWhiteSpace(text.SafeSub(k)))
 				{
 					//間違った配列####[]
-					error = new ValError(Enum_IValError.GenericPrimaryError, f(Enum_IValError.GenericPrimaryError));
+					error = new ValError(Enum_IValError.SyntaxError, f(Enum_IValError.SyntaxError));
 					return;
 				}
 				else if (!string.IsNullOrWhiteSpace(sa0))
 				{
 					//とらんすふぁ以外に第二配列があり[]
-					error = new ValError(Enum_IValError.GenericPrimaryError, f(Enum_IValError.GenericPrimaryError));
+					error = new ValError(Enum_IValError.SyntaxError, f(Enum_IValError.SyntaxError));
 					return;
 				}
 			}
@@ -296,8 +296,8 @@ namespace Draverio.Core.Programs.Values
 					arg = n1;
 					acc = ValAccessType.BitWord;
 					dat = ValDataType.Word;
-					e = Enum_IValAna.Bit;
-					error = bas2.Contain(n3, n1) ? null : new ValError(Enum_IValError.不正なインデックス, f(Enum_IValError.不正なインデックス));
+					e = Enum_IValAna.BitWord;
+					error = bas2.Contain(n3, n1) ? null : new ValError(Enum_IValError.OutOfRange, f(Enum_IValError.OutOfRange));
 
 					if ((string.IsNullOrEmpty(s4) || this._AnalyzeVZ(bas4, s5)) &&
 						(string.IsNullOrEmpty(sa1) || this._AnalyzeArray(sa1)) &&
@@ -314,7 +314,7 @@ namespace Draverio.Core.Programs.Values
 				bas = (ValBaseType)bas0;
 				acc = ValAccessType.Const;
 				dat = ValDataType.DWord;
-				e = Enum_IValAna.定数値;
+				e = Enum_IValAna.Const;
 				return;
 
 			//◎：16進定数値
@@ -325,21 +325,21 @@ namespace Draverio.Core.Programs.Values
 				bas = (ValBaseType)bas0;
 				acc = ValAccessType.Const;
 				dat = ValDataType.DWord;
-				e = Enum_IValAna.定数値;
+				e = Enum_IValAna.Const;
 				return;
 
 			default:
 				if (bas0 == null || bas0.E == Enum_IValBaseType.NULL)
 					break;
 				// ◎：ローカル
-				else if (bas0.E == Enum_IValBaseType.ローカル)
+				else if (bas0.E == Enum_IValBaseType.ARG)
 				{
 					bas = (ValBaseType)bas0;
 					idx = 0;
 					arg = 0;
 					acc = ValAccessType.Argument;
 					dat = (ValDataType)bas0.DefaultDataType;
-					e = Enum_IValAna.式引数;
+					e = Enum_IValAna.Argument;
 					error = null;
 					vzb = null;
 					vzi = 0;
@@ -354,7 +354,7 @@ namespace Draverio.Core.Programs.Values
 					arg = 0;
 					acc = ValAccessType.Local;
 					dat = (ValDataType)bas0.DefaultDataType;
-					e = Enum_IValAna.ローカル;
+					e = Enum_IValAna.Local;
 					error = null;
 					vzb = null;
 					vzi = 0;
@@ -390,7 +390,7 @@ namespace Draverio.Core.Programs.Values
 					acc = ValAccessType.WordBit;
 					dat = ValDataType.Bool;
 					e = Enum_IValAna.WordBit;
-					error = bas0.Contain(n1) ? null : new ValError(Enum_IValError.不正なインデックス, f(Enum_IValError.不正なインデックス));
+					error = bas0.Contain(n1) ? null : new ValError(Enum_IValError.OutOfRange, f(Enum_IValError.OutOfRange));
 					vzb = null;
 					vzi = 0;
 
@@ -409,8 +409,8 @@ namespace Draverio.Core.Programs.Values
 					idx = n1;
 					acc = ValAccessType.Normal;
 					dat = (ValDataType)bas0.DefaultDataType;
-					e = Enum_IValAna.通常;
-					error = bas0.Contain(n1) ? null : new ValError(Enum_IValError.不正なインデックス, f(Enum_IValError.不正なインデックス));
+					e = Enum_IValAna.Address;
+					error = bas0.Contain(n1) ? null : new ValError(Enum_IValError.OutOfRange, f(Enum_IValError.OutOfRange));
 					arg = 0;
 
 					// 本流－配列無し
@@ -427,7 +427,7 @@ namespace Draverio.Core.Programs.Values
 			// 左記のいずれかの条件を通過していない
 			if (error == null)
 			{
-				error = new ValError(Enum_IValError.GenericPrimaryError, f(Enum_IValError.GenericPrimaryError));
+				error = new ValError(Enum_IValError.SyntaxError, f(Enum_IValError.SyntaxError));
 			}
 		}
 		public object AnalyzeValue(IValStore vs)  // 定数一致確認専用ILadValueへの照会
@@ -451,8 +451,8 @@ namespace Draverio.Core.Programs.Values
 				if (b1 && valI == 0) return 0;
 				if (b1)
 				{
-					error = new ValError(Enum_IValError.定数値の値域範囲外,   // Bitエラーだから値域範囲外で計上する
-						talker?.GetMessage(Enum_IValError.定数値の値域範囲外, this, text, vs));
+					error = new ValError(Enum_IValError.Overflow,   // Bitエラーだから値域範囲外で計上する
+						talker?.GetMessage(Enum_IValError.Overflow, this, text, vs));
 				}
 				else
 				{
@@ -460,81 +460,81 @@ namespace Draverio.Core.Programs.Values
 					if (text.Equals("OFF", StringComparison.CurrentCultureIgnoreCase)) return 0;
 					if (text.Equals("TRUE", StringComparison.CurrentCultureIgnoreCase)) return 1;
 					if (text.Equals("FALSE", StringComparison.CurrentCultureIgnoreCase)) return 0;
-					error = new ValError(Enum_IValError.GenericPrimaryError);
+					error = new ValError(Enum_IValError.SyntaxError);
 				}
 				break;
-			case Enum_IValDataType.Byte:
+			case Enum_IValDataType.BYTE:
 				if (!b1)
 				{
-					error = new ValError(Enum_IValError.GenericPrimaryError,
-						talker?.GetMessage(Enum_IValError.GenericPrimaryError, this, text, vs));
+					error = new ValError(Enum_IValError.SyntaxError,
+						talker?.GetMessage(Enum_IValError.SyntaxError, this, text, vs));
 				}
 				else if (valI < byte.MinValue || valI > byte.MaxValue)
 				{
-					error = new ValError(Enum_IValError.定数値の値域範囲外,
-						talker?.GetMessage(Enum_IValError.定数値の値域範囲外, this, text, vs));
+					error = new ValError(Enum_IValError.Overflow,
+						talker?.GetMessage(Enum_IValError.Overflow, this, text, vs));
 				}
 				else return (int)valI;
 				break;
 
 			case Enum_IValDataType.WORD:
-			case Enum_IValDataType.Int:
+			case Enum_IValDataType.UWORD:
 				if (!b1)
 				{
-					error = new ValError(Enum_IValError.GenericPrimaryError,
-						talker?.GetMessage(Enum_IValError.GenericPrimaryError, this, text, vs));
+					error = new ValError(Enum_IValError.SyntaxError,
+						talker?.GetMessage(Enum_IValError.SyntaxError, this, text, vs));
 				}
 				else if (valI < short.MinValue || valI > ushort.MaxValue)
 				{
-					error = new ValError(Enum_IValError.定数値の値域範囲外,
-						talker?.GetMessage(Enum_IValError.定数値の値域範囲外, this, text, vs));
+					error = new ValError(Enum_IValError.Overflow,
+						talker?.GetMessage(Enum_IValError.Overflow, this, text, vs));
 				}
 				else return vs.Dat.E == Enum_IValDataType.WORD ? (int)(short)valI : (int)(ushort)valI;
 				break;
 
 			case Enum_IValDataType.DWORD:
-			case Enum_IValDataType.UDWord:
+			case Enum_IValDataType.UDWORD:
 				if (!b1)
 				{
-					error = new ValError(Enum_IValError.GenericPrimaryError,
-						talker?.GetMessage(Enum_IValError.GenericPrimaryError, this, text, vs));
+					error = new ValError(Enum_IValError.SyntaxError,
+						talker?.GetMessage(Enum_IValError.SyntaxError, this, text, vs));
 				}
 				else if (valI < int.MinValue || valI > uint.MaxValue)
 				{
-					error = new ValError(Enum_IValError.定数値の値域範囲外,
-						talker?.GetMessage(Enum_IValError.定数値の値域範囲外, this, text, vs));
+					error = new ValError(Enum_IValError.Overflow,
+						talker?.GetMessage(Enum_IValError.Overflow, this, text, vs));
 				}
-				else return vs.Dat.E == Enum_IValDataType.UDWord ? (object)(uint)valI : (int)valI;
+				else return vs.Dat.E == Enum_IValDataType.UDWORD ? (object)(uint)valI : (int)valI;
 				break;
 
 			case Enum_IValDataType.FLOAT:
 				if (!b0)
 				{
-					error = new ValError(Enum_IValError.GenericPrimaryError,
-						talker?.GetMessage(Enum_IValError.GenericPrimaryError, this, text, vs));
+					error = new ValError(Enum_IValError.SyntaxError,
+						talker?.GetMessage(Enum_IValError.SyntaxError, this, text, vs));
 				}
 				else return valF;
 				break;
 
-			case Enum_IValDataType.CC:
+			case Enum_IValDataType.HEX:
 				if (!b2)
 				{
-					error = new ValError(Enum_IValError.GenericPrimaryError,
-						talker?.GetMessage(Enum_IValError.GenericPrimaryError, this, text, vs));
+					error = new ValError(Enum_IValError.SyntaxError,
+						talker?.GetMessage(Enum_IValError.SyntaxError, this, text, vs));
 				}
 				else if ((valU & 0xffff0000) != 0)
 				{
-					error = new ValError(Enum_IValError.定数値の値域範囲外,
-						talker?.GetMessage(Enum_IValError.定数値の値域範囲外, this, text, vs));
+					error = new ValError(Enum_IValError.Overflow,
+						talker?.GetMessage(Enum_IValError.Overflow, this, text, vs));
 				}
 				else return (int)(ushort)valU;
 				break;
 
-			case Enum_IValDataType.CTR:
+			case Enum_IValDataType.DHEX:
 				if (!b2)
 				{
-					error = new ValError(Enum_IValError.GenericPrimaryError,
-						talker?.GetMessage(Enum_IValError.GenericPrimaryError, this, text, vs));
+					error = new ValError(Enum_IValError.SyntaxError,
+						talker?.GetMessage(Enum_IValError.SyntaxError, this, text, vs));
 				}
 				else return (int)valU;
 				break;
@@ -542,8 +542,8 @@ namespace Draverio.Core.Programs.Values
 			case Enum_IValDataType.BCD:
 				if (!b1)
 				{
-					error = new ValError(Enum_IValError.GenericPrimaryError,
-						talker?.GetMessage(Enum_IValError.GenericPrimaryError, this, text, vs));
+					error = new ValError(Enum_IValError.SyntaxError,
+						talker?.GetMessage(Enum_IValError.SyntaxError, this, text, vs));
 				}
 				else return (int)(( valI % 10) | ((valI/10) % 10) << 4 | ((valI / 100) % 10) << 8 | ((valI / 1000) % 10) << 12);
 				break;
@@ -551,8 +551,8 @@ namespace Draverio.Core.Programs.Values
 			case Enum_IValDataType.DBCD:
 				if (!b1)
 				{
-					error = new ValError(Enum_IValError.GenericPrimaryError,
-						talker?.GetMessage(Enum_IValError.GenericPrimaryError, this, text, vs));
+					error = new ValError(Enum_IValError.SyntaxError,
+						talker?.GetMessage(Enum_IValError.SyntaxError, this, text, vs));
 				}
 				else return (int)((valI % 10) | ((valI/10) % 10) << 4 | ((valI / 100) % 10) << 8 | ((valI / 1000) % 10) << 12 | ((valI / 10000) % 10) << 16 | ((valI / 100000) % 10) << 20 | ((valI / 1000000) % 10) << 24 | ((valI / 10000000) % 10) << 28);
 				break;
@@ -570,22 +570,22 @@ namespace Draverio.Core.Programs.Values
 			// error.
 			switch (e)
 			{
-			case Enum_IValAna.通常:
+			case Enum_IValAna.Address:
 				if (vzb != null && vzb.E != Enum_IValBaseType.NULL)
-					error = new ValError(Enum_IValError.PLCレジスタ以外は非対応,
-						talker?.GetMessage_AnalyzeRegisterOnly(Enum_IValError.PLCレジスタ以外は非対応, this, text));
+					error = new ValError(Enum_IValError.UnsupportedVZ,
+						talker?.GetMessage_AnalyzeRegisterOnly(Enum_IValError.UnsupportedVZ, this, text));
 				break;
 			case Enum_IValAna.WordBit:
-				error = new ValError(Enum_IValError.WordBit不可,
-					talker?.GetMessage_AnalyzeRegisterOnly(Enum_IValError.WordBit不可, this, text));
+				error = new ValError(Enum_IValError.UnsupportedWordBit,
+					talker?.GetMessage_AnalyzeRegisterOnly(Enum_IValError.UnsupportedWordBit, this, text));
 				break;
-			case Enum_IValAna.Bit:
-				error = new ValError(Enum_IValError.Bit不可,
-					talker?.GetMessage_AnalyzeRegisterOnly(Enum_IValError.Bit不可, this, text));
+			case Enum_IValAna.BitWord:
+				error = new ValError(Enum_IValError.UnsupportedBitWord,
+					talker?.GetMessage_AnalyzeRegisterOnly(Enum_IValError.UnsupportedBitWord, this, text));
 				break;
 			default:
-				error = new ValError(Enum_IValError.GenericPrimaryError,
-					talker?.GetMessage_AnalyzeRegisterOnly(Enum_IValError.GenericPrimaryError, this, text));
+				error = new ValError(Enum_IValError.SyntaxError,
+					talker?.GetMessage_AnalyzeRegisterOnly(Enum_IValError.SyntaxError, this, text));
 				break;
 			}
 			_UpdateError();
@@ -607,11 +607,11 @@ namespace Draverio.Core.Programs.Values
 				if (c >= ('0' + bas.NBase))
 				{
 					if (bas.NBase == 8)
-						error = new ValError(Enum_IValError.BASEが8進で不正なインデックス,
-							talker?.GetMessage_AnalyzeIdx(Enum_IValError.BASEが8進で不正なインデックス, this, text, bas, text));
+						error = new ValError(Enum_IValError.EightOnly,
+							talker?.GetMessage_AnalyzeIdx(Enum_IValError.EightOnly, this, text, bas, text));
 					else
-						error = new ValError(Enum_IValError.BASEに対応していないインデックスを使用,
-							talker?.GetMessage_AnalyzeIdx(Enum_IValError.BASEに対応していないインデックスを使用, this, text, bas, text));
+						error = new ValError(Enum_IValError.IllegalUsage,
+							talker?.GetMessage_AnalyzeIdx(Enum_IValError.IllegalUsage, this, text, bas, text));
 					return false;
 				}
 			}
@@ -693,8 +693,8 @@ namespace Draverio.Core.Programs.Values
 				// here, and the method returns true with a range error.
 				if (valL < int.MinValue || valL > uint.MaxValue)
 				{
-					error = new ValError(Enum_IValError.定数値の値域範囲外,
-						talker?.GetMessage_AnalyzeH(Enum_IValError.定数値の値域範囲外, this, text));
+					error = new ValError(Enum_IValError.Overflow,
+						talker?.GetMessage_AnalyzeH(Enum_IValError.Overflow, this, text));
 					return true;
 				}
 			}
@@ -722,15 +722,15 @@ namespace Draverio.Core.Programs.Values
 
 			// Only CC and CTC bases are accepted as a reference set. An in-range index keeps any
 			// earlier error.
-			if (b != null && (b.E == Enum_IValBaseType.CC || b.E == Enum_IValBaseType.CTC))
+			if (b != null && (b.E == Enum_IValBaseType.V || b.E == Enum_IValBaseType.Z))
 			{
 				int valI;
 				if (int.TryParse(s, out valI))
 				{
 					vzb = (ValBaseType)b;
 					vzi = valI;
-					error = b.Contain(valI) ? error : new ValError(Enum_IValError.参照セット込に範囲外定数値,
-						talker?.GetMessage_AnalyzeVZ(Enum_IValError.参照セット込に範囲外定数値, this, text, b, s));
+					error = b.Contain(valI) ? error : new ValError(Enum_IValError.OutOfVZRange,
+						talker?.GetMessage_AnalyzeVZ(Enum_IValError.OutOfVZRange, this, text, b, s));
 					return true;
 				}
 			}
@@ -744,8 +744,8 @@ namespace Draverio.Core.Programs.Values
 			// △：参照セットが既に入っている場合はスキップさせる
 			if (vzb != null && vzb.E != Enum_IValBaseType.NULL)
 			{
-				error = new ValError(Enum_IValError.配列未解釈で配列参照が入っている,
-					talker?.GetMessage_AnalyzeArray(Enum_IValError.配列未解釈で配列参照が入っている, this, text, idx));
+				error = new ValError(Enum_IValError.AlreadyVZ,
+					talker?.GetMessage_AnalyzeArray(Enum_IValError.AlreadyVZ, this, text, idx));
 				return false;
 			}
 
@@ -757,16 +757,16 @@ namespace Draverio.Core.Programs.Values
 				if (!int.TryParse(idx.SafeSub(1), out valI))
 				{
 					// Dの整数部を解釈できない場合はError
-					error = new ValError(Enum_IValError.Dの整数部を解釈できない,
-						talker?.GetMessage_AnalyzeArray(Enum_IValError.Dの整数部を解釈できない, this, text, idx));
+					error = new ValError(Enum_IValError.NotIntegerAsArrayValueIndex,
+						talker?.GetMessage_AnalyzeArray(Enum_IValError.NotIntegerAsArrayValueIndex, this, text, idx));
 					return false;
 				}
 				else
 				{
 					if (!bas.Contain(valI))
 					{
-						error = new ValError(Enum_IValError.不正なインデックス,
-							talker?.GetMessage_AnalyzeArray(Enum_IValError.不正なインデックス, this, text, idx));
+						error = new ValError(Enum_IValError.OutOfRange,
+							talker?.GetMessage_AnalyzeArray(Enum_IValError.OutOfRange, this, text, idx));
 						return false;
 					}
 					else

@@ -128,8 +128,8 @@ namespace Draverio.Core.Programs.Values
                     count = 256;
                     break;
 
-                case Enum_IValBaseType.TN:
-                case Enum_IValBaseType.CN:
+                case Enum_IValBaseType.AI:
+                case Enum_IValBaseType.AO:
                     start = 0;
                     count = 32;
                     break;
@@ -160,8 +160,8 @@ namespace Draverio.Core.Programs.Values
                     count = 7424;
                     break;
 
-                case Enum_IValBaseType.AX:
-                case Enum_IValBaseType.AY:
+                case Enum_IValBaseType.EX:
+                case Enum_IValBaseType.EY:
                     start = 0;
                     count = 1024;
                     break;
@@ -201,7 +201,7 @@ namespace Draverio.Core.Programs.Values
                     count = 256;
                     break;
 
-                case Enum_IValBaseType.LI:
+                case Enum_IValBaseType.LB:
                 case Enum_IValBaseType.LW:
                 case Enum_IValBaseType.LD:
                 case Enum_IValBaseType.LF:
@@ -209,7 +209,7 @@ namespace Draverio.Core.Programs.Values
                     count = 1;
                     break;
 
-                case Enum_IValBaseType.Index:
+                case Enum_IValBaseType.ARG:
                     start = 0;
                     count = 1;
                     break;
@@ -230,8 +230,8 @@ namespace Draverio.Core.Programs.Values
                     ecount = 1024;
                     break;
 
-                case Enum_IValBaseType.TN:
-                case Enum_IValBaseType.CN:
+                case Enum_IValBaseType.AI:
+                case Enum_IValBaseType.AO:
                     estart = 100;
                     ecount = 180;
                     break;
@@ -255,13 +255,13 @@ namespace Draverio.Core.Programs.Values
         /// </summary>
         public bool IsConst => e == Enum_IValBaseType.NULL || e == Enum_IValBaseType.K || e == Enum_IValBaseType.H;
 
-        public bool IsIO => e == Enum_IValBaseType.X || e == Enum_IValBaseType.Y || e == Enum_IValBaseType.AX || e == Enum_IValBaseType.AY;
+        public bool IsIO => e == Enum_IValBaseType.X || e == Enum_IValBaseType.Y || e == Enum_IValBaseType.EX || e == Enum_IValBaseType.EY;
 
         public bool IsTimer => e == Enum_IValBaseType.TV || e == Enum_IValBaseType.T;
 
         public bool IsCounter => e == Enum_IValBaseType.CV || e == Enum_IValBaseType.C;
 
-        public bool IsLocal => e == Enum_IValBaseType.LI || e == Enum_IValBaseType.LW || e == Enum_IValBaseType.LD || e == Enum_IValBaseType.LF;
+        public bool IsLocal => e == Enum_IValBaseType.LB || e == Enum_IValBaseType.LW || e == Enum_IValBaseType.LD || e == Enum_IValBaseType.LF;
 
         public bool IsMC
         {
@@ -288,7 +288,7 @@ namespace Draverio.Core.Programs.Values
         /// <summary>
         /// Matches exactly the kinds the constructor gives an extended range.
         /// </summary>
-        public bool HasEx => e == Enum_IValBaseType.X || e == Enum_IValBaseType.Y || e == Enum_IValBaseType.TN || e == Enum_IValBaseType.CN;
+        public bool HasEx => e == Enum_IValBaseType.X || e == Enum_IValBaseType.Y || e == Enum_IValBaseType.AI || e == Enum_IValBaseType.AO;
 
         /// <summary>
         /// IO addresses are numbered in base 8, all others in base 10.
@@ -323,8 +323,8 @@ namespace Draverio.Core.Programs.Values
                 {
                     case Enum_IValBaseType.X:
                     case Enum_IValBaseType.Y:
-                    case Enum_IValBaseType.AX:
-                    case Enum_IValBaseType.AY:
+                    case Enum_IValBaseType.EX:
+                    case Enum_IValBaseType.EY:
                         return QConverters.SXY;
 
                     default:
@@ -343,7 +343,7 @@ namespace Draverio.Core.Programs.Values
             {
                 switch (e)
                 {
-                    case Enum_IValBaseType.LI: return ValDataType.Bool;
+                    case Enum_IValBaseType.LB: return ValDataType.Bool;
                     case Enum_IValBaseType.LW: return ValDataType.Word;
                     case Enum_IValBaseType.LD: return ValDataType.DWord;
                     case Enum_IValBaseType.LF: return ValDataType.Float;
@@ -355,8 +355,8 @@ namespace Draverio.Core.Programs.Values
                     case Enum_IValBaseType.C:
                     case Enum_IValBaseType.T:
                     case Enum_IValBaseType.RT1LI:
-                    case Enum_IValBaseType.AX:
-                    case Enum_IValBaseType.AY: return ValDataType.Bool;
+                    case Enum_IValBaseType.EX:
+                    case Enum_IValBaseType.EY: return ValDataType.Bool;
 
                     default: return ValDataType.Word;
                 }
@@ -444,13 +444,13 @@ namespace Draverio.Core.Programs.Values
                 case Enum_IValBaseType.S:
                 case Enum_IValBaseType.C:
                 case Enum_IValBaseType.T:
-                case Enum_IValBaseType.AX:
-                case Enum_IValBaseType.AY: return App.MC.Pro?.Device?.IsRT1061 == true ? "" + e + "Bit" : "" + e + "DoubleWord";
+                case Enum_IValBaseType.EX:
+                case Enum_IValBaseType.EY: return App.MC.Pro?.Device?.IsRT1061 == true ? "" + e + "Bit" : "" + e + "DoubleWord";
                 case Enum_IValBaseType.D:
                 case Enum_IValBaseType.CV:
                 case Enum_IValBaseType.TV:
-                case Enum_IValBaseType.TN:
-                case Enum_IValBaseType.CN:
+                case Enum_IValBaseType.AI:
+                case Enum_IValBaseType.AO:
                 case Enum_IValBaseType.V:
                 case Enum_IValBaseType.Z:
                 case Enum_IValBaseType.R:
@@ -473,8 +473,8 @@ namespace Draverio.Core.Programs.Values
             {
                 case Enum_IValBaseType.X:
                 case Enum_IValBaseType.Y: return App.MC.Pro?.Device?.IsRT1061 == true ? "E" + e + "Bit" : "E" + e + "DoubleWord";
-                case Enum_IValBaseType.TN:
-                case Enum_IValBaseType.CN: return "E" + e + "Word";
+                case Enum_IValBaseType.AI:
+                case Enum_IValBaseType.AO: return "E" + e + "Word";
                 case Enum_IValBaseType.CV: return "CVDoubleWord";
                 default: return GetPhysicalAddress();
             }

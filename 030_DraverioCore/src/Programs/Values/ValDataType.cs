@@ -15,13 +15,13 @@ namespace Draverio.Core.Programs.Values
         /// </summary>
         public static List<ValDataType> List = Enum.GetValues(typeof(Enum_IValDataType)).Cast<Enum_IValDataType>().Select((e) => new ValDataType(e)).ToList();
         public static ValDataType Bool => List[(int)Enum_IValDataType.BOOL];
-        public static ValDataType Byte => List[(int)Enum_IValDataType.Byte];
+        public static ValDataType Byte => List[(int)Enum_IValDataType.BYTE];
         public static ValDataType Word => List[(int)Enum_IValDataType.WORD];
         public static ValDataType DWord => List[(int)Enum_IValDataType.DWORD];
-        public static ValDataType UWord => List[(int)Enum_IValDataType.UWord];
-        public static ValDataType UDWord => List[(int)Enum_IValDataType.UDWord];
-        public static ValDataType Hex => List[(int)Enum_IValDataType.Hex];
-        public static ValDataType DHex => List[(int)Enum_IValDataType.DHex];
+        public static ValDataType UWord => List[(int)Enum_IValDataType.UWORD];
+        public static ValDataType UDWord => List[(int)Enum_IValDataType.UDWORD];
+        public static ValDataType Hex => List[(int)Enum_IValDataType.HEX];
+        public static ValDataType DHex => List[(int)Enum_IValDataType.DHEX];
         public static ValDataType Float => List[(int)Enum_IValDataType.FLOAT];
         public static ValDataType String => List[(int)Enum_IValDataType.STRING];
         public static ValDataType BCD => List[(int)Enum_IValDataType.BCD];
@@ -80,12 +80,12 @@ namespace Draverio.Core.Programs.Values
             {
                 case Enum_IValDataType.BOOL: return typeof(bool);
                 case Enum_IValDataType.WORD: return typeof(short);
-                case Enum_IValDataType.UWord:
-                case Enum_IValDataType.Hex:
+                case Enum_IValDataType.UWORD:
+                case Enum_IValDataType.HEX:
                 case Enum_IValDataType.BCD: return typeof(ushort);
                 case Enum_IValDataType.DWORD:
-                case Enum_IValDataType.DHex: return typeof(int);
-                case Enum_IValDataType.UDWord:
+                case Enum_IValDataType.DHEX: return typeof(int);
+                case Enum_IValDataType.UDWORD:
                 case Enum_IValDataType.DBCD: return typeof(uint);
                 case Enum_IValDataType.FLOAT: return typeof(float);
 
@@ -127,13 +127,13 @@ namespace Draverio.Core.Programs.Values
                 {
                     case Enum_IValDataType.BOOL: return 1;
                     case Enum_IValDataType.WORD:
-                    case Enum_IValDataType.UWord:
-                    case Enum_IValDataType.Hex:
+                    case Enum_IValDataType.UWORD:
+                    case Enum_IValDataType.HEX:
                     case Enum_IValDataType.BCD: return 2;
                     case Enum_IValDataType.DWORD:
-                    case Enum_IValDataType.UDWord:
+                    case Enum_IValDataType.UDWORD:
                     case Enum_IValDataType.FLOAT:
-                    case Enum_IValDataType.DHex:
+                    case Enum_IValDataType.DHEX:
                     case Enum_IValDataType.DBCD: return 4;
                     default: return 1;
                 }

@@ -110,15 +110,15 @@ namespace Draverio.Core.Programs.Values
                 {
                     var item = new ValElemItem(this, info);
                     this.items.Add(item);
-                    if (info.Bas.E == Enum_IValBaseType.PLC_D ||
-                        info.Bas.E == Enum_IValBaseType.TIMER_H ||
-                        info.Bas.E == Enum_IValBaseType.COUNTER_H)
+                    if (info.Bas.E == Enum_IValBaseType.D ||
+                        info.Bas.E == Enum_IValBaseType.TV ||
+                        info.Bas.E == Enum_IValBaseType.CV)
                     {
                         var itemd = new ValElemItem(this, info);
                         this.itemsd.Add(itemd);
                     }
-                    if (info.Bas.E == Enum_IValBaseType.PLC_M ||
-                        info.Bas.E == Enum_IValBaseType.TIMER)
+                    if (info.Bas.E == Enum_IValBaseType.M ||
+                        info.Bas.E == Enum_IValBaseType.T)
                     {
                         var itemm = new ValElemItem(this, info);
                         this.itemsm.Add(itemm);
@@ -638,10 +638,10 @@ namespace Draverio.Core.Programs.Values
             {
                 foreach (var bas in ValBaseType.ListVar)
                 {
-                    // Network, calendar and error-code types are skipped.
-                    if (bas.E == Enum_IValBaseType.NetworkWord || bas.E == Enum_IValBaseType.NetworkByte ||
-                        bas.E == Enum_IValBaseType.Calendar || bas.E == Enum_IValBaseType.CalendarBCD ||
-                        bas.E == Enum_IValBaseType.ErrorCode)
+                    // Locals and arguments have no addresses to list and are skipped.
+                    if (bas.E == Enum_IValBaseType.LB || bas.E == Enum_IValBaseType.LW ||
+                        bas.E == Enum_IValBaseType.LD || bas.E == Enum_IValBaseType.LF ||
+                        bas.E == Enum_IValBaseType.ARG)
                     {
                         continue;
                     }

@@ -484,7 +484,7 @@ namespace Draverio.Core.Programs.Values
 			int lndex = 0;
 			bool ifnext = false;
 
-			if (an.E == Enum_IValAna.Register &&
+			if (an.E == Enum_IValAna.Address &&
 				an.Error == null)
 			{
 				App.MW.ShowUnder(string.Format(Draverio.Common.Properties.Resources.Format_CannotBeLabel_0Label, value));

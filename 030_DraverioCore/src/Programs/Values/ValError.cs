@@ -110,7 +110,7 @@ namespace Draverio.Core.Programs.Values
             // 基本言語を取得する
             LangText basText = App.LS["Error.ValError." + e];
             LangText formatText = null;
-            if (e == Enum_IValError.StxErrorWord)
+            if (e == Enum_IValError.OutOfRange)
             {
                 formatText = App.LS["Error.ValError." + e + ".Format"];
                 // 補足が発生しているとき

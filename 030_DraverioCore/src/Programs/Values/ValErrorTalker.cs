@@ -31,19 +31,19 @@ namespace Draverio.Core.Programs.Values
                 ILadArgVal val = (ILadArgVal)info;
                 switch (err)
                 {
-                    case Enum_IValError.ArgumentCannotBitWord: return string.Format(Properties.Resources.Format_ArgumentCannotBitWord_0Arg, info.ShowName);
-                    case Enum_IValError.ArgumentCannotWordBit: return string.Format(Properties.Resources.Format_ArgumentCannotWordBit_0Arg, info.ShowName);
+                    case Enum_IValError.UnsupportedBitWord: return string.Format(Properties.Resources.Format_ArgumentCannotBitWord_0Arg, info.ShowName);
+                    case Enum_IValError.UnsupportedWordBit: return string.Format(Properties.Resources.Format_ArgumentCannotWordBit_0Arg, info.ShowName);
                     // A null vzb passes null to string.Format, which renders that placeholder as
                     // empty text.
-                    case Enum_IValError.ArgumentCannotVZ: return string.Format(Properties.Resources.Format_ArgumentCannotVZ_0Arg_1VZ, info.ShowName, vzb?.E);
-                    case Enum_IValError.BadDataType:
+                    case Enum_IValError.UnsupportedVZ: return string.Format(Properties.Resources.Format_ArgumentCannotVZ_0Arg_1VZ, info.ShowName, vzb?.E);
+                    case Enum_IValError.UnsupportedDatatype:
                         if (val.Dat?.E is Enum_IValDataType dat1) switch (dat1)
                             {
                                 case Enum_IValDataType.BOOL: return string.Format(Properties.Resources.Format_ArgumentBOOL_0Arg_1Dat, info.ShowName, dat?.E);
                                 case Enum_IValDataType.WORD:
-                                case Enum_IValDataType.WordU: return string.Format(Properties.Resources.Format_ArgumentWORD_0Arg_1Dat, info.ShowName, dat?.E);
+                                case Enum_IValDataType.UWORD: return string.Format(Properties.Resources.Format_ArgumentWORD_0Arg_1Dat, info.ShowName, dat?.E);
                                 case Enum_IValDataType.DWORD:
-                                case Enum_IValDataType.DWordU: return string.Format(Properties.Resources.Format_ArgumentDWORD_0Arg_1Dat, info.ShowName, dat?.E);
+                                case Enum_IValDataType.UDWORD: return string.Format(Properties.Resources.Format_ArgumentDWORD_0Arg_1Dat, info.ShowName, dat?.E);
                                 case Enum_IValDataType.FLOAT: return string.Format(Properties.Resources.Format_ArgumentFLOAT_0Arg_1Dat, info.ShowName, dat?.E);
                             }
                         // The parameter's own declared type picks the message, and dat is only the
@@ -57,17 +57,17 @@ namespace Draverio.Core.Programs.Values
                 ILadLocalVal val = (ILadLocalVal)info;
                 switch (err)
                 {
-                    case Enum_IValError.ArgumentCannotBitWord: return string.Format(Properties.Resources.Format_LocalVarCannotBitWord_0Arg, info.ShowName);
-                    case Enum_IValError.ArgumentCannotWordBit: return string.Format(Properties.Resources.Format_LocalVarCannotWordBit_0Arg, info.ShowName);
-                    case Enum_IValError.ArgumentCannotVZ: return string.Format(Properties.Resources.Format_LocalVarCannotVZ_0Arg_1VZ, info.ShowName, vzb?.E);
-                    case Enum_IValError.BadDataType:
+                    case Enum_IValError.UnsupportedBitWord: return string.Format(Properties.Resources.Format_LocalVarCannotBitWord_0Arg, info.ShowName);
+                    case Enum_IValError.UnsupportedWordBit: return string.Format(Properties.Resources.Format_LocalVarCannotWordBit_0Arg, info.ShowName);
+                    case Enum_IValError.UnsupportedVZ: return string.Format(Properties.Resources.Format_LocalVarCannotVZ_0Arg_1VZ, info.ShowName, vzb?.E);
+                    case Enum_IValError.UnsupportedDatatype:
                         if (val.Dat?.E is Enum_IValDataType dat1) switch (dat1)
                             {
                                 case Enum_IValDataType.BOOL: return string.Format(Properties.Resources.Format_LocalVarBOOL_0Arg_1Dat, info.ShowName, dat?.E);
                                 case Enum_IValDataType.WORD:
-                                case Enum_IValDataType.WordU: return string.Format(Properties.Resources.Format_LocalVarWORD_0Arg_1Dat, info.ShowName, dat?.E);
+                                case Enum_IValDataType.UWORD: return string.Format(Properties.Resources.Format_LocalVarWORD_0Arg_1Dat, info.ShowName, dat?.E);
                                 case Enum_IValDataType.DWORD:
-                                case Enum_IValDataType.DWordU: return string.Format(Properties.Resources.Format_LocalVarDWORD_0Arg_1Dat, info.ShowName, dat?.E);
+                                case Enum_IValDataType.UDWORD: return string.Format(Properties.Resources.Format_LocalVarDWORD_0Arg_1Dat, info.ShowName, dat?.E);
                                 case Enum_IValDataType.FLOAT: return string.Format(Properties.Resources.Format_LocalVarFLOAT_0Arg_1Dat, info.ShowName, dat?.E);
                             }
                         return null;
@@ -76,88 +76,88 @@ namespace Draverio.Core.Programs.Values
             }
             // Only ConstCannotVar is answered here. Any other error on a constant continues into
             // the data-type checks below.
-            if (info != null && (info.IsConst || info.Bas?.E == Enum_IValBaseType.CONST))
+            if (info != null && (info.IsConst || info.Bas?.E == Enum_IValBaseType.K))
             {
-                if (err == Enum_IValError.ConstCannotVar)
+                if (err == Enum_IValError.CannotWrite)
                 {
                     return Properties.Resources.Message_ConstCannotVar;
                 }
             }
-            // This branch sits before the C, T, CT and TC branches. A base whose default data type
+            // This branch sits before the CV, C, TV and T branches. A base whose default data type
             // is Boolean gets its BadDataType answer here, before any counter or timer rule is
             // tried.
             if (info != null && info.DataTypeAsDefault?.E == Enum_IValDataType.BOOL)
             {
                 switch (err)
                 {
-                    case Enum_IValError.BadDataType:
+                    case Enum_IValError.UnsupportedDatatype:
                         // Only Boolean and Float requests through BitAccessWord get their own
                         // text. Every other case uses the generic BOOL register message.
-                        if (acc?.E == Enum_IValAccessType.BitAccessWord)
+                        if (acc?.E == Enum_IValAccessType.IsBitWord)
                             switch (dat?.E)
                             {
                                 case Enum_IValDataType.BOOL: return string.Format(Properties.Resources.Format_BitWordAsBOOL_0Adr_1Com, info.Address, arg);
                                 case Enum_IValDataType.FLOAT: return string.Format(Properties.Resources.Format_BitWordAsFLOAT_0Adr_1Com, info.Address, arg);
                             }
                         return string.Format(Properties.Resources.Format_RegisterBOOL_0Adr_1Dat, info.Address, dat?.E);
-                    case Enum_IValError.ArgumentCannotBitWord: return string.Format(Properties.Resources.Format_XYSMCTBitWord_0Bas, info.Bas?.E);
-                    case Enum_IValError.ArgumentCannotWordBit: return string.Format(Properties.Resources.Format_OnlyWordToBit_0Bas, info.Bas?.E);
+                    case Enum_IValError.UnsupportedBitWord: return string.Format(Properties.Resources.Format_XYSMCTBitWord_0Bas, info.Bas?.E);
+                    case Enum_IValError.UnsupportedWordBit: return string.Format(Properties.Resources.Format_OnlyWordToBit_0Bas, info.Bas?.E);
                 }
             }
-            // The counter range splits at index 200: C200 and above are treated as DWORD counters,
-            // so a Word or WordU request names the DWORD-only rule. Below 200 (see the next
-            // branch) the same request is valid and only DWord or DWordU is rejected.
-            if (info != null && info.Bas?.E == Enum_IValBaseType.C && info.Idx >= 200 && err == Enum_IValError.BadDataType)
+            // The counter range splits at index 200: CV200 and above are treated as DWORD counters,
+            // so a WORD or UWORD request names the DWORD-only rule. Below 200 (see the next
+            // branch) the same request is valid and only DWORD or UDWORD is rejected.
+            if (info != null && info.Bas?.E == Enum_IValBaseType.CV && info.Idx >= 200 && err == Enum_IValError.UnsupportedDatatype)
             {
                 switch (dat?.E)
                 {
                     case Enum_IValDataType.BOOL: return string.Format(Properties.Resources.Format_CVtoC_0Offset, info.Idx);
                     case Enum_IValDataType.WORD:
-                    case Enum_IValDataType.WordU: return string.Format(Properties.Resources.Format_CounterDWORDCannotWORD_0Adr, info.Address);
+                    case Enum_IValDataType.UWORD: return string.Format(Properties.Resources.Format_CounterDWORDCannotWORD_0Adr, info.Address);
                 }
                 return string.Format(Properties.Resources.Format_CounterDWORDInteger_0Adr_1Dat, info.Address, dat?.E);
             }
-            if (info != null && info.Bas?.E == Enum_IValBaseType.C && info.Idx < 200 && err == Enum_IValError.BadDataType)
+            if (info != null && info.Bas?.E == Enum_IValBaseType.CV && info.Idx < 200 && err == Enum_IValError.UnsupportedDatatype)
             {
                 switch (dat?.E)
                 {
                     case Enum_IValDataType.BOOL: return string.Format(Properties.Resources.Format_CVtoC_0Offset, info.Idx);
                     case Enum_IValDataType.DWORD:
-                    case Enum_IValDataType.DWordU: return string.Format(Properties.Resources.Format_CounterWORDCannotDWORD_0Adr, info.Address);
+                    case Enum_IValDataType.UDWORD: return string.Format(Properties.Resources.Format_CounterWORDCannotDWORD_0Adr, info.Address);
                 }
                 return string.Format(Properties.Resources.Format_CounterWORDInteger_0Adr_1Dat, info.Address, dat?.E);
             }
-            if (info != null && info.Bas?.E == Enum_IValBaseType.CT && err == Enum_IValError.BadDataType)
+            if (info != null && info.Bas?.E == Enum_IValBaseType.C && err == Enum_IValError.UnsupportedDatatype)
             {
-                // For CT and TC, only word-sized requests get a message, pointing to the value
+                // For C and T, only word-sized requests get a message, pointing to the value
                 // form by index. Other types fall through to the generic register message at the
                 // end.
                 if (dat?.E is Enum_IValDataType dat1) switch (dat1)
                     {
                         case Enum_IValDataType.WORD:
-                        case Enum_IValDataType.WordU:
+                        case Enum_IValDataType.UWORD:
                         case Enum_IValDataType.DWORD:
-                        case Enum_IValDataType.DWordU: return string.Format(Properties.Resources.Format_CtoCV_0Offset, info.Idx);
+                        case Enum_IValDataType.UDWORD: return string.Format(Properties.Resources.Format_CtoCV_0Offset, info.Idx);
                     }
             }
-            if (info != null && info.Bas?.E == Enum_IValBaseType.T && err == Enum_IValError.BadDataType)
+            if (info != null && info.Bas?.E == Enum_IValBaseType.TV && err == Enum_IValError.UnsupportedDatatype)
             {
                 switch (dat?.E)
                 {
                     case Enum_IValDataType.BOOL: return string.Format(Properties.Resources.Format_TVtoT_0Offset, info.Idx);
                     case Enum_IValDataType.DWORD:
-                    case Enum_IValDataType.DWordU: return string.Format(Properties.Resources.Format_TimerWORDCannotDWORD_0Adr, info.Address);
+                    case Enum_IValDataType.UDWORD: return string.Format(Properties.Resources.Format_TimerWORDCannotDWORD_0Adr, info.Address);
                 }
                 return string.Format(Properties.Resources.Format_TimerWORDInteger_0Adr_1Dat, info.Address, dat?.E);
             }
-            if (info != null && info.Bas?.E == Enum_IValBaseType.TC && err == Enum_IValError.BadDataType)
+            if (info != null && info.Bas?.E == Enum_IValBaseType.T && err == Enum_IValError.UnsupportedDatatype)
             {
                 if (dat?.E is Enum_IValDataType dat1) switch (dat1)
                     {
                         case Enum_IValDataType.WORD:
-                        case Enum_IValDataType.WordU:
+                        case Enum_IValDataType.UWORD:
                         case Enum_IValDataType.DWORD:
-                        case Enum_IValDataType.DWordU: return string.Format(Properties.Resources.Format_TtoTV_0Offset, info.Idx);
+                        case Enum_IValDataType.UDWORD: return string.Format(Properties.Resources.Format_TtoTV_0Offset, info.Idx);
                     }
             }
             // This is the catch-all for registers that none of the branches above claimed.
@@ -165,11 +165,11 @@ namespace Draverio.Core.Programs.Values
             {
                 switch (err)
                 {
-                    case Enum_IValError.BadDataType:
-                        if (acc?.E == Enum_IValAccessType.WordAccessBit) return string.Format(Properties.Resources.Format_UselessWordBit_0Adr_1Arg, info.Address, arg);
+                    case Enum_IValError.UnsupportedDatatype:
+                        if (acc?.E == Enum_IValAccessType.IsWordBit) return string.Format(Properties.Resources.Format_UselessWordBit_0Adr_1Arg, info.Address, arg);
                         return string.Format(Properties.Resources.Format_RegisterWORD_0Adr_1Dat, info.Address, dat?.E);
-                    case Enum_IValError.ArgumentCannotWordBit: return string.Format(Properties.Resources.Format_DVZWordBit_0Bas, info.Bas?.E);
-                    case Enum_IValError.ArgumentCannotBitWord: return string.Format(Properties.Resources.Format_OnlyBitToWord_0Bas, info.Bas?.E);
+                    case Enum_IValError.UnsupportedWordBit: return string.Format(Properties.Resources.Format_DVZWordBit_0Bas, info.Bas?.E);
+                    case Enum_IValError.UnsupportedBitWord: return string.Format(Properties.Resources.Format_OnlyBitToWord_0Bas, info.Bas?.E);
                 }
             }
             return null;
@@ -179,7 +179,7 @@ namespace Draverio.Core.Programs.Values
         {
             switch (err)
             {
-                case Enum_IValError.ConstCannotVar:
+                case Enum_IValError.CannotWrite:
                     if (val != null && val.Store?.IsConst == true)
                     {
                         // The operand counts differ (2 against 3), so at most one of these checks
@@ -189,7 +189,7 @@ namespace Draverio.Core.Programs.Values
                         return string.Format(Properties.Resources.Format_ConstCannotWrite_0Const, val.Text);
                     }
                     break;
-                case Enum_IValError.CommentCannotWrite:
+                case Enum_IValError.IllegalUsage:
                     // Only X and AI stores produce text here. Any other base returns null.
                     if (val != null && val.Store?.Bas?.E == Enum_IValBaseType.X) return string.Format(Properties.Resources.Format_XCannotWrite_0X, val.Text);
                     if (val != null && val.Store?.Bas?.E == Enum_IValBaseType.AI) return string.Format(Properties.Resources.Format_AICannotWrite_0AI, val.Text);
@@ -246,7 +246,7 @@ namespace Draverio.Core.Programs.Values
         public string GetMessage(Enum_IValError err, IValAna ana, string text, string[] frags, int[] fragends)
         {
             if (string.IsNullOrEmpty(text)) return null;
-            if (err == Enum_IValError.NoError)
+            if (err == Enum_IValError.SyntaxError)
             {
                 // fragends must be non-null whenever text is non-empty and err is NoError. The
                 // split uses the first '_' in the whole text. For example, "D10_x" gives adr "D10"

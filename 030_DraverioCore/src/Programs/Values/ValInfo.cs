@@ -107,9 +107,9 @@ namespace Draverio.Core.Programs.Values
         {
             var bas0 = this.bas;
 
-            ((Common.Programs.Values.IValInfo)this).IvProp0("Bas");
+            this.IvProp0("Bas");
             this.bas = value;
-            ((Common.Programs.Values.IValInfo)this).IvProp1("Bas");
+            this.IvProp1("Bas");
 
             // Both derived data types read bas, so they are recomputed only after the field is
             // set. DataTypeFromUser is reset to the default here, which drops any choice the user
@@ -145,9 +145,9 @@ namespace Draverio.Core.Programs.Values
                 return;
             var idx0 = this.idx;
 
-            ((Common.Programs.Values.IValInfo)this).IvProp0("Idx");
+            this.IvProp0("Idx");
             this.idx = value;
-            ((Common.Programs.Values.IValInfo)this).IvProp1("Idx");
+            this.IvProp1("Idx");
         }
         public
             int Idx
@@ -167,8 +167,8 @@ namespace Draverio.Core.Programs.Values
         {
             get
             {
-                return this.Bas?.E == Common.Programs.Values.Enum_IValBaseType.ConstW ||
-                       this.Bas?.E == Common.Programs.Values.Enum_IValBaseType.ConstF;
+                return this.Bas?.E == Common.Programs.Values.Enum_IValBaseType.K ||
+                       this.Bas?.E == Common.Programs.Values.Enum_IValBaseType.H;
             }
         }
 
@@ -180,9 +180,9 @@ namespace Draverio.Core.Programs.Values
                 return;
             var issystem0 = this.issystem;
 
-            ((Common.Programs.Values.IValInfo)this).IvProp0("IsSystem");
+            this.IvProp0("IsSystem");
             this.issystem = value;
-            ((Common.Programs.Values.IValInfo)this).IvProp1("IsSystem");
+            this.IvProp1("IsSystem");
         }
         public
             bool IsSystem
@@ -205,9 +205,9 @@ namespace Draverio.Core.Programs.Values
                 return;
             var isdefaultstatus0 = this.isdefaultstatus;
 
-            ((Common.Programs.Values.IValInfo)this).IvProp0("IsDefaultStatus");
+            this.IvProp0("IsDefaultStatus");
             this.isdefaultstatus = value;
-            ((Common.Programs.Values.IValInfo)this).IvProp1("IsDefaultStatus");
+            this.IvProp1("IsDefaultStatus");
         }
         public
             bool IsDefaultStatus
@@ -230,9 +230,9 @@ namespace Draverio.Core.Programs.Values
                 return;
             var canread0 = this.canread;
 
-            ((Common.Programs.Values.IValInfo)this).IvProp0("CanRead");
+            this.IvProp0("CanRead");
             this.canread = value;
-            ((Common.Programs.Values.IValInfo)this).IvProp1("CanRead");
+            this.IvProp1("CanRead");
         }
         public
             bool CanRead
@@ -255,9 +255,9 @@ namespace Draverio.Core.Programs.Values
                 return;
             var canwrite0 = this.canwrite;
 
-            ((Common.Programs.Values.IValInfo)this).IvProp0("CanWrite");
+            this.IvProp0("CanWrite");
             this.canwrite = value;
-            ((Common.Programs.Values.IValInfo)this).IvProp1("CanWrite");
+            this.IvProp1("CanWrite");
         }
         public
             bool CanWrite
@@ -284,13 +284,13 @@ namespace Draverio.Core.Programs.Values
             var label0 = this.label;
 
             this.parent?.IvLabel0(this);
-            ((Common.Programs.Values.IValInfo)this).IvProp0("Label");
+            this.IvProp0("Label");
             // The new label is taken only when the parent has no entry under that name. Otherwise
             // the old label stays, but the notifications still fire and IsDefaultStatus is still
             // cleared.
             if (this.parent[value] == null)
                 this.label = value;
-            ((Common.Programs.Values.IValInfo)this).IvProp1("Label");
+            this.IvProp1("Label");
             this.parent?.IvLabel1(this);
 
             this.IsDefaultStatus = false;
@@ -320,9 +320,9 @@ namespace Draverio.Core.Programs.Values
                 return;
             var comment0 = this.comment;
 
-            ((Common.Programs.Values.IValInfo)this).IvProp0("Comment");
+            this.IvProp0("Comment");
             this.comment = value;
-            ((Common.Programs.Values.IValInfo)this).IvProp1("Comment");
+            this.IvProp1("Comment");
 
             this.IsDefaultStatus = false;
 
@@ -395,9 +395,9 @@ namespace Draverio.Core.Programs.Values
         {
             var recentinputcount0 = this.recentinputcount;
 
-            ((Common.Programs.Values.IValInfo)this).IvProp0("RecentInputCount");
+            this.IvProp0("RecentInputCount");
             this.recentinputcount = value;
-            ((Common.Programs.Values.IValInfo)this).IvProp1("RecentInputCount");
+            this.IvProp1("RecentInputCount");
         }
         public
             int RecentInputCount
@@ -435,9 +435,9 @@ namespace Draverio.Core.Programs.Values
                 return;
             var datatypefromuser0 = this.datatypefromuser;
 
-            ((Common.Programs.Values.IValInfo)this).IvProp0("DataTypeFromUser");
+            this.IvProp0("DataTypeFromUser");
             this.datatypefromuser = value;
-            ((Common.Programs.Values.IValInfo)this).IvProp1("DataTypeFromUser");
+            this.IvProp1("DataTypeFromUser");
 
             // Only a non-default choice clears IsDefaultStatus. Choosing the default again never
             // sets it back to true.
@@ -506,9 +506,9 @@ namespace Draverio.Core.Programs.Values
         {
             var binary0 = this.binary;
 
-            ((Common.Programs.Values.IValInfo)this).IvProp0("Binary");
+            this.IvProp0("Binary");
             this.binary = value;
-            ((Common.Programs.Values.IValInfo)this).IvProp1("Binary");
+            this.IvProp1("Binary");
         }
         public
             uint Binary
@@ -529,9 +529,9 @@ namespace Draverio.Core.Programs.Values
         {
             var binarytime0 = this.binarytime;
 
-            ((Common.Programs.Values.IValInfo)this).IvProp0("BinaryTime");
+            this.IvProp0("BinaryTime");
             this.binarytime = value;
-            ((Common.Programs.Values.IValInfo)this).IvProp1("BinaryTime");
+            this.IvProp1("BinaryTime");
         }
         public
             DateTime BinaryTime
@@ -552,9 +552,9 @@ namespace Draverio.Core.Programs.Values
         {
             var binarywrite0 = this.binarywrite;
 
-            ((Common.Programs.Values.IValInfo)this).IvProp0("BinaryWrite");
+            this.IvProp0("BinaryWrite");
             this.binarywrite = value;
-            ((Common.Programs.Values.IValInfo)this).IvProp1("BinaryWrite");
+            this.IvProp1("BinaryWrite");
         }
         public
             uint BinaryWrite
@@ -575,9 +575,9 @@ namespace Draverio.Core.Programs.Values
         {
             var tick0 = this.tick;
 
-            ((Common.Programs.Values.IValInfo)this).IvProp0("Tick");
+            this.IvProp0("Tick");
             this.tick = value;
-            ((Common.Programs.Values.IValInfo)this).IvProp1("Tick");
+            this.IvProp1("Tick");
         }
         public
             int Tick
@@ -598,9 +598,9 @@ namespace Draverio.Core.Programs.Values
         {
             var newver_initvalue0 = this.oldver_initvalue;
 
-            ((Common.Programs.Values.IValInfo)this).IvProp0("OldVer_InitValue");
+            this.IvProp0("OldVer_InitValue");
             this.oldver_initvalue = value;
-            ((Common.Programs.Values.IValInfo)this).IvProp1("OldVer_InitValue");
+            this.IvProp1("OldVer_InitValue");
         }
         public
             string OldVer_InitValue
@@ -621,9 +621,9 @@ namespace Draverio.Core.Programs.Values
         {
             var newver_initdatatype0 = this.oldver_initdatatype;
 
-            ((Common.Programs.Values.IValInfo)this).IvProp0("OldVer_InitDataType");
+            this.IvProp0("OldVer_InitDataType");
             this.oldver_initdatatype = value;
-            ((Common.Programs.Values.IValInfo)this).IvProp1("OldVer_InitDataType");
+            this.IvProp1("OldVer_InitDataType");
         }
         public
             Common.Programs.Values.IValDataType OldVer_InitDataType
@@ -691,9 +691,9 @@ namespace Draverio.Core.Programs.Values
             if (this.elemitemall == value)
                 return;
 
-            ((Common.Programs.Values.IValInfo)this).IvProp0("ElemItemAll");
+            this.IvProp0("ElemItemAll");
             this.elemitemall = value;
-            ((Common.Programs.Values.IValInfo)this).IvProp1("ElemItemAll");
+            this.IvProp1("ElemItemAll");
         }
         public
             Common.Programs.Values.IValElemItem ElemItem
@@ -715,9 +715,9 @@ namespace Draverio.Core.Programs.Values
             if (this.elemitembase == value)
                 return;
 
-            ((Common.Programs.Values.IValInfo)this).IvProp0("ElemItemBase");
+            this.IvProp0("ElemItemBase");
             this.elemitembase = value;
-            ((Common.Programs.Values.IValInfo)this).IvProp1("ElemItemBase");
+            this.IvProp1("ElemItemBase");
         }
         public
             Common.Programs.Values.IValElemItem ElemItemBase
@@ -739,9 +739,9 @@ namespace Draverio.Core.Programs.Values
             if (this.commentparallel == value)
                 return;
 
-            ((Common.Programs.Values.IValInfo)this).IvProp0("CommentParallel");
+            this.IvProp0("CommentParallel");
             this.commentparallel = value;
-            ((Common.Programs.Values.IValInfo)this).IvProp1("CommentParallel");
+            this.IvProp1("CommentParallel");
         }
         public
             Common.Programs.Values.IValInfo CommentParallel
@@ -780,7 +780,7 @@ namespace Draverio.Core.Programs.Values
                 Acc = (ValAccessType)ana.Acc,
                 Arg = ana.Arg,
             };
-            ana = new ValAna(store, ana.Val.ToString(), Common.Programs.Values.Enum_IValAna.ValueInput);
+            ana = new ValAna(store, ana.Val.ToString(), Common.Programs.Values.Enum_IValAna.Value);
             if (ana.Error != null) this.lasterror = ana.Error;
             else store.Value = ana.Val;
             if (this.lasterror != null)
@@ -841,9 +841,9 @@ namespace Draverio.Core.Programs.Values
 
             // A word pointer on the NULL base yields a null-pointer store. All other addresses go
             // through the cached path.
-            if (ana.E == Common.Programs.Values.Enum_IValAna.ValueConst)
+            if (ana.E == Common.Programs.Values.Enum_IValAna.Const)
                 return _GetConstStore(ana, dat);
-            else if (ana.E == Common.Programs.Values.Enum_IValAna.PtrWord &&
+            else if (ana.E == Common.Programs.Values.Enum_IValAna.NullPtr &&
                      this.Bas.E == Common.Programs.Values.Enum_IValBaseType.NULL)
                 return _GetNullPtrStore(dat);
 
@@ -863,7 +863,7 @@ namespace Draverio.Core.Programs.Values
                 return null;
             }
 
-            if (ana.E == Common.Programs.Values.Enum_IValAna.ValueConst)
+            if (ana.E == Common.Programs.Values.Enum_IValAna.Const)
                 return _GetConstStore(ana, dat);
 
             // Unlike GetStore, this uses the parsed data type rather than dat, and it has no
@@ -918,7 +918,7 @@ namespace Draverio.Core.Programs.Values
 
             // Non-direct stores must also match Arg. Direct stores ignore Arg, so one direct store
             // serves every Arg value.
-            if (acc != null && acc.E != Common.Programs.Values.Enum_IValAccessType.Direct)
+            if (acc != null && acc.E != Common.Programs.Values.Enum_IValAccessType.Normal)
             {
                 return this.stores?.FirstOrDefault(
                     s => s.Vzb?.E == vzb?.E && s.Vzi == vzi &&
@@ -928,14 +928,14 @@ namespace Draverio.Core.Programs.Values
             {
                 return this.stores?.FirstOrDefault(
                     s => s.Vzb?.E == vzb?.E && s.Vzi == vzi &&
-                         s.Dat?.E == dat.E && s.Acc.E == Common.Programs.Values.Enum_IValAccessType.Direct && s.IsHighHalf == ishighhalf);
+                         s.Dat?.E == dat.E && s.Acc.E == Common.Programs.Values.Enum_IValAccessType.Normal && s.IsHighHalf == ishighhalf);
             }
         }
         /// <summary>
         /// Checks whether this info may be reached with the given access mode and data type.
-        /// Branches are tried in this order: Bit base, bases whose default type is Bool, CV at
+        /// Branches are tried in this order: ARG base, bases whose default type is Bool, CV at
         /// index 200 or above, CV below 200 and TV, local bases, the NULL base, then all other word
-        /// bases. Any refusal leaves its reason in lasterror. Only Bit bases tolerate a null acc;
+        /// bases. Any refusal leaves its reason in lasterror. Only ARG bases tolerate a null acc;
         /// every other branch reads acc.E.
         /// </summary>
         public virtual
@@ -948,23 +948,23 @@ namespace Draverio.Core.Programs.Values
         {
             lasterror = null;
 
-            // On a Bit base both bit-access modes are refused. Any other or null access is
+            // On an ARG base both bit-access modes are refused. Any other or null access is
             // accepted when the data type is one of the listed types. A null dat falls to default
             // and is refused.
-            if (this.Bas.E == Common.Programs.Values.Enum_IValBaseType.Bit)
+            if (this.Bas.E == Common.Programs.Values.Enum_IValBaseType.ARG)
             {
-                if (acc != null && acc.E == Common.Programs.Values.Enum_IValAccessType.BitAccess_Byte)
+                if (acc != null && acc.E == Common.Programs.Values.Enum_IValAccessType.IsBitWord)
                 {
-                    this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.NotSupported_BitAccess_Byte,
+                    this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.UnsupportedBitWord,
                         this.Parent?.ErrorTalker?.GetMessage(
-                            Common.Programs.Values.Enum_IValError.NotSupported_BitAccess_Byte, this, vzb, vzi, dat, acc, arg, ishighhalf));
+                            Common.Programs.Values.Enum_IValError.UnsupportedBitWord, this, vzb, vzi, dat, acc, arg, ishighhalf));
                     return false;
                 }
-                else if (acc != null && acc.E == Common.Programs.Values.Enum_IValAccessType.BitAccess_Word)
+                else if (acc != null && acc.E == Common.Programs.Values.Enum_IValAccessType.IsWordBit)
                 {
-                    this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.NotSupported_BitAccess_Word,
+                    this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.UnsupportedWordBit,
                         this.Parent?.ErrorTalker?.GetMessage(
-                            Common.Programs.Values.Enum_IValError.NotSupported_BitAccess_Word, this, vzb, vzi, dat, acc, arg, ishighhalf));
+                            Common.Programs.Values.Enum_IValError.UnsupportedWordBit, this, vzb, vzi, dat, acc, arg, ishighhalf));
                     return false;
                 }
 
@@ -972,15 +972,15 @@ namespace Draverio.Core.Programs.Values
                 {
                     case Common.Programs.Values.Enum_IValDataType.BOOL:
                     case Common.Programs.Values.Enum_IValDataType.WORD:
-                    case Common.Programs.Values.Enum_IValDataType.WORD:
+                    case Common.Programs.Values.Enum_IValDataType.UWORD:
                     case Common.Programs.Values.Enum_IValDataType.DWORD:
-                    case Common.Programs.Values.Enum_IValDataType.Int32:
-                    case Common.Programs.Values.Enum_IValDataType.LWord:
+                    case Common.Programs.Values.Enum_IValDataType.UDWORD:
+                    case Common.Programs.Values.Enum_IValDataType.LWORD:
                         break;
                     default:
-                        this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.NotSupported_DifferentDataType,
+                        this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.UnsupportedDatatype,
                             this.Parent?.ErrorTalker?.GetMessage(
-                                Common.Programs.Values.Enum_IValError.NotSupported_DifferentDataType, this, vzb, vzi, dat, acc, arg, ishighhalf));
+                                Common.Programs.Values.Enum_IValError.UnsupportedDatatype, this, vzb, vzi, dat, acc, arg, ishighhalf));
                         return false;
                 }
             }
@@ -988,70 +988,70 @@ namespace Draverio.Core.Programs.Values
             {
                 switch (acc.E)
                 {
-                    case Common.Programs.Values.Enum_IValAccessType.Direct:
-                        if (dat == null || dat.E == Common.Programs.Values.Enum_IValDataType.Undef || dat.E == Common.Programs.Values.Enum_IValDataType.BOOL)
+                    case Common.Programs.Values.Enum_IValAccessType.Normal:
+                        if (dat == null || dat.E == Common.Programs.Values.Enum_IValDataType.NULL || dat.E == Common.Programs.Values.Enum_IValDataType.BOOL)
                             break;
-                        this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.NotSupported_DifferentDataType,
+                        this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.UnsupportedDatatype,
                             this.Parent?.ErrorTalker?.GetMessage(
-                                Common.Programs.Values.Enum_IValError.NotSupported_DifferentDataType, this, vzb, vzi, dat, acc, arg, ishighhalf));
+                                Common.Programs.Values.Enum_IValError.UnsupportedDatatype, this, vzb, vzi, dat, acc, arg, ishighhalf));
                         return false;
                     // Reference access on a Bool-default base is limited to the P base, and then
                     // only as Bool or with no data type.
-                    case Common.Programs.Values.Enum_IValAccessType.Reference:
+                    case Common.Programs.Values.Enum_IValAccessType.Local:
                         if (this.bas != null && this.bas.E != Common.Programs.Values.Enum_IValBaseType.P)
                         {
-                            this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.NotSupported_AccessType,
+                            this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.IllegalUsage,
                                 this.Parent?.ErrorTalker?.GetMessage(
-                                    Common.Programs.Values.Enum_IValError.NotSupported_AccessType, this, vzb, vzi, dat, acc, arg, ishighhalf));
+                                    Common.Programs.Values.Enum_IValError.IllegalUsage, this, vzb, vzi, dat, acc, arg, ishighhalf));
                             return false;
                         }
                         if (dat == null || dat.E == Common.Programs.Values.Enum_IValDataType.BOOL)
                             break;
-                        this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.NotSupported_DifferentDataType,
+                        this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.UnsupportedDatatype,
                             this.Parent?.ErrorTalker?.GetMessage(
-                                Common.Programs.Values.Enum_IValError.NotSupported_DifferentDataType, this, vzb, vzi, dat, acc, arg, ishighhalf));
+                                Common.Programs.Values.Enum_IValError.UnsupportedDatatype, this, vzb, vzi, dat, acc, arg, ishighhalf));
                         return false;
                     // Byte bit access on a Bool-default base needs a word or double-word data
-                    // type, and only the XB, WX, WY, YB, MB and WM bases allow it. The data type
+                    // type, and only the X, EX, EY, Y, M and S bases allow it. The data type
                     // is checked first, so a wrong type reports a data-type error even on a base
                     // that forbids the access.
-                    case Common.Programs.Values.Enum_IValAccessType.BitAccess_Byte:
+                    case Common.Programs.Values.Enum_IValAccessType.IsBitWord:
                         if (dat.E == Common.Programs.Values.Enum_IValDataType.WORD ||
                             dat.E == Common.Programs.Values.Enum_IValDataType.WORD ||
                             dat.E == Common.Programs.Values.Enum_IValDataType.DWORD ||
-                            dat.E == Common.Programs.Values.Enum_IValDataType.Int32)
+                            dat.E == Common.Programs.Values.Enum_IValDataType.DWORD)
                             ;
                         else
                         {
-                            this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.NotSupported_DifferentDataType,
+                            this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.UnsupportedDatatype,
                                 this.Parent?.ErrorTalker?.GetMessage(
-                                    Common.Programs.Values.Enum_IValError.NotSupported_DifferentDataType, this, vzb, vzi, dat, acc, arg, ishighhalf));
+                                    Common.Programs.Values.Enum_IValError.UnsupportedDatatype, this, vzb, vzi, dat, acc, arg, ishighhalf));
                             return false;
                         }
-                        if (this.Bas.E == Common.Programs.Values.Enum_IValBaseType.XB ||
-                            this.Bas.E == Common.Programs.Values.Enum_IValBaseType.WX ||
-                            this.Bas.E == Common.Programs.Values.Enum_IValBaseType.WY ||
-                            this.Bas.E == Common.Programs.Values.Enum_IValBaseType.YB ||
-                            this.Bas.E == Common.Programs.Values.Enum_IValBaseType.MB ||
-                            this.Bas.E == Common.Programs.Values.Enum_IValBaseType.WM)
+                        if (this.Bas.E == Common.Programs.Values.Enum_IValBaseType.X ||
+                            this.Bas.E == Common.Programs.Values.Enum_IValBaseType.EX ||
+                            this.Bas.E == Common.Programs.Values.Enum_IValBaseType.EY ||
+                            this.Bas.E == Common.Programs.Values.Enum_IValBaseType.Y ||
+                            this.Bas.E == Common.Programs.Values.Enum_IValBaseType.M ||
+                            this.Bas.E == Common.Programs.Values.Enum_IValBaseType.S)
                             ;
                         else
                         {
-                            this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.NotSupported_BitAccess_Byte,
+                            this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.UnsupportedBitWord,
                                 this.Parent?.ErrorTalker?.GetMessage(
-                                    Common.Programs.Values.Enum_IValError.NotSupported_BitAccess_Byte, this, vzb, vzi, dat, acc, arg, ishighhalf));
+                                    Common.Programs.Values.Enum_IValError.UnsupportedBitWord, this, vzb, vzi, dat, acc, arg, ishighhalf));
                             return false;
                         }
                         break;
-                    case Common.Programs.Values.Enum_IValAccessType.BitAccess_Word:
-                        this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.NotSupported_BitAccess_Word,
+                    case Common.Programs.Values.Enum_IValAccessType.IsWordBit:
+                        this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.UnsupportedWordBit,
                             this.Parent?.ErrorTalker?.GetMessage(
-                                Common.Programs.Values.Enum_IValError.NotSupported_BitAccess_Word, this, vzb, vzi, dat, acc, arg, ishighhalf));
+                                Common.Programs.Values.Enum_IValError.UnsupportedWordBit, this, vzb, vzi, dat, acc, arg, ishighhalf));
                         return false;
                     default:
-                        this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.NotSupported_AccessType,
+                        this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.IllegalUsage,
                             this.Parent?.ErrorTalker?.GetMessage(
-                                Common.Programs.Values.Enum_IValError.NotSupported_AccessType, this, vzb, vzi, dat, acc, arg, ishighhalf));
+                                Common.Programs.Values.Enum_IValError.IllegalUsage, this, vzb, vzi, dat, acc, arg, ishighhalf));
                         return false;
                 }
             }
@@ -1059,29 +1059,29 @@ namespace Draverio.Core.Programs.Values
             {
                 switch (acc.E)
                 {
-                    case Common.Programs.Values.Enum_IValAccessType.Direct:
+                    case Common.Programs.Values.Enum_IValAccessType.Normal:
                         if (dat.E == Common.Programs.Values.Enum_IValDataType.DWORD ||
-                            dat.E == Common.Programs.Values.Enum_IValDataType.Int32 ||
-                            dat.E == Common.Programs.Values.Enum_IValDataType.UInt32)
+                            dat.E == Common.Programs.Values.Enum_IValDataType.DWORD ||
+                            dat.E == Common.Programs.Values.Enum_IValDataType.UDWORD)
                             break;
-                        this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.NotSupported_DifferentDataType,
+                        this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.UnsupportedDatatype,
                             this.Parent?.ErrorTalker?.GetMessage(
-                                Common.Programs.Values.Enum_IValError.NotSupported_DifferentDataType, this, vzb, vzi, dat, acc, arg, ishighhalf));
+                                Common.Programs.Values.Enum_IValError.UnsupportedDatatype, this, vzb, vzi, dat, acc, arg, ishighhalf));
                         return false;
-                    case Common.Programs.Values.Enum_IValAccessType.BitAccess_Byte:
-                        this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.NotSupported_BitAccess_Byte,
+                    case Common.Programs.Values.Enum_IValAccessType.IsBitWord:
+                        this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.UnsupportedBitWord,
                             this.Parent?.ErrorTalker?.GetMessage(
-                                Common.Programs.Values.Enum_IValError.NotSupported_BitAccess_Byte, this, vzb, vzi, dat, acc, arg, ishighhalf));
+                                Common.Programs.Values.Enum_IValError.UnsupportedBitWord, this, vzb, vzi, dat, acc, arg, ishighhalf));
                         return false;
-                    case Common.Programs.Values.Enum_IValAccessType.BitAccess_Word:
-                        this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.NotSupported_BitAccess_Word,
+                    case Common.Programs.Values.Enum_IValAccessType.IsWordBit:
+                        this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.UnsupportedWordBit,
                             this.Parent?.ErrorTalker?.GetMessage(
-                                Common.Programs.Values.Enum_IValError.NotSupported_BitAccess_Word, this, vzb, vzi, dat, acc, arg, ishighhalf));
+                                Common.Programs.Values.Enum_IValError.UnsupportedWordBit, this, vzb, vzi, dat, acc, arg, ishighhalf));
                         return false;
                     default:
-                        this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.NotSupported_AccessType,
+                        this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.IllegalUsage,
                             this.Parent?.ErrorTalker?.GetMessage(
-                                Common.Programs.Values.Enum_IValError.NotSupported_AccessType, this, vzb, vzi, dat, acc, arg, ishighhalf));
+                                Common.Programs.Values.Enum_IValError.IllegalUsage, this, vzb, vzi, dat, acc, arg, ishighhalf));
                         return false;
                 }
             }
@@ -1090,29 +1090,29 @@ namespace Draverio.Core.Programs.Values
             {
                 switch (acc.E)
                 {
-                    case Common.Programs.Values.Enum_IValAccessType.Direct:
+                    case Common.Programs.Values.Enum_IValAccessType.Normal:
                         if (dat.E == Common.Programs.Values.Enum_IValDataType.WORD ||
                             dat.E == Common.Programs.Values.Enum_IValDataType.WORD ||
-                            dat.E == Common.Programs.Values.Enum_IValDataType.UInt16)
+                            dat.E == Common.Programs.Values.Enum_IValDataType.UWORD)
                             break;
-                        this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.NotSupported_DifferentDataType,
+                        this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.UnsupportedDatatype,
                             this.Parent?.ErrorTalker?.GetMessage(
-                                Common.Programs.Values.Enum_IValError.NotSupported_DifferentDataType, this, vzb, vzi, dat, acc, arg, ishighhalf));
+                                Common.Programs.Values.Enum_IValError.UnsupportedDatatype, this, vzb, vzi, dat, acc, arg, ishighhalf));
                         return false;
-                    case Common.Programs.Values.Enum_IValAccessType.BitAccess_Byte:
-                        this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.NotSupported_BitAccess_Byte,
+                    case Common.Programs.Values.Enum_IValAccessType.IsBitWord:
+                        this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.UnsupportedBitWord,
                             this.Parent?.ErrorTalker?.GetMessage(
-                                Common.Programs.Values.Enum_IValError.NotSupported_BitAccess_Byte, this, vzb, vzi, dat, acc, arg, ishighhalf));
+                                Common.Programs.Values.Enum_IValError.UnsupportedBitWord, this, vzb, vzi, dat, acc, arg, ishighhalf));
                         return false;
-                    case Common.Programs.Values.Enum_IValAccessType.BitAccess_Word:
-                        this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.NotSupported_BitAccess_Word,
+                    case Common.Programs.Values.Enum_IValAccessType.IsWordBit:
+                        this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.UnsupportedWordBit,
                             this.Parent?.ErrorTalker?.GetMessage(
-                                Common.Programs.Values.Enum_IValError.NotSupported_BitAccess_Word, this, vzb, vzi, dat, acc, arg, ishighhalf));
+                                Common.Programs.Values.Enum_IValError.UnsupportedWordBit, this, vzb, vzi, dat, acc, arg, ishighhalf));
                         return false;
                     default:
-                        this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.NotSupported_AccessType,
+                        this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.IllegalUsage,
                             this.Parent?.ErrorTalker?.GetMessage(
-                                Common.Programs.Values.Enum_IValError.NotSupported_AccessType, this, vzb, vzi, dat, acc, arg, ishighhalf));
+                                Common.Programs.Values.Enum_IValError.IllegalUsage, this, vzb, vzi, dat, acc, arg, ishighhalf));
                         return false;
                 }
             }
@@ -1120,37 +1120,37 @@ namespace Draverio.Core.Programs.Values
             {
                 switch (acc.E)
                 {
-                    case Common.Programs.Values.Enum_IValAccessType.BitAccess_Byte:
-                        this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.NotSupported_BitAccess_Byte,
+                    case Common.Programs.Values.Enum_IValAccessType.IsBitWord:
+                        this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.UnsupportedBitWord,
                             this.Parent?.ErrorTalker?.GetMessage(
-                                Common.Programs.Values.Enum_IValError.NotSupported_BitAccess_Byte, this, vzb, vzi, dat, acc, arg, ishighhalf));
+                                Common.Programs.Values.Enum_IValError.UnsupportedBitWord, this, vzb, vzi, dat, acc, arg, ishighhalf));
                         return false;
-                    case Common.Programs.Values.Enum_IValAccessType.BitAccess_Word:
-                        this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.NotSupported_BitAccess_Word,
+                    case Common.Programs.Values.Enum_IValAccessType.IsWordBit:
+                        this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.UnsupportedWordBit,
                             this.Parent?.ErrorTalker?.GetMessage(
-                                Common.Programs.Values.Enum_IValError.NotSupported_BitAccess_Word, this, vzb, vzi, dat, acc, arg, ishighhalf));
+                                Common.Programs.Values.Enum_IValError.UnsupportedWordBit, this, vzb, vzi, dat, acc, arg, ishighhalf));
                         return false;
                     // A local base is reachable only by reference with its own default data type
                     // and no other base. These refusals set lasterror but fall through to return
                     // true.
-                    case Common.Programs.Values.Enum_IValAccessType.Reference:
+                    case Common.Programs.Values.Enum_IValAccessType.Local:
                         if (this.Bas.DefaultDataType.E != dat.E)
                         {
-                            this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.NotSupported_DifferentDataType,
+                            this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.UnsupportedDatatype,
                                 this.Parent?.ErrorTalker?.GetMessage(
-                                    Common.Programs.Values.Enum_IValError.NotSupported_DifferentDataType, this, vzb, vzi, dat, acc, arg, ishighhalf));
+                                    Common.Programs.Values.Enum_IValError.UnsupportedDatatype, this, vzb, vzi, dat, acc, arg, ishighhalf));
                         }
                         else if (vzb != null && vzb.E != Common.Programs.Values.Enum_IValBaseType.NULL)
                         {
-                            this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.NotSupported_DifferentBase,
+                            this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.UnsupportedVZ,
                                 this.Parent?.ErrorTalker?.GetMessage(
-                                    Common.Programs.Values.Enum_IValError.NotSupported_DifferentBase, this, vzb, vzi, dat, acc, arg, ishighhalf));
+                                    Common.Programs.Values.Enum_IValError.UnsupportedVZ, this, vzb, vzi, dat, acc, arg, ishighhalf));
                         }
                         break;
                     default:
-                        this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.NotSupported_AccessType,
+                        this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.IllegalUsage,
                             this.Parent?.ErrorTalker?.GetMessage(
-                                Common.Programs.Values.Enum_IValError.NotSupported_AccessType, this, vzb, vzi, dat, acc, arg, ishighhalf));
+                                Common.Programs.Values.Enum_IValError.IllegalUsage, this, vzb, vzi, dat, acc, arg, ishighhalf));
                         return false;
                 }
             }
@@ -1163,67 +1163,67 @@ namespace Draverio.Core.Programs.Values
                         case Common.Programs.Values.Enum_IValAccessType.NullPtr:
                             if (vzb != null && vzb.E != Common.Programs.Values.Enum_IValBaseType.NULL)
                             {
-                                this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.NotSupported_DifferentBase,
+                                this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.UnsupportedVZ,
                                     this.Parent?.ErrorTalker?.GetMessage(
-                                        Common.Programs.Values.Enum_IValError.NotSupported_DifferentBase, this, vzb, vzi, dat, acc, arg, ishighhalf));
+                                        Common.Programs.Values.Enum_IValError.UnsupportedVZ, this, vzb, vzi, dat, acc, arg, ishighhalf));
                             }
                             break;
-                        case Common.Programs.Values.Enum_IValAccessType.BitAccess_Byte:
-                            this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.NotSupported_BitAccess_Byte,
+                        case Common.Programs.Values.Enum_IValAccessType.IsBitWord:
+                            this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.UnsupportedBitWord,
                                 this.Parent?.ErrorTalker?.GetMessage(
-                                    Common.Programs.Values.Enum_IValError.NotSupported_BitAccess_Byte, this, vzb, vzi, dat, acc, arg, ishighhalf));
+                                    Common.Programs.Values.Enum_IValError.UnsupportedBitWord, this, vzb, vzi, dat, acc, arg, ishighhalf));
                             return false;
-                        case Common.Programs.Values.Enum_IValAccessType.BitAccess_Word:
-                            this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.NotSupported_BitAccess_Word,
+                        case Common.Programs.Values.Enum_IValAccessType.IsWordBit:
+                            this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.UnsupportedWordBit,
                                 this.Parent?.ErrorTalker?.GetMessage(
-                                    Common.Programs.Values.Enum_IValError.NotSupported_BitAccess_Word, this, vzb, vzi, dat, acc, arg, ishighhalf));
+                                    Common.Programs.Values.Enum_IValError.UnsupportedWordBit, this, vzb, vzi, dat, acc, arg, ishighhalf));
                             return false;
                         default:
-                            this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.NotSupported_AccessType,
+                            this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.IllegalUsage,
                                 this.Parent?.ErrorTalker?.GetMessage(
-                                    Common.Programs.Values.Enum_IValError.NotSupported_AccessType, this, vzb, vzi, dat, acc, arg, ishighhalf));
+                                    Common.Programs.Values.Enum_IValError.IllegalUsage, this, vzb, vzi, dat, acc, arg, ishighhalf));
                             return false;
                     }
                 }
                 else
                 {
                     // Ordinary word bases take any direct type except Bool. Word bit access needs
-                    // Bool and is limited to the D, DT and LDT bases.
+                    // Bool and is limited to the D, W and R bases.
                     switch (acc.E)
                     {
-                        case Common.Programs.Values.Enum_IValAccessType.Direct:
+                        case Common.Programs.Values.Enum_IValAccessType.Normal:
                             if (dat.E == Common.Programs.Values.Enum_IValDataType.BOOL)
                             {
-                                this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.NotSupported_DifferentDataType,
+                                this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.UnsupportedDatatype,
                                     this.Parent?.ErrorTalker?.GetMessage(
-                                        Common.Programs.Values.Enum_IValError.NotSupported_DifferentDataType, this, vzb, vzi, dat, acc, arg, ishighhalf));
+                                        Common.Programs.Values.Enum_IValError.UnsupportedDatatype, this, vzb, vzi, dat, acc, arg, ishighhalf));
                             }
                             break;
-                        case Common.Programs.Values.Enum_IValAccessType.BitAccess_Word:
+                        case Common.Programs.Values.Enum_IValAccessType.IsWordBit:
                             if (dat.E != Common.Programs.Values.Enum_IValDataType.BOOL)
                             {
-                                this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.NotSupported_DifferentDataType,
+                                this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.UnsupportedDatatype,
                                     this.Parent?.ErrorTalker?.GetMessage(
-                                        Common.Programs.Values.Enum_IValError.NotSupported_DifferentDataType, this, vzb, vzi, dat, acc, arg, ishighhalf));
+                                        Common.Programs.Values.Enum_IValError.UnsupportedDatatype, this, vzb, vzi, dat, acc, arg, ishighhalf));
                             }
                             else if (this.Bas.E != Common.Programs.Values.Enum_IValBaseType.D &&
-                                     this.Bas.E != Common.Programs.Values.Enum_IValBaseType.DT &&
-                                     this.Bas.E != Common.Programs.Values.Enum_IValBaseType.LDT)
+                                     this.Bas.E != Common.Programs.Values.Enum_IValBaseType.W &&
+                                     this.Bas.E != Common.Programs.Values.Enum_IValBaseType.R)
                             {
-                                this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.NotSupported_BitAccess_Word,
+                                this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.UnsupportedWordBit,
                                     this.Parent?.ErrorTalker?.GetMessage(
-                                        Common.Programs.Values.Enum_IValError.NotSupported_BitAccess_Word, this, vzb, vzi, dat, acc, arg, ishighhalf));
+                                        Common.Programs.Values.Enum_IValError.UnsupportedWordBit, this, vzb, vzi, dat, acc, arg, ishighhalf));
                             }
                             break;
-                        case Common.Programs.Values.Enum_IValAccessType.BitAccess_Byte:
-                            this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.NotSupported_BitAccess_Byte,
+                        case Common.Programs.Values.Enum_IValAccessType.IsBitWord:
+                            this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.UnsupportedBitWord,
                                 this.Parent?.ErrorTalker?.GetMessage(
-                                    Common.Programs.Values.Enum_IValError.NotSupported_BitAccess_Byte, this, vzb, vzi, dat, acc, arg, ishighhalf));
+                                    Common.Programs.Values.Enum_IValError.UnsupportedBitWord, this, vzb, vzi, dat, acc, arg, ishighhalf));
                             return false;
                         default:
-                            this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.NotSupported_AccessType,
+                            this.lasterror = new ValError(Common.Programs.Values.Enum_IValError.IllegalUsage,
                                 this.Parent?.ErrorTalker?.GetMessage(
-                                    Common.Programs.Values.Enum_IValError.NotSupported_AccessType, this, vzb, vzi, dat, acc, arg, ishighhalf));
+                                    Common.Programs.Values.Enum_IValError.IllegalUsage, this, vzb, vzi, dat, acc, arg, ishighhalf));
                             return false;
                     }
                 }
@@ -1266,9 +1266,9 @@ namespace Draverio.Core.Programs.Values
             {
                 while (this.commentwbs.Count <= arg)
                     this.commentwbs.Add(string.Empty);
-                ((Common.Programs.Values.IValInfo)this).IvProp0("Comment");
+                this.IvProp0("Comment");
                 this.commentwbs[arg] = value;
-                ((Common.Programs.Values.IValInfo)this).IvProp1("Comment");
+                this.IvProp1("Comment");
             }
             this.InvalidateLadValsMeasure();
         }
@@ -1326,10 +1326,10 @@ namespace Draverio.Core.Programs.Values
             int d = this.GetDataTypeRank(v.Type.Dat);
             if (d > c)
             {
-                ((Common.Programs.Values.IValInfo)this).IvProp0("DataTypeInProgram");
+                this.IvProp0("DataTypeInProgram");
                 this.datatypeinprogram = v.Type.Dat;
                 this.ndtip = 1;
-                ((Common.Programs.Values.IValInfo)this).IvProp1("DataTypeInProgram");
+                this.IvProp1("DataTypeInProgram");
             }
             else if (d == c)
                 this.ndtip++;
@@ -1375,7 +1375,7 @@ namespace Draverio.Core.Programs.Values
             {
                 case Common.Programs.Values.Enum_IValDataType.BOOL:
                     return 0;
-                case Common.Programs.Values.Enum_IValDataType.LWord:
+                case Common.Programs.Values.Enum_IValDataType.LWORD:
                     return 4;
                 default:
                     switch (datatype.SizeOf)
@@ -1395,7 +1395,7 @@ namespace Draverio.Core.Programs.Values
         public
             void InvalidateDataTypeInProgram()
         {
-            ((Common.Programs.Values.IValInfo)this).IvProp0("DataTypeInProgram");
+            this.IvProp0("DataTypeInProgram");
             // Rebuilding starts from the base default. The default is only a floor and does not
             // add to ndtip, so ndtip ends at zero when no ladder value reaches the default's rank.
             // The rank is re-read on each pass because datatypeinprogram can change inside the
@@ -1414,14 +1414,14 @@ namespace Draverio.Core.Programs.Values
                 else if (d == c)
                     this.ndtip++;
             }
-            ((Common.Programs.Values.IValInfo)this).IvProp1("DataTypeInProgram");
+            this.IvProp1("DataTypeInProgram");
         }
         public
             void InvalidateDataTypeFromUser()
         {
-            ((Common.Programs.Values.IValInfo)this).IvProp0("DataTypeFromUser");
+            this.IvProp0("DataTypeFromUser");
             this.datatypefromuser = this.DataTypeAsDefault;
-            ((Common.Programs.Values.IValInfo)this).IvProp1("DataTypeFromUser");
+            this.IvProp1("DataTypeFromUser");
         }
 
         public

@@ -55,9 +55,9 @@ namespace Draverio.Core.Programs.Values {
                 if (Store == null)              return new IValDataType[0];
                 // Order matters: the access type wins over the base type, and CV splits its list
                 // at index 200.
-                if (Store.Acc.E == Enum_IValAccessType.Word)    return ValDataType.ListWordBit;
-                if (Store.Acc.E == Enum_IValAccessType.Bit)     return ValDataType.ListBitWord;
-                if (Store.Bas.DefaultDataType.E == Enum_IValDataType.Bit)   return ValDataType.ListM;
+                if (Store.Acc.E == Enum_IValAccessType.IsWordBit)    return ValDataType.ListWordBit;
+                if (Store.Acc.E == Enum_IValAccessType.IsBitWord)     return ValDataType.ListBitWord;
+                if (Store.Bas.DefaultDataType.E == Enum_IValDataType.BOOL)   return ValDataType.ListM;
                 if (Store.Bas.E == Enum_IValBaseType.TV)                    return ValDataType.ListTV;
                 if (Store.Bas.E == Enum_IValBaseType.CV && Store.Idx < 200) return ValDataType.ListCV;
                 if (Store.Bas.E == Enum_IValBaseType.CV && Store.Idx >= 200)return ValDataType.ListCV200;
@@ -106,7 +106,7 @@ namespace Draverio.Core.Programs.Values {
             setvalue = value; IvProp("SetValue");
             // Without a store the text is kept but not checked, and BinaryWrite is left as it was.
             if (Store == null) return;
-            IValAna ana = new ValAna(Store, setvalue, Enum_IValAna.Show); ValueError = ana.Error;
+            IValAna ana = new ValAna(Store, setvalue, Enum_IValAna.Value); ValueError = ana.Error;
             // Invalid text leaves BinaryWrite at its last valid value.
             if (ValueError != null) return;
             if (ana.Val is float)   BinaryWrite = (uint)QConverters.IFP.ToSource((float)ana.Val);
@@ -119,17 +119,17 @@ namespace Draverio.Core.Programs.Values {
         protected virtual void _SetSetValue_FromBinaryWrite() {
             // A null data type matches no case and leaves the text unchanged.
             switch (datatype?.E) {
-            case Enum_IValDataType.Bit:     SetValue = (binarywrite > 0) ? "ON" : "OFF";    break;
+            case Enum_IValDataType.BOOL:     SetValue = (binarywrite > 0) ? "ON" : "OFF";    break;
             // Only the low 16 bits are shown, signed for B and unsigned for W: 0xFFFF shows as -1
             // and 65535.
-            case Enum_IValDataType.B:       SetValue = ((short)BinaryWrite).ToString();     break;
-            case Enum_IValDataType.W:       SetValue = ((ushort)BinaryWrite).ToString();    break;
-            case Enum_IValDataType.DW:      SetValue = ((int)BinaryWrite).ToString();       break;
-            case Enum_IValDataType.F:       SetValue = BinaryWrite + "";                    break;
+            case Enum_IValDataType.WORD:       SetValue = ((short)BinaryWrite).ToString();     break;
+            case Enum_IValDataType.UWORD:       SetValue = ((ushort)BinaryWrite).ToString();    break;
+            case Enum_IValDataType.DWORD:      SetValue = ((int)BinaryWrite).ToString();       break;
+            case Enum_IValDataType.UDWORD:       SetValue = BinaryWrite + "";                    break;
             // Hex forms are zero padded, e.g. 0xAB shows as 0x00AB for a word.
-            case Enum_IValDataType.WordBit: SetValue = string.Format("0x{0:X4}", (ushort)binarywrite);  break;
-            case Enum_IValDataType.DWordBit:SetValue = string.Format("0x{0:X8}", binarywrite);          break;
-            case Enum_IValDataType.TV:      SetValue = QConverters.IFP.ToTarget((int)binarywrite) + ""; break;
+            case Enum_IValDataType.HEX: SetValue = string.Format("0x{0:X4}", (ushort)binarywrite);  break;
+            case Enum_IValDataType.DHEX:SetValue = string.Format("0x{0:X8}", binarywrite);          break;
+            case Enum_IValDataType.FLOAT:      SetValue = QConverters.IFP.ToTarget((int)binarywrite) + ""; break;
             }
         }
         /// <summary>バイナリの書き込み値を設定します。</summary>
@@ -182,7 +182,7 @@ namespace Draverio.Core.Programs.Values {
             string basename = Store.ToCBase();
             string index = Store.ToCIndexFromBase();
             string value = $"{basename}[{index}]";
-            if (Store.Dat.E == Enum_IValDataType.Bit) {
+            if (Store.Dat.E == Enum_IValDataType.BOOL) {
                 cb.WriteLine("{0} = {1};", value, binarywrite > 0 ? 1 : 0);
                 return;
             }

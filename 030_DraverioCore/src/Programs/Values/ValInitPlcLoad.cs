@@ -29,7 +29,7 @@ namespace Draverio.Core.Programs.Values {
                 if (Bas == null) return new List<IValDataType>();
                 // Bit base types are checked first; CV from start 200 gets its own list,
                 // everything else the D list.
-                if (Bas.DefaultDataType.E == Enum_IValDataType.Bit) return ValDataType.ListM.Cast<IValDataType>().ToList();
+                if (Bas.DefaultDataType.E == Enum_IValDataType.BOOL) return ValDataType.ListM.Cast<IValDataType>().ToList();
                 if (Bas.E == Enum_IValBaseType.CV && Start >= 200) return ValDataType.ListCV200.Cast<IValDataType>().ToList();
                 return ValDataType.ListD.Cast<IValDataType>().ToList();
             }

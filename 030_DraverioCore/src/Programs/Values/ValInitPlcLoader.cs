@@ -53,7 +53,7 @@ namespace Draverio.Core.Programs.Values {
                     byte[] buffer = null;
                     // Bits pack eight to a byte, rounded up: 16 bits need 2 bytes, one bit needs
                     // 1; CV from 200 takes 4 bytes a unit, others 2.
-                    if (vipl.Bas.DefaultDataType.E == Enum_IValDataType.Bit) buffer = new byte[Math.Max(1, (count - 1) / 8 + 1)];
+                    if (vipl.Bas.DefaultDataType.E == Enum_IValDataType.BOOL) buffer = new byte[Math.Max(1, (count - 1) / 8 + 1)];
                     else if (vipl.Bas.E == Enum_IValBaseType.CV && vipl.Start >= 200) buffer = new byte[4 * count];
                     else buffer = new byte[2 * count];
                     // The offset is in units from the load's Start.

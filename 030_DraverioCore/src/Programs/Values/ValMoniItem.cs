@@ -99,8 +99,8 @@ namespace Draverio.Core.Programs.Values
                 // Access type is checked before base type, so a Word or Bit access decides the
                 // list even for CV or TV. CV is split at Idx 200.
                 if (this.Store == null) return new IValDataType[0]; // EmptyList
-                if (this.Store.Acc.E == Enum_IValAccessType.Word) return ValDataType.ListWordBit;
-                if (this.Store.Acc.E == Enum_IValAccessType.Bit) return ValDataType.ListBitWord;
+                if (this.Store.Acc.E == Enum_IValAccessType.IsWordBit) return ValDataType.ListWordBit;
+                if (this.Store.Acc.E == Enum_IValAccessType.IsBitWord) return ValDataType.ListBitWord;
                 if (this.Store.Bas.DefaultDataType.E == Enum_IValDataType.BOOL) return ValDataType.ListM;
                 if (this.Store.Bas.E == Enum_IValBaseType.CV && this.Store.Idx >= 200) return ValDataType.ListCV200;
                 if (this.Store.Bas.E == Enum_IValBaseType.CV) return ValDataType.ListCV0;
@@ -173,7 +173,7 @@ namespace Draverio.Core.Programs.Values
         {
             IValDataType type = this.DataType;
             // String statements show StringAux text. With no store the shown value is "0".
-            if (type?.E == Enum_IValDataType.StringStatement) return this.StringAux.Text;
+            if (type?.E == Enum_IValDataType.STRING) return this.StringAux.Text;
             if (this.Store != null) return this.Store.ShowValue;
             return "0";
         }
@@ -237,7 +237,7 @@ namespace Draverio.Core.Programs.Values
         public void Write()
         {
             // String statements are written as text, skipping base._SetSetValue and Unlock.
-            if (this.DataType?.E == Enum_IValDataType.StringStatement)
+            if (this.DataType?.E == Enum_IValDataType.STRING)
             {
                 if (this.Store == null) return;
                 if (this.IsReadOnly) return;

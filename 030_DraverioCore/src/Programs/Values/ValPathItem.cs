@@ -96,8 +96,8 @@ namespace Draverio.Core.Programs.Values
                 if (Store == null)
                     return new IValDataType[0];
 
-                if      (Store.Acc.E        == Enum_IValAccessType.Word)    return ValDataType.ListWordBit;
-                else if (Store.Acc.E        == Enum_IValAccessType.Bit)     return ValDataType.ListBitWord;
+                if      (Store.Acc.E        == Enum_IValAccessType.IsWordBit)    return ValDataType.ListWordBit;
+                else if (Store.Acc.E        == Enum_IValAccessType.IsBitWord)     return ValDataType.ListBitWord;
                 else if (Store.Bas.DefaultDataType.E == Enum_IValDataType.BOOL) return ValDataType.ListM;
                 else if (Store.Bas.E        == Enum_IValBaseType.CV
                     && Store.Idx           >= 200)      return ValDataType.ListCV200;

@@ -121,14 +121,14 @@ namespace Draverio.Core.Programs.Values
                 return;
 
             // Float stores replace the integer reading taken above.
-            if (vs.Store.Dat.E == Enum_IValDataType.SPECIAL_FLOAT)
+            if (vs.Store.Dat.E == Enum_IValDataType.FLOAT)
                 value = vs.Store.GetFloat();
 
             // When a bit value flips between zero and nonzero, a point holding the old Y is
             // inserted 99% of the way to the new time. The line then draws as a near-vertical
             // step. Example: last (1000, 0), new (2000, 1) gives an extra (1990, 0). On empty data
             // the last point is (0, 0).
-            if (vs.Store.Dat.E == Enum_IValDataType.INTEGER_BIT)
+            if (vs.Store.Dat.E == Enum_IValDataType.BOOL)
             {
                 Point lastpt = item.Data.LastOrDefault();
                 if (value == 0 != (lastpt.Y == 0))

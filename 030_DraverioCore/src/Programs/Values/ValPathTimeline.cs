@@ -148,7 +148,7 @@ namespace Draverio.Core.Programs.Values
                         {
                             item2paths.Add(vpi, data);
                             if (vpi.IsActive)
-                                if (vpi.DataType?.E != Enum_IValDataType.INTEGER_BIT)
+                                if (vpi.DataType?.E != Enum_IValDataType.BOOL)
                                     uicore.Paths.Add(data);
                         }
                     }

@@ -10,7 +10,7 @@ namespace Draverio.Core.Programs.Values
         {
             // Allocates SizeOf × Count bytes, but BIT ranges starting above index 200 use 4 bytes
             // per element.
-            if (Start.Bas.E == Enum_IValBaseType.BIT && Start.Idx > 200)
+            if (Start.Bas.E == Enum_IValBaseType.CV && Start.Idx > 200)
                 this.data = new byte[4 * Count];
             else
                 this.data = new byte[Start.Bas.DefaultDataType.SizeOf * Count];

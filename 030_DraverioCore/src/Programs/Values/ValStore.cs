@@ -93,9 +93,9 @@ namespace Draverio.Core.Programs.Values
                 if (parent == null) return "NULL0";
                 switch (acc?.E)
                 {
-                    case Enum_IValAccessType.BitWord:
+                    case Enum_IValAccessType.IsBitWord:
                         return (HasVZ) ? $"K{arg}{parent.Address}{vzb}{vzi}" : $"K{arg}{parent.Address}";
-                    case Enum_IValAccessType.WordBit:
+                    case Enum_IValAccessType.IsWordBit:
                         // Without an index register the bit number prints in hex, so Arg 10 reads
                         // ".A". With one, it prints in decimal.
                         return (HasVZ) ? $"{parent.Address}.{arg}{vzb}{vzi}" : $"{parent.Address}.{arg:X}";
@@ -104,7 +104,7 @@ namespace Draverio.Core.Programs.Values
                         {
                             return GetText();
                         }
-                        else if (Bas?.E == Enum_IValBaseType.HexConst)
+                        else if (Bas?.E == Enum_IValBaseType.H)
                         {
                             // Hex constants print as unsigned, so a stored -1 shows as HFFFFFFFF.
                             return $"H{GetUInt():X}";
@@ -113,7 +113,7 @@ namespace Draverio.Core.Programs.Values
                         {
                             return $"K{val}";
                         }
-                    case Enum_IValAccessType.Null:
+                    case Enum_IValAccessType.NullPtr:
                         return "NULL";
                 }
                 // HasVZ and IsArrayIndex exclude each other, so this order only decides how the
@@ -134,16 +134,16 @@ namespace Draverio.Core.Programs.Values
                 if (parent == null) return "NULL0";
                 switch (acc?.E)
                 {
-                    case Enum_IValAccessType.BitWord:
+                    case Enum_IValAccessType.IsBitWord:
                         return (HasVZ) ? $"K{arg}{parent.Address}{vzb}{vzi}" : $"K{arg}{parent.Address}";
-                    case Enum_IValAccessType.WordBit:
+                    case Enum_IValAccessType.IsWordBit:
                         return (HasVZ) ? $"{parent.Address}.{arg}{vzb}{vzi}" : $"{parent.Address}.{arg:X}";
                     case Enum_IValAccessType.Const:
                         if (Dat?.E == Enum_IValDataType.STRING)
                         {
                             return GetText();
                         }
-                        else if (Bas?.E == Enum_IValBaseType.HexConst)
+                        else if (Bas?.E == Enum_IValBaseType.H)
                         {
                             // Two-byte hex constants are cut to 16 bits, so a stored -1 shows as
                             // HFFFF rather than HFFFFFFFF.
@@ -156,7 +156,7 @@ namespace Draverio.Core.Programs.Values
                         {
                             return $"K{val}";
                         }
-                    case Enum_IValAccessType.Null:
+                    case Enum_IValAccessType.NullPtr:
                         return "NULL";
                 }
                 if (IsHighHalf && HasVZ) return $"{parent.Address}H{vzb}{vzi}";
@@ -229,21 +229,21 @@ namespace Draverio.Core.Programs.Values
                 {
                     case Enum_IValDataType.BOOL:
                         return (GetInt() == 1) ? "ON" : "OFF";
-                    case Enum_IValDataType.Int:
-                    case Enum_IValDataType.Short:
+                    case Enum_IValDataType.WORD:
+                    case Enum_IValDataType.DWORD:
                         return GetInt().ToString();
-                    case Enum_IValDataType.UInt:
-                    case Enum_IValDataType.UShort:
+                    case Enum_IValDataType.UWORD:
+                    case Enum_IValDataType.UDWORD:
                         return GetUInt().ToString();
                     case Enum_IValDataType.FLOAT:
                         return QConverters.FS.ToTarget(GetFloat());
-                    case Enum_IValDataType.Binary16:
+                    case Enum_IValDataType.HEX:
                         return $"0x{GetUInt():X4}";
-                    case Enum_IValDataType.Binary32:
+                    case Enum_IValDataType.DHEX:
                         return $"0x{GetUInt():X8}";
-                    case Enum_IValDataType.Hex16:
+                    case Enum_IValDataType.BCD:
                         return $"{GetUInt():X4}";
-                    case Enum_IValDataType.Hex32:
+                    case Enum_IValDataType.DBCD:
                         return $"{GetUInt():X8}";
                     case Enum_IValDataType.STRING:
                         return $"{Value}";
@@ -263,13 +263,13 @@ namespace Draverio.Core.Programs.Values
         {
             // A bit of a word uses its own comment when one is set and falls back to the word's
             // comment otherwise.
-            get { return (acc?.E == Enum_IValAccessType.WordBit && parent != null && arg >= 0 && arg < parent.CommentWBs.Count && !string.IsNullOrEmpty(parent.CommentWBs[arg])) ? parent.CommentWBs[arg] : parent?.Comment; }
+            get { return (acc?.E == Enum_IValAccessType.IsWordBit && parent != null && arg >= 0 && arg < parent.CommentWBs.Count && !string.IsNullOrEmpty(parent.CommentWBs[arg])) ? parent.CommentWBs[arg] : parent?.Comment; }
             set
             {
                 if (parent == null) return;
                 // Only bits 0 to 31 get their own comment. The list is padded with nulls up to the
                 // bit so the index is valid. Any other bit number overwrites the word's comment.
-                if (acc?.E == Enum_IValAccessType.WordBit && arg >= 0 && arg < 32)
+                if (acc?.E == Enum_IValAccessType.IsWordBit && arg >= 0 && arg < 32)
                 {
                     while (parent.CommentWBs.Count <= arg) parent.CommentWBs.Add(null);
                     parent.CommentWBs[arg] = value;
@@ -283,10 +283,10 @@ namespace Draverio.Core.Programs.Values
         /// <summary>
         /// Acc is a flag set, so the tests use bitwise AND. Bas must not be null here.
         /// </summary>
-        public bool IsConst => Bas.E == Enum_IValBaseType.K || Bas.E == Enum_IValBaseType.HexConst || Bas.E == Enum_IValBaseType.OctConst || (Acc != null && (Acc.E & Enum_IValAccessType.Const) != 0);
+        public bool IsConst => Bas.E == Enum_IValBaseType.K || Bas.E == Enum_IValBaseType.H || Bas.E == Enum_IValBaseType.H || (Acc != null && (Acc.E & Enum_IValAccessType.Const) != 0);
         public bool IsConstString => (IsConst) ? (Dat == null) ? false : Dat.E == Enum_IValDataType.STRING : false;
-        public bool IsWordBit => Acc != null && (Acc.E & Enum_IValAccessType.WordBit) != 0;
-        public bool IsBitWord => Acc != null && (Acc.E & Enum_IValAccessType.BitWord) != 0;
+        public bool IsWordBit => Acc != null && (Acc.E & Enum_IValAccessType.IsWordBit) != 0;
+        public bool IsBitWord => Acc != null && (Acc.E & Enum_IValAccessType.IsBitWord) != 0;
         public bool IsLocal => Acc != null && (Acc.E & Enum_IValAccessType.Local) != 0;
         public bool IsArgument => Acc != null && (Acc.E & Enum_IValAccessType.Argument) != 0;
         public bool IsEx => Bas.ContainEx(Idx);
@@ -510,7 +510,7 @@ namespace Draverio.Core.Programs.Values
                     return "TBit";
                 case Enum_IValBaseType.S:
                     return "SBit";
-                case Enum_IValBaseType.Prm:
+                case Enum_IValBaseType.FD:
                     Draverio.Core.Programs.Devices.Device d = parent?.Parent?.Parent?.Device;
                     uint o = 0;
                     if (d != null)
@@ -565,7 +565,7 @@ namespace Draverio.Core.Programs.Values
                     return "LDEnable";
                 case Enum_IValBaseType.LF:
                     return "LFEnable";
-                case Enum_IValBaseType.Arg:
+                case Enum_IValBaseType.ARG:
                     return "ARGEnable";
             }
             return "0";

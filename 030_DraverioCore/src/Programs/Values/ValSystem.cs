@@ -140,7 +140,7 @@ namespace Draverio.Core.Programs.Values
 			recents = new List<IValInputKey>();
 			monivpts = new List<IMonitorViewport>();
 			// constinfo stands for every constant. It has base WC and is not stored in infotree.
-			constinfo = new ValInfo(this) { Bas = ValBaseType.Get(Enum_IValBaseType.WC), Idx = 0 };
+			constinfo = new ValInfo(this) { Bas = ValBaseType.Get(Enum_IValBaseType.K), Idx = 0 };
 			nullinfo = new ValInfo(this) { Bas = ValBaseType.NULL, Idx = 0 };
 			th_lasterrors = new Dictionary<Thread, IValError>();
 			th_futex = new Futex();
@@ -457,7 +457,7 @@ namespace Draverio.Core.Programs.Values
 		{
 			return th_futex.Invoke(() =>
 			{
-				ValError err = new ValError(Enum_IValError.BaseNotFound);
+				ValError err = new ValError(Enum_IValError.UnsupportedBasetype);
 				IValBaseType tartype = null;
 				// Empty text returns null without touching the last error. Other text is
 				// upper-cased before lookup.
@@ -479,7 +479,7 @@ namespace Draverio.Core.Programs.Values
 			if (text == "K8ARG0")
 				return new ValAna(this, "K8M0")
 				{
-					Bas = ValBaseType.Get(Enum_IValBaseType.Argument),
+					Bas = ValBaseType.Get(Enum_IValBaseType.ARG),
 					Acc = ValAccessType.ArgumentBitWord
 				};
 			else
@@ -554,14 +554,14 @@ namespace Draverio.Core.Programs.Values
 				{
 					info = ana.Info;
 					if (info == null) info = lad?.GetArg(text);
-					if (info == null) err = new ValError(Enum_IValError.NotFound);
+					if (info == null) err = new ValError(Enum_IValError.Undefined);
 					SetLastError(err);
 				}
 				else if (ana.E == Enum_IValAna.Local)
 				{
 					info = ana.Info;
 					if (info == null) info = lad?.GetLocal(text);
-					if (info == null) err = new ValError(Enum_IValError.NotFound);
+					if (info == null) err = new ValError(Enum_IValError.Undefined);
 					SetLastError(err);
 				}
 				else if (ana.E == Enum_IValAna.Const)
@@ -597,7 +597,7 @@ namespace Draverio.Core.Programs.Values
 				if (ana.E == Enum_IValAna.Local)
 				{
 					info = lad?.TryLocal(text);
-					if (info == null) err = new ValError(Enum_IValError.NotFound);
+					if (info == null) err = new ValError(Enum_IValError.Undefined);
 					SetLastError(err);
 				}
 				else if (ana.E == Enum_IValAna.Const)
@@ -633,13 +633,13 @@ namespace Draverio.Core.Programs.Values
 				IValError err = null;
 				if (bas == null)
 				{
-					err = new ValError(Enum_IValError.BaseNotFound);
+					err = new ValError(Enum_IValError.UnsupportedBasetype);
 					SetLastError(err);
 					return null; // 要求値が基本要素が見つからない
 				}
 				if (bas.IsConst == false && bas.Contain(idx) == false)
 				{
-					err = new ValError(Enum_IValError.IndexOutOfRange) { Bas = bas };
+					err = new ValError(Enum_IValError.OutOfRange) { Bas = bas };
 					SetLastError(err);
 					return null; // 要求値が範囲外
 				}
@@ -647,13 +647,13 @@ namespace Draverio.Core.Programs.Values
 				uint idx2 = (uint)idx;
 				if (infotree.TryGetValue(bas.ToString(), out segtree) == false)
 				{
-					err = new ValError(Enum_IValError.BaseNotFound);
+					err = new ValError(Enum_IValError.UnsupportedBasetype);
 					SetLastError(err);
 					return null; // 要求値が基本要素が見つからない
 				}
 				if (!bas.IsSupportedInDevice(Device))
 				{
-					err = new ValError(Enum_IValError.BaseDeviceNG);
+					err = new ValError(Enum_IValError.UnsupportedBasetype);
 					SetLastError(err);
 					return null; // 要求値が使用デバイスで使用できない
 				}
@@ -745,12 +745,12 @@ namespace Draverio.Core.Programs.Values
 				uint idx2 = (uint)idx;
 				if (infotree.TryGetValue(bas.ToString(), out segtree) == false)
 				{
-					err = new ValError(Enum_IValError.BaseNotFound);
+					err = new ValError(Enum_IValError.UnsupportedBasetype);
 					SetLastError(err);
 					return null; // 要求値が基本要素が見つからない
 				}
 				var info = segtree[idx2];
-				if (info == null) err = new ValError(Enum_IValError.NotFound);
+				if (info == null) err = new ValError(Enum_IValError.Undefined);
 				SetLastError(err);
 				return info;
 			});
@@ -797,7 +797,7 @@ namespace Draverio.Core.Programs.Values
 				vzi = ana.Idx;
 				return TryInfoFromLabel(sbase);
 			}
-			else if (ana.Acc?.E == Enum_IValAccessType.Const && ana.Bas?.E == Enum_IValBaseType.WC)
+			else if (ana.Acc?.E == Enum_IValAccessType.Const && ana.Bas?.E == Enum_IValBaseType.K)
 			{
 				vzb = ana.Bas;
 				if (!int.TryParse(ana.Val?.ToString(), out vzi)) return null;
@@ -850,7 +850,7 @@ namespace Draverio.Core.Programs.Values
 					if (!parent.Device.Cpu.Properties.TryGet("HardFloat", out hardfloat)) hardfloat = true;
 					if (hardfloat)
 					{
-						err = new ValError(Enum_IValError.IlligalFloatLong);
+						err = new ValError(Enum_IValError.FloatEvenAddressOnly);
 						SetLastError(err);
 						return store; // 強制、float型（32bit）なのにアドレスが奇数
 					}
@@ -952,13 +952,13 @@ namespace Draverio.Core.Programs.Values
 				// store, gives null with its own error.
 				if (delta == null || delta.IsValid() == false)
 				{
-					err = new ValError(Enum_IValError.IlligalArgumentDelta);
+					err = new ValError(Enum_IValError.InvalidDelta);
 					SetLastError(err);
 					return null; // 要求値が無効な値保管庫の差分
 				}
 				if (from.GetDelta(delta.Store0).IsValid() == false)
 				{
-					err = new ValError(Enum_IValError.IlligalArgumentFrom);
+					err = new ValError(Enum_IValError.InvalidDeltaWithFrom);
 					SetLastError(err);
 					return null; // 要求値が無効な値保管庫間の差分
 				}
@@ -989,7 +989,7 @@ namespace Draverio.Core.Programs.Values
 			// No index register gives null. A constant index maps to constinfo.
 			if (store.Vzb == null || store.Vzb.E == Enum_IValBaseType.NULL) return null;
 			// VZ値情報が存在しない場合はnull
-			if (store.Vzb.E == Enum_IValBaseType.WC) return constinfo;
+			if (store.Vzb.E == Enum_IValBaseType.K) return constinfo;
 			// VZ値情報が<K>の場合は<K>値情報
 			return GetInfo(store.Vzb, store.Vzi, ValAccessType.Normal, 0, store.IsHighHalf);
 		}
@@ -1009,27 +1009,27 @@ namespace Draverio.Core.Programs.Values
 
 				if (store.Vzb == null) return null;
 
-				if (store.Vzb.E == Enum_IValBaseType.WC)
+				if (store.Vzb.E == Enum_IValBaseType.K)
 				{
 					return GetInfo(store.Bas, store.Idx + store.Vzi, store.Acc, store.Arg, store.IsHighHalf);
 				}
-				if (store.Vzb.E == Enum_IValBaseType.VZ)
+				if (store.Vzb.E == Enum_IValBaseType.V)
 				{
 					// Vzi beyond the known VZ or ZR stores gives VzIndexOutOfRange. Any other
 					// index base gives VzNotFound.
 					if (vstores == null || store.Vzi >= vstores.Count())
 					{
-						err = new ValError(Enum_IValError.VzIndexOutOfRange);
+						err = new ValError(Enum_IValError.OutOfVZRange);
 						SetLastError(err);
 						return null; // 要求値が範囲外
 					}
 					vzstore = vstores[store.Vzi];
 				}
-				if (store.Vzb.E == Enum_IValBaseType.ZR)
+				if (store.Vzb.E == Enum_IValBaseType.Z)
 				{
 					if (zstores == null || store.Vzi >= zstores.Count())
 					{
-						err = new ValError(Enum_IValError.VzIndexOutOfRange);
+						err = new ValError(Enum_IValError.OutOfVZRange);
 						SetLastError(err);
 						return null; // 要求値が範囲外
 					}
@@ -1037,7 +1037,7 @@ namespace Draverio.Core.Programs.Values
 				}
 				if (vzstore == null)
 				{
-					err = new ValError(Enum_IValError.VzNotFound);
+					err = new ValError(Enum_IValError.UnsupportedVZ);
 					SetLastError(err);
 					return null;
 				}
@@ -1074,7 +1074,7 @@ namespace Draverio.Core.Programs.Values
 					return null; // ValInfoの取得に失敗
 				}
 				// A NULL analysis maps to the shared null demo store.
-				if (ana.E == Enum_IValAna.NULL)
+				if (ana.E == Enum_IValAna.NullPtr)
 				{
 					SetLastError(err);
 					return demonullstore;
@@ -1104,7 +1104,7 @@ namespace Draverio.Core.Programs.Values
 				SegTree<uint, IValInfo> segtree = null;
 				if (infotree.TryGetValue(bas.ToString(), out segtree) == false)
 				{
-					err = new ValError(Enum_IValError.BaseNotFound);
+					err = new ValError(Enum_IValError.UnsupportedBasetype);
 					SetLastError(err);
 					return null; // 要求値が基本要素が見つからない
 				}
@@ -1156,17 +1156,17 @@ namespace Draverio.Core.Programs.Values
 				{
 					var demo = type[i];
 					if (demo?.Store?.Bas == null) continue;
-					if (demo.Store.Bas.E == Enum_IValBaseType.Argument) continue;
-					if (demo.Store.Bas.E == Enum_IValBaseType.Bool) continue;
-					if (demo.Store.Bas.E == Enum_IValBaseType.Int) continue;
-					if (demo.Store.Bas.E == Enum_IValBaseType.Float) continue;
-					if (demo.Store.Bas.E == Enum_IValBaseType.Time) continue;
+					if (demo.Store.Bas.E == Enum_IValBaseType.ARG) continue;
+					if (demo.Store.Bas.E == Enum_IValBaseType.LB) continue;
+					if (demo.Store.Bas.E == Enum_IValBaseType.LW) continue;
+					if (demo.Store.Bas.E == Enum_IValBaseType.LF) continue;
+					if (demo.Store.Bas.E == Enum_IValBaseType.LD) continue;
 					if (demo.Store.Bas.IsSupportedInDevice(device) == false) continue;
 					if (list.FirstOrDefault(_ik => _ik.Bas?.E == demo.Store.Bas.E) != null) continue;
 
 					var ik = new ValInputKey(demo.Store.Bas);
-					if (demo.Store.Acc.E == Enum_IValAccessType.BitWord) ik.E = Enum_IValInputKey.BitWord;
-					if (demo.Store.Acc.E == Enum_IValAccessType.WordBit) ik.E = Enum_IValInputKey.WordBit;
+					if (demo.Store.Acc.E == Enum_IValAccessType.IsBitWord) ik.E = Enum_IValInputKey.BitWord;
+					if (demo.Store.Acc.E == Enum_IValAccessType.IsWordBit) ik.E = Enum_IValInputKey.WordBit;
 					list.Add(ik);
 				}
 			}
@@ -1207,18 +1207,18 @@ namespace Draverio.Core.Programs.Values
 					for (int i = 0; i < type.Count; i++)
 					{
 						var vtype = type[i];
-						bargon |= vtype?.Store?.Bas?.E == Enum_IValBaseType.Bool;
-						bargon |= vtype?.Store?.Bas?.E == Enum_IValBaseType.Bool;
-						iargon |= vtype?.Store?.Bas?.E == Enum_IValBaseType.Int;
-						fargon |= vtype?.Store?.Bas?.E == Enum_IValBaseType.Float;
-						targon |= vtype?.Store?.Bas?.E == Enum_IValBaseType.Time;
+						bargon |= vtype?.Store?.Bas?.E == Enum_IValBaseType.LB;
+						bargon |= vtype?.Store?.Bas?.E == Enum_IValBaseType.LB;
+						iargon |= vtype?.Store?.Bas?.E == Enum_IValBaseType.LW;
+						fargon |= vtype?.Store?.Bas?.E == Enum_IValBaseType.LF;
+						targon |= vtype?.Store?.Bas?.E == Enum_IValBaseType.LD;
 					}
 					foreach (var val in lad.Locals)
 					{
-						if (val.Bas.E == Enum_IValBaseType.Bool && bargon == false) continue;
-						if (val.Bas.E == Enum_IValBaseType.Int && iargon == false) continue;
-						if (val.Bas.E == Enum_IValBaseType.Float && fargon == false) continue;
-						if (val.Bas.E == Enum_IValBaseType.Time && targon == false) continue;
+						if (val.Bas.E == Enum_IValBaseType.LB && bargon == false) continue;
+						if (val.Bas.E == Enum_IValBaseType.LW && iargon == false) continue;
+						if (val.Bas.E == Enum_IValBaseType.LF && fargon == false) continue;
+						if (val.Bas.E == Enum_IValBaseType.LD && targon == false) continue;
 						if (val.Name.StartsWith(text, StringComparison.CurrentCultureIgnoreCase) == false) continue;
 						var ik = new ValInputKey(Enum_IValInputKey.Unknown, val);
 						list.Add(ik);
@@ -1331,10 +1331,10 @@ namespace Draverio.Core.Programs.Values
 			switch (sttype?.Text?.ToUpper())
 			{
 				case "BOOL": return ValDataType.Get(Enum_IValDataType.BOOL);
-				case "INT": return ValDataType.Get(Enum_IValDataType.Short);
+				case "INT": return ValDataType.Get(Enum_IValDataType.WORD);
 				case "UINT":
 				case "WORD": return ValDataType.Get(Enum_IValDataType.WORD);
-				case "DINT": return ValDataType.Get(Enum_IValDataType.Long);
+				case "DINT": return ValDataType.Get(Enum_IValDataType.DWORD);
 				case "UDINT":
 				case "DWORD": return ValDataType.Get(Enum_IValDataType.DWORD);
 				case "REAL": return ValDataType.Get(Enum_IValDataType.FLOAT);
@@ -1391,8 +1391,8 @@ namespace Draverio.Core.Programs.Values
 			// the index register number for VZ and ZR.
 			if (ana.E == Enum_IValAna.BitWord) { inkey.E = Enum_IValInputKey.BitWord; inkey.Argument = ana.Arg; }
 			else if (ana.E == Enum_IValAna.WordBit) { inkey.E = Enum_IValInputKey.WordBit; inkey.Argument = ana.Arg; }
-			else if (ana.Vzb?.E == Enum_IValBaseType.VZ) { inkey.E = Enum_IValInputKey.ArrayIndex; inkey.Argument = ana.Vzi; }
-			else if (ana.Vzb?.E == Enum_IValBaseType.ZR) { inkey.E = Enum_IValInputKey.ArrayIndex2; inkey.Argument = ana.Vzi; }
+			else if (ana.Vzb?.E == Enum_IValBaseType.V) { inkey.E = Enum_IValInputKey.ArrayIndex; inkey.Argument = ana.Vzi; }
+			else if (ana.Vzb?.E == Enum_IValBaseType.Z) { inkey.E = Enum_IValInputKey.ArrayIndex2; inkey.Argument = ana.Vzi; }
 			AddRecent(inkey);
 		}
 
@@ -1931,13 +1931,13 @@ namespace Draverio.Core.Programs.Values
 			switch (index)
 			{
 				case 0: return Enum_IValDataType.BOOL;
-				case 2: return Enum_IValDataType.Short;
-				case 3: return Enum_IValDataType.WORD;
-				case 4: return Enum_IValDataType.Long;
-				case 5: return Enum_IValDataType.DWORD;
-				case 6: return Enum_IValDataType.AB;
+				case 2: return Enum_IValDataType.WORD;
+				case 3: return Enum_IValDataType.UWORD;
+				case 4: return Enum_IValDataType.DWORD;
+				case 5: return Enum_IValDataType.UDWORD;
+				case 6: return Enum_IValDataType.HEX;
 				case 7: return Enum_IValDataType.FLOAT;
-				case 8: return Enum_IValDataType.Double;
+				case 8: return Enum_IValDataType.DHEX;
 				case 9: return Enum_IValDataType.STRING;
 				default: return Enum_IValDataType.BOOL;
 			}
@@ -2247,7 +2247,7 @@ namespace Draverio.Core.Programs.Values
 				}
 				if (vs.IsArrayIndex)
 				{
-					if (vs.Vzb.E == Enum_IValBaseType.WC) vz = (short)vs.Vzi;
+					if (vs.Vzb.E == Enum_IValBaseType.K) vz = (short)vs.Vzi;
 					else { var vzs = GetInfo(vs.Vzb, vs.Vzi); vz = Read<short>(vzs); }
 				}
 				// Bits are collected from the highest entry down, so entry start+i becomes bit i.
@@ -2276,7 +2276,7 @@ namespace Draverio.Core.Programs.Values
 				}
 				if (vs.IsArrayIndex)
 				{
-					if (vs.Vzb.E == Enum_IValBaseType.WC) vz = (short)vs.Vzi;
+					if (vs.Vzb.E == Enum_IValBaseType.K) vz = (short)vs.Vzi;
 					else { var vzs = GetInfo(vs.Vzb, vs.Vzi); vz = Read<short>(vzs); }
 				}
 				if (offset != 0) vi = GetInfo(vi.Bas, vi.Idx + offset + vz);
@@ -2290,7 +2290,7 @@ namespace Draverio.Core.Programs.Values
 			if (vs.IsVz || vs.IsArrayIndex)
 			{
 				short vz = 0;
-				if (vs.Vzb.E != Enum_IValBaseType.WC)
+				if (vs.Vzb.E != Enum_IValBaseType.K)
 				{
 					var vzs = GetInfo(vs.Vzb, vs.Vzi);
 					vz = Read<short>(vzs);
@@ -2410,7 +2410,7 @@ namespace Draverio.Core.Programs.Values
 				}
 				if (vs.IsArrayIndex)
 				{
-					if (vs.Vzb.E == Enum_IValBaseType.WC) vz = (short)vs.Vzi;
+					if (vs.Vzb.E == Enum_IValBaseType.K) vz = (short)vs.Vzi;
 					else { var vzs = GetInfo(vs.Vzb, vs.Vzi); vz = Read<short>(vzs); }
 				}
 				// Bits go out lowest first, so entry start+i receives bit i. Writing 13 to a 4-bit
@@ -2435,7 +2435,7 @@ namespace Draverio.Core.Programs.Values
 				}
 				if (vs.IsArrayIndex)
 				{
-					if (vs.Vzb.E == Enum_IValBaseType.WC) vz = (short)vs.Vzi;
+					if (vs.Vzb.E == Enum_IValBaseType.K) vz = (short)vs.Vzi;
 					else { var vzs = GetInfo(vs.Vzb, vs.Vzi); vz = Read<short>(vzs); }
 				}
 				vi = vs.Parent;
@@ -2452,7 +2452,7 @@ namespace Draverio.Core.Programs.Values
 			if (vs.IsVz || vs.IsArrayIndex)
 			{
 				short vz = 0;
-				if (vs.Vzb.E != Enum_IValBaseType.WC)
+				if (vs.Vzb.E != Enum_IValBaseType.K)
 				{
 					var vi2 = GetInfo(vs.Vzb, vs.Vzi);
 					vz = Read<short>(vi2);
@@ -2526,7 +2526,7 @@ namespace Draverio.Core.Programs.Values
 				if (store.IsVz || store.IsArrayIndex)
 				{
 					short vz = 0;
-					if (store.Vzb.E != Enum_IValBaseType.WC)
+					if (store.Vzb.E != Enum_IValBaseType.K)
 					{
 						var vzs = GetInfo(store.Vzb, store.Vzi);
 						if (vzs != null) yield return vzs;
@@ -2619,7 +2619,7 @@ namespace Draverio.Core.Programs.Values
 			if (vs.IsVz || vs.IsArrayIndex)
 			{
 				short vz = 0;
-				if (vs.Vzb.E != Enum_IValBaseType.WC)
+				if (vs.Vzb.E != Enum_IValBaseType.K)
 				{
 					var vzs = GetInfo(vs.Vzb, vs.Vzi);
 					// The index register is itself a dependency and is returned before the shifted
@@ -2719,11 +2719,11 @@ namespace Draverio.Core.Programs.Values
 							if (store.Tick == monitick) continue;
 							if (store.IsConst) continue;
 							// Entries of these bases are never put into a read segment.
-							if (store.Bas.E == Enum_IValBaseType.Bool) continue;
-							if (store.Bas.E == Enum_IValBaseType.Float) continue;
-							if (store.Bas.E == Enum_IValBaseType.Int) continue;
-							if (store.Bas.E == Enum_IValBaseType.Time) continue;
-							if (store.Bas.E == Enum_IValBaseType.Argument) continue;
+							if (store.Bas.E == Enum_IValBaseType.LB) continue;
+							if (store.Bas.E == Enum_IValBaseType.LF) continue;
+							if (store.Bas.E == Enum_IValBaseType.LW) continue;
+							if (store.Bas.E == Enum_IValBaseType.LD) continue;
+							if (store.Bas.E == Enum_IValBaseType.ARG) continue;
 							store.Tick = monitick;
 							vis.Add(store);
 						}

@@ -13,6 +13,7 @@ namespace Draverio.Common.Programs.Values
 		NullPtr = 0x40,
 		Write = 0x80,
 		Bit = 0x100,
+		Read = 0x200,
 	}
   ///<summary> Acc属性を公開するインターフェイスです。 </summary>
 	public interface IValAccessType : IComparable, IComparable<IValAccessType>

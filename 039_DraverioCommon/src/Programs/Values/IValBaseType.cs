@@ -20,8 +20,13 @@ namespace Draverio.Common.Programs.Values
 		FastBit = 36, FastCoil = 37, FloatValueL = 38, FloatValueM = 39, MWord = 40, FastShort = 41,
 		SMCoil_Power = 42, MMCoil_Power = 43, MMArray_Power = 44, OC_StringM = 45, SMArray_Power = 46,
 		P = 47,
-		// The name 008 (FOLLOW) uses for the D store
-		DSTORE = D,
+		// Kinds of the RT1061 and MC devices (030 ValBaseType, Device)
+		RT1LI = 48, RT1LW = 49, RT2LW = 50, RT1LWD = 51,
+		ZR = 52, R = 53, LZ = 54, SW = 55, SR = 56,
+		// Operand tags of the pulse block files (030 PlsBlockEncryptor)
+		MV = 57, BD = 58, ND = 59,
+		// Register formats of the Modbus master table (030 ModbusItem)
+		e = 60, EW = 61, BCD = 62, ASCII = 63,
 	}
   ///<summary> 信号のデータの種類を列挙します。 </summary>
 	public enum Enum_IValDataType
@@ -42,6 +47,10 @@ namespace Draverio.Common.Programs.Values
 		/// </summary>
 		Any,
 		Annotation,
+		/// <summary>
+		/// A 64-bit word (030 ValInfo)
+		/// </summary>
+		LWORD,
 	}
 	/// <summary>
 	/// Describes one signal kind: the range of addresses it covers, its extended range and how its

@@ -19,6 +19,8 @@ namespace Draverio.Common.Programs.Values
 		MustBeCounter, MustBeCounterWord, MustBeCounterDword,
 		MustBeTimer, MustBeTimer100ms, MustBeTimer10ms, MustBeTimer1ms,
     ST_AlreadyLabel,
+		// An element that reports no fault (030 FbdVal hides it outside operation elements)
+		OK,
 		// The name 008 (ZRNR) uses
 		SameInput = ZRNR_SameInput,
 	}

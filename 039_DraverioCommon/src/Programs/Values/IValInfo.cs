@@ -24,6 +24,11 @@ namespace Draverio.Common.Programs.Values
     string Comment { get; set; }
     IList<string> CommentWBs { get; }
     /// <summary>
+    /// The comment of one bit of a word, kept in CommentWBs.
+    /// </summary>
+    string GetCommentWbs(int arg);
+    void SetCommentWbs(int arg, string value);
+    /// <summary>
     /// The stores that hold this signal under different ways of being read.
     /// </summary>
     IList<IValStore> Stores { get; }
