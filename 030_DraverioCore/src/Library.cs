@@ -5,7 +5,7 @@ using System.IO;
 using System.Linq;
 
 using Draverio.Common;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Collection;
 using Draverio.Common.Compile.DirectlyAsse;
 using Draverio.Common.Files;
@@ -399,7 +399,7 @@ namespace Draverio.Core {
 				return false;
 			}
 			// A bare file name with no directory part gives an empty directory and is refused.
-			string dirc = Path.GetDirectoryName(filename);
+			string dirc = System.IO.Path.GetDirectoryName(filename);
 			if(string.IsNullOrEmpty(dirc)) {
 				return false;
 			}

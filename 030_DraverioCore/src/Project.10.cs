@@ -502,7 +502,7 @@ namespace Draverio.Core
                     break;
                 // Element lists follow the same two-pass pattern as CSV programs, but they run in
                 // a background task and use their own markers.
-                case Enum_ImportType.Element:
+                case Enum_ImportType.ElemList:
                     if (!CheckCSVReaderOnly())
                         return;
                     importelemlists = new List<IValElemList>();
@@ -591,7 +591,7 @@ namespace Draverio.Core
                     break;
                 // Initial-value lists use the same steps as element lists, with their own markers
                 // and collection.
-                case Enum_ImportType.Initialize:
+                case Enum_ImportType.InitList:
                     if (!CheckCSVReaderOnly())
                         return;
                     importinitlists = new List<IValInitList>();
@@ -675,7 +675,7 @@ namespace Draverio.Core
                     break;
                 // Monitor lists use the same steps as element lists. Any first cell containing
                 // "Monitor" counts as a header.
-                case Enum_ImportType.Monitor:
+                case Enum_ImportType.MoniList:
                     if (!CheckCSVReaderOnly())
                         return;
                     importmonilists = new List<IValMoniList>();

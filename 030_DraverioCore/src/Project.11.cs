@@ -8,40 +8,26 @@ using System.Text;
 using System.Threading.Tasks;
 using System.Windows;
 
-using cs = Draverio.Common.Files.CppSourceFile;
-using ss = Draverio.Common.Files.StrSourceFile;
 using aes = Draverio.Common.Properties.Resources;
-using csfc = Draverio.Common.Programs.CodeSys.Function.ICsFuncClassScan;
 
 namespace Draverio.Core
 {
     using Common.Collection;
     using Common;
     using Programs.FuncBlocks;
-    using Programs.GXWorks3;
-    using Programs.Import.PowerPros;
     using Programs.Ladders;
-    using Programs.Ladders.LadExs.CVDMs;
     using Programs.Ladders.LadExs.TECAMs;
     using Programs.STLs;
     using Programs.STs;
     using Programs.Values;
-    using Programs.Values.HKConMes;
-    using Programs.Values.HKDMs;
     using Progresses;
-    using Programs.Import.HKConMes;
     using Common.IO;
     using Common.MessageBoxs;
-    using Programs.Import.PowerPlc;
     using Common.Programs.Syncs;
     using Programs.CodeSys.VarList;
     using Programs.CodeSys.Function;
-    using Programs.Extend.HCSIMUs;
     using Programs.Ladders.LadExs;
-    using Programs.STLs.Wicfunctions;
-    using Programs.STLs.Wicfunctions.Wicfbkchks;
     using Common.Dialogs.Imports;
-    using Programs.Result;
     using Common.Programs.Ladders;
     using Common.Programs.FuncBlocks;
     using Common.Programs.Values;
@@ -85,19 +71,19 @@ namespace Draverio.Core
                     this.ImportPrepare(fbk, filenames);
                     break;
 
-                case Enum_ImportType.ValElemList:
+                case Enum_ImportType.ElemList:
                     var elemlist = ves.Create();
                     elemlist.Name = new QListFace<IValElemList>(ves).GetUniqueName(targetname, _elemlist => _elemlist.Name, elemlist);
                     this.ImportPrepare(elemlist, filenames);
                     break;
 
-                case Enum_ImportType.ValInitList:
+                case Enum_ImportType.InitList:
                     var initlist = vis.Create();
                     initlist.Name = new QListFace<IValInitList>(vis).GetUniqueName(targetname, _initlist => _initlist.Name, initlist);
                     this.ImportPrepare(initlist, filenames);
                     break;
 
-                case Enum_ImportType.ValMoniList:
+                case Enum_ImportType.MoniList:
                     var monilist = vms.Create();
                     monilist.Name = new QListFace<IValMoniList>(vms).GetUniqueName(targetname, _monilist => _monilist.Name, monilist);
                     this.ImportPrepare(monilist, filenames);
@@ -445,14 +431,18 @@ namespace Draverio.Core
                     {
                         // Each archive gets its own temporary directory. GetFiles sees only that
                         // archive's top-level files, and subdirectories are not read.
-                        var _dirname = Files.FileStorage.CreateTemporaryDirName();
-                        App.HresT = HREsult.Sub((progress) =>
+                        var _dirname = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+                        Directory.CreateDirectory(_dirname);
+                        using (var _unzipped = new System.Threading.ManualResetEventSlim())
                         {
-                            // The callback can fire after ImportEnd has nulled importprog.
-                            if (importprog == null) return;
-                            importprog.UnzipFinished = progress;
-                        }, App.HresT, 1, 100);
-                        App.HresT = Files.SevenZipper.Comp.Decomp32(_dirname, _zip);
+                            Common.Files.FileHelper.DecompressFileAsync(_zip, _dirname, string.Empty, (_entry, _prec) =>
+                            {
+                                // The callback can fire after ImportEnd has nulled importprog.
+                                if (importprog == null) return;
+                                importprog.UnzipFinished = (int)(_prec * 100);
+                            }, (_message, _ok) => _unzipped.Set());
+                            _unzipped.Wait();
+                        }
                         var _files = Directory.GetFiles(_dirname).ToArray();
                         if (_files.Length == 1)
                             this.ImportPrepare(pathlist, _files);

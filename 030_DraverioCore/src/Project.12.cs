@@ -10,9 +10,7 @@ using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.Modbuses;
 using Draverio.Common.Programs.STs;
 using Draverio.Common.Programs.Values;
-using Draverio.Common.RS.Pouts;
 using Draverio.Core.Compile;
-using Draverio.Core.Controls.Operates;
 using Draverio.Core.Mains.Monitor;
 using Draverio.Core.Programs.Ladders;
 using Draverio.Core.Programs.Ladders.LadExs;
@@ -667,9 +665,9 @@ namespace Draverio.Core
                                 var op = it.Operation;
                                 if (op == null)
                                     continue;
-                                // Only Compare items that have a call target produce an entry
+                                // Only Call items that have a call target produce an entry
                                 // function. All other HSCS items produce no code.
-                                if (op.E != Enum_HSCSOperation.Compare)
+                                if (op.E != Enum_HSCSOperation.Call)
                                     continue;
                                 if (it.Call != null)
                                 {

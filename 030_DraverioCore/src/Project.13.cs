@@ -553,7 +553,7 @@ namespace Draverio.Core
 				// UI纠正要在进度重置后更新
 				App.MW.UpdateCompare();
 				// The compare panel is shown only after UpdateCompare has filled it.
-				App.MW.DockShow(ElementIndex.HasCompare);
+				App.MW.DockShow(14);
             });
 		}
 

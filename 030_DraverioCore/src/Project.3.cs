@@ -455,7 +455,7 @@ namespace Draverio.Core
         public ICodeTree CreateCodeTree(Enum_CodeTreeCultureInfo eculture,string text)
         {
             var cclture = new CodeTreeCultureInfo(eculture);
-            var tree = new CodeTree(null, cclture, text, false);
+            var tree = new CodeTree(null, cclture, text, 0);
             // The tree is reset with the same text it was constructed from.
             tree.IvReset(text);
             return tree;

@@ -6,41 +6,27 @@ using System.Text;
 using System.Xml.Linq;
 
 using Draverio.Common;
-using Draverio.Common.Users;
-using Draverio.Common.Devices;
 using Draverio.Common.Files;
 using Draverio.Common.Collection;
 using Draverio.Common.UDVs;
 using Draverio.Common.Programs;
 using Draverio.Common.Programs.Syncs;
 using Draverio.Common.Programs.Ladders;
-using Draverio.Common.Programs.Ladders.Funcs;
 using Draverio.Common.Programs.FuncBlocks;
 using Draverio.Common.Programs.STs;
 using Draverio.Common.Programs.GXWorks3;
-using Draverio.Common.Programs.Comments;
-using Draverio.Common.Programs.Variables;
 using Draverio.Common.Programs.Authorizes;
 using Draverio.Common.Programs.Planes;
 using Draverio.Common.Properties;
 
-using Draverio.Core.Users;
 using Draverio.Core.Libraries;
-using Draverio.Core.Devices;
-using Draverio.Core.Devices.QCPUs;
 using Draverio.Core.STs;
-using Draverio.Core.FuncBlocks;
 using Draverio.Core.Programs.Ladders;
 using Draverio.Core.Programs.STs;
-using Draverio.Core.Programs.Files;
 using Draverio.Core.Programs.Planes;
 using Draverio.Core.Programs.Devices;
-using Draverio.Core.Programs.GXWorks3;
 using Draverio.Core.Programs.Syncs;
-using Draverio.Core.Programs.Comments;
-using Draverio.Core.Programs.Variables;
 using Draverio.Core.Progresses;
-using SharpSaverLib;
 
 namespace Draverio.Core
 {
@@ -240,7 +226,7 @@ namespace Draverio.Core
                 var _progress = new FormattedFileSaveProgress();
                 _progress.EndToDo = this.ProgEndToDo;
                 _progress.EndNext = this.ProgEndNext;
-                this.ProgEndToDo = Enum_ProjectProgressEndToDo.Null;
+                this.ProgEndToDo = Enum_ProjectProgressEndToDo.None;
                 this.ProgEndNext = null;
                 progress = _progress;
             }
@@ -323,7 +309,7 @@ namespace Draverio.Core
             });
             // The compact copy is written to ssiifilename. Without FinishGracefully, the normal
             // save still runs afterwards.
-            if ((attribute & Enum_ProjectSaveAttribute.OnlyCalnoRioIIFormattedFile) != 0)
+            if ((attribute & Enum_ProjectSaveAttribute.SaveToCalnoRioIIFile) != 0)
             {
                 if (!string.IsNullOrEmpty(ssiifilename))
                 {
@@ -394,13 +380,13 @@ namespace Draverio.Core
                 var udvpro = App.MC.UDV;
                 // Backup saves leave IsModified as it is, so writing a backup does not mark the
                 // project as saved.
-                if ((attribute & Enum_ProjectSaveAttribute.Backup) == 0)
+                if ((attribute & Enum_ProjectSaveAttribute.SaveToBackup) == 0)
                     IsModified = false;
                 SaveWithUDV(udvpro);
             }
             else
             {
-                if ((attribute & Enum_ProjectSaveAttribute.Backup) == 0)
+                if ((attribute & Enum_ProjectSaveAttribute.SaveToBackup) == 0)
                     IsModified = false;
                 if (Progress is SaveAuthorizeProgress)
                     SaveAsFormattedFile((Progress as SaveAuthorizeProgress).AuthorizeFileName);

@@ -726,8 +726,8 @@ namespace Draverio.Core
                 // Line pieces and LDR/AndLDR are accepted whatever their instruction number.
                 if (_unit.IsHLine || _unit.IsVLine)
                     return;
-                if (_unit.Type.E == InstructionName.LDR ||
-                    _unit.Type.E == InstructionName.AndLDR)
+                if (_unit.Type.E == Enum_ILadUnitType.LDR ||
+                    _unit.Type.E == Enum_ILadUnitType.AndLDR)
                     return;
                 // If several instructions exceed the limit, the last one visited is named in the
                 // message.

@@ -2,21 +2,14 @@ namespace Draverio.Core
 {
 	using Draverio.Common;
 	using Draverio.Common.Collection;
-	using Draverio.Common.CPU;
-	using Draverio.Common.CPU.Codes;
 	using Draverio.Common.Files;
-	using Draverio.Common.Local;
 	using Draverio.Common.MessageBoxs;
-	using Draverio.Common.MethodLists;
 	using Draverio.Common.Programs;
-	using Draverio.Common.Programs.Deploys;
 	using Draverio.Common.Programs.FuncBlocks;
 	using Draverio.Common.Programs.Ladders;
-	using Draverio.Common.Programs.Ladders.Positions;
 	using Draverio.Common.Programs.Syncs;
 	using Draverio.Common.Properties;
 	using Draverio.Core.Compile;
-	using Draverio.Core.Compile.DirectlyAsse;
 	using Draverio.Core.Libraries.FuncBlocks;
 	using Draverio.Core.Libraries.Ladders;
 	using Draverio.Core.Programs;
@@ -61,7 +54,7 @@ namespace Draverio.Core
 									foreach (var item in hscs.Items)
 									{
 										var o = item.Operation;
-										if (o == null || o.E != (Draverio.Core.Programs.Ladders.LadExs.HSCSs.Enum_HSCSOperation.SET))
+										if (o == null || o.E != (Draverio.Core.Programs.Ladders.LadExs.HSCSs.Enum_HSCSOperation.Set))
 											continue;
 										if (item.UseId >= 0)
 											freeid.Add(item, item.UseId, 1);
@@ -88,7 +81,7 @@ namespace Draverio.Core
 									foreach (var item in hscs.Items)
 									{
 										var o = item.Operation;
-										if (o == null || o.E != (Draverio.Core.Programs.Ladders.LadExs.HSCSs.Enum_HSCSOperation.SET))
+										if (o == null || o.E != (Draverio.Core.Programs.Ladders.LadExs.HSCSs.Enum_HSCSOperation.Set))
 											continue;
 										if (item.UseId < 0)
 											item.UseId = freeid.Alloc(item, 1);
@@ -185,32 +178,32 @@ namespace Draverio.Core
 		public void Compile()
 		{
 			Enum_ProjectCompileAttribute attribute = (Enum_ProjectCompileAttribute)0;
-			attribute |= Enum_ProjectCompileAttribute.BUILDER;
-			attribute |= Enum_ProjectCompileAttribute.PREPROCESS;
+			attribute |= Enum_ProjectCompileAttribute.Build;
+			attribute |= Enum_ProjectCompileAttribute.PreCompile;
 			attribute |= Enum_ProjectCompileAttribute.PLAINONLINE;
 			if (App.MC.GS.AutoSaveBeforeCompile)
-				attribute |= Enum_ProjectCompileAttribute.AUTOSAVE;
+				attribute |= Enum_ProjectCompileAttribute.SaveBefore;
 			// Traditional CPUs never get PLAINONLINE. PREPROCESS stays only if the CPU supports
 			// online download in traditional mode.
 			if (this.Device != null && this.Device.Cpu?.Tranditional == true)
 			{
 				attribute &= ~Enum_ProjectCompileAttribute.PLAINONLINE;
 				if (this.Device == null || this.Device.Cpu?.OnlineDownloadInTranditional != true)
-					attribute &= ~Enum_ProjectCompileAttribute.PREPROCESS;
+					attribute &= ~Enum_ProjectCompileAttribute.PreCompile;
 			}
 			this.CompileEx(attribute);
 		}
 		public void CompileWithoutAutoSave()
 		{
 			Enum_ProjectCompileAttribute attribute = (Enum_ProjectCompileAttribute)0;
-			attribute |= Enum_ProjectCompileAttribute.BUILDER;
-			attribute |= Enum_ProjectCompileAttribute.PREPROCESS;
+			attribute |= Enum_ProjectCompileAttribute.Build;
+			attribute |= Enum_ProjectCompileAttribute.PreCompile;
 			attribute |= Enum_ProjectCompileAttribute.PLAINONLINE;
 			if (this.Device != null && this.Device.Cpu?.Tranditional == true)
 			{
 				attribute &= ~Enum_ProjectCompileAttribute.PLAINONLINE;
 				if (this.Device == null || this.Device.Cpu?.OnlineDownloadInTranditional != true)
-					attribute &= ~Enum_ProjectCompileAttribute.PREPROCESS;
+					attribute &= ~Enum_ProjectCompileAttribute.PreCompile;
 			}
 			this.CompileEx(attribute);
 		}
@@ -291,7 +284,7 @@ namespace Draverio.Core
 				else
 				{
 					if (this.IsCompileCommand4Hmi)
-						App.MC.SDP.Send(Draverio.Common.AIO.MitarixDrawPipeEvent.FROM_COMPILE_OK);
+						App.MC.SDP.Send(Draverio.Common.AIO.MitarixDrawPipeEvent.CompileSuccess);
 					var sFuncMapFile = String.Format(@"{0}\dafuncs.map", App.Path);
 					App.DAS.FuncMap.SaveFile(sFuncMapFile);
 					App.ShutdownIfBackwork();
@@ -314,7 +307,7 @@ namespace Draverio.Core
 						if (App.MitarixDrawStartInfo.Code == MitarixDrawCode.STEP_RUN)
 							App.MC.SDP.Send(Draverio.Common.AIO.MitarixDrawPipeEvent.FROM_GOBACK_STEP_RUN);
 						else
-							App.MC.SDP.Send(Draverio.Common.AIO.MitarixDrawPipeEvent.FROM_COMPILE_ERROR);
+							App.MC.SDP.Send(Draverio.Common.AIO.MitarixDrawPipeEvent.CompileFailed);
 					}
 					App.ShutdownIfBackwork();
 				}

@@ -8,8 +8,6 @@ using Draverio.Common.Programs.CodeSys;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Collection;
 using Draverio.Common.Compare;
-using Draverio.Common.Exceptions;
-using Draverio.Common.Structures;
 
 namespace Draverio.Core
 {
@@ -147,7 +145,7 @@ namespace Draverio.Core
                     {
                         switch (pou.ProgStyle)
                         {
-                            case Enum_PouProgStyle.STD_Ladder:
+                            case Enum_PouProgStyle.LD:
                             case Enum_PouProgStyle.IL:
                                 p.LadNetCount += pou.Count;
                                 break;
@@ -173,7 +171,7 @@ namespace Draverio.Core
                     ctask.Progress = Progress;
                     App.MC.Pss.Add(ctask);
                 }
-                if (attribute.HasFlag(Common.Enum_ProjectCompileAttribute.Save))
+                if (attribute.HasFlag(Common.Enum_ProjectCompileAttribute.SaveBefore))
                 {
                     var ctask = new Programs.Syncs.ProgramSaveSyncTask(this);
                     ctask.Lad = main;
@@ -447,7 +445,7 @@ namespace Draverio.Core
                         #region 扩展
                         // The copy into the download library is only queued under the online
                         // download strategy. The conversion step after it is always queued.
-                        if (Compile.CompileSystem.IsOnlineDownloadStrategy)
+                        if (Core.Compile.CompileSystem.IsOnlineDownloadStrategy)
                         {
                             var caatask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.G_AddrCopy2Downlib);
                             caatask.Lad = Main;
@@ -797,7 +795,7 @@ namespace Draverio.Core
                         App.MC.Sim.Abort();
                         App.MC.Com.AbortForReason(string.Format("仿真结束，是否失败={0}", isfailed));
 
-                        if (App.MC.Sim.Status == Common.Simulate.Enum_SimulateStatus.Suspended)
+                        if (App.MC.Sim.Status == Common.Simulate.Enum_SimulateStatus.Pause)
                         {
                             App.MC.Sim.Resume();
                         }

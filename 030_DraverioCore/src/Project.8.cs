@@ -260,7 +260,7 @@ namespace Draverio.Core
                    IvFindCompleted();
                } ) );
             }
-            else if( App.MW.MainViewState == Enum_MainViewState.Lad )
+            else if( App.MW.MainViewState == Enum_MainViewState.Ladder )
             {
                 ILad lad = App.LV.ActivedItem?.Lad;
 
@@ -342,7 +342,7 @@ namespace Draverio.Core
 
                 App.MC.Pss.Add( ptask );
             }
-            else if( App.MW.MainViewState == Enum_MainViewState.FuncBlock )
+            else if( App.MW.MainViewState == Enum_MainViewState.Funcblock )
             {
                 Core.Programs.FuncBlocks.FuncBlock fbk = (Core.Programs.FuncBlocks.FuncBlock)App.FV.ActivedItem?.Fbk;
 
@@ -450,7 +450,7 @@ namespace Draverio.Core
                    IvFindCompleted();
                } ) );
             }
-            else if( App.MW.MainViewState == Enum_MainViewState.STB )
+            else if( App.MW.MainViewState == Enum_MainViewState.STBlock )
             {
 
                 ISTB stb = App.STBV.ActivedItem?.Core;
@@ -475,7 +475,7 @@ namespace Draverio.Core
                     IvFindCompleted();
                 } ) );
             }
-            else if( App.MW.MainViewState == Enum_MainViewState.Gcode )
+            else if( App.MW.MainViewState == Enum_MainViewState.GCode )
             {
                 IGCodeTextEditor gv = App.GCV.ActivedItem;
 

@@ -5,15 +5,10 @@ using Draverio.Common.Mains.Finds;
 using Draverio.Common.MessageBoxs;
 using Draverio.Common.Programs.Values;
 using Draverio.Core;
-using Draverio.Core.HistoryRings;
 using Draverio.Core.Programs.Ladders;
 using Draverio.Core.Programs.Modbuses;
 using Draverio.Core.Programs.STLs;
 using Draverio.Core.Progresses;
-using Draverio.Core.Values;
-using Draverio.Core.Values.BitSpecifieds;
-using Draverio.Core.Values.Edits;
-using Draverio.Core.Values.Words;
 using System;
 using System.IO;
 using System.Collections.Generic;
@@ -24,26 +19,14 @@ using Draverio.Common.Programs.GXWorks3;
 using Draverio.Common.Programs.Syncs;
 using Draverio.Common.Programs.FuncBlocks;
 using Draverio.Common.Programs.STs;
-using Draverio.Core.Programs.STBs;
-using Draverio.Core.Values.Words.Hexs;
-using Draverio.Core.Values.Timers;
 using Draverio.Common.Values;
 using Draverio.Core.Programs.FuncBlocks;
-using Draverio.Core.Values.Bits;
-using Draverio.STs.Grammers;
-using Draverio.Core.Programs.STFs;
 using System.Runtime.Serialization;
-using Draverio.Common.Programs.Structures;
-using Draverio.Core.Programs.STSs;
 using Draverio.Common.Programs;
 using System.Collections.Concurrent;
-using Draverio.Common.Progresses;
 using Draverio.Common.STs;
 using System.Windows;
 using Draverio.Common.Mains;
-using Draverio.Core.Values.Words.Funcs;
-using Draverio.Core.Values.Bits.Edits;
-using Draverio.Core.Programs.STSs.Ctrls;
 
 namespace Draverio.Core
 {
@@ -354,7 +337,7 @@ namespace Draverio.Core
 			}
 			else
 			{
-				if (App.MW.MainViewState == Enum_MainViewState.LD)
+				if (App.MW.MainViewState == Enum_MainViewState.Ladder)
 				{
 					var ladderA = App.LV.ActivedItem?.Lad;
 					if (ladderA == null)

@@ -160,7 +160,7 @@ namespace Draverio.Core
 			ia = new Interaction(this);
 			cdbg = new CommDebugger(vs);
 			funclist = new List<IFunc>();
-			projectstatus = Enum_ProjectStatus.NoProject;
+			projectstatus = Enum_ProjectStatus.None;
 			status = Enum_LadStatus.RUN;
 			progressstack = new Stack<IProjectProgress>();
 			showmode = App.MC.GS.ShowMode;

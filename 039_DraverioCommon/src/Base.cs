@@ -93,7 +93,11 @@ namespace Draverio.Common
 		GCode,
 		UDV,
 		UDV_Executing,
-		Extension
+		Extension,
+		/// <summary>
+		/// A structured text program (ISt) is the selected tab.
+		/// </summary>
+		St
     }
     /// <summary>
     /// Backed by a byte, so no more than 256 actions can be defined.
@@ -120,11 +124,20 @@ namespace Draverio.Common
 		GenerateAuxiliaries             = 0b_0_0010_0000,
         NoticeBusyBackwork              = 0b_0_0100_0000,
         SaveToBackup                    = 0b_0_1000_0000,
+        DontSaveOriginFile              = 0b_1_0000_0000,
         /// <summary>
-        /// This is the highest bit used (256). A new flag needs the next power of two, 512, so it
-        /// does not overlap an existing one.
+        /// The flags CompileEx reads to choose its tasks. A new flag takes the next power of two,
+        /// so it does not overlap an existing one.
         /// </summary>
-        DontSaveOriginFile              = 0b_1_0000_0000
+        Simulate                        = 1 << 9,
+        EditBackWork                    = 1 << 10,
+        PreCompile                      = 1 << 11,
+        Build                           = 1 << 12,
+        RealDownload                    = 1 << 13,
+        SaveRetainHmiNeedBak            = 1 << 14,
+        SaveEnergyHmiNeedBak            = 1 << 15,
+        PLAINONLINE                     = 1 << 16,
+        ONLINETEST                      = 1 << 17
     }
     public enum Enum_ProjectLoadAttribute
     {
@@ -132,7 +145,11 @@ namespace Draverio.Common
         /// Only bit 0 is defined. An uploaded load is marked by setting Upload on top of None.
         /// </summary>
         None    = 0b_0_0000_0000,
-        Upload  = 0b_0_0000_0001
+        Upload  = 0b_0_0000_0001,
+        /// <summary>
+        /// The formatted file's strings are read in the system encoding, not GB18030.
+        /// </summary>
+        LoadFileWithoutEx = 0b_0_0000_0010
     }
     public enum Enum_ProjectProgressEndToDo
     {
@@ -164,7 +181,30 @@ namespace Draverio.Common
         /// between the two needs a name-by-name mapping, not a cast.
         /// </summary>
         DontSaveOriginFile      = 0b_0_0000_1000,
-        SaveToCalnoRioIIFile     = 0b_0_0001_0000
+        SaveToCalnoRioIIFile     = 0b_0_0001_0000,
+        CompileBackup           = 1 << 5,
+        RetainHmiNeedBak        = 1 << 6,
+        EnergyHmiNeedBak        = 1 << 7,
+        /// <summary>
+        /// A save that creates no progress of its own.
+        /// </summary>
+        LengthOnly              = 1 << 8,
+        /// <summary>
+        /// With SaveToCalnoRioIIFile: only the compact copy is written, then the save ends.
+        /// </summary>
+        FinishGracefully        = 1 << 9,
+        /// <summary>
+        /// With SaveToBackup: the save goes straight to the backup path.
+        /// </summary>
+        SaveToMain              = 1 << 10,
+        /// <summary>
+        /// The save neither pushes nor pops a progress.
+        /// </summary>
+        NOPROGRESS              = 1 << 11,
+        /// <summary>
+        /// A save the user asked for, as against one a command makes on its way.
+        /// </summary>
+        Physics                 = 1 << 12
     }
     public enum Enum_ProjectStatus
     {

@@ -100,9 +100,24 @@ namespace Draverio.Common.AIO
         DownloadEtherNetSuccess,
         DownloadEtherNetFailed,
         /// <summary>
-        /// Exit is the last member. Anything added after it keeps the earlier numbers stable.
+        /// Members are added after Exit, so the earlier numbers stay stable.
         /// </summary>
-        Exit
+        Exit,
+        /// <summary>
+        /// The project was modified.
+        /// </summary>
+        ProjectModified,
+        /// <summary>
+        /// A step run could not be compiled, so the designer goes back to its step run.
+        /// </summary>
+        FROM_GOBACK_STEP_RUN,
+        /// <summary>
+        /// The replies to a startup save: the session ends, the command was cancelled, or the
+        /// project is open.
+        /// </summary>
+        Notice_End,
+        Notice_CommandCancel,
+        Notice_Opened
     }
 
     /// <summary>

@@ -22,5 +22,9 @@ namespace Draverio.Common.Comm
         /// Every way at once (CommSystem.UIApply sets up all cores).
         /// </summary>
         All,
+        /// <summary>
+        /// The program file itself, as the HMI's step and discrete runs load it.
+        /// </summary>
+        PROGRAM_FILE,
     }
 }

@@ -2649,14 +2649,14 @@ namespace Draverio.Core.Programs.Ladders
         }
         private void ToCFinal_StlKeepFalse(ICCodeBuilder cb, ILadUnit unit)
         {
-            // Only OP2 items are called, each with enable "0". The key is the function name
+            // Only Call items are called, each with enable "0". The key is the function name
             // followed by its argument texts, so two items calling F with D0 and D1 produce one
             // call. The one caller here uses this for BLOCK_MST_NST, whose extension is cast to
             // HSCS.
             var processed = new HashSet<string>();
             foreach (var e in ((HSCS)unit.Ex).Items)
             {
-                if (e.Operation.E == Enum_HSCSOperation.OP2)
+                if (e.Operation.E == Enum_HSCSOperation.Call)
                 {
                     using (var calltocall = new CCaller())
                     {

@@ -22,6 +22,10 @@ namespace Draverio.Common.Comm.Downloads
         /// Request to initialise data on download.
         /// </summary>
         DataInitialize = 0x00000080,
+        /// <summary>
+        /// Create the discrete run's information with the download.
+        /// </summary>
+        DOWNLOAD_DISCRETURE_INFORMATION_CREATE = 0x00000100,
 
         All = 0xFFFFFFFF,
     }

@@ -16,5 +16,9 @@ namespace Draverio.Common.Comm.Downloads
         ExpansionUnitBarCode,
         ReloadIap,
         DetectConnection,
+        /// <summary>
+        /// The HMI's execute file, run where it stands.
+        /// </summary>
+        SOAR_EXEC,
     }
 }

@@ -21,6 +21,16 @@ namespace Draverio.Common.Programs.Values
 
 
 		/// <summary>
+		/// The value's store; the initial-value item and the viewport element name the same one.
+		/// </summary>
+		new IValStore Store
+		{
+			get;
+			set;
+		}
+
+
+		/// <summary>
 		/// このインスタンスの Value 値に対応する文章を取得します。
 		/// </summary>
 		string ShowValue
