@@ -107,11 +107,11 @@ namespace Draverio.Core.Programs.SFCs
             {
                 // Any negative cursor coordinate means no selection, whatever the range holds.
                 if (x < 0 || y < 0)
-                    return Enum_ISfcSelect.None;
+                    return Enum_ISfcSelect.Idle;
                 // A single cell is One, and any wider span is Range.
                 if (x0 != x1 || y0 != y1)
-                    return Enum_ISfcSelect.Range;
-                return Enum_ISfcSelect.One;
+                    return Enum_ISfcSelect.Multi;
+                return Enum_ISfcSelect.Single;
             }
         }
 
@@ -122,11 +122,11 @@ namespace Draverio.Core.Programs.SFCs
             {
                 switch (E)
                 {
-                    case Enum_ISfcSelect.One:
+                    case Enum_ISfcSelect.Single:
                         return parent?.GetUnit(x, y);
                     // In a range this is the unit at the cursor, the moving end, not at the
                     // anchor.
-                    case Enum_ISfcSelect.Range:
+                    case Enum_ISfcSelect.Multi:
                         return parent?.GetUnit(x, y);
                     default: return null;
                 }
@@ -141,11 +141,11 @@ namespace Draverio.Core.Programs.SFCs
             int tick = MC.CreateTick();
             switch (E)
             {
-                case Enum_ISfcSelect.One:
+                case Enum_ISfcSelect.Single:
                     if (Selected != null)
                         yield return Selected;
                     break;
-                case Enum_ISfcSelect.Range:
+                case Enum_ISfcSelect.Multi:
                     // Goes top to bottom and left to right within each row, with inclusive bounds.
                     for (int iy = y0; iy <= y1; iy++)
                         for (int ix = x0; ix <= x1; ix++)

@@ -16,9 +16,9 @@ namespace Draverio.Core.Programs.SFCs
             // reference.
             switch (_e)
             {
-                case Enum_SfcType.HorzLine1: return HLine1;
-                case Enum_SfcType.HorzLine2: return HLine2;
-                case Enum_SfcType.VertLine: return VLine;
+                case Enum_SfcType.HLine1: return HLine1;
+                case Enum_SfcType.HLine2: return HLine2;
+                case Enum_SfcType.VLine: return VLine;
                 case Enum_SfcType.Step: return Step;
                 case Enum_SfcType.Jump: return Jump;
                 case Enum_SfcType.Tran: return Tran;
@@ -42,9 +42,9 @@ namespace Draverio.Core.Programs.SFCs
                 // Only HorzLine1, HorzLine2 and VertLine count as lines.
                 switch (e)
                 {
-                    case Enum_SfcType.HorzLine1:
-                    case Enum_SfcType.HorzLine2:
-                    case Enum_SfcType.VertLine:
+                    case Enum_SfcType.HLine1:
+                    case Enum_SfcType.HLine2:
+                    case Enum_SfcType.VLine:
                         return true;
                 }
                 return false;
@@ -54,12 +54,12 @@ namespace Draverio.Core.Programs.SFCs
         // 水平線かプロパティ。
         public bool IsHLine
         {
-            get { return e == Enum_SfcType.HorzLine1 || e == Enum_SfcType.HorzLine2; }
+            get { return e == Enum_SfcType.HLine1 || e == Enum_SfcType.HLine2; }
         }
         // 垂直線かプロパティ。
         public bool IsVLine
         {
-            get { return e == Enum_SfcType.VertLine; }
+            get { return e == Enum_SfcType.VLine; }
         }
         // 引数0の意味プロパティ。
         public Enum_ArgMean Arg0Mean
@@ -73,9 +73,9 @@ namespace Draverio.Core.Programs.SFCs
                     case Enum_SfcType.Step:
                     case Enum_SfcType.Jump:
                     case Enum_SfcType.Start:
-                        return Enum_ArgMean.Symbol;
+                        return Enum_ArgMean.Stage;
                     case Enum_SfcType.Tran:
-                        return Enum_ArgMean.Expr;
+                        return Enum_ArgMean.Identify;
                     default: return Enum_ArgMean.None;
                 }
             }
@@ -88,11 +88,11 @@ namespace Draverio.Core.Programs.SFCs
         }
 
         // 水平線１実装。
-        public static readonly SfcType HLine1 = new SfcType(Enum_SfcType.HorzLine1);
+        public static readonly SfcType HLine1 = new SfcType(Enum_SfcType.HLine1);
         // 水平線２実装。
-        public static readonly SfcType HLine2 = new SfcType(Enum_SfcType.HorzLine2);
+        public static readonly SfcType HLine2 = new SfcType(Enum_SfcType.HLine2);
         // 垂直線実装。
-        public static readonly SfcType VLine = new SfcType(Enum_SfcType.VertLine);
+        public static readonly SfcType VLine = new SfcType(Enum_SfcType.VLine);
         // ステップ実装。
         public static readonly SfcType Step = new SfcType(Enum_SfcType.Step);
         // ジャンプ実装。

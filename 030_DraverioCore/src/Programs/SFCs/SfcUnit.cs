@@ -367,11 +367,11 @@ namespace Draverio.Core.Programs.SFCs
         /// </summary>
         public bool CanExecute()
         {
-            return parent?.Status == Enum_SfcStatus.Edit;
+            return parent?.Status == Enum_SfcStatus.Editable;
         }
         public bool CanSyncExecute()
         {
-            return parent?.Status == Enum_SfcStatus.Edit;
+            return parent?.Status == Enum_SfcStatus.Editable;
         }
         public bool CanUndo()
         {
@@ -633,8 +633,8 @@ namespace Draverio.Core.Programs.SFCs
         }
         public void InitGtxFinal(ICGlobalContext gtx)
         {
-            if (Type.E == Enum_SfcType.BeginSfc ||
-                Type.E == Enum_SfcType.BeginFun)
+            if (Type.E == Enum_SfcType.Start ||
+                Type.E == Enum_SfcType.Step)
             {
                 // Marks the 32-bit group that holds this unit's step bit, so Arg0 70 gives index
                 // 2. BitCount must grow for exactly the types that advance Gtx.BitIndex in
@@ -669,8 +669,8 @@ namespace Draverio.Core.Programs.SFCs
         /// </summary>
         protected void _ToCCode(ICCodeBuilder cb, bool issimu)
         {
-            if (Type.E == Enum_SfcType.BeginSfc ||
-                Type.E == Enum_SfcType.BeginFun)
+            if (Type.E == Enum_SfcType.Start ||
+                Type.E == Enum_SfcType.Step)
             {
                 cb.Set("_stl_signal", string.Format("SBit[{0}]", arg0));
                 cb.Ltx.StlValue = "_stl_signal";
@@ -751,29 +751,29 @@ namespace Draverio.Core.Programs.SFCs
 
             // In the two Shooter calls, x and y are this unit's position fields. The loop
             // variables named x and y shadow them only inside the loops.
-            if (Type.E == Enum_SfcType.EndFun)
+            if (Type.E == Enum_SfcType.Tran)
             {
                 List<ISfcUnit> starts = new List<ISfcUnit>();
 
                 // Starts are the begin units feeding this unit from above, found either directly
                 // or through each column X0 to X1 of a horizontal bar.
                 ISfcShooter sup = parent.Shooter(x, y, Enum_ISfcDirect.Up);
-                if (sup?.Start?.Type?.E == Enum_SfcType.BeginSfc ||
-                    sup?.Start?.Type?.E == Enum_SfcType.BeginFun)
+                if (sup?.Start?.Type?.E == Enum_SfcType.Start ||
+                    sup?.Start?.Type?.E == Enum_SfcType.Step)
                 {
                     starts.Add(sup.Start);
                 }
-                else if (sup?.Start?.Type?.E == Enum_SfcType.LeftSfc ||
-                    sup?.Start?.Type?.E == Enum_SfcType.RightSfc)
+                else if (sup?.Start?.Type?.E == Enum_SfcType.HLine1 ||
+                    sup?.Start?.Type?.E == Enum_SfcType.HLine2)
                 {
                     ISfcHorizonAnalyzer hza = parent.HorizonAnalyzer(sup.Start);
                     for(int x = hza.X0; x <= hza.X1; ++x)
                     {
                         sup = parent.Shooter(x, hza.Y, Enum_ISfcDirect.Up);
-                        if (sup?.Start?.Type?.E == Enum_SfcType.BeginSfc)
+                        if (sup?.Start?.Type?.E == Enum_SfcType.Start)
                             starts.Add(sup.Start);
 
-                        if (sup?.Start?.Type?.E == Enum_SfcType.BeginFun)
+                        if (sup?.Start?.Type?.E == Enum_SfcType.Step)
                             starts.Add(sup.Start);
                     }
                 }
@@ -782,26 +782,26 @@ namespace Draverio.Core.Programs.SFCs
 
                 // Ends are the units below that take over, found the same way.
                 ISfcShooter sdw = parent.Shooter(x, y, Enum_ISfcDirect.Down);
-                if (sdw?.Start?.Type?.E == Enum_SfcType.BeginFun ||
-                    sdw?.Start?.Type?.E == Enum_SfcType.BreakSfc ||
-                    sdw?.Start?.Type?.E == Enum_SfcType.EndSfc)
+                if (sdw?.Start?.Type?.E == Enum_SfcType.Step ||
+                    sdw?.Start?.Type?.E == Enum_SfcType.Jump ||
+                    sdw?.Start?.Type?.E == Enum_SfcType.End)
                 {
                     ends.Add(sdw.Start);
                 }
-                else if (sdw?.Start?.Type?.E == Enum_SfcType.LeftSfc ||
-                    sdw?.Start?.Type?.E == Enum_SfcType.RightSfc)
+                else if (sdw?.Start?.Type?.E == Enum_SfcType.HLine1 ||
+                    sdw?.Start?.Type?.E == Enum_SfcType.HLine2)
                 {
                     ISfcHorizonAnalyzer hza = parent.HorizonAnalyzer(sdw.Start);
                     for (int x = hza.X0; x <= hza.X1; ++x)
                     {
                         sdw = parent.Shooter(x, hza.Y, Enum_ISfcDirect.Down);
-                        if (sdw?.Start?.Type?.E == Enum_SfcType.BreakSfc)
+                        if (sdw?.Start?.Type?.E == Enum_SfcType.Jump)
                             ends.Add(sdw.Start);
 
-                        if (sdw?.Start?.Type?.E == Enum_SfcType.BeginFun)
+                        if (sdw?.Start?.Type?.E == Enum_SfcType.Step)
                             ends.Add(sdw.Start);
 
-                        if (sdw?.Start?.Type?.E == Enum_SfcType.EndSfc)
+                        if (sdw?.Start?.Type?.E == Enum_SfcType.End)
                             ends.Add(sdw.Start);
                     }
                 }
@@ -840,7 +840,7 @@ namespace Draverio.Core.Programs.SFCs
                                     foreach(var e in ends)
                                     {
                                         // EndSfc ends get no bit set.
-                                        if (e.Type.E == Enum_SfcType.EndSfc)
+                                        if (e.Type.E == Enum_SfcType.End)
                                             continue;
 
                                         cb.Set(string.Format("SBit[{0}]", e.Arg0), "1");
@@ -883,13 +883,13 @@ namespace Draverio.Core.Programs.SFCs
 
             switch(this.Type?.E)
             {
-                case Enum_SfcType.LeftSfc:
-                case Enum_SfcType.RightSfc:
+                case Enum_SfcType.HLine1:
+                case Enum_SfcType.HLine2:
                     {
                         if (_dir == Enum_ISfcDirect.Left)
                             return (forcelink & Enum_ISfcDirect.Left) != 0;
-                        if (_dir == Enum_ISfcDirect.Rght)
-                            return (forcelink & Enum_ISfcDirect.Rght) != 0;
+                        if (_dir == Enum_ISfcDirect.Right)
+                            return (forcelink & Enum_ISfcDirect.Right) != 0;
 
                         // A bar not forced left always links down. A bar forced left links down
                         // only when the unit below exists, is not a BeginSfc, and is not itself
@@ -902,7 +902,7 @@ namespace Draverio.Core.Programs.SFCs
                             if (down == null)
                                 return false;
 
-                            if (down?.Type?.E == Enum_SfcType.BeginSfc)
+                            if (down?.Type?.E == Enum_SfcType.Start)
                                 return false;
                             if (down?.IsLinkTo(Enum_ISfcDirect.Left) == false)
                                 return true;
@@ -919,10 +919,10 @@ namespace Draverio.Core.Programs.SFCs
                             if (upww == null)
                                 return false;
 
-                            if (upww?.Type?.E == Enum_SfcType.EndSfc)
+                            if (upww?.Type?.E == Enum_SfcType.End)
                                 return false;
 
-                            if (upww?.Type?.E == Enum_SfcType.BreakSfc)
+                            if (upww?.Type?.E == Enum_SfcType.Jump)
                                 return false;
 
                             if (upww?.IsLinkTo(Enum_ISfcDirect.Left) == false)
@@ -932,9 +932,9 @@ namespace Draverio.Core.Programs.SFCs
                         }
                         return false;
                     }
-                case Enum_SfcType.NodeSfc:
-                case Enum_SfcType.BeginFun:
-                case Enum_SfcType.EndFun:
+                case Enum_SfcType.VLine:
+                case Enum_SfcType.Step:
+                case Enum_SfcType.Tran:
                     {
                         if (_dir == Enum_ISfcDirect.Up)
                             return true;
@@ -943,15 +943,15 @@ namespace Draverio.Core.Programs.SFCs
 
                         return false;
                     }
-                case Enum_SfcType.BeginSfc:
+                case Enum_SfcType.Start:
                     {
                         if (_dir == Enum_ISfcDirect.Down)
                             return true;
 
                         return false;
                     }
-                case Enum_SfcType.BreakSfc:
-                case Enum_SfcType.EndSfc:
+                case Enum_SfcType.Jump:
+                case Enum_SfcType.End:
                     {
                         if (_dir == Enum_ISfcDirect.Up)
                             return true;
@@ -970,8 +970,8 @@ namespace Draverio.Core.Programs.SFCs
         {
             switch(this.Type?.E)
             {
-                case Enum_SfcType.BeginFun:
-                case Enum_SfcType.BeginSfc: return true;
+                case Enum_SfcType.Step:
+                case Enum_SfcType.Start: return true;
             }
             return false;
         }
@@ -982,9 +982,9 @@ namespace Draverio.Core.Programs.SFCs
         {
             switch (this.Type?.E)
             {
-                case Enum_SfcType.BeginFun:
-                case Enum_SfcType.BreakSfc:
-                case Enum_SfcType.EndSfc: return true;
+                case Enum_SfcType.Step:
+                case Enum_SfcType.Jump:
+                case Enum_SfcType.End: return true;
             }
             return false;
         }

@@ -886,8 +886,8 @@ namespace Draverio.Core.Programs.STLs
             {
                 cb.Enter(Enum_ICLevelContext.Condition, "enable");
             }
-            // Steps go first, each marked with a fresh tick. The grid pass then writes only End
-            // units not already marked, so no unit is written twice.
+            // Steps go first, each marked with a fresh tick. The grid pass then writes only the
+            // transitions not already marked, so no unit is written twice.
             if (lad.Sfc != null)
             {
                 var sfc0 = lad.Sfc;
@@ -908,7 +908,7 @@ namespace Draverio.Core.Programs.STLs
                     for (int i = 0; i < sfc0.Width;i++)
                     {
                         var unit = sfc0[i, j];
-                        if (unit != null && unit.Tick0 != tick && unit.Type.E == Enum_SfcType.End)
+                        if (unit != null && unit.Tick0 != tick && unit.Type.E == Enum_SfcType.Tran)
                         {
                             unit.Tick0 = tick;
                             unit.ToCFinal(cb);
@@ -993,7 +993,7 @@ namespace Draverio.Core.Programs.STLs
                         for (int j = 0; j < lad.Sfc.Steps.Count(); j++)
                         {
                             var unit = lad.Sfc.Steps[j];
-                            if (unit != null && unit.Type.E == Enum_SfcType.Begin)
+                            if (unit != null && unit.Type.E == Enum_SfcType.Start)
                             {
                                 cb.WriteLine("SBit[{0}] = 1;", unit.Arg0);
                             }
@@ -1502,7 +1502,7 @@ namespace Draverio.Core.Programs.STLs
                         for (int j = 0; j < lad.Sfc.Steps.Count(); j++)
                         {
                             var unit = lad.Sfc.Steps[j];
-                            if (unit != null && unit.Type.E == Enum_SfcType.Begin)
+                            if (unit != null && unit.Type.E == Enum_SfcType.Start)
                             {
                                 cb.WriteLine("SBit[{0}] = 1;", unit.Arg0);
                             }
@@ -1606,7 +1606,7 @@ namespace Draverio.Core.Programs.STLs
                     for (int i = 0; i < sfc0.Width;i++)
                     {
                         var unit = sfc0[i, j];
-                        if (unit != null && unit.Tick0 != tick && unit.Type.E == Enum_SfcType.End)
+                        if (unit != null && unit.Tick0 != tick && unit.Type.E == Enum_SfcType.Tran)
                         {
                             unit.Tick0 = tick;
                             unit.ToCSimu(cb);

@@ -525,9 +525,9 @@ namespace Draverio.Core.Programs.Syncs
                                 {
                                     continue;
                                 }
-                                if (u.Type?.E != Enum_SfcType.bitin)
+                                if (u.Type?.E != Enum_SfcType.Step)
                                 {
-                                    if (u.Type?.E != Enum_SfcType.bitout)
+                                    if (u.Type?.E != Enum_SfcType.Start)
                                     {
                                         continue;
                                     }

@@ -175,11 +175,11 @@ namespace Draverio.Core.Programs.SFCs.Analyses
                         switch (i.Type.E)
                         {
                             // Link targets set no step bit, so they are skipped.
-                            case Common.Programs.SFCs.Enum_SfcType.Link:
+                            case Common.Programs.SFCs.Enum_SfcType.End:
                                 break;
                             // Mono_IO and all other target types set the same step bit,
                             // SBit[Arg0].
-                            case Common.Programs.SFCs.Enum_SfcType.Mono_IO:
+                            case Common.Programs.SFCs.Enum_SfcType.Step:
                                 cb.Set(string.Format("SBit[{0}]", i.Arg0), "1");
                                 break;
                             default:
@@ -226,11 +226,11 @@ namespace Draverio.Core.Programs.SFCs.Analyses
         {
             switch (e)
             {
-                case Common.Programs.SFCs.Analyses.Enum_SfcError.Connection_Invalid:
+                case Common.Programs.SFCs.Analyses.Enum_SfcError.ConnectionInvalid:
                     return Common.Properties.Resources.SfcError_ConnectionInvalid;
-                case Common.Programs.SFCs.Analyses.Enum_SfcError.Connection_Missed:
+                case Common.Programs.SFCs.Analyses.Enum_SfcError.ConnectionMissed:
                     return Common.Properties.Resources.SfcError_ConnectionMissed;
-                case Common.Programs.SFCs.Analyses.Enum_SfcError.Occupied_Invalid:
+                case Common.Programs.SFCs.Analyses.Enum_SfcError.OccupiedInvalid:
                     return Common.Properties.Resources.SfcError_OccupiedInvalid;
                 case Common.Programs.SFCs.Analyses.Enum_SfcError.Unknown:
                     return Common.Properties.Resources.SfcError_Unknown;

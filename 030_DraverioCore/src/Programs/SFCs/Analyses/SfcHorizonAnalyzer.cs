@@ -123,8 +123,8 @@ namespace Draverio.Core.Programs.SFCs.Analyses
             // The range is inclusive. Vertical lines are never added to occupieds, so a cell
             // holding only one does not count as occupied.
             for (int x = x0; x <= x1; x++) {
-                ISfcShooter up = parent.Shooter(x, y, Enum_ISfcDirect.UP);
-                ISfcShooter down = parent.Shooter(x, y, Enum_ISfcDirect.DOWN);
+                ISfcShooter up = parent.Shooter(x, y, Enum_ISfcDirect.Up);
+                ISfcShooter down = parent.Shooter(x, y, Enum_ISfcDirect.Down);
                 ISfcUnit occupied = parent[x, y];
 
                 if (up != null) {
@@ -134,7 +134,7 @@ namespace Draverio.Core.Programs.SFCs.Analyses
                     downs.Add(down);
                 }
                 if (occupied != null &&
-                    occupied.Type.E != Enum_SfcType.E_SFC_VLINE) {
+                    occupied.Type.E != Enum_SfcType.VLine) {
                     occupieds.Add(occupied);
                 }
             }
@@ -156,14 +156,14 @@ namespace Draverio.Core.Programs.SFCs.Analyses
                 (ISfcUnit oc) =>
                     oc.Type.IsHLine && !(oc.Type.E == linetype.E))) != null) {
                 // 線型の異なるHLineが存在する場合
-                return _CreateErroredInsert(Enum_SfcError.SFC_ERROR_HLINE_EXISTS,
+                return _CreateErroredInsert(Enum_SfcError.OccupiedInvalid,
                                             occupied);
             }
 
             if ((occupied = occupieds.FirstOrDefault((ISfcUnit oc) =>
-                oc.Type.IsHLine && !oc.IsLinkTo(Enum_ISfcDirect.LEFT))) != null) {
+                oc.Type.IsHLine && !oc.IsLinkTo(Enum_ISfcDirect.Left))) != null) {
                 // 左に伸びていない、右にあるHLine
-                return _CreateErroredInsert(Enum_SfcError.SFC_ERROR_HLINE_EXISTS,
+                return _CreateErroredInsert(Enum_SfcError.OccupiedInvalid,
                                             occupied);
             }
 
@@ -174,13 +174,13 @@ namespace Draverio.Core.Programs.SFCs.Analyses
                 if ((occupied = occupieds.FirstOrDefault(
                     (ISfcUnit oc) => !oc.Type.IsLine)) != null) {
                     // HLine以外のものが乗っていたら
-                    return _CreateErroredInsert(Enum_SfcError.SFC_ERROR_HLINE_EXISTS,
+                    return _CreateErroredInsert(Enum_SfcError.OccupiedInvalid,
                                                 occupied);
                 }
                 // occupieds is in ascending X because Initialize scans left to right, so
                 // LastOrDefault picks the rightmost unit that does not link right.
                 var topts = occupieds.LastOrDefault(
-                    (ISfcUnit oc) => !oc.IsLinkTo(Enum_ISfcDirect.RIGHT));
+                    (ISfcUnit oc) => !oc.IsLinkTo(Enum_ISfcDirect.Right));
                 if (topts != null) {
                     // まだ挿入可能な場合
                     int x = topts.X, next;
@@ -189,7 +189,7 @@ namespace Draverio.Core.Programs.SFCs.Analyses
                     // that run. Example: if cells 4, 5 and 6 link left and cell 3 does not,
                     // starting at x=6 gives next=3.
                     for (next = x;
-                        parent[next, y]?.IsLinkTo(Enum_ISfcDirect.LEFT) ?? false;
+                        parent[next, y]?.IsLinkTo(Enum_ISfcDirect.Left) ?? false;
                         next--) ;
                     // 対象とする範囲は最も左の線の終点から
                     // 最も右の線の起点までのものとなる
@@ -205,10 +205,10 @@ namespace Draverio.Core.Programs.SFCs.Analyses
                     // whole range, to the nested result's lists. They do not replace the entries
                     // AssertExists recorded. Other structure values keep the AssertExists layout.
                     switch (insert.GetStruct()) {
-                        case Enum_SfcHorizonStruct.S0:
+                        case Enum_SfcHorizonStruct.OneMulti:
                             _FillDown(insert);
                             break;
-                        case Enum_SfcHorizonStruct.S1:
+                        case Enum_SfcHorizonStruct.MultiOne:
                             _FillUp(insert);
                             break;
                     }
@@ -222,7 +222,7 @@ namespace Draverio.Core.Programs.SFCs.Analyses
                 }
                 // Reached only when every occupied unit links right. occupieds is non-empty here
                 // because an HLine was found, so FirstOrDefault yields a unit.
-                return _CreateErroredInsert(Enum_SfcError.SFC_ERROR_HLINE_EXISTS,
+                return _CreateErroredInsert(Enum_SfcError.OccupiedInvalid,
                                             occupieds.FirstOrDefault());
             }
 
@@ -231,7 +231,7 @@ namespace Draverio.Core.Programs.SFCs.Analyses
                 // 埋まっているものがある場合は左下に流し込む
 
                 var opt2 = new SfcHorizonContext(
-                    this, Enum_SfcHorizonContext.E_2);
+                    this, Enum_SfcHorizonContext.InsertBefore);
                 // Layout E_2: up ends come from shooters, and down ends come from the occupants,
                 // one row below each. An occupant overrides a down shooter in the same column.
                 _FillUp(opt2);
@@ -251,7 +251,7 @@ namespace Draverio.Core.Programs.SFCs.Analyses
                 // 埋まっているものがある場合は左上に流し込む
 
                 var opt3 = new SfcHorizonContext(
-                    this, Enum_SfcHorizonContext.E_3);
+                    this, Enum_SfcHorizonContext.InsertAfter);
                 _OccupyUp(opt3);
                 _FillDown(opt3);
                 _MultiOneFirst(opt3);
@@ -265,7 +265,7 @@ namespace Draverio.Core.Programs.SFCs.Analyses
             // Reached when no non-line unit occupies the row or both flow-in layouts failed. This
             // layout is returned even when Assert reports an error.
             var opt1 = new SfcHorizonContext(
-                this, Enum_SfcHorizonContext.E_1);
+                this, Enum_SfcHorizonContext.Occupied);
             _FillUp(opt1);
             _FillDown(opt1);
             _MultiOneFirst(opt1);
@@ -285,7 +285,7 @@ namespace Draverio.Core.Programs.SFCs.Analyses
         public ISfcHorizonContext AssertExists(ISfcType linetype)
         {
             var opt1 = new SfcHorizonContext(
-                this, Enum_SfcHorizonContext.E_1);
+                this, Enum_SfcHorizonContext.Occupied);
             _OccupyApply(opt1);
 
             var error = Assert(opt1, linetype);
@@ -308,7 +308,7 @@ namespace Draverio.Core.Programs.SFCs.Analyses
                 insert.Ups[0].X != insert.X0) {
                 // Every layout needs an up entry and a down entry at X0. The error point is the
                 // cell at X0 just above the row here, and just below it for the down check.
-                return new SfcError(Enum_SfcError.SFC_ERROR_HLINE_STRUCT,
+                return new SfcError(Enum_SfcError.ConnectionInvalid,
                                     parent,
                                     new SfcPoint {
                                         X = insert.X0,
@@ -317,7 +317,7 @@ namespace Draverio.Core.Programs.SFCs.Analyses
             }
             if (insert.Downs.Count() == 0 ||
                 insert.Downs[0].X != insert.X0) {
-                return new SfcError(Enum_SfcError.SFC_ERROR_HLINE_STRUCT,
+                return new SfcError(Enum_SfcError.ConnectionInvalid,
                                     parent,
                                     new SfcPoint {
                                         X = insert.X0,
@@ -340,17 +340,17 @@ namespace Draverio.Core.Programs.SFCs.Analyses
                     if (isS2T) {
                         // ステップからトランジションの線型に対して
                         // ステップまたは終端ステップが存在しない場合エラー
-                        if ((item.Type.E != Enum_SfcType.E_SFC_STEP &&
-                            item.Type.E != Enum_SfcType.E_SFC_ENDSTEP)) {
-                            return new SfcError(Enum_SfcError.SFC_ERROR_HLINE_STEPOVERLAPS,
+                        if ((item.Type.E != Enum_SfcType.Step &&
+                            item.Type.E != Enum_SfcType.Start)) {
+                            return new SfcError(Enum_SfcError.ConnectionInvalid,
                                                 parent, pt);
                         }
                         continue;
                     }
 
                     // トランジションがあるだけで他のものはエラー
-                    if (item.Type.E != Enum_SfcType.E_SFC_TRANSITION) {
-                        return new SfcError(Enum_SfcError.SFC_ERROR_HLINE_STEPOVERLAPS,
+                    if (item.Type.E != Enum_SfcType.Tran) {
+                        return new SfcError(Enum_SfcError.ConnectionInvalid,
                                             parent, pt);
                     }
                 }
@@ -362,18 +362,18 @@ namespace Draverio.Core.Programs.SFCs.Analyses
                     if (isS2T) {
                         // ステップからトランジションの線型に対して
                         // トランジションが存在しない場合エラー
-                        if ((item.Type.E != Enum_SfcType.E_SFC_TRANSITION)) {
-                            return new SfcError(Enum_SfcError.SFC_ERROR_HLINE_STEPOVERLAPS,
+                        if ((item.Type.E != Enum_SfcType.Tran)) {
+                            return new SfcError(Enum_SfcError.ConnectionInvalid,
                                                 parent, pt);
                         }
                         continue;
                     }
 
                     // ステップ、終了分岐、ジャンプがあるだけで他のものはエラー
-                    if (item.Type.E != Enum_SfcType.E_SFC_STEP &&
-                        item.Type.E != Enum_SfcType.E_SFC_BRDESTFIN &&
-                        item.Type.E != Enum_SfcType.E_SFC_JUMP) {
-                        return new SfcError(Enum_SfcError.SFC_ERROR_HLINE_STEPOVERLAPS,
+                    if (item.Type.E != Enum_SfcType.Step &&
+                        item.Type.E != Enum_SfcType.End &&
+                        item.Type.E != Enum_SfcType.Jump) {
+                        return new SfcError(Enum_SfcError.ConnectionInvalid,
                                             parent, pt);
                     }
                 }
@@ -550,7 +550,7 @@ namespace Draverio.Core.Programs.SFCs.Analyses
         protected SfcHorizonContext _CreateErroredInsert(
             Enum_SfcError error, ISfcPoint pt)
         {
-            return new SfcHorizonContext(this, Enum_SfcHorizonContext.E_0) {
+            return new SfcHorizonContext(this, Enum_SfcHorizonContext.Invalid) {
                 Error = new SfcError(error, parent, pt)
             };
         }
@@ -660,7 +660,7 @@ namespace Draverio.Core.Programs.SFCs.Analyses
             foreach (ISfcUnit unit in occupieds) {
                 // Only occupants linking up get a point, one row above them, and their unit slot
                 // stays null.
-                if (unit.IsLinkTo(Enum_ISfcDirect.UP)) {
+                if (unit.IsLinkTo(Enum_ISfcDirect.Up)) {
                     int pos = unit.X - x0;
                     if (pos < 0) continue;
                     for (; pos >= units.Count(); units.Add(null)) ;
@@ -699,7 +699,7 @@ namespace Draverio.Core.Programs.SFCs.Analyses
         protected void _OccupyApplyDown(IList<ISfcUnit> units, IList<ISfcPoint> pts)
         {
             foreach (ISfcUnit unit in occupieds) {
-                if (unit.IsLinkTo(Enum_ISfcDirect.DOWN)) {
+                if (unit.IsLinkTo(Enum_ISfcDirect.Down)) {
                     int pos = unit.X - x0;
                     if (pos < 0) continue;
                     for (; pos >= units.Count(); units.Add(null)) ;

@@ -82,9 +82,9 @@ namespace Draverio.Core.Programs.SFCs.Analyses
             {
                 // An INSERT context is never valid, even when no error is set and the structure is
                 // sound.
-                if (e == Enum_SfcHorizonContext.INSERT) return false;
+                if (e == Enum_SfcHorizonContext.Invalid) return false;
                 if (error != null) return false;
-                if (GetStruct() == Enum_SfcHorizonStruct.ERROR) return false;
+                if (GetStruct() == Enum_SfcHorizonStruct.Invalid) return false;
                 return true;
             }
         }
@@ -97,13 +97,13 @@ namespace Draverio.Core.Programs.SFCs.Analyses
         {
             if(ups.Count() == 1 && downs.Count() > 1)
             {
-                return Enum_SfcHorizonStruct.TRAN_TO;
+                return Enum_SfcHorizonStruct.OneMulti;
             }
             if(ups.Count() > 1 &&downs.Count() == 1)
             {
-                return Enum_SfcHorizonStruct.TRAN_FROM;
+                return Enum_SfcHorizonStruct.MultiOne;
             }
-            return Enum_SfcHorizonStruct.ERROR;
+            return Enum_SfcHorizonStruct.Invalid;
         }
 
         /// <summary>
@@ -114,13 +114,13 @@ namespace Draverio.Core.Programs.SFCs.Analyses
         {
             switch(linetype.E)
             {
-                case Enum_SfcType.ACT:
-                    if (GetStruct() == Enum_SfcHorizonStruct.TRAN_TO) return true;
-                    if (GetStruct() == Enum_SfcHorizonStruct.TRAN_FROM) return false;
+                case Enum_SfcType.HLine1:
+                    if (GetStruct() == Enum_SfcHorizonStruct.OneMulti) return true;
+                    if (GetStruct() == Enum_SfcHorizonStruct.MultiOne) return false;
                     break;
-                case Enum_SfcType.TRAN:
-                    if (GetStruct() == Enum_SfcHorizonStruct.TRAN_TO) return false;
-                    if (GetStruct() == Enum_SfcHorizonStruct.TRAN_FROM) return true;
+                case Enum_SfcType.HLine2:
+                    if (GetStruct() == Enum_SfcHorizonStruct.OneMulti) return false;
+                    if (GetStruct() == Enum_SfcHorizonStruct.MultiOne) return true;
                     break;
             }
             return false;

@@ -130,7 +130,7 @@ namespace Draverio.Core.Programs.SFCs.Analyses
                     cb.Enter(Enum_ICLevelContext.IF, "_stl_signal");
                     {
                         // An END target has no step bit to set.
-                        if (parent.To.Type.E != Enum_SfcType.END)
+                        if (parent.To.Type.E != Enum_SfcType.End)
                             cb.Set(string.Format("SBit[{0}]", parent.To.Arg0), "1");
                         foreach (ISfcUnit f in froms)
                             cb.WriteLine("_stlrst[({0})>>5] |= 1<<(({0})&31);", f.Arg0);

@@ -54,10 +54,10 @@ namespace Draverio.Core.Programs.SFCs.Analyses
         /// </summary>
         public ISfcUnitContext AssertInsert(ISfcType unittype)
         {
-            ISfcShooter up = parent.Shooter(x, y, Enum_ISfcDirect.UP);
-            ISfcShooter down = parent.Shooter(x, y, Enum_ISfcDirect.DOWN);
+            ISfcShooter up = parent.Shooter(x, y, Enum_ISfcDirect.Up);
+            ISfcShooter down = parent.Shooter(x, y, Enum_ISfcDirect.Down);
             ISfcUnit middle = parent[x, y];
-            SfcUnitContext ctx = new SfcUnitContext(this, Enum_SfcUnitContext.NORMAL);
+            SfcUnitContext ctx = new SfcUnitContext(this, Enum_SfcUnitContext.Occupied);
             if (up != null)
             {
                 ctx.UpUnit = up.Start;
@@ -86,7 +86,7 @@ namespace Draverio.Core.Programs.SFCs.Analyses
                 ISfcHorizonContext ctx2 = parent.HorizonAnalyzer(middle).AssertExists(middle.Type);
                 bool tf = ctx2.IsStepToTran(middle.Type);
                 bool flag1 = false, flag2 = false;
-                if (unittype.E == Enum_SfcType.TRANENTER)
+                if (unittype.E == Enum_SfcType.Tran)
                 {
                     // flag1 and flag2 are always opposites, so one of the two branches below
                     // always returns.
@@ -100,27 +100,27 @@ namespace Draverio.Core.Programs.SFCs.Analyses
                 }
                 if (flag1)
                 {
-                    ctx.E = Enum_SfcUnitContext.INSERT_UP;
+                    ctx.E = Enum_SfcUnitContext.InsertBefore;
                     // Inserting above makes the line the unit below it.
                     ctx.Down = new SfcPoint(x, y + 1);
                     ctx.DownUnit = middle;
                     // Away from the line's X0 column, inserting above needs a TRAN_FROM line. At
                     // X0 any structure passes.
-                    if (ctx2.GetStruct() != Enum_SfcHorizonStruct.TRAN_FROM && x != ctx2.X0)
+                    if (ctx2.GetStruct() != Enum_SfcHorizonStruct.MultiOne && x != ctx2.X0)
                     {
-                        ctx.Error = new SfcError(Enum_SfcError.PARENT, parent, new SfcPoint(x, y));
+                        ctx.Error = new SfcError(Enum_SfcError.ConnectionInvalid, parent, new SfcPoint(x, y));
                     }
                     return ctx;
                 }
                 if (flag2)
                 {
-                    ctx.E = Enum_SfcUnitContext.INSERT_DOWN;
+                    ctx.E = Enum_SfcUnitContext.InsertAfter;
                     ctx.Up = new SfcPoint(x, y - 1);
                     ctx.UpUnit = middle;
                     // Away from X0, inserting below needs a TRAN_TO line.
-                    if (ctx2.GetStruct() != Enum_SfcHorizonStruct.TRAN_TO && x != ctx2.X0)
+                    if (ctx2.GetStruct() != Enum_SfcHorizonStruct.OneMulti && x != ctx2.X0)
                     {
-                        ctx.Error = new SfcError(Enum_SfcError.PARENT, parent, new SfcPoint(x, y));
+                        ctx.Error = new SfcError(Enum_SfcError.ConnectionInvalid, parent, new SfcPoint(x, y));
                     }
                     return ctx;
                 }
@@ -133,10 +133,10 @@ namespace Draverio.Core.Programs.SFCs.Analyses
         /// </summary>
         public ISfcUnitContext AssertExists(ISfcType unittype)
         {
-            ISfcShooter up = parent.Shooter(x, y, Enum_ISfcDirect.UP);
-            ISfcShooter down = parent.Shooter(x, y, Enum_ISfcDirect.DOWN);
+            ISfcShooter up = parent.Shooter(x, y, Enum_ISfcDirect.Up);
+            ISfcShooter down = parent.Shooter(x, y, Enum_ISfcDirect.Down);
             ISfcUnit middle = parent[x, y];
-            SfcUnitContext ctx = new SfcUnitContext(this, Enum_SfcUnitContext.NORMAL);
+            SfcUnitContext ctx = new SfcUnitContext(this, Enum_SfcUnitContext.Occupied);
             if (up != null)
             {
                 ctx.UpUnit = up.Start;
@@ -150,16 +150,16 @@ namespace Draverio.Core.Programs.SFCs.Analyses
             // A neighbour that is not a line must be of the opposite kind, one TRANENTER and one
             // not. Two of the same kind is an error.
             if (up?.Start != null && !up.Start.Type.IsLine 
-                && !(unittype.E == Enum_SfcType.TRANENTER ^ up.Start.Type.E == Enum_SfcType.TRANENTER))
+                && !(unittype.E == Enum_SfcType.Tran ^ up.Start.Type.E == Enum_SfcType.Tran))
             {
-                ctx.Error = new SfcError(Enum_SfcError.PARENT, parent, new SfcPoint(up.Start.X, up.Start.Y));
+                ctx.Error = new SfcError(Enum_SfcError.ConnectionInvalid, parent, new SfcPoint(up.Start.X, up.Start.Y));
             }
             // This check runs last, so a bad neighbour below replaces an error already found
             // above.
             if (down?.Start != null && !down.Start.Type.IsLine
-                && !(unittype.E == Enum_SfcType.TRANENTER ^ down.Start.Type.E == Enum_SfcType.TRANENTER))
+                && !(unittype.E == Enum_SfcType.Tran ^ down.Start.Type.E == Enum_SfcType.Tran))
             {
-                ctx.Error = new SfcError(Enum_SfcError.PARENT, parent, new SfcPoint(down.Start.X, down.Start.Y));
+                ctx.Error = new SfcError(Enum_SfcError.ConnectionInvalid, parent, new SfcPoint(down.Start.X, down.Start.Y));
             }
             return ctx;
         }
@@ -216,7 +216,7 @@ namespace Draverio.Core.Programs.SFCs.Analyses
         {
             get
             {
-                if (e == Enum_SfcUnitContext.ERROR) return false;
+                if (e == Enum_SfcUnitContext.Invalid) return false;
                 if (error != null) return false;
                 return true;
             }

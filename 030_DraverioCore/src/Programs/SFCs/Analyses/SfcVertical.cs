@@ -59,8 +59,8 @@ namespace Draverio.Core.Programs.SFCs.Analyses
 
         protected void Initialize()
         {
-            up = parent.Shooter(x, y0, Enum_ISfcDirect.UP);
-            down = parent.Shooter(x, y1, Enum_ISfcDirect.DOWN);
+            up = parent.Shooter(x, y0, Enum_ISfcDirect.Up);
+            down = parent.Shooter(x, y1, Enum_ISfcDirect.Down);
             occupieds = new List<ISfcUnit>();
             // The span is inclusive, and y0 greater than y1 leaves it empty.
             for (int y = y0; y <= y1; y++)
@@ -72,13 +72,13 @@ namespace Draverio.Core.Programs.SFCs.Analyses
 
         public ISfcVerticalContext AssertInsert(ISfcType linetype)
         {
-            SfcVerticalContext ctx = new SfcVerticalContext(this, Enum_SfcVerticalContext.NORMAL);
+            SfcVerticalContext ctx = new SfcVerticalContext(this, Enum_SfcVerticalContext.Occupied);
             ISfcUnit ou = null;
             // Only an existing vertical line in the span blocks insertion, and other units there
             // do not. The first one from y0 downward is reported.
             if ((ou = occupieds.FirstOrDefault((oc) => oc.Type.IsVLine)) != null)
             {
-                ctx.Error = new SfcError(Enum_SfcError.CHILD_EXISTS, parent, new SfcPoint(ou.X, ou.Y));
+                ctx.Error = new SfcError(Enum_SfcError.OccupiedInvalid, parent, new SfcPoint(ou.X, ou.Y));
             }
             return ctx;
         }
@@ -89,16 +89,16 @@ namespace Draverio.Core.Programs.SFCs.Analyses
             // up.
             ISfcUnit pa = parent[x, y0 - 1];
             ISfcUnit ch = parent[x, y1 + 1];
-            SfcVerticalContext ctx = new SfcVerticalContext(this, Enum_SfcVerticalContext.NORMAL);
+            SfcVerticalContext ctx = new SfcVerticalContext(this, Enum_SfcVerticalContext.Occupied);
             // Only one error is kept. The top is checked first, so a hanging top hides a hanging
             // bottom.
-            if (pa == null || !pa.IsLinkTo(Enum_ISfcDirect.DOWN))
+            if (pa == null || !pa.IsLinkTo(Enum_ISfcDirect.Down))
             {
-                ctx.Error = new SfcError(Enum_SfcError.HANGING, parent, new SfcPoint(x, y0 - 1));
+                ctx.Error = new SfcError(Enum_SfcError.ConnectionMissed, parent, new SfcPoint(x, y0 - 1));
             }
-            else if (ch == null || !ch.IsLinkTo(Enum_ISfcDirect.UP))
+            else if (ch == null || !ch.IsLinkTo(Enum_ISfcDirect.Up))
             {
-                ctx.Error = new SfcError(Enum_SfcError.HANGING, parent, new SfcPoint(x, y1 + 1));
+                ctx.Error = new SfcError(Enum_SfcError.ConnectionMissed, parent, new SfcPoint(x, y1 + 1));
             }
             return ctx;
         }
@@ -160,7 +160,7 @@ namespace Draverio.Core.Programs.SFCs.Analyses
         {
             get
             {
-                if (e == Enum_SfcVerticalContext.ERROR) return false;
+                if (e == Enum_SfcVerticalContext.Invalid) return false;
                 if (error != null) return false;
                 return true;
             }

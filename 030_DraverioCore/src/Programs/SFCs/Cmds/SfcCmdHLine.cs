@@ -38,8 +38,8 @@ namespace Draverio.Core.Programs.SFCs.Cmds
                 if (i == x0) unit.ForceLink |= Enum_ISfcDirect.Up | Enum_ISfcDirect.Down;
                 if (i == x1)
                 {
-                    if (context.GetStruct() == Enum_SfcHorizonStruct.StaOrAnd) unit.ForceLink |= Enum_ISfcDirect.Down;
-                    if (context.GetStruct() == Enum_SfcHorizonStruct.SelOrJump) unit.ForceLink |= Enum_ISfcDirect.Up;
+                    if (context.GetStruct() == Enum_SfcHorizonStruct.OneMulti) unit.ForceLink |= Enum_ISfcDirect.Down;
+                    if (context.GetStruct() == Enum_SfcHorizonStruct.MultiOne) unit.ForceLink |= Enum_ISfcDirect.Up;
                 }
                 occupy.Add(unit);
             }
@@ -57,15 +57,15 @@ namespace Draverio.Core.Programs.SFCs.Cmds
             }
             switch (context.E)
             {
-            case Enum_SfcHorizonContext.Free: return occupy.Redo();
+            case Enum_SfcHorizonContext.Occupied: return occupy.Redo();
             // OnUp inserts a row at y, so the line lands in the new row.
-            case Enum_SfcHorizonContext.OnUp:
+            case Enum_SfcHorizonContext.InsertBefore:
                 SfcCmdGroup group_0 = new SfcCmdGroup(parent);
                 SfcCmdRow cmdrow_0 = new SfcCmdRow(parent, y, 1);
                 group_0.Cmds.Add(cmdrow_0);
                 group_0.Cmds.Add(occupy);
                 return group_0.Redo();
-            case Enum_SfcHorizonContext.OnDown:
+            case Enum_SfcHorizonContext.InsertAfter:
                 SfcCmdGroup group_1 = new SfcCmdGroup(parent);
                 SfcCmdRow cmdrow_1 = new SfcCmdRow(parent, y + 1, 1);
                 // OnDown inserts the row at y + 1, so every prepared unit and the occupied range

@@ -34,7 +34,7 @@ namespace Draverio.Core.Programs.SFCs.Cmds
         /// </summary>
         public void Add(SfcUnit unit)
         {
-            if (unit.Type.IsLine || unit.Type.E == Enum_SfcType.End || unit.Type.E == Enum_SfcType.Sta)
+            if (unit.Type.IsLine || unit.Type.E == Enum_SfcType.End || unit.Type.E == Enum_SfcType.Start)
             {
                 unit.NetCount = 0;
                 Add(unit, new ILadNet[0]);

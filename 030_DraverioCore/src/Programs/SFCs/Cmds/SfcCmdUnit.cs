@@ -37,20 +37,20 @@ namespace Draverio.Core.Programs.SFCs.Cmds
             // Steps and transitions take the lowest free index: the first null slot, or the list
             // length if no slot is null.
             case Enum_SfcType.Step: for (id = 0; id < parent.Steps.Count() && parent.Steps[id] != null; id++) { } unitto0.Arg0 = id; break;
-            case Enum_SfcType.Trans: for (id = 0; id < parent.Trans.Count() && parent.Trans[id] != null; id++) { } unitto0.Arg0 = id; break;
+            case Enum_SfcType.Tran: for (id = 0; id < parent.Trans.Count() && parent.Trans[id] != null; id++) { } unitto0.Arg0 = id; break;
             }
             switch (context.E)
             {
-            case Enum_SfcUnitContext.Free: return occupy.Redo();
+            case Enum_SfcUnitContext.Occupied: return occupy.Redo();
             // OnUp inserts a row at y. OnDown inserts one at y + 1 and moves every prepared unit
             // and the occupied range down one row, so the unit lands in the new row.
-            case Enum_SfcUnitContext.OnUp:
+            case Enum_SfcUnitContext.InsertBefore:
                 SfcCmdGroup group_0 = new SfcCmdGroup(parent);
                 SfcCmdRow cmdrow_0 = new SfcCmdRow(parent, y, 1);
                 group_0.Cmds.Add(cmdrow_0);
                 group_0.Cmds.Add(occupy);
                 return group_0.Redo();
-            case Enum_SfcUnitContext.OnDown:
+            case Enum_SfcUnitContext.InsertAfter:
                 SfcCmdGroup group_1 = new SfcCmdGroup(parent);
                 SfcCmdRow cmdrow_1 = new SfcCmdRow(parent, y + 1, 1);
                 foreach (SfcUnit unit in occupy.GetAdds()) unit.Y++;

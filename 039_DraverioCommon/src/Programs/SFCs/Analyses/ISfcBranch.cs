@@ -9,7 +9,9 @@ namespace Draverio.Common.Programs.SFCs.Analyses
         /// <summary>
         /// Branch kinds. Members and order mirror Enum_SfcMerge, so keep the two enums in step.
         /// </summary>
-        StepTran, TranStep, HLine1, HLine2
+        StepTran, TranStep, HLine1, HLine2,
+        // The kinds the code makers of 030 switch on
+        Open, Loop_Close, ERROR, ZERO, NOCLEAR
     }
     /// <summary>
     /// 分支。

@@ -9,7 +9,9 @@ namespace Draverio.Common.Programs.SFCs.Analyses
         /// <summary>
         /// Merge kinds. Members and order mirror Enum_SfcBranch, so keep the two enums in step.
         /// </summary>
-        StepTran, TranStep, HLine1, HLine2
+        StepTran, TranStep, HLine1, HLine2,
+        // The kinds the code makers of 030 switch on
+        Open, Loop_Close, ERROR, ZERO, NOCLEAR
     }
     /// <summary>
     /// 合併。
