@@ -8,8 +8,6 @@ using Draverio.Common.Programs.CodeSys;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Collection;
 using Draverio.Common.Compare;
-using Draverio.Common.Exceptions;
-using Draverio.Common.Structures;
 
 namespace Draverio.Core
 {
@@ -147,7 +145,7 @@ namespace Draverio.Core
                     {
                         switch (pou.ProgStyle)
                         {
-                            case Enum_PouProgStyle.STD_Ladder:
+                            case Enum_PouProgStyle.LD:
                             case Enum_PouProgStyle.IL:
                                 p.LadNetCount += pou.Count;
                                 break;
@@ -173,7 +171,7 @@ namespace Draverio.Core
                     ctask.Progress = Progress;
                     App.MC.Pss.Add(ctask);
                 }
-                if (attribute.HasFlag(Common.Enum_ProjectCompileAttribute.Save))
+                if (attribute.HasFlag(Common.Enum_ProjectCompileAttribute.SaveBefore))
                 {
                     var ctask = new Programs.Syncs.ProgramSaveSyncTask(this);
                     ctask.Lad = main;
@@ -238,22 +236,22 @@ namespace Draverio.Core
                     // link, trim or download steps below are queued for it.
                     if (codesys != null)
                     {
-                        var cpoutask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.G_CpuInitCompile);
+                        var cpoutask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.CodeSys_Check);
                         cpoutask.Lad = Main;
                         cpoutask.Progress = Progress;
                         App.MC.Pss.Add(cpoutask);
 
-                        var lpourouitask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.G_LadIntrNoLadInitCompile);
+                        var lpourouitask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.CodeSys_GenerateFile);
                         lpourouitask.Lad = Main;
                         lpourouitask.Progress = Progress;
                         App.MC.Pss.Add(lpourouitask);
 
-                        var lpourouminutask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.G_LadMainNoLadInitCompile);
+                        var lpourouminutask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.CodeSys_GenerateSimu);
                         lpourouminutask.Lad = Main;
                         lpourouminutask.Progress = Progress;
                         App.MC.Pss.Add(lpourouminutask);
 
-                        var lpoutextfunccominutask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.G_LadTextFuncInitCompile);
+                        var lpoutextfunccominutask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.CodeSys_GenerateBin);
                         lpoutextfunccominutask.Lad = Main;
                         lpoutextfunccominutask.Progress = Progress;
                         App.MC.Pss.Add(lpoutextfunccominutask);
@@ -268,7 +266,7 @@ namespace Draverio.Core
                         {
                             var lad = GetLad(i);
 
-                            var lctask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.G_LadInitCompile);
+                            var lctask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.Convert);
                             lctask.Lad = lad;
                             lctask.Progress = Progress;
                             App.MC.Pss.Add(lctask);
@@ -382,7 +380,7 @@ namespace Draverio.Core
                         {
                             var lad = GetLad(i);
 
-                            t = Common.Programs.Syncs.Enum_IProgramSyncTask.G_LadSourceCompile;
+                            t = Common.Programs.Syncs.Enum_IProgramSyncTask.GenerateFile;
                             if(attribute.HasFlag(Common.Enum_ProjectCompileAttribute.PreCompile))
                             {
                                 t = Common.Programs.Syncs.Enum_IProgramSyncTask.G_LadPreCompile;
@@ -447,7 +445,7 @@ namespace Draverio.Core
                         #region 扩展
                         // The copy into the download library is only queued under the online
                         // download strategy. The conversion step after it is always queued.
-                        if (Compile.CompileSystem.IsOnlineDownloadStrategy)
+                        if (Core.Compile.CompileSystem.IsOnlineDownloadStrategy)
                         {
                             var caatask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.G_AddrCopy2Downlib);
                             caatask.Lad = Main;
@@ -546,22 +544,22 @@ namespace Draverio.Core
 
                 #region 开始剖析任务列表
                 {
-                    var ctask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.G_CpuInitCompile);
+                    var ctask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.CodeSys_Check);
                     ctask.Lad = Main;
                     ctask.Progress = Progress;
                     App.MC.Pss.Add(ctask);
 
-                    var liuctask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.G_LadIntrNoLadInitCompile);
+                    var liuctask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.CodeSys_GenerateFile);
                     liuctask.Lad = Main;
                     liuctask.Progress = Progress;
                     App.MC.Pss.Add(liuctask);
 
-                    var lmuctask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.G_LadMainNoLadInitCompile);
+                    var lmuctask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.CodeSys_GenerateSimu);
                     lmuctask.Lad = Main;
                     lmuctask.Progress = Progress;
                     App.MC.Pss.Add(lmuctask);
 
-                    var lmuftask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.G_LadTextFuncInitCompile);
+                    var lmuftask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.CodeSys_GenerateBin);
                     lmuftask.Lad = Main;
                     lmuftask.Progress = Progress;
                     App.MC.Pss.Add(lmuftask);
@@ -797,7 +795,7 @@ namespace Draverio.Core
                         App.MC.Sim.Abort();
                         App.MC.Com.AbortForReason(string.Format("仿真结束，是否失败={0}", isfailed));
 
-                        if (App.MC.Sim.Status == Common.Simulate.Enum_SimulateStatus.Suspended)
+                        if (App.MC.Sim.Status == Common.Simulate.Enum_SimulateStatus.Pause)
                         {
                             App.MC.Sim.Resume();
                         }
