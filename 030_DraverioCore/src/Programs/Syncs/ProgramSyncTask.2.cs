@@ -16,7 +16,6 @@ using Draverio.Core.Programs.SFCs;
 using Draverio.Core.Programs.SFCs.Analyses2;
 using Draverio.Core.Programs.STs;
 using Draverio.Core.Programs.Converts.Logics;
-using Draverio.Common.Converts.Ladders;
 using Draverio.Common.Collection;
 using Draverio.Common.Programs.SFCs;
 using Draverio.Common.Programs.SFCs.Analyses;
@@ -31,25 +30,14 @@ using Draverio.Core.Compile;
 using Draverio.Common.Compile.DirectlyAsse;
 using System.Linq;
 using Draverio.Common.Properties;
-using Draverio.Common.Wizard.Tancs;
 using Draverio.Common.Programs.Values;
-using Draverio.Common.Programs.Ladders.LadExs.AoCalcs;
 using Draverio.Core.Programs.FuncBlocks;
-using Draverio.Common.Compare;
-using Draverio.Common.Compile.Arms;
-using Draverio.Common.ToolExtension;
-using Draverio.Core.Compile.GccHistory;
-using Draverio.Common.Test.Simulations;
-using Draverio.Common.Programs.FuncBlocks.XmlForms;
-using Draverio.Core.Programs.FuncBlocks.XmlForms;
-using Draverio.Common.Programs.FuncBlocks.Runtimes;
-using Draverio.Core.Programs.FuncBlocks.Runtimes;
 using Draverio.Common.Programs;
 using Draverio.Common.Programs.Syncs;
+using Draverio.Common.Programs.Devices;
+using Draverio.Common.Libraries.Values;
+using Draverio.Common.Programs.Converts.Logics;
 using Draverio.Common.Mains.Finds;
-using Draverio.Common.Programs.Mains;
-using Draverio.Core.Programs.Ladders.LadExs.DeviceVariables;
-using Draverio.Core.Programs.Mains;
 using static Draverio.Common.App;
 
 namespace Draverio.Core.Programs.Syncs
@@ -525,9 +513,9 @@ namespace Draverio.Core.Programs.Syncs
                                 {
                                     continue;
                                 }
-                                if (u.Type?.E != Enum_SfcType.bitin)
+                                if (u.Type?.E != Enum_SfcType.Step)
                                 {
-                                    if (u.Type?.E != Enum_SfcType.bitout)
+                                    if (u.Type?.E != Enum_SfcType.Start)
                                     {
                                         continue;
                                     }
@@ -583,7 +571,7 @@ namespace Draverio.Core.Programs.Syncs
                         // styling.
                         Exception err = exce;
                         MW.DispatcherInvoke(()=>{
-                            MSG.Error(err);
+                            MW.ShowError(err.Message);
                         });
                 }finally{
 
@@ -734,7 +722,7 @@ namespace Draverio.Core.Programs.Syncs
                     var prot =  MC.Pro;
 
                     // For each library memory region, c sums the counts of every library range
-                    // shared TOGETHER over that base and block.
+                    // shared (Shared) over that base and block.
                     foreach(var lt in prot.LibMems)
                     {
                         var c = 0;
@@ -751,7 +739,7 @@ namespace Draverio.Core.Programs.Syncs
                             {
                                 vr.SetPrivateMode();
                             }
-                            if ( vr.ShareMode.E != Enum_LibValRangeShareMode.TOGETHER)
+                            if ( vr.ShareMode.E != Enum_LibValRangeShareMode.Shared)
                             {
                                 continue;
                             }
@@ -792,7 +780,7 @@ namespace Draverio.Core.Programs.Syncs
                             {
                                 continue;
                             }
-                            if (vb.DefaultDataType.E != Enum_ValDataType.BIT)
+                            if (vb.DefaultDataType.E != Enum_IValDataType.BOOL)
                             {
                                 continue;
                             }
@@ -1273,12 +1261,12 @@ namespace Draverio.Core.Programs.Syncs
                             if ( prog.Finished >= prog.Total)
                             {
                                 MW.DispatcherInvoke(()=>{
-                                    Common.Mains.LogicDesigner.UCHelps.UserTask.Instance.Close();
+                                    MW.DialogClose();
                                 });
                             }
                         }
 
-                        MW.DispatcherInvoke(new Action( Te));
+                        MW.DispatcherInvoke(new Action( th));
                     
                     }
 
@@ -1596,14 +1584,14 @@ namespace Draverio.Core.Programs.Syncs
                                             {
                                                 continue;
                                             }
-                                            re = Enum_GccResult.ERROR;
+                                            re = Enum_GccResult.Error;
                                         }
                                         switch( re)
                                         {
-                                            case Enum_GccResult.ERROR:
+                                            case Enum_GccResult.Error:
                                                 ei = errc.Create( (IFuncBlock)fb, r.Line - ph.LineStart + ph.OriginLineStart, r.Column);
                                             break;
-                                            case Enum_GccResult.WARNING:
+                                            case Enum_GccResult.Warning:
                                                 ei = warc.Create( (IFuncBlock)fb, r.Line - ph.LineStart + ph.OriginLineStart, r.Column);
                                             break;
                                         }
@@ -1653,14 +1641,14 @@ namespace Draverio.Core.Programs.Syncs
                                         {
                                             continue;
                                         }
-                                        re = Enum_GccResult.ERROR;
+                                        re = Enum_GccResult.Error;
                                     }
                                     switch( re)
                                     {
-                                        case Enum_GccResult.ERROR:
+                                        case Enum_GccResult.Error:
                                             ei = errc.Create( (IFuncBlock)fb, r.Line - fb.CLineStart, r.Column);
                                         break;
-                                        case Enum_GccResult.WARNING:
+                                        case Enum_GccResult.Warning:
                                             ei = warc.Create( (IFuncBlock)fb, r.Line - fb.CLineStart, r.Column);
                                         break;
                                     }
@@ -1710,7 +1698,7 @@ namespace Draverio.Core.Programs.Syncs
                                         {
                                             continue;
                                         }
-                                        re = Enum_GccResult.ERROR;
+                                        re = Enum_GccResult.Error;
                                     }
                                     List<int> lines = null;
                                     List<int> cols = null;
@@ -1723,10 +1711,10 @@ namespace Draverio.Core.Programs.Syncs
                                     }
                                     switch( re)
                                     {
-                                        case Enum_GccResult.ERROR:
+                                        case Enum_GccResult.Error:
                                             ei = errc.Create( fb, line, col);
                                         break;
-                                        case Enum_GccResult.WARNING:
+                                        case Enum_GccResult.Warning:
                                             ei = warc.Create( fb, line, col);
                                         break;
                                     }
@@ -1781,7 +1769,7 @@ namespace Draverio.Core.Programs.Syncs
                             for( int i = 0; i < results.Count; i++)
                             {
                                 var gccitem = results[i];
-                                if ( gccitem.E != Enum_GccResult.UNDEFINED_REFERENCE)
+                                if ( gccitem.E != Enum_GccResult.UndefinedReference)
                                 {
                                     continue;
                                 }
@@ -3007,7 +2995,7 @@ namespace Draverio.Core.Programs.Syncs
                 // A selection that crosses nets searches whole nets N0 through N1 inclusive, so N0
                 // = 2 and N1 = 4 searches nets 2, 3 and 4. A selection inside one net searches
                 // only its rectangle.
-                if ( findi.Task.Range.E == Enum_FindRange.SELECTRECT)
+                if ( findi.Task.Range.E == Enum_FindRange.Selection)
                 {
                     if ( lad.Select.IsCross)
                     {
@@ -3205,12 +3193,12 @@ namespace Draverio.Core.Programs.Syncs
 
                     MW.WizardBegin();                    
                     MW.DispatcherInvoke(()=>{
-                        W0.ShowStep(w0);
+                        MW.DialogEnter((FrameworkElement)w0.Core.View);
                     });
 
                     // The runner runs on this worker thread between showing and hiding the step.
                     w0.Runner.Run();
-                    MW.DispatcherInvoke(()=>{ W0.Hide(); });
+                    MW.DispatcherInvoke(()=>{ MW.DialogClose(); });
 
                     MW.WizardEnd();            
                 }
@@ -3762,7 +3750,7 @@ namespace Draverio.Core.Programs.Syncs
                 var rt = progress as BatchReplaceProgress;
                 // The selection is handled as in the find task: whole nets for a cross-net
                 // selection, and only the rectangle otherwise.
-                if ( rt.Task.Range.E == Enum_FindRange.SELECTRECT)
+                if ( rt.Task.Range.E == Enum_FindRange.Selection)
                 {
                     if ( lad.Select.IsCross)
                     {
@@ -3854,7 +3842,7 @@ namespace Draverio.Core.Programs.Syncs
 
         }catch(Exception ex1){
             Exception err = ex1;
-            MW?.DispatcherInvoke(()=>{ MSG.Error(err); });
+            MW?.DispatcherInvoke(()=>{ MW.ShowError(err.Message); });
             
             // A failed open clears the backup state.
             if ( this.E == Enum_IProgramSyncTask.Load)
