@@ -161,7 +161,7 @@ namespace Draverio.Core
 			cdbg = new CommDebugger(vs);
 			funclist = new List<IFunc>();
 			projectstatus = Enum_ProjectStatus.None;
-			status = Enum_LadStatus.RUN;
+			status = Enum_LadStatus.Editable;
 			progressstack = new Stack<IProjectProgress>();
 			showmode = App.MC.GS.ShowMode;
 			showvaluemode = App.MC.GS.ShowValueMode;

@@ -532,7 +532,7 @@ namespace Draverio.Core.Compile
             switch (action.E)
             {
                 // 操作方式是赋值时。
-                case Enum_ICValueAction.Set:
+                case Enum_ICValueAction.Read:
                     // 如果指定了数据类型，那么。
                     if (action.Dat != null)
                         Set(action.Text, IsSimu
@@ -545,7 +545,7 @@ namespace Draverio.Core.Compile
                             : val.ToCFinalRead());
                     break;
                 // 操作方式是写入时。
-                case Enum_ICValueAction.SetM:
+                case Enum_ICValueAction.Write:
                     // 获得这个值对应的C参数描述。
                     var val0ct = IsSimu ? val.Parent.Type.CTypeSimu : val.Parent.Type.CTypeFinal;
                     var val0cp = val0ct?[val.ID];
@@ -642,7 +642,7 @@ namespace Draverio.Core.Compile
                     }
                     break;
                 // 操作方式是取出时。
-                case Enum_ICValueAction.Get:
+                case Enum_ICValueAction.ReadToCall:
                     // 编写为直接引用 输出(操作引用) 的部分。
                     Enter(Enum_ICLevelContext.If_Sp, action.Text);
                     // 如果指定了数据类型，那么。
@@ -659,7 +659,7 @@ namespace Draverio.Core.Compile
                     break;
 
                 // 操作方式是入栈时。
-                case Enum_ICValueAction.Push:
+                case Enum_ICValueAction.ReadToFloatBuffer:
                     // PLC实现：判定为直接访问模式时。
                     if (((IMonitorViewportElement)val).Store.Acc.E == Enum_IValAccessType.Normal)
                         // 编写为缓冲区的相应变量等于取地址引用 的部分。
@@ -688,7 +688,7 @@ namespace Draverio.Core.Compile
                     }
                     break;
                 // 操作方式是出栈时。
-                case Enum_ICValueAction.Pop:
+                case Enum_ICValueAction.WriteFromFloatBuffer:
                     // PLC实现：判定为直接访问模式时。
                     if (((IMonitorViewportElement)val).Store.Acc.E == Enum_IValAccessType.Normal)
                         if (((IMonitorViewportElement)val).Store.Bas.E == Enum_IValBaseType.D)

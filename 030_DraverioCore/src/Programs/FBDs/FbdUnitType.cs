@@ -419,12 +419,12 @@ namespace Draverio.Core.Programs.FBDs
 
                     int y2 = 2;
                     int y3 = 2;
-                    if (vt.Shape.E == Enum_ILadUnitShape.Contact) { y2 = 0; y3 = 1; } //接点は引数が上に行く。
+                    if (vt.Shape.E == Enum_ILadUnitShape.Input) { y2 = 0; y3 = 1; } //接点は引数が上に行く。
                     if (vt.IsLabel) { y2 = y3 = 0; } //ラベルは引数が上限まで行かない。
                     for (int j = 0; j < vt.Count; j++)
                     {
                         var val = vt[j];
-                        if (val.E == Enum_ILadValType.I || val.E == Enum_ILadValType.IC) { y2++; }
+                        if (val.E == Enum_ILadValType.In || val.E == Enum_ILadValType.IC) { y2++; }
                         else { y3++; }
                     }
                     defaultwidth = 1;
@@ -439,7 +439,7 @@ namespace Draverio.Core.Programs.FBDs
                     for (int j = vt.Count - 1; j >= 0; j--)
                     {
                         var val = vt[j];
-                        if (val.E == Enum_ILadValType.I || val.E == Enum_ILadValType.IC)
+                        if (val.E == Enum_ILadValType.In || val.E == Enum_ILadValType.IC)
                         {
                             var val2 = new FbdValType(val, -1, --y2); children.Add(val2);
                         }
@@ -456,7 +456,7 @@ namespace Draverio.Core.Programs.FBDs
                         // so they take the rows just above the input arguments, and direction only
                         // picks the side.
                         var val = vt.GetEA(j);
-                        if (val.Dir == Enum_LadEADirection.LeftToRight)
+                        if (val.Dir == Enum_LadEADirection.Left)
                         {
                             var val2 = new FbdValType(val, -1, --y2); children.Add(val2);
                         }
@@ -469,15 +469,15 @@ namespace Draverio.Core.Programs.FBDs
                     //出力の作成。
                     FbdValType nVal = new FbdValType(Enum_IFbdValType.New, -1, 1);
                     // A contact, label or EA unit puts its EN pin at row -1 instead of 1.
-                    if (vt.Shape.E == Enum_ILadUnitShape.Contact) { nVal.DefaultY = -1; } //接点なら、左から来ること。
+                    if (vt.Shape.E == Enum_ILadUnitShape.Input) { nVal.DefaultY = -1; } //接点なら、左から来ること。
                     if (vt.IsLabel) { nVal.DefaultY = -1; } //ラベルも。
                     if (vt.CountEA > 0) { nVal.DefaultY = -1; } //EAがあるのも。
                     children.Add(nVal);
 
                     // The output sits on row 0 for contacts and row 1 otherwise, and moves to -1
                     // for labels and EA units.
-                    FbdValType oVal = new FbdValType(Enum_IFbdValType.O, defaultwidth, vt.Shape.E == Enum_ILadUnitShape.Contact ? 0 : 1);
-                    if (vt.Shape.E == Enum_ILadUnitShape.Contact) { oVal.DefaultY = 0; } //接点なら
+                    FbdValType oVal = new FbdValType(Enum_IFbdValType.O, defaultwidth, vt.Shape.E == Enum_ILadUnitShape.Input ? 0 : 1);
+                    if (vt.Shape.E == Enum_ILadUnitShape.Input) { oVal.DefaultY = 0; } //接点なら
                     if (vt.IsLabel) { oVal.DefaultY = -1; } //ラベルも。
                     if (vt.CountEA > 0) { oVal.DefaultY = -1; } //EAがあるのも。
                     children.Add(oVal);

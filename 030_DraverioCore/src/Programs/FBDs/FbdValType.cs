@@ -53,7 +53,7 @@ namespace Draverio.Core.Programs.FBDs {
 		public FbdValType(ILadEAType _ladeatype, int _defaultx, int _defaulty) {
 			ladeatype = _ladeatype;
 			// Any direction other than INPUT becomes OUTPUT_ENO.
-			e = ladeatype.Dir == Enum_LadEADirection.INPUT ? Enum_IFbdValType.INPUT_EN : Enum_IFbdValType.OUTPUT_ENO;
+			e = ladeatype.Dir == Enum_LadEADirection.Left ? Enum_IFbdValType.INPUT_EN : Enum_IFbdValType.OUTPUT_ENO;
 			defaultx = _defaultx;
 			defaulty = _defaulty;
 		}
@@ -70,10 +70,10 @@ namespace Draverio.Core.Programs.FBDs {
 					return ladvaltype;
 				}
 				if (ladeatype != null) {
-					if (ladeatype.Dir == Enum_LadEADirection.INPUT) {
+					if (ladeatype.Dir == Enum_LadEADirection.Left) {
 						return LadUnitType.Get(Enum_ILadUnitType.AND)[0];
 					}
-					if (ladeatype.Dir == Enum_LadEADirection.OUTPUT) {
+					if (ladeatype.Dir == Enum_LadEADirection.Right) {
 						return LadUnitType.Get(Enum_ILadUnitType.OUT)[0];
 					}
 				}
@@ -203,7 +203,7 @@ namespace Draverio.Core.Programs.FBDs {
 				}
 				// Without a ladder value type, a pin is readable unless it is an output extension.
 				// A plain EN/ENO pin is both readable and writable.
-				return ladeatype == null || ladeatype.Dir == Enum_LadEADirection.INPUT;
+				return ladeatype == null || ladeatype.Dir == Enum_LadEADirection.Left;
 			}
 		}
 
@@ -212,7 +212,7 @@ namespace Draverio.Core.Programs.FBDs {
 				if (ladvaltype != null) {
 					return ladvaltype.CanWrite;
 				}
-				return ladeatype == null || ladeatype.Dir == Enum_LadEADirection.OUTPUT;
+				return ladeatype == null || ladeatype.Dir == Enum_LadEADirection.Right;
 			}
 		}
 

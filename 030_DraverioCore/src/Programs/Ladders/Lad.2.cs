@@ -204,7 +204,7 @@ namespace Draverio.Core.Programs.Ladders
         /// </summary>
         public bool CanExecute()
         {
-            if (this.Status == Enum_LadStatus.RunMulti && MC.GS.CanEditWhileMonitor) return true;
+            if (this.Status == Enum_LadStatus.Monitor && MC.GS.CanEditWhileMonitor) return true;
             if (this.Status == Enum_LadStatus.Edit) return true;
             return false;
         }
@@ -214,7 +214,7 @@ namespace Draverio.Core.Programs.Ladders
         public bool CanSyncExecute()
         {
             if (this.sfcunit != null) return this.sfcunit.CanSyncExecute();
-            if (this.Status == Enum_LadStatus.RunMulti && MC.GS.CanEditWhileMonitor) return true;
+            if (this.Status == Enum_LadStatus.Monitor && MC.GS.CanEditWhileMonitor) return true;
             if (this.Status == Enum_LadStatus.Edit) return true;
             return false;
         }

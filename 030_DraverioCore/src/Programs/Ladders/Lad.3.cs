@@ -227,8 +227,8 @@ namespace Draverio.Core.Programs.Ladders
             if (!CanSyncExecute()) return false;
             // Only a single-unit selection is accepted, except that an area selection is also
             // allowed when canselectmulti is true, as in the logic-insert overload.
-            if (select.E != Enum_ILadSelect.UNIT)
-                if(!canselectmulti || select.E != Enum_ILadSelect.AREA)
+            if (select.E != Enum_ILadSelect.Single)
+                if(!canselectmulti || select.E != Enum_ILadSelect.Multi)
                     return false;
 
             // An announce type is replaced by the concrete type that matches the number of
@@ -315,12 +315,12 @@ namespace Draverio.Core.Programs.Ladders
             // the action. With an AREA selection, rows Y0..Y1 are replaced by the new unit in one
             // StlCmdU and the action is not used. Rows with no unit are skipped. Any other
             // selection returns false with nothing submitted.
-            if (select.E == Enum_ILadSelect.UNIT)
+            if (select.E == Enum_ILadSelect.Single)
             {
                 u.ID = select.Y;
                 action?.Invoke(u, n);
             }
-            else if (select.E == Enum_ILadSelect.AREA)
+            else if (select.E == Enum_ILadSelect.Multi)
             {
                 StlCmdU stlCmdu = new StlCmdU(n);
 
@@ -354,7 +354,7 @@ namespace Draverio.Core.Programs.Ladders
         {
             if (type == null) return;
             if (!CanSyncExecute()) return;
-            if (select.E != Enum_ILadSelect.UNIT) return;
+            if (select.E != Enum_ILadSelect.Single) return;
             LadNet n = select.Net;
             if (n == null) return;
             // The cursor position and the raw arguments go straight to the command, with no
@@ -368,7 +368,7 @@ namespace Draverio.Core.Programs.Ladders
         {
             if (type == null) return;
             if (!CanSyncExecute()) return;
-            if (select.E != Enum_ILadSelect.UNIT) return;
+            if (select.E != Enum_ILadSelect.Single) return;
             LadNet n = select.Net;
             if (n == null) return;
             FbdCmdAddU cmd = new FbdCmdAddU(n.FbdNet, (FbdUnitType)type, select.X, select.Y, args);
@@ -422,7 +422,7 @@ namespace Draverio.Core.Programs.Ladders
         {
             if (type == null) return;
             if (!CanSyncExecute()) return;
-            if (select.E != Enum_ILadSelect.UNIT) return;
+            if (select.E != Enum_ILadSelect.Single) return;
             LadNet n = select.Net;
             if (n == null) return;
             FbdCmdInsertU cmd = new FbdCmdInsertU(n.FbdNet, (FbdUnitType)type, select.X, select.Y, args);
@@ -434,7 +434,7 @@ namespace Draverio.Core.Programs.Ladders
         {
             if (type == null) return;
             if (!CanSyncExecute()) return;
-            if (select.E != Enum_ILadSelect.UNIT) return;
+            if (select.E != Enum_ILadSelect.Single) return;
             LadNet n = select.Net;
             if (n == null) return;
             FbdCmdInsertU cmd = new FbdCmdInsertU(n.FbdNet, (FbdUnitType)type, select.X, select.Y, args);
@@ -608,12 +608,12 @@ namespace Draverio.Core.Programs.Ladders
             // selection where it is.
             switch (logic)
             {
-                case Enum_LogicalRelation.SERIES:
+                case Enum_LogicalRelation.And:
                 {
                     select.Enter(net, x1 + 1, y0);
                     break;
                 }
-                case Enum_LogicalRelation.PARALLEL:
+                case Enum_LogicalRelation.Or:
                 {
                     select.Enter(net, x0, y1 + 1);
                     break;
@@ -732,20 +732,20 @@ namespace Draverio.Core.Programs.Ladders
             var n = select.Net;
             switch (select.E)
             {
-                case Enum_ILadSelect.NETS:
+                case Enum_ILadSelect.MuitiCross:
                     {
                         // The count includes both ends. For example, N0 = 2 and N1 = 4 removes 3
                         // nets.
                         CmdRemoveN(select.N0, select.N1 - select.N0 + 1);
                         break;
                     }
-                case Enum_ILadSelect.AREA:
+                case Enum_ILadSelect.Multi:
                     {
                         if (n != null)
                             CmdRemove(n, select.X0, select.X1, select.Y0, select.Y1);
                         break;
                     }
-                case Enum_ILadSelect.UNIT:
+                case Enum_ILadSelect.Single:
                     {
                         if (n != null)
                         {

@@ -237,7 +237,7 @@ using Draverio.Core.Programs.SFCs;
         {
             // "ABC" stands in for an empty comment so the title still measures one line high. The
             // width is clamped at zero so that a narrow control never passes a negative width.
-            var ftxt = Common.App.FS[Enum_FontUsage.ChineseMono, Enum_FontStatus.Normal]?.CreateFormattedText(string.IsNullOrEmpty(Comment) ? "ABC" : Comment
+            var ftxt = Common.App.FS[Enum_FontUsage.LadTitle, Enum_FontStatus.Normal]?.CreateFormattedText(string.IsNullOrEmpty(Comment) ? "ABC" : Comment
                             , Math.Max(0.0, actualwidth - TitleMargin * 2)
                             , 0x100);
             if (ftxt == null) return;

@@ -65,12 +65,12 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_MUICommand.NetCut:
                 case Enum_MUICommand.NetCopy:
                     if (!this.CanSyncExecute()) return false;
-                    if (seltype == Enum_ILadSelect.None) return false;
+                    if (seltype == Enum_ILadSelect.Idle) return false;
                     if (seltype == Enum_ILadSelect.RenameTemp) return false;
                     // A unit selection also needs the selected object that matches the program
                     // type: a ladder unit, a statement list line or an FBD block. Selections other
                     // than Unit skip this check.
-                    if (seltype == Enum_ILadSelect.Unit)
+                    if (seltype == Enum_ILadSelect.Single)
                     {
                         if (this.progtype == Enum_ProgramType.LADDER && selunit == null) return false;
                         if (this.progtype == Enum_ProgramType.Stl && selstl == null) return false;
@@ -96,14 +96,14 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_MUICommand.UnitPaste:
                 case Enum_MUICommand.GXW3_PasteMore:
                     if (!this.CanSyncExecute()) return false;
-                    if (seltype == Enum_ILadSelect.None) return false;
+                    if (seltype == Enum_ILadSelect.Idle) return false;
                     if (seltype == Enum_ILadSelect.RenameTemp) return false;
                     return true;
 
                 // This command does not check CanSyncExecute. It needs a net or unit selection and
                 // is never offered for function block diagrams.
                 case Enum_MUICommand.CMD_LAD_NET_MOVE_TO:
-                    if (seltype != Enum_ILadSelect.Net && seltype != Enum_ILadSelect.Unit) return false;
+                    if (seltype != Enum_ILadSelect.MuitiCross && seltype != Enum_ILadSelect.Single) return false;
                     if (this.ProgType == Enum_ProgramType.Fbd) return false;
                     return true;
 
@@ -130,7 +130,7 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_MUICommand.RowInsertAfter5:
                 case Enum_MUICommand.RowInsertEnd5:
                     if (!this.CanSyncExecute()) return false;
-                    if (seltype == Enum_ILadSelect.None) return false;
+                    if (seltype == Enum_ILadSelect.Idle) return false;
                     if (seltype == Enum_ILadSelect.RenameTemp) return false;
                     return true;
 
@@ -173,7 +173,7 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_MUICommand.Lad_Insert_U_Jump:
                 case Enum_MUICommand.Lad_Insert_U_Label:
                     if (!this.CanSyncExecute()) return false;
-                    if (seltype != Enum_ILadSelect.Unit) return false;
+                    if (seltype != Enum_ILadSelect.Single) return false;
                     return true;
 
                 case Enum_MUICommand.InsertRow:
@@ -185,12 +185,12 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_MUICommand.RowDelete:
                 case Enum_MUICommand.ColDelete:
                     if (!this.CanSyncExecute()) return false;
-                    if (seltype != Enum_ILadSelect.Unit && seltype != Enum_ILadSelect.Net) return false;
+                    if (seltype != Enum_ILadSelect.Single && seltype != Enum_ILadSelect.MuitiCross) return false;
                     return true;
 
                 case Enum_MUICommand.LineUp:
                     if (!this.CanSyncExecute()) return false;
-                    if (seltype != Enum_ILadSelect.Unit) return false;
+                    if (seltype != Enum_ILadSelect.Single) return false;
                     // Linking upward needs a cell left of and above the selection, so column 0 and
                     // row 0 are rejected.
                     if (selx <= 0) return false;
@@ -201,7 +201,7 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_MUICommand.ICMD_LAD_SELECTALL_NET:
                 case Enum_MUICommand.CMD_S7NET_UI_LAD_DRAW:
                     if (!this.CanSyncExecute()) return false;
-                    if (seltype != Enum_ILadSelect.Unit) return false;
+                    if (seltype != Enum_ILadSelect.Single) return false;
                     // When App.MC.S7Pro is set, column 0 is accepted; otherwise the selection must
                     // be in column 1 or higher. For example, selx = 0 passes only with S7Pro
                     // present, and selx = -1 never passes.
@@ -221,7 +221,7 @@ namespace Draverio.Core.Programs.Ladders
 
                 case Enum_MUICommand.ICMD_LAD_SELECT_NET_ROW:
                     if (!this.CanSyncExecute()) return false;
-                    if (seltype != Enum_ILadSelect.Unit) return false;
+                    if (seltype != Enum_ILadSelect.Single) return false;
                     if (selnet == null) return false;
                     if (this.progtype == Enum_ProgramType.Stl) return false;
                     if (this.progtype == Enum_ProgramType.LADDER && sely > selnet.Height) return false;
@@ -269,7 +269,7 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_MUICommand.CMD_STL_TILE_REFRESH:
                     if (!this.CanSyncExecute()) return false;
                     if (this.progtype != Enum_ProgramType.LADDER) return false;
-                    if (seltype != Enum_ILadSelect.Unit) return false;
+                    if (seltype != Enum_ILadSelect.Single) return false;
                     return true;
                 // These two commands are offered only in function block diagrams and only with a
                 // unit selected.
@@ -277,14 +277,14 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_MUICommand.CMD_FBD_TILE_ENABLE:
                     if (!this.CanSyncExecute()) return false;
                     if (this.progtype != Enum_ProgramType.Fbd) return false;
-                    if (seltype != Enum_ILadSelect.Unit) return false;
+                    if (seltype != Enum_ILadSelect.Single) return false;
                     return true;
                 // Breakpoint commands need a running simulator but do not check CanSyncExecute. In
                 // statement list and FBD programs, the breakpoint is read from the LadUnit behind
                 // the selected line or block, not from the selected object itself.
                 case Enum_MUICommand.BpCreate:
                     if (!App.MC.Sim.IsAlive) return false;
-                    if (seltype != Enum_ILadSelect.Unit) return false;
+                    if (seltype != Enum_ILadSelect.Single) return false;
                     // Trigger is offered only when the unit has no breakpoint yet, so a unit never
                     // gets a second one.
                     if (this.progtype == Enum_ProgramType.LADDER && (selunit == null || selunit.Breakpoint != null)) return false;
@@ -294,7 +294,7 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_MUICommand.CMD_STL_BP_CONTINUE:
                 case Enum_MUICommand.BpUnactive:
                     if (!App.MC.Sim.IsAlive) return false;
-                    if (seltype != Enum_ILadSelect.Unit) return false;
+                    if (seltype != Enum_ILadSelect.Single) return false;
                     // Continue is offered for any unit that already has a breakpoint, whether
                     // active or not.
                     if (this.progtype == Enum_ProgramType.LADDER && (selunit == null || selunit.Breakpoint == null)) return false;
@@ -303,7 +303,7 @@ namespace Draverio.Core.Programs.Ladders
                     return true;
                 case Enum_MUICommand.BpRemove:
                     if (!App.MC.Sim.IsAlive) return false;
-                    if (seltype != Enum_ILadSelect.Unit) return false;
+                    if (seltype != Enum_ILadSelect.Single) return false;
                     // Remove is offered only for an existing breakpoint whose IsActive is false.
                     if (this.progtype == Enum_ProgramType.LADDER && (selunit == null || selunit.Breakpoint == null || selunit.Breakpoint.IsActive)) return false;
                     if (this.progtype == Enum_ProgramType.Stl && (selstl?.LadUnit == null || selstl.LadUnit.Breakpoint == null || selstl.LadUnit.Breakpoint.IsActive)) return false;
@@ -311,7 +311,7 @@ namespace Draverio.Core.Programs.Ladders
                     return true;
                 case Enum_MUICommand.BpActive:
                     if (!App.MC.Sim.IsAlive) return false;
-                    if (seltype != Enum_ILadSelect.Unit) return false;
+                    if (seltype != Enum_ILadSelect.Single) return false;
                     // Enable is offered only for an existing breakpoint whose IsActive is true.
                     if (this.progtype == Enum_ProgramType.LADDER && (selunit == null || selunit.Breakpoint == null || !selunit.Breakpoint.IsActive)) return false;
                     if (this.progtype == Enum_ProgramType.Stl && (selstl?.LadUnit == null || selstl.LadUnit.Breakpoint == null || !selstl.LadUnit.Breakpoint.IsActive)) return false;

@@ -28,7 +28,7 @@ namespace Draverio.Core.Programs.Ladders
 
             // Each clipboard kind is accepted only in its matching program view. Any other
             // combination does nothing.
-            if (dat != null && dat.E == Enum_ClipboardDataType.Lad)
+            if (dat != null && dat.E == Enum_ClipboardDataType.LadUnit)
             {
                 if (ProgType != Enum_ProgramType.Lad)
                     return;
@@ -73,14 +73,14 @@ namespace Draverio.Core.Programs.Ladders
                     CmdSync(cmd);
                 }
             }
-            else if (dat != null && dat.E == Enum_ClipboardDataType.Net)
+            else if (dat != null && dat.E == Enum_ClipboardDataType.LadNet)
             {
                 if (ProgType != Enum_ProgramType.Lad)
                     return;
 
                 // A network paste needs a position inside a network, so no selection or a
                 // whole-network selection is refused.
-                if (select.E == Enum_ILadSelect.None || select.E == Enum_ILadSelect.Net)
+                if (select.E == Enum_ILadSelect.Idle || select.E == Enum_ILadSelect.MuitiCross)
                     return;
 
                 using (BinaryReader r = dat.ToReader())
@@ -110,7 +110,7 @@ namespace Draverio.Core.Programs.Ladders
                     CmdSync(cmd);
                 }
             }
-            else if (dat != null && dat.E == Enum_ClipboardDataType.StlLad)
+            else if (dat != null && dat.E == Enum_ClipboardDataType.StlUnit)
             {
                 if (ProgType != Enum_ProgramType.Stl)
                     return;
@@ -157,7 +157,7 @@ namespace Draverio.Core.Programs.Ladders
                 if (ProgType != Enum_ProgramType.Stl)
                     return;
 
-                if (select.E == Enum_ILadSelect.None || select.E == Enum_ILadSelect.Net)
+                if (select.E == Enum_ILadSelect.Idle || select.E == Enum_ILadSelect.MuitiCross)
                     return;
 
                 using (BinaryReader r = dat.ToReader())
@@ -184,7 +184,7 @@ namespace Draverio.Core.Programs.Ladders
                     CmdSync(cmd);
                 }
             }
-            else if (dat != null && dat.E == Enum_ClipboardDataType.FbdLad)
+            else if (dat != null && dat.E == Enum_ClipboardDataType.FbdUnit)
             {
                 if (ProgType != Enum_ProgramType.Fbd)
                     return;
@@ -221,7 +221,7 @@ namespace Draverio.Core.Programs.Ladders
                 if (ProgType != Enum_ProgramType.Fbd)
                     return;
 
-                if (select.E == Enum_ILadSelect.None || select.E == Enum_ILadSelect.Net)
+                if (select.E == Enum_ILadSelect.Idle || select.E == Enum_ILadSelect.MuitiCross)
                     return;
 
                 using (BinaryReader r = dat.ToReader())
@@ -260,7 +260,7 @@ namespace Draverio.Core.Programs.Ladders
 
             dat = ClipboardHelper.GetData();
 
-            if (dat != null && dat.E == Enum_ClipboardDataType.Lad)
+            if (dat != null && dat.E == Enum_ClipboardDataType.LadUnit)
             {
                 List<LadUnit> units;
 
@@ -289,7 +289,7 @@ namespace Draverio.Core.Programs.Ladders
 
                 return units;
             }
-            else if (dat != null && dat.E == Enum_ClipboardDataType.StlLad)
+            else if (dat != null && dat.E == Enum_ClipboardDataType.StlUnit)
             {
                 List<LadUnit> units;
 

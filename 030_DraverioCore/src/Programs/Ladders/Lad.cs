@@ -169,7 +169,7 @@ namespace Draverio.Core.Programs.Ladders
         public Enum_LadStatus Status
         {
             // With no project the status reads as Stop.
-            get { return parent?.Status ?? Enum_LadStatus.Stop; }
+            get { return parent?.Status ?? Enum_LadStatus.Readonly; }
         }
 
         private string name;
@@ -371,7 +371,7 @@ namespace Draverio.Core.Programs.Ladders
         public int TableColumnCount
         {
             // Monitoring adds one table column, giving 4 columns instead of 3.
-            get { return (Status == Enum_LadStatus.Monitoring) ? 4 : 3; }
+            get { return (Status == Enum_LadStatus.Monitor) ? 4 : 3; }
         }
 
         private ILadViewportReport lastviewport;

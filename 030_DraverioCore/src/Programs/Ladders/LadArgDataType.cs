@@ -39,7 +39,7 @@ namespace Draverio.Core.Programs.Ladders
 		{
 			this.dat = _dat;
 			this.isarray = _isarray;
-			this.spuse = Enum_LadArgSpecialUse.Null;
+			this.spuse = Enum_LadArgSpecialUse.None;
 		}
 		/// <summary>
 		/// コンストラクタ
@@ -60,7 +60,7 @@ namespace Draverio.Core.Programs.Ladders
 		{
 			// A special use is shown by the resource string named after its enum value instead of
 			// the data type.
-			if (this.spuse != Enum_LadArgSpecialUse.Null)
+			if (this.spuse != Enum_LadArgSpecialUse.None)
 			{
 				return Draverio.Common.Properties.Resources.ResourceManager.GetString(this.spuse.ToString());
 			}

@@ -42,7 +42,7 @@ namespace Draverio.Core.Programs.Ladders
 
 			this.ArgDat = ArgDatList.FirstOrDefault();		//データ型を設定
 			// These lines run after ArgDat is set and override the values its setter copied.
-			this.SpUse = Enum_LadArgSpecialUse.none;		//特殊用途フラグ
+			this.SpUse = Enum_LadArgSpecialUse.None;		//特殊用途フラグ
 			this.IsRealize = false;							//データ実体有りフラグ
 			this.RealizeCount = 1;							//データ実体数
 		}
@@ -133,8 +133,8 @@ namespace Draverio.Core.Programs.Ladders
 
 			// A null access leaves both read and write enabled. OUT blocks only reading and IN
 			// blocks only writing.
-			this.CanRead = (acc == null || acc.E != Enum_ILadArgAccess.OutArg);
-			this.CanWrite = (acc == null || acc.E != Enum_ILadArgAccess.InArg);
+			this.CanRead = (acc == null || acc.E != Enum_ILadArgAccess.OUT);
+			this.CanWrite = (acc == null || acc.E != Enum_ILadArgAccess.IN);
 		}
 		//引数データ型を設定
 		protected void _SetArgDat(ILadArgDataType value)
@@ -238,7 +238,7 @@ namespace Draverio.Core.Programs.Ladders
 			this.Acc = AccList.FirstOrDefault(_acc => (byte) _acc.E == bIOAccess) ?? AccList.FirstOrDefault();
 			// ArgDat must be set after Dat, because its setter overwrites Dat, IsRealize and
 			// SpUse. If no entry matches, ArgDat becomes null and the Dat read above is kept.
-			if (spuse != Enum_LadArgSpecialUse.none)
+			if (spuse != Enum_LadArgSpecialUse.None)
 			{
 				this.ArgDat = ArgDatList.FirstOrDefault(_argdat => _argdat.SpUse == spuse);
 			}
@@ -289,7 +289,7 @@ namespace Draverio.Core.Programs.Ladders
 				Enum_LadArgSpecialUse spuse = (Enum_LadArgSpecialUse) (int) (dwArgDataTypeE >> 9);
 				bool isarray = (dwArgDataTypeE & 0x0100) != 0;
 
-				if (spuse != Enum_LadArgSpecialUse.none)
+				if (spuse != Enum_LadArgSpecialUse.None)
 				{
 					this.ArgDat = ArgDatList.FirstOrDefault(_argdat => _argdat.SpUse == spuse);
 				}
@@ -315,7 +315,7 @@ namespace Draverio.Core.Programs.Ladders
 		public string ToCType()
 		{
 			string vtname = "uint8_t";
-			if (this.SpUse != Enum_LadArgSpecialUse.none)
+			if (this.SpUse != Enum_LadArgSpecialUse.None)
 			{
 				return "uint16_t";
 			}
@@ -339,7 +339,7 @@ namespace Draverio.Core.Programs.Ladders
 			// Outputs, in-outs and arrays are passed by pointer. Bit pointers widen to uint32_t
 			// unless the device is an RT1061. Special-use arguments return uint16_t above and
 			// never become pointers.
-			if (this.Acc.E != Enum_ILadArgAccess.InArg || this.IsRealize)
+			if (this.Acc.E != Enum_ILadArgAccess.IN || this.IsRealize)
 			{
 				if (this.Dat?.E == Enum_IValDataType.BOOL && this.Parent?.Device?.IsRT1061 != true)
 				{
@@ -366,11 +366,11 @@ namespace Draverio.Core.Programs.Ladders
 		public string ToCFuncName()
 		{
 			string varname = this.ToCFuncNameRaw();
-			if (this.SpUse == Enum_LadArgSpecialUse.none)
+			if (this.SpUse == Enum_LadArgSpecialUse.None)
 			{
 				// Adds the dereference only where ToCType declares a pointer. The two conditions
 				// must stay in step, e.g. an OUT argument with id 5 gives *__func_arg_5.
-				if (this.acc.E != Enum_ILadArgAccess.InArg || this.IsRealize)
+				if (this.acc.E != Enum_ILadArgAccess.IN || this.IsRealize)
 				{
 					varname = "*" + varname;
 				}
@@ -402,11 +402,11 @@ namespace Draverio.Core.Programs.Ladders
 			// Constant alone means pass by value. Special and Auto select the forms that ToCSpRead
 			// produces.
 			LadUnitCPara cpara = new LadUnitCPara(Enum_ILadUnitCPara.Constant);
-			if (this.SpUse != Enum_LadArgSpecialUse.none)
+			if (this.SpUse != Enum_LadArgSpecialUse.None)
 			{
 				cpara.E |= Enum_ILadUnitCPara.Special;
 			}
-			else if (this.Acc.E != Enum_ILadArgAccess.InArg || this.IsRealize)
+			else if (this.Acc.E != Enum_ILadArgAccess.IN || this.IsRealize)
 			{
 				cpara.E |= Enum_ILadUnitCPara.Auto;
 			}
@@ -492,7 +492,7 @@ namespace Draverio.Core.Programs.Ladders
 		//データ長を返す
 		public int GetDataSize()
 		{
-			if (this.SpUse != Enum_LadArgSpecialUse.none)
+			if (this.SpUse != Enum_LadArgSpecialUse.None)
 			{
 				return 2;
 			}
@@ -725,11 +725,11 @@ namespace Draverio.Core.Programs.Ladders
 			LadArgAccess acc = null;
 			switch (bvar?.Core?.MainAttribute)
 			{
-				case Enum_CsVar.VAR_INPUT:
+				case Enum_CsVar.In:
 					acc = LadArgAccess.IN; break;
-				case Enum_CsVar.VAR_OUTPUT:
+				case Enum_CsVar.Out:
 					acc = LadArgAccess.OUT; break;
-				case Enum_CsVar.VAR_IN_OUT:
+				case Enum_CsVar.InOut:
 					acc = LadArgAccess.INOUT; break;
 			}
 			if (acc == null)

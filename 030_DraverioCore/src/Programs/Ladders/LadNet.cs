@@ -1549,7 +1549,7 @@ namespace Draverio.Core.Programs.Ladders
             // The comment is measured against actualwidth minus TitleMargin on both sides, clamped
             // at 0. An empty comment measures the placeholder text instead, so an uncommented
             // network still gets a title height.
-            FontUnit fu_com = FS[Enum_FontUsage.TextEditor, Enum_FontStatus.Editing];
+            FontUnit fu_com = FS[Enum_FontUsage.LadComment, Enum_FontStatus.Active];
             var t = fu_com?.CreateFormattedText(
                 string.IsNullOrEmpty(this.Comment) ? Resources.PleaseInputNetworkCommentHere : this.Comment,
                 Math.Max(0, actualwidth - TitleMargin * 2),

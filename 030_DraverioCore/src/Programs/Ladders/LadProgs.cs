@@ -77,11 +77,11 @@ namespace Draverio.Core.Programs.Ladders
             var net = select.Net;
             switch (select.E)
             {
-                case Enum_ILadSelect.NET: this.CmdRemove(); break;
+                case Enum_ILadSelect.MuitiCross: this.CmdRemove(); break;
                 // The row count is inclusive: Y0 = 2, Y1 = 4 removes 3 rows. A whole-net selection
                 // removes the nets themselves.
-                case Enum_ILadSelect.UNITS: if (net != null) this.CmdRemoveR(net, select.Y0, select.Y1 - select.Y0 + 1); break;
-                case Enum_ILadSelect.UNIT: if (net != null) this.CmdRemoveR(net, select.Y, 1); break;
+                case Enum_ILadSelect.Multi: if (net != null) this.CmdRemoveR(net, select.Y0, select.Y1 - select.Y0 + 1); break;
+                case Enum_ILadSelect.Single: if (net != null) this.CmdRemoveR(net, select.Y, 1); break;
                 default:
                     break;
             }
@@ -93,10 +93,10 @@ namespace Draverio.Core.Programs.Ladders
             var net = select.Net;
             switch (select.E)
             {
-                case Enum_ILadSelect.NET: this.CmdRemove(); break;
+                case Enum_ILadSelect.MuitiCross: this.CmdRemove(); break;
                 // The column count is inclusive: X0 = 1, X1 = 1 removes 1 column.
-                case Enum_ILadSelect.UNITS: if (net != null) this.CmdRemoveC(net, select.X0, select.X1 - select.X0 + 1); break;
-                case Enum_ILadSelect.UNIT: if (net != null) this.CmdRemoveC(net, select.X, 1); break;
+                case Enum_ILadSelect.Multi: if (net != null) this.CmdRemoveC(net, select.X0, select.X1 - select.X0 + 1); break;
+                case Enum_ILadSelect.Single: if (net != null) this.CmdRemoveC(net, select.X, 1); break;
                 default:
                     break;
             }
@@ -254,7 +254,7 @@ namespace Draverio.Core.Programs.Ladders
         /// </summary>
         void _CmdCopy(bool release_selected = true)
         {
-            if (select.E == Enum_ILadSelect.NET)
+            if (select.E == Enum_ILadSelect.MuitiCross)
             {
                 CmdNetCopy(release_selected);
                 return;
@@ -262,13 +262,13 @@ namespace Draverio.Core.Programs.Ladders
             MemoryStream memory = new MemoryStream();
             BinaryWriter bw = new BinaryWriter(memory);
             var sb = new StringBuilder();
-            var t = Enum_ClipboardDataType.NULL;
+            var t = Enum_ClipboardDataType.None;
             if (ProgType == Enum_ProgramType.Lad)
             {
-                if (select.E == Enum_ILadSelect.UNIT)
+                if (select.E == Enum_ILadSelect.Single)
                 {
                     var u = select.Selected;
-                    t = Enum_ClipboardDataType.LAD_UNIT;
+                    t = Enum_ClipboardDataType.LadUnit;
                     bw.Write(u?.X ?? 0);
                     bw.Write(u?.Y ?? 0);
                     // Count is 0 or 1; with nothing selected the block holds X = 0, Y = 0, count 0
@@ -276,12 +276,12 @@ namespace Draverio.Core.Programs.Ladders
                     bw.Write(u == null ? 0 : 1);
                     if (u != null) u.Save(bw);
                 }
-                else if (select.E == Enum_ILadSelect.UNITS)
+                else if (select.E == Enum_ILadSelect.Multi)
                 {
                     // With no net selected, an empty set is used, so the block still holds X0, Y0
                     // and a count of 0.
                     var collection = select.Net?.GetR(select.X0, select.X1, select.Y0, select.Y1) ?? new ILadUnit[] { };
-                    t = Enum_ClipboardDataType.LAD_UNIT;
+                    t = Enum_ClipboardDataType.LadUnit;
                     bw.Write(select.X0);
                     bw.Write(select.Y0);
                     bw.Write(collection.Count());
@@ -290,10 +290,10 @@ namespace Draverio.Core.Programs.Ladders
             }
             else if (ProgType == Enum_ProgramType.STL)
             {
-                if (select.E == Enum_ILadSelect.UNIT)
+                if (select.E == Enum_ILadSelect.Single)
                 {
                     var u = (StlUnit)select.SelectedStl;
-                    t = Enum_ClipboardDataType.STL_UNIT;
+                    t = Enum_ClipboardDataType.StlUnit;
                     bw.Write(u == null ? 0 : 1);
                     if (u != null) u.Save(bw);
 
@@ -307,10 +307,10 @@ namespace Draverio.Core.Programs.Ladders
                         }
                     }
                 }
-                else if (select.E == Enum_ILadSelect.UNITS)
+                else if (select.E == Enum_ILadSelect.Multi)
                 {
                     var us = new List<IStlUnit>();
-                    t = Enum_ClipboardDataType.STL_UNIT;
+                    t = Enum_ClipboardDataType.StlUnit;
                     // Rows are inclusive and empty rows are skipped, so the written count can be
                     // smaller than Y1 - Y0 + 1.
                     for (int r = select.Y0; r <= select.Y1; r++)
@@ -338,26 +338,26 @@ namespace Draverio.Core.Programs.Ladders
             }
             else if (ProgType == Enum_ProgramType.FBD)
             {
-                if (select.E == Enum_ILadSelect.UNIT)
+                if (select.E == Enum_ILadSelect.Single)
                 {
                     var u = (FbdUnit)select.SelectedFbd;
-                    t = Enum_ClipboardDataType.FBD_UNIT;
+                    t = Enum_ClipboardDataType.FbdUnit;
                     bw.Write(u?.X ?? 0);
                     bw.Write(u?.Y ?? 0);
                     bw.Write(u == null ? 0 : 1);
                     if (u != null) u.Save(bw);
                 }
-                else if (select.E == Enum_ILadSelect.UNITS)
+                else if (select.E == Enum_ILadSelect.Multi)
                 {
                     var collection = select.Net?.FbdNet?.GetR(select.X0, select.X1, select.Y0, select.Y1) ?? new IFbdUnit[] { };
-                    t = Enum_ClipboardDataType.FBD_UNIT;
+                    t = Enum_ClipboardDataType.FbdUnit;
                     bw.Write(select.X0);
                     bw.Write(select.Y0);
                     bw.Write(collection.Count());
                     foreach (FbdUnit f in collection) f.Save(bw);
                 }
             }
-            if (t != Enum_ClipboardDataType.NULL)
+            if (t != Enum_ClipboardDataType.None)
             {
                 var data = memory.ToArray();
                 // Only STL fills the text listing, so LAD and FBD put binary data alone on the
@@ -386,7 +386,7 @@ namespace Draverio.Core.Programs.Ladders
             MemoryStream memory = new MemoryStream();
             BinaryWriter bw = new BinaryWriter(memory);
             var sb = new StringBuilder();
-            var t = Enum_ClipboardDataType.NULL;
+            var t = Enum_ClipboardDataType.None;
             if (ProgType == Enum_ProgramType.Lad)
             {
                 var us = new List<ILadNet>();
@@ -398,7 +398,7 @@ namespace Draverio.Core.Programs.Ladders
                         us.Add(u);
                     }
                 }
-                t = Enum_ClipboardDataType.LAD_NET;
+                t = Enum_ClipboardDataType.LadNet;
                 bw.Write(select.N0);
                 bw.Write(us.Count());
                 foreach (ILadNet u in us)
@@ -422,7 +422,7 @@ namespace Draverio.Core.Programs.Ladders
                         us.Add(u);
                     }
                 }
-                t = Enum_ClipboardDataType.STL_NET;
+                t = Enum_ClipboardDataType.StlNet;
                 bw.Write(select.N0);
                 bw.Write(us.Count());
                 foreach (StlNet u in us)
@@ -468,7 +468,7 @@ namespace Draverio.Core.Programs.Ladders
                         us.Add(u);
                     }
                 }
-                t = Enum_ClipboardDataType.FBD_NET;
+                t = Enum_ClipboardDataType.FbdNet;
                 bw.Write(select.N0);
                 bw.Write(us.Count());
                 foreach (FbdNet u in us)
@@ -478,7 +478,7 @@ namespace Draverio.Core.Programs.Ladders
                 var net = us.FirstOrDefault();
                 if (release_selected && net != null) select.Enter(net.LadNet, 0, 0);
             }
-            if (t != Enum_ClipboardDataType.NULL)
+            if (t != Enum_ClipboardDataType.None)
             {
                 var data = memory.ToArray();
                 if (sb.Length > 0)

@@ -135,14 +135,14 @@ namespace Draverio.Core.Programs.Ladders
             get
             {
                 if (this.net == null)
-                    return Enum_ILadSelect.None;
+                    return Enum_ILadSelect.Idle;
                 if (this.dragging != null)
-                    return Enum_ILadSelect.LadDragging;
+                    return Enum_ILadSelect.Dragging;
                 if (this.iscross || this.n0 != this.n1)
-                    return Enum_ILadSelect.LadCross;
+                    return Enum_ILadSelect.MuitiCross;
                 if (this.x0 != this.x1 || this.y0 != this.y1)
-                    return (!this.istable) ? (Enum_ILadSelect.LadMulti) : (Enum_ILadSelect.TableMulti);
-                return (!this.istable) ? (Enum_ILadSelect.LadSingle) : (Enum_ILadSelect.TableSingle);
+                    return (!this.istable) ? (Enum_ILadSelect.Multi) : (Enum_ILadSelect.MultiTable);
+                return (!this.istable) ? (Enum_ILadSelect.Single) : (Enum_ILadSelect.Table);
             }
         }
 
@@ -162,8 +162,8 @@ namespace Draverio.Core.Programs.Ladders
                     case Enum_ProgramType.Lad:
                         switch (this.E)
                         {
-                            case Enum_ILadSelect.LadSingle:
-                            case Enum_ILadSelect.LadMulti:
+                            case Enum_ILadSelect.Single:
+                            case Enum_ILadSelect.Multi:
                                 return net.GetU(this.x, this.y);
                             default:
                                 return null;
@@ -189,10 +189,10 @@ namespace Draverio.Core.Programs.Ladders
                     return null;
                 switch (this.E)
                 {
-                    case Enum_ILadSelect.LadSingle:
+                    case Enum_ILadSelect.Single:
                         // Only the row selects an STL unit; the column is ignored.
                         return net.StlNet[this.y];
-                    case Enum_ILadSelect.LadMulti:
+                    case Enum_ILadSelect.Multi:
                         return net.StlNet[this.y];
                     default:
                         return null;
@@ -211,9 +211,9 @@ namespace Draverio.Core.Programs.Ladders
                     return null;
                 switch (this.E)
                 {
-                    case Enum_ILadSelect.LadSingle:
+                    case Enum_ILadSelect.Single:
                         return net.FbdNet.GetU(this.x, this.y);
-                    case Enum_ILadSelect.LadMulti:
+                    case Enum_ILadSelect.Multi:
                         return net.FbdNet.GetU(this.x, this.y);
                     default:
                         return null;
@@ -230,12 +230,12 @@ namespace Draverio.Core.Programs.Ladders
             LadNet selnet = this.Net;
             switch (this.E)
             {
-                case Enum_ILadSelect.LadSingle:
+                case Enum_ILadSelect.Single:
                     // Selected is evaluated twice, once for the test and once for the value.
                     if (this.Selected != null)
                         yield return this.Selected;
                     break;
-                case Enum_ILadSelect.LadMulti:
+                case Enum_ILadSelect.Multi:
                     if (selnet != null)
                         for (int iy = this.y0; iy <= this.y1; iy++)
                             for (int ix = this.x0; ix <= this.x1; ix++)
@@ -254,7 +254,7 @@ namespace Draverio.Core.Programs.Ladders
                                 }
                             }
                     break;
-                case Enum_ILadSelect.LadCross:
+                case Enum_ILadSelect.MuitiCross:
                     for (int n = this.n0; n <= this.n1; n++)
                     {
                         LadNet net = (LadNet)this.parent[n];
@@ -338,7 +338,7 @@ namespace Draverio.Core.Programs.Ladders
                         || val.Parent == null
                         || val.Parent.Parent == null)
                         break;
-                    if (MC.S7Pro != null && val.Parent.Type.Shape.E == Enum_ILadUnitShape.Coil)
+                    if (MC.S7Pro != null && val.Parent.Type.Shape.E == Enum_ILadUnitShape.Output)
                     {
                         IList<ILadVal> vals0 = new List<ILadVal>();
                         IList<ILadVal> vals1 = new List<ILadVal>();
@@ -610,7 +610,7 @@ namespace Draverio.Core.Programs.Ladders
             IvSelect0();
             // The mode and anchors are captured before _MoveBase, because it overwrites net, x, y
             // and istable. The anchor must come from the position before the move.
-            bool iscr = this.E == Enum_ILadSelect.LadCross;
+            bool iscr = this.E == Enum_ILadSelect.MuitiCross;
             bool istab = this.istable;
             int nt = this.n0 + this.n1 - this.net.ID;
             int nx = this.x0 + this.x1 - this.X;
@@ -662,7 +662,7 @@ namespace Draverio.Core.Programs.Ladders
             }
             switch (this.E)
             {
-                case Enum_ILadSelect.LadCross:
+                case Enum_ILadSelect.MuitiCross:
                     if (dir == Enum_ILadDirect.Up)
                         _MoveNetPrev();
                     else if (dir == Enum_ILadDirect.Down)
@@ -838,9 +838,9 @@ namespace Draverio.Core.Programs.Ladders
         {
             switch (this.E)
             {
-                case Enum_ILadSelect.LadMulti:
-                case Enum_ILadSelect.LadCross:
-                case Enum_ILadSelect.TableMulti:
+                case Enum_ILadSelect.Multi:
+                case Enum_ILadSelect.MuitiCross:
+                case Enum_ILadSelect.MultiTable:
                     return true;
                 default:
                     return false;
@@ -852,7 +852,7 @@ namespace Draverio.Core.Programs.Ladders
         /// </summary>
         public bool IsSelected(ILadNet _net)
         {
-            if (this.E != Enum_ILadSelect.LadCross)
+            if (this.E != Enum_ILadSelect.MuitiCross)
                 return false;
             return _net != null && _net.ID >= this.n0 && _net.ID <= this.n1;
         }
@@ -865,7 +865,7 @@ namespace Draverio.Core.Programs.Ladders
                 return (false);
             // In net-range mode every cell of a selected net counts as selected. A table selection
             // never matches a diagram cell.
-            if (this.E == Enum_ILadSelect.LadCross)
+            if (this.E == Enum_ILadSelect.MuitiCross)
                 return (this.IsSelected(_net));
             if (this.istable)
                 return (false);
@@ -878,7 +878,7 @@ namespace Draverio.Core.Programs.Ladders
                 return (false);
             if (_net == null)
                 return (false);
-            if (this.E == Enum_ILadSelect.LadCross)
+            if (this.E == Enum_ILadSelect.MuitiCross)
                 return (this.IsSelected(_net));
             if (!this.istable)
                 return (false);

@@ -263,8 +263,8 @@ namespace Draverio.Core.Programs.Ladders
             // LadE when the type has EA entries, and LadU otherwise.
             switch (_type.Shape.E)
             {
-                case Enum_ILadUnitShape.LINE_HORIZONTAL: return new LadH(_parent);
-                case Enum_ILadUnitShape.LINE_VERTICAL: return new LadV(_parent);
+                case Enum_ILadUnitShape.HLine: return new LadH(_parent);
+                case Enum_ILadUnitShape.VLine: return new LadV(_parent);
                 default:
                     {
                         if (_type.CountEA > 0) { return new LadE(_parent, _type); }
@@ -281,8 +281,8 @@ namespace Draverio.Core.Programs.Ladders
             LadUnit ladunit = null;
             switch (_type.Shape.E)
             {
-                case Enum_ILadUnitShape.LINE_HORIZONTAL: ladunit = new LadH(_parent); break;
-                case Enum_ILadUnitShape.LINE_VERTICAL: ladunit = new LadV(_parent); break;
+                case Enum_ILadUnitShape.HLine: ladunit = new LadH(_parent); break;
+                case Enum_ILadUnitShape.VLine: ladunit = new LadV(_parent); break;
                 default:
                     {
                         // This branch returns before the linking below, so a LadE made here gets
@@ -584,9 +584,9 @@ namespace Draverio.Core.Programs.Ladders
                         if (comment == null) { continue; }
                         switch (e.Type.E)
                         {
-                            case Enum_ILadValType.INPUT:
-                            case Enum_ILadValType.OUTPUT:
-                            case Enum_ILadValType.BOTH:
+                            case Enum_ILadValType.In:
+                            case Enum_ILadValType.Out:
+                            case Enum_ILadValType.InOut:
                                 height0 += comment.Height;
                                 break;
                             case Enum_ILadValType.OPTIONAL_INPUT:
@@ -887,7 +887,7 @@ namespace Draverio.Core.Programs.Ladders
             get
             {
                 if (Type == null) { return false; }
-                if (Type.Shape?.E == Enum_ILadUnitShape.LINE_HORIZONTAL) { return true; }
+                if (Type.Shape?.E == Enum_ILadUnitShape.HLine) { return true; }
                 return false;
             }
         }
@@ -899,7 +899,7 @@ namespace Draverio.Core.Programs.Ladders
             get
             {
                 if (Type == null) { return false; }
-                if (Type.Shape?.E == Enum_ILadUnitShape.LINE_VERTICAL) { return true; }
+                if (Type.Shape?.E == Enum_ILadUnitShape.VLine) { return true; }
                 return false;
             }
         }
@@ -910,8 +910,8 @@ namespace Draverio.Core.Programs.Ladders
         {
             get
             {
-                if (Type?.Shape?.E == Enum_ILadUnitShape.OUTPUT_NO_BACKLOGIC) { return true; }
-                if (Type?.Shape?.E == Enum_ILadUnitShape.OUTPUT_NO_CONDITION) { return true; }
+                if (Type?.Shape?.E == Enum_ILadUnitShape.OutputRect) { return true; }
+                if (Type?.Shape?.E == Enum_ILadUnitShape.Output) { return true; }
                 return false;
             }
         }
@@ -938,7 +938,7 @@ namespace Draverio.Core.Programs.Ladders
             {
                 // Outside SIMUIN status, every element reports off. The listed types read operands
                 // 0 and 1, which must be present.
-                if (App.MC?.Pro?.Status != Enum_LadStatus.SIMUIN) { return false; }
+                if (App.MC?.Pro?.Status != Enum_LadStatus.Monitor) { return false; }
                 switch (this.Type?.E)
                 {
                     //输入元素是否满足判断
@@ -1386,14 +1386,14 @@ namespace Draverio.Core.Programs.Ladders
             var sdevice = cb.Stl.Parent.Device;
             switch (Type?.Shape?.E)
             {
-                case Enum_ILadUnitShape.OUTPUT_NO_BACKLOGIC:
-                case Enum_ILadUnitShape.OUTPUT_NO_CONDITION:
+                case Enum_ILadUnitShape.OutputRect:
+                case Enum_ILadUnitShape.Output:
                     v1_enable = cb.GetEnable();
                     break;
             }
             switch (Type?.Shape?.E)
             {
-                case Enum_ILadUnitShape.OUTPUT_NO_BACKLOGIC:
+                case Enum_ILadUnitShape.OutputRect:
                     switch (this.StlUnit.Type.Logic)
                     {
                         case Enum_StlLogicType.LOGICSTACK:
@@ -1465,7 +1465,7 @@ namespace Draverio.Core.Programs.Ladders
                         }
                     }
                     break;
-                case Enum_ILadUnitShape.OUTPUT_NO_CONDITION:
+                case Enum_ILadUnitShape.Output:
                     do
                     {
                         switch (Type.E)
@@ -1476,10 +1476,10 @@ namespace Draverio.Core.Programs.Ladders
                                 // assignment.
                                 if (!cb.IsSimu && v1_getA.Store.Bas.E == Enum_IValBaseType.Y && !v1_getA.Store.IsEx)
                                 {
-                                    cb.Action(v1_getA, new CValueAction(Enum_ICValueAction.SET, string.Format("_outy({1}, {0})", cb.GetEnable(), v1_getA.ToCIndex())));
+                                    cb.Action(v1_getA, new CValueAction(Enum_ICValueAction.Write, string.Format("_outy({1}, {0})", cb.GetEnable(), v1_getA.ToCIndex())));
                                     break;
                                 }
-                                cb.Action(v1_getA, new CValueAction(Enum_ICValueAction.SET, cb.GetEnable()));
+                                cb.Action(v1_getA, new CValueAction(Enum_ICValueAction.Write, cb.GetEnable()));
                                 break;
                             case Enum_ILadUnitType.OUT:
                                 // Inside an STL step, the output write is guarded so it runs only
@@ -1493,7 +1493,7 @@ namespace Draverio.Core.Programs.Ladders
                                     // carries the new value.
                                     if (cb.IsSimu)
                                     {
-                                        cb.Action(v1_getA, new CValueAction(Enum_ICValueAction.SET, v1_enable));
+                                        cb.Action(v1_getA, new CValueAction(Enum_ICValueAction.Write, v1_enable));
                                     }
                                     else if (App.MC.Pro.Device.IsHPM)
                                     {
@@ -1501,13 +1501,13 @@ namespace Draverio.Core.Programs.Ladders
                                     }
                                     else
                                     {
-                                        cb.Action(v1_getA, new CValueAction(Enum_ICValueAction.SET, v1_enable));
+                                        cb.Action(v1_getA, new CValueAction(Enum_ICValueAction.Write, v1_enable));
                                         cb.Write("OutputIm_Y(({0}), ({1}));", v1_getA.ToCIndex(), findA);
                                     }
                                 }
                                 else
                                 {
-                                    cb.Action(v1_getA, new CValueAction(Enum_ICValueAction.SET, v1_enable));
+                                    cb.Action(v1_getA, new CValueAction(Enum_ICValueAction.Write, v1_enable));
                                 }
                                 if (!string.IsNullOrEmpty(cb.Ltx.StlValue)) { cb.Write("}"); }
                                 break;
@@ -1515,7 +1515,7 @@ namespace Draverio.Core.Programs.Ladders
                             case Enum_ILadUnitType.SETIM:
                                 if (v1_getA.Store.IsLocal)
                                 {
-                                    cb.Action(v1_getA, new CValueAction(Enum_ICValueAction.SET, "1"));
+                                    cb.Action(v1_getA, new CValueAction(Enum_ICValueAction.Write, "1"));
                                     break;
                                 }
                                 // Inside an STL step, a set of an SM operand is also gated on
@@ -1555,7 +1555,7 @@ namespace Draverio.Core.Programs.Ladders
                                     // A constant 1 in operand C turns the set into a single
                                     // assignment. This branch reads operand C, so it must be
                                     // present.
-                                    cb.Action(v1_getA, new CValueAction(Enum_ICValueAction.SET, "1"));
+                                    cb.Action(v1_getA, new CValueAction(Enum_ICValueAction.Write, "1"));
                                 }
                                 else if (cb.IsSimu)
                                 {
@@ -1580,7 +1580,7 @@ namespace Draverio.Core.Programs.Ladders
                             case Enum_ILadUnitType.RSTIM:
                                 if (v1_getA.Store.IsLocal)
                                 {
-                                    cb.Action(v1_getA, new CValueAction(Enum_ICValueAction.SET, "0"));
+                                    cb.Action(v1_getA, new CValueAction(Enum_ICValueAction.Write, "0"));
                                     break;
                                 }
                                 // Reset uses the plain enable, without the STL and IST gating that
@@ -1611,7 +1611,7 @@ namespace Draverio.Core.Programs.Ladders
                                 }
                                 else if (v1_getC.Store.IsConst && v1_getC.Store.GetInt() == 1)
                                 {
-                                    cb.Action(v1_getA, new CValueAction(Enum_ICValueAction.SET, "0"));
+                                    cb.Action(v1_getA, new CValueAction(Enum_ICValueAction.Write, "0"));
                                 }
                                 else
                                 {
@@ -1645,7 +1645,7 @@ namespace Draverio.Core.Programs.Ladders
                             case Enum_ILadUnitType.INPUT_BOOLTI:
                             case Enum_ILadUnitType.INPUT_BOOLP:
                             case Enum_ILadUnitType.INPUT_BOOLPI:
-                                cb.Action(v1_getA, new CValueAction(Enum_ICValueAction.SET, v1_enable));//有一部分处理还是靠此赋值
+                                cb.Action(v1_getA, new CValueAction(Enum_ICValueAction.Write, v1_enable));//有一部分处理还是靠此赋值
                                 break;
                             case Enum_ILadUnitType.CTU:
                             case Enum_ILadUnitType.FUNC_CTU_R:
@@ -1749,22 +1749,22 @@ namespace Draverio.Core.Programs.Ladders
                                 cb.WriteLine("return;");
                                 break;
                             case Enum_ILadUnitType.BLOCK_BREAK_WHILE:
-                                cb.ActionIf(cb.GetEnable(), v1_getA, new CValueAction(Enum_ICValueAction.SET, "1"));
+                                cb.ActionIf(cb.GetEnable(), v1_getA, new CValueAction(Enum_ICValueAction.Write, "1"));
                                 break;
                             case Enum_ILadUnitType.BLOCK_MOV_BTOW:
-                                cb.Action(v1_getB, new CValueAction(Enum_ICValueAction.SET, string.Format("(({0})&({1}))", findA, findB)));
+                                cb.Action(v1_getB, new CValueAction(Enum_ICValueAction.Write, string.Format("(({0})&({1}))", findA, findB)));
                                 break;
                             case Enum_ILadUnitType.BLOCK_MOV_BOTW:
-                                cb.Action(v1_getB, new CValueAction(Enum_ICValueAction.SET, string.Format("(({0})|({1}))", findA, findB)));
+                                cb.Action(v1_getB, new CValueAction(Enum_ICValueAction.Write, string.Format("(({0})|({1}))", findA, findB)));
                                 break;
                             case Enum_ILadUnitType.BLOCK_MOV_BXTW:
-                                cb.Action(v1_getB, new CValueAction(Enum_ICValueAction.SET, string.Format("(({0})^({1}))", findA, findB)));
+                                cb.Action(v1_getB, new CValueAction(Enum_ICValueAction.Write, string.Format("(({0})^({1}))", findA, findB)));
                                 break;
                             case Enum_ILadUnitType.BLOCK_MOV_BNXTW:
-                                cb.Action(v1_getB, new CValueAction(Enum_ICValueAction.SET, string.Format("!(({0})^({1}))", findA, findB)));
+                                cb.Action(v1_getB, new CValueAction(Enum_ICValueAction.Write, string.Format("!(({0})^({1}))", findA, findB)));
                                 break;
                             case Enum_ILadUnitType.BLOCK_MOV_INVW:
-                                cb.Action(v1_getB, new CValueAction(Enum_ICValueAction.SET, string.Format("~({0})", findA)));
+                                cb.Action(v1_getB, new CValueAction(Enum_ICValueAction.Write, string.Format("~({0})", findA)));
                                 break;
                             case Enum_ILadUnitType.SWAP:
                                 if (cb.IsSimu)
@@ -1890,8 +1890,8 @@ namespace Draverio.Core.Programs.Ladders
                                 if (v1_getstore == null) { break; }
                                 v1_ntoc.Type = this[0].Type as LadValType;
                                 v1_ntoc.Text = v1_getstore.ShowName;
-                                cb.Action(this[0], new CValueAction(Enum_ICValueAction.SET, cb.IsSimu ? v1_ntoc.ToCSimuRead() : v1_ntoc.ToCFinalRead()));
-                                cb.Action(v1_ntoc, new CValueAction(Enum_ICValueAction.SET, "0"));
+                                cb.Action(this[0], new CValueAction(Enum_ICValueAction.Write, cb.IsSimu ? v1_ntoc.ToCSimuRead() : v1_ntoc.ToCFinalRead()));
+                                cb.Action(v1_ntoc, new CValueAction(Enum_ICValueAction.Write, "0"));
                                 break;
                             case Enum_ILadUnitType.CALLM:
                                 // An unknown function name writes nothing. Up to four arguments
@@ -1908,7 +1908,7 @@ namespace Draverio.Core.Programs.Ladders
                                 {
                                     var ntoc = this[x];
                                     var getntoc = cb.IsSimu ? ntoc?.ToCSimuRead() : ntoc?.ToCFinalRead();
-                                    if (ntoc.Type.E == Enum_ILadValType.OUTPUT || ntoc.Type.E == Enum_ILadValType.OPTIONAL_OUTPUT)
+                                    if (ntoc.Type.E == Enum_ILadValType.Out || ntoc.Type.E == Enum_ILadValType.OPTIONAL_OUTPUT)
                                     {
                                         cb.Write(",(int)({0})", getntoc);
                                     }
@@ -2059,7 +2059,7 @@ namespace Draverio.Core.Programs.Ladders
                             case Enum_ILadUnitType.B_MOD:
                                 // A zero divisor yields 0 instead of a modulo. For example, 7 and
                                 // 0 give 0, and 7 and 3 give 1.
-                                cb.Action(v1_getC, new CValueAction(Enum_ICValueAction.SET, string.Format("((!{1}) ? 0 : ({0}%{1}))", findA, findB)));
+                                cb.Action(v1_getC, new CValueAction(Enum_ICValueAction.Write, string.Format("((!{1}) ? 0 : ({0}%{1}))", findA, findB)));
                                 break;
                         }
                     } while (false);
@@ -2212,7 +2212,7 @@ namespace Draverio.Core.Programs.Ladders
             //使用操作源
             switch (Type?.Shape?.E)
             {
-                case Enum_ILadUnitShape.OUTPUT_NO_BACKLOGIC:
+                case Enum_ILadUnitShape.OutputRect:
                     // For the no-back-logic shape, the stack logic type chooses how the condition
                     // joins the rung. LOGICSTACK loads a new stack slot with StackLd, LOGICPUSH
                     // ANDs into the top, and LOGICPOP ORs into it.
@@ -2225,14 +2225,14 @@ namespace Draverio.Core.Programs.Ladders
                                 var outstr = this._ToCLogicInputPreviewWork(cb);
                                 if (!string.IsNullOrEmpty(outstr)) { cb.WriteLine(outstr); }
                                 var findinput = this._ToCLogicInput(cb);
-                                if (this.Type?.Shape?.E == Enum_ILadUnitShape.OUTPUT_NO_CONDITION) { this._ToCInline(cb, _ctype); }
+                                if (this.Type?.Shape?.E == Enum_ILadUnitShape.Output) { this._ToCInline(cb, _ctype); }
                                 else
                                 {
                                     switch (this.StlUnit?.Type?.Logic)
                                     {
-                                        case Enum_StlLogicType.LOGICSTACK: if (this.Type?.Shape?.E != Enum_ILadUnitShape.OUTPUT_NO_CONDITION) { cb.StackLd(findinput, this.StlUnit.BackLogic); } break;
-                                        case Enum_StlLogicType.LOGICPUSH: if (this.Type?.Shape?.E != Enum_ILadUnitShape.OUTPUT_NO_CONDITION) { cb.StackAnd(findinput); } break;
-                                        case Enum_StlLogicType.LOGICPOP: if (this.Type?.Shape?.E != Enum_ILadUnitShape.OUTPUT_NO_CONDITION) { cb.StackOr(findinput); } break;
+                                        case Enum_StlLogicType.LOGICSTACK: if (this.Type?.Shape?.E != Enum_ILadUnitShape.Output) { cb.StackLd(findinput, this.StlUnit.BackLogic); } break;
+                                        case Enum_StlLogicType.LOGICPUSH: if (this.Type?.Shape?.E != Enum_ILadUnitShape.Output) { cb.StackAnd(findinput); } break;
+                                        case Enum_StlLogicType.LOGICPOP: if (this.Type?.Shape?.E != Enum_ILadUnitShape.Output) { cb.StackOr(findinput); } break;
                                     }
                                 }
                                 // The four edge types store _signal into their global bit only
@@ -2379,7 +2379,7 @@ namespace Draverio.Core.Programs.Ladders
                         if (!val.Type.CanWrite) { continue; }
                         if ((wtype.E & Enum_ILadUnitCPara.OUT) != Enum_ILadUnitCPara.OUT) { continue; }
                         if (App.MC.Pro.Device.IsHPM) { continue; }
-                        cb.Action(val, new CValueAction(Enum_ICValueAction.AFTER));
+                        cb.Action(val, new CValueAction(Enum_ICValueAction.WriteFromFloatBuffer));
                     }
                     //条件取得
                     if (this.StlUnit?.Type?.Logic == Enum_StlLogicType.LOGICSTACK || this.StlUnit?.Type?.Logic == Enum_StlLogicType.LOGICPUSH || this.StlUnit?.Type?.Logic == Enum_StlLogicType.LOGICPOP)
@@ -2403,7 +2403,7 @@ namespace Draverio.Core.Programs.Ladders
                         if (!val.Type.CanRead) { continue; }
                         if ((wtype.E & Enum_ILadUnitCPara.IN) != Enum_ILadUnitCPara.IN) { continue; }
                         if (App.MC.Pro.Device.IsHPM) { continue; }
-                        cb.Action(val, new CValueAction(Enum_ICValueAction.BEFORE));
+                        cb.Action(val, new CValueAction(Enum_ICValueAction.ReadToFloatBuffer));
                     }
                     break;
             }
@@ -2941,7 +2941,7 @@ namespace Draverio.Core.Programs.Ladders
             // Runs once for a unit made by the serialization constructor and clears _info at the
             // end. X is read as a byte and Y as a ushort.
             if (_info == null) { return; }
-            var insttype = Enum_MitarixPro_InstType.NONE;
+            var insttype = Enum_MitarixPro_InstType.NULL;
             var unittype = Enum_ILadUnitType.NULL;
             var children = new List<string>();
             try
@@ -2996,7 +2996,7 @@ namespace Draverio.Core.Programs.Ladders
         [SecurityPermission(SecurityAction.Demand, SerializationFormatter = true)]
         public virtual void GetObjectData(SerializationInfo info, StreamingContext context)
         {
-            var insttype = Enum_MitarixPro_InstType.NONE;
+            var insttype = Enum_MitarixPro_InstType.NULL;
             // The type maps to an instruction type by enum name. A type with no same-named
             // instruction saves NONE.
             Enum.TryParse(Type.E.ToString(), out insttype);
@@ -3043,7 +3043,7 @@ namespace Draverio.Core.Programs.Ladders
         public ILadValType CreateValType(Enum_IValDataType edata, params string[] instances)
         {
             // Shortcut for a readable, non-writable input operand type named A.
-            return CreateValType(Enum_ILadValType.INPUT, edata, instances, "A", null, null, true, false);
+            return CreateValType(Enum_ILadValType.In, edata, instances, "A", null, null, true, false);
         }
         public ILadValType CreateValType(Enum_ILadValType e, Enum_IValDataType edata, string[] instances, string name, LangText fullname, LangText description, bool canread, bool canwrite)
         {

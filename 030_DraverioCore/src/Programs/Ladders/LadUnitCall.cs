@@ -314,13 +314,13 @@ namespace Draverio.Core.Programs.Ladders
             // IndexValToArray, so a value carrying both FuncEnable and IndexValToArray yields
             // "uint8_t" with no pointer.
             if (E.HasFlag(Enum_ILadUnitCPara.DirectValToArray)) return "int32_t";
-            if (E.HasFlag(Enum_ILadUnitCPara.FuncEnable)) return "uint8_t";
-            if (E.HasFlag(Enum_ILadUnitCPara.FuncPlsAddress)) return "int32_t";
-            if (E.HasFlag(Enum_ILadUnitCPara.FuncModbusAddress)) return "int32_t";
-            if (E.HasFlag(Enum_ILadUnitCPara.FuncMCAddress)) return "int32_t";
+            if (E.HasFlag(Enum_ILadUnitCPara.EnableCondition)) return "uint8_t";
+            if (E.HasFlag(Enum_ILadUnitCPara.PulseUsedId)) return "int32_t";
+            if (E.HasFlag(Enum_ILadUnitCPara.ModbusUsedId)) return "int32_t";
+            if (E.HasFlag(Enum_ILadUnitCPara.MCUsedId)) return "int32_t";
             // IndexValToArray only adds a pointer suffix to the data-type result, e.g. Int16
             // becomes "int16_t*".
-            if (E.HasFlag(Enum_ILadUnitCPara.IndexValToArray)) ex = "*";
+            if (E.HasFlag(Enum_ILadUnitCPara.Index)) ex = "*";
 
             // A null DataType makes the switch value null, so no case matches and the result is an
             // empty string.
@@ -364,10 +364,10 @@ namespace Draverio.Core.Programs.Ladders
         {
             // Only the function-bound flags produce an argument. Any other parameter reads as an
             // empty string, and FuncEnable takes precedence when several flags are set.
-            if (E.HasFlag(Enum_ILadUnitCPara.FuncEnable)) return cb.GetEnable();
-            if (E.HasFlag(Enum_ILadUnitCPara.FuncPlsAddress)) return unit.PlsId.ToString();
-            if (E.HasFlag(Enum_ILadUnitCPara.FuncModbusAddress)) return unit.ModbusId.ToString();
-            if (E.HasFlag(Enum_ILadUnitCPara.FuncMCAddress)) return unit.MCId.ToString();
+            if (E.HasFlag(Enum_ILadUnitCPara.EnableCondition)) return cb.GetEnable();
+            if (E.HasFlag(Enum_ILadUnitCPara.PulseUsedId)) return unit.PlsId.ToString();
+            if (E.HasFlag(Enum_ILadUnitCPara.ModbusUsedId)) return unit.ModbusId.ToString();
+            if (E.HasFlag(Enum_ILadUnitCPara.MCUsedId)) return unit.MCId.ToString();
             return String.Empty;
         }
 

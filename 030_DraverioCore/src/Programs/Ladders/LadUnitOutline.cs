@@ -35,11 +35,11 @@ namespace Draverio.Core.Programs.Ladders
 				// others use the enum name itself.
 				switch (e)
 				{
-					case Enum_ILadUnitOutline.LogicCalc: return "BitLogic";
-					case Enum_ILadUnitOutline.IntCalc: return "LogicCalc";
-					case Enum_ILadUnitOutline.FloatCalc: return "FloatCalc";
-					case Enum_ILadUnitOutline.IntegerCalc: return "IntCalc";
-					case Enum_ILadUnitOutline.Program: return "Program";
+					case Enum_ILadUnitOutline.BitOperation: return "BitLogic";
+					case Enum_ILadUnitOutline.LogicOperation: return "LogicCalc";
+					case Enum_ILadUnitOutline.FloatCalculation: return "FloatCalc";
+					case Enum_ILadUnitOutline.IntegerCalculation: return "IntCalc";
+					case Enum_ILadUnitOutline.ProgramControl: return "Program";
 				}
 				return e.ToString();
 			}

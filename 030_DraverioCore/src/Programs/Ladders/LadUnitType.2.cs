@@ -31,7 +31,7 @@ namespace Draverio.Core.Programs.Ladders
             this.outline = LadUnitOutline.List[0];
             // Types not listed in the first switch keep this GENERAL shape and the 2 by 1 size set
             // here. The rising-edge block relies on that.
-            this.shape = LadUnitShape.Get(Enum_ILadUnitShape.GENERAL);
+            this.shape = LadUnitShape.Get(Enum_ILadUnitShape.OutputRect);
             // oname keeps the enum identifier as written. name may be replaced by the renaming
             // switch below, for example "CJ_" shown as "CJ" or "LDWEQ" as "LDW=". The default help
             // path is built from name after that renaming.
@@ -79,7 +79,7 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.LDBI:
                 case Enum_ILadUnitType.LDSEQ:
                 case Enum_ILadUnitType.LDSNE:
-                    this.shape = LadUnitShape.Get(Enum_ILadUnitShape.NCNO);
+                    this.shape = LadUnitShape.Get(Enum_ILadUnitShape.Input);
                     // Contacts and comparison contacts take one cell. Boxes keep the default width
                     // of 2.
                     this.defaultwidth = 1;
@@ -89,7 +89,7 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.MEF:
                     // INV, MEP and MEF share the PDPU shape at one cell wide. As non-GENERAL
                     // shapes they never get a rising edge.
-                    this.shape = LadUnitShape.Get(Enum_ILadUnitShape.PDPU);
+                    this.shape = LadUnitShape.Get(Enum_ILadUnitShape.Special);
                     this.defaultwidth = 1;
                     break;
                 case Enum_ILadUnitType.OUT:
@@ -100,17 +100,17 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.OUTCH:
                     // Coils, including the timer and counter coils OUTT, OUTTH, OUTC and OUTCH,
                     // use the SRCD shape at one cell wide.
-                    this.shape = LadUnitShape.Get(Enum_ILadUnitShape.SRCD);
+                    this.shape = LadUnitShape.Get(Enum_ILadUnitShape.Output);
                     this.defaultwidth = 1;
                     break;
                 // Line pieces are one cell wide. They also get no code kind (they fall to NONE)
                 // and an empty help path.
                 case Enum_ILadUnitType.HLINE:
-                    this.shape = LadUnitShape.Get(Enum_ILadUnitShape.HLINE);
+                    this.shape = LadUnitShape.Get(Enum_ILadUnitShape.HLine);
                     this.defaultwidth = 1;
                     break;
                 case Enum_ILadUnitType.VLINE:
-                    this.shape = LadUnitShape.Get(Enum_ILadUnitShape.VLINE);
+                    this.shape = LadUnitShape.Get(Enum_ILadUnitShape.VLine);
                     this.defaultwidth = 1;
                     break;
             }
@@ -143,7 +143,7 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.PLS:
                 case Enum_ILadUnitType.LDB:
                 case Enum_ILadUnitType.LDBI:
-                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.COMMON);
+                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.BitOperation);
                     break;
                 case Enum_ILadUnitType.LDWEQ:
                 case Enum_ILadUnitType.LDWNE:
@@ -171,7 +171,7 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.ZCP:
                 case Enum_ILadUnitType.ZCPD:
                 case Enum_ILadUnitType.ZCPF:
-                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.COMPARE);
+                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.Compare);
                     break;
                 case Enum_ILadUnitType.FLT:
                 case Enum_ILadUnitType.FLTD:
@@ -190,7 +190,7 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.GRYDP:
                 case Enum_ILadUnitType.BCDP:
                 case Enum_ILadUnitType.BINP:
-                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.CHANGE);
+                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.Convert);
                     break;
                 case Enum_ILadUnitType.INVW:
                 case Enum_ILadUnitType.INVWP:
@@ -204,7 +204,7 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.NEGP:
                 case Enum_ILadUnitType.XNRW:
                 case Enum_ILadUnitType.XNRWP:
-                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.LOGIC);
+                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.LogicOperation);
                     break;
                 case Enum_ILadUnitType.MOV:
                 case Enum_ILadUnitType.MOVP:
@@ -219,7 +219,7 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.FMOVP:
                 case Enum_ILadUnitType.TMOV:
                 case Enum_ILadUnitType.STRMOV:
-                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.MOVE);
+                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.Move);
                     break;
                 case Enum_ILadUnitType.SQRT:
                 case Enum_ILadUnitType.SQRTP:
@@ -238,7 +238,7 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.ASIND:
                 case Enum_ILadUnitType.RAD:
                 case Enum_ILadUnitType.RADP:
-                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.MATH);
+                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.FloatCalculation);
                     break;
                 case Enum_ILadUnitType.ADD:
                 case Enum_ILadUnitType.ADDP:
@@ -259,17 +259,17 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.ABSP:
                 case Enum_ILadUnitType.RANDGET:
                 case Enum_ILadUnitType.RANDGETP:
-                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.ET);
+                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.IntegerCalculation);
                     break;
                 case Enum_ILadUnitType.TON:
                 case Enum_ILadUnitType.TOF:
                 case Enum_ILadUnitType.TP:
-                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.TIMER);
+                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.Timer);
                     break;
                 case Enum_ILadUnitType.CTU:
                 case Enum_ILadUnitType.CTD:
                 case Enum_ILadUnitType.CTUD:
-                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.COUNTER);
+                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.Counter);
                     break;
                 case Enum_ILadUnitType.FOR:
                 case Enum_ILadUnitType.NEXT:
@@ -287,7 +287,7 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.JUMP:
                 case Enum_ILadUnitType.CALLS:
                 case Enum_ILadUnitType.LOOP:
-                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.PROGRAM);
+                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.ProgramControl);
                     break;
                 case Enum_ILadUnitType.SHL:
                 case Enum_ILadUnitType.SHLP:
@@ -304,13 +304,13 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.RCR:
                 case Enum_ILadUnitType.RCRP:
                 case Enum_ILadUnitType.WSFT:
-                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.SHIFT);
+                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.Shift);
                     break;
                 case Enum_ILadUnitType.ATCH:
                 case Enum_ILadUnitType.INTI:
                 case Enum_ILadUnitType.INTD:
                 case Enum_ILadUnitType.INTR:
-                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.INTERRUPT);
+                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.Interrupt);
                     break;
                 case Enum_ILadUnitType.TRD:
                 case Enum_ILadUnitType.TWR:
@@ -324,7 +324,7 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.STOH:
                 case Enum_ILadUnitType.TCMP:
                 case Enum_ILadUnitType.TZCP:
-                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.CLOCK);
+                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.RealTime);
                     break;
                 case Enum_ILadUnitType.MODBUSMASTER:
                 case Enum_ILadUnitType.MODBUSSLAVE:
@@ -339,7 +339,7 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.ECATREAD:
                 case Enum_ILadUnitType.ECATWRITE:
                 case Enum_ILadUnitType.ECATSTATE:
-                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.COMM);
+                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.Communication);
                     break;
                 case Enum_ILadUnitType.PLSF_:
                 case Enum_ILadUnitType.PWM_:
@@ -374,7 +374,7 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.TECAM:
                 case Enum_ILadUnitType.TECAMP:
                 case Enum_ILadUnitType.DVIT:
-                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.PULSE);
+                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.Pulse);
                     break;
                 case Enum_ILadUnitType.HCNT:
                 case Enum_ILadUnitType.HCNTRST:
@@ -382,7 +382,7 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.HSCS:
                 case Enum_ILadUnitType.HSCR:
                 case Enum_ILadUnitType.HSZ:
-                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.HIGHSPEED);
+                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.HighCount);
                     break;
                 case Enum_ILadUnitType.PID:
                 case Enum_ILadUnitType.EPID:
@@ -407,7 +407,7 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.ATRST:
                 case Enum_ILadUnitType.ATRST2:
                 case Enum_ILadUnitType.ATRSTSTR:
-                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.STRFUNC);
+                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.String);
                     break;
                 case Enum_ILadUnitType.SFRD:
                 case Enum_ILadUnitType.SFWR:
@@ -430,7 +430,7 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.AVE:
                 case Enum_ILadUnitType.AVEP:
                 case Enum_ILadUnitType.AVED:
-                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.TABLE);
+                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.List);
                     break;
                 case Enum_ILadUnitType.LIMIT:
                 case Enum_ILadUnitType.LIMITP:
@@ -449,7 +449,7 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.SCL2D:
                 case Enum_ILadUnitType.SORT:
                 case Enum_ILadUnitType.SORTTYPE:
-                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.Function);
+                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.DataControl);
                     break;
                 // COMM is assigned from three separate groups. These and the network group below
                 // land in the same category as the serial and fieldbus types.
@@ -461,7 +461,7 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.P2SRDP:
                 case Enum_ILadUnitType.P2SFR:
                 case Enum_ILadUnitType.P2SFRP:
-                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.COMM);
+                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.Communication);
                     break;
                 case Enum_ILadUnitType.NETSTAT:
                 case Enum_ILadUnitType.SOCKOPEN:
@@ -472,7 +472,7 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.HTTPGET:
                 case Enum_ILadUnitType.HTTPPOST:
                 case Enum_ILadUnitType.MQTTPUB:
-                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.COMM);
+                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.Communication);
                     break;
                 case Enum_ILadUnitType.FILEWRITE:
                 case Enum_ILadUnitType.FILEREAD:
@@ -500,12 +500,12 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.RECIPEWRITE:
                 case Enum_ILadUnitType.ALARMSET:
                 case Enum_ILadUnitType.ALARMRST:
-                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.FILEIO);
+                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.ExternalIO);
                     break;
                 // Any type missing from every group above gets UnDefined, including the unusable
                 // ones in the last switch that are not listed here.
                 default:
-                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.UnDefined);
+                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.NULL);
                     break;
             }
 
@@ -1363,7 +1363,7 @@ namespace Draverio.Core.Programs.Ladders
                 // boxes) can take a rising edge. Contacts, comparison contacts, edge symbols,
                 // coils and line pieces never do. Among the boxes, MC, MCR and labels are excluded
                 // as well.
-                if (this.shape.E == Enum_ILadUnitShape.GENERAL)
+                if (this.shape.E == Enum_ILadUnitShape.OutputRect)
                 {
                     // e was assigned from _e at the start of the constructor, so this is the same
                     // type as the parameter.
@@ -1434,27 +1434,27 @@ namespace Draverio.Core.Programs.Ladders
                     // order, and the output restarts at 0. SR, RS, UDC, DDC and UDDC also appear
                     // in the last switch, so they get these points but are marked unusable.
                     case E.SR:
-                        this.eas.Add(new LadEAType("S1", 0, Enum_LadEADirection.ESin));
-                        this.eas.Add(new LadEAType("R", 1, Enum_LadEADirection.ESin));
-                        this.eas.Add(new LadEAType("OUT", 0, Enum_LadEADirection.ESout));
+                        this.eas.Add(new LadEAType("S1", 0, Enum_LadEADirection.Left));
+                        this.eas.Add(new LadEAType("R", 1, Enum_LadEADirection.Left));
+                        this.eas.Add(new LadEAType("OUT", 0, Enum_LadEADirection.Right));
                         break;
                     case E.RS:
-                        this.eas.Add(new LadEAType("S", 0, Enum_LadEADirection.ESin));
-                        this.eas.Add(new LadEAType("R1", 1, Enum_LadEADirection.ESin));
-                        this.eas.Add(new LadEAType("OUT", 0, Enum_LadEADirection.ESout));
+                        this.eas.Add(new LadEAType("S", 0, Enum_LadEADirection.Left));
+                        this.eas.Add(new LadEAType("R1", 1, Enum_LadEADirection.Left));
+                        this.eas.Add(new LadEAType("OUT", 0, Enum_LadEADirection.Right));
                         break;
                     case E.UDC:
-                        this.eas.Add(new LadEAType("CU", 0, Enum_LadEADirection.ESin));
-                        this.eas.Add(new LadEAType("R", 1, Enum_LadEADirection.ESin));
+                        this.eas.Add(new LadEAType("CU", 0, Enum_LadEADirection.Left));
+                        this.eas.Add(new LadEAType("R", 1, Enum_LadEADirection.Left));
                         break;
                     case E.DDC:
-                        this.eas.Add(new LadEAType("CD", 0, Enum_LadEADirection.ESin));
-                        this.eas.Add(new LadEAType("R", 1, Enum_LadEADirection.ESin));
+                        this.eas.Add(new LadEAType("CD", 0, Enum_LadEADirection.Left));
+                        this.eas.Add(new LadEAType("R", 1, Enum_LadEADirection.Left));
                         break;
                     case E.UDDC:
-                        this.eas.Add(new LadEAType("CU", 0, Enum_LadEADirection.ESin));
-                        this.eas.Add(new LadEAType("CD", 1, Enum_LadEADirection.ESin));
-                        this.eas.Add(new LadEAType("R", 2, Enum_LadEADirection.ESin));
+                        this.eas.Add(new LadEAType("CU", 0, Enum_LadEADirection.Left));
+                        this.eas.Add(new LadEAType("CD", 1, Enum_LadEADirection.Left));
+                        this.eas.Add(new LadEAType("R", 2, Enum_LadEADirection.Left));
                         break;
                 }
             }

@@ -45,7 +45,7 @@ namespace Draverio.Core.Programs.Ladders
 				return;
 			int vpos = 0;
 			{
-				LadValType maintype = new LadValType(Enum_ILadValType.DInput, "NAME") { Dat = ValDataType.String };
+				LadValType maintype = new LadValType(Enum_ILadValType.In, "NAME") { Dat = ValDataType.String };
 				maintype.FullName = maintype.Description = App.LS["Lad.Name"];
 				maintype.Ex = Enum_ILadValTypeEx.AnotherButton;
 				vals.Add(maintype);
@@ -54,14 +54,14 @@ namespace Draverio.Core.Programs.Ladders
 				// The NAME literal takes index 0 of both parameter lists, so parameter indexes
 				// match vals indexes from here on.
 				LadUnitCPara p;
-				p = new LadUnitCPara(Enum_ILadUnitCPara.Lit) { DataType = ValDataType.String };
+				p = new LadUnitCPara(Enum_ILadUnitCPara.Constant) { DataType = ValDataType.String };
 				ctypesimu.Paras.Add(p);
 				ctypefinal.Paras.Add(p);
 			}
 			for (int fi = 0; fi < func.Count; fi++)
 			{
 				IFuncArg arg = func[fi];
-				LadValType maintype = new LadValType(arg.IsPtr ? Enum_ILadValType.PDot : Enum_ILadValType.DInput, arg.CName);
+				LadValType maintype = new LadValType(arg.IsPtr ? Enum_ILadValType.InPtr : Enum_ILadValType.In, arg.CName);
 				maintype.FullName = new LangText(arg.CName);
 				maintype.Description = new LangText(string.Empty);
 				// A missing data type falls back to Bool.
@@ -93,11 +93,11 @@ namespace Draverio.Core.Programs.Ladders
 				if (ctypesimu != null)
 				{
 					LadUnitCPara p;
-					p = new LadUnitCPara(Enum_ILadUnitCPara.PtrIn);
+					p = new LadUnitCPara(Enum_ILadUnitCPara.Pointer);
 					// A by-value LReal input is marked NoPtr, and pointer-style slots are marked
 					// NeedConvert.
-					if (maintype.E == Enum_ILadValType.DInput && maintype.Dat.E == Enum_IValDataType.FLOAT) p.E |= Enum_ILadUnitCPara.NoPtr;
-					if (maintype.E == Enum_ILadValType.PDot || maintype.E == Enum_ILadValType.PLeft) p.E |= Enum_ILadUnitCPara.NeedConvert;
+					if (maintype.E == Enum_ILadValType.In && maintype.Dat.E == Enum_IValDataType.FLOAT) p.E |= Enum_ILadUnitCPara.NoPtr;
+					if (maintype.E == Enum_ILadValType.InPtr || maintype.E == Enum_ILadValType.PLeft) p.E |= Enum_ILadUnitCPara.NeedConvert;
 					p.DataType = maintype.Dat;
 					ctypesimu.Paras.Add(p);
 					// CallInputs records the function argument index fi, while the matching entry
@@ -107,9 +107,9 @@ namespace Draverio.Core.Programs.Ladders
 				if (ctypefinal != null)
 				{
 					LadUnitCPara p;
-					p = new LadUnitCPara(Enum_ILadUnitCPara.PtrIn);
-					if (maintype.E == Enum_ILadValType.DInput && maintype.Dat.E == Enum_IValDataType.FLOAT) p.E |= Enum_ILadUnitCPara.NoPtr;
-					if (maintype.E == Enum_ILadValType.PDot || maintype.E == Enum_ILadValType.PLeft) p.E |= Enum_ILadUnitCPara.NeedConvert;
+					p = new LadUnitCPara(Enum_ILadUnitCPara.Pointer);
+					if (maintype.E == Enum_ILadValType.In && maintype.Dat.E == Enum_IValDataType.FLOAT) p.E |= Enum_ILadUnitCPara.NoPtr;
+					if (maintype.E == Enum_ILadValType.InPtr || maintype.E == Enum_ILadValType.PLeft) p.E |= Enum_ILadUnitCPara.NeedConvert;
 					p.DataType = maintype.Dat;
 					ctypefinal.Paras.Add(p);
 					ctypefinal.CallInputs.Add(fi);
@@ -130,21 +130,21 @@ namespace Draverio.Core.Programs.Ladders
 			if (e != Enum_ILadUnitType.LibFunc)
 				return;
 			{
-				LadValType maintype = new LadValType(Enum_ILadValType.DInput, "NAME") { Dat = ValDataType.String };
+				LadValType maintype = new LadValType(Enum_ILadValType.In, "NAME") { Dat = ValDataType.String };
 				maintype.FullName = maintype.Description = App.LS["Lad.Name"];
 				maintype.Ex = Enum_ILadValTypeEx.AnotherButton;
 				vals.Add(maintype);
 			}
 			{
 				LadUnitCPara p;
-				p = new LadUnitCPara(Enum_ILadUnitCPara.Lit) { DataType = ValDataType.String };
+				p = new LadUnitCPara(Enum_ILadUnitCPara.Constant) { DataType = ValDataType.String };
 				ctypesimu.Paras.Add(p);
 				ctypefinal.Paras.Add(p);
 			}
 			for (int fi = 0; fi < func.Count; fi++)
 			{
 				ILibFuncArg arg = func[fi];
-				LadValType maintype = new LadValType(arg.IsPtr ? Enum_ILadValType.PDot : Enum_ILadValType.DInput, arg.CName);
+				LadValType maintype = new LadValType(arg.IsPtr ? Enum_ILadValType.InPtr : Enum_ILadValType.In, arg.CName);
 				maintype.FullName = new LangText(arg.CName);
 				maintype.Description = new LangText(string.Empty);
 				maintype.Dat = (ValDataType)arg.DataType;
@@ -174,9 +174,9 @@ namespace Draverio.Core.Programs.Ladders
 				if (ctypesimu != null)
 				{
 					LadUnitCPara p;
-					p = new LadUnitCPara(Enum_ILadUnitCPara.PtrIn);
-					if (maintype.E == Enum_ILadValType.DInput && maintype.Dat.E == Enum_IValDataType.FLOAT) p.E |= Enum_ILadUnitCPara.NoPtr;
-					if (maintype.E == Enum_ILadValType.PDot || maintype.E == Enum_ILadValType.PLeft) p.E |= Enum_ILadUnitCPara.NeedConvert;
+					p = new LadUnitCPara(Enum_ILadUnitCPara.Pointer);
+					if (maintype.E == Enum_ILadValType.In && maintype.Dat.E == Enum_IValDataType.FLOAT) p.E |= Enum_ILadUnitCPara.NoPtr;
+					if (maintype.E == Enum_ILadValType.InPtr || maintype.E == Enum_ILadValType.PLeft) p.E |= Enum_ILadUnitCPara.NeedConvert;
 					p.DataType = maintype.Dat;
 					ctypesimu.Paras.Add(p);
 					ctypesimu.CallInputs.Add(fi);
@@ -184,9 +184,9 @@ namespace Draverio.Core.Programs.Ladders
 				if (ctypefinal != null)
 				{
 					LadUnitCPara p;
-					p = new LadUnitCPara(Enum_ILadUnitCPara.PtrIn);
-					if (maintype.E == Enum_ILadValType.DInput && maintype.Dat.E == Enum_IValDataType.FLOAT) p.E |= Enum_ILadUnitCPara.NoPtr;
-					if (maintype.E == Enum_ILadValType.PDot || maintype.E == Enum_ILadValType.PLeft) p.E |= Enum_ILadUnitCPara.NeedConvert;
+					p = new LadUnitCPara(Enum_ILadUnitCPara.Pointer);
+					if (maintype.E == Enum_ILadValType.In && maintype.Dat.E == Enum_IValDataType.FLOAT) p.E |= Enum_ILadUnitCPara.NoPtr;
+					if (maintype.E == Enum_ILadValType.InPtr || maintype.E == Enum_ILadValType.PLeft) p.E |= Enum_ILadUnitCPara.NeedConvert;
 					p.DataType = maintype.Dat;
 					ctypefinal.Paras.Add(p);
 					ctypefinal.CallInputs.Add(fi);
@@ -205,14 +205,14 @@ namespace Draverio.Core.Programs.Ladders
 			{
 				if (i == 0)
 				{
-					LadValType maintype = new LadValType(Enum_ILadValType.DInput, "NAME") { Dat = ValDataType.String };
+					LadValType maintype = new LadValType(Enum_ILadValType.In, "NAME") { Dat = ValDataType.String };
 					maintype.Ex = Enum_ILadValTypeEx.AnotherButtonConst;
 					maintype.FullName = maintype.Description = App.LS["Lad.Name"];
 					ret.vals.Add(maintype);
 				}
 				else
 				{
-					LadValType maintype = new LadValType(Enum_ILadValType.DInput, "I") { Dat = ValDataType.String };
+					LadValType maintype = new LadValType(Enum_ILadValType.In, "I") { Dat = ValDataType.String };
 					maintype.Ex = Enum_ILadValTypeEx.AnotherButtonConst;
 					maintype.FullName = maintype.Description = App.LS["Lad.Item"];
 					ret.vals.Add(maintype);
@@ -453,25 +453,25 @@ namespace Draverio.Core.Programs.Ladders
 			{
 				if (e == Enum_ILadUnitType.CALL)
 				{
-					LadValType maintype = new LadValType(Enum_ILadValType.DInput, "NAME") { Dat = ValDataType.String };
+					LadValType maintype = new LadValType(Enum_ILadValType.In, "NAME") { Dat = ValDataType.String };
 					maintype.FullName = maintype.Description = App.LS["Lad.Name"];
 					maintype.Ex = Enum_ILadValTypeEx.AnotherButtonConst;
 					vals.Add(maintype);
 				}
 				if (e == Enum_ILadUnitType.CALLST)
 				{
-					LadValType maintype = new LadValType(Enum_ILadValType.DInput, "NAME") { Dat = ValDataType.String };
+					LadValType maintype = new LadValType(Enum_ILadValType.In, "NAME") { Dat = ValDataType.String };
 					maintype.FullName = maintype.Description = App.LS["Lad.Name"];
 					maintype.Ex = Enum_ILadValTypeEx.AnotherButtonSt;
 					vals.Add(maintype);
 				}
 				if (e == Enum_ILadUnitType.ATCH)
 				{
-					LadValType maintype = new LadValType(Enum_ILadValType.DInput, "EV") { Dat = ValDataType.String };
+					LadValType maintype = new LadValType(Enum_ILadValType.In, "EV") { Dat = ValDataType.String };
 					maintype.FullName = maintype.Description = App.LS["Lad.Prog"];
 					maintype.Ex = Enum_ILadValTypeEx.AnotherButtonConst;
 					vals.Add(maintype);
-					maintype = new LadValType(Enum_ILadValType.DInput, "INT") { Dat = ValDataType.UWord };
+					maintype = new LadValType(Enum_ILadValType.In, "INT") { Dat = ValDataType.UWord };
 					maintype.FullName = maintype.Description = App.LS["Lad.Event"];
 					maintype.InstanceInputs.Add(LadValType.Words_Const);
 					maintype.InvalidateInstances();
@@ -503,7 +503,7 @@ namespace Draverio.Core.Programs.Ladders
 					var arg = (argtype as LadValTypeToLadArg)?.Arg;
 					if (ctypesimu != null)
 					{
-						LadUnitCPara p = new LadUnitCPara(Enum_ILadUnitCPara.PtrIn);
+						LadUnitCPara p = new LadUnitCPara(Enum_ILadUnitCPara.Pointer);
 						// Special-use arguments get only NoSoftDevice and skip the pointer and
 						// conversion flags.
 						if (arg != null && arg.SpUse != Enum_LadArgSpecialUse.None) p.E |= Enum_ILadUnitCPara.NoSoftDevice;
@@ -511,10 +511,10 @@ namespace Draverio.Core.Programs.Ladders
 						{
 							// A realize argument is never marked NoPtr. It is marked NeedConvert
 							// instead, whatever its slot kind.
-							if (argtype.E == Enum_ILadValType.DInput && argtype.Dat.E == Enum_IValDataType.FLOAT)
+							if (argtype.E == Enum_ILadValType.In && argtype.Dat.E == Enum_IValDataType.FLOAT)
 								if (arg?.IsRealize != true)
 									p.E |= Enum_ILadUnitCPara.NoPtr;
-							if (argtype.E == Enum_ILadValType.ILeft || argtype.E == Enum_ILadValType.PLeft || argtype.E == Enum_ILadValType.PDot || arg?.IsRealize == true)
+							if (argtype.E == Enum_ILadValType.ILeft || argtype.E == Enum_ILadValType.PLeft || argtype.E == Enum_ILadValType.InPtr || arg?.IsRealize == true)
 								p.E |= Enum_ILadUnitCPara.NeedConvert;
 						}
 						p.DataType = argtype.Dat;
@@ -523,14 +523,14 @@ namespace Draverio.Core.Programs.Ladders
 					}
 					if (ctypefinal != null)
 					{
-						LadUnitCPara p = new LadUnitCPara(Enum_ILadUnitCPara.PtrIn);
+						LadUnitCPara p = new LadUnitCPara(Enum_ILadUnitCPara.Pointer);
 						if (arg != null && arg.SpUse != Enum_LadArgSpecialUse.None) p.E |= Enum_ILadUnitCPara.NoSoftDevice;
 						else
 						{
-							if (argtype.E == Enum_ILadValType.DInput && argtype.Dat.E == Enum_IValDataType.FLOAT)
+							if (argtype.E == Enum_ILadValType.In && argtype.Dat.E == Enum_IValDataType.FLOAT)
 								if (arg?.IsRealize != true)
 									p.E |= Enum_ILadUnitCPara.NoPtr;
-							if (argtype.E == Enum_ILadValType.ILeft || argtype.E == Enum_ILadValType.PLeft || argtype.E == Enum_ILadValType.PDot || arg?.IsRealize == true)
+							if (argtype.E == Enum_ILadValType.ILeft || argtype.E == Enum_ILadValType.PLeft || argtype.E == Enum_ILadValType.InPtr || arg?.IsRealize == true)
 								p.E |= Enum_ILadUnitCPara.NeedConvert;
 						}
 						p.DataType = argtype.Dat;

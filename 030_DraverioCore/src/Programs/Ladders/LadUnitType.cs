@@ -114,7 +114,7 @@ namespace Draverio.Core.Programs.Ladders
 			if (type == null) return null;
 			// Only NORMAL and SERIES shapes are accepted in structured text; any other shape is
 			// reported as not found.
-			if (type.Shape.E != L.Enum_ILadUnitShape.NORMAL && type.Shape.E != L.Enum_ILadUnitShape.SERIES) return null;
+			if (type.Shape.E != L.Enum_ILadUnitShape.OutputRect && type.Shape.E != L.Enum_ILadUnitShape.SERIES) return null;
 			return type;
 		}
 		public static LadUnitType Get(L.Enum_ILadUnitType _e)

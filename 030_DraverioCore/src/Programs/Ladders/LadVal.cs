@@ -406,27 +406,27 @@ namespace Draverio.Core.Programs.Ladders
                 Error = null;
                 switch (Type?.Ex)
                 {
-                    case Enum_ILadValTypeEx.Lad:
+                    case Enum_ILadValTypeEx.SubRoutine:
                         if (string.IsNullOrEmpty(Text)) { Error = new ValError(Enum_IValError.Empty); return; }
                         if (App.MC.Pro?.Lads?.FirstOrDefault(_lad => _lad.Name?.Equals(Text) == true) == null)
                         { Error = new ValError(Enum_IValError.CannotFoundSubRoutine); return; }
                         break;
-                    case Enum_ILadValTypeEx.Func:
+                    case Enum_ILadValTypeEx.FuncBlock:
                         if (string.IsNullOrEmpty(Text)) { Error = new ValError(Enum_IValError.Empty); return; }
                         if (App.MC.Pro?.Funcs?.FirstOrDefault(_func => _func.Name?.Equals(Text) == true) == null)
                         { Error = new ValError(Enum_IValError.CannotFoundFuncBlock); return; }
                         break;
-                    case Enum_ILadValTypeEx.STx:
+                    case Enum_ILadValTypeEx.STBlock:
                         if (string.IsNullOrEmpty(Text)) { Error = new ValError(Enum_IValError.Empty); return; }
                         if (App.MC.Pro?.Sts?.FirstOrDefault(_st => _st.Name?.Equals(Text) == true) == null)
                         { Error = new ValError(Enum_IValError.CannotFoundFuncBlock); return; }
                         break;
-                    case Enum_ILadValTypeEx.MBS:
+                    case Enum_ILadValTypeEx.Modbus:
                         if (string.IsNullOrEmpty(Text)) { Error = new ValError(Enum_IValError.Empty); return; }
                         if (new QListFace<IModbus>(App.MC.Pro?.Modbus)?.FirstOrDefault(_mbs => _mbs.Name?.Equals(Text) == true) == null)
                         { Error = new ValError(Enum_IValError.CannotFoundModbus); return; }
                         break;
-                    case Enum_ILadValTypeEx.ModbusSDO:
+                    case Enum_ILadValTypeEx.SDOModbus:
                         if (string.IsNullOrEmpty(Text)) { Error = new ValError(Enum_IValError.Empty); return; }
                         if (new QListFace<ISDOModbus>(App.MC.Pro?.SDOModbus)?.FirstOrDefault(_mbs => _mbs.Name?.Equals(Text) == true) == null)
                         { Error = new ValError(Enum_IValError.CannotFoundModbus); return; }
@@ -436,7 +436,7 @@ namespace Draverio.Core.Programs.Ladders
                         if (App.MC.Pro?.Pbks?.FirstOrDefault(_pbk => _pbk.Name == Text) == null)
                         { Error = new ValError(Enum_IValError.CannotFoundPlsBlock); return; }
                         break;
-                    case Enum_ILadValTypeEx.OwnLabel:
+                    case Enum_ILadValTypeEx.JumpToLabel:
                         if (string.IsNullOrEmpty(Text)) { Error = new ValError(Enum_IValError.Empty); return; }
                         // char.IsUpper and char.IsLower are false for letters without case, so
                         // such letters fail here along with punctuation, e.g. "Motor_1" passes and
@@ -469,7 +469,7 @@ namespace Draverio.Core.Programs.Ladders
                 IValDataType dt = Type?.Dat;
                 // For an argument of special use that analyses as BOOL, the analysed type replaces
                 // the declared type, so the bool operand resolves as a bool.
-                if (Type is LadValTypeToLadArg && (Type as LadValTypeToLadArg).Arg.SpUse != Enum_LadArgSpecialUse.NotSp && ana.Dat?.E == Enum_IValDataType.BOOL)
+                if (Type is LadValTypeToLadArg && (Type as LadValTypeToLadArg).Arg.SpUse != Enum_LadArgSpecialUse.None && ana.Dat?.E == Enum_IValDataType.BOOL)
                     dt = ana.Dat;
                 Store = IsDemo ? App.VS.GetDemoStore(text) : App.VS.GetStore(text, dt);
                 Error = App.VS.GetLastError();
@@ -514,7 +514,7 @@ namespace Draverio.Core.Programs.Ladders
                     case Enum_ILadUnitType.PUT_Err:
                         // An argument of special use at ID 0 must be Err_BitWord. NotSp arguments
                         // pass.
-                        if (ID == 0 && Store.Parent is ILadArgVal arg1 && arg1.SpUse != Enum_LadArgSpecialUse.NotSp)
+                        if (ID == 0 && Store.Parent is ILadArgVal arg1 && arg1.SpUse != Enum_LadArgSpecialUse.None)
                             if (arg1.SpUse != Enum_LadArgSpecialUse.Err_BitWord)
                                 Error = new ValError(Enum_IValError.IllegalUsage);
                         break;
@@ -545,7 +545,7 @@ namespace Draverio.Core.Programs.Ladders
                     case Enum_ILadUnitType.WI3_BALANCE_ENABLE:
                     case Enum_ILadUnitType.WI3_BALANCE_ENABLE_GD:
                     // Any argument of special use at ID 0 is rejected.
-                    case Enum_ILadUnitType.WI3_BALANCE_ALARM: if (ID == 0 && Store.Parent is ILadArgVal && ((ILadArgVal)Store.Parent).SpUse != Enum_LadArgSpecialUse.NotSp) Error = new ValError(Enum_IValError.IllegalUsage); break;
+                    case Enum_ILadUnitType.WI3_BALANCE_ALARM: if (ID == 0 && Store.Parent is ILadArgVal && ((ILadArgVal)Store.Parent).SpUse != Enum_LadArgSpecialUse.None) Error = new ValError(Enum_IValError.IllegalUsage); break;
                 }
                 if (Error != null) return;
 
@@ -741,7 +741,7 @@ namespace Draverio.Core.Programs.Ladders
                 {
                     // An argument of special use delegates the whole read, including the parameter
                     // mode, to the argument.
-                    if (arg.ArgDat.SpUse != Enum_LadArgSpecialUse.NotSp) return arg.ToCSpRead(_newdat, _newcpara, _issimu);
+                    if (arg.ArgDat.SpUse != Enum_LadArgSpecialUse.None) return arg.ToCSpRead(_newdat, _newcpara, _issimu);
                     if (Store.Vzb != null && Store.Vzb.E != Enum_IValBaseType.NULL) c = arg.ToCArrayElement(Store.Vzb, Store.Vzi);
                     else c = arg.ToCFuncName();
                 }
@@ -836,7 +836,7 @@ namespace Draverio.Core.Programs.Ladders
                 if (Store.Parent is ILadArgVal arg)
                 {
                     // An argument of special use delegates the whole write to the argument.
-                    if (arg.ArgDat.SpUse != Enum_LadArgSpecialUse.NotSp) return arg.ToCSpWrite(_newdat, _newcpara, _issimu, out _iscall);
+                    if (arg.ArgDat.SpUse != Enum_LadArgSpecialUse.None) return arg.ToCSpWrite(_newdat, _newcpara, _issimu, out _iscall);
                     if (Store.Vzb != null && Store.Vzb.E != Enum_IValBaseType.NULL) c = arg.ToCArrayElement(Store.Vzb, Store.Vzi);
                     else c = arg.ToCFuncName();
                 }

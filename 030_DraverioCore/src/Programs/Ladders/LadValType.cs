@@ -123,12 +123,12 @@ namespace Draverio.Core.Programs.Ladders
         /// <summary>
         /// 読み取り可能か
         /// </summary>
-        public bool CanRead { get { return (this.e != Enum_ILadValType.変数); } set { } }
+        public bool CanRead { get { return (this.e != Enum_ILadValType.Out); } set { } }
 
         /// <summary>
         /// 書き込み可能か
         /// </summary>
-        public bool CanWrite { get { return (this.e == Enum_ILadValType.変数 || this.e == Enum_ILadValType.構造); } set { } }
+        public bool CanWrite { get { return (this.e == Enum_ILadValType.Out || this.e == Enum_ILadValType.InOut); } set { } }
 
         /// <summary>
         /// データ型を得る、設定する
@@ -233,7 +233,7 @@ namespace Draverio.Core.Programs.Ladders
 
             // Parameters that are written to reject an argument whose parent cannot be written.
             // Read-only parameters skip this check.
-            if (this.E == Enum_ILadValType.変数 || this.E == Enum_ILadValType.構造)
+            if (this.E == Enum_ILadValType.Out || this.E == Enum_ILadValType.InOut)
             {
                 if (val.Store.Parent is ILadArgVal && !val.Store.Parent.CanWrite)
                     return new Programs.Values.ValError(Enum_IValError.CannotWrite, vet?.GetMessage(Enum_IValError.CannotWrite, this, val));

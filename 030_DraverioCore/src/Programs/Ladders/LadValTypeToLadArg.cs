@@ -12,10 +12,10 @@ namespace Draverio.Core.Programs.Ladders {
         /// </summary>
         protected static Draverio.Common.Programs.Ladders.Enum_ILadValType _GetLadValTypeEnum(Draverio.Common.Programs.Ladders.ILadArgVal _arg) {
             switch (_arg.Acc.E) {
-                default: return Draverio.Common.Programs.Ladders.Enum_ILadValType.Normal;
-                case Draverio.Common.Programs.Ladders.Enum_ILadArgAccess.In: return Draverio.Common.Programs.Ladders.Enum_ILadValType.Normal;
-                case Draverio.Common.Programs.Ladders.Enum_ILadArgAccess.Out: return Draverio.Common.Programs.Ladders.Enum_ILadValType.Out;
-                case Draverio.Common.Programs.Ladders.Enum_ILadArgAccess.InOut: return Draverio.Common.Programs.Ladders.Enum_ILadValType.InOut;
+                default: return Draverio.Common.Programs.Ladders.Enum_ILadValType.In;
+                case Draverio.Common.Programs.Ladders.Enum_ILadArgAccess.IN: return Draverio.Common.Programs.Ladders.Enum_ILadValType.In;
+                case Draverio.Common.Programs.Ladders.Enum_ILadArgAccess.OUT: return Draverio.Common.Programs.Ladders.Enum_ILadValType.Out;
+                case Draverio.Common.Programs.Ladders.Enum_ILadArgAccess.INOUT: return Draverio.Common.Programs.Ladders.Enum_ILadValType.InOut;
             }
         }
 
@@ -35,13 +35,13 @@ namespace Draverio.Core.Programs.Ladders {
             // Timer and counter uses get a fixed input pair whatever the data type. None picks a
             // set by data type. Any other use adds no inputs.
             switch (arg.SpUse) {
-                case Draverio.Common.Programs.Ladders.Enum_LadArgSpecialUse.Timer:
-                case Draverio.Common.Programs.Ladders.Enum_LadArgSpecialUse.TimerPV:
-                case Draverio.Common.Programs.Ladders.Enum_LadArgSpecialUse.ETimerPV:
+                case Draverio.Common.Programs.Ladders.Enum_LadArgSpecialUse.Timer100ms:
+                case Draverio.Common.Programs.Ladders.Enum_LadArgSpecialUse.Timer10ms:
+                case Draverio.Common.Programs.Ladders.Enum_LadArgSpecialUse.Timer1ms:
                     InstanceInputs.Add(new string[] { "T0", "TV0" });
                     break;
-                case Draverio.Common.Programs.Ladders.Enum_LadArgSpecialUse.Counter:
-                case Draverio.Common.Programs.Ladders.Enum_LadArgSpecialUse.CounterPV:
+                case Draverio.Common.Programs.Ladders.Enum_LadArgSpecialUse.CounterWord:
+                case Draverio.Common.Programs.Ladders.Enum_LadArgSpecialUse.CounterDword:
                     InstanceInputs.Add(new string[] { "C0", "CV0" });
                     break;
                 case Draverio.Common.Programs.Ladders.Enum_LadArgSpecialUse.None:
@@ -50,18 +50,18 @@ namespace Draverio.Core.Programs.Ladders {
                     // both. Data types not listed add nothing.
                     switch (Dat.E) {
                         case Draverio.Common.Programs.Values.Enum_IValDataType.BOOL:
-                            InstanceInputs.Add(arg.IsRealize ? (E == Draverio.Common.Programs.Ladders.Enum_ILadValType.Normal ? LadValType.Bools_In_Array : LadValType.Bools_Out_Array) : (E == Draverio.Common.Programs.Ladders.Enum_ILadValType.Normal ? LadValType.Bools : LadValType.Bools_Out));
+                            InstanceInputs.Add(arg.IsRealize ? (E == Draverio.Common.Programs.Ladders.Enum_ILadValType.In ? LadValType.Bools_In_Array : LadValType.Bools_Out_Array) : (E == Draverio.Common.Programs.Ladders.Enum_ILadValType.In ? LadValType.Bools : LadValType.Bools_Out));
                             break;
                         case Draverio.Common.Programs.Values.Enum_IValDataType.WORD:
                         case Draverio.Common.Programs.Values.Enum_IValDataType.UWORD:
-                            InstanceInputs.Add(arg.IsRealize ? (E == Draverio.Common.Programs.Ladders.Enum_ILadValType.Normal ? LadValType.Words_In_Array : LadValType.Words_Out_Array) : (E == Draverio.Common.Programs.Ladders.Enum_ILadValType.Normal ? LadValType.Words_In : LadValType.Words_Out));
+                            InstanceInputs.Add(arg.IsRealize ? (E == Draverio.Common.Programs.Ladders.Enum_ILadValType.In ? LadValType.Words_In_Array : LadValType.Words_Out_Array) : (E == Draverio.Common.Programs.Ladders.Enum_ILadValType.In ? LadValType.Words_In : LadValType.Words_Out));
                             break;
                         case Draverio.Common.Programs.Values.Enum_IValDataType.DWORD:
                         case Draverio.Common.Programs.Values.Enum_IValDataType.UDWORD:
-                            InstanceInputs.Add(arg.IsRealize ? LadValType.DWords_Array : (E == Draverio.Common.Programs.Ladders.Enum_ILadValType.Normal ? LadValType.DWords_In : LadValType.DWords_Out));
+                            InstanceInputs.Add(arg.IsRealize ? LadValType.DWords_Array : (E == Draverio.Common.Programs.Ladders.Enum_ILadValType.In ? LadValType.DWords_In : LadValType.DWords_Out));
                             break;
                         case Draverio.Common.Programs.Values.Enum_IValDataType.FLOAT:
-                            InstanceInputs.Add(arg.IsRealize ? LadValType.Floats_Array : (E == Draverio.Common.Programs.Ladders.Enum_ILadValType.Normal ? LadValType.Floats_In : LadValType.Floats_Out));
+                            InstanceInputs.Add(arg.IsRealize ? LadValType.Floats_Array : (E == Draverio.Common.Programs.Ladders.Enum_ILadValType.In ? LadValType.Floats_In : LadValType.Floats_Out));
                             break;
                     }
                     break;
@@ -120,36 +120,36 @@ namespace Draverio.Core.Programs.Ladders {
                 var bas = val.Store.Bas;
                 if (bas == null) return new Values.ValError(Draverio.Common.Programs.Values.Enum_IValError.IllegalUsage);
                 switch (Arg.SpUse) {
-                    case Draverio.Common.Programs.Ladders.Enum_LadArgSpecialUse.Timer:
-                    case Draverio.Common.Programs.Ladders.Enum_LadArgSpecialUse.TimerPV:
-                    case Draverio.Common.Programs.Ladders.Enum_LadArgSpecialUse.ETimerPV:
+                    case Draverio.Common.Programs.Ladders.Enum_LadArgSpecialUse.Timer100ms:
+                    case Draverio.Common.Programs.Ladders.Enum_LadArgSpecialUse.Timer10ms:
+                    case Draverio.Common.Programs.Ladders.Enum_LadArgSpecialUse.Timer1ms:
                         if (bas.E != Draverio.Common.Programs.Values.Enum_IValBaseType.T && bas.E != Draverio.Common.Programs.Values.Enum_IValBaseType.TV) return new Values.ValError(Draverio.Common.Programs.Values.Enum_IValError.MustBeTimer);
                         break;
-                    case Draverio.Common.Programs.Ladders.Enum_LadArgSpecialUse.Counter:
-                    case Draverio.Common.Programs.Ladders.Enum_LadArgSpecialUse.CounterPV:
+                    case Draverio.Common.Programs.Ladders.Enum_LadArgSpecialUse.CounterWord:
+                    case Draverio.Common.Programs.Ladders.Enum_LadArgSpecialUse.CounterDword:
                         if (bas.E != Draverio.Common.Programs.Values.Enum_IValBaseType.C && bas.E != Draverio.Common.Programs.Values.Enum_IValBaseType.CV) return new Values.ValError(Draverio.Common.Programs.Values.Enum_IValError.MustBeCounter);
                         break;
                 }
                 // Number ranges, upper bound excluded: Counter 0..199, CounterPV 200..234, Timer
                 // 0..199, TimerPV 200..249, ETimerPV 250..255.
                 switch (Arg.SpUse) {
-                    case Draverio.Common.Programs.Ladders.Enum_LadArgSpecialUse.Counter:
+                    case Draverio.Common.Programs.Ladders.Enum_LadArgSpecialUse.CounterWord:
                         if (val.Store.Idx < 0 ||
                             val.Store.Idx >= 200) return new Values.ValError(Draverio.Common.Programs.Values.Enum_IValError.MustBeCounterWord);
                         break;
-                    case Draverio.Common.Programs.Ladders.Enum_LadArgSpecialUse.CounterPV:
+                    case Draverio.Common.Programs.Ladders.Enum_LadArgSpecialUse.CounterDword:
                         if (val.Store.Idx < 200 ||
                             val.Store.Idx >= 235) return new Values.ValError(Draverio.Common.Programs.Values.Enum_IValError.MustBeCounterDword);
                         break;
-                    case Draverio.Common.Programs.Ladders.Enum_LadArgSpecialUse.Timer:
+                    case Draverio.Common.Programs.Ladders.Enum_LadArgSpecialUse.Timer100ms:
                         if (val.Store.Idx < 0 ||
                             val.Store.Idx >= 200) return new Values.ValError(Draverio.Common.Programs.Values.Enum_IValError.MustBeTimer100ms);
                         break;
-                    case Draverio.Common.Programs.Ladders.Enum_LadArgSpecialUse.TimerPV:
+                    case Draverio.Common.Programs.Ladders.Enum_LadArgSpecialUse.Timer10ms:
                         if (val.Store.Idx < 200 ||
                             val.Store.Idx >= 250) return new Values.ValError(Draverio.Common.Programs.Values.Enum_IValError.MustBeTimer10ms);
                         break;
-                    case Draverio.Common.Programs.Ladders.Enum_LadArgSpecialUse.ETimerPV:
+                    case Draverio.Common.Programs.Ladders.Enum_LadArgSpecialUse.Timer1ms:
                         if (val.Store.Idx < 250 ||
                             val.Store.Idx >= 256) return new Values.ValError(Draverio.Common.Programs.Values.Enum_IValError.MustBeTimer1ms);
                         break;
@@ -168,10 +168,10 @@ namespace Draverio.Core.Programs.Ladders {
 
         protected static Draverio.Common.Programs.Ladders.Enum_ILadValType _GetLadValTypeEnum(Draverio.Common.Libraries.Ladders.ILibLadArg _arg) {
             switch (_arg.Acc.E) {
-                default: return Draverio.Common.Programs.Ladders.Enum_ILadValType.Normal;
-                case Draverio.Common.Programs.Ladders.Enum_ILadArgAccess.In: return Draverio.Common.Programs.Ladders.Enum_ILadValType.Normal;
-                case Draverio.Common.Programs.Ladders.Enum_ILadArgAccess.Out: return Draverio.Common.Programs.Ladders.Enum_ILadValType.Out;
-                case Draverio.Common.Programs.Ladders.Enum_ILadArgAccess.InOut: return Draverio.Common.Programs.Ladders.Enum_ILadValType.InOut;
+                default: return Draverio.Common.Programs.Ladders.Enum_ILadValType.In;
+                case Draverio.Common.Programs.Ladders.Enum_ILadArgAccess.IN: return Draverio.Common.Programs.Ladders.Enum_ILadValType.In;
+                case Draverio.Common.Programs.Ladders.Enum_ILadArgAccess.OUT: return Draverio.Common.Programs.Ladders.Enum_ILadValType.Out;
+                case Draverio.Common.Programs.Ladders.Enum_ILadArgAccess.INOUT: return Draverio.Common.Programs.Ladders.Enum_ILadValType.InOut;
             }
         }
         public LadValTypeToLibLadArg(Draverio.Common.Libraries.Ladders.ILibLadArg _arg) : base(_GetLadValTypeEnum(_arg), _arg.Name) {
@@ -182,18 +182,18 @@ namespace Draverio.Core.Programs.Ladders {
             // inputs.
             switch (Dat.E) {
                 case Draverio.Common.Programs.Values.Enum_IValDataType.BOOL:
-                    InstanceInputs.Add(E == Draverio.Common.Programs.Ladders.Enum_ILadValType.Normal ? LadValType.Bools : LadValType.Bools_Out);
+                    InstanceInputs.Add(E == Draverio.Common.Programs.Ladders.Enum_ILadValType.In ? LadValType.Bools : LadValType.Bools_Out);
                     break;
                 case Draverio.Common.Programs.Values.Enum_IValDataType.WORD:
                 case Draverio.Common.Programs.Values.Enum_IValDataType.UWORD:
-                    InstanceInputs.Add(E == Draverio.Common.Programs.Ladders.Enum_ILadValType.Normal ? LadValType.Words_In : LadValType.Words_Out);
+                    InstanceInputs.Add(E == Draverio.Common.Programs.Ladders.Enum_ILadValType.In ? LadValType.Words_In : LadValType.Words_Out);
                     break;
                 case Draverio.Common.Programs.Values.Enum_IValDataType.DWORD:
                 case Draverio.Common.Programs.Values.Enum_IValDataType.UDWORD:
-                    InstanceInputs.Add(E == Draverio.Common.Programs.Ladders.Enum_ILadValType.Normal ? LadValType.DWords_In : LadValType.DWords_Out);
+                    InstanceInputs.Add(E == Draverio.Common.Programs.Ladders.Enum_ILadValType.In ? LadValType.DWords_In : LadValType.DWords_Out);
                     break;
                 case Draverio.Common.Programs.Values.Enum_IValDataType.FLOAT:
-                    InstanceInputs.Add(E == Draverio.Common.Programs.Ladders.Enum_ILadValType.Normal ? LadValType.Floats_In : LadValType.Floats_Out);
+                    InstanceInputs.Add(E == Draverio.Common.Programs.Ladders.Enum_ILadValType.In ? LadValType.Floats_In : LadValType.Floats_Out);
                     break;
             }
 

@@ -28,7 +28,7 @@ namespace Draverio.Core.Programs.Planes
         /// </summary>
         public static ILadValType CreateValType(Enum_IValDataType edata, params string[] instances)
         {
-            return CreateValType(Enum_ILadValType.Var, edata, instances, "A", null, null, true, false);
+            return CreateValType(Enum_ILadValType.In, edata, instances, "A", null, null, true, false);
         }
 
         public static ILadValType CreateValType(Enum_ILadValType e, Enum_IValDataType edata, string[] instances, string name, LangText fullname, LangText description, bool canread, bool canwrite)

@@ -108,7 +108,7 @@ namespace Draverio.Core.Programs.SFCs
         {
             get
             {
-                if (App.MC?.Pro?.Status != Enum_LadStatus.Run)
+                if (App.MC?.Pro?.Status != Enum_LadStatus.Monitor)
                     return false;
                 if (store == null)
                     return false;

@@ -653,7 +653,7 @@ namespace Draverio.Core.Programs.STLs
                                     var val = unit[k];
                                     if (val != null)
                                     {
-                                        if (val.Type.Ex == Enum_ILadValTypeEx.STR
+                                        if (val.Type.Ex == Enum_ILadValTypeEx.ShowAsString
                                          || val.Type.Ex == Enum_ILadValTypeEx.UIN)
                                         {
                                             if (val.IsConstString)

@@ -360,10 +360,9 @@ namespace Draverio.Core.Programs.STs
 
 			switch(cpara) {
 			case Enum_ILadUnitCPara.Buffer:
-			case Enum_ILadUnitCPara.BufferValue:
+			case Enum_ILadUnitCPara.BufferWord:
 				return string.Format("_buffer[{0}]", id);
 			case Enum_ILadUnitCPara.BufferPointer:
-			case Enum_ILadUnitCPara.BufferPointerValue:
 				return string.Format("&_buffer[{0}]", id);
 			}
 

@@ -889,7 +889,7 @@ namespace Draverio.Core.Programs.STs
                         }
                     }
                 }
-                else if (valtype?.E == Enum_ILadValType.Output || valtype?.E == Enum_ILadValType.POS)
+                else if (valtype?.E == Enum_ILadValType.Out || valtype?.E == Enum_ILadValType.POS)
                 {
                     if (!(expr is IStName))
                     {

@@ -643,7 +643,7 @@ namespace Draverio.Core.Programs.STs
                     if(co.DataContext is IStBlockVariable)
                     {
                         IStVariable vari = ((IStBlockVariable)co.DataContext).Core;
-                        if(vari != null && vari.MainAttribute == Enum_CsVar.LOCAL_B_IN_FB)
+                        if(vari != null && vari.MainAttribute == Enum_CsVar.Local)
                         {
                             return ValAccessType.Local;
                         }

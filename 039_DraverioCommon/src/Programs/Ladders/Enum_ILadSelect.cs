@@ -12,5 +12,8 @@ public enum
     MuitiCross,
     Table,
     MultiTable,
-    Dragging
+    Dragging,
+    // A unit being renamed in place; the whole program
+    RenameTemp,
+    ALL
 }

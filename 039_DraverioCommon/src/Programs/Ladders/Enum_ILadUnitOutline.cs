@@ -29,5 +29,8 @@ public enum
     ExternalIO,
     String,
     MotionControl,
+    // Units whose operands are pulse-table points; units that open a master-control nesting
+    ARGDOT,
+    SUBROUTINE,
     NULL
 }

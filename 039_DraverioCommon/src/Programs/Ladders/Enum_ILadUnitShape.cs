@@ -12,5 +12,14 @@ public enum
     Special,
     HLine,
     VLine,
-    Null
+    Null,
+    // Shapes the 030 core tells apart (series contacts, S7 blocks and multi-row units, FBD gates)
+    SERIES,
+    BLOCK_ACT,
+    U1,
+    U2,
+    LINEUD,
+    Or,
+    And,
+    Base
 }

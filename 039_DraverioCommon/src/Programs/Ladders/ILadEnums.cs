@@ -1182,7 +1182,27 @@ namespace Draverio.Common.Programs.Ladders
         In, //[输入]
         InPtr, //[输入中的指针]
         Out, //[输出]
-        InOut //[输入兼输出]
+        InOut, //[输入兼输出]
+        // Operand kinds the 030 core reads (coil/limit pins, optional pins, by-value and key operands)
+        ErrorCoil,
+        Coil,
+        MaxPower,
+        MinPower,
+        OPTIONAL_INPUT,
+        OPTIONAL_OUTPUT,
+        OPTIONAL_BOTH,
+        KeyDevice,
+        Word,
+        Address,
+        VarRW,
+        PLeft,
+        ILeft,
+        IC,
+        POS,
+        Numeric,
+        EMPTY,
+        NO,
+        NC,
     }
 
     public enum Enum_LadStatus
@@ -1197,7 +1217,9 @@ namespace Draverio.Common.Programs.Ladders
     public enum Enum_LadEADirection
     {
         Left = 0,
-        Right = 1
+        Right = 1,
+        // A connection that leaves downwards to the next row
+        SDOWN = 2
     }
 
     public enum Enum_LogicalRelation
@@ -1496,11 +1518,13 @@ namespace Draverio.Common.Programs.Ladders
     }
 
     /// <summary>
-    /// Enum_LadArgSpecialUse has implicit values from None = 0 to CounterDword = 5.
+    /// Enum_LadArgSpecialUse has implicit values from None = 0 to CounterDword = 5; the uses the
+    /// 030 core adds (error word, axis tables, pulse, sensor and Modbus TCP ports) follow.
     /// </summary>
     public enum Enum_LadArgSpecialUse
     {
-        None, Timer100ms, Timer10ms, Timer1ms, CounterWord, CounterDword
+        None, Timer100ms, Timer10ms, Timer1ms, CounterWord, CounterDword,
+        Err, Axis, MCC, AxesServo, PLD, PLDPlus, DS_SensorAddrR, DS_SensorAddrA, Err_BitWord, MBUSTCP_Read, MBUSTCP_Write
     }
 
     /// <summary>
@@ -1629,6 +1653,18 @@ namespace Draverio.Common.Programs.Ladders
         ConvertBy,
         ConvertTo,
         ConvertToBy,
+        // Operand kinds the 030 core reads (picker buttons, string constants, pulse blocks)
+        UIN,
+        MSG,
+        TXT,
+        NON_INTEGRATE,
+        Static,
+        IOLetter,
+        Star,
+        TCT,
+        AnotherButton,
+        AnotherButtonConst,
+        AnotherButtonSt,
         // The name 008 (HSCS) uses
         String = ShowAsString,
     }

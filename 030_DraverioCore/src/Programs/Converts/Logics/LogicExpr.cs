@@ -1054,9 +1054,9 @@ namespace Draverio.Core.Programs.Converts.Logics
             if (_ladunit == null)
                 return false;
             // Special-shaped units count as inputs here and also as specials in IsSpecial.
-            if (_ladunit.Type.Shape.E == Enum_ILadUnitShape.LEFT)
+            if (_ladunit.Type.Shape.E == Enum_ILadUnitShape.Input)
                 return true;
-            if (_ladunit.Type.Shape.E == Enum_ILadUnitShape.SPECIAL)
+            if (_ladunit.Type.Shape.E == Enum_ILadUnitShape.Special)
                 return true;
             return false;
         }
@@ -1074,9 +1074,9 @@ namespace Draverio.Core.Programs.Converts.Logics
             var _ladunit = LadUnit ?? V3GetLadUnit();
             if (_ladunit == null)
                 return false;
-            if (_ladunit.Type.Shape.E == Enum_ILadUnitShape.RIGHT)
+            if (_ladunit.Type.Shape.E == Enum_ILadUnitShape.Output)
                 return true;
-            if (_ladunit.Type.Shape.E == Enum_ILadUnitShape.RIGHTLEFT)
+            if (_ladunit.Type.Shape.E == Enum_ILadUnitShape.OutputRect)
                 return true;
             return false;
         }
@@ -1093,7 +1093,7 @@ namespace Draverio.Core.Programs.Converts.Logics
             var _ladunit = LadUnit ?? V3GetLadUnit();
             if (_ladunit == null)
                 return false;
-            if (_ladunit.Type.Shape.E == Enum_ILadUnitShape.SPECIAL)
+            if (_ladunit.Type.Shape.E == Enum_ILadUnitShape.Special)
                 return true;
             return false;
         }
@@ -1259,7 +1259,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                 _V3Gather();
                 if (ladunit == null)
                     return null;
-                if (ladunit.Type.Shape.E == Enum_ILadUnitShape.SPECIAL)
+                if (ladunit.Type.Shape.E == Enum_ILadUnitShape.Special)
                     sp = ladunit;
                 return null;
             }

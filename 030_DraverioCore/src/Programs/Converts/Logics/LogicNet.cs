@@ -182,12 +182,12 @@ namespace Draverio.Core.Programs.Converts.Logics
                     for (int j = 0; j < ladunit.CountEA; j++) {
                         Common.Programs.Ladders.ILadEA ea = ladunit.GetEA(j);
                         if (ea.LID < 0) {    //布线状态
-                            if (ea.Dir == Common.Programs.Ladders.Enum_LadEADirection.LEFT) {  //{@i,@LADEA_DIR_LEFT}
+                            if (ea.Dir == Common.Programs.Ladders.Enum_LadEADirection.Left) {  //{@i,@LADEA_DIR_LEFT}
                                 ea.LID = nodes.Count();   //{@chi}
                                 tasks.Add(new LogicTaskLad(Enum_LogicTaskLad.Left, ladunit, ea, nodes.Count()));
                                 nodes.Add(new LogicNode(this) { ID = nodes.Count() });
                             }
-                            if (ea.Dir == Common.Programs.Ladders.Enum_LadEADirection.RIGHT) {
+                            if (ea.Dir == Common.Programs.Ladders.Enum_LadEADirection.Right) {
                                 ea.LID = nodes.Count();
                                 tasks.Add(new LogicTaskLad(Enum_LogicTaskLad.Right, ladunit, ea, nodes.Count()));
                                 nodes.Add(new LogicNode(this) { ID = nodes.Count() });   //创建新节点。
@@ -251,7 +251,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                             else if (unit != null && unit.CountEA > 0) {
                                 for (int k = 0; k < unit.CountEA; k++) {
                                     Common.Programs.Ladders.ILadEA ea = unit.GetEA(k);
-                                    if (ea.Dir == Common.Programs.Ladders.Enum_LadEADirection.RIGHT && y1 == unit.Y + ea.Y && ea.LID < 0) {
+                                    if (ea.Dir == Common.Programs.Ladders.Enum_LadEADirection.Right && y1 == unit.Y + ea.Y && ea.LID < 0) {
                                         ea.LID = task.ID;
                                     }
                                 }
@@ -273,7 +273,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                             else if (unit != null && unit.CountEA > 0) {
                                 for (int k = 0; k < unit.CountEA; k++) {
                                     Common.Programs.Ladders.ILadEA ea = unit.GetEA(k);
-                                    if (ea.Dir == Common.Programs.Ladders.Enum_LadEADirection.LEFT && y1 == unit.Y + ea.Y && ea.LID < 0) {
+                                    if (ea.Dir == Common.Programs.Ladders.Enum_LadEADirection.Left && y1 == unit.Y + ea.Y && ea.LID < 0) {
                                         ea.LID = task.ID;
                                     }
                                 }
@@ -319,9 +319,9 @@ namespace Draverio.Core.Programs.Converts.Logics
                         bool exit = false;
                         for (int i = 0; i < ladunit.CountEA; i++) {
                             Common.Programs.Ladders.ILadEA ea = ladunit.GetEA(i);
-                            if (ea.Dir == Common.Programs.Ladders.Enum_LadEADirection.LEFT)
+                            if (ea.Dir == Common.Programs.Ladders.Enum_LadEADirection.Left)
                                 temp_tostarts.Add(ea);
-                            if (ea.Dir == Common.Programs.Ladders.Enum_LadEADirection.RIGHT)
+                            if (ea.Dir == Common.Programs.Ladders.Enum_LadEADirection.Right)
                                 temp_toends.Add(ea);
                         }
                         foreach (Common.Programs.Ladders.ILadEA x in temp_tostarts) {
@@ -436,12 +436,12 @@ namespace Draverio.Core.Programs.Converts.Logics
                         var ea = fbdunit.LadUnit.GetEA(i);
                         var val = fbdunit[i + 2];
                         if (val != null && val.LID < 0) {//布线状态
-                            if (ea.Dir == Common.Programs.Ladders.Enum_LadEADirection.LEFT) {  //{@i,@LADEA_DIR_LEFT}
+                            if (ea.Dir == Common.Programs.Ladders.Enum_LadEADirection.Left) {  //{@i,@LADEA_DIR_LEFT}
                                 val.LID = nodes.Count();   //{@chi}
                                 tasks.Add(new LogicTaskFbd(Enum_LogicTaskFbd.Left, val, nodes.Count()));
                                 nodes.Add(new LogicNode(this) { ID = nodes.Count() });
                             }
-                            if (ea.Dir == Common.Programs.Ladders.Enum_LadEADirection.RIGHT) {
+                            if (ea.Dir == Common.Programs.Ladders.Enum_LadEADirection.Right) {
                                 val.LID = nodes.Count();
                                 tasks.Add(new LogicTaskFbd(Enum_LogicTaskFbd.Right, val, nodes.Count()));
                                 nodes.Add(new LogicNode(this) { ID = nodes.Count() });   //创建新节点。
@@ -857,9 +857,9 @@ namespace Draverio.Core.Programs.Converts.Logics
                         var ds = new List<Common.Programs.Ladders.ILadEA>();
                         for (int j = 0; j < stlunit.LadUnit.CountEA; j++) {
                             Common.Programs.Ladders.ILadEA ea = stlunit.LadUnit.GetEA(j);
-                            if (ea.Dir == Common.Programs.Ladders.Enum_LadEADirection.LEFT)
+                            if (ea.Dir == Common.Programs.Ladders.Enum_LadEADirection.Left)
                                 ss.Add(ea);
-                            if (ea.Dir == Common.Programs.Ladders.Enum_LadEADirection.RIGHT)
+                            if (ea.Dir == Common.Programs.Ladders.Enum_LadEADirection.Right)
                                 ds.Add(ea);
                         }
                         if (stack.Count() < ss.Count()) {
@@ -1044,8 +1044,8 @@ namespace Draverio.Core.Programs.Converts.Logics
                     if (error != null) 
                         break;
                     if (node.NextEdges.Count() <= 0) {
-                        var edge = node.BackEdges.FirstOrDefault(e => e.LadUnit?.Type?.Shape?.E == Common.Programs.Ladders.Enum_ILadUnitShape.OUTPUT
-                        || e.LadUnit?.Type?.Shape?.E == Common.Programs.Ladders.Enum_ILadUnitShape.INPUT); // 能进没出口，梯形图除设置复位外终端节点必须输出口
+                        var edge = node.BackEdges.FirstOrDefault(e => e.LadUnit?.Type?.Shape?.E == Common.Programs.Ladders.Enum_ILadUnitShape.Output
+                        || e.LadUnit?.Type?.Shape?.E == Common.Programs.Ladders.Enum_ILadUnitShape.Input); // 能进没出口，梯形图除设置复位外终端节点必须输出口
                         if (edge != null) {
                             error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.Open) { LadUnit = edge.LadUnit };
                         }
@@ -1291,7 +1291,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                             }
                         }
                         if (!unit.IsBase) {
-                            if (unit.LadUnit.Type.Shape.E == Common.Programs.Ladders.Enum_ILadUnitShape.INPUT) {
+                            if (unit.LadUnit.Type.Shape.E == Common.Programs.Ladders.Enum_ILadUnitShape.Input) {
                                 // A plain input whose type is still UNDEFINE takes its contact
                                 // type from the box type. Anything else gets the box ANDed after
                                 // it.

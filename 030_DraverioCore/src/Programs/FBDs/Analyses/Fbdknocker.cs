@@ -12,7 +12,7 @@ namespace Draverio.Core.Programs.FBDs.Analyses {
 		/// This is an immutable hit-test result: what was clicked and at which cell. It defaults to
 		/// NEW.
 		/// </summary>
-		Enum_IFbdKnocker e = Enum_IFbdKnocker.NEW;
+		Enum_IFbdKnocker e = Enum_IFbdKnocker.Rigid;
 		int x = 0;
 		int y = 0;
 

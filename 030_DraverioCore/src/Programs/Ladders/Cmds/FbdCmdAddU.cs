@@ -221,13 +221,13 @@ namespace Draverio.Core.Programs.Ladders.Cmds
             {
                 switch (ackleft.E)
                 {
-                    case Enum_IFbdKnocker.Left:
+                    case Enum_IFbdKnocker.LeftValue:
                         left = ackleft.X + 3;
                         break;
-                    case Enum_IFbdKnocker.Down:
+                    case Enum_IFbdKnocker.RightVerticalLine:
                         left = ackleft.X + 2;
                         break;
-                    case Enum_IFbdKnocker.Right:
+                    case Enum_IFbdKnocker.RightValue:
                         left = ackleft.X + 1;
                         break;
                 }
@@ -237,13 +237,13 @@ namespace Draverio.Core.Programs.Ladders.Cmds
             {
                 switch (ackup.E)
                 {
-                    case Enum_IFbdKnocker.Left:
+                    case Enum_IFbdKnocker.LeftValue:
                         right = ackup.X - 3;
                         break;
-                    case Enum_IFbdKnocker.Up:
+                    case Enum_IFbdKnocker.LeftVerticalLine:
                         right = ackup.X - 2;
                         break;
-                    case Enum_IFbdKnocker.Border:
+                    case Enum_IFbdKnocker.OutOfRange:
                         right = ackup.X - 1;
                         break;
                 }

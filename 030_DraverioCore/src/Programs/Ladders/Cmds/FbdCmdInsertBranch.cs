@@ -34,7 +34,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
                 return null;
             }
 
-            if (parent.Select.E == Enum_ILadSelect.Enter)
+            if (parent.Select.E == Enum_ILadSelect.Single)
             {
                 x = parent.Select.X;
                 y = parent.Select.Y;
@@ -137,7 +137,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
         protected override void _GatherReport(LadCmdReport rep)
         {
             base._GatherReport(rep);
-            rep.E |= Enum_ILadCmdReport.FbdNet;
+            rep.E |= Enum_ILadCmdReport.Fbd;
             rep.Add(net.LadNet);
         }
     }

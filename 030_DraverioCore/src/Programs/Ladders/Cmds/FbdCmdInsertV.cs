@@ -37,7 +37,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
             bool rectleft = false;
             bool rectright = false;
 
-            if (parent.Select.E == Enum_ILadSelect.Enter)
+            if (parent.Select.E == Enum_ILadSelect.Single)
             {
                 x = parent.Select.X;
                 y = parent.Select.Y;
@@ -104,7 +104,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
         protected override void _GatherReport(LadCmdReport rep)
         {
             base._GatherReport(rep);
-            rep.E |= Enum_ILadCmdReport.FbdNet;
+            rep.E |= Enum_ILadCmdReport.Fbd;
             rep.Add(net.LadNet);
         }
     }

@@ -60,7 +60,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
         protected override void _GatherReport(LadCmdReport rep)
         {
             base._GatherReport(rep);
-            rep.E |= Enum_ILadCmdReport.UpdateFbd;
+            rep.E |= Enum_ILadCmdReport.Fbd;
             rep.Add(net.LadNet);
         }
     }

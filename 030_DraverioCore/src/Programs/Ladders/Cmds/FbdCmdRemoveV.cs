@@ -47,7 +47,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
 
             // Unlike LadCmdRemoveV, the selection always overrides x and y when a unit is
             // selected.
-            if (this.parent.Select.E == Enum_ILadSelect.Unit)
+            if (this.parent.Select.E == Enum_ILadSelect.Single)
             {
                 this.x = this.parent.Select.X;
                 this.y = this.parent.Select.Y;

@@ -36,7 +36,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
             // Only when App.MC.GXW3Pro is null does an entered selection replace the constructor
             // position. The fields are overwritten, so the cursor move below uses the new values
             // too.
-            if (App.MC.GXW3Pro == null && parent.Select.E == Enum_ILadSelect.Enter)
+            if (App.MC.GXW3Pro == null && parent.Select.E == Enum_ILadSelect.Single)
             {
                 x = parent.Select.X;
                 y = parent.Select.Y;
@@ -145,7 +145,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
         protected override void _GatherReport(LadCmdReport rep)
         {
             base._GatherReport(rep);
-            rep.E |= Enum_ILadCmdReport.Net;
+            rep.E |= Enum_ILadCmdReport.Lad;
             rep.Add(net);
         }
     }

@@ -33,7 +33,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
             }
 
             LadCmdUnit cmdunit = new LadCmdUnit(net);
-            if (App.MC.GXW3Pro == null && parent.Select.E == Enum_ILadSelect.Enter)
+            if (App.MC.GXW3Pro == null && parent.Select.E == Enum_ILadSelect.Single)
             {
                 x = parent.Select.X;
                 y = parent.Select.Y;
@@ -67,7 +67,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
         protected override void _GatherReport(LadCmdReport rep)
         {
             base._GatherReport(rep);
-            rep.E |= Enum_ILadCmdReport.Net;
+            rep.E |= Enum_ILadCmdReport.Lad;
             rep.Add(net);
         }
     }

@@ -42,7 +42,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
             LadCmdUnit cmdunit = new LadCmdUnit(net);
             // Only when App.MC.GXW3Pro is null does an entered selection replace x and y. The
             // cursor move below uses the replaced values.
-            if (App.MC.GXW3Pro == null && parent.Select.E == Enum_ILadSelect.Enter)
+            if (App.MC.GXW3Pro == null && parent.Select.E == Enum_ILadSelect.Single)
             {
                 x = parent.Select.X;
                 y = parent.Select.Y;
@@ -124,7 +124,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
                         cmdunit.LadRemoves.Add((LadUnit)unit);
                     }
                     break;
-                case Enum_ILadDirect.Enter:
+                case Enum_ILadDirect.None:
                     break;
                 default:
                     break;
@@ -153,7 +153,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
                         parent.Select.Enter(net, x + 1, y);
                         parent.View?.SelectIntoView();
                         break;
-                    case Enum_ILadDirect.Enter:
+                    case Enum_ILadDirect.None:
                         break;
                     default:
                         break;
@@ -170,7 +170,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
         protected override void _GatherReport(LadCmdReport rep)
         {
             base._GatherReport(rep);
-            rep.E |= Enum_ILadCmdReport.Net;
+            rep.E |= Enum_ILadCmdReport.Lad;
             rep.Add(net);
         }
     }
@@ -217,7 +217,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
             ILadCmd cmd = cmdunit;
             bool rectleft = false;
             bool rectright = false;
-            if (lockedatselecting && parent.Select.E == Enum_ILadSelect.Enter)
+            if (lockedatselecting && parent.Select.E == Enum_ILadSelect.Single)
             {
                 x = parent.Select.X;
                 y = parent.Select.Y;
@@ -311,7 +311,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
                         }
                     }
                     break;
-                case Enum_ILadDirect.Enter:
+                case Enum_ILadDirect.None:
                     break;
                 default:
                     break;
@@ -362,7 +362,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
         protected override void _GatherReport(LadCmdReport rep)
         {
             base._GatherReport(rep);
-            rep.E |= Enum_ILadCmdReport.FbdNet;
+            rep.E |= Enum_ILadCmdReport.Fbd;
             rep.Add(net.LadNet);
         }
     }
@@ -531,7 +531,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
                 case Enum_ILadDirect.Left:
                     x=x-len;
                     break;
-                case Enum_ILadDirect.Enter:
+                case Enum_ILadDirect.None:
                     break;
                 default:
                     break;

@@ -58,7 +58,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
         protected override void _GatherReport(LadCmdReport rep)
         {
             base._GatherReport(rep);
-            rep.E |= Enum_ILadCmdReport.Update;
+            rep.E |= Enum_ILadCmdReport.Lad;
             rep.Add(net);
         }
     }

@@ -59,8 +59,8 @@ namespace Draverio.Core.Programs.Ladders.Cmds
             {
             case Enum_ILadDirect.Left: cmdm.DX = -1; break;
             case Enum_ILadDirect.Right: cmdm.DX = +1; break;
-            case Enum_ILadDirect.Top: cmdm.DY = -1; break;
-            case Enum_ILadDirect.Bottom: cmdm.DY = +1; break;
+            case Enum_ILadDirect.Up: cmdm.DY = -1; break;
+            case Enum_ILadDirect.Down: cmdm.DY = +1; break;
             }
             // Removals run first so the move lands on free cells. Additions run last so new lines
             // fill the cells left behind.
@@ -252,14 +252,14 @@ namespace Draverio.Core.Programs.Ladders.Cmds
                             }
                         }
                     }
-                    if (dir == Enum_ILadDirect.Top || dir == Enum_ILadDirect.Bottom)
+                    if (dir == Enum_ILadDirect.Up || dir == Enum_ILadDirect.Down)
                     {
                         // Units in the row being entered are pushed ahead, across the unit's whole
                         // width.
                         for (int j = u.X; j < u.X + u.Width; j++)
                         {
                             LadUnit uy = (LadUnit)net.GetU(j, u.Y - 1);
-                            if (dir == Enum_ILadDirect.Bottom)
+                            if (dir == Enum_ILadDirect.Down)
                             {
                                 uy = (LadUnit)net.GetU(j, u.Y + 1);
                             }
@@ -299,7 +299,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
                                 }
                             }
                         }
-                        if (MC.S7Pro != null && dir == Enum_ILadDirect.Bottom)
+                        if (MC.S7Pro != null && dir == Enum_ILadDirect.Down)
                         {
                             u0 = (LadUnit)net.GetU(u.X - 1, u.Y + u.Height);
                             u1 = (LadUnit)net.GetU(u.X + u.Width, u.Y + u.Height);
@@ -325,7 +325,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
                 {
                     return this;
                 }
-                if (u.Y == 0 && dir == Enum_ILadDirect.Top)
+                if (u.Y == 0 && dir == Enum_ILadDirect.Up)
                 {
                     return this;
                 }
@@ -335,7 +335,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
             bool bneed = false;
             foreach (LadUnit u in cmdm.Moves)
             {
-                if (u.Y == net.Height - 1 && dir == Enum_ILadDirect.Bottom)
+                if (u.Y == net.Height - 1 && dir == Enum_ILadDirect.Down)
                 {
                     bneed = true;
                 }
@@ -370,7 +370,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
                         _CoverHorizontal(u.X, u.X + u.Width - 1, u.Y);
                     }
                 }
-                if (dir == Enum_ILadDirect.Top || dir == Enum_ILadDirect.Bottom)
+                if (dir == Enum_ILadDirect.Up || dir == Enum_ILadDirect.Down)
                 {
                     LadUnit v00 = (LadUnit)net.GetV(u.X - 1, u.Y - 1);
                     LadUnit v01 = (LadUnit)net.GetV(u.X - 1, u.Y);
@@ -378,7 +378,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
                     LadUnit v11 = (LadUnit)net.GetV(u.X + u.Width - 1, u.Y);
                     // After the swap for Top, v00/v10 are always the lines behind the unit and
                     // v01/v11 the lines ahead of it, in the direction of travel.
-                    if (dir == Enum_ILadDirect.Top)
+                    if (dir == Enum_ILadDirect.Up)
                     {
                         var v = v00;
                         v00 = v01;
@@ -424,13 +424,13 @@ namespace Draverio.Core.Programs.Ladders.Cmds
                         _LinkHorizontal(u.X, u.X + u.Width - 1, u.Y);
                     }
                 }
-                if (dir == Enum_ILadDirect.Top || dir == Enum_ILadDirect.Bottom)
+                if (dir == Enum_ILadDirect.Up || dir == Enum_ILadDirect.Down)
                 {
                     LadUnit v00 = (LadUnit)net.GetV(u.X - 1, u.Y - 1);
                     LadUnit v01 = (LadUnit)net.GetV(u.X - 1, u.Y);
                     LadUnit v10 = (LadUnit)net.GetV(u.X + u.Width - 1, u.Y - 1);
                     LadUnit v11 = (LadUnit)net.GetV(u.X + u.Width - 1, u.Y);
-                    if (dir == Enum_ILadDirect.Top)
+                    if (dir == Enum_ILadDirect.Up)
                     {
                         var v = v00;
                         v00 = v01;
@@ -449,7 +449,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
                         var cmd01 = new LadUnits.LadV(net);
                         cmd01.X = v00.X;
                         cmd01.Y = v00.Y + 1;
-                        if (dir == Enum_ILadDirect.Top)
+                        if (dir == Enum_ILadDirect.Up)
                         {
                             cmd01.Y = v00.Y - 1;
                         }
@@ -461,7 +461,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
                         var cmd11 = new LadUnits.LadV(net);
                         cmd11.X = v10.X;
                         cmd11.Y = v10.Y + 1;
-                        if (dir == Enum_ILadDirect.Top)
+                        if (dir == Enum_ILadDirect.Up)
                         {
                             cmd11.Y = v10.Y - 1;
                         }

@@ -305,7 +305,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
         {
             base._GatherReport(rep);
             // Adding or removing nets touches every view. Both old and new nets are reported.
-            rep.E |= Common.Programs.Ladders.Enum_ILadCmdReport.Ld;
+            rep.E |= Common.Programs.Ladders.Enum_ILadCmdReport.Lad;
             rep.E |= Common.Programs.Ladders.Enum_ILadCmdReport.Stl;
             rep.E |= Common.Programs.Ladders.Enum_ILadCmdReport.Fbd;
             foreach (LadNet n in this.adds)    { rep.Add(n); }
@@ -578,7 +578,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
         protected override void _GatherReport(LadCmdReport rep)
         {
             base._GatherReport(rep);
-            rep.E |= Common.Programs.Ladders.Enum_ILadCmdReport.Ld;
+            rep.E |= Common.Programs.Ladders.Enum_ILadCmdReport.Lad;
             rep.Add(this.merged);
         }
 
@@ -1032,7 +1032,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
         protected override void _GatherReport(LadCmdReport rep)
         {
             base._GatherReport(rep);
-            rep.E |= Common.Programs.Ladders.Enum_ILadCmdReport.Ld;
+            rep.E |= Common.Programs.Ladders.Enum_ILadCmdReport.Lad;
             rep.Add(this.net);
         }
 

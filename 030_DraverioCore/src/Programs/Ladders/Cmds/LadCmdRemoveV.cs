@@ -45,7 +45,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
             // Without MC.GXW3Pro, a selected unit overrides the coordinates given to the
             // constructor. X and Y then report the selected cell.
             if (MC.GXW3Pro == null
-                && this.parent.Select.E == Enum_ILadSelect.Unit)
+                && this.parent.Select.E == Enum_ILadSelect.Single)
             {
                 this.x = this.parent.Select.X;
                 this.y = this.parent.Select.Y;
@@ -77,7 +77,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
         protected override void _GatherReport(LadCmdReport rep)
         {
             base._GatherReport(rep);
-            rep.E |= Enum_ILadCmdReport.Edit;
+            rep.E |= Enum_ILadCmdReport.Lad;
             rep.Add(this.net);
         }
 

@@ -50,7 +50,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
         protected override void _GatherReport(LadCmdReport rep)
         {
             base._GatherReport(rep);
-            rep.E |= Enum_ILadCmdReport.Edit;
+            rep.E |= Enum_ILadCmdReport.Lad;
             rep.E |= Enum_ILadCmdReport.Stl;
             rep.E |= Enum_ILadCmdReport.Fbd;
         }

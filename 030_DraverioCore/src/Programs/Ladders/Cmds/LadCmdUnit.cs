@@ -73,8 +73,8 @@ namespace  Draverio.Core.Programs.Ladders.Cmds
 									// When the old and new units share the same non-default
 									// parameter layout, the old texts go into the new unit's
 									// values that have no Store.
-									if (cu.Type.ParamsLayout != Common.Programs.Ladders.Enum_ILadUnitParamsLayout.Default &&
-										up.Type.ParamsLayout != Common.Programs.Ladders.Enum_ILadUnitParamsLayout.Default &&
+									if (cu.Type.ParamsLayout != Common.Programs.Ladders.Enum_ILadUnitParamsLayout.Unknowned &&
+										up.Type.ParamsLayout != Common.Programs.Ladders.Enum_ILadUnitParamsLayout.Unknowned &&
 										cu.Type.ParamsLayout == up.Type.ParamsLayout
 										)
 									{

@@ -89,7 +89,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
         public override ILadCmd Redo()
         {
             // Only L_OR and L_AND build edits; any other relation falls through to base.Redo().
-            if(this.logic == Enum_LogicalRelation.L_OR) {
+            if(this.logic == Enum_LogicalRelation.Or) {
 
                 // [常識]
                 for(int _x = this.x0; _x < this.x1; _x++) {
@@ -195,7 +195,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
             }
             
             // [並置の場合]
-            if(this.logic == Enum_LogicalRelation.L_AND) {
+            if(this.logic == Enum_LogicalRelation.And) {
 
                 // [命令]
                 LadCmdMove _cmd0, _cmd1;
@@ -207,8 +207,8 @@ namespace Draverio.Core.Programs.Ladders.Cmds
                     LadCmdGroup _group = new LadCmdGroup(this.parent);
                     // Both moves are queued ahead of the add, so the unit goes to x1 + 1 after the
                     // shifts.
-                    _cmd0 = new LadCmdMove(net, x1, y0, Enum_ILadDirect.LEFT);
-                    _cmd1 = new LadCmdMove(net, x1 + 1, y0, Enum_ILadDirect.RIGHT);
+                    _cmd0 = new LadCmdMove(net, x1, y0, Enum_ILadDirect.Left);
+                    _cmd1 = new LadCmdMove(net, x1 + 1, y0, Enum_ILadDirect.Right);
                     _cmd_unit = new LadCmdUnit(net);
 
                     // [解単体項目]
@@ -227,7 +227,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
                     LadCmdGroup _group = new LadCmdGroup(this.parent);
                     // Across several rows only one leftward move from x1 + 1 runs before the unit
                     // is placed at (x1 + 1, y0).
-                    _cmd0 = new LadCmdMove(net, x1 + 1, y0, Enum_ILadDirect.LEFT);
+                    _cmd0 = new LadCmdMove(net, x1 + 1, y0, Enum_ILadDirect.Left);
                     _cmd_unit = new LadCmdUnit(net);
 
                     // [解単体項目]

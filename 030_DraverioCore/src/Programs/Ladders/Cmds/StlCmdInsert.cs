@@ -44,7 +44,7 @@ namespace  Draverio.Core.Programs.Ladders.Cmds
 		protected override void _GatherReport(LadCmdReport rep)
 		{
 			base._GatherReport(rep);
-			rep.E |= Cmn.Programs.Ladders.Enum_ILadCmdReport.Rea;
+			rep.E |= Cmn.Programs.Ladders.Enum_ILadCmdReport.Stl;
 			rep.Add(stlnet.LadNet);
 		}
 	}

@@ -182,7 +182,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
             });
             if (plsadd != plsremove)
             {
-                rep.E |= Enum_ILadCmdReport.Pls;
+                rep.E |= Enum_ILadCmdReport.PulseUsedId;
             }
             int modbusadd = this.stladds.Count(u => {
                 if (u == null) return false;
@@ -195,7 +195,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
             // A changed Modbus count also sets the Pls flag.
             if (modbusadd != modbusremove)
             {
-                rep.E |= Enum_ILadCmdReport.Pls;
+                rep.E |= Enum_ILadCmdReport.PulseUsedId;
             }
         }
     }

@@ -81,7 +81,7 @@ namespace Draverio.Core.Programs.STs.Fixings
                 if (!(_obj is IStVariableGroup))
                     return false;
 
-                if (((IStVariableGroup)_obj).MainAttribute != Enum_CsVar.VAR_GLOBAL)
+                if (((IStVariableGroup)_obj).MainAttribute != Enum_CsVar.Global)
                     return false;
 
                 return true;

@@ -76,7 +76,7 @@ namespace Draverio.Core.Programs.STs.Fixings
                 if (!(_obj is IStVariableGroup))
                     return false;
 
-                if (((IStVariableGroup)_obj).MainAttribute != Enum_CsVar.VAR)
+                if (((IStVariableGroup)_obj).MainAttribute != Enum_CsVar.Local)
                     return false;
 
                 return true;
