@@ -55,7 +55,7 @@ namespace Draverio.Core
                 var lad = ladnet.Parent;
                 if (lad == null)
                     return;
-                if (unit.Type?.E != Common.Programs.Ladders.Enum_ladUnit_E.CAL)
+                if (unit.Type?.E != Common.Programs.Ladders.Enum_ILadUnitType.CAL)
                     return;
                 if (!(unit.Ex is Common.Programs.Ladders.ISTB stb))
                     return;
@@ -853,6 +853,215 @@ namespace Draverio.Core
         /// <param name="br"></param>
         public void SecurityPreload(BinaryReader br)
         {
+        }
+
+        /// <summary>
+        /// 以特定头信息进行保存
+        /// </summary>
+        /// <param name="header"></param>
+        public void Save(ProjectHeader header)
+        {
+            var progress = Progress as FormattedFileSaveProgress;
+            // The library block comes from the program's own library, not from the file.
+            var savefbks = fbks.Where(_fbk => !_fbk.IsLib).ToList();
+            if (progress != null)
+            {
+                progress.IsCalculating = true;
+                progress.Total = lads.Count + savefbks.Count + modbus.Count + sdomodbus.Count;
+                progress.IsCalculating = false;
+            }
+            FileFormat.AllocHeaderString(header, 0, Name);
+            // Only the MD5 form of the password is kept; the plain slot stays empty.
+            header.dwPasswordFlag = IsPasswordEnable ? 1 << 0 : 0;
+            FileFormat.AllocHeaderString(header, 1, string.Empty);
+            header.dwDeviceType = Device?.IdentifyCode ?? 0;
+            if (header is ProjectHeader_Version_2_2_30 project2230)
+                FileFormat.AllocHeaderString(project2230, 2, Filename);
+            if (header is ProjectHeader_Version_2_2_46 project2246)
+                project2246.stMinorAppVersion = FileFormat.GenerateVersion;
+            if (header is ProjectHeader_Version_2_3_12 project2312)
+                FileFormat.AllocHeaderString(project2312, 3, string.Empty);
+            if (header is ProjectHeader_V3_0_3 project303)
+                FileFormat.AllocHeaderString(project303, 4, MD5Password?.ToString() ?? string.Empty);
+            if (header is ProjectHeader_V3_0_9 project309)
+            {
+                // The licence block holds the project's licence lines as it has them, encrypted
+                // the way SecurityPreload decrypts them.
+                project309.lpLicense = -1;
+                if (LicenseAttributes.Count > 0)
+                {
+                    var bytes = Encrypt(Encoding.UTF8.GetBytes(string.Join("\n",
+                        LicenseAttributes.Select(_pair => $"{_pair.Key}={_pair.Value}"))));
+                    var located = FileFormat.AllocHeader(FileHeaderTypes.License,
+                        new LicenceHeader_V3_0_8().MaxHeaderSize + bytes.Length);
+                    ((LicenceHeader_V3_0_8)located.Header).dwData = bytes;
+                    project309.lpLicense = located.LPHeader;
+                }
+            }
+            if (header is ProjectHeader_V3_0_62 project306)
+            {
+                project306.dwPCCodeUsed = IsPCKeyCodeEnable ? 1 : 0;
+                FileFormat.AllocHeaderString(project306, 5, PCKeyCode ?? string.Empty);
+            }
+            // Programs and function blocks are allocated back to back, so Load steps from the
+            // first of each by HeaderSize.
+            var ladheaders = lads.Select(_lad => FileFormat.AllocHeader(FileHeaderTypes.LadderDiagram)).ToArray();
+            header.dwDiagramCount = ladheaders.Length;
+            header.lpDiagram = ladheaders.FirstOrDefault()?.LPHeader ?? -1;
+            for (int i = 0; i < ladheaders.Length; i++)
+            {
+                lads[i].Save((LadderDiagramHeader)ladheaders[i].Header);
+                if (progress != null)
+                    progress.Saved++;
+            }
+            var fbkheaders = savefbks.Select(_fbk => FileFormat.AllocHeader(FileHeaderTypes.FuncBlock)).ToArray();
+            header.dwFuncBlockCount = fbkheaders.Length;
+            header.lpFuncBlock = fbkheaders.FirstOrDefault()?.LPHeader ?? -1;
+            for (int i = 0; i < fbkheaders.Length; i++)
+            {
+                savefbks[i].Save((FuncBlockHeader)fbkheaders[i].Header);
+                if (progress != null)
+                    progress.Saved++;
+            }
+            var located1 = FileFormat.AllocHeader(FileHeaderTypes.ValueManager);
+            header.lpValueManager = located1.LPHeader;
+            vs.Save((ValueManagerHeader)located1.Header);
+            located1 = FileFormat.AllocHeader(FileHeaderTypes.ValElemSystem);
+            header.lpValElemSystem = located1.LPHeader;
+            ves.Save((ValElemSystemHeader)located1.Header);
+            located1 = FileFormat.AllocHeader(FileHeaderTypes.ValInitSystem);
+            header.lpValInitSystem = located1.LPHeader;
+            vis.Save((ValInitSystemHeader)located1.Header);
+            located1 = FileFormat.AllocHeader(FileHeaderTypes.Monitor);
+            header.lpMonitor = located1.LPHeader;
+            vms.Save((MonitorHeader)located1.Header);
+            located1 = FileFormat.AllocHeader(FileHeaderTypes.ValueLine);
+            header.lpValueLine = located1.LPHeader;
+            vps.Save((ValueLineHeader)located1.Header);
+            located1 = FileFormat.AllocHeader(FileHeaderTypes.ValueBoard);
+            header.lpValueBoard = located1.LPHeader;
+            vbs.Save((ValueBoardHeader)located1.Header);
+            located1 = FileFormat.AllocHeader(FileHeaderTypes.StringMonitorCore);
+            header.lpStringMonitor = located1.LPHeader;
+            ss.Save((StringMonitorCoreHeader)located1.Header);
+            located1 = FileFormat.AllocHeader(FileHeaderTypes.ProjectParams);
+            header.lpParams = located1.LPHeader;
+            para.Save((ProjectParamsHeader)located1.Header);
+            var planeheaders = planes.Select(_plane => FileFormat.AllocHeader(FileHeaderTypes.PolylineSystem)).ToArray();
+            header.dwPolylineSystemCount = planeheaders.Length;
+            header.lpPolylineSystem = planeheaders.FirstOrDefault()?.LPHeader ?? -1;
+            for (int i = 0; i < planeheaders.Length; i++)
+                planes[i].Save((PolylineSystemHeader)planeheaders[i].Header);
+            var pbkheaders = pbks.Select(_pbk => FileFormat.AllocHeader(FileHeaderTypes.PLSBlock)).ToArray();
+            header.dwPLSBlockCount = pbkheaders.Length;
+            header.lpPLSBlock = pbkheaders.FirstOrDefault()?.LPHeader ?? -1;
+            for (int i = 0; i < pbkheaders.Length; i++)
+                pbks[i].Save((PLSBlockHeader)pbkheaders[i].Header);
+            modbus.Save(header);
+            sdomodbus.Save(header);
+            // The folders of the project tree and their passwords.
+            App.MW.ProjTreeSaveFile(header);
+        }
+
+        /// <summary>
+        /// 以特定头信息进行加载
+        /// </summary>
+        /// <param name="header"></param>
+        public void Load(ProjectHeader header)
+        {
+            var progress = Progress as FormattedFileLoadProgress;
+            if (progress != null)
+                progress.ByteLength = FileFormat.FileHeader.dwHeadersSize;
+            // The file name stays the one the project was opened from; the header's is where it
+            // was saved last.
+            var _filename = Filename;
+            SecurityPreload(header);
+            if (!string.IsNullOrEmpty(_filename))
+                Filename = _filename;
+            Device = Programs.Devices.Device.Get(header.dwDeviceType) ?? Programs.Devices.Device.List.FirstOrDefault();
+            if (header.lpParams >= 0)
+                para.Load((ProjectParamsHeader)FileFormat.GetHeader(header.lpParams, FileHeaderTypes.ProjectParams));
+            if (header.dwPolylineSystemCount > 0)
+            {
+                planes.Clear();
+                int lpplane = header.lpPolylineSystem;
+                for (int i = 0; i < header.dwPolylineSystemCount; i++)
+                {
+                    var planeheader = (PolylineSystemHeader)FileFormat.GetHeader(lpplane, FileHeaderTypes.PolylineSystem);
+                    var plane = new PlaneSystem(this, i + 1);
+                    plane.Load(planeheader);
+                    planes.Add(plane);
+                    lpplane += planeheader.HeaderSize;
+                }
+            }
+            if (progress != null)
+                progress.ByteLoaded = header.lpValueManager;
+            if (header.lpValueManager >= 0)
+                vs.Load((ValueManagerHeader)FileFormat.GetHeader(header.lpValueManager, FileHeaderTypes.ValueManager));
+            // The programs loaded replace those the project was created with. The one marked as
+            // main becomes Main.
+            foreach (var _lad in lads.ToList())
+            {
+                ValInfoUnregist(_lad);
+                _lad.Dispose();
+            }
+            lads.Clear();
+            int lplad = header.lpDiagram;
+            for (int i = 0; i < header.dwDiagramCount; i++)
+            {
+                if (progress != null)
+                    progress.ByteLoaded = lplad;
+                var ladheader = (LadderDiagramHeader)FileFormat.GetHeader(lplad, FileHeaderTypes.LadderDiagram);
+                var lad = new Core.Programs.Ladders.Lad(this, false);
+                lad.Load(ladheader);
+                lads.Add(lad);
+                if (lad.IsMain)
+                    Main = lad;
+                lplad += ladheader.HeaderSize;
+            }
+            if (!lads.Contains(main))
+            {
+                main = new Core.Programs.Ladders.Lad(this, true);
+                lads.Insert(0, main);
+            }
+            foreach (var _fbk in fbks.Where(_fbk => !_fbk.IsLib).ToList())
+                fbks.Remove(_fbk);
+            int lpfbk = header.lpFuncBlock;
+            for (int i = 0; i < header.dwFuncBlockCount; i++)
+            {
+                var fbkheader = (FuncBlockHeader)FileFormat.GetHeader(lpfbk, FileHeaderTypes.FuncBlock);
+                var fbk = new Core.Programs.FuncBlocks.FuncBlock(this);
+                fbk.Load(fbkheader);
+                fbks.Add(fbk);
+                lpfbk += fbkheader.HeaderSize;
+            }
+            if (header.lpValElemSystem >= 0)
+                ves.Load((ValElemSystemHeader)FileFormat.GetHeader(header.lpValElemSystem, FileHeaderTypes.ValElemSystem));
+            if (header.lpValInitSystem >= 0)
+                vis.Load((ValInitSystemHeader)FileFormat.GetHeader(header.lpValInitSystem, FileHeaderTypes.ValInitSystem));
+            if (header.lpMonitor >= 0)
+                vms.Load((MonitorHeader)FileFormat.GetHeader(header.lpMonitor, FileHeaderTypes.Monitor));
+            if (header.lpValueLine >= 0)
+                vps.Load((ValueLineHeader)FileFormat.GetHeader(header.lpValueLine, FileHeaderTypes.ValueLine));
+            if (header.lpValueBoard >= 0)
+                vbs.Load((ValueBoardHeader)FileFormat.GetHeader(header.lpValueBoard, FileHeaderTypes.ValueBoard));
+            if (header.lpStringMonitor >= 0)
+                ss.Load((StringMonitorCoreHeader)FileFormat.GetHeader(header.lpStringMonitor, FileHeaderTypes.StringMonitorCore));
+            pbks.Clear();
+            int lppbk = header.lpPLSBlock;
+            for (int i = 0; i < header.dwPLSBlockCount; i++)
+            {
+                var pbkheader = (PLSBlockHeader)FileFormat.GetHeader(lppbk, FileHeaderTypes.PLSBlock);
+                var pbk = new Core.Programs.PlsBlocks.PlsBlockImage(this, string.Empty);
+                pbk.Load(pbkheader);
+                pbks.Add(pbk);
+                lppbk += pbkheader.HeaderSize;
+            }
+            modbus.Load(header);
+            sdomodbus.Load(header);
+            ValInfoRegist();
+            if (progress != null)
+                progress.ByteLoaded = progress.ByteLength;
         }
 
         /// <summary>

@@ -10,6 +10,27 @@ namespace Draverio.Common.Files
         public int spPassword = -1;
         public int dwModbusCount;
         public int lpModbus;
+        /// <summary>
+        /// The device, its programs, values, monitor tables, parameters, planes and pulse blocks:
+        /// a count and the first of the headers laid back to back, or the one header.
+        /// </summary>
+        public int dwDeviceType;
+        public int dwDiagramCount;
+        public int lpDiagram = -1;
+        public int dwFuncBlockCount;
+        public int lpFuncBlock = -1;
+        public int lpValueManager = -1;
+        public int lpValElemSystem = -1;
+        public int lpValInitSystem = -1;
+        public int lpMonitor = -1;
+        public int lpValueLine = -1;
+        public int lpValueBoard = -1;
+        public int lpStringMonitor = -1;
+        public int lpParams = -1;
+        public int dwPolylineSystemCount;
+        public int lpPolylineSystem = -1;
+        public int dwPLSBlockCount;
+        public int lpPLSBlock = -1;
 
         public override FileHeaderTypes HeaderType => FileHeaderTypes.Project;
         public override IFileHeader Create() { return new ProjectHeader(); }
@@ -33,6 +54,23 @@ namespace Draverio.Common.Files
             fields.Int(ref spPassword);
             fields.Int(ref dwModbusCount);
             fields.Int(ref lpModbus);
+            fields.Int(ref dwDeviceType);
+            fields.Int(ref dwDiagramCount);
+            fields.Int(ref lpDiagram);
+            fields.Int(ref dwFuncBlockCount);
+            fields.Int(ref lpFuncBlock);
+            fields.Int(ref lpValueManager);
+            fields.Int(ref lpValElemSystem);
+            fields.Int(ref lpValInitSystem);
+            fields.Int(ref lpMonitor);
+            fields.Int(ref lpValueLine);
+            fields.Int(ref lpValueBoard);
+            fields.Int(ref lpStringMonitor);
+            fields.Int(ref lpParams);
+            fields.Int(ref dwPolylineSystemCount);
+            fields.Int(ref lpPolylineSystem);
+            fields.Int(ref dwPLSBlockCount);
+            fields.Int(ref lpPLSBlock);
         }
     }
 
