@@ -429,28 +429,24 @@ namespace Draverio.Core
                     // 各ファイルを訪問
                     foreach (var _zip in _zips)
                     {
-                        // Each archive gets its own temporary directory. GetFiles sees only that
-                        // archive's top-level files, and subdirectories are not read.
-                        var _dirname = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-                        Directory.CreateDirectory(_dirname);
-                        using (var _unzipped = new System.Threading.ManualResetEventSlim())
+                        // ValPath7z extracts the archive, reporting UnzipFinished, and reads its
+                        // curves and timelines; a failed archive has been reported and gives null.
+                        // Disposing it removes the extracted files.
+                        using (var _path7z = new ValPath7z((ValPathList)pathlist, _zip) { ImportProgress = importprog })
                         {
-                            Common.Files.FileHelper.DecompressFileAsync(_zip, _dirname, string.Empty, (_entry, _prec) =>
+                            var _result = _path7z.Load();
+                            if (_result != null)
                             {
-                                // The callback can fire after ImportEnd has nulled importprog.
-                                if (importprog == null) return;
-                                importprog.UnzipFinished = (int)(_prec * 100);
-                            }, (_message, _ok) => _unzipped.Set());
-                            _unzipped.Wait();
+                                foreach (var _item in _result.Items)
+                                    this.Import(pathlist, _item);
+                                App.MW.Dispatcher.Invoke(() =>
+                                {
+                                    foreach (var _timeline in _result.Timelines)
+                                        vps.Timelines.Add(_timeline);
+                                });
+                            }
                         }
-                        var _files = Directory.GetFiles(_dirname).ToArray();
-                        if (_files.Length == 1)
-                            this.ImportPrepare(pathlist, _files);
-                        else
-                            this.Import(pathlist, _files);
                         importprog.ImportFinished++;
-                        // The temporary directory and its contents are removed after each archive.
-                        Directory.Delete(_dirname, true);
                     }
                     // 終了
                     this.ImportEnd();
@@ -480,7 +476,7 @@ namespace Draverio.Core
                     while ((_x = csvreader.ReadLine()) != null)
                     {
                         if (_x.Length == 0) continue;
-                        if (_x[0].Contains(Programs.CsvName.Window_ValPath)) break;
+                        if (_x[0].Contains(aes.ValPath_Historical_Data)) break;
                     }
                     // 各ファイルを訪問
                     foreach (var vpl in importpathlists) try { this.Import(pathlist, vpl); } catch (Exception exce) { App.MW.DispatcherInvoke(() => App.MW.ShowUnder(string.Format(aes.Format_ErrorHappenAt_0Name_1Error, vpl.Name, exce.Message), Enum_MessageBoxIcon.Error)); }

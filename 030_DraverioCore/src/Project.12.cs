@@ -269,6 +269,14 @@ namespace Draverio.Core
 
         }
 
+        /// <summary>
+        /// Adds an imported curve to the path list.
+        /// </summary>
+        public void Import(IValPathList pathlist, IValPathItem item)
+        {
+            pathlist.Add(item);
+        }
+
         public int GetGMSize()
         {
             int gm = -1;
