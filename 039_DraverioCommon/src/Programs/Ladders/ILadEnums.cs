@@ -1047,6 +1047,8 @@ namespace Draverio.Common.Programs.Ladders
         SetErrMsg,
         ResetErr,
         CALL_FUNC,
+        LDR,
+        AndLDR,
         REAL,
         S,
         FN,
