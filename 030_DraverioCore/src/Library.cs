@@ -131,7 +131,7 @@ namespace Draverio.Core {
 		public IList<IDevice> DeviceList =>
 			((device?.IsRT1061 ?? false) ?
 			DeviceSeries.PLC_RT1061.Devices.Cast<IDevice>().ToList() :
-			(device?.Series?.E == Enum_DeviceSeries.AIO_M7) ?
+			(device?.Series?.E == Enum_DeviceSeries.AIO) ?
 			DeviceSeries.AIO.Devices.Cast<IDevice>().ToList() :
 			DeviceSeries.PLC.Devices.Cast<IDevice>().ToList());
 

@@ -406,7 +406,7 @@ namespace Draverio.Core.Compile
                 // timer. For other series nothing is copied, yet the method still returns true.
                 if (App.MC.Backwork)
                 {
-                    if (dev.Series?.E == Enum_DeviceSeries.HPM)
+                    if (dev.Series?.E == Enum_DeviceSeries.PLC_HPM)
                     {
                         try
                         {

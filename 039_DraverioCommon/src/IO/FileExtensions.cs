@@ -19,5 +19,18 @@ namespace Draverio.Common.IO
             catch (IOException) { }
             catch (UnauthorizedAccessException) { }
         }
+        /// <summary>
+        /// Deletes the folder with everything in it, on the same terms as SafeDelete.
+        /// </summary>
+        public static void SafeDeleteDirectory(this string dirname)
+        {
+            try
+            {
+                if (!string.IsNullOrEmpty(dirname) && Directory.Exists(dirname))
+                    Directory.Delete(dirname, true);
+            }
+            catch (IOException) { }
+            catch (UnauthorizedAccessException) { }
+        }
     }
 }

@@ -75,6 +75,16 @@ namespace Draverio.Common.UI
         }
 
         /// <summary>
+        /// Replaces the curve's points with the given ones.
+        /// </summary>
+        public void ResetPoints(IEnumerable<Point> newpoints)
+        {
+            points.Clear();
+            foreach (Point point in newpoints) points[point.X] = new MQuickTendencyPoint(point, null);
+            Changed(GetBounds());
+        }
+
+        /// <summary>
         /// The lowest and highest value the curve takes over [x0, x1]: the points inside the span
         /// and the value held from the last point before it (the curve steps from point to
         /// point). False when the curve has no point at or before x1.

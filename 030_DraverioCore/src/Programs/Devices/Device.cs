@@ -1,11 +1,9 @@
 using Draverio.Common;
-using Draverio.Common.Collections;
 using Draverio.Common.Comm;
 using Draverio.Common.IO;
 using Draverio.Common.Params;
 using Draverio.Common.Programs.Devices;
 using Draverio.Common.Programs.Values;
-using Draverio.Common.Texts;
 using Draverio.Core.Programs.Values;
 using System;
 using System.Collections.Generic;
@@ -75,12 +73,12 @@ namespace Draverio.Core.Programs.Devices
         /// These flags read only this model's own series field, never the series inherited through
         /// Parent.
         /// </summary>
-        public bool IsMultiPulse { get { return this.series != null && (this.series.E & Enum_DeviceSeries.HighPerformance) != 0; } }
-        public bool IsMini { get { return this.series != null && (this.series.E & Enum_DeviceSeries.Mini) != 0; } }
-        public bool IsRT1061 { get { return this.series != null && (this.series.E & Enum_DeviceSeries.RT1061) != 0; } }
-        public bool IsHPM { get { return this.series != null && (this.series.E & Enum_DeviceSeries.HPM) != 0; } }
+        public bool IsMultiPulse { get { return this.series != null && (this.series.E & Enum_DeviceSeries.PLC_MultiPulse) != 0; } }
+        public bool IsMini { get { return this.series != null && (this.series.E & Enum_DeviceSeries.PLC_Mini) != 0; } }
+        public bool IsRT1061 { get { return this.series != null && (this.series.E & Enum_DeviceSeries.PLC_RT1061) != 0; } }
+        public bool IsHPM { get { return this.series != null && (this.series.E & Enum_DeviceSeries.PLC_HPM) != 0; } }
         public bool IsMC { get { return this.series != null && (this.series.E & Enum_DeviceSeries.MC) != 0; } }
-        public bool IsAIO { get { return this.series != null && (this.series.E & (Enum_DeviceSeries.AIOGT35 | Enum_DeviceSeries.AIOGT70)) != 0; } }
+        public bool IsAIO { get { return this.series != null && (this.series.E & (Enum_DeviceSeries.AIO | Enum_DeviceSeries.AIO_GT)) != 0; } }
         public IDeviceCpu Cpu { get { return this.cpu; } set { this.cpu = value; } }
         public bool IsSupportPlsBlock { get { return this.issupportplsblock; } set { this.issupportplsblock = value; } }
         public string SpecialRegistersSymbol { get { return this.specialregisterssymbol; } set { this.specialregisterssymbol = value; } }
@@ -367,9 +365,9 @@ namespace Draverio.Core.Programs.Devices
                                                     {
                                                         // Values other than 232, 485 or 422 leave RS
                                                         // unchanged.
-                                                        case "232": { cominfo.RS = Enum_RS.RS232; break; }
-                                                        case "485": { cominfo.RS = Enum_RS.RS485; break; }
-                                                        case "422": { cominfo.RS = Enum_RS.RS422; break; }
+                                                        case "232": { cominfo.RS = Enum_RS.RS_232; break; }
+                                                        case "485": { cominfo.RS = Enum_RS.RS_485; break; }
+                                                        case "422": { cominfo.RS = Enum_RS.RS_422; break; }
                                                     }
                                                     break;
                                                 }
@@ -434,14 +432,14 @@ namespace Draverio.Core.Programs.Devices
                             || vb.E == Enum_IValBaseType.SW || vb.E == Enum_IValBaseType.SR || vb.E == Enum_IValBaseType.ZR) { continue; }
                     }
 
-                    var ri = new DeviceRegisterRangeItem(Enum_IDeviceRegisterRangeItem.Main, vb);
+                    var ri = new DeviceRegisterRangeItem(Enum_IDeviceRegisterRangeItem.Normal, vb);
                     this.ranges.Add(ri);
                     // Extra ranges exist only on non-RT1061 models, and only for types with HasEx.
                     if (!this.IsRT1061)
                     {
                         if(vb.HasEx)
                         {
-                            ri = new DeviceRegisterRangeItem(Enum_IDeviceRegisterRangeItem.Extra, vb);
+                            ri = new DeviceRegisterRangeItem(Enum_IDeviceRegisterRangeItem.Extension, vb);
                             this.ranges.Add(ri);
                         }
                     }

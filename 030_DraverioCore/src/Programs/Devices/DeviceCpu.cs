@@ -44,7 +44,7 @@ namespace Draverio.Core.Programs.Devices
             instredists = new Dictionary<Enum_ILadUnitType, InstRedist>();
 
             name = xe.GetV("Name");
-            platform = Enum_DeviceCpuPlatform.A51121;
+            platform = Enum_DeviceCpuPlatform.Arm;
             properties = new MPropertiesCollection();
             ladderconfigs = new List<DeviceCpuGccConfig>();
             finalconfigs = new List<DeviceCpuGccConfig>();
@@ -62,7 +62,7 @@ namespace Draverio.Core.Programs.Devices
                 {
                     case "Platform":
                         // When parsing fails, TryParse writes the enum's default value into
-                        // platform. The A51121 assigned above is then not kept.
+                        // platform. The Arm assigned above is then not kept.
                         Enum.TryParse<Enum_DeviceCpuPlatform>(i.Value, out platform);
                         break;
                     case "Properties":

@@ -147,28 +147,28 @@ namespace Draverio.Core.Programs.Errors
                 default:
                     break;
 
-                // This is a fixed relay and the id is ignored. Every Base_SystemError item watches
+                // This is a fixed relay and the id is ignored. Every SystemError item watches
                 // SM400.
-                case Enum_ErrorWatchItem.Base_SystemError:
+                case Enum_ErrorWatchItem.SystemError:
                     this.values.Add(
                         new ErrorWatchValue(
                             this,
-                            Enum_ErrorWatchValue.Base_Flag,
+                            Enum_ErrorWatchValue.Enable,
                             ValSystem.GetStore(
                                 "SM400", ValDataType.Bool)));
                     break;
 
                 // The id is used directly as the register number: id 3 reads "SD3".
-                case Enum_ErrorWatchItem.Base_Error:
+                case Enum_ErrorWatchItem.SystemErrorMessage:
                     this.values.Add(
                         new ErrorWatchValue(
                             this,
-                            Enum_ErrorWatchValue.Base_Number,
+                            Enum_ErrorWatchValue.Code,
                             ValSystem.GetStore(
                                 "SD" + this.id.ToString(), ValDataType.Word)));
                     break;
 
-                case Enum_ErrorWatchItem.Base_HardwareError:
+                case Enum_ErrorWatchItem.HardwareError:
                     // Each id owns ten consecutive registers, and the upper bound is exclusive. Id
                     // 0 reads SD510 to SD519, and id 1 reads SD520 to SD529.
                     for (int i = 510 + this.id * 10; i < 520 + this.id * 10; i++)
@@ -176,203 +176,203 @@ namespace Draverio.Core.Programs.Errors
                         this.values.Add(
                             new ErrorWatchValue(
                                 this,
-                                Enum_ErrorWatchValue.Base_Number,
+                                Enum_ErrorWatchValue.Code,
                                 ValSystem.GetStore(
                                     "SD" + i.ToString(), ValDataType.Word)));
                     }
                     break;
 
                 // Fixed addresses with the id ignored: flag SM420 first, then code SD570.
-                case Enum_ErrorWatchItem.Base_PIDCalcError:
+                case Enum_ErrorWatchItem.MathmaticError:
                     this.values.Add(
                         new ErrorWatchValue(
                             this,
-                            Enum_ErrorWatchValue.Base_Flag,
+                            Enum_ErrorWatchValue.Enable,
                             ValSystem.GetStore(
                                 "SM420", ValDataType.Bool)));
                     this.values.Add(
                         new ErrorWatchValue(
                             this,
-                            Enum_ErrorWatchValue.Base_Number,
+                            Enum_ErrorWatchValue.Code,
                             ValSystem.GetStore(
                                 "SD570", ValDataType.Word)));
                     break;
 
                 // Fixed addresses with the id ignored: flag SM421 first, then code SD571.
-                case Enum_ErrorWatchItem.Base_HardwareError2:
+                case Enum_ErrorWatchItem.MemoryAccessViolation:
                     this.values.Add(
                         new ErrorWatchValue(
                             this,
-                            Enum_ErrorWatchValue.Base_Flag,
+                            Enum_ErrorWatchValue.Enable,
                             ValSystem.GetStore(
                                 "SM421", ValDataType.Bool)));
                     this.values.Add(
                         new ErrorWatchValue(
                             this,
-                            Enum_ErrorWatchValue.Base_Number,
+                            Enum_ErrorWatchValue.Code,
                             ValSystem.GetStore(
                                 "SD571", ValDataType.Word)));
                     break;
 
-                case Enum_ErrorWatchItem.Base_BatLimitError:
+                case Enum_ErrorWatchItem.FOR_NEXT_Overflow:
                     this.values.Add(
                         new ErrorWatchValue(
                             this,
-                            Enum_ErrorWatchValue.Base_Flag,
+                            Enum_ErrorWatchValue.Enable,
                             ValSystem.GetStore(
                                 "SM422", ValDataType.Bool)));
                     break;
 
-                case Enum_ErrorWatchItem.Base_MemoryCopyError:
+                case Enum_ErrorWatchItem.PIDError:
                     this.values.Add(
                         new ErrorWatchValue(
                             this,
-                            Enum_ErrorWatchValue.Base_Flag,
+                            Enum_ErrorWatchValue.Enable,
                             ValSystem.GetStore(
                                 "SM423", ValDataType.Bool)));
                     break;
 
                 // One register per id, offset from 580. PIDError creates ids 0 to 7, which read
                 // SD580 to SD587.
-                case Enum_ErrorWatchItem.Base_PreProcessError:
+                case Enum_ErrorWatchItem.PIDLoopError:
                     this.values.Add(
                         new ErrorWatchValue(
                             this,
-                            Enum_ErrorWatchValue.Base_Number,
+                            Enum_ErrorWatchValue.Code,
                             ValSystem.GetStore(
                                 "SD" + (580 + id).ToString(), ValDataType.Word)));
                     break;
 
                 // Slots are spaced ten relays apart, and the type, config, comm and CPU flags take
                 // offsets 0 to 3. Slot 2 reads SM460, and slot 15 reads SM590.
-                case Enum_ErrorWatchItem.Expansion_TypeError:
+                case Enum_ErrorWatchItem.ExpansionTypeError:
                     this.values.Add(
                         new ErrorWatchValue(
                             this,
-                            Enum_ErrorWatchValue.Expansion_Error,
+                            Enum_ErrorWatchValue.Index,
                             ValSystem.GetStore(
                                 "SM" + (440 + 10 * this.id), ValDataType.Bool)));
                     break;
 
-                case Enum_ErrorWatchItem.Expansion_ConfigError:
+                case Enum_ErrorWatchItem.ExpansionConfigError:
                     this.values.Add(
                         new ErrorWatchValue(
                             this,
-                            Enum_ErrorWatchValue.Expansion_Error,
+                            Enum_ErrorWatchValue.Index,
                             ValSystem.GetStore(
                                 "SM" + (441 + 10 * this.id), ValDataType.Bool)));
                     break;
 
-                case Enum_ErrorWatchItem.Expansion_CommError:
+                case Enum_ErrorWatchItem.ExpansionCommError:
                     this.values.Add(
                         new ErrorWatchValue(
                             this,
-                            Enum_ErrorWatchValue.Expansion_Error,
+                            Enum_ErrorWatchValue.Index,
                             ValSystem.GetStore(
                                 "SM" + (442 + 10 * this.id), ValDataType.Bool)));
                     break;
 
-                case Enum_ErrorWatchItem.Expansion_CPUError:
+                case Enum_ErrorWatchItem.ExpansionCpuError:
                     this.values.Add(
                         new ErrorWatchValue(
                             this,
-                            Enum_ErrorWatchValue.Expansion_Error,
+                            Enum_ErrorWatchValue.Index,
                             ValSystem.GetStore(
                                 "SM" + (443 + 10 * this.id), ValDataType.Bool)));
                     break;
 
                 // Read and write use four words per slot from SD600 + 10 × id. Slot 1 reads SD610
                 // and SD611 here, and SD612 and SD613 for write. The first word is tagged
-                // Expansion_Error and the second Base_Number.
-                case Enum_ErrorWatchItem.Expansion_ReadError:
+                // Index and the second Code.
+                case Enum_ErrorWatchItem.ExpansionReadError:
                     this.values.Add(
                         new ErrorWatchValue(
                             this,
-                            Enum_ErrorWatchValue.Expansion_Error,
+                            Enum_ErrorWatchValue.Index,
                             ValSystem.GetStore(
                                 "SD" + (600 + 10 * this.id), ValDataType.Word)));
                     this.values.Add(
                         new ErrorWatchValue(
                             this,
-                            Enum_ErrorWatchValue.Base_Number,
+                            Enum_ErrorWatchValue.Code,
                             ValSystem.GetStore(
                                 "SD" + (601 + 10 * this.id), ValDataType.Word)));
                     break;
 
-                case Enum_ErrorWatchItem.Expansion_WriteError:
+                case Enum_ErrorWatchItem.ExpansionWriteError:
                     this.values.Add(
                         new ErrorWatchValue(
                             this,
-                            Enum_ErrorWatchValue.Expansion_Error,
+                            Enum_ErrorWatchValue.Index,
                             ValSystem.GetStore(
                                 "SD" + (602 + 10 * this.id), ValDataType.Word)));
                     this.values.Add(
                         new ErrorWatchValue(
                             this,
-                            Enum_ErrorWatchValue.Base_Number,
+                            Enum_ErrorWatchValue.Code,
                             ValSystem.GetStore(
                                 "SD" + (603 + 10 * this.id), ValDataType.Word)));
                     break;
 
                 // The flag uses stride 1 and the code register uses stride 2. Id 3 reads SM663 and
                 // SD766.
-                case Enum_ErrorWatchItem.IO_PointError:
+                case Enum_ErrorWatchItem.HighCounterError:
                     this.values.Add(
                         new ErrorWatchValue(
                             this,
-                            Enum_ErrorWatchValue.Base_Flag,
+                            Enum_ErrorWatchValue.Enable,
                             ValSystem.GetStore(
                                 "SM" + (660 + this.id), ValDataType.Bool)));
                     this.values.Add(
                         new ErrorWatchValue(
                             this,
-                            Enum_ErrorWatchValue.Base_Number,
+                            Enum_ErrorWatchValue.Code,
                             ValSystem.GetStore(
                                 "SD" + (760 + this.id * 2), ValDataType.Word)));
                     break;
 
                 // Registers come in groups of three per id: address, then code, with the third
                 // left unread. Id 2 reads SM682, SD806 and SD807.
-                case Enum_ErrorWatchItem.IO_AddressError:
+                case Enum_ErrorWatchItem.PulseError:
                     this.values.Add(
                         new ErrorWatchValue(
                             this,
-                            Enum_ErrorWatchValue.Base_Flag,
+                            Enum_ErrorWatchValue.Enable,
                             ValSystem.GetStore(
                                 "SM" + (680 + this.id), ValDataType.Bool)));
                     this.values.Add(
                         new ErrorWatchValue(
                             this,
-                            Enum_ErrorWatchValue.IO_Address,
+                            Enum_ErrorWatchValue.Index,
                             ValSystem.GetStore(
                                 "SD" + (800 + this.id * 3), ValDataType.Word)));
                     this.values.Add(
                         new ErrorWatchValue(
                             this,
-                            Enum_ErrorWatchValue.Base_Number,
+                            Enum_ErrorWatchValue.Code,
                             ValSystem.GetStore(
                                 "SD" + (801 + this.id * 3), ValDataType.Word)));
                     break;
 
                 // Same layout as the address error, from other bases. Id 1 reads SM701, SD853 and
                 // SD854.
-                case Enum_ErrorWatchItem.IO_BIOSError:
+                case Enum_ErrorWatchItem.ContactMotionError:
                     this.values.Add(
                         new ErrorWatchValue(
                             this,
-                            Enum_ErrorWatchValue.Base_Flag,
+                            Enum_ErrorWatchValue.Enable,
                             ValSystem.GetStore(
                                 "SM" + (700 + this.id), ValDataType.Bool)));
                     this.values.Add(
                         new ErrorWatchValue(
                             this,
-                            Enum_ErrorWatchValue.IO_Address,
+                            Enum_ErrorWatchValue.Index,
                             ValSystem.GetStore(
                                 "SD" + (850 + this.id * 3), ValDataType.Word)));
                     this.values.Add(
                         new ErrorWatchValue(
                             this,
-                            Enum_ErrorWatchValue.Base_Number,
+                            Enum_ErrorWatchValue.Code,
                             ValSystem.GetStore(
                                 "SD" + (851 + this.id * 3), ValDataType.Word)));
                     break;

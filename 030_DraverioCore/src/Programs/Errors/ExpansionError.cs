@@ -25,12 +25,12 @@ namespace Draverio.Core.Programs.Errors
             this.id = _id;
             // These items are built with empty value lists, and their addresses are only read once
             // their Initialize runs.
-            this.typeerror = new ErrorWatchItem(parent, Enum_ErrorWatchItem.Expansion_TypeError, id);
-            this.configerror = new ErrorWatchItem(parent, Enum_ErrorWatchItem.Expansion_ConfigError, id);
-            this.commerror = new ErrorWatchItem(parent, Enum_ErrorWatchItem.Expansion_CommError, id);
-            this.cpuerror = new ErrorWatchItem(parent, Enum_ErrorWatchItem.Expansion_CPUError, id);
-            this.readerror = new ErrorWatchItem(parent, Enum_ErrorWatchItem.Expansion_ReadError, id);
-            this.writeerror = new ErrorWatchItem(parent, Enum_ErrorWatchItem.Expansion_WriteError, id);
+            this.typeerror = new ErrorWatchItem(parent, Enum_ErrorWatchItem.ExpansionTypeError, id);
+            this.configerror = new ErrorWatchItem(parent, Enum_ErrorWatchItem.ExpansionConfigError, id);
+            this.commerror = new ErrorWatchItem(parent, Enum_ErrorWatchItem.ExpansionCommError, id);
+            this.cpuerror = new ErrorWatchItem(parent, Enum_ErrorWatchItem.ExpansionCpuError, id);
+            this.readerror = new ErrorWatchItem(parent, Enum_ErrorWatchItem.ExpansionReadError, id);
+            this.writeerror = new ErrorWatchItem(parent, Enum_ErrorWatchItem.ExpansionWriteError, id);
         }
         public ErrorWatchSystem Parent
         {

@@ -19,12 +19,12 @@ namespace Draverio.Core.Programs.Errors
         public PIDError(ErrorWatchSystem _parent)
         {
             this.parent = _parent;
-            // The check item uses the Base_MemoryCopyError kind, so it maps to SM423 and ignores
+            // The check item uses the PIDError kind, so it maps to SM423 and ignores
             // the id 0.
-            this.errorcheck = new ErrorWatchItem(this.parent, Enum_ErrorWatchItem.Base_MemoryCopyError, 0);
+            this.errorcheck = new ErrorWatchItem(this.parent, Enum_ErrorWatchItem.PIDError, 0);
             this.items = new List<ErrorWatchItem>();
             for (int i = 0; i < 8; i++)
-                this.items.Add(new ErrorWatchItem(this.parent, Enum_ErrorWatchItem.Base_PreProcessError, i));
+                this.items.Add(new ErrorWatchItem(this.parent, Enum_ErrorWatchItem.PIDLoopError, i));
         }
         public ErrorWatchSystem Parent
         {

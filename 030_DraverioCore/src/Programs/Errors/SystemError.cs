@@ -20,10 +20,10 @@ namespace Draverio.Core.Programs.Errors
             this.parent = _parent;
             // The check item watches SM400, and the six error items with ids 0 to 5 read SD0 to
             // SD5.
-            this.errorcheck = new ErrorWatchItem(this.parent, Enum_ErrorWatchItem.Base_SystemError, 0);
+            this.errorcheck = new ErrorWatchItem(this.parent, Enum_ErrorWatchItem.SystemError, 0);
             this.errors = new List<ErrorWatchItem>();
             for (int i = 0; i < 6; i++)
-                this.errors.Add(new ErrorWatchItem(this.parent, Enum_ErrorWatchItem.Base_Error, i));
+                this.errors.Add(new ErrorWatchItem(this.parent, Enum_ErrorWatchItem.SystemErrorMessage, i));
         }
         public ErrorWatchSystem Parent
         {

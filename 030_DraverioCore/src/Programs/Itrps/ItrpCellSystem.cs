@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
-
 using IItrpCellSystem = Draverio.Common.Programs.Itrps.IItrpCellSystem;
 using IProject = Draverio.Common.IProject;
+
 
 namespace Draverio.Core.Programs.Itrps
 {

@@ -103,7 +103,7 @@ using Draverio.Core.Programs.SFCs;
             {
                 if (local.Name.StartsWith(prefix, StringComparison.CurrentCultureIgnoreCase))
                 {
-                    ValInputKey ik = new ValInputKey(Enum_IValInputKey.Item, local);
+                    ValInputKey ik = new ValInputKey(Enum_IValInputKey.Label, local);
                     ret.Add(ik);
                 }
             }
@@ -205,7 +205,7 @@ using Draverio.Core.Programs.SFCs;
                 {
                     if (!arg.Name.StartsWith(substr, StringComparison.CurrentCultureIgnoreCase)) continue;
                 }
-                ValInputKey ik = new ValInputKey(Enum_IValInputKey.Item, arg);
+                ValInputKey ik = new ValInputKey(Enum_IValInputKey.Label, arg);
                 ret.Add(ik);
             }
             ret.Sort((IValInputKey ik0, IValInputKey ik1) => { return ik0.Info.ShowName.CompareTo(ik1.Info.ShowName); });

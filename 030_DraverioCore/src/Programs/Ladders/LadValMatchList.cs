@@ -126,7 +126,7 @@ namespace Draverio.Core.Programs.Ladders
                             // is first built.
                             if (!vi2iks.TryGetValue(infos[id], out vik))
                             {
-                                vik = new ValInputKey(Enum_IValInputKey.NONE, infos[id]);
+                                vik = new ValInputKey(Enum_IValInputKey.Address, infos[id]);
                                 vik.InputText = InputText;
                                 vik.MatchIndex = 0;
                                 vi2iks[infos[id]] = vik;
@@ -157,7 +157,7 @@ namespace Draverio.Core.Programs.Ladders
                                 {
                                     if (!vi2iks.TryGetValue(vi, out vik))
                                     {
-                                        vik = new ValInputKey(Enum_IValInputKey.NONE, vi);
+                                        vik = new ValInputKey(Enum_IValInputKey.Address, vi);
                                         vik.InputText = InputText;
                                         vik.MatchIndex = 0;
                                         vi2iks[vi] = vik;

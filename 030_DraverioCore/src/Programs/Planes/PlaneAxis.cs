@@ -7,12 +7,9 @@ using Draverio.Common.Programs.Devices;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.Planes;
 using Draverio.Common.Programs.Values;
-using Draverio.Common.Units;
-using Draverio.Core.Desktop;
 using Draverio.Core.Programs.Ladders;
 using Draverio.Core.Programs.Values;
 using Draverio.Core.STs;
-using Draverio.Core.STs.Reporters;
 using System;
 using System.Linq;
 
@@ -224,7 +221,7 @@ namespace Draverio.Core.Programs.Planes
         {
             // A null Unit takes the pulse branch. Parent must be set, since it is dereferenced
             // here.
-            if (parent.Unit?.E == Enum_IPlaneUnit.Meter)
+            if (parent.Unit?.E == Enum_IPlaneUnit.MM)
             {
                 lim.Type = ValType_Lim_mm;
                 clm.Type = ValType_Clm_mm;

@@ -1,5 +1,4 @@
 using Draverio.Common.Programs.Planes;
-using Draverio.Core.Desktop;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,12 +1,6 @@
 using Draverio.Common;
 using Draverio.Common.Files;
-using Draverio.Common.Files.Datas;
 using Draverio.Common.Programs.Strings;
-using Draverio.Core.Files.Datas;
-using Draverio.Core.Programs.CodeSys;
-using Draverio.Core.Programs.CodeSys.Inits;
-using Draverio.Core.Programs.CodeSys.POUs;
-using Draverio.Core.Programs.CodeSys.Values;
 using System.Collections.Concurrent;
 using System.ComponentModel;
 using System.IO;

@@ -630,7 +630,7 @@ namespace Draverio.Core.Programs.Syncs
                         if (string.IsNullOrEmpty(curprog.FbkCFile))
                         {
                             curprog.FbkCFile = downfs;
-                            if ( cpu.Platform != Enum_DeviceCpuPlatform.linux)
+                            if ( cpu.Platform != Enum_DeviceCpuPlatform.Linux)
                             {
                                 curprog.FbkSFile = downss;
                                 curprog.FbkOFile = downos;
@@ -2008,7 +2008,7 @@ namespace Draverio.Core.Programs.Syncs
                         cpur = pc.Device.Cpu;
                         // Counter-reset code is made only after a successful compile, only while
                         // no user binary exists, and never on Linux.
-                        if ( cpur != null && pc.IsCompileSuccessed && string.IsNullOrEmpty(pc.UserBinFile) && cpur.Platform != Enum_DeviceCpuPlatform.linux)
+                        if ( cpur != null && pc.IsCompileSuccessed && string.IsNullOrEmpty(pc.UserBinFile) && cpur.Platform != Enum_DeviceCpuPlatform.Linux)
                         {
                             var crsts = string.Format( "{0}\\downcrst.c", CompileSystem.Dir_Build);
                             var crsto = string.Format( "{0}\\downcrst.o", CompileSystem.Dir_Build);
@@ -2035,7 +2035,7 @@ namespace Draverio.Core.Programs.Syncs
                     {
                         if ( pc.IsCompileSuccessed)
                         {
-                            if( cpur.Platform != Enum_DeviceCpuPlatform.linux)
+                            if( cpur.Platform != Enum_DeviceCpuPlatform.Linux)
                             {       
                                 {
                                     var fakesbrk = string.Format( "{0}\\fake_sbrk.c", CompileSystem.Dir_Build);
@@ -2056,7 +2056,7 @@ namespace Draverio.Core.Programs.Syncs
                     {
                         if ( pc.IsCompileSuccessed)
                         {
-                            if( cpur.Platform != Enum_DeviceCpuPlatform.linux)
+                            if( cpur.Platform != Enum_DeviceCpuPlatform.Linux)
                             {                                                               
                                 {
                                     var mems = string.Format( "{0}\\downc_mempt.s", CompileSystem.Dir_Build);
@@ -2283,7 +2283,7 @@ namespace Draverio.Core.Programs.Syncs
                     else
                     {
                         var downs = string.Format( "{0}\\{1}", CompileSystem.Dir_Build, "downc.elf");
-                        if ( cpur.Platform == Enum_DeviceCpuPlatform.linux)
+                        if ( cpur.Platform == Enum_DeviceCpuPlatform.Linux)
                         {
                             downs = string.Format( "{0}\\{1}", CompileSystem.Dir_Build, "downc.so");
                         }
@@ -2368,7 +2368,7 @@ namespace Draverio.Core.Programs.Syncs
                         // On Linux the shared object itself becomes BinFile. Elsewhere objcopy
                         // turns the ELF into a .bin named with a random number, so each build gets
                         // a new file name.
-                        if ( cpur.Platform == Enum_DeviceCpuPlatform.linux)
+                        if ( cpur.Platform == Enum_DeviceCpuPlatform.Linux)
                         {
                             pc.BinFile = downs;
                         }
@@ -3650,7 +3650,7 @@ namespace Draverio.Core.Programs.Syncs
                         // successful compile, with accepted STL, and while CFile is empty.
                         if ( lad.Parent.IsCompileSuccessed && lad.Stl.IsAccepted && string.IsNullOrEmpty(lad.CFile))
                         {
-                            if( devcpu.Platform != Enum_DeviceCpuPlatform.linux)
+                            if( devcpu.Platform != Enum_DeviceCpuPlatform.Linux)
                             {
                                 var downc = string.Format( "{0}\\downc_{1}.c", CompileSystem.Dir_Build, Lad.KeyID);
                                 var downo = string.Format( "{0}\\downc_{1}.o", CompileSystem.Dir_Build, Lad.KeyID);

@@ -10,8 +10,6 @@ namespace Draverio.Core.Programs.Values
     using System.ComponentModel;
 
     using Draverio.Common;
-    using Draverio.Common.Bits;
-    using Draverio.Common.Bits.BIN16;
     using Draverio.Common.Collection;
     using Draverio.Common.IO;
     using Draverio.Common.Programs.Values;
@@ -126,22 +124,22 @@ namespace Draverio.Core.Programs.Values
                 if (this.occupieds.TryGetValue(ladval.Store.Bas.E, out occupied))
                 {
                     var idx = ladval.Store.Idx;
-                    var after = Enum_InteractionOccupied.ERROR;
-                    // The data type sets the occupancy level, and an unlisted type stays ERROR.
+                    var after = Enum_InteractionOccupied.Disable;
+                    // The data type sets the occupancy level, and an unlisted type stays Disable.
                     // Math.Max keeps the highest level across repeated uses, which relies on the
                     // enum's numeric order ranking the levels.
                     switch (ladval.Store.Dat?.E)
                     {
-                    case Enum_IValDataType.BOOL: after = Enum_InteractionOccupied.READ; break;
+                    case Enum_IValDataType.BOOL: after = Enum_InteractionOccupied.b; break;
                     case Enum_IValDataType.WORD:
                     case Enum_IValDataType.BCD:
                     case Enum_IValDataType.DWORD:
-                    case Enum_IValDataType.FLOAT: after = Enum_InteractionOccupied.WRITE; break;
+                    case Enum_IValDataType.FLOAT: after = Enum_InteractionOccupied.F; break;
                     case Enum_IValDataType.UWORD:
                     case Enum_IValDataType.UDWORD:
                     case Enum_IValDataType.HEX:
-                    case Enum_IValDataType.DHEX: after = Enum_InteractionOccupied.READWRITE; break;
-                    case Enum_IValDataType.NULL: after = Enum_InteractionOccupied.OPTIONLESS; break;
+                    case Enum_IValDataType.DHEX: after = Enum_InteractionOccupied.D; break;
+                    case Enum_IValDataType.NULL: after = Enum_InteractionOccupied.W; break;
                     }
                     occupied[idx] = (Enum_InteractionOccupied)Math.Max((byte)occupied[idx], (byte)after);
                     // A bit-word use claims Arg addresses from Idx. For example, Idx 10 with Arg 4
@@ -155,10 +153,10 @@ namespace Draverio.Core.Programs.Values
                     }
                     else
                     {
-                        // Written and read-write uses also claim the following address. For
-                        // CStimer this applies only below index 200, so idx 199 also marks 200,
+                        // Double-word (F and D) uses also claim the following address. For
+                        // CV this applies only below index 200, so idx 199 also marks 200,
                         // but idx 200 marks only itself.
-                        if (after == Enum_InteractionOccupied.WRITE || after == Enum_InteractionOccupied.READWRITE)
+                        if (after == Enum_InteractionOccupied.F || after == Enum_InteractionOccupied.D)
                         {
                             if (ladval.Store.Bas.E != Enum_IValBaseType.CV || idx < 200)
                             {

@@ -3,8 +3,6 @@ namespace Draverio.Core.Programs.Values
     using System.Linq;
     using System.Collections.Generic;
     using Draverio.Common;
-    using Draverio.Common.Bits;
-    using Draverio.Common.Bits.BIN32;
     using Draverio.Common.Programs.Values;
     using Draverio.Common.Collection;
 
@@ -51,16 +49,16 @@ namespace Draverio.Core.Programs.Values
 
         public Enum_InteractionOccupied this[int address]
         {
-            // Addresses never written read as NONE.
-            get => address < 0 || address >= this.occupieds.Count() ? Enum_InteractionOccupied.NONE : this.occupieds[address];
+            // Addresses never written read as None.
+            get => address < 0 || address >= this.occupieds.Count() ? Enum_InteractionOccupied.None : this.occupieds[address];
             set 
             {
                 // Writes beyond the type's range are dropped silently. Gaps below the address are
-                // padded with NONE.
+                // padded with None.
                 if (this.valtype == null) return;
                 if (this.valtype.HasEx && address >= this.valtype.EStart + this.valtype.ECount) return;
                 if (!this.valtype.HasEx && address >= this.valtype.Start + this.valtype.Count) return;
-                while (this.occupieds.Count() <= address) this.occupieds.Add(Enum_InteractionOccupied.NONE);
+                while (this.occupieds.Count() <= address) this.occupieds.Add(Enum_InteractionOccupied.None);
                 this.occupieds[address] = value;
             }
         }
@@ -69,7 +67,7 @@ namespace Draverio.Core.Programs.Values
     /// <summary>
     /// Treats the parts, in their order, as one flat address space. For example, with parts of
     /// Count 100 and 50, address 120 reads the second part at 20. Addresses outside every part read
-    /// ERROR, and writes are ignored.
+    /// Disable, and writes are ignored.
     /// </summary>
     public class InteractionOccupiedAll : IInteractionOccupied
     {
@@ -92,14 +90,14 @@ namespace Draverio.Core.Programs.Values
         {
             get
             {
-                if (address < 0) return Enum_InteractionOccupied.ERROR;
+                if (address < 0) return Enum_InteractionOccupied.Disable;
                 foreach (var part in this.parts)
                 {
                     if (address < part.Count)
                         return part[address];
                     address -= part.Count;
                 }
-                return Enum_InteractionOccupied.ERROR;
+                return Enum_InteractionOccupied.Disable;
             }
             set { }
         }

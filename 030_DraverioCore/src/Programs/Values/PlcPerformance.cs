@@ -514,7 +514,7 @@ namespace Draverio.Core.Programs.Values
             yforcemaskgetter = new ValueGetter(parent.GetStore("D8052", ValDataType.DWord));
             // The unit returns to milliseconds on every reset, so a raw period is shown in 0.1 ms
             // steps until a caller sets another unit.
-            periodunit = new PlcPeriodUnit(Enum_PlcPeriodUnit.Ms);
+            periodunit = new PlcPeriodUnit(Enum_PlcPeriodUnit.us100);
         }
 
         /// <summary>

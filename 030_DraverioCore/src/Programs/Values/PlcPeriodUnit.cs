@@ -39,11 +39,11 @@ namespace Draverio.Core.Programs.Values
             switch (e)
             {
                 // 毫秒
-                case Enum_PlcPeriodUnit.Ms:
+                case Enum_PlcPeriodUnit.us100:
                     // 按0.1毫秒换算 并转换为毫秒格式的字符串返回
                     return ToMs(period * 0.1f);
                 // 微秒
-                case Enum_PlcPeriodUnit.Us:
+                case Enum_PlcPeriodUnit.us10:
                     // 按10微秒换算 并转换为微秒格式的字符串返回
                     return ToUs(period * 10);
                 // 默认

@@ -10,10 +10,10 @@ using System.Threading;
 using System.Windows.Controls;
 using System.Runtime.ExceptionServices;
 
+using Draverio.Common.Collection;
 using Draverio.Common;
 using Draverio.Common.Files;
 using Draverio.Common.Programs.Values;
-using Draverio.Common.Views.Base;
 
 namespace Draverio.Core.Programs.Values
 {

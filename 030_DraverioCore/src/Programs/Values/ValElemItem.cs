@@ -238,13 +238,13 @@ namespace Draverio.Core.Programs.Values
 		{
 			get
 			{
-				ColorUnit cu0 = App.RS[Enum_ColorUsage.Border, Enum_ColorStatus.Normal];
-				ColorUnit cu1 = App.RS[Enum_ColorUsage.Border, Enum_ColorStatus.LadOut];
+				ColorUnit cu0 = App.RS[Enum_ColorUsage.ElementTable, Enum_ColorStatus.Normal];
+				ColorUnit cu1 = App.RS[Enum_ColorUsage.ElementTable, Enum_ColorStatus.Used];
 				if (this.info == null)
 				{
 					return cu0?.Brush;
 				}
-				// Rows whose info has ladder values get the LadOut border colour.
+				// Rows whose info has ladder values get the Used colour.
 				if (this.info.LadVals.Count() == 0)
 				{
 					return cu0?.Brush;

@@ -225,13 +225,13 @@ public class ValElemList_Commented: IQList<IValElemItem>, IDisposable
 		}
 		switch( e.E )
 		{
-		case Enum_ValSystemEvent.Added:
+		case Enum_ValSystemEvent.Add:
 			Reset();
 			break;
-		case Enum_ValSystemEvent.Deleted:
+		case Enum_ValSystemEvent.Reset:
 			ResetKeepCount();
 			break;
-		case Enum_ValSystemEvent.GetSingle:
+		case Enum_ValSystemEvent.Remove:
 			{
 				if( string.IsNullOrEmpty( e.ValInfo.Comment ) )
 				{
@@ -243,7 +243,7 @@ public class ValElemList_Commented: IQList<IValElemItem>, IDisposable
 				}
 			}
 			break;
-		case Enum_ValSystemEvent.PropertyChanged:
+		case Enum_ValSystemEvent.Property:
 			if( e.PropertyName?.Equals( "Comment" ) ?? false )
 			{
 				string oldv = e.OldValue? .ToString();

@@ -323,6 +323,7 @@ namespace Draverio.Core.Programs.Values
             this.IvProp0("Comment");
             this.comment = value;
             this.IvProp1("Comment");
+            this.parent?.RaiseEvent(new Common.Programs.Values.ValSystemEventArgs(this, "Comment", comment0, this.comment));
 
             this.IsDefaultStatus = false;
 
@@ -673,7 +674,7 @@ namespace Draverio.Core.Programs.Values
                 {
                     case Common.Programs.Ladders.Enum_ShowValueMode.Address:
                         return this.Address;
-                    case Common.Programs.Ladders.Enum_ShowValueMode.AddressLabel:
+                    case Common.Programs.Ladders.Enum_ShowValueMode.AddrAndLabel:
                         if (string.IsNullOrEmpty(this.label))
                             return this.Address;
                         else

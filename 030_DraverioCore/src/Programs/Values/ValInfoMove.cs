@@ -3,7 +3,6 @@ using Draverio.Common.Collection;
 using Draverio.Common.Compile;
 using Draverio.Common.Files;
 using Draverio.Common.Programs.Devices;
-using Draverio.Common.Programs.States;
 using Draverio.Common.Programs.Values;
 
 namespace Draverio.Core.Programs.Values {

@@ -4,7 +4,6 @@ using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.Values;
 using Draverio.Core.Programs.Ladders;
 using Draverio.Core.Programs.Ladders.LadExs;
-using Draverio.Core.Programs.STs.STCs;
 using System;
 using System.Collections.Generic;
 using System.Linq;

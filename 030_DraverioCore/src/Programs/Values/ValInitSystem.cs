@@ -4,7 +4,6 @@ using Draverio.Common.Files;
 using Draverio.Common.Properties;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.Values;
-using Draverio.Common.UI.Bindings;
 using Draverio.Core.Progresses;
 using System;
 using System.Collections.Generic;

@@ -26,7 +26,7 @@ namespace Draverio.Core.Programs.Values
         }
         public ValInputKey (IValBaseType _bas)
         {
-            this.e = Enum_IValInputKey.BASE;
+            this.e = Enum_IValInputKey.BaseOnly;
             this.bas = _bas;
             this.info = null;
             this.argument = -1;

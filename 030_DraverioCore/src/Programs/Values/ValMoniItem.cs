@@ -2,22 +2,15 @@ using System.Collections.Generic;
 using System.Text;
 using System.ComponentModel;
 using Draverio.Common.Programs.Values;
-using Draverio.Common.UI.Bindings;
 using Draverio.Common.Files;
 using Draverio.Common.Collection;
 using System.Windows.Threading;
 using System.Windows.Media;
-using Draverio.Common.Operations;
-using Draverio.Common.Globalization;
 using Draverio.Common.Properties;
-using Draverio.Common.Miscs;
 using Draverio.Common.UI.Colors;
 using Draverio.Common;
-using Draverio.Common.Programs.Pages;
-using Draverio.Common.UI.Controls;
 using Draverio.Common.Mains.Monitor;
 using System.Windows;
-using Draverio.Common.STs.STnDEBs;
 using Draverio.Core.Programs.Ladders;
 
 namespace Draverio.Core.Programs.Values
@@ -115,8 +108,8 @@ namespace Draverio.Core.Programs.Values
         {
             get
             {
-                ColorUnit v0 = App.RS[Enum_ColorUsage.Monitor, Enum_ColorStatus.Value];
-                ColorUnit vr = App.RS[Enum_ColorUsage.Monitor, Enum_ColorStatus.Reversed];
+                ColorUnit v0 = App.RS[Enum_ColorUsage.ElementTable, Enum_ColorStatus.Background];
+                ColorUnit vr = App.RS[Enum_ColorUsage.ElementTable, Enum_ColorStatus.BoolOn];
                 // Only BIT stores switch to the reversed color, and only when their value is
                 // nonzero.
                 if (this.Store == null || this.Store.Dat.E != Enum_IValDataType.BOOL)

@@ -1,7 +1,6 @@
 using static Draverio.Common.App;
 using Draverio.Common.Mains.Monitor;
 using Draverio.Common.Programs.Values;
-using Draverio.Common.Serialize;
 using Draverio.Common.UI;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,5 @@
 using static Draverio.Common.App;
+using Draverio.Common;
 using Draverio.Common.Collection;
 using Draverio.Common.Files;
 using Draverio.Common.Programs.Values;

@@ -6,8 +6,7 @@ using System.Windows;
 using System.ComponentModel;
 using System.Collections.Generic;
 
-using Draverio.Common.App;
-using Draverio.Common.Data;
+using static Draverio.Common.App;
 using Draverio.Common.Files;
 
 using Draverio.Common.Programs;
@@ -17,7 +16,6 @@ using Draverio.Common.Mains.Monitor;
 
 using Draverio.Common.UI;
 using Draverio.Common.Collection;
-using Draverio.Common.Persistance;
 
 using Draverio.Core.Programs.Ladders;
 #endregion

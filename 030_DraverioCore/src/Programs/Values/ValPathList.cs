@@ -9,15 +9,13 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 
-using Draverio.Common.App;
-using Draverio.Common.Data;
+using static Draverio.Common.App;
 using Draverio.Common.Files;
 using Draverio.Common.Programs.Values;
 using Draverio.Common.UI.Themes;
 
 using Draverio.Common.UI;
 using Draverio.Common.Collection;
-using Draverio.Common.Persistance;
 using Draverio.Common.Properties;
 #endregion
 namespace Draverio.Core.Programs.Values

@@ -5,8 +5,6 @@ using Draverio.Common.Mains.Monitor;
 using Draverio.Common.Programs;
 using Draverio.Common.Programs.Values;
 using Draverio.Common.UI;
-using Draverio.Core.Monitors;
-using Draverio.Core.Monitors.Mains;
 using Draverio.Core.Programs.Ladders;
 using Draverio.Core.Programs.Values;
 using System;
@@ -18,11 +16,7 @@ using System.IO;
 using System.Linq;
 using System.Windows;
 using System.Xml.Linq;
-using Draverio.Common.Property;
-using Draverio.Common.Plugins.Codes;
-using Draverio.Core.Programs.Codes;
 using Draverio.Common.MessageBoxs;
-using Draverio.Common.Program;
 
 namespace Draverio.Core.Programs.Values
 {

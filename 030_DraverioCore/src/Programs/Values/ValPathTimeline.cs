@@ -1,8 +1,6 @@
 using Draverio.Common.Collection;
 using Draverio.Common.Programs.Values;
-using Draverio.Common.Statements;
 using Draverio.Common.UI;
-using Draverio.Common.UI.Statements;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,14 +1,10 @@
-using Draverio.Common.App;
-using Draverio.Common.Collections;
+using static Draverio.Common.App;
 using Draverio.Common.Converters.Objects;
 using Draverio.Common.Programs.Devices;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.Values;
-using Draverio.Common.Types;
 using Draverio.Core.Programs.Devices;
 using Draverio.Core.Programs.Ladders;
-using Draverio.Core.Tools;
-using Draverio.Core.Types;
 using System;
 using System.ComponentModel;
 using System.Linq;
@@ -39,7 +35,7 @@ namespace Draverio.Core.Programs.Values
         /// <summary>
         /// Detached stores use these defaults.
         /// </summary>
-        public Enum_ShowValueMode ShowValueMode => parent?.ShowValueMode ?? Enum_ShowValueMode.AXXXX;
+        public Enum_ShowValueMode ShowValueMode => parent?.ShowValueMode ?? Enum_ShowValueMode.Address;
         public double UnitWidth => parent?.UnitWidth ?? 100.0;
         public int UnitMaxChar => parent?.UnitMaxChar ?? 12;
         IValInfo IValStore.Parent => Parent;
@@ -194,16 +190,16 @@ namespace Draverio.Core.Programs.Values
                         {
                             switch (this.ShowValueMode)
                             {
-                                case Enum_ShowValueMode.MXXXY:
+                                case Enum_ShowValueMode.Address:
                                     return $"{Bas}{Idx}{Bas}{Idx + 1}";
-                                case Enum_ShowValueMode.DXXXYY:
+                                case Enum_ShowValueMode.AddrAndLabel:
                                     if (string.IsNullOrEmpty(parent?.Label))
                                     {
                                         return $"{Bas}{Idx}{Bas}{Idx + 1}";
                                     }
                                     return $"{parent.Label}:{Bas}{Idx}{Bas}{Idx + 1}";
                                 // Shows only the label when one exists.
-                                case Enum_ShowValueMode.DaXXXX:
+                                case Enum_ShowValueMode.Label:
                                     if (!string.IsNullOrEmpty(parent?.Label))
                                     {
                                         return parent.Label;

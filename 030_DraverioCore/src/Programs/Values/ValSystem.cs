@@ -13,57 +13,19 @@ using Draverio.Common.Files;
 using Microsoft.Win32;
 using Microsoft.Win32.SafeHandles;
 using Draverio.Common.Threads;
-using Draverio.Common.STs;
 using Draverio.Common.Collection;
-using Draverio.Common.Desktop;
-using Draverio.Common.Drawing;
-using Draverio.Common.Components.Icons;
-using Draverio.Common.Graphics.Shapes;
-using Draverio.Common.Graphics.Types;
-using Draverio.Common.Graphics.Shapes.DrawableShapes;
-using Draverio.Common.Graphics.TypeShapes;
-using Draverio.Common.Desktop.Controls;
-using Draverio.Common.Host;
-using Draverio.Common.Components;
 using Draverio.Common.Mains;
-using Draverio.Common.Mains.Tasks;
-using Draverio.Common.Mains.Editer2;
 using Draverio.Common.Mains.Monitor;
-using Draverio.Common.Mains.ProgramView;
-using Draverio.Common.Mains.ProgramView.Ladder;
-using Draverio.Common.Mains.ProgramView.Ladder.EditCmds;
-using Draverio.Common.Mains.ProgramView.ListValue;
-using Draverio.Common.Numerals;
 using Draverio.Common.Programs;
 using Draverio.Common.Programs.Ladders;
-using Draverio.Common.Programs.Ladders.LadExs;
 using Draverio.Common.Programs.Values;
 using Draverio.Common.Programs.STs;
 using Draverio.Common.Programs.Devices;
-using Draverio.Common.Programs.Compile;
-using Draverio.Common.Quests;
-using Draverio.Common.Quests.Execute;
-using Draverio.Common.Quests.Executes.Simulator;
-using Draverio.Common.Quests.Executes.Simulator.ProgramCache;
-using Draverio.Common.Quests.ExecuteFlow;
-using Draverio.Common.Quests.ExecuteFlow.Flows;
-using Draverio.Common.Controls;
-using Draverio.Common.Controls.MNKeyboard;
 using Draverio.Core;
-using Draverio.Core.Files;
-using Draverio.Core.Components;
 using Draverio.Core.Programs;
 using Draverio.Core.Programs.Devices;
 using Draverio.Core.Programs.Values;
 using Draverio.Core.Programs.Ladders;
-using Draverio.Core.Programs.Compile;
-using Draverio.Core.Programs.Compile.ImplC.LadExs;
-using Draverio.Core.Programs.Compile.ImplC.Variables;
-using sc = Draverio.Core.Programs.Compile.ImplC;
-using Draverio.Core.Programs.Compile.ImplC.Statements;
-using Draverio.Core.Programs.Compile.ImplC.Statements.ConStmt;
-using Draverio.Core.Programs.Compile.ImplC.Statements.DataTypes;
-using Draverio.Core.Programs.Compile.ImplC.Expressions;
 
 namespace Draverio.Core.Programs.Values
 {
@@ -666,6 +628,7 @@ namespace Draverio.Core.Programs.Values
 					if (IsInfoMasked == false)
 					{
 						segtree[idx2] = info;
+						RaiseEvent(new ValSystemEventArgs(info, Enum_ValSystemEvent.Add));
 					}
 				}
 				SetLastError(err);
@@ -1131,7 +1094,7 @@ namespace Draverio.Core.Programs.Values
 			{
 				var infos = GetSegTree(bas);
 				// An unknown base gives an empty array instead of null.
-				if (infos == null) return new IValInfo[0];
+				if (infos == null) return (IList<IValInfo>)new IValInfo[0];
 				return new ValSystemList(infos);
 			});
 		}
@@ -1220,7 +1183,7 @@ namespace Draverio.Core.Programs.Values
 						if (val.Bas.E == Enum_IValBaseType.LF && fargon == false) continue;
 						if (val.Bas.E == Enum_IValBaseType.LD && targon == false) continue;
 						if (val.Name.StartsWith(text, StringComparison.CurrentCultureIgnoreCase) == false) continue;
-						var ik = new ValInputKey(Enum_IValInputKey.Unknown, val);
+						var ik = new ValInputKey(Enum_IValInputKey.Label, val);
 						list.Add(ik);
 					}
 				}
@@ -1259,7 +1222,7 @@ namespace Draverio.Core.Programs.Values
 			{
 				for (int i = 0; i < list.Count; i++)
 				{
-					IValInfo info = list[i];
+					IValInfo info = ((IQList<IValInfo>)list)[i];
 					if (info != null)
 						yield return info;
 				}
@@ -1386,13 +1349,13 @@ namespace Draverio.Core.Programs.Values
 			if (ana.E == Enum_IValAna.Local) return;
 			IValInfo info = GetInfo(ana.Bas, ana.Idx, ana.Acc, ana.Arg, ana.IsHighHalf);
 			if (info == null) return;
-			var inkey = new ValInputKey(Enum_IValInputKey.Unknown, info);
+			var inkey = new ValInputKey(Enum_IValInputKey.Address, info);
 			// The key records how the address was written: bit-word or word-bit with its Arg, or
 			// the index register number for VZ and ZR.
 			if (ana.E == Enum_IValAna.BitWord) { inkey.E = Enum_IValInputKey.BitWord; inkey.Argument = ana.Arg; }
 			else if (ana.E == Enum_IValAna.WordBit) { inkey.E = Enum_IValInputKey.WordBit; inkey.Argument = ana.Arg; }
-			else if (ana.Vzb?.E == Enum_IValBaseType.V) { inkey.E = Enum_IValInputKey.ArrayIndex; inkey.Argument = ana.Vzi; }
-			else if (ana.Vzb?.E == Enum_IValBaseType.Z) { inkey.E = Enum_IValInputKey.ArrayIndex2; inkey.Argument = ana.Vzi; }
+			else if (ana.Vzb?.E == Enum_IValBaseType.V) { inkey.E = Enum_IValInputKey.V; inkey.Argument = ana.Vzi; }
+			else if (ana.Vzb?.E == Enum_IValBaseType.Z) { inkey.E = Enum_IValInputKey.Z; inkey.Argument = ana.Vzi; }
 			AddRecent(inkey);
 		}
 
@@ -2114,6 +2077,10 @@ namespace Draverio.Core.Programs.Values
 		/// <summary>
 		/// segtreeを前詰にします。
 		/// </summary>
+		public event ValSystemEventHandler Event;
+
+		public void RaiseEvent(ValSystemEventArgs e) => Event?.Invoke(this, e);
+
 		public void RaiseContextInSegTree(IValInfo vi)
 		{
 			SegTree<uint, IValInfo> segtree = null;

@@ -87,6 +87,11 @@ namespace Draverio.Common.Programs.Values
 		/// <summary>
 		/// IValStoreT::ValueChanged イベントを消す必要がある場合に true の値を保持するフラグを取得または設定します。
 		/// </summary>
+		/// <summary>
+		/// Raised when a value entry is added or one of its properties (the comment) changes.
+		/// </summary>
+		event ValSystemEventHandler Event;
+
 		bool IsEventFrozen
 		{
 			get;
