@@ -10,7 +10,7 @@ namespace Draverio.Common.Files
         /// <summary>
         /// Copies the file, overwriting the target, and logs the copy.
         /// </summary>
-        public static void CopyAndLog(string source, string target)
+        public static void CopyAndLog(this string source, string target)
         {
             File.Copy(source, target, true);
             App.Log?.WriteDate("Copied {0} to {1}.", source, target);

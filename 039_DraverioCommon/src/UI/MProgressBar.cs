@@ -33,6 +33,25 @@ namespace Draverio.Common.UI
 		}
 
 		#endregion
+
+		#region Text
+
+		public static readonly DependencyProperty TextProperty
+			= DependencyProperty.Register(
+				nameof(Text),
+				typeof(string),
+				typeof(MProgressBar),
+				new PropertyMetadata(null));
+		/// <summary>
+		/// The text shown with the bar, such as the compile percentage.
+		/// </summary>
+		public string Text
+		{
+			get { return (string)GetValue(TextProperty); }
+			set { SetValue(TextProperty, value); }
+		}
+
+		#endregion
 		
 	}
 }

@@ -19,6 +19,7 @@ using Draverio.Core.Programs.Converts.Logics;
 using Draverio.Common.Collection;
 using Draverio.Common.Programs.SFCs;
 using Draverio.Common.Programs.SFCs.Analyses;
+using Draverio.Common.Programs.SFCs.Analyses2;
 using Draverio.Common.Wizard;
 using System;
 using System.Collections.Generic;
@@ -36,6 +37,7 @@ using Draverio.Common.Programs;
 using Draverio.Common.Programs.Syncs;
 using Draverio.Common.Programs.Devices;
 using Draverio.Common.Libraries.Values;
+using Draverio.Common.Files;
 using Draverio.Common.Programs.Converts.Logics;
 using Draverio.Common.Mains.Finds;
 using static Draverio.Common.App;
@@ -1953,7 +1955,7 @@ namespace Draverio.Core.Programs.Syncs
                         // address.
                         ia.Clear();
                         proia.ForEachLadVal(
-                            ( lv)=>{ ia.Add(lv); },
+                            ( lv)=>{ ia.Visit(lv as LadVal); },
                             ( ln)=>{ });
                         ia.SortByAddress();
                         ia.IvItemsChanged();
@@ -2503,7 +2505,7 @@ namespace Draverio.Core.Programs.Syncs
                                     {
                                         for( int i = 0; i < mppp.FinalTasks.Count(); i++)
                                         { 
-                                            var fif = mppp.FinalTasks[i];
+                                            var fif = mppp.FinalTasks.ElementAt(i);
                                             var gt = MC.Cpl.CreateToolTask( Dev, fif.Tool) as GccTask;
                                             gt.IsCritical = true;
                                             var outs = string.Format( "{0}\\downuser.bin", CompileSystem.Dir_Build);
@@ -3240,7 +3242,11 @@ namespace Draverio.Core.Programs.Syncs
 
                             // Every label in the project is cleared. The net callback advances the
                             // progress by one per net.
-                            res.Label = "";
+                            var vi = (res as LadVal)?.Store?.Parent;
+                            if (vi != null)
+                            {
+                                vi.Label = "";
+                            }
 
                         },
                         ( la)=>{
@@ -3265,16 +3271,11 @@ namespace Draverio.Core.Programs.Syncs
                     lad.Parent.ForEachLadVal( 
                         (res) =>{
 
-                            if ( res.ValInfo != null)
+                            // A value whose text names no defined label puts that text into
+                            // the list.
+                            if ( res.Error?.E == Enum_IValError.Undefined)
                             {
-                                if ( res.ValInfo.UndefinedLabel != null)
-                                {
-                                    var ul = res.ValInfo.UndefinedLabel;
-                                    // Each value with an undefined label adds its unit as a source
-                                    // and puts the label into the list.
-                                    ul.AddSource(res.Parent);
-                                    prog3.List.Add( ul);   
-                                }
+                                prog3.Results.Add( res.Text);
                             }
 
                         },
