@@ -310,6 +310,17 @@ namespace Draverio.Core
 		IInteraction IProject.IA {get{return IA;}}
 
 		/// <summary>
+		/// 设备变量树
+		/// </summary>
+		public Common.UI.TreeViews.MTreeCore TreeDeviceVariable {get;set;}
+
+		public Common.UI.TreeViews.MTreeCore TreeDeviceVariable2 {get;set;}
+
+		public Common.UI.TreeViews.MTreeCore TreeDeviceVariable3 {get;set;}
+
+		public Common.UI.TreeViews.MTreeCore TreeDeviceVariable4 {get;set;}
+
+		/// <summary>
 		/// 通讯调试器
 		/// </summary>
 		public Programs.Modbuses.CommDebugger CDBG {get{return cdbg;}}

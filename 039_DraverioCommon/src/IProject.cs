@@ -150,6 +150,14 @@ namespace Draverio.Common
         IItrpCellSystem ICS { get; }
 
         IInteraction IA { get; }
+        /// <summary>
+        /// The four project-tree folders that list the programs' device variables. The tree view
+        /// sets them; a task that refreshes them skips one that is not set.
+        /// </summary>
+        UI.TreeViews.MTreeCore TreeDeviceVariable { get; set; }
+        UI.TreeViews.MTreeCore TreeDeviceVariable2 { get; set; }
+        UI.TreeViews.MTreeCore TreeDeviceVariable3 { get; set; }
+        UI.TreeViews.MTreeCore TreeDeviceVariable4 { get; set; }
 
         /// <summary>
         /// debugger control

@@ -20,6 +20,7 @@ using Draverio.Common.Collection;
 using Draverio.Common.Programs.SFCs;
 using Draverio.Common.Programs.SFCs.Analyses;
 using Draverio.Common.Programs.SFCs.Analyses2;
+using Draverio.Core.Programs.Ladders.LadExs.DeviceVariables;
 using Draverio.Common.Wizard;
 using System;
 using System.Collections.Generic;
@@ -2242,7 +2243,7 @@ namespace Draverio.Core.Programs.Syncs
 
                                     // The input argument covers every file added since c. If c is
                                     // 2 and five files were added, the argument is Input(2, 5).
-                                    gt.Args.Add( GccArg.Empty.Clone(gt).Input(c, gt.SourceFiles.Count() - c));
+                                    gt.AddArg( GccArg.Empty.Clone(gt).Input(c, gt.SourceFiles.Count() - c));
                                 }
                                 else if ( fi.E == Enum_DeviceCpuGccConfig.USER_SOURCE_CODE)
                                 {
@@ -2258,7 +2259,7 @@ namespace Draverio.Core.Programs.Syncs
                                         gt.SourceFiles.Add(lad.CFile);
                                     }
 
-                                    gt.Args.Add( GccArg.Empty.Clone(gt).Input(c, gt.SourceFiles.Count() - c));
+                                    gt.AddArg( GccArg.Empty.Clone(gt).Input(c, gt.SourceFiles.Count() - c));
                                     
 
                                 }
@@ -2330,7 +2331,7 @@ namespace Draverio.Core.Programs.Syncs
                                     }
                                 }
 
-                                gt.Args.Add( GccArg.Empty.Clone(gt).Input(c, gt.SourceFiles.Count() - c));
+                                gt.AddArg( GccArg.Empty.Clone(gt).Input(c, gt.SourceFiles.Count() - c));
                             }
                             else if ( fi.E == Enum_DeviceCpuGccConfig.USER_SOURCE_CODE)
                             {
@@ -2346,7 +2347,7 @@ namespace Draverio.Core.Programs.Syncs
                                     gt.SourceFiles.Add(lad.CFile);
                                 }
 
-                                gt.Args.Add( GccArg.Empty.Clone(gt).Input(c, gt.SourceFiles.Count() - c));
+                                gt.AddArg( GccArg.Empty.Clone(gt).Input(c, gt.SourceFiles.Count() - c));
 
                             }
                             else
@@ -2373,8 +2374,8 @@ namespace Draverio.Core.Programs.Syncs
                             gt = new GccTask( Dev, CompileSystem.Arm_OBJCOPY);
                             gt.SourceFiles.Add( downs);
                             gt.TargetFiles.Add( downo1);
-                            gt.Args.Add( GccArg.O_Binary.Clone(gt).Input(0));
-                            gt.Args.Add( GccArg.Empty.Clone(gt).Output(0));
+                            gt.AddArg( GccArg.O_Binary.Clone(gt).Input(0));
+                            gt.AddArg( GccArg.Empty.Clone(gt).Output(0));
                             // The online strategy strips the ladder section from the firmware
                             // image. The user image built in COMPILE_BIN_USER_EXECONLY keeps only
                             // that section.
@@ -2620,7 +2621,7 @@ namespace Draverio.Core.Programs.Syncs
                                                         }
                                                     }
 
-                                                    gt.Args.Add( GccArg.Empty.Clone(gt).Input(c, gt.SourceFiles.Count() - c));
+                                                    gt.AddArg( GccArg.Empty.Clone(gt).Input(c, gt.SourceFiles.Count() - c));
                                                 }
                                                 else
                                                 {
@@ -2776,7 +2777,7 @@ namespace Draverio.Core.Programs.Syncs
                                                     }
                                                 }
 
-                                                gt.Args.Add( GccArg.Empty.Clone(gt).Input(c, gt.SourceFiles.Count() - c));
+                                                gt.AddArg( GccArg.Empty.Clone(gt).Input(c, gt.SourceFiles.Count() - c));
                                             }
                                             else
                                             {
@@ -2795,8 +2796,8 @@ namespace Draverio.Core.Programs.Syncs
                                         gt = new GccTask( Dev, CompileSystem.Arm_OBJCOPY);
                                         gt.SourceFiles.Add( downs);
                                         gt.TargetFiles.Add(otps);
-                                        gt.Args.Add( GccArg.O_Binary.Clone(gt).Input(0));
-                                        gt.Args.Add( GccArg.Empty.Clone(gt).Output(0));
+                                        gt.AddArg( GccArg.O_Binary.Clone(gt).Input(0));
+                                        gt.AddArg( GccArg.Empty.Clone(gt).Output(0));
                                         // Only the ladder section goes into the user binary,
                                         // matching the section the online firmware image strips.
                                         gt.Args.Add( GccArg.OnlySection_Ladder);
