@@ -5,7 +5,7 @@ using System.IO;
 using System.Linq;
 
 using Draverio.Common;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Collection;
 using Draverio.Common.Compile.DirectlyAsse;
 using Draverio.Common.Files;

@@ -1,10 +1,9 @@
 using System.ComponentModel;
 using System.Diagnostics.Contracts;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Compile;
 using Draverio.Common.Mains.Monitor;
 using Draverio.Common.Programs.Ladders;
-using Draverio.Common.Programs.Monitor;
 using Draverio.Common.Programs.STLs;
 using Draverio.Common.Programs.Values;
 

@@ -8,10 +8,9 @@ using System.Diagnostics.Contracts;
 using Draverio.Common.Compile;
 using Draverio.Common.Programs.STLs;
 using Draverio.Common.Programs.Ladders;
-using Draverio.Common.Programs.Monitor;
 using Draverio.Common.Programs.Values;
 using Draverio.Common.Mains.Monitor;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Core.Programs.Values;
 
 using IO = System.IO;
@@ -378,11 +377,11 @@ namespace Draverio.Core.Compile
                     WriteLine("for (_iter_{0} = 0; _iter_{0} < {1}; _iter_{0}++) {{", ltx.ForIndex++, _text);
                     break;
                 // 如果是阔号语句，那么直接输入。
-                case Enum_ICLevelContext.If_Sp:
+                case Enum_ICLevelContext.Call:
                     WriteLine(_text);
                     break;
                 // 如果是block，那么加上|{|。
-                case Enum_ICLevelContext.Block:
+                case Enum_ICLevelContext.Func:
                     WriteLine("{0} {{", _text);
                     break;
                 // 如果是else，那么。
@@ -419,14 +418,14 @@ namespace Draverio.Core.Compile
             //
             lvctxs.RemoveAt(lvctxs.Count() - 1);
             // 如果是if_sp，那么只要加上右括号和分号。
-            if (ctx.E == Enum_ICLevelContext.If_Sp)
+            if (ctx.E == Enum_ICLevelContext.Call)
             {
-                // If_Sp contexts close a call whose head was written by Enter. The arguments
+                // Call contexts close a call whose head was written by Enter. The arguments
                 // written in between complete the statement.
                 WriteLine(");");
                 return;
             }
-            // For If_Sp, the early return above skips this brace and the ForIndex decrement below.
+            // For Call, the early return above skips this brace and the ForIndex decrement below.
             WriteLine("}");
             // 如果原结构是for，那么将索引递减。
             if (ctx.E == Enum_ICLevelContext.For)
@@ -591,7 +590,7 @@ namespace Draverio.Core.Compile
                     {
                         // Simulated bit storage takes the simulation enable pointer before the
                         // value.
-                        Enter(Enum_ICLevelContext.If_Sp, val0);
+                        Enter(Enum_ICLevelContext.Call, val0);
                         Write("&{0},", val.ToCSimuEnable());
                         Write(action.Text);
                         Leave();
@@ -600,7 +599,7 @@ namespace Draverio.Core.Compile
                     else if (ext2v2 && val.IsWordBit && IsSimu)
                     {
                         // A bit inside a word additionally passes a width of 1.
-                        Enter(Enum_ICLevelContext.If_Sp, val0);
+                        Enter(Enum_ICLevelContext.Call, val0);
                         Write("&{0},", val.ToCSimuEnable());
                         Write("1,");
                         Write(action.Text);
@@ -609,7 +608,7 @@ namespace Draverio.Core.Compile
                     // 字中位：附加位宽。
                     else if (ext2v2 && val.IsWordBit)
                     {
-                        Enter(Enum_ICLevelContext.If_Sp, val0);
+                        Enter(Enum_ICLevelContext.Call, val0);
                         Write("1,");
                         Write(action.Text);
                         Leave();
@@ -617,7 +616,7 @@ namespace Draverio.Core.Compile
                     // PLC支持的情况：判定为双字变量。
                     else if (icfd)
                     {
-                        Enter(Enum_ICLevelContext.If_Sp, val0);
+                        Enter(Enum_ICLevelContext.Call, val0);
                         // When the write head contains "Movfd", the value is narrowed to 16 bits.
                         // Otherwise it is passed as 32 bits. The index argument always follows.
                         if (val0.Contains("Movfd"))
@@ -630,7 +629,7 @@ namespace Draverio.Core.Compile
                     else if (ext2v2)
                     {
                         // 编写为左相(右相)的情况
-                        Enter(Enum_ICLevelContext.If_Sp, val0);
+                        Enter(Enum_ICLevelContext.Call, val0);
                         Write(action.Text);
                         Leave();
                     }
@@ -644,7 +643,7 @@ namespace Draverio.Core.Compile
                 // 操作方式是取出时。
                 case Enum_ICValueAction.Get:
                     // 编写为直接引用 输出(操作引用) 的部分。
-                    Enter(Enum_ICLevelContext.If_Sp, action.Text);
+                    Enter(Enum_ICLevelContext.Call, action.Text);
                     // 如果指定了数据类型，那么。
                     if (action.Dat != null)
                         Write(IsSimu
@@ -701,7 +700,7 @@ namespace Draverio.Core.Compile
                             // slot. A float's bits are moved through a uint32_t pointer rather
                             // than converted by value.
                             icfd = true;
-                            Enter(Enum_ICLevelContext.If_Sp, val0);
+                            Enter(Enum_ICLevelContext.Call, val0);
                             // 除了高16位的位运算符。
                             if (val0.Contains("Movfd"))
                                 Write(
@@ -739,7 +738,7 @@ namespace Draverio.Core.Compile
                                 // 编写为需要赋地址位运算符优先，否则只要直接赋值引用的部分。
                                 val0 = val.ToCSimuWriteFD();
                                 icfd = true;
-                                Enter(Enum_ICLevelContext.If_Sp, val0);
+                                Enter(Enum_ICLevelContext.Call, val0);
                                 // In this path the buffer is always read through a pointer cast,
                                 // both for 16 bits and for 32 bits.
                                 if (val0.Contains("Movfd"))
@@ -768,7 +767,7 @@ namespace Draverio.Core.Compile
                                 if (ext2v2)
                                 {
                                     // 编写为缓冲区的相应值等于取地址引用的部分。
-                                    Enter(Enum_ICLevelContext.If_Sp, val0);
+                                    Enter(Enum_ICLevelContext.Call, val0);
                                     // A call-style write head receives the buffer slot as its
                                     // argument. Otherwise a plain assignment is written.
                                     Write($"_buffer[{val.ID}]");
@@ -794,7 +793,7 @@ namespace Draverio.Core.Compile
                                 // 编写为需要赋地址位运算符优先，否则只要直接赋值引用的部分。
                                 val0 = val.ToCFinalWriteFD();
                                 icfd = true;
-                                Enter(Enum_ICLevelContext.If_Sp, val0);
+                                Enter(Enum_ICLevelContext.Call, val0);
                                 if (val0.Contains("Movfd"))
                                     Write(
                                         "*((uint16_t*)(&_buffer[{0}]))",
@@ -820,7 +819,7 @@ namespace Draverio.Core.Compile
                                 if (ext2v2)
                                 {
                                     // 编写为缓冲区的相应值等于取地址引用的部分。
-                                    Enter(Enum_ICLevelContext.If_Sp, val0);
+                                    Enter(Enum_ICLevelContext.Call, val0);
                                     Write($"_buffer[{val.ID}]");
                                     Leave();
                                 }

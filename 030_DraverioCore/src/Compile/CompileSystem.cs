@@ -865,7 +865,7 @@ namespace Draverio.Core.Compile
                             // and its outcome is still reported.
                             try
                             {
-                                Event?.Invoke(this, new GccTaskEventArgs(Enum_GccTaskAction.StartTask, ptask));
+                                Event?.Invoke(this, new GccTaskEventArgs(Enum_GccTaskAction.Start, ptask));
                             }
                             catch (Exception exce)
                             {
@@ -888,11 +888,11 @@ namespace Draverio.Core.Compile
                             {
                                 if (success)
                                 {
-                                    Event?.Invoke(this, new GccTaskEventArgs(Enum_GccTaskAction.EndTask, ptask) { ErrorLog = errlog });
+                                    Event?.Invoke(this, new GccTaskEventArgs(Enum_GccTaskAction.Done, ptask) { ErrorLog = errlog });
                                 }
                                 else
                                 {
-                                    Event?.Invoke(this, new GccTaskEventArgs(Enum_GccTaskAction.ErrorTask, ptask) { ErrorLog = errlog });
+                                    Event?.Invoke(this, new GccTaskEventArgs(Enum_GccTaskAction.Failed, ptask) { ErrorLog = errlog });
                                 }
                             }
                             catch (Exception exce)
@@ -920,7 +920,7 @@ namespace Draverio.Core.Compile
                 {
                     try
                     {
-                        Event?.Invoke(this, new GccTaskEventArgs(Enum_GccTaskAction.StartTask, task));
+                        Event?.Invoke(this, new GccTaskEventArgs(Enum_GccTaskAction.Start, task));
                     }
                     catch (Exception exce)
                     {
@@ -951,11 +951,11 @@ namespace Draverio.Core.Compile
                     {
                         if (success)
                         {
-                            Event?.Invoke(this, new GccTaskEventArgs(Enum_GccTaskAction.EndTask, task) { ErrorLog = errlog });
+                            Event?.Invoke(this, new GccTaskEventArgs(Enum_GccTaskAction.Done, task) { ErrorLog = errlog });
                         }
                         else
                         {
-                            Event?.Invoke(this, new GccTaskEventArgs(Enum_GccTaskAction.ErrorTask, task) { ErrorLog = errlog });
+                            Event?.Invoke(this, new GccTaskEventArgs(Enum_GccTaskAction.Failed, task) { ErrorLog = errlog });
                         }
                     }
                     catch (Exception exce)
@@ -1084,19 +1084,19 @@ namespace Draverio.Core.Compile
             {
                 // An MD, RES_DIR or DMD config marks where the source, object or dependency file
                 // goes in the argument order, and the arg gets an empty flag.
-                if (config.E == Enum_DeviceCpuGccConfig.MD && !string.IsNullOrEmpty(cfile))
+                if (config.E == Enum_DeviceCpuGccConfig.InputC && !string.IsNullOrEmpty(cfile))
                 {
                     arg_c = new GccArg(gcctask, string.Empty) { FI = gcctask.SourceFiles.Count(), FO = -1 };
                     gcctask.SourceFiles.Add(cfile);
                     gcctask.Args.Add(arg_c);
                 }
-                else if (config.E == Enum_DeviceCpuGccConfig.RES_DIR && !string.IsNullOrEmpty(ofile))
+                else if (config.E == Enum_DeviceCpuGccConfig.OutputO && !string.IsNullOrEmpty(ofile))
                 {
                     arg_o = new GccArg(gcctask, string.Empty) { FI = -1, FO = gcctask.TargetFiles.Count() };
                     gcctask.TargetFiles.Add(ofile);
                     gcctask.Args.Add(arg_o);
                 }
-                else if (config.E == Enum_DeviceCpuGccConfig.DMD && !string.IsNullOrEmpty(dfile))
+                else if (config.E == Enum_DeviceCpuGccConfig.OutputDep && !string.IsNullOrEmpty(dfile))
                 {
                     arg_dep = new GccArg(gcctask, string.Empty) { FI = -1, FO = gcctask.TargetFiles.Count() };
                     gcctask.TargetFiles.Add(dfile);
@@ -1135,25 +1135,25 @@ namespace Draverio.Core.Compile
             GccArg arg_o = null;
             foreach (IDeviceCpuGccConfig config in cpu.LadderConfigs)
             {
-                if (config.E == Enum_DeviceCpuGccConfig.MD)
+                if (config.E == Enum_DeviceCpuGccConfig.InputC)
                     continue;
-                if (config.E == Enum_DeviceCpuGccConfig.DMD)
+                if (config.E == Enum_DeviceCpuGccConfig.OutputDep)
                     continue;
-                if (config.E == Enum_DeviceCpuGccConfig.RES_DIR)
+                if (config.E == Enum_DeviceCpuGccConfig.OutputO)
                     continue;
                 // Each comparison is trimmed and case-insensitive, so "-C" and "-s" are dropped as
                 // well.
-                if (config.E == Enum_DeviceCpuGccConfig.CODE_UNSIGNED && !string.IsNullOrEmpty(config.Text) && config.Text.Trim().Equals("-MD", StringComparison.CurrentCultureIgnoreCase))
+                if (config.E == Enum_DeviceCpuGccConfig.Text && !string.IsNullOrEmpty(config.Text) && config.Text.Trim().Equals("-MD", StringComparison.CurrentCultureIgnoreCase))
                     continue;
-                if (config.E == Enum_DeviceCpuGccConfig.CODE_UNSIGNED && !string.IsNullOrEmpty(config.Text) && config.Text.Trim().Equals("-MT", StringComparison.CurrentCultureIgnoreCase))
+                if (config.E == Enum_DeviceCpuGccConfig.Text && !string.IsNullOrEmpty(config.Text) && config.Text.Trim().Equals("-MT", StringComparison.CurrentCultureIgnoreCase))
                     continue;
-                if (config.E == Enum_DeviceCpuGccConfig.CODE_UNSIGNED && !string.IsNullOrEmpty(config.Text) && config.Text.Trim().Equals("-MF", StringComparison.CurrentCultureIgnoreCase))
+                if (config.E == Enum_DeviceCpuGccConfig.Text && !string.IsNullOrEmpty(config.Text) && config.Text.Trim().Equals("-MF", StringComparison.CurrentCultureIgnoreCase))
                     continue;
-                if (config.E == Enum_DeviceCpuGccConfig.CODE_UNSIGNED && !string.IsNullOrEmpty(config.Text) && config.Text.Trim().Equals("-S", StringComparison.CurrentCultureIgnoreCase))
+                if (config.E == Enum_DeviceCpuGccConfig.Text && !string.IsNullOrEmpty(config.Text) && config.Text.Trim().Equals("-S", StringComparison.CurrentCultureIgnoreCase))
                     continue;
-                if (config.E == Enum_DeviceCpuGccConfig.CODE_UNSIGNED && !string.IsNullOrEmpty(config.Text) && config.Text.Trim().Equals("-c", StringComparison.CurrentCultureIgnoreCase))
+                if (config.E == Enum_DeviceCpuGccConfig.Text && !string.IsNullOrEmpty(config.Text) && config.Text.Trim().Equals("-c", StringComparison.CurrentCultureIgnoreCase))
                     continue;
-                if (config.E == Enum_DeviceCpuGccConfig.CODE_UNSIGNED && !string.IsNullOrEmpty(config.Text) && config.Text.Trim().Equals("-o", StringComparison.CurrentCultureIgnoreCase))
+                if (config.E == Enum_DeviceCpuGccConfig.Text && !string.IsNullOrEmpty(config.Text) && config.Text.Trim().Equals("-o", StringComparison.CurrentCultureIgnoreCase))
                     continue;
                 config.Apply(gcctask, false);
             }
@@ -1176,19 +1176,19 @@ namespace Draverio.Core.Compile
             GccArg arg_dep = null;
             foreach (IDeviceCpuGccConfig config in cpu.LadderConfigs)
             {
-                if (config.E == Enum_DeviceCpuGccConfig.MD && !string.IsNullOrEmpty(sfile))
+                if (config.E == Enum_DeviceCpuGccConfig.InputC && !string.IsNullOrEmpty(sfile))
                 {
                     arg_c = new GccArg(gcctask, string.Empty) { FI = gcctask.SourceFiles.Count(), FO = -1 };
                     gcctask.SourceFiles.Add(sfile);
                     gcctask.Args.Add(arg_c);
                 }
-                else if (config.E == Enum_DeviceCpuGccConfig.RES_DIR && !string.IsNullOrEmpty(ofile))
+                else if (config.E == Enum_DeviceCpuGccConfig.OutputO && !string.IsNullOrEmpty(ofile))
                 {
                     arg_o = new GccArg(gcctask, string.Empty) { FI = -1, FO = gcctask.TargetFiles.Count() };
                     gcctask.TargetFiles.Add(ofile);
                     gcctask.Args.Add(arg_o);
                 }
-                else if (config.E == Enum_DeviceCpuGccConfig.DMD && !string.IsNullOrEmpty(dfile))
+                else if (config.E == Enum_DeviceCpuGccConfig.OutputDep && !string.IsNullOrEmpty(dfile))
                 {
                     arg_dep = new GccArg(gcctask, string.Empty) { FI = -1, FO = gcctask.TargetFiles.Count() };
                     gcctask.TargetFiles.Add(dfile);

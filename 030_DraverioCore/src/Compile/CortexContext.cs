@@ -49,7 +49,7 @@ namespace Draverio.Core.Compile
             {
                 // APM7 takes its embedded sources from the RT resource folder and every other core
                 // from STM, so a new core type falls into STM unless listed here.
-                if (e == Enum_Cortex.APM7)
+                if (e == Enum_Cortex.M7)
                 {
                     return "Draverio.Core.Compile.RT";
                 }
@@ -70,9 +70,9 @@ namespace Draverio.Core.Compile
                 // support until a case is added.
                 switch (e)
                 {
-                    case Enum_Cortex.APM3: return "arm_cortexM3l_math";
-                    case Enum_Cortex.APM4: return "arm_cortexM4lf_math";
-                    case Enum_Cortex.APM7: return "arm_cortexM7lfdp_math";
+                    case Enum_Cortex.M3: return "arm_cortexM3l_math";
+                    case Enum_Cortex.M4: return "arm_cortexM4lf_math";
+                    case Enum_Cortex.M7: return "arm_cortexM7lfdp_math";
                     default: return "arm_cortexM3l_math";
                 }
             }
@@ -163,7 +163,7 @@ namespace Draverio.Core.Compile
             List<string> list = new List<string>();
             // These declarations must agree with the template sources of the same core: APM7
             // declares bit areas as byte arrays, the others as pointers to 32-bit words.
-            if (e == Enum_Cortex.APM7)
+            if (e == Enum_Cortex.M7)
             {
                 list.Add("extern uint8_t XBit[];");
                 list.Add("extern uint8_t YBit[];");

@@ -2,7 +2,6 @@ using Draverio.Common;
 using Draverio.Common.Converters.Objects;
 using Draverio.Common.Programs.FuncBlocks;
 using Draverio.Common.Programs.Values;
-using Draverio.Common.Utils;
 using Draverio.Core.Programs.FuncBlocks;
 using Draverio.Core.Programs.Ladders.LadExs;
 using System;

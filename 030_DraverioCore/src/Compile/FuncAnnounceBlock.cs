@@ -1,10 +1,8 @@
 using Draverio.Common;
 using Draverio.Common.Collection;
-using Draverio.Common.Collection.Charactors;
 using Draverio.Common.Converters.Objects;
 using Draverio.Common.Programs.FuncBlocks;
 using Draverio.Common.Programs.Values;
-using Draverio.Common.Utils;
 using Draverio.Core.Programs.FuncBlocks;
 using Draverio.Core.Programs.Ladders.LadExs;
 using System;

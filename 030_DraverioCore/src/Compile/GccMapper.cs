@@ -745,7 +745,7 @@ namespace Draverio.Core.Compile
 
                     // With BlockRAM, a RAM region starting at 0x20000000 is rewritten to 4K. Every
                     // line is written trimmed either way.
-                    if (flag.HasFlag(Enum_MemLdFlag.BlockRAM) && l.StartsWith("RAM") && l.Contains("0x20000000"))
+                    if (flag.HasFlag(Enum_MemLdFlag.LimitedRAMInReservedForLadder) && l.StartsWith("RAM") && l.Contains("0x20000000"))
                         l = "RAM (xrw) : ORIGIN = 0x20000000, LENGTH = 4K";
 
                     m_StreamWriter.WriteLine(l);

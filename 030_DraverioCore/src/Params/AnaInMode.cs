@@ -1,4 +1,4 @@
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Params;
 using System;
 using System.Xml.Linq;
@@ -47,9 +47,9 @@ namespace Draverio.Core.Params
         //字符串
         public override string ToString()
         {
-            if (LS.Lang == LanguageTypes.English)
+            if (LS.Lang == Draverio.Common.UI.Enum_Language.English)
                 return name_en;
-            if (LS.Lang == LanguageTypes.Chinese)
+            if (LS.Lang == Draverio.Common.UI.Enum_Language.Chinese)
                 return name_cs;
             // For languages other than English and Chinese, the display falls back to the type
             // name.
@@ -102,7 +102,7 @@ namespace Draverio.Core.Params
                 // the minimum and {1} as the maximum, so "{0}~{1}" with the defaults shows
                 // "0~32767".
                 var result = digitdesc_cs;
-                if (LS.Lang == LanguageTypes.English)
+                if (LS.Lang == Draverio.Common.UI.Enum_Language.English)
                     result = digitdesc_en;
                 if (string.IsNullOrEmpty(result)) return string.Empty;
                 return string.Format(result, DefaultDigitalMinimum, DefaultDigitalMaximum);

@@ -1,4 +1,4 @@
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Params;
 using System;
 using System.Xml.Linq;
@@ -40,9 +40,9 @@ namespace Draverio.Core.Params
         //字符串
         public override string ToString()
         {
-            if (LS.Lang == LanguageTypes.English)
+            if (LS.Lang == Draverio.Common.UI.Enum_Language.English)
                 return name_en;
-            if (LS.Lang == LanguageTypes.Chinese)
+            if (LS.Lang == Draverio.Common.UI.Enum_Language.Chinese)
                 return name_cs;
             // For languages other than English and Chinese, the display falls back to the type
             // name.

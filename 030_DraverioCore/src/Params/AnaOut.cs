@@ -465,8 +465,8 @@ namespace Draverio.Core.Params
 
         public override string ToString()
         {
-            if (App.LS.Lang == Language.English) return name_en;
-            if (App.LS.Lang == Language.ChineseSimple) return name_cs;
+            if (App.LS.Lang == Draverio.Common.UI.Enum_Language.English) return name_en;
+            if (App.LS.Lang == Draverio.Common.UI.Enum_Language.Chinese) return name_cs;
             // Other languages show the type name.
             return base.ToString();
         }

@@ -1,4 +1,4 @@
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Comm.Datas;
 using Draverio.Common.Files;
 using Draverio.Common.Params;

@@ -1,4 +1,4 @@
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Params;
 using Draverio.Common.Programs.Values;
 using Draverio.Common.Comm.Datas;
@@ -157,7 +157,7 @@ namespace Draverio.Core.Params
                         case Enum_IExModUnitType.unused5: return false;
                         case Enum_IExModUnitType.unused0:
                         case Enum_IExModUnitType.FE0X:
-                        case Enum_IExModUnitType.unknown: if (parent.IsPlugin) return false; else break;
+                        case Enum_IExModUnitType.Unknown: if (parent.IsPlugin) return false; else break;
                     }
                 return true;
             }

@@ -94,7 +94,7 @@ namespace Draverio.Core.Params
 					return false;
 				if (device.CANModule)
 					return false;
-				if (device.Series.E == CodeSys.Series.CLK100_LM00)
+				if (device.Series.E == Draverio.Common.Programs.Devices.Enum_DeviceSeries.CLK100_LM00)
 					return false;
 				// Valid only if at least one module slot has a non-empty type list.
 				var flag = false;

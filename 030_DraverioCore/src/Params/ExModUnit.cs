@@ -84,7 +84,7 @@ namespace Draverio.Core.Params
                 // changes to the source list are not seen. Only the plugin list has an
                 // invalidation method.
                 if (_g_types_fgs != null) return _g_types_fgs;
-                _g_types_fgs = ExModUnitType.List.Where(t => t?.IsUsed == true && t?.Device?.E == Enum_IExModUnitTypeDevice.FG).Cast<IExModUnitType>().ToList();
+                _g_types_fgs = ExModUnitType.List.Where(t => t?.IsUsed == true && t?.Device?.E == Enum_IExModUnitTypeDevice.FGs).Cast<IExModUnitType>().ToList();
                 SortList(_g_types_fgs);
                 return _g_types_fgs;
             }
@@ -97,7 +97,7 @@ namespace Draverio.Core.Params
             get
             {
                 if (_g_types_fgr_io != null) return _g_types_fgr_io;
-                _g_types_fgr_io = ExModUnitType.List.Where(t => t?.IsUsed == true && (t?.Device?.E == Enum_IExModUnitTypeDevice.GR || t?.Device?.E == Enum_IExModUnitTypeDevice.GR_IO)).Cast<IExModUnitType>().ToList();
+                _g_types_fgr_io = ExModUnitType.List.Where(t => t?.IsUsed == true && (t?.Device?.E == Enum_IExModUnitTypeDevice.FGr || t?.Device?.E == Enum_IExModUnitTypeDevice.GR_IO)).Cast<IExModUnitType>().ToList();
                 SortList(_g_types_fgr_io);
                 return _g_types_fgr_io;
             }
@@ -110,7 +110,7 @@ namespace Draverio.Core.Params
             get
             {
                 if (_g_types_fgr != null) return _g_types_fgr;
-                _g_types_fgr = ExModUnitType.List.Where(t => t?.IsUsed == true && t?.Device?.E == Enum_IExModUnitTypeDevice.GR).Cast<IExModUnitType>().ToList();
+                _g_types_fgr = ExModUnitType.List.Where(t => t?.IsUsed == true && t?.Device?.E == Enum_IExModUnitTypeDevice.FGr).Cast<IExModUnitType>().ToList();
                 SortList(_g_types_fgr);
                 return _g_types_fgr;
             }
@@ -123,7 +123,7 @@ namespace Draverio.Core.Params
             get
             {
                 if (_g_types_fas != null) return _g_types_fas;
-                _g_types_fas = ExModUnitType.List.Where(t => t?.IsUsed == true && (t?.Device?.E == Enum_IExModUnitTypeDevice.AS || t?.Device?.E == Enum_IExModUnitTypeDevice.AP)).Cast<IExModUnitType>().ToList();
+                _g_types_fas = ExModUnitType.List.Where(t => t?.IsUsed == true && (t?.Device?.E == Enum_IExModUnitTypeDevice.FAs || t?.Device?.E == Enum_IExModUnitTypeDevice.AP)).Cast<IExModUnitType>().ToList();
                 SortList(_g_types_fas);
                 return _g_types_fas;
             }
@@ -547,8 +547,8 @@ namespace Draverio.Core.Params
                     }
                 }
 
-                if (Type.Device.E == Enum_IExModUnitTypeDevice.FG) return Image_Unit;
-                if (Type.Device.E == Enum_IExModUnitTypeDevice.AS) return Image_FAs;
+                if (Type.Device.E == Enum_IExModUnitTypeDevice.FGs) return Image_Unit;
+                if (Type.Device.E == Enum_IExModUnitTypeDevice.FAs) return Image_FAs;
                 if (Type.Device.E == Enum_IExModUnitTypeDevice.AP) return Image_FAs;
                 switch (Type.Series.E)
                 {
@@ -1346,7 +1346,7 @@ namespace Draverio.Core.Params
                 if (Type.HasFilter)
                 {
                     vs.Write(vs["FSD1202"], (short)filtermode.E, offset);
-                    if (filtermode.E == Enum_ExModUnitFilterMode.Time)
+                    if (filtermode.E == Enum_ExModUnitFilterMode.Unity)
                         vs.Write(vs["FSD1203"], (short)filtertimeindex, offset);
                     else
                         for (int i = 0; i < filterchannels.Count(); i++)
@@ -1384,7 +1384,7 @@ namespace Draverio.Core.Params
                 if (Type.HasFilter)
                 {
                     vs.Write(vs["FSD1202"], (short)filtermode.E, offset);
-                    if (filtermode.E == Enum_ExModUnitFilterMode.Time)
+                    if (filtermode.E == Enum_ExModUnitFilterMode.Unity)
                         vs.Write(vs["FSD1203"], (short)filtertimeindex, offset);
                     else
                         for (int i = 0; i < filterchannels.Count(); i++)
@@ -1434,7 +1434,7 @@ namespace Draverio.Core.Params
                     if (Type?.HasFilter == true)
                     {
                         if (i == 2) { e.Comment = string.Format("{0}{1}: {2}", Resources.ExUnit, id + 1, Resources.ExUnit_FilterMode); e.Label = string.Format(@"E{0}FilterMode", id + 1); }
-                        else if (filtermode.E == Enum_ExModUnitFilterMode.Time)
+                        else if (filtermode.E == Enum_ExModUnitFilterMode.Unity)
                         {
                             if (i == 3) { e.Comment = string.Format("{0}{1}: {2}", Resources.ExUnit, id + 1, Resources.ExUnit_FilterTime); e.Label = string.Format(@"E{0}FilterTime", id + 1); }
                             else { e.Comment = string.Empty; e.Label = string.Empty; }
@@ -1532,8 +1532,8 @@ namespace Draverio.Core.Params
         /// <summary>G_FilterModes</summary>
         public static readonly List<IExModUnitFilterMode> G_FilterModes = new List<IExModUnitFilterMode>()
         {
-            new ExModUnitFilterMode(Enum_ExModUnitFilterMode.Time),
-            new ExModUnitFilterMode(Enum_ExModUnitFilterMode.Channel)
+            new ExModUnitFilterMode(Enum_ExModUnitFilterMode.Unity),
+            new ExModUnitFilterMode(Enum_ExModUnitFilterMode.Independence)
         };
 
         /// <summary>IsOrdered</summary>

@@ -97,8 +97,8 @@ namespace Draverio.Core.Params
 		/// No capacity term here, only the room left after S0.
 		/// </summary>
 		public int NS_Maxinum { get { return this.S0_Maxinum - this.S0 + 1; } }
-		public int CV0_Mininum { get { return this.GetHoldingItem(Enum_IDeviceHoldingItem.CV0)?.Start ?? 0; } }
-		public int CV0_Maxinum { get { return this.GetHoldingItem(Enum_IDeviceHoldingItem.CV0)?.End ?? 999; } }
+		public int CV0_Mininum { get { return this.GetHoldingItem(Enum_IDeviceHoldingItem.Normal)?.Start ?? 0; } }
+		public int CV0_Maxinum { get { return this.GetHoldingItem(Enum_IDeviceHoldingItem.Normal)?.End ?? 999; } }
 		public int NCV0_Mininum { get { return 0; } }
 		public int NCV0_Maxinum { get { return this.CV0_Maxinum - this.CV0 + 1; } }
 		public int CV200_Mininum { get { return this.GetHoldingItem(Enum_IDeviceHoldingItem.CV200)?.Start ?? 0; } }

@@ -13,8 +13,8 @@ namespace Draverio.Core.Params
 		{
 			switch (this.e)
 			{
-				case Enum_IOReverse.RepresentationAdd: return "+";
-				case Enum_IOReverse.RepresentationMinus: return "-";
+				case Enum_IOReverse.Positive: return "+";
+				case Enum_IOReverse.Negative: return "-";
 			}
 			// Other modes fall back to the type name.
 			return base.ToString();
@@ -26,8 +26,8 @@ namespace Draverio.Core.Params
 		// Static
 		public static readonly List<IOReverse> List = new List<IOReverse>()
 		{
-			new IOReverse(){ e = Enum_IOReverse.RepresentationAdd },
-			new IOReverse(){ e = Enum_IOReverse.RepresentationMinus },
+			new IOReverse(){ e = Enum_IOReverse.Positive },
+			new IOReverse(){ e = Enum_IOReverse.Negative },
 		};
 	}
 }

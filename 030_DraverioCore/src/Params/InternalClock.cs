@@ -15,7 +15,7 @@ namespace Draverio.Core.Params
 
 		//
 		// override
-		public override Enum_HighCounter E { get { return Enum_HighCounter.INTERNAL_CLOCK; } }
+		public override Enum_HighCounter E { get { return Enum_HighCounter.InternalClock; } }
 		/// <summary>
 		/// Allocates the internal-clock header type, matching the type HighCounterParams.Load picks
 		/// for this slot when reading back.

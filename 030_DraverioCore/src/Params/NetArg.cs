@@ -23,11 +23,11 @@ namespace Draverio.Core.Params
 
             e = _e;
 
-            // Values of e not listed here, such as Name and CommandType, start at 0, and text
+            // Values of e not listed here, such as Name and WorkMode, start at 0, and text
             // starts null.
             switch (e)
             {
-                case Enum_NetArg.IP:
+                case Enum_NetArg.LocalIP:
                     // These constants exceed int.MaxValue, so unchecked keeps their bits and
                     // stores them as negative ints.
                     data = unchecked((int)0xc0a801c8); // 192.168.1.200
@@ -35,13 +35,13 @@ namespace Draverio.Core.Params
                 case Enum_NetArg.PortDefault:
                     data = unchecked((int)0xc0a801c9); // 192.168.1.201
                     break;
-                case Enum_NetArg.Mask:
+                case Enum_NetArg.SubNetMask:
                     data = unchecked((int)0xffffff00); // 255.255.255.0
                     break;
                 case Enum_NetArg.Gateway:
                     data = unchecked((int)0xc0a80101); // 192.168.1.1
                     break;
-                case Enum_NetArg.Port:
+                case Enum_NetArg.LocalPort:
                     data = unchecked((int)0x000007e6); // 2022
                     break;
                 case Enum_NetArg.PortGet:
@@ -105,17 +105,17 @@ namespace Draverio.Core.Params
         {
             switch (e)
             {
-                case Enum_NetArg.IP:
-                case Enum_NetArg.Mask:
+                case Enum_NetArg.LocalIP:
+                case Enum_NetArg.SubNetMask:
                 case Enum_NetArg.Gateway:
                 case Enum_NetArg.TargetIP:
-                    return Enum_NetArgEditStyle.IPAddress;
+                    return Enum_NetArgEditStyle.IP;
                 case Enum_NetArg.Name:
-                    return Enum_NetArgEditStyle.PlainText;
-                case Enum_NetArg.CommandType:
-                    return Enum_NetArgEditStyle.ComboBox;
+                    return Enum_NetArgEditStyle.Text;
+                case Enum_NetArg.WorkMode:
+                    return Enum_NetArgEditStyle.Selection;
                 default:
-                    return Enum_NetArgEditStyle.Integer;
+                    return Enum_NetArgEditStyle.Int;
             }
         }
         protected void _SetData(int value)
@@ -127,12 +127,12 @@ namespace Draverio.Core.Params
         {
             switch (EditStyle)
             {
-                case Enum_NetArgEditStyle.ComboBox:
+                case Enum_NetArgEditStyle.Selection:
                     // A negative or too large index shows as an empty string.
                     return data >= 0 ? TextList.Count() > data ? TextList[data] : string.Empty : string.Empty;
-                case Enum_NetArgEditStyle.PlainText:
+                case Enum_NetArgEditStyle.Text:
                     return text;
-                case Enum_NetArgEditStyle.IPAddress:
+                case Enum_NetArgEditStyle.IP:
                     return string.Format("{0}.{1}.{2}.{3}",
                         ((data & 0xff000000) >> 24) & 0xff,
                         ((data & 0x00ff0000) >> 16) & 0xff,
@@ -146,12 +146,12 @@ namespace Draverio.Core.Params
         {
             switch (EditStyle)
             {
-                case Enum_NetArgEditStyle.ComboBox:
+                case Enum_NetArgEditStyle.Selection:
                     // Text that is not in the list gives index -1, which reads back as an empty
                     // string.
                     Data = TextList.IndexOf(value);
                     break;
-                case Enum_NetArgEditStyle.IPAddress:
+                case Enum_NetArgEditStyle.IP:
                     // Each numeric part shifts the value left by 8 bits and adds its low byte,
                     // e.g. "1.2" gives 0x00000102 and "256" gives 0. Non-numeric parts are
                     // skipped, parts past the fourth push the first ones out, and a null value
@@ -177,7 +177,7 @@ namespace Draverio.Core.Params
             }
         }
         /// <summary>
-        /// Only CommandType has choices, and Data is an index into this order, with 0 for the TCP
+        /// Only WorkMode has choices, and Data is an index into this order, with 0 for the TCP
         /// server and 3 for the UDP client. A new array is built on every call.
         /// </summary>
         protected IList<string> _GetTextList()
@@ -186,7 +186,7 @@ namespace Draverio.Core.Params
             {
                 default:
                     return (new string[] { });
-                case Enum_NetArg.CommandType:
+                case Enum_NetArg.WorkMode:
                     return (new string[]
                     {
                         Common.Properties.Resources.NetArg_TCPServer,

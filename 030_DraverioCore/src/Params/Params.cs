@@ -92,9 +92,9 @@ namespace Draverio.Core.Params
         {
             switch (e)
             {
-                case Common.Params.Enum_ExModUnitFilterMode.UNITY:
+                case Common.Params.Enum_ExModUnitFilterMode.Unity:
                     return Common.Properties.Resources.ExModUnitFilterMode_Unity;
-                case Common.Params.Enum_ExModUnitFilterMode.INDEPENDENCE:
+                case Common.Params.Enum_ExModUnitFilterMode.Independence:
                     return Common.Properties.Resources.ExModUnitFilterMode_Independence;
                 default:
                     // Any other mode value falls back to the type name instead of a resource

@@ -87,7 +87,7 @@ namespace Draverio.Core.Params
 			// The COM2 defaults are applied after the device is set. If 115200 is not in the list,
 			// BaudRate becomes null.
 			com2.BaudRate = com2.BaudRateList.FirstOrDefault(_baudrate => _baudrate.Value == 115200);
-			com2.ComType = Enum_PLCCommTypes.TcpIpMaster;
+			com2.ComType = Enum_PLCCommTypes.TCPIPMaster;
 			com2.ComTypeMask = Enum_PLCCommTypeMask.Optional;
 			com2.IsEtherNet = true;
 
@@ -1054,7 +1054,7 @@ namespace Draverio.Core.Params
 		{
 			
 			IPlcInfo plc = Common.App.MC.UpRunner.PlcInfo;
-			data.DataType = data.GetType(Enum_ICommProjectDataType.Subroutine);//此处不是子程序而是程序数据的读入
+			data.DataType = data.GetType(Enum_ICommProjectDataType.ExecutedBinary);//此处不是子程序而是程序数据的读入
 			// Reading starts at offset 6. Bytes before it are not interpreted here.
 			data.Index = 6;//high 1
 			data.WriteLog("基本232，485串口通信参数");

@@ -27,47 +27,47 @@ namespace Draverio.Core.Params
             // reordering a list changes what gets written.
             switch (e)
             {
-                case Enum_PulseAxisArg.UnitSwitch:
-                    editstyle = Enum_PulseArgEditStyle.ComboBoxBits;
+                case Enum_PulseAxisArg.DirectionPole:
+                    editstyle = Enum_PulseArgEditStyle.Selection;
                     textlist = new List<string>() { Resources.PulseArg_PositivePole, Resources.PulseArg_NegativePole };
                     break;
-                case Enum_PulseAxisArg.UseToLoop0:
-                case Enum_PulseAxisArg.UseToLoop1:
-                case Enum_PulseAxisArg.UseToLoop2:
-                case Enum_PulseAxisArg.UseToLoop3:
-                    editstyle = Enum_PulseArgEditStyle.ComboBoxBits;
+                case Enum_PulseAxisArg.IsUsedSoftLimit:
+                case Enum_PulseAxisArg.IsUsePositiveUtimateSignal:
+                case Enum_PulseAxisArg.IsUseNegativeUtimateSignal:
+                case Enum_PulseAxisArg.IsUseZPhaseSignal:
+                    editstyle = Enum_PulseArgEditStyle.Selection;
                     textlist = new List<string> { Resources.PulseArg_NotUsed, Resources.PulseArg_IsUsed };
                     break;
-                case Enum_PulseAxisArg.DirectForce0:
-                case Enum_PulseAxisArg.DirectForce1:
-                case Enum_PulseAxisArg.DirectForce2:
-                case Enum_PulseAxisArg.DirectForce3:
-                    editstyle = Enum_PulseArgEditStyle.ComboBoxBits;
+                case Enum_PulseAxisArg.OriginSignalPole:
+                case Enum_PulseAxisArg.PositiveUtimateSignalPole:
+                case Enum_PulseAxisArg.NegativeUtimateSignalPole:
+                case Enum_PulseAxisArg.ZPhaseSignalPole:
+                    editstyle = Enum_PulseArgEditStyle.Selection;
                     textlist = new List<string>() { Resources.PulseArg_Open, Resources.PulseArg_Close };
                     break;
-                case Enum_PulseAxisArg.ForceStop:
-                    editstyle = Enum_PulseArgEditStyle.ComboBoxBits;
+                case Enum_PulseAxisArg.UtimateSignalStopMode:
+                    editstyle = Enum_PulseArgEditStyle.Selection;
                     textlist = new List<string> { Resources.PulseArg_SlowlyStop, Resources.PulseArg_SharplyStop };
                     break;
-                case Enum_PulseAxisArg.UnitPerPulse:
-                    editstyle = Enum_PulseArgEditStyle.ComboBoxBits;
+                case Enum_PulseAxisArg.PulseUnit:
+                    editstyle = Enum_PulseArgEditStyle.Selection;
                     textlist = new List<string>() { Resources.PulseArg_PulseNumber, Resources.PulseArg_um, Resources.PulseArg_0d01mm, Resources.PulseArg_0d1mm, Resources.PulseArg_mm };
                     break;
-                case Enum_PulseAxisArg.PulseMethod:
-                    editstyle = Enum_PulseArgEditStyle.ComboBoxBits;
+                case Enum_PulseAxisArg.MachineReturnDefaultDirection:
+                    editstyle = Enum_PulseArgEditStyle.Selection;
                     textlist = new List<string>() { Resources.PulseArg_PositiveDirection, Resources.PulseArg_NegativeDirection };
                     break;
-                case Enum_PulseAxisArg.MachineOriginMethod:
-                    editstyle = Enum_PulseArgEditStyle.ComboBoxBits;
+                case Enum_PulseAxisArg.ReturnMode:
+                    editstyle = Enum_PulseArgEditStyle.Selection;
                     textlist = new List<string>() { Resources.PulseArg_OriginRisingEdge, Resources.PulseArg_NearSignal };
                     break;
-                case Enum_PulseAxisArg.OverLimitStop:
-                    editstyle = Enum_PulseArgEditStyle.ComboBoxBits;
+                case Enum_PulseAxisArg.InstructionDisableMode:
+                    editstyle = Enum_PulseArgEditStyle.Selection;
                     textlist = new List<string>() { Resources.PulseArg_SharplyStop, Resources.PulseArg_SlowlyStop, Resources.PulseArg_SlowlyStopNotThroughOrigin };
                     break;
                 // All other arguments are edited as a plain number.
                 default:
-                    editstyle = Enum_PulseArgEditStyle.TextBox;
+                    editstyle = Enum_PulseArgEditStyle.Int;
                     break;
             }
         }

@@ -18,10 +18,10 @@ namespace Draverio.Core.Params
             // here keeps offset 0, the same position as Mode.
             switch (e)
             {
-                case Enum_PulseSuitArg.Mode:
+                case Enum_PulseSuitArg.CurveType:
                     offset = 0;
                     break;
-                case Enum_PulseSuitArg.Speed:
+                case Enum_PulseSuitArg.MaxinumVelocity:
                     offset = 2;
                     break;
                 case Enum_PulseSuitArg.Loop:
@@ -36,14 +36,14 @@ namespace Draverio.Core.Params
             }
             // Mode is a list choice whose index is stored: 0 for line, 1 for S-curve and 2 for
             // sine curve, following the text order.
-            if (e == Enum_PulseSuitArg.Mode)
+            if (e == Enum_PulseSuitArg.CurveType)
             {
-                editstyle = Enum_PulseArgEditStyle.ComboBoxBits;
+                editstyle = Enum_PulseArgEditStyle.Selection;
                 textlist = new List<string>() { Resources.PulseArg_Line, Resources.PulseArg_SCurve, Resources.PulseArg_SinCurve };
             }
             else
             {
-                editstyle = Enum_PulseArgEditStyle.TextBox;
+                editstyle = Enum_PulseArgEditStyle.Int;
             }
         }
         public PulseSuit Parent

@@ -8,7 +8,6 @@ using Draverio.Common.Files;
 using Draverio.Common.Programs;
 using Draverio.Common.Programs.Values;
 using Draverio.Common.Libraries;
-using Draverio.Common.Files.Libraries;
 using Draverio.Common.Libraries.Values;
 
 namespace Draverio.Core.Params

@@ -3,14 +3,11 @@ using System.ComponentModel;
 using System.Xml.Linq;
 using System.IO;
 using Draverio.Common;
-using Draverio.Common.Extends;
 using Draverio.Common.Params;
 using Draverio.Common.Programs;
 using Draverio.Common.Programs.Values;
 using Draverio.Common.Values;
-using Draverio.Common.Assembly;
 using Draverio.Common.Files;
-using Draverio.Common.Files.Libraries;
 using Draverio.Common.Libraries;
 using Draverio.Common.Libraries.Values;
 

@@ -35,6 +35,8 @@ namespace Draverio.Common.Params
         FGr_E8R = 25,
         FGr_E8T = 26,
         FGr_E8X = 27,
+        unused0 = 28,
+        unused5 = 33,
         FGr_E4AI2AO = 36,
         FGr_E4AI = 37,
         FGr_E2AO = 38,
@@ -81,6 +83,23 @@ namespace Draverio.Common.Params
         /// Listed apart from the other values of its family.
         /// </summary>
         FGs_E4PT = 254,
+
+        /// <summary>
+        /// Values 74 to 142: the link, lamp, button and PC families, their plug-in forms, and the other
+        /// module kinds the parameter pages name; each fits the one byte the project data stores.
+        /// </summary>
+        Button = 74, Button_I = 75, Button_L = 76, Button_H = 77, Lamp = 78, Lamp_F = 79,
+        Lamp_H = 80, Lamp_P = 81, Lamp_S = 82, Lamp_TASK = 83, SoundOutput = 84, SegmentDisplay4 = 85,
+        LightAlarmOutput = 86, LightAlarm2Output = 87, MasterLink = 88, Coax_Com = 89, Button_PLUGIN = 90, Button_I_PLUGIN = 91,
+        Button_L_PLUGIN = 92, Button_H_PLUGIN = 93, Lamp_PLUGIN = 94, Lamp_F_PLUGIN = 95, Lamp_H_PLUGIN = 96, Lamp_P_PLUGIN = 97,
+        Lamp_S_PLUGIN = 98, Lamp_TASK_PLUGIN = 99, SoundOutput_PLUGIN = 100, SegmentDisplay4_PLUGIN = 101, LightAlarmOutput_PLUGIN = 102, MasterLink_PLUGIN = 103,
+        PC_Button = 104, PC_Lamp = 105, PC_SoundOutput = 106, PC_Lamp_TASK = 107, PC_Lamp_S = 108, PC_SegmentDisplay4 = 109,
+        PC_MasterLink = 110, PC_Nothing = 111, XWire = 112, PC_DInF = 113, PC_NetTime = 114, PC_NetWise = 115,
+        PC_NetIW = 116, PC_DelapiniHypochlorite = 117, PC_Task = 118, PC_IW = 119, PC_Seg = 120, PC_Wise = 121,
+        PC_Time = 122, PC_Iopamidol = 123, PC_Nitroglycerin = 124, PC_NetTime_PLUGIN = 125, PC_NetWise_PLUGIN = 126, PC_NetIW_PLUGIN = 127,
+        PlugIn_FAI = 128, PlugIn_F8T = 129, PlugIn_F4X4T = 130, A20L = 131, E16R = 132, F2Y_X_PT_P = 133,
+        F2Y_X_PT_N = 134, F1N_X_PT_P = 135, F1N_X_PT_N = 136, F1N_8 = 137, FNN_6T2R = 138, AO8A_5A_2 = 139,
+        FE0X = 140, Custom = 141, Unknown = 142,
 
         /// <summary>
         /// 255 marks no module.

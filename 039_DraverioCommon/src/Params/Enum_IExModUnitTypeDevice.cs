@@ -10,6 +10,10 @@ namespace Draverio.Common.Params
         FGr_B = 2,
         FAs = 3,
         FAs_E = 4,
-        FAs_H = 5
+        FAs_H = 5,
+        /// <summary>
+        /// Link and PC families; GR_IO is the I/O unit next to an FGr device, AP the other FAs device.
+        /// </summary>
+        PC = 6, MasterLink = 7, LocalLink = 8, PCLink = 9, GR_IO = 10, AP = 11
     }
 }

@@ -10,6 +10,12 @@ namespace Draverio.Common.Params
         /// <summary>
         /// ACSII
         /// </summary>
-        ASCII = 1
+        ASCII = 1,
+
+        /// <summary>
+        /// The two kinds ModbusDataType.List offers.
+        /// </summary>
+        XWR = 2,
+        DWR = 3
     }
 }

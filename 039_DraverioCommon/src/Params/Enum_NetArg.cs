@@ -38,6 +38,25 @@ namespace Draverio.Common.Params
         DNSEnabled = 18,
         DNSIP = 19,
         DNSPort = 20,
-        DNSTimeout = 21
+        DNSTimeout = 21,
+        /// <summary>
+        /// 22 on: the default peer address and port, the request timing and retry settings, the
+        /// keep-alive period and the station name.
+        /// </summary>
+        PortDefault = 22,
+        PortGet = 23,
+        TimeoutConnection = 24,
+        TimeoutRequest = 25,
+        TimeoutBetweenAttempt = 26,
+        TimeoutWaitFollowingTimeout = 27,
+        AttemptNumber = 28,
+        ModeDefault = 29,
+        TimeoutClearBuffer = 30,
+        SizeReceiveBuffer = 31,
+        TimeoutWaitBetweenRequest = 32,
+        TimeoutClearBufferBefotreReceive = 33,
+        PingPongSec = 34,
+        PingPongRead = 35,
+        Name = 36
     }
 }

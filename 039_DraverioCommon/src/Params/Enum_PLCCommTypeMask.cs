@@ -13,6 +13,10 @@ namespace Draverio.Common.Params
         Master = 2,
         FreePort = 4,
         TCPIPSlave = 8,
-        TCPIPMaster = 16
+        TCPIPMaster = 16,
+        /// <summary>
+        /// Every comm type may be chosen.
+        /// </summary>
+        Optional = Slave | Master | FreePort | TCPIPSlave | TCPIPMaster
     }
 }

@@ -15,6 +15,12 @@ namespace Draverio.Common.Params
         MaxinumVelocity = 1,
         StartVelocity = 2,
         EndVelocity = 3,
-        IntervalAcceTime = 4
+        IntervalAcceTime = 4,
+        /// <summary>
+        /// Loop count, step added per loop and wait in milliseconds of a segment.
+        /// </summary>
+        Loop = 5,
+        AddStep = 6,
+        WaitMillisec = 7
     }
 }

@@ -2,7 +2,7 @@ using Draverio.Common.Collection;
 using Draverio.Common.Files;
 using Draverio.Common.Libraries;
 using Draverio.Common.Libraries.FuncBlocks;
-using Draverio.Core.Libraries.Types;
+using Draverio.Common;
 using Draverio.Common.Properties;
 using System;
 using System.Collections.Generic;

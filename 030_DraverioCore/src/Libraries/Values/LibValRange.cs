@@ -7,7 +7,6 @@ using Draverio.Common.Programs.Values;
 using Draverio.Common.Libraries;
 using Draverio.Common.Libraries.Values;
 using Draverio.Common.Files;
-using Draverio.Common.Files.Libraries;
 using Draverio.Core.Programs.Values;
 
 namespace Draverio.Core.Libraries.Values

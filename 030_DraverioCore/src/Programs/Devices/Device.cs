@@ -230,8 +230,8 @@ namespace Draverio.Core.Programs.Devices
                             ehold = default(Enum_IDeviceHoldingItem);
                             switch (key)
                             {
-                                case "CV200": { ebase = Enum_IValBaseType.Reg_CV32; ehold = Enum_IDeviceHoldingItem.CVBackup; break; }
-                                case "CV235": { ebase = Enum_IValBaseType.Reg_CV32; ehold = Enum_IDeviceHoldingItem.SuperHeavyDutyCVBackup; break; }
+                                case "CV200": { ebase = Enum_IValBaseType.Reg_CV32; ehold = Enum_IDeviceHoldingItem.CV200; break; }
+                                case "CV235": { ebase = Enum_IValBaseType.Reg_CV32; ehold = Enum_IDeviceHoldingItem.CV235; break; }
                                 default:
                                     {
                                         Enum.TryParse(key, out ebase);

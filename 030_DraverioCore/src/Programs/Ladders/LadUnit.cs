@@ -1527,14 +1527,14 @@ namespace Draverio.Core.Programs.Ladders
                                     v1_enable = string.Format("(({0})&&!MBit[8020])", v1_enable);
                                     if (cb.Gtx.HasIST) { v1_enable = string.Format("({0}) && (({1})!=2 || !(_stl_flag&0x02))", v1_enable, cb.Ltx.StlIndex); }
                                 }
-                                cb.Enter(Enum_ICLevelContext.IF, v1_enable);
+                                cb.Enter(Enum_ICLevelContext.If, v1_enable);
                                 // A word-bit target is written through its wrapper call.
                                 // Simulation passes the enable pointer first. The arguments end
                                 // with findB and then the value 1.
                                 if (cb.IsSimu && v1_getA.IsWordBit)
                                 {
                                     AToC = v1_getA.ToCSimuWrite(out isword_bit);
-                                    cb.Enter(Enum_ICLevelContext.ARGS, AToC);
+                                    cb.Enter(Enum_ICLevelContext.Call, AToC);
                                     cb.Write(string.Format("&{0}, ", v1_getA.ToCSimuEnable()));
                                     cb.Write(string.Format("{0}, 1", findB));
                                     cb.Leave();
@@ -1542,7 +1542,7 @@ namespace Draverio.Core.Programs.Ladders
                                 else if (v1_getA.IsWordBit)
                                 {
                                     AToC = v1_getA.ToCFinalWrite(out isword_bit);
-                                    cb.Enter(Enum_ICLevelContext.ARGS, AToC);
+                                    cb.Enter(Enum_ICLevelContext.Call, AToC);
                                     cb.Write(string.Format("{0}, 1", findB));
                                     cb.Leave();
                                 }
@@ -1585,11 +1585,11 @@ namespace Draverio.Core.Programs.Ladders
                                 }
                                 // Reset uses the plain enable, without the STL and IST gating that
                                 // set applies.
-                                cb.Enter(Enum_ICLevelContext.IF, cb.GetEnable());
+                                cb.Enter(Enum_ICLevelContext.If, cb.GetEnable());
                                 if (cb.IsSimu && v1_getA.IsWordBit)
                                 {
                                     AToC = v1_getA.ToCSimuWrite(out isword_bit);
-                                    cb.Enter(Enum_ICLevelContext.ARGS, AToC);
+                                    cb.Enter(Enum_ICLevelContext.Call, AToC);
                                     cb.Write(string.Format("&{0}, ", v1_getA.ToCSimuEnable()));
                                     cb.Write(string.Format("{0}, 0", findB));
                                     cb.Leave();
@@ -1597,7 +1597,7 @@ namespace Draverio.Core.Programs.Ladders
                                 else if (v1_getA.IsWordBit)
                                 {
                                     AToC = v1_getA.ToCFinalWrite(out isword_bit);
-                                    cb.Enter(Enum_ICLevelContext.ARGS, AToC);
+                                    cb.Enter(Enum_ICLevelContext.Call, AToC);
                                     cb.Write(string.Format("{0}, 0", findB));
                                     cb.Leave();
                                 }
@@ -1680,7 +1680,7 @@ namespace Draverio.Core.Programs.Ladders
                             // must balance, the same way InitLtx counts ForIndex up and down for
                             // them.
                             case Enum_ILadUnitType.BLOCK_WHEN:
-                                cb.EnterIf(cb.GetEnable(), Enum_ICLevelContext.WHEN, findA);
+                                cb.EnterIf(cb.GetEnable(), Enum_ICLevelContext.If, findA);
                                 break;
                             case Enum_ILadUnitType.BLOCK_WHEN_END:
                                 cb.Leave();
@@ -1692,7 +1692,7 @@ namespace Draverio.Core.Programs.Ladders
                                 // McIndex, and FUNC_TON_END takes the count back down.
                                 cb.Set("_signal", string.Format("{0}||{1}", cb.GetGlobalBit(0), cb.GetEnable()));
                                 cb.Set(cb.GetGlobalBit(0), cb.GetEnable());
-                                cb.Enter(Enum_ICLevelContext.IF, string.Format("{0}||_signal", cb.GetEnable()));
+                                cb.Enter(Enum_ICLevelContext.If, string.Format("{0}||_signal", cb.GetEnable()));
                                 cb.WriteLine("int8_t _mc_{0} = (({1})&&({2}));\n", ++cb.Ltx.McIndex, findA, v1_enable);
                                 break;
                             case Enum_ILadUnitType.FUNC_TON_END:
@@ -2107,7 +2107,7 @@ namespace Draverio.Core.Programs.Ladders
                     cb.Gtx.BitIndex++;
                     enable = "_signal";
                 }
-                cb.Enter(Enum_ICLevelContext.IF, enable);
+                cb.Enter(Enum_ICLevelContext.If, enable);
             }
             //零重置检测
             var addholded = false;
@@ -2201,13 +2201,13 @@ namespace Draverio.Core.Programs.Ladders
             if (!string.IsNullOrEmpty(addholdedc.ToString()))
             {
                 addholded = true;
-                cb.Enter(Enum_ICLevelContext.IF, string.Format("{0}", addholdedc));
+                cb.Enter(Enum_ICLevelContext.If, string.Format("{0}", addholdedc));
                 cb.WriteLine("MBit[8173] = 1;");
                 cb.WriteLine("MBit[8174] = 1;");
                 if (cb.IsSimu) { cb.WriteLine("em.RaiseError(123);\n"); }
                 else { cb.WriteLine("DWord[8176] = 123;\n"); }
                 cb.Leave();
-                cb.Enter(Enum_ICLevelContext.ELSE, string.Empty);
+                cb.Enter(Enum_ICLevelContext.Else, string.Empty);
             }
             //使用操作源
             switch (Type?.Shape?.E)
@@ -2319,7 +2319,7 @@ namespace Draverio.Core.Programs.Ladders
                                         else { wrapstr = cb.IsSimu ? val?.ToCSimuWrite(out isinlinemody) : val?.ToCFinalWrite(out isinlinemody); }
                                         if (val != null && !string.IsNullOrEmpty(wrapstr))
                                         {
-                                            if (isinlinemody | isfd) { cb.Enter(Enum_ICLevelContext.ARGS, wrapstr); }
+                                            if (isinlinemody | isfd) { cb.Enter(Enum_ICLevelContext.Call, wrapstr); }
                                             else { cb.Write("{0} = ", wrapstr); }
                                             if (isinlinemody && cb.IsSimu && val.IsBitWord)
                                             {
@@ -2356,7 +2356,7 @@ namespace Draverio.Core.Programs.Ladders
                                     // calls for the scan where the step value is false.
                                     if (this.Type.E == Enum_ILadUnitType.BLOCK_MST_NST && cb.Ltx.StlValue != null)
                                     {
-                                        cb.Enter(Enum_ICLevelContext.IF, string.Format("!{0}", cb.Ltx.StlValue));
+                                        cb.Enter(Enum_ICLevelContext.If, string.Format("!{0}", cb.Ltx.StlValue));
                                         ToCFinal_StlKeepFalse(cb, this);
                                         cb.Leave();
                                     }

@@ -681,11 +681,11 @@ namespace Draverio.Core.Programs.SFCs
                 cb.Ltx.StlGlobal = cb.GetGlobalBit(0);
                 cb.Ltx.StlDownEdge = string.Format("({0}&&!{1})", cb.Ltx.StlGlobal, cb.Ltx.StlValue);
 
-                cb.Enter(Enum_ICLevelContext.IF, cb.Ltx.StlValue);
+                cb.Enter(Enum_ICLevelContext.If, cb.Ltx.StlValue);
                 {
                     cb.WriteLine("_stl_flag |= 0x40;");
 
-                    cb.Enter(Enum_ICLevelContext.IF, "MBit[8027] && !(_stl_flag&0x20)");
+                    cb.Enter(Enum_ICLevelContext.If, "MBit[8027] && !(_stl_flag&0x20)");
                     {
                         // Bits 2 to 4 of _stl_flag count recorded step indices and pick one of
                         // eight DWord slots. Adding 4 bumps that count, and after the eighth
@@ -701,7 +701,7 @@ namespace Draverio.Core.Programs.SFCs
                 // The body also runs on the pass the step turns off. It emits networks NetStart to
                 // NetStart+NetCount-1, so NetStart 5 with NetCount 3 gives 5, 6 and 7. Unused
                 // networks are skipped.
-                cb.Enter(Enum_ICLevelContext.IF, string.Format("{0}||{1}", cb.Ltx.StlValue, cb.Ltx.StlDownEdge));
+                cb.Enter(Enum_ICLevelContext.If, string.Format("{0}||{1}", cb.Ltx.StlValue, cb.Ltx.StlDownEdge));
                 {
                     cb.Gtx.BitIndex++;
 
@@ -815,7 +815,7 @@ namespace Draverio.Core.Programs.SFCs
                         str.Append("&&");
                     str.Append(string.Format("SBit[{0}]", starts[x].Arg0));
                 }
-                cb.Enter(Enum_ICLevelContext.IF, str.ToString());
+                cb.Enter(Enum_ICLevelContext.If, str.ToString());
                 {
                     IStl stl = parent.Lad.Stl;
                     for (int x = NetStart; x < NetStart + NetCount; ++x)
@@ -830,7 +830,7 @@ namespace Draverio.Core.Programs.SFCs
                                 // every start bit is cleared and every end bit is set.
                                 if (unit.Type.E == Enum_StlType.STA)
                                 {
-                                    cb.Enter(Enum_ICLevelContext.IF, cb.GetEnable());
+                                    cb.Enter(Enum_ICLevelContext.If, cb.GetEnable());
                                     
                                     foreach(var s in starts)
                                     {

@@ -850,7 +850,7 @@ namespace Draverio.Core.Programs.STLs
                 // a used network writes its reset code, with enable locking turned off.
                 sw.WriteLine("uint8_t {0} = (({1})&&!({2}));", enable, g0_en, v0_en);
                 sw.WriteLine("{0} = {1};\n", g0_en, v0_en);
-                cb.Enter(Enum_ICLevelContext.Condition, enable);
+                cb.Enter(Enum_ICLevelContext.If, enable);
                 cb.LockEnable(false);
                 for (int i = 0; i < Count; i++)
                 {
@@ -884,7 +884,7 @@ namespace Draverio.Core.Programs.STLs
             // closed before the function is.
             if (!lad.IsMain)
             {
-                cb.Enter(Enum_ICLevelContext.Condition, "enable");
+                cb.Enter(Enum_ICLevelContext.If, "enable");
             }
             // Steps go first, each marked with a fresh tick. The grid pass then writes only End
             // units not already marked, so no unit is written twice.

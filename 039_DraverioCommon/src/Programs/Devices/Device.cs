@@ -280,6 +280,12 @@ namespace Draverio.Common.Programs.Devices
         LINKERSCRIPT_L = 20,
         LINKERSCRIPT_M = 21,
         LINKERSCRIPT_S = 22,
+        /// <summary>
+        /// (23) to (25) mark where a final tool task takes the user's libraries and code objects.
+        /// </summary>
+        USER_SOURCE_LIB = 23,
+        USER_DOWN_LIB = 24,
+        USER_SOURCE_CODE = 25,
     }
     
     /// <summary>
@@ -366,6 +372,10 @@ namespace Draverio.Common.Programs.Devices
         GT2 = 1 << 14,
         MT2 = 1 << 15,
         Q = 1 << 18,
+        /// <summary>
+        /// CLK100 LM00 series, which takes no expansion modules.
+        /// </summary>
+        CLK100_LM00 = 1 << 19,
     }
 
     /// <summary>

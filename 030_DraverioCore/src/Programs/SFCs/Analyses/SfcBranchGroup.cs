@@ -73,7 +73,7 @@ namespace Draverio.Core.Programs.SFCs.Analyses
         {
             // All branch code sits inside a block opened on the source step's bit and closed by
             // the matching Leave below.
-            cb.Enter(Common.Compile.Enum_ICLevelContext.Circle, string.Format("SBit[{0}]", from.Arg0));
+            cb.Enter(Common.Compile.Enum_ICLevelContext.If, string.Format("SBit[{0}]", from.Arg0));
             for (int i = 1; i < children.Count(); i++)
             {
                 children[i].ToCCode(cb, issimu);
@@ -167,7 +167,7 @@ namespace Draverio.Core.Programs.SFCs.Analyses
                     else from.ToCFinal(cb);
 
 
-                    cb.Enter(Common.Compile.Enum_ICLevelContext.Circle, "_stl_signal");
+                    cb.Enter(Common.Compile.Enum_ICLevelContext.If, "_stl_signal");
                     /// 実现输出量
 
                     foreach (Common.Programs.SFCs.ISfcUnit i in tos)

@@ -117,7 +117,7 @@ namespace Draverio.Core.Programs.SFCs.Analyses
                     cb.Set("_stl_signal", "1");
                     foreach (ISfcUnit f in froms)
                         cb.Set("_stl_signal", string.Format("(_stl_signal&&SBit[{0}])", f.Arg0));
-                    cb.Enter(Enum_ICLevelContext.IF, "_stl_signal");
+                    cb.Enter(Enum_ICLevelContext.If, "_stl_signal");
                     {
                         // The target unit's own code runs in the same mode as the group,
                         // simulation or final.
@@ -127,7 +127,7 @@ namespace Draverio.Core.Programs.SFCs.Analyses
                     cb.Leave();
                     // A second block on the same signal first activates the group's target step
                     // and then queues every source step for reset.
-                    cb.Enter(Enum_ICLevelContext.IF, "_stl_signal");
+                    cb.Enter(Enum_ICLevelContext.If, "_stl_signal");
                     {
                         // An END target has no step bit to set.
                         if (parent.To.Type.E != Enum_SfcType.END)
