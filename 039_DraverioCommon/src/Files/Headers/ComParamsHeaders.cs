@@ -5,9 +5,51 @@ namespace Draverio.Common.Files
     /// </summary>
     public class CommunicationParamsHeader : FileHeaderBase
     {
+        public byte bBaudRate;
+        public byte bDataBits;
+        public byte bStopBits;
+        public byte bCheckCode;
+        public byte bBufferBits;
+        public byte bComType;
+        public byte bComTypeMask;
+        public byte bStationNumber;
+        public byte bRetransCount;
+        public byte bIsEtherNet;
+        public byte bModbusDataType;
+        public ushort wTimeout;
+        public ushort wFrameInterval;
+        public ushort wConnectTimeout;
+        public ushort wFreeFrameTimeout;
+        public ushort wFreeConnectTimeout;
+        public ushort wServerPort;
+        public ushort wSlaveHandleTime;
+
         public override FileHeaderTypes HeaderType => FileHeaderTypes.ComParams;
         public override IFileHeader Create() { return new CommunicationParamsHeader(); }
         public override FileVersion MinorSupportedVersion() { return new FileVersion(0, 0, 0); }
+
+        protected override void Exchange(FileHeaderFields fields)
+        {
+            base.Exchange(fields);
+            fields.Byte(ref bBaudRate);
+            fields.Byte(ref bDataBits);
+            fields.Byte(ref bStopBits);
+            fields.Byte(ref bCheckCode);
+            fields.Byte(ref bBufferBits);
+            fields.Byte(ref bComType);
+            fields.Byte(ref bComTypeMask);
+            fields.Byte(ref bStationNumber);
+            fields.Byte(ref bRetransCount);
+            fields.Byte(ref bIsEtherNet);
+            fields.Byte(ref bModbusDataType);
+            fields.UShort(ref wTimeout);
+            fields.UShort(ref wFrameInterval);
+            fields.UShort(ref wConnectTimeout);
+            fields.UShort(ref wFreeFrameTimeout);
+            fields.UShort(ref wFreeConnectTimeout);
+            fields.UShort(ref wServerPort);
+            fields.UShort(ref wSlaveHandleTime);
+        }
     }
 
     /// <summary>

@@ -5,9 +5,21 @@ namespace Draverio.Common.Files
     /// </summary>
     public class NetParamsHeader : FileHeaderBase
     {
+        /// <summary>
+        /// The network arguments in their stored order, LocalIP to DNSTimeout.
+        /// </summary>
+        public int[] dwArgs;
+        public const int ArgCount = 22;
+
         public override FileHeaderTypes HeaderType => FileHeaderTypes.NetParams;
         public override IFileHeader Create() { return new NetParamsHeader(); }
         public override FileVersion MinorSupportedVersion() { return new FileVersion(0, 0, 0); }
+
+        protected override void Exchange(FileHeaderFields fields)
+        {
+            base.Exchange(fields);
+            fields.Ints(ref dwArgs, ArgCount);
+        }
     }
 
     /// <summary>
