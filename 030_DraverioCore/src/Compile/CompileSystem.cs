@@ -334,7 +334,7 @@ namespace Draverio.Core.Compile
                     App.MW?.DispatcherInvoke(() =>
                     {
                         App.LV?.ActivedItem?.Update();
-                        App.MW?.ShowUnder($"{file}: {exce.Message}", MessageBoxs.Enum_MessageBoxIcon.Error);
+                        App.MW?.ShowUnder($"{file}: {exce.Message}", Common.MessageBoxs.Enum_MessageBoxIcon.Error);
                     });
                 }
                 return false;
@@ -380,7 +380,7 @@ namespace Draverio.Core.Compile
                 {
                     App.MW?.DispatcherInvoke(() =>
                     {
-                        App.MW?.ShowUnder($"{file}: {exce.Message}", MessageBoxs.Enum_MessageBoxIcon.Error);
+                        App.MW?.ShowUnder($"{file}: {exce.Message}", Common.MessageBoxs.Enum_MessageBoxIcon.Error);
                     });
                 }
                 return false;
@@ -448,7 +448,7 @@ namespace Draverio.Core.Compile
                 {
                     App.MW?.DispatcherInvoke(() =>
                     {
-                        App.MW?.ShowUnder($"{file}: {exce.Message}", MessageBoxs.Enum_MessageBoxIcon.Error);
+                        App.MW?.ShowUnder($"{file}: {exce.Message}", Common.MessageBoxs.Enum_MessageBoxIcon.Error);
                     });
                 }
                 return false;

@@ -1,5 +1,6 @@
 using Draverio.Common;
 using Draverio.Common.Compile;
+using Draverio.Common.Files;
 using Draverio.Common.MessageBoxs;
 using Draverio.Common.Programs.Devices;
 using Draverio.Common.Programs.Values;

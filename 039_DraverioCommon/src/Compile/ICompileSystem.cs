@@ -72,6 +72,19 @@ namespace Draverio.Common.Compile
         IGccArg Lm { get; }
         IGccArg O_Binary { get; }
         bool OptimizeFlashFixed { get; }
+
+        /// <summary>
+        /// The search path the tool processes run with, for one device or for all.
+        /// </summary>
+        string GetSharedLibsPath(IDevice dev);
+        string GetSharedLibsPath();
+        /// <summary>
+        /// The entry stored under a symbol; usermode picks the table the user fills.
+        /// </summary>
+        string GetSharedAppsPath(string symbol);
+        string GetSharedAppsPath(string symbol, bool usermode);
+        void SetSharedAppsPath(string symbol, string path);
+        string[] GetSharedAppsDirectories();
     }
 
     public enum Enum_GccTaskAction

@@ -86,7 +86,7 @@ namespace Draverio.Core.Programs.STLs
                 // A reader error is shown to the user as a warning, and nothing is loaded.
                 if (t_jtr.Error != null)
                 {
-                    App.MW.ShowUnder( $"{ Path.GetFileName(filename) } : { t_jtr.Error.ToString() }", MessageBoxs.Enum_MessageBoxIcon.Warning );
+                    App.MW.ShowUnder( $"{ Path.GetFileName(filename) } : { t_jtr.Error.ToString() }", Common.MessageBoxs.Enum_MessageBoxIcon.Warning );
                     return;
                 }
 
