@@ -253,6 +253,42 @@ namespace Draverio.Core.Params
 			for (var i = 0; i < count; i++)
 				this.children[Math.Min(i, this.children.Count() - 1)].Load(br);
 		}
+		/// <summary>
+		/// The units and then the plug-ins each get an ExpansionUnitHeader, allocated one after
+		/// another so that Load can walk them from the first address.
+		/// </summary>
+		public		void						Save(ExpansionHeader header)
+		{
+			header.bIsUsed = (byte)(this.isused ? 1 : 0);
+			header.bAutoDistriCANNodes = (byte)(this.autodistricannodes ? 1 : 0);
+			header.dwUnitCount = this.children.Count;
+			header.lpUnits = SaveUnits(this.children);
+			header.dwPluginCount = this.plugins.Count;
+			header.lpPlugins = SaveUnits(this.plugins);
+		}
+		static		int							SaveUnits(List<ExModUnit> units)
+		{
+			var hs = units.Select(u => FileFormat.AllocHeader(FileHeaderTypes.ExpansionUnitParams)).ToArray();
+			for (int i = 0; i < units.Count; i++)
+				units[i].Save((ExpansionUnitHeader)hs[i].Header);
+			return hs.Length > 0 ? hs[0].LPHeader : -1;
+		}
+		public		void						Load(ExpansionHeader header)
+		{
+			this.IsUsed = header.bIsUsed > 0;
+			this.AutoDistriCANNodes = header.bAutoDistriCANNodes > 0;
+			LoadUnits(this.children, header.dwUnitCount, header.lpUnits);
+			LoadUnits(this.plugins, header.dwPluginCount, header.lpPlugins);
+		}
+		static		void						LoadUnits(List<ExModUnit> units, int count, int lp)
+		{
+			for (int i = 0; i < Math.Min(count, units.Count) && lp >= 0; i++)
+			{
+				var h = (ExpansionUnitHeader)FileFormat.GetHeader(lp, FileHeaderTypes.ExpansionUnitParams);
+				units[i].Load(h);
+				lp += h.HeaderSize;
+			}
+		}
 		public		void						Load(IExModParams _that)
 		{
 			// Other IExModParams implementations are ignored.

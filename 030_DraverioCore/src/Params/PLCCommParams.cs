@@ -96,7 +96,7 @@ namespace Draverio.Core.Params
         public IList<IStopBits> StopBitsList { get { BuildLists(); return (IList<IStopBits>)stopbitslist ?? new List<IStopBits>(); } }
         public IList<IParity> CheckCodeList { get { BuildLists(); return (IList<IParity>)checkcodelist ?? new List<IParity>(); } }
         public IList<IBufferBits> BufferBitsList { get { BuildLists(); return (IList<IBufferBits>)bufferbitslist ?? new List<IBufferBits>(); } }
-        public IList<IModbusDataType> ModbusDataTypeList => ModbusDataType.List.Cast<IModbusDataType>().ToList();
+        public IList<IModbusDataType> ModbusDataTypeList => Draverio.Core.Params.ModbusDataType.List.Cast<IModbusDataType>().ToList();
 
         public IBaudRate BaudRate { get => baudrate; set => _Set(ref baudrate, value, nameof(BaudRate)); }
         public IDataBits DataBits { get => databits; set => _Set(ref databits, value, nameof(DataBits)); }

@@ -5,9 +5,27 @@ namespace Draverio.Common.Files
     /// </summary>
     public class ExpansionHeader : FileHeaderBase
     {
+        public byte bIsUsed;
+        public byte bAutoDistriCANNodes;
+        public int dwUnitCount;
+        public int lpUnits;
+        public int dwPluginCount;
+        public int lpPlugins;
+
         public override FileHeaderTypes HeaderType => FileHeaderTypes.ExpansionParams;
         public override IFileHeader Create() { return new ExpansionHeader(); }
         public override FileVersion MinorSupportedVersion() { return new FileVersion(0, 0, 0); }
+
+        protected override void Exchange(FileHeaderFields fields)
+        {
+            base.Exchange(fields);
+            fields.Byte(ref bIsUsed);
+            fields.Byte(ref bAutoDistriCANNodes);
+            fields.Int(ref dwUnitCount);
+            fields.Int(ref lpUnits);
+            fields.Int(ref dwPluginCount);
+            fields.Int(ref lpPlugins);
+        }
     }
 
     /// <summary>
