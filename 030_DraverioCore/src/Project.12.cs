@@ -10,9 +10,7 @@ using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.Modbuses;
 using Draverio.Common.Programs.STs;
 using Draverio.Common.Programs.Values;
-using Draverio.Common.RS.Pouts;
 using Draverio.Core.Compile;
-using Draverio.Core.Controls.Operates;
 using Draverio.Core.Mains.Monitor;
 using Draverio.Core.Programs.Ladders;
 using Draverio.Core.Programs.Ladders.LadExs;
@@ -318,7 +316,7 @@ namespace Draverio.Core
         {
             ForEachLadUnit((unit) =>
             {
-                if (unit?.Type?.E != Enum_ILadUnitType.MODBUS && unit?.Type?.E != Enum_ILadUnitType.MODWRT)
+                if (unit?.Type?.E != Enum_ILadUnitType.MBUS && unit?.Type?.E != Enum_ILadUnitType.MODWRT)
                     return;
                 // Operand 1 holds the table index as K-decimal, H-hex or plain decimal text. For
                 // example, "K3" and "H3" both give 3, and "H1F" gives 31. Text that does not
@@ -356,7 +354,7 @@ namespace Draverio.Core
         {
             ForEachLadUnit((unit) =>
             {
-                if (unit?.Type?.E != Enum_ILadUnitType.SMODBUS)
+                if (unit?.Type?.E != Enum_ILadUnitType.SDO_MODBUS)
                     return;
                 // For SMODBUS the index sits in operand 0, not operand 1 as in MODBUS and MODWRT.
                 var val = unit[0];
@@ -467,7 +465,7 @@ namespace Draverio.Core
             });/*获取atchs的函数*/
             var get_stbs = new Action<ILadUnit>((unit) =>
             {
-                if (unit.Type.E != Enum_ILadUnitType.IFST)
+                if (unit.Type.E != Enum_ILadUnitType.STB)
                     return;
                 if (!(unit.Ex is ISTB ladstb))
                     return;
@@ -667,9 +665,9 @@ namespace Draverio.Core
                                 var op = it.Operation;
                                 if (op == null)
                                     continue;
-                                // Only Compare items that have a call target produce an entry
+                                // Only Call items that have a call target produce an entry
                                 // function. All other HSCS items produce no code.
-                                if (op.E != Enum_HSCSOperation.Compare)
+                                if (op.E != Enum_HSCSOperation.Call)
                                     continue;
                                 if (it.Call != null)
                                 {

@@ -33,7 +33,7 @@ namespace Draverio.Core.Programs.Ladders
             // here. The rising-edge block relies on that.
             this.shape = LadUnitShape.Get(Enum_ILadUnitShape.GENERAL);
             // oname keeps the enum identifier as written. name may be replaced by the renaming
-            // switch below, for example "CJ_" shown as "CJ" or "LDEQ" as "LD=". The default help
+            // switch below, for example "CJ_" shown as "CJ" or "LDWEQ" as "LDW=". The default help
             // path is built from name after that renaming.
             this.name = this.oname = _e.ToString();
             this.defaultwidth = 2;
@@ -57,12 +57,12 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.ANI:
                 case Enum_ILadUnitType.OR:
                 case Enum_ILadUnitType.ORI:
-                case Enum_ILadUnitType.LDEQ:
-                case Enum_ILadUnitType.LDNE:
-                case Enum_ILadUnitType.LDGT:
-                case Enum_ILadUnitType.LDLT:
-                case Enum_ILadUnitType.LDG:
-                case Enum_ILadUnitType.LDL:
+                case Enum_ILadUnitType.LDWEQ:
+                case Enum_ILadUnitType.LDWNE:
+                case Enum_ILadUnitType.LDWGE:
+                case Enum_ILadUnitType.LDWLE:
+                case Enum_ILadUnitType.LDWG:
+                case Enum_ILadUnitType.LDWL:
                 case Enum_ILadUnitType.ANDEQ:
                 case Enum_ILadUnitType.ANDNE:
                 case Enum_ILadUnitType.ANDGT:
@@ -145,12 +145,12 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.LDBI:
                     outline = LadUnitOutline.Get(Enum_ILadUnitOutline.COMMON);
                     break;
-                case Enum_ILadUnitType.LDEQ:
-                case Enum_ILadUnitType.LDNE:
-                case Enum_ILadUnitType.LDGT:
-                case Enum_ILadUnitType.LDLT:
-                case Enum_ILadUnitType.LDG:
-                case Enum_ILadUnitType.LDL:
+                case Enum_ILadUnitType.LDWEQ:
+                case Enum_ILadUnitType.LDWNE:
+                case Enum_ILadUnitType.LDWGE:
+                case Enum_ILadUnitType.LDWLE:
+                case Enum_ILadUnitType.LDWG:
+                case Enum_ILadUnitType.LDWL:
                 case Enum_ILadUnitType.ANDEQ:
                 case Enum_ILadUnitType.ANDNE:
                 case Enum_ILadUnitType.ANDGT:
@@ -278,7 +278,7 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.CJP:
                 case Enum_ILadUnitType.CALL:
                 case Enum_ILadUnitType.CALLP:
-                case Enum_ILadUnitType.SRET:
+                case Enum_ILadUnitType.RET:
                 case Enum_ILadUnitType.IRET:
                 case Enum_ILadUnitType.WDT:
                 case Enum_ILadUnitType.EI:
@@ -315,7 +315,7 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.TRD:
                 case Enum_ILadUnitType.TWR:
                 case Enum_ILadUnitType.TRDS:
-                case Enum_ILadUnitType.TWRT:
+                case Enum_ILadUnitType.TWRS:
                 case Enum_ILadUnitType.TSEC:
                 case Enum_ILadUnitType.RSEC:
                 case Enum_ILadUnitType.TADD:
@@ -330,12 +330,12 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.MODBUSSLAVE:
                 case Enum_ILadUnitType.SERIAL:
                 case Enum_ILadUnitType.ETHERNET:
-                case Enum_ILadUnitType.MODBUSTCP:
+                case Enum_ILadUnitType.MBUSTCP:
                 case Enum_ILadUnitType.CANOPEN:
-                case Enum_ILadUnitType.SDOREAD:
-                case Enum_ILadUnitType.SDOWRITE:
+                case Enum_ILadUnitType.SDO_READ:
+                case Enum_ILadUnitType.SDO_WRITE:
                 case Enum_ILadUnitType.PDOMAP:
-                case Enum_ILadUnitType.SDOMODBUS:
+                case Enum_ILadUnitType.SDO_MODBUS:
                 case Enum_ILadUnitType.ECATREAD:
                 case Enum_ILadUnitType.ECATWRITE:
                 case Enum_ILadUnitType.ECATSTATE:
@@ -546,62 +546,62 @@ namespace Draverio.Core.Programs.Ladders
                 case E.ASC_:
                     this.name = "ASC";
                     break;
-                case E.LDEQ:
+                case E.LDWEQ:
+                case E.LDFEQ:
                 case E.ANDEQ:
                 case E.OREQ:
                     // Cuts the last two characters of the enum identifier and appends the symbol.
-                    // "LDEQ" becomes "LD=", "ANDEQ" becomes "AND=", "OREQ" becomes "OR=". SafeSub
+                    // "LDWEQ" becomes "LDW=", "LDFEQ" becomes "LDF=", "ANDEQ" becomes "AND=". SafeSub
                     // is given a length two less than the name, so the prefix is always the part
                     // before the suffix.
                     this.name = this.name.SafeSub(0, this.name.Length - 2) + "=";
                     break;
-                case E.LDFE:
                 case E.ANDFE:
-                    // The float forms end in a single "E", so only one character is cut: "LDFE"
-                    // becomes "LDF=", "ANDFE" becomes "ANDF=".
+                    // ANDFE ends in a single "E", so only one character is cut: "ANDFE" becomes
+                    // "ANDF=".
                     this.name = this.name.SafeSub(0, this.name.Length - 1) + "=";
                     break;
-                case E.LDNE:
+                case E.LDWNE:
                 case E.ANDNE:
                 case E.ORNE:
                 case E.LDFNE:
                 case E.ANDFNE:
-                    // Two-letter suffix: "LDNE" becomes "LD<>", "ORNE" becomes "OR<>", "LDFNE"
+                    // Two-letter suffix: "LDWNE" becomes "LDW<>", "ORNE" becomes "OR<>", "LDFNE"
                     // becomes "LDF<>".
                     this.name = this.name.SafeSub(0, this.name.Length - 2) + "<>";
                     break;
-                case E.LDGT:
+                case E.LDWGE:
                 case E.ANDGT:
                 case E.ORGT:
-                case E.LDFGT:
+                case E.LDFGE:
                 case E.ANDFGT:
-                    // GT is shown as ">=", not ">". "LDGT" becomes "LD>=", "ORGT" becomes "OR>=",
-                    // "ANDFGT" becomes "ANDF>=".
+                    // GE and GT are shown as ">=", not ">". "LDWGE" becomes "LDW>=", "ORGT" becomes
+                    // "OR>=", "ANDFGT" becomes "ANDF>=".
                     this.name = this.name.SafeSub(0, this.name.Length - 2) + ">=";
                     break;
-                case E.LDLT:
+                case E.LDWLE:
                 case E.ANDLT:
                 case E.ORLT:
-                case E.LDFLT:
+                case E.LDFLE:
                 case E.ANDFLT:
-                    // LT is shown as "<=": "ANDLT" becomes "AND<=", "LDFLT" becomes "LDF<=".
+                    // LE and LT are shown as "<=": "ANDLT" becomes "AND<=", "LDFLE" becomes "LDF<=".
                     this.name = this.name.SafeSub(0, this.name.Length - 2) + "<=";
                     break;
-                case E.LDG:
+                case E.LDWG:
                 case E.ANDG:
                 case E.ORG:
                 case E.LDFG:
                 case E.ANDFG:
                     // The one-letter suffix G is the strict comparison. Only one character is cut:
-                    // "LDG" becomes "LD>", "ANDFG" becomes "ANDF>".
+                    // "LDWG" becomes "LDW>", "ANDFG" becomes "ANDF>".
                     this.name = this.name.SafeSub(0, this.name.Length - 1) + ">";
                     break;
-                case E.LDL:
+                case E.LDWL:
                 case E.ANDL:
                 case E.ORL:
                 case E.LDFL:
                 case E.ANDFL:
-                    // One-letter suffix L: "ORL" becomes "OR<", "LDFL" becomes "LDF<".
+                    // One-letter suffix L: "ORL" becomes "OR<", "LDWL" becomes "LDW<".
                     this.name = this.name.SafeSub(0, this.name.Length - 1) + "<";
                     break;
                 case E.LDSEQ:
@@ -735,8 +735,8 @@ namespace Draverio.Core.Programs.Ladders
                 case E.ATRSTSTR:
                 case E.LOOP:
                     // Both sides expand as a macro and take the rung condition.
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.MACRO);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.MACRO);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Inline);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Inline);
                     ctypesimu.HasCondition = true;
                     ctypefinal.HasCondition = true;
                     break;
@@ -748,8 +748,8 @@ namespace Draverio.Core.Programs.Ladders
                 case E.STOH:
                 case E.TCMP:
                 case E.TZCP:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.MACRO);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.MACRO);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Inline);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Inline);
                     ctypesimu.HasCondition = true;
                     ctypefinal.HasCondition = true;
                     break;
@@ -822,26 +822,26 @@ namespace Draverio.Core.Programs.Ladders
                 case E.ALARMSET:
                 case E.ALARMRST:
                 case E.CANOPEN:
-                case E.SDOREAD:
-                case E.SDOWRITE:
+                case E.SDO_READ:
+                case E.SDO_WRITE:
                 case E.PDOMAP:
                 case E.ECATREAD:
                 case E.ECATWRITE:
                 case E.ECATSTATE:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.MACRO);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Inline);
                     // For this group, simulation is a macro that takes the condition. The
                     // controller uses a class that does not. The two sides differ in both kind and
                     // HasCondition.
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.CLASS);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.CallExtern);
                     ctypesimu.HasCondition = true;
                     ctypefinal.HasCondition = false;
                     break;
                 case E.ARCZ:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.MACRO);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Inline);
                     // ARCZ alone in the arc family uses a controller function without its own
                     // CallName. ARCF and ARCI are mapped further down to the shared _CI_POLYLINEF
                     // and _CI_POLYLINEI routines.
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = true;
                     ctypefinal.HasCondition = false;
                     break;
@@ -861,10 +861,10 @@ namespace Draverio.Core.Programs.Ladders
                 case E.MOD:
                 case E.MODP:
                 case E.HYPOT:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.MACRO);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Inline);
                     // Same kinds as the pulse and file group above, but here the controller side
                     // keeps HasCondition true.
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.CLASS);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.CallExtern);
                     ctypesimu.HasCondition = true;
                     ctypefinal.HasCondition = true;
                     break;
@@ -889,17 +889,17 @@ namespace Draverio.Core.Programs.Ladders
                 case E.WSFT:
                     // Contacts, coils and WSFT are plain function calls without a condition on
                     // both sides.
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = false;
                     ctypefinal.HasCondition = false;
                     break;
-                case E.LDEQ:
-                case E.LDNE:
-                case E.LDGT:
-                case E.LDLT:
-                case E.LDG:
-                case E.LDL:
+                case E.LDWEQ:
+                case E.LDWNE:
+                case E.LDWGE:
+                case E.LDWLE:
+                case E.LDWG:
+                case E.LDWL:
                 case E.ANDEQ:
                 case E.ANDNE:
                 case E.ANDGT:
@@ -912,8 +912,8 @@ namespace Draverio.Core.Programs.Ladders
                 case E.ORLT:
                 case E.ORG:
                 case E.ORL:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = false;
                     ctypefinal.HasCondition = false;
                     break;
@@ -921,20 +921,20 @@ namespace Draverio.Core.Programs.Ladders
                 case E.SMOVP:
                 case E.SCOPY:
                 case E.SCMP:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = false;
                     ctypefinal.HasCondition = false;
                     break;
                 case E.CALLP:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = true;
                     ctypefinal.HasCondition = true;
                     break;
                 case E.ATCH:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     // Simulation and controller call different routines here, as with EPID further
                     // down.
                     ctypesimu.CallName = "_atch";
@@ -942,57 +942,57 @@ namespace Draverio.Core.Programs.Ladders
                     ctypefinal.CallName = "_CI_INTR_ATCH";
                     ctypefinal.HasCondition = true;
                     break;
-                case E.SRET:
+                case E.RET:
                 case E.IRET:
                 case E.WDT:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = false;
                     ctypefinal.HasCondition = false;
                     break;
                 case E.MOV:
                 case E.MOVP:
                 case E.MOVD:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = true;
                     ctypefinal.HasCondition = true;
                     break;
                 case E.ENCO:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_enco_b";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_enco_b";
                     ctypefinal.HasCondition = true;
                     break;
                 case E.DECO:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_deco_b";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_deco_b";
                     ctypefinal.HasCondition = true;
                     break;
                 case E.XCHD:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_xchd";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_xchd";
                     ctypefinal.HasCondition = true;
                     break;
                 case E.XCHF:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_xchf";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_xchf";
                     ctypefinal.HasCondition = true;
                     break;
                 case E.XCH:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_xchw";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_xchw";
@@ -1001,32 +1001,32 @@ namespace Draverio.Core.Programs.Ladders
                 case E.TON:
                 case E.TOF:
                 case E.TP:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
                     // Timers are a function in simulation but a class on the controller, with no
                     // condition on either side.
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.CLASS);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.CallExtern);
                     ctypesimu.HasCondition = false;
                     ctypefinal.HasCondition = false;
                     break;
                 case E.CTU:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_ctu";
                     ctypesimu.HasCondition = false;
                     ctypefinal.CallName = "_ctu";
                     ctypefinal.HasCondition = false;
                     break;
                 case E.CTD:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_ctd";
                     ctypesimu.HasCondition = false;
                     ctypefinal.CallName = "_ctd";
                     ctypefinal.HasCondition = false;
                     break;
                 case E.CTUD:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_ctud";
                     ctypesimu.HasCondition = false;
                     ctypefinal.CallName = "_ctud";
@@ -1034,111 +1034,111 @@ namespace Draverio.Core.Programs.Ladders
                     break;
                 case E.NEXT:
                 case E.BREAK:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = false;
                     ctypefinal.HasCondition = false;
                     break;
                 case E.ZRST:
                 case E.ZRSTP:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = false;
                     ctypefinal.HasCondition = false;
                     break;
                 case E.CJP:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = false;
                     ctypefinal.HasCondition = false;
                     break;
                 case E.CJ_:
                 case E.EI:
                 case E.DI:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = true;
                     ctypefinal.HasCondition = true;
                     break;
                 case E.IST:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_ist";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_ist";
                     ctypefinal.HasCondition = true;
                     break;
                 case E.JUMP:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = true;
                     ctypefinal.HasCondition = true;
                     break;
                 case E.TECALET:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = true;
                     ctypefinal.HasCondition = true;
                     break;
                 case E.SFTL:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_bitshl";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_bitshl";
                     ctypefinal.HasCondition = true;
                     break;
                 case E.SFTR:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_bitshr";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_bitshr";
                     ctypefinal.HasCondition = true;
                     break;
                 case E.CMP:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_cmpw";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_cmpw";
                     ctypefinal.HasCondition = true;
                     break;
                 case E.CMPD:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_cmpd";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_cmpd";
                     ctypefinal.HasCondition = true;
                     break;
                 case E.CMPF:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_cmpf";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_cmpf";
                     ctypefinal.HasCondition = true;
                     break;
                 case E.ZCP:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_zcpw";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_zcpw";
                     ctypefinal.HasCondition = true;
                     break;
                 case E.ZCPD:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_zcpd";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_zcpd";
                     ctypefinal.HasCondition = true;
                     break;
                 case E.ZCPF:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_zcpf";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_zcpf";
@@ -1152,46 +1152,46 @@ namespace Draverio.Core.Programs.Ladders
                 case E.ORWP:
                 case E.XORW:
                 case E.XORWP:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = true;
                     ctypefinal.HasCondition = true;
                     break;
                 case E.MODBUSMASTER:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_CI_MODBUS_MASTER";
                     ctypesimu.HasCondition = false;
                     ctypefinal.CallName = "_CI_MODBUS_MASTER";
                     ctypefinal.HasCondition = false;
                     break;
-                case E.MODBUSTCP:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                case E.MBUSTCP:
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_CI_MBUSTCP";
                     ctypesimu.HasCondition = false;
                     ctypefinal.CallName = "_CI_MBUSTCP";
                     ctypefinal.HasCondition = false;
                     break;
-                case E.SDOMODBUS:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                case E.SDO_MODBUS:
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_CI_SDO_MODBUS";
                     ctypesimu.HasCondition = false;
                     ctypefinal.CallName = "_CI_SDO_MODBUS";
                     ctypefinal.HasCondition = false;
                     break;
                 case E.PID:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
                     // PID becomes a class on the controller. EPID below stays a function, with a
                     // different routine name on each side.
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.CLASS);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.CallExtern);
                     ctypesimu.HasCondition = false;
                     ctypefinal.HasCondition = false;
                     break;
                 case E.EPID:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_epid";
                     ctypesimu.HasCondition = false;
                     ctypefinal.CallName = "_CI_EPID";
@@ -1200,10 +1200,10 @@ namespace Draverio.Core.Programs.Ladders
                 case E.POLYLINEI:
                 case E.LINEI:
                 case E.ARCI:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.MACRO);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Inline);
                     // Only the controller side gets a CallName. Polyline, line and arc all share
                     // "_CI_POLYLINEI", so on the controller the three reach one routine.
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = false;
                     ctypefinal.CallName = "_CI_POLYLINEI";
                     ctypefinal.HasCondition = false;
@@ -1211,8 +1211,8 @@ namespace Draverio.Core.Programs.Ladders
                 case E.POLYLINEF:
                 case E.LINEF:
                 case E.ARCF:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.MACRO);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Inline);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = false;
                     // The float forms share "_CI_POLYLINEF" in the same way. The simulation side
                     // is a macro with no CallName.
@@ -1220,41 +1220,39 @@ namespace Draverio.Core.Programs.Ladders
                     ctypefinal.HasCondition = false;
                     break;
                 case E.HMIPLINE:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.MACRO);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Inline);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = false;
                     ctypefinal.CallName = "_CI_HMIPLINE";
                     ctypefinal.HasCondition = false;
                     break;
                 case E.TRDS:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_trds";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_trds";
                     ctypefinal.HasCondition = true;
                     break;
-                case E.TWRT:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    // The routine name does not follow the type name: TWRT calls "_twrs" on both
-                    // sides.
+                case E.TWRS:
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_twrs";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_twrs";
                     ctypefinal.HasCondition = true;
                     break;
                 case E.TSEC:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_tsec";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_tsec";
                     ctypefinal.HasCondition = true;
                     break;
                 case E.RSEC:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_rsec";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_rsec";
@@ -1264,29 +1262,29 @@ namespace Draverio.Core.Programs.Ladders
                 case E.MVBLKP:
                 case E.FMOV:
                 case E.FMOVP:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = true;
                     ctypefinal.HasCondition = true;
                     break;
                 case E.SORT:
                 case E.SORTTYPE:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.CLASS);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.CallExtern);
                     ctypesimu.HasCondition = false;
                     ctypefinal.HasCondition = false;
                     break;
                 case E.DVIT:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_CI_DVIT";
                     ctypesimu.HasCondition = false;
                     ctypefinal.CallName = "_CI_DVIT";
                     ctypefinal.HasCondition = false;
                     break;
                 case E.CALLS:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = true;
                     ctypefinal.HasCondition = true;
                     break;
@@ -1294,14 +1292,14 @@ namespace Draverio.Core.Programs.Ladders
                 case E.RANDGETP:
                     // The two kind values are joined with a bitwise OR, so the value carries both
                     // kinds together rather than one of them.
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION | Enum_ILadUnitCType.MACRO);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION | Enum_ILadUnitCType.MACRO);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call | Enum_ILadUnitCType.Inline);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call | Enum_ILadUnitCType.Inline);
                     ctypesimu.HasCondition = true;
                     ctypefinal.HasCondition = true;
                     break;
                 default:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.NONE);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.NONE);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Unsupported);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Unsupported);
                     break;
             }
 
@@ -1338,7 +1336,7 @@ namespace Draverio.Core.Programs.Ladders
                 case E.TRD:
                 case E.TWR:
                     // TRD and TWR pass -1 as the last constructor argument and set NC = 8 instead.
-                    // TRDS and TWRT, which call routines of their own, get no range entry.
+                    // TRDS and TWRS, which call routines of their own, get no range entry.
                     this.ranges.Add(new LadValRangeInfo(this, 0, -1) { NC = 8 });
                     break;
                 case E.CMP:
@@ -1469,36 +1467,36 @@ namespace Draverio.Core.Programs.Ladders
             switch (_e)
             {
                 // Every path is built from the outline's HelpUrl, so the outline switch must run
-                // before this one. Variants of one instruction share a page: LDEQ, ANDEQ and OREQ
-                // all resolve to "<outline folder>\E.md". GT, LT, G and L map to GE, LE, G and L
+                // before this one. Variants of one instruction share a page: LDWEQ, ANDEQ and OREQ
+                // all resolve to "<outline folder>\E.md". GE/GT, LE/LT, G and L map to GE, LE, G and L
                 // pages, matching the ">=", "<=", ">" and "<" names given above. A type that fell
                 // to the UnDefined outline still gets a path, under that outline's folder.
-                case E.LDEQ:
+                case E.LDWEQ:
                 case E.ANDEQ:
                 case E.OREQ:
                     this.helpurl = $"{this.outline.HelpUrl}\\E.md";
                     break;
-                case E.LDNE:
+                case E.LDWNE:
                 case E.ANDNE:
                 case E.ORNE:
                     this.helpurl = $"{this.outline.HelpUrl}\\NE.md";
                     break;
-                case E.LDGT:
+                case E.LDWGE:
                 case E.ANDGT:
                 case E.ORGT:
                     this.helpurl = $"{this.outline.HelpUrl}\\GE.md";
                     break;
-                case E.LDLT:
+                case E.LDWLE:
                 case E.ANDLT:
                 case E.ORLT:
                     this.helpurl = $"{this.outline.HelpUrl}\\LE.md";
                     break;
-                case E.LDG:
+                case E.LDWG:
                 case E.ANDG:
                 case E.ORG:
                     this.helpurl = $"{this.outline.HelpUrl}\\G.md";
                     break;
-                case E.LDL:
+                case E.LDWL:
                 case E.ANDL:
                 case E.ORL:
                     this.helpurl = $"{this.outline.HelpUrl}\\L.md";
@@ -1746,20 +1744,20 @@ namespace Draverio.Core.Programs.Ladders
                 case E.FILLD2:
                 case E.JUMP:
                 case E.LDEQP:
-                case E.LDEQD:
+                case E.LDDEQ:
                 case E.LDNEP:
-                case E.LDNED:
+                case E.LDDNE:
                 case E.LDGTP:
-                case E.LDGTD:
+                case E.LDDGE:
                 case E.LDLTP:
-                case E.LDLTD:
+                case E.LDDLE:
                 case E.ANDEQP:
                 case E.ANDEQD:
                 case E.ANDNEP:
-                case E.LDFE:
+                case E.LDFEQ:
                 case E.LDFNE:
-                case E.LDFGT:
-                case E.LDFLT:
+                case E.LDFGE:
+                case E.LDFLE:
                 case E.LDFG:
                 case E.LDFL:
                 case E.ANDFE:
@@ -1782,10 +1780,6 @@ namespace Draverio.Core.Programs.Ladders
                 case E.ORGTD:
                 case E.ORLTP:
                 case E.ORLTD:
-                case E.LDEQF:
-                case E.LDNEF:
-                case E.LDGTF:
-                case E.LDLTF:
                 case E.ANDEQF:
                 case E.ANDNEF:
                 case E.ANDGTF:

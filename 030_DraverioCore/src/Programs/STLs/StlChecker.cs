@@ -118,11 +118,11 @@ namespace Draverio.Core.Programs.STLs
                     bool accepted = false;//是否可以检查.
                     // Statement-list networks are always checked structurally. Ladder and FBD
                     // networks are checked only when the network reports IsAccepted.
-                    accepted |= iLad.ProgType == Draverio.Common.Programs.Ladders.Enum_ProgramType.StL;//语句表 - 总是可以检查.
-                    accepted |= iLad.ProgType == Draverio.Common.Programs.Ladders.Enum_ProgramType.LaD && iLad.IsAccepted;//梯形图 - 第一块或允许执行程序的第一块 - 可以检查.
-                    accepted |= iLad.ProgType == Draverio.Common.Programs.Ladders.Enum_ProgramType.FbD && iFbd.IsAccepted;//功能块图 - 第一块或允许执行程序的第一块 - 可以检查.
+                    accepted |= iLad.ProgType == Draverio.Common.Programs.Ladders.Enum_ProgramType.Stl;//语句表 - 总是可以检查.
+                    accepted |= iLad.ProgType == Draverio.Common.Programs.Ladders.Enum_ProgramType.Lad && iLad.IsAccepted;//梯形图 - 第一块或允许执行程序的第一块 - 可以检查.
+                    accepted |= iLad.ProgType == Draverio.Common.Programs.Ladders.Enum_ProgramType.Fbd && iFbd.IsAccepted;//功能块图 - 第一块或允许执行程序的第一块 - 可以检查.
 
-                    if (iLad.ProgType == Draverio.Common.Programs.Ladders.Enum_ProgramType.LaD)//梯形图.
+                    if (iLad.ProgType == Draverio.Common.Programs.Ladders.Enum_ProgramType.Lad)//梯形图.
                     {
                         //本网络的梯形图.
                         foreach (ILadUnit iUnit in iLad.GetAll())//每个指令.
@@ -132,7 +132,7 @@ namespace Draverio.Core.Programs.STLs
                             ok &= CheckSingle(iUnit);//检查.
                         }
                     }
-                    else if (iLad.ProgType == Draverio.Common.Programs.Ladders.Enum_ProgramType.FbD)//功能块图.
+                    else if (iLad.ProgType == Draverio.Common.Programs.Ladders.Enum_ProgramType.Fbd)//功能块图.
                     {
                         //本网络的功能块图.
                         foreach (Draverio.Common.Programs.FBDs.IFbdUnit iUnit in iFbd.GetAll())//每个指令.
@@ -140,7 +140,7 @@ namespace Draverio.Core.Programs.STLs
                             ok &= CheckSingle(iUnit);//检查.
                         }
                     }
-                    else if (iLad.ProgType == Draverio.Common.Programs.Ladders.Enum_ProgramType.StL)//语句表.
+                    else if (iLad.ProgType == Draverio.Common.Programs.Ladders.Enum_ProgramType.Stl)//语句表.
                     {
                         //检查所有的语句.
                         for (int j = 0; j < iNet.Count; j++)//每个语句.
@@ -253,7 +253,7 @@ namespace Draverio.Core.Programs.STLs
                                         else istb_for--;
                                         break;
 
-                                    case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.BLOCK_BEGIN://BLOCK.
+                                    case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.BLOCK://BLOCK.
                                         // Any BLOCK opened while another is still open is flagged.
                                         // The counter still rises, so the later ENDBLOCKs stay
                                         // balanced.
@@ -272,7 +272,7 @@ namespace Draverio.Core.Programs.STLs
                                         istb_call++;
                                         break;
 
-                                    case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.SRET://SRET.
+                                    case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.RET://SRET.
                                         if (istb_call == 0)//CAL并没有与之对应.
                                             iUnit.LadUnit.Error = new LadError(Enum_ILadError.STB_FOR_NEXT_PARAM);//FOR-NEXT语法错误.
                                         else istb_call--;
@@ -316,9 +316,9 @@ namespace Draverio.Core.Programs.STLs
                 if (iLad.IsUsed)//程序块被使用.
                 {
                     bool accepted = false;//是否可以检查.
-                    accepted |= iLad.ProgType == Draverio.Common.Programs.Ladders.Enum_ProgramType.StL;//语句表 - 总是可以检查.
-                    accepted |= iLad.ProgType == Draverio.Common.Programs.Ladders.Enum_ProgramType.LaD && iLad.IsAccepted;//梯形图 - 第一块或允许执行程序的第一块 - 可以检查.
-                    accepted |= iLad.ProgType == Draverio.Common.Programs.Ladders.Enum_ProgramType.FbD && iFbd.IsAccepted;//功能块图 - 第一块或允许执行程序的第一块 - 可以检查.
+                    accepted |= iLad.ProgType == Draverio.Common.Programs.Ladders.Enum_ProgramType.Stl;//语句表 - 总是可以检查.
+                    accepted |= iLad.ProgType == Draverio.Common.Programs.Ladders.Enum_ProgramType.Lad && iLad.IsAccepted;//梯形图 - 第一块或允许执行程序的第一块 - 可以检查.
+                    accepted |= iLad.ProgType == Draverio.Common.Programs.Ladders.Enum_ProgramType.Fbd && iFbd.IsAccepted;//功能块图 - 第一块或允许执行程序的第一块 - 可以检查.
                     if (accepted)//--总是被检查的语言.
                     {
                         for (int j = iNet.Count - 1; j >= 0; j--)
@@ -351,7 +351,7 @@ namespace Draverio.Core.Programs.STLs
                                     istb_skip_into_label_ok = false;//指令设置为无效.
                                     break;
 
-                                case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.BLOCK_BEGIN://BLOCK.
+                                case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.BLOCK://BLOCK.
                                     if (istb_block == 0)//BLOCK并没有与之对应.
                                         stl_unit.LadUnit.Error = new LadError(Enum_ILadError.STB_FOR_NEXT_PARAM);//FOR-NEXT语法错误.
                                     else if (--istb_block > 0)//衔接了多余的BLOCK.
@@ -360,7 +360,7 @@ namespace Draverio.Core.Programs.STLs
                                     istb_skip_err = false;
                                     break;
 
-                                case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.SRET://SRET.
+                                case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.RET://SRET.
                                     istb_call++;
                                     istb_skip_into_label_ok = false;//指令设置为无效.
                                     break;
@@ -470,11 +470,11 @@ namespace Draverio.Core.Programs.STLs
                     Check_CTD(unit);//检查CTD指令.
                     break;
 
-                case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.UIP://TCP_CONNECT.
+                case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.TCP_CONNECT://TCP_CONNECT.
                     Check_TCP_CONNECT(unit);//检查TCP_CONNECT指令.
                     break;
 
-                case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.EIP://DESTIP.
+                case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.DESTIP://DESTIP.
                     Check_DESTIP(unit);//检查DESTIP指令.
                     break;
 
@@ -576,7 +576,7 @@ namespace Draverio.Core.Programs.STLs
                 int iOccupied = iRange.GetOccupiedCount(unit);//本值占用.
                 if (iDi.Error != null || iDi.Store == null)//设置的有误...则不必再进行错误协查了.
                     continue;
-                if (iDi.Store.Bas.E == Enum_IValBaseType.RealFlash1 && iDi.Store.Parent is ILadArgVal)//位置参数--独特的判断.
+                if (iDi.Store.Bas.E == Enum_IValBaseType.FD && iDi.Store.Parent is ILadArgVal)//位置参数--独特的判断.
                 {
                     ILadArgVal i_pos_val = (ILadArgVal)iDi.Store.Parent;
                     if (unit.Error != null)
@@ -585,7 +585,7 @@ namespace Draverio.Core.Programs.STLs
                     // Example: 3 occupied non-float gives 6; with 2 realized arguments of SizeOf
                     // 4, the limit is 8, which passes.
                     int size = iOccupied * 2;//闪存1位置-总占用空间.
-                    if (iDi.Store.Dat.E == Enum_IValDataType.F32)//数据float类型.
+                    if (iDi.Store.Dat.E == Enum_IValDataType.FLOAT)//数据float类型.
                     {
                         size = iOccupied;//数据float类型.
                     }
@@ -636,7 +636,7 @@ namespace Draverio.Core.Programs.STLs
         /// <param name="_unit">检查指令.</param>
         protected void Check_TCP_CONNECT(ILadUnit _unit)
         {
-            if (_unit?.Type?.E != Draverio.Common.Programs.Ladders.Enum_ILadUnitType.UIP)//无效指令.
+            if (_unit?.Type?.E != Draverio.Common.Programs.Ladders.Enum_ILadUnitType.TCP_CONNECT)//无效指令.
                 return;
             // The socket is registered before the existing-error return, so a TCP_CONNECT that
             // already has an error still causes conflicts for a later DESTIP on the same channel.
@@ -669,7 +669,7 @@ namespace Draverio.Core.Programs.STLs
         /// <param name="_unit">检查指令.</param>
         protected void Check_DESTIP(ILadUnit _unit)
         {
-            if (_unit?.Type?.E != Draverio.Common.Programs.Ladders.Enum_ILadUnitType.EIP)//无效指令.
+            if (_unit?.Type?.E != Draverio.Common.Programs.Ladders.Enum_ILadUnitType.DESTIP)//无效指令.
                 return;
             // DESTIP registers its second operand, while TCP_CONNECT registers its first. A DESTIP
             // with client ID 3 therefore conflicts with a TCP_CONNECT on socket 3.
@@ -700,7 +700,7 @@ namespace Draverio.Core.Programs.STLs
             // No operand of ATCH may use local (LocalC) access.
             for (int i = 0; i < _unit.Count; i++)
             {
-                if (_unit[i].Store?.Acc?.E == Enum_IValAccessType.LocalC)
+                if (_unit[i].Store?.Acc?.E == Enum_IValAccessType.Local)
                 {
                     _unit.Error = new LadError(Enum_ILadError.Ladder_Format, Resources.UnsupportLocalVarToATCH);
                     return;
@@ -804,7 +804,7 @@ namespace Draverio.Core.Programs.STLs
                     continue;
                 switch (iLad.ProgType)
                 {
-                    case Draverio.Common.Programs.Ladders.Enum_ProgramType.LaD:
+                    case Draverio.Common.Programs.Ladders.Enum_ProgramType.Lad:
                         {
                             foreach (ILadUnit i_unit in iLad.GetAll())
                             {
@@ -812,7 +812,7 @@ namespace Draverio.Core.Programs.STLs
                             }
                             break;
                         }
-                    case Draverio.Common.Programs.Ladders.Enum_ProgramType.StL:
+                    case Draverio.Common.Programs.Ladders.Enum_ProgramType.Stl:
                         {
                             for (int i_stl = 0; i_stl < iLad.StlNet.Count; i_stl++)
                             {
@@ -821,7 +821,7 @@ namespace Draverio.Core.Programs.STLs
                             break;
                         }
 
-                    case Draverio.Common.Programs.Ladders.Enum_ProgramType.FbD:
+                    case Draverio.Common.Programs.Ladders.Enum_ProgramType.Fbd:
                         {
                             foreach (Draverio.Common.Programs.FBDs.IFbdUnit i_unit in iLad.FbdNet.GetAll())
                             {
