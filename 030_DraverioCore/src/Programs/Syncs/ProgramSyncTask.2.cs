@@ -187,7 +187,7 @@ namespace Draverio.Core.Programs.Syncs
                         
                         switch(ln.ProgType)
                         {
-                            case Enum_ProgramType.LD:
+                            case Enum_ProgramType.Lad:
                                 foreach(var lu in ln.GetAll())
                                 {
                                     lu.Tick1 = -1;
@@ -257,7 +257,7 @@ namespace Draverio.Core.Programs.Syncs
                     
                                 switch( ln.ProgType)
                                 {
-                                    case Enum_ProgramType.LD:
+                                    case Enum_ProgramType.Lad:
                                         // k1 is exclusive but GetR takes the last row to include,
                                         // the same way the column bound is given as Width - 1.
                                         foreach(var lu in ln.GetR(0,ln.Width-1,k0,k1-1))
@@ -342,7 +342,7 @@ namespace Draverio.Core.Programs.Syncs
                         var ln = lad[i];
                         switch( ln.ProgType)
                         {
-                            case Enum_ProgramType.LD:
+                            case Enum_ProgramType.Lad:
                                 foreach(var lu in ln.GetAll())
                                 {
                                     if (lu.Tick1 < 0)
@@ -459,7 +459,7 @@ namespace Draverio.Core.Programs.Syncs
 
                     // The conversion result goes to the ladder for LD programs and to the block
                     // diagram for FBD programs.
-                    if ( lad.ProgType == Enum_ProgramType.LD)
+                    if ( lad.ProgType == Enum_ProgramType.Lad)
                     {
                         lad.IsAccepted = flag;
                     }
@@ -1003,7 +1003,7 @@ namespace Draverio.Core.Programs.Syncs
                         
                             switch(ln.ProgType)
                             {
-                                case Enum_ProgramType.LD:
+                                case Enum_ProgramType.Lad:
                                     foreach(var lu in ln.GetAll())
                                     {
                                         lu.Tick1 = -1;
@@ -1065,7 +1065,7 @@ namespace Draverio.Core.Programs.Syncs
                     
                                     switch( ln.ProgType)
                                     {
-                                        case Enum_ProgramType.LD:
+                                        case Enum_ProgramType.Lad:
                                             foreach(var lu in ln.GetR(0,ln.Width-1,k0,k1-1))
                                             {
                                                 if (lu.IsHLine)
@@ -1147,7 +1147,7 @@ namespace Draverio.Core.Programs.Syncs
                             var ln = lad[i];
                             switch( ln.ProgType)
                             {
-                                case Enum_ProgramType.LD:
+                                case Enum_ProgramType.Lad:
                                     foreach(var lu in ln.GetAll())
                                     {
                                         if (lu.Tick1 < 0)
@@ -1324,7 +1324,7 @@ namespace Draverio.Core.Programs.Syncs
 
                                 switch( ln.ProgType)
                                 {
-                                    case Enum_ProgramType.LD:
+                                    case Enum_ProgramType.Lad:
                                         foreach( var lu in ln.GetAll())
                                         {
                                             // STB units with ST or checker errors get ST_ERROR
@@ -2174,7 +2174,7 @@ namespace Draverio.Core.Programs.Syncs
                     // ends this step.
                     if( CompileSystem.IsOnlineDownloadStrategy == false)
                     {
-                        var l_LAD = pc.Lads.FirstOrDefault(x=>x.ProgType != Enum_ProgramType.NONE);
+                        var l_LAD = pc.Lads.FirstOrDefault(x=>x.ProgType != Enum_ProgramType.None);
                         if ( l_LAD != null)
                         {
                             break;
