@@ -1,3 +1,4 @@
+using Draverio.Common;
 using static Draverio.Common.App;
 using Draverio.Common.Collection;
 using Draverio.Common.Files;
