@@ -16,10 +16,11 @@ using Draverio.Core.Programs.SFCs;
 using Draverio.Core.Programs.SFCs.Analyses2;
 using Draverio.Core.Programs.STs;
 using Draverio.Core.Programs.Converts.Logics;
-using Draverio.Common.Converts.Ladders;
 using Draverio.Common.Collection;
 using Draverio.Common.Programs.SFCs;
 using Draverio.Common.Programs.SFCs.Analyses;
+using Draverio.Common.Programs.SFCs.Analyses2;
+using Draverio.Core.Programs.Ladders.LadExs.DeviceVariables;
 using Draverio.Common.Wizard;
 using System;
 using System.Collections.Generic;
@@ -31,25 +32,15 @@ using Draverio.Core.Compile;
 using Draverio.Common.Compile.DirectlyAsse;
 using System.Linq;
 using Draverio.Common.Properties;
-using Draverio.Common.Wizard.Tancs;
 using Draverio.Common.Programs.Values;
-using Draverio.Common.Programs.Ladders.LadExs.AoCalcs;
 using Draverio.Core.Programs.FuncBlocks;
-using Draverio.Common.Compare;
-using Draverio.Common.Compile.Arms;
-using Draverio.Common.ToolExtension;
-using Draverio.Core.Compile.GccHistory;
-using Draverio.Common.Test.Simulations;
-using Draverio.Common.Programs.FuncBlocks.XmlForms;
-using Draverio.Core.Programs.FuncBlocks.XmlForms;
-using Draverio.Common.Programs.FuncBlocks.Runtimes;
-using Draverio.Core.Programs.FuncBlocks.Runtimes;
 using Draverio.Common.Programs;
 using Draverio.Common.Programs.Syncs;
+using Draverio.Common.Programs.Devices;
+using Draverio.Common.Libraries.Values;
+using Draverio.Common.Files;
+using Draverio.Common.Programs.Converts.Logics;
 using Draverio.Common.Mains.Finds;
-using Draverio.Common.Programs.Mains;
-using Draverio.Core.Programs.Ladders.LadExs.DeviceVariables;
-using Draverio.Core.Programs.Mains;
 using static Draverio.Common.App;
 
 namespace Draverio.Core.Programs.Syncs
@@ -196,7 +187,7 @@ namespace Draverio.Core.Programs.Syncs
                         
                         switch(ln.ProgType)
                         {
-                            case Enum_ProgramType.LD:
+                            case Enum_ProgramType.Lad:
                                 foreach(var lu in ln.GetAll())
                                 {
                                     lu.Tick1 = -1;
@@ -266,7 +257,7 @@ namespace Draverio.Core.Programs.Syncs
                     
                                 switch( ln.ProgType)
                                 {
-                                    case Enum_ProgramType.LD:
+                                    case Enum_ProgramType.Lad:
                                         // k1 is exclusive but GetR takes the last row to include,
                                         // the same way the column bound is given as Width - 1.
                                         foreach(var lu in ln.GetR(0,ln.Width-1,k0,k1-1))
@@ -351,7 +342,7 @@ namespace Draverio.Core.Programs.Syncs
                         var ln = lad[i];
                         switch( ln.ProgType)
                         {
-                            case Enum_ProgramType.LD:
+                            case Enum_ProgramType.Lad:
                                 foreach(var lu in ln.GetAll())
                                 {
                                     if (lu.Tick1 < 0)
@@ -468,7 +459,7 @@ namespace Draverio.Core.Programs.Syncs
 
                     // The conversion result goes to the ladder for LD programs and to the block
                     // diagram for FBD programs.
-                    if ( lad.ProgType == Enum_ProgramType.LD)
+                    if ( lad.ProgType == Enum_ProgramType.Lad)
                     {
                         lad.IsAccepted = flag;
                     }
@@ -583,7 +574,7 @@ namespace Draverio.Core.Programs.Syncs
                         // styling.
                         Exception err = exce;
                         MW.DispatcherInvoke(()=>{
-                            MSG.Error(err);
+                            MW.ShowError(err.Message);
                         });
                 }finally{
 
@@ -734,7 +725,7 @@ namespace Draverio.Core.Programs.Syncs
                     var prot =  MC.Pro;
 
                     // For each library memory region, c sums the counts of every library range
-                    // shared TOGETHER over that base and block.
+                    // shared (Shared) over that base and block.
                     foreach(var lt in prot.LibMems)
                     {
                         var c = 0;
@@ -751,7 +742,7 @@ namespace Draverio.Core.Programs.Syncs
                             {
                                 vr.SetPrivateMode();
                             }
-                            if ( vr.ShareMode.E != Enum_LibValRangeShareMode.TOGETHER)
+                            if ( vr.ShareMode.E != Enum_LibValRangeShareMode.Shared)
                             {
                                 continue;
                             }
@@ -792,7 +783,7 @@ namespace Draverio.Core.Programs.Syncs
                             {
                                 continue;
                             }
-                            if (vb.DefaultDataType.E != Enum_ValDataType.BIT)
+                            if (vb.DefaultDataType.E != Enum_IValDataType.BOOL)
                             {
                                 continue;
                             }
@@ -1012,7 +1003,7 @@ namespace Draverio.Core.Programs.Syncs
                         
                             switch(ln.ProgType)
                             {
-                                case Enum_ProgramType.LD:
+                                case Enum_ProgramType.Lad:
                                     foreach(var lu in ln.GetAll())
                                     {
                                         lu.Tick1 = -1;
@@ -1074,7 +1065,7 @@ namespace Draverio.Core.Programs.Syncs
                     
                                     switch( ln.ProgType)
                                     {
-                                        case Enum_ProgramType.LD:
+                                        case Enum_ProgramType.Lad:
                                             foreach(var lu in ln.GetR(0,ln.Width-1,k0,k1-1))
                                             {
                                                 if (lu.IsHLine)
@@ -1156,7 +1147,7 @@ namespace Draverio.Core.Programs.Syncs
                             var ln = lad[i];
                             switch( ln.ProgType)
                             {
-                                case Enum_ProgramType.LD:
+                                case Enum_ProgramType.Lad:
                                     foreach(var lu in ln.GetAll())
                                     {
                                         if (lu.Tick1 < 0)
@@ -1273,12 +1264,12 @@ namespace Draverio.Core.Programs.Syncs
                             if ( prog.Finished >= prog.Total)
                             {
                                 MW.DispatcherInvoke(()=>{
-                                    Common.Mains.LogicDesigner.UCHelps.UserTask.Instance.Close();
+                                    MW.DialogClose();
                                 });
                             }
                         }
 
-                        MW.DispatcherInvoke(new Action( Te));
+                        MW.DispatcherInvoke(new Action( th));
                     
                     }
 
@@ -1333,7 +1324,7 @@ namespace Draverio.Core.Programs.Syncs
 
                                 switch( ln.ProgType)
                                 {
-                                    case Enum_ProgramType.LD:
+                                    case Enum_ProgramType.Lad:
                                         foreach( var lu in ln.GetAll())
                                         {
                                             // STB units with ST or checker errors get ST_ERROR
@@ -1965,7 +1956,7 @@ namespace Draverio.Core.Programs.Syncs
                         // address.
                         ia.Clear();
                         proia.ForEachLadVal(
-                            ( lv)=>{ ia.Add(lv); },
+                            ( lv)=>{ ia.Visit(lv as LadVal); },
                             ( ln)=>{ });
                         ia.SortByAddress();
                         ia.IvItemsChanged();
@@ -2183,7 +2174,7 @@ namespace Draverio.Core.Programs.Syncs
                     // ends this step.
                     if( CompileSystem.IsOnlineDownloadStrategy == false)
                     {
-                        var l_LAD = pc.Lads.FirstOrDefault(x=>x.ProgType != Enum_ProgramType.NONE);
+                        var l_LAD = pc.Lads.FirstOrDefault(x=>x.ProgType != Enum_ProgramType.None);
                         if ( l_LAD != null)
                         {
                             break;
@@ -2252,7 +2243,7 @@ namespace Draverio.Core.Programs.Syncs
 
                                     // The input argument covers every file added since c. If c is
                                     // 2 and five files were added, the argument is Input(2, 5).
-                                    gt.Args.Add( GccArg.Empty.Clone(gt).Input(c, gt.SourceFiles.Count() - c));
+                                    gt.AddArg( GccArg.Empty.Clone(gt).Input(c, gt.SourceFiles.Count() - c));
                                 }
                                 else if ( fi.E == Enum_DeviceCpuGccConfig.USER_SOURCE_CODE)
                                 {
@@ -2268,7 +2259,7 @@ namespace Draverio.Core.Programs.Syncs
                                         gt.SourceFiles.Add(lad.CFile);
                                     }
 
-                                    gt.Args.Add( GccArg.Empty.Clone(gt).Input(c, gt.SourceFiles.Count() - c));
+                                    gt.AddArg( GccArg.Empty.Clone(gt).Input(c, gt.SourceFiles.Count() - c));
                                     
 
                                 }
@@ -2340,7 +2331,7 @@ namespace Draverio.Core.Programs.Syncs
                                     }
                                 }
 
-                                gt.Args.Add( GccArg.Empty.Clone(gt).Input(c, gt.SourceFiles.Count() - c));
+                                gt.AddArg( GccArg.Empty.Clone(gt).Input(c, gt.SourceFiles.Count() - c));
                             }
                             else if ( fi.E == Enum_DeviceCpuGccConfig.USER_SOURCE_CODE)
                             {
@@ -2356,7 +2347,7 @@ namespace Draverio.Core.Programs.Syncs
                                     gt.SourceFiles.Add(lad.CFile);
                                 }
 
-                                gt.Args.Add( GccArg.Empty.Clone(gt).Input(c, gt.SourceFiles.Count() - c));
+                                gt.AddArg( GccArg.Empty.Clone(gt).Input(c, gt.SourceFiles.Count() - c));
 
                             }
                             else
@@ -2383,8 +2374,8 @@ namespace Draverio.Core.Programs.Syncs
                             gt = new GccTask( Dev, CompileSystem.Arm_OBJCOPY);
                             gt.SourceFiles.Add( downs);
                             gt.TargetFiles.Add( downo1);
-                            gt.Args.Add( GccArg.O_Binary.Clone(gt).Input(0));
-                            gt.Args.Add( GccArg.Empty.Clone(gt).Output(0));
+                            gt.AddArg( GccArg.O_Binary.Clone(gt).Input(0));
+                            gt.AddArg( GccArg.Empty.Clone(gt).Output(0));
                             // The online strategy strips the ladder section from the firmware
                             // image. The user image built in COMPILE_BIN_USER_EXECONLY keeps only
                             // that section.
@@ -2515,7 +2506,7 @@ namespace Draverio.Core.Programs.Syncs
                                     {
                                         for( int i = 0; i < mppp.FinalTasks.Count(); i++)
                                         { 
-                                            var fif = mppp.FinalTasks[i];
+                                            var fif = mppp.FinalTasks.ElementAt(i);
                                             var gt = MC.Cpl.CreateToolTask( Dev, fif.Tool) as GccTask;
                                             gt.IsCritical = true;
                                             var outs = string.Format( "{0}\\downuser.bin", CompileSystem.Dir_Build);
@@ -2630,7 +2621,7 @@ namespace Draverio.Core.Programs.Syncs
                                                         }
                                                     }
 
-                                                    gt.Args.Add( GccArg.Empty.Clone(gt).Input(c, gt.SourceFiles.Count() - c));
+                                                    gt.AddArg( GccArg.Empty.Clone(gt).Input(c, gt.SourceFiles.Count() - c));
                                                 }
                                                 else
                                                 {
@@ -2786,7 +2777,7 @@ namespace Draverio.Core.Programs.Syncs
                                                     }
                                                 }
 
-                                                gt.Args.Add( GccArg.Empty.Clone(gt).Input(c, gt.SourceFiles.Count() - c));
+                                                gt.AddArg( GccArg.Empty.Clone(gt).Input(c, gt.SourceFiles.Count() - c));
                                             }
                                             else
                                             {
@@ -2805,8 +2796,8 @@ namespace Draverio.Core.Programs.Syncs
                                         gt = new GccTask( Dev, CompileSystem.Arm_OBJCOPY);
                                         gt.SourceFiles.Add( downs);
                                         gt.TargetFiles.Add(otps);
-                                        gt.Args.Add( GccArg.O_Binary.Clone(gt).Input(0));
-                                        gt.Args.Add( GccArg.Empty.Clone(gt).Output(0));
+                                        gt.AddArg( GccArg.O_Binary.Clone(gt).Input(0));
+                                        gt.AddArg( GccArg.Empty.Clone(gt).Output(0));
                                         // Only the ladder section goes into the user binary,
                                         // matching the section the online firmware image strips.
                                         gt.Args.Add( GccArg.OnlySection_Ladder);
@@ -3205,12 +3196,12 @@ namespace Draverio.Core.Programs.Syncs
 
                     MW.WizardBegin();                    
                     MW.DispatcherInvoke(()=>{
-                        W0.ShowStep(w0);
+                        MW.DialogEnter((FrameworkElement)w0.Core.View);
                     });
 
                     // The runner runs on this worker thread between showing and hiding the step.
                     w0.Runner.Run();
-                    MW.DispatcherInvoke(()=>{ W0.Hide(); });
+                    MW.DispatcherInvoke(()=>{ MW.DialogClose(); });
 
                     MW.WizardEnd();            
                 }
@@ -3252,7 +3243,11 @@ namespace Draverio.Core.Programs.Syncs
 
                             // Every label in the project is cleared. The net callback advances the
                             // progress by one per net.
-                            res.Label = "";
+                            var vi = (res as LadVal)?.Store?.Parent;
+                            if (vi != null)
+                            {
+                                vi.Label = "";
+                            }
 
                         },
                         ( la)=>{
@@ -3277,16 +3272,11 @@ namespace Draverio.Core.Programs.Syncs
                     lad.Parent.ForEachLadVal( 
                         (res) =>{
 
-                            if ( res.ValInfo != null)
+                            // A value whose text names no defined label puts that text into
+                            // the list.
+                            if ( res.Error?.E == Enum_IValError.Undefined)
                             {
-                                if ( res.ValInfo.UndefinedLabel != null)
-                                {
-                                    var ul = res.ValInfo.UndefinedLabel;
-                                    // Each value with an undefined label adds its unit as a source
-                                    // and puts the label into the list.
-                                    ul.AddSource(res.Parent);
-                                    prog3.List.Add( ul);   
-                                }
+                                prog3.Results.Add( res.Text);
                             }
 
                         },
@@ -3854,7 +3844,7 @@ namespace Draverio.Core.Programs.Syncs
 
         }catch(Exception ex1){
             Exception err = ex1;
-            MW?.DispatcherInvoke(()=>{ MSG.Error(err); });
+            MW?.DispatcherInvoke(()=>{ MW.ShowError(err.Message); });
             
             // A failed open clears the backup state.
             if ( this.E == Enum_IProgramSyncTask.Load)
