@@ -1,6 +1,5 @@
 using Draverio.Common;
 using static Draverio.Common.App;
-using Draverio.Common;
 using Draverio.Common.Collection;
 using Draverio.Common.Files;
 using Draverio.Common.Programs.Values;
