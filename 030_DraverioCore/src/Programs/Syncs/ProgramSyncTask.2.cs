@@ -19,6 +19,8 @@ using Draverio.Core.Programs.Converts.Logics;
 using Draverio.Common.Collection;
 using Draverio.Common.Programs.SFCs;
 using Draverio.Common.Programs.SFCs.Analyses;
+using Draverio.Common.Programs.SFCs.Analyses2;
+using Draverio.Core.Programs.Ladders.LadExs.DeviceVariables;
 using Draverio.Common.Wizard;
 using System;
 using System.Collections.Generic;
@@ -36,6 +38,7 @@ using Draverio.Common.Programs;
 using Draverio.Common.Programs.Syncs;
 using Draverio.Common.Programs.Devices;
 using Draverio.Common.Libraries.Values;
+using Draverio.Common.Files;
 using Draverio.Common.Programs.Converts.Logics;
 using Draverio.Common.Mains.Finds;
 using static Draverio.Common.App;
@@ -618,7 +621,7 @@ namespace Draverio.Core.Programs.Syncs
                         if (string.IsNullOrEmpty(curprog.FbkCFile))
                         {
                             curprog.FbkCFile = downfs;
-                            if ( cpu.Platform != Enum_DeviceCpuPlatform.linux)
+                            if ( cpu.Platform != Enum_DeviceCpuPlatform.Linux)
                             {
                                 curprog.FbkSFile = downss;
                                 curprog.FbkOFile = downos;
@@ -1953,7 +1956,7 @@ namespace Draverio.Core.Programs.Syncs
                         // address.
                         ia.Clear();
                         proia.ForEachLadVal(
-                            ( lv)=>{ ia.Add(lv); },
+                            ( lv)=>{ ia.Visit(lv as LadVal); },
                             ( ln)=>{ });
                         ia.SortByAddress();
                         ia.IvItemsChanged();
@@ -1996,7 +1999,7 @@ namespace Draverio.Core.Programs.Syncs
                         cpur = pc.Device.Cpu;
                         // Counter-reset code is made only after a successful compile, only while
                         // no user binary exists, and never on Linux.
-                        if ( cpur != null && pc.IsCompileSuccessed && string.IsNullOrEmpty(pc.UserBinFile) && cpur.Platform != Enum_DeviceCpuPlatform.linux)
+                        if ( cpur != null && pc.IsCompileSuccessed && string.IsNullOrEmpty(pc.UserBinFile) && cpur.Platform != Enum_DeviceCpuPlatform.Linux)
                         {
                             var crsts = string.Format( "{0}\\downcrst.c", CompileSystem.Dir_Build);
                             var crsto = string.Format( "{0}\\downcrst.o", CompileSystem.Dir_Build);
@@ -2023,7 +2026,7 @@ namespace Draverio.Core.Programs.Syncs
                     {
                         if ( pc.IsCompileSuccessed)
                         {
-                            if( cpur.Platform != Enum_DeviceCpuPlatform.linux)
+                            if( cpur.Platform != Enum_DeviceCpuPlatform.Linux)
                             {       
                                 {
                                     var fakesbrk = string.Format( "{0}\\fake_sbrk.c", CompileSystem.Dir_Build);
@@ -2044,7 +2047,7 @@ namespace Draverio.Core.Programs.Syncs
                     {
                         if ( pc.IsCompileSuccessed)
                         {
-                            if( cpur.Platform != Enum_DeviceCpuPlatform.linux)
+                            if( cpur.Platform != Enum_DeviceCpuPlatform.Linux)
                             {                                                               
                                 {
                                     var mems = string.Format( "{0}\\downc_mempt.s", CompileSystem.Dir_Build);
@@ -2240,7 +2243,7 @@ namespace Draverio.Core.Programs.Syncs
 
                                     // The input argument covers every file added since c. If c is
                                     // 2 and five files were added, the argument is Input(2, 5).
-                                    gt.Args.Add( GccArg.Empty.Clone(gt).Input(c, gt.SourceFiles.Count() - c));
+                                    gt.AddArg( GccArg.Empty.Clone(gt).Input(c, gt.SourceFiles.Count() - c));
                                 }
                                 else if ( fi.E == Enum_DeviceCpuGccConfig.USER_SOURCE_CODE)
                                 {
@@ -2256,7 +2259,7 @@ namespace Draverio.Core.Programs.Syncs
                                         gt.SourceFiles.Add(lad.CFile);
                                     }
 
-                                    gt.Args.Add( GccArg.Empty.Clone(gt).Input(c, gt.SourceFiles.Count() - c));
+                                    gt.AddArg( GccArg.Empty.Clone(gt).Input(c, gt.SourceFiles.Count() - c));
                                     
 
                                 }
@@ -2271,7 +2274,7 @@ namespace Draverio.Core.Programs.Syncs
                     else
                     {
                         var downs = string.Format( "{0}\\{1}", CompileSystem.Dir_Build, "downc.elf");
-                        if ( cpur.Platform == Enum_DeviceCpuPlatform.linux)
+                        if ( cpur.Platform == Enum_DeviceCpuPlatform.Linux)
                         {
                             downs = string.Format( "{0}\\{1}", CompileSystem.Dir_Build, "downc.so");
                         }
@@ -2328,7 +2331,7 @@ namespace Draverio.Core.Programs.Syncs
                                     }
                                 }
 
-                                gt.Args.Add( GccArg.Empty.Clone(gt).Input(c, gt.SourceFiles.Count() - c));
+                                gt.AddArg( GccArg.Empty.Clone(gt).Input(c, gt.SourceFiles.Count() - c));
                             }
                             else if ( fi.E == Enum_DeviceCpuGccConfig.USER_SOURCE_CODE)
                             {
@@ -2344,7 +2347,7 @@ namespace Draverio.Core.Programs.Syncs
                                     gt.SourceFiles.Add(lad.CFile);
                                 }
 
-                                gt.Args.Add( GccArg.Empty.Clone(gt).Input(c, gt.SourceFiles.Count() - c));
+                                gt.AddArg( GccArg.Empty.Clone(gt).Input(c, gt.SourceFiles.Count() - c));
 
                             }
                             else
@@ -2356,7 +2359,7 @@ namespace Draverio.Core.Programs.Syncs
                         // On Linux the shared object itself becomes BinFile. Elsewhere objcopy
                         // turns the ELF into a .bin named with a random number, so each build gets
                         // a new file name.
-                        if ( cpur.Platform == Enum_DeviceCpuPlatform.linux)
+                        if ( cpur.Platform == Enum_DeviceCpuPlatform.Linux)
                         {
                             pc.BinFile = downs;
                         }
@@ -2371,8 +2374,8 @@ namespace Draverio.Core.Programs.Syncs
                             gt = new GccTask( Dev, CompileSystem.Arm_OBJCOPY);
                             gt.SourceFiles.Add( downs);
                             gt.TargetFiles.Add( downo1);
-                            gt.Args.Add( GccArg.O_Binary.Clone(gt).Input(0));
-                            gt.Args.Add( GccArg.Empty.Clone(gt).Output(0));
+                            gt.AddArg( GccArg.O_Binary.Clone(gt).Input(0));
+                            gt.AddArg( GccArg.Empty.Clone(gt).Output(0));
                             // The online strategy strips the ladder section from the firmware
                             // image. The user image built in COMPILE_BIN_USER_EXECONLY keeps only
                             // that section.
@@ -2503,7 +2506,7 @@ namespace Draverio.Core.Programs.Syncs
                                     {
                                         for( int i = 0; i < mppp.FinalTasks.Count(); i++)
                                         { 
-                                            var fif = mppp.FinalTasks[i];
+                                            var fif = mppp.FinalTasks.ElementAt(i);
                                             var gt = MC.Cpl.CreateToolTask( Dev, fif.Tool) as GccTask;
                                             gt.IsCritical = true;
                                             var outs = string.Format( "{0}\\downuser.bin", CompileSystem.Dir_Build);
@@ -2618,7 +2621,7 @@ namespace Draverio.Core.Programs.Syncs
                                                         }
                                                     }
 
-                                                    gt.Args.Add( GccArg.Empty.Clone(gt).Input(c, gt.SourceFiles.Count() - c));
+                                                    gt.AddArg( GccArg.Empty.Clone(gt).Input(c, gt.SourceFiles.Count() - c));
                                                 }
                                                 else
                                                 {
@@ -2774,7 +2777,7 @@ namespace Draverio.Core.Programs.Syncs
                                                     }
                                                 }
 
-                                                gt.Args.Add( GccArg.Empty.Clone(gt).Input(c, gt.SourceFiles.Count() - c));
+                                                gt.AddArg( GccArg.Empty.Clone(gt).Input(c, gt.SourceFiles.Count() - c));
                                             }
                                             else
                                             {
@@ -2793,8 +2796,8 @@ namespace Draverio.Core.Programs.Syncs
                                         gt = new GccTask( Dev, CompileSystem.Arm_OBJCOPY);
                                         gt.SourceFiles.Add( downs);
                                         gt.TargetFiles.Add(otps);
-                                        gt.Args.Add( GccArg.O_Binary.Clone(gt).Input(0));
-                                        gt.Args.Add( GccArg.Empty.Clone(gt).Output(0));
+                                        gt.AddArg( GccArg.O_Binary.Clone(gt).Input(0));
+                                        gt.AddArg( GccArg.Empty.Clone(gt).Output(0));
                                         // Only the ladder section goes into the user binary,
                                         // matching the section the online firmware image strips.
                                         gt.Args.Add( GccArg.OnlySection_Ladder);
@@ -3240,7 +3243,11 @@ namespace Draverio.Core.Programs.Syncs
 
                             // Every label in the project is cleared. The net callback advances the
                             // progress by one per net.
-                            res.Label = "";
+                            var vi = (res as LadVal)?.Store?.Parent;
+                            if (vi != null)
+                            {
+                                vi.Label = "";
+                            }
 
                         },
                         ( la)=>{
@@ -3265,16 +3272,11 @@ namespace Draverio.Core.Programs.Syncs
                     lad.Parent.ForEachLadVal( 
                         (res) =>{
 
-                            if ( res.ValInfo != null)
+                            // A value whose text names no defined label puts that text into
+                            // the list.
+                            if ( res.Error?.E == Enum_IValError.Undefined)
                             {
-                                if ( res.ValInfo.UndefinedLabel != null)
-                                {
-                                    var ul = res.ValInfo.UndefinedLabel;
-                                    // Each value with an undefined label adds its unit as a source
-                                    // and puts the label into the list.
-                                    ul.AddSource(res.Parent);
-                                    prog3.List.Add( ul);   
-                                }
+                                prog3.Results.Add( res.Text);
                             }
 
                         },
@@ -3638,7 +3640,7 @@ namespace Draverio.Core.Programs.Syncs
                         // successful compile, with accepted STL, and while CFile is empty.
                         if ( lad.Parent.IsCompileSuccessed && lad.Stl.IsAccepted && string.IsNullOrEmpty(lad.CFile))
                         {
-                            if( devcpu.Platform != Enum_DeviceCpuPlatform.linux)
+                            if( devcpu.Platform != Enum_DeviceCpuPlatform.Linux)
                             {
                                 var downc = string.Format( "{0}\\downc_{1}.c", CompileSystem.Dir_Build, Lad.KeyID);
                                 var downo = string.Format( "{0}\\downc_{1}.o", CompileSystem.Dir_Build, Lad.KeyID);
