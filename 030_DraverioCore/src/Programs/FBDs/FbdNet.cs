@@ -387,6 +387,44 @@ namespace Draverio.Core.Programs.FBDs
         }
 
         /// <summary>
+        /// Shifts a batch of units. All of them are lifted before any is set again, so a unit moving
+        /// into a cell still held by another of the batch does not evict it.
+        /// </summary>
+        public void Move(IEnumerable<IFbdUnit> units, int dx, int dy)
+        {
+            if (units == null)
+                return;
+            var list = units.ToList();
+            Remove(list);
+            foreach (var u in list)
+            {
+                u.X += dx;
+                u.Y += dy;
+            }
+            Set(list);
+        }
+
+        public void Load(FbdNet _that, int _x0, int _x1, int _y0, int _y1)
+        {
+            Load(_that, _x0, _x1, _y0, _y1, 0, 0);
+        }
+
+        /// <summary>
+        /// Copies the units of a range of another network, shifted so that the corner (x0, y0) lands
+        /// on (tx, ty).
+        /// </summary>
+        public void Load(FbdNet _that, int _x0, int _x1, int _y0, int _y1, int _tx, int _ty)
+        {
+            foreach (var u in _that.GetR(_x0, _x1, _y0, _y1))
+            {
+                IFbdUnit t = u.Clone(this);
+                t.X += _tx - _x0;
+                t.Y += _ty - _y0;
+                this.Set(new[] { t });
+            }
+        }
+
+        /// <summary>
         /// 空いているセルに横線を引く（x1を含む）。
         /// </summary>
         public void SetH(int y, int x0, int x1)

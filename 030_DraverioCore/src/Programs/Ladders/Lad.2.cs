@@ -4,7 +4,7 @@ using System.Xml.Linq;
 
 using Microsoft.Win32;
 
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Collection;
 using Draverio.Common.Programs.FBDs;
 using Draverio.Common.Programs.Ladders;
@@ -24,7 +24,7 @@ namespace Draverio.Core.Programs.Ladders
         public void Execute(IMCommand cmd)
         {
             if (!this.CanExecute(cmd)) return;
-            int e = this.select.E;
+            var e = this.select.E;
             ILadNet n = this.select.Net;
             ILadUnit u = this.select.Selected;
             int x = this.select.X;

@@ -234,7 +234,7 @@ namespace Draverio.Core.Programs.Ladders
             // An announce type is replaced by the concrete type that matches the number of
             // arguments. This reads args.Count, so args must not be null when the type is an
             // announce type.
-            if (type.E == Enum_LadUnit.LADUNITTYPE_ANNOUNCE)
+            if (type.E == Enum_ILadUnitType.Announce)
             {
                 type = type.GetAnnounce(args.Count);
             }
@@ -461,7 +461,7 @@ namespace Draverio.Core.Programs.Ladders
                 unit.X = ((LadNet)net).GetOutputX(unit.Y);
                 
                 // 段落标志的列不超过4
-                if (unit.Type.E == Enum_LadUnit.LADUNITTYPE_RET)
+                if (unit.Type.E == Enum_ILadUnitType.RET)
                 {
                     unit.X = Math.Min(unit.X, 4);
                 }

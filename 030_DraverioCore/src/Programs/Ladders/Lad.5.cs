@@ -1,4 +1,3 @@
-using Draverio.Core.Collection;
 using Draverio.Core.Compile;
 using Draverio.Core.CodeSys;
 using Draverio.Core.Programs.FBDs;
@@ -7,7 +6,6 @@ using Draverio.Core.Programs.STLs;
 using Draverio.Core.Programs.STs;
 using Draverio.Core.STs;
 using Draverio.Core.STs.Logics;
-using Draverio.Core.STs.Vals;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -557,17 +555,17 @@ namespace Draverio.Core.Programs.Ladders
             OFile = null;
             CSimuFile = null;
 
-            if ((report.E & ProgSTs.Enum_Modified.const_ld) != 0)
+            if ((report.E & ProgLads.Enum_ILadCmdReport.Lad) != 0)
             {
                 IsModified = true;
                 IsAccepted = false;
             }
-            if ((report.E & ProgSTs.Enum_Modified.const_il) != 0)
+            if ((report.E & ProgLads.Enum_ILadCmdReport.Stl) != 0)
             {
                 Stl.IsModified = true;
                 Stl.IsAccepted = false;
             }
-            if ((report.E & ProgSTs.Enum_Modified.const_fbd) != 0)
+            if ((report.E & ProgLads.Enum_ILadCmdReport.Fbd) != 0)
             {
                 Fbd.IsModified = true;
                 Fbd.IsAccepted = false;
@@ -576,7 +574,7 @@ namespace Draverio.Core.Programs.Ladders
             {
                 // A top-structure change invalidates the generated files of every program. Online
                 // download only drops C and object files, and the relink strategy skips both.
-                if ((report.E & ProgSTs.Enum_Modified.topstuct) != 0)
+                if ((report.E & ProgLads.Enum_ILadCmdReport.PulseUsedId) != 0)
                 {
                     for (int c = 0; c < parent.LadCount; ++c)
                     {
@@ -604,18 +602,18 @@ namespace Draverio.Core.Programs.Ladders
                 // structure acceptance.
                 if (report.IsNetModified(net))
                 {
-                    if ((report.E & ProgSTs.Enum_Modified.const_ld) != 0)
+                    if ((report.E & ProgLads.Enum_ILadCmdReport.Lad) != 0)
                     {
                         net.IsModified = true;
                         net.IsAccepted = false;
                         net.IsStructureAccepted = false;
                     }
-                    if ((report.E & ProgSTs.Enum_Modified.const_il) != 0)
+                    if ((report.E & ProgLads.Enum_ILadCmdReport.Stl) != 0)
                     {
                         net.StlNet.IsModified = true;
                         net.StlNet.IsAccepted = false;
                     }
-                    if ((report.E & ProgSTs.Enum_Modified.const_fbd) != 0)
+                    if ((report.E & ProgLads.Enum_ILadCmdReport.Fbd) != 0)
                     {
                         net.FbdNet.IsModified = true;
                         net.FbdNet.IsAccepted = false;

@@ -1,5 +1,5 @@
 using Draverio.Common;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Collection;
 using Draverio.Common.Files;
 using Draverio.Common.Mains.Monitor;
@@ -10,7 +10,6 @@ using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.STLs;
 using Draverio.Common.Programs.Values;
 using Draverio.Common.UI.Fonts;
-using Draverio.Core.Programs.Ladders.LadExs.CALLs;
 using Draverio.Core.Programs.Ladders.LadExs.HSCSs;
 using Draverio.Core.Programs.Ladders.LadUnits;
 using Draverio.Core.Programs.STLs;
@@ -18,8 +17,6 @@ using Draverio.Core.Programs.Values;
 using Draverio.Core.Progresses;
 using Draverio.Core;
 using Draverio.Common.Properties;
-using Draverio.Core.Sims.Products.Settings.GXW3;
-using Draverio.Core.Sims.Products.Settings.S7_200;
 using Draverio.Core.STs;
 using System;
 using System.Collections;
@@ -339,7 +336,7 @@ namespace Draverio.Core.Programs.Ladders
                 // start" becomes "Motor st...". Lines of three characters or fewer are kept
                 // unchanged.
                 if (MC.Pro != null &&
-                    (MC.Pro.ShowMode & Enum_MonitorShowAsk.G_CommentEx) == 0 &&
+                    (MC.Pro.ShowMode & Enum_ShowMode.Comment) == 0 &&
                     commentlines.Count > 1)
                 {
                     string s = commentlines[0];
@@ -361,7 +358,7 @@ namespace Draverio.Core.Programs.Ladders
             get
             {
                 if (MC.Pro != null &&
-                    (MC.Pro.ShowMode & Enum_MonitorShowAsk.G_CommentEx) == 0 &&
+                    (MC.Pro.ShowMode & Enum_ShowMode.Comment) == 0 &&
                     commentlineheights.Count > 1)
                 {
                     // This matches CommentLines: only the first height when collapsed.
@@ -639,7 +636,7 @@ namespace Draverio.Core.Programs.Ladders
             if (MC.Pro == null)
                 return actualheight;
             // 详尽模式下返回行高度之和（对于有注释的情况为实际高度）。
-            if ((MC.Pro.ShowMode & Enum_MonitorShowAsk.G_CommentEx) == Enum_MonitorShowAsk.G_CommentEx)
+            if ((MC.Pro.ShowMode & Enum_ShowMode.Comment) == Enum_ShowMode.Comment)
                 return actualheight;
             // 精简模式下返回注释行高之和（对于无注释的情况为紧缩高度）。
             else
@@ -868,9 +865,9 @@ namespace Draverio.Core.Programs.Ladders
                     for (int i = 0; i < u.Count; i++)
                     {
                         var v = u[i];
-                        // In block diagrams, values carrying a General or LR conversion also
-                        // contribute their LadUnit.
-                        if (v != null && v.LadUnit != null && (v.Conv & (Enum_IFbdValConvTypes.General | Enum_IFbdValConvTypes.LR)) != 0)
+                        // In block diagrams, values whose conversion keeps a state (continue,
+                        // trigger, pulse widths, latch and unlatch) also contribute their LadUnit.
+                        if (v != null && v.LadUnit != null && (v.Conv & (Enum_FbdValConv.Continue | Enum_FbdValConv.Trigger | Enum_FbdValConv.WidthBack | Enum_FbdValConv.Width8 | Enum_FbdValConv.Latch | Enum_FbdValConv.Unlatch)) != 0)
                         {
                             units.Add(v.LadUnit);
                         }

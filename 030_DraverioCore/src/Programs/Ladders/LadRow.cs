@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Collection;
 using Draverio.Common.Programs.Ladders;
 

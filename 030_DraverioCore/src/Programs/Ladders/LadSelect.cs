@@ -1,5 +1,5 @@
 using Draverio.Common;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Programs;
 using Draverio.Common.Programs.FBDs;
 using Draverio.Common.Programs.Ladders;
@@ -700,7 +700,7 @@ namespace Draverio.Core.Programs.Ladders
                                 else
                                     this.y = y1 + 1;
                             }
-                            else if ((this.parent.ShowMode & Enum_ILadProgShow.Table) != 0 && this.net.TableCount > 0)
+                            else if ((this.parent.ShowMode & Enum_ShowMode.Table) != 0 && this.net.TableCount > 0)
                             {
                                 this.istable = true;
                                 this.y = 0;
@@ -811,7 +811,7 @@ namespace Draverio.Core.Programs.Ladders
             this.iscross = false;
             // When the table is shown and has rows, the last table row takes priority over the
             // last diagram row.
-            if ((this.parent.ShowMode & Enum_ILadProgShow.Table) != 0 && _net.TableCount > 0)
+            if ((this.parent.ShowMode & Enum_ShowMode.Table) != 0 && _net.TableCount > 0)
             {
                 this.istable = true;
                 this.y = this.net.TableCount - 1;

@@ -24,7 +24,6 @@ using Draverio.Common.Programs.Devices;
 using Draverio.Common.Programs.STs;
 using Draverio.Common.Converters.Objects;
 using Draverio.Common.Simulate.Breakpoints;
-using Draverio.Common.Mains.Forms;
 using Draverio.Common.Compile;
 using Draverio.Common.Collection;
 using Draverio.Core.Programs.STLs;
@@ -39,7 +38,6 @@ using Draverio.Core.Programs.Ladders.LadExs.HMIPLINEs;
 using Draverio.Core.Programs.Ladders.LadExs.HSCSs;
 using Draverio.Core.Programs.Ladders.LadExs.EPIDs;
 using Draverio.Core.Compile;
-using Draverio.Base;
 #pragma warning disable 0214
 #pragma warning disable 0067
 
@@ -111,7 +109,7 @@ namespace Draverio.Core.Programs.Ladders
                         {
                             var local = ladder.GetLocal(val.Text);
                             var store = local.GetStore(val.Text, local.DataTypeFromUser);
-                            val.Store = store;
+                            ((LadVal)val).Store = store;
                             local.Add(val);
                         }
                     }
@@ -1876,7 +1874,7 @@ namespace Draverio.Core.Programs.Ladders
                                 // takes the previous bit instead, wrapping from bit 0 to bit 15 of
                                 // the word below. For example, Idx 10 Arg 0 gives Idx 9 Arg 15,
                                 // and Idx 10 Arg 3 gives Idx 10 Arg 2.
-                                var v1_getstore = Draverio.Common.App.VS.GetStore(this[0].Store.Bas, this[0].Store.Idx - 1, this[0].Store.Vzb, this[0].Store.Vzi, this[0].Store.Dat, this[0].Store.Acc, this[0].Store.Arg);
+                                var v1_getstore = Draverio.Common.App.VS.GetStore(this[0].Store.Bas, this[0].Store.Idx - 1, this[0].Store.Vzb, this[0].Store.Vzi, this[0].Store.Dat, this[0].Store.Acc, this[0].Store.Arg, this[0].Store.IsHighHalf);
                                 // The temporary operand exists only to produce the neighbour's
                                 // read and write code. Operand 0 receives the neighbour's value,
                                 // and the neighbour is then cleared. When there is no neighbour
@@ -1884,8 +1882,8 @@ namespace Draverio.Core.Programs.Ladders
                                 var v1_ntoc = new LadVal(this, this.Count);
                                 if (this[0].IsWordBit)
                                 {
-                                    if(this[0].Store.Arg == 0) { v1_getstore = Draverio.Common.App.VS.GetStore(this[0].Store.Bas, this[0].Store.Idx - 1, this[0].Store.Vzb, this[0].Store.Vzi, this[0].Store.Dat, this[0].Store.Acc, 15); }
-                                    else { v1_getstore = Draverio.Common.App.VS.GetStore(this[0].Store.Bas, this[0].Store.Idx, this[0].Store.Vzb, this[0].Store.Vzi, this[0].Store.Dat, this[0].Store.Acc, this[0].Store.Arg - 1); }
+                                    if(this[0].Store.Arg == 0) { v1_getstore = Draverio.Common.App.VS.GetStore(this[0].Store.Bas, this[0].Store.Idx - 1, this[0].Store.Vzb, this[0].Store.Vzi, this[0].Store.Dat, this[0].Store.Acc, 15, this[0].Store.IsHighHalf); }
+                                    else { v1_getstore = Draverio.Common.App.VS.GetStore(this[0].Store.Bas, this[0].Store.Idx, this[0].Store.Vzb, this[0].Store.Vzi, this[0].Store.Dat, this[0].Store.Acc, this[0].Store.Arg - 1, this[0].Store.IsHighHalf); }
                                 }
                                 if (v1_getstore == null) { break; }
                                 v1_ntoc.Type = this[0].Type as LadValType;

@@ -1,6 +1,5 @@
 using Draverio.Common;
 using Draverio.Common.Programs.Ladders;
-using Draverio.Common.Verifies;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -8,7 +8,6 @@ namespace Draverio.Core.Programs.Ladders
     using Common.Programs.Ladders;
     using Common.Langs;
     using Common.Programs.STLs;
-    using Common.Mcad;
     using Common.Programs.FBDs;
     using Core.Programs.Ladders.LadUnits;
     using Core.Programs.STLs;

@@ -1,17 +1,11 @@
 using Draverio.Common;
 using Draverio.Common.Collection;
-using Draverio.Common.Ioc;
 using Draverio.Common.Langs;
 using Draverio.Common.Mains.Finds;
 using Draverio.Common.MessageBoxs;
 using Draverio.Common.Programs.FuncBlocks;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.Values;
-using Draverio.Common.Programs.Values.Maps;
-using Draverio.Common.Projects;
-using Draverio.Common.PrLogs;
-using Draverio.Common.PrReport.Langs;
-using Draverio.Core.Programs.COMPs;
 using Draverio.Core.Programs.Ladders;
 using Draverio.Core.Programs.Ladders.LadExs.CAMs;
 using Draverio.Core.Programs.Ladders.LadExs.DVITs;
@@ -26,9 +20,7 @@ using Draverio.Core.Programs.Ladders.LadExs.TBLs;
 using Draverio.Core.Programs.Ladders.LadExs.TECAMs;
 using Draverio.Core.Programs.Ladders.LadExs.ZRNRs;
 using Draverio.Core.Programs.Values;
-using Draverio.Core.Programs.Values.Maps;
 using Draverio.Core.STs;
-using Draverio.Libraries;
 using System;
 using System.Linq;
 using ILibFunc = Draverio.Common.Libraries.FuncBlocks.ILibFunc;
@@ -39,6 +31,24 @@ namespace Draverio.Core.Programs.Ladders
 {
 	public partial class LadUnitType : ILadUnitType, IQList<ILadValType>
 	{
+		/// <summary>
+		/// Brings the argument lists of a type made anew for a kind (GetAnothor) in line with the
+		/// registered type of that kind, so the full list is there before slots are replaced; the
+		/// parameter descriptions are copied, so changing one leaves the registered type alone. The
+		/// registered types keep the lists they were built with.
+		/// </summary>
+		public void InvalidateArguments()
+		{
+			LadUnitType origin = Get(e);
+			if (origin == null || ReferenceEquals(origin, this)) return;
+			vals.Clear();
+			vals.AddRange(origin.vals);
+			ctypesimu.Paras.Clear();
+			foreach (var p in origin.ctypesimu.Paras) ctypesimu.Paras.Add(p?.Clone());
+			ctypefinal.Paras.Clear();
+			foreach (var p in origin.ctypefinal.Paras) ctypefinal.Paras.Add(p?.Clone());
+			this.defaultwidth = origin.defaultwidth;
+		}
 		public void InvalidateArguments(IFunc func)
 		{
 			if (e != Enum_ILadUnitType.LibFunc)

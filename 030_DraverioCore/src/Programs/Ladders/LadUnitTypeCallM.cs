@@ -1,7 +1,6 @@
 using Draverio.Common;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.FuncBlocks;
-using Draverio.Common.Verifies;
 
 namespace Draverio.Core.Programs.Ladders
 {

@@ -5,7 +5,6 @@ using Draverio.Common.Libraries.Ladders;
 using Draverio.Core.Programs.Values;
 using Draverio.Common.Programs.Values;
 using Draverio.Common.Programs.FuncBlocks;
-using Draverio.Common.Verifies;
 
 namespace Draverio.Core.Programs.Ladders
 {

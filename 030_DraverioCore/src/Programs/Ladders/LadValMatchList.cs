@@ -378,7 +378,7 @@ namespace Draverio.Core.Programs.Ladders
                 // For Ofs of zero or below, id is itself a tree position.
                 if (ofs <= 0) // 直接返回树里面的元素
                 {
-                    return tree[id];
+                    return ((IQList<IValInfo>)tree)[id];
                 }
                 // Otherwise the recorded windows are read back to back. With windows of 1 and 10
                 // entries, id 5 maps to position I0s[1] + 4. Past the last window the result is
@@ -388,7 +388,7 @@ namespace Draverio.Core.Programs.Ladders
                     int cnt = i1s[i] - i0s[i] + 1;
                     if (id < cnt)
                     {
-                        return tree[i0s[i] + id];
+                        return ((IQList<IValInfo>)tree)[i0s[i] + id];
                     }
                     id -= cnt;
                 }

@@ -10,7 +10,6 @@ using Draverio.Common.Programs.Values;
 using Draverio.Common.Programs.Devices;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Mains.Monitor;
-using Draverio.Common.Mains.Editor;
 using Draverio.Common.Langs;
 
 using Draverio.Core.Programs.Values;

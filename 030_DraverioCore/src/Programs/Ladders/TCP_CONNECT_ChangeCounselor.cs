@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.Devices;
-using Draverio.Common.Verifies;
-using Draverio.Common.Programs.Modos;
 using Draverio.Common.Programs.CodeSys;
 using Draverio.Common;
 

@@ -434,6 +434,15 @@ namespace Draverio.Common.Programs.Ladders
         ILadCmdReport GetReport();
     }
 
+    /// <summary>
+    /// A command made of other commands; undo and redo go through its members in turn.
+    /// </summary>
+    public interface ILadCmdGroup : ILadCmd
+    {
+        int Count { get; }
+        ILadCmd this[int id] { get; }
+    }
+
     public interface ILadCmdReport
         : IDisposable
     {

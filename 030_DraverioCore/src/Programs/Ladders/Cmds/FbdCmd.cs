@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using Prg = Draverio.Core.Programs;
-using Cnsl = Draverio.Common.Console;
 using Cmn = Draverio.Common;
 
 namespace  Draverio.Core.Programs.Ladders.Cmds

@@ -4,7 +4,6 @@ using System.Linq;
 using Draverio.Common.Collection;
 using Draverio.Common.Programs.FBDs;
 using Draverio.Common.Programs.Ladders;
-using Draverio.Common.Programs.Ladders.Cmds.Errors;
 using System.Collections;
 using Draverio.Core.Programs.FBDs;
 using Draverio.Core.Programs.FBDs.FbdUnits;

@@ -5,11 +5,8 @@ using Draverio.Common.Collection;
 using Draverio.Common.Programs.FBDs;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Core.Programs.FBDs;
-using Draverio.Core.Programs.FBDs.FbdVals;
 using Draverio.Core.Programs.FBDs.FbdUnits;
 using System.Collections;
-using Draverio.Common.Programs.Ladders.Cmds.FBDs;
-using Draverio.Common.Programs.Ladders.Cmds.Errors;
 
 namespace Draverio.Core.Programs.Ladders.Cmds
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Conv = Draverio.Common.Converter;
 using Cmn = Draverio.Common;
 
 namespace  Draverio.Core.Programs.Ladders.Cmds

@@ -1,6 +1,5 @@
 using System;
 using Prg = Draverio.Core.Programs;
-using Cnsl = Draverio.Common.Console;
 using Cmn = Draverio.Common;
 
 namespace  Draverio.Core.Programs.Ladders.Cmds

@@ -1,11 +1,10 @@
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Core.Programs.Ladders.LadExs;
 using Draverio.Core.Programs.Ladders.LadUnits;
 using Draverio.Core.Programs.STLs;
 using Draverio.Common.Programs.STLs;
 using Draverio.Common.Programs.FBDs;
-using Draverio.Core.Serializations;
 using Draverio.Core.Programs.FBDs;
 using Draverio.Core.Programs.FBDs.FbdUnits;
 

@@ -4,9 +4,9 @@ using System.Linq;
 using App = Draverio.Common.App;
 using Enum_ILadCmdReport = Draverio.Common.Programs.Ladders.Enum_ILadCmdReport;
 using ILadCmd = Draverio.Common.Programs.Ladders.ILadCmd;
-using LadCmdReport = Draverio.Common.Programs.Ladders.LadCmdReport;
+using LadCmdReport = Draverio.Core.Programs.Ladders.Cmds.LadCmdReport;
 using Lad = Draverio.Core.Programs.Ladders.Lad;
-using LadCmd = Draverio.Core.Programs.Ladders.LadCmd;
+using LadCmd = Draverio.Core.Programs.Ladders.Cmds.LadCmd;
 
 namespace Draverio.Core.Programs.Ladders.Cmds
 {

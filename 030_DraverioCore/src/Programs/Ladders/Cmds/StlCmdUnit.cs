@@ -2,7 +2,6 @@ using Draverio.Common.Programs.STLs;
 using Draverio.Core.Programs.STLs;
 using System;
 using Prg = Draverio.Core.Programs;
-using Cnsl = Draverio.Common.Console;
 using Cmn = Draverio.Common;
 
 namespace  Draverio.Core.Programs.Ladders.Cmds

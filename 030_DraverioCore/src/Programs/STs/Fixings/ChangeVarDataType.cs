@@ -1,3 +1,4 @@
+using System;
 using Draverio.Common;
 using Draverio.Common.App;
 using Draverio.Common.Programs;
