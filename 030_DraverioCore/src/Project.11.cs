@@ -596,7 +596,7 @@ namespace Draverio.Core
                             if (_unit == null)
                                 continue;
                             // Units without a type produce no row.
-                            if (_unit.Type.E == Enum_IStlUnitType.None)
+                            if (_unit.Type.E == Enum_IStlUnitType.NULL)
                                 continue;
                             var _name = _unit.Type.Name;
                             // A rising-edge unit is written as its type name plus "(P)", so a unit

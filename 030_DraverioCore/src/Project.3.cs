@@ -215,7 +215,7 @@ namespace Draverio.Core
                                     for (int i = 0; i < unit.Count; i++)
                                     {
                                         IFbdVal ii = unit[i];
-                                        if (ii.Type.E == Enum_IFbdValType.Input) { val = ii; break; }
+                                        if (ii.Type.E == Enum_IFbdValType.In) { val = ii; break; }
                                     }
                                     if (val != null)
                                     {

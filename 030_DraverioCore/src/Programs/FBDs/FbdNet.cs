@@ -840,8 +840,8 @@ namespace Draverio.Core.Programs.FBDs
                 FbdUnitType tp;
                 switch ((Enum_IFbdUnitType)uh.bBaseType)
                 {
-                    case Enum_IFbdUnitType.HLINE: tp = FbdUnitType.HLINE; break;
-                    case Enum_IFbdUnitType.VLINE: tp = FbdUnitType.VLINE; break;
+                    case Enum_IFbdUnitType.HLine: tp = FbdUnitType.HLINE; break;
+                    case Enum_IFbdUnitType.VLine: tp = FbdUnitType.VLINE; break;
                     case Enum_IFbdUnitType.And: tp = FbdUnitType.And; break;
                     case Enum_IFbdUnitType.Or: tp = FbdUnitType.Or; break;
                     default: tp = FbdUnitType.Get((Enum_ILadUnitType)uh.wUnitType); break;

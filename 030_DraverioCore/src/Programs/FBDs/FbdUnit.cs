@@ -134,10 +134,10 @@ namespace Draverio.Core.Programs.FBDs
             FbdUnit ret = null;
             switch (_type?.E)
             {
-                case Enum_IFbdUnitType.HLINE:
+                case Enum_IFbdUnitType.HLine:
                     ret = new FbdH(_parent);
                     break;
-                case Enum_IFbdUnitType.VLINE:
+                case Enum_IFbdUnitType.VLine:
                     ret = new FbdV(_parent);
                     break;
                 case Enum_IFbdUnitType.And:
@@ -163,8 +163,8 @@ namespace Draverio.Core.Programs.FBDs
         {
             switch (_type?.E)
             {
-                case Enum_IFbdUnitType.HLINE:
-                case Enum_IFbdUnitType.VLINE:
+                case Enum_IFbdUnitType.HLine:
+                case Enum_IFbdUnitType.VLine:
                 case Enum_IFbdUnitType.And:
                 case Enum_IFbdUnitType.Or:
                     return CreatePure(_parent, _type);
@@ -187,10 +187,10 @@ namespace Draverio.Core.Programs.FBDs
             FbdUnitType tp = null;
             switch (t)
             {
-                case Enum_IFbdUnitType.HLINE:
+                case Enum_IFbdUnitType.HLine:
                     tp = FbdUnitType.HLINE;
                     break;
-                case Enum_IFbdUnitType.VLINE:
+                case Enum_IFbdUnitType.VLine:
                     tp = FbdUnitType.VLINE;
                     break;
                 case Enum_IFbdUnitType.And:
@@ -284,12 +284,12 @@ namespace Draverio.Core.Programs.FBDs
 
         public bool IsHLine
         {
-            get { return Type.E == Enum_IFbdUnitType.HLINE; }
+            get { return Type.E == Enum_IFbdUnitType.HLine; }
         }
 
         public bool IsVLine
         {
-            get { return Type.E == Enum_IFbdUnitType.VLINE; }
+            get { return Type.E == Enum_IFbdUnitType.VLine; }
         }
 
         public bool IsRect
@@ -749,8 +749,8 @@ namespace Draverio.Core.Programs.FBDs
         public void ValueLeftPush(Enum_FbdDirection dir)
         {
             // Only Break units are rearranged, and indices 0 and 1 are never moved.
-            if (Type?.E != Enum_IFbdUnitType.Break) return;
-            if (dir == Enum_FbdDirection.SOUTH)
+            if (Type?.E != Enum_IFbdUnitType.Rect) return;
+            if (dir == Enum_FbdDirection.Down)
             {
                 // SOUTH stacks left pins from one row below the value at index 1, or from row 0
                 // when EN is hidden. With that value at row 0, three inputs land at rows 1, 2 and
@@ -767,7 +767,7 @@ namespace Draverio.Core.Programs.FBDs
                 }
                 return;
             }
-            if (dir == Enum_FbdDirection.NORTH)
+            if (dir == Enum_FbdDirection.Up)
             {
                 // NORTH packs the pins from the bottom row upward in reverse index order.
                 int y = Height - 1;
@@ -785,8 +785,8 @@ namespace Draverio.Core.Programs.FBDs
 
         public void ValueRightPush(Enum_FbdDirection dir)
         {
-            if (Type?.E != Enum_IFbdUnitType.Break) return;
-            if (dir == Enum_FbdDirection.SOUTH)
+            if (Type?.E != Enum_IFbdUnitType.Rect) return;
+            if (dir == Enum_FbdDirection.Down)
             {
                 // Same as ValueLeftPush, but anchored on the value at index 0 and ENO, and applied
                 // to pins at or right of Width.
@@ -802,7 +802,7 @@ namespace Draverio.Core.Programs.FBDs
                 }
                 return;
             }
-            if (dir == Enum_FbdDirection.NORTH)
+            if (dir == Enum_FbdDirection.Up)
             {
                 int y = Height - 1;
                 for (int a = Count - 1; a > 1; a--)
@@ -872,9 +872,9 @@ namespace Draverio.Core.Programs.FBDs
                     // A free routable pin accepts a route: a left pin from its own column heading
                     // west, and a right pin from the column just left of it heading east.
                     if (val.IsLeft && X + val.X == _x
-                        && _dir == Enum_FbdDirection.WEST) return true;
+                        && _dir == Enum_FbdDirection.Left) return true;
                     if (val.IsRight && X + val.X == _x + 1
-                        && _dir == Enum_FbdDirection.EAST) return true;
+                        && _dir == Enum_FbdDirection.Right) return true;
                 }
             }
             return false;

@@ -186,7 +186,7 @@ namespace Draverio.Core.Programs.FBDs
         /// </summary>
         public FbdUnitType(Enum_ILadUnitType _elad)
         {
-            e = Enum_IFbdUnitType.LadUnit;
+            e = Enum_IFbdUnitType.Rect;
             elad = _elad;
             defaultwidth = 1;
             defaultheight = 2;
@@ -271,7 +271,7 @@ namespace Draverio.Core.Programs.FBDs
             {
                 if (e == Enum_IFbdUnitType.And) { return true; }
                 if (e == Enum_IFbdUnitType.Or) { return true; }
-                if (e == Enum_IFbdUnitType.LadUnit) { return true; }
+                if (e == Enum_IFbdUnitType.Rect) { return true; }
 
                 return false;
             }
@@ -378,14 +378,14 @@ namespace Draverio.Core.Programs.FBDs
 
                 case Enum_IFbdUnitType.And:
                 case Enum_IFbdUnitType.Or:
-                    FbdValType outp = new FbdValType(Enum_IFbdValType.O, 1, 0);
+                    FbdValType outp = new FbdValType(Enum_IFbdValType.Out, 1, 0);
                     children.Add(outp);
                     // AND and OR get output id 0 at (1,0) and 255 inputs on the left at rows 0 to
                     // 254, with ids 1 to 255.
-                    for (int j = 0; j < 255; j++) { var val2 = new FbdValType(Enum_IFbdValType.New, -1, j); children.Add(val2); }
+                    for (int j = 0; j < 255; j++) { var val2 = new FbdValType(Enum_IFbdValType.In, -1, j); children.Add(val2); }
                     return;
 
-                case Enum_IFbdUnitType.LadUnit:
+                case Enum_IFbdUnitType.Rect:
                     Enum_ILadUnitType? t;
                     if ((t = LadType?.E) != null)
                     {
@@ -399,17 +399,17 @@ namespace Draverio.Core.Programs.FBDs
                                 // final order.
                                 defaultwidth = 1;
                                 defaultheight = 1;
-                                FbdValType oval1 = new FbdValType(Enum_IFbdValType.O, defaultwidth, 0);
+                                FbdValType oval1 = new FbdValType(Enum_IFbdValType.Out, defaultwidth, 0);
                                 children.Add(oval1);
-                                FbdValType nval1 = new FbdValType(Enum_IFbdValType.New, -1, 0);
+                                FbdValType nval1 = new FbdValType(Enum_IFbdValType.In, -1, 0);
                                 children.Add(nval1);
                                 return;
                             case Enum_ILadUnitType.BLINKCOIL:
                                 defaultwidth = 8;
                                 defaultheight = 16;
-                                FbdValType oval = new FbdValType(Enum_IFbdValType.O, defaultwidth, 1);
+                                FbdValType oval = new FbdValType(Enum_IFbdValType.Out, defaultwidth, 1);
                                 children.Add(oval);
-                                FbdValType nval = new FbdValType(Enum_IFbdValType.New, -1, 1);
+                                FbdValType nval = new FbdValType(Enum_IFbdValType.In, -1, 1);
                                 children.Add(nval);
                                 return;
                         }
@@ -467,7 +467,7 @@ namespace Draverio.Core.Programs.FBDs
                     }
 
                     //出力の作成。
-                    FbdValType nVal = new FbdValType(Enum_IFbdValType.New, -1, 1);
+                    FbdValType nVal = new FbdValType(Enum_IFbdValType.In, -1, 1);
                     // A contact, label or EA unit puts its EN pin at row -1 instead of 1.
                     if (vt.Shape.E == Enum_ILadUnitShape.Contact) { nVal.DefaultY = -1; } //接点なら、左から来ること。
                     if (vt.IsLabel) { nVal.DefaultY = -1; } //ラベルも。
@@ -476,7 +476,7 @@ namespace Draverio.Core.Programs.FBDs
 
                     // The output sits on row 0 for contacts and row 1 otherwise, and moves to -1
                     // for labels and EA units.
-                    FbdValType oVal = new FbdValType(Enum_IFbdValType.O, defaultwidth, vt.Shape.E == Enum_ILadUnitShape.Contact ? 0 : 1);
+                    FbdValType oVal = new FbdValType(Enum_IFbdValType.Out, defaultwidth, vt.Shape.E == Enum_ILadUnitShape.Contact ? 0 : 1);
                     if (vt.Shape.E == Enum_ILadUnitShape.Contact) { oVal.DefaultY = 0; } //接点なら
                     if (vt.IsLabel) { oVal.DefaultY = -1; } //ラベルも。
                     if (vt.CountEA > 0) { oVal.DefaultY = -1; } //EAがあるのも。

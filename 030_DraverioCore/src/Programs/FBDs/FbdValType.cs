@@ -21,7 +21,7 @@ namespace Draverio.Core.Programs.FBDs {
 		/// </summary>
 		ILadValType ladvaltype = null;
 		ILadEAType ladeatype = null;
-		Enum_IFbdValType e = Enum_IFbdValType.INPUT_EN;
+		Enum_IFbdValType e = Enum_IFbdValType.En;
 		int defaultx = 0;
 		int defaulty = 0;
 		bool islabelfullname = false;
@@ -53,7 +53,7 @@ namespace Draverio.Core.Programs.FBDs {
 		public FbdValType(ILadEAType _ladeatype, int _defaultx, int _defaulty) {
 			ladeatype = _ladeatype;
 			// Any direction other than INPUT becomes OUTPUT_ENO.
-			e = ladeatype.Dir == Enum_LadEADirection.INPUT ? Enum_IFbdValType.INPUT_EN : Enum_IFbdValType.OUTPUT_ENO;
+			e = ladeatype.Dir == Enum_LadEADirection.INPUT ? Enum_IFbdValType.En : Enum_IFbdValType.Eno;
 			defaultx = _defaultx;
 			defaulty = _defaulty;
 		}
@@ -77,10 +77,10 @@ namespace Draverio.Core.Programs.FBDs {
 						return LadUnitType.Get(Enum_ILadUnitType.OUT)[0];
 					}
 				}
-				if (e == Enum_IFbdValType.INPUT_EN) {
+				if (e == Enum_IFbdValType.En) {
 					return LadUnitType.Get(Enum_ILadUnitType.AND)[0];
 				}
-				if (e == Enum_IFbdValType.OUTPUT_ENO) {
+				if (e == Enum_IFbdValType.Eno) {
 					return LadUnitType.Get(Enum_ILadUnitType.OUT)[0];
 				}
 				return null;
@@ -152,10 +152,10 @@ namespace Draverio.Core.Programs.FBDs {
 				if (ladeatype != null) {
 					return ladeatype.Name;
 				}
-				if (e == Enum_IFbdValType.INPUT_EN) {
+				if (e == Enum_IFbdValType.En) {
 					return "EN";
 				}
-				if (e == Enum_IFbdValType.OUTPUT_ENO) {
+				if (e == Enum_IFbdValType.Eno) {
 					return "ENO";
 				}
 				return string.Empty;
@@ -174,10 +174,10 @@ namespace Draverio.Core.Programs.FBDs {
 					// Extension pins have no separate full name, so Name is reused.
 					return ladeatype.Name;
 				}
-				if (e == Enum_IFbdValType.INPUT_EN) {
+				if (e == Enum_IFbdValType.En) {
 					return "EN";
 				}
-				if (e == Enum_IFbdValType.OUTPUT_ENO) {
+				if (e == Enum_IFbdValType.Eno) {
 					return "ENO";
 				}
 				return string.Empty;

@@ -285,13 +285,13 @@ namespace Draverio.Core.Programs.FuncBlocks
             // E is tested bit by bit, so several qualifiers combine, written in the fixed order
             // static, struct, unsigned. Example: STATIC | UNSIGNED, CType int, IsPtr true,
             // PtrCount 2 gives "static unsigned int**".
-            if((this.E & Enum_FuncArg.STATIC) != 0) {
+            if((this.E & Enum_FuncArg.Static) != 0) {
                 _sb.Append("static ");
             }
-            if((this.E & Enum_FuncArg.STRUCT) != 0) {
+            if((this.E & Enum_FuncArg.Struct) != 0) {
                 _sb.Append("struct ");
             }
-            if((this.E & Enum_FuncArg.UNSIGNED) != 0) {
+            if((this.E & Enum_FuncArg.Unsigned) != 0) {
                 _sb.Append("unsigned ");
             }
             _sb.Append(this.ctype);

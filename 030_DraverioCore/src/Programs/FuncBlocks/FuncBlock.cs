@@ -137,7 +137,7 @@ namespace Draverio.Core.Programs.FuncBlocks
             this.name = _name;
             this.code = _code;
 
-            this.tree = new CodeTree(null, new CodeTreeCultureInfo(Enum_CodeTreeCultureInfo.c), this.code, 0);
+            this.tree = new CodeTree(null, new CodeTreeCultureInfo(Enum_CodeTreeCultureInfo.C), this.code, 0);
             this.path = string.Empty;
         }
         public void Dispose()
@@ -613,7 +613,7 @@ namespace Draverio.Core.Programs.FuncBlocks
                     // any other token ends the backward walk.
                     if (_t.Format?.E != Enum_CodeTreeFormat.Star
                         && _t.Format?.E != Enum_CodeTreeFormat.Struct
-                        && _t.Format?.E != Enum_CodeTreeFormat.Enum)
+                        && _t.Format?.E != Enum_CodeTreeFormat.Unsigned)
                         break;
                     continue;
                 }
@@ -635,7 +635,7 @@ namespace Draverio.Core.Programs.FuncBlocks
             for (int i1 = 0; i1 < ta.Count; i1++)
             {
                 //  遍历括号内的内容
-                if (ta[i1].Format?.E != Enum_CodeTreeFormat.Comma)
+                if (ta[i1].Format?.E != Enum_CodeTreeFormat.Quota)
                     continue;
                 FuncArg arg = this._GetArg(text, ta, _i1, i1);
                 _i1 = i1 + 1;
@@ -699,7 +699,7 @@ namespace Draverio.Core.Programs.FuncBlocks
                 ICodeTree _t = this.tree[i1];
                 if (!_t.CanSpace())
                 {
-                    if (_t.Pair?.E == Enum_CodeTreePair.Struct && _t.Count > 0)
+                    if (_t.Pair?.E == Enum_CodeTreePair.Flower && _t.Count > 0)
                     {
                         List<IFuncArg> vars = new List<IFuncArg>();
                         this._GetVarBefore(text, _t, _t.Count - 1, vars);
@@ -712,7 +712,7 @@ namespace Draverio.Core.Programs.FuncBlocks
                             m.PtrCount = arg.PtrCount;
                             _stru.Members.Add(m);
                         }
-                    }   //  if (_t.Pair?.E == Enum_CodeTreePair.Struct)
+                    }   //  if (_t.Pair?.E == Enum_CodeTreePair.Flower)
                     else
                         return null;
                     break;
@@ -741,12 +741,12 @@ namespace Draverio.Core.Programs.FuncBlocks
                         }
                         if (_t == null)
                             break;
-                        if (_t.Format?.E == Enum_CodeTreeFormat.Semicolon || _t.Format?.E == Enum_CodeTreeFormat.Comma)
+                        if (_t.Format?.E == Enum_CodeTreeFormat.Divider || _t.Format?.E == Enum_CodeTreeFormat.Quota)
                         {
                             s.Symbol = this.tree.CutLeft(text, i1);
                             _stru.TypedefSymbols.Add(s);
-                        }   //  if (_t.Format?.E == Enum_CodeTreeFormat.Semicolon || _t.Format?.E == Enum_CodeTreeFormat.Comma)
-                        if (_t.Format?.E == Enum_CodeTreeFormat.Semicolon)
+                        }   //  if (_t.Format?.E == Enum_CodeTreeFormat.Divider || _t.Format?.E == Enum_CodeTreeFormat.Quota)
+                        if (_t.Format?.E == Enum_CodeTreeFormat.Divider)
                             break;
                     }   //  if (!_t.CanSpace())
                 }   //  while (++i1 < this.tree.Count)
@@ -796,14 +796,14 @@ namespace Draverio.Core.Programs.FuncBlocks
                         return null;
                 }
                 if (_t.Format?.E != Enum_CodeTreeFormat.Struct)
-                    if (_t.Format?.E != Enum_CodeTreeFormat.Enum)
+                    if (_t.Format?.E != Enum_CodeTreeFormat.Unsigned)
                 {
                     if (_t.Format?.E == Enum_CodeTreeFormat.Star)
                     {
                         s.IsPtr = true;
                         s.PtrCount++;
                     }   //  if (_t.Format?.E == Enum_CodeTreeFormat.Star)
-                    if (_t.Format?.E == Enum_CodeTreeFormat.Comma || _t.Format?.E == Enum_CodeTreeFormat.Semicolon)
+                    if (_t.Format?.E == Enum_CodeTreeFormat.Quota || _t.Format?.E == Enum_CodeTreeFormat.Divider)
                     {
                         if (string.IsNullOrEmpty(tpd.Original))
                             return null;
@@ -812,7 +812,7 @@ namespace Draverio.Core.Programs.FuncBlocks
                         tpd.Symbols.Add(s);
                         s = new FuncTypedefSymbol();
                     }
-                    if (_t.Format?.E == Enum_CodeTreeFormat.Semicolon)
+                    if (_t.Format?.E == Enum_CodeTreeFormat.Divider)
                         break;
                     if (!_t.CanSpace())
                         return null;
@@ -856,15 +856,15 @@ namespace Draverio.Core.Programs.FuncBlocks
                     _arg.CName = _text;
                 else if (!string.IsNullOrEmpty(_text) && string.IsNullOrEmpty(_arg.CType))
                     _arg.CType = _text;
-                if (_t?.Format?.E == Enum_CodeTreeFormat.Sharp)
-                    _arg.E |= Enum_FuncArg.Defined;
-                else if (_t?.Format?.E == Enum_CodeTreeFormat.Enum)
-                    _arg.E |= Enum_FuncArg.Address;
+                if (_t?.Format?.E == Enum_CodeTreeFormat.Static)
+                    _arg.E |= Enum_FuncArg.Static;
+                else if (_t?.Format?.E == Enum_CodeTreeFormat.Unsigned)
+                    _arg.E |= Enum_FuncArg.Unsigned;
                 else if (_t?.Format?.E == Enum_CodeTreeFormat.Struct)
-                    _arg.E |= Enum_FuncArg.RIndent;
+                    _arg.E |= Enum_FuncArg.Struct;
                 else if (_t?.Format?.E == Enum_CodeTreeFormat.Star)
                     _ptrcount++;
-                else if (_t?.Pair?.E == Enum_CodeTreePair.Matrix && string.IsNullOrEmpty(_arg.CType))
+                else if (_t?.Pair?.E == Enum_CodeTreePair.Rect && string.IsNullOrEmpty(_arg.CType))
                     _ptrcount++;
                 else if (_t == null || !_t.CanSpace())
                     break;
@@ -911,12 +911,12 @@ namespace Draverio.Core.Programs.FuncBlocks
             int c = 0;
             tree.UpdateDelta();
             for (int i = i1; i >= i0; i--)
-                if (tree[i]?.Format?.E == Enum_CodeTreeFormat.Assign)
+                if (tree[i]?.Format?.E == Enum_CodeTreeFormat.Equal)
                 {
                     if (++c > 1)
                         return null;
                     i1 = i;
-                }   //  if (tree[i]?.Format?.E == Enum_CodeTreeFormat.Assign)
+                }   //  if (tree[i]?.Format?.E == Enum_CodeTreeFormat.Equal)
             return this._GetArg(text, tree, i0, i1);
         }
         /// <summary>
@@ -936,25 +936,25 @@ namespace Draverio.Core.Programs.FuncBlocks
             _arg.E = first.E;
             tree.UpdateDelta();
             for (int i = i1; i >= i0; i--)
-                if (tree[i]?.Format?.E == Enum_CodeTreeFormat.Assign)
+                if (tree[i]?.Format?.E == Enum_CodeTreeFormat.Equal)
                 {
                     if (++_star > 1)
                         return null;
                     i1 = i;
-                }   //  if (tree[i]?.Format?.E == Enum_CodeTreeFormat.Assign)
+                }   //  if (tree[i]?.Format?.E == Enum_CodeTreeFormat.Equal)
             while (i0 <= i1)
             {
                 string _text = (i1 >= tree.Count ? tree.CutRight(text, --i1) : tree.CutLeft(text, i1--)).Trim();
                 ICodeTree _t = i1 >= 0 ? tree[i1] : null;
                 if (!string.IsNullOrEmpty(_text) && string.IsNullOrEmpty(_arg.CName))
                     _arg.CName = _text;
-                if (_t?.Format?.E == Enum_CodeTreeFormat.Sharp)
-                    _arg.E |= Enum_FuncArg.Defined;
-                else if (_t?.Format?.E == Enum_CodeTreeFormat.Enum)
-                    _arg.E |= Enum_FuncArg.Address;
+                if (_t?.Format?.E == Enum_CodeTreeFormat.Static)
+                    _arg.E |= Enum_FuncArg.Static;
+                else if (_t?.Format?.E == Enum_CodeTreeFormat.Unsigned)
+                    _arg.E |= Enum_FuncArg.Unsigned;
                 else if (_t?.Format?.E == Enum_CodeTreeFormat.Star)
                     _ptrcount++;
-                else if (_t?.Pair?.E == Enum_CodeTreePair.Matrix)
+                else if (_t?.Pair?.E == Enum_CodeTreePair.Rect)
                     _ptrcount++;
                 else if (_t == null || !_t.CanSpace())
                     break;
@@ -996,7 +996,7 @@ namespace Draverio.Core.Programs.FuncBlocks
                         func.Attributes.Add(_attr);
                     }
                 }   //  if (_t.CanFuncArgs())
-                else if (_t?.Format?.E == Enum_CodeTreeFormat.Comma)
+                else if (_t?.Format?.E == Enum_CodeTreeFormat.Quota)
                 {
                     _l1index = i2;
                     string _text = tree.CutLeft(text, i2).Trim();
@@ -1005,7 +1005,7 @@ namespace Draverio.Core.Programs.FuncBlocks
                         FuncAttr _attr = new FuncAttr(func, _text);
                         func.Attributes.Add(_attr);
                     }
-                }   //  if (_t?.Format?.E == Enum_CodeTreeFormat.Comma)
+                }   //  if (_t?.Format?.E == Enum_CodeTreeFormat.Quota)
             }   //  for (int i2 = 0; i2 < tree.Count; i2++)
             string _word = string.Empty;
             if (_l1index < 0)
@@ -1037,7 +1037,7 @@ namespace Draverio.Core.Programs.FuncBlocks
             for (int i = 0; i < tree.Count; i++)
             {
                 ICodeTree _t = tree[i];
-                if (_t?.Format?.E == Enum_CodeTreeFormat.Comma)
+                if (_t?.Format?.E == Enum_CodeTreeFormat.Quota)
                 {
                     string _text = tree.CutLeft(text, i).Trim();
                     FuncAttrArg _arg = new FuncAttrArg(attr, _text);
@@ -1079,7 +1079,7 @@ namespace Draverio.Core.Programs.FuncBlocks
             for (int i = i1; i >= 0; i--)
             {
                 ICodeTree t = tree[i];
-                if (t?.Format?.E != Enum_CodeTreeFormat.Semicolon)
+                if (t?.Format?.E != Enum_CodeTreeFormat.Divider)
                     continue;
                 //  寻找语句
                 if (_semicolonindex >= 0)
@@ -1120,8 +1120,8 @@ namespace Draverio.Core.Programs.FuncBlocks
             for (int i0 = 0; i0 <= i1; i0++)
             {
                 ICodeTree t = tree[i0];
-                if (t?.Pair?.E != Enum_CodeTreePair.AngleBrackets
-                    && t?.Pair?.E != Enum_CodeTreePair.DoubleQuotation)
+                if (t?.Pair?.E != Enum_CodeTreePair.Macro1
+                    && t?.Pair?.E != Enum_CodeTreePair.Macro)
                     continue;
                 IFuncDefine _def = this._GetDefineInside(text, t);
                 if (_def != null)
@@ -1170,7 +1170,7 @@ namespace Draverio.Core.Programs.FuncBlocks
                 {
                     if (def == null)
                         return def;
-                    if (t.Pair?.E == Enum_CodeTreePair.Sharp)
+                    if (t.Pair?.E == Enum_CodeTreePair.Round)
                     {
                         if (!bdefine || string.IsNullOrEmpty(def.Name))
                             def = null;
@@ -1179,7 +1179,7 @@ namespace Draverio.Core.Programs.FuncBlocks
                             bmacro = true;
                             bool bcomma = false;
                             for (int i1 = 0; i1 < t.Count; i1++)
-                                if (t[i1]?.Format?.E == Enum_CodeTreeFormat.Comma)
+                                if (t[i1]?.Format?.E == Enum_CodeTreeFormat.Quota)
                                 {
                                     bcomma = true;
                                     def.Args.Add(t.CutLeft(text, i1));
@@ -1194,7 +1194,7 @@ namespace Draverio.Core.Programs.FuncBlocks
                                 return def;
                             def.Target += t.Cut(text, t.Index, t.Index + t.Length - 1);
                         }   //  else if (!bmacro)
-                    }   //  if (t.Pair?.E == Enum_CodeTreePair.Sharp)
+                    }   //  if (t.Pair?.E == Enum_CodeTreePair.Round)
                     else
                     {
                         if (def == null)
@@ -1205,7 +1205,7 @@ namespace Draverio.Core.Programs.FuncBlocks
                         if (def == null)
                             return def;
                         def.Target += t.Cut(text, t.Index, t.Index + t.Length - 1);
-                    }   //  else if (t.Pair?.E == Enum_CodeTreePair.Sharp)
+                    }   //  else if (t.Pair?.E == Enum_CodeTreePair.Round)
                 }   //  if (!t.CanSpace())
                 else
                 {
@@ -1238,7 +1238,7 @@ namespace Draverio.Core.Programs.FuncBlocks
             for (int i = i0; i <= i1; i++)
             {
                 ICodeTree t = tree[i];
-                if (t?.Format?.E != Enum_CodeTreeFormat.Comma)
+                if (t?.Format?.E != Enum_CodeTreeFormat.Quota)
                     continue;
                 // If the first declarator cannot be read, the whole statement is dropped because
                 // later declarators take their type from it. A later declarator that fails is

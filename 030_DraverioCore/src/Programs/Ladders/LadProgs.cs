@@ -441,7 +441,7 @@ namespace Draverio.Core.Programs.Ladders
                     for (int i = 0; i < u.Count; i++)
                     {
                         var z = u[i];
-                        if (z != null && z.Type.E != Enum_IStlUnitType.LINE)
+                        if (z != null && z.Type.E != Enum_IStlUnitType.NULL)
                         {
                             sb.Append(z.Type.Name);
                             for (int m = 0; m < z.Count; m++)

@@ -1396,15 +1396,15 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitShape.OUTPUT_NO_BACKLOGIC:
                     switch (this.StlUnit.Type.Logic)
                     {
-                        case Enum_StlLogicType.LOGICSTACK:
+                        case Enum_StlLogicType.Stack:
                             if (this.StlUnit.BackLogic == Enum_StlLogicType.MAYLOGICSTACK) { cb.GetSignal(0); }
                             else { cb.GetSignal(-1); }
                             break;
-                        case Enum_StlLogicType.LOGICPUSH: cb.GetSignal(0); break;
-                        case Enum_StlLogicType.LOGICPOP: cb.GetSignal(-1); break;
+                        case Enum_StlLogicType.MPush: cb.GetSignal(0); break;
+                        case Enum_StlLogicType.MPop: cb.GetSignal(-1); break;
                     }
                     //输出值的准备
-                    if (this.StlUnit?.Type?.Logic == Enum_StlLogicType.LOGICSTACK)
+                    if (this.StlUnit?.Type?.Logic == Enum_StlLogicType.Stack)
                     {
                         // The preview statement is written first because, for the edge types, it
                         // assigns _signal, which the condition expression reads.
@@ -1431,7 +1431,7 @@ namespace Draverio.Core.Programs.Ladders
                         cb.Ltx.StackIndex++;
                         cb.Ltx.StackCalcs.Add(this.StlUnit.BackLogic);
                     }
-                    else if (this.StlUnit?.Type?.Logic == Enum_StlLogicType.LOGICPUSH)
+                    else if (this.StlUnit?.Type?.Logic == Enum_StlLogicType.MPush)
                     {
                         var outstr = this._ToCLogicInputPreviewWork(cb);
                         if (!string.IsNullOrEmpty(outstr))
@@ -1447,7 +1447,7 @@ namespace Draverio.Core.Programs.Ladders
                         }
                         if (cb.Ltx.HasRoute) { cb.Set(cb.GetStackMsg(-1), "1"); }
                     }
-                    else if (this.StlUnit?.Type?.Logic == Enum_StlLogicType.LOGICPOP)
+                    else if (this.StlUnit?.Type?.Logic == Enum_StlLogicType.MPop)
                     {
                         var outstr = this._ToCLogicInputPreviewWork(cb);
                         if (!string.IsNullOrEmpty(outstr))
@@ -2218,9 +2218,9 @@ namespace Draverio.Core.Programs.Ladders
                     // ANDs into the top, and LOGICPOP ORs into it.
                     switch (this.StlUnit.Type.Logic)
                     {
-                        case Enum_StlLogicType.LOGICSTACK:
-                        case Enum_StlLogicType.LOGICPUSH:
-                        case Enum_StlLogicType.LOGICPOP:
+                        case Enum_StlLogicType.Stack:
+                        case Enum_StlLogicType.MPush:
+                        case Enum_StlLogicType.MPop:
                             {
                                 var outstr = this._ToCLogicInputPreviewWork(cb);
                                 if (!string.IsNullOrEmpty(outstr)) { cb.WriteLine(outstr); }
@@ -2230,9 +2230,9 @@ namespace Draverio.Core.Programs.Ladders
                                 {
                                     switch (this.StlUnit?.Type?.Logic)
                                     {
-                                        case Enum_StlLogicType.LOGICSTACK: if (this.Type?.Shape?.E != Enum_ILadUnitShape.OUTPUT_NO_CONDITION) { cb.StackLd(findinput, this.StlUnit.BackLogic); } break;
-                                        case Enum_StlLogicType.LOGICPUSH: if (this.Type?.Shape?.E != Enum_ILadUnitShape.OUTPUT_NO_CONDITION) { cb.StackAnd(findinput); } break;
-                                        case Enum_StlLogicType.LOGICPOP: if (this.Type?.Shape?.E != Enum_ILadUnitShape.OUTPUT_NO_CONDITION) { cb.StackOr(findinput); } break;
+                                        case Enum_StlLogicType.Stack: if (this.Type?.Shape?.E != Enum_ILadUnitShape.OUTPUT_NO_CONDITION) { cb.StackLd(findinput, this.StlUnit.BackLogic); } break;
+                                        case Enum_StlLogicType.MPush: if (this.Type?.Shape?.E != Enum_ILadUnitShape.OUTPUT_NO_CONDITION) { cb.StackAnd(findinput); } break;
+                                        case Enum_StlLogicType.MPop: if (this.Type?.Shape?.E != Enum_ILadUnitShape.OUTPUT_NO_CONDITION) { cb.StackOr(findinput); } break;
                                     }
                                 }
                                 // The four edge types store _signal into their global bit only
@@ -2382,7 +2382,7 @@ namespace Draverio.Core.Programs.Ladders
                         cb.Action(val, new CValueAction(Enum_ICValueAction.AFTER));
                     }
                     //条件取得
-                    if (this.StlUnit?.Type?.Logic == Enum_StlLogicType.LOGICSTACK || this.StlUnit?.Type?.Logic == Enum_StlLogicType.LOGICPUSH || this.StlUnit?.Type?.Logic == Enum_StlLogicType.LOGICPOP)
+                    if (this.StlUnit?.Type?.Logic == Enum_StlLogicType.Stack || this.StlUnit?.Type?.Logic == Enum_StlLogicType.MPush || this.StlUnit?.Type?.Logic == Enum_StlLogicType.MPop)
                     {
                         var outstr = this._ToCLogicInputPreviewWork(cb);
                         if(!string.IsNullOrEmpty(outstr)) { cb.WriteLine(outstr); }
@@ -2596,7 +2596,7 @@ namespace Draverio.Core.Programs.Ladders
         }
         protected void InitLtx(ICLocalContext ltx)
         {
-            if (StlUnit?.Type?.Logic == Enum_StlLogicType.LOGICSTACK)
+            if (StlUnit?.Type?.Logic == Enum_StlLogicType.Stack)
             {
                 // The stack slot at StackIndex is reused or appended. StackCount keeps the
                 // greatest depth reached, which sizes the stack later.

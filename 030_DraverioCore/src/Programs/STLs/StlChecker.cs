@@ -165,12 +165,12 @@ namespace Draverio.Core.Programs.STLs
                                 {
                                     switch (t_logic.GetValueOrDefault())
                                     {
-                                        case Draverio.Common.Programs.STLs.Enum_StlLogicType.LoadFlag://LD.
+                                        case Draverio.Common.Programs.STLs.Enum_StlLogicType.Load://LD.
                                             {
                                                 ++depth_StackFlag;//有标志,标志加深.
                                                 break;
                                             }
-                                        case Draverio.Common.Programs.STLs.Enum_StlLogicType.ExportFlag://ALT/OUT.
+                                        case Draverio.Common.Programs.STLs.Enum_StlLogicType.Output://ALT/OUT.
                                         case Draverio.Common.Programs.STLs.Enum_StlLogicType.AlterFlag:
                                             {
                                                 // Output and alternate need at least two open flags.
@@ -178,39 +178,39 @@ namespace Draverio.Core.Programs.STLs
                                                 // which passes and leaves depth 1, while LD, OUT is
                                                 // flagged.
                                                 if (depth_StackFlag <= 1)//没有标志/标志过浅.
-                                                    iUnit.Error = new StlError(Enum_IStlError.SYNTON_STB_FLAG_LAYERS);//语法异常.
+                                                    iUnit.Error = new StlError(Enum_IStlError.StackEmpty);//语法异常.
                                                 --depth_StackFlag;//标志变浅.
                                                 break;
                                             }
                                         case Draverio.Common.Programs.STLs.Enum_StlLogicType.AutionFlag://STD.
                                             {
                                                 if (depth_StackFlag <= 0)//标志过浅.
-                                                    iUnit.Error = new StlError(Enum_IStlError.SYNTON_STB_FLAG_LAYERS);//语法异常.
+                                                    iUnit.Error = new StlError(Enum_IStlError.StackEmpty);//语法异常.
                                                 --depth_StackFlag;//标志变浅.
                                                 break;
                                             }
-                                        case Draverio.Common.Programs.STLs.Enum_StlLogicType.AndFlag://AND/ANB/OR.
+                                        case Draverio.Common.Programs.STLs.Enum_StlLogicType.And://AND/ANB/OR.
                                         case Draverio.Common.Programs.STLs.Enum_StlLogicType.ExOrFlag:
-                                        case Draverio.Common.Programs.STLs.Enum_StlLogicType.OrFlag:
+                                        case Draverio.Common.Programs.STLs.Enum_StlLogicType.Or:
                                             {
                                                 if (depth_StackFlag <= 0)//没有标志.
-                                                    iUnit.Error = new StlError(Enum_IStlError.SYNTON_STB_FLAG_LAYERS);//语法异常.
+                                                    iUnit.Error = new StlError(Enum_IStlError.StackEmpty);//语法异常.
                                                 // These need one open flag, and they raise the
                                                 // MRD/MCCR depth, not the flag depth. MRD and MCCR
                                                 // below are only valid after one of them.
                                                 ++depth_Mccrrd;//标志加深.
                                                 break;
                                             }
-                                        case Draverio.Common.Programs.STLs.Enum_StlLogicType.MultiFlagRd://MRD.
+                                        case Draverio.Common.Programs.STLs.Enum_StlLogicType.MLoad://MRD.
                                             {
                                                 if (depth_Mccrrd <= 0)//没有标志.
-                                                    iUnit.Error = new StlError(Enum_IStlError.SYNTON_STB_FMCC);//语法异常.
+                                                    iUnit.Error = new StlError(Enum_IStlError.MStackEmpty);//语法异常.
                                                 break;
                                             }
-                                        case Draverio.Common.Programs.STLs.Enum_StlLogicType.MultiFlagCr://MCCR.
+                                        case Draverio.Common.Programs.STLs.Enum_StlLogicType.MPop://MCCR.
                                             {
                                                 if (depth_Mccrrd <= 0)//没有标志.
-                                                    iUnit.Error = new StlError(Enum_IStlError.SYNTON_STB_FMCC);//语法异常.
+                                                    iUnit.Error = new StlError(Enum_IStlError.MStackEmpty);//语法异常.
                                                 --depth_Mccrrd;//标志变浅.
                                                 break;
                                             }
@@ -223,12 +223,12 @@ namespace Draverio.Core.Programs.STLs
                                                 if (iUnit.LadUnit?.Type?.IsLabel == true &&
                                                     depth_StackFlag > 0)//跳步条件错误.
                                                 {
-                                                    iUnit.LadUnit.Error = new LadError(Enum_ILadError.CALL_STB_FLAG);//标志为活动状态,语句错误.
+                                                    iUnit.LadUnit.Error = new LadError(Enum_ILadError.StbError);//标志为活动状态,语句错误.
                                                 }
                                                 else if (iUnit.LadUnit?.Type?.IsLabel == false &&
                                                     depth_StackFlag <= 0)//NJMP跳步条件错误.
                                                 {
-                                                    iUnit.LadUnit.Error = new LadError(Enum_ILadError.NJMP_STB_FLAG);//标志睡眠状态,语法错误.
+                                                    iUnit.LadUnit.Error = new LadError(Enum_ILadError.StbError);//标志睡眠状态,语法错误.
                                                 }
                                                 break;
                                             }
@@ -249,7 +249,7 @@ namespace Draverio.Core.Programs.STLs
 
                                     case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.NEXT://NEXT.
                                         if (istb_for == 0)//NEXT并没有与FOR对应.
-                                            iUnit.LadUnit.Error = new LadError(Enum_ILadError.STB_FOR_NEXT_PARAM);//FOR-NEXT语法错误.
+                                            iUnit.LadUnit.Error = new LadError(Enum_ILadError.StbError);//FOR-NEXT语法错误.
                                         else istb_for--;
                                         break;
 
@@ -258,14 +258,14 @@ namespace Draverio.Core.Programs.STLs
                                         // The counter still rises, so the later ENDBLOCKs stay
                                         // balanced.
                                         if (istb_block++ > 0)//BLOCK只出现过一次
-                                            iUnit.LadUnit.Error = new LadError(Enum_ILadError.STB_BLOCK_PARAM);//BLOCK语法错误.
+                                            iUnit.LadUnit.Error = new LadError(Enum_ILadError.StbError);//BLOCK语法错误.
                                         break;
 
                                     case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.BLOCK_END://ENDBLOCK.
                                         if (istb_block == 0)//BLOCK并没有与之对应.
-                                            iUnit.LadUnit.Error = new LadError(Enum_ILadError.STB_FOR_NEXT_PARAM);//FOR-NEXT语法错误.
+                                            iUnit.LadUnit.Error = new LadError(Enum_ILadError.StbError);//FOR-NEXT语法错误.
                                         else if (--istb_block > 0)//衔接了多余的BLOCK.
-                                            iUnit.LadUnit.Error = new LadError(Enum_ILadError.STB_BLOCK_PARAM);//BLOCK语法错误.
+                                            iUnit.LadUnit.Error = new LadError(Enum_ILadError.StbError);//BLOCK语法错误.
                                         break;
 
                                     case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.CAL://CAL.
@@ -274,7 +274,7 @@ namespace Draverio.Core.Programs.STLs
 
                                     case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.RET://SRET.
                                         if (istb_call == 0)//CAL并没有与之对应.
-                                            iUnit.LadUnit.Error = new LadError(Enum_ILadError.STB_FOR_NEXT_PARAM);//FOR-NEXT语法错误.
+                                            iUnit.LadUnit.Error = new LadError(Enum_ILadError.StbError);//FOR-NEXT语法错误.
                                         else istb_call--;
                                         break;
 
@@ -288,7 +288,7 @@ namespace Draverio.Core.Programs.STLs
                                         // first stays valid.
                                         if (istb_prev_labels.Contains(_prev_label_text))//标签已经存在.
                                         {
-                                            iUnit.LadUnit.Error = new LadError(Enum_ILadError.STB_SKIP_BACK_NONSUPPORT);//标签错误.
+                                            iUnit.LadUnit.Error = new LadError(Enum_ILadError.StbError);//标签错误.
                                         }
                                         else
                                         {
@@ -337,7 +337,7 @@ namespace Draverio.Core.Programs.STLs
 
                                 case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.FOR://FOR.
                                     if (istb_for == 0)//FOR并没有与NEXT对应.
-                                        stl_unit.LadUnit.Error = new LadError(Enum_ILadError.STB_FOR_NEXT_PARAM);//FOR-NEXT语法错误.
+                                        stl_unit.LadUnit.Error = new LadError(Enum_ILadError.StbError);//FOR-NEXT语法错误.
                                     else istb_for--;
                                     istb_skip_into_label_ok = true;//指令设置为有效.
                                     istb_skip_err = false;
@@ -347,15 +347,15 @@ namespace Draverio.Core.Programs.STLs
                                     // This mirrors the forward BLOCK rule in reverse: a second
                                     // ENDBLOCK seen before its BLOCK means the blocks are nested.
                                     if (istb_block++ > 0)//BLOCK只出现过一次
-                                        stl_unit.LadUnit.Error = new LadError(Enum_ILadError.STB_BLOCK_PARAM);//BLOCK语法错误.
+                                        stl_unit.LadUnit.Error = new LadError(Enum_ILadError.StbError);//BLOCK语法错误.
                                     istb_skip_into_label_ok = false;//指令设置为无效.
                                     break;
 
                                 case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.BLOCK://BLOCK.
                                     if (istb_block == 0)//BLOCK并没有与之对应.
-                                        stl_unit.LadUnit.Error = new LadError(Enum_ILadError.STB_FOR_NEXT_PARAM);//FOR-NEXT语法错误.
+                                        stl_unit.LadUnit.Error = new LadError(Enum_ILadError.StbError);//FOR-NEXT语法错误.
                                     else if (--istb_block > 0)//衔接了多余的BLOCK.
-                                        stl_unit.LadUnit.Error = new LadError(Enum_ILadError.STB_BLOCK_PARAM);//BLOCK语法错误.
+                                        stl_unit.LadUnit.Error = new LadError(Enum_ILadError.StbError);//BLOCK语法错误.
                                     istb_skip_into_label_ok = true;//指令设置为有效.
                                     istb_skip_err = false;
                                     break;
@@ -367,7 +367,7 @@ namespace Draverio.Core.Programs.STLs
 
                                 case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.CAL://CAL.
                                     if (istb_call == 0)//CAL并没有与之对应.
-                                        stl_unit.LadUnit.Error = new LadError(Enum_ILadError.STB_FOR_NEXT_PARAM);//FOR-NEXT语法错误.
+                                        stl_unit.LadUnit.Error = new LadError(Enum_ILadError.StbError);//FOR-NEXT语法错误.
                                     else istb_call--;
                                     istb_skip_into_label_ok = true;//指令设置为有效.
                                     istb_skip_err = false;
@@ -383,7 +383,7 @@ namespace Draverio.Core.Programs.STLs
                                     string _prev_label_text = stl_unit.LadUnit[0].Store.GetText();
                                     if (istb_prev_labels.Contains(_prev_label_text))//标签存在.
                                         break;//什么都不做.
-                                    stl_unit.LadUnit.Error = new LadError(Enum_ILadError.STB_SKIP_INTO_ILLEGAL);//标签跳过指令错误.
+                                    stl_unit.LadUnit.Error = new LadError(Enum_ILadError.StbError);//标签跳过指令错误.
                                     break;
 
                                 case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.LBL://LBL.
@@ -394,9 +394,9 @@ namespace Draverio.Core.Programs.STLs
                                     if (!istb_skip_into_label_ok)//标签之后没有有效指令.
                                     {
                                         if (istb_skip_err)//标签之后没有任何指令.
-                                            stl_unit.LadUnit.Error = new LadError(Enum_ILadError.STB_LABEL_NO_FOLLOWING);
+                                            stl_unit.LadUnit.Error = new LadError(Enum_ILadError.StbError);
                                         else
-                                            stl_unit.LadUnit.Error = new LadError(Enum_ILadError.STB_LABEL_BEFORE_BLOCK_END);
+                                            stl_unit.LadUnit.Error = new LadError(Enum_ILadError.StbError);
                                         istb_skip_into_label_ok = false;
                                     }
                                     istb_skip_err = false;
@@ -449,11 +449,11 @@ namespace Draverio.Core.Programs.STLs
                     val.Text = text;//刷新文本.
                 }
                 if (val.Error != null)//值错误.
-                    unit.Error = new LadError(Enum_ILadError.Ladder_Sundry, val.Error.Message);
+                    unit.Error = new LadError(Enum_ILadError.ValueError, val.Error.Message);
                 // A system instruction is always flagged. Its error also stops the loop on the
                 // next value.
                 if (unit.Type.E == Draverio.Common.Programs.Ladders.Enum_ILadUnitType.Sys)//系统指令.
-                    unit.Error = new LadError(Enum_ILadError.UN_SYS);
+                    unit.Error = new LadError(Enum_ILadError.Unsupported_Order);
             }
 
             //检查扩展.
@@ -558,7 +558,7 @@ namespace Draverio.Core.Programs.STLs
             // The first error found keeps priority.
             unit.ExError = unit.Ex?.GetError();//错误信息.
             if (unit.ExError != null && unit.Error == null)//报错了.
-                unit.Error = new LadError(Enum_ILadError.Ladder_Format, unit.ExError.ToString());
+                unit.Error = new LadError(Enum_ILadError.ExError, unit.ExError.ToString());
         }
 
         /// <summary>
@@ -598,7 +598,7 @@ namespace Draverio.Core.Programs.STLs
                     if (size <= byte_max)//位置格式越界判断.
                         continue;//不会越界.
 
-                    unit.Error = new LadError(Enum_ILadError.StoreAddressOut,
+                    unit.Error = new LadError(Enum_ILadError.OutOfRange,
                     string.Format(Resources.Format_OutOfRange_0Start_1Count_2Base, iDi.Store.Address, iOccupied, iDi.Store.Bas));
                     // The first position argument that goes out of range ends the whole range
                     // check for this unit.
@@ -609,7 +609,7 @@ namespace Draverio.Core.Programs.STLs
                 if (!iDi.Store.Bas.Contain(iDi.Store.Idx, iOccupied))//越界
                 {
                     if (unit.Error == null)//更新错误.
-                        unit.Error = new LadError(Enum_ILadError.StoreAddressOut,
+                        unit.Error = new LadError(Enum_ILadError.OutOfRange,
                         string.Format(Resources.Format_OutOfRange_0Start_1Count_2Base, iDi.Store.Address, iOccupied, iDi.Store.Bas));
                 }
             }
@@ -627,7 +627,7 @@ namespace Draverio.Core.Programs.STLs
                 return;
             // The counter operand may not be VZ-indexed or array-indexed.
             if (_unit[0].Store?.IsVz == true || _unit[0].Store?.IsArrayIndex == true)//VZ.
-                _unit.Error = new LadError(Enum_ILadError.CTD_VZ);
+                _unit.Error = new LadError(Enum_ILadError.VariableCounterInCTD);
         }
 
         /// <summary>
@@ -646,21 +646,21 @@ namespace Draverio.Core.Programs.STLs
                 return;
             // When the fourth operand is anything other than 1, an empty IP operand is rejected.
             if (_unit[3].GetInt() != 1 && _unit[1].IsNull)//被动模式IP=Null.
-                _unit.Error = new LadError(Enum_ILadError.Ladder_Format, Resources.TCP_CONNECT_IPCannotNULLWithoutPasstiveMode);
+                _unit.Error = new LadError(Enum_ILadError.ExError, Resources.TCP_CONNECT_IPCannotNULLWithoutPasstiveMode);
             Project project = (Project)App.MC?.Pro;//工程.
             // Whenever a project is loaded, port 2022 is rejected with the download-port message.
             if (project != null &&
                 _unit[2].GetInt() == 2022)//端口=2022.
-                _unit.Error = new LadError(Enum_ILadError.Ladder_Format, Resources.TCP_CONNECT_PortCannotSameAsDownloadPort);
+                _unit.Error = new LadError(Enum_ILadError.ExError, Resources.TCP_CONNECT_PortCannotSameAsDownloadPort);
             // The port may only collide with Com2's server port when Com2 acts as a TCP/IP slave.
             // A later matching rule here overwrites the message of an earlier one.
             if (project != null &&
                         project.Para.Com2.IsTCPIPSlave && _unit[2].GetInt() == project.Para.Com2.ServerPort)//端口是启用功能开启的.
-                _unit.Error = new LadError(Enum_ILadError.Ladder_Format, Resources.TCP_CONNECT_PortCannotSameAsServerPort);
+                _unit.Error = new LadError(Enum_ILadError.ExError, Resources.TCP_CONNECT_PortCannotSameAsServerPort);
             // Only the instruction checked second in a TCP_CONNECT/DESTIP pair is flagged, because
             // the first one finds the other set still empty.
             if (DESTIP_Used_ClientIds.Contains(_unit[0].GetInt()))
-                _unit.Error = new LadError(Enum_ILadError.Ladder_Format, Resources.TCP_CONNECT_Conflict_DESTIP);
+                _unit.Error = new LadError(Enum_ILadError.ExError, Resources.TCP_CONNECT_Conflict_DESTIP);
         }
 
         /// <summary>
@@ -678,7 +678,7 @@ namespace Draverio.Core.Programs.STLs
             if (_unit.Error != null)//错误的指令不检查.
                 return;
             if (TCP_CONNECT_Used_Sockets.Contains(_unit[1].GetInt()))
-                _unit.Error = new LadError(Enum_ILadError.Ladder_Format, Resources.TCP_CONNECT_Conflict_DESTIP);
+                _unit.Error = new LadError(Enum_ILadError.ExError, Resources.TCP_CONNECT_Conflict_DESTIP);
         }
 
         /// <summary>
@@ -694,7 +694,7 @@ namespace Draverio.Core.Programs.STLs
             // The interrupt ID in the second operand must match an interrupt of the current
             // device.
             if (!(App.MC.Pro.Device.Interruptions.ToList()).Any((_itpr => { return _itpr.ID == _unit[1].GetInt(); })))
-                _unit.Error = new LadError(Enum_ILadError.Ladder_Format, Resources.Unsupported_Interrupt);
+                _unit.Error = new LadError(Enum_ILadError.ExError, Resources.Unsupported_Interrupt);
             if (_unit.Error != null)//错误的指令不检查.
                 return;
             // No operand of ATCH may use local (LocalC) access.
@@ -702,7 +702,7 @@ namespace Draverio.Core.Programs.STLs
             {
                 if (_unit[i].Store?.Acc?.E == Enum_IValAccessType.LocalC)
                 {
-                    _unit.Error = new LadError(Enum_ILadError.Ladder_Format, Resources.UnsupportLocalVarToATCH);
+                    _unit.Error = new LadError(Enum_ILadError.ExError, Resources.UnsupportLocalVarToATCH);
                     return;
                 }
             }
@@ -724,7 +724,7 @@ namespace Draverio.Core.Programs.STLs
                 return;
             // The constant must not exceed 32767.
             if (_unit[0].GetUInt() < 0 | _unit[0].GetUInt() > 32767)//检查常量有效范围.
-                _unit.Error = new LadError(Enum_ILadError.Ladder_Format, Resources.MC_Input_Value_illegal);
+                _unit.Error = new LadError(Enum_ILadError.ExError, Resources.MC_Input_Value_illegal);
         }
 
         /// <summary>
@@ -736,7 +736,7 @@ namespace Draverio.Core.Programs.STLs
             if (_unit?.Type?.E != Draverio.Common.Programs.Ladders.Enum_ILadUnitType.EHCNT)//无效指令.
                 return;
             // EHCNT is always rejected, even when the unit already has an error.
-            _unit.Error = new LadError(Enum_ILadError.UNSUPPORTED_ORDER, Resources.UNSUPPORTED_ORDER);
+            _unit.Error = new LadError(Enum_ILadError.Unsupported_Order, Resources.UNSUPPORTED_ORDER);
         }
 
         /// <summary>
@@ -752,7 +752,7 @@ namespace Draverio.Core.Programs.STLs
             // DTCH takes the interrupt ID from its first operand, while ATCH takes it from its
             // second.
             if (!(App.MC.Pro.Device.Interruptions.ToList()).Any((_itpr => { return _itpr.ID == _unit[0].GetInt(); })))
-                _unit.Error = new LadError(Enum_ILadError.Ladder_Format, Resources.Unsupported_Interrupt);
+                _unit.Error = new LadError(Enum_ILadError.ExError, Resources.Unsupported_Interrupt);
         }
 
         /// <summary>
@@ -769,23 +769,23 @@ namespace Draverio.Core.Programs.STLs
             // that name.
             if (string.IsNullOrEmpty(_unit[0]?.Text))
             {
-                _unit.Error = new LadError(Enum_ILadError.Ladder_Format, Resources.Message_DxfImage_Empty);
+                _unit.Error = new LadError(Enum_ILadError.ExError, Resources.Message_DxfImage_Empty);
                 return;
             }
             IPlsBlockImage i_pbk = App.MC.Pro.Pbks.FirstOrDefault((_pbk) => { return _pbk.Name == _unit[0].Text; });//查找对应的图像.
             if (i_pbk == null)
             {
-                _unit.Error = new LadError(Enum_ILadError.Ladder_Format, string.Format(Resources.Format_Not_Found_DxfImage_0Name, _unit[0].Text));
+                _unit.Error = new LadError(Enum_ILadError.ExError, string.Format(Resources.Format_Not_Found_DxfImage_0Name, _unit[0].Text));
                 return;
             }
             // Velocity, acceleration and deceleration are all checked. When more than one has an
             // error, the last one reported wins.
             if (i_pbk.V.Error != null)
-                _unit.Error = new LadError(Enum_ILadError.Ladder_Format, string.Format(Resources.Message_DxfImage_Velocity_Error));
+                _unit.Error = new LadError(Enum_ILadError.ExError, string.Format(Resources.Message_DxfImage_Velocity_Error));
             if (i_pbk.Ac.Error != null)
-                _unit.Error = new LadError(Enum_ILadError.Ladder_Format, string.Format(Resources.Message_DxfImage_Accelerate_Time_Error));
+                _unit.Error = new LadError(Enum_ILadError.ExError, string.Format(Resources.Message_DxfImage_Accelerate_Time_Error));
             if (i_pbk.Dc.Error != null)
-                _unit.Error = new LadError(Enum_ILadError.Ladder_Format, string.Format(Resources.Message_DxfImage_Decelerate_Time_Error));
+                _unit.Error = new LadError(Enum_ILadError.ExError, string.Format(Resources.Message_DxfImage_Decelerate_Time_Error));
         }
 
         /// <summary>
@@ -913,7 +913,7 @@ namespace Draverio.Core.Programs.STLs
             if (App.MC.Pro.Device.IsHPM)//HPM PLC不检查.
                 return;
             //仅支持HAs PLC.
-            _unit.Error = new LadError(Enum_ILadError.SupportHasPlc, string.Format(Resources.Inst_HAs, _unit.Type.E));
+            _unit.Error = new LadError(Enum_ILadError.Inst_HAs, string.Format(Resources.Inst_HAs, _unit.Type.E));
         }
 
         /// <summary>

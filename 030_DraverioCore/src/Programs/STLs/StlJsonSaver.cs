@@ -184,7 +184,7 @@ namespace Draverio.Core.Programs.STLs
             for (int j = i0; j <= i1; j++)
             {
                 var unit = net[j] as StlUnit;
-                if (unit != null && unit.Type != null && unit.Type.E != Enum_IStlUnitType._EMPTY_)
+                if (unit != null && unit.Type != null && unit.Type.E != Enum_IStlUnitType.NULL)
                 {
                     if (unit.Type.Logic == Enum_StlLogicType.STATE)
                     {
@@ -229,7 +229,7 @@ namespace Draverio.Core.Programs.STLs
             for (int j = i0; j <= i1; j++)
             {
                 var unit = net[j] as StlUnit;
-                if (unit != null && unit.Type != null && unit.Type.E != Enum_IStlUnitType._EMPTY_)
+                if (unit != null && unit.Type != null && unit.Type.E != Enum_IStlUnitType.NULL)
                 {
                     Save(unit, jw);
                 }
@@ -320,7 +320,7 @@ namespace Draverio.Core.Programs.STLs
                         for (int j = 0; j < net.Count; j++)
                         {
                             var unit = net[j];
-                            if (unit != null && unit.Type != null && unit.Type.E != Enum_IStlUnitType._EMPTY_)
+                            if (unit != null && unit.Type != null && unit.Type.E != Enum_IStlUnitType.NULL)
                             {
                                 for (int k = 0; k < unit.Count; k++)
                                 {
@@ -414,7 +414,7 @@ namespace Draverio.Core.Programs.STLs
             for (int j = i0; j <= i1; j++)
             {
                 var unit = net[j] as StlUnit;
-                if (unit != null && unit.Type != null && unit.Type.E != Enum_IStlUnitType._EMPTY_)
+                if (unit != null && unit.Type != null && unit.Type.E != Enum_IStlUnitType.NULL)
                 {
                     if (unit.Type.Logic == Enum_StlLogicType.STATE)
                     {
@@ -452,7 +452,7 @@ namespace Draverio.Core.Programs.STLs
             for (int j = i0; j <= i1; j++)
             {
                 var unit = net[j] as StlUnit;
-                if (unit != null && unit.Type != null && unit.Type.E != Enum_IStlUnitType._EMPTY_)
+                if (unit != null && unit.Type != null && unit.Type.E != Enum_IStlUnitType.NULL)
                 {
                     SaveSTLUnit(unit, sw);
                 }

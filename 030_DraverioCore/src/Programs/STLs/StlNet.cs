@@ -575,7 +575,7 @@ namespace Draverio.Core.Programs.STLs
             {
                 var unit = this[i];
                 // Null, EMPTY and NOP units do not count as content. A net with no units is empty.
-                if (unit == null || unit.Type.E == Enum_IStlUnitType.EMPTY || unit.Type.E == Enum_IStlUnitType.NOP)
+                if (unit == null || unit.Type.E == Enum_IStlUnitType.NULL || unit.Type.E == Enum_IStlUnitType.NULL)
                     continue;
 
                 return false;

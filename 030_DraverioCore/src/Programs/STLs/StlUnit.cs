@@ -437,13 +437,13 @@ namespace Draverio.Core.Programs.STLs
                 case Common.Programs.STLs.Enum_IStlUnitType.XOR:
                     ltx.StackIndex--;
                     break;
-                case Common.Programs.STLs.Enum_IStlUnitType.SET_MSTACK:
+                case Common.Programs.STLs.Enum_IStlUnitType.MPS:
                     ltx.MStackIndex++;
                     // MStackCount keeps the peak depth. For example, SET, SET, RESET gives indices
                     // 1, 2, 1 and a count of 2.
                     ltx.MStackCount = Math.Max(ltx.MStackCount, ltx.MStackIndex);
                     break;
-                case Common.Programs.STLs.Enum_IStlUnitType.RESET_MSTACK:
+                case Common.Programs.STLs.Enum_IStlUnitType.MPP:
                     ltx.MStackIndex--;
                     break;
                 default:
@@ -479,19 +479,19 @@ namespace Draverio.Core.Programs.STLs
                 case Common.Programs.STLs.Enum_IStlUnitType.XOR:
                     cb.StackBack();
                     break;
-                case Common.Programs.STLs.Enum_IStlUnitType.SET_MSTACK:
+                case Common.Programs.STLs.Enum_IStlUnitType.MPS:
                     // Saves the top of the logic stack into the next memory-stack slot, then
                     // pushes.
                     cb.Set(cb.GetMStackValue(0), cb.GetStackValue(-1));
                     cb.Ltx.MStackIndex++;
                     break;
-                case Common.Programs.STLs.Enum_IStlUnitType.RESET_MSTACK:
+                case Common.Programs.STLs.Enum_IStlUnitType.MPP:
                     // Restores the top memory-stack value onto the logic stack, then pops.
                     // READ_MSTACK does the same without popping.
                     cb.Set(cb.GetStackValue(-1), cb.GetMStackValue(-1));
                     cb.Ltx.MStackIndex--;
                     break;
-                case Common.Programs.STLs.Enum_IStlUnitType.READ_MSTACK:
+                case Common.Programs.STLs.Enum_IStlUnitType.MRD:
                     cb.Set(cb.GetStackValue(-1), cb.GetMStackValue(-1));
                     break;
                 default:

@@ -81,7 +81,7 @@ namespace Draverio.Core.Programs.STLs {
         private Enum_IStlUnitType e;
 
         /// <summary>类型</summary>
-        private Enum_StlLogicType logic = Enum_StlLogicType.Command;
+        private Enum_StlLogicType logic = Enum_StlLogicType.Null;
 
         /// <summary>该类型对应的梯形指令类型</summary>
         private LadUnitType ladtype;
@@ -108,7 +108,7 @@ namespace Draverio.Core.Programs.STLs {
             name = e.ToString();
             oname = e.ToString();
             switch ( e ) {
-                case Enum_IStlUnitType.NULL: logic = Enum_StlLogicType.NULL; break;
+                case Enum_IStlUnitType.NULL: logic = Enum_StlLogicType.Null; break;
 
                 case Enum_IStlUnitType.LD:
                 case Enum_IStlUnitType.LDI:
@@ -139,35 +139,35 @@ namespace Draverio.Core.Programs.STLs {
                 case Enum_IStlUnitType.LDFG:
                 case Enum_IStlUnitType.LDBT:
                 case Enum_IStlUnitType.LDBTI:
-                    logic = Enum_StlLogicType.LD; break;
+                    logic = Enum_StlLogicType.Load; break;
 
                 case Enum_IStlUnitType.AND:
                 case Enum_IStlUnitType.ANI:
-                case Enum_IStlUnitType.ANP:
-                case Enum_IStlUnitType.ANF:
+                case Enum_IStlUnitType.ANDP:
+                case Enum_IStlUnitType.ANDF:
                 case Enum_IStlUnitType.AND_:
                 case Enum_IStlUnitType.ANDI:
                 case Enum_IStlUnitType.ANE:
                 case Enum_IStlUnitType.ANSA:
                 case Enum_IStlUnitType.ANSAD:
-                case Enum_IStlUnitType.ANDWEQ:
-                case Enum_IStlUnitType.ANDDEQ:
-                case Enum_IStlUnitType.ANDFEQ:
-                case Enum_IStlUnitType.ANDWNE:
-                case Enum_IStlUnitType.ANDDNE:
-                case Enum_IStlUnitType.ANDFNE:
-                case Enum_IStlUnitType.ANDWLE:
-                case Enum_IStlUnitType.ANDDLE:
-                case Enum_IStlUnitType.ANDFLE:
-                case Enum_IStlUnitType.ANDWGE:
-                case Enum_IStlUnitType.ANDDGE:
-                case Enum_IStlUnitType.ANDFGE:
-                case Enum_IStlUnitType.ANDWL:
-                case Enum_IStlUnitType.ANDDL:
-                case Enum_IStlUnitType.ANDFL:
-                case Enum_IStlUnitType.ANDWG:
-                case Enum_IStlUnitType.ANDDG:
-                case Enum_IStlUnitType.ANDFG:
+                case Enum_IStlUnitType.AWEQ:
+                case Enum_IStlUnitType.ADEQ:
+                case Enum_IStlUnitType.AFEQ:
+                case Enum_IStlUnitType.AWNE:
+                case Enum_IStlUnitType.ADNE:
+                case Enum_IStlUnitType.AFNE:
+                case Enum_IStlUnitType.AWLE:
+                case Enum_IStlUnitType.ADLE:
+                case Enum_IStlUnitType.AFLE:
+                case Enum_IStlUnitType.AWGE:
+                case Enum_IStlUnitType.ADGE:
+                case Enum_IStlUnitType.AFGE:
+                case Enum_IStlUnitType.AWL:
+                case Enum_IStlUnitType.ADL:
+                case Enum_IStlUnitType.AFL:
+                case Enum_IStlUnitType.AWG:
+                case Enum_IStlUnitType.ADG:
+                case Enum_IStlUnitType.AFG:
                 case Enum_IStlUnitType.ANDBT:
                 case Enum_IStlUnitType.ANDBTI:
                     logic = Enum_StlLogicType.AND; break;
@@ -201,12 +201,12 @@ namespace Draverio.Core.Programs.STLs {
                 case Enum_IStlUnitType.ORFG:
                     logic = Enum_StlLogicType.OR; break;
 
-                case Enum_IStlUnitType.ANDB: logic = Enum_StlLogicType.ANB; break;
-                case Enum_IStlUnitType.ORB: logic = Enum_StlLogicType.ORB; break;
-                case Enum_IStlUnitType.MPS: logic = Enum_StlLogicType.MPS; break;
-                case Enum_IStlUnitType.MRD: logic = Enum_StlLogicType.MRD; break;
-                case Enum_IStlUnitType.MPP: logic = Enum_StlLogicType.MPP; break;
-                case Enum_IStlUnitType.POP: logic = Enum_StlLogicType.POP; break;
+                case Enum_IStlUnitType.ANDB: logic = Enum_StlLogicType.AndBack; break;
+                case Enum_IStlUnitType.ORB: logic = Enum_StlLogicType.OrBack; break;
+                case Enum_IStlUnitType.MPS: logic = Enum_StlLogicType.MPush; break;
+                case Enum_IStlUnitType.MRD: logic = Enum_StlLogicType.MLoad; break;
+                case Enum_IStlUnitType.MPP: logic = Enum_StlLogicType.MPop; break;
+                case Enum_IStlUnitType.POP: logic = Enum_StlLogicType.Back; break;
             }
             switch ( e ) {
                 case Enum_IStlUnitType.LD:
@@ -220,12 +220,12 @@ namespace Draverio.Core.Programs.STLs {
                     LadType = LadUnitType.Get( Enum_ILadUnitType.LDI );
                     break;
                 case Enum_IStlUnitType.LDP:
-                case Enum_IStlUnitType.ANP:
+                case Enum_IStlUnitType.ANDP:
                 case Enum_IStlUnitType.ORP:
                     LadType = LadUnitType.Get( Enum_ILadUnitType.LDP );
                     break;
                 case Enum_IStlUnitType.LDF:
-                case Enum_IStlUnitType.ANF:
+                case Enum_IStlUnitType.ANDF:
                 case Enum_IStlUnitType.ORF:
                     LadType = LadUnitType.Get( Enum_ILadUnitType.LDF );
                     break;
@@ -250,92 +250,92 @@ namespace Draverio.Core.Programs.STLs {
                     LadType = LadUnitType.Get( Enum_ILadUnitType.LBTI );
                     break;
                 case Enum_IStlUnitType.LDWEQ:
-                case Enum_IStlUnitType.ANDWEQ:
+                case Enum_IStlUnitType.AWEQ:
                 case Enum_IStlUnitType.ORWEQ:
                     LadType = LadUnitType.Get( Enum_ILadUnitType.LDWEQ );
                     break;
                 case Enum_IStlUnitType.LDWNE:
-                case Enum_IStlUnitType.ANDWNE:
+                case Enum_IStlUnitType.AWNE:
                 case Enum_IStlUnitType.ORWNE:
                     LadType = LadUnitType.Get( Enum_ILadUnitType.LDWNE );
                     break;
                 case Enum_IStlUnitType.LDWGE:
-                case Enum_IStlUnitType.ANDWGE:
+                case Enum_IStlUnitType.AWGE:
                 case Enum_IStlUnitType.ORWGE:
                     LadType = LadUnitType.Get( Enum_ILadUnitType.LDWGE );
                     break;
                 case Enum_IStlUnitType.LDWLE:
-                case Enum_IStlUnitType.ANDWLE:
+                case Enum_IStlUnitType.AWLE:
                 case Enum_IStlUnitType.ORWLE:
                     LadType = LadUnitType.Get( Enum_ILadUnitType.LDWLE );
                     break;
                 case Enum_IStlUnitType.LDWG:
-                case Enum_IStlUnitType.ANDWG:
+                case Enum_IStlUnitType.AWG:
                 case Enum_IStlUnitType.ORWG:
                     LadType = LadUnitType.Get( Enum_ILadUnitType.LDWG );
                     break;
                 case Enum_IStlUnitType.LDWL:
-                case Enum_IStlUnitType.ANDWL:
+                case Enum_IStlUnitType.AWL:
                 case Enum_IStlUnitType.ORWL:
                     LadType = LadUnitType.Get( Enum_ILadUnitType.LDWL );
                     break;
                 case Enum_IStlUnitType.LDDEQ:
-                case Enum_IStlUnitType.ANDDEQ:
+                case Enum_IStlUnitType.ADEQ:
                 case Enum_IStlUnitType.ORDEQ:
                     LadType = LadUnitType.Get( Enum_ILadUnitType.LDDEQ );
                     break;
                 case Enum_IStlUnitType.LDDNE:
-                case Enum_IStlUnitType.ANDDNE:
+                case Enum_IStlUnitType.ADNE:
                 case Enum_IStlUnitType.ORDNE:
                     LadType = LadUnitType.Get( Enum_ILadUnitType.LDDNE );
                     break;
                 case Enum_IStlUnitType.LDDGE:
-                case Enum_IStlUnitType.ANDDGE:
+                case Enum_IStlUnitType.ADGE:
                 case Enum_IStlUnitType.ORDGE:
                     LadType = LadUnitType.Get( Enum_ILadUnitType.LDDGE );
                     break;
                 case Enum_IStlUnitType.LDDLE:
-                case Enum_IStlUnitType.ANDDLE:
+                case Enum_IStlUnitType.ADLE:
                 case Enum_IStlUnitType.ORDLE:
                     LadType = LadUnitType.Get( Enum_ILadUnitType.LDDLE );
                     break;
                 case Enum_IStlUnitType.LDDG:
-                case Enum_IStlUnitType.ANDDG:
+                case Enum_IStlUnitType.ADG:
                 case Enum_IStlUnitType.ORDG:
                     LadType = LadUnitType.Get( Enum_ILadUnitType.LDDG );
                     break;
                 case Enum_IStlUnitType.LDDL:
-                case Enum_IStlUnitType.ANDDL:
+                case Enum_IStlUnitType.ADL:
                 case Enum_IStlUnitType.ORDL:
                     LadType = LadUnitType.Get( Enum_ILadUnitType.LDDL );
                     break;
                 case Enum_IStlUnitType.LDFEQ:
-                case Enum_IStlUnitType.ANDFEQ:
+                case Enum_IStlUnitType.AFEQ:
                 case Enum_IStlUnitType.ORFEQ:
                     LadType = LadUnitType.Get( Enum_ILadUnitType.LDFEQ );
                     break;
                 case Enum_IStlUnitType.LDFNE:
-                case Enum_IStlUnitType.ANDFNE:
+                case Enum_IStlUnitType.AFNE:
                 case Enum_IStlUnitType.ORFNE:
                     LadType = LadUnitType.Get( Enum_ILadUnitType.LDFNE );
                     break;
                 case Enum_IStlUnitType.LDFGE:
-                case Enum_IStlUnitType.ANDFGE:
+                case Enum_IStlUnitType.AFGE:
                 case Enum_IStlUnitType.ORFGE:
                     LadType = LadUnitType.Get( Enum_ILadUnitType.LDFGE );
                     break;
                 case Enum_IStlUnitType.LDFLE:
-                case Enum_IStlUnitType.ANDFLE:
+                case Enum_IStlUnitType.AFLE:
                 case Enum_IStlUnitType.ORFLE:
                     LadType = LadUnitType.Get( Enum_ILadUnitType.LDFLE );
                     break;
                 case Enum_IStlUnitType.LDFG:
-                case Enum_IStlUnitType.ANDFG:
+                case Enum_IStlUnitType.AFG:
                 case Enum_IStlUnitType.ORFG:
                     LadType = LadUnitType.Get( Enum_ILadUnitType.LDFG );
                     break;
                 case Enum_IStlUnitType.LDFL:
-                case Enum_IStlUnitType.ANDFL:
+                case Enum_IStlUnitType.AFL:
                 case Enum_IStlUnitType.ORFL:
                     LadType = LadUnitType.Get( Enum_ILadUnitType.LDFL );
                     break;
@@ -380,7 +380,7 @@ namespace Draverio.Core.Programs.STLs {
             // role and a ladder element are grouped. For example, LDP, ANP and ORP all land in the
             // LRise group under their LD, AND and OR roles. The group list is padded with nulls so
             // its index equals the ladder enum value.
-            if ( logic != Enum_StlLogicType.Command && LadType != null ) {
+            if ( logic != Enum_StlLogicType.Null && LadType != null ) {
                 while ( LogicGroups.Count() <= (int) LadType.E )
                     LogicGroups.Add( null );
                 StlUnitTypeLogicGroup g = LogicGroups[(int) LadType.E];
@@ -403,69 +403,69 @@ namespace Draverio.Core.Programs.STLs {
                 case Enum_IStlUnitType.DRVA: name = "DRVA"; break;
                 case Enum_IStlUnitType.ZRN: name = "ZRN"; break;
                 case Enum_IStlUnitType.LDWEQ:
-                case Enum_IStlUnitType.ANDWEQ:
+                case Enum_IStlUnitType.AWEQ:
                 case Enum_IStlUnitType.ORWEQ:
                 case Enum_IStlUnitType.LDDEQ:
-                case Enum_IStlUnitType.ANDDEQ:
+                case Enum_IStlUnitType.ADEQ:
                 case Enum_IStlUnitType.ORDEQ:
                 case Enum_IStlUnitType.LDFEQ:
-                case Enum_IStlUnitType.ANDFEQ:
+                case Enum_IStlUnitType.AFEQ:
                 case Enum_IStlUnitType.ORFEQ:
                     // Drops the two-letter suffix. For example, LDWEQ becomes "LDW=" and ANDDEQ
                     // becomes "ANDD=".
                     name = name.SafeSub( 0, name.Length - 2 ) + "="; break;
                 case Enum_IStlUnitType.LDWNE:
-                case Enum_IStlUnitType.ANDWNE:
+                case Enum_IStlUnitType.AWNE:
                 case Enum_IStlUnitType.ORWNE:
                 case Enum_IStlUnitType.LDDNE:
-                case Enum_IStlUnitType.ANDDNE:
+                case Enum_IStlUnitType.ADNE:
                 case Enum_IStlUnitType.ORDNE:
                 case Enum_IStlUnitType.LDFNE:
-                case Enum_IStlUnitType.ANDFNE:
+                case Enum_IStlUnitType.AFNE:
                 case Enum_IStlUnitType.ORFNE:
                     name = name.SafeSub( 0, name.Length - 2 ) + "<>"; break;
                 case Enum_IStlUnitType.LDWGE:
-                case Enum_IStlUnitType.ANDWGE:
+                case Enum_IStlUnitType.AWGE:
                 case Enum_IStlUnitType.ORWGE:
                 case Enum_IStlUnitType.LDDGE:
-                case Enum_IStlUnitType.ANDDGE:
+                case Enum_IStlUnitType.ADGE:
                 case Enum_IStlUnitType.ORDGE:
                 case Enum_IStlUnitType.LDFGE:
-                case Enum_IStlUnitType.ANDFGE:
+                case Enum_IStlUnitType.AFGE:
                 case Enum_IStlUnitType.ORFGE:
                     name = name.SafeSub( 0, name.Length - 2 ) + ">="; break;
                 case Enum_IStlUnitType.LDWLE:
-                case Enum_IStlUnitType.ANDWLE:
+                case Enum_IStlUnitType.AWLE:
                 case Enum_IStlUnitType.ORWLE:
                 case Enum_IStlUnitType.LDDLE:
-                case Enum_IStlUnitType.ANDDLE:
+                case Enum_IStlUnitType.ADLE:
                 case Enum_IStlUnitType.ORDLE:
                 case Enum_IStlUnitType.LDFLE:
-                case Enum_IStlUnitType.ANDFLE:
+                case Enum_IStlUnitType.AFLE:
                 case Enum_IStlUnitType.ORFLE:
                     name = name.SafeSub( 0, name.Length - 2 ) + "<="; break;
 
                 case Enum_IStlUnitType.LDWG:
-                case Enum_IStlUnitType.ANDWG:
+                case Enum_IStlUnitType.AWG:
                 case Enum_IStlUnitType.ORWG:
                 case Enum_IStlUnitType.LDDG:
-                case Enum_IStlUnitType.ANDDG:
+                case Enum_IStlUnitType.ADG:
                 case Enum_IStlUnitType.ORDG:
                 case Enum_IStlUnitType.LDFG:
-                case Enum_IStlUnitType.ANDFG:
+                case Enum_IStlUnitType.AFG:
                 case Enum_IStlUnitType.ORFG:
                     // Only one suffix letter is dropped here. For example, LDWG becomes "LDW>" and
                     // ORFG becomes "ORF>".
                     name = name.SafeSub( 0, name.Length - 1 ) + ">"; break;
 
                 case Enum_IStlUnitType.LDWL:
-                case Enum_IStlUnitType.ANDWL:
+                case Enum_IStlUnitType.AWL:
                 case Enum_IStlUnitType.ORWL:
                 case Enum_IStlUnitType.LDDL:
-                case Enum_IStlUnitType.ANDDL:
+                case Enum_IStlUnitType.ADL:
                 case Enum_IStlUnitType.ORDL:
                 case Enum_IStlUnitType.LDFL:
-                case Enum_IStlUnitType.ANDFL:
+                case Enum_IStlUnitType.AFL:
                 case Enum_IStlUnitType.ORFL:
                     name = name.SafeSub( 0, name.Length - 1 ) + "<";
                     break;

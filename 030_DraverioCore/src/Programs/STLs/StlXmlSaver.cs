@@ -72,7 +72,7 @@ namespace Draverio.Core.Programs.STLs
                 if (nunit != null)
                 {
                     // Units with no type or type None produce no Instruction element.
-                    if (nunit.Type != null && nunit.Type.E != Enum_IStlUnitType.None)
+                    if (nunit.Type != null && nunit.Type.E != Enum_IStlUnitType.NULL)
                     {
                         var xunit = new XElement("Instruction");
                         Save(nunit, xunit);

@@ -62,7 +62,7 @@ namespace Draverio.Core.Programs.STs
             parent = _lad?.Parent;
             name = Resources.NewSTBlock;
             functionname = "function_name";
-            programtype = Enum_StProgramType.Function;
+            programtype = Enum_StProgramType.function;
             path = name;
             lad = _lad;
             code = string.Empty;
@@ -230,13 +230,13 @@ namespace Draverio.Core.Programs.STs
         public ICodeTree CreateCodeTree(string code)
         {
             // Trees use the POU culture and start at offset 0.
-            return new CodeTree(null, new CodeTreeCultureInfo(Enum_CodeTreeCultureInfo.POUCulture), code, 0);
+            return new CodeTree(null, new CodeTreeCultureInfo(Enum_CodeTreeCultureInfo.CodeSys), code, 0);
         }
         public void CreateDemo()
         {
             StringBuilder sb = new StringBuilder();
             // Program types other than these three give empty code.
-            if (ProgramType == Enum_StProgramType.Function)
+            if (ProgramType == Enum_StProgramType.function)
             {
                 sb.Append($"FUNCTION {FunctionName}: udint; //{Resources.StDemoComment1}\n");
                 sb.Append($"\tVAR_INPUT //{Resources.StDemoComment2}\n");
@@ -248,7 +248,7 @@ namespace Draverio.Core.Programs.STs
                 sb.Append($"\t{FunctionName} := bool_to_udint(inputVariable);\n\n");
                 sb.Append($"END_FUNCTION");
             }
-            else if (ProgramType == Enum_StProgramType.FunctionBlock)
+            else if (ProgramType == Enum_StProgramType.function_block)
             {
                 sb.Append($"FUNCTION_BLOCK {FunctionName} //{Resources.StDemoComment6}\n\n");
                 sb.Append($"//{Resources.StDemoComment7}\n");
@@ -279,7 +279,7 @@ namespace Draverio.Core.Programs.STs
                 sb.Append($"*)\n");
                 sb.Append($"END_FUNCTION_BLOCK\n");
             }
-            else if (ProgramType == Enum_StProgramType.Class)
+            else if (ProgramType == Enum_StProgramType.type)
             {
                 sb.Append($"CLASS {FunctionName} // {Resources.StDemoComment19}\n\n");
                 sb.Append($"\t//{Resources.StDemoComment20}\n");
@@ -354,10 +354,10 @@ namespace Draverio.Core.Programs.STs
                         switch (preview.PouAttribute)
                         {
                             case Enum_Pou.Function:
-                                location_st.ProgramType = Enum_StProgramType.Function;
+                                location_st.ProgramType = Enum_StProgramType.function;
                                 break;
                             case Enum_Pou.FunctionBlock:
-                                location_st.ProgramType = Enum_StProgramType.FunctionBlock;
+                                location_st.ProgramType = Enum_StProgramType.function_block;
                                 break;
                             default:
                                 break;
@@ -568,8 +568,8 @@ namespace Draverio.Core.Programs.STs
             // A null error falls to the default branch and yields nothing.
             switch (error?.E)
             {
-                case Enum_StError.VarIdentifierNotFound:
-                case Enum_StError.MethodIdentifierNotFound:
+                case Enum_StError.UndefinedVariable:
+                case Enum_StError.CannotCalled:
                     {
                         if (!(error is IStVariableError)) yield break;
                         IStVariableError varerr = (IStVariableError)error;
@@ -608,7 +608,7 @@ namespace Draverio.Core.Programs.STs
                         yield break;
                     }
                 case Enum_StError.VariableRepeatedDeclaration:
-                case Enum_StError.VariableAnalysisNoTypeError:
+                case Enum_StError.MissDataType:
                     {
                         if (error is IStVariableError)
                         {

@@ -309,7 +309,7 @@ namespace Draverio.Core.Programs.STs
                         for (int j = 0; j < cof.Conditions.Count(); j++)
                         {
                             IStExpr range = cof.Conditions[j] as IStExpr;
-                            if (range != null && range.Oper?.E == Enum_StOper.FROMTO && range.Count >= 2)
+                            if (range != null && range.Oper?.E == Enum_StOper.Range && range.Count >= 2)
                             {
                                 isrange = true;
                                 break;
@@ -395,7 +395,7 @@ namespace Draverio.Core.Programs.STs
                                 // The selector text is repeated in every comparison, so it is
                                 // evaluated once per comparison at run time. Example: 1..5 on x
                                 // becomes ((x)>=(1))&&((x)<=(5)).
-                                if (expr.Oper != null && expr.Oper.E == Enum_StOper.FROMTO && expr.Count >= 2 && expr[0] != null && expr[1] != null)
+                                if (expr.Oper != null && expr.Oper.E == Enum_StOper.Range && expr.Count >= 2 && expr[0] != null && expr[1] != null)
                                 {
                                     writer.Write("((");
                                     Build(initial, false, out iscall);
@@ -635,7 +635,7 @@ namespace Draverio.Core.Programs.STs
                         writer.Write(")");
                     }
                     return;
-                case Enum_StOper.CALL:
+                case Enum_StOper.Call:
                     iscall = true;
                     // The second operand, if present, is captured as the enable expression while
                     // the unit writes its code. It is then cleared so it does not carry over to
@@ -664,7 +664,7 @@ namespace Draverio.Core.Programs.STs
                 // The base goes in parentheses, followed by one flattened subscript, so
                 // multi-dimensional arrays are addressed as one-dimensional C arrays. Nothing is
                 // written without at least one index operand.
-                case Enum_StOper.ARRAYACCESS:
+                case Enum_StOper.MemberOfArray:
                     iscall = false;
                     if (expr.Count > 1)
                     {
@@ -674,7 +674,7 @@ namespace Draverio.Core.Programs.STs
                         BuildArrayVisit(expr);
                     }
                     return;
-                case Enum_StOper.NEGATIVE:
+                case Enum_StOper.Neg:
                 case Enum_StOper.NOT:
                     iscall = false;
 
@@ -682,7 +682,7 @@ namespace Draverio.Core.Programs.STs
                     // operators and ANDTHEN and ORELSE to the logical ones.
                     switch (expr.Oper.E)
                     {
-                        case Enum_StOper.NEGATIVE:
+                        case Enum_StOper.Neg:
                             writer.Write("-("); break;
                         case Enum_StOper.NOT:
                             writer.Write("!("); break;
@@ -702,28 +702,28 @@ namespace Draverio.Core.Programs.STs
                         iscall = false;
                         switch (expr.Oper?.E)
                         {
-                            case Enum_StOper.ADD:
+                            case Enum_StOper.Add:
                                 opers = "+";
                                 break;
-                            case Enum_StOper.SUBTRACT:
+                            case Enum_StOper.Sub:
                                 opers = "-";
                                 break;
-                            case Enum_StOper.MULTIPLY:
+                            case Enum_StOper.Mul:
                                 opers = "*";
                                 break;
-                            case Enum_StOper.DIVIDE:
+                            case Enum_StOper.Div:
                                 opers = "/";
                                 break;
                             case Enum_StOper.AND:
                                 opers = "&";
                                 break;
-                            case Enum_StOper.ANDTHEN:
+                            case Enum_StOper.And_Then:
                                 opers = "&&";
                                 break;
                             case Enum_StOper.OR:
                                 opers = "|";
                                 break;
-                            case Enum_StOper.ORELSE:
+                            case Enum_StOper.Or_Else:
                                 opers = "||";
                                 break;
                             case Enum_StOper.XOR:
@@ -738,19 +738,19 @@ namespace Draverio.Core.Programs.STs
                             case Enum_StOper.EQUAL:
                                 opers = "==";
                                 break;
-                            case Enum_StOper.NOTEQUAL:
+                            case Enum_StOper.Ne:
                                 opers = "!=";
                                 break;
-                            case Enum_StOper.LESSEQUAL:
+                            case Enum_StOper.Le:
                                 opers = "<=";
                                 break;
-                            case Enum_StOper.MOREEQUAL:
+                            case Enum_StOper.Ge:
                                 opers = ">=";
                                 break;
                             case Enum_StOper.LESS:
                                 opers = "<";
                                 break;
-                            case Enum_StOper.MORE:
+                            case Enum_StOper.Gt:
                                 opers = ">";
                                 break;
                         }
@@ -779,7 +779,7 @@ namespace Draverio.Core.Programs.STs
             // A concatenation becomes a single sprintf. Constant string pieces go into the format
             // as literal text; every other piece adds a specifier and an argument in the same
             // order. Example: an INT piece adds %hd and its value as the next argument.
-            if (right.Oper?.E == Enum_StOper.ADD)
+            if (right.Oper?.E == Enum_StOper.Add)
             {
                 StringBuilder fmt = new StringBuilder();
                 List<IStExpr> args = new List<IStExpr>();
@@ -898,7 +898,7 @@ namespace Draverio.Core.Programs.STs
             {
                 // A *_TO_STRING call is unwrapped so sprintf formats its operand directly. The
                 // name is matched case-insensitively, and nested conversions unwrap repeatedly.
-                if (expr.Oper?.E == Enum_StOper.CALL && expr.Count == 2 && expr[0] is IStName && ((IStName)expr[0]).Text.EndsWith("_TO_STRING", StringComparison.CurrentCultureIgnoreCase))
+                if (expr.Oper?.E == Enum_StOper.Call && expr.Count == 2 && expr[0] is IStName && ((IStName)expr[0]).Text.EndsWith("_TO_STRING", StringComparison.CurrentCultureIgnoreCase))
                 {
                     return GetSprintfFormatArg(expr[1], out fmt, out va);
                 }

@@ -90,7 +90,7 @@ namespace Draverio.Core.Programs.STs
                     return;
                 }
 
-                if (this.parent != null && this.parent.ProgramType == Common.Programs.STs.Enum_StProgramType.Function && !string.IsNullOrEmpty(this.parent.FunctionName) && this.parent.FunctionName.Equals(nametext, StringComparison.CurrentCultureIgnoreCase))
+                if (this.parent != null && this.parent.ProgramType == Common.Programs.STs.Enum_StProgramType.function && !string.IsNullOrEmpty(this.parent.FunctionName) && this.parent.FunctionName.Equals(nametext, StringComparison.CurrentCultureIgnoreCase))
                 {
                     name.DataContext = this.parent;
                     name.Type = CreateStType((ISt)this.parent, tools);
@@ -178,13 +178,13 @@ namespace Draverio.Core.Programs.STs
                             IValBaseType bt = vs.GetBase(address.Base);
                             if (bt == null)
                             {
-                                errors.Add(tools.ErrorBuilder.CreateError(obj, Enum_StError.VariableAimedAddressError, Common.Properties.Resources.Message_STB_AimedAddressInvalid));
+                                errors.Add(tools.ErrorBuilder.CreateError(obj, Enum_StError.STB_AimedAddressInvalid, Common.Properties.Resources.Message_STB_AimedAddressInvalid));
                                 return;
                             }
                             IValInfo vabi = vs.GetInfo(bt, address.Offset);
                             if (vabi == null)
                             {
-                                errors.Add(tools.ErrorBuilder.CreateError(obj, Enum_StError.VariableAimedAddressError, Common.Properties.Resources.Message_STB_AimedAddressInvalid));
+                                errors.Add(tools.ErrorBuilder.CreateError(obj, Enum_StError.STB_AimedAddressInvalid, Common.Properties.Resources.Message_STB_AimedAddressInvalid));
                                 return;
                             }
                             IStDataType st2dt = blockvar.Core?.DataType;
@@ -197,7 +197,7 @@ namespace Draverio.Core.Programs.STs
                             IValDataType vabdt = vs.GetDataType(st2dt);
                             if (vabdt == null)
                             {
-                                errors.Add(tools.ErrorBuilder.CreateError(obj, Enum_StError.VariableDataTypeUnsupported, Common.Properties.Resources.Message_STB_DataTypeUnsupported));
+                                errors.Add(tools.ErrorBuilder.CreateError(obj, Enum_StError.STB_DataTypeUnsupported, Common.Properties.Resources.Message_STB_DataTypeUnsupported));
                                 return;
                             }
                             // The address text is the base followed by the decimal offset. Base B
@@ -233,7 +233,7 @@ namespace Draverio.Core.Programs.STs
                     IValAna vaa = vs.GetAna(nametext);
                     if (vaa.Error != null)
                     {
-                        StVariableError error = new StVariableError(tools.ErrorBuilder.CreateError(obj, Enum_StError.Variable, vaa.Error.Message));
+                        StVariableError error = new StVariableError(tools.ErrorBuilder.CreateError(obj, Enum_StError.InvalidVariable, vaa.Error.Message));
                         error.VariableName = nametext;
                         error.DataType = null;
                         errors.Add(error);
@@ -242,7 +242,7 @@ namespace Draverio.Core.Programs.STs
                     IValInfo valinfo = vs.GetInfo(nametext);
                     if (valinfo == null)
                     {
-                        StVariableError error = new StVariableError(tools.ErrorBuilder.CreateError(obj, Enum_StError.Variable, vaa.Error.Message));
+                        StVariableError error = new StVariableError(tools.ErrorBuilder.CreateError(obj, Enum_StError.InvalidVariable, vaa.Error.Message));
                         error.VariableName = nametext;
                         error.DataType = null;
                         errors.Add(error);
@@ -260,7 +260,7 @@ namespace Draverio.Core.Programs.STs
                 }
                 catch (Exception err)
                 {
-                    StVariableError error = new StVariableError(tools.ErrorBuilder.CreateError(obj, Enum_StError.VariableName, err.Message));
+                    StVariableError error = new StVariableError(tools.ErrorBuilder.CreateError(obj, Enum_StError.InvalidVariable, err.Message));
                     error.VariableName = nametext;
                     error.DataType = null;
                     errors.Add(error);
@@ -278,7 +278,7 @@ namespace Draverio.Core.Programs.STs
                 {
                     if (!(expr[0] is IStName))
                     {
-                        errors.Add(tools.ErrorBuilder.CreateError(expr, Enum_StError.CallBlockNameError, Common.Properties.Resources.Message_InvalidCallFormat));
+                        errors.Add(tools.ErrorBuilder.CreateError(expr, Enum_StError.UnsupportedCall, Common.Properties.Resources.Message_InvalidCallFormat));
                         return;
                     }
                     IStName namecallblock = (IStName)expr[0];
@@ -292,12 +292,12 @@ namespace Draverio.Core.Programs.STs
                         expr.Type = this.CreateStType(datatypefrom, tools);
                         if (expr.Count < 2)
                         {
-                            errors.Add(tools.ErrorBuilder.CreateError(expr, Enum_StError.CallBlockLessArguments, Common.Properties.Resources.Message_LessArguments));
+                            errors.Add(tools.ErrorBuilder.CreateError(expr, Enum_StError.LessArguments, Common.Properties.Resources.Message_LessArguments));
                             return;
                         }
                         else if (expr.Count > 2)
                         {
-                            errors.Add(tools.ErrorBuilder.CreateError(expr, Enum_StError.CallBlockMoreArguments, Common.Properties.Resources.Message_MoreArguments));
+                            errors.Add(tools.ErrorBuilder.CreateError(expr, Enum_StError.MoreArguments, Common.Properties.Resources.Message_MoreArguments));
                             return;
                         }
                         else
@@ -305,7 +305,7 @@ namespace Draverio.Core.Programs.STs
                             IStExpr v1 = expr[1];
                             if (v1 == null)
                             {
-                                errors.Add(tools.ErrorBuilder.CreateError(expr, Enum_StError.CallBlockLessArguments, Common.Properties.Resources.Message_LessArguments));
+                                errors.Add(tools.ErrorBuilder.CreateError(expr, Enum_StError.LessArguments, Common.Properties.Resources.Message_LessArguments));
                                 return;
                             }
                             else
@@ -344,12 +344,12 @@ namespace Draverio.Core.Programs.STs
                                 // exactly 5 elements.
                                 if (expr.Count < unittypeh.Count + 2)
                                 {
-                                    errors.Add(tools.ErrorBuilder.CreateError(expr, Enum_StError.CallBlockLessArguments, Common.Properties.Resources.Message_LessArguments));
+                                    errors.Add(tools.ErrorBuilder.CreateError(expr, Enum_StError.LessArguments, Common.Properties.Resources.Message_LessArguments));
                                     return;
                                 }
                                 else if (expr.Count > unittypeh.Count + 2)
                                 {
-                                    errors.Add(tools.ErrorBuilder.CreateError(expr, Enum_StError.CallBlockMoreArguments, Common.Properties.Resources.Message_MoreArguments));
+                                    errors.Add(tools.ErrorBuilder.CreateError(expr, Enum_StError.MoreArguments, Common.Properties.Resources.Message_MoreArguments));
                                     return;
                                 }
                                 else
@@ -364,7 +364,7 @@ namespace Draverio.Core.Programs.STs
                             }
                             else
                             {
-                                errors.Add(tools.ErrorBuilder.CreateError(namecallblock, Enum_StError.CallBlockNameError, string.Format(Common.Properties.Resources.Format_InvalidCallName_0Name, namecallblock.Text)));
+                                errors.Add(tools.ErrorBuilder.CreateError(namecallblock, Enum_StError.UnsupportedCall, string.Format(Common.Properties.Resources.Format_InvalidCallName_0Name, namecallblock.Text)));
                             }
                         }
                     }
@@ -375,7 +375,7 @@ namespace Draverio.Core.Programs.STs
                 IStVariableDeclear declear = (IStVariableDeclear)obj;
                 if (declear.DataType == null)
                 {
-                    errors.Add(tools.ErrorBuilder.CreateError(declear, Enum_StError.VariableDataTypeMissing, Common.Properties.Resources.Message_MissDataType));
+                    errors.Add(tools.ErrorBuilder.CreateError(declear, Enum_StError.MissDataType, Common.Properties.Resources.Message_MissDataType));
                     return;
                 }
                 // A declaration with a data type is still checked for a supported type.
@@ -414,7 +414,7 @@ namespace Draverio.Core.Programs.STs
                             IStVariableDeclear var = vars[i];
                             if (var.Address == null)
                             {
-                                errors.Add(tools.ErrorBuilder.CreateError(var, Enum_StError.VariableMustAimAddress, Common.Properties.Resources.Message_STB_MustAimAnAddress));
+                                errors.Add(tools.ErrorBuilder.CreateError(var, Enum_StError.STB_MustAimAnAddress, Common.Properties.Resources.Message_STB_MustAimAnAddress));
                                 continue;
                             }
                             // Addresses are checked against the open project's value system rather
@@ -422,14 +422,14 @@ namespace Draverio.Core.Programs.STs
                             IValBaseType baseinfo = Common.App.MC.Pro.VS.GetBase(var.Address.Base);
                             if (baseinfo == null)
                             {
-                                errors.Add(tools.ErrorBuilder.CreateError(var.Address, Enum_StError.VariableAimedAddressError, Common.Properties.Resources.Message_STB_AimedAddressInvalid));
+                                errors.Add(tools.ErrorBuilder.CreateError(var.Address, Enum_StError.STB_AimedAddressInvalid, Common.Properties.Resources.Message_STB_AimedAddressInvalid));
                                 continue;
                             }
                             // An offset is accepted if it lies in either the normal range or the
                             // extended range of the base.
                             if (!baseinfo.Contain(var.Address.Offset) && !baseinfo.ContainEx(var.Address.Offset))
                             {
-                                errors.Add(tools.ErrorBuilder.CreateError(var.Address, Enum_StError.VariableAimedAddressOutOfRange, Common.Properties.Resources.Message_STB_AimedAddressOutOfRange));
+                                errors.Add(tools.ErrorBuilder.CreateError(var.Address, Enum_StError.STB_AimedAddressOutOfRange, Common.Properties.Resources.Message_STB_AimedAddressOutOfRange));
                                 continue;
                             }
                             // A bit register accepts only BOOL or arrays of BOOL. A missing data
@@ -443,12 +443,12 @@ namespace Draverio.Core.Programs.STs
                                     {
                                         if (!((IStDataTypeArray)var.DataType).Of?.IsBoolean() ?? true)
                                         {
-                                            errors.Add(tools.ErrorBuilder.CreateError(var.DataType ?? (IStObject)(var.Address), Enum_StError.VariableDataType, Common.Properties.Resources.Message_STB_DataTypeUnsupportedInBitRegister));
+                                            errors.Add(tools.ErrorBuilder.CreateError(var.DataType ?? (IStObject)(var.Address), Enum_StError.UnsupportedDataType, Common.Properties.Resources.Message_STB_DataTypeUnsupportedInBitRegister));
                                         }
                                     }
                                     else
                                     {
-                                        errors.Add(tools.ErrorBuilder.CreateError(var.DataType ?? (IStObject)(var.Address), Enum_StError.VariableDataType, Common.Properties.Resources.Message_STB_DataTypeUnsupportedInBitRegister));
+                                        errors.Add(tools.ErrorBuilder.CreateError(var.DataType ?? (IStObject)(var.Address), Enum_StError.UnsupportedDataType, Common.Properties.Resources.Message_STB_DataTypeUnsupportedInBitRegister));
                                     }
                                 }
                             } //- 寄存器类型是比特寄存器
@@ -467,13 +467,13 @@ namespace Draverio.Core.Programs.STs
                                             {
                                                 if (!v.Of?.IsReal() ?? true)
                                                 {
-                                                    errors.Add(tools.ErrorBuilder.CreateError(var.DataType ?? (IStObject)(var.Address), Enum_StError.VariableDataType, Common.Properties.Resources.Message_STB_DataTypeUnsupportedInWordRegister));
+                                                    errors.Add(tools.ErrorBuilder.CreateError(var.DataType ?? (IStObject)(var.Address), Enum_StError.UnsupportedDataType, Common.Properties.Resources.Message_STB_DataTypeUnsupportedInWordRegister));
                                                 }
                                             }
                                         }
                                         else
                                         {
-                                            errors.Add(tools.ErrorBuilder.CreateError(var.DataType ?? (IStObject)(var.Address), Enum_StError.VariableDataType, Common.Properties.Resources.Message_STB_DataTypeUnsupportedInWordRegister));
+                                            errors.Add(tools.ErrorBuilder.CreateError(var.DataType ?? (IStObject)(var.Address), Enum_StError.UnsupportedDataType, Common.Properties.Resources.Message_STB_DataTypeUnsupportedInWordRegister));
                                         }
                                     }
                                 }
@@ -488,7 +488,7 @@ namespace Draverio.Core.Programs.STs
                         // flags are known to be false.
                         if (Common.App.MC.Pro?.Device?.Cpu?.Tranditional == false && Common.App.MC.Pro?.Device?.IsHPM == false)
                         {
-                            errors.Add(tools.ErrorBuilder.CreateError(vars, Enum_StError.VariableUnsupported, Common.Properties.Resources.Message_STB_LocalVariableUnsupported));
+                            errors.Add(tools.ErrorBuilder.CreateError(vars, Enum_StError.STB_LocalVariableUnsupported, Common.Properties.Resources.Message_STB_LocalVariableUnsupported));
                         }
                         else
                         {
@@ -499,7 +499,7 @@ namespace Draverio.Core.Programs.STs
                                 IStVariableDeclear var = vars[i];
                                 if (var.Address != null)
                                 {
-                                    errors.Add(tools.ErrorBuilder.CreateError(var.Address, Enum_StError.VariableCannotAimAddress, Common.Properties.Resources.Message_STB_CannotAimAnAddress));
+                                    errors.Add(tools.ErrorBuilder.CreateError(var.Address, Enum_StError.STB_CannotAimAnAddress, Common.Properties.Resources.Message_STB_CannotAimAnAddress));
                                 }
                             }
                         }
@@ -507,7 +507,7 @@ namespace Draverio.Core.Programs.STs
                     else
                     {
                         // Under an ISTB core only Var and Local groups are allowed.
-                        errors.Add(tools.ErrorBuilder.CreateError(vars, Enum_StError.VariableGroupUnsupported, Common.Properties.Resources.Message_STB_VariableGroupUnsupported));
+                        errors.Add(tools.ErrorBuilder.CreateError(vars, Enum_StError.STB_VariableGroupUnsupported, Common.Properties.Resources.Message_STB_VariableGroupUnsupported));
                     }
                 }
             } //- 当前使用者是ISTB
@@ -541,12 +541,12 @@ namespace Draverio.Core.Programs.STs
                     {
                         if (!(obj is IStConst))
                         {
-                            errors.Add(tools.ErrorBuilder.CreateError(obj, Enum_StError.STB_MustBeConstString, Common.Properties.Resources.Message_ST_MustBeConstString));
+                            errors.Add(tools.ErrorBuilder.CreateError(obj, Enum_StError.ST_MustBeConstString, Common.Properties.Resources.Message_ST_MustBeConstString));
                             return;
                         }
                         else if (((IStConst)obj).Type?.DataType?.IsString() != true)
                         {
-                            errors.Add(tools.ErrorBuilder.CreateError(obj, Enum_StError.STB_MustBeConstString, Common.Properties.Resources.Message_ST_MustBeConstString));
+                            errors.Add(tools.ErrorBuilder.CreateError(obj, Enum_StError.ST_MustBeConstString, Common.Properties.Resources.Message_ST_MustBeConstString));
                             return;
                         }
                     }
@@ -562,31 +562,31 @@ namespace Draverio.Core.Programs.STs
                             case "ATCH":
                                 if (!(Common.App.MC.Pro?.Lads?.Any(_lad => _lad.Name == name1) == true))
                                 {
-                                    errors.Add(tools.ErrorBuilder.CreateError(obj, Enum_StError.STB_SubRoutineNotExists, Common.Properties.Resources.Message_ST_SubRoutineNotExists));
+                                    errors.Add(tools.ErrorBuilder.CreateError(obj, Enum_StError.ST_SubRoutineNotExists, Common.Properties.Resources.Message_ST_SubRoutineNotExists));
                                 }
                                 break;
                             case "MBUS":
                                 if ((new QListFace<IModbus>(Common.App.MC.Pro?.Modbus))?.Any(_mbs => _mbs.Name == name1) != true)
                                 {
-                                    errors.Add(tools.ErrorBuilder.CreateError(obj, Enum_StError.STB_ModbusNotExists, Common.Properties.Resources.Message_ST_ModbusNotExists));
+                                    errors.Add(tools.ErrorBuilder.CreateError(obj, Enum_StError.ST_ModbusNotExists, Common.Properties.Resources.Message_ST_ModbusNotExists));
                                 }
                                 break;
                             case "SDO_MODBUS":
                                 if ((new QListFace<ISDOModbus>(Common.App.MC.Pro?.SDOModbus))?.Any(_mbs => _mbs.Name == name1) != true)
                                 {
-                                    errors.Add(tools.ErrorBuilder.CreateError(obj, Enum_StError.STB_SDOModbusNotExists, Common.Properties.Resources.Message_ST_SDOModbusNotExists));
+                                    errors.Add(tools.ErrorBuilder.CreateError(obj, Enum_StError.ST_SDOModbusNotExists, Common.Properties.Resources.Message_ST_SDOModbusNotExists));
                                 }
                                 break;
                             case "BLOCK":
                                 if (Common.App.MC.Pro?.Pbks?.Any(_pbk => _pbk.Name == name1) != true)
                                 {
-                                    errors.Add(tools.ErrorBuilder.CreateError(obj, Enum_StError.STB_DxfBlockNotExists, Common.Properties.Resources.Message_ST_DxfBlockNotExists));
+                                    errors.Add(tools.ErrorBuilder.CreateError(obj, Enum_StError.ST_DxfBlockNotExists, Common.Properties.Resources.Message_ST_DxfBlockNotExists));
                                 }
                                 break;
                             case "CALLM":
                                 if (!(Common.App.MC.Pro?.Funcs?.Any(_func => _func.Name == name1) == true))
                                 {
-                                    errors.Add(tools.ErrorBuilder.CreateError(obj, Enum_StError.STB_FuncBlockNotExists, Common.Properties.Resources.Message_ST_FuncBlockNotExists));
+                                    errors.Add(tools.ErrorBuilder.CreateError(obj, Enum_StError.ST_FuncBlockNotExists, Common.Properties.Resources.Message_ST_FuncBlockNotExists));
                                 }
                                 break;
                         }
@@ -802,7 +802,7 @@ namespace Draverio.Core.Programs.STs
             {
                 if (!result)
                 {
-                    errors.Add(tools.ErrorBuilder.CreateError(obj, Enum_StError.CallBlockUnknownArgument, Common.Properties.Resources.Message_CannotAsEn));
+                    errors.Add(tools.ErrorBuilder.CreateError(obj, Enum_StError.CannotArgumentInput, Common.Properties.Resources.Message_CannotAsEn));
                 }
             }
         }
@@ -843,7 +843,7 @@ namespace Draverio.Core.Programs.STs
             {
                 if (!result)
                 {
-                    errors.Add(tools.ErrorBuilder.CreateError(obj, Enum_StError.CallBlockEno, Common.Properties.Resources.Message_CannotAsEno));
+                    errors.Add(tools.ErrorBuilder.CreateError(obj, Enum_StError.CannotArgumentOutput, Common.Properties.Resources.Message_CannotAsEno));
                 }
             }
         }
@@ -1003,11 +1003,11 @@ namespace Draverio.Core.Programs.STs
                     IStError error = null;
                     if (!string.IsNullOrEmpty(argumenttype) && !string.IsNullOrEmpty(inputtype))
                     {
-                        error = tools.ErrorBuilder.CreateError(obj, Enum_StError.CallBlockConvertConstant, string.Format(Common.Properties.Resources.Format_CannotConvertDataType_0From_1To, argumenttype, inputtype));
+                        error = tools.ErrorBuilder.CreateError(obj, Enum_StError.CannotConvert, string.Format(Common.Properties.Resources.Format_CannotConvertDataType_0From_1To, argumenttype, inputtype));
                     }
                     else
                     {
-                        error = tools.ErrorBuilder.CreateError(obj, Enum_StError.CallBlockUnknownArgument, Common.Properties.Resources.Message_CannotAsArgument);
+                        error = tools.ErrorBuilder.CreateError(obj, Enum_StError.CannotArgumentInput, Common.Properties.Resources.Message_CannotAsArgument);
                     }
                     if (obj is IStName)
                     {
@@ -1101,11 +1101,11 @@ namespace Draverio.Core.Programs.STs
                 {
                     if (!string.IsNullOrEmpty(fromtype) && !string.IsNullOrEmpty(todatatype))
                     {
-                        errors.Add(tools.ErrorBuilder.CreateError(obj, Enum_StError.VariableDataType, string.Format(Common.Properties.Resources.Format_CannotConvertDataType_0From_1To, fromtype, todatatype)));
+                        errors.Add(tools.ErrorBuilder.CreateError(obj, Enum_StError.UnsupportedDataType, string.Format(Common.Properties.Resources.Format_CannotConvertDataType_0From_1To, fromtype, todatatype)));
                     }
                     else
                     {
-                        errors.Add(tools.ErrorBuilder.CreateError(obj, Enum_StError.CallBlockUnknownArgument, Common.Properties.Resources.Message_CannotAsArgument));
+                        errors.Add(tools.ErrorBuilder.CreateError(obj, Enum_StError.CannotArgumentInput, Common.Properties.Resources.Message_CannotAsArgument));
                     }
                 }
             }
@@ -1127,7 +1127,7 @@ namespace Draverio.Core.Programs.STs
                 IStDataTypeArray casual = (IStDataTypeArray)datatype;
                 if (casual.Of == null)
                 {
-                    errors.Add(tools.ErrorBuilder.CreateError(datatype, Enum_StError.VariableDataType, Common.Properties.Resources.Message_NoElementDataTypeInArray));
+                    errors.Add(tools.ErrorBuilder.CreateError(datatype, Enum_StError.UnsupportedDataType, Common.Properties.Resources.Message_NoElementDataTypeInArray));
                     return false;
                 }
                 return this.CheckDataTypeSupport(errors, casual.Of, tools);
@@ -1135,7 +1135,7 @@ namespace Draverio.Core.Programs.STs
             // Pointers are always rejected.
             if (datatype is IStDataTypePointer)
             {
-                errors.Add(tools.ErrorBuilder.CreateError(datatype, Enum_StError.VariableDataType, Common.Properties.Resources.Message_CannotUsePointer));
+                errors.Add(tools.ErrorBuilder.CreateError(datatype, Enum_StError.UnsupportedDataType, Common.Properties.Resources.Message_CannotUsePointer));
                 return false;
             }
             // Only integer, real, boolean, time and date types are accepted; every other type adds
@@ -1160,7 +1160,7 @@ namespace Draverio.Core.Programs.STs
             {
                 return true;
             }
-            errors.Add(tools.ErrorBuilder.CreateError(datatype, Enum_StError.VariableDataType, Common.Properties.Resources.Message_UnsupportedDataType));
+            errors.Add(tools.ErrorBuilder.CreateError(datatype, Enum_StError.UnsupportedDataType, Common.Properties.Resources.Message_UnsupportedDataType));
             return false;
         }
 

@@ -562,7 +562,7 @@ namespace Draverio.Core.Programs.Syncs
                                 for( int ij = 0; ij < sn.Count; ij++)
                                 {
                                     var su = sn[ij];
-                                    if (su.Type.E == Enum_IStlUnitType.STL_UNIT_tecam)
+                                    if (su.Type.E == Enum_IStlUnitType.TECAM)
                                     {
                                         var ds = (TECAMDataSet)su.LadUnit.Ex;
                                         if ( _metas == null || !_metas.Contains(ds.Order))
@@ -570,7 +570,7 @@ namespace Draverio.Core.Programs.Syncs
                                             _metas.Add(ds.Order);
                                             continue;
                                         }
-                                        su.LadUnit.Error = new LadError( Enum_ILadError.TECAM_DATA_SET, string.Format( Common.Properties.Resources.TECAMDATASET_OrderDuplicated));
+                                        su.LadUnit.Error = new LadError( Enum_ILadError.ExError, string.Format( Common.Properties.Resources.TECAMDATASET_OrderDuplicated));
                                     }
                                 }
                             }
@@ -834,7 +834,7 @@ namespace Draverio.Core.Programs.Syncs
                                         continue;
                                     }
                                     // up may be null, and then the error has no message text.
-                                    lv.Parent.Error = new LadError( Enum_ILadError.COIL_SAME_BIT_CANNOT_TWICE, up?.GetMessage(Enum_ILadError.COIL_SAME_BIT_CANNOT_TWICE, lv.Parent, lv));
+                                    lv.Parent.Error = new LadError( Enum_ILadError.MultiCoil, up?.GetMessage(Enum_ILadError.MultiCoil, lv.Parent, lv));
 
                                 }
 
@@ -887,7 +887,7 @@ namespace Draverio.Core.Programs.Syncs
                                     {
                                         continue;
                                     }
-                                    lv.Parent.Error = new LadError( Enum_ILadError.TIMER_SAME_NO_CANNOT_TWICE, up?.GetMessage(Enum_ILadError.TIMER_SAME_NO_CANNOT_TWICE, lv.Parent, lv));
+                                    lv.Parent.Error = new LadError( Enum_ILadError.MultiTimer, up?.GetMessage(Enum_ILadError.MultiTimer, lv.Parent, lv));
                                     continue;
                                 }
 
@@ -939,7 +939,7 @@ namespace Draverio.Core.Programs.Syncs
                                     {
                                         continue;
                                     }
-                                    lv.Parent.Error = new LadError( Enum_ILadError.COUNTER_SAME_NO_CANNOT_TWICE, up?.GetMessage(Enum_ILadError.COUNTER_SAME_NO_CANNOT_TWICE, lv.Parent, lv));
+                                    lv.Parent.Error = new LadError( Enum_ILadError.MultiCounter, up?.GetMessage(Enum_ILadError.MultiCounter, lv.Parent, lv));
 
 
                                 }
@@ -987,7 +987,7 @@ namespace Draverio.Core.Programs.Syncs
                                     {
                                         continue;
                                     }
-                                        lv.Parent.Error = new LadError( Enum_ILadError.COUNTER_SAME_NO_CANNOT_TWICE, up?.GetMessage(Enum_ILadError.COUNTER_SAME_NO_CANNOT_TWICE, lv.Parent, lv));
+                                        lv.Parent.Error = new LadError( Enum_ILadError.MultiCounter, up?.GetMessage(Enum_ILadError.MultiCounter, lv.Parent, lv));
                                 }
 
                             }    
@@ -1345,7 +1345,7 @@ namespace Draverio.Core.Programs.Syncs
                                                 {
                                                     if ( ((IStCore)stb).Errors.Count() > 0 || stb.StErrors_FromStlChecker.Count() > 0)
                                                     {
-                                                        lu.Error = new LadError( Enum_ILadError.ST_ERROR);
+                                                        lu.Error = new LadError( Enum_ILadError.StbError);
                                                     }
                                                 }
                                             }
@@ -1355,7 +1355,7 @@ namespace Draverio.Core.Programs.Syncs
                                                 // Duplicate coil, timer, counter and same-address
                                                 // errors are listed as warnings. Every other error
                                                 // code is listed as an error.
-                                                if ( le == Enum_ILadError.COIL_SAME_BIT_CANNOT_TWICE || le == Enum_ILadError.TIMER_SAME_NO_CANNOT_TWICE || le == Enum_ILadError.COUNTER_SAME_NO_CANNOT_TWICE || le == Enum_ILadError.SAME_ADDRESS_WARNING)
+                                                if ( le == Enum_ILadError.MultiCoil || le == Enum_ILadError.MultiTimer || le == Enum_ILadError.MultiCounter || le == Enum_ILadError.SAME_ADDRESS_WARNING)
                                                 {
                                                     items.Add( (IErrorItem)warc.Create( lu));
                                                 }
@@ -1383,14 +1383,14 @@ namespace Draverio.Core.Programs.Syncs
                                         for( int k = 0; k < ln.StlNet.Count; k++)
                                         {
                                             var su = ln.StlNet[k];
-                                            if ( su.LadUnit?.Error == null && su.Type.E == Enum_IStlUnitType.STL_UNIT_stb)
+                                            if ( su.LadUnit?.Error == null && su.Type.E == Enum_IStlUnitType.STB)
                                             {
                                                 var stb = su.LadUnit.Ex as ISTB;
                                                 if ( stb != null)
                                                 {
                                                     if ( ((IStCore)stb).Errors.Count() > 0 || stb.StErrors_FromStlChecker.Count() > 0)
                                                     {
-                                                        su.LadUnit.Error = new LadError( Enum_ILadError.ST_ERROR);
+                                                        su.LadUnit.Error = new LadError( Enum_ILadError.StbError);
                                                     }
                                                 }
                                             }
@@ -1403,7 +1403,7 @@ namespace Draverio.Core.Programs.Syncs
                                             else if ( su.LadUnit?.Error != null)
                                             {
                                                 var le = su.LadUnit.Error.E;
-                                                if ( le == Enum_ILadError.COIL_SAME_BIT_CANNOT_TWICE || le == Enum_ILadError.TIMER_SAME_NO_CANNOT_TWICE || le == Enum_ILadError.COUNTER_SAME_NO_CANNOT_TWICE || le == Enum_ILadError.SAME_ADDRESS_WARNING)
+                                                if ( le == Enum_ILadError.MultiCoil || le == Enum_ILadError.MultiTimer || le == Enum_ILadError.MultiCounter || le == Enum_ILadError.SAME_ADDRESS_WARNING)
                                                 {
                                                     items.Add( (IErrorItem)warc.Create( su));
                                                 }
@@ -1435,7 +1435,7 @@ namespace Draverio.Core.Programs.Syncs
                                                 {
                                                     if ( ((IStCore)stb).Errors.Count() > 0 || stb.StErrors_FromStlChecker.Count() > 0)
                                                     {
-                                                        fu.LadUnit.Error = new LadError( Enum_ILadError.ST_ERROR);
+                                                        fu.LadUnit.Error = new LadError( Enum_ILadError.StbError);
                                                     }
                                                 }
                                             }
@@ -1446,7 +1446,7 @@ namespace Draverio.Core.Programs.Syncs
                                             else if ( fu.LadUnit?.Error != null)
                                             {
                                                 var le = fu.LadUnit.Error.E;
-                                                if ( le == Enum_ILadError.COIL_SAME_BIT_CANNOT_TWICE || le == Enum_ILadError.TIMER_SAME_NO_CANNOT_TWICE || le == Enum_ILadError.COUNTER_SAME_NO_CANNOT_TWICE || le == Enum_ILadError.SAME_ADDRESS_WARNING)
+                                                if ( le == Enum_ILadError.MultiCoil || le == Enum_ILadError.MultiTimer || le == Enum_ILadError.MultiCounter || le == Enum_ILadError.SAME_ADDRESS_WARNING)
                                                 {
                                                     items.Add( (IErrorItem)warc.Create( fu));
                                                 }
@@ -2855,7 +2855,7 @@ namespace Draverio.Core.Programs.Syncs
                                     var su = sln[j];
                                     // Only programs named by a CALLSUB statement in some program
                                     // get IsITR set.
-                                    if ( su?.Type?.E != Enum_IStlUnitType.STL_UNIT_CALLSUB)
+                                    if ( su?.Type?.E != Enum_IStlUnitType.CALL)
                                     {
                                         continue;
                                     }
@@ -3321,7 +3321,7 @@ namespace Draverio.Core.Programs.Syncs
                         sln.StlNet.Clear();
                         lh.Nets.Clear();
                         lh.Nets.Add(sln);
-                        var stlut = StlUnitType.Get( Enum_IStlUnitType.STL_UNIT_m);
+                        var stlut = StlUnitType.Get( Enum_IStlUnitType.LD);
                         var stlue = StlUnit.Create( sln.StlNet, stlut);
                         stlue[0].Text = "M8151";
                         sln.StlNet.Add(stlue);

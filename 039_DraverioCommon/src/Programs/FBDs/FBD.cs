@@ -34,6 +34,11 @@ namespace Draverio.Common.Programs.FBDs
         /// (8) 向右
         /// </summary>
         Right = 0x08,
+
+        /// <summary>
+        /// (0) 不移动
+        /// </summary>
+        Center = 0x00,
     }
     
     /// <summary>
@@ -315,6 +320,11 @@ namespace Draverio.Common.Programs.FBDs
         /// (8) 输出
         /// </summary>
         Output = 8,
+
+        /// <summary>
+        /// (9) 非门组合
+        /// </summary>
+        TONOT = 9,
     }
 
     /// <summary>

@@ -25,6 +25,9 @@ public enum
     JumpTargeMissing,
     JumpTargeMissing_UseRET,
     Unsupported_Order,
-    Inst_HAs
+    Inst_HAs,
+    // A same-address warning and a nested call, as 030 reports them
+    SAME_ADDRESS_WARNING,
+    NestedCall,
 
 }

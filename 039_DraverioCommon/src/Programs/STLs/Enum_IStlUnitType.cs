@@ -76,6 +76,12 @@ namespace Draverio.Common.Programs.STLs
         /// OrBack and MPush, MLoad, MPop logic types.
         /// </summary>
         ANDB, ORB, MPS, MRD, MPP, POP, A, A2, ANDPB, ORPB, ANDFB, ORFB, ANDPI, ORPI, ANDFI, ORFI,
+        // Instructions the 030 statement list names and this list lacked
+        LDD, LDDI, AND_, ANI, ORDI, LDE, ANE, ORE, LDSA, ANSA, ORSA, LDSAD, ANSAD, ORSAD,
+        LDBT, ANDBT, ORBT, LDBTI, ANDBTI, ORBTI, RER, RERD, XOR,
+        CJ, PLSF, PLSR, PLSA, PLSY, PWM, DRVI, DRVA, ZRN, HD, HC,
+        SET_MSTACK_REAL, RESET_MSTACK_REAL,
+        STATE_EDU1, STATE_EDU1R, STATE_EDU2R, STATE_EDU12R, STATE_STR, WRITE_RF, WRITE_SF,
 
         EndOfEnum,
     }
@@ -102,5 +108,8 @@ namespace Draverio.Common.Programs.STLs
         STLAN,
         // Names 025 (CodeSys POU model) uses
         AND = And, OR = Or, NONE = Null, Push = MPush,
+        // Roles the 030 statement list, its checker and the logic converter name
+        ALD = STLAN + 1, RESTART, Ladder, Last, MAYLOGICSTACK, STATE, READ_R,
+        AlterFlag, AutionFlag, ExOrFlag, JumpFlag,
     }
 }

@@ -98,6 +98,8 @@ namespace Draverio.Common.Programs.STs
         MissingOperatorUpOrderArgument,
         TooManyOperatorUpOrderArgument,
         ExpressionWithoutTypeInDataTypeArray,
+        // A variable declared twice, as 030's fixes name it
+        VariableRepeatedDeclaration,
     }
     /// <summary>
     /// Lower-case names, so they can serve directly as the method names used in source text.

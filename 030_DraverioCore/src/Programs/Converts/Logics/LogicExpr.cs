@@ -1559,13 +1559,13 @@ namespace Draverio.Core.Programs.Converts.Logics
                 switch (_parent?.E)
                 {
                     case Enum_ILogicExpr.And:
-                        stlunit?.ToLogic(_parent[0] == this ? Enum_StlLogicType.FL : Enum_StlLogicType.BL);
+                        stlunit?.ToLogic(_parent[0] == this ? Enum_StlLogicType.Load : Enum_StlLogicType.And);
                         break;
                     case Enum_ILogicExpr.Or:
-                        stlunit?.ToLogic(_parent[0] == this ? Enum_StlLogicType.FL : Enum_StlLogicType.ML);
+                        stlunit?.ToLogic(_parent[0] == this ? Enum_StlLogicType.Load : Enum_StlLogicType.Or);
                         break;
                     case Enum_ILogicExpr.Ex:
-                        stlunit?.ToLogic(Enum_StlLogicType.FL);
+                        stlunit?.ToLogic(Enum_StlLogicType.Load);
                         break;
                 }
                 stlnet.Add(stlunit);

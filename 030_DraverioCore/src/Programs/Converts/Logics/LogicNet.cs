@@ -545,7 +545,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                     var u0 = fbdnet.GetU(fbdunit.X - 1, fbdunit.Y);
                     var u1 = fbdnet.GetV(fbdunit.X - 1, fbdunit.Y - 1);
                     var u2 = fbdnet.GetV(fbdunit.X - 1, fbdunit.Y);
-                    if ((u0 == null || !u0.CanRoute(fbdunit.X - 1, fbdunit.Y, Common.Programs.FBDs.Enum_FbdDirection.RIGHT)) && u1 == null && u2 == null) {
+                    if ((u0 == null || !u0.CanRoute(fbdunit.X - 1, fbdunit.Y, Common.Programs.FBDs.Enum_FbdDirection.Right)) && u1 == null && u2 == null) {
                         error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.Open) { FbdUnit = fbdunit };
                         continue;
                     }
@@ -553,7 +553,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                     var u3 = fbdnet.GetU(fbdunit.X + 1, fbdunit.Y);
                     u1 = fbdnet.GetV(fbdunit.X, fbdunit.Y - 1);
                     u2 = fbdnet.GetV(fbdunit.X, fbdunit.Y);
-                    if ((u3 == null || !u3.CanRoute(fbdunit.X, fbdunit.Y, Common.Programs.FBDs.Enum_FbdDirection.LEFT)) && u1 == null && u2 == null) {
+                    if ((u3 == null || !u3.CanRoute(fbdunit.X, fbdunit.Y, Common.Programs.FBDs.Enum_FbdDirection.Left)) && u1 == null && u2 == null) {
                         error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.Open) { FbdUnit = fbdunit };
                         continue;
                     }
@@ -568,8 +568,8 @@ namespace Draverio.Core.Programs.Converts.Logics
                     var u1 = fbdnet.GetV(fbdunit.X, fbdunit.Y - 1);
                     var u4 = fbdnet.GetU(fbdunit.X, fbdunit.Y);
                     var u3 = fbdnet.GetU(fbdunit.X + 1, fbdunit.Y);
-                    if ((u4 == null || !u4.CanRoute(fbdunit.X, fbdunit.Y, Common.Programs.FBDs.Enum_FbdDirection.RIGHT)) &&
-                        ((u3 == null || !u3.CanRoute(fbdunit.X, fbdunit.Y, Common.Programs.FBDs.Enum_FbdDirection.LEFT)) && u1 == null)) {
+                    if ((u4 == null || !u4.CanRoute(fbdunit.X, fbdunit.Y, Common.Programs.FBDs.Enum_FbdDirection.Right)) &&
+                        ((u3 == null || !u3.CanRoute(fbdunit.X, fbdunit.Y, Common.Programs.FBDs.Enum_FbdDirection.Left)) && u1 == null)) {
                         error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.Open) { FbdUnit = fbdunit };
                         continue;
                     }
@@ -577,8 +577,8 @@ namespace Draverio.Core.Programs.Converts.Logics
                     u1 = fbdnet.GetV(fbdunit.X, fbdunit.Y + 1);
                     u4 = fbdnet.GetU(fbdunit.X, fbdunit.Y + 1);
                     u3 = fbdnet.GetU(fbdunit.X + 1, fbdunit.Y + 1);
-                    if ((u4 == null || !u4.CanRoute(fbdunit.X, fbdunit.Y + 1, Common.Programs.FBDs.Enum_FbdDirection.RIGHT)) &&
-                        ((u3 == null || !u3.CanRoute(fbdunit.X, fbdunit.Y + 1, Common.Programs.FBDs.Enum_FbdDirection.LEFT)) && u1 == null)) {
+                    if ((u4 == null || !u4.CanRoute(fbdunit.X, fbdunit.Y + 1, Common.Programs.FBDs.Enum_FbdDirection.Right)) &&
+                        ((u3 == null || !u3.CanRoute(fbdunit.X, fbdunit.Y + 1, Common.Programs.FBDs.Enum_FbdDirection.Left)) && u1 == null)) {
                         error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.Open) { FbdUnit = fbdunit };
                         continue;
                     }
@@ -732,7 +732,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                 LogicStackItem stackitem = null, stackitem0 = null, stackitem1 = null;
                 switch (stlunit.Type.Logic) {
                 // A load starts a new item: a single edge between two new nodes.
-                case Common.Programs.STLs.Enum_StlLogicType.INPUT:
+                case Common.Programs.STLs.Enum_StlLogicType.Load:
                     stackitem = new LogicStackItem();
                     stackitem.From = new LogicNode(this) { ID = nodeindex++ };
                     stackitem.To = new LogicNode(this) { ID = nodeindex++ };
@@ -759,7 +759,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                 // Puts this instruction's own edge in parallel with the top item. A new entry
                 // reaches the old entry and the old exit reaches a new exit, both by virtual
                 // edges, and the new item replaces the top.
-                case Common.Programs.STLs.Enum_StlLogicType.ANB:
+                case Common.Programs.STLs.Enum_StlLogicType.AndBack:
                     stackitem = stack.LastOrDefault();
                     if (stackitem == null) {
                         error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.StackEmpty) { StlUnit = stlunit };
@@ -783,7 +783,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                     break;
                 // Joins the top two items in series. The top item's entry is merged into the lower
                 // item's exit, the lower item takes the top's exit, and the top is popped.
-                case Common.Programs.STLs.Enum_StlLogicType.OUTPUT:
+                case Common.Programs.STLs.Enum_StlLogicType.Output:
                     if (stack.Count() < 2) {
                         error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.StackEmpty) { StlUnit = stlunit };
                     }
@@ -797,7 +797,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                     break;
                 // Puts the top two items in parallel with four virtual edges and replaces both
                 // with the new item.
-                case Common.Programs.STLs.Enum_StlLogicType.OB:
+                case Common.Programs.STLs.Enum_StlLogicType.OrBack:
                     if (stack.Count() < 2) {
                         error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.StackEmpty) { StlUnit = stlunit };
                     }
@@ -914,7 +914,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                     break;
                 // MPS saves a clone of the top item. MRD and MPP later put a clone of that saved
                 // item back as the top, and MPP also drops the saved one.
-                case Common.Programs.STLs.Enum_StlLogicType.MPS:
+                case Common.Programs.STLs.Enum_StlLogicType.MPush:
                     // 内部栈现在是 : 1  2   3 -> 5
                     // 外部栈是    :      3 -> 5
                     stackitem = stack.LastOrDefault();
@@ -926,7 +926,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                         stack_mps.Add(stackitem);
                     }
                     break;
-                case Common.Programs.STLs.Enum_StlLogicType.MRD:
+                case Common.Programs.STLs.Enum_StlLogicType.MLoad:
                     stackitem = stack_mps.LastOrDefault();
                     if (stackitem == null) {
                         error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.MStackEmpty) { StlUnit = stlunit };
@@ -939,7 +939,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                         stack[stack.Count() - 1] = stackitem;
                     }
                     break;
-                case Common.Programs.STLs.Enum_StlLogicType.MPP:
+                case Common.Programs.STLs.Enum_StlLogicType.MPop:
                     stackitem = stack_mps.LastOrDefault();
                     if (stackitem == null) {
                         error = new LogicError(Common.Programs.Converts.Logics.Enum_ILogicError.MStackEmpty) { StlUnit = stlunit };

@@ -19,7 +19,7 @@ namespace Draverio.Core.Programs.FBDs.Analyses {
 		/// says otherwise.
 		/// </summary>
 		bool isaccepted = true;
-		Enum_FbdDirection direction = Enum_FbdDirection.N;
+		Enum_FbdDirection direction = Enum_FbdDirection.Up;
 		int x = 0; int y = 0;
 
 		/// <summary>

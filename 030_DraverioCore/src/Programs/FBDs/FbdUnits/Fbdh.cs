@@ -23,9 +23,9 @@ namespace Draverio.Core.Programs.FBDs.FbdUnits {
 		public override bool CanRoute(int _x, int _y, Enum_FbdDirection _dir) {
 			// A route is accepted at this cell heading W, or from the cell just left of it heading
 			// E. Everything else falls back to the base rule.
-			if (_x == this.X && _y == this.Y && _dir == Enum_FbdDirection.W) {
+			if (_x == this.X && _y == this.Y && _dir == Enum_FbdDirection.Left) {
 				return true;
-			} else if (_x == this.X - 1 && _y == this.Y && _dir == Enum_FbdDirection.E) {
+			} else if (_x == this.X - 1 && _y == this.Y && _dir == Enum_FbdDirection.Right) {
 				return true;
 			} else {
 				return base.CanRoute(_x, _y, _dir);

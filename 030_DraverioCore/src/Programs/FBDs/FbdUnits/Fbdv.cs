@@ -24,9 +24,9 @@ namespace Draverio.Core.Programs.FBDs.FbdUnits {
 		public override bool CanRoute(int _x, int _y, Enum_FbdDirection _dir) {
 			// Only N and S are accepted, and only at this cell. Unlike FbdH, no neighbouring cell
 			// is accepted.
-			if (_x == this.X && _y == this.Y && _dir == Enum_FbdDirection.S) {
+			if (_x == this.X && _y == this.Y && _dir == Enum_FbdDirection.Down) {
 				return true;
-			} else if (_x == this.X && _y == this.Y && _dir == Enum_FbdDirection.N) {
+			} else if (_x == this.X && _y == this.Y && _dir == Enum_FbdDirection.Up) {
 				return true;
 			} else {
 				return base.CanRoute(_x, _y, _dir);

@@ -561,8 +561,8 @@ namespace Draverio.Core.Programs.FuncBlocks.Trees
 					else if (child_ld)
 					{
 						// 左端被銷毀
-						if ((child.Pair?.Right?.E == Enum_CodeTreeFormat.RIGHT_STRING_BLOCK)
-							|| (child.Pair?.Right?.E == Enum_CodeTreeFormat.RIGHT_STRING_LINE))
+						if ((child.Pair?.Right?.E == Enum_CodeTreeFormat.Enter0)
+							|| (child.Pair?.Right?.E == Enum_CodeTreeFormat.Enter1))
 						{
 							dist.Add(child.Right + 1);
 						}
@@ -835,9 +835,9 @@ namespace Draverio.Core.Programs.FuncBlocks.Trees
 						var lf_step = -1;
 						// String closers search the stack from the outermost opener; all others
 						// search from the innermost.
-						if (value.Format?.E == Enum_CodeTreeFormat.RIGHT_STRING_BLOCK
-						 || value.Format?.E == Enum_CodeTreeFormat.RIGHT_STRING_LINE
-						 || value.Format?.E == Enum_CodeTreeFormat.STRING_BEGIN)
+						if (value.Format?.E == Enum_CodeTreeFormat.Enter0
+						 || value.Format?.E == Enum_CodeTreeFormat.Enter1
+						 || value.Format?.E == Enum_CodeTreeFormat.CommentGraphEnd)
 						{
 							lf_start_idx = 0;
 							lf_stop_idx = view.Count();
@@ -1050,16 +1050,16 @@ namespace Draverio.Core.Programs.FuncBlocks.Trees
 			{
 				switch (child.Pair?.E)
 				{
-					case Enum_CodeTreePair.PAIR_VARIABLE:
-					case Enum_CodeTreePair.PAIR_VARIABLE_PUBLIC:
-					case Enum_CodeTreePair.PAIR_VARIABLE_READ:
-					case Enum_CodeTreePair.PAIR_VARIABLE_WRITE:
-					case Enum_CodeTreePair.PAIR_VARIABLE_LOCAL:
-					case Enum_CodeTreePair.PAIR_PARAMETER:
-					case Enum_CodeTreePair.PAIR_RESULT:
-					case Enum_CodeTreePair.PAIR_ELEMENT:
-					case Enum_CodeTreePair.PAIR_STACK:
-					case Enum_CodeTreePair.PAIR_BACKUP:
+					case Enum_CodeTreePair.VAR_ZONE:
+					case Enum_CodeTreePair.VAR_INPUT_ZONE:
+					case Enum_CodeTreePair.VAR_OUTPUT_ZONE:
+					case Enum_CodeTreePair.VAR_IN_OUT_ZONE:
+					case Enum_CodeTreePair.VAR_GLOBAL_ZONE:
+					case Enum_CodeTreePair.VAR_TEMP_ZONE:
+					case Enum_CodeTreePair.VAR_STAT_ZONE:
+					case Enum_CodeTreePair.VAR_EXTERNAL_ZONE:
+					case Enum_CodeTreePair.VAR_INST_ZONE:
+					case Enum_CodeTreePair.VAR_CONFIG_ZONE:
 						arrangestatus |= Enum_CodeTreeArrange.VariableZoneChanged;
 						break;
 				}
@@ -1192,15 +1192,15 @@ namespace Draverio.Core.Programs.FuncBlocks.Trees
 
 		public bool CanFuncArgs()
 		{
-			return pair?.E == Enum_CodeTreePair.PAIR_ARGUMENT;
+			return pair?.E == Enum_CodeTreePair.Round;
 		}
 		public bool CanFuncCode()
 		{
-			return pair?.E == Enum_CodeTreePair.PAIR_FUNCTION;
+			return pair?.E == Enum_CodeTreePair.Flower;
 		}
 		public bool CanFuncAttr()
 		{
-			return pair?.E == Enum_CodeTreePair.PAIR_ATTRIBUTE;
+			return pair?.E == Enum_CodeTreePair.Rect;
 		}
 		/// <summary>
 		/// Whitespace, line breaks and closing string delimiters count as space, as does anything
@@ -1210,10 +1210,10 @@ namespace Draverio.Core.Programs.FuncBlocks.Trees
 		{
 			switch (format?.E)
 			{
-				case Enum_CodeTreeFormat.SPACE:
-				case Enum_CodeTreeFormat.LINE:
-				case Enum_CodeTreeFormat.RIGHT_STRING_BLOCK:
-				case Enum_CodeTreeFormat.RIGHT_STRING_LINE:
+				case Enum_CodeTreeFormat.Space:
+				case Enum_CodeTreeFormat.Tab:
+				case Enum_CodeTreeFormat.Enter0:
+				case Enum_CodeTreeFormat.Enter1:
 					return true;
 			}
 			return CanComment();
@@ -1233,11 +1233,11 @@ namespace Draverio.Core.Programs.FuncBlocks.Trees
 						{
 							return false;
 						}
-						if (first_child.Format?.E != Enum_CodeTreeFormat.LEFT_COMMENT_ARG)
+						if (first_child.Format?.E != Enum_CodeTreeFormat.CommentGraphStart)
 						{
 							return false;
 						}
-						if (last_child.Format?.E != Enum_CodeTreeFormat.RIGHT_COMMENT_ARG)
+						if (last_child.Format?.E != Enum_CodeTreeFormat.CommentGraphEnd)
 						{
 							return false;
 						}
@@ -1254,9 +1254,9 @@ namespace Draverio.Core.Programs.FuncBlocks.Trees
 						return true;
 					}
 					return false;
-				case Enum_CodeTreePair.COMMENT_LINE:
-				case Enum_CodeTreePair.COMMENT_BLOCK:
-				case Enum_CodeTreePair.STRING:
+				case Enum_CodeTreePair.CommentLine:
+				case Enum_CodeTreePair.CommentGraph:
+				case Enum_CodeTreePair.CommentLine1:
 					return true;
 				default:
 					return false;
@@ -1367,9 +1367,9 @@ namespace Draverio.Core.Programs.FuncBlocks.Trees
 		{
 			switch (Format?.E ?? Pair?.Right?.E)
 			{
-				case Enum_CodeTreeFormat.LINE:
-				case Enum_CodeTreeFormat.PASS:
-				case Enum_CodeTreeFormat.TAG:
+				case Enum_CodeTreeFormat.Tab:
+				case Enum_CodeTreeFormat.Enter0:
+				case Enum_CodeTreeFormat.Enter1:
 					return false;
 			}
 			for (int i = 0; i < Count; i++)

@@ -47,12 +47,12 @@ namespace Draverio.Core.Programs.FuncBlocks.Trees
             wordtree = new WordTree();
             // Set before the loops below, which pass this object to every format and pair they
             // build.
-            ignorecase = e == Enum_CodeTreeCultureInfo.SCL;
+            ignorecase = e == Enum_CodeTreeCultureInfo.CodeSys;
             //
             foreach (Enum_CodeTreeFormat efo in Enum.GetValues(typeof(Enum_CodeTreeFormat)))
             {
                 // NULL gets no format and no keyword entry.
-                if (efo == Enum_CodeTreeFormat.NULL) continue;
+                if (efo == Enum_CodeTreeFormat.None) continue;
                 // Goes through the cache, so enum values that yield the same key share one format
                 // and one word tree entry.
                 CodeTreeFormat format = GetFormat(efo);
@@ -151,10 +151,10 @@ namespace Draverio.Core.Programs.FuncBlocks.Trees
                 case Enum_CodeTreePair.CWSINGLECOMMENT:
                 case Enum_CodeTreePair.CWMULTICOMMENT:
                 case Enum_CodeTreePair.CWKEYWORD:
-                    return e == Enum_CodeTreeCultureInfo.SCL;
+                    return e == Enum_CodeTreeCultureInfo.CodeSys;
                 case Enum_CodeTreePair.CCBYTE:
                 case Enum_CodeTreePair.CCSBYTE:
-                    return e == Enum_CodeTreeCultureInfo.CPP;
+                    return e == Enum_CodeTreeCultureInfo.C;
                 default:
                     return true;
             }

@@ -43,7 +43,7 @@ namespace Draverio.Core.Programs.FuncBlocks.Trees
             // The IEC table is tried first, but only for a non-null IEC culture. Kinds without an
             // IEC case, such as brackets or Break, fall through to the shared C-style table even
             // in IEC culture.
-            if (_cultureinfo != null && _cultureinfo.E == CO.Iec)
+            if (_cultureinfo != null && _cultureinfo.E == CO.CodeSys)
             {
                 switch (_e)
                 {
@@ -51,52 +51,52 @@ namespace Draverio.Core.Programs.FuncBlocks.Trees
                     case CF.Else: return "ELSE";
                     case CF.While: return "WHILE";
                     case CF.Do: return "DO";
-                    case CF.Jmp: return "JMP";
-                    case CF.Program: return "PROGRAM";
-                    case CF.Function: return "FUNCTION";
-                    case CF.FunctionBlock: return "FUNCTION_BLOCK";
-                    case CF.Method: return "METHOD";
-                    case CF.EndFunction: return "END_FUNCTION";
-                    case CF.EndFunctionBlock: return "END_FUNCTION_BLOCK";
-                    case CF.EndMethod: return "END_METHOD";
-                    case CF.Var: return "VAR";
-                    case CF.VarInput: return "VAR_INPUT";
-                    case CF.VarOutput: return "VAR_OUTPUT";
-                    case CF.VarInOut: return "VAR_IN_OUT";
-                    case CF.VarGlobal: return "VAR_GLOBAL";
-                    case CF.VarTemp: return "VAR_TEMP";
-                    case CF.VarStat: return "VAR_STAT";
-                    case CF.VarExternal: return "VAR_EXTERNAL";
-                    case CF.VarInst: return "VAR_INST";
-                    case CF.VarConfig: return "VAR_CONFIG";
-                    case CF.EndVar: return "END_VAR";
+                    case CF.Goto: return "JMP";
+                    case CF.PROGRAM: return "PROGRAM";
+                    case CF.FUNCTION: return "FUNCTION";
+                    case CF.FUNCTION_BLOCK: return "FUNCTION_BLOCK";
+                    case CF.METHOD: return "METHOD";
+                    case CF.END_FUNCTION: return "END_FUNCTION";
+                    case CF.END_FUNCTION_BLOCK: return "END_FUNCTION_BLOCK";
+                    case CF.END_METHOD: return "END_METHOD";
+                    case CF.VAR: return "VAR";
+                    case CF.VAR_INPUT: return "VAR_INPUT";
+                    case CF.VAR_OUTPUT: return "VAR_OUTPUT";
+                    case CF.VAR_IN_OUT: return "VAR_IN_OUT";
+                    case CF.VAR_GLOBAL: return "VAR_GLOBAL";
+                    case CF.VAR_TEMP: return "VAR_TEMP";
+                    case CF.VAR_STAT: return "VAR_STAT";
+                    case CF.VAR_EXTERNAL: return "VAR_EXTERNAL";
+                    case CF.VAR_INST: return "VAR_INST";
+                    case CF.VAR_CONFIG: return "VAR_CONFIG";
+                    case CF.END_VAR: return "END_VAR";
                     case CF.At: return "AT";
                     case CF.Retain: return "RETAIN";
-                    case CF.Persistant: return "PERSISTANT";
+                    case CF.PERSISTANT: return "PERSISTANT";
                     case CF.Constant: return "CONSTANT";
-                    case CF.Then: return "THEN";
-                    case CF.ElsIf: return "ELSIF";
-                    case CF.EndIf: return "END_IF";
-                    case CF.EndWhile: return "END_WHILE";
+                    case CF.THEN: return "THEN";
+                    case CF.ELSIF: return "ELSIF";
+                    case CF.END_IF: return "END_IF";
+                    case CF.END_WHILE: return "END_WHILE";
                     case CF.For: return "FOR";
-                    case CF.EndFor: return "END_FOR";
-                    case CF.Repeat: return "REPEAT";
+                    case CF.END_FOR: return "END_FOR";
+                    case CF.REPEAT: return "REPEAT";
                     case CF.Until: return "UNTIL";
-                    case CF.EndRepeat: return "END_REPEAT";
-                    case CF.TypeDefIec: return "TYPE";
-                    case CF.EndTypeDef: return "END_TYPE";
-                    case CF.StructIec: return "STRUCT";
-                    case CF.EndStruct: return "END_STRUCT";
-                    case CF.Class: return "CLASS";
-                    case CF.EndClass: return "END_CLASS";
-                    case CF.Case: return "CASE";
-                    case CF.EndCase: return "END_CASE";
+                    case CF.END_REPEAT: return "END_REPEAT";
+                    case CF.TYPE: return "TYPE";
+                    case CF.END_TYPE: return "END_TYPE";
+                    case CF.STRUCT: return "STRUCT";
+                    case CF.END_STRUCT: return "END_STRUCT";
+                    case CF.CLASS: return "CLASS";
+                    case CF.END_CLASS: return "END_CLASS";
+                    case CF.CASE: return "CASE";
+                    case CF.END_CASE: return "END_CASE";
                     case CF.By: return "BY";
-                    case CF.Assign: return ":=";
-                    case CF.AssignCalls: return "=>";
+                    case CF.ASSIGN: return ":=";
+                    case CF.ASSIGN_OUT: return "=>";
                     case CF.Exit: return "EXIT";
-                    case CF.Array: return "ARRAY";
-                    case CF.Of: return "OF";
+                    case CF.ARRAY: return "ARRAY";
+                    case CF.OF: return "OF";
                     case CF.PointerTo: return "POINTER";
                     case CF.To: return "TO";
                     case CF.DownTo: return "DOWNTO";
@@ -106,69 +106,69 @@ namespace Draverio.Core.Programs.FuncBlocks.Trees
                     case CF.Or: return "OR";
                     case CF.Not: return "NOT";
                     case CF.Mod: return "MOD";
-                    case CF.Power: return "%";
-                    case CF.ExeOn: return "(*";
-                    case CF.ExeOff: return "*)";
-                    case CF.AndThen: return "AND_THEN";
-                    case CF.OrElse: return "OR_ELSE";
+                    case CF.OperPower: return "%";
+                    case CF.CommentGraphStart: return "(*";
+                    case CF.CommentGraphEnd: return "*)";
+                    case CF.AND_THEN: return "AND_THEN";
+                    case CF.OR_ELSE: return "OR_ELSE";
                     case CF.Return: return "RETURN";
                     case CF.Continue: return "CONTINUE";
-                    case CF.Det: return "^";
+                    case CF.DerefOrAttr: return "^";
                 }
             }
             // When a kind appears in neither table, the result is an empty string, not an
             // exception. For example, Program in C culture gives "".
             switch (_e)
             {
-                case CF.LRound: return "(";
-                case CF.RRound: return ")";
-                case CF.LSquare: return "[";
-                case CF.RSquare: return "]";
-                case CF.LBrace: return "{";
-                case CF.RBrace: return "}";
-                case CF.Separator: return ".";
-                case CF.Comma: return ",";
-                case CF.EndOfTerm: return ";";
+                case CF.RoundLeft: return "(";
+                case CF.RoundRight: return ")";
+                case CF.RectLeft: return "[";
+                case CF.RectRight: return "]";
+                case CF.FlowerLeft: return "{";
+                case CF.FlowerRight: return "}";
+                case CF.Dot: return ".";
+                case CF.Quota: return ",";
+                case CF.Divider: return ";";
                 case CF.Equal: return "=";
-                case CF.Product: return "*";
-                case CF.Division: return ":";
+                case CF.Star: return "*";
+                case CF.Colon: return ":";
                 case CF.Plus: return "+";
                 case CF.Minus: return "-";
-                case CF.Slash: return "/";
-                case CF.LuckingMark: return "!";
-                case CF.Percent: return "%";
-                case CF.SmallerThan: return "<";
-                case CF.GreaterThan: return ">";
-                case CF.SmallEqualTo: return "<=";
-                case CF.GreaterEqualTo: return ">=";
-                case CF.NotEqualTo: return "!=";
-                case CF.Ampersand: return "&";
-                case CF.Circumflex: return "^";
-                case CF.Vbar: return "|";
-                case CF.Comment: return "//";
-                case CF.LongCommentB: return "/*";
-                case CF.LongCommentE: return "*/";
-                case CF.TabSpace: return "\t";
+                case CF.Divide: return "/";
+                case CF.Not: return "!";
+                case CF.Mod: return "%";
+                case CF.Less: return "<";
+                case CF.More: return ">";
+                case CF.LessEqual: return "<=";
+                case CF.MoreEqual: return ">=";
+                case CF.NotEqual: return "!=";
+                case CF.And: return "&";
+                case CF.Xor: return "^";
+                case CF.Or: return "|";
+                case CF.CommentLine: return "//";
+                case CF.CommentGraphStart: return "/*";
+                case CF.CommentGraphEnd: return "*/";
+                case CF.Tab: return "\t";
                 case CF.Space: return " ";
-                case CF.NewLine: return "\n";
-                case CF.NewLineCR: return "\r\n";
-                case CF.Sharp: return "#";
-                case CF.Quotation: return "'";
-                case CF.WQuotation: return "\"";
-                case CF.QuotationMark: return "\\'";
-                case CF.WQuotationMark: return "\\\"";
-                case CF.MQuotationLine: return "\\\n";
-                case CF.MQuotationLineCR: return "\\\r\n";
-                case CF.TypeDef: return "typedef";
+                case CF.Enter0: return "\n";
+                case CF.Enter1: return "\r\n";
+                case CF.Macro: return "#";
+                case CF.Char: return "'";
+                case CF.String: return "\"";
+                case CF.ConvertedChar: return "\\'";
+                case CF.ConvertedString: return "\\\"";
+                case CF.ConvertedEnter0: return "\\\n";
+                case CF.ConvertedEnter1: return "\\\r\n";
+                case CF.Typedef: return "typedef";
                 case CF.Struct: return "struct";
                 case CF.Static: return "static";
-                case CF.UnSign: return "unsigned";
+                case CF.Unsigned: return "unsigned";
                 case CF.If: return "if";
                 case CF.Else: return "else";
                 case CF.Return: return "return";
                 case CF.Break: return "break";
                 case CF.Continue: return "continue";
-                case CF.Jmp: return "goto";
+                case CF.Goto: return "goto";
                 case CF.For: return "for";
                 case CF.While: return "while";
                 case CF.Do: return "do";
@@ -239,34 +239,34 @@ namespace Draverio.Core.Programs.FuncBlocks.Trees
             {
                 switch (this.e)
                 {
-                    case CF.LRound:
-                    case CF.RRound:
-                    case CF.LSquare:
-                    case CF.RSquare:
-                    case CF.LBrace:
-                    case CF.RBrace:
-                        return CL.Brackets;
-                    case CF.TabSpace:
+                    case CF.RoundLeft:
+                    case CF.RoundRight:
+                    case CF.RectLeft:
+                    case CF.RectRight:
+                    case CF.FlowerLeft:
+                    case CF.FlowerRight:
+                        return CL.Bracket;
+                    case CF.Tab:
                     case CF.Space:
-                    case CF.NewLine:
-                        return CL.WhiteSpace;
-                    case CF.Separator:
-                    case CF.Comma:
-                    case CF.EndOfTerm:
-                        return CL.Separator;
-                    case CF.Sharp:
-                    case CF.Quotation:
-                    case CF.WQuotation:
-                    case CF.Comment:
-                    case CF.LongCommentB:
-                    case CF.LongCommentE:
-                        return CL.SpecialCharacters;
-                    case CF.QuotationMark:
-                    case CF.WQuotationMark:
-                    case CF.MQuotationLine:
-                    case CF.MQuotationLineCR:
-                        return CL.QuotationMark;
-                    case CF.TypeDef:
+                    case CF.Enter0:
+                        return CL.Space;
+                    case CF.Dot:
+                    case CF.Quota:
+                    case CF.Divider:
+                        return CL.Split;
+                    case CF.Macro:
+                    case CF.Char:
+                    case CF.String:
+                    case CF.CommentLine:
+                    case CF.CommentGraphStart:
+                    case CF.CommentGraphEnd:
+                        return CL.Documentlize;
+                    case CF.ConvertedChar:
+                    case CF.ConvertedString:
+                    case CF.ConvertedEnter0:
+                    case CF.ConvertedEnter1:
+                        return CL.MeaningConvert;
+                    case CF.Typedef:
                     case CF.Struct:
                     case CF.If:
                     case CF.For:
@@ -276,63 +276,63 @@ namespace Draverio.Core.Programs.FuncBlocks.Trees
                     case CF.Return:
                     case CF.Break:
                     case CF.Continue:
-                    case CF.Jmp:
-                    case CF.Program:
-                    case CF.Function:
-                    case CF.FunctionBlock:
-                    case CF.Method:
-                    case CF.EndFunction:
-                    case CF.EndFunctionBlock:
-                    case CF.EndMethod:
+                    case CF.Goto:
+                    case CF.PROGRAM:
+                    case CF.FUNCTION:
+                    case CF.FUNCTION_BLOCK:
+                    case CF.METHOD:
+                    case CF.END_FUNCTION:
+                    case CF.END_FUNCTION_BLOCK:
+                    case CF.END_METHOD:
                     case CF.PointerTo:
                     case CF.To:
                     case CF.DownTo:
-                    case CF.Var:
-                    case CF.VarInput:
-                    case CF.VarOutput:
-                    case CF.VarInOut:
-                    case CF.VarGlobal:
-                    case CF.VarTemp:
-                    case CF.VarStat:
-                    case CF.VarExternal:
-                    case CF.VarInst:
-                    case CF.VarConfig:
-                    case CF.EndVar:
+                    case CF.VAR:
+                    case CF.VAR_INPUT:
+                    case CF.VAR_OUTPUT:
+                    case CF.VAR_IN_OUT:
+                    case CF.VAR_GLOBAL:
+                    case CF.VAR_TEMP:
+                    case CF.VAR_STAT:
+                    case CF.VAR_EXTERNAL:
+                    case CF.VAR_INST:
+                    case CF.VAR_CONFIG:
+                    case CF.END_VAR:
                     case CF.At:
-                    case CF.Then:
-                    case CF.EndIf:
-                    case CF.EndWhile:
-                    case CF.EndFor:
-                    case CF.Case:
-                    case CF.EndCase:
-                    case CF.Repeat:
+                    case CF.THEN:
+                    case CF.END_IF:
+                    case CF.END_WHILE:
+                    case CF.END_FOR:
+                    case CF.CASE:
+                    case CF.END_CASE:
+                    case CF.REPEAT:
                     case CF.Until:
-                    case CF.EndRepeat:
-                    case CF.Array:
-                    case CF.Of:
-                    case CF.TypeDefIec:
-                    case CF.EndTypeDef:
-                    case CF.StructIec:
-                    case CF.EndStruct:
-                    case CF.Class:
-                    case CF.EndClass:
-                    case CF.AndThen:
-                    case CF.OrElse:
-                        return CL.Keywords;
-                    case CF.LuckingMark:
-                    case CF.Percent:
+                    case CF.END_REPEAT:
+                    case CF.ARRAY:
+                    case CF.OF:
+                    case CF.TYPE:
+                    case CF.END_TYPE:
+                    case CF.STRUCT:
+                    case CF.END_STRUCT:
+                    case CF.CLASS:
+                    case CF.END_CLASS:
+                    case CF.AND_THEN:
+                    case CF.OR_ELSE:
+                        return CL.Keyword;
+                    case CF.Not:
+                    case CF.Mod:
                     case CF.And:
                     case CF.Xor:
                     case CF.Or:
                         // In IEC, logical operators and '!'/'%' count as keywords, so
                         // AcceptSurround applies the word-boundary rule to them. Null-conditional
                         // access lets a null culture give Calculations.
-                        if (this.cultureinfo?.E == CO.Iec) return CL.Keywords;
-                        return CL.Calculations;
+                        if (this.cultureinfo?.E == CO.CodeSys) return CL.Keyword;
+                        return CL.None;
                     default:
                         // Every kind not listed above, NewLineCR included, is classed as
                         // Calculations.
-                        return CL.Calculations;
+                        return CL.None;
                 }
             }
         }
@@ -401,47 +401,47 @@ namespace Draverio.Core.Programs.FuncBlocks.Trees
         /// </summary>
         public bool AcceptSurround(char left, char right)
         {
-            if (this.e == CF.Product && left == '/')
+            if (this.e == CF.Star && left == '/')
                 return false;
-            if (this.e == CF.Product && right == '/')
+            if (this.e == CF.Star && right == '/')
                 return false;
-            if (this.e == CF.Slash && left == '*')
+            if (this.e == CF.Divide && left == '*')
                 return false;
-            if (this.e == CF.Slash && right == '*')
+            if (this.e == CF.Divide && right == '*')
                 return false;
-            if (this.e == CF.Slash && left == '/')
+            if (this.e == CF.Divide && left == '/')
                 return false;
-            if (this.e == CF.Slash && right == '/')
+            if (this.e == CF.Divide && right == '/')
                 return false;
-            if (this.e == CF.LongCommentB && left == '/')
+            if (this.e == CF.CommentGraphStart && left == '/')
                 return false;
             // '\n' after '\r' would form "\r\n" (NewLineCR), and after '\\' it would form the line
             // continuation "\\\n".
-            if (this.e == CF.NewLine && left == '\r')
+            if (this.e == CF.Enter0 && left == '\r')
                 return false;
-            if (this.e == CF.NewLine && left == '\\')
+            if (this.e == CF.Enter0 && left == '\\')
                 return false;
-            if (this.e == CF.NewLineCR && left == '\\')
+            if (this.e == CF.Enter1 && left == '\\')
                 return false;
             // A quote right after a backslash is the escaped form ("\\'" or "\\\""), not an
             // opening or closing quote.
-            if (this.e == CF.Quotation && left == '\\')
+            if (this.e == CF.Char && left == '\\')
                 return false;
-            if (this.e == CF.WQuotation && left == '\\')
+            if (this.e == CF.String && left == '\\')
                 return false;
             // A keyword must not touch a letter, digit or '_' on either side. For example, "IF"
             // between 'x' and ' ' would read as the identifier "xIF".
-            if (this.Feature == CL.Keywords)
+            if (this.Feature == CL.Keyword)
                 if (char.IsLetterOrDigit(left) || left == '_')
                     return false;
-            if (this.Feature == CL.Keywords)
+            if (this.Feature == CL.Keyword)
                 if (char.IsLetterOrDigit(right) || right == '_')
                     return false;
             // '>' or '<' followed by '=' would form ">=" or "<=". In the same way, '=' after them
             // is rejected below.
-            if (this.e == CF.GreaterThan && right == '=')
+            if (this.e == CF.More && right == '=')
                 return false;
-            if (this.e == CF.SmallerThan && right == '=')
+            if (this.e == CF.Less && right == '=')
                 return false;
             if (this.e == CF.Equal && left == '<')
                 return false;
@@ -449,27 +449,27 @@ namespace Draverio.Core.Programs.FuncBlocks.Trees
                 return false;
             // From here on, cultureinfo is dereferenced without a null check, so this method needs
             // a non-null culture. Feature and E2T accept a null culture.
-            if (this.cultureinfo.E == CO.CTools)
+            if (this.cultureinfo.E == CO.C)
             {
                 // '!' before '=' forms "!=" only in C-tools culture. In IEC, "<>" takes that role.
                 if (this.e == CF.Equal && left == '!')
                     return false;
-                if (this.e == CF.LuckingMark && right == '=')
+                if (this.e == CF.Not && right == '=')
                     return false;
             }
             // IEC operators must not be split. ':' before '=' forms ":=", '<' before '>' forms
             // "<>", and '=' before '>' forms "=>".
-            if (this.cultureinfo.E == CO.Iec)
+            if (this.cultureinfo.E == CO.CodeSys)
             {
                 if (this.e == CF.Equal && left == ':')
                     return false;
-                if (this.e == CF.Division && right == '=')
+                if (this.e == CF.Colon && right == '=')
                     return false;
-                if (this.e == CF.GreaterThan && left == '<')
+                if (this.e == CF.More && left == '<')
                     return false;
-                if (this.e == CF.SmallerThan && right == '>')
+                if (this.e == CF.Less && right == '>')
                     return false;
-                if (this.e == CF.GreaterThan && left == '=')
+                if (this.e == CF.More && left == '=')
                     return false;
                 if (this.e == CF.Equal && right == '>')
                     return false;

@@ -27,147 +27,147 @@ namespace Draverio.Core.Programs.FuncBlocks.Trees
             priority = 0;
             switch (this.e)
             {
-                case Enum_CodeTreePair.XXX:
-                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.Start);
-                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.Work);
+                case Enum_CodeTreePair.Round:
+                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.RoundLeft);
+                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.RoundRight);
                     break;
-                case Enum_CodeTreePair.XXt:
-                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.TabStart);
-                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.Tab);
+                case Enum_CodeTreePair.Rect:
+                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.RectLeft);
+                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.RectRight);
                     break;
-                case Enum_CodeTreePair.XxX:
-                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.BlockStart);
-                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.Block);
+                case Enum_CodeTreePair.Flower:
+                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.FlowerLeft);
+                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.FlowerRight);
                     break;
-                case Enum_CodeTreePair.XxY:
-                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.Priority);
-                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.Word);
+                case Enum_CodeTreePair.CommentLine:
+                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.CommentLine);
+                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.Enter0);
                     // HighMask values are distinct bits (1, 2, 4, 8, 16), so they can be combined
                     // in one int. XxY and XxT share bit 1, and YXX and YXT share bit 4.
                     highmask = 1;
                     priority = 1;
                     break;
-                case Enum_CodeTreePair.XxT:
-                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.Priority);
-                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.WordTab);
+                case Enum_CodeTreePair.CommentLine1:
+                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.CommentLine);
+                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.Enter1);
                     highmask = 1;
                     priority = 1;
                     break;
-                case Enum_CodeTreePair.XyY:
-                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.References);
-                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.ReferencesWord);
+                case Enum_CodeTreePair.CommentGraph:
+                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.CommentGraphStart);
+                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.CommentGraphEnd);
                     highmask = 2;
                     priority = 1;
                     break;
-                case Enum_CodeTreePair.YXX:
-                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.Term);
-                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.Word);
+                case Enum_CodeTreePair.Macro:
+                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.Macro);
+                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.Enter0);
                     highmask = 4;
                     priority = 1;
                     break;
-                case Enum_CodeTreePair.YXT:
-                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.Term);
-                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.WordTab);
+                case Enum_CodeTreePair.Macro1:
+                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.Macro);
+                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.Enter1);
                     highmask = 4;
                     priority = 1;
                     break;
                 // Brackets and Parentheses are the only kinds that ask for the same format on both
                 // sides, which is what IsHighMirror tests for.
-                case Enum_CodeTreePair.Brackets:
-                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.Brackets);
-                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.Brackets);
+                case Enum_CodeTreePair.Char:
+                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.Char);
+                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.Char);
                     highmask = 8;
                     priority = 1;
                     break;
-                case Enum_CodeTreePair.Parentheses:
-                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.Parentheses);
-                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.Parentheses);
+                case Enum_CodeTreePair.String:
+                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.String);
+                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.String);
                     highmask = 16;
                     priority = 1;
                     break;
-                case Enum_CodeTreePair.NameVariable:
-                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.Address_Var);
-                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.TermName);
+                case Enum_CodeTreePair.VAR_ZONE:
+                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.VAR);
+                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.END_VAR);
                     break;
-                case Enum_CodeTreePair.NameDInstruc:
-                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.Address_DInstruc);
-                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.TermName);
+                case Enum_CodeTreePair.VAR_INPUT_ZONE:
+                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.VAR_INPUT);
+                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.END_VAR);
                     break;
-                case Enum_CodeTreePair.NameBTable:
-                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.Address_BTable);
-                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.TermName);
+                case Enum_CodeTreePair.VAR_OUTPUT_ZONE:
+                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.VAR_OUTPUT);
+                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.END_VAR);
                     break;
-                case Enum_CodeTreePair.NameBFunc:
-                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.Address_BFunc);
-                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.TermName);
+                case Enum_CodeTreePair.VAR_IN_OUT_ZONE:
+                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.VAR_IN_OUT);
+                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.END_VAR);
                     break;
-                case Enum_CodeTreePair.NameBInstruc:
-                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.Address_BInstruc);
-                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.TermName);
+                case Enum_CodeTreePair.VAR_GLOBAL_ZONE:
+                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.VAR_GLOBAL);
+                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.END_VAR);
                     break;
-                case Enum_CodeTreePair.NameBlock:
-                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.Address_Block);
-                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.TermName);
+                case Enum_CodeTreePair.VAR_TEMP_ZONE:
+                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.VAR_TEMP);
+                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.END_VAR);
                     break;
-                case Enum_CodeTreePair.ParameterVariable:
-                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.Parameter_Var);
-                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.TermName);
+                case Enum_CodeTreePair.VAR_STAT_ZONE:
+                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.VAR_STAT);
+                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.END_VAR);
                     break;
-                case Enum_CodeTreePair.ParameterDInstruc:
-                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.Parameter_DInstruc);
-                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.TermName);
+                case Enum_CodeTreePair.VAR_EXTERNAL_ZONE:
+                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.VAR_EXTERNAL);
+                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.END_VAR);
                     break;
-                case Enum_CodeTreePair.ParameterBTable:
-                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.Parameter_BTable);
-                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.TermName);
+                case Enum_CodeTreePair.VAR_INST_ZONE:
+                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.VAR_INST);
+                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.END_VAR);
                     break;
-                case Enum_CodeTreePair.ParameterBFunc:
-                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.Parameter_BFunc);
-                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.TermName);
+                case Enum_CodeTreePair.VAR_CONFIG_ZONE:
+                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.VAR_CONFIG);
+                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.END_VAR);
                     break;
-                case Enum_CodeTreePair.ParameterBInstruc:
-                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.Parameter_BInstruc);
-                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.Term_);
+                case Enum_CodeTreePair.IF_ZONE:
+                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.If);
+                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.END_IF);
                     break;
-                case Enum_CodeTreePair.ParameterBlock:
-                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.Parameter_Block);
-                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.Term_Block);
+                case Enum_CodeTreePair.WHILE_ZONE:
+                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.While);
+                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.END_WHILE);
                     break;
-                case Enum_CodeTreePair.XX:
-                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.Entity);
-                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.WorkEnd);
+                case Enum_CodeTreePair.FOR_ZONE:
+                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.For);
+                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.END_FOR);
                     break;
-                case Enum_CodeTreePair.xX:
-                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.xX_Start);
-                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.AssemblyName);
+                case Enum_CodeTreePair.REPEAT_ZONE:
+                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.REPEAT);
+                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.END_REPEAT);
                     break;
-                case Enum_CodeTreePair.xY:
-                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.Names_Start);
-                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.Namespace);
+                case Enum_CodeTreePair.CASE_ZONE:
+                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.CASE);
+                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.END_CASE);
                     break;
-                case Enum_CodeTreePair.xZ:
-                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.Extrends_Start);
-                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.Extrend);
+                case Enum_CodeTreePair.TYPE_ZONE:
+                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.TYPE);
+                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.END_TYPE);
                     break;
-                case Enum_CodeTreePair.XY:
-                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.References_Start);
-                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.ReferenceName);
+                case Enum_CodeTreePair.STRUCT_ZONE:
+                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.STRUCT);
+                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.END_STRUCT);
                     break;
-                case Enum_CodeTreePair.Xy:
-                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.Code);
-                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.CodeWork);
+                case Enum_CodeTreePair.CLASS_ZONE:
+                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.CLASS);
+                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.END_CLASS);
                     break;
-                case Enum_CodeTreePair.Xz:
-                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.CodeScope);
-                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.WorkScope);
+                case Enum_CodeTreePair.FUNCTION_ZONE:
+                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.FUNCTION);
+                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.END_FUNCTION);
                     break;
-                case Enum_CodeTreePair.Xw:
-                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.CodeBranch);
-                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.WorkBranch);
+                case Enum_CodeTreePair.FUNCTION_BLOCK_ZONE:
+                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.FUNCTION_BLOCK);
+                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.END_FUNCTION_BLOCK);
                     break;
-                case Enum_CodeTreePair.Xv:
-                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.CodeLoop);
-                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.WorkLoop);
+                case Enum_CodeTreePair.METHOD_ZONE:
+                    left = cultureinfo.GetFormat(Enum_CodeTreeFormat.METHOD);
+                    right = cultureinfo.GetFormat(Enum_CodeTreeFormat.END_METHOD);
                     break;
             }
             // Registration happens only here. Later assignments through Left or Right do not move
@@ -253,11 +253,11 @@ namespace Draverio.Core.Programs.FuncBlocks.Trees
         /// </summary>
         public bool IsTabZone()
         {
-            if (e == Enum_CodeTreePair.XxX)
+            if (e == Enum_CodeTreePair.Flower)
                 return true;
-            if (e == Enum_CodeTreePair.XXt)
+            if (e == Enum_CodeTreePair.Rect)
                 return true;
-            if (e == Enum_CodeTreePair.XXX)
+            if (e == Enum_CodeTreePair.Round)
                 return true;
             return false;
         }

@@ -298,11 +298,11 @@ namespace Draverio.Core.Programs.Ladders.Cmds
                         // A line is added only where the unit at x routes west. A unit that is not
                         // a line also needs the unit at x-1 to route east; otherwise the row is
                         // left open.
-                        if (u.CanRoute(x - 1, y, Common.Programs.FBDs.Enum_FbdDirection.West))
+                        if (u.CanRoute(x - 1, y, Common.Programs.FBDs.Enum_FbdDirection.Left))
                         {
                             if (!u.IsHLine)
                             {
-                                if (net.GetU(x - 1, y)?.CanRoute(x - 1, y, Common.Programs.FBDs.Enum_FbdDirection.East) != true) continue;
+                                if (net.GetU(x - 1, y)?.CanRoute(x - 1, y, Common.Programs.FBDs.Enum_FbdDirection.Right) != true) continue;
                             }
                             for (int i = 0; i < count; i++) cu.FbdAdds.Add(new Core.Programs.FBDs.FbdUnits.FbdH(net) { X = x + i, Y = y });
                         }
@@ -333,7 +333,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
                             // If the removed unit routes both ways and has neighbours on both
                             // sides, its columns in this row are refilled with horizontal lines so
                             // the row stays connected.
-                            if (u.CanRoute(u.X - 1, y, Common.Programs.FBDs.Enum_FbdDirection.West) && u.CanRoute(u.X + u.Width - 1, y, Common.Programs.FBDs.Enum_FbdDirection.East) && net.GetU(u.X - 1, y) != null && net.GetU(u.X + u.Width, y) != null) for (int i = u.X; i < u.X + u.Width; i++)
+                            if (u.CanRoute(u.X - 1, y, Common.Programs.FBDs.Enum_FbdDirection.Left) && u.CanRoute(u.X + u.Width - 1, y, Common.Programs.FBDs.Enum_FbdDirection.Right) && net.GetU(u.X - 1, y) != null && net.GetU(u.X + u.Width, y) != null) for (int i = u.X; i < u.X + u.Width; i++)
                                 {
                                     Core.Programs.FBDs.FbdUnit info = new Core.Programs.FBDs.FbdUnits.FbdH(net);
                                     info.X = i;

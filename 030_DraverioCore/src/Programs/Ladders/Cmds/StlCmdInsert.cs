@@ -36,7 +36,7 @@ namespace  Draverio.Core.Programs.Ladders.Cmds
 			IStlUnit re = stlnet[stladd.ID];
 			StlCmdU su = new StlCmdU(stlnet);
 			su.StlAdds.Add(stladd);
-			if (re != null && re.Type?.E == Cmn.Programs.STLs.Enum_IStlUnitType.Source)
+			if (re != null && re.Type?.E == Cmn.Programs.STLs.Enum_IStlUnitType.NULL)
 				su.StlRemoves.Add((Draverio.Core.Programs.STLs.StlUnit)re);
 			su.Redo();
 			return su;

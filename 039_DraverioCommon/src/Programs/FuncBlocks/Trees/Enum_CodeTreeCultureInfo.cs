@@ -8,4 +8,6 @@ public enum Enum_CodeTreeCultureInfo
     C = 0,
     CodeSys,
     ST = CodeSys,
+    // The .NET culture whose documentation comments the code tree recognises
+    PL_DOTNET = 2,
 }

@@ -49,4 +49,11 @@ public enum Enum_CodeTreePair
     PouFunction = FUNCTION_ZONE, PouFunctionBlock = FUNCTION_BLOCK_ZONE, TypeClass = CLASS_ZONE, TypePou = TYPE_ZONE,
     // Names the 008 C-code readers (FOLLOW, EPLSR) use
     ROUND = Round, SQUARE = Rect, BRACE = Flower, Bracket_LeftSquare = Rect, Bracket_LeftBrace = Flower,
+    // Kinds the 030 code tree names: the documentation tree, and the pairs a culture supports
+    // only for SCL or C++
+    PAIR_TREE = TypeInterface + 1,
+    OPERATORCOMPARE, OPERATORCALCULATE, OPERATORBOOL, OPERATORASSIGN, OPERATORBIT,
+    WORDCLAMP, WORDSTRING, WORDCHAR,
+    CCINT32, CCUINT32, CCINT64, CCUINT64, CCSINGLE, CCDOUBLE, CCBOOL, CCSTRING,
+    CWSINGLECOMMENT, CWMULTICOMMENT, CWKEYWORD, CCBYTE, CCSBYTE,
 }
