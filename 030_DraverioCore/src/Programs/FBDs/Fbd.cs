@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Linq;
 
 using Draverio.Common;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Files;
 using Draverio.Common.Programs.FBDs;
 using Draverio.Common.Programs.Ladders;

@@ -2,7 +2,6 @@ using Draverio.Common.Collection;
 using Draverio.Common.Programs.FBDs;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.Values;
-using Draverio.Common.Programs.Stls;
 using Draverio.Core.Programs;
 using Draverio.Core.Programs.Ladders;
 using Draverio.Core.Programs.STLs;

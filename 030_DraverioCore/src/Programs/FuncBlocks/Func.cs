@@ -17,7 +17,6 @@ using IFuncArg = Draverio.Common.Programs.FuncBlocks.IFuncArg;
 using IFuncAttr = Draverio.Common.Programs.FuncBlocks.IFuncAttr;
 using IFuncBlock = Draverio.Common.Programs.FuncBlocks.IFuncBlock;
 using IFuncDoxygen = Draverio.Common.Programs.FuncBlocks.IFuncDoxygen;
-using IFunctions = Draverio.Common.Programs.FuncBlocks.IFunctions;
 using IFuncTypedef = Draverio.Common.Programs.FuncBlocks.IFuncTypedef;
 using IFuncTypedefSymbol = Draverio.Common.Programs.FuncBlocks.IFuncTypedefSymbol;
 using IFuncStruct = Draverio.Common.Programs.FuncBlocks.IFuncStruct;

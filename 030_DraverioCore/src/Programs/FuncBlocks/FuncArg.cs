@@ -18,8 +18,6 @@ using IFuncTypedef = Draverio.Common.Programs.FuncBlocks.IFuncTypedef;
 using IFuncTypedefSymbol= Draverio.Common.Programs.FuncBlocks.IFuncTypedefSymbol;
 using IValAccessType = Draverio.Common.Programs.Values.IValAccessType;
 using IValDataType = Draverio.Common.Programs.Values.IValDataType;
-using THN = Draverio.Common.THN.THNList;
-using THNList = Draverio.Common.THN.THNList;
 
 namespace Draverio.Core.Programs.FuncBlocks
 {

@@ -10,7 +10,6 @@ using FuncBlock = Draverio.Core.Programs.FuncBlocks.FuncBlock;
 using IFunc = Draverio.Common.Programs.FuncBlocks.IFunc;
 using IFuncAttr = Draverio.Common.Programs.FuncBlocks.IFuncAttr;
 using IFuncAttrArg = Draverio.Common.Programs.FuncBlocks.IFuncAttrArg;
-using THN = Draverio.Common.THN.THNList;
 
 namespace Draverio.Core.Programs.FuncBlocks
 {

@@ -7,7 +7,6 @@ using FuncAttrArg = Draverio.Core.Programs.FuncBlocks.FuncAttrArg;
 using FuncBlock = Draverio.Core.Programs.FuncBlocks.FuncBlock;
 using IFuncAttr = Draverio.Common.Programs.FuncBlocks.IFuncAttr;
 using IFuncAttrArg = Draverio.Common.Programs.FuncBlocks.IFuncAttrArg;
-using THN = Draverio.Common.THN.THNList;
 
 namespace Draverio.Core.Programs.FuncBlocks
 {

@@ -7,7 +7,7 @@ namespace Draverio.Core.Programs.FuncBlocks
     using System.Runtime.Serialization;
     using System.Security.Permissions;
     using System.Xml.Linq;
-    using Draverio.Common.App;
+    using static Draverio.Common.App;
     using Draverio.Common.Compares;
     using Draverio.Common.Compares.FuncBlocks;
     using Draverio.Common.Files;

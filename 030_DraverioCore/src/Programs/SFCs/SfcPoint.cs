@@ -1,4 +1,4 @@
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Programs.SFCs;
 
 namespace Draverio.Core.Programs.SFCs

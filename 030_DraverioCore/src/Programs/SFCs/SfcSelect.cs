@@ -4,7 +4,7 @@ using System.Linq;
 using System.Collections;
 using System.ComponentModel;
 
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Programs.SFCs;
 
 namespace Draverio.Core.Programs.SFCs
@@ -123,11 +123,11 @@ namespace Draverio.Core.Programs.SFCs
                 switch (E)
                 {
                     case Enum_ISfcSelect.Single:
-                        return parent?.GetUnit(x, y);
+                        return parent?[x, y];
                     // In a range this is the unit at the cursor, the moving end, not at the
                     // anchor.
                     case Enum_ISfcSelect.Multi:
-                        return parent?.GetUnit(x, y);
+                        return parent?[x, y];
                     default: return null;
                 }
             }
@@ -150,7 +150,7 @@ namespace Draverio.Core.Programs.SFCs
                     for (int iy = y0; iy <= y1; iy++)
                         for (int ix = x0; ix <= x1; ix++)
                         {
-                            ISfcUnit u = parent.GetUnit(ix, iy);
+                            ISfcUnit u = parent[ix, iy];
                             if (u != null)
                                 if (u.Tick0 != tick)
                                 {

@@ -16,7 +16,6 @@ using Draverio.Core.Programs.FBDs;
 using Draverio.Core.Programs.Ladders;
 using Draverio.Core.Programs.Ladders.LadExs.HSCSs;
 using Draverio.Core.Programs.SFCs;
-using Draverio.Core.Programs.STs.OpCodes;
 
 using Draverio.Common.Mains;
 using Draverio.Common.Mains.Monitor;
@@ -27,7 +26,6 @@ using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.SFCs;
 using Draverio.Common.Programs.STLs;
 using Draverio.Common.Programs.STs;
-using Draverio.Common.Programs.STs.OpCodes;
 using Draverio.Common.Programs.Values;
 
 namespace Draverio.Core.Programs.STLs

@@ -4,7 +4,6 @@ using System.Linq;
 using System.IO;
 
 using Draverio.Common;
-using Draverio.Common.Extensions;
 using Draverio.Common.Files;
 using Draverio.Common.Collection;
 using Draverio.Common.Files.Json;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Draverio.Common;
-using Draverio.Common.Extensions;
 using Draverio.Common.Files;
 using Draverio.Common.Collection;
 using Draverio.Common.Files.Json;

@@ -582,13 +582,13 @@ namespace Draverio.Core.Programs.STs
                 switch (ctrl.E)
                 {
                     // Control statements write their own terminating ';'.
-                    case Enum_StControl.RETURN:
+                    case Enum_StControl.Return:
                         writer.WriteLine("return;");
                         return;
-                    case Enum_StControl.CONTINUE:
+                    case Enum_StControl.Continue:
                         writer.WriteLine("continue;");
                         return;
-                    case Enum_StControl.BREAK:
+                    case Enum_StControl.Break:
                         writer.WriteLine("break;");
                         return;
                 }
@@ -596,7 +596,7 @@ namespace Draverio.Core.Programs.STs
             }
             else switch (expr.Oper?.E)
             {
-                case Enum_StOper.ASSIGN:
+                case Enum_StOper.Assign:
                     iscall = false;
                     // String-to-string and array-to-array assignments cannot be a plain C "=", so
                     // they become sprintf, memset or memcpy calls.
@@ -675,7 +675,7 @@ namespace Draverio.Core.Programs.STs
                     }
                     return;
                 case Enum_StOper.Neg:
-                case Enum_StOper.NOT:
+                case Enum_StOper.Not:
                     iscall = false;
 
                     // NOT is written as logical "!", while AND, OR and XOR below map to bitwise
@@ -684,7 +684,7 @@ namespace Draverio.Core.Programs.STs
                     {
                         case Enum_StOper.Neg:
                             writer.Write("-("); break;
-                        case Enum_StOper.NOT:
+                        case Enum_StOper.Not:
                             writer.Write("!("); break;
                     }
                     if (expr.Count > 0)
@@ -714,28 +714,28 @@ namespace Draverio.Core.Programs.STs
                             case Enum_StOper.Div:
                                 opers = "/";
                                 break;
-                            case Enum_StOper.AND:
+                            case Enum_StOper.And:
                                 opers = "&";
                                 break;
                             case Enum_StOper.And_Then:
                                 opers = "&&";
                                 break;
-                            case Enum_StOper.OR:
+                            case Enum_StOper.Or:
                                 opers = "|";
                                 break;
                             case Enum_StOper.Or_Else:
                                 opers = "||";
                                 break;
-                            case Enum_StOper.XOR:
+                            case Enum_StOper.Xor:
                                 opers = "^";
                                 break;
-                            case Enum_StOper.SHL:
+                            case Enum_StOper.Shl:
                                 opers = "<<";
                                 break;
-                            case Enum_StOper.SHR:
+                            case Enum_StOper.Shr:
                                 opers = ">>";
                                 break;
-                            case Enum_StOper.EQUAL:
+                            case Enum_StOper.Eq:
                                 opers = "==";
                                 break;
                             case Enum_StOper.Ne:
@@ -747,7 +747,7 @@ namespace Draverio.Core.Programs.STs
                             case Enum_StOper.Ge:
                                 opers = ">=";
                                 break;
-                            case Enum_StOper.LESS:
+                            case Enum_StOper.Lt:
                                 opers = "<";
                                 break;
                             case Enum_StOper.Gt:

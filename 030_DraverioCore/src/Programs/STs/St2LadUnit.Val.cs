@@ -13,8 +13,6 @@ using Draverio.Common.Programs.STs;
 using Draverio.Common.Programs.Values;
 using Draverio.Core;
 using Draverio.Core.Compile;
-using Draverio.Core.Compile.Codes;
-using Draverio.Core.Mains.Monitor;
 using Draverio.Core.Programs.FBDs;
 using Draverio.Core.Programs.Ladders;
 using Draverio.Core.Programs.Values;

@@ -13,7 +13,7 @@ using Draverio.Common.Programs.FuncBlocks;
 using Draverio.Common.Programs.PlsBlocks;
 using Draverio.Core.Programs.Values;
 using Draverio.Core.STs.Variables;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Programs.CodeSys.Values;
 using Draverio.Core.STs.Classes;
 

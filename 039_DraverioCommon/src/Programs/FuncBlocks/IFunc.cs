@@ -50,4 +50,12 @@ public interface
     bool CanUse( IFuncAttr attr );
     string CannotUsedReason( IFuncAttr attr );
     ILadUnitType GetLadType();
+    /// <summary>
+    /// The Doxygen document written before the function, or null.
+    /// </summary>
+    IFuncDoxygen Document { get; set; }
+    /// <summary>
+    /// Builds a document from the function's signature.
+    /// </summary>
+    void CreateDoxygenDocument();
 }

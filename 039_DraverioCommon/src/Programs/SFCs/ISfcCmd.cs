@@ -22,4 +22,15 @@ namespace Draverio.Common.Programs.SFCs
         /// <returns>反向命令記錄。</returns>
         ISfcCmd Redo();
     }
+
+    /// <summary>
+    /// 一組的步階轉移編輯命令，依序執行。
+    /// </summary>
+    public interface ISfcCmdGroup : ISfcCmd, Collection.IQList<ISfcCmd>
+    {
+        /// <summary>
+        /// 組內的命令。
+        /// </summary>
+        System.Collections.Generic.IList<ISfcCmd> Cmds { get; }
+    }
 }

@@ -1,6 +1,5 @@
 using Draverio.Common.Mains;
 using Draverio.Common.Mains.Monitor;
-using Draverio.Common.Mains.Monitor.Visual;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.FBDs;
 using Draverio.Core.Programs;

@@ -1,7 +1,6 @@
 using Draverio.Common.Collection;
 using Draverio.Common.Mains;
 using Draverio.Common.Mains.Monitor;
-using Draverio.Common.Mains.Monitor.Visual;
 using Draverio.Common.Programs;
 using Draverio.Common.Programs.FBDs;
 using Draverio.Common.Programs.Ladders;

@@ -1,10 +1,8 @@
 using System.Windows.Controls;
 using Draverio.Common.Collection;
-using Draverio.Common.Mains.Monitor.Visual;
 using Draverio.Common.Mains.Monitor;
 using Draverio.Common.Mains;
 using Draverio.Common.Programs.Values;
-using Draverio.Common.Programs.Stls;
 using Draverio.Common.Programs.FBDs;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Core.Programs;

@@ -1,10 +1,8 @@
 using Draverio.Common;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Programs;
-using Draverio.Common.Programs.Datas.Commands;
 using Draverio.Common.Programs.STs;
 using Draverio.Common.Programs.Values;
-using Draverio.Common.Values.Variables;
 using System.ComponentModel;
 
 namespace Draverio.Core.Programs.STs.Fixings

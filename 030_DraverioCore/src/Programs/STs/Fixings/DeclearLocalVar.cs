@@ -2,7 +2,6 @@ using Draverio.Common;
 using Draverio.Common.Programs;
 using Draverio.Common.Programs.CodeSys.Values;
 using Draverio.Common.Programs.STs;
-using Draverio.Common.Values.Variables;
 using System.ComponentModel;
 using System.Linq;
 using System.Text;
