@@ -8,40 +8,26 @@ using System.Text;
 using System.Threading.Tasks;
 using System.Windows;
 
-using cs = Draverio.Common.Files.CppSourceFile;
-using ss = Draverio.Common.Files.StrSourceFile;
 using aes = Draverio.Common.Properties.Resources;
-using csfc = Draverio.Common.Programs.CodeSys.Function.ICsFuncClassScan;
 
 namespace Draverio.Core
 {
     using Common.Collection;
     using Common;
     using Programs.FuncBlocks;
-    using Programs.GXWorks3;
-    using Programs.Import.PowerPros;
     using Programs.Ladders;
-    using Programs.Ladders.LadExs.CVDMs;
     using Programs.Ladders.LadExs.TECAMs;
     using Programs.STLs;
     using Programs.STs;
     using Programs.Values;
-    using Programs.Values.HKConMes;
-    using Programs.Values.HKDMs;
     using Progresses;
-    using Programs.Import.HKConMes;
     using Common.IO;
     using Common.MessageBoxs;
-    using Programs.Import.PowerPlc;
     using Common.Programs.Syncs;
     using Programs.CodeSys.VarList;
     using Programs.CodeSys.Function;
-    using Programs.Extend.HCSIMUs;
     using Programs.Ladders.LadExs;
-    using Programs.STLs.Wicfunctions;
-    using Programs.STLs.Wicfunctions.Wicfbkchks;
     using Common.Dialogs.Imports;
-    using Programs.Result;
     using Common.Programs.Ladders;
     using Common.Programs.FuncBlocks;
     using Common.Programs.Values;
@@ -85,19 +71,19 @@ namespace Draverio.Core
                     this.ImportPrepare(fbk, filenames);
                     break;
 
-                case Enum_ImportType.ValElemList:
+                case Enum_ImportType.ElemList:
                     var elemlist = ves.Create();
                     elemlist.Name = new QListFace<IValElemList>(ves).GetUniqueName(targetname, _elemlist => _elemlist.Name, elemlist);
                     this.ImportPrepare(elemlist, filenames);
                     break;
 
-                case Enum_ImportType.ValInitList:
+                case Enum_ImportType.InitList:
                     var initlist = vis.Create();
                     initlist.Name = new QListFace<IValInitList>(vis).GetUniqueName(targetname, _initlist => _initlist.Name, initlist);
                     this.ImportPrepare(initlist, filenames);
                     break;
 
-                case Enum_ImportType.ValMoniList:
+                case Enum_ImportType.MoniList:
                     var monilist = vms.Create();
                     monilist.Name = new QListFace<IValMoniList>(vms).GetUniqueName(targetname, _monilist => _monilist.Name, monilist);
                     this.ImportPrepare(monilist, filenames);
@@ -443,24 +429,24 @@ namespace Draverio.Core
                     // 各ファイルを訪問
                     foreach (var _zip in _zips)
                     {
-                        // Each archive gets its own temporary directory. GetFiles sees only that
-                        // archive's top-level files, and subdirectories are not read.
-                        var _dirname = Files.FileStorage.CreateTemporaryDirName();
-                        App.HresT = HREsult.Sub((progress) =>
+                        // ValPath7z extracts the archive, reporting UnzipFinished, and reads its
+                        // curves and timelines; a failed archive has been reported and gives null.
+                        // Disposing it removes the extracted files.
+                        using (var _path7z = new ValPath7z((ValPathList)pathlist, _zip) { ImportProgress = importprog })
                         {
-                            // The callback can fire after ImportEnd has nulled importprog.
-                            if (importprog == null) return;
-                            importprog.UnzipFinished = progress;
-                        }, App.HresT, 1, 100);
-                        App.HresT = Files.SevenZipper.Comp.Decomp32(_dirname, _zip);
-                        var _files = Directory.GetFiles(_dirname).ToArray();
-                        if (_files.Length == 1)
-                            this.ImportPrepare(pathlist, _files);
-                        else
-                            this.Import(pathlist, _files);
+                            var _result = _path7z.Load();
+                            if (_result != null)
+                            {
+                                foreach (var _item in _result.Items)
+                                    this.Import(pathlist, _item);
+                                App.MW.Dispatcher.Invoke(() =>
+                                {
+                                    foreach (var _timeline in _result.Timelines)
+                                        vps.Timelines.Add(_timeline);
+                                });
+                            }
+                        }
                         importprog.ImportFinished++;
-                        // The temporary directory and its contents are removed after each archive.
-                        Directory.Delete(_dirname, true);
                     }
                     // 終了
                     this.ImportEnd();
@@ -490,7 +476,7 @@ namespace Draverio.Core
                     while ((_x = csvreader.ReadLine()) != null)
                     {
                         if (_x.Length == 0) continue;
-                        if (_x[0].Contains(Programs.CsvName.Window_ValPath)) break;
+                        if (_x[0].Contains(aes.ValPath_Historical_Data)) break;
                     }
                     // 各ファイルを訪問
                     foreach (var vpl in importpathlists) try { this.Import(pathlist, vpl); } catch (Exception exce) { App.MW.DispatcherInvoke(() => App.MW.ShowUnder(string.Format(aes.Format_ErrorHappenAt_0Name_1Error, vpl.Name, exce.Message), Enum_MessageBoxIcon.Error)); }
@@ -674,7 +660,7 @@ namespace Draverio.Core
                             // rows after the later header remain.
                             _net = lad.Nets[_min_of_network_id + _nid];
                             // プロパティを変更
-                            _net.ProgType = Enum_ProgramType.NotCompiled;
+                            _net.ProgType = Enum_ProgramType.Stl;
                             // 全削除
                             _net.StlNet.Clear();
                         }

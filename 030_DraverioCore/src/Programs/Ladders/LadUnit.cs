@@ -1223,11 +1223,11 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.LDIM:
                     // For an X operand, the expression assigns ScanIm_X of its index into the
                     // variable and tests the value just read.
-                    if (v1_getA.Store.Bas.E == Enum_IValBaseType.IX) { return string.Format("({0}=ScanIm_X({1}))",findA, v1_getA.ToCIndex()); }
+                    if (v1_getA.Store.Bas.E == Enum_IValBaseType.X) { return string.Format("({0}=ScanIm_X({1}))",findA, v1_getA.ToCIndex()); }
                     return string.Format("{0}", findA);
                 case Enum_ILadUnitType.LDI: return string.Format("!{0}", findA);
                 case Enum_ILadUnitType.LDIIM:
-                    if (v1_getA.Store.Bas.E == Enum_IValBaseType.IX) { return string.Format("!({0}=ScanIm_X({1}))", findA, v1_getA.ToCIndex()); }
+                    if (v1_getA.Store.Bas.E == Enum_IValBaseType.X) { return string.Format("!({0}=ScanIm_X({1}))", findA, v1_getA.ToCIndex()); }
                     return string.Format("!({0})", findA);
                 // The edge forms compare the stored global bit with _signal. For example, bit 0
                 // and _signal 1 is a rising edge. For U, D, BU and BD, _signal comes from the
@@ -1527,14 +1527,14 @@ namespace Draverio.Core.Programs.Ladders
                                     v1_enable = string.Format("(({0})&&!MBit[8020])", v1_enable);
                                     if (cb.Gtx.HasIST) { v1_enable = string.Format("({0}) && (({1})!=2 || !(_stl_flag&0x02))", v1_enable, cb.Ltx.StlIndex); }
                                 }
-                                cb.Enter(Enum_ICLevelContext.IF, v1_enable);
+                                cb.Enter(Enum_ICLevelContext.If, v1_enable);
                                 // A word-bit target is written through its wrapper call.
                                 // Simulation passes the enable pointer first. The arguments end
                                 // with findB and then the value 1.
                                 if (cb.IsSimu && v1_getA.IsWordBit)
                                 {
                                     AToC = v1_getA.ToCSimuWrite(out isword_bit);
-                                    cb.Enter(Enum_ICLevelContext.ARGS, AToC);
+                                    cb.Enter(Enum_ICLevelContext.Call, AToC);
                                     cb.Write(string.Format("&{0}, ", v1_getA.ToCSimuEnable()));
                                     cb.Write(string.Format("{0}, 1", findB));
                                     cb.Leave();
@@ -1542,7 +1542,7 @@ namespace Draverio.Core.Programs.Ladders
                                 else if (v1_getA.IsWordBit)
                                 {
                                     AToC = v1_getA.ToCFinalWrite(out isword_bit);
-                                    cb.Enter(Enum_ICLevelContext.ARGS, AToC);
+                                    cb.Enter(Enum_ICLevelContext.Call, AToC);
                                     cb.Write(string.Format("{0}, 1", findB));
                                     cb.Leave();
                                 }
@@ -1585,11 +1585,11 @@ namespace Draverio.Core.Programs.Ladders
                                 }
                                 // Reset uses the plain enable, without the STL and IST gating that
                                 // set applies.
-                                cb.Enter(Enum_ICLevelContext.IF, cb.GetEnable());
+                                cb.Enter(Enum_ICLevelContext.If, cb.GetEnable());
                                 if (cb.IsSimu && v1_getA.IsWordBit)
                                 {
                                     AToC = v1_getA.ToCSimuWrite(out isword_bit);
-                                    cb.Enter(Enum_ICLevelContext.ARGS, AToC);
+                                    cb.Enter(Enum_ICLevelContext.Call, AToC);
                                     cb.Write(string.Format("&{0}, ", v1_getA.ToCSimuEnable()));
                                     cb.Write(string.Format("{0}, 0", findB));
                                     cb.Leave();
@@ -1597,7 +1597,7 @@ namespace Draverio.Core.Programs.Ladders
                                 else if (v1_getA.IsWordBit)
                                 {
                                     AToC = v1_getA.ToCFinalWrite(out isword_bit);
-                                    cb.Enter(Enum_ICLevelContext.ARGS, AToC);
+                                    cb.Enter(Enum_ICLevelContext.Call, AToC);
                                     cb.Write(string.Format("{0}, 0", findB));
                                     cb.Leave();
                                 }
@@ -1619,8 +1619,8 @@ namespace Draverio.Core.Programs.Ladders
                                 }
                                 // A TS or TN operand also gets CRST or _trst with its index and
                                 // findB after the bit reset.
-                                if (v1_getA.Store.Bas.E == Enum_IValBaseType.TS) { cb.Write("CRST({0}, {1});\n", v1_getA.ToCIndex(), findB); }
-                                if (v1_getA.Store.Bas.E == Enum_IValBaseType.TN) { cb.Write("_trst({0}, {1});\n", v1_getA.ToCIndex(), findB); }
+                                if (v1_getA.Store.Bas.E == Enum_IValBaseType.C) { cb.Write("CRST({0}, {1});\n", v1_getA.ToCIndex(), findB); }
+                                if (v1_getA.Store.Bas.E == Enum_IValBaseType.T) { cb.Write("_trst({0}, {1});\n", v1_getA.ToCIndex(), findB); }
                                 cb.Leave();
                                 break;
                             case Enum_ILadUnitType.LDWEQ:
@@ -1680,7 +1680,7 @@ namespace Draverio.Core.Programs.Ladders
                             // must balance, the same way InitLtx counts ForIndex up and down for
                             // them.
                             case Enum_ILadUnitType.BLOCK_WHEN:
-                                cb.EnterIf(cb.GetEnable(), Enum_ICLevelContext.WHEN, findA);
+                                cb.EnterIf(cb.GetEnable(), Enum_ICLevelContext.If, findA);
                                 break;
                             case Enum_ILadUnitType.BLOCK_WHEN_END:
                                 cb.Leave();
@@ -1692,7 +1692,7 @@ namespace Draverio.Core.Programs.Ladders
                                 // McIndex, and FUNC_TON_END takes the count back down.
                                 cb.Set("_signal", string.Format("{0}||{1}", cb.GetGlobalBit(0), cb.GetEnable()));
                                 cb.Set(cb.GetGlobalBit(0), cb.GetEnable());
-                                cb.Enter(Enum_ICLevelContext.IF, string.Format("{0}||_signal", cb.GetEnable()));
+                                cb.Enter(Enum_ICLevelContext.If, string.Format("{0}||_signal", cb.GetEnable()));
                                 cb.WriteLine("int8_t _mc_{0} = (({1})&&({2}));\n", ++cb.Ltx.McIndex, findA, v1_enable);
                                 break;
                             case Enum_ILadUnitType.FUNC_TON_END:
@@ -2107,7 +2107,7 @@ namespace Draverio.Core.Programs.Ladders
                     cb.Gtx.BitIndex++;
                     enable = "_signal";
                 }
-                cb.Enter(Enum_ICLevelContext.IF, enable);
+                cb.Enter(Enum_ICLevelContext.If, enable);
             }
             //零重置检测
             var addholded = false;
@@ -2118,8 +2118,8 @@ namespace Draverio.Core.Programs.Ladders
             for (int i = 0; i < Count; i++)
             {
                 var val = this[i];
-                if (val?.Store?.Vzb?.E == Enum_IValBaseType.TS) { continue; }
-                if (val?.Store?.Vzb?.E == Enum_IValBaseType.TN) { continue; }
+                if (val?.Store?.Vzb?.E == Enum_IValBaseType.V) { continue; }
+                if (val?.Store?.Vzb?.E == Enum_IValBaseType.Z) { continue; }
                 if (val?.Store?.Vzb?.E == Enum_IValBaseType.T) { continue; }
                 var endis = val?.Store?.Bas;
                 if (endis == null) { continue; }
@@ -2167,8 +2167,8 @@ namespace Draverio.Core.Programs.Ladders
                 var ed = endis.End.ToString();
                 var s1 = di.ToCIndex();
                 var warnend = false;
-                if (di?.Store?.Vzb?.E == Enum_IValBaseType.TS) { warnend = true; }
-                if (di?.Store?.Vzb?.E == Enum_IValBaseType.TN) { warnend = true; }
+                if (di?.Store?.Vzb?.E == Enum_IValBaseType.V) { warnend = true; }
+                if (di?.Store?.Vzb?.E == Enum_IValBaseType.Z) { warnend = true; }
                 if (di?.Store?.Vzb?.E == Enum_IValBaseType.T) { warnend = true; }
                 var niconst = ni?.IsConst == true;
                 if (endis.ContainEx(di.Store.Idx))
@@ -2201,13 +2201,13 @@ namespace Draverio.Core.Programs.Ladders
             if (!string.IsNullOrEmpty(addholdedc.ToString()))
             {
                 addholded = true;
-                cb.Enter(Enum_ICLevelContext.IF, string.Format("{0}", addholdedc));
+                cb.Enter(Enum_ICLevelContext.If, string.Format("{0}", addholdedc));
                 cb.WriteLine("MBit[8173] = 1;");
                 cb.WriteLine("MBit[8174] = 1;");
                 if (cb.IsSimu) { cb.WriteLine("em.RaiseError(123);\n"); }
                 else { cb.WriteLine("DWord[8176] = 123;\n"); }
                 cb.Leave();
-                cb.Enter(Enum_ICLevelContext.ELSE, string.Empty);
+                cb.Enter(Enum_ICLevelContext.Else, string.Empty);
             }
             //使用操作源
             switch (Type?.Shape?.E)
@@ -2256,15 +2256,15 @@ namespace Draverio.Core.Programs.Ladders
                             // types are always inlined. Condition-plus-in/out types are inlined
                             // only on a traditional CPU without online download. Any other in/out
                             // or out-only type is emitted as a function call.
-                            if ((_ctype.E & Enum_ILadUnitCType.PARA_CONDITION) != 0 && (_ctype.E & Enum_ILadUnitCType.PARA_INOUT) == 0)
+                            if ((_ctype.E & Enum_ILadUnitCType.Inline) != 0 && (_ctype.E & Enum_ILadUnitCType.Call) == 0)
                             {
                                 this._ToCInline(cb, _ctype);
                             }
-                            else if ((_ctype.E & Enum_ILadUnitCType.PARA_CONDITION) != 0 && (_ctype.E & Enum_ILadUnitCType.PARA_INOUT) != 0 && cpu.Tranditional && !cpu.OnlineDownloadInTranditional)
+                            else if ((_ctype.E & Enum_ILadUnitCType.Inline) != 0 && (_ctype.E & Enum_ILadUnitCType.Call) != 0 && cpu.Tranditional && !cpu.OnlineDownloadInTranditional)
                             {
                                 this._ToCInline(cb, _ctype);
                             }
-                            else if ((_ctype.E & (Enum_ILadUnitCType.PARA_INOUT | Enum_ILadUnitCType.PARA_OUTONLY)) != 0)
+                            else if ((_ctype.E & (Enum_ILadUnitCType.Call | Enum_ILadUnitCType.CallExtern)) != 0)
                             {
                                 if (Type is ILadUnitTypeCallOrAtch)
                                 {
@@ -2319,7 +2319,7 @@ namespace Draverio.Core.Programs.Ladders
                                         else { wrapstr = cb.IsSimu ? val?.ToCSimuWrite(out isinlinemody) : val?.ToCFinalWrite(out isinlinemody); }
                                         if (val != null && !string.IsNullOrEmpty(wrapstr))
                                         {
-                                            if (isinlinemody | isfd) { cb.Enter(Enum_ICLevelContext.ARGS, wrapstr); }
+                                            if (isinlinemody | isfd) { cb.Enter(Enum_ICLevelContext.Call, wrapstr); }
                                             else { cb.Write("{0} = ", wrapstr); }
                                             if (isinlinemody && cb.IsSimu && val.IsBitWord)
                                             {
@@ -2356,7 +2356,7 @@ namespace Draverio.Core.Programs.Ladders
                                     // calls for the scan where the step value is false.
                                     if (this.Type.E == Enum_ILadUnitType.BLOCK_MST_NST && cb.Ltx.StlValue != null)
                                     {
-                                        cb.Enter(Enum_ICLevelContext.IF, string.Format("!{0}", cb.Ltx.StlValue));
+                                        cb.Enter(Enum_ICLevelContext.If, string.Format("!{0}", cb.Ltx.StlValue));
                                         ToCFinal_StlKeepFalse(cb, this);
                                         cb.Leave();
                                     }
@@ -2649,14 +2649,14 @@ namespace Draverio.Core.Programs.Ladders
         }
         private void ToCFinal_StlKeepFalse(ICCodeBuilder cb, ILadUnit unit)
         {
-            // Only OP2 items are called, each with enable "0". The key is the function name
+            // Only Call items are called, each with enable "0". The key is the function name
             // followed by its argument texts, so two items calling F with D0 and D1 produce one
             // call. The one caller here uses this for BLOCK_MST_NST, whose extension is cast to
             // HSCS.
             var processed = new HashSet<string>();
             foreach (var e in ((HSCS)unit.Ex).Items)
             {
-                if (e.Operation.E == Enum_HSCSOperation.OP2)
+                if (e.Operation.E == Enum_HSCSOperation.Call)
                 {
                     using (var calltocall = new CCaller())
                     {

@@ -6,11 +6,9 @@ using Draverio.Common.Langs;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.Planes;
 using Draverio.Common.Programs.Values;
-using Draverio.Common.Units;
 using Draverio.Core.Programs.Ladders;
 using Draverio.Core.Programs.Values;
 using Draverio.Core.STs;
-using Draverio.Core.STs.Reporters;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -71,7 +69,7 @@ namespace Draverio.Core.Programs.Planes
         public PlaneSystem(Project _parent, int _id)
         {
             // ValType_Hmi is public and writable, so it is rebuilt here if cleared.
-            if (ValType_Hmi == null) { ValType_Hmi = CreateValType(Enum_IValDataType.UInt16, "D0"); }
+            if (ValType_Hmi == null) { ValType_Hmi = CreateValType(Enum_IValDataType.UWORD, "D0"); }
             id = _id;
             plsid = -1;
             hmi = CreateVal(ValType_Hmi);

@@ -2,22 +2,15 @@ using System.Collections.Generic;
 using System.Text;
 using System.ComponentModel;
 using Draverio.Common.Programs.Values;
-using Draverio.Common.UI.Bindings;
 using Draverio.Common.Files;
 using Draverio.Common.Collection;
 using System.Windows.Threading;
 using System.Windows.Media;
-using Draverio.Common.Operations;
-using Draverio.Common.Globalization;
 using Draverio.Common.Properties;
-using Draverio.Common.Miscs;
 using Draverio.Common.UI.Colors;
 using Draverio.Common;
-using Draverio.Common.Programs.Pages;
-using Draverio.Common.UI.Controls;
 using Draverio.Common.Mains.Monitor;
 using System.Windows;
-using Draverio.Common.STs.STnDEBs;
 using Draverio.Core.Programs.Ladders;
 
 namespace Draverio.Core.Programs.Values
@@ -99,8 +92,8 @@ namespace Draverio.Core.Programs.Values
                 // Access type is checked before base type, so a Word or Bit access decides the
                 // list even for CV or TV. CV is split at Idx 200.
                 if (this.Store == null) return new IValDataType[0]; // EmptyList
-                if (this.Store.Acc.E == Enum_IValAccessType.Word) return ValDataType.ListWordBit;
-                if (this.Store.Acc.E == Enum_IValAccessType.Bit) return ValDataType.ListBitWord;
+                if (this.Store.Acc.E == Enum_IValAccessType.IsWordBit) return ValDataType.ListWordBit;
+                if (this.Store.Acc.E == Enum_IValAccessType.IsBitWord) return ValDataType.ListBitWord;
                 if (this.Store.Bas.DefaultDataType.E == Enum_IValDataType.BOOL) return ValDataType.ListM;
                 if (this.Store.Bas.E == Enum_IValBaseType.CV && this.Store.Idx >= 200) return ValDataType.ListCV200;
                 if (this.Store.Bas.E == Enum_IValBaseType.CV) return ValDataType.ListCV0;
@@ -115,8 +108,8 @@ namespace Draverio.Core.Programs.Values
         {
             get
             {
-                ColorUnit v0 = App.RS[Enum_ColorUsage.Monitor, Enum_ColorStatus.Value];
-                ColorUnit vr = App.RS[Enum_ColorUsage.Monitor, Enum_ColorStatus.Reversed];
+                ColorUnit v0 = App.RS[Enum_ColorUsage.ElementTable, Enum_ColorStatus.Background];
+                ColorUnit vr = App.RS[Enum_ColorUsage.ElementTable, Enum_ColorStatus.BoolOn];
                 // Only BIT stores switch to the reversed color, and only when their value is
                 // nonzero.
                 if (this.Store == null || this.Store.Dat.E != Enum_IValDataType.BOOL)
@@ -173,7 +166,7 @@ namespace Draverio.Core.Programs.Values
         {
             IValDataType type = this.DataType;
             // String statements show StringAux text. With no store the shown value is "0".
-            if (type?.E == Enum_IValDataType.StringStatement) return this.StringAux.Text;
+            if (type?.E == Enum_IValDataType.STRING) return this.StringAux.Text;
             if (this.Store != null) return this.Store.ShowValue;
             return "0";
         }
@@ -237,7 +230,7 @@ namespace Draverio.Core.Programs.Values
         public void Write()
         {
             // String statements are written as text, skipping base._SetSetValue and Unlock.
-            if (this.DataType?.E == Enum_IValDataType.StringStatement)
+            if (this.DataType?.E == Enum_IValDataType.STRING)
             {
                 if (this.Store == null) return;
                 if (this.IsReadOnly) return;

@@ -1,8 +1,6 @@
 using Draverio.Common.Collection;
 using Draverio.Common.Programs.Values;
-using Draverio.Common.Statements;
 using Draverio.Common.UI;
-using Draverio.Common.UI.Statements;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -148,7 +146,7 @@ namespace Draverio.Core.Programs.Values
                         {
                             item2paths.Add(vpi, data);
                             if (vpi.IsActive)
-                                if (vpi.DataType?.E != Enum_IValDataType.INTEGER_BIT)
+                                if (vpi.DataType?.E != Enum_IValDataType.BOOL)
                                     uicore.Paths.Add(data);
                         }
                     }
