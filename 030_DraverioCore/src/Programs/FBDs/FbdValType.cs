@@ -52,7 +52,7 @@ namespace Draverio.Core.Programs.FBDs {
 		public FbdValType(ILadEAType _ladeatype, int _defaultx, int _defaulty) {
 			ladeatype = _ladeatype;
 			// Any direction other than INPUT becomes OUTPUT_ENO.
-			e = ladeatype.Dir == Enum_LadEADirection.INPUT ? Enum_IFbdValType.En : Enum_IFbdValType.Eno;
+			e = ladeatype.Dir == Enum_LadEADirection.Left ? Enum_IFbdValType.En : Enum_IFbdValType.Eno;
 			defaultx = _defaultx;
 			defaulty = _defaulty;
 		}
@@ -69,10 +69,10 @@ namespace Draverio.Core.Programs.FBDs {
 					return ladvaltype;
 				}
 				if (ladeatype != null) {
-					if (ladeatype.Dir == Enum_LadEADirection.INPUT) {
+					if (ladeatype.Dir == Enum_LadEADirection.Left) {
 						return LadUnitType.Get(Enum_ILadUnitType.AND)[0];
 					}
-					if (ladeatype.Dir == Enum_LadEADirection.OUTPUT) {
+					if (ladeatype.Dir == Enum_LadEADirection.Right) {
 						return LadUnitType.Get(Enum_ILadUnitType.OUT)[0];
 					}
 				}
@@ -202,7 +202,7 @@ namespace Draverio.Core.Programs.FBDs {
 				}
 				// Without a ladder value type, a pin is readable unless it is an output extension.
 				// A plain EN/ENO pin is both readable and writable.
-				return ladeatype == null || ladeatype.Dir == Enum_LadEADirection.INPUT;
+				return ladeatype == null || ladeatype.Dir == Enum_LadEADirection.Left;
 			}
 		}
 
@@ -211,7 +211,7 @@ namespace Draverio.Core.Programs.FBDs {
 				if (ladvaltype != null) {
 					return ladvaltype.CanWrite;
 				}
-				return ladeatype == null || ladeatype.Dir == Enum_LadEADirection.OUTPUT;
+				return ladeatype == null || ladeatype.Dir == Enum_LadEADirection.Right;
 			}
 		}
 
