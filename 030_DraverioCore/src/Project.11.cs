@@ -24,8 +24,6 @@ namespace Draverio.Core
     using Common.IO;
     using Common.MessageBoxs;
     using Common.Programs.Syncs;
-    using Programs.CodeSys.VarList;
-    using Programs.CodeSys.Function;
     using Programs.Ladders.LadExs;
     using Common.Dialogs.Imports;
     using Common.Programs.Ladders;

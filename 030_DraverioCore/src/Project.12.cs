@@ -1,7 +1,6 @@
 using Draverio.Common;
 using Draverio.Common.Collection;
 using Draverio.Common.Compile;
-using Draverio.Common.Controls.Operates;
 using Draverio.Common.IO;
 using Draverio.Common.Mains.Monitor;
 using Draverio.Common.MessageBoxs;

@@ -24,7 +24,6 @@ using Draverio.Core.Programs.FuncBlocks;
 using System.Runtime.Serialization;
 using Draverio.Common.Programs;
 using System.Collections.Concurrent;
-using Draverio.Common.STs;
 using System.Windows;
 using Draverio.Common.Mains;
 

@@ -158,8 +158,8 @@ namespace Draverio.Core.Programs.Ladders
         /// </summary>
         public Enum_ShowValueMode ShowValueMode
         {
-            // With no project the value mode falls back to Dec.
-            get { return parent?.ShowValueMode ?? Enum_ShowValueMode.Dec; }
+            // With no project the value mode falls back to Address.
+            get { return parent?.ShowValueMode ?? Enum_ShowValueMode.Address; }
         }
 
         /// <summary>

@@ -1876,7 +1876,7 @@ namespace Draverio.Core.Programs.Ladders
                                 // takes the previous bit instead, wrapping from bit 0 to bit 15 of
                                 // the word below. For example, Idx 10 Arg 0 gives Idx 9 Arg 15,
                                 // and Idx 10 Arg 3 gives Idx 10 Arg 2.
-                                var v1_getstore = Draverio.Common.App.VS.GetStore(this[0].Store.Bas, this[0].Store.Idx - 1, this[0].Store.Vzb, this[0].Store.Vzi, this[0].Store.Dat, this[0].Store.Acc, this[0].Store.Arg);
+                                var v1_getstore = Draverio.Common.App.VS.GetStore(this[0].Store.Bas, this[0].Store.Idx - 1, this[0].Store.Vzb, this[0].Store.Vzi, this[0].Store.Dat, this[0].Store.Acc, this[0].Store.Arg, this[0].Store.IsHighHalf);
                                 // The temporary operand exists only to produce the neighbour's
                                 // read and write code. Operand 0 receives the neighbour's value,
                                 // and the neighbour is then cleared. When there is no neighbour
@@ -1884,8 +1884,8 @@ namespace Draverio.Core.Programs.Ladders
                                 var v1_ntoc = new LadVal(this, this.Count);
                                 if (this[0].IsWordBit)
                                 {
-                                    if(this[0].Store.Arg == 0) { v1_getstore = Draverio.Common.App.VS.GetStore(this[0].Store.Bas, this[0].Store.Idx - 1, this[0].Store.Vzb, this[0].Store.Vzi, this[0].Store.Dat, this[0].Store.Acc, 15); }
-                                    else { v1_getstore = Draverio.Common.App.VS.GetStore(this[0].Store.Bas, this[0].Store.Idx, this[0].Store.Vzb, this[0].Store.Vzi, this[0].Store.Dat, this[0].Store.Acc, this[0].Store.Arg - 1); }
+                                    if(this[0].Store.Arg == 0) { v1_getstore = Draverio.Common.App.VS.GetStore(this[0].Store.Bas, this[0].Store.Idx - 1, this[0].Store.Vzb, this[0].Store.Vzi, this[0].Store.Dat, this[0].Store.Acc, 15, this[0].Store.IsHighHalf); }
+                                    else { v1_getstore = Draverio.Common.App.VS.GetStore(this[0].Store.Bas, this[0].Store.Idx, this[0].Store.Vzb, this[0].Store.Vzi, this[0].Store.Dat, this[0].Store.Acc, this[0].Store.Arg - 1, this[0].Store.IsHighHalf); }
                                 }
                                 if (v1_getstore == null) { break; }
                                 v1_ntoc.Type = this[0].Type as LadValType;
