@@ -14,7 +14,7 @@ namespace Draverio.Core.Programs.FBDs
         public FbdError(Enum_IFbdError _e)
         {
             this.e = _e;
-            text = MC.LS[$"Error.FbdError.{e}"]?.ToString();
+            text = LS[$"Error.FbdError.{e}"]?.ToString();
         }
         public override string ToString()
         {

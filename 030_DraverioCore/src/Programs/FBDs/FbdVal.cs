@@ -67,7 +67,7 @@ namespace Draverio.Core.Programs.FBDs
 
             // Every pin gets its own INV unit for polarity inversion, even when it has no ladder
             // value, and Dispose releases it.
-            ladinv = LadUnit.CreatePure(parent?.Parent?.LadNet, LadUnitType.Get(Enum_ILadUnitType.INV));
+            ladinv = Ladders.LadUnit.CreatePure(parent?.Parent?.LadNet, LadUnitType.Get(Enum_ILadUnitType.INV));
 
             if (Type != null)
             {
@@ -466,7 +466,7 @@ namespace Draverio.Core.Programs.FBDs
                 type.V3GetReal();
                 stype = (StlUnitType)type.StlType;
             }
-            var unit = LadUnit.CreatePure(parent?.Parent?.LadNet, type);
+            var unit = Ladders.LadUnit.CreatePure(parent?.Parent?.LadNet, type);
             var sunit = StlUnit.CreatePure(parent?.Parent?.LadNet?.StlNet, stype);
             // A freshly created unit may already be linked to another partner, which is disposed
             // before the two new units are linked to each other.

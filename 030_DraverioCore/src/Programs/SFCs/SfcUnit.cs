@@ -828,7 +828,7 @@ namespace Draverio.Core.Programs.SFCs
                                 IStlUnit unit = net[y];
                                 // An STA unit is not emitted itself. In its place, when enabled,
                                 // every start bit is cleared and every end bit is set.
-                                if (unit.Type.E == Enum_StlType.STA)
+                                if (unit.Type.E == Enum_IStlUnitType.ST)
                                 {
                                     cb.Enter(Enum_ICLevelContext.If, cb.GetEnable());
                                     

@@ -96,7 +96,7 @@ namespace Draverio.Core.Programs.STLs
                         rt_jchild = null;
                 // Each root array item is one program. An item without a non-empty NAME property
                 // (matched in any case) is skipped.
-                while (t_json.NextArrayItem(ref rt_jchild))
+                while (t_json.NextArrayItem(out rt_jchild))
                 {
                     string                                      name;
                     JsonTextReader.JsonObject                   jtext;
@@ -200,7 +200,7 @@ namespace Draverio.Core.Programs.STLs
             {
                 JsonTextReader.JsonObject
                         rt_jnet = null;
-                while (jnets.NextArrayItem(ref rt_jnet))
+                while (jnets.NextArrayItem(out rt_jnet))
                 {
                     var     t_net = new LadNet( lad )
                     {
@@ -254,13 +254,13 @@ namespace Draverio.Core.Programs.STLs
                         rt_jinst = null;
             JsonTextReader.JsonObject
                         rt_jchild = null;
-            while (jinsts.NextArrayItem(ref rt_jinst))
+            while (jinsts.NextArrayItem(out rt_jinst))
             {
                 // Each instruction is an array laid out as [name, operand0, comment0, operand1,
                 // comment1, …].
                 var     t_jchildss    = new List<string>();
                 var     t_jchildrens  = new List<JsonTextReader.JsonObject>();
-                while (rt_jinst.NextArrayItem(ref rt_jchild))
+                while (rt_jinst.NextArrayItem(out rt_jchild))
                 {
                     t_jchildss.Add( rt_jchild.Value() );
                     t_jchildrens.Add( rt_jchild );

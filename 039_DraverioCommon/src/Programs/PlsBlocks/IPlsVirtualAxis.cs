@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Draverio.Common.Programs.Ladders;
 
 namespace Draverio.Common.Programs.PlsBlocks
 {
@@ -12,6 +13,17 @@ namespace Draverio.Common.Programs.PlsBlocks
         string SubName { get; set; }
         bool IsEnable { get; set; }
         int axisNum { get; set; }
+        ILadVal enRegOffset { get; }
+        ILadVal startFreq { get; }
+        ILadVal targeFreq { get; }
+        ILadVal curFreq { get; }
+        ILadVal maxFreq { get; }
+        ILadVal accTime { get; }
+        ILadVal dccTime { get; }
+        ILadVal curPos { get; }
+        ILadVal stepLen { get; }
+        ILadVal initPosOffset { get; }
+        ILadVal manDec { get; }
         IList<IPlsVirtualAxisItem> Items { get; }
         IPlsVirtualAxis Clone();
         void Load(IPlsVirtualAxis that);
@@ -27,5 +39,8 @@ namespace Draverio.Common.Programs.PlsBlocks
         string Address { get; }
         int Data { get; set; }
         string Text { get; }
+        object GetInitialValue();
+        object GetReadonlyValue();
+        bool IsHex();
     }
 }

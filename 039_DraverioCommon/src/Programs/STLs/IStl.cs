@@ -306,6 +306,11 @@ namespace Draverio.Common.Programs.STLs
         ILadUnit LadUnit { get ; set ; }
         IFbdUnit FbdUnit { get ; set ; }
         IStlUnitType Type { get ; set ; }
+        /// <summary>
+        /// Comment lines an AI writes before and after the instruction.
+        /// </summary>
+        string AI_CommentHead { get ; set ; }
+        string AI_CommentTail { get ; set ; }
         IStlError Error { get ; set ; }
 
         int ID { get ; set ; }
@@ -409,14 +414,6 @@ namespace Draverio.Common.Programs.STLs
         /// </summary>
         string Name { get ; }
         string OName { get ; }
-
-        /// <summary>
-        /// Writes this instruction as C in the form c selects; ToSimu is used for simulation output
-        /// and ToFinal for the final build.
-        /// </summary>
-        void ToSimu ( ICCodeBuilder cb , IStlUnitCType c ) ;
-
-        void ToFinal ( ICCodeBuilder cb , IStlUnitCType c ) ;
 
     }
 

@@ -214,9 +214,9 @@ namespace Draverio.Core.Programs.SFCs.Analyses
                     }
                     // Assert runs again on the merged layout. A null result leaves any existing
                     // insert.Error in place.
-                    var error = Assert(insert, linetype);
-                    if (error != null) {
-                        insert.Error = error;
+                    var inserterror = Assert(insert, linetype);
+                    if (inserterror != null) {
+                        insert.Error = inserterror;
                     }
                     return insert;
                 }

@@ -1,3 +1,4 @@
+using System;
 using Draverio.Common;
 using static Draverio.Common.App;
 using Draverio.Common.Programs;

@@ -1,3 +1,4 @@
+using System;
 using Draverio.Common;
 using Draverio.Common.Programs;
 using Draverio.Common.Programs.CodeSys.Values;
