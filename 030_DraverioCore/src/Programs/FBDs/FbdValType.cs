@@ -40,7 +40,12 @@ namespace Draverio.Core.Programs.FBDs {
 		public FbdValType(ILadValType _ladvaltype, int _defaultx, int _defaulty) {
 			// _ladvaltype must not be null, because its E is read at once.
 			ladvaltype = _ladvaltype;
-			e = ladvaltype.E;
+			// The ladder kinds that have an FBD kind of the same name keep it; every other operand is an input.
+			e = ladvaltype.E == Enum_ILadValType.En ? Enum_IFbdValType.En
+				: ladvaltype.E == Enum_ILadValType.Eno ? Enum_IFbdValType.Eno
+				: ladvaltype.E == Enum_ILadValType.Out ? Enum_IFbdValType.Out
+				: ladvaltype.E == Enum_ILadValType.InOut ? Enum_IFbdValType.InOut
+				: Enum_IFbdValType.In;
 			defaultx = _defaultx;
 			defaulty = _defaulty;
 		}
