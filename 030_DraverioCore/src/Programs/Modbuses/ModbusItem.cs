@@ -50,7 +50,7 @@ namespace Draverio.Core.Programs.Modbuses
                 case Enum_IValBaseType.SM: return 17;
                 case Enum_IValBaseType.SD: return 18;
                 case Enum_IValBaseType.V: return 50;
-                case Enum_IValBaseType.e: return 20;        // 浮点格式
+                case Enum_IValBaseType.E: return 20;        // 浮点格式
                 case Enum_IValBaseType.EW: return 21;       // 二进制浮点格式
                 case Enum_IValBaseType.BCD: return 51;      // 二进制整数格式
                 case Enum_IValBaseType.ASCII: return 52;    // ASCII整数格式（目前用于字符串读）
@@ -82,7 +82,7 @@ namespace Draverio.Core.Programs.Modbuses
                 case 17: return Enum_IValBaseType.SM;
                 case 18: return Enum_IValBaseType.SD;
                 case 50: return Enum_IValBaseType.V;
-                case 20: return Enum_IValBaseType.e;
+                case 20: return Enum_IValBaseType.E;
                 case 21: return Enum_IValBaseType.EW;
                 case 51: return Enum_IValBaseType.BCD;
                 case 52: return Enum_IValBaseType.ASCII;

@@ -17,29 +17,29 @@ namespace Draverio.Core.Programs.PlsBlocks
         private static void Read(BinaryReader br, ILadVal val)
         {
             // Each operand is a 16-bit type tag followed by a 4-byte payload. An unrecognised tag
-            // keeps Empty and still consumes four bytes, so the fields after it stay aligned.
+            // keeps NULL and still consumes four bytes, so the fields after it stay aligned.
             var t = br.ReadUInt16();
             Enum_IValBaseType egt = Enum_IValBaseType.NULL;
             switch (t)
             {
                 case 0: egt = Enum_IValBaseType.X; break;
                 case 10000: egt = Enum_IValBaseType.Y; break;
-                case 20000: egt = Enum_IValBaseType.M; break;
-                case 20512: egt = Enum_IValBaseType.MV; break;
-                case 30000: egt = Enum_IValBaseType.SM; break;
-                case 40000: egt = Enum_IValBaseType.T; break;
-                case 50000: egt = Enum_IValBaseType.C; break;
-                case 60000: egt = Enum_IValBaseType.D; break;
-                case 60256: egt = Enum_IValBaseType.FD; break;
-                case 60512: egt = Enum_IValBaseType.BD; break;
-                case 60768: egt = Enum_IValBaseType.ND; break;
+                case 20000: egt = Enum_IValBaseType.AI; break;
+                case 20512: egt = Enum_IValBaseType.AO; break;
+                case 30000: egt = Enum_IValBaseType.M; break;
+                case 40000: egt = Enum_IValBaseType.D; break;
+                case 50000: egt = Enum_IValBaseType.S; break;
+                case 60000: egt = Enum_IValBaseType.CV; break;
+                case 60256: egt = Enum_IValBaseType.TV; break;
+                case 60512: egt = Enum_IValBaseType.C; break;
+                case 60768: egt = Enum_IValBaseType.T; break;
                 case 16: egt = Enum_IValBaseType.K; break;
                 case 17: egt = Enum_IValBaseType.H; break;
-                case 48192: egt = Enum_IValBaseType.EX; break;
-                case 48200: egt = Enum_IValBaseType.EY; break;
+                case 48192: egt = Enum_IValBaseType.V; break;
+                case 48200: egt = Enum_IValBaseType.Z; break;
             }
             // K reads its payload as a float only when the operand's data type is Float, and as an
-            // integer otherwise. KF always reads an integer.
+            // integer otherwise. H always reads an integer.
             if (egt == Enum_IValBaseType.K)
                 if (val.Type?.Dat?.E == Enum_IValDataType.FLOAT)
                 {

@@ -23,10 +23,8 @@ namespace Draverio.Common.Programs.Values
 		// Kinds of the RT1061 and MC devices (030 ValBaseType, Device)
 		RT1LI = 48, RT1LW = 49, RT2LW = 50, RT1LWD = 51,
 		ZR = 52, R = 53, LZ = 54, SW = 55, SR = 56,
-		// Operand tags of the pulse block files (030 PlsBlockEncryptor)
-		MV = 57, BD = 58, ND = 59,
 		// Register formats of the Modbus master table (030 ModbusItem)
-		e = 60, EW = 61, BCD = 62, ASCII = 63,
+		E = 57, EW = 58, BCD = 59, ASCII = 60,
 	}
   ///<summary> 信号のデータの種類を列挙します。 </summary>
 	public enum Enum_IValDataType
