@@ -18,8 +18,6 @@ using IFuncTypedef = Draverio.Common.Programs.FuncBlocks.IFuncTypedef;
 using IFuncTypedefSymbol= Draverio.Common.Programs.FuncBlocks.IFuncTypedefSymbol;
 using IValAccessType = Draverio.Common.Programs.Values.IValAccessType;
 using IValDataType = Draverio.Common.Programs.Values.IValDataType;
-using THN = Draverio.Common.THN.THNList;
-using THNList = Draverio.Common.THN.THNList;
 
 namespace Draverio.Core.Programs.FuncBlocks
 {
@@ -285,13 +283,13 @@ namespace Draverio.Core.Programs.FuncBlocks
             // E is tested bit by bit, so several qualifiers combine, written in the fixed order
             // static, struct, unsigned. Example: STATIC | UNSIGNED, CType int, IsPtr true,
             // PtrCount 2 gives "static unsigned int**".
-            if((this.E & Enum_FuncArg.STATIC) != 0) {
+            if((this.E & Enum_FuncArg.Static) != 0) {
                 _sb.Append("static ");
             }
-            if((this.E & Enum_FuncArg.STRUCT) != 0) {
+            if((this.E & Enum_FuncArg.Struct) != 0) {
                 _sb.Append("struct ");
             }
-            if((this.E & Enum_FuncArg.UNSIGNED) != 0) {
+            if((this.E & Enum_FuncArg.Unsigned) != 0) {
                 _sb.Append("unsigned ");
             }
             _sb.Append(this.ctype);
