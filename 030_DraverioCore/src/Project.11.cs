@@ -24,8 +24,6 @@ namespace Draverio.Core
     using Common.IO;
     using Common.MessageBoxs;
     using Common.Programs.Syncs;
-    using Programs.CodeSys.VarList;
-    using Programs.CodeSys.Function;
     using Programs.Ladders.LadExs;
     using Common.Dialogs.Imports;
     using Common.Programs.Ladders;
@@ -582,7 +580,7 @@ namespace Draverio.Core
                             if (_unit == null)
                                 continue;
                             // Units without a type produce no row.
-                            if (_unit.Type.E == Enum_IStlUnitType.None)
+                            if (_unit.Type.E == Enum_IStlUnitType.NULL)
                                 continue;
                             var _name = _unit.Type.Name;
                             // A rising-edge unit is written as its type name plus "(P)", so a unit

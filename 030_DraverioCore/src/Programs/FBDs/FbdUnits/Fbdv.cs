@@ -1,10 +1,8 @@
 using System.Windows.Controls;
 using Draverio.Common.Collection;
-using Draverio.Common.Mains.Monitor.Visual;
 using Draverio.Common.Mains.Monitor;
 using Draverio.Common.Mains;
 using Draverio.Common.Programs.Values;
-using Draverio.Common.Programs.Stls;
 using Draverio.Common.Programs.FBDs;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Core.Programs;
@@ -24,9 +22,9 @@ namespace Draverio.Core.Programs.FBDs.FbdUnits {
 		public override bool CanRoute(int _x, int _y, Enum_FbdDirection _dir) {
 			// Only N and S are accepted, and only at this cell. Unlike FbdH, no neighbouring cell
 			// is accepted.
-			if (_x == this.X && _y == this.Y && _dir == Enum_FbdDirection.S) {
+			if (_x == this.X && _y == this.Y && _dir == Enum_FbdDirection.Down) {
 				return true;
-			} else if (_x == this.X && _y == this.Y && _dir == Enum_FbdDirection.N) {
+			} else if (_x == this.X && _y == this.Y && _dir == Enum_FbdDirection.Up) {
 				return true;
 			} else {
 				return base.CanRoute(_x, _y, _dir);
