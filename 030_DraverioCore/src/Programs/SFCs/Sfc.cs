@@ -77,7 +77,7 @@ namespace Draverio.Core.Programs.SFCs
             cmdindex = 0;
 
             while (lad != null && lad.Count < 2)
-                lad.Nets.Add(new LadNet(lad) { ID = lad.Count });
+                lad.Add(new LadNet(lad) { ID = lad.Count });
             Add(new SfcUnit[]
             {
                 new SfcUnit(this, SfcType.Start) { X = 0, Y = 0, Arg0 = startblockid, NetStart = 0, NetCount = 1 },
