@@ -53,6 +53,8 @@ namespace Draverio.Core.Programs.FBDs
         // コンパイルしたか
         private bool isaccepted;
 
+        private List<FbdUnit> sr3updatedunits = new List<FbdUnit>();
+
         #endregion // メンバ
         #region 構築と消滅
 
@@ -171,6 +173,11 @@ namespace Draverio.Core.Programs.FBDs
         }
 
         public IList<FbdRow> Rows { get { return rows; } }
+
+        /// <summary>
+        /// SR3 読み込みで更新された部品
+        /// </summary>
+        public List<FbdUnit> SR3UpdatedUnits { get { return sr3updatedunits; } }
 
         public int Count { get { return rows.Count; } }
 
@@ -320,6 +327,14 @@ namespace Draverio.Core.Programs.FBDs
         }
 
         public void SetV(IFbdUnit unit)
+        {
+            _Set((FbdUnit)unit);
+        }
+
+        /// <summary>
+        /// 層を問わず部品を置く。
+        /// </summary>
+        public void Set(IFbdUnit unit)
         {
             _Set((FbdUnit)unit);
         }
