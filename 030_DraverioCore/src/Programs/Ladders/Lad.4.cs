@@ -464,6 +464,99 @@ using Draverio.Core.Programs.SFCs;
         }
         #endregion
         #region FileObject
+        /// <summary>
+        /// Writes the program into its header the way Load(LadderDiagramHeader) reads it back.
+        /// Argument and network headers are allocated back to back before any is filled, since Load
+        /// steps from the first of each by HeaderSize and filling one may allocate others.
+        /// </summary>
+        public void Save(LadderDiagramHeader hd)
+        {
+            hd.dwKeyID = keyid;
+            hd.dwDiagramFlag = (IsMain ? 1 : 0) | (UsedDBCD ? 4 : 0);
+            FileFormat.AllocHeaderString(hd, 0, Name);
+            FileFormat.AllocHeaderString(hd, 1, Comment);
+            FileFormat.AllocHeaderString(hd, 2, _SavePath(Path));
+            if (hd is LadderDiagramHeader_Version_2_3_9 headerexp)
+            {
+                var argheaders = args.Select(_arg => FileFormat.AllocHeader(FileHeaderTypes.Argument)).ToArray();
+                headerexp.dwArgsCount = argheaders.Length;
+                headerexp.lpArgs = argheaders.FirstOrDefault()?.LPHeader ?? -1;
+                for (int i = 0; i < argheaders.Length; i++)
+                    ((LadArgVal)args[i]).Save((LadderDiagramArgumentHeader)argheaders[i].Header);
+            }
+            var netheaders = nets.Select(_net => FileFormat.AllocHeader(FileHeaderTypes.Network)).ToArray();
+            hd.dwNetworkCount = netheaders.Length;
+            hd.lpNetwork = netheaders.FirstOrDefault()?.LPHeader ?? -1;
+            for (int i = 0; i < netheaders.Length; i++)
+                nets[i].Save((LadderNetworkHeader)netheaders[i].Header);
+            if (hd is LadderDiagramHeader_Version_2_3_9 tables)
+            {
+                // The call tables of all networks come first, then the counter tables; the header
+                // keeps the first table of each kind and their total count.
+                tables.lpCALLTables = -1;
+                tables.dwCALLTableCount = 0;
+                foreach (var n in nets) n.SaveCallAndAtch(tables);
+                int lphscs = -1, hscscount = 0;
+                foreach (var n in nets)
+                {
+                    n.SaveHscs(tables);
+                    if (tables.dwHSCSTableCount == 0) continue;
+                    if (lphscs < 0) lphscs = tables.lpHSCSTables;
+                    hscscount += tables.dwHSCSTableCount;
+                }
+                tables.lpHSCSTables = lphscs;
+                tables.dwHSCSTableCount = hscscount;
+            }
+            if (hd is LadderDiagramHeader_Version_2_3_23 dvits)
+            {
+                // Each DVIT table is written by its unit, which keeps the pointer in its own slot.
+                dvits.lpDVITTables = -1;
+                dvits.dwDVITTableCount = 0;
+            }
+            if (hd is LadderDiagramHeader_V3 hdv3)
+            {
+                hdv3.dwProgType = (int)progtype;
+                var stlh = FileFormat.AllocHeader(FileHeaderTypes.Version_3_STL);
+                hdv3.lpStlV3 = stlh.LPHeader;
+                this.stl.Save((StlHeader_V3)stlh.Header);
+                var fbdh = FileFormat.AllocHeader(FileHeaderTypes.Version_3_FBD);
+                hdv3.lpFbdV3 = fbdh.LPHeader;
+                this.fbd.Save((FbdHeader_V3)fbdh.Header);
+                hdv3.lpSfcV3 = -1;
+                if (this.sfc != null)
+                {
+                    var sfch = FileFormat.AllocHeader(FileHeaderTypes.Version_3_SFC);
+                    hdv3.lpSfcV3 = sfch.LPHeader;
+                    this.sfc.Save((SfcHeader_V3)sfch.Header);
+                }
+            }
+            if (hd is LadderDiagramHeader_V3_0_11 h0311)
+            {
+                // The ids go in the order Load hands them out: resource ids of the used networks,
+                // then pulse, Modbus and attached-call ids of their units.
+                List<ILadUnit> lus = new List<ILadUnit>();
+                List<ILadUnit> gms = new List<ILadUnit>();
+                foreach (ILadNet n in nets)
+                {
+                    if (!n.IsUsed) continue;
+                    lus.AddRange(n.GetAll());
+                    gms.AddRange(n.GetGMs());
+                }
+                var gmids = gms.Select(_lu => _lu.GMId).ToList();
+                var plsids = lus.Where(_lu => _lu.IsPlsId).Select(_lu => _lu.PlsId).ToList();
+                var modbusids = lus.Where(_lu => _lu.IsModbusId).Select(_lu => _lu.ModbusId).ToList();
+                var atchids = lus.Where(_lu => _lu.IsAtch).Select(_lu => _lu.AtchId).ToList();
+                var data = gmids.Concat(plsids).Concat(modbusids).Concat(atchids).ToArray();
+                var dih = FileFormat.AllocHeader(FileHeaderTypes.Version_3_0_11_DispersedIndics, 16 + 4 * data.Length);
+                var di = (DispersedIndicesHeader_V3_0_11)dih.Header;
+                di.dwGmIds = gmids.Count;
+                di.dwPulseIds = plsids.Count;
+                di.dwModbusIds = modbusids.Count;
+                di.dwAtchIds = atchids.Count;
+                Array.Copy(data, di.dwData, Math.Min(data.Length, di.dwData.Length));
+                h0311.lpDispersedIndics = dih.LPHeader;
+            }
+        }
         public void Load(LadderDiagramHeader hd)
         {
             lastfileheader = hd;

@@ -1754,6 +1754,42 @@ namespace Draverio.Core.Programs.Ladders
             }
         }
 #endregion
+#region * << 写入文件简介 >>
+        /// <summary>
+        /// Writes the network into its header the way Load(LadderNetworkHeader) reads it back: the
+        /// unit headers back to back (all allocated before any is filled, since filling one may
+        /// allocate others), then the horizontal and vertical lines as bitmaps of G_Save_LineWidth
+        /// bits per row.
+        /// </summary>
+        public void Save(LadderNetworkHeader header)
+        {
+            header.dwID = ID;
+            header.dwNetworkFlag = (IsUsed ? 0 : 0x1) | (IsExpand ? 0x2 : 0);
+            FileFormat.AllocHeaderString(header, 1, Comment);
+            header.dwRowCount = Count;
+            var units = GetAll().Where(_unit => !_unit.IsHLine && !_unit.IsVLine).Cast<LadUnit>().ToList();
+            var unitheaders = units.Select(_unit => FileFormat.AllocHeader(FileHeaderTypes._Ladders_Unit, _unit.GetHeaderSize())).ToArray();
+            header.dwUnitCount = unitheaders.Length;
+            header.lpUnit = unitheaders.FirstOrDefault()?.LPHeader ?? -1;
+            for (int i = 0; i < unitheaders.Length; i++)
+                units[i].Save((LadderUnitHeader)unitheaders[i].Header);
+            int width = G_Save_LineWidth;
+            int dwLen = (Count * width - 1 >> 5) + 1;
+            var hline = FileFormat.AllocHeader(FileHeaderTypes._Ladders_Line, 4 * dwLen);
+            var vline = FileFormat.AllocHeader(FileHeaderTypes._Ladders_Line, 4 * dwLen);
+            header.lpHLine = hline.LPHeader;
+            header.lpVLine = vline.LPHeader;
+            foreach (var u in GetAll())
+            {
+                if (u.X < 0 || u.X >= width || u.Y < 0 || u.Y >= Count) continue;
+                int index = u.Y * width + u.X;
+                if (u.IsHLine) ((LadderLineHeader)hline.Header).dwData[index >> 5] |= 1 << (index & 31);
+                if (u.IsVLine) ((LadderLineHeader)vline.Header).dwData[index >> 5] |= 1 << (index & 31);
+            }
+            if (header is LadderNetworkHeader_V3 hxv3)
+                hxv3.dwProgType = (int)progtype;
+        }
+#endregion
 #region * << 从文件简介读取 >>
         public void Load(LadderNetworkHeader header)
         {
