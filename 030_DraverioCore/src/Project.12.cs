@@ -10,7 +10,6 @@ using Draverio.Common.Programs.Modbuses;
 using Draverio.Common.Programs.STs;
 using Draverio.Common.Programs.Values;
 using Draverio.Core.Compile;
-using Draverio.Core.Mains.Monitor;
 using Draverio.Core.Programs.Ladders;
 using Draverio.Core.Programs.Ladders.LadExs;
 using Draverio.Core.Programs.Ladders.LadExs.HSCSs;

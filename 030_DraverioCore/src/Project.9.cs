@@ -19,7 +19,6 @@ using Draverio.Common.Programs.GXWorks3;
 using Draverio.Common.Programs.Syncs;
 using Draverio.Common.Programs.FuncBlocks;
 using Draverio.Common.Programs.STs;
-using Draverio.Common.Values;
 using Draverio.Core.Programs.FuncBlocks;
 using System.Runtime.Serialization;
 using Draverio.Common.Programs;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Draverio.Common;
 using Draverio.Common.Params;
-using Draverio.Common.Values;
 using Draverio.Common.Files;
 using Draverio.Common.Programs;
 using Draverio.Common.Programs.Values;

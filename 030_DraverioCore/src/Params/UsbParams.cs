@@ -6,7 +6,6 @@ using Draverio.Common;
 using Draverio.Common.Params;
 using Draverio.Common.Programs;
 using Draverio.Common.Programs.Values;
-using Draverio.Common.Values;
 using Draverio.Common.Files;
 using Draverio.Common.Libraries;
 using Draverio.Common.Libraries.Values;
