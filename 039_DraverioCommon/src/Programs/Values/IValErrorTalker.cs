@@ -13,6 +13,8 @@ namespace Draverio.Common.Programs.Values
 		string GetMessage(Enum_IValError err, IValInfo info, IValBaseType vzb, int vzi, IValDataType dat, IValAccessType acc, int arg, bool ishighhalf);
     ///<summary> 障害の解析結果に対して、文字列の生成処理をします。 </summary>
     string GetMessage(Enum_IValError err, ILadValType valtype, ILadVal val);
+    ///<summary> The message of a ladder error a value of the unit raised (multiple coil, timer, counter). </summary>
+    string GetMessage(Enum_ILadError err, ILadUnit unit, ILadVal val);
     ///<summary> 障害の解析結果に対して、文字列の生成処理をします。 </summary>
 		string GetMessage(Enum_IValError err, IValAna ana, string text, string[] frags, int[] fragends);
     ///<summary> 障害の解析結果に対して、文字列の生成処理をします。 </summary>
