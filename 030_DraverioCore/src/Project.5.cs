@@ -42,7 +42,7 @@ namespace Draverio.Core
             // The progress display is started through the main window's dispatcher. The rebuild
             // itself is only queued here, so this returns before it runs.
             Draverio.Common.App.MW.DispatcherInvoke(() => StartProgress(progress));
-            ProgramSyncTask pst_stl_rebuild2 = new ProgramSyncTask(Enum_IProgramSyncTask.Ladder_STLCompilerrRebuild2);
+            ProgramSyncTask pst_stl_rebuild2 = new ProgramSyncTask(Enum_IProgramSyncTask.CodeSys_LoadLibrary);
             pst_stl_rebuild2.Lad = main;
             // The queued rebuild works on the main diagram and reports through this progress.
             pst_stl_rebuild2.Progress = progress;
@@ -708,7 +708,7 @@ namespace Draverio.Core
                 whynot = Resources.CalnoRioII_FBD_Unsupported;
                 return false;
             }
-            if (lads.Any(_lad => _lad.ProgType == Enum_ProgramType.SFC))
+            if (lads.Any(_lad => _lad.ProgType == Enum_ProgramType.Sfc))
             {
                 whynot = Resources.CalnoRioII_SFC_Unsupported;
                 return false;
@@ -726,8 +726,8 @@ namespace Draverio.Core
                 // Line pieces and LDR/AndLDR are accepted whatever their instruction number.
                 if (_unit.IsHLine || _unit.IsVLine)
                     return;
-                if (_unit.Type.E == InstructionName.LDR ||
-                    _unit.Type.E == InstructionName.AndLDR)
+                if (_unit.Type.E == Enum_ILadUnitType.LDR ||
+                    _unit.Type.E == Enum_ILadUnitType.AndLDR)
                     return;
                 // If several instructions exceed the limit, the last one visited is named in the
                 // message.

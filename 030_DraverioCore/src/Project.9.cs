@@ -5,15 +5,10 @@ using Draverio.Common.Mains.Finds;
 using Draverio.Common.MessageBoxs;
 using Draverio.Common.Programs.Values;
 using Draverio.Core;
-using Draverio.Core.HistoryRings;
 using Draverio.Core.Programs.Ladders;
 using Draverio.Core.Programs.Modbuses;
 using Draverio.Core.Programs.STLs;
 using Draverio.Core.Progresses;
-using Draverio.Core.Values;
-using Draverio.Core.Values.BitSpecifieds;
-using Draverio.Core.Values.Edits;
-using Draverio.Core.Values.Words;
 using System;
 using System.IO;
 using System.Collections.Generic;
@@ -24,26 +19,12 @@ using Draverio.Common.Programs.GXWorks3;
 using Draverio.Common.Programs.Syncs;
 using Draverio.Common.Programs.FuncBlocks;
 using Draverio.Common.Programs.STs;
-using Draverio.Core.Programs.STBs;
-using Draverio.Core.Values.Words.Hexs;
-using Draverio.Core.Values.Timers;
-using Draverio.Common.Values;
 using Draverio.Core.Programs.FuncBlocks;
-using Draverio.Core.Values.Bits;
-using Draverio.STs.Grammers;
-using Draverio.Core.Programs.STFs;
 using System.Runtime.Serialization;
-using Draverio.Common.Programs.Structures;
-using Draverio.Core.Programs.STSs;
 using Draverio.Common.Programs;
 using System.Collections.Concurrent;
-using Draverio.Common.Progresses;
-using Draverio.Common.STs;
 using System.Windows;
 using Draverio.Common.Mains;
-using Draverio.Core.Values.Words.Funcs;
-using Draverio.Core.Values.Bits.Edits;
-using Draverio.Core.Programs.STSs.Ctrls;
 
 namespace Draverio.Core
 {
@@ -88,7 +69,7 @@ namespace Draverio.Core
 			for (int k = 0; k < LadCount; k++)
 			{
 				var lad = GetLad(k);
-				var _ipst = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.Project_Compare);
+				var _ipst = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.Compare);
 				_ipst.Lad = lad;
 				_ipst.Progress = Progress;
 				App.MC.Pss.Add(_ipst);
@@ -138,7 +119,7 @@ namespace Draverio.Core
 			_progress.LabelOnly = true;
 			_progress.Count = lads.Sum(_lad => _lad.Count);
 			_progress.ValInfo = vi;
-			var _ipst = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.Project_ReplaceLabel);
+			var _ipst = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.ReplaceLabel);
 			_ipst.Lad = Main;
 			_ipst.Progress = _progress;
 			App.MC.Pss.Add(_ipst);
@@ -154,7 +135,7 @@ namespace Draverio.Core
 			_progress.Task = task;
 			_progress.Finished = 0;
 			_progress.Count = lads.Sum(_lad => _lad.Count);
-			var _ipst = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.Project_DetermineLabel);
+			var _ipst = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.DetermineLabel);
 			_ipst.Lad = Main;
 			_ipst.Progress = _progress;
 			App.MC.Pss.Add(_ipst);
@@ -171,7 +152,7 @@ namespace Draverio.Core
 			var _progress = new ApplyLabelProgress();
 			StartProgress(_progress);
 			_progress.Count = lads.Sum(_lad => _lad.Count);
-			var _ipst = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.Project_ApplyAllLabel);
+			var _ipst = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.ApplyLabel);
 			_ipst.Lad = Main;
 			_ipst.Progress = Progress;
 			App.MC.Pss.Add(_ipst);
@@ -188,7 +169,7 @@ namespace Draverio.Core
 			var _progress = new CreateUndefinedLabelListProgress();
 			StartProgress(_progress);
 			_progress.Count = lads.Sum(_lad => _lad.Count);
-			var _ipst = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.Project_CreateUndefinedLabelList);
+			var _ipst = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.CreateUndefinedLabelList);
 			_ipst.Lad = Main;
 			_ipst.Progress = Progress;
 			App.MC.Pss.Add(_ipst);
@@ -283,13 +264,13 @@ namespace Draverio.Core
 					AddLad(lad);
 				}
 				_progress.SubCreates.Add(lad, create);
-				var _ipst = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.Project_CreateSubRoutineItems);
+				var _ipst = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.CreateLadExSubRoutine);
 				_ipst.Lad = lad;
 				_ipst.Progress = _progress;
 				App.MC.Pss.Add(_ipst);
-				_ipst = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.Lad_ChangeProgType);
+				_ipst = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.Change_ProgramType);
 				_ipst.Lad = lad;
-				_ipst.NewProgType = Enum_ProgramType.LD;
+				_ipst.NewProgType = Enum_ProgramType.Lad;
 				_ipst.Progress = _progress;
 				App.MC.Pss.Add(_ipst);
 				InvalidateCompile();
@@ -329,13 +310,13 @@ namespace Draverio.Core
 				for (int i = 0; i < LadCount; i++)
 				{
 					var lad = GetLad(i);
-					var _ipst = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.Lad_BatchReplace);
+					var _ipst = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.Batch_Replace);
 					for (int j = 0; j < lad.Count; j++)
 					{
 						var n = lad[j];
 						// Progress counts rows: net height for LD, STL net height for STL, FBD net
 						// height for FBD. Other program types add nothing.
-						if (lad.ProgType == Enum_ProgramType.LD)
+						if (lad.ProgType == Enum_ProgramType.Lad)
 							_progress.LadCount += n.Height;
 						if (lad.ProgType == Enum_ProgramType.STL)
 							_progress.LadCount += n.StlNet.Height;
@@ -347,14 +328,14 @@ namespace Draverio.Core
 					App.MC.Pss.Add(_ipst);
 				}
 				// The project-level replace task is queued after every per-program task.
-				var _ipst0 = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.Project_BatchReplace);
+				var _ipst0 = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.UpdateBatchReplaceList);
 				_ipst0.Lad = Main;
 				_ipst0.Progress = Progress;
 				App.MC.Pss.Add(_ipst0);
 			}
 			else
 			{
-				if (App.MW.MainViewState == Enum_MainViewState.LD)
+				if (App.MW.MainViewState == Enum_MainViewState.Ladder)
 				{
 					var ladderA = App.LV.ActivedItem?.Lad;
 					if (ladderA == null)
@@ -363,8 +344,8 @@ namespace Draverio.Core
 						_progress.Finished = 0;
 						return;
 					}
-					var _ipst = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.Lad_BatchReplace);
-					if (task.Range.E == Enum_FindRange.LadderA)
+					var _ipst = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.Batch_Replace);
+					if (task.Range.E == Enum_FindRange.Current)
 					{
 						// A cross selection counts whole nets from N0 to N1 inclusive.
 						if (ladderA.Select.IsCross)
@@ -372,7 +353,7 @@ namespace Draverio.Core
 							for (int k = ladderA.Select.N0; k <= ladderA.Select.N1; k++)
 							{
 								var n = ladderA[k];
-								if (ladderA.ProgType == Enum_ProgramType.LD)
+								if (ladderA.ProgType == Enum_ProgramType.Lad)
 									_progress.LadCount += n.Height;
 								if (ladderA.ProgType == Enum_ProgramType.STL)
 									_progress.LadCount += n.StlNet.Height;
@@ -387,7 +368,7 @@ namespace Draverio.Core
 						for (int j = 0; j < ladderA.Count; j++)
 						{
 							var n = ladderA[j];
-							if (ladderA.ProgType == Enum_ProgramType.LD)
+							if (ladderA.ProgType == Enum_ProgramType.Lad)
 								_progress.LadCount += n.Height;
 							if (ladderA.ProgType == Enum_ProgramType.STL)
 								_progress.LadCount += n.StlNet.Height;
@@ -398,7 +379,7 @@ namespace Draverio.Core
 					_ipst.Lad = ladderA;
 					_ipst.Progress = Progress;
 					App.MC.Pss.Add(_ipst);
-					var _ipst0 = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.Project_BatchReplace);
+					var _ipst0 = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.UpdateBatchReplaceList);
 					_ipst0.Lad = Main;
 					_ipst0.Progress = Progress;
 					App.MC.Pss.Add(_ipst0);
@@ -449,7 +430,7 @@ namespace Draverio.Core
 			progress = _progress;
 			foreach (var lad in exportladders)
 			{
-				var _ipst = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.Lad_Compile);
+				var _ipst = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.Convert);
 				_ipst.Lad = lad;
 				_ipst.Progress = Progress;
 				App.MC.Pss.Add(_ipst);
@@ -466,7 +447,7 @@ namespace Draverio.Core
 				App.MC.Pss.Add(_ipst);
 				foreach (var lad in exportladders)
 				{
-					var _ipst1 = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.Lad_Describe);
+					var _ipst1 = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.Export);
 					_ipst1.Lad = lad;
 					_ipst1.Progress = exportprog;
 					App.MC.Pss.Add(_ipst1);

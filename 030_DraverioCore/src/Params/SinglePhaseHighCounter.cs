@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using Draverio.Common;
 using Draverio.Common.Params;
-using Draverio.Common.Values;
 using Draverio.Common.Files;
 using Draverio.Common.Programs;
 using Draverio.Common.Programs.Values;
 using Draverio.Common.Libraries;
-using Draverio.Common.Files.Libraries;
 using Draverio.Common.Libraries.Values;
 
 namespace Draverio.Core.Params

@@ -186,7 +186,7 @@ namespace Draverio.Core.Programs.FBDs
         /// </summary>
         public FbdUnitType(Enum_ILadUnitType _elad)
         {
-            e = Enum_IFbdUnitType.LadUnit;
+            e = Enum_IFbdUnitType.Rect;
             elad = _elad;
             defaultwidth = 1;
             defaultheight = 2;
@@ -271,7 +271,7 @@ namespace Draverio.Core.Programs.FBDs
             {
                 if (e == Enum_IFbdUnitType.And) { return true; }
                 if (e == Enum_IFbdUnitType.Or) { return true; }
-                if (e == Enum_IFbdUnitType.LadUnit) { return true; }
+                if (e == Enum_IFbdUnitType.Rect) { return true; }
 
                 return false;
             }
@@ -286,24 +286,24 @@ namespace Draverio.Core.Programs.FBDs
             {
                 switch (elad)
                 {
-                    case Enum_ILadUnitType.LDW_EQ:
-                    case Enum_ILadUnitType.LDW_NE:
-                    case Enum_ILadUnitType.LDW_GT:
-                    case Enum_ILadUnitType.LDW_LT:
-                    case Enum_ILadUnitType.LDW_GE:
-                    case Enum_ILadUnitType.LDW_LE:
-                    case Enum_ILadUnitType.LDD_EQ:
-                    case Enum_ILadUnitType.LDD_NE:
-                    case Enum_ILadUnitType.LDD_GT:
-                    case Enum_ILadUnitType.LDD_LT:
-                    case Enum_ILadUnitType.LDD_GE:
-                    case Enum_ILadUnitType.LDD_LE:
-                    case Enum_ILadUnitType.LDF_EQ:
-                    case Enum_ILadUnitType.LDF_NE:
-                    case Enum_ILadUnitType.LDF_GT:
-                    case Enum_ILadUnitType.LDF_LT:
-                    case Enum_ILadUnitType.LDF_GE:
-                    case Enum_ILadUnitType.LDF_LE:
+                    case Enum_ILadUnitType.LDWEQ:
+                    case Enum_ILadUnitType.LDWNE:
+                    case Enum_ILadUnitType.LDWG:
+                    case Enum_ILadUnitType.LDWL:
+                    case Enum_ILadUnitType.LDWGE:
+                    case Enum_ILadUnitType.LDWLE:
+                    case Enum_ILadUnitType.LDDEQ:
+                    case Enum_ILadUnitType.LDDNE:
+                    case Enum_ILadUnitType.LDDG:
+                    case Enum_ILadUnitType.LDDL:
+                    case Enum_ILadUnitType.LDDGE:
+                    case Enum_ILadUnitType.LDDLE:
+                    case Enum_ILadUnitType.LDFEQ:
+                    case Enum_ILadUnitType.LDFNE:
+                    case Enum_ILadUnitType.LDFG:
+                    case Enum_ILadUnitType.LDFL:
+                    case Enum_ILadUnitType.LDFGE:
+                    case Enum_ILadUnitType.LDFLE:
                         return true;
                 }
 
@@ -378,14 +378,14 @@ namespace Draverio.Core.Programs.FBDs
 
                 case Enum_IFbdUnitType.And:
                 case Enum_IFbdUnitType.Or:
-                    FbdValType outp = new FbdValType(Enum_IFbdValType.O, 1, 0);
+                    FbdValType outp = new FbdValType(Enum_IFbdValType.Out, 1, 0);
                     children.Add(outp);
                     // AND and OR get output id 0 at (1,0) and 255 inputs on the left at rows 0 to
                     // 254, with ids 1 to 255.
-                    for (int j = 0; j < 255; j++) { var val2 = new FbdValType(Enum_IFbdValType.New, -1, j); children.Add(val2); }
+                    for (int j = 0; j < 255; j++) { var val2 = new FbdValType(Enum_IFbdValType.In, -1, j); children.Add(val2); }
                     return;
 
-                case Enum_IFbdUnitType.LadUnit:
+                case Enum_IFbdUnitType.Rect:
                     Enum_ILadUnitType? t;
                     if ((t = LadType?.E) != null)
                     {
@@ -399,17 +399,17 @@ namespace Draverio.Core.Programs.FBDs
                                 // final order.
                                 defaultwidth = 1;
                                 defaultheight = 1;
-                                FbdValType oval1 = new FbdValType(Enum_IFbdValType.O, defaultwidth, 0);
+                                FbdValType oval1 = new FbdValType(Enum_IFbdValType.Out, defaultwidth, 0);
                                 children.Add(oval1);
-                                FbdValType nval1 = new FbdValType(Enum_IFbdValType.New, -1, 0);
+                                FbdValType nval1 = new FbdValType(Enum_IFbdValType.In, -1, 0);
                                 children.Add(nval1);
                                 return;
                             case Enum_ILadUnitType.BLINKCOIL:
                                 defaultwidth = 8;
                                 defaultheight = 16;
-                                FbdValType oval = new FbdValType(Enum_IFbdValType.O, defaultwidth, 1);
+                                FbdValType oval = new FbdValType(Enum_IFbdValType.Out, defaultwidth, 1);
                                 children.Add(oval);
-                                FbdValType nval = new FbdValType(Enum_IFbdValType.New, -1, 1);
+                                FbdValType nval = new FbdValType(Enum_IFbdValType.In, -1, 1);
                                 children.Add(nval);
                                 return;
                         }
@@ -419,12 +419,12 @@ namespace Draverio.Core.Programs.FBDs
 
                     int y2 = 2;
                     int y3 = 2;
-                    if (vt.Shape.E == Enum_ILadUnitShape.Contact) { y2 = 0; y3 = 1; } //接点は引数が上に行く。
+                    if (vt.Shape.E == Enum_ILadUnitShape.Input) { y2 = 0; y3 = 1; } //接点は引数が上に行く。
                     if (vt.IsLabel) { y2 = y3 = 0; } //ラベルは引数が上限まで行かない。
                     for (int j = 0; j < vt.Count; j++)
                     {
                         var val = vt[j];
-                        if (val.E == Enum_ILadValType.I || val.E == Enum_ILadValType.IC) { y2++; }
+                        if (val.E == Enum_ILadValType.In || val.E == Enum_ILadValType.IC) { y2++; }
                         else { y3++; }
                     }
                     defaultwidth = 1;
@@ -439,7 +439,7 @@ namespace Draverio.Core.Programs.FBDs
                     for (int j = vt.Count - 1; j >= 0; j--)
                     {
                         var val = vt[j];
-                        if (val.E == Enum_ILadValType.I || val.E == Enum_ILadValType.IC)
+                        if (val.E == Enum_ILadValType.In || val.E == Enum_ILadValType.IC)
                         {
                             var val2 = new FbdValType(val, -1, --y2); children.Add(val2);
                         }
@@ -456,7 +456,7 @@ namespace Draverio.Core.Programs.FBDs
                         // so they take the rows just above the input arguments, and direction only
                         // picks the side.
                         var val = vt.GetEA(j);
-                        if (val.Dir == Enum_LadEADirection.LeftToRight)
+                        if (val.Dir == Enum_LadEADirection.Left)
                         {
                             var val2 = new FbdValType(val, -1, --y2); children.Add(val2);
                         }
@@ -467,17 +467,17 @@ namespace Draverio.Core.Programs.FBDs
                     }
 
                     //出力の作成。
-                    FbdValType nVal = new FbdValType(Enum_IFbdValType.New, -1, 1);
+                    FbdValType nVal = new FbdValType(Enum_IFbdValType.In, -1, 1);
                     // A contact, label or EA unit puts its EN pin at row -1 instead of 1.
-                    if (vt.Shape.E == Enum_ILadUnitShape.Contact) { nVal.DefaultY = -1; } //接点なら、左から来ること。
+                    if (vt.Shape.E == Enum_ILadUnitShape.Input) { nVal.DefaultY = -1; } //接点なら、左から来ること。
                     if (vt.IsLabel) { nVal.DefaultY = -1; } //ラベルも。
                     if (vt.CountEA > 0) { nVal.DefaultY = -1; } //EAがあるのも。
                     children.Add(nVal);
 
                     // The output sits on row 0 for contacts and row 1 otherwise, and moves to -1
                     // for labels and EA units.
-                    FbdValType oVal = new FbdValType(Enum_IFbdValType.O, defaultwidth, vt.Shape.E == Enum_ILadUnitShape.Contact ? 0 : 1);
-                    if (vt.Shape.E == Enum_ILadUnitShape.Contact) { oVal.DefaultY = 0; } //接点なら
+                    FbdValType oVal = new FbdValType(Enum_IFbdValType.Out, defaultwidth, vt.Shape.E == Enum_ILadUnitShape.Input ? 0 : 1);
+                    if (vt.Shape.E == Enum_ILadUnitShape.Input) { oVal.DefaultY = 0; } //接点なら
                     if (vt.IsLabel) { oVal.DefaultY = -1; } //ラベルも。
                     if (vt.CountEA > 0) { oVal.DefaultY = -1; } //EAがあるのも。
                     children.Add(oVal);

@@ -36,7 +36,7 @@ namespace Draverio.Core.Programs.Ladders
         {
             // The conversion is queued as a sync task here, not carried out, so the program type
             // is unchanged when this method returns.
-            ProgramSyncTask ss = new ProgramSyncTask(Enum_IProgramSyncTask.LAD);
+            ProgramSyncTask ss = new ProgramSyncTask(Enum_IProgramSyncTask.Change_ProgramType);
             ss.Lad = this;
             ss.NewProgType = e;
             App.MC.Pss.Add(ss);
@@ -227,14 +227,14 @@ namespace Draverio.Core.Programs.Ladders
             if (!CanSyncExecute()) return false;
             // Only a single-unit selection is accepted, except that an area selection is also
             // allowed when canselectmulti is true, as in the logic-insert overload.
-            if (select.E != Enum_ILadSelect.UNIT)
-                if(!canselectmulti || select.E != Enum_ILadSelect.AREA)
+            if (select.E != Enum_ILadSelect.Single)
+                if(!canselectmulti || select.E != Enum_ILadSelect.Multi)
                     return false;
 
             // An announce type is replaced by the concrete type that matches the number of
             // arguments. This reads args.Count, so args must not be null when the type is an
             // announce type.
-            if (type.E == Enum_LadUnit.LADUNITTYPE_ANNOUNCE)
+            if (type.E == Enum_ILadUnitType.Announce)
             {
                 type = type.GetAnnounce(args.Count);
             }
@@ -315,12 +315,12 @@ namespace Draverio.Core.Programs.Ladders
             // the action. With an AREA selection, rows Y0..Y1 are replaced by the new unit in one
             // StlCmdU and the action is not used. Rows with no unit are skipped. Any other
             // selection returns false with nothing submitted.
-            if (select.E == Enum_ILadSelect.UNIT)
+            if (select.E == Enum_ILadSelect.Single)
             {
                 u.ID = select.Y;
                 action?.Invoke(u, n);
             }
-            else if (select.E == Enum_ILadSelect.AREA)
+            else if (select.E == Enum_ILadSelect.Multi)
             {
                 StlCmdU stlCmdu = new StlCmdU(n);
 
@@ -354,7 +354,7 @@ namespace Draverio.Core.Programs.Ladders
         {
             if (type == null) return;
             if (!CanSyncExecute()) return;
-            if (select.E != Enum_ILadSelect.UNIT) return;
+            if (select.E != Enum_ILadSelect.Single) return;
             LadNet n = select.Net;
             if (n == null) return;
             // The cursor position and the raw arguments go straight to the command, with no
@@ -368,7 +368,7 @@ namespace Draverio.Core.Programs.Ladders
         {
             if (type == null) return;
             if (!CanSyncExecute()) return;
-            if (select.E != Enum_ILadSelect.UNIT) return;
+            if (select.E != Enum_ILadSelect.Single) return;
             LadNet n = select.Net;
             if (n == null) return;
             FbdCmdAddU cmd = new FbdCmdAddU(n.FbdNet, (FbdUnitType)type, select.X, select.Y, args);
@@ -422,7 +422,7 @@ namespace Draverio.Core.Programs.Ladders
         {
             if (type == null) return;
             if (!CanSyncExecute()) return;
-            if (select.E != Enum_ILadSelect.UNIT) return;
+            if (select.E != Enum_ILadSelect.Single) return;
             LadNet n = select.Net;
             if (n == null) return;
             FbdCmdInsertU cmd = new FbdCmdInsertU(n.FbdNet, (FbdUnitType)type, select.X, select.Y, args);
@@ -434,7 +434,7 @@ namespace Draverio.Core.Programs.Ladders
         {
             if (type == null) return;
             if (!CanSyncExecute()) return;
-            if (select.E != Enum_ILadSelect.UNIT) return;
+            if (select.E != Enum_ILadSelect.Single) return;
             LadNet n = select.Net;
             if (n == null) return;
             FbdCmdInsertU cmd = new FbdCmdInsertU(n.FbdNet, (FbdUnitType)type, select.X, select.Y, args);
@@ -461,7 +461,7 @@ namespace Draverio.Core.Programs.Ladders
                 unit.X = ((LadNet)net).GetOutputX(unit.Y);
                 
                 // 段落标志的列不超过4
-                if (unit.Type.E == Enum_LadUnit.LADUNITTYPE_RET)
+                if (unit.Type.E == Enum_ILadUnitType.RET)
                 {
                     unit.X = Math.Min(unit.X, 4);
                 }
@@ -608,12 +608,12 @@ namespace Draverio.Core.Programs.Ladders
             // selection where it is.
             switch (logic)
             {
-                case Enum_LogicalRelation.SERIES:
+                case Enum_LogicalRelation.And:
                 {
                     select.Enter(net, x1 + 1, y0);
                     break;
                 }
-                case Enum_LogicalRelation.PARALLEL:
+                case Enum_LogicalRelation.Or:
                 {
                     select.Enter(net, x0, y1 + 1);
                     break;
@@ -732,20 +732,20 @@ namespace Draverio.Core.Programs.Ladders
             var n = select.Net;
             switch (select.E)
             {
-                case Enum_ILadSelect.NETS:
+                case Enum_ILadSelect.MuitiCross:
                     {
                         // The count includes both ends. For example, N0 = 2 and N1 = 4 removes 3
                         // nets.
                         CmdRemoveN(select.N0, select.N1 - select.N0 + 1);
                         break;
                     }
-                case Enum_ILadSelect.AREA:
+                case Enum_ILadSelect.Multi:
                     {
                         if (n != null)
                             CmdRemove(n, select.X0, select.X1, select.Y0, select.Y1);
                         break;
                     }
-                case Enum_ILadSelect.UNIT:
+                case Enum_ILadSelect.Single:
                     {
                         if (n != null)
                         {

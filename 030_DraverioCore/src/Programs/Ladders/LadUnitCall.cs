@@ -314,13 +314,13 @@ namespace Draverio.Core.Programs.Ladders
             // IndexValToArray, so a value carrying both FuncEnable and IndexValToArray yields
             // "uint8_t" with no pointer.
             if (E.HasFlag(Enum_ILadUnitCPara.DirectValToArray)) return "int32_t";
-            if (E.HasFlag(Enum_ILadUnitCPara.FuncEnable)) return "uint8_t";
-            if (E.HasFlag(Enum_ILadUnitCPara.FuncPlsAddress)) return "int32_t";
-            if (E.HasFlag(Enum_ILadUnitCPara.FuncModbusAddress)) return "int32_t";
-            if (E.HasFlag(Enum_ILadUnitCPara.FuncMCAddress)) return "int32_t";
+            if (E.HasFlag(Enum_ILadUnitCPara.EnableCondition)) return "uint8_t";
+            if (E.HasFlag(Enum_ILadUnitCPara.PulseUsedId)) return "int32_t";
+            if (E.HasFlag(Enum_ILadUnitCPara.ModbusUsedId)) return "int32_t";
+            if (E.HasFlag(Enum_ILadUnitCPara.MCUsedId)) return "int32_t";
             // IndexValToArray only adds a pointer suffix to the data-type result, e.g. Int16
             // becomes "int16_t*".
-            if (E.HasFlag(Enum_ILadUnitCPara.IndexValToArray)) ex = "*";
+            if (E.HasFlag(Enum_ILadUnitCPara.Index)) ex = "*";
 
             // A null DataType makes the switch value null, so no case matches and the result is an
             // empty string.
@@ -328,20 +328,20 @@ namespace Draverio.Core.Programs.Ladders
             {
                 // On RT1061 or MC devices a Byte is widened to int32_t, otherwise it stays int8_t.
                 // This path reads App.MC.Pro.Device without null checks, unlike CallName.
-                case Enum_IValDataType.Byte: if (App.MC.Pro.Device.IsRT1061 || App.MC.Pro.Device.IsMC) return "int32_t" + ex; else return "int8_t" + ex;
+                case Enum_IValDataType.BYTE: if (App.MC.Pro.Device.IsRT1061 || App.MC.Pro.Device.IsMC) return "int32_t" + ex; else return "int8_t" + ex;
                 case Enum_IValDataType.WORD: return "int16_t" + ex;
-                case Enum_IValDataType.UInt16:
-                case Enum_IValDataType.Bit16:
-                case Enum_IValDataType.BCD16:
+                case Enum_IValDataType.UWORD:
+                case Enum_IValDataType.HEX:
+                case Enum_IValDataType.BCD:
                     return "uint16_t" + ex;
-                case Enum_IValDataType.Int32: return "int32_t" + ex;
-                case Enum_IValDataType.UInt32:
-                case Enum_IValDataType.Bit32:
-                case Enum_IValDataType.BCD32:
+                case Enum_IValDataType.DWORD: return "int32_t" + ex;
+                case Enum_IValDataType.UDWORD:
+                case Enum_IValDataType.DHEX:
+                case Enum_IValDataType.DBCD:
                     return "uint32_t" + ex;
                 case Enum_IValDataType.FLOAT: return "float" + ex;
                 // StrConst is always "int8_t*", whether or not IndexValToArray is set.
-                case Enum_IValDataType.StrConst: return "int8_t*";
+                case Enum_IValDataType.STRING: return "int8_t*";
             }
 
             // Data types with no case here map to an empty type string.
@@ -364,10 +364,10 @@ namespace Draverio.Core.Programs.Ladders
         {
             // Only the function-bound flags produce an argument. Any other parameter reads as an
             // empty string, and FuncEnable takes precedence when several flags are set.
-            if (E.HasFlag(Enum_ILadUnitCPara.FuncEnable)) return cb.GetEnable();
-            if (E.HasFlag(Enum_ILadUnitCPara.FuncPlsAddress)) return unit.PlsId.ToString();
-            if (E.HasFlag(Enum_ILadUnitCPara.FuncModbusAddress)) return unit.ModbusId.ToString();
-            if (E.HasFlag(Enum_ILadUnitCPara.FuncMCAddress)) return unit.MCId.ToString();
+            if (E.HasFlag(Enum_ILadUnitCPara.EnableCondition)) return cb.GetEnable();
+            if (E.HasFlag(Enum_ILadUnitCPara.PulseUsedId)) return unit.PlsId.ToString();
+            if (E.HasFlag(Enum_ILadUnitCPara.ModbusUsedId)) return unit.ModbusId.ToString();
+            if (E.HasFlag(Enum_ILadUnitCPara.MCUsedId)) return unit.MCId.ToString();
             return String.Empty;
         }
 

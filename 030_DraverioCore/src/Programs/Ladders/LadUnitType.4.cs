@@ -1,17 +1,11 @@
 using Draverio.Common;
 using Draverio.Common.Collection;
-using Draverio.Common.Ioc;
 using Draverio.Common.Langs;
 using Draverio.Common.Mains.Finds;
 using Draverio.Common.MessageBoxs;
 using Draverio.Common.Programs.FuncBlocks;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.Values;
-using Draverio.Common.Programs.Values.Maps;
-using Draverio.Common.Projects;
-using Draverio.Common.PrLogs;
-using Draverio.Common.PrReport.Langs;
-using Draverio.Core.Programs.COMPs;
 using Draverio.Core.Programs.Ladders;
 using Draverio.Core.Programs.Ladders.LadExs.CAMs;
 using Draverio.Core.Programs.Ladders.LadExs.DVITs;
@@ -26,9 +20,7 @@ using Draverio.Core.Programs.Ladders.LadExs.TBLs;
 using Draverio.Core.Programs.Ladders.LadExs.TECAMs;
 using Draverio.Core.Programs.Ladders.LadExs.ZRNRs;
 using Draverio.Core.Programs.Values;
-using Draverio.Core.Programs.Values.Maps;
 using Draverio.Core.STs;
-using Draverio.Libraries;
 using System;
 using System.Linq;
 using ILibFunc = Draverio.Common.Libraries.FuncBlocks.ILibFunc;
@@ -39,13 +31,31 @@ namespace Draverio.Core.Programs.Ladders
 {
 	public partial class LadUnitType : ILadUnitType, IQList<ILadValType>
 	{
+		/// <summary>
+		/// Brings the argument lists of a type made anew for a kind (GetAnothor) in line with the
+		/// registered type of that kind, so the full list is there before slots are replaced; the
+		/// parameter descriptions are copied, so changing one leaves the registered type alone. The
+		/// registered types keep the lists they were built with.
+		/// </summary>
+		public void InvalidateArguments()
+		{
+			LadUnitType origin = Get(e);
+			if (origin == null || ReferenceEquals(origin, this)) return;
+			vals.Clear();
+			vals.AddRange(origin.vals);
+			ctypesimu.Paras.Clear();
+			foreach (var p in origin.ctypesimu.Paras) ctypesimu.Paras.Add(p?.Clone());
+			ctypefinal.Paras.Clear();
+			foreach (var p in origin.ctypefinal.Paras) ctypefinal.Paras.Add(p?.Clone());
+			this.defaultwidth = origin.defaultwidth;
+		}
 		public void InvalidateArguments(IFunc func)
 		{
 			if (e != Enum_ILadUnitType.LibFunc)
 				return;
 			int vpos = 0;
 			{
-				LadValType maintype = new LadValType(Enum_ILadValType.DInput, "NAME") { Dat = ValDataType.String };
+				LadValType maintype = new LadValType(Enum_ILadValType.In, "NAME") { Dat = ValDataType.String };
 				maintype.FullName = maintype.Description = App.LS["Lad.Name"];
 				maintype.Ex = Enum_ILadValTypeEx.AnotherButton;
 				vals.Add(maintype);
@@ -54,14 +64,14 @@ namespace Draverio.Core.Programs.Ladders
 				// The NAME literal takes index 0 of both parameter lists, so parameter indexes
 				// match vals indexes from here on.
 				LadUnitCPara p;
-				p = new LadUnitCPara(Enum_ILadUnitCPara.Lit) { DataType = ValDataType.String };
+				p = new LadUnitCPara(Enum_ILadUnitCPara.Constant) { DataType = ValDataType.String };
 				ctypesimu.Paras.Add(p);
 				ctypefinal.Paras.Add(p);
 			}
 			for (int fi = 0; fi < func.Count; fi++)
 			{
 				IFuncArg arg = func[fi];
-				LadValType maintype = new LadValType(arg.IsPtr ? Enum_ILadValType.PDot : Enum_ILadValType.DInput, arg.CName);
+				LadValType maintype = new LadValType(arg.IsPtr ? Enum_ILadValType.InPtr : Enum_ILadValType.In, arg.CName);
 				maintype.FullName = new LangText(arg.CName);
 				maintype.Description = new LangText(string.Empty);
 				// A missing data type falls back to Bool.
@@ -74,16 +84,16 @@ namespace Draverio.Core.Programs.Ladders
 						else maintype.InstanceInputs.Add(LadValType.Bools_LD);
 						break;
 					case Enum_IValDataType.WORD:
-					case Enum_IValDataType.UWord:
+					case Enum_IValDataType.UWORD:
 						if (arg.IsPtr) maintype.InstanceInputs.Add(LadValType.Words_CALLM);
 						else maintype.InstanceInputs.Add(LadValType.Words_In);
 						break;
 					case Enum_IValDataType.DWORD:
-					case Enum_IValDataType.UDWord:
+					case Enum_IValDataType.UDWORD:
 						if (arg.IsPtr) maintype.InstanceInputs.Add(LadValType.DWords_D);
 						else maintype.InstanceInputs.Add(LadValType.DWords_In);
 						break;
-					case Enum_IValDataType.LReal:
+					case Enum_IValDataType.FLOAT:
 						if (arg.IsPtr) maintype.InstanceInputs.Add(LadValType.Floats_D);
 						else maintype.InstanceInputs.Add(LadValType.Floats_In);
 						break;
@@ -93,11 +103,11 @@ namespace Draverio.Core.Programs.Ladders
 				if (ctypesimu != null)
 				{
 					LadUnitCPara p;
-					p = new LadUnitCPara(Enum_ILadUnitCPara.PtrIn);
+					p = new LadUnitCPara(Enum_ILadUnitCPara.Pointer);
 					// A by-value LReal input is marked NoPtr, and pointer-style slots are marked
 					// NeedConvert.
-					if (maintype.E == Enum_ILadValType.DInput && maintype.Dat.E == Enum_IValDataType.LReal) p.E |= Enum_ILadUnitCPara.NoPtr;
-					if (maintype.E == Enum_ILadValType.PDot || maintype.E == Enum_ILadValType.PLeft) p.E |= Enum_ILadUnitCPara.NeedConvert;
+					if (maintype.E == Enum_ILadValType.In && maintype.Dat.E == Enum_IValDataType.FLOAT) p.E |= Enum_ILadUnitCPara.NoPtr;
+					if (maintype.E == Enum_ILadValType.InPtr || maintype.E == Enum_ILadValType.PLeft) p.E |= Enum_ILadUnitCPara.NeedConvert;
 					p.DataType = maintype.Dat;
 					ctypesimu.Paras.Add(p);
 					// CallInputs records the function argument index fi, while the matching entry
@@ -107,9 +117,9 @@ namespace Draverio.Core.Programs.Ladders
 				if (ctypefinal != null)
 				{
 					LadUnitCPara p;
-					p = new LadUnitCPara(Enum_ILadUnitCPara.PtrIn);
-					if (maintype.E == Enum_ILadValType.DInput && maintype.Dat.E == Enum_IValDataType.LReal) p.E |= Enum_ILadUnitCPara.NoPtr;
-					if (maintype.E == Enum_ILadValType.PDot || maintype.E == Enum_ILadValType.PLeft) p.E |= Enum_ILadUnitCPara.NeedConvert;
+					p = new LadUnitCPara(Enum_ILadUnitCPara.Pointer);
+					if (maintype.E == Enum_ILadValType.In && maintype.Dat.E == Enum_IValDataType.FLOAT) p.E |= Enum_ILadUnitCPara.NoPtr;
+					if (maintype.E == Enum_ILadValType.InPtr || maintype.E == Enum_ILadValType.PLeft) p.E |= Enum_ILadUnitCPara.NeedConvert;
 					p.DataType = maintype.Dat;
 					ctypefinal.Paras.Add(p);
 					ctypefinal.CallInputs.Add(fi);
@@ -130,21 +140,21 @@ namespace Draverio.Core.Programs.Ladders
 			if (e != Enum_ILadUnitType.LibFunc)
 				return;
 			{
-				LadValType maintype = new LadValType(Enum_ILadValType.DInput, "NAME") { Dat = ValDataType.String };
+				LadValType maintype = new LadValType(Enum_ILadValType.In, "NAME") { Dat = ValDataType.String };
 				maintype.FullName = maintype.Description = App.LS["Lad.Name"];
 				maintype.Ex = Enum_ILadValTypeEx.AnotherButton;
 				vals.Add(maintype);
 			}
 			{
 				LadUnitCPara p;
-				p = new LadUnitCPara(Enum_ILadUnitCPara.Lit) { DataType = ValDataType.String };
+				p = new LadUnitCPara(Enum_ILadUnitCPara.Constant) { DataType = ValDataType.String };
 				ctypesimu.Paras.Add(p);
 				ctypefinal.Paras.Add(p);
 			}
 			for (int fi = 0; fi < func.Count; fi++)
 			{
 				ILibFuncArg arg = func[fi];
-				LadValType maintype = new LadValType(arg.IsPtr ? Enum_ILadValType.PDot : Enum_ILadValType.DInput, arg.CName);
+				LadValType maintype = new LadValType(arg.IsPtr ? Enum_ILadValType.InPtr : Enum_ILadValType.In, arg.CName);
 				maintype.FullName = new LangText(arg.CName);
 				maintype.Description = new LangText(string.Empty);
 				maintype.Dat = (ValDataType)arg.DataType;
@@ -155,16 +165,16 @@ namespace Draverio.Core.Programs.Ladders
 						else maintype.InstanceInputs.Add(LadValType.Bools_LD);
 						break;
 					case Enum_IValDataType.WORD:
-					case Enum_IValDataType.UWord:
+					case Enum_IValDataType.UWORD:
 						if (arg.IsPtr) maintype.InstanceInputs.Add(LadValType.Words_CALLM);
 						else maintype.InstanceInputs.Add(LadValType.Words_In);
 						break;
 					case Enum_IValDataType.DWORD:
-					case Enum_IValDataType.UDWord:
+					case Enum_IValDataType.UDWORD:
 						if (arg.IsPtr) maintype.InstanceInputs.Add(LadValType.DWords_D);
 						else maintype.InstanceInputs.Add(LadValType.DWords_In);
 						break;
-					case Enum_IValDataType.LReal:
+					case Enum_IValDataType.FLOAT:
 						if (arg.IsPtr) maintype.InstanceInputs.Add(LadValType.Floats_D);
 						else maintype.InstanceInputs.Add(LadValType.Floats_In);
 						break;
@@ -174,9 +184,9 @@ namespace Draverio.Core.Programs.Ladders
 				if (ctypesimu != null)
 				{
 					LadUnitCPara p;
-					p = new LadUnitCPara(Enum_ILadUnitCPara.PtrIn);
-					if (maintype.E == Enum_ILadValType.DInput && maintype.Dat.E == Enum_IValDataType.LReal) p.E |= Enum_ILadUnitCPara.NoPtr;
-					if (maintype.E == Enum_ILadValType.PDot || maintype.E == Enum_ILadValType.PLeft) p.E |= Enum_ILadUnitCPara.NeedConvert;
+					p = new LadUnitCPara(Enum_ILadUnitCPara.Pointer);
+					if (maintype.E == Enum_ILadValType.In && maintype.Dat.E == Enum_IValDataType.FLOAT) p.E |= Enum_ILadUnitCPara.NoPtr;
+					if (maintype.E == Enum_ILadValType.InPtr || maintype.E == Enum_ILadValType.PLeft) p.E |= Enum_ILadUnitCPara.NeedConvert;
 					p.DataType = maintype.Dat;
 					ctypesimu.Paras.Add(p);
 					ctypesimu.CallInputs.Add(fi);
@@ -184,9 +194,9 @@ namespace Draverio.Core.Programs.Ladders
 				if (ctypefinal != null)
 				{
 					LadUnitCPara p;
-					p = new LadUnitCPara(Enum_ILadUnitCPara.PtrIn);
-					if (maintype.E == Enum_ILadValType.DInput && maintype.Dat.E == Enum_IValDataType.LReal) p.E |= Enum_ILadUnitCPara.NoPtr;
-					if (maintype.E == Enum_ILadValType.PDot || maintype.E == Enum_ILadValType.PLeft) p.E |= Enum_ILadUnitCPara.NeedConvert;
+					p = new LadUnitCPara(Enum_ILadUnitCPara.Pointer);
+					if (maintype.E == Enum_ILadValType.In && maintype.Dat.E == Enum_IValDataType.FLOAT) p.E |= Enum_ILadUnitCPara.NoPtr;
+					if (maintype.E == Enum_ILadValType.InPtr || maintype.E == Enum_ILadValType.PLeft) p.E |= Enum_ILadUnitCPara.NeedConvert;
 					p.DataType = maintype.Dat;
 					ctypefinal.Paras.Add(p);
 					ctypefinal.CallInputs.Add(fi);
@@ -205,14 +215,14 @@ namespace Draverio.Core.Programs.Ladders
 			{
 				if (i == 0)
 				{
-					LadValType maintype = new LadValType(Enum_ILadValType.DInput, "NAME") { Dat = ValDataType.String };
+					LadValType maintype = new LadValType(Enum_ILadValType.In, "NAME") { Dat = ValDataType.String };
 					maintype.Ex = Enum_ILadValTypeEx.AnotherButtonConst;
 					maintype.FullName = maintype.Description = App.LS["Lad.Name"];
 					ret.vals.Add(maintype);
 				}
 				else
 				{
-					LadValType maintype = new LadValType(Enum_ILadValType.DInput, "I") { Dat = ValDataType.String };
+					LadValType maintype = new LadValType(Enum_ILadValType.In, "I") { Dat = ValDataType.String };
 					maintype.Ex = Enum_ILadValTypeEx.AnotherButtonConst;
 					maintype.FullName = maintype.Description = App.LS["Lad.Item"];
 					ret.vals.Add(maintype);
@@ -247,7 +257,7 @@ namespace Draverio.Core.Programs.Ladders
 						return (LadUnitType)func.GetLadType();
 					}
 			}
-			if (e == Enum_ILadUnitType.CallProgram || e == Enum_ILadUnitType.Atch)
+			if (e == Enum_ILadUnitType.CALL || e == Enum_ILadUnitType.ATCH)
 			{
 				IProject pro = App.MC.Pro ?? App.MC.HelpPro;
 				// A program in the project takes priority over a library program of the same name.
@@ -258,7 +268,7 @@ namespace Draverio.Core.Programs.Ladders
 				if (libLad != null)
 					return libLad.GetLadType(e);
 			}
-			if (e == Enum_ILadUnitType.Member_St)
+			if (e == Enum_ILadUnitType.CALLST)
 			{
 				IProject pro = App.MC.Pro ?? App.MC.HelpPro;
 				var st = pro.Sts.FirstOrDefault(_st => _st.Name == keyarg);
@@ -308,36 +318,36 @@ namespace Draverio.Core.Programs.Ladders
 		{
 			switch (e)
 			{
-				case Enum_ILadUnitType.Pid:
+				case Enum_ILadUnitType.PID:
 					return new PID(parent);
-				case Enum_ILadUnitType.Cam:
+				case Enum_ILadUnitType.CAM:
 					return new CAM(parent);
-				case Enum_ILadUnitType.EPid:
+				case Enum_ILadUnitType.EPID:
 					return new EPID(parent);
-				case Enum_ILadUnitType.ECam:
+				case Enum_ILadUnitType.ECAM:
 					return new ECAM(parent);
-				case Enum_ILadUnitType.Polyline:
-				case Enum_ILadUnitType.Polyline2:
+				case Enum_ILadUnitType.POLYLINEF:
+				case Enum_ILadUnitType.POLYLINEI:
 				case Enum_ILadUnitType.Polyline3:
 				case Enum_ILadUnitType.Polyline4:
 				case Enum_ILadUnitType.Polyline5:
 				case Enum_ILadUnitType.Polyline6:
 					return new LadPolyline(parent);
-				case Enum_ILadUnitType.Zrnr:
+				case Enum_ILadUnitType.ZRNR:
 					return new ZRNR(parent);
-				case Enum_ILadUnitType.HmiLine:
+				case Enum_ILadUnitType.HMIPLINE:
 					return new HMIPLINE(parent);
-				case Enum_ILadUnitType.Tbl:
+				case Enum_ILadUnitType.TBL:
 					return new TBL(parent);
-				case Enum_ILadUnitType.High:
+				case Enum_ILadUnitType.HSCS:
 					return new HSCS(parent);
-				case Enum_ILadUnitType.Tecam:
+				case Enum_ILadUnitType.TECAM:
 					return new TECAM(parent);
-				case Enum_ILadUnitType.TecDat:
+				case Enum_ILadUnitType.TECAM_DATASET:
 					return TECAMDataSet.Create(Enum_TECAMDataSet.Input);
-				case Enum_ILadUnitType.Dvit:
+				case Enum_ILadUnitType.DVIT:
 					return new DVIT(parent);
-				case Enum_ILadUnitType.Stb:
+				case Enum_ILadUnitType.STB:
 					return new STB(parent);
 				default:
 					return null;
@@ -404,35 +414,35 @@ namespace Draverio.Core.Programs.Ladders
 			// unless it is added to this switch.
 			switch (e)
 			{
-				case Enum_ILadUnitType.Goto:
-				case Enum_ILadUnitType.Label://とにかく移動命令はダメ
+				case Enum_ILadUnitType.JMP:
+				case Enum_ILadUnitType.LBL://とにかく移動命令はダメ
 				case Enum_ILadUnitType.If://やっぱり流れを阻害する物はダメ
 				case Enum_ILadUnitType.IfEnd:
-				case Enum_ILadUnitType.Call:
-				case Enum_ILadUnitType.For:
+				case Enum_ILadUnitType.CALL:
+				case Enum_ILadUnitType.FOR:
 				case Enum_ILadUnitType.TryCatch:
 				case Enum_ILadUnitType.SetErrMsg:
 				case Enum_ILadUnitType.ResetErr:
 					return false;
-				case Enum_ILadUnitType.Stb:
+				case Enum_ILadUnitType.STB:
 					return false;
-				case Enum_ILadUnitType.Tbl:
-				case Enum_ILadUnitType.Polyline:
-				case Enum_ILadUnitType.Polyline2:
+				case Enum_ILadUnitType.TBL:
+				case Enum_ILadUnitType.POLYLINEF:
+				case Enum_ILadUnitType.POLYLINEI:
 				case Enum_ILadUnitType.Polyline3:
 				case Enum_ILadUnitType.Polyline4:
 				case Enum_ILadUnitType.Polyline5:
 				case Enum_ILadUnitType.Polyline6:
-				case Enum_ILadUnitType.Zrnr:
-				case Enum_ILadUnitType.Cam:
-				case Enum_ILadUnitType.High:
-				case Enum_ILadUnitType.HmiLine:
-				case Enum_ILadUnitType.ECam:
-				case Enum_ILadUnitType.EPid:
-				case Enum_ILadUnitType.Tecam:
-				case Enum_ILadUnitType.TecDat:
-				case Enum_ILadUnitType.Pid:
-				case Enum_ILadUnitType.Dvit:
+				case Enum_ILadUnitType.ZRNR:
+				case Enum_ILadUnitType.CAM:
+				case Enum_ILadUnitType.HSCS:
+				case Enum_ILadUnitType.HMIPLINE:
+				case Enum_ILadUnitType.ECAM:
+				case Enum_ILadUnitType.EPID:
+				case Enum_ILadUnitType.TECAM:
+				case Enum_ILadUnitType.TECAM_DATASET:
+				case Enum_ILadUnitType.PID:
+				case Enum_ILadUnitType.DVIT:
 					return false;//データ量が多いので
 			}
 			return true;
@@ -449,29 +459,29 @@ namespace Draverio.Core.Programs.Ladders
 		public LadUnitTypeCallOrAtch(ILadUnitType origintype, ILad _called) : base(origintype.E)
 		{
 			this.called = _called;
-			if (e == Enum_ILadUnitType.CallProgram || e == Enum_ILadUnitType.Member_St || e == Enum_ILadUnitType.Atch)
+			if (e == Enum_ILadUnitType.CALL || e == Enum_ILadUnitType.CALLST || e == Enum_ILadUnitType.ATCH)
 			{
-				if (e == Enum_ILadUnitType.CallProgram)
+				if (e == Enum_ILadUnitType.CALL)
 				{
-					LadValType maintype = new LadValType(Enum_ILadValType.DInput, "NAME") { Dat = ValDataType.String };
+					LadValType maintype = new LadValType(Enum_ILadValType.In, "NAME") { Dat = ValDataType.String };
 					maintype.FullName = maintype.Description = App.LS["Lad.Name"];
 					maintype.Ex = Enum_ILadValTypeEx.AnotherButtonConst;
 					vals.Add(maintype);
 				}
-				if (e == Enum_ILadUnitType.Member_St)
+				if (e == Enum_ILadUnitType.CALLST)
 				{
-					LadValType maintype = new LadValType(Enum_ILadValType.DInput, "NAME") { Dat = ValDataType.String };
+					LadValType maintype = new LadValType(Enum_ILadValType.In, "NAME") { Dat = ValDataType.String };
 					maintype.FullName = maintype.Description = App.LS["Lad.Name"];
 					maintype.Ex = Enum_ILadValTypeEx.AnotherButtonSt;
 					vals.Add(maintype);
 				}
-				if (e == Enum_ILadUnitType.Atch)
+				if (e == Enum_ILadUnitType.ATCH)
 				{
-					LadValType maintype = new LadValType(Enum_ILadValType.DInput, "EV") { Dat = ValDataType.String };
+					LadValType maintype = new LadValType(Enum_ILadValType.In, "EV") { Dat = ValDataType.String };
 					maintype.FullName = maintype.Description = App.LS["Lad.Prog"];
 					maintype.Ex = Enum_ILadValTypeEx.AnotherButtonConst;
 					vals.Add(maintype);
-					maintype = new LadValType(Enum_ILadValType.DInput, "INT") { Dat = ValDataType.UWord };
+					maintype = new LadValType(Enum_ILadValType.In, "INT") { Dat = ValDataType.UWord };
 					maintype.FullName = maintype.Description = App.LS["Lad.Event"];
 					maintype.InstanceInputs.Add(LadValType.Words_Const);
 					maintype.InvalidateInstances();
@@ -487,12 +497,12 @@ namespace Draverio.Core.Programs.Ladders
 				{
 					// Atch with arguments keeps the origin type's call name. Otherwise the called
 					// program's CName is used.
-					if (e == Enum_ILadUnitType.Atch && called.Args.Count() > 0) ctypesimu.CallName = origintype.CTypeSimu.CallName;
+					if (e == Enum_ILadUnitType.ATCH && called.Args.Count() > 0) ctypesimu.CallName = origintype.CTypeSimu.CallName;
 					else ctypesimu.CallName = called.CName;
 				}
 				if (ctypefinal != null)
 				{
-					if (e == Enum_ILadUnitType.Atch && called.Args.Count() > 0) ctypefinal.CallName = origintype.CTypeFinal.CallName;
+					if (e == Enum_ILadUnitType.ATCH && called.Args.Count() > 0) ctypefinal.CallName = origintype.CTypeFinal.CallName;
 					else ctypefinal.CallName = called.CName;
 				}
 				// Index 0 is the leading NAME or EV slot and stays out of CallInputs. For Atch,
@@ -503,7 +513,7 @@ namespace Draverio.Core.Programs.Ladders
 					var arg = (argtype as LadValTypeToLadArg)?.Arg;
 					if (ctypesimu != null)
 					{
-						LadUnitCPara p = new LadUnitCPara(Enum_ILadUnitCPara.PtrIn);
+						LadUnitCPara p = new LadUnitCPara(Enum_ILadUnitCPara.Pointer);
 						// Special-use arguments get only NoSoftDevice and skip the pointer and
 						// conversion flags.
 						if (arg != null && arg.SpUse != Enum_LadArgSpecialUse.None) p.E |= Enum_ILadUnitCPara.NoSoftDevice;
@@ -511,10 +521,10 @@ namespace Draverio.Core.Programs.Ladders
 						{
 							// A realize argument is never marked NoPtr. It is marked NeedConvert
 							// instead, whatever its slot kind.
-							if (argtype.E == Enum_ILadValType.DInput && argtype.Dat.E == Enum_IValDataType.LReal)
+							if (argtype.E == Enum_ILadValType.In && argtype.Dat.E == Enum_IValDataType.FLOAT)
 								if (arg?.IsRealize != true)
 									p.E |= Enum_ILadUnitCPara.NoPtr;
-							if (argtype.E == Enum_ILadValType.ILeft || argtype.E == Enum_ILadValType.PLeft || argtype.E == Enum_ILadValType.PDot || arg?.IsRealize == true)
+							if (argtype.E == Enum_ILadValType.ILeft || argtype.E == Enum_ILadValType.PLeft || argtype.E == Enum_ILadValType.InPtr || arg?.IsRealize == true)
 								p.E |= Enum_ILadUnitCPara.NeedConvert;
 						}
 						p.DataType = argtype.Dat;
@@ -523,14 +533,14 @@ namespace Draverio.Core.Programs.Ladders
 					}
 					if (ctypefinal != null)
 					{
-						LadUnitCPara p = new LadUnitCPara(Enum_ILadUnitCPara.PtrIn);
+						LadUnitCPara p = new LadUnitCPara(Enum_ILadUnitCPara.Pointer);
 						if (arg != null && arg.SpUse != Enum_LadArgSpecialUse.None) p.E |= Enum_ILadUnitCPara.NoSoftDevice;
 						else
 						{
-							if (argtype.E == Enum_ILadValType.DInput && argtype.Dat.E == Enum_IValDataType.LReal)
+							if (argtype.E == Enum_ILadValType.In && argtype.Dat.E == Enum_IValDataType.FLOAT)
 								if (arg?.IsRealize != true)
 									p.E |= Enum_ILadUnitCPara.NoPtr;
-							if (argtype.E == Enum_ILadValType.ILeft || argtype.E == Enum_ILadValType.PLeft || argtype.E == Enum_ILadValType.PDot || arg?.IsRealize == true)
+							if (argtype.E == Enum_ILadValType.ILeft || argtype.E == Enum_ILadValType.PLeft || argtype.E == Enum_ILadValType.InPtr || arg?.IsRealize == true)
 								p.E |= Enum_ILadUnitCPara.NeedConvert;
 						}
 						p.DataType = argtype.Dat;

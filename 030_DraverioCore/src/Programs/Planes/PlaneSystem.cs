@@ -6,11 +6,9 @@ using Draverio.Common.Langs;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.Planes;
 using Draverio.Common.Programs.Values;
-using Draverio.Common.Units;
 using Draverio.Core.Programs.Ladders;
 using Draverio.Core.Programs.Values;
 using Draverio.Core.STs;
-using Draverio.Core.STs.Reporters;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -28,7 +26,7 @@ namespace Draverio.Core.Programs.Planes
         /// </summary>
         public static ILadValType CreateValType(Enum_IValDataType edata, params string[] instances)
         {
-            return CreateValType(Enum_ILadValType.Var, edata, instances, "A", null, null, true, false);
+            return CreateValType(Enum_ILadValType.In, edata, instances, "A", null, null, true, false);
         }
 
         public static ILadValType CreateValType(Enum_ILadValType e, Enum_IValDataType edata, string[] instances, string name, LangText fullname, LangText description, bool canread, bool canwrite)
@@ -71,7 +69,7 @@ namespace Draverio.Core.Programs.Planes
         public PlaneSystem(Project _parent, int _id)
         {
             // ValType_Hmi is public and writable, so it is rebuilt here if cleared.
-            if (ValType_Hmi == null) { ValType_Hmi = CreateValType(Enum_IValDataType.UInt16, "D0"); }
+            if (ValType_Hmi == null) { ValType_Hmi = CreateValType(Enum_IValDataType.UWORD, "D0"); }
             id = _id;
             plsid = -1;
             hmi = CreateVal(ValType_Hmi);

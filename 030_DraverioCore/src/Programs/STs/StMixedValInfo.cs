@@ -1,18 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using Draverio.Common.App;
-using Draverio.Common.Language.Controls;
+using static Draverio.Common.App;
 using Draverio.Common.Programs.CodeSys;
 using Draverio.Common.Programs.CodeSys.Values;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.STs;
 using Draverio.Common.Programs.Values;
 using Draverio.Core.Programs.Values;
-using Draverio.Core.Programs.Main;
 using Draverio.Core.Programs.STs;
 using Draverio.Core.Programs.Ladders;
-using Draverio.Core.Programs.Ladders.LadIns;
 using Draverio.Common.Mains.Monitor;
 using System.Xml.Linq;
 using System.Collections;
@@ -643,7 +640,7 @@ namespace Draverio.Core.Programs.STs
                     if(co.DataContext is IStBlockVariable)
                     {
                         IStVariable vari = ((IStBlockVariable)co.DataContext).Core;
-                        if(vari != null && vari.MainAttribute == Enum_CsVar.LOCAL_B_IN_FB)
+                        if(vari != null && vari.MainAttribute == Enum_CsVar.Local)
                         {
                             return ValAccessType.Local;
                         }

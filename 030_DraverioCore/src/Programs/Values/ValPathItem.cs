@@ -6,8 +6,7 @@ using System.Windows;
 using System.ComponentModel;
 using System.Collections.Generic;
 
-using Draverio.Common.App;
-using Draverio.Common.Data;
+using static Draverio.Common.App;
 using Draverio.Common.Files;
 
 using Draverio.Common.Programs;
@@ -17,7 +16,6 @@ using Draverio.Common.Mains.Monitor;
 
 using Draverio.Common.UI;
 using Draverio.Common.Collection;
-using Draverio.Common.Persistance;
 
 using Draverio.Core.Programs.Ladders;
 #endregion
@@ -96,8 +94,8 @@ namespace Draverio.Core.Programs.Values
                 if (Store == null)
                     return new IValDataType[0];
 
-                if      (Store.Acc.E        == Enum_IValAccessType.Word)    return ValDataType.ListWordBit;
-                else if (Store.Acc.E        == Enum_IValAccessType.Bit)     return ValDataType.ListBitWord;
+                if      (Store.Acc.E        == Enum_IValAccessType.IsWordBit)    return ValDataType.ListWordBit;
+                else if (Store.Acc.E        == Enum_IValAccessType.IsBitWord)     return ValDataType.ListBitWord;
                 else if (Store.Bas.DefaultDataType.E == Enum_IValDataType.BOOL) return ValDataType.ListM;
                 else if (Store.Bas.E        == Enum_IValBaseType.CV
                     && Store.Idx           >= 200)      return ValDataType.ListCV200;

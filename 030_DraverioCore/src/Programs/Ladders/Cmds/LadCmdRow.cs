@@ -4,7 +4,6 @@ using Draverio.Core.Programs.FBDs;
 using Draverio.Core.Programs.FBDs.FbdUnits;
 using Draverio.Core.Programs.Ladders.LadExs;
 using Draverio.Core.Programs.Ladders.LadUnits;
-using Draverio.Core.Programs.Ladders.Units;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -141,7 +140,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
         protected override void _GatherReport(LadCmdReport rep)
         {
             base._GatherReport(rep);
-            rep.E |= Enum_ILadCmdReport.Edit;
+            rep.E |= Enum_ILadCmdReport.Lad;
             rep.Add(net);
         }
     }

@@ -6,15 +6,14 @@ using Enum_ILadDirect =  Draverio.Common.Programs.Ladders.Enum_ILadDirect;
 using Enum_LogicalRelation = Draverio.Common.Programs.Ladders.Enum_LogicalRelation;
 using ILadCmd = Draverio.Common.Programs.Ladders.ILadCmd;
 using ILad = Draverio.Common.Programs.Ladders.ILad;
-using LadCmdReport = Draverio.Common.Programs.Ladders.LadCmdReport;
+using LadCmdReport = Draverio.Core.Programs.Ladders.Cmds.LadCmdReport;
 using Lad = Draverio.Core.Programs.Ladders.Lad;
-using LadCmd = Draverio.Core.Programs.Ladders.LadCmd;
-using LadCmdMove = Draverio.Core.Programs.Ladders.LadCmdMove;
-using LadCmdGroup = Draverio.Core.Programs.Ladders.LadCmdGroup;
-using LadCmdRow = Draverio.Core.Programs.Ladders.LadCmdRow;
-using LadCmdUnit = Draverio.Core.Programs.Ladders.LadCmdUnit;
+using LadCmd = Draverio.Core.Programs.Ladders.Cmds.LadCmd;
+using LadCmdMove = Draverio.Core.Programs.Ladders.Cmds.LadCmdMove;
+using LadCmdGroup = Draverio.Core.Programs.Ladders.Cmds.LadCmdGroup;
+using LadCmdRow = Draverio.Core.Programs.Ladders.Cmds.LadCmdRow;
+using LadCmdUnit = Draverio.Core.Programs.Ladders.Cmds.LadCmdUnit;
 using LadUnit = Draverio.Core.Programs.Ladders.LadUnit;
-using LadUnitRange = Draverio.Core.Programs.Ladders.LadUnitRange;
 using LadH = Draverio.Core.Programs.Ladders.LadUnits.LadH;
 using LadV = Draverio.Core.Programs.Ladders.LadUnits.LadV;
 
@@ -89,7 +88,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
         public override ILadCmd Redo()
         {
             // Only L_OR and L_AND build edits; any other relation falls through to base.Redo().
-            if(this.logic == Enum_LogicalRelation.L_OR) {
+            if(this.logic == Enum_LogicalRelation.Or) {
 
                 // [常識]
                 for(int _x = this.x0; _x < this.x1; _x++) {
@@ -195,7 +194,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
             }
             
             // [並置の場合]
-            if(this.logic == Enum_LogicalRelation.L_AND) {
+            if(this.logic == Enum_LogicalRelation.And) {
 
                 // [命令]
                 LadCmdMove _cmd0, _cmd1;
@@ -207,8 +206,8 @@ namespace Draverio.Core.Programs.Ladders.Cmds
                     LadCmdGroup _group = new LadCmdGroup(this.parent);
                     // Both moves are queued ahead of the add, so the unit goes to x1 + 1 after the
                     // shifts.
-                    _cmd0 = new LadCmdMove(net, x1, y0, Enum_ILadDirect.LEFT);
-                    _cmd1 = new LadCmdMove(net, x1 + 1, y0, Enum_ILadDirect.RIGHT);
+                    _cmd0 = new LadCmdMove(net, x1, y0, Enum_ILadDirect.Left);
+                    _cmd1 = new LadCmdMove(net, x1 + 1, y0, Enum_ILadDirect.Right);
                     _cmd_unit = new LadCmdUnit(net);
 
                     // [解単体項目]
@@ -227,7 +226,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
                     LadCmdGroup _group = new LadCmdGroup(this.parent);
                     // Across several rows only one leftward move from x1 + 1 runs before the unit
                     // is placed at (x1 + 1, y0).
-                    _cmd0 = new LadCmdMove(net, x1 + 1, y0, Enum_ILadDirect.LEFT);
+                    _cmd0 = new LadCmdMove(net, x1 + 1, y0, Enum_ILadDirect.Left);
                     _cmd_unit = new LadCmdUnit(net);
 
                     // [解単体項目]
