@@ -1,0 +1,135 @@
+using System;
+using System.IO;
+using System.Runtime.InteropServices;
+using System.Text;
+using Draverio.Common.Compile;
+using Draverio.Common.Files;
+using Draverio.Common.Params;
+using Draverio.Common.Programs.Values;
+using Draverio.Core.Compile;
+using Draverio.Core.Libraries.Values;
+using Draverio.Core.Params;
+using Draverio.Core.Programs.Values;
+using Xunit;
+
+namespace Draverio.Tests.Core.P6
+{
+    public class CompileTests
+    {
+        [Fact]
+        public void CodeBuilderWritesFunctionBlocksAndCalls()
+        {
+            var ms = new MemoryStream();
+            var sw = new StreamWriter(ms, new UTF8Encoding(false));
+            var cb = new CCodeBuilder(null, sw);
+            cb.Enter(Enum_ICLevelContext.Func, "void RunLadder()");
+            cb.Enter(Enum_ICLevelContext.If, "MBit[0]");
+            cb.Enter(Enum_ICLevelContext.Call, "_bitset(");
+            cb.Write("&YBit[0], 2");
+            Assert.Equal(3, cb.Level);
+            cb.Leave();
+            cb.Leave();
+            cb.Leave();
+            Assert.Equal(0, cb.Level);
+            cb.Flush();
+            string c = Encoding.UTF8.GetString(ms.ToArray()).Replace("\r", "").Replace("\t", "");
+
+            Assert.Equal("void RunLadder() {\nif (MBit[0]) {\n_bitset(\n&YBit[0], 2);\n}\n}\n", c);
+        }
+
+        [Fact]
+        public void HpmRedirectsComeFromTheShippedAssemblyAndPullInTheirHelpers()
+        {
+            var redirects = Draverio.Core.Compile.HPM.HPM_SFuncRedirect.FuncRedirects;
+            Assert.Equal(3, redirects.Count);
+            var fixdfdi = redirects["__fixdfdi"];
+            Assert.Equal("__redir_fixdfdi", fixdfdi.FuncName);
+            Assert.Contains("__redir_fixdfdi:", fixdfdi.SCode);
+            // The signed conversion calls the unsigned one, so that one is appended too.
+            Assert.Contains("call\t__redir_fixunsdfdi", fixdfdi.SCode);
+            Assert.Contains("__fixunsdfdi", fixdfdi.FuncName_Refs);
+            Assert.Contains("__redir_fixunsdfdi:", redirects["__fixunsdfdi"].SCode);
+            Assert.Contains("__redir_floatundidf:", redirects["__floatundidf"].SCode);
+        }
+    }
+
+    public class ParamsTests
+    {
+        static T RoundTrip<T>(T header) where T : FileHeaderBase, new()
+        {
+            IntPtr p = Marshal.AllocHGlobal(header.HeaderSize);
+            try
+            {
+                header.Save(p);
+                var back = new T();
+                back.Load(p);
+                return back;
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(p);
+            }
+        }
+
+        [Fact]
+        public void NetworkBlockSavesAndLoadsThroughItsFileHeader()
+        {
+            var net = new NetParams(null);
+            // A new block starts at the address the parameters give it.
+            Assert.Equal(unchecked((int)0xc0a801c8), net.IPSource);
+            net.Info = new Draverio.Core.Programs.Devices.DeviceNETInfo();
+            net.IPSource = unchecked((int)0xc0a80a05);
+            net.PortTarget = 502;
+            net.DNS_Used = true;
+
+            var h = new NetParamsHeader();
+            net.Save(h);
+            var loaded = new NetParams(null);
+            loaded.Load(RoundTrip(h));
+
+            Assert.Equal("192.168.10.5", loaded[Enum_NetArg.LocalIP].Text);
+            Assert.Equal(502, loaded.PortTarget);
+            Assert.True(loaded.DNS_Used);
+            Assert.Equal(unchecked((int)0xffffff00), loaded.SubNetMask);
+        }
+
+        [Fact]
+        public void UsbTimeoutIsClampedWhenReadFromTheFile()
+        {
+            var usb = new UsbParams(null) { Timeout = 10, IsAutoRelink = false };
+            var h = new USBParamsHeader();
+            usb.Save(h);
+            var loaded = new UsbParams(null);
+            loaded.Load(RoundTrip(h));
+
+            Assert.Equal(30, loaded.Timeout);
+            Assert.False(loaded.IsAutoRelink);
+        }
+    }
+
+    public class LibrariesTests
+    {
+        [Fact]
+        public void ValueRangeSavesAndLoadsThroughItsFileHeaderAndKeepsItsCountInRange()
+        {
+            var range = new LibValRange(null, ValBaseType.Get(Enum_IValBaseType.D), 0);
+            range.Start = 100;
+            range.Count = 50;
+            range.SetPrivateMode();
+            var h = new LibraryValueRangeHeader();
+            range.Save(h);
+
+            var loaded = new LibValRange(null, ValBaseType.Get(Enum_IValBaseType.M), 1);
+            loaded.Load(h);
+            Assert.Equal(Enum_IValBaseType.D, loaded.Bas.E);
+            Assert.Equal(0, loaded.Block);
+            Assert.Equal(100, loaded.Start);
+            Assert.Equal(50, loaded.Count);
+            Assert.Equal(range.ShareMode.E, loaded.ShareMode.E);
+
+            // D block 0 ends at D7999, so a count past it is cut to what is left.
+            loaded.Count = 9000;
+            Assert.Equal(7900, loaded.Count);
+        }
+    }
+}
