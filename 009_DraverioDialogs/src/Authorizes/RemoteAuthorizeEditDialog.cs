@@ -15,7 +15,7 @@ namespace Draverio.Dialogs.Authorizes
         public RemoteAuthorizeEditDialog()
         {
             this.InitializeComponent();
-            // With the default TypeList, which holds only Shell, this selects Shell, so
+            // With the default TypeList, which holds only Download, this selects Download, so
             // OnSelectedTypeChanged gives a new dialog a fresh DownloadAuthorize as Core.
             this.SelectedType = this.TypeList.FirstOrDefault();
         }
@@ -50,18 +50,18 @@ namespace Draverio.Dialogs.Authorizes
         /// <param name="e">内含远程认证对象改变前和改变后的数值</param>
         protected virtual void OnCoreChanged(DependencyPropertyChangedEventArgs e)
         {
-            // Download authorizations show the download-time controls and force the type to Shell.
+            // Download authorizations show the download-time controls and force the type to Download.
             // Any other Core, including null, hides those controls.
             if (this.Core is DownloadAuthorize source)
             {
                 this.CK_DownloadTime.Visibility = Visibility.Visible;
                 this.VX_DownloadTime.Visibility = Visibility.Visible;
-                // Reassigning Shell re-enters OnSelectedTypeChanged, but Core is already a
+                // Reassigning Download re-enters OnSelectedTypeChanged, but Core is already a
                 // DownloadAuthorize by then, so no new Core is created and the calls do not loop.
-                if(this.SelectedType is null || this.SelectedType.E != Enum_RemoteAuthorizeType.Shell)
+                if(this.SelectedType is null || this.SelectedType.E != Enum_RemoteAuthorizeType.Download)
                 {
-                    // If TypeList has no Shell entry, this sets SelectedType to null.
-                    this.SelectedType = this.TypeList.FirstOrDefault(_type => _type.E == Enum_RemoteAuthorizeType.Shell);
+                    // If TypeList has no Download entry, this sets SelectedType to null.
+                    this.SelectedType = this.TypeList.FirstOrDefault(_type => _type.E == Enum_RemoteAuthorizeType.Download);
                 }
             }
             else
@@ -157,7 +157,7 @@ namespace Draverio.Dialogs.Authorizes
         /// </summary>
         public static readonly DependencyProperty TypeListProperty =
             DependencyProperty.Register("TypeList", typeof(IList<RemoteAuthorizeType>), typeof(RemoteAuthorizeEditDialog),
-                new PropertyMetadata(new RemoteAuthorizeType[] { new RemoteAuthorizeType(Enum_RemoteAuthorizeType.Shell) },
+                new PropertyMetadata(new RemoteAuthorizeType[] { new RemoteAuthorizeType(Enum_RemoteAuthorizeType.Download) },
                     new PropertyChangedCallback(OnPropertyChanged_TypeList)));
         /// <summary>
         /// [依赖属性改变事件捕获]可选的远程认证类型列表
@@ -209,9 +209,9 @@ namespace Draverio.Dialogs.Authorizes
         /// <param name="e">内含当前选取的远程认证类型改变前和改变后的数值</param>
         protected virtual void OnSelectedTypeChanged(DependencyPropertyChangedEventArgs e)
         {
-            // Choosing Shell replaces any Core that is not a DownloadAuthorize with a new empty
+            // Choosing Download replaces any Core that is not a DownloadAuthorize with a new empty
             // one, and the previous object is dropped. Other types leave Core unchanged.
-            if(this.SelectedType?.E == Enum_RemoteAuthorizeType.Shell && !(this.Core is DownloadAuthorize))
+            if(this.SelectedType?.E == Enum_RemoteAuthorizeType.Download && !(this.Core is DownloadAuthorize))
             {
                 // Setting Core runs OnCoreChanged, which shows the download-time controls.
                 this.Core = new DownloadAuthorize();

@@ -177,10 +177,10 @@ namespace Draverio.Dialogs.CodeSys
                 pou = this.localpou;
             DeclearVariableContext2 context;
             context = new DeclearVariableContext2(this.project, pou, item, string.Empty);
-            // Only operands after the first one of an OutExpr lose the temp and global options.
+            // Only operands after the first one of a CallOutput lose the temp and global options.
             if (index >= 0)
             {
-                if (this.expr.Oper?.E == Enum_StOper.OutExpr)
+                if (this.expr.Oper?.E == Enum_StOper.CallOutput)
                 {
                     context.CanTemp = false;
                     context.CanGlobal = false;
@@ -188,16 +188,16 @@ namespace Draverio.Dialogs.CodeSys
             }
             switch (this.expr.Oper?.E)
             {
-            // Under Point, operand 0 is suggested as "ARRAY OF" and every later operand as "INT".
-            case Enum_StOper.Point:
+            // Under MemberOfArray, operand 0 is suggested as "ARRAY OF" and every later operand as "INT".
+            case Enum_StOper.MemberOfArray:
                 if ((index + 1) == 0)
                     context.DataType = "ARRAY OF";
                 else
                     context.DataType = "INT";
                 break;
 
-            case Enum_StOper.OutExpr:
-                // Only the last OutExpr operand inherits this context's type. The others keep an
+            case Enum_StOper.CallOutput:
+                // Only the last CallOutput operand inherits this context's type. The others keep an
                 // empty type.
                 if ((index + 1) == (this.expr.Count - 1))
                     context.DataType = this.datatype;

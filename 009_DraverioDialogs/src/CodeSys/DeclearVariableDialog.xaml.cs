@@ -616,7 +616,7 @@ namespace Draverio.Dialogs.CodeSys {
 		public void UpdateTargetList() {
 			// Global variables can go into any of the global lists, so the scopes offered come
 			// from GlobalList. GlobalList must not be null at this point, or Cast throws.
-			if (this.ClassItem?.E == Enum_CsVar.VAR_GLOBAL) {
+			if (this.ClassItem?.E == Enum_CsVar.Global) {
 				this.TargetList = this.GlobalList.Cast<IPou>().ToList();
 				return;
 			}
@@ -644,20 +644,20 @@ namespace Draverio.Dialogs.CodeSys {
 			var list = new List<VariableClassItem>();
 			// A FUNC offers only VAR, plus VAR_GLOBAL when the context allows globals.
 			if (this.Pou?.E == Enum_Pou.FUNC) {
-				list.Add(new VariableClassItem(Enum_CsVar.VAR));
-				if (this.Context.CanGlobal) list.Add(new VariableClassItem(Enum_CsVar.VAR_GLOBAL));
+				list.Add(new VariableClassItem(Enum_CsVar.Local));
+				if (this.Context.CanGlobal) list.Add(new VariableClassItem(Enum_CsVar.Global));
 			} else if (this.Pou?.E == Enum_Pou.FB) {
-				list.Add(new VariableClassItem(Enum_CsVar.VAR));
-				list.Add(new VariableClassItem(Enum_CsVar.VAR_IN));
-				if (this.Context.CanGlobal) list.Add(new VariableClassItem(Enum_CsVar.VAR_GLOBAL));
+				list.Add(new VariableClassItem(Enum_CsVar.Local));
+				list.Add(new VariableClassItem(Enum_CsVar.In));
+				if (this.Context.CanGlobal) list.Add(new VariableClassItem(Enum_CsVar.Global));
 			} else {
-				list.Add(new VariableClassItem(Enum_CsVar.VAR));
-				list.Add(new VariableClassItem(Enum_CsVar.VAR_IN));
-				list.Add(new VariableClassItem(Enum_CsVar.VAR_OUT));
-				list.Add(new VariableClassItem(Enum_CsVar.VAR_IN_OUT));
-				if (this.Context.CanTemp) list.Add(new VariableClassItem(Enum_CsVar.VAR_TEMP));
-				list.Add(new VariableClassItem(Enum_CsVar.VAR_RETAIN));
-				if (this.Context.CanGlobal) list.Add(new VariableClassItem(Enum_CsVar.VAR_GLOBAL));
+				list.Add(new VariableClassItem(Enum_CsVar.Local));
+				list.Add(new VariableClassItem(Enum_CsVar.In));
+				list.Add(new VariableClassItem(Enum_CsVar.Out));
+				list.Add(new VariableClassItem(Enum_CsVar.InOut));
+				if (this.Context.CanTemp) list.Add(new VariableClassItem(Enum_CsVar.Temp));
+				list.Add(new VariableClassItem(Enum_CsVar.Retain));
+				if (this.Context.CanGlobal) list.Add(new VariableClassItem(Enum_CsVar.Global));
 			}
 
 			// Assigning a new list raises OnClassListChanged, which picks a valid ClassItem. That
@@ -751,14 +751,14 @@ namespace Draverio.Dialogs.CodeSys {
 		/// </summary>
 		public override string ToString() {
 			switch (e) {
-			case Enum_CsVar.VAR: return "VAR";
-			case Enum_CsVar.VAR_IN: return "VAR_IN";
-			case Enum_CsVar.VAR_OUT: return "VAR_OUT";
-			case Enum_CsVar.VAR_IN_OUT: return "VAR_IN_OUT";
-			case Enum_CsVar.VAR_GLOBAL: return "VAR_GLOBAL";
-			case Enum_CsVar.VAR_TEMP: return "VAR_TEMP";
-			case Enum_CsVar.VAR_CONSTANT: return "VAR_CONSTANT";
-			case Enum_CsVar.VAR_RETAIN: return "VAR_RETAIN";
+			case Enum_CsVar.Local: return "VAR";
+			case Enum_CsVar.In: return "VAR_IN";
+			case Enum_CsVar.Out: return "VAR_OUT";
+			case Enum_CsVar.InOut: return "VAR_IN_OUT";
+			case Enum_CsVar.Global: return "VAR_GLOBAL";
+			case Enum_CsVar.Temp: return "VAR_TEMP";
+			case Enum_CsVar.Constant: return "VAR_CONSTANT";
+			case Enum_CsVar.Retain: return "VAR_RETAIN";
 			}
 			return base.ToString();
 		}

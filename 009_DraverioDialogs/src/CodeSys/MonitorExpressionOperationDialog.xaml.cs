@@ -9,12 +9,8 @@ using Draverio.Common.Programs;
 using Draverio.Common.Programs.CodeSys;
 using Draverio.Common.Programs.CodeSys.Monitors;
 using Draverio.Common.Programs.CodeSys.STs;
-using Draverio.Common.Programs.CodeSys.STs.TypeDatas;
 using Draverio.Common.Programs.CodeSys.Libraries;
-using Draverio.Common.Programs.CodeSys.Projects;
-using Draverio.Common.Settings.CodeSys;
 using Draverio.Common.Commands;
-using Draverio.Common.Commands.CodeSys;
 using Draverio.Common.Dialogs;
 
 namespace Draverio.Dialogs.CodeSys

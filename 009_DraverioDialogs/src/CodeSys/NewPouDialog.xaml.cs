@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Draverio.Common.Commands;
 using Draverio.Common.Dialogs;
-using Draverio.Common.Generic;
 using Draverio.Common.Programs;
 using Draverio.Common.Programs.CodeSys;
 
@@ -139,7 +138,7 @@ namespace Draverio.Dialogs.CodeSys
               "SelectedProgStyle",
               typeof(Enum_PouProgStyle),
               typeof(NewPouDialog),
-              new PropertyMetadata(Enum_PouProgStyle.FunctionBlockDiagram_FBD, OnPropertyChanged_SelectedProgStyle)
+              new PropertyMetadata(Enum_PouProgStyle.FBD, OnPropertyChanged_SelectedProgStyle)
             );
         /// <summary>
         /// The default is FBD, and as with SelectedPouType, no button is checked for it until the
@@ -163,22 +162,22 @@ namespace Draverio.Dialogs.CodeSys
             // A value outside the six cases leaves every button as it was.
             switch (SelectedProgStyle)
             {
-                case Enum_PouProgStyle.LadderDiagram_LD:
+                case Enum_PouProgStyle.LD:
                     this.RB_10.IsChecked = true;
                     break;
-                case Enum_PouProgStyle.FunctionBlockDiagram_FBD:
+                case Enum_PouProgStyle.FBD:
                     this.RB_11.IsChecked = true;
                     break;
-                case Enum_PouProgStyle.InstrucrionList_IL:
+                case Enum_PouProgStyle.IL:
                     this.RB_12.IsChecked = true;
                     break;
-                case Enum_PouProgStyle.StructuredText_ST:
+                case Enum_PouProgStyle.ST:
                     this.RB_13.IsChecked = true;
                     break;
-                case Enum_PouProgStyle.SequencialfunctionChart_SCF:
+                case Enum_PouProgStyle.SFC:
                     this.RB_14.IsChecked = true;
                     break;
-                case Enum_PouProgStyle.ContinuousFunctionChart_CFC:
+                case Enum_PouProgStyle.CFC:
                     this.RB_15.IsChecked = true;
                     break;
             }
@@ -294,32 +293,32 @@ namespace Draverio.Dialogs.CodeSys
 
         private void RB_10_Checked(object sender, RoutedEventArgs e)
         {
-            this.SelectedProgStyle = Enum_PouProgStyle.LadderDiagram_LD;
+            this.SelectedProgStyle = Enum_PouProgStyle.LD;
         }
 
         private void RB_11_Checked(object sender, RoutedEventArgs e)
         {
-            this.SelectedProgStyle = Enum_PouProgStyle.FunctionBlockDiagram_FBD;
+            this.SelectedProgStyle = Enum_PouProgStyle.FBD;
         }
 
         private void RB_12_Checked(object sender, RoutedEventArgs e)
         {
-            this.SelectedProgStyle = Enum_PouProgStyle.InstrucrionList_IL;
+            this.SelectedProgStyle = Enum_PouProgStyle.IL;
         }
 
         private void RB_13_Checked(object sender, RoutedEventArgs e)
         {
-            this.SelectedProgStyle = Enum_PouProgStyle.StructuredText_ST;
+            this.SelectedProgStyle = Enum_PouProgStyle.ST;
         }
 
         private void RB_14_Checked(object sender, RoutedEventArgs e)
         {
-            this.SelectedProgStyle = Enum_PouProgStyle.SequencialfunctionChart_SCF;
+            this.SelectedProgStyle = Enum_PouProgStyle.SFC;
         }
 
         private void RB_15_Checked(object sender, RoutedEventArgs e)
         {
-            this.SelectedProgStyle = Enum_PouProgStyle.ContinuousFunctionChart_CFC;
+            this.SelectedProgStyle = Enum_PouProgStyle.CFC;
         }
     }
 }

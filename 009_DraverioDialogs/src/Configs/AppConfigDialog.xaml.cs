@@ -56,7 +56,7 @@ namespace Draverio.Dialogs.Configs
                     case Draverio.Common.Programs.Ladders.Enum_ShowValueMode.Address:
                         SetAddress();
                         break;
-                    case Draverio.Common.Programs.Ladders.Enum_ShowValueMode.LabelAndAddress:
+                    case Draverio.Common.Programs.Ladders.Enum_ShowValueMode.AddrAndLabel:
                         SetLabelAndAddress();
                         break;
                 }

@@ -1,4 +1,3 @@
-using Draverio.Common.ProjectDocument;
 using Draverio.Common.Properties;
 using System;
 using System.Collections.Generic;

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 
-using Draverio.Common.Maths.Numbers;
 using Draverio.Common.Maths.Geometries;
 
 

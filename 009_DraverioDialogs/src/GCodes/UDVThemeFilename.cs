@@ -1,4 +1,3 @@
-using Draverio.Common.ProjectDocument;
 using Draverio.Common.UDVs.Objects;
 using Microsoft.Win32;
 using System.Windows;

@@ -1,11 +1,10 @@
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Comm.Downloads;
 using Draverio.Common.Comm.Uploads;
 using Draverio.Common.Dialogs;
 using Draverio.Common.MessageBoxs;
 using Draverio.Common.Properties;
 using Draverio.Common.UI;
-using Draverio.Common.Utils;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

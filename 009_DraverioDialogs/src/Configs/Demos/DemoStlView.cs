@@ -1,8 +1,6 @@
 using Draverio.Common.Configs;
-using Draverio.Common.Drawing.Brushes;
 using Draverio.Common.UI;
 using Draverio.Common.UI.Colors;
-using Draverio.Common.UI.EnumTypes;
 using Draverio.Common.UI.Fonts;
 using System;
 using System.Windows;

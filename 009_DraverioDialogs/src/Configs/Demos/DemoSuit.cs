@@ -1,6 +1,5 @@
 using Draverio.Common.Configs;
 using Draverio.Common.Configs.Demos;
-using Draverio.Common.Configs.PrintPages;
 using Draverio.Common.UI;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,6 +1,5 @@
 using Draverio.Common.UI.Colors;
 using Draverio.Common.UI.Fonts;
-using Draverio.Common.UI.Images;
 using Draverio.Common.UI.Themes;
 using Draverio.Common.UI;
 using Draverio.Common.Configs;
@@ -9,10 +8,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using Draverio.Common.UI.ResourceManagers;
 using Microsoft.Win32;
 using System.Windows.Interop;
-using Draverio.Common.UI.Controls;
 
 namespace Draverio.Dialogs.Configs.Demos
 {

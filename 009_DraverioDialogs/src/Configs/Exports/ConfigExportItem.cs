@@ -20,7 +20,7 @@ namespace Draverio.Dialogs.Configs.Exports
         /// <summary>
         /// The setters run here, but nothing can have subscribed yet, so no events are raised.
         /// </summary>
-        public ConfigExportItem(Enum_ExportItem _e, ConfigExportType _parent, object _data)
+        public ConfigExportItem(Enum_ExportItem _e, ConfigExportType _parent, object _data = null)
         {
             e = _e;
             this.Parent = _parent;
@@ -64,10 +64,10 @@ namespace Draverio.Dialogs.Configs.Exports
         {
             get
             {
-                if (this.e == Enum_ExportItem.ClassColorConfig) return Common.Properties.Resources.AppConfigDialog_Color;
-                if (this.e == Enum_ExportItem.ClassFontConfig) return Common.Properties.Resources.AppConfigDialog_Font;
-                if (this.e == Enum_ExportItem.ClassKeyConfig) return Common.Properties.Resources.AppConfigDialog_Key;
-                if (this.e == Enum_ExportItem.ClassMenuBarConfig) return Common.Properties.Resources.AppConfigDialog_MenuBar;
+                if (this.e == Enum_ExportItem.Color) return Common.Properties.Resources.AppConfigDialog_Color;
+                if (this.e == Enum_ExportItem.Font) return Common.Properties.Resources.AppConfigDialog_Font;
+                if (this.e == Enum_ExportItem.Key) return Common.Properties.Resources.AppConfigDialog_Key;
+                if (this.e == Enum_ExportItem.MenuBar) return Common.Properties.Resources.AppConfigDialog_MenuBar;
                 return this.e.ToString();
             }
         }

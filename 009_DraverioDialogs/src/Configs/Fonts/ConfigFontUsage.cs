@@ -28,50 +28,47 @@ namespace Draverio.Dialogs.Configs.Fonts
                 if (this.usage == null) return Common.Configs.Demos.Enum_DemoView.None;
                 switch (this.usage.E)
                 {
-                    case Enum_FontUsage.NormalBound:
-                    case Enum_FontUsage.NormalForm:
-                    case Enum_FontUsage.NormalText:
-                        return Common.Configs.Demos.Enum_DemoView.Normal;
-                    case Enum_FontUsage.MineForm:
-                    case Enum_FontUsage.MineText:
-                        return Common.Configs.Demos.Enum_DemoView.Mine;
-                    case Enum_FontUsage.HeaderText:
-                        return Common.Configs.Demos.Enum_DemoView.MenuBar;
-                    case Enum_FontUsage.MenuBarForm:
-                        return Common.Configs.Demos.Enum_DemoView.MenuItem;
+                    case Enum_FontUsage.Topline:
+                    case Enum_FontUsage.MenuBar:
+                    case Enum_FontUsage.Submenu:
+                        return Common.Configs.Demos.Enum_DemoView.Topline;
+                    case Enum_FontUsage.MenuBar_Modern:
+                    case Enum_FontUsage.MenuBar_Modern_GroupBox:
+                        return Common.Configs.Demos.Enum_DemoView.Topline_Modern;
+                    case Enum_FontUsage.ToolBar:
+                        return Common.Configs.Demos.Enum_DemoView.ToolBar;
+                    case Enum_FontUsage.TreeView:
+                        return Common.Configs.Demos.Enum_DemoView.ProjTree;
                     // Several usages share one preview, so changing any of them redraws the same
                     // view.
-                    case Enum_FontUsage.ConfigTextBlockMain:
-                    case Enum_FontUsage.ConfigExpanderHeader:
-                    case Enum_FontUsage.ConfigRadioHeader:
-                        return Common.Configs.Demos.Enum_DemoView.ConfigText;
-                    case Enum_FontUsage.ConfigImageHeader:
-                    case Enum_FontUsage.ConfigProjectUiaction:
-                        return Common.Configs.Demos.Enum_DemoView.ConfigBoth;
-                    case Enum_FontUsage.ConfigApplicationFbdUnitText:
-                    case Enum_FontUsage.ConfigApplicationFbdUnitComment:
-                        return Common.Configs.Demos.Enum_DemoView.Uia_Fbd;
-                    case Enum_FontUsage.ConfigClassInit:
-                    case Enum_FontUsage.ConfigClassRun:
-                        return Common.Configs.Demos.Enum_DemoView.ConfigClass;
-                    case Enum_FontUsage.ConfigInstructionGroup:
-                        return Common.Configs.Demos.Enum_DemoView.Instr;
-                    case Enum_FontUsage.ConfigDataGridHeader:
-                    case Enum_FontUsage.ConfigDataGridText:
-                        return Common.Configs.Demos.Enum_DemoView.ConfigTableText;
-                    case Enum_FontUsage.ConfigApplicationDisplay:
-                    case Enum_FontUsage.ConfigApplicationTooltip:
-                    case Enum_FontUsage.ConfigApplicationBrowserText:
-                    case Enum_FontUsage.ConfigApplicationMemo:
-                    case Enum_FontUsage.ConfigApplicationWatcherText:
-                    case Enum_FontUsage.ConfigApplicationFbdUnitTitle:
-                        return Common.Configs.Demos.Enum_DemoView.Uia_View;
-                    case Enum_FontUsage.ConfigTabHeaderDefault:
-                    case Enum_FontUsage.ConfigTabHeaderHover:
-                    case Enum_FontUsage.ConfigTabHeaderSelect:
-                    case Enum_FontUsage.ConfigApplicaitonInstruction:
-                    case Enum_FontUsage.ConfigApplicationProgram:
-                        return Common.Configs.Demos.Enum_DemoView.Uia_Program;
+                    case Enum_FontUsage.LadTitle:
+                    case Enum_FontUsage.LadUnit:
+                    case Enum_FontUsage.LadComment:
+                        return Common.Configs.Demos.Enum_DemoView.Lad;
+                    case Enum_FontUsage.LadRuler:
+                        return Common.Configs.Demos.Enum_DemoView.LadRuler;
+                    case Enum_FontUsage.ElementTable:
+                    case Enum_FontUsage.ElementTable_Ruler:
+                        return Common.Configs.Demos.Enum_DemoView.ElementTable;
+                    case Enum_FontUsage.StlUnit:
+                    case Enum_FontUsage.StlComment:
+                        return Common.Configs.Demos.Enum_DemoView.Stl;
+                    case Enum_FontUsage.FbdUnit:
+                    case Enum_FontUsage.FbdComment:
+                        return Common.Configs.Demos.Enum_DemoView.Fbd;
+                    case Enum_FontUsage.SfcUnit:
+                    case Enum_FontUsage.SfcComment:
+                        return Common.Configs.Demos.Enum_DemoView.Sfc;
+                    case Enum_FontUsage.FuncBlock:
+                    case Enum_FontUsage.FuncBlockCompletation:
+                        return Common.Configs.Demos.Enum_DemoView.FuncBlock;
+                    case Enum_FontUsage.PrintTitle0:
+                    case Enum_FontUsage.PrintTitle1:
+                    case Enum_FontUsage.PrintTitle2:
+                    case Enum_FontUsage.PrintText:
+                    case Enum_FontUsage.PrintHeaderAndTailer:
+                    case Enum_FontUsage.PrintImageName:
+                        return Common.Configs.Demos.Enum_DemoView.Printer;
                     default:
                         return Common.Configs.Demos.Enum_DemoView.None;
                 }

@@ -28,9 +28,9 @@ namespace Draverio.Dialogs.Configs.Generals
             // Unlisted values fall back to object.ToString, which is the type name.
             switch (this.e)
             {
-                case c.Enum_ConfigAddressingItem.Symbol: return c2.GeneralView_Addressing_Symbol;
+                case c.Enum_ConfigAddressingItem.Label: return c2.GeneralView_Addressing_Symbol;
                 case c.Enum_ConfigAddressingItem.Address: return c2.GeneralView_Addressing_Address;
-                case c.Enum_ConfigAddressingItem.SymbolAndAddress: return c2.GeneralView_Addressing_SymbolAndAddress;
+                case c.Enum_ConfigAddressingItem.LabelAndAddress: return c2.GeneralView_Addressing_SymbolAndAddress;
                 default: return base.ToString();
             }
         }

@@ -25,10 +25,10 @@ namespace Draverio.Dialogs.Configs.Generals
         /// </summary>
         public override string ToString()
         {
-            // Only Modern and Tranditional are localized. Other values show the type name.
+            // Only Siemens (shown as Modern) and Tranditional are localized. Other values show the type name.
             switch (this.e)
             {
-                case Enum_LayoutStyle.Modern: return c2.LayoutStyle_Modern;
+                case Enum_LayoutStyle.Siemens: return c2.LayoutStyle_Modern;
                 case Enum_LayoutStyle.Tranditional: return c2.LayoutStyle_Tranditional;
                 default: return base.ToString();
             }

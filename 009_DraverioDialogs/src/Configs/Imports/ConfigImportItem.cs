@@ -15,7 +15,7 @@ namespace Draverio.Dialogs.Configs.Imports
         /// <summary>
         /// コンストラクタ
         /// </summary>
-        public ConfigImportItem(c.Enum_ImportItem _e, ConfigImportType _parent, object _data)
+        public ConfigImportItem(c.Enum_ImportItem _e, ConfigImportType _parent, object _data = null)
         {
             // Parent and Data go through their setters and raise PropertyChanged. No handler can
             // be attached yet, so nothing fires here.
@@ -61,13 +61,13 @@ namespace Draverio.Dialogs.Configs.Imports
         {
             get
             {
-                // The four AppConfig kinds and Ladder_Current have localized names. Every other
+                // The four AppConfig kinds and CurrentProgram have localized names. Every other
                 // kind shows its enum name.
-                if (this.e == c.Enum_ImportItem.AppConfig_Color) { return Resources.AppConfigDialog_Color; }
-                else if (this.e == c.Enum_ImportItem.AppConfig_Font) { return Resources.AppConfigDialog_Font; }
-                else if (this.e == c.Enum_ImportItem.AppConfig_Key) { return Resources.AppConfigDialog_Key; }
-                else if (this.e == c.Enum_ImportItem.AppConfig_MenuBar) { return Resources.AppConfigDialog_MenuBar; }
-                else if (this.e == c.Enum_ImportItem.Ladder_Current) { return Resources.FindRange_Current; }
+                if (this.e == c.Enum_ImportItem.Color) { return Resources.AppConfigDialog_Color; }
+                else if (this.e == c.Enum_ImportItem.Font) { return Resources.AppConfigDialog_Font; }
+                else if (this.e == c.Enum_ImportItem.Key) { return Resources.AppConfigDialog_Key; }
+                else if (this.e == c.Enum_ImportItem.MenuBar) { return Resources.AppConfigDialog_MenuBar; }
+                else if (this.e == c.Enum_ImportItem.CurrentProgram) { return Resources.FindRange_Current; }
                 return this.e.ToString();
             }
         }

@@ -4,7 +4,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
 using Draverio.Core;
-using Draverio.Common.DataStructures;
 using Draverio.Common.UI;
 using Draverio.Common.UI.Commands;
 

@@ -5,7 +5,6 @@ using System.Windows.Interop;
 using System.Windows.Threading;
 using Draverio.Common;
 using Draverio.Common.UI;
-using Draverio.Common.DataStructures;
 
 namespace Draverio.Dialogs.Configs.MenuBars
 {

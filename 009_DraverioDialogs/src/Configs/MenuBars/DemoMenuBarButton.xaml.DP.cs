@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using Draverio.Common.String;
 using Draverio.Common.UI;
 using Draverio.Common.UI.Fonts;
 

@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using Draverio.Common;
-using Draverio.Common.String;
 using Draverio.Common.UI;
 using Draverio.Common.UI.Colors;
 using Draverio.Common.UI.Commands;

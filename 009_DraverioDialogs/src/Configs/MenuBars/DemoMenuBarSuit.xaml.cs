@@ -1,9 +1,7 @@
 using Draverio.Common;
 using Draverio.Common.Collection;
-using Draverio.Common.Datas;
 using Draverio.Common.UI;
 using Draverio.Dialogs.Configs.Views;
-using Draverio.Common.UI.Visuals;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,11 +10,6 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Controls.Primitives;
-using Draverio.Common.UI.Visuals.Devices;
-using Draverio.Common.UI.Visuals.Flats;
-using Draverio.Common.UI.Visuals.Labels;
-using Draverio.Common.UI.Visuals.Procedures;
-using Draverio.Common.UI.Visuals.Spaces;
 
 namespace Draverio.Dialogs.Configs.MenuBars
 {

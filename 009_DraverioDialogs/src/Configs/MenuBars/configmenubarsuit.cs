@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Threading;
 using Draverio.Common;
-using Draverio.Common.UI.Messages;
 
 namespace Draverio.Dialogs.Configs.MenuBars
 {

@@ -282,11 +282,11 @@ namespace Draverio.Dialogs.Configs.Views
 
         private void BN_Import_Click(object sender, RoutedEventArgs e)
         {
-            Common.App.MC.Execute(Enum_MUICommand.LIMPORT);
+            Common.App.MC.Execute(Enum_MUICommand.ImportAppConfig);
         }
         private void BN_Export_Click(object sender, RoutedEventArgs e)
         {
-            Common.App.MC.Execute(Enum_MUICommand.LEXPORT);
+            Common.App.MC.Execute(Enum_MUICommand.ExportAppConfig);
         }
     }
 }

@@ -100,9 +100,9 @@ namespace Draverio.Dialogs.Configs.Views
 
         /// <summary>
         /// Remembers the type chosen last time, so rebuilding the list selects the same type again;
-        /// CHARTTEST_CONFIG is used before any choice has been made.
+        /// AppConfig is used before any choice has been made.
         /// </summary>
-        public static readonly DependencyProperty SelectedTypePreviewProperty = DependencyProperty.Register("SelectedTypePreview", typeof(Enum_ExportType), typeof(ConfigExportDialog), new PropertyMetadata(Enum_ExportType.CHARTTEST_CONFIG, OnPropertyChanged_SelectedTypePerview));
+        public static readonly DependencyProperty SelectedTypePreviewProperty = DependencyProperty.Register("SelectedTypePreview", typeof(Enum_ExportType), typeof(ConfigExportDialog), new PropertyMetadata(Enum_ExportType.AppConfig, OnPropertyChanged_SelectedTypePerview));
         public Enum_ExportType SelectedTypePreview
         {
             get
@@ -132,16 +132,16 @@ namespace Draverio.Dialogs.Configs.Views
             var _list = new List<ConfigExportType>();
 
             {
-                var _etype = Enum_ExportType.CHARTTEST_CONFIG;
+                var _etype = Enum_ExportType.AppConfig;
                 var _type = new ConfigExportType(_etype);
                 _list.Add(_type);
 
                 #region Items
 
-                _type.Items.Add(new ConfigExportItem(Enum_ExportItem.RENEWAL_IDENTIFICATION, _type));
-                _type.Items.Add(new ConfigExportItem(Enum_ExportItem.RENEWAL_CHART_PARAMS, _type));
-                _type.Items.Add(new ConfigExportItem(Enum_ExportItem.RENEWAL_CHART_RENDERSET, _type));
-                _type.Items.Add(new ConfigExportItem(Enum_ExportItem.RENEWAL_APP_COLORS, _type));
+                _type.Items.Add(new ConfigExportItem(Enum_ExportItem.Font, _type));
+                _type.Items.Add(new ConfigExportItem(Enum_ExportItem.Key, _type));
+                _type.Items.Add(new ConfigExportItem(Enum_ExportItem.MenuBar, _type));
+                _type.Items.Add(new ConfigExportItem(Enum_ExportItem.Color, _type));
 
                 #endregion
             }

@@ -177,11 +177,11 @@ namespace Draverio.Dialogs.Configs.Views {
         private void BN_Import_Click(object sender, RoutedEventArgs e) {
             // Import and export are delegated to the shared command handler. Pending changes in
             // Modifies are not touched here.
-            App.MC.Execute(Enum_MUICommand.ImportFonts);
+            App.MC.Execute(Enum_MUICommand.ImportAppConfig);
         }
 
         private void BN_Export_Click(object sender, RoutedEventArgs e) {
-            App.MC.Execute(Enum_MUICommand.ExportFonts);
+            App.MC.Execute(Enum_MUICommand.ExportAppConfig);
         }
 
 

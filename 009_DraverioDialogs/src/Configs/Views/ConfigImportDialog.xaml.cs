@@ -75,7 +75,7 @@ namespace Draverio.Dialogs.Configs.Views
 		{
 		}
 
-		public static readonly DependencyProperty SelectedTypePreviewProperty = DependencyProperty.Register("SelectedTypePreview", typeof(Enum_ImportType), typeof(ConfigImportDialog), new PropertyMetadata(Enum_ImportType.Config, OnPropertyChanged_SelectedTypeProview));
+		public static readonly DependencyProperty SelectedTypePreviewProperty = DependencyProperty.Register("SelectedTypePreview", typeof(Enum_ImportType), typeof(ConfigImportDialog), new PropertyMetadata(Enum_ImportType.AppConfig, OnPropertyChanged_SelectedTypeProview));
 		public Enum_ImportType SelectedTypePreview
 		{
 			get { return (Enum_ImportType)GetValue(SelectedTypePreviewProperty); }
@@ -143,7 +143,7 @@ namespace Draverio.Dialogs.Configs.Views
 			// This holds a single Config type with no items, so the dialog reopens with an empty
 			// list until a file is chosen.
 			List<ConfigImportType> _typeList = new List<ConfigImportType>();
-			ConfigImportType _type = new ConfigImportType(Enum_ImportType.Config);
+			ConfigImportType _type = new ConfigImportType(Enum_ImportType.AppConfig);
 			_typeList.Add(_type);
 
 			ConfigTypeList = _typeList;
@@ -170,7 +170,7 @@ namespace Draverio.Dialogs.Configs.Views
 				using (XmlReader _reader = XmlReader.Create(FilePath, new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore, XmlResolver = null }))
 					_doc = XDocument.Load(_reader);
 				List<ConfigImportType> _typeList = new List<ConfigImportType>();
-				ConfigImportType _type = new ConfigImportType(Enum_ImportType.Config);
+				ConfigImportType _type = new ConfigImportType(Enum_ImportType.AppConfig);
 				_typeList.Add(_type);
 				// Only the direct children of the root are looked at. Their local names are
 				// matched exactly and case-sensitively, and unknown names are skipped. A repeated
@@ -180,16 +180,16 @@ namespace Draverio.Dialogs.Configs.Views
 					switch(_e.Name.ToString())
 					{
 						case "Colors":
-							_type.Items.Add(new ConfigImportItem(Enum_ImportItem.Colors, _type));
+							_type.Items.Add(new ConfigImportItem(Enum_ImportItem.Color, _type));
 							break;
 						case "Fonts":
-							_type.Items.Add(new ConfigImportItem(Enum_ImportItem.Fonts, _type));
+							_type.Items.Add(new ConfigImportItem(Enum_ImportItem.Font, _type));
 							break;
 						case "Keys":
-							_type.Items.Add(new ConfigImportItem(Enum_ImportItem.Keys, _type));
+							_type.Items.Add(new ConfigImportItem(Enum_ImportItem.Key, _type));
 							break;
 						case "MenuBars":
-							_type.Items.Add(new ConfigImportItem(Enum_ImportItem.MenuBars, _type));
+							_type.Items.Add(new ConfigImportItem(Enum_ImportItem.MenuBar, _type));
 							break;
 					}
 				}
@@ -256,7 +256,7 @@ namespace Draverio.Dialogs.Configs.Views
 			// one.
 			switch(SelectedType.E)
 			{
-				case Enum_ImportType.Config:
+				case Enum_ImportType.AppConfig:
 					_dlg.Filter = string.Format("{0}|*.xml", ".xml");
 					_dlg.Multiselect = false;
 					break;

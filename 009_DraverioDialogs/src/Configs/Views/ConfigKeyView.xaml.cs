@@ -86,413 +86,628 @@ namespace Draverio.Dialogs.Configs.Views
                 // because the list built above covers every type.
                 switch (Modify.Command.E)
                 {
-                    case Enum_MUICommand.Run:
-                    case Enum_MUICommand.Reset:
-                    case Enum_MUICommand.SX:
-                    case Enum_MUICommand.SC:
-                    case Enum_MUICommand.XX:
-                    case Enum_MUICommand.XC:
-                    case Enum_MUICommand.InitData:
-                    case Enum_MUICommand.MonitorStart:
+                    case Enum_MUICommand.ShowProjTree:
+                    case Enum_MUICommand.ShowElemList:
+                    case Enum_MUICommand.ShowInitList:
+                    case Enum_MUICommand.ShowErrorList:
+                    case Enum_MUICommand.ShowMoniList:
+                    case Enum_MUICommand.ShowBreakpoint:
+                    case Enum_MUICommand.ShowChart:
+                    case Enum_MUICommand.ShowCompare:
+                    case Enum_MUICommand.ShowVarList:
+                    case Enum_MUICommand.ShowSfcEditor:
+                    case Enum_MUICommand.ShowInteraction:
+                    case Enum_MUICommand.PLCRun:
+                    case Enum_MUICommand.PLCStop:
+                    case Enum_MUICommand.Compile:
+                    case Enum_MUICommand.PackLibrary:
+                    case Enum_MUICommand.Upload:
+                    case Enum_MUICommand.Download:
+                    case Enum_MUICommand.Monitor:
                     case Enum_MUICommand.MonitorStop:
-                    case Enum_MUICommand.MonitorThreadCount:
-                    case Enum_MUICommand.CompareWithPLC:
-                    case Enum_MUICommand.ScrollToParent:
-                    case Enum_MUICommand.OpenFormConnection:
-                    case Enum_MUICommand.OpenFormInitData:
-                    case Enum_MUICommand.OpenFormMonitor:
-                    case Enum_MUICommand.OpenFormCompare:
-                    case Enum_MUICommand.OpenFormAbout:
-                    case Enum_MUICommand.ProjInit:
-                    case Enum_MUICommand.UI_InfoView_Close:
-                    case Enum_MUICommand.UI_InfoView_OpenGroup:
-                    case Enum_MUICommand.UI_InfoView_OpenContainer:
-                    case Enum_MUICommand.UI_InfoView_OpenChart:
-                    case Enum_MUICommand.OpenFormReconnect:
-                    case Enum_MUICommand.OpenFormLog:
+                    case Enum_MUICommand.EditProgram:
+                    case Enum_MUICommand.CommTest:
+                    case Enum_MUICommand.CommDetect:
+                    case Enum_MUICommand.CommDetectDevicesInNetwork:
+                    case Enum_MUICommand.ResetFactory:
+                    case Enum_MUICommand.GetPLCVersion:
+                    case Enum_MUICommand.GetHardFault:
+                    case Enum_MUICommand.DownloadSuperior:
+                    case Enum_MUICommand.GenerateUsbFile:
+                    case Enum_MUICommand.SwitchUsb2Hmi:
+                    case Enum_MUICommand.SwitchUsb2Plc:
+                    case Enum_MUICommand.CommDebugger:
+                    case Enum_MUICommand.PlaneSystem:
+                    case Enum_MUICommand.HMIImage:
+                    case Enum_MUICommand.PlsVirtualAxisSetting:
+                    case Enum_MUICommand.CommSetting:
+                    case Enum_MUICommand.PlcSetting:
                         this.ConfigKeyListCollection.FirstOrDefault(_KeyList => _KeyList.E == Enum_ConfigkeyType.Base).Items.Add(Modify);
                         break;
-                    case Enum_MUICommand.Import:
-                    case Enum_MUICommand.Export:
-                    case Enum_MUICommand.OpenFormConfigs:
-                    case Enum_MUICommand.CloseInstance:
-                    case Enum_MUICommand.CloseAnotherInstance:
-                    case Enum_MUICommand.CloseAllInstance:
-                    case Enum_MUICommand.CloseToRight:
-                    case Enum_MUICommand.CloseToLeft:
-                    case Enum_MUICommand.CheckWhileClose:
-                    case Enum_MUICommand.NewFile:
-                    case Enum_MUICommand.GroupCreate:
-                    case Enum_MUICommand.GroupDelete:
-                    case Enum_MUICommand.MoviePlayPause:
-                    case Enum_MUICommand.MovieFaster:
-                    case Enum_MUICommand.MovieSlower:
-                    case Enum_MUICommand.MovieMoveTop:
-                    case Enum_MUICommand.MovieMoveLeft:
-                    case Enum_MUICommand.MovieMoveUp:
-                    case Enum_MUICommand.MovieMoveDown:
-                    case Enum_MUICommand.MovieMoveRight:
-                    case Enum_MUICommand.MovieMoveBottom:
-                    case Enum_MUICommand.MovieShrink:
-                    case Enum_MUICommand.MovieAmplify:
-                    case Enum_MUICommand.MovieClearTrace:
-                    case Enum_MUICommand.MovieHideValue:
-                    case Enum_MUICommand.CloseInfoTab:
-                    case Enum_MUICommand.WriteData:
-                    case Enum_MUICommand.MoviePlay:
-                    case Enum_MUICommand.MoviePause:
-                    case Enum_MUICommand.Movie_Stop:
-                    case Enum_MUICommand.InsertLine:
-                    case Enum_MUICommand.RemoveLine:
-                    case Enum_MUICommand.SetEnd:
-                    case Enum_MUICommand.CopyLine:
-                    case Enum_MUICommand.PasteLine:
-                    case Enum_MUICommand.ShowAttr:
-                    case Enum_MUICommand.MovieVertical:
-                    case Enum_MUICommand.MovieVertical_Invert:
-                    case Enum_MUICommand.MovieHorizontal:
-                    case Enum_MUICommand.MovieHorizontal_Invert:
+                    case Enum_MUICommand.Extension:
+                    case Enum_MUICommand.CodeStatics:
+                    case Enum_MUICommand.InitializeAuxiliaries:
+                    case Enum_MUICommand.RecoveryThumb2:
+                    case Enum_MUICommand.DocumentImageRedraw:
+                    case Enum_MUICommand.DisasmFullBinaryCode:
+                    case Enum_MUICommand.TrainerSetGenerate:
+                    case Enum_MUICommand.OpenAIConfig:
+                    case Enum_MUICommand.New:
+                    case Enum_MUICommand.Open:
+                    case Enum_MUICommand.Recent:
+                    case Enum_MUICommand.Save:
+                    case Enum_MUICommand.SaveAs:
+                    case Enum_MUICommand.SaveAsCalnoRioII:
+                    case Enum_MUICommand.Close:
+                    case Enum_MUICommand.ListAdd:
+                    case Enum_MUICommand.ItemAdd:
+                    case Enum_MUICommand.ItemMultiAdd:
+                    case Enum_MUICommand.ListRemove:
+                    case Enum_MUICommand.ItemRemove:
+                    case Enum_MUICommand.Search:
+                    case Enum_MUICommand.Wizard:
+                    case Enum_MUICommand.ImportProject:
+                    case Enum_MUICommand.ImportProgram:
+                    case Enum_MUICommand.ImportFuncBlock:
+                    case Enum_MUICommand.ImportElemList:
+                    case Enum_MUICommand.ImportInitList:
+                    case Enum_MUICommand.ImportMoniList:
+                    case Enum_MUICommand.ImportChart:
+                    case Enum_MUICommand.ImportImage:
+                    case Enum_MUICommand.ImportLibrary:
+                    case Enum_MUICommand.ImportAppConfig:
+                    case Enum_MUICommand.ExportProgram:
+                    case Enum_MUICommand.ExportFuncBlock:
+                    case Enum_MUICommand.ExportElemList:
+                    case Enum_MUICommand.ExportInitList:
+                    case Enum_MUICommand.ExportMoniList:
+                    case Enum_MUICommand.ExportChart:
+                    case Enum_MUICommand.ExportInteraction:
+                    case Enum_MUICommand.ExportAppConfig:
+                    case Enum_MUICommand.Print:
+                    case Enum_MUICommand.PrintPreview:
+                    case Enum_MUICommand.PageSetting:
+                    case Enum_MUICommand.ProtectProject:
+                    case Enum_MUICommand.ProtectFolder:
+                    case Enum_MUICommand.Authorize:
+                    case Enum_MUICommand.Cut:
+                    case Enum_MUICommand.Copy:
+                    case Enum_MUICommand.Paste:
+                    case Enum_MUICommand.Undo:
+                    case Enum_MUICommand.Redo:
+                    case Enum_MUICommand.SelectAll:
+                    case Enum_MUICommand.Find:
+                    case Enum_MUICommand.Replace:
+                    case Enum_MUICommand.Goto:
+                    case Enum_MUICommand.ScaleUp:
+                    case Enum_MUICommand.ScaleDown:
+                    case Enum_MUICommand.FullScreen:
+                    case Enum_MUICommand.SwitchShowLabelAndAddress:
+                    case Enum_MUICommand.ShowAddress:
+                    case Enum_MUICommand.ShowLabel:
+                    case Enum_MUICommand.ShowLabelAndAddress:
+                    case Enum_MUICommand.ApplyLabel:
+                    case Enum_MUICommand.CreateUndefinedLabelList:
+                    case Enum_MUICommand.ShowLabelList:
+                    case Enum_MUICommand.ShowDiagramComment:
+                    case Enum_MUICommand.ShowNetworkComment:
+                    case Enum_MUICommand.ShowElementComment:
+                    case Enum_MUICommand.BookLabelChange:
+                    case Enum_MUICommand.BookLabelRemoveAll:
+                    case Enum_MUICommand.BookLabelPrevious:
+                    case Enum_MUICommand.BookLabelNext:
+                    case Enum_MUICommand.LangEng:
+                    case Enum_MUICommand.LangCns:
+                    case Enum_MUICommand.LangRus:
+                    case Enum_MUICommand.LangTur:
+                    case Enum_MUICommand.CompanyStyle_Norrotor:
+                    case Enum_MUICommand.CompanyStyle_Siemens:
+                    case Enum_MUICommand.CompanyStyle_MITSUBISHI:
+                    case Enum_MUICommand.CompanyStyle_CoDeSys:
+                    case Enum_MUICommand.LayoutStyle_Siemens:
+                    case Enum_MUICommand.LayoutStyle_Tranditional:
+                    case Enum_MUICommand.AppSetting:
+                    case Enum_MUICommand.ScrollBar_LineUp:
+                    case Enum_MUICommand.ScrollBar_LineDown:
+                    case Enum_MUICommand.ScrollBar_LineLeft:
+                    case Enum_MUICommand.ScrollBar_LineRight:
+                    case Enum_MUICommand.ScrollBar_PageUp:
+                    case Enum_MUICommand.ScrollBar_PageDown:
+                    case Enum_MUICommand.ScrollBar_PageLeft:
+                    case Enum_MUICommand.ScrollBar_PageRight:
+                    case Enum_MUICommand.ScrollBar_LeftEnd:
+                    case Enum_MUICommand.ScrollBar_RightEnd:
+                    case Enum_MUICommand.ScrollBar_Top:
+                    case Enum_MUICommand.ScrollBar_Bottom:
+                    case Enum_MUICommand.ScrollBar_Here:
+                    case Enum_MUICommand.Dock_Float:
+                    case Enum_MUICommand.Dock_Pinned:
+                    case Enum_MUICommand.Dock_AutoHide:
+                    case Enum_MUICommand.Dock_Hide:
+                    case Enum_MUICommand.MainTab_Float:
+                    case Enum_MUICommand.MainTab_Pinned:
+                    case Enum_MUICommand.MainTab_MoveHorizontal:
+                    case Enum_MUICommand.MainTab_MoveVertical:
+                    case Enum_MUICommand.ToplineBar_ShowContextMenu:
+                    case Enum_MUICommand.ToplineBar_Upside:
+                    case Enum_MUICommand.ToplineBar_Downside:
+                    case Enum_MUICommand.ToplineBar_Setting:
+                    case Enum_MUICommand.ToplineBar_AutoHideToolBar:
+                    case Enum_MUICommand.AI_FixError:
+                    case Enum_MUICommand.AI_FixError_DeepThinking:
+                    case Enum_MUICommand.AI_GenerateCProgram:
                         this.ConfigKeyListCollection.FirstOrDefault(_KeyList => _KeyList.E == Enum_ConfigkeyType.Tool).Items.Add(Modify);
                         break;
-                    case Enum_MUICommand.CopyValElem:
-                    case Enum_MUICommand.NewGroup:
-                    case Enum_MUICommand.ProjSave:
-                    case Enum_MUICommand.NewVariable:
-                    case Enum_MUICommand.NewChart:
-                    case Enum_MUICommand.NewInfo:
-                    case Enum_MUICommand.ProjFind:
-                    case Enum_MUICommand.ProjTree:
-                    case Enum_MUICommand.ProjRename:
-                    case Enum_MUICommand.ProjDelete:
-                    case Enum_MUICommand.ProjRefresh:
+                    case Enum_MUICommand.InsertSub:
+                    case Enum_MUICommand.InsertFuncBlock:
+                    case Enum_MUICommand.InsertSTBlock:
+                    case Enum_MUICommand.InsertModbus:
+                    case Enum_MUICommand.InsertSDOModbus:
+                    case Enum_MUICommand.InsertElemList:
+                    case Enum_MUICommand.InsertInitList:
+                    case Enum_MUICommand.InsertMoniList:
+                    case Enum_MUICommand.InsertChart:
+                    case Enum_MUICommand.InsertProjTreeNetwork:
+                    case Enum_MUICommand.Remove:
+                    case Enum_MUICommand.RemoveSub:
+                    case Enum_MUICommand.RemoveFuncBlock:
+                    case Enum_MUICommand.RemoveModbus:
+                    case Enum_MUICommand.RemoveSDOModbus:
+                    case Enum_MUICommand.RemoveElemList:
+                    case Enum_MUICommand.RemoveInitList:
+                    case Enum_MUICommand.RemoveMoniList:
+                    case Enum_MUICommand.RemoveChart:
+                    case Enum_MUICommand.RemoveImage:
+                    case Enum_MUICommand.CtxMenu_Rename:
+                    case Enum_MUICommand.CtxMenu_Delete:
+                    case Enum_MUICommand.CtxMenu_Properties:
+                    case Enum_MUICommand.CtxMenu_Add:
+                    case Enum_MUICommand.CtxMenu_AddItem:
+                    case Enum_MUICommand.CtxMenu_AddFolder:
+                    case Enum_MUICommand.CtxMenu_ShowAllItems:
+                    case Enum_MUICommand.CtxMenu_CreateParamsFunc:
                         this.ConfigKeyListCollection.FirstOrDefault(_KeyList => _KeyList.E == Enum_ConfigkeyType.ProjTree).Items.Add(Modify);
                         break;
                     // These commands are added to four groups as the same ConfigKeyItem instance.
                     // A key set in one group therefore shows in all four and is counted once by
                     // KeyCheck, which walks Modifies rather than the groups.
-                    case Enum_MUICommand.UseValueAddress:
-                    case Enum_MUICommand.Open:
-                    case Enum_MUICommand.OpenPath:
-                    case Enum_MUICommand.Explore:
-                    case Enum_MUICommand.ValueCopy:
-                    case Enum_MUICommand.ValuePaste:
-                    case Enum_MUICommand.ValueFind:
+                    case Enum_MUICommand.DataGrid_MoveUp:
+                    case Enum_MUICommand.DataGrid_MoveDown:
+                    case Enum_MUICommand.DataGrid_MoveTop:
+                    case Enum_MUICommand.DataGrid_MoveBottom:
+                    case Enum_MUICommand.DataGrid_Insert:
+                    case Enum_MUICommand.DataGrid_Remove:
+                    case Enum_MUICommand.DataGrid_Create:
+                    case Enum_MUICommand.Unlock:
+                    case Enum_MUICommand.UnlockAll:
+                    case Enum_MUICommand.SetValue:
+                    case Enum_MUICommand.SetValueAll:
                         this.ConfigKeyListCollection.FirstOrDefault(_KeyList => _KeyList.E == Enum_ConfigkeyType.ValElem).Items.Add(Modify);
                         this.ConfigKeyListCollection.FirstOrDefault(_KeyList => _KeyList.E == Enum_ConfigkeyType.ValInit).Items.Add(Modify);
                         this.ConfigKeyListCollection.FirstOrDefault(_KeyList => _KeyList.E == Enum_ConfigkeyType.ValMoni).Items.Add(Modify);
                         this.ConfigKeyListCollection.FirstOrDefault(_KeyList => _KeyList.E == Enum_ConfigkeyType.Modbus).Items.Add(Modify);
                         break;
-                    case Enum_MUICommand.ValEdiCanc:
-                    case Enum_MUICommand.ValEdiApply:
-                    case Enum_MUICommand.ValElem:
-                    case Enum_MUICommand.ValEdiCopy:
-                    case Enum_MUICommand.ValEdiPaste:
-                    case Enum_MUICommand.ValEdiClean:
-                    case Enum_MUICommand.ValEdiAddRow:
-                    case Enum_MUICommand.ValEdiRemoveRow:
-                    case Enum_MUICommand.ValEdiInsertRow:
-                    case Enum_MUICommand.ValEdiMoveUp:
-                    case Enum_MUICommand.ValEdiMoveDown:
-                    case Enum_MUICommand.ValEdiSort:
+                    case Enum_MUICommand.ValElemListAdd:
+                    case Enum_MUICommand.ValElemItemAdd:
+                    case Enum_MUICommand.ValElemItemMultiAdd:
+                    case Enum_MUICommand.ValElemWizard:
+                    case Enum_MUICommand.ValElemListRemove:
+                    case Enum_MUICommand.ValElemItemRemove:
+                    case Enum_MUICommand.ValElemSearch:
+                    case Enum_MUICommand.ValElemUsedVisibleOnly:
+                    case Enum_MUICommand.ValElemCommentVisibleOnly:
                         this.ConfigKeyListCollection.FirstOrDefault(_KeyList => _KeyList.E == Enum_ConfigkeyType.ValElem).Items.Add(Modify);
                         break;
-                    case Enum_MUICommand.ValInitEdiCanc:
-                    case Enum_MUICommand.ValInitEdiApply:
-                    case Enum_MUICommand.ValInit:
-                    case Enum_MUICommand.ValInitEdiCopy:
-                    case Enum_MUICommand.ValInitEdiPaste:
-                    case Enum_MUICommand.ValInitEdiClean:
-                    case Enum_MUICommand.ValInitEdiAddRow:
-                    case Enum_MUICommand.ValInitEdiRemoveRow:
-                    case Enum_MUICommand.ValInitEdiInsertRow:
-                    case Enum_MUICommand.ValInitEdiSort:
+                    case Enum_MUICommand.ValInitListAdd:
+                    case Enum_MUICommand.ValInitItemAdd:
+                    case Enum_MUICommand.ValInitWizard:
+                    case Enum_MUICommand.ValInitListRemove:
+                    case Enum_MUICommand.ValInitItemRemove:
+                    case Enum_MUICommand.ValInitLoadPlc:
+                    case Enum_MUICommand.ValInitSearch:
                         this.ConfigKeyListCollection.FirstOrDefault(_KeyList => _KeyList.E == Enum_ConfigkeyType.ValInit).Items.Add(Modify);
                         break;
-                    case Enum_MUICommand.ValMoniCanc:
-                    case Enum_MUICommand.ValMoniApply:
-                    case Enum_MUICommand.ValMoni:
-                    case Enum_MUICommand.ValMoniCopy:
-                    case Enum_MUICommand.ValMoniPaste:
-                    case Enum_MUICommand.ValMoniClean:
-                    case Enum_MUICommand.ValMoniAddRow:
-                    case Enum_MUICommand.ValMoniRemoveRow:
-                    case Enum_MUICommand.ValMoniInsertRow:
-                    case Enum_MUICommand.ValMoniMoveUp:
-                    case Enum_MUICommand.ValMoniMoveDown:
-                    case Enum_MUICommand.ValMoniSort:
-                    case Enum_MUICommand.ValMoniStart:
-                    case Enum_MUICommand.ValMoniStop:
+                    case Enum_MUICommand.ValMoniListAdd:
+                    case Enum_MUICommand.ValMoniItemAdd:
+                    case Enum_MUICommand.ValMoniMultiAdd:
+                    case Enum_MUICommand.ValMoniQuickAdd:
+                    case Enum_MUICommand.ValMoniWizard:
+                    case Enum_MUICommand.ValMoniListRemove:
+                    case Enum_MUICommand.ValMoniItemRemove:
+                    case Enum_MUICommand.ValMoniSearch:
+                    case Enum_MUICommand.ValMoniClearTable:
+                    case Enum_MUICommand.ValMoniListRemoveAll:
                     case Enum_MUICommand.ValMoniSetValue:
-                    case Enum_MUICommand.ValMoniSetOn:
-                    case Enum_MUICommand.ValMoniSetOff:
-                    case Enum_MUICommand.ValMoniFormatDec:
-                    case Enum_MUICommand.ValMoniFormatHex:
-                    case Enum_MUICommand.ValMoniFormatBin:
-                    case Enum_MUICommand.ValMoniFormatFloat:
-                    case Enum_MUICommand.ValMoniFormatBit:
-                    case Enum_MUICommand.ValMoniImport:
+                    case Enum_MUICommand.ValMoniSetAllValue:
+                    case Enum_MUICommand.ValMoniLockOn:
+                    case Enum_MUICommand.ValMoniLockOff:
+                    case Enum_MUICommand.ValMoniUnlock:
+                    case Enum_MUICommand.ValMoniUnlockAll:
                         this.ConfigKeyListCollection.FirstOrDefault(_KeyList => _KeyList.E == Enum_ConfigkeyType.ValMoni).Items.Add(Modify);
                         break;
-                    case Enum_MUICommand.ModbusCanc:
-                    case Enum_MUICommand.ModbusApply:
-                    case Enum_MUICommand.ModbusCopy:
-                    case Enum_MUICommand.ModbusPaste:
-                    case Enum_MUICommand.Modbus:
-                    case Enum_MUICommand.ModbusAddRow:
-                    case Enum_MUICommand.ModbusRemoveRow:
+                    case Enum_MUICommand.ModbusItemCreate:
+                    case Enum_MUICommand.ModbusItemInsert:
+                    case Enum_MUICommand.ModbusItemRemove:
+                    case Enum_MUICommand.ModbusItemUp:
+                    case Enum_MUICommand.ModbusItemDown:
+                    case Enum_MUICommand.ModbusItemFirst:
+                    case Enum_MUICommand.ModbusItemLast:
                         this.ConfigKeyListCollection.FirstOrDefault(_KeyList => _KeyList.E == Enum_ConfigkeyType.Modbus).Items.Add(Modify);
                         break;
-                    case Enum_MUICommand.CompareCanc:
-                    case Enum_MUICommand.CompareApply:
-                    case Enum_MUICommand.ComparePaste_Ed:
-                    case Enum_MUICommand.ComparePaste_PLC:
-                    case Enum_MUICommand.CompareCopy_Ed:
-                    case Enum_MUICommand.CompareCopy_PLC:
-                    case Enum_MUICommand.CompareCopy_Diff:
-                    case Enum_MUICommand.CompareModify:
-                    case Enum_MUICommand.Compare:
+                    case Enum_MUICommand.ProjectCompareShowWindow:
+                    case Enum_MUICommand.ProjectCompareFromLocalFile:
+                    case Enum_MUICommand.ProjectCompareFromUpload:
+                    case Enum_MUICommand.ProjectCompareLooking:
+                    case Enum_MUICommand.ProjectCompareLookingPrevious:
+                    case Enum_MUICommand.ProjectCompareLookingNext:
+                    case Enum_MUICommand.ProjectCompareHome:
+                    case Enum_MUICommand.ProjectCompareClose:
                         this.ConfigKeyListCollection.FirstOrDefault(_KeyList => _KeyList.E == Enum_ConfigkeyType.Compare).Items.Add(Modify);
                         break;
-                    case Enum_MUICommand.LadArgAddRow:
-                    case Enum_MUICommand.LadArgRemoveRow:
-                    case Enum_MUICommand.LadArg:
+                    case Enum_MUICommand.LadArgAdd:
+                    case Enum_MUICommand.LadArgRemove:
                         this.ConfigKeyListCollection.FirstOrDefault(_KeyList => _KeyList.E == Enum_ConfigkeyType.LadArg).Items.Add(Modify);
                         break;
-                    case Enum_MUICommand.CDescCanc:
-                    case Enum_MUICommand.CDescApply:
-                    case Enum_MUICommand.CDescPaste:
-                    case Enum_MUICommand.CDescClean:
-                    case Enum_MUICommand.Chart:
-                        this.ConfigKeyListCollection.FirstOrDefault(_KeyList => _KeyList.E == Enum_ConfigkeyType.Chart).Items.Add(Modify);
-                        break;
-                    case Enum_MUICommand.LadIsMainCanc:
-                    case Enum_MUICommand.LadIsMainApply:
-                    case Enum_MUICommand.LadNameCanc:
-                    case Enum_MUICommand.LadNameApply:
-                    case Enum_MUICommand.LadNameClean:
-                    case Enum_MUICommand.LadNamePaste:
-                    case Enum_MUICommand.LadNameClipApply:
-                    case Enum_MUICommand.LadDescCanc:
-                    case Enum_MUICommand.LadDescApply:
-                    case Enum_MUICommand.LadDescPaste:
-                    case Enum_MUICommand.LadDescClean:
-                    case Enum_MUICommand.LadDescClipApply:
-                    case Enum_MUICommand.LadSetHide:
-                    case Enum_MUICommand.LadResetHide:
-                    case Enum_MUICommand.LadSetExport:
-                    case Enum_MUICommand.LadResetExport:
-                    case Enum_MUICommand.LadRowRemove:
-                    case Enum_MUICommand.LadColRemove:
-                    case Enum_MUICommand.LadRowInsert:
-                    case Enum_MUICommand.LadColInsert:
-                    case Enum_MUICommand.LadRowAdd:
-                    case Enum_MUICommand.LadColAdd:
-                    case Enum_MUICommand.LadHisAssign:
-                    case Enum_MUICommand.LadRowRemoveEnd:
-                    case Enum_MUICommand.LadColRemoveEnd:
-                    case Enum_MUICommand.LadRowInsertEnd:
-                    case Enum_MUICommand.LadColInsertEnd:
-                    case Enum_MUICommand.LadRowAddEnd:
-                    case Enum_MUICommand.LadColAddEnd:
-                    case Enum_MUICommand.LadHisAssignEnd:
-                    case Enum_MUICommand.LadRowMove:
-                    case Enum_MUICommand.LadColMove:
-                    case Enum_MUICommand.Lad:
-                    case Enum_MUICommand.LadASMCanc:
-                    case Enum_MUICommand.LadASMApply:
-                    case Enum_MUICommand.LadASMPaste:
-                    case Enum_MUICommand.LadASMClean:
-                    case Enum_MUICommand.LadASMGet:
-                    case Enum_MUICommand.LadASM:
-                    case Enum_MUICommand.LadROMCanc:
-                    case Enum_MUICommand.LadROMApply:
-                    case Enum_MUICommand.LadROMPaste:
-                    case Enum_MUICommand.LadROMClean:
-                    case Enum_MUICommand.LadROMGet:
-                    case Enum_MUICommand.LadROM:
-                    case Enum_MUICommand.LadANMColCanc:
-                    case Enum_MUICommand.LadANMColPaste:
-                    case Enum_MUICommand.LadANMColClean:
-                    case Enum_MUICommand.LadANMColGet:
-                    case Enum_MUICommand.LadANMCanc:
-                    case Enum_MUICommand.LadANMPaste:
-                    case Enum_MUICommand.LadANMClean:
-                    case Enum_MUICommand.LadANMValGet:
-                    case Enum_MUICommand.LadROMColCanc:
-                    case Enum_MUICommand.LadROMColPaste:
-                    case Enum_MUICommand.LadROMColClean:
-                    case Enum_MUICommand.LadROMColGet:
-                    case Enum_MUICommand.LadROMValCanc:
-                    case Enum_MUICommand.LadROMValPaste:
-                    case Enum_MUICommand.LadROMValClean:
-                    case Enum_MUICommand.LadROMValGet:
-                    case Enum_MUICommand.LadTabShrink:
-                    case Enum_MUICommand.LadTabExtend:
-                    case Enum_MUICommand.LadTabFixed:
-                    case Enum_MUICommand.LadGetMouse:
-                    case Enum_MUICommand.MCCanc:
-                    case Enum_MUICommand.MCApply:
-                    case Enum_MUICommand.MCPaste:
-                    case Enum_MUICommand.MCClean:
-                    case Enum_MUICommand.ANMGetMouse:
-                    case Enum_MUICommand.LadTableRemove:
-                    case Enum_MUICommand.LadTableRemoveEnd:
-                    case Enum_MUICommand.LadTableInsert:
-                    case Enum_MUICommand.LadTableInsertEnd:
-                    case Enum_MUICommand.LadTableAdd:
-                    case Enum_MUICommand.LadTableAddEnd:
-                    case Enum_MUICommand.LadRowCopy:
-                    case Enum_MUICommand.LadColCopy:
-                    case Enum_MUICommand.LadRowPaste:
-                    case Enum_MUICommand.LadColPaste:
+                    case Enum_MUICommand.InsertNetwork:
+                    case Enum_MUICommand.InsertNetworkBefore:
+                    case Enum_MUICommand.InsertNetworkAfter:
+                    case Enum_MUICommand.InsertNetworkEnd:
+                    case Enum_MUICommand.InsertRow:
+                    case Enum_MUICommand.InsertRowBefore:
+                    case Enum_MUICommand.InsertRowAfter:
+                    case Enum_MUICommand.InsertRowEnd:
+                    case Enum_MUICommand.InsertColumn:
+                    case Enum_MUICommand.InsertColumnBefore:
+                    case Enum_MUICommand.InsertColumnAfter:
+                    case Enum_MUICommand.InsertBranch:
+                    case Enum_MUICommand.InsertHLine:
+                    case Enum_MUICommand.InsertVLine:
+                    case Enum_MUICommand.InsertLD:
+                    case Enum_MUICommand.InsertLDI:
+                    case Enum_MUICommand.InsertLDIM:
+                    case Enum_MUICommand.InsertLDIIM:
+                    case Enum_MUICommand.InsertLDP:
+                    case Enum_MUICommand.InsertLDF:
+                    case Enum_MUICommand.InsertMEP:
+                    case Enum_MUICommand.InsertMEF:
+                    case Enum_MUICommand.InsertINV:
+                    case Enum_MUICommand.InsertOUT:
+                    case Enum_MUICommand.InsertOUTIM:
+                    case Enum_MUICommand.RemoveNetwork:
+                    case Enum_MUICommand.RemoveRow:
+                    case Enum_MUICommand.RemoveColumn:
+                    case Enum_MUICommand.RemoveUnit:
+                    case Enum_MUICommand.RemoveVLine:
+                    case Enum_MUICommand.ProgramSTL:
+                    case Enum_MUICommand.ProgramLAD:
+                    case Enum_MUICommand.ProgramFBD:
+                    case Enum_MUICommand.UnitCut:
+                    case Enum_MUICommand.UnitCopy:
+                    case Enum_MUICommand.UnitPaste:
+                    case Enum_MUICommand.UnitDelete:
+                    case Enum_MUICommand.LineUp:
+                    case Enum_MUICommand.LineDown:
+                    case Enum_MUICommand.LineLeft:
+                    case Enum_MUICommand.LineRight:
+                    case Enum_MUICommand.MoveUp:
+                    case Enum_MUICommand.MoveDown:
+                    case Enum_MUICommand.MoveLeft:
+                    case Enum_MUICommand.MoveRight:
+                    case Enum_MUICommand.RowInsertBefore5:
+                    case Enum_MUICommand.RowInsertAfter5:
+                    case Enum_MUICommand.RowInsertEnd5:
+                    case Enum_MUICommand.RowDelete:
+                    case Enum_MUICommand.ColDelete:
+                    case Enum_MUICommand.NetInsertBefore5:
+                    case Enum_MUICommand.NetInsertAfter5:
+                    case Enum_MUICommand.NetInsertEnd5:
+                    case Enum_MUICommand.NetDelete:
+                    case Enum_MUICommand.NetCut:
+                    case Enum_MUICommand.NetCopy:
+                    case Enum_MUICommand.NetMerge:
+                    case Enum_MUICommand.NetSplit:
+                    case Enum_MUICommand.LineCommentBefore:
+                    case Enum_MUICommand.LineCommentAfter:
+                    case Enum_MUICommand.LineCommentEnd:
+                    case Enum_MUICommand.UnitCommentBefore:
+                    case Enum_MUICommand.UnitCommentAfter:
+                    case Enum_MUICommand.Expand:
+                    case Enum_MUICommand.Collapse:
+                    case Enum_MUICommand.ExpandAll:
+                    case Enum_MUICommand.CollapseAll:
+                    case Enum_MUICommand.NetDisable:
+                    case Enum_MUICommand.SymbolCreate:
+                    case Enum_MUICommand.SymbolModify:
+                    case Enum_MUICommand.SymbolSelect:
+                    case Enum_MUICommand.SymbolChangeValue:
+                    case Enum_MUICommand.SymbolSwitchOn:
+                    case Enum_MUICommand.SymbolSwitchOff:
+                    case Enum_MUICommand.SymbolUnforce:
+                    case Enum_MUICommand.SymbolUnforceAll:
+                    case Enum_MUICommand.ColumnHome:
+                    case Enum_MUICommand.ColumnEnd:
+                    case Enum_MUICommand.PageUp:
+                    case Enum_MUICommand.PageDown:
+                    case Enum_MUICommand.RowHome:
+                    case Enum_MUICommand.RowEnd:
+                    case Enum_MUICommand.ProgramPrevious:
+                    case Enum_MUICommand.ProgramNext:
+                    case Enum_MUICommand.StFixingError:
+                    case Enum_MUICommand.StbShowInTab:
+                    case Enum_MUICommand.CodeSysV3_InsertNetworkBefore:
+                    case Enum_MUICommand.CodeSysV3_InsertNetworkAfter:
+                    case Enum_MUICommand.CodeSysV3_InsertLabel:
+                    case Enum_MUICommand.CodeSysV3_SwitchSegmentCommentStatus:
+                    case Enum_MUICommand.CodeSysV3_InsertCalculateBlock:
+                    case Enum_MUICommand.CodeSysV3_InsertEmptyCalculateBlock:
+                    case Enum_MUICommand.CodeSysV3_InsertFunctionBlockWithEN:
+                    case Enum_MUICommand.CodeSysV3_InsertExecuteBox:
+                    case Enum_MUICommand.CodeSysV3_InsertCoil:
+                    case Enum_MUICommand.CodeSysV3_InsertSet:
+                    case Enum_MUICommand.CodeSysV3_InsertReset:
+                    case Enum_MUICommand.CodeSysV3_InsertJump:
+                    case Enum_MUICommand.CodeSysV3_InsertReturn:
+                    case Enum_MUICommand.CodeSysV3_InsertContact:
+                    case Enum_MUICommand.CodeSysV3_InsertReverseContact:
+                    case Enum_MUICommand.CodeSysV3_InsertRightContact:
+                    case Enum_MUICommand.CodeSysV3_InsertParallelContact:
+                    case Enum_MUICommand.CodeSysV3_InsertReverseParallelContact:
+                    case Enum_MUICommand.CodeSysV3_InsertUpwardParallelContact:
+                    case Enum_MUICommand.CodeSysV3_InsertUpwardReverseParallelContact:
+                    case Enum_MUICommand.CodeSysV3_TurnTo:
+                    case Enum_MUICommand.CodeSysV3_InsertInput:
+                    case Enum_MUICommand.CodeSysV3_InsertOutput:
+                    case Enum_MUICommand.CodeSysV3_InsertBranch:
+                    case Enum_MUICommand.CodeSysV3_InsertAssignment:
+                    case Enum_MUICommand.CodeSysV3_PasteContact_Group:
+                    case Enum_MUICommand.CodeSysV3_PasteContactDownward:
+                    case Enum_MUICommand.CodeSysV3_PasteContactRightward:
+                    case Enum_MUICommand.CodeSysV3_PasteContactUpward:
+                    case Enum_MUICommand.CodeSysV3_Reverse:
+                    case Enum_MUICommand.CodeSysV3_EdgeDetect:
+                    case Enum_MUICommand.CodeSysV3_SetAndReset:
+                    case Enum_MUICommand.CodeSysV3_InsertParallelBox:
+                    case Enum_MUICommand.CodeSysV3_RemoveUnusedArguments:
+                    case Enum_MUICommand.CodeSysV3_CreateObject:
+                    case Enum_MUICommand.CodeSysV3_CreateFolder:
+                    case Enum_MUICommand.CodeSysV3_CreatePOU:
+                    case Enum_MUICommand.CodeSysV3_CreateAction:
+                    case Enum_MUICommand.CodeSysV3_CreateMethod:
+                    case Enum_MUICommand.CodeSysV3_CreateProperty:
+                    case Enum_MUICommand.CodeSysV3_CreateTransform:
+                    case Enum_MUICommand.CodeSysV3_CreateDataType:
+                    case Enum_MUICommand.CodeSysV3_CreateVisualization:
+                    case Enum_MUICommand.CodeSysV3_RenameObject:
+                    case Enum_MUICommand.CodeSysV3_AddLookup:
+                    case Enum_MUICommand.CodeSysV3_WriteAllPrepareValue:
+                    case Enum_MUICommand.CodeSysV3_ForceAllPrepareValue:
+                    case Enum_MUICommand.CodeSysV3_UnforceAll:
+                    case Enum_MUICommand.CodeSysV3_ShowMode:
+                    case Enum_MUICommand.CodeSysV3_Bin:
+                    case Enum_MUICommand.CodeSysV3_Dec:
+                    case Enum_MUICommand.CodeSysV3_Hex:
+                    case Enum_MUICommand.CodeSysV3_AddLibrary:
+                    case Enum_MUICommand.CodeSysV3_RemoveLibrary:
+                    case Enum_MUICommand.CodeSysV3_LibraryAttributes:
+                    case Enum_MUICommand.CodeSysV3_LibraryInformation:
+                    case Enum_MUICommand.CodeSysV3_PlaceFolder:
+                    case Enum_MUICommand.CodeSysV3_LibraryResources:
+                    case Enum_MUICommand.Replace_Block:
+                    case Enum_MUICommand.Replace_BlockWithEN:
+                    case Enum_MUICommand.Add_PlaceUp:
+                    case Enum_MUICommand.Add_PlaceDown:
+                    case Enum_MUICommand.Add_PlaceBefore:
+                    case Enum_MUICommand.Add_PlaceAfter:
+                    case Enum_MUICommand.Remove_Sequ:
                         this.ConfigKeyListCollection.FirstOrDefault(_KeyList => _KeyList.E == Enum_ConfigkeyType.Lad).Items.Add(Modify);
                         break;
-                    case Enum_MUICommand.FbdCanc:
-                    case Enum_MUICommand.FbdApply:
-                    case Enum_MUICommand.FbdPaste:
-                    case Enum_MUICommand.FbdClean:
-                    case Enum_MUICommand.FbdUp:
-                    case Enum_MUICommand.FbdDown:
-                    case Enum_MUICommand.FbdInsert:
-                    case Enum_MUICommand.FbdAdd:
-                    case Enum_MUICommand.FbdDelete:
-                    case Enum_MUICommand.Fbd:
+                    case Enum_MUICommand.FbdInsertAnd:
+                    case Enum_MUICommand.FbdInsertOr:
+                    case Enum_MUICommand.FbdConvertNot:
+                    case Enum_MUICommand.FbdConvertImme:
+                    case Enum_MUICommand.FbdConvertRisingEdge:
+                    case Enum_MUICommand.FbdConvertFallingEdge:
+                    case Enum_MUICommand.FbdInsertArgumentBefore:
+                    case Enum_MUICommand.FbdInsertArgumentAfter:
+                    case Enum_MUICommand.FbdInsertArgumentEnd:
+                    case Enum_MUICommand.FbdRemoveArgument:
+                    case Enum_MUICommand.CodeSysV3_CfcMouse:
+                    case Enum_MUICommand.CodeSysV3_CfcControlPoint:
+                    case Enum_MUICommand.CodeSysV3_CfcInput:
+                    case Enum_MUICommand.CodeSysV3_CfcOutput:
+                    case Enum_MUICommand.CodeSysV3_CfcBlock:
+                    case Enum_MUICommand.CodeSysV3_CfcJump:
+                    case Enum_MUICommand.CodeSysV3_CfcReturn:
+                    case Enum_MUICommand.CodeSysV3_CfcCombiner:
+                    case Enum_MUICommand.CodeSysV3_CfcSelector:
+                    case Enum_MUICommand.CodeSysV3_CfcComment:
+                    case Enum_MUICommand.CodeSysV3_CfcConnectLabel:
+                    case Enum_MUICommand.CodeSysV3_CfcConnectLabelLibrary:
+                    case Enum_MUICommand.CodeSysV3_CfcInputPin:
+                    case Enum_MUICommand.CodeSysV3_CfcOutputPin:
                         this.ConfigKeyListCollection.FirstOrDefault(_KeyList => _KeyList.E == Enum_ConfigkeyType.Fbd).Items.Add(Modify);
                         break;
-                    case Enum_MUICommand.SFCDescAllCanc:
-                    case Enum_MUICommand.SFCDescAllApply:
-                    case Enum_MUICommand.SFCDescAllPaste:
-                    case Enum_MUICommand.SFCDescAllClean:
-                    case Enum_MUICommand.SFCTransCanc:
-                    case Enum_MUICommand.SFCTransApply:
-                    case Enum_MUICommand.SFC:
+                    case Enum_MUICommand.SfcInsertStep:
+                    case Enum_MUICommand.SfcInsertTran:
+                    case Enum_MUICommand.SfcInsertJump:
+                    case Enum_MUICommand.SfcInsertVLine:
+                    case Enum_MUICommand.SfcInsertHLine1:
+                    case Enum_MUICommand.SfcInsertHLine2:
+                    case Enum_MUICommand.CodeSysV3_SfcInitStep:
+                    case Enum_MUICommand.CodeSysV3_SfcAddEntryAction:
+                    case Enum_MUICommand.CodeSysV3_SfcAddExitAction:
+                    case Enum_MUICommand.CodeSysV3_SfcInsertStepTran:
+                    case Enum_MUICommand.CodeSysV3_SfcInsertStepTranAfter:
+                    case Enum_MUICommand.CodeSysV3_SfcParallel:
+                    case Enum_MUICommand.CodeSysV3_SfcAlternative:
+                    case Enum_MUICommand.CodeSysV3_SfcInsertBranch:
+                    case Enum_MUICommand.CodeSysV3_SfcInsertBranchAfter:
+                    case Enum_MUICommand.CodeSysV3_SfcInsertAssocienceAction:
+                    case Enum_MUICommand.CodeSysV3_SfcInsertAssocienceActionAfter:
+                    case Enum_MUICommand.CodeSysV3_SfcInsertMacro:
+                    case Enum_MUICommand.CodeSysV3_SfcInsertMacroAfter:
+                    case Enum_MUICommand.CodeSysV3_SfcEnterMacro:
+                    case Enum_MUICommand.CodeSysV3_SfcLeaveMacro:
+                    case Enum_MUICommand.Insert_SfcStep:
+                    case Enum_MUICommand.Insert_SfcStepAfter:
+                    case Enum_MUICommand.Insert_SfcTran:
+                    case Enum_MUICommand.Insert_SfcTranLeft:
+                    case Enum_MUICommand.Insert_SfcTranRight:
+                    case Enum_MUICommand.Insert_SfcTrans:
+                    case Enum_MUICommand.Insert_SfcAct:
+                    case Enum_MUICommand.Insert_SfcJump:
+                    case Enum_MUICommand.Insert_SfcJumpLeft:
+                    case Enum_MUICommand.Insert_SfcJumpRight:
                         this.ConfigKeyListCollection.FirstOrDefault(_KeyList => _KeyList.E == Enum_ConfigkeyType.SFC).Items.Add(Modify);
                         break;
-                    case Enum_MUICommand.Simu:
-                    case Enum_MUICommand.SimuStart:
-                    case Enum_MUICommand.SimuPause:
-                    case Enum_MUICommand.SimuReset:
-                    case Enum_MUICommand.SimuStop:
-                    case Enum_MUICommand.SimuGoStep:
-                    case Enum_MUICommand.SimuGoInto:
-                    case Enum_MUICommand.SimuGoOut:
-                    case Enum_MUICommand.SimuGoEnd:
-                    case Enum_MUICommand.SimuContinuosDebug:
-                    case Enum_MUICommand.SimuContinuosDebug_RST:
-                    case Enum_MUICommand.SimuContinuosDebug_X:
-                    case Enum_MUICommand.SimuContinuosDebug_Y:
+                    case Enum_MUICommand.SimulateStart:
+                    case Enum_MUICommand.SimulatePause:
+                    case Enum_MUICommand.SimulateStop:
+                    case Enum_MUICommand.GotoCurrent:
+                    case Enum_MUICommand.StepFace:
+                    case Enum_MUICommand.StepEnter:
+                    case Enum_MUICommand.JumpOut:
+                    case Enum_MUICommand.BpCreate:
+                    case Enum_MUICommand.BpRemove:
+                    case Enum_MUICommand.BpRemoveAll:
+                    case Enum_MUICommand.BpUnactive:
+                    case Enum_MUICommand.BpActive:
                         this.ConfigKeyListCollection.FirstOrDefault(_KeyList => _KeyList.E == Enum_ConfigkeyType.Simu).Items.Add(Modify);
                         break;
-                    case Enum_MUICommand.HelpAboutCodeContext:
-                    case Enum_MUICommand.HelpAboutCodeNewMovie:
-                    case Enum_MUICommand.HelpAboutCodeNewLadder:
-                    case Enum_MUICommand.HelpAboutCodeNewFbd:
-                    case Enum_MUICommand.HelpAboutCodeNewSfc:
-                    case Enum_MUICommand.HelpAboutCodeNewInfo:
-                    case Enum_MUICommand.HelpAboutCodeNewVariable:
+                    case Enum_MUICommand.Webside:
+                    case Enum_MUICommand.Help:
+                    case Enum_MUICommand.About:
+                    case Enum_MUICommand.HelpWeb_Back:
+                    case Enum_MUICommand.HelpWeb_Next:
+                    case Enum_MUICommand.HelpWeb_Home:
+                    case Enum_MUICommand.HelpWeb_Print:
                         this.ConfigKeyListCollection.FirstOrDefault(_KeyList => _KeyList.E == Enum_ConfigkeyType.Help).Items.Add(Modify);
                         break;
-                    case Enum_MUICommand.GXW3MovieCreate:
-                    case Enum_MUICommand.GXW3MovieRemove:
-                    case Enum_MUICommand.GXW3MovieCopy:
-                    case Enum_MUICommand.GXW3AddrReferenceCreate:
-                    case Enum_MUICommand.GXW3AddrReferenceRemove:
-                    case Enum_MUICommand.GXW3AddrReferenceCopy:
-                    case Enum_MUICommand.GXW3AddrOnlyCreate:
-                    case Enum_MUICommand.GXW3AddrOnlyRemove:
-                    case Enum_MUICommand.GXW3AddrOnlyCopy:
+                    case Enum_MUICommand.GXW3_PasteMore:
+                    case Enum_MUICommand.GXW3_PasteInsert:
+                    case Enum_MUICommand.GXW3_Inverse:
+                    case Enum_MUICommand.GXW3_PulseSetReset:
+                    case Enum_MUICommand.GXW3_GotoStep:
+                    case Enum_MUICommand.GXW3_GotoPreviousParagraph:
+                    case Enum_MUICommand.GXW3_GotoNextParagraph:
+                    case Enum_MUICommand.GXW3_ChangeValue:
+                    case Enum_MUICommand.GXW3_LineComment:
+                    case Enum_MUICommand.GXW3_AI_Generation:
                         this.ConfigKeyListCollection.FirstOrDefault(_KeyList => _KeyList.E == Enum_ConfigkeyType.GXW3).Items.Add(Modify);
                         break;
-                    case Enum_MUICommand.NewGroupOnCAD:
-                    case Enum_MUICommand.NewChartOnCAD:
-                    case Enum_MUICommand.NewInfoOnCAD:
-                    case Enum_MUICommand.ProjFindOnCAD:
-                    case Enum_MUICommand.ValElemEdiApplyOnCAD:
-                    case Enum_MUICommand.ValElemEdiCancOnCAD:
-                    case Enum_MUICommand.ValElemEdiCopyOnCAD:
-                    case Enum_MUICommand.ValElemEdiPasteOnCAD:
-                    case Enum_MUICommand.CopyValElemOnCAD:
-                    case Enum_MUICommand.UseValueAddressOnCAD:
-                    case Enum_MUICommand.OpenPathOnCAD:
-                    case Enum_MUICommand.ShowAttrOnCAD:
-                    case Enum_MUICommand.OpenOnCAD:
-                    case Enum_MUICommand.ProjSaveOnCAD:
-                    case Enum_MUICommand.NewVariableOnCAD:
-                    case Enum_MUICommand.ExploreOnCAD:
-                    case Enum_MUICommand.CheckWhileCloseOnCAD:
-                    case Enum_MUICommand.CAD:
-                    case Enum_MUICommand.MovieVerticalOnCAD:
-                    case Enum_MUICommand.MovieVertical_InvertOnCAD:
-                    case Enum_MUICommand.MovieHorizontalOnCAD:
-                    case Enum_MUICommand.MovieHorizontal_InvertOnCAD:
-                    case Enum_MUICommand.NewFileOnCAD:
-                    case Enum_MUICommand.GroupCreateOnCAD:
-                    case Enum_MUICommand.GroupDeleteOnCAD:
-                    case Enum_MUICommand.ProjRenameOnCAD:
-                    case Enum_MUICommand.ProjDeleteOnCAD:
-                    case Enum_MUICommand.ProjRefreshOnCAD:
-                    case Enum_MUICommand.CloseInstanceOnCAD:
-                    case Enum_MUICommand.CloseAnotherInstanceOnCAD:
-                    case Enum_MUICommand.CloseAllInstanceOnCAD:
-                    case Enum_MUICommand.CloseToRightOnCAD:
-                    case Enum_MUICommand.CloseToLeftOnCAD:
-                    case Enum_MUICommand.MoviePlayPauseOnCAD:
-                    case Enum_MUICommand.MovieFasterOnCAD:
-                    case Enum_MUICommand.MovieSlowerOnCAD:
-                    case Enum_MUICommand.MovieMoveTopOnCAD:
-                    case Enum_MUICommand.MovieMoveLeftOnCAD:
-                    case Enum_MUICommand.MovieMoveUpOnCAD:
-                    case Enum_MUICommand.MovieMoveDownOnCAD:
-                    case Enum_MUICommand.MovieMoveRightOnCAD:
-                    case Enum_MUICommand.MovieMoveBottomOnCAD:
-                    case Enum_MUICommand.MovieShrinkOnCAD:
-                    case Enum_MUICommand.MovieAmplifyOnCAD:
-                    case Enum_MUICommand.MovieClearTraceOnCAD:
-                    case Enum_MUICommand.MovieHideValueOnCAD:
-                    case Enum_MUICommand.MoviePlayOnCAD:
-                    case Enum_MUICommand.MoviePauseOnCAD:
-                    case Enum_MUICommand.Movie_StopOnCAD:
-                    case Enum_MUICommand.InsertLineOnCAD:
-                    case Enum_MUICommand.RemoveLineOnCAD:
-                    case Enum_MUICommand.SetEndOnCAD:
-                    case Enum_MUICommand.CopyLineOnCAD:
-                    case Enum_MUICommand.PasteLineOnCAD:
-                    case Enum_MUICommand.WriteDataOnCAD:
-                    case Enum_MUICommand.CloseInfoTabOnCAD:
-                    case Enum_MUICommand.ValueCopyOnCAD:
-                    case Enum_MUICommand.ValuePasteOnCAD:
-                    case Enum_MUICommand.ValueFindOnCAD:
-                    case Enum_MUICommand.ImportOnCAD:
-                    case Enum_MUICommand.ExportOnCAD:
-                    case Enum_MUICommand.OpenFormConfigsOnCAD:
+                    case Enum_MUICommand.CAD_New:
+                    case Enum_MUICommand.CAD_Open:
+                    case Enum_MUICommand.CAD_Save:
+                    case Enum_MUICommand.CAD_SaveAs:
+                    case Enum_MUICommand.CAD_Close:
+                    case Enum_MUICommand.CAD_CreateLine:
+                    case Enum_MUICommand.CAD_CreateParallelLines:
+                    case Enum_MUICommand.CAD_CreateSequenceLine:
+                    case Enum_MUICommand.CAD_CreatePolygon:
+                    case Enum_MUICommand.CAD_CreatePolygonFromCenter:
+                    case Enum_MUICommand.CAD_CreatePolygonFromEdge:
+                    case Enum_MUICommand.CAD_CreateEllipse:
+                    case Enum_MUICommand.CAD_CreateEllipseFromCenter:
+                    case Enum_MUICommand.CAD_CreateEllipseFromAxis:
+                    case Enum_MUICommand.CAD_CreateEllipseArc:
+                    case Enum_MUICommand.CAD_CreateCurve:
+                    case Enum_MUICommand.CAD_CreateBSplineControl:
+                    case Enum_MUICommand.CAD_CreateBSplineFit:
+                    case Enum_MUICommand.CAD_CreateBezier:
+                    case Enum_MUICommand.CAD_CreateFormulaCurve:
+                    case Enum_MUICommand.CAD_CreateCircle:
+                    case Enum_MUICommand.CAD_CreateCircleFromRadius:
+                    case Enum_MUICommand.CAD_CreateCircleFromDiameter:
+                    case Enum_MUICommand.CAD_CreateCircleFrom2Points:
+                    case Enum_MUICommand.CAD_CreateCircleFrom3Points:
+                    case Enum_MUICommand.CAD_CreateCircleArc:
+                    case Enum_MUICommand.CAD_CreateCircleArcFrom3Points:
+                    case Enum_MUICommand.CAD_CreateCircleArcFromSCE:
+                    case Enum_MUICommand.CAD_CreateCircleArcFromSCA:
+                    case Enum_MUICommand.CAD_CreateCircleArcFromSCL:
+                    case Enum_MUICommand.CAD_CreateCircleArcFromSEA:
+                    case Enum_MUICommand.CAD_CreateCircleArcFromSED:
+                    case Enum_MUICommand.CAD_CreateCircleArcFromSER:
+                    case Enum_MUICommand.CAD_CreateCircleArcFromCSE:
+                    case Enum_MUICommand.CAD_CreateCircleArcFromCSA:
+                    case Enum_MUICommand.CAD_CreateCircleArcFromCSL:
+                    case Enum_MUICommand.CAD_CreateText:
+                    case Enum_MUICommand.CAD_CreateImage:
+                    case Enum_MUICommand.CAD_Move:
+                    case Enum_MUICommand.CAD_MoveQuick:
+                    case Enum_MUICommand.CAD_MoveFromPoint:
+                    case Enum_MUICommand.CAD_Rotate:
+                    case Enum_MUICommand.CAD_Scale:
+                    case Enum_MUICommand.CAD_Mirror:
+                    case Enum_MUICommand.CAD_Army:
+                    case Enum_MUICommand.CAD_MatrixArmy:
+                    case Enum_MUICommand.CAD_RouteArmy:
+                    case Enum_MUICommand.CAD_CycleArmy:
+                    case Enum_MUICommand.CAD_CombineRoute:
+                    case Enum_MUICommand.CAD_AutoSort:
+                    case Enum_MUICommand.CAD_SelectSort:
+                    case Enum_MUICommand.CAD_HandleSort:
+                    case Enum_MUICommand.CAD_BuildGCode:
+                    case Enum_MUICommand.CAD_BuildCsv:
+                    case Enum_MUICommand.CAD_BuildSSD:
+                    case Enum_MUICommand.CAD_SelectSort_Sort:
+                    case Enum_MUICommand.CAD_SelectSort_Combine:
+                    case Enum_MUICommand.CAD_HandleSort_Clip:
+                    case Enum_MUICommand.CAD_HandleSort_ResetStart:
+                    case Enum_MUICommand.CAD_HandleSort_Combine:
+                    case Enum_MUICommand.CAD_Quit:
+                    case Enum_MUICommand.CAD_OpenLayerManager:
                         this.ConfigKeyListCollection.FirstOrDefault(_KeyList => _KeyList.E == Enum_ConfigkeyType.CAD).Items.Add(Modify);
                         break;
-                    case Enum_MUICommand.UDVCanc:
-                    case Enum_MUICommand.UDVApply:
-                    case Enum_MUICommand.UDVCanc_ValMani:
-                    case Enum_MUICommand.UDVApply_ValMani:
-                    case Enum_MUICommand.UDVCanc_UIC:
-                    case Enum_MUICommand.UDVApply_UIC:
-                    case Enum_MUICommand.UDVCanc_MC:
-                    case Enum_MUICommand.UDVApply_MC:
-                    case Enum_MUICommand.UDVAddRow:
-                    case Enum_MUICommand.UDVRemoveRow:
-                    case Enum_MUICommand.UDVRefAddRow:
-                    case Enum_MUICommand.UDVRefRemoveRow:
-                    case Enum_MUICommand.UDVImport:
-                    case Enum_MUICommand.UDVImport_ValMani:
-                    case Enum_MUICommand.UDVImport_UIC:
-                    case Enum_MUICommand.UDVImport_MC:
-                    case Enum_MUICommand.UDV:
-                    case Enum_MUICommand.UDVCopy:
-                    case Enum_MUICommand.UDVPaste:
-                    case Enum_MUICommand.UDVClean:
+                    case Enum_MUICommand.UDV_CreateProject:
+                    case Enum_MUICommand.UDV_RemoveProject:
+                    case Enum_MUICommand.UDV_ImportAsPlugin:
+                    case Enum_MUICommand.UDV_ExecutePlugin:
+                    case Enum_MUICommand.UDV_ToolBoxItem:
+                    case Enum_MUICommand.UDV_SizeToLocal:
+                    case Enum_MUICommand.UDV_SizeToScreen:
+                    case Enum_MUICommand.UDV_InsertScreen:
+                    case Enum_MUICommand.UDV_InsertWindow:
+                    case Enum_MUICommand.UDV_InsertHistory:
+                    case Enum_MUICommand.UDV_InsertBitAlert:
+                    case Enum_MUICommand.UDV_InsertCmpAlert:
+                    case Enum_MUICommand.UDV_InsertDisAlert:
+                    case Enum_MUICommand.UDV_Debug:
+                    case Enum_MUICommand.UDV_ExitDebug:
+                    case Enum_MUICommand.UDV_DebugWithSimulation:
+                    case Enum_MUICommand.UDV_DebugWithMonitor:
+                    case Enum_MUICommand.UDV_Properties:
+                    case Enum_MUICommand.UDV_MultiCopy:
+                    case Enum_MUICommand.UDV_AlignmentTop:
+                    case Enum_MUICommand.UDV_AlignmentBottom:
+                    case Enum_MUICommand.UDV_AlignmentLeft:
+                    case Enum_MUICommand.UDV_AlignmentRight:
+                    case Enum_MUICommand.UDV_AlignmentCenterH:
+                    case Enum_MUICommand.UDV_AlignmentCenterV:
+                    case Enum_MUICommand.UDV_UniformMarginH:
+                    case Enum_MUICommand.UDV_UniformMarginV:
+                    case Enum_MUICommand.UDV_UniformWidth:
+                    case Enum_MUICommand.UDV_UniformHeight:
+                    case Enum_MUICommand.UDV_UniformWidthAndHeight:
+                    case Enum_MUICommand.UDV_LevelTop:
+                    case Enum_MUICommand.UDV_LevelBottom:
+                    case Enum_MUICommand.UDV_LevelUp:
+                    case Enum_MUICommand.UDV_LevelDown:
+                    case Enum_MUICommand.UDV_Combine:
+                    case Enum_MUICommand.UDV_CancelCombine:
+                    case Enum_MUICommand.UDV_ScaleNormal:
+                    case Enum_MUICommand.UDV_ShowGridWave:
+                    case Enum_MUICommand.UDV_ScreenSnap:
+                    case Enum_MUICommand.UDV_ProjectProperties:
+                    case Enum_MUICommand.UDV_RouteSimulator_RecoverMaterial:
+                    case Enum_MUICommand.UDV_RouteSimulator_ImportMaterialExpectedShape:
+                    case Enum_MUICommand.UDV_RouteSimulator_ExportMotionData:
                         this.ConfigKeyListCollection.FirstOrDefault(_KeyList => _KeyList.E == Enum_ConfigkeyType.UDV).Items.Add(Modify);
                         break;
-                    case Enum_MUICommand.MC_Open:
-                    case Enum_MUICommand.MC_Execute:
-                    case Enum_MUICommand.MC_ShowAttr:
-                    case Enum_MUICommand.MC_Explore:
+                    case Enum_MUICommand.MC_CreatePlcAxis:
+                    case Enum_MUICommand.MC_EnableEtherCat:
+                    case Enum_MUICommand.MC_CreateEtherCatSlave:
+                    case Enum_MUICommand.MC_RemoveAllEtherCatSlave:
                         this.ConfigKeyListCollection.FirstOrDefault(_KeyList => _KeyList.E == Enum_ConfigkeyType.MC).Items.Add(Modify);
                         break;
                 }
@@ -704,7 +919,7 @@ namespace Draverio.Dialogs.Configs.Views
                         this.IsKeyInput = false;
                         if (this.Key == Key.None)
                             return;
-                        if (this.SelectedModify.IsNotNull())
+                        if (this.SelectedModify != null)
                             try
                             {
                                 // KeyGesture throws NotSupportedException for combinations it
@@ -735,7 +950,7 @@ namespace Draverio.Dialogs.Configs.Views
         /// </summary>
         private void BN_RemoveKey_Click(object sender, RoutedEventArgs e)
         {
-            if (SelectedModify.IsNotNull())
+            if (SelectedModify != null)
             {
                 SelectedModify.IsRemoveKey = true;
                 SelectedModify.NewKey = null;
@@ -776,7 +991,7 @@ namespace Draverio.Dialogs.Configs.Views
                     var _IMCommand = App.MC.GetCommand(_Command);
                     // Matching below relies on GetCommand returning the same command object the
                     // item holds. Commands it does not know are skipped.
-                    if (_IMCommand.IsNull()) continue;
+                    if (_IMCommand == null) continue;
                     var _ConfigIKeyConfig = default(ConfigKeyItem);
                     // The entry is removed once applied, so if the file lists a command twice only
                     // the first entry is used.
@@ -798,7 +1013,7 @@ namespace Draverio.Dialogs.Configs.Views
                     // Only a prototype that is a different object from the item's own command and
                     // is a RoutedCommand is consulted. The object casts compare references, not
                     // any overloaded equality.
-                    if (_Prototype.IsNotNull() && (object)_Prototype != (object)_NowKeyConfig.Command &&
+                    if (_Prototype != null && (object)_Prototype != (object)_NowKeyConfig.Command &&
                         _Prototype is RoutedCommand)
                     {
                         var _OtherKeyGestures = ((RoutedCommand)_Prototype).InputGestures;
@@ -817,7 +1032,7 @@ namespace Draverio.Dialogs.Configs.Views
                                 break;
                             }
                         }
-                        if (_NowKeyConfig.NewKey.IsNotNull())
+                        if (_NowKeyConfig.NewKey != null)
                             _DircItems.Remove(_NowKeyConfig.Command);
                     }
                 }
@@ -859,12 +1074,12 @@ namespace Draverio.Dialogs.Configs.Views
 
         private void BN_Import_Click(object sender, RoutedEventArgs e)
         {
-            App.MC.Execute(Enum_MUICommand.Import);
+            App.MC.Execute(Enum_MUICommand.ImportAppConfig);
         }
 
         private void BN_Export_Click(object sender, RoutedEventArgs e)
         {
-            App.MC.Execute(Enum_MUICommand.Export);
+            App.MC.Execute(Enum_MUICommand.ExportAppConfig);
         }
 
         #endregion
@@ -881,7 +1096,7 @@ namespace Draverio.Dialogs.Configs.Views
         private void KeyCheck()
         {
             var _Duplicates=
-                this.Modifies.Where(Modify => (Modify.NewKey.IsNotNull() || Modify.Key.IsNotNull()) && 
+                this.Modifies.Where(Modify => (Modify.NewKey != null || Modify.Key != null) && 
                     this.Modifies.Count(item => item.KeyText.Equals(Modify.KeyText)) > 1).ToList();
             foreach (var _Duplicate in _Duplicates) _Duplicate.IsDuplicate = true;
             // Every item not in the duplicate list gets an explicit false, so a resolved clash

@@ -406,12 +406,12 @@ namespace Draverio.Dialogs.Configs.Views
         /// </summary>
         private void BN_Import_Click(object sender, RoutedEventArgs e)
         {
-            App.MC.Execute(Enum_MUICommand._0010_0041);
+            App.MC.Execute(Enum_MUICommand.ImportAppConfig);
         }
 
         private void BN_Export_Click(object sender, RoutedEventArgs e)
         {
-            App.MC.Execute(Enum_MUICommand._0010_0049);
+            App.MC.Execute(Enum_MUICommand.ExportAppConfig);
         }
     }
 }

@@ -20,6 +20,8 @@ namespace Draverio.Common.Programs.Values
 		FastBit = 36, FastCoil = 37, FloatValueL = 38, FloatValueM = 39, MWord = 40, FastShort = 41,
 		SMCoil_Power = 42, MMCoil_Power = 43, MMArray_Power = 44, OC_StringM = 45, SMArray_Power = 46,
 		P = 47,
+		// The library's own and environment memory that 009's library memory editor leaves out
+		Lib = 48, Env = 49,
 		// The name 008 (FOLLOW) uses for the D store
 		DSTORE = D,
 	}

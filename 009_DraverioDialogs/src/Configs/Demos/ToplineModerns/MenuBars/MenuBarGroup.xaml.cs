@@ -1,4 +1,4 @@
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Configs;
 using Draverio.Common.UI.Colors;
 using Draverio.Common.UI.Fonts;

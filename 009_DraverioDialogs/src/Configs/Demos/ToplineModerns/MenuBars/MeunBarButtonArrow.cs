@@ -1,4 +1,4 @@
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.UI.Fonts;
 using Draverio.Common.UI.Themes;
 using Draverio.Extensions.Interfaces;

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Effects;
 using Draverio.Common;
-using Draverio.Common.UI.Assists;
 using Draverio.Common.UI.Themes;
 
 namespace Draverio.Dialogs.Configs.Demos.ToplineModerns.MenuBars
