@@ -108,7 +108,7 @@ namespace Draverio.Dialogs.Projects
             base.OnPropertyChanged(e);
             if (e.Property == UIElement.IsVisibleProperty)
             {
-                // Runs on each showing, so the KeepSourceRam flag follows the project setting at
+                // Runs on each showing, so the NotClearHolding flag follows the project setting at
                 // that moment, not when the dialog was built.
                 if (!(bool)e.OldValue && (bool)e.NewValue)     //从false到true
                 {
@@ -121,15 +121,15 @@ namespace Draverio.Dialogs.Projects
                     {
                         return;
                     }
-                    // NotClear sets KeepSourceRam and returns early; otherwise the flag is
+                    // NotClear sets NotClearHolding and returns early; otherwise the flag is
                     // cleared, so exactly one branch applies.
                     if (App.MC.Pro.Para.Hold.NotClear)
                     {
-                        App.MC.Com.UICore.DownloadConfig |= Enum_DownloadConfig.KeepSourceRam;
+                        App.MC.Com.UICore.DownloadConfig |= Enum_DownloadConfig.NotClearHolding;
                         return;
                     }
-                    // Clears only KeepSourceRam; the other DownloadConfig flags keep their values.
-                    App.MC.Com.UICore.DownloadConfig &= ~Enum_DownloadConfig.KeepSourceRam;
+                    // Clears only NotClearHolding; the other DownloadConfig flags keep their values.
+                    App.MC.Com.UICore.DownloadConfig &= ~Enum_DownloadConfig.NotClearHolding;
                 }
             }
         }

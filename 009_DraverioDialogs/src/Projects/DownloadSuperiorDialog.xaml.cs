@@ -1,8 +1,6 @@
 using Draverio.Common;
 using Draverio.Common.Comm.Downloads;
 using Draverio.Common.Dialogs;
-using Draverio.Common.Dialogs.Custom;
-using Draverio.Common.Misc;
 using Draverio.Dialogs.Projects.Downloads;
 using System;
 using System.Collections.Generic;
@@ -198,8 +196,8 @@ namespace Draverio.Dialogs.Projects
 
 			foreach(var etarget in this.Core.DefaultTargets)
 			{
-				// _Begin_ is the placeholder value and never becomes a real download row.
-				if (etarget == Enum_DownloadTarget._Begin_)
+				// None is the placeholder value and never becomes a real download row.
+				if (etarget == Enum_DownloadTarget.None)
 					continue;
 
 				DownloadTargetItem item = new DownloadTargetItem();
@@ -209,11 +207,11 @@ namespace Draverio.Dialogs.Projects
 					);
 				this.Targets.Add(item);
 
-				if (etarget == Enum_DownloadTarget.Plc)
+				if (etarget == Enum_DownloadTarget.PLC)
 					item.IconText = this.Core.DefaultPlcIconText;
-				else if (etarget == Enum_DownloadTarget.Ext)
+				else if (etarget == Enum_DownloadTarget.ExpansionUnitBarCode)
 					item.IconText = this.Core.DefaultExtIconText;
-				else if (etarget == Enum_DownloadTarget.Firmware)
+				else if (etarget == Enum_DownloadTarget.FPGA)
 					item.FileName = $@"{App.Path}\downg\FPGA_Moudle.bin";
 			}
 
@@ -325,9 +323,9 @@ namespace Draverio.Dialogs.Projects
 
 					switch(runner.SuperInfo.E)
 					{
-						case Enum_DownloadSuperiorInfo.PasswordPassword:
-						case Enum_DownloadSuperiorInfo.PasswordTarget:
-						case Enum_DownloadSuperiorInfo.PasswordProtect:
+						case Enum_DownloadSuperiorInfo.DownloadPassword:
+						case Enum_DownloadSuperiorInfo.UploadPassword:
+						case Enum_DownloadSuperiorInfo.MonitorPassword:
 							view.TX_Password.Visibility = Visibility.Visible;
 							view.BN_ProgYes.Visibility = Visibility.Visible;
 							view.BN_ProgNo.Visibility = Visibility.Visible;
@@ -382,12 +380,12 @@ namespace Draverio.Dialogs.Projects
 			DownloadTargetView baseView = (DownloadTargetView)sender;
 
 			// A new empty row is appended only when the last row gets a real target. Edits to
-			// earlier rows, or picking _Begin_ on the last row, add nothing, so there is always
+			// earlier rows, or picking None on the last row, add nothing, so there is always
 			// exactly one trailing placeholder.
 			if (baseView.Core != this.Targets.LastOrDefault())
 				return;
 
-			if (baseView.Core.Target.E == Enum_DownloadTarget._Begin_)
+			if (baseView.Core.Target.E == Enum_DownloadTarget.None)
 				return;
 
 			DownloadTargetItem item = new DownloadTargetItem();

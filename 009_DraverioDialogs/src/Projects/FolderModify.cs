@@ -3,9 +3,6 @@ using Draverio.Common;
 using Draverio.Common.Collection;
 using Draverio.Common.Mains.ProjTrees;
 using Draverio.Common.Programs.Values;
-using Draverio.Common.Programs.Ymls;
-using Draverio.Common.Windows;
-using Draverio.Common.Windows.Converters;
 using System.ComponentModel;
 namespace Draverio.Dialogs.Projects
 {

@@ -95,11 +95,11 @@ namespace Draverio.Dialogs.Projects
         }
 
         /// <summary>
-        /// This defaults to Ladder, so the first showing opens on the ladder type when it exists.
+        /// This defaults to Program, so the first showing opens on the ladder type when it exists.
         /// </summary>
         public static readonly DependencyProperty SelectedTypePreviewProperty =
             DependencyProperty.Register("SelectedTypePreview", typeof(Enum_ImportType), typeof(ImportDialog),
-                new PropertyMetadata(Enum_ImportType.Ladder, OnPropertyChanged_SelectedTypePreview));
+                new PropertyMetadata(Enum_ImportType.Program, OnPropertyChanged_SelectedTypePreview));
 
         static void OnPropertyChanged_SelectedTypePreview(DependencyObject d, DependencyPropertyChangedEventArgs e)
         { if (d is ImportDialog t) t.OnSelectedTypePreviewChanged(e); }
@@ -242,12 +242,12 @@ namespace Draverio.Dialogs.Projects
 
             var proj = App.MC.Pro;
 
-            newtype = new ImportType(Enum_ImportType.Ladder);
+            newtype = new ImportType(Enum_ImportType.Program);
             types.Add(newtype);
 
             foreach (var _ in proj.Lads)
             {
-                newtype.Items.Add(new ImportItem(Enum_ImportItem.Exist, newtype, _));
+                newtype.Items.Add(new ImportItem(Enum_ImportItem.None, newtype, _));
             }
 
             // Init FuncBlock
@@ -257,66 +257,66 @@ namespace Draverio.Dialogs.Projects
 
             foreach (var _ in proj.Fbks)
             {
-                newtype.Items.Add(new ImportItem(Enum_ImportItem.Exist, newtype, _));
+                newtype.Items.Add(new ImportItem(Enum_ImportItem.None, newtype, _));
             }
 
             // Init Values
 
-            newtype = new ImportType(Enum_ImportType.ValueAll);
+            newtype = new ImportType(Enum_ImportType.ElemList);
             types.Add(newtype);
 
             {
                 // The "all values" entry is always the first item of this type and is marked
-                // NoEmpty. The user value entries follow in index order as Exist items.
-                var ves = new ImportItem(Enum_ImportItem.NoEmpty, newtype, proj.VES.All);
+                // DefaultTable. The user value entries follow in index order as None items.
+                var ves = new ImportItem(Enum_ImportItem.DefaultTable, newtype, proj.VES.All);
                 newtype.Items.Add(ves);
 
                 for (int i = 0; i < proj.VES.UserCount; i++)
                 {
                     var eb = proj.VES.GetUser(i);
 
-                    var eve = new ImportItem(Enum_ImportItem.Exist, newtype, eb);
+                    var eve = new ImportItem(Enum_ImportItem.None, newtype, eb);
                     newtype.Items.Add(eve);
                 }
             }
 
-            newtype = new ImportType(Enum_ImportType.ValueInit);
+            newtype = new ImportType(Enum_ImportType.InitList);
             types.Add(newtype);
 
             for (int i = 0; i < proj.VIS.Count; i++)
             {
                 var vil = proj.VIS[i];
 
-                // Only the first init list gets NoEmpty. Every later list is marked Exist.
-                var vie = new ImportItem(i == 0 ? Enum_ImportItem.NoEmpty : Enum_ImportItem.Exist, newtype, vil);
+                // Only the first init list gets DefaultTable. Every later list is marked None.
+                var vie = new ImportItem(i == 0 ? Enum_ImportItem.DefaultTable : Enum_ImportItem.None, newtype, vil);
                 newtype.Items.Add(vie);
             }
 
-            newtype = new ImportType(Enum_ImportType.ValueMoni);
+            newtype = new ImportType(Enum_ImportType.MoniList);
             types.Add(newtype);
 
             for (int i = 0; i < proj.VMS.Count; i++)
             {
                 var vml = proj.VMS[i];
 
-                // The same rule applies here: the first monitor list is NoEmpty and the rest are
-                // Exist.
-                var vme = new ImportItem(i == 0 ? Enum_ImportItem.NoEmpty : Enum_ImportItem.Exist, newtype, vml);
+                // The same rule applies here: the first monitor list is DefaultTable and the rest are
+                // None.
+                var vme = new ImportItem(i == 0 ? Enum_ImportItem.DefaultTable : Enum_ImportItem.None, newtype, vml);
                 newtype.Items.Add(vme);
             }
 
-            newtype = new ImportType(Enum_ImportType.ValuePath);
+            newtype = new ImportType(Enum_ImportType.Chart);
             types.Add(newtype);
 
             {
-                // Path items come only from the first element of VPS, one Exist item per entry.
+                // Path items come only from the first element of VPS, one None item per entry.
                 var vpl = proj.VPS[0];
 
                 for (int i = 0; i < vpl.Count; i++)
                 {
                     var vpi = vpl[i];
 
-                    var vpe = new ImportItem(Enum_ImportItem.Exist, newtype, vpi);
+                    var vpe = new ImportItem(Enum_ImportItem.None, newtype, vpi);
                     newtype.Items.Add(vpe);
                 }
 
@@ -362,14 +362,14 @@ namespace Draverio.Dialogs.Projects
                                 $"{CommonResources.OFile}(*.o)|*.c;*.h;*.o";
                 dialog.Multiselect = true;
             }
-            else if (SelectedType.E == Enum_ImportType.ValuePath)
+            else if (SelectedType.E == Enum_ImportType.Chart)
             {
                 dialog.Filter = $"{CommonResources.CsvFile}|*.csv|" +
                                 $"{CommonResources.TxtFile}|*.txt|" +
                                 $"{CommonResources.ZippedFile}(*.7z)|*.7z";
                 dialog.Multiselect = false;
             }
-            else if (SelectedType.E == Enum_ImportType.Ladder)
+            else if (SelectedType.E == Enum_ImportType.Program)
             {
                 dialog.Filter = $"{CommonResources.CsvFile}|*.csv|" +
                                 $"{CommonResources.TxtFile}|*.txt|" +

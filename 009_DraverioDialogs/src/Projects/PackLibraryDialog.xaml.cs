@@ -1,5 +1,4 @@
 using Draverio.Common;
-using Draverio.Common.Data;
 using Draverio.Common.Dialogs;
 using System.CodeDom.Compiler;
 using System.Windows;

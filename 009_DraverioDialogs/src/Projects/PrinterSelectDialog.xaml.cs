@@ -80,7 +80,7 @@ namespace Draverio.Dialogs.Projects
             set { SetValue(SelectedTypePreviewProperty, value); }
         }
         public static readonly DependencyProperty SelectedTypePreviewProperty =
-            DependencyProperty.Register("SelectedTypePreview", typeof(Enum_PrintType), typeof(PrinterSelectDialog), new PropertyMetadata(Enum_PrintType.CheckList, new PropertyChangedCallback(OnPropertyChanged_SelectedTypePreview)));
+            DependencyProperty.Register("SelectedTypePreview", typeof(Enum_PrintType), typeof(PrinterSelectDialog), new PropertyMetadata(Enum_PrintType.Program, new PropertyChangedCallback(OnPropertyChanged_SelectedTypePreview)));
         private static void OnPropertyChanged_SelectedTypePreview(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             if (d is PrinterSelectDialog)
@@ -103,14 +103,14 @@ namespace Draverio.Dialogs.Projects
             var oldType = SelectedType;
             var proj = App.MC.Pro;
 
-            type = new PrintType(Enum_PrintType.CheckList);
+            type = new PrintType(Enum_PrintType.Program);
             // Looks up the old category before TypeList is replaced at the end, so earlier ticks
             // can still be read while the new items are built.
-            var oldtype_ctl = TypeList?.FirstOrDefault(_oldtype => _oldtype.E == Enum_PrintType.CheckList);
+            var oldtype_ctl = TypeList?.FirstOrDefault(_oldtype => _oldtype.E == Enum_PrintType.Program);
             types.Add(type);
             foreach (var lad in proj.Lads)
             {
-                var printitem = new PrintItem(Enum_PrintItem.Normal, type, lad);
+                var printitem = new PrintItem(Enum_PrintItem.None, type, lad);
                 type.Items.Add(printitem);
                 // Null-conditional lookups make the first opening, with an empty or absent old
                 // list, leave everything unticked rather than throw.
@@ -118,25 +118,25 @@ namespace Draverio.Dialogs.Projects
                     _olditem => _olditem.Data == lad && _olditem.IsExport) != null;
             }
 
-            type = new PrintType(Enum_PrintType.FuncList);
-            var oldtype_fbk = TypeList?.FirstOrDefault(_oldtype => _oldtype.E == Enum_PrintType.FuncList);
+            type = new PrintType(Enum_PrintType.FuncBlock);
+            var oldtype_fbk = TypeList?.FirstOrDefault(_oldtype => _oldtype.E == Enum_PrintType.FuncBlock);
             types.Add(type);
             foreach (var fbk in proj.Fbks)
             {
-                var printitem = new PrintItem(Enum_PrintItem.Normal, type, fbk);
+                var printitem = new PrintItem(Enum_PrintItem.None, type, fbk);
                 type.Items.Add(printitem);
                 printitem.IsExport = oldtype_fbk?.Items?.FirstOrDefault(
                     _olditem => _olditem.Data == fbk && _olditem.IsExport) != null;
             }
 
-            type = new PrintType(Enum_PrintType.ValList_All);
-            var oldtype_val_all = TypeList?.FirstOrDefault(_oldtype => _oldtype.E == Enum_PrintType.ValList_All);
+            type = new PrintType(Enum_PrintType.ElemList);
+            var oldtype_val_all = TypeList?.FirstOrDefault(_oldtype => _oldtype.E == Enum_PrintType.ElemList);
             types.Add(type);
 
 
-            // The whole-variable entry is the Main item and goes first, ahead of the per-user
+            // The whole-variable entry is the DefaultTable item and goes first, ahead of the per-user
             // elements below. UserCount of zero leaves only this entry.
-            item = new PrintItem(Enum_PrintItem.Main, type, proj.VES.All);
+            item = new PrintItem(Enum_PrintItem.DefaultTable, type, proj.VES.All);
             type.Items.Add((PrintItem)item);
             ((PrintItem)item).IsExport = null != oldtype_val_all?.Items?.FirstOrDefault(
                 _olditem => _olditem.Data == proj.VES.All && _olditem.IsExport);
@@ -144,47 +144,47 @@ namespace Draverio.Dialogs.Projects
             for (int i = 0; i < proj.VES.UserCount; i++)
             {
                 var valelem = proj.VES.GetUser(i);
-                var printitem = new PrintItem(Enum_PrintItem.Normal, type, valelem);
+                var printitem = new PrintItem(Enum_PrintItem.None, type, valelem);
                 type.Items.Add(printitem);
                 printitem.IsExport = oldtype_val_all?.Items?.FirstOrDefault(
                     _olditem => _olditem.Data == valelem && _olditem.IsExport) != null;
             }
 
-            type = new PrintType(Enum_PrintType.InitValList);
-            var oldtype_val_init = TypeList?.FirstOrDefault(_oldtype => _oldtype.E == Enum_PrintType.InitValList);
+            type = new PrintType(Enum_PrintType.InitList);
+            var oldtype_val_init = TypeList?.FirstOrDefault(_oldtype => _oldtype.E == Enum_PrintType.InitList);
             types.Add(type);
             for (int i = 0; i < proj.VIS.Count; i++)
             {
                 var valinitlist = proj.VIS[i];
-                // Only the first list, index 0, is marked Main. The rest are Normal, so an empty
+                // Only the first list, index 0, is marked DefaultTable. The rest are None, so an empty
                 // VIS yields a category with no items.
-                var printitem = new PrintItem(i == 0 ? Enum_PrintItem.Main : Enum_PrintItem.Normal, type, valinitlist);
+                var printitem = new PrintItem(i == 0 ? Enum_PrintItem.DefaultTable : Enum_PrintItem.None, type, valinitlist);
                 type.Items.Add(printitem);
                 printitem.IsExport = oldtype_val_init?.Items?.FirstOrDefault(
                     _olditem => _olditem.Data == valinitlist && _olditem.IsExport) != null;
             }
 
-            type = new PrintType(Enum_PrintType.ValMoniList);
-            var oldtype_val_moni = TypeList?.FirstOrDefault(_oldtype => _oldtype.E == Enum_PrintType.ValMoniList);
+            type = new PrintType(Enum_PrintType.MoniList);
+            var oldtype_val_moni = TypeList?.FirstOrDefault(_oldtype => _oldtype.E == Enum_PrintType.MoniList);
             types.Add(type);
             for (int i = 0; i < proj.VMS.Count; i++)
             {
                 var valmoni = proj.VMS[i];
-                var printitem = new PrintItem(i == 0 ? Enum_PrintItem.Main : Enum_PrintItem.Normal, type, valmoni);
+                var printitem = new PrintItem(i == 0 ? Enum_PrintItem.DefaultTable : Enum_PrintItem.None, type, valmoni);
                 type.Items.Add(printitem);
                 printitem.IsExport = oldtype_val_moni?.Items?.FirstOrDefault(
                     _olditem => _olditem.Data == valmoni && _olditem.IsExport) != null;
             }
 
-            type = new PrintType(Enum_PrintType.PathList);
-            var oldtype_path = TypeList?.FirstOrDefault(_oldtype => _oldtype.E == Enum_PrintType.PathList);
+            type = new PrintType(Enum_PrintType.Chart);
+            var oldtype_path = TypeList?.FirstOrDefault(_oldtype => _oldtype.E == Enum_PrintType.Chart);
             types.Add(type);
             // Only the first path list is offered for printing. Index 0 must exist or this throws.
             var pathlist = proj.VPS[0];
             for (int i = 0; i < pathlist.Count; i++)
             {
                 var pathitem = pathlist[i];
-                var printitem = new PrintItem(Enum_PrintItem.Normal, type, pathitem);
+                var printitem = new PrintItem(Enum_PrintItem.None, type, pathitem);
                 type.Items.Add(printitem);
                 printitem.IsExport = oldtype_path?.Items?.FirstOrDefault(
                     _olditem => _olditem.Data == pathitem && _olditem.IsExport) != null;
@@ -194,7 +194,7 @@ namespace Draverio.Dialogs.Projects
             // next line then overrides it with the category remembered in SelectedTypePreview.
             TypeList = types;
 
-            // SelectedTypePreview defaults to CheckList, so the first opening shows the ladder
+            // SelectedTypePreview defaults to Program, so the first opening shows the ladder
             // category. Every category is always created, so this match normally succeeds.
             SelectedType = TypeList.FirstOrDefault(_extype => _extype.E == SelectedTypePreview);
             // Keeps the remembered category in step with the actual selection. When no category

@@ -5,13 +5,7 @@ using Draverio.Common.Dialogs;
 using Draverio.Common.Dialogs.Exports;
 using Draverio.Common.Mains.ProjTrees;
 using Draverio.Common.Programs.Values;
-using Draverio.Common.Programs.Ymls;
-using Draverio.Common.Tests.Values;
-using Draverio.Common.Windows;
-using Draverio.Common.Windows.Controls;
-using Draverio.Common.Windows.Converters;
 using Draverio.Dialogs.Projects.Exports;
-using Draverio.Extensions.Interfaces.Storages;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -33,7 +27,7 @@ namespace Draverio.Dialogs.Projects
         public static readonly DependencyProperty FilePathProperty = DependencyProperty.Register(
             "FilePath", typeof(string), typeof(ExportDialog), new PropertyMetadata(string.Empty, OnPropertyChanged_FilePath));
         public static readonly DependencyProperty SelectedTypePreviewProperty = DependencyProperty.Register(
-            "SelectedTypePreview", typeof(Enum_ExportType), typeof(ExportDialog), new PropertyMetadata(Enum_ExportType.Lad, OnPropertyChanged_SelectedTypePreview));
+            "SelectedTypePreview", typeof(Enum_ExportType), typeof(ExportDialog), new PropertyMetadata(Enum_ExportType.Program, OnPropertyChanged_SelectedTypePreview));
         public event RoutedEventHandler Yes;
         public event RoutedEventHandler No;
 
@@ -105,64 +99,64 @@ namespace Draverio.Dialogs.Projects
 
             IProject proj = App.MC.Pro;
 
-            extype = new ExportType(Enum_ExportType.Lad);
+            extype = new ExportType(Enum_ExportType.Program);
             list.Add(extype);
             foreach (var lad in proj.Lads)
             {
-                extype.Items.Add(new ExportItem(Enum_ExportItem.Item, extype, lad));
+                extype.Items.Add(new ExportItem(Enum_ExportItem.None, extype, lad));
             }
 
-            extype = new ExportType(Enum_ExportType.Fbk);
+            extype = new ExportType(Enum_ExportType.FuncBlock);
             list.Add(extype);
             foreach (var fbk in proj.Fbks)
             {
-                extype.Items.Add(new ExportItem(Enum_ExportItem.Item, extype, fbk));
+                extype.Items.Add(new ExportItem(Enum_ExportItem.None, extype, fbk));
             }
 
-            extype = new ExportType(Enum_ExportType.User);
+            extype = new ExportType(Enum_ExportType.ElemList);
             list.Add(extype);
-            exitem = new ExportItem(Enum_ExportItem.All, extype, proj.VES.All);
+            exitem = new ExportItem(Enum_ExportItem.DefaultTable, extype, proj.VES.All);
             extype.Items.Add(exitem);
             for (int i = 0, i1 = proj.VES.UserCount; i < i1; i++)
             {
                 IValElemList user = proj.VES.GetUser(i);
-                ExportItem item = new ExportItem(Enum_ExportItem.Item, extype, user);
+                ExportItem item = new ExportItem(Enum_ExportItem.None, extype, user);
                 extype.Items.Add(item);
             }
 
-            extype = new ExportType(Enum_ExportType.VIS);
+            extype = new ExportType(Enum_ExportType.InitList);
             list.Add(extype);
             for (int i = 0, i1 = proj.VIS.Count; i < i1; i++)
             {
                 IValInitList mi = proj.VIS[i];
                 ExportItem item = new ExportItem(
-                    0 == i ? Enum_ExportItem.All : Enum_ExportItem.Item,
+                    0 == i ? Enum_ExportItem.DefaultTable : Enum_ExportItem.None,
                     extype, mi);
                 extype.Items.Add(item);
             }
 
-            extype = new ExportType(Enum_ExportType.VMS);
+            extype = new ExportType(Enum_ExportType.MoniList);
             list.Add(extype);
             for (int i = 0, i1 = proj.VMS.Count; i < i1; i++)
             {
                 IValMoniList mi = proj.VMS[i];
                 ExportItem item = new ExportItem(
-                    0 == i ? Enum_ExportItem.All : Enum_ExportItem.Item,
+                    0 == i ? Enum_ExportItem.DefaultTable : Enum_ExportItem.None,
                     extype, mi);
                 extype.Items.Add(item);
             }
 
-            extype = new ExportType(Enum_ExportType.VPS);
+            extype = new ExportType(Enum_ExportType.Chart);
             list.Add(extype);
             var pathl = proj.VPS[0];
             for (int i = 0, i1 = pathl.Count; i < i1; i++)
             {
                 IValPathItem pi = pathl[i];
-                ExportItem item = new ExportItem(Enum_ExportItem.Item, extype, pi);
+                ExportItem item = new ExportItem(Enum_ExportItem.None, extype, pi);
                 extype.Items.Add(item);
             }
 
-            extype = new ExportType(Enum_ExportType.VPSTL);
+            extype = new ExportType(Enum_ExportType.Interaction);
             list.Add(extype);
 
             this.TypeList = list;
@@ -225,7 +219,7 @@ namespace Draverio.Dialogs.Projects
 
         void BN_File_Click(object sender, RoutedEventArgs e)
         {
-            if (Enum_ExportType.Fbk == SelectedType?.E)
+            if (Enum_ExportType.FuncBlock == SelectedType?.E)
             {
                 System.Windows.Forms.FolderBrowserDialog fbd =
                     new System.Windows.Forms.FolderBrowserDialog();
@@ -238,7 +232,7 @@ namespace Draverio.Dialogs.Projects
                     this.FilePath = fbd.SelectedPath;
                 }
             }
-            else if (Enum_ExportType.VPS == SelectedType?.E && App.MC.Pro.VPS.Timelines.Count() > 0)
+            else if (Enum_ExportType.Chart == SelectedType?.E && App.MC.Pro.VPS.Timelines.Count() > 0)
             {
                 var sfd = new Microsoft.Win32.SaveFileDialog();
                 sfd.Filter = string.Format("{0}|*.7z", Draverio.Common.Properties.Resources.ZippedFile);

@@ -43,4 +43,18 @@ namespace Draverio.Common.Dialogs
         double RateOfWidth { get; }
         double RateOfHeight { get; }
     }
+
+    /// <summary>
+    /// The host shows this dialog in a window the user cannot resize.
+    /// </summary>
+    public interface IDialogCannotResize : IDialog
+    {
+    }
+
+    /// <summary>
+    /// The host shows this dialog in a maximized window.
+    /// </summary>
+    public interface IDialogWithMaximumState : IDialog
+    {
+    }
 }

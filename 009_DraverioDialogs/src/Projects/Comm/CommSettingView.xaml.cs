@@ -1,10 +1,7 @@
 using Microsoft.Win32;
 using Draverio.Common;
 using Draverio.Common.Comm;
-using Draverio.Common.FileioBase;
 using Draverio.Common.UI;
-using Draverio.Dialogs.Common;
-using Draverio.Dialogs.Projects.Mobus;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -16,7 +13,7 @@ namespace Draverio.Dialogs.Projects.Comm
 	public partial class CommSettingView
 		: UserControl
 	{
-		public static readonly DependencyProperty CommWayProperty = DependencyProperty.Register("CommWay", typeof(Enum_CommWay), typeof(CommSettingView), new PropertyMetadata(Enum_CommWay.CANStandard, OnPropertyChanged_CommWay));
+		public static readonly DependencyProperty CommWayProperty = DependencyProperty.Register("CommWay", typeof(Enum_CommWay), typeof(CommSettingView), new PropertyMetadata(Enum_CommWay.Serial, OnPropertyChanged_CommWay));
 
 		public CommSettingView()
 		{
@@ -46,15 +43,15 @@ namespace Draverio.Dialogs.Projects.Comm
 		protected virtual void OnCommWayChanged(DependencyPropertyChangedEventArgs e)
 		{
 			// Keeps the three radio buttons in step with CommWay when it is set from outside; both
-			// USB-CAN values map to the single RB_1.
-			RB_0.IsChecked = (CommWay == Enum_CommWay.CANStandard);
-			RB_1.IsChecked = (CommWay == Enum_CommWay.UsbCan1 || CommWay == Enum_CommWay.UsbCan2);
-			RB_2.IsChecked = (CommWay == Enum_CommWay.EthernetTCP);
+			// USB values (Usb, UsbSerial) map to the single RB_1.
+			RB_0.IsChecked = (CommWay == Enum_CommWay.Serial);
+			RB_1.IsChecked = (CommWay == Enum_CommWay.Usb || CommWay == Enum_CommWay.UsbSerial);
+			RB_2.IsChecked = (CommWay == Enum_CommWay.Net);
 
-			// The settings group is hidden for either USB-CAN value, and network discovery is
-			// offered only for Ethernet TCP.
-			this.GB_Set.Visibility = (CommWay == Enum_CommWay.UsbCan1 || CommWay == Enum_CommWay.UsbCan2) ? Visibility.Collapsed : Visibility.Visible;
-			this.BN_CatchNetDevices.Visibility = (CommWay == Enum_CommWay.EthernetTCP) ? Visibility.Visible : Visibility.Collapsed;
+			// The settings group is hidden for either USB value, and network discovery is
+			// offered only for Net.
+			this.GB_Set.Visibility = (CommWay == Enum_CommWay.Usb || CommWay == Enum_CommWay.UsbSerial) ? Visibility.Collapsed : Visibility.Visible;
+			this.BN_CatchNetDevices.Visibility = (CommWay == Enum_CommWay.Net) ? Visibility.Visible : Visibility.Collapsed;
 		}
 
 		#endregion
@@ -71,19 +68,19 @@ namespace Draverio.Dialogs.Projects.Comm
 
 		private void RB_0_Checked(object sender, RoutedEventArgs e)
 		{
-			this.CommWay = Enum_CommWay.CANStandard;
+			this.CommWay = Enum_CommWay.Serial;
 		}
 
 		private void RB_1_Checked(object sender, RoutedEventArgs e)
 		{
-			// Checking RB_1 always selects UsbCan1; UsbCan2 can only arrive through the property,
+			// Checking RB_1 always selects Usb; UsbSerial can only arrive through the property,
 			// and it still checks RB_1.
-			this.CommWay = Enum_CommWay.UsbCan1;
+			this.CommWay = Enum_CommWay.Usb;
 		}
 
 		private void RB_2_Checked(object sender, RoutedEventArgs e)
 		{
-			this.CommWay = Enum_CommWay.EthernetTCP;
+			this.CommWay = Enum_CommWay.Net;
 		}
 
 		private void BN_Set_Click(object sender, RoutedEventArgs e)

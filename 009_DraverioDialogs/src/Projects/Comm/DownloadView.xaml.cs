@@ -2,9 +2,6 @@ using Microsoft.Win32;
 using Draverio.Common;
 using Draverio.Common.Comm;
 using Draverio.Common.Comm.Downloads;
-using Draverio.Common.Comm.Downloads.IODatas;
-using Draverio.Common.FileioBase;
-using Draverio.Dialogs.Common;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
@@ -22,11 +19,11 @@ namespace Draverio.Dialogs.Projects.Comm
 	{
 		public static readonly List<DownloadSelect> List = new List<DownloadSelect>()
 		{
-			new DownloadSelect(Enum_DownloadSelect.Load),
-			new DownloadSelect(Enum_DownloadSelect.Clear),
-			new DownloadSelect(Enum_DownloadSelect.All),
-			new DownloadSelect(Enum_DownloadSelect.Init),
-			new DownloadSelect(Enum_DownloadSelect._False)
+			new DownloadSelect(Enum_DownloadSelect.Program),
+			new DownloadSelect(Enum_DownloadSelect.Comment),
+			new DownloadSelect(Enum_DownloadSelect.Initialize),
+			new DownloadSelect(Enum_DownloadSelect.Config),
+			new DownloadSelect(Enum_DownloadSelect.OnlineDownload)
 		};
 
 		private Enum_DownloadSelect e;
@@ -38,7 +35,7 @@ namespace Draverio.Dialogs.Projects.Comm
 
 		public override string ToString()
 		{
-			// The resource key is "DownloadView_" plus the enum name, e.g. "DownloadView_Load"; a
+			// The resource key is "DownloadView_" plus the enum name, e.g. "DownloadView_Program"; a
 			// missing key returns null and the box shows no text.
 			return Draverio.Common.Properties.Resources.ResourceManager.GetString(string.Format("DownloadView_{0}", e), Draverio.Common.Properties.Resources.Culture);
 		}
@@ -57,13 +54,13 @@ namespace Draverio.Dialogs.Projects.Comm
 	{
 		public static readonly List<DownloadConfig> List = new List<DownloadConfig>()
 		{
-			new DownloadConfig(Enum_DownloadConfig.Default),
-			new DownloadConfig(Enum_DownloadConfig.UploadOpen),
-			new DownloadConfig(Enum_DownloadConfig.UploadClose),
-			new DownloadConfig(Enum_DownloadConfig.ShowDataFrame),
-			new DownloadConfig(Enum_DownloadConfig.ShowErrorFrame),
-			new DownloadConfig(Enum_DownloadConfig.UseMemoryAccessment),
-			new DownloadConfig(Enum_DownloadConfig.IsEmptyFlash)
+			new DownloadConfig(Enum_DownloadConfig.BackWork),
+			new DownloadConfig(Enum_DownloadConfig.AutoClose),
+			new DownloadConfig(Enum_DownloadConfig.HintRunToStop),
+			new DownloadConfig(Enum_DownloadConfig.HintStopToRun),
+			new DownloadConfig(Enum_DownloadConfig.WriteRealTime),
+			new DownloadConfig(Enum_DownloadConfig.NotClearHolding),
+			new DownloadConfig(Enum_DownloadConfig.DataInitialize)
 		};
 
 		private Enum_DownloadConfig e;
@@ -92,21 +89,21 @@ namespace Draverio.Dialogs.Projects.Comm
 		: UserControl
 	{
 		/// <summary>
-		/// Default turns on every selection flag, so _False is set and its "not" checkbox starts
+		/// The default turns on every selection flag, so OnlineDownload is set and its "not" checkbox starts
 		/// unchecked.
 		/// </summary>
-		public static readonly DependencyProperty EnumSelectProperty = DependencyProperty.Register("EnumSelect", typeof(Enum_DownloadSelect), typeof(DownloadView), new PropertyMetadata(Enum_DownloadSelect.Load | Enum_DownloadSelect.Clear | Enum_DownloadSelect.All | Enum_DownloadSelect.Init | Enum_DownloadSelect._False, OnPropertyChanged_EnumSelect));
-		public static readonly DependencyProperty EnumConfigProperty = DependencyProperty.Register("EnumConfig", typeof(Enum_DownloadConfig), typeof(DownloadView), new PropertyMetadata(Enum_DownloadConfig.Default, OnPropertyChanged_EnumConfig));
-		public static readonly DependencyProperty CommWayProperty = DependencyProperty.Register("CommWay", typeof(Enum_CommWay), typeof(DownloadView), new PropertyMetadata(Enum_CommWay.CANStandard, OnPropertyChanged_CommWay));
+		public static readonly DependencyProperty EnumSelectProperty = DependencyProperty.Register("EnumSelect", typeof(Enum_DownloadSelect), typeof(DownloadView), new PropertyMetadata(Enum_DownloadSelect.Program | Enum_DownloadSelect.Comment | Enum_DownloadSelect.Initialize | Enum_DownloadSelect.Config | Enum_DownloadSelect.OnlineDownload, OnPropertyChanged_EnumSelect));
+		public static readonly DependencyProperty EnumConfigProperty = DependencyProperty.Register("EnumConfig", typeof(Enum_DownloadConfig), typeof(DownloadView), new PropertyMetadata(Enum_DownloadConfig.BackWork, OnPropertyChanged_EnumConfig));
+		public static readonly DependencyProperty CommWayProperty = DependencyProperty.Register("CommWay", typeof(Enum_CommWay), typeof(DownloadView), new PropertyMetadata(Enum_CommWay.Serial, OnPropertyChanged_CommWay));
 
 		/// <summary>
-		/// Checkboxes for selection flags; the _False box is also kept here even though it is
+		/// Checkboxes for selection flags; the OnlineDownload box is also kept here even though it is
 		/// placed in SP_Setting.
 		/// </summary>
 		private List<CheckBox> ck_datas;
 
 		/// <summary>
-		/// Checkboxes for configuration flags; the IsEmptyFlash box is also kept here even though
+		/// Checkboxes for configuration flags; the DataInitialize box is also kept here even though
 		/// it is placed in SP_Data.
 		/// </summary>
 		private List<CheckBox> ck_configs;
@@ -162,19 +159,19 @@ namespace Draverio.Dialogs.Projects.Comm
 		{
 			this.UpdateDataCheckBoxs();
 
-			// While _False is cleared, Load is forced on, so Load cannot be off unless _False is
+			// While OnlineDownload is cleared, Program is forced on, so Program cannot be off unless OnlineDownload is
 			// set.
-			if (0 == (this.EnumSelect & Enum_DownloadSelect._False))
+			if (0 == (this.EnumSelect & Enum_DownloadSelect.OnlineDownload))
 			{
-				this.EnumSelect |= Enum_DownloadSelect.Load;
+				this.EnumSelect |= Enum_DownloadSelect.Program;
 			}
 
-			// Clear and All depend on Load and are dropped whenever Load is off.
-			if (0 == (this.EnumSelect & Enum_DownloadSelect.Load))
+			// Comment and Initialize depend on Program and are dropped whenever Program is off.
+			if (0 == (this.EnumSelect & Enum_DownloadSelect.Program))
 			{
 				// Each assignment here re-enters this handler, so checkbox states are refreshed
 				// again from the final value.
-				this.EnumSelect &= ~(Enum_DownloadSelect.Clear | Enum_DownloadSelect.All);
+				this.EnumSelect &= ~(Enum_DownloadSelect.Comment | Enum_DownloadSelect.Initialize);
 			}
 		}
 
@@ -190,10 +187,10 @@ namespace Draverio.Dialogs.Projects.Comm
 		{
 			this.UpdateConfigCheckBoxs();
 
-			// Default excludes the upload and data-frame options; setting it clears them.
-			if (0 != (this.EnumConfig & Enum_DownloadConfig.Default))
+			// BackWork excludes AutoClose and the run/stop hints; setting it clears them.
+			if (0 != (this.EnumConfig & Enum_DownloadConfig.BackWork))
 			{
-				this.EnumConfig &= ~(Enum_DownloadConfig.UploadOpen | Enum_DownloadConfig.UploadClose | Enum_DownloadConfig.ShowDataFrame);
+				this.EnumConfig &= ~(Enum_DownloadConfig.AutoClose | Enum_DownloadConfig.HintRunToStop | Enum_DownloadConfig.HintStopToRun);
 			}
 		}
 
@@ -240,15 +237,15 @@ namespace Draverio.Dialogs.Projects.Comm
 		}
 
 		/// <summary>
-		/// Order fixes the layout: selection boxes except _False go to SP_Data, configuration boxes
-		/// except IsEmptyFlash to SP_Setting, then _False is added to SP_Setting and IsEmptyFlash
+		/// Order fixes the layout: selection boxes except OnlineDownload go to SP_Data, configuration boxes
+		/// except DataInitialize to SP_Setting, then OnlineDownload is added to SP_Setting and DataInitialize
 		/// to SP_Data.
 		/// </summary>
 		private void InitializeCheckBoxs()
 		{
 			foreach (var ds in DownloadSelect.List)
 			{
-				if (ds.E == Enum_DownloadSelect._False)
+				if (ds.E == Enum_DownloadSelect.OnlineDownload)
 				{
 					continue;
 				}
@@ -268,7 +265,7 @@ namespace Draverio.Dialogs.Projects.Comm
 
 			foreach (var ds in DownloadConfig.List)
 			{
-				if (ds.E == Enum_DownloadConfig.IsEmptyFlash)
+				if (ds.E == Enum_DownloadConfig.DataInitialize)
 				{
 					continue;
 				}
@@ -288,7 +285,7 @@ namespace Draverio.Dialogs.Projects.Comm
 
 			foreach (var ds in DownloadSelect.List)
 			{
-				if (ds.E != Enum_DownloadSelect._False)
+				if (ds.E != Enum_DownloadSelect.OnlineDownload)
 				{
 					continue;
 				}
@@ -308,7 +305,7 @@ namespace Draverio.Dialogs.Projects.Comm
 
 			foreach (var ds in DownloadConfig.List)
 			{
-				if (ds.E == Enum_DownloadConfig.IsEmptyFlash)
+				if (ds.E == Enum_DownloadConfig.DataInitialize)
 				{
 					var ck = new CheckBox();
 
@@ -333,9 +330,9 @@ namespace Draverio.Dialogs.Projects.Comm
 				{
 					var ds = (DownloadSelect)ck.Content;
 
-					if (ds.E == Enum_DownloadSelect._False)
+					if (ds.E == Enum_DownloadSelect.OnlineDownload)
 					{
-						// _False and IsEmptyFlash are inverted: the box is checked when the flag
+						// OnlineDownload and DataInitialize are inverted: the box is checked when the flag
 						// is clear.
 						ck.IsChecked = 0 == (ds.E & this.EnumSelect);
 					}
@@ -346,20 +343,20 @@ namespace Draverio.Dialogs.Projects.Comm
 
 					switch (ds.E)
 					{
-						case Enum_DownloadSelect.Load:
-							// Load can be changed only while _False is set; otherwise it stays
+						case Enum_DownloadSelect.Program:
+							// Program can be changed only while OnlineDownload is set; otherwise it stays
 							// forced on.
-							ck.IsEnabled = (0 != (this.EnumSelect & Enum_DownloadSelect._False));
+							ck.IsEnabled = (0 != (this.EnumSelect & Enum_DownloadSelect.OnlineDownload));
 							break;
 
-						case Enum_DownloadSelect.All:
-						case Enum_DownloadSelect.Clear:
-							// Clear and All follow Load, matching the rule enforced in
+						case Enum_DownloadSelect.Initialize:
+						case Enum_DownloadSelect.Comment:
+							// Comment and Initialize follow Program, matching the rule enforced in
 							// OnEnumSelectChanged.
-							ck.IsEnabled = (0 != (this.EnumSelect & Enum_DownloadSelect.Load));
+							ck.IsEnabled = (0 != (this.EnumSelect & Enum_DownloadSelect.Program));
 							break;
 
-						case Enum_DownloadSelect._False:
+						case Enum_DownloadSelect.OnlineDownload:
 							ck.IsEnabled = true;
 							break;
 
@@ -379,7 +376,7 @@ namespace Draverio.Dialogs.Projects.Comm
 				{
 					var ds = (DownloadConfig)ck.Content;
 
-					if (ds.E == Enum_DownloadConfig.IsEmptyFlash)
+					if (ds.E == Enum_DownloadConfig.DataInitialize)
 					{
 						ck.IsChecked = 0 == (ds.E & this.EnumConfig);
 					}
@@ -390,12 +387,12 @@ namespace Draverio.Dialogs.Projects.Comm
 
 					switch (ds.E)
 					{
-						case Enum_DownloadConfig.UploadOpen:
-						case Enum_DownloadConfig.UploadClose:
-						case Enum_DownloadConfig.ShowDataFrame:
-							// These options are locked while Default is set, because Default
+						case Enum_DownloadConfig.AutoClose:
+						case Enum_DownloadConfig.HintRunToStop:
+						case Enum_DownloadConfig.HintStopToRun:
+							// These options are locked while BackWork is set, because BackWork
 							// clears them.
-							ck.IsEnabled = (0 == (this.EnumConfig & Enum_DownloadConfig.Default));
+							ck.IsEnabled = (0 == (this.EnumConfig & Enum_DownloadConfig.BackWork));
 							break;
 
 						default:
@@ -464,8 +461,8 @@ namespace Draverio.Dialogs.Projects.Comm
 				{
 					var ds = (DownloadSelect)ck.Content;
 
-					// Inverted flag: checking the _False box clears _False, unchecking it sets it.
-					if (ds.E == Enum_DownloadSelect._False)
+					// Inverted flag: checking the OnlineDownload box clears OnlineDownload, unchecking it sets it.
+					if (ds.E == Enum_DownloadSelect.OnlineDownload)
 					{
 						this.EnumSelect &= ~ds.E;
 					}
@@ -487,7 +484,7 @@ namespace Draverio.Dialogs.Projects.Comm
 				{
 					var ds = (DownloadSelect)ck.Content;
 
-					if (ds.E == Enum_DownloadSelect._False)
+					if (ds.E == Enum_DownloadSelect.OnlineDownload)
 					{
 						this.EnumSelect |= ds.E;
 					}
@@ -509,8 +506,8 @@ namespace Draverio.Dialogs.Projects.Comm
 				{
 					var ds = (DownloadConfig)ck.Content;
 
-					// Inverted flag: checking IsEmptyFlash clears the bit.
-					if (ds.E == Enum_DownloadConfig.IsEmptyFlash)
+					// Inverted flag: checking DataInitialize clears the bit.
+					if (ds.E == Enum_DownloadConfig.DataInitialize)
 					{
 						this.EnumConfig &= ~ds.E;
 					}
@@ -532,7 +529,7 @@ namespace Draverio.Dialogs.Projects.Comm
 				{
 					var ds = (DownloadConfig)ck.Content;
 
-					if (ds.E == Enum_DownloadConfig.IsEmptyFlash)
+					if (ds.E == Enum_DownloadConfig.DataInitialize)
 					{
 						this.EnumConfig |= ds.E;
 					}

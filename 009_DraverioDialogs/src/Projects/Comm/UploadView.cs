@@ -38,9 +38,9 @@ namespace Draverio.Dialogs.Projects.Comm
             // writes EnumSelect again partway through this method. The boxes updated later still
             // hold their old states at that moment.
             CB_00.IsChecked = (EnumSelect & Enum_UploadSelect.All) != Enum_UploadSelect.None;
-            CB_01.IsChecked = (EnumSelect & Enum_UploadSelect.Rom) != Enum_UploadSelect.None;
-            CB_02.IsChecked = (EnumSelect & Enum_UploadSelect.Rom2) != Enum_UploadSelect.None;
-            CB_03.IsChecked = (EnumSelect & Enum_UploadSelect.Ram) != Enum_UploadSelect.None;
+            CB_01.IsChecked = (EnumSelect & Enum_UploadSelect.Comment) != Enum_UploadSelect.None;
+            CB_02.IsChecked = (EnumSelect & Enum_UploadSelect.Initialize) != Enum_UploadSelect.None;
+            CB_03.IsChecked = (EnumSelect & Enum_UploadSelect.Setting) != Enum_UploadSelect.None;
 
             CB_00.IsEnabled = !IsComparing;
             CB_01.IsEnabled = !IsComparing && (EnumSelect & Enum_UploadSelect.All) != Enum_UploadSelect.None;
@@ -70,7 +70,7 @@ namespace Draverio.Dialogs.Projects.Comm
 
         protected virtual void OnEnumConfigChanged(DependencyPropertyChangedEventArgs e)
         {
-            CB_10.IsChecked = (EnumConfig & Enum_UploadConfig.Reset) != Enum_UploadConfig.None;
+            CB_10.IsChecked = (EnumConfig & Enum_UploadConfig.BackWork) != Enum_UploadConfig.None;
         }
 
         #endregion EnumConfig
@@ -94,7 +94,7 @@ namespace Draverio.Dialogs.Projects.Comm
         }
 
         /// <summary>
-        /// Entering compare mode disables every box and forces the selection to Compare. Leaving it
+        /// Entering compare mode disables every box and forces the selection to All. Leaving it
         /// restores only the enabled states and keeps whatever selection is current.
         /// </summary>
         protected virtual void OnIsComparingChanged(DependencyPropertyChangedEventArgs e)
@@ -107,7 +107,7 @@ namespace Draverio.Dialogs.Projects.Comm
                 CB_03.IsEnabled = false;
                 // Assigned after disabling, so the box updates triggered by this value land on
                 // boxes the user cannot change.
-                EnumSelect = Enum_UploadSelect.Compare;
+                EnumSelect = Enum_UploadSelect.All;
             }
             else
             {
@@ -126,20 +126,20 @@ namespace Draverio.Dialogs.Projects.Comm
         }
 
         /// <summary>
-        /// Rebuilds EnumSelect from the current box states. Checking CB_00 adds All plus Rom, Rom2
-        /// and Ram, so a full selection holds even while the individual boxes are unchecked.
+        /// Rebuilds EnumSelect from the current box states. Checking CB_00 adds All plus Comment, Initialize
+        /// and Setting, so a full selection holds even while the individual boxes are unchecked.
         /// </summary>
         private void Iv0x()
         {
             var value = Enum_UploadSelect.None;
             if (CB_00.IsChecked == true)
-                value |= Enum_UploadSelect.All | Enum_UploadSelect.Rom | Enum_UploadSelect.Rom2 | Enum_UploadSelect.Ram;
+                value |= Enum_UploadSelect.All | Enum_UploadSelect.Comment | Enum_UploadSelect.Initialize | Enum_UploadSelect.Setting;
             if (CB_01.IsChecked == true)
-                value |= Enum_UploadSelect.Rom;
+                value |= Enum_UploadSelect.Comment;
             if (CB_02.IsChecked == true)
-                value |= Enum_UploadSelect.Rom2;
+                value |= Enum_UploadSelect.Initialize;
             if (CB_03.IsChecked == true)
-                value |= Enum_UploadSelect.Ram;
+                value |= Enum_UploadSelect.Setting;
             EnumSelect = value;
         }
 
@@ -150,7 +150,7 @@ namespace Draverio.Dialogs.Projects.Comm
         {
             var value = Enum_UploadConfig.None;
             if (CB_10.IsChecked == true)
-                value |= Enum_UploadConfig.Reset;
+                value |= Enum_UploadConfig.BackWork;
             EnumConfig = value;
         }
 

@@ -310,7 +310,7 @@ namespace Draverio.Dialogs.Projects.Detects {
 							this.task = Task.Factory.StartNew(() => {
 								params_old = this.runner.Com.NetParams.Clone();
 								this.runner.Com.NetParams.Load(params_new);
-								this.runner.Com.UICore.Way = Enum_CommWay.Ethernet_Tcp;
+								this.runner.Com.UICore.Way = Enum_CommWay.Net;
 								this.runner.Com.UIApplyIgnoreAlive();
 								// Scans the host range 0 to 255 on the selected network.
 								this.runner.DetectNetwork(true, 0, 255);

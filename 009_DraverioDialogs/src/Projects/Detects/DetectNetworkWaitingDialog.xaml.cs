@@ -1,6 +1,5 @@
 using Draverio.Common.Comm.Downloads;
 using Draverio.Common.Dialogs;
-using Draverio.Common.Logging;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -46,9 +46,9 @@ namespace Draverio.Dialogs.Projects.Downloads
             IDownloadRunner runner = Core;
             switch (runner?.SuperInfo?.E)
             {
-                case Enum_DownloadSuperiorInfo.Password_Cpu:
-                case Enum_DownloadSuperiorInfo.Password_Compile:
-                case Enum_DownloadSuperiorInfo.Password_ToCompile:
+                case Enum_DownloadSuperiorInfo.DownloadPassword:
+                case Enum_DownloadSuperiorInfo.UploadPassword:
+                case Enum_DownloadSuperiorInfo.MonitorPassword:
                     // The password is accepted only when the assert delegate exists and returns
                     // true. A missing delegate counts as a wrong password and rejects, which stops
                     // the download.
@@ -90,10 +90,10 @@ namespace Draverio.Dialogs.Projects.Downloads
             {
                 // Serial shows the port name after a full-width colon, matching the localized
                 // caption style.
-                case Enum_CommWay.SerialPort: return string.Format("{0}：{1}", Common.Properties.Resources.SerialPort, p.Com.PortParams.PortName);
-                case Enum_CommWay.USB: return string.Format("USB");
-                case Enum_CommWay.USB_Serial: return string.Format("USB({0})", Common.Properties.Resources.TurnToSerialPort);
-                case Enum_CommWay.EtherNetwork: return string.Format(Common.Properties.Resources.EtherNetwork);
+                case Enum_CommWay.Serial: return string.Format("{0}：{1}", Common.Properties.Resources.SerialPort, p.Com.PortParams.PortName);
+                case Enum_CommWay.Usb: return string.Format("USB");
+                case Enum_CommWay.UsbSerial: return string.Format("USB({0})", Common.Properties.Resources.TurnToSerialPort);
+                case Enum_CommWay.Net: return string.Format(Common.Properties.Resources.EtherNetwork);
                 default: return string.Empty;
             }
         }
@@ -105,7 +105,7 @@ namespace Draverio.Dialogs.Projects.Downloads
     }
 
     /// <summary>
-    /// Shown only when the way is exactly SerialPort. USB_Serial does not count, and non-runner
+    /// Shown only when the way is exactly Serial. UsbSerial does not count, and non-runner
     /// values collapse.
     /// </summary>
     [ValueConversion(typeof(IDownloadRunner), typeof(Visibility))]
@@ -117,7 +117,7 @@ namespace Draverio.Dialogs.Projects.Downloads
                 return Visibility.Collapsed;
 
             IDownloadRunner p = (IDownloadRunner)value;
-            return p.Com.Way.E == Enum_CommWay.SerialPort ? Visibility.Visible : Visibility.Collapsed;
+            return p.Com.Way.E == Enum_CommWay.Serial ? Visibility.Visible : Visibility.Collapsed;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
@@ -127,7 +127,7 @@ namespace Draverio.Dialogs.Projects.Downloads
     }
 
     /// <summary>
-    /// Shown only for plain USB. USB_Serial has its own converter.
+    /// Shown only for plain USB. UsbSerial has its own converter.
     /// </summary>
     [ValueConversion(typeof(IDownloadRunner), typeof(Visibility))]
     class IsUsbConverter : IValueConverter
@@ -138,7 +138,7 @@ namespace Draverio.Dialogs.Projects.Downloads
                 return Visibility.Collapsed;
 
             IDownloadRunner p = (IDownloadRunner)value;
-            return p.Com.Way.E == Enum_CommWay.USB ? Visibility.Visible : Visibility.Collapsed;
+            return p.Com.Way.E == Enum_CommWay.Usb ? Visibility.Visible : Visibility.Collapsed;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
@@ -148,7 +148,7 @@ namespace Draverio.Dialogs.Projects.Downloads
     }
 
     /// <summary>
-    /// Shown only for USB_Serial, so at most one of the three way-specific panels is visible at a
+    /// Shown only for UsbSerial, so at most one of the three way-specific panels is visible at a
     /// time.
     /// </summary>
     [ValueConversion(typeof(IDownloadRunner), typeof(Visibility))]
@@ -160,7 +160,7 @@ namespace Draverio.Dialogs.Projects.Downloads
                 return Visibility.Collapsed;
 
             IDownloadRunner p = (IDownloadRunner)value;
-            return p.Com.Way.E == Enum_CommWay.USB_Serial ? Visibility.Visible : Visibility.Collapsed;
+            return p.Com.Way.E == Enum_CommWay.UsbSerial ? Visibility.Visible : Visibility.Collapsed;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)

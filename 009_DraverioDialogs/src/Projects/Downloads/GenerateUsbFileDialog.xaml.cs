@@ -78,7 +78,7 @@ namespace Draverio.Dialogs.Projects.Downloads {
             // A remembered folder is used only if it still exists on disk and a file name is set;
             // otherwise the dialog opens on the bare file name.
             if(!string.IsNullOrEmpty(SavedDirectory) && !string.IsNullOrEmpty(FileNameWithoutDirectory) && Directory.Exists(SavedDirectory))
-                    dialog.FileName = Path.Combine(SavedDirectory, FileNameWithoutDirectory);
+                    dialog.FileName = System.IO.Path.Combine(SavedDirectory, FileNameWithoutDirectory);
             else if(!string.IsNullOrEmpty(FileNameWithoutDirectory)) {
                     dialog.FileName = FileNameWithoutDirectory;
                     // A missing folder is cleared here, so the stale path is neither offered as
@@ -90,7 +90,7 @@ namespace Draverio.Dialogs.Projects.Downloads {
             dialog.Filter = "Binary File(*.bin)|*.bin";
             // Only the chosen folder is kept; the file name typed in the save dialog is discarded,
             // so FileNameWithoutDirectory keeps its own value.
-            if(dialog.ShowDialog() == true) SavedDirectory = Path.GetDirectoryName(dialog.FileName);
+            if(dialog.ShowDialog() == true) SavedDirectory = System.IO.Path.GetDirectoryName(dialog.FileName);
         }
 
         /// <summary>
@@ -102,7 +102,7 @@ namespace Draverio.Dialogs.Projects.Downloads {
             dialog.Filter = "Binary File(*.bin)|*.bin";
             if(dialog.ShowDialog() == true) {
                 string file = dialog.FileName;
-                SavedDirectory = Path.GetDirectoryName(file);
+                SavedDirectory = System.IO.Path.GetDirectoryName(file);
                 MC.OpenProject(file);
             }
         }

@@ -69,9 +69,9 @@ namespace Draverio.Dialogs.Projects.Exports
         {
             get
             {
-                // Chart items are checked first. Their value tables show a fixed tab caption
-                // rather than the table's own name, which the checks below would return.
-                if (e == Enum_ExportItem.Chart)
+                // Default-table items are checked first. Their value tables show a fixed tab
+                // caption rather than the table's own name, which the checks below would return.
+                if (e == Enum_ExportItem.DefaultTable)
                 {
                     if (Data is IValElemList el)
                         return Common.Properties.Resources.ValElemTab_Base;

@@ -50,14 +50,14 @@ namespace Draverio.Dialogs.Projects.Ladders {
             var pen = new Pen(Brushes.Black, 2);
             // An unknown or null shape draws no wires, but the text symbols below are still drawn.
             switch (unit.Type?.Shape?.E) {
-                case Enum_ILadUnitShape.ON:
+                case Enum_ILadUnitShape.Input:
                     //ON用の記号を表示する
                     ctx.DrawLine(pen, new Point(0, lineCenterY), new Point(lineLeft, lineCenterY));
                     ctx.DrawLine(pen, new Point(lineRight, lineCenterY), new Point(width, lineCenterY));
                     ctx.DrawLine(pen, new Point(lineLeft, 0), new Point(lineLeft, height));
                     ctx.DrawLine(pen, new Point(lineRight, 0), new Point(lineRight, height));
                     break;
-                case Enum_ILadUnitShape.UP: {
+                case Enum_ILadUnitShape.Output: {
                     //微分用の記号を表示する
                     var tu = width * 0.1;
                     var tv = height / 2;
@@ -72,7 +72,7 @@ namespace Draverio.Dialogs.Projects.Ladders {
                     break;
                 }
                 // This shape draws a plain wire with no bars, so any text is drawn over the wire.
-                case Enum_ILadUnitShape.L: {
+                case Enum_ILadUnitShape.HLine: {
                     //横線を表示する
                     ctx.DrawLine(pen, new Point(0, lineCenterY), new Point(width, lineCenterY));
                     break;
@@ -86,89 +86,89 @@ namespace Draverio.Dialogs.Projects.Ladders {
             var typeface = new Typeface(new FontFamily("Consolas"), FontStyles.Normal, FontWeights.Bold, FontStretches.Normal);
             // Types not listed leave the symbol null, and no main text is drawn for them.
             switch (unit.Type?.E) {
-                case Enum_ILadUnitType.LD_N:
-                case Enum_ILadUnitType.LD_B:
+                case Enum_ILadUnitType.LD:
+                case Enum_ILadUnitType.LDI:
                     символ = "|";
                     break;
-                case Enum_ILadUnitType.LD_PU_N:
-                case Enum_ILadUnitType.LD_PU_B:
-                case Enum_ILadUnitType.LD_SET:
+                case Enum_ILadUnitType.LDP:
+                case Enum_ILadUnitType.LDPI:
+                case Enum_ILadUnitType.MEP:
                     символ = "↑";
                     break;
-                case Enum_ILadUnitType.LD_PD_N:
-                case Enum_ILadUnitType.LD_PD_B:
-                case Enum_ILadUnitType.LD_RST:
+                case Enum_ILadUnitType.LDF:
+                case Enum_ILadUnitType.LDFI:
+                case Enum_ILadUnitType.MEF:
                     символ = "↓";
                     break;
-                case Enum_ILadUnitType.LD_S:
+                case Enum_ILadUnitType.SET:
                     символ = "S";
                     break;
-                case Enum_ILadUnitType.LD_R:
+                case Enum_ILadUnitType.RST:
                     символ = "R";
                     break;
-                case Enum_ILadUnitType.OT_E_W:
+                case Enum_ILadUnitType.LDWEQ:
                     символ = "W==";
                     break;
-                case Enum_ILadUnitType.OT_NE_W:
+                case Enum_ILadUnitType.LDWNE:
                     символ = "W<>";
                     break;
-                case Enum_ILadUnitType.OT_G_W:
+                case Enum_ILadUnitType.LDWG:
                     символ = "W>";
                     break;
-                case Enum_ILadUnitType.OT_L_W:
+                case Enum_ILadUnitType.LDWL:
                     символ = "W<";
                     break;
-                case Enum_ILadUnitType.OT_GE_W:
+                case Enum_ILadUnitType.LDWGE:
                     символ = "W>=";
                     break;
-                case Enum_ILadUnitType.OT_LE_W:
+                case Enum_ILadUnitType.LDWLE:
                     символ = "W<=";
                     break;
-                case Enum_ILadUnitType.OT_E_D:
+                case Enum_ILadUnitType.LDDEQ:
                     символ = "D==";
                     break;
-                case Enum_ILadUnitType.OT_NE_D:
+                case Enum_ILadUnitType.LDDNE:
                     символ = "D<>";
                     break;
-                case Enum_ILadUnitType.OT_G_D:
+                case Enum_ILadUnitType.LDDG:
                     символ = "D>";
                     break;
-                case Enum_ILadUnitType.OT_L_D:
+                case Enum_ILadUnitType.LDDL:
                     символ = "D<";
                     break;
-                case Enum_ILadUnitType.OT_GE_D:
+                case Enum_ILadUnitType.LDDGE:
                     символ = "D>=";
                     break;
-                case Enum_ILadUnitType.OT_LE_D:
+                case Enum_ILadUnitType.LDDLE:
                     символ = "D<=";
                     break;
-                case Enum_ILadUnitType.OT_E_F:
+                case Enum_ILadUnitType.LDFEQ:
                     символ = "F==";
                     break;
-                case Enum_ILadUnitType.OT_NE_F:
+                case Enum_ILadUnitType.LDFNE:
                     символ = "F<>";
                     break;
-                case Enum_ILadUnitType.OT_G_F:
+                case Enum_ILadUnitType.LDFG:
                     символ = "F>";
                     break;
-                case Enum_ILadUnitType.OT_L_F:
+                case Enum_ILadUnitType.LDFL:
                     символ = "F<";
                     break;
-                case Enum_ILadUnitType.OT_GE_F:
+                case Enum_ILadUnitType.LDFGE:
                     символ = "F>=";
                     break;
-                case Enum_ILadUnitType.OT_LE_F:
+                case Enum_ILadUnitType.LDFLE:
                     символ = "F<=";
                     break;
             }
-            // The slash is chosen separately so it can overlay the main symbol. LD_B gets both "|"
+            // The slash is chosen separately so it can overlay the main symbol. LDI gets both "|"
             // and "/" in the same box, while NOT and INV get only the slash.
             switch (unit.Type?.E) {
                 case Enum_ILadUnitType.NOT:
-                case Enum_ILadUnitType.LD_B:
+                case Enum_ILadUnitType.LDI:
                 case Enum_ILadUnitType.INV:
-                case Enum_ILadUnitType.LD_PU_B:
-                case Enum_ILadUnitType.LD_PD_B:
+                case Enum_ILadUnitType.LDPI:
+                case Enum_ILadUnitType.LDFI:
                     символ2 = "/";
                     break;
             }

@@ -44,19 +44,19 @@ namespace Draverio.Dialogs.Projects.Ladders {
                 // All three shapes take the same two operands. Any other shape, or a null type or
                 // shape, leaves both boxes empty and collapsed.
                 switch (Core.Type?.Shape?.E) {
-                    case Enum_ILadUnitShape.ON: {
+                    case Enum_ILadUnitShape.Input: {
                         // The count checks mean a unit with one operand shows only the first box,
                         // and a unit with none shows neither.
                         if (Core.Count >= 1) first = Core[0];
                         if (Core.Count >= 2) second = Core[1];
                         break;
                     }
-                    case Enum_ILadUnitShape.UP: {
+                    case Enum_ILadUnitShape.Output: {
                         if (Core.Count >= 1) first = Core[0];
                         if (Core.Count >= 2) second = Core[1];
                         break;
                     }
-                    case Enum_ILadUnitShape.L: {
+                    case Enum_ILadUnitShape.HLine: {
                         if (Core.Count >= 1) first = Core[0];
                         if (Core.Count >= 2) second = Core[1];
                         break;

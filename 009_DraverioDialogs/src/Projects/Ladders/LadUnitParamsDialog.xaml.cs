@@ -202,13 +202,13 @@ namespace Draverio.Dialogs.Projects.Ladders
                     switch (_type.Shape?.E)
                     {
                         case Enum_ILadUnitShape.Input:
-                        case Enum_ILadUnitShape.System:
+                        case Enum_ILadUnitShape.Special:
                             _outlines = outlines_i;
                             break;
                         case Enum_ILadUnitShape.Output:
                             _outlines = outlines_o;
                             break;
-                        case Enum_ILadUnitShape.Rectangle:
+                        case Enum_ILadUnitShape.OutputRect:
                             _outlines = outlines_r;
                             break;
                         default:
@@ -364,7 +364,7 @@ namespace Draverio.Dialogs.Projects.Ladders
             switch (unit.Type?.Shape?.E)
             {
                 case Enum_ILadUnitShape.Input:
-                case Enum_ILadUnitShape.System:
+                case Enum_ILadUnitShape.Special:
                     UI_Shape_IO.Visibility = Visibility.Visible;
                     UI_Shape_Rect.Visibility = Visibility.Collapsed;
                     OutlineList = outlines_i;
@@ -374,7 +374,7 @@ namespace Draverio.Dialogs.Projects.Ladders
                     UI_Shape_Rect.Visibility = Visibility.Collapsed;
                     OutlineList = outlines_o;
                     break;
-                case Enum_ILadUnitShape.Rectangle:
+                case Enum_ILadUnitShape.OutputRect:
                     UI_Shape_IO.Visibility = Visibility.Collapsed;
                     UI_Shape_Rect.Visibility = Visibility.Visible;
                     OutlineList = outlines_r;

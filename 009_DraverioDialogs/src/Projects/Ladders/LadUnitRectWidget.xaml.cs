@@ -1,5 +1,5 @@
 using Draverio.Common;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.UI;
 using System;
@@ -96,7 +96,7 @@ namespace Draverio.Dialogs.Projects.Ladders
             #region 只有长方体中的控件类型是有必要的
             // Only rectangular units are edited here; for any other shape, or a null unit or type,
             // every box is detached from its operand, but the rows and controls stay as they are.
-            if (_lu?.Type == null || _lu.Type.Shape.E != Enum_ILadUnitShape.RECT)
+            if (_lu?.Type == null || _lu.Type.Shape.E != Enum_ILadUnitShape.OutputRect)
             {
                 for (int i = 0; i < ui_vals.Count; i++)
                 {
@@ -256,22 +256,22 @@ namespace Draverio.Dialogs.Projects.Ladders
                 // are left out.
                 switch (vb.LadVal.Type.Ex)
                 {
-                    case Enum_ILadValTypeEx.LAD:
+                    case Enum_ILadValTypeEx.SubRoutine:
                         _os.AddRange(from _lad in _pro.Lads
                                      where !_lad.IsMain && !string.IsNullOrEmpty(_lad.Name) && _lad.Name.StartsWith(vb.Text)
                                      select (Object)_lad);
                         break;
-                    case Enum_ILadValTypeEx.FUNC:
+                    case Enum_ILadValTypeEx.FuncBlock:
                         _os.AddRange(from _func in _pro.Funcs
                                      where !string.IsNullOrEmpty(_func.Name) && _func.Name.StartsWith(vb.Text)
                                      select (Object)_func);
                         break;
-                    case Enum_ILadValTypeEx.ST:
+                    case Enum_ILadValTypeEx.STBlock:
                         _os.AddRange(from _st in _pro.Sts
                                      where !string.IsNullOrEmpty(_st.Name) && _st.Name.StartsWith(vb.Text)
                                      select (Object)_st);
                         break;
-                    case Enum_ILadValTypeEx.MIDO:
+                    case Enum_ILadValTypeEx.Modbus:
                         for (int i = 0, _c = _pro.Modbus.Count; i < _c; i++)
                         {
                             Common.Programs.Modbuses.IModbus _mod = _pro.Modbus[i];
@@ -279,7 +279,7 @@ namespace Draverio.Dialogs.Projects.Ladders
                             _os.Add(_mod);
                         }
                         break;
-                    case Enum_ILadValTypeEx.SDOD:
+                    case Enum_ILadValTypeEx.SDOModbus:
                         for (int i = 0, _c = _pro.SDOModbus.Count; i < _c; i++)
                         {
                             Common.Programs.Modbuses.ISDOModbus _mod = _pro.SDOModbus[i];
@@ -287,7 +287,7 @@ namespace Draverio.Dialogs.Projects.Ladders
                             _os.Add(_mod);
                         }
                         break;
-                    case Enum_ILadValTypeEx.PBK:
+                    case Enum_ILadValTypeEx.DxfBlockName:
                         foreach (Common.Programs.PlsBlocks.IPlsBlockImage _p in _pro.Pbks)
                         {
                             if (string.IsNullOrEmpty(_p.Name) || !_p.Name.StartsWith(vb.Text)) continue;

@@ -69,27 +69,27 @@ namespace Draverio.Dialogs.Projects.Ladders
                 {
                     switch (dt.E)
                     {
-                        case Enum_IValDataType.bit:
+                        case Enum_IValDataType.BOOL:
                             // Only types that fit the store are offered: bit for bit stores,
                             // 16-bit forms for 2-byte stores, 32-bit integer forms for 4-byte
                             // non-float stores, and float32 only for float stores.
-                            if (store.Dat.E == Enum_IValDataType.bit) typelist.Add(dt);
+                            if (store.Dat.E == Enum_IValDataType.BOOL) typelist.Add(dt);
                             break;
-                        case Enum_IValDataType.signed16:
-                        case Enum_IValDataType.unsigned16:
-                        case Enum_IValDataType.bcd16:
-                        case Enum_IValDataType.hex16:
+                        case Enum_IValDataType.WORD:
+                        case Enum_IValDataType.UWORD:
+                        case Enum_IValDataType.BCD:
+                        case Enum_IValDataType.HEX:
                             if (store.Dat.SizeOf == 2) typelist.Add(dt);
                             break;
-                        case Enum_IValDataType.signed32:
-                        case Enum_IValDataType.unsigned32:
-                        case Enum_IValDataType.bcd32:
-                        case Enum_IValDataType.hex32:
-                            if (store.Dat.SizeOf == 4 && store.Dat.E != Enum_IValDataType.float32)
+                        case Enum_IValDataType.DWORD:
+                        case Enum_IValDataType.UDWORD:
+                        case Enum_IValDataType.DBCD:
+                        case Enum_IValDataType.DHEX:
+                            if (store.Dat.SizeOf == 4 && store.Dat.E != Enum_IValDataType.FLOAT)
                                 typelist.Add(dt);
                             break;
-                        case Enum_IValDataType.float32:
-                            if (store.Dat.E == Enum_IValDataType.float32)
+                        case Enum_IValDataType.FLOAT:
+                            if (store.Dat.E == Enum_IValDataType.FLOAT)
                                 typelist.Add(dt);
                             break;
                     }
@@ -136,7 +136,7 @@ namespace Draverio.Dialogs.Projects.Ladders
                 BN_FCANCEL.Visibility = Visibility.Collapsed;
                 BN_FCANCEL_ALL.Visibility = Visibility.Collapsed;
             }
-            else if (store.Bas?.E == Enum_IValBaseType.input || store.Bas?.E == Enum_IValBaseType.output)
+            else if (store.Bas?.E == Enum_IValBaseType.X || store.Bas?.E == Enum_IValBaseType.Y)
             {
                 BN_W.Visibility = Visibility.Collapsed;
                 BN_WON.Visibility = Visibility.Collapsed;
@@ -146,7 +146,7 @@ namespace Draverio.Dialogs.Projects.Ladders
                 BN_FCANCEL.Visibility = Visibility.Visible;
                 BN_FCANCEL_ALL.Visibility = Visibility.Visible;
             }
-            else if (store.Dat?.E == Enum_IValDataType.bit)
+            else if (store.Dat?.E == Enum_IValDataType.BOOL)
             {
                 BN_W.Visibility = Visibility.Collapsed;
                 BN_WON.Visibility = Visibility.Visible;
@@ -254,19 +254,19 @@ namespace Draverio.Dialogs.Projects.Ladders
                         Int16 iv = 0;
                         switch (oldcdt.E)
                         {
-                            case Enum_IValDataType.signed16:
+                            case Enum_IValDataType.WORD:
                                 // If parsing fails, uv stays 0, so unparsable text converts to 0.
                                 if (Int16.TryParse(WriteText, out iv))
                                     uv = (UInt16)iv;
                                 break;
-                            case Enum_IValDataType.unsigned16:
+                            case Enum_IValDataType.UWORD:
                                 UInt16.TryParse(WriteText, out uv);
                                 break;
-                            case Enum_IValDataType.bcd16:
+                            case Enum_IValDataType.BCD:
                                 if (UInt16.TryParse(WriteText, out uv))
                                     uv = (UInt16)(uv % 10 | ((uv / 10) % 10 << 4) | ((uv / 100) % 10 << 8) | ((uv / 1000) % 10 << 12));
                                 break;
-                            case Enum_IValDataType.hex16:
+                            case Enum_IValDataType.HEX:
                                 // The "0x" prefix is optional and matched case-insensitively.
                                 // NumberStyles.HexNumber does not accept the prefix, so it is cut
                                 // off first.
@@ -279,20 +279,20 @@ namespace Draverio.Dialogs.Projects.Ladders
 
                         switch (newcdt.E)
                         {
-                            case Enum_IValDataType.signed16:
+                            case Enum_IValDataType.WORD:
                                 // The unsigned pattern is reinterpreted as signed, for example
                                 // 65535 -> -1.
                                 iv = (Int16)uv;
                                 WriteText = "" + iv;
                                 break;
-                            case Enum_IValDataType.unsigned16:
+                            case Enum_IValDataType.UWORD:
                                 WriteText = "" + uv;
                                 break;
-                            case Enum_IValDataType.bcd16:
+                            case Enum_IValDataType.BCD:
                                 uv = (UInt16)((uv & 15) | (((uv >> 4) & 15) * 10) | (((uv >> 8) & 15) * 100) | (((uv >> 12) & 15) * 1000));
                                 WriteText = "" + uv;
                                 break;
-                            case Enum_IValDataType.hex16:
+                            case Enum_IValDataType.HEX:
                                 // The result is four uppercase hex digits with no prefix, for
                                 // example 255 -> "00FF".
                                 WriteText = string.Format("{0:X4}", uv);
@@ -305,18 +305,18 @@ namespace Draverio.Dialogs.Projects.Ladders
                         Int32 iv = 0;
                         switch (oldcdt.E)
                         {
-                            case Enum_IValDataType.signed32:
+                            case Enum_IValDataType.DWORD:
                                 if (Int32.TryParse(WriteText, out iv))
                                     uv = (UInt32)iv;
                                 break;
-                            case Enum_IValDataType.unsigned32:
+                            case Enum_IValDataType.UDWORD:
                                 UInt32.TryParse(WriteText, out uv);
                                 break;
-                            case Enum_IValDataType.bcd32:
+                            case Enum_IValDataType.DBCD:
                                 if (UInt32.TryParse(WriteText, out uv))
                                     uv = (uv % 10) | ((uv / 10 % 10) << 4) | ((uv / 100 % 10) << 8) | ((uv / 1000 % 10) << 12) | ((uv / 10000 % 10) << 16) | ((uv / 100000 % 10) << 20) | ((uv / 1000000 % 10) << 24) | ((uv / 10000000 % 10) << 28);
                                 break;
-                            case Enum_IValDataType.hex32:
+                            case Enum_IValDataType.DHEX:
                                 if (WriteText.StartsWith("0x", StringComparison.CurrentCultureIgnoreCase))
                                     UInt32.TryParse(WriteText.SafeSub(2), System.Globalization.NumberStyles.HexNumber, null, out uv);
                                 else
@@ -325,19 +325,19 @@ namespace Draverio.Dialogs.Projects.Ladders
                         }
                         switch (newcdt.E)
                         {
-                            case Enum_IValDataType.signed32:
+                            case Enum_IValDataType.DWORD:
                                 iv = (Int32)uv;
                                 WriteText = "" + iv;
                                 break;
-                            case Enum_IValDataType.unsigned32:
+                            case Enum_IValDataType.UDWORD:
                                 WriteText = "" + uv;
                                 break;
-                            case Enum_IValDataType.bcd32:
+                            case Enum_IValDataType.DBCD:
                                 uv = (UInt32)((uv & 15) | (((uv >> 4) & 15) * 10) | (((uv >> 8) & 15) * 100) | (((uv >> 12) & 15) * 1000)
                                     | (((uv >> 16) & 15) * 10000) | (((uv >> 20) & 15) * 100000) | (((uv >> 24) & 15) * 1000000) | (((uv >> 28) & 15) * 10000000));
                                 WriteText = "" + uv;
                                 break;
-                            case Enum_IValDataType.hex32:
+                            case Enum_IValDataType.DHEX:
                                 // The result is eight uppercase hex digits with no prefix.
                                 WriteText = string.Format("{0:X8}", uv);
                                 break;

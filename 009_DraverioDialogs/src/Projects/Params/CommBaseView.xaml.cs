@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using Draverio.Common;
-using Draverio.Common.Controls;
 using Draverio.Common.Extentions;
 using Draverio.Common.Params;
 
@@ -43,7 +42,7 @@ namespace Draverio.Dialogs.Projects.Params {
         /// </summary>
         private void BN_Reset_Click(object sender, RoutedEventArgs e) {
             if (Core == null) { return; }
-            if (App.MW.ShowYesNo(Draverio.Common.Properties.Resources.Quest_ResetDefaultValue) != MessageBoxs.Enum_MessageBoxResult.Yes) {
+            if (App.MW.ShowYesNo(Draverio.Common.Properties.Resources.Quest_ResetDefaultValue) != Common.MessageBoxs.Enum_MessageBoxResult.Yes) {
                 return;
             }
             Core.Reset();

@@ -49,13 +49,13 @@ namespace Draverio.Dialogs.Projects.Params {
             }
             string rs = string.Empty;
             switch (com.Info.RS) {
-                case Enum_RS.RS232:
+                case Enum_RS.RS_232:
                     rs = "(232)";
                     break;
-                case Enum_RS.RS485:
+                case Enum_RS.RS_485:
                     rs = "(485)";
                     break;
-                case Enum_RS.RS422:
+                case Enum_RS.RS_422:
                     rs = "(422)";
                     break;
             }

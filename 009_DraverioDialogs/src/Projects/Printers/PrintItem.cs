@@ -1,3 +1,4 @@
+using Draverio.Common.Dialogs.Exports;
 using Draverio.Common.Dialogs.Printers;
 
 namespace Draverio.Dialogs.Projects.Printers
@@ -9,7 +10,7 @@ namespace Draverio.Dialogs.Projects.Printers
 	public class PrintItem : Exports.ExportItem, IPrintItem
 	{
 		public PrintItem( Enum_PrintItem _e, PrintType _parent, object _data )
-			: base( _e, _parent, _data ){
+			: base( (Enum_ExportItem)_e, _parent, _data ){
 		}
 
 		public new Enum_PrintItem E{ get{ return (Enum_PrintItem)base.E; } }

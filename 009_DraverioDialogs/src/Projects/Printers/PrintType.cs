@@ -1,3 +1,4 @@
+using Draverio.Common.Dialogs.Exports;
 using Draverio.Common.Dialogs.Printers;
 using System.Collections.Generic;
 

@@ -87,7 +87,7 @@ namespace Draverio.Dialogs.Projects.STs
             FontUnit font = null;
             ColorUnit color = null;
 
-            font = App.FS[Enum_FontUsage.MTextArea, Enum_FontStatus.Normal];
+            font = App.FS[Enum_FontUsage.FuncBlock, Enum_FontStatus.Normal];
             CodeTextBox.FontSize = font.FontSize;
             CodeTextBox.FontFamily = font.Family;
             CodeTextBox.FontStyle = font.Style;
@@ -97,11 +97,11 @@ namespace Draverio.Dialogs.Projects.STs
 
             try
             {
-                color = App.RS[Enum_ColorUsage.MTextArea, Enum_ColorStatus.Background];
+                color = App.RS[Enum_ColorUsage.ListViewContent, Enum_ColorStatus.Background];
                 CodeTextBox.Background = color.Brush;
-                color = App.RS[Enum_ColorUsage.MTextArea, Enum_ColorStatus.Selected];
+                color = App.RS[Enum_ColorUsage.ListViewContent, Enum_ColorStatus.Selected];
                 CodeTextBox.SelectionBrush = color.Brush;
-                color = App.RS[Enum_ColorUsage.MTextCaret, Enum_ColorStatus.Normal];
+                color = App.RS[Enum_ColorUsage.Caret, Enum_ColorStatus.Normal];
                 CodeTextBox.CaretBrush = color.Brush;
             }
             catch (Exception)

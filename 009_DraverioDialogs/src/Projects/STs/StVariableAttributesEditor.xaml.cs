@@ -58,11 +58,11 @@ namespace Draverio.Dialogs.Projects.STs
 
 			if( this.CB_DataTypes.ItemsSource == null ) {
 				List<IValDataType> datatypes = new List<IValDataType>() {
-					ValDataType.Get( Enum_IValDataType.Bit ),
-					ValDataType.Get( Enum_IValDataType.Short ),
-					ValDataType.Get( Enum_IValDataType.UShort ),
-					ValDataType.Get( Enum_IValDataType.Int ),
-					ValDataType.Get( Enum_IValDataType.UInt ),
+					ValDataType.Get( Enum_IValDataType.BOOL ),
+					ValDataType.Get( Enum_IValDataType.WORD ),
+					ValDataType.Get( Enum_IValDataType.UWORD ),
+					ValDataType.Get( Enum_IValDataType.DWORD ),
+					ValDataType.Get( Enum_IValDataType.UDWORD ),
 					ValDataType.Get( Enum_IValDataType.FLOAT ),
 				};
 				this.CB_DataTypes.ItemsSource = datatypes;
@@ -169,14 +169,14 @@ namespace Draverio.Dialogs.Projects.STs
 			List<string> list = new List<string>();
 			// Bit types accept only bit devices, and every other type accepts only word devices.
 			// Each name gets a "0" suffix, so a base shown as "D" becomes "D0".
-			if( DataType.E == Enum_IValDataType.Bit ) {
+			if( DataType.E == Enum_IValDataType.BOOL ) {
 				list.AddRange( project.VS.GetBaseTypes()
-					.Where( _bas => _bas.DefaultDataType.E == Enum_IValDataType.Bit )
+					.Where( _bas => _bas.DefaultDataType.E == Enum_IValDataType.BOOL )
 					.Select(_bas => string.Format("{0}0", _bas ) )
 					);
 			} else {
 				list.AddRange( project.VS.GetBaseTypes()
-					.Where( _bas => _bas.DefaultDataType.E != Enum_IValDataType.Bit )
+					.Where( _bas => _bas.DefaultDataType.E != Enum_IValDataType.BOOL )
 					.Select(_bas => string.Format("{0}0", _bas ) )
 					);
 			}
@@ -200,19 +200,19 @@ namespace Draverio.Dialogs.Projects.STs
 			// DataType and StDataType set each other. The loop ends because a dependency property
 			// that is set to its current value raises no change callback.
 			switch( DataType.E ) {
-				case Enum_IValDataType.Bit:
+				case Enum_IValDataType.BOOL:
 					StDataType = "BOOL";
 					break;
-				case Enum_IValDataType.Short:
+				case Enum_IValDataType.WORD:
 					StDataType = "INT";
 					break;
-				case Enum_IValDataType.UShort:
+				case Enum_IValDataType.UWORD:
 					StDataType = "UINT";
 					break;
-				case Enum_IValDataType.Int:
+				case Enum_IValDataType.DWORD:
 					StDataType = "DINT";
 					break;
-				case Enum_IValDataType.UInt:
+				case Enum_IValDataType.UDWORD:
 					StDataType = "UDINT";
 					break;
 				case Enum_IValDataType.FLOAT:
@@ -247,19 +247,19 @@ namespace Draverio.Dialogs.Projects.STs
 			// name.
 			switch( StDataType ) {
 				case "BOOL":
-					DataType = ValDataType.Get( Enum_IValDataType.Bit );
+					DataType = ValDataType.Get( Enum_IValDataType.BOOL );
 					break;
 				case "INT":
-					DataType = ValDataType.Get( Enum_IValDataType.Short );
+					DataType = ValDataType.Get( Enum_IValDataType.WORD );
 					break;
 				case "UINT":
-					DataType = ValDataType.Get( Enum_IValDataType.UShort );
+					DataType = ValDataType.Get( Enum_IValDataType.UWORD );
 					break;
 				case "DINT":
-					DataType = ValDataType.Get( Enum_IValDataType.Int );
+					DataType = ValDataType.Get( Enum_IValDataType.DWORD );
 					break;
 				case "UDINT":
-					DataType = ValDataType.Get( Enum_IValDataType.UInt );
+					DataType = ValDataType.Get( Enum_IValDataType.UDWORD );
 					break;
 				case "REAL":
 					DataType = ValDataType.Get( Enum_IValDataType.FLOAT );
@@ -423,14 +423,14 @@ namespace Draverio.Dialogs.Projects.STs
 				}
 				
 				// メンバ参照している場合、手前のアドレスもチェックする。
-				if( store.Parent != null && store.Parent.DataTypeAsDefault.E != Enum_IValDataType.Bit ) {
+				if( store.Parent != null && store.Parent.DataTypeAsDefault.E != Enum_IValDataType.BOOL ) {
 					var info = GetConflictInScheme( store.Bas, store.Idx - 1, out conflictedlabel );
 					if( info != null && info.DataTypeFromUser != null ) {
 						if( info.DataTypeFromUser.SizeOf > 2 ) { conflicted = info; return; }
 					}
 				}
 				// 候補値が長い場合、先のアドレスがかぶらないかもチェックする。
-				if( store.Parent != null && store.Parent.DataTypeAsDefault.E != Enum_IValDataType.Bit &&
+				if( store.Parent != null && store.Parent.DataTypeAsDefault.E != Enum_IValDataType.BOOL &&
 				    DataType != null && DataType.SizeOf > 2 ) {
 					var info = GetConflictInScheme( store.Bas, store.Idx + 1, out conflictedlabel );
 					if( info != null ) { conflicted = info; }
@@ -481,7 +481,7 @@ namespace Draverio.Dialogs.Projects.STs
 					foreach( var sto in stc.Objects ) {
 						if( sto is IStVariableGroup ) {
 							IStVariableGroup grp = (IStVariableGroup)sto;
-							if( grp.MainAttribute == Enum_CsVar.VAR_GLOBAL ) {
+							if( grp.MainAttribute == Enum_CsVar.Global ) {
 								for( int i = 0; i < grp.Count; i++ ) {
 									var decpart = grp[i];
 									if( decpart.Names != null && decpart.Names.Count != 0 && decpart.Address != null ) {
@@ -590,7 +590,7 @@ namespace Draverio.Dialogs.Projects.STs
 
 		public Enum_IValError E
 		{
-			get { return Enum_IValError.LabelConflict; }
+			get { return Enum_IValError.ST_AlreadyLabel; }
 		}
 
 		public string Message

@@ -331,20 +331,20 @@ namespace Draverio.Dialogs.Projects.Values {
 		}
 
 		/// <summary>
-		/// The data type choices depend on the base: a base whose default type is None gets only
-		/// None types, and any other base (or no base) gets only the non-None types. Setting
+		/// The data type choices depend on the base: a base whose default type is NULL gets only
+		/// NULL types, and any other base (or no base) gets only the non-NULL types. Setting
 		/// DataTypeList then re-selects DataType if the current one is no longer offered.
 		/// </summary>
 		protected void UpdateDataTypeList() {
 			List<IValDataType> list = new List<IValDataType>();
 			if (DataTypeSource != null) {
-				if (Base?.DefaultDataType?.E == Enum_IValDataType.None)
+				if (Base?.DefaultDataType?.E == Enum_IValDataType.NULL)
 					foreach (var dt in DataTypeSource) {
-						if (dt.E == Enum_IValDataType.None) list.Add(dt);
+						if (dt.E == Enum_IValDataType.NULL) list.Add(dt);
 					}
 				else
 					foreach (var dt in DataTypeSource) {
-						if (dt.E != Enum_IValDataType.None) list.Add(dt);
+						if (dt.E != Enum_IValDataType.NULL) list.Add(dt);
 					}
 			}
 			DataTypeList = list;

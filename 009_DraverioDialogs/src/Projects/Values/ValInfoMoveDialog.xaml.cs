@@ -1,8 +1,6 @@
 using Draverio.Common;
 using Draverio.Common.Dialogs;
 using Draverio.Common.Programs.Values;
-using Draverio.Common.Structures;
-using Draverio.Common.UI.Documents;
 using System.Linq;
 using System.Text;
 using System.Windows;

@@ -1,5 +1,4 @@
 using Draverio.Common;
-using Draverio.Common.AppLangs;
 using Draverio.Common.Comm;
 using Draverio.Common.Dialogs;
 using Draverio.Common.UI;

@@ -1,5 +1,4 @@
 using Draverio.Common;
-using Draverio.Common.AppLangs;
 using Draverio.Common.Dialogs;
 using Draverio.Common.Params;
 using System;
@@ -138,12 +137,12 @@ namespace Draverio.Dialogs.Projects.Params.ExMods
 
             // 特殊逻辑
             if (!(sender is ComboBox)) return;
-            // Changing the type resets each analog input's sample index: 3 for C8, 0 for other
-            // plugins. Non-plugin types keep their indices.
+            // Changing the type resets each analog input's sample index: 3 for the AD plug-in (C8),
+            // 0 for other plugins. Non-plugin types keep their indices.
             if (Core.Type.IsPlugin) {
 
                 // C8 的采样数特殊处理
-                if (Core.Type.E == Enum_IExModUnitType.C8) {
+                if (Core.Type.E == Enum_IExModUnitType.AD) {
                     foreach (var ai in Core.AIs) {
                         ai.SampleNumberIndex = 3;
                     }

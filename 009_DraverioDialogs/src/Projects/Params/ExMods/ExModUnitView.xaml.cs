@@ -1,5 +1,4 @@
 using System;
-using Draverio.Common.Projects;
 using Draverio.Common.Params;
 using System.Windows;
 using System.Windows.Controls;
