@@ -56,9 +56,9 @@ namespace Draverio.Dialogs.Configs.Demos
         /// </summary>
         internal void Update(IAppConfig cfg)
         {
-            FontUnit f = cfg.GetFont(Enum_FontUsage.ConfigDataGridText);
-            FontUnit f1 = cfg.GetFont(Enum_FontUsage.ConfigDataGridHeader, Enum_FontStatus.Default);
-            FontUnit f2 = cfg.GetFont(Enum_FontUsage.ConfigDataGridHeader, Enum_FontStatus.Select);
+            FontUnit f = cfg.GetFont(Enum_FontUsage.ElementTable);
+            FontUnit f1 = cfg.GetFont(Enum_FontUsage.ElementTable_Ruler, Enum_FontStatus.Default);
+            FontUnit f2 = cfg.GetFont(Enum_FontUsage.ElementTable_Ruler, Enum_FontStatus.Selected);
 
             // bl is positional: 20 slots, in groups of three per header or row kind. Slot 15 is
             // kept for the cell background. Adding or removing an entry shifts every later slot.
@@ -67,36 +67,36 @@ namespace Draverio.Dialogs.Configs.Demos
             GradientStopCollection g = new GradientStopCollection();
 
             // A missing colour or font adds null, so the slots stay aligned.
-            bl.Add(cfg.GetColor(Enum_ColorUsage.ConfigDataGridColumnHeader, Enum_ColorStatus.Hover)?.Brush);
+            bl.Add(cfg.GetColor(Enum_ColorUsage.ElementTable_Ruler, Enum_ColorStatus.MouseOver)?.Brush);
             bl.Add(f?.Foreground);
-            bl.Add(cfg.GetColor(Enum_ColorUsage.ConfigDataGridColumnHeader, Enum_ColorStatus.ForegroundA)?.Brush);
+            bl.Add(cfg.GetColor(Enum_ColorUsage.ElementTable_Ruler, Enum_ColorStatus.Foreground)?.Brush);
 
-            bl.Add(cfg.GetColor(Enum_ColorUsage.ConfigDataGridRowHeader, Enum_ColorStatus.Hover)?.Brush);
-            bl.Add(cfg.GetColor(Enum_ColorUsage.ConfigDataGridRowHeader, Enum_ColorStatus.Select)?.Brush);
-            bl.Add(cfg.GetColor(Enum_ColorUsage.ConfigDataGridRowHeader, Enum_ColorStatus.ForegroundA)?.Brush);
+            bl.Add(cfg.GetColor(Enum_ColorUsage.ElementTable_Selected, Enum_ColorStatus.MouseOver)?.Brush);
+            bl.Add(cfg.GetColor(Enum_ColorUsage.ElementTable_Selected, Enum_ColorStatus.Selected)?.Brush);
+            bl.Add(cfg.GetColor(Enum_ColorUsage.ElementTable_Selected, Enum_ColorStatus.Foreground)?.Brush);
 
-            bl.Add(cfg.GetColor(Enum_ColorUsage.ConfigDataGridRowBoundHeader, Enum_ColorStatus.Hover)?.Brush);
-            bl.Add(cfg.GetColor(Enum_ColorUsage.ConfigDataGridRowBoundHeader, Enum_ColorStatus.Select)?.Brush);
-            bl.Add(cfg.GetColor(Enum_ColorUsage.ConfigDataGridRowBoundHeader, Enum_ColorStatus.ForegroundA)?.Brush);
+            bl.Add(cfg.GetColor(Enum_ColorUsage.ElementTable_Selected_Unfocused, Enum_ColorStatus.MouseOver)?.Brush);
+            bl.Add(cfg.GetColor(Enum_ColorUsage.ElementTable_Selected_Unfocused, Enum_ColorStatus.Selected)?.Brush);
+            bl.Add(cfg.GetColor(Enum_ColorUsage.ElementTable_Selected_Unfocused, Enum_ColorStatus.Foreground)?.Brush);
 
-            bl.Add(cfg.GetColor(Enum_ColorUsage.ConfigDataGridRowSpace, Enum_ColorStatus.Hover)?.Brush);
-            bl.Add(cfg.GetColor(Enum_ColorUsage.ConfigDataGridRowSpace, Enum_ColorStatus.Select)?.Brush);
-            bl.Add(cfg.GetColor(Enum_ColorUsage.ConfigDataGridRowSpace, Enum_ColorStatus.ForegroundA)?.Brush);
+            bl.Add(cfg.GetColor(Enum_ColorUsage.ElementTable_MultiSelected, Enum_ColorStatus.MouseOver)?.Brush);
+            bl.Add(cfg.GetColor(Enum_ColorUsage.ElementTable_MultiSelected, Enum_ColorStatus.Selected)?.Brush);
+            bl.Add(cfg.GetColor(Enum_ColorUsage.ElementTable_MultiSelected, Enum_ColorStatus.Foreground)?.Brush);
 
-            bl.Add(cfg.GetColor(Enum_ColorUsage.ConfigDataGridRow, Enum_ColorStatus.Hover)?.Brush);
-            bl.Add(cfg.GetColor(Enum_ColorUsage.ConfigDataGridRow, Enum_ColorStatus.Select)?.Brush);
-            bl.Add(cfg.GetColor(Enum_ColorUsage.ConfigDataGridRow, Enum_ColorStatus.ForegroundA)?.Brush);
+            bl.Add(cfg.GetColor(Enum_ColorUsage.ElementTable_MultiSelected_Unfocused, Enum_ColorStatus.MouseOver)?.Brush);
+            bl.Add(cfg.GetColor(Enum_ColorUsage.ElementTable_MultiSelected_Unfocused, Enum_ColorStatus.Selected)?.Brush);
+            bl.Add(cfg.GetColor(Enum_ColorUsage.ElementTable_MultiSelected_Unfocused, Enum_ColorStatus.Foreground)?.Brush);
 
             // Slot 15 (3 + 4 × 3). It stays null unless both cell background colours are solid.
             bl.Add(null);
-            bl.Add(cfg.GetColor(Enum_ColorUsage.ConfigDataGridCell, Enum_ColorStatus.ForegroundA)?.Brush);
-            bl.Add(cfg.GetColor(Enum_ColorUsage.ConfigDataGridCell, Enum_ColorStatus.Active)?.Brush);
+            bl.Add(cfg.GetColor(Enum_ColorUsage.ElementTable, Enum_ColorStatus.Foreground)?.Brush);
+            bl.Add(cfg.GetColor(Enum_ColorUsage.ElementTable, Enum_ColorStatus.Active)?.Brush);
             bl.Add(f1?.Foreground);
             bl.Add(f2?.Foreground);
 
             // The gradient needs plain colours, so a brush that is not solid becomes null here.
-            bl3.Add(cfg.GetColor(Enum_ColorUsage.ConfigDataGridCell, Enum_ColorStatus.BackgroundA)?.Brush as SolidColorBrush);
-            bl3.Add(cfg.GetColor(Enum_ColorUsage.ConfigDataGridCell, Enum_ColorStatus.BackgroundB)?.Brush as SolidColorBrush);
+            bl3.Add(cfg.GetColor(Enum_ColorUsage.ElementTable, Enum_ColorStatus.Background)?.Brush as SolidColorBrush);
+            bl3.Add(cfg.GetColor(Enum_ColorUsage.ElementTable, Enum_ColorStatus.Shine)?.Brush as SolidColorBrush);
 
             if (bl3[0] != null && bl3[1] != null)
             {

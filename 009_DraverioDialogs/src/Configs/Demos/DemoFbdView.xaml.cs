@@ -165,16 +165,16 @@ namespace Draverio.Dialogs.Configs.Demos
         /// </summary>
         public void Update(IAppConfig cfg)
         {
-            this.TitleFont = cfg.GetFont(Enum_FontUsage.ConfigTextBlockMain);
-            this.UnitFont = cfg.GetFont(Enum_FontUsage.ConfigApplicationFbdUnitText);
-            this.CommentFont = cfg.GetFont(Enum_FontUsage.ConfigApplicationFbdUnitComment);
-            this.Background = cfg.GetColor(Enum_ColorUsage.ConfigApplicationFbdUnit, Enum_ColorStatus.Hover)?.Brush;
-            this.TitleBrush = cfg.GetColor(Enum_ColorUsage.ConfigApplicationFbdUnitTitle, Enum_ColorStatus.Hover)?.Brush;
-            this.LineBrush = cfg.GetColor(Enum_ColorUsage.ConfigApplicationFbdUnit, Enum_ColorStatus.Select)?.Brush;
-            this.MultiSelectedBrush = cfg.GetColor(Enum_ColorUsage.ConfigApplicationFbdUnitMultiSelect, Enum_ColorStatus.Hover)?.Brush;
-            this.MultiSelectedLineBrush = cfg.GetColor(Enum_ColorUsage.ConfigApplicationFbdUnitMultiSelect, Enum_ColorStatus.Select)?.Brush;
+            this.TitleFont = cfg.GetFont(Enum_FontUsage.LadTitle);
+            this.UnitFont = cfg.GetFont(Enum_FontUsage.FbdUnit);
+            this.CommentFont = cfg.GetFont(Enum_FontUsage.FbdComment);
+            this.Background = cfg.GetColor(Enum_ColorUsage.LadView, Enum_ColorStatus.Background)?.Brush;
+            this.TitleBrush = cfg.GetColor(Enum_ColorUsage.LadView_Title, Enum_ColorStatus.Background)?.Brush;
+            this.LineBrush = cfg.GetColor(Enum_ColorUsage.LadView, Enum_ColorStatus.Foreground)?.Brush;
+            this.MultiSelectedBrush = cfg.GetColor(Enum_ColorUsage.LadView_MultiSelected, Enum_ColorStatus.Background)?.Brush;
+            this.MultiSelectedLineBrush = cfg.GetColor(Enum_ColorUsage.LadView_MultiSelected, Enum_ColorStatus.Foreground)?.Brush;
             // Selected units reuse the unit text usage with the Title status.
-            this.MultiSelectedUnitFont = cfg.GetFont(Enum_FontUsage.ConfigApplicationFbdUnitText, Enum_FontStatus.Title);
+            this.MultiSelectedUnitFont = cfg.GetFont(Enum_FontUsage.FbdUnit, Enum_FontStatus.Selected);
             // This needs a non-null UnitFont. If cfg has no such font, this throws after the
             // properties above are already set.
             this.UnitHeight = this.UnitFont.FontSize + 4;

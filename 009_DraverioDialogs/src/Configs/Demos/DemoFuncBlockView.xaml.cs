@@ -102,7 +102,7 @@ namespace Draverio.Dialogs.Configs.Demos
 
       // The result is dereferenced without a null check, so the config must return a font for this
       // usage.
-      font = cfg.GetFont(Enum_FontUsage.Code_NameWithArgs_Text);
+      font = cfg.GetFont(Enum_FontUsage.FuncBlock);
       CodeTextBox.FontSize = font.FontSize;
       CodeTextBox.FontFamily = font.Family;
       CodeTextBox.FontStyle = font.Style;
@@ -110,15 +110,15 @@ namespace Draverio.Dialogs.Configs.Demos
       CodeTextBox.FontStretch = font.Stretch;
       CodeTextBox.Foreground = font.Foreground;
 
-      color = cfg.GetColor(Enum_ColorUsage.Program_Editor_Background, Enum_ColorStatus.Release);
+      color = cfg.GetColor(Enum_ColorUsage.FuncBlock, Enum_ColorStatus.Normal);
       CodeTextBox.Background = color.Brush;
       
       // Selection uses the editor background colour in its Selected state, not a separate
       // selection usage.
-      color = cfg.GetColor(Enum_ColorUsage.Program_Editor_Background, Enum_ColorStatus.Selected);
+      color = cfg.GetColor(Enum_ColorUsage.FuncBlock, Enum_ColorStatus.Selected);
       CodeTextBox.SelectionBrush = color.Brush;
 
-      color = cfg.GetColor(Enum_ColorUsage.Program_Editor_Caret, Enum_ColorStatus.Default);
+      color = cfg.GetColor(Enum_ColorUsage.FuncBlockCaret, Enum_ColorStatus.Default);
       CodeTextBox.CaretBrush = color.Brush;
     } /* Update */
   }

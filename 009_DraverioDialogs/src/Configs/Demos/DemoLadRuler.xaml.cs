@@ -43,22 +43,22 @@ namespace Draverio.Dialogs.Configs.Demos
     {
       // Every lookup is null-conditional, so a missing font or colour leaves the static field
       // null, replacing the constructor default.
-      DemoLadRuler.Foreground_Default = cfg.GetFont(Enum_FontUsage.Control_Ruler_DefaultState, Enum_FontStatus.Release)?.Foreground;
-      DemoLadRuler.Foreground_MouseOver = cfg.GetFont(Enum_FontUsage.Control_Ruler_DefaultState, Enum_FontStatus.MouseOver)?.Foreground;
-      DemoLadRuler.Foreground_MouseDown = cfg.GetFont(Enum_FontUsage.Control_Ruler_DefaultState, Enum_FontStatus.MouseDown)?.Foreground;
+      DemoLadRuler.Foreground_Default = cfg.GetFont(Enum_FontUsage.LadRuler, Enum_FontStatus.Normal)?.Foreground;
+      DemoLadRuler.Foreground_MouseOver = cfg.GetFont(Enum_FontUsage.LadRuler, Enum_FontStatus.MouseOver)?.Foreground;
+      DemoLadRuler.Foreground_MouseDown = cfg.GetFont(Enum_FontUsage.LadRuler, Enum_FontStatus.MouseDown)?.Foreground;
 
-      DemoLadRuler.Background_Expand_Default = cfg.GetColor(Enum_ColorUsage.Control_Ruler_Expand_Background, Enum_ColorStatus.Release)?.Brush;
-      DemoLadRuler.Background_Expand_MouseOver = cfg.GetColor(Enum_ColorUsage.Control_Ruler_Expand_Background, Enum_ColorStatus.Focus)?.Brush;
-      DemoLadRuler.StructBrush_Default = cfg.GetColor(Enum_ColorUsage.Control_Ruler_Expand_Background, Enum_ColorStatus.Control_Ruler_Expand_Line)?.Brush;
-      DemoLadRuler.BorderBrush_Default = cfg.GetColor(Enum_ColorUsage.Control_Ruler_Background, Enum_ColorStatus.Control_Ruler_Expand_Line)?.Brush;
-      DemoLadRuler.Background_MouseOver = cfg.GetColor(Enum_ColorUsage.Control_Ruler_Background, Enum_ColorStatus.Focus)?.Brush;
-      DemoLadRuler.Background_MouseDown = cfg.GetColor(Enum_ColorUsage.Control_Ruler_Background, Enum_ColorStatus.MouseDown)?.Brush;
+      DemoLadRuler.Background_Expand_Default = cfg.GetColor(Enum_ColorUsage.LadView_Ruler_Expand, Enum_ColorStatus.Normal)?.Brush;
+      DemoLadRuler.Background_Expand_MouseOver = cfg.GetColor(Enum_ColorUsage.LadView_Ruler_Expand, Enum_ColorStatus.MouseOver)?.Brush;
+      DemoLadRuler.StructBrush_Default = cfg.GetColor(Enum_ColorUsage.LadView_Ruler_Expand, Enum_ColorStatus.Border)?.Brush;
+      DemoLadRuler.BorderBrush_Default = cfg.GetColor(Enum_ColorUsage.LadView_Ruler, Enum_ColorStatus.Border)?.Brush;
+      DemoLadRuler.Background_MouseOver = cfg.GetColor(Enum_ColorUsage.LadView_Ruler, Enum_ColorStatus.MouseOver)?.Brush;
+      DemoLadRuler.Background_MouseDown = cfg.GetColor(Enum_ColorUsage.LadView_Ruler, Enum_ColorStatus.MouseDown)?.Brush;
 
       List<SolidColorBrush> colors = new List<SolidColorBrush>();
       GradientStopCollection stops = new GradientStopCollection();
-      colors.Add(cfg.GetColor(Enum_ColorUsage.Control_Ruler_Background, Enum_ColorStatus.Unavailable)?.Brush as SolidColorBrush);
-      colors.Add(cfg.GetColor(Enum_ColorUsage.Control_Ruler_Background, Enum_ColorStatus.MouseSelected)?.Brush as SolidColorBrush);
-      colors.Add(cfg.GetColor(Enum_ColorUsage.Control_Ruler_Background, Enum_ColorStatus.Code)?.Brush as SolidColorBrush);
+      colors.Add(cfg.GetColor(Enum_ColorUsage.LadView_Ruler, Enum_ColorStatus.Disable)?.Brush as SolidColorBrush);
+      colors.Add(cfg.GetColor(Enum_ColorUsage.LadView_Ruler, Enum_ColorStatus.Selected)?.Brush as SolidColorBrush);
+      colors.Add(cfg.GetColor(Enum_ColorUsage.LadView_Ruler, Enum_ColorStatus.Used)?.Brush as SolidColorBrush);
       // The gradient is rebuilt only when all three colours exist and are solid brushes; otherwise
       // the previous Background_Default stays in place.
       if (colors[0] != null && colors[1] != null && colors[2] != null)
@@ -197,7 +197,7 @@ namespace Draverio.Dialogs.Configs.Demos
     {
       // Font properties change only when the config returns a font; on null the current font
       // stays.
-      FontUnit font = cfg.GetFont(Enum_FontUsage.Control_Ruler_DefaultState, Enum_FontStatus.Release);
+      FontUnit font = cfg.GetFont(Enum_FontUsage.LadRuler, Enum_FontStatus.Normal);
       if (font != null)
       {
         this.FontSize = font.FontSize;

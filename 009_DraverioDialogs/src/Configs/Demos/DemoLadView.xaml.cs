@@ -233,24 +233,24 @@ namespace Draverio.Dialogs.Configs.Demos
         /// </summary>
         public void Update(IAppConfig cfg)
         {
-            this.TitleFont = cfg.GetFont(Enum_FontUsage.MainTitle);
-            this.UnitFont = cfg.GetFont(Enum_FontUsage.SubTitle);
-            this.CommentFont = cfg.GetFont(Enum_FontUsage.ParagraphTitle);
+            this.TitleFont = cfg.GetFont(Enum_FontUsage.LadTitle);
+            this.UnitFont = cfg.GetFont(Enum_FontUsage.LadUnit);
+            this.CommentFont = cfg.GetFont(Enum_FontUsage.LadComment);
             // Colour lookups use ?. so a missing colour leaves that brush null instead of
             // throwing. Background and LineBrush share LDLineCell and differ only in status.
-            this.Background = cfg.GetColor(Enum_ColorUsage.LDLineCell, Enum_ColorStatus.Approximate)?.Brush;
-            this.TitleBrush = cfg.GetColor(Enum_ColorUsage.LDLineTitle, Enum_ColorStatus.Approximate)?.Brush;
-            this.LineBrush = cfg.GetColor(Enum_ColorUsage.LDLineCell, Enum_ColorStatus.Pressed)?.Brush;
-            this.MultiSelectedBrush = cfg.GetColor(Enum_ColorUsage.LDLineMultiSelect, Enum_ColorStatus.Approximate)?.Brush;
-            this.MultiSelectedLineBrush = cfg.GetColor(Enum_ColorUsage.LDLineMultiSelect, Enum_ColorStatus.Pressed)?.Brush;
-            this.MultiSelectedUnitFont = cfg.GetFont(Enum_FontUsage.SubTitle, Enum_FontStatus.ParagraphSelected4);
+            this.Background = cfg.GetColor(Enum_ColorUsage.LadView, Enum_ColorStatus.Background)?.Brush;
+            this.TitleBrush = cfg.GetColor(Enum_ColorUsage.LadView_Title, Enum_ColorStatus.Background)?.Brush;
+            this.LineBrush = cfg.GetColor(Enum_ColorUsage.LadView, Enum_ColorStatus.Foreground)?.Brush;
+            this.MultiSelectedBrush = cfg.GetColor(Enum_ColorUsage.LadView_MultiSelected, Enum_ColorStatus.Background)?.Brush;
+            this.MultiSelectedLineBrush = cfg.GetColor(Enum_ColorUsage.LadView_MultiSelected, Enum_ColorStatus.Foreground)?.Brush;
+            this.MultiSelectedUnitFont = cfg.GetFont(Enum_FontUsage.LadUnit, Enum_FontStatus.Selected);
             // The extra 4 adds vertical room around the unit text. A 12 pt font gives UnitHeight
             // 16.
             this.UnitHeight = UnitFont.FontSize + 4;
             // This keeps the height at 18% of the width. A UnitHeight of 16 gives UnitWidth ≈
             // 88.9.
             this.UnitWidth = UnitHeight / 0.18;
-            this.DashBrush = cfg.GetColor(Enum_ColorUsage.LDLineDash, Enum_ColorStatus.A)?.Brush;
+            this.DashBrush = cfg.GetColor(Enum_ColorUsage.LadView_Excel_Dash, Enum_ColorStatus.Default)?.Brush;
             // The geometry is built from the unit sizes as they stand now. Only Update rebuilds
             // it; setting UnitWidth or UnitHeight alone leaves it stale.
             this.DashGeometry = GetDashGeometry();

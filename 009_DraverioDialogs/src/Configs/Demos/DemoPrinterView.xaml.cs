@@ -78,13 +78,13 @@ namespace Draverio.Dialogs.Configs.Demos
         public void Update(IAppConfig cfg)
         {
             FontUnit fu;
-            fu = cfg.GetFont(Enum_FontUsage.DocMainTitle);
+            fu = cfg.GetFont(Enum_FontUsage.PrintTitle0);
             ApplyFont(para0, fu);
-            fu = cfg.GetFont(Enum_FontUsage.DocSubTitle);
+            fu = cfg.GetFont(Enum_FontUsage.PrintTitle1);
             ApplyFont(para1, fu);
-            fu = cfg.GetFont(Enum_FontUsage.DocParagraphTitle);
+            fu = cfg.GetFont(Enum_FontUsage.PrintTitle2);
             ApplyFont(para2, fu);
-            fu = cfg.GetFont(Enum_FontUsage.DocMainText);
+            fu = cfg.GetFont(Enum_FontUsage.PrintText);
             ApplyFont(para3, fu);
         }
 

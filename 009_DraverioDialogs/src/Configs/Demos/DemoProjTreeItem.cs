@@ -201,39 +201,37 @@ namespace Draverio.Dialogs.Configs.Demos
         protected System.Windows.Media.ImageSource _GetIcon()
         {
             // The folder type is checked first and wins over the node type. Only items whose F
-            // matches none of these cases fall through to E. CoreCfgs, GCodeCfgs and MCodeCfgs
-            // share the same folder icon.
+            // matches none of these cases fall through to E. Program, Main and Sub share
+            // the same folder icon.
             switch (this.f)
             {
                 case Enum_DemoProjTreeFolder.Project:
                     return Icon_Project;
-                case Enum_DemoProjTreeFolder.CoreCfgs:
-                case Enum_DemoProjTreeFolder.GCodeCfgs:
-                case Enum_DemoProjTreeFolder.MCodeCfgs:
+                case Enum_DemoProjTreeFolder.Program:
+                case Enum_DemoProjTreeFolder.Main:
+                case Enum_DemoProjTreeFolder.Sub:
                     return Icon_ProgramFolder;
-                case Enum_DemoProjTreeFolder.FuncBlockCfgs:
+                case Enum_DemoProjTreeFolder.FuncBlock:
                     return Icon_FuncBlockFolder;
-                case Enum_DemoProjTreeFolder.ModbusCfgs:
+                case Enum_DemoProjTreeFolder.Modbus:
                     return Icon_ModbusFolder;
                 case Enum_DemoProjTreeFolder.ElemList:
                     return Icon_ElemList;
                 case Enum_DemoProjTreeFolder.InitList:
                     return Icon_InitList;
-                case Enum_DemoProjTreeFolder.MonitorList:
+                case Enum_DemoProjTreeFolder.MoniList:
                     return Icon_MoniList;
-                case Enum_DemoProjTreeFolder.UnitCfgs:
-                    return Icon_UnitFolder;
             }
             // Only these node types get an icon. Anything else, including a Folder item whose F
             // matched no case above, returns null and shows no icon.
             switch (this.e)
             {
-                case Enum_DemoProjTreeItem.CoreProg:
-                case Enum_DemoProjTreeItem.GProg:
+                case Enum_DemoProjTreeItem.MainProgram:
+                case Enum_DemoProjTreeItem.Program:
                     return Icon_Program;
-                case Enum_DemoProjTreeItem.GNetw:
+                case Enum_DemoProjTreeItem.Network:
                     return Icon_Network;
-                case Enum_DemoProjTreeItem.FuncBlockInst:
+                case Enum_DemoProjTreeItem.FuncBlock:
                     return Icon_FuncBlock;
                 case Enum_DemoProjTreeItem.Func:
                     return Icon_Func;

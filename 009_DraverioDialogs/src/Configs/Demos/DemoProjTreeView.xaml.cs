@@ -37,30 +37,30 @@ namespace Draverio.Dialogs.Configs.Demos
             // Each item's parent is the Data of the node it is added under, so its Path follows
             // the visual nesting. For example, this folder gets the key
             // "DemoTree.Project.Program".
-            p_project = new DemoProjTreeItem(Enum_DemoProjTreeItem.Folder, Enum_DemoProjTreeFolder.CoreCfgs, (DemoProjTreeItem)i_project.Data, "Program");
+            p_project = new DemoProjTreeItem(Enum_DemoProjTreeItem.Folder, Enum_DemoProjTreeFolder.Program, (DemoProjTreeItem)i_project.Data, "Program");
             i_folder = i_project.Add(p_project);
-            p_project = new DemoProjTreeItem(Enum_DemoProjTreeItem.Folder, Enum_DemoProjTreeFolder.GCodeCfgs, (DemoProjTreeItem)i_folder.Data, "Main");
+            p_project = new DemoProjTreeItem(Enum_DemoProjTreeItem.Folder, Enum_DemoProjTreeFolder.Main, (DemoProjTreeItem)i_folder.Data, "Main");
             i_node = i_folder.Add(p_project);
             // Leaves use Enum_DemoProjTreeFolder.None so their icon comes from the node type. This
             // leaf's path is "Project.Program.Main.Main", distinct from its folder's
             // "Project.Program.Main".
-            p_project = new DemoProjTreeItem(Enum_DemoProjTreeItem.CoreProg, Enum_DemoProjTreeFolder.None, (DemoProjTreeItem)i_node.Data, "Main");
+            p_project = new DemoProjTreeItem(Enum_DemoProjTreeItem.MainProgram, Enum_DemoProjTreeFolder.None, (DemoProjTreeItem)i_node.Data, "Main");
             i_node.Add(p_project);
-            p_project = new DemoProjTreeItem(Enum_DemoProjTreeItem.Folder, Enum_DemoProjTreeFolder.GCodeCfgs, (DemoProjTreeItem)i_folder.Data, "Sub");
+            p_project = new DemoProjTreeItem(Enum_DemoProjTreeItem.Folder, Enum_DemoProjTreeFolder.Sub, (DemoProjTreeItem)i_folder.Data, "Sub");
             i_node = i_folder.Add(p_project);
-            p_project = new DemoProjTreeItem(Enum_DemoProjTreeItem.GProg, Enum_DemoProjTreeFolder.None, (DemoProjTreeItem)i_node.Data, "Sub1");
+            p_project = new DemoProjTreeItem(Enum_DemoProjTreeItem.Program, Enum_DemoProjTreeFolder.None, (DemoProjTreeItem)i_node.Data, "Sub1");
             i_node.Add(p_project);
-            p_project = new DemoProjTreeItem(Enum_DemoProjTreeItem.GProg, Enum_DemoProjTreeFolder.None, (DemoProjTreeItem)i_node.Data, "Sub2");
+            p_project = new DemoProjTreeItem(Enum_DemoProjTreeItem.Program, Enum_DemoProjTreeFolder.None, (DemoProjTreeItem)i_node.Data, "Sub2");
             i_node.Add(p_project);
-            p_project = new DemoProjTreeItem(Enum_DemoProjTreeItem.GProg, Enum_DemoProjTreeFolder.None, (DemoProjTreeItem)i_node.Data, "Sub3");
+            p_project = new DemoProjTreeItem(Enum_DemoProjTreeItem.Program, Enum_DemoProjTreeFolder.None, (DemoProjTreeItem)i_node.Data, "Sub3");
             i_node.Add(p_project);
-            p_project = new DemoProjTreeItem(Enum_DemoProjTreeItem.Folder, Enum_DemoProjTreeFolder.FuncBlockCfgs, (DemoProjTreeItem)i_folder.Data, "FuncBlock");
+            p_project = new DemoProjTreeItem(Enum_DemoProjTreeItem.Folder, Enum_DemoProjTreeFolder.FuncBlock, (DemoProjTreeItem)i_folder.Data, "FuncBlock");
             i_node = i_folder.Add(p_project);
-            p_project = new DemoProjTreeItem(Enum_DemoProjTreeItem.FuncBlockInst, Enum_DemoProjTreeFolder.None, (DemoProjTreeItem)i_node.Data, "Fbk1");
+            p_project = new DemoProjTreeItem(Enum_DemoProjTreeItem.FuncBlock, Enum_DemoProjTreeFolder.None, (DemoProjTreeItem)i_node.Data, "Fbk1");
             i_node.Add(p_project);
-            p_project = new DemoProjTreeItem(Enum_DemoProjTreeItem.FuncBlockInst, Enum_DemoProjTreeFolder.None, (DemoProjTreeItem)i_node.Data, "Fbk2");
+            p_project = new DemoProjTreeItem(Enum_DemoProjTreeItem.FuncBlock, Enum_DemoProjTreeFolder.None, (DemoProjTreeItem)i_node.Data, "Fbk2");
             i_node.Add(p_project);
-            p_project = new DemoProjTreeItem(Enum_DemoProjTreeItem.FuncBlockInst, Enum_DemoProjTreeFolder.None, (DemoProjTreeItem)i_node.Data, "Fbk3");
+            p_project = new DemoProjTreeItem(Enum_DemoProjTreeItem.FuncBlock, Enum_DemoProjTreeFolder.None, (DemoProjTreeItem)i_node.Data, "Fbk3");
             i_node.Add(p_project);
             this.UI_Tree.IsFreeze = false;
         }
@@ -72,19 +72,19 @@ namespace Draverio.Dialogs.Configs.Demos
         /// <param name="cfg">指定配置。</param>
         internal void Update(IAppConfig cfg)
         {
-            var font = cfg.GetFont(Common.UI.Fonts.Enum_FontUsage.MsgFontFamily);
+            var font = cfg.GetFont(Common.UI.Fonts.Enum_FontUsage.TreeView);
             // The list is positional: inserting or removing an entry shifts every later index.
             // Null entries are kept in place, so the order holds even when a colour is not
             // configured.
             var lstBrush = new List<Brush>();
             lstBrush.Add(null);
             lstBrush.Add(font.Foreground);
-            lstBrush.Add(cfg.GetColor(Colors.Enum_ColorUsage.MomsgSytBorder, Colors.Enum_ColorStatus.Unselected)?.Brush);
-            lstBrush.Add(cfg.GetColor(Colors.Enum_ColorUsage.MomsgSytBorder, Colors.Enum_ColorStatus.Selected)?.Brush);
-            lstBrush.Add(cfg.GetColor(Colors.Enum_ColorUsage.MomsgSytBack, Colors.Enum_ColorStatus.Unselected)?.Brush);
-            lstBrush.Add(cfg.GetColor(Colors.Enum_ColorUsage.MomsgSytBack, Colors.Enum_ColorStatus.Selected)?.Brush);
-            lstBrush.Add(cfg.GetColor(Colors.Enum_ColorUsage.MomsgSytMain, Colors.Enum_ColorStatus.Spliter)?.Brush);
-            lstBrush.Add(cfg.GetColor(Colors.Enum_ColorUsage.MomsgSytBorder, Colors.Enum_ColorStatus.Selected)?.Brush);
+            lstBrush.Add(cfg.GetColor(Common.UI.Colors.Enum_ColorUsage.ProjTree_Selected, Common.UI.Colors.Enum_ColorStatus.Normal)?.Brush);
+            lstBrush.Add(cfg.GetColor(Common.UI.Colors.Enum_ColorUsage.ProjTree_Selected, Common.UI.Colors.Enum_ColorStatus.Selected)?.Brush);
+            lstBrush.Add(cfg.GetColor(Common.UI.Colors.Enum_ColorUsage.ProjTree_Selected_Unfocused, Common.UI.Colors.Enum_ColorStatus.Normal)?.Brush);
+            lstBrush.Add(cfg.GetColor(Common.UI.Colors.Enum_ColorUsage.ProjTree_Selected_Unfocused, Common.UI.Colors.Enum_ColorStatus.Selected)?.Brush);
+            lstBrush.Add(cfg.GetColor(Common.UI.Colors.Enum_ColorUsage.ProjTree, Common.UI.Colors.Enum_ColorStatus.Grid)?.Brush);
+            lstBrush.Add(cfg.GetColor(Common.UI.Colors.Enum_ColorUsage.ProjTree_Selected, Common.UI.Colors.Enum_ColorStatus.Selected)?.Brush);
             // Font properties are applied only when a font is returned; otherwise the tree keeps
             // its current font.
             if (font != null)
@@ -96,7 +96,7 @@ namespace Draverio.Dialogs.Configs.Demos
                 this.UI_Tree.FontWeight = font.Weight;
             }
             // Null when no colour is configured for this usage and state.
-            this.UI_Tree.Background = cfg.GetColor(Colors.Enum_ColorUsage.MomsgSytMain, Colors.Enum_ColorStatus.Unselected)?.Brush;
+            this.UI_Tree.Background = cfg.GetColor(Common.UI.Colors.Enum_ColorUsage.ProjTree, Common.UI.Colors.Enum_ColorStatus.Normal)?.Brush;
             this.UI_Tree.BrushList = lstBrush;
             // Requests a new render pass so the new font and brushes show at once.
             this.UI_Tree.InvalidateVisual();

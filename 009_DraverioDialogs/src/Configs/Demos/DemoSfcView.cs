@@ -168,18 +168,18 @@ namespace Draverio.Dialogs.Configs.Demos
         /// </summary>
         public void Update(IAppConfig cfg)
         {
-            UnitFont = cfg.GetFont(Enum_FontUsage.Ladder);
+            UnitFont = cfg.GetFont(Enum_FontUsage.SfcUnit);
             // Comments use the same Ladder font as the units, so the two always change together in
             // this preview.
-            CommentFont = cfg.GetFont(Enum_FontUsage.Ladder);
+            CommentFont = cfg.GetFont(Enum_FontUsage.SfcUnit);
             // If a colour entry is missing, ?. yields a null brush instead of throwing, and that
             // area is left unpainted.
-            Background = cfg.GetColor(Enum_ColorUsage.Block, Enum_ColorStatus.Background)?.Brush;
-            TitleBrush = cfg.GetColor(Enum_ColorUsage.BlockTitle, Enum_ColorStatus.Background)?.Brush;
-            LineBrush = cfg.GetColor(Enum_ColorUsage.Block, Enum_ColorStatus.Outline)?.Brush;
-            MultiSelectedBrush = cfg.GetColor(Enum_ColorUsage.BlockBox, Enum_ColorStatus.Background)?.Brush;
-            MultiSelectedLineBrush = cfg.GetColor(Enum_ColorUsage.BlockBox, Enum_ColorStatus.Outline)?.Brush;
-            MultiSelectedUnitFont = cfg.GetFont(Enum_FontUsage.Ladder, Enum_FontStatus.Selected);
+            Background = cfg.GetColor(Enum_ColorUsage.SfcView, Enum_ColorStatus.Background)?.Brush;
+            TitleBrush = cfg.GetColor(Enum_ColorUsage.LadView_Title, Enum_ColorStatus.Background)?.Brush;
+            LineBrush = cfg.GetColor(Enum_ColorUsage.SfcView, Enum_ColorStatus.Border)?.Brush;
+            MultiSelectedBrush = cfg.GetColor(Enum_ColorUsage.SfcView_MultiSelected, Enum_ColorStatus.Background)?.Brush;
+            MultiSelectedLineBrush = cfg.GetColor(Enum_ColorUsage.SfcView_MultiSelected, Enum_ColorStatus.Border)?.Brush;
+            MultiSelectedUnitFont = cfg.GetFont(Enum_FontUsage.SfcUnit, Enum_FontStatus.Selected);
 
             // The height never drops below 32, so every font size up to 28 gives the same height.
             // Size 12 gives 32, and size 40 gives 44.

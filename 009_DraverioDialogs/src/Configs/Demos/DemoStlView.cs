@@ -185,15 +185,15 @@ namespace Draverio.Dialogs.Configs.Demos
         /// </summary>
         public void Update(IAppConfig cfg)
         {
-            TitleFont = cfg.GetFont(Enum_FontUsage.Block);
-            UnitFont = cfg.GetFont(Enum_FontUsage.BlockUnit);
-            CommentFont = cfg.GetFont(Enum_FontUsage.BlockComment);
+            TitleFont = cfg.GetFont(Enum_FontUsage.LadTitle);
+            UnitFont = cfg.GetFont(Enum_FontUsage.StlUnit);
+            CommentFont = cfg.GetFont(Enum_FontUsage.StlComment);
 
             // If a colour entry is missing, ?. gives a null brush instead of an exception.
-            Background = cfg.GetColor(Enum_ColorUsage.Block, Enum_ColorStatus.Background)?.Brush;
-            TitleBrush = cfg.GetColor(Enum_ColorUsage.BlockTitle, Enum_ColorStatus.Background)?.Brush;
-            MultiSelectedBrush = cfg.GetColor(Enum_ColorUsage.BlockBox, Enum_ColorStatus.Background)?.Brush;
-            MultiSelectedUnitFont = cfg.GetFont(Enum_FontUsage.BlockUnit, Enum_FontStatus.Selected);
+            Background = cfg.GetColor(Enum_ColorUsage.LadView, Enum_ColorStatus.Background)?.Brush;
+            TitleBrush = cfg.GetColor(Enum_ColorUsage.LadView_Title, Enum_ColorStatus.Background)?.Brush;
+            MultiSelectedBrush = cfg.GetColor(Enum_ColorUsage.LadView_MultiSelected, Enum_ColorStatus.Background)?.Brush;
+            MultiSelectedUnitFont = cfg.GetFont(Enum_FontUsage.StlUnit, Enum_FontStatus.Selected);
 
             // Unlike the chart preview, this height has no floor: it is always the font size plus
             // 4, so size 12 gives 16.

@@ -39,8 +39,8 @@ namespace Draverio.Dialogs.Configs.Demos
         protected virtual void OnEChanged(DependencyPropertyChangedEventArgs e)
         {
             UI_Topline.Visibility = (E == Enum_DemoView.Topline) ? Visibility.Visible : Visibility.Collapsed;
-            UI_ToplineModern.Visibility = (E == Enum_DemoView.ToplineModern) ? Visibility.Visible : Visibility.Collapsed;
-            UI_ToolBar.Visibility = (E == Enum_DemoView.ToolBarModern) ? Visibility.Visible : Visibility.Collapsed;
+            UI_ToplineModern.Visibility = (E == Enum_DemoView.Topline_Modern) ? Visibility.Visible : Visibility.Collapsed;
+            UI_ToolBar.Visibility = (E == Enum_DemoView.ToolBar) ? Visibility.Visible : Visibility.Collapsed;
             UI_Lad.Visibility = (E == Enum_DemoView.Lad) ? Visibility.Visible : Visibility.Collapsed;
             UI_LadRuler.Visibility = (E == Enum_DemoView.LadRuler) ? Visibility.Visible : Visibility.Collapsed;
             UI_Stl.Visibility = (E == Enum_DemoView.Stl) ? Visibility.Visible : Visibility.Collapsed;
@@ -48,7 +48,7 @@ namespace Draverio.Dialogs.Configs.Demos
             UI_Sfc.Visibility = (E == Enum_DemoView.Sfc) ? Visibility.Visible : Visibility.Collapsed;
             UI_FuncBlock.Visibility = (E == Enum_DemoView.FuncBlock) ? Visibility.Visible : Visibility.Collapsed;
             UI_ProjTree.Visibility = (E == Enum_DemoView.ProjTree) ? Visibility.Visible : Visibility.Collapsed;
-            UI_EleTable.Visibility = (E == Enum_DemoView.EleTable) ? Visibility.Visible : Visibility.Collapsed;
+            UI_EleTable.Visibility = (E == Enum_DemoView.ElementTable) ? Visibility.Visible : Visibility.Collapsed;
             UI_Printer.Visibility = (E == Enum_DemoView.Printer) ? Visibility.Visible : Visibility.Collapsed;
         }
 

@@ -23,14 +23,14 @@ namespace Draverio.Dialogs.Configs.Demos
         /// </summary>
         void InitializeToolBar()
         {
-            var UI_Edit2Add = App.MC.GetCommand(Enum_MUICommand.EditBodyInsertStatus);
-            var UI_Edit2Remove = App.MC.GetCommand(Enum_MUICommand.EditBodyRemoveStatus);
-            var tb = new ToolBars.MToolBarTree();
+            var UI_Edit2Add = App.MC.GetCommand(Enum_MUICommand.InsertNetwork);
+            var UI_Edit2Remove = App.MC.GetCommand(Enum_MUICommand.RemoveNetwork);
+            var tb = new Common.UI.ToolBars.MToolBarTree();
             var gfile = tb.AddG();
-            gfile.AddO().Command = App.MC.GetCommand(Enum_MUICommand.FileNew);
-            gfile.AddO().Command = App.MC.GetCommand(Enum_MUICommand.FileOpen);
-            gfile.AddO().Command = App.MC.GetCommand(Enum_MUICommand.FileSave);
-            gfile.AddO().Command = App.MC.GetCommand(Enum_MUICommand.FileSaveAs);
+            gfile.AddO().Command = App.MC.GetCommand(Enum_MUICommand.New);
+            gfile.AddO().Command = App.MC.GetCommand(Enum_MUICommand.Open);
+            gfile.AddO().Command = App.MC.GetCommand(Enum_MUICommand.Save);
+            gfile.AddO().Command = App.MC.GetCommand(Enum_MUICommand.SaveAs);
 
             var gedit2 = tb.AddG();
             // This item shows its name and holds the insert commands as children. The parent item
@@ -40,22 +40,22 @@ namespace Draverio.Dialogs.Configs.Demos
             gedit2Add.IsShowName = true;
             gedit2Add.Name = App.LS["Command.Edit.Insert"];
             gedit2Add.AddO().Command = UI_Edit2Add;
-            gedit2Add.AddO().Command = App.MC.GetCommand(Enum_MUICommand.EditBodyInsertEvent);
-            gedit2Add.AddO().Command = App.MC.GetCommand(Enum_MUICommand.EditBodyInsertField);
-            gedit2Add.AddO().Command = App.MC.GetCommand(Enum_MUICommand.EditBodyInsertNameSpace);
-            gedit2Add.AddO().Command = App.MC.GetCommand(Enum_MUICommand.EditBodyInsertClass);
-            gedit2Add.AddO().Command = App.MC.GetCommand(Enum_MUICommand.EditBodyInsertClassField);
-            gedit2Add.AddO().Command = App.MC.GetCommand(Enum_MUICommand.EditBodyInsertMethod);
+            gedit2Add.AddO().Command = App.MC.GetCommand(Enum_MUICommand.InsertNetworkBefore);
+            gedit2Add.AddO().Command = App.MC.GetCommand(Enum_MUICommand.InsertNetworkAfter);
+            gedit2Add.AddO().Command = App.MC.GetCommand(Enum_MUICommand.InsertRow);
+            gedit2Add.AddO().Command = App.MC.GetCommand(Enum_MUICommand.InsertColumn);
+            gedit2Add.AddO().Command = App.MC.GetCommand(Enum_MUICommand.InsertBranch);
+            gedit2Add.AddO().Command = App.MC.GetCommand(Enum_MUICommand.InsertVLine);
             // Same layout as the insert item, but for the remove commands.
             var gedit2Remove = gedit2.AddO();
             gedit2Remove.Command = UI_Edit2Remove;
             gedit2Remove.IsShowName = true;
             gedit2Remove.Name = App.LS["Command.Edit.Remove"];
             gedit2Remove.AddO().Command = UI_Edit2Remove;
-            gedit2Remove.AddO().Command = App.MC.GetCommand(Enum_MUICommand.EditBodyRemoveThis);
-            gedit2Remove.AddO().Command = App.MC.GetCommand(Enum_MUICommand.EditBodyRemoveNode);
-            gedit2Remove.AddO().Command = App.MC.GetCommand(Enum_MUICommand.EditBodyRemoveSameLevel);
-            gedit2Remove.AddO().Command = App.MC.GetCommand(Enum_MUICommand.EditBodyEditThisAttribute);
+            gedit2Remove.AddO().Command = App.MC.GetCommand(Enum_MUICommand.RemoveUnit);
+            gedit2Remove.AddO().Command = App.MC.GetCommand(Enum_MUICommand.RemoveRow);
+            gedit2Remove.AddO().Command = App.MC.GetCommand(Enum_MUICommand.RemoveColumn);
+            gedit2Remove.AddO().Command = App.MC.GetCommand(Enum_MUICommand.RemoveVLine);
 
             var gedit = tb.AddG();
             // These are the standard WPF commands, not ones from App.MC.
@@ -66,17 +66,17 @@ namespace Draverio.Dialogs.Configs.Demos
             gedit.AddO().Command = ApplicationCommands.Paste;
 
             var ggenerate = tb.AddG();
-            ggenerate.AddO().Command = App.MC.GetCommand(Enum_MUICommand.BuildDebug);
-            ggenerate.AddO().Command = App.MC.GetCommand(Enum_MUICommand.BuildRelease);
-            ggenerate.AddO().Command = App.MC.GetCommand(Enum_MUICommand.BuildRun);
-            ggenerate.AddO().Command = App.MC.GetCommand(Enum_MUICommand.DebugRunWithoutDebug);
-            ggenerate.AddO().Command = App.MC.GetCommand(Enum_MUICommand.DebugRunWithDebug);
-            ggenerate.AddO().Command = App.MC.GetCommand(Enum_MUICommand.DebugStart);
-            ggenerate.AddO().Command = App.MC.GetCommand(Enum_MUICommand.DebugPause);
-            ggenerate.AddO().Command = App.MC.GetCommand(Enum_MUICommand.DebugStop);
-            ggenerate.AddO().Command = App.MC.GetCommand(Enum_MUICommand.DebugRestart);
-            ggenerate.AddO().Command = App.MC.GetCommand(Enum_MUICommand.DebugStepInto);
-            ggenerate.AddO().Command = App.MC.GetCommand(Enum_MUICommand.DebugStepOver);
+            ggenerate.AddO().Command = App.MC.GetCommand(Enum_MUICommand.Compile);
+            ggenerate.AddO().Command = App.MC.GetCommand(Enum_MUICommand.Download);
+            ggenerate.AddO().Command = App.MC.GetCommand(Enum_MUICommand.PLCRun);
+            ggenerate.AddO().Command = App.MC.GetCommand(Enum_MUICommand.PLCStop);
+            ggenerate.AddO().Command = App.MC.GetCommand(Enum_MUICommand.Monitor);
+            ggenerate.AddO().Command = App.MC.GetCommand(Enum_MUICommand.SimulateStart);
+            ggenerate.AddO().Command = App.MC.GetCommand(Enum_MUICommand.SimulatePause);
+            ggenerate.AddO().Command = App.MC.GetCommand(Enum_MUICommand.SimulateStop);
+            ggenerate.AddO().Command = App.MC.GetCommand(Enum_MUICommand.GotoCurrent);
+            ggenerate.AddO().Command = App.MC.GetCommand(Enum_MUICommand.StepEnter);
+            ggenerate.AddO().Command = App.MC.GetCommand(Enum_MUICommand.StepFace);
 
             // The tree is assigned only after every group is filled, so the toolbar receives it
             // complete.
@@ -89,9 +89,9 @@ namespace Draverio.Dialogs.Configs.Demos
         /// </summary>
         public void Update(IAppConfig cfg)
         {
-            cfg.GetFont(UI.Fonts.Enum_FontUsage.ControlN).Apply(UI_ToolBar);
+            cfg.GetFont(Common.UI.Fonts.Enum_FontUsage.ToolBar).Apply(UI_ToolBar);
 
-            var c = cfg.GetColor(UI.Colors.Enum_ColorUsage.ControlLight, UI.Colors.Enum_ColorStatus.Normal);
+            var c = cfg.GetColor(Common.UI.Colors.Enum_ColorUsage.ToolBar, Common.UI.Colors.Enum_ColorStatus.Normal);
             UI_ToolBar.Background = c.Brush;
         }
         protected override void OnPropertyChanged(DependencyPropertyChangedEventArgs e)

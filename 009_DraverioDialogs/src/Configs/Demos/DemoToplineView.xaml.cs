@@ -396,7 +396,7 @@ namespace Draverio.Dialogs.Configs.Demos
             ColorUnit color = null;
 
             //TL_Title
-            font = cfg.GetFont(Enum_FontUsage.TopLineTitle);
+            font = cfg.GetFont(Enum_FontUsage.Topline);
             // The title takes all six font values, including its colour, from the TopLineTitle
             // setting.
             TL_Title.FontSize = font.FontSize;
@@ -407,7 +407,7 @@ namespace Draverio.Dialogs.Configs.Demos
             TL_Title.Foreground = font.Foreground;
 
             //UI_Menu
-            font = cfg.GetFont(Enum_FontUsage.MenuBlock);
+            font = cfg.GetFont(Enum_FontUsage.MenuBar);
             UI_Menu.FontSize = font.FontSize;
             UI_Menu.FontFamily = font.Family;
             UI_Menu.FontStyle = font.Style;
@@ -420,11 +420,11 @@ namespace Draverio.Dialogs.Configs.Demos
 
             // Only the foreground of the Mouse-state font is used. Its size, family and other
             // values are not applied.
-            font = cfg.GetFont(Enum_FontUsage.MenuBlock, Enum_FontStatus.Mouse);
+            font = cfg.GetFont(Enum_FontUsage.MenuBar, Enum_FontStatus.MouseOver);
             this.MenuForegroundMouseEnter = font.Foreground;
 
             //ContextMenu
-            font = cfg.GetFont(Enum_FontUsage.ContextMenuItem);
+            font = cfg.GetFont(Enum_FontUsage.Submenu);
             // Context-menu font values are held only in the dependency properties. No control in
             // this view is set from them here.
             this.ContextMenuFontSize = font.FontSize;
@@ -434,26 +434,26 @@ namespace Draverio.Dialogs.Configs.Demos
             this.ContextMenuFontStretch = font.Stretch;
             this.ContextMenuForeground = font.Foreground;
 
-            font = cfg.GetFont(Enum_FontUsage.ContextMenuItem, Enum_FontStatus.Mouse);
-            font = cfg.GetFont(Enum_FontUsage.ContextMenuItem, Enum_FontStatus.MouseDown);
+            font = cfg.GetFont(Enum_FontUsage.Submenu, Enum_FontStatus.MouseOver);
+            font = cfg.GetFont(Enum_FontUsage.Submenu, Enum_FontStatus.MouseDown);
 
             //SP_Topline
-            color = cfg.GetColor(Enum_ColorUsage.TopLineBackground, Enum_ColorStatus.Default);
+            color = cfg.GetColor(Enum_ColorUsage.Topline, Enum_ColorStatus.Default);
             // This brush fills the whole strip behind the image, title, menu and toolbar. UI_Menu
             // gets its own background next and is drawn over it.
             SP_Topline.Background = color.Brush;
 
             //UI_Menu
-            color = cfg.GetColor(Enum_ColorUsage.MenuBackground, Enum_ColorStatus.Default);
+            color = cfg.GetColor(Enum_ColorUsage.MenuBar, Enum_ColorStatus.Default);
             UI_Menu.Background = color.Brush;
-            color = cfg.GetColor(Enum_ColorUsage.MenuBackground, Enum_ColorStatus.Mouse);
+            color = cfg.GetColor(Enum_ColorUsage.MenuBar, Enum_ColorStatus.MouseOver);
             // Only the hover brush is stored. UI_Menu.Background keeps the Default-state brush.
             this.MenuBackgroundMouseEnter = color.Brush;
 
             //ContextMenu
-            color = cfg.GetColor(Enum_ColorUsage.ContextMenuBackground, Enum_ColorStatus.Default);
+            color = cfg.GetColor(Enum_ColorUsage.Submenu, Enum_ColorStatus.Default);
             this.ContextMenuBackground = color.Brush;
-            color = cfg.GetColor(Enum_ColorUsage.ContextMenuBackground, Enum_ColorStatus.FrameBorder);
+            color = cfg.GetColor(Enum_ColorUsage.Submenu, Enum_ColorStatus.Border);
             // The border brush comes from the FrameBorder status of the ContextMenuBackground
             // usage, not from a usage of its own.
             this.ContextMenuBorderBrush = color.Brush;

@@ -261,14 +261,14 @@ namespace Draverio.Dialogs.Configs.MenuBars
         {
             // Each colour slot may be missing or may not be a solid brush; the null-conditional
             // plus the as-cast turn both cases into null.
-            SolidColorBrush c_bs_back_1 = App.RS[Enum_ColorUsage.菜单区, Enum_ColorStatus.Normal]?.Brush as SolidColorBrush;
-            SolidColorBrush c_bs_back_2 = App.RS[Enum_ColorUsage.菜单区, Enum_ColorStatus.LayerBack]?.Brush as SolidColorBrush;
-            SolidColorBrush c_bs_back_3 = App.RS[Enum_ColorUsage.菜单区, Enum_ColorStatus.LayerFore]?.Brush as SolidColorBrush;
-            SolidColorBrush c_bs_back_4 = App.RS[Enum_ColorUsage.菜单区, Enum_ColorStatus.LayerLineNormal]?.Brush as SolidColorBrush;
-            SolidColorBrush c_bs_back_5 = App.RS[Enum_ColorUsage.菜单区, Enum_ColorStatus.LayerLineLight]?.Brush as SolidColorBrush;
-            SolidColorBrush c_bs_top_1 = App.RS[Enum_ColorUsage.菜单区, Enum_ColorStatus.Tag]?.Brush as SolidColorBrush;
-            SolidColorBrush c_bs_top_2 = App.RS[Enum_ColorUsage.菜单区, Enum_ColorStatus.LayerLineLight2]?.Brush as SolidColorBrush;
-            SolidColorBrush c_bs_top_3 = App.RS[Enum_ColorUsage.菜单区, Enum_ColorStatus.LayerLineLight3]?.Brush as SolidColorBrush;
+            SolidColorBrush c_bs_back_1 = App.RS[Enum_ColorUsage.MenuBar_Modern, Enum_ColorStatus.Normal]?.Brush as SolidColorBrush;
+            SolidColorBrush c_bs_back_2 = App.RS[Enum_ColorUsage.MenuBar_Modern, Enum_ColorStatus.Gradient0]?.Brush as SolidColorBrush;
+            SolidColorBrush c_bs_back_3 = App.RS[Enum_ColorUsage.MenuBar_Modern, Enum_ColorStatus.Gradient1]?.Brush as SolidColorBrush;
+            SolidColorBrush c_bs_back_4 = App.RS[Enum_ColorUsage.MenuBar_Modern, Enum_ColorStatus.Gradient2]?.Brush as SolidColorBrush;
+            SolidColorBrush c_bs_back_5 = App.RS[Enum_ColorUsage.MenuBar_Modern, Enum_ColorStatus.Gradient3]?.Brush as SolidColorBrush;
+            SolidColorBrush c_bs_top_1 = App.RS[Enum_ColorUsage.MenuBar_Modern, Enum_ColorStatus.Gradient4]?.Brush as SolidColorBrush;
+            SolidColorBrush c_bs_top_2 = App.RS[Enum_ColorUsage.MenuBar_Modern, Enum_ColorStatus.Gradient5]?.Brush as SolidColorBrush;
+            SolidColorBrush c_bs_top_3 = App.RS[Enum_ColorUsage.MenuBar_Modern, Enum_ColorStatus.Gradient6]?.Brush as SolidColorBrush;
             // The back gradient is replaced only when all five colours exist, otherwise the
             // previous brush stays in place; the top gradient is checked on its own.
             if (c_bs_back_1 != null

@@ -35,11 +35,11 @@ namespace Draverio.Dialogs.Configs.MenuBars
             // gradient is replaced only when all of its theme colours resolve. If any is missing,
             // the brush from the static constructor or an earlier call stays.
             SolidColorBrush p0, p1, p2, p3, p4, p5;
-            p0 = App.RS[Enum_ColorUsage.TextNotBackText, Enum_ColorStatus.Normal]?.Brush as SolidColorBrush;
-            p1 = App.RS[Enum_ColorUsage.TextNotBackText, Enum_ColorStatus.ActivateNormal]?.Brush as SolidColorBrush;
-            p2 = App.RS[Enum_ColorUsage.TextNotBackText, Enum_ColorStatus.MouseOver]?.Brush as SolidColorBrush;
-            p3 = App.RS[Enum_ColorUsage.TextNotBackText, Enum_ColorStatus.ActivateMouseOver]?.Brush as SolidColorBrush;
-            p4 = App.RS[Enum_ColorUsage.TextNotBackText, Enum_ColorStatus.MouseDown]?.Brush as SolidColorBrush;
+            p0 = App.RS[Enum_ColorUsage.MenuBar_Modern, Enum_ColorStatus.Normal]?.Brush as SolidColorBrush;
+            p1 = App.RS[Enum_ColorUsage.MenuBar_Modern, Enum_ColorStatus.Active]?.Brush as SolidColorBrush;
+            p2 = App.RS[Enum_ColorUsage.MenuBar_Modern, Enum_ColorStatus.MouseOver]?.Brush as SolidColorBrush;
+            p3 = App.RS[Enum_ColorUsage.MenuBar_Modern, Enum_ColorStatus.Shine]?.Brush as SolidColorBrush;
+            p4 = App.RS[Enum_ColorUsage.MenuBar_Modern, Enum_ColorStatus.MouseDown]?.Brush as SolidColorBrush;
             if (p0 != null && p1 != null && p2 != null && p3 != null && p4 != null)
             {
                 LinearGradientBrush brush = new LinearGradientBrush(new GradientStopCollection
@@ -54,10 +54,10 @@ namespace Draverio.Dialogs.Configs.MenuBars
                 brush.EndPoint = new Point(0.0, 1.0);
                 BorderBrush_MouseOver = brush;
             }
-            p0 = App.RS[Enum_ColorUsage.BackLight, Enum_ColorStatus.Normal]?.Brush as SolidColorBrush;
-            p1 = App.RS[Enum_ColorUsage.BackLight, Enum_ColorStatus.ActivateNormal]?.Brush as SolidColorBrush;
-            p2 = App.RS[Enum_ColorUsage.BackLight, Enum_ColorStatus.MouseOver]?.Brush as SolidColorBrush;
-            p3 = App.RS[Enum_ColorUsage.BackLight, Enum_ColorStatus.ActivateMouseOver]?.Brush as SolidColorBrush;
+            p0 = App.RS[Enum_ColorUsage.MenuBar_Modern_Button_Border_MouseOver, Enum_ColorStatus.Normal]?.Brush as SolidColorBrush;
+            p1 = App.RS[Enum_ColorUsage.MenuBar_Modern_Button_Border_MouseOver, Enum_ColorStatus.Active]?.Brush as SolidColorBrush;
+            p2 = App.RS[Enum_ColorUsage.MenuBar_Modern_Button_Border_MouseOver, Enum_ColorStatus.MouseOver]?.Brush as SolidColorBrush;
+            p3 = App.RS[Enum_ColorUsage.MenuBar_Modern_Button_Border_MouseOver, Enum_ColorStatus.Shine]?.Brush as SolidColorBrush;
             if (p0 != null && p1 != null && p2 != null && p3 != null)
             {
                 // Two stops at 0.35 make a hard edge at 35% of the height instead of a blend.
@@ -72,7 +72,7 @@ namespace Draverio.Dialogs.Configs.MenuBars
                 brush.EndPoint = new Point(0.0, 1.0);
                 Background_MouseOver = brush;
             }
-            p0 = App.RS[Enum_ColorUsage.NormalCut, Enum_ColorStatus.Normal]?.Brush as SolidColorBrush;
+            p0 = App.RS[Enum_ColorUsage.MenuBar_Modern_Button_Border_MouseDown, Enum_ColorStatus.Normal]?.Brush as SolidColorBrush;
             if (p0 != null)
             {
                 // Fades the NormalCut colour from fully opaque at the top to fully transparent at
@@ -86,12 +86,12 @@ namespace Draverio.Dialogs.Configs.MenuBars
                 brush.EndPoint = new Point(0.0, 1.0);
                 BorderBrush_MouseDown = brush;
             }
-            p0 = App.RS[Enum_ColorUsage.BackNormal, Enum_ColorStatus.Normal]?.Brush as SolidColorBrush;
-            p1 = App.RS[Enum_ColorUsage.BackNormal, Enum_ColorStatus.ActivateNormal]?.Brush as SolidColorBrush;
-            p2 = App.RS[Enum_ColorUsage.BackNormal, Enum_ColorStatus.MouseOver]?.Brush as SolidColorBrush;
-            p3 = App.RS[Enum_ColorUsage.BackNormal, Enum_ColorStatus.ActivateMouseOver]?.Brush as SolidColorBrush;
-            p4 = App.RS[Enum_ColorUsage.BackNormal, Enum_ColorStatus.MouseDown]?.Brush as SolidColorBrush;
-            p5 = App.RS[Enum_ColorUsage.BackNormal, Enum_ColorStatus.ActivateMouseDown]?.Brush as SolidColorBrush;
+            p0 = App.RS[Enum_ColorUsage.MenuBar_Modern_Button_Background_MouseOver, Enum_ColorStatus.Normal]?.Brush as SolidColorBrush;
+            p1 = App.RS[Enum_ColorUsage.MenuBar_Modern_Button_Background_MouseOver, Enum_ColorStatus.Active]?.Brush as SolidColorBrush;
+            p2 = App.RS[Enum_ColorUsage.MenuBar_Modern_Button_Background_MouseOver, Enum_ColorStatus.MouseOver]?.Brush as SolidColorBrush;
+            p3 = App.RS[Enum_ColorUsage.MenuBar_Modern_Button_Background_MouseOver, Enum_ColorStatus.Shine]?.Brush as SolidColorBrush;
+            p4 = App.RS[Enum_ColorUsage.MenuBar_Modern_Button_Background_MouseOver, Enum_ColorStatus.MouseDown]?.Brush as SolidColorBrush;
+            p5 = App.RS[Enum_ColorUsage.MenuBar_Modern_Button_Background_MouseOver, Enum_ColorStatus.Selected]?.Brush as SolidColorBrush;
             if (p0 != null && p1 != null && p2 != null && p3 != null && p4 != null && p5 != null)
             {
                 // The repeated 0.35 offset gives the same hard edge as the hover background.

@@ -360,16 +360,16 @@ namespace Draverio.Dialogs.Configs.MenuBars
             // The foregrounds are written to static fields shared by every button. Other buttons
             // show them only when their own Status next changes. The font itself is applied only
             // to this TB_0, and only for NORMAL.
-            var fu = App.FS[Enum_FontUsage.MenuBar_Button, Enum_FontStatus.NORMAL];
+            var fu = App.FS[Enum_FontUsage.MenuBar_Modern, Enum_FontStatus.Normal];
             if (fu != null)
             {
                 fu.Apply(this.TB_0);
                 DemoMenuBarButton.Foreground_Default = fu.Foreground;
             }
-            fu = App.FS[Enum_FontUsage.MenuBar_Button, Enum_FontStatus.MOUSE_OVER];
+            fu = App.FS[Enum_FontUsage.MenuBar_Modern, Enum_FontStatus.MouseOver];
             if (fu != null) DemoMenuBarButton.Foreground_MouseOver = fu.Foreground;
 
-            fu = App.FS[Enum_FontUsage.MenuBar_Button, Enum_FontStatus.MOUSE_DOWN];
+            fu = App.FS[Enum_FontUsage.MenuBar_Modern, Enum_FontStatus.MouseDown];
             if (fu != null) DemoMenuBarButton.Foreground_MouseDown = fu.Foreground;
 
             // 加载图标

@@ -599,10 +599,10 @@ namespace Draverio.Dialogs.Configs.MenuBars
         ObjectHeap<DemoMenuBar> heap_menubars;
         ObjectHeap<DemoMenuBarTopLabel> heap_toplabels;
 
-        ObjectHeap<DemoMenuBarGroup> heap_mbgroups;
-        ObjectHeap<DemoMenuBarVertical> heap_mbverticals;
-        ObjectHeap<DemoMenuBarButton> heap_mbbuttons;
-        ObjectHeap<DemoMenuBarSmallButton> heap_mbsbuttons;
+        internal ObjectHeap<DemoMenuBarGroup> heap_mbgroups;
+        internal ObjectHeap<DemoMenuBarVertical> heap_mbverticals;
+        internal ObjectHeap<DemoMenuBarButton> heap_mbbuttons;
+        internal ObjectHeap<DemoMenuBarSmallButton> heap_mbsbuttons;
 
         #endregion
 

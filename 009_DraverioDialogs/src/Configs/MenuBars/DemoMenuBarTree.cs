@@ -228,7 +228,7 @@ namespace Draverio.Dialogs.Configs.MenuBars
                 return;
             }
         }
-        public void KeyboardFocusMoveLeft(Int32 offset)
+        public void KeyboardFocusMoveLeft(Int32 offset = 0)
         {
             if (this.parent == null)
             {
@@ -265,7 +265,7 @@ namespace Draverio.Dialogs.Configs.MenuBars
 
             this.parent.KeyboardFocusMoveLeft(offset);
         }
-        public void KeyboardFocusMoveRight(Int32 offset)
+        public void KeyboardFocusMoveRight(Int32 offset = 0)
         {
             if (this.parent == null)
             {
@@ -296,7 +296,7 @@ namespace Draverio.Dialogs.Configs.MenuBars
 
             this.parent.KeyboardFocusMoveRight(offset);
         }
-        public void KeyboardFocusMoveUp(Int32 offset)
+        public void KeyboardFocusMoveUp(Int32 offset = 0)
         {
             if (this.parent == null)
             {
@@ -327,7 +327,7 @@ namespace Draverio.Dialogs.Configs.MenuBars
 
             this.parent.KeyboardFocusMoveUp(offset);
         }
-        public void KeyboardFocusMoveDown(Int32 offset)
+        public void KeyboardFocusMoveDown(Int32 offset = 0)
         {
             if (this.parent == null)
             {

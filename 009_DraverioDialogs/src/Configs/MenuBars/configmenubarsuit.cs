@@ -64,14 +64,14 @@ namespace Draverio.Dialogs.Configs.MenuBars
         /// </summary>
         public static void ApplyColor()
         {
-            SolidColorBrush _wBorderBrush = App.RS[Common.UI.Colors.Enum_ColorUsage.Border, Common.UI.Colors.Enum_ColorStatus.MenuBarTop]?.Brush as SolidColorBrush;
-            SolidColorBrush _wBorderBrush_2 = App.RS[Common.UI.Colors.Enum_ColorUsage.Border, Common.UI.Colors.Enum_ColorStatus.MenuBarBottom]?.Brush as SolidColorBrush;
-            SolidColorBrush _wBottomBrush = App.RS[Common.UI.Colors.Enum_ColorUsage.Border, Common.UI.Colors.Enum_ColorStatus.MenuBarBottomGround]?.Brush as SolidColorBrush;
-            SolidColorBrush _wBottomBrush_2 = App.RS[Common.UI.Colors.Enum_ColorUsage.Border, Common.UI.Colors.Enum_ColorStatus.MenuBarBottomRuin]?.Brush as SolidColorBrush;
-            SolidColorBrush _wMouseover = App.RS[Common.UI.Colors.Enum_ColorUsage.Border, Common.UI.Colors.Enum_ColorStatus.MenuBarBottomGroundOver]?.Brush as SolidColorBrush;
-            SolidColorBrush _wMouseover_10 = App.RS[Common.UI.Colors.Enum_ColorUsage.Border, Common.UI.Colors.Enum_ColorStatus.MenuBarBottomGroundOver10]?.Brush as SolidColorBrush;
-            SolidColorBrush _wMouseover_93 = App.RS[Common.UI.Colors.Enum_ColorUsage.Border, Common.UI.Colors.Enum_ColorStatus.MenuBarBottomGroundOver93]?.Brush as SolidColorBrush;
-            SolidColorBrush _wMouseover_100 = App.RS[Common.UI.Colors.Enum_ColorUsage.Border, Common.UI.Colors.Enum_ColorStatus.MenuBarBottomGroundOver100]?.Brush as SolidColorBrush;
+            SolidColorBrush _wBorderBrush = App.RS[Common.UI.Colors.Enum_ColorUsage.MenuBar_Modern_GroupBox, Common.UI.Colors.Enum_ColorStatus.Gradient0]?.Brush as SolidColorBrush;
+            SolidColorBrush _wBorderBrush_2 = App.RS[Common.UI.Colors.Enum_ColorUsage.MenuBar_Modern_GroupBox, Common.UI.Colors.Enum_ColorStatus.Gradient1]?.Brush as SolidColorBrush;
+            SolidColorBrush _wBottomBrush = App.RS[Common.UI.Colors.Enum_ColorUsage.MenuBar_Modern_GroupBox, Common.UI.Colors.Enum_ColorStatus.Gradient2]?.Brush as SolidColorBrush;
+            SolidColorBrush _wBottomBrush_2 = App.RS[Common.UI.Colors.Enum_ColorUsage.MenuBar_Modern_GroupBox, Common.UI.Colors.Enum_ColorStatus.Gradient3]?.Brush as SolidColorBrush;
+            SolidColorBrush _wMouseover = App.RS[Common.UI.Colors.Enum_ColorUsage.MenuBar_Modern_GroupBox, Common.UI.Colors.Enum_ColorStatus.Gradient4]?.Brush as SolidColorBrush;
+            SolidColorBrush _wMouseover_10 = App.RS[Common.UI.Colors.Enum_ColorUsage.MenuBar_Modern_GroupBox, Common.UI.Colors.Enum_ColorStatus.Gradient5]?.Brush as SolidColorBrush;
+            SolidColorBrush _wMouseover_93 = App.RS[Common.UI.Colors.Enum_ColorUsage.MenuBar_Modern_GroupBox, Common.UI.Colors.Enum_ColorStatus.Gradient6]?.Brush as SolidColorBrush;
+            SolidColorBrush _wMouseover_100 = App.RS[Common.UI.Colors.Enum_ColorUsage.MenuBar_Modern_GroupBox, Common.UI.Colors.Enum_ColorStatus.Gradient7]?.Brush as SolidColorBrush;
 
             if (_wBorderBrush != null && _wBorderBrush_2 != null)
             {
@@ -374,7 +374,7 @@ namespace Draverio.Dialogs.Configs.MenuBars
         /// </summary>
         private void OnTreeNodeChanged(object sender, DemoMenuBarTreeChangedEventArgs e)
         {
-            if (e.Action == Enum_DemoMenuBarTreeChangeAction.Add)
+            if (e.Action == Enum_DemoMenuBarTreeChangeAction.Insert)
             {
                 // Every node in the subtree raises Changed, so only direct children of this
                 // group's tree get a view here. Deeper nodes are handled by the button or vertical

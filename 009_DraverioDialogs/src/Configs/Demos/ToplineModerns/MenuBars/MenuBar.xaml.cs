@@ -186,7 +186,7 @@ namespace Draverio.Dialogs.Configs.Demos.ToplineModerns.MenuBars
             switch (e.Action)
             {
 
-                case Enum_MenuBarTreeChangeAction.Add:
+                case Enum_MenuBarTreeChangeAction.Insert:
 
                     // Only direct children of the bound tree get a group. Deeper nodes are left to
                     // the groups themselves.
@@ -308,14 +308,14 @@ namespace Draverio.Dialogs.Configs.Demos.ToplineModerns.MenuBars
 
 
             // A missing colour entry, or one whose brush is not a SolidColorBrush, gives null.
-            SolidColorBrush bs_back_1 = cfg.GetColor(Enum_ColorUsage.InsideColor, Enum_ColorStatus.Theme_InAdvance_MenuBarBack1)?.Brush as SolidColorBrush;
-            SolidColorBrush bs_back_2 = cfg.GetColor(Enum_ColorUsage.InsideColor, Enum_ColorStatus.Theme_InAdvance_MenuBarBack2)?.Brush as SolidColorBrush;
-            SolidColorBrush bs_back_3 = cfg.GetColor(Enum_ColorUsage.InsideColor, Enum_ColorStatus.Theme_InAdvance_MenuBarBack3)?.Brush as SolidColorBrush;
-            SolidColorBrush bs_back_4 = cfg.GetColor(Enum_ColorUsage.InsideColor, Enum_ColorStatus.Theme_InAdvance_MenuBarBack4)?.Brush as SolidColorBrush;
-            SolidColorBrush bs_back_5 = cfg.GetColor(Enum_ColorUsage.InsideColor, Enum_ColorStatus.Theme_InAdvance_MenuBarBack5)?.Brush as SolidColorBrush;
-            SolidColorBrush bs_top_1 = cfg.GetColor(Enum_ColorUsage.InsideColor, Enum_ColorStatus.Theme_InAdvance_MenuBarTop1)?.Brush as SolidColorBrush;
-            SolidColorBrush bs_top_2 = cfg.GetColor(Enum_ColorUsage.InsideColor, Enum_ColorStatus.Theme_InAdvance_MenuBarTop2)?.Brush as SolidColorBrush;
-            SolidColorBrush bs_top_3 = cfg.GetColor(Enum_ColorUsage.InsideColor, Enum_ColorStatus.Theme_InAdvance_MenuBarTop3)?.Brush as SolidColorBrush;
+            SolidColorBrush bs_back_1 = cfg.GetColor(Enum_ColorUsage.MenuBar_Modern, Enum_ColorStatus.Gradient0)?.Brush as SolidColorBrush;
+            SolidColorBrush bs_back_2 = cfg.GetColor(Enum_ColorUsage.MenuBar_Modern, Enum_ColorStatus.Gradient1)?.Brush as SolidColorBrush;
+            SolidColorBrush bs_back_3 = cfg.GetColor(Enum_ColorUsage.MenuBar_Modern, Enum_ColorStatus.Gradient2)?.Brush as SolidColorBrush;
+            SolidColorBrush bs_back_4 = cfg.GetColor(Enum_ColorUsage.MenuBar_Modern, Enum_ColorStatus.Gradient3)?.Brush as SolidColorBrush;
+            SolidColorBrush bs_back_5 = cfg.GetColor(Enum_ColorUsage.MenuBar_Modern, Enum_ColorStatus.Gradient4)?.Brush as SolidColorBrush;
+            SolidColorBrush bs_top_1 = cfg.GetColor(Enum_ColorUsage.MenuBar_Modern, Enum_ColorStatus.Gradient5)?.Brush as SolidColorBrush;
+            SolidColorBrush bs_top_2 = cfg.GetColor(Enum_ColorUsage.MenuBar_Modern, Enum_ColorStatus.Gradient6)?.Brush as SolidColorBrush;
+            SolidColorBrush bs_top_3 = cfg.GetColor(Enum_ColorUsage.MenuBar_Modern, Enum_ColorStatus.Gradient7)?.Brush as SolidColorBrush;
 
 
             #endregion

@@ -89,11 +89,11 @@ namespace Draverio.Dialogs.Configs.Demos.ToplineModerns.MenuBars
             // drawn pick up new brushes only on their next status change.
             SolidColorBrush A = null, B = null, C = null, D = null, E = null, F;
             // MouseOver_BorderBrush
-            A = App.RS[Enum_ColorUsage.MenuBar_Button_MouseOver_Border, Enum_ColorStatus.Item0]?.Brush as SolidColorBrush;
-            B = App.RS[Enum_ColorUsage.MenuBar_Button_MouseOver_Border, Enum_ColorStatus.Item1]?.Brush as SolidColorBrush;
-            D = App.RS[Enum_ColorUsage.MenuBar_Button_MouseOver_Border, Enum_ColorStatus.Item2]?.Brush as SolidColorBrush;
-            E = App.RS[Enum_ColorUsage.MenuBar_Button_MouseOver_Border, Enum_ColorStatus.Item3]?.Brush as SolidColorBrush;
-            F = App.RS[Enum_ColorUsage.MenuBar_Button_MouseOver_Border, Enum_ColorStatus.Item4]?.Brush as SolidColorBrush;
+            A = App.RS[Enum_ColorUsage.MenuBar_Modern_Button_Border_MouseOver, Enum_ColorStatus.Gradient0]?.Brush as SolidColorBrush;
+            B = App.RS[Enum_ColorUsage.MenuBar_Modern_Button_Border_MouseOver, Enum_ColorStatus.Gradient1]?.Brush as SolidColorBrush;
+            D = App.RS[Enum_ColorUsage.MenuBar_Modern_Button_Border_MouseOver, Enum_ColorStatus.Gradient2]?.Brush as SolidColorBrush;
+            E = App.RS[Enum_ColorUsage.MenuBar_Modern_Button_Border_MouseOver, Enum_ColorStatus.Gradient3]?.Brush as SolidColorBrush;
+            F = App.RS[Enum_ColorUsage.MenuBar_Modern_Button_Border_MouseOver, Enum_ColorStatus.Gradient4]?.Brush as SolidColorBrush;
             if (A != null && B != null && D != null && E != null && F != null)
             {
                 // Five theme slots map to evenly spaced stops, so Item0 is at 0, Item2 at 0.5 and
@@ -107,10 +107,10 @@ namespace Draverio.Dialogs.Configs.Demos.ToplineModerns.MenuBars
                 }, new Point(0, 0), new Point(0, 1));
             }
             // MouseOver_BackgroundBrush
-            A = App.RS[Enum_ColorUsage.MenuBar_Button_MouseOver_Background, Enum_ColorStatus.Item0]?.Brush as SolidColorBrush;
-            B = App.RS[Enum_ColorUsage.MenuBar_Button_MouseOver_Background, Enum_ColorStatus.Item1]?.Brush as SolidColorBrush;
-            D = App.RS[Enum_ColorUsage.MenuBar_Button_MouseOver_Background, Enum_ColorStatus.Item2]?.Brush as SolidColorBrush;
-            E = App.RS[Enum_ColorUsage.MenuBar_Button_MouseOver_Background, Enum_ColorStatus.Item3]?.Brush as SolidColorBrush;
+            A = App.RS[Enum_ColorUsage.MenuBar_Modern_Button_Background_MouseOver, Enum_ColorStatus.Gradient0]?.Brush as SolidColorBrush;
+            B = App.RS[Enum_ColorUsage.MenuBar_Modern_Button_Background_MouseOver, Enum_ColorStatus.Gradient1]?.Brush as SolidColorBrush;
+            D = App.RS[Enum_ColorUsage.MenuBar_Modern_Button_Background_MouseOver, Enum_ColorStatus.Gradient2]?.Brush as SolidColorBrush;
+            E = App.RS[Enum_ColorUsage.MenuBar_Modern_Button_Background_MouseOver, Enum_ColorStatus.Gradient3]?.Brush as SolidColorBrush;
             if (A != null && B != null && D != null && E != null)
             {
                 // The two stops at 0.35 give a hard edge between an upper band and a lower band
@@ -123,7 +123,7 @@ namespace Draverio.Dialogs.Configs.Demos.ToplineModerns.MenuBars
                 }, new Point(0, 0), new Point(0, 1));
             }
             // MouseDown_BorderBrush
-            A = App.RS[Enum_ColorUsage.MenuBar_Button_MouseDown_Border, Enum_ColorStatus.Item0]?.Brush as SolidColorBrush;
+            A = App.RS[Enum_ColorUsage.MenuBar_Modern_Button_Border_MouseDown, Enum_ColorStatus.Gradient0]?.Brush as SolidColorBrush;
             if (A != null)
             {
                 // Only the RGB of the theme colour is used. Alpha is forced from 255 at the top to
@@ -135,12 +135,12 @@ namespace Draverio.Dialogs.Configs.Demos.ToplineModerns.MenuBars
                 }, new Point(0, 0), new Point(0, 1));
             }
             // MouseDown_BackgroundBrush
-            A = App.RS[Enum_ColorUsage.MenuBar_Button_MouseDown_Background, Enum_ColorStatus.Item0]?.Brush as SolidColorBrush;
-            B = App.RS[Enum_ColorUsage.MenuBar_Button_MouseDown_Background, Enum_ColorStatus.Item1]?.Brush as SolidColorBrush;
-            D = App.RS[Enum_ColorUsage.MenuBar_Button_MouseDown_Background, Enum_ColorStatus.Item2]?.Brush as SolidColorBrush;
-            E = App.RS[Enum_ColorUsage.MenuBar_Button_MouseDown_Background, Enum_ColorStatus.Item3]?.Brush as SolidColorBrush;
-            F = App.RS[Enum_ColorUsage.MenuBar_Button_MouseDown_Background, Enum_ColorStatus.Item4]?.Brush as SolidColorBrush;
-            SolidColorBrush G = App.RS[Enum_ColorUsage.MenuBar_Button_MouseDown_Background, Enum_ColorStatus.Item5]?.Brush as SolidColorBrush;
+            A = App.RS[Enum_ColorUsage.MenuBar_Modern_Button_Background_MouseDown, Enum_ColorStatus.Gradient0]?.Brush as SolidColorBrush;
+            B = App.RS[Enum_ColorUsage.MenuBar_Modern_Button_Background_MouseDown, Enum_ColorStatus.Gradient1]?.Brush as SolidColorBrush;
+            D = App.RS[Enum_ColorUsage.MenuBar_Modern_Button_Background_MouseDown, Enum_ColorStatus.Gradient2]?.Brush as SolidColorBrush;
+            E = App.RS[Enum_ColorUsage.MenuBar_Modern_Button_Background_MouseDown, Enum_ColorStatus.Gradient3]?.Brush as SolidColorBrush;
+            F = App.RS[Enum_ColorUsage.MenuBar_Modern_Button_Background_MouseDown, Enum_ColorStatus.Gradient4]?.Brush as SolidColorBrush;
+            SolidColorBrush G = App.RS[Enum_ColorUsage.MenuBar_Modern_Button_Background_MouseDown, Enum_ColorStatus.Gradient5]?.Brush as SolidColorBrush;
             if (A != null && B != null && D != null && E != null && F != null && G != null)
             {
                 // Six theme slots map to offsets 0, 0.08, 0.15, 0.35, 0.35 and 1. For example,
@@ -475,18 +475,18 @@ namespace Draverio.Dialogs.Configs.Demos.ToplineModerns.MenuBars
         /// </summary>
         public void ApplyConfig()
         {
-            var A = App.FS[Enum_FontUsage.MB_Button, Enum_FontStatus.Default];
+            var A = App.FS[Enum_FontUsage.MenuBar_Modern, Enum_FontStatus.Default];
             if (A != null)
             {
                 A.Apply(UI_Header, Enum_ApplyAttribute.All);
                 Foreground_Default = A.Foreground;
             }
-            A = App.FS[Enum_FontUsage.MB_Button, Enum_FontStatus.MouseOver];
+            A = App.FS[Enum_FontUsage.MenuBar_Modern, Enum_FontStatus.MouseOver];
             if (A != null)
             {
                 Foreground_MouseOver = A.Foreground;
             }
-            A = App.FS[Enum_FontUsage.MB_Button, Enum_FontStatus.MouseDown];
+            A = App.FS[Enum_FontUsage.MenuBar_Modern, Enum_FontStatus.MouseDown];
             if (A != null)
             {
                 Foreground_MouseDown = A.Foreground;
@@ -501,18 +501,18 @@ namespace Draverio.Dialogs.Configs.Demos.ToplineModerns.MenuBars
         /// </summary>
         public void Update(IAppConfig cfg)
         {
-            var A = cfg.GetFont(Enum_FontUsage.MB_Button, Enum_FontStatus.Default);
+            var A = cfg.GetFont(Enum_FontUsage.MenuBar_Modern, Enum_FontStatus.Default);
             if (A != null)
             {
                 A.Apply(UI_Header, Enum_ApplyAttribute.All);
                 Foreground_Default = A.Foreground;
             }
-            A = cfg.GetFont(Enum_FontUsage.MB_Button, Enum_FontStatus.MouseOver);
+            A = cfg.GetFont(Enum_FontUsage.MenuBar_Modern, Enum_FontStatus.MouseOver);
             if (A != null)
             {
                 Foreground_MouseOver = A.Foreground;
             }
-            A = cfg.GetFont(Enum_FontUsage.MB_Button, Enum_FontStatus.MouseDown);
+            A = cfg.GetFont(Enum_FontUsage.MenuBar_Modern, Enum_FontStatus.MouseDown);
             if (A != null)
             {
                 Foreground_MouseDown = A.Foreground;

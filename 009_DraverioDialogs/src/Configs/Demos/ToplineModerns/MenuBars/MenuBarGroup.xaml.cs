@@ -1,4 +1,4 @@
-using static Draverio.Common.App;
+using Draverio.Common;
 using Draverio.Common.Configs;
 using Draverio.Common.UI.Colors;
 using Draverio.Common.UI.Fonts;
@@ -31,14 +31,14 @@ namespace Draverio.Dialogs.Configs.Demos.ToplineModerns.MenuBars
         /// </summary>
         public static void ApplyColor()
         {
-            var s_3 = App.RS[Enum_ColorUsage.Config_TopLineModern, Enum_ColorStatus.TopLineModern_MenuBar_Border_L0B]?.Brush as SolidColorBrush;
-            var s_4 = App.RS[Enum_ColorUsage.Config_TopLineModern, Enum_ColorStatus.TopLineModern_MenuBar_Border_L0E]?.Brush as SolidColorBrush;
-            var s_5 = App.RS[Enum_ColorUsage.Config_TopLineModern, Enum_ColorStatus.TopLineModern_MenuBar_Border_L1B]?.Brush as SolidColorBrush;
-            var s_6 = App.RS[Enum_ColorUsage.Config_TopLineModern, Enum_ColorStatus.TopLineModern_MenuBar_Border_L1E]?.Brush as SolidColorBrush;
-            var s_7 = App.RS[Enum_ColorUsage.Config_TopLineModern, Enum_ColorStatus.TopLineModern_MenuBar_Border_L2B]?.Brush as SolidColorBrush;
-            var s_8 = App.RS[Enum_ColorUsage.Config_TopLineModern, Enum_ColorStatus.TopLineModern_MenuBar_Border_L2E]?.Brush as SolidColorBrush;
-            var s_9 = App.RS[Enum_ColorUsage.Config_TopLineModern, Enum_ColorStatus.TopLineModern_MenuBar_Border_L3B]?.Brush as SolidColorBrush;
-            var s_10 = App.RS[Enum_ColorUsage.Config_TopLineModern, Enum_ColorStatus.TopLineModern_MenuBar_Border_L3E]?.Brush as SolidColorBrush;
+            var s_3 = App.RS[Enum_ColorUsage.MenuBar_Modern_GroupBox, Enum_ColorStatus.Gradient0]?.Brush as SolidColorBrush;
+            var s_4 = App.RS[Enum_ColorUsage.MenuBar_Modern_GroupBox, Enum_ColorStatus.Gradient1]?.Brush as SolidColorBrush;
+            var s_5 = App.RS[Enum_ColorUsage.MenuBar_Modern_GroupBox, Enum_ColorStatus.Gradient2]?.Brush as SolidColorBrush;
+            var s_6 = App.RS[Enum_ColorUsage.MenuBar_Modern_GroupBox, Enum_ColorStatus.Gradient3]?.Brush as SolidColorBrush;
+            var s_7 = App.RS[Enum_ColorUsage.MenuBar_Modern_GroupBox, Enum_ColorStatus.Gradient4]?.Brush as SolidColorBrush;
+            var s_8 = App.RS[Enum_ColorUsage.MenuBar_Modern_GroupBox, Enum_ColorStatus.Gradient5]?.Brush as SolidColorBrush;
+            var s_9 = App.RS[Enum_ColorUsage.MenuBar_Modern_GroupBox, Enum_ColorStatus.Gradient6]?.Brush as SolidColorBrush;
+            var s_10 = App.RS[Enum_ColorUsage.MenuBar_Modern_GroupBox, Enum_ColorStatus.Gradient7]?.Brush as SolidColorBrush;
 
             if (s_3 != null && s_4 != null)
             {
@@ -163,7 +163,7 @@ namespace Draverio.Dialogs.Configs.Demos.ToplineModerns.MenuBars
         }
         private void OnTreeNodeChanged(object sender, MenuBarTreeChangedEventArgs e)
         {
-            if (e.Action == Enum_MenuBarTreeChangeAction.Add)
+            if (e.Action == Enum_MenuBarTreeChangeAction.Insert)
             {
                 if (e.Tree.Parent != this.Tree) return;
                 // The index in the tree's child list is used directly as the panel index, so the
@@ -293,15 +293,15 @@ namespace Draverio.Dialogs.Configs.Demos.ToplineModerns.MenuBars
                     ((MenuBarVertical)item).Update(cfg);
                 }
             }
-            var font = cfg.GetFont(Enum_FontUsage.Config_TopLineModern, Enum_FontStatus.TopLine_MenuBar_Group_Name);
+            var font = cfg.GetFont(Enum_FontUsage.MenuBar_Modern_GroupBox, Enum_FontStatus.Default);
             if (font != null)
             {
-                font.Apply(TL_1, Enum_ApplyAttribute.ALL);
+                font.Apply(TL_1, Enum_ApplyAttribute.All);
                 // The new foreground is stored in a static field, so it affects every group, not
                 // only this one.
                 Foreground_Default = font.Foreground;
             }
-            font = App.FS[Enum_FontUsage.Config_TopLineModern, Enum_FontStatus.TopLine_MenuBar_Bt_Name];
+            font = App.FS[Enum_FontUsage.MenuBar_Modern_GroupBox, Enum_FontStatus.Active];
             if (font != null)
             {
                 Foreground_MouseOver = font.Foreground;

@@ -332,16 +332,16 @@ namespace Draverio.Dialogs.Configs.Demos.ToplineModerns.MenuBars
         {
             // 字体信息：
             FontUnit fu;
-            fu = App.FS[Enum_FontUsage.Default, Enum_FontStatus.Default];
+            fu = App.FS[Enum_FontUsage.MenuBar_Modern, Enum_FontStatus.Default];
             if (fu != null)
             {
                 fu.Apply(this.TB_0);
                 MenuBarButton.Foreground_Default = fu.Foreground;
             }
-            fu = App.FS[Enum_FontUsage.Default, Enum_FontStatus.MouseOver];
+            fu = App.FS[Enum_FontUsage.MenuBar_Modern, Enum_FontStatus.MouseOver];
             if (fu != null)
                 MenuBarButton.Foreground_MouseOver = fu.Foreground;
-            fu = App.FS[Enum_FontUsage.Default, Enum_FontStatus.MouseDown];
+            fu = App.FS[Enum_FontUsage.MenuBar_Modern, Enum_FontStatus.MouseDown];
             if (fu != null)
                 MenuBarButton.Foreground_MouseDown = fu.Foreground;
             // The arrow reads the theme only inside OnRender, so it must be invalidated to follow
@@ -357,16 +357,16 @@ namespace Draverio.Dialogs.Configs.Demos.ToplineModerns.MenuBars
         {
             // 字体信息：
             FontUnit fu;
-            fu = cfg.GetFont(Enum_FontUsage.Default, Enum_FontStatus.Default);
+            fu = cfg.GetFont(Enum_FontUsage.MenuBar_Modern, Enum_FontStatus.Default);
             if (fu != null)
             {
                 fu.Apply(this.TB_0);
                 MenuBarButton.Foreground_Default = fu.Foreground;
             }
-            fu = cfg.GetFont(Enum_FontUsage.Default, Enum_FontStatus.MouseOver);
+            fu = cfg.GetFont(Enum_FontUsage.MenuBar_Modern, Enum_FontStatus.MouseOver);
             if (fu != null)
                 MenuBarButton.Foreground_MouseOver = fu.Foreground;
-            fu = cfg.GetFont(Enum_FontUsage.Default, Enum_FontStatus.MouseDown);
+            fu = cfg.GetFont(Enum_FontUsage.MenuBar_Modern, Enum_FontStatus.MouseDown);
             if (fu != null)
                 MenuBarButton.Foreground_MouseDown = fu.Foreground;
             this.ReloadIcon();

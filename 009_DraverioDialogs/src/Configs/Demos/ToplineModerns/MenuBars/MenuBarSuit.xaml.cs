@@ -82,7 +82,7 @@ namespace Draverio.Dialogs.Configs.Demos.ToplineModerns.MenuBars
         /// </summary>
         void OnTreeNodeChanged(object sender, MenuBarTreeChangedEventArgs e)
         {
-            if (e.Action == Enum_MenuBarTreeChangeAction.Add)
+            if (e.Action == Enum_MenuBarTreeChangeAction.Insert)
             {
                 // Only direct Top-status children of the current tree get a label. Changes deeper
                 // in the tree are ignored here.

@@ -285,7 +285,7 @@ namespace Draverio.Dialogs.Configs.Demos.ToplineModerns.MenuBars
         /// 光标向左移动
         /// </summary>
         /// <param name="offset">偏移位置</param>
-        public void KeyboardFocusMoveLeft(int offset)
+        public void KeyboardFocusMoveLeft(int offset = 0)
         {
             if (parent == null)
             {
@@ -327,7 +327,7 @@ namespace Draverio.Dialogs.Configs.Demos.ToplineModerns.MenuBars
         /// 光标向右移动
         /// </summary>
         /// <param name="offset">偏移位置</param>
-        public void KeyboardFocusMoveRight(int offset)
+        public void KeyboardFocusMoveRight(int offset = 0)
         {
             if (parent == null)
             {
@@ -362,7 +362,7 @@ namespace Draverio.Dialogs.Configs.Demos.ToplineModerns.MenuBars
         /// 光标向上移动
         /// </summary>
         /// <param name="offset">偏移位置</param>
-        public void KeyboardFocusMoveUp(int offset)
+        public void KeyboardFocusMoveUp(int offset = 0)
         {
             if (parent == null)
             {
@@ -403,7 +403,7 @@ namespace Draverio.Dialogs.Configs.Demos.ToplineModerns.MenuBars
         /// 光标向下移动
         /// </summary>
         /// <param name="offset">偏移位置</param>
-        public void KeyboardFocusMoveDown(int offset)
+        public void KeyboardFocusMoveDown(int offset = 0)
         {
             if (parent == null)
             {
