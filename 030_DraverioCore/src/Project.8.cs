@@ -140,7 +140,7 @@ namespace Draverio.Core
                 App.STBV.ForEach( _stbv => _stbv.CodeBack() );
             } ) );
 
-            if( task.Range.E == Enum_FindRange.EveryWhere )
+            if( task.Range.E == Enum_FindRange.All )
             {
                 // These are snapshots of the ladder and block lists. The block search iterates
                 // this copy, while the register tables are copied only when their own task starts.
@@ -178,7 +178,7 @@ namespace Draverio.Core
                 {
                     ILad lad = this.GetLad( l );
 
-                    IProgramSyncTask ptask = App.MC.Pss.CreateTask( Enum_IProgramSyncTask.FindStep3 );
+                    IProgramSyncTask ptask = App.MC.Pss.CreateTask( Enum_IProgramSyncTask.Find );
 
                     //什麼命令都不加
                     for( int i = 0 ; i < lad.Count ; i++ )
@@ -260,7 +260,7 @@ namespace Draverio.Core
                    IvFindCompleted();
                } ) );
             }
-            else if( App.MW.MainViewState == Enum_MainViewState.Lad )
+            else if( App.MW.MainViewState == Enum_MainViewState.Ladder )
             {
                 ILad lad = App.LV.ActivedItem?.Lad;
 
@@ -277,7 +277,7 @@ namespace Draverio.Core
                     return;
                 }
 
-                IProgramSyncTask ptask = App.MC.Pss.CreateTask( Enum_IProgramSyncTask.FindStep3 );
+                IProgramSyncTask ptask = App.MC.Pss.CreateTask( Enum_IProgramSyncTask.Find );
 
                 pg.LadderCount = 1;
                 pg.FuncBlockCount = 0;
@@ -342,7 +342,7 @@ namespace Draverio.Core
 
                 App.MC.Pss.Add( ptask );
             }
-            else if( App.MW.MainViewState == Enum_MainViewState.FuncBlock )
+            else if( App.MW.MainViewState == Enum_MainViewState.Funcblock )
             {
                 Core.Programs.FuncBlocks.FuncBlock fbk = (Core.Programs.FuncBlocks.FuncBlock)App.FV.ActivedItem?.Fbk;
 
@@ -450,7 +450,7 @@ namespace Draverio.Core
                    IvFindCompleted();
                } ) );
             }
-            else if( App.MW.MainViewState == Enum_MainViewState.STB )
+            else if( App.MW.MainViewState == Enum_MainViewState.STBlock )
             {
 
                 ISTB stb = App.STBV.ActivedItem?.Core;
@@ -475,7 +475,7 @@ namespace Draverio.Core
                     IvFindCompleted();
                 } ) );
             }
-            else if( App.MW.MainViewState == Enum_MainViewState.Gcode )
+            else if( App.MW.MainViewState == Enum_MainViewState.GCode )
             {
                 IGCodeTextEditor gv = App.GCV.ActivedItem;
 
@@ -807,7 +807,7 @@ namespace Draverio.Core
             {
                 // Ladders are rewritten by ReplaceStep2 sync tasks, one per ladder, and the single
                 // ReplaceStep3 task for Main is added after all of them.
-                IProgramSyncTask ptask = App.MC.Pss.CreateTask( Enum_IProgramSyncTask.ReplaceStep2 );
+                IProgramSyncTask ptask = App.MC.Pss.CreateTask( Enum_IProgramSyncTask.Replace );
 
                 ptask.Lad = lads[ i ];
                 ptask.Progress = this.Progress;
@@ -816,7 +816,7 @@ namespace Draverio.Core
             }
 
             {
-                IProgramSyncTask ptask = App.MC.Pss.CreateTask( Enum_IProgramSyncTask.ReplaceStep3 );
+                IProgramSyncTask ptask = App.MC.Pss.CreateTask( Enum_IProgramSyncTask.UpdateReplaceList );
 
                 ptask.Lad = Main;
                 ptask.Progress = this.Progress;

@@ -160,8 +160,8 @@ namespace Draverio.Core
 			ia = new Interaction(this);
 			cdbg = new CommDebugger(vs);
 			funclist = new List<IFunc>();
-			projectstatus = Enum_ProjectStatus.NoProject;
-			status = Enum_LadStatus.RUN;
+			projectstatus = Enum_ProjectStatus.None;
+			status = Enum_LadStatus.Editable;
 			progressstack = new Stack<IProjectProgress>();
 			showmode = App.MC.GS.ShowMode;
 			showvaluemode = App.MC.GS.ShowValueMode;

@@ -1,20 +1,13 @@
-using Draverio.Common.Demos;
-using Draverio.Common.Extensions;
 using Draverio.Common.UDVs;
 using Draverio.Common.UDVs.Alerts;
-using Draverio.Common.UDVs.Datas;
 using Draverio.Common.UDVs.Objects;
-using Draverio.Common.UDVs.PlcValues;
-using Draverio.UDVs.Datas;
 using Draverio.UDVs.Objects;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
 using System.Windows;
-using Draverio.Common.DM;
 using System.Windows.Controls;
-using Draverio.Files.SR3;
 
 namespace Draverio.UDVs.Alerts
 {
@@ -138,7 +131,7 @@ namespace Draverio.UDVs.Alerts
         {
             base.Load(xe);
 
-            var etype = Enum_UDVCmpAlertValItemType.值1;
+            var etype = Enum_UDVCmpAlertValItemType.Value1;
             foreach (var i in xe.Attributes())
             {
                 switch (i.Name.LocalName)

@@ -1,7 +1,6 @@
 namespace Draverio.UDVs.Objects
 {
     using Draverio.Common.UDVs.Objects;
-    using Draverio.GCode.Values.Numbers.Abstract;
     using System;
     using System.Collections.Generic;
     using System.Linq;
@@ -369,7 +368,7 @@ namespace Draverio.UDVs.Objects
             {
                 UDVShapeControlPoint cp = new UDVShapeControlPoint(
                     this,
-                    Enum_UDVShapeControlPoint.FREEPOINT,
+                    Enum_UDVShapeControlPoint.Point,
                     0);
 
                 cp.X = new UDVValue<float>() { Value = (float)startpoint.X };
@@ -381,7 +380,7 @@ namespace Draverio.UDVs.Objects
             {
                 UDVShapeControlPoint cp = new UDVShapeControlPoint(
                                     this,
-                                    Enum_UDVShapeControlPoint.XYMOVEONLY,
+                                    Enum_UDVShapeControlPoint.Radius,
                                     0);
 
                 // The centre handle shares the CX and CY objects themselves, so moving it moves
@@ -395,7 +394,7 @@ namespace Draverio.UDVs.Objects
             {
                 UDVShapeControlPoint cp = new UDVShapeControlPoint(
                     this,
-                    Enum_UDVShapeControlPoint.FREEPOINT,
+                    Enum_UDVShapeControlPoint.Point,
                     1);
 
                 cp.X = new UDVValue<float>() { Value = (float)endpoint.X };

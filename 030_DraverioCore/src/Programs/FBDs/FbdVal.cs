@@ -53,7 +53,7 @@ namespace Draverio.Core.Programs.FBDs
             // position all read them.
             _SetParent(_parent);
             _SetId(_id);
-            _SetConv(Enum_FbdValConv.Normal);
+            _SetConv(Enum_FbdValConv.None);
 
             // Pin ids follow the order built by FbdUnitType.InvalidateArguments: 0 is the output
             // (ENO), 1 is the EN input, then one id per EA argument, then the ladder arguments.
@@ -67,7 +67,7 @@ namespace Draverio.Core.Programs.FBDs
 
             // Every pin gets its own INV unit for polarity inversion, even when it has no ladder
             // value, and Dispose releases it.
-            ladinv = LadUnit.CreatePure(parent?.Parent?.LadNet, LadUnitType.Get(Enum_ILadUnitType.INV));
+            ladinv = Ladders.LadUnit.CreatePure(parent?.Parent?.LadNet, LadUnitType.Get(Enum_ILadUnitType.INV));
 
             if (Type != null)
             {
@@ -466,7 +466,7 @@ namespace Draverio.Core.Programs.FBDs
                 type.V3GetReal();
                 stype = (StlUnitType)type.StlType;
             }
-            var unit = LadUnit.CreatePure(parent?.Parent?.LadNet, type);
+            var unit = Ladders.LadUnit.CreatePure(parent?.Parent?.LadNet, type);
             var sunit = StlUnit.CreatePure(parent?.Parent?.LadNet?.StlNet, stype);
             // A freshly created unit may already be linked to another partner, which is disposed
             // before the two new units are linked to each other.
@@ -488,7 +488,7 @@ namespace Draverio.Core.Programs.FBDs
             Enum_ILadUnitType ffc = Enum_ILadUnitType.LD;
             switch (conv)
             {
-                case Enum_FbdValConv.Invert:
+                case Enum_FbdValConv.Not:
                     ffc = Enum_ILadUnitType.LDI;
                     break;
                 case Enum_FbdValConv.Continue:

@@ -2,7 +2,6 @@ using Draverio.Common.Collection;
 using Draverio.Common.Programs.FBDs;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.Values;
-using Draverio.Common.Programs.Stls;
 using Draverio.Core.Programs;
 using Draverio.Core.Programs.Ladders;
 using Draverio.Core.Programs.STLs;
@@ -21,7 +20,7 @@ namespace Draverio.Core.Programs.FBDs {
 		/// </summary>
 		ILadValType ladvaltype = null;
 		ILadEAType ladeatype = null;
-		Enum_IFbdValType e = Enum_IFbdValType.INPUT_EN;
+		Enum_IFbdValType e = Enum_IFbdValType.En;
 		int defaultx = 0;
 		int defaulty = 0;
 		bool islabelfullname = false;
@@ -41,7 +40,12 @@ namespace Draverio.Core.Programs.FBDs {
 		public FbdValType(ILadValType _ladvaltype, int _defaultx, int _defaulty) {
 			// _ladvaltype must not be null, because its E is read at once.
 			ladvaltype = _ladvaltype;
-			e = ladvaltype.E;
+			// The ladder kinds that have an FBD kind of the same name keep it; every other operand is an input.
+			e = ladvaltype.E == Enum_ILadValType.En ? Enum_IFbdValType.En
+				: ladvaltype.E == Enum_ILadValType.Eno ? Enum_IFbdValType.Eno
+				: ladvaltype.E == Enum_ILadValType.Out ? Enum_IFbdValType.Out
+				: ladvaltype.E == Enum_ILadValType.InOut ? Enum_IFbdValType.InOut
+				: Enum_IFbdValType.In;
 			defaultx = _defaultx;
 			defaulty = _defaulty;
 		}
@@ -53,7 +57,7 @@ namespace Draverio.Core.Programs.FBDs {
 		public FbdValType(ILadEAType _ladeatype, int _defaultx, int _defaulty) {
 			ladeatype = _ladeatype;
 			// Any direction other than INPUT becomes OUTPUT_ENO.
-			e = ladeatype.Dir == Enum_LadEADirection.INPUT ? Enum_IFbdValType.INPUT_EN : Enum_IFbdValType.OUTPUT_ENO;
+			e = ladeatype.Dir == Enum_LadEADirection.Left ? Enum_IFbdValType.En : Enum_IFbdValType.Eno;
 			defaultx = _defaultx;
 			defaulty = _defaulty;
 		}
@@ -70,17 +74,17 @@ namespace Draverio.Core.Programs.FBDs {
 					return ladvaltype;
 				}
 				if (ladeatype != null) {
-					if (ladeatype.Dir == Enum_LadEADirection.INPUT) {
+					if (ladeatype.Dir == Enum_LadEADirection.Left) {
 						return LadUnitType.Get(Enum_ILadUnitType.AND)[0];
 					}
-					if (ladeatype.Dir == Enum_LadEADirection.OUTPUT) {
+					if (ladeatype.Dir == Enum_LadEADirection.Right) {
 						return LadUnitType.Get(Enum_ILadUnitType.OUT)[0];
 					}
 				}
-				if (e == Enum_IFbdValType.INPUT_EN) {
+				if (e == Enum_IFbdValType.En) {
 					return LadUnitType.Get(Enum_ILadUnitType.AND)[0];
 				}
-				if (e == Enum_IFbdValType.OUTPUT_ENO) {
+				if (e == Enum_IFbdValType.Eno) {
 					return LadUnitType.Get(Enum_ILadUnitType.OUT)[0];
 				}
 				return null;
@@ -152,10 +156,10 @@ namespace Draverio.Core.Programs.FBDs {
 				if (ladeatype != null) {
 					return ladeatype.Name;
 				}
-				if (e == Enum_IFbdValType.INPUT_EN) {
+				if (e == Enum_IFbdValType.En) {
 					return "EN";
 				}
-				if (e == Enum_IFbdValType.OUTPUT_ENO) {
+				if (e == Enum_IFbdValType.Eno) {
 					return "ENO";
 				}
 				return string.Empty;
@@ -174,10 +178,10 @@ namespace Draverio.Core.Programs.FBDs {
 					// Extension pins have no separate full name, so Name is reused.
 					return ladeatype.Name;
 				}
-				if (e == Enum_IFbdValType.INPUT_EN) {
+				if (e == Enum_IFbdValType.En) {
 					return "EN";
 				}
-				if (e == Enum_IFbdValType.OUTPUT_ENO) {
+				if (e == Enum_IFbdValType.Eno) {
 					return "ENO";
 				}
 				return string.Empty;
@@ -203,7 +207,7 @@ namespace Draverio.Core.Programs.FBDs {
 				}
 				// Without a ladder value type, a pin is readable unless it is an output extension.
 				// A plain EN/ENO pin is both readable and writable.
-				return ladeatype == null || ladeatype.Dir == Enum_LadEADirection.INPUT;
+				return ladeatype == null || ladeatype.Dir == Enum_LadEADirection.Left;
 			}
 		}
 
@@ -212,7 +216,7 @@ namespace Draverio.Core.Programs.FBDs {
 				if (ladvaltype != null) {
 					return ladvaltype.CanWrite;
 				}
-				return ladeatype == null || ladeatype.Dir == Enum_LadEADirection.OUTPUT;
+				return ladeatype == null || ladeatype.Dir == Enum_LadEADirection.Right;
 			}
 		}
 

@@ -158,8 +158,8 @@ namespace Draverio.Core.Programs.Ladders
         /// </summary>
         public Enum_ShowValueMode ShowValueMode
         {
-            // With no project the value mode falls back to Dec.
-            get { return parent?.ShowValueMode ?? Enum_ShowValueMode.Dec; }
+            // With no project the value mode falls back to Address.
+            get { return parent?.ShowValueMode ?? Enum_ShowValueMode.Address; }
         }
 
         /// <summary>
@@ -169,7 +169,7 @@ namespace Draverio.Core.Programs.Ladders
         public Enum_LadStatus Status
         {
             // With no project the status reads as Stop.
-            get { return parent?.Status ?? Enum_LadStatus.Stop; }
+            get { return parent?.Status ?? Enum_LadStatus.Readonly; }
         }
 
         private string name;
@@ -371,7 +371,7 @@ namespace Draverio.Core.Programs.Ladders
         public int TableColumnCount
         {
             // Monitoring adds one table column, giving 4 columns instead of 3.
-            get { return (Status == Enum_LadStatus.Monitoring) ? 4 : 3; }
+            get { return (Status == Enum_LadStatus.Monitor) ? 4 : 3; }
         }
 
         private ILadViewportReport lastviewport;
@@ -803,7 +803,7 @@ namespace Draverio.Core.Programs.Ladders
                             }
                             break;
                         }
-                    case Enum_ProgramType.Statement:
+                    case Enum_ProgramType.Stl:
                         {
                             foreach (Draverio.Common.Programs.STLs.IStlUnit unit in net.StlNet.Children)
                             {
@@ -812,7 +812,7 @@ namespace Draverio.Core.Programs.Ladders
                             }                        
                             break;
                         }
-                    case Enum_ProgramType.Function:
+                    case Enum_ProgramType.Fbd:
                         {
                             foreach (Draverio.Common.Programs.FBDs.IFbdUnit unit in net.FbdNet.GetAll())
                             {
@@ -853,7 +853,7 @@ namespace Draverio.Core.Programs.Ladders
                             }
                             break;
                         }
-                    case Enum_ProgramType.Statement:
+                    case Enum_ProgramType.Stl:
                         {
                             foreach (ILadUnit unit in net.StlNet.Children.Select(v => v.LadUnit))
                             {
@@ -863,7 +863,7 @@ namespace Draverio.Core.Programs.Ladders
                             }
                             break;
                         }
-                    case Enum_ProgramType.Function:
+                    case Enum_ProgramType.Fbd:
                         {
                             foreach (Draverio.Common.Programs.FBDs.IFbdUnit unit in net.FbdNet.GetAll())
                             {

@@ -33,7 +33,7 @@ namespace Draverio.Core.Programs.Ladders
 
 		public LadArgVal(Lad _parent) : base(_parent)
 		{
-			this.Bas = ValBaseType.Get(Enum_IValBaseType.SystemArg);//メモリ域選択
+			this.Bas = ValBaseType.Get(Enum_IValBaseType.ARG);//メモリ域選択
 			this.Idx = 0;									//メモリインデックス
 
 			// The first entries of DatList_Arg and AccList are the defaults.
@@ -42,7 +42,7 @@ namespace Draverio.Core.Programs.Ladders
 
 			this.ArgDat = ArgDatList.FirstOrDefault();		//データ型を設定
 			// These lines run after ArgDat is set and override the values its setter copied.
-			this.SpUse = Enum_LadArgSpecialUse.none;		//特殊用途フラグ
+			this.SpUse = Enum_LadArgSpecialUse.None;		//特殊用途フラグ
 			this.IsRealize = false;							//データ実体有りフラグ
 			this.RealizeCount = 1;							//データ実体数
 		}
@@ -133,8 +133,8 @@ namespace Draverio.Core.Programs.Ladders
 
 			// A null access leaves both read and write enabled. OUT blocks only reading and IN
 			// blocks only writing.
-			this.CanRead = (acc == null || acc.E != Enum_ILadArgAccess.OutArg);
-			this.CanWrite = (acc == null || acc.E != Enum_ILadArgAccess.InArg);
+			this.CanRead = (acc == null || acc.E != Enum_ILadArgAccess.OUT);
+			this.CanWrite = (acc == null || acc.E != Enum_ILadArgAccess.IN);
 		}
 		//引数データ型を設定
 		protected void _SetArgDat(ILadArgDataType value)
@@ -238,7 +238,7 @@ namespace Draverio.Core.Programs.Ladders
 			this.Acc = AccList.FirstOrDefault(_acc => (byte) _acc.E == bIOAccess) ?? AccList.FirstOrDefault();
 			// ArgDat must be set after Dat, because its setter overwrites Dat, IsRealize and
 			// SpUse. If no entry matches, ArgDat becomes null and the Dat read above is kept.
-			if (spuse != Enum_LadArgSpecialUse.none)
+			if (spuse != Enum_LadArgSpecialUse.None)
 			{
 				this.ArgDat = ArgDatList.FirstOrDefault(_argdat => _argdat.SpUse == spuse);
 			}
@@ -289,7 +289,7 @@ namespace Draverio.Core.Programs.Ladders
 				Enum_LadArgSpecialUse spuse = (Enum_LadArgSpecialUse) (int) (dwArgDataTypeE >> 9);
 				bool isarray = (dwArgDataTypeE & 0x0100) != 0;
 
-				if (spuse != Enum_LadArgSpecialUse.none)
+				if (spuse != Enum_LadArgSpecialUse.None)
 				{
 					this.ArgDat = ArgDatList.FirstOrDefault(_argdat => _argdat.SpUse == spuse);
 				}
@@ -305,7 +305,7 @@ namespace Draverio.Core.Programs.Ladders
 				// Headers older than V3_0_30 carry no array or special-use data, so the argument
 				// loads as a non-array of the stored type with one element. Bit is the fallback
 				// when Dat is null.
-				Enum_IValDataType evaldat = this.Dat?.E ?? Enum_IValDataType.Bit;
+				Enum_IValDataType evaldat = this.Dat?.E ?? Enum_IValDataType.BOOL;
 				this.ArgDat = ArgDatList.FirstOrDefault(_argdat => _argdat.Dat?.E == evaldat && _argdat.IsArray == false);
 				this.RealizeCount = 1;
 			}
@@ -315,21 +315,21 @@ namespace Draverio.Core.Programs.Ladders
 		public string ToCType()
 		{
 			string vtname = "uint8_t";
-			if (this.SpUse != Enum_LadArgSpecialUse.none)
+			if (this.SpUse != Enum_LadArgSpecialUse.None)
 			{
 				return "uint16_t";
 			}
 			switch (this.Dat?.E)
 			{
-				case Enum_IValDataType.Bit:
+				case Enum_IValDataType.BOOL:
 					vtname = "uint8_t";
 					break;
 				case Enum_IValDataType.WORD:
-				case Enum_IValDataType.Byte:
+				case Enum_IValDataType.UWORD:
 					vtname = "int16_t";
 					break;
 				case Enum_IValDataType.DWORD:
-				case Enum_IValDataType.Long:
+				case Enum_IValDataType.UDWORD:
 					vtname = "int32_t";
 					break;
 				case Enum_IValDataType.FLOAT:
@@ -339,9 +339,9 @@ namespace Draverio.Core.Programs.Ladders
 			// Outputs, in-outs and arrays are passed by pointer. Bit pointers widen to uint32_t
 			// unless the device is an RT1061. Special-use arguments return uint16_t above and
 			// never become pointers.
-			if (this.Acc.E != Enum_ILadArgAccess.InArg || this.IsRealize)
+			if (this.Acc.E != Enum_ILadArgAccess.IN || this.IsRealize)
 			{
-				if (this.Dat?.E == Enum_IValDataType.Bit && this.Parent?.Device?.IsRT1061 != true)
+				if (this.Dat?.E == Enum_IValDataType.BOOL && this.Parent?.Device?.IsRT1061 != true)
 				{
 					vtname = "uint32_t*";
 				}
@@ -366,11 +366,11 @@ namespace Draverio.Core.Programs.Ladders
 		public string ToCFuncName()
 		{
 			string varname = this.ToCFuncNameRaw();
-			if (this.SpUse == Enum_LadArgSpecialUse.none)
+			if (this.SpUse == Enum_LadArgSpecialUse.None)
 			{
 				// Adds the dereference only where ToCType declares a pointer. The two conditions
 				// must stay in step, e.g. an OUT argument with id 5 gives *__func_arg_5.
-				if (this.acc.E != Enum_ILadArgAccess.InArg || this.IsRealize)
+				if (this.acc.E != Enum_ILadArgAccess.IN || this.IsRealize)
 				{
 					varname = "*" + varname;
 				}
@@ -388,8 +388,8 @@ namespace Draverio.Core.Programs.Ladders
 					return string.Format("{0}[{1}]", argname, vzi);
 
 				case Enum_IValBaseType.W:
-				case Enum_IValBaseType.TN:
-				case Enum_IValBaseType.TC:
+				case Enum_IValBaseType.V:
+				case Enum_IValBaseType.Z:
 					// The element index is read from the word register named by vzb and vzi. An
 					// index that is neither a constant nor a register always selects element 0.
 					return string.Format("{0}[{1}Word[{2}]]", argname, vzb, vzi);
@@ -402,11 +402,11 @@ namespace Draverio.Core.Programs.Ladders
 			// Constant alone means pass by value. Special and Auto select the forms that ToCSpRead
 			// produces.
 			LadUnitCPara cpara = new LadUnitCPara(Enum_ILadUnitCPara.Constant);
-			if (this.SpUse != Enum_LadArgSpecialUse.none)
+			if (this.SpUse != Enum_LadArgSpecialUse.None)
 			{
 				cpara.E |= Enum_ILadUnitCPara.Special;
 			}
-			else if (this.Acc.E != Enum_ILadArgAccess.InArg || this.IsRealize)
+			else if (this.Acc.E != Enum_ILadArgAccess.IN || this.IsRealize)
 			{
 				cpara.E |= Enum_ILadUnitCPara.Auto;
 			}
@@ -429,13 +429,13 @@ namespace Draverio.Core.Programs.Ladders
 					}
 					if (cpara != null && (cpara.E & Enum_ILadUnitCPara.Auto) != 0)
 					{
-						if (dat != null && dat.E == Enum_IValDataType.Bit)
+						if (dat != null && dat.E == Enum_IValDataType.BOOL)
 						{
 							return string.Format("&TBit[{0}]", this.ToCFuncName());
 						}
 						return string.Format("&TVWord[{0}]", this.ToCFuncName());
 					}
-					if (dat != null && dat.E == Enum_IValDataType.Bit)
+					if (dat != null && dat.E == Enum_IValDataType.BOOL)
 					{
 						return string.Format("TBit[{0}]", this.ToCFuncName());
 					}
@@ -448,7 +448,7 @@ namespace Draverio.Core.Programs.Ladders
 					}
 					if (cpara != null && (cpara.E & Enum_ILadUnitCPara.Auto) != 0)
 					{
-						if (dat != null && dat.E == Enum_IValDataType.Bit)
+						if (dat != null && dat.E == Enum_IValDataType.BOOL)
 						{
 							return string.Format("&CBit[{0}]", this.ToCFuncName());
 						}
@@ -460,7 +460,7 @@ namespace Draverio.Core.Programs.Ladders
 						// element 0. This matches the CVW threshold of 200 in GetDeterminedStore.
 						return string.Format("&CVDoubleWord[{0}-200]", this.ToCFuncName());
 					}
-					if (dat != null && dat.E == Enum_IValDataType.Bit)
+					if (dat != null && dat.E == Enum_IValDataType.BOOL)
 					{
 						return string.Format("CBit[{0}]", this.ToCFuncName());
 					}
@@ -492,7 +492,7 @@ namespace Draverio.Core.Programs.Ladders
 		//データ長を返す
 		public int GetDataSize()
 		{
-			if (this.SpUse != Enum_LadArgSpecialUse.none)
+			if (this.SpUse != Enum_LadArgSpecialUse.None)
 			{
 				return 2;
 			}
@@ -513,18 +513,18 @@ namespace Draverio.Core.Programs.Ladders
 				{
 					// Write access is accepted only for Bool arrays. Any other write, and any read
 					// access, is rejected with an error stored in lasterror.
-					if (this.ArgDat?.IsArray == true && this.ArgDat.Dat?.E == Enum_IValDataType.Bit)
+					if (this.ArgDat?.IsArray == true && this.ArgDat.Dat?.E == Enum_IValDataType.BOOL)
 					{
 						lasterror = null; return true;
 					}
-					lasterror = new ValError(Enum_IValError.IOAccessType,
-						this.Parent?.ErrorTalker?.GetMessage(Enum_IValError.IOAccessType, this, vzb, vzi, dat, acc, arg, ishighhalf));
+					lasterror = new ValError(Enum_IValError.CannotWrite,
+						this.Parent?.ErrorTalker?.GetMessage(Enum_IValError.CannotWrite, this, vzb, vzi, dat, acc, arg, ishighhalf));
 					return false;
 				}
 				if ((acc.E & Enum_IValAccessType.Read) != 0)
 				{
-					lasterror = new ValError(Enum_IValError.SpInputEnabled,
-						this.Parent?.ErrorTalker?.GetMessage(Enum_IValError.SpInputEnabled, this, vzb, vzi, dat, acc, arg, ishighhalf));
+					lasterror = new ValError(Enum_IValError.IllegalUsage,
+						this.Parent?.ErrorTalker?.GetMessage(Enum_IValError.IllegalUsage, this, vzb, vzi, dat, acc, arg, ishighhalf));
 					return false;
 				}
 			}
@@ -538,22 +538,22 @@ namespace Draverio.Core.Programs.Ladders
 				case Enum_LadArgSpecialUse.PLD:
 					switch (dat?.E)
 					{
-						case Enum_IValDataType.Bit:
+						case Enum_IValDataType.BOOL:
 						case Enum_IValDataType.WORD:
-						case Enum_IValDataType.Byte:
-						case Enum_IValDataType.WordBcd:
-						case Enum_IValDataType.WordHex:
+						case Enum_IValDataType.UWORD:
+						case Enum_IValDataType.BCD:
+						case Enum_IValDataType.HEX:
 							return true;
 					}
 					break;
 				case Enum_LadArgSpecialUse.PLDPlus:
 					switch (dat?.E)
 					{
-						case Enum_IValDataType.Bit:
+						case Enum_IValDataType.BOOL:
 						case Enum_IValDataType.DWORD:
-						case Enum_IValDataType.Long:
-						case Enum_IValDataType.DWordBcd:
-						case Enum_IValDataType.DWordHex:
+						case Enum_IValDataType.UDWORD:
+						case Enum_IValDataType.DBCD:
+						case Enum_IValDataType.DHEX:
 							return true;
 					}
 					break;
@@ -623,20 +623,20 @@ namespace Draverio.Core.Programs.Ladders
 				case Enum_LadArgSpecialUse.AxesServo:
 					// Special-use arguments are redirected to the T or C tables at the caller's
 					// index, with bits and words in separate areas.
-					if (store.Dat?.E == Enum_IValDataType.Bit)
+					if (store.Dat?.E == Enum_IValDataType.BOOL)
 					{
-						if (lv.Store?.Bas?.E != Enum_IValBaseType.TB)
+						if (lv.Store?.Bas?.E != Enum_IValBaseType.T)
 						{
-							return valsys.GetStore(ValBaseType.Get(Enum_IValBaseType.TB), lv.Store.Idx, lv.Store.Vzb, lv.Store.Vzi,
+							return valsys.GetStore(ValBaseType.Get(Enum_IValBaseType.T), lv.Store.Idx, lv.Store.Vzb, lv.Store.Vzi,
 								store.Dat,
 								lv.Store.Acc, lv.Store.Arg, lv.Store.IsHighHalf);
 						}
 					}
 					else
 					{
-						if (lv.Store?.Bas?.E != Enum_IValBaseType.TVW)
+						if (lv.Store?.Bas?.E != Enum_IValBaseType.TV)
 						{
-							return valsys.GetStore(ValBaseType.Get(Enum_IValBaseType.TVW), lv.Store.Idx, lv.Store.Vzb, lv.Store.Vzi,
+							return valsys.GetStore(ValBaseType.Get(Enum_IValBaseType.TV), lv.Store.Idx, lv.Store.Vzb, lv.Store.Vzi,
 								store.Dat,
 								lv.Store.Acc, lv.Store.Arg, lv.Store.IsHighHalf);
 						}
@@ -645,20 +645,20 @@ namespace Draverio.Core.Programs.Ladders
 
 				case Enum_LadArgSpecialUse.PLD:
 				case Enum_LadArgSpecialUse.PLDPlus:
-					if (store.Dat?.E == Enum_IValDataType.Bit)
+					if (store.Dat?.E == Enum_IValDataType.BOOL)
 					{
-						if (lv.Store?.Bas?.E != Enum_IValBaseType.CB)
+						if (lv.Store?.Bas?.E != Enum_IValBaseType.C)
 						{
-							return valsys.GetStore(ValBaseType.Get(Enum_IValBaseType.CB), lv.Store.Idx, lv.Store.Vzb, lv.Store.Vzi,
+							return valsys.GetStore(ValBaseType.Get(Enum_IValBaseType.C), lv.Store.Idx, lv.Store.Vzb, lv.Store.Vzi,
 								store.Dat,
 								lv.Store.Acc, lv.Store.Arg, lv.Store.IsHighHalf);
 						}
 					}
 					else
 					{
-						if (lv.Store?.Bas?.E != Enum_IValBaseType.CVW)
+						if (lv.Store?.Bas?.E != Enum_IValBaseType.CV)
 						{
-							return valsys.GetStore(ValBaseType.Get(Enum_IValBaseType.CVW), lv.Store.Idx, lv.Store.Vzb, lv.Store.Vzi,
+							return valsys.GetStore(ValBaseType.Get(Enum_IValBaseType.CV), lv.Store.Idx, lv.Store.Vzb, lv.Store.Vzi,
 								store.Dat,
 								lv.Store.Acc, lv.Store.Arg, lv.Store.IsHighHalf);
 						}
@@ -676,7 +676,7 @@ namespace Draverio.Core.Programs.Ladders
 			{
 				if (lv.Store.Bas.DefaultDataType.E != Enum_IValDataType.DWORD)
 				{
-					if (lv.Store.Bas.E != Enum_IValBaseType.CVW || lv.Store.Idx < 200)
+					if (lv.Store.Bas.E != Enum_IValBaseType.CV || lv.Store.Idx < 200)
 					{
 						indexunit = 2;
 					}
@@ -725,11 +725,11 @@ namespace Draverio.Core.Programs.Ladders
 			LadArgAccess acc = null;
 			switch (bvar?.Core?.MainAttribute)
 			{
-				case Enum_CsVar.VAR_INPUT:
+				case Enum_CsVar.In:
 					acc = LadArgAccess.IN; break;
-				case Enum_CsVar.VAR_OUTPUT:
+				case Enum_CsVar.Out:
 					acc = LadArgAccess.OUT; break;
-				case Enum_CsVar.VAR_IN_OUT:
+				case Enum_CsVar.InOut:
 					acc = LadArgAccess.INOUT; break;
 			}
 			if (acc == null)
@@ -759,7 +759,7 @@ namespace Draverio.Core.Programs.Ladders
 			switch (dat?.Text?.Trim()?.ToUpper())
 			{
 				case "BOOL":
-					argdat = ArgDatList_Arg.FirstOrDefault(_dat => _dat.Dat.E == Enum_IValDataType.Bit && _dat.IsArray == st_array);
+					argdat = ArgDatList_Arg.FirstOrDefault(_dat => _dat.Dat.E == Enum_IValDataType.BOOL && _dat.IsArray == st_array);
 					break;
 				case "INT":
 				case "UINT":

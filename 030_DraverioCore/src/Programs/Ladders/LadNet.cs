@@ -1,5 +1,5 @@
 using Draverio.Common;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Collection;
 using Draverio.Common.Files;
 using Draverio.Common.Mains.Monitor;
@@ -10,7 +10,6 @@ using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.STLs;
 using Draverio.Common.Programs.Values;
 using Draverio.Common.UI.Fonts;
-using Draverio.Core.Programs.Ladders.LadExs.CALLs;
 using Draverio.Core.Programs.Ladders.LadExs.HSCSs;
 using Draverio.Core.Programs.Ladders.LadUnits;
 using Draverio.Core.Programs.STLs;
@@ -18,8 +17,6 @@ using Draverio.Core.Programs.Values;
 using Draverio.Core.Progresses;
 using Draverio.Core;
 using Draverio.Common.Properties;
-using Draverio.Core.Sims.Products.Settings.GXW3;
-using Draverio.Core.Sims.Products.Settings.S7_200;
 using Draverio.Core.STs;
 using System;
 using System.Collections;
@@ -192,7 +189,7 @@ namespace Draverio.Core.Programs.Ladders
             ismodified = false;
             isaccepted = false;
             logicerror = null;
-            progtype = parent != null ? parent.ProgType : Enum_ProgramType.Ladders;
+            progtype = parent != null ? parent.ProgType : Enum_ProgramType.Lad;
             tabletree = new RBTree<string, ValNetKey>();
             rowcommentmeasuredcount = 0;
             rowcommentmeasuredheight = 0;
@@ -339,7 +336,7 @@ namespace Draverio.Core.Programs.Ladders
                 // start" becomes "Motor st...". Lines of three characters or fewer are kept
                 // unchanged.
                 if (MC.Pro != null &&
-                    (MC.Pro.ShowMode & Enum_MonitorShowAsk.G_CommentEx) == 0 &&
+                    (MC.Pro.ShowMode & Enum_ShowMode.Comment) == 0 &&
                     commentlines.Count > 1)
                 {
                     string s = commentlines[0];
@@ -361,7 +358,7 @@ namespace Draverio.Core.Programs.Ladders
             get
             {
                 if (MC.Pro != null &&
-                    (MC.Pro.ShowMode & Enum_MonitorShowAsk.G_CommentEx) == 0 &&
+                    (MC.Pro.ShowMode & Enum_ShowMode.Comment) == 0 &&
                     commentlineheights.Count > 1)
                 {
                     // This matches CommentLines: only the first height when collapsed.
@@ -639,7 +636,7 @@ namespace Draverio.Core.Programs.Ladders
             if (MC.Pro == null)
                 return actualheight;
             // 详尽模式下返回行高度之和（对于有注释的情况为实际高度）。
-            if ((MC.Pro.ShowMode & Enum_MonitorShowAsk.G_CommentEx) == Enum_MonitorShowAsk.G_CommentEx)
+            if ((MC.Pro.ShowMode & Enum_ShowMode.Comment) == Enum_ShowMode.Comment)
                 return actualheight;
             // 精简模式下返回注释行高之和（对于无注释的情况为紧缩高度）。
             else
@@ -796,7 +793,7 @@ namespace Draverio.Core.Programs.Ladders
         public IEnumerable<ILadUnit> GetAll()
         {
             List<ILadUnit> units = new List<ILadUnit>();
-            if (ProgType == Enum_ProgramType.Statements)
+            if (ProgType == Enum_ProgramType.Stl)
             {
                 if (StlNet != null)
                 {
@@ -810,7 +807,7 @@ namespace Draverio.Core.Programs.Ladders
                     }
                 }
             }
-            else if (ProgType == Enum_ProgramType.FBDS)
+            else if (ProgType == Enum_ProgramType.Fbd)
             {
                 if (FbdNet != null)
                 {
@@ -861,16 +858,16 @@ namespace Draverio.Core.Programs.Ladders
             List<ILadUnit> units = new List<ILadUnit>();
             units.AddRange(GetAll().Where(_unit => _unit.IsGMId));
             // 功能块关系图的支持。
-            if (this.ProgType == Enum_ProgramType.FBDS && this.FbdNet != null)
+            if (this.ProgType == Enum_ProgramType.Fbd && this.FbdNet != null)
             {
                 foreach (var u in this.FbdNet.GetAll())
                 {
                     for (int i = 0; i < u.Count; i++)
                     {
                         var v = u[i];
-                        // In block diagrams, values carrying a General or LR conversion also
-                        // contribute their LadUnit.
-                        if (v != null && v.LadUnit != null && (v.Conv & (Enum_IFbdValConvTypes.General | Enum_IFbdValConvTypes.LR)) != 0)
+                        // In block diagrams, values whose conversion keeps a state (continue,
+                        // trigger, pulse widths, latch and unlatch) also contribute their LadUnit.
+                        if (v != null && v.LadUnit != null && (v.Conv & (Enum_FbdValConv.Continue | Enum_FbdValConv.Trigger | Enum_FbdValConv.WidthBack | Enum_FbdValConv.Width8 | Enum_FbdValConv.Latch | Enum_FbdValConv.Unlatch)) != 0)
                         {
                             units.Add(v.LadUnit);
                         }
@@ -1103,9 +1100,9 @@ namespace Draverio.Core.Programs.Ladders
 #region * << 判断是否为空 >>
         public bool IsEmpty()
         {
-            if (ProgType == Enum_ProgramType.Statements)
+            if (ProgType == Enum_ProgramType.Stl)
                 return stlnet?.IsEmpty() ?? true;
-            else if (ProgType == Enum_ProgramType.FBDS)
+            else if (ProgType == Enum_ProgramType.Fbd)
                 return fbdnet?.IsEmpty() ?? true;
             else
             {
@@ -1130,11 +1127,11 @@ namespace Draverio.Core.Programs.Ladders
         /// </summary>
         public void Rebuild()
         {
-            if (this.ProgType == Enum_ProgramType.Statements)
+            if (this.ProgType == Enum_ProgramType.Stl)
             {
                 this.StlNet.Rebuild();
             }
-            else if (this.ProgType == Enum_ProgramType.FBDS)
+            else if (this.ProgType == Enum_ProgramType.Fbd)
             {
                 this.FbdNet.Rebuild();
             }
@@ -1549,7 +1546,7 @@ namespace Draverio.Core.Programs.Ladders
             // The comment is measured against actualwidth minus TitleMargin on both sides, clamped
             // at 0. An empty comment measures the placeholder text instead, so an uncommented
             // network still gets a title height.
-            FontUnit fu_com = FS[Enum_FontUsage.TextEditor, Enum_FontStatus.Editing];
+            FontUnit fu_com = FS[Enum_FontUsage.LadComment, Enum_FontStatus.Active];
             var t = fu_com?.CreateFormattedText(
                 string.IsNullOrEmpty(this.Comment) ? Resources.PleaseInputNetworkCommentHere : this.Comment,
                 Math.Max(0, actualwidth - TitleMargin * 2),
@@ -1757,6 +1754,42 @@ namespace Draverio.Core.Programs.Ladders
             }
         }
 #endregion
+#region * << 写入文件简介 >>
+        /// <summary>
+        /// Writes the network into its header the way Load(LadderNetworkHeader) reads it back: the
+        /// unit headers back to back (all allocated before any is filled, since filling one may
+        /// allocate others), then the horizontal and vertical lines as bitmaps of G_Save_LineWidth
+        /// bits per row.
+        /// </summary>
+        public void Save(LadderNetworkHeader header)
+        {
+            header.dwID = ID;
+            header.dwNetworkFlag = (IsUsed ? 0 : 0x1) | (IsExpand ? 0x2 : 0);
+            FileFormat.AllocHeaderString(header, 1, Comment);
+            header.dwRowCount = Count;
+            var units = GetAll().Where(_unit => !_unit.IsHLine && !_unit.IsVLine).Cast<LadUnit>().ToList();
+            var unitheaders = units.Select(_unit => FileFormat.AllocHeader(FileHeaderTypes._Ladders_Unit, _unit.GetHeaderSize())).ToArray();
+            header.dwUnitCount = unitheaders.Length;
+            header.lpUnit = unitheaders.FirstOrDefault()?.LPHeader ?? -1;
+            for (int i = 0; i < unitheaders.Length; i++)
+                units[i].Save((LadderUnitHeader)unitheaders[i].Header);
+            int width = G_Save_LineWidth;
+            int dwLen = (Count * width - 1 >> 5) + 1;
+            var hline = FileFormat.AllocHeader(FileHeaderTypes._Ladders_Line, 4 * dwLen);
+            var vline = FileFormat.AllocHeader(FileHeaderTypes._Ladders_Line, 4 * dwLen);
+            header.lpHLine = hline.LPHeader;
+            header.lpVLine = vline.LPHeader;
+            foreach (var u in GetAll())
+            {
+                if (u.X < 0 || u.X >= width || u.Y < 0 || u.Y >= Count) continue;
+                int index = u.Y * width + u.X;
+                if (u.IsHLine) ((LadderLineHeader)hline.Header).dwData[index >> 5] |= 1 << (index & 31);
+                if (u.IsVLine) ((LadderLineHeader)vline.Header).dwData[index >> 5] |= 1 << (index & 31);
+            }
+            if (header is LadderNetworkHeader_V3 hxv3)
+                hxv3.dwProgType = (int)progtype;
+        }
+#endregion
 #region * << 从文件简介读取 >>
         public void Load(LadderNetworkHeader header)
         {
@@ -1867,7 +1900,7 @@ namespace Draverio.Core.Programs.Ladders
                     for (int x = Width - 1; x >= 0; x--)
                     {
                         ILadUnit u = GetU(x, y);
-                        if (u != null && u.Type.E != Enum_ILadUnitType.LINE)
+                        if (u != null && u.Type.E != Enum_ILadUnitType.HLINE)
                         {
                             // Only U1 and U2 shapes are aligned. With S7 settings, a unit spanning
                             // rows is aligned only on its own top row.
@@ -1902,12 +1935,12 @@ namespace Draverio.Core.Programs.Ladders
             List<ILadUnit> units = new List<ILadUnit>();
             switch (progtype)
             {
-                case Enum_ProgramType.Ladders:
+                case Enum_ProgramType.Lad:
                     units.AddRange(GetAll().Where(unit =>
                         unit.Type.E == Enum_ILadUnitType.CALL ||
                         unit.Type.E == Enum_ILadUnitType.ATCH));
                     break;
-                case Enum_ProgramType.Statements:
+                case Enum_ProgramType.Stl:
                     units.AddRange(this.stlnet.Children
                         .Where(unit =>
                             unit.LadUnit != null && (
@@ -1915,7 +1948,7 @@ namespace Draverio.Core.Programs.Ladders
                             unit.LadUnit.Type.E == Enum_ILadUnitType.ATCH))
                         .Select(unit => unit.LadUnit));
                     break;
-                case Enum_ProgramType.FBDS:
+                case Enum_ProgramType.Fbd:
                     units.AddRange(this.fbdnet.GetAll()
                         .Where(unit =>
                             unit.LadUnit != null && (
@@ -1965,13 +1998,13 @@ namespace Draverio.Core.Programs.Ladders
             header.wX = (UInt16)unit.X; //父级X坐标
             header.wY = (UInt16)unit.Y; //父级Y坐标
             // STL语言格式的语句对应坐标[0,ID]
-            if (unit.Parent.ProgType == Enum_ProgramType.Statements)
+            if (unit.Parent.ProgType == Enum_ProgramType.Stl)
             {
                 header.wX = 0;
                 header.wY = (UInt16)unit.StlUnit.ID;
             }
             // 功能块关系图的对应特定坐标、块序号。
-            if (unit.Parent.ProgType == Enum_ProgramType.FBDS)
+            if (unit.Parent.ProgType == Enum_ProgramType.Fbd)
             {
                 header.wX = (UInt16)unit.FbdUnit.X;
                 header.wY = (UInt16)unit.FbdUnit.Y;
@@ -2014,17 +2047,17 @@ namespace Draverio.Core.Programs.Ladders
             header.lpHSCSTables = -1;
             switch (progtype)
             {
-                case Enum_ProgramType.Ladders:
+                case Enum_ProgramType.Lad:
                     hscses.AddRange(GetAll()
                     .Where(unit => unit?.Ex is HSCS)
                     .Select(unit => (HSCS)unit.Ex));
                     break;
-                case Enum_ProgramType.Statements:
+                case Enum_ProgramType.Stl:
                     hscses.AddRange(this.stlnet.Children
                     .Where(unit => unit?.LadUnit?.Ex is HSCS)
                     .Select(unit => (HSCS)unit.LadUnit.Ex));
                     break;
-                case Enum_ProgramType.FBDS:
+                case Enum_ProgramType.Fbd:
                     hscses.AddRange(fbdnet.GetAll()
                     .Where(unit => unit?.LadUnit?.Ex is HSCS)
                     .Select(unit => (HSCS)unit.LadUnit.Ex));
@@ -2147,7 +2180,7 @@ namespace Draverio.Core.Programs.Ladders
             List<LadUnit> units = new List<LadUnit>();
             List<LadUnit> us2 = new List<LadUnit>();
             List<LadUnit> us3 = new List<LadUnit>();
-            if (ProgType == Enum_ProgramType.Ladders)
+            if (ProgType == Enum_ProgramType.Lad)
             {
                 foreach (LadUnit u in GetAll())
                     switch (u.Type.E)

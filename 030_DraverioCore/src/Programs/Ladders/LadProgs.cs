@@ -30,7 +30,7 @@ namespace Draverio.Core.Programs.Ladders
             if (net != null) select.Enter(net);
             switch (ProgType)
             {
-                case Enum_ProgramType.LAD:
+                case Enum_ProgramType.Lad:
                     var c1 = new LadCmdNetMerge(this, y0, y1);
                     this.CmdSync(c1);
                     break;
@@ -42,7 +42,7 @@ namespace Draverio.Core.Programs.Ladders
                     var c3 = new FbdCmdNetMerge(this, y0, y1);
                     this.CmdSync(c3);
                     break;
-                case Enum_ProgramType.NULL:
+                case Enum_ProgramType.None:
                 default:
                     break;
             }
@@ -53,7 +53,7 @@ namespace Draverio.Core.Programs.Ladders
             if (!CanSyncExecute()) return;
             switch (ProgType)
             {
-                case Enum_ProgramType.LAD:
+                case Enum_ProgramType.Lad:
                     var c1 = new LadCmdNetSplit(this.select.Net, this.select.Y0);
                     this.CmdSync(c1);
                     break;
@@ -65,7 +65,7 @@ namespace Draverio.Core.Programs.Ladders
                     var c3 = new FbdCmdNetSplit(this.select.Net.FbdNet, this.select.Y0);
                     this.CmdSync(c3);
                     break;
-                case Enum_ProgramType.NULL:
+                case Enum_ProgramType.None:
                 default:
                     break;
             }
@@ -77,11 +77,11 @@ namespace Draverio.Core.Programs.Ladders
             var net = select.Net;
             switch (select.E)
             {
-                case Enum_ILadSelect.NET: this.CmdRemove(); break;
+                case Enum_ILadSelect.MuitiCross: this.CmdRemove(); break;
                 // The row count is inclusive: Y0 = 2, Y1 = 4 removes 3 rows. A whole-net selection
                 // removes the nets themselves.
-                case Enum_ILadSelect.UNITS: if (net != null) this.CmdRemoveR(net, select.Y0, select.Y1 - select.Y0 + 1); break;
-                case Enum_ILadSelect.UNIT: if (net != null) this.CmdRemoveR(net, select.Y, 1); break;
+                case Enum_ILadSelect.Multi: if (net != null) this.CmdRemoveR(net, select.Y0, select.Y1 - select.Y0 + 1); break;
+                case Enum_ILadSelect.Single: if (net != null) this.CmdRemoveR(net, select.Y, 1); break;
                 default:
                     break;
             }
@@ -93,10 +93,10 @@ namespace Draverio.Core.Programs.Ladders
             var net = select.Net;
             switch (select.E)
             {
-                case Enum_ILadSelect.NET: this.CmdRemove(); break;
+                case Enum_ILadSelect.MuitiCross: this.CmdRemove(); break;
                 // The column count is inclusive: X0 = 1, X1 = 1 removes 1 column.
-                case Enum_ILadSelect.UNITS: if (net != null) this.CmdRemoveC(net, select.X0, select.X1 - select.X0 + 1); break;
-                case Enum_ILadSelect.UNIT: if (net != null) this.CmdRemoveC(net, select.X, 1); break;
+                case Enum_ILadSelect.Multi: if (net != null) this.CmdRemoveC(net, select.X0, select.X1 - select.X0 + 1); break;
+                case Enum_ILadSelect.Single: if (net != null) this.CmdRemoveC(net, select.X, 1); break;
                 default:
                     break;
             }
@@ -115,7 +115,7 @@ namespace Draverio.Core.Programs.Ladders
         {
             if (!CanSyncExecute()) return;
             var g = new LadCmdGroup(this);
-            if (this.ProgType == Enum_ProgramType.LAD)
+            if (this.ProgType == Enum_ProgramType.Lad)
             {
                 var c1 = new LadCmdRow((LadNet)net, y, count);
                 g.Cmds.Add(c1);
@@ -148,7 +148,7 @@ namespace Draverio.Core.Programs.Ladders
         {
             if (!CanSyncExecute()) return;
             var g = new LadCmdGroup(this);
-            if (this.ProgType == Enum_ProgramType.LAD)
+            if (this.ProgType == Enum_ProgramType.Lad)
             {
                 var c1 = new LadCmdColumn(net as LadNet, x, count);
                 g.Cmds.Add(c1);
@@ -165,7 +165,7 @@ namespace Draverio.Core.Programs.Ladders
         {
             if (!CanSyncExecute()) return;
             var g = new LadCmdGroup(this);
-            if (this.ProgType == Enum_ProgramType.LAD)
+            if (this.ProgType == Enum_ProgramType.Lad)
             {
                 var c = new LadCmdColumnXY(net as LadNet, x, y, count);
                 g.Cmds.Add(c);
@@ -183,7 +183,7 @@ namespace Draverio.Core.Programs.Ladders
         {
             if (!CanSyncExecute()) return;
             var g = new LadCmdGroup(this);
-            if (this.ProgType == Enum_ProgramType.LAD)
+            if (this.ProgType == Enum_ProgramType.Lad)
             {
                 // The same row command removes rows when given a negative count.
                 var c1 = new LadCmdRow(net as LadNet, y, -count);
@@ -202,13 +202,13 @@ namespace Draverio.Core.Programs.Ladders
             // With S7Pro loaded, LAD column removal goes through the active item's S7Lad editor,
             // which gets only net and x. The early return keeps the local command from also
             // running.
-            if (this.ProgType == Enum_ProgramType.LAD && App.MC.S7Pro != null)
+            if (this.ProgType == Enum_ProgramType.Lad && App.MC.S7Pro != null)
             {
                 App.LV.ActivedItem?.S7Lad?.CmdRemoveColumn(net, x);
                 return;
             }
             var g = new LadCmdGroup(this);
-            if (this.ProgType == Enum_ProgramType.LAD)
+            if (this.ProgType == Enum_ProgramType.Lad)
             {
                 // A negative count makes the column command remove columns instead of inserting
                 // them.
@@ -254,7 +254,7 @@ namespace Draverio.Core.Programs.Ladders
         /// </summary>
         void _CmdCopy(bool release_selected = true)
         {
-            if (select.E == Enum_ILadSelect.NET)
+            if (select.E == Enum_ILadSelect.MuitiCross)
             {
                 CmdNetCopy(release_selected);
                 return;
@@ -262,13 +262,13 @@ namespace Draverio.Core.Programs.Ladders
             MemoryStream memory = new MemoryStream();
             BinaryWriter bw = new BinaryWriter(memory);
             var sb = new StringBuilder();
-            var t = Enum_ClipboardDataType.NULL;
-            if (ProgType == Enum_ProgramType.LAD)
+            var t = Enum_ClipboardDataType.None;
+            if (ProgType == Enum_ProgramType.Lad)
             {
-                if (select.E == Enum_ILadSelect.UNIT)
+                if (select.E == Enum_ILadSelect.Single)
                 {
                     var u = select.Selected;
-                    t = Enum_ClipboardDataType.LAD_UNIT;
+                    t = Enum_ClipboardDataType.LadUnit;
                     bw.Write(u?.X ?? 0);
                     bw.Write(u?.Y ?? 0);
                     // Count is 0 or 1; with nothing selected the block holds X = 0, Y = 0, count 0
@@ -276,12 +276,12 @@ namespace Draverio.Core.Programs.Ladders
                     bw.Write(u == null ? 0 : 1);
                     if (u != null) u.Save(bw);
                 }
-                else if (select.E == Enum_ILadSelect.UNITS)
+                else if (select.E == Enum_ILadSelect.Multi)
                 {
                     // With no net selected, an empty set is used, so the block still holds X0, Y0
                     // and a count of 0.
                     var collection = select.Net?.GetR(select.X0, select.X1, select.Y0, select.Y1) ?? new ILadUnit[] { };
-                    t = Enum_ClipboardDataType.LAD_UNIT;
+                    t = Enum_ClipboardDataType.LadUnit;
                     bw.Write(select.X0);
                     bw.Write(select.Y0);
                     bw.Write(collection.Count());
@@ -290,10 +290,10 @@ namespace Draverio.Core.Programs.Ladders
             }
             else if (ProgType == Enum_ProgramType.STL)
             {
-                if (select.E == Enum_ILadSelect.UNIT)
+                if (select.E == Enum_ILadSelect.Single)
                 {
                     var u = (StlUnit)select.SelectedStl;
-                    t = Enum_ClipboardDataType.STL_UNIT;
+                    t = Enum_ClipboardDataType.StlUnit;
                     bw.Write(u == null ? 0 : 1);
                     if (u != null) u.Save(bw);
 
@@ -307,10 +307,10 @@ namespace Draverio.Core.Programs.Ladders
                         }
                     }
                 }
-                else if (select.E == Enum_ILadSelect.UNITS)
+                else if (select.E == Enum_ILadSelect.Multi)
                 {
                     var us = new List<IStlUnit>();
-                    t = Enum_ClipboardDataType.STL_UNIT;
+                    t = Enum_ClipboardDataType.StlUnit;
                     // Rows are inclusive and empty rows are skipped, so the written count can be
                     // smaller than Y1 - Y0 + 1.
                     for (int r = select.Y0; r <= select.Y1; r++)
@@ -338,26 +338,26 @@ namespace Draverio.Core.Programs.Ladders
             }
             else if (ProgType == Enum_ProgramType.FBD)
             {
-                if (select.E == Enum_ILadSelect.UNIT)
+                if (select.E == Enum_ILadSelect.Single)
                 {
                     var u = (FbdUnit)select.SelectedFbd;
-                    t = Enum_ClipboardDataType.FBD_UNIT;
+                    t = Enum_ClipboardDataType.FbdUnit;
                     bw.Write(u?.X ?? 0);
                     bw.Write(u?.Y ?? 0);
                     bw.Write(u == null ? 0 : 1);
                     if (u != null) u.Save(bw);
                 }
-                else if (select.E == Enum_ILadSelect.UNITS)
+                else if (select.E == Enum_ILadSelect.Multi)
                 {
                     var collection = select.Net?.FbdNet?.GetR(select.X0, select.X1, select.Y0, select.Y1) ?? new IFbdUnit[] { };
-                    t = Enum_ClipboardDataType.FBD_UNIT;
+                    t = Enum_ClipboardDataType.FbdUnit;
                     bw.Write(select.X0);
                     bw.Write(select.Y0);
                     bw.Write(collection.Count());
                     foreach (FbdUnit f in collection) f.Save(bw);
                 }
             }
-            if (t != Enum_ClipboardDataType.NULL)
+            if (t != Enum_ClipboardDataType.None)
             {
                 var data = memory.ToArray();
                 // Only STL fills the text listing, so LAD and FBD put binary data alone on the
@@ -386,8 +386,8 @@ namespace Draverio.Core.Programs.Ladders
             MemoryStream memory = new MemoryStream();
             BinaryWriter bw = new BinaryWriter(memory);
             var sb = new StringBuilder();
-            var t = Enum_ClipboardDataType.NULL;
-            if (ProgType == Enum_ProgramType.LAD)
+            var t = Enum_ClipboardDataType.None;
+            if (ProgType == Enum_ProgramType.Lad)
             {
                 var us = new List<ILadNet>();
                 for (int r = select.N0; r <= select.N1; r++)
@@ -398,7 +398,7 @@ namespace Draverio.Core.Programs.Ladders
                         us.Add(u);
                     }
                 }
-                t = Enum_ClipboardDataType.LAD_NET;
+                t = Enum_ClipboardDataType.LadNet;
                 bw.Write(select.N0);
                 bw.Write(us.Count());
                 foreach (ILadNet u in us)
@@ -422,7 +422,7 @@ namespace Draverio.Core.Programs.Ladders
                         us.Add(u);
                     }
                 }
-                t = Enum_ClipboardDataType.STL_NET;
+                t = Enum_ClipboardDataType.StlNet;
                 bw.Write(select.N0);
                 bw.Write(us.Count());
                 foreach (StlNet u in us)
@@ -441,7 +441,7 @@ namespace Draverio.Core.Programs.Ladders
                     for (int i = 0; i < u.Count; i++)
                     {
                         var z = u[i];
-                        if (z != null && z.Type.E != Enum_IStlUnitType.LINE)
+                        if (z != null && z.Type.E != Enum_IStlUnitType.NULL)
                         {
                             sb.Append(z.Type.Name);
                             for (int m = 0; m < z.Count; m++)
@@ -468,7 +468,7 @@ namespace Draverio.Core.Programs.Ladders
                         us.Add(u);
                     }
                 }
-                t = Enum_ClipboardDataType.FBD_NET;
+                t = Enum_ClipboardDataType.FbdNet;
                 bw.Write(select.N0);
                 bw.Write(us.Count());
                 foreach (FbdNet u in us)
@@ -478,7 +478,7 @@ namespace Draverio.Core.Programs.Ladders
                 var net = us.FirstOrDefault();
                 if (release_selected && net != null) select.Enter(net.LadNet, 0, 0);
             }
-            if (t != Enum_ClipboardDataType.NULL)
+            if (t != Enum_ClipboardDataType.None)
             {
                 var data = memory.ToArray();
                 if (sb.Length > 0)

@@ -24,7 +24,6 @@ using Draverio.Common.Programs.Devices;
 using Draverio.Common.Programs.STs;
 using Draverio.Common.Converters.Objects;
 using Draverio.Common.Simulate.Breakpoints;
-using Draverio.Common.Mains.Forms;
 using Draverio.Common.Compile;
 using Draverio.Common.Collection;
 using Draverio.Core.Programs.STLs;
@@ -39,7 +38,6 @@ using Draverio.Core.Programs.Ladders.LadExs.HMIPLINEs;
 using Draverio.Core.Programs.Ladders.LadExs.HSCSs;
 using Draverio.Core.Programs.Ladders.LadExs.EPIDs;
 using Draverio.Core.Compile;
-using Draverio.Base;
 #pragma warning disable 0214
 #pragma warning disable 0067
 
@@ -111,7 +109,7 @@ namespace Draverio.Core.Programs.Ladders
                         {
                             var local = ladder.GetLocal(val.Text);
                             var store = local.GetStore(val.Text, local.DataTypeFromUser);
-                            val.Store = store;
+                            ((LadVal)val).Store = store;
                             local.Add(val);
                         }
                     }
@@ -263,8 +261,8 @@ namespace Draverio.Core.Programs.Ladders
             // LadE when the type has EA entries, and LadU otherwise.
             switch (_type.Shape.E)
             {
-                case Enum_ILadUnitShape.LINE_HORIZONTAL: return new LadH(_parent);
-                case Enum_ILadUnitShape.LINE_VERTICAL: return new LadV(_parent);
+                case Enum_ILadUnitShape.HLine: return new LadH(_parent);
+                case Enum_ILadUnitShape.VLine: return new LadV(_parent);
                 default:
                     {
                         if (_type.CountEA > 0) { return new LadE(_parent, _type); }
@@ -281,8 +279,8 @@ namespace Draverio.Core.Programs.Ladders
             LadUnit ladunit = null;
             switch (_type.Shape.E)
             {
-                case Enum_ILadUnitShape.LINE_HORIZONTAL: ladunit = new LadH(_parent); break;
-                case Enum_ILadUnitShape.LINE_VERTICAL: ladunit = new LadV(_parent); break;
+                case Enum_ILadUnitShape.HLine: ladunit = new LadH(_parent); break;
+                case Enum_ILadUnitShape.VLine: ladunit = new LadV(_parent); break;
                 default:
                     {
                         // This branch returns before the linking below, so a LadE made here gets
@@ -584,9 +582,9 @@ namespace Draverio.Core.Programs.Ladders
                         if (comment == null) { continue; }
                         switch (e.Type.E)
                         {
-                            case Enum_ILadValType.INPUT:
-                            case Enum_ILadValType.OUTPUT:
-                            case Enum_ILadValType.BOTH:
+                            case Enum_ILadValType.In:
+                            case Enum_ILadValType.Out:
+                            case Enum_ILadValType.InOut:
                                 height0 += comment.Height;
                                 break;
                             case Enum_ILadValType.OPTIONAL_INPUT:
@@ -619,39 +617,39 @@ namespace Draverio.Core.Programs.Ladders
         {
             switch (Type.E)
             {
-                case Enum_ILadUnitType.INPUT_B:
-                case Enum_ILadUnitType.INPUT_AI: return "/";
-                case Enum_ILadUnitType.INPUT_BI: return "/|";
-                case Enum_ILadUnitType.INPUT_AB:
-                case Enum_ILadUnitType.OUTPUT_A: return "|";
-                case Enum_ILadUnitType.INPUT_U:
-                case Enum_ILadUnitType.INPUT_PEDGE: return "↑";
-                case Enum_ILadUnitType.INPUT_D:
-                case Enum_ILadUnitType.INPUT_NEDGE: return "↓";
+                case Enum_ILadUnitType.LDI:
+                case Enum_ILadUnitType.INV: return "/";
+                case Enum_ILadUnitType.LDIIM: return "/|";
+                case Enum_ILadUnitType.LDIM:
+                case Enum_ILadUnitType.OUT: return "|";
+                case Enum_ILadUnitType.LDP:
+                case Enum_ILadUnitType.MEP: return "↑";
+                case Enum_ILadUnitType.LDF:
+                case Enum_ILadUnitType.MEF: return "↓";
                 case Enum_ILadUnitType.INPUT_BU: return "/↑";
                 case Enum_ILadUnitType.INPUT_BD: return "/↓";
-                case Enum_ILadUnitType.OUTPUT_S: return "S";
-                case Enum_ILadUnitType.OUTPUT_R: return "R";
-                case Enum_ILadUnitType.OUTPUT_SI: return "SI";
-                case Enum_ILadUnitType.OUTPUT_RI: return "RI";
-                case Enum_ILadUnitType.B_EQUAL: return "W＝";
-                case Enum_ILadUnitType.B_UNEQUAL: return "W≠";
-                case Enum_ILadUnitType.B_GREATER_EQUAL: return "W≥";
-                case Enum_ILadUnitType.B_LESS_EQUAL: return "W≤";
-                case Enum_ILadUnitType.B_GREATER: return "W＞";
-                case Enum_ILadUnitType.B_LESS: return "W＜";
-                case Enum_ILadUnitType.DW_EQUAL: return "D＝";
-                case Enum_ILadUnitType.DW_UNEQUAL: return "D≠";
-                case Enum_ILadUnitType.DW_GREATER_EQUAL: return "D≥";
-                case Enum_ILadUnitType.DW_LESS_EQUAL: return "D≤";
-                case Enum_ILadUnitType.DW_GREATER: return "D＞";
-                case Enum_ILadUnitType.DW_LESS: return "D＜";
-                case Enum_ILadUnitType.F_EQUAL: return "F＝";
-                case Enum_ILadUnitType.F_UNEQUAL: return "F≠";
-                case Enum_ILadUnitType.F_GREATER_EQUAL: return "F≥";
-                case Enum_ILadUnitType.F_LESS_EQUAL: return "F≤";
-                case Enum_ILadUnitType.F_GREATER: return "F＞";
-                case Enum_ILadUnitType.F_LESS: return "F＜";
+                case Enum_ILadUnitType.SET: return "S";
+                case Enum_ILadUnitType.RST: return "R";
+                case Enum_ILadUnitType.SETIM: return "SI";
+                case Enum_ILadUnitType.RSTIM: return "RI";
+                case Enum_ILadUnitType.LDWEQ: return "W＝";
+                case Enum_ILadUnitType.LDWNE: return "W≠";
+                case Enum_ILadUnitType.LDWGE: return "W≥";
+                case Enum_ILadUnitType.LDWLE: return "W≤";
+                case Enum_ILadUnitType.LDWG: return "W＞";
+                case Enum_ILadUnitType.LDWL: return "W＜";
+                case Enum_ILadUnitType.LDDEQ: return "D＝";
+                case Enum_ILadUnitType.LDDNE: return "D≠";
+                case Enum_ILadUnitType.LDDGE: return "D≥";
+                case Enum_ILadUnitType.LDDLE: return "D≤";
+                case Enum_ILadUnitType.LDDG: return "D＞";
+                case Enum_ILadUnitType.LDDL: return "D＜";
+                case Enum_ILadUnitType.LDFEQ: return "F＝";
+                case Enum_ILadUnitType.LDFNE: return "F≠";
+                case Enum_ILadUnitType.LDFGE: return "F≥";
+                case Enum_ILadUnitType.LDFLE: return "F≤";
+                case Enum_ILadUnitType.LDFG: return "F＞";
+                case Enum_ILadUnitType.LDFL: return "F＜";
                 default: return string.Empty;
             }
         }
@@ -697,18 +695,18 @@ namespace Draverio.Core.Programs.Ladders
             {
                 switch (this.Type?.E)
                 {
-                    case Enum_ILadUnitType.INPUT_U:
-                    case Enum_ILadUnitType.INPUT_D:
-                    case Enum_ILadUnitType.INPUT_PEDGE:
-                    case Enum_ILadUnitType.INPUT_NEDGE:
+                    case Enum_ILadUnitType.LDP:
+                    case Enum_ILadUnitType.LDF:
+                    case Enum_ILadUnitType.MEP:
+                    case Enum_ILadUnitType.MEF:
                     case Enum_ILadUnitType.INPUT_BU:
                     case Enum_ILadUnitType.INPUT_BD:
-                    case Enum_ILadUnitType.OUTPUT_ALT:
-                    case Enum_ILadUnitType.FUNC_CTU:
-                    case Enum_ILadUnitType.FUNC_CTD:
-                    case Enum_ILadUnitType.FUNC_CTUD:
-                    case Enum_ILadUnitType.BLOCK_MST:
-                    case Enum_ILadUnitType.ADVANCE_AIST:
+                    case Enum_ILadUnitType.ALT:
+                    case Enum_ILadUnitType.CTU:
+                    case Enum_ILadUnitType.CTD:
+                    case Enum_ILadUnitType.CTUD:
+                    case Enum_ILadUnitType.STL:
+                    case Enum_ILadUnitType.IST:
                     case Enum_ILadUnitType.INPUT_STLU:
                     case Enum_ILadUnitType.INPUT_STLD:
                     case Enum_ILadUnitType.SFC_STEP:
@@ -748,7 +746,7 @@ namespace Draverio.Core.Programs.Ladders
             get
             {
                 // MCR is excluded before the subroutine-outline rule applies.
-                if (this.Type?.E == Enum_ILadUnitType.OUTPUT_MCR) { return false; }
+                if (this.Type?.E == Enum_ILadUnitType.MCR) { return false; }
                 if (this.Type?.Outline?.E == Enum_ILadUnitOutline.SUBROUTINE) { return true; }
                 return false;
             }
@@ -770,12 +768,12 @@ namespace Draverio.Core.Programs.Ladders
                 if (Type?.E == Enum_ILadUnitType.OUTPUT_MMSS_H) { return true; }
                 if (Type?.E == Enum_ILadUnitType.BLOCK_MMSE) { return true; }
                 if (Type?.E == Enum_ILadUnitType.BLOCK_MTCP) { return true; }//Pl3/公版/S7 一致
-                if (Type?.E == Enum_ILadUnitType.BLOCK_SDO_MODBUS) { return true; }
+                if (Type?.E == Enum_ILadUnitType.SDO_MODBUS) { return true; }
                 if (Type?.E == Enum_ILadUnitType.BLOCK_MBUSCTL) { return true; }
                 if (Type?.E == Enum_ILadUnitType.BLOCK_MBUSCTL_NP) { return true; }
                 if (Type?.E == Enum_ILadUnitType.BLOCK_PA_READ) { return true; }
                 if (Type?.E == Enum_ILadUnitType.BLOCK_PA_WRITE) { return true; }
-                if (Type?.E == Enum_ILadUnitType.BLOCK_MBUSTCP) { return true; }
+                if (Type?.E == Enum_ILadUnitType.MBUSTCP) { return true; }
                 if (Type?.E == Enum_ILadUnitType.MMSC) { return true; }
                 if (Type?.E == Enum_ILadUnitType.MMRC) { return true; }
                 if (Type?.E == Enum_ILadUnitType.BLOCK_CALLP) { return true; }
@@ -791,7 +789,7 @@ namespace Draverio.Core.Programs.Ladders
         {
             get
             {
-                if (Type?.E == Enum_ILadUnitType.BLOCK_ATCH) { return true; }
+                if (Type?.E == Enum_ILadUnitType.ATCH) { return true; }
                 return false;
             }
         }
@@ -802,10 +800,10 @@ namespace Draverio.Core.Programs.Ladders
         {
             get
             {
-                if (Type?.E == Enum_ILadUnitType.LADDER_JUMP) { return true; }
+                if (Type?.E == Enum_ILadUnitType.JMP) { return true; }
                 if (Type?.E == Enum_ILadUnitType.LADDER_JUMP_NP) { return true; }
-                if (Type?.E == Enum_ILadUnitType.LADDER_LABEL) { return true; }
-                if (Type?.E == Enum_ILadUnitType.BLOCK_FOR) { return true; }
+                if (Type?.E == Enum_ILadUnitType.LBL) { return true; }
+                if (Type?.E == Enum_ILadUnitType.FOR) { return true; }
                 if (Type?.E == Enum_ILadUnitType.ADVANCE_AISC) { return true; }
                 return false;
             }
@@ -817,10 +815,10 @@ namespace Draverio.Core.Programs.Ladders
         {
             get
             {
-                if (Type?.E == Enum_ILadUnitType.LADDER_JUMP) { return true; }
+                if (Type?.E == Enum_ILadUnitType.JMP) { return true; }
                 if (Type?.E == Enum_ILadUnitType.LADDER_JUMP_NP) { return true; }
                 if (Type?.E == Enum_ILadUnitType.BLOCK_FORIN) { return true; }
-                if (Type?.E == Enum_ILadUnitType.BLOCK_FOR) { return true; }
+                if (Type?.E == Enum_ILadUnitType.FOR) { return true; }
                 return false;
             }
         }
@@ -841,7 +839,7 @@ namespace Draverio.Core.Programs.Ladders
             {
                 switch (Type.E)
                 {
-                    case Enum_ILadUnitType.ADVANCE_AIST: return 16;
+                    case Enum_ILadUnitType.IST: return 16;
                     default:
                         return 1;
                 }
@@ -887,7 +885,7 @@ namespace Draverio.Core.Programs.Ladders
             get
             {
                 if (Type == null) { return false; }
-                if (Type.Shape?.E == Enum_ILadUnitShape.LINE_HORIZONTAL) { return true; }
+                if (Type.Shape?.E == Enum_ILadUnitShape.HLine) { return true; }
                 return false;
             }
         }
@@ -899,7 +897,7 @@ namespace Draverio.Core.Programs.Ladders
             get
             {
                 if (Type == null) { return false; }
-                if (Type.Shape?.E == Enum_ILadUnitShape.LINE_VERTICAL) { return true; }
+                if (Type.Shape?.E == Enum_ILadUnitShape.VLine) { return true; }
                 return false;
             }
         }
@@ -910,8 +908,8 @@ namespace Draverio.Core.Programs.Ladders
         {
             get
             {
-                if (Type?.Shape?.E == Enum_ILadUnitShape.OUTPUT_NO_BACKLOGIC) { return true; }
-                if (Type?.Shape?.E == Enum_ILadUnitShape.OUTPUT_NO_CONDITION) { return true; }
+                if (Type?.Shape?.E == Enum_ILadUnitShape.OutputRect) { return true; }
+                if (Type?.Shape?.E == Enum_ILadUnitShape.Output) { return true; }
                 return false;
             }
         }
@@ -938,45 +936,45 @@ namespace Draverio.Core.Programs.Ladders
             {
                 // Outside SIMUIN status, every element reports off. The listed types read operands
                 // 0 and 1, which must be present.
-                if (App.MC?.Pro?.Status != Enum_LadStatus.SIMUIN) { return false; }
+                if (App.MC?.Pro?.Status != Enum_LadStatus.Monitor) { return false; }
                 switch (this.Type?.E)
                 {
                     //输入元素是否满足判断
-                    case Enum_ILadUnitType.INPUT_A:
-                    case Enum_ILadUnitType.INPUT_AB:
+                    case Enum_ILadUnitType.LD:
+                    case Enum_ILadUnitType.LDIM:
                         return (this[0].GetInt() == 1);
-                    case Enum_ILadUnitType.INPUT_B:
-                    case Enum_ILadUnitType.INPUT_BI:
+                    case Enum_ILadUnitType.LDI:
+                    case Enum_ILadUnitType.LDIIM:
                         return (this[0].GetInt() == 0);
                     //输出元素
                     case Enum_ILadUnitType.OUTPUT_B:
-                    case Enum_ILadUnitType.OUTPUT_A:
-                    case Enum_ILadUnitType.OUTPUT_S:
-                    case Enum_ILadUnitType.OUTPUT_SI:
-                    case Enum_ILadUnitType.OUTPUT_R:
-                    case Enum_ILadUnitType.OUTPUT_RI:
+                    case Enum_ILadUnitType.OUT:
+                    case Enum_ILadUnitType.SET:
+                    case Enum_ILadUnitType.SETIM:
+                    case Enum_ILadUnitType.RST:
+                    case Enum_ILadUnitType.RSTIM:
                         return (this[0].GetInt() == 1);
                     //比较等
-                    case Enum_ILadUnitType.B_EQUAL: return (this[0].GetInt() == this[1].GetInt());
-                    case Enum_ILadUnitType.B_UNEQUAL: return (this[0].GetInt() != this[1].GetInt());
-                    case Enum_ILadUnitType.B_GREATER_EQUAL: return (this[0].GetInt() >= this[1].GetInt());
-                    case Enum_ILadUnitType.B_LESS_EQUAL: return (this[0].GetInt() <= this[1].GetInt());
-                    case Enum_ILadUnitType.B_GREATER: return (this[0].GetInt() > this[1].GetInt());
-                    case Enum_ILadUnitType.B_LESS: return (this[0].GetInt() < this[1].GetInt());
-                    case Enum_ILadUnitType.DW_EQUAL: return (this[0].GetInt() == this[1].GetInt());
-                    case Enum_ILadUnitType.DW_UNEQUAL: return (this[0].GetInt() != this[1].GetInt());
-                    case Enum_ILadUnitType.DW_GREATER_EQUAL: return (this[0].GetInt() >= this[1].GetInt());
-                    case Enum_ILadUnitType.DW_LESS_EQUAL: return (this[0].GetInt() <= this[1].GetInt());
-                    case Enum_ILadUnitType.DW_GREATER: return (this[0].GetInt() > this[1].GetInt());
-                    case Enum_ILadUnitType.DW_LESS: return (this[0].GetInt() < this[1].GetInt());
+                    case Enum_ILadUnitType.LDWEQ: return (this[0].GetInt() == this[1].GetInt());
+                    case Enum_ILadUnitType.LDWNE: return (this[0].GetInt() != this[1].GetInt());
+                    case Enum_ILadUnitType.LDWGE: return (this[0].GetInt() >= this[1].GetInt());
+                    case Enum_ILadUnitType.LDWLE: return (this[0].GetInt() <= this[1].GetInt());
+                    case Enum_ILadUnitType.LDWG: return (this[0].GetInt() > this[1].GetInt());
+                    case Enum_ILadUnitType.LDWL: return (this[0].GetInt() < this[1].GetInt());
+                    case Enum_ILadUnitType.LDDEQ: return (this[0].GetInt() == this[1].GetInt());
+                    case Enum_ILadUnitType.LDDNE: return (this[0].GetInt() != this[1].GetInt());
+                    case Enum_ILadUnitType.LDDGE: return (this[0].GetInt() >= this[1].GetInt());
+                    case Enum_ILadUnitType.LDDLE: return (this[0].GetInt() <= this[1].GetInt());
+                    case Enum_ILadUnitType.LDDG: return (this[0].GetInt() > this[1].GetInt());
+                    case Enum_ILadUnitType.LDDL: return (this[0].GetInt() < this[1].GetInt());
                     // Floats within 0.00001 count as equal. For example, 1.000004 and 1.0 are
                     // equal, so greater-or-equal and less-or-equal also accept them.
-                    case Enum_ILadUnitType.F_EQUAL: return (Math.Abs(this[0].GetFloat() - this[1].GetFloat()) <= 0.00001f);
-                    case Enum_ILadUnitType.F_UNEQUAL: return (Math.Abs(this[0].GetFloat() - this[1].GetFloat()) > 0.00001f);
-                    case Enum_ILadUnitType.F_GREATER_EQUAL: return (this[0].GetFloat() > this[1].GetFloat() || Math.Abs(this[0].GetFloat() - this[1].GetFloat()) <= 0.00001f);
-                    case Enum_ILadUnitType.F_LESS_EQUAL: return (this[0].GetFloat() < this[1].GetFloat() || Math.Abs(this[0].GetFloat() - this[1].GetFloat()) <= 0.00001f);
-                    case Enum_ILadUnitType.F_GREATER: return (this[0].GetFloat() > this[1].GetFloat());
-                    case Enum_ILadUnitType.F_LESS: return (this[0].GetFloat() < this[1].GetFloat());
+                    case Enum_ILadUnitType.LDFEQ: return (Math.Abs(this[0].GetFloat() - this[1].GetFloat()) <= 0.00001f);
+                    case Enum_ILadUnitType.LDFNE: return (Math.Abs(this[0].GetFloat() - this[1].GetFloat()) > 0.00001f);
+                    case Enum_ILadUnitType.LDFGE: return (this[0].GetFloat() > this[1].GetFloat() || Math.Abs(this[0].GetFloat() - this[1].GetFloat()) <= 0.00001f);
+                    case Enum_ILadUnitType.LDFLE: return (this[0].GetFloat() < this[1].GetFloat() || Math.Abs(this[0].GetFloat() - this[1].GetFloat()) <= 0.00001f);
+                    case Enum_ILadUnitType.LDFG: return (this[0].GetFloat() > this[1].GetFloat());
+                    case Enum_ILadUnitType.LDFL: return (this[0].GetFloat() < this[1].GetFloat());
                 };
                 return false;
             }
@@ -1219,51 +1217,51 @@ namespace Draverio.Core.Programs.Ladders
             switch (Type.E)
             {
                 //真值
-                case Enum_ILadUnitType.INPUT_A: return string.Format("{0}", findA);
-                case Enum_ILadUnitType.INPUT_AB:
+                case Enum_ILadUnitType.LD: return string.Format("{0}", findA);
+                case Enum_ILadUnitType.LDIM:
                     // For an X operand, the expression assigns ScanIm_X of its index into the
                     // variable and tests the value just read.
-                    if (v1_getA.Store.Bas.E == Enum_IValBaseType.IX) { return string.Format("({0}=ScanIm_X({1}))",findA, v1_getA.ToCIndex()); }
+                    if (v1_getA.Store.Bas.E == Enum_IValBaseType.X) { return string.Format("({0}=ScanIm_X({1}))",findA, v1_getA.ToCIndex()); }
                     return string.Format("{0}", findA);
-                case Enum_ILadUnitType.INPUT_B: return string.Format("!{0}", findA);
-                case Enum_ILadUnitType.INPUT_BI:
-                    if (v1_getA.Store.Bas.E == Enum_IValBaseType.IX) { return string.Format("!({0}=ScanIm_X({1}))", findA, v1_getA.ToCIndex()); }
+                case Enum_ILadUnitType.LDI: return string.Format("!{0}", findA);
+                case Enum_ILadUnitType.LDIIM:
+                    if (v1_getA.Store.Bas.E == Enum_IValBaseType.X) { return string.Format("!({0}=ScanIm_X({1}))", findA, v1_getA.ToCIndex()); }
                     return string.Format("!({0})", findA);
                 // The edge forms compare the stored global bit with _signal. For example, bit 0
                 // and _signal 1 is a rising edge. For U, D, BU and BD, _signal comes from the
                 // statement in _ToCLogicInputPreviewWork, which must be written before this
                 // expression.
-                case Enum_ILadUnitType.INPUT_U: return string.Format("((({0}==0)&&(_signal==1)))", cb.GetGlobalBit(0), findA);
-                case Enum_ILadUnitType.INPUT_D: return string.Format("((({0}==1)&&(_signal==0)))", cb.GetGlobalBit(0), findA);
+                case Enum_ILadUnitType.LDP: return string.Format("((({0}==0)&&(_signal==1)))", cb.GetGlobalBit(0), findA);
+                case Enum_ILadUnitType.LDF: return string.Format("((({0}==1)&&(_signal==0)))", cb.GetGlobalBit(0), findA);
                 case Enum_ILadUnitType.INPUT_BU: return string.Format("!((({0}==0)&&(_signal==1)))", cb.GetGlobalBit(0), findA);
                 case Enum_ILadUnitType.INPUT_BD: return string.Format("!((({0}==1)&&(_signal==0)))", cb.GetGlobalBit(0), findA);
-                case Enum_ILadUnitType.INPUT_PEDGE: return string.Format("(({0}==0)&&(_signal==1))", cb.GetGlobalBit(0));
-                case Enum_ILadUnitType.INPUT_NEDGE: return string.Format("(({0}==1)&&(_signal==0))", cb.GetGlobalBit(0));
-                case Enum_ILadUnitType.INPUT_AI: return "!_signal";
-                case Enum_ILadUnitType.B_EQUAL:
-                case Enum_ILadUnitType.DW_EQUAL: return string.Format("(({0})==({1}))", findA, findB);
-                case Enum_ILadUnitType.B_UNEQUAL:
-                case Enum_ILadUnitType.DW_UNEQUAL: return string.Format("(({0})!=({1}))", findA, findB);
-                case Enum_ILadUnitType.B_GREATER_EQUAL:
-                case Enum_ILadUnitType.DW_GREATER_EQUAL: return string.Format("(({0})>=({1}))", findA, findB);
-                case Enum_ILadUnitType.B_LESS_EQUAL:
-                case Enum_ILadUnitType.DW_LESS_EQUAL: return string.Format("(({0})<=({1}))", findA, findB);
-                case Enum_ILadUnitType.B_GREATER:
-                case Enum_ILadUnitType.DW_GREATER:
-                case Enum_ILadUnitType.F_GREATER: return string.Format("(({0})>({1}))", findA, findB);
-                case Enum_ILadUnitType.B_LESS:
-                case Enum_ILadUnitType.DW_LESS:
-                case Enum_ILadUnitType.F_LESS: return string.Format("(({0})<({1}))", findA, findB);
+                case Enum_ILadUnitType.MEP: return string.Format("(({0}==0)&&(_signal==1))", cb.GetGlobalBit(0));
+                case Enum_ILadUnitType.MEF: return string.Format("(({0}==1)&&(_signal==0))", cb.GetGlobalBit(0));
+                case Enum_ILadUnitType.INV: return "!_signal";
+                case Enum_ILadUnitType.LDWEQ:
+                case Enum_ILadUnitType.LDDEQ: return string.Format("(({0})==({1}))", findA, findB);
+                case Enum_ILadUnitType.LDWNE:
+                case Enum_ILadUnitType.LDDNE: return string.Format("(({0})!=({1}))", findA, findB);
+                case Enum_ILadUnitType.LDWGE:
+                case Enum_ILadUnitType.LDDGE: return string.Format("(({0})>=({1}))", findA, findB);
+                case Enum_ILadUnitType.LDWLE:
+                case Enum_ILadUnitType.LDDLE: return string.Format("(({0})<=({1}))", findA, findB);
+                case Enum_ILadUnitType.LDWG:
+                case Enum_ILadUnitType.LDDG:
+                case Enum_ILadUnitType.LDFG: return string.Format("(({0})>({1}))", findA, findB);
+                case Enum_ILadUnitType.LDWL:
+                case Enum_ILadUnitType.LDDL:
+                case Enum_ILadUnitType.LDFL: return string.Format("(({0})<({1}))", findA, findB);
                 case Enum_ILadUnitType.INPUT_STLU: return string.Format("(!({0})&&({1}))", cb.GetGlobalBit(0), cb.GetStackValue(-1));
                 case Enum_ILadUnitType.INPUT_STLD: return string.Format("(({0})&&!({1}))", cb.GetGlobalBit(0), cb.GetStackValue(-1));
                 case Enum_ILadUnitType.INPUT_BOOLT: return string.Format("(({0})&&(({1})||({2})))", cb.GetEnable(), findB, findA);
                 case Enum_ILadUnitType.INPUT_BOOLTI: return string.Format("(({0})&&(({1})||!({2})))", cb.GetEnable(), findB, findA);
                 case Enum_ILadUnitType.INPUT_BOOLP: return string.Format("(({0})&&(({1})||(!({2})&&({3}))))", cb.GetEnable(), findA, cb.GetGlobalBit(0), findB);
                 case Enum_ILadUnitType.INPUT_BOOLPI: return string.Format("(({0})&&(({1})||(({2})&&!({3}))))", cb.GetEnable(), findA, cb.GetGlobalBit(0), findB);
-                case Enum_ILadUnitType.F_EQUAL: return string.Format("(fabsf(({0}) - ({1})) <= 0.00001)", findA, findB);
-                case Enum_ILadUnitType.F_UNEQUAL: return string.Format("(fabsf(({0}) - ({1})) > 0.00001)", findA, findB);
-                case Enum_ILadUnitType.F_GREATER_EQUAL: return string.Format("((({0})>=({1}) || fabsf(({0}) - ({1})) <= 0.00001))", findA, findB);
-                case Enum_ILadUnitType.F_LESS_EQUAL: return string.Format("((({0})<=({1})) || fabsf(({0}) - ({1})) <= 0.00001)", findA, findB);
+                case Enum_ILadUnitType.LDFEQ: return string.Format("(fabsf(({0}) - ({1})) <= 0.00001)", findA, findB);
+                case Enum_ILadUnitType.LDFNE: return string.Format("(fabsf(({0}) - ({1})) > 0.00001)", findA, findB);
+                case Enum_ILadUnitType.LDFGE: return string.Format("((({0})>=({1}) || fabsf(({0}) - ({1})) <= 0.00001))", findA, findB);
+                case Enum_ILadUnitType.LDFLE: return string.Format("((({0})<=({1})) || fabsf(({0}) - ({1})) <= 0.00001)", findA, findB);
             }
             // A fallback of "1" leaves the rung condition unchanged.
             return "1";
@@ -1280,8 +1278,8 @@ namespace Draverio.Core.Programs.Ladders
             var findB = cb.IsSimu ? v1_getB?.ToCSimuRead() : v1_getB?.ToCFinalRead();
             switch (Type.E)
             {
-                case Enum_ILadUnitType.INPUT_U:
-                case Enum_ILadUnitType.INPUT_D:
+                case Enum_ILadUnitType.LDP:
+                case Enum_ILadUnitType.LDF:
                 case Enum_ILadUnitType.INPUT_BU:
                 case Enum_ILadUnitType.INPUT_BD:
                     return string.Format("_signal={0};", findA);
@@ -1386,25 +1384,25 @@ namespace Draverio.Core.Programs.Ladders
             var sdevice = cb.Stl.Parent.Device;
             switch (Type?.Shape?.E)
             {
-                case Enum_ILadUnitShape.OUTPUT_NO_BACKLOGIC:
-                case Enum_ILadUnitShape.OUTPUT_NO_CONDITION:
+                case Enum_ILadUnitShape.OutputRect:
+                case Enum_ILadUnitShape.Output:
                     v1_enable = cb.GetEnable();
                     break;
             }
             switch (Type?.Shape?.E)
             {
-                case Enum_ILadUnitShape.OUTPUT_NO_BACKLOGIC:
+                case Enum_ILadUnitShape.OutputRect:
                     switch (this.StlUnit.Type.Logic)
                     {
-                        case Enum_StlLogicType.LOGICSTACK:
+                        case Enum_StlLogicType.Stack:
                             if (this.StlUnit.BackLogic == Enum_StlLogicType.MAYLOGICSTACK) { cb.GetSignal(0); }
                             else { cb.GetSignal(-1); }
                             break;
-                        case Enum_StlLogicType.LOGICPUSH: cb.GetSignal(0); break;
-                        case Enum_StlLogicType.LOGICPOP: cb.GetSignal(-1); break;
+                        case Enum_StlLogicType.MPush: cb.GetSignal(0); break;
+                        case Enum_StlLogicType.MPop: cb.GetSignal(-1); break;
                     }
                     //输出值的准备
-                    if (this.StlUnit?.Type?.Logic == Enum_StlLogicType.LOGICSTACK)
+                    if (this.StlUnit?.Type?.Logic == Enum_StlLogicType.Stack)
                     {
                         // The preview statement is written first because, for the edge types, it
                         // assigns _signal, which the condition expression reads.
@@ -1414,7 +1412,7 @@ namespace Draverio.Core.Programs.Ladders
                             cb.WriteLine(outstr);
                         }
                         cb.Set(cb.GetStackValue(0), this._ToCLogicInput(cb));
-                        if (this.Type.E == Enum_ILadUnitType.INPUT_U || this.Type.E == Enum_ILadUnitType.INPUT_D)
+                        if (this.Type.E == Enum_ILadUnitType.LDP || this.Type.E == Enum_ILadUnitType.LDF)
                         {
                             // The old bit is updated only after the condition has read it.
                             // BitIndex then advances so the next edge element uses a fresh global
@@ -1431,7 +1429,7 @@ namespace Draverio.Core.Programs.Ladders
                         cb.Ltx.StackIndex++;
                         cb.Ltx.StackCalcs.Add(this.StlUnit.BackLogic);
                     }
-                    else if (this.StlUnit?.Type?.Logic == Enum_StlLogicType.LOGICPUSH)
+                    else if (this.StlUnit?.Type?.Logic == Enum_StlLogicType.MPush)
                     {
                         var outstr = this._ToCLogicInputPreviewWork(cb);
                         if (!string.IsNullOrEmpty(outstr))
@@ -1440,14 +1438,14 @@ namespace Draverio.Core.Programs.Ladders
                         }
                         // LOGICPUSH overwrites the current top slot instead of pushing a new one.
                         cb.Set(cb.GetStackValue(-1), this._ToCLogicInput(cb));
-                        if (this.Type.E == Enum_ILadUnitType.INPUT_U || this.Type.E == Enum_ILadUnitType.INPUT_D)
+                        if (this.Type.E == Enum_ILadUnitType.LDP || this.Type.E == Enum_ILadUnitType.LDF)
                         {
                             cb.Set(cb.GetGlobalBit(0), "_signal");
                             cb.Gtx.BitIndex++;
                         }
                         if (cb.Ltx.HasRoute) { cb.Set(cb.GetStackMsg(-1), "1"); }
                     }
-                    else if (this.StlUnit?.Type?.Logic == Enum_StlLogicType.LOGICPOP)
+                    else if (this.StlUnit?.Type?.Logic == Enum_StlLogicType.MPop)
                     {
                         var outstr = this._ToCLogicInputPreviewWork(cb);
                         if (!string.IsNullOrEmpty(outstr))
@@ -1458,14 +1456,14 @@ namespace Draverio.Core.Programs.Ladders
                         // set, it also ORs it into the message slot.
                         cb.Set(cb.GetStackValue(-1), string.Format("{0}||{1}", cb.GetStackValue(-1), this._ToCLogicInput(cb)));
                         if (cb.Ltx.HasRoute) { cb.Set(cb.GetStackMsg(-1), string.Format("{0}||{1}", cb.GetStackMsg(-1), this._ToCLogicInput(cb))); }
-                        if (this.Type.E == Enum_ILadUnitType.INPUT_U || this.Type.E == Enum_ILadUnitType.INPUT_D)
+                        if (this.Type.E == Enum_ILadUnitType.LDP || this.Type.E == Enum_ILadUnitType.LDF)
                         {
                             cb.Set(cb.GetGlobalBit(0), "_signal");
                             cb.Gtx.BitIndex++;
                         }
                     }
                     break;
-                case Enum_ILadUnitShape.OUTPUT_NO_CONDITION:
+                case Enum_ILadUnitShape.Output:
                     do
                     {
                         switch (Type.E)
@@ -1476,12 +1474,12 @@ namespace Draverio.Core.Programs.Ladders
                                 // assignment.
                                 if (!cb.IsSimu && v1_getA.Store.Bas.E == Enum_IValBaseType.Y && !v1_getA.Store.IsEx)
                                 {
-                                    cb.Action(v1_getA, new CValueAction(Enum_ICValueAction.SET, string.Format("_outy({1}, {0})", cb.GetEnable(), v1_getA.ToCIndex())));
+                                    cb.Action(v1_getA, new CValueAction(Enum_ICValueAction.Write, string.Format("_outy({1}, {0})", cb.GetEnable(), v1_getA.ToCIndex())));
                                     break;
                                 }
-                                cb.Action(v1_getA, new CValueAction(Enum_ICValueAction.SET, cb.GetEnable()));
+                                cb.Action(v1_getA, new CValueAction(Enum_ICValueAction.Write, cb.GetEnable()));
                                 break;
-                            case Enum_ILadUnitType.OUTPUT_A:
+                            case Enum_ILadUnitType.OUT:
                                 // Inside an STL step, the output write is guarded so it runs only
                                 // while StlValue or StlDownEdge is true.
                                 if (!string.IsNullOrEmpty(cb.Ltx.StlValue)) { cb.Write("if (unlikely(({0}) || ({1}))) {{", cb.Ltx.StlValue, cb.Ltx.StlDownEdge); }
@@ -1493,7 +1491,7 @@ namespace Draverio.Core.Programs.Ladders
                                     // carries the new value.
                                     if (cb.IsSimu)
                                     {
-                                        cb.Action(v1_getA, new CValueAction(Enum_ICValueAction.SET, v1_enable));
+                                        cb.Action(v1_getA, new CValueAction(Enum_ICValueAction.Write, v1_enable));
                                     }
                                     else if (App.MC.Pro.Device.IsHPM)
                                     {
@@ -1501,21 +1499,21 @@ namespace Draverio.Core.Programs.Ladders
                                     }
                                     else
                                     {
-                                        cb.Action(v1_getA, new CValueAction(Enum_ICValueAction.SET, v1_enable));
+                                        cb.Action(v1_getA, new CValueAction(Enum_ICValueAction.Write, v1_enable));
                                         cb.Write("OutputIm_Y(({0}), ({1}));", v1_getA.ToCIndex(), findA);
                                     }
                                 }
                                 else
                                 {
-                                    cb.Action(v1_getA, new CValueAction(Enum_ICValueAction.SET, v1_enable));
+                                    cb.Action(v1_getA, new CValueAction(Enum_ICValueAction.Write, v1_enable));
                                 }
                                 if (!string.IsNullOrEmpty(cb.Ltx.StlValue)) { cb.Write("}"); }
                                 break;
-                            case Enum_ILadUnitType.OUTPUT_S:
-                            case Enum_ILadUnitType.OUTPUT_SI:
+                            case Enum_ILadUnitType.SET:
+                            case Enum_ILadUnitType.SETIM:
                                 if (v1_getA.Store.IsLocal)
                                 {
-                                    cb.Action(v1_getA, new CValueAction(Enum_ICValueAction.SET, "1"));
+                                    cb.Action(v1_getA, new CValueAction(Enum_ICValueAction.Write, "1"));
                                     break;
                                 }
                                 // Inside an STL step, a set of an SM operand is also gated on
@@ -1527,14 +1525,14 @@ namespace Draverio.Core.Programs.Ladders
                                     v1_enable = string.Format("(({0})&&!MBit[8020])", v1_enable);
                                     if (cb.Gtx.HasIST) { v1_enable = string.Format("({0}) && (({1})!=2 || !(_stl_flag&0x02))", v1_enable, cb.Ltx.StlIndex); }
                                 }
-                                cb.Enter(Enum_ICLevelContext.IF, v1_enable);
+                                cb.Enter(Enum_ICLevelContext.If, v1_enable);
                                 // A word-bit target is written through its wrapper call.
                                 // Simulation passes the enable pointer first. The arguments end
                                 // with findB and then the value 1.
                                 if (cb.IsSimu && v1_getA.IsWordBit)
                                 {
                                     AToC = v1_getA.ToCSimuWrite(out isword_bit);
-                                    cb.Enter(Enum_ICLevelContext.ARGS, AToC);
+                                    cb.Enter(Enum_ICLevelContext.Call, AToC);
                                     cb.Write(string.Format("&{0}, ", v1_getA.ToCSimuEnable()));
                                     cb.Write(string.Format("{0}, 1", findB));
                                     cb.Leave();
@@ -1542,11 +1540,11 @@ namespace Draverio.Core.Programs.Ladders
                                 else if (v1_getA.IsWordBit)
                                 {
                                     AToC = v1_getA.ToCFinalWrite(out isword_bit);
-                                    cb.Enter(Enum_ICLevelContext.ARGS, AToC);
+                                    cb.Enter(Enum_ICLevelContext.Call, AToC);
                                     cb.Write(string.Format("{0}, 1", findB));
                                     cb.Leave();
                                 }
-                                else if (!cb.IsSimu && this.Type.E == Enum_ILadUnitType.OUTPUT_SI && v1_getA.Store.Bas.E == Enum_IValBaseType.Y)
+                                else if (!cb.IsSimu && this.Type.E == Enum_ILadUnitType.SETIM && v1_getA.Store.Bas.E == Enum_IValBaseType.Y)
                                 {
                                     cb.Write("_imyset({0}, {1});\n", v1_getA.ToCIndex(), findB);
                                 }
@@ -1555,7 +1553,7 @@ namespace Draverio.Core.Programs.Ladders
                                     // A constant 1 in operand C turns the set into a single
                                     // assignment. This branch reads operand C, so it must be
                                     // present.
-                                    cb.Action(v1_getA, new CValueAction(Enum_ICValueAction.SET, "1"));
+                                    cb.Action(v1_getA, new CValueAction(Enum_ICValueAction.Write, "1"));
                                 }
                                 else if (cb.IsSimu)
                                 {
@@ -1576,20 +1574,20 @@ namespace Draverio.Core.Programs.Ladders
 
                                 cb.Leave();
                                 break;
-                            case Enum_ILadUnitType.OUTPUT_R:
-                            case Enum_ILadUnitType.OUTPUT_RI:
+                            case Enum_ILadUnitType.RST:
+                            case Enum_ILadUnitType.RSTIM:
                                 if (v1_getA.Store.IsLocal)
                                 {
-                                    cb.Action(v1_getA, new CValueAction(Enum_ICValueAction.SET, "0"));
+                                    cb.Action(v1_getA, new CValueAction(Enum_ICValueAction.Write, "0"));
                                     break;
                                 }
                                 // Reset uses the plain enable, without the STL and IST gating that
                                 // set applies.
-                                cb.Enter(Enum_ICLevelContext.IF, cb.GetEnable());
+                                cb.Enter(Enum_ICLevelContext.If, cb.GetEnable());
                                 if (cb.IsSimu && v1_getA.IsWordBit)
                                 {
                                     AToC = v1_getA.ToCSimuWrite(out isword_bit);
-                                    cb.Enter(Enum_ICLevelContext.ARGS, AToC);
+                                    cb.Enter(Enum_ICLevelContext.Call, AToC);
                                     cb.Write(string.Format("&{0}, ", v1_getA.ToCSimuEnable()));
                                     cb.Write(string.Format("{0}, 0", findB));
                                     cb.Leave();
@@ -1597,7 +1595,7 @@ namespace Draverio.Core.Programs.Ladders
                                 else if (v1_getA.IsWordBit)
                                 {
                                     AToC = v1_getA.ToCFinalWrite(out isword_bit);
-                                    cb.Enter(Enum_ICLevelContext.ARGS, AToC);
+                                    cb.Enter(Enum_ICLevelContext.Call, AToC);
                                     cb.Write(string.Format("{0}, 0", findB));
                                     cb.Leave();
                                 }
@@ -1605,13 +1603,13 @@ namespace Draverio.Core.Programs.Ladders
                                 {
                                     cb.Write("_bitrst(&{0}, &{2}, {1});\n", findA, findB, v1_getA.ToCSimuEnable());
                                 }
-                                else if (!cb.IsSimu && this.Type.E == Enum_ILadUnitType.OUTPUT_RI && v1_getA.Store.Bas.E == Enum_IValBaseType.Y)
+                                else if (!cb.IsSimu && this.Type.E == Enum_ILadUnitType.RSTIM && v1_getA.Store.Bas.E == Enum_IValBaseType.Y)
                                 {
                                     cb.Write("_imyrst({0}, {1});\n", v1_getA.ToCIndex(), findB);
                                 }
                                 else if (v1_getC.Store.IsConst && v1_getC.Store.GetInt() == 1)
                                 {
-                                    cb.Action(v1_getA, new CValueAction(Enum_ICValueAction.SET, "0"));
+                                    cb.Action(v1_getA, new CValueAction(Enum_ICValueAction.Write, "0"));
                                 }
                                 else
                                 {
@@ -1619,35 +1617,35 @@ namespace Draverio.Core.Programs.Ladders
                                 }
                                 // A TS or TN operand also gets CRST or _trst with its index and
                                 // findB after the bit reset.
-                                if (v1_getA.Store.Bas.E == Enum_IValBaseType.TS) { cb.Write("CRST({0}, {1});\n", v1_getA.ToCIndex(), findB); }
-                                if (v1_getA.Store.Bas.E == Enum_IValBaseType.TN) { cb.Write("_trst({0}, {1});\n", v1_getA.ToCIndex(), findB); }
+                                if (v1_getA.Store.Bas.E == Enum_IValBaseType.C) { cb.Write("CRST({0}, {1});\n", v1_getA.ToCIndex(), findB); }
+                                if (v1_getA.Store.Bas.E == Enum_IValBaseType.T) { cb.Write("_trst({0}, {1});\n", v1_getA.ToCIndex(), findB); }
                                 cb.Leave();
                                 break;
-                            case Enum_ILadUnitType.B_EQUAL:
-                            case Enum_ILadUnitType.B_UNEQUAL:
-                            case Enum_ILadUnitType.B_GREATER_EQUAL:
-                            case Enum_ILadUnitType.B_LESS_EQUAL:
-                            case Enum_ILadUnitType.B_GREATER:
-                            case Enum_ILadUnitType.B_LESS:
-                            case Enum_ILadUnitType.DW_EQUAL:
-                            case Enum_ILadUnitType.DW_UNEQUAL:
-                            case Enum_ILadUnitType.DW_GREATER_EQUAL:
-                            case Enum_ILadUnitType.DW_LESS_EQUAL:
-                            case Enum_ILadUnitType.DW_GREATER:
-                            case Enum_ILadUnitType.DW_LESS:
-                            case Enum_ILadUnitType.F_EQUAL:
-                            case Enum_ILadUnitType.F_UNEQUAL:
-                            case Enum_ILadUnitType.F_GREATER_EQUAL:
-                            case Enum_ILadUnitType.F_LESS_EQUAL:
-                            case Enum_ILadUnitType.F_GREATER:
-                            case Enum_ILadUnitType.F_LESS:
+                            case Enum_ILadUnitType.LDWEQ:
+                            case Enum_ILadUnitType.LDWNE:
+                            case Enum_ILadUnitType.LDWGE:
+                            case Enum_ILadUnitType.LDWLE:
+                            case Enum_ILadUnitType.LDWG:
+                            case Enum_ILadUnitType.LDWL:
+                            case Enum_ILadUnitType.LDDEQ:
+                            case Enum_ILadUnitType.LDDNE:
+                            case Enum_ILadUnitType.LDDGE:
+                            case Enum_ILadUnitType.LDDLE:
+                            case Enum_ILadUnitType.LDDG:
+                            case Enum_ILadUnitType.LDDL:
+                            case Enum_ILadUnitType.LDFEQ:
+                            case Enum_ILadUnitType.LDFNE:
+                            case Enum_ILadUnitType.LDFGE:
+                            case Enum_ILadUnitType.LDFLE:
+                            case Enum_ILadUnitType.LDFG:
+                            case Enum_ILadUnitType.LDFL:
                             case Enum_ILadUnitType.INPUT_BOOLT:
                             case Enum_ILadUnitType.INPUT_BOOLTI:
                             case Enum_ILadUnitType.INPUT_BOOLP:
                             case Enum_ILadUnitType.INPUT_BOOLPI:
-                                cb.Action(v1_getA, new CValueAction(Enum_ICValueAction.SET, v1_enable));//有一部分处理还是靠此赋值
+                                cb.Action(v1_getA, new CValueAction(Enum_ICValueAction.Write, v1_enable));//有一部分处理还是靠此赋值
                                 break;
-                            case Enum_ILadUnitType.FUNC_CTU:
+                            case Enum_ILadUnitType.CTU:
                             case Enum_ILadUnitType.FUNC_CTU_R:
                                 // Operand A is counted on a rising edge of the stack top. The
                                 // count saturates at 0x7fffffff, and M[A] is set once the count
@@ -1659,7 +1657,7 @@ namespace Draverio.Core.Programs.Ladders
                                 cb.Set(cb.GetGlobalBit(0), cb.GetStackValue(-1));
                                 cb.Gtx.BitIndex++;
                                 break;
-                            case Enum_ILadUnitType.FUNC_CTD:
+                            case Enum_ILadUnitType.CTD:
                             case Enum_ILadUnitType.FUNC_CTD_R:
                                 // Counting down stops at -2147483648, and M[A] is set once the
                                 // count is at or below 0.
@@ -1668,7 +1666,7 @@ namespace Draverio.Core.Programs.Ladders
                                 cb.Set(cb.GetGlobalBit(0), cb.GetStackValue(-1));
                                 cb.Gtx.BitIndex++;
                                 break;
-                            case Enum_ILadUnitType.FUNC_CTUD:
+                            case Enum_ILadUnitType.CTUD:
                                 //0~4294967295
                                 cb.Write("if (!{0} && {1} && {2}_c < 4294967295) {2}_c++;", cb.GetGlobalBit(0), cb.GetStackValue(-1), v1_getA.ToCIndex());
                                 cb.Write("if(!{0} && {1} && {2}_c > 0) {2}_c--;", cb.GetGlobalBit(0), cb.GetStackValue(-1), v1_getA.ToCIndex());
@@ -1680,34 +1678,34 @@ namespace Draverio.Core.Programs.Ladders
                             // must balance, the same way InitLtx counts ForIndex up and down for
                             // them.
                             case Enum_ILadUnitType.BLOCK_WHEN:
-                                cb.EnterIf(cb.GetEnable(), Enum_ICLevelContext.WHEN, findA);
+                                cb.EnterIf(cb.GetEnable(), Enum_ICLevelContext.If, findA);
                                 break;
                             case Enum_ILadUnitType.BLOCK_WHEN_END:
                                 cb.Leave();
                                 break;
-                            case Enum_ILadUnitType.FUNC_TON:
+                            case Enum_ILadUnitType.TON:
                                 // _signal is the old bit OR the enable, and the body runs while
                                 // either is true. So the body runs once more on the scan after the
                                 // enable drops. Each level declares _mc_N from an incremented
                                 // McIndex, and FUNC_TON_END takes the count back down.
                                 cb.Set("_signal", string.Format("{0}||{1}", cb.GetGlobalBit(0), cb.GetEnable()));
                                 cb.Set(cb.GetGlobalBit(0), cb.GetEnable());
-                                cb.Enter(Enum_ICLevelContext.IF, string.Format("{0}||_signal", cb.GetEnable()));
+                                cb.Enter(Enum_ICLevelContext.If, string.Format("{0}||_signal", cb.GetEnable()));
                                 cb.WriteLine("int8_t _mc_{0} = (({1})&&({2}));\n", ++cb.Ltx.McIndex, findA, v1_enable);
                                 break;
                             case Enum_ILadUnitType.FUNC_TON_END:
                                 cb.Leave();
                                 cb.Ltx.McIndex--;
                                 break;
-                            case Enum_ILadUnitType.LADDER_JUMP:
+                            case Enum_ILadUnitType.JMP:
                                 // Jumps and labels both build "LABEL_" plus operand 0's text, so a
                                 // jump reaches the label with the same text.
                                 cb.WriteLine("goto LABEL_{0};", this[0].GetText());
                                 break;
-                            case Enum_ILadUnitType.LADDER_LABEL:
+                            case Enum_ILadUnitType.LBL:
                                 cb.WriteLine("LABEL_{0}:", this[0].GetText());
                                 break;
-                            case Enum_ILadUnitType.ADVANCE_AIST:
+                            case Enum_ILadUnitType.IST:
                                 var AISTSIGNAL = new StringBuilder();
                                 // Eight consecutive bytes starting at findA are packed into one
                                 // byte, with element i going to bit i. For example, elements 1,0,1
@@ -1749,24 +1747,24 @@ namespace Draverio.Core.Programs.Ladders
                                 cb.WriteLine("return;");
                                 break;
                             case Enum_ILadUnitType.BLOCK_BREAK_WHILE:
-                                cb.ActionIf(cb.GetEnable(), v1_getA, new CValueAction(Enum_ICValueAction.SET, "1"));
+                                cb.ActionIf(cb.GetEnable(), v1_getA, new CValueAction(Enum_ICValueAction.Write, "1"));
                                 break;
                             case Enum_ILadUnitType.BLOCK_MOV_BTOW:
-                                cb.Action(v1_getB, new CValueAction(Enum_ICValueAction.SET, string.Format("(({0})&({1}))", findA, findB)));
+                                cb.Action(v1_getB, new CValueAction(Enum_ICValueAction.Write, string.Format("(({0})&({1}))", findA, findB)));
                                 break;
                             case Enum_ILadUnitType.BLOCK_MOV_BOTW:
-                                cb.Action(v1_getB, new CValueAction(Enum_ICValueAction.SET, string.Format("(({0})|({1}))", findA, findB)));
+                                cb.Action(v1_getB, new CValueAction(Enum_ICValueAction.Write, string.Format("(({0})|({1}))", findA, findB)));
                                 break;
                             case Enum_ILadUnitType.BLOCK_MOV_BXTW:
-                                cb.Action(v1_getB, new CValueAction(Enum_ICValueAction.SET, string.Format("(({0})^({1}))", findA, findB)));
+                                cb.Action(v1_getB, new CValueAction(Enum_ICValueAction.Write, string.Format("(({0})^({1}))", findA, findB)));
                                 break;
                             case Enum_ILadUnitType.BLOCK_MOV_BNXTW:
-                                cb.Action(v1_getB, new CValueAction(Enum_ICValueAction.SET, string.Format("!(({0})^({1}))", findA, findB)));
+                                cb.Action(v1_getB, new CValueAction(Enum_ICValueAction.Write, string.Format("!(({0})^({1}))", findA, findB)));
                                 break;
                             case Enum_ILadUnitType.BLOCK_MOV_INVW:
-                                cb.Action(v1_getB, new CValueAction(Enum_ICValueAction.SET, string.Format("~({0})", findA)));
+                                cb.Action(v1_getB, new CValueAction(Enum_ICValueAction.Write, string.Format("~({0})", findA)));
                                 break;
-                            case Enum_ILadUnitType.BLOCK_SWAP_W:
+                            case Enum_ILadUnitType.SWAP:
                                 if (cb.IsSimu)
                                 {
                                     if (v1_getA.IsBitWord && v1_getB.IsBitWord) { cb.Write("_xch_bword_to_bword({0},&{1},{2},&{3});", v1_getA.ToCParas(), v1_getA.ToCSimuEnable(), v1_getB.ToCParas(), v1_getB.ToCSimuEnable()); }
@@ -1780,7 +1778,7 @@ namespace Draverio.Core.Programs.Ladders
                                 else if (v1_getB.IsBitWord) { cb.Write("_xch_bword_to_word({0},{1});", v1_getB.ToCParas(), findA); }
                                 else { cb.Write("_xchw({0},{1});", findA, findB); }
                                 break;
-                            case Enum_ILadUnitType.BLOCK_SWAP_D:
+                            case Enum_ILadUnitType.SWAPD:
                                 if (cb.IsSimu)
                                 {
                                     if (v1_getA.IsBitWord && v1_getB.IsBitWord) { cb.Write("_xchd_bdword_to_bdword({0},&{1},{2},&{3});", v1_getA.ToCParas(), v1_getA.ToCSimuEnable(), v1_getB.ToCParas(), v1_getB.ToCSimuEnable()); }
@@ -1876,7 +1874,7 @@ namespace Draverio.Core.Programs.Ladders
                                 // takes the previous bit instead, wrapping from bit 0 to bit 15 of
                                 // the word below. For example, Idx 10 Arg 0 gives Idx 9 Arg 15,
                                 // and Idx 10 Arg 3 gives Idx 10 Arg 2.
-                                var v1_getstore = Draverio.Common.App.VS.GetStore(this[0].Store.Bas, this[0].Store.Idx - 1, this[0].Store.Vzb, this[0].Store.Vzi, this[0].Store.Dat, this[0].Store.Acc, this[0].Store.Arg);
+                                var v1_getstore = Draverio.Common.App.VS.GetStore(this[0].Store.Bas, this[0].Store.Idx - 1, this[0].Store.Vzb, this[0].Store.Vzi, this[0].Store.Dat, this[0].Store.Acc, this[0].Store.Arg, this[0].Store.IsHighHalf);
                                 // The temporary operand exists only to produce the neighbour's
                                 // read and write code. Operand 0 receives the neighbour's value,
                                 // and the neighbour is then cleared. When there is no neighbour
@@ -1884,16 +1882,16 @@ namespace Draverio.Core.Programs.Ladders
                                 var v1_ntoc = new LadVal(this, this.Count);
                                 if (this[0].IsWordBit)
                                 {
-                                    if(this[0].Store.Arg == 0) { v1_getstore = Draverio.Common.App.VS.GetStore(this[0].Store.Bas, this[0].Store.Idx - 1, this[0].Store.Vzb, this[0].Store.Vzi, this[0].Store.Dat, this[0].Store.Acc, 15); }
-                                    else { v1_getstore = Draverio.Common.App.VS.GetStore(this[0].Store.Bas, this[0].Store.Idx, this[0].Store.Vzb, this[0].Store.Vzi, this[0].Store.Dat, this[0].Store.Acc, this[0].Store.Arg - 1); }
+                                    if(this[0].Store.Arg == 0) { v1_getstore = Draverio.Common.App.VS.GetStore(this[0].Store.Bas, this[0].Store.Idx - 1, this[0].Store.Vzb, this[0].Store.Vzi, this[0].Store.Dat, this[0].Store.Acc, 15, this[0].Store.IsHighHalf); }
+                                    else { v1_getstore = Draverio.Common.App.VS.GetStore(this[0].Store.Bas, this[0].Store.Idx, this[0].Store.Vzb, this[0].Store.Vzi, this[0].Store.Dat, this[0].Store.Acc, this[0].Store.Arg - 1, this[0].Store.IsHighHalf); }
                                 }
                                 if (v1_getstore == null) { break; }
                                 v1_ntoc.Type = this[0].Type as LadValType;
                                 v1_ntoc.Text = v1_getstore.ShowName;
-                                cb.Action(this[0], new CValueAction(Enum_ICValueAction.SET, cb.IsSimu ? v1_ntoc.ToCSimuRead() : v1_ntoc.ToCFinalRead()));
-                                cb.Action(v1_ntoc, new CValueAction(Enum_ICValueAction.SET, "0"));
+                                cb.Action(this[0], new CValueAction(Enum_ICValueAction.Write, cb.IsSimu ? v1_ntoc.ToCSimuRead() : v1_ntoc.ToCFinalRead()));
+                                cb.Action(v1_ntoc, new CValueAction(Enum_ICValueAction.Write, "0"));
                                 break;
-                            case Enum_ILadUnitType.BLOCK_CALLM:
+                            case Enum_ILadUnitType.CALLM:
                                 // An unknown function name writes nothing. Up to four arguments
                                 // use _callm, which takes 4 arguments after the id; more use
                                 // _callm8, which takes 8. Missing slots are padded with 0. For
@@ -1908,7 +1906,7 @@ namespace Draverio.Core.Programs.Ladders
                                 {
                                     var ntoc = this[x];
                                     var getntoc = cb.IsSimu ? ntoc?.ToCSimuRead() : ntoc?.ToCFinalRead();
-                                    if (ntoc.Type.E == Enum_ILadValType.OUTPUT || ntoc.Type.E == Enum_ILadValType.OPTIONAL_OUTPUT)
+                                    if (ntoc.Type.E == Enum_ILadValType.Out || ntoc.Type.E == Enum_ILadValType.OPTIONAL_OUTPUT)
                                     {
                                         cb.Write(",(int)({0})", getntoc);
                                     }
@@ -1994,7 +1992,7 @@ namespace Draverio.Core.Programs.Ladders
                                 }
                                 cb.WriteLine("CI_MODBUS_MASTER({0},{1},{2},{3},{4});\n", v1_enable, findA, modbusbas43, findC, findD);
                                 break;
-                            case Enum_ILadUnitType.BLOCK_MBUSTCP:
+                            case Enum_ILadUnitType.MBUSTCP:
                                 var modbusbas40 = -1;
                                 for (int x = 0; x < Draverio.Common.App.MC.Pro.Modbus.Count; x++)
                                 {
@@ -2019,7 +2017,7 @@ namespace Draverio.Core.Programs.Ladders
                                 }
                                 cb.WriteLine("_CI_BLOCK({0},{1},{2},{3});\n", v1_enable, blockid, findB, this.PlsId);
                                 break;
-                            case Enum_ILadUnitType.ADVANCE_EPID:
+                            case Enum_ILadUnitType.EPID:
                                 if(!(Ex is EPID)) { break; }
                                 foreach(var item in ((EPID)Ex).Items)
                                 {
@@ -2042,24 +2040,24 @@ namespace Draverio.Core.Programs.Ladders
                                     }
                                 }
                                 break;
-                            case Enum_ILadUnitType.FUNC_TRTC:
+                            case Enum_ILadUnitType.TRDS:
                                 // The BCD flag comes from _ToRealTimeIsBCD. The read runs only
                                 // while MBit[8151] is set and MBit[8152] is clear.
                                 cb.WriteLine("if (MBit[8151] && !MBit[8152] && {0}) _trds(&{1}, {2});\n", v1_enable, findA, this._ToRealTimeIsBCD());
                                 break;
-                            case Enum_ILadUnitType.FUNC_TWTC:
+                            case Enum_ILadUnitType.TWRS:
                                 cb.WriteLine("if (MBit[8151] && !MBit[8152] && {0}) _twrs(&{1}, {2});\n", v1_enable, findA, this._ToRealTimeIsBCD());
                                 break;
-                            case Enum_ILadUnitType.FUNC_TOSEC:
+                            case Enum_ILadUnitType.TSEC:
                                 cb.WriteLine("if ({0}) _tsec({1}, {2}, {3});", v1_enable, findA, findB, this._ToRealTimeIsBCD());
                                 break;
-                            case Enum_ILadUnitType.FUNC_OSEC:
+                            case Enum_ILadUnitType.RSEC:
                                 cb.WriteLine("if ({0}) _rsec({1}, {2}, {3});", v1_enable, findA, findB, this._ToRealTimeIsBCD());
                                 break;
                             case Enum_ILadUnitType.B_MOD:
                                 // A zero divisor yields 0 instead of a modulo. For example, 7 and
                                 // 0 give 0, and 7 and 3 give 1.
-                                cb.Action(v1_getC, new CValueAction(Enum_ICValueAction.SET, string.Format("((!{1}) ? 0 : ({0}%{1}))", findA, findB)));
+                                cb.Action(v1_getC, new CValueAction(Enum_ICValueAction.Write, string.Format("((!{1}) ? 0 : ({0}%{1}))", findA, findB)));
                                 break;
                         }
                     } while (false);
@@ -2107,7 +2105,7 @@ namespace Draverio.Core.Programs.Ladders
                     cb.Gtx.BitIndex++;
                     enable = "_signal";
                 }
-                cb.Enter(Enum_ICLevelContext.IF, enable);
+                cb.Enter(Enum_ICLevelContext.If, enable);
             }
             //零重置检测
             var addholded = false;
@@ -2118,8 +2116,8 @@ namespace Draverio.Core.Programs.Ladders
             for (int i = 0; i < Count; i++)
             {
                 var val = this[i];
-                if (val?.Store?.Vzb?.E == Enum_IValBaseType.TS) { continue; }
-                if (val?.Store?.Vzb?.E == Enum_IValBaseType.TN) { continue; }
+                if (val?.Store?.Vzb?.E == Enum_IValBaseType.V) { continue; }
+                if (val?.Store?.Vzb?.E == Enum_IValBaseType.Z) { continue; }
                 if (val?.Store?.Vzb?.E == Enum_IValBaseType.T) { continue; }
                 var endis = val?.Store?.Bas;
                 if (endis == null) { continue; }
@@ -2167,8 +2165,8 @@ namespace Draverio.Core.Programs.Ladders
                 var ed = endis.End.ToString();
                 var s1 = di.ToCIndex();
                 var warnend = false;
-                if (di?.Store?.Vzb?.E == Enum_IValBaseType.TS) { warnend = true; }
-                if (di?.Store?.Vzb?.E == Enum_IValBaseType.TN) { warnend = true; }
+                if (di?.Store?.Vzb?.E == Enum_IValBaseType.V) { warnend = true; }
+                if (di?.Store?.Vzb?.E == Enum_IValBaseType.Z) { warnend = true; }
                 if (di?.Store?.Vzb?.E == Enum_IValBaseType.T) { warnend = true; }
                 var niconst = ni?.IsConst == true;
                 if (endis.ContainEx(di.Store.Idx))
@@ -2201,38 +2199,38 @@ namespace Draverio.Core.Programs.Ladders
             if (!string.IsNullOrEmpty(addholdedc.ToString()))
             {
                 addholded = true;
-                cb.Enter(Enum_ICLevelContext.IF, string.Format("{0}", addholdedc));
+                cb.Enter(Enum_ICLevelContext.If, string.Format("{0}", addholdedc));
                 cb.WriteLine("MBit[8173] = 1;");
                 cb.WriteLine("MBit[8174] = 1;");
                 if (cb.IsSimu) { cb.WriteLine("em.RaiseError(123);\n"); }
                 else { cb.WriteLine("DWord[8176] = 123;\n"); }
                 cb.Leave();
-                cb.Enter(Enum_ICLevelContext.ELSE, string.Empty);
+                cb.Enter(Enum_ICLevelContext.Else, string.Empty);
             }
             //使用操作源
             switch (Type?.Shape?.E)
             {
-                case Enum_ILadUnitShape.OUTPUT_NO_BACKLOGIC:
+                case Enum_ILadUnitShape.OutputRect:
                     // For the no-back-logic shape, the stack logic type chooses how the condition
                     // joins the rung. LOGICSTACK loads a new stack slot with StackLd, LOGICPUSH
                     // ANDs into the top, and LOGICPOP ORs into it.
                     switch (this.StlUnit.Type.Logic)
                     {
-                        case Enum_StlLogicType.LOGICSTACK:
-                        case Enum_StlLogicType.LOGICPUSH:
-                        case Enum_StlLogicType.LOGICPOP:
+                        case Enum_StlLogicType.Stack:
+                        case Enum_StlLogicType.MPush:
+                        case Enum_StlLogicType.MPop:
                             {
                                 var outstr = this._ToCLogicInputPreviewWork(cb);
                                 if (!string.IsNullOrEmpty(outstr)) { cb.WriteLine(outstr); }
                                 var findinput = this._ToCLogicInput(cb);
-                                if (this.Type?.Shape?.E == Enum_ILadUnitShape.OUTPUT_NO_CONDITION) { this._ToCInline(cb, _ctype); }
+                                if (this.Type?.Shape?.E == Enum_ILadUnitShape.Output) { this._ToCInline(cb, _ctype); }
                                 else
                                 {
                                     switch (this.StlUnit?.Type?.Logic)
                                     {
-                                        case Enum_StlLogicType.LOGICSTACK: if (this.Type?.Shape?.E != Enum_ILadUnitShape.OUTPUT_NO_CONDITION) { cb.StackLd(findinput, this.StlUnit.BackLogic); } break;
-                                        case Enum_StlLogicType.LOGICPUSH: if (this.Type?.Shape?.E != Enum_ILadUnitShape.OUTPUT_NO_CONDITION) { cb.StackAnd(findinput); } break;
-                                        case Enum_StlLogicType.LOGICPOP: if (this.Type?.Shape?.E != Enum_ILadUnitShape.OUTPUT_NO_CONDITION) { cb.StackOr(findinput); } break;
+                                        case Enum_StlLogicType.Stack: if (this.Type?.Shape?.E != Enum_ILadUnitShape.Output) { cb.StackLd(findinput, this.StlUnit.BackLogic); } break;
+                                        case Enum_StlLogicType.MPush: if (this.Type?.Shape?.E != Enum_ILadUnitShape.Output) { cb.StackAnd(findinput); } break;
+                                        case Enum_StlLogicType.MPop: if (this.Type?.Shape?.E != Enum_ILadUnitShape.Output) { cb.StackOr(findinput); } break;
                                     }
                                 }
                                 // The four edge types store _signal into their global bit only
@@ -2241,8 +2239,8 @@ namespace Draverio.Core.Programs.Ladders
                                 // match the BitCount reserved in InitGtxFinal.
                                 switch (Type?.E)
                                 {
-                                    case Enum_ILadUnitType.INPUT_U:
-                                    case Enum_ILadUnitType.INPUT_D:
+                                    case Enum_ILadUnitType.LDP:
+                                    case Enum_ILadUnitType.LDF:
                                     case Enum_ILadUnitType.INPUT_BU:
                                     case Enum_ILadUnitType.INPUT_BD:
                                         cb.Set(cb.GetGlobalBit(0), "_signal");
@@ -2256,15 +2254,15 @@ namespace Draverio.Core.Programs.Ladders
                             // types are always inlined. Condition-plus-in/out types are inlined
                             // only on a traditional CPU without online download. Any other in/out
                             // or out-only type is emitted as a function call.
-                            if ((_ctype.E & Enum_ILadUnitCType.PARA_CONDITION) != 0 && (_ctype.E & Enum_ILadUnitCType.PARA_INOUT) == 0)
+                            if ((_ctype.E & Enum_ILadUnitCType.Inline) != 0 && (_ctype.E & Enum_ILadUnitCType.Call) == 0)
                             {
                                 this._ToCInline(cb, _ctype);
                             }
-                            else if ((_ctype.E & Enum_ILadUnitCType.PARA_CONDITION) != 0 && (_ctype.E & Enum_ILadUnitCType.PARA_INOUT) != 0 && cpu.Tranditional && !cpu.OnlineDownloadInTranditional)
+                            else if ((_ctype.E & Enum_ILadUnitCType.Inline) != 0 && (_ctype.E & Enum_ILadUnitCType.Call) != 0 && cpu.Tranditional && !cpu.OnlineDownloadInTranditional)
                             {
                                 this._ToCInline(cb, _ctype);
                             }
-                            else if ((_ctype.E & (Enum_ILadUnitCType.PARA_INOUT | Enum_ILadUnitCType.PARA_OUTONLY)) != 0)
+                            else if ((_ctype.E & (Enum_ILadUnitCType.Call | Enum_ILadUnitCType.CallExtern)) != 0)
                             {
                                 if (Type is ILadUnitTypeCallOrAtch)
                                 {
@@ -2319,7 +2317,7 @@ namespace Draverio.Core.Programs.Ladders
                                         else { wrapstr = cb.IsSimu ? val?.ToCSimuWrite(out isinlinemody) : val?.ToCFinalWrite(out isinlinemody); }
                                         if (val != null && !string.IsNullOrEmpty(wrapstr))
                                         {
-                                            if (isinlinemody | isfd) { cb.Enter(Enum_ICLevelContext.ARGS, wrapstr); }
+                                            if (isinlinemody | isfd) { cb.Enter(Enum_ICLevelContext.Call, wrapstr); }
                                             else { cb.Write("{0} = ", wrapstr); }
                                             if (isinlinemody && cb.IsSimu && val.IsBitWord)
                                             {
@@ -2356,7 +2354,7 @@ namespace Draverio.Core.Programs.Ladders
                                     // calls for the scan where the step value is false.
                                     if (this.Type.E == Enum_ILadUnitType.BLOCK_MST_NST && cb.Ltx.StlValue != null)
                                     {
-                                        cb.Enter(Enum_ICLevelContext.IF, string.Format("!{0}", cb.Ltx.StlValue));
+                                        cb.Enter(Enum_ICLevelContext.If, string.Format("!{0}", cb.Ltx.StlValue));
                                         ToCFinal_StlKeepFalse(cb, this);
                                         cb.Leave();
                                     }
@@ -2379,10 +2377,10 @@ namespace Draverio.Core.Programs.Ladders
                         if (!val.Type.CanWrite) { continue; }
                         if ((wtype.E & Enum_ILadUnitCPara.OUT) != Enum_ILadUnitCPara.OUT) { continue; }
                         if (App.MC.Pro.Device.IsHPM) { continue; }
-                        cb.Action(val, new CValueAction(Enum_ICValueAction.AFTER));
+                        cb.Action(val, new CValueAction(Enum_ICValueAction.WriteFromFloatBuffer));
                     }
                     //条件取得
-                    if (this.StlUnit?.Type?.Logic == Enum_StlLogicType.LOGICSTACK || this.StlUnit?.Type?.Logic == Enum_StlLogicType.LOGICPUSH || this.StlUnit?.Type?.Logic == Enum_StlLogicType.LOGICPOP)
+                    if (this.StlUnit?.Type?.Logic == Enum_StlLogicType.Stack || this.StlUnit?.Type?.Logic == Enum_StlLogicType.MPush || this.StlUnit?.Type?.Logic == Enum_StlLogicType.MPop)
                     {
                         var outstr = this._ToCLogicInputPreviewWork(cb);
                         if(!string.IsNullOrEmpty(outstr)) { cb.WriteLine(outstr); }
@@ -2403,7 +2401,7 @@ namespace Draverio.Core.Programs.Ladders
                         if (!val.Type.CanRead) { continue; }
                         if ((wtype.E & Enum_ILadUnitCPara.IN) != Enum_ILadUnitCPara.IN) { continue; }
                         if (App.MC.Pro.Device.IsHPM) { continue; }
-                        cb.Action(val, new CValueAction(Enum_ICValueAction.BEFORE));
+                        cb.Action(val, new CValueAction(Enum_ICValueAction.ReadToFloatBuffer));
                     }
                     break;
             }
@@ -2428,24 +2426,24 @@ namespace Draverio.Core.Programs.Ladders
             if (_ctype.HasCondition) { return; }
             switch (this.Type.E)
             {
-                case Enum_ILadUnitType.OUTPUT_S:
-                case Enum_ILadUnitType.OUTPUT_SI:
-                case Enum_ILadUnitType.OUTPUT_R:
-                case Enum_ILadUnitType.OUTPUT_RI:
+                case Enum_ILadUnitType.SET:
+                case Enum_ILadUnitType.SETIM:
+                case Enum_ILadUnitType.RST:
+                case Enum_ILadUnitType.RSTIM:
                 case Enum_ILadUnitType.OUTPUT_INV:
-                case Enum_ILadUnitType.OUTPUT_ALT:
-                case Enum_ILadUnitType.FUNC_CTU:
-                case Enum_ILadUnitType.FUNC_CTD:
-                case Enum_ILadUnitType.FUNC_CTUD:
+                case Enum_ILadUnitType.ALT:
+                case Enum_ILadUnitType.CTU:
+                case Enum_ILadUnitType.CTD:
+                case Enum_ILadUnitType.CTUD:
                 case Enum_ILadUnitType.BLOCK_WHEN:
                 case Enum_ILadUnitType.BLOCK_WHEN_END:
-                case Enum_ILadUnitType.LADDER_JUMP:
-                case Enum_ILadUnitType.LADDER_LABEL:
-                case Enum_ILadUnitType.BLOCK_MST:
-                case Enum_ILadUnitType.BLOCK_MST_END:
+                case Enum_ILadUnitType.JMP:
+                case Enum_ILadUnitType.LBL:
+                case Enum_ILadUnitType.STL:
+                case Enum_ILadUnitType.STLE:
                 case Enum_ILadUnitType.INPUT_STLU:
                 case Enum_ILadUnitType.INPUT_STLD:
-                case Enum_ILadUnitType.FUNC_TON:
+                case Enum_ILadUnitType.TON:
                 case Enum_ILadUnitType.FUNC_TON_END:
                     break;
                 default: this._ToCCode(cb, _ctype); break;
@@ -2482,7 +2480,7 @@ namespace Draverio.Core.Programs.Ladders
             // as they do for the target, then the embedded units are visited.
             switch (type.E)
             {
-                case Enum_ILadUnitType.BLOCK_ATCH:
+                case Enum_ILadUnitType.ATCH:
                 case Enum_ILadUnitType.OUTPUT_MEM_SFTWM:
                 case Enum_ILadUnitType.OUTPUT_MEM_SFTWR:
                 case Enum_ILadUnitType.OUTPUT_MEM_SFTWRM:
@@ -2499,15 +2497,15 @@ namespace Draverio.Core.Programs.Ladders
             // bit that _ToCCode uses.
             switch (Type.E)
             {
-                case Enum_ILadUnitType.INPUT_U:
-                case Enum_ILadUnitType.INPUT_D:
-                case Enum_ILadUnitType.INPUT_PEDGE:
-                case Enum_ILadUnitType.INPUT_NEDGE:
+                case Enum_ILadUnitType.LDP:
+                case Enum_ILadUnitType.LDF:
+                case Enum_ILadUnitType.MEP:
+                case Enum_ILadUnitType.MEF:
                 case Enum_ILadUnitType.INPUT_BU:
                 case Enum_ILadUnitType.INPUT_BD:
-                case Enum_ILadUnitType.OUTPUT_ALT:
-                case Enum_ILadUnitType.FUNC_CTU:
-                case Enum_ILadUnitType.FUNC_CTUD:
+                case Enum_ILadUnitType.ALT:
+                case Enum_ILadUnitType.CTU:
+                case Enum_ILadUnitType.CTUD:
                 case Enum_ILadUnitType.INPUT_STLU:
                 case Enum_ILadUnitType.INPUT_STLD:
                 case Enum_ILadUnitType.SFC_STEP:
@@ -2516,22 +2514,22 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.INPUT_BOOLPI:
                     gtx.BitCount++;
                     break;
-                case Enum_ILadUnitType.FUNC_CTD:
+                case Enum_ILadUnitType.CTD:
                     var countva = this[0];
                     if (countva?.Store != null) { gtx.CtdUsed[countva.Store.Idx] = true; }
                     gtx.BitCount++;
                     break;
-                case Enum_ILadUnitType.BLOCK_MST:
+                case Enum_ILadUnitType.STL:
                     var mstr = this[0];
                     // The step word is the index shifted right by 5. For example, Idx 70 marks
                     // word 2.
                     if (mstr?.Store != null) { gtx.StlUsed[mstr.Store.Idx >> 5] = true; }
                     gtx.BitCount++;//like the input A
                     break;
-                case Enum_ILadUnitType.ADVANCE_AIST:
+                case Enum_ILadUnitType.IST:
                     gtx.HasIST = true;
                     break;
-                case Enum_ILadUnitType.FUNC_TON:
+                case Enum_ILadUnitType.TON:
                     gtx.BitCount++;
                     break;
                 default:
@@ -2565,7 +2563,7 @@ namespace Draverio.Core.Programs.Ladders
                 {
                     if (!ltx.Externs.Contains(Type.CTypeSimu)) { ltx.Externs.Add(Type.CTypeSimu); }
                 }
-                if (Type.E == Enum_ILadUnitType.BLOCK_ATCH)
+                if (Type.E == Enum_ILadUnitType.ATCH)
                 {
                     if(!ltx.ExternAttachs.Contains(Type.CTypeSimu))
                     {
@@ -2584,7 +2582,7 @@ namespace Draverio.Core.Programs.Ladders
                 {
                     if (!ltx.Externs.Contains(Type.CTypeFinal)) { ltx.Externs.Add(Type.CTypeFinal); }
                 }
-                if (Type.E == Enum_ILadUnitType.BLOCK_ATCH)
+                if (Type.E == Enum_ILadUnitType.ATCH)
                 {
                     if(!ltx.ExternAttachs.Contains(Type.CTypeFinal))
                     {
@@ -2596,7 +2594,7 @@ namespace Draverio.Core.Programs.Ladders
         }
         protected void InitLtx(ICLocalContext ltx)
         {
-            if (StlUnit?.Type?.Logic == Enum_StlLogicType.LOGICSTACK)
+            if (StlUnit?.Type?.Logic == Enum_StlLogicType.Stack)
             {
                 // The stack slot at StackIndex is reused or appended. StackCount keeps the
                 // greatest depth reached, which sizes the stack later.
@@ -2604,7 +2602,7 @@ namespace Draverio.Core.Programs.Ladders
                 else { ltx.StackLoads[ltx.StackIndex] = StlUnit; }
                 ltx.StackCount = Math.Max(ltx.StackCount, ++ltx.StackIndex);
             }
-            if (Type.E == Enum_ILadUnitType.INPUT_PEDGE || Type.E == Enum_ILadUnitType.INPUT_NEDGE || Type.E == Enum_ILadUnitType.INPUT_AI)
+            if (Type.E == Enum_ILadUnitType.MEP || Type.E == Enum_ILadUnitType.MEF || Type.E == Enum_ILadUnitType.INV)
             {
                 ltx.HasRoute = true;
             }
@@ -2649,14 +2647,14 @@ namespace Draverio.Core.Programs.Ladders
         }
         private void ToCFinal_StlKeepFalse(ICCodeBuilder cb, ILadUnit unit)
         {
-            // Only OP2 items are called, each with enable "0". The key is the function name
+            // Only Call items are called, each with enable "0". The key is the function name
             // followed by its argument texts, so two items calling F with D0 and D1 produce one
             // call. The one caller here uses this for BLOCK_MST_NST, whose extension is cast to
             // HSCS.
             var processed = new HashSet<string>();
             foreach (var e in ((HSCS)unit.Ex).Items)
             {
-                if (e.Operation.E == Enum_HSCSOperation.OP2)
+                if (e.Operation.E == Enum_HSCSOperation.Call)
                 {
                     using (var calltocall = new CCaller())
                     {
@@ -2783,7 +2781,7 @@ namespace Draverio.Core.Programs.Ladders
                 if (val != null) { val.Text = text; }
             }
             br.Enter();
-            if (Type?.E == Enum_ILadUnitType.BLOCK_TECAM)
+            if (Type?.E == Enum_ILadUnitType.TECAM)
             {
                 // A TECAM extension is built from the stream itself. Other extensions are loaded
                 // from the operands first and then from the stream.
@@ -2860,7 +2858,7 @@ namespace Draverio.Core.Programs.Ladders
             Y = header.wY;
             if (Ex?.IsFileUsed ?? false)
             {
-                if (Type?.E == Enum_ILadUnitType.BLOCK_TECAM)
+                if (Type?.E == Enum_ILadUnitType.TECAM)
                 {
                     if (id < header.lpArgs.Length) { Ex = TECAMDataSet.CreateFromFileHeader(header.lpArgs[id++]); }
                 }
@@ -2941,7 +2939,7 @@ namespace Draverio.Core.Programs.Ladders
             // Runs once for a unit made by the serialization constructor and clears _info at the
             // end. X is read as a byte and Y as a ushort.
             if (_info == null) { return; }
-            var insttype = Enum_MitarixPro_InstType.NONE;
+            var insttype = Enum_MitarixPro_InstType.NULL;
             var unittype = Enum_ILadUnitType.NULL;
             var children = new List<string>();
             try
@@ -2996,7 +2994,7 @@ namespace Draverio.Core.Programs.Ladders
         [SecurityPermission(SecurityAction.Demand, SerializationFormatter = true)]
         public virtual void GetObjectData(SerializationInfo info, StreamingContext context)
         {
-            var insttype = Enum_MitarixPro_InstType.NONE;
+            var insttype = Enum_MitarixPro_InstType.NULL;
             // The type maps to an instruction type by enum name. A type with no same-named
             // instruction saves NONE.
             Enum.TryParse(Type.E.ToString(), out insttype);
@@ -3005,7 +3003,7 @@ namespace Draverio.Core.Programs.Ladders
             info.AddValue("X", (byte)x);
             info.AddValue("Y", (ushort)y);
             info.AddValue("ChildrenCount", Count);
-            if (Type?.E == Enum_ILadUnitType.BLOCK_CALLM)
+            if (Type?.E == Enum_ILadUnitType.CALLM)
             {
                 // CALLM also stores each argument's data type byte and name, for every operand
                 // except 0.
@@ -3043,7 +3041,7 @@ namespace Draverio.Core.Programs.Ladders
         public ILadValType CreateValType(Enum_IValDataType edata, params string[] instances)
         {
             // Shortcut for a readable, non-writable input operand type named A.
-            return CreateValType(Enum_ILadValType.INPUT, edata, instances, "A", null, null, true, false);
+            return CreateValType(Enum_ILadValType.In, edata, instances, "A", null, null, true, false);
         }
         public ILadValType CreateValType(Enum_ILadValType e, Enum_IValDataType edata, string[] instances, string name, LangText fullname, LangText description, bool canread, bool canwrite)
         {

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Draverio.Common;
 using Draverio.Common.Collection;
@@ -31,9 +32,9 @@ namespace Draverio.Core.Programs.Ladders
             this.outline = LadUnitOutline.List[0];
             // Types not listed in the first switch keep this GENERAL shape and the 2 by 1 size set
             // here. The rising-edge block relies on that.
-            this.shape = LadUnitShape.Get(Enum_ILadUnitShape.GENERAL);
+            this.shape = LadUnitShape.Get(Enum_ILadUnitShape.OutputRect);
             // oname keeps the enum identifier as written. name may be replaced by the renaming
-            // switch below, for example "CJ_" shown as "CJ" or "LDEQ" as "LD=". The default help
+            // switch below, for example "CJ_" shown as "CJ" or "LDWEQ" as "LDW=". The default help
             // path is built from name after that renaming.
             this.name = this.oname = _e.ToString();
             this.defaultwidth = 2;
@@ -57,12 +58,12 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.ANI:
                 case Enum_ILadUnitType.OR:
                 case Enum_ILadUnitType.ORI:
-                case Enum_ILadUnitType.LDEQ:
-                case Enum_ILadUnitType.LDNE:
-                case Enum_ILadUnitType.LDGT:
-                case Enum_ILadUnitType.LDLT:
-                case Enum_ILadUnitType.LDG:
-                case Enum_ILadUnitType.LDL:
+                case Enum_ILadUnitType.LDWEQ:
+                case Enum_ILadUnitType.LDWNE:
+                case Enum_ILadUnitType.LDWGE:
+                case Enum_ILadUnitType.LDWLE:
+                case Enum_ILadUnitType.LDWG:
+                case Enum_ILadUnitType.LDWL:
                 case Enum_ILadUnitType.ANDEQ:
                 case Enum_ILadUnitType.ANDNE:
                 case Enum_ILadUnitType.ANDGT:
@@ -79,7 +80,7 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.LDBI:
                 case Enum_ILadUnitType.LDSEQ:
                 case Enum_ILadUnitType.LDSNE:
-                    this.shape = LadUnitShape.Get(Enum_ILadUnitShape.NCNO);
+                    this.shape = LadUnitShape.Get(Enum_ILadUnitShape.Input);
                     // Contacts and comparison contacts take one cell. Boxes keep the default width
                     // of 2.
                     this.defaultwidth = 1;
@@ -89,7 +90,7 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.MEF:
                     // INV, MEP and MEF share the PDPU shape at one cell wide. As non-GENERAL
                     // shapes they never get a rising edge.
-                    this.shape = LadUnitShape.Get(Enum_ILadUnitShape.PDPU);
+                    this.shape = LadUnitShape.Get(Enum_ILadUnitShape.Special);
                     this.defaultwidth = 1;
                     break;
                 case Enum_ILadUnitType.OUT:
@@ -100,17 +101,17 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.OUTCH:
                     // Coils, including the timer and counter coils OUTT, OUTTH, OUTC and OUTCH,
                     // use the SRCD shape at one cell wide.
-                    this.shape = LadUnitShape.Get(Enum_ILadUnitShape.SRCD);
+                    this.shape = LadUnitShape.Get(Enum_ILadUnitShape.Output);
                     this.defaultwidth = 1;
                     break;
                 // Line pieces are one cell wide. They also get no code kind (they fall to NONE)
                 // and an empty help path.
                 case Enum_ILadUnitType.HLINE:
-                    this.shape = LadUnitShape.Get(Enum_ILadUnitShape.HLINE);
+                    this.shape = LadUnitShape.Get(Enum_ILadUnitShape.HLine);
                     this.defaultwidth = 1;
                     break;
                 case Enum_ILadUnitType.VLINE:
-                    this.shape = LadUnitShape.Get(Enum_ILadUnitShape.VLINE);
+                    this.shape = LadUnitShape.Get(Enum_ILadUnitShape.VLine);
                     this.defaultwidth = 1;
                     break;
             }
@@ -143,14 +144,14 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.PLS:
                 case Enum_ILadUnitType.LDB:
                 case Enum_ILadUnitType.LDBI:
-                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.COMMON);
+                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.BitOperation);
                     break;
-                case Enum_ILadUnitType.LDEQ:
-                case Enum_ILadUnitType.LDNE:
-                case Enum_ILadUnitType.LDGT:
-                case Enum_ILadUnitType.LDLT:
-                case Enum_ILadUnitType.LDG:
-                case Enum_ILadUnitType.LDL:
+                case Enum_ILadUnitType.LDWEQ:
+                case Enum_ILadUnitType.LDWNE:
+                case Enum_ILadUnitType.LDWGE:
+                case Enum_ILadUnitType.LDWLE:
+                case Enum_ILadUnitType.LDWG:
+                case Enum_ILadUnitType.LDWL:
                 case Enum_ILadUnitType.ANDEQ:
                 case Enum_ILadUnitType.ANDNE:
                 case Enum_ILadUnitType.ANDGT:
@@ -171,7 +172,7 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.ZCP:
                 case Enum_ILadUnitType.ZCPD:
                 case Enum_ILadUnitType.ZCPF:
-                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.COMPARE);
+                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.Compare);
                     break;
                 case Enum_ILadUnitType.FLT:
                 case Enum_ILadUnitType.FLTD:
@@ -190,7 +191,7 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.GRYDP:
                 case Enum_ILadUnitType.BCDP:
                 case Enum_ILadUnitType.BINP:
-                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.CHANGE);
+                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.Convert);
                     break;
                 case Enum_ILadUnitType.INVW:
                 case Enum_ILadUnitType.INVWP:
@@ -204,7 +205,7 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.NEGP:
                 case Enum_ILadUnitType.XNRW:
                 case Enum_ILadUnitType.XNRWP:
-                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.LOGIC);
+                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.LogicOperation);
                     break;
                 case Enum_ILadUnitType.MOV:
                 case Enum_ILadUnitType.MOVP:
@@ -219,7 +220,7 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.FMOVP:
                 case Enum_ILadUnitType.TMOV:
                 case Enum_ILadUnitType.STRMOV:
-                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.MOVE);
+                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.Move);
                     break;
                 case Enum_ILadUnitType.SQRT:
                 case Enum_ILadUnitType.SQRTP:
@@ -238,7 +239,7 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.ASIND:
                 case Enum_ILadUnitType.RAD:
                 case Enum_ILadUnitType.RADP:
-                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.MATH);
+                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.FloatCalculation);
                     break;
                 case Enum_ILadUnitType.ADD:
                 case Enum_ILadUnitType.ADDP:
@@ -259,17 +260,17 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.ABSP:
                 case Enum_ILadUnitType.RANDGET:
                 case Enum_ILadUnitType.RANDGETP:
-                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.ET);
+                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.IntegerCalculation);
                     break;
                 case Enum_ILadUnitType.TON:
                 case Enum_ILadUnitType.TOF:
                 case Enum_ILadUnitType.TP:
-                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.TIMER);
+                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.Timer);
                     break;
                 case Enum_ILadUnitType.CTU:
                 case Enum_ILadUnitType.CTD:
                 case Enum_ILadUnitType.CTUD:
-                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.COUNTER);
+                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.Counter);
                     break;
                 case Enum_ILadUnitType.FOR:
                 case Enum_ILadUnitType.NEXT:
@@ -278,7 +279,7 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.CJP:
                 case Enum_ILadUnitType.CALL:
                 case Enum_ILadUnitType.CALLP:
-                case Enum_ILadUnitType.SRET:
+                case Enum_ILadUnitType.RET:
                 case Enum_ILadUnitType.IRET:
                 case Enum_ILadUnitType.WDT:
                 case Enum_ILadUnitType.EI:
@@ -287,7 +288,7 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.JUMP:
                 case Enum_ILadUnitType.CALLS:
                 case Enum_ILadUnitType.LOOP:
-                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.PROGRAM);
+                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.ProgramControl);
                     break;
                 case Enum_ILadUnitType.SHL:
                 case Enum_ILadUnitType.SHLP:
@@ -304,18 +305,18 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.RCR:
                 case Enum_ILadUnitType.RCRP:
                 case Enum_ILadUnitType.WSFT:
-                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.SHIFT);
+                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.Shift);
                     break;
                 case Enum_ILadUnitType.ATCH:
                 case Enum_ILadUnitType.INTI:
                 case Enum_ILadUnitType.INTD:
                 case Enum_ILadUnitType.INTR:
-                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.INTERRUPT);
+                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.Interrupt);
                     break;
                 case Enum_ILadUnitType.TRD:
                 case Enum_ILadUnitType.TWR:
                 case Enum_ILadUnitType.TRDS:
-                case Enum_ILadUnitType.TWRT:
+                case Enum_ILadUnitType.TWRS:
                 case Enum_ILadUnitType.TSEC:
                 case Enum_ILadUnitType.RSEC:
                 case Enum_ILadUnitType.TADD:
@@ -324,22 +325,22 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.STOH:
                 case Enum_ILadUnitType.TCMP:
                 case Enum_ILadUnitType.TZCP:
-                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.CLOCK);
+                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.RealTime);
                     break;
                 case Enum_ILadUnitType.MODBUSMASTER:
                 case Enum_ILadUnitType.MODBUSSLAVE:
                 case Enum_ILadUnitType.SERIAL:
                 case Enum_ILadUnitType.ETHERNET:
-                case Enum_ILadUnitType.MODBUSTCP:
+                case Enum_ILadUnitType.MBUSTCP:
                 case Enum_ILadUnitType.CANOPEN:
-                case Enum_ILadUnitType.SDOREAD:
-                case Enum_ILadUnitType.SDOWRITE:
+                case Enum_ILadUnitType.SDO_READ:
+                case Enum_ILadUnitType.SDO_WRITE:
                 case Enum_ILadUnitType.PDOMAP:
-                case Enum_ILadUnitType.SDOMODBUS:
+                case Enum_ILadUnitType.SDO_MODBUS:
                 case Enum_ILadUnitType.ECATREAD:
                 case Enum_ILadUnitType.ECATWRITE:
                 case Enum_ILadUnitType.ECATSTATE:
-                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.COMM);
+                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.Communication);
                     break;
                 case Enum_ILadUnitType.PLSF_:
                 case Enum_ILadUnitType.PWM_:
@@ -374,7 +375,7 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.TECAM:
                 case Enum_ILadUnitType.TECAMP:
                 case Enum_ILadUnitType.DVIT:
-                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.PULSE);
+                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.Pulse);
                     break;
                 case Enum_ILadUnitType.HCNT:
                 case Enum_ILadUnitType.HCNTRST:
@@ -382,7 +383,7 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.HSCS:
                 case Enum_ILadUnitType.HSCR:
                 case Enum_ILadUnitType.HSZ:
-                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.HIGHSPEED);
+                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.HighCount);
                     break;
                 case Enum_ILadUnitType.PID:
                 case Enum_ILadUnitType.EPID:
@@ -407,7 +408,7 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.ATRST:
                 case Enum_ILadUnitType.ATRST2:
                 case Enum_ILadUnitType.ATRSTSTR:
-                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.STRFUNC);
+                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.String);
                     break;
                 case Enum_ILadUnitType.SFRD:
                 case Enum_ILadUnitType.SFWR:
@@ -430,7 +431,7 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.AVE:
                 case Enum_ILadUnitType.AVEP:
                 case Enum_ILadUnitType.AVED:
-                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.TABLE);
+                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.List);
                     break;
                 case Enum_ILadUnitType.LIMIT:
                 case Enum_ILadUnitType.LIMITP:
@@ -449,7 +450,7 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.SCL2D:
                 case Enum_ILadUnitType.SORT:
                 case Enum_ILadUnitType.SORTTYPE:
-                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.Function);
+                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.DataControl);
                     break;
                 // COMM is assigned from three separate groups. These and the network group below
                 // land in the same category as the serial and fieldbus types.
@@ -461,7 +462,7 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.P2SRDP:
                 case Enum_ILadUnitType.P2SFR:
                 case Enum_ILadUnitType.P2SFRP:
-                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.COMM);
+                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.Communication);
                     break;
                 case Enum_ILadUnitType.NETSTAT:
                 case Enum_ILadUnitType.SOCKOPEN:
@@ -472,7 +473,7 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.HTTPGET:
                 case Enum_ILadUnitType.HTTPPOST:
                 case Enum_ILadUnitType.MQTTPUB:
-                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.COMM);
+                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.Communication);
                     break;
                 case Enum_ILadUnitType.FILEWRITE:
                 case Enum_ILadUnitType.FILEREAD:
@@ -500,12 +501,12 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_ILadUnitType.RECIPEWRITE:
                 case Enum_ILadUnitType.ALARMSET:
                 case Enum_ILadUnitType.ALARMRST:
-                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.FILEIO);
+                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.ExternalIO);
                     break;
                 // Any type missing from every group above gets UnDefined, including the unusable
                 // ones in the last switch that are not listed here.
                 default:
-                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.UnDefined);
+                    outline = LadUnitOutline.Get(Enum_ILadUnitOutline.NULL);
                     break;
             }
 
@@ -546,62 +547,62 @@ namespace Draverio.Core.Programs.Ladders
                 case E.ASC_:
                     this.name = "ASC";
                     break;
-                case E.LDEQ:
+                case E.LDWEQ:
+                case E.LDFEQ:
                 case E.ANDEQ:
                 case E.OREQ:
                     // Cuts the last two characters of the enum identifier and appends the symbol.
-                    // "LDEQ" becomes "LD=", "ANDEQ" becomes "AND=", "OREQ" becomes "OR=". SafeSub
+                    // "LDWEQ" becomes "LDW=", "LDFEQ" becomes "LDF=", "ANDEQ" becomes "AND=". SafeSub
                     // is given a length two less than the name, so the prefix is always the part
                     // before the suffix.
                     this.name = this.name.SafeSub(0, this.name.Length - 2) + "=";
                     break;
-                case E.LDFE:
                 case E.ANDFE:
-                    // The float forms end in a single "E", so only one character is cut: "LDFE"
-                    // becomes "LDF=", "ANDFE" becomes "ANDF=".
+                    // ANDFE ends in a single "E", so only one character is cut: "ANDFE" becomes
+                    // "ANDF=".
                     this.name = this.name.SafeSub(0, this.name.Length - 1) + "=";
                     break;
-                case E.LDNE:
+                case E.LDWNE:
                 case E.ANDNE:
                 case E.ORNE:
                 case E.LDFNE:
                 case E.ANDFNE:
-                    // Two-letter suffix: "LDNE" becomes "LD<>", "ORNE" becomes "OR<>", "LDFNE"
+                    // Two-letter suffix: "LDWNE" becomes "LDW<>", "ORNE" becomes "OR<>", "LDFNE"
                     // becomes "LDF<>".
                     this.name = this.name.SafeSub(0, this.name.Length - 2) + "<>";
                     break;
-                case E.LDGT:
+                case E.LDWGE:
                 case E.ANDGT:
                 case E.ORGT:
-                case E.LDFGT:
+                case E.LDFGE:
                 case E.ANDFGT:
-                    // GT is shown as ">=", not ">". "LDGT" becomes "LD>=", "ORGT" becomes "OR>=",
-                    // "ANDFGT" becomes "ANDF>=".
+                    // GE and GT are shown as ">=", not ">". "LDWGE" becomes "LDW>=", "ORGT" becomes
+                    // "OR>=", "ANDFGT" becomes "ANDF>=".
                     this.name = this.name.SafeSub(0, this.name.Length - 2) + ">=";
                     break;
-                case E.LDLT:
+                case E.LDWLE:
                 case E.ANDLT:
                 case E.ORLT:
-                case E.LDFLT:
+                case E.LDFLE:
                 case E.ANDFLT:
-                    // LT is shown as "<=": "ANDLT" becomes "AND<=", "LDFLT" becomes "LDF<=".
+                    // LE and LT are shown as "<=": "ANDLT" becomes "AND<=", "LDFLE" becomes "LDF<=".
                     this.name = this.name.SafeSub(0, this.name.Length - 2) + "<=";
                     break;
-                case E.LDG:
+                case E.LDWG:
                 case E.ANDG:
                 case E.ORG:
                 case E.LDFG:
                 case E.ANDFG:
                     // The one-letter suffix G is the strict comparison. Only one character is cut:
-                    // "LDG" becomes "LD>", "ANDFG" becomes "ANDF>".
+                    // "LDWG" becomes "LDW>", "ANDFG" becomes "ANDF>".
                     this.name = this.name.SafeSub(0, this.name.Length - 1) + ">";
                     break;
-                case E.LDL:
+                case E.LDWL:
                 case E.ANDL:
                 case E.ORL:
                 case E.LDFL:
                 case E.ANDFL:
-                    // One-letter suffix L: "ORL" becomes "OR<", "LDFL" becomes "LDF<".
+                    // One-letter suffix L: "ORL" becomes "OR<", "LDWL" becomes "LDW<".
                     this.name = this.name.SafeSub(0, this.name.Length - 1) + "<";
                     break;
                 case E.LDSEQ:
@@ -735,8 +736,8 @@ namespace Draverio.Core.Programs.Ladders
                 case E.ATRSTSTR:
                 case E.LOOP:
                     // Both sides expand as a macro and take the rung condition.
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.MACRO);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.MACRO);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Inline);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Inline);
                     ctypesimu.HasCondition = true;
                     ctypefinal.HasCondition = true;
                     break;
@@ -748,8 +749,8 @@ namespace Draverio.Core.Programs.Ladders
                 case E.STOH:
                 case E.TCMP:
                 case E.TZCP:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.MACRO);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.MACRO);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Inline);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Inline);
                     ctypesimu.HasCondition = true;
                     ctypefinal.HasCondition = true;
                     break;
@@ -822,26 +823,26 @@ namespace Draverio.Core.Programs.Ladders
                 case E.ALARMSET:
                 case E.ALARMRST:
                 case E.CANOPEN:
-                case E.SDOREAD:
-                case E.SDOWRITE:
+                case E.SDO_READ:
+                case E.SDO_WRITE:
                 case E.PDOMAP:
                 case E.ECATREAD:
                 case E.ECATWRITE:
                 case E.ECATSTATE:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.MACRO);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Inline);
                     // For this group, simulation is a macro that takes the condition. The
                     // controller uses a class that does not. The two sides differ in both kind and
                     // HasCondition.
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.CLASS);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.CallExtern);
                     ctypesimu.HasCondition = true;
                     ctypefinal.HasCondition = false;
                     break;
                 case E.ARCZ:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.MACRO);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Inline);
                     // ARCZ alone in the arc family uses a controller function without its own
                     // CallName. ARCF and ARCI are mapped further down to the shared _CI_POLYLINEF
                     // and _CI_POLYLINEI routines.
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = true;
                     ctypefinal.HasCondition = false;
                     break;
@@ -861,10 +862,10 @@ namespace Draverio.Core.Programs.Ladders
                 case E.MOD:
                 case E.MODP:
                 case E.HYPOT:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.MACRO);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Inline);
                     // Same kinds as the pulse and file group above, but here the controller side
                     // keeps HasCondition true.
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.CLASS);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.CallExtern);
                     ctypesimu.HasCondition = true;
                     ctypefinal.HasCondition = true;
                     break;
@@ -889,17 +890,17 @@ namespace Draverio.Core.Programs.Ladders
                 case E.WSFT:
                     // Contacts, coils and WSFT are plain function calls without a condition on
                     // both sides.
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = false;
                     ctypefinal.HasCondition = false;
                     break;
-                case E.LDEQ:
-                case E.LDNE:
-                case E.LDGT:
-                case E.LDLT:
-                case E.LDG:
-                case E.LDL:
+                case E.LDWEQ:
+                case E.LDWNE:
+                case E.LDWGE:
+                case E.LDWLE:
+                case E.LDWG:
+                case E.LDWL:
                 case E.ANDEQ:
                 case E.ANDNE:
                 case E.ANDGT:
@@ -912,8 +913,8 @@ namespace Draverio.Core.Programs.Ladders
                 case E.ORLT:
                 case E.ORG:
                 case E.ORL:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = false;
                     ctypefinal.HasCondition = false;
                     break;
@@ -921,20 +922,20 @@ namespace Draverio.Core.Programs.Ladders
                 case E.SMOVP:
                 case E.SCOPY:
                 case E.SCMP:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = false;
                     ctypefinal.HasCondition = false;
                     break;
                 case E.CALLP:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = true;
                     ctypefinal.HasCondition = true;
                     break;
                 case E.ATCH:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     // Simulation and controller call different routines here, as with EPID further
                     // down.
                     ctypesimu.CallName = "_atch";
@@ -942,57 +943,57 @@ namespace Draverio.Core.Programs.Ladders
                     ctypefinal.CallName = "_CI_INTR_ATCH";
                     ctypefinal.HasCondition = true;
                     break;
-                case E.SRET:
+                case E.RET:
                 case E.IRET:
                 case E.WDT:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = false;
                     ctypefinal.HasCondition = false;
                     break;
                 case E.MOV:
                 case E.MOVP:
                 case E.MOVD:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = true;
                     ctypefinal.HasCondition = true;
                     break;
                 case E.ENCO:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_enco_b";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_enco_b";
                     ctypefinal.HasCondition = true;
                     break;
                 case E.DECO:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_deco_b";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_deco_b";
                     ctypefinal.HasCondition = true;
                     break;
                 case E.XCHD:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_xchd";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_xchd";
                     ctypefinal.HasCondition = true;
                     break;
                 case E.XCHF:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_xchf";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_xchf";
                     ctypefinal.HasCondition = true;
                     break;
                 case E.XCH:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_xchw";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_xchw";
@@ -1001,32 +1002,32 @@ namespace Draverio.Core.Programs.Ladders
                 case E.TON:
                 case E.TOF:
                 case E.TP:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
                     // Timers are a function in simulation but a class on the controller, with no
                     // condition on either side.
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.CLASS);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.CallExtern);
                     ctypesimu.HasCondition = false;
                     ctypefinal.HasCondition = false;
                     break;
                 case E.CTU:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_ctu";
                     ctypesimu.HasCondition = false;
                     ctypefinal.CallName = "_ctu";
                     ctypefinal.HasCondition = false;
                     break;
                 case E.CTD:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_ctd";
                     ctypesimu.HasCondition = false;
                     ctypefinal.CallName = "_ctd";
                     ctypefinal.HasCondition = false;
                     break;
                 case E.CTUD:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_ctud";
                     ctypesimu.HasCondition = false;
                     ctypefinal.CallName = "_ctud";
@@ -1034,111 +1035,111 @@ namespace Draverio.Core.Programs.Ladders
                     break;
                 case E.NEXT:
                 case E.BREAK:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = false;
                     ctypefinal.HasCondition = false;
                     break;
                 case E.ZRST:
                 case E.ZRSTP:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = false;
                     ctypefinal.HasCondition = false;
                     break;
                 case E.CJP:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = false;
                     ctypefinal.HasCondition = false;
                     break;
                 case E.CJ_:
                 case E.EI:
                 case E.DI:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = true;
                     ctypefinal.HasCondition = true;
                     break;
                 case E.IST:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_ist";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_ist";
                     ctypefinal.HasCondition = true;
                     break;
                 case E.JUMP:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = true;
                     ctypefinal.HasCondition = true;
                     break;
                 case E.TECALET:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = true;
                     ctypefinal.HasCondition = true;
                     break;
                 case E.SFTL:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_bitshl";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_bitshl";
                     ctypefinal.HasCondition = true;
                     break;
                 case E.SFTR:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_bitshr";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_bitshr";
                     ctypefinal.HasCondition = true;
                     break;
                 case E.CMP:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_cmpw";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_cmpw";
                     ctypefinal.HasCondition = true;
                     break;
                 case E.CMPD:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_cmpd";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_cmpd";
                     ctypefinal.HasCondition = true;
                     break;
                 case E.CMPF:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_cmpf";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_cmpf";
                     ctypefinal.HasCondition = true;
                     break;
                 case E.ZCP:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_zcpw";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_zcpw";
                     ctypefinal.HasCondition = true;
                     break;
                 case E.ZCPD:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_zcpd";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_zcpd";
                     ctypefinal.HasCondition = true;
                     break;
                 case E.ZCPF:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_zcpf";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_zcpf";
@@ -1152,46 +1153,46 @@ namespace Draverio.Core.Programs.Ladders
                 case E.ORWP:
                 case E.XORW:
                 case E.XORWP:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = true;
                     ctypefinal.HasCondition = true;
                     break;
                 case E.MODBUSMASTER:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_CI_MODBUS_MASTER";
                     ctypesimu.HasCondition = false;
                     ctypefinal.CallName = "_CI_MODBUS_MASTER";
                     ctypefinal.HasCondition = false;
                     break;
-                case E.MODBUSTCP:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                case E.MBUSTCP:
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_CI_MBUSTCP";
                     ctypesimu.HasCondition = false;
                     ctypefinal.CallName = "_CI_MBUSTCP";
                     ctypefinal.HasCondition = false;
                     break;
-                case E.SDOMODBUS:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                case E.SDO_MODBUS:
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_CI_SDO_MODBUS";
                     ctypesimu.HasCondition = false;
                     ctypefinal.CallName = "_CI_SDO_MODBUS";
                     ctypefinal.HasCondition = false;
                     break;
                 case E.PID:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
                     // PID becomes a class on the controller. EPID below stays a function, with a
                     // different routine name on each side.
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.CLASS);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.CallExtern);
                     ctypesimu.HasCondition = false;
                     ctypefinal.HasCondition = false;
                     break;
                 case E.EPID:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_epid";
                     ctypesimu.HasCondition = false;
                     ctypefinal.CallName = "_CI_EPID";
@@ -1200,10 +1201,10 @@ namespace Draverio.Core.Programs.Ladders
                 case E.POLYLINEI:
                 case E.LINEI:
                 case E.ARCI:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.MACRO);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Inline);
                     // Only the controller side gets a CallName. Polyline, line and arc all share
                     // "_CI_POLYLINEI", so on the controller the three reach one routine.
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = false;
                     ctypefinal.CallName = "_CI_POLYLINEI";
                     ctypefinal.HasCondition = false;
@@ -1211,8 +1212,8 @@ namespace Draverio.Core.Programs.Ladders
                 case E.POLYLINEF:
                 case E.LINEF:
                 case E.ARCF:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.MACRO);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Inline);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = false;
                     // The float forms share "_CI_POLYLINEF" in the same way. The simulation side
                     // is a macro with no CallName.
@@ -1220,41 +1221,39 @@ namespace Draverio.Core.Programs.Ladders
                     ctypefinal.HasCondition = false;
                     break;
                 case E.HMIPLINE:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.MACRO);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Inline);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = false;
                     ctypefinal.CallName = "_CI_HMIPLINE";
                     ctypefinal.HasCondition = false;
                     break;
                 case E.TRDS:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_trds";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_trds";
                     ctypefinal.HasCondition = true;
                     break;
-                case E.TWRT:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    // The routine name does not follow the type name: TWRT calls "_twrs" on both
-                    // sides.
+                case E.TWRS:
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_twrs";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_twrs";
                     ctypefinal.HasCondition = true;
                     break;
                 case E.TSEC:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_tsec";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_tsec";
                     ctypefinal.HasCondition = true;
                     break;
                 case E.RSEC:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_rsec";
                     ctypesimu.HasCondition = true;
                     ctypefinal.CallName = "_rsec";
@@ -1264,29 +1263,29 @@ namespace Draverio.Core.Programs.Ladders
                 case E.MVBLKP:
                 case E.FMOV:
                 case E.FMOVP:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = true;
                     ctypefinal.HasCondition = true;
                     break;
                 case E.SORT:
                 case E.SORTTYPE:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.CLASS);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.CallExtern);
                     ctypesimu.HasCondition = false;
                     ctypefinal.HasCondition = false;
                     break;
                 case E.DVIT:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.CallName = "_CI_DVIT";
                     ctypesimu.HasCondition = false;
                     ctypefinal.CallName = "_CI_DVIT";
                     ctypefinal.HasCondition = false;
                     break;
                 case E.CALLS:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call);
                     ctypesimu.HasCondition = true;
                     ctypefinal.HasCondition = true;
                     break;
@@ -1294,14 +1293,14 @@ namespace Draverio.Core.Programs.Ladders
                 case E.RANDGETP:
                     // The two kind values are joined with a bitwise OR, so the value carries both
                     // kinds together rather than one of them.
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.FUNCTION | Enum_ILadUnitCType.MACRO);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.FUNCTION | Enum_ILadUnitCType.MACRO);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Call | Enum_ILadUnitCType.Inline);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Call | Enum_ILadUnitCType.Inline);
                     ctypesimu.HasCondition = true;
                     ctypefinal.HasCondition = true;
                     break;
                 default:
-                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.NONE);
-                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.NONE);
+                    ctypesimu = new LadUnitCType(Enum_ILadUnitCType.Unsupported);
+                    ctypefinal = new LadUnitCType(Enum_ILadUnitCType.Unsupported);
                     break;
             }
 
@@ -1338,7 +1337,7 @@ namespace Draverio.Core.Programs.Ladders
                 case E.TRD:
                 case E.TWR:
                     // TRD and TWR pass -1 as the last constructor argument and set NC = 8 instead.
-                    // TRDS and TWRT, which call routines of their own, get no range entry.
+                    // TRDS and TWRS, which call routines of their own, get no range entry.
                     this.ranges.Add(new LadValRangeInfo(this, 0, -1) { NC = 8 });
                     break;
                 case E.CMP:
@@ -1365,7 +1364,7 @@ namespace Draverio.Core.Programs.Ladders
                 // boxes) can take a rising edge. Contacts, comparison contacts, edge symbols,
                 // coils and line pieces never do. Among the boxes, MC, MCR and labels are excluded
                 // as well.
-                if (this.shape.E == Enum_ILadUnitShape.GENERAL)
+                if (this.shape.E == Enum_ILadUnitShape.OutputRect)
                 {
                     // e was assigned from _e at the start of the constructor, so this is the same
                     // type as the parameter.
@@ -1436,27 +1435,27 @@ namespace Draverio.Core.Programs.Ladders
                     // order, and the output restarts at 0. SR, RS, UDC, DDC and UDDC also appear
                     // in the last switch, so they get these points but are marked unusable.
                     case E.SR:
-                        this.eas.Add(new LadEAType("S1", 0, Enum_LadEADirection.ESin));
-                        this.eas.Add(new LadEAType("R", 1, Enum_LadEADirection.ESin));
-                        this.eas.Add(new LadEAType("OUT", 0, Enum_LadEADirection.ESout));
+                        this.eas.Add(new LadEAType("S1", 0, Enum_LadEADirection.Left));
+                        this.eas.Add(new LadEAType("R", 1, Enum_LadEADirection.Left));
+                        this.eas.Add(new LadEAType("OUT", 0, Enum_LadEADirection.Right));
                         break;
                     case E.RS:
-                        this.eas.Add(new LadEAType("S", 0, Enum_LadEADirection.ESin));
-                        this.eas.Add(new LadEAType("R1", 1, Enum_LadEADirection.ESin));
-                        this.eas.Add(new LadEAType("OUT", 0, Enum_LadEADirection.ESout));
+                        this.eas.Add(new LadEAType("S", 0, Enum_LadEADirection.Left));
+                        this.eas.Add(new LadEAType("R1", 1, Enum_LadEADirection.Left));
+                        this.eas.Add(new LadEAType("OUT", 0, Enum_LadEADirection.Right));
                         break;
                     case E.UDC:
-                        this.eas.Add(new LadEAType("CU", 0, Enum_LadEADirection.ESin));
-                        this.eas.Add(new LadEAType("R", 1, Enum_LadEADirection.ESin));
+                        this.eas.Add(new LadEAType("CU", 0, Enum_LadEADirection.Left));
+                        this.eas.Add(new LadEAType("R", 1, Enum_LadEADirection.Left));
                         break;
                     case E.DDC:
-                        this.eas.Add(new LadEAType("CD", 0, Enum_LadEADirection.ESin));
-                        this.eas.Add(new LadEAType("R", 1, Enum_LadEADirection.ESin));
+                        this.eas.Add(new LadEAType("CD", 0, Enum_LadEADirection.Left));
+                        this.eas.Add(new LadEAType("R", 1, Enum_LadEADirection.Left));
                         break;
                     case E.UDDC:
-                        this.eas.Add(new LadEAType("CU", 0, Enum_LadEADirection.ESin));
-                        this.eas.Add(new LadEAType("CD", 1, Enum_LadEADirection.ESin));
-                        this.eas.Add(new LadEAType("R", 2, Enum_LadEADirection.ESin));
+                        this.eas.Add(new LadEAType("CU", 0, Enum_LadEADirection.Left));
+                        this.eas.Add(new LadEAType("CD", 1, Enum_LadEADirection.Left));
+                        this.eas.Add(new LadEAType("R", 2, Enum_LadEADirection.Left));
                         break;
                 }
             }
@@ -1469,36 +1468,36 @@ namespace Draverio.Core.Programs.Ladders
             switch (_e)
             {
                 // Every path is built from the outline's HelpUrl, so the outline switch must run
-                // before this one. Variants of one instruction share a page: LDEQ, ANDEQ and OREQ
-                // all resolve to "<outline folder>\E.md". GT, LT, G and L map to GE, LE, G and L
+                // before this one. Variants of one instruction share a page: LDWEQ, ANDEQ and OREQ
+                // all resolve to "<outline folder>\E.md". GE/GT, LE/LT, G and L map to GE, LE, G and L
                 // pages, matching the ">=", "<=", ">" and "<" names given above. A type that fell
                 // to the UnDefined outline still gets a path, under that outline's folder.
-                case E.LDEQ:
+                case E.LDWEQ:
                 case E.ANDEQ:
                 case E.OREQ:
                     this.helpurl = $"{this.outline.HelpUrl}\\E.md";
                     break;
-                case E.LDNE:
+                case E.LDWNE:
                 case E.ANDNE:
                 case E.ORNE:
                     this.helpurl = $"{this.outline.HelpUrl}\\NE.md";
                     break;
-                case E.LDGT:
+                case E.LDWGE:
                 case E.ANDGT:
                 case E.ORGT:
                     this.helpurl = $"{this.outline.HelpUrl}\\GE.md";
                     break;
-                case E.LDLT:
+                case E.LDWLE:
                 case E.ANDLT:
                 case E.ORLT:
                     this.helpurl = $"{this.outline.HelpUrl}\\LE.md";
                     break;
-                case E.LDG:
+                case E.LDWG:
                 case E.ANDG:
                 case E.ORG:
                     this.helpurl = $"{this.outline.HelpUrl}\\G.md";
                     break;
-                case E.LDL:
+                case E.LDWL:
                 case E.ANDL:
                 case E.ORL:
                     this.helpurl = $"{this.outline.HelpUrl}\\L.md";
@@ -1746,20 +1745,20 @@ namespace Draverio.Core.Programs.Ladders
                 case E.FILLD2:
                 case E.JUMP:
                 case E.LDEQP:
-                case E.LDEQD:
+                case E.LDDEQ:
                 case E.LDNEP:
-                case E.LDNED:
+                case E.LDDNE:
                 case E.LDGTP:
-                case E.LDGTD:
+                case E.LDDGE:
                 case E.LDLTP:
-                case E.LDLTD:
+                case E.LDDLE:
                 case E.ANDEQP:
                 case E.ANDEQD:
                 case E.ANDNEP:
-                case E.LDFE:
+                case E.LDFEQ:
                 case E.LDFNE:
-                case E.LDFGT:
-                case E.LDFLT:
+                case E.LDFGE:
+                case E.LDFLE:
                 case E.LDFG:
                 case E.LDFL:
                 case E.ANDFE:
@@ -1782,10 +1781,6 @@ namespace Draverio.Core.Programs.Ladders
                 case E.ORGTD:
                 case E.ORLTP:
                 case E.ORLTD:
-                case E.LDEQF:
-                case E.LDNEF:
-                case E.LDGTF:
-                case E.LDLTF:
                 case E.ANDEQF:
                 case E.ANDNEF:
                 case E.ANDGTF:

@@ -10,7 +10,6 @@ using Draverio.Common.Programs.Values;
 using Draverio.Common.Programs.Devices;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Mains.Monitor;
-using Draverio.Common.Mains.Editor;
 using Draverio.Common.Langs;
 
 using Draverio.Core.Programs.Values;
@@ -123,12 +122,12 @@ namespace Draverio.Core.Programs.Ladders
         /// <summary>
         /// 読み取り可能か
         /// </summary>
-        public bool CanRead { get { return (this.e != Enum_ILadValType.変数); } set { } }
+        public bool CanRead { get { return (this.e != Enum_ILadValType.Out); } set { } }
 
         /// <summary>
         /// 書き込み可能か
         /// </summary>
-        public bool CanWrite { get { return (this.e == Enum_ILadValType.変数 || this.e == Enum_ILadValType.構造); } set { } }
+        public bool CanWrite { get { return (this.e == Enum_ILadValType.Out || this.e == Enum_ILadValType.InOut); } set { } }
 
         /// <summary>
         /// データ型を得る、設定する
@@ -221,22 +220,22 @@ namespace Draverio.Core.Programs.Ladders
             // The checks run in this order, and the first failure wins. Without a connected device
             // nothing else can be judged.
             if (device == null)
-                return new Programs.Values.ValError(Enum_IValError.デバイス無し, vet?.GetMessage(Enum_IValError.デバイス無し, this, val));
+                return new Programs.Values.ValError(Enum_IValError.Unknown, vet?.GetMessage(Enum_IValError.Unknown, this, val));
 
             if (val.Store == null)
-                return new Programs.Values.ValError(Enum_IValError.変数解析失敗, vet?.GetMessage(Enum_IValError.変数解析失敗, this, val));
+                return new Programs.Values.ValError(Enum_IValError.SyntaxError, vet?.GetMessage(Enum_IValError.SyntaxError, this, val));
 
             // SD access is accepted only on HPM devices. Elsewhere it reports the same parse
             // failure as an unmatched operand.
-            if (!device.IsHPM && (val.Store.Acc?.E == Enum_IValAccessType.SD))
-                return new Programs.Values.ValError(Enum_IValError.変数解析失敗, vet?.GetMessage(Enum_IValError.変数解析失敗, this, val));
+            if (!device.IsHPM && (val.Store.Acc?.E == Enum_IValAccessType.Part))
+                return new Programs.Values.ValError(Enum_IValError.SyntaxError, vet?.GetMessage(Enum_IValError.SyntaxError, this, val));
 
             // Parameters that are written to reject an argument whose parent cannot be written.
             // Read-only parameters skip this check.
-            if (this.E == Enum_ILadValType.変数 || this.E == Enum_ILadValType.構造)
+            if (this.E == Enum_ILadValType.Out || this.E == Enum_ILadValType.InOut)
             {
                 if (val.Store.Parent is ILadArgVal && !val.Store.Parent.CanWrite)
-                    return new Programs.Values.ValError(Enum_IValError.引数定数, vet?.GetMessage(Enum_IValError.引数定数, this, val));
+                    return new Programs.Values.ValError(Enum_IValError.CannotWrite, vet?.GetMessage(Enum_IValError.CannotWrite, this, val));
             }
 
             // The operand is accepted as soon as any sample has the same base kind and access
@@ -256,7 +255,7 @@ namespace Draverio.Core.Programs.Ladders
             }
 
             // Reached when no sample matches, including when there are no samples at all.
-            return new Programs.Values.ValError(Enum_IValError.変数解析失敗, vet?.GetMessage(Enum_IValError.変数解析失敗, this, val));
+            return new Programs.Values.ValError(Enum_IValError.SyntaxError, vet?.GetMessage(Enum_IValError.SyntaxError, this, val));
         }
 
         /// <summary>
@@ -278,7 +277,7 @@ namespace Draverio.Core.Programs.Ladders
                     return null;
             }
 
-            return new Programs.Values.ValError(Enum_IValError.変数解析失敗);
+            return new Programs.Values.ValError(Enum_IValError.SyntaxError);
         }
 
         #endregion

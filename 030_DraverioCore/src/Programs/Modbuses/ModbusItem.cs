@@ -37,20 +37,20 @@ namespace Draverio.Core.Programs.Modbuses
             switch (bas?.E)
             {
                 case Enum_IValBaseType.K: return 0;
-                case Enum_IValBaseType.KX: return 1;
-                case Enum_IValBaseType.KY: return 3;
+                case Enum_IValBaseType.EX: return 1;
+                case Enum_IValBaseType.EY: return 3;
                 case Enum_IValBaseType.M: return 2;
                 case Enum_IValBaseType.X: return 4;
                 case Enum_IValBaseType.Y: return 5;
                 case Enum_IValBaseType.C: return 9;
-                case Enum_IValBaseType.CC: return 16;
+                case Enum_IValBaseType.CV: return 16;
                 case Enum_IValBaseType.T: return 8;
                 case Enum_IValBaseType.D: return 6;
-                case Enum_IValBaseType.z: return 7;
+                case Enum_IValBaseType.Z: return 7;
                 case Enum_IValBaseType.SM: return 17;
                 case Enum_IValBaseType.SD: return 18;
-                case Enum_IValBaseType.VD: return 50;
-                case Enum_IValBaseType.e: return 20;        // 浮点格式
+                case Enum_IValBaseType.V: return 50;
+                case Enum_IValBaseType.E: return 20;        // 浮点格式
                 case Enum_IValBaseType.EW: return 21;       // 二进制浮点格式
                 case Enum_IValBaseType.BCD: return 51;      // 二进制整数格式
                 case Enum_IValBaseType.ASCII: return 52;    // ASCII整数格式（目前用于字符串读）
@@ -69,20 +69,20 @@ namespace Draverio.Core.Programs.Modbuses
             switch (code)
             {
                 case 0: return Enum_IValBaseType.K;
-                case 1: return Enum_IValBaseType.KX;
-                case 3: return Enum_IValBaseType.KY;
+                case 1: return Enum_IValBaseType.EX;
+                case 3: return Enum_IValBaseType.EY;
                 case 2: return Enum_IValBaseType.M;
                 case 4: return Enum_IValBaseType.X;
                 case 5: return Enum_IValBaseType.Y;
                 case 9: return Enum_IValBaseType.C;
-                case 16: return Enum_IValBaseType.CC;
+                case 16: return Enum_IValBaseType.CV;
                 case 8: return Enum_IValBaseType.T;
                 case 6: return Enum_IValBaseType.D;
-                case 7: return Enum_IValBaseType.z;
+                case 7: return Enum_IValBaseType.Z;
                 case 17: return Enum_IValBaseType.SM;
                 case 18: return Enum_IValBaseType.SD;
-                case 50: return Enum_IValBaseType.VD;
-                case 20: return Enum_IValBaseType.e;
+                case 50: return Enum_IValBaseType.V;
+                case 20: return Enum_IValBaseType.E;
                 case 21: return Enum_IValBaseType.EW;
                 case 51: return Enum_IValBaseType.BCD;
                 case 52: return Enum_IValBaseType.ASCII;
@@ -308,8 +308,8 @@ namespace Draverio.Core.Programs.Modbuses
                 triggermode = (ModbusTriggerMode)TriggerModeList.FirstOrDefault();
             else triggermode = value;
             IvProp("TriggerMode");
-            // Pulse mode does not use the trigger bit, so its editing is turned off.
-            if (triggermode.E == Enum_ModbusTriggerMode.PULSE)
+            // Loop mode does not use the trigger bit, so its editing is turned off.
+            if (triggermode.E == Enum_ModbusTriggerMode.Loop)
                 IsTriggerbitEnable = false;
             else IsTriggerbitEnable = true;
             IvProp("IsTriggerbitEnable");
@@ -380,7 +380,7 @@ namespace Draverio.Core.Programs.Modbuses
             handlecode = value;
             virtualunit?.Dispose();
             // A null code builds an UNTYPED unit instead of failing.
-            virtualunit = new LadU((LadNet)Parent?.Virtual, LadUnitType.Get(value?.VirtualUnitType ?? Enum_ILadUnitType.UNTYPED));
+            virtualunit = new LadU((LadNet)Parent?.Virtual, LadUnitType.Get(value?.VirtualUnitType ?? Enum_ILadUnitType.NULL));
             slaveport = (LadVal)virtualunit[0];
             slaveaddress = (LadVal)virtualunit[1];
             slavecount = (LadVal)virtualunit[2];
@@ -585,7 +585,7 @@ namespace Draverio.Core.Programs.Modbuses
                 var idx = data.ReadUShort();
                 // K and KX indexes go through the SXY converter; other types are written as
                 // decimal.
-                if (bas == Enum_IValBaseType.K || bas == Enum_IValBaseType.KX)
+                if (bas == Enum_IValBaseType.K || bas == Enum_IValBaseType.EX)
                     MasteAddress.Text = bas.ToString() + QConverters.SXY.ToSource(idx);
                 else MasteAddress.Text = bas.ToString() + idx;
             }
@@ -651,7 +651,7 @@ namespace Draverio.Core.Programs.Modbuses
                 // HandleCode is set after the texts because its setter rebuilds the operands but
                 // copies their texts over.
                 HandleCode = (ModbusCode)HandleCodeList.FirstOrDefault(_item => _item.HandleCode == _Handlecode);
-                if (bas == Enum_IValBaseType.K || bas == Enum_IValBaseType.KX)
+                if (bas == Enum_IValBaseType.K || bas == Enum_IValBaseType.EX)
                     MasteAddress.Text = bas.ToString() + QConverters.SXY.ToSource(idx);
                 else MasteAddress.Text = bas.ToString() + idx;
             }
@@ -825,19 +825,19 @@ namespace Draverio.Core.Programs.Modbuses
                         switch (err.E)
                         {
                             default:
-                                // In pulse mode the trigger bit is unused, so its error is
+                                // In loop mode the trigger bit is unused, so its error is
                                 // cleared.
-                                if (triggermode?.E == Enum_ModbusTriggerMode.PULSE)
+                                if (triggermode?.E == Enum_ModbusTriggerMode.Loop)
                                     triggerbit.Error = null;
                                 break;
                         }
                     }
-                    if (err == null || err.E != Enum_IValErrorType.NonExist)
+                    if (err == null || err.E != Enum_IValError.Undefined)
                     {
-                        if (triggermode?.E == Enum_ModbusTriggerMode.LEVEL)
+                        if (triggermode?.E == Enum_ModbusTriggerMode.Single)
                         {
                             // Assigning the text to itself re-runs the Text setter, so the bit is
-                            // checked again in level mode. This is skipped when the error is
+                            // checked again in single mode. This is skipped when the error is
                             // NonExist.
                             triggerbit.Text = triggerbit.Text;
                         }

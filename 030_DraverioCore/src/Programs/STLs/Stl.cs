@@ -16,7 +16,6 @@ using Draverio.Core.Programs.FBDs;
 using Draverio.Core.Programs.Ladders;
 using Draverio.Core.Programs.Ladders.LadExs.HSCSs;
 using Draverio.Core.Programs.SFCs;
-using Draverio.Core.Programs.STs.OpCodes;
 
 using Draverio.Common.Mains;
 using Draverio.Common.Mains.Monitor;
@@ -27,7 +26,6 @@ using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.SFCs;
 using Draverio.Common.Programs.STLs;
 using Draverio.Common.Programs.STs;
-using Draverio.Common.Programs.STs.OpCodes;
 using Draverio.Common.Programs.Values;
 
 namespace Draverio.Core.Programs.STLs
@@ -653,7 +651,7 @@ namespace Draverio.Core.Programs.STLs
                                     var val = unit[k];
                                     if (val != null)
                                     {
-                                        if (val.Type.Ex == Enum_ILadValTypeEx.STR
+                                        if (val.Type.Ex == Enum_ILadValTypeEx.ShowAsString
                                          || val.Type.Ex == Enum_ILadValTypeEx.UIN)
                                         {
                                             if (val.IsConstString)
@@ -850,7 +848,7 @@ namespace Draverio.Core.Programs.STLs
                 // a used network writes its reset code, with enable locking turned off.
                 sw.WriteLine("uint8_t {0} = (({1})&&!({2}));", enable, g0_en, v0_en);
                 sw.WriteLine("{0} = {1};\n", g0_en, v0_en);
-                cb.Enter(Enum_ICLevelContext.Condition, enable);
+                cb.Enter(Enum_ICLevelContext.If, enable);
                 cb.LockEnable(false);
                 for (int i = 0; i < Count; i++)
                 {
@@ -884,10 +882,10 @@ namespace Draverio.Core.Programs.STLs
             // closed before the function is.
             if (!lad.IsMain)
             {
-                cb.Enter(Enum_ICLevelContext.Condition, "enable");
+                cb.Enter(Enum_ICLevelContext.If, "enable");
             }
-            // Steps go first, each marked with a fresh tick. The grid pass then writes only End
-            // units not already marked, so no unit is written twice.
+            // Steps go first, each marked with a fresh tick. The grid pass then writes only the
+            // transitions not already marked, so no unit is written twice.
             if (lad.Sfc != null)
             {
                 var sfc0 = lad.Sfc;
@@ -908,7 +906,7 @@ namespace Draverio.Core.Programs.STLs
                     for (int i = 0; i < sfc0.Width;i++)
                     {
                         var unit = sfc0[i, j];
-                        if (unit != null && unit.Tick0 != tick && unit.Type.E == Enum_SfcType.End)
+                        if (unit != null && unit.Tick0 != tick && unit.Type.E == Enum_SfcType.Tran)
                         {
                             unit.Tick0 = tick;
                             unit.ToCFinal(cb);
@@ -993,7 +991,7 @@ namespace Draverio.Core.Programs.STLs
                         for (int j = 0; j < lad.Sfc.Steps.Count(); j++)
                         {
                             var unit = lad.Sfc.Steps[j];
-                            if (unit != null && unit.Type.E == Enum_SfcType.Begin)
+                            if (unit != null && unit.Type.E == Enum_SfcType.Start)
                             {
                                 cb.WriteLine("SBit[{0}] = 1;", unit.Arg0);
                             }
@@ -1502,7 +1500,7 @@ namespace Draverio.Core.Programs.STLs
                         for (int j = 0; j < lad.Sfc.Steps.Count(); j++)
                         {
                             var unit = lad.Sfc.Steps[j];
-                            if (unit != null && unit.Type.E == Enum_SfcType.Begin)
+                            if (unit != null && unit.Type.E == Enum_SfcType.Start)
                             {
                                 cb.WriteLine("SBit[{0}] = 1;", unit.Arg0);
                             }
@@ -1606,7 +1604,7 @@ namespace Draverio.Core.Programs.STLs
                     for (int i = 0; i < sfc0.Width;i++)
                     {
                         var unit = sfc0[i, j];
-                        if (unit != null && unit.Tick0 != tick && unit.Type.E == Enum_SfcType.End)
+                        if (unit != null && unit.Tick0 != tick && unit.Type.E == Enum_SfcType.Tran)
                         {
                             unit.Tick0 = tick;
                             unit.ToCSimu(cb);

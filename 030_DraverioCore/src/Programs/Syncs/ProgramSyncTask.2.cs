@@ -16,10 +16,11 @@ using Draverio.Core.Programs.SFCs;
 using Draverio.Core.Programs.SFCs.Analyses2;
 using Draverio.Core.Programs.STs;
 using Draverio.Core.Programs.Converts.Logics;
-using Draverio.Common.Converts.Ladders;
 using Draverio.Common.Collection;
 using Draverio.Common.Programs.SFCs;
 using Draverio.Common.Programs.SFCs.Analyses;
+using Draverio.Common.Programs.SFCs.Analyses2;
+using Draverio.Core.Programs.Ladders.LadExs.DeviceVariables;
 using Draverio.Common.Wizard;
 using System;
 using System.Collections.Generic;
@@ -31,25 +32,15 @@ using Draverio.Core.Compile;
 using Draverio.Common.Compile.DirectlyAsse;
 using System.Linq;
 using Draverio.Common.Properties;
-using Draverio.Common.Wizard.Tancs;
 using Draverio.Common.Programs.Values;
-using Draverio.Common.Programs.Ladders.LadExs.AoCalcs;
 using Draverio.Core.Programs.FuncBlocks;
-using Draverio.Common.Compare;
-using Draverio.Common.Compile.Arms;
-using Draverio.Common.ToolExtension;
-using Draverio.Core.Compile.GccHistory;
-using Draverio.Common.Test.Simulations;
-using Draverio.Common.Programs.FuncBlocks.XmlForms;
-using Draverio.Core.Programs.FuncBlocks.XmlForms;
-using Draverio.Common.Programs.FuncBlocks.Runtimes;
-using Draverio.Core.Programs.FuncBlocks.Runtimes;
 using Draverio.Common.Programs;
 using Draverio.Common.Programs.Syncs;
+using Draverio.Common.Programs.Devices;
+using Draverio.Common.Libraries.Values;
+using Draverio.Common.Files;
+using Draverio.Common.Programs.Converts.Logics;
 using Draverio.Common.Mains.Finds;
-using Draverio.Common.Programs.Mains;
-using Draverio.Core.Programs.Ladders.LadExs.DeviceVariables;
-using Draverio.Core.Programs.Mains;
 using static Draverio.Common.App;
 
 namespace Draverio.Core.Programs.Syncs
@@ -69,17 +60,17 @@ namespace Draverio.Core.Programs.Syncs
             // and endaction.
             if (startaction != null)
             {
-                startaction(this);
+                startaction.Invoke(this);
             }
 
         try{
 
-            switch( (Enum_IProgramSyncTask) this.Enum)
+            switch( this.E)
             {
                 default: break;
 
                 // When both sfcunit and lad are set, only sfcunit receives the command.
-                case Enum_IProgramSyncTask.ACT:
+                case Enum_IProgramSyncTask.Modify:
                 if (cmd != null)
                 {
                     if (sfcunit != null)
@@ -92,7 +83,7 @@ namespace Draverio.Core.Programs.Syncs
                 }
                 break;
 
-            case Enum_IProgramSyncTask.UNDO:
+            case Enum_IProgramSyncTask.Undo:
                 if (sfcunit != null)
                 {
                     // The returned command replaces cmd, so after the task cmd holds what CmdUndo
@@ -105,7 +96,7 @@ namespace Draverio.Core.Programs.Syncs
                 }
                 break;
 
-            case Enum_IProgramSyncTask.REDO:
+            case Enum_IProgramSyncTask.Redo:
                 if (sfcunit != null)
                 {
                     cmd = sfcunit.CmdRedo();
@@ -116,7 +107,7 @@ namespace Draverio.Core.Programs.Syncs
                 }
                 break;
 
-            case Enum_IProgramSyncTask.SfcACT:
+            case Enum_IProgramSyncTask.SfcModify:
                 // This needs both a command and an SFC on the program; otherwise it does nothing.
                 if (sfccmd != null)
                 {
@@ -127,21 +118,21 @@ namespace Draverio.Core.Programs.Syncs
                 }
                 break;
 
-            case Enum_IProgramSyncTask.SfcUNDO:
+            case Enum_IProgramSyncTask.SfcUndo:
                 if (lad?.Sfc != null)
                 {
                     sfccmd = lad.Sfc.CmdUndo();
                 }
                 break;
 
-            case Enum_IProgramSyncTask.SfcREDO:
+            case Enum_IProgramSyncTask.SfcRedo:
                 if (lad?.Sfc != null)
                 {
                     sfccmd = lad.Sfc.CmdRedo();
                 }
                 break;
 
-                case Enum_IProgramSyncTask.POU_ACT:
+                case Enum_IProgramSyncTask.CodeSysModify:
                 // This needs both a command and a POU on the program; otherwise it does nothing.
                 if (poucmd != null)
                 {
@@ -152,14 +143,14 @@ namespace Draverio.Core.Programs.Syncs
                 }
                 break;
 
-            case Enum_IProgramSyncTask.POU_UNDO:
+            case Enum_IProgramSyncTask.CodeSysUndo:
                 if (lad?.Pou != null)
                 {
                     poucmd = lad.Pou.CmdUndo();
                 }
                 break;
 
-            case Enum_IProgramSyncTask.POU_REDO:
+            case Enum_IProgramSyncTask.CodeSysRedo:
                 if (lad?.Pou != null)
                 {
                     poucmd = lad.Pou.CmdRedo();
@@ -175,7 +166,7 @@ namespace Draverio.Core.Programs.Syncs
                 }
                 break;
 
-            case Enum_IProgramSyncTask.CONVERT:
+            case Enum_IProgramSyncTask.Convert:
             try{
 
                 if (lad != null)
@@ -196,7 +187,7 @@ namespace Draverio.Core.Programs.Syncs
                         
                         switch(ln.ProgType)
                         {
-                            case Enum_ProgramType.LD:
+                            case Enum_ProgramType.Lad:
                                 foreach(var lu in ln.GetAll())
                                 {
                                     lu.Tick1 = -1;
@@ -266,7 +257,7 @@ namespace Draverio.Core.Programs.Syncs
                     
                                 switch( ln.ProgType)
                                 {
-                                    case Enum_ProgramType.LD:
+                                    case Enum_ProgramType.Lad:
                                         // k1 is exclusive but GetR takes the last row to include,
                                         // the same way the column bound is given as Width - 1.
                                         foreach(var lu in ln.GetR(0,ln.Width-1,k0,k1-1))
@@ -351,7 +342,7 @@ namespace Draverio.Core.Programs.Syncs
                         var ln = lad[i];
                         switch( ln.ProgType)
                         {
-                            case Enum_ProgramType.LD:
+                            case Enum_ProgramType.Lad:
                                 foreach(var lu in ln.GetAll())
                                 {
                                     if (lu.Tick1 < 0)
@@ -468,7 +459,7 @@ namespace Draverio.Core.Programs.Syncs
 
                     // The conversion result goes to the ladder for LD programs and to the block
                     // diagram for FBD programs.
-                    if ( lad.ProgType == Enum_ProgramType.LD)
+                    if ( lad.ProgType == Enum_ProgramType.Lad)
                     {
                         lad.IsAccepted = flag;
                     }
@@ -525,9 +516,9 @@ namespace Draverio.Core.Programs.Syncs
                                 {
                                     continue;
                                 }
-                                if (u.Type?.E != Enum_SfcType.bitin)
+                                if (u.Type?.E != Enum_SfcType.Step)
                                 {
-                                    if (u.Type?.E != Enum_SfcType.bitout)
+                                    if (u.Type?.E != Enum_SfcType.Start)
                                     {
                                         continue;
                                     }
@@ -562,7 +553,7 @@ namespace Draverio.Core.Programs.Syncs
                                 for( int ij = 0; ij < sn.Count; ij++)
                                 {
                                     var su = sn[ij];
-                                    if (su.Type.E == Enum_IStlUnitType.STL_UNIT_tecam)
+                                    if (su.Type.E == Enum_IStlUnitType.TECAM)
                                     {
                                         var ds = (TECAMDataSet)su.LadUnit.Ex;
                                         if ( _metas == null || !_metas.Contains(ds.Order))
@@ -570,7 +561,7 @@ namespace Draverio.Core.Programs.Syncs
                                             _metas.Add(ds.Order);
                                             continue;
                                         }
-                                        su.LadUnit.Error = new LadError( Enum_ILadError.TECAM_DATA_SET, string.Format( Common.Properties.Resources.TECAMDATASET_OrderDuplicated));
+                                        su.LadUnit.Error = new LadError( Enum_ILadError.ExError, string.Format( Common.Properties.Resources.TECAMDATASET_OrderDuplicated));
                                     }
                                 }
                             }
@@ -583,7 +574,7 @@ namespace Draverio.Core.Programs.Syncs
                         // styling.
                         Exception err = exce;
                         MW.DispatcherInvoke(()=>{
-                            MSG.Error(err);
+                            MW.ShowError(err.Message);
                         });
                 }finally{
 
@@ -593,7 +584,7 @@ namespace Draverio.Core.Programs.Syncs
                 }
                 break;
 
-                case Enum_IProgramSyncTask.COMPILE_BIN:
+                case Enum_IProgramSyncTask.G_FbkSourceCompile:
                     var curprog = MC.Pro;
 
                     if ( curprog != null)
@@ -630,7 +621,7 @@ namespace Draverio.Core.Programs.Syncs
                         if (string.IsNullOrEmpty(curprog.FbkCFile))
                         {
                             curprog.FbkCFile = downfs;
-                            if ( cpu.Platform != Enum_DeviceCpuPlatform.linux)
+                            if ( cpu.Platform != Enum_DeviceCpuPlatform.Linux)
                             {
                                 curprog.FbkSFile = downss;
                                 curprog.FbkOFile = downos;
@@ -734,7 +725,7 @@ namespace Draverio.Core.Programs.Syncs
                     var prot =  MC.Pro;
 
                     // For each library memory region, c sums the counts of every library range
-                    // shared TOGETHER over that base and block.
+                    // shared (Shared) over that base and block.
                     foreach(var lt in prot.LibMems)
                     {
                         var c = 0;
@@ -751,7 +742,7 @@ namespace Draverio.Core.Programs.Syncs
                             {
                                 vr.SetPrivateMode();
                             }
-                            if ( vr.ShareMode.E != Enum_LibValRangeShareMode.TOGETHER)
+                            if ( vr.ShareMode.E != Enum_LibValRangeShareMode.Shared)
                             {
                                 continue;
                             }
@@ -777,7 +768,7 @@ namespace Draverio.Core.Programs.Syncs
 
                 break;
 
-                case Enum_IProgramSyncTask.REFRESH_SEGTREE_CHECK:
+                case Enum_IProgramSyncTask.CheckMultiReference:
 
                     var up = MC.Pro.VS.ErrorTalker;
 
@@ -792,7 +783,7 @@ namespace Draverio.Core.Programs.Syncs
                             {
                                 continue;
                             }
-                            if (vb.DefaultDataType.E != Enum_ValDataType.BIT)
+                            if (vb.DefaultDataType.E != Enum_IValDataType.BOOL)
                             {
                                 continue;
                             }
@@ -818,7 +809,7 @@ namespace Draverio.Core.Programs.Syncs
                                     {
                                         continue;
                                     }
-                                    if ( lv.Parent.Type.E != Enum_ILadUnitType.O)
+                                    if ( lv.Parent.Type.E != Enum_ILadUnitType.OUT)
                                     {
                                         continue;
                                     }
@@ -834,7 +825,7 @@ namespace Draverio.Core.Programs.Syncs
                                         continue;
                                     }
                                     // up may be null, and then the error has no message text.
-                                    lv.Parent.Error = new LadError( Enum_ILadError.COIL_SAME_BIT_CANNOT_TWICE, up?.GetMessage(Enum_ILadError.COIL_SAME_BIT_CANNOT_TWICE, lv.Parent, lv));
+                                    lv.Parent.Error = new LadError( Enum_ILadError.MultiCoil, up?.GetMessage(Enum_ILadError.MultiCoil, lv.Parent, lv));
 
                                 }
 
@@ -868,7 +859,7 @@ namespace Draverio.Core.Programs.Syncs
 
                                     var lt = lv.Parent.Type.E;
 
-                                    if ( lt != Enum_ILadUnitType.TMR && lt != Enum_ILadUnitType.SMR && lt != Enum_ILadUnitType.SS)
+                                    if ( lt != Enum_ILadUnitType.TON && lt != Enum_ILadUnitType.SMR && lt != Enum_ILadUnitType.SS)
                                     {
                                         continue;
                                     }
@@ -887,7 +878,7 @@ namespace Draverio.Core.Programs.Syncs
                                     {
                                         continue;
                                     }
-                                    lv.Parent.Error = new LadError( Enum_ILadError.TIMER_SAME_NO_CANNOT_TWICE, up?.GetMessage(Enum_ILadError.TIMER_SAME_NO_CANNOT_TWICE, lv.Parent, lv));
+                                    lv.Parent.Error = new LadError( Enum_ILadError.MultiTimer, up?.GetMessage(Enum_ILadError.MultiTimer, lv.Parent, lv));
                                     continue;
                                 }
 
@@ -939,7 +930,7 @@ namespace Draverio.Core.Programs.Syncs
                                     {
                                         continue;
                                     }
-                                    lv.Parent.Error = new LadError( Enum_ILadError.COUNTER_SAME_NO_CANNOT_TWICE, up?.GetMessage(Enum_ILadError.COUNTER_SAME_NO_CANNOT_TWICE, lv.Parent, lv));
+                                    lv.Parent.Error = new LadError( Enum_ILadError.MultiCounter, up?.GetMessage(Enum_ILadError.MultiCounter, lv.Parent, lv));
 
 
                                 }
@@ -987,7 +978,7 @@ namespace Draverio.Core.Programs.Syncs
                                     {
                                         continue;
                                     }
-                                        lv.Parent.Error = new LadError( Enum_ILadError.COUNTER_SAME_NO_CANNOT_TWICE, up?.GetMessage(Enum_ILadError.COUNTER_SAME_NO_CANNOT_TWICE, lv.Parent, lv));
+                                        lv.Parent.Error = new LadError( Enum_ILadError.MultiCounter, up?.GetMessage(Enum_ILadError.MultiCounter, lv.Parent, lv));
                                 }
 
                             }    
@@ -998,7 +989,7 @@ namespace Draverio.Core.Programs.Syncs
                 break;
             
 
-                case Enum_IProgramSyncTask.CONVERT_BACKWORK:
+                case Enum_IProgramSyncTask.Change_ProgramType:
                     if ( lad != null)
                     {
                         _OtherCorpoStylelizePreview();
@@ -1012,7 +1003,7 @@ namespace Draverio.Core.Programs.Syncs
                         
                             switch(ln.ProgType)
                             {
-                                case Enum_ProgramType.LD:
+                                case Enum_ProgramType.Lad:
                                     foreach(var lu in ln.GetAll())
                                     {
                                         lu.Tick1 = -1;
@@ -1074,7 +1065,7 @@ namespace Draverio.Core.Programs.Syncs
                     
                                     switch( ln.ProgType)
                                     {
-                                        case Enum_ProgramType.LD:
+                                        case Enum_ProgramType.Lad:
                                             foreach(var lu in ln.GetR(0,ln.Width-1,k0,k1-1))
                                             {
                                                 if (lu.IsHLine)
@@ -1156,7 +1147,7 @@ namespace Draverio.Core.Programs.Syncs
                             var ln = lad[i];
                             switch( ln.ProgType)
                             {
-                                case Enum_ProgramType.LD:
+                                case Enum_ProgramType.Lad:
                                     foreach(var lu in ln.GetAll())
                                     {
                                         if (lu.Tick1 < 0)
@@ -1273,12 +1264,12 @@ namespace Draverio.Core.Programs.Syncs
                             if ( prog.Finished >= prog.Total)
                             {
                                 MW.DispatcherInvoke(()=>{
-                                    Common.Mains.LogicDesigner.UCHelps.UserTask.Instance.Close();
+                                    MW.DialogClose();
                                 });
                             }
                         }
 
-                        MW.DispatcherInvoke(new Action( Te));
+                        MW.DispatcherInvoke(new Action( th));
                     
                     }
 
@@ -1333,7 +1324,7 @@ namespace Draverio.Core.Programs.Syncs
 
                                 switch( ln.ProgType)
                                 {
-                                    case Enum_ProgramType.LD:
+                                    case Enum_ProgramType.Lad:
                                         foreach( var lu in ln.GetAll())
                                         {
                                             // STB units with ST or checker errors get ST_ERROR
@@ -1345,7 +1336,7 @@ namespace Draverio.Core.Programs.Syncs
                                                 {
                                                     if ( ((IStCore)stb).Errors.Count() > 0 || stb.StErrors_FromStlChecker.Count() > 0)
                                                     {
-                                                        lu.Error = new LadError( Enum_ILadError.ST_ERROR);
+                                                        lu.Error = new LadError( Enum_ILadError.StbError);
                                                     }
                                                 }
                                             }
@@ -1355,7 +1346,7 @@ namespace Draverio.Core.Programs.Syncs
                                                 // Duplicate coil, timer, counter and same-address
                                                 // errors are listed as warnings. Every other error
                                                 // code is listed as an error.
-                                                if ( le == Enum_ILadError.COIL_SAME_BIT_CANNOT_TWICE || le == Enum_ILadError.TIMER_SAME_NO_CANNOT_TWICE || le == Enum_ILadError.COUNTER_SAME_NO_CANNOT_TWICE || le == Enum_ILadError.SAME_ADDRESS_WARNING)
+                                                if ( le == Enum_ILadError.MultiCoil || le == Enum_ILadError.MultiTimer || le == Enum_ILadError.MultiCounter || le == Enum_ILadError.SAME_ADDRESS_WARNING)
                                                 {
                                                     items.Add( (IErrorItem)warc.Create( lu));
                                                 }
@@ -1383,14 +1374,14 @@ namespace Draverio.Core.Programs.Syncs
                                         for( int k = 0; k < ln.StlNet.Count; k++)
                                         {
                                             var su = ln.StlNet[k];
-                                            if ( su.LadUnit?.Error == null && su.Type.E == Enum_IStlUnitType.STL_UNIT_stb)
+                                            if ( su.LadUnit?.Error == null && su.Type.E == Enum_IStlUnitType.STB)
                                             {
                                                 var stb = su.LadUnit.Ex as ISTB;
                                                 if ( stb != null)
                                                 {
                                                     if ( ((IStCore)stb).Errors.Count() > 0 || stb.StErrors_FromStlChecker.Count() > 0)
                                                     {
-                                                        su.LadUnit.Error = new LadError( Enum_ILadError.ST_ERROR);
+                                                        su.LadUnit.Error = new LadError( Enum_ILadError.StbError);
                                                     }
                                                 }
                                             }
@@ -1403,7 +1394,7 @@ namespace Draverio.Core.Programs.Syncs
                                             else if ( su.LadUnit?.Error != null)
                                             {
                                                 var le = su.LadUnit.Error.E;
-                                                if ( le == Enum_ILadError.COIL_SAME_BIT_CANNOT_TWICE || le == Enum_ILadError.TIMER_SAME_NO_CANNOT_TWICE || le == Enum_ILadError.COUNTER_SAME_NO_CANNOT_TWICE || le == Enum_ILadError.SAME_ADDRESS_WARNING)
+                                                if ( le == Enum_ILadError.MultiCoil || le == Enum_ILadError.MultiTimer || le == Enum_ILadError.MultiCounter || le == Enum_ILadError.SAME_ADDRESS_WARNING)
                                                 {
                                                     items.Add( (IErrorItem)warc.Create( su));
                                                 }
@@ -1435,7 +1426,7 @@ namespace Draverio.Core.Programs.Syncs
                                                 {
                                                     if ( ((IStCore)stb).Errors.Count() > 0 || stb.StErrors_FromStlChecker.Count() > 0)
                                                     {
-                                                        fu.LadUnit.Error = new LadError( Enum_ILadError.ST_ERROR);
+                                                        fu.LadUnit.Error = new LadError( Enum_ILadError.StbError);
                                                     }
                                                 }
                                             }
@@ -1446,7 +1437,7 @@ namespace Draverio.Core.Programs.Syncs
                                             else if ( fu.LadUnit?.Error != null)
                                             {
                                                 var le = fu.LadUnit.Error.E;
-                                                if ( le == Enum_ILadError.COIL_SAME_BIT_CANNOT_TWICE || le == Enum_ILadError.TIMER_SAME_NO_CANNOT_TWICE || le == Enum_ILadError.COUNTER_SAME_NO_CANNOT_TWICE || le == Enum_ILadError.SAME_ADDRESS_WARNING)
+                                                if ( le == Enum_ILadError.MultiCoil || le == Enum_ILadError.MultiTimer || le == Enum_ILadError.MultiCounter || le == Enum_ILadError.SAME_ADDRESS_WARNING)
                                                 {
                                                     items.Add( (IErrorItem)warc.Create( fu));
                                                 }
@@ -1596,14 +1587,14 @@ namespace Draverio.Core.Programs.Syncs
                                             {
                                                 continue;
                                             }
-                                            re = Enum_GccResult.ERROR;
+                                            re = Enum_GccResult.Error;
                                         }
                                         switch( re)
                                         {
-                                            case Enum_GccResult.ERROR:
+                                            case Enum_GccResult.Error:
                                                 ei = errc.Create( (IFuncBlock)fb, r.Line - ph.LineStart + ph.OriginLineStart, r.Column);
                                             break;
-                                            case Enum_GccResult.WARNING:
+                                            case Enum_GccResult.Warning:
                                                 ei = warc.Create( (IFuncBlock)fb, r.Line - ph.LineStart + ph.OriginLineStart, r.Column);
                                             break;
                                         }
@@ -1653,14 +1644,14 @@ namespace Draverio.Core.Programs.Syncs
                                         {
                                             continue;
                                         }
-                                        re = Enum_GccResult.ERROR;
+                                        re = Enum_GccResult.Error;
                                     }
                                     switch( re)
                                     {
-                                        case Enum_GccResult.ERROR:
+                                        case Enum_GccResult.Error:
                                             ei = errc.Create( (IFuncBlock)fb, r.Line - fb.CLineStart, r.Column);
                                         break;
-                                        case Enum_GccResult.WARNING:
+                                        case Enum_GccResult.Warning:
                                             ei = warc.Create( (IFuncBlock)fb, r.Line - fb.CLineStart, r.Column);
                                         break;
                                     }
@@ -1710,7 +1701,7 @@ namespace Draverio.Core.Programs.Syncs
                                         {
                                             continue;
                                         }
-                                        re = Enum_GccResult.ERROR;
+                                        re = Enum_GccResult.Error;
                                     }
                                     List<int> lines = null;
                                     List<int> cols = null;
@@ -1723,10 +1714,10 @@ namespace Draverio.Core.Programs.Syncs
                                     }
                                     switch( re)
                                     {
-                                        case Enum_GccResult.ERROR:
+                                        case Enum_GccResult.Error:
                                             ei = errc.Create( fb, line, col);
                                         break;
-                                        case Enum_GccResult.WARNING:
+                                        case Enum_GccResult.Warning:
                                             ei = warc.Create( fb, line, col);
                                         break;
                                     }
@@ -1781,7 +1772,7 @@ namespace Draverio.Core.Programs.Syncs
                             for( int i = 0; i < results.Count; i++)
                             {
                                 var gccitem = results[i];
-                                if ( gccitem.E != Enum_GccResult.UNDEFINED_REFERENCE)
+                                if ( gccitem.E != Enum_GccResult.UndefinedReference)
                                 {
                                     continue;
                                 }
@@ -1945,17 +1936,17 @@ namespace Draverio.Core.Programs.Syncs
 
                 break;
 
-                case Enum_IProgramSyncTask.FIND_ALL_COMPLETED:
+                case Enum_IProgramSyncTask.UpdateFindList:
                     var findprog = progress as FindProgress;
                     MW.DispatcherInvoke(()=>{ MW.RefreshFindResults(findprog); });
                 break;
 
-                case Enum_IProgramSyncTask.REPLACE_ALL_COMPLETED:
+                case Enum_IProgramSyncTask.UpdateReplaceList:
                     var replprog = progress as ReplaceProgress;
                     MW.DispatcherInvoke(()=>{ MW.RefreshReplaceResults(replprog); });
                 break;
 
-                case Enum_IProgramSyncTask.REFRESH_IA:
+                case Enum_IProgramSyncTask.UpdateInteraction:
                     // The list is not rebuilt while MC.Backwork is set.
                     if ( !MC.Backwork)
                     {
@@ -1965,7 +1956,7 @@ namespace Draverio.Core.Programs.Syncs
                         // address.
                         ia.Clear();
                         proia.ForEachLadVal(
-                            ( lv)=>{ ia.Add(lv); },
+                            ( lv)=>{ ia.Visit(lv as LadVal); },
                             ( ln)=>{ });
                         ia.SortByAddress();
                         ia.IvItemsChanged();
@@ -1973,7 +1964,7 @@ namespace Draverio.Core.Programs.Syncs
                     }
                 break;
 
-                case Enum_IProgramSyncTask.REFRESH_CALLSOURCE:
+                case Enum_IProgramSyncTask.UpdateCallSourceList:
                     var procs = MC.Pro as Project;
                     // All call-source lists are cleared first, including those of ST programs.
                     // Without this, rerunning would add each caller again.
@@ -1999,7 +1990,7 @@ namespace Draverio.Core.Programs.Syncs
                     MW.DispatcherInvoke(()=>{ MW.RefreshTreeView(); });
                 break;
 
-                case Enum_IProgramSyncTask.COMPILE_COUNTER_RESET:
+                case Enum_IProgramSyncTask.GenerateCounterReset:
                     // This runs unless direct machine binary mode is on without CTD. Direct mode
                     // only writes the source, while the project path also queues its compile.
                     if ( !DAS.IsDirectlyCreateMachineBinary() || DAS.UsedCtd)
@@ -2008,7 +1999,7 @@ namespace Draverio.Core.Programs.Syncs
                         cpur = pc.Device.Cpu;
                         // Counter-reset code is made only after a successful compile, only while
                         // no user binary exists, and never on Linux.
-                        if ( cpur != null && pc.IsCompileSuccessed && string.IsNullOrEmpty(pc.UserBinFile) && cpur.Platform != Enum_DeviceCpuPlatform.linux)
+                        if ( cpur != null && pc.IsCompileSuccessed && string.IsNullOrEmpty(pc.UserBinFile) && cpur.Platform != Enum_DeviceCpuPlatform.Linux)
                         {
                             var crsts = string.Format( "{0}\\downcrst.c", CompileSystem.Dir_Build);
                             var crsto = string.Format( "{0}\\downcrst.o", CompileSystem.Dir_Build);
@@ -2027,7 +2018,7 @@ namespace Draverio.Core.Programs.Syncs
                     }
                 break;
 
-                case Enum_IProgramSyncTask.COMPILE_BIN_FAKESBRK:
+                case Enum_IProgramSyncTask.GenerateFakeSbrk:
                     
                     pc =  MC.Pro;
                     cpur = pc.Device.Cpu;
@@ -2035,7 +2026,7 @@ namespace Draverio.Core.Programs.Syncs
                     {
                         if ( pc.IsCompileSuccessed)
                         {
-                            if( cpur.Platform != Enum_DeviceCpuPlatform.linux)
+                            if( cpur.Platform != Enum_DeviceCpuPlatform.Linux)
                             {       
                                 {
                                     var fakesbrk = string.Format( "{0}\\fake_sbrk.c", CompileSystem.Dir_Build);
@@ -2049,14 +2040,14 @@ namespace Draverio.Core.Programs.Syncs
 
                 break;
 
-                case Enum_IProgramSyncTask.MEM_PROTECT:                
+                case Enum_IProgramSyncTask.GenerateMemoryProtect:                
                     pc =  MC.Pro;
                     cpur = pc.Device.Cpu;
                     if ( cpur != null)
                     {
                         if ( pc.IsCompileSuccessed)
                         {
-                            if( cpur.Platform != Enum_DeviceCpuPlatform.linux)
+                            if( cpur.Platform != Enum_DeviceCpuPlatform.Linux)
                             {                                                               
                                 {
                                     var mems = string.Format( "{0}\\downc_mempt.s", CompileSystem.Dir_Build);
@@ -2070,7 +2061,7 @@ namespace Draverio.Core.Programs.Syncs
 
                 break;
 
-                case Enum_IProgramSyncTask.ISR_INITIALIZE:
+                case Enum_IProgramSyncTask.GenerateItrProgramShell:
                 
                     pc =  MC.Pro;
                     cpur = pc.Device.Cpu;
@@ -2117,7 +2108,7 @@ namespace Draverio.Core.Programs.Syncs
 
                 break;
 
-                case Enum_IProgramSyncTask.COMPILE_BIN_SIMU:
+                case Enum_IProgramSyncTask.GenerateSimu:
                     if ( lad != null)
                     {
                         if ( lad.Parent.IsCompileSuccessed)
@@ -2138,7 +2129,7 @@ namespace Draverio.Core.Programs.Syncs
                 
                 break;
 
-                case Enum_IProgramSyncTask.COMPILE_ITRSHELL_SIMU:
+                case Enum_IProgramSyncTask.GenerateSimuItrProgramShell:
 
                     if ( lad != null)
                     {
@@ -2154,7 +2145,7 @@ namespace Draverio.Core.Programs.Syncs
 
                 // Every break in this block still runs the finally. GccWorkingLevel is lowered and
                 // IvDownloadDataPrepare runs on every exit, including early ones.
-                case Enum_IProgramSyncTask.COMPILE_BIN_FINAL:                
+                case Enum_IProgramSyncTask.GenerateBin:                
 
                     try{   
 
@@ -2183,7 +2174,7 @@ namespace Draverio.Core.Programs.Syncs
                     // ends this step.
                     if( CompileSystem.IsOnlineDownloadStrategy == false)
                     {
-                        var l_LAD = pc.Lads.FirstOrDefault(x=>x.ProgType != Enum_ProgramType.NONE);
+                        var l_LAD = pc.Lads.FirstOrDefault(x=>x.ProgType != Enum_ProgramType.None);
                         if ( l_LAD != null)
                         {
                             break;
@@ -2252,7 +2243,7 @@ namespace Draverio.Core.Programs.Syncs
 
                                     // The input argument covers every file added since c. If c is
                                     // 2 and five files were added, the argument is Input(2, 5).
-                                    gt.Args.Add( GccArg.Empty.Clone(gt).Input(c, gt.SourceFiles.Count() - c));
+                                    gt.AddArg( GccArg.Empty.Clone(gt).Input(c, gt.SourceFiles.Count() - c));
                                 }
                                 else if ( fi.E == Enum_DeviceCpuGccConfig.USER_SOURCE_CODE)
                                 {
@@ -2268,7 +2259,7 @@ namespace Draverio.Core.Programs.Syncs
                                         gt.SourceFiles.Add(lad.CFile);
                                     }
 
-                                    gt.Args.Add( GccArg.Empty.Clone(gt).Input(c, gt.SourceFiles.Count() - c));
+                                    gt.AddArg( GccArg.Empty.Clone(gt).Input(c, gt.SourceFiles.Count() - c));
                                     
 
                                 }
@@ -2283,7 +2274,7 @@ namespace Draverio.Core.Programs.Syncs
                     else
                     {
                         var downs = string.Format( "{0}\\{1}", CompileSystem.Dir_Build, "downc.elf");
-                        if ( cpur.Platform == Enum_DeviceCpuPlatform.linux)
+                        if ( cpur.Platform == Enum_DeviceCpuPlatform.Linux)
                         {
                             downs = string.Format( "{0}\\{1}", CompileSystem.Dir_Build, "downc.so");
                         }
@@ -2340,7 +2331,7 @@ namespace Draverio.Core.Programs.Syncs
                                     }
                                 }
 
-                                gt.Args.Add( GccArg.Empty.Clone(gt).Input(c, gt.SourceFiles.Count() - c));
+                                gt.AddArg( GccArg.Empty.Clone(gt).Input(c, gt.SourceFiles.Count() - c));
                             }
                             else if ( fi.E == Enum_DeviceCpuGccConfig.USER_SOURCE_CODE)
                             {
@@ -2356,7 +2347,7 @@ namespace Draverio.Core.Programs.Syncs
                                     gt.SourceFiles.Add(lad.CFile);
                                 }
 
-                                gt.Args.Add( GccArg.Empty.Clone(gt).Input(c, gt.SourceFiles.Count() - c));
+                                gt.AddArg( GccArg.Empty.Clone(gt).Input(c, gt.SourceFiles.Count() - c));
 
                             }
                             else
@@ -2368,7 +2359,7 @@ namespace Draverio.Core.Programs.Syncs
                         // On Linux the shared object itself becomes BinFile. Elsewhere objcopy
                         // turns the ELF into a .bin named with a random number, so each build gets
                         // a new file name.
-                        if ( cpur.Platform == Enum_DeviceCpuPlatform.linux)
+                        if ( cpur.Platform == Enum_DeviceCpuPlatform.Linux)
                         {
                             pc.BinFile = downs;
                         }
@@ -2383,8 +2374,8 @@ namespace Draverio.Core.Programs.Syncs
                             gt = new GccTask( Dev, CompileSystem.Arm_OBJCOPY);
                             gt.SourceFiles.Add( downs);
                             gt.TargetFiles.Add( downo1);
-                            gt.Args.Add( GccArg.O_Binary.Clone(gt).Input(0));
-                            gt.Args.Add( GccArg.Empty.Clone(gt).Output(0));
+                            gt.AddArg( GccArg.O_Binary.Clone(gt).Input(0));
+                            gt.AddArg( GccArg.Empty.Clone(gt).Output(0));
                             // The online strategy strips the ladder section from the firmware
                             // image. The user image built in COMPILE_BIN_USER_EXECONLY keeps only
                             // that section.
@@ -2414,7 +2405,7 @@ namespace Draverio.Core.Programs.Syncs
                     }
                 break;  
 
-                case Enum_IProgramSyncTask.COMPILE_BIN_USER:
+                case Enum_IProgramSyncTask.GenerateUserBin:
 
                     var appp =  MC.Pro;
                     var mppp = appp?.Device?.Cpu;
@@ -2462,7 +2453,7 @@ namespace Draverio.Core.Programs.Syncs
 
                 break;
                 
-                case Enum_IProgramSyncTask.COMPILE_BINARYINFOS: // 生成二进制映射文件
+                case Enum_IProgramSyncTask.GenerateDisassemblyAuxiliaries: // 生成二进制映射文件
                     {
                         var disasm_aux = string.Format( "{0}\\disasm_aux.bin", CompileSystem.Dir_Build);
                         var map_aux = string.Format( "{0}\\map_aux.bin", CompileSystem.Dir_Build);
@@ -2515,7 +2506,7 @@ namespace Draverio.Core.Programs.Syncs
                                     {
                                         for( int i = 0; i < mppp.FinalTasks.Count(); i++)
                                         { 
-                                            var fif = mppp.FinalTasks[i];
+                                            var fif = mppp.FinalTasks.ElementAt(i);
                                             var gt = MC.Cpl.CreateToolTask( Dev, fif.Tool) as GccTask;
                                             gt.IsCritical = true;
                                             var outs = string.Format( "{0}\\downuser.bin", CompileSystem.Dir_Build);
@@ -2630,7 +2621,7 @@ namespace Draverio.Core.Programs.Syncs
                                                         }
                                                     }
 
-                                                    gt.Args.Add( GccArg.Empty.Clone(gt).Input(c, gt.SourceFiles.Count() - c));
+                                                    gt.AddArg( GccArg.Empty.Clone(gt).Input(c, gt.SourceFiles.Count() - c));
                                                 }
                                                 else
                                                 {
@@ -2786,7 +2777,7 @@ namespace Draverio.Core.Programs.Syncs
                                                     }
                                                 }
 
-                                                gt.Args.Add( GccArg.Empty.Clone(gt).Input(c, gt.SourceFiles.Count() - c));
+                                                gt.AddArg( GccArg.Empty.Clone(gt).Input(c, gt.SourceFiles.Count() - c));
                                             }
                                             else
                                             {
@@ -2805,8 +2796,8 @@ namespace Draverio.Core.Programs.Syncs
                                         gt = new GccTask( Dev, CompileSystem.Arm_OBJCOPY);
                                         gt.SourceFiles.Add( downs);
                                         gt.TargetFiles.Add(otps);
-                                        gt.Args.Add( GccArg.O_Binary.Clone(gt).Input(0));
-                                        gt.Args.Add( GccArg.Empty.Clone(gt).Output(0));
+                                        gt.AddArg( GccArg.O_Binary.Clone(gt).Input(0));
+                                        gt.AddArg( GccArg.Empty.Clone(gt).Output(0));
                                         // Only the ladder section goes into the user binary,
                                         // matching the section the online firmware image strips.
                                         gt.Args.Add( GccArg.OnlySection_Ladder);
@@ -2835,7 +2826,7 @@ namespace Draverio.Core.Programs.Syncs
 
 
                 
-            case Enum_IProgramSyncTask.TREE_COMPLILE:
+            case Enum_IProgramSyncTask.DetermineITPR:
 
                     if ( lad != null)
                     {
@@ -2855,7 +2846,7 @@ namespace Draverio.Core.Programs.Syncs
                                     var su = sln[j];
                                     // Only programs named by a CALLSUB statement in some program
                                     // get IsITR set.
-                                    if ( su?.Type?.E != Enum_IStlUnitType.STL_UNIT_CALLSUB)
+                                    if ( su?.Type?.E != Enum_IStlUnitType.CALL)
                                     {
                                         continue;
                                     }
@@ -2879,7 +2870,7 @@ namespace Draverio.Core.Programs.Syncs
                 break;
 
 
-            case Enum_IProgramSyncTask.COMPILE_STBS:
+            case Enum_IProgramSyncTask.AllocPulseUsedId:
 
                     if ( lad != null)
                     {
@@ -2905,7 +2896,7 @@ namespace Draverio.Core.Programs.Syncs
                 break;
 
 
-               case Enum_IProgramSyncTask.SAVE_NORMAL:
+               case Enum_IProgramSyncTask.Save:
                 MW.ProjectSaveingBegin();
                 // A failed save is only written to the log. ProjectSaveingEnd runs either way.
                 try{
@@ -2929,7 +2920,7 @@ namespace Draverio.Core.Programs.Syncs
                 break;
 
 
-                case Enum_IProgramSyncTask.OPEN_NORMAL: // 执行加载进度
+                case Enum_IProgramSyncTask.Load: // 执行加载进度
                 
                     MW.ProjectOpeningBegin();
                     if ( lad.Parent.Progress is TranslatorProgress)
@@ -3000,14 +2991,14 @@ namespace Draverio.Core.Programs.Syncs
                
 
 
-                case Enum_IProgramSyncTask.OPEN_SYNCTAR_REF:
+                case Enum_IProgramSyncTask.Find:
                 
                 
                 var findi = progress as FindProgress;
                 // A selection that crosses nets searches whole nets N0 through N1 inclusive, so N0
                 // = 2 and N1 = 4 searches nets 2, 3 and 4. A selection inside one net searches
                 // only its rectangle.
-                if ( findi.Task.Range.E == Enum_FindRange.SELECTRECT)
+                if ( findi.Task.Range.E == Enum_FindRange.Selection)
                 {
                     if ( lad.Select.IsCross)
                     {
@@ -3046,7 +3037,7 @@ namespace Draverio.Core.Programs.Syncs
 
                 #region REPLACE_SINGLE
 
-                case Enum_IProgramSyncTask.REPLACE_SINGLE:
+                case Enum_IProgramSyncTask.Replace:
                 
                 var rept = progress as ReplaceProgress;
                 var req = rept.Task;                
@@ -3142,7 +3133,7 @@ namespace Draverio.Core.Programs.Syncs
 
                 #region REPLACE_SINGLE
 
-                case Enum_IProgramSyncTask.REPLACE_SINGLE_LABEL:
+                case Enum_IProgramSyncTask.ReplaceLabel:
                     var repplt = progress as ReplaceLabelProgress;
                     var req4 = repplt.Task;
 
@@ -3154,7 +3145,7 @@ namespace Draverio.Core.Programs.Syncs
 
                     break;
 
-                case Enum_IProgramSyncTask.DETERMINE_LABELS:
+                case Enum_IProgramSyncTask.DetermineLabel:
                     var dets = progress as DetermineLabelProgress;
                     var det = dets.Task;
                     lad.Parent.DetermineLabel(det.Label);
@@ -3166,7 +3157,7 @@ namespace Draverio.Core.Programs.Syncs
                 #region FIND_SINGLE
 
                 
-                case Enum_IProgramSyncTask.OPEN_SYNCTAR_SINGLE:                
+                case Enum_IProgramSyncTask.Compare:                
                 {
 
                     var c = MC.ProComparer;
@@ -3198,42 +3189,42 @@ namespace Draverio.Core.Programs.Syncs
                  #endregion
 
 
-                case Enum_IProgramSyncTask.WIZARD_NORMAL:
+                case Enum_IProgramSyncTask.Wizard:
                 if( progress is IWizardProgress)
                 {
                     var w0 = (IWizardProgress)progress;
 
                     MW.WizardBegin();                    
                     MW.DispatcherInvoke(()=>{
-                        W0.ShowStep(w0);
+                        MW.DialogEnter((FrameworkElement)w0.Core.View);
                     });
 
                     // The runner runs on this worker thread between showing and hiding the step.
                     w0.Runner.Run();
-                    MW.DispatcherInvoke(()=>{ W0.Hide(); });
+                    MW.DispatcherInvoke(()=>{ MW.DialogClose(); });
 
                     MW.WizardEnd();            
                 }
 
                 break;
 
-                case Enum_IProgramSyncTask.REPLACING_END:
+                case Enum_IProgramSyncTask.OtherCorpoStylelize:
                     _OtherCorpoStylelizePreview();
                     _OtherCorpoStylelize();
                 break;
 
-                case Enum_IProgramSyncTask.IMPORT_PROGRAMS:
+                case Enum_IProgramSyncTask.Import:
                     MC.Pro.Import(lad);                
                 break;
 
-                case Enum_IProgramSyncTask.EXPORT_PROGRAMS:
+                case Enum_IProgramSyncTask.Export:
                     MC.Pro.Export(lad);
                 break;
 
-                case Enum_IProgramSyncTask.IMPORT_LIBRARY:
+                case Enum_IProgramSyncTask.ImportLibrary:
                     MC.Pro.ImportLibrarySync();
                 break;
-                case Enum_IProgramSyncTask.EXPORT_LIBRARY:
+                case Enum_IProgramSyncTask.ExportLibrary:
                     MC.Pro.ExportLibrary();
                 break;
 
@@ -3244,7 +3235,7 @@ namespace Draverio.Core.Programs.Syncs
                 MW.DispatcherInvoke(()=>{ MW.RemoveLogicMachineEdit(lad); });
                 break;
 
-                case Enum_IProgramSyncTask.APPLY_LABEL:
+                case Enum_IProgramSyncTask.ApplyLabel:
                 var prog2 = progress as ApplyLabelProgress;
                 
                     lad.Parent.ForEachLadVal( 
@@ -3252,7 +3243,11 @@ namespace Draverio.Core.Programs.Syncs
 
                             // Every label in the project is cleared. The net callback advances the
                             // progress by one per net.
-                            res.Label = "";
+                            var vi = (res as LadVal)?.Store?.Parent;
+                            if (vi != null)
+                            {
+                                vi.Label = "";
+                            }
 
                         },
                         ( la)=>{
@@ -3269,7 +3264,7 @@ namespace Draverio.Core.Programs.Syncs
                 }
                 break;
 
-                case Enum_IProgramSyncTask.CREATE_UNDEFFINED_TOPTIONS_LABEL_COMPLETED:
+                case Enum_IProgramSyncTask.CreateUndefinedLabelList:
 
                 if (progress is CreateUndefinedLabelListProgress)
                 {
@@ -3277,16 +3272,11 @@ namespace Draverio.Core.Programs.Syncs
                     lad.Parent.ForEachLadVal( 
                         (res) =>{
 
-                            if ( res.ValInfo != null)
+                            // A value whose text names no defined label puts that text into
+                            // the list.
+                            if ( res.Error?.E == Enum_IValError.Undefined)
                             {
-                                if ( res.ValInfo.UndefinedLabel != null)
-                                {
-                                    var ul = res.ValInfo.UndefinedLabel;
-                                    // Each value with an undefined label adds its unit as a source
-                                    // and puts the label into the list.
-                                    ul.AddSource(res.Parent);
-                                    prog3.List.Add( ul);   
-                                }
+                                prog3.Results.Add( res.Text);
                             }
 
                         },
@@ -3305,7 +3295,7 @@ namespace Draverio.Core.Programs.Syncs
                 break;
                 
 
-                case Enum_IProgramSyncTask.CREATE_SUBROUTINE_COMPLETED:
+                case Enum_IProgramSyncTask.CreateLadExSubRoutine:
 
                 if (progress is CreateSubroutineProgress)
                 {
@@ -3321,7 +3311,7 @@ namespace Draverio.Core.Programs.Syncs
                         sln.StlNet.Clear();
                         lh.Nets.Clear();
                         lh.Nets.Add(sln);
-                        var stlut = StlUnitType.Get( Enum_IStlUnitType.STL_UNIT_m);
+                        var stlut = StlUnitType.Get( Enum_IStlUnitType.LD);
                         var stlue = StlUnit.Create( sln.StlNet, stlut);
                         stlue[0].Text = "M8151";
                         sln.StlNet.Add(stlue);
@@ -3334,14 +3324,14 @@ namespace Draverio.Core.Programs.Syncs
                             // A float first value gives FADD, int or uint gives ADD, and bool
                             // gives SET or RST. Any other non-null value stays DADD. A key with a
                             // null first value gets no statement.
-                            var ee = Enum_ILadUnitType.DADD;
+                            var ee = Enum_ILadUnitType.ADDD;
                             {
                                 
                                 if ( o != null)
                                 {
                                     if( o is float)
                                     {
-                                        ee = Enum_ILadUnitType.FADD;
+                                        ee = Enum_ILadUnitType.ADDF;
                                     }
                                     else if ( o is int || o is uint)
                                     {
@@ -3421,7 +3411,7 @@ namespace Draverio.Core.Programs.Syncs
                 break;
 
 
-                case Enum_IProgramSyncTask.COMPILE_CODESYS_LIBRARY:
+                case Enum_IProgramSyncTask.CodeSys_Check:
 
                 IList<ICsError> errors;
                 var codesys_prog = progress as CompileProgress;
@@ -3445,7 +3435,7 @@ namespace Draverio.Core.Programs.Syncs
                 break;
 
 
-                case Enum_IProgramSyncTask.COMPILE_CODESYS_LIBRARY_FROM_FINAL:
+                case Enum_IProgramSyncTask.CodeSys_GenerateFile:
 
                 var codesys_prog3 = progress as CompileCodeSysLibraryProgress;
                 iproject = codesys_prog3?.Library;
@@ -3458,7 +3448,7 @@ namespace Draverio.Core.Programs.Syncs
 
                 break;
 
-                case Enum_IProgramSyncTask.COMPILE_CODESYS_LIBRARY_FROM_SIMU:
+                case Enum_IProgramSyncTask.CodeSys_GenerateSimu:
 
                 codesys_prog3 = progress as CompileCodeSysLibraryProgress;
                 iproject = codesys_prog3?.Library;
@@ -3470,7 +3460,7 @@ namespace Draverio.Core.Programs.Syncs
 
                 break;
 
-                case Enum_IProgramSyncTask.COMPILE_CODESYS_LIBRARY_FROM_BIN:
+                case Enum_IProgramSyncTask.CodeSys_GenerateBin:
 
                 codesys_prog3 = progress as CompileCodeSysLibraryProgress;
                 iproject = codesys_prog3?.Library;
@@ -3487,7 +3477,7 @@ namespace Draverio.Core.Programs.Syncs
                 break;
 
 
-                case Enum_IProgramSyncTask.COMPILE_ITFALLBACK:
+                case Enum_IProgramSyncTask.CodeSys_LoadLibrary:
                 
                     if ( lad.Parent.Progress is TranslatorProgress)
                     {
@@ -3607,7 +3597,7 @@ namespace Draverio.Core.Programs.Syncs
 
 
 
-                case Enum_IProgramSyncTask.ALL_MODIFIED:
+                case Enum_IProgramSyncTask.RebuildCallThis:
                 
                     if( lad != null)
                     {
@@ -3642,7 +3632,7 @@ namespace Draverio.Core.Programs.Syncs
                 DAS.ClearAttachShells();                
                 break;
 
-                case Enum_IProgramSyncTask.ZAO_PROGSHELL_CREATE_LAD:
+                case Enum_IProgramSyncTask.GenerateFile:
                     var devcpu = MC.Pro.Device.Cpu;
                     if ( lad != null && devcpu != null)
                     {
@@ -3650,7 +3640,7 @@ namespace Draverio.Core.Programs.Syncs
                         // successful compile, with accepted STL, and while CFile is empty.
                         if ( lad.Parent.IsCompileSuccessed && lad.Stl.IsAccepted && string.IsNullOrEmpty(lad.CFile))
                         {
-                            if( devcpu.Platform != Enum_DeviceCpuPlatform.linux)
+                            if( devcpu.Platform != Enum_DeviceCpuPlatform.Linux)
                             {
                                 var downc = string.Format( "{0}\\downc_{1}.c", CompileSystem.Dir_Build, Lad.KeyID);
                                 var downo = string.Format( "{0}\\downc_{1}.o", CompileSystem.Dir_Build, Lad.KeyID);
@@ -3668,7 +3658,7 @@ namespace Draverio.Core.Programs.Syncs
                     }
                 break; // 生成梯形图块二进制文件
 
-                case Enum_IProgramSyncTask.ZAO_CPUSHELL_CREATE_BIN:
+                case Enum_IProgramSyncTask.GenerateDirectlyAsse:
                 
                     var mpsh = MC.Pro;
                     if ( mpsh != null)
@@ -3736,15 +3726,15 @@ namespace Draverio.Core.Programs.Syncs
 
              
 
-                case Enum_IProgramSyncTask.DELETE_LIST_DOWNLOAD_CRITICAL:
+                case Enum_IProgramSyncTask.RemoveDA:
                 DAS.Remove(lad);                                    
                 break; // 从下载缓冲中删除程序块
 
-                case Enum_IProgramSyncTask.DETACH_LIST_DOWNLOAD_CRITICAL:
+                case Enum_IProgramSyncTask.ClearDA:
                 DAS.Clear();                                    
                 break; // 缓冲中全部删除
 
-                case Enum_IProgramSyncTask.MAP_LAD_INFORMATION:
+                case Enum_IProgramSyncTask.InitializeDA:
                 {
                     var mld_v = Dev?.Cpu;
                     var mld_version = mld_v != null ? mld_v.AppVersion : Common.App.Version_Iap;
@@ -3757,12 +3747,12 @@ namespace Draverio.Core.Programs.Syncs
                 }
                 break;
 
-                case Enum_IProgramSyncTask.TRY_REPLACE:
+                case Enum_IProgramSyncTask.Batch_Replace:
 
                 var rt = progress as BatchReplaceProgress;
                 // The selection is handled as in the find task: whole nets for a cross-net
                 // selection, and only the rectangle otherwise.
-                if ( rt.Task.Range.E == Enum_FindRange.SELECTRECT)
+                if ( rt.Task.Range.E == Enum_FindRange.Selection)
                 {
                     if ( lad.Select.IsCross)
                     {
@@ -3796,7 +3786,7 @@ namespace Draverio.Core.Programs.Syncs
 
                 break;
 
-                case Enum_IProgramSyncTask.TRY_REPLACE_END:
+                case Enum_IProgramSyncTask.UpdateBatchReplaceList:
                     ((Project)lad?.Parent)?.IvBatchReplaceCompleted((Lad)lad);
                 break;
 
@@ -3806,9 +3796,9 @@ namespace Draverio.Core.Programs.Syncs
             // After undo and redo style kinds, error items whose unit or value no longer has an
             // error are dropped. Which kinds fall in this range depends on the order the enum
             // declares them.
-            var e = this.Enum;
+            var e = this.E;
 
-            if ( e >= Enum_IProgramSyncTask.ACT && e <= Enum_IProgramSyncTask.SfcREDO)
+            if ( e >= Enum_IProgramSyncTask.Modify && e <= Enum_IProgramSyncTask.SfcRedo)
             {
                 var ies = MW.GetErrorItems();
                 var ieis = new List<object>();
@@ -3854,10 +3844,10 @@ namespace Draverio.Core.Programs.Syncs
 
         }catch(Exception ex1){
             Exception err = ex1;
-            MW?.DispatcherInvoke(()=>{ MSG.Error(err); });
+            MW?.DispatcherInvoke(()=>{ MW.ShowError(err.Message); });
             
             // A failed open clears the backup state.
-            if ( this.Enum == Enum_IProgramSyncTask.OPEN_NORMAL)
+            if ( this.E == Enum_IProgramSyncTask.Load)
             {
                 App.MC.IsBackupLoaded = false;
                 App.MC.BackupFile = null;
@@ -3866,7 +3856,7 @@ namespace Draverio.Core.Programs.Syncs
 
             // The two download-list kinds never release the load or translator lock. The others
             // do, when the project is loading or translating.
-            if( this.Enum != Enum_IProgramSyncTask.DELETE_LIST_DOWNLOAD_CRITICAL && this.Enum != Enum_IProgramSyncTask.DETACH_LIST_DOWNLOAD_CRITICAL)
+            if( this.E != Enum_IProgramSyncTask.RemoveDA && this.E != Enum_IProgramSyncTask.ClearDA)
             {
             if( lad?.Parent != null)
             {
@@ -3879,14 +3869,14 @@ namespace Draverio.Core.Programs.Syncs
             }
             }
             // SDP starts after every open, even a failed one.
-            if(this.Enum == Enum_IProgramSyncTask.OPEN_NORMAL)
+            if(this.E == Enum_IProgramSyncTask.Load)
                 {
                    MC.SDP.Start();
                 }
             // endaction runs even after an exception.
             if( endaction != null)
             {
-                endaction(this);
+                endaction.Invoke(this);
             }
         }
         }

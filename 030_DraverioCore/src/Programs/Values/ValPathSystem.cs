@@ -5,8 +5,6 @@ using Draverio.Common.Mains.Monitor;
 using Draverio.Common.Programs;
 using Draverio.Common.Programs.Values;
 using Draverio.Common.UI;
-using Draverio.Core.Monitors;
-using Draverio.Core.Monitors.Mains;
 using Draverio.Core.Programs.Ladders;
 using Draverio.Core.Programs.Values;
 using System;
@@ -18,11 +16,7 @@ using System.IO;
 using System.Linq;
 using System.Windows;
 using System.Xml.Linq;
-using Draverio.Common.Property;
-using Draverio.Common.Plugins.Codes;
-using Draverio.Core.Programs.Codes;
 using Draverio.Common.MessageBoxs;
-using Draverio.Common.Program;
 
 namespace Draverio.Core.Programs.Values
 {
@@ -121,14 +115,14 @@ namespace Draverio.Core.Programs.Values
                 return;
 
             // Float stores replace the integer reading taken above.
-            if (vs.Store.Dat.E == Enum_IValDataType.SPECIAL_FLOAT)
+            if (vs.Store.Dat.E == Enum_IValDataType.FLOAT)
                 value = vs.Store.GetFloat();
 
             // When a bit value flips between zero and nonzero, a point holding the old Y is
             // inserted 99% of the way to the new time. The line then draws as a near-vertical
             // step. Example: last (1000, 0), new (2000, 1) gives an extra (1990, 0). On empty data
             // the last point is (0, 0).
-            if (vs.Store.Dat.E == Enum_IValDataType.INTEGER_BIT)
+            if (vs.Store.Dat.E == Enum_IValDataType.BOOL)
             {
                 Point lastpt = item.Data.LastOrDefault();
                 if (value == 0 != (lastpt.Y == 0))

@@ -1,6 +1,5 @@
 using Draverio.Common.Mains;
 using Draverio.Common.Mains.Monitor;
-using Draverio.Common.Mains.Monitor.Visual;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.FBDs;
 using Draverio.Core.Programs;
@@ -19,7 +18,7 @@ namespace Draverio.Core.Programs.FBDs.Analyses {
 		/// says otherwise.
 		/// </summary>
 		bool isaccepted = true;
-		Enum_FbdDirection direction = Enum_FbdDirection.N;
+		Enum_FbdDirection direction = Enum_FbdDirection.Up;
 		int x = 0; int y = 0;
 
 		/// <summary>

@@ -1,4 +1,4 @@
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Programs.FBDs;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Core.Programs.FBDs;
@@ -47,7 +47,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
 
             // Unlike LadCmdRemoveV, the selection always overrides x and y when a unit is
             // selected.
-            if (this.parent.Select.E == Enum_ILadSelect.Unit)
+            if (this.parent.Select.E == Enum_ILadSelect.Single)
             {
                 this.x = this.parent.Select.X;
                 this.y = this.parent.Select.Y;

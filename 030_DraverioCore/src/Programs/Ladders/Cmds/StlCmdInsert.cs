@@ -2,7 +2,6 @@ using Draverio.Common.Programs.STLs;
 using Draverio.Core.Programs.STLs;
 using System;
 using Prg = Draverio.Core.Programs;
-using Cnsl = Draverio.Common.Console;
 using Cmn = Draverio.Common;
 
 namespace  Draverio.Core.Programs.Ladders.Cmds
@@ -36,7 +35,7 @@ namespace  Draverio.Core.Programs.Ladders.Cmds
 			IStlUnit re = stlnet[stladd.ID];
 			StlCmdU su = new StlCmdU(stlnet);
 			su.StlAdds.Add(stladd);
-			if (re != null && re.Type?.E == Cmn.Programs.STLs.Enum_IStlUnitType.Source)
+			if (re != null && re.Type?.E == Cmn.Programs.STLs.Enum_IStlUnitType.NULL)
 				su.StlRemoves.Add((Draverio.Core.Programs.STLs.StlUnit)re);
 			su.Redo();
 			return su;
@@ -44,7 +43,7 @@ namespace  Draverio.Core.Programs.Ladders.Cmds
 		protected override void _GatherReport(LadCmdReport rep)
 		{
 			base._GatherReport(rep);
-			rep.E |= Cmn.Programs.Ladders.Enum_ILadCmdReport.Rea;
+			rep.E |= Cmn.Programs.Ladders.Enum_ILadCmdReport.Stl;
 			rep.Add(stlnet.LadNet);
 		}
 	}

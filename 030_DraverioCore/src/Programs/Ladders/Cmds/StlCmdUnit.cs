@@ -2,7 +2,6 @@ using Draverio.Common.Programs.STLs;
 using Draverio.Core.Programs.STLs;
 using System;
 using Prg = Draverio.Core.Programs;
-using Cnsl = Draverio.Common.Console;
 using Cmn = Draverio.Common;
 
 namespace  Draverio.Core.Programs.Ladders.Cmds
@@ -46,7 +45,7 @@ namespace  Draverio.Core.Programs.Ladders.Cmds
 		protected override void _GatherReport(LadCmdReport rep)
 		{
 			base._GatherReport(rep);
-			rep.E |= Cmn.Programs.Ladders.Enum_ILadCmdReport.Rea;
+			rep.E |= Cmn.Programs.Ladders.Enum_ILadCmdReport.Stl;
 			rep.Add(stlnet.LadNet);
 		}
 

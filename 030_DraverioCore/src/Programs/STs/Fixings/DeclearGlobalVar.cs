@@ -1,8 +1,8 @@
+using System;
 using Draverio.Common;
 using Draverio.Common.Programs;
 using Draverio.Common.Programs.CodeSys.Values;
 using Draverio.Common.Programs.STs;
-using Draverio.Common.Values.Variables;
 using System.ComponentModel;
 using System.Linq;
 using System.Text;
@@ -81,7 +81,7 @@ namespace Draverio.Core.Programs.STs.Fixings
                 if (!(_obj is IStVariableGroup))
                     return false;
 
-                if (((IStVariableGroup)_obj).MainAttribute != Enum_CsVar.VAR_GLOBAL)
+                if (((IStVariableGroup)_obj).MainAttribute != Enum_CsVar.Global)
                     return false;
 
                 return true;
