@@ -92,12 +92,12 @@ namespace Draverio.Dialogs.Projects.PlsBlocks
                 return base.SelectTemplate(_item, container);
             switch (virtualitem.EditStyle)
             {
-                case Enum_PlsVirtualAxisItemEditStyle.DropDownBox:
+                case Enum_PlsVirtualAxisItemEditStyle.Bool:
                     return Selection;
-                case Enum_PlsVirtualAxisItemEditStyle.NumberBox:
+                case Enum_PlsVirtualAxisItemEditStyle.Int:
                     return Int;
-                case Enum_PlsVirtualAxisItemEditStyle.None:
-                case Enum_PlsVirtualAxisItemEditStyle.TextBox:
+                case Enum_PlsVirtualAxisItemEditStyle.ReadOnly:
+                case Enum_PlsVirtualAxisItemEditStyle.Float:
                 default:
                     return null;
             }
