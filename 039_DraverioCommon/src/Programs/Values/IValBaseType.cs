@@ -25,6 +25,8 @@ namespace Draverio.Common.Programs.Values
 		ZR = 52, R = 53, LZ = 54, SW = 55, SR = 56,
 		// Register formats of the Modbus master table (030 ModbusItem)
 		E = 57, EW = 58, BCD = 59, ASCII = 60,
+		// The library's own and environment memory that 009's library memory editor leaves out
+		Lib = 61, Env = 62,
 	}
   ///<summary> 信号のデータの種類を列挙します。 </summary>
 	public enum Enum_IValDataType
