@@ -20,6 +20,20 @@ namespace Draverio.Files.SR3
 
         ContainsUnusedNetwork = 1 << 13,
 
-        RemoveSDOModbusContent = 1 << 14
+        RemoveSDOModbusContent = 1 << 14,
+
+        // What the program's download saves set (010 SR3Saver); this saver reads none of them
+        EditStateYes = 1 << 15,
+        LadderWhereExceptId = 1 << 16,
+        UnitsOnlyByteBoolTimerCounter = 1 << 17,
+        AssemblyAtEnd = 1 << 18,
+        MRegSmiSqiLqiBsiHsiNum1bSmiSqiLqiHsiNum1b = 1 << 19,
+        SequencialPou = 1 << 20,
+        SequentialUnit = 1 << 21,
+        LadderZipped = 1 << 22,
+        MinimumDescription = 1 << 23,
+
+        // A save without comments (010 SR3Saver.DontSaveComment) leaves out the values' comments
+        HeadersNoThumb = RemoveValueInfomation
     }
 }

@@ -4,7 +4,7 @@ namespace Draverio.Files.SR3 {
   using System.Linq;
 
   using Draverio.Common;
-  using Draverio.Common.App;
+  using static Draverio.Common.App;
   using Draverio.Files.SR3.Decrypts;
 
   public class SR3ProjectDecryptor {

@@ -11,18 +11,17 @@ namespace Draverio.Files.SR3
     using Common;
     using Common.Collection;
     using Common.IO;
-    using Common.MathAndLogics;
     using Common.Programs.Ladders;
     using Common.Programs.SFCs;
     using Core;
-    using Core.Programs.CDs;
     using Core.Programs.Devices;
     using Core.Programs.Ladders;
     using Core.Programs.Ladders.LadExs.TECAMs;
     using Core.Programs.Modbuses;
+    using Common.Programs.FBDs;
     using Core.Programs.FBDs;
+    using Core.Programs.FBDs.FbdUnits;
     using Core.Programs.FuncBlocks;
-    using Core.Programs.MathAndLogics;
     using Core.Programs.Planes;
     using Core.Programs.STLs;
     using Core.Programs.SFCs;
@@ -568,7 +567,7 @@ namespace Draverio.Files.SR3
                     case "Sfc":
                         // An empty Sfc item leaves the program without an SFC instead of creating
                         // an empty one.
-                        if (item.Format != SR3ObjectFormat.Empty)
+                        if (item.Format != SR3ObjectFormat.Null)
                         {
                             lad.CreateSfc();
                             Load(item, lad.Sfc);
@@ -738,7 +737,7 @@ namespace Draverio.Files.SR3
                         // For the RLHW_TBX type a new data set is built from the tree and replaces
                         // Ex, while other types load the tree into the Ex they already have, or
                         // skip it if Ex is null.
-                        if (unit.Type.E == Enum_ILadUnitType.RLHW_TBX)
+                        if (unit.Type.E == Enum_ILadUnitType.TECAM)
                         {
                             unit.Ex = TECAMDataSet.Create(extree);
                         }
@@ -825,7 +824,7 @@ namespace Draverio.Files.SR3
                         SR3LadExTreeBack extree = SR3LadExTreeBack.Load(item);
                         // The null-conditional chain means an STL unit with no underlying ladder
                         // unit falls into the else branch.
-                        if (unit.LadUnit?.Type?.E == Enum_ILadUnitType.RLHW_TBX)
+                        if (unit.LadUnit?.Type?.E == Enum_ILadUnitType.TECAM)
                         {
                             unit.LadUnit.Ex = TECAMDataSet.Create(extree);
                         }
@@ -927,6 +926,78 @@ namespace Draverio.Files.SR3
                 }
             }
         }
+        internal FbdUnit LoadUnit(SR3FileObject obj, FbdNet net)
+        {
+            FbdUnitType type = null;
+            foreach (var item in obj.Items)
+            {
+                if (item.Name == "Name") type = FbdUnitType.Parse(item.GetString());
+            }
+            if (null == type) return null;
+            FbdUnit unit = FbdUnit.Create(net, type);
+            if (null == unit) return null;
+            foreach (var item in obj.Items)
+            {
+                switch (item.Name)
+                {
+                    case "X":
+                        unit.X = item.GetInt();
+                        break;
+                    case "Y":
+                        unit.Y = item.GetInt();
+                        break;
+                    case "Width":
+                        unit.Width = item.GetInt();
+                        break;
+                    case "Height":
+                        unit.Height = item.GetInt();
+                        break;
+                    case "Arguments":
+                        // A block with a variable pin count grows to the stored count first.
+                        while (unit is FbdB && unit.Count < item.Items.Count()) unit.InsertValueAt(unit.Count);
+                        for (int j = 0; j < unit.Count && j < item.Items.Count(); ++j)
+                        {
+                            IFbdVal val = unit[j];
+                            if (null == val) continue;
+                            foreach (var subitem in item.Items[j].Items)
+                            {
+                                switch (subitem.Name)
+                                {
+                                    case "X":
+                                        val.X = subitem.GetInt();
+                                        break;
+                                    case "Y":
+                                        val.Y = subitem.GetInt();
+                                        break;
+                                    case "Text":
+                                        val.Text = subitem.GetString();
+                                        break;
+                                    case "Conversion":
+                                        val.Conv = (Enum_FbdValConv)subitem.GetInt();
+                                        break;
+                                    default:
+                                        break;
+                                }
+                            }
+                        }
+                        break;
+                    case "Ex":
+                        SR3LadExTreeBack extree = SR3LadExTreeBack.Load(item);
+                        if (unit.LadUnit?.Type?.E == Enum_ILadUnitType.TECAM)
+                        {
+                            unit.LadUnit.Ex = TECAMDataSet.Create(extree);
+                        }
+                        else
+                        {
+                            unit.LadUnit?.Ex?.Load(extree);
+                        }
+                        break;
+                    default:
+                        break;
+                }
+            }
+            return unit;
+        }
         internal void Load(SR3FileObject obj, Sfc sfc)
         {
             foreach (var item in obj.Items)
@@ -994,7 +1065,7 @@ namespace Draverio.Files.SR3
                             unit.X = x; unit.Y = y; unit.W = width; unit.H = height;
                             unit.Arg0 = arg0; unit.Arg1 = arg1;
                             unit.NetStart = netStart; unit.NetCount = netCount;
-                            sfc.Add(unit);
+                            sfc.Add(new[] { unit });
                         }
                         break;
                     default:

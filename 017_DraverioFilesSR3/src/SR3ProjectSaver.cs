@@ -5,7 +5,8 @@ using System.Xml.Linq;
 using System.IO;
 
 using Draverio.Common;
-using Draverio.Common.App;
+using static Draverio.Common.App;
+using Path = System.IO.Path;
 using Draverio.Common.Files;
 using Draverio.Common.Mains.ProjTrees;
 using Draverio.Common.Collection;
@@ -1510,7 +1511,7 @@ namespace Draverio.Files.SR3
                         if (type == Enum_ILadUnitType.INFO ||
                             type == Enum_ILadUnitType.INFO_16 ||
                             type == Enum_ILadUnitType.INFO_32 ||
-                            type == Enum_ILadUnitType.COMMENT)
+                            type == Enum_ILadUnitType.UNITCOMMENT)
                             return true;
                         return false;
                     })
@@ -1720,7 +1721,7 @@ namespace Draverio.Files.SR3
                             if (etype == Enum_ILadUnitType.INFO ||
                                 etype == Enum_ILadUnitType.INFO_16 ||
                                 etype == Enum_ILadUnitType.INFO_32 ||
-                                etype == Enum_ILadUnitType.COMMENT)
+                                etype == Enum_ILadUnitType.UNITCOMMENT)
                                 return true;
                         }
                         return false;
@@ -1921,7 +1922,7 @@ namespace Draverio.Files.SR3
                             if (etype == Enum_ILadUnitType.INFO ||
                                 etype == Enum_ILadUnitType.INFO_16 ||
                                 etype == Enum_ILadUnitType.INFO_32 ||
-                                etype == Enum_ILadUnitType.COMMENT)
+                                etype == Enum_ILadUnitType.UNITCOMMENT)
                                 return true;
                         }
                         return false;
@@ -2491,7 +2492,7 @@ namespace Draverio.Files.SR3
                                         break;
                                     case "DataTypeFromUser":
                                         // When no user data type is set, BOOL is stored.
-                                        itm.Value = (int)(info.DataTypeFromUser?.E ?? Enum_ValDataType.BOOL);
+                                        itm.Value = (int)(info.DataTypeFromUser?.E ?? Enum_IValDataType.BOOL);
                                         break;
                                 }
                             }

@@ -1164,6 +1164,10 @@ namespace Draverio.Common.Programs.Ladders
         MODWRT,
         Fly,
         Callsp,
+        // 017: the info units that a save without ladder content keeps beside the comment units
+        INFO,
+        INFO_16,
+        INFO_32,
         /// <summary>
         /// NULL is the last member and so has the highest implicit value. It marks "no
         /// instruction". Code that treats it as the end of the list depends on it staying last.

@@ -12,6 +12,10 @@ namespace Draverio.Common.Programs.SFCs
         /// </summary>
         HLine1, HLine2, VLine, Step, Jump, Start, End, Tran,
         /// <summary>
+        /// No unit kind: what an SR3 file's SFC unit without a Type field reads as (017).
+        /// </summary>
+        NONE,
+        /// <summary>
         /// Names the compare engine uses for the two unit kinds that own ladder networks and a
         /// numbered slot: 梯子 the step (its action), グラフ the transition (its condition).
         /// </summary>
