@@ -239,7 +239,7 @@ namespace Draverio.View.UDVs.Visuals
         }
 
         /// <summary>
-        /// Set-value actions run on press. Momentary sets its bool here, and the release handler
+        /// Set-value actions run on press. PressOnReleaseOff sets its bool here, and the release handler
         /// resets it.
         /// </summary>
         protected override void OnMouseLeftButtonDown(MouseButtonEventArgs e)
@@ -257,17 +257,17 @@ namespace Draverio.View.UDVs.Visuals
             {
                 switch (sp.E)
                 {
-                    case Enum_UDVSetValueSp.Toggle:
-                        // Toggle inverts the value in Getter; Setter is not used.
+                    case Enum_UDVSetValueSp.Alternative:
+                        // Alternative inverts the value in Getter; Setter is not used.
                         if (sp is IUDVSetValueSp<bool> spb)
                         {
                             spb.Getter.Value = !spb.Getter.Value;
                         }
                         break;
-                    // Plus adds Getter's value into Setter. Only the listed numeric types are
+                    // Increase adds Getter's value into Setter. Only the listed numeric types are
                     // handled, and any other type does nothing. Short, ushort, int and uint wrap
                     // on overflow unless the build checks arithmetic.
-                    case Enum_UDVSetValueSp.Plus:
+                    case Enum_UDVSetValueSp.Increase:
                         if (sp is IUDVSetValueSp<short> sps)
                         {
                             sps.Setter.Value += sps.Getter.Value;
@@ -293,9 +293,9 @@ namespace Draverio.View.UDVs.Visuals
                             spd.Setter.Value += spd.Getter.Value;
                         }
                         break;
-                    // Minus subtracts the same way. Unsigned types wrap below zero; for example,
+                    // Decrease subtracts the same way. Unsigned types wrap below zero; for example,
                     // uint 0 minus 1 gives 4294967295.
-                    case Enum_UDVSetValueSp.Minus:
+                    case Enum_UDVSetValueSp.Decrease:
                         if (sp is IUDVSetValueSp<short> _sps)
                         {
                             _sps.Setter.Value -= _sps.Getter.Value;
@@ -321,7 +321,7 @@ namespace Draverio.View.UDVs.Visuals
                             _spd.Setter.Value -= _spd.Getter.Value;
                         }
                         break;
-                    case Enum_UDVSetValueSp.Momentary:
+                    case Enum_UDVSetValueSp.PressOnReleaseOff:
                         if (sp is IUDVSetValueSp<bool> spm)
                         {
                             spm.Getter.Value = true;
@@ -353,7 +353,7 @@ namespace Draverio.View.UDVs.Visuals
             {
                 switch (actionsp.E)
                 {
-                    case Enum_UDVActionSp.CloseProject:
+                    case Enum_UDVActionSp.Exit:
                         // The project open in the editor closes through the editor command; any
                         // other project's tab is removed and the project goes back to Idle.
                         if (project == Common.App.MC.UDV)
@@ -369,26 +369,26 @@ namespace Draverio.View.UDVs.Visuals
                     case Enum_UDVActionSp.Restart:
                         executor.Restart();
                         break;
-                    case Enum_UDVActionSp.OpenScreen:
+                    case Enum_UDVActionSp.ShowScreen:
                         // Screen actions need a screen as their first argument; if it is missing
                         // or of another type, the action does nothing.
                         if(actionsp.Args.Count() < 1) break;
                         if (!(actionsp.Args[0] is IUDVScreen _screen1)) break;
                         executor.OpenScreen(_screen1);
                         break;
-                    case Enum_UDVActionSp.CloseAndOpenScreen:
+                    case Enum_UDVActionSp.CloseAndShowScreen:
                         if (actionsp.Args.Count() < 1) break;
                         if (!(actionsp.Args[0] is IUDVScreen _screen2)) break;
                         executor.CloseAndOpenScreen(_screen2);
                         break;
-                    case Enum_UDVActionSp.CloseCurrentScreen:
+                    case Enum_UDVActionSp.CloseScreen:
                         executor.CloseScreen();
                         break;
                 }
             }
             else if (action is IUDVSetValueSp actionssv)
             {
-                if (actionssv.E == Enum_UDVSetValueSp.Momentary)
+                if (actionssv.E == Enum_UDVSetValueSp.PressOnReleaseOff)
                 {
                     if (actionssv is IUDVSetValueSp<bool> spm)
                     {

@@ -62,7 +62,7 @@ namespace Draverio.View.UDVs.Visuals
         {
             if (IsSelected)
             {
-                if (PagesSource?.TitleStyle == UDVPagesTitleStyle.FolderTab)
+                if (PagesSource?.TitleStyle == UDVPagesTitleStyle.Tab)
                 {
                     Background = PagesSource?.SelectedBackground ?? Brushes.White;
                     BorderBrush = PagesSource?.SelectedForeground ?? Brushes.Black;
@@ -91,7 +91,7 @@ namespace Draverio.View.UDVs.Visuals
                     Background = Brushes.Transparent;
                     BorderBrush = PagesSource?.Foreground ?? Brushes.Black;
                 }
-                if (PagesSource?.TitleStyle == UDVPagesTitleStyle.FolderTab)
+                if (PagesSource?.TitleStyle == UDVPagesTitleStyle.Tab)
                 {
                     BorderThickness = new Thickness(1);
                     Margin = new Thickness(4, 2, 4, 2);
@@ -114,7 +114,7 @@ namespace Draverio.View.UDVs.Visuals
             PagesSource?.TitleTemplate?.MakeSameStyle(this);
             // A selected folder tab takes the selected font brush last so it wins over the
             // template's foreground.
-            if (PagesSource?.TitleStyle == UDVPagesTitleStyle.FolderTab && IsSelected)
+            if (PagesSource?.TitleStyle == UDVPagesTitleStyle.Tab && IsSelected)
             {
                 Foreground = PagesSource.SelectedFontBrush;
             }

@@ -218,7 +218,7 @@ namespace Draverio.View.UDVs.Visuals
             {
                 return base.ArrangeOverride(sz);
             }
-            if (core.Direction == Enum_UDVAlertScrollDirection.Left)
+            if (core.Direction == Enum_UDVAlertScrollDirection.ToLeft)
             {
                 // Left scrolling lays items out left to right, starting Offset units past the left
                 // edge.
@@ -355,7 +355,7 @@ namespace Draverio.View.UDVs.Visuals
 
                             switch (core.Order)
                             {
-                                case Enum_UDVAlertScrollOrder.Next:
+                                case Enum_UDVAlertScrollOrder.TimeIncrease:
                                     index++;
                                     // Forward order wraps to 0 after the last alert.
                                     index %= core.Count;
@@ -400,7 +400,7 @@ namespace Draverio.View.UDVs.Visuals
 
                 switch (core.Order)
                 {
-                    case Enum_UDVAlertScrollOrder.Next:
+                    case Enum_UDVAlertScrollOrder.TimeIncrease:
                         // Backward order uses the same wrap as the step above: (ndx + Count - 1) %
                         // Count.
                         ndx = (ndx + 1) % core.Count;

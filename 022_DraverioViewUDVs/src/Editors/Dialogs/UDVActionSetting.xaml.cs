@@ -167,13 +167,13 @@ namespace Draverio.View.UDVs.Editors.Dialogs
 		}
 
 		/// <summary>
-		/// WindowClose shows the window picker and WindowShowWithScreen shows the screen picker;
+		/// CloseWindow shows the window picker and ShowScreen shows the screen picker;
 		/// other kinds show neither.
 		/// </summary>
 		protected virtual void OnActionSpTypeChanged( DependencyPropertyChangedEventArgs e )
 		{
-			SP_Window.Visibility = ActionSpType?.E == Enum_UDVActionSp.WindowClose ? Visibility.Visible : Visibility.Collapsed;
-			SP_Screen.Visibility = ActionSpType?.E == Enum_UDVActionSp.WindowShowWithScreen ? Visibility.Visible : Visibility.Collapsed;
+			SP_Window.Visibility = ActionSpType?.E == Enum_UDVActionSp.CloseWindow ? Visibility.Visible : Visibility.Collapsed;
+			SP_Screen.Visibility = ActionSpType?.E == Enum_UDVActionSp.ShowScreen ? Visibility.Visible : Visibility.Collapsed;
 		}
 
 		#endregion
@@ -633,19 +633,19 @@ namespace Draverio.View.UDVs.Editors.Dialogs
 			switch(ActionType?.E)
 			{
 				case Enum_UDVActionType.ActionSp:
-					// With no ActionSp kind selected, WindowShow is used.
+					// With no ActionSp kind selected, ShowWindow is used.
 					UDVActionSp actionSp = new UDVActionSp()
 					{
-						E = ActionSpType?.E ?? Enum_UDVActionSp.WindowShow
+						E = ActionSpType?.E ?? Enum_UDVActionSp.ShowWindow
 					};
-					// Only WindowShowWithScreen and WindowClose carry an argument; other kinds
+					// Only ShowScreen and CloseWindow carry an argument; other kinds
 					// leave Args unset. The argument is the current selection, which may be null.
 					switch(actionSp.E)
 					{
-						case Enum_UDVActionSp.WindowShowWithScreen:
+						case Enum_UDVActionSp.ShowScreen:
 							actionSp.Args = new object[] { Screen };
 							break;
-						case Enum_UDVActionSp.WindowClose:
+						case Enum_UDVActionSp.CloseWindow:
 							actionSp.Args = new object[] { Window };
 							break;
 					}
@@ -724,8 +724,8 @@ namespace Draverio.View.UDVs.Editors.Dialogs
 			// getter, so Getter is still filled.
 			svsp.Getter = ( SetValueSpType?.UsedGetter ?? false ) ? UI_Getter.GetUDVValue<T>() : UI_Setter.GetUDVValue<T>();
 			svsp.Setter = UI_Setter.GetUDVValue<T>();
-			// With no operation selected, Account is used.
-			svsp.E = SetValueSpType?.E ?? Enum_UDVSetValueSp.Account;
+			// With no operation selected, Increase is used.
+			svsp.E = SetValueSpType?.E ?? Enum_UDVSetValueSp.Increase;
 			return svsp;
 		}
 

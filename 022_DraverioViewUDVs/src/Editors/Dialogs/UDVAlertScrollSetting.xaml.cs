@@ -107,19 +107,19 @@ namespace Draverio.View.UDVs.Editors.Dialogs
             // A direction or order value outside these cases leaves both radio buttons unchecked.
             switch (core.Direction)
             {
-                case Enum_UDVAlertScrollDirection.Left:
+                case Enum_UDVAlertScrollDirection.ToLeft:
                     RX_Left.IsChecked = true;
                     break;
-                case Enum_UDVAlertScrollDirection.Right:
+                case Enum_UDVAlertScrollDirection.ToRight:
                     RX_Right.IsChecked = true;
                     break;
             }
             switch (core.Order)
             {
-                case Enum_UDVAlertScrollOrder.Increase:
+                case Enum_UDVAlertScrollOrder.TimeIncrease:
                     RX_Inc.IsChecked = true;
                     break;
-                case Enum_UDVAlertScrollOrder.Decrease:
+                case Enum_UDVAlertScrollOrder.TimeDecrease:
                     RX_Dec.IsChecked = true;
                     break;
             }
@@ -192,7 +192,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
             IUDVAlertScroll core = Core as IUDVAlertScroll;
             if (core == null)
                 return;
-            core.Direction = Enum_UDVAlertScrollDirection.Left;
+            core.Direction = Enum_UDVAlertScrollDirection.ToLeft;
         }
 
         private void RX_Right_Checked(object sender, RoutedEventArgs e)
@@ -200,7 +200,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
             IUDVAlertScroll core = Core as IUDVAlertScroll;
             if (core == null)
                 return;
-            core.Direction = Enum_UDVAlertScrollDirection.Right;
+            core.Direction = Enum_UDVAlertScrollDirection.ToRight;
         }
 
         private void RX_Inc_Checked(object sender, RoutedEventArgs e)
@@ -208,7 +208,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
             IUDVAlertScroll core = Core as IUDVAlertScroll;
             if (core == null)
                 return;
-            core.Order = Enum_UDVAlertScrollOrder.Increase;
+            core.Order = Enum_UDVAlertScrollOrder.TimeIncrease;
         }
 
         private void RX_Dec_Checked(object sender, RoutedEventArgs e)
@@ -216,7 +216,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
             IUDVAlertScroll core = Core as IUDVAlertScroll;
             if (core == null)
                 return;
-            core.Order = Enum_UDVAlertScrollOrder.Decrease;
+            core.Order = Enum_UDVAlertScrollOrder.TimeDecrease;
         }
     }
 }

@@ -185,7 +185,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
 			if (btn.Action is IUDVSetValueSp)
 			{
 				IUDVSetValueSp action = (IUDVSetValueSp)btn.Action;
-				if (action.E == Enum_UDVSetValueSp.Jog)
+				if (action.E == Enum_UDVSetValueSp.PressOnReleaseOff)
 				{
 					Operation = Enum_UDVBitTriggerOperation.Jog;
 				}
@@ -243,7 +243,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
 			switch (Operation)
 			{
 				case Enum_UDVBitTriggerOperation.Jog:
-					he = Enum_UDVSetValueSp.Jog;
+					he = Enum_UDVSetValueSp.PressOnReleaseOff;
 					break;
 				case Enum_UDVBitTriggerOperation.Alternative:
 					he = Enum_UDVSetValueSp.Alternative;

@@ -299,7 +299,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
 						var content = UDVText.CreateWithText("切换");
 						// The button defaults to switching to the first screen; with no screens
 						// the argument is null.
-						var action = new UDVActionSp() { E = Enum_UDVActionSp.SwitchScreen, Args = new object[] { udv.Screens.FirstOrDefault() } };
+						var action = new UDVActionSp() { E = Enum_UDVActionSp.CloseAndShowScreen, Args = new object[] { udv.Screens.FirstOrDefault() } };
 						core.Flags = Enum_UDVFlag.None;
 						core.Content = content;
 						core.Action = action;

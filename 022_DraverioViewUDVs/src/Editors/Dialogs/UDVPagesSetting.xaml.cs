@@ -138,8 +138,8 @@ namespace Draverio.View.UDVs.Editors.Dialogs
                 // The two style flags are set from one enum value, so at most one is true; the
                 // flag keeps this load from writing TitleStyle back.
                 this._titlestyle_loading = true;
-                this.IsTitleCustomStyle = s.TitleStyle == UDVPagesTitleStyle.StyleCustom;
-                this.IsTitleButtonStyle = s.TitleStyle == UDVPagesTitleStyle.StyleButton;
+                this.IsTitleCustomStyle = s.TitleStyle == UDVPagesTitleStyle.Tab;
+                this.IsTitleButtonStyle = s.TitleStyle == UDVPagesTitleStyle.Button;
                 this._titlestyle_loading = false;
 
                 // The working lists start empty for each panel, so leftovers from the previous
@@ -554,7 +554,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
                 return;
             IUDVPagesPanel core = this.Core as IUDVPagesPanel;
             if (core == null) return;
-            core.TitleStyle = UDVPagesTitleStyle.StyleCustom;
+            core.TitleStyle = UDVPagesTitleStyle.Tab;
         }
 
         /// <summary>
@@ -600,7 +600,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
                 return;
             IUDVPagesPanel core = this.Core as IUDVPagesPanel;
             if (core == null) return;
-            core.TitleStyle = UDVPagesTitleStyle.StyleButton;
+            core.TitleStyle = UDVPagesTitleStyle.Button;
         }
 
         /// <summary>

@@ -47,11 +47,11 @@ namespace Draverio.View.UDVs.Editors.Dialogs
         {
             get
             {
-                // Only Add and Setting need a value getter; every other member returns false.
+                // Only Increase and Decrease need a value getter (the step); every other member returns false.
                 switch (this.e)
                 {
-                    case Enum_UDVSetValueSp.Add:
-                    case Enum_UDVSetValueSp.Setting:
+                    case Enum_UDVSetValueSp.Increase:
+                    case Enum_UDVSetValueSp.Decrease:
                         return true;
                     default:
                         return false;

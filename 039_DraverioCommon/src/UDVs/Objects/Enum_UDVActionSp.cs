@@ -20,5 +20,9 @@ namespace Draverio.Common.UDVs.Objects
         ShowWindow,
         CloseWindow,
         CloseAndShowWindow,
+        /// <summary>
+        /// The function button's action: shows the company logo; takes no arguments.
+        /// </summary>
+        CompanyLogo,
     }
 }
