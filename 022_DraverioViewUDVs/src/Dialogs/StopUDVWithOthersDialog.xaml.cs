@@ -2,7 +2,6 @@ using Draverio.Common;
 using Draverio.Common.Dialogs;
 using Draverio.Common.Properties;
 using Draverio.Common.UDVs;
-using Draverio.Common.UDVs.Modules.UDVSimulateDatas;
 using System.Windows;
 using System.Windows.Controls;
 

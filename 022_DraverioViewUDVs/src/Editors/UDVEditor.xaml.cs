@@ -20,6 +20,7 @@ using Draverio.View.UDVs.Editors.Dialogs;
 using Draverio.View.UDVs.Visuals;
 
 namespace Draverio.View.UDVs.Editors;
+using Dock = System.Windows.Controls.Dock;
 
 /// <summary>
 /// UDVEditor.xaml 的交互逻辑
@@ -411,8 +412,8 @@ public partial class UDVEditor : UserControl, IUDVEditor
 			case Enum_UDVToolItem.Curve:
 			case Enum_UDVToolItem.Arc:
 			case Enum_UDVToolItem.Fan:
-			case Enum_UDVToolItem.Rect:
-			case Enum_UDVToolItem.Circle:
+			case Enum_UDVToolItem.Rectangle:
+			case Enum_UDVToolItem.Ellipse:
 			case Enum_UDVToolItem.Polygon:
 			case Enum_UDVToolItem.FreePolygon:
 				if (Core == null)
@@ -468,11 +469,11 @@ public partial class UDVEditor : UserControl, IUDVEditor
 				PlaceNew(new UDVFan());
 				break;
 
-			case Enum_UDVToolItem.Rect:
+			case Enum_UDVToolItem.Rectangle:
 				PlaceNew(new UDVRect());
 				break;
 
-			case Enum_UDVToolItem.Circle:
+			case Enum_UDVToolItem.Ellipse:
 				PlaceNew(new UDVCircle());
 				break;
 
@@ -1345,10 +1346,10 @@ public partial class UDVEditor : UserControl, IUDVEditor
 	{
 		switch (MCommand.Get(e.Command)?.E)
 		{
-			case Enum_MUICommand.File:
+			case Enum_MUICommand.G_File:
 			case Enum_MUICommand.UDVReplace:
-			case Enum_MUICommand.UDV:
-			case Enum_MUICommand.UDVAlign:
+			case Enum_MUICommand.GI_UDV:
+			case Enum_MUICommand.GI_Layout:
 			case Enum_MUICommand.UDVSize:
 			case Enum_MUICommand.UDVTooth:
 				e.CanExecute = true;
@@ -1364,13 +1365,13 @@ public partial class UDVEditor : UserControl, IUDVEditor
 
 			case Enum_MUICommand.Cut:
 			case Enum_MUICommand.Copy:
-			case Enum_MUICommand.Delete:
-			case Enum_MUICommand.UDVMultiCopy:
+			case Enum_MUICommand.Remove:
+			case Enum_MUICommand.UDV_MultiCopy:
 				e.CanExecute = (Core?.CanExecute() ?? false) && SelectedObjects.Count() > 0;
 				break;
 
 			case Enum_MUICommand.Paste:
-			case Enum_MUICommand.UDVScreen:
+			case Enum_MUICommand.UDV_Properties:
 				e.CanExecute = Core?.CanExecute() ?? false;
 				break;
 		}
@@ -1388,7 +1389,7 @@ public partial class UDVEditor : UserControl, IUDVEditor
 				Core?.Redo();
 				break;
 
-			case Enum_MUICommand.Delete:
+			case Enum_MUICommand.Remove:
 				Core?.Remove(SelectedObjects.ToList());
 				break;
 
@@ -1413,11 +1414,11 @@ public partial class UDVEditor : UserControl, IUDVEditor
 				}
 				break;
 
-			case Enum_MUICommand.UDVMultiCopy:
+			case Enum_MUICommand.UDV_MultiCopy:
 				App.MC.UDVMultiCopy(SelectedObjects);
 				break;
 
-			case Enum_MUICommand.UDVScreen:
+			case Enum_MUICommand.UDV_Properties:
 				if (SelectedObjects.Count() > 0)
 				{
 					App.MC.UDVObjectSetting(SelectedObjects[0]);
@@ -1787,23 +1788,23 @@ public partial class UDVEditor : UserControl, IUDVEditor
 			CommandBinding_CanExecute));
 		this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.Paste), CommandBinding_Executed,
 			CommandBinding_CanExecute));
-		this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.Delete), CommandBinding_Executed,
+		this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.Remove), CommandBinding_Executed,
 			CommandBinding_CanExecute));
 		this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.UDVReplace),
 			CommandBinding_Executed, CommandBinding_CanExecute));
-		this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.UDV), CommandBinding_Executed,
+		this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.GI_UDV), CommandBinding_Executed,
 			CommandBinding_CanExecute));
-		this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.UDVAlign),
+		this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.GI_Layout),
 			CommandBinding_Executed, CommandBinding_CanExecute));
 		this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.UDVSize),
 			CommandBinding_Executed, CommandBinding_CanExecute));
 		this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.UDVTooth),
 			CommandBinding_Executed, CommandBinding_CanExecute));
-		this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.File),
+		this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.G_File),
 			CommandBinding_Executed, CommandBinding_CanExecute));
-		this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.UDVScreen),
+		this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.UDV_Properties),
 			CommandBinding_Executed, CommandBinding_CanExecute));
-		this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.UDVMultiCopy),
+		this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.UDV_MultiCopy),
 			CommandBinding_Executed, CommandBinding_CanExecute));
 	}
 
@@ -1813,27 +1814,27 @@ public partial class UDVEditor : UserControl, IUDVEditor
 	protected void InitializeContextMenu()
 	{
 		ctxmenu = new ContextMenu();
-		ctxmenu.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDVScreen) });
+		ctxmenu.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDV_Properties) });
 		ctxmenu.Items.Add(new Separator());
 		ctxmenu.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDVReplace) });
 		ctxmenu.Items.Add(new Separator());
-		ctxmenu.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDV) });
+		ctxmenu.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.GI_UDV) });
 		ctxmenu.Items.Add(new Separator());
 		ctxmenu.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.Cut) });
 		ctxmenu.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.Copy) });
-		ctxmenu.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDVMultiCopy) });
+		ctxmenu.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDV_MultiCopy) });
 		ctxmenu.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.Paste) });
-		ctxmenu.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.Delete) });
+		ctxmenu.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.Remove) });
 		ctxmenu.Items.Add(new Separator());
 		ctxmenu.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.SelectAll) });
 		ctxmenu.Items.Add(new Separator());
-		var align = new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDVAlign) };
-		align.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDVAlignCenterHorizontal) });
-		align.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDVAlignCenterVertical) });
-		align.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDVAlignLeft) });
-		align.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDVAlignRight) });
-		align.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDVAlignTop) });
-		align.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDVAlignBottom) });
+		var align = new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.GI_Layout) };
+		align.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDV_AlignmentCenterH) });
+		align.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDV_AlignmentCenterV) });
+		align.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDV_AlignmentLeft) });
+		align.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDV_AlignmentRight) });
+		align.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDV_AlignmentTop) });
+		align.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDV_AlignmentBottom) });
 		align.Items.Add(new Separator());
 		align.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDVAlignToPage) });
 		align.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDVAlignToArea) });
@@ -1844,20 +1845,20 @@ public partial class UDVEditor : UserControl, IUDVEditor
 		ctxmenu.Items.Add(align);
 		var size = new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDVSize) };
 		size.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDVSizeFree) });
-		size.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDVSizeByWidth) });
-		size.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDVSizeByHeight) });
-		size.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDVSizeByMinRect) });
+		size.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDV_UniformWidth) });
+		size.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDV_UniformHeight) });
+		size.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDV_UniformWidthAndHeight) });
 		ctxmenu.Items.Add(size);
 		ctxmenu.Items.Add(new Separator());
 		var tooth = new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDVTooth) };
-		tooth.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDVToothHorizontal) });
-		tooth.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDVToothVertical) });
+		tooth.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDV_UniformMarginH) });
+		tooth.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDV_UniformMarginV) });
 		ctxmenu.Items.Add(tooth);
 		ctxmenu.Items.Add(new Separator());
-		var file = new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.File) };
-		file.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.FileRead) });
-		file.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.FileSave) });
-		file.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.FileNew) });
+		var file = new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.G_File) };
+		file.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.Open) });
+		file.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.Save) });
+		file.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.New) });
 		ctxmenu.Items.Add(file);
 		ctxmenu.Items.Add(new Separator());
 		ctxmenu.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.File2) });

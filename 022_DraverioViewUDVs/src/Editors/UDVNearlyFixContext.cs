@@ -1,8 +1,6 @@
 using System.Windows;
 using Draverio.Common.UDVs.Editors;
-using Draverio.Common.UDVs.Editors.Infos;
 using Draverio.Common.UDVs.Objects;
-using Draverio.Common.UDVs.Plugins.Rules;
 
 namespace Draverio.View.UDVs.Editors
 {

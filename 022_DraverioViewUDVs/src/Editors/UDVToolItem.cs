@@ -22,14 +22,14 @@ namespace Draverio.View.UDVs.Editors
         public UDVToolItem(Enum_UDVToolItem _e)
         {
             this.e = _e;
-            // Relies on enum order: values below 34 are Layout, 34 to 40 are General, and all the
-            // rest are Coder.
+            // Relies on enum order: values below 34 (to RobotSimulator) are OperationControl, 34 to 40
+            // (Canvas to ScrollViewer) are LayoutCollection, and all the rest are BaseControl.
             if ((int)this.e < 34)
-                this.category = Enum_UDVToolCategory.Layout;
+                this.category = Enum_UDVToolCategory.OperationControl;
             else if ((int)this.e < 41)
-                this.category = Enum_UDVToolCategory.General;
+                this.category = Enum_UDVToolCategory.LayoutCollection;
             else
-                this.category = Enum_UDVToolCategory.Coder;
+                this.category = Enum_UDVToolCategory.BaseControl;
             try
             {
                 // The icon file is named after the enum member.

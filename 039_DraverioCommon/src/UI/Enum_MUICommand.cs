@@ -1963,5 +1963,17 @@ namespace Draverio.Common.UI
         HandSelect_StartPoint,
         MoveStartPointPrevious,
         MoveStartPointNext,
+        // The UDV editor's context menu entries that no UDV_ member above means (022 UDVEditor).
+        UDVReplace,
+        UDVSize,
+        UDVSizeFree,
+        UDVTooth,
+        UDVAlignToPage,
+        UDVAlignToArea,
+        UDVAllToCenterVertical,
+        UDVAllToCenterHorizontal,
+        UDVAllToCenter,
+        File2,
+        File3,
     }
 }

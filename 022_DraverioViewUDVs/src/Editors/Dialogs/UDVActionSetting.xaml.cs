@@ -1,5 +1,4 @@
 using Draverio.Common;
-using Draverio.Common.Manager;
 using Draverio.Common.UDVs;
 using Draverio.Common.UDVs.Objects;
 using Draverio.Common.UDVs.Plugins;
@@ -10,7 +9,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using Draverio.View.Common;
 
 namespace Draverio.View.UDVs.Editors.Dialogs
 {

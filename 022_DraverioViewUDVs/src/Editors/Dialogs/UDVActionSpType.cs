@@ -1,5 +1,4 @@
 using Draverio.Common;
-using Draverio.Common.UDVs.Indexes;
 using Draverio.Common.UDVs.Objects;
 
 namespace Draverio.View.UDVs.Editors.Dialogs

@@ -1,9 +1,7 @@
 using Draverio.Common.Collection;
 using Draverio.Common.Programs.Ladders;
-using Draverio.Common.Tool;
 using Draverio.Common.UDVs.Objects;
 using Draverio.UDVs.Objects;
-using Draverio.View.UDVs.Controls;
 using System;
 using System.ComponentModel;
 using System.Linq;
@@ -64,16 +62,16 @@ namespace Draverio.View.UDVs.Editors.Dialogs
 		protected virtual void OnCoreChanged(DependencyPropertyChangedEventArgs e)
 		{
 			// Saving the old button before loading the new one keeps edits made here from being
-			// lost when the designer switches selection; only buttons flagged Internal are edited
+			// lost when the designer switches selection; only buttons flagged BitTrigger are edited
 			// by this panel.
 			if (e.OldValue is IUDVButton
-				&& ((e.OldValue as IUDVButton).Flags & Enum_UDVVisibility.Internal) != 0)
+				&& ((e.OldValue as IUDVButton).Flags & Enum_UDVFlag.BitTrigger) != 0)
 			{
 				SaveCore(e.OldValue as IUDVButton);
 				Visibility = Visibility.Collapsed;
 			}
 			if (e.NewValue is IUDVButton
-				&& ((e.NewValue as IUDVButton).Flags & Enum_UDVVisibility.Internal) != 0)
+				&& ((e.NewValue as IUDVButton).Flags & Enum_UDVFlag.BitTrigger) != 0)
 			{
 				LoadCore();
 				Visibility = Visibility.Visible;

@@ -3,7 +3,6 @@ using Draverio.UDVs.Objects;
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using Draverio.View.UDVs.Controls;
 
 namespace Draverio.View.UDVs.Editors.Dialogs
 {
@@ -34,18 +33,18 @@ namespace Draverio.View.UDVs.Editors.Dialogs
 		}
 		protected virtual void OnCoreChanged(DependencyPropertyChangedEventArgs e)
 		{
-			// This panel only handles buttons that are neither Hidden nor Internal; Internal
-			// buttons go to the bit trigger panel.
+			// This panel only handles buttons that are neither word nor bit triggers; those go to
+			// the word and bit trigger panels.
 			if (e.OldValue is IUDVButton &&
-				((e.OldValue as IUDVButton).Flags & Enum_UDVVisibility.Hidden) == 0 &&
-				((e.OldValue as IUDVButton).Flags & Enum_UDVVisibility.Internal) == 0)
+				((e.OldValue as IUDVButton).Flags & Enum_UDVFlag.WordTrigger) == 0 &&
+				((e.OldValue as IUDVButton).Flags & Enum_UDVFlag.BitTrigger) == 0)
 			{
 				SaveCore((IUDVButton)e.OldValue);
 				Visibility = Visibility.Collapsed;
 			}
 			if (e.NewValue is IUDVButton && 
-				((e.NewValue as IUDVButton).Flags & Enum_UDVVisibility.Hidden) == 0 &&
-				((e.NewValue as IUDVButton).Flags & Enum_UDVVisibility.Internal) == 0)
+				((e.NewValue as IUDVButton).Flags & Enum_UDVFlag.WordTrigger) == 0 &&
+				((e.NewValue as IUDVButton).Flags & Enum_UDVFlag.BitTrigger) == 0)
 			{
 				LoadCore();
 				Visibility = Visibility.Visible;

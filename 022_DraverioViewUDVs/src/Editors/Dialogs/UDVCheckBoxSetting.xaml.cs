@@ -4,7 +4,6 @@ using Microsoft.Win32;
 using System.Drawing.Imaging;
 using Draverio.Common.UDVs.Objects;
 using Draverio.UDVs;
-using Draverio.UDVs.Dialogs;
 using Draverio.UDVs.Objects;
 using Draverio.Common;
 

@@ -117,7 +117,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
                 };
                 SP_ContentType.Visibility = System.Windows.Visibility.Collapsed;
             }
-            else if (Core != null && (Core.Flags & UDVObjectFlags.ImageContent) != 0)
+            else if (Core != null && (Core.Flags & Enum_UDVFlag.ImageOnly) != 0)
             {
                 ContentTypeList = new List<UDVContentType>()
                 {

@@ -11,6 +11,7 @@ using System.Windows.Documents;
 using System.Collections.ObjectModel;
 namespace Draverio.View.UDVs.Editors.Dialogs
 {
+    using Dock = System.Windows.Controls.Dock;
     /// <summary>
     /// UDVDockSetting.xaml 的交互逻辑
     /// </summary>

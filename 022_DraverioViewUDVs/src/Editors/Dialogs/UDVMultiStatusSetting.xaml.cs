@@ -108,13 +108,13 @@ namespace Draverio.View.UDVs.Editors.Dialogs
         {
             // Saves the previous object before loading the new one. The panel is shown only for
             // objects flagged for display styles.
-            if (e.OldValue is IUDVObject &&((IUDVObject)e.OldValue).Flags.HasFlag(Enum_UDVFlags.DisplayStyles))
+            if (e.OldValue is IUDVObject &&((IUDVObject)e.OldValue).Flags.HasFlag(Enum_UDVFlag.MultiStatus))
             {
                 SaveCore((IUDVObject)e.OldValue);
 
                 Visibility = Visibility.Collapsed;
             }
-            if (e.NewValue is IUDVObject && ((IUDVObject)e.NewValue).Flags.HasFlag(Enum_UDVFlags.DisplayStyles))
+            if (e.NewValue is IUDVObject && ((IUDVObject)e.NewValue).Flags.HasFlag(Enum_UDVFlag.MultiStatus))
             {
                 LoadCore();
 
@@ -911,7 +911,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
                 }
                 else
                 {
-                    if (core.Flags.HasFlag(Enum_UDVFlags.SetImageToStatus))
+                    if (core.Flags.HasFlag(Enum_UDVFlag.ImageOnly))
                     {
                         trigger_1.Value = new UDVImage();
                     }

@@ -187,28 +187,26 @@ namespace Draverio.View.UDVs.Editors.Dialogs
 				case Enum_UDVToolItem.BitLight:
 				case Enum_UDVToolItem.BitTrigger:
 				case Enum_UDVToolItem.WordTrigger:
-				case Enum_UDVToolItem.Button:
-				case Enum_UDVToolItem.Function:
-				case Enum_UDVToolItem.Multi_Button:
-				case Enum_UDVToolItem.Multi_Button_Bit:
-				case Enum_UDVToolItem.Multi_Light:
-				case Enum_UDVToolItem.Multi_MonitorImage:
-				case Enum_UDVToolItem.Multi_JpegImage:
-				case Enum_UDVToolItem.Multi_PngImage:
-				case Enum_UDVToolItem.TextBox:
+				case Enum_UDVToolItem.ScreenButton:
+				case Enum_UDVToolItem.OperationButton:
+				case Enum_UDVToolItem.MultiStatusText:
+				case Enum_UDVToolItem.MultiStatusButton:
+				case Enum_UDVToolItem.MultiStatusLight:
+				case Enum_UDVToolItem.ImageShower:
+				case Enum_UDVToolItem.ValueInput:
+				case Enum_UDVToolItem.ValueShow:
 				case Enum_UDVToolItem.Text:
-				case Enum_UDVToolItem.String:
-				case Enum_UDVToolItem.Text_DString:
-				case Enum_UDVToolItem.TextBox_DString:
-				case Enum_UDVToolItem.Text_Time:
-				case Enum_UDVToolItem.Text_Date:
-				case Enum_UDVToolItem.Text_DateTime:
+				case Enum_UDVToolItem.AsciiShow:
+				case Enum_UDVToolItem.AsciiInput:
+				case Enum_UDVToolItem.ClockShow:
+				case Enum_UDVToolItem.DateShow:
+				case Enum_UDVToolItem.WeekShow:
 				case Enum_UDVToolItem.ComboBox:
 				case Enum_UDVToolItem.CheckBox:
-				case Enum_UDVToolItem.RadioBoxGroup:
+				case Enum_UDVToolItem.RadioBox:
 				case Enum_UDVToolItem.Image:
-				case Enum_UDVToolItem.GifImage:
-				case Enum_UDVToolItem.Media:
+				case Enum_UDVToolItem.GifShower:
+				case Enum_UDVToolItem.MediaPlayer:
 				case Enum_UDVToolItem.Histogram:
 				case Enum_UDVToolItem.Oscilloscope:
 				case Enum_UDVToolItem.Pie:
@@ -293,7 +291,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
 						UI_WordTrigger.LoadCore();
 					}
 					break;
-				case Enum_UDVToolItem.Button: // 按钮
+				case Enum_UDVToolItem.ScreenButton: // 按钮
 					{
 						var core = new UDVButton();
 						var content = UDVText.CreateWithText("切换");
@@ -313,7 +311,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
 						Core = core;
 					}
 					break;
-				case Enum_UDVToolItem.Function: // 功能
+				case Enum_UDVToolItem.OperationButton: // 功能
 					{
 						var core = new UDVButton();
 						var content = UDVText.CreateWithText("功能");
@@ -331,21 +329,20 @@ namespace Draverio.View.UDVs.Editors.Dialogs
 						Core = core;
 					}
 					break;
-				case Enum_UDVToolItem.Multi_Button: // 多态按钮
-				case Enum_UDVToolItem.Multi_Light: // 多态灯
-				case Enum_UDVToolItem.Multi_MonitorImage: // 监控图
+				case Enum_UDVToolItem.MultiStatusText: // 多态按钮
+				case Enum_UDVToolItem.MultiStatusLight: // 多态灯
+				case Enum_UDVToolItem.ImageShower: // 监控图
 					{
 						var core = new UDVContentControl();
 						IUDVObject tmp = null;
-						// The template key is the enum name, e.g. "Multi_Light".
-						// SaveAsPreviousTemplate stores these elements under "MultiStatusLight"
-						// instead, so this lookup finds only entries saved under the enum names.
+						// The template key is the enum name, e.g. "MultiStatusLight", the key
+						// SaveAsPreviousTemplate stores the multi-status light under.
 						if (udv.PreviousTemplates.TryGetValue(toolitem.E.ToString(), out tmp))
 							core.Load(tmp);
 						core.Name = string.Empty;
 						core.Flags = Enum_UDVFlag.MultiStatus;
-						if (toolitem.E == Enum_UDVToolItem.Multi_MonitorImage)
-							core.Flags |= Enum_UDVFlag.MultiStatus_MonitorImage;
+						if (toolitem.E == Enum_UDVToolItem.ImageShower)
+							core.Flags |= Enum_UDVFlag.ImageOnly;
 						IsNew = true;
 						Core = core;
 						UI_MultiStatus.ConditionType = Enum_UDVConditionType.ValueCompare;
@@ -356,7 +353,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
 						UI_MultiStatus.LoadCore();
 					}
 					break;
-				case Enum_UDVToolItem.Multi_Button_Bit: // 多态按钮
+				case Enum_UDVToolItem.MultiStatusButton: // 多态按钮
 					{
 						var core = new UDVButton();
 						IUDVObject tmp = null;
@@ -372,7 +369,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
 						UI_MultiStatus.LoadCore();
 					}
 					break;
-				case Enum_UDVToolItem.Text: // 文本
+				case Enum_UDVToolItem.ValueShow: // 文本
 					{
 						var core = new UDVText();
 						IUDVObject tmp = null;
@@ -386,7 +383,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
 						Core = core;
 					}
 					break;
-				case Enum_UDVToolItem.TextBox: // 文本框
+				case Enum_UDVToolItem.ValueInput: // 文本框
 					{
 						var core = new UDVTextBox();
 						IUDVObject tmp = null;
@@ -398,7 +395,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
 						Core = core;
 					}
 					break;
-				case Enum_UDVToolItem.Text_DString: // 字符串
+				case Enum_UDVToolItem.AsciiShow: // 字符串
 					{
 						var core = new UDVText();
 						IUDVObject tmp = null;
@@ -406,36 +403,36 @@ namespace Draverio.View.UDVs.Editors.Dialogs
 							core.LoadCommon(tmp);
 						// Flags are set after LoadCommon so the template cannot clear the
 						// controller-string binding.
-						core.Flags = Enum_UDVFlag.TextBox_BindPlcString;
+						core.Flags = Enum_UDVFlag.Ascii;
 						core.Name = string.Empty;
 						core[0].Getter = new UDVPlcString();
 						IsNew = true;
 						Core = core;
 					}
 					break;
-				case Enum_UDVToolItem.TextBox_DString: // 字符串
+				case Enum_UDVToolItem.AsciiInput: // 字符串
 					{
 						var core = new UDVTextBox();
 						IUDVObject tmp = null;
 						if (udv.PreviousTemplates.TryGetValue("TextBox", out tmp))
 							core.LoadCommon(tmp);
-						core.Flags = Enum_UDVFlag.TextBox_BindPlcString;
+						core.Flags = Enum_UDVFlag.Ascii;
 						core.Name = string.Empty;
 						core[0].Getter = new UDVPlcString();
 						IsNew = true;
 						Core = core;
 					}
 					break;
-				case Enum_UDVToolItem.Text_Time: // 时间
-				case Enum_UDVToolItem.Text_Date: // 日期
-				case Enum_UDVToolItem.Text_DateTime: // 日期时间
+				case Enum_UDVToolItem.ClockShow: // 时间
+				case Enum_UDVToolItem.DateShow: // 日期
+				case Enum_UDVToolItem.WeekShow: // 日期时间
 					{
 						var core = new UDVText();
 						var getter = new UDVDateAndTime();
 						IUDVObject tmp = null;
 						if (udv.PreviousTemplates.TryGetValue("Text", out tmp))
 							core.LoadCommon(tmp);
-						core.Flags = Enum_UDVFlag.TextBox_IsDateTime;
+						core.Flags = Enum_UDVFlag.DateTime;
 						core.Name = string.Empty;
 						core[0].Getter = getter;
 						// One getter serves all three date and time kinds; only its format
@@ -443,14 +440,14 @@ namespace Draverio.View.UDVs.Editors.Dialogs
 						// instance.
 						switch (toolitem.E)
 						{
-							case Enum_UDVToolItem.Text_Time: // 时间
-								getter.Format = UDVTimeFormat.SpecificTime;
+							case Enum_UDVToolItem.ClockShow: // 时间
+								getter.Format = UDVTimeFormat.Clock_24_Sec;
 								break;
-							case Enum_UDVToolItem.Text_Date: // 日期
-								getter.Format = UDVTimeFormat.SpecificDate;
+							case Enum_UDVToolItem.DateShow: // 日期
+								getter.Format = UDVTimeFormat.Date;
 								break;
-							case Enum_UDVToolItem.Text_DateTime: // 日期时间
-								getter.Format = UDVTimeFormat.SpecificAll;
+							case Enum_UDVToolItem.WeekShow: // 日期时间
+								getter.Format = UDVTimeFormat.Weekday_Date_Clock_24_Sec;
 								break;
 						}
 						IsNew = true;
@@ -488,7 +485,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
 						Core = core;
 					}
 					break;
-				case Enum_UDVToolItem.RadioBoxGroup: // 单选框组
+				case Enum_UDVToolItem.RadioBox: // 单选框组
 					{
 						var core = new UDVRadioBoxGroup();
 						IUDVObject tmp = null;
@@ -510,7 +507,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
 						Core = core;
 					}
 					break;
-				case Enum_UDVToolItem.GifImage: // 图片
+				case Enum_UDVToolItem.GifShower: // 图片
 					{
 						var core = new UDVGifImage();
 						IUDVObject tmp = null;
@@ -520,7 +517,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
 						Core = core;
 					}
 					break;
-				case Enum_UDVToolItem.Media: // 媒体
+				case Enum_UDVToolItem.MediaPlayer: // 媒体
 					{
 						var core = new UDVMedia();
 						IUDVObject tmp = null;
@@ -592,7 +589,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
 						Core = core;
 					}
 					break;
-				case Enum_UDVToolItem.String: // 文本
+				case Enum_UDVToolItem.Text: // 文本
 					{
 						var core = new UDVText();
 						IUDVObject tmp = null;
@@ -634,12 +631,6 @@ namespace Draverio.View.UDVs.Editors.Dialogs
 						IsNew = true;
 						Core = core;
 					}
-					break;
-				// These tool items are rejected by CanExecute, so these cases leave Core
-				// unchanged.
-				case Enum_UDVToolItem.JpegImage: // 网络图像
-				case Enum_UDVToolItem.MjpegStream: // 网络图像
-				case Enum_UDVToolItem.NumberBox: // 数字框
 					break;
 			}
 		}

@@ -10,11 +10,9 @@ using Draverio.Common;
 using Draverio.Common.IO;
 using Draverio.Common.Maths;
 using Draverio.Common.UDVs.Objects;
-using Draverio.Common.UDVs.Verify;
 using Draverio.Common.UI;
 using Draverio.Common.UI.DataGrids;
 using Draverio.UDVs.Objects;
-using Draverio.UDVs.Objects.UIObjects;
 
 namespace Draverio.View.UDVs.Editors.Dialogs
 {

@@ -4,7 +4,6 @@ using Draverio.Common.UDVs.Objects;
 using Draverio.Common;
 using Draverio.UDVs.Objects;
 using Draverio.UDVs;
-using Draverio.UDVs.Dialogs;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Media;

@@ -1,7 +1,5 @@
 using System;
 using Draverio.Common;
-using Draverio.Common.UDVs.Editors.Infos;
-using Draverio.Common.UDVs.Indexes;
 using Draverio.Common.UDVs.Objects;
 
 namespace Draverio.View.UDVs.Editors.Dialogs

@@ -7,7 +7,7 @@ using System.Windows.Documents;
 using System.Reflection;
 
 using Draverio.Common;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.UDVs.Objects;
 using Draverio.Common.UDVs.Plugins;
 using Draverio.Common.Programs.Ladders;

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Controls;
 using Draverio.Common.UDVs.Objects;
-using Draverio.Common.UI.Editors.Keyboard;
-using Draverio.Dock.Panels;
 using Draverio.Common.Maths;
 
 namespace Draverio.View.UDVs.Editors.Dialogs

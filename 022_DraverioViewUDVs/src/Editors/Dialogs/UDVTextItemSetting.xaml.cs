@@ -1,5 +1,4 @@
 using Draverio.Common.UDVs.Objects;
-using Draverio.View.UDVs.Editors.Forms;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,7 +1,6 @@
 using Draverio.Common;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.UDVs.Objects;
-using Draverio.Common.UDVs.ViewObjects;
 using Draverio.Common.UI;
 using Draverio.UDVs.Objects;
 using System;
@@ -149,13 +148,13 @@ namespace Draverio.View.UDVs.Editors.Dialogs {
         static void OnPropertyChanged_Core(DependencyObject d, DependencyPropertyChangedEventArgs e) { if (d is UDVWordTriggerSetting) ((UDVWordTriggerSetting)d).OnCoreChanged(e); }
         protected virtual void OnCoreChanged(DependencyPropertyChangedEventArgs e) {
             // The outgoing button is saved before the incoming one is loaded, so edits go to the
-            // button they were made on. Only buttons that carry the Logic flag are handled, and
+            // button they were made on. Only buttons that carry the WordTrigger flag are handled, and
             // the panel is shown only for them.
-            if (e.OldValue is IUDVButton && ((IUDVButton)e.OldValue).Flags.HasFlag(Enum_UDVFlag.Logic)) {
+            if (e.OldValue is IUDVButton && ((IUDVButton)e.OldValue).Flags.HasFlag(Enum_UDVFlag.WordTrigger)) {
                 SaveCore((IUDVButton)e.OldValue);
                 Visibility = Visibility.Collapsed;
             }
-            if (e.NewValue is IUDVButton && ((IUDVButton)e.NewValue).Flags.HasFlag(Enum_UDVFlag.Logic)) {
+            if (e.NewValue is IUDVButton && ((IUDVButton)e.NewValue).Flags.HasFlag(Enum_UDVFlag.WordTrigger)) {
                 LoadCore();
                 Visibility = Visibility.Visible;
             }

@@ -1,4 +1,4 @@
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.UDVs.Objects;
 using Draverio.Common.UDVs.Plugins;
 using Draverio.Common.UI;
