@@ -3,13 +3,6 @@ using System;
 namespace Draverio.View.UDVs.Visuals
 {
     /// <summary>
-    /// 媒体进度条的 Drag 事件 handler
-    /// </summary>
-    /// <param name="sender"></param>
-    /// <param name="e"></param>
-    public delegate void UDVWpfMediaThumbBarDragEventHandler(Object sender, UDVWpfMediaThumbBarDragEventArgs e);
-
-    /// <summary>
     /// 模拟模式
     /// </summary>
     public enum Enum_RouteSimulateMode
