@@ -38,15 +38,15 @@ namespace Draverio.View.UDVs.Dialogs
 
         /// <summary>
         /// ShowStatusList is set after InitializeComponent. The assignment fires
-        /// OnShowStatusListChanged, which preselects the first item (Editor).
+        /// OnShowStatusListChanged, which preselects the first item (Local).
         /// </summary>
         public UDVProjectSettingDialog()
         {
             InitializeComponent();
             ShowStatusList = new List<UDVShowStatusItem>()
             {
-                new UDVShowStatusItem(Enum_UDVShowStatus.Editor),
-                new UDVShowStatusItem(Enum_UDVShowStatus.Monitor)
+                new UDVShowStatusItem(Enum_UDVShowStatus.Local),
+                new UDVShowStatusItem(Enum_UDVShowStatus.FullScreen)
             };
         }
 
@@ -214,7 +214,7 @@ namespace Draverio.View.UDVs.Dialogs
 
         public override string ToString()
         {
-            // The key is built from the enum name, for example "UDV.ShowStatus.Editor". A lookup
+            // The key is built from the enum name, for example "UDV.ShowStatus.Local". A lookup
             // that returns null gives null text.
             return App.LS["UDV.ShowStatus." + e.ToString()]?.ToString();
         }

@@ -1074,7 +1074,7 @@ public partial class UDVEditor : UserControl, IUDVEditor
 							var p0 = new Point(x0 - rect.X + loc.X, y0 - rect.Y + loc.Y);
 							var p1 = new Point(x1 - rect.X + loc.X, y1 - rect.Y + loc.Y);
 
-							if (ctrlpt.E == Enum_UDVShapeControlPoint.Object)
+							if (ctrlpt.E == Enum_UDVShapeControlPoint.Point)
 							{
 								switch (ctrlpt.ID)
 								{
@@ -1102,7 +1102,7 @@ public partial class UDVEditor : UserControl, IUDVEditor
 
 							switch (ctrlpt.E)
 							{
-								case Enum_UDVShapeControlPoint.Object:
+								case Enum_UDVShapeControlPoint.Point:
 									switch (ctrlpt.ID)
 									{
 										case 0:
@@ -1120,7 +1120,7 @@ public partial class UDVEditor : UserControl, IUDVEditor
 									}
 									break;
 
-								case Enum_UDVShapeControlPoint.RadiusHandle:
+								case Enum_UDVShapeControlPoint.Radius:
 									// The radius handle keeps each radius at least 4 so the arc
 									// never collapses.
 									radius = new Size(
@@ -2055,7 +2055,7 @@ public partial class UDVEditor : UserControl, IUDVEditor
 					else
 					{
 						MovingPlacedCtx =
-							new UDVMovingPlacedContext(Enum_UDVMovingPlacedMisleading.ToCollection);
+							new UDVMovingPlacedContext(Enum_UDVMovingPlacedMisleading.StackFirst | Enum_UDVMovingPlacedMisleading.StackLast);
 						updated = true;
 					}
 				}
@@ -2106,10 +2106,10 @@ public partial class UDVEditor : UserControl, IUDVEditor
 					new Point(control.ActualWidth / 2, control.ActualHeight / 2), CV_Cover);
 
 				// Dock panels of 32 pixels or less in either direction are too small for side
-				// zones, so the drop is left as an Append choice for the user.
+				// zones, so the drop leaves the side to the user.
 				if (control.ActualWidth <= 32 || control.ActualHeight <= 32)
 				{
-					MovingPlacedCtx = new UDVMovingPlacedContext(Enum_UDVMovingPlacedMisleading.Append);
+					MovingPlacedCtx = new UDVMovingPlacedContext(Enum_UDVMovingPlacedMisleading.DockTop | Enum_UDVMovingPlacedMisleading.DockBottom | Enum_UDVMovingPlacedMisleading.DockLeft | Enum_UDVMovingPlacedMisleading.DockRight);
 				}
 				else if (MovingPos.X - hitpoint.X < -CV_Cover.ActualWidth / 4)
 				{
@@ -2596,7 +2596,7 @@ public partial class UDVEditor : UserControl, IUDVEditor
 						var rect = GetCreatingPanelOrShapeBoundary();
 						var point = CV_Cover.TranslatePoint(rect.TopLeft, placeControl);
 						size = rect.Size;
-						Core.SetProp(MovingObject, Enum_UDVObjectProperty.TranslateSize,
+						Core.SetProp(MovingObject, Enum_UDVObjectProperty.Rect,
 							new Rect(point, size));
 						++combined;
 					}
@@ -2642,7 +2642,7 @@ public partial class UDVEditor : UserControl, IUDVEditor
 					}
 					else
 					{
-						Core.SetProp(MovingObject, Enum_UDVObjectProperty.TranslateSize,
+						Core.SetProp(MovingObject, Enum_UDVObjectProperty.Rect,
 							new Rect(shapePoints, size));
 						++combined;
 					}
@@ -2675,7 +2675,7 @@ public partial class UDVEditor : UserControl, IUDVEditor
 							var p = CV_Cover.TranslatePoint(MovingPos, pctrl);
 							var rect = ((IUDVObject)lineobj).Rect;
 
-							if (ctrlpt.E == Enum_UDVShapeControlPoint.Object)
+							if (ctrlpt.E == Enum_UDVShapeControlPoint.Point)
 							{
 								switch (ctrlpt.ID)
 								{
@@ -2714,7 +2714,7 @@ public partial class UDVEditor : UserControl, IUDVEditor
 
 							switch (ctrlpt.E)
 							{
-								case Enum_UDVShapeControlPoint.Object:
+								case Enum_UDVShapeControlPoint.Point:
 									var angle = Math.Atan2(center.Y - p.Y, p.X - center.X) * 180 / Math.PI;
 
 									switch (ctrlpt.ID)
@@ -2731,7 +2731,7 @@ public partial class UDVEditor : UserControl, IUDVEditor
 									}
 									break;
 
-								case Enum_UDVShapeControlPoint.RadiusHandle:
+								case Enum_UDVShapeControlPoint.Radius:
 									Core.SetProp(arcobj, Enum_UDVObjectProperty.RX,
 										new UDVValue<float> { Value = (float)Math.Max(4, (rx + p.X) - center.X) });
 									Core.SetProp(arcobj, Enum_UDVObjectProperty.RY,
@@ -2771,7 +2771,7 @@ public partial class UDVEditor : UserControl, IUDVEditor
 				    (MouseAction & Enum_UDVWpfControlMouseAction.SizeTop) != 0 ||
 				    (MouseAction & Enum_UDVWpfControlMouseAction.SizeBottom) != 0)
 				{
-					Core.SetProp(MovingObject, Enum_UDVObjectProperty.TranslateSize, GetResizedRect());
+					Core.SetProp(MovingObject, Enum_UDVObjectProperty.Rect, GetResizedRect());
 					// A manual resize turns off sizing to content, or the content would override
 					// the new size.
 					Core.SetProp(MovingObject, Enum_UDVObjectProperty.SizeToContent, false);
@@ -2797,29 +2797,29 @@ public partial class UDVEditor : UserControl, IUDVEditor
 
 			switch (determined)
 			{
-				case Enum_UDVMovingPlacedMisleading.Left:
-				case Enum_UDVMovingPlacedMisleading.Right:
-				case Enum_UDVMovingPlacedMisleading.Top:
-				case Enum_UDVMovingPlacedMisleading.Bottom:
+				case Enum_UDVMovingPlacedMisleading.DockLeft:
+				case Enum_UDVMovingPlacedMisleading.DockRight:
+				case Enum_UDVMovingPlacedMisleading.DockTop:
+				case Enum_UDVMovingPlacedMisleading.DockBottom:
 					if (placed is IUDVDockPanel dockpanel)
 					{
 						Dock? dock = null;
 
 						switch (determined)
 						{
-							case Enum_UDVMovingPlacedMisleading.Left:
+							case Enum_UDVMovingPlacedMisleading.DockLeft:
 								dock = Dock.Left;
 								break;
 
-							case Enum_UDVMovingPlacedMisleading.Right:
+							case Enum_UDVMovingPlacedMisleading.DockRight:
 								dock = Dock.Right;
 								break;
 
-							case Enum_UDVMovingPlacedMisleading.Top:
+							case Enum_UDVMovingPlacedMisleading.DockTop:
 								dock = Dock.Top;
 								break;
 
-							case Enum_UDVMovingPlacedMisleading.Bottom:
+							case Enum_UDVMovingPlacedMisleading.DockBottom:
 								dock = Dock.Bottom;
 								break;
 						}
@@ -2836,7 +2836,7 @@ public partial class UDVEditor : UserControl, IUDVEditor
 					}
 					break;
 
-				case Enum_UDVMovingPlacedMisleading.ToCollectionInsert:
+				case Enum_UDVMovingPlacedMisleading.StackFirst:
 					if (placed is IUDVStackPanel stackpanel)
 					{
 						Core.Place(obj, null);
@@ -2846,7 +2846,7 @@ public partial class UDVEditor : UserControl, IUDVEditor
 					}
 					break;
 
-				case Enum_UDVMovingPlacedMisleading.ToCollectionAppend:
+				case Enum_UDVMovingPlacedMisleading.StackLast:
 					if (placed is IUDVStackPanel appendpanel)
 					{
 						Core.Place(obj, null);
@@ -3591,9 +3591,9 @@ public partial class UDVEditor : UserControl, IUDVEditor
 	/// </summary>
 	protected void StretchOrLeftTop()
 	{
-		// Only non-window screens shown in Layout mode stretch to fill; others sit at the top left
+		// Only non-window screens shown in FullScreen mode stretch to fill; others sit at the top left
 		// at their own size.
-		if (!(Core is IUDVWindow) && Core?.Parent?.ShowStatus == Enum_UDVShowStatus.Layout)
+		if (!(Core is IUDVWindow) && Core?.Parent?.ShowStatus == Enum_UDVShowStatus.FullScreen)
 		{
 			SV_Host.VerticalAlignment = GD_Host.VerticalAlignment = VerticalAlignment.Stretch;
 			SV_Host.HorizontalAlignment = GD_Host.HorizontalAlignment = HorizontalAlignment.Stretch;

@@ -313,11 +313,11 @@ namespace Draverio.View.UDVs.Editors
         /// </summary>
         public void ApplyConfig()
         {
-            var font = App.FS[Common.UI.Fonts.Enum_FontUsage.UDV_ToolBox,
-                    Common.UI.Fonts.Enum_FontStatus.Standard];
+            var font = App.FS[Common.UI.Fonts.Enum_FontUsage.ToolBar,
+                    Common.UI.Fonts.Enum_FontStatus.Default];
             // If no color is configured, Background becomes null.
-            this.Background = App.RS[Common.UI.Colors.Enum_ColorUsage.UDV_WindowBorder,
-                Common.UI.Colors.Enum_ColorStatus.Body]?.Brush;
+            this.Background = App.RS[Common.UI.Colors.Enum_ColorUsage.ToolBar,
+                Common.UI.Colors.Enum_ColorStatus.Background]?.Brush;
             this.Foreground = font.Foreground;
         }
 

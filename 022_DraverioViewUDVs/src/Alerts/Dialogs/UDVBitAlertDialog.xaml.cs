@@ -131,14 +131,14 @@ namespace Draverio.View.UDVs.Alerts.Dialogs
 		}
 		/// <summary>
 		/// Grid visibility is updated before the loading check, so it follows the type even during
-		/// a load or a revert. Bit and Nbit share one grid, and Word has its own.
+		/// a load or a revert. SequentlyBit and SequentlyWordBit share one grid, and Word has its own.
 		/// </summary>
 		protected void OnSelectedTypeChanged(DependencyPropertyChangedEventArgs e)
 		{
 			DG_Bit.Visibility = (
-				SelectedType?.E == Enum_UDVBitAlertType.Bit
+				SelectedType?.E == Enum_UDVBitAlertType.SequentlyBit
 				||
-				SelectedType?.E == Enum_UDVBitAlertType.Nbit ?
+				SelectedType?.E == Enum_UDVBitAlertType.SequentlyWordBit ?
 				Visibility.Visible :
 				Visibility.Collapsed);
 			DG_Word.Visibility = (SelectedType?.E == Enum_UDVBitAlertType.Word ? Visibility.Visible : Visibility.Collapsed);

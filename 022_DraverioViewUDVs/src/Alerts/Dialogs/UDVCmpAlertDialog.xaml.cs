@@ -189,7 +189,7 @@ namespace Draverio.View.UDVs.Alerts.Dialogs
         {
             // Exactly one grid is visible for a Compare or Value type; when SelectedType is null
             // both grids collapse.
-            this.DG_Cmp.Visibility = this.SelectedType?.E == Enum_UDVCmpAlertType.Compare ? Visibility.Visible : Visibility.Collapsed;
+            this.DG_Cmp.Visibility = this.SelectedType?.E == Enum_UDVCmpAlertType.ValueCompare ? Visibility.Visible : Visibility.Collapsed;
             this.DG_Val.Visibility = this.SelectedType?.E == Enum_UDVCmpAlertType.Value ? Visibility.Visible : Visibility.Collapsed;
 
             // Visibility is set before this check so the correct grid shows both while loading and

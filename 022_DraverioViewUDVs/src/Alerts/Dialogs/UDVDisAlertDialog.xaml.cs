@@ -367,10 +367,10 @@ namespace Draverio.View.UDVs.Alerts.Dialogs
                             // word stepping advances by 2 instead of 1.
                             switch (model.DataType.E)
                             {
-                                case Enum_UDVAlertDataType._1616_Normal:
-                                case Enum_UDVAlertDataType._1616_Reverse:
-                                case Enum_UDVAlertDataType._1632_Normal:
-                                case Enum_UDVAlertDataType._1632_Reverse:
+                                case Enum_UDVAlertDataType.UnsignedInt:
+                                case Enum_UDVAlertDataType.Int:
+                                case Enum_UDVAlertDataType.BcdInt:
+                                case Enum_UDVAlertDataType.Float:
                                     dataType = 2;
                                     break;
                             }

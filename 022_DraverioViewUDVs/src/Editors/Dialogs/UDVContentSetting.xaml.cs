@@ -1185,7 +1185,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
                 if (fd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
                     // 返回样式。
-                    var result_fontstyle = UDVFontStyle.Regular;
+                    var result_fontstyle = UDVFontStyle.Normal;
                     if ((fd.Font.Style & System.Drawing.FontStyle.Italic) != 0)
                         result_fontstyle |= UDVFontStyle.Italic;
                     if ((fd.Font.Style & System.Drawing.FontStyle.Bold) != 0)

@@ -485,7 +485,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
 
                         compare.Operand0 = animvalue;
                         compare.Operand1 = new UDVValue<Int32>() { Value = i };
-                        compare.Operator = Enum_UDVComparsion.Equality;
+                        compare.Operator = Enum_UDVComparsion.Equal;
 
                         ConditionList.Add(compare);
                     }
@@ -635,7 +635,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
                         var op_0 = value_0.Operand0;
                         var op_1 = value_0.Operand1 as IUDVPlcValue;
 
-                        if (value_0.Operator != Enum_UDVComparsion.Equality ||
+                        if (value_0.Operator != Enum_UDVComparsion.Equal ||
                             op_0 == null || op_1 == null)
                         {
                             conditiontype = Enum_UDVConditionType.Free;
@@ -691,8 +691,8 @@ namespace Draverio.View.UDVs.Editors.Dialogs
                     // a value-compare row. Any other shape of expression makes the whole set Free.
                     if (value_0.Count != 2 ||
                         value_1 == null || value_2 == null ||
-                        value_1.Operator != Enum_UDVComparsion.GreaterThanOrEqual ||
-                        value_2.Operator != Enum_UDVComparsion.LessThanOrEqual ||
+                        value_1.Operator != Enum_UDVComparsion.NotLess ||
+                        value_2.Operator != Enum_UDVComparsion.NotGreator ||
                         op_0 == null || op_2 == null ||
                         op_1 == null || op_3 == null ||
                         !op_0.Equals(op_2))

@@ -34,8 +34,9 @@ namespace Draverio.View.UDVs.Editors.Dialogs
         }
         protected virtual void OnCoreParentChanged(DependencyPropertyChangedEventArgs e)
         {
-            // Read-only or developer parents hide the source editor; a null parent hides it too.
-            if (CoreParent == null || (CoreParent.Flags & UDVConsts.Flag_Readonly) != 0 || (CoreParent.Flags & UDVConsts.Flag_Developer) != 0)
+            // Date-time and ASCII texts hide the source editor (their own panels edit the source); a
+            // null parent hides it too.
+            if (CoreParent == null || (CoreParent.Flags & Enum_UDVFlag.DateTime) != 0 || (CoreParent.Flags & Enum_UDVFlag.Ascii) != 0)
                 this.UI_TextSource.Visibility = Visibility.Collapsed;
             else this.UI_TextSource.Visibility = Visibility.Visible;
         }
@@ -56,10 +57,10 @@ namespace Draverio.View.UDVs.Editors.Dialogs
             if(e.OldValue is IUDVTextItem)
             {
                 IUDVTextItem oldItem = (IUDVTextItem)e.OldValue;
-                // Only when the parent is neither read-only nor developer is the source panel
+                // Only when the parent is neither a date-time nor an ASCII text is the source panel
                 // shown, so only then is its value written back to the outgoing item before the
                 // switch.
-                if(CoreParent != null && (CoreParent.Flags & UDVConsts.Flag_Readonly) == 0 && (CoreParent.Flags & UDVConsts.Flag_Developer) == 0 && (CoreParent.Flags & UDVConsts.Flag_Readonly) == 0)
+                if(CoreParent != null && (CoreParent.Flags & Enum_UDVFlag.DateTime) == 0 && (CoreParent.Flags & Enum_UDVFlag.Ascii) == 0 && (CoreParent.Flags & Enum_UDVFlag.DateTime) == 0)
                     oldItem.Getter = UI_TextSource.GetUDVValue<string>();
                 // A null new value leaves the panel collapsed; a non-null one makes it visible
                 // again below.
@@ -70,7 +71,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
                 IUDVTextItem newItem = (IUDVTextItem)e.NewValue;
                 // Same condition as the write-back: the source panel is loaded from the new item
                 // only when it is visible and can be saved back.
-                if (CoreParent != null && (CoreParent.Flags & UDVConsts.Flag_Readonly) == 0 && (CoreParent.Flags & UDVConsts.Flag_Developer) == 0 && (CoreParent.Flags & UDVConsts.Flag_Readonly) == 0)
+                if (CoreParent != null && (CoreParent.Flags & Enum_UDVFlag.DateTime) == 0 && (CoreParent.Flags & Enum_UDVFlag.Ascii) == 0 && (CoreParent.Flags & Enum_UDVFlag.DateTime) == 0)
                     UI_TextSource.SetUDVValue(newItem.Getter);
                 this.Visibility = Visibility.Visible;
             }
@@ -105,7 +106,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
             // Hiding the panel saves the source back into the current item, so edits survive when
             // the dialog closes or the list collapses.
             if (e.Property == UserControl.IsVisibleProperty && !this.IsVisible && Core != null && CoreParent != null)
-                if ((CoreParent.Flags & UDVConsts.Flag_Readonly) == 0 && (CoreParent.Flags & UDVConsts.Flag_Developer) == 0)
+                if ((CoreParent.Flags & Enum_UDVFlag.DateTime) == 0 && (CoreParent.Flags & Enum_UDVFlag.Ascii) == 0)
                     Core.Getter = UI_TextSource.GetUDVValue<string>();
         }
 

@@ -40,8 +40,8 @@ namespace Draverio.View.UDVs.Editors.Dialogs
             if (e.NewValue is IUDVText)
                 ((IUDVText)e.NewValue).CollectionChanged += OnTextItemColleChanged;
             // The add/remove buttons appear only when IsSourceReadOnly is true and the object has
-            // neither the read-only nor the developer flag.
-            this.SP_ModifyItem.Visibility = IsSourceReadOnly && Core != null && (Core.Flags & UDVConsts.Flag_Readonly) == 0 && (Core.Flags & UDVConsts.Flag_Developer) == 0 ? Visibility.Visible : Visibility.Collapsed;
+            // neither the date-time nor the ASCII flag.
+            this.SP_ModifyItem.Visibility = IsSourceReadOnly && Core != null && (Core.Flags & Enum_UDVFlag.DateTime) == 0 && (Core.Flags & Enum_UDVFlag.Ascii) == 0 ? Visibility.Visible : Visibility.Collapsed;
             Reset();
         }
 
@@ -62,7 +62,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
             // controls.
             foreach (UDVTextItemSetting item in SP_TextItems.Children)
                 item.IsSourceReadOnly = this.IsSourceReadOnly;
-            this.SP_ModifyItem.Visibility = IsSourceReadOnly && Core != null && (Core.Flags & UDVConsts.Flag_Readonly) == 0 && (Core.Flags & UDVConsts.Flag_Developer) == 0 ? Visibility.Visible : Visibility.Collapsed;
+            this.SP_ModifyItem.Visibility = IsSourceReadOnly && Core != null && (Core.Flags & Enum_UDVFlag.DateTime) == 0 && (Core.Flags & Enum_UDVFlag.Ascii) == 0 ? Visibility.Visible : Visibility.Collapsed;
         }
 
         #endregion

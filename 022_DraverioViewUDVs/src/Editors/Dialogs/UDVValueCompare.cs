@@ -139,7 +139,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
             {
                 Operand0 = getter,
                 Operand1 = d0,
-                Operator = Enum_UDVComparsion._Eq,
+                Operator = Enum_UDVComparsion.Equal,
             };
 
             UDVExpression<bool> e0 = new UDVExpression<bool>();
@@ -147,13 +147,13 @@ namespace Draverio.View.UDVs.Editors.Dialogs
             {
                 Operand0 = getter,
                 Operand1 = d0,
-                Operator = Enum_UDVComparsion._Ge,
+                Operator = Enum_UDVComparsion.NotLess,
             };
             UDVComparsion<T> d3 = new UDVComparsion<T>()
             {
                 Operand0 = getter,
                 Operand1 = d1,
-                Operator = Enum_UDVComparsion._Le,
+                Operator = Enum_UDVComparsion.NotGreator,
             };
 
             e0.Operands.Add(d2);

@@ -219,6 +219,19 @@ namespace Draverio.View.UDVs.Editors.Dialogs {
             else if (obj is IUDVValue<T>) c.Source = (IUDVValue<T>)obj;
             return c.Value;
         }
+        /// <summary>
+        /// Reads the button in Core in the selected data type, the counterpart of SaveCore; BCD
+        /// values are read in the unsigned type of the same width.
+        /// </summary>
+        public void LoadCore() {
+            switch (DataType?.E) {
+                case Enum_UDVDataType.UnsignedShort: case Enum_UDVDataType.BcdShort: LoadCoreT<UInt16>(); break;
+                case Enum_UDVDataType.UnsignedInt: case Enum_UDVDataType.BcdInt: LoadCoreT<UInt32>(); break;
+                case Enum_UDVDataType.Short: LoadCoreT<Int16>(); break;
+                case Enum_UDVDataType.Int: LoadCoreT<Int32>(); break;
+                case Enum_UDVDataType.Float: LoadCoreT<float>(); break;
+            }
+        }
         public void SaveCore(IUDVButton btn = null) {
             if (btn == null) btn = Core as IUDVButton;
             if (btn == null) return;

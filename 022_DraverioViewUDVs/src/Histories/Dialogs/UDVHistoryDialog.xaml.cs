@@ -588,16 +588,16 @@ namespace Draverio.View.UDVs.Histories.Dialogs
                 // added, so no row is created.
                 IValInfo info = valsys.GetInfo(e.Text); if (info == null) return;
                 if (info.Bas == null) return;
-                // For base type B at index 200 or above, data type _3 is chosen. Otherwise, a base
-                // whose default data type is _0 gets data type _0, and any other address keeps the
+                // For counters C200 and above (32-bit), data type Int is chosen. Otherwise, a base
+                // whose default data type is BOOL gets data type Boolean, and any other address keeps the
                 // item's default data type.
-                if (info.Bas.E == Enum_IValBaseType.B && info.Idx >= 200)
+                if (info.Bas.E == Enum_IValBaseType.C && info.Idx >= 200)
                 {
-                    item.DataType = (from _dt in item.DataTypeList where _dt.E == Enum_UDVHistoryItemDataType._3 select _dt).FirstOrDefault();
+                    item.DataType = (from _dt in item.DataTypeList where _dt.E == Enum_UDVHistoryItemDataType.Int select _dt).FirstOrDefault();
                 }
-                else if (info.Bas.DefaultDataType.E == Enum_IValDataType._0)
+                else if (info.Bas.DefaultDataType.E == Enum_IValDataType.BOOL)
                 {
-                    item.DataType = (from _dt in item.DataTypeList where _dt.E == Enum_UDVHistoryItemDataType._0 select _dt).FirstOrDefault();
+                    item.DataType = (from _dt in item.DataTypeList where _dt.E == Enum_UDVHistoryItemDataType.Boolean select _dt).FirstOrDefault();
                 }
                 IUDVPlcValue getter = item.Getter as IUDVPlcValue;
                 if (getter?.PlcValue == null) return;
