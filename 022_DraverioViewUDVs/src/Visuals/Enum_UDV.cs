@@ -15,40 +15,4 @@ namespace Draverio.View.UDVs.Visuals
         /// </summary>
         Position,        
     }
-
-    /// <summary>
-    /// 轴示教位置
-    /// </summary>
-    public enum Enum_UDVJogPosition
-    {
-        /// <summary>
-        /// X
-        /// </summary>
-        X,
-
-        /// <summary>
-        /// Y
-        /// </summary>
-        Y,
-
-        /// <summary>
-        /// Z
-        /// </summary>
-        Z,
-
-        /// <summary>
-        /// A
-        /// </summary>
-        A,
-
-        /// <summary>
-        /// B
-        /// </summary>
-        B,
-
-        /// <summary>
-        /// C
-        /// </summary>
-        C,
-    }
 }

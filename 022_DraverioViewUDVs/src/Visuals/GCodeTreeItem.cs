@@ -1,4 +1,4 @@
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.MotionControls.GCode;
 using Draverio.Common.UI;
 using Draverio.Common.UI.TreeViews;

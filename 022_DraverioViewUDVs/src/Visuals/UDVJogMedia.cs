@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Draverio.UDVs.Interfaces.Robots;
 using Draverio.UDVs.Interfaces;
-using Draverio.Common.Collections;
 using Draverio.Common.MotionControls.GCode;
 
 

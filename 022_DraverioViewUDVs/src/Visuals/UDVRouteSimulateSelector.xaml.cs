@@ -87,7 +87,7 @@ namespace Draverio.View.UDVs.Visuals
                 typeof(Enum_RouteTheme),
                 typeof(UDVRouteSimulateSelector),
                 new PropertyMetadata(
-                    Enum_RouteTheme.Line,
+                    Enum_RouteTheme.KnifeHorizontalMove_MaterialRotate,
                     new PropertyChangedCallback(OnPropertyChanged_Theme)));
 
         /// <summary>
@@ -379,7 +379,7 @@ namespace Draverio.View.UDVs.Visuals
         private void BN_GCode_Deside_Click(object sender, RoutedEventArgs e)
         {
             // G-Codeでないならば何もしない
-            var gitm = TV_GCodes.SelectedItem as GCodeTreeItem;
+            var gitm = TV_GCodes.SelectedItem?.Data as GCodeTreeItem;
             // No selection, or a node that is not a GCodeTreeItem, does nothing.
             if (gitm == null) { return; }
             // 選択処理へ

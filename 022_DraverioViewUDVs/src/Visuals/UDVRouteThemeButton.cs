@@ -52,7 +52,7 @@ namespace Draverio.View.UDVs.Visuals
 		/// <summary>
 		/// 主题依赖属性
 		/// </summary>
-		public static readonly DependencyProperty ThemeProperty = DependencyProperty.Register("Theme", typeof(Enum_RouteTheme), typeof(UDVRouteThemeButton), new PropertyMetadata(Enum_RouteTheme.KnifeHorizontalForStuff));
+		public static readonly DependencyProperty ThemeProperty = DependencyProperty.Register("Theme", typeof(Enum_RouteTheme), typeof(UDVRouteThemeButton), new PropertyMetadata(Enum_RouteTheme.KnifeHorizontalMove_MaterialRotate));
 
 		/// <summary>
 		/// 刀具旋转角依赖属性
@@ -167,7 +167,7 @@ namespace Draverio.View.UDVs.Visuals
 			ctx.DrawRectangle(Background, p, new Rect(0, 0, w, h));
 
 			// Any other theme draws only the frame.
-			if (Theme == Enum_RouteTheme.KnifeHorizontalForStuff)
+			if (Theme == Enum_RouteTheme.KnifeHorizontalMove_MaterialRotate)
 			{
 				// 绘制刀具和物料来展示旋转类路线
 				double a = 100;// 方框边长
@@ -200,7 +200,7 @@ namespace Draverio.View.UDVs.Visuals
 				txt.MaxTextWidth = w;
 				ctx.DrawText(txt, new Point((w - txt.Width) / 2, h - txt.Height - 4));
 			}
-			else if (Theme == Enum_RouteTheme.KnifeVerticalForStuff)
+			else if (Theme == Enum_RouteTheme.KnifeVerticalMove_MaterialRotate)
 			{
 				// 绘制刀具和物料来展示旋转类路线
 				double a = 100;// 方框边长

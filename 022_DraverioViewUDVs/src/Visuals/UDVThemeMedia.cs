@@ -1,6 +1,7 @@
 using Draverio.Common.MotionControls.GCode;
 using Draverio.Common.UDVs.Objects;
 using Draverio.Common.Maths.Geometries;
+using Draverio.GCode.Executes;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -182,22 +183,22 @@ namespace Draverio.View.UDVs.Visuals
             switch (name.ToLower())
             {
                 case "_x":
-                    controldata = controldatas.FirstOrDefault(_data => _data.E == Enum_UDVThemeControlData.X);
+                    controldata = controldatas.FirstOrDefault(_data => _data.E == Enum_UDVThemeControlData.KnifeX);
                     break;
                 case "_y":
-                    controldata = controldatas.FirstOrDefault(_data => _data.E == Enum_UDVThemeControlData.Y);
+                    controldata = controldatas.FirstOrDefault(_data => _data.E == Enum_UDVThemeControlData.KnifeY);
                     break;
                 case "_z":
-                    controldata = controldatas.FirstOrDefault(_data => _data.E == Enum_UDVThemeControlData.Z);
+                    controldata = controldatas.FirstOrDefault(_data => _data.E == Enum_UDVThemeControlData.KnifeZ);
                     break;
                 case "_a":
-                    controldata = controldatas.FirstOrDefault(_data => _data.E == Enum_UDVThemeControlData.A);
+                    controldata = controldatas.FirstOrDefault(_data => _data.E == Enum_UDVThemeControlData.KnifeA);
                     break;
                 case "_b":
-                    controldata = controldatas.FirstOrDefault(_data => _data.E == Enum_UDVThemeControlData.B);
+                    controldata = controldatas.FirstOrDefault(_data => _data.E == Enum_UDVThemeControlData.KnifeB);
                     break;
                 case "_c":
-                    controldata = controldatas.FirstOrDefault(_data => _data.E == Enum_UDVThemeControlData.C);
+                    controldata = controldatas.FirstOrDefault(_data => _data.E == Enum_UDVThemeControlData.KnifeC);
                     break;
                 default:
                     break;
@@ -237,16 +238,16 @@ namespace Draverio.View.UDVs.Visuals
             // one knife axis X plus the stock rotation O, and theme R adds a second knife axis Y.
             switch (e)
             {
-                case Enum_RouteTheme.O:
+                case Enum_RouteTheme.KnifeHorizontalMove_MaterialRotate:
                     controldatas.Clear();
-                    controldatas.Add(new UDVThemeControlData(Enum_UDVThemeControlData.O));
-                    controldatas.Add(new UDVThemeControlData(Enum_UDVThemeControlData.X));
+                    controldatas.Add(new UDVThemeControlData(Enum_UDVThemeControlData.MaterialC));
+                    controldatas.Add(new UDVThemeControlData(Enum_UDVThemeControlData.KnifeX));
                     break;
-                case Enum_RouteTheme.R:
+                case Enum_RouteTheme.KnifeVerticalMove_MaterialRotate:
                     controldatas.Clear();
-                    controldatas.Add(new UDVThemeControlData(Enum_UDVThemeControlData.O));
-                    controldatas.Add(new UDVThemeControlData(Enum_UDVThemeControlData.X));
-                    controldatas.Add(new UDVThemeControlData(Enum_UDVThemeControlData.Y));
+                    controldatas.Add(new UDVThemeControlData(Enum_UDVThemeControlData.MaterialC));
+                    controldatas.Add(new UDVThemeControlData(Enum_UDVThemeControlData.KnifeX));
+                    controldatas.Add(new UDVThemeControlData(Enum_UDVThemeControlData.KnifeY));
                     break;
                 default:
                     break;
@@ -264,11 +265,11 @@ namespace Draverio.View.UDVs.Visuals
                 {
                     // The rotation axis becomes one straight line from 0 to 360 over the span: one
                     // full turn. For a span of 0 to 10000 that is 0.036 per time unit.
-                    case Enum_UDVThemeControlData.O:
+                    case Enum_UDVThemeControlData.MaterialC:
                         switch (e)
                         {
-                            case Enum_RouteTheme.O:
-                            case Enum_RouteTheme.R:
+                            case Enum_RouteTheme.KnifeHorizontalMove_MaterialRotate:
+                            case Enum_RouteTheme.KnifeVerticalMove_MaterialRotate:
                                 controldata.Curves.Clear();
                                 controldata.Curves.Add(UDVPolygonExpression.CreateLine(timestart, timeend, 0, 360));
                                 controldata.BuildFromCurves();
@@ -279,13 +280,13 @@ namespace Draverio.View.UDVs.Visuals
 
                         break;
                     // Knife axes are held flat at 0 for the whole span.
-                    case Enum_UDVThemeControlData.X:
-                    case Enum_UDVThemeControlData.Y:
-                    case Enum_UDVThemeControlData.Z:
+                    case Enum_UDVThemeControlData.KnifeX:
+                    case Enum_UDVThemeControlData.KnifeY:
+                    case Enum_UDVThemeControlData.KnifeZ:
                         switch (e)
                         {
-                            case Enum_RouteTheme.O:
-                            case Enum_RouteTheme.R:
+                            case Enum_RouteTheme.KnifeHorizontalMove_MaterialRotate:
+                            case Enum_RouteTheme.KnifeVerticalMove_MaterialRotate:
                                 controldata.Curves.Clear();
                                 controldata.Curves.Add(UDVPolygonExpression.CreateLine(timestart, timeend, 0, 0));
                                 controldata.BuildFromCurves();
@@ -296,9 +297,9 @@ namespace Draverio.View.UDVs.Visuals
 
                         break;
                     // A, B and C keep whatever curves they already have.
-                    case Enum_UDVThemeControlData.A:
-                    case Enum_UDVThemeControlData.B:
-                    case Enum_UDVThemeControlData.C:
+                    case Enum_UDVThemeControlData.KnifeA:
+                    case Enum_UDVThemeControlData.KnifeB:
+                    case Enum_UDVThemeControlData.KnifeC:
                     default:
                         break;
                 }
@@ -404,11 +405,11 @@ namespace Draverio.View.UDVs.Visuals
         {
             switch (e)
             {
-                case Enum_RouteTheme.O:
+                case Enum_RouteTheme.KnifeHorizontalMove_MaterialRotate:
                     if (material == null)
                         throw new Exception("找不到物料。");
 
-                    if (knife is IGSquireKnife)
+                    if (knife is GSquireKnife)
                     {
                         // Here minrange is taken from the stock centre X and used as the knife's
                         // perpendicular offset from the centre. The knife then meets the point
@@ -442,8 +443,8 @@ namespace Draverio.View.UDVs.Visuals
                         // tangent length of 4, the knife sits at 7.
                         x = material.Center.X + x;
 
-                        var X_cd = controldatas.FirstOrDefault(_cd => _cd.E == Enum_UDVThemeControlData.X) as UDVThemeControlData;
-                        var O_cd = controldatas.FirstOrDefault(_cd => _cd.E == Enum_UDVThemeControlData.O) as UDVThemeControlData;
+                        var X_cd = controldatas.FirstOrDefault(_cd => _cd.E == Enum_UDVThemeControlData.KnifeX) as UDVThemeControlData;
+                        var O_cd = controldatas.FirstOrDefault(_cd => _cd.E == Enum_UDVThemeControlData.MaterialC) as UDVThemeControlData;
 
                         if (X_cd == null)
                             throw new Exception("找不到刀具移动轴。");
@@ -487,11 +488,11 @@ namespace Draverio.View.UDVs.Visuals
                     }
                     else
                         throw new Exception("刀具太复杂。");
-                case Enum_RouteTheme.R:
+                case Enum_RouteTheme.KnifeVerticalMove_MaterialRotate:
                     if (material == null)
                         throw new Exception("找不到物料。");
 
-                    if (knife is IGSquireKnife)
+                    if (knife is GSquireKnife)
                     {
                         Point c = new Point(material.Center.X, material.Center.Y);
                         Vector v = p - c;
@@ -503,9 +504,9 @@ namespace Draverio.View.UDVs.Visuals
                         double x = material.Center.X;
                         double y = material.Center.Y - radius;
 
-                        var X_cd = controldatas.FirstOrDefault(_cd => _cd.E == Enum_UDVThemeControlData.X) as UDVThemeControlData;
-                        var Y_cd = controldatas.FirstOrDefault(_cd => _cd.E == Enum_UDVThemeControlData.Y) as UDVThemeControlData;
-                        var O_cd = controldatas.FirstOrDefault(_cd => _cd.E == Enum_UDVThemeControlData.O) as UDVThemeControlData;
+                        var X_cd = controldatas.FirstOrDefault(_cd => _cd.E == Enum_UDVThemeControlData.KnifeX) as UDVThemeControlData;
+                        var Y_cd = controldatas.FirstOrDefault(_cd => _cd.E == Enum_UDVThemeControlData.KnifeY) as UDVThemeControlData;
+                        var O_cd = controldatas.FirstOrDefault(_cd => _cd.E == Enum_UDVThemeControlData.MaterialC) as UDVThemeControlData;
 
                         if (X_cd == null)
                             throw new Exception("找不到刀具X轴。");

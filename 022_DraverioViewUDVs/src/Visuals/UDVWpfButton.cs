@@ -206,7 +206,7 @@ namespace Draverio.View.UDVs.Visuals
         /// </summary>
         private void OnCorePropertyChanging(object sender, PropertyChangingEventArgs e)
         {
-            if (e.PropertyName.Equals(nameof(IUDVObject.Content)))
+            if (e.PropertyName.Equals(nameof(IUDVContentControl.Content)))
             {
                 this.Content = null;
             }
@@ -214,7 +214,7 @@ namespace Draverio.View.UDVs.Visuals
         }
         private void OnCorePropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName.Equals(nameof(IUDVObject.Content)))
+            if (e.PropertyName.Equals(nameof(IUDVContentControl.Content)))
             {
                 if (this.Core?.Content != null)
                 {
@@ -358,12 +358,12 @@ namespace Draverio.View.UDVs.Visuals
                         // other project's tab is removed and the project goes back to Idle.
                         if (project == Common.App.MC.UDV)
                         {
-                            Common.App.MC.Execute(Enum_MUICommand.UDV_EDITOR_CLOSE_UDV);
+                            Common.App.MC.Execute(Enum_MUICommand.UDV_ExitDebug);
                         }
                         else
                         {
                             Common.App.MW.MainTab.Item_Remove(executor);
-                            project.Status = Enum_UDVProjectStatus.Idle;
+                            project.Status = Enum_UDVProjectStatus.Editing;
                         }
                         break;
                     case Enum_UDVActionSp.Restart:

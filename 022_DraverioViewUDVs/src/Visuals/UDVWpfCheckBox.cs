@@ -123,7 +123,7 @@ namespace Draverio.View.UDVs.Visuals
             }
             switch (e.PropertyName)
             {
-                case nameof(IUDVObject.Content):
+                case nameof(IUDVContentControl.Content):
                     this.Content = null;
                     return;
                 case nameof(IUDVCheckBox.Value):
@@ -143,7 +143,7 @@ namespace Draverio.View.UDVs.Visuals
             }
             switch (e.PropertyName)
             {
-                case nameof(IUDVObject.Content):
+                case nameof(IUDVContentControl.Content):
                     if (core?.Content != null)
                     {
                         this.Content = this.root.GetOrCreate(core.Content);

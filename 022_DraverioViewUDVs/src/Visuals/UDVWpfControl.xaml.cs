@@ -9,7 +9,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Shapes;
 using Draverio.Common;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.UDVs.Objects;
 using Draverio.View.UDVs;
 using Draverio.View.UDVs.Editors;
@@ -1637,7 +1637,7 @@ namespace Draverio.View.UDVs.Visuals
             switch (e.Event)
             {
                 // 更新通知
-                case Enum_UDVWpfEvent.Updated:
+                case UDVWpfEvent.Update:
                     // Content is reselected before the style, though ReselectUDVStyle reads
                     // DataContext rather than UDVContent, so the two do not depend on each other.
                     ReselectUDVContent();

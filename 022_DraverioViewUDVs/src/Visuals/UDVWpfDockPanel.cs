@@ -8,6 +8,7 @@ using System.Windows.Controls;
 
 namespace Draverio.View.UDVs.Visuals
 {
+    using Dock = System.Windows.Controls.Dock;
 
     /// <summary>
     /// UDVのドック表示

@@ -15,8 +15,6 @@ using Draverio.UDVs;
 using Draverio.Common.UI;
 using Draverio.Common.UI.Colors;
 using Draverio.Common.UI.Fonts;
-using Draverio.UDVs.Types;
-using Draverio.UDVs.Modes;
 using Draverio.Common.UDVs.Objects;
 
 namespace Draverio.View.UDVs.Visuals

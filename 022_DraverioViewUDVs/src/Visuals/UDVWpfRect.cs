@@ -102,7 +102,8 @@ namespace Draverio.View.UDVs.Visuals
 				case nameof(core.StrokeThickness):
 				case nameof(core.StrokeStyle):
 				case nameof(core.Opacity):
-				case nameof(core.CornerRadius):
+				case nameof(core.RadiusX):
+				case nameof(core.RadiusY):
 					{
 						// Marshalled to the dispatcher because the model may raise changes off the
 						// UI thread.

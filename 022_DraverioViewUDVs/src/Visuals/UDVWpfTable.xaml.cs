@@ -12,7 +12,6 @@ using Draverio.Common.UI.Colors;
 using Draverio.Common.UI.DataGrids;
 using Draverio.Common.UI.Fonts;
 using Draverio.UDVs;
-using Draverio.UDVs.Types;
 using Draverio.Common.UDVs.Objects;
 
 namespace Draverio.View.UDVs.Visuals
@@ -130,36 +129,36 @@ namespace Draverio.View.UDVs.Visuals
             var udvModel = Core;
             // Theme fonts and colours come first; the bound table's own settings then override
             // single slots.
-            var uiModel = App.FS[Enum_FontUsage.Editor_Style_Text, Enum_FontStatus.Normal];
-            var uiRulerModel = App.FS[Enum_FontUsage.Editor_Style_RulerText, Enum_FontStatus.Normal];
-            var uiRulerModel_Selected = App.FS[Enum_FontUsage.Editor_Style_RulerText, Enum_FontStatus.Selected];
+            var uiModel = App.FS[Enum_FontUsage.ElementTable, Enum_FontStatus.Normal];
+            var uiRulerModel = App.FS[Enum_FontUsage.ElementTable_Ruler, Enum_FontStatus.Normal];
+            var uiRulerModel_Selected = App.FS[Enum_FontUsage.ElementTable_Ruler, Enum_FontStatus.Selected];
             var brushs = new List<Brush>();
             var brushes_Scroll = new List<SolidColorBrush>();
             var gradStops = new GradientStopCollection();
-            brushs.Add(App.RS[Enum_ColorUsage.Editor_Style_Background, Enum_ColorStatus.Normal]?.Brush);//[0]
+            brushs.Add(App.RS[Enum_ColorUsage.ElementTable, Enum_ColorStatus.Normal]?.Brush);//[0]
             brushs.Add(uiModel?.Foreground);//[1]
-            brushs.Add(App.RS[Enum_ColorUsage.Editor_Style_Background, Enum_ColorStatus.Selected]?.Brush);//[2]
-            brushs.Add(App.RS[Enum_ColorUsage.Editor_Style_Border, Enum_ColorStatus.Normal]?.Brush);//[3]
-            brushs.Add(App.RS[Enum_ColorUsage.Editor_Style_Border, Enum_ColorStatus.Mouseover]?.Brush);//[4]
-            brushs.Add(App.RS[Enum_ColorUsage.Editor_Style_Border, Enum_ColorStatus.Selected]?.Brush);//[5]
-            brushs.Add(App.RS[Enum_ColorUsage.Editor_Scroll_Background, Enum_ColorStatus.Normal]?.Brush);//[6]
-            brushs.Add(App.RS[Enum_ColorUsage.Editor_Scroll_Background, Enum_ColorStatus.Mouseover]?.Brush);//[7]
-            brushs.Add(App.RS[Enum_ColorUsage.Editor_Scroll_Background, Enum_ColorStatus.Selected]?.Brush);//[8]            
-            brushs.Add(App.RS[Enum_ColorUsage.Editor_Scroll_Arrow, Enum_ColorStatus.Normal]?.Brush);//[9]
-            brushs.Add(App.RS[Enum_ColorUsage.Editor_Scroll_Arrow, Enum_ColorStatus.Mouseover]?.Brush);//[10]
-            brushs.Add(App.RS[Enum_ColorUsage.Editor_Scroll_Arrow, Enum_ColorStatus.Selected]?.Brush);//[11]
-            brushs.Add(App.RS[Enum_ColorUsage.Editor_Scroll_Track, Enum_ColorStatus.Normal]?.Brush);//[12]
-            brushs.Add(App.RS[Enum_ColorUsage.Editor_Scroll_Track, Enum_ColorStatus.Mouseover]?.Brush);//[13]
-            brushs.Add(App.RS[Enum_ColorUsage.Editor_Scroll_Track, Enum_ColorStatus.Selected]?.Brush);//[14]
+            brushs.Add(App.RS[Enum_ColorUsage.ElementTable, Enum_ColorStatus.Selected]?.Brush);//[2]
+            brushs.Add(App.RS[Enum_ColorUsage.ElementTable, Enum_ColorStatus.Normal]?.Brush);//[3]
+            brushs.Add(App.RS[Enum_ColorUsage.ElementTable, Enum_ColorStatus.MouseOver]?.Brush);//[4]
+            brushs.Add(App.RS[Enum_ColorUsage.ElementTable, Enum_ColorStatus.Selected]?.Brush);//[5]
+            brushs.Add(App.RS[Enum_ColorUsage.ScrollBar, Enum_ColorStatus.Normal]?.Brush);//[6]
+            brushs.Add(App.RS[Enum_ColorUsage.ScrollBar, Enum_ColorStatus.MouseOver]?.Brush);//[7]
+            brushs.Add(App.RS[Enum_ColorUsage.ScrollBar, Enum_ColorStatus.Selected]?.Brush);//[8]            
+            brushs.Add(App.RS[Enum_ColorUsage.ScrollBar, Enum_ColorStatus.Normal]?.Brush);//[9]
+            brushs.Add(App.RS[Enum_ColorUsage.ScrollBar, Enum_ColorStatus.MouseOver]?.Brush);//[10]
+            brushs.Add(App.RS[Enum_ColorUsage.ScrollBar, Enum_ColorStatus.Selected]?.Brush);//[11]
+            brushs.Add(App.RS[Enum_ColorUsage.ScrollBar, Enum_ColorStatus.Normal]?.Brush);//[12]
+            brushs.Add(App.RS[Enum_ColorUsage.ScrollBar, Enum_ColorStatus.MouseOver]?.Brush);//[13]
+            brushs.Add(App.RS[Enum_ColorUsage.ScrollBar, Enum_ColorStatus.Selected]?.Brush);//[14]
             // Slot 15 holds the scroll thumb background; it stays null unless both gradient
             // colours are solid brushes.
             brushs.Add(null);//[15]
-            brushs.Add(App.RS[Enum_ColorUsage.Editor_Scroll_Thumb, Enum_ColorStatus.Selected]?.Brush);//[16]
-            brushs.Add(App.RS[Enum_ColorUsage.Editor_Scroll_Thumb, Enum_ColorStatus.Pressed]?.Brush);//[17]
+            brushs.Add(App.RS[Enum_ColorUsage.ScrollBar, Enum_ColorStatus.Selected]?.Brush);//[16]
+            brushs.Add(App.RS[Enum_ColorUsage.ScrollBar, Enum_ColorStatus.MouseDown]?.Brush);//[17]
             brushs.Add(uiRulerModel?.Foreground);//[18]
             brushs.Add(uiRulerModel_Selected?.Foreground);//[19]
-            brushes_Scroll.Add(App.RS[Enum_ColorUsage.Editor_Scroll_Thumb, Enum_ColorStatus.GradientBegin]?.Brush as SolidColorBrush);//[0]
-            brushes_Scroll.Add(App.RS[Enum_ColorUsage.Editor_Scroll_Thumb, Enum_ColorStatus.GradientEnd]?.Brush as SolidColorBrush);//[1]
+            brushes_Scroll.Add(App.RS[Enum_ColorUsage.ScrollBar, Enum_ColorStatus.Gradient0]?.Brush as SolidColorBrush);//[0]
+            brushes_Scroll.Add(App.RS[Enum_ColorUsage.ScrollBar, Enum_ColorStatus.Gradient1]?.Brush as SolidColorBrush);//[1]
             if (brushes_Scroll[0] != null && brushes_Scroll[1] != null)
             {
                 // 滚动条滑块背景颜色生成

@@ -5,6 +5,8 @@ using System.Windows.Data;
 
 namespace Draverio.View.UDVs.Visuals
 {
+    using Dock = System.Windows.Controls.Dock;
+
     /// <summary>
     /// Maps where page titles sit to the DockPanel side; anything unrecognised docks Left.
     /// </summary>

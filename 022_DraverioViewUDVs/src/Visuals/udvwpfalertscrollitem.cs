@@ -8,7 +8,6 @@ namespace Draverio.View.UDVs.Visuals
     using System.Windows.Controls;
 
     using Draverio.Common.UDVs.Objects;
-    using Draverio.Common.UDVs.Tools;
     using System.Windows.Threading;
     using System.Windows.Media;
     using Draverio.Common;
