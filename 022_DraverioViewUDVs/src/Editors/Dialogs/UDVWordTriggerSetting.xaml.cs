@@ -1,7 +1,6 @@
 using Draverio.Common;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.UDVs.Objects;
-using Draverio.Common.UDVs.ViewObjects;
 using Draverio.Common.UI;
 using Draverio.UDVs.Objects;
 using System;
@@ -149,13 +148,13 @@ namespace Draverio.View.UDVs.Editors.Dialogs {
         static void OnPropertyChanged_Core(DependencyObject d, DependencyPropertyChangedEventArgs e) { if (d is UDVWordTriggerSetting) ((UDVWordTriggerSetting)d).OnCoreChanged(e); }
         protected virtual void OnCoreChanged(DependencyPropertyChangedEventArgs e) {
             // The outgoing button is saved before the incoming one is loaded, so edits go to the
-            // button they were made on. Only buttons that carry the Logic flag are handled, and
+            // button they were made on. Only buttons that carry the WordTrigger flag are handled, and
             // the panel is shown only for them.
-            if (e.OldValue is IUDVButton && ((IUDVButton)e.OldValue).Flags.HasFlag(Enum_UDVFlag.Logic)) {
+            if (e.OldValue is IUDVButton && ((IUDVButton)e.OldValue).Flags.HasFlag(Enum_UDVFlag.WordTrigger)) {
                 SaveCore((IUDVButton)e.OldValue);
                 Visibility = Visibility.Collapsed;
             }
-            if (e.NewValue is IUDVButton && ((IUDVButton)e.NewValue).Flags.HasFlag(Enum_UDVFlag.Logic)) {
+            if (e.NewValue is IUDVButton && ((IUDVButton)e.NewValue).Flags.HasFlag(Enum_UDVFlag.WordTrigger)) {
                 LoadCore();
                 Visibility = Visibility.Visible;
             }
@@ -219,6 +218,19 @@ namespace Draverio.View.UDVs.Editors.Dialogs {
             if (obj is T) c.Source = new UDVValue<T> { Value = (T)obj };
             else if (obj is IUDVValue<T>) c.Source = (IUDVValue<T>)obj;
             return c.Value;
+        }
+        /// <summary>
+        /// Reads the button in Core in the selected data type, the counterpart of SaveCore; BCD
+        /// values are read in the unsigned type of the same width.
+        /// </summary>
+        public void LoadCore() {
+            switch (DataType?.E) {
+                case Enum_UDVDataType.UnsignedShort: case Enum_UDVDataType.BcdShort: LoadCoreT<UInt16>(); break;
+                case Enum_UDVDataType.UnsignedInt: case Enum_UDVDataType.BcdInt: LoadCoreT<UInt32>(); break;
+                case Enum_UDVDataType.Short: LoadCoreT<Int16>(); break;
+                case Enum_UDVDataType.Int: LoadCoreT<Int32>(); break;
+                case Enum_UDVDataType.Float: LoadCoreT<float>(); break;
+            }
         }
         public void SaveCore(IUDVButton btn = null) {
             if (btn == null) btn = Core as IUDVButton;
