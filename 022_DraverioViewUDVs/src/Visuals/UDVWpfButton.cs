@@ -354,8 +354,8 @@ namespace Draverio.View.UDVs.Visuals
                 switch (actionsp.E)
                 {
                     case Enum_UDVActionSp.Exit:
-                        // The project open in the editor closes through the editor command; any
-                        // other project's tab is removed and the project goes back to Idle.
+                        // The project open in the editor stops through the editor command that leaves
+                        // debugging; any other project's tab is removed and the project goes back to editing.
                         if (project == Common.App.MC.UDV)
                         {
                             Common.App.MC.Execute(Enum_MUICommand.UDV_ExitDebug);
