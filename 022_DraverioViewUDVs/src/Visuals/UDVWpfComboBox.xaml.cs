@@ -53,8 +53,7 @@ namespace Draverio.View.UDVs.Visuals
             });
 
 
-            // Looked up from this control's resources; a missing key gives null through the as
-            // cast.
+            // Both defaults are held in this control's resources (UDVWpfComboBox.xaml).
             Template = this.FindResource("DefaultTemplate") as ControlTemplate;
             ItemTemplate = this.FindResource("DefaultItemTemplate") as DataTemplate;
         }
