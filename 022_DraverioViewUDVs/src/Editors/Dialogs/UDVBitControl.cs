@@ -16,8 +16,10 @@ namespace Draverio.View.UDVs.Editors.Dialogs
         public UDVBitControl()
         {
             plcvalue = new UDVPlcValue<bool>().PlcValue;
-            // The bit's Text change re-raises Name, so the displayed rule follows edits.
-            plcvalue.PropertyChanged += PlcValue_PropertyChanged;
+            // The bit's Text change re-raises Name, so the displayed rule follows edits. A register
+            // value has no ladder value until 030 joins the build.
+            if (plcvalue != null)
+                plcvalue.PropertyChanged += PlcValue_PropertyChanged;
         }
         /// <summary>
         /// 控制位。
@@ -43,7 +45,8 @@ namespace Draverio.View.UDVs.Editors.Dialogs
         public IUDVValue<bool> GetCondition()
         {
             UDVPlcValue<bool> d0 = new UDVPlcValue<bool>();
-            d0.PlcValue.Text = plcvalue.Text;
+            if (d0.PlcValue != null)
+                d0.PlcValue.Text = plcvalue?.Text;
             return d0;
         }
         /// <summary>
@@ -55,7 +58,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
             if ((mask & 1u) == 0) return;
             ILadVal lad0 = bc0?.PlcValue;
             ILadVal lad1 = bc1?.PlcValue;
-            if (lad1 != null) PlcValue.Step(lad0, lad1);
+            if (lad1 != null) PlcValue?.Step(lad0, lad1);
         }
         #region Implementation of INotifyPropertyChanged
         public event PropertyChangedEventHandler PropertyChanged;
