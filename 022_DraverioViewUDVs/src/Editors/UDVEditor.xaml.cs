@@ -20,6 +20,7 @@ using Draverio.View.UDVs.Editors.Dialogs;
 using Draverio.View.UDVs.Visuals;
 
 namespace Draverio.View.UDVs.Editors;
+using Dock = System.Windows.Controls.Dock;
 
 /// <summary>
 /// UDVEditor.xaml 的交互逻辑
@@ -411,8 +412,8 @@ public partial class UDVEditor : UserControl, IUDVEditor
 			case Enum_UDVToolItem.Curve:
 			case Enum_UDVToolItem.Arc:
 			case Enum_UDVToolItem.Fan:
-			case Enum_UDVToolItem.Rect:
-			case Enum_UDVToolItem.Circle:
+			case Enum_UDVToolItem.Rectangle:
+			case Enum_UDVToolItem.Ellipse:
 			case Enum_UDVToolItem.Polygon:
 			case Enum_UDVToolItem.FreePolygon:
 				if (Core == null)
@@ -468,11 +469,11 @@ public partial class UDVEditor : UserControl, IUDVEditor
 				PlaceNew(new UDVFan());
 				break;
 
-			case Enum_UDVToolItem.Rect:
+			case Enum_UDVToolItem.Rectangle:
 				PlaceNew(new UDVRect());
 				break;
 
-			case Enum_UDVToolItem.Circle:
+			case Enum_UDVToolItem.Ellipse:
 				PlaceNew(new UDVCircle());
 				break;
 
@@ -1073,7 +1074,7 @@ public partial class UDVEditor : UserControl, IUDVEditor
 							var p0 = new Point(x0 - rect.X + loc.X, y0 - rect.Y + loc.Y);
 							var p1 = new Point(x1 - rect.X + loc.X, y1 - rect.Y + loc.Y);
 
-							if (ctrlpt.E == Enum_UDVShapeControlPoint.Object)
+							if (ctrlpt.E == Enum_UDVShapeControlPoint.Point)
 							{
 								switch (ctrlpt.ID)
 								{
@@ -1101,7 +1102,7 @@ public partial class UDVEditor : UserControl, IUDVEditor
 
 							switch (ctrlpt.E)
 							{
-								case Enum_UDVShapeControlPoint.Object:
+								case Enum_UDVShapeControlPoint.Point:
 									switch (ctrlpt.ID)
 									{
 										case 0:
@@ -1119,7 +1120,7 @@ public partial class UDVEditor : UserControl, IUDVEditor
 									}
 									break;
 
-								case Enum_UDVShapeControlPoint.RadiusHandle:
+								case Enum_UDVShapeControlPoint.Radius:
 									// The radius handle keeps each radius at least 4 so the arc
 									// never collapses.
 									radius = new Size(
@@ -1345,10 +1346,10 @@ public partial class UDVEditor : UserControl, IUDVEditor
 	{
 		switch (MCommand.Get(e.Command)?.E)
 		{
-			case Enum_MUICommand.File:
+			case Enum_MUICommand.G_File:
 			case Enum_MUICommand.UDVReplace:
-			case Enum_MUICommand.UDV:
-			case Enum_MUICommand.UDVAlign:
+			case Enum_MUICommand.GI_UDV:
+			case Enum_MUICommand.GI_Layout:
 			case Enum_MUICommand.UDVSize:
 			case Enum_MUICommand.UDVTooth:
 				e.CanExecute = true;
@@ -1364,13 +1365,13 @@ public partial class UDVEditor : UserControl, IUDVEditor
 
 			case Enum_MUICommand.Cut:
 			case Enum_MUICommand.Copy:
-			case Enum_MUICommand.Delete:
-			case Enum_MUICommand.UDVMultiCopy:
+			case Enum_MUICommand.Remove:
+			case Enum_MUICommand.UDV_MultiCopy:
 				e.CanExecute = (Core?.CanExecute() ?? false) && SelectedObjects.Count() > 0;
 				break;
 
 			case Enum_MUICommand.Paste:
-			case Enum_MUICommand.UDVScreen:
+			case Enum_MUICommand.UDV_Properties:
 				e.CanExecute = Core?.CanExecute() ?? false;
 				break;
 		}
@@ -1388,7 +1389,7 @@ public partial class UDVEditor : UserControl, IUDVEditor
 				Core?.Redo();
 				break;
 
-			case Enum_MUICommand.Delete:
+			case Enum_MUICommand.Remove:
 				Core?.Remove(SelectedObjects.ToList());
 				break;
 
@@ -1413,11 +1414,11 @@ public partial class UDVEditor : UserControl, IUDVEditor
 				}
 				break;
 
-			case Enum_MUICommand.UDVMultiCopy:
+			case Enum_MUICommand.UDV_MultiCopy:
 				App.MC.UDVMultiCopy(SelectedObjects);
 				break;
 
-			case Enum_MUICommand.UDVScreen:
+			case Enum_MUICommand.UDV_Properties:
 				if (SelectedObjects.Count() > 0)
 				{
 					App.MC.UDVObjectSetting(SelectedObjects[0]);
@@ -1787,23 +1788,23 @@ public partial class UDVEditor : UserControl, IUDVEditor
 			CommandBinding_CanExecute));
 		this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.Paste), CommandBinding_Executed,
 			CommandBinding_CanExecute));
-		this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.Delete), CommandBinding_Executed,
+		this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.Remove), CommandBinding_Executed,
 			CommandBinding_CanExecute));
 		this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.UDVReplace),
 			CommandBinding_Executed, CommandBinding_CanExecute));
-		this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.UDV), CommandBinding_Executed,
+		this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.GI_UDV), CommandBinding_Executed,
 			CommandBinding_CanExecute));
-		this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.UDVAlign),
+		this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.GI_Layout),
 			CommandBinding_Executed, CommandBinding_CanExecute));
 		this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.UDVSize),
 			CommandBinding_Executed, CommandBinding_CanExecute));
 		this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.UDVTooth),
 			CommandBinding_Executed, CommandBinding_CanExecute));
-		this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.File),
+		this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.G_File),
 			CommandBinding_Executed, CommandBinding_CanExecute));
-		this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.UDVScreen),
+		this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.UDV_Properties),
 			CommandBinding_Executed, CommandBinding_CanExecute));
-		this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.UDVMultiCopy),
+		this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.UDV_MultiCopy),
 			CommandBinding_Executed, CommandBinding_CanExecute));
 	}
 
@@ -1813,27 +1814,27 @@ public partial class UDVEditor : UserControl, IUDVEditor
 	protected void InitializeContextMenu()
 	{
 		ctxmenu = new ContextMenu();
-		ctxmenu.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDVScreen) });
+		ctxmenu.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDV_Properties) });
 		ctxmenu.Items.Add(new Separator());
 		ctxmenu.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDVReplace) });
 		ctxmenu.Items.Add(new Separator());
-		ctxmenu.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDV) });
+		ctxmenu.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.GI_UDV) });
 		ctxmenu.Items.Add(new Separator());
 		ctxmenu.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.Cut) });
 		ctxmenu.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.Copy) });
-		ctxmenu.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDVMultiCopy) });
+		ctxmenu.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDV_MultiCopy) });
 		ctxmenu.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.Paste) });
-		ctxmenu.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.Delete) });
+		ctxmenu.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.Remove) });
 		ctxmenu.Items.Add(new Separator());
 		ctxmenu.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.SelectAll) });
 		ctxmenu.Items.Add(new Separator());
-		var align = new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDVAlign) };
-		align.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDVAlignCenterHorizontal) });
-		align.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDVAlignCenterVertical) });
-		align.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDVAlignLeft) });
-		align.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDVAlignRight) });
-		align.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDVAlignTop) });
-		align.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDVAlignBottom) });
+		var align = new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.GI_Layout) };
+		align.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDV_AlignmentCenterH) });
+		align.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDV_AlignmentCenterV) });
+		align.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDV_AlignmentLeft) });
+		align.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDV_AlignmentRight) });
+		align.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDV_AlignmentTop) });
+		align.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDV_AlignmentBottom) });
 		align.Items.Add(new Separator());
 		align.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDVAlignToPage) });
 		align.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDVAlignToArea) });
@@ -1844,20 +1845,20 @@ public partial class UDVEditor : UserControl, IUDVEditor
 		ctxmenu.Items.Add(align);
 		var size = new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDVSize) };
 		size.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDVSizeFree) });
-		size.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDVSizeByWidth) });
-		size.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDVSizeByHeight) });
-		size.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDVSizeByMinRect) });
+		size.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDV_UniformWidth) });
+		size.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDV_UniformHeight) });
+		size.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDV_UniformWidthAndHeight) });
 		ctxmenu.Items.Add(size);
 		ctxmenu.Items.Add(new Separator());
 		var tooth = new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDVTooth) };
-		tooth.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDVToothHorizontal) });
-		tooth.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDVToothVertical) });
+		tooth.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDV_UniformMarginH) });
+		tooth.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.UDV_UniformMarginV) });
 		ctxmenu.Items.Add(tooth);
 		ctxmenu.Items.Add(new Separator());
-		var file = new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.File) };
-		file.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.FileRead) });
-		file.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.FileSave) });
-		file.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.FileNew) });
+		var file = new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.G_File) };
+		file.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.Open) });
+		file.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.Save) });
+		file.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.New) });
 		ctxmenu.Items.Add(file);
 		ctxmenu.Items.Add(new Separator());
 		ctxmenu.Items.Add(new MenuItem { Command = App.MC.GetCommand(Enum_MUICommand.File2) });
@@ -2054,7 +2055,7 @@ public partial class UDVEditor : UserControl, IUDVEditor
 					else
 					{
 						MovingPlacedCtx =
-							new UDVMovingPlacedContext(Enum_UDVMovingPlacedMisleading.ToCollection);
+							new UDVMovingPlacedContext(Enum_UDVMovingPlacedMisleading.StackFirst | Enum_UDVMovingPlacedMisleading.StackLast);
 						updated = true;
 					}
 				}
@@ -2105,10 +2106,10 @@ public partial class UDVEditor : UserControl, IUDVEditor
 					new Point(control.ActualWidth / 2, control.ActualHeight / 2), CV_Cover);
 
 				// Dock panels of 32 pixels or less in either direction are too small for side
-				// zones, so the drop is left as an Append choice for the user.
+				// zones, so the drop leaves the side to the user.
 				if (control.ActualWidth <= 32 || control.ActualHeight <= 32)
 				{
-					MovingPlacedCtx = new UDVMovingPlacedContext(Enum_UDVMovingPlacedMisleading.Append);
+					MovingPlacedCtx = new UDVMovingPlacedContext(Enum_UDVMovingPlacedMisleading.DockTop | Enum_UDVMovingPlacedMisleading.DockBottom | Enum_UDVMovingPlacedMisleading.DockLeft | Enum_UDVMovingPlacedMisleading.DockRight);
 				}
 				else if (MovingPos.X - hitpoint.X < -CV_Cover.ActualWidth / 4)
 				{
@@ -2595,7 +2596,7 @@ public partial class UDVEditor : UserControl, IUDVEditor
 						var rect = GetCreatingPanelOrShapeBoundary();
 						var point = CV_Cover.TranslatePoint(rect.TopLeft, placeControl);
 						size = rect.Size;
-						Core.SetProp(MovingObject, Enum_UDVObjectProperty.TranslateSize,
+						Core.SetProp(MovingObject, Enum_UDVObjectProperty.Rect,
 							new Rect(point, size));
 						++combined;
 					}
@@ -2641,7 +2642,7 @@ public partial class UDVEditor : UserControl, IUDVEditor
 					}
 					else
 					{
-						Core.SetProp(MovingObject, Enum_UDVObjectProperty.TranslateSize,
+						Core.SetProp(MovingObject, Enum_UDVObjectProperty.Rect,
 							new Rect(shapePoints, size));
 						++combined;
 					}
@@ -2674,7 +2675,7 @@ public partial class UDVEditor : UserControl, IUDVEditor
 							var p = CV_Cover.TranslatePoint(MovingPos, pctrl);
 							var rect = ((IUDVObject)lineobj).Rect;
 
-							if (ctrlpt.E == Enum_UDVShapeControlPoint.Object)
+							if (ctrlpt.E == Enum_UDVShapeControlPoint.Point)
 							{
 								switch (ctrlpt.ID)
 								{
@@ -2713,7 +2714,7 @@ public partial class UDVEditor : UserControl, IUDVEditor
 
 							switch (ctrlpt.E)
 							{
-								case Enum_UDVShapeControlPoint.Object:
+								case Enum_UDVShapeControlPoint.Point:
 									var angle = Math.Atan2(center.Y - p.Y, p.X - center.X) * 180 / Math.PI;
 
 									switch (ctrlpt.ID)
@@ -2730,7 +2731,7 @@ public partial class UDVEditor : UserControl, IUDVEditor
 									}
 									break;
 
-								case Enum_UDVShapeControlPoint.RadiusHandle:
+								case Enum_UDVShapeControlPoint.Radius:
 									Core.SetProp(arcobj, Enum_UDVObjectProperty.RX,
 										new UDVValue<float> { Value = (float)Math.Max(4, (rx + p.X) - center.X) });
 									Core.SetProp(arcobj, Enum_UDVObjectProperty.RY,
@@ -2770,7 +2771,7 @@ public partial class UDVEditor : UserControl, IUDVEditor
 				    (MouseAction & Enum_UDVWpfControlMouseAction.SizeTop) != 0 ||
 				    (MouseAction & Enum_UDVWpfControlMouseAction.SizeBottom) != 0)
 				{
-					Core.SetProp(MovingObject, Enum_UDVObjectProperty.TranslateSize, GetResizedRect());
+					Core.SetProp(MovingObject, Enum_UDVObjectProperty.Rect, GetResizedRect());
 					// A manual resize turns off sizing to content, or the content would override
 					// the new size.
 					Core.SetProp(MovingObject, Enum_UDVObjectProperty.SizeToContent, false);
@@ -2796,29 +2797,29 @@ public partial class UDVEditor : UserControl, IUDVEditor
 
 			switch (determined)
 			{
-				case Enum_UDVMovingPlacedMisleading.Left:
-				case Enum_UDVMovingPlacedMisleading.Right:
-				case Enum_UDVMovingPlacedMisleading.Top:
-				case Enum_UDVMovingPlacedMisleading.Bottom:
+				case Enum_UDVMovingPlacedMisleading.DockLeft:
+				case Enum_UDVMovingPlacedMisleading.DockRight:
+				case Enum_UDVMovingPlacedMisleading.DockTop:
+				case Enum_UDVMovingPlacedMisleading.DockBottom:
 					if (placed is IUDVDockPanel dockpanel)
 					{
 						Dock? dock = null;
 
 						switch (determined)
 						{
-							case Enum_UDVMovingPlacedMisleading.Left:
+							case Enum_UDVMovingPlacedMisleading.DockLeft:
 								dock = Dock.Left;
 								break;
 
-							case Enum_UDVMovingPlacedMisleading.Right:
+							case Enum_UDVMovingPlacedMisleading.DockRight:
 								dock = Dock.Right;
 								break;
 
-							case Enum_UDVMovingPlacedMisleading.Top:
+							case Enum_UDVMovingPlacedMisleading.DockTop:
 								dock = Dock.Top;
 								break;
 
-							case Enum_UDVMovingPlacedMisleading.Bottom:
+							case Enum_UDVMovingPlacedMisleading.DockBottom:
 								dock = Dock.Bottom;
 								break;
 						}
@@ -2835,7 +2836,7 @@ public partial class UDVEditor : UserControl, IUDVEditor
 					}
 					break;
 
-				case Enum_UDVMovingPlacedMisleading.ToCollectionInsert:
+				case Enum_UDVMovingPlacedMisleading.StackFirst:
 					if (placed is IUDVStackPanel stackpanel)
 					{
 						Core.Place(obj, null);
@@ -2845,7 +2846,7 @@ public partial class UDVEditor : UserControl, IUDVEditor
 					}
 					break;
 
-				case Enum_UDVMovingPlacedMisleading.ToCollectionAppend:
+				case Enum_UDVMovingPlacedMisleading.StackLast:
 					if (placed is IUDVStackPanel appendpanel)
 					{
 						Core.Place(obj, null);
@@ -3590,9 +3591,9 @@ public partial class UDVEditor : UserControl, IUDVEditor
 	/// </summary>
 	protected void StretchOrLeftTop()
 	{
-		// Only non-window screens shown in Layout mode stretch to fill; others sit at the top left
+		// Only non-window screens shown in FullScreen mode stretch to fill; others sit at the top left
 		// at their own size.
-		if (!(Core is IUDVWindow) && Core?.Parent?.ShowStatus == Enum_UDVShowStatus.Layout)
+		if (!(Core is IUDVWindow) && Core?.Parent?.ShowStatus == Enum_UDVShowStatus.FullScreen)
 		{
 			SV_Host.VerticalAlignment = GD_Host.VerticalAlignment = VerticalAlignment.Stretch;
 			SV_Host.HorizontalAlignment = GD_Host.HorizontalAlignment = HorizontalAlignment.Stretch;

@@ -2145,5 +2145,17 @@ namespace Draverio.Common.UI
         Lad_Insert_U_Branch,
         Lad_Insert_U_Jump,
         Lad_Insert_U_Label,
+        // The UDV editor's context menu entries that no UDV_ member above means (022 UDVEditor).
+        UDVReplace,
+        UDVSize,
+        UDVSizeFree,
+        UDVTooth,
+        UDVAlignToPage,
+        UDVAlignToArea,
+        UDVAllToCenterVertical,
+        UDVAllToCenterHorizontal,
+        UDVAllToCenter,
+        File2,
+        File3,
     }
 }

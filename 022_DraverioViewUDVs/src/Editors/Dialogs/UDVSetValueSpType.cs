@@ -1,7 +1,5 @@
 using System;
 using Draverio.Common;
-using Draverio.Common.UDVs.Editors.Infos;
-using Draverio.Common.UDVs.Indexes;
 using Draverio.Common.UDVs.Objects;
 
 namespace Draverio.View.UDVs.Editors.Dialogs
@@ -47,11 +45,11 @@ namespace Draverio.View.UDVs.Editors.Dialogs
         {
             get
             {
-                // Only Add and Setting need a value getter; every other member returns false.
+                // Only Increase and Decrease need a value getter (the step); every other member returns false.
                 switch (this.e)
                 {
-                    case Enum_UDVSetValueSp.Add:
-                    case Enum_UDVSetValueSp.Setting:
+                    case Enum_UDVSetValueSp.Increase:
+                    case Enum_UDVSetValueSp.Decrease:
                         return true;
                     default:
                         return false;
