@@ -21,7 +21,8 @@ namespace Draverio.Core.MotionControls
 {
     /// <summary>
     /// Motion-control side of a project: axes, power-off ranges, bus, hardware, performance and
-    /// NC settings. Save and Load use the same keys.
+    /// NC settings. Save and Load use the same keys. The program makes one for each project
+    /// (Project.MCCreator), since this part sits above 030.
     /// </summary>
     public class ProjectMC : IProjectMC
     {
@@ -93,6 +94,8 @@ namespace Draverio.Core.MotionControls
 
         public void Save(SerializationInfo info)
         {
+            info.AddValue("MC_LAC", lac);
+            info.AddValue("MC_POC", poc);
             info.AddValue("MC_LBC", lbc);
             info.AddValue("MC_HWC", hwc);
             info.AddValue("MC_CNC", cnc);
@@ -101,6 +104,16 @@ namespace Draverio.Core.MotionControls
         public void Load(SerializationInfo info)
         {
             // Each part comes back without its owner; the link is set before its own OnDeserialized.
+            lac?.Dispose();
+            lac = (LadderAxisCollection)info.GetValue("MC_LAC", typeof(LadderAxisCollection));
+            lac.Parent = this;
+            lac.OnDeserialized();
+
+            poc?.Dispose();
+            poc = (PowerOffCollection)info.GetValue("MC_POC", typeof(PowerOffCollection));
+            poc.Parent = this;
+            poc.OnDeserialized();
+
             lbc?.Dispose();
             lbc = (LocalBusConfig)info.GetValue("MC_LBC", typeof(LocalBusConfig));
             lbc.Parent = this;

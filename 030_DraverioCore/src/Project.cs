@@ -192,6 +192,8 @@ namespace Draverio.Core
 			// Sets the default device
 			Device = null;
 			Device = Device.List.FirstOrDefault();
+			// The motion-control part, with the device set (its hardware modules follow it)
+			mc = MCCreator?.Invoke(this);
 			// Ends initialisations
 			noticemodified2hmi = true; // Start to notice modified to hmi.
 		}
@@ -525,6 +527,13 @@ namespace Draverio.Core
 		}
 
 		private IProjectMC mc;
+
+		/// <summary>
+		/// Makes a project's motion-control part (024 ProjectMC, which sits above this part). The
+		/// program sets it once at start, before it makes a project; every project, new or read
+		/// from a file (before its motion data is loaded), then gets its part.
+		/// </summary>
+		public static Func<Project, IProjectMC> MCCreator;
 
 		// ==================================================
 		// PROGSTART

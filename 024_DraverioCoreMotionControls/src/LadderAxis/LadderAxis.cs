@@ -1,17 +1,21 @@
 using Draverio.Common.MotionControls.LadderAxis;
+using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.Values;
+using Draverio.Core.Programs.Ladders;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using System.Runtime.Serialization;
 
 namespace Draverio.Core.MotionControls.LadderAxis
 {
     /// <summary>
-    /// Settings of one axis driven by ladder values; each setting raises PropertyChanged.
+    /// Settings of one axis driven by ladder values; each setting raises PropertyChanged. Saved
+    /// with its collection (ISerializable).
     /// </summary>
     [Serializable]
-    public partial class LadderAxis : ILadderAxis
+    public partial class LadderAxis : ILadderAxis, ISerializable
     {
         private LadderAxisCollection parent;
         private string name;
@@ -61,6 +65,9 @@ namespace Draverio.Core.MotionControls.LadderAxis
         private double homelowspeed = 0;
         private double homeacc = 0;
         private int hometimeout = 0;
+        private ILadVal originsigsrc, poslimitsigsrc, neglimitsigsrc, zsigsrc;
+        private LadderAxisMonitor monitor;
+        private SerializationInfo _info;
 
         public LadderAxis(LadderAxisCollection _parent, int _id)
         {
@@ -69,7 +76,7 @@ namespace Draverio.Core.MotionControls.LadderAxis
             name = "Axis" + _id;
         }
 
-        public LadderAxisCollection Parent { get { return parent; } }
+        public LadderAxisCollection Parent { get { return parent; } set { parent = value; } }
         ILadderAxisCollection ILadderAxis.Parent { get { return Parent; } }
 
         public string Name
@@ -283,16 +290,18 @@ namespace Draverio.Core.MotionControls.LadderAxis
             set { originsig = value; IvProp("OriginSig"); }
         }
 
+        public ILadVal OriginSigSrc { get { return SigSrc(ref originsigsrc, originsigsrcbas, originsigsrcidx); } }
+
         public IValBaseType OriginSigSrcBas
         {
             get { return originsigsrcbas; }
-            set { originsigsrcbas = value; IvProp("OriginSigSrcBas"); }
+            set { originsigsrcbas = value; IvProp("OriginSigSrcBas"); IvProp("OriginSigSrc"); }
         }
 
         public int OriginSigSrcIdx
         {
             get { return originsigsrcidx; }
-            set { originsigsrcidx = value; IvProp("OriginSigSrcIdx"); }
+            set { originsigsrcidx = value; IvProp("OriginSigSrcIdx"); IvProp("OriginSigSrc"); }
         }
 
         public bool IsUsePosLimitSig
@@ -307,16 +316,18 @@ namespace Draverio.Core.MotionControls.LadderAxis
             set { poslimitsig = value; IvProp("PosLimitSig"); }
         }
 
+        public ILadVal PosLimitSigSrc { get { return SigSrc(ref poslimitsigsrc, poslimitsigsrcbas, poslimitsigsrcidx); } }
+
         public IValBaseType PosLimitSigSrcBas
         {
             get { return poslimitsigsrcbas; }
-            set { poslimitsigsrcbas = value; IvProp("PosLimitSigSrcBas"); }
+            set { poslimitsigsrcbas = value; IvProp("PosLimitSigSrcBas"); IvProp("PosLimitSigSrc"); }
         }
 
         public int PosLimitSigSrcIdx
         {
             get { return poslimitsigsrcidx; }
-            set { poslimitsigsrcidx = value; IvProp("PosLimitSigSrcIdx"); }
+            set { poslimitsigsrcidx = value; IvProp("PosLimitSigSrcIdx"); IvProp("PosLimitSigSrc"); }
         }
 
         public bool IsUseNegLimitSig
@@ -331,16 +342,18 @@ namespace Draverio.Core.MotionControls.LadderAxis
             set { neglimitsig = value; IvProp("NegLimitSig"); }
         }
 
+        public ILadVal NegLimitSigSrc { get { return SigSrc(ref neglimitsigsrc, neglimitsigsrcbas, neglimitsigsrcidx); } }
+
         public IValBaseType NegLimitSigSrcBas
         {
             get { return neglimitsigsrcbas; }
-            set { neglimitsigsrcbas = value; IvProp("NegLimitSigSrcBas"); }
+            set { neglimitsigsrcbas = value; IvProp("NegLimitSigSrcBas"); IvProp("NegLimitSigSrc"); }
         }
 
         public int NegLimitSigSrcIdx
         {
             get { return neglimitsigsrcidx; }
-            set { neglimitsigsrcidx = value; IvProp("NegLimitSigSrcIdx"); }
+            set { neglimitsigsrcidx = value; IvProp("NegLimitSigSrcIdx"); IvProp("NegLimitSigSrc"); }
         }
 
         public bool IsUseZSig
@@ -355,16 +368,18 @@ namespace Draverio.Core.MotionControls.LadderAxis
             set { zsig = value; IvProp("ZSig"); }
         }
 
+        public ILadVal ZSigSrc { get { return SigSrc(ref zsigsrc, zsigsrcbas, zsigsrcidx); } }
+
         public IValBaseType ZSigSrcBas
         {
             get { return zsigsrcbas; }
-            set { zsigsrcbas = value; IvProp("ZSigSrcBas"); }
+            set { zsigsrcbas = value; IvProp("ZSigSrcBas"); IvProp("ZSigSrc"); }
         }
 
         public int ZSigSrcIdx
         {
             get { return zsigsrcidx; }
-            set { zsigsrcidx = value; IvProp("ZSigSrcIdx"); }
+            set { zsigsrcidx = value; IvProp("ZSigSrcIdx"); IvProp("ZSigSrc"); }
         }
 
         public IPole HomeDir
@@ -409,10 +424,158 @@ namespace Draverio.Core.MotionControls.LadderAxis
             set { hometimeout = value; IvProp("HomeTimeout"); }
         }
 
+        public LadderAxisMonitor Monitor { get { return monitor ?? (monitor = new LadderAxisMonitor(this)); } }
+        ILadderAxisMonitor ILadderAxis.Monitor { get { return Monitor; } }
+
+        /// <summary>
+        /// The bit a signal reads: its base at its index (X3), a value outside any ladder unit made
+        /// on first use and pointed again when the base or index changed; null without a base.
+        /// </summary>
+        private ILadVal SigSrc(ref ILadVal value, IValBaseType bas, int idx)
+        {
+            if (bas == null) return null;
+            if (value == null) value = LadderAxisMonitor.CreateVal(Enum_IValDataType.BOOL, LadValType.Bools);
+            string text = string.Format("{0}{1}", bas.E, bas.I2S(idx));
+            if (value.Text != text) value.Text = text;
+            return value;
+        }
+
         public void Dispose()
         {
             parent = null;
         }
+
+        #region Saving and loading
+
+        /// <summary>
+        /// Every setting by its name; a signal's base by its kind (NULL for none), since the base
+        /// types are the project's and are found again in OnDeserialized.
+        /// </summary>
+        public void GetObjectData(SerializationInfo info, StreamingContext context)
+        {
+            info.AddValue("ID", id);
+            info.AddValue("Name", name);
+            info.AddValue("EncoderMode", encodermode.E);
+            info.AddValue("AxisMode", axismode.E);
+            info.AddValue("IsVirtual", isvirtual);
+            info.AddValue("IsReverse", isreverse);
+            info.AddValue("UseSpeedSwitch", usespeedswitch);
+            info.AddValue("UnitPerCycle", unitpercycle);
+            info.AddValue("PulsePerCycle", pulsepercycle);
+            info.AddValue("ActiveGearNum", activegearnum);
+            info.AddValue("PassiveGearNum", passivegearnum);
+            info.AddValue("SoftPosLimitEnable", softposlimitenable);
+            info.AddValue("SoftNegLimitEnable", softneglimitenable);
+            info.AddValue("PosLimit", poslimit);
+            info.AddValue("NegLimit", neglimit);
+            info.AddValue("RotatePeriod", rotateperiod);
+            info.AddValue("LimitBitSlowly", limitbitslowly);
+            info.AddValue("AxisErrorSlowly", axiserrorslowly);
+            info.AddValue("UsedFollowDiffTh", usedfollowdiffth);
+            info.AddValue("FollowDiffTh", followdiffth);
+            info.AddValue("MaxVelocity", maxvelocity);
+            info.AddValue("MaxAccelerate", maxaccelerate);
+            info.AddValue("JogMaxVelocity", jogmaxvelocity);
+            info.AddValue("MaxJerk", maxjerk);
+            info.AddValue("IsUseOriginSig", isuseoriginsig);
+            info.AddValue("OriginSig", originsig.E);
+            info.AddValue("OriginSigSrcBas", originsigsrcbas?.E ?? Enum_IValBaseType.NULL);
+            info.AddValue("OriginSigSrcIdx", originsigsrcidx);
+            info.AddValue("IsUsePosLimitSig", isuseposlimitsig);
+            info.AddValue("PosLimitSig", poslimitsig.E);
+            info.AddValue("PosLimitSigSrcBas", poslimitsigsrcbas?.E ?? Enum_IValBaseType.NULL);
+            info.AddValue("PosLimitSigSrcIdx", poslimitsigsrcidx);
+            info.AddValue("IsUseNegLimitSig", isuseneglimitsig);
+            info.AddValue("NegLimitSig", neglimitsig.E);
+            info.AddValue("NegLimitSigSrcBas", neglimitsigsrcbas?.E ?? Enum_IValBaseType.NULL);
+            info.AddValue("NegLimitSigSrcIdx", neglimitsigsrcidx);
+            info.AddValue("IsUseZSig", isusezsig);
+            info.AddValue("ZSig", zsig.E);
+            info.AddValue("ZSigSrcBas", zsigsrcbas?.E ?? Enum_IValBaseType.NULL);
+            info.AddValue("ZSigSrcIdx", zsigsrcidx);
+            info.AddValue("HomeDir", homedir.E);
+            info.AddValue("StopEdge", stopedge.E);
+            info.AddValue("StopDir", stopdir.E);
+            info.AddValue("HomeFastSpeed", homefastspeed);
+            info.AddValue("HomeLowSpeed", homelowspeed);
+            info.AddValue("HomeAcc", homeacc);
+            info.AddValue("HomeTimeout", hometimeout);
+        }
+
+        protected LadderAxis(SerializationInfo info, StreamingContext context)
+        {
+            _info = info;
+            id = info.GetInt32("ID");
+            name = info.GetString("Name");
+            encodermode = global::Draverio.Core.MotionControls.LadderAxis.EncoderMode.Get((Enum_EncoderMode)info.GetValue("EncoderMode", typeof(Enum_EncoderMode)));
+            axismode = global::Draverio.Core.MotionControls.LadderAxis.AxisMode.Get((Enum_AxisMode)info.GetValue("AxisMode", typeof(Enum_AxisMode)));
+            isvirtual = info.GetBoolean("IsVirtual");
+            isreverse = info.GetBoolean("IsReverse");
+            usespeedswitch = info.GetBoolean("UseSpeedSwitch");
+            unitpercycle = info.GetDouble("UnitPerCycle");
+            pulsepercycle = info.GetInt32("PulsePerCycle");
+            activegearnum = info.GetInt32("ActiveGearNum");
+            passivegearnum = info.GetInt32("PassiveGearNum");
+            softposlimitenable = info.GetBoolean("SoftPosLimitEnable");
+            softneglimitenable = info.GetBoolean("SoftNegLimitEnable");
+            poslimit = info.GetDouble("PosLimit");
+            neglimit = info.GetDouble("NegLimit");
+            rotateperiod = info.GetDouble("RotatePeriod");
+            limitbitslowly = info.GetDouble("LimitBitSlowly");
+            axiserrorslowly = info.GetDouble("AxisErrorSlowly");
+            usedfollowdiffth = info.GetBoolean("UsedFollowDiffTh");
+            followdiffth = info.GetDouble("FollowDiffTh");
+            maxvelocity = info.GetDouble("MaxVelocity");
+            maxaccelerate = info.GetDouble("MaxAccelerate");
+            jogmaxvelocity = info.GetDouble("JogMaxVelocity");
+            maxjerk = info.GetDouble("MaxJerk");
+            isuseoriginsig = info.GetBoolean("IsUseOriginSig");
+            originsig = GetPole("OriginSig");
+            originsigsrcidx = info.GetInt32("OriginSigSrcIdx");
+            isuseposlimitsig = info.GetBoolean("IsUsePosLimitSig");
+            poslimitsig = GetPole("PosLimitSig");
+            poslimitsigsrcidx = info.GetInt32("PosLimitSigSrcIdx");
+            isuseneglimitsig = info.GetBoolean("IsUseNegLimitSig");
+            neglimitsig = GetPole("NegLimitSig");
+            neglimitsigsrcidx = info.GetInt32("NegLimitSigSrcIdx");
+            isusezsig = info.GetBoolean("IsUseZSig");
+            zsig = GetPole("ZSig");
+            zsigsrcidx = info.GetInt32("ZSigSrcIdx");
+            homedir = GetPole("HomeDir");
+            stopedge = GetPole("StopEdge");
+            stopdir = GetPole("StopDir");
+            homefastspeed = info.GetDouble("HomeFastSpeed");
+            homelowspeed = info.GetDouble("HomeLowSpeed");
+            homeacc = info.GetDouble("HomeAcc");
+            hometimeout = info.GetInt32("HomeTimeout");
+        }
+
+        /// <summary>
+        /// Call once Parent is set (the project's base types are reached through it): finds the
+        /// signals' bases again. Clearing _info makes repeat calls do nothing.
+        /// </summary>
+        public void OnDeserialized()
+        {
+            if (_info == null) return;
+            originsigsrcbas = GetSigBase("OriginSigSrcBas");
+            poslimitsigsrcbas = GetSigBase("PosLimitSigSrcBas");
+            neglimitsigsrcbas = GetSigBase("NegLimitSigSrcBas");
+            zsigsrcbas = GetSigBase("ZSigSrcBas");
+            _info = null;
+        }
+
+        private IPole GetPole(string key)
+        {
+            return Pole.Get((Enum_Pole)_info.GetValue(key, typeof(Enum_Pole)));
+        }
+
+        private IValBaseType GetSigBase(string key)
+        {
+            var e = (Enum_IValBaseType)_info.GetValue(key, typeof(Enum_IValBaseType));
+            return SigBaseList.FirstOrDefault(b => b.E == e);
+        }
+
+        #endregion
 
         public event PropertyChangedEventHandler PropertyChanged;
 

@@ -4,16 +4,20 @@ using Draverio.Common.Programs.Values;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
+using System.Runtime.Serialization;
 
 namespace Draverio.Core.MotionControls.PowerOffs
 {
     /// <summary>
-    /// Retained ranges of a project, kept sorted; every change raises CollectionChanged.
+    /// Retained ranges of a project, kept sorted; every change raises CollectionChanged. Saved
+    /// with the project (ProjectMC.Save).
     /// </summary>
-    public class PowerOffCollection : IPowerOffCollection, System.IDisposable
+    [System.Serializable]
+    public class PowerOffCollection : IPowerOffCollection, System.IDisposable, ISerializable
     {
         private ProjectMC parent;
         private List<PowerOff> items = new List<PowerOff>();
+        private SerializationInfo _info;
 
         public PowerOffCollection(ProjectMC _parent)
         {
@@ -26,7 +30,7 @@ namespace Draverio.Core.MotionControls.PowerOffs
             parent = null;
         }
 
-        public ProjectMC Parent { get { return parent; } }
+        public ProjectMC Parent { get { return parent; } set { parent = value; } }
         IProjectMC IPowerOffCollection.Parent { get { return Parent; } }
 
         public int Count { get { return items.Count; } }
@@ -61,6 +65,32 @@ namespace Draverio.Core.MotionControls.PowerOffs
             items.Clear();
             CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
             removed.ForEach(x => x.Dispose());
+        }
+
+        public void GetObjectData(SerializationInfo info, StreamingContext context)
+        {
+            info.AddValue("Items", items, typeof(List<PowerOff>));
+        }
+
+        protected PowerOffCollection(SerializationInfo info, StreamingContext context)
+        {
+            _info = info;
+        }
+
+        /// <summary>
+        /// Call once Parent is set: takes the ranges back, each linked to this collection before
+        /// its own OnDeserialized. Clearing _info makes repeat calls do nothing.
+        /// </summary>
+        public void OnDeserialized()
+        {
+            if (_info == null) return;
+            items = (List<PowerOff>)_info.GetValue("Items", typeof(List<PowerOff>));
+            foreach (var item in items)
+            {
+                item.Parent = this;
+                item.OnDeserialized();
+            }
+            _info = null;
         }
 
         public event NotifyCollectionChangedEventHandler CollectionChanged;

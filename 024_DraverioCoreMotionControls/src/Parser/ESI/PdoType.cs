@@ -162,6 +162,22 @@ namespace Draverio.Core.MotionControls.Parser.ESI
             // Unknown elements are skipped; Name, Exclude, ExcludedSm and Entry may repeat and are
             // appended in file order.
             var v = new PdoType();
+            // In an ESI file Fixed, Mandatory and Sm are attributes of the RxPdo/TxPdo element.
+            foreach (var a in xe.Attributes())
+            {
+                switch (a.Name.LocalName)
+                {
+                    case "Fixed":
+                        v._fixed = ESIParser.ParseStringToBool(a.Value);
+                        break;
+                    case "Mandatory":
+                        v.mandatory = ESIParser.ParseStringToBool(a.Value);
+                        break;
+                    case "Sm":
+                        v.sm = int.Parse(a.Value);
+                        break;
+                }
+            }
             foreach (var e in xe.Elements())
             {
                 switch (e.Name.LocalName)
