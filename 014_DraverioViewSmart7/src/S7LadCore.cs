@@ -4,10 +4,8 @@ using System.Collections.Generic;
 using System.ComponentModel;
 
 using Draverio.Common;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Maths;
-using Draverio.Common.Syntax;
-using Draverio.Common.Procedure;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.Smart7;
 using Draverio.Core.Programs.Ladders;
@@ -17,7 +15,6 @@ using Draverio.View.Smart7.Cmds;
 using System.IO;
 
 using Draverio.Common.Programs.Syncs;
-using Draverio.Common.Programs.Taggings;
 
 
 namespace Draverio.View.Smart7
@@ -48,15 +45,15 @@ namespace Draverio.View.Smart7
                         // marks RECT, the first non-line unit marks FORWARD if it is box-shaped,
                         // and either case ends the scan.
                         int u_x = u.X - 1, u_y = u.Y;
-                        u.PositionPreferred = Enum_LadPositionPreferred.NONE;
+                        u.PositionPreferred = Enum_LadPositionPreferred.None;
                         if (!u.IsHLine && !u.IsVLine)
                             for (; u_x >= 0; u_x--)
                             {
                                 var u11 = net.GetU(u_x, u_y);
                                 var u12 = net.GetV(u_x, u_y - 1);
                                 var u21 = net.GetV(u_x, u_y);
-                                if (u12 != null) { u.PositionPreferred |= Enum_LadPositionPreferred.RECT; break; }
-                                if (u11 != null && !u11.IsHLine) { if (u11.Type.Shape.E == Enum_ILadUnitShape.FORWARD) { u.PositionPreferred |= Enum_LadPositionPreferred.FORWARD; break; } else break; }
+                                if (u12 != null) { u.PositionPreferred |= Enum_LadPositionPreferred.Branch; break; }
+                                if (u11 != null && !u11.IsHLine) { if (u11.Type.Shape.E == Enum_ILadUnitShape.OutputRect) { u.PositionPreferred |= Enum_LadPositionPreferred.AsEno; break; } else break; }
                             }
                     }
             }
@@ -298,7 +295,7 @@ namespace Draverio.View.Smart7
                     for (int n = 0; n < lp.CountEA; n++)
                     {
                         var ea = lp.GetEA(n);
-                        if (ea.Dir == Enum_LadEADirection.FORWARDING)
+                        if (ea.Dir == Enum_LadEADirection.Left)
                         {
                             yp = yp2;
                             yp2 = lp.Y + ea.Y;
@@ -314,7 +311,7 @@ namespace Draverio.View.Smart7
                                 // The branch end is widened so a horizontal line can reach lp: one
                                 // column after a vertical line, two after a box-shaped unit.
                                 if (net.GetV(xt + ct2 - 1, yeo) != null) ct2 += 1;
-                                else if (uend != null && uend.Type?.Shape?.E == Enum_ILadUnitShape.FORWARD) ct2 += 2;
+                                else if (uend != null && uend.Type?.Shape?.E == Enum_ILadUnitShape.OutputRect) ct2 += 2;
                                 xpw = Math.Max(xpw, ct2);
                                 // The EA is moved to the row where its branch now starts, relative
                                 // to lp's new top.
@@ -331,7 +328,7 @@ namespace Draverio.View.Smart7
                         _NormalizeLadder(net, snap, xs, yp2, xt, yeo, ref ct2, ref cy2, false, false);
                         var uend = net.GetU(xt + ct2 - 1, yeo);
                         if (net.GetV(xt + ct2 - 1, yeo) != null) ct2 += 1;
-                        else if (uend != null && uend.Type?.Shape?.E == Enum_ILadUnitShape.FORWARD) ct2 += 2;
+                        else if (uend != null && uend.Type?.Shape?.E == Enum_ILadUnitShape.OutputRect) ct2 += 2;
                         xpw = Math.Max(xpw, ct2);
                         eao.Y = yeo - yt;
                         yeo = yeo + cy2;
@@ -340,7 +337,7 @@ namespace Draverio.View.Smart7
                     for (int n = 0; n < lp.CountEA; n++)
                     {
                         var ea = lp.GetEA(n);
-                        if (ea.Dir == Enum_LadEADirection.FORWARDING)
+                        if (ea.Dir == Enum_LadEADirection.Left)
                             yo = Math.Max(yo, ea.Y);
                     }
                     var tval1 = new List<ILadVal>();
@@ -352,9 +349,9 @@ namespace Draverio.View.Smart7
                         {
                             switch (val.Type.E)
                             {
-                                case Enum_ILadValType.CONTACT:
-                                case Enum_ILadValType.OUTPUT:
-                                case Enum_ILadValType.INVERSED_OUTPUT:
+                                case Enum_ILadValType.EMPTY:
+                                case Enum_ILadValType.NO:
+                                case Enum_ILadValType.NC:
                                     tval1.Add(val);
                                     break;
                                 default:
@@ -367,7 +364,7 @@ namespace Draverio.View.Smart7
                     lp.Y = yt;
                     lp.Width = 1;
                     lp.Height = yo + 1;
-                    // Contact and output values go three per row below the lowest EA. For example,
+                    // Empty, NO and NC values go three per row below the lowest EA. For example,
                     // yo = 2 with 4 values gives 2 + (3 / 3) + 2 = 5 rows.
                     if (tval1.Count() > 0) lp.Height = Math.Max(lp.Height, yo + (tval1.Count() - 1) / 3 + 2);
                     // Other values start at the top, three per row after one header row. For
@@ -381,7 +378,7 @@ namespace Draverio.View.Smart7
                     for (int n = 0; n < lp.CountEA; n++)
                     {
                         var ea = lp.GetEA(n);
-                        if (ea.Dir == Enum_LadEADirection.FORWARDING)
+                        if (ea.Dir == Enum_LadEADirection.Left)
                         {
                             // Each forwarding EA row is scanned left to the first unit, and the
                             // gap up to lp is bridged with a horizontal line.
@@ -461,7 +458,7 @@ namespace Draverio.View.Smart7
                 // unit repeat it, and a previous unit passed in by the caller is not placed again.
                 if (lq != null && lq != previous && !lq.IsHLine)
                 {
-                    if (lq.Type.Shape.E == Enum_ILadUnitShape.FORWARD)
+                    if (lq.Type.Shape.E == Enum_ILadUnitShape.OutputRect)
                     {
                         if (previous == null)
                         {
@@ -471,7 +468,7 @@ namespace Draverio.View.Smart7
                             net.SetH(yt, xt, xt);
                             net.Set(lq);
                         }
-                        else if (previous.Type.Shape.E == Enum_ILadUnitShape.FORWARD)
+                        else if (previous.Type.Shape.E == Enum_ILadUnitShape.OutputRect)
                         {
                             lq.X = previous.X + previous.Width + 2;
                             lq.Y = yt;
@@ -511,12 +508,12 @@ namespace Draverio.View.Smart7
 
                     maxh = Math.Max(maxh, lq.Height);
                     previous = lq;
-                    if (lq.Type.Shape.E == Enum_ILadUnitShape.FORWARD)
+                    if (lq.Type.Shape.E == Enum_ILadUnitShape.OutputRect)
                         previous_rect = lq;
                 }
             }
             // A final box gets one trailing line cell when a right vertical will follow.
-            if (previous != null && previous.Type.Shape.E == Enum_ILadUnitShape.FORWARD && verticalright)
+            if (previous != null && previous.Type.Shape.E == Enum_ILadUnitShape.OutputRect && verticalright)
             {
                 net.SetH(previous.Y, previous.X + previous.Width, previous.X + previous.Width);
                 w = previous.X + previous.Width + 1 - xt;
@@ -559,7 +556,7 @@ namespace Draverio.View.Smart7
         {
             if (unittype == null) return;
             if (!lad.CanSyncExecute()) return;
-            if (lad.Select.E != Enum_ILadSelect.SELECT) return;
+            if (lad.Select.E != Enum_ILadSelect.Single) return;
             var net = lad.Select.Net as LadNet; if (net == null) return;
 
             var unit = LadUnit.Create(net, unittype as LadUnitType);
@@ -597,7 +594,7 @@ namespace Draverio.View.Smart7
         {
             if (unittype == null) return;
             if (!lad.CanSyncExecute()) return;
-            if (lad.Select.E != Enum_ILadSelect.SELECT) return;
+            if (lad.Select.E != Enum_ILadSelect.Single) return;
             var net = lad.Select.Net as LadNet;
             if (net == null) return;
 
@@ -655,10 +652,10 @@ namespace Draverio.View.Smart7
         public void CmdPaste()
         {
             var data = ClipboardHelper.GetData();
-            if (data != null && data.E == Enum_ClipboardDataType.LADDER)
+            if (data != null && data.E == Enum_ClipboardDataType.LadUnit)
             {
                 var select = Lad.Select;
-                if (select.E != Enum_ILadSelect.SELECT && select.E != Enum_ILadSelect.SELECT_RECT) return;
+                if (select.E != Enum_ILadSelect.Single && select.E != Enum_ILadSelect.Multi) return;
                 using (BinaryReader reader = data.ToReader())
                 {
                     // The clipboard holds two Int32 version fields, a unit count, then that many

@@ -4,7 +4,7 @@ using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Linq;
 using Draverio.Common;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.Smart7;
 
@@ -60,7 +60,7 @@ namespace Draverio.View.Smart7
 		{
 			// Only coil-shaped elements can be wider than one cell. A null unit, type or shape
 			// gives 1.
-			if ( unit?.Type?.Shape?.E == Enum_ILadUnitShape.COIL )
+			if ( unit?.Type?.Shape?.E == Enum_ILadUnitShape.Output )
 			{
 				if ( unit.Type.E == Enum_ILadUnitType.UNIT )
 				{
@@ -79,7 +79,7 @@ namespace Draverio.View.Smart7
 
 		public int GetPreferredHeight( ILadUnit unit )
 		{
-			if ( unit?.Type?.Shape?.E == Enum_ILadUnitShape.COIL )
+			if ( unit?.Type?.Shape?.E == Enum_ILadUnitShape.Output )
 			{
 				if ( unit.Type.E == Enum_ILadUnitType.UNIT )
 				{
@@ -87,8 +87,9 @@ namespace Draverio.View.Smart7
 				}
 				else
 				{
-					// x0 counts simple operands and x1 counts compound ones. The height is sized
-					// for the larger group.
+					// x0 counts the coil operands (shown left of the coil) and x1 the power
+					// operands (shown right of it), three per row below its top, as LadSelect
+					// places them. The height is sized for the larger group.
 					int x0 = 0;
 					int x1 = 0;
 
@@ -100,17 +101,15 @@ namespace Draverio.View.Smart7
 							continue;
 						}
 
-						if ( val?.Type?.E == Enum_ILadValType.BIT ||
-							 val?.Type?.E == Enum_ILadValType.CONSTANT ||
-							 val?.Type?.E == Enum_ILadValType.VAR )
+						if ( val?.Type?.E == Enum_ILadValType.ErrorCoil ||
+							 val?.Type?.E == Enum_ILadValType.Coil )
 						{
 							x0++;
 							continue;
 						}
 
-						if ( val?.Type?.E == Enum_ILadValType.POINTER ||
-							 val?.Type?.E == Enum_ILadValType.EXP ||
-							 val?.Type?.E == Enum_ILadValType.FUNCTION )
+						if ( val?.Type?.E == Enum_ILadValType.MaxPower ||
+							 val?.Type?.E == Enum_ILadValType.MinPower )
 						{
 							x1++;
 							continue;

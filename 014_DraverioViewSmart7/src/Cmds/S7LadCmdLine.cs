@@ -1,5 +1,5 @@
 using Draverio.Common;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Core.Programs.Ladders;
 using Draverio.Core.Programs.Ladders.Cmds;
@@ -59,15 +59,15 @@ namespace Draverio.View.Smart7.Cmds
 			{
 				// →→→
 
-				case Enum_ILadDirect.RIGHT:
+				case Enum_ILadDirect.Right:
 					ev = net.GetU( x, y );
 					lu0 = net.GetU( x - 1, y );
 					ru1 = net.GetU( x + 1, y );
 
 					// No change is made when the cell on either side belongs to a coil that starts
 					// on a higher row, which would split a multi-row coil.
-					if ( !( lu0 != null && lu0.Type.Shape.E == Enum_ILadUnitShape.COIL && lu0.Y < y ) &&
-						 !( ru1 != null && ru1.Type.Shape.E == Enum_ILadUnitShape.COIL && ru1.Y < y ) )
+					if ( !( lu0 != null && lu0.Type.Shape.E == Enum_ILadUnitShape.Output && lu0.Y < y ) &&
+						 !( ru1 != null && ru1.Type.Shape.E == Enum_ILadUnitShape.Output && ru1.Y < y ) )
 					{
 						// Toggles the line: an empty cell gets a horizontal line, and an existing
 						// line is removed. Any other element is left alone.
@@ -88,13 +88,13 @@ namespace Draverio.View.Smart7.Cmds
 
 				// +->+ 添加和自动补偿两种状态
 
-				case Enum_ILadDirect.RRIGHT:
+				case Enum_ILadDirect.RRight:
 					ev = net.GetU( x + 1, y );
 					lu0 = net.GetU( x, y );
 					ru1 = net.GetU( x + 2, y );
 
-					if ( !( lu0 != null && lu0.Type.Shape.E == Enum_ILadUnitShape.COIL && lu0.Y < y ) &&
-						 !( ru1 != null && ru1.Type.Shape.E == Enum_ILadUnitShape.COIL && ru1.Y < y ) )
+					if ( !( lu0 != null && lu0.Type.Shape.E == Enum_ILadUnitShape.Output && lu0.Y < y ) &&
+						 !( ru1 != null && ru1.Type.Shape.E == Enum_ILadUnitShape.Output && ru1.Y < y ) )
 					{
 						if ( ev == null )
 						{
@@ -114,7 +114,7 @@ namespace Draverio.View.Smart7.Cmds
 
 				// 向上添加时，若上方或当前位置为线圈则无效
 
-				case Enum_ILadDirect.UP:
+				case Enum_ILadDirect.Up:
 
 					// Going up needs a row above. The vertical line of row y-1 joins rows y-1 and
 					// y.
@@ -123,15 +123,15 @@ namespace Draverio.View.Smart7.Cmds
 						ev = net.GetV( x, y - 1 );
 						lu0 = net.GetU( x, y - 1 );
 
-						if ( !( lu0 != null && lu0.Type.Shape.E == Enum_ILadUnitShape.COIL ) )
+						if ( !( lu0 != null && lu0.Type.Shape.E == Enum_ILadUnitShape.Output ) )
 						{
 							lu0 = net.GetU( x, y );
-							if ( !( lu0 != null && lu0.Type.Shape.E == Enum_ILadUnitShape.COIL ) )
+							if ( !( lu0 != null && lu0.Type.Shape.E == Enum_ILadUnitShape.Output ) )
 							{
 								ru1 = net.GetU( x + 1, y - 1 );
-								a0 = ru1 != null && ru1.Type.Shape.E == Enum_ILadUnitShape.COIL;
+								a0 = ru1 != null && ru1.Type.Shape.E == Enum_ILadUnitShape.Output;
 								ru1 = net.GetU( x + 1, y );
-								a0 |= ru1 != null && ru1.Type.Shape.E == Enum_ILadUnitShape.COIL;
+								a0 |= ru1 != null && ru1.Type.Shape.E == Enum_ILadUnitShape.Output;
 
 								// 1 A
 								// 0 BC
@@ -169,22 +169,22 @@ namespace Draverio.View.Smart7.Cmds
 
 				// 向下添加时，若当前或目标位置为线圈，则无效
 
-				case Enum_ILadDirect.DOWN:
+				case Enum_ILadDirect.Down:
 
 					if ( x >= 0 )
 					{
 						ev = net.GetV( x, y );
 						lu0 = net.GetU( x, y );
 
-						if ( !( lu0 != null && lu0.Type.Shape.E == Enum_ILadUnitShape.COIL ) )
+						if ( !( lu0 != null && lu0.Type.Shape.E == Enum_ILadUnitShape.Output ) )
 						{
 							lu0 = net.GetU( x, y + 1 );
-							if ( !( lu0 != null && lu0.Type.Shape.E == Enum_ILadUnitShape.COIL ) )
+							if ( !( lu0 != null && lu0.Type.Shape.E == Enum_ILadUnitShape.Output ) )
 							{
 								ru1 = net.GetU( x + 1, y );
-								a0 = ru1 != null && ru1.Type.Shape.E == Enum_ILadUnitShape.COIL;
+								a0 = ru1 != null && ru1.Type.Shape.E == Enum_ILadUnitShape.Output;
 								ru1 = net.GetU( x + 1, y + 1 );
-								a0 |= ru1 != null && ru1.Type.Shape.E == Enum_ILadUnitShape.COIL;
+								a0 |= ru1 != null && ru1.Type.Shape.E == Enum_ILadUnitShape.Output;
 
 								// 0 BC
 								// 1 A
@@ -218,7 +218,7 @@ namespace Draverio.View.Smart7.Cmds
 
 				// →→|
 
-				case Enum_ILadDirect.END:
+				case Enum_ILadDirect.End:
 
 					break;
 

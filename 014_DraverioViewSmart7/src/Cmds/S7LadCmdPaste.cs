@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Draverio.Common;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Maths;
 using Draverio.Common.Programs;
 using Draverio.Common.Programs.Ladders;
@@ -185,7 +185,7 @@ namespace Draverio.View.Smart7.Cmds
                             offx_vr = Math.Max(offx_vr, this.ColumnRightV(coverdzone.X1, coverdzone.Y + ypu + 1));
                     }
                 }
-                else if (pu.Type.Shape.E == Enum_ILadUnitShape.Right)
+                else if (pu.Type.Shape.E == Enum_ILadUnitShape.Output)
                 {
                     if (pu.X == intr.X0)
                     {
@@ -280,7 +280,7 @@ namespace Draverio.View.Smart7.Cmds
 
             dx = 0;
             var U1 = net.GetU(x, y);
-            if (U1 != null && U1.Type.Shape.E == Enum_ILadUnitShape.Right)
+            if (U1 != null && U1.Type.Shape.E == Enum_ILadUnitShape.Output)
                 dx = Math.Max(dx, 1);
 
             return dx;
@@ -291,7 +291,7 @@ namespace Draverio.View.Smart7.Cmds
 
             dx = 0;
             var U1 = net.GetU(x + 1, y);
-            if (U1 != null && U1.Type.Shape.E == Enum_ILadUnitShape.Right)
+            if (U1 != null && U1.Type.Shape.E == Enum_ILadUnitShape.Output)
                 dx = Math.Max(dx, 1);
 
             return dx;
@@ -315,12 +315,12 @@ namespace Draverio.View.Smart7.Cmds
             }
             if (U1 != null)
             {
-                if (U1.Type.Shape.E == Enum_ILadUnitShape.Right)
+                if (U1.Type.Shape.E == Enum_ILadUnitShape.Output)
                     dx = Math.Max(dx, 2);
                 else if (isarg)
                     dx = Math.Max(dx, 1);
             }
-            if (U2 != null && U2.Type.Shape.E == Enum_ILadUnitShape.Right)
+            if (U2 != null && U2.Type.Shape.E == Enum_ILadUnitShape.Output)
                 dx = Math.Max(dx, 1);
 
             return dx;
@@ -334,12 +334,12 @@ namespace Draverio.View.Smart7.Cmds
             var U2 = net.GetU(x + 2, y);
             if (U1 != null)
             {
-                if (U1.Type.Shape.E == Enum_ILadUnitShape.Right)
+                if (U1.Type.Shape.E == Enum_ILadUnitShape.Output)
                     dx = Math.Max(dx, 2);
                 else if (isarg)
                     dx = Math.Max(dx, 1);
             }
-            if (U2 != null && U2.Type.Shape.E == Enum_ILadUnitShape.Right)
+            if (U2 != null && U2.Type.Shape.E == Enum_ILadUnitShape.Output)
                 dx = Math.Max(dx, 1);
 
             return dx;

@@ -1,6 +1,6 @@
 using System;
 using Draverio.Common;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Programs;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Core.Programs.Ladders;
@@ -62,7 +62,7 @@ namespace Draverio.View.Smart7.Cmds
                     var U2 = net.GetV(left, y - 1);
                     var U3 = net.GetV(left, y);
 
-                    if (U1 != null && U1.Type?.Shape?.E == Enum_ILadUnitShape.Right)
+                    if (U1 != null && U1.Type?.Shape?.E == Enum_ILadUnitShape.Output)
                         break;
                     if (U2 != null || U3 != null)
                     {
@@ -76,7 +76,7 @@ namespace Draverio.View.Smart7.Cmds
                     var U2 = net.GetV(right - 1, y - 1);
                     var U3 = net.GetV(right - 1, y);
 
-                    if (U1 != null && U1.Type?.Shape?.E == Enum_ILadUnitShape.Right)
+                    if (U1 != null && U1.Type?.Shape?.E == Enum_ILadUnitShape.Output)
                         break;
                     if (U2 != null || U3 != null)
                     {

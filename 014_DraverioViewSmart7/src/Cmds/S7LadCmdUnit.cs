@@ -45,7 +45,7 @@ namespace Draverio.View.Smart7.Cmds
             // Any shape other than Right takes one cell. It is moved or given a column when a unit
             // to its left or right comes from a higher row, so the two do not share the same
             // vertical join.
-            if (newunit?.Type?.Shape?.E != Enum_ILadUnitShape.Right)
+            if (newunit?.Type?.Shape?.E != Enum_ILadUnitShape.Output)
             {
                 var Ul = net.GetU(newunit.X - 1, newunit.Y);
                 var Ur = net.GetU(newunit.X + 1, newunit.Y);
@@ -136,7 +136,7 @@ namespace Draverio.View.Smart7.Cmds
 
                         if (Ump != null && Ump != Umm)
                         {
-                            if (Ump.Type.Shape.E == Enum_ILadUnitShape.Right)
+                            if (Ump.Type.Shape.E == Enum_ILadUnitShape.Output)
                             {
                                 // Keeps two free columns from a Right-shaped unit on the left.
                                 // Example: a gap of 0 columns gives offx_r=2.
@@ -162,7 +162,7 @@ namespace Draverio.View.Smart7.Cmds
 
                         if (Ump != null && Ump != Umm)
                         {
-                            if (Ump.Type.Shape.E == Enum_ILadUnitShape.Right)
+                            if (Ump.Type.Shape.E == Enum_ILadUnitShape.Output)
                             {
                                 offx_l = Math.Max(offx_l, 2 - (Ump.X - (newunit.X + newunit.Width)));
                             }

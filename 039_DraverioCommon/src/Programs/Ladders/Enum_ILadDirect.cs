@@ -11,5 +11,8 @@ public enum
     Up = 1,
     Down = 2,
     Left = 4,
-    Right = 8
+    Right = 8,
+    // The S7 line commands (014 S7LadCmdLine): a line one cell further right, and a line to the end
+    RRight = 16,
+    End = 32
 }

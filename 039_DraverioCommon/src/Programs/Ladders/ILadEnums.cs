@@ -1164,6 +1164,8 @@ namespace Draverio.Common.Programs.Ladders
         MODWRT,
         Fly,
         Callsp,
+        // A unit the S7 layout (014 S7Projectilize) keeps at its type's own size
+        UNIT,
         /// <summary>
         /// NULL is the last member and so has the highest implicit value. It marks "no
         /// instruction". Code that treats it as the end of the list depends on it staying last.
