@@ -42,7 +42,7 @@ namespace Draverio.View.Smart7
                     foreach (var u in net.GetAll())
                     {
                         // Scanning goes left on the unit's row. A vertical line reaching this row
-                        // marks RECT, the first non-line unit marks FORWARD if it is box-shaped,
+                        // marks Branch, the first non-line unit marks AsEno if it is box-shaped,
                         // and either case ends the scan.
                         int u_x = u.X - 1, u_y = u.Y;
                         u.PositionPreferred = Enum_LadPositionPreferred.None;

@@ -156,7 +156,7 @@ namespace Draverio.View.Smart7.Cmds
             }
 
             // Extra columns to keep free on the left and right, so the pasted units do not touch
-            // an adjacent Right-shaped unit. Each check takes the maximum of all the counts.
+            // an adjacent coil-shaped unit. Each check takes the maximum of all the counts.
             int offx_vl, offx_vr;
 
             offx_vl = 0;
@@ -189,9 +189,9 @@ namespace Draverio.View.Smart7.Cmds
                 {
                     if (pu.X == intr.X0)
                     {
-                        // Each row of a tall Right-shaped unit is checked. Rows after the first
+                        // Each row of a tall coil-shaped unit is checked. Rows after the first
                         // pass isarg=true, so any unit beside them needs a gap, not only a
-                        // Right-shaped one.
+                        // coil-shaped one.
                         for (int i = 0; i < pu.Height; i++)
                         {
                             if (ypu + i >= coverdzone.H)
@@ -271,7 +271,7 @@ namespace Draverio.View.Smart7.Cmds
             return cmd_x;
         }
         /// <summary>
-        /// Returns 1 when a Right-shaped unit starts at the given column, else 0. A vertical line
+        /// Returns 1 when a coil-shaped unit starts at the given column, else 0. A vertical line
         /// dropped there would cut into it.
         /// </summary>
         protected int ColumnLeftV(int x, int y)
@@ -297,8 +297,8 @@ namespace Draverio.View.Smart7.Cmds
             return dx;
         }
         /// <summary>
-        /// Left margin for a Right-shaped unit at column x. It needs 1 at the left rail, 2 beside
-        /// another Right-shaped unit, and 1 when one sits two columns away. With isarg, any
+        /// Left margin for a coil-shaped unit at column x. It needs 1 at the left rail, 2 beside
+        /// another coil-shaped unit, and 1 when one sits two columns away. With isarg, any
         /// neighbour needs 1.
         /// </summary>
         protected int ColumnLeftR(int x, int y, bool isarg)

@@ -38,7 +38,7 @@ namespace Draverio.View.Smart7.Cmds
 
         /// <summary>
         /// Rejects the removal if, in any row, the span between the nearest blockers (a
-        /// Right-shaped unit or a vertical line) would get too short. It then shows a message and
+        /// coil-shaped unit or a vertical line) would get too short. It then shows a message and
         /// runs the base Redo instead of removing the column.
         /// </summary>
         public override ILadCmd Redo()
@@ -54,7 +54,7 @@ namespace Draverio.View.Smart7.Cmds
                 s1 = false;
                 s2 = false;
 
-                // Walks left to the nearest Right-shaped unit or vertical line. s records that the
+                // Walks left to the nearest coil-shaped unit or vertical line. s records that the
                 // stop was a vertical line.
                 for (; left >= 0; left--)
                 {
@@ -84,7 +84,7 @@ namespace Draverio.View.Smart7.Cmds
                         break;
                     }
                 }
-                // Only spans closed on both sides are checked. With two Right-shaped ends, the gap
+                // Only spans closed on both sides are checked. With two coil-shaped ends, the gap
                 // right-left must be more than 3. If a vertical line is at either end, it must be
                 // more than 2.
                 if (left >= 0 && right < net.Width)

@@ -42,7 +42,7 @@ namespace Draverio.View.Smart7.Cmds
 
         public override ILadCmd Redo()
         {
-            // Any shape other than Right takes one cell. It is moved or given a column when a unit
+            // Any shape other than a coil takes one cell. It is moved or given a column when a unit
             // to its left or right comes from a higher row, so the two do not share the same
             // vertical join.
             if (newunit?.Type?.Shape?.E != Enum_ILadUnitShape.Output)
@@ -138,7 +138,7 @@ namespace Draverio.View.Smart7.Cmds
                         {
                             if (Ump.Type.Shape.E == Enum_ILadUnitShape.Output)
                             {
-                                // Keeps two free columns from a Right-shaped unit on the left.
+                                // Keeps two free columns from a coil-shaped unit on the left.
                                 // Example: a gap of 0 columns gives offx_r=2.
                                 offx_r = Math.Max(offx_r, 2 - ((newunit.X) - (Ump.X + Ump.Width)));
                             }
