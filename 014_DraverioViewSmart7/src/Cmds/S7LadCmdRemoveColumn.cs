@@ -1,6 +1,6 @@
 using System;
 using Draverio.Common;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Programs;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Core.Programs.Ladders;
@@ -38,7 +38,7 @@ namespace Draverio.View.Smart7.Cmds
 
         /// <summary>
         /// Rejects the removal if, in any row, the span between the nearest blockers (a
-        /// Right-shaped unit or a vertical line) would get too short. It then shows a message and
+        /// coil-shaped unit or a vertical line) would get too short. It then shows a message and
         /// runs the base Redo instead of removing the column.
         /// </summary>
         public override ILadCmd Redo()
@@ -54,7 +54,7 @@ namespace Draverio.View.Smart7.Cmds
                 s1 = false;
                 s2 = false;
 
-                // Walks left to the nearest Right-shaped unit or vertical line. s records that the
+                // Walks left to the nearest coil-shaped unit or vertical line. s records that the
                 // stop was a vertical line.
                 for (; left >= 0; left--)
                 {
@@ -62,7 +62,7 @@ namespace Draverio.View.Smart7.Cmds
                     var U2 = net.GetV(left, y - 1);
                     var U3 = net.GetV(left, y);
 
-                    if (U1 != null && U1.Type?.Shape?.E == Enum_ILadUnitShape.Right)
+                    if (U1 != null && U1.Type?.Shape?.E == Enum_ILadUnitShape.Output)
                         break;
                     if (U2 != null || U3 != null)
                     {
@@ -76,7 +76,7 @@ namespace Draverio.View.Smart7.Cmds
                     var U2 = net.GetV(right - 1, y - 1);
                     var U3 = net.GetV(right - 1, y);
 
-                    if (U1 != null && U1.Type?.Shape?.E == Enum_ILadUnitShape.Right)
+                    if (U1 != null && U1.Type?.Shape?.E == Enum_ILadUnitShape.Output)
                         break;
                     if (U2 != null || U3 != null)
                     {
@@ -84,7 +84,7 @@ namespace Draverio.View.Smart7.Cmds
                         break;
                     }
                 }
-                // Only spans closed on both sides are checked. With two Right-shaped ends, the gap
+                // Only spans closed on both sides are checked. With two coil-shaped ends, the gap
                 // right-left must be more than 3. If a vertical line is at either end, it must be
                 // more than 2.
                 if (left >= 0 && right < net.Width)
