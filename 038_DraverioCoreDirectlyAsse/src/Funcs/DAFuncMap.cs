@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Draverio.Common.Compile.DirectlyAsse.Funcs;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using System.IO;
 using System.Globalization;
 

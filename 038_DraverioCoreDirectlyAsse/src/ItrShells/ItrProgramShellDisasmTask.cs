@@ -1,6 +1,5 @@
 using Draverio.Common.Libraries;
 using Draverio.Common.Programs.Ladders;
-using Draverio.Common.Programs.ProgFiles;
 using Draverio.Core.DirectlyAsse.Ladders;
 using Draverio.Core.Libraries;
 

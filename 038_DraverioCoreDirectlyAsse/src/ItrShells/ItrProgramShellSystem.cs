@@ -10,7 +10,6 @@ using Draverio.Core.Programs.Ladders;
 using Draverio.Core.DirectlyAsse.Assemblies;
 using Draverio.Core.DirectlyAsse.Ladders;
 using Draverio.Core.DirectlyAsse.Disassemblies;
-using Draverio.Core.DirectlyAsse.Disassemblies.DisasmSyms;
 
 using Draverio.Core.Programs.Ladders.LadExs.HSCSs;
 
@@ -20,9 +19,6 @@ using Draverio.Common;
 using Draverio.Core.DirectlyAsse.Machines;
 using Draverio.Core.DirectlyAsse.RISCV32.Disassemblies;
 using Draverio.Core.DirectlyAsse.RISCV32.Amulates;
-using Draverio.Common.Assemblies;
-using Draverio.Common.Disasmables;
-using Draverio.Core.Raw;
 
 namespace Draverio.Core.DirectlyAsse.ItrShells
 {

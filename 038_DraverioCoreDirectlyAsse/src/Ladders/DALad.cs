@@ -1,7 +1,5 @@
 using Draverio.Core.DirectlyAsse.Disassemblies;
 using Draverio.Core.DirectlyAsse.Machines;
-using Draverio.Core.Exceptions;
-using Draverio.Core.ExecCodes.Machines;
 using Draverio.Core.Programs.Ladders;
 using System;
 using System.Collections.Generic;

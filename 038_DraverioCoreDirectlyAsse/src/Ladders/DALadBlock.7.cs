@@ -5,11 +5,10 @@ using System.Linq;
 namespace Draverio.Core.DirectlyAsse.Ladders
 {
     using Draverio.Common;
-    using Draverio.Common.App;
+    using static Draverio.Common.App;
     using Draverio.Common.Collection;
     using Draverio.Common.Programs.Ladders;
     using Draverio.Core.DirectlyAsse.Disassemblies;
-    using Draverio.Core.DirectlyAsse.Modules;
     using Draverio.Core.DirectlyAsse.STs;
     using Draverio.Core.Programs.Ladders;
     using Draverio.Core.Programs.Ladders.LadExs;
@@ -29,11 +28,6 @@ namespace Draverio.Core.DirectlyAsse.Ladders
         /// 共有 ローカルサイズ辞書です。
         /// </summary>
         public static readonly Dictionary<ILadUnit, int> STB_LocalSizes = new Dictionary<ILadUnit, int>();
-
-        /// <summary>
-        /// 要素 アイテムズです。
-        /// </summary>
-        protected List<DALadBlock> items = new List<DALadBlock>();
 
         /// <summary>
         /// 逆コンパイルします。

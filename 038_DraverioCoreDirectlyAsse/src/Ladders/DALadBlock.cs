@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Draverio.Common;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Programs;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Core.DirectlyAsse.FBDs;
@@ -15,7 +15,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
     /// inclusive cell rectangle x0..x1, y0..y1, and its kind (E) decides whether Items, One or
     /// neither is filled.
     /// </summary>
-    public class DALadBlock
+    public partial class DALadBlock
     {
         /// <summary>
         /// Builds the root block for a network. Statement-list and function-block networks are

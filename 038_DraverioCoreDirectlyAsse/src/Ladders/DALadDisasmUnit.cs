@@ -3,47 +3,14 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Draverio.Common;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Collection;
-using Draverio.Common.Messages;
-using Draverio.Common.Programs.Abstracts;
-using Draverio.Common.Programs.Ccs;
-using Draverio.Common.Programs.Infos;
 using Draverio.Common.Programs.Ladders;
-using Draverio.Common.Programs.LadExs;
-using Draverio.Common.Programs.PckFunctions;
-using Draverio.Common.Programs.PckFunctions.BaseFunctionInfos;
-using Draverio.Common.Programs.Pous;
-using Draverio.Common.Programs.Pous.BaseForms;
-using Draverio.Common.Programs.Pous.Items;
-using Draverio.Common.Programs.Projects;
 using Draverio.Common.Programs.STs;
-using Draverio.Common.Programs.Symbols;
-using Draverio.Common.Programs.Symbols.Pous.Items;
-using Draverio.Common.Programs.Symbols.Rooms;
-using Draverio.Common.Programs.Valuables;
 using Draverio.Common.Programs.Values;
-using Draverio.Common.Xmls;
 using Draverio.Core.DirectlyAsse.Disassemblies;
-using Draverio.Core.Entities.PLCs;
-using Draverio.Core.Entities.PLCs.BaseWorks;
-using Draverio.Core.Messages;
-using Draverio.Core.Programs.Abstracts;
-using Draverio.Core.Programs.Ccs;
-using Draverio.Core.Programs.Infos;
-using Draverio.Core.Programs.InfoTypes;
-using Draverio.Core.Programs.LadExs;
 using Draverio.Core.Programs.Ladders;
-using Draverio.Core.Programs.PckFunctions;
-using Draverio.Core.Programs.Pous;
-using Draverio.Core.Programs.Pous.BaseForms;
-using Draverio.Core.Programs.Pous.Items;
-using Draverio.Core.Programs.Projects;
 using Draverio.Core.Programs.STs;
-using Draverio.Core.Programs.Symbols.Pous.Items;
-using Draverio.Core.Programs.Symbols.Rooms;
-using Draverio.Core.Programs.Valuables;
-using Draverio.Core.Xmls;
 
 namespace Draverio.Core.DirectlyAsse.Ladders
 {

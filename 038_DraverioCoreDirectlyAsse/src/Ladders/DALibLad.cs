@@ -1,10 +1,8 @@
 using Draverio.Common;
 using Draverio.Common.Mains.Monitor;
 using Draverio.Common.Programs.Ladders;
-using Draverio.Common.Programs.ProgFiles;
 using Draverio.Common.Programs.Values;
 using Draverio.Core.Libraries.Ladders;
-using Draverio.Core.Programs.Values.Ladders;
 
 namespace Draverio.Core.DirectlyAsse.Ladders
 {

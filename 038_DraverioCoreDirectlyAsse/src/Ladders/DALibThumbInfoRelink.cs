@@ -5,8 +5,6 @@ using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.Values;
 using Draverio.Core.Libraries.Ladders;
 using Draverio.Core.Programs.Values;
-using Draverio.Core.Programs.Values.Ladders;
-using Draverio.Core.Programs.Values.Ladders.BaseTypes;
 
 namespace Draverio.Core.DirectlyAsse.Ladders
 {

@@ -1,8 +1,6 @@
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Compile.DirectlyAsse.Values;
-using Draverio.Common.Programs.Compilers;
 using Draverio.Common.Programs.Values;
-using Draverio.Common.Project;
 using System.Collections.Generic;
 
 namespace Draverio.Core.DirectlyAsse.Values
