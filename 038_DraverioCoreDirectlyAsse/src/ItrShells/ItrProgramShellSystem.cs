@@ -102,7 +102,7 @@ namespace Draverio.Core.DirectlyAsse.ItrShells
             net.Height = 1;
 
             // The same net layout is built in BuildHSCS; keep the two in step.
-            ILadUnit snd = LadUnit.Create(net, LadUnitType.Get(Enum_ILadUnitType.A分支M01));
+            ILadUnit snd = LadUnit.Create(net, LadUnitType.Get(Enum_ILadUnitType.LD));
             ((ILadUnitPosition)snd).X = 0;
             ((ILadUnitPosition)snd).Y = 0;
             // Each generated program is one net: an M8151 contact at column 0 followed by the call
@@ -110,7 +110,7 @@ namespace Draverio.Core.DirectlyAsse.ItrShells
             snd[0].Text = "M8151";
             net.Set(snd);//
 
-            ILadUnit _unit = LadUnit.Create(net, LadUnitType.Get(Enum_ILadUnitType.A子程序调用P));
+            ILadUnit _unit = LadUnit.Create(net, LadUnitType.Get(Enum_ILadUnitType.CALLP));
             ((ILadUnitPosition)_unit).X = snd.X + snd.Width;
             ((ILadUnitPosition)_unit).Y = 0;
             _unit[0].Text = unit[0].Text;
@@ -178,13 +178,13 @@ namespace Draverio.Core.DirectlyAsse.ItrShells
             net.Width = 8;
             net.Height = 1;
 
-            ILadUnit snd = LadUnit.Create(net, LadUnitType.Get(Enum_ILadUnitType.A分支M01));
+            ILadUnit snd = LadUnit.Create(net, LadUnitType.Get(Enum_ILadUnitType.LD));
             ((ILadUnitPosition)snd).X = 0;
             ((ILadUnitPosition)snd).Y = 0;
             snd[0].Text = "M8151";
             net.Set(snd);//
 
-            ILadUnit _unit = LadUnit.Create(net, LadUnitType.Get(Enum_ILadUnitType.A子程序调用P));
+            ILadUnit _unit = LadUnit.Create(net, LadUnitType.Get(Enum_ILadUnitType.CALLP));
             ((ILadUnitPosition)_unit).X = snd.X + snd.Width;
             ((ILadUnitPosition)_unit).Y = 0;
             _unit[0].Text = item.Call.Name;
@@ -272,7 +272,7 @@ namespace Draverio.Core.DirectlyAsse.ItrShells
 
                     // A unit can match at most one of these two type checks; other unit types are
                     // ignored.
-                    if (unit.Type.E == Enum_ILadUnitType.A原LAD_ATCH_逻辑)
+                    if (unit.Type.E == Enum_ILadUnitType.ATCH)
                     {
                         using (var lad = BuildATCH(unit))
                         {
@@ -292,7 +292,7 @@ namespace Draverio.Core.DirectlyAsse.ItrShells
                         }
                     }
 
-                    if (unit.Type.E == Enum_ILadUnitType.印LAD_HSCS_绝AB编码器)
+                    if (unit.Type.E == Enum_ILadUnitType.HSCS)
                     {
                         if (unit.Ex is HSCS)
                         {
@@ -300,7 +300,7 @@ namespace Draverio.Core.DirectlyAsse.ItrShells
                             foreach (var item in ((HSCS)unit.Ex).Items)
                             {
                                 var op = item.Operation;
-                                if (op != null && op.E == Enum_HSCSOperation.LAD_HSCS_动作_CALL_子程序调用)
+                                if (op != null && op.E == Enum_HSCSOperation.Call)
                                 {
                                     using (var lad = BuildHSCS(item))
                                     {
@@ -371,7 +371,7 @@ namespace Draverio.Core.DirectlyAsse.ItrShells
                 {
                     var unit = task.Unit;
 
-                    if (unit.Type.E == Enum_ILadUnitType.A原LAD_ATCH_逻辑)
+                    if (unit.Type.E == Enum_ILadUnitType.ATCH)
                     {
                         using (var lad = BuildATCH(unit))
                         {
@@ -387,7 +387,7 @@ namespace Draverio.Core.DirectlyAsse.ItrShells
                         }
                     }
 
-                    if (unit.Type.E == Enum_ILadUnitType.印LAD_HSCS_绝AB编码器)
+                    if (unit.Type.E == Enum_ILadUnitType.HSCS)
                     {
                         if (unit.Ex is HSCS)
                         {
@@ -395,7 +395,7 @@ namespace Draverio.Core.DirectlyAsse.ItrShells
                             foreach (var item in ((HSCS)unit.Ex).Items)
                             {
                                 var op = item.Operation;
-                                if (op != null && op.E == Enum_HSCSOperation.LAD_HSCS_动作_CALL_子程序调用)
+                                if (op != null && op.E == Enum_HSCSOperation.Call)
                                 {
                                     using (var lad = BuildHSCS(item))
                                     {
@@ -457,7 +457,7 @@ namespace Draverio.Core.DirectlyAsse.ItrShells
                 {
                     var unit = task.Unit;
 
-                    if (unit.Type.E == Enum_ILadUnitType.A原LAD_ATCH_逻辑)
+                    if (unit.Type.E == Enum_ILadUnitType.ATCH)
                     {
                         using (var lad = BuildATCH(unit))
                         {
@@ -477,14 +477,14 @@ namespace Draverio.Core.DirectlyAsse.ItrShells
                         }
                     }
 
-                    if (unit.Type.E == Enum_ILadUnitType.印LAD_HSCS_绝AB编码器)
+                    if (unit.Type.E == Enum_ILadUnitType.HSCS)
                     {
                         if (unit.Ex is HSCS)
                         {
                             foreach (var item in ((HSCS)unit.Ex).Items)
                             {
                                 var op = item.Operation;
-                                if (op != null && op.E == Enum_HSCSOperation.LAD_HSCS_动作_CALL_子程序调用)
+                                if (op != null && op.E == Enum_HSCSOperation.Call)
                                 {
                                     using (var lad = BuildHSCS(item))
                                     {

@@ -635,7 +635,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                         {
                             ISfcUnit unit = lad.Sfc[x, y];
                             if (unit != null)
-                                if(unit.Type.E == Enum_SfcType.INIT)
+                                if(unit.Type.E == Enum_SfcType.Start)
                                 {
                                     LadVal val0 = new LadVal(null, 0);
                                     LadVal val1 = new LadVal(null, 0);

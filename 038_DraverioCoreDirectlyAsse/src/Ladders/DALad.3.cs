@@ -25,7 +25,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             {
                 case Enum_ProgramType.LADDER: subcode = 0; break;
                 case Enum_ProgramType.STL: subcode = 3; break;
-                case Enum_ProgramType.FFL: subcode = 4; break;
+                case Enum_ProgramType.Fbd: subcode = 4; break;
             }
 
             // Command byte 6 opens a net record, and the reader in BuildFromThumbs expects the
@@ -265,7 +265,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             }
             if (subcode == 0x04)
             {
-                net.ProgType = Enum_ProgramType.FFL;
+                net.ProgType = Enum_ProgramType.Fbd;
                 block.FbdBlock = new FBDs.DAFbdBlock();
             }
 

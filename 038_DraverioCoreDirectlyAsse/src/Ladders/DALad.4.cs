@@ -448,13 +448,13 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                                 case Enum_LadArgSpecialUse.Input:
                                                 case Enum_LadArgSpecialUse.Output:
                                                 case Enum_LadArgSpecialUse.Ioll:
-                                                    if (ldarg.Store?.Dat?.E is Enum_IValDataType.Bit)
+                                                    if (ldarg.Store?.Dat?.E is Enum_IValDataType.BOOL)
                                                         enumvartype = Enum_IValBaseType.UInt16;
                                                     else enumvartype = Enum_IValBaseType.UByte;
                                                     break;
                                                 case Enum_LadArgSpecialUse.Control:
                                                 case Enum_LadArgSpecialUse.Status:
-                                                    if (ldarg.Store?.Dat?.E is Enum_IValDataType.Bit)
+                                                    if (ldarg.Store?.Dat?.E is Enum_IValDataType.BOOL)
                                                         enumvartype = Enum_IValBaseType.UInt32;
                                                     else enumvartype = Enum_IValBaseType.UWord;
                                                     break;
@@ -515,7 +515,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                                 thumb0.Operands.Add(ldarg.Register);
                                                 exectx.Add(thumblist, thumb0);
                                                 // Load/Save To/From Register
-                                                if (ldarg.Store.Dat.E == Enum_IValDataType.Bit)
+                                                if (ldarg.Store.Dat.E == Enum_IValDataType.BOOL)
                                                 {
                                                     // Bit-typed entries are read a byte at a time only
                                                     // on the RT1061 device. Everywhere else they are
@@ -601,13 +601,13 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                                 case Enum_LadArgSpecialUse.Input:
                                                 case Enum_LadArgSpecialUse.Output:
                                                 case Enum_LadArgSpecialUse.Ioll:
-                                                    if (savearg.Store?.Dat?.E is Enum_IValDataType.Bit)
+                                                    if (savearg.Store?.Dat?.E is Enum_IValDataType.BOOL)
                                                         enumvartype = Enum_IValBaseType.UInt16;
                                                     else enumvartype = Enum_IValBaseType.UByte;
                                                     break;
                                                 case Enum_LadArgSpecialUse.Control:
                                                 case Enum_LadArgSpecialUse.Status:
-                                                    if (savearg.Store?.Dat?.E is Enum_IValDataType.Bit)
+                                                    if (savearg.Store?.Dat?.E is Enum_IValDataType.BOOL)
                                                         enumvartype = Enum_IValBaseType.UInt32;
                                                     else enumvartype = Enum_IValBaseType.UWord;
                                                     break;
@@ -659,7 +659,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                                 thumb0.Operands.Add(savearg.AuxRegister);
                                                 exectx.Add(thumblist, thumb0);
                                                 // Load/Save To/From Register
-                                                if (savearg.Store.Dat.E == Enum_IValDataType.Bit)
+                                                if (savearg.Store.Dat.E == Enum_IValDataType.BOOL)
                                                 {
                                                     size = devive == null || devive.IsRT1061 == false ? Enum_DAThumb_Size.Default : Enum_DAThumb_Size.B;
                                                 }
@@ -730,13 +730,13 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                                 case Enum_LadArgSpecialUse.Input:
                                                 case Enum_LadArgSpecialUse.Output:
                                                 case Enum_LadArgSpecialUse.Ioll:
-                                                    if (lda.Store?.Dat?.E is Enum_IValDataType.Bit)
+                                                    if (lda.Store?.Dat?.E is Enum_IValDataType.BOOL)
                                                         enumvartype = Enum_IValBaseType.UInt16;
                                                     else enumvartype = Enum_IValBaseType.UByte;
                                                     break;
                                                 case Enum_LadArgSpecialUse.Control:
                                                 case Enum_LadArgSpecialUse.Status:
-                                                    if (lda.Store?.Dat?.E is Enum_IValDataType.Bit)
+                                                    if (lda.Store?.Dat?.E is Enum_IValDataType.BOOL)
                                                         enumvartype = Enum_IValBaseType.UInt32;
                                                     else enumvartype = Enum_IValBaseType.UWord;
                                                     break;

@@ -21,7 +21,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
         /// </summary>
         public void BuildThumb(IList<DAThumb> list, DALadExeContext exectx, DALadExeTask exetask)
         {
-            if (net.ProgType == Enum_ProgramType.LadExternalLanguageSTL)
+            if (net.ProgType == Enum_ProgramType.Stl)
             {
                 // Work on a clone so that resetting RID to 7 below never changes the caller's
                 // task.
@@ -46,7 +46,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             }
             else if (net.ProgType == Enum_ProgramType.FBD && !(this is DAFbdBlock_Branch))
             {
-                fbdblock?.BuildThumb(list, exectx, exetask, Enum_FbdValConv.NONE, null);
+                fbdblock?.BuildThumb(list, exectx, exetask, Enum_FbdValConv.None, null);
             }
             else
             {
@@ -1178,7 +1178,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                         {
                             // BuildThumbBegin runs before thumbindex is sampled, so its
                             // instructions fall outside the span recorded for this unit.
-                            BuildThumbBegin(list, exectx, exetask, one, one?.Type?.E ?? Enum_ILadUnitType.None);
+                            BuildThumbBegin(list, exectx, exetask, one, one?.Type?.E ?? Enum_ILadUnitType.NULL);
 
                             if (daunit != null)
                             {
@@ -1201,12 +1201,12 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                 case Enum_ILadUnitType.UnarCode_OutputPositiveOnce:
                                 case Enum_ILadUnitType.UnarCode_OutputNegativeOnce:
                                     if (x0 > 0)
-                                        BuildThumbAnd(list, exectx, exetask, one, one?.Type?.E ?? Enum_ILadUnitType.None);
+                                        BuildThumbAnd(list, exectx, exetask, one, one?.Type?.E ?? Enum_ILadUnitType.NULL);
                                     else
-                                        BuildThumb(list, exectx, exetask, one, one?.Type?.E ?? Enum_ILadUnitType.None);
+                                        BuildThumb(list, exectx, exetask, one, one?.Type?.E ?? Enum_ILadUnitType.NULL);
                                     break;
                                 default:
-                                    BuildThumb(list, exectx, exetask, one, one?.Type?.E ?? Enum_ILadUnitType.None);
+                                    BuildThumb(list, exectx, exetask, one, one?.Type?.E ?? Enum_ILadUnitType.NULL);
                                     break;
                             }
 
@@ -1215,7 +1215,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                             {
                                 daunit.ThumbCount = thumbcount;
                             }
-                            BuildThumbEnd(list, exectx, exetask, one, one?.Type?.E ?? Enum_ILadUnitType.None);
+                            BuildThumbEnd(list, exectx, exetask, one, one?.Type?.E ?? Enum_ILadUnitType.NULL);
                             // UnarCode and Custom shapes leave their result in the register, so
                             // the jumps to the parent's false and true labels are emitted here
                             // after BuildThumbEnd.

@@ -69,7 +69,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 		{
 			// The argument bytes pushed for the call are popped here. When the callee takes no
 			// arguments nothing was pushed, so nothing is popped.
-			if (seemtype == Enum_ILadUnitType.FunCall || seemtype == Enum_ILadUnitType.FunCall_IsRising)
+			if (seemtype == Enum_ILadUnitType.CALL || seemtype == Enum_ILadUnitType.CALLP)
 			{
 				if (one.Type is ILadUnitTypeCallOrAtch)
 				{
@@ -84,7 +84,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 			}
 			// This is the same cleanup for library callees, which come through a different
 			// interface.
-			if (seemtype == Enum_ILadUnitType.FunCall || seemtype == Enum_ILadUnitType.FunCall_IsRising)
+			if (seemtype == Enum_ILadUnitType.CALL || seemtype == Enum_ILadUnitType.CALLP)
 			{
 				if (one.Type is ILadUnitTypeCallOrAtchLib)
 				{
@@ -192,7 +192,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 			// 串行输出
 			case Enum_ILadUnitType.Transmit:
 				{
-					using (var left = LadUnit.Create(net as LadNet, LadUnitType.Get(Enum_ILadUnitType.COIL)))
+					using (var left = LadUnit.Create(net as LadNet, LadUnitType.Get(Enum_ILadUnitType.OUT)))
 					{
 						// Each label takes its own number from UsedLabels, so labels stay unique
 						// across the whole program.
@@ -223,7 +223,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 						row.Operands.Add(label_SkipOutputEnd);
 						exectx.Add(list, row);
 
-						BuildThumb(list, exectx, inputtasks[1], left, Enum_ILadUnitType.COIL);
+						BuildThumb(list, exectx, inputtasks[1], left, Enum_ILadUnitType.OUT);
 
 						row = new DAThumb(Enum_DAThumb.LABEL);
 						row.Operands.Add(label_SkipOutputEnd);
@@ -234,12 +234,12 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 			// 串行输入
 			case Enum_ILadUnitType.Received:
 				{
-					using (var left = LadUnit.Create(net as LadNet, LadUnitType.Get(Enum_ILadUnitType.COIL)))
+					using (var left = LadUnit.Create(net as LadNet, LadUnitType.Get(Enum_ILadUnitType.OUT)))
 					{
 						left[0].Text = $"C{this.one[0].Store.Idx}";
 						left[1].Text = $"K1";
 
-						using (var right = LadUnit.Create(net as LadNet, LadUnitType.Get(Enum_ILadUnitType.Mov)))
+						using (var right = LadUnit.Create(net as LadNet, LadUnitType.Get(Enum_ILadUnitType.MOV)))
 						{
 							var label_SkipOutput = string.Format(".L{0}", exectx.UsedLabels++);
 							var label_SkipOutputEnd = string.Format(".L{0}", exectx.UsedLabels++);
@@ -265,8 +265,8 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 							row.Operands.Add(label_SkipOutputEnd);
 							exectx.Add(list, row);
 
-							BuildThumb(list, exectx, inputtasks[1], right, Enum_ILadUnitType.Mov);
-							BuildThumb(list, exectx, inputtasks[1], left, Enum_ILadUnitType.COIL);
+							BuildThumb(list, exectx, inputtasks[1], right, Enum_ILadUnitType.MOV);
+							BuildThumb(list, exectx, inputtasks[1], left, Enum_ILadUnitType.OUT);
 
 							row = new DAThumb(Enum_DAThumb.LABEL);
 							row.Operands.Add(label_SkipOutputEnd);
@@ -277,7 +277,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 				break;
 			case Enum_ILadUnitType.TransmitReceived:
 				{
-					using (var left = LadUnit.Create(net as LadNet, LadUnitType.Get(Enum_ILadUnitType.COIL)))
+					using (var left = LadUnit.Create(net as LadNet, LadUnitType.Get(Enum_ILadUnitType.OUT)))
 					{
 						// Three labels are used: one for each of the send, receive and coil steps.
 						var label_SkipOutput = string.Format(".L{0}", exectx.UsedLabels++);
@@ -314,7 +314,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 						row.Operands.Add(label_SkipOutputEnd1);
 						exectx.Add(list, row);
 
-						BuildThumb(list, exectx, inputtasks[2], left, Enum_ILadUnitType.COIL);
+						BuildThumb(list, exectx, inputtasks[2], left, Enum_ILadUnitType.OUT);
 
 						row = new DAThumb(Enum_DAThumb.LABEL);
 						row.Operands.Add(label_SkipOutputEnd1);

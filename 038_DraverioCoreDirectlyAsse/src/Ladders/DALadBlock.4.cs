@@ -105,7 +105,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                     exectx.UsingRegisterBegin(list, va);
                 }
 
-                if (store.Vzb == null || store.Vzb.E == Enum_IValBaseType.None)
+                if (store.Vzb == null || store.Vzb.E == Enum_IValBaseType.NULL)
                 {
                     // Pulse-count indices start at 8140 and take two units each, so the index is
                     // halved into a slot number. For example, 8140 gives 0 and 8142 gives 1. The
@@ -188,7 +188,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             }
 
             // 先获取地址
-            DAValueAddress address = App.DAS.ValueMap.GetAddress(store?.Bas?.E ?? Enum_IValBaseType.None) as DAValueAddress; // 调用基本的变量地址
+            DAValueAddress address = App.DAS.ValueMap.GetAddress(store?.Bas?.E ?? Enum_IValBaseType.NULL) as DAValueAddress; // 调用基本的变量地址
             // 再调用地址加载 分支
             if (store == null || address == null)
             {
@@ -307,7 +307,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             }
 
             // 先获取地址
-            DAValueAddress address = App.DAS.ValueMap.GetAddress(val?.Store?.Bas?.E ?? Enum_IValBaseType.None) as DAValueAddress; // 调用基本的变量地址
+            DAValueAddress address = App.DAS.ValueMap.GetAddress(val?.Store?.Bas?.E ?? Enum_IValBaseType.NULL) as DAValueAddress; // 调用基本的变量地址
             // 再调用地址加载 分支
             if (val?.Store == null || address == null)
             {

@@ -38,7 +38,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
         {
           var daval = (DAStExprVal)sval;
           var s = "DINT";
-          if( val != null && val.Type?.Dat?.E == Enum_IValDataType.Real )
+          if( val != null && val.Type?.Dat?.E == Enum_IValDataType.FLOAT )
             s = "REAL";
           // The expression result is loaded as REAL when the value is Real, and as DINT otherwise.
           daval.StBlock.RegisterLoadAddress( list, exectx, daval.ExeTask, s );
@@ -58,7 +58,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
         var ad = new DALoadArgumentAddress( r, lval, exectx.Spi ) { Store = val.Store };
         // An auxiliary register is needed for special-use arguments, and for realized arguments
         // that are indexed as arrays. It is released right after the load.
-        if( lval.SpUse != Enum_LadArgSpecialUse.Normal || lval.IsRealize && val.Store.IsArrayIndex )
+        if( lval.SpUse != Enum_LadArgSpecialUse.None || lval.IsRealize && val.Store.IsArrayIndex )
           ad.AuxRegister = exectx.UsingRegisterBegin_FreeFirst( list );
         exectx.Add( list, ad );
         if( !string.IsNullOrEmpty( ad.AuxRegister ) )
@@ -148,7 +148,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
       DAThumb th;
       // A Memory index base means a constant index, so the offset is size*Vzi. Example: size 4 and
       // Vzi 3 add #12.
-      if( store.Vzb.E == Enum_IValBaseType.Memory ) // 非数组索引
+      if( store.Vzb.E == Enum_IValBaseType.M ) // 非数组索引
       {
         th = new DAThumb( Enum_DAThumb.MOV, Enum_DAThumb_Size.Default, Enum_DAThumb_Condition.None );
         th.Operands.Add( aux );

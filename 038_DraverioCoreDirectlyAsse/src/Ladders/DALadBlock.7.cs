@@ -42,7 +42,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             DADMemoryStream ms, DALadExeContext exectx, DADEntry entry, DADAmulate amulate, LadNet net)
         {
             byte ct = ms.ReadByte();
-            Enum_ILadUnitType et = Enum_ILadUnitType.Undefined;
+            Enum_ILadUnitType et = Enum_ILadUnitType.NULL;
 
             // The texts come before the child blocks in the stream, so this read order must not
             // change.
@@ -449,8 +449,8 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                     {
                         switch (item_element.Type.E)
                         {
-                            case Enum_ILadValType.None:
-                            case Enum_ILadValType.C:
+                            case Enum_ILadValType.EMPTY:
+                            case Enum_ILadValType.Coil:
                             case Enum_ILadValType.T:
                                 targets.Add(item_element); break;
                             default:
@@ -464,7 +464,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                     // Each downward connection is matched in order to the next child's row, stored
                     // as an offset from y0; once the children run out, the rest are left
                     // unchanged.
-                    if (item_element.Dir == Enum_LadEADirection.D && i < this.items.Count())
+                    if (item_element.Dir == Enum_LadEADirection.SDOWN && i < this.items.Count())
                     {
                         item_element.Y = this.items[i++].Y0 - this.y0;
                     }

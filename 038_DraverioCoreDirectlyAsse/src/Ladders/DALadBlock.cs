@@ -926,24 +926,24 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                             flags |= Enum_DALadBlock_Flags.InputConvert;
                             break;
 
-                        case Enum_ILadUnitType.Convert_ToBCD:
-                        case Enum_ILadUnitType.Convert_ToBIN:
+                        case Enum_ILadUnitType.BCD:
+                        case Enum_ILadUnitType.BIN:
                             flags |= Enum_DALadBlock_Flags.InputConvert;
                             flags |= Enum_DALadBlock_Flags.GlobalSave;
                             break;
 
-                        case Enum_ILadUnitType.MoveRegister_SetBit:
-                        case Enum_ILadUnitType.MoveRegister_ResetBit:
-                        case Enum_ILadUnitType._SetBitDirectly:
-                        case Enum_ILadUnitType._ResetBitDirectly:
+                        case Enum_ILadUnitType.SET:
+                        case Enum_ILadUnitType.RST:
+                        case Enum_ILadUnitType.SETIM:
+                        case Enum_ILadUnitType.RSTIM:
                             flags |= Enum_DALadBlock_Flags.GlobalSave;
                             break;
 
-                        case Enum_ILadUnitType.MoveRegister:
-                        case Enum_ILadUnitType.MoveRegister_Long:
+                        case Enum_ILadUnitType.MOV:
+                        case Enum_ILadUnitType.MOVD:
                         case Enum_ILadUnitType.MoveRegister_Double:
-                        case Enum_ILadUnitType.MoveRegister_Float:
-                        case Enum_ILadUnitType._CopyBitDirectly:
+                        case Enum_ILadUnitType.MOVF:
+                        case Enum_ILadUnitType.OUTIM:
                         case Enum_ILadUnitType._CopyBitInvertDirectly:
                             flags |= Enum_DALadBlock_Flags.ResetWhileConditionFalse;
                             flags |= Enum_DALadBlock_Flags.GlobalSave;
@@ -959,7 +959,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                             break;
 
                         case Enum_ILadUnitShape.Output:
-                        case Enum_ILadUnitShape.OutputInput:
+                        case Enum_ILadUnitShape.OutputRect:
                             flags |= Enum_DALadBlock_Flags.OutputLogic;
 
                             if (one.IsRisingEdge)
@@ -975,9 +975,9 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                             {
                                 case Enum_ILadUnitType.KeepState_NotResetWhileConditionFalse:
                                 case Enum_ILadUnitType.KeepState_KeepWhileConditionFalse:
-                                case Enum_ILadUnitType.KeepState_Alternate:
-                                case Enum_ILadUnitType._SetWhileConditionTrue:
-                                case Enum_ILadUnitType._ResetWhileConditionTrue:
+                                case Enum_ILadUnitType.ALT:
+                                case Enum_ILadUnitType.SET:
+                                case Enum_ILadUnitType.RST:
                                 case Enum_ILadUnitType.Timer_TimerSetWhileConditionTrue:
 
                                     break;

@@ -234,11 +234,11 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                 DALad dalad = ((DASystem)App.DAS).GetOrCreate((Lad)lad);
                                 if (callname.StartsWith("CallST_"))
                                 {
-                                    BuildOne(net, Enum_ILadUnitType.CallST, new string[] { lad.St.Name });
+                                    BuildOne(net, Enum_ILadUnitType.CALLST, new string[] { lad.St.Name });
                                 }
                                 else
                                 {
-                                    BuildOne(net, Enum_ILadUnitType.Call, new string[] { lad.Name });
+                                    BuildOne(net, Enum_ILadUnitType.CALL, new string[] { lad.Name });
                                 }
 
                                 foreach (DADAmulateAction action in storeactions)
@@ -275,9 +275,9 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                                 string text = null;
                                                 switch (type.Arg?.ArgDat?.SpUse)
                                                 {
-                                                    case Enum_LadArgSpecialUse.NextTimerData:
-                                                    case Enum_LadArgSpecialUse.NextTimer10msData:
-                                                    case Enum_LadArgSpecialUse.NextTimer1msData:
+                                                    case Enum_LadArgSpecialUse.Timer100ms:
+                                                    case Enum_LadArgSpecialUse.Timer10ms:
+                                                    case Enum_LadArgSpecialUse.Timer1ms:
                                                         text = this.GetValueSymbol(0, vValue, entry, net, ((ILadValType)type).Dat.E);
 
                                                         // Timer preset arguments are shown as "TV" plus the
@@ -290,8 +290,8 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                                         text = "TV" + text;
                                                         break;
 
-                                                    case Enum_LadArgSpecialUse.NextCounterData:
-                                                    case Enum_LadArgSpecialUse.NextDCounterData:
+                                                    case Enum_LadArgSpecialUse.CounterWord:
+                                                    case Enum_LadArgSpecialUse.CounterDword:
                                                         text = this.GetValueSymbol(0, vValue, entry, net, ((ILadValType)type).Dat.E);
 
                                                         // Counter preset arguments follow the same rule with
@@ -343,7 +343,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                     {
                         List<string> argtexts = new List<string>();
                         // The output index is taken from Items[1] relative to the Y memory base.
-                        argtexts.Add(this.GetValueIndexSymbol(1, callaction.Items[1], entry, net, ValBaseType.Get(Enum_IValBaseType.Memory_y), 0, 1));
+                        argtexts.Add(this.GetValueIndexSymbol(1, callaction.Items[1], entry, net, ValBaseType.Get(Enum_IValBaseType.Y), 0, 1));
 
                         this.BuildOne(net, Enum_ILadUnitType.OUTP, argtexts.ToArray());
                         return;
@@ -360,8 +360,8 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                         List<string> argtexts = new List<string>();
                         // Arguments for both Modbus calls start at Items[2], so Items[1] is not
                         // used here. The first two are values and the last two are addresses.
-                        argtexts.Add(this.GetValueSymbol(0, callaction.Items[2], entry, net, Enum_IValDataType.Short));
-                        argtexts.Add(this.GetValueSymbol(1, callaction.Items[3], entry, net, Enum_IValDataType.Short));
+                        argtexts.Add(this.GetValueSymbol(0, callaction.Items[2], entry, net, Enum_IValDataType.WORD));
+                        argtexts.Add(this.GetValueSymbol(1, callaction.Items[3], entry, net, Enum_IValDataType.WORD));
                         argtexts.Add(this.GetAddressSymbol(2, callaction.Items[4], entry, net));
                         argtexts.Add(this.GetAddressSymbol(3, callaction.Items[5], entry, net));
 
@@ -369,12 +369,12 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                         // branches builds the unit.
                         if (callname.Equals("_CI_MODBUS_MASTER"))
                         {
-                            this.BuildOne(net, Enum_ILadUnitType.MBUSMRC, argtexts.ToArray());
+                            this.BuildOne(net, Enum_ILadUnitType.MODBUSMASTER, argtexts.ToArray());
                         }
 
                         if (callname.Equals("_CI_MBUSTCP"))
                         {
-                            this.BuildOne(net, Enum_ILadUnitType.MODBUSTCP, argtexts.ToArray());
+                            this.BuildOne(net, Enum_ILadUnitType.MBUSTCP, argtexts.ToArray());
                         }
                         return;
                     }
@@ -392,14 +392,14 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                     {
                         List<string> argtexts = new List<string>();
                         // As with the master calls, arguments start at Items[2].
-                        argtexts.Add(this.GetValueSymbol(0, callaction.Items[2], entry, net, Enum_IValDataType.Short));
+                        argtexts.Add(this.GetValueSymbol(0, callaction.Items[2], entry, net, Enum_IValDataType.WORD));
                         argtexts.Add(this.GetAddressSymbol(1, callaction.Items[3], entry, net));
                         argtexts.Add(this.GetAddressSymbol(2, callaction.Items[4], entry, net));
                         argtexts.Add(this.GetAddressSymbol(3, callaction.Items[5], entry, net));
 
                         if (callname == "_CI_SDO_MODBUS")
                         {
-                            this.BuildOne(net, Enum_ILadUnitType.SDOMODBUS, argtexts.ToArray());
+                            this.BuildOne(net, Enum_ILadUnitType.SDO_MODBUS, argtexts.ToArray());
                         }
                         return;
                     }
@@ -420,11 +420,11 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                         if (callname.Equals("_CI_EPID"))
                         {
                             List<string> argtexts = new List<string>();
-                            argtexts.Add(this.GetValueSymbol(0, callaction.Items[2], entry, net, Enum_IValDataType.Short));  // 波特率 
+                            argtexts.Add(this.GetValueSymbol(0, callaction.Items[2], entry, net, Enum_IValDataType.WORD));  // 波特率 
                             argtexts.Add(this.GetAddressSymbol(1, callaction.Items[3], entry, net));                        // 设备号
 
-                            argtexts.Add(this.GetValueSymbol(2, callaction.Items[4], entry, net, Enum_IValDataType.Int));   // 编码器状态元件
-                            argtexts.Add(this.GetValueSymbol(3, callaction.Items[5], entry, net, Enum_IValDataType.Int));   // 编码器的位数
+                            argtexts.Add(this.GetValueSymbol(2, callaction.Items[4], entry, net, Enum_IValDataType.DWORD));   // 编码器状态元件
+                            argtexts.Add(this.GetValueSymbol(3, callaction.Items[5], entry, net, Enum_IValDataType.DWORD));   // 编码器的位数
 
                             // Parameter 4 and Items[6] are not read. Parameter 5 takes the address
                             // in Items[7].
@@ -452,21 +452,21 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                     {
                         case "_CI_POLYLINEI":
                             {
-                                string curvenum = this.GetValueSymbol(0, callaction.Items[2], entry, net, Enum_IValDataType.Short);
+                                string curvenum = this.GetValueSymbol(0, callaction.Items[2], entry, net, Enum_IValDataType.WORD);
                                 this.BuildOne(net, Enum_ILadUnitType.POLYLINEI, curvenum);
                                 return;
                             }
 
                         case "_CI_POLYLINEF":
                             {
-                                string curvenum = this.GetValueSymbol(0, callaction.Items[2], entry, net, Enum_IValDataType.Short);
+                                string curvenum = this.GetValueSymbol(0, callaction.Items[2], entry, net, Enum_IValDataType.WORD);
                                 this.BuildOne(net, Enum_ILadUnitType.POLYLINEF, curvenum);
                                 return;
                             }
 
                         case "_CI_HMIPLINE":
                             {
-                                this.BuildOne(net, Enum_ILadUnitType.HMIPOLYLINE);
+                                this.BuildOne(net, Enum_ILadUnitType.HMIPLINE);
                                 return;
                             }
                     }
@@ -539,7 +539,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                     {
                                         bitsymbol = this.GetAddressSymbol(0, callaction.Items[1], entry, net);
                                     }
-                                    valsymbol = this.GetValueSymbol(1, callaction.Items[2], entry, net, Enum_IValDataType.Short);
+                                    valsymbol = this.GetValueSymbol(1, callaction.Items[2], entry, net, Enum_IValDataType.WORD);
                                     this.BuildOne(net, Enum_ILadUnitType.BITATOB, bitsymbol, valsymbol);
                                     return;
                                 }
@@ -556,7 +556,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                     {
                                         bitsymbol = this.GetAddressSymbol(0, callaction.Items[1], entry, net);
                                     }
-                                    valsymbol = this.GetValueSymbol(1, callaction.Items[2], entry, net, Enum_IValDataType.Short);
+                                    valsymbol = this.GetValueSymbol(1, callaction.Items[2], entry, net, Enum_IValDataType.WORD);
                                     this.BuildOne(net, Enum_ILadUnitType.BITATNB, bitsymbol, valsymbol);
                                     return;
                                 }
@@ -570,7 +570,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                     {
                         // The Y memory base may be null if the device defines none. Its lookup is
                         // repeated on every pass.
-                        IValBaseType baseofy = App.MC.Pro.Device.Vals.FirstOrDefault(_val => _val.E == Enum_IValBaseType.Memory_y);
+                        IValBaseType baseofy = App.MC.Pro.Device.Vals.FirstOrDefault(_val => _val.E == Enum_IValBaseType.Y);
 
                         string callname = callnames[index];
                         DADAmulateAction callaction = callactions[index];
@@ -581,19 +581,19 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                         {
                             case "OutputIm_Y":
                                 filesymbol = this.GetValueIndexSymbol(0, callaction.Items[1], entry, net, baseofy, 0, 1);
-                                this.BuildOne(net, Enum_ILadUnitType.ESOT, filesymbol);
+                                this.BuildOne(net, Enum_ILadUnitType.OUTIM, filesymbol);
                                 return;
 
                             case "_imyset":
                                 filesymbol = this.GetValueIndexSymbol(0, callaction.Items[1], entry, net, baseofy, 0, 1);
-                                valsymbol = this.GetValueSymbol(1, callaction.Items[2], entry, net, Enum_IValDataType.Short);
-                                this.BuildOne(net, Enum_ILadUnitType.ESEST, filesymbol, valsymbol);
+                                valsymbol = this.GetValueSymbol(1, callaction.Items[2], entry, net, Enum_IValDataType.WORD);
+                                this.BuildOne(net, Enum_ILadUnitType.SETIM, filesymbol, valsymbol);
                                 return;
 
                             case "_imyrst":
                                 filesymbol = this.GetValueIndexSymbol(0, callaction.Items[1], entry, net, baseofy, 0, 1);
-                                valsymbol = this.GetValueSymbol(1, callaction.Items[2], entry, net, Enum_IValDataType.Short);
-                                this.BuildOne(net, Enum_ILadUnitType.ERST, filesymbol, valsymbol);
+                                valsymbol = this.GetValueSymbol(1, callaction.Items[2], entry, net, Enum_IValDataType.WORD);
+                                this.BuildOne(net, Enum_ILadUnitType.RSTIM, filesymbol, valsymbol);
                                 return;
                         }
                     }
@@ -615,30 +615,30 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                             case "_mvwblk":
                                 srcsymbol = this.GetAddressSymbol(0, callaction.Items[1], entry, net);
                                 dessymbol = this.GetAddressSymbol(1, callaction.Items[2], entry, net);
-                                numsymbol = this.GetValueSymbol(2, callaction.Items[3], entry, net, Enum_IValDataType.Short);
-                                this.BuildOne(net, Enum_ILadUnitType.BMOVE, srcsymbol, dessymbol, numsymbol);
+                                numsymbol = this.GetValueSymbol(2, callaction.Items[3], entry, net, Enum_IValDataType.WORD);
+                                this.BuildOne(net, Enum_ILadUnitType.MVBLK, srcsymbol, dessymbol, numsymbol);
                                 return;
 
                             case "_mvdblk":
                                 srcsymbol = this.GetAddressSymbol(0, callaction.Items[1], entry, net);
                                 dessymbol = this.GetAddressSymbol(1, callaction.Items[2], entry, net);
-                                numsymbol = this.GetValueSymbol(2, callaction.Items[3], entry, net, Enum_IValDataType.Short);
-                                this.BuildOne(net, Enum_ILadUnitType.DBMOVE, srcsymbol, dessymbol, numsymbol);
+                                numsymbol = this.GetValueSymbol(2, callaction.Items[3], entry, net, Enum_IValDataType.WORD);
+                                this.BuildOne(net, Enum_ILadUnitType.MVDBLK, srcsymbol, dessymbol, numsymbol);
                                 return;
                             // The fill-move source is formatted as a value, not an address. The
                             // word form uses Short and the double form uses Int.
                             case "_fmovw":
-                                srcsymbol = this.GetValueSymbol(0, callaction.Items[1], entry, net, Enum_IValDataType.Short);
+                                srcsymbol = this.GetValueSymbol(0, callaction.Items[1], entry, net, Enum_IValDataType.WORD);
                                 dessymbol = this.GetAddressSymbol(1, callaction.Items[2], entry, net);
-                                numsymbol = this.GetValueSymbol(2, callaction.Items[3], entry, net, Enum_IValDataType.Short);
-                                this.BuildOne(net, Enum_ILadUnitType.WFMOV, srcsymbol, dessymbol, numsymbol);
+                                numsymbol = this.GetValueSymbol(2, callaction.Items[3], entry, net, Enum_IValDataType.WORD);
+                                this.BuildOne(net, Enum_ILadUnitType.FMOV, srcsymbol, dessymbol, numsymbol);
                                 return;
 
                             case "_fmovd":
-                                srcsymbol = this.GetValueSymbol(0, callaction.Items[1], entry, net, Enum_IValDataType.Int);
+                                srcsymbol = this.GetValueSymbol(0, callaction.Items[1], entry, net, Enum_IValDataType.DWORD);
                                 dessymbol = this.GetAddressSymbol(1, callaction.Items[2], entry, net);
-                                numsymbol = this.GetValueSymbol(2, callaction.Items[3], entry, net, Enum_IValDataType.Short);
-                                this.BuildOne(net, Enum_ILadUnitType.DFMOV, srcsymbol, dessymbol, numsymbol);
+                                numsymbol = this.GetValueSymbol(2, callaction.Items[3], entry, net, Enum_IValDataType.WORD);
+                                this.BuildOne(net, Enum_ILadUnitType.FMOVD, srcsymbol, dessymbol, numsymbol);
                                 return;
                         }
                     }
@@ -658,19 +658,19 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                             case "_xchw":
                                 ar = this.GetAddressSymbol(0, callaction.Items[1], entry, net);
                                 br = this.GetAddressSymbol(1, callaction.Items[2], entry, net);
-                                this.BuildOne(net, Enum_ILadUnitType.EXWW, ar, br);
+                                this.BuildOne(net, Enum_ILadUnitType.XCH, ar, br);
                                 return;
 
                             case "_xchd":
                                 ar = this.GetAddressSymbol(0, callaction.Items[1], entry, net);
                                 br = this.GetAddressSymbol(1, callaction.Items[2], entry, net);
-                                this.BuildOne(net, Enum_ILadUnitType.EXWD, ar, br);
+                                this.BuildOne(net, Enum_ILadUnitType.XCHD, ar, br);
                                 return;
 
                             case "_xchf":
                                 ar = this.GetAddressSymbol(0, callaction.Items[1], entry, net);
                                 br = this.GetAddressSymbol(1, callaction.Items[2], entry, net);
-                                this.BuildOne(net, Enum_ILadUnitType.EXWF, ar, br);
+                                this.BuildOne(net, Enum_ILadUnitType.XCHF, ar, br);
                                 return;
 
                             // The bit-word forms pass two items per operand, for example Items[1]
@@ -684,7 +684,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                 tempitems.Add(callaction.Items[3]);
                                 tempitems.Add(callaction.Items[4]);
                                 br = this.GetBitWordSymbol(1, tempitems, entry, net);
-                                this.BuildOne(net, Enum_ILadUnitType.EXWW, ar, br);
+                                this.BuildOne(net, Enum_ILadUnitType.XCH, ar, br);
                                 return;
 
                             case "_xchd_bdword_to_bdword":
@@ -696,7 +696,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                 tempitems.Add(callaction.Items[3]);
                                 tempitems.Add(callaction.Items[4]);
                                 br = this.GetBitWordSymbol(1, tempitems, entry, net);
-                                this.BuildOne(net, Enum_ILadUnitType.EXWD, ar, br);
+                                this.BuildOne(net, Enum_ILadUnitType.XCHD, ar, br);
                                 return;
 
                             case "_xch_bword_to_word":
@@ -705,7 +705,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                 tempitems.Add(callaction.Items[2]);
                                 ar = this.GetBitWordSymbol(0, tempitems, entry, net);
                                 br = this.GetAddressSymbol(1, callaction.Items[3], entry, net);
-                                this.BuildOne(net, Enum_ILadUnitType.EXWW, ar, br);
+                                this.BuildOne(net, Enum_ILadUnitType.XCH, ar, br);
                                 return;
 
                             case "_xchd_bdword_to_dword":
@@ -714,7 +714,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                 tempitems.Add(callaction.Items[2]);
                                 ar = this.GetBitWordSymbol(0, tempitems, entry, net);
                                 br = this.GetAddressSymbol(1, callaction.Items[3], entry, net);
-                                this.BuildOne(net, Enum_ILadUnitType.EXWD, ar, br);
+                                this.BuildOne(net, Enum_ILadUnitType.XCHD, ar, br);
                                 return;
                         }
                     }
@@ -736,14 +736,14 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                             // WSUM for both encoder forms, so the two must list the same names.
                             case "_enco_b":
                                 valsymbol = this.GetAddressSymbol(0, callaction.Items[1], entry, net);
-                                numsymbol = this.GetValueSymbol(2, callaction.Items[2], entry, net, Enum_IValDataType.Short);
+                                numsymbol = this.GetValueSymbol(2, callaction.Items[2], entry, net, Enum_IValDataType.WORD);
                                 break;
                             case "_enco_w":
                                 tempitems.Clear();
                                 tempitems.Add(callaction.Items[1]);
                                 tempitems.Add(callaction.Items[2]);
                                 valsymbol = this.GetWordBitSymbol(0, tempitems, entry, net);
-                                numsymbol = this.GetValueSymbol(2, callaction.Items[3], entry, net, Enum_IValDataType.Short);
+                                numsymbol = this.GetValueSymbol(2, callaction.Items[3], entry, net, Enum_IValDataType.WORD);
                                 break;
                         }
 
@@ -802,11 +802,11 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                         switch(callname)
                         {
                             case "_deco_b":
-                                ar = this.GetValueSymbol(0, callaction.Items[1], entry, net, Enum_IValDataType.Short);
+                                ar = this.GetValueSymbol(0, callaction.Items[1], entry, net, Enum_IValDataType.WORD);
                                 // For the byte form, the destination is resolved with parameter
                                 // index 0, while the word form below uses 1.
                                 br = this.GetAddressSymbol(0, callaction.Items[2], entry, net);
-                                cr = this.GetValueSymbol(2, callaction.Items[3], entry, net, Enum_IValDataType.Short);
+                                cr = this.GetValueSymbol(2, callaction.Items[3], entry, net, Enum_IValDataType.WORD);
                                 this.BuildOne(net, Enum_ILadUnitType.DECO, ar, br, cr);
                                 return;
 
@@ -815,9 +815,9 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                 tempitems.Add(callaction.Items[2]);
                                 tempitems.Add(callaction.Items[3]);
 
-                                ar = this.GetValueSymbol(0, callaction.Items[1], entry, net, Enum_IValDataType.Short);
+                                ar = this.GetValueSymbol(0, callaction.Items[1], entry, net, Enum_IValDataType.WORD);
                                 br = this.GetWordBitSymbol(1, tempitems, entry, net);
-                                cr = this.GetValueSymbol(2, callaction.Items[4], entry, net, Enum_IValDataType.Short);
+                                cr = this.GetValueSymbol(2, callaction.Items[4], entry, net, Enum_IValDataType.WORD);
                                 this.BuildOne(net, Enum_ILadUnitType.DECO, ar, br, cr);
                                 return;
                         }
@@ -841,15 +841,15 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                             case "_bitshr":
                                 ar = this.GetAddressSymbol(0, callaction.Items[1], entry, net);
                                 br = this.GetAddressSymbol(1, callaction.Items[2], entry, net);
-                                cr = this.GetValueSymbol(2, callaction.Items[3], entry, net, Enum_IValDataType.Short);
-                                dr = this.GetValueSymbol(3, callaction.Items[4], entry, net, Enum_IValDataType.Short);
+                                cr = this.GetValueSymbol(2, callaction.Items[3], entry, net, Enum_IValDataType.WORD);
+                                dr = this.GetValueSymbol(3, callaction.Items[4], entry, net, Enum_IValDataType.WORD);
                                 if (callname.Equals("_bitshl"))
                                 {
-                                    this.BuildOne(net, Enum_ILadUnitType.BSHL, ar, br, cr, dr);
+                                    this.BuildOne(net, Enum_ILadUnitType.SHLB, ar, br, cr, dr);
                                 }
                                 if (callname.Equals("_bitshr"))
                                 {
-                                    this.BuildOne(net, Enum_ILadUnitType.BSHR, ar, br, cr, dr);
+                                    this.BuildOne(net, Enum_ILadUnitType.SHRB, ar, br, cr, dr);
                                 }
                                 return;
 
@@ -860,15 +860,15 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                 tempitems.Add(callaction.Items[2]);
                                 ar = this.GetWordBitSymbol(0, tempitems, entry, net);
                                 br = this.GetAddressSymbol(1, callaction.Items[3], entry, net);
-                                cr = this.GetValueSymbol(2, callaction.Items[4], entry, net, Enum_IValDataType.Short);
-                                dr = this.GetValueSymbol(3, callaction.Items[5], entry, net, Enum_IValDataType.Short);
+                                cr = this.GetValueSymbol(2, callaction.Items[4], entry, net, Enum_IValDataType.WORD);
+                                dr = this.GetValueSymbol(3, callaction.Items[5], entry, net, Enum_IValDataType.WORD);
                                 if (callname.Equals("_shl_wbit_to_bit"))
                                 {
-                                    this.BuildOne(net, Enum_ILadUnitType.BSHL, ar, br, cr, dr);
+                                    this.BuildOne(net, Enum_ILadUnitType.SHLB, ar, br, cr, dr);
                                 }
                                 if (callname.Equals("_shr_wbit_to_bit"))
                                 {
-                                    this.BuildOne(net, Enum_ILadUnitType.BSHR, ar, br, cr, dr);
+                                    this.BuildOne(net, Enum_ILadUnitType.SHRB, ar, br, cr, dr);
                                 }
                                 return;
 
@@ -880,15 +880,15 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                 tempitems.Add(callaction.Items[2]);
                                 tempitems.Add(callaction.Items[3]);
                                 br = this.GetWordBitSymbol(1, tempitems, entry, net);
-                                cr = this.GetValueSymbol(2, callaction.Items[4], entry, net, Enum_IValDataType.Short);
-                                dr = this.GetValueSymbol(3, callaction.Items[5], entry, net, Enum_IValDataType.Short);
+                                cr = this.GetValueSymbol(2, callaction.Items[4], entry, net, Enum_IValDataType.WORD);
+                                dr = this.GetValueSymbol(3, callaction.Items[5], entry, net, Enum_IValDataType.WORD);
                                 if (callname.Equals("_shl_bit_to_wbit"))
                                 {
-                                    this.BuildOne(net, Enum_ILadUnitType.BSHL, ar, br, cr, dr);
+                                    this.BuildOne(net, Enum_ILadUnitType.SHLB, ar, br, cr, dr);
                                 }
                                 if (callname.Equals("_shr_bit_to_wbit"))
                                 {
-                                    this.BuildOne(net, Enum_ILadUnitType.BSHR, ar, br, cr, dr);
+                                    this.BuildOne(net, Enum_ILadUnitType.SHRB, ar, br, cr, dr);
                                 }
                                 return;
 
@@ -902,15 +902,15 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                 tempitems.Add(callaction.Items[3]);
                                 tempitems.Add(callaction.Items[4]);
                                 br = this.GetWordBitSymbol(1, tempitems, entry, net);
-                                cr = this.GetValueSymbol(2, callaction.Items[5], entry, net, Enum_IValDataType.Short);
-                                dr = this.GetValueSymbol(3, callaction.Items[6], entry, net, Enum_IValDataType.Short);
+                                cr = this.GetValueSymbol(2, callaction.Items[5], entry, net, Enum_IValDataType.WORD);
+                                dr = this.GetValueSymbol(3, callaction.Items[6], entry, net, Enum_IValDataType.WORD);
                                 if (callname.Equals("_shl_wbit_to_wbit"))
                                 {
-                                    this.BuildOne(net, Enum_ILadUnitType.BSHL, ar, br, cr, dr);
+                                    this.BuildOne(net, Enum_ILadUnitType.SHLB, ar, br, cr, dr);
                                 }
                                 if (callname.Equals("_shr_wbit_to_wbit"))
                                 {
-                                    this.BuildOne(net, Enum_ILadUnitType.BSHR, ar, br, cr, dr);
+                                    this.BuildOne(net, Enum_ILadUnitType.SHRB, ar, br, cr, dr);
                                 }
                                 return;
                         }
@@ -922,7 +922,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                     {
                         // The Counter base is used to express the counter number taken from
                         // Items[2] as an index.
-                        IValBaseType baseofc = App.MC.Pro.Device.Vals.FirstOrDefault(_val => _val.E == Enum_IValBaseType.Counter);
+                        IValBaseType baseofc = App.MC.Pro.Device.Vals.FirstOrDefault(_val => _val.E == Enum_IValBaseType.C);
 
                         string callname = callnames[index];
                         DADAmulateAction callaction = callactions[index];
@@ -930,24 +930,24 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                         string gateway = null;
                         string grval = null;
 
-                        Enum_ILadUnitType ctutype = Enum_ILadUnitType.Null;
+                        Enum_ILadUnitType ctutype = Enum_ILadUnitType.NULL;
                         switch (callname)
                         {
                             case "_ctu":
-                                ctutype = Enum_ILadUnitType.UPCT;
+                                ctutype = Enum_ILadUnitType.CTU;
                                 break;
                             case "_ctd":
-                                ctutype = Enum_ILadUnitType.DWCT;
+                                ctutype = Enum_ILadUnitType.CTD;
                                 break;
                             case "_ctud":
-                                ctutype = Enum_ILadUnitType.UDCT;
+                                ctutype = Enum_ILadUnitType.CTUD;
                                 break;
                         }
 
-                        if (ctutype != Enum_ILadUnitType.Null)
+                        if (ctutype != Enum_ILadUnitType.NULL)
                         {
                             gateway = this.GetValueIndexSymbol(0, callaction.Items[2], entry, net, baseofc, 0, 1);
-                            grval = this.GetValueSymbol(1, callaction.Items[3], entry, net, Enum_IValDataType.Int);
+                            grval = this.GetValueSymbol(1, callaction.Items[3], entry, net, Enum_IValDataType.DWORD);
 
                             this.BuildOne(net, ctutype, gateway, grval);
                             return;
@@ -974,17 +974,17 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                         switch (callname)
                         {
                             case "_cmpw":
-                                ar = this.GetValueSymbol(0, callaction.Items[1], entry, net, Enum_IValDataType.Short);
-                                br = this.GetValueSymbol(1, callaction.Items[2], entry, net, Enum_IValDataType.Short);
+                                ar = this.GetValueSymbol(0, callaction.Items[1], entry, net, Enum_IValDataType.WORD);
+                                br = this.GetValueSymbol(1, callaction.Items[2], entry, net, Enum_IValDataType.WORD);
                                 cr = this.GetAddressSymbol(2, callaction.Items[3], entry, net);
-                                this.BuildOne(net, Enum_ILadUnitType.CMPWW, ar, br, cr);
+                                this.BuildOne(net, Enum_ILadUnitType.CMP, ar, br, cr);
                                 return;
 
                             case "_cmpd":
-                                ar = this.GetValueSymbol(0, callaction.Items[1], entry, net, Enum_IValDataType.Int);
-                                br = this.GetValueSymbol(1, callaction.Items[2], entry, net, Enum_IValDataType.Int);
+                                ar = this.GetValueSymbol(0, callaction.Items[1], entry, net, Enum_IValDataType.DWORD);
+                                br = this.GetValueSymbol(1, callaction.Items[2], entry, net, Enum_IValDataType.DWORD);
                                 cr = this.GetAddressSymbol(2, callaction.Items[3], entry, net);
-                                this.BuildOne(net, Enum_ILadUnitType.CMPWD, ar, br, cr);
+                                this.BuildOne(net, Enum_ILadUnitType.CMPD, ar, br, cr);
                                 return;
 
                             case "_cmpf":
@@ -1000,21 +1000,21 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                     br = this.GetValueSymbol(1, callaction.Items[2], entry, net, Enum_IValDataType.FLOAT);
                                     cr = this.GetAddressSymbol(2, callaction.Items[3], entry, net);
                                 }
-                                this.BuildOne(net, Enum_ILadUnitType.CMPWF, ar, br, cr);
+                                this.BuildOne(net, Enum_ILadUnitType.CMPF, ar, br, cr);
                                 return;
 
                             case "_zcpw":
-                                ar = this.GetValueSymbol(0, callaction.Items[1], entry, net, Enum_IValDataType.Short);
-                                br = this.GetValueSymbol(1, callaction.Items[2], entry, net, Enum_IValDataType.Short);
-                                cr = this.GetValueSymbol(2, callaction.Items[3], entry, net, Enum_IValDataType.Short);
+                                ar = this.GetValueSymbol(0, callaction.Items[1], entry, net, Enum_IValDataType.WORD);
+                                br = this.GetValueSymbol(1, callaction.Items[2], entry, net, Enum_IValDataType.WORD);
+                                cr = this.GetValueSymbol(2, callaction.Items[3], entry, net, Enum_IValDataType.WORD);
                                 dr = this.GetAddressSymbol(3, callaction.Items[4], entry, net);
-                                this.BuildOne(net, Enum_ILadUnitType.ZCPW, ar, br, cr, dr);
+                                this.BuildOne(net, Enum_ILadUnitType.ZCP, ar, br, cr, dr);
                                 return;
 
                             case "_zcpd":
-                                ar = this.GetValueSymbol(0, callaction.Items[1], entry, net, Enum_IValDataType.Int);
-                                br = this.GetValueSymbol(1, callaction.Items[2], entry, net, Enum_IValDataType.Int);
-                                cr = this.GetValueSymbol(2, callaction.Items[3], entry, net, Enum_IValDataType.Int);
+                                ar = this.GetValueSymbol(0, callaction.Items[1], entry, net, Enum_IValDataType.DWORD);
+                                br = this.GetValueSymbol(1, callaction.Items[2], entry, net, Enum_IValDataType.DWORD);
+                                cr = this.GetValueSymbol(2, callaction.Items[3], entry, net, Enum_IValDataType.DWORD);
                                 dr = this.GetAddressSymbol(3, callaction.Items[4], entry, net);
                                 this.BuildOne(net, Enum_ILadUnitType.ZCPD, ar, br, cr, dr);
                                 return;
@@ -1038,25 +1038,25 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                 return;
 
                             case "_cmpw_wbit":
-                                ar = this.GetValueSymbol(0, callaction.Items[1], entry, net, Enum_IValDataType.Short);
-                                br = this.GetValueSymbol(1, callaction.Items[2], entry, net, Enum_IValDataType.Short);
+                                ar = this.GetValueSymbol(0, callaction.Items[1], entry, net, Enum_IValDataType.WORD);
+                                br = this.GetValueSymbol(1, callaction.Items[2], entry, net, Enum_IValDataType.WORD);
                                 // The _wbit forms take their bit-result operand as a pair of items
                                 // passed to GetWordBitSymbol.
                                 tempitems.Clear();
                                 tempitems.Add(callaction.Items[3]);
                                 tempitems.Add(callaction.Items[4]);
                                 cr = this.GetWordBitSymbol(2, tempitems, entry, net);
-                                this.BuildOne(net, Enum_ILadUnitType.CMPWW, ar, br, cr);
+                                this.BuildOne(net, Enum_ILadUnitType.CMP, ar, br, cr);
                                 return;
 
                             case "_cmpd_wbit":
-                                ar = this.GetValueSymbol(0, callaction.Items[1], entry, net, Enum_IValDataType.Int);
-                                br = this.GetValueSymbol(1, callaction.Items[2], entry, net, Enum_IValDataType.Int);
+                                ar = this.GetValueSymbol(0, callaction.Items[1], entry, net, Enum_IValDataType.DWORD);
+                                br = this.GetValueSymbol(1, callaction.Items[2], entry, net, Enum_IValDataType.DWORD);
                                 tempitems.Clear();
                                 tempitems.Add(callaction.Items[3]);
                                 tempitems.Add(callaction.Items[4]);
                                 cr = this.GetWordBitSymbol(2, tempitems, entry, net);
-                                this.BuildOne(net, Enum_ILadUnitType.CMPWD, ar, br, cr);
+                                this.BuildOne(net, Enum_ILadUnitType.CMPD, ar, br, cr);
                                 return;
 
                             case "_cmpf_wbit":
@@ -1078,24 +1078,24 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                     tempitems.Add(callaction.Items[4]);
                                     cr = this.GetWordBitSymbol(2, tempitems, entry, net);
                                 }
-                                this.BuildOne(net, Enum_ILadUnitType.CMPWF, ar, br, cr);
+                                this.BuildOne(net, Enum_ILadUnitType.CMPF, ar, br, cr);
                                 return;
 
                             case "_zcpw_wbit":
-                                ar = this.GetValueSymbol(0, callaction.Items[1], entry, net, Enum_IValDataType.Short);
-                                br = this.GetValueSymbol(1, callaction.Items[2], entry, net, Enum_IValDataType.Short);
-                                cr = this.GetValueSymbol(2, callaction.Items[3], entry, net, Enum_IValDataType.Short);
+                                ar = this.GetValueSymbol(0, callaction.Items[1], entry, net, Enum_IValDataType.WORD);
+                                br = this.GetValueSymbol(1, callaction.Items[2], entry, net, Enum_IValDataType.WORD);
+                                cr = this.GetValueSymbol(2, callaction.Items[3], entry, net, Enum_IValDataType.WORD);
                                 tempitems.Clear();
                                 tempitems.Add(callaction.Items[4]);
                                 tempitems.Add(callaction.Items[5]);
                                 dr = this.GetWordBitSymbol(3, tempitems, entry, net);
-                                this.BuildOne(net, Enum_ILadUnitType.ZCPW, ar, br, cr, dr);
+                                this.BuildOne(net, Enum_ILadUnitType.ZCP, ar, br, cr, dr);
                                 return;
 
                             case "_zcpd_wbit":
-                                ar = this.GetValueSymbol(0, callaction.Items[1], entry, net, Enum_IValDataType.Int);
-                                br = this.GetValueSymbol(1, callaction.Items[2], entry, net, Enum_IValDataType.Int);
-                                cr = this.GetValueSymbol(2, callaction.Items[3], entry, net, Enum_IValDataType.Int);
+                                ar = this.GetValueSymbol(0, callaction.Items[1], entry, net, Enum_IValDataType.DWORD);
+                                br = this.GetValueSymbol(1, callaction.Items[2], entry, net, Enum_IValDataType.DWORD);
+                                cr = this.GetValueSymbol(2, callaction.Items[3], entry, net, Enum_IValDataType.DWORD);
                                 tempitems.Clear();
                                 tempitems.Add(callaction.Items[4]);
                                 tempitems.Add(callaction.Items[5]);
@@ -1136,30 +1136,30 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                         string callname = callnames[index];
                         DADAmulateAction callaction = callactions[index];
 
-                        Enum_ILadUnitType type = Enum_ILadUnitType.Null;
+                        Enum_ILadUnitType type = Enum_ILadUnitType.NULL;
                         switch (callname)
                         {
                             case "_ldfeq":
-                                type = Enum_ILadUnitType.F_LD_EQ;
+                                type = Enum_ILadUnitType.LDFEQ;
                                 break;
                             case "_ldfne":
-                                type = Enum_ILadUnitType.F_LD_NE;
+                                type = Enum_ILadUnitType.LDFNE;
                                 break;
                             case "_ldfge":
-                                type = Enum_ILadUnitType.F_LD_GE;
+                                type = Enum_ILadUnitType.LDFGE;
                                 break;
                             case "_ldfle":
-                                type = Enum_ILadUnitType.F_LD_LE;
+                                type = Enum_ILadUnitType.LDFLE;
                                 break;
                             case "_ldfg":
-                                type = Enum_ILadUnitType.F_LD_G;
+                                type = Enum_ILadUnitType.LDFG;
                                 break;
                             case "_ldfl":
-                                type = Enum_ILadUnitType.F_LD_L;
+                                type = Enum_ILadUnitType.LDFL;
                                 break;
                         }
 
-                        if (type != Enum_ILadUnitType.Null)
+                        if (type != Enum_ILadUnitType.NULL)
                         {
                             string ar = this.GetAddressSymbol(0, callaction.Items[1], entry, net);
                             string br = this.GetAddressSymbol(0, callaction.Items[2], entry, net);
@@ -1187,11 +1187,11 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                             DALad call = das.LadMap.Values.FirstOrDefault(_dalad => (_dalad.CallEntry.Address & ~1u) == (itpraddr & ~1u));
                             string ccname = call?.Lad?.Name ?? string.Empty;
 
-                            string priosymbol = this.GetValueSymbol(1, callaction.Items[3], entry, net, Enum_IValDataType.Short);
+                            string priosymbol = this.GetValueSymbol(1, callaction.Items[3], entry, net, Enum_IValDataType.WORD);
                             // If no matching program is found, the handler name is empty. The
                             // handler address, with bit 0 cleared, is then passed on for separate
                             // disassembly.
-                            this.BuildOne(net, Enum_ILadUnitType.TypedPrimitive_01, ccname, priosymbol);
+                            this.BuildOne(net, Enum_ILadUnitType.ATCH, ccname, priosymbol);
 
                             if (call == null)
                             {
@@ -1247,7 +1247,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                             Enum_IValDataType la = this.GetDataType(0, cpsr_value.Items[0], entry, net);
                             Enum_IValDataType lb = this.GetDataType(1, cpsr_value.Items[1], entry, net);
 
-                            Enum_ILadUnitType ladtype = Enum_ILadUnitType.LD_EQ;
+                            Enum_ILadUnitType ladtype = Enum_ILadUnitType.LDWEQ;
                             uint lbn = 0, lbv = 0;
 
                             // lbn and lbv themselves are not used later. Only whether each operand
@@ -1262,59 +1262,59 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                             // The double-word compare is chosen when the unit is Int, or when an
                             // operand that is not an immediate is typed Int. An immediate operand
                             // on its own never forces the double form.
-                            if (this.IsUnitOf(Enum_IValDataType.Int) || (!lbni && la == Enum_IValDataType.Int) || (!lbvi && lb == Enum_IValDataType.Int))
+                            if (this.IsUnitOf(Enum_IValDataType.DWORD) || (!lbni && la == Enum_IValDataType.DWORD) || (!lbvi && lb == Enum_IValDataType.DWORD))
                             {
-                                firstaddr = this.GetValueSymbol(0, cpsr_value.Items[0], entry, net, Enum_IValDataType.Int);
-                                secondaddr = this.GetValueSymbol(1, cpsr_value.Items[1], entry, net, Enum_IValDataType.Int);
+                                firstaddr = this.GetValueSymbol(0, cpsr_value.Items[0], entry, net, Enum_IValDataType.DWORD);
+                                secondaddr = this.GetValueSymbol(1, cpsr_value.Items[1], entry, net, Enum_IValDataType.DWORD);
 
                                 // A condition outside these six leaves the initial LD_EQ, even on
                                 // the double-word path.
                                 switch (condition)
                                 {
                                     case Enum_DAThumb_Condition.EQ:
-                                        ladtype = Enum_ILadUnitType.LD_DEQ;
+                                        ladtype = Enum_ILadUnitType.LDDEQ;
                                         break;
                                     case Enum_DAThumb_Condition.NE:
-                                        ladtype = Enum_ILadUnitType.LD_DNE;
+                                        ladtype = Enum_ILadUnitType.LDDNE;
                                         break;
                                     case Enum_DAThumb_Condition.GE:
-                                        ladtype = Enum_ILadUnitType.LD_DGE;
+                                        ladtype = Enum_ILadUnitType.LDDGE;
                                         break;
                                     case Enum_DAThumb_Condition.LE:
-                                        ladtype = Enum_ILadUnitType.LD_DLE;
+                                        ladtype = Enum_ILadUnitType.LDDLE;
                                         break;
                                     case Enum_DAThumb_Condition.GT:
-                                        ladtype = Enum_ILadUnitType.LD_DG;
+                                        ladtype = Enum_ILadUnitType.LDDG;
                                         break;
                                     case Enum_DAThumb_Condition.LT:
-                                        ladtype = Enum_ILadUnitType.LD_DL;
+                                        ladtype = Enum_ILadUnitType.LDDL;
                                         break;
                                 }
                             }
                             else
                             {
-                                firstaddr = this.GetValueSymbol(0, cpsr_value.Items[0], entry, net, Enum_IValDataType.Short);
-                                secondaddr = this.GetValueSymbol(1, cpsr_value.Items[1], entry, net, Enum_IValDataType.Short);
+                                firstaddr = this.GetValueSymbol(0, cpsr_value.Items[0], entry, net, Enum_IValDataType.WORD);
+                                secondaddr = this.GetValueSymbol(1, cpsr_value.Items[1], entry, net, Enum_IValDataType.WORD);
 
                                 switch (condition)
                                 {
                                     case Enum_DAThumb_Condition.EQ:
-                                        ladtype = Enum_ILadUnitType.LD_EQ;
+                                        ladtype = Enum_ILadUnitType.LDWEQ;
                                         break;
                                     case Enum_DAThumb_Condition.NE:
-                                        ladtype = Enum_ILadUnitType.LD_NE;
+                                        ladtype = Enum_ILadUnitType.LDWNE;
                                         break;
                                     case Enum_DAThumb_Condition.GE:
-                                        ladtype = Enum_ILadUnitType.LD_GE;
+                                        ladtype = Enum_ILadUnitType.LDWGE;
                                         break;
                                     case Enum_DAThumb_Condition.LE:
-                                        ladtype = Enum_ILadUnitType.LD_LE;
+                                        ladtype = Enum_ILadUnitType.LDWLE;
                                         break;
                                     case Enum_DAThumb_Condition.GT:
-                                        ladtype = Enum_ILadUnitType.LD_G;
+                                        ladtype = Enum_ILadUnitType.LDWG;
                                         break;
                                     case Enum_DAThumb_Condition.LT:
-                                        ladtype = Enum_ILadUnitType.LD_L;
+                                        ladtype = Enum_ILadUnitType.LDWL;
                                         break;
                                 }
                             }
@@ -1333,7 +1333,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                             // The comparison is taken from the helper's name suffix. A suffix that
                             // none of the checks below recognise falls back to EQ.
                             Enum_DAThumb_Condition treat = Enum_DAThumb_Condition.EQ;
-                            Enum_ILadUnitType type = Enum_ILadUnitType.F_LD_EQ;
+                            Enum_ILadUnitType type = Enum_ILadUnitType.LDFEQ;
                             string
                                 ar = this.GetValueSymbol(0, action.Items[1], entry, net, Enum_IValDataType.FLOAT),
                                 br = this.GetValueSymbol(1, action.Items[2], entry, net, Enum_IValDataType.FLOAT);
@@ -1393,22 +1393,22 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                             switch (treat)
                             {
                                 case Enum_DAThumb_Condition.EQ:
-                                    type = Enum_ILadUnitType.F_LD_EQ;
+                                    type = Enum_ILadUnitType.LDFEQ;
                                     break;
                                 case Enum_DAThumb_Condition.NE:
-                                    type = Enum_ILadUnitType.F_LD_NE;
+                                    type = Enum_ILadUnitType.LDFNE;
                                     break;
                                 case Enum_DAThumb_Condition.GE:
-                                    type = Enum_ILadUnitType.F_LD_GE;
+                                    type = Enum_ILadUnitType.LDFGE;
                                     break;
                                 case Enum_DAThumb_Condition.LE:
-                                    type = Enum_ILadUnitType.F_LD_LE;
+                                    type = Enum_ILadUnitType.LDFLE;
                                     break;
                                 case Enum_DAThumb_Condition.GT:
-                                    type = Enum_ILadUnitType.F_LD_G;
+                                    type = Enum_ILadUnitType.LDFG;
                                     break;
                                 case Enum_DAThumb_Condition.LT:
-                                    type = Enum_ILadUnitType.F_LD_L;
+                                    type = Enum_ILadUnitType.LDFL;
                                     break;
                             }
 
@@ -1422,29 +1422,29 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                         DADAmulateAction action = callactions[index];
                         string name = callnames[index];
 
-                        Enum_ILadUnitType type = Enum_ILadUnitType.Null;
+                        Enum_ILadUnitType type = Enum_ILadUnitType.NULL;
                         switch (name)
                         {
                             case "_ldfeq":
-                                type = Enum_ILadUnitType.F_LD_EQ;
+                                type = Enum_ILadUnitType.LDFEQ;
                                 break;
                             case "_ldfne":
-                                type = Enum_ILadUnitType.F_LD_NE;
+                                type = Enum_ILadUnitType.LDFNE;
                                 break;
                             case "_ldfge":
-                                type = Enum_ILadUnitType.F_LD_GE;
+                                type = Enum_ILadUnitType.LDFGE;
                                 break;
                             case "_ldfle":
-                                type = Enum_ILadUnitType.F_LD_LE;
+                                type = Enum_ILadUnitType.LDFLE;
                                 break;
                             case "_ldfg":
-                                type = Enum_ILadUnitType.F_LD_G;
+                                type = Enum_ILadUnitType.LDFG;
                                 break;
                             case "_ldfl":
-                                type = Enum_ILadUnitType.F_LD_L;
+                                type = Enum_ILadUnitType.LDFL;
                                 break;
                         }
-                        if (type != Enum_ILadUnitType.Null)
+                        if (type != Enum_ILadUnitType.NULL)
                         {
                             string ar = this.GetAddressSymbol(0, action.Items[1], entry, net);
                             string br = this.GetAddressSymbol(1, action.Items[2], entry, net);
@@ -1467,7 +1467,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                             Enum_IValDataType la = this.GetDataType(0, cpsr_value.Items[0], entry, net);
                             Enum_IValDataType lb = this.GetDataType(1, cpsr_value.Items[1], entry, net);
 
-                            Enum_ILadUnitType ladtype = Enum_ILadUnitType.F_LD_EQ;
+                            Enum_ILadUnitType ladtype = Enum_ILadUnitType.LDFEQ;
                             uint lbn = 0, lbv = 0;
 
                             bool lbni = this.TryGetImme(0, cpsr_value.Items[0], entry, out lbn);
@@ -1479,22 +1479,22 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                             switch (condition)
                             {
                                 case Enum_DAThumb_Condition.EQ:
-                                    ladtype = Enum_ILadUnitType.F_LD_EQ;
+                                    ladtype = Enum_ILadUnitType.LDFEQ;
                                     break;
                                 case Enum_DAThumb_Condition.NE:
-                                    ladtype = Enum_ILadUnitType.F_LD_NE;
+                                    ladtype = Enum_ILadUnitType.LDFNE;
                                     break;
                                 case Enum_DAThumb_Condition.GE:
-                                    ladtype = Enum_ILadUnitType.F_LD_GE;
+                                    ladtype = Enum_ILadUnitType.LDFGE;
                                     break;
                                 case Enum_DAThumb_Condition.LE:
-                                    ladtype = Enum_ILadUnitType.F_LD_LE;
+                                    ladtype = Enum_ILadUnitType.LDFLE;
                                     break;
                                 case Enum_DAThumb_Condition.GT:
-                                    ladtype = Enum_ILadUnitType.F_LD_G;
+                                    ladtype = Enum_ILadUnitType.LDFG;
                                     break;
                                 case Enum_DAThumb_Condition.LT:
-                                    ladtype = Enum_ILadUnitType.F_LD_L;
+                                    ladtype = Enum_ILadUnitType.LDFL;
                                     break;
                             }
 
@@ -1808,7 +1808,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                         if ((index = callnames.IndexOf("ScanIm_X")) >= 0)
                         {
                             // 一个参数
-                            IValBaseType baseofx = App.MC.Pro.Device.Vals.FirstOrDefault(_val => _val.E == Enum_IValBaseType.Memory_x);
+                            IValBaseType baseofx = App.MC.Pro.Device.Vals.FirstOrDefault(_val => _val.E == Enum_IValBaseType.X);
                             DADAmulateAction action = callactions[index];
                             // The input index is taken from Items[1] relative to the X memory
                             // base.
@@ -1860,13 +1860,13 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                         }
 
                                         outsymbol = this.GetValueSymbol(-1, action, entry, net, (ILadUnitCPara)null);
-                                        valsymbol = this.GetValueSymbol(-1, action.Items[3], entry, net, Enum_IValDataType.Short);
+                                        valsymbol = this.GetValueSymbol(-1, action.Items[3], entry, net, Enum_IValDataType.WORD);
 
                                         // A set value of K1 is written as a bit save. Other values
                                         // fall through to the test on Items[4] below.
                                         if (valsymbol.Equals("K1"))
                                         {
-                                            this.BuildSave(ms, action.Items[4], entry, net, outsymbol, Enum_IValDataType.Bit);
+                                            this.BuildSave(ms, action.Items[4], entry, net, outsymbol, Enum_IValDataType.BOOL);
                                             return;
                                         }
                                     }
@@ -1883,7 +1883,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                         tempitems.Add(action.Items[1]);
                                         tempitems.Add(action.Items[2]);
                                         outsymbol = this.GetCallOutputSymbol(-1, name, tempitems, entry, net);
-                                        this.BuildSave(ms, action.Items[3], entry, net, outsymbol, Enum_IValDataType.Short);
+                                        this.BuildSave(ms, action.Items[3], entry, net, outsymbol, Enum_IValDataType.WORD);
                                     }
                                     return;
 
@@ -1898,7 +1898,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                         tempitems.Add(action.Items[1]);
                                         tempitems.Add(action.Items[2]);
                                         outsymbol = this.GetCallOutputSymbol(-1, name, tempitems, entry, net);
-                                        this.BuildSave(ms, action.Items[3], entry, net, outsymbol, Enum_IValDataType.Int);
+                                        this.BuildSave(ms, action.Items[3], entry, net, outsymbol, Enum_IValDataType.DWORD);
                                     }
                                     return;
 
@@ -1913,7 +1913,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                         tempitems.Clear();
                                         tempitems.Add(action.Items[1]);
                                         outsymbol = this.GetCallOutputSymbol(-1, name, tempitems, entry, net);
-                                        this.BuildSave(ms, action.Items[2], entry, net, outsymbol, Enum_IValDataType.Int);
+                                        this.BuildSave(ms, action.Items[2], entry, net, outsymbol, Enum_IValDataType.DWORD);
                                     }
                                     return;
 
@@ -1923,7 +1923,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                             // Only _set_wbit reaches this point, since every other case either
                             // returns or continues. A register value of K1 builds BITATOB, K0
                             // builds BITATNB, and anything else becomes a bit save.
-                            regsymbol = this.GetValueSymbol(-1, action.Items[4], entry, net, Enum_IValDataType.Bit);
+                            regsymbol = this.GetValueSymbol(-1, action.Items[4], entry, net, Enum_IValDataType.BOOL);
 
                             if (regsymbol.Equals("K1"))
                             {
@@ -1936,7 +1936,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                 return;
                             }
 
-                            this.BuildSave(ms, action.Items[4], entry, net, outsymbol, Enum_IValDataType.Bit);
+                            this.BuildSave(ms, action.Items[4], entry, net, outsymbol, Enum_IValDataType.BOOL);
                             return;
                         }
 
@@ -1948,13 +1948,13 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                 Enum_IValDataType ipt = this.GetDataType(-1, action.Items[0], entry, net);
                                 // The unit's own type overrides the inferred type. Int is checked
                                 // last, so it wins if both tests hold.
-                                if (this.IsUnitOf(Enum_IValDataType.Short))
+                                if (this.IsUnitOf(Enum_IValDataType.WORD))
                                 {
-                                    ipt = Enum_IValDataType.Short;
+                                    ipt = Enum_IValDataType.WORD;
                                 }
-                                if (this.IsUnitOf(Enum_IValDataType.Int))
+                                if (this.IsUnitOf(Enum_IValDataType.DWORD))
                                 {
-                                    ipt = Enum_IValDataType.Int;
+                                    ipt = Enum_IValDataType.DWORD;
                                 }
 
                                 DALad dal = ((DASystem)App.DAS).GetOrCreate(net.Parent);
@@ -1962,9 +1962,9 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                 if (argval != null)
                                 {
                                     // 局部变量为位类型时按位保存
-                                    if (argval.Dat.E == Enum_IValDataType.Bit)
+                                    if (argval.Dat.E == Enum_IValDataType.BOOL)
                                     {
-                                        ipt = Enum_IValDataType.Bit;
+                                        ipt = Enum_IValDataType.BOOL;
                                     }
                                 }
 
@@ -2005,14 +2005,14 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 
                         if (callname == "_CI_DVIT")
                         {
-                            IValBaseType baseofy = App.MC.Pro.Device.Vals.FirstOrDefault(_val => _val.E == Enum_IValBaseType.Memory_y);
+                            IValBaseType baseofy = App.MC.Pro.Device.Vals.FirstOrDefault(_val => _val.E == Enum_IValBaseType.Y);
 
                             List<string> argtexts = new List<string>();
                             // The first two DVIT arguments are taken from Items[3] and then
                             // Items[2], in that order.
-                            argtexts.Add(this.GetValueSymbol(0, callaction.Items[3], entry, net, Enum_IValDataType.Int));
-                            argtexts.Add(this.GetValueSymbol(1, callaction.Items[2], entry, net, Enum_IValDataType.Int));
-                            argtexts.Add(this.GetValueSymbol(2, callaction.Items[4], entry, net, Enum_IValDataType.UShort));
+                            argtexts.Add(this.GetValueSymbol(0, callaction.Items[3], entry, net, Enum_IValDataType.DWORD));
+                            argtexts.Add(this.GetValueSymbol(1, callaction.Items[2], entry, net, Enum_IValDataType.DWORD));
+                            argtexts.Add(this.GetValueSymbol(2, callaction.Items[4], entry, net, Enum_IValDataType.UWORD));
                             argtexts.Add(this.GetValueIndexSymbol(3, callaction.Items[5], entry, net, baseofy, 0, 1));
                             argtexts.Add(this.GetValueIndexSymbol(4, callaction.Items[6], entry, net, baseofy, 0, 1));
 
@@ -2025,10 +2025,10 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                             {
                                 IDVIT dvit = (IDVIT)one.Ex;
                                 List<string> pars = new List<string>();
-                                pars.Add(this.GetValueSymbol(5, callaction.Items[7], entry, net, Enum_IValDataType.Short));
-                                pars.Add(this.GetValueSymbol(6, callaction.Items[8], entry, net, Enum_IValDataType.Short));
-                                pars.Add(this.GetValueSymbol(7, callaction.Items[9], entry, net, Enum_IValDataType.Short));
-                                pars.Add(this.GetValueSymbol(8, callaction.Items[10], entry, net, Enum_IValDataType.Short));
+                                pars.Add(this.GetValueSymbol(5, callaction.Items[7], entry, net, Enum_IValDataType.WORD));
+                                pars.Add(this.GetValueSymbol(6, callaction.Items[8], entry, net, Enum_IValDataType.WORD));
+                                pars.Add(this.GetValueSymbol(7, callaction.Items[9], entry, net, Enum_IValDataType.WORD));
+                                pars.Add(this.GetValueSymbol(8, callaction.Items[10], entry, net, Enum_IValDataType.WORD));
 
                                 for (int i = 0; i < pars.Count(); i++)
                                 {
@@ -2067,7 +2067,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 
                         if (callname == "_ist")
                         {
-                            string gateway = this.GetValueSymbol(0, callaction.Items[1], entry, net, Enum_IValDataType.Short);
+                            string gateway = this.GetValueSymbol(0, callaction.Items[1], entry, net, Enum_IValDataType.WORD);
 
                             // Digits after the K are skipped, and the remaining tail is kept when
                             // there is one. For example, "K12ab" becomes "ab", while "K12" stays
@@ -2102,7 +2102,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                             argtexts.Add("" + addr);
                             argtexts.Add(this.GetAddressSymbol(1, callaction.Items[3], entry, net));
 
-                            this.BuildOne(net, Enum_ILadUnitType.UACFC, argtexts.ToArray());
+                            this.BuildOne(net, Enum_ILadUnitType.BLOCK, argtexts.ToArray());
                             // Built block units are queued on the project for later processing.
                             // The list is created the first time it is needed.
                             if (App.MC.Pro.PendingBLOCKCalls == null)

@@ -20,7 +20,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 
 		public void BuildSave(DADMemoryStream ms, DADAmulateValue value, DADEntry entry, LadNet net, string output, Enum_IValDataType datatype)
 		{
-			Enum_ILadUnitType enumunittype = Enum_ILadUnitType.__null;
+			Enum_ILadUnitType enumunittype = Enum_ILadUnitType.NULL;
 			string arg0 = null;
 			string arg1 = null;
 			#region
@@ -48,58 +48,58 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 					#region ADD
 					if (value.Items[1].E == Enum_DADAmulateValue.Integer && value.Items[1].Binary == 1)
 					{
-						if (datatype == Enum_IValDataType.Int)
+						if (datatype == Enum_IValDataType.DWORD)
 						{
-							enumunittype = Enum_ILadUnitType.INCL;
+							enumunittype = Enum_ILadUnitType.INCD;
 						}
 						else
 						{
-							enumunittype = Enum_ILadUnitType.INCP;
+							enumunittype = Enum_ILadUnitType.INC;
 						}
 					}
 					else if (value.Items[1].E == Enum_DADAmulateValue.Integer && value.Items[1].Binary == 0xffffffffu)
 					{
-						if (datatype == Enum_IValDataType.Int)
+						if (datatype == Enum_IValDataType.DWORD)
 						{
-							enumunittype = Enum_ILadUnitType.DECL;
+							enumunittype = Enum_ILadUnitType.DECD;
 						}
 						else
 						{
-							enumunittype = Enum_ILadUnitType.DECP;
+							enumunittype = Enum_ILadUnitType.DEC;
 						}
 					}
-					else if (datatype == Enum_IValDataType.Int) enumunittype = Enum_ILadUnitType.ADDL;
-					else enumunittype = Enum_ILadUnitType.ADDS;
+					else if (datatype == Enum_IValDataType.DWORD) enumunittype = Enum_ILadUnitType.ADDD;
+					else enumunittype = Enum_ILadUnitType.ADD;
 					break;
 				#endregion
 				case Enum_DAThumb.SUB:
 					#region SUB
 					if (value.Items[1].E == Enum_DADAmulateValue.Integer && value.Items[1].Binary == 1)
 					{
-						if (datatype == Enum_IValDataType.Int)
+						if (datatype == Enum_IValDataType.DWORD)
 						{
-							enumunittype = Enum_ILadUnitType.DECL;
+							enumunittype = Enum_ILadUnitType.DECD;
 						}
 						else
 						{
-							enumunittype = Enum_ILadUnitType.DECP;
+							enumunittype = Enum_ILadUnitType.DEC;
 						}
 					}
-					else if (datatype == Enum_IValDataType.Int) enumunittype = Enum_ILadUnitType.SUBL;
-					else enumunittype = Enum_ILadUnitType.SUBS;
+					else if (datatype == Enum_IValDataType.DWORD) enumunittype = Enum_ILadUnitType.SUBD;
+					else enumunittype = Enum_ILadUnitType.SUB;
 					break;
 				#endregion
 				case Enum_DAThumb.MUL:
 					#region MUL
 					if (this.IsUnitOf(Enum_IValDataType.Point)) enumunittype = Enum_ILadUnitType.MULP;
 					else if (datatype == Enum_IValDataType.Double) enumunittype = Enum_ILadUnitType.MULD;
-					else enumunittype = Enum_ILadUnitType.MULL;
+					else enumunittype = Enum_ILadUnitType.MULD;
 					break;
 				#endregion
 				case Enum_DAThumb.SDIV:
 					#region SDIV
-					if (datatype == Enum_IValDataType.Int) enumunittype = Enum_ILadUnitType.DIVL;
-					else enumunittype = Enum_ILadUnitType.DIVS;
+					if (datatype == Enum_IValDataType.DWORD) enumunittype = Enum_ILadUnitType.DIVD;
+					else enumunittype = Enum_ILadUnitType.DIV;
 					break;
 				#endregion
 				case Enum_DAThumb.AND:
@@ -112,14 +112,14 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 						if (this.CanAsDataType(net, output, Enum_IValDataType.BOOL)) enumunittype = Enum_ILadUnitType.SETB;
 						else throw new Exception(string.Format("{0}不能作为AND指令（类型{1}）的输出使用。", output, datatype));
 					}
-					else if (datatype == Enum_IValDataType.Int) enumunittype = Enum_ILadUnitType.ANDL;
-					else enumunittype = Enum_ILadUnitType.ANDS;
+					else if (datatype == Enum_IValDataType.DWORD) enumunittype = Enum_ILadUnitType.ANDD;
+					else enumunittype = Enum_ILadUnitType.ANDW;
 					break;
 				#endregion
 				case Enum_DAThumb.ORR:
 					#region OR
-					if (datatype == Enum_IValDataType.Int) enumunittype = Enum_ILadUnitType.ORL;
-					else enumunittype = Enum_ILadUnitType.ORS;
+					if (datatype == Enum_IValDataType.DWORD) enumunittype = Enum_ILadUnitType.ORD;
+					else enumunittype = Enum_ILadUnitType.ORW;
 					break;
 				#endregion
 				case Enum_DAThumb.EOR:
@@ -128,20 +128,20 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 					// other mask stays a plain XOR.
 					if (value.Items[1].E == Enum_DADAmulateValue.Integer && value.Items[1].Binary == 0xfffffffful)
 					{
-						if (datatype == Enum_IValDataType.Int) enumunittype = Enum_ILadUnitType.NEGL;
-						else enumunittype = Enum_ILadUnitType.NEGS;
+						if (datatype == Enum_IValDataType.DWORD) enumunittype = Enum_ILadUnitType.NEGD;
+						else enumunittype = Enum_ILadUnitType.NEG;
 					}
 					else
 					{
-						if (datatype == Enum_IValDataType.Int) enumunittype = Enum_ILadUnitType.XORL;
-						else enumunittype = Enum_ILadUnitType.XORS;
+						if (datatype == Enum_IValDataType.DWORD) enumunittype = Enum_ILadUnitType.XORD;
+						else enumunittype = Enum_ILadUnitType.XORW;
 					}
 					break;
 				#endregion
 				case Enum_DAThumb.LSL:
 					#region LSL
-					if (datatype == Enum_IValDataType.Int) enumunittype = Enum_ILadUnitType.SLLL;
-					else enumunittype = Enum_ILadUnitType.SLLS;
+					if (datatype == Enum_IValDataType.DWORD) enumunittype = Enum_ILadUnitType.SHLD;
+					else enumunittype = Enum_ILadUnitType.SHL;
 					break;
 				#endregion
 				case Enum_DAThumb.LSR:
@@ -160,14 +160,14 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 							break;
 						}
 					}
-					if (datatype == Enum_IValDataType.Int) enumunittype = Enum_ILadUnitType.SRLL;
-					else enumunittype = Enum_ILadUnitType.SRLS;
+					if (datatype == Enum_IValDataType.DWORD) enumunittype = Enum_ILadUnitType.SHRD;
+					else enumunittype = Enum_ILadUnitType.SHR;
 					break;
 				#endregion
 				case Enum_DAThumb.MVN:
 					#region MVN
-					if (datatype == Enum_IValDataType.Int) enumunittype = Enum_ILadUnitType.NEGL;
-					else enumunittype = Enum_ILadUnitType.NEGS;
+					if (datatype == Enum_IValDataType.DWORD) enumunittype = Enum_ILadUnitType.NEGD;
+					else enumunittype = Enum_ILadUnitType.NEG;
 					break;
 				#endregion
 				case Enum_DAThumb.ADC:
@@ -182,7 +182,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 			}
 			// Only reached when the operator gave no unit. A Bool store of the integer 0 becomes
 			// RST, of 1 becomes SET, and of anything else becomes SETB.
-			if (enumunittype == Enum_ILadUnitType.__null && datatype == Enum_IValDataType.BOOL)
+			if (enumunittype == Enum_ILadUnitType.NULL && datatype == Enum_IValDataType.BOOL)
 			{
 				#region
 				if (value.E == Enum_DADAmulateValue.Integer && value.Binary == 0)
@@ -198,18 +198,18 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 			}
 			// Any store still unmatched, including ADC, SBC, RSB, UDIV, ORN, BIC and ASR, is shown
 			// as a move of the whole value.
-			if (enumunittype == Enum_ILadUnitType.__null)
+			if (enumunittype == Enum_ILadUnitType.NULL)
 			{
 				#region
 				if (this.IsUnitOf(Enum_IValDataType.Point))
 				{
 					enumunittype = Enum_ILadUnitType.MOVP;
 				}
-				else if (datatype == Enum_IValDataType.Int)
+				else if (datatype == Enum_IValDataType.DWORD)
 				{
-					enumunittype = Enum_ILadUnitType.MOVL;
+					enumunittype = Enum_ILadUnitType.MOVD;
 				}
-				else enumunittype = Enum_ILadUnitType.MOVS;
+				else enumunittype = Enum_ILadUnitType.MOV;
 				#endregion
 			}
 			switch (enumunittype)
@@ -227,8 +227,8 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 					this.BuildOne(net, enumunittype, output, "K1");
 					break;
 				#endregion
-				case Enum_ILadUnitType.MOVL:
-				case Enum_ILadUnitType.MOVS:
+				case Enum_ILadUnitType.MOVD:
+				case Enum_ILadUnitType.MOV:
 					arg0 = this.GetValueSymbol(0, value, entry, net, datatype);
 					this.BuildOne(net, enumunittype, arg0, output);
 					break;
@@ -240,12 +240,12 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 					this.BuildOne(net, enumunittype, arg0, output);
 					break;
 				#endregion
-				case Enum_ILadUnitType.NEGS:
-				case Enum_ILadUnitType.NEGL:
-				case Enum_ILadUnitType.INCL:
-				case Enum_ILadUnitType.INCP:
-				case Enum_ILadUnitType.DECL:
-				case Enum_ILadUnitType.DECP:
+				case Enum_ILadUnitType.NEG:
+				case Enum_ILadUnitType.NEGD:
+				case Enum_ILadUnitType.INCD:
+				case Enum_ILadUnitType.INC:
+				case Enum_ILadUnitType.DECD:
+				case Enum_ILadUnitType.DEC:
 					#region
 					arg0 = this.GetValueSymbol(0, value.Items[0], entry, net, datatype);
 					this.BuildOne(net, enumunittype, arg0, output);
@@ -258,19 +258,19 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 					arg1 = this.GetValueSymbol(1, value.Items[1], entry, net, Enum_IValDataType.Double);
 					this.BuildOne(net, enumunittype, arg0, arg1, output);
 					break;
-				case Enum_ILadUnitType.ANDL:
-				case Enum_ILadUnitType.ANDS:
-				case Enum_ILadUnitType.ORL:
-				case Enum_ILadUnitType.ORS:
-				case Enum_ILadUnitType.XORL:
-				case Enum_ILadUnitType.XORS:
+				case Enum_ILadUnitType.ANDD:
+				case Enum_ILadUnitType.ANDW:
+				case Enum_ILadUnitType.ORD:
+				case Enum_ILadUnitType.ORW:
+				case Enum_ILadUnitType.XORD:
+				case Enum_ILadUnitType.XORW:
 					#region
 					arg0 = this.GetValueSymbol(0, value.Items[0], entry, net, datatype);
 					arg1 = this.GetValueSymbol(1, value.Items[1], entry, net, datatype);
 					// XOR needs both operands and the output to fit the chosen width; when any of
 					// them does not, the output is shown as SETB, or nothing is built if the
 					// output cannot hold Bool.
-					if (enumunittype == Enum_ILadUnitType.XORS)
+					if (enumunittype == Enum_ILadUnitType.XORW)
 					{
 						if (!this.CanAsDataType(net, arg0, Enum_IValDataType.Double) ||
 							!this.CanAsDataType(net, arg1, Enum_IValDataType.Double) ||
@@ -281,11 +281,11 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 							break;
 						}
 					}
-					if (enumunittype == Enum_ILadUnitType.XORL)
+					if (enumunittype == Enum_ILadUnitType.XORD)
 					{
-						if (!this.CanAsDataType(net, arg0, Enum_IValDataType.Int) ||
-							!this.CanAsDataType(net, arg1, Enum_IValDataType.Int) ||
-							!this.CanAsDataType(net, output, Enum_IValDataType.Int))
+						if (!this.CanAsDataType(net, arg0, Enum_IValDataType.DWORD) ||
+							!this.CanAsDataType(net, arg1, Enum_IValDataType.DWORD) ||
+							!this.CanAsDataType(net, output, Enum_IValDataType.DWORD))
 						{
 							if (!this.CanAsDataType(net, output, Enum_IValDataType.BOOL)) break;
 							this.BuildOne(net, Enum_ILadUnitType.SETB, output);
@@ -317,18 +317,18 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 					this.BuildOne(net, enumunittype, arg0, arg1, output);
 					break;
 				#endregion
-				case Enum_ILadUnitType.ADDL:
-				case Enum_ILadUnitType.ADDS:
-				case Enum_ILadUnitType.SUBL:
-				case Enum_ILadUnitType.SUBS:
+				case Enum_ILadUnitType.ADDD:
+				case Enum_ILadUnitType.ADD:
+				case Enum_ILadUnitType.SUBD:
+				case Enum_ILadUnitType.SUB:
 				case Enum_ILadUnitType.MULD:
-				case Enum_ILadUnitType.MULL:
-				case Enum_ILadUnitType.DIVL:
-				case Enum_ILadUnitType.DIVS:
-				case Enum_ILadUnitType.SLLL:
-				case Enum_ILadUnitType.SLLS:
-				case Enum_ILadUnitType.SRLL:
-				case Enum_ILadUnitType.SRLS:
+				case Enum_ILadUnitType.MULD:
+				case Enum_ILadUnitType.DIVD:
+				case Enum_ILadUnitType.DIV:
+				case Enum_ILadUnitType.SHLD:
+				case Enum_ILadUnitType.SHL:
+				case Enum_ILadUnitType.SHRD:
+				case Enum_ILadUnitType.SHR:
 					#region
 					arg0 = this.GetValueSymbol(0, value.Items[0], entry, net, datatype);
 					arg1 = this.GetValueSymbol(1, value.Items[1], entry, net, datatype);
@@ -404,7 +404,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 		/// </summary>
 		public void BuildCallm(DADEntry entry, DADAmulate amulate, LadNet net, string callname)
 		{
-			LadUnitType type = LadUnitType.Get(Enum_ILadUnitType._callm);
+			LadUnitType type = LadUnitType.Get(Enum_ILadUnitType.CALLM);
 			type = type.GetReal(callname) as LadUnitType;
 			amulate = amulate.Clone() as DADAmulate;
 			amulate.Spi = this.Spi;

@@ -57,13 +57,13 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                     switch (dat.Value)
                     {
                         case Enum_IValBaseType.Int:
-                            exitem.OutputType = exitem.OutputTypeList.FirstOrDefault(_outtype => _outtype.E == Enum_EPIDOutputType.StateInt);
+                            exitem.OutputType = exitem.OutputTypeList.FirstOrDefault(_outtype => _outtype.E == Enum_EPIDOutputType.D);
                             break;
                         case Enum_IValBaseType.Bool:
-                            exitem.OutputType = exitem.OutputTypeList.FirstOrDefault(_outtype => _outtype.E == Enum_EPIDOutputType.StateBool);
+                            exitem.OutputType = exitem.OutputTypeList.FirstOrDefault(_outtype => _outtype.E == Enum_EPIDOutputType.Y);
                             break;
                         case Enum_IValBaseType.Real:
-                            exitem.OutputType = exitem.OutputTypeList.FirstOrDefault(_outtype => _outtype.E == Enum_EPIDOutputType.StateFloat);
+                            exitem.OutputType = exitem.OutputTypeList.FirstOrDefault(_outtype => _outtype.E == Enum_EPIDOutputType.D);
                             break;
                     }
                 }
@@ -142,7 +142,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                     {
                         case Enum_IValDataType.BOOL:
                             return dat == Enum_IValDataType.BOOL;
-                        case Enum_IValDataType.Short:
+                        case Enum_IValDataType.WORD:
                             return dat != Enum_IValDataType.BOOL;
                     }
 
@@ -173,10 +173,10 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                         return Enum_IValDataType.BOOL;
 
                     case "_get_bword":
-                        return Enum_IValDataType.Short;
+                        return Enum_IValDataType.WORD;
 
                     case "_get_bdword":
-                        return Enum_IValDataType.Int;
+                        return Enum_IValDataType.DWORD;
                 }
             }
 
@@ -186,15 +186,15 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             }
             else if (value.Size == 2)
             {
-                return Enum_IValDataType.Short;
+                return Enum_IValDataType.WORD;
             }
             else if (value.Size == 4)
             {
-                return Enum_IValDataType.Int;
+                return Enum_IValDataType.DWORD;
             }
             else
             {
-                return Enum_IValDataType.Short;
+                return Enum_IValDataType.WORD;
             }
         }
 
@@ -485,7 +485,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 
         public static string GetValueSymbol(int vi, DADAmulateValue value, DADEntry entry, LadNet net, ILadUnitCPara cpara, bool hex)
         {
-            var dat = cpara?.DataType?.E ?? Enum_IValDataType.Undefine;
+            var dat = cpara?.DataType?.E ?? Enum_IValDataType.NULL;
 
             if (cpara is not null)
             {
@@ -527,7 +527,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             {
                 switch (dat)
                 {
-                    case Enum_IValDataType.Short:
+                    case Enum_IValDataType.WORD:
                         {
                             if (hex)
                             {
@@ -539,7 +539,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                             }
                         }
 
-                    case Enum_IValDataType.Int:
+                    case Enum_IValDataType.DWORD:
                         {
                             if (hex)
                             {
@@ -595,7 +595,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                     vali = vals.Items[0];
                 }
 
-                var bas = GetValueSymbol(vi, vali, entry, net, Enum_IValDataType.Short, false);
+                var bas = GetValueSymbol(vi, vali, entry, net, Enum_IValDataType.WORD, false);
                 if (!string.IsNullOrEmpty(bas))
                 {
                     if (vals is not null)
@@ -628,7 +628,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
         public string GetValueSymbol(int vi, DADAmulateAction action, DADEntry entry, LadNet net, ILadUnitCPara cpara)
         {
             var das = (DASystem)App.DAS;
-            var dat = cpara?.DataType?.E ?? Enum_IValDataType.Undefine;
+            var dat = cpara?.DataType?.E ?? Enum_IValDataType.NULL;
 
             if (action.E == Enum_DADAmulateAction.Call &&
                 action.Items.Count() > 0)
@@ -670,7 +670,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
         public static string GetValueInputSymbol(int vi, DADAmulateAction action, DADEntry entry, LadNet net, ILadUnitCPara cpara)
         {
             var das = (DASystem)App.DAS;
-            var dat = cpara?.DataType?.E ?? Enum_IValDataType.Undefine;
+            var dat = cpara?.DataType?.E ?? Enum_IValDataType.NULL;
 
             if (action.E == Enum_DADAmulateAction.Call &&
                 action.Items.Count() > 0)

@@ -78,13 +78,13 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             {
                 case Enum_IValDataType.BOOL: return (unitlabel & 0b_0000_0011) == 0;
                 case Enum_IValDataType.BYTE:
-                case Enum_IValDataType.CHAR:
+                case Enum_IValDataType.BYTE:
                 case Enum_IValDataType.WCHAR:
-                case Enum_IValDataType.BIT8: return (unitlabel & 0b_0000_0011) == 1;
-                case Enum_IValDataType.INT:
+                case Enum_IValDataType.BYTE: return (unitlabel & 0b_0000_0011) == 1;
                 case Enum_IValDataType.WORD:
-                case Enum_IValDataType.REAL:
-                case Enum_IValDataType.BIT16: return (unitlabel & 0b_0000_0011) == 2;
+                case Enum_IValDataType.WORD:
+                case Enum_IValDataType.FLOAT:
+                case Enum_IValDataType.WORD: return (unitlabel & 0b_0000_0011) == 2;
                 case Enum_IValDataType.DWORD: return (unitlabel & 0b_0000_0011) == 3;
                 default: return false;
             }
@@ -150,7 +150,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             {
                 case Enum_ILadUnitType.AND:
                 case Enum_ILadUnitType.OR:
-                case Enum_ILadUnitType.XOR:
+                case Enum_ILadUnitType.XORW:
                 case Enum_ILadUnitType.ADD:
                 case Enum_ILadUnitType.SUB:
                 case Enum_ILadUnitType.MUL:
@@ -163,13 +163,13 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                         label |= 0b_0100_0000; unitlabel |= 0b_0000_0001;
                     }
                     break;
-                case Enum_ILadUnitType.DAND:
-                case Enum_ILadUnitType.DOR:
-                case Enum_ILadUnitType.DXOR:
-                case Enum_ILadUnitType.DADD:
-                case Enum_ILadUnitType.DSUB:
-                case Enum_ILadUnitType.DMUL:
-                case Enum_ILadUnitType.DDIV:
+                case Enum_ILadUnitType.ANDD:
+                case Enum_ILadUnitType.ORD:
+                case Enum_ILadUnitType.XORD:
+                case Enum_ILadUnitType.ADDD:
+                case Enum_ILadUnitType.SUBD:
+                case Enum_ILadUnitType.MULD:
+                case Enum_ILadUnitType.DIVD:
                 case Enum_ILadUnitType.DXCPY:
                 case Enum_ILadUnitType.DXRST:
                     if (one[0].IsConst && one[1].IsConst)
@@ -184,7 +184,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                 case Enum_ILadUnitType.XCPY:
                     label |= 0b_0100_0000; unitlabel |= 0b_0000_0001;
                     break;
-                case Enum_ILadUnitType.DMOV:
+                case Enum_ILadUnitType.MOVD:
                     label |= 0b_0100_0000; unitlabel |= 0b_0000_0011;
                     break;
             }
@@ -272,10 +272,10 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                         ms.WriteString(string.Empty);
                     }
                     break;
-                case Enum_ILadUnitType.PLSR:
+                case Enum_ILadUnitType.PLSR_:
                     ms.WriteByte(0x05); ms.WriteByte(14); ms.WriteNumber(tind); ms.WriteNumber(tc); ms.WriteNumber(one.PlsId);
                     break;
-                case Enum_ILadUnitType.PLSF:
+                case Enum_ILadUnitType.PLSF_:
                     ms.WriteByte(0x05); ms.WriteByte(15); ms.WriteNumber(tind); ms.WriteNumber(tc); ms.WriteNumber(one.PlsId);
                     break;
                 case Enum_ILadUnitType.DPLSR:
@@ -385,7 +385,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                     BuildOne(ms, entry, amulate, net);
                     break;
                 case 0x5:
-                    Enum_ILadUnitType ut = Enum_ILadUnitType.NONE;
+                    Enum_ILadUnitType ut = Enum_ILadUnitType.NULL;
 
                     label = ms.ReadByte();
                     unitlabel = 0;
@@ -408,8 +408,8 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                         case 0xb: ut = Enum_ILadUnitType.CALLM; break;
                         case 0xc: ut = Enum_ILadUnitType.TIMR; break;
                         case 0xd: ut = Enum_ILadUnitType.STB; break;
-                        case 0xe: ut = Enum_ILadUnitType.PLSR; break;
-                        case 0xf: ut = Enum_ILadUnitType.PLSF; break;
+                        case 0xe: ut = Enum_ILadUnitType.PLSR_; break;
+                        case 0xf: ut = Enum_ILadUnitType.PLSF_; break;
                         case 0x10: ut = Enum_ILadUnitType.DPLSR; break;
                         case 0x11: ut = Enum_ILadUnitType.DPLSF; break;
                     }
@@ -420,13 +420,13 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                     thumbcount = exectx.ThumbIndex - thumbindex;
                     // Only CALLM and the generic subtype 63 carry spi. Every other 0x05 subtype
                     // leaves spi at its previous value.
-                    if (ut == Enum_ILadUnitType.CALLM || ut == Enum_ILadUnitType.NONE)
+                    if (ut == Enum_ILadUnitType.CALLM || ut == Enum_ILadUnitType.NULL)
                     {
                         spi = ms.ReadNumber();
                     }
                     // For the pulse subtypes the PlsId comes right after the count, matching the
                     // order used by Write.
-                    if (ut == Enum_ILadUnitType.PLSR || ut == Enum_ILadUnitType.PLSF
+                    if (ut == Enum_ILadUnitType.PLSR_ || ut == Enum_ILadUnitType.PLSF_
                         || ut == Enum_ILadUnitType.DPLSR || ut == Enum_ILadUnitType.DPLSF)
                     {
                         plsid = ms.ReadNumber();
@@ -452,7 +452,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                 BuildCallm(entry, amulate, net, conf);
                             }
                             break;
-                        case Enum_ILadUnitType.NONE:
+                        case Enum_ILadUnitType.NULL:
                             ReadLabel(ms);
                             if (IsPlsId())
                             {
@@ -466,8 +466,8 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                 BuildSTB(net, conf);
                             }
                             break;
-                        case Enum_ILadUnitType.PLSR:
-                        case Enum_ILadUnitType.PLSF:
+                        case Enum_ILadUnitType.PLSR_:
+                        case Enum_ILadUnitType.PLSF_:
                         case Enum_ILadUnitType.DPLSR:
                         case Enum_ILadUnitType.DPLSF:
                             BuildPolar(entry, amulate, net, ut);

@@ -551,7 +551,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 
             // Only blocks whose data context is a VAR-scoped variable with a known data type are
             // collected. A variable seen more than once keeps a single entry.
-            if (stb.Core?.DataContext is IStBlockVariable stbv && stbv.Core?.MainAttribute == Common.Programs.CodeSys.Values.Enum_CsVar.VAR && stbv.Core.DataType != null)
+            if (stb.Core?.DataContext is IStBlockVariable stbv && stbv.Core?.MainAttribute == Common.Programs.CodeSys.Values.Enum_CsVar.Local && stbv.Core.DataType != null)
             {
                 if (!st_localoffsets.ContainsKey(stbv.Core))
                     st_localoffsets[stbv.Core] = 0;

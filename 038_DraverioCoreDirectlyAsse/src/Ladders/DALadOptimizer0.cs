@@ -92,19 +92,19 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                     switch (unit.Type.E)
                     {
                         // ForBegin
-                        case Enum_ILadUnitType.ForBegin:
+                        case Enum_ILadUnitType.FOR:
                             forstack.Add(parastarts.Count() - 1);
                             break;
                         //SubLad
-                        case Enum_ILadUnitType.SubLad:
+                        case Enum_ILadUnitType.STL:
                             stlstack.Add(parastarts.Count() - 1);
                             break;
                         //MulCall
-                        case Enum_ILadUnitType.MulCall:
+                        case Enum_ILadUnitType.MC:
                             mcstack.Add(parastarts.Count() - 1);
                             break;
                         //ForEnd
-                        case Enum_ILadUnitType.ForEnd:
+                        case Enum_ILadUnitType.NEXT:
                             if (forstack.Count() > 0)
                             {
                                 fn_combadd(forstack.LastOrDefault(), parastarts.Count() - 1);
@@ -112,7 +112,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                             }
                             break;
                         //SubLadEnd
-                        case Enum_ILadUnitType.SubLadEnd:
+                        case Enum_ILadUnitType.STLE:
                             if (stlstack.Count() > 0)
                             {
                                 fn_combadd(stlstack.LastOrDefault(), parastarts.Count() - 1);
@@ -120,7 +120,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                             }
                             break;
                         //Label
-                        case Enum_ILadUnitType.Label:
+                        case Enum_ILadUnitType.LBL:
                             int id = unit[0].GetInt();
                             if (!labelparaindexs.ContainsKey(id))
                             {
@@ -128,7 +128,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                             }
                             break;
                         //MulCallEnd
-                        case Enum_ILadUnitType.MulCallEnd:
+                        case Enum_ILadUnitType.MCR:
                             if (mcstack.Count() > 0)
                             {
                                 fn_combadd(mcstack.LastOrDefault(), parastarts.Count() - 1);
@@ -136,7 +136,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                             }
                             break;
                         //Jump， Halt， Sq
-                        case Enum_ILadUnitType.Jump:
+                        case Enum_ILadUnitType.JMP:
                         case Enum_ILadUnitType.Halt:
                         case Enum_ILadUnitType.Sq:
                             break;
@@ -153,7 +153,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                     switch (unit.Type.E)
                     {
                         // Jump
-                        case Enum_ILadUnitType.Jump:
+                        case Enum_ILadUnitType.JMP:
                             int id = unit[0].GetInt();
                             if (labelparaindexs.ContainsKey(id))
                             {

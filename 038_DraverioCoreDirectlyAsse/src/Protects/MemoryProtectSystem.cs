@@ -74,7 +74,7 @@ namespace Draverio.Core.DirectlyAsse.Protects
                 var strTemporary = "r" + v.RiTempory;
                 // BIN values on non-RT1061 devices are stored in four bytes regardless of their
                 // declared size, which changes the end bound.
-                if( !device.IsRT1061 && val.DefaultDataType.E == Draverio.Common.Programs.Values.Enum_IValDataType.BIN )
+                if( !device.IsRT1061 && val.DefaultDataType.E == Draverio.Common.Programs.Values.Enum_IValDataType.WORD )
                     nDataSize = 4;
                 sw.WriteLine( ".section .text.{0},\"ax\",%progbits", v ); // 节
                 sw.WriteLine( ".align 2" ); // 对齐
@@ -188,7 +188,7 @@ namespace Draverio.Core.DirectlyAsse.Protects
                 string labWords = string.Format( ".{0}_Words", v );
                 string labWordsExt = string.Format( ".{0}_Words_End", v );
                 string labOutOfRange = string.Format( ".{0}_OutOfRange", v );
-                if( !device.IsRT1061 && val.DefaultDataType.E == Draverio.Common.Programs.Values.Enum_IValDataType.BIN )
+                if( !device.IsRT1061 && val.DefaultDataType.E == Draverio.Common.Programs.Values.Enum_IValDataType.WORD )
                     nDataSize = 4;
                 // CAN module outputs first read the word whose address is stored at +20. If that
                 // word is zero, the code jumps to the disabled path, skipping the range check.

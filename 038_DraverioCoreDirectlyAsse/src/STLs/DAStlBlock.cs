@@ -101,7 +101,7 @@ namespace Draverio.Core.DirectlyAsse.STLs
                     return;
                 switch (this.one.Type.E)
                 {
-                    case Enum_IStlUnitType.out_e:
+                    case Enum_IStlUnitType.OUT:
                         this.flags |= Enum_DAStlBlock_Flags.InputConvert;
                         break;
                     case Enum_IStlUnitType.save_m:
@@ -111,13 +111,13 @@ namespace Draverio.Core.DirectlyAsse.STLs
                         break;
                     case Enum_IStlUnitType.move_m_u16:
                     case Enum_IStlUnitType.move_s16_u16:
-                    case Enum_IStlUnitType.decode_m_u16:
-                    case Enum_IStlUnitType.encode_u16_m:
+                    case Enum_IStlUnitType.DECO:
+                    case Enum_IStlUnitType.ENCO:
                         this.flags |= Enum_DAStlBlock_Flags.GlobalSave;
                         break;
-                    case Enum_IStlUnitType.ton:
-                    case Enum_IStlUnitType.tof:
-                    case Enum_IStlUnitType.tmr:
+                    case Enum_IStlUnitType.TON:
+                    case Enum_IStlUnitType.TOF:
+                    case Enum_IStlUnitType.TONR:
                     case Enum_IStlUnitType.t74hc:
                     case Enum_IStlUnitType.tps:
                     case Enum_IStlUnitType.tpf:
@@ -132,12 +132,12 @@ namespace Draverio.Core.DirectlyAsse.STLs
                     return;
                 switch (this.one.Type.LadType.Shape.E)
                 {
-                    case Enum_ILadUnitShape.f:
-                    case Enum_ILadUnitShape.h:
+                    case Enum_ILadUnitShape.Input:
+                    case Enum_ILadUnitShape.InputOutput:
                         this.flags |= Enum_DAStlBlock_Flags.InputLogic;
                         break;
-                    case Enum_ILadUnitShape.e:
-                    case Enum_ILadUnitShape.g:
+                    case Enum_ILadUnitShape.Output:
+                    case Enum_ILadUnitShape.OutputRect:
                         this.flags |= Enum_DAStlBlock_Flags.OutputLogic;
                         // Shapes e and g are treated as outputs and dereference LadUnit, so those
                         // units must have one.
@@ -183,7 +183,7 @@ namespace Draverio.Core.DirectlyAsse.STLs
                 for (int i = 0; i < this.items.Count(); i++)
                 {
                     DAStlBlock item = this.items[i];
-                    if (item.E != Enum_DAStlBlock.One || item.One?.Type?.Logic != Enum_StlLogicType.MultipleOutput)
+                    if (item.E != Enum_DAStlBlock.One || item.One?.Type?.Logic != Enum_StlLogicType.Output)
                     {
                         if (indao) //end of paragraph
                         {
@@ -235,7 +235,7 @@ namespace Draverio.Core.DirectlyAsse.STLs
                 {
                     // Any logic other than those above relies on lt1 existing, because
                     // AllocRegister is called on it; an empty task list would throw here.
-                    case Enum_StlLogicType.And:
+                    case Enum_StlLogicType.Load:
                         lt = lt1.AllocRegister(list, exectx, OtherASM_RegisterFunction.InternalStatus);
                         exetasks.Add(lt);
                         break;
@@ -249,21 +249,21 @@ namespace Draverio.Core.DirectlyAsse.STLs
                 }
                 switch (this.one.Type.Logic)
                 {
-                    case Enum_StlLogicType.A:
+                    case Enum_StlLogicType.AndBack:
                         if (lt2 != null)
                         {
                             lt2.DeallocRegister(list, exectx, lt1, Enum_DAThumb.AND);
                             exetasks.Remove(lt1);
                         }
                         break;
-                    case Enum_StlLogicType.O:
+                    case Enum_StlLogicType.OrBack:
                         if (lt2 != null)
                         {
                             lt2.DeallocRegister(list, exectx, lt1, Enum_DAThumb.ORR);
                             exetasks.Remove(lt1);
                         }
                         break;
-                    case Enum_StlLogicType.ON:
+                    case Enum_StlLogicType.MPop:
                         if (lt2 != null)
                         {
                             lt2.DeallocRegister(list, exectx, lt1);
@@ -272,7 +272,7 @@ namespace Draverio.Core.DirectlyAsse.STLs
                         break;
                     // STK pushes an auxiliary stack register. When there is no OtherASM, the
                     // current status is copied into it with an explicit MOV.
-                    case Enum_StlLogicType.STK:
+                    case Enum_StlLogicType.MPush:
                         lt = lt1.AllocRegister(list, exectx, OtherASM_RegisterFunction.AuxiliaryStack);
                         exetasks.Add(lt);
                         if (exectx.OtherASM == null)
@@ -283,7 +283,7 @@ namespace Draverio.Core.DirectlyAsse.STLs
                             exectx.Add(list, okthumb);
                         }
                         break;
-                    case Enum_StlLogicType.RD:
+                    case Enum_StlLogicType.MLoad:
                         if (lt2 != null) lt1.RestoreRegister(list, exectx, lt2);
                         break;
                     case Enum_StlLogicType.NOT:
@@ -509,7 +509,7 @@ namespace Draverio.Core.DirectlyAsse.STLs
                 for (int i = 0; i < this.items.Count(); i++)
                 {
                     DAStlBlock item = this.items[i];
-                    if (item.E != Enum_DAStlBlock.One || item.One?.Type?.Logic != Enum_StlLogicType.MultipleOutput)
+                    if (item.E != Enum_DAStlBlock.One || item.One?.Type?.Logic != Enum_StlLogicType.Output)
                     {
                         if (indao) //end of paragraph
                         {
@@ -583,25 +583,25 @@ namespace Draverio.Core.DirectlyAsse.STLs
                 byte code = 2;
                 switch (this.one.Type.Logic)
                 {
-                    case Enum_StlLogicType.A:
+                    case Enum_StlLogicType.AndBack:
                         code = 16;
                         break;
-                    case Enum_StlLogicType.O:
+                    case Enum_StlLogicType.OrBack:
                         code = 17;
                         break;
-                    case Enum_StlLogicType.ON:
+                    case Enum_StlLogicType.MPop:
                         code = 18;
                         break;
-                    case Enum_StlLogicType.STK:
+                    case Enum_StlLogicType.MPush:
                         code = 19;
                         break;
-                    case Enum_StlLogicType.RD:
+                    case Enum_StlLogicType.MLoad:
                         code = 20;
                         break;
                     case Enum_StlLogicType.NOT:
                         code = 21;
                         break;
-                    case Enum_StlLogicType.And:
+                    case Enum_StlLogicType.Load:
                         code = 22;
                         break;
                     case Enum_StlLogicType.Or:
@@ -610,7 +610,7 @@ namespace Draverio.Core.DirectlyAsse.STLs
                     case Enum_StlLogicType.AND:
                         code = 24;
                         break;
-                    case Enum_StlLogicType.MultipleOutput:
+                    case Enum_StlLogicType.Output:
                         code = 25;
                         break;
                 }
@@ -662,7 +662,7 @@ namespace Draverio.Core.DirectlyAsse.STLs
                         switch ((code & 0x7f))
                         {
                             case 22:
-                                this.one.ToLogic(Enum_StlLogicType.And);
+                                this.one.ToLogic(Enum_StlLogicType.Load);
                                 break;
                             case 23:
                                 this.one.ToLogic(Enum_StlLogicType.Or);
@@ -682,19 +682,19 @@ namespace Draverio.Core.DirectlyAsse.STLs
                                 this.BuildOne(Enum_IStlUnitType.A);
                                 break;
                             case 17:
-                                this.BuildOne(Enum_IStlUnitType.O);
+                                this.BuildOne(Enum_IStlUnitType.ORB);
                                 break;
                             case 18:
-                                this.BuildOne(Enum_IStlUnitType.ON);
+                                this.BuildOne(Enum_IStlUnitType.MPP);
                                 break;
                             case 19:
-                                this.BuildOne(Enum_IStlUnitType.STK);
+                                this.BuildOne(Enum_IStlUnitType.MPS);
                                 break;
                             case 20:
-                                this.BuildOne(Enum_IStlUnitType.RD);
+                                this.BuildOne(Enum_IStlUnitType.MRD);
                                 break;
                             case 21:
-                                this.BuildOne(Enum_IStlUnitType.NOT);
+                                this.BuildOne(Enum_IStlUnitType.INV);
                                 break;
                         }
                     }

@@ -39,13 +39,13 @@ namespace Draverio.Core.DirectlyAsse.STs
         {
             switch (lad_datatype?.E)
             {
-                case Enum_IValDataType.REAL: return "REAL";
+                case Enum_IValDataType.FLOAT: return "REAL";
                 case Enum_IValDataType.ENUM:
-                case Enum_IValDataType.BIN: return "WORD";
+                case Enum_IValDataType.WORD: return "WORD";
                 case Enum_IValDataType.TIME:
-                case Enum_IValDataType.DATE:
-                case Enum_IValDataType.TOD:
-                case Enum_IValDataType.DATE_AND_TIME: return "LWORD";
+                case Enum_IValDataType.CALENDAR:
+                case Enum_IValDataType.CLOCKTIME:
+                case Enum_IValDataType.REALTIME: return "LWORD";
                 default: return lad_datatype?.E.ToString() ?? "WORD";
             }
         }
@@ -695,7 +695,7 @@ namespace Draverio.Core.DirectlyAsse.STs
                 if (i.DataContext is ILadVal)
                 {
                     ILadVal j = i.DataContext as ILadVal;
-                    if (j.Type?.Dat?.E == Enum_IValDataType.REAL)
+                    if (j.Type?.Dat?.E == Enum_IValDataType.FLOAT)
                     {
                         exetask.FID_Ok = true;
                         DALadBlock.BuildThumbLoadSi(list, exectx, j, exetask.RID, exetask.FID);
@@ -743,7 +743,7 @@ namespace Draverio.Core.DirectlyAsse.STs
                     // first, then each target to its left stores it, right to left, each converted
                     // from the type of the child to its right. The result type is the leftmost
                     // target's type.
-                    case Enum_StOper.QuotationMark:
+                    case Enum_StOper.None:
                         {
                             for (int i = expr.Count - 1; i >= 0; i--)
                             {
@@ -781,20 +781,20 @@ namespace Draverio.Core.DirectlyAsse.STs
                                 IStInlineMethod method = expr.DataContext as IStInlineMethod;
                                 switch (method.E)
                                 {
-                                    case Enum_StInlineMethod.ABS:
+                                    case Enum_StInlineMethod.abs:
                                         {
                                             if (expr.Type.DataType.IsReal())
                                             {
                                                 exetask.FID_Ok = true;
                                                 DAStBlock innerregister = this.children[1];
                                                 innerregister.RegisterLoad(list, exectx, exetask);
-                                                LadUnitType type = LadUnitType.Get(Enum_ILadUnitType.Fun_ABS_F);
+                                                LadUnitType type = LadUnitType.Get(Enum_ILadUnitType.ABSF);
                                                 using (var unit = LadUnit.Create(null, type))
                                                 {
                                                     DAStVirtualLadUnit virtualunit = new DAStVirtualLadUnit(unit);
                                                     virtualunit.Items.Add(new DAStVirtualLadVal(virtualunit, 0, exetask.FID, type[0]));
                                                     virtualunit.Items.Add(new DAStVirtualLadVal(virtualunit, 0, exetask.FID, type[1]));
-                                                    DALadBlock.BuildThumb(list, exectx, exetask, virtualunit, Enum_ILadUnitType.Fun_ABS_F);
+                                                    DALadBlock.BuildThumb(list, exectx, exetask, virtualunit, Enum_ILadUnitType.ABSF);
                                                 }
                                             }
                                             else
@@ -803,13 +803,13 @@ namespace Draverio.Core.DirectlyAsse.STs
                                                 exetask.FID_Ok = false;
                                                 DAStBlock innerregister = this.children[1];
                                                 innerregister.RegisterLoad(list, exectx, exetask);
-                                                LadUnitType type = LadUnitType.Get(Enum_ILadUnitType.Fun_ABS_D);
+                                                LadUnitType type = LadUnitType.Get(Enum_ILadUnitType.ABSD);
                                                 using (var unit = LadUnit.Create(null, type))
                                                 {
                                                     DAStVirtualLadUnit virtualunit = new DAStVirtualLadUnit(unit);
                                                     virtualunit.Items.Add(new DAStVirtualLadVal(virtualunit, 0, exetask.RID, type[0]));
                                                     virtualunit.Items.Add(new DAStVirtualLadVal(virtualunit, 0, exetask.RID, type[1]));
-                                                    DALadBlock.BuildThumb(list, exectx, exetask, virtualunit, Enum_ILadUnitType.Fun_ABS_D);
+                                                    DALadBlock.BuildThumb(list, exectx, exetask, virtualunit, Enum_ILadUnitType.ABSD);
                                                 }
                                             }
                                             else
@@ -817,13 +817,13 @@ namespace Draverio.Core.DirectlyAsse.STs
                                                 exetask.FID_Ok = false;
                                                 DAStBlock innerregister = this.children[1];
                                                 innerregister.RegisterLoad(list, exectx, exetask);
-                                                LadUnitType type = LadUnitType.Get(Enum_ILadUnitType.Fun_ABS_S);
+                                                LadUnitType type = LadUnitType.Get(Enum_ILadUnitType.ABS);
                                                 using (var unit = LadUnit.Create(null, type))
                                                 {
                                                     DAStVirtualLadUnit virtualunit = new DAStVirtualLadUnit(unit);
                                                     virtualunit.Items.Add(new DAStVirtualLadVal(virtualunit, 0, exetask.RID, type[0]));
                                                     virtualunit.Items.Add(new DAStVirtualLadVal(virtualunit, 0, exetask.RID, type[1]));
-                                                    DALadBlock.BuildThumb(list, exectx, exetask, virtualunit, Enum_ILadUnitType.Fun_ABS_S);
+                                                    DALadBlock.BuildThumb(list, exectx, exetask, virtualunit, Enum_ILadUnitType.ABS);
                                                 }
                                             }
                                         }
@@ -839,19 +839,19 @@ namespace Draverio.Core.DirectlyAsse.STs
                                             DALadExeTask exetask_child = exetask.AllocRegister(list, exectx, OtherASM_RegisterFunction.STInt);
                                             DAStBlock innerregister1 = this.children[2];
                                             innerregister1.RegisterLoad(list, exectx, exetask_child);
-                                            LadUnitType type = LadUnitType.Get(Enum_ILadUnitType.Fun_LIMIT);
+                                            LadUnitType type = LadUnitType.Get(Enum_ILadUnitType.LIMIT);
                                             using (var unit = LadUnit.Create(null, type))
                                             {
                                                 DAStVirtualLadUnit virtualunit = new DAStVirtualLadUnit(unit);
                                                 virtualunit.Items.Add(new DAStVirtualLadVal(virtualunit, 0, exetask.RID, type[0]));
                                                 virtualunit.Items.Add(new DAStVirtualLadVal(virtualunit, 0, exetask_child.RID, type[1]));
                                                 virtualunit.Items.Add(new DAStVirtualLadVal(virtualunit, 0, exetask.RID, type[2]));
-                                                DALadBlock.BuildThumb(list, exectx, exetask, virtualunit, Enum_ILadUnitType.Fun_LIMIT);
+                                                DALadBlock.BuildThumb(list, exectx, exetask, virtualunit, Enum_ILadUnitType.LIMIT);
                                             }
                                             exetask.DeallocRegister(list, exectx, exetask_child);
                                         }
                                         break;
-                                    case Enum_StInlineMethod.GetTime:
+                                    case Enum_StInlineMethod.get_date_time:
                                         {
                                             var other = Common.App.MC.Pro.Para.Other;
                                             // r0 is reserved because the call passes the RTC-BCD
@@ -882,7 +882,7 @@ namespace Draverio.Core.DirectlyAsse.STs
                                 DAStVirtualLadUnit virtualunit = new DAStVirtualLadUnit(unit);
                                 // Function-block call: child 1 drives EN, and children 2 and
                                 // beyond map to unit parameters 0 and up.
-                                DAStExprVal virtualen = new DAStExprVal(virtualunit, -1, exetask, this.children[1], new LadValType(Enum_ILadValType.BEGIN, "EN") { Dat = ValDataType.Bool });
+                                DAStExprVal virtualen = new DAStExprVal(virtualunit, -1, exetask, this.children[1], new LadValType(Enum_ILadValType.En, "EN") { Dat = ValDataType.Bool });
                                 bool hascondition = type.CTypeFinal.HasCondition;
                                 {
                                     string exitlabel = string.Empty;
@@ -936,7 +936,7 @@ namespace Draverio.Core.DirectlyAsse.STs
                     // neither of these holds: the base is Z with index >= 200, or the base
                     // defaults to BIT. Any other case keeps 4. A constant index on global memory
                     // is resolved at compile time to the element's store name and loaded directly.
-                    case Enum_StOper.ADDRESS:
+                    case Enum_StOper.Address:
                         {
                             if ((this.children[0]?.Core as IStExpr)?.DataContext is ILadVal)
                             {
@@ -945,7 +945,7 @@ namespace Draverio.Core.DirectlyAsse.STs
                                 if (val.Store == null) goto FINISH;
 
                                 int step = 4;
-                                if(val.Store != null && val.Store.Bas != null && val.Store.Dat != null && val.Store.Acc?.E != Enum_IValAccessType.Data)
+                                if(val.Store != null && val.Store.Bas != null && val.Store.Dat != null && val.Store.Acc?.E != Enum_IValAccessType.Normal)
                                 {
                                     if (val.Store.Acc?.E == Enum_IValAccessType.Vz)
                                     {
@@ -971,7 +971,7 @@ namespace Draverio.Core.DirectlyAsse.STs
                                             try
                                             {
                                                 val.Text = store.ShowName;
-                                                if (val.Type?.Dat?.E == Enum_IValDataType.REAL)
+                                                if (val.Type?.Dat?.E == Enum_IValDataType.FLOAT)
                                                 {
                                                     exetask.FID_Ok = true;
                                                     DALadBlock.BuildThumbLoadSi(list, exectx, val, exetask.RID, exetask.FID);
@@ -1005,10 +1005,10 @@ namespace Draverio.Core.DirectlyAsse.STs
                                             size = Enum_DAThumb_Size.B;
                                         }
                                         break;
-                                    case Enum_IValDataType.INT:
+                                    case Enum_IValDataType.WORD:
                                         size = Enum_DAThumb_Size.SH;
                                         break;
-                                    case Enum_IValDataType.BIN:
+                                    case Enum_IValDataType.WORD:
                                     case Enum_IValDataType.WORD:
                                     case Enum_IValDataType.ENUM:
                                         size = Enum_DAThumb_Size.H;
@@ -1041,7 +1041,7 @@ namespace Draverio.Core.DirectlyAsse.STs
 
                                 if (indexdirectionlessoffset)
                                 {
-                                    if (val.Type?.Dat?.E == Enum_IValDataType.REAL)
+                                    if (val.Type?.Dat?.E == Enum_IValDataType.FLOAT)
                                     {
                                         thumb = new DAThumb(Enum_DAThumb.VLDR, Enum_DAThumb_Size.Default, Enum_DAThumb_Condition.None);
                                         thumb.Operands.Add("s" + exetask.FID.ToString());
@@ -1067,7 +1067,7 @@ namespace Draverio.Core.DirectlyAsse.STs
                                     // other value, then add it.
                                     if(step == 1)
                                     {
-                                        this.children[1].Calculate(list, exectx, exetask, Enum_StOper.ADD, "DINT");
+                                        this.children[1].Calculate(list, exectx, exetask, Enum_StOper.Add, "DINT");
                                     }
                                     else
                                     {
@@ -1121,7 +1121,7 @@ namespace Draverio.Core.DirectlyAsse.STs
                                         thumb.Operands.Add(branchlabel);
                                         exectx.Add(list, thumb);
                                     }
-                                    if (val.Type?.Dat?.E == Enum_IValDataType.REAL)
+                                    if (val.Type?.Dat?.E == Enum_IValDataType.FLOAT)
                                     {
                                         thumb = new DAThumb(Enum_DAThumb.VLDR, Enum_DAThumb_Size.Default, Enum_DAThumb_Condition.None);
                                         thumb.Operands.Add("s" + exetask.FID.ToString());
@@ -1229,7 +1229,7 @@ namespace Draverio.Core.DirectlyAsse.STs
                                 {
                                     if (step == 1)
                                     {
-                                        this.children[1].Calculate(list, exectx, exetask, Enum_StOper.ADD, "DINT");
+                                        this.children[1].Calculate(list, exectx, exetask, Enum_StOper.Add, "DINT");
                                     }
                                     else
                                     {
@@ -1303,7 +1303,7 @@ namespace Draverio.Core.DirectlyAsse.STs
                                     break;
                                 case Enum_StOper.Not:
                                     {
-                                        DALadBlock.BuildThumb(list, exectx, exetask, new LadUnit(null, LadUnitType.Get(Enum_ILadUnitType.BG14)), Enum_ILadUnitType.BG14);
+                                        DALadBlock.BuildThumb(list, exectx, exetask, new LadUnit(null, LadUnitType.Get(Enum_ILadUnitType.INV)), Enum_ILadUnitType.INV);
                                     }
                                     break;
                             }
@@ -1509,7 +1509,7 @@ namespace Draverio.Core.DirectlyAsse.STs
                 IDevice device = Common.App.MC.Pro.Device;
                 // Indexed stores mirror the indexed load path. The address goes into a separate
                 // task register so that the value register stays intact.
-                if(expr.Oper?.E == Enum_StOper.ADDRESS)
+                if(expr.Oper?.E == Enum_StOper.Address)
                 {
                     if ((this.children[0]?.Core as IStExpr)?.DataContext is ILadVal)
                     {
@@ -1519,7 +1519,7 @@ namespace Draverio.Core.DirectlyAsse.STs
                         if (val.Store != null)
                         {
                             int step = 4;
-                            if (val.Store != null && val.Store.Bas != null && val.Store.Dat != null && val.Store.Acc?.E != Enum_IValAccessType.Data)
+                            if (val.Store != null && val.Store.Bas != null && val.Store.Dat != null && val.Store.Acc?.E != Enum_IValAccessType.Normal)
                             {
                                 if (val.Store.Acc?.E == Enum_IValAccessType.Vz)
                                 {
@@ -1544,7 +1544,7 @@ namespace Draverio.Core.DirectlyAsse.STs
                                         try
                                         {
                                             val.Text = store.ShowName;
-                                            if (val.Type?.Dat?.E == Enum_IValDataType.REAL)
+                                            if (val.Type?.Dat?.E == Enum_IValDataType.FLOAT)
                                             {
                                                 DAStBlock.Convert(list, exectx, exetask, datatype, "REAL");
                                                 DALadBlock.BuildThumbSaveSi(list, exectx, val, _, exetask.FID);
@@ -1570,7 +1570,7 @@ namespace Draverio.Core.DirectlyAsse.STs
                                 }
                             }
 
-                            if (val.Type?.Dat?.E == Enum_IValDataType.REAL)
+                            if (val.Type?.Dat?.E == Enum_IValDataType.FLOAT)
                             {
                                 DAStBlock.Convert(list, exectx, exetask, datatype, "REAL");
                             }
@@ -1588,8 +1588,8 @@ namespace Draverio.Core.DirectlyAsse.STs
                                         break;
                                     size = Enum_DAThumb_Size.B;
                                     break;
-                                case Enum_IValDataType.INT:
-                                case Enum_IValDataType.BIN:
+                                case Enum_IValDataType.WORD:
+                                case Enum_IValDataType.WORD:
                                 case Enum_IValDataType.WORD:
                                 case Enum_IValDataType.ENUM:
                                     size = Enum_DAThumb_Size.H;
@@ -1636,7 +1636,7 @@ namespace Draverio.Core.DirectlyAsse.STs
                             {
                                 if (step == 1)
                                 {
-                                    this.children[1].Calculate(list, exectx, task, Enum_StOper.ADD, "DINT");
+                                    this.children[1].Calculate(list, exectx, task, Enum_StOper.Add, "DINT");
                                 }
                                 else
                                 {
@@ -1803,7 +1803,7 @@ namespace Draverio.Core.DirectlyAsse.STs
                         {
                             if (step == 1)
                             {
-                                this.children[1].Calculate(list, exectx, task, Enum_StOper.ADD, "DINT");
+                                this.children[1].Calculate(list, exectx, task, Enum_StOper.Add, "DINT");
                             }
                             else
                             {
@@ -1861,14 +1861,14 @@ namespace Draverio.Core.DirectlyAsse.STs
             bool unsigned = false;
             switch (oper)
             {
-                case Enum_StOper.ADD:
-                case Enum_StOper.SUB:
-                case Enum_StOper.MUL:
-                case Enum_StOper.AND:
-                case Enum_StOper.OR:
-                case Enum_StOper.XOR:
-                case Enum_StOper.SHL:
-                case Enum_StOper.SHR:
+                case Enum_StOper.Add:
+                case Enum_StOper.Sub:
+                case Enum_StOper.Mul:
+                case Enum_StOper.And:
+                case Enum_StOper.Or:
+                case Enum_StOper.Xor:
+                case Enum_StOper.Shl:
+                case Enum_StOper.Shr:
                     break;
                 default:
                     goto FINISH1;
@@ -1895,8 +1895,8 @@ namespace Draverio.Core.DirectlyAsse.STs
             {
                 switch (oper)
                 {
-                    case Enum_StOper.ADD:
-                    case Enum_StOper.SUB:
+                    case Enum_StOper.Add:
+                    case Enum_StOper.Sub:
                         {
                             if(exectx.OtherASM == null)
                             {
@@ -1910,7 +1910,7 @@ namespace Draverio.Core.DirectlyAsse.STs
                                     if (i.GetInt() >= 4096)
                                         goto FINISH2;
                                     optimized = true;
-                                    DAThumb thumb = new DAThumb(oper == Enum_StOper.SUB ? Enum_DAThumb.SUB : Enum_DAThumb.ADD, Enum_DAThumb_Size.Default, Enum_DAThumb_Condition.None);
+                                    DAThumb thumb = new DAThumb(oper == Enum_StOper.Sub ? Enum_DAThumb.SUB : Enum_DAThumb.ADD, Enum_DAThumb_Size.Default, Enum_DAThumb_Condition.None);
                                     thumb.Operands.Add("r" + exetask.RID.ToString());
                                     thumb.Operands.Add("r" + exetask.RID.ToString());
                                     thumb.Operands.Add("#" + i.GetInt().ToString());
@@ -1920,7 +1920,7 @@ namespace Draverio.Core.DirectlyAsse.STs
                             }
                         }
                         goto FINISH2;
-                    case Enum_StOper.MUL:
+                    case Enum_StOper.Mul:
                         {
                             if (this.core is IStConst)
                             {
@@ -1983,7 +1983,7 @@ namespace Draverio.Core.DirectlyAsse.STs
             }
             switch (oper)
             {
-                case Enum_StOper.ADD:
+                case Enum_StOper.Add:
                     if (!string.IsNullOrEmpty(datatype3) && (datatype3.Equals("REAL") || datatype3.Equals("LREAL")))
                     {
                         DAStBlock.Calculate(list, exectx, exetask, task, Enum_DAThumb.VADD_F32);
@@ -1992,7 +1992,7 @@ namespace Draverio.Core.DirectlyAsse.STs
                         DAStBlock.Calculate(list, exectx, exetask, task, Enum_DAThumb.ADD);
                     }
                     break;
-                case Enum_StOper.SUB:
+                case Enum_StOper.Sub:
                     if (!string.IsNullOrEmpty(datatype3) && (datatype3.Equals("REAL") || datatype3.Equals("LREAL")))
                     {
                         DAStBlock.Calculate(list, exectx, exetask, task, Enum_DAThumb.VSUB_F32);
@@ -2001,7 +2001,7 @@ namespace Draverio.Core.DirectlyAsse.STs
                         DAStBlock.Calculate(list, exectx, exetask, task, Enum_DAThumb.SUB);
                     }
                     break;
-                case Enum_StOper.MUL:
+                case Enum_StOper.Mul:
                     if (!string.IsNullOrEmpty(datatype3) && (datatype3.Equals("REAL") || datatype3.Equals("LREAL")))
                     {
                         DAStBlock.Calculate(list, exectx, exetask, task, Enum_DAThumb.VMUL_F32);
@@ -2010,7 +2010,7 @@ namespace Draverio.Core.DirectlyAsse.STs
                         DAStBlock.Calculate(list, exectx, exetask, task, Enum_DAThumb.MUL);
                     }
                     break;
-                case Enum_StOper.DIV:
+                case Enum_StOper.Div:
                     if (!string.IsNullOrEmpty(datatype3) && (datatype3.Equals("REAL") || datatype3.Equals("LREAL")))
                     {
                         DAStBlock.Calculate(list, exectx, exetask, task, Enum_DAThumb.VDIV_F32);
@@ -2028,36 +2028,36 @@ namespace Draverio.Core.DirectlyAsse.STs
                     break;
                 // MOD, AND, OR and XOR on REAL or LREAL emit nothing, so the left value is left
                 // unchanged.
-                case Enum_StOper.MOD:
+                case Enum_StOper.Mod:
                     if(string.IsNullOrEmpty(datatype3) || !(datatype3.Equals("REAL") || datatype3.Equals("LREAL")))
                     {
                         DAStBlock.Calculate(list, exectx, exetask, task, Enum_ILadUnitType.MOD);
                     }
                     break;
-                case Enum_StOper.AND:
+                case Enum_StOper.And:
                     if (string.IsNullOrEmpty(datatype3) || !(datatype3.Equals("REAL") || datatype3.Equals("LREAL")))
                     {
                         DAStBlock.Calculate(list, exectx, exetask, task, Enum_DAThumb.AND);
                     }
                     break;
-                case Enum_StOper.OR:
+                case Enum_StOper.Or:
                     if (string.IsNullOrEmpty(datatype3) || !(datatype3.Equals("REAL") || datatype3.Equals("LREAL")))
                     {
                         DAStBlock.Calculate(list, exectx, exetask, task, Enum_DAThumb.ORR);
                     }
                     break;
-                case Enum_StOper.XOR:
+                case Enum_StOper.Xor:
                     if (string.IsNullOrEmpty(datatype3) || !(datatype3.Equals("REAL") || datatype3.Equals("LREAL")))
                     {
                         DAStBlock.Calculate(list, exectx, exetask, task, Enum_DAThumb.EOR);
                     }
                     break;
-                case Enum_StOper.EQ:
-                case Enum_StOper.NE:
-                case Enum_StOper.LE:
-                case Enum_StOper.GE:
-                case Enum_StOper.LT:
-                case Enum_StOper.GT:
+                case Enum_StOper.Eq:
+                case Enum_StOper.Ne:
+                case Enum_StOper.Le:
+                case Enum_StOper.Ge:
+                case Enum_StOper.Lt:
+                case Enum_StOper.Gt:
                     {
                         Enum_DAThumb_Condition condition = Enum_DAThumb_Condition.EQ;
                         string regstation = "r" + exetask.RID.ToString();
@@ -2073,12 +2073,12 @@ namespace Draverio.Core.DirectlyAsse.STs
                         }
                         switch (oper)
                         {
-                            case Enum_StOper.EQ: condition = Enum_DAThumb_Condition.EQ; break;
-                            case Enum_StOper.NE: condition = Enum_DAThumb_Condition.NE; break;
-                            case Enum_StOper.LE: condition = Enum_DAThumb_Condition.LE; break;
-                            case Enum_StOper.GE: condition = Enum_DAThumb_Condition.GE; break;
-                            case Enum_StOper.LT: condition = Enum_DAThumb_Condition.LT; break;
-                            case Enum_StOper.GT: condition = Enum_DAThumb_Condition.GT; break;
+                            case Enum_StOper.Eq: condition = Enum_DAThumb_Condition.EQ; break;
+                            case Enum_StOper.Ne: condition = Enum_DAThumb_Condition.NE; break;
+                            case Enum_StOper.Le: condition = Enum_DAThumb_Condition.LE; break;
+                            case Enum_StOper.Ge: condition = Enum_DAThumb_Condition.GE; break;
+                            case Enum_StOper.Lt: condition = Enum_DAThumb_Condition.LT; break;
+                            case Enum_StOper.Gt: condition = Enum_DAThumb_Condition.GT; break;
                         }
                         // Comparisons write 0 or 1 into exetask's r-register. This result is an
                         // integer even when the operands were float.
@@ -2185,10 +2185,10 @@ namespace Draverio.Core.DirectlyAsse.STs
             Enum_DAThumb? outer_floatthumb = null;
             switch (seemastype)
             {
-                case Enum_ILadUnitType.AddFloat: outer_floatthumb = Enum_DAThumb.VADD_F32; break;
-                case Enum_ILadUnitType.SubFloat: outer_floatthumb = Enum_DAThumb.VSUB_F32; break;
-                case Enum_ILadUnitType.MulFloat: outer_floatthumb = Enum_DAThumb.VMUL_F32; break;
-                case Enum_ILadUnitType.DivFloat: outer_floatthumb = Enum_DAThumb.VDIV_F32; break;
+                case Enum_ILadUnitType.ADDF: outer_floatthumb = Enum_DAThumb.VADD_F32; break;
+                case Enum_ILadUnitType.SUBF: outer_floatthumb = Enum_DAThumb.VSUB_F32; break;
+                case Enum_ILadUnitType.MULF: outer_floatthumb = Enum_DAThumb.VMUL_F32; break;
+                case Enum_ILadUnitType.DIVF: outer_floatthumb = Enum_DAThumb.VDIV_F32; break;
             }
             if(outer_floatthumb != null)
             {
@@ -2552,7 +2552,7 @@ namespace Draverio.Core.DirectlyAsse.STs
             {
                 // A missing operator is treated as QuotationMark, which maps to no condition and
                 // takes the CBZ/CBNZ path.
-                Enum_StOper oper = (this.core as IStExpr).Oper?.E ?? Enum_StOper.QuotationMark;
+                Enum_StOper oper = (this.core as IStExpr).Oper?.E ?? Enum_StOper.None;
                 Enum_DAThumb_Condition enumcond = Enum_DAThumb_Condition.None;
                 // "Branch if false" on a comparison is rewritten as "branch if true" on the
                 // opposite relation. That way CompareAndBranch only ever sees a positive
@@ -2562,23 +2562,23 @@ namespace Draverio.Core.DirectlyAsse.STs
                 {
                     switch (oper)
                     {
-                        case Enum_StOper.EQ: oper = Enum_StOper.NE; boolvalue = true; goto INVERT;
-                        case Enum_StOper.NE: oper = Enum_StOper.EQ; boolvalue = true; goto INVERT;
-                        case Enum_StOper.LE: oper = Enum_StOper.GT; boolvalue = true; goto INVERT;
-                        case Enum_StOper.GE: oper = Enum_StOper.LT; boolvalue = true; goto INVERT;
-                        case Enum_StOper.LT: oper = Enum_StOper.GE; boolvalue = true; goto INVERT;
-                        case Enum_StOper.GT: oper = Enum_StOper.LE; boolvalue = true; goto INVERT;
+                        case Enum_StOper.Eq: oper = Enum_StOper.Ne; boolvalue = true; goto INVERT;
+                        case Enum_StOper.Ne: oper = Enum_StOper.Eq; boolvalue = true; goto INVERT;
+                        case Enum_StOper.Le: oper = Enum_StOper.Gt; boolvalue = true; goto INVERT;
+                        case Enum_StOper.Ge: oper = Enum_StOper.Lt; boolvalue = true; goto INVERT;
+                        case Enum_StOper.Lt: oper = Enum_StOper.Ge; boolvalue = true; goto INVERT;
+                        case Enum_StOper.Gt: oper = Enum_StOper.Le; boolvalue = true; goto INVERT;
                     }
                 }
                 INVERT: ;
                 switch (oper)
                 {
-                    case Enum_StOper.EQ: enumcond = Enum_DAThumb_Condition.EQ; break;
-                    case Enum_StOper.NE: enumcond = Enum_DAThumb_Condition.NE; break;
-                    case Enum_StOper.LE: enumcond = Enum_DAThumb_Condition.LE; break;
-                    case Enum_StOper.GE: enumcond = Enum_DAThumb_Condition.GE; break;
-                    case Enum_StOper.LT: enumcond = Enum_DAThumb_Condition.LT; break;
-                    case Enum_StOper.GT: enumcond = Enum_DAThumb_Condition.GT; break;
+                    case Enum_StOper.Eq: enumcond = Enum_DAThumb_Condition.EQ; break;
+                    case Enum_StOper.Ne: enumcond = Enum_DAThumb_Condition.NE; break;
+                    case Enum_StOper.Le: enumcond = Enum_DAThumb_Condition.LE; break;
+                    case Enum_StOper.Ge: enumcond = Enum_DAThumb_Condition.GE; break;
+                    case Enum_StOper.Lt: enumcond = Enum_DAThumb_Condition.LT; break;
+                    case Enum_StOper.Gt: enumcond = Enum_DAThumb_Condition.GT; break;
                 }
                 if(enumcond != Enum_DAThumb_Condition.None)
                 {

@@ -337,15 +337,15 @@ namespace Draverio.Core.DirectlyAsse.Values
 			switch (store?.Acc?.E)
 			{
 				/* normal access */
-				case Enum_IValAccessType.Default:
+				case Enum_IValAccessType.Normal:
 				{
 					/* small size */
 					Enum_DAThumb_Size loadSize = Enum_DAThumb_Size.Default;
 					switch (store.Dat.E)
 					{
 						case Enum_IValDataType.BOOL: if (device != null && device.IsRT1061) { loadSize = Enum_DAThumb_Size.B; } break;
-						case Enum_IValDataType.INT16: loadSize = Enum_DAThumb_Size.SH; break;
-						case Enum_IValDataType.UINT16: case Enum_IValDataType.DWORD: case Enum_IValDataType.UDINT: loadSize = Enum_DAThumb_Size.H; break;
+						case Enum_IValDataType.WORD: loadSize = Enum_DAThumb_Size.SH; break;
+						case Enum_IValDataType.UWORD: case Enum_IValDataType.DWORD: case Enum_IValDataType.UDWORD: loadSize = Enum_DAThumb_Size.H; break;
 					}
 
 					// An address known only at run time needs a memory-protect check; a fixed
@@ -411,7 +411,7 @@ namespace Draverio.Core.DirectlyAsse.Values
 					break;
 				}
 				/* belt bit access */
-				case Enum_IValAccessType.BitBelt:
+				case Enum_IValAccessType.IsBitWord:
 					// Without bit-band support, the halfword is loaded and the bit is shifted down
 					// and masked to 0 or 1.
 					if (device.CanBitBelt() == false)
@@ -447,7 +447,7 @@ namespace Draverio.Core.DirectlyAsse.Values
 					}
 					break;
 				/* single word bit access */
-				case Enum_IValAccessType.SingleWord_BitAccess:
+				case Enum_IValAccessType.IsWordBit:
 				{
 					// The helper takes the address in the first argument register and the bit
 					// number in the second, and returns the result in the first.
@@ -521,15 +521,15 @@ namespace Draverio.Core.DirectlyAsse.Values
 			}
 
 
-			if (val?.Store?.Acc?.E == Enum_IValAccessType.Default)
+			if (val?.Store?.Acc?.E == Enum_IValAccessType.Normal)
 			{
 				/* small size */
 				Enum_DAThumb_Size loadSize = Enum_DAThumb_Size.Default;
 				switch (val.Store.Dat.E)
 				{
 					case Enum_IValDataType.BOOL: loadSize = Enum_DAThumb_Size.B; break;
-					case Enum_IValDataType.INT16: loadSize = Enum_DAThumb_Size.SH; break;
-					case Enum_IValDataType.UINT16: case Enum_IValDataType.DWORD: case Enum_IValDataType.UDINT: loadSize = Enum_DAThumb_Size.H; break;
+					case Enum_IValDataType.WORD: loadSize = Enum_DAThumb_Size.SH; break;
+					case Enum_IValDataType.UWORD: case Enum_IValDataType.DWORD: case Enum_IValDataType.UDWORD: loadSize = Enum_DAThumb_Size.H; break;
 				}
 
 				if (val.Store.IsVz || (val.Store.IsArrayIndex && val.Store.Vzb.E != Enum_IValBaseType.RB_UINT32))
@@ -588,14 +588,14 @@ namespace Draverio.Core.DirectlyAsse.Values
 			switch (store?.Acc?.E)
 			{
 				/* normal access */
-				case Enum_IValAccessType.Default:
+				case Enum_IValAccessType.Normal:
 				{
 					/* small size */
 					Enum_DAThumb_Size loadSize = Enum_DAThumb_Size.Default;
 					switch (store.Dat.E)
 					{
 						case Enum_IValDataType.BOOL: if (device.IsRT1061) { loadSize = Enum_DAThumb_Size.B; } break;
-						case Enum_IValDataType.INT16: case Enum_IValDataType.UINT16: case Enum_IValDataType.DWORD: case Enum_IValDataType.UDINT: loadSize = Enum_DAThumb_Size.H; break;
+						case Enum_IValDataType.WORD: case Enum_IValDataType.UWORD: case Enum_IValDataType.DWORD: case Enum_IValDataType.UDWORD: loadSize = Enum_DAThumb_Size.H; break;
 					}
 
 					// A RAM store on a device with a CAN module also takes the checked path, even
@@ -664,7 +664,7 @@ namespace Draverio.Core.DirectlyAsse.Values
 					break;
 				}
 				/* belt bit access */
-				case Enum_IValAccessType.BitBelt:
+				case Enum_IValAccessType.IsBitWord:
 					if (device.CanBitBelt() == false)
 					{
 						Int32 a1 = exectx.InputArgs.RI(0x00);
@@ -772,7 +772,7 @@ namespace Draverio.Core.DirectlyAsse.Values
 					}
 					break;
 				/* single word bit access */
-				case Enum_IValAccessType.SingleWord_BitAccess:
+				case Enum_IValAccessType.IsWordBit:
 				{
 					Int32 a1 = exectx.InputArgs.RI(0x00);
 					Int32 a2 = exectx.InputArgs.RI(0x01);

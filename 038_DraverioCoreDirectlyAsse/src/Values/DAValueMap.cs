@@ -39,7 +39,7 @@ namespace Draverio.Core.DirectlyAsse.Values
                 bas = item;
                 if (this.addresses.TryGetValue(bas.E, out a))
                 {
-                    if (bas.DefaultDataType.E == Enum_IValDataType.Bit)
+                    if (bas.DefaultDataType.E == Enum_IValDataType.BOOL)
                     {
                         // How far apart bits are depends on the device: on HPM or bit-band devices
                         // each bit takes 4 bytes, otherwise 1.
@@ -70,7 +70,7 @@ namespace Draverio.Core.DirectlyAsse.Values
                     // offsets from EStart.
                     if (bas.HasEx || bas.E == Enum_IValBaseType.D)
                     {
-                        if (bas.DefaultDataType.E == Enum_IValDataType.Bit)
+                        if (bas.DefaultDataType.E == Enum_IValDataType.BOOL)
                         {
                             if (dev.IsRT1061)
                                 idx = (int)(address - a.AddressEx);

@@ -1118,8 +1118,8 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Amulates
                     // INT 类型
                     else
                     {
-                        Var_Name = dasm_unit.GetValueSymbol(0, vlhs, j_entry, net, Enum_IValDataType.Int);
-                        Var_Name2 = dasm_unit.GetValueSymbol(1, vrhs, j_entry, net, Enum_IValDataType.Int);
+                        Var_Name = dasm_unit.GetValueSymbol(0, vlhs, j_entry, net, Enum_IValDataType.DWORD);
+                        Var_Name2 = dasm_unit.GetValueSymbol(1, vrhs, j_entry, net, Enum_IValDataType.DWORD);
                         if (SLTU1.Count > 0)
                         {
                             op = Enum_ILadUnitType.CMP_Gb;
@@ -1130,8 +1130,8 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Amulates
                         }
                         if (String.IsNullOrEmpty(Var_Name) == false
                             && String.IsNullOrEmpty(Var_Name2) == false
-                            && dasm_unit.CanAsDataType(net, Var_Name, Enum_IValDataType.Int)
-                            && dasm_unit.CanAsDataType(net, Var_Name2, Enum_IValDataType.Int))
+                            && dasm_unit.CanAsDataType(net, Var_Name, Enum_IValDataType.DWORD)
+                            && dasm_unit.CanAsDataType(net, Var_Name2, Enum_IValDataType.DWORD))
                         {
                             IntCompare_SwitchLR(dasm_unit, net, ref Var_Name, ref Var_Name2, ref op);
                             dasm_unit.BuildOne(net, op, new String[] { Var_Name, Var_Name2 });
@@ -1189,13 +1189,13 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Amulates
                         // INT 类型
                         else
                         {
-                            Var_Name = dasm_unit.GetValueSymbol(0, vlhs, j_entry, net, Enum_IValDataType.Int);
-                            Var_Name2 = dasm_unit.GetValueSymbol(1, vrhs, j_entry, net, Enum_IValDataType.Int);
+                            Var_Name = dasm_unit.GetValueSymbol(0, vlhs, j_entry, net, Enum_IValDataType.DWORD);
+                            Var_Name2 = dasm_unit.GetValueSymbol(1, vrhs, j_entry, net, Enum_IValDataType.DWORD);
 
                             if (String.IsNullOrEmpty(Var_Name) == false
                                 && String.IsNullOrEmpty(Var_Name2) == false
-                                && dasm_unit.CanAsDataType(net, Var_Name, Enum_IValDataType.Int)
-                                && dasm_unit.CanAsDataType(net, Var_Name2, Enum_IValDataType.Int))
+                                && dasm_unit.CanAsDataType(net, Var_Name, Enum_IValDataType.DWORD)
+                                && dasm_unit.CanAsDataType(net, Var_Name2, Enum_IValDataType.DWORD))
                             {
                                 op = Enum_ILadUnitType.CMP_Ga;
                                 IntCompare_SwitchLR(dasm_unit, net, ref Var_Name, ref Var_Name2, ref op);
@@ -1246,13 +1246,13 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Amulates
                     // INT 类型
                     else
                     {
-                        Var_Name = dasm_unit.GetValueSymbol(0, vlhs, j_entry, net, Enum_IValDataType.Int);
-                        Var_Name2 = dasm_unit.GetValueSymbol(1, vrhs, j_entry, net, Enum_IValDataType.Int);
+                        Var_Name = dasm_unit.GetValueSymbol(0, vlhs, j_entry, net, Enum_IValDataType.DWORD);
+                        Var_Name2 = dasm_unit.GetValueSymbol(1, vrhs, j_entry, net, Enum_IValDataType.DWORD);
                         op = Enum_ILadUnitType.CMP_Lqb;
                         if (String.IsNullOrEmpty(Var_Name) == false
                             && String.IsNullOrEmpty(Var_Name2) == false
-                            && dasm_unit.CanAsDataType(net, Var_Name, Enum_IValDataType.Int)
-                            && dasm_unit.CanAsDataType(net, Var_Name2, Enum_IValDataType.Int))
+                            && dasm_unit.CanAsDataType(net, Var_Name, Enum_IValDataType.DWORD)
+                            && dasm_unit.CanAsDataType(net, Var_Name2, Enum_IValDataType.DWORD))
                         {
                             IntCompare_SwitchLR(dasm_unit, net, ref Var_Name, ref Var_Name2, ref op);
                             dasm_unit.BuildOne(net, op, new String[] { Var_Name, Var_Name2 });
@@ -1294,8 +1294,8 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Amulates
                     else
                     {
                         // INT 类型
-                        Var_Name = dasm_unit.GetValueSymbol(0, vlhs, j_entry, net, Enum_IValDataType.Int);
-                        if (String.IsNullOrEmpty(Var_Name) == false && dasm_unit.CanAsDataType(net, Var_Name, Enum_IValDataType.Int))
+                        Var_Name = dasm_unit.GetValueSymbol(0, vlhs, j_entry, net, Enum_IValDataType.DWORD);
+                        if (String.IsNullOrEmpty(Var_Name) == false && dasm_unit.CanAsDataType(net, Var_Name, Enum_IValDataType.DWORD))
                         {
                             cmp = Enum_ILadUnitType.CMP_Ga;
                             Var_Name2 = "K0";
@@ -1342,8 +1342,8 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Amulates
                     else
                     {
                         // INT 类型
-                        Var_Name = dasm_unit.GetValueSymbol(0, vlhs, j_entry, net, Enum_IValDataType.Int);
-                        if (String.IsNullOrEmpty(Var_Name) == false && dasm_unit.CanAsDataType(net, Var_Name, Enum_IValDataType.Int))
+                        Var_Name = dasm_unit.GetValueSymbol(0, vlhs, j_entry, net, Enum_IValDataType.DWORD);
+                        if (String.IsNullOrEmpty(Var_Name) == false && dasm_unit.CanAsDataType(net, Var_Name, Enum_IValDataType.DWORD))
                         {
                             cmp = Enum_ILadUnitType.CMP_Lqb;
                             Var_Name2 = "0";

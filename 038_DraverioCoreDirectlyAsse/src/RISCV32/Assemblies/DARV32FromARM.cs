@@ -1934,7 +1934,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
 			string label_am = $".{task}_OutOfRange";
 			string label_bsp = $".{task}_BeforeSpAdd";
 			// On non-RT1061 devices, bit areas also use four bytes per element.
-			if (!dev.IsRT1061 && ir.DefaultDataType.E == Enum_IValDataType.Bit) { irsize = 4; }
+			if (!dev.IsRT1061 && ir.DefaultDataType.E == Enum_IValDataType.BOOL) { irsize = 4; }
 
 			if (task.IsCANModuleOutput)
 			{

@@ -21,5 +21,10 @@ public enum
     LINEUD,
     Or,
     And,
-    Base
+    Base,
+    // 038 compiler back end
+    InputOutput,
+    UnarCode,
+    Custom,
+    LeftRightRectangle
 }

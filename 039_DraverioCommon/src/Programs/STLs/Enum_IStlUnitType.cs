@@ -82,6 +82,14 @@ namespace Draverio.Common.Programs.STLs
         CJ, PLSF, PLSR, PLSA, PLSY, PWM, DRVI, DRVA, ZRN, HD, HC,
         SET_MSTACK_REAL, RESET_MSTACK_REAL,
         STATE_EDU1, STATE_EDU1R, STATE_EDU2R, STATE_EDU12R, STATE_STR, WRITE_RF, WRITE_SF,
+        // 038 STL compiler
+        save_m,
+        save_m_p,
+        move_m_u16,
+        move_s16_u16,
+        t74hc,
+        tps,
+        tpf,
 
         EndOfEnum,
     }
@@ -111,5 +119,7 @@ namespace Draverio.Common.Programs.STLs
         // Roles the 030 statement list, its checker and the logic converter name
         ALD = STLAN + 1, RESTART, Ladder, Last, MAYLOGICSTACK, STATE, READ_R,
         AlterFlag, AutionFlag, ExOrFlag, JumpFlag,
+        // 038 STL compiler
+        NOT,
     }
 }

@@ -108,6 +108,8 @@ namespace Draverio.Common.Programs.STs
     {
         abs, pow,
         get_date_time,
+        // 038
+        LIMIT,
         Abs = abs, Pow = pow,
     }
     public enum Enum_StType
@@ -127,6 +129,10 @@ namespace Draverio.Common.Programs.STs
         Exit,
         Continue,
         Return,
+        // 038
+        End,
+        True,
+        False,
         Break = Exit,
     }
     public enum Enum_StCallInOut

@@ -150,6 +150,8 @@ namespace Draverio.Common.Programs.STs
         SimpleExpression,
         OP_QUESTION,
         OP_ANDDEC,
+        // 038
+        Jump,
         // Names the 027 parser, checker and folder use for the operators above
         Plus = Add, OP_PLUS = Add,
         Minus = Sub, OP_MINUS = Sub,

@@ -14,6 +14,9 @@ namespace Draverio.Common.Programs.Values
 		Write = 0x80,
 		Bit = 0x100,
 		Read = 0x200,
+		// 038 compiler back end
+		Meta = 0x400,
+		Vz = 0x800,
 	}
   ///<summary> Acc属性を公開するインターフェイスです。 </summary>
 	public interface IValAccessType : IComparable, IComparable<IValAccessType>

@@ -25,6 +25,12 @@ namespace Draverio.Common.Programs.Values
 		ZR = 52, R = 53, LZ = 54, SW = 55, SR = 56,
 		// Register formats of the Modbus master table (030 ModbusItem)
 		E = 57, EW = 58, BCD = 59, ASCII = 60,
+		// 038 compiler back end: value areas of its memory map
+		Int = 61, Bool = 62, Real = 63, Float = 64, Double = 65, CYC = 66, DEC = 67, DeviceVal = 68,
+		DTW = 69, INW = 70, OTW = 71, RB_BOOL = 72, RB_INT32 = 73, RB_FLOAT = 74, RB_UINT32 = 75, ROM = 76,
+		RAM = 77, TR = 78, TS = 79, UByte = 80, UInt16 = 81, UInt32 = 82, UWord = 83, VZ = 84, YCAN = 85,
+		v0 = 86, vAddress = 87, vFloatDouble = 88, vS = 89, vVoMultidimensional = 90, vVz = 91, Ix_Injection = 92,
+		Ix_OVERFLOW = 93,
 	}
   ///<summary> 信号のデータの種類を列挙します。 </summary>
 	public enum Enum_IValDataType
@@ -49,6 +55,12 @@ namespace Draverio.Common.Programs.Values
 		/// A 64-bit word (030 ValInfo)
 		/// </summary>
 		LWORD,
+		// 038 compiler back end
+		Double,
+		Point,
+		ENUM,
+		WCHAR,
+		TIME,
 	}
 	/// <summary>
 	/// Describes one signal kind: the range of addresses it covers, its extended range and how its
