@@ -2,6 +2,7 @@ using Draverio.Common;
 using Draverio.Common.Collection;
 using Draverio.Common.Compile;
 using Draverio.Common.Compile.DirectlyAsse;
+using Draverio.Common.Files;
 using Draverio.Common.Compile.DirectlyAsse.Funcs;
 using Draverio.Common.Compile.DirectlyAsse.Values;
 using Draverio.Common.Compile.DirectlyAsse.Vars;
@@ -1141,7 +1142,7 @@ namespace Draverio.Core.DirectlyAsse
                     thumb.Operands.Add("r0");
                     ts.Add(thumb);
 
-                    thumb = new DAThumb(Enum_DAThumb.B, condition: Enum_DAThumb_Condition.LT);
+                    thumb = new DAThumb(Enum_DAThumb.B, _enumcond: Enum_DAThumb_Condition.LT);
                     thumb.Operands.Add(cmphastr);
                     ts.Add(thumb);
 
@@ -1150,7 +1151,7 @@ namespace Draverio.Core.DirectlyAsse
                     thumb.Operands.Add("r1");
                     ts.Add(thumb);
 
-                    thumb = new DAThumb(Enum_DAThumb.B, condition: Enum_DAThumb_Condition.GE);
+                    thumb = new DAThumb(Enum_DAThumb.B, _enumcond: Enum_DAThumb_Condition.GE);
                     thumb.Operands.Add(cmphastr);
                     ts.Add(thumb);
 

@@ -13,7 +13,7 @@ namespace Draverio.Core.DirectlyAsse.Funcs
 		/// Returns null if the name is empty or is not an identifier: a letter or '_' first, then
 		/// only letters, digits and '_'.
 		/// </summary>
-		public static DAFuncAddress Create(string name, uint address, uint size)
+		public static DAFuncAddress Create(string name, uint address, uint size = 0)
 		{
 			// Clears the Thumb bit of odd addresses unless the device is RT1061. This also happens
 			// when Device is null. For example, 0x1001 becomes 0x1000.

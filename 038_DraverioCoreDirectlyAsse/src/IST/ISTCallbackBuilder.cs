@@ -143,7 +143,7 @@ namespace Draverio.Core.DirectlyAsse.IST
 
 				outlist.Add(wordZone);
 
-				return coder.Create(null, labelName, outlist);
+				return coder.Create(null, labelName, outlist, false);
 			}
 			catch (Exception ex)
 			{
@@ -220,7 +220,7 @@ namespace Draverio.Core.DirectlyAsse.IST
 
 				outlist.Add(wordZone);
 
-				return coder.Create(null, labelName, outlist);
+				return coder.Create(null, labelName, outlist, false);
 			}
 			catch (Exception ex)
 			{
@@ -477,7 +477,7 @@ namespace Draverio.Core.DirectlyAsse.IST
 
 				outlist.Add(wordZone);
 
-				return coder.Create(null, labelName, outlist);
+				return coder.Create(null, labelName, outlist, false);
 			}
 			catch (Exception ex)
 			{

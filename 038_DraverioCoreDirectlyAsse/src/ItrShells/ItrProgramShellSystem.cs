@@ -88,7 +88,7 @@ namespace Draverio.Core.DirectlyAsse.ItrShells
             if (unit.Type is ILadUnitTypeCallOrAtch)
                 astr = ((ILadUnitTypeCallOrAtch)unit.Type).AtchEntry;
 
-            Lad lad = new Lad(pro);
+            Lad lad = new Lad(pro, false);
             LadNet net = new LadNet(lad);
 
             net.ID = 0;
@@ -165,7 +165,7 @@ namespace Draverio.Core.DirectlyAsse.ItrShells
 
             string astr = item.Call.ToCName(item);
 
-            Lad lad = new Lad(Common.App.MC.Pro as Project);
+            Lad lad = new Lad(Common.App.MC.Pro as Project, false);
             LadNet net = new LadNet(lad);
 
             net.ID = 0;
@@ -747,7 +747,7 @@ namespace Draverio.Core.DirectlyAsse.ItrShells
                                                 inva ?
                                                 DALadDisasmUnit.GetAddressSymbol(0, na, entry, unit.Parent as LadNet)
                                                 :
-                                                DALadDisasmUnit.GetValueSymbol(0, na, entry, unit.Parent as LadNet, ctt.Dat.E);
+                                                DALadDisasmUnit.GetValueSymbol(0, na, entry, unit.Parent as LadNet, ctt.Dat.E, false);
                                             ct.Text = str;
                                             break;
                                         }

@@ -699,7 +699,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                     if (unitexe.CondStatus.Count() > 0)
                     {
                         DAThumb thumb = null;
-                        DAGlobalOccupied occupied = new DAGlobalOccupied(null);
+                        DAGlobalOccupied occupied = new DAGlobalOccupied((ILadUnit)null);
 
                         // A backend may supply its own register for the active signal. Otherwise
                         // r8 is reserved and CondStatus[0] is loaded into it.

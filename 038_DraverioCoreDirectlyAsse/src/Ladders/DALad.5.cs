@@ -309,7 +309,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 			foreach (var ba in bookats)
 			{
 				var oindex = ba.ThumbIndex;
-				foreach (var list in exectx.ThumbUnindics.Reverse())
+				foreach (var list in exectx.ThumbUnindics.AsEnumerable().Reverse())
 				{
 					if (oindex >= 0 && oindex < list.Count())
 						oindex = list[oindex];
@@ -323,7 +323,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 			{
 				var zoneOriIndex = ba2lad.ZoneThumbIndex;
 				var ba2ladOriIndex = ba2lad.ThumbIndex + zoneOriIndex;
-				foreach (var list in exectx.ThumbUnindics.Reverse())
+				foreach (var list in exectx.ThumbUnindics.AsEnumerable().Reverse())
 				{
 					if (zoneOriIndex >= 0 && zoneOriIndex < list.Count())
 						zoneOriIndex = list[zoneOriIndex];

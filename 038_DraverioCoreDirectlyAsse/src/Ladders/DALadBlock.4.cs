@@ -475,7 +475,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
         {
             // With the address flag, the value's address is loaded and the value itself is not. In
             // the core-register path, this check is made before the constant check.
-            if ((cpara.E & Enum_LadUnitCPara.Address) != 0)
+            if ((cpara.E & Enum_ILadUnitCPara.Pointer) != 0)
             {
                 BuildThumbAddress(list, exectx, val, rid);
                 return;
@@ -488,7 +488,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             }
 
             // With the array-index flag, the index is computed with offset 0.
-            if ((cpara.E & Enum_LadUnitCPara.ArrayIndex) != 0)
+            if ((cpara.E & Enum_ILadUnitCPara.Index) != 0)
             {
                 BuildThumbIndex(list, exectx, val, rid, 0);
                 return;
@@ -508,13 +508,13 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                 return;
             }
 
-            if ((cpara.E & Enum_LadUnitCPara.Address) != 0)
+            if ((cpara.E & Enum_ILadUnitCPara.Pointer) != 0)
             {
                 BuildThumbAddressSi(list, exectx, val, rid, sid);
                 return;
             }
 
-            if ((cpara.E & Enum_LadUnitCPara.ArrayIndex) != 0)
+            if ((cpara.E & Enum_ILadUnitCPara.Index) != 0)
             {
                 BuildThumbIndexSi(list, exectx, val, rid, 0, sid);
                 return;

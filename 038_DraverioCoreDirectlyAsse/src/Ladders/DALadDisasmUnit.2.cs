@@ -76,7 +76,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                     // Table-driven unit types take precedence over every hard-coded call name
                     // further down. The first call name found in the table decides the unit, and
                     // the method returns after building it.
-                    if (this.UnitTypeOfCallnames.TryGetValue(callname, out unittype))
+                    if (UnitTypeOfCallnames.TryGetValue(callname, out unittype))
                     {
                         ILadUnitCType ctype = unittype.CTypeFinal;
                         ILadUnitCPara unitcpara = ctype[ctype.CallOutput];
@@ -101,7 +101,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                             // A float input travels in a VFP register only when the CPU property
                             // UseVFPRegister is true and the parameter is neither memory-in nor
                             // memory-out. Every other input is taken from the call's Items list.
-                            bool isvfpinput = (hasvfpregister && valtype != null && valtype.Dat.E == Enum_IValDataType.FLOAT && ((paraty.E & (Enum_ILadUnitCParaType.Memoryin | Enum_ILadUnitCParaType.Memoryout)) == 0));
+                            bool isvfpinput = (hasvfpregister && valtype != null && valtype.Dat.E == Enum_IValDataType.FLOAT && ((paraty.E & (Enum_ILadUnitCPara.IN | Enum_ILadUnitCPara.OUT)) == 0));
 
                             string argtext = string.Empty; // 函数参数文本
 
@@ -162,7 +162,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                     tempitems.Add(actinin.Items[k]);
                                 }
 
-                                outputtext = this.GetCallOutputSymbol(ctype.CallOutput, calltext, tempitems, entry, net);
+                                outputtext = GetCallOutputSymbol(ctype.CallOutput, calltext, tempitems, entry, net);
 
                                 if (!string.IsNullOrEmpty(outputtext))
                                 {
@@ -175,7 +175,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                             {
                                 foreach (DADAmulateAction action in storeactions)
                                 {
-                                    outputtext = this.GetAddressSymbol(ctype.CallOutput, action.Items[1], entry, net);
+                                    outputtext = GetAddressSymbol(ctype.CallOutput, action.Items[1], entry, net);
                                     if (!string.IsNullOrEmpty(outputtext))
                                     {
                                         // Symbols starting with "_global" are not accepted as the
@@ -247,7 +247,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                     // A store's destination is resolved against the callee's
                                     // argument context and the current stack pointer index. This
                                     // tells which argument the store fills.
-                                    string leftaddrsymbol = this.GetCalledAddressSymbol(action.Items[1], dalad.ArgCtx, this.spi);
+                                    string leftaddrsymbol = GetCalledAddressSymbol(action.Items[1], dalad.ArgCtx, this.spi);
 
                                     bool reverse = false;
                                     // When the destination is not a callee argument and the stored
@@ -258,7 +258,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                         vValue.E == Enum_DADAmulateValue.MemoryLoad)
                                     {
                                         vValue = action.Items[1];
-                                        leftaddrsymbol = this.GetCalledAddressSymbol(action.Items[0].Items[0], dalad.ArgCtx, this.spi);
+                                        leftaddrsymbol = GetCalledAddressSymbol(action.Items[0].Items[0], dalad.ArgCtx, this.spi);
                                         reverse = true;
                                     }
 
@@ -309,11 +309,11 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                                         // formatted for the argument's data type.
                                                         if (type.Arg.IsRealize)
                                                         {
-                                                            text = this.GetAddressSymbol(0, vValue, entry, net);
+                                                            text = GetAddressSymbol(0, vValue, entry, net);
                                                         }
                                                         else
                                                         {
-                                                            text = reverse ? this.GetAddressSymbol(0, vValue, entry, net) : this.GetValueSymbol(0, vValue, entry, net, ((ILadValType)type).Dat.E);
+                                                            text = reverse ? GetAddressSymbol(0, vValue, entry, net) : this.GetValueSymbol(0, vValue, entry, net, ((ILadValType)type).Dat.E);
                                                         }
                                                         break;
                                                 }
@@ -343,7 +343,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                     {
                         List<string> argtexts = new List<string>();
                         // The output index is taken from Items[1] relative to the Y memory base.
-                        argtexts.Add(this.GetValueIndexSymbol(1, callaction.Items[1], entry, net, ValBaseType.Get(Enum_IValBaseType.Y), 0, 1));
+                        argtexts.Add(GetValueIndexSymbol(1, callaction.Items[1], entry, net, ValBaseType.Get(Enum_IValBaseType.Y), 0, 1));
 
                         this.BuildOne(net, Enum_ILadUnitType.OUTP, argtexts.ToArray());
                         return;
@@ -362,8 +362,8 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                         // used here. The first two are values and the last two are addresses.
                         argtexts.Add(this.GetValueSymbol(0, callaction.Items[2], entry, net, Enum_IValDataType.WORD));
                         argtexts.Add(this.GetValueSymbol(1, callaction.Items[3], entry, net, Enum_IValDataType.WORD));
-                        argtexts.Add(this.GetAddressSymbol(2, callaction.Items[4], entry, net));
-                        argtexts.Add(this.GetAddressSymbol(3, callaction.Items[5], entry, net));
+                        argtexts.Add(GetAddressSymbol(2, callaction.Items[4], entry, net));
+                        argtexts.Add(GetAddressSymbol(3, callaction.Items[5], entry, net));
 
                         // Only these two names reach this point, so exactly one of the two
                         // branches builds the unit.
@@ -393,9 +393,9 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                         List<string> argtexts = new List<string>();
                         // As with the master calls, arguments start at Items[2].
                         argtexts.Add(this.GetValueSymbol(0, callaction.Items[2], entry, net, Enum_IValDataType.WORD));
-                        argtexts.Add(this.GetAddressSymbol(1, callaction.Items[3], entry, net));
-                        argtexts.Add(this.GetAddressSymbol(2, callaction.Items[4], entry, net));
-                        argtexts.Add(this.GetAddressSymbol(3, callaction.Items[5], entry, net));
+                        argtexts.Add(GetAddressSymbol(1, callaction.Items[3], entry, net));
+                        argtexts.Add(GetAddressSymbol(2, callaction.Items[4], entry, net));
+                        argtexts.Add(GetAddressSymbol(3, callaction.Items[5], entry, net));
 
                         if (callname == "_CI_SDO_MODBUS")
                         {
@@ -421,14 +421,14 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                         {
                             List<string> argtexts = new List<string>();
                             argtexts.Add(this.GetValueSymbol(0, callaction.Items[2], entry, net, Enum_IValDataType.WORD));  // 波特率 
-                            argtexts.Add(this.GetAddressSymbol(1, callaction.Items[3], entry, net));                        // 设备号
+                            argtexts.Add(GetAddressSymbol(1, callaction.Items[3], entry, net));                        // 设备号
 
                             argtexts.Add(this.GetValueSymbol(2, callaction.Items[4], entry, net, Enum_IValDataType.DWORD));   // 编码器状态元件
                             argtexts.Add(this.GetValueSymbol(3, callaction.Items[5], entry, net, Enum_IValDataType.DWORD));   // 编码器的位数
 
                             // Parameter 4 and Items[6] are not read. Parameter 5 takes the address
                             // in Items[7].
-                            argtexts.Add(this.GetAddressSymbol(5, callaction.Items[7], entry, net));                        // 编码器数据存储
+                            argtexts.Add(GetAddressSymbol(5, callaction.Items[7], entry, net));                        // 编码器数据存储
                             tpss.Add(argtexts.ToArray());
                         }
                     }
@@ -506,7 +506,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                     rindex++;
                                     if(rindex >= 0 && rindex < callaction.Items.Count())
                                     {
-                                        canmod_check_notassert_Y = this.GetAddressSymbol(0, callaction.Items[rindex], entry, net);
+                                        canmod_check_notassert_Y = GetAddressSymbol(0, callaction.Items[rindex], entry, net);
                                     }
                                 }
                             }
@@ -537,7 +537,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                     }
                                     else
                                     {
-                                        bitsymbol = this.GetAddressSymbol(0, callaction.Items[1], entry, net);
+                                        bitsymbol = GetAddressSymbol(0, callaction.Items[1], entry, net);
                                     }
                                     valsymbol = this.GetValueSymbol(1, callaction.Items[2], entry, net, Enum_IValDataType.WORD);
                                     this.BuildOne(net, Enum_ILadUnitType.BITATOB, bitsymbol, valsymbol);
@@ -554,7 +554,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                     }
                                     else
                                     {
-                                        bitsymbol = this.GetAddressSymbol(0, callaction.Items[1], entry, net);
+                                        bitsymbol = GetAddressSymbol(0, callaction.Items[1], entry, net);
                                     }
                                     valsymbol = this.GetValueSymbol(1, callaction.Items[2], entry, net, Enum_IValDataType.WORD);
                                     this.BuildOne(net, Enum_ILadUnitType.BITATNB, bitsymbol, valsymbol);
@@ -580,18 +580,18 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                         switch (callname)
                         {
                             case "OutputIm_Y":
-                                filesymbol = this.GetValueIndexSymbol(0, callaction.Items[1], entry, net, baseofy, 0, 1);
+                                filesymbol = GetValueIndexSymbol(0, callaction.Items[1], entry, net, baseofy, 0, 1);
                                 this.BuildOne(net, Enum_ILadUnitType.OUTIM, filesymbol);
                                 return;
 
                             case "_imyset":
-                                filesymbol = this.GetValueIndexSymbol(0, callaction.Items[1], entry, net, baseofy, 0, 1);
+                                filesymbol = GetValueIndexSymbol(0, callaction.Items[1], entry, net, baseofy, 0, 1);
                                 valsymbol = this.GetValueSymbol(1, callaction.Items[2], entry, net, Enum_IValDataType.WORD);
                                 this.BuildOne(net, Enum_ILadUnitType.SETIM, filesymbol, valsymbol);
                                 return;
 
                             case "_imyrst":
-                                filesymbol = this.GetValueIndexSymbol(0, callaction.Items[1], entry, net, baseofy, 0, 1);
+                                filesymbol = GetValueIndexSymbol(0, callaction.Items[1], entry, net, baseofy, 0, 1);
                                 valsymbol = this.GetValueSymbol(1, callaction.Items[2], entry, net, Enum_IValDataType.WORD);
                                 this.BuildOne(net, Enum_ILadUnitType.RSTIM, filesymbol, valsymbol);
                                 return;
@@ -613,15 +613,15 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                         switch (callname)
                         {
                             case "_mvwblk":
-                                srcsymbol = this.GetAddressSymbol(0, callaction.Items[1], entry, net);
-                                dessymbol = this.GetAddressSymbol(1, callaction.Items[2], entry, net);
+                                srcsymbol = GetAddressSymbol(0, callaction.Items[1], entry, net);
+                                dessymbol = GetAddressSymbol(1, callaction.Items[2], entry, net);
                                 numsymbol = this.GetValueSymbol(2, callaction.Items[3], entry, net, Enum_IValDataType.WORD);
                                 this.BuildOne(net, Enum_ILadUnitType.MVBLK, srcsymbol, dessymbol, numsymbol);
                                 return;
 
                             case "_mvdblk":
-                                srcsymbol = this.GetAddressSymbol(0, callaction.Items[1], entry, net);
-                                dessymbol = this.GetAddressSymbol(1, callaction.Items[2], entry, net);
+                                srcsymbol = GetAddressSymbol(0, callaction.Items[1], entry, net);
+                                dessymbol = GetAddressSymbol(1, callaction.Items[2], entry, net);
                                 numsymbol = this.GetValueSymbol(2, callaction.Items[3], entry, net, Enum_IValDataType.WORD);
                                 this.BuildOne(net, Enum_ILadUnitType.MVDBLK, srcsymbol, dessymbol, numsymbol);
                                 return;
@@ -629,14 +629,14 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                             // word form uses Short and the double form uses Int.
                             case "_fmovw":
                                 srcsymbol = this.GetValueSymbol(0, callaction.Items[1], entry, net, Enum_IValDataType.WORD);
-                                dessymbol = this.GetAddressSymbol(1, callaction.Items[2], entry, net);
+                                dessymbol = GetAddressSymbol(1, callaction.Items[2], entry, net);
                                 numsymbol = this.GetValueSymbol(2, callaction.Items[3], entry, net, Enum_IValDataType.WORD);
                                 this.BuildOne(net, Enum_ILadUnitType.FMOV, srcsymbol, dessymbol, numsymbol);
                                 return;
 
                             case "_fmovd":
                                 srcsymbol = this.GetValueSymbol(0, callaction.Items[1], entry, net, Enum_IValDataType.DWORD);
-                                dessymbol = this.GetAddressSymbol(1, callaction.Items[2], entry, net);
+                                dessymbol = GetAddressSymbol(1, callaction.Items[2], entry, net);
                                 numsymbol = this.GetValueSymbol(2, callaction.Items[3], entry, net, Enum_IValDataType.WORD);
                                 this.BuildOne(net, Enum_ILadUnitType.FMOVD, srcsymbol, dessymbol, numsymbol);
                                 return;
@@ -656,20 +656,20 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                         switch (callname)
                         {
                             case "_xchw":
-                                ar = this.GetAddressSymbol(0, callaction.Items[1], entry, net);
-                                br = this.GetAddressSymbol(1, callaction.Items[2], entry, net);
+                                ar = GetAddressSymbol(0, callaction.Items[1], entry, net);
+                                br = GetAddressSymbol(1, callaction.Items[2], entry, net);
                                 this.BuildOne(net, Enum_ILadUnitType.XCH, ar, br);
                                 return;
 
                             case "_xchd":
-                                ar = this.GetAddressSymbol(0, callaction.Items[1], entry, net);
-                                br = this.GetAddressSymbol(1, callaction.Items[2], entry, net);
+                                ar = GetAddressSymbol(0, callaction.Items[1], entry, net);
+                                br = GetAddressSymbol(1, callaction.Items[2], entry, net);
                                 this.BuildOne(net, Enum_ILadUnitType.XCHD, ar, br);
                                 return;
 
                             case "_xchf":
-                                ar = this.GetAddressSymbol(0, callaction.Items[1], entry, net);
-                                br = this.GetAddressSymbol(1, callaction.Items[2], entry, net);
+                                ar = GetAddressSymbol(0, callaction.Items[1], entry, net);
+                                br = GetAddressSymbol(1, callaction.Items[2], entry, net);
                                 this.BuildOne(net, Enum_ILadUnitType.XCHF, ar, br);
                                 return;
 
@@ -679,11 +679,11 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                 tempitems.Clear();
                                 tempitems.Add(callaction.Items[1]);
                                 tempitems.Add(callaction.Items[2]);
-                                ar = this.GetBitWordSymbol(0, tempitems, entry, net);
+                                ar = GetBitWordSymbol(0, tempitems, entry, net);
                                 tempitems.Clear();
                                 tempitems.Add(callaction.Items[3]);
                                 tempitems.Add(callaction.Items[4]);
-                                br = this.GetBitWordSymbol(1, tempitems, entry, net);
+                                br = GetBitWordSymbol(1, tempitems, entry, net);
                                 this.BuildOne(net, Enum_ILadUnitType.XCH, ar, br);
                                 return;
 
@@ -691,11 +691,11 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                 tempitems.Clear();
                                 tempitems.Add(callaction.Items[1]);
                                 tempitems.Add(callaction.Items[2]);
-                                ar = this.GetBitWordSymbol(0, tempitems, entry, net);
+                                ar = GetBitWordSymbol(0, tempitems, entry, net);
                                 tempitems.Clear();
                                 tempitems.Add(callaction.Items[3]);
                                 tempitems.Add(callaction.Items[4]);
-                                br = this.GetBitWordSymbol(1, tempitems, entry, net);
+                                br = GetBitWordSymbol(1, tempitems, entry, net);
                                 this.BuildOne(net, Enum_ILadUnitType.XCHD, ar, br);
                                 return;
 
@@ -703,8 +703,8 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                 tempitems.Clear();
                                 tempitems.Add(callaction.Items[1]);
                                 tempitems.Add(callaction.Items[2]);
-                                ar = this.GetBitWordSymbol(0, tempitems, entry, net);
-                                br = this.GetAddressSymbol(1, callaction.Items[3], entry, net);
+                                ar = GetBitWordSymbol(0, tempitems, entry, net);
+                                br = GetAddressSymbol(1, callaction.Items[3], entry, net);
                                 this.BuildOne(net, Enum_ILadUnitType.XCH, ar, br);
                                 return;
 
@@ -712,8 +712,8 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                 tempitems.Clear();
                                 tempitems.Add(callaction.Items[1]);
                                 tempitems.Add(callaction.Items[2]);
-                                ar = this.GetBitWordSymbol(0, tempitems, entry, net);
-                                br = this.GetAddressSymbol(1, callaction.Items[3], entry, net);
+                                ar = GetBitWordSymbol(0, tempitems, entry, net);
+                                br = GetAddressSymbol(1, callaction.Items[3], entry, net);
                                 this.BuildOne(net, Enum_ILadUnitType.XCHD, ar, br);
                                 return;
                         }
@@ -735,14 +735,14 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                             // The first switch collects the operands. The second switch builds
                             // WSUM for both encoder forms, so the two must list the same names.
                             case "_enco_b":
-                                valsymbol = this.GetAddressSymbol(0, callaction.Items[1], entry, net);
+                                valsymbol = GetAddressSymbol(0, callaction.Items[1], entry, net);
                                 numsymbol = this.GetValueSymbol(2, callaction.Items[2], entry, net, Enum_IValDataType.WORD);
                                 break;
                             case "_enco_w":
                                 tempitems.Clear();
                                 tempitems.Add(callaction.Items[1]);
                                 tempitems.Add(callaction.Items[2]);
-                                valsymbol = this.GetWordBitSymbol(0, tempitems, entry, net);
+                                valsymbol = GetWordBitSymbol(0, tempitems, entry, net);
                                 numsymbol = this.GetValueSymbol(2, callaction.Items[3], entry, net, Enum_IValDataType.WORD);
                                 break;
                         }
@@ -764,7 +764,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                             tempitems.Clear();
                                             tempitems.Add(callaction.Items[1]);
                                             tempitems.Add(callaction.Items[2]);
-                                            sumsymbol = this.GetCallOutputSymbol(-1, name, tempitems, entry, net);
+                                            sumsymbol = GetCallOutputSymbol(-1, name, tempitems, entry, net);
                                         }
                                     }
 
@@ -774,7 +774,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                     {
                                         foreach (DADAmulateAction action in storeactions)
                                         {
-                                            string output = this.GetAddressSymbol(-1, action.Items[1], entry, net);
+                                            string output = GetAddressSymbol(-1, action.Items[1], entry, net);
 
                                             if (!string.IsNullOrEmpty(output) && !output.StartsWith("_global"))
                                             {
@@ -805,7 +805,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                 ar = this.GetValueSymbol(0, callaction.Items[1], entry, net, Enum_IValDataType.WORD);
                                 // For the byte form, the destination is resolved with parameter
                                 // index 0, while the word form below uses 1.
-                                br = this.GetAddressSymbol(0, callaction.Items[2], entry, net);
+                                br = GetAddressSymbol(0, callaction.Items[2], entry, net);
                                 cr = this.GetValueSymbol(2, callaction.Items[3], entry, net, Enum_IValDataType.WORD);
                                 this.BuildOne(net, Enum_ILadUnitType.DECO, ar, br, cr);
                                 return;
@@ -816,7 +816,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                 tempitems.Add(callaction.Items[3]);
 
                                 ar = this.GetValueSymbol(0, callaction.Items[1], entry, net, Enum_IValDataType.WORD);
-                                br = this.GetWordBitSymbol(1, tempitems, entry, net);
+                                br = GetWordBitSymbol(1, tempitems, entry, net);
                                 cr = this.GetValueSymbol(2, callaction.Items[4], entry, net, Enum_IValDataType.WORD);
                                 this.BuildOne(net, Enum_ILadUnitType.DECO, ar, br, cr);
                                 return;
@@ -839,8 +839,8 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                         {
                             case "_bitshl":
                             case "_bitshr":
-                                ar = this.GetAddressSymbol(0, callaction.Items[1], entry, net);
-                                br = this.GetAddressSymbol(1, callaction.Items[2], entry, net);
+                                ar = GetAddressSymbol(0, callaction.Items[1], entry, net);
+                                br = GetAddressSymbol(1, callaction.Items[2], entry, net);
                                 cr = this.GetValueSymbol(2, callaction.Items[3], entry, net, Enum_IValDataType.WORD);
                                 dr = this.GetValueSymbol(3, callaction.Items[4], entry, net, Enum_IValDataType.WORD);
                                 if (callname.Equals("_bitshl"))
@@ -858,8 +858,8 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                 tempitems.Clear();
                                 tempitems.Add(callaction.Items[1]);
                                 tempitems.Add(callaction.Items[2]);
-                                ar = this.GetWordBitSymbol(0, tempitems, entry, net);
-                                br = this.GetAddressSymbol(1, callaction.Items[3], entry, net);
+                                ar = GetWordBitSymbol(0, tempitems, entry, net);
+                                br = GetAddressSymbol(1, callaction.Items[3], entry, net);
                                 cr = this.GetValueSymbol(2, callaction.Items[4], entry, net, Enum_IValDataType.WORD);
                                 dr = this.GetValueSymbol(3, callaction.Items[5], entry, net, Enum_IValDataType.WORD);
                                 if (callname.Equals("_shl_wbit_to_bit"))
@@ -875,11 +875,11 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                             case "_shl_bit_to_wbit":
                             case "_shr_bit_to_wbit":
                                 // The bit source here uses parameter index 1, not 0.
-                                ar = this.GetAddressSymbol(1, callaction.Items[1], entry, net);
+                                ar = GetAddressSymbol(1, callaction.Items[1], entry, net);
                                 tempitems.Clear();
                                 tempitems.Add(callaction.Items[2]);
                                 tempitems.Add(callaction.Items[3]);
-                                br = this.GetWordBitSymbol(1, tempitems, entry, net);
+                                br = GetWordBitSymbol(1, tempitems, entry, net);
                                 cr = this.GetValueSymbol(2, callaction.Items[4], entry, net, Enum_IValDataType.WORD);
                                 dr = this.GetValueSymbol(3, callaction.Items[5], entry, net, Enum_IValDataType.WORD);
                                 if (callname.Equals("_shl_bit_to_wbit"))
@@ -897,11 +897,11 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                 tempitems.Clear();
                                 tempitems.Add(callaction.Items[1]);
                                 tempitems.Add(callaction.Items[2]);
-                                ar = this.GetWordBitSymbol(0, tempitems, entry, net);
+                                ar = GetWordBitSymbol(0, tempitems, entry, net);
                                 tempitems.Clear();
                                 tempitems.Add(callaction.Items[3]);
                                 tempitems.Add(callaction.Items[4]);
-                                br = this.GetWordBitSymbol(1, tempitems, entry, net);
+                                br = GetWordBitSymbol(1, tempitems, entry, net);
                                 cr = this.GetValueSymbol(2, callaction.Items[5], entry, net, Enum_IValDataType.WORD);
                                 dr = this.GetValueSymbol(3, callaction.Items[6], entry, net, Enum_IValDataType.WORD);
                                 if (callname.Equals("_shl_wbit_to_wbit"))
@@ -946,7 +946,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 
                         if (ctutype != Enum_ILadUnitType.NULL)
                         {
-                            gateway = this.GetValueIndexSymbol(0, callaction.Items[2], entry, net, baseofc, 0, 1);
+                            gateway = GetValueIndexSymbol(0, callaction.Items[2], entry, net, baseofc, 0, 1);
                             grval = this.GetValueSymbol(1, callaction.Items[3], entry, net, Enum_IValDataType.DWORD);
 
                             this.BuildOne(net, ctutype, gateway, grval);
@@ -976,29 +976,29 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                             case "_cmpw":
                                 ar = this.GetValueSymbol(0, callaction.Items[1], entry, net, Enum_IValDataType.WORD);
                                 br = this.GetValueSymbol(1, callaction.Items[2], entry, net, Enum_IValDataType.WORD);
-                                cr = this.GetAddressSymbol(2, callaction.Items[3], entry, net);
+                                cr = GetAddressSymbol(2, callaction.Items[3], entry, net);
                                 this.BuildOne(net, Enum_ILadUnitType.CMP, ar, br, cr);
                                 return;
 
                             case "_cmpd":
                                 ar = this.GetValueSymbol(0, callaction.Items[1], entry, net, Enum_IValDataType.DWORD);
                                 br = this.GetValueSymbol(1, callaction.Items[2], entry, net, Enum_IValDataType.DWORD);
-                                cr = this.GetAddressSymbol(2, callaction.Items[3], entry, net);
+                                cr = GetAddressSymbol(2, callaction.Items[3], entry, net);
                                 this.BuildOne(net, Enum_ILadUnitType.CMPD, ar, br, cr);
                                 return;
 
                             case "_cmpf":
                                 if (hasvfpregister)
                                 {
-                                    ar = this.GetAddressSymbol(0, callaction.Items[1], entry, net);
-                                    br = this.GetAddressSymbol(1, callaction.Items[2], entry, net);
-                                    cr = this.GetAddressSymbol(2, callaction.Items[3], entry, net);
+                                    ar = GetAddressSymbol(0, callaction.Items[1], entry, net);
+                                    br = GetAddressSymbol(1, callaction.Items[2], entry, net);
+                                    cr = GetAddressSymbol(2, callaction.Items[3], entry, net);
                                 }
                                 else
                                 {
                                     ar = this.GetValueSymbol(0, callaction.Items[1], entry, net, Enum_IValDataType.FLOAT);
                                     br = this.GetValueSymbol(1, callaction.Items[2], entry, net, Enum_IValDataType.FLOAT);
-                                    cr = this.GetAddressSymbol(2, callaction.Items[3], entry, net);
+                                    cr = GetAddressSymbol(2, callaction.Items[3], entry, net);
                                 }
                                 this.BuildOne(net, Enum_ILadUnitType.CMPF, ar, br, cr);
                                 return;
@@ -1007,7 +1007,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                 ar = this.GetValueSymbol(0, callaction.Items[1], entry, net, Enum_IValDataType.WORD);
                                 br = this.GetValueSymbol(1, callaction.Items[2], entry, net, Enum_IValDataType.WORD);
                                 cr = this.GetValueSymbol(2, callaction.Items[3], entry, net, Enum_IValDataType.WORD);
-                                dr = this.GetAddressSymbol(3, callaction.Items[4], entry, net);
+                                dr = GetAddressSymbol(3, callaction.Items[4], entry, net);
                                 this.BuildOne(net, Enum_ILadUnitType.ZCP, ar, br, cr, dr);
                                 return;
 
@@ -1015,24 +1015,24 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                 ar = this.GetValueSymbol(0, callaction.Items[1], entry, net, Enum_IValDataType.DWORD);
                                 br = this.GetValueSymbol(1, callaction.Items[2], entry, net, Enum_IValDataType.DWORD);
                                 cr = this.GetValueSymbol(2, callaction.Items[3], entry, net, Enum_IValDataType.DWORD);
-                                dr = this.GetAddressSymbol(3, callaction.Items[4], entry, net);
+                                dr = GetAddressSymbol(3, callaction.Items[4], entry, net);
                                 this.BuildOne(net, Enum_ILadUnitType.ZCPD, ar, br, cr, dr);
                                 return;
 
                             case "_zcpf":
                                 if (hasvfpregister)
                                 {
-                                    ar = this.GetAddressSymbol(0, callaction.Items[1], entry, net);
-                                    br = this.GetAddressSymbol(1, callaction.Items[2], entry, net);
-                                    cr = this.GetAddressSymbol(2, callaction.Items[3], entry, net);
-                                    dr = this.GetAddressSymbol(3, callaction.Items[4], entry, net);
+                                    ar = GetAddressSymbol(0, callaction.Items[1], entry, net);
+                                    br = GetAddressSymbol(1, callaction.Items[2], entry, net);
+                                    cr = GetAddressSymbol(2, callaction.Items[3], entry, net);
+                                    dr = GetAddressSymbol(3, callaction.Items[4], entry, net);
                                 }
                                 else
                                 {
                                     ar = this.GetValueSymbol(0, callaction.Items[1], entry, net, Enum_IValDataType.FLOAT);
                                     br = this.GetValueSymbol(1, callaction.Items[2], entry, net, Enum_IValDataType.FLOAT);
                                     cr = this.GetValueSymbol(2, callaction.Items[3], entry, net, Enum_IValDataType.FLOAT);
-                                    dr = this.GetAddressSymbol(3, callaction.Items[4], entry, net);
+                                    dr = GetAddressSymbol(3, callaction.Items[4], entry, net);
                                 }
                                 this.BuildOne(net, Enum_ILadUnitType.ZCPF, ar, br, cr, dr);
                                 return;
@@ -1045,7 +1045,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                 tempitems.Clear();
                                 tempitems.Add(callaction.Items[3]);
                                 tempitems.Add(callaction.Items[4]);
-                                cr = this.GetWordBitSymbol(2, tempitems, entry, net);
+                                cr = GetWordBitSymbol(2, tempitems, entry, net);
                                 this.BuildOne(net, Enum_ILadUnitType.CMP, ar, br, cr);
                                 return;
 
@@ -1055,19 +1055,19 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                 tempitems.Clear();
                                 tempitems.Add(callaction.Items[3]);
                                 tempitems.Add(callaction.Items[4]);
-                                cr = this.GetWordBitSymbol(2, tempitems, entry, net);
+                                cr = GetWordBitSymbol(2, tempitems, entry, net);
                                 this.BuildOne(net, Enum_ILadUnitType.CMPD, ar, br, cr);
                                 return;
 
                             case "_cmpf_wbit":
                                 if (hasvfpregister)
                                 {
-                                    ar = this.GetAddressSymbol(0, callaction.Items[1], entry, net);
-                                    br = this.GetAddressSymbol(1, callaction.Items[2], entry, net);
+                                    ar = GetAddressSymbol(0, callaction.Items[1], entry, net);
+                                    br = GetAddressSymbol(1, callaction.Items[2], entry, net);
                                     tempitems.Clear();
                                     tempitems.Add(callaction.Items[3]);
                                     tempitems.Add(callaction.Items[4]);
-                                    cr = this.GetWordBitSymbol(2, tempitems, entry, net);
+                                    cr = GetWordBitSymbol(2, tempitems, entry, net);
                                 }
                                 else
                                 {
@@ -1076,7 +1076,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                     tempitems.Clear();
                                     tempitems.Add(callaction.Items[3]);
                                     tempitems.Add(callaction.Items[4]);
-                                    cr = this.GetWordBitSymbol(2, tempitems, entry, net);
+                                    cr = GetWordBitSymbol(2, tempitems, entry, net);
                                 }
                                 this.BuildOne(net, Enum_ILadUnitType.CMPF, ar, br, cr);
                                 return;
@@ -1088,7 +1088,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                 tempitems.Clear();
                                 tempitems.Add(callaction.Items[4]);
                                 tempitems.Add(callaction.Items[5]);
-                                dr = this.GetWordBitSymbol(3, tempitems, entry, net);
+                                dr = GetWordBitSymbol(3, tempitems, entry, net);
                                 this.BuildOne(net, Enum_ILadUnitType.ZCP, ar, br, cr, dr);
                                 return;
 
@@ -1099,20 +1099,20 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                 tempitems.Clear();
                                 tempitems.Add(callaction.Items[4]);
                                 tempitems.Add(callaction.Items[5]);
-                                dr = this.GetWordBitSymbol(3, tempitems, entry, net);
+                                dr = GetWordBitSymbol(3, tempitems, entry, net);
                                 this.BuildOne(net, Enum_ILadUnitType.ZCPD, ar, br, cr, dr);
                                 return;
 
                             case "_zcpf_wbit":
                                 if (hasvfpregister)
                                 {
-                                    ar = this.GetAddressSymbol(0, callaction.Items[1], entry, net);
-                                    br = this.GetAddressSymbol(1, callaction.Items[2], entry, net);
-                                    cr = this.GetAddressSymbol(2, callaction.Items[3], entry, net);
+                                    ar = GetAddressSymbol(0, callaction.Items[1], entry, net);
+                                    br = GetAddressSymbol(1, callaction.Items[2], entry, net);
+                                    cr = GetAddressSymbol(2, callaction.Items[3], entry, net);
                                     tempitems.Clear();
                                     tempitems.Add(callaction.Items[4]);
                                     tempitems.Add(callaction.Items[5]);
-                                    dr = this.GetWordBitSymbol(3, tempitems, entry, net);
+                                    dr = GetWordBitSymbol(3, tempitems, entry, net);
                                 }
                                 else
                                 {
@@ -1122,7 +1122,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                     tempitems.Clear();
                                     tempitems.Add(callaction.Items[4]);
                                     tempitems.Add(callaction.Items[5]);
-                                    dr = this.GetWordBitSymbol(3, tempitems, entry, net);
+                                    dr = GetWordBitSymbol(3, tempitems, entry, net);
                                 }
                                 this.BuildOne(net, Enum_ILadUnitType.ZCPF, ar, br, cr, dr);
                                 return;
@@ -1161,8 +1161,8 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 
                         if (type != Enum_ILadUnitType.NULL)
                         {
-                            string ar = this.GetAddressSymbol(0, callaction.Items[1], entry, net);
-                            string br = this.GetAddressSymbol(0, callaction.Items[2], entry, net);
+                            string ar = GetAddressSymbol(0, callaction.Items[1], entry, net);
+                            string br = GetAddressSymbol(0, callaction.Items[2], entry, net);
 
                             this.BuildOne(net, type, ar, br);
                         }
@@ -1180,7 +1180,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                             DASystem das = (DASystem)App.DAS;
                             uint itpraddr = 0;
                             // If the handler address is not an immediate, itpraddr stays 0.
-                            this.TryGetImme(0, callaction.Items[2], entry, out itpraddr);
+                            TryGetImme(0, callaction.Items[2], entry, out itpraddr);
 
                             // Addresses are compared with bit 0 cleared, so a Thumb-tagged 0x8001
                             // matches an entry at 0x8000.
@@ -1215,22 +1215,22 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                         switch (callname)
                         {
                             case "_trds":
-                                firstsymbol = this.GetAddressSymbol(0, callaction.Items[1], entry, net);
+                                firstsymbol = GetAddressSymbol(0, callaction.Items[1], entry, net);
                                 // _trds and _twrs both build StackIn.
                                 this.BuildOne(net, Enum_ILadUnitType.StackIn, firstsymbol);
                                 return;
                             case "_twrs":
-                                firstsymbol = this.GetAddressSymbol(0, callaction.Items[1], entry, net);
+                                firstsymbol = GetAddressSymbol(0, callaction.Items[1], entry, net);
                                 this.BuildOne(net, Enum_ILadUnitType.StackIn, firstsymbol);
                                 return;
                             case "_tsec":
-                                firstsymbol = this.GetAddressSymbol(0, callaction.Items[1], entry, net);
-                                secondsymbol = this.GetAddressSymbol(0, callaction.Items[2], entry, net);
+                                firstsymbol = GetAddressSymbol(0, callaction.Items[1], entry, net);
+                                secondsymbol = GetAddressSymbol(0, callaction.Items[2], entry, net);
                                 this.BuildOne(net, Enum_ILadUnitType.MC, firstsymbol, secondsymbol);
                                 return;
                             case "_rsec":
-                                firstsymbol = this.GetAddressSymbol(0, callaction.Items[1], entry, net);
-                                secondsymbol = this.GetAddressSymbol(0, callaction.Items[2], entry, net);
+                                firstsymbol = GetAddressSymbol(0, callaction.Items[1], entry, net);
+                                secondsymbol = GetAddressSymbol(0, callaction.Items[2], entry, net);
                                 this.BuildOne(net, Enum_ILadUnitType.MCR, firstsymbol, secondsymbol);
                                 return;
                         }
@@ -1252,8 +1252,8 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 
                             // lbn and lbv themselves are not used later. Only whether each operand
                             // is an immediate matters.
-                            bool lbni = this.TryGetImme(0, cpsr_value.Items[0], entry, out lbn);
-                            bool lbvi = this.TryGetImme(1, cpsr_value.Items[1], entry, out lbv);
+                            bool lbni = TryGetImme(0, cpsr_value.Items[0], entry, out lbn);
+                            bool lbvi = TryGetImme(1, cpsr_value.Items[1], entry, out lbv);
 
                             string
                                 firstaddr = null,
@@ -1446,8 +1446,8 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                         }
                         if (type != Enum_ILadUnitType.NULL)
                         {
-                            string ar = this.GetAddressSymbol(0, action.Items[1], entry, net);
-                            string br = this.GetAddressSymbol(1, action.Items[2], entry, net);
+                            string ar = GetAddressSymbol(0, action.Items[1], entry, net);
+                            string br = GetAddressSymbol(1, action.Items[2], entry, net);
 
                             this.BuildOne(net, type, ar, br);
                             return;
@@ -1470,8 +1470,8 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                             Enum_ILadUnitType ladtype = Enum_ILadUnitType.LDFEQ;
                             uint lbn = 0, lbv = 0;
 
-                            bool lbni = this.TryGetImme(0, cpsr_value.Items[0], entry, out lbn);
-                            bool lbvi = this.TryGetImme(1, cpsr_value.Items[1], entry, out lbv);
+                            bool lbni = TryGetImme(0, cpsr_value.Items[0], entry, out lbn);
+                            bool lbvi = TryGetImme(1, cpsr_value.Items[1], entry, out lbv);
 
                             string firstaddr = this.GetValueSymbol(0, cpsr_value.Items[0], entry, net, Enum_IValDataType.FLOAT);
                             string secondaddr = this.GetValueSymbol(1, cpsr_value.Items[1], entry, net, Enum_IValDataType.FLOAT);
@@ -1680,7 +1680,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                         tempitems.Add(callaction.Items[i]);
                                     }
 
-                                    string outsymbol = this.GetCallOutputSymbol(0, callname, tempitems, entry, net);
+                                    string outsymbol = GetCallOutputSymbol(0, callname, tempitems, entry, net);
                                     if (!string.IsNullOrEmpty(outsymbol))
                                     {
                                         if (hasrivet)
@@ -1697,7 +1697,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 
                                 foreach (DADAmulateAction action in storeactions)
                                 {
-                                    string output = this.GetAddressSymbol(0, action.Items[1], entry, net);
+                                    string output = GetAddressSymbol(0, action.Items[1], entry, net);
                                     if (!string.IsNullOrEmpty(output) && !output.StartsWith("_global"))
                                     {
                                         if (hasrivet)
@@ -1744,7 +1744,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                             {
                                 DADAmulateAction lastact = loadactions.LastOrDefault();
                                 DADAmulateValue bic_lastvalue = lastact.RelativeRegister.Value;
-                                string afterssymbol = this.GetAddressSymbol(0, lastact.Items[1], entry, net);
+                                string afterssymbol = GetAddressSymbol(0, lastact.Items[1], entry, net);
 
                                 // An LSR in the related register marks the edge form FOTP;
                                 // otherwise the plain OTP is built.
@@ -1812,7 +1812,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                             DADAmulateAction action = callactions[index];
                             // The input index is taken from Items[1] relative to the X memory
                             // base.
-                            string valsymbol = this.GetValueIndexSymbol(0, action.Items[1], entry, net, baseofx, 0, 1);
+                            string valsymbol = GetValueIndexSymbol(0, action.Items[1], entry, net, baseofx, 0, 1);
 
                             if (amulate.Registers.Values.FirstOrDefault(_register => _register.Value.EnumOper == Enum_DAThumb.LSR) != null)
                             {
@@ -1882,7 +1882,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                         tempitems.Clear();
                                         tempitems.Add(action.Items[1]);
                                         tempitems.Add(action.Items[2]);
-                                        outsymbol = this.GetCallOutputSymbol(-1, name, tempitems, entry, net);
+                                        outsymbol = GetCallOutputSymbol(-1, name, tempitems, entry, net);
                                         this.BuildSave(ms, action.Items[3], entry, net, outsymbol, Enum_IValDataType.WORD);
                                     }
                                     return;
@@ -1897,7 +1897,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                         tempitems.Clear();
                                         tempitems.Add(action.Items[1]);
                                         tempitems.Add(action.Items[2]);
-                                        outsymbol = this.GetCallOutputSymbol(-1, name, tempitems, entry, net);
+                                        outsymbol = GetCallOutputSymbol(-1, name, tempitems, entry, net);
                                         this.BuildSave(ms, action.Items[3], entry, net, outsymbol, Enum_IValDataType.DWORD);
                                     }
                                     return;
@@ -1912,7 +1912,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 
                                         tempitems.Clear();
                                         tempitems.Add(action.Items[1]);
-                                        outsymbol = this.GetCallOutputSymbol(-1, name, tempitems, entry, net);
+                                        outsymbol = GetCallOutputSymbol(-1, name, tempitems, entry, net);
                                         this.BuildSave(ms, action.Items[2], entry, net, outsymbol, Enum_IValDataType.DWORD);
                                     }
                                     return;
@@ -1942,7 +1942,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 
                         foreach (DADAmulateAction action in storeactions)
                         {
-                            string output = this.GetAddressSymbol(-1, action.Items[1], entry, net);
+                            string output = GetAddressSymbol(-1, action.Items[1], entry, net);
                             if (!string.IsNullOrEmpty(output) && !output.StartsWith("_global"))
                             {
                                 Enum_IValDataType ipt = this.GetDataType(-1, action.Items[0], entry, net);
@@ -2013,8 +2013,8 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                             argtexts.Add(this.GetValueSymbol(0, callaction.Items[3], entry, net, Enum_IValDataType.DWORD));
                             argtexts.Add(this.GetValueSymbol(1, callaction.Items[2], entry, net, Enum_IValDataType.DWORD));
                             argtexts.Add(this.GetValueSymbol(2, callaction.Items[4], entry, net, Enum_IValDataType.UWORD));
-                            argtexts.Add(this.GetValueIndexSymbol(3, callaction.Items[5], entry, net, baseofy, 0, 1));
-                            argtexts.Add(this.GetValueIndexSymbol(4, callaction.Items[6], entry, net, baseofy, 0, 1));
+                            argtexts.Add(GetValueIndexSymbol(3, callaction.Items[5], entry, net, baseofy, 0, 1));
+                            argtexts.Add(GetValueIndexSymbol(4, callaction.Items[6], entry, net, baseofy, 0, 1));
 
                             this.BuildOne(net, Enum_ILadUnitType.DVIT, argtexts.ToArray());
 
@@ -2100,7 +2100,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                             // The raw immediate is written as decimal text, not resolved to a
                             // symbol.
                             argtexts.Add("" + addr);
-                            argtexts.Add(this.GetAddressSymbol(1, callaction.Items[3], entry, net));
+                            argtexts.Add(GetAddressSymbol(1, callaction.Items[3], entry, net));
 
                             this.BuildOne(net, Enum_ILadUnitType.BLOCK, argtexts.ToArray());
                             // Built block units are queued on the project for later processing.

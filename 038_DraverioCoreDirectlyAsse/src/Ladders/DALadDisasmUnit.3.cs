@@ -322,7 +322,6 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 				case Enum_ILadUnitType.SUBD:
 				case Enum_ILadUnitType.SUB:
 				case Enum_ILadUnitType.MULD:
-				case Enum_ILadUnitType.MULD:
 				case Enum_ILadUnitType.DIVD:
 				case Enum_ILadUnitType.DIV:
 				case Enum_ILadUnitType.SHLD:
@@ -376,7 +375,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 			var savevalues = actions.Where((_action) => { return _action.E == Enum_DADAmulateAction.Save; }).ToList();
 			var loadvalues = actions.Where((_action) => { return _action.E == Enum_DADAmulateAction.Load; }).ToList();
 			var savecalls = actions.Where((_action) => { return _action.E == Enum_DADAmulateAction.Call; }).ToList();
-			var savecallnames = savecalls.Select((_action) => { return this.GetAddressSymbol(-1, _action.Items[0], entry, net); }).ToList();
+			var savecallnames = savecalls.Select((_action) => { return GetAddressSymbol(-1, _action.Items[0], entry, net); }).ToList();
 			List<string> values = new List<string>();
 			for (int i = 0; i < savecallnames.Count(); i++)
 			{
@@ -412,7 +411,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 			var savevalues = actions.Where((_action) => { return _action.E == Enum_DADAmulateAction.Save; }).ToList();
 			var loadvalues = actions.Where((_action) => { return _action.E == Enum_DADAmulateAction.Load; }).ToList();
 			var savecalls = actions.Where((_action) => { return _action.E == Enum_DADAmulateAction.Call; }).ToList();
-			var savecallnames = savecalls.Select((_action) => { return this.GetAddressSymbol(-1, _action.Items[0], entry, net); }).ToList();
+			var savecallnames = savecalls.Select((_action) => { return GetAddressSymbol(-1, _action.Items[0], entry, net); }).ToList();
 			List<string> values = new List<string>();
 			// A call to "_callm" is used first and "_callm8" is tried only when there is none.
 			// With neither, the method returns and this.one is left unchanged.

@@ -491,17 +491,17 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             {
                 // The flags are checked in the order Const, Index, Minus, and the first match
                 // wins; Minus passes MinusValue where Index passes 0.
-                if ((cpara.E & Enum_DALadCpara.Const) is not 0)
+                if ((cpara.E & Enum_ILadUnitCPara.Constant) is not 0)
                 {
                     return GetAddressSymbol(vi, value, entry, net);
                 }
 
-                if ((cpara.E & Enum_DALadCpara.Index) is not 0)
+                if ((cpara.E & Enum_ILadUnitCPara.Index) is not 0)
                 {
                     return GetValueIndexSymbol(vi, value, entry, net, cpara.IndexBase, 0, 1);
                 }
 
-                if ((cpara.E & Enum_DALadCpara.Minus) is not 0)
+                if ((cpara.E & Enum_ILadUnitCPara.Minus) is not 0)
                 {
                     return GetValueIndexSymbol(vi, value, entry, net, cpara.IndexBase, cpara.MinusValue, 1);
                 }

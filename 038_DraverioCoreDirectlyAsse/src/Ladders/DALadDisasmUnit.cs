@@ -48,7 +48,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             UnitTypeOfCallnames.Clear();
             foreach (LadUnitType tp in LadUnitType.List)
             {
-                if ((tp.CTypeFinal.E & (Enum_ILadCType.Type0 | Enum_ILadCType.Type1)) == Enum_ILadCType.Type_None) continue;
+                if ((tp.CTypeFinal.E & (Enum_ILadUnitCType.Call | Enum_ILadUnitCType.CallExtern)) == Enum_ILadUnitCType.Unsupported) continue;
                 if (UnitTypeOfCallnames.ContainsKey(tp.CTypeFinal.CallName)) continue;
                 UnitTypeOfCallnames.Add(tp.CTypeFinal.CallName, tp);
             }
@@ -78,13 +78,9 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             {
                 case Enum_IValDataType.BOOL: return (unitlabel & 0b_0000_0011) == 0;
                 case Enum_IValDataType.BYTE:
-                case Enum_IValDataType.BYTE:
-                case Enum_IValDataType.WCHAR:
-                case Enum_IValDataType.BYTE: return (unitlabel & 0b_0000_0011) == 1;
+                case Enum_IValDataType.WCHAR: return (unitlabel & 0b_0000_0011) == 1;
                 case Enum_IValDataType.WORD:
-                case Enum_IValDataType.WORD:
-                case Enum_IValDataType.FLOAT:
-                case Enum_IValDataType.WORD: return (unitlabel & 0b_0000_0011) == 2;
+                case Enum_IValDataType.FLOAT: return (unitlabel & 0b_0000_0011) == 2;
                 case Enum_IValDataType.DWORD: return (unitlabel & 0b_0000_0011) == 3;
                 default: return false;
             }

@@ -830,7 +830,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
         /// <param name="r1"></param>
         /// <param name="_i"></param>
         /// <param name="_spi"></param>
-        public void StackLoad(IList<DAThumb> list, string r1, int _i, int _spi, Enum_DAThumb_Size _enumsize, Enum_DAThumb_Condition _enumcond)
+        public void StackLoad(IList<DAThumb> list, string r1, int _i, int _spi, Enum_DAThumb_Size _enumsize, Enum_DAThumb_Condition _enumcond = Enum_DAThumb_Condition.None)
         {
             DAThumb ldr = new DAThumb(Enum_DAThumb.LDR, _enumsize, _enumcond);
             // The offset is relative to the current sp. _i is the slot's offset from the frame as
@@ -867,7 +867,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
         /// <param name="r1"></param>
         /// <param name="_i"></param>
         /// <param name="_spi"></param>
-        public void StackSave(IList<DAThumb> list, string r1, int _i, int _spi, Enum_DAThumb_Size _enumsize, Enum_DAThumb_Condition _enumcond)
+        public void StackSave(IList<DAThumb> list, string r1, int _i, int _spi, Enum_DAThumb_Size _enumsize, Enum_DAThumb_Condition _enumcond = Enum_DAThumb_Condition.None)
         {
             DAThumb str = new DAThumb(Enum_DAThumb.STR, _enumsize, _enumcond);
             // The offset is worked out the same way as in StackLoad, so _spi must match the pushes
@@ -920,7 +920,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
         /// <param name="rs1"></param>
         /// <param name="rs2"></param>
         /// <param name="rs2_change"></param>
-        public void BIC(IList<DAThumb> list, string rd, string rs1, string rs2, bool rs2_change)
+        public void BIC(IList<DAThumb> list, string rd, string rs1, string rs2, bool rs2_change = false)
         {
             if (OtherASM?.BIC(list, this, rd, rs1, rs2, rs2_change) == true)
                 return;
@@ -1178,7 +1178,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             var r = ladgulist[ladguindex++];
             while (r >= GlobalUsedValues.Count())
                 GlobalUsedValues.Add(null);
-            GlobalUsedValues[r] = new DAGlobalOccupied(null);
+            GlobalUsedValues[r] = new DAGlobalOccupied((ILadUnit)null);
             return r;
         }
 
@@ -1197,7 +1197,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             var r = netgulist[netguindex++];
             while (r >= GlobalUsedValues.Count())
                 GlobalUsedValues.Add(null);
-            GlobalUsedValues[r] = new DAGlobalOccupied(null);
+            GlobalUsedValues[r] = new DAGlobalOccupied((ILadUnit)null);
             return r;
         }
 

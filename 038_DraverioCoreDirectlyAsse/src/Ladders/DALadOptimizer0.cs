@@ -86,7 +86,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             loc1 = sub =>
             {
                 parastarts.Add(sub.ThumbIndex);
-                LadUnit[,] arr = sub.Net.GetR(sub.X0, sub.X1, sub.Y0, sub.Y1);
+                IEnumerable<ILadUnit> arr = sub.Net.GetR(sub.X0, sub.X1, sub.Y0, sub.Y1);
                 foreach (LadUnit unit in arr)
                 {
                     switch (unit.Type.E)
@@ -147,7 +147,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             // 遍历包含JUMP标记，跳跃范围的阶梯段组，产生组合块。
             loc2 = sub =>
             {
-                LadUnit[,] arr = sub.Net.GetR(sub.X0, sub.X1, sub.Y0, sub.Y1);
+                IEnumerable<ILadUnit> arr = sub.Net.GetR(sub.X0, sub.X1, sub.Y0, sub.Y1);
                 foreach (LadUnit unit in arr)
                 {
                     switch (unit.Type.E)

@@ -223,7 +223,7 @@ namespace Draverio.Core.DirectlyAsse.Protects
                     lis.Add( dat );
                     // The branch conditions are signed, matching WriteFile. Changing them to
                     // unsigned would change which addresses fault.
-                    dat = new DAThumb( Enum_DAThumb.B, condition: Enum_DAThumb_Condition.LT );
+                    dat = new DAThumb( Enum_DAThumb.B, _enumcond: Enum_DAThumb_Condition.LT );
                     dat.Operands.Add( labOutOfRange );
                     lis.Add( dat );
                     dat = new DAThumb( Enum_DAThumb.LDR );
@@ -234,7 +234,7 @@ namespace Draverio.Core.DirectlyAsse.Protects
                     dat.Operands.Add( strAddress );
                     dat.Operands.Add( strTemporary );
                     lis.Add( dat );
-                    dat = new DAThumb( Enum_DAThumb.B, condition: Enum_DAThumb_Condition.GE );
+                    dat = new DAThumb( Enum_DAThumb.B, _enumcond: Enum_DAThumb_Condition.GE );
                     dat.Operands.Add( labOutOfRange );
                     lis.Add( dat );
                     dat = new DAThumb( Enum_DAThumb.BX );
@@ -254,7 +254,7 @@ namespace Draverio.Core.DirectlyAsse.Protects
                         dat.Operands.Add( strAddress );
                         dat.Operands.Add( strTemporary );
                         lis.Add( dat );
-                        dat = new DAThumb( Enum_DAThumb.B, condition: Enum_DAThumb_Condition.LT );
+                        dat = new DAThumb( Enum_DAThumb.B, _enumcond: Enum_DAThumb_Condition.LT );
                         dat.Operands.Add( labOutOfExRange );
                         lis.Add( dat );
                         dat = new DAThumb( Enum_DAThumb.LDR );
@@ -265,7 +265,7 @@ namespace Draverio.Core.DirectlyAsse.Protects
                         dat.Operands.Add( strAddress );
                         dat.Operands.Add( strTemporary );
                         lis.Add( dat );
-                        dat = new DAThumb( Enum_DAThumb.B, condition: Enum_DAThumb_Condition.GE );
+                        dat = new DAThumb( Enum_DAThumb.B, _enumcond: Enum_DAThumb_Condition.GE );
                         dat.Operands.Add( labOutOfExRange );
                         lis.Add( dat );
                         dat = new DAThumb( Enum_DAThumb.BX );
@@ -284,7 +284,7 @@ namespace Draverio.Core.DirectlyAsse.Protects
                         dat.Operands.Add( strAddress );
                         dat.Operands.Add( strTemporary );
                         lis.Add( dat );
-                        dat = new DAThumb( Enum_DAThumb.B, condition: Enum_DAThumb_Condition.LT );
+                        dat = new DAThumb( Enum_DAThumb.B, _enumcond: Enum_DAThumb_Condition.LT );
                         dat.Operands.Add( labOutOfExRange );
                         lis.Add( dat );
                         dat = new DAThumb( Enum_DAThumb.LDR );
@@ -295,7 +295,7 @@ namespace Draverio.Core.DirectlyAsse.Protects
                         dat.Operands.Add( strAddress );
                         dat.Operands.Add( strTemporary );
                         lis.Add( dat );
-                        dat = new DAThumb( Enum_DAThumb.B, condition: Enum_DAThumb_Condition.GE );
+                        dat = new DAThumb( Enum_DAThumb.B, _enumcond: Enum_DAThumb_Condition.GE );
                         dat.Operands.Add( labOutOfExRange );
                         lis.Add( dat );
                         dat = new DAThumb( Enum_DAThumb.BX );
@@ -402,7 +402,7 @@ namespace Draverio.Core.DirectlyAsse.Protects
                 lis.Add( ( DAThumb ) dwz );
                 // The routine name is the task's ToString, so two tasks with the same text would
                 // produce duplicate global symbols.
-                var daMCP = dmc.Create( null, v.ToString( ), lis );
+                var daMCP = dmc.Create( null, v.ToString( ), lis, false );
                 rst.Add( daMCP );
             }
             return rst;

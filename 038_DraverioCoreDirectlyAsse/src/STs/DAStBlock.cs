@@ -32,16 +32,21 @@ namespace Draverio.Core.DirectlyAsse.STs
 
         /// <summary>
         /// Maps a ladder value data type to the structured-text type name used for type priority
-        /// and conversion. BIN and ENUM become WORD. Time and date kinds become LWORD. Any other
-        /// known type uses its enum name. A null type gives WORD.
+        /// and conversion. The signed word and double word become INT and DINT, the unsigned word
+        /// and ENUM become WORD. Time and date kinds become LWORD. Any other known type uses its
+        /// enum name. A null type gives WORD.
         /// </summary>
         public static string DataTypeLad2St(IValDataType lad_datatype)
         {
             switch (lad_datatype?.E)
             {
                 case Enum_IValDataType.FLOAT: return "REAL";
+                // The ladder's signed and unsigned words and double words by their ST names.
+                case Enum_IValDataType.WORD: return "INT";
+                case Enum_IValDataType.DWORD: return "DINT";
+                case Enum_IValDataType.UDWORD: return "UDINT";
                 case Enum_IValDataType.ENUM:
-                case Enum_IValDataType.WORD: return "WORD";
+                case Enum_IValDataType.UWORD: return "WORD";
                 case Enum_IValDataType.TIME:
                 case Enum_IValDataType.CALENDAR:
                 case Enum_IValDataType.CLOCKTIME:
@@ -768,8 +773,8 @@ namespace Draverio.Core.DirectlyAsse.STs
                             if(expr.DataContext is IStDataTypeConvert)
                             {
                                 IStDataTypeConvert convert = expr.DataContext as IStDataTypeConvert;
-                                string datatype1 = convert.Source;
-                                string datatype2 = convert.Target;
+                                string datatype1 = convert.Source?.Text;
+                                string datatype2 = convert.Target?.Text;
                                 // In a call expression, child 0 is the callee and the arguments
                                 // start at index 1.
                                 DAStBlock innerregister = this.children[1];
@@ -894,7 +899,7 @@ namespace Draverio.Core.DirectlyAsse.STs
                                         foreach (var c in type.CTypeFinal)
                                         {
                                             //以下指令可允许EN=false, 且跳过当前运算指令的执行
-                                            if ((c.E & ( Enum_DALadUnitCParaCType.Cond_Branch | Enum_DALadUnitCParaCType.Cond_CallMethod | Enum_DALadUnitCParaCType.Cond_ControlCoil)) != 0)
+                                            if ((c.E & Enum_ILadUnitCPara.EnableCondition) != 0)
                                             {
                                                 hascondition = false;
                                             }
@@ -1008,8 +1013,7 @@ namespace Draverio.Core.DirectlyAsse.STs
                                     case Enum_IValDataType.WORD:
                                         size = Enum_DAThumb_Size.SH;
                                         break;
-                                    case Enum_IValDataType.WORD:
-                                    case Enum_IValDataType.WORD:
+                                    case Enum_IValDataType.UWORD:
                                     case Enum_IValDataType.ENUM:
                                         size = Enum_DAThumb_Size.H;
                                         break;
@@ -1589,8 +1593,7 @@ namespace Draverio.Core.DirectlyAsse.STs
                                     size = Enum_DAThumb_Size.B;
                                     break;
                                 case Enum_IValDataType.WORD:
-                                case Enum_IValDataType.WORD:
-                                case Enum_IValDataType.WORD:
+                                case Enum_IValDataType.UWORD:
                                 case Enum_IValDataType.ENUM:
                                     size = Enum_DAThumb_Size.H;
                                     break;
