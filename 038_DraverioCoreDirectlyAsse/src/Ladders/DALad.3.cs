@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Draverio.Common;
+using Draverio.Common.Programs.Devices;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Core.DirectlyAsse.Assemblies;
 using Draverio.Core.DirectlyAsse.Disassemblies;
@@ -296,7 +297,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
         }
         protected void GlobalRecord(IList<DAThumb> thumblist)
         {
-            ILadDevice dev = App.MC.Pro.Device;
+            IDevice dev = App.MC.Pro.Device;
 
             DAThumb thumb = new DAThumb(Enum_DAThumb.LABEL, Enum_DAThumb_Size.Default, Enum_DAThumb_Condition.None);
             // The return label marks where the generated code for the nets ends.

@@ -264,7 +264,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 
                                     // Slot 0 of the built unit is skipped, so only the argument
                                     // slots from index 1 onward are matched against the store.
-                                    for (int i = 1; i < one.Count(); i++)
+                                    for (int i = 1; i < one.Count; i++)
                                     {
                                         ILadVal ladval = one[i];
                                         ILadValTypeToLadArg type = ladval.Type as ILadValTypeToLadArg;
@@ -1572,7 +1572,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                 // BIC or LSR beneath it is used.
                                 if (value.EnumOper == Enum_DAThumb.AND && value.Items.Count() == 2)
                                 {
-                                    if (value.Items[0].E == Enum_DADAmulateValue.Immediate)
+                                    if (value.Items[0].E == Enum_DADAmulateValue.Integer)
                                     {
                                         if (value.Items[1].EnumOper == Enum_DAThumb.BIC)
                                         {
@@ -1585,7 +1585,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                         }
                                     }
 
-                                    if (value.Items[1].E == Enum_DADAmulateValue.Immediate)
+                                    if (value.Items[1].E == Enum_DADAmulateValue.Integer)
                                     {
                                         if (value.Items[0].EnumOper == Enum_DAThumb.BIC)
                                         {
@@ -2033,7 +2033,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                 for (int i = 0; i < pars.Count(); i++)
                                 {
                                     string par = pars[i];
-                                    if (i == 0 && one.Count() >= 6)
+                                    if (i == 0 && one.Count >= 6)
                                     {
                                         one[5].Text = par;
                                     }

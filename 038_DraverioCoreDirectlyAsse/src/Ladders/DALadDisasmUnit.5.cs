@@ -29,7 +29,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             var type = cpara?.DataType;
 
             //获取 value[0] , value[1] .. 的值
-            if (action.E == Enum_DADAmulateAction.Update)
+            if (action.E == Enum_DADAmulateAction.Call)
             {
                 // Items[0] carries the call name; the remaining items are passed on as its
                 // arguments.

@@ -67,6 +67,11 @@ namespace Draverio.Core.DirectlyAsse.Ladders
         }
 
 
+        /// <summary>
+        /// The part of the program being built: ".body" while the networks are, null outside them.
+        /// </summary>
+        public string DisasmSymbol { get; set; }
+
         private string entryname;
         /// <summary>
         /// 入口名称
