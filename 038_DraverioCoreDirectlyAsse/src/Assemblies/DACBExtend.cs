@@ -1,4 +1,3 @@
-using Draverio.Core.DirectlyAsse.Executables;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;

@@ -1,6 +1,5 @@
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.Values;
-using Draverio.Core.DirectlyAsse.Executables;
 using Draverio.Core.DirectlyAsse.Ladders;
 
 namespace Draverio.Core.DirectlyAsse.Assemblies

@@ -1,5 +1,4 @@
 using Draverio.Common.Programs.Ladders;
-using Draverio.Core.DirectlyAsse.Executables;
 using Draverio.Core.DirectlyAsse.Ladders;
 
 namespace Draverio.Core.DirectlyAsse.Assemblies

@@ -1,4 +1,3 @@
-using Draverio.Core.DirectlyAsse.Executables;
 using Draverio.Core.DirectlyAsse.Ladders;
 
 namespace Draverio.Core.DirectlyAsse.Assemblies

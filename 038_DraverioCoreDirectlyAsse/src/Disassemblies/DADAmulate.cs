@@ -128,7 +128,7 @@ namespace Draverio.Core.DirectlyAsse.Disassemblies
                                     if (thumb.EnumSize == Enum_DAThumb_Size.SB) { sv.Size = 1; }
                                     if (thumb.EnumSize == Enum_DAThumb_Size.H) { sv.Size = 2; }
                                     if (thumb.EnumSize == Enum_DAThumb_Size.SH) { sv.Size = 2; }
-                                    if (thumb.EnumSize == Enum_DAThumb_Size.NONE) { sv.Size = 4; }
+                                    if (thumb.EnumSize == Enum_DAThumb_Size.Default) { sv.Size = 4; }
                                     sv.Items.Add(value);
                                     register.SetValue(sv, ites, cpsrreg);
 
@@ -158,7 +158,7 @@ namespace Draverio.Core.DirectlyAsse.Disassemblies
                                 if (thumb.EnumSize == Enum_DAThumb_Size.SB) { value.Size = 1; }
                                 if (thumb.EnumSize == Enum_DAThumb_Size.H) { value.Size = 2; }
                                 if (thumb.EnumSize == Enum_DAThumb_Size.SH) { value.Size = 2; }
-                                if (thumb.EnumSize == Enum_DAThumb_Size.NONE) { value.Size = 4; }
+                                if (thumb.EnumSize == Enum_DAThumb_Size.Default) { value.Size = 4; }
 
                                 // Stores into a modelled stack slot update the slot but are still
                                 // reported as a Save action.

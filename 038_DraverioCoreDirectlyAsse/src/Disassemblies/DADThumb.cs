@@ -322,7 +322,7 @@ namespace Draverio.Core.DirectlyAsse.Disassemblies
             Int32 _imme = 0;
             switch (this.e)
             {
-                case Enum_DAThumb.BAL:
+                case Enum_DAThumb.B:
                 case Enum_DAThumb.BL:
                 case Enum_DAThumb.BLX:
                 case Enum_DAThumb.CBZ:

@@ -1,4 +1,4 @@
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using System;
 using System.Collections.Generic;
 using System.IO;

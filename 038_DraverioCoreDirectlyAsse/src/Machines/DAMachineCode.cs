@@ -3,15 +3,9 @@ using System.Collections.Generic;
 using System.IO;
 
 using Draverio.Common;
-using Draverio.Common.Assemblies;
-using Draverio.Common.Disassemblies;
-using Draverio.Common.Disassemblies.Daos;
-using Draverio.Common.Programs.Codes;
-using Draverio.Common.Programs.Logics;
 using Draverio.Common.Programs.Devices;
 using Draverio.Common.Programs.Ladders;
 
-using Draverio.Utils;
 
 namespace Draverio.Core.DirectlyAsse.Machines
 {

@@ -2,11 +2,8 @@ using System;
 using System.Collections.Generic;
 
 using Draverio.Common;
-using Draverio.Common.Assemblies;
-using Draverio.Common.Disassemblies;
 using Draverio.Common.Programs.Ladders;
 
-using Draverio.Utils;
 
 namespace Draverio.Core.DirectlyAsse.Machines
 {

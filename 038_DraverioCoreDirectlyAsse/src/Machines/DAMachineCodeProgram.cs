@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 
-using Draverio.Utils;
 
 namespace Draverio.Core.DirectlyAsse.Machines
 {

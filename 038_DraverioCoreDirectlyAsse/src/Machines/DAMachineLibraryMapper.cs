@@ -87,8 +87,7 @@ namespace Draverio.Core.DirectlyAsse.Machines
                     int val;
                     switch (listthumb.E)
                     {
-                        case Enum_DAThumb.BS:
-                        case Enum_DAThumb.BEQ:
+                        case Enum_DAThumb.B:
                             // PC-relative displacement: the instruction address is the stream
                             // position plus the library start, and the PC reads 4 bytes ahead.
                             val = (int)((long)funcadd.Address - oldpos - lib.StartAddress - 4 + offset);

@@ -115,12 +115,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                             switch (_sub.E)
                             {
                                 case Enum_DAThumb.LABEL:
-                                case Enum_DAThumb.BEQ:
-                                case Enum_DAThumb.BNE:
-                                case Enum_DAThumb.BGE:
-                                case Enum_DAThumb.BLE:
-                                case Enum_DAThumb.BGT:
-                                case Enum_DAThumb.BLT:
+                                case Enum_DAThumb.B when _sub.EnumCond != Enum_DAThumb_Condition.None:
                                     {
                                         return true;
                                     }
@@ -281,12 +276,6 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
             {
                 case Enum_DAThumb.NOP:
                 case Enum_DAThumb.B:
-                case Enum_DAThumb.BEQ:
-                case Enum_DAThumb.BNE:
-                case Enum_DAThumb.BGE:
-                case Enum_DAThumb.BGT:
-                case Enum_DAThumb.BLE:
-                case Enum_DAThumb.BLT:
                 case Enum_DAThumb.CBZ:
                 case Enum_DAThumb.CBNZ:
                 case Enum_DAThumb.BX:

@@ -1839,7 +1839,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
 			// Only the program normalized for ordinary work is kept. The helper routines (CRST,
 			// memory protect, clear state and output) never replace it.
 			// DASM_DataWrite_UsedRegisters depends on it.
-			if (progwork == OtherASM_ProgramWork.Unknowned) { prog_exec = prog; }
+			if (progwork == OtherASM_ProgramWork.Exec) { prog_exec = prog; }
 			return prog;
 		}
 

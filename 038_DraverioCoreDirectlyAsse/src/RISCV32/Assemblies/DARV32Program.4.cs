@@ -1,4 +1,4 @@
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Core.DirectlyAsse.Assemblies;
 using Draverio.Core.DirectlyAsse.Ladders;
@@ -766,8 +766,8 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
         {
             switch (thumb.E)
             {
-                case Enum_DAThumb.VADD:
-                case Enum_DAThumb.VSUB:
+                case Enum_DAThumb.VADD_F32:
+                case Enum_DAThumb.VSUB_F32:
                     {
                         var ctx = new DAThumbAndSubIndex(thumb);
                         if (parent != null) ctx = new DAThumbAndSubIndex(parent, subindex);

@@ -27,7 +27,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
             {
                 case HowToUseRegister.ConstBinary:
 
-                    if (howref == HowToRefImme.Load)
+                    if (howref == HowToRefImme.ConstFetch)
                     {
                         // Unsigned difference cast to int, so a reference below the stored value
                         // gives a negative offset rather than a huge one.
@@ -167,7 +167,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
 
                     // A global load benefits only on an exact address match, with no offset
                     // allowed.
-                    if (howref == HowToRefImme.Load && thumbref == storevalue)
+                    if (howref == HowToRefImme.ConstFetch && thumbref == storevalue)
                     {
                         return true;
                     }
@@ -439,14 +439,13 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                     if (offset > +0x1ffff) return false;
                     return true;
 
-                case Enum_DAThumb_Size.Word:
-                case Enum_DAThumb_Size.T:
+                case Enum_DAThumb_Size.H:
+                case Enum_DAThumb_Size.SH:
                     if (offset < -0x20000) return false;
                     if (offset > +0x1ffff) return false;
                     if (offset % 2 != 0) return false;
                     return true;
 
-                case Enum_DAThumb_Size.D:
                 default:
                     if (offset < -0x40000) return false;
                     if (offset > +0x3ffff) return false;
@@ -560,7 +559,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                     DARV32ConstZone cz = null;
                     if (!czs_labstart.TryGetValue(label.Label, out cz)) continue;
                     
-                    if (czadr.CZ_LocateMode == DARV32_MOV_CZ_ADDRESS.HowToLocateCZ.NotSet)
+                    if (czadr.CZ_LocateMode == DARV32_MOV_CZ_ADDRESS.HowToLocateCZ.Undetermined)
                         czadr.CZ_LocateMode = DARV32_MOV_CZ_ADDRESS.HowToLocateCZ.AUIPC_ADDI;
 
                     uint cz_addr_base = (uint)((long)cz.Address + cz.JumpToEnd.Size);
@@ -677,7 +676,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
         {
             if (dalad == null) return;
             // Block pins are gathered only for plain program work with a ladder present.
-            if (progwork != OtherASM_ProgramWork.None) return;
+            if (progwork != OtherASM_ProgramWork.Exec) return;
 
             foreach (var blk in dalad.Blocks)
             {

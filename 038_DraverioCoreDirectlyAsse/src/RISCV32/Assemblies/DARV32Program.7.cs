@@ -6,49 +6,13 @@ using System.IO;
 using Draverio.Core;
 using Draverio.Common;
 
-using Draverio.Core.Choices;
-using Draverio.Core.Execs;
-using Draverio.Core.Funcs;
-using Draverio.Core.IRs;
-using Draverio.Core.IRs.Lines;
-using Draverio.Core.Types;
-using Draverio.Core.Vars;
-using Draverio.Core.Owns;
-using Draverio.Core.Reves;
-using Draverio.Core.Reves.Programs;
-using Draverio.Core.Reves.Visiters;
 using Draverio.Core.DirectlyAsse.Ladders;
 using Draverio.Core.DirectlyAsse.Vars;
 using Draverio.Core.DirectlyAsse.Funcs;
-using Draverio.Core.DirectlyAsse.IRs;
-using Draverio.Core.DirectlyAsse.IRs.Lines;
-using Draverio.Core.DirectlyAsse.Visiters;
-using Draverio.Core.Choices.TypePoints;
-using Draverio.Core.DirectlyAsse.Choices;
-using Draverio.Core.DirectlyAsse.Datas;
-using Draverio.Core.Owns.Visiters;
-using Draverio.Core.DirectlyAsse.Selectings;
-using Draverio.Core.Makes;
-using Draverio.Core.Nodes;
-using Draverio.Core.Reves.Pickings;
-using Draverio.Core.DirectlyAsse.Summarys;
-using Draverio.Core.VmDetails;
-using Draverio.Core.Programs.Ladders.Lines;
-using Draverio.Core.DirectlyAsse.Ladders.Lines;
-using Draverio.Core.Programs.Ladders.LadSims;
-using Draverio.Core.DirectlyAsse.Ladders.LadSims;
-using Draverio.Core.Programs.Ladders.LadSims.States;
-using Draverio.Core.DirectlyAsse.Ladders.Lines.States;
 using Draverio.Core.DirectlyAsse.STs;
 using Draverio.Core.DirectlyAsse.STLs;
 using Draverio.Core.DirectlyAsse.FBDs;
 using Draverio.Core.DirectlyAsse.Assemblies;
-using Draverio.Core.DirectlyAsse.IRs.Funcs;
-using Draverio.Core.DirectlyAsse.IRs.Others;
-using Draverio.Core.Chips.Funcs;
-using Draverio.Core.DirectlyAsse.IRs.Types;
-using Draverio.Core.DirectlyAsse.VarInits;
-using Draverio.Core.VarPoints;
 using Draverio.Core.Programs;
 
 namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
@@ -646,7 +610,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
 
         void Blk_PinRV32_ConnectRV32s()
             {
-            if ( progwork != OtherASM_ProgramWork.Ladder )
+            if ( progwork != OtherASM_ProgramWork.Exec )
                 {
                 return;
                 }

@@ -1,4 +1,3 @@
-using Draverio.Core.DirectlyAsse.RISCV32.Compiles;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -331,7 +331,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
             if (det is DARV32Reg)
             {
                 DARV32Reg reg = (DARV32Reg)det;
-                if (reg.E == Enum_RV32Register.E)
+                if (reg.E == Enum_RV32Register.X)
                 {
                     mask |= (1ul << reg.Index);
                 }

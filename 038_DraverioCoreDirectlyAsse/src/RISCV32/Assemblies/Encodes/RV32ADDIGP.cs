@@ -65,9 +65,9 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes
             var rd = (DARV32Reg)inst.Details[0];
             var rs1 = (DARV32Reg)inst.Details[1];
             var imme = (DARV32Imm)inst.Details[2];
-            if (rd.E != Enum_DARV32RegType.RG)
+            if (rd.E != Enum_RV32Register.X)
                 return false;
-            if (rs1.E != Enum_DARV32RegType.RG)
+            if (rs1.E != Enum_RV32Register.X)
                 return false;
             // The source register must be index 3, since the encoding has no source-register
             // field; only the destination and immediate are stored.

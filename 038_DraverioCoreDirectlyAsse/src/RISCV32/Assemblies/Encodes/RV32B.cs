@@ -81,7 +81,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes
                 {
                     if (!(item is DARV32Reg))
                         return false;
-                    if (((DARV32Reg)item).E != Enum_DARV32RegType.RG)
+                    if (((DARV32Reg)item).E != Enum_RV32Register.X)
                         return false;
                 }
             }

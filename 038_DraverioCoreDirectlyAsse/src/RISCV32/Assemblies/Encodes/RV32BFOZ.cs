@@ -67,7 +67,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes
                 {
                     if (!(inst.Details[i] is DARV32Reg))
                         return false;
-                    if (((DARV32Reg)inst.Details[i]).E != Enum_DARV32RegType.RG)
+                    if (((DARV32Reg)inst.Details[i]).E != Enum_RV32Register.X)
                         return false;
                 }
                 else

@@ -73,7 +73,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes
                 return false;
             if (!CheckImme(imrrs.Value, 0, 4))
                 return false;
-            if (rrs1.E != Enum_DARV32RegType.RG)
+            if (rrs1.E != Enum_RV32Register.X)
                 return false;
             return true;
         }

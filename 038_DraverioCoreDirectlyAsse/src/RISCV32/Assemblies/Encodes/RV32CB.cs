@@ -80,9 +80,9 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes
                         var rrrsp = (DARV32Reg)inst.Details[0];
                         var rrspr = (DARV32Reg)inst.Details[1];
                         var imme = (DARV32Imm)inst.Details[2];
-                        if (rrrsp.E != Enum_DARV32RegType.RG)
+                        if (rrrsp.E != Enum_RV32Register.X)
                             return false;
-                        if (rrspr.E != Enum_DARV32RegType.RG)
+                        if (rrspr.E != Enum_RV32Register.X)
                             return false;
                         // Only x8 to x15 fit the 3-bit compressed register field, and the
                         // comparison must be against register index 0.
@@ -147,7 +147,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes
                                 if (!(item is DARV32Reg))
                                     return false;
                                 var reg = (DARV32Reg)item;
-                                if (reg.E != Enum_DARV32RegType.RG)
+                                if (reg.E != Enum_RV32Register.X)
                                     return false;
                                 if (i == 1 && inst.Details.Count == 3)
                                 {

@@ -1,6 +1,5 @@
 namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes {
 	using Draverio.Core;
-	using Draverio.Core.Ladders.LadExs;
 	using System;
 	using System.Collections.Generic;
 	using System.Linq;
@@ -8,10 +7,9 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes {
 
 	using Imms = System.Collections.Generic.List<System.UInt32>;
 	using Args = System.Collections.Generic.List<DARV32DetailItem>;
-	using Impls = System.Collections.Generic.Dictionary<System.String, Draverio.Core.DirectlyAsse.RISCV32.DARV32ImplPath>;
 
-	using Enum_RV32Register = Draverio.Core.DirectlyAsse.RISCV32.Enum_RV32Register;
-	using Enum_DARV32Inst = Draverio.Core.DirectlyAsse.RISCV32.Enum_DARV32Inst;
+	using Enum_RV32Register = Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Enum_RV32Register;
+	using Enum_DARV32Inst = Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Enum_DARV32Inst;
 
 	/// <summary>
 	/// 編碼器 / 標準指令(支持リンケージ)
@@ -70,7 +68,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes {
 				// The destination must be F-class and the source X-class, the reverse of
 				// RV32FMVXW; MOV is told apart from the other move only by these register classes.
 				if (rd.E != Enum_RV32Register.F) return false;
-				if (rs1.E != Enum_RV32Register.X0) return false;
+				if (rs1.E != Enum_RV32Register.X) return false;
 			}
 			return true;
 		}

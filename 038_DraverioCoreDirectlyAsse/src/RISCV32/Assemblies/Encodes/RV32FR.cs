@@ -1,6 +1,5 @@
 namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes {
 	using Draverio.Core;
-	using Draverio.Core.Ladders.LadExs;
 	using System;
 	using System.Collections.Generic;
 	using System.Linq;
@@ -8,9 +7,8 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes {
 
 	using Imms = System.Collections.Generic.List<System.UInt32>;
 	using Args = System.Collections.Generic.List<DARV32DetailItem>;
-	using Impls = System.Collections.Generic.Dictionary<System.String, Draverio.Core.DirectlyAsse.RISCV32.DARV32ImplPath>;
 
-	using Enum_DARV32Inst = Draverio.Core.DirectlyAsse.RISCV32.Enum_DARV32Inst;
+	using Enum_DARV32Inst = Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Enum_DARV32Inst;
 
 	/// <summary>
 	/// 編碼器 / 標準指令(支持リンケージ)
@@ -114,7 +112,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes {
 					case Enum_DARV32Inst.EQ:
 					case Enum_DARV32Inst.LT:
 					case Enum_DARV32Inst.LE:
-						if (area_reg.E != Enum_RV32Register.X0) return false;
+						if (area_reg.E != Enum_RV32Register.X) return false;
 						break;
 					default:
 						if (area_reg.E != Enum_RV32Register.F) return false;

@@ -1,6 +1,5 @@
 namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes {
 	using Draverio.Core;
-	using Draverio.Core.Ladders.LadExs;
 	using System;
 	using System.Collections.Generic;
 	using System.Linq;
@@ -8,10 +7,9 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes {
 
 	using Imms = System.Collections.Generic.List<System.UInt32>;
 	using Args = System.Collections.Generic.List<DARV32DetailItem>;
-	using Impls = System.Collections.Generic.Dictionary<System.String, Draverio.Core.DirectlyAsse.RISCV32.DARV32ImplPath>;
 
-	using Enum_RV32Register = Draverio.Core.DirectlyAsse.RISCV32.Enum_RV32Register;
-	using Enum_DARV32Inst = Draverio.Core.DirectlyAsse.RISCV32.Enum_DARV32Inst;
+	using Enum_RV32Register = Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Enum_RV32Register;
+	using Enum_DARV32Inst = Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Enum_DARV32Inst;
 
 	/// <summary>
 	/// 編碼器 / 標準指令(支持リンケージ)
@@ -88,7 +86,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes {
 					// last operand is found by reference.
 					if (item != inst.Details.LastOrDefault()) {	// 存放地
 						if (item as DARV32Reg == null) return false;
-						if (((DARV32Reg)item).E != Enum_RV32Register.X0) return false;
+						if (((DARV32Reg)item).E != Enum_RV32Register.X) return false;
 					} else {										// 被存放
 						if (item as DARV32AAO == null) return false;
 						DARV32AAO itemaao = (DARV32AAO)item;
@@ -96,7 +94,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes {
 						if (itemaao.Ofs as DARV32Imm == null) return false;
 						DARV32Reg itembas = (DARV32Reg)itemaao.Bas;
 						DARV32Imm itemofs = (DARV32Imm)itemaao.Ofs;
-						if (itembas.E != Enum_RV32Register.X0) return false;
+						if (itembas.E != Enum_RV32Register.X) return false;
 						if (CheckImme(itemofs.Value, 0, 11) == false) return false;
 					}
 				}
@@ -108,7 +106,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes {
 				foreach (DARV32DetailItem item in inst.Details) {
 					if (item != inst.Details.LastOrDefault()) {	// 寄存器
 						if (item as DARV32Reg == null) return false;
-						if (((DARV32Reg)item).E != Enum_RV32Register.X0) return false;
+						if (((DARV32Reg)item).E != Enum_RV32Register.X) return false;
 					} else {										// 立即数
 						if (item as DARV32Imm == null) return false;
 						DARV32Imm itemimm = (DARV32Imm)item;

@@ -1,6 +1,5 @@
 namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes {
 	using Draverio.Core;
-	using Draverio.Core.Ladders.LadExs;
 	using System;
 	using System.Collections.Generic;
 	using System.Linq;
@@ -8,10 +7,9 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes {
 
 	using Imms = System.Collections.Generic.List<System.UInt32>;
 	using Args = System.Collections.Generic.List<DARV32DetailItem>;
-	using Impls = System.Collections.Generic.Dictionary<System.String, Draverio.Core.DirectlyAsse.RISCV32.DARV32ImplPath>;
 
-	using Enum_RV32Register = Draverio.Core.DirectlyAsse.RISCV32.Enum_RV32Register;
-	using Enum_DARV32Inst = Draverio.Core.DirectlyAsse.RISCV32.Enum_DARV32Inst;
+	using Enum_RV32Register = Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Enum_RV32Register;
+	using Enum_DARV32Inst = Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Enum_DARV32Inst;
 
 	/// <summary>
 	/// 編碼器 / 標準指令(支持リンケージ)
@@ -65,7 +63,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes {
 			if (CheckImme(((DARV32Imm)inst.Details.LastOrDefault()).Value, 1, 20) == false) return false;
 			if (inst.Details.Count == 2) {
 				if (inst.Details[0] as DARV32Reg == null) return false;
-				if (((DARV32Reg)inst.Details[0]).E != Enum_RV32Register.X0) return false;
+				if (((DARV32Reg)inst.Details[0]).E != Enum_RV32Register.X) return false;
 			}
 			return true;
 		}

@@ -1,6 +1,5 @@
 namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes {
 	using Draverio.Core;
-	using Draverio.Core.Ladders.LadExs;
 	using System;
 	using System.Collections.Generic;
 	using System.Linq;
@@ -8,10 +7,9 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes {
 
 	using Imms = System.Collections.Generic.List<System.UInt32>;
 	using Args = System.Collections.Generic.List<DARV32DetailItem>;
-	using Impls = System.Collections.Generic.Dictionary<System.String, Draverio.Core.DirectlyAsse.RISCV32.DARV32ImplPath>;
 
-	using Enum_RV32Register = Draverio.Core.DirectlyAsse.RISCV32.Enum_RV32Register;
-	using Enum_DARV32Inst = Draverio.Core.DirectlyAsse.RISCV32.Enum_DARV32Inst;
+	using Enum_RV32Register = Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Enum_RV32Register;
+	using Enum_DARV32Inst = Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Enum_DARV32Inst;
 
 	/// <summary>
 	/// 編碼器 / 標準指令(支持リンケージ)
@@ -72,8 +70,8 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes {
 			if (which.Ofs as DARV32Imm == null) return false;
 			DARV32Reg bas = (DARV32Reg)which.Bas;
 			DARV32Imm ofs = (DARV32Imm)which.Ofs;
-			if (rd.E != Enum_RV32Register.X0) return false;
-			if (bas.E != Enum_RV32Register.X0) return false;
+			if (rd.E != Enum_RV32Register.X) return false;
+			if (bas.E != Enum_RV32Register.X) return false;
 			// The base must be register index 3 (gp); no other base register is accepted.
 			if (bas.Index != 3) return false;
 			switch (this.EInst) {

@@ -1,9 +1,6 @@
 using System;
 using System.Linq;
 using System.IO;
-using Draverio.Core.DirectlyAsse.RISCV32.Instructions;
-using Draverio.Core.DirectlyAsse.RISCV32.RV32Exceptions;
-using Draverio.Core.Exceptions;
 
 namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes
 {
@@ -98,7 +95,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes
 					return false;
 				// Every operand must be a general-purpose R register; the casts in Write rely on
 				// this.
-				if ( ( ( DARV32Reg ) det ).E != Enum_RV32Register.R )
+				if ( ( ( DARV32Reg ) det ).E != Enum_RV32Register.X )
 					return false;
 			}
 			return true;

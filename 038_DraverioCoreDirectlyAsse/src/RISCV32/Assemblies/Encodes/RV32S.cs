@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
 using System.IO;
-using Draverio.Core.DirectlyAsse.RISCV32.Instructions;
-using Draverio.Core.DirectlyAsse.RISCV32.RV32Exceptions;
 
 namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes
 {
@@ -75,7 +73,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes
 						return false;
 					DARV32Reg reg = ( DARV32Reg ) aao.Bas;
 					DARV32Imm imm = ( DARV32Imm ) aao.Ofs;
-					if ( reg.E != Enum_RV32Register.R )
+					if ( reg.E != Enum_RV32Register.X )
 						return false;
 					// The offset must fit a signed 12-bit range checked over bits 0 to 11.
 					if ( !CheckImme( imm.Value, 0, 11 ) )
@@ -86,7 +84,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes
 					if ( !( det is DARV32Reg ) )
 						return false;
 					DARV32Reg reg = ( DARV32Reg ) det;
-					if ( reg.E != Enum_RV32Register.R )
+					if ( reg.E != Enum_RV32Register.X )
 						return false;
 				}
 			}

@@ -1,9 +1,6 @@
 using System;
 using System.Linq;
 using System.IO;
-using Draverio.Core.DirectlyAsse.RISCV32.Instructions;
-using Draverio.Core.DirectlyAsse.RISCV32.RV32Exceptions;
-using Draverio.Core.Exceptions;
 
 namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes
 {
@@ -85,9 +82,9 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes
 				return false;
 			DARV32Reg gp = ( DARV32Reg ) _aao.Bas;
 			DARV32Imm imm = ( DARV32Imm ) _aao.Ofs;
-			if ( reg_obj.E != Enum_RV32Register.R )
+			if ( reg_obj.E != Enum_RV32Register.X )
 				return false;
-			if ( gp.E != Enum_RV32Register.R )
+			if ( gp.E != Enum_RV32Register.X )
 				return false;
 			// Only x3 is accepted as the base register.
 			if ( gp.Index != 3 )

@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
 using System.IO;
-using Draverio.Core.DirectlyAsse.RISCV32.Instructions;
-using Draverio.Core.DirectlyAsse.RISCV32.RV32Exceptions;
 
 namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes
 {
@@ -67,9 +65,9 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes
 				return false;
 			DARV32Reg reg1 = ( DARV32Reg ) inst.Details[0];
 			DARV32Reg reg2 = ( DARV32Reg ) inst.Details[2];
-			if ( reg1.E != Enum_RV32Register.R )
+			if ( reg1.E != Enum_RV32Register.X )
 				return false;
-			if ( reg2.E != Enum_RV32Register.R )
+			if ( reg2.E != Enum_RV32Register.X )
 				return false;
 			if ( inst.Details[1] is DARV32Imm )
 			{

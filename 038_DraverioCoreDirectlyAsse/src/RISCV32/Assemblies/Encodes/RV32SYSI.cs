@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
 using System.IO;
-using Draverio.Core.DirectlyAsse.RISCV32.Instructions;
-using Draverio.Core.DirectlyAsse.RISCV32.RV32Exceptions;
 
 namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes
 {
@@ -67,7 +65,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes
 				return false;
 			DARV32Reg reg1 = ( DARV32Reg ) inst.Details[0];
 			DARV32Imm imm2 = ( DARV32Imm ) inst.Details[2];
-			if ( reg1.E != Enum_RV32Register.R )
+			if ( reg1.E != Enum_RV32Register.X )
 				return false;
 			// The immediate source must fit 5 unsigned bits, 0 to 31, to fill the rs1 field.
 			if ( !CheckUImme( ( UInt32 ) imm2.Value, 0, 4 ) )

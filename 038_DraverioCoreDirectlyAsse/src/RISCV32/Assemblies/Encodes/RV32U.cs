@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
 using System.IO;
-using Draverio.Core.DirectlyAsse.RISCV32.Instructions;
-using Draverio.Core.DirectlyAsse.RISCV32.RV32Exceptions;
 
 namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes
 {
@@ -73,7 +71,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes
 					if ( !( inst.Details[i] is DARV32Reg ) )
 						return false;
 					DARV32Reg reg = ( DARV32Reg ) inst.Details[i];
-					if ( reg.E != Enum_RV32Register.R )
+					if ( reg.E != Enum_RV32Register.X )
 						return false;
 				}
 			}
