@@ -2886,7 +2886,7 @@ namespace Draverio.Core.DirectlyAsse
                     }
                     switch (acta.E)
                     {
-                        case Enum_DARV32AmulateAction.CALL:
+                        case Enum_DARV32AmulateAction.Call:
                             {
                                 if (string.IsNullOrEmpty(acta.CallName))
                                 {
@@ -2895,8 +2895,8 @@ namespace Draverio.Core.DirectlyAsse
                                 var_names[acta.HappenInst] = string.Format("<{0}>", acta.CallName);
                                 break;
                             }
-                        case Enum_DARV32AmulateAction.LOAD_1xVariable:
-                        case Enum_DARV32AmulateAction.SAVE_1xVariable:
+                        case Enum_DARV32AmulateAction.Load:
+                        case Enum_DARV32AmulateAction.Save:
                             {
                                 if (string.IsNullOrEmpty(acta.VarName))
                                 {
