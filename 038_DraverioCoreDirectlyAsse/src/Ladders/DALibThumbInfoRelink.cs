@@ -25,7 +25,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             {
                 info = new LibThumbInfo()
                 {
-                    E = Enum_LibThumbInfo.ADDRESS,
+                    E = Enum_LibThumbInfo.OperandAddress,
                     TargetName = callname
                 }
             };
@@ -49,7 +49,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             {
                 info = new LibThumbInfo()
                 {
-                    E = Enum_LibThumbInfo.ADDRESS,
+                    E = Enum_LibThumbInfo.OperandAddress,
                     Bas = store.Bas,
                     Block = lib.GetRangeBlock(store.Bas, store.Idx),
                 }
@@ -65,7 +65,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             {
                 info = new LibThumbInfo()
                 {
-                    E = Enum_LibThumbInfo.ADDRESS,
+                    E = Enum_LibThumbInfo.OperandAddress,
                     Bas = bas,
                     Block = lib.GetRangeBlock(bas, idx),
                 }
@@ -89,7 +89,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             {
                 info = new LibThumbInfo()
                 {
-                    E = Enum_LibThumbInfo.INDEX,
+                    E = Enum_LibThumbInfo.OperandIndex,
                     Bas = store.Bas,
                     Block = lib.GetRangeBlock(store.Bas, store.Idx),
                 }
@@ -103,7 +103,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             {
                 info = new LibThumbInfo()
                 {
-                    E = Enum_LibThumbInfo.INDEX,
+                    E = Enum_LibThumbInfo.OperandIndex,
                     Bas = bas,
                     Block = lib.GetRangeBlock(bas, idx),
                 }
@@ -119,7 +119,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             {
                 info = new LibThumbInfo()
                 {
-                    E = Enum_LibThumbInfo.ADDRESS,
+                    E = Enum_LibThumbInfo.OperandAddress,
                     Bas = ValBaseType.Get(Enum_IValBaseType.Ix_OVERFLOW),
                     Block = 2,
                 }
@@ -134,7 +134,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             {
                 info = new LibThumbInfo()
                 {
-                    E = Enum_LibThumbInfo.INDEX,
+                    E = Enum_LibThumbInfo.OperandIndex,
                     Bas = ValBaseType.Get(Enum_IValBaseType.Ix_Injection),
                     Block = 2,
                 }

@@ -49,7 +49,7 @@ namespace Draverio.Core.DirectlyAsse.Machines
             try
             {
                 fs = File.OpenRead(filename);
-                name = Path.GetFileNameWithoutExtension(filename);
+                name = System.IO.Path.GetFileNameWithoutExtension(filename);
                 binary = new byte[fs.Length];
                 // A single Read call is assumed to fill the whole buffer; its return count is not
                 // checked.

@@ -246,7 +246,7 @@ namespace Draverio.Core.DirectlyAsse.Machines
                             for (int j = tofrom; j < i; j++)
                             {
                                 var xcode = ret.Codes[j];
-                                var xthumb = xcode.Thumb;
+                                DAThumb xthumb = xcode.Thumb;
                                 bool iscoderelinked = false;
                                 if (xthumb.E == Enum_DAThumb.MOV ||
                                     xthumb.E == Enum_DAThumb.VMOV ||
@@ -691,15 +691,15 @@ namespace Draverio.Core.DirectlyAsse.Machines
                                         DADetailThumbImmediate di = addr.Ofs as DADetailThumbImmediate;
                                         switch (vtilink.Info.E)
                                         {
-                                            case Enum_LibThumbInfo.LDR:
+                                            case Enum_LibThumbInfo.OperandAddress:
                                                 // A relink that now points into a literal pool is
                                                 // retagged with its "_0" variant, so later relinking
                                                 // treats DataOffset as the word itself and not the
                                                 // instruction.
-                                                vtilink.Info.E = Enum_LibThumbInfo.LDR_0;
+                                                vtilink.Info.E = Enum_LibThumbInfo.DataAddress;
                                                 break;
-                                            case Enum_LibThumbInfo.LDR_ZZ:
-                                                vtilink.Info.E = Enum_LibThumbInfo.LDR_ZZ_0;
+                                            case Enum_LibThumbInfo.OperandIndex:
+                                                vtilink.Info.E = Enum_LibThumbInfo.DataIndex;
                                                 break;
                                         }
                                         // This is the word the PC-relative access actually reads,
@@ -1919,7 +1919,7 @@ namespace Draverio.Core.DirectlyAsse.Machines
                                 for (int j = tofrom; j < izone; j++)
                                 {
                                     var xcode = pagecodes[j];
-                                    var xthumb = xcode.Thumb;
+                                    DAThumb xthumb = xcode.Thumb;
                                     bool iscoderelinked = false;
                                     if (xthumb.E == Enum_DAThumb.MOV ||
                                         xthumb.E == Enum_DAThumb.VMOV ||
@@ -2329,11 +2329,11 @@ namespace Draverio.Core.DirectlyAsse.Machines
                                         DADetailThumbImmediate di = addr.Ofs as DADetailThumbImmediate;
                                         switch (vtilink.Info.E)
                                         {
-                                            case Enum_LibThumbInfo.LDR:
-                                                vtilink.Info.E = Enum_LibThumbInfo.LDR_0;
+                                            case Enum_LibThumbInfo.OperandAddress:
+                                                vtilink.Info.E = Enum_LibThumbInfo.DataAddress;
                                                 break;
-                                            case Enum_LibThumbInfo.LDR_ZZ:
-                                                vtilink.Info.E = Enum_LibThumbInfo.LDR_ZZ_0;
+                                            case Enum_LibThumbInfo.OperandIndex:
+                                                vtilink.Info.E = Enum_LibThumbInfo.DataIndex;
                                                 break;
                                         }
                                         vtilink.Info.DataOffset = (int)(((code.Address + di.Value + 4) & 0xFFFFFFFC) - program.Address);
@@ -3396,10 +3396,10 @@ namespace Draverio.Core.DirectlyAsse.Machines
         /// <returns>成功返回真</returns>
         public bool PassTreeList(DAMachineCode code, List<DADFullTree> treelist, bool isarm)
         {
-            DADFullTree tree = treelist.LastOrDefault();
+            DADFullTree last = treelist.LastOrDefault();
             // A leaf has been reached: every node on the path is folded into operand contexts that
             // describe how each operand must be encoded.
-            if (tree.Children.Count() == 0)
+            if (last.Children.Count() == 0)
             {
                 List<DAMachineCodeParaContext> machinecontextlist = new List<DAMachineCodeParaContext>();
                 foreach (var item in treelist)
@@ -3737,7 +3737,7 @@ namespace Draverio.Core.DirectlyAsse.Machines
                 code.Status = Enum_DAMachineCodeStatus.Finished;
                 return true;
             }
-            foreach (var item in tree.Children)
+            foreach (var item in last.Children)
             {
                 treelist.Add(item);
                 if (PassTreeList(code, treelist, isarm))

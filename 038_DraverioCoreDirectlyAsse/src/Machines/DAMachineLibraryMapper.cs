@@ -50,7 +50,7 @@ namespace Draverio.Core.DirectlyAsse.Machines
         /// Expects the stream to sit at the reference to patch. Names with no function or variable
         /// entry leave the bytes untouched.
         /// </summary>
-        public void RelinkCall(BinaryReader br, BinaryWriter bw, LibThumbInfo thumbinfo, LibLad lad, Library lib)
+        public void RelinkCall(BinaryReader br, BinaryWriter bw, Common.Libraries.Ladders.ILibThumbInfo thumbinfo, LibLad lad, Library lib)
         {
             if (string.IsNullOrEmpty(thumbinfo.TargetName))
                 return;
@@ -74,13 +74,13 @@ namespace Draverio.Core.DirectlyAsse.Machines
             if (DAS.FuncMap.Addresses.TryGetValue(name, out funcadd) ||
                 DAS.TryRelinkEabi(name, out funcadd))
             {
-                if (thumbinfo.E == Common.Libraries.Ladders.Enum_LibThumbInfo.THUMB_COMMAND_BL32)
+                if (thumbinfo.E == Common.Libraries.Ladders.Enum_LibThumbInfo.DataAddress)
                 {
                     // Stored as a 32-bit word with bit 0 set, so a branch through it stays in
                     // Thumb state, e.g. a function at 0x08001000 gives 0x08001001.
                     bw.Write(funcadd.Address + (uint)offset + 1);
                 }
-                else if (thumbinfo.E == Common.Libraries.Ladders.Enum_LibThumbInfo.THUMB_COMMAND_B16)
+                else if (thumbinfo.E == Common.Libraries.Ladders.Enum_LibThumbInfo.OperandAddress)
                 {
                     DADThumb listthumb = DADThumb.Load(br);
                     DAThumb thumb = null;
@@ -115,7 +115,7 @@ namespace Draverio.Core.DirectlyAsse.Machines
                 }
             }
             else if (DAS.VarsMap.Addresses.TryGetValue(name, out varsadd) &&
-                thumbinfo.E == Common.Libraries.Ladders.Enum_LibThumbInfo.THUMB_COMMAND_BL32)
+                thumbinfo.E == Common.Libraries.Ladders.Enum_LibThumbInfo.DataAddress)
             {
                 // Variable addresses get no +1 because they are data, not code.
                 bw.Write(varsadd.Address + (uint)offset);
@@ -146,7 +146,7 @@ namespace Draverio.Core.DirectlyAsse.Machines
             }
         }
 
-        public void Move(BinaryReader br, BinaryWriter bw, LibThumbInfo thumbinfo,LibValRange range, int delta ,Library lib, LibLad lad)
+        public void Move(BinaryReader br, BinaryWriter bw, Common.Libraries.Ladders.ILibThumbInfo thumbinfo,LibValRange range, int delta ,Library lib, LibLad lad)
         {
             var DAS = (DASystem)App.DAS;
             var device = lib.Device;
@@ -157,7 +157,7 @@ namespace Draverio.Core.DirectlyAsse.Machines
                 k = 4;
             switch (thumbinfo.E)
             {
-                case Common.Libraries.Ladders.Enum_LibThumbInfo.THUMB_COMMAND_BL32:
+                case Common.Libraries.Ladders.Enum_LibThumbInfo.DataAddress:
                     var val = br.ReadUInt32();
                     // Words at or above this address on a device with bit-banding are taken as
                     // alias addresses, where each bit fills one 32-bit word, so the element step
@@ -173,7 +173,7 @@ namespace Draverio.Core.DirectlyAsse.Machines
                     bw.BaseStream.Position = pos;
                     bw.Write(val);
                     break;
-                case Common.Libraries.Ladders.Enum_LibThumbInfo.THUMB_COMMAND_LDR4:
+                case Common.Libraries.Ladders.Enum_LibThumbInfo.DataIndex:
                     uint val2 = br.ReadUInt32();
                     // LDR4 literals move by delta as it stands, not scaled by element size.
                     val2 = (uint)(val2 + delta);

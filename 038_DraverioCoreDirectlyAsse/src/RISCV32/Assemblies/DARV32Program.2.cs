@@ -510,14 +510,14 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                     rv32_prog.thumb2indics.TryGetValue(aliive_region.EndThumb, out et))
                 {
                     for (int t = nthumb; t < st; t++)
-                        NormalizeThumb2RV32(rv32_prog.thumblist[t]);
+                        rv32_prog.NormalizeThumb2RV32(rv32_prog.thumblist[t], null);
                     for (int t = st; t <= et; t++)
-                        NormalizeThumb2RV32(rv32_prog.thumblist[t], aliive_region: aliive_region);
+                        rv32_prog.NormalizeThumb2RV32(rv32_prog.thumblist[t], null, aliive_region);
                     nthumb = et + 1;
                 }
             }
             for (; nthumb < rv32_prog.thumblist.Count; nthumb++)
-                NormalizeThumb2RV32(rv32_prog.thumblist[nthumb]);
+                rv32_prog.NormalizeThumb2RV32(rv32_prog.thumblist[nthumb], null);
         }
     }
 }

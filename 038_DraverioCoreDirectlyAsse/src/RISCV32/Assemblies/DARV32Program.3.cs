@@ -227,7 +227,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                 // The negated Spi is passed so that StackLoad can correct for words pushed since
                 // the frame was set up. The emitted thumbs are then normalized recursively with
                 // the same alive-region context.
-                exectx.StackLoad(thumbs, opl.Register, addr_loc, -opl.Spi, size);
+                exectx.StackLoad(thumbs, opl.Register, addr_loc, -opl.Spi, size, Enum_DAThumb_Condition.None);
                 foreach (var _thumb in thumbs) NormalizeThumb2RV32(_thumb, null, arc);
             }
             else if (thumb is DASaveLocal)
@@ -237,7 +237,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                 var size = op.GetEnumSize();
                 var thumbs = new List<DAThumb>();
                 exectx.LocalOffsets.TryGetValue(op.Local, out addr_loc);
-                exectx.StackSave(thumbs, op.Register, addr_loc, -op.Spi, size);
+                exectx.StackSave(thumbs, op.Register, addr_loc, -op.Spi, size, Enum_DAThumb_Condition.None);
                 foreach (var _thumb in thumbs) NormalizeThumb2RV32(_thumb, null, arc);
             }
             else if (thumb is DALoadLocalAddress)
@@ -254,7 +254,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                 var op = (DALoadLocalST)thumb;
                 var size = op.GetEnumSize();
                 var thumbs = new List<DAThumb>();
-                exectx.StackLoad(thumbs, op.Register, op.LocalOffset, -op.Spi, size);
+                exectx.StackLoad(thumbs, op.Register, op.LocalOffset, -op.Spi, size, Enum_DAThumb_Condition.None);
                 foreach (var _thumb in thumbs) NormalizeThumb2RV32(_thumb, null, arc);
             }
             else if (thumb is DASaveLocalST)
@@ -262,7 +262,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                 var op = (DASaveLocalST)thumb;
                 var size = op.GetEnumSize();
                 var thumbs = new List<DAThumb>();
-                exectx.StackSave(thumbs, op.Register, op.LocalOffset, -op.Spi, size);
+                exectx.StackSave(thumbs, op.Register, op.LocalOffset, -op.Spi, size, Enum_DAThumb_Condition.None);
                 foreach (var _thumb in thumbs) NormalizeThumb2RV32(_thumb, null, arc);
             }
             else if (thumb is DALoadLocalSTAddress)
@@ -330,7 +330,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                         _th.Operands.Add(op.AuxRegister);
                         _th.Operands.Add(string.Format("#{0}", addr));
                         thumbs.Add(_th);
-                        exectx.StackLoad(thumbs, op.Register, addr_arg, -op.Spi, size);
+                        exectx.StackLoad(thumbs, op.Register, addr_arg, -op.Spi, size, Enum_DAThumb_Condition.None);
                         var sp_size = DAValueAddress.GetAddressSpan(op.Store.Dat);
                         // The index loaded into op.Register is rebased by 200 for CTU on _vlp.
                         // Example: index 203 becomes 3, then is scaled and added to the base that
@@ -389,7 +389,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                         reg = op.AuxRegister;
                         reg_aux = op.AuxRegister2;
                     }
-                    exectx.StackLoad(thumbs, reg, addr_arg, -op.Spi, size);
+                    exectx.StackLoad(thumbs, reg, addr_arg, -op.Spi, size, Enum_DAThumb_Condition.None);
                     // For array-index stores, extra thumbs are added that advance reg from the
                     // array base to the selected element before the load.
                     if (op.Store.IsArrayIndex)
@@ -410,7 +410,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                     _th.Operands.Add(string.Format("[{0}]", reg));
                     thumbs.Add(_th);
                 }
-                else exectx.StackLoad(thumbs, op.Register, addr_arg, -op.Spi, size);
+                else exectx.StackLoad(thumbs, op.Register, addr_arg, -op.Spi, size, Enum_DAThumb_Condition.None);
                 foreach (var _thumb in thumbs) NormalizeThumb2RV32(_thumb, null, arc);
             }
             else if (thumb is DASaveArgument)
@@ -444,7 +444,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                     // In the save path, the index is loaded into AuxRegister and the table address
                     // is built in AuxRegister2. op.Register keeps the value being stored until the
                     // final STR.
-                    exectx.StackLoad(thumbs, op.AuxRegister, addr_arg, -op.Spi, size);
+                    exectx.StackLoad(thumbs, op.AuxRegister, addr_arg, -op.Spi, size, Enum_DAThumb_Condition.None);
                     var addr_vr = App.DAS.ValueMap.GetAddress(spv) as DAValueAddress;
                     var addr = (uint)0;
                     if (addr_vr != null)
@@ -502,10 +502,10 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                         thumbs.Add(_th);
                     }
                 }
-                else if (!op.Argument.IsRealize) exectx.StackSave(thumbs, op.Register, addr_arg, -op.Spi, size);
+                else if (!op.Argument.IsRealize) exectx.StackSave(thumbs, op.Register, addr_arg, -op.Spi, size, Enum_DAThumb_Condition.None);
                 else
                 {
-                    exectx.StackLoad(thumbs, op.AuxRegister, addr_arg, -op.Spi, size);
+                    exectx.StackLoad(thumbs, op.AuxRegister, addr_arg, -op.Spi, size, Enum_DAThumb_Condition.None);
                     if (op.Store.IsArrayIndex)
                     {
                         DALadBlock.BuildThumbArrayIndex(thumbs, exectx, op.Store, op.AuxRegister, op.AuxRegister2);
@@ -613,7 +613,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                 addr_arg += exectx.LocalSize;                                        // 函数头：临时变量
                 addr_arg += regs_keepbycallee.Count() * 4;                           // 函数头：未保存寄存器恢复区
                 var size = op.GetEnumSize();
-                exectx.StackLoad(thumbs, op.Register, addr_arg, -op.Spi, size);
+                exectx.StackLoad(thumbs, op.Register, addr_arg, -op.Spi, size, Enum_DAThumb_Condition.None);
                 // Delta is applied with a non-negative immediate. Positive values use ADD and
                 // negative values use SUB of -Delta. A Delta of zero emits nothing beyond the
                 // load.
@@ -648,7 +648,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
             else if (thumb is DAFromLadUnit)
             {
                 var op = (DAFromLadUnit)thumb;
-                if (this.ConstFolding) this.const_folding.Exec(op);
+                if (ConstFolding) this.const_folding.Exec(op);
                 // Each child thumb receives the unit as its parent. This is how the base-register
                 // search skips registers whose region ends at the enclosing unit.
                 foreach (var _thumb in op.ArmThumbs) NormalizeThumb2RV32(_thumb, op, arc);
