@@ -192,7 +192,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 			// 串行输出
 			case Enum_ILadUnitType.Transmit:
 				{
-					using (var left = LadUnit.Create(net as LadNet, LadUnitType.Get(Enum_ILadUnitType.OUT)))
+					using (var left = LadUnit.Create(net as LadNet, LadUnitType.Get(Enum_ILadUnitType.OUTC)))
 					{
 						// Each label takes its own number from UsedLabels, so labels stay unique
 						// across the whole program.
@@ -223,7 +223,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 						row.Operands.Add(label_SkipOutputEnd);
 						exectx.Add(list, row);
 
-						BuildThumb(list, exectx, inputtasks[1], left, Enum_ILadUnitType.OUT);
+						BuildThumb(list, exectx, inputtasks[1], left, Enum_ILadUnitType.OUTC);
 
 						row = new DAThumb(Enum_DAThumb.LABEL);
 						row.Operands.Add(label_SkipOutputEnd);
@@ -234,7 +234,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 			// 串行输入
 			case Enum_ILadUnitType.Received:
 				{
-					using (var left = LadUnit.Create(net as LadNet, LadUnitType.Get(Enum_ILadUnitType.OUT)))
+					using (var left = LadUnit.Create(net as LadNet, LadUnitType.Get(Enum_ILadUnitType.OUTC)))
 					{
 						left[0].Text = $"C{this.one[0].Store.Idx}";
 						left[1].Text = $"K1";
@@ -266,7 +266,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 							exectx.Add(list, row);
 
 							BuildThumb(list, exectx, inputtasks[1], right, Enum_ILadUnitType.MOV);
-							BuildThumb(list, exectx, inputtasks[1], left, Enum_ILadUnitType.OUT);
+							BuildThumb(list, exectx, inputtasks[1], left, Enum_ILadUnitType.OUTC);
 
 							row = new DAThumb(Enum_DAThumb.LABEL);
 							row.Operands.Add(label_SkipOutputEnd);
@@ -277,7 +277,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 				break;
 			case Enum_ILadUnitType.TransmitReceived:
 				{
-					using (var left = LadUnit.Create(net as LadNet, LadUnitType.Get(Enum_ILadUnitType.OUT)))
+					using (var left = LadUnit.Create(net as LadNet, LadUnitType.Get(Enum_ILadUnitType.OUTC)))
 					{
 						// Three labels are used: one for each of the send, receive and coil steps.
 						var label_SkipOutput = string.Format(".L{0}", exectx.UsedLabels++);
@@ -314,7 +314,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 						row.Operands.Add(label_SkipOutputEnd1);
 						exectx.Add(list, row);
 
-						BuildThumb(list, exectx, inputtasks[2], left, Enum_ILadUnitType.OUT);
+						BuildThumb(list, exectx, inputtasks[2], left, Enum_ILadUnitType.OUTC);
 
 						row = new DAThumb(Enum_DAThumb.LABEL);
 						row.Operands.Add(label_SkipOutputEnd1);
