@@ -226,8 +226,12 @@ namespace Draverio.Core.DirectlyAsse.Ladders
         {
             ILadUnitCType ctype = type?.CTypeFinal;
             string callname = ctype?.CallName;
-            if (one.Type is ILadUnitTypeCallOrAtch call && call.Called != null && (type == one.Type))
-                callname = call.Called.CName;
+            // A CALL of a ladder of the project branches to the ladder itself (an ATCH only names
+            // its routine to the library function).
+            ILad called = (type?.E == Enum_ILadUnitType.CALL || type?.E == Enum_ILadUnitType.CALLP) && type == one.Type
+                ? (one.Type as ILadUnitTypeCallOrAtch)?.Called : null;
+            if (called != null)
+                callname = called.CName;
             else if (ctype == null || (ctype.E & (Enum_ILadUnitCType.Call | Enum_ILadUnitCType.CallExtern)) == 0 || string.IsNullOrEmpty(callname))
                 return;
 
@@ -243,12 +247,12 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             }
 
             List<int> inputs = new List<int>(ctype?.CallInputs ?? new List<int>());
-            if (one.Type is ILadUnitTypeCallOrAtch called && called.Called != null && (type == one.Type))
+            if (called != null)
             {
                 // A ladder of the project takes its enable in r0, unless it has none; its
                 // arguments are in the frame BuildThumbBegin made.
                 inputs.Clear();
-                if (((DASystem)App.DAS).GetOrCreate(called.Called).ArgCtx?.NoEN != true)
+                if (((DASystem)App.DAS).GetOrCreate(called).ArgCtx?.NoEN != true)
                     inputs.Add(-1);
             }
 
