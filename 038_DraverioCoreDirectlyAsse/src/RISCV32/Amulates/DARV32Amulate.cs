@@ -954,7 +954,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Amulates
 
             num1 = num2 = 0;
             if (ana0 != null
-                && ana0.E == Enum_IValAna.Class && ana0.Val != null && Int32.TryParse(ana0.Val.ToString(), out num1))
+                && ana0.E == Enum_IValAna.Const && ana0.Val != null && Int32.TryParse(ana0.Val.ToString(), out num1))
             {
                 if (v0_hex)
                 {
@@ -966,7 +966,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Amulates
                 }
             }
             if (ana1 != null
-                && ana1.E == Enum_IValAna.Class && ana1.Val != null && Int32.TryParse(ana1.Val.ToString(), out num2))
+                && ana1.E == Enum_IValAna.Const && ana1.Val != null && Int32.TryParse(ana1.Val.ToString(), out num2))
             {
                 if (v1_hex)
                 {
@@ -1527,7 +1527,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Amulates
                 {
                     IValBaseType
                         val = App.MC.Pro.Device.Vals
-                            .FirstOrDefault((_val) => { return _val.E == Enum_IValBaseType.Bit; });
+                            .FirstOrDefault((_val) => { return _val.E == Enum_IValBaseType.BIT; });
 
                     // Items[1] is the first argument, a0, in the call layout built by Amulate.
                     DADAmulateValue _value = var_action.Items[1].ToDADValue();

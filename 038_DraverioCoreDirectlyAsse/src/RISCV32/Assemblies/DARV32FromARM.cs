@@ -424,39 +424,39 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
 				case OtherASM_BuildThumb.Contacting:
 					switch (seemtype)
 					{
-						case Enum_ILadUnitType.Contact_Bit_NO:
-						case Enum_ILadUnitType.Contact_Bit_NO_Pos:
-						case Enum_ILadUnitType.Contact_Bit_NO_Neg:
+						case Enum_ILadUnitType.LD:
+						case Enum_ILadUnitType.LDP:
+						case Enum_ILadUnitType.LDF:
 						case Enum_ILadUnitType.Contact_Bit_NO_PosNeg:
 							mayhandle = true;
 							break;
-						case Enum_ILadUnitType.Contact_Bit_NC:
-						case Enum_ILadUnitType.Contact_Bit_NC_Pos:
-						case Enum_ILadUnitType.Contact_Bit_NC_Neg:
+						case Enum_ILadUnitType.LDI:
+						case Enum_ILadUnitType.LDPI:
+						case Enum_ILadUnitType.LDFI:
 						case Enum_ILadUnitType.Contact_Bit_NC_PosNeg:
-						case Enum_ILadUnitType.Contact_Bit_INV:
+						case Enum_ILadUnitType.INV:
 							mayhandle = true;
 							break;
-						case Enum_ILadUnitType.CMP_GE:
-						case Enum_ILadUnitType.CMP_LE:
-						case Enum_ILadUnitType.CMP_LT:
-						case Enum_ILadUnitType.CMP_GT:
-						case Enum_ILadUnitType.CMP_NE:
-						case Enum_ILadUnitType.CMP_EQ:
-						case Enum_ILadUnitType.Contact_CMP_GE:
-						case Enum_ILadUnitType.Contact_CMP_LE:
-						case Enum_ILadUnitType.Contact_CMP_LT:
-						case Enum_ILadUnitType.Contact_CMP_GT:
-						case Enum_ILadUnitType.Contact_CMP_NE:
-						case Enum_ILadUnitType.Contact_CMP_EQ:
+						case Enum_ILadUnitType.LDWGE:
+						case Enum_ILadUnitType.LDWLE:
+						case Enum_ILadUnitType.LDWL:
+						case Enum_ILadUnitType.LDWG:
+						case Enum_ILadUnitType.LDWNE:
+						case Enum_ILadUnitType.LDWEQ:
+						case Enum_ILadUnitType.LDDGE:
+						case Enum_ILadUnitType.LDDLE:
+						case Enum_ILadUnitType.LDDL:
+						case Enum_ILadUnitType.LDDG:
+						case Enum_ILadUnitType.LDDNE:
+						case Enum_ILadUnitType.LDDEQ:
 							mayhandle = true;
 							break;
-						case Enum_ILadUnitType.ECMP_GE:
-						case Enum_ILadUnitType.ECMP_LE:
-						case Enum_ILadUnitType.ECMP_LT:
-						case Enum_ILadUnitType.ECMP_GT:
-						case Enum_ILadUnitType.ECMP_NE:
-						case Enum_ILadUnitType.ECMP_EQ:
+						case Enum_ILadUnitType.LDFGE:
+						case Enum_ILadUnitType.LDFLE:
+						case Enum_ILadUnitType.LDFL:
+						case Enum_ILadUnitType.LDFG:
+						case Enum_ILadUnitType.LDFNE:
+						case Enum_ILadUnitType.LDFEQ:
 							mayhandle = true;
 							break;
 						case Enum_ILadUnitType.ETS_Start:
@@ -470,12 +470,12 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
 				case OtherASM_BuildThumb.LogicOutput:
 					switch (seemtype)
 					{
-						case Enum_ILadUnitType.Coil:
-						case Enum_ILadUnitType.Coil_Pos:
-						case Enum_ILadUnitType.Coil_Neg:
+						case Enum_ILadUnitType.OUT:
+						case Enum_ILadUnitType.PLS:
+						case Enum_ILadUnitType.PLF:
 						case Enum_ILadUnitType.Coil_PosNeg:
 						case Enum_ILadUnitType.TONReset:
-						case Enum_ILadUnitType.RTON:
+						case Enum_ILadUnitType.TONR:
 						case Enum_ILadUnitType.Coil_AND:
 						case Enum_ILadUnitType.Coil_OR:
 						case Enum_ILadUnitType.ST_Result:
@@ -756,11 +756,11 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
 			// 可以随时使用的寄存器是8-9，15-17
 			var lib = App.MC.Pro.CreatingLibrary;
 			DAThumb daOne;
-			if (seemtype == Enum_ILadUnitType.TONReset || seemtype == Enum_ILadUnitType.RTON)
+			if (seemtype == Enum_ILadUnitType.TONReset || seemtype == Enum_ILadUnitType.TONR)
 			{
 				// An RTON whose first operand is a plain output bit is treated as a watchdog and
 				// is never given the short form.
-				bool is_watchdog = one.Type.E == Enum_ILadUnitType.RTON
+				bool is_watchdog = one.Type.E == Enum_ILadUnitType.TONR
 					&& one[0]?.Store != null && one[0].Store.Bas.E == Enum_IValBaseType.BQV && !one[0].Store.IsEx;
 				// With a constant 1 as the second operand, and a first operand outside the output,
 				// timer and counter areas, the unit is reduced to a single save into one[0]
@@ -780,24 +780,24 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
 			}
 			// Each compare path enqueues exactly one flag into intcmp_invs, in emission order.
 			// That order is what DASM_DataWrite_OtherAux stores.
-			if (seemtype == Enum_ILadUnitType.CMP_EQ
-				|| seemtype == Enum_ILadUnitType.Contact_CMP_EQ
-				|| seemtype == Enum_ILadUnitType.CMP_NE
-				|| seemtype == Enum_ILadUnitType.Contact_CMP_NE
-				|| seemtype == Enum_ILadUnitType.CMP_GE
-				|| seemtype == Enum_ILadUnitType.Contact_CMP_GE
-				|| seemtype == Enum_ILadUnitType.CMP_LE
-				|| seemtype == Enum_ILadUnitType.Contact_CMP_LE
-				|| seemtype == Enum_ILadUnitType.CMP_GT
-				|| seemtype == Enum_ILadUnitType.Contact_CMP_GT
-				|| seemtype == Enum_ILadUnitType.CMP_LT
-				|| seemtype == Enum_ILadUnitType.Contact_CMP_LT)
+			if (seemtype == Enum_ILadUnitType.LDWEQ
+				|| seemtype == Enum_ILadUnitType.LDDEQ
+				|| seemtype == Enum_ILadUnitType.LDWNE
+				|| seemtype == Enum_ILadUnitType.LDDNE
+				|| seemtype == Enum_ILadUnitType.LDWGE
+				|| seemtype == Enum_ILadUnitType.LDDGE
+				|| seemtype == Enum_ILadUnitType.LDWLE
+				|| seemtype == Enum_ILadUnitType.LDDLE
+				|| seemtype == Enum_ILadUnitType.LDWG
+				|| seemtype == Enum_ILadUnitType.LDDG
+				|| seemtype == Enum_ILadUnitType.LDWL
+				|| seemtype == Enum_ILadUnitType.LDDL)
 			{
 				bool goodbad = false;
 				switch (seemtype)
 				{
-					case Enum_ILadUnitType.CMP_EQ:
-					case Enum_ILadUnitType.Contact_CMP_EQ:
+					case Enum_ILadUnitType.LDWEQ:
+					case Enum_ILadUnitType.LDDEQ:
 						// Short forms apply only when the constant fits the 12-bit immediate, or
 						// when it is zero and can use r0 directly.
 						if (one[1].IsConst && one[1].GetInt() >= -2048 && one[1].GetInt() <= 2047)
@@ -833,8 +833,8 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
 							goodbad = true;
 						}
 						break;
-					case Enum_ILadUnitType.CMP_NE:
-					case Enum_ILadUnitType.Contact_CMP_NE:
+					case Enum_ILadUnitType.LDWNE:
+					case Enum_ILadUnitType.LDDNE:
 						if (one[0].IsConst && one[0].GetInt() >= -2048 && one[0].GetInt() <= 2047)
 						{
 							int ra1 = exectx.InputArgs.RI(0);
@@ -866,8 +866,8 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
 							goodbad = true;
 						}
 						break;
-					case Enum_ILadUnitType.CMP_GE:
-					case Enum_ILadUnitType.Contact_CMP_GE:
+					case Enum_ILadUnitType.LDWGE:
+					case Enum_ILadUnitType.LDDGE:
 						for (int i = 0; i < 2; i++)
 						{
 							var lve0 = one[i];
@@ -906,8 +906,8 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
 							}
 						}
 						break;
-					case Enum_ILadUnitType.CMP_LE:
-					case Enum_ILadUnitType.Contact_CMP_LE:
+					case Enum_ILadUnitType.LDWLE:
+					case Enum_ILadUnitType.LDDLE:
 						for (int i = 0; i < 2; i++)
 						{
 							var lve0 = one[i];
@@ -942,8 +942,8 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
 							}
 						}
 						break;
-					case Enum_ILadUnitType.CMP_GT:
-					case Enum_ILadUnitType.Contact_CMP_GT:
+					case Enum_ILadUnitType.LDWG:
+					case Enum_ILadUnitType.LDDG:
 						if (one[0].IsConst && one[0].GetInt() >= -2048 && one[0].GetInt() <= 2047)
 						{
 							int ra1 = exectx.InputArgs.RI(0);
@@ -985,8 +985,8 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
 							goodbad = true;
 						}
 						break;
-					case Enum_ILadUnitType.CMP_LT:
-					case Enum_ILadUnitType.Contact_CMP_LT:
+					case Enum_ILadUnitType.LDWL:
+					case Enum_ILadUnitType.LDDL:
 						if (one[1].IsConst && one[1].GetInt() >= -2048 && one[1].GetInt() <= 2047)
 						{
 							int ra1 = exectx.InputArgs.RI(0);
@@ -1045,8 +1045,8 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
 				DALadBlock.BuildThumbLoad(list, exectx, one[1], ra1_2);
 				switch (seemtype)
 				{
-					case Enum_ILadUnitType.CMP_EQ:
-					case Enum_ILadUnitType.Contact_CMP_EQ:
+					case Enum_ILadUnitType.LDWEQ:
+					case Enum_ILadUnitType.LDDEQ:
 						daOne = new DANamedInst("slt", Enum_DAThumb.UNDEFINED, Enum_DAThumb_Size.Default, Enum_DAThumb_Condition.None);
 						daOne.Operands.Add($"r{exetask.RID}");
 						daOne.Operands.Add(ra1_1r);
@@ -1054,8 +1054,8 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
 						exectx.Add(list, daOne);
 						intcmp_invs.Enqueue(false);
 						break;
-					case Enum_ILadUnitType.CMP_NE:
-					case Enum_ILadUnitType.Contact_CMP_NE:
+					case Enum_ILadUnitType.LDWNE:
+					case Enum_ILadUnitType.LDDNE:
 						daOne = new DANamedInst("slt", Enum_DAThumb.UNDEFINED, Enum_DAThumb_Size.Default, Enum_DAThumb_Condition.None);
 						daOne.Operands.Add($"r{exetask.RID}");
 						daOne.Operands.Add(ra1_2r);
@@ -1063,8 +1063,8 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
 						exectx.Add(list, daOne);
 						intcmp_invs.Enqueue(true);
 						break;
-					case Enum_ILadUnitType.CMP_GE:
-					case Enum_ILadUnitType.Contact_CMP_GE:
+					case Enum_ILadUnitType.LDWGE:
+					case Enum_ILadUnitType.LDDGE:
 						daOne = new DAThumb(Enum_DAThumb.EOR, Enum_DAThumb_Size.Default, Enum_DAThumb_Condition.None);
 						daOne.Operands.Add(ra1_1r);
 						daOne.Operands.Add(ra1_2r);
@@ -1076,8 +1076,8 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
 						exectx.Add(list, daOne);
 						intcmp_invs.Enqueue(false);
 						break;
-					case Enum_ILadUnitType.CMP_LE:
-					case Enum_ILadUnitType.Contact_CMP_LE:
+					case Enum_ILadUnitType.LDWLE:
+					case Enum_ILadUnitType.LDDLE:
 						daOne = new DAThumb(Enum_DAThumb.EOR, Enum_DAThumb_Size.Default, Enum_DAThumb_Condition.None);
 						daOne.Operands.Add(ra1_1r);
 						daOne.Operands.Add(ra1_2r);
@@ -1089,8 +1089,8 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
 						exectx.Add(list, daOne);
 						intcmp_invs.Enqueue(false);
 						break;
-					case Enum_ILadUnitType.CMP_GT:
-					case Enum_ILadUnitType.Contact_CMP_GT:
+					case Enum_ILadUnitType.LDWG:
+					case Enum_ILadUnitType.LDDG:
 						daOne = new DANamedInst("slt", Enum_DAThumb.UNDEFINED, Enum_DAThumb_Size.Default, Enum_DAThumb_Condition.None);
 						daOne.Operands.Add($"r{exetask.RID}");
 						daOne.Operands.Add(ra1_2r);
@@ -1103,8 +1103,8 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
 						exectx.Add(list, daOne);
 						intcmp_invs.Enqueue(true);
 						break;
-					case Enum_ILadUnitType.CMP_LT:
-					case Enum_ILadUnitType.Contact_CMP_LT:
+					case Enum_ILadUnitType.LDWL:
+					case Enum_ILadUnitType.LDDL:
 						daOne = new DANamedInst("slt", Enum_DAThumb.UNDEFINED, Enum_DAThumb_Size.Default, Enum_DAThumb_Condition.None);
 						daOne.Operands.Add($"r{exetask.RID}");
 						daOne.Operands.Add(ra1_1r);
@@ -1556,7 +1556,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
 		public bool ST_Calculate(IList<DAThumb> list, DAStBlock block, DALadExeContext exectx, DALadExeTask exetask, Enum_StOper oper, string datatype)
 		{
 			bool otherhandle = false;
-			if (oper == Enum_StOper.ADD || oper == Enum_StOper.SUB)
+			if (oper == Enum_StOper.Add || oper == Enum_StOper.Sub)
 			{
 				// Only integer types take the immediate shortcut. Real types return false and go
 				// to the shared path.
@@ -1571,7 +1571,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
 			{
 				switch (oper)
 				{
-					case Enum_StOper.ADD:
+					case Enum_StOper.Add:
 						if (block.Core != null && block.Core is IStConst && ((IStConst)block.Core).Type?.DataType?.IsInteger() == true)
 						{
 							// -2048..2047 is the signed 12-bit immediate range of RISC-V I-type
@@ -1588,7 +1588,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
 							}
 						}
 						break;
-					case Enum_StOper.SUB:
+					case Enum_StOper.Sub:
 						if (block.Core != null && block.Core is IStConst && ((IStConst)block.Core).Type?.DataType?.IsInteger() == true)
 						{
 							// Subtraction becomes an ADD of the negated constant, so the accepted
@@ -1852,7 +1852,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
 			var da = App.DAS;
 			DAThumb assem = null;
 
-			da.ValueMap.GetAddress(Enum_IValBaseType.INT);
+			da.ValueMap.GetAddress(Enum_IValBaseType.Int);
 			
 			assem = new DAThumb(Enum_DAThumb.PUSH, Enum_DAThumb_Size.Default, Enum_DAThumb_Condition.None);
 			// r8 and r9 are callee-saved in the RISC-V calling convention, so they are pushed
@@ -2009,7 +2009,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
 					assem.Operands.Add(label_am2);
 					list.Add(assem);
 				}
-				else if (task.Range == Enum_IValBaseType.INT)
+				else if (task.Range == Enum_IValBaseType.Int)
 				{
 					string label_am2 = $".{task}_OutOf32Range";
 					assem = new DAThumb(Enum_DAThumb.MOV, Enum_DAThumb_Size.Default, Enum_DAThumb_Condition.None);

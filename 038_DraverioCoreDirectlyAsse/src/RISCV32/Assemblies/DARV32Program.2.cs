@@ -73,10 +73,10 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                         // A function-call unit keeps one 4-byte word on the stack until its
                         // matching return unit pops it. The depth is tracked here so the frame
                         // leaves room for that word.
-                        case Enum_ILadUnitType.Operator_Func:
+                        case Enum_ILadUnitType.CALL:
                             exectx.Spi += AddSub;
                             break;
-                        case Enum_ILadUnitType.Jump_Return:
+                        case Enum_ILadUnitType.RET:
                             exectx.Spi -= AddSub;
                             break;
 
@@ -182,7 +182,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                             // The last single-operand push inside a call unit becomes a store into
                             // the slot the outer pass reserved. That slot is 4 bytes below the
                             // unit's depth, at mx_sp - sp - 4.
-                            if (fromlad.SeemType == Enum_ILadUnitType.Operator_Func)
+                            if (fromlad.SeemType == Enum_ILadUnitType.CALL)
                             {
                                 var _found = fromlad.ArmThumbs.LastOrDefault((_thumb) =>
                                 {
@@ -208,7 +208,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                                     Blk_PinRV32_Replace(_found, ts, ts);
                                 }
                             }
-                            else if (fromlad.SeemType == Enum_ILadUnitType.Jump_Return)
+                            else if (fromlad.SeemType == Enum_ILadUnitType.RET)
                             {
                                 var _found = fromlad.ArmThumbs.FirstOrDefault((_thumb) =>
                                 {

@@ -295,15 +295,15 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                     switch (op.Argument.SpUse)
                     {
                         // 计时器：这个版本是静态定义的计时器指针，地址是防止出错而增添的垃圾数据，应当替换为软件的动态内存的地址。
-                        case Enum_LadArgSpecialUse.Timer_TON:
-                        case Enum_LadArgSpecialUse.Timer_TOF:
-                        case Enum_LadArgSpecialUse.Timer_TMR:
+                        case Enum_LadArgSpecialUse.Timer100ms:
+                        case Enum_LadArgSpecialUse.Timer10ms:
+                        case Enum_LadArgSpecialUse.Timer1ms:
                             if (op.Store?.Dat?.E == Enum_IValDataType.BOOL) spv = Enum_IValBaseType._vtp;
                             else spv = Enum_IValBaseType._vsp;
                             break;
                         // 计数器：实现方法与计时器相同。
-                        case Enum_LadArgSpecialUse.Counter_CTD:
-                        case Enum_LadArgSpecialUse.Counter_CTU:
+                        case Enum_LadArgSpecialUse.CounterWord:
+                        case Enum_LadArgSpecialUse.CounterDword:
                             if (op.Store?.Dat?.E == Enum_IValDataType.BOOL) spv = Enum_IValBaseType._vbp;
                             else spv = Enum_IValBaseType._vlp;
                             break;
@@ -317,7 +317,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                             // For non-BOOL CTU counters, the table base is taken at element 200
                             // rather than 0. Together with the SUB #200 below, an index of 200
                             // therefore lands on the first element.
-                            if (op.Argument.SpUse == Enum_LadArgSpecialUse.Counter_CTU) addr = addr_vr.GetAddress(200);
+                            if (op.Argument.SpUse == Enum_LadArgSpecialUse.CounterDword) addr = addr_vr.GetAddress(200);
                             else addr = addr_vr.GetAddress(0);
                         }
                         else addr = addr_vr.GetAddress(0);
@@ -335,7 +335,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                         // The index loaded into op.Register is rebased by 200 for CTU on _vlp.
                         // Example: index 203 becomes 3, then is scaled and added to the base that
                         // was taken at element 200.
-                        if (op.Argument.SpUse == Enum_LadArgSpecialUse.Counter_CTU && spv == Enum_IValBaseType._vlp)
+                        if (op.Argument.SpUse == Enum_LadArgSpecialUse.CounterDword && spv == Enum_IValBaseType._vlp)
                         {
                             _th = new DAThumb(Enum_DAThumb.SUB);
                             _th.Operands.Add(op.Register);
@@ -369,7 +369,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                             if (design != null && design.IsRT1061) size = Enum_DAThumb_Size.B;
                             else size = Enum_DAThumb_Size.Default;
                         }
-                        else if (op.Argument.SpUse == Enum_LadArgSpecialUse.Counter_CTU) { size = Enum_DAThumb_Size.Default; }
+                        else if (op.Argument.SpUse == Enum_LadArgSpecialUse.CounterDword) { size = Enum_DAThumb_Size.Default; }
                         else size = Enum_DAThumb_Size.H;
                         _th = new DAThumb(Enum_DAThumb.LDR, size);
                         _th.Operands.Add(op.Register);
@@ -428,15 +428,15 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                     switch (op.Argument.SpUse)
                     {
                         // 计时器：这个版本是静态定义的计时器指针，地址是防止出错而增添的垃圾数据，应当替换为软件的动态内存的地址。
-                        case Enum_LadArgSpecialUse.Timer_TON:
-                        case Enum_LadArgSpecialUse.Timer_TOF:
-                        case Enum_LadArgSpecialUse.Timer_TMR:
+                        case Enum_LadArgSpecialUse.Timer100ms:
+                        case Enum_LadArgSpecialUse.Timer10ms:
+                        case Enum_LadArgSpecialUse.Timer1ms:
                             if (op.Store?.Dat?.E == Enum_IValDataType.BOOL) spv = Enum_IValBaseType._vtp;
                             else spv = Enum_IValBaseType._vsp;
                             break;
                         // 计数器：实现方法与计时器相同。
-                        case Enum_LadArgSpecialUse.Counter_CTD:
-                        case Enum_LadArgSpecialUse.Counter_CTU:
+                        case Enum_LadArgSpecialUse.CounterWord:
+                        case Enum_LadArgSpecialUse.CounterDword:
                             if (op.Store?.Dat?.E == Enum_IValDataType.BOOL) spv = Enum_IValBaseType._vbp;
                             else spv = Enum_IValBaseType._vlp;
                             break;
@@ -451,7 +451,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                     {
                         if (spv == Enum_IValBaseType._vlp)
                         {
-                            if (op.Argument.SpUse == Enum_LadArgSpecialUse.Counter_CTU) addr = addr_vr.GetAddress(200);
+                            if (op.Argument.SpUse == Enum_LadArgSpecialUse.CounterDword) addr = addr_vr.GetAddress(200);
                             else addr = addr_vr.GetAddress(0);
                         }
                         else addr = addr_vr.GetAddress(0);
@@ -465,7 +465,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                         var sp_size = DAValueAddress.GetAddressSpan(op.Store.Dat);
                         // This applies the same rebasing by 200 as the load path, but to
                         // AuxRegister, which holds the index here.
-                        if (op.Argument.SpUse == Enum_LadArgSpecialUse.Counter_CTU && spv == Enum_IValBaseType._vlp)
+                        if (op.Argument.SpUse == Enum_LadArgSpecialUse.CounterDword && spv == Enum_IValBaseType._vlp)
                         {
                             _th = new DAThumb(Enum_DAThumb.SUB);
                             _th.Operands.Add(op.AuxRegister);
@@ -491,7 +491,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                             if (design != null && design.IsRT1061) size = Enum_DAThumb_Size.B;
                             else size = Enum_DAThumb_Size.Default;
                         }
-                        else if (op.Argument.SpUse == Enum_LadArgSpecialUse.Counter_CTU) { size = Enum_DAThumb_Size.Default; }
+                        else if (op.Argument.SpUse == Enum_LadArgSpecialUse.CounterDword) { size = Enum_DAThumb_Size.Default; }
                         else size = Enum_DAThumb_Size.H;
                         // The store width follows the same rules as the load path. BOOL entries
                         // are bytes on RT1061 and words elsewhere, CTU entries are words, and all
@@ -538,15 +538,15 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                     switch (op.Argument.SpUse)
                     {
                         // 计时器：这个版本是静态定义的计时器指针，地址是防止出错而增添的垃圾数据，应当替换为软件的动态内存的地址。
-                        case Enum_LadArgSpecialUse.Timer_TON:
-                        case Enum_LadArgSpecialUse.Timer_TOF:
-                        case Enum_LadArgSpecialUse.Timer_TMR:
+                        case Enum_LadArgSpecialUse.Timer100ms:
+                        case Enum_LadArgSpecialUse.Timer10ms:
+                        case Enum_LadArgSpecialUse.Timer1ms:
                             if (op.Store?.Dat?.E == Enum_IValDataType.BOOL) spv = Enum_IValBaseType._vtp;
                             else spv = Enum_IValBaseType._vsp;
                             break;
                         // 计数器：实现方法与计时器相同。
-                        case Enum_LadArgSpecialUse.Counter_CTD:
-                        case Enum_LadArgSpecialUse.Counter_CTU:
+                        case Enum_LadArgSpecialUse.CounterWord:
+                        case Enum_LadArgSpecialUse.CounterDword:
                             if (op.Store?.Dat?.E == Enum_IValDataType.BOOL) spv = Enum_IValBaseType._vbp;
                             else spv = Enum_IValBaseType._vlp;
                             break;
@@ -560,7 +560,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                     {
                         if (spv == Enum_IValBaseType._vlp)
                         {
-                            if (op.Argument.SpUse == Enum_LadArgSpecialUse.Counter_CTU) addr = addr_vr.GetAddress(200);
+                            if (op.Argument.SpUse == Enum_LadArgSpecialUse.CounterDword) addr = addr_vr.GetAddress(200);
                             else addr = addr_vr.GetAddress(0);
                         }
                         else addr = addr_vr.GetAddress(0);
@@ -572,7 +572,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                         _th.Operands.Add(string.Format("#{0}", addr));
                         thumbs.Add(_th);
                         var sp_size = DAValueAddress.GetAddressSpan(op.Store.Dat);
-                        if (op.Argument.SpUse == Enum_LadArgSpecialUse.Counter_CTU && spv == Enum_IValBaseType._vlp)
+                        if (op.Argument.SpUse == Enum_LadArgSpecialUse.CounterDword && spv == Enum_IValBaseType._vlp)
                         {
                             _th = new DAThumb(Enum_DAThumb.SUB);
                             _th.Operands.Add(op.Register);

@@ -714,7 +714,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                 foreach (var sblk in block.Items) Blk_PinRV32_Gather(sblk);
             }
 
-            if (block.One?.Type?.E == Enum_ILadUnitType.Syntax_Text)
+            if (block.One?.Type?.E == Enum_ILadUnitType.STB)
             {
                 List<DAStBlock> st_inblocks = null;
                 if (DALadBlock.STB_IncludedBlocks.TryGetValue(block.One, out st_inblocks))

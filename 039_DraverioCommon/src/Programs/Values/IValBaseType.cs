@@ -31,6 +31,8 @@ namespace Draverio.Common.Programs.Values
 		RAM = 77, TR = 78, TS = 79, UByte = 80, UInt16 = 81, UInt32 = 82, UWord = 83, VZ = 84, YCAN = 85,
 		v0 = 86, vAddress = 87, vFloatDouble = 88, vS = 89, vVoMultidimensional = 90, vVz = 91, Ix_Injection = 92,
 		Ix_OVERFLOW = 93,
+		BIT = 94, BQV = 95, BTV = 96, BCV = 97, BMV = 98, INP = 99, PNT = 100,
+		_vbp = 101, _vlp = 102, _vsp = 103, _vtp = 104,
 	}
   ///<summary> 信号のデータの種類を列挙します。 </summary>
 	public enum Enum_IValDataType
