@@ -3660,7 +3660,7 @@ namespace Draverio.Core.DirectlyAsse.Machines
                                             }
                                             else
                                             {
-                                                binary += ((value & 0x07F10000) >> 19) * tree.BinaryCount;
+                                                binary += ((value & 0x07F80000) >> 19) * tree.BinaryCount;
                                             }
                                             break;
                                         case 7:
