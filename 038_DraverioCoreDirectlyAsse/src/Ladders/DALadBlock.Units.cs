@@ -125,7 +125,11 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             if (size <= 0)
                 return;
 
-            string r = exectx.UsingRegisterBegin_FreeFirst(list);
+            // A free register is taken before the frame is pushed, so that no register is pushed
+            // over the frame.
+            string r = exectx.UsingRegisterBegin_FreeOnly(list);
+            if (string.IsNullOrEmpty(r))
+                r = exectx.UsingRegisterBegin_FreeFirst(list);
             exectx.StackPush(list, size);
             for (int x = 1; x < one.Count; x++)
             {
