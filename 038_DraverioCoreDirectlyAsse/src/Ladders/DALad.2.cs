@@ -635,7 +635,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                         {
                             ISfcUnit unit = lad.Sfc[x, y];
                             if (unit != null)
-                                if(unit.Type.E == Enum_SfcType.INIT)
+                                if(unit.Type.E == Enum_SfcType.Start)
                                 {
                                     LadVal val0 = new LadVal(null, 0);
                                     LadVal val1 = new LadVal(null, 0);
@@ -699,7 +699,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                     if (unitexe.CondStatus.Count() > 0)
                     {
                         DAThumb thumb = null;
-                        DAGlobalOccupied occupied = new DAGlobalOccupied(null);
+                        DAGlobalOccupied occupied = new DAGlobalOccupied((ILadUnit)null);
 
                         // A backend may supply its own register for the active signal. Otherwise
                         // r8 is reserved and CondStatus[0] is loaded into it.

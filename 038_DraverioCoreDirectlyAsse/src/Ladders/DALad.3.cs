@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Draverio.Common;
+using Draverio.Common.Programs.Devices;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Core.DirectlyAsse.Assemblies;
 using Draverio.Core.DirectlyAsse.Disassemblies;
@@ -25,7 +26,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             {
                 case Enum_ProgramType.LADDER: subcode = 0; break;
                 case Enum_ProgramType.STL: subcode = 3; break;
-                case Enum_ProgramType.FFL: subcode = 4; break;
+                case Enum_ProgramType.Fbd: subcode = 4; break;
             }
 
             // Command byte 6 opens a net record, and the reader in BuildFromThumbs expects the
@@ -265,7 +266,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             }
             if (subcode == 0x04)
             {
-                net.ProgType = Enum_ProgramType.FFL;
+                net.ProgType = Enum_ProgramType.Fbd;
                 block.FbdBlock = new FBDs.DAFbdBlock();
             }
 
@@ -296,7 +297,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
         }
         protected void GlobalRecord(IList<DAThumb> thumblist)
         {
-            ILadDevice dev = App.MC.Pro.Device;
+            IDevice dev = App.MC.Pro.Device;
 
             DAThumb thumb = new DAThumb(Enum_DAThumb.LABEL, Enum_DAThumb_Size.Default, Enum_DAThumb_Condition.None);
             // The return label marks where the generated code for the nets ends.

@@ -105,7 +105,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                     exectx.UsingRegisterBegin(list, va);
                 }
 
-                if (store.Vzb == null || store.Vzb.E == Enum_IValBaseType.None)
+                if (store.Vzb == null || store.Vzb.E == Enum_IValBaseType.NULL)
                 {
                     // Pulse-count indices start at 8140 and take two units each, so the index is
                     // halved into a slot number. For example, 8140 gives 0 and 8142 gives 1. The
@@ -188,7 +188,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             }
 
             // 先获取地址
-            DAValueAddress address = App.DAS.ValueMap.GetAddress(store?.Bas?.E ?? Enum_IValBaseType.None) as DAValueAddress; // 调用基本的变量地址
+            DAValueAddress address = App.DAS.ValueMap.GetAddress(store?.Bas?.E ?? Enum_IValBaseType.NULL) as DAValueAddress; // 调用基本的变量地址
             // 再调用地址加载 分支
             if (store == null || address == null)
             {
@@ -307,7 +307,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             }
 
             // 先获取地址
-            DAValueAddress address = App.DAS.ValueMap.GetAddress(val?.Store?.Bas?.E ?? Enum_IValBaseType.None) as DAValueAddress; // 调用基本的变量地址
+            DAValueAddress address = App.DAS.ValueMap.GetAddress(val?.Store?.Bas?.E ?? Enum_IValBaseType.NULL) as DAValueAddress; // 调用基本的变量地址
             // 再调用地址加载 分支
             if (val?.Store == null || address == null)
             {
@@ -475,7 +475,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
         {
             // With the address flag, the value's address is loaded and the value itself is not. In
             // the core-register path, this check is made before the constant check.
-            if ((cpara.E & Enum_LadUnitCPara.Address) != 0)
+            if ((cpara.E & Enum_ILadUnitCPara.Pointer) != 0)
             {
                 BuildThumbAddress(list, exectx, val, rid);
                 return;
@@ -488,7 +488,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             }
 
             // With the array-index flag, the index is computed with offset 0.
-            if ((cpara.E & Enum_LadUnitCPara.ArrayIndex) != 0)
+            if ((cpara.E & Enum_ILadUnitCPara.Index) != 0)
             {
                 BuildThumbIndex(list, exectx, val, rid, 0);
                 return;
@@ -508,13 +508,13 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                 return;
             }
 
-            if ((cpara.E & Enum_LadUnitCPara.Address) != 0)
+            if ((cpara.E & Enum_ILadUnitCPara.Pointer) != 0)
             {
                 BuildThumbAddressSi(list, exectx, val, rid, sid);
                 return;
             }
 
-            if ((cpara.E & Enum_LadUnitCPara.ArrayIndex) != 0)
+            if ((cpara.E & Enum_ILadUnitCPara.Index) != 0)
             {
                 BuildThumbIndexSi(list, exectx, val, rid, 0, sid);
                 return;

@@ -4,11 +4,6 @@ using Draverio.Common.Programs.Values;
 using Draverio.Core.DirectlyAsse.Assemblies;
 using Draverio.Core.DirectlyAsse.Disassemblies;
 using Draverio.Core.Programs.Ladders;
-using Draverio.Core.Programs.Ladders.LadUnits.LadUnitConstants;
-using Draverio.Core.Programs.Ladders.LadUnits.LadUnitInternalCoils.LadUnitSpecialInternalCoils;
-using Draverio.Core.Programs.Ladders.LadUnits.LadUnitInternalRegisters.LadUnitSpecialInternalRegisters;
-using Draverio.Core.Programs.Ladders.LadUnits.LadUnitRegisters;
-using Draverio.Core.Programs.Ladders.LadUnitTypes;
 using Draverio.Core.Programs.Values;
 using System;
 using System.Collections.Generic;
@@ -34,7 +29,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             var type = cpara?.DataType;
 
             //获取 value[0] , value[1] .. 的值
-            if (action.E == Enum_DADAmulateAction.Update)
+            if (action.E == Enum_DADAmulateAction.Call)
             {
                 // Items[0] carries the call name; the remaining items are passed on as its
                 // arguments.

@@ -3,47 +3,14 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Draverio.Common;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Collection;
-using Draverio.Common.Messages;
-using Draverio.Common.Programs.Abstracts;
-using Draverio.Common.Programs.Ccs;
-using Draverio.Common.Programs.Infos;
 using Draverio.Common.Programs.Ladders;
-using Draverio.Common.Programs.LadExs;
-using Draverio.Common.Programs.PckFunctions;
-using Draverio.Common.Programs.PckFunctions.BaseFunctionInfos;
-using Draverio.Common.Programs.Pous;
-using Draverio.Common.Programs.Pous.BaseForms;
-using Draverio.Common.Programs.Pous.Items;
-using Draverio.Common.Programs.Projects;
 using Draverio.Common.Programs.STs;
-using Draverio.Common.Programs.Symbols;
-using Draverio.Common.Programs.Symbols.Pous.Items;
-using Draverio.Common.Programs.Symbols.Rooms;
-using Draverio.Common.Programs.Valuables;
 using Draverio.Common.Programs.Values;
-using Draverio.Common.Xmls;
 using Draverio.Core.DirectlyAsse.Disassemblies;
-using Draverio.Core.Entities.PLCs;
-using Draverio.Core.Entities.PLCs.BaseWorks;
-using Draverio.Core.Messages;
-using Draverio.Core.Programs.Abstracts;
-using Draverio.Core.Programs.Ccs;
-using Draverio.Core.Programs.Infos;
-using Draverio.Core.Programs.InfoTypes;
-using Draverio.Core.Programs.LadExs;
 using Draverio.Core.Programs.Ladders;
-using Draverio.Core.Programs.PckFunctions;
-using Draverio.Core.Programs.Pous;
-using Draverio.Core.Programs.Pous.BaseForms;
-using Draverio.Core.Programs.Pous.Items;
-using Draverio.Core.Programs.Projects;
 using Draverio.Core.Programs.STs;
-using Draverio.Core.Programs.Symbols.Pous.Items;
-using Draverio.Core.Programs.Symbols.Rooms;
-using Draverio.Core.Programs.Valuables;
-using Draverio.Core.Xmls;
 
 namespace Draverio.Core.DirectlyAsse.Ladders
 {
@@ -81,7 +48,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             UnitTypeOfCallnames.Clear();
             foreach (LadUnitType tp in LadUnitType.List)
             {
-                if ((tp.CTypeFinal.E & (Enum_ILadCType.Type0 | Enum_ILadCType.Type1)) == Enum_ILadCType.Type_None) continue;
+                if ((tp.CTypeFinal.E & (Enum_ILadUnitCType.Call | Enum_ILadUnitCType.CallExtern)) == Enum_ILadUnitCType.Unsupported) continue;
                 if (UnitTypeOfCallnames.ContainsKey(tp.CTypeFinal.CallName)) continue;
                 UnitTypeOfCallnames.Add(tp.CTypeFinal.CallName, tp);
             }
@@ -111,13 +78,9 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             {
                 case Enum_IValDataType.BOOL: return (unitlabel & 0b_0000_0011) == 0;
                 case Enum_IValDataType.BYTE:
-                case Enum_IValDataType.CHAR:
-                case Enum_IValDataType.WCHAR:
-                case Enum_IValDataType.BIT8: return (unitlabel & 0b_0000_0011) == 1;
-                case Enum_IValDataType.INT:
+                case Enum_IValDataType.WCHAR: return (unitlabel & 0b_0000_0011) == 1;
                 case Enum_IValDataType.WORD:
-                case Enum_IValDataType.REAL:
-                case Enum_IValDataType.BIT16: return (unitlabel & 0b_0000_0011) == 2;
+                case Enum_IValDataType.FLOAT: return (unitlabel & 0b_0000_0011) == 2;
                 case Enum_IValDataType.DWORD: return (unitlabel & 0b_0000_0011) == 3;
                 default: return false;
             }
@@ -183,7 +146,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             {
                 case Enum_ILadUnitType.AND:
                 case Enum_ILadUnitType.OR:
-                case Enum_ILadUnitType.XOR:
+                case Enum_ILadUnitType.XORW:
                 case Enum_ILadUnitType.ADD:
                 case Enum_ILadUnitType.SUB:
                 case Enum_ILadUnitType.MUL:
@@ -196,13 +159,13 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                         label |= 0b_0100_0000; unitlabel |= 0b_0000_0001;
                     }
                     break;
-                case Enum_ILadUnitType.DAND:
-                case Enum_ILadUnitType.DOR:
-                case Enum_ILadUnitType.DXOR:
-                case Enum_ILadUnitType.DADD:
-                case Enum_ILadUnitType.DSUB:
-                case Enum_ILadUnitType.DMUL:
-                case Enum_ILadUnitType.DDIV:
+                case Enum_ILadUnitType.ANDD:
+                case Enum_ILadUnitType.ORD:
+                case Enum_ILadUnitType.XORD:
+                case Enum_ILadUnitType.ADDD:
+                case Enum_ILadUnitType.SUBD:
+                case Enum_ILadUnitType.MULD:
+                case Enum_ILadUnitType.DIVD:
                 case Enum_ILadUnitType.DXCPY:
                 case Enum_ILadUnitType.DXRST:
                     if (one[0].IsConst && one[1].IsConst)
@@ -217,7 +180,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                 case Enum_ILadUnitType.XCPY:
                     label |= 0b_0100_0000; unitlabel |= 0b_0000_0001;
                     break;
-                case Enum_ILadUnitType.DMOV:
+                case Enum_ILadUnitType.MOVD:
                     label |= 0b_0100_0000; unitlabel |= 0b_0000_0011;
                     break;
             }
@@ -305,10 +268,10 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                         ms.WriteString(string.Empty);
                     }
                     break;
-                case Enum_ILadUnitType.PLSR:
+                case Enum_ILadUnitType.PLSR_:
                     ms.WriteByte(0x05); ms.WriteByte(14); ms.WriteNumber(tind); ms.WriteNumber(tc); ms.WriteNumber(one.PlsId);
                     break;
-                case Enum_ILadUnitType.PLSF:
+                case Enum_ILadUnitType.PLSF_:
                     ms.WriteByte(0x05); ms.WriteByte(15); ms.WriteNumber(tind); ms.WriteNumber(tc); ms.WriteNumber(one.PlsId);
                     break;
                 case Enum_ILadUnitType.DPLSR:
@@ -418,7 +381,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                     BuildOne(ms, entry, amulate, net);
                     break;
                 case 0x5:
-                    Enum_ILadUnitType ut = Enum_ILadUnitType.NONE;
+                    Enum_ILadUnitType ut = Enum_ILadUnitType.NULL;
 
                     label = ms.ReadByte();
                     unitlabel = 0;
@@ -441,8 +404,8 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                         case 0xb: ut = Enum_ILadUnitType.CALLM; break;
                         case 0xc: ut = Enum_ILadUnitType.TIMR; break;
                         case 0xd: ut = Enum_ILadUnitType.STB; break;
-                        case 0xe: ut = Enum_ILadUnitType.PLSR; break;
-                        case 0xf: ut = Enum_ILadUnitType.PLSF; break;
+                        case 0xe: ut = Enum_ILadUnitType.PLSR_; break;
+                        case 0xf: ut = Enum_ILadUnitType.PLSF_; break;
                         case 0x10: ut = Enum_ILadUnitType.DPLSR; break;
                         case 0x11: ut = Enum_ILadUnitType.DPLSF; break;
                     }
@@ -453,13 +416,13 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                     thumbcount = exectx.ThumbIndex - thumbindex;
                     // Only CALLM and the generic subtype 63 carry spi. Every other 0x05 subtype
                     // leaves spi at its previous value.
-                    if (ut == Enum_ILadUnitType.CALLM || ut == Enum_ILadUnitType.NONE)
+                    if (ut == Enum_ILadUnitType.CALLM || ut == Enum_ILadUnitType.NULL)
                     {
                         spi = ms.ReadNumber();
                     }
                     // For the pulse subtypes the PlsId comes right after the count, matching the
                     // order used by Write.
-                    if (ut == Enum_ILadUnitType.PLSR || ut == Enum_ILadUnitType.PLSF
+                    if (ut == Enum_ILadUnitType.PLSR_ || ut == Enum_ILadUnitType.PLSF_
                         || ut == Enum_ILadUnitType.DPLSR || ut == Enum_ILadUnitType.DPLSF)
                     {
                         plsid = ms.ReadNumber();
@@ -485,7 +448,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                 BuildCallm(entry, amulate, net, conf);
                             }
                             break;
-                        case Enum_ILadUnitType.NONE:
+                        case Enum_ILadUnitType.NULL:
                             ReadLabel(ms);
                             if (IsPlsId())
                             {
@@ -499,8 +462,8 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                 BuildSTB(net, conf);
                             }
                             break;
-                        case Enum_ILadUnitType.PLSR:
-                        case Enum_ILadUnitType.PLSF:
+                        case Enum_ILadUnitType.PLSR_:
+                        case Enum_ILadUnitType.PLSF_:
                         case Enum_ILadUnitType.DPLSR:
                         case Enum_ILadUnitType.DPLSF:
                             BuildPolar(entry, amulate, net, ut);

@@ -5,8 +5,6 @@ using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.Values;
 using Draverio.Core.Libraries.Ladders;
 using Draverio.Core.Programs.Values;
-using Draverio.Core.Programs.Values.Ladders;
-using Draverio.Core.Programs.Values.Ladders.BaseTypes;
 
 namespace Draverio.Core.DirectlyAsse.Ladders
 {
@@ -27,7 +25,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             {
                 info = new LibThumbInfo()
                 {
-                    E = Enum_LibThumbInfo.ADDRESS,
+                    E = Enum_LibThumbInfo.OperandAddress,
                     TargetName = callname
                 }
             };
@@ -51,7 +49,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             {
                 info = new LibThumbInfo()
                 {
-                    E = Enum_LibThumbInfo.ADDRESS,
+                    E = Enum_LibThumbInfo.OperandAddress,
                     Bas = store.Bas,
                     Block = lib.GetRangeBlock(store.Bas, store.Idx),
                 }
@@ -67,7 +65,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             {
                 info = new LibThumbInfo()
                 {
-                    E = Enum_LibThumbInfo.ADDRESS,
+                    E = Enum_LibThumbInfo.OperandAddress,
                     Bas = bas,
                     Block = lib.GetRangeBlock(bas, idx),
                 }
@@ -91,7 +89,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             {
                 info = new LibThumbInfo()
                 {
-                    E = Enum_LibThumbInfo.INDEX,
+                    E = Enum_LibThumbInfo.OperandIndex,
                     Bas = store.Bas,
                     Block = lib.GetRangeBlock(store.Bas, store.Idx),
                 }
@@ -105,7 +103,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             {
                 info = new LibThumbInfo()
                 {
-                    E = Enum_LibThumbInfo.INDEX,
+                    E = Enum_LibThumbInfo.OperandIndex,
                     Bas = bas,
                     Block = lib.GetRangeBlock(bas, idx),
                 }
@@ -121,7 +119,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             {
                 info = new LibThumbInfo()
                 {
-                    E = Enum_LibThumbInfo.ADDRESS,
+                    E = Enum_LibThumbInfo.OperandAddress,
                     Bas = ValBaseType.Get(Enum_IValBaseType.Ix_OVERFLOW),
                     Block = 2,
                 }
@@ -136,7 +134,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             {
                 info = new LibThumbInfo()
                 {
-                    E = Enum_LibThumbInfo.INDEX,
+                    E = Enum_LibThumbInfo.OperandIndex,
                     Bas = ValBaseType.Get(Enum_IValBaseType.Ix_Injection),
                     Block = 2,
                 }

@@ -1,4 +1,4 @@
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -49,7 +49,7 @@ namespace Draverio.Core.DirectlyAsse.Machines
             try
             {
                 fs = File.OpenRead(filename);
-                name = Path.GetFileNameWithoutExtension(filename);
+                name = System.IO.Path.GetFileNameWithoutExtension(filename);
                 binary = new byte[fs.Length];
                 // A single Read call is assumed to fill the whole buffer; its return count is not
                 // checked.

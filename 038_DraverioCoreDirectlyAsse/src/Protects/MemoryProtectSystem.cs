@@ -74,7 +74,7 @@ namespace Draverio.Core.DirectlyAsse.Protects
                 var strTemporary = "r" + v.RiTempory;
                 // BIN values on non-RT1061 devices are stored in four bytes regardless of their
                 // declared size, which changes the end bound.
-                if( !device.IsRT1061 && val.DefaultDataType.E == Draverio.Common.Programs.Values.Enum_IValDataType.BIN )
+                if( !device.IsRT1061 && val.DefaultDataType.E == Draverio.Common.Programs.Values.Enum_IValDataType.WORD )
                     nDataSize = 4;
                 sw.WriteLine( ".section .text.{0},\"ax\",%progbits", v ); // 节
                 sw.WriteLine( ".align 2" ); // 对齐
@@ -188,7 +188,7 @@ namespace Draverio.Core.DirectlyAsse.Protects
                 string labWords = string.Format( ".{0}_Words", v );
                 string labWordsExt = string.Format( ".{0}_Words_End", v );
                 string labOutOfRange = string.Format( ".{0}_OutOfRange", v );
-                if( !device.IsRT1061 && val.DefaultDataType.E == Draverio.Common.Programs.Values.Enum_IValDataType.BIN )
+                if( !device.IsRT1061 && val.DefaultDataType.E == Draverio.Common.Programs.Values.Enum_IValDataType.WORD )
                     nDataSize = 4;
                 // CAN module outputs first read the word whose address is stored at +20. If that
                 // word is zero, the code jumps to the disabled path, skipping the range check.
@@ -223,7 +223,7 @@ namespace Draverio.Core.DirectlyAsse.Protects
                     lis.Add( dat );
                     // The branch conditions are signed, matching WriteFile. Changing them to
                     // unsigned would change which addresses fault.
-                    dat = new DAThumb( Enum_DAThumb.B, condition: Enum_DAThumb_Condition.LT );
+                    dat = new DAThumb( Enum_DAThumb.B, _enumcond: Enum_DAThumb_Condition.LT );
                     dat.Operands.Add( labOutOfRange );
                     lis.Add( dat );
                     dat = new DAThumb( Enum_DAThumb.LDR );
@@ -234,7 +234,7 @@ namespace Draverio.Core.DirectlyAsse.Protects
                     dat.Operands.Add( strAddress );
                     dat.Operands.Add( strTemporary );
                     lis.Add( dat );
-                    dat = new DAThumb( Enum_DAThumb.B, condition: Enum_DAThumb_Condition.GE );
+                    dat = new DAThumb( Enum_DAThumb.B, _enumcond: Enum_DAThumb_Condition.GE );
                     dat.Operands.Add( labOutOfRange );
                     lis.Add( dat );
                     dat = new DAThumb( Enum_DAThumb.BX );
@@ -254,7 +254,7 @@ namespace Draverio.Core.DirectlyAsse.Protects
                         dat.Operands.Add( strAddress );
                         dat.Operands.Add( strTemporary );
                         lis.Add( dat );
-                        dat = new DAThumb( Enum_DAThumb.B, condition: Enum_DAThumb_Condition.LT );
+                        dat = new DAThumb( Enum_DAThumb.B, _enumcond: Enum_DAThumb_Condition.LT );
                         dat.Operands.Add( labOutOfExRange );
                         lis.Add( dat );
                         dat = new DAThumb( Enum_DAThumb.LDR );
@@ -265,7 +265,7 @@ namespace Draverio.Core.DirectlyAsse.Protects
                         dat.Operands.Add( strAddress );
                         dat.Operands.Add( strTemporary );
                         lis.Add( dat );
-                        dat = new DAThumb( Enum_DAThumb.B, condition: Enum_DAThumb_Condition.GE );
+                        dat = new DAThumb( Enum_DAThumb.B, _enumcond: Enum_DAThumb_Condition.GE );
                         dat.Operands.Add( labOutOfExRange );
                         lis.Add( dat );
                         dat = new DAThumb( Enum_DAThumb.BX );
@@ -284,7 +284,7 @@ namespace Draverio.Core.DirectlyAsse.Protects
                         dat.Operands.Add( strAddress );
                         dat.Operands.Add( strTemporary );
                         lis.Add( dat );
-                        dat = new DAThumb( Enum_DAThumb.B, condition: Enum_DAThumb_Condition.LT );
+                        dat = new DAThumb( Enum_DAThumb.B, _enumcond: Enum_DAThumb_Condition.LT );
                         dat.Operands.Add( labOutOfExRange );
                         lis.Add( dat );
                         dat = new DAThumb( Enum_DAThumb.LDR );
@@ -295,7 +295,7 @@ namespace Draverio.Core.DirectlyAsse.Protects
                         dat.Operands.Add( strAddress );
                         dat.Operands.Add( strTemporary );
                         lis.Add( dat );
-                        dat = new DAThumb( Enum_DAThumb.B, condition: Enum_DAThumb_Condition.GE );
+                        dat = new DAThumb( Enum_DAThumb.B, _enumcond: Enum_DAThumb_Condition.GE );
                         dat.Operands.Add( labOutOfExRange );
                         lis.Add( dat );
                         dat = new DAThumb( Enum_DAThumb.BX );
@@ -402,7 +402,7 @@ namespace Draverio.Core.DirectlyAsse.Protects
                 lis.Add( ( DAThumb ) dwz );
                 // The routine name is the task's ToString, so two tasks with the same text would
                 // produce duplicate global symbols.
-                var daMCP = dmc.Create( null, v.ToString( ), lis );
+                var daMCP = dmc.Create( null, v.ToString( ), lis, false );
                 rst.Add( daMCP );
             }
             return rst;

@@ -954,7 +954,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Amulates
 
             num1 = num2 = 0;
             if (ana0 != null
-                && ana0.E == Enum_IValAna.Class && ana0.Val != null && Int32.TryParse(ana0.Val.ToString(), out num1))
+                && ana0.E == Enum_IValAna.Const && ana0.Val != null && Int32.TryParse(ana0.Val.ToString(), out num1))
             {
                 if (v0_hex)
                 {
@@ -966,7 +966,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Amulates
                 }
             }
             if (ana1 != null
-                && ana1.E == Enum_IValAna.Class && ana1.Val != null && Int32.TryParse(ana1.Val.ToString(), out num2))
+                && ana1.E == Enum_IValAna.Const && ana1.Val != null && Int32.TryParse(ana1.Val.ToString(), out num2))
             {
                 if (v1_hex)
                 {
@@ -1118,8 +1118,8 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Amulates
                     // INT 类型
                     else
                     {
-                        Var_Name = dasm_unit.GetValueSymbol(0, vlhs, j_entry, net, Enum_IValDataType.Int);
-                        Var_Name2 = dasm_unit.GetValueSymbol(1, vrhs, j_entry, net, Enum_IValDataType.Int);
+                        Var_Name = dasm_unit.GetValueSymbol(0, vlhs, j_entry, net, Enum_IValDataType.DWORD);
+                        Var_Name2 = dasm_unit.GetValueSymbol(1, vrhs, j_entry, net, Enum_IValDataType.DWORD);
                         if (SLTU1.Count > 0)
                         {
                             op = Enum_ILadUnitType.CMP_Gb;
@@ -1130,8 +1130,8 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Amulates
                         }
                         if (String.IsNullOrEmpty(Var_Name) == false
                             && String.IsNullOrEmpty(Var_Name2) == false
-                            && dasm_unit.CanAsDataType(net, Var_Name, Enum_IValDataType.Int)
-                            && dasm_unit.CanAsDataType(net, Var_Name2, Enum_IValDataType.Int))
+                            && dasm_unit.CanAsDataType(net, Var_Name, Enum_IValDataType.DWORD)
+                            && dasm_unit.CanAsDataType(net, Var_Name2, Enum_IValDataType.DWORD))
                         {
                             IntCompare_SwitchLR(dasm_unit, net, ref Var_Name, ref Var_Name2, ref op);
                             dasm_unit.BuildOne(net, op, new String[] { Var_Name, Var_Name2 });
@@ -1189,13 +1189,13 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Amulates
                         // INT 类型
                         else
                         {
-                            Var_Name = dasm_unit.GetValueSymbol(0, vlhs, j_entry, net, Enum_IValDataType.Int);
-                            Var_Name2 = dasm_unit.GetValueSymbol(1, vrhs, j_entry, net, Enum_IValDataType.Int);
+                            Var_Name = dasm_unit.GetValueSymbol(0, vlhs, j_entry, net, Enum_IValDataType.DWORD);
+                            Var_Name2 = dasm_unit.GetValueSymbol(1, vrhs, j_entry, net, Enum_IValDataType.DWORD);
 
                             if (String.IsNullOrEmpty(Var_Name) == false
                                 && String.IsNullOrEmpty(Var_Name2) == false
-                                && dasm_unit.CanAsDataType(net, Var_Name, Enum_IValDataType.Int)
-                                && dasm_unit.CanAsDataType(net, Var_Name2, Enum_IValDataType.Int))
+                                && dasm_unit.CanAsDataType(net, Var_Name, Enum_IValDataType.DWORD)
+                                && dasm_unit.CanAsDataType(net, Var_Name2, Enum_IValDataType.DWORD))
                             {
                                 op = Enum_ILadUnitType.CMP_Ga;
                                 IntCompare_SwitchLR(dasm_unit, net, ref Var_Name, ref Var_Name2, ref op);
@@ -1246,13 +1246,13 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Amulates
                     // INT 类型
                     else
                     {
-                        Var_Name = dasm_unit.GetValueSymbol(0, vlhs, j_entry, net, Enum_IValDataType.Int);
-                        Var_Name2 = dasm_unit.GetValueSymbol(1, vrhs, j_entry, net, Enum_IValDataType.Int);
+                        Var_Name = dasm_unit.GetValueSymbol(0, vlhs, j_entry, net, Enum_IValDataType.DWORD);
+                        Var_Name2 = dasm_unit.GetValueSymbol(1, vrhs, j_entry, net, Enum_IValDataType.DWORD);
                         op = Enum_ILadUnitType.CMP_Lqb;
                         if (String.IsNullOrEmpty(Var_Name) == false
                             && String.IsNullOrEmpty(Var_Name2) == false
-                            && dasm_unit.CanAsDataType(net, Var_Name, Enum_IValDataType.Int)
-                            && dasm_unit.CanAsDataType(net, Var_Name2, Enum_IValDataType.Int))
+                            && dasm_unit.CanAsDataType(net, Var_Name, Enum_IValDataType.DWORD)
+                            && dasm_unit.CanAsDataType(net, Var_Name2, Enum_IValDataType.DWORD))
                         {
                             IntCompare_SwitchLR(dasm_unit, net, ref Var_Name, ref Var_Name2, ref op);
                             dasm_unit.BuildOne(net, op, new String[] { Var_Name, Var_Name2 });
@@ -1294,8 +1294,8 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Amulates
                     else
                     {
                         // INT 类型
-                        Var_Name = dasm_unit.GetValueSymbol(0, vlhs, j_entry, net, Enum_IValDataType.Int);
-                        if (String.IsNullOrEmpty(Var_Name) == false && dasm_unit.CanAsDataType(net, Var_Name, Enum_IValDataType.Int))
+                        Var_Name = dasm_unit.GetValueSymbol(0, vlhs, j_entry, net, Enum_IValDataType.DWORD);
+                        if (String.IsNullOrEmpty(Var_Name) == false && dasm_unit.CanAsDataType(net, Var_Name, Enum_IValDataType.DWORD))
                         {
                             cmp = Enum_ILadUnitType.CMP_Ga;
                             Var_Name2 = "K0";
@@ -1342,8 +1342,8 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Amulates
                     else
                     {
                         // INT 类型
-                        Var_Name = dasm_unit.GetValueSymbol(0, vlhs, j_entry, net, Enum_IValDataType.Int);
-                        if (String.IsNullOrEmpty(Var_Name) == false && dasm_unit.CanAsDataType(net, Var_Name, Enum_IValDataType.Int))
+                        Var_Name = dasm_unit.GetValueSymbol(0, vlhs, j_entry, net, Enum_IValDataType.DWORD);
+                        if (String.IsNullOrEmpty(Var_Name) == false && dasm_unit.CanAsDataType(net, Var_Name, Enum_IValDataType.DWORD))
                         {
                             cmp = Enum_ILadUnitType.CMP_Lqb;
                             Var_Name2 = "0";
@@ -1527,7 +1527,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Amulates
                 {
                     IValBaseType
                         val = App.MC.Pro.Device.Vals
-                            .FirstOrDefault((_val) => { return _val.E == Enum_IValBaseType.Bit; });
+                            .FirstOrDefault((_val) => { return _val.E == Enum_IValBaseType.BIT; });
 
                     // Items[1] is the first argument, a0, in the call layout built by Amulate.
                     DADAmulateValue _value = var_action.Items[1].ToDADValue();

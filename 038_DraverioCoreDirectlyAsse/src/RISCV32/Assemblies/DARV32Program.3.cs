@@ -227,7 +227,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                 // The negated Spi is passed so that StackLoad can correct for words pushed since
                 // the frame was set up. The emitted thumbs are then normalized recursively with
                 // the same alive-region context.
-                exectx.StackLoad(thumbs, opl.Register, addr_loc, -opl.Spi, size);
+                exectx.StackLoad(thumbs, opl.Register, addr_loc, -opl.Spi, size, Enum_DAThumb_Condition.None);
                 foreach (var _thumb in thumbs) NormalizeThumb2RV32(_thumb, null, arc);
             }
             else if (thumb is DASaveLocal)
@@ -237,7 +237,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                 var size = op.GetEnumSize();
                 var thumbs = new List<DAThumb>();
                 exectx.LocalOffsets.TryGetValue(op.Local, out addr_loc);
-                exectx.StackSave(thumbs, op.Register, addr_loc, -op.Spi, size);
+                exectx.StackSave(thumbs, op.Register, addr_loc, -op.Spi, size, Enum_DAThumb_Condition.None);
                 foreach (var _thumb in thumbs) NormalizeThumb2RV32(_thumb, null, arc);
             }
             else if (thumb is DALoadLocalAddress)
@@ -254,7 +254,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                 var op = (DALoadLocalST)thumb;
                 var size = op.GetEnumSize();
                 var thumbs = new List<DAThumb>();
-                exectx.StackLoad(thumbs, op.Register, op.LocalOffset, -op.Spi, size);
+                exectx.StackLoad(thumbs, op.Register, op.LocalOffset, -op.Spi, size, Enum_DAThumb_Condition.None);
                 foreach (var _thumb in thumbs) NormalizeThumb2RV32(_thumb, null, arc);
             }
             else if (thumb is DASaveLocalST)
@@ -262,7 +262,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                 var op = (DASaveLocalST)thumb;
                 var size = op.GetEnumSize();
                 var thumbs = new List<DAThumb>();
-                exectx.StackSave(thumbs, op.Register, op.LocalOffset, -op.Spi, size);
+                exectx.StackSave(thumbs, op.Register, op.LocalOffset, -op.Spi, size, Enum_DAThumb_Condition.None);
                 foreach (var _thumb in thumbs) NormalizeThumb2RV32(_thumb, null, arc);
             }
             else if (thumb is DALoadLocalSTAddress)
@@ -295,15 +295,15 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                     switch (op.Argument.SpUse)
                     {
                         // 计时器：这个版本是静态定义的计时器指针，地址是防止出错而增添的垃圾数据，应当替换为软件的动态内存的地址。
-                        case Enum_LadArgSpecialUse.Timer_TON:
-                        case Enum_LadArgSpecialUse.Timer_TOF:
-                        case Enum_LadArgSpecialUse.Timer_TMR:
+                        case Enum_LadArgSpecialUse.Timer100ms:
+                        case Enum_LadArgSpecialUse.Timer10ms:
+                        case Enum_LadArgSpecialUse.Timer1ms:
                             if (op.Store?.Dat?.E == Enum_IValDataType.BOOL) spv = Enum_IValBaseType._vtp;
                             else spv = Enum_IValBaseType._vsp;
                             break;
                         // 计数器：实现方法与计时器相同。
-                        case Enum_LadArgSpecialUse.Counter_CTD:
-                        case Enum_LadArgSpecialUse.Counter_CTU:
+                        case Enum_LadArgSpecialUse.CounterWord:
+                        case Enum_LadArgSpecialUse.CounterDword:
                             if (op.Store?.Dat?.E == Enum_IValDataType.BOOL) spv = Enum_IValBaseType._vbp;
                             else spv = Enum_IValBaseType._vlp;
                             break;
@@ -317,7 +317,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                             // For non-BOOL CTU counters, the table base is taken at element 200
                             // rather than 0. Together with the SUB #200 below, an index of 200
                             // therefore lands on the first element.
-                            if (op.Argument.SpUse == Enum_LadArgSpecialUse.Counter_CTU) addr = addr_vr.GetAddress(200);
+                            if (op.Argument.SpUse == Enum_LadArgSpecialUse.CounterDword) addr = addr_vr.GetAddress(200);
                             else addr = addr_vr.GetAddress(0);
                         }
                         else addr = addr_vr.GetAddress(0);
@@ -330,12 +330,12 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                         _th.Operands.Add(op.AuxRegister);
                         _th.Operands.Add(string.Format("#{0}", addr));
                         thumbs.Add(_th);
-                        exectx.StackLoad(thumbs, op.Register, addr_arg, -op.Spi, size);
+                        exectx.StackLoad(thumbs, op.Register, addr_arg, -op.Spi, size, Enum_DAThumb_Condition.None);
                         var sp_size = DAValueAddress.GetAddressSpan(op.Store.Dat);
                         // The index loaded into op.Register is rebased by 200 for CTU on _vlp.
                         // Example: index 203 becomes 3, then is scaled and added to the base that
                         // was taken at element 200.
-                        if (op.Argument.SpUse == Enum_LadArgSpecialUse.Counter_CTU && spv == Enum_IValBaseType._vlp)
+                        if (op.Argument.SpUse == Enum_LadArgSpecialUse.CounterDword && spv == Enum_IValBaseType._vlp)
                         {
                             _th = new DAThumb(Enum_DAThumb.SUB);
                             _th.Operands.Add(op.Register);
@@ -369,7 +369,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                             if (design != null && design.IsRT1061) size = Enum_DAThumb_Size.B;
                             else size = Enum_DAThumb_Size.Default;
                         }
-                        else if (op.Argument.SpUse == Enum_LadArgSpecialUse.Counter_CTU) { size = Enum_DAThumb_Size.Default; }
+                        else if (op.Argument.SpUse == Enum_LadArgSpecialUse.CounterDword) { size = Enum_DAThumb_Size.Default; }
                         else size = Enum_DAThumb_Size.H;
                         _th = new DAThumb(Enum_DAThumb.LDR, size);
                         _th.Operands.Add(op.Register);
@@ -389,7 +389,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                         reg = op.AuxRegister;
                         reg_aux = op.AuxRegister2;
                     }
-                    exectx.StackLoad(thumbs, reg, addr_arg, -op.Spi, size);
+                    exectx.StackLoad(thumbs, reg, addr_arg, -op.Spi, size, Enum_DAThumb_Condition.None);
                     // For array-index stores, extra thumbs are added that advance reg from the
                     // array base to the selected element before the load.
                     if (op.Store.IsArrayIndex)
@@ -410,7 +410,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                     _th.Operands.Add(string.Format("[{0}]", reg));
                     thumbs.Add(_th);
                 }
-                else exectx.StackLoad(thumbs, op.Register, addr_arg, -op.Spi, size);
+                else exectx.StackLoad(thumbs, op.Register, addr_arg, -op.Spi, size, Enum_DAThumb_Condition.None);
                 foreach (var _thumb in thumbs) NormalizeThumb2RV32(_thumb, null, arc);
             }
             else if (thumb is DASaveArgument)
@@ -428,15 +428,15 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                     switch (op.Argument.SpUse)
                     {
                         // 计时器：这个版本是静态定义的计时器指针，地址是防止出错而增添的垃圾数据，应当替换为软件的动态内存的地址。
-                        case Enum_LadArgSpecialUse.Timer_TON:
-                        case Enum_LadArgSpecialUse.Timer_TOF:
-                        case Enum_LadArgSpecialUse.Timer_TMR:
+                        case Enum_LadArgSpecialUse.Timer100ms:
+                        case Enum_LadArgSpecialUse.Timer10ms:
+                        case Enum_LadArgSpecialUse.Timer1ms:
                             if (op.Store?.Dat?.E == Enum_IValDataType.BOOL) spv = Enum_IValBaseType._vtp;
                             else spv = Enum_IValBaseType._vsp;
                             break;
                         // 计数器：实现方法与计时器相同。
-                        case Enum_LadArgSpecialUse.Counter_CTD:
-                        case Enum_LadArgSpecialUse.Counter_CTU:
+                        case Enum_LadArgSpecialUse.CounterWord:
+                        case Enum_LadArgSpecialUse.CounterDword:
                             if (op.Store?.Dat?.E == Enum_IValDataType.BOOL) spv = Enum_IValBaseType._vbp;
                             else spv = Enum_IValBaseType._vlp;
                             break;
@@ -444,14 +444,14 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                     // In the save path, the index is loaded into AuxRegister and the table address
                     // is built in AuxRegister2. op.Register keeps the value being stored until the
                     // final STR.
-                    exectx.StackLoad(thumbs, op.AuxRegister, addr_arg, -op.Spi, size);
+                    exectx.StackLoad(thumbs, op.AuxRegister, addr_arg, -op.Spi, size, Enum_DAThumb_Condition.None);
                     var addr_vr = App.DAS.ValueMap.GetAddress(spv) as DAValueAddress;
                     var addr = (uint)0;
                     if (addr_vr != null)
                     {
                         if (spv == Enum_IValBaseType._vlp)
                         {
-                            if (op.Argument.SpUse == Enum_LadArgSpecialUse.Counter_CTU) addr = addr_vr.GetAddress(200);
+                            if (op.Argument.SpUse == Enum_LadArgSpecialUse.CounterDword) addr = addr_vr.GetAddress(200);
                             else addr = addr_vr.GetAddress(0);
                         }
                         else addr = addr_vr.GetAddress(0);
@@ -465,7 +465,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                         var sp_size = DAValueAddress.GetAddressSpan(op.Store.Dat);
                         // This applies the same rebasing by 200 as the load path, but to
                         // AuxRegister, which holds the index here.
-                        if (op.Argument.SpUse == Enum_LadArgSpecialUse.Counter_CTU && spv == Enum_IValBaseType._vlp)
+                        if (op.Argument.SpUse == Enum_LadArgSpecialUse.CounterDword && spv == Enum_IValBaseType._vlp)
                         {
                             _th = new DAThumb(Enum_DAThumb.SUB);
                             _th.Operands.Add(op.AuxRegister);
@@ -491,7 +491,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                             if (design != null && design.IsRT1061) size = Enum_DAThumb_Size.B;
                             else size = Enum_DAThumb_Size.Default;
                         }
-                        else if (op.Argument.SpUse == Enum_LadArgSpecialUse.Counter_CTU) { size = Enum_DAThumb_Size.Default; }
+                        else if (op.Argument.SpUse == Enum_LadArgSpecialUse.CounterDword) { size = Enum_DAThumb_Size.Default; }
                         else size = Enum_DAThumb_Size.H;
                         // The store width follows the same rules as the load path. BOOL entries
                         // are bytes on RT1061 and words elsewhere, CTU entries are words, and all
@@ -502,10 +502,10 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                         thumbs.Add(_th);
                     }
                 }
-                else if (!op.Argument.IsRealize) exectx.StackSave(thumbs, op.Register, addr_arg, -op.Spi, size);
+                else if (!op.Argument.IsRealize) exectx.StackSave(thumbs, op.Register, addr_arg, -op.Spi, size, Enum_DAThumb_Condition.None);
                 else
                 {
-                    exectx.StackLoad(thumbs, op.AuxRegister, addr_arg, -op.Spi, size);
+                    exectx.StackLoad(thumbs, op.AuxRegister, addr_arg, -op.Spi, size, Enum_DAThumb_Condition.None);
                     if (op.Store.IsArrayIndex)
                     {
                         DALadBlock.BuildThumbArrayIndex(thumbs, exectx, op.Store, op.AuxRegister, op.AuxRegister2);
@@ -538,15 +538,15 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                     switch (op.Argument.SpUse)
                     {
                         // 计时器：这个版本是静态定义的计时器指针，地址是防止出错而增添的垃圾数据，应当替换为软件的动态内存的地址。
-                        case Enum_LadArgSpecialUse.Timer_TON:
-                        case Enum_LadArgSpecialUse.Timer_TOF:
-                        case Enum_LadArgSpecialUse.Timer_TMR:
+                        case Enum_LadArgSpecialUse.Timer100ms:
+                        case Enum_LadArgSpecialUse.Timer10ms:
+                        case Enum_LadArgSpecialUse.Timer1ms:
                             if (op.Store?.Dat?.E == Enum_IValDataType.BOOL) spv = Enum_IValBaseType._vtp;
                             else spv = Enum_IValBaseType._vsp;
                             break;
                         // 计数器：实现方法与计时器相同。
-                        case Enum_LadArgSpecialUse.Counter_CTD:
-                        case Enum_LadArgSpecialUse.Counter_CTU:
+                        case Enum_LadArgSpecialUse.CounterWord:
+                        case Enum_LadArgSpecialUse.CounterDword:
                             if (op.Store?.Dat?.E == Enum_IValDataType.BOOL) spv = Enum_IValBaseType._vbp;
                             else spv = Enum_IValBaseType._vlp;
                             break;
@@ -560,7 +560,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                     {
                         if (spv == Enum_IValBaseType._vlp)
                         {
-                            if (op.Argument.SpUse == Enum_LadArgSpecialUse.Counter_CTU) addr = addr_vr.GetAddress(200);
+                            if (op.Argument.SpUse == Enum_LadArgSpecialUse.CounterDword) addr = addr_vr.GetAddress(200);
                             else addr = addr_vr.GetAddress(0);
                         }
                         else addr = addr_vr.GetAddress(0);
@@ -572,7 +572,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                         _th.Operands.Add(string.Format("#{0}", addr));
                         thumbs.Add(_th);
                         var sp_size = DAValueAddress.GetAddressSpan(op.Store.Dat);
-                        if (op.Argument.SpUse == Enum_LadArgSpecialUse.Counter_CTU && spv == Enum_IValBaseType._vlp)
+                        if (op.Argument.SpUse == Enum_LadArgSpecialUse.CounterDword && spv == Enum_IValBaseType._vlp)
                         {
                             _th = new DAThumb(Enum_DAThumb.SUB);
                             _th.Operands.Add(op.Register);
@@ -613,7 +613,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                 addr_arg += exectx.LocalSize;                                        // 函数头：临时变量
                 addr_arg += regs_keepbycallee.Count() * 4;                           // 函数头：未保存寄存器恢复区
                 var size = op.GetEnumSize();
-                exectx.StackLoad(thumbs, op.Register, addr_arg, -op.Spi, size);
+                exectx.StackLoad(thumbs, op.Register, addr_arg, -op.Spi, size, Enum_DAThumb_Condition.None);
                 // Delta is applied with a non-negative immediate. Positive values use ADD and
                 // negative values use SUB of -Delta. A Delta of zero emits nothing beyond the
                 // load.
@@ -648,7 +648,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
             else if (thumb is DAFromLadUnit)
             {
                 var op = (DAFromLadUnit)thumb;
-                if (this.ConstFolding) this.const_folding.Exec(op);
+                if (ConstFolding) this.const_folding.Exec(op);
                 // Each child thumb receives the unit as its parent. This is how the base-register
                 // search skips registers whose region ends at the enclosing unit.
                 foreach (var _thumb in op.ArmThumbs) NormalizeThumb2RV32(_thumb, op, arc);
