@@ -1,15 +1,14 @@
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.Values;
 using Draverio.Core.Programs.Ladders;
-using Draverio.Core.Programs.Values;
+using Draverio.Core.Programs.Planes;
 using System;
 
 namespace Draverio.UDVs.Objects
 {
     /// <summary>
-    /// The ladder values of register values: a value outside any ladder unit, of one of the kinds
-    /// below. It needs 030's LadVal family, so this file joins the build with 030 (see README,
-    /// "Left out of the build").
+    /// The ladder values of register values: a value outside any ladder unit (030's PlaneSystem
+    /// makes it), of one of the kinds below.
     /// </summary>
     public abstract partial class UDVPlcValue
     {
@@ -46,13 +45,7 @@ namespace Draverio.UDVs.Objects
         /// <summary>A kind read and written (InOut) as the data type, accepting the given register kinds.</summary>
         private static ILadValType NewPlcValType(Enum_IValDataType edata, string[] instances)
         {
-            var valtype = new LadValType(Enum_ILadValType.InOut, "UDV")
-            {
-                Dat = ValDataType.Get(edata),
-                InstanceInputs = { instances },
-            };
-            valtype.InvalidateInstances();
-            return valtype;
+            return PlaneSystem.CreateValType(Enum_ILadValType.InOut, edata, instances, "UDV", null, null, true, true);
         }
 
         /// <summary>The kind a value of the given type reads its register as.</summary>
@@ -70,8 +63,8 @@ namespace Draverio.UDVs.Objects
         partial void CreatePlcValue(Type valuetype, ref ILadVal value)
         {
             InstallPlcValType();
-            // Index -1: the value stands in no ladder unit's operand list.
-            value = new LadVal(null, -1) { Type = (LadValType)PlcValTypeOf(valuetype) };
+            // A value in no ladder unit's operand list.
+            value = PlaneSystem.CreateVal(PlcValTypeOf(valuetype));
         }
     }
 }
