@@ -185,8 +185,10 @@ namespace Draverio.Common.UI
             if (d is MVirStack v_Ins)
             {
                 v_Ins.OnXChanged(e);
+                v_Ins.XChanged?.Invoke(v_Ins, e);
             }
         }
+        public event DependencyPropertyChangedEventHandler XChanged;
         protected virtual void OnXChanged(DependencyPropertyChangedEventArgs e)
         {
             if (this.ItemProvider == null)
@@ -236,8 +238,10 @@ namespace Draverio.Common.UI
             if (d is MVirStack v_Ins)
             {
                 v_Ins.OnYChanged(e);
+                v_Ins.YChanged?.Invoke(v_Ins, e);
             }
         }
+        public event DependencyPropertyChangedEventHandler YChanged;
         protected virtual void OnYChanged(DependencyPropertyChangedEventArgs e)
         {
             if (this.ItemProvider == null)

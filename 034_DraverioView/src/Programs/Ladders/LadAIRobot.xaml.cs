@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using Draverio.Common;
-using Draverio.Common.Chats.Exts;
 using Draverio.Common.Maths;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.UI;

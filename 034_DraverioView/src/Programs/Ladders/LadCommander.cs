@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using Draverio.Common;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.UI;
 

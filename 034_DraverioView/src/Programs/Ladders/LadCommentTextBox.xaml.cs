@@ -7,9 +7,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Draverio.Common.Programs.FBDs;
 using Draverio.Common.Programs.Ladders;
-using Draverio.Common.Programs.Plcs.Cpus.Exts;
 using Draverio.Common.Programs.Values;
-using Draverio.Common.Datas;
 
 namespace Draverio.View.Programs.Ladders
 {

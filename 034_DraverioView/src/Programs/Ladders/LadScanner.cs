@@ -364,7 +364,7 @@ namespace Draverio.View.Programs.Ladders
 
             // With the program header shown, the row cursor starts on the header row (E None). The
             // pixel cursor starts one row and one header height further down, at net 0.
-            if ((Lad.ShowMode & Enum_ProgramShowMode.Archive) != Enum_ProgramShowMode.None)
+            if ((Lad.ShowMode & Enum_ShowMode.ProgramTitle) != Enum_ShowMode.None)
             {
                 laditem.E = Enum_ILadScanItem.None;
                 stlitem.E = Enum_IStlScanItem.None;
@@ -421,7 +421,7 @@ namespace Draverio.View.Programs.Ladders
             extendheight = 0;
 
             // In Archive mode the program header is row 0, and its height comes first.
-            if ((Lad.ShowMode & Enum_ProgramShowMode.Archive) != Enum_ProgramShowMode.None)
+            if ((Lad.ShowMode & Enum_ShowMode.ProgramTitle) != Enum_ShowMode.None)
             {
                 ycount++;
                 extendheight += Lad.ActualHeight;
@@ -511,7 +511,7 @@ namespace Draverio.View.Programs.Ladders
             // Each rung takes three unit rows, plus a comment row when comments are shown.
             num += net.Height * 3;
 
-            if ((Lad.ShowMode & Enum_ProgramShowMode.Comment) != Enum_ProgramShowMode.None)
+            if ((Lad.ShowMode & Enum_ShowMode.Comment) != Enum_ShowMode.None)
             {
                 num += net.Height;
             }
@@ -519,7 +519,7 @@ namespace Draverio.View.Programs.Ladders
             // One row follows the last rung.
             num++;
 
-            if ((Lad.ShowMode & Enum_ProgramShowMode.Table) != Enum_ProgramShowMode.None && net.TableCount > 0)
+            if ((Lad.ShowMode & Enum_ShowMode.Table) != Enum_ShowMode.None && net.TableCount > 0)
             {
                 // Adds TableCount + 1 table rows, only when tables are shown and the net has any.
                 // Example: 2 comment lines, Height 3, comments and tables shown, TableCount 2 give
@@ -562,14 +562,14 @@ namespace Draverio.View.Programs.Ladders
             // rows.
             num += net.Height;
 
-            if ((Lad.ShowMode & Enum_ProgramShowMode.Comment) != Enum_ProgramShowMode.None)
+            if ((Lad.ShowMode & Enum_ShowMode.Comment) != Enum_ShowMode.None)
             {
                 num += net.Height;
             }
 
             num++;
 
-            if ((Lad.ShowMode & Enum_ProgramShowMode.Table) != Enum_ProgramShowMode.None && net.LadNet.TableCount > 0)
+            if ((Lad.ShowMode & Enum_ShowMode.Table) != Enum_ShowMode.None && net.LadNet.TableCount > 0)
             {
                 num += net.LadNet.TableCount + 1;
             }
@@ -606,14 +606,14 @@ namespace Draverio.View.Programs.Ladders
 
             num += net.Height;
 
-            if ((Lad.ShowMode & Enum_ProgramShowMode.Comment) != Enum_ProgramShowMode.None)
+            if ((Lad.ShowMode & Enum_ShowMode.Comment) != Enum_ShowMode.None)
             {
                 num += net.Height;
             }
 
             num++;
 
-            if ((Lad.ShowMode & Enum_ProgramShowMode.Table) != Enum_ProgramShowMode.None && net.LadNet.TableCount > 0)
+            if ((Lad.ShowMode & Enum_ShowMode.Table) != Enum_ShowMode.None && net.LadNet.TableCount > 0)
             {
                 num += net.LadNet.TableCount + 1;
             }
@@ -644,7 +644,7 @@ namespace Draverio.View.Programs.Ladders
 
             ret += net.Height * LadViewItem.UnitHeight * 3;
 
-            if ((Lad.ShowMode & Enum_ProgramShowMode.Comment) != Enum_ProgramShowMode.None)
+            if ((Lad.ShowMode & Enum_ShowMode.Comment) != Enum_ShowMode.None)
             {
                 ret += net.Height * LadViewItem.UnitHeight;
 
@@ -657,7 +657,7 @@ namespace Draverio.View.Programs.Ladders
 
             ret += LadViewItem.UnitHeight;
 
-            if ((Lad.ShowMode & Enum_ProgramShowMode.Table) != Enum_ProgramShowMode.None && net.TableCount > 0)
+            if ((Lad.ShowMode & Enum_ShowMode.Table) != Enum_ShowMode.None && net.TableCount > 0)
             {
                 // Tables get a margin above and below, as well as one TableHeight per table row.
                 ret += LadViewItem.TableMargin * 2;
@@ -691,14 +691,14 @@ namespace Draverio.View.Programs.Ladders
             // here.
             ret += net.Height * LadViewItem.UnitHeight;
 
-            if ((Lad.ShowMode & Enum_ProgramShowMode.Comment) != Enum_ProgramShowMode.None)
+            if ((Lad.ShowMode & Enum_ShowMode.Comment) != Enum_ShowMode.None)
             {
                 ret += net.Height * LadViewItem.UnitHeight;
             }
 
             ret += LadViewItem.UnitHeight;
 
-            if ((Lad.ShowMode & Enum_ProgramShowMode.Table) != Enum_ProgramShowMode.None && net.LadNet.TableCount > 0)
+            if ((Lad.ShowMode & Enum_ShowMode.Table) != Enum_ShowMode.None && net.LadNet.TableCount > 0)
             {
                 ret += LadViewItem.TableHeight * (ln.TableCount + 1);
             }
@@ -728,7 +728,7 @@ namespace Draverio.View.Programs.Ladders
 
             ret += net.Height * LadViewItem.UnitHeight;
 
-            if ((Lad.ShowMode & Enum_ProgramShowMode.Comment) != Enum_ProgramShowMode.None)
+            if ((Lad.ShowMode & Enum_ShowMode.Comment) != Enum_ShowMode.None)
             {
                 ret += net.Height * LadViewItem.UnitHeight;
 
@@ -738,7 +738,7 @@ namespace Draverio.View.Programs.Ladders
 
             ret += LadViewItem.UnitHeight;
 
-            if ((Lad.ShowMode & Enum_ProgramShowMode.Table) != Enum_ProgramShowMode.None && net.LadNet.TableCount > 0)
+            if ((Lad.ShowMode & Enum_ShowMode.Table) != Enum_ShowMode.None && net.LadNet.TableCount > 0)
             {
                 ret += LadViewItem.TableHeight * (ln.TableCount + 1);
             }
@@ -775,7 +775,7 @@ namespace Draverio.View.Programs.Ladders
             }
 
             int k = 3;
-            if ((Lad.ShowMode & Enum_ProgramShowMode.Comment) != Enum_ProgramShowMode.None)
+            if ((Lad.ShowMode & Enum_ShowMode.Comment) != Enum_ShowMode.None)
             {
                 k++;
             }
@@ -831,7 +831,7 @@ namespace Draverio.View.Programs.Ladders
             // In the statement-list and function-block layouts each row is a single unit row. Its
             // comment row follows when comments are shown, so k is 1 or 2.
             int k = 1;
-            if ((Lad.ShowMode & Enum_ProgramShowMode.Comment) != Enum_ProgramShowMode.None)
+            if ((Lad.ShowMode & Enum_ShowMode.Comment) != Enum_ShowMode.None)
             {
                 k++;
             }
@@ -883,7 +883,7 @@ namespace Draverio.View.Programs.Ladders
             // Same row layout as the statement-list overload: one unit row per row, plus a comment
             // row when shown.
             int k = 1;
-            if ((Lad.ShowMode & Enum_ProgramShowMode.Comment) != Enum_ProgramShowMode.None)
+            if ((Lad.ShowMode & Enum_ShowMode.Comment) != Enum_ShowMode.None)
             {
                 k++;
             }
@@ -920,7 +920,7 @@ namespace Draverio.View.Programs.Ladders
                 case Enum_ILadScanItem.CommOpen:
                     {
                         ret += y * LadViewItem.UnitHeight * 3;
-                        if ((Lad.ShowMode & Enum_ProgramShowMode.Comment) != Enum_ProgramShowMode.None)
+                        if ((Lad.ShowMode & Enum_ShowMode.Comment) != Enum_ShowMode.None)
                         {
                             // A row whose comment has a measured height uses that height, and any
                             // other row takes one unit height. This matches the RowCommentMeasured
@@ -941,7 +941,7 @@ namespace Draverio.View.Programs.Ladders
                     {
                         ret += net.Height * LadViewItem.UnitHeight * 3;
 
-                        if ((Lad.ShowMode & Enum_ProgramShowMode.Comment) != Enum_ProgramShowMode.None)
+                        if ((Lad.ShowMode & Enum_ShowMode.Comment) != Enum_ShowMode.None)
                         {
                             ret += net.Height * LadViewItem.UnitHeight;
 
@@ -1013,7 +1013,7 @@ namespace Draverio.View.Programs.Ladders
                         // Statement rows and their comment rows are both one unit height. Measured
                         // comment heights are not used here, matching _GetActualHeight(IStlNet).
                         ret += y * LadViewItem.UnitHeight;
-                        if ((Lad.ShowMode & Enum_ProgramShowMode.Comment) != Enum_ProgramShowMode.None)
+                        if ((Lad.ShowMode & Enum_ShowMode.Comment) != Enum_ShowMode.None)
                         {
                             ret += y * LadViewItem.UnitHeight;
                         }
@@ -1024,7 +1024,7 @@ namespace Draverio.View.Programs.Ladders
                     {
                         ret += net.Height * LadViewItem.UnitHeight;
 
-                        if ((Lad.ShowMode & Enum_ProgramShowMode.Comment) != Enum_ProgramShowMode.None)
+                        if ((Lad.ShowMode & Enum_ShowMode.Comment) != Enum_ShowMode.None)
                         {
                             ret += net.Height * LadViewItem.UnitHeight;
                         }
@@ -1079,7 +1079,7 @@ namespace Draverio.View.Programs.Ladders
                         // Function-block rows are one unit high. Their comment rows use the
                         // measured height when there is one, as in the ladder layout.
                         ret += y * LadViewItem.UnitHeight;
-                        if ((Lad.ShowMode & Enum_ProgramShowMode.Comment) != Enum_ProgramShowMode.None)
+                        if ((Lad.ShowMode & Enum_ShowMode.Comment) != Enum_ShowMode.None)
                         {
                             for (int i = 0; i < y; i++)
                             {
@@ -1097,7 +1097,7 @@ namespace Draverio.View.Programs.Ladders
                     {
                         ret += net.Height * LadViewItem.UnitHeight;
 
-                        if ((Lad.ShowMode & Enum_ProgramShowMode.Comment) != Enum_ProgramShowMode.None)
+                        if ((Lad.ShowMode & Enum_ShowMode.Comment) != Enum_ShowMode.None)
                         {
                             ret += net.Height * LadViewItem.UnitHeight;
 
@@ -1401,7 +1401,7 @@ namespace Draverio.View.Programs.Ladders
                                 // back.
                                 index -= laditem.Y * 3 + laditem.YI + dis;
 
-                                if ((Lad.ShowMode & Enum_ProgramShowMode.Comment) != Enum_ProgramShowMode.None)
+                                if ((Lad.ShowMode & Enum_ShowMode.Comment) != Enum_ShowMode.None)
                                 {
                                     index -= laditem.Y;
                                 }
@@ -1421,7 +1421,7 @@ namespace Draverio.View.Programs.Ladders
                                 // shown.
                                 index -= laditem.Net.Count * 3 + 1 + dis;
 
-                                if ((Lad.ShowMode & Enum_ProgramShowMode.Comment) != Enum_ProgramShowMode.None)
+                                if ((Lad.ShowMode & Enum_ShowMode.Comment) != Enum_ShowMode.None)
                                 {
                                     index -= laditem.Net.Count;
                                 }
@@ -1503,7 +1503,7 @@ namespace Draverio.View.Programs.Ladders
                 int i = 0;
                 int mMAX_TEST_COUNT = System.Math.Max(100, Lad.Count + 10);
 
-                if ((Lad.ShowMode & Enum_ProgramShowMode.Comment) != Enum_ProgramShowMode.None)
+                if ((Lad.ShowMode & Enum_ShowMode.Comment) != Enum_ShowMode.None)
                 {
                     rd++;
                 }
@@ -1741,7 +1741,7 @@ namespace Draverio.View.Programs.Ladders
                 int i = 0;
                 int mMAX_TEST_COUNT = System.Math.Max(100, Lad.Count);
 
-                if ((Lad.ShowMode & Enum_ProgramShowMode.Comment) != Enum_ProgramShowMode.None)
+                if ((Lad.ShowMode & Enum_ShowMode.Comment) != Enum_ShowMode.None)
                 {
                     rd++;
                 }
@@ -2146,7 +2146,7 @@ namespace Draverio.View.Programs.Ladders
                             }
                             ret += item.Y * 3;
 
-                            if ((Lad.ShowMode & Enum_ProgramShowMode.Comment) != Enum_ProgramShowMode.None)
+                            if ((Lad.ShowMode & Enum_ShowMode.Comment) != Enum_ShowMode.None)
                             {
                                 ret += item.Y;
                             }
@@ -2176,7 +2176,7 @@ namespace Draverio.View.Programs.Ladders
                             // then comes before table row Y.
                             ret += item.Net.Height * 3 + 1;
 
-                            if ((Lad.ShowMode & Enum_ProgramShowMode.Comment) != Enum_ProgramShowMode.None)
+                            if ((Lad.ShowMode & Enum_ShowMode.Comment) != Enum_ShowMode.None)
                             {
                                 ret += item.Net.Height;
                             }
@@ -2188,7 +2188,7 @@ namespace Draverio.View.Programs.Ladders
                 }
 
                 // Without the program header, every row moves up by one.
-                if ((Lad.ShowMode & Enum_ProgramShowMode.Archive) == Enum_ProgramShowMode.None)
+                if ((Lad.ShowMode & Enum_ShowMode.ProgramTitle) == Enum_ShowMode.None)
                 {
                     ret--;
                 }
@@ -2238,7 +2238,7 @@ namespace Draverio.View.Programs.Ladders
                 ISfcUnit su = IsSfc ? SfcUnit : null;
 
                 // The comment setting is read from the item's own program.
-                if ((item.Stl?.Lad != null) && (item.Stl.Lad.ShowMode & Enum_ProgramShowMode.Comment) != Enum_ProgramShowMode.None)
+                if ((item.Stl?.Lad != null) && (item.Stl.Lad.ShowMode & Enum_ShowMode.Comment) != Enum_ShowMode.None)
                 {
                     rd++;
                 }
@@ -2313,7 +2313,7 @@ namespace Draverio.View.Programs.Ladders
                         break;
                 }
 
-                if ((Lad.ShowMode & Enum_ProgramShowMode.Archive) == Enum_ProgramShowMode.None)
+                if ((Lad.ShowMode & Enum_ShowMode.ProgramTitle) == Enum_ShowMode.None)
                 {
                     ret--;
                 }
@@ -2362,7 +2362,7 @@ namespace Draverio.View.Programs.Ladders
 
                 ISfcUnit su = IsSfc ? SfcUnit : null;
 
-                if ((item.Fbd?.Lad != null) && (item.Fbd.Lad.ShowMode & Enum_ProgramShowMode.Comment) != Enum_ProgramShowMode.None)
+                if ((item.Fbd?.Lad != null) && (item.Fbd.Lad.ShowMode & Enum_ShowMode.Comment) != Enum_ShowMode.None)
                 {
                     rd++;
                 }
@@ -2430,7 +2430,7 @@ namespace Draverio.View.Programs.Ladders
                         break;
                 }
 
-                if ((Lad.ShowMode & Enum_ProgramShowMode.Archive) == Enum_ProgramShowMode.None)
+                if ((Lad.ShowMode & Enum_ShowMode.ProgramTitle) == Enum_ShowMode.None)
                 {
                     ret--;
                 }
@@ -2822,7 +2822,7 @@ namespace Draverio.View.Programs.Ladders
                         t_ay += 3.0 * LadViewItem.UnitHeight;
                         t_iy += 3;
 
-                        if ((Lad.ShowMode & Enum_ProgramShowMode.Comment) != Enum_ProgramShowMode.None)
+                        if ((Lad.ShowMode & Enum_ShowMode.Comment) != Enum_ShowMode.None)
                         {
                             double rt = lr.TryGetCommentHeight() ?? LadViewItem.UnitHeight;
                             if (ay <= t_ay + rt)
@@ -2910,7 +2910,7 @@ namespace Draverio.View.Programs.Ladders
                 // comment rows when shown, and the row after the last one. Example: Height 2 with
                 // comments shown gives rd = 5.
                 int rd = sn.Height;
-                if ((Lad.ShowMode & Enum_ProgramShowMode.Comment) != Enum_ProgramShowMode.None)
+                if ((Lad.ShowMode & Enum_ShowMode.Comment) != Enum_ShowMode.None)
                 {
                     rd += sn.Height;
                 }
@@ -3051,7 +3051,7 @@ namespace Draverio.View.Programs.Ladders
                         t_ay += LadViewItem.UnitHeight;
                         t_iy++;
 
-                        if ((Lad.ShowMode & Enum_ProgramShowMode.Comment) != Enum_ProgramShowMode.None)
+                        if ((Lad.ShowMode & Enum_ShowMode.Comment) != Enum_ShowMode.None)
                         {
                             // A missing row, or a comment not yet measured, counts as one unit
                             // height.

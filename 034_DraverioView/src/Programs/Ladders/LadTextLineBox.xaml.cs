@@ -24,7 +24,7 @@ namespace Draverio.View.Programs.Ladders
     using Draverio.Core.Programs.STLs;
     using Draverio.Core.Programs.FBDs;
     using Draverio.View.Programs.Ladders.Lines;
-    using Draverio.Common.App;
+    using static Draverio.Common.App;
 
     /// <summary>
     /// Interaction logic for LadTextLineBox.xaml

@@ -3,22 +3,14 @@ using System.Windows.Controls;
 using System.Windows.Input;
 
 using Draverio.Common;
-using Draverio.Common.Settings;
 using Draverio.Common.Programs;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Mains;
 using Draverio.Common.Mains.Monitor;
-using Draverio.Common.UI.UserControls;
 using Draverio.Common.UI.Windows;
 using Draverio.Common.UI;
-using Draverio.Common.UI.UITrees;
 
-using Draverio.Core.Ladders;
-using Draverio.Core.Tasks;
-using Draverio.Core.Tasks.Caches;
 
-using Draverio.View.MainWork;
-using Draverio.View.Programs.Ladders.UITrees;
 
 namespace Draverio.View.Programs.Ladders
 {

@@ -10,7 +10,6 @@ using Draverio.Common.Programs.STs;
 using Draverio.Common.UI;
 using Draverio.Core.Programs.FBDs;
 using Draverio.Core.Programs.STLs;
-using Draverio.View.Documents;
 using Draverio.View.Programs.FBDs;
 using Draverio.View.Programs.STs;
 using System;
@@ -485,7 +484,7 @@ namespace Draverio.View.Programs.Ladders
                                 s_offset_s += LadViewItem.UnitHeight * 3;
                             }
 
-                            if ((lad.ShowMode & Enum_ViewShowMode.Comment) != 0)
+                            if ((lad.ShowMode & Enum_ShowMode.Comment) != 0)
                             {
                                 var row = net[yy];
                                 s_height += row.CommentHeight;
@@ -568,7 +567,7 @@ namespace Draverio.View.Programs.Ladders
                                 s_offset_s += LadViewItem.UnitHeight;
                             }
 
-                            if ((lad.ShowMode & Enum_ViewShowMode.Comment) != 0)
+                            if ((lad.ShowMode & Enum_ShowMode.Comment) != 0)
                             {
                                 var row = net.FbdNet[yy];
                                 s_height += row.CommentHeight;

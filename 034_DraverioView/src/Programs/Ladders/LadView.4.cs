@@ -8,20 +8,13 @@ using System.Windows.Input;
 
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.FBDs;
-using Draverio.View.Programs.Ladders.Configures;
 using Draverio.View.Programs.STLs;
 using Draverio.View.Programs.FBDs;
-using Draverio.View.StructuredText;
-using Draverio.View.Programs.Ladders.Credits;
 using Draverio.View.Programs.Ladders.Rulers;
-using Draverio.View.Programs.Ladders.UserControls;
 using Draverio.View.Programs.Ladders.Drawings;
-using Draverio.View.Programs.Ladders.Overlayers;
 using Draverio.Common.Mains;
 using Draverio.Common.Mains.Monitor;
 using Draverio.Common.UI;
-using Draverio.Common.Texts;
-using Draverio.Common.Executes;
 
 using App = Draverio.Common.App;
 using DPP = System.Windows.DependencyProperty;

@@ -9,7 +9,6 @@ using Draverio.Common.UI.VirStacks;
 using Draverio.Core.Programs.FBDs;
 using Draverio.Core.Programs.Ladders;
 using Draverio.View.Mains;
-using Draverio.View.Mains.Monitor;
 using Draverio.View.Programs.Ladders.Inputs;
 using Draverio.View.Programs.Ladders.SpotBoards;
 using System;
@@ -109,32 +108,32 @@ namespace Draverio.View.Programs.Ladders
                         ILadDrawingLineObject obj = (ILadDrawingLineObject)this.MouseData;
                         if(obj.Net != null)
                         {
-                            if(obj.E == Enum_LadDrawingLineObject.HorizontalLine)
+                            if(obj.E == Enum_LadDrawingLineObject.HorizontalFirst)
                             {
                                 this.Lad.CmdLineHV(obj.Net,obj.SX,obj.SY,obj.TX,obj.TY);
                             }
 
-                            if(obj.E == Enum_LadDrawingLineObject.VerticalLine)
+                            if(obj.E == Enum_LadDrawingLineObject.VerticalFirst)
                             {
                                 this.Lad.CmdLineVH(obj.Net, obj.SX, obj.SY, obj.TX, obj.TY);
                             }
                         }
                         else if(obj.FbdNet != null)
                         {
-                            if(obj.E == Enum_LadDrawingLineObject.HorizontalLine)
+                            if(obj.E == Enum_LadDrawingLineObject.HorizontalFirst)
                             {
                                 this.Lad.CmdLineHV(obj.FbdNet, obj.SX, obj.SY, obj.TX, obj.TY);
                             }
 
-                            if(obj.E == Enum_LadDrawingLineObject.VerticalLine)
+                            if(obj.E == Enum_LadDrawingLineObject.VerticalFirst)
                             {
                                 this.Lad.CmdLineVH(obj.FbdNet, obj.SX, obj.SY, obj.TX, obj.TY);
                             }
-                            if(obj.E == Enum_LadDrawingLineObject.FbdReferenceLine)
+                            if(obj.E == Enum_LadDrawingLineObject.InsertArgumentBefore)
                             {
                                 this.Lad.CmdInsertAB(obj.FbdNet, obj.SX, obj.SY);
                             }
-                            if(obj.E == Enum_LadDrawingLineObject.FbdActionLine)
+                            if(obj.E == Enum_LadDrawingLineObject.InsertArgumentAfter)
                             {
                                 this.Lad.CmdInsertAA(obj.FbdNet, obj.SX, obj.SY);
                             }

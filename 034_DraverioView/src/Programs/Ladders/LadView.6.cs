@@ -3,36 +3,26 @@
 namespace Draverio.View.Programs.Ladders
 {
     using Draverio.Common;
-    using Draverio.Common.App;
+    using static Draverio.Common.App;
     using Draverio.Common.Collection;
-    using Draverio.Common.Drawings;
-    using Draverio.Common.Drawings.Gdi;
-    using Draverio.Common.Events;
     using Draverio.Common.Mains.HelpTrees;
     using Draverio.Common.Mains.Monitor;
     using Draverio.Common.Programs;
-    using Draverio.Common.Programs.Concos;
     using Draverio.Common.Programs.FBDs;
     using Draverio.Common.Programs.Ladders;
     using Draverio.Common.Programs.Ladders.SpotBoards;
-    using Draverio.Common.Programs.Ladders.SpotTypes;
     using Draverio.Common.Programs.Smart7;
     using Draverio.Common.Programs.Syncs;
     using Draverio.Common.Programs.Values;
     using Draverio.Common.UI;
     using Draverio.Core;
-    using Draverio.Core.Collection;
-    using Draverio.Core.Mains.Monitor;
     using Draverio.Core.Programs;
     using Draverio.Core.Programs.Ladders;
     using Draverio.LLM.Gens;
     using Draverio.MarkDown.Core;
-    using Draverio.Platform;
-    using Draverio.View.Mains.Monitor;
     using Draverio.View.Programs.FBDs;
     using Draverio.View.Programs.Ladders.Drawings;
     using Draverio.View.Programs.Ladders.SpotBoards;
-    using Draverio.View.Programs.Ladders.SpotBoards.Infos;
     using Draverio.View.Programs.Ladders.Values;
     using System;
     using System.Collections.Generic;

@@ -8,29 +8,17 @@ using System.Windows.Input;
 
 namespace Draverio.View.Programs.Ladders
 {
-    using Common.App;
+    using static Draverio.Common.App;
     using Common.Collection;
-    using Common.Init;
     using Common.Programs.Ladders;
     using Common.Programs.FBDs;
     using Common.UI;
     using Common.UI.VirStacks;
-    using Common.Programs.Variants;
-    using Common.Programs.Symbols;
     using Common.Programs.Values;
-    using Common.Programs.Variants.Draggings;
-    using Common.Programs.Ladders.Draggings;
-    using Common.Programs.Ladders.Elements;
-    using Common.Programs.Ladders.Serializes;
-    using Common.Activities;
     using Common.Programs.STLs;
     using Microsoft.Win32;
     using Common.Mains;
-    using Common.Programs.Comments;
-    using Common.UI.PropertyGrids;
     using Common.Mains.Monitor;
-    using Common.Mains.Cu;
-    using Common.Mains.Commands;
 
     public partial class LadView : IMonitorViewport
     {

@@ -1,29 +1,18 @@
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Collection;
-using Draverio.Common.Memories;
-using Draverio.Common.Mouses;
 using Draverio.Common.Programs.Ladders;
-using Draverio.Common.Programs.Scannings;
-using Draverio.Common.Programs.PMarks;
 using Draverio.Common.Programs.SFCs;
 using Draverio.Common.Programs.STLs;
 using Draverio.Common.Programs.FBDs;
 using Draverio.Common.Programs.STs;
 using Draverio.Common.Programs.FuncBlocks;
 using Draverio.Common.UI.VirStacks;
-using Draverio.Common.Utilitys;
-using Draverio.Common.Vars;
 using Draverio.Core.Programs.Ladders;
 using Draverio.Core.Programs.STLs;
 using Draverio.Core.Programs.FBDs;
 using Draverio.Core.Programs.Values;
-using Draverio.Core.Programs.PMarks;
-using Draverio.Core.Programs.UDVs;
-using Draverio.Core.Projects;
 using Draverio.Extensions.Interfaces;
-using Draverio.View.Programs.Bases;
 using Draverio.View.Programs.FBDs;
-using Draverio.View.Programs.Comments;
 using Draverio.View.Programs.Ladders.Draggings;
 using Draverio.View.Programs.Ladders.Rulers;
 using Draverio.View.Programs.STLs;
@@ -32,24 +21,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Draverio.Core.Controls;
-using Draverio.Common.Pids;
-using Draverio.View.Programs.Ladders.Articles;
-using Draverio.View.Programs.UDVs;
-using Draverio.Core.Cmds;
-using Draverio.Core.Pids.CerPoints;
-using MControl = Draverio.Core.Controls.MControl;
-using Draverio.View.Programs.GCodes;
-using Draverio.Common.Cmds;
-using Draverio.Core.Pids.SupParams;
-using Draverio.View.Programs.ReportImages;
-using Draverio.View.Programs.ADVs;
 using System.Windows.Shell;
-using Draverio.Common.Drawings;
-using Draverio.View.Drawings.Modes.Arrows;
-using Draverio.View.Drawings.Modes.Texts;
-using Draverio.View.Drawings.Modes.Images;
-using Draverio.View.Drawings.Modes.Shapes;
 using Microsoft.Win32;
 using System.IO;
 
@@ -60,113 +32,6 @@ namespace Draverio.View.Programs.Ladders
     /// </summary>
     public partial class LadView : UserControl, ILadView
     {
-        #region フィールド
-        /// <summary>
-        /// UI_ItemsHitTest用
-        /// </summary>
-        MVirStackHitTestReport hit0 = null;
-        /// <summary>
-        /// UI_ItemsHitTest用
-        /// </summary>
-        MVirStackHitTestReport hit1 = null;
-        /// <summary>
-        /// UI_ItemsHitTest用
-        /// </summary>
-        LadScanItem hititem0 = null;
-        /// <summary>
-        /// UI_ItemsHitTest用
-        /// </summary>
-        LadScanItem hititem1 = null;
-        /// <summary>
-        /// UI_ItemsHitTest用
-        /// </summary>
-        StlScanItem hitstlitem0 = null;
-        /// <summary>
-        /// UI_ItemsHitTest用
-        /// </summary>
-        StlScanItem hitstlitem1 = null;
-        /// <summary>
-        /// UI_ItemsHitTest用
-        /// </summary>
-        FbdScanItem hitfbditem0 = null;
-        /// <summary>
-        /// UI_ItemsHitTest用
-        /// </summary>
-        FbdScanItem hitfbditem1 = null;
-        /// <summary>
-        /// ValBox用
-        /// </summary>
-        LadScanHitTest ladscan_hittest = null;
-        /// <summary>
-        /// ValBox用
-        /// </summary>
-        LadScanHitTest ladscan_hittest2 = null;
-        /// <summary>
-        /// 列の右クリックメニュー
-        /// </summary>
-        ContextMenu columnmenu = null;
-        /// <summary>
-        /// インスタンスの選択用
-        /// </summary>
-        ContextMenu instselmenu = null;
-        /// <summary>
-        /// 全選択する前の選択位置
-        /// </summary>
-        int beforeselectall_n0 = 0;
-        /// <summary>
-        /// 全選択する前の選択位置
-        /// </summary>
-        int beforeselectall_n1 = 0;
-        /// <summary>
-        /// These are the cell corners of the saved selection. They are only used when the saved
-        /// selection lay inside one network (n0 equals n1).
-        /// </summary>
-        int beforeselectall_x0 = 0;
-        int beforeselectall_x1 = 0;
-        int beforeselectall_y0 = 0;
-        int beforeselectall_y1 = 0;
-        #endregion フィールド
-        #region プロパティ
-        /// <summary>
-        /// ラダープログラム
-        /// </summary>
-        public ILad Lad { get; set; } = null;
-
-        /// <summary>
-        /// SFCユニット
-        /// </summary>
-        public ISfcUnit SfcUnit { get; set; } = null;
-
-        /// <summary>
-        /// S7ラダープログラム
-        /// </summary>
-        public Draverio.Common.Programs.Smart7.IS7LadCore S7Lad { get; set; } = null;
-
-        /// <summary>
-        /// 命令が開かれているか
-        /// </summary>
-        public bool IsLineOpened { get; set; } = false;
-
-        /// <summary>
-        /// VALが開かれているか
-        /// </summary>
-        public bool IsValBoxOpened { get; set; } = false;
-
-        /// <summary>
-        /// タイトルが開かれているか
-        /// </summary>
-        public bool IsTitleBoxOpened { get; set; } = false;
-
-        /// <summary>
-        /// 表が開かれているか
-        /// </summary>
-        public bool IsTableBoxOpened { get; set; } = false;
-
-        /// <summary>
-        /// 注釈が開かれているか
-        /// </summary>
-        public bool IsCommentOpened { get; set; } = false;
-        #endregion プロパティ
         #region 関数
         /// <summary>
         /// D&D

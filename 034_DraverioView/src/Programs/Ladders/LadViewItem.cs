@@ -8,7 +8,6 @@ using System.Windows.Media.Imaging;
 using Draverio.Common;
 using Draverio.Common.Compares.Ladders;
 using Draverio.Common.Mains.Monitor;
-using Draverio.Common.Programs.Environments.Projects;
 using Draverio.Common.Programs.FBDs;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.Ladders.ImageBooster;

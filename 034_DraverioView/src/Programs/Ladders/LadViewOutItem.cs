@@ -1,7 +1,5 @@
 using System;
-using Draverio.Common.Drawing;
 using Draverio.Common.Programs.Ladders;
-using Draverio.View.Drawing;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Text;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Mains.Monitor;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.Values;

@@ -11,7 +11,6 @@ using Draverio.Common.Programs.Ladders.SpotBoards;
 using Draverio.Common.Programs.STLs;
 using Draverio.Common.Programs.Values;
 using Draverio.View.Programs.FBDs;
-using Draverio.View.Programs.Ladders.AssValueBoxs;
 using Draverio.View.Programs.Ladders.Comments;
 using Draverio.View.Programs.Ladders.Inputs;
 using Draverio.View.Programs.Ladders.SpotBoards;

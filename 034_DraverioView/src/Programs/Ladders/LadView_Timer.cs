@@ -6,7 +6,7 @@ using System.Windows.Shapes;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.STLs;
 using Draverio.Common.Programs.FBDs;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 
 namespace Draverio.View.Programs.Ladders
 {
@@ -302,7 +302,7 @@ namespace Draverio.View.Programs.Ladders
 					Canvas.SetTop(UI_DrawingLinePointView, pos.Y);
 				}
 			}
-			if (this.Lad?.Status == Enum_LadStatus.Editing && this.MouseStatus == Enum_LadViewMouseStatus.DrawingLine_Place && this.MouseData is ILadDrawingLineObject && ((ILadDrawingLineObject)this.MouseData).E != Enum_LadDrawingLineObject.Point)
+			if (this.Lad?.Status == Enum_LadStatus.Editing && this.MouseStatus == Enum_LadViewMouseStatus.DrawingLine_Place && this.MouseData is ILadDrawingLineObject && ((ILadDrawingLineObject)this.MouseData).E != Enum_LadDrawingLineObject.None)
 			{
 				ILadDrawingLineObject data = (ILadDrawingLineObject)this.MouseData;
 				ILadViewportReport report = this.AnalyzeViewport();
@@ -318,19 +318,19 @@ namespace Draverio.View.Programs.Ladders
 				Point p0 = new Point();
 				Point p1 = new Point();
 				Point p2 = new Point();
-				bool result = data.E != Enum_LadDrawingLineObject.Point;
+				bool result = data.E != Enum_LadDrawingLineObject.None;
 				// Picks the corner of the L-shaped preview. Normally runs horizontally first and
 				// Reversed runs vertically first. For example, with S=(1,2) and T=(5,7), Normally
 				// bends at (5,2) and Reversed bends at (1,7).
-				if (data.E == Enum_LadDrawingLineObject.Normally) gx1 = gx2;
-				if (data.E == Enum_LadDrawingLineObject.Reversed) gy1 = gy2;
+				if (data.E == Enum_LadDrawingLineObject.HorizontalFirst) gx1 = gx2;
+				if (data.E == Enum_LadDrawingLineObject.VerticalFirst) gy1 = gy2;
 				// When the corner is on screen, both ends are clamped to the viewport. An end off
 				// the left edge snaps to column X0 with the Middle attribute. Other ends are
 				// limited to column X1, or to rows Y0/Y1 in the first and last visible nets.
 				if (report.Inside(t, gx1, gy1, 1))
 				{
 					result &= this.GetGlobalPosition(t, gx1, gy1, 1, Enum_GlobalPositionAttributes.Boundary, out p1);
-					if (data.E == Enum_LadDrawingLineObject.Normally)
+					if (data.E == Enum_LadDrawingLineObject.HorizontalFirst)
 					{
 						if (gx0 < gx1)
 						{
@@ -339,7 +339,7 @@ namespace Draverio.View.Programs.Ladders
 						}
 						else result &= this.GetGlobalPosition(t, Math.Min(report.X1, gx0), gy0, 1, Enum_GlobalPositionAttributes.Boundary, out p0);
 					}
-					else if (data.E == Enum_LadDrawingLineObject.Reversed)
+					else if (data.E == Enum_LadDrawingLineObject.VerticalFirst)
 					{
 						int ty = gy0;
 						// Rows are clamped only in the first (N0) and last (N1) visible nets. In
@@ -348,7 +348,7 @@ namespace Draverio.View.Programs.Ladders
 						if (t == report.N1) ty = Math.Min(ty, report.Y1);
 						result &= this.GetGlobalPosition(t, gx0, ty, 1, Enum_GlobalPositionAttributes.Boundary, out p0);
 					}
-					if (data.E == Enum_LadDrawingLineObject.Reversed)
+					if (data.E == Enum_LadDrawingLineObject.VerticalFirst)
 					{
 						if (gx2 < gx0)
 						{
@@ -357,7 +357,7 @@ namespace Draverio.View.Programs.Ladders
 						}
 						else result &= this.GetGlobalPosition(t, Math.Min(report.X1, gx2), gy2, 1, Enum_GlobalPositionAttributes.Boundary, out p2);
 					}
-					else if (data.E == Enum_LadDrawingLineObject.Normally)
+					else if (data.E == Enum_LadDrawingLineObject.HorizontalFirst)
 					{
 						int ty = gy2;
 						if (t == report.N0) ty = Math.Max(ty, report.Y0);
@@ -365,7 +365,7 @@ namespace Draverio.View.Programs.Ladders
 						result &= this.GetGlobalPosition(t, gx2, ty, 1, Enum_GlobalPositionAttributes.Boundary, out p2);
 					}
 				}
-				else if (data.E == Enum_LadDrawingLineObject.Normally &&
+				else if (data.E == Enum_LadDrawingLineObject.HorizontalFirst &&
 					report.InsideY(t, gy1, 1) && report.CompareX(gx0) <= 0 && report.CompareX(gx1) >= 0)
 				{
 					if (report.CompareX(gx0) < 0) result &= this.GetGlobalPosition(t, report.X0, gy0, 1, Enum_GlobalPositionAttributes.Middle, out p0);
@@ -375,28 +375,28 @@ namespace Draverio.View.Programs.Ladders
 					// gives the second leg zero length.
 					if (result) p2 = p1;
 				}
-				else if (data.E == Enum_LadDrawingLineObject.Normally &&
+				else if (data.E == Enum_LadDrawingLineObject.HorizontalFirst &&
 					report.InsideY(t, gy1, 1) && report.CompareX(gx0) >= 0 && report.CompareX(gx1) <= 0)
 				{
 					result &= this.GetGlobalPosition(t, Math.Min(report.X1, gx0), gy0, 1, Enum_GlobalPositionAttributes.Boundary, out p0);
 					result &= this.GetGlobalPosition(t, report.X0, gy1, 1, Enum_GlobalPositionAttributes.Middle, out p1);
 					if (result) p2 = p1;
 				}
-				else if (data.E == Enum_LadDrawingLineObject.Reversed &&
+				else if (data.E == Enum_LadDrawingLineObject.VerticalFirst &&
 					report.InsideX(gx1) && report.CompareY(t, gy0, 1) <= 0 && report.CompareY(t, gy1, 1) >= 0)
 				{
 					result &= this.GetGlobalPosition(t, gx0, Math.Max(report.Y0, gy0), 1, Enum_GlobalPositionAttributes.Boundary, out p0);
 					result &= this.GetGlobalPosition(t, gx1, report.Y1, 1, Enum_GlobalPositionAttributes.Boundary, out p1);
 					if (result) p2 = p1;
 				}
-				else if (data.E == Enum_LadDrawingLineObject.Reversed &&
+				else if (data.E == Enum_LadDrawingLineObject.VerticalFirst &&
 					report.InsideX(gx1) && report.CompareY(t, gy0, 1) >= 0 && report.CompareY(t, gy1, 1) <= 0)
 				{
 					result &= this.GetGlobalPosition(t, gx0, Math.Min(report.Y1, gy0), 1, Enum_GlobalPositionAttributes.Boundary, out p0);
 					result &= this.GetGlobalPosition(t, gx1, report.Y0, 1, Enum_GlobalPositionAttributes.Boundary, out p1);
 					if (result) p2 = p1;
 				}
-				else if (data.E == Enum_LadDrawingLineObject.Reversed &&
+				else if (data.E == Enum_LadDrawingLineObject.VerticalFirst &&
 					report.InsideY(t, gy1, 1) && report.CompareX(gx2) <= 0 && report.CompareX(gx0) >= 0)
 				{
 					if (report.CompareX(gx2) < 0) result &= this.GetGlobalPosition(t, report.X1, gy2, 1, Enum_GlobalPositionAttributes.Middle, out p2);
@@ -405,21 +405,21 @@ namespace Draverio.View.Programs.Ladders
 					// Mirror case: here the first leg is dropped by setting p0 = p1.
 					if (result) p0 = p1;
 				}
-				else if (data.E == Enum_LadDrawingLineObject.Reversed &&
+				else if (data.E == Enum_LadDrawingLineObject.VerticalFirst &&
 					report.InsideY(t, gy1, 1) && report.CompareX(gx2) >= 0 && report.CompareX(gx1) <= 0)
 				{
 					result &= this.GetGlobalPosition(t, Math.Min(report.X1, gx2), gy2, 1, Enum_GlobalPositionAttributes.Boundary, out p2);
 					result &= this.GetGlobalPosition(t, report.X0, gy1, 1, Enum_GlobalPositionAttributes.Middle, out p1);
 					if (result) p0 = p1;
 				}
-				else if (data.E == Enum_LadDrawingLineObject.Normally &&
+				else if (data.E == Enum_LadDrawingLineObject.HorizontalFirst &&
 					report.InsideX(gx1) && report.CompareY(t, gy2, 1) <= 0 && report.CompareY(t, gy1, 1) >= 0)
 				{
 					result &= this.GetGlobalPosition(t, gx2, Math.Max(report.Y0, gy2), 1, Enum_GlobalPositionAttributes.Boundary, out p2);
 					result &= this.GetGlobalPosition(t, gx1, report.Y1, 1, Enum_GlobalPositionAttributes.Boundary, out p1);
 					if (result) p0 = p1;
 				}
-				else if (data.E == Enum_LadDrawingLineObject.Normally &&
+				else if (data.E == Enum_LadDrawingLineObject.HorizontalFirst &&
 					report.InsideX(gx1) && report.CompareY(t, gy2, 1) >= 0 && report.CompareY(t, gy1, 1) <= 0)
 				{
 					result &= this.GetGlobalPosition(t, gx2, Math.Min(report.Y1, gy2), 1, Enum_GlobalPositionAttributes.Boundary, out p2);
@@ -429,7 +429,7 @@ namespace Draverio.View.Programs.Ladders
 				// DashTick wraps to 0 after passing DashTickMax, so it stays in 0..DashTickMax.
 				data.DashTick++;
 				if (data.DashTick > data.DashTickMax) data.DashTick = 0;
-				if (data.E == Enum_LadDrawingLineObject.Normally || data.E == Enum_LadDrawingLineObject.Reversed)
+				if (data.E == Enum_LadDrawingLineObject.HorizontalFirst || data.E == Enum_LadDrawingLineObject.VerticalFirst)
 				{
 					this.UI_DrawingLineView.Start = p0;
 					this.UI_DrawingLineView.Middle = p1;

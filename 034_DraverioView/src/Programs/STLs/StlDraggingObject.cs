@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using Draverio.Common;
-using Draverio.Common.Log;
 using Draverio.Common.Programs.STLs;
 
 namespace Draverio.View.Programs.STLs {

@@ -4,11 +4,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using Draverio.Common;
-using Draverio.Common.Log;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.STLs;
 using Draverio.Common.Programs.Values;
-using Draverio.Common.UI.Enums;
 using Draverio.View.Programs.Ladders;
 
 

@@ -1674,7 +1674,10 @@ namespace Draverio.Common.Programs.Ladders
         HorizontalFirst = 0x1, // 1
         VerticalFirst = 0x2, // 2
         InsertArgumentBefore = 0x4, // 4
-        InsertArgumentAfter = 0x8 // 8
+        InsertArgumentAfter = 0x8, // 8
+        // 034: the ladder view's add-row hints (a row added below or above the start)
+        AddRow_Down = 0x10, // 16
+        AddRow_Up = 0x20 // 32
     }
 
     /// <summary>
@@ -1735,6 +1738,9 @@ namespace Draverio.Common.Programs.Ladders
         ProgramTitle = 0x4,
 
         NetworkTitle = 0x8,
+
+        // 034: the ladder view's selection mask reaches the right edge of the net
+        EdgeRightComplete = 0x10,
     }
 
     /// <summary>

@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Draverio.Common.UI;
 using System.Windows.Media;
-using Draverio.Common.Planes;
 using System.Windows;
 using Draverio.Common.Programs.Ladders;
-using Draverio.Common.Texts;
 using Draverio.Common.Programs.Converts.Logics;
 using Draverio.Common.Programs.Converts.FBDs;
 using Draverio.Common.Programs.FBDs;
@@ -689,7 +687,7 @@ namespace Draverio.View.Programs.Ladders.Drawings
                         double top_left = scanner.GetTop(row_left);
 
                         // get node-right-area-info
-                        if ((lad.ShowMode & Enum_LadViewShowMode.EdgeRightComplete) != Enum_LadViewShowMode.NONE)
+                        if ((lad.ShowMode & Enum_ShowMode.EdgeRightComplete) != Enum_ShowMode.None)
                         {
                             // compatible with undefined lad-view's behavior
                             lsi = new LadScanItem(Enum_ILadScanItem.EdgeRight_3, this.net, this.rectinnet.X + this.rectinnet.Width - 1, this.rectinnet.Y + this.rectinnet.Height - 1);
@@ -724,7 +722,7 @@ namespace Draverio.View.Programs.Ladders.Drawings
                         double top_left = scanner.GetTop(row_left);
 
                         // get node-right-area-info
-                        if ((lad.ShowMode & Enum_LadViewShowMode.EdgeRightComplete) != Enum_LadViewShowMode.NONE)
+                        if ((lad.ShowMode & Enum_ShowMode.EdgeRightComplete) != Enum_ShowMode.None)
                         {
                             // compatible with undefined lad-view's behavior
                             lsi = new StlScanItem(Enum_IStlScanItem.EdgeRight_3, this.net.StlNet, this.net.StlNet.Width - 1, this.rectinnet.Y + this.rectinnet.Height - 1);
@@ -755,7 +753,7 @@ namespace Draverio.View.Programs.Ladders.Drawings
                         double top_left = scanner.GetTop(row_left);
 
                         // get node-right-area-info
-                        if ((lad.ShowMode & Enum_LadViewShowMode.EdgeRightComplete) != Enum_LadViewShowMode.NONE)
+                        if ((lad.ShowMode & Enum_ShowMode.EdgeRightComplete) != Enum_ShowMode.None)
                         {
                             // compatible with undefined lad-view's behavior
                             lsi = new FbdScanItem(Enum_IFbdScanItem.EdgeRight_3, this.net.FbdNet, this.rectinnet.X + this.rectinnet.Width - 1, this.rectinnet.Y + this.rectinnet.Height - 1);

@@ -8,7 +8,6 @@ using System.Windows.Shapes;
 using System.Windows.Input;
 using Draverio.Common;
 using Draverio.Common.Programs.Ladders.SpotBoards;
-using Draverio.Common.Programs.Ladders.Ladders;
 using Draverio.Common.UI;
 using Draverio.Common.UI.VirStacks;
 

@@ -8,8 +8,6 @@ using Draverio.Common.Programs;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.STLs;
 using Draverio.Common.Properties;
-using Draverio.Core.Renders.Unit;
-using Draverio.Core.Visuals;
 
 namespace Draverio.View.Programs.Ladders.Rulers
 {
@@ -190,7 +188,7 @@ namespace Draverio.View.Programs.Ladders.Rulers
                             // Height is HI unit rows plus the row comment, but only while row
                             // comments are shown and the row exists. For example, HI 3, unit
                             // height 20 and comment height 15 give 75.
-                            this.Height = LadCore.HI * LadViewItem.UnitHeight + (LadCore.Row == null || (LadCore.Lad.ShowMode & LadShowMode.RowComment) == 0 ? 0 : LadCore.Row.CommentHeight);
+                            this.Height = LadCore.HI * LadViewItem.UnitHeight + (LadCore.Row == null || (LadCore.Lad.ShowMode & Enum_ShowMode.Comment) == 0 ? 0 : LadCore.Row.CommentHeight);
                             this.Content = LadCore.Y.ToString();
                             // Y equal to the network's row count is the slot after the last row.
                             // It is always one unit high, which overrides the height computed
@@ -272,7 +270,7 @@ namespace Draverio.View.Programs.Ladders.Rulers
                             // row.
                             double rowheight = LadViewItem.UnitHeight;
 
-                            if ((StlCore.Stl.Lad.ShowMode & LadShowMode.RowComment) != 0)
+                            if ((StlCore.Stl.Lad.ShowMode & Enum_ShowMode.Comment) != 0)
                             {
                                 // A null network or a row not found just adds no comment height.
                                 var row = StlCore.StlNet == null ? null : StlCore.StlNet.GetRow(StlCore.Y);
@@ -348,7 +346,7 @@ namespace Draverio.View.Programs.Ladders.Rulers
                         case Draverio.Common.Programs.FBDs.Enum_IFbdScanItem.Row:
                             double rowheight = LadViewItem.UnitHeight;
 
-                            if ((FbdCore.Fbd.Lad.ShowMode & LadShowMode.RowComment) != 0)
+                            if ((FbdCore.Fbd.Lad.ShowMode & Enum_ShowMode.Comment) != 0)
                             {
                                 // Same rule as the statement-list rows, reading the row through
                                 // the network's indexer.

@@ -240,7 +240,7 @@ namespace Draverio.View.Programs.Ladders.Rulers
 
             if (first.LadCore != null)
             {
-                if (first.LadCore.E == Draverio.Common.Programs.Ladders.Enum_ILadScanItem.Text && lad != null && (lad.ShowMode & Draverio.Common.Programs.Ladders.Enum_ILadShowMode.ShowComment) != 0)
+                if (first.LadCore.E == Draverio.Common.Programs.Ladders.Enum_ILadScanItem.Text && lad != null && (lad.ShowMode & Draverio.Common.Programs.Ladders.Enum_ShowMode.Comment) != 0)
                 {
                     // In a ladder comment row within three rows of the entry's top, the offset is
                     // measured in plain unit rows. Past that, three unit rows are taken as fixed
@@ -261,7 +261,7 @@ namespace Draverio.View.Programs.Ladders.Rulers
             {
                 if (first.StlCore.E == Draverio.Common.Programs.STLs.Enum_IStlScanItem.Command)
                 {
-                    if (lad != null && (lad.ShowMode & Draverio.Common.Programs.Ladders.Enum_ILadShowMode.ShowComment) != 0)
+                    if (lad != null && (lad.ShowMode & Draverio.Common.Programs.Ladders.Enum_ShowMode.Comment) != 0)
                     {
                         // STL commands and FBD text rows use the same rule with one unit row in
                         // place of three.
@@ -290,7 +290,7 @@ namespace Draverio.View.Programs.Ladders.Rulers
             }
             else if (first.FbdCore != null)
             {
-                if (first.FbdCore.E == Draverio.Common.Programs.FBDs.Enum_IFbdScanItem.Text && lad != null && (lad.ShowMode & Draverio.Common.Programs.Ladders.Enum_ILadShowMode.ShowComment) != 0)
+                if (first.FbdCore.E == Draverio.Common.Programs.FBDs.Enum_IFbdScanItem.Text && lad != null && (lad.ShowMode & Draverio.Common.Programs.Ladders.Enum_ShowMode.Comment) != 0)
                 {
                     if (Y - vin.SY < 1)
                     {

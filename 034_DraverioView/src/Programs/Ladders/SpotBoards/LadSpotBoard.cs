@@ -7,7 +7,6 @@ using System.Windows.Media;
 using Draverio.Common;
 using Draverio.Common.UI;
 using Draverio.Common.Programs.Ladders.SpotBoards;
-using Draverio.Common.Programs.Ladders.Programs;
 
 namespace Draverio.View.Programs.Ladders.SpotBoards
 {

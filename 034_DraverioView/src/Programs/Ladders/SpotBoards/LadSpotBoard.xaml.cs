@@ -2,8 +2,6 @@ using Draverio.Common;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.Ladders.SpotBoards;
 using Draverio.Common.UI;
-using Draverio.Common.UI.Controls;
-using Draverio.Common.UI.Contexts;
 using Draverio.Common.UI.Themes;
 using System;
 using System.Linq;
