@@ -523,7 +523,7 @@ namespace Draverio.LLM.Agents
 
         private StringBuilder xml_text = new StringBuilder();
         private StringBuilder prompt_text = new StringBuilder();
-        private LLM_AgentId agentid = new LLM_AgentId(Enum_AgentId.Organizer);
+        private LLM_AgentId agentid = new LLM_AgentId(Enum_AgentId.orchestrator);
         private bool xml_active;
         private bool prompt_active;
         private bool atc_active;
@@ -576,13 +576,13 @@ namespace Draverio.LLM.Agents
                             {
                                 case "Panel":
                                     newpanel?.AnalyzeTool();
-                                    newpanel = new LLM_AgentPanel() { Type = Enum_AgentPanelType.CatcherXml };
+                                    newpanel = new LLM_AgentPanel() { Type = Enum_AgentPanelType.StaticPanel };
                                     newpanel.Load(xemlt);
                                     newpanel.AnalyzeTool();
                                     return newpanel;
                                 case "RadioListDialog":
                                     newpanel?.AnalyzeTool();
-                                    newpanel = new LLM_AgentPanel() { Type = Enum_AgentPanelType.Clarify };
+                                    newpanel = new LLM_AgentPanel() { Type = Enum_AgentPanelType.RadioListDialog };
                                     newpanel.Load(xemlt);
                                     newpanel.AnalyzeTool();
                                     return newpanel;
@@ -613,7 +613,7 @@ namespace Draverio.LLM.Agents
                         try
                         {
                             newpanel?.AnalyzeTool();
-                            newpanel = new LLM_AgentPanel() { Type = Enum_AgentPanelType.Prompt };
+                            newpanel = new LLM_AgentPanel() { Type = Enum_AgentPanelType.PromptInput };
                             newpanel.Content = prompt_text.ToString();
                             // When the previous panel is a clarify dialog with questions, the new
                             // prompt panel becomes its submit target.
@@ -718,7 +718,7 @@ namespace Draverio.LLM.Agents
                 {
                     case ALL_DONE:
                         newpanel?.AnalyzeTool();
-                        newpanel = new LLM_AgentPanel() { Type = Enum_AgentPanelType.Completed };
+                        newpanel = new LLM_AgentPanel() { Type = Enum_AgentPanelType.EndOfAll };
                         return newpanel;
                     case XML_BEGIN:
                         xml_active = true;
@@ -733,7 +733,7 @@ namespace Draverio.LLM.Agents
                         atc_dataenum = ATC_DataEnum.NoData;
                         atc_toolslot = 0;
                         newpanel?.AnalyzeTool();
-                        newpanel = new LLM_AgentPanel() { Type = Enum_AgentPanelType.Attachment };
+                        newpanel = new LLM_AgentPanel() { Type = Enum_AgentPanelType.AgentToolCalls };
                         newpanel.ContentBuilder = new StringBuilder();
                         newpanel.ATC_tool_name.Clear();
                         newpanel.ATC_tool_args.Clear();
@@ -741,7 +741,7 @@ namespace Draverio.LLM.Agents
                     default:
                         // A line extends the current panel only when that panel is CatcherPlain;
                         // otherwise it opens a new panel.
-                        if (newpanel == null || newpanel.Type != Enum_AgentPanelType.CatcherPlain)
+                        if (newpanel == null || newpanel.Type != Enum_AgentPanelType.RawText)
                         {
                             newpanel?.AnalyzeTool();
                             newpanel = new LLM_AgentPanel();
@@ -853,8 +853,8 @@ namespace Draverio.LLM.Agents
             // wait in the outgoing queue and reach the region even before the agent process is up.
             provider = LLM_Provider.ProviderList[0];
             model = provider.ModelList[0];
-            Command(Enum_AgentCommand.SetProvider, provider);
-            Command(Enum_AgentCommand.SetModel, model);
+            Command(Enum_AgentCommand.provider, provider);
+            Command(Enum_AgentCommand.model, model);
 
             // 获取python.exe的路径
             string python = null;
@@ -946,7 +946,7 @@ namespace Draverio.LLM.Agents
                 // updates the field and runs Command.
                 if (provider == value) { return; }
                 provider = value;
-                Command(Enum_AgentCommand.SetProvider, provider);
+                Command(Enum_AgentCommand.provider, provider);
             }
         }
 
@@ -972,7 +972,7 @@ namespace Draverio.LLM.Agents
             {
                 if (model == value) { return; }
                 model = value;
-                Command(Enum_AgentCommand.SetModel, model);
+                Command(Enum_AgentCommand.model, model);
             }
         }
 
@@ -1012,7 +1012,7 @@ namespace Draverio.LLM.Agents
             // as 1.
             switch (cmd)
             {
-                case Enum_AgentCommand.SetProvider:
+                case Enum_AgentCommand.provider:
                     if (args == null || args.Length == 0) { break; }
 
                     if (args[0] is LLM_Provider)
@@ -1033,7 +1033,7 @@ namespace Draverio.LLM.Agents
                         return;
                     }
                     return;
-                case Enum_AgentCommand.SetModel:
+                case Enum_AgentCommand.model:
                     if (args == null || args.Length == 0) { break; }
 
                     if (args[0] is LLM_Model)

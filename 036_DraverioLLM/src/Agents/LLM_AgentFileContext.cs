@@ -30,8 +30,8 @@ namespace Draverio.LLM.Agents
                     case Enum_AgentTool.plc_transpile_source: file_arg = "path"; break;
                     case Enum_AgentTool.plc_code_transform: file_arg = "path"; break;
                     case Enum_AgentTool.str_code_transform: file_arg = "path"; break;
-                    case Enum_AgentTool.agent_copy_file: file_arg = "dst"; break;
-                    case Enum_AgentTool.agent_Save_File: file_arg = "dst"; break;
+                    case Enum_AgentTool.copy_file: file_arg = "dst"; break;
+                    case Enum_AgentTool.write_file: file_arg = "dst"; break;
                     case Enum_AgentTool.plc_export_source: file_arg = "out_dir"; break;
                     case Enum_AgentTool.plc_layout_set_text: file_arg = "output_path"; break;
                     case Enum_AgentTool.plc_plan_close_markdown_inplace: file_arg = "plan_md_path"; break;
@@ -52,11 +52,11 @@ namespace Draverio.LLM.Agents
                 // counts as source code.
                 if (path.EndsWith(".json", StringComparison.OrdinalIgnoreCase))
                 {
-                    _abs.E = Enum_AgentFileContext.JsonData;
+                    _abs.E = Enum_AgentFileContext.JSON;
                 }
                 else
                 {
-                    _abs.E = Enum_AgentFileContext.SourceCode;
+                    _abs.E = Enum_AgentFileContext.Text;
                 }
                 _abs.FileName = path;
                 // If the resolved path still cannot be read, this throws, and the catch below

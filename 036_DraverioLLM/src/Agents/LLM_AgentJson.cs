@@ -30,7 +30,7 @@ namespace Draverio.LLM.Agents
 
             string name = null;
             JsonTextReader.JsonObject jobj = null;
-            while (rootobj.NextProperty(ref name, ref jobj))
+            while (rootobj.NextProperty(out name, out jobj))
             {
                 LoadJsonNode(dict, name, jobj);
             }
@@ -86,7 +86,7 @@ namespace Draverio.LLM.Agents
                             var _dict = new SortedDictionary<string, object>();
                             JsonTextReader.JsonObject json_value = null;
                             string _name = null;
-                            while (node.NextProperty(ref _name, ref json_value))
+                            while (node.NextProperty(out _name, out json_value))
                             {
                                 // Properties with an empty name are ignored.
                                 if (!string.IsNullOrEmpty(_name) && json_value != null)

@@ -233,7 +233,7 @@ namespace Draverio.LLM.Agents
                     var tool = LLM_AgentTool.ListOfAlls
                         .FirstOrDefault((LLM_AgentTool _tool) =>
                         {
-                            return _tool.Name.E == Enum_AgentTool.agent_clarify_request;
+                            return _tool.Name.E == Enum_AgentTool.clarify;
                         });
                     if (tool == null) { return; }
                     // The text handed on starts at "Result", not at the brace.
@@ -249,10 +249,10 @@ namespace Draverio.LLM.Agents
             match = Regex_Completed_In_Sec.Match(Content);
             // Completed is tried before Failed, so content holding both headers is treated as
             // success.
-            var _status = Enum_AgentToolCallResult.Success;
+            var _status = Enum_AgentToolCallResult.Completed;
             if (match.Success)
             {
-                _status = Enum_AgentToolCallResult.Success;
+                _status = Enum_AgentToolCallResult.Completed;
             }
             else
             {

@@ -90,7 +90,7 @@ namespace Draverio.LLM.Agents
         /// </summary>
         public void UpdateFileContext()
         {
-            if (Result?.ToolResult?.Status != Enum_AgentToolCallResult.Success)
+            if (Result?.ToolResult?.Status != Enum_AgentToolCallResult.Completed)
             {
                 return;
             }

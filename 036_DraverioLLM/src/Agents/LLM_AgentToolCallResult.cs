@@ -9,9 +9,9 @@ namespace Draverio.LLM.Agents
     public class LLM_AgentToolCallResult : Common.LLM.Agents.ILLM_AgentToolCallResult, INotifyPropertyChanged
     {
         /// <summary>
-        /// Defaults to sucess, so a result whose Status is never set reports that value.
+        /// Defaults to Completed, so a result whose Status is never set reports that value.
         /// </summary>
-        Common.LLM.Agents.Enum_AgentToolCallResult status = Common.LLM.Agents.Enum_AgentToolCallResult.sucess;
+        Common.LLM.Agents.Enum_AgentToolCallResult status = Common.LLM.Agents.Enum_AgentToolCallResult.Completed;
 
         /// <summary>
         /// 运行状态

@@ -11,7 +11,7 @@ using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.STLs;
 using Draverio.Common.Programs.Values;
 using Draverio.LLM.MarkDown;
-using Draverio.LLM.MarkDown.LLM_MD_IL;
+using static Draverio.LLM.MarkDown.LLM_MD_IL;
 using Draverio.LLM.Pythons;
 using System;
 using System.Collections;
@@ -547,7 +547,7 @@ namespace Draverio.LLM.Gens
             {
                 // net.ID is taken as a count from index 0, so only networks in front of it go in.
                 // ID 5 gives indices 0 to 4, and the net itself is left out.
-                case Enum_LLM_WhatCanIDo.GenerateProgram:
+                case Enum_LLM_WhatCanIDo.GenerateILProgram:
                     {
                         // 程序实例
                         BuildProgramAssistantQA(_qa_list, todo, _lad, 0, net.ID);
@@ -557,7 +557,7 @@ namespace Draverio.LLM.Gens
                         break;
                     }
 
-                case Enum_LLM_WhatCanIDo.ModifyProgram:
+                case Enum_LLM_WhatCanIDo.ModifyILProgram:
                     {
                         // 程序实例
                         BuildProgramAssistantQA(_qa_list, todo, _lad, 0, _lad.Count);
@@ -567,7 +567,7 @@ namespace Draverio.LLM.Gens
                         break;
                     }
 
-                case Enum_LLM_WhatCanIDo.FixNetworks:
+                case Enum_LLM_WhatCanIDo.FixErrorInNetworks:
                     {
                         LLM_FixErrorInNetworks _ai = (LLM_FixErrorInNetworks)todo;
 
@@ -586,7 +586,7 @@ namespace Draverio.LLM.Gens
                         break;
                     }
 
-                case Enum_LLM_WhatCanIDo.GenerateComments:
+                case Enum_LLM_WhatCanIDo.GenerateValueComments:
                     {
                         // 程序实例
                         BuildProgramAssistantQA(_qa_list, todo, _lad, 0, _lad.Count);
@@ -769,19 +769,19 @@ namespace Draverio.LLM.Gens
                 string _typename = "WORD";
                 switch (_v_reg1.DataTypeInProgram?.E)
                 {
-                    case Enum_IValDataType.SignedInt16:
+                    case Enum_IValDataType.WORD:
                         {
                             _typename = "uint16_t*";
                             break;
                         }
 
-                    case Enum_IValDataType.SignedInt32:
+                    case Enum_IValDataType.DWORD:
                         {
                             _typename = "DWORD";
                             break;
                         }
 
-                    case Enum_IValDataType.SignedInt64:
+                    case Enum_IValDataType.LWORD:
                         {
                             _typename = "uint32_t*";
                             break;
@@ -834,8 +834,8 @@ namespace Draverio.LLM.Gens
             {
                 switch (_vbas.E)
                 {
-                    case Enum_IValBaseType.SignedInt64:
-                    case Enum_IValBaseType.SignedInt32:
+                    case Enum_IValBaseType.D:
+                    case Enum_IValBaseType.M:
                         {
                             SegTree<uint, IValInfo> _vmap = _vss.GetSegTree(_vbas);
                             if (_vmap != null)
@@ -847,7 +847,7 @@ namespace Draverio.LLM.Gens
                                 {
                                     if (_vi.IsSystem)
                                     {
-                                        if (_vi.Bas.E != Enum_IValBaseType.SignedInt32)
+                                        if (_vi.Bas.E != Enum_IValBaseType.M)
                                         {
                                             // The first system entry whose base is not SignedInt32
                                             // ends the scan of this map, and later entries are not
@@ -1044,7 +1044,7 @@ namespace Draverio.LLM.Gens
                         for (int _i = 0; _i < _rc.Count; _i++)
                         {
                             IStlUnit _unit = _rc[_i];
-                            if (_unit != null && _unit.Type != null && _unit.Type.E != Enum_IStlUnitType.None)
+                            if (_unit != null && _unit.Type != null && _unit.Type.E != Enum_IStlUnitType.NULL)
                             {
                                 _self_flag = true;
                                 break;
@@ -1056,7 +1056,7 @@ namespace Draverio.LLM.Gens
                             for (int _i = 0; _i < _rc.Count; _i++)
                             {
                                 IStlUnit _unit = _rc[_i];
-                                if (_unit != null && _unit.Type != null && _unit.Type.E != Enum_IStlUnitType.None)
+                                if (_unit != null && _unit.Type != null && _unit.Type.E != Enum_IStlUnitType.NULL)
                                 {
                                     if (!string.IsNullOrWhiteSpace(_unit.AI_CommentHead))
                                     {

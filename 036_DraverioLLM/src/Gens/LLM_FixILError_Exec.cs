@@ -2,16 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Collection;
-using Draverio.Common.Files.Conts.TOCExs;
-using Draverio.Common.Files.Nmds;
-using Draverio.Common.Files.Projs;
 using Draverio.Common.LLM.Gens;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Properties;
-using Draverio.Core.App;
-using Draverio.Core.Programs.CApps;
 using Draverio.LLM.MarkDown;
 using Draverio.MarkDown.Core;
 
@@ -83,7 +78,7 @@ namespace Draverio.LLM.Gens
             string question = sb.ToString();
             // A plain QA by default. If the turn came from generating or modifying IL, this
             // becomes a modify request on the same network, so the fix edits that program.
-            LLM_WhatCanIDo todo = new LLM_WhatCanIDo(Enum_LLM_WhatCanIDo.QA);
+            LLM_WhatCanIDo todo = new LLM_WhatCanIDo(Enum_LLM_WhatCanIDo.AnswerText);
 
 
             if (this.todo?.QA?.Todo != null)

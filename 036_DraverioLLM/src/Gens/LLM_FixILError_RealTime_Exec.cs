@@ -2,18 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using Draverio.Common.App;
-using Draverio.Common.Files.Conts.TOCExs;
-using Draverio.Common.Files.Nmds;
-using Draverio.Common.Files.Projs;
+using static Draverio.Common.App;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.Syncs;
-using Draverio.Core.Files.Conts.TOCExs;
-using Draverio.Core.MDCtrls;
 using Draverio.Core.Programs.Ladders;
 using Draverio.Core.Programs.Ladders.Cmds;
 using Draverio.Core.Programs.Syncs;
-using Draverio.Core.Views;
 using Draverio.LLM.MarkDown;
 using Draverio.MarkDown.Core;
 
@@ -75,7 +69,7 @@ namespace Draverio.LLM.Gens
                             las.LadAdds.Add(newu);
                             lad.CmdSync(las, null, new EndAction(net, newu));
                             break;
-                        case Enum_ProgramType.Statement:
+                        case Enum_ProgramType.Stl:
                             var stlu = erroru.StlUnit;
                             var newstlu = newu.StlUnit;
                             // Reusing the ID puts the new statement where the old one was.
@@ -85,7 +79,7 @@ namespace Draverio.LLM.Gens
                             cmd.StlAdds.Add(newstlu);
                             lad.CmdSync(cmd, null, new EndAction(net, newu));
                             break;
-                        case Enum_ProgramType.FunctionBlock:
+                        case Enum_ProgramType.Fbd:
                             var fu = erroru.FbdUnit;
                             var newfu = newu.FbdUnit;
                             // The block unit keeps the old unit's position.
@@ -156,7 +150,7 @@ namespace Draverio.LLM.Gens
                         wnd.Width = unit.Width;
                         wnd.Height = unit.Height;
                         break;
-                    case Enum_ProgramType.Statement:
+                    case Enum_ProgramType.Stl:
                         var stlu = unit.StlUnit;
                         // In statement view the unit is located by its ID, so a 1x1 area at row ID
                         // marks it.
@@ -165,7 +159,7 @@ namespace Draverio.LLM.Gens
                         wnd.Width = 1;
                         wnd.Height = 1;
                         break;
-                    case Enum_ProgramType.FunctionBlock:
+                    case Enum_ProgramType.Fbd:
                         var fu = unit.FbdUnit;
                         wnd.X = fu.X;
                         wnd.Y = fu.Y;

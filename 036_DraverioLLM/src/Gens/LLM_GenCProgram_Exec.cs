@@ -3,13 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Text;
-using Draverio.Common.App;
-using Draverio.Common.Projs.Builds.CRas;
+using static Draverio.Common.App;
 using Draverio.Common.Programs.FuncBlocks;
 using Draverio.Common.Programs.Ladders;
-using Draverio.Core.Files.FuncBlocks;
-using Draverio.Core.MDCtrls;
-using Draverio.Core.Programs.CApps;
 using Draverio.MarkDown.Core;
 
 namespace Draverio.LLM.Gens

@@ -2,13 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Threading;
-using Draverio.Common.App;
-using Draverio.Common.Projs.Builds.CRas;
+using static Draverio.Common.App;
 using Draverio.Common.Programs.FuncBlocks;
 using Draverio.Common.Programs.Ladders;
-using Draverio.Core.Files.FuncBlocks;
-using Draverio.Core.MDCtrls;
-using Draverio.Core.Programs.CApps;
 using Draverio.LLM.MarkDown;
 using Draverio.MarkDown.Core;
 

@@ -1,3 +1,4 @@
+using Draverio.Common;
 using Draverio.Common.Programs.STLs;
 using Draverio.Core.Programs.Ladders;
 using Draverio.Core.Programs.STLs;
@@ -53,9 +54,9 @@ namespace Draverio.LLM.Gens
             var stl_unit_t = il_inst.TypeObject as Draverio.Core.Programs.STLs.StlUnitType;
             if (stl_unit_t == null)
             {
-                // Unknown instructions become an ST_Text unit with one slot per argument plus one
+                // Unknown instructions become a Load_Undefined unit with one slot per argument plus one
                 // for the name. For example, two arguments give three slots.
-                var lad_unit_t = new Draverio.Core.Programs.Ladders.LadUnitType(Draverio.Common.Programs.Ladders.Enum_ILadUnitType.ST_Text).GetAnnounce(il_inst.Arguments.Count + 1) as Draverio.Core.Programs.Ladders.LadUnitType;
+                var lad_unit_t = new Draverio.Core.Programs.Ladders.LadUnitType(Draverio.Common.Programs.Ladders.Enum_ILadUnitType.Load_Undefined).GetAnnounce(il_inst.Arguments.Count + 1) as Draverio.Core.Programs.Ladders.LadUnitType;
                 lad_unit_t.V3GetReal();
                 stl_unit_t = lad_unit_t.StlType as Draverio.Core.Programs.STLs.StlUnitType;
             }
@@ -110,7 +111,7 @@ namespace Draverio.LLM.Gens
             // With no IL block in the answer, no task is queued and the compile flags stay as they
             // were.
             if(il_list.Count == 0) { return; }
-            var pst = new Draverio.Core.Programs.Syncs.ProgramSyncTask(Draverio.Common.Programs.Syncs.Enum_IProgramSyncTask.AI_Generate);
+            var pst = new Draverio.Core.Programs.Syncs.ProgramSyncTask(Draverio.Common.Programs.Syncs.Enum_IProgramSyncTask.Change_ProgramType);
             pst.Lad = lad;
             pst.NewProgType = lad.ProgType;
             pst.StartAction = new StartAction(il_list, stl_net);
@@ -164,7 +165,7 @@ namespace Draverio.LLM.Gens
             public void Invoke(Draverio.Common.Programs.Syncs.IProgramSyncTask task)
             {
                 // The network is set to IL before it is cleared and refilled.
-                net.LadNet.ProgType = Common.Programs.Ladders.Enum_ProgramType.IL;
+                net.LadNet.ProgType = Common.Programs.Ladders.Enum_ProgramType.Stl;
                 net.Clear();
                 
                 foreach (var il in il_list)

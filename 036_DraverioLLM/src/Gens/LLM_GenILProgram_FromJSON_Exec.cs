@@ -1,5 +1,5 @@
 using Draverio.Common;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.LLM.Ladders;
 using Draverio.Common.Programs.Syncs;
 using Draverio.Core.Programs.STLs;
@@ -39,7 +39,7 @@ namespace Draverio.LLM.Gens
             var lad = stl_net.Parent.Lad;
             var prj = lad.Parent;
             // No NetRange is set here.
-            var pst = new Draverio.Core.Programs.Syncs.ProgramSyncTask(Draverio.Common.Programs.Syncs.Enum_IProgramSyncTask.AI_Generate);
+            var pst = new Draverio.Core.Programs.Syncs.ProgramSyncTask(Draverio.Common.Programs.Syncs.Enum_IProgramSyncTask.Change_ProgramType);
             pst.Lad = lad;
             pst.NewProgType = lad.ProgType;
             pst.StartAction = new StartAction(FileName, stl_net);

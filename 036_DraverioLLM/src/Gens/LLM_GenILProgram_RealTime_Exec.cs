@@ -1,4 +1,4 @@
-using Draverio.Common.IO.Files;
+using Draverio.Common;
 using Draverio.Common.Programs.STLs;
 using Draverio.Common.Programs.Syncs;
 using Draverio.Core.Programs.Ladders;
@@ -73,11 +73,11 @@ namespace Draverio.LLM.Gens
             var stl_net = StartNetwork as Draverio.Core.Programs.STLs.StlNet;
             var lad = stl_net.Parent.Lad;
             var prj = lad.Parent;
-            var pst = new Draverio.Core.Programs.Syncs.ProgramSyncTask(Draverio.Common.Programs.Syncs.Enum_IProgramSyncTask.AI_Generate);
+            var pst = new Draverio.Core.Programs.Syncs.ProgramSyncTask(Draverio.Common.Programs.Syncs.Enum_IProgramSyncTask.Change_ProgramType);
             pst.Lad = lad;
             // Units are always written as IL, and the sync goes from IL to the ladder's current
             // program type.
-            pst.OldProgType = Common.Programs.Ladders.Enum_ProgramType.IL;
+            pst.OldProgType = Common.Programs.Ladders.Enum_ProgramType.Stl;
             pst.NewProgType = lad.ProgType;
             // Sends the tail of the zone. For example, with 7 instructions and IL_Index 4,
             // instructions 4 to 6 go out, three in all.
@@ -254,19 +254,19 @@ namespace Draverio.LLM.Gens
                         if (stl_unit == null) { continue; }
                         switch (lad.ProgType)
                         {
-                            case Common.Programs.Ladders.Enum_ProgramType.LD:
+                            case Common.Programs.Ladders.Enum_ProgramType.Lad:
                                 unit = stl_unit.LadUnit;
                                 if (unit == null) { continue; }
                                 if (unit.Type == null) { continue; }
                                 // Comment units are left out of the highlight.
-                                if(unit.Type.E == Common.Programs.Ladders.Enum_ILadUnitType.ST_Comment) { continue; }
+                                if(unit.Type.E == Common.Programs.Ladders.Enum_ILadUnitType.UNITCOMMENT) { continue; }
                                 if(unit.Parent == null) { continue; }
                                 // Counts a unit only if the ladder grid still holds it at its own
                                 // position.
                                 if(unit.Parent.GetU(unit.X, unit.Y) != unit) { continue; }
                                 wnd = Union(wnd, new Int32Rect(unit.X, unit.Y, unit.Width, unit.Height));
                                 break;
-                            case Common.Programs.Ladders.Enum_ProgramType.IL:
+                            case Common.Programs.Ladders.Enum_ProgramType.Stl:
                                 // In IL each unit is one row, with its ID as the row number.
                                 wnd = Union(wnd, 0, stl_unit.ID);
                                 break;

@@ -1,3 +1,4 @@
+using Draverio.Common;
 using Draverio.Common.Programs.Values;
 using Draverio.LLM.MarkDown;
 using Draverio.MarkDown.Core;
@@ -245,9 +246,9 @@ namespace Draverio.LLM.Gens
             // 结尾语句块
             switch (il_inst.TypeObject.E)
             {
-                case Draverio.Common.Programs.STLs.Enum_IStlUnitType.End:
-                case Draverio.Common.Programs.STLs.Enum_IStlUnitType.BlockEnd:
-                case Draverio.Common.Programs.STLs.Enum_IStlUnitType.IL_S:
+                case Draverio.Common.Programs.STLs.Enum_IStlUnitType.STLE:
+                case Draverio.Common.Programs.STLs.Enum_IStlUnitType.NEXT:
+                case Draverio.Common.Programs.STLs.Enum_IStlUnitType.STL:
                     neglect = true;
                     break;
             }

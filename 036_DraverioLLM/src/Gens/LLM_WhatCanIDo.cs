@@ -33,9 +33,9 @@ namespace Draverio.LLM.Gens
                     return Draverio.Common.Properties.Resources.LLM_GenerateILProgram;
                 case Enum_LLM_WhatCanIDo.ModifyILProgram:
                     return Draverio.Common.Properties.Resources.LLM_ModifyILProgram;
-                case Enum_LLM_WhatCanIDo.FixError_Ladders:
+                case Enum_LLM_WhatCanIDo.FixErrorInLadders:
                     return Draverio.Common.Properties.Resources.LLM_FixErrorInLadders;
-                case Enum_LLM_WhatCanIDo.FixError_Networks:
+                case Enum_LLM_WhatCanIDo.FixErrorInNetworks:
                     return Draverio.Common.Properties.Resources.LLM_FixErrorInNetworks;
                 case Enum_LLM_WhatCanIDo.GenerateValueComments:
                     return Draverio.Common.Properties.Resources.LLM_GenerateValueComments;
@@ -43,7 +43,7 @@ namespace Draverio.LLM.Gens
                     return Draverio.Common.Properties.Resources.LLM_GenerateCProgram;
                 case Enum_LLM_WhatCanIDo.ModifyCProgram:
                     return Draverio.Common.Properties.Resources.LLM_ModifyCProgram;
-                case Enum_LLM_WhatCanIDo.FixError_CProgram:
+                case Enum_LLM_WhatCanIDo.FixErrorInCPrograms:
                     return Draverio.Common.Properties.Resources.LLM_FixErrorInCPrograms;
                 case Enum_LLM_WhatCanIDo.GenerateCComments:
                     return Draverio.Common.Properties.Resources.LLM_GenerateCComments;
@@ -88,14 +88,14 @@ namespace Draverio.LLM.Gens
         /// Networks to be fixed, alongside the error values and units inherited from the base.
         /// </summary>
         public readonly List<ILadNet> Networks = new List<ILadNet>();
-        public LLM_FixErrorInNetworks() : base( Enum_LLM_WhatCanIDo.FixError_Networks )
+        public LLM_FixErrorInNetworks() : base( Enum_LLM_WhatCanIDo.FixErrorInNetworks )
         {
         }
     }
     public class LLM_FixErrorInLadders : LLM_FixErrorInProgram
     {
         public readonly List<ILad> Ladders = new List<ILad>();
-        public LLM_FixErrorInLadders() : base( Enum_LLM_WhatCanIDo.FixError_Ladders )
+        public LLM_FixErrorInLadders() : base( Enum_LLM_WhatCanIDo.FixErrorInLadders )
         {
         }
     }
@@ -141,7 +141,7 @@ namespace Draverio.LLM.Gens
         /// hands out this same instance, so callers add to it directly.
         /// </summary>
         readonly Dictionary<IFuncBlock, List<IErrorItem>> errors = new Dictionary<IFuncBlock, List<IErrorItem>>();
-        public LLM_FixErrorInCPrograms() : base( Enum_LLM_WhatCanIDo.FixError_CProgram )
+        public LLM_FixErrorInCPrograms() : base( Enum_LLM_WhatCanIDo.FixErrorInCPrograms )
         {
         }
         public IDictionary<IFuncBlock, List<IErrorItem>> Errors => errors;

@@ -1,4 +1,4 @@
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;

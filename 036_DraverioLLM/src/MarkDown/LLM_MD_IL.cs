@@ -343,7 +343,7 @@ namespace Draverio.LLM.MarkDown
                 this.stack_protecting = false;
                 try
                 {
-                    Enum_StlLogicType logic = Enum_StlLogicType.None;
+                    Enum_StlLogicType logic = Enum_StlLogicType.Null;
                     if (inst.TypeObject != null)
                     {
                         logic = inst.TypeObject.Logic;
@@ -352,16 +352,16 @@ namespace Draverio.LLM.MarkDown
                     // load or output in the checks below.
                     switch (logic)
                     {
-                        case Enum_StlLogicType.RisingEdge:
+                        case Enum_StlLogicType.Load:
                             this.Stacks.Add(inst);
                             break;
-                        case Enum_StlLogicType.LoadTrue:
-                        case Enum_StlLogicType.LoadFalse:
-                        case Enum_StlLogicType.OutputDirect:
-                        case Enum_StlLogicType.None:
-                        case Enum_StlLogicType.Mps:
-                        case Enum_StlLogicType.MpsRead:
-                        case Enum_StlLogicType.MpsPop:
+                        case Enum_StlLogicType.And:
+                        case Enum_StlLogicType.Or:
+                        case Enum_StlLogicType.Output:
+                        case Enum_StlLogicType.Null:
+                        case Enum_StlLogicType.MPush:
+                        case Enum_StlLogicType.MLoad:
+                        case Enum_StlLogicType.MPop:
                             // Labels skip the stack checks. A new LBL while a step is open first
                             // queues an STLE to close it. Because of the recursion guard, that
                             // STLE's unit enters StlNet before the LBL's own unit.
@@ -395,13 +395,13 @@ namespace Draverio.LLM.MarkDown
                                 this.InstForStackProts.Add(instLdM0);
                             }
                             // A direct output consumes the top result.
-                            if(logic == Enum_StlLogicType.OutputDirect)
+                            if(logic == Enum_StlLogicType.Output)
                             {
                                 this.Stacks.RemoveAt(this.Stacks.Count - 1);
                             }
                             break;
-                        case Enum_StlLogicType.And:
-                        case Enum_StlLogicType.Or:
+                        case Enum_StlLogicType.AndBack:
+                        case Enum_StlLogicType.OrBack:
                             // AND/OR merges two results into one. Returning here still runs
                             // finally, so protection is restored.
                             if (this.Stacks.Count < 2)
@@ -414,10 +414,10 @@ namespace Draverio.LLM.MarkDown
                     // MPS tracking runs independently of the result stack above.
                     switch (logic)
                     {
-                        case Enum_StlLogicType.Mps:
+                        case Enum_StlLogicType.MPush:
                             this.MStacks.Add(inst);
                             break;
-                        case Enum_StlLogicType.MpsRead:
+                        case Enum_StlLogicType.MLoad:
                             // MRD or MPP without a matching MPS gets one synthesized first, so the
                             // push/pop pairs balance.
                             if (this.MStacks.Count == 0)
@@ -428,7 +428,7 @@ namespace Draverio.LLM.MarkDown
                             }
                             // M stack not pop when used read.
                             break;
-                        case Enum_StlLogicType.MpsPop:
+                        case Enum_StlLogicType.MPop:
                             if (this.MStacks.Count == 0)
                             {
                                 LLM_MD_IL_Inst instMps = this.ParseInstruction("MPS");

@@ -8,7 +8,6 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using Draverio.LLM.Agents;
-using Draverio.LLM.Files;
 using Draverio.LLM.MarkDown.Json;
 using Draverio.Common;
 using Draverio.Common.Files.Json;
@@ -16,10 +15,7 @@ using Draverio.Common.IO;
 using Draverio.Common.LLM.Agents;
 using Draverio.MarkDown;
 using Draverio.MarkDown.Core;
-using Draverio.MarkDown.Json;
 using Draverio.MarkDown.View.Booster;
-using LMDT = Draverio.LLM.MarkDown.Json.LLM_MD_ToolName;
-using LLM_Stat = Draverio.Common.LLM.Core.Stats.LLM_Statics;
 using Res = Draverio.Common.Properties.Resources;
 
 namespace Draverio.LLM.MarkDown
@@ -48,23 +44,23 @@ namespace Draverio.LLM.MarkDown
 
         public static readonly Dictionary<Enum_AgentTool, string> ToolEmojis = new()
         {
-            {Enum_AgentTool.makedir, "🗿"},
-            {Enum_AgentTool.listdir, "🎤"},
-            {Enum_AgentTool.readfile, "👌"},
-            {Enum_AgentTool.execcmd, "💻"},
-            {Enum_AgentTool.movefile, "📁"},
-            {Enum_AgentTool.writefile, "💾"},
-            {Enum_AgentTool.refactor_code, "✏"},
-            {Enum_AgentTool.generator_assertions_from_requirement, "🖋"},
+            {Enum_AgentTool.create_directory, "🗿"},
+            {Enum_AgentTool.list_directory, "🎤"},
+            {Enum_AgentTool.read_file, "👌"},
+            {Enum_AgentTool.run_command, "💻"},
+            {Enum_AgentTool.move_file, "📁"},
+            {Enum_AgentTool.write_file, "💾"},
+            {Enum_AgentTool.edit_file, "✏"},
+            {Enum_AgentTool.convert_behavior_md_to_tests, "🖋"},
             {Enum_AgentTool.requirement, "🗂"},
             {Enum_AgentTool.find_files, "🔍"},
-            {Enum_AgentTool.search_in_file, "🔍"},
+            {Enum_AgentTool.search_code, "🔍"},
             {Enum_AgentTool.zip, "📁"},
-            {Enum_AgentTool.copyfile, "📋"},
+            {Enum_AgentTool.copy_file, "📋"},
             {Enum_AgentTool.http, "📤"},
             {Enum_AgentTool.cross_search, "🚩"},
             {Enum_AgentTool.open_url, "🖇"},
-            {Enum_AgentTool.choice, "📨"},
+            {Enum_AgentTool.clarify, "📨"},
             {Enum_AgentTool.translate, "🔡"},
             {Enum_AgentTool.start_web_service, "📊"},
             {Enum_AgentTool.take_screenshot, "📷"},
@@ -153,7 +149,7 @@ namespace Draverio.LLM.MarkDown
             args = new SortedDictionary<string, string>();
             foreach (KeyValuePair<string, object> arg in panel.ToolArguments)
             {
-                if (tool.Name?.E == Enum_AgentTool.writefile && arg.Key == "content")
+                if (tool.Name?.E == Enum_AgentTool.write_file && arg.Key == "content")
                     continue;
 
                 args[arg.Key] = arg.Value?.ToString() ?? "null";
@@ -225,7 +221,7 @@ namespace Draverio.LLM.MarkDown
 
         public void Convert(LLM_AgentPanel panel)
         {
-            if (panel.Type == Enum_AgentPanelType.compact_boundary)
+            if (panel.Type == Enum_AgentPanelType.EndOfAll)
             {
                 stream.SetCanClose();
                 return;
@@ -269,7 +265,7 @@ namespace Draverio.LLM.MarkDown
                 return;
             }
 
-            if (panel.Type == Enum_AgentPanelType.atc)
+            if (panel.Type == Enum_AgentPanelType.AgentToolCalls)
             {
                 ConvertAgentToolCalls(panel, root);
             }
@@ -277,7 +273,7 @@ namespace Draverio.LLM.MarkDown
             {
                 /* 显示 JSON 格式 */
                 if (panel.Clarify_Headline != null && panel.Clarify_Questions.Count > 0 &&
-                    panel.Type != Enum_AgentPanelType.while_content)
+                    panel.Type != Enum_AgentPanelType.RadioListDialog)
                 {
                     ConvertClarify(panel, root);
                 }
@@ -289,7 +285,7 @@ namespace Draverio.LLM.MarkDown
             }
 
             /* 如果是表格的情况 */
-            if (panel.Type == Enum_AgentPanelType.while_content)
+            if (panel.Type == Enum_AgentPanelType.RadioListDialog)
             {
                 int index = _panels_radioList.Count;
                 _panels_radioList.Add(panel);
@@ -299,7 +295,7 @@ namespace Draverio.LLM.MarkDown
             }
 
             /* 如果是输入提示的情况 */
-            if (panel.Type == Enum_AgentPanelType.user)
+            if (panel.Type == Enum_AgentPanelType.PromptInput)
             {
                 int index = _panels_promptInput.Count;
                 _panels_promptInput.Add(panel);
@@ -321,7 +317,7 @@ namespace Draverio.LLM.MarkDown
         {
             if (panel == null)
                 return;
-            if (panel.Type != Enum_AgentPanelType.atc)
+            if (panel.Type != Enum_AgentPanelType.AgentToolCalls)
                 return;
             try
             {

@@ -468,28 +468,28 @@ namespace Draverio.LLM.Pythons
             OPENAI_roles.Clear();
 
             var ro=new OpenAI_Roles();
-            ro.WhatCanIDo = Enum_LLM_WhatCanIDo.PLC;
+            ro.WhatCanIDo = Enum_LLM_WhatCanIDo.GenerateILProgram;
             ro.RoleSystem = OPENAI_role_system_plc;
             ro.PromptHeader = string.Empty;
             ro.PromptTailer = OPENAI_prompt_gen_program;
             OPENAI_roles.Add(ro);
 
             ro = new OpenAI_Roles();
-            ro.WhatCanIDo = Enum_LLM_WhatCanIDo.LD;
+            ro.WhatCanIDo = Enum_LLM_WhatCanIDo.ModifyILProgram;
             ro.RoleSystem = OPENAI_role_system_plc;
             ro.PromptHeader = string.Empty;
             ro.PromptTailer = string.Empty;
             OPENAI_roles.Add(ro);
 
             ro = new OpenAI_Roles();
-            ro.WhatCanIDo = Enum_LLM_WhatCanIDo.Q_SYM;
+            ro.WhatCanIDo = Enum_LLM_WhatCanIDo.GenerateValueComments;
             ro.RoleSystem = OPENAI_role_system_plc;
             ro.PromptHeader = string.Empty;
             ro.PromptTailer = string.Empty;
             OPENAI_roles.Add(ro);
 
             ro = new OpenAI_Roles();
-            ro.WhatCanIDo = Enum_LLM_WhatCanIDo.Default;
+            ro.WhatCanIDo = Enum_LLM_WhatCanIDo.AnswerText;
             ro.RoleSystem = OPENAI_role_system_default;
             ro.PromptHeader = string.Empty;
             ro.PromptTailer = string.Empty;
@@ -575,7 +575,7 @@ namespace Draverio.LLM.Pythons
         public static void OpenAIPythonCode(string filename, string role_user, out PyCodeDefender defend, LLM_ChatsQA qa = null, IList<LLM_ChatsQA> qa_histories = null)
         {
             var ro = new OpenAI_Roles();
-            ro.WhatCanIDo = Enum_LLM_WhatCanIDo.Default;
+            ro.WhatCanIDo = Enum_LLM_WhatCanIDo.AnswerText;
             ro.RoleSystem = OPENAI_role_system_default;
             ro.PromptHeader = string.Empty;
             ro.PromptTailer = string.Empty;
@@ -601,7 +601,7 @@ namespace Draverio.LLM.Pythons
             bool old2 = OPENAI_prompt_tailer_enabled;
             if (what_todo != null)
             {
-                if (what_todo.E == Enum_LLM_WhatCanIDo.PLC)
+                if (what_todo.E == Enum_LLM_WhatCanIDo.GenerateILProgram)
                 {
                     if ((qa_histories == null) || (qa_histories.Count == 0))
                     {

@@ -329,8 +329,8 @@ namespace Draverio.LLM.Simulate
                 //【特殊处理】I/Q 必须是转10进制的
                 switch (e)
                 {
-                    case Enum_IValBaseType.I:
-                    case Enum_IValBaseType.Q:
+                    case Enum_IValBaseType.X:
+                    case Enum_IValBaseType.Y:
                         i = QConverters.SXY.ToTarget(i.ToString());
                         break;
                 }
@@ -635,7 +635,7 @@ namespace Draverio.LLM.Simulate
             // leaves it at 0. Keys are matched case-insensitively and unknown keys are ignored.
             InputTimelines.Add(timeline);
 
-            while (jo.NextProperty(ref key, ref val))
+            while (jo.NextProperty(out key, out val))
             {
                 switch (key.ToUpper().Trim())
                 {

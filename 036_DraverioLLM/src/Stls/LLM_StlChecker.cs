@@ -53,15 +53,15 @@ namespace Draverio.LLM.Stls
                 stlunit = error.FbdUnit.StlUnit;
             switch (error.E)
             {
-                case Enum_ILogicError.LdErr:
+                case Enum_ILogicError.StackEmpty:
                     if (stlunit != null)
                         return JSONPositionMasked(stlunit, string.Format("此{0}指令前面应加入LD指令。", stlunit.Type.Name));
                     break;
-                case Enum_ILogicError.MpsErr:
+                case Enum_ILogicError.MStackEmpty:
                     if (stlunit != null)
                         return JSONPositionMasked(stlunit, string.Format("此{0}指令前面应加入MPS指令。", stlunit.Type.Name));
                     break;
-                case Enum_ILogicError.OutErr:
+                case Enum_ILogicError.StackRemain:
                     if (stlunit != null)
                         return JSONPositionMasked(stlunit, string.Format("此{0}指令后面应加入OUT指令。", stlunit.Type.Name));
                     break;
@@ -73,11 +73,11 @@ namespace Draverio.LLM.Stls
         {
             switch (error.E)
             {
-                case Enum_IStlError.LdErr:
+                case Enum_IStlError.StackEmpty:
                     if (unit != null)
                         return JSONPositionMasked(unit, string.Format("此{0}指令前面应至少加入LD指令。", unit.Type.Name));
                     break;
-                case Enum_IStlError.MpsErr:
+                case Enum_IStlError.MStackEmpty:
                     if (unit != null)
                         return JSONPositionMasked(unit, string.Format("此{0}指令前面应至少加入MPS指令。", unit.Type.Name));
                     break;
@@ -93,10 +93,9 @@ namespace Draverio.LLM.Stls
                 return error.ToString();
             switch (error.E)
             {
-                case Enum_ILadError.ByteAlignErr:
-                case Enum_ILadError.DTypeAlignErr:
+                case Enum_ILadError.ValueError:
                     return Detailly_ValueError(error, stlunit);
-                case Enum_ILadError.NotSupported:
+                case Enum_ILadError.Unsupported_Order:
                     // Both the name shown and the position come from the unit's first operand.
                     // When that operand is absent or blank, the error falls through to the
                     // unit-level message.
@@ -170,7 +169,7 @@ namespace Draverio.LLM.Stls
                 {
                     // For coil instructions only operand 1 gets the hint text. Other blank coil
                     // operands keep the original message, because found is already set.
-                    if (ladval.Parent.Type.E == Enum_ILadUnitType.EnCoil || ladval.Parent.Type.E == Enum_ILadUnitType.SetCoil || ladval.Parent.Type.E == Enum_ILadUnitType.RstCoil || ladval.Parent.Type.E == Enum_ILadUnitType.OutCoil)
+                    if (ladval.Parent.Type.E == Enum_ILadUnitType.OUT || ladval.Parent.Type.E == Enum_ILadUnitType.SET || ladval.Parent.Type.E == Enum_ILadUnitType.RST)
                     {
                         if (ladval.ID == 1)
                             message = string.Format("指令 `{0}` 的参数 `{1}` 丢失（可填写 `K1` 表示仅更改单个线圈）。", ladval.Parent.Type.Name, ladval.Type.FullName);

@@ -100,11 +100,11 @@ namespace Draverio.LLM.Values
 			if (null == val.Error)
 				return;
 
-			// Only None, AddressError and TypeError are recorded; a value with no Error object is
+			// Only SyntaxError, OutOfRange and UnsupportedDatatype are recorded; a value with no Error object is
 			// skipped. Repair uses the same filter.
-			if ( Enum_IValError.None != val.Error.E 
-				&& Enum_IValError.AddressError != val.Error.E
-				&& Enum_IValError.TypeError != val.Error.E)
+			if ( Enum_IValError.SyntaxError != val.Error.E 
+				&& Enum_IValError.OutOfRange != val.Error.E
+				&& Enum_IValError.UnsupportedDatatype != val.Error.E)
 				return;
 
 			UnknownName unk;
@@ -217,7 +217,7 @@ namespace Draverio.LLM.Values
 					this.GatherFreeSegments( vs, bas, ys);
 					break;
 
-				case Enum_IValBaseType.ST:
+				case Enum_IValBaseType.T:
 					t_base = bas;
 					this.GatherFreeSegments( vs, bas, ts);
 					break;
@@ -387,7 +387,7 @@ namespace Draverio.LLM.Values
 			var preInfo = null as IValInfo;
 			for (int i = 0; i < infos.Count; ++i)
 			{
-				var info = infos[ i];
+				var info = ((Draverio.Common.Collection.IQList<IValInfo>)infos)[ i];
 				if (null != info
 					&& info.LadVals.Count > 0)
 				{
@@ -481,9 +481,9 @@ namespace Draverio.LLM.Values
 				return;
 
 			// Names missing from the map or still mapped to null keep their text.
-			if ( Enum_IValError.None != val.Error.E 
-				&& Enum_IValError.AddressError != val.Error.E
-				&& Enum_IValError.TypeError != val.Error.E)
+			if ( Enum_IValError.SyntaxError != val.Error.E 
+				&& Enum_IValError.OutOfRange != val.Error.E
+				&& Enum_IValError.UnsupportedDatatype != val.Error.E)
 				return;
 
 			UnknownName unk;

@@ -1,4 +1,4 @@
-using Draverio.Common.Files.Json.JsonTextReader;
+using static Draverio.Common.Files.Json.JsonTextReader;
 
 namespace Draverio.LLM.MarkDown.Json
 {

@@ -29,7 +29,7 @@ namespace Draverio.LLM.MarkDown.Json
             bool has_errors = false;
 
             root_object.Reset();
-            while (root_object.NextProperty(ref key, ref value))
+            while (root_object.NextProperty(out key, out value))
             {
                 switch (key)
                 {
@@ -60,7 +60,7 @@ namespace Draverio.LLM.MarkDown.Json
             JsonTextReader.JsonObject errors = null;
 
             root_object.Reset();
-            while (root_object.NextProperty(ref key, ref value))
+            while (root_object.NextProperty(out key, out value))
             {
                 switch (key)
                 {
@@ -123,7 +123,7 @@ namespace Draverio.LLM.MarkDown.Json
                         set_networks = null, rst_networks = null, message = null;
                 string key = null; JsonTextReader.JsonObject value = null;
                 e.Reset();
-                while (e.NextProperty(ref key, ref value))
+                while (e.NextProperty(out key, out value))
                 {
                     switch (key)
                     {

@@ -34,7 +34,7 @@ namespace Draverio.LLM.MarkDown.Json
             bool has_status = false;
 
             root_object.Reset();
-            while (root_object.NextProperty(ref key, ref value))
+            while (root_object.NextProperty(out key, out value))
             {
                 switch (key)
                 {
@@ -67,7 +67,7 @@ namespace Draverio.LLM.MarkDown.Json
             JsonTextReader.JsonObject summary = null, status = null, output = null;
 
             root_object.Reset();
-            while (root_object.NextProperty(ref key, ref value))
+            while (root_object.NextProperty(out key, out value))
             {
                 switch (key)
                 {

@@ -27,7 +27,7 @@ namespace Draverio.LLM.MarkDown.Json
             bool has_qa_result = false;
 
             root_object.Reset();
-            while (root_object.NextProperty(ref key, ref value))
+            while (root_object.NextProperty(out key, out value))
             {
                 switch (key)
                 {
@@ -58,7 +58,7 @@ namespace Draverio.LLM.MarkDown.Json
             JsonTextReader.JsonObject summary = null, status = null, qa_result = null;
 
             root_object.Reset();
-            while (root_object.NextProperty(ref key, ref value))
+            while (root_object.NextProperty(out key, out value))
             {
                 switch (key)
                 {
@@ -78,7 +78,7 @@ namespace Draverio.LLM.MarkDown.Json
             // Only assertion_results_path is shown from qa_result; when it is missing, the table
             // has just the status row. The outer key and value variables are reused here.
             qa_result.Reset();
-            while (qa_result.NextProperty(ref key, ref value))
+            while (qa_result.NextProperty(out key, out value))
             {
                 if (key == "assertion_results_path")
                     sb.AppendFormat("|验证结果|{0}|\n", value.Text);

@@ -1,6 +1,5 @@
 using Draverio.Common;
 using Draverio.Common.Programs.Ladders;
-using Draverio.Common.Researchs;
 using Draverio.MarkDown.Core;
 using Draverio.MarkDown.View.Booster;
 using System.Collections.Generic;
@@ -13,8 +12,6 @@ using Path = System.IO.Path;
 
 namespace Draverio.LLM.MarkDown.Json
 {
-    using Item = Draverio.Common.Programs.Ladders.ILadItem;
-    using Mix = Draverio.MarkDown.View.Booster.ColorMap.MixColorMap;
     using JsonTextReader = Draverio.Common.Files.Json.JsonTextReader;
 
     /// <summary>

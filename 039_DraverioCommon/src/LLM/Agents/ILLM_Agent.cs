@@ -153,6 +153,13 @@ namespace Draverio.Common.LLM.Agents
     convert_behavior_md_to_tests, run_llm_simulator, get_simulation_snapshot_values,
     check_plan,
     extension_tool,
+    // Tools 036 names (the coder's file tools and the markdown agent's), and OTHER for a name
+    // outside the enum, kept with its text
+    plc_export_structured, plc_transpile_source, plc_code_transform, str_code_transform,
+    plc_export_source, plc_layout_set_text, plc_plan_close_markdown_inplace, plc_structured_read_metadata,
+    requirement, zip, http, cross_search, open_url, translate, start_web_service, take_screenshot,
+    subagent, translate_t,
+    OTHER,
     }
 
   public interface ILLM_AgentToolCall : INotifyPropertyChanging, INotifyPropertyChanged

@@ -58,4 +58,9 @@ public interface
     /// Builds a document from the function's signature.
     /// </summary>
     void CreateDoxygenDocument();
+    /// <summary>
+    /// The span of the whole function in the source, its document and attributes included
+    /// (036 replaces it with the generated code).
+    /// </summary>
+    bool GetWholeRange( out int start, out int count );
 }

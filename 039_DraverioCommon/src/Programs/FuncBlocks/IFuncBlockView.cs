@@ -31,4 +31,14 @@ public interface
     void CodeBack();
     void CodeReload();
     void ApplyFontAndColor();
+    /// <summary>
+    /// The AI's generated code shown as it arrives (036): StartAI opens the generating mode on a
+    /// function or a whole block, DisplayAIGenerated adds text, IsAIPausing tells that all of it
+    /// is shown. Dispatcher is the view's own, for calls from other threads.
+    /// </summary>
+    System.Windows.Threading.Dispatcher Dispatcher { get; }
+    void StartAI( IFunc func );
+    void StartAI( IFuncBlock fbk );
+    void DisplayAIGenerated( string newcontent );
+    bool IsAIPausing();
 }

@@ -144,6 +144,23 @@ namespace Draverio.Common.Programs.Ladders
 		event LadSpotBoardToolButtonClickEventHandler SpotToolClick;
 		/// <summary>モニタ中であるのが分かるように周囲を着色する。</summary>
 		void UpdateUnvisCover();
+		/// <summary>
+		/// The AI's generated or fixed networks shown as they arrive (036): StartAI opens the mode,
+		/// DisplayAIGenerated marks the area wnd (cells of net) with its comment, IsAIPausing tells
+		/// that all of it is shown.
+		/// </summary>
+		void StartAI(Enum_LadViewAIGeneration mode);
+		bool IsAIPausing();
+		void DisplayAIGenerated(ILadNet net, Int32Rect wnd, string comment);
+		void DisplayAIGenerated(ILadNet net, Int32Rect wnd, string comment, Converts.Logics.ILogicDoubleFlower logicflower);
+	}
+	/// <summary>
+	/// How the ladder editor shows the AI's networks: a new program generated, or faulty units fixed.
+	/// </summary>
+	public enum Enum_LadViewAIGeneration
+	{
+		Generate,
+		Fix,
 	}
 	/// <summary>回路図エディタの閉鎖対象表</summary>
 	public interface ILadViewItem

@@ -12,5 +12,10 @@ namespace Draverio.Common.Translators.GX
 		string GetComment(IStlUnit unit);
 
 		string GetComment(string register_name);
+
+		/// <summary>
+		/// Register name to comment, as read from the source project (036's remapper moves them).
+		/// </summary>
+		System.Collections.Generic.IDictionary<string, string> RegisterComments { get; }
 	}
 }

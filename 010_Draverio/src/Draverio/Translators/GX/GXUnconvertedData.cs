@@ -15,6 +15,7 @@ namespace Draverio.Translators.GX
         /// Keys are upper-cased by the importer.
         /// </summary>
         public readonly Dictionary<string, string> RegisterComments = new Dictionary<string, string>();
+        IDictionary<string, string> IGXUnconvertedData.RegisterComments => RegisterComments;
 
         /// <summary>
         /// Returns null for a null unit or for a unit with no stored comment.
