@@ -627,6 +627,7 @@ namespace Draverio
                 pro.LLM_StlChecker = new Draverio.LLM.Stls.LLM_StlChecker();
                 pro.LLM_StlFixer = new Draverio.LLM.Stls.LLM_StlFixer();
                 pro.LLM_ValRemapper = new Draverio.LLM.Values.LLM_ValRemapper();
+                pro.LLM_GoodCut = new Draverio.LLM.Ladders.LLM_LadGoodCut();
             }
 
         }

@@ -197,8 +197,9 @@ namespace Draverio.LLM.Pythons
         /// <summary>
         /// Builds an alternation with one group per key. For example, keys AB and CD give
         /// "(AB)|(CD)". Keys go in unescaped, so regex syntax inside a key acts as pattern. With no
-        /// keys the pattern is empty and matches the empty string at every position. Rerun this
-        /// after every change to the words.
+        /// keys the pattern matches nothing (an empty one would match the empty string at every
+        /// position, and Statics_ReplaceWords would never leave its loop). Rerun this after every
+        /// change to the words.
         /// </summary>
         public static void OPENAI_replace_regex_MakeSure()
         {
@@ -210,7 +211,7 @@ namespace Draverio.LLM.Pythons
                 sb.Append(key);
                 sb.Append(")");
             }
-            OPENAI_replace_regex = new Regex(sb.ToString(), RegexOptions.Compiled);
+            OPENAI_replace_regex = new Regex(sb.Length > 0 ? sb.ToString() : "(?!)", RegexOptions.Compiled);
         }
 
         /// <summary>

@@ -159,7 +159,7 @@ namespace Draverio.Common.Properties {
         
         public static string LLM_AgentTool_get_simulator_snapshoot_values {
             get {
-                return ResourceManager.GetString("LLM_AgentTool_get_simulator_snapshoot_values", resourceCulture);
+                return ResourceManager.GetString("LLM_AgentTool_get_simulation_snapshot_values", resourceCulture);
             }
         }
         
