@@ -1,11 +1,10 @@
 using Draverio.Common;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Collection;
 using Draverio.Common.Compile.DirectlyAsse;
 using Draverio.Common.Maths;
 using Draverio.Common.Programs.GXWorks3;
 using Draverio.Common.Programs.Ladders;
-using Draverio.Common.Programs.Sector;
 using Draverio.Common.Programs.SFCs;
 using Draverio.Common.Programs.STLs;
 using Draverio.Common.UI;
@@ -74,61 +73,61 @@ namespace Draverio.View.GXWorks3
                 {
                     default: break;
 
-                    case Enum_ILadUnitType.接点_常开: cateenum = Enum_GXW3UnitCategory.Contact; break;
-                    case Enum_ILadUnitType.接点_常闭: cateenum = Enum_GXW3UnitCategory.Contact; break;
-                    case Enum_ILadUnitType.触点检查常开: cateenum = Enum_GXW3UnitCategory.Contact; break;
-                    case Enum_ILadUnitType.触点检查常闭: cateenum = Enum_GXW3UnitCategory.Contact; break;
-                    case Enum_ILadUnitType.接点_上升沿: cateenum = Enum_GXW3UnitCategory.Contact; break;
-                    case Enum_ILadUnitType.接点_下降沿: cateenum = Enum_GXW3UnitCategory.Contact; break;
-                    case Enum_ILadUnitType.间接开闭接点_常开: cateenum = Enum_GXW3UnitCategory.Contact; break;
-                    case Enum_ILadUnitType.间接开闭接点_常闭: cateenum = Enum_GXW3UnitCategory.Contact; break;
+                    case Enum_ILadUnitType.LD: cateenum = Enum_GXW3UnitCategory.Contact; break;
+                    case Enum_ILadUnitType.LDI: cateenum = Enum_GXW3UnitCategory.Contact; break;
+                    case Enum_ILadUnitType.LDIM: cateenum = Enum_GXW3UnitCategory.Contact; break;
+                    case Enum_ILadUnitType.LDIIM: cateenum = Enum_GXW3UnitCategory.Contact; break;
+                    case Enum_ILadUnitType.LDP: cateenum = Enum_GXW3UnitCategory.Contact; break;
+                    case Enum_ILadUnitType.LDF: cateenum = Enum_GXW3UnitCategory.Contact; break;
+                    case Enum_ILadUnitType.LDPI: cateenum = Enum_GXW3UnitCategory.Contact; break;
+                    case Enum_ILadUnitType.LDFI: cateenum = Enum_GXW3UnitCategory.Contact; break;
 
-                    case Enum_ILadUnitType.运算结果_INV: cateenum = Enum_GXW3UnitCategory.Merge; break;
-                    case Enum_ILadUnitType.运算结果_MEP: cateenum = Enum_GXW3UnitCategory.Merge; break;
-                    case Enum_ILadUnitType.运算结果_MEF: cateenum = Enum_GXW3UnitCategory.Merge; break;
+                    case Enum_ILadUnitType.INV: cateenum = Enum_GXW3UnitCategory.Merge; break;
+                    case Enum_ILadUnitType.MEP: cateenum = Enum_GXW3UnitCategory.Merge; break;
+                    case Enum_ILadUnitType.MEF: cateenum = Enum_GXW3UnitCategory.Merge; break;
 
-                    case Enum_ILadUnitType.线圈_输出线圈: cateenum = Enum_GXW3UnitCategory.Output; break;
-                    case Enum_ILadUnitType.线圈_置位: cateenum = Enum_GXW3UnitCategory.Output; break;
-                    case Enum_ILadUnitType.线圈_复位: cateenum = Enum_GXW3UnitCategory.Output; break;
+                    case Enum_ILadUnitType.OUT: cateenum = Enum_GXW3UnitCategory.Output; break;
+                    case Enum_ILadUnitType.SET: cateenum = Enum_GXW3UnitCategory.Output; break;
+                    case Enum_ILadUnitType.RST: cateenum = Enum_GXW3UnitCategory.Output; break;
                     case Enum_ILadUnitType.线圈_复位_通过编机: cateenum = Enum_GXW3UnitCategory.Output; break;
-                    case Enum_ILadUnitType.线圈_置位和复位_SETRESET: cateenum = Enum_GXW3UnitCategory.Output; break;
-                    case Enum_ILadUnitType.线圈_移位: cateenum = Enum_GXW3UnitCategory.Output; break;
+                    case Enum_ILadUnitType.SETRESET: cateenum = Enum_GXW3UnitCategory.Output; break;
+                    case Enum_ILadUnitType.SFT: cateenum = Enum_GXW3UnitCategory.Output; break;
                     case Enum_ILadUnitType.线圈_输出点不可使用: cateenum = Enum_GXW3UnitCategory.Output; break;
                     case Enum_ILadUnitType.线圈_加密线圈: cateenum = Enum_GXW3UnitCategory.Output; break;
                     case Enum_ILadUnitType.线圈_直接输出: cateenum = Enum_GXW3UnitCategory.Output; break;
 
                     case Enum_ILadUnitType.反向DP_不支持_不显示状态转移符号: cateenum = Enum_GXW3UnitCategory.Shift; break;
 
-                    case Enum_ILadUnitType.置步_SF: cateenum = Enum_GXW3UnitCategory.Step; break;
-                    case Enum_ILadUnitType.复归_RSTSF: cateenum = Enum_GXW3UnitCategory.Step; break;
-                    case Enum_ILadUnitType.暂停_PAUSESF: cateenum = Enum_GXW3UnitCategory.Step; break;
+                    case Enum_ILadUnitType.SF: cateenum = Enum_GXW3UnitCategory.Step; break;
+                    case Enum_ILadUnitType.RSTSF: cateenum = Enum_GXW3UnitCategory.Step; break;
+                    case Enum_ILadUnitType.PAUSESF: cateenum = Enum_GXW3UnitCategory.Step; break;
 
-                    case Enum_ILadUnitType.比较_等于: cateenum = Enum_GXW3UnitCategory.Compare; break;
-                    case Enum_ILadUnitType.比较_不等: cateenum = Enum_GXW3UnitCategory.Compare; break;
-                    case Enum_ILadUnitType.比较_大于等于: cateenum = Enum_GXW3UnitCategory.Compare; break;
-                    case Enum_ILadUnitType.比较_小于等于: cateenum = Enum_GXW3UnitCategory.Compare; break;
-                    case Enum_ILadUnitType.比较_大于: cateenum = Enum_GXW3UnitCategory.Compare; break;
-                    case Enum_ILadUnitType.比较_小于: cateenum = Enum_GXW3UnitCategory.Compare; break;
-                    case Enum_ILadUnitType.字符型数据比较_等于: cateenum = Enum_GXW3UnitCategory.Compare; break;
-                    case Enum_ILadUnitType.字符型数据比较_不等: cateenum = Enum_GXW3UnitCategory.Compare; break;
-                    case Enum_ILadUnitType.字符型数据比较_大于等于: cateenum = Enum_GXW3UnitCategory.Compare; break;
-                    case Enum_ILadUnitType.字符型数据比较_小于等于: cateenum = Enum_GXW3UnitCategory.Compare; break;
-                    case Enum_ILadUnitType.字符型数据比较_大于: cateenum = Enum_GXW3UnitCategory.Compare; break;
-                    case Enum_ILadUnitType.字符型数据比较_小于: cateenum = Enum_GXW3UnitCategory.Compare; break;
-                    case Enum_ILadUnitType.浮点比较_等于: cateenum = Enum_GXW3UnitCategory.Compare; break;
-                    case Enum_ILadUnitType.浮点比较_不等: cateenum = Enum_GXW3UnitCategory.Compare; break;
-                    case Enum_ILadUnitType.浮点比较_大于等于: cateenum = Enum_GXW3UnitCategory.Compare; break;
-                    case Enum_ILadUnitType.浮点比较_小于等于: cateenum = Enum_GXW3UnitCategory.Compare; break;
-                    case Enum_ILadUnitType.浮点比较_大于: cateenum = Enum_GXW3UnitCategory.Compare; break;
-                    case Enum_ILadUnitType.浮点比较_小于: cateenum = Enum_GXW3UnitCategory.Compare; break;
+                    case Enum_ILadUnitType.LDWEQ: cateenum = Enum_GXW3UnitCategory.Compare; break;
+                    case Enum_ILadUnitType.LDWNE: cateenum = Enum_GXW3UnitCategory.Compare; break;
+                    case Enum_ILadUnitType.LDWGE: cateenum = Enum_GXW3UnitCategory.Compare; break;
+                    case Enum_ILadUnitType.LDWLE: cateenum = Enum_GXW3UnitCategory.Compare; break;
+                    case Enum_ILadUnitType.LDWG: cateenum = Enum_GXW3UnitCategory.Compare; break;
+                    case Enum_ILadUnitType.LDWL: cateenum = Enum_GXW3UnitCategory.Compare; break;
+                    case Enum_ILadUnitType.LDDEQ: cateenum = Enum_GXW3UnitCategory.Compare; break;
+                    case Enum_ILadUnitType.LDDNE: cateenum = Enum_GXW3UnitCategory.Compare; break;
+                    case Enum_ILadUnitType.LDDGE: cateenum = Enum_GXW3UnitCategory.Compare; break;
+                    case Enum_ILadUnitType.LDDLE: cateenum = Enum_GXW3UnitCategory.Compare; break;
+                    case Enum_ILadUnitType.LDDG: cateenum = Enum_GXW3UnitCategory.Compare; break;
+                    case Enum_ILadUnitType.LDDL: cateenum = Enum_GXW3UnitCategory.Compare; break;
+                    case Enum_ILadUnitType.LDFEQ: cateenum = Enum_GXW3UnitCategory.Compare; break;
+                    case Enum_ILadUnitType.LDFNE: cateenum = Enum_GXW3UnitCategory.Compare; break;
+                    case Enum_ILadUnitType.LDFGE: cateenum = Enum_GXW3UnitCategory.Compare; break;
+                    case Enum_ILadUnitType.LDFLE: cateenum = Enum_GXW3UnitCategory.Compare; break;
+                    case Enum_ILadUnitType.LDFG: cateenum = Enum_GXW3UnitCategory.Compare; break;
+                    case Enum_ILadUnitType.LDFL: cateenum = Enum_GXW3UnitCategory.Compare; break;
                     case Enum_ILadUnitType.位比较_等于: cateenum = Enum_GXW3UnitCategory.Compare; break;
                     case Enum_ILadUnitType.位比较_不等: cateenum = Enum_GXW3UnitCategory.Compare; break;
                     case Enum_ILadUnitType.位比较_大于等于: cateenum = Enum_GXW3UnitCategory.Compare; break;
                     case Enum_ILadUnitType.位比较_小于等于: cateenum = Enum_GXW3UnitCategory.Compare; break;
                     case Enum_ILadUnitType.位比较_大于: cateenum = Enum_GXW3UnitCategory.Compare; break;
                     case Enum_ILadUnitType.位比较_小于: cateenum = Enum_GXW3UnitCategory.Compare; break;
-                    case Enum_ILadUnitType.字符串比较_等于: cateenum = Enum_GXW3UnitCategory.Compare; break;
-                    case Enum_ILadUnitType.字符串比较_不等: cateenum = Enum_GXW3UnitCategory.Compare; break;
+                    case Enum_ILadUnitType.LDSEQ: cateenum = Enum_GXW3UnitCategory.Compare; break;
+                    case Enum_ILadUnitType.LDSNE: cateenum = Enum_GXW3UnitCategory.Compare; break;
                     case Enum_ILadUnitType.字符串比较_大于等于: cateenum = Enum_GXW3UnitCategory.Compare; break;
                     case Enum_ILadUnitType.字符串比较_小于等于: cateenum = Enum_GXW3UnitCategory.Compare; break;
                     case Enum_ILadUnitType.字符串比较_大于: cateenum = Enum_GXW3UnitCategory.Compare; break;
@@ -140,177 +139,177 @@ namespace Draverio.View.GXWorks3
                     case Enum_ILadUnitType.长浮点比较_大于: cateenum = Enum_GXW3UnitCategory.Compare; break;
                     case Enum_ILadUnitType.长浮点比较_小于: cateenum = Enum_GXW3UnitCategory.Compare; break;
 
-                    case Enum_ILadUnitType.加法: cateenum = Enum_GXW3UnitCategory.Mathimatical; break;
-                    case Enum_ILadUnitType.字符型数据加法_双字: cateenum = Enum_GXW3UnitCategory.Mathimatical; break;
-                    case Enum_ILadUnitType.减法: cateenum = Enum_GXW3UnitCategory.Mathimatical; break;
-                    case Enum_ILadUnitType.字符型数据减法_双字: cateenum = Enum_GXW3UnitCategory.Mathimatical; break;
-                    case Enum_ILadUnitType.乘法: cateenum = Enum_GXW3UnitCategory.Mathimatical; break;
-                    case Enum_ILadUnitType.字符型数据乘法_双字: cateenum = Enum_GXW3UnitCategory.Mathimatical; break;
-                    case Enum_ILadUnitType.除法: cateenum = Enum_GXW3UnitCategory.Mathimatical; break;
-                    case Enum_ILadUnitType.字符型数据除法_双字: cateenum = Enum_GXW3UnitCategory.Mathimatical; break;
-                    case Enum_ILadUnitType.递增: cateenum = Enum_GXW3UnitCategory.Mathimatical; break;
-                    case Enum_ILadUnitType.字符型数据递增_双字: cateenum = Enum_GXW3UnitCategory.Mathimatical; break;
-                    case Enum_ILadUnitType.递减: cateenum = Enum_GXW3UnitCategory.Mathimatical; break;
-                    case Enum_ILadUnitType.字符型数据递减_双字: cateenum = Enum_GXW3UnitCategory.Mathimatical; break;
-                    case Enum_ILadUnitType.取最大值: cateenum = Enum_GXW3UnitCategory.Mathimatical; break;
-                    case Enum_ILadUnitType.取最小值: cateenum = Enum_GXW3UnitCategory.Mathimatical; break;
+                    case Enum_ILadUnitType.ADD: cateenum = Enum_GXW3UnitCategory.Mathimatical; break;
+                    case Enum_ILadUnitType.ADDD: cateenum = Enum_GXW3UnitCategory.Mathimatical; break;
+                    case Enum_ILadUnitType.SUB: cateenum = Enum_GXW3UnitCategory.Mathimatical; break;
+                    case Enum_ILadUnitType.SUBD: cateenum = Enum_GXW3UnitCategory.Mathimatical; break;
+                    case Enum_ILadUnitType.MULW: cateenum = Enum_GXW3UnitCategory.Mathimatical; break;
+                    case Enum_ILadUnitType.MULD: cateenum = Enum_GXW3UnitCategory.Mathimatical; break;
+                    case Enum_ILadUnitType.DIVW: cateenum = Enum_GXW3UnitCategory.Mathimatical; break;
+                    case Enum_ILadUnitType.DIVD: cateenum = Enum_GXW3UnitCategory.Mathimatical; break;
+                    case Enum_ILadUnitType.INC: cateenum = Enum_GXW3UnitCategory.Mathimatical; break;
+                    case Enum_ILadUnitType.INCD: cateenum = Enum_GXW3UnitCategory.Mathimatical; break;
+                    case Enum_ILadUnitType.DEC: cateenum = Enum_GXW3UnitCategory.Mathimatical; break;
+                    case Enum_ILadUnitType.DECD: cateenum = Enum_GXW3UnitCategory.Mathimatical; break;
+                    case Enum_ILadUnitType.MAX: cateenum = Enum_GXW3UnitCategory.Mathimatical; break;
+                    case Enum_ILadUnitType.MIN: cateenum = Enum_GXW3UnitCategory.Mathimatical; break;
                     case Enum_ILadUnitType.带进位加法: cateenum = Enum_GXW3UnitCategory.Mathimatical; break;
                     case Enum_ILadUnitType.带借位减法: cateenum = Enum_GXW3UnitCategory.Mathimatical; break;
-                    case Enum_ILadUnitType.字符型数据加法_字: cateenum = Enum_GXW3UnitCategory.Mathimatical; break;
-                    case Enum_ILadUnitType.字符型数据减法_字: cateenum = Enum_GXW3UnitCategory.Mathimatical; break;
-                    case Enum_ILadUnitType.字符型数据乘法_字: cateenum = Enum_GXW3UnitCategory.Mathimatical; break;
-                    case Enum_ILadUnitType.字符型数据除法_字: cateenum = Enum_GXW3UnitCategory.Mathimatical; break;
-                    case Enum_ILadUnitType.字符型数据加法_双字BIN: cateenum = Enum_GXW3UnitCategory.Mathimatical; break;
-                    case Enum_ILadUnitType.字符型数据减法_双字BIN: cateenum = Enum_GXW3UnitCategory.Mathimatical; break;
-                    case Enum_ILadUnitType.字符型数据乘法_双字BIN: cateenum = Enum_GXW3UnitCategory.Mathimatical; break;
-                    case Enum_ILadUnitType.字符型数据除法_双字BIN: cateenum = Enum_GXW3UnitCategory.Mathimatical; break;
+                    case Enum_ILadUnitType.BADD: cateenum = Enum_GXW3UnitCategory.Mathimatical; break;
+                    case Enum_ILadUnitType.BSUB: cateenum = Enum_GXW3UnitCategory.Mathimatical; break;
+                    case Enum_ILadUnitType.BMUL: cateenum = Enum_GXW3UnitCategory.Mathimatical; break;
+                    case Enum_ILadUnitType.BDIV: cateenum = Enum_GXW3UnitCategory.Mathimatical; break;
+                    case Enum_ILadUnitType.DBADD: cateenum = Enum_GXW3UnitCategory.Mathimatical; break;
+                    case Enum_ILadUnitType.DBSUB: cateenum = Enum_GXW3UnitCategory.Mathimatical; break;
+                    case Enum_ILadUnitType.DBMUL: cateenum = Enum_GXW3UnitCategory.Mathimatical; break;
+                    case Enum_ILadUnitType.DBDIV: cateenum = Enum_GXW3UnitCategory.Mathimatical; break;
 
-                    case Enum_ILadUnitType.数据传送_CML: cateenum = Enum_GXW3UnitCategory.DataTransform; break;
-                    case Enum_ILadUnitType.数据传送_DCML: cateenum = Enum_GXW3UnitCategory.DataTransform; break;
-                    case Enum_ILadUnitType.数据传送_DMOV: cateenum = Enum_GXW3UnitCategory.DataTransform; break;
-                    case Enum_ILadUnitType.数据传送_EDMOV: cateenum = Enum_GXW3UnitCategory.DataTransform; break;
-                    case Enum_ILadUnitType.数据传送_EMOV: cateenum = Enum_GXW3UnitCategory.DataTransform; break;
-                    case Enum_ILadUnitType.数据传送_BMOV: cateenum = Enum_GXW3UnitCategory.DataTransform; break;
-                    case Enum_ILadUnitType.数据传送_FMOV: cateenum = Enum_GXW3UnitCategory.DataTransform; break;
-                    case Enum_ILadUnitType.数据传送_XCH: cateenum = Enum_GXW3UnitCategory.DataTransform; break;
-                    case Enum_ILadUnitType.数据传送_DXCH: cateenum = Enum_GXW3UnitCategory.DataTransform; break;
-                    case Enum_ILadUnitType.数据传送_EXCH: cateenum = Enum_GXW3UnitCategory.DataTransform; break;
-                    case Enum_ILadUnitType.数据传送_SWAP: cateenum = Enum_GXW3UnitCategory.DataTransform; break;
-                    case Enum_ILadUnitType.数据传送_EFMOV: cateenum = Enum_GXW3UnitCategory.DataTransform; break;
-                    case Enum_ILadUnitType.数据传送_BXCH: cateenum = Enum_GXW3UnitCategory.DataTransform; break;
-                    case Enum_ILadUnitType.定位_PRUN: cateenum = Enum_GXW3UnitCategory.DataTransform; break;
-                    case Enum_ILadUnitType.定位_DPRUN: cateenum = Enum_GXW3UnitCategory.DataTransform; break;
-                    case Enum_ILadUnitType.数据传送_SMOV: cateenum = Enum_GXW3UnitCategory.DataTransform; break;
-                    case Enum_ILadUnitType.数据传送_DSWAP: cateenum = Enum_GXW3UnitCategory.DataTransform; break;
+                    case Enum_ILadUnitType.CML: cateenum = Enum_GXW3UnitCategory.DataTransform; break;
+                    case Enum_ILadUnitType.DCML: cateenum = Enum_GXW3UnitCategory.DataTransform; break;
+                    case Enum_ILadUnitType.MOVD: cateenum = Enum_GXW3UnitCategory.DataTransform; break;
+                    case Enum_ILadUnitType.EDMOV: cateenum = Enum_GXW3UnitCategory.DataTransform; break;
+                    case Enum_ILadUnitType.MOVF: cateenum = Enum_GXW3UnitCategory.DataTransform; break;
+                    case Enum_ILadUnitType.MVBLK: cateenum = Enum_GXW3UnitCategory.DataTransform; break;
+                    case Enum_ILadUnitType.FMOV: cateenum = Enum_GXW3UnitCategory.DataTransform; break;
+                    case Enum_ILadUnitType.XCH: cateenum = Enum_GXW3UnitCategory.DataTransform; break;
+                    case Enum_ILadUnitType.XCHD: cateenum = Enum_GXW3UnitCategory.DataTransform; break;
+                    case Enum_ILadUnitType.XCHF: cateenum = Enum_GXW3UnitCategory.DataTransform; break;
+                    case Enum_ILadUnitType.SWAP: cateenum = Enum_GXW3UnitCategory.DataTransform; break;
+                    case Enum_ILadUnitType.FMOVD: cateenum = Enum_GXW3UnitCategory.DataTransform; break;
+                    case Enum_ILadUnitType.BXCH: cateenum = Enum_GXW3UnitCategory.DataTransform; break;
+                    case Enum_ILadUnitType.PRUN: cateenum = Enum_GXW3UnitCategory.DataTransform; break;
+                    case Enum_ILadUnitType.PRUND: cateenum = Enum_GXW3UnitCategory.DataTransform; break;
+                    case Enum_ILadUnitType.SMOV: cateenum = Enum_GXW3UnitCategory.DataTransform; break;
+                    case Enum_ILadUnitType.SWAPD: cateenum = Enum_GXW3UnitCategory.DataTransform; break;
 
-                    case Enum_ILadUnitType.数据传送_WAND: cateenum = Enum_GXW3UnitCategory.Logicalculation; break;
-                    case Enum_ILadUnitType.数据传送_DAND: cateenum = Enum_GXW3UnitCategory.Logicalculation; break;
-                    case Enum_ILadUnitType.数据传送_WOR: cateenum = Enum_GXW3UnitCategory.Logicalculation; break;
-                    case Enum_ILadUnitType.数据传送_DOR: cateenum = Enum_GXW3UnitCategory.Logicalculation; break;
-                    case Enum_ILadUnitType.数据传送_WXOR: cateenum = Enum_GXW3UnitCategory.Logicalculation; break;
-                    case Enum_ILadUnitType.数据传送_DXOR: cateenum = Enum_GXW3UnitCategory.Logicalculation; break;
-                    case Enum_ILadUnitType.数据传送_WXNR: cateenum = Enum_GXW3UnitCategory.Logicalculation; break;
-                    case Enum_ILadUnitType.数据传送_DXNR: cateenum = Enum_GXW3UnitCategory.Logicalculation; break;
-                    case Enum_ILadUnitType.数据传送_BKAND: cateenum = Enum_GXW3UnitCategory.Logicalculation; break;
-                    case Enum_ILadUnitType.数据传送_BKOR: cateenum = Enum_GXW3UnitCategory.Logicalculation; break;
-                    case Enum_ILadUnitType.数据传送_BKXOR: cateenum = Enum_GXW3UnitCategory.Logicalculation; break;
-                    case Enum_ILadUnitType.数据传送_BKXNR: cateenum = Enum_GXW3UnitCategory.Logicalculation; break;
+                    case Enum_ILadUnitType.ANDW: cateenum = Enum_GXW3UnitCategory.Logicalculation; break;
+                    case Enum_ILadUnitType.ANDD: cateenum = Enum_GXW3UnitCategory.Logicalculation; break;
+                    case Enum_ILadUnitType.ORW: cateenum = Enum_GXW3UnitCategory.Logicalculation; break;
+                    case Enum_ILadUnitType.ORD: cateenum = Enum_GXW3UnitCategory.Logicalculation; break;
+                    case Enum_ILadUnitType.XORW: cateenum = Enum_GXW3UnitCategory.Logicalculation; break;
+                    case Enum_ILadUnitType.XORD: cateenum = Enum_GXW3UnitCategory.Logicalculation; break;
+                    case Enum_ILadUnitType.XNRW: cateenum = Enum_GXW3UnitCategory.Logicalculation; break;
+                    case Enum_ILadUnitType.XNRD: cateenum = Enum_GXW3UnitCategory.Logicalculation; break;
+                    case Enum_ILadUnitType.BKAND: cateenum = Enum_GXW3UnitCategory.Logicalculation; break;
+                    case Enum_ILadUnitType.BKOR: cateenum = Enum_GXW3UnitCategory.Logicalculation; break;
+                    case Enum_ILadUnitType.BKXOR: cateenum = Enum_GXW3UnitCategory.Logicalculation; break;
+                    case Enum_ILadUnitType.BKXNR: cateenum = Enum_GXW3UnitCategory.Logicalculation; break;
 
-                    case Enum_ILadUnitType.移位_ROR: cateenum = Enum_GXW3UnitCategory.DataShift; break;
-                    case Enum_ILadUnitType.移位_RCR: cateenum = Enum_GXW3UnitCategory.DataShift; break;
-                    case Enum_ILadUnitType.移位_ROL: cateenum = Enum_GXW3UnitCategory.DataShift; break;
-                    case Enum_ILadUnitType.移位_RCL: cateenum = Enum_GXW3UnitCategory.DataShift; break;
-                    case Enum_ILadUnitType.移位_SFR: cateenum = Enum_GXW3UnitCategory.DataShift; break;
-                    case Enum_ILadUnitType.移位_SFL: cateenum = Enum_GXW3UnitCategory.DataShift; break;
-                    case Enum_ILadUnitType.移位_DSFR: cateenum = Enum_GXW3UnitCategory.DataShift; break;
-                    case Enum_ILadUnitType.移位_DSFL: cateenum = Enum_GXW3UnitCategory.DataShift; break;
-                    case Enum_ILadUnitType.移位_DROR: cateenum = Enum_GXW3UnitCategory.DataShift; break;
-                    case Enum_ILadUnitType.移位_DRCR: cateenum = Enum_GXW3UnitCategory.DataShift; break;
-                    case Enum_ILadUnitType.移位_DROL: cateenum = Enum_GXW3UnitCategory.DataShift; break;
-                    case Enum_ILadUnitType.移位_DRCL: cateenum = Enum_GXW3UnitCategory.DataShift; break;
+                    case Enum_ILadUnitType.ROR: cateenum = Enum_GXW3UnitCategory.DataShift; break;
+                    case Enum_ILadUnitType.RCR: cateenum = Enum_GXW3UnitCategory.DataShift; break;
+                    case Enum_ILadUnitType.ROL: cateenum = Enum_GXW3UnitCategory.DataShift; break;
+                    case Enum_ILadUnitType.RCL: cateenum = Enum_GXW3UnitCategory.DataShift; break;
+                    case Enum_ILadUnitType.SHRW: cateenum = Enum_GXW3UnitCategory.DataShift; break;
+                    case Enum_ILadUnitType.SHLW: cateenum = Enum_GXW3UnitCategory.DataShift; break;
+                    case Enum_ILadUnitType.DSFR: cateenum = Enum_GXW3UnitCategory.DataShift; break;
+                    case Enum_ILadUnitType.DSFL: cateenum = Enum_GXW3UnitCategory.DataShift; break;
+                    case Enum_ILadUnitType.RORD: cateenum = Enum_GXW3UnitCategory.DataShift; break;
+                    case Enum_ILadUnitType.RCRD: cateenum = Enum_GXW3UnitCategory.DataShift; break;
+                    case Enum_ILadUnitType.ROLD: cateenum = Enum_GXW3UnitCategory.DataShift; break;
+                    case Enum_ILadUnitType.RCLD: cateenum = Enum_GXW3UnitCategory.DataShift; break;
 
-                    case Enum_ILadUnitType.位处理_BSET: cateenum = Enum_GXW3UnitCategory.BitProcess; break;
-                    case Enum_ILadUnitType.位处理_BRST: cateenum = Enum_GXW3UnitCategory.BitProcess; break;
-                    case Enum_ILadUnitType.位处理_TEST: cateenum = Enum_GXW3UnitCategory.BitProcess; break;
-                    case Enum_ILadUnitType.位处理_DTEST: cateenum = Enum_GXW3UnitCategory.BitProcess; break;
+                    case Enum_ILadUnitType.BSET: cateenum = Enum_GXW3UnitCategory.BitProcess; break;
+                    case Enum_ILadUnitType.BRST: cateenum = Enum_GXW3UnitCategory.BitProcess; break;
+                    case Enum_ILadUnitType.TEST: cateenum = Enum_GXW3UnitCategory.BitProcess; break;
+                    case Enum_ILadUnitType.DTEST: cateenum = Enum_GXW3UnitCategory.BitProcess; break;
 
-                    case Enum_ILadUnitType.十进制BIN数据转换_INT2DINT: cateenum = Enum_GXW3UnitCategory.DataConversion; break;
-                    case Enum_ILadUnitType.十进制BIN数据转换_DINT2INT: cateenum = Enum_GXW3UnitCategory.DataConversion; break;
-                    case Enum_ILadUnitType.十进制BIN数据转换_DINT2FLT: cateenum = Enum_GXW3UnitCategory.DataConversion; break;
-                    case Enum_ILadUnitType.数据转换_INT2WORD: cateenum = Enum_GXW3UnitCategory.DataConversion; break;
-                    case Enum_ILadUnitType.数据转换_WORD2INT: cateenum = Enum_GXW3UnitCategory.DataConversion; break;
-                    case Enum_ILadUnitType.二进制浮点数转换_FLT2DINT: cateenum = Enum_GXW3UnitCategory.DataConversion; break;
-                    case Enum_ILadUnitType.数据转换_DINT2DWORD: cateenum = Enum_GXW3UnitCategory.DataConversion; break;
-                    case Enum_ILadUnitType.数据转换_INT2FLT: cateenum = Enum_GXW3UnitCategory.DataConversion; break;
-                    case Enum_ILadUnitType.数据转换_FLT2INT: cateenum = Enum_GXW3UnitCategory.DataConversion; break;
-                    case Enum_ILadUnitType.数据转换_INT2DWORD: cateenum = Enum_GXW3UnitCategory.DataConversion; break;
-                    case Enum_ILadUnitType.数据转换_DWORD2INT: cateenum = Enum_GXW3UnitCategory.DataConversion; break;
-                    case Enum_ILadUnitType.数据转换_DINT2WORD: cateenum = Enum_GXW3UnitCategory.DataConversion; break;
-                    case Enum_ILadUnitType.数据转换_WORD2DINT: cateenum = Enum_GXW3UnitCategory.DataConversion; break;
-                    case Enum_ILadUnitType.数据转换_NEG: cateenum = Enum_GXW3UnitCategory.DataConversion; break;
-                    case Enum_ILadUnitType.数据转换_DNEG: cateenum = Enum_GXW3UnitCategory.DataConversion; break;
-                    case Enum_ILadUnitType.数据转换_BINtoBCD: cateenum = Enum_GXW3UnitCategory.DataConversion; break;
-                    case Enum_ILadUnitType.数据转换_BCDtoBIN: cateenum = Enum_GXW3UnitCategory.DataConversion; break;
+                    case Enum_ILadUnitType.WTOD: cateenum = Enum_GXW3UnitCategory.DataConversion; break;
+                    case Enum_ILadUnitType.DTOW: cateenum = Enum_GXW3UnitCategory.DataConversion; break;
+                    case Enum_ILadUnitType.DTOF: cateenum = Enum_GXW3UnitCategory.DataConversion; break;
+                    case Enum_ILadUnitType.INT2WORD: cateenum = Enum_GXW3UnitCategory.DataConversion; break;
+                    case Enum_ILadUnitType.WORD2INT: cateenum = Enum_GXW3UnitCategory.DataConversion; break;
+                    case Enum_ILadUnitType.FLT2DINT: cateenum = Enum_GXW3UnitCategory.DataConversion; break;
+                    case Enum_ILadUnitType.DINT2DWORD: cateenum = Enum_GXW3UnitCategory.DataConversion; break;
+                    case Enum_ILadUnitType.WTOF: cateenum = Enum_GXW3UnitCategory.DataConversion; break;
+                    case Enum_ILadUnitType.FTOW: cateenum = Enum_GXW3UnitCategory.DataConversion; break;
+                    case Enum_ILadUnitType.INT2DWORD: cateenum = Enum_GXW3UnitCategory.DataConversion; break;
+                    case Enum_ILadUnitType.DWORD2INT: cateenum = Enum_GXW3UnitCategory.DataConversion; break;
+                    case Enum_ILadUnitType.DINT2WORD: cateenum = Enum_GXW3UnitCategory.DataConversion; break;
+                    case Enum_ILadUnitType.WORD2DINT: cateenum = Enum_GXW3UnitCategory.DataConversion; break;
+                    case Enum_ILadUnitType.NEG: cateenum = Enum_GXW3UnitCategory.DataConversion; break;
+                    case Enum_ILadUnitType.NEGD: cateenum = Enum_GXW3UnitCategory.DataConversion; break;
+                    case Enum_ILadUnitType.BCDD: cateenum = Enum_GXW3UnitCategory.DataConversion; break;
+                    case Enum_ILadUnitType.BIND: cateenum = Enum_GXW3UnitCategory.DataConversion; break;
 
-                    case Enum_ILadUnitType.程序_程序跳转: cateenum = Enum_GXW3UnitCategory.ProgramBranch; break;
-                    case Enum_ILadUnitType.子程序_子程序跳转: cateenum = Enum_GXW3UnitCategory.ProgramBranch; break;
+                    case Enum_ILadUnitType.CJ_: cateenum = Enum_GXW3UnitCategory.ProgramBranch; break;
+                    case Enum_ILadUnitType.CALL: cateenum = Enum_GXW3UnitCategory.ProgramBranch; break;
 
-                    case Enum_ILadUnitType.程序读取_返回: cateenum = Enum_GXW3UnitCategory.ProgramExecuteControl; break;
-                    case Enum_ILadUnitType.程序读取_转到: cateenum = Enum_GXW3UnitCategory.ProgramExecuteControl; break;
+                    case Enum_ILadUnitType.RET: cateenum = Enum_GXW3UnitCategory.ProgramExecuteControl; break;
+                    case Enum_ILadUnitType.JMP: cateenum = Enum_GXW3UnitCategory.ProgramExecuteControl; break;
                     case Enum_ILadUnitType.程序读取_运行选择迁移间隔_43: cateenum = Enum_GXW3UnitCategory.ProgramExecuteControl; break;
-                    case Enum_ILadUnitType.程序读取_指针: cateenum = Enum_GXW3UnitCategory.ProgramExecuteControl; break;
+                    case Enum_ILadUnitType.LBL: cateenum = Enum_GXW3UnitCategory.ProgramExecuteControl; break;
                     case Enum_ILadUnitType.程序读取_停止条件: cateenum = Enum_GXW3UnitCategory.ProgramExecuteControl; break;
 
                     case Enum_ILadUnitType.定时器_接点: cateenum = Enum_GXW3UnitCategory.Cycle; break;
-                    case Enum_ILadUnitType.定时器_计数开始_STARTI: cateenum = Enum_GXW3UnitCategory.Cycle; break;
-                    case Enum_ILadUnitType.定时器_计时器线圈_百毫秒: cateenum = Enum_GXW3UnitCategory.Cycle; break;
-                    case Enum_ILadUnitType.定时器_计时器线圈_十毫秒: cateenum = Enum_GXW3UnitCategory.Cycle; break;
+                    case Enum_ILadUnitType.STARTI: cateenum = Enum_GXW3UnitCategory.Cycle; break;
+                    case Enum_ILadUnitType.OUTT: cateenum = Enum_GXW3UnitCategory.Cycle; break;
+                    case Enum_ILadUnitType.OUTTH: cateenum = Enum_GXW3UnitCategory.Cycle; break;
                     case Enum_ILadUnitType.定时器_计时器线圈_一毫秒: cateenum = Enum_GXW3UnitCategory.Cycle; break;
-                    case Enum_ILadUnitType.定时器_累计计时器: cateenum = Enum_GXW3UnitCategory.Cycle; break;
+                    case Enum_ILadUnitType.TONR: cateenum = Enum_GXW3UnitCategory.Cycle; break;
                     case Enum_ILadUnitType.定时器_高速累计计时器: cateenum = Enum_GXW3UnitCategory.Cycle; break;
-                    case Enum_ILadUnitType.定时器_计数器线圈: cateenum = Enum_GXW3UnitCategory.Cycle; break;
+                    case Enum_ILadUnitType.OUTC: cateenum = Enum_GXW3UnitCategory.Cycle; break;
 
-                    case Enum_ILadUnitType.数据处理_SER: cateenum = Enum_GXW3UnitCategory.DataProcess; break;
-                    case Enum_ILadUnitType.数据处理_DSER: cateenum = Enum_GXW3UnitCategory.DataProcess; break;
-                    case Enum_ILadUnitType.数据处理_SUM: cateenum = Enum_GXW3UnitCategory.DataProcess; break;
-                    case Enum_ILadUnitType.数据处理_DSUM: cateenum = Enum_GXW3UnitCategory.DataProcess; break;
-                    case Enum_ILadUnitType.数据处理_DECO: cateenum = Enum_GXW3UnitCategory.DataProcess; break;
-                    case Enum_ILadUnitType.数据处理_ENCO: cateenum = Enum_GXW3UnitCategory.DataProcess; break;
-                    case Enum_ILadUnitType.数据处理_SEG: cateenum = Enum_GXW3UnitCategory.DataProcess; break;
-                    case Enum_ILadUnitType.数据处理_DIS: cateenum = Enum_GXW3UnitCategory.DataProcess; break;
-                    case Enum_ILadUnitType.数据处理_UNI: cateenum = Enum_GXW3UnitCategory.DataProcess; break;
-                    case Enum_ILadUnitType.数据处理_NDIS: cateenum = Enum_GXW3UnitCategory.DataProcess; break;
-                    case Enum_ILadUnitType.数据处理_NUNI: cateenum = Enum_GXW3UnitCategory.DataProcess; break;
-                    case Enum_ILadUnitType.数据处理_WTOB: cateenum = Enum_GXW3UnitCategory.DataProcess; break;
-                    case Enum_ILadUnitType.数据处理_BTOW: cateenum = Enum_GXW3UnitCategory.DataProcess; break;
-                    case Enum_ILadUnitType.数据处理_MAX: cateenum = Enum_GXW3UnitCategory.DataProcess; break;
+                    case Enum_ILadUnitType.SER: cateenum = Enum_GXW3UnitCategory.DataProcess; break;
+                    case Enum_ILadUnitType.SERD: cateenum = Enum_GXW3UnitCategory.DataProcess; break;
+                    case Enum_ILadUnitType.SUM: cateenum = Enum_GXW3UnitCategory.DataProcess; break;
+                    case Enum_ILadUnitType.SUMD: cateenum = Enum_GXW3UnitCategory.DataProcess; break;
+                    case Enum_ILadUnitType.DECO: cateenum = Enum_GXW3UnitCategory.DataProcess; break;
+                    case Enum_ILadUnitType.ENCO: cateenum = Enum_GXW3UnitCategory.DataProcess; break;
+                    case Enum_ILadUnitType.SEG: cateenum = Enum_GXW3UnitCategory.DataProcess; break;
+                    case Enum_ILadUnitType.DIS: cateenum = Enum_GXW3UnitCategory.DataProcess; break;
+                    case Enum_ILadUnitType.UNI: cateenum = Enum_GXW3UnitCategory.DataProcess; break;
+                    case Enum_ILadUnitType.NDIS: cateenum = Enum_GXW3UnitCategory.DataProcess; break;
+                    case Enum_ILadUnitType.NUNI: cateenum = Enum_GXW3UnitCategory.DataProcess; break;
+                    case Enum_ILadUnitType.WTOB: cateenum = Enum_GXW3UnitCategory.DataProcess; break;
+                    case Enum_ILadUnitType.BTOW: cateenum = Enum_GXW3UnitCategory.DataProcess; break;
+                    case Enum_ILadUnitType.MAXD: cateenum = Enum_GXW3UnitCategory.DataProcess; break;
 
-                    case Enum_ILadUnitType.结构_主控开始_MC: cateenum = Enum_GXW3UnitCategory.Structure; break;
-                    case Enum_ILadUnitType.结构_主控复位_MCR: cateenum = Enum_GXW3UnitCategory.Structure; break;
-                    case Enum_ILadUnitType.结构_循环_FOR: cateenum = Enum_GXW3UnitCategory.Structure; break;
-                    case Enum_ILadUnitType.结构_循环_NEXT: cateenum = Enum_GXW3UnitCategory.Structure; break;
-                    case Enum_ILadUnitType.结构_循环中断_BREAK: cateenum = Enum_GXW3UnitCategory.Structure; break;
-                    case Enum_ILadUnitType.结构_结束_FEND: cateenum = Enum_GXW3UnitCategory.Structure; break;
+                    case Enum_ILadUnitType.MC: cateenum = Enum_GXW3UnitCategory.Structure; break;
+                    case Enum_ILadUnitType.MCR: cateenum = Enum_GXW3UnitCategory.Structure; break;
+                    case Enum_ILadUnitType.FOR: cateenum = Enum_GXW3UnitCategory.Structure; break;
+                    case Enum_ILadUnitType.NEXT: cateenum = Enum_GXW3UnitCategory.Structure; break;
+                    case Enum_ILadUnitType.BREAK: cateenum = Enum_GXW3UnitCategory.Structure; break;
+                    case Enum_ILadUnitType.FEND: cateenum = Enum_GXW3UnitCategory.Structure; break;
                     case Enum_ILadUnitType.结构体传送: cateenum = Enum_GXW3UnitCategory.Structure; break;
 
-                    case Enum_ILadUnitType.数据列操作_数据排序: cateenum = Enum_GXW3UnitCategory.DataListOperation; break;
-                    case Enum_ILadUnitType.数据列操作_排序: cateenum = Enum_GXW3UnitCategory.DataListOperation; break;
-                    case Enum_ILadUnitType.数据列操作_搜索: cateenum = Enum_GXW3UnitCategory.DataListOperation; break;
-                    case Enum_ILadUnitType.数据列操作_FIFO写入: cateenum = Enum_GXW3UnitCategory.DataListOperation; break;
-                    case Enum_ILadUnitType.数据列操作_FIFO读出: cateenum = Enum_GXW3UnitCategory.DataListOperation; break;
+                    case Enum_ILadUnitType.SORT: cateenum = Enum_GXW3UnitCategory.DataListOperation; break;
+                    case Enum_ILadUnitType.SORT2: cateenum = Enum_GXW3UnitCategory.DataListOperation; break;
+                    case Enum_ILadUnitType.SRCH: cateenum = Enum_GXW3UnitCategory.DataListOperation; break;
+                    case Enum_ILadUnitType.SFWR: cateenum = Enum_GXW3UnitCategory.DataListOperation; break;
+                    case Enum_ILadUnitType.SFRD: cateenum = Enum_GXW3UnitCategory.DataListOperation; break;
                     case Enum_ILadUnitType.数据列操作_先进先出写入: cateenum = Enum_GXW3UnitCategory.DataListOperation; break;
 
                     case Enum_ILadUnitType.字符串操作_读入行_273: cateenum = Enum_GXW3UnitCategory.StringOperation; break;
                     case Enum_ILadUnitType.字符串操作_读入行: cateenum = Enum_GXW3UnitCategory.StringOperation; break;
                     case Enum_ILadUnitType.字符串操作_写出行: cateenum = Enum_GXW3UnitCategory.StringOperation; break;
-                    case Enum_ILadUnitType.字符串操作_符号比较_BINtoSTR: cateenum = Enum_GXW3UnitCategory.StringOperation; break;
-                    case Enum_ILadUnitType.字符串操作_符号比较_STRtoBIN: cateenum = Enum_GXW3UnitCategory.StringOperation; break;
-                    case Enum_ILadUnitType.字符串操作_浮点符号比较_FLTtoSTR: cateenum = Enum_GXW3UnitCategory.StringOperation; break;
-                    case Enum_ILadUnitType.字符串操作_浮点符号比较_STRtoFLT: cateenum = Enum_GXW3UnitCategory.StringOperation; break;
-                    case Enum_ILadUnitType.字符串操作_连接: cateenum = Enum_GXW3UnitCategory.StringOperation; break;
-                    case Enum_ILadUnitType.字符串操作_长度: cateenum = Enum_GXW3UnitCategory.StringOperation; break;
+                    case Enum_ILadUnitType.STR: cateenum = Enum_GXW3UnitCategory.StringOperation; break;
+                    case Enum_ILadUnitType.VAL: cateenum = Enum_GXW3UnitCategory.StringOperation; break;
+                    case Enum_ILadUnitType.FLTtoSTR: cateenum = Enum_GXW3UnitCategory.StringOperation; break;
+                    case Enum_ILadUnitType.STRtoFLT: cateenum = Enum_GXW3UnitCategory.StringOperation; break;
+                    case Enum_ILadUnitType.STRADD: cateenum = Enum_GXW3UnitCategory.StringOperation; break;
+                    case Enum_ILadUnitType.STRLEN: cateenum = Enum_GXW3UnitCategory.StringOperation; break;
 
-                    case Enum_ILadUnitType.数据控制_LIMIT: cateenum = Enum_GXW3UnitCategory.DataControl; break;
-                    case Enum_ILadUnitType.数据控制_DLIMIT: cateenum = Enum_GXW3UnitCategory.DataControl; break;
-                    case Enum_ILadUnitType.数据控制_BAND: cateenum = Enum_GXW3UnitCategory.DataControl; break;
-                    case Enum_ILadUnitType.数据控制_DBAND: cateenum = Enum_GXW3UnitCategory.DataControl; break;
-                    case Enum_ILadUnitType.数据控制_ZONE: cateenum = Enum_GXW3UnitCategory.DataControl; break;
-                    case Enum_ILadUnitType.数据控制_DZONE: cateenum = Enum_GXW3UnitCategory.DataControl; break;
-                    case Enum_ILadUnitType.数据控制_SCL: cateenum = Enum_GXW3UnitCategory.DataControl; break;
-                    case Enum_ILadUnitType.数据控制_DSCL: cateenum = Enum_GXW3UnitCategory.DataControl; break;
-                    case Enum_ILadUnitType.数据控制_SCL2: cateenum = Enum_GXW3UnitCategory.DataControl; break;
-                    case Enum_ILadUnitType.数据控制_DSCL2: cateenum = Enum_GXW3UnitCategory.DataControl; break;
-                    case Enum_ILadUnitType.数据控制_ELIMIT: cateenum = Enum_GXW3UnitCategory.DataControl; break;
-                    case Enum_ILadUnitType.数据控制_EBAND: cateenum = Enum_GXW3UnitCategory.DataControl; break;
-                    case Enum_ILadUnitType.数据控制_EZONE: cateenum = Enum_GXW3UnitCategory.DataControl; break;
-                    case Enum_ILadUnitType.数据控制_RSET: cateenum = Enum_GXW3UnitCategory.DataControl; break;
-                    case Enum_ILadUnitType.数据控制_QDRSET: cateenum = Enum_GXW3UnitCategory.DataControl; break;
-                    case Enum_ILadUnitType.数据控制_EDLIMIT: cateenum = Enum_GXW3UnitCategory.DataControl; break;
-                    case Enum_ILadUnitType.数据控制_EDZONE: cateenum = Enum_GXW3UnitCategory.DataControl; break;
+                    case Enum_ILadUnitType.LIMIT: cateenum = Enum_GXW3UnitCategory.DataControl; break;
+                    case Enum_ILadUnitType.LIMITD: cateenum = Enum_GXW3UnitCategory.DataControl; break;
+                    case Enum_ILadUnitType.BAND: cateenum = Enum_GXW3UnitCategory.DataControl; break;
+                    case Enum_ILadUnitType.BANDD: cateenum = Enum_GXW3UnitCategory.DataControl; break;
+                    case Enum_ILadUnitType.ZONE: cateenum = Enum_GXW3UnitCategory.DataControl; break;
+                    case Enum_ILadUnitType.ZONED: cateenum = Enum_GXW3UnitCategory.DataControl; break;
+                    case Enum_ILadUnitType.SCL: cateenum = Enum_GXW3UnitCategory.DataControl; break;
+                    case Enum_ILadUnitType.SCLD: cateenum = Enum_GXW3UnitCategory.DataControl; break;
+                    case Enum_ILadUnitType.SCL2: cateenum = Enum_GXW3UnitCategory.DataControl; break;
+                    case Enum_ILadUnitType.SCL2D: cateenum = Enum_GXW3UnitCategory.DataControl; break;
+                    case Enum_ILadUnitType.LIMITF: cateenum = Enum_GXW3UnitCategory.DataControl; break;
+                    case Enum_ILadUnitType.BANDF: cateenum = Enum_GXW3UnitCategory.DataControl; break;
+                    case Enum_ILadUnitType.ZONEF: cateenum = Enum_GXW3UnitCategory.DataControl; break;
+                    case Enum_ILadUnitType.RSET: cateenum = Enum_GXW3UnitCategory.DataControl; break;
+                    case Enum_ILadUnitType.QDRSET: cateenum = Enum_GXW3UnitCategory.DataControl; break;
+                    case Enum_ILadUnitType.EDLIMIT: cateenum = Enum_GXW3UnitCategory.DataControl; break;
+                    case Enum_ILadUnitType.EDZONE: cateenum = Enum_GXW3UnitCategory.DataControl; break;
 
-                    case Enum_ILadUnitType.日期和时间_时刻时间数据比较_279: cateenum = Enum_GXW3UnitCategory.DateAndTime; break;
+                    case Enum_ILadUnitType.TCMP: cateenum = Enum_GXW3UnitCategory.DateAndTime; break;
                     case Enum_ILadUnitType.日期和时间_运行时间比较: cateenum = Enum_GXW3UnitCategory.DateAndTime; break;
-                    case Enum_ILadUnitType.日期和时间_运行时间计算: cateenum = Enum_GXW3UnitCategory.DateAndTime; break;
+                    case Enum_ILadUnitType.HOUR: cateenum = Enum_GXW3UnitCategory.DateAndTime; break;
                     case Enum_ILadUnitType.日期和时间_天数计算: cateenum = Enum_GXW3UnitCategory.DateAndTime; break;
                     case Enum_ILadUnitType.日期和时间_写入时间差数据: cateenum = Enum_GXW3UnitCategory.DateAndTime; break;
                     case Enum_ILadUnitType.日期和时间_日历数据变换: cateenum = Enum_GXW3UnitCategory.DateAndTime; break;
@@ -319,21 +318,21 @@ namespace Draverio.View.GXWorks3
                     case Enum_ILadUnitType.日期和时间_日历数据计算: cateenum = Enum_GXW3UnitCategory.DateAndTime; break;
                     case Enum_ILadUnitType.日期和时间_日历数据减算: cateenum = Enum_GXW3UnitCategory.DateAndTime; break;
 
-                    case Enum_ILadUnitType.PID运算: cateenum = Enum_GXW3UnitCategory.PID; break;
-                    case Enum_ILadUnitType.PID运算_控制: cateenum = Enum_GXW3UnitCategory.PID; break;
+                    case Enum_ILadUnitType.PID: cateenum = Enum_GXW3UnitCategory.PID; break;
+                    case Enum_ILadUnitType.EPID: cateenum = Enum_GXW3UnitCategory.PID; break;
 
-                    case Enum_ILadUnitType.脉冲_PLS: cateenum = Enum_GXW3UnitCategory.Pulses; break;
-                    case Enum_ILadUnitType.脉冲_PLF: cateenum = Enum_GXW3UnitCategory.Pulses; break;
-                    case Enum_ILadUnitType.脉冲_FF: cateenum = Enum_GXW3UnitCategory.Pulses; break;
-                    case Enum_ILadUnitType.脉冲_DELTA: cateenum = Enum_GXW3UnitCategory.Pulses; break;
-                    case Enum_ILadUnitType.脉冲_DDELTA: cateenum = Enum_GXW3UnitCategory.Pulses; break;
-                    case Enum_ILadUnitType.脉冲_PLSY: cateenum = Enum_GXW3UnitCategory.Pulses; break;
-                    case Enum_ILadUnitType.脉冲_DPLSY: cateenum = Enum_GXW3UnitCategory.Pulses; break;
-                    case Enum_ILadUnitType.脉冲_PWM: cateenum = Enum_GXW3UnitCategory.Pulses; break;
-                    case Enum_ILadUnitType.脉冲_DPWM: cateenum = Enum_GXW3UnitCategory.Pulses; break;
-                    case Enum_ILadUnitType.脉冲_SPD: cateenum = Enum_GXW3UnitCategory.Pulses; break;
-                    case Enum_ILadUnitType.脉冲_DSPD: cateenum = Enum_GXW3UnitCategory.Pulses; break;
-                    case Enum_ILadUnitType.脉冲_PLSR: cateenum = Enum_GXW3UnitCategory.Pulses; break;
+                    case Enum_ILadUnitType.PLS: cateenum = Enum_GXW3UnitCategory.Pulses; break;
+                    case Enum_ILadUnitType.PLF: cateenum = Enum_GXW3UnitCategory.Pulses; break;
+                    case Enum_ILadUnitType.ALT: cateenum = Enum_GXW3UnitCategory.Pulses; break;
+                    case Enum_ILadUnitType.DELTA: cateenum = Enum_GXW3UnitCategory.Pulses; break;
+                    case Enum_ILadUnitType.DDELTA: cateenum = Enum_GXW3UnitCategory.Pulses; break;
+                    case Enum_ILadUnitType.PLSY_: cateenum = Enum_GXW3UnitCategory.Pulses; break;
+                    case Enum_ILadUnitType.DPLSY: cateenum = Enum_GXW3UnitCategory.Pulses; break;
+                    case Enum_ILadUnitType.PWM_: cateenum = Enum_GXW3UnitCategory.Pulses; break;
+                    case Enum_ILadUnitType.DPWM: cateenum = Enum_GXW3UnitCategory.Pulses; break;
+                    case Enum_ILadUnitType.SPD: cateenum = Enum_GXW3UnitCategory.Pulses; break;
+                    case Enum_ILadUnitType.DSPD: cateenum = Enum_GXW3UnitCategory.Pulses; break;
+                    case Enum_ILadUnitType.PLSR_: cateenum = Enum_GXW3UnitCategory.Pulses; break;
                 }
 
                 GXW3UnitFormat form = new GXW3UnitFormat(type);
@@ -345,70 +344,70 @@ namespace Draverio.View.GXWorks3
                 {
                     default: break;
 
-                    case Enum_ILadUnitType.比较_等于: form.NewName = "="; break;
-                    case Enum_ILadUnitType.比较_不等: form.NewName = "<>"; break;
-                    case Enum_ILadUnitType.比较_大于等于: form.NewName = ">="; break;
-                    case Enum_ILadUnitType.比较_小于等于: form.NewName = "<="; break;
-                    case Enum_ILadUnitType.比较_大于: form.NewName = ">"; break;
-                    case Enum_ILadUnitType.比较_小于: form.NewName = "<"; break;
-                    case Enum_ILadUnitType.字符型数据比较_等于: form.NewName = "D="; break;
-                    case Enum_ILadUnitType.字符型数据比较_不等: form.NewName = "D<>"; break;
-                    case Enum_ILadUnitType.字符型数据比较_大于等于: form.NewName = "D>="; break;
-                    case Enum_ILadUnitType.字符型数据比较_小于等于: form.NewName = "D<="; break;
-                    case Enum_ILadUnitType.字符型数据比较_大于: form.NewName = "D>"; break;
-                    case Enum_ILadUnitType.字符型数据比较_小于: form.NewName = "D<"; break;
-                    case Enum_ILadUnitType.浮点比较_等于: form.NewName = "E="; break;
-                    case Enum_ILadUnitType.浮点比较_不等: form.NewName = "E<>"; break;
-                    case Enum_ILadUnitType.浮点比较_大于等于: form.NewName = "E>="; break;
-                    case Enum_ILadUnitType.浮点比较_小于等于: form.NewName = "E<="; break;
-                    case Enum_ILadUnitType.浮点比较_大于: form.NewName = "E>"; break;
-                    case Enum_ILadUnitType.浮点比较_小于: form.NewName = "E<"; break;
+                    case Enum_ILadUnitType.LDWEQ: form.NewName = "="; break;
+                    case Enum_ILadUnitType.LDWNE: form.NewName = "<>"; break;
+                    case Enum_ILadUnitType.LDWGE: form.NewName = ">="; break;
+                    case Enum_ILadUnitType.LDWLE: form.NewName = "<="; break;
+                    case Enum_ILadUnitType.LDWG: form.NewName = ">"; break;
+                    case Enum_ILadUnitType.LDWL: form.NewName = "<"; break;
+                    case Enum_ILadUnitType.LDDEQ: form.NewName = "D="; break;
+                    case Enum_ILadUnitType.LDDNE: form.NewName = "D<>"; break;
+                    case Enum_ILadUnitType.LDDGE: form.NewName = "D>="; break;
+                    case Enum_ILadUnitType.LDDLE: form.NewName = "D<="; break;
+                    case Enum_ILadUnitType.LDDG: form.NewName = "D>"; break;
+                    case Enum_ILadUnitType.LDDL: form.NewName = "D<"; break;
+                    case Enum_ILadUnitType.LDFEQ: form.NewName = "E="; break;
+                    case Enum_ILadUnitType.LDFNE: form.NewName = "E<>"; break;
+                    case Enum_ILadUnitType.LDFGE: form.NewName = "E>="; break;
+                    case Enum_ILadUnitType.LDFLE: form.NewName = "E<="; break;
+                    case Enum_ILadUnitType.LDFG: form.NewName = "E>"; break;
+                    case Enum_ILadUnitType.LDFL: form.NewName = "E<"; break;
 
-                    case Enum_ILadUnitType.十进制BIN数据转换_INT2DINT: form.NewName = "INT2DINT"; break;
-                    case Enum_ILadUnitType.十进制BIN数据转换_DINT2INT: form.NewName = "DINT2INT"; break;
-                    case Enum_ILadUnitType.十进制BIN数据转换_DINT2FLT: form.NewName = "DINT2FLT"; break;
-                    case Enum_ILadUnitType.数据转换_INT2FLT: form.NewName = "INT2FLT"; break;
-                    case Enum_ILadUnitType.数据转换_FLT2INT: form.NewName = "FLT2INT"; break;
-                    case Enum_ILadUnitType.二进制浮点数转换_FLT2DINT: form.NewName = "FLT2DINT"; break;
-                    case Enum_ILadUnitType.数据转换_BCDtoBIN: form.NewName = "DBIN"; break;
-                    case Enum_ILadUnitType.数据转换_BINtoBCD: form.NewName = "DBCD"; break;
-                    case Enum_ILadUnitType.数据传送_CML: form.NewName = "CML"; break;
-                    case Enum_ILadUnitType.数据传送_DCML: form.NewName = "DCML"; break;
-                    case Enum_ILadUnitType.数据传送_WAND: form.NewName = "WAND"; break;
-                    case Enum_ILadUnitType.数据传送_DAND: form.NewName = "DAND"; break;
-                    case Enum_ILadUnitType.数据传送_WOR: form.NewName = "WOR"; break;
-                    case Enum_ILadUnitType.数据传送_DOR: form.NewName = "DOR"; break;
-                    case Enum_ILadUnitType.数据传送_WXOR: form.NewName = "WXOR"; break;
-                    case Enum_ILadUnitType.数据传送_DXOR: form.NewName = "DXOR"; break;
-                    case Enum_ILadUnitType.数据传送_WXNR: form.NewName = "WXNR"; break;
-                    case Enum_ILadUnitType.数据传送_DXNR: form.NewName = "DXNR"; break;
-                    case Enum_ILadUnitType.数据传送_DMOV: form.NewName = "DMOV"; break;
-                    case Enum_ILadUnitType.数据传送_EMOV: form.NewName = "EMOV"; break;
-                    case Enum_ILadUnitType.数据传送_EFMOV: form.NewName = "DFMOV"; break;
-                    case Enum_ILadUnitType.数据传送_DSWAP: form.NewName = "DSWAP"; break;
-                    case Enum_ILadUnitType.定位_DPRUN: form.NewName = "DPRUN"; break;
-                    case Enum_ILadUnitType.数据传送_DXCH: form.NewName = "DXCH"; break;
-                    case Enum_ILadUnitType.数据传送_EXCH: form.NewName = "EXCH"; break;
-                    case Enum_ILadUnitType.数据传送_BMOV: form.NewName = "BMOV"; break;
+                    case Enum_ILadUnitType.WTOD: form.NewName = "INT2DINT"; break;
+                    case Enum_ILadUnitType.DTOW: form.NewName = "DINT2INT"; break;
+                    case Enum_ILadUnitType.DTOF: form.NewName = "DINT2FLT"; break;
+                    case Enum_ILadUnitType.WTOF: form.NewName = "INT2FLT"; break;
+                    case Enum_ILadUnitType.FTOW: form.NewName = "FLT2INT"; break;
+                    case Enum_ILadUnitType.FLT2DINT: form.NewName = "FLT2DINT"; break;
+                    case Enum_ILadUnitType.BIND: form.NewName = "DBIN"; break;
+                    case Enum_ILadUnitType.BCDD: form.NewName = "DBCD"; break;
+                    case Enum_ILadUnitType.CML: form.NewName = "CML"; break;
+                    case Enum_ILadUnitType.DCML: form.NewName = "DCML"; break;
+                    case Enum_ILadUnitType.ANDW: form.NewName = "WAND"; break;
+                    case Enum_ILadUnitType.ANDD: form.NewName = "DAND"; break;
+                    case Enum_ILadUnitType.ORW: form.NewName = "WOR"; break;
+                    case Enum_ILadUnitType.ORD: form.NewName = "DOR"; break;
+                    case Enum_ILadUnitType.XORW: form.NewName = "WXOR"; break;
+                    case Enum_ILadUnitType.XORD: form.NewName = "DXOR"; break;
+                    case Enum_ILadUnitType.XNRW: form.NewName = "WXNR"; break;
+                    case Enum_ILadUnitType.XNRD: form.NewName = "DXNR"; break;
+                    case Enum_ILadUnitType.MOVD: form.NewName = "DMOV"; break;
+                    case Enum_ILadUnitType.MOVF: form.NewName = "EMOV"; break;
+                    case Enum_ILadUnitType.FMOVD: form.NewName = "DFMOV"; break;
+                    case Enum_ILadUnitType.SWAPD: form.NewName = "DSWAP"; break;
+                    case Enum_ILadUnitType.PRUND: form.NewName = "DPRUN"; break;
+                    case Enum_ILadUnitType.XCHD: form.NewName = "DXCH"; break;
+                    case Enum_ILadUnitType.XCHF: form.NewName = "EXCH"; break;
+                    case Enum_ILadUnitType.MVBLK: form.NewName = "BMOV"; break;
 
-                    case Enum_ILadUnitType.字符型数据加法_双字: form.NewName = "D+"; break;
-                    case Enum_ILadUnitType.字符型数据减法_双字: form.NewName = "D-"; break;
-                    case Enum_ILadUnitType.字符型数据乘法_双字: form.NewName = "D*"; break;
-                    case Enum_ILadUnitType.字符型数据除法_双字: form.NewName = "D/"; break;
-                    case Enum_ILadUnitType.字符型数据递增_双字: form.NewName = "DINC"; break;
-                    case Enum_ILadUnitType.字符型数据递减_双字: form.NewName = "DDEC"; break;
-                    case Enum_ILadUnitType.浮点_加法: form.NewName = "E+"; break;
-                    case Enum_ILadUnitType.浮点_减法: form.NewName = "E-"; break;
-                    case Enum_ILadUnitType.浮点_乘法: form.NewName = "E*"; break;
-                    case Enum_ILadUnitType.浮点_除法: form.NewName = "E/"; break;
-                    case Enum_ILadUnitType.字符型数据加法_字: form.NewName = "B+"; break;
-                    case Enum_ILadUnitType.字符型数据减法_字: form.NewName = "B-"; break;
-                    case Enum_ILadUnitType.字符型数据乘法_字: form.NewName = "B*"; break;
-                    case Enum_ILadUnitType.字符型数据除法_字: form.NewName = "B/"; break;
-                    case Enum_ILadUnitType.字符型数据加法_双字BIN: form.NewName = "DB+"; break;
-                    case Enum_ILadUnitType.字符型数据减法_双字BIN: form.NewName = "DB-"; break;
-                    case Enum_ILadUnitType.字符型数据乘法_双字BIN: form.NewName = "DB*"; break;
-                    case Enum_ILadUnitType.字符型数据除法_双字BIN: form.NewName = "DB/"; break;
+                    case Enum_ILadUnitType.ADDD: form.NewName = "D+"; break;
+                    case Enum_ILadUnitType.SUBD: form.NewName = "D-"; break;
+                    case Enum_ILadUnitType.MULD: form.NewName = "D*"; break;
+                    case Enum_ILadUnitType.DIVD: form.NewName = "D/"; break;
+                    case Enum_ILadUnitType.INCD: form.NewName = "DINC"; break;
+                    case Enum_ILadUnitType.DECD: form.NewName = "DDEC"; break;
+                    case Enum_ILadUnitType.ADDF: form.NewName = "E+"; break;
+                    case Enum_ILadUnitType.SUBF: form.NewName = "E-"; break;
+                    case Enum_ILadUnitType.MULF: form.NewName = "E*"; break;
+                    case Enum_ILadUnitType.DIVF: form.NewName = "E/"; break;
+                    case Enum_ILadUnitType.BADD: form.NewName = "B+"; break;
+                    case Enum_ILadUnitType.BSUB: form.NewName = "B-"; break;
+                    case Enum_ILadUnitType.BMUL: form.NewName = "B*"; break;
+                    case Enum_ILadUnitType.BDIV: form.NewName = "B/"; break;
+                    case Enum_ILadUnitType.DBADD: form.NewName = "DB+"; break;
+                    case Enum_ILadUnitType.DBSUB: form.NewName = "DB-"; break;
+                    case Enum_ILadUnitType.DBMUL: form.NewName = "DB*"; break;
+                    case Enum_ILadUnitType.DBDIV: form.NewName = "DB/"; break;
                 }
 
                 // The first registration of a name wins, so a later type with the same name is not
@@ -419,18 +418,18 @@ namespace Draverio.View.GXWorks3
 
                 switch (type.E)
                 {
-                    case Enum_ILadUnitType.加法: mathline = "+"; break;
-                    case Enum_ILadUnitType.减法: mathline = "-"; break;
-                    case Enum_ILadUnitType.乘法: mathline = "*"; break;
-                    case Enum_ILadUnitType.除法: mathline = "/"; break;
-                    case Enum_ILadUnitType.字符型数据加法_双字: mathline = "D+"; break;
-                    case Enum_ILadUnitType.字符型数据减法_双字: mathline = "D-"; break;
-                    case Enum_ILadUnitType.字符型数据乘法_双字: mathline = "D*"; break;
-                    case Enum_ILadUnitType.字符型数据除法_双字: mathline = "D/"; break;
-                    case Enum_ILadUnitType.浮点_加法: mathline = "E+"; break;
-                    case Enum_ILadUnitType.浮点_减法: mathline = "E-"; break;
-                    case Enum_ILadUnitType.浮点_乘法: mathline = "E*"; break;
-                    case Enum_ILadUnitType.浮点_除法: mathline = "E/"; break;
+                    case Enum_ILadUnitType.ADD: mathline = "+"; break;
+                    case Enum_ILadUnitType.SUB: mathline = "-"; break;
+                    case Enum_ILadUnitType.MULW: mathline = "*"; break;
+                    case Enum_ILadUnitType.DIVW: mathline = "/"; break;
+                    case Enum_ILadUnitType.ADDD: mathline = "D+"; break;
+                    case Enum_ILadUnitType.SUBD: mathline = "D-"; break;
+                    case Enum_ILadUnitType.MULD: mathline = "D*"; break;
+                    case Enum_ILadUnitType.DIVD: mathline = "D/"; break;
+                    case Enum_ILadUnitType.ADDF: mathline = "E+"; break;
+                    case Enum_ILadUnitType.SUBF: mathline = "E-"; break;
+                    case Enum_ILadUnitType.MULF: mathline = "E*"; break;
+                    case Enum_ILadUnitType.DIVF: mathline = "E/"; break;
                 }
                 // Arithmetic types get an extra form under a symbol name. If that name is already
                 // taken the map keeps the earlier form, but the extra form is still listed in
@@ -447,42 +446,42 @@ namespace Draverio.View.GXWorks3
 
                 switch (type.E)
                 {
-                    case Enum_ILadUnitType.接点_常开:
+                    case Enum_ILadUnitType.LD:
                         andline = "AND";
                         orline = "OR";
                         break;
 
-                    case Enum_ILadUnitType.接点_常闭:
+                    case Enum_ILadUnitType.LDI:
                         andline = "ANDI";
                         orline = "ORI";
                         break;
 
-                    case Enum_ILadUnitType.触点检查常开:
+                    case Enum_ILadUnitType.LDIM:
                         andline = "ANDIM";
                         orline = "ORIM";
                         break;
 
-                    case Enum_ILadUnitType.触点检查常闭:
+                    case Enum_ILadUnitType.LDIIM:
                         andline = "ANDIIM";
                         orline = "ORIIM";
                         break;
 
-                    case Enum_ILadUnitType.接点_上升沿:
+                    case Enum_ILadUnitType.LDP:
                         andline = "ANDP";
                         orline = "ORP";
                         break;
 
-                    case Enum_ILadUnitType.接点_下降沿:
+                    case Enum_ILadUnitType.LDF:
                         andline = "ANDF";
                         orline = "ORF";
                         break;
 
-                    case Enum_ILadUnitType.间接开闭接点_常开:
+                    case Enum_ILadUnitType.LDPI:
                         andline = "ANDPI";
                         orline = "ORPI";
                         break;
 
-                    case Enum_ILadUnitType.间接开闭接点_常闭:
+                    case Enum_ILadUnitType.LDFI:
                         andline = "ANDFI";
                         orline = "ORFI";
                         break;
@@ -1007,59 +1006,59 @@ namespace Draverio.View.GXWorks3
             {
                 default: break;
 
-                case Enum_MUICommand.Edit_Cut:
-                case Enum_MUICommand.Edit_Copy:
-                case Enum_MUICommand.Edit_Paste:
-                case Enum_MUICommand.VehicleLadOper_NetCoverUp:
-                case Enum_MUICommand.VehicleLadOper_NetInsertUp:
-                case Enum_MUICommand.VehicleLadOper_NetInsertNextUp:
-                case Enum_MUICommand.VehicleLadOper_NetAdd:
-                case Enum_MUICommand.VehicleLadOper_RowCoverUp:
-                case Enum_MUICommand.VehicleLadOper_RowInsertUp:
-                case Enum_MUICommand.VehicleLadOper_RowInsertDown:
-                case Enum_MUICommand.VehicleLadOper_RowAdd:
-                case Enum_MUICommand.VehicleLadOper_ColCoverFront:
-                case Enum_MUICommand.VehicleLadOper_ColInsertFront:
-                case Enum_MUICommand.VehicleLadOper_ColInsertBack:
-                case Enum_MUICommand.VehicleLadOper_LineGoRight:
-                case Enum_MUICommand.VehicleLadOper_LineGoDown:
-                case Enum_MUICommand.VehicleLadOper_BoxFuncAnd:
-                case Enum_MUICommand.VehicleLadOper_BoxFuncAn:
-                case Enum_MUICommand.VehicleLadOper_BoxFuncAnM:
-                case Enum_MUICommand.VehicleLadOper_BoxFuncAnIM:
-                case Enum_MUICommand.VehicleLadOper_BoxFuncAnP:
-                case Enum_MUICommand.VehicleLadOper_BoxFuncAnF:
-                case Enum_MUICommand.VehicleLadOper_ReselectUnitMepT:
-                case Enum_MUICommand.VehicleLadOper_ReselectUnitMefT:
-                case Enum_MUICommand.VehicleLadOper_ReselectFuncFanInv:
-                case Enum_MUICommand.VehicleLadOper_BoxFuncOut:
-                case Enum_MUICommand.VehicleLadOper_BoxFuncOutH:
-                case Enum_MUICommand.Edit_Delete:
+                case Enum_MUICommand.Cut:
+                case Enum_MUICommand.Copy:
+                case Enum_MUICommand.Paste:
+                case Enum_MUICommand.InsertNetwork:
+                case Enum_MUICommand.InsertNetworkBefore:
+                case Enum_MUICommand.InsertNetworkAfter:
+                case Enum_MUICommand.InsertNetworkEnd:
+                case Enum_MUICommand.InsertRow:
+                case Enum_MUICommand.InsertRowBefore:
+                case Enum_MUICommand.InsertRowAfter:
+                case Enum_MUICommand.InsertRowEnd:
+                case Enum_MUICommand.InsertColumn:
+                case Enum_MUICommand.InsertColumnBefore:
+                case Enum_MUICommand.InsertColumnAfter:
+                case Enum_MUICommand.InsertHLine:
+                case Enum_MUICommand.InsertVLine:
+                case Enum_MUICommand.InsertLD:
+                case Enum_MUICommand.InsertLDI:
+                case Enum_MUICommand.InsertLDIM:
+                case Enum_MUICommand.InsertLDIIM:
+                case Enum_MUICommand.InsertLDP:
+                case Enum_MUICommand.InsertLDF:
+                case Enum_MUICommand.InsertMEP:
+                case Enum_MUICommand.InsertMEF:
+                case Enum_MUICommand.InsertINV:
+                case Enum_MUICommand.InsertOUT:
+                case Enum_MUICommand.InsertOUTIM:
+                case Enum_MUICommand.Remove:
                 case Enum_MUICommand.VehicleLadOper_MarkRemove:
-                case Enum_MUICommand.VehicleLadOper_RepRemoveLine:
-                case Enum_MUICommand.VehicleLadOper_RepRemoveColumn:
-                case Enum_MUICommand.VehicleLadOper_RepRemove:
+                case Enum_MUICommand.RowDelete:
+                case Enum_MUICommand.ColDelete:
+                case Enum_MUICommand.UnitDelete:
                 case Enum_MUICommand.VehicleLadOper_MarkRemoveLine:
-                case Enum_MUICommand.VehicleLadOper_CellCut:
-                case Enum_MUICommand.VehicleLadOper_CellCopy:
+                case Enum_MUICommand.UnitCut:
+                case Enum_MUICommand.UnitCopy:
                 case Enum_MUICommand.VehicleLadOper_BoxCover:
                 case Enum_MUICommand.VehicleLadOper_CopyCover:
-                case Enum_MUICommand.VehicleLadOper_LineLeft:
-                case Enum_MUICommand.VehicleLadOper_LineRight:
-                case Enum_MUICommand.VehicleLadOper_PageCoverUp:
-                case Enum_MUICommand.VehicleLadOper_PageInsertUp:
-                case Enum_MUICommand.VehicleLadOper_PageAdd:
-                case Enum_MUICommand.VehicleLadOper_RowRemove:
-                case Enum_MUICommand.VehicleLadOper_ColRemove:
+                case Enum_MUICommand.LineLeft:
+                case Enum_MUICommand.LineRight:
+                case Enum_MUICommand.RowInsertBefore5:
+                case Enum_MUICommand.RowInsertAfter5:
+                case Enum_MUICommand.RowInsertEnd5:
+                case Enum_MUICommand.RemoveRow:
+                case Enum_MUICommand.RemoveColumn:
                 case Enum_MUICommand.VehicleLadOper_IntoBoxString:
                 case Enum_MUICommand.VehicleLadOper_IntoBoxData:
                 case Enum_MUICommand.VehicleLadOper_GXW3RenewPointer:
-                case Enum_MUICommand.VehicleLadOper_CopyPasteMore:
-                case Enum_MUICommand.VehicleLadOper_CopyPaste:
-                case Enum_MUICommand.VehicleLadOper_INV:
-                case Enum_MUICommand.VehicleLadOper_NEOF:
-                case Enum_MUICommand.VehicleLadOper_GXW3LineComment:
-                case Enum_MUICommand.VehicleLadOper_GXW3AILineComment:
+                case Enum_MUICommand.GXW3_PasteMore:
+                case Enum_MUICommand.GXW3_PasteInsert:
+                case Enum_MUICommand.GXW3_Inverse:
+                case Enum_MUICommand.GXW3_PulseSetReset:
+                case Enum_MUICommand.GXW3_LineComment:
+                case Enum_MUICommand.GXW3_AI_Generation:
                     // Editing commands need Edit or Simulation mode, a lad able to run commands,
                     // and a selected cell.
                     if (CanSyncExecute() == false)
@@ -1070,8 +1069,8 @@ namespace Draverio.View.GXWorks3
                         return false;
                     return true;
 
-                case Enum_MUICommand.VehicleLadOper_LineUp:
-                case Enum_MUICommand.VehicleLadOper_LineDown:
+                case Enum_MUICommand.LineUp:
+                case Enum_MUICommand.LineDown:
                     if (CanSyncExecute() == false)
                         return false;
                     if (lad.CanSyncExecute() == false)
@@ -1083,8 +1082,8 @@ namespace Draverio.View.GXWorks3
                     return true;
 
                 // Caret moves need only a selection, not an editable mode.
-                case Enum_MUICommand.VehicleLadOper_CaretMoveParagraphUp:
-                case Enum_MUICommand.VehicleLadOper_CaretMoveParagraphDown:
+                case Enum_MUICommand.GXW3_GotoPreviousParagraph:
+                case Enum_MUICommand.GXW3_GotoNextParagraph:
                 case Enum_MUICommand.VehicleLadOper_CategoryRenewPointer:
                     if (selecteditem == null)
                         return false;
@@ -1129,73 +1128,73 @@ namespace Draverio.View.GXWorks3
                 // Mark remove is consumed here and never reaches lad.
                 case Enum_MUICommand.VehicleLadOper_MarkRemove: return;
 
-                case Enum_MUICommand.Edit_Copy: CopySelection(); return;
-                case Enum_MUICommand.VehicleLadOper_CellCopy: CopySelection(); return;
-                case Enum_MUICommand.Edit_Cut: CutSelection(); return;
-                case Enum_MUICommand.VehicleLadOper_CellCut: CutSelection(); return;
-                case Enum_MUICommand.Edit_Paste: Paste(); return;
-                case Enum_MUICommand.Edit_Delete: RemoveSelection(); return;
-                case Enum_MUICommand.VehicleLadOper_RepRemove: RemoveSelection(); return;
+                case Enum_MUICommand.Copy: CopySelection(); return;
+                case Enum_MUICommand.UnitCopy: CopySelection(); return;
+                case Enum_MUICommand.Cut: CutSelection(); return;
+                case Enum_MUICommand.UnitCut: CutSelection(); return;
+                case Enum_MUICommand.Paste: Paste(); return;
+                case Enum_MUICommand.Remove: RemoveSelection(); return;
+                case Enum_MUICommand.UnitDelete: RemoveSelection(); return;
 
-                case Enum_MUICommand.VehicleLadOper_LineLeft: Line(Enum_ILadDirect.左方线Left); return;
-                case Enum_MUICommand.VehicleLadOper_LineGoRight: Line(Enum_ILadDirect.右方线Right); return;
-                case Enum_MUICommand.VehicleLadOper_LineRight: Line(Enum_ILadDirect.右方线Right); return;
-                case Enum_MUICommand.VehicleLadOper_LineUp: Line(Enum_ILadDirect.上方线Up); return;
-                case Enum_MUICommand.VehicleLadOper_LineGoDown: Line(Enum_ILadDirect.下方线Down); return;
-                case Enum_MUICommand.VehicleLadOper_LineDown: Line(Enum_ILadDirect.下方线Down); return;
+                case Enum_MUICommand.LineLeft: Line(Enum_ILadDirect.Left); return;
+                case Enum_MUICommand.InsertHLine: Line(Enum_ILadDirect.Right); return;
+                case Enum_MUICommand.LineRight: Line(Enum_ILadDirect.Right); return;
+                case Enum_MUICommand.LineUp: Line(Enum_ILadDirect.Up); return;
+                case Enum_MUICommand.InsertVLine: Line(Enum_ILadDirect.Down); return;
+                case Enum_MUICommand.LineDown: Line(Enum_ILadDirect.Down); return;
 
-                case Enum_MUICommand.VehicleLadOper_RepRemoveLine: RemoveRow(); return;
-                case Enum_MUICommand.VehicleLadOper_RowRemove: RemoveRow(); return;
+                case Enum_MUICommand.RowDelete: RemoveRow(); return;
+                case Enum_MUICommand.RemoveRow: RemoveRow(); return;
 
-                case Enum_MUICommand.VehicleLadOper_RowCoverUp:
+                case Enum_MUICommand.InsertRow:
                 // The cover and insert variants are handled the same way. On the end row, rows are
                 // added after the last row of the last lad net.
-                case Enum_MUICommand.VehicleLadOper_RowInsertUp: if (selecteditem == null) return; if (selecteditem.Row is GXW3LadEndRow) InsertRow(lad[lad.Count - 1] as LadNet, lad[lad.Count - 1].Height, 1); else InsertRow(selecteditem.Y, 1); return;
-                case Enum_MUICommand.VehicleLadOper_RowInsertDown: if (selecteditem == null) return; if (selecteditem.Row is GXW3LadEndRow) InsertRow(lad[lad.Count - 1] as LadNet, lad[lad.Count - 1].Height, 1); else InsertRow(selecteditem.Y + 1, 1); return;
-                case Enum_MUICommand.VehicleLadOper_RowAdd: InsertRow(lad[lad.Count - 1] as LadNet, lad[lad.Count - 1].Height, 1); return;
+                case Enum_MUICommand.InsertRowBefore: if (selecteditem == null) return; if (selecteditem.Row is GXW3LadEndRow) InsertRow(lad[lad.Count - 1] as LadNet, lad[lad.Count - 1].Height, 1); else InsertRow(selecteditem.Y, 1); return;
+                case Enum_MUICommand.InsertRowAfter: if (selecteditem == null) return; if (selecteditem.Row is GXW3LadEndRow) InsertRow(lad[lad.Count - 1] as LadNet, lad[lad.Count - 1].Height, 1); else InsertRow(selecteditem.Y + 1, 1); return;
+                case Enum_MUICommand.InsertRowEnd: InsertRow(lad[lad.Count - 1] as LadNet, lad[lad.Count - 1].Height, 1); return;
 
                 // The page commands do the same with 5 rows at a time.
-                case Enum_MUICommand.VehicleLadOper_PageCoverUp: if (selecteditem == null) return; if (selecteditem.Row is GXW3LadEndRow) InsertRow(lad[lad.Count - 1] as LadNet, lad[lad.Count - 1].Height, 5); else InsertRow(selecteditem.Y, 5); return;
-                case Enum_MUICommand.VehicleLadOper_PageInsertUp: if (selecteditem == null) return; if (selecteditem.Row is GXW3LadEndRow) InsertRow(lad[lad.Count - 1] as LadNet, lad[lad.Count - 1].Height, 5); else InsertRow(selecteditem.Y + 1, 5); return;
-                case Enum_MUICommand.VehicleLadOper_PageAdd: InsertRow(lad[lad.Count - 1] as LadNet, lad[lad.Count - 1].Height, 5); return;
+                case Enum_MUICommand.RowInsertBefore5: if (selecteditem == null) return; if (selecteditem.Row is GXW3LadEndRow) InsertRow(lad[lad.Count - 1] as LadNet, lad[lad.Count - 1].Height, 5); else InsertRow(selecteditem.Y, 5); return;
+                case Enum_MUICommand.RowInsertAfter5: if (selecteditem == null) return; if (selecteditem.Row is GXW3LadEndRow) InsertRow(lad[lad.Count - 1] as LadNet, lad[lad.Count - 1].Height, 5); else InsertRow(selecteditem.Y + 1, 5); return;
+                case Enum_MUICommand.RowInsertEnd5: InsertRow(lad[lad.Count - 1] as LadNet, lad[lad.Count - 1].Height, 5); return;
 
-                case Enum_MUICommand.VehicleLadOper_NetCoverUp: InsertNetwork(1); return;
-                case Enum_MUICommand.VehicleLadOper_NetInsertUp: InsertNetwork(1); return;
+                case Enum_MUICommand.InsertNetwork: InsertNetwork(1); return;
+                case Enum_MUICommand.InsertNetworkBefore: InsertNetwork(1); return;
                 // Inserts at the lad net following the selected one.
-                case Enum_MUICommand.VehicleLadOper_NetInsertNextUp: if (selectednet == null) return; InsertNetwork(lad[selectednet.Net.ID + 1] as LadNet, 1); return;
-                case Enum_MUICommand.VehicleLadOper_NetAdd: InsertNetwork((LadNet)null, 1); return;
+                case Enum_MUICommand.InsertNetworkAfter: if (selectednet == null) return; InsertNetwork(lad[selectednet.Net.ID + 1] as LadNet, 1); return;
+                case Enum_MUICommand.InsertNetworkEnd: InsertNetwork((LadNet)null, 1); return;
 
-                case Enum_MUICommand.VehicleLadOper_RepRemoveColumn: RemoveColumn(); return;
-                case Enum_MUICommand.VehicleLadOper_ColRemove: RemoveColumn(); return;
+                case Enum_MUICommand.ColDelete: RemoveColumn(); return;
+                case Enum_MUICommand.RemoveColumn: RemoveColumn(); return;
 
-                case Enum_MUICommand.VehicleLadOper_ColCoverFront: if (selecteditem == null) return; InsertColumn(selecteditem.X); return;
-                case Enum_MUICommand.VehicleLadOper_ColInsertFront: if (selecteditem == null) return; InsertColumn(selecteditem.X); return;
-                case Enum_MUICommand.VehicleLadOper_ColInsertBack: if (selecteditem == null) return; InsertColumn(selecteditem.X + 1); return;
+                case Enum_MUICommand.InsertColumn: if (selecteditem == null) return; InsertColumn(selecteditem.X); return;
+                case Enum_MUICommand.InsertColumnBefore: if (selecteditem == null) return; InsertColumn(selecteditem.X); return;
+                case Enum_MUICommand.InsertColumnAfter: if (selecteditem == null) return; InsertColumn(selecteditem.X + 1); return;
 
-                case Enum_MUICommand.VehicleLadOper_CopyPaste: PasteInsert(); return;
+                case Enum_MUICommand.GXW3_PasteInsert: PasteInsert(); return;
 
-                case Enum_MUICommand.VehicleLadOper_CopyPasteMore: PasteMore(); return;
-                case Enum_MUICommand.VehicleLadOper_INV: Inverse(); return;
-                case Enum_MUICommand.VehicleLadOper_NEOF: PulseSetReset(); return;
+                case Enum_MUICommand.GXW3_PasteMore: PasteMore(); return;
+                case Enum_MUICommand.GXW3_Inverse: Inverse(); return;
+                case Enum_MUICommand.GXW3_PulseSetReset: PulseSetReset(); return;
 
-                case Enum_MUICommand.VehicleLadOper_GXW3LineComment: InsertOrEditLineComment(false); return;
-                case Enum_MUICommand.VehicleLadOper_GXW3AILineComment: InsertOrEditLineComment(true); return;
+                case Enum_MUICommand.GXW3_LineComment: InsertOrEditLineComment(false); return;
+                case Enum_MUICommand.GXW3_AI_Generation: InsertOrEditLineComment(true); return;
 
-                case Enum_MUICommand.VehicleLadOper_CaretMoveParagraphUp: SelectMoveParagraph(Enum_GXW3LadDirection.Up); view?.SelectIntoView(); return;
-                case Enum_MUICommand.VehicleLadOper_CaretMoveParagraphDown: SelectMoveParagraph(Enum_GXW3LadDirection.Down); view?.SelectIntoView(); return;
+                case Enum_MUICommand.GXW3_GotoPreviousParagraph: SelectMoveParagraph(Enum_GXW3LadDirection.Up); view?.SelectIntoView(); return;
+                case Enum_MUICommand.GXW3_GotoNextParagraph: SelectMoveParagraph(Enum_GXW3LadDirection.Down); view?.SelectIntoView(); return;
 
-                case Enum_MUICommand.VehicleLadOper_BoxFuncAnd: view?.UI_LineBox_Open(LadUnitType.Get(Enum_ILadUnitType.接点_常开)); return;
-                case Enum_MUICommand.VehicleLadOper_BoxFuncAn: view?.UI_LineBox_Open(LadUnitType.Get(Enum_ILadUnitType.接点_常闭)); return;
-                case Enum_MUICommand.VehicleLadOper_BoxFuncAnM: view?.UI_LineBox_Open(LadUnitType.Get(Enum_ILadUnitType.触点检查常开)); return;
-                case Enum_MUICommand.VehicleLadOper_BoxFuncAnIM: view?.UI_LineBox_Open(LadUnitType.Get(Enum_ILadUnitType.触点检查常闭)); return;
-                case Enum_MUICommand.VehicleLadOper_BoxFuncAnP: view?.UI_LineBox_Open(LadUnitType.Get(Enum_ILadUnitType.接点_上升沿)); return;
-                case Enum_MUICommand.VehicleLadOper_BoxFuncAnF: view?.UI_LineBox_Open(LadUnitType.Get(Enum_ILadUnitType.接点_下降沿)); return;
-                case Enum_MUICommand.VehicleLadOper_BoxFuncOut: view?.UI_LineBox_Open(LadUnitType.Get(Enum_ILadUnitType.线圈_输出线圈)); return;
-                case Enum_MUICommand.VehicleLadOper_BoxFuncOutH: view?.UI_LineBox_Open(LadUnitType.Get(Enum_ILadUnitType.线圈_输出线圈_高速)); return;
+                case Enum_MUICommand.InsertLD: view?.UI_LineBox_Open(LadUnitType.Get(Enum_ILadUnitType.LD)); return;
+                case Enum_MUICommand.InsertLDI: view?.UI_LineBox_Open(LadUnitType.Get(Enum_ILadUnitType.LDI)); return;
+                case Enum_MUICommand.InsertLDIM: view?.UI_LineBox_Open(LadUnitType.Get(Enum_ILadUnitType.LDIM)); return;
+                case Enum_MUICommand.InsertLDIIM: view?.UI_LineBox_Open(LadUnitType.Get(Enum_ILadUnitType.LDIIM)); return;
+                case Enum_MUICommand.InsertLDP: view?.UI_LineBox_Open(LadUnitType.Get(Enum_ILadUnitType.LDP)); return;
+                case Enum_MUICommand.InsertLDF: view?.UI_LineBox_Open(LadUnitType.Get(Enum_ILadUnitType.LDF)); return;
+                case Enum_MUICommand.InsertOUT: view?.UI_LineBox_Open(LadUnitType.Get(Enum_ILadUnitType.OUT)); return;
+                case Enum_MUICommand.InsertOUTIM: view?.UI_LineBox_Open(LadUnitType.Get(Enum_ILadUnitType.OUTIM)); return;
 
-                case Enum_MUICommand.VehicleLadOper_ReselectFuncFanInv: SetUnit(new string[] { "INV" }); return;
-                case Enum_MUICommand.VehicleLadOper_ReselectUnitMepT: SetUnit(new string[] { "MEP" }); return;
-                case Enum_MUICommand.VehicleLadOper_ReselectUnitMefT: SetUnit(new string[] { "MEF" }); return;
+                case Enum_MUICommand.InsertINV: SetUnit(new string[] { "INV" }); return;
+                case Enum_MUICommand.InsertMEP: SetUnit(new string[] { "MEP" }); return;
+                case Enum_MUICommand.InsertMEF: SetUnit(new string[] { "MEF" }); return;
             }
 
 
@@ -1208,8 +1207,8 @@ namespace Draverio.View.GXWorks3
             // A null access mode counts as not editable.
             switch (AccessMode?.E)
             {
-                case Enum_GXW3LadAccessMode.Edit: return true;
-                case Enum_GXW3LadAccessMode.Simulation: return true;
+                case Enum_GXW3LadAccessMode.Write: return true;
+                case Enum_GXW3LadAccessMode.MonitorWrite: return true;
             }
             return false;
         }
@@ -1314,7 +1313,7 @@ namespace Draverio.View.GXWorks3
                 texts = new string[] { "LD" }.Concat(texts).ToArray();
             }
             // This type's concrete variant is picked by operand count.
-            if (unittype.E == Enum_ILadUnitType.PID运算_因特耳)
+            if (unittype.E == Enum_ILadUnitType.Announce)
                 unittype = unittype.GetAnnounce(texts.Length - 1) as LadUnitType;
 
 
@@ -1517,7 +1516,7 @@ namespace Draverio.View.GXWorks3
             LadNet net = selecteditem?.Net as LadNet;
             List<LadUnit> units = new List<LadUnit>();
             LocalizedDataObject data = ClipboardHelper.GetData();
-            if (data == null || data.E != Enum_ClipboardDataType.LadderDiagram_UnitList)
+            if (data == null || data.E != Enum_ClipboardDataType.GXW3_ProgramData)
                 return null;
             else
             {
@@ -1767,14 +1766,14 @@ namespace Draverio.View.GXWorks3
             // left unchanged.
             switch (unit?.Type?.E)
             {
-                case Enum_ILadUnitType.接点_常开: placenew = LadUnitType.Get(Enum_ILadUnitType.接点_常闭); break;
-                case Enum_ILadUnitType.接点_常闭: placenew = LadUnitType.Get(Enum_ILadUnitType.接点_常开); break;
-                case Enum_ILadUnitType.触点检查常开: placenew = LadUnitType.Get(Enum_ILadUnitType.触点检查常闭); break;
-                case Enum_ILadUnitType.触点检查常闭: placenew = LadUnitType.Get(Enum_ILadUnitType.触点检查常开); break;
-                case Enum_ILadUnitType.接点_上升沿: placenew = LadUnitType.Get(Enum_ILadUnitType.间接开闭接点_常开); break;
-                case Enum_ILadUnitType.接点_下降沿: placenew = LadUnitType.Get(Enum_ILadUnitType.间接开闭接点_常闭); break;
-                case Enum_ILadUnitType.间接开闭接点_常开: placenew = LadUnitType.Get(Enum_ILadUnitType.接点_上升沿); break;
-                case Enum_ILadUnitType.间接开闭接点_常闭: placenew = LadUnitType.Get(Enum_ILadUnitType.接点_下降沿); break;
+                case Enum_ILadUnitType.LD: placenew = LadUnitType.Get(Enum_ILadUnitType.LDI); break;
+                case Enum_ILadUnitType.LDI: placenew = LadUnitType.Get(Enum_ILadUnitType.LD); break;
+                case Enum_ILadUnitType.LDIM: placenew = LadUnitType.Get(Enum_ILadUnitType.LDIIM); break;
+                case Enum_ILadUnitType.LDIIM: placenew = LadUnitType.Get(Enum_ILadUnitType.LDIM); break;
+                case Enum_ILadUnitType.LDP: placenew = LadUnitType.Get(Enum_ILadUnitType.LDPI); break;
+                case Enum_ILadUnitType.LDF: placenew = LadUnitType.Get(Enum_ILadUnitType.LDFI); break;
+                case Enum_ILadUnitType.LDPI: placenew = LadUnitType.Get(Enum_ILadUnitType.LDP); break;
+                case Enum_ILadUnitType.LDFI: placenew = LadUnitType.Get(Enum_ILadUnitType.LDF); break;
             }
             if (placenew != null)
             {
@@ -1809,42 +1808,42 @@ namespace Draverio.View.GXWorks3
             // back to OUT dropping operand 1. High-speed coils follow the same cycle.
             switch (unit?.Type?.E)
             {
-                case Enum_ILadUnitType.线圈_输出线圈:
-                    placenew = LadUnitType.Get(Enum_ILadUnitType.线圈_置位);
+                case Enum_ILadUnitType.OUT:
+                    placenew = LadUnitType.Get(Enum_ILadUnitType.SET);
                     newunit = LadUnit.Create(net, placenew);
                     newunit[0].Text = unit[0].Text;
                     newunit[1].Text = "K1";
                     break;
 
-                case Enum_ILadUnitType.线圈_输出线圈_高速:
-                    placenew = LadUnitType.Get(Enum_ILadUnitType.线圈_置位_高速);
+                case Enum_ILadUnitType.OUTIM:
+                    placenew = LadUnitType.Get(Enum_ILadUnitType.SETIM);
                     newunit = LadUnit.Create(net, placenew);
                     newunit[0].Text = unit[0].Text;
                     newunit[1].Text = "K1";
                     break;
 
-                case Enum_ILadUnitType.线圈_置位:
-                    placenew = LadUnitType.Get(Enum_ILadUnitType.线圈_复位);
+                case Enum_ILadUnitType.SET:
+                    placenew = LadUnitType.Get(Enum_ILadUnitType.RST);
                     newunit = LadUnit.Create(net, placenew);
                     newunit[0].Text = unit[0].Text;
                     newunit[1].Text = unit[1].Text;
                     break;
 
-                case Enum_ILadUnitType.线圈_置位_高速:
-                    placenew = LadUnitType.Get(Enum_ILadUnitType.线圈_复位_高速);
+                case Enum_ILadUnitType.SETIM:
+                    placenew = LadUnitType.Get(Enum_ILadUnitType.RSTIM);
                     newunit = LadUnit.Create(net, placenew);
                     newunit[0].Text = unit[0].Text;
                     newunit[1].Text = unit[1].Text;
                     break;
 
-                case Enum_ILadUnitType.线圈_复位:
-                    placenew = LadUnitType.Get(Enum_ILadUnitType.线圈_输出线圈);
+                case Enum_ILadUnitType.RST:
+                    placenew = LadUnitType.Get(Enum_ILadUnitType.OUT);
                     newunit = LadUnit.Create(net, placenew);
                     newunit[0].Text = unit[0].Text;
                     break;
 
-                case Enum_ILadUnitType.线圈_复位_高速:
-                    placenew = LadUnitType.Get(Enum_ILadUnitType.线圈_输出线圈_高速);
+                case Enum_ILadUnitType.RSTIM:
+                    placenew = LadUnitType.Get(Enum_ILadUnitType.OUTIM);
                     newunit = LadUnit.Create(net, placenew);
                     newunit[0].Text = unit[0].Text;
                     break;
@@ -2214,10 +2213,10 @@ namespace Draverio.View.GXWorks3
                             // direction, clamped to the net's bounds.
                             switch (cover.Dir)
                             {
-                                case Enum_ILadDirect.右方线Right: selectedindex = Math.Min(selectedindex + 1, cnet.Width - 1); break;
-                                case Enum_ILadDirect.左方线Left: selectedindex = Math.Max(selectedindex - 1, 0); break;
-                                case Enum_ILadDirect.上方线Up: selectedrow = Math.Max(selectedrow - 1, 0); break;
-                                case Enum_ILadDirect.下方线Down: selectedrow = Math.Min(selectedrow + 1, cnet.Height - 1); break;
+                                case Enum_ILadDirect.Right: selectedindex = Math.Min(selectedindex + 1, cnet.Width - 1); break;
+                                case Enum_ILadDirect.Left: selectedindex = Math.Max(selectedindex - 1, 0); break;
+                                case Enum_ILadDirect.Up: selectedrow = Math.Max(selectedrow - 1, 0); break;
+                                case Enum_ILadDirect.Down: selectedrow = Math.Min(selectedrow + 1, cnet.Height - 1); break;
                             }
                         }
                     }
@@ -2326,7 +2325,7 @@ namespace Draverio.View.GXWorks3
                 // only after the final IDs are set.
                 LadUnit.ValInfoUnregist(oldnet.GetAll());
 
-                if (oldnet.ProgType == Enum_ProgramType.ラダー)
+                if (oldnet.ProgType == Enum_ProgramType.Lad)
                 {
                     // The last row is left out because the rows from sy to the bottom always go
                     // into one closing net.
@@ -2395,7 +2394,7 @@ namespace Draverio.View.GXWorks3
         // 方法
         public void Normalize()
         {
-            lad.ProgType = Enum_ProgramType.ラダー;
+            lad.ProgType = Enum_ProgramType.Lad;
 
             // IsAccepted is saved per net and written back after all moves, so each net keeps its
             // accepted state whatever the moves do to it.
@@ -2414,7 +2413,7 @@ namespace Draverio.View.GXWorks3
                 // The loop body removes and re-adds units, so it walks a copy of the unit list.
                 foreach (ILadUnit unit in net.GetAll().ToList())
                 {
-                    if (unit.Type.Shape.E == Enum_ILadUnitShape.OutputOrMergeOrFunction || unit.Type.Shape.E == Enum_ILadUnitShape.流程指示器)
+                    if (unit.Type.Shape.E == Enum_ILadUnitShape.Output || unit.Type.Shape.E == Enum_ILadUnitShape.OutputRect)
                     {
                         int x = unit.X;
                         int y = unit.Y;
@@ -2424,8 +2423,8 @@ namespace Draverio.View.GXWorks3
 
                         switch (unit.Type.E)
                         {
-                            case Enum_ILadUnitType.线圈_输出线圈:
-                            case Enum_ILadUnitType.线圈_输出线圈_高速:
+                            case Enum_ILadUnitType.OUT:
+                            case Enum_ILadUnitType.OUTIM:
                                 wid = 1;
                                 break;
                         }
@@ -2836,7 +2835,7 @@ namespace Draverio.View.GXWorks3
             double originheight = GXW3LadItemView.UnitHeight;
 
             double commentheight = 0;
-            if (Lad != null && (Lad.ShowMode & Enum_GXW3LadShowMode.Comment) != 0)
+            if (Lad != null && (Lad.ShowMode & Enum_ShowMode.Comment) != 0)
                 commentheight = item.Row.CommentHeight;
 
             return originheight + commentheight;

@@ -16,7 +16,7 @@ namespace Draverio.View.GXWorks3
         /// <param name="_parent"></param>
         /// <param name="_net"></param>
         public GXW3LadEndRow(GXW3LadNet _parent, ILadNet _net)
-            : base(_parent, _net, 0, 0)
+            : base(_parent, _net, 0, 0, 0)
         {
         }
 

@@ -57,7 +57,7 @@ namespace Draverio.View.GXWorks3
                 {
                     // Only a vertical-line unit in the vertical slot draws a vertical line; other
                     // types there add no flag.
-                    case Enum_ILadUnitType.VerticalLine:
+                    case Enum_ILadUnitType.VLINE:
                         status |= Enum_GXW3LadItemStatus.VerticalLine;
                         break;
                 }
@@ -75,14 +75,14 @@ namespace Draverio.View.GXWorks3
             {
                 // NEqual is listed but deliberately falls through to the empty result, as do null
                 // and unlisted types.
-                case Enum_ILadUnitType.NEqual: break;
-                case Enum_ILadUnitType.NODivide: case Enum_ILadUnitType.NODivideSetOutput: return "/";
-                case Enum_ILadUnitType.Output: case Enum_ILadUnitType.OutputPulse: return "|";
-                case Enum_ILadUnitType.OutputReverse: return "/|";
-                case Enum_ILadUnitType.SetHigh: case Enum_ILadUnitType.PSetHigh: return "↑";
-                case Enum_ILadUnitType.SetLow: case Enum_ILadUnitType.PSetLow: return "↓";
-                case Enum_ILadUnitType.P_NODivide: return "/↑";
-                case Enum_ILadUnitType.D_NODivide: return "/↓";
+                case Enum_ILadUnitType.LD: break;
+                case Enum_ILadUnitType.LDI: case Enum_ILadUnitType.LDIIM: return "/";
+                case Enum_ILadUnitType.OUT: case Enum_ILadUnitType.OUTIM: return "|";
+                case Enum_ILadUnitType.INV: return "/|";
+                case Enum_ILadUnitType.LDP: case Enum_ILadUnitType.MEP: return "↑";
+                case Enum_ILadUnitType.LDF: case Enum_ILadUnitType.MEF: return "↓";
+                case Enum_ILadUnitType.LDPI: return "/↑";
+                case Enum_ILadUnitType.LDFI: return "/↓";
             }
             return string.Empty;
         }
@@ -167,8 +167,8 @@ namespace Draverio.View.GXWorks3
                 {
                     // These inverted types count as ON when the value is off ("0", FALSE or OFF),
                     // and as OFF when the value is empty.
-                    case Enum_ILadUnitType.NODivide:
-                    case Enum_ILadUnitType.OutputReverse:
+                    case Enum_ILadUnitType.LDI:
+                    case Enum_ILadUnitType.INV:
                         if (string.IsNullOrEmpty(this.ShowValue)) return false;
                         if (this.ShowValue.Equals("0")) return true;
                         if (this.ShowValue.Equals("FALSE", StringComparison.CurrentCultureIgnoreCase)) return true;
@@ -278,11 +278,11 @@ namespace Draverio.View.GXWorks3
             // other unit keeps its type.
             switch (this.Unit.Type.E)
             {
-                case Enum_ILadUnitType.NEqualSetOutput: case Enum_ILadUnitType.NODivide: case Enum_ILadUnitType.Output: 
-                case Enum_ILadUnitType.OutputReverse: case Enum_ILadUnitType.SetHigh: case Enum_ILadUnitType.SetLow: 
-                case Enum_ILadUnitType.PSetHigh: case Enum_ILadUnitType.PSetLow: case Enum_ILadUnitType.NODivideSetOutput: 
-                case Enum_ILadUnitType.NEqual: 
-                case Enum_ILadUnitType.P_NODivide: case Enum_ILadUnitType.D_NODivide: case Enum_ILadUnitType.PatternCID: 
+                case Enum_ILadUnitType.LDIM: case Enum_ILadUnitType.LDI: case Enum_ILadUnitType.OUT: 
+                case Enum_ILadUnitType.INV: case Enum_ILadUnitType.LDP: case Enum_ILadUnitType.LDF: 
+                case Enum_ILadUnitType.MEP: case Enum_ILadUnitType.MEF: case Enum_ILadUnitType.LDIIM: 
+                case Enum_ILadUnitType.LD: 
+                case Enum_ILadUnitType.LDPI: case Enum_ILadUnitType.LDFI: case Enum_ILadUnitType.PatternCID: 
                     return true;
             }
             return false;

@@ -1,6 +1,4 @@
 using Draverio.Common;
-using Draverio.Common.Collection.Array2;
-using Draverio.Common.Exceptions;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.GXWorks3;
 using Draverio.Common.UI.VirStacks;

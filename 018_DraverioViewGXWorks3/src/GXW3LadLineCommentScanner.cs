@@ -42,7 +42,7 @@ namespace Draverio.View.GXWorks3
         /// <summary>
         /// Raise this after scanner.YCount changes so the stack re-reads the item count.
         /// </summary>
-        public void IvChanged() { this.Changed?.Invoke(this, new MVirStackEventArgs(Enum_MVirStackEvent.ItemCount)); }
+        public void IvChanged() { this.Changed?.Invoke(this, new MVirStackEventArgs(Enum_MVirStackEvent.Reset, 0)); }
 
 
 

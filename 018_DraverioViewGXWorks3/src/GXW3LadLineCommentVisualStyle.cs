@@ -11,12 +11,12 @@ namespace Draverio.View.GXWorks3
     {
         protected override FontUnit GetFont(Enum_FontStatus status)
         {
-            return App.FS[Enum_FontUsage.LadLineComment, status];
+            return App.FS[Enum_FontUsage.LadComment, status];
         }
 
         protected override ColorUnit GetColor(Enum_ColorStatus status)
         {
-            return App.RS[Enum_ColorUsage.LadLineComment, status];
+            return App.RS[Enum_ColorUsage.LadView, status];
         }
     }
 }

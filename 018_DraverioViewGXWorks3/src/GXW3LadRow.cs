@@ -1,6 +1,4 @@
 using Draverio.Common;
-using Draverio.Common.Collection.Array2;
-using Draverio.Common.Exceptions;
 using Draverio.Common.Mains.Monitor;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.GXWorks3;
@@ -230,7 +228,7 @@ namespace Draverio.View.GXWorks3
                 switch (shape.Value)
                 {
                     // 触点
-                    case Enum_ILadUnitShape.Contact:
+                    case Enum_ILadUnitShape.Input:
                         {
                             // 可能是辅助继电器和步进继电器
                             if (unit.Count == 0)
@@ -244,8 +242,8 @@ namespace Draverio.View.GXWorks3
                                 item.Status |= Enum_GXW3LadItemStatus.Contact;
                                 item.Text = unit[0]?.ShowName;
                                 item.Comment = unit[0]?.Comment;
-                                if (this.parent?.Parent?.AccessMode?.E == Enum_GXW3LadAccessMode.ProjectShow
-                                    || this.parent?.Parent?.AccessMode?.E == Enum_GXW3LadAccessMode.MonitorShow)
+                                if (this.parent?.Parent?.AccessMode?.E == Enum_GXW3LadAccessMode.MonitorRead
+                                    || this.parent?.Parent?.AccessMode?.E == Enum_GXW3LadAccessMode.MonitorWrite)
                                 {
                                     // Live values are shown only in ProjectShow or MonitorShow.
                                     // The cast requires the operand to implement
@@ -263,7 +261,7 @@ namespace Draverio.View.GXWorks3
                         break;
 
                     // 软元件
-                    case Enum_ILadUnitShape.Coil:
+                    case Enum_ILadUnitShape.Output:
                         {
                             if (unit.Count == 0)
                             {
@@ -273,14 +271,14 @@ namespace Draverio.View.GXWorks3
                             {
                                 // Jump targets draw as a coil labelled with the pointer. Other
                                 // coils with operands use the box layout.
-                                if (unit.Type.E == Enum_ILadUnitType.Jump || unit.Type.E == Enum_ILadUnitType.JumpHB)
+                                if (unit.Type.E == Enum_ILadUnitType.CJ_ || unit.Type.E == Enum_ILadUnitType.CJP)
                                 {
                                     // 跳线指针
                                     item.Status |= Enum_GXW3LadItemStatus.Coil;
                                     item.Text = unit[0]?.ShowName;
                                     item.Comment = unit[0]?.Comment;
-                                    if (this.parent?.Parent?.AccessMode?.E == Enum_GXW3LadAccessMode.ProjectShow
-                                        || this.parent?.Parent?.AccessMode?.E == Enum_GXW3LadAccessMode.MonitorShow)
+                                    if (this.parent?.Parent?.AccessMode?.E == Enum_GXW3LadAccessMode.MonitorRead
+                                        || this.parent?.Parent?.AccessMode?.E == Enum_GXW3LadAccessMode.MonitorWrite)
                                     {
                                         item.ShowValue = ((IMonitorViewportElement)unit[0])?.Store?.ShowValue;
                                     }
@@ -295,7 +293,7 @@ namespace Draverio.View.GXWorks3
                         break;
 
                     // 指令格
-                    case Enum_ILadUnitShape.Match:
+                    case Enum_ILadUnitShape.OutputRect:
                         {
                             this._FillBox(item, unit);
                         }
@@ -331,8 +329,8 @@ namespace Draverio.View.GXWorks3
                 item.Text = val?.ShowName;
                 item.Comment = val?.Comment;
                 item.IndexOfUnit = item.X - unit.X;
-                if (this.parent?.Parent?.AccessMode?.E == Enum_GXW3LadAccessMode.ProjectShow
-                    || this.parent?.Parent?.AccessMode?.E == Enum_GXW3LadAccessMode.MonitorShow)
+                if (this.parent?.Parent?.AccessMode?.E == Enum_GXW3LadAccessMode.MonitorRead
+                    || this.parent?.Parent?.AccessMode?.E == Enum_GXW3LadAccessMode.MonitorWrite)
                 {
                     item.ShowValue = ((IMonitorViewportElement)val)?.Store?.ShowValue;
                 }

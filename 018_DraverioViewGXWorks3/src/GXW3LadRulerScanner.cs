@@ -62,12 +62,12 @@ namespace Draverio.View.GXWorks3
 		public event MVirStackEventHandler Changed;
 
 		/// <summary>
-		/// Sends Enum_MVirStackEvent.C with 0 so the virtualized stack re-reads YCount and the
+		/// Sends Enum_MVirStackEvent.Reset with 0 so the virtualized stack re-reads YCount and the
 		/// items. Call it after changing YCount.
 		/// </summary>
 		public void IvChanged()
 		{
-			if (Changed != null) Changed(this, new MVirStackEventArgs(Enum_MVirStackEvent.C, 0));
+			if (Changed != null) Changed(this, new MVirStackEventArgs(Enum_MVirStackEvent.Reset, 0));
 		}
 	}
 
@@ -289,7 +289,7 @@ namespace Draverio.View.GXWorks3
 		/// </summary>
 		protected virtual Common.UI.Fonts.FontUnit GetFont(Common.UI.Fonts.Enum_FontStatus status)
 		{
-			return Common.App.FS[Common.UI.Fonts.Enum_FontUsage.PG_RulerFont, status];
+			return Common.App.FS[Common.UI.Fonts.Enum_FontUsage.LadRuler, status];
 		}
 
 		/// <summary>
@@ -298,7 +298,7 @@ namespace Draverio.View.GXWorks3
 		/// </summary>
 		protected virtual Common.UI.Colors.ColorUnit GetColor(Common.UI.Colors.Enum_ColorStatus status)
 		{
-			return Common.App.RS[Common.UI.Colors.Enum_ColorUsage.LAD_TempCoil_Back, status];
+			return Common.App.RS[Common.UI.Colors.Enum_ColorUsage.LadView_Ruler, status];
 		}
 
 		/// <summary>
@@ -311,7 +311,7 @@ namespace Draverio.View.GXWorks3
 		{
 			Common.UI.Fonts.FontUnit fn;
 
-			fn = GetFont(Common.UI.Fonts.Enum_FontStatus.Frame);
+			fn = GetFont(Common.UI.Fonts.Enum_FontStatus.Default);
 
 			// All frame-font properties change together or not at all, so a missing frame font
 			// keeps the whole previous set.
@@ -335,15 +335,15 @@ namespace Draverio.View.GXWorks3
 
 			Common.UI.Colors.ColorUnit cr;
 
-			cr = GetColor(Common.UI.Colors.Enum_ColorStatus.RulerF_BorderDefault);
+			cr = GetColor(Common.UI.Colors.Enum_ColorStatus.Border);
 
 			BorderBrushDefault = cr == null ? null : cr.Brush;
 
-			cr = GetColor(Common.UI.Colors.Enum_ColorStatus.RulerF_BackgroundMouseOver);
+			cr = GetColor(Common.UI.Colors.Enum_ColorStatus.MouseOver);
 
 			BackgroundMouseOver = cr == null ? null : cr.Brush;
 
-			cr = GetColor(Common.UI.Colors.Enum_ColorStatus.RulerF_BackgroundMouseDown);
+			cr = GetColor(Common.UI.Colors.Enum_ColorStatus.MouseDown);
 
 			BackgroundMouseDown = cr == null ? null : cr.Brush;
 
@@ -362,9 +362,9 @@ namespace Draverio.View.GXWorks3
 
 				// "as SolidColorBrush" gives null for a missing colour and also for any brush that
 				// is not solid. Either case blocks the gradient below.
-				brs.Add(GetColor(Common.UI.Colors.Enum_ColorStatus.RulerF_BackgroundDefault_1)?.Brush as Media.SolidColorBrush);
-				brs.Add(GetColor(Common.UI.Colors.Enum_ColorStatus.RulerF_BackgroundDefault_2)?.Brush as Media.SolidColorBrush);
-				brs.Add(GetColor(Common.UI.Colors.Enum_ColorStatus.RulerF_BackgroundDefault_3)?.Brush as Media.SolidColorBrush);
+				brs.Add(GetColor(Common.UI.Colors.Enum_ColorStatus.Gradient0)?.Brush as Media.SolidColorBrush);
+				brs.Add(GetColor(Common.UI.Colors.Enum_ColorStatus.Gradient1)?.Brush as Media.SolidColorBrush);
+				brs.Add(GetColor(Common.UI.Colors.Enum_ColorStatus.Gradient2)?.Brush as Media.SolidColorBrush);
 
 				// The gradient is built only when all three colours are solid. Otherwise
 				// BackgroundDefault keeps its current value instead of becoming null.

@@ -44,6 +44,6 @@ namespace Draverio.View.GXWorks3
         public void NotifyView(UIElement ue, int x, int y) { }
 
         public event MVirStackEventHandler Changed;
-        public void IvChanged() { this.Changed?.Invoke(this, new MVirStackEventArgs(Enum_MVirStackEvent.ItemCount)); }
+        public void IvChanged() { this.Changed?.Invoke(this, new MVirStackEventArgs(Enum_MVirStackEvent.Reset, 0)); }
     }
 }

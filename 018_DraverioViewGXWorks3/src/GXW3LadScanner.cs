@@ -120,7 +120,7 @@ namespace Draverio.View.GXWorks3
 
 		public virtual void IvChanged()
 		{
-			if (Changed != null) Changed(this, new MVirStackEventArgs(Enum_MVirStackEvent.C, 0));
+			if (Changed != null) Changed(this, new MVirStackEventArgs(Enum_MVirStackEvent.Reset, 0));
 		}
 	}
 

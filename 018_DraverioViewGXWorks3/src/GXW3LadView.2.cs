@@ -14,10 +14,8 @@ using Draverio.Common;
 using Draverio.Common.UI;
 using Draverio.Common.UI.VirStacks;
 using Draverio.Common.Mains.Monitor;
-using Draverio.Common.SigLibs.VirtualLibs.DefineVirtuals;
 using Draverio.Common.Programs.GXWorks3;
 using Draverio.Common.Programs.Ladders;
-using Draverio.Common.Programs.Ladders.Values;
 using Draverio.Common.Programs.Ladders.SpotBoards;
 using Draverio.Common.Programs.SFCs;
 using Draverio.View.GXWorks3.Values;
@@ -125,8 +123,8 @@ namespace Draverio.View.GXWorks3
             if (Core == null)
                 return;
             // A null AccessMode fails both comparisons, so typing is ignored until a mode is set.
-            if (AccessMode?.E != Enum_GXW3LadAccessMode.Edit
-            &&  AccessMode?.E != Enum_GXW3LadAccessMode.AssistedEdit)
+            if (AccessMode?.E != Enum_GXW3LadAccessMode.Write
+            &&  AccessMode?.E != Enum_GXW3LadAccessMode.MonitorWrite)
                 return;
             // Escape, Backspace and line breaks never open the line box. Only text that can be
             // part of an element entry starts one.

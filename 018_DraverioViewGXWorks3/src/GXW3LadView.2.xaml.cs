@@ -279,9 +279,9 @@ namespace Draverio.View.GXWorks3
                 case Enum_MUICommand.Edit_CohRight:
                 case Enum_MUICommand.Edit_Break:
                 case Enum_MUICommand.Edit_Contact0:
-                case Enum_MUICommand.Edit_Contact:
-                case Enum_MUICommand.Edit_NotContact:
-                case Enum_MUICommand.Edit_Output:
+                case Enum_MUICommand.InsertLD:
+                case Enum_MUICommand.InsertLDI:
+                case Enum_MUICommand.InsertOUT:
                 case Enum_MUICommand.Edit_Set:
                 case Enum_MUICommand.Edit_Rst:
                 case Enum_MUICommand.Edit_ResetTimer:
@@ -295,8 +295,8 @@ namespace Draverio.View.GXWorks3
                 case Enum_MUICommand.Edit_LeftPower:
                 case Enum_MUICommand.Edit_Fwd:
                 case Enum_MUICommand.Edit_Rev:
-                case Enum_MUICommand.Edit_UpdatePulse:
-                case Enum_MUICommand.Edit_DowndatePulse:
+                case Enum_MUICommand.InsertLDP:
+                case Enum_MUICommand.InsertLDF:
                 case Enum_MUICommand.Edit_NotUpdatePulse:
                 case Enum_MUICommand.Edit_NotDowndatePulse:
                 case Enum_MUICommand.Edit_CompareEqual:
@@ -308,7 +308,7 @@ namespace Draverio.View.GXWorks3
                 case Enum_MUICommand.Edit_Function:
                 case Enum_MUICommand.Edit_RightPower:
                 case Enum_MUICommand.Edit_Comment:
-                case Enum_MUICommand.Edit_LineComment:
+                case Enum_MUICommand.GXW3_LineComment:
                 case Enum_MUICommand.Edit_LineCommentMulti:
                 case Enum_MUICommand.Edit_NetComment:
                 case Enum_MUICommand.Edit_Reselect:
@@ -439,7 +439,7 @@ namespace Draverio.View.GXWorks3
                     || this.SpotBoardCore?.E == Enum_LadSpotBoardCore.AIGen
                     || this.SpotBoardCore?.E == Enum_LadSpotBoardCore.DlrSimple
                     || this.SpotBoardCore?.E == Enum_LadSpotBoardCore.DlrAdvanced
-                    || this.SpotBoardCore?.E == Enum_LadSpotBoardCore.ComOperator)
+                    || this.SpotBoardCore?.E == Enum_LadSpotBoardCore.Interaction)
                 {
                     if (e.OriginalSource is FrameworkElement)
                     {
@@ -464,8 +464,8 @@ namespace Draverio.View.GXWorks3
                 }
                 // ユニットの再選択ビュー開閉
                 // R5はシングルクリック、R4はダブルクリック。
-                if (this.AccessMode?.E == Enum_GXW3LadAccessMode.Normal 
-                    || this.AccessMode?.E == Enum_GXW3LadAccessMode.Editing)
+                if (this.AccessMode?.E == Enum_GXW3LadAccessMode.Write 
+                    || this.AccessMode?.E == Enum_GXW3LadAccessMode.MonitorWrite)
                 {
                     // The reselector opens only on a cell that is already selected and allows
                     // reselection, and only when the click falls where VX is within [0, 0.1] and

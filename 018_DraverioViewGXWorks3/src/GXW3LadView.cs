@@ -26,7 +26,7 @@ namespace Draverio.View.GXWorks3
             {
                 // With no unit under the click, only the program modes react, opening an empty
                 // line box for entering a new element rather than editing one.
-                if (AccessMode?.E == Enum_GXW3LadAccessMode.Program || AccessMode?.E == Enum_GXW3LadAccessMode.ProgramReadOnly)
+                if (AccessMode?.E == Enum_GXW3LadAccessMode.Write || AccessMode?.E == Enum_GXW3LadAccessMode.Read)
                 {
                     IsLineEditOnly = false;
                     IsLineOpened = true;
@@ -44,9 +44,9 @@ namespace Draverio.View.GXWorks3
                 return;
             }
             // 最初の要素、ユニットの場合はユニットの編集
-            if ((hititem.Status & (Enum_GXW3LadItemStatus.UnitEndP | Enum_GXW3LadItemStatus.UnitTopP)) == 0)
+            if ((hititem.Status & (Enum_GXW3LadItemStatus.BoxItem | Enum_GXW3LadItemStatus.BoxName)) == 0)
             {
-                if (AccessMode?.E == Enum_GXW3LadAccessMode.Program || AccessMode?.E == Enum_GXW3LadAccessMode.ProgramReadOnly)
+                if (AccessMode?.E == Enum_GXW3LadAccessMode.Write || AccessMode?.E == Enum_GXW3LadAccessMode.Read)
                 {
                     // 名前の編集
                     UI_LineBox.UnitType = UI_LineBox.UnitTypeList.FirstOrDefault(_unittype => _unittype.IsLadUnitType(hititem.Unit.Type)) ?? UI_LineBox.UnitTypeList.FirstOrDefault(_unittype => _unittype.E == Lines.Enum_GXW3LadTextLineUnitType.NULL);
@@ -60,7 +60,7 @@ namespace Draverio.View.GXWorks3
                         UI_LineBox.SelectAll();
                     }
                 };
-                if (AccessMode?.E == Enum_GXW3LadAccessMode.Simulation)
+                if (AccessMode?.E == Enum_GXW3LadAccessMode.MonitorWrite)
                 {
                     // Bit operands get the on/off box; any other type gets the value box with its
                     // content selected, so typing replaces it.
@@ -78,7 +78,7 @@ namespace Draverio.View.GXWorks3
             }
             else
             {
-                if (AccessMode?.E == Enum_GXW3LadAccessMode.Program || AccessMode?.E == Enum_GXW3LadAccessMode.ProgramReadOnly)
+                if (AccessMode?.E == Enum_GXW3LadAccessMode.Write || AccessMode?.E == Enum_GXW3LadAccessMode.Read)
                 {
                     // 名前の編集
                     var strbld = new StringBuilder();
@@ -110,11 +110,11 @@ namespace Draverio.View.GXWorks3
                     IsLineEditOnly = true;
                     IsLineOpened = true;
                     // UnitEndP or UnitTopP is set in this branch, so RECT is picked.
-                    UI_LineBox.UnitType = ((hititem.Status & (Enum_GXW3LadItemStatus.UnitEndP | Enum_GXW3LadItemStatus.UnitTopP)) == 0) ? UI_LineBox.UnitTypeList.FirstOrDefault(_unittype => _unittype.E == Lines.Enum_GXW3LadTextLineUnitType.NULL) : UI_LineBox.UnitTypeList.FirstOrDefault(_unittype => _unittype.E == Lines.Enum_GXW3LadTextLineUnitType.RECT);
+                    UI_LineBox.UnitType = ((hititem.Status & (Enum_GXW3LadItemStatus.BoxItem | Enum_GXW3LadItemStatus.BoxName)) == 0) ? UI_LineBox.UnitTypeList.FirstOrDefault(_unittype => _unittype.E == Lines.Enum_GXW3LadTextLineUnitType.NULL) : UI_LineBox.UnitTypeList.FirstOrDefault(_unittype => _unittype.E == Lines.Enum_GXW3LadTextLineUnitType.RECT);
                     UI_LineBox.Text = strbld.ToString();
                     UI_LineBox.SelectRange(start: start, count: count);
                 }
-                if (AccessMode?.E == Enum_GXW3LadAccessMode.Simulation)
+                if (AccessMode?.E == Enum_GXW3LadAccessMode.MonitorWrite)
                 {
                     // Operand number n, as counted for the line text, is Unit[n - 1].
                     var _item = hititem.Unit[hititem.IndexOfUnit - 1];

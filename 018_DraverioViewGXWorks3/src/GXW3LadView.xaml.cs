@@ -45,19 +45,19 @@ namespace Draverio.View.GXWorks3
             // matches only the exact command object that a menu, toolbar or key gesture raises.
             // GetCommand therefore has to return the same instance for a given value on every
             // call, or these bindings never fire.
-            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.JumpToStep), CommandBinding_Executed, CommandBinding_CanExecute));
+            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.GXW3_GotoStep), CommandBinding_Executed, CommandBinding_CanExecute));
             CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.JumpToLabel), CommandBinding_Executed, CommandBinding_CanExecute));
-            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.JumpToLine), CommandBinding_Executed, CommandBinding_CanExecute));
+            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.Goto), CommandBinding_Executed, CommandBinding_CanExecute));
             // Ladder-input commands. Like every binding here, they fire only when the routed
             // command passes through this control, that is, when focus or the command target lies
             // inside the view. With focus elsewhere, the shared handlers are not called at all.
-            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.Ld), CommandBinding_Executed, CommandBinding_CanExecute));
-            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.Ldi), CommandBinding_Executed, CommandBinding_CanExecute));
+            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.InsertLD), CommandBinding_Executed, CommandBinding_CanExecute));
+            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.InsertLDI), CommandBinding_Executed, CommandBinding_CanExecute));
             CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.Or), CommandBinding_Executed, CommandBinding_CanExecute));
             CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.Ori), CommandBinding_Executed, CommandBinding_CanExecute));
-            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.Out), CommandBinding_Executed, CommandBinding_CanExecute));
-            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.Ldp), CommandBinding_Executed, CommandBinding_CanExecute));
-            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.Ldf), CommandBinding_Executed, CommandBinding_CanExecute));
+            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.InsertOUT), CommandBinding_Executed, CommandBinding_CanExecute));
+            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.InsertLDP), CommandBinding_Executed, CommandBinding_CanExecute));
+            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.InsertLDF), CommandBinding_Executed, CommandBinding_CanExecute));
             CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.Orp), CommandBinding_Executed, CommandBinding_CanExecute));
             CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.Orf), CommandBinding_Executed, CommandBinding_CanExecute));
             CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.Ldpi), CommandBinding_Executed, CommandBinding_CanExecute));
@@ -68,17 +68,17 @@ namespace Draverio.View.GXWorks3
             CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.Andf), CommandBinding_Executed, CommandBinding_CanExecute));
             CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.Andpi), CommandBinding_Executed, CommandBinding_CanExecute));
             CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.Andfi), CommandBinding_Executed, CommandBinding_CanExecute));
-            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.Mep), CommandBinding_Executed, CommandBinding_CanExecute));
-            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.Inv), CommandBinding_Executed, CommandBinding_CanExecute));
-            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.Mef), CommandBinding_Executed, CommandBinding_CanExecute));
+            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.InsertMEP), CommandBinding_Executed, CommandBinding_CanExecute));
+            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.InsertINV), CommandBinding_Executed, CommandBinding_CanExecute));
+            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.InsertMEF), CommandBinding_Executed, CommandBinding_CanExecute));
             CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.Instruction), CommandBinding_Executed, CommandBinding_CanExecute));
             // Line drawing and line deletion, then comment, statement, note and inline entry on
             // the ladder. They share the handlers with the contact and coil input above, so any
             // state check in CanExecute applies to both groups unless it branches on the command.
-            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.HLine), CommandBinding_Executed, CommandBinding_CanExecute));
-            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.VLine), CommandBinding_Executed, CommandBinding_CanExecute));
+            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.InsertHLine), CommandBinding_Executed, CommandBinding_CanExecute));
+            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.InsertVLine), CommandBinding_Executed, CommandBinding_CanExecute));
             CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.DeleteHLine), CommandBinding_Executed, CommandBinding_CanExecute));
-            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.DeleteVLine), CommandBinding_Executed, CommandBinding_CanExecute));
+            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.RemoveVLine), CommandBinding_Executed, CommandBinding_CanExecute));
             CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.LineDraw), CommandBinding_Executed, CommandBinding_CanExecute));
             CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.Comment), CommandBinding_Executed, CommandBinding_CanExecute));
             CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.Statement), CommandBinding_Executed, CommandBinding_CanExecute));
@@ -89,22 +89,22 @@ namespace Draverio.View.GXWorks3
             // Zoom commands sit on the same bindings as editing. Whatever CanExecute decides for
             // the editing state also enables or disables zoom, unless it treats these commands
             // separately.
-            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.ZoomIn), CommandBinding_Executed, CommandBinding_CanExecute));
-            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.ZoomOut), CommandBinding_Executed, CommandBinding_CanExecute));
+            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.ScaleUp), CommandBinding_Executed, CommandBinding_CanExecute));
+            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.ScaleDown), CommandBinding_Executed, CommandBinding_CanExecute));
             CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.ZoomReset), CommandBinding_Executed, CommandBinding_CanExecute));
             // Row, column, NOP and ladder-block insertion and deletion. These change the ladder
             // layout, not a single cell, so they go through the same Executed dispatch as the
             // cell-level input.
             CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.InsertRow), CommandBinding_Executed, CommandBinding_CanExecute));
-            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.DeleteRow), CommandBinding_Executed, CommandBinding_CanExecute));
+            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.RemoveRow), CommandBinding_Executed, CommandBinding_CanExecute));
             CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.InsertColumn), CommandBinding_Executed, CommandBinding_CanExecute));
-            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.DeleteColumn), CommandBinding_Executed, CommandBinding_CanExecute));
+            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.RemoveColumn), CommandBinding_Executed, CommandBinding_CanExecute));
             CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.InsertNop), CommandBinding_Executed, CommandBinding_CanExecute));
             CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.DeleteNop), CommandBinding_Executed, CommandBinding_CanExecute));
-            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.InsertLadderBlock), CommandBinding_Executed, CommandBinding_CanExecute));
-            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.DeleteLadderBlock), CommandBinding_Executed, CommandBinding_CanExecute));
-            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.ToggleOpenClose), CommandBinding_Executed, CommandBinding_CanExecute));
-            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.TogglePulse), CommandBinding_Executed, CommandBinding_CanExecute));
+            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.InsertNetwork), CommandBinding_Executed, CommandBinding_CanExecute));
+            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.RemoveNetwork), CommandBinding_Executed, CommandBinding_CanExecute));
+            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.GXW3_Inverse), CommandBinding_Executed, CommandBinding_CanExecute));
+            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.GXW3_PulseSetReset), CommandBinding_Executed, CommandBinding_CanExecute));
             CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.ChangeDevice), CommandBinding_Executed, CommandBinding_CanExecute));
             // Mode switches between reading, writing and monitoring. WPF re-runs the shared
             // CanExecute for every bound command whenever it requeries, which happens on focus and
@@ -132,22 +132,22 @@ namespace Draverio.View.GXWorks3
             CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.CheckDoubleCoil), CommandBinding_Executed, CommandBinding_CanExecute));
             CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.CheckParameter), CommandBinding_Executed, CommandBinding_CanExecute));
             // Display toggles for comments and statements.
-            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.ShowComment), CommandBinding_Executed, CommandBinding_CanExecute));
+            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.ShowElementComment), CommandBinding_Executed, CommandBinding_CanExecute));
             CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.ShowStatement), CommandBinding_Executed, CommandBinding_CanExecute));
             // Cursor commands. The MoveStatus* and SelectStatus* pairs cover the same four
             // directions and differ only in the command object. The shared Executed handler is the
             // only place that keeps a plain move apart from a selecting move.
-            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.MoveStatusUp), CommandBinding_Executed, CommandBinding_CanExecute));
-            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.MoveStatusDown), CommandBinding_Executed, CommandBinding_CanExecute));
-            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.MoveStatusLeft), CommandBinding_Executed, CommandBinding_CanExecute));
-            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.MoveStatusRight), CommandBinding_Executed, CommandBinding_CanExecute));
+            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.MoveUp), CommandBinding_Executed, CommandBinding_CanExecute));
+            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.MoveDown), CommandBinding_Executed, CommandBinding_CanExecute));
+            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.MoveLeft), CommandBinding_Executed, CommandBinding_CanExecute));
+            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.MoveRight), CommandBinding_Executed, CommandBinding_CanExecute));
             CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.SelectStatusUp), CommandBinding_Executed, CommandBinding_CanExecute));
             CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.SelectStatusDown), CommandBinding_Executed, CommandBinding_CanExecute));
             CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.SelectStatusLeft), CommandBinding_Executed, CommandBinding_CanExecute));
             CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.SelectStatusRight), CommandBinding_Executed, CommandBinding_CanExecute));
-            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.MoveStatusPageUp), CommandBinding_Executed, CommandBinding_CanExecute));
-            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.MoveStatusPageDown), CommandBinding_Executed, CommandBinding_CanExecute));
-            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.MoveStatusHome), CommandBinding_Executed, CommandBinding_CanExecute));
+            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.PageUp), CommandBinding_Executed, CommandBinding_CanExecute));
+            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.PageDown), CommandBinding_Executed, CommandBinding_CanExecute));
+            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.RowHome), CommandBinding_Executed, CommandBinding_CanExecute));
             // More display toggles: notes, device comments, label comments and aliases.
             CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.ShowNote), CommandBinding_Executed, CommandBinding_CanExecute));
             CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.ShowDeviceComment), CommandBinding_Executed, CommandBinding_CanExecute));
@@ -156,33 +156,33 @@ namespace Draverio.View.GXWorks3
             // Monitoring, forcing and current-value changes. They run through the same handlers as
             // offline editing, so any check tied to monitor state has to be made per command
             // inside those handlers.
-            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.MonitorStart), CommandBinding_Executed, CommandBinding_CanExecute));
+            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.Monitor), CommandBinding_Executed, CommandBinding_CanExecute));
             CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.MonitorStop), CommandBinding_Executed, CommandBinding_CanExecute));
             CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.ForceOn), CommandBinding_Executed, CommandBinding_CanExecute));
             CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.ForceOff), CommandBinding_Executed, CommandBinding_CanExecute));
             CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.ForceToggle), CommandBinding_Executed, CommandBinding_CanExecute));
-            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.ChangeCurrentValue), CommandBinding_Executed, CommandBinding_CanExecute));
+            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.GXW3_ChangeValue), CommandBinding_Executed, CommandBinding_CanExecute));
             // Transfers to and from the PLC and verification against it.
-            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.ReadFromPlc), CommandBinding_Executed, CommandBinding_CanExecute));
-            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.WriteToPlc), CommandBinding_Executed, CommandBinding_CanExecute));
-            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.VerifyWithPlc), CommandBinding_Executed, CommandBinding_CanExecute));
+            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.Upload), CommandBinding_Executed, CommandBinding_CanExecute));
+            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.Download), CommandBinding_Executed, CommandBinding_CanExecute));
+            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.ProjectCompareFromUpload), CommandBinding_Executed, CommandBinding_CanExecute));
             // Folding and expanding ladder blocks, singly or all at once.
-            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.FoldLadderBlock), CommandBinding_Executed, CommandBinding_CanExecute));
-            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.ExpandLadderBlock), CommandBinding_Executed, CommandBinding_CanExecute));
-            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.FoldAll), CommandBinding_Executed, CommandBinding_CanExecute));
-            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.Properties), CommandBinding_Executed, CommandBinding_CanExecute));
+            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.Collapse), CommandBinding_Executed, CommandBinding_CanExecute));
+            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.Expand), CommandBinding_Executed, CommandBinding_CanExecute));
+            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.CollapseAll), CommandBinding_Executed, CommandBinding_CanExecute));
+            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.CtxMenu_Properties), CommandBinding_Executed, CommandBinding_CanExecute));
             CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.ExpandAll), CommandBinding_Executed, CommandBinding_CanExecute));
             // Bookmark set and jump.
-            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.BookmarkSet), CommandBinding_Executed, CommandBinding_CanExecute));
-            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.BookmarkJump), CommandBinding_Executed, CommandBinding_CanExecute));
+            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.BookLabelChange), CommandBinding_Executed, CommandBinding_CanExecute));
+            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.BookLabelNext), CommandBinding_Executed, CommandBinding_CanExecute));
             // File-level commands are also bound on this view. While focus is inside the ladder,
             // these bindings are found before any binding of the same commands on an ancestor
             // window, because routing reaches this control first.
             CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.Save), CommandBinding_Executed, CommandBinding_CanExecute));
             CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.Print), CommandBinding_Executed, CommandBinding_CanExecute));
             CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.SaveAs), CommandBinding_Executed, CommandBinding_CanExecute));
-            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.Properties), CommandBinding_Executed, CommandBinding_CanExecute));
-            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.Refresh), CommandBinding_Executed, CommandBinding_CanExecute));
+            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.CtxMenu_Properties), CommandBinding_Executed, CommandBinding_CanExecute));
+            CommandBindings.Add(new CommandBinding(Common.App.MC.GetCommand(Common.UI.Enum_MUICommand.MCRefresh), CommandBinding_Executed, CommandBinding_CanExecute));
         }
     }
 }

@@ -5,7 +5,6 @@ using System.Windows.Threading;
 using Draverio.Common;
 using Draverio.Common.UI;
 using Draverio.Common.UI.VirStacks;
-using Draverio.Common.SigLibs.VirtualLibs.DefineVirtuals;
 using Draverio.Common.Programs.GXWorks3;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.Ladders.SpotBoards;

@@ -6,10 +6,7 @@ using Draverio.Common.Mains.Monitor;
 using Draverio.Common.Programs.GXWorks3;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Core.Programs.Ladders;
-using Draverio.View.GXWorks3.Properties;
 using Draverio.Core;
-using Draverio.Core.Mains;
-using Draverio.Core.Mains.Monitor;
 using System.Windows.Controls;
 
 namespace Draverio.View.GXWorks3
@@ -97,21 +94,21 @@ namespace Draverio.View.GXWorks3
             Enum_ILadUnitShape? shape = unit?.Type?.Shape?.E;
             switch (shape)
             {
-                case Enum_ILadUnitShape.H:
+                case Enum_ILadUnitShape.Input:
                     if (unit.Count == 0) return 1;
                     if (unit.Count == 1) return 1;
                     // Horizontal units are one cell wider than their count, except counts 0 and 1
                     // which stay at 1; e.g. Count 3 gives 4.
                     return unit.Count + 1;
 
-                case Enum_ILadUnitShape.V:
+                case Enum_ILadUnitShape.Output:
                     if (unit.Count == 0) return 1;
-                    if (unit.Type.E == Enum_ILadUnitType.C || unit.Type.E == Enum_ILadUnitType.D) return 1;
+                    if (unit.Type.E == Enum_ILadUnitType.C || unit.Type.E == Enum_ILadUnitType.OUTT) return 1;
                     return unit.Count + 1;
 
-                case Enum_ILadUnitShape.BLOCK:
+                case Enum_ILadUnitShape.OutputRect:
                     // DFUN blocks take the type's fixed width instead of growing with Count.
-                    if (unit.Type.E == Enum_ILadUnitType.DFUN) return unit.Type.DefaultWidth;
+                    if (unit.Type.E == Enum_ILadUnitType.LibFunc) return unit.Type.DefaultWidth;
                     return unit.Count + 1;
 
             }
@@ -128,7 +125,7 @@ namespace Draverio.View.GXWorks3
         /// </returns>
         public int GetPreferredHeight(ILadUnit unit)
         {
-            if (unit.Type.E == Enum_ILadUnitType.DFUN) return unit.Type.DefaultHeight;
+            if (unit.Type.E == Enum_ILadUnitType.LibFunc) return unit.Type.DefaultHeight;
 
             return 1;
         }
@@ -193,7 +190,7 @@ namespace Draverio.View.GXWorks3
                             {
                                 w2 += maxX - 2;
                             }
-                            else if (net.GetR(w2 - w + 1, w2 - 1, y0 - 1, y0 - 1).FirstOrDefault(hit => hit.Type.E == Enum_ILadUnitType.B) != null)
+                            else if (net.GetR(w2 - w + 1, w2 - 1, y0 - 1, y0 - 1).FirstOrDefault(hit => hit.Type.E == Enum_ILadUnitType.程序结束_可读取) != null)
                             {
                                 w2 += maxX - 2;
                             }

@@ -426,7 +426,7 @@ namespace Draverio.Common
         void GXW3UnitSelect(string name, IList<string> texts);
         void GXW3PasteMore(IEnumerable<Programs.Ladders.ILadUnit> units);
         void GXW3Comment(string name, IList<string> texts);
-        void GXW3LineComment(Programs.Ladders.ILadNet net);
+        void GXW3LineComment(Programs.Ladders.ILadNet net, bool aigen);
         Translators.GX.IGXUnconvertedData GXUnconvertedData(IProject pro);
         /// <summary>
         /// Must be paired with NoticeBusyBackworkEnd.

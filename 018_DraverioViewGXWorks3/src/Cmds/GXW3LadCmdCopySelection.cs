@@ -195,7 +195,7 @@ namespace Draverio.View.GXWorks3.Cmds
                 unit.Y -= deltas[unit.Parent.ID - parent1.ID];
             }
             byte[] datas_Save = ms_save.ToArray();
-            ClipboardHelper.SetData(Enum_ClipboardDataType.Ladder, datas_Save);
+            ClipboardHelper.SetData(Enum_ClipboardDataType.GXW3_ProgramData, datas_Save);
             return new GXW3LadCmdEmpty(this.gxw_parent).Redo();
         }
     }

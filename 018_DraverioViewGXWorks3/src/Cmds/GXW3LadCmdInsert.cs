@@ -119,7 +119,7 @@ namespace Draverio.View.GXWorks3.Cmds
                     if (unit != null && unit.Tick0 != tick)
                     {
                         unit.Tick0 = tick;
-                        if (unit.Type.E != Enum_LadUnitType.age_OutputHook)
+                        if (unit.Type.E != Enum_ILadUnitType.HLINE)
                         {
                             maxX = Math.Min(maxX, unit.X);
                         }

@@ -68,7 +68,7 @@ namespace Draverio.View.GXWorks3.Cmds
         protected override void _GatherReport(LadCmdReport rep)
         {
             base._GatherReport(rep);
-            rep.E |= Enum_ILadCmdReport.rerender_net;
+            rep.E |= Enum_ILadCmdReport.Lad;
             rep.Add(this.net);
         }
     }

@@ -90,7 +90,7 @@ namespace Draverio.View.GXWorks3.Cmds
         {
             // Drawing up from row 0 would leave the network, so it either grows it by a row or
             // joins it with the one above.
-            if (this.dir == Enum_ILadDirect.up && this.y == 0)
+            if (this.dir == Enum_ILadDirect.Up && this.y == 0)
             {
                 // The first network, one with a comment, or one at or before the start of its SFC
                 // block must not be merged upward; a row is added instead and the line drawn from
@@ -121,7 +121,7 @@ namespace Draverio.View.GXWorks3.Cmds
                     return group.Redo();
                 }
             }
-            else if (this.dir == Enum_ILadDirect.down && this.y == this.net.Height - 1)
+            else if (this.dir == Enum_ILadDirect.Down && this.y == this.net.Height - 1)
             {
                 // The last network, a next network with a comment, or one at the end of the SFC
                 // block is not merged downward; a row is added below instead.

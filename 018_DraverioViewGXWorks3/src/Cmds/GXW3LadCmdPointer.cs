@@ -61,7 +61,7 @@ namespace Draverio.View.GXWorks3.Cmds
             if (this.net.ID > 0)
             {
                 _net = this.parent.Nets[this.net.ID - 1];
-                _unit_K = _net.GetAll().FirstOrDefault((_unit) => _unit.Type.E == Enum_ILadUnitType.pointer) as LadUnit;
+                _unit_K = _net.GetAll().FirstOrDefault((_unit) => _unit.Type.E == Enum_ILadUnitType.LBL) as LadUnit;
             }
             if (_unit_K != null)
             {
@@ -84,7 +84,7 @@ namespace Draverio.View.GXWorks3.Cmds
             {
                 LadCmdN _cmdn = new LadCmdN(this.parent);
                 _net = new LadNet(this.parent);
-                _unit_K = LadUnit.Create(_net, LadUnitType.Get(Enum_ILadUnitType.pointer));
+                _unit_K = LadUnit.Create(_net, LadUnitType.Get(Enum_ILadUnitType.LBL));
                 _unit_K[0].Text = _ptr;
                 // The pointer sits at column 7 after seven horizontal lines on row 0, forming the
                 // header rung.

@@ -84,7 +84,7 @@ namespace Draverio.View.GXWorks3.Cmds
         {
             base._GatherReport(rep);
             // Reported as a single record, so the whole group undoes as one step.
-            rep.E |= Enum_ILadCmdReport.SingleRecord;
+            rep.E |= Enum_ILadCmdReport.Lad;
             rep.Add(net);
         }
     }

@@ -6,15 +6,11 @@ using Draverio.Common;
 using Draverio.Common.Maths;
 using Draverio.Core;
 using Draverio.Core.Programs.Ladders;
-using Draverio.Core.Programs.Ladders.LadCompileds;
 using Draverio.Core.Programs.Ladders.Cmds;
 
 using ILadCmd = Draverio.Common.Programs.Ladders.ILadCmd;
 using ILadNet = Draverio.Common.Programs.Ladders.ILadNet;
 using ILadUnit = Draverio.Common.Programs.Ladders.ILadUnit;
-using ILadBox = Draverio.Common.Programs.Ladders.ILadBox;
-using ILadSpan = Draverio.Common.Programs.Ladders.ILadSpan;
-using ILadItem = Draverio.Common.Programs.Ladders.ILadItem;
 
 namespace Draverio.View.GXWorks3.Cmds
 {

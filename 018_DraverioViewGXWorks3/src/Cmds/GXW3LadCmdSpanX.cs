@@ -2,15 +2,11 @@ using Draverio.Common;
 using Draverio.Common.Maths;
 using Draverio.Core;
 using Draverio.Core.Programs.Ladders;
-using Draverio.Core.Programs.Ladders.LadCompileds;
 using Draverio.Core.Programs.Ladders.Cmds;
 
 using ILadCmd = Draverio.Common.Programs.Ladders.ILadCmd;
 using ILadNet = Draverio.Common.Programs.Ladders.ILadNet;
 using ILadUnit = Draverio.Common.Programs.Ladders.ILadUnit;
-using ILadBox = Draverio.Common.Programs.Ladders.ILadBox;
-using ILadSpan = Draverio.Common.Programs.Ladders.ILadSpan;
-using ILadItem = Draverio.Common.Programs.Ladders.ILadItem;
 using Enum_ILadDirect = Draverio.Common.Programs.Ladders.Enum_ILadDirect;
 
 namespace Draverio.View.GXWorks3.Cmds

@@ -4,9 +4,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Media;
 using Draverio.Common.Programs.Ladders;
-using LDG = Draverio.Common.Programs.Ladders.Graphs;
 using View = Draverio.View.GXWorks3;
-using MView = Draverio.Common.Programs.Ladders.MLadViews;
 
 namespace Draverio.View.GXWorks3.Drawings
 {
@@ -426,7 +424,7 @@ namespace Draverio.View.GXWorks3.Drawings
             bool showcomment = false;
             // In under-comment mode each row's CommentHeight is added to both the rect height and
             // the running offset.
-            if ((((MLadViewNetAlignment)lad.ShowMode) & MLadViewNetAlignment.UnderComment) != 0)
+            if ((lad.ShowMode & Enum_ShowMode.Comment) != 0)
                 showcomment = true;
 
             // commentglobalyoffset.
@@ -536,7 +534,7 @@ namespace Draverio.View.GXWorks3.Drawings
                     // Falls back to white when the background brush is not a SolidColorBrush.
                     item.BackgroundColor = (GXW3LadItemView.Brush_Background as SolidColorBrush)?.Color ?? Colors.White;
                     item.CalcRect();
-                    item.FlowDirection = Draverio.Common.UI.MScrollFlowDirection.WestToEast;
+                    item.FlowDirection = Draverio.Common.UI.MScrollFlowDirection.LeftToRight;
                     // Takes the mask's current speed, so rows added while aborting also sweep at
                     // the aborting speed.
                     item.FlowVelocity = this.FlowVelocity;

@@ -1,8 +1,6 @@
 using System.Windows;
 using Draverio.Common.Programs.Ladders;
-using LDG = Draverio.Common.Programs.Ladders.Graphs;
 using View = Draverio.View.GXWorks3;
-using MView = Draverio.Common.Programs.Ladders.MLadViews;
 
 namespace Draverio.View.GXWorks3.Drawings
 {

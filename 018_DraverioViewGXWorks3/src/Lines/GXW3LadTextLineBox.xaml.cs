@@ -433,7 +433,7 @@ namespace Draverio.View.GXWorks3.Lines
             {
                 this.UnitNameMatchList = new List<GXW3LadTextLineUnitMatch>();
             }
-            else if (this.UnitType != null && this.UnitType.E != GXW3UnitFormType.IDENTIFIER)
+            else if (this.UnitType != null && this.UnitType.E != Enum_GXW3LadTextLineUnitType.NULL)
             {
                 this.UnitNameMatchList = new List<GXW3LadTextLineUnitMatch>();
             }
@@ -459,10 +459,10 @@ namespace Draverio.View.GXWorks3.Lines
         /// <summary>
         /// SelectionStart is set first so that SelectionLength counts from the new start.
         /// </summary>
-        public void SelectRange(int caretindex, int caretlength)
+        public void SelectRange(int start, int count)
         {
-            this.TX_Text.SelectionStart = caretindex;
-            this.TX_Text.SelectionLength = caretlength;
+            this.TX_Text.SelectionStart = start;
+            this.TX_Text.SelectionLength = count;
         }
 
         public event RoutedEventHandler Yes;

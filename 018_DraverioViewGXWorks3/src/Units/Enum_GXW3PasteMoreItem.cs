@@ -1,4 +1,3 @@
-using Binarys = Draverio.Common.Binarys;
 
 namespace Draverio.View.GXWorks3.Units
 {

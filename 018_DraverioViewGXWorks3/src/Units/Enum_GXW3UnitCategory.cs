@@ -1,5 +1,4 @@
 using System;
-using Binarys = Draverio.Common.Binarys;
 
 namespace Draverio.View.GXWorks3.Units
 {

@@ -1,4 +1,3 @@
-using Draverio.Common.Data;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -26,8 +26,9 @@ namespace Draverio.View.GXWorks3.Units
         }
 
         // 公开属性
+        // Without a row item this is an empty row (no parent, no elements).
         public GXW3UnitList3Item Core
-            => DataContext is GXW3UnitList3Item ? (GXW3UnitList3Item)DataContext : null;
+            => DataContext is GXW3UnitList3Item ? (GXW3UnitList3Item)DataContext : default(GXW3UnitList3Item);
 
         // 公开静态字段
         public static double ItemWidth = 120;
@@ -94,13 +95,13 @@ namespace Draverio.View.GXWorks3.Units
                 // reset all share one icon.
                 switch (ndl.OriginType.E)
                 {
-                    case Enum_ILadUnitType.X_LD:
+                    case Enum_ILadUnitType.LD:
                         if (ndl.Logic == Enum_GXW3UnitLogic.Or)
                             src = GXW3UnitFormatView1.Icon_OR;
                         else
                             src = GXW3UnitFormatView1.Icon_LD;
                         break;
-                    case Enum_ILadUnitType.X_LDI:
+                    case Enum_ILadUnitType.LDI:
                         if (ndl.Logic == Enum_GXW3UnitLogic.Or)
                             src = GXW3UnitFormatView1.Icon_ORI;
                         else
@@ -130,9 +131,9 @@ namespace Draverio.View.GXWorks3.Units
                         else
                             src = GXW3UnitFormatView1.Icon_LDFI;
                         break;
-                    case Enum_ILadUnitType.Y_Out:
-                    case Enum_ILadUnitType.SP_SET:
-                    case Enum_ILadUnitType.SP_RST:
+                    case Enum_ILadUnitType.OUT:
+                    case Enum_ILadUnitType.SET:
+                    case Enum_ILadUnitType.RST:
                         src = GXW3UnitFormatView1.Icon_OUT;
                         break;
                 }

@@ -390,14 +390,14 @@ namespace Draverio.View.GXWorks3.Units
       {
         switch (vt.E)
         {
-          case Enum_IValBaseType.B:
+          case Enum_IValBaseType.LB:
           case Enum_IValBaseType.X:
           case Enum_IValBaseType.Y:
           case Enum_IValBaseType.TS:
           case Enum_IValBaseType.TC:
           case Enum_IValBaseType.CS:
           case Enum_IValBaseType.CC:
-          case Enum_IValBaseType.SB:
+          case Enum_IValBaseType.SM:
             SP_Bool.Children.Add(new SoftElementBox() { ValType = vt });
             break;
           case Enum_IValBaseType.D:
@@ -406,13 +406,13 @@ namespace Draverio.View.GXWorks3.Units
           case Enum_IValBaseType.M:
           case Enum_IValBaseType.T:
           case Enum_IValBaseType.C:
-          case Enum_IValBaseType.TN:
+          case Enum_IValBaseType.TV:
           case Enum_IValBaseType.SW:
-          case Enum_IValBaseType.CN:
+          case Enum_IValBaseType.CV:
             SP_Word.Children.Add(new SoftElementBox() { ValType = vt });
             break;
-          case Enum_IValBaseType.DH:
-          case Enum_IValBaseType.DK:
+          case Enum_IValBaseType.H:
+          case Enum_IValBaseType.K:
             SP_Const.Children.Add(new SoftElementBox() { ValType = vt });
             break;
         }
@@ -431,7 +431,7 @@ namespace Draverio.View.GXWorks3.Units
       {
         // Unlike the grid view, the flat list hides types whose IsUsed is false.
         case ViewModes.List1:
-          if (SelectedCategory == null || SelectedCategory.E == Enum_GXW3UnitCategory.Null)
+          if (SelectedCategory == null || SelectedCategory.E == Enum_GXW3UnitCategory.All)
           {
             // List 不选择项目时，默认显示所有有效项目（部分数据不需要显示）
             List1 = GXW3LadCore.UnitList.Where(uf => uf.OriginType.IsUsed).ToList();
@@ -447,7 +447,7 @@ namespace Draverio.View.GXWorks3.Units
           break;
         // The tree gets a fresh root holding either every category or just the selected one.
         case ViewModes.Tree:
-          if (SelectedCategory == null || SelectedCategory.E == Enum_GXW3UnitCategory.Null)
+          if (SelectedCategory == null || SelectedCategory.E == Enum_GXW3UnitCategory.All)
           {
             GXW3UnitTreeList root0 = new GXW3UnitTreeList();
             foreach (GXW3UnitCategory uc in GXW3LadCore.UnitTreeList.Items)
@@ -476,7 +476,7 @@ namespace Draverio.View.GXWorks3.Units
       GXW3UnitList3 root = new GXW3UnitList3(List3RowCapacity);
       if (ViewMode == ViewModes.List3)
       {
-        if (SelectedCategory == null || SelectedCategory.E == Enum_GXW3UnitCategory.Null)
+        if (SelectedCategory == null || SelectedCategory.E == Enum_GXW3UnitCategory.All)
         {
           // List 不选择项目时，默认显示所有项目
           root.Items.AddRange(GXW3LadCore.UnitList);

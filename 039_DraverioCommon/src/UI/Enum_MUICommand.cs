@@ -2145,5 +2145,30 @@ namespace Draverio.Common.UI
         Lad_Insert_U_Branch,
         Lad_Insert_U_Jump,
         Lad_Insert_U_Label,
+        // The grid ladder editor's commands that no member above means: the commands its view
+        // binds, those its core answers and those it refuses while AI generation runs
+        // (018 Draverio.View.GXWorks3)
+        VehicleLadOper_MarkRemove, VehicleLadOper_MarkRemoveLine, VehicleLadOper_BoxCover, VehicleLadOper_CopyCover, VehicleLadOper_IntoBoxString, VehicleLadOper_IntoBoxData,
+        VehicleLadOper_GXW3RenewPointer, VehicleLadOper_CategoryRenewPointer, VehicleLayOper_InsNextMemberAdd, VehicleLayOper_NetInsNextAdd, VehicleLayOper_ColInsInsAdd, VehicleLayOper_ColInsNextAdd,
+        VehicleLayOper_NetInsNextAddLine, UICtrl_ProcessSelectOpenLadURL, UICtrl_ProcessSelectOpenPouURL, UICtrl_ProcessSelectCloseProgram, VehicleLadOper_Reserved0, VehicleLadOper_Reserved1,
+        VehicleLadOper_Reserved2, UICtrl_上下文绑定打开, UICtrl_上下文绑定关闭, UICtrl_上下文绑定刷新, UICtrl_上下文绑定复制查找离开的查找, Edit_Times,
+        Edit_Divide, Edit_Cross, Edit_CohLeft, Edit_CohRight, Edit_Break, Edit_Contact0,
+        Edit_Set, Edit_Rst, Edit_ResetTimer, Edit_ResetCounter, Edit_Coil, Edit_Pulse,
+        Edit_NotPulse, Edit_OutputNot, Edit_PulseNot, Edit_NotPulseNot, Edit_LeftPower, Edit_Fwd,
+        Edit_Rev, Edit_NotUpdatePulse, Edit_NotDowndatePulse, Edit_CompareEqual, Edit_CompareLess, Edit_CompareLessEqual,
+        Edit_CompareGreat, Edit_CompareGreatEqual, Edit_Divider, Edit_Function, Edit_RightPower, Edit_Comment,
+        Edit_LineCommentMulti, Edit_NetComment, Edit_Reselect, Edit_ChangeUnit, Edit_ChangeUnitWide, Edit_ChangeUnitTall,
+        Edit_ChangeUnitWideTall, Edit_NotUpdatePulseRl, Edit_NotDowndatePulseRl, Edit_NotSet, Edit_RetCoil, Edit_NotRet,
+        Edit_NotRetCoil, Edit_NotCompareEqual, Edit_NotCompareLess, Edit_NotCompareLessEqual, Edit_NotCompareGreat, Edit_NotCompareGreatEqual,
+        Edit_SetPlace, Edit_RstPlace, Edit_NotSetPlace, Edit_NotRstPlace, JumpToLabel, Or,
+        Ori, Orp, Orf, Ldpi, Ldfi, Orpi,
+        Orfi, Andp, Andf, Andpi, Andfi, Instruction,
+        DeleteHLine, LineDraw, Comment, Statement, LineDelete, Note,
+        InlineSt, Ldnot, ZoomReset, InsertNop, DeleteNop, ChangeDevice,
+        ReadMode, WriteMode, MonitorMode, SearchNext, SearchPrevious, CrossReference,
+        DeviceList, Convert, ConvertAll, ConvertOnline, ConvertRebuildAll, CheckSyntax,
+        CheckProgram, CheckDoubleCoil, CheckParameter, ShowStatement, SelectStatusUp, SelectStatusDown,
+        SelectStatusLeft, SelectStatusRight, ShowNote, ShowDeviceComment, ShowLabelComment, ShowAlias,
+        ForceOn, ForceOff, ForceToggle,
     }
 }

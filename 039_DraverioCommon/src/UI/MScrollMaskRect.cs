@@ -85,6 +85,14 @@ namespace Draverio.Common.UI
         }
 
         /// <summary>
+        /// Redraws at the current rect and time, for a mask that moved its rects.
+        /// </summary>
+        public void UpdateRender()
+        {
+            Render();
+        }
+
+        /// <summary>
         /// Draws the part not yet swept: the band (clear to solid) behind the front, then the
         /// solid cover up to the far end.
         /// </summary>

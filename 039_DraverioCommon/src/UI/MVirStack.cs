@@ -185,8 +185,13 @@ namespace Draverio.Common.UI
             if (d is MVirStack v_Ins)
             {
                 v_Ins.OnXChanged(e);
+                v_Ins.XChanged?.Invoke(v_Ins, e);
             }
         }
+        /// <summary>
+        /// Raised after every change of the first visible column, also while the scroll bar moves it.
+        /// </summary>
+        public event DependencyPropertyChangedEventHandler XChanged;
         protected virtual void OnXChanged(DependencyPropertyChangedEventArgs e)
         {
             if (this.ItemProvider == null)
@@ -236,8 +241,13 @@ namespace Draverio.Common.UI
             if (d is MVirStack v_Ins)
             {
                 v_Ins.OnYChanged(e);
+                v_Ins.YChanged?.Invoke(v_Ins, e);
             }
         }
+        /// <summary>
+        /// Raised after every change of the first visible row, also while the scroll bar moves it.
+        /// </summary>
+        public event DependencyPropertyChangedEventHandler YChanged;
         protected virtual void OnYChanged(DependencyPropertyChangedEventArgs e)
         {
             if (this.ItemProvider == null)

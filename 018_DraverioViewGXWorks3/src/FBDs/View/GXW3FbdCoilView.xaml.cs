@@ -79,7 +79,7 @@ namespace Draverio.View.GXWorks3.FBDs.View
 
 			// The font entry is cloned so that scaling FontSize below leaves the shared entry
 			// untouched.
-			var fu = Common.App.FS[ Common.UI.Fonts.Enum_FontUsage.UI, Common.UI.Fonts.Enum_FontStatus.Normal ].Clone();
+			var fu = Common.App.FS[ Common.UI.Fonts.Enum_FontUsage.FbdUnit, Common.UI.Fonts.Enum_FontStatus.Normal ].Clone();
 
 			PathGeometry g = new PathGeometry();
 

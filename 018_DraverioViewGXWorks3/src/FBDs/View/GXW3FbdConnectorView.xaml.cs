@@ -72,7 +72,7 @@ namespace Draverio.View.GXWorks3.FBDs.View
 			} // if
 
 			// The clone keeps the FontSize scaling from changing the shared font entry.
-			var fu = Common.App.FS[ Common.UI.Fonts.Enum_FontUsage.UI, Common.UI.Fonts.Enum_FontStatus.Normal ].Clone();
+			var fu = Common.App.FS[ Common.UI.Fonts.Enum_FontUsage.FbdUnit, Common.UI.Fonts.Enum_FontStatus.Normal ].Clone();
 
 			this.Width = GXW3FbdView.UnitWidth * core.Width;
 			this.Height = GXW3FbdView.UnitHeight * core.Height;

@@ -74,7 +74,7 @@ namespace Draverio.View.GXWorks3.FBDs.View
 			} // if
 
 			// Cloning the font entry keeps the scaling below from altering the shared setting.
-			var fu = Common.App.FS[ Common.UI.Fonts.Enum_FontUsage.UI, Common.UI.Fonts.Enum_FontStatus.Normal ].Clone();
+			var fu = Common.App.FS[ Common.UI.Fonts.Enum_FontUsage.FbdUnit, Common.UI.Fonts.Enum_FontStatus.Normal ].Clone();
 
 			PathGeometry g = new PathGeometry();
 
@@ -139,8 +139,8 @@ namespace Draverio.View.GXWorks3.FBDs.View
 			switch( core.Type?.E )
 			{
 				case Common.Programs.Ladders.Enum_ILadUnitType.A:
-				case Common.Programs.Ladders.Enum_ILadUnitType.PN:
-				case Common.Programs.Ladders.Enum_ILadUnitType.LDN_ANB:
+				case Common.Programs.Ladders.Enum_ILadUnitType.LDIIM:
+				case Common.Programs.Ladders.Enum_ILadUnitType.LDPI:
 				case Common.Programs.Ladders.Enum_ILadUnitType.PLS:
 				{
 					PathFigure pf = new PathFigure();
@@ -153,8 +153,8 @@ namespace Draverio.View.GXWorks3.FBDs.View
 			} // switch
 			switch( core.Type?.E )
 			{
-				case Common.Programs.Ladders.Enum_ILadUnitType.N:
-				case Common.Programs.Ladders.Enum_ILadUnitType.PN:
+				case Common.Programs.Ladders.Enum_ILadUnitType.LDIM:
+				case Common.Programs.Ladders.Enum_ILadUnitType.LDIIM:
 				{
 					PathFigure pf = new PathFigure();
 					pf.StartPoint = new Point( ( lx + rx ) / 2, ws + 2 );
@@ -165,8 +165,8 @@ namespace Draverio.View.GXWorks3.FBDs.View
 			} // switch
 			switch( core.Type?.E )
 			{
-				case Common.Programs.Ladders.Enum_ILadUnitType.LD_ANB:
-				case Common.Programs.Ladders.Enum_ILadUnitType.LDN_ANB:
+				case Common.Programs.Ladders.Enum_ILadUnitType.LDP:
+				case Common.Programs.Ladders.Enum_ILadUnitType.LDPI:
 				{
 					// The vertical bar plus a chevron at its top form an upward arrow 8 px wide,
 					// with its tip 2 px inside ws.
@@ -184,7 +184,7 @@ namespace Draverio.View.GXWorks3.FBDs.View
 			} // switch
 			switch( core.Type?.E )
 			{
-				case Common.Programs.Ladders.Enum_ILadUnitType.PF:
+				case Common.Programs.Ladders.Enum_ILadUnitType.LDF:
 				case Common.Programs.Ladders.Enum_ILadUnitType.PLS:
 				{
 					// Same bar as above, but the chevron sits at the bottom, giving a downward

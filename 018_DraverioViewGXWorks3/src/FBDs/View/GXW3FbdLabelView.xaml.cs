@@ -2,7 +2,6 @@ using Draverio.Common;
 using Draverio.Common.UI;
 using System.Windows;
 using System.Windows.Controls;
-using static Draverio.Common.Format;
 using Draverio.Common.UI.Fonts;
 using Draverio.View.GXWorks3.FBDs.Core;
 using Draverio.View.GXWorks3.FBDs.Core.Objects;
@@ -46,7 +45,7 @@ namespace Draverio.View.GXWorks3.FBDs.View
 			}
 			// Clone before scaling so the shared font entry is not changed for every other user of
 			// it.
-			var font = App.FS[Enum_FontUsage.UIText, Enum_FontStatus.Normal].Clone();
+			var font = App.FS[Enum_FontUsage.FbdUnit, Enum_FontStatus.Normal].Clone();
 			this.Width = GXW3FbdView.UnitWidth * coreValue.Width;
 			this.Height = GXW3FbdView.UnitHeight * coreValue.Height;
 			// Grid coordinates become pixels on the parent canvas, so this view must be a direct

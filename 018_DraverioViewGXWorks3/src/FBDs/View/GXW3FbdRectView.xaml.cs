@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using static Draverio.Common.Format;
 using Draverio.Common.UI.Fonts;
 using Draverio.View.GXWorks3.FBDs.Core;
 using Draverio.View.GXWorks3.FBDs.Core.Objects;
@@ -51,7 +50,7 @@ namespace Draverio.View.GXWorks3.FBDs.View
 
 		protected void ApplyText(TextBlock tl, string text, int grid_row, int grid_column)
 		{
-			var font = App.FS[Enum_FontUsage.UIText, Enum_FontStatus.Normal].Clone();
+			var font = App.FS[Enum_FontUsage.FbdUnit, Enum_FontStatus.Normal].Clone();
 			font.FontSize *= GXW3FbdView.Scale;
 			font.Apply(tl);
 			tl.Text = text;

@@ -2,7 +2,6 @@ using Draverio.Common.UI;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using static Draverio.Common.Format;
 using Draverio.Common.UI.Fonts;
 using Draverio.View.GXWorks3.FBDs.Core;
 using Draverio.View.GXWorks3.FBDs.Core.Objects;

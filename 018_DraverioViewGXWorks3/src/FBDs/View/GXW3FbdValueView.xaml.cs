@@ -1,9 +1,7 @@
 using Draverio.Common;
 using Draverio.Common.UI.Fonts;
-using Draverio.Common.UI.Util;
 using Draverio.View.GXWorks3.FBDs.Core;
 using Draverio.View.GXWorks3.FBDs.Core.Objects;
-using Draverio.View.UI.Utils;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -69,7 +67,7 @@ namespace Draverio.View.GXWorks3.FBDs.View
             }
             // Clone so that scaling FontSize below changes only this copy and never the shared
             // font from App.FS, which every value view reads.
-            var font = App.FS[Enum_FontUsage.FBDs_Text].Clone();
+            var font = App.FS[Enum_FontUsage.FbdUnit].Clone();
 
             // Grid units convert to pixels here; a value spanning 3 columns at a UnitWidth of 20
             // gets Width 60. The view size and canvas position always come from the same

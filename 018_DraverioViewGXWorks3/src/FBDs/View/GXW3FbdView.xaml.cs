@@ -1,9 +1,7 @@
 using Draverio.Common;
 using Draverio.Common.Maths;
-using Draverio.Common.UI.Util;
 using Draverio.View.GXWorks3.FBDs.Core;
 using Draverio.View.GXWorks3.FBDs.Core.Objects;
-using Draverio.View.UI.Utils;
 using System;
 using System.Collections.Generic;
 using System.Linq;

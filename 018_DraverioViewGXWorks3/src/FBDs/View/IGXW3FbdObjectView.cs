@@ -5,15 +5,12 @@ using System.Windows.Controls.Primitives;
 
 using Draverio.Common;
 using Draverio.Common.Maths;
-using Draverio.Common.Extends;
 
 using Draverio.Core;
 
 using Draverio.Core.Programs;
 using Draverio.Core.Programs.Ladders;
 using Draverio.Core.Programs.Ladders.Cmds;
-using Draverio.Core.Programs.Ladders.LadCompileds;
-using Draverio.Core.FBDs.Cmds;
 using FbdObject = Draverio.View.GXWorks3.FBDs.Core.GXW3FbdObject;
 
 namespace Draverio.View.GXWorks3.FBDs.View

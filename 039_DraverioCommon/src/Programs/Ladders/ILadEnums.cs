@@ -1168,6 +1168,18 @@ namespace Draverio.Common.Programs.Ladders
         INFO,
         INFO_16,
         INFO_32,
+        // 018: the grid ladder editor's instructions and marks that no member above means (its
+        // catalogue, the program-end marks its layout passes over, the FBD contact marks)
+        Coil_S, 程序结束_不可读取, 程序结束_可读取, 线圈_复位_通过编机, SETRESET, 线圈_输出点不可使用, 线圈_加密线圈, 线圈_直接输出,
+        反向DP_不支持_不显示状态转移符号, SF, RSTSF, PAUSESF, 位比较_等于, 位比较_不等, 位比较_大于等于, 位比较_小于等于,
+        位比较_大于, 位比较_小于, 字符串比较_大于等于, 字符串比较_小于等于, 字符串比较_大于, 字符串比较_小于, 长浮点比较_等于, 长浮点比较_不等,
+        长浮点比较_大于等于, 长浮点比较_小于等于, 长浮点比较_大于, 长浮点比较_小于, 带进位加法, 带借位减法, CML, DCML,
+        EDMOV, BXCH, INT2WORD, WORD2INT, FLT2DINT, DINT2DWORD, INT2DWORD, DWORD2INT,
+        DINT2WORD, WORD2DINT, 程序读取_运行选择迁移间隔_43, 程序读取_停止条件, 定时器_接点, STARTI, 定时器_计时器线圈_一毫秒, 定时器_高速累计计时器,
+        NDIS, NUNI, FEND, 结构体传送, 数据列操作_先进先出写入, 字符串操作_读入行_273, 字符串操作_读入行, 字符串操作_写出行,
+        FLTtoSTR, STRtoFLT, RSET, QDRSET, EDLIMIT, EDZONE, 日期和时间_运行时间比较, 日期和时间_天数计算,
+        日期和时间_写入时间差数据, 日期和时间_日历数据变换, 日期和时间_日历数据比较_265, 日期和时间_日历数据比较, 日期和时间_日历数据计算, 日期和时间_日历数据减算, DELTA, DDELTA,
+        DSPD, PatternCID,
         /// <summary>
         /// NULL is the last member and so has the highest implicit value. It marks "no
         /// instruction". Code that treats it as the end of the list depends on it staying last.

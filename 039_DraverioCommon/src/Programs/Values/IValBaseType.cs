@@ -27,6 +27,8 @@ namespace Draverio.Common.Programs.Values
 		E = 57, EW = 58, BCD = 59, ASCII = 60,
 		// The library's own and environment memory that 009's library memory editor leaves out
 		Lib = 61, Env = 62,
+		// 018: bit variables that the grid ladder editor's value box can only force
+		BOOL_VAR = 63, BOOL_VDB = 64,
 	}
   ///<summary> 信号のデータの種類を列挙します。 </summary>
 	public enum Enum_IValDataType

@@ -1,5 +1,3 @@
-using Draverio.Common.Conv.Values;
-using Draverio.Common.Data;
 using Draverio.View.GXWorks3.FBDs.Core.Objects;
 using Draverio.View.GXWorks3.FBDs.View;
 using System;

@@ -46,7 +46,7 @@ namespace Draverio.View.GXWorks3.FBDs.Core.Objects
 
         public override void Resize()
         {
-            var font = Draverio.Common.App.FS[Enum_FontUsage.FORM, Enum_FontStatus.NONE];
+            var font = Draverio.Common.App.FS[Enum_FontUsage.FbdUnit, Enum_FontStatus.Default];
             var font_size = font.FontSize * GXW3FbdView.Scale;
             var ftext = WPFExtends.GetFormattedText(text, font.Typeface,
                 font_size, font.Foreground);

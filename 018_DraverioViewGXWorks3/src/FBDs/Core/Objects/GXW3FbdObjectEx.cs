@@ -5,14 +5,8 @@ using System.Windows;
 using System.Windows.Media;
 using Draverio.Common;
 using Draverio.Common.Collection;
-using Draverio.Common.Data;
-using Draverio.Common.Datastreams;
-using Draverio.Common.Manages;
-using Draverio.Common.Modules;
 using Draverio.Common.Programs.Ladders;
-using Draverio.Common.Types;
 using Draverio.Common.UI.Fonts;
-using Draverio.Common.UI.Pens;
 using Draverio.View.GXWorks3.FBDs.View;
 
 namespace Draverio.View.GXWorks3.FBDs.Core.Objects
@@ -41,8 +35,8 @@ namespace Draverio.View.GXWorks3.FBDs.Core.Objects
 					ILadValType result = Type[i];
 					switch (result.E)
 					{
-						case Enum_ILadValType.V_SinglePort:
-						case Enum_ILadValType.V_DslotPort:
+						case Enum_ILadValType.In:
+						case Enum_ILadValType.InPtr:
 							list.Add(result);
 							break;
 					}
@@ -60,8 +54,8 @@ namespace Draverio.View.GXWorks3.FBDs.Core.Objects
 					ILadValType result = Type[i];
 					switch (result.E)
 					{
-						case Enum_ILadValType.V_ReturnValue:
-						case Enum_ILadValType.V_AdditionValue:
+						case Enum_ILadValType.Out:
+						case Enum_ILadValType.InOut:
 							list.Add(result);
 							break;
 					}
@@ -85,7 +79,7 @@ namespace Draverio.View.GXWorks3.FBDs.Core.Objects
 		}
 		public override void Resize()
 		{
-			FontUnit font = App.FS[Enum_FontUsage.PROGRAM_FIGURE_UNDER, Enum_FontStatus.NORMAL];
+			FontUnit font = App.FS[Enum_FontUsage.FbdComment, Enum_FontStatus.Normal];
 			double fsize = font.FontSize * GXW3FbdView.Scale;
 			var ins = GetInputs();
 			var outs = GetOutputs();

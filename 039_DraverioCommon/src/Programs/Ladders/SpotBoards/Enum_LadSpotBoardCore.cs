@@ -19,5 +19,10 @@ namespace Draverio.Common.Programs.Ladders.SpotBoards
 		ProjectManager = 5,
 		/// <summary>ネット受信情報ポップアップを開く。</summary>
 		Interaction = 6,
+		// 018: the boards of the grid ladder editor's AI generation and its two direct-ladder
+		// input helpers, which close on a click like Replace
+		AIGen = 7,
+		DlrSimple = 8,
+		DlrAdvanced = 9,
 	}
 }
