@@ -66,7 +66,7 @@ namespace Draverio.View.GXWorks3
                     // content selected, so typing replaces it.
                     var _item = hititem.Unit[0];
                     // 値の編集
-                    if (_item != null && _item.Type.Dat.E == Common.Programs.Values.Enum_IValDataType.Bit)
+                    if (_item != null && _item.Type.Dat.E == Common.Programs.Values.Enum_IValDataType.BOOL)
                     {
                         UI_BoolBox_Open(_item);
                     }
@@ -119,7 +119,7 @@ namespace Draverio.View.GXWorks3
                     // Operand number n, as counted for the line text, is Unit[n - 1].
                     var _item = hititem.Unit[hititem.IndexOfUnit - 1];
                     // 値の編集
-                    if (_item != null && _item.Type.Dat.E == Common.Programs.Values.Enum_IValDataType.Bit)
+                    if (_item != null && _item.Type.Dat.E == Common.Programs.Values.Enum_IValDataType.BOOL)
                     {
                         UI_BoolBox_Open(_item);
                     }

@@ -393,10 +393,7 @@ namespace Draverio.View.GXWorks3.Units
           case Enum_IValBaseType.LB:
           case Enum_IValBaseType.X:
           case Enum_IValBaseType.Y:
-          case Enum_IValBaseType.TS:
-          case Enum_IValBaseType.TC:
-          case Enum_IValBaseType.CS:
-          case Enum_IValBaseType.CC:
+          // The timer and counter contacts and coils are the T and C kinds, listed with the words.
           case Enum_IValBaseType.SM:
             SP_Bool.Children.Add(new SoftElementBox() { ValType = vt });
             break;

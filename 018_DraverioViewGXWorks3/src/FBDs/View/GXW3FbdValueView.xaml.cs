@@ -67,7 +67,7 @@ namespace Draverio.View.GXWorks3.FBDs.View
             }
             // Clone so that scaling FontSize below changes only this copy and never the shared
             // font from App.FS, which every value view reads.
-            var font = App.FS[Enum_FontUsage.FbdUnit].Clone();
+            var font = App.FS[Enum_FontUsage.FbdUnit, Enum_FontStatus.Normal].Clone();
 
             // Grid units convert to pixels here; a value spanning 3 columns at a UnitWidth of 20
             // gets Width 60. The view size and canvas position always come from the same
