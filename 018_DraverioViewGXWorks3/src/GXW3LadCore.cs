@@ -766,6 +766,9 @@ namespace Draverio.View.GXWorks3
             for (int rowindex = 0; rowindex < logicnet.Rows.Count(); rowindex++)
             {
                 GXW3LadRow row = logicnet.Rows[rowindex];
+                // The line-comment row above the net repeats line 0's positions; it holds no unit.
+                if (row is GXW3LadLineCommentRow)
+                    continue;
                 for (int rowselect = 0; rowselect < row.Count; rowselect++)
                 {
                     GXW3LadItem unit = row[rowselect];
@@ -2228,6 +2231,8 @@ namespace Draverio.View.GXWorks3
                         for (int gxwrowindex = 0; gxwrowindex < gxwnet.Rows.Count(); gxwrowindex++)
                         {
                             GXW3LadRow rowitem = gxwnet.Rows[gxwrowindex];
+                            if (rowitem is GXW3LadLineCommentRow)
+                                continue;
                             for (int rowitemindex = 0; rowitemindex < rowitem.Count; rowitemindex++)
                             {
                                 GXW3LadItem item = rowitem[rowitemindex];
