@@ -501,7 +501,7 @@ namespace Draverio.View.GXWorks3
                 bottom = insfc.GetY_Sfc2Old(Math.Min(bottom, insfc.YCount - 1));
             }
             report.X0 = UI_Main.X;
-            report.X1 = UI_Main.X + UI_Main.VW;
+            report.X1 = Math.Min(UI_Main.X + UI_Main.VW, core.Width - 1);
             report.N0 = core.Nets.Count;
             report.N1 = -1;
             for (int n = 0; n < core.Nets.Count; n++)

@@ -83,7 +83,7 @@ namespace Draverio.View.GXWorks3.Cmds
         protected override void _GatherReport(LadCmdReport rep)
         {
             base._GatherReport(rep);
-            // Reported as a single record, so the whole group undoes as one step.
+            // Reported as a change of this network's ladder.
             rep.E |= Enum_ILadCmdReport.Lad;
             rep.Add(net);
         }
