@@ -123,12 +123,12 @@ namespace Draverio.View.GXWorks3.Comments
 
             if (e.OldValue is LLM_WhatCanIDo old_todo)
             {
-                if (old_todo.E == Common.LLM.Gens.Enum_LLM_WhatCanIDo.ModifyIL) net.ModifyComment = this.Comment;
+                if (old_todo.E == Common.LLM.Gens.Enum_LLM_WhatCanIDo.ModifyILProgram) net.ModifyComment = this.Comment;
                 else net.Comment = this.Comment;
             }
             if (e.NewValue is LLM_WhatCanIDo new_todo)
             {
-                if (new_todo.E == Common.LLM.Gens.Enum_LLM_WhatCanIDo.ModifyIL) this.Comment = net.ModifyComment;
+                if (new_todo.E == Common.LLM.Gens.Enum_LLM_WhatCanIDo.ModifyILProgram) this.Comment = net.ModifyComment;
                 else this.Comment = net.Comment;
             }
         }
@@ -186,7 +186,7 @@ namespace Draverio.View.GXWorks3.Comments
             // Only these three kinds are offered, in enum declaration order, so the default
             // selection below is whichever of them is declared first.
             var enums = ((Common.LLM.Gens.Enum_LLM_WhatCanIDo[])Enum.GetValues(typeof(Common.LLM.Gens.Enum_LLM_WhatCanIDo))).Cast<Common.LLM.Gens.Enum_LLM_WhatCanIDo>()
-                .Where(_e => _e == Common.LLM.Gens.Enum_LLM_WhatCanIDo.NewIL || _e == Common.LLM.Gens.Enum_LLM_WhatCanIDo.ModifyIL || _e == Common.LLM.Gens.Enum_LLM_WhatCanIDo.PLC_Comment);
+                .Where(_e => _e == Common.LLM.Gens.Enum_LLM_WhatCanIDo.GenerateILProgram || _e == Common.LLM.Gens.Enum_LLM_WhatCanIDo.ModifyILProgram || _e == Common.LLM.Gens.Enum_LLM_WhatCanIDo.GenerateValueComments);
             this.AITodoList = enums.Select(_e => new LLM_WhatCanIDo(_e)).ToList();
             this.AITodo = this.AITodoList[0];
         }
@@ -247,9 +247,9 @@ namespace Draverio.View.GXWorks3.Comments
             {
                 // The list entry is replaced by a task object bound to this net. Kinds outside
                 // these three pass through unchanged.
-                case Common.LLM.Gens.Enum_LLM_WhatCanIDo.NewIL: { if (net != null) { todo = new LLM_GenerateILProgram(net); } } break;
-                case Common.LLM.Gens.Enum_LLM_WhatCanIDo.ModifyIL: { if (net != null) { todo = new LLM_ModifyILProgram(net); } } break;
-                case Common.LLM.Gens.Enum_LLM_WhatCanIDo.PLC_Comment: { if (net != null) { todo = new LLM_GenerateValueComments(net); } } break;
+                case Common.LLM.Gens.Enum_LLM_WhatCanIDo.GenerateILProgram: { if (net != null) { todo = new LLM_GenerateILProgram(net); } } break;
+                case Common.LLM.Gens.Enum_LLM_WhatCanIDo.ModifyILProgram: { if (net != null) { todo = new LLM_ModifyILProgram(net); } } break;
+                case Common.LLM.Gens.Enum_LLM_WhatCanIDo.GenerateValueComments: { if (net != null) { todo = new LLM_GenerateValueComments(net); } } break;
             }
             // Runs once the program sync for the net's ladder finishes, or at once when the net
             // has no parent. The QA history is built on the calling thread; only the rest is
@@ -304,7 +304,7 @@ namespace Draverio.View.GXWorks3.Comments
             // end action fires.
             if (net?.Parent != null)
             {
-                var task = new Core.Programs.Syncs.ProgramSyncTask(Enum_IProgramSyncTask.GXW3)
+                var task = new Core.Programs.Syncs.ProgramSyncTask(Enum_IProgramSyncTask.Convert)
                 {
                     Lad = net.Parent,
                     Progress = null,

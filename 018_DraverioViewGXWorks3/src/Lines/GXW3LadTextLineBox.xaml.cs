@@ -323,12 +323,12 @@ namespace Draverio.View.GXWorks3.Lines
             if (bottom >= parent.ActualHeight / 2.0)
             {
                 Canvas.SetTop(this, this.PlacementRectange.Bottom);
-                DockPanel.SetDock(this.UI_Popup, Dock.Bottom);
+                DockPanel.SetDock(this.UI_Popup, System.Windows.Controls.Dock.Bottom);
             }
             else
             {
                 Canvas.SetTop(this, this.PlacementRectange.Top - this.ActualHeight);
-                DockPanel.SetDock(this.UI_Popup, Dock.Top);
+                DockPanel.SetDock(this.UI_Popup, System.Windows.Controls.Dock.Top);
             }
         }
 

@@ -743,6 +743,7 @@ namespace Draverio.Common.Programs.Ladders
 
         int ID { set; get; }
         string Comment { set; get; }
+        string ModifyComment { set; get; }
 
         int Width { set; get; }
         int Height { set; get; }

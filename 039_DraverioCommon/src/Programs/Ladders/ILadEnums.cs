@@ -1293,7 +1293,7 @@ namespace Draverio.Common.Programs.Ladders
         // 018: the grid ladder editor's instructions and marks that no member above means (its
         // catalogue, the program-end marks its layout passes over, the FBD contact marks)
         Coil_S, 程序结束_不可读取, 程序结束_可读取, 线圈_复位_通过编机, SETRESET, 线圈_输出点不可使用, 线圈_加密线圈, 线圈_直接输出,
-        反向DP_不支持_不显示状态转移符号, SF, RSTSF, PAUSESF, 位比较_等于, 位比较_不等, 位比较_大于等于, 位比较_小于等于,
+        反向DP_不支持_不显示状态转移符号, RSTSF, PAUSESF, 位比较_等于, 位比较_不等, 位比较_大于等于, 位比较_小于等于,
         位比较_大于, 位比较_小于, 字符串比较_大于等于, 字符串比较_小于等于, 字符串比较_大于, 字符串比较_小于, 长浮点比较_等于, 长浮点比较_不等,
         长浮点比较_大于等于, 长浮点比较_小于等于, 长浮点比较_大于, 长浮点比较_小于, 带进位加法, 带借位减法, CML, DCML,
         EDMOV, BXCH, INT2WORD, WORD2INT, FLT2DINT, DINT2DWORD, INT2DWORD, DWORD2INT,

@@ -154,14 +154,6 @@ namespace Draverio.Common.Programs.Ladders
 		void DisplayAIGenerated(ILadNet net, Int32Rect wnd, string comment);
 		void DisplayAIGenerated(ILadNet net, Int32Rect wnd, string comment, Converts.Logics.ILogicDoubleFlower logicflower);
 	}
-	/// <summary>
-	/// How the ladder editor shows the AI's networks: a new program generated, or faulty units fixed.
-	/// </summary>
-	public enum Enum_LadViewAIGeneration
-	{
-		Generate,
-		Fix,
-	}
 	/// <summary>回路図エディタの閉鎖対象表</summary>
 	public interface ILadViewItem
 	{
