@@ -8,7 +8,7 @@ using System.Windows.Data;
 
 namespace Draverio.View.MotionControls.Axis
 {
-	using Draverio.Common.App;
+	using static Draverio.Common.App;
 
 	/// <summary>
 	/// MCAxisMonitorView.xaml の相互作用ロジック

@@ -1,7 +1,5 @@
-using Draverio.Common.MessageService;
 using Draverio.Common.MotionControls.LadderAxis;
 using Draverio.Common.UI;
-using Draverio.Common.Utils;
 using System;
 using System.Windows;
 using System.Windows.Controls;

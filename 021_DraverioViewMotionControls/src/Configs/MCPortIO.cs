@@ -1,8 +1,5 @@
 using System.Windows;
 
-using Config = Draverio.Common.Packs.Configs.IConfigLive;
-using Draverio.Common.Packs.Configs;
-
 namespace Draverio.View.MotionControls.Configs
 {
     /// <summary>

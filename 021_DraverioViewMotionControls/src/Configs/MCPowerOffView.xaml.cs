@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Collections.Generic;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Programs.Values;
 using Draverio.Common.MotionControls.PowerOffs;
 using Draverio.Common.Collection;
@@ -552,18 +552,17 @@ namespace Draverio.View.MotionControls.Configs
                         // labels all fall through to the single return false.
                         switch (_bas.E)
                         {
-                            case Enum_IValBaseType.Undefined: // 未定義だけは使用不可
+                            case Enum_IValBaseType.NULL: // 未定義だけは使用不可
 
-                            // The external port types, strobe forms included, are left out
-                            // together with Undefined and Constant.
-                            case Enum_IValBaseType.XExternalInput: // 外部ポートへの値の入力は不可能
-                            case Enum_IValBaseType.XExternalOutput:
-                            case Enum_IValBaseType.YExternalInput:
-                            case Enum_IValBaseType.YExternalOutput:
-                            case Enum_IValBaseType.YExternalInputStrobe:
-                            case Enum_IValBaseType.YExternalOutputStrobe: // 外部ポートへの値の入力は不可能
+                            // The external port types (the device's I/O and its extension I/O)
+                            // are left out together with NULL and the constants.
+                            case Enum_IValBaseType.X: // 外部ポートへの値の入力は不可能
+                            case Enum_IValBaseType.Y:
+                            case Enum_IValBaseType.EX:
+                            case Enum_IValBaseType.EY: // 外部ポートへの値の入力は不可能
 
-                            case Enum_IValBaseType.Constant:
+                            case Enum_IValBaseType.K:
+                            case Enum_IValBaseType.H:
                                 // この変数は使用不可能
                                 return false;
                             // Every type not named above is allowed, so a new member of

@@ -4,7 +4,6 @@ using System.Windows.Threading;
 
 using Draverio.Common.Dialogs;
 using Draverio.Common.MotionControls.Bus;
-using Draverio.Common.Events;
 using Draverio.Common.UI;
 using Draverio.Common.Converters.Objects;
 

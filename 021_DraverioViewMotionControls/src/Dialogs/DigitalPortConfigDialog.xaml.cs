@@ -1,7 +1,6 @@
 using Draverio.Common.Dialogs;
 using Draverio.Common.MotionControls.Hardwares;
 using Draverio.Core.MotionControls.Hardwares.HwPorts;
-using DraverioCommon;
 using System;
 using System.Collections.Generic;
 using System.Windows;

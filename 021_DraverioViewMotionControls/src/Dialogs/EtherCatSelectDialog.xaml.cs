@@ -1,8 +1,6 @@
 using Draverio.Common;
 using Draverio.Common.Dialogs;
-using Draverio.Common.MotionControls.EtherCats;
 using Draverio.Common.MotionControls.Parser.ESI;
-using DraverioCommon;
 using System;
 using System.Windows;
 using System.Windows.Controls;
@@ -22,7 +20,8 @@ namespace Draverio.View.MotionControls.Dialogs
         }
         protected virtual void OnCoreChanged(DependencyPropertyChangedEventArgs e)
         {
-            
+            // The tree lists the manager's ESI files and follows their changes.
+            UI_Tree.Core = this.Core;
         }
         /// <summary>
         /// SelectedItem is fed by the one-way binding set up in the constructor. A direct local set
@@ -97,6 +96,14 @@ namespace Draverio.View.MotionControls.Dialogs
         private void BN_No_Click(object sender, RoutedEventArgs e)
         {
             No?.Invoke(this, e);
+        }
+
+        /// <summary>
+        /// Reads the ESI files again; the tree follows the manager's file changes.
+        /// </summary>
+        private void BN_Refresh_Click(object sender, RoutedEventArgs e)
+        {
+            this.Core?.Load();
         }
 
         /// <summary>

@@ -89,43 +89,43 @@ namespace Draverio.View.MotionControls.Dialogs {
                 CB_Type.SelectedIndex =
                     _src.SupportedCategories.ToList().IndexOf(_src.Mapped.Category);
             switch (_src.Mapped?.Category?.E) {
-                case Enum_SupportedCategory.InX:
-                case Enum_SupportedCategory.OutY:
-                case Enum_SupportedCategory.MD:
-                case Enum_SupportedCategory.SD:
-                case Enum_SupportedCategory.SM:
+                case Enum_SupportedCategory.X:
+                case Enum_SupportedCategory.Y:
+                case Enum_SupportedCategory.MD_In:
+                case Enum_SupportedCategory.SD_Out:
+                case Enum_SupportedCategory.SM_In:
+                case Enum_SupportedCategory.SM_Out:
                 case Enum_SupportedCategory.M:
-                case Enum_SupportedCategory.D:
                     TB_Value.ValueD = _src.Mapped.Index1.Value;
                     break;
                 case Enum_SupportedCategory.DM:
-                case Enum_SupportedCategory.DY:
                 case Enum_SupportedCategory.CV:
+                case Enum_SupportedCategory.D:
                     TB_Value.ValueD = _src.Mapped.Index1.Value;
                     //如果有第二个索引值，则赋予第二个
                     if (_src.Mapped.Index2 != null)
                         TB_Bit.ValueD = _src.Mapped.Index2.Value;
                     break;
-                case Enum_SupportedCategory.DX:
-                case Enum_SupportedCategory.D2:
+                case Enum_SupportedCategory.D_Bit:
+                case Enum_SupportedCategory.DM_Bit:
                     TB_Value.ValueD = _src.Mapped.Index1.Value;
                     TB_Bit.ValueD = _src.Mapped.Index2.Value;
                     break;
-                case Enum_SupportedCategory.X:
-                case Enum_SupportedCategory.Y:
+                case Enum_SupportedCategory.Axis_In:
+                case Enum_SupportedCategory.Axis_Out:
                     // Index1 is a position in the full Axis_List and Index2 is the axis combobox
                     // position.
                     CB_Item.SelectedItem = MotionConstant.Axis_List[_src.Mapped.Index1.Value];
                     CB_Axis.SelectedIndex = _src.Mapped.Index2.Value;
                     break;
-                case Enum_SupportedCategory.P2:
-                case Enum_SupportedCategory.P:
+                case Enum_SupportedCategory.Sys_In:
+                case Enum_SupportedCategory.Sys_Out:
                     CB_Item.SelectedItem = MotionConstant.Sys_List[_src.Mapped.Index1.Value];
                     break;
                 case Enum_SupportedCategory.Hand:
                     CB_Item.SelectedItem = MotionConstant.Hand_List[_src.Mapped.Index1.Value];
                     break;
-                case Enum_SupportedCategory.Spd:
+                case Enum_SupportedCategory.Spindle:
                     CB_Item.SelectedItem = MotionConstant.Spindle_List[_src.Mapped.Index1.Value];
                     break;
             }
@@ -173,18 +173,18 @@ namespace Draverio.View.MotionControls.Dialogs {
 
                 bool _has_assigned = false;
                 switch (_cat) {
-                    case Enum_SupportedCategory.InX:
-                    case Enum_SupportedCategory.OutY:
-                    case Enum_SupportedCategory.MD:
-                    case Enum_SupportedCategory.SD:
-                    case Enum_SupportedCategory.SM:
+                    case Enum_SupportedCategory.X:
+                    case Enum_SupportedCategory.Y:
+                    case Enum_SupportedCategory.MD_In:
+                    case Enum_SupportedCategory.SD_Out:
+                    case Enum_SupportedCategory.SM_In:
+                    case Enum_SupportedCategory.SM_Out:
                     case Enum_SupportedCategory.M:
-                    case Enum_SupportedCategory.D:
                         _new = new IOMapped(SupportedCategory.Get(_cat), (int)TB_Value.ValueD);
                         break;
                     case Enum_SupportedCategory.DM:
+                    case Enum_SupportedCategory.D:
                     case Enum_SupportedCategory.CV:
-                    case Enum_SupportedCategory.DY:
                         // A high-speed output port stores the bit box as a second index. Otherwise
                         // only the first index is kept.
                         if (_src is IUniversalPort && (_src as IUniversalPort).IsHighSpeed && !_src.IsInput) {
@@ -193,22 +193,22 @@ namespace Draverio.View.MotionControls.Dialogs {
                         else
                             _new = new IOMapped(SupportedCategory.Get(_cat), TB_Value.ValueI);
                         break;
-                    case Enum_SupportedCategory.D2:
-                    case Enum_SupportedCategory.DX:
+                    case Enum_SupportedCategory.DM_Bit:
+                    case Enum_SupportedCategory.D_Bit:
                         _new = new IOMapped(SupportedCategory.Get(_cat), TB_Value.ValueI, TB_Bit.ValueI);
                         break;
-                    case Enum_SupportedCategory.X:
-                    case Enum_SupportedCategory.Y:
+                    case Enum_SupportedCategory.Axis_In:
+                    case Enum_SupportedCategory.Axis_Out:
                         // The index is taken in the full Axis_List, not in the filtered item list,
-                        // so Y items keep indexes from 5 upward. _Init reads Index1 back the same
+                        // so Axis_Out items keep indexes from 5 upward. _Init reads Index1 back the same
                         // way.
                         var _item_index = Array.IndexOf(MotionConstant.Axis_List, CB_Item.SelectedItem as string);
                         _new = new IOMapped(SupportedCategory.Get(_cat), _item_index,
                                             CB_Axis.SelectedIndex);
                         break;
-                    case Enum_SupportedCategory.P2:
-                    case Enum_SupportedCategory.P:
-                        // P items keep their Sys_List position, which is 2 or more, as with the
+                    case Enum_SupportedCategory.Sys_In:
+                    case Enum_SupportedCategory.Sys_Out:
+                        // Sys_Out items keep their Sys_List position, which is 2 or more, as with the
                         // full-list lookup above.
                         _item_index = Array.IndexOf(MotionConstant.Sys_List, CB_Item.SelectedItem as string);
                         _new = new IOMapped(SupportedCategory.Get(_cat), _item_index);
@@ -217,18 +217,18 @@ namespace Draverio.View.MotionControls.Dialogs {
                         _item_index = Array.IndexOf(MotionConstant.Hand_List, CB_Item.SelectedItem as string);
                         _new = new IOMapped(SupportedCategory.Get(_cat), _item_index);
                         break;
-                    case Enum_SupportedCategory.Spd:
+                    case Enum_SupportedCategory.Spindle:
                         _item_index = Array.IndexOf(MotionConstant.Spindle_List, CB_Item.SelectedItem as string);
                         _new = new IOMapped(SupportedCategory.Get(_cat), _item_index);
                         break;
-                    case Enum_SupportedCategory.Jog:
+                    case Enum_SupportedCategory.Joint:
                         // Entry 0 of JOINTS stands for no mapping, so it maps to NULL and the
                         // others are stored one lower. OnSelectedChanged adds the one back.
                         _item_index = Array.IndexOf(MotionConstant.JOINTS, CB_Item.SelectedItem as string);
                         _new = _item_index == 0 ?
                             IOMapped.NULL : _new = new IOMapped(SupportedCategory.Get(_cat), _item_index - 1);
                         break;
-                    case Enum_SupportedCategory.LCL:
+                    case Enum_SupportedCategory.LadderAxis:
                         // The ladder axis is found by name and stored by ID. No match gives an
                         // empty mapping.
                         ILadderAxis _id = new QListFace<ILadderAxis>(App.MC.Pro.MC.LAC).
@@ -237,12 +237,12 @@ namespace Draverio.View.MotionControls.Dialogs {
                             IOMapped.NULL : new IOMapped(SupportedCategory.Get(_cat), (int)_id.ID);
                         break;
                     default:
-                        // An Esu high-speed input with no other category maps to InX at the port's
+                        // An Esu high-speed input with no other category maps to X at the port's
                         // own position in its parent. Other unmatched categories stay NULL.
                         if (_dev?.Series?.E == Enum_DeviceSeries.Esu &&
                              _src is IHighInputPort &&
                             (_src as IHighInputPort).IsHighSpeed)
-                            _new = new IOMapped(SupportedCategory.Get(Enum_SupportedCategory.InX),
+                            _new = new IOMapped(SupportedCategory.Get(Enum_SupportedCategory.X),
                                  (_src as IUniversalPort).Parent?.IndexOf(_src as IHighInputPort));
                         break;
                 }
@@ -252,16 +252,16 @@ namespace Draverio.View.MotionControls.Dialogs {
                 if ((IOMapped)_src.Mapped == _new)
                     _has_assigned = false;
                 if (_has_assigned) {
-                    // A Jog mapping that equals the one already held by the PDO entry's parent is
+                    // A Joint mapping that equals the one already held by the PDO entry's parent is
                     // not counted as a conflict.
-                    if ((_new.Category.E == Enum_SupportedCategory.Jog) &&
+                    if ((_new.Category.E == Enum_SupportedCategory.Joint) &&
                         (_src is PdoEntryWrapper) &&
                         (IOMapped)(_src as PdoEntryWrapper).Pdo.Parent.Mapped == _new)
                         _has_assigned = false;
                 }
                 if (!_has_assigned) {
                     //限制高速输入
-                    if (_src is HardwarePort && _src.Type == MappedSourceType.Port) {
+                    if (_src is HardwarePort && _src.Type == MappedSourceType.Universal) {
                         IUniversalPort _up = _src as IUniversalPort;
                         if (_up.IsInput) {
                             if (_up is IHighInputPort) {
@@ -289,10 +289,10 @@ namespace Draverio.View.MotionControls.Dialogs {
                             IHighOutputPort _hop = _up as IHighOutputPort;
                             IHardwarePort _hpt = _hop.GetOtherPort();
                             if (_hop.IsHighSpeed) {
-                                // A high-speed output only claims its partner port for Jog or LCL
+                                // A high-speed output only claims its partner port for Joint or LadderAxis
                                 // mappings. Every other case unfreezes the partner.
-                                if (_cat == Enum_SupportedCategory.Jog ||
-                                    _cat == Enum_SupportedCategory.LCL)
+                                if (_cat == Enum_SupportedCategory.Joint ||
+                                    _cat == Enum_SupportedCategory.LadderAxis)
                                     if (_new != IOMapped.NULL) {
                                         if ((IOMapped)_hpt.Mapped != IOMapped.NULL) {
                                             var _msg2 = string.Format(Draverio.Common.Properties.Resources.MC_Config_Msg_0, _hpt.ShowName, _hop.ShowName);
@@ -312,7 +312,7 @@ namespace Draverio.View.MotionControls.Dialogs {
                     }
                     _src.Mapped = _new;
                     // PDO sources store equivalency in slot 0 and command direction in slot 1.
-                    if (_src.Type == MappedSourceType.PDO) {
+                    if (_src.Type == MappedSourceType.Pdo_Eq) {
                         _src.SetValue(0, TB_Equi.ValueD);
                         _src.SetValue(1, CB_CmdDir.IsChecked.Value);
                     }
@@ -339,61 +339,61 @@ namespace Draverio.View.MotionControls.Dialogs {
             IMappedSource _src = Source;
             IDevice _dev = App.MC.Pro?.Device;
             if (_src is null) return;
-            IValBaseType _bas = _dev.Vals.FirstOrDefault(_val => _val.E == Enum_IValBaseType.OutY);
+            IValBaseType _bas = _dev.Vals.FirstOrDefault(_val => _val.E == Enum_IValBaseType.Y);
 
             _Reset();
             if (CB_Type.SelectedItem is SupportedCategory) {
                 Enum_SupportedCategory _cat =
-                    (CB_Type.SelectedItem as SupportedCategory).E;
+                    (CB_Type.SelectedItem as ISupportedCategory).E;
                 switch (_cat) {
-                    case Enum_SupportedCategory.InX:
-                    case Enum_SupportedCategory.OutY:
-                    case Enum_SupportedCategory.MD:
-                    case Enum_SupportedCategory.SD:
-                    case Enum_SupportedCategory.SM:
-                    case Enum_SupportedCategory.M:
+                    case Enum_SupportedCategory.X:
+                    case Enum_SupportedCategory.Y:
+                    case Enum_SupportedCategory.MD_In:
+                    case Enum_SupportedCategory.SD_Out:
+                    case Enum_SupportedCategory.SM_In:
+                    case Enum_SupportedCategory.SM_Out:
                     case Enum_SupportedCategory.DM:
+                    case Enum_SupportedCategory.M:
                     case Enum_SupportedCategory.D:
+                    case Enum_SupportedCategory.D_Bit:
                     case Enum_SupportedCategory.CV:
-                    case Enum_SupportedCategory.DX:
-                    case Enum_SupportedCategory.DY:
-                    case Enum_SupportedCategory.D2:
+                    case Enum_SupportedCategory.DM_Bit:
                         SP_Range.Visibility = Visibility.Visible;
                         if (_src is IUniversalPort) {
                             var _uport = _src as IUniversalPort;
-                            // The bit box is shown for DX and D2, and for high-speed output ports
+                            // The bit box is shown for D_Bit and DM_Bit, and for high-speed output ports
                             // that keep a second index.
-                            if (_cat == Enum_SupportedCategory.DX ||
-                                _cat == Enum_SupportedCategory.D2 ||
+                            if (_cat == Enum_SupportedCategory.D_Bit ||
+                                _cat == Enum_SupportedCategory.DM_Bit ||
                                 (_uport.IsHighSpeed && _src.IsInput == false))
                                 SP_Bit.Visibility = Visibility.Visible;
                         }
                         _SetValueRange(_cat);
-                        if (_cat == Enum_SupportedCategory.DX ||
-                            _cat == Enum_SupportedCategory.D2) {
-                            // DX and D2 take a bit number bounded 0 to 15 with NBase 8.
+                        if (_cat == Enum_SupportedCategory.D_Bit ||
+                            _cat == Enum_SupportedCategory.DM_Bit) {
+                            // D_Bit and DM_Bit take a bit number bounded 0 to 15 with NBase 8.
                             TB_Bit.NBase = 8;
                             TB_Bit.Mininum = 0;
                             TB_Bit.Maxinum = 15;
                         }
                         else {
-                            // Otherwise the bit box uses the device's OutY value range.
+                            // Otherwise the bit box uses the device's Y value range.
                             TB_Bit.NBase = 10;
                             TB_Bit.Mininum = _bas.Start;
                             TB_Bit.Maxinum = _bas.End;
                         }
                         break;
-                    case Enum_SupportedCategory.X:
-                    case Enum_SupportedCategory.Y:
-                    case Enum_SupportedCategory.P2:
-                    case Enum_SupportedCategory.P:
+                    case Enum_SupportedCategory.Axis_In:
+                    case Enum_SupportedCategory.Axis_Out:
+                    case Enum_SupportedCategory.Sys_In:
+                    case Enum_SupportedCategory.Sys_Out:
                     case Enum_SupportedCategory.Hand:
-                    case Enum_SupportedCategory.Spd:
-                    case Enum_SupportedCategory.LCL:
-                    case Enum_SupportedCategory.Jog:
+                    case Enum_SupportedCategory.Spindle:
+                    case Enum_SupportedCategory.LadderAxis:
+                    case Enum_SupportedCategory.Joint:
                         SP_Combox.Visibility = Visibility.Visible;
-                        if (_cat == Enum_SupportedCategory.X ||
-                            _cat == Enum_SupportedCategory.Y) {
+                        if (_cat == Enum_SupportedCategory.Axis_In ||
+                            _cat == Enum_SupportedCategory.Axis_Out) {
                             CB_Axis.Visibility = Visibility.Visible;
                         }
                         //根据选择的功能添加相对应的值域
@@ -404,20 +404,20 @@ namespace Draverio.View.MotionControls.Dialogs {
 
                         // PDO sources also show the equivalency and command direction held by the
                         // PDO's parent.
-                        if (_src.Type == MappedSourceType.PDO) {
+                        if (_src.Type == MappedSourceType.Pdo_Eq) {
                             SP_Equi.Visibility = Visibility.Visible;
                             TB_Equi.ValueD = (_src as PdoEntryWrapper).Pdo.Parent.Equivalency;
                             CB_CmdDir.Visibility = Visibility.Visible;
                             CB_CmdDir.IsChecked = (_src as PdoEntryWrapper).Pdo.Parent.CmdDir;
                         }
-                        if (_src.Mapped.Category.E == Enum_SupportedCategory.Jog)
+                        if (_src.Mapped.Category.E == Enum_SupportedCategory.Joint)
                             CB_Item.SelectedIndex = (int)_src.Mapped.Index1.Value + 1;
-                        if (_src.Mapped.Category.E == Enum_SupportedCategory.LCL)
+                        if (_src.Mapped.Category.E == Enum_SupportedCategory.LadderAxis)
                             CB_Item.SelectedIndex = (int)_src.Mapped.Index1.Value;
                         break;
                 }
                 if (_src is HardwarePort) {
-                    if (_src.Type == MappedSourceType.Port) {
+                    if (_src.Type == MappedSourceType.Universal) {
                         IUniversalPort _up = _src as IUniversalPort;
                         // The input filter is offered only on normal-speed inputs with a category
                         // other than the first.
@@ -445,16 +445,16 @@ namespace Draverio.View.MotionControls.Dialogs {
             IDevice _dev = App.MC.Pro?.Device;
             if (_msrc is null) return;
             IUniversalPort _up = _msrc as IUniversalPort;
-            // The settings button is shown only for a high-speed output mapped to Jog or LCL.
+            // The settings button is shown only for a high-speed output mapped to Joint or LadderAxis.
             if (_up is IHighOutputPort && _up.IsHighSpeed)
-                if ((CB_Type.SelectedItem as SupportedCategory).E ==
-                    Enum_SupportedCategory.Jog) {
+                if ((CB_Type.SelectedItem as ISupportedCategory).E ==
+                    Enum_SupportedCategory.Joint) {
                     BT_Setting.Visibility = Visibility.Visible;
                     return;
                 }
             if (_up is IHighOutputPort && _up.IsHighSpeed)
-                if ((CB_Type.SelectedItem as SupportedCategory).E ==
-                    Enum_SupportedCategory.LCL) {
+                if ((CB_Type.SelectedItem as ISupportedCategory).E ==
+                    Enum_SupportedCategory.LadderAxis) {
                     BT_Setting.Visibility = Visibility.Visible;
                     return;
                 }
@@ -478,21 +478,21 @@ namespace Draverio.View.MotionControls.Dialogs {
 
         private IEnumerable<string> _GetItems(Enum_SupportedCategory category) {
             switch (category) {
-                case Enum_SupportedCategory.X:
-                    // X offers the first five Axis_List entries and Y the rest. P2 offers the
-                    // first two Sys_List entries and P the rest.
+                case Enum_SupportedCategory.Axis_In:
+                    // Axis_In offers the first five Axis_List entries and Axis_Out the rest. Sys_In offers the
+                    // first two Sys_List entries and Sys_Out the rest.
                     for (int i = 0; i < 5; ++i)
                         yield return MotionConstant.Axis_List[i];
                     break;
-                case Enum_SupportedCategory.Y:
+                case Enum_SupportedCategory.Axis_Out:
                     for (int i = 5; i < MotionConstant.Axis_List.Length; ++i)
                         yield return MotionConstant.Axis_List[i];
                     break;
-                case Enum_SupportedCategory.P2:
+                case Enum_SupportedCategory.Sys_In:
                     for (int i = 0; i < 2; ++i)
                         yield return MotionConstant.Sys_List[i];
                     break;
-                case Enum_SupportedCategory.P:
+                case Enum_SupportedCategory.Sys_Out:
                     for (int i = 2; i < MotionConstant.Sys_List.Length; ++i)
                         yield return MotionConstant.Sys_List[i];
                     break;
@@ -500,15 +500,15 @@ namespace Draverio.View.MotionControls.Dialogs {
                     foreach (string s in MotionConstant.Hand_List)
                         yield return s;
                     break;
-                case Enum_SupportedCategory.Spd:
+                case Enum_SupportedCategory.Spindle:
                     foreach (string s in MotionConstant.Spindle_List)
                         yield return s;
                     break;
-                case Enum_SupportedCategory.Jog:
+                case Enum_SupportedCategory.Joint:
                     foreach (string s in MotionConstant.JOINTS)
                         yield return s;
                     break;
-                case Enum_SupportedCategory.LCL:
+                case Enum_SupportedCategory.LadderAxis:
                     // Being an iterator, the ladder axis names are read when the combobox
                     // enumerates them, not when this method is called.
                     foreach (var _axis in new QListFace<ILadderAxis>(App.MC.Pro.MC.LAC))
@@ -522,40 +522,40 @@ namespace Draverio.View.MotionControls.Dialogs {
             IValBaseType _bas = null;
             int? _start = null, _end = null;
             switch (category) {
-                case Enum_SupportedCategory.InX:
+                case Enum_SupportedCategory.X:
                     _bas = _vs.GetBase("X");
                     break;
-                case Enum_SupportedCategory.OutY:
+                case Enum_SupportedCategory.Y:
                     _bas = _vs.GetBase("Y");
                     break;
-                case Enum_SupportedCategory.MD:
+                case Enum_SupportedCategory.MD_In:
                     _start = 0;
                     _end = 8;
                     break;
-                case Enum_SupportedCategory.SD:
+                case Enum_SupportedCategory.SD_Out:
                     _start = 0;
                     _end = 8;
                     break;
-                case Enum_SupportedCategory.SM:
+                case Enum_SupportedCategory.SM_In:
+                    _start = 0;
+                    _end = 64;
+                    break;
+                case Enum_SupportedCategory.SM_Out:
                     _start = 0;
                     _end = 64;
                     break;
                 case Enum_SupportedCategory.M:
-                    _start = 0;
-                    _end = 64;
-                    break;
-                case Enum_SupportedCategory.D:
                     _bas = _vs.GetBase("M");
                     break;
                 case Enum_SupportedCategory.DM:
-                case Enum_SupportedCategory.D2:
+                case Enum_SupportedCategory.DM_Bit:
                     _bas = _vs.GetBase("DM");
                     break;
-                case Enum_SupportedCategory.CV:
-                case Enum_SupportedCategory.DX:
+                case Enum_SupportedCategory.D:
+                case Enum_SupportedCategory.D_Bit:
                     _bas = _vs.GetBase("D");
                     break;
-                case Enum_SupportedCategory.DY:
+                case Enum_SupportedCategory.CV:
                     _start = 200;
                     _end = 56;
                     break;
@@ -569,8 +569,8 @@ namespace Draverio.View.MotionControls.Dialogs {
             }
             else if (_start != null && _end != null) {
                 TB_Value.Mininum = _start.Value;
-                // Fixed ranges give a maximum of end − start + 1. For example, SM with 0..64 gives
-                // a Maxinum of 65, and MD with 0..8 gives 9.
+                // Fixed ranges give a maximum of end − start + 1. For example, SM_In with 0..64 gives
+                // a Maxinum of 65, and MD_In with 0..8 gives 9.
                 TB_Value.Maxinum = _end.Value - _start.Value + 1;
                 TB_Value.NBase = 10;
             }
@@ -578,28 +578,28 @@ namespace Draverio.View.MotionControls.Dialogs {
 
         private string _GetTitle(Enum_SupportedCategory category) {
             switch (category) {
-                // The prefix follows the value base chosen in _SetValueRange rather than the
-                // category name: D shows as M, and CV and DX show as D.
-                case Enum_SupportedCategory.InX:
+                // The prefix follows the value base chosen in _SetValueRange: SM_In and SM_Out both
+                // show as SM, and the bit forms as their register.
+                case Enum_SupportedCategory.X:
                     return "X";
-                case Enum_SupportedCategory.OutY:
+                case Enum_SupportedCategory.Y:
                     return "Y";
-                case Enum_SupportedCategory.MD:
+                case Enum_SupportedCategory.MD_In:
                     return "MD";
-                case Enum_SupportedCategory.SD:
+                case Enum_SupportedCategory.SD_Out:
                     return "SD";
-                case Enum_SupportedCategory.SM:
-                case Enum_SupportedCategory.M:
+                case Enum_SupportedCategory.SM_In:
+                case Enum_SupportedCategory.SM_Out:
                     return "SM";
-                case Enum_SupportedCategory.D:
+                case Enum_SupportedCategory.M:
                     return "M";
                 case Enum_SupportedCategory.DM:
-                case Enum_SupportedCategory.D2:
+                case Enum_SupportedCategory.DM_Bit:
                     return "DM";
-                case Enum_SupportedCategory.DX:
-                case Enum_SupportedCategory.CV:
+                case Enum_SupportedCategory.D_Bit:
+                case Enum_SupportedCategory.D:
                     return "D";
-                case Enum_SupportedCategory.DY:
+                case Enum_SupportedCategory.CV:
                     return "CV";
                 default:
                     return "";
@@ -608,27 +608,27 @@ namespace Draverio.View.MotionControls.Dialogs {
 
         private int _GetOffset(Enum_SupportedCategory category, int value) {
             switch (category) {
-                case Enum_SupportedCategory.InX:
-                case Enum_SupportedCategory.OutY:
+                case Enum_SupportedCategory.X:
+                case Enum_SupportedCategory.Y:
                     // X and Y offsets are shown with the value's octal digits read as decimal, for
                     // example 10 shows as 12.
                     return IntToDex(value);
-                case Enum_SupportedCategory.CV:
-                case Enum_SupportedCategory.DM:
                 case Enum_SupportedCategory.D:
-                case Enum_SupportedCategory.DY:
-                case Enum_SupportedCategory.DX:
-                case Enum_SupportedCategory.D2:
+                case Enum_SupportedCategory.DM:
+                case Enum_SupportedCategory.M:
+                case Enum_SupportedCategory.CV:
+                case Enum_SupportedCategory.D_Bit:
+                case Enum_SupportedCategory.DM_Bit:
                     return value;
-                case Enum_SupportedCategory.MD:
-                    // For example, MD value 3 gives 0x03AC + 6 = 946, and SD value 1 gives 0x019A
+                case Enum_SupportedCategory.MD_In:
+                    // For example, MD_In value 3 gives 0x03AC + 6 = 946, and SD_Out value 1 gives 0x019A
                     // + 2 = 412.
                     return 0x03AC + 2 * value;
-                case Enum_SupportedCategory.SD:
+                case Enum_SupportedCategory.SD_Out:
                     return 0x019A + 2 * value;
-                case Enum_SupportedCategory.SM:
+                case Enum_SupportedCategory.SM_In:
                     return 0x44 + value;
-                case Enum_SupportedCategory.M:
+                case Enum_SupportedCategory.SM_Out:
                     return 0x04 + value;
                 default:
                     return -1;
@@ -638,7 +638,7 @@ namespace Draverio.View.MotionControls.Dialogs {
         private void OnValueChanged(object sender, PropertyChangedEventArgs e) {
             if (CB_Type.SelectedItem is SupportedCategory) {
                 Enum_SupportedCategory _cat =
-                    (CB_Type.SelectedItem as SupportedCategory).E;
+                    (CB_Type.SelectedItem as ISupportedCategory).E;
                 _UpdateTBMsg(_cat);
             }
         }
@@ -648,11 +648,11 @@ namespace Draverio.View.MotionControls.Dialogs {
             IDevice _dev = App.MC.Pro?.Device;
             if (_src is null) return;
             string _prefix = _GetTitle(category);
-            // For example, InX value 10 shows "(X12)", and DX value 5 with bit 3 shows "(D5.3)".
+            // For example, X value 10 shows "(X12)", and D_Bit value 5 with bit 3 shows "(D5.3)".
             int _offset = _GetOffset(category, TB_Value.ValueI);
             string _dex =
-                category == Enum_SupportedCategory.DX ||
-                category == Enum_SupportedCategory.D2 ?
+                category == Enum_SupportedCategory.D_Bit ||
+                category == Enum_SupportedCategory.DM_Bit ?
                 $".{TB_Bit.ValueI}" : "";
             // High-speed outputs replace the suffix with the bit in octal digits, for example bit
             // 9 gives "[Y11]".
@@ -668,7 +668,7 @@ namespace Draverio.View.MotionControls.Dialogs {
             if (_src is null) return;
             // Doubling is offered only in AB-phase 2x mode.
             if (_src is IHighInputPort &&
-                (_src as IHighInputPort).Mode?.E == Enum_PulseInputMode.ABPhase2x) {
+                (_src as IHighInputPort).Mode?.E == Enum_PulseInputMode.ab) {
                 IHighInputPort _hip = (IHighInputPort)_src;
                 SP_Doubling.Visibility = Visibility.Visible;
                 // A stored doubling of 1 or 2 selects its own item. Any other value selects the

@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Threading;
 
 using Draverio.Common.Dialogs;
-using Draverio.Common.Events;
 using Draverio.Common.UI;
 using Draverio.Common.Converters.Objects;
 using Draverio.Common.MotionControls.Bus;
@@ -186,12 +185,12 @@ namespace Draverio.View.MotionControls.Dialogs
                     this.Data = BitConverter.GetBytes((UInt32)value);
                 else
                     throw new OverflowException(Common.Properties.Resources.MC_ValueOutOfRange);
-                this.TX_Decimal.Decoration = Enum_MTextDecoration.NONE;
+                this.TX_Decimal.Decoration = Enum_MTextDecoration.None;
                 this.TX_Decimal.ToolTip = null;
             }
             catch (Exception exp)
             {
-                this.TX_Decimal.Decoration = Enum_MTextDecoration.WARNING;
+                this.TX_Decimal.Decoration = Enum_MTextDecoration.ErrorRedWaveLine;
                 this.TX_Decimal.ToolTip = exp.Message;
             }
             finally
@@ -222,12 +221,12 @@ namespace Draverio.View.MotionControls.Dialogs
                     this.Data = BitConverter.GetBytes(int.Parse(s, System.Globalization.NumberStyles.HexNumber));
                 else
                     throw new OverflowException(Common.Properties.Resources.MC_ValueOutOfRange);
-                this.TX_Hex.Decoration = Enum_MTextDecoration.NONE;
+                this.TX_Hex.Decoration = Enum_MTextDecoration.None;
                 this.TX_Hex.ToolTip = null;
             }
             catch (Exception exp)
             {
-                this.TX_Hex.Decoration = Enum_MTextDecoration.WARNING;
+                this.TX_Hex.Decoration = Enum_MTextDecoration.ErrorRedWaveLine;
                 this.TX_Hex.ToolTip = exp.Message;
             }
             finally

@@ -212,7 +212,13 @@ namespace Draverio.View.MotionControls.EtherCats {
 			}));
 		}
 
+		/// <summary>
+		/// The selected node becomes the tree's SelectedItem, whose Data the select dialog reads.
+		/// </summary>
 		public void IvSelect() {
+			if (this.root != null) {
+				this.root.SelectedItem = this;
+			}
 		}
 		public void IvDoubleClick() {
 			this.root?.IvDesided();

@@ -71,12 +71,12 @@ namespace Draverio.View.MotionControls.Dialogs.Controls
             try
             {
                 this.ValueI = uint.Parse(this.Text, System.Globalization.NumberStyles.HexNumber);
-                this.Decoration = Enum_MTextDecoration.NONE;
+                this.Decoration = Enum_MTextDecoration.None;
                 this.ToolTip = string.Empty;
             }
             catch (Exception exp)
             {
-                this.Decoration = Enum_MTextDecoration.WARNING;
+                this.Decoration = Enum_MTextDecoration.ErrorRedWaveLine;
                 this.ToolTip = exp.Message;
             }
             finally

@@ -66,5 +66,9 @@ namespace Draverio.Common.MotionControls.Hardwares
         XYZ_DIO = 58,
         X_SYNC = 59,
         Y_SYNC = 60,
+        /// <summary>
+        /// A pulse card whose output takes no pulse equivalent (021's port config dialog hides it)
+        /// </summary>
+        Yuhek_101 = 61,
     }
 }

@@ -376,6 +376,10 @@ namespace Draverio.Common.Programs.Devices
         /// CLK100 LM00 series, which takes no expansion modules.
         /// </summary>
         CLK100_LM00 = 1 << 19,
+        /// <summary>
+        /// Esu series, whose high-speed inputs map to X at their own position (021 MappedPortDialog)
+        /// </summary>
+        Esu = 1 << 20,
     }
 
     /// <summary>
