@@ -35,10 +35,16 @@ namespace Draverio.View.MotionControls.Axis
 			)
 		);
 		/// <summary>
-		/// Called after every Core change; the base does nothing, so subclasses override it to
-		/// react.
+		/// Called after every Core change: the curve list and selection follow the new monitor
+		/// without writing a curve back to it.
 		/// </summary>
-		protected virtual void OnCoreChanged( DependencyPropertyChangedEventArgs e ) { }
+		protected virtual void OnCoreChanged( DependencyPropertyChangedEventArgs e )
+		{
+			_ignore_curvetype_selectionchanged = true;
+			CB_CurveType.ItemsSource = Core?.CurveTypeList;
+			CB_CurveType.SelectedItem = Core?.CurveType;
+			_ignore_curvetype_selectionchanged = false;
+		}
 
 		public MCAxisMonitorView()
 		{

@@ -58,5 +58,13 @@ namespace Draverio.View.MotionControls.CNCs
         /// </summary>
         public event RoutedEventHandler Yes;
         public event RoutedEventHandler No;
+
+        /// <summary>
+        /// The joints are edited in place, so closing only raises Yes.
+        /// </summary>
+        private void BN_Yes_Click(object sender, RoutedEventArgs e)
+        {
+            this.Yes?.Invoke(this, e);
+        }
     }
 }

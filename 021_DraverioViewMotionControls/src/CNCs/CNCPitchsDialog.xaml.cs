@@ -159,8 +159,29 @@ namespace Draverio.View.MotionControls.CNCs
             this.DG_Pitchs.MultiLine(row + count);
         }
 
+        /// <summary>
+        /// Replaces the pitches with those of a CSV file, one "target,forward,backward" a line;
+        /// a line that does not hold three numbers (a header) is skipped.
+        /// </summary>
         private void BN_Import_Click(object sender, RoutedEventArgs e)
         {
+            if (this.Core == null) return;
+            var dialog = new OpenFileDialog() { Filter = "CSV (*.csv)|*.csv|*.*|*.*" };
+            if (dialog.ShowDialog() != true) return;
+            var rows = System.IO.File.ReadAllLines(dialog.FileName)
+                .Select(line => line.Split(','))
+                .Where(cells => cells.Length >= 3 && cells.Take(3).All(cell => double.TryParse(cell, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out _)))
+                .Select(cells => cells.Take(3).Select(cell => double.Parse(cell, System.Globalization.CultureInfo.InvariantCulture)).ToArray())
+                .ToList();
+            this.Core.PitchRemove(0, this.Core.Pitches.Count());
+            foreach (var row in rows)
+            {
+                this.Core.PitchAddLast();
+                var pitch = this.Core.Pitches.Last();
+                pitch.Target = row[0];
+                pitch.Forward = row[1];
+                pitch.Backward = row[2];
+            }
         }
     }
 }
