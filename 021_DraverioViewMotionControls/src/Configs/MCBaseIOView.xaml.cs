@@ -113,22 +113,22 @@ namespace Draverio.View.MotionControls.Configs
 
         private void BN_Input_Reset_Click(object sender, RoutedEventArgs e)
         {
-
+            (Core as ILocalPortsModule)?.ResetInput();
         }
 
         private void BN_Input_Clear_Click(object sender, RoutedEventArgs e)
         {
-
+            (Core as ILocalPortsModule)?.ClearInput();
         }
 
         private void BN_Output_Reset_Click(object sender, RoutedEventArgs e)
         {
-
+            (Core as ILocalPortsModule)?.ResetOutput();
         }
 
         private void BN_Output_Clear_Click(object sender, RoutedEventArgs e)
         {
-
+            (Core as ILocalPortsModule)?.ClearOutput();
         }
     }
 }

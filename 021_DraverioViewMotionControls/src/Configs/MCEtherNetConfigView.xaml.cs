@@ -72,4 +72,25 @@ namespace Draverio.View.MotionControls.Configs
         #endregion
 
     }
+
+    /// <summary>
+    /// Shows an address held in one int (first octet in the high byte) as dotted text, and reads
+    /// it back; text that is no IPv4 address leaves the value unchanged.
+    /// </summary>
+    [System.Windows.Data.ValueConversion(typeof(int), typeof(string))]
+    public class IPAddressConverter : System.Windows.Data.IValueConverter
+    {
+        public object Convert(object value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            if (!(value is int)) return string.Empty;
+            return new System.Net.IPAddress(System.BitConverter.GetBytes(System.Net.IPAddress.HostToNetworkOrder((int)value))).ToString();
+        }
+
+        public object ConvertBack(object value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            if (!System.Net.IPAddress.TryParse(value as string, out var address) || address.GetAddressBytes().Length != 4)
+                return DependencyProperty.UnsetValue;
+            return System.Net.IPAddress.NetworkToHostOrder(System.BitConverter.ToInt32(address.GetAddressBytes(), 0));
+        }
+    }
 }

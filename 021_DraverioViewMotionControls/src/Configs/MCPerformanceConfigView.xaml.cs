@@ -37,7 +37,20 @@ namespace Draverio.View.MotionControls.Configs
         /// <param name="e">属性参数</param>
         protected virtual void OnCoreChanged(DependencyPropertyChangedEventArgs e)
         {
-            
+            // The scan mode's choice shows the new configuration's mode.
+            bool keep = Core?.ScanMode?.IsKeepCycleTime == true;
+            RB_KeepCycleTime.IsChecked = keep;
+            RB_FreeScan.IsChecked = !keep;
+        }
+
+        /// <summary>
+        /// The chosen radio button sets the configuration's scan mode.
+        /// </summary>
+        private void RB_ScanMode_Click(object sender, RoutedEventArgs e)
+        {
+            if (Core == null) return;
+            Core.ScanMode = new Draverio.Core.MotionControls.Performances.ScanMode(
+                RB_KeepCycleTime.IsChecked == true ? Enum_ScanMode.KeepCycleTime : Enum_ScanMode.FreeScan);
         }
     }
 }
