@@ -1,3 +1,4 @@
+using Draverio.Common.Dialogs;
 using Draverio.Common.MotionControls.Bus.Wrappers;
 using Draverio.Common.MotionControls.Parser.ESI.Base;
 using System.Windows;
@@ -8,7 +9,7 @@ namespace Draverio.View.MotionControls.Dialogs
     /// <summary>
     /// 增加或编辑起动项。
     /// </summary>
-    public partial class AddOrEditStartupEntry : UserControl
+    public partial class AddOrEditStartupEntry : UserControl, IDialog
     {
         /// <summary>
         /// Set while checkboxes are being synced from Core so the Checked/Unchecked handlers do not
@@ -105,6 +106,19 @@ namespace Draverio.View.MotionControls.Dialogs
 
             Core.Transitions.Remove((Transition)cb.Tag);
         }
+
+        /// <summary>
+        /// The entry is edited in place, so closing only raises Yes.
+        /// </summary>
+        private void BN_Yes_Click(object sender, RoutedEventArgs e)
+        {
+            Yes?.Invoke(this, e);
+        }
+
+        public object Title { get { return Draverio.Common.Properties.Resources.MC_AddOrEditStartupEntry; } }
+
+        public event RoutedEventHandler Yes;
+        public event RoutedEventHandler No;
 
         #endregion
     }

@@ -14,7 +14,7 @@ namespace Draverio.View.MotionControls.Dialogs
     /// <summary>
     /// DC 配置对话框
     /// </summary>
-    public partial class DCConfigDialog : UserControl
+    public partial class DCConfigDialog : UserControl, IDialog
     {
         /// <summary>
         /// 时间因子值。

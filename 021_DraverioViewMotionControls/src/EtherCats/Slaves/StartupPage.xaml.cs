@@ -53,9 +53,21 @@ namespace Draverio.View.MotionControls.EtherCats.Slaves
             this.BN_MoveDown.IsEnabled = this.DG_Startup.SelectedItem != null && this.DG_Startup.SelectedRect.Y1 + 1 < this.DG_Startup.Items.Count;
         }
 
+        private Dialogs.AddOrEditStartupEntry entrydialog;
+
+        /// <summary>
+        /// Opens the entry dialog on the command; the row shows its new transitions when it closes.
+        /// </summary>
         protected void Edit(ICoEInitCmdWrapper coe)
         {
-
+            if (this.Core == null) return;
+            if (entrydialog == null)
+            {
+                entrydialog = new Dialogs.AddOrEditStartupEntry();
+                entrydialog.Yes += (sender, e) => entrydialog.Core?.RaisePropertyChanged(nameof(ICoEInitCmdWrapper.ShowTransition));
+            }
+            entrydialog.Core = coe;
+            Draverio.Common.App.MW.DialogEnter(entrydialog);
         }
 
         private void MDataGridColumn_MouseDown(object sender, MDataGridControlGroupEventArgs<System.Windows.Input.MouseButtonEventArgs> e)
@@ -118,10 +130,19 @@ namespace Draverio.View.MotionControls.EtherCats.Slaves
         }
         private void BN_New_Click(object sender, RoutedEventArgs e)
         {
+            var ioe = this.Core;
+            if (ioe == null) return;
+            var coe = new Draverio.Core.MotionControls.Bus.Wrappers.CoEInitCmdWrapper();
+            ioe.CoECmds.Add(coe);
+            this.Edit(coe);
         }
         private void BN_Remove_Click(object sender, RoutedEventArgs e)
         {
-
+            var ioe = this.Core;
+            if (ioe == null) return;
+            // The selected rows are copied first, since removing them changes the selection.
+            foreach (var coe in DG_Startup.SelectedItems.Cast<ICoEInitCmdWrapper>().ToList())
+                ioe.CoECmds.Remove(coe);
         }
         private void BN_Edit_Click(object sender, RoutedEventArgs e)
         {

@@ -53,4 +53,21 @@ namespace Draverio.View.MotionControls.EtherCats.Slaves
             return HexDecValue.Parse(value.ToString());
         }
     }
+
+    /// <summary>
+    /// Shows HexData as hex text and reads hex text back.
+    /// </summary>
+    [ValueConversion(typeof(HexData), typeof(string))]
+    public class HexDataToString : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            if (!(value is HexData)) return string.Empty;
+            return ((HexData)value).ToString();
+        }
+        public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            return HexData.Parse(value?.ToString() ?? string.Empty);
+        }
+    }
 }
