@@ -4,6 +4,9 @@ using System.Windows.Threading;
 
 using Draverio.Common.Dialogs;
 using Draverio.Common.MotionControls.Bus;
+using Draverio.Common.MotionControls.Bus.Wrappers;
+using Draverio.Common.UI.TreeViews;
+using Draverio.View.MotionControls.EtherCats.Slaves;
 using Draverio.Common.UI;
 using Draverio.Common.Converters.Objects;
 
@@ -55,6 +58,16 @@ namespace Draverio.View.MotionControls.Dialogs
         /// </summary>
         protected virtual void OnCoreChanged(DependencyPropertyChangedEventArgs e)
         {
+            // The embedded page lists the slave's object dictionary to choose from.
+            this.UI_CoE.Core = this.Core;
+        }
+
+        /// <summary>
+        /// The object item of the page's selected row, or null.
+        /// </summary>
+        public IObjectItemWrapper SelectedItem
+        {
+            get { return ((this.UI_CoE.DG_ObjectItems.SelectedItem as MTreeCore)?.Data as CoEOnlineTree)?.Data; }
         }
 
         public object Title

@@ -30,7 +30,7 @@ namespace Draverio.View.MotionControls.Dialogs
     /// <summary>
     /// DigitalPortConfigDialog.xaml 的交互逻辑
     /// </summary>
-    public partial class DigitalPortConfigDialog : UserControl
+    public partial class DigitalPortConfigDialog : UserControl, IDialog
     {
         /// <summary>
         /// Every change of Port rebuilds the controls through _Init. Setting the same port again
@@ -114,6 +114,10 @@ namespace Draverio.View.MotionControls.Dialogs
             }
             // Raised only after the edited values have been written to the port.
             Yes?.Invoke(this, e);
+        }
+        void OnCancel(object sender, RoutedEventArgs e)
+        {
+            No?.Invoke(this, e);
         }
 
         /// <summary>

@@ -93,8 +93,12 @@ namespace Draverio.View.MotionControls.EtherCats {
 				(d as EtherCatTree).OnIsFindingChanged(e);
 			}
 		}
+		/// <summary>
+		/// While finding, the found devices stand in place of the full tree.
+		/// </summary>
 		protected virtual void OnIsFindingChanged(DependencyPropertyChangedEventArgs e) {
-			
+			this.UI_Tree.Visibility = this.IsFinding ? Visibility.Collapsed : Visibility.Visible;
+			this.UI_FindTree.Visibility = this.IsFinding ? Visibility.Visible : Visibility.Collapsed;
 		}
 
 		#endregion
@@ -414,8 +418,21 @@ namespace Draverio.View.MotionControls.EtherCats {
 		}
 		#endregion
 		#region IvMethod
+		/// <summary>
+		/// Lists the devices whose type contains FindText, in any case; an empty text shows the
+		/// full tree again.
+		/// </summary>
 		public void Find() {
-
+			this.UI_FindTree.Core.Clear();
+			this.IsFinding = !string.IsNullOrEmpty(this.FindText);
+			if (!this.IsFinding) {
+				return;
+			}
+			foreach (IDevice_ESI device in this.device2trees.Keys) {
+				if (device.Type != null && device.Type.IndexOf(this.FindText, StringComparison.OrdinalIgnoreCase) >= 0) {
+					this.UI_FindTree.Core.Add(new EtherCatTreeItem(this, device));
+				}
+			}
 		}
 		#endregion
 

@@ -126,11 +126,12 @@ namespace Draverio.View.MotionControls.EtherCats.Slaves
         /// </summary>
         private void MDataGridColumn_MouseDown(object sender, MDataGridControlGroupEventArgs<System.Windows.Input.MouseButtonEventArgs> e)
         {
+            // A row is a node of the grid's tree, whose data holds the object item.
+            var _data = ((e.Data as MTreeCore)?.Data as CoEOnlineTree)?.Data;
             if (e.InternalEvent.ChangedButton == System.Windows.Input.MouseButton.Left
             && e.InternalEvent.ClickCount == 2
-            && e.Data is IObjectItemWrapper)
+            && _data != null)
             {
-                var _data = (IObjectItemWrapper)e.Data;
                 if (_data.Access != Access_Flag.RO) {
                     // One dialog is kept and reused, so the Yes handler is attached only once.
                     if (setvaluedialog == null) {

@@ -194,11 +194,51 @@ namespace Draverio.View.MotionControls.EtherCats.Slaves
             }
         }
 
+        private Dialogs.AddPdoEntry addentrydialog;
+
+        /// <summary>
+        /// Opens the entry dialog over the slave's object dictionary; its chosen item joins the
+        /// shown PDO.
+        /// </summary>
         private void BN_Add_Click(object sender, RoutedEventArgs e)
         {
             var ioe = this.Core;
             if (ioe == null) return;
             if (ioe.MonitorEnable) return;
+            if (this.PdoWrapper == null)
+            {
+                App.MW.ShowUnder(Draverio.Common.Properties.Resources.MC_PleaseSelectPdoWrapperFirst, Enum_MessageBoxIcon.To_Warning);
+                return;
+            }
+            if (addentrydialog == null)
+            {
+                addentrydialog = new Dialogs.AddPdoEntry();
+                addentrydialog.Yes += AddPdoEntry_Yes;
+            }
+            addentrydialog.Core = ioe;
+            App.MW.DialogEnter(addentrydialog);
+        }
+
+        /// <summary>
+        /// The chosen object item becomes an entry of the shown PDO, read as an ESI entry
+        /// (index, subindex, bit size, name, data type).
+        /// </summary>
+        private void AddPdoEntry_Yes(object sender, RoutedEventArgs e)
+        {
+            var item = addentrydialog.SelectedItem;
+            var pdo = this.PdoWrapper as Draverio.Core.MotionControls.Bus.Wrappers.PdoWrapper;
+            var pro = App.MC?.Pro;
+            if (item == null || pdo == null || pro == null) return;
+            var xe = new System.Xml.Linq.XElement("Entry",
+                new System.Xml.Linq.XElement("Index", item.Index.Value.ToString()),
+                new System.Xml.Linq.XElement("BitSize", item.ByteCount * 8),
+                new System.Xml.Linq.XElement("Name", item.Name),
+                new System.Xml.Linq.XElement("DataType", item.DataType));
+            if (item.SubIndex.HasValue)
+                xe.Add(new System.Xml.Linq.XElement("SubIndex", item.SubIndex.Value.Value.ToString()));
+            var entry = Draverio.Core.MotionControls.Parser.ESI.EntryType.Load(xe);
+            pdo.Entries.Add(new Draverio.Core.MotionControls.Bus.Wrappers.PdoEntryWrapper(pdo, entry));
+            pro.NoticeModify();
         }
 
         private void BN_Remove_Click(object sender, RoutedEventArgs e)
