@@ -46,6 +46,9 @@ namespace Draverio.View.MotionControls.Dialogs {
             digitalcfg = new DigitalPortConfigDialog();
             EnsureButton.Click += OnEnsure;
             CancelButton.Click += OnCancel;
+            // The range text follows what is typed in the value and bit boxes.
+            TB_Value.TextChanged += (sender, e) => OnValueChanged(sender, null);
+            TB_Bit.TextChanged += (sender, e) => OnValueChanged(sender, null);
         }
 
         #region IDialog Members
