@@ -1,7 +1,6 @@
 using Draverio.Common.Dialogs;
 using Draverio.Common.MotionControls.Hardwares;
 using Draverio.Core.MotionControls.Hardwares.HwPorts;
-using DraverioCommon;
 using System;
 using System.Collections.Generic;
 using System.Windows;
@@ -31,7 +30,7 @@ namespace Draverio.View.MotionControls.Dialogs
     /// <summary>
     /// DigitalPortConfigDialog.xaml 的交互逻辑
     /// </summary>
-    public partial class DigitalPortConfigDialog : UserControl
+    public partial class DigitalPortConfigDialog : UserControl, IDialog
     {
         /// <summary>
         /// Every change of Port rebuilds the controls through _Init. Setting the same port again
@@ -115,6 +114,10 @@ namespace Draverio.View.MotionControls.Dialogs
             }
             // Raised only after the edited values have been written to the port.
             Yes?.Invoke(this, e);
+        }
+        void OnCancel(object sender, RoutedEventArgs e)
+        {
+            No?.Invoke(this, e);
         }
 
         /// <summary>
