@@ -53,7 +53,6 @@ namespace AlmeRo
 	using Draverio.Simulate;
 	using Draverio.Startup;
 	using Draverio.Startup.Starters;
-	using Draverio.Test.Files;
 	using Draverio.Upgrates;
 	using Draverio.View;
 	using Draverio.View.Images;

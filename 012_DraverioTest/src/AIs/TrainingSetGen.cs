@@ -1,5 +1,4 @@
 using Draverio.Common;
-using Draverio.Common.IOs;
 using Draverio.Common.Programs.Ladders;
 using System;
 using System.Collections.Generic;

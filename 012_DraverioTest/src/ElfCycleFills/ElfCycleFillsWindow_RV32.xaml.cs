@@ -1,5 +1,4 @@
 using Microsoft.Win32;
-using Draverio.Core.ElfElements.Arch.RV32;
 using System;
 using System.Collections.Generic;
 using System.Linq;

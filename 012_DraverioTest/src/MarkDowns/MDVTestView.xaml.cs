@@ -5,7 +5,6 @@ using System.Windows.Controls;
 
 namespace Draverio.Test.MarkDowns
 {
-    using Common.UI.Tool;
     using MarkDown.Core;
     using MarkDown.View;
     using MarkDown.View.Booster;
