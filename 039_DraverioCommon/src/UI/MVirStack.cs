@@ -188,6 +188,9 @@ namespace Draverio.Common.UI
                 v_Ins.XChanged?.Invoke(v_Ins, e);
             }
         }
+        /// <summary>
+        /// Raised after every change of the first visible column, also while the scroll bar moves it.
+        /// </summary>
         public event DependencyPropertyChangedEventHandler XChanged;
         protected virtual void OnXChanged(DependencyPropertyChangedEventArgs e)
         {
@@ -241,6 +244,9 @@ namespace Draverio.Common.UI
                 v_Ins.YChanged?.Invoke(v_Ins, e);
             }
         }
+        /// <summary>
+        /// Raised after every change of the first visible row, also while the scroll bar moves it.
+        /// </summary>
         public event DependencyPropertyChangedEventHandler YChanged;
         protected virtual void OnYChanged(DependencyPropertyChangedEventArgs e)
         {
