@@ -4,11 +4,9 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 
 using Draverio.Common.Mains.ErrorLists;
-using Draverio.Common.Mains.SolutionExplorers;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.UI;
 using Draverio.View.Mains.ErrorLists;
-using Draverio.View.Mains.MainWindows;
 
 namespace Draverio.View.Mains.ErrorLists
 {

@@ -4,7 +4,6 @@ using Draverio.Common.Mains.Finds;
 using Draverio.Common.Programs.FBDs;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.STLs;
-using Draverio.Core.Mains.Finds;
 using Draverio.Core.Programs.FBDs;
 using Draverio.Core.Programs.Ladders;
 using Draverio.Core.Programs.STLs;
@@ -35,7 +34,7 @@ namespace Draverio.View.Mains.Finds
             this.items = new List<FindFormatItem>();
             switch (e)
             {
-                case Enum_FindFormat.Auto:
+                case Enum_FindFormat.Lad:
                     {
                         // Runs of spaces and tabs count as one separator, so "LD   X0" gives two
                         // tokens.
@@ -50,10 +49,10 @@ namespace Draverio.View.Mains.Finds
                             FindFormatItem item0 = null;
                             // Kinds are tried in this order and the first one that parses wins, so
                             // reordering them changes how an ambiguous token is read.
-                            item0 = new FindFormatItem(Enum_FindFormatItem.LdsPosNeg, 0, args[0]);
-                            if (item0.IsError) item0 = new FindFormatItem(Enum_FindFormatItem.MarkGroup, 0, args[0]);
-                            if (item0.IsError) item0 = new FindFormatItem(Enum_FindFormatItem.MarkLight, 0, args[0]);
-                            if (item0.IsError) item0 = new FindFormatItem(Enum_FindFormatItem.MarkText, 0, args[0]);
+                            item0 = new FindFormatItem(Enum_FindFormatItem.LadInst, 0, args[0]);
+                            if (item0.IsError) item0 = new FindFormatItem(Enum_FindFormatItem.StlInst, 0, args[0]);
+                            if (item0.IsError) item0 = new FindFormatItem(Enum_FindFormatItem.FbdInst, 0, args[0]);
+                            if (item0.IsError) item0 = new FindFormatItem(Enum_FindFormatItem.LadArgs, 0, args[0]);
                             if (item0.IsError) this.iserror = true;
                             // The item is added even when every kind failed, so Items is never
                             // empty after one token; IsError carries the failure.
@@ -65,9 +64,9 @@ namespace Draverio.View.Mains.Finds
                             FindFormatItem item0=null;
                             // With several tokens the head is not retried as MarkText, because it
                             // must name an instruction for Assert(unit.Type).
-                            item0 = new FindFormatItem(Enum_FindFormatItem.LdsPosNeg, 0, args[0]);
-                            if (item0.IsError) item0 = new FindFormatItem(Enum_FindFormatItem.MarkGroup, 0, args[0]);
-                            if (item0.IsError) item0 = new FindFormatItem(Enum_FindFormatItem.MarkLight, 0, args[0]);
+                            item0 = new FindFormatItem(Enum_FindFormatItem.LadInst, 0, args[0]);
+                            if (item0.IsError) item0 = new FindFormatItem(Enum_FindFormatItem.StlInst, 0, args[0]);
+                            if (item0.IsError) item0 = new FindFormatItem(Enum_FindFormatItem.FbdInst, 0, args[0]);
                             // The error is OR-ed in, so one bad token marks the whole pattern as
                             // an error.
                             this.iserror |= item0.IsError;
@@ -75,14 +74,14 @@ namespace Draverio.View.Mains.Finds
                             for (int i = 1; i < args.Length; i++)
                             {
                                 FindFormatItem item = null;
-                                item = new FindFormatItem(Enum_FindFormatItem.MarkText, i, args[i]);
-                                if (item.IsError) item = new FindFormatItem(Enum_FindFormatItem.LitValue_STL, i, args[i]);
+                                item = new FindFormatItem(Enum_FindFormatItem.LadArgs, i, args[i]);
+                                if (item.IsError) item = new FindFormatItem(Enum_FindFormatItem.Text, i, args[i]);
                                 this.iserror |= item.IsError;
                                 this.items.Add(item);
                             }
                         }
                     };break;
-                case Enum_FindFormat.STL:
+                case Enum_FindFormat.Text:
                     {
                         String[] args = this.text.Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
                         if (args.Count() == 0)
@@ -96,7 +95,7 @@ namespace Draverio.View.Mains.Finds
                             {
                                 // Items are not checked for errors here, so iserror stays false
                                 // for any non-blank STL pattern.
-                                FindFormatItem item = new FindFormatItem(Enum_FindFormatItem.LitValue_STL, i, args[i]);
+                                FindFormatItem item = new FindFormatItem(Enum_FindFormatItem.Text, i, args[i]);
                                 this.items.Add(item);
                             }
                         }
@@ -252,7 +251,7 @@ namespace Draverio.View.Mains.Finds
             count = 0;
             switch (e)
             {
-                case Enum_FindFormat.Auto:
+                case Enum_FindFormat.Lad:
                     {
                         int index = start;
                         foreach (FindFormatItem item in items)
@@ -273,7 +272,7 @@ namespace Draverio.View.Mains.Finds
                         }
                         count = index - start;
                     };return true;
-                case Enum_FindFormat.STL:
+                case Enum_FindFormat.Text:
                     {
                         int index = start;
                         // This bound check keeps text[index + i] inside the string. The comparison
@@ -297,7 +296,7 @@ namespace Draverio.View.Mains.Finds
             // matches.
             var vs = Draverio.Common.App.MC.Pro?.VS;
             if (vs == null) return false;
-            if (this.e != Enum_FindFormat.Auto) return false;
+            if (this.e != Enum_FindFormat.Lad) return false;
             if (this.items.Count != 1) return false;
             int index = start;
             if (index < 0) return false;
@@ -349,13 +348,13 @@ namespace Draverio.View.Mains.Finds
         /// </summary>
         public ILadUnitType Replace(ILadUnit unit,IFindFormat replace,IList<string> args)
         {
-            if(replace.Count==1 && replace[0].E==Enum_FindFormatItem.LitValue_STL)
+            if(replace.Count==1 && replace[0].E==Enum_FindFormatItem.Text)
             {
                 for (int i = 0; i < unit.Count; i++)
                 {
                     ILadVal ladval = unit[i];
                     string t = ladval.Text;
-                    if (this.Count == 1 && this[0].E == Enum_FindFormatItem.LitValue_STL)
+                    if (this.Count == 1 && this[0].E == Enum_FindFormatItem.Text)
                     {
                         if (this[0].Assert(ladval))
                         {
@@ -366,13 +365,13 @@ namespace Draverio.View.Mains.Finds
                 }
                 return unit.Type;
             }
-            else if (replace.Count == 1 && replace[0].E==Enum_FindFormatItem.MarkText)
+            else if (replace.Count == 1 && replace[0].E==Enum_FindFormatItem.LadArgs)
             {
                 for (int i = 0; i < unit.Count; i++)
                 {
                     ILadVal ladval = unit[i];
                     string t = ladval.Text;
-                    if (this.Count == 1 && this[0].E == Enum_FindFormatItem.MarkText)
+                    if (this.Count == 1 && this[0].E == Enum_FindFormatItem.LadArgs)
                     {
                         if (this[0].Assert(ladval))
                         {
@@ -465,7 +464,7 @@ namespace Draverio.View.Mains.Finds
         {
             // STL replacement substitutes its whole text. Otherwise the matched segment is kept as
             // it was.
-            if (replace.E == Enum_FindFormat.STL) return replace.Text;
+            if (replace.E == Enum_FindFormat.Text) return replace.Text;
             return text.SafeSub(segment.Start, segment.Count);
         }
     }

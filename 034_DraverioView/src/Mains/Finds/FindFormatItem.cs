@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Diagnostics.Contracts;
 using Draverio.Core;
-using Draverio.Core.Mains.Monitor;
 using Draverio.Core.Programs.Values;
 using Draverio.Common;
 using Draverio.Common.Converters;
@@ -62,13 +61,13 @@ namespace Draverio.View.Mains.Finds
             // "*" is a wildcard except for Ladder_Text and LadType_Group items, where it stays
             // literal. Wildcard items keep args empty and are not errors.
             if (text.Equals("*")
-                && e != Enum_FindFormatItem.Ladder_Text
-                && e != Enum_FindFormatItem.LadType_Group
+                && e != Enum_FindFormatItem.Text
+                && e != Enum_FindFormatItem.Regex
                 )
             {
                 isanyone = true;
             }
-            else if (e == Enum_FindFormatItem.Ladder)
+            else if (e == Enum_FindFormatItem.LadArgs)
             {
                 int i = 0;
                 int r, r0, r1;
@@ -78,7 +77,7 @@ namespace Draverio.View.Mains.Finds
                 if (text.StartsWith("H", StringComparison.CurrentCultureIgnoreCase))
                     if ((i = _AssertHexOrRange(1, out r0, out r1)) >= 0 && i >= text.Length)
                     {
-                        args.Add(Enum_IValBaseType.Hex_Word);
+                        args.Add(Enum_IValBaseType.H);
                         args.Add(r0);
                         args.Add(r1);
                         return;
@@ -117,7 +116,7 @@ namespace Draverio.View.Mains.Finds
                 // check, so the K is optional.
                 if ((i = _AssertValueOrRange(0, out g0, out g1)) >= 0 && i >= text.Length)
                 {
-                    args.Add(Enum_IValBaseType.Value);
+                    args.Add(Enum_IValBaseType.K);
                     args.Add(g0);
                     args.Add(g1);
                     return;
@@ -125,7 +124,7 @@ namespace Draverio.View.Mains.Finds
                 if (text[0] == 'k' || text[0] == 'K')
                     if ((i = _AssertValueOrRange(1, out g0, out g1)) >= 0 && i >= text.Length)
                     {
-                        args.Add(Enum_IValBaseType.Value);
+                        args.Add(Enum_IValBaseType.K);
                         args.Add(g0);
                         args.Add(g1);
                         return;
@@ -191,21 +190,21 @@ namespace Draverio.View.Mains.Finds
                     // Here the first number becomes the access argument (args 7 and 8), and the
                     // letters and index after it become the element (args 0 to 2). This is the
                     // argument-then-address order that GetText writes back for Value access.
-                    case Enum_IValBaseType.Value:
-                        if (vz_bas0 != Enum_IValBaseType.Unkown
+                    case Enum_IValBaseType.K:
+                        if (vz_bas0 != Enum_IValBaseType.NULL
                             && r1 >= 0 && r1 >= text.Length)
                         {
                             args.Add(vz_bas0);
                             args.Add(va0);
                             args.Add(va1);
-                            args.Add(Enum_IValBaseType.Unkown);
+                            args.Add(Enum_IValBaseType.NULL);
                             args.Add(0);
                             args.Add(0);
-                            args.Add(Enum_IValAccessType.Value);
+                            args.Add(Enum_IValAccessType.IsBitWord);
                             args.Add(ix0);
                             args.Add(ix1);
                         }
-                        else if (vz_bas0 != Enum_IValBaseType.Unkown
+                        else if (vz_bas0 != Enum_IValBaseType.NULL
                             && (ac_bas0 == Enum_IValBaseType.V || ac_bas0 == Enum_IValBaseType.Z)
                             && r >= 0 && r >= text.Length)
                         {
@@ -215,14 +214,14 @@ namespace Draverio.View.Mains.Finds
                             args.Add(ac_bas0);
                             args.Add(ar0);
                             args.Add(ar1);
-                            args.Add(Enum_IValAccessType.Value);
+                            args.Add(Enum_IValAccessType.IsBitWord);
                             args.Add(ix0);
                             args.Add(ix1);
                         }
                         break;
 
                     #region case
-                    case Enum_IValBaseType.Unkown:
+                    case Enum_IValBaseType.NULL:
                     case Enum_IValBaseType.LB:
                     case Enum_IValBaseType.LW:
                     case Enum_IValBaseType.LD:
@@ -240,10 +239,10 @@ namespace Draverio.View.Mains.Finds
                             args.Add(bas0);
                             args.Add(ix0);
                             args.Add(ix1);
-                            args.Add(Enum_IValBaseType.Unkown);
+                            args.Add(Enum_IValBaseType.NULL);
                             args.Add(0);
                             args.Add(0);
-                            args.Add(Enum_IValAccessType.Index);
+                            args.Add(Enum_IValAccessType.IsWordBit);
                             args.Add(va0);
                             args.Add(va1);
                         }
@@ -257,7 +256,7 @@ namespace Draverio.View.Mains.Finds
                             args.Add(ac_bas0);
                             args.Add(ar0);
                             args.Add(ar1);
-                            args.Add(Enum_IValAccessType.Index);
+                            args.Add(Enum_IValAccessType.IsWordBit);
                             args.Add(va0);
                             args.Add(va1);
                         }
@@ -285,7 +284,7 @@ namespace Draverio.View.Mains.Finds
                 if (args.Count() == 0)
                     iserror = true;
             }
-            else if (e == Enum_FindFormatItem.LadType_Unit)
+            else if (e == Enum_FindFormatItem.LadInst)
             {
                 LadUnitType t = LadUnitType.Parse(text);
                 if (t == null)
@@ -293,7 +292,7 @@ namespace Draverio.View.Mains.Finds
                 else
                     args.Add(t.E);
             }
-            else if (e == Enum_FindFormatItem.StlType_Unit)
+            else if (e == Enum_FindFormatItem.StlInst)
             {
                 StlUnitType t = StlUnitType.Parse(text);
                 if (t == null)
@@ -301,7 +300,7 @@ namespace Draverio.View.Mains.Finds
                 else
                     args.Add(t.E);
             }
-            else if (e == Enum_FindFormatItem.FbdType_Unit)
+            else if (e == Enum_FindFormatItem.FbdInst)
             {
                 FbdUnitType t = FbdUnitType.Parse(text);
                 if (t == null)
@@ -339,20 +338,20 @@ namespace Draverio.View.Mains.Finds
         /// <summary>
         /// 梯形图单元类型
         /// </summary>
-        public Enum_ILadUnitType LadType { get { return args.Count() > 0 && args[0] is Enum_ILadUnitType ? (Enum_ILadUnitType)args[0] : Enum_ILadUnitType.Unkown; } }
+        public Enum_ILadUnitType LadType { get { return args.Count() > 0 && args[0] is Enum_ILadUnitType ? (Enum_ILadUnitType)args[0] : Enum_ILadUnitType.NULL; } }
         /// <summary>
         /// 语句表单元类型
         /// </summary>
-        public Enum_IStlUnitType StlType { get { return args.Count() > 0 && args[0] is Enum_IStlUnitType ? (Enum_IStlUnitType)args[0] : Enum_IStlUnitType.Unkown; } }
+        public Enum_IStlUnitType StlType { get { return args.Count() > 0 && args[0] is Enum_IStlUnitType ? (Enum_IStlUnitType)args[0] : Enum_IStlUnitType.NULL; } }
         /// <summary>
         /// 功能块单元类型
         /// </summary>
-        public Enum_IFbdUnitType FbdType { get { return args.Count() > 0 && args[0] is Enum_IFbdUnitType ? (Enum_IFbdUnitType)args[0] : Enum_IFbdUnitType.Unkown; } }
+        public Enum_IFbdUnitType FbdType { get { return args.Count() > 0 && args[0] is Enum_IFbdUnitType ? (Enum_IFbdUnitType)args[0] : Enum_IFbdUnitType.NULL; } }
 
         /// <summary>
         /// 范围的进制
         /// </summary>
-        public Enum_IValBaseType Bas { get { return args.Count() > 0 && args[0] is Enum_IValBaseType ? (Enum_IValBaseType)args[0] : Enum_IValBaseType.Unkown; } }
+        public Enum_IValBaseType Bas { get { return args.Count() > 0 && args[0] is Enum_IValBaseType ? (Enum_IValBaseType)args[0] : Enum_IValBaseType.NULL; } }
         /// <summary>
         /// 范围的开始
         /// </summary>
@@ -374,7 +373,7 @@ namespace Draverio.View.Mains.Finds
         /// <summary>
         /// 范围的地址索引进制
         /// </summary>
-        public Enum_IValBaseType Vzb { get { return args.Count() <= 3 ? Enum_IValBaseType.Unkown : args[3] is Enum_IValBaseType ? (Enum_IValBaseType)args[3] : Enum_IValBaseType.Unkown; } }
+        public Enum_IValBaseType Vzb { get { return args.Count() <= 3 ? Enum_IValBaseType.NULL : args[3] is Enum_IValBaseType ? (Enum_IValBaseType)args[3] : Enum_IValBaseType.NULL; } }
         /// <summary>
         /// 范围的地址索引开始
         /// </summary>
@@ -387,7 +386,7 @@ namespace Draverio.View.Mains.Finds
         /// <summary>
         /// 范围的访问方式
         /// </summary>
-        public Enum_IValAccessType Access { get { return args.Count() <= 6 || !(args[6] is Enum_IValAccessType) ? (Bas == Enum_IValBaseType.Value ? Enum_IValAccessType.Const : (Bas == Enum_IValBaseType.Hex_Word ? Enum_IValAccessType.Const : (Bas == Enum_IValBaseType.LW ? Enum_IValAccessType.Float : (Bas == Enum_IValBaseType.LD ? Enum_IValAccessType.Float : (Bas == Enum_IValBaseType.LF ? Enum_IValAccessType.Float : (Bas == Enum_IValBaseType.LB ? Enum_IValAccessType.Float : Enum_IValAccessType.Unkown)))))) : (Enum_IValAccessType)args[6]; } }
+        public Enum_IValAccessType Access { get { return args.Count() <= 6 || !(args[6] is Enum_IValAccessType) ? (Bas == Enum_IValBaseType.K ? Enum_IValAccessType.Const : (Bas == Enum_IValBaseType.H ? Enum_IValAccessType.Const : (Bas == Enum_IValBaseType.LW ? Enum_IValAccessType.Local : (Bas == Enum_IValBaseType.LD ? Enum_IValAccessType.Local : (Bas == Enum_IValBaseType.LF ? Enum_IValAccessType.Local : (Bas == Enum_IValBaseType.LB ? Enum_IValAccessType.Local : Enum_IValAccessType.Normal)))))) : (Enum_IValAccessType)args[6]; } }
         /// <summary>
         /// 范围的开始
         /// </summary>
@@ -642,10 +641,10 @@ namespace Draverio.View.Mains.Finds
             // Ladder items compare by element; a count of 1 means the value covers one element.
             switch (e)
             {
-                case Enum_FindFormatItem.Ladder:
+                case Enum_FindFormatItem.LadArgs:
                     return Assert(v, 1);
 
-                case Enum_FindFormatItem.Ladder_Text:
+                case Enum_FindFormatItem.Text:
                     if (string.IsNullOrEmpty(v.Text))
                         return false;
                     // FullWord needs the whole text to match; otherwise a substring is enough.
@@ -668,7 +667,7 @@ namespace Draverio.View.Mains.Finds
         //  匹配值
         public bool Assert(ILadVal v, int num)
         {
-            if (e != Enum_FindFormatItem.Ladder)
+            if (e != Enum_FindFormatItem.LadArgs)
                 return false;
             if (v == null)
                 return false;
@@ -693,9 +692,9 @@ namespace Draverio.View.Mains.Finds
             IValStore store,
             int num)
         {
-            if (e != Enum_FindFormatItem.Ladder)
+            if (e != Enum_FindFormatItem.LadArgs)
                 return false;
-            if (e == Enum_FindFormatItem.Unkown)
+            if (e == Enum_FindFormatItem.All)
                 return true;
 
             // num is how many consecutive elements the value occupies. It matches when any of
@@ -740,9 +739,9 @@ namespace Draverio.View.Mains.Finds
                     return false;
                 // A pattern that names an index register rejects values without one. A pattern
                 // without one accepts values either with or without a register.
-                if (store.Vzb == null && Vzb != Enum_IValBaseType.Unkown)
+                if (store.Vzb == null && Vzb != Enum_IValBaseType.NULL)
                     return false;
-                if (store.Vzb != null && Vzb != Enum_IValBaseType.Unkown)
+                if (store.Vzb != null && Vzb != Enum_IValBaseType.NULL)
                 {
                     if (store.Vzb.E != Vzb)
                         return false;
@@ -753,7 +752,7 @@ namespace Draverio.View.Mains.Finds
                 }
                 // Address patterns with no access part read Access as Unkown, so Arg is not
                 // checked.
-                if (Access != Enum_IValAccessType.Unkown)
+                if (Access != Enum_IValAccessType.Normal)
                 {
                     if (store.Arg < ArgStart)
                         return false;
@@ -770,7 +769,7 @@ namespace Draverio.View.Mains.Finds
                 if (store.Vzi > End)
                     return false;
 
-                if (Access != Enum_IValAccessType.Unkown)
+                if (Access != Enum_IValAccessType.Normal)
                 {
                     if (store.Arg < ArgStart)
                         return false;
@@ -788,9 +787,9 @@ namespace Draverio.View.Mains.Finds
                     return false;
                 if (store.Idx > this.End)
                     return false;
-                if (store.Vzb == null && Vzb != Enum_IValBaseType.Unkown)
+                if (store.Vzb == null && Vzb != Enum_IValBaseType.NULL)
                     return false;
-                if (store.Vzb != null && Vzb != Enum_IValBaseType.Unkown)
+                if (store.Vzb != null && Vzb != Enum_IValBaseType.NULL)
                 {
                     if (store.Vzb.E != Vzb)
                         return false;
@@ -799,7 +798,7 @@ namespace Draverio.View.Mains.Finds
                     if (store.Vzi > VzEnd)
                         return false;
                 }
-                if (Access != Enum_IValAccessType.Unkown)
+                if (Access != Enum_IValAccessType.Normal)
                 {
                     if (store.Arg < ArgStart)
                         return false;
@@ -816,7 +815,7 @@ namespace Draverio.View.Mains.Finds
             if (IsAnyone)
                 return true;
             // Unkown never equals a real type, so an item that failed to parse finds nothing.
-            return LadType == Enum_ILadUnitType.Unkown ? false : LadType == type.E;
+            return LadType == Enum_ILadUnitType.NULL ? false : LadType == type.E;
         }
 
         //  匹配值
@@ -824,7 +823,7 @@ namespace Draverio.View.Mains.Finds
         {
             if (IsAnyone)
                 return true;
-            return StlType == Enum_IStlUnitType.Unkown ? false : StlType == type.E;
+            return StlType == Enum_IStlUnitType.NULL ? false : StlType == type.E;
         }
 
         //  匹配值
@@ -832,7 +831,7 @@ namespace Draverio.View.Mains.Finds
         {
             if (IsAnyone)
                 return true;
-            return FbdType == Enum_IFbdUnitType.Unkown ? false : FbdType == type.E;
+            return FbdType == Enum_IFbdUnitType.NULL ? false : FbdType == type.E;
         }
 
         //  匹配值
@@ -928,11 +927,11 @@ namespace Draverio.View.Mains.Finds
             if (IsAnyone)
                 return string.Empty;
 
-            if (E == Enum_FindFormatItem.Ladder_Text)
+            if (E == Enum_FindFormatItem.Text)
                 return Text;
-            if (Bas == Enum_IValBaseType.Value)
+            if (Bas == Enum_IValBaseType.K)
                 return GetText(val, 0);
-            if (Bas == Enum_IValBaseType.Hex_Word)
+            if (Bas == Enum_IValBaseType.H)
                 return this.GetText(val, 0);
 
             return this.GetText(val, 0, 0, 0);
@@ -950,7 +949,7 @@ namespace Draverio.View.Mains.Finds
         {
             switch (Bas)
             {
-                case Enum_IValBaseType.Value:
+                case Enum_IValBaseType.K:
                     // A single value is written as it stands, a range as Start + valdelta. The
                     // value stays fractional only when the target type is Float and is truncated
                     // otherwise; a range 10..20 with delta 3 gives "K13".
@@ -958,7 +957,7 @@ namespace Draverio.View.Mains.Finds
                         val.Type?.Dat?.E == Enum_IValDataType.FLOAT ?
                         (object)(StartValue == EndValue ? StartValue : StartValue + valdelta) :
                         (int)(StartValue == EndValue ? StartValue : StartValue + valdelta));
-                case Enum_IValBaseType.Hex_Word:
+                case Enum_IValBaseType.H:
                     // Written as uppercase hex without padding, so 255 gives "HFF".
                     return string.Format("H{0:X}", (int)(StartValue == EndValue ? StartValue : StartValue + valdelta));
                 default:
@@ -978,9 +977,9 @@ namespace Draverio.View.Mains.Finds
         {
             switch (Bas)
             {
-                case Enum_IValBaseType.Value:
+                case Enum_IValBaseType.K:
                     return string.Format("K{0}", StartValue == EndValue ? StartValue : StartValue + valdelta);
-                case Enum_IValBaseType.Hex_Word:
+                case Enum_IValBaseType.H:
                     return GetText(val, (int)valdelta);
                 default:
                     return GetText(val, 0, 0, 0);
@@ -999,11 +998,11 @@ namespace Draverio.View.Mains.Finds
             int idxdelta,
             int vzidelta)
         {
-            if (Bas == Enum_IValBaseType.Value)
+            if (Bas == Enum_IValBaseType.K)
                 return GetText(val, 0);
-            if (Bas == Enum_IValBaseType.Hex_Word)
+            if (Bas == Enum_IValBaseType.H)
                 return this.GetText(val, 0);
-            if (Bas == Enum_IValBaseType.Unkown)
+            if (Bas == Enum_IValBaseType.NULL)
                 return this.Text;
             ValBaseType b = ValBaseType.Get(Bas);
             ValBaseType v = ValBaseType.Get(Vzb);
@@ -1020,7 +1019,7 @@ namespace Draverio.View.Mains.Finds
             string s = string.Format("{0}{1}", Bas, b.I2S(Start == End ? Start : Start + idxdelta));
             // A register named by the replacement takes the matched value's register number plus
             // the offset. Otherwise a V or Z register on the matched value is kept as it is.
-            if (v != null && v.E != Enum_IValBaseType.Unkown)
+            if (v != null && v.E != Enum_IValBaseType.NULL)
                 s = string.Format("{0}{1}{2}", s, v.E, val.Store.Vzi + vzidelta);
             else
                 switch (val.Store.Vzb?.E)
@@ -1032,12 +1031,12 @@ namespace Draverio.View.Mains.Finds
                 }
             switch (val.Store.Acc?.E)
             {
-                case Enum_IValAccessType.Index:
+                case Enum_IValAccessType.IsWordBit:
                     // Bit numbers 0 to 9 are written as digits and 10 upward as letters, so 12
                     // gives 'C'.
                     s = string.Format("{0}.{1}", s, (char)(val.Store.Arg >= 10 ? 'A' + val.Store.Arg - 10 : '0' + val.Store.Arg));
                     break;
-                case Enum_IValAccessType.Value:
+                case Enum_IValAccessType.IsBitWord:
                     // Value access puts the argument before the address; argument 4 with address
                     // text "A0" gives "K4A0".
                     s = string.Format("K{1}{0}", s, val.Store.Arg);
@@ -1060,11 +1059,11 @@ namespace Draverio.View.Mains.Finds
             int vzidelta,
             int argdelta)
         {
-            if (Bas == Enum_IValBaseType.Value)
+            if (Bas == Enum_IValBaseType.K)
                 return GetText(val, 0);
-            if (Bas == Enum_IValBaseType.Hex_Word)
+            if (Bas == Enum_IValBaseType.H)
                 return this.GetText(val, 0);
-            if (Bas == Enum_IValBaseType.Unkown)
+            if (Bas == Enum_IValBaseType.NULL)
                 return this.Text;
             ValBaseType b = ValBaseType.Get(Bas);
             if (b == null)
@@ -1084,11 +1083,11 @@ namespace Draverio.View.Mains.Finds
             // only when its range has two different ends.
             switch (Access)
             {
-                case Enum_IValAccessType.Index:
+                case Enum_IValAccessType.IsWordBit:
                     int i = ArgStart == ArgEnd ? ArgStart : ArgStart + argdelta;
                     s = string.Format("{0}.{1}", s, (char)(i >= 10 ? 'A' + i - 10 : '0' + i));
                     break;
-                case Enum_IValAccessType.Value:
+                case Enum_IValAccessType.IsBitWord:
                     s = string.Format("K{1}{0}", s, ArgStart == ArgEnd ? ArgStart : ArgStart + argdelta);
                     break;
             }
@@ -1101,7 +1100,7 @@ namespace Draverio.View.Mains.Finds
             // A wildcard or an unparsed replacement keeps the original unit type.
             if (IsAnyone)
                 return type;
-            if (LadType == Enum_ILadUnitType.Unkown)
+            if (LadType == Enum_ILadUnitType.NULL)
                 return type;
             return Draverio.Core.Programs.Ladders.LadUnitType.Get(LadType);
         }
@@ -1111,7 +1110,7 @@ namespace Draverio.View.Mains.Finds
         {
             if (IsAnyone)
                 return type;
-            if (StlType == Enum_IStlUnitType.Unkown)
+            if (StlType == Enum_IStlUnitType.NULL)
                 return type;
             return Draverio.Core.Programs.STLs.StlUnitType.Get(StlType);
         }
@@ -1130,7 +1129,7 @@ namespace Draverio.View.Mains.Finds
                 case Enum_IFbdUnitType.Or:
                     return Draverio.Core.Programs.FBDs.FbdUnitType.Or;
             }
-            if (LadType == Enum_ILadUnitType.Unkown)
+            if (LadType == Enum_ILadUnitType.NULL)
                 return type;
             return FbdUnitType.Get(LadType);
         }
@@ -1143,16 +1142,16 @@ namespace Draverio.View.Mains.Finds
             if (replace.IsAnyone)
                 return val.Text;
 
-            if (replace.E == Enum_FindFormatItem.LadType_Unit)
+            if (replace.E == Enum_FindFormatItem.LadInst)
                 return val.Text;
-            if (replace.E == Enum_FindFormatItem.StlType_Unit)
+            if (replace.E == Enum_FindFormatItem.StlInst)
                 return val.Text;
-            if (replace.E == Enum_FindFormatItem.FbdType_Unit)
+            if (replace.E == Enum_FindFormatItem.FbdInst)
                 return val.Text;
 
             string s = null;
             s = replace.GetText(val);
-            if (replace.E == Enum_FindFormatItem.Ladder_Text)
+            if (replace.E == Enum_FindFormatItem.Text)
                 return s;
 
             // Without a type or a store no offset can be measured, so the replacement's own text
@@ -1164,18 +1163,18 @@ namespace Draverio.View.Mains.Finds
             {
                 // 如果是Float常量
                 if (val.Type.Dat.E == Enum_IValDataType.FLOAT
-                    && replace.Bas == Enum_IValBaseType.Value)
+                    && replace.Bas == Enum_IValBaseType.K)
                     return replace.GetText(val, 0d);
 
                 return s;
             }
             // Float constants carry a fractional offset. For a find range 1.5..2.5, a matched 2.0
             // and a replacement range 10..20, the result is "K10.5".
-            if (Bas == Enum_IValBaseType.Value && val.Store.Dat.E == Enum_IValDataType.FLOAT)
+            if (Bas == Enum_IValBaseType.K && val.Store.Dat.E == Enum_IValDataType.FLOAT)
                 return replace.GetText(val, val.Store.GetFloat() - StartValue);
             // For integer constants the offset is truncated to int. A find range 10..20 matching
             // 13, with a replacement range 100..110, gives "K103".
-            if (this.Bas == Enum_IValBaseType.Value || this.Bas == Enum_IValBaseType.Hex_Word)
+            if (this.Bas == Enum_IValBaseType.K || this.Bas == Enum_IValBaseType.H)
                 return replace.GetText(val, (int)(val.Store.GetInt() - StartValue));
 
             // The matched value's offset inside the find range is carried into the replacement.
@@ -1187,7 +1186,7 @@ namespace Draverio.View.Mains.Finds
 
             // When neither pattern names a bit or K access, the replacement keeps the matched
             // value's own index register and access suffix instead of dropping them.
-            if (Access == Enum_IValAccessType.Unkown && replace.Access == Enum_IValAccessType.Unkown)
+            if (Access == Enum_IValAccessType.Normal && replace.Access == Enum_IValAccessType.Normal)
                 return replace.GetTextToReplaceAddressOnly(val, i0, v0);
 
             return replace.GetText(val, i0, v0, a0);

@@ -1,5 +1,4 @@
 using Draverio.Common.Mains.Finds;
-using Draverio.Common.Mains.Notepads.FindNovels;
 using System.Windows;
 using System.Windows.Controls;
 

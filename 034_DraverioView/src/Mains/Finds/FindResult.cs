@@ -7,7 +7,6 @@ using Draverio;
 using Draverio.Common;
 using Draverio.Common.Collection;
 using Draverio.Common.Mains.Finds;
-using Draverio.Common.Mains.Projects;
 using Draverio.Common.Programs;
 using Draverio.Common.Programs.FBDs;
 using Draverio.Common.Programs.FuncBlocks;

@@ -76,9 +76,9 @@ namespace Draverio.View.Mains.Finds
                     // an earlier result remains.
                     switch (unit == null ? (Enum_ILadUnitShape?)null : unit.Type?.Shape?.E)
                     {
-                        case Enum_ILadUnitShape.UnitIn: this.UI_Icon.Source = FindResultView.Icon_UnitIn; break;
-                        case Enum_ILadUnitShape.UnitOut: this.UI_Icon.Source = FindResultView.Icon_UnitOut; break;
-                        case Enum_ILadUnitShape.UnitOutRect: this.UI_Icon.Source = FindResultView.Icon_UnitOutRect; break;
+                        case Enum_ILadUnitShape.Input: this.UI_Icon.Source = FindResultView.Icon_UnitIn; break;
+                        case Enum_ILadUnitShape.Output: this.UI_Icon.Source = FindResultView.Icon_UnitOut; break;
+                        case Enum_ILadUnitShape.OutputRect: this.UI_Icon.Source = FindResultView.Icon_UnitOutRect; break;
                         default: this.UI_Icon.Source = null; break;
                     }
                     this.TL_1.Text = lad?.Name ?? string.Empty;

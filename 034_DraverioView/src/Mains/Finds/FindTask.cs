@@ -118,7 +118,7 @@ namespace Draverio.View.Mains.Finds
             {
                 // Whole-unit hits carry no text range, so they are marked Full and wrap the unit
                 // itself.
-                var res = new FindResult(Enum_FindResult.Full, this.format, unit);
+                var res = new FindResult(Enum_FindResult.Lad, this.format, unit);
                 this.results.Add(res);
             }
         }
@@ -130,7 +130,7 @@ namespace Draverio.View.Mains.Finds
         {
             lock (this.resultlock)
             {
-                var res = new FindResult(Enum_FindResult.Full, this.format, unit);
+                var res = new FindResult(Enum_FindResult.Lad, this.format, unit);
                 this.results.Add(res);
             }
         }
@@ -142,7 +142,7 @@ namespace Draverio.View.Mains.Finds
         {
             lock (this.resultlock)
             {
-                var res = new FindResult(Enum_FindResult.Full, this.format, unit);
+                var res = new FindResult(Enum_FindResult.Lad, this.format, unit);
                 this.results.Add(res);
             }
         }
@@ -157,7 +157,7 @@ namespace Draverio.View.Mains.Finds
                 // start and count are stored unchecked; wrapping owner and range in a struct lets
                 // one FindResult type hold every source.
                 var seg = new FindFuncBlockSegment() { Fbk = fbk, Start = start, Count = count };
-                var res = new FindResult(Enum_FindResult.Segment, this.format, seg);
+                var res = new FindResult(Enum_FindResult.Text, this.format, seg);
                 this.results.Add(res);
             }
         }
@@ -170,7 +170,7 @@ namespace Draverio.View.Mains.Finds
             lock (this.resultlock)
             {
                 var seg = new FindStSegment() { St = st, Start = start, Count = count };
-                var res = new FindResult(Enum_FindResult.Segment, this.format, seg);
+                var res = new FindResult(Enum_FindResult.Text, this.format, seg);
                 this.results.Add(res);
             }
         }
@@ -183,7 +183,7 @@ namespace Draverio.View.Mains.Finds
             lock (this.resultlock)
             {
                 var seg = new FindSTBSegment() { STB = stb, Start = start, Count = count };
-                var res = new FindResult(Enum_FindResult.Segment, this.format, seg);
+                var res = new FindResult(Enum_FindResult.Text, this.format, seg);
                 this.results.Add(res);
             }
         }
@@ -197,7 +197,7 @@ namespace Draverio.View.Mains.Finds
             {
                 // text_count becomes Count; addr_offset is stored as given.
                 var seg = new FindFuncBlockRegister() { Fbk = fbk, Start = start, Count = text_count, AddressOffset = addr_offset };
-                var res = new FindResult(Enum_FindResult.Segment, this.format, seg);
+                var res = new FindResult(Enum_FindResult.Text, this.format, seg);
                 this.results.Add(res);
             }
         }
@@ -210,7 +210,7 @@ namespace Draverio.View.Mains.Finds
             lock (this.resultlock)
             {
                 var seg = new FindStRegister() { St = st, Start = start, Count = text_count, AddressOffset = addr_offset };
-                var res = new FindResult(Enum_FindResult.Segment, this.format, seg);
+                var res = new FindResult(Enum_FindResult.Text, this.format, seg);
                 this.results.Add(res);
             }
         }
@@ -223,7 +223,7 @@ namespace Draverio.View.Mains.Finds
             lock (this.resultlock)
             {
                 var seg = new FindSTBRegister() { STB = stb, Start = start, Count = text_count, AddressOffset = addr_offset };
-                var res = new FindResult(Enum_FindResult.Segment, this.format, seg);
+                var res = new FindResult(Enum_FindResult.Text, this.format, seg);
                 this.results.Add(res);
             }
         }
@@ -286,7 +286,7 @@ namespace Draverio.View.Mains.Finds
             {
                 // isdescription records which of the unit type's texts Start and Count index.
                 var seg = new UnitTypeTextSegment() { UnitType = unittype, Start = start, Count = count, IsDescription = isdescription };
-                var res = new FindResult(Enum_FindResult.Segment, this.format, seg);
+                var res = new FindResult(Enum_FindResult.Text, this.format, seg);
                 this.results.Add(res);
             }
         }
@@ -300,7 +300,7 @@ namespace Draverio.View.Mains.Finds
             {
                 // G-code hits use the same Segment kind as comment hits.
                 var seg = new GProgramSegment() { Program = gprog, Start = start, Count = count };
-                var res = new FindResult(Enum_FindResult.Segment, this.format, seg);
+                var res = new FindResult(Enum_FindResult.Text, this.format, seg);
                 this.results.Add(res);
             }
         }

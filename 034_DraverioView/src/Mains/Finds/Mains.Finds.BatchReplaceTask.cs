@@ -145,7 +145,7 @@ namespace Draverio.View.Mains.Finds
             {
                 // The index must be a valid position in FindFormat, or this throws; the lock is
                 // still released. Every entry is marked NoUse and IsReplace.
-                var result = new FindResult(Enum_FindResult.NoUse, this.FindFormat[index], unit);
+                var result = new FindResult(Enum_FindResult.Lad, this.FindFormat[index], unit);
                 result.IsReplace = true;
                 this.batchreplaceresults.Add(result);
             }
@@ -158,7 +158,7 @@ namespace Draverio.View.Mains.Finds
         {
             lock (this.resultlock)
             {
-                var result = new FindResult(Enum_FindResult.NoUse, this.FindFormat[index], unit);
+                var result = new FindResult(Enum_FindResult.Lad, this.FindFormat[index], unit);
                 result.IsReplace = true;
                 this.batchreplaceresults.Add(result);
             }
@@ -171,7 +171,7 @@ namespace Draverio.View.Mains.Finds
         {
             lock (this.resultlock)
             {
-                var result = new FindResult(Enum_FindResult.NoUse, this.FindFormat[index], unit);
+                var result = new FindResult(Enum_FindResult.Lad, this.FindFormat[index], unit);
                 result.IsReplace = true;
                 this.batchreplaceresults.Add(result);
             }

@@ -591,7 +591,7 @@ namespace Draverio.View.Mains.MainTabs
         /// </summary>
         public void ApplyConfig()
         {
-            var _color = App.RS[Enum_ColorUsage.前景, Enum_ColorStatus.Normal];
+            var _color = App.RS[Enum_ColorUsage.MainPage, Enum_ColorStatus.Normal];
             Background = _color?.Brush;
             UI_Start.ApplyConfig();
             ui_mbs?.ApplyConfig();

@@ -15,7 +15,6 @@ using Draverio.Common.Programs.FuncBlocks;
 using Draverio.Common.Programs.STs;
 using Draverio.Common.Programs.Modbuses;
 using Draverio.Common.Programs.Values;
-using Draverio.Common.Programs.CSVs;
 using Draverio.Common.Programs.CodeSys.Libraries.Compiled;
 using Draverio.Common.Printers;
 using Draverio.Common.CAD;

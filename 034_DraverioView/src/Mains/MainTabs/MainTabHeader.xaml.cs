@@ -11,10 +11,8 @@ using System.Windows.Automation.Peers;
 using System.ComponentModel;
 using System.IO;
 
-using Draverio.Common.Extends;
 using Draverio.Common.UI;
-using Draverio.Common.UR;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.FuncBlocks;
 using Draverio.Common.UDVs;

@@ -208,14 +208,14 @@ namespace Draverio.View.Mains.MenuBars
     {
       // Each gradient is rebuilt only when all of its colours resolve to solid brushes. Otherwise
       // that gradient keeps its previous brush, and the two sets are handled independently.
-      ColorData colorBackground0 = Draverio.Common.App.RS[Enum_ColorUsage.MenuBar, Enum_ColorStatus.Background0];
-      ColorData colorBackground1 = Draverio.Common.App.RS[Enum_ColorUsage.MenuBar, Enum_ColorStatus.Background1];
-      ColorData colorBackground2 = Draverio.Common.App.RS[Enum_ColorUsage.MenuBar, Enum_ColorStatus.Background2];
-      ColorData colorBackground3 = Draverio.Common.App.RS[Enum_ColorUsage.MenuBar, Enum_ColorStatus.Background3];
-      ColorData colorBackground4 = Draverio.Common.App.RS[Enum_ColorUsage.MenuBar, Enum_ColorStatus.Background4];
-      ColorData colorTopline0 = Draverio.Common.App.RS[Enum_ColorUsage.MenuBar, Enum_ColorStatus.Topline0];
-      ColorData colorTopline1 = Draverio.Common.App.RS[Enum_ColorUsage.MenuBar, Enum_ColorStatus.Topline1];
-      ColorData colorTopline2 = Draverio.Common.App.RS[Enum_ColorUsage.MenuBar, Enum_ColorStatus.Topline2];
+      ColorUnit colorBackground0 = Draverio.Common.App.RS[Enum_ColorUsage.MenuBar, Enum_ColorStatus.Gradient0];
+      ColorUnit colorBackground1 = Draverio.Common.App.RS[Enum_ColorUsage.MenuBar, Enum_ColorStatus.Gradient1];
+      ColorUnit colorBackground2 = Draverio.Common.App.RS[Enum_ColorUsage.MenuBar, Enum_ColorStatus.Gradient2];
+      ColorUnit colorBackground3 = Draverio.Common.App.RS[Enum_ColorUsage.MenuBar, Enum_ColorStatus.Gradient3];
+      ColorUnit colorBackground4 = Draverio.Common.App.RS[Enum_ColorUsage.MenuBar, Enum_ColorStatus.Gradient4];
+      ColorUnit colorTopline0 = Draverio.Common.App.RS[Enum_ColorUsage.MenuBar, Enum_ColorStatus.Gradient5];
+      ColorUnit colorTopline1 = Draverio.Common.App.RS[Enum_ColorUsage.MenuBar, Enum_ColorStatus.Gradient6];
+      ColorUnit colorTopline2 = Draverio.Common.App.RS[Enum_ColorUsage.MenuBar, Enum_ColorStatus.Gradient7];
       SolidColorBrush SCB_Background0 = colorBackground0?.Brush as SolidColorBrush;
       SolidColorBrush SCB_Background1 = colorBackground1?.Brush as SolidColorBrush;
       SolidColorBrush SCB_Background2 = colorBackground2?.Brush as SolidColorBrush;

@@ -101,11 +101,11 @@ namespace Draverio.View.Mains.MenuBars
             SolidColorBrush brush3 = null;
             SolidColorBrush brush4 = null;
             SolidColorBrush brush5 = null;
-            brush0 = App.RS[Enum_ColorUsage.MenuBarButton, Enum_ColorStatus.MouseOver0]?.Brush as SolidColorBrush;
-            brush1 = App.RS[Enum_ColorUsage.MenuBarButton, Enum_ColorStatus.MouseOver1]?.Brush as SolidColorBrush;
-            brush2 = App.RS[Enum_ColorUsage.MenuBarButton, Enum_ColorStatus.MouseOver2]?.Brush as SolidColorBrush;
-            brush3 = App.RS[Enum_ColorUsage.MenuBarButton, Enum_ColorStatus.MouseOver3]?.Brush as SolidColorBrush;
-            brush4 = App.RS[Enum_ColorUsage.MenuBarButton, Enum_ColorStatus.MouseOver4]?.Brush as SolidColorBrush;
+            brush0 = App.RS[Enum_ColorUsage.MenuBar_Modern_Button_Border_MouseOver, Enum_ColorStatus.Gradient0]?.Brush as SolidColorBrush;
+            brush1 = App.RS[Enum_ColorUsage.MenuBar_Modern_Button_Border_MouseOver, Enum_ColorStatus.Gradient1]?.Brush as SolidColorBrush;
+            brush2 = App.RS[Enum_ColorUsage.MenuBar_Modern_Button_Border_MouseOver, Enum_ColorStatus.Gradient2]?.Brush as SolidColorBrush;
+            brush3 = App.RS[Enum_ColorUsage.MenuBar_Modern_Button_Border_MouseOver, Enum_ColorStatus.Gradient3]?.Brush as SolidColorBrush;
+            brush4 = App.RS[Enum_ColorUsage.MenuBar_Modern_Button_Border_MouseOver, Enum_ColorStatus.Gradient4]?.Brush as SolidColorBrush;
             if (brush0 != null && brush1 != null && brush2 != null && brush3 != null && brush4 != null)
             {
                 BorderBrush_MouseOver = new LinearGradientBrush(new GradientStopCollection()
@@ -118,10 +118,10 @@ namespace Draverio.View.Mains.MenuBars
                 }) { StartPoint = new Point(0, 0), EndPoint = new Point(0, 1) };
                 BorderBrush_MouseOver.Freeze();
             }
-            brush0 = App.RS[Enum_ColorUsage.MenuBarButton_Background, Enum_ColorStatus.MouseOver0]?.Brush as SolidColorBrush;
-            brush1 = App.RS[Enum_ColorUsage.MenuBarButton_Background, Enum_ColorStatus.MouseOver1]?.Brush as SolidColorBrush;
-            brush2 = App.RS[Enum_ColorUsage.MenuBarButton_Background, Enum_ColorStatus.MouseOver2]?.Brush as SolidColorBrush;
-            brush3 = App.RS[Enum_ColorUsage.MenuBarButton_Background, Enum_ColorStatus.MouseOver3]?.Brush as SolidColorBrush;
+            brush0 = App.RS[Enum_ColorUsage.MenuBar_Modern_Button_Background_MouseOver, Enum_ColorStatus.Gradient0]?.Brush as SolidColorBrush;
+            brush1 = App.RS[Enum_ColorUsage.MenuBar_Modern_Button_Background_MouseOver, Enum_ColorStatus.Gradient1]?.Brush as SolidColorBrush;
+            brush2 = App.RS[Enum_ColorUsage.MenuBar_Modern_Button_Background_MouseOver, Enum_ColorStatus.Gradient2]?.Brush as SolidColorBrush;
+            brush3 = App.RS[Enum_ColorUsage.MenuBar_Modern_Button_Background_MouseOver, Enum_ColorStatus.Gradient3]?.Brush as SolidColorBrush;
             if (brush0 != null && brush1 != null && brush2 != null && brush3 != null)
             {
                 Background_MouseOver = new LinearGradientBrush(new GradientStopCollection()
@@ -133,7 +133,7 @@ namespace Draverio.View.Mains.MenuBars
                 }) { StartPoint = new Point(0, 0), EndPoint = new Point(0, 1) };
                 Background_MouseOver.Freeze();
             }
-            brush0 = App.RS[Enum_ColorUsage.MenuBarButton_Light, Enum_ColorStatus.MouseOver0]?.Brush as SolidColorBrush;
+            brush0 = App.RS[Enum_ColorUsage.MenuBar_Modern_Button_Border_MouseDown, Enum_ColorStatus.Gradient0]?.Brush as SolidColorBrush;
             if (brush0 != null)
             {
                 // The border takes the RGB of the setting but forces alpha from 255 at the top to
@@ -145,12 +145,12 @@ namespace Draverio.View.Mains.MenuBars
                 }) { StartPoint = new Point(0, 0), EndPoint = new Point(0, 1) };
                 BorderBrush_MouseDown.Freeze();
             }
-            brush0 = App.RS[Enum_ColorUsage.MenuBarButton_MouseDown, Enum_ColorStatus.MouseOver0]?.Brush as SolidColorBrush;
-            brush1 = App.RS[Enum_ColorUsage.MenuBarButton_MouseDown, Enum_ColorStatus.MouseOver1]?.Brush as SolidColorBrush;
-            brush2 = App.RS[Enum_ColorUsage.MenuBarButton_MouseDown, Enum_ColorStatus.MouseOver2]?.Brush as SolidColorBrush;
-            brush3 = App.RS[Enum_ColorUsage.MenuBarButton_MouseDown, Enum_ColorStatus.MouseOver3]?.Brush as SolidColorBrush;
-            brush4 = App.RS[Enum_ColorUsage.MenuBarButton_MouseDown, Enum_ColorStatus.MouseOver4]?.Brush as SolidColorBrush;
-            brush5 = App.RS[Enum_ColorUsage.MenuBarButton_MouseDown, Enum_ColorStatus.MouseOver5]?.Brush as SolidColorBrush;
+            brush0 = App.RS[Enum_ColorUsage.MenuBar_Modern_Button_Background_MouseDown, Enum_ColorStatus.Gradient0]?.Brush as SolidColorBrush;
+            brush1 = App.RS[Enum_ColorUsage.MenuBar_Modern_Button_Background_MouseDown, Enum_ColorStatus.Gradient1]?.Brush as SolidColorBrush;
+            brush2 = App.RS[Enum_ColorUsage.MenuBar_Modern_Button_Background_MouseDown, Enum_ColorStatus.Gradient2]?.Brush as SolidColorBrush;
+            brush3 = App.RS[Enum_ColorUsage.MenuBar_Modern_Button_Background_MouseDown, Enum_ColorStatus.Gradient3]?.Brush as SolidColorBrush;
+            brush4 = App.RS[Enum_ColorUsage.MenuBar_Modern_Button_Background_MouseDown, Enum_ColorStatus.Gradient4]?.Brush as SolidColorBrush;
+            brush5 = App.RS[Enum_ColorUsage.MenuBar_Modern_Button_Background_MouseDown, Enum_ColorStatus.Gradient5]?.Brush as SolidColorBrush;
             if (brush0 != null && brush1 != null && brush2 != null && brush3 != null && brush4 != null && brush5 != null)
             {
                 // The two stops at 0.35 give a hard edge rather than a blend. On a 60 px tall half
@@ -520,18 +520,18 @@ namespace Draverio.View.Mains.MenuBars
         /// </summary>
         public void ApplyConfig()
         {
-            FontUnit font = App.FS[Enum_FontUsage.MenuBarButton, Enum_FontStatus.Default];
+            FontUnit font = App.FS[Enum_FontUsage.MenuBar_Modern, Enum_FontStatus.Default];
             if (font != null)
             {
                 font.Apply(UI_Header);
                 Foreground_Default = font.Foreground;
             }
-            font = App.FS[Enum_FontUsage.MenuBarButton, Enum_FontStatus.MouseOver];
+            font = App.FS[Enum_FontUsage.MenuBar_Modern, Enum_FontStatus.MouseOver];
             if (font != null)
             {
                 Foreground_MouseOver = font.Foreground;
             }
-            font = App.FS[Enum_FontUsage.MenuBarButton, Enum_FontStatus.MouseDown];
+            font = App.FS[Enum_FontUsage.MenuBar_Modern, Enum_FontStatus.MouseDown];
             if (font != null)
             {
                 Foreground_MouseDown = font.Foreground;

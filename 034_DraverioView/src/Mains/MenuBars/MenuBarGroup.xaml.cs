@@ -95,14 +95,14 @@ namespace Draverio.View.Mains.MenuBars
             // A gradient below is replaced only when every colour it needs resolves to a solid
             // brush; a missing or non-solid entry keeps the previous brush. Existing groups pick
             // up the new brushes on Update or on the next fade step.
-            SolidColorBrush scb1 = App.RS[Common.UI.Colors.Enum_ColorUsage.MenuBarGroup, Common.UI.Colors.Enum_ColorStatus.Default_Shadow]?.Brush as SolidColorBrush;
-            SolidColorBrush scb2 = App.RS[Common.UI.Colors.Enum_ColorUsage.MenuBarGroup, Common.UI.Colors.Enum_ColorStatus.Default_Light]?.Brush as SolidColorBrush;
-            SolidColorBrush scb3 = App.RS[Common.UI.Colors.Enum_ColorUsage.MenuBarGroup, Common.UI.Colors.Enum_ColorStatus.BottomLine_Shadow]?.Brush as SolidColorBrush;
-            SolidColorBrush scb4 = App.RS[Common.UI.Colors.Enum_ColorUsage.MenuBarGroup, Common.UI.Colors.Enum_ColorStatus.BottomLine_Light]?.Brush as SolidColorBrush;
-            SolidColorBrush scb5 = App.RS[Common.UI.Colors.Enum_ColorUsage.MenuBarGroup, Common.UI.Colors.Enum_ColorStatus.Default_Highlight_0]?.Brush as SolidColorBrush;
-            SolidColorBrush scb6 = App.RS[Common.UI.Colors.Enum_ColorUsage.MenuBarGroup, Common.UI.Colors.Enum_ColorStatus.Default_Highlight_1]?.Brush as SolidColorBrush;
-            SolidColorBrush scb7 = App.RS[Common.UI.Colors.Enum_ColorUsage.MenuBarGroup, Common.UI.Colors.Enum_ColorStatus.Default_Highlight_2]?.Brush as SolidColorBrush;
-            SolidColorBrush scb8 = App.RS[Common.UI.Colors.Enum_ColorUsage.MenuBarGroup, Common.UI.Colors.Enum_ColorStatus.Default_Highlight_3]?.Brush as SolidColorBrush;
+            SolidColorBrush scb1 = App.RS[Common.UI.Colors.Enum_ColorUsage.MenuBar_Modern_GroupBox, Common.UI.Colors.Enum_ColorStatus.Gradient0]?.Brush as SolidColorBrush;
+            SolidColorBrush scb2 = App.RS[Common.UI.Colors.Enum_ColorUsage.MenuBar_Modern_GroupBox, Common.UI.Colors.Enum_ColorStatus.Gradient1]?.Brush as SolidColorBrush;
+            SolidColorBrush scb3 = App.RS[Common.UI.Colors.Enum_ColorUsage.MenuBar_Modern_GroupBox, Common.UI.Colors.Enum_ColorStatus.Gradient2]?.Brush as SolidColorBrush;
+            SolidColorBrush scb4 = App.RS[Common.UI.Colors.Enum_ColorUsage.MenuBar_Modern_GroupBox, Common.UI.Colors.Enum_ColorStatus.Gradient3]?.Brush as SolidColorBrush;
+            SolidColorBrush scb5 = App.RS[Common.UI.Colors.Enum_ColorUsage.MenuBar_Modern_GroupBox, Common.UI.Colors.Enum_ColorStatus.Gradient4]?.Brush as SolidColorBrush;
+            SolidColorBrush scb6 = App.RS[Common.UI.Colors.Enum_ColorUsage.MenuBar_Modern_GroupBox, Common.UI.Colors.Enum_ColorStatus.Gradient5]?.Brush as SolidColorBrush;
+            SolidColorBrush scb7 = App.RS[Common.UI.Colors.Enum_ColorUsage.MenuBar_Modern_GroupBox, Common.UI.Colors.Enum_ColorStatus.Gradient6]?.Brush as SolidColorBrush;
+            SolidColorBrush scb8 = App.RS[Common.UI.Colors.Enum_ColorUsage.MenuBar_Modern_GroupBox, Common.UI.Colors.Enum_ColorStatus.Gradient7]?.Brush as SolidColorBrush;
             //
             // BorderBrush_Default
             if (scb1 != null && scb2 != null)
@@ -308,7 +308,7 @@ namespace Draverio.View.Mains.MenuBars
             }
             //
             // 字体
-            var fs = App.FS[Common.UI.Fonts.Enum_FontUsage.MenuBarGroup, Common.UI.Fonts.Enum_FontStatus.Default];
+            var fs = App.FS[Common.UI.Fonts.Enum_FontUsage.MenuBar_Modern_GroupBox, Common.UI.Fonts.Enum_FontStatus.Default];
             if (fs != null)
             {
                 fs.Apply(this.TL_1);
@@ -316,7 +316,7 @@ namespace Draverio.View.Mains.MenuBars
                 // colours for every group.
                 Foreground_Default = fs.Foreground;
             }
-            fs = App.FS[Common.UI.Fonts.Enum_FontUsage.MenuBarGroup, Common.UI.Fonts.Enum_FontStatus.MouseOver];
+            fs = App.FS[Common.UI.Fonts.Enum_FontUsage.MenuBar_Modern_GroupBox, Common.UI.Fonts.Enum_FontStatus.MouseOver];
             if (fs != null)
             {
                 Foreground_MouseOver = fs.Foreground;

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 
-using Draverio.View.Editor.GJElems;
 
 namespace Draverio.View.Mains.MenuBars
 {

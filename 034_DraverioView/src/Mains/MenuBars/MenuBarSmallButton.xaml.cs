@@ -443,15 +443,15 @@ namespace Draverio.View.Mains.MenuBars
             // unit leaves the previous value in place.
             FontUnit unit;
 
-            unit = Draverio.Common.App.FS[Draverio.Common.UI.Fonts.Enum_FontUsage.MainWindowMenuBarHeader, Draverio.Common.UI.Fonts.Enum_FontStatus.Default];
+            unit = Draverio.Common.App.FS[Draverio.Common.UI.Fonts.Enum_FontUsage.MenuBar, Draverio.Common.UI.Fonts.Enum_FontStatus.Default];
             if (unit != null)
             {
                 unit.Apply(TB_0, Draverio.Common.UI.Fonts.Enum_ApplyAttribute.All);
                 MenuBarButton.Foreground_Default = unit.Foreground;
             }
-            unit = Draverio.Common.App.FS[Draverio.Common.UI.Fonts.Enum_FontUsage.MainWindowMenuBarHeader, Draverio.Common.UI.Fonts.Enum_FontStatus.MouseOver];
+            unit = Draverio.Common.App.FS[Draverio.Common.UI.Fonts.Enum_FontUsage.MenuBar, Draverio.Common.UI.Fonts.Enum_FontStatus.MouseOver];
             if (unit != null) { MenuBarButton.Foreground_MouseOver = unit.Foreground; }
-            unit = Draverio.Common.App.FS[Draverio.Common.UI.Fonts.Enum_FontUsage.MainWindowMenuBarHeader, Draverio.Common.UI.Fonts.Enum_FontStatus.MouseDown];
+            unit = Draverio.Common.App.FS[Draverio.Common.UI.Fonts.Enum_FontUsage.MenuBar, Draverio.Common.UI.Fonts.Enum_FontStatus.MouseDown];
             if (unit != null) { MenuBarButton.Foreground_MouseDown = unit.Foreground; }
 
             ReloadIcon();

@@ -1,4 +1,3 @@
-using Draverio.Common.View;
 using System;
 using System.Collections;
 using System.Collections.Generic;

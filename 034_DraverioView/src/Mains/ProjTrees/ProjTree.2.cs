@@ -2,7 +2,6 @@ using Draverio.Common;
 using Draverio.Common.Mains.ProjTrees;
 using Draverio.Common.Properties;
 using Draverio.Common.UI;
-using Draverio.Common.UI.EventArgs;
 using Draverio.Common.UI.TreeViews;
 
 using System.ComponentModel;
@@ -25,96 +24,96 @@ namespace Draverio.View.Mains.ProjTrees
         {
             if (prjentry == null)
             {
-                prjentry = new ProjTreeItem(Enum_ProjTreeItem.create, Enum_ProjTreeFolder.prj, Draverio.Common.Properties.Resources.Project);
+                prjentry = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.Project, Draverio.Common.Properties.Resources.Project);
                 prjentry.View = new MTreeCore(null);
             }
             if (prgentry == null)
             {
-                prgentry = new ProjTreeItem(Enum_ProjTreeItem.create, Enum_ProjTreeFolder.prg, Draverio.Common.Properties.Resources.Program);
+                prgentry = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.Program, Draverio.Common.Properties.Resources.Program);
                 prgentry.View = new MTreeCore(null);
             }
             if (mainentry == null)
             {
-                mainentry = new ProjTreeItem(Enum_ProjTreeItem.create, Enum_ProjTreeFolder.main, Draverio.Common.Properties.Resources.MainProgram);
+                mainentry = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.Main, Draverio.Common.Properties.Resources.MainProgram);
                 mainentry.Data = new ProjTreeFolder(mainentry, Draverio.Common.Properties.Resources.MainProgram);
                 mainentry.View = new MTreeCore(null);
             }
             if (sbrentry == null)
             {
-                sbrentry = new ProjTreeItem(Enum_ProjTreeItem.create, Enum_ProjTreeFolder.sbr, Draverio.Common.Properties.Resources.SubProgram);
+                sbrentry = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.Sub, Draverio.Common.Properties.Resources.SubProgram);
                 sbrentry.Data = new ProjTreeFolder(sbrentry, Draverio.Common.Properties.Resources.SubProgram);
                 sbrentry.View = new MTreeCore(null);
             }
             if (fbkentry == null)
             {
-                fbkentry = new ProjTreeItem(Enum_ProjTreeItem.create, Enum_ProjTreeFolder.fbk, Draverio.Common.Properties.Resources.FuncBlock);
+                fbkentry = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.FuncBlock, Draverio.Common.Properties.Resources.FuncBlock);
                 fbkentry.Data = new ProjTreeFolder(fbkentry, Draverio.Common.Properties.Resources.FuncBlock);
                 fbkentry.View = new MTreeCore(null);
             }
             if (stentry == null)
             {
-                stentry = new ProjTreeItem(Enum_ProjTreeItem.create, Enum_ProjTreeFolder.stc, Draverio.Common.Properties.Resources.STBlock);
+                stentry = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.StBlock, Draverio.Common.Properties.Resources.STBlock);
                 stentry.Data = new ProjTreeFolder(stentry, Draverio.Common.Properties.Resources.STBlock);
                 stentry.View = new MTreeCore(null);
             }
             if (refentry == null)
             {
-                refentry = new ProjTreeItem(Enum_ProjTreeItem.create, Enum_ProjTreeFolder.lib, Draverio.Common.Properties.Resources.Reference);
+                refentry = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.Reference, Draverio.Common.Properties.Resources.Reference);
                 refentry.Data = new ProjTreeFolder(refentry, Draverio.Common.Properties.Resources.Reference);
                 refentry.View = new MTreeCore(null);
             }
             if (mbsentry == null)
             {
-                mbsentry = new ProjTreeItem(Enum_ProjTreeItem.create, Enum_ProjTreeFolder.mbs, Draverio.Common.Properties.Resources.Modbus);
+                mbsentry = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.Modbus, Draverio.Common.Properties.Resources.Modbus);
                 mbsentry.View = new MTreeCore(null);
             }
             if (sdombsentry == null)
             {
-                sdombsentry = new ProjTreeItem(Enum_ProjTreeItem.create, Enum_ProjTreeFolder.sdo, Draverio.Common.Properties.Resources.Modbus_SDO);
+                sdombsentry = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.Modbus_SDO, Draverio.Common.Properties.Resources.Modbus_SDO);
                 sdombsentry.View = new MTreeCore(null);
             }
-            // The three G-code entries all use Enum_ProjTreeFolder.mcg and an empty name, so the
+            // The three G-code entries all use Enum_ProjTreeFolder.GCode and an empty name, so the
             // folder kind alone cannot tell them apart; only the field holding each one does.
             if (mc_gcodeentry == null)
             {
-                mc_gcodeentry = new ProjTreeItem(Enum_ProjTreeItem.create, Enum_ProjTreeFolder.mcg, string.Empty);
+                mc_gcodeentry = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.GCode, string.Empty);
                 mc_gcodeentry.View = new MTreeCore(null);
             }
             if (mc_gcodelocalentry == null)
             {
-                mc_gcodelocalentry = new ProjTreeItem(Enum_ProjTreeItem.create, Enum_ProjTreeFolder.mcg, string.Empty);
+                mc_gcodelocalentry = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.GCode, string.Empty);
                 mc_gcodelocalentry.View = new MTreeCore(null);
             }
             if (mc_gcoderemoteentry == null)
             {
-                mc_gcoderemoteentry = new ProjTreeItem(Enum_ProjTreeItem.create, Enum_ProjTreeFolder.mcg, string.Empty);
+                mc_gcoderemoteentry = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.GCode, string.Empty);
                 mc_gcoderemoteentry.View = new MTreeCore(null);
             }
             // The operator-screen groups also start with an empty name; each has its own folder
             // kind.
             if (udv_prjentry == null)
             {
-                udv_prjentry = new ProjTreeItem(Enum_ProjTreeItem.create, Enum_ProjTreeFolder.udvprj, string.Empty);
+                udv_prjentry = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.UDV_Project, string.Empty);
                 udv_prjentry.View = new MTreeCore(null);
             }
             if (udv_srnentry == null)
             {
-                udv_srnentry = new ProjTreeItem(Enum_ProjTreeItem.create, Enum_ProjTreeFolder.udvscn, string.Empty);
+                udv_srnentry = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.UDV_Screen, string.Empty);
                 udv_srnentry.View = new MTreeCore(null);
             }
             if (udv_wndentry == null)
             {
-                udv_wndentry = new ProjTreeItem(Enum_ProjTreeItem.create, Enum_ProjTreeFolder.udvwnd, string.Empty);
+                udv_wndentry = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.UDV_Window, string.Empty);
                 udv_wndentry.View = new MTreeCore(null);
             }
             if (udv_hisentry == null)
             {
-                udv_hisentry = new ProjTreeItem(Enum_ProjTreeItem.create, Enum_ProjTreeFolder.udvhis, string.Empty);
+                udv_hisentry = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.UDV_History, string.Empty);
                 udv_hisentry.View = new MTreeCore(null);
             }
             if (udv_altentry == null)
             {
-                udv_altentry = new ProjTreeItem(Enum_ProjTreeItem.create, Enum_ProjTreeFolder.udvalt, string.Empty);
+                udv_altentry = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.UDV_Alert, string.Empty);
                 udv_altentry.View = new MTreeCore(null);
             }
 

@@ -1,5 +1,4 @@
 using Draverio.Common;
-using Draverio.Common.Languages;
 using Draverio.Common.Mains;
 using Draverio.Common.Mains.ProjTrees;
 using Draverio.Common.Programs.Ladders;
@@ -19,7 +18,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows.Controls;
 using Draverio.Common.MotionControls.GCode;
-using Draverio.Common.Serializers;
 using Draverio.Common.UDVs.Alerts;
 using Draverio.Common.UDVs.Histories;
 using Draverio.Common.UDVs;
@@ -44,12 +42,12 @@ namespace Draverio.View.Mains.ProjTrees
             
             foreach (LadUnitOutline outline in LadUnitOutline.List)
             {
-                ProjTreeItem ltiitem = new ProjTreeItem(Enum_ProjTreeItem.FolderTree, Enum_ProjTreeFolder.FolderInstruction, outline);
+                ProjTreeItem ltiitem = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.Inst, outline);
                 while (treelist.Count() <= (int)outline.E) treelist.Add(null);
                 // The Function folder is shown only when the device is MC. Its slot stays null, so
                 // every loop below must skip Function-outline units too, or the Add on that slot
                 // would throw.
-                if (outline.E == Enum_ILadUnitOutline.Function && !(App.MC.Pro?.Device?.IsMC ?? false)) continue;
+                if (outline.E == Enum_ILadUnitOutline.MotionControl && !(App.MC.Pro?.Device?.IsMC ?? false)) continue;
                 MTreeCore mtc = instentry.View.Add(ltiitem);
                 mtc.IsExpand = false;
                 treelist[(int)outline.E] = mtc;
@@ -59,25 +57,25 @@ namespace Draverio.View.Mains.ProjTrees
             {
                 FbdUnitType type;
                 type = FbdUnitType.And;
-                ProjTreeItem item_and = new ProjTreeItem(Enum_ProjTreeItem.LadderInstruction, 0, type);
+                ProjTreeItem item_and = new ProjTreeItem(Enum_ProjTreeItem.Inst, 0, type);
                 // And and Or always go into slot 0. This needs the outline whose enum value is 0
                 // to be in LadUnitOutline.List and not skipped by the check above.
                 treelist[0].Add(item_and);
                 type = FbdUnitType.Or;
-                ProjTreeItem item_or = new ProjTreeItem(Enum_ProjTreeItem.LadderInstruction, 0, type);
+                ProjTreeItem item_or = new ProjTreeItem(Enum_ProjTreeItem.Inst, 0, type);
                 treelist[0].Add(item_or);
                 foreach (FbdUnitType fut in FbdUnitType.List)
                 {
                     if(fut != null)
                     {
 
-                        if ((fut.LadType != null && !fut.LadType.IsUsed) || (fut.LadType?.Outline?.E == Enum_ILadUnitOutline.Function && !(App.MC.Pro?.Device?.IsMC ?? false))) continue;
+                        if ((fut.LadType != null && !fut.LadType.IsUsed) || (fut.LadType?.Outline?.E == Enum_ILadUnitOutline.MotionControl && !(App.MC.Pro?.Device?.IsMC ?? false))) continue;
                         // Structural elements such as branches, lines and braces, plus the two
                         // unit types with raw values 352 and 353, are not offered as palette
                         // items.
-                        if(fut.ELad != Enum_ILadUnitType.None && fut.ELad != Enum_ILadUnitType.Branch && fut.ELad != Enum_ILadUnitType.PullUp && fut.ELad != Enum_ILadUnitType.HorisonLine && fut.ELad != Enum_ILadUnitType.LeftBrace && fut.ELad != Enum_ILadUnitType.RightBrace && (int)fut.ELad != 352 && (int)fut.ELad != 353)
+                        if(fut.ELad != Enum_ILadUnitType.NULL && fut.ELad != Enum_ILadUnitType.Branch && fut.ELad != Enum_ILadUnitType.VLINE && fut.ELad != Enum_ILadUnitType.HLINE && fut.ELad != Enum_ILadUnitType.LeftBrace && fut.ELad != Enum_ILadUnitType.RightBrace && (int)fut.ELad != 352 && (int)fut.ELad != 353)
                         {
-                            ProjTreeItem item_ladtype = new ProjTreeItem(Enum_ProjTreeItem.LadderInstruction, 0, fut);
+                            ProjTreeItem item_ladtype = new ProjTreeItem(Enum_ProjTreeItem.Inst, 0, fut);
                             treelist[(int)fut.LadType.Outline.E].Add(item_ladtype);
                         }
                     }
@@ -89,11 +87,11 @@ namespace Draverio.View.Mains.ProjTrees
                 {
                     if (sut != null)
                     {
-                        if ((sut.LadType != null && !sut.LadType.IsUsed) || (sut.LadType?.Outline?.E == Enum_ILadUnitOutline.Function && !(App.MC.Pro?.Device?.IsMC ?? false))) continue;
+                        if ((sut.LadType != null && !sut.LadType.IsUsed) || (sut.LadType?.Outline?.E == Enum_ILadUnitOutline.MotionControl && !(App.MC.Pro?.Device?.IsMC ?? false))) continue;
                         // STL units with no ladder type or outline are filed under the Instruction
                         // folder.
-                        Enum_ILadUnitOutline eiluol = sut.LadType?.Outline?.E ?? Enum_ILadUnitOutline.Instruction;
-                        ProjTreeItem item_ladtype = new ProjTreeItem(Enum_ProjTreeItem.LadderInstruction, 0, sut);
+                        Enum_ILadUnitOutline eiluol = sut.LadType?.Outline?.E ?? Enum_ILadUnitOutline.NULL;
+                        ProjTreeItem item_ladtype = new ProjTreeItem(Enum_ProjTreeItem.Inst, 0, sut);
                         treelist[(int)eiluol].Add(item_ladtype);
                     }
                 }
@@ -103,8 +101,8 @@ namespace Draverio.View.Mains.ProjTrees
                 foreach (LadUnitType lut in LadUnitType.List)
                 {
                     if (lut == null || !lut.IsUsed) continue;
-                    if (lut.Outline?.E == Enum_ILadUnitOutline.Function && !(App.MC.Pro?.Device?.IsMC ?? false)) continue;
-                    ProjTreeItem item_ladtype = new ProjTreeItem(Enum_ProjTreeItem.LadderInstruction, 0, lut);
+                    if (lut.Outline?.E == Enum_ILadUnitOutline.MotionControl && !(App.MC.Pro?.Device?.IsMC ?? false)) continue;
+                    ProjTreeItem item_ladtype = new ProjTreeItem(Enum_ProjTreeItem.Inst, 0, lut);
                     treelist[(int)lut.Outline.E].Add(item_ladtype);
                 }
             }
@@ -212,8 +210,8 @@ namespace Draverio.View.Mains.ProjTrees
                         // entry is created again and stored in mc_ethercatmasteentry, so any
                         // reference to the old entry goes stale.
                         mc_ioentry.View.Clear();
-                        mc_ioentry.View.Add(new ProjTreeItem(Enum_ProjTreeItem.CPUModule, 0, "CPU Module"));
-                        mc_ioentry.View.Add(mc_ethercatmasteentry = new ProjTreeItem(Enum_ProjTreeItem.EtherCat, 0, Project.MC.LBC.EtherCat));
+                        mc_ioentry.View.Add(new ProjTreeItem(Enum_ProjTreeItem.MC_CpuModule, 0, "CPU Module"));
+                        mc_ioentry.View.Add(mc_ethercatmasteentry = new ProjTreeItem(Enum_ProjTreeItem.MC_EtherCatMaster, 0, Project.MC.LBC.EtherCat));
                         Reset(Project.MC.LBC.EtherCat, mc_ethercatmasteentry.View);
                     }
                 }
@@ -246,7 +244,7 @@ namespace Draverio.View.Mains.ProjTrees
                 for (int i = 0; i < lad.Count; ++i)
                 {
                     ILadNet ilt = lad[i];
-                    ProjTreeItem item = new ProjTreeItem(Enum_ProjTreeItem.LogicTree, 0, ilt);
+                    ProjTreeItem item = new ProjTreeItem(Enum_ProjTreeItem.Network, 0, ilt);
                     tree.Add(item);
                 }
             UI_Tree.IsFreeze = IsFreeze;
@@ -259,7 +257,7 @@ namespace Draverio.View.Mains.ProjTrees
             ClearAndDisposeChildren(tree);
             foreach (IFunc func in fbk)
             {
-                ProjTreeItem item = new ProjTreeItem(Enum_ProjTreeItem.FunctionTree, 0, func);
+                ProjTreeItem item = new ProjTreeItem(Enum_ProjTreeItem.Func, 0, func);
                 tree.Add(item);
             }
             UI_Tree.IsFreeze = IsFreeze;
@@ -273,7 +271,7 @@ namespace Draverio.View.Mains.ProjTrees
             for (int i = 0; i < ms.Count; ++i)
             {
                 IModbus imb = ms[i];
-                ProjTreeItem item = new ProjTreeItem(Enum_ProjTreeItem.ModbusTree, 0, imb);
+                ProjTreeItem item = new ProjTreeItem(Enum_ProjTreeItem.Modbus, 0, imb);
                 tree.Add(item);
             }
             UI_Tree.IsFreeze = IsFreeze;
@@ -287,7 +285,7 @@ namespace Draverio.View.Mains.ProjTrees
             for (int i = 0; i < ms.Count; ++i)
             {
                 ISDOModbus imb = ms[i];
-                ProjTreeItem item = new ProjTreeItem(Enum_ProjTreeItem.SDOModbusTree, 0, imb);
+                ProjTreeItem item = new ProjTreeItem(Enum_ProjTreeItem.Modbus_SDO, 0, imb);
                 tree.Add(item);
             }
             UI_Tree.IsFreeze = IsFreeze;
@@ -301,28 +299,28 @@ namespace Draverio.View.Mains.ProjTrees
             // A library gets two ordered folders, one for programs and one for function blocks.
             // GetFromPath creates the intermediate folders named in each item's Path.
             ProjTreeItem ladfolder = new ProjTreeItem
-                (Enum_ProjTreeItem.FolderTree, Enum_ProjTreeFolder.FolderProgram, Common.Properties.Resources.Program);
+                (Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.Program, Common.Properties.Resources.Program);
             ProjTreeFolder ladptf = new ProjTreeFolder(ladfolder, Common.Properties.Resources.Program);
             ladfolder.Data = ladptf;
             MTreeCore mladtc = tree.Add(ladfolder);
             mladtc.IsOrdered = true;
             foreach (ILibLad ill in lib.Lads)
             {
-                ProjTreeItem item = new ProjTreeItem(Enum_ProjTreeItem.SubProgramTree, 0, ill);
+                ProjTreeItem item = new ProjTreeItem(Enum_ProjTreeItem.Program, 0, ill);
                 MTreeCore mtc = mladtc.GetFromPath(ill.Path, _CreateSubProgramFolder, false);
                 // The node returned for the path is reused as the item's own node, so its Data is
                 // replaced by the item.
                 mtc.Data = item;
             }
             ProjTreeItem fbkfolder = new ProjTreeItem
-                (Enum_ProjTreeItem.FolderTree, Enum_ProjTreeFolder.FolderFuncBlock, Common.Properties.Resources.FuncBlock);
+                (Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.FuncBlock, Common.Properties.Resources.FuncBlock);
             ProjTreeFolder fbkptf = new ProjTreeFolder(ladfolder, Common.Properties.Resources.FuncBlock);
             fbkfolder.Data = fbkptf;
             MTreeCore mfbktc = tree.Add(fbkfolder);
             mfbktc.IsOrdered = true;
             foreach (ILibFuncBlock ilf in lib.Fbks)
             {
-                ProjTreeItem itemfblock = new ProjTreeItem(Enum_ProjTreeItem.FullFuncBlockTree, 0, ilf);
+                ProjTreeItem itemfblock = new ProjTreeItem(Enum_ProjTreeItem.FuncBlock, 0, ilf);
                 MTreeCore mtc = mfbktc.GetFromPath(ilf.Path, _CreateFuncBlockFolder, false);
                 mtc.Data = itemfblock;
                 // Each library function block lists its functions in index order directly under
@@ -330,7 +328,7 @@ namespace Draverio.View.Mains.ProjTrees
                 for (int k = 0; k < ilf.Count; ++k)
                 {
                     ILibFunc lfunc = ilf[k];
-                    ProjTreeItem itemfunc = new ProjTreeItem(Enum_ProjTreeItem.FunctionTree, 0, lfunc);
+                    ProjTreeItem itemfunc = new ProjTreeItem(Enum_ProjTreeItem.Func, 0, lfunc);
                     // The node returned by Add has its Data set again to the same item.
                     mtc.Add(itemfunc).Data = itemfunc;
                 }
@@ -348,7 +346,7 @@ namespace Draverio.View.Mains.ProjTrees
             ClearAndDisposeChildren(tree);
             foreach (IUDVScreen srn in screens)
             {
-                ProjTreeItem treeitem = new ProjTreeItem(Enum_ProjTreeItem.UDVScreenTree, 0, srn);
+                ProjTreeItem treeitem = new ProjTreeItem(Enum_ProjTreeItem.UDV_Screen, 0, srn);
                 tree.Add(treeitem);
             }
             UI_Tree.IsFreeze = IsFreeze;
@@ -360,7 +358,7 @@ namespace Draverio.View.Mains.ProjTrees
             ClearAndDisposeChildren(tree);
             foreach (IUDVWindow srn in windows)
             {
-                ProjTreeItem treeitem = new ProjTreeItem(Enum_ProjTreeItem.UDVWindowTree, 0, srn);
+                ProjTreeItem treeitem = new ProjTreeItem(Enum_ProjTreeItem.UDV_Window, 0, srn);
                 tree.Add(treeitem);
             }
             UI_Tree.IsFreeze = IsFreeze;
@@ -372,7 +370,7 @@ namespace Draverio.View.Mains.ProjTrees
             ClearAndDisposeChildren(tree);
             foreach (IUDVHistory srn in histories)
             {
-                ProjTreeItem treeitem = new ProjTreeItem(Enum_ProjTreeItem.UDVHistoryTree, 0, srn);
+                ProjTreeItem treeitem = new ProjTreeItem(Enum_ProjTreeItem.UDV_History, 0, srn);
                 tree.Add(treeitem);
             }
             UI_Tree.IsFreeze = IsFreeze;
@@ -384,7 +382,7 @@ namespace Draverio.View.Mains.ProjTrees
             ClearAndDisposeChildren(tree);
             foreach (IUDVAlertBase srn in alerts)
             {
-                ProjTreeItem treeitem = new ProjTreeItem(Enum_ProjTreeItem.UDVAlertTree, 0, srn);
+                ProjTreeItem treeitem = new ProjTreeItem(Enum_ProjTreeItem.UDV_Alert, 0, srn);
                 tree.Add(treeitem);
             }
             UI_Tree.IsFreeze = IsFreeze;
@@ -397,7 +395,7 @@ namespace Draverio.View.Mains.ProjTrees
             for (int i = 0; i < axiscolle.Count; ++i)
             {
                 Common.MotionControls.LadderAxis.ILadderAxis imb = axiscolle[i];
-                ProjTreeItem item = new ProjTreeItem(Enum_ProjTreeItem.AxisTree, 0, imb);
+                ProjTreeItem item = new ProjTreeItem(Enum_ProjTreeItem.PLCControlAxis, 0, imb);
                 tree.Add(item);
             }
             // Unlike the other overloads, this one always leaves the tree unfrozen, whatever
@@ -411,7 +409,7 @@ namespace Draverio.View.Mains.ProjTrees
             ClearAndDisposeChildren(tree);
             foreach (Common.MotionControls.Bus.ISlaveConfig imc in ethercat.Slaves)
             {
-                ProjTreeItem item = new ProjTreeItem(Enum_ProjTreeItem.PDU, 0, imc);
+                ProjTreeItem item = new ProjTreeItem(Enum_ProjTreeItem.MC_EtherCatSlave, 0, imc);
                 tree.Add(item);
             }
             // As with the axis overload, the tree is always unfrozen here, even when called from

@@ -5,7 +5,6 @@ using Draverio.Core.Programs.STs;
 using Draverio.Core.Programs.Modbuses;
 using Draverio.Common;
 using Draverio.Common.Collection;
-using Draverio.Common.Consts;
 using Draverio.Common.Programs;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.Modbuses;
@@ -15,7 +14,6 @@ using Draverio.Common.Programs.STLs;
 using Draverio.Common.UI;
 using Draverio.Common.UI.TreeViews;
 using Draverio.Dock;
-using Draverio.LLM;
 using Draverio.MarkDown;
 using System;
 using System.Collections;
@@ -43,11 +41,11 @@ namespace Draverio.View.Mains.ProjTrees
         public void Copy(ItemData selected, IEnumerable<ItemData> items)
         {
             // 如果选项涉及到程序，则其他项选项都不能存在
-            if (selected.E == ItemEnum.Ladder)
+            if (selected.E == ItemEnum.Network)
             {
                 List<ILadNet> _nets = new List<ILadNet>();
                 List<Enum_ProgramType> _types = new List<Enum_ProgramType>();
-                Enum_ClipboardDataType _type = Enum_ClipboardDataType.Undefine;
+                Enum_ClipboardDataType _type = Enum_ClipboardDataType.None;
                 // 创建指令流
                 MemoryStream _ms = new MemoryStream();
                 BinaryWriter _bw = new BinaryWriter(_ms);
@@ -72,7 +70,7 @@ namespace Draverio.View.Mains.ProjTrees
                 switch (_types.FirstOrDefault())
                 {
                 case Enum_ProgramType.Ladder:
-                    _type = Enum_ClipboardDataType.Ladder;
+                    _type = Enum_ClipboardDataType.LadNet;
                     // This leading zero and the count after it form the header described at the
                     // Ladder case in Paste; the network data follows in order.
                     _bw.Write(0); // 32bit数字, 校验#0
@@ -81,7 +79,7 @@ namespace Draverio.View.Mains.ProjTrees
                     { _nets[i].Save(_bw, i); }
                     break;
                 case Enum_ProgramType.STL:
-                    _type = Enum_ClipboardDataType.STL;
+                    _type = Enum_ClipboardDataType.StlNet;
                     _bw.Write(0); // 32bit数字, 校验#0
                     _bw.Write(_nets.Count());
                     for (int i = 0; i < _nets.Count(); i++)
@@ -102,7 +100,7 @@ namespace Draverio.View.Mains.ProjTrees
                             IStlUnit _unit = _stl[j];
                             // Null and undefined units are left out of the text. A unit named X
                             // with operands A and B gives the line "X A B".
-                            if (_unit != null && _unit.Type.E != Enum_IStlUnitType.Undefine)
+                            if (_unit != null && _unit.Type.E != Enum_IStlUnitType.NULL)
                             {
                                 _text.Append(_unit.Type.Name);                                
                                 for (int v = 0; v < _unit.Count; v++)
@@ -116,7 +114,7 @@ namespace Draverio.View.Mains.ProjTrees
                     }
                     break;
                 case Enum_ProgramType.FBD:
-                    _type = Enum_ClipboardDataType.FBD;
+                    _type = Enum_ClipboardDataType.FbdNet;
                     _bw.Write(0); // 32bit数字, 校验#0
                     _bw.Write(_nets.Count());
                     for (int i = 0; i < _nets.Count(); i++)
@@ -125,7 +123,7 @@ namespace Draverio.View.Mains.ProjTrees
                 }
                 // The clipboard is written only when one of the three kinds matched. Otherwise,
                 // nothing is placed on it.
-                if (_type != Enum_ClipboardDataType.Undefine)
+                if (_type != Enum_ClipboardDataType.None)
                 {
                     byte[] _data = _ms.ToArray();
                     // Only the STL branch fills the text, so the other kinds put binary data alone
@@ -140,10 +138,10 @@ namespace Draverio.View.Mains.ProjTrees
                 return;
             }
             // 聚合
-            else if (selected.E == ItemEnum.Var ||
-                     selected.E == ItemEnum.Bit ||
-                     selected.F == FolderEnum.Andon ||
-                     selected.F == FolderEnum.InOut)
+            else if (selected.E == ItemEnum.Program ||
+                     selected.E == ItemEnum.MainProgram ||
+                     selected.F == FolderEnum.Main ||
+                     selected.F == FolderEnum.Sub)
             {
                 List<ILad> _lads = new List<ILad>();
                 // The same tick is passed to gathering, marking and the common-path lookup, so all
@@ -169,14 +167,14 @@ namespace Draverio.View.Mains.ProjTrees
                     foreach (ILad _lad in _lads)
                     { _lad.Save(_bw); }
                     byte[] _data = _ms.ToArray();
-                    ClipboardHelper.SetData(Enum_ClipboardDataType.Var, _data);
+                    ClipboardHelper.SetData(Enum_ClipboardDataType.DirectoriesOfProgram, _data);
                     _bw.Close();
                     _ms.Dispose();
                 }
             }
             // FBK块
-            else if (selected.E == ItemEnum.Fbk ||
-                     selected.F == FolderEnum.Productions)
+            else if (selected.E == ItemEnum.FuncBlock ||
+                     selected.F == FolderEnum.FuncBlock)
             {
                 List<IFuncBlock> _fbks = new List<IFuncBlock>();
                 int _tick = App.MC.CreateTick();
@@ -199,14 +197,14 @@ namespace Draverio.View.Mains.ProjTrees
                     foreach (IFuncBlock _fbk in _fbks)
                     { _fbk.Save(_bw); }
                     byte[] _data = _ms.ToArray();
-                    ClipboardHelper.SetData(Enum_ClipboardDataType.Fbk, _data);
+                    ClipboardHelper.SetData(Enum_ClipboardDataType.DirectoriesOfFuncBlock, _data);
                     _bw.Close();
                     _ms.Dispose();
                 }
             }
             // ST语句
-            else if (selected.E == ItemEnum.ST ||
-                     selected.F == FolderEnum.Sts)
+            else if (selected.E == ItemEnum.StBlock ||
+                     selected.F == FolderEnum.StBlock)
             {
                 List<ISt> _sts = new List<ISt>();
                 int _tick = App.MC.CreateTick();
@@ -229,13 +227,13 @@ namespace Draverio.View.Mains.ProjTrees
                     foreach (ISt _st in _sts)
                     { _st.Save(_bw); }
                     byte[] _data = _ms.ToArray();
-                    ClipboardHelper.SetData(Enum_ClipboardDataType.ST, _data);
+                    ClipboardHelper.SetData(Enum_ClipboardDataType.DirectoriesOfStBlock, _data);
                     _bw.Close();
                     _ms.Dispose();
                 }
             }
             // 使用MODBUS协议1
-            else if (selected.E == ItemEnum.Mbs)
+            else if (selected.E == ItemEnum.Modbus)
             {
                 List<IModbus> _mbs = new List<IModbus>();
                 foreach (ItemData _item in items)
@@ -256,13 +254,13 @@ namespace Draverio.View.Mains.ProjTrees
                     foreach (IModbus _mb in _mbs)
                     { _mb.Save(_bw); }
                     byte[] _data = _ms.ToArray();
-                    ClipboardHelper.SetData(Enum_ClipboardDataType.Modbus, _data);
+                    ClipboardHelper.SetData(Enum_ClipboardDataType.DirectoriesOfModbus, _data);
                     _bw.Close();
                     _ms.Dispose();
                 }
             }
             // 使用MODBUS协议2
-            else if (selected.E == ItemEnum.SDOMbs)
+            else if (selected.E == ItemEnum.Modbus_SDO)
             {
                 List<ISDOModbus> _mbs = new List<ISDOModbus>();
                 foreach (ItemData _item in items)
@@ -281,7 +279,7 @@ namespace Draverio.View.Mains.ProjTrees
                     foreach (ISDOModbus _mb in _mbs)
                     { _mb.Save(_bw); }
                     byte[] _data = _ms.ToArray();
-                    ClipboardHelper.SetData(Enum_ClipboardDataType.SDOModbus, _data);
+                    ClipboardHelper.SetData(Enum_ClipboardDataType.DirectoriesOfSDOModbus, _data);
                     _bw.Close();
                     _ms.Dispose();
                 }
@@ -301,7 +299,7 @@ namespace Draverio.View.Mains.ProjTrees
             // [网络1]
             // [网络2]
             // [...]
-            case Enum_ClipboardDataType.Ladder:
+            case Enum_ClipboardDataType.LadNet:
                 ILad _lad = null;
                 int _pos = -1;
                 // When a program is selected, pasting starts at its first network. When a network
@@ -334,9 +332,9 @@ namespace Draverio.View.Mains.ProjTrees
             // [程序1]
             // [程序2]
             // [...]
-            case Enum_ClipboardDataType.Var:
+            case Enum_ClipboardDataType.DirectoriesOfProgram:
                 // Whole programs may be pasted only onto the InOut folder.
-                if (selected.F != FolderEnum.InOut)
+                if (selected.F != FolderEnum.Sub)
                 {
                     App.MW.ShowUnder(Common.Properties.Resources.Message_CannotPlacedProgram); break;
                 }
@@ -385,9 +383,9 @@ namespace Draverio.View.Mains.ProjTrees
             // [FBK1]
             // [FBK2]
             // [...]
-            case Enum_ClipboardDataType.Fbk:
+            case Enum_ClipboardDataType.DirectoriesOfFuncBlock:
                 // Function blocks may be pasted only onto the Productions folder.
-                if (selected.F != FolderEnum.Productions)
+                if (selected.F != FolderEnum.FuncBlock)
                 { App.MW.ShowUnder(Common.Properties.Resources.Message_CannotPlacedFuncBlock); break; }
                 using (BinaryReader _br = _obj.ToReader())
                 {
@@ -424,8 +422,8 @@ namespace Draverio.View.Mains.ProjTrees
             // [ST语句1]
             // [ST语句2]
             // [...]
-            case Enum_ClipboardDataType.ST:
-                if (selected.F != FolderEnum.Sts)
+            case Enum_ClipboardDataType.DirectoriesOfStBlock:
+                if (selected.F != FolderEnum.StBlock)
                 { App.MW.ShowUnder(Common.Properties.Resources.Message_CannotPlacedSTBlock); break; }
                 using (BinaryReader _br = _obj.ToReader())
                 {
@@ -463,7 +461,7 @@ namespace Draverio.View.Mains.ProjTrees
             // [MODBUS1]
             // [MODBUS2]
             // [...]
-            case Enum_ClipboardDataType.Modbus:
+            case Enum_ClipboardDataType.DirectoriesOfModbus:
                 if (selected.F != FolderEnum.Modbus)
                 { App.MW.ShowUnder(Common.Properties.Resources.Message_CannotPlacedProgram); break; }
                 using (BinaryReader _br = _obj.ToReader())
@@ -487,8 +485,8 @@ namespace Draverio.View.Mains.ProjTrees
             // [SDO-MODBUS1]
             // [SDO-MODBUS2]
             // [...]
-            case Enum_ClipboardDataType.SDOModbus:
-                if (selected.F != FolderEnum.SDOModbus)
+            case Enum_ClipboardDataType.DirectoriesOfSDOModbus:
+                if (selected.F != FolderEnum.Modbus_SDO)
                 { App.MW.ShowUnder(Common.Properties.Resources.Message_CannotPlacedProgram); break; }
                 using (BinaryReader _br = _obj.ToReader())
                 {
@@ -535,7 +533,7 @@ namespace Draverio.View.Mains.ProjTrees
             return _core?.Data is ItemData ? (ItemData)_core.Data : null;
         }
         /// <summary>获取工程树选择的目录</summary>
-        public ItemData GetSelectedItem() { return UI_Tree.SelectedItem is ItemData ? (ItemData)UI_Tree.SelectedItem : null; }
+        public ItemData GetSelectedItem() { return UI_Tree.SelectedItem?.Data as ItemData; }
         /// <summary>获取子程序入口目录</summary>
         public ItemData GetSbrEntry() { return sbrentry; }
         /// <summary>获取功能块入口目录</summary>

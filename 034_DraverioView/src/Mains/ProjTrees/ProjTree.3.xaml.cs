@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using Mk = Draverio.Common.Masters;
 using System.Windows;
 using System.Windows.Controls;
 using Draverio.Common.Programs.Ladders;
@@ -9,43 +8,17 @@ using Draverio.Dock;
 using Draverio.Common.MessageBoxs;
 using Draverio.Common.Programs.Modbuses;
 using System.Linq;
-using Draverio.Common.Projects;
 using Draverio.Core;
-using Draverio.Common.Compiles;
 using Draverio.Common.UI.TreeViews;
-using Draverio.Common.Mains.ViewIDs;
 using Draverio.Common.UDVs;
 using System.IO;
 using Draverio.Core.Programs;
-using Draverio.Core.Projects;
 using Draverio.Common.Mains.ProjTrees;
 using Draverio.Common;
-using Draverio.View.Mains.Docks;
-using Draverio.Common.Programs.Ladders.Cmt;
 using Draverio.Core.Programs.Ladders;
 using Draverio.Core.Programs.Ladders.Cmds;
-using Draverio.Core.IO.LLIFs;
-using Draverio.Common.UI.Views;
-using Draverio.Common.UI.Xmls;
-using Draverio.Common.Informations;
-using Draverio.Common.Enums.IO;
-using Draverio.Common.Mains.ProjTrees.Nums;
 using Draverio.Common.Files;
-using Draverio.Common.Types;
-using Draverio.Common.Xml;
-using Draverio.Common.Enums.Programs.Ladders;
-using Draverio.Common.Projects.PLCs;
-using Draverio.Common.Enums.Devices;
-using Draverio.Common.Folders;
-using Draverio.Common.Devices;
-using Draverio.Common.Programs.Ladders.LadOuts;
-using Draverio.Common.Enums.Programs.Ladders.Cmts;
-using Draverio.Core.IO.Modbuses;
-using Draverio.Core.IO.Graphs.CSVs;
-using Draverio.Common.IO.Graphs.CSVs;
-using Draverio.Common.IO.Graphs;
 using System.Windows.Controls.Primitives;
-using Draverio.View.Mains.Tools;
 using Draverio.Common.MotionControls;
 using static Draverio.Common.App;
 
@@ -74,12 +47,12 @@ public partial class ProjTree : UserControl, IMDockContent, INotifyPropertyChang
 		// path, and missing folders are made by _CreateSubProgramFolder.
 		if( lad.IsMain )
 		{
-			      ti = new ProjTreeItem( Enum_ProjTreeItem.MainLadder, default( Enum_ProjTreeFolder ), lad );
+			      ti = new ProjTreeItem( Enum_ProjTreeItem.MainProgram, default( Enum_ProjTreeFolder ), lad );
 			      res = this.mainentry.View?.Add( ti );
 		}
 		else
 		{
-			      ti = new ProjTreeItem( Enum_ProjTreeItem.ChildLadder, default( Enum_ProjTreeFolder ), lad );
+			      ti = new ProjTreeItem( Enum_ProjTreeItem.Program, default( Enum_ProjTreeFolder ), lad );
 			      res = this.sbrentry.View?.GetFromPath( lad.Path, _CreateSubProgramFolder, false );
 		}
 
@@ -206,7 +179,7 @@ public partial class ProjTree : UserControl, IMDockContent, INotifyPropertyChang
 		if( st == null ) return;
 		if( this.stentry?.View == null ) return;
 
-		var ti = new ProjTreeItem( Enum_ProjTreeItem.St, default( Enum_ProjTreeFolder ), st );
+		var ti = new ProjTreeItem( Enum_ProjTreeItem.StBlock, default( Enum_ProjTreeFolder ), st );
 
 		if( string.IsNullOrEmpty( st.Path ) ) return;
 
@@ -263,7 +236,7 @@ public partial class ProjTree : UserControl, IMDockContent, INotifyPropertyChang
 		if( lib == null )
 			return;
 
-		var ti = new ProjTreeItem( Enum_ProjTreeItem.Library, default( Enum_ProjTreeFolder ), lib );
+		var ti = new ProjTreeItem( Enum_ProjTreeItem.Reference, default( Enum_ProjTreeFolder ), lib );
 
 		var res = this.refentry.View?.Add( ti );
 
@@ -390,8 +363,8 @@ public partial class ProjTree : UserControl, IMDockContent, INotifyPropertyChang
 			}
 		}
 		else
-		if  ( selected.E == Enum_ProjTreeItem.ChildLadder
-			|| selected.F == Enum_ProjTreeFolder.SBR
+		if  ( selected.E == Enum_ProjTreeItem.Program
+			|| selected.F == Enum_ProjTreeFolder.Sub
 			)
 		{
 			var lads = new List< ILad>();
@@ -431,7 +404,7 @@ public partial class ProjTree : UserControl, IMDockContent, INotifyPropertyChang
 		}
 		else
 		if  ( selected.E == Enum_ProjTreeItem.FuncBlock
-			|| selected.F == Enum_ProjTreeFolder.FUNCBLOCK
+			|| selected.F == Enum_ProjTreeFolder.FuncBlock
 			)
 		{
 			List< Common.Programs.FuncBlocks.IFuncBlock > fbks = new List< Common.Programs.FuncBlocks.IFuncBlock >();
@@ -463,8 +436,8 @@ public partial class ProjTree : UserControl, IMDockContent, INotifyPropertyChang
 			}
 		}
 		else
-		if  ( selected.E == Enum_ProjTreeItem.St
-			|| selected.F == Enum_ProjTreeFolder.ST
+		if  ( selected.E == Enum_ProjTreeItem.StBlock
+			|| selected.F == Enum_ProjTreeFolder.StBlock
 			)
 		{
 			List< Common.Programs.STs.ISt > sts = new List< Common.Programs.STs.ISt >();
@@ -532,7 +505,7 @@ public partial class ProjTree : UserControl, IMDockContent, INotifyPropertyChang
 			}
 		}
 		else
-		if  ( selected.E == Enum_ProjTreeItem.SDOModbus )
+		if  ( selected.E == Enum_ProjTreeItem.Modbus_SDO )
 		{
 			var mbs = new List< ISDOModbus >();
 
@@ -564,7 +537,7 @@ public partial class ProjTree : UserControl, IMDockContent, INotifyPropertyChang
 			}
 		}
 		else
-		if  ( selected.E == Enum_ProjTreeItem.UDVScreen )
+		if  ( selected.E == Enum_ProjTreeItem.UDV_Screen )
 		{
 			var screens = new List< IUDVScreen >();
 
@@ -593,7 +566,7 @@ public partial class ProjTree : UserControl, IMDockContent, INotifyPropertyChang
 			}
 		}
 		else
-		if  ( selected.E == Enum_ProjTreeItem.UDVWindow )
+		if  ( selected.E == Enum_ProjTreeItem.UDV_Window )
 		{
 			var windows = new List< IUDVWindow >();
 
@@ -620,7 +593,7 @@ public partial class ProjTree : UserControl, IMDockContent, INotifyPropertyChang
 			}
 		}
 		else
-		if  ( selected.E == Enum_ProjTreeItem.UDVHistory )
+		if  ( selected.E == Enum_ProjTreeItem.UDV_History )
 		{
 			var histories = new List< Common.UDVs.Histories.IUDVHistory >();
 

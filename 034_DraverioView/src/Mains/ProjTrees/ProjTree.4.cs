@@ -6,7 +6,7 @@ namespace Draverio.View.Mains.ProjTrees
     using System.Collections.Generic;
 
     using Draverio.Common;
-    using Draverio.Common.App;
+    using static Draverio.Common.App;
     using Draverio.Common.Files;
     using Draverio.Common.Collection;
     using Draverio.Common.Mains.ProjTrees;
@@ -743,7 +743,7 @@ namespace Draverio.View.Mains.ProjTrees
             }
             else
             {
-                if (child.F == Enum_ProjTreeFolder.Item)
+                if (child.F == Enum_ProjTreeFolder.None)
                 {
                     return tree;
                 }

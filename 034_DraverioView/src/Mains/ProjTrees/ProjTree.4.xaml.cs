@@ -88,12 +88,12 @@ namespace Draverio.View.Mains.ProjTrees
                                     _canexecute = false;
                                     break;
                                 }
-                                if (_treeitem.F == Enum_ProjTreeFolder.Ladder)
+                                if (_treeitem.F == Enum_ProjTreeFolder.Sub)
                                 {
-                                    _fe2 = Enum_ProjTreeItem.Ladder;
+                                    _fe2 = Enum_ProjTreeItem.Program;
                                     break;
                                 }
-                                else if (_treeitem.F == Enum_ProjTreeFolder.Fbk)
+                                else if (_treeitem.F == Enum_ProjTreeFolder.FuncBlock)
                                 {
                                     // Function block folders take cut, copy, paste, rename and
                                     // delete, but no new subfolder.
@@ -102,7 +102,7 @@ namespace Draverio.View.Mains.ProjTrees
                                         _canexecute = false;
                                         break;
                                     }
-                                    _fe2 = Enum_ProjTreeItem.Fbk;
+                                    _fe2 = Enum_ProjTreeItem.FuncBlock;
                                     break;
                                 }
                                 else if (_treeitem.F == Enum_ProjTreeFolder.SmartConvertBlock)
@@ -112,12 +112,12 @@ namespace Draverio.View.Mains.ProjTrees
                                 }
                                 else if (_treeitem.F == Enum_ProjTreeFolder.CodeSysPLC)
                                 {
-                                    _fe2 = Enum_ProjTreeItem.CSPLC;
+                                    _fe2 = Enum_ProjTreeItem.CodeSysPLC;
                                     break;
                                 }
                                 else if (_treeitem.F == Enum_ProjTreeFolder.CodeSysPOU)
                                 {
-                                    _fe2 = Enum_ProjTreeItem.CSPOU;
+                                    _fe2 = Enum_ProjTreeItem.CodeSysPOU;
                                     break;
                                 }
                                 else
@@ -141,13 +141,13 @@ namespace Draverio.View.Mains.ProjTrees
                                 {
                                     // Properties exist only for Ladder, Fbk, St and CodeSysPOU
                                     // folders. The Udvs folder is handled just below.
-                                    if (_treeitem.F == Enum_ProjTreeFolder.Ladder || _treeitem.F == Enum_ProjTreeFolder.Fbk || _treeitem.F == Enum_ProjTreeFolder.St || _treeitem.F == Enum_ProjTreeFolder.CodeSysPOU)
+                                    if (_treeitem.F == Enum_ProjTreeFolder.Sub || _treeitem.F == Enum_ProjTreeFolder.FuncBlock || _treeitem.F == Enum_ProjTreeFolder.StBlock || _treeitem.F == Enum_ProjTreeFolder.CodeSysPOU)
                                     {
                                         _canexecute = true;
                                         break;
                                     }
                                 }
-                                if (_treeitem.F == Enum_ProjTreeFolder.Udvs)
+                                if (_treeitem.F == Enum_ProjTreeFolder.UDV_Project)
                                 {
                                     _canexecute = true;
                                     break;
@@ -191,10 +191,10 @@ namespace Draverio.View.Mains.ProjTrees
                         {
                             // A project may be copied but not cut. A function block qualifies only
                             // when it is not a macro list.
-                            if ((_treeitem.E == Enum_ProjTreeItem.Project && _command?.E != Enum_MUICommand.Cut) ||
-                                _treeitem.E == Enum_ProjTreeItem.Ladder || _treeitem.E == Enum_ProjTreeItem.St ||
-                                (_treeitem.E == Enum_ProjTreeItem.Fbk && !(_treeitem.Data is IFuncBlock && ((IFuncBlock)_treeitem.Data).IsMacroList)) ||
-                                _treeitem.E == Enum_ProjTreeItem.SmartConvertBlock || _treeitem.E == Enum_ProjTreeItem.CSPLC || _treeitem.E == Enum_ProjTreeItem.CSPOU)
+                            if ((_treeitem.E == Enum_ProjTreeItem.MainProgram && _command?.E != Enum_MUICommand.Cut) ||
+                                _treeitem.E == Enum_ProjTreeItem.Program || _treeitem.E == Enum_ProjTreeItem.StBlock ||
+                                (_treeitem.E == Enum_ProjTreeItem.FuncBlock && !(_treeitem.Data is IFuncBlock && ((IFuncBlock)_treeitem.Data).IsMacroList)) ||
+                                _treeitem.E == Enum_ProjTreeItem.SmartConvertBlock || _treeitem.E == Enum_ProjTreeItem.CodeSysPLC || _treeitem.E == Enum_ProjTreeItem.CodeSysPOU)
                             {
                                 break;
                             }
@@ -212,12 +212,12 @@ namespace Draverio.View.Mains.ProjTrees
                             }
                             // ST items may be deleted but not renamed. Function blocks again
                             // qualify only when they are not a macro list.
-                            if (_treeitem.E == Enum_ProjTreeItem.Ladder ||
-                                (_treeitem.E == Enum_ProjTreeItem.St && _command?.E == Enum_MUICommand.Delete) ||
-                                (_treeitem.E == Enum_ProjTreeItem.Fbk && !(_treeitem.Data is IFuncBlock && ((IFuncBlock)_treeitem.Data).IsMacroList)) ||
-                                _treeitem.E == Enum_ProjTreeItem.SmartConvertBlock || _treeitem.E == Enum_ProjTreeItem.CSPLC ||
-                                _treeitem.E == Enum_ProjTreeItem.UDVTable || _treeitem.E == Enum_ProjTreeItem.Modelow || _treeitem.E == Enum_ProjTreeItem.Motion || _treeitem.E == Enum_ProjTreeItem.MotionAxis ||
-                                _treeitem.E == Enum_ProjTreeItem.CSPOU)
+                            if (_treeitem.E == Enum_ProjTreeItem.Program ||
+                                (_treeitem.E == Enum_ProjTreeItem.StBlock && _command?.E == Enum_MUICommand.Delete) ||
+                                (_treeitem.E == Enum_ProjTreeItem.FuncBlock && !(_treeitem.Data is IFuncBlock && ((IFuncBlock)_treeitem.Data).IsMacroList)) ||
+                                _treeitem.E == Enum_ProjTreeItem.SmartConvertBlock || _treeitem.E == Enum_ProjTreeItem.CodeSysPLC ||
+                                _treeitem.E == Enum_ProjTreeItem.UDV_Screen || _treeitem.E == Enum_ProjTreeItem.Modbus || _treeitem.E == Enum_ProjTreeItem.PLCControlAxis || _treeitem.E == Enum_ProjTreeItem.PLCControlAxis ||
+                                _treeitem.E == Enum_ProjTreeItem.CodeSysPOU)
                             {
                                 break;
                             }
@@ -228,7 +228,7 @@ namespace Draverio.View.Mains.ProjTrees
                         {
                             // Only these item kinds have a properties dialog in the Executed
                             // handler.
-                            if (_treeitem.E == Enum_ProjTreeItem.Project || _treeitem.E == Enum_ProjTreeItem.Ladder || _treeitem.E == Enum_ProjTreeItem.Fbk || _treeitem.E == Enum_ProjTreeItem.UDVTable)
+                            if (_treeitem.E == Enum_ProjTreeItem.MainProgram || _treeitem.E == Enum_ProjTreeItem.Program || _treeitem.E == Enum_ProjTreeItem.FuncBlock || _treeitem.E == Enum_ProjTreeItem.UDV_Screen)
                             {
                                 break;
                             }
@@ -240,7 +240,7 @@ namespace Draverio.View.Mains.ProjTrees
                             // Parameter functions can be inserted only under Item nodes whose data
                             // is a ladder, STL or FBD unit type that allows them. STL and FBD go
                             // through LadType, and a null LadType counts as no.
-                            if (_treeitem.E == Enum_ProjTreeItem.Item)
+                            if (_treeitem.E == Enum_ProjTreeItem.Inst)
                             {
                                 if (_treeitem.Data is ILadUnitType && ((ILadUnitType)_treeitem.Data).CanUseParamsFunc())
                                 {
@@ -266,7 +266,7 @@ namespace Draverio.View.Mains.ProjTrees
                         {
                             // Paste targets only the project, a ladder or an ST item. Folder
                             // targets are decided in the folder branch.
-                            if (_treeitem.E == Enum_ProjTreeItem.Project || _treeitem.E == Enum_ProjTreeItem.Ladder || _treeitem.E == Enum_ProjTreeItem.St)
+                            if (_treeitem.E == Enum_ProjTreeItem.MainProgram || _treeitem.E == Enum_ProjTreeItem.Program || _treeitem.E == Enum_ProjTreeItem.StBlock)
                             {
                                 break;
                             }
@@ -326,7 +326,7 @@ namespace Draverio.View.Mains.ProjTrees
                     {
                         if (selected.E == Enum_ProjTreeItem.Folder)
                         {
-                            if (selected.F == Enum_ProjTreeFolder.Ladder)
+                            if (selected.F == Enum_ProjTreeFolder.Sub)
                             {
                                 String _name = Draverio.Common.Properties.Resources.NewFolder;
                                 // The name is made unique among the siblings' headers. If the
@@ -336,15 +336,15 @@ namespace Draverio.View.Mains.ProjTrees
                                 ProjTreeFolder _folder = new ProjTreeFolder((ProjTreeItem)selected, _name);
                                 // The new folder keeps its parent's folder kind, so CanExecute
                                 // maps it to the same item kind as its siblings.
-                                ProjTreeItem _item = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.Ladder, _folder);
+                                ProjTreeItem _item = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.Sub, _folder);
                                 ((IMTreeCoreDataWithView)selected).View.Add(_item);
                             }
-                            if (selected.F == Enum_ProjTreeFolder.Fbk)
+                            if (selected.F == Enum_ProjTreeFolder.FuncBlock)
                             {
                                 String _name = Draverio.Common.Properties.Resources.NewFolder;
                                 _name = ((IMTreeCoreDataWithView)selected).View.Children.GetUniqueName(_name, tree => tree.Data.Header.ToString());
                                 ProjTreeFolder _folder = new ProjTreeFolder((ProjTreeItem)selected, _name);
-                                ProjTreeItem _item = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.Fbk, _folder);
+                                ProjTreeItem _item = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.FuncBlock, _folder);
                                 ((IMTreeCoreDataWithView)selected).View.Add(_item);
                             }
                             if (selected.F == Enum_ProjTreeFolder.CodeSysPOU)
@@ -387,7 +387,7 @@ namespace Draverio.View.Mains.ProjTrees
                             App.MC.UDVScreenSetting(_selectedudvscr);
                             break;
                         }
-                        if (selected.F == Enum_ProjTreeFolder.Udvs)
+                        if (selected.F == Enum_ProjTreeFolder.UDV_Project)
                         {
                             // The Udvs folder edits the project-wide UDV settings rather than one
                             // screen.

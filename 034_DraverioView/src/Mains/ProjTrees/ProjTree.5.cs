@@ -7,23 +7,14 @@ using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.Modbuses;
 using Draverio.Common.Programs.STLs;
 using Draverio.Common.Programs.STs;
-using Draverio.Common.Serializations;
 using Draverio.Common.UI;
 using Draverio.Common.UI.Colors;
 using Draverio.Common.UI.Fonts;
 using Draverio.Common.UI.ToolBars;
 using Draverio.Common.UI.TreeViews;
-using Draverio.Common.Utils;
 using Draverio.Core;
 using Draverio.Dock;
-using Draverio.Utils;
 using Draverio.View.Mains.Finds;
-using Draverio.ViewModels.Mains.ProjTrees;
-using Draverio.Views.Mains.FuncBlocks;
-using Draverio.Views.Mains.Ladders;
-using Draverio.Views.Mains.ProTrees;
-using Draverio.Views.Mains.Secs;
-using Draverio.Views.Mains.Sts;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -89,21 +80,21 @@ namespace Draverio.View.Mains.ProjTrees
         /// </summary>
         public void ApplyConfig()
         {
-            FontUnit font = App.FS[Enum_FontUsage.Default, Enum_FontStatus.Normal];
+            FontUnit font = App.FS[Enum_FontUsage.TreeView, Enum_FontStatus.Normal];
             List<Brush> brushList = new List<Brush>();
             // The brushes are stored in this fixed order. Slot 0 stays null, and the last slot
             // repeats the Tree MouseDown brush.
             brushList.Add(null);
             brushList.Add(font.Foreground);
             // A missing theme colour leaves a null slot here instead of throwing.
-            brushList.Add(App.RS[Enum_ColorUsage.Tree, Enum_ColorStatus.MouseFront]?.Brush);
-            brushList.Add(App.RS[Enum_ColorUsage.Tree, Enum_ColorStatus.MouseDown]?.Brush);
-            brushList.Add(App.RS[Enum_ColorUsage.TreeSelected, Enum_ColorStatus.MouseFront]?.Brush);
-            brushList.Add(App.RS[Enum_ColorUsage.TreeSelected, Enum_ColorStatus.MouseDown]?.Brush);
-            brushList.Add(App.RS[Enum_ColorUsage.TreeHead, Enum_ColorStatus.NoSelected]?.Brush);
-            brushList.Add(App.RS[Enum_ColorUsage.Tree, Enum_ColorStatus.MouseDown]?.Brush);
+            brushList.Add(App.RS[Enum_ColorUsage.ProjTree, Enum_ColorStatus.Gradient0]?.Brush);
+            brushList.Add(App.RS[Enum_ColorUsage.ProjTree, Enum_ColorStatus.MouseDown]?.Brush);
+            brushList.Add(App.RS[Enum_ColorUsage.ProjTree_Selected, Enum_ColorStatus.Gradient0]?.Brush);
+            brushList.Add(App.RS[Enum_ColorUsage.ProjTree_Selected, Enum_ColorStatus.MouseDown]?.Brush);
+            brushList.Add(App.RS[Enum_ColorUsage.ProjTree, Enum_ColorStatus.MouseOver]?.Brush);
+            brushList.Add(App.RS[Enum_ColorUsage.ProjTree, Enum_ColorStatus.MouseDown]?.Brush);
 
-            UI_Tree.Background = App.RS[Enum_ColorUsage.TreeHead, Enum_ColorStatus.MouseFront]?.Brush;
+            UI_Tree.Background = App.RS[Enum_ColorUsage.ProjTree, Enum_ColorStatus.Background]?.Brush;
             UI_Tree.FontSize = font.FontSize;
             UI_Tree.FontFamily = font.Family;
             UI_Tree.FontStyle = font.Style;
@@ -112,7 +103,7 @@ namespace Draverio.View.Mains.ProjTrees
             UI_Tree.BrushList = brushList;
             UI_Tree.InvalidateVisual();
 
-            UI_FindTree.Background = App.RS[Enum_ColorUsage.TreeHead, Enum_ColorStatus.MouseFront]?.Brush;
+            UI_FindTree.Background = App.RS[Enum_ColorUsage.ProjTree, Enum_ColorStatus.Background]?.Brush;
             UI_FindTree.FontSize = font.FontSize;
             UI_FindTree.FontFamily = font.Family;
             UI_FindTree.FontStyle = font.Style;
@@ -139,10 +130,10 @@ namespace Draverio.View.Mains.ProjTrees
         public void Find()
         {
             FindRange range = new FindRange(Enum_FindRange.All);
-            FindFormat format = new FindFormat(Enum_FindFormat.AllSame, this.FindText);
+            FindFormat format = new FindFormat(Enum_FindFormat.Lad, this.FindText);
             // An exact match is tried first. If that format reports an error for the text, the
             // search falls back to a contains match.
-            if (format.IsError) { format = new FindFormat(Enum_FindFormat.AnyContain, this.FindText); }
+            if (format.IsError) { format = new FindFormat(Enum_FindFormat.Text, this.FindText); }
 
             FindTask find = new FindTask(range, format);
             find.IsUpdateProTree = true;
@@ -155,7 +146,7 @@ namespace Draverio.View.Mains.ProjTrees
         /// </summary>
         public void FindPrevious()
         {
-            MTreeCore item = (this.UI_FindTree.SelectedItem as ProjTreeItem)?.View;
+            MTreeCore item = this.UI_FindTree.SelectedItem;
             while (item != null)
             {
                 if (item.Parent == null) { break; }
@@ -172,7 +163,7 @@ namespace Draverio.View.Mains.ProjTrees
         /// </summary>
         public void FindNext()
         {
-            MTreeCore item = (this.UI_FindTree.SelectedItem as ProjTreeItem)?.View;
+            MTreeCore item = this.UI_FindTree.SelectedItem;
             while (item != null)
             {
                 if (item.Parent == null) { break; }
@@ -195,7 +186,7 @@ namespace Draverio.View.Mains.ProjTrees
                 ProjTreeItem citem = (ProjTreeItem)tree.Data;
                 if (citem.Data is IFindResult)
                 {
-                    this.UI_FindTree.SelectedItem = citem;
+                    this.UI_FindTree.SelectedItem = tree;
                     return true;
                 }
             }
@@ -218,7 +209,7 @@ namespace Draverio.View.Mains.ProjTrees
                 ProjTreeItem citem = (ProjTreeItem)tree.Data;
                 if (citem.Data is IFindResult)
                 {
-                    this.UI_FindTree.SelectedItem = citem;
+                    this.UI_FindTree.SelectedItem = tree;
                     return true;
                 }
             }
@@ -251,13 +242,13 @@ namespace Draverio.View.Mains.ProjTrees
             ProjTreeItem ff = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.FuncBlock, Draverio.Common.Properties.Resources.FuncBlock);
             MTreeCore tFBK = UI_FindTree.Core.Add(ff);
 
-            ProjTreeItem fg = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.ST, Draverio.Common.Properties.Resources.STBlock);
+            ProjTreeItem fg = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.StBlock, Draverio.Common.Properties.Resources.STBlock);
             MTreeCore tST = UI_FindTree.Core.Add(fg);
 
             ProjTreeItem fo = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.Modbus, Draverio.Common.Properties.Resources.Modbus);
             MTreeCore tModbus = UI_FindTree.Core.Add(fo);
 
-            ProjTreeItem fs = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.Storage, ComponentResources.Instruction);
+            ProjTreeItem fs = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.InstAll, ComponentResources.Instruction);
             MTreeCore tStorage = UI_FindTree.Core.Add(fs);
 
             // Each map is keyed by the owning object, so every program, network, function block,
@@ -333,7 +324,7 @@ namespace Draverio.View.Mains.ProjTrees
                     MTreeCore lad_tree = null;
                     if (dictladNode.TryGetValue(lad, out lad_tree) == false)
                     {
-                        ProjTreeItem item_lad = new ProjTreeItem(Enum_ProjTreeItem.Program, Enum_ProjTreeFolder.Empty, lad);
+                        ProjTreeItem item_lad = new ProjTreeItem(Enum_ProjTreeItem.Program, Enum_ProjTreeFolder.None, lad);
                         lad_tree = tprogram.Add(item_lad);
                         lad_tree.IsExpand = true;
                         dictladNode.Add(lad, lad_tree);
@@ -342,13 +333,13 @@ namespace Draverio.View.Mains.ProjTrees
                     MTreeCore ladnet_tree = null;
                     if (dictladnetNode.TryGetValue(ladnet, out ladnet_tree) == false)
                     {
-                        ProjTreeItem item_ladnet = new ProjTreeItem(Enum_ProjTreeItem.LadNet, Enum_ProjTreeFolder.Empty, ladnet);
+                        ProjTreeItem item_ladnet = new ProjTreeItem(Enum_ProjTreeItem.Network, Enum_ProjTreeFolder.None, ladnet);
                         ladnet_tree = lad_tree.Add(item_ladnet);
                         ladnet_tree.IsExpand = true;
                         dictladnetNode.Add(ladnet, ladnet_tree);
                     }
 
-                    ProjTreeItem item_data = new ProjTreeItem(Enum_ProjTreeItem.Unit, Enum_ProjTreeFolder.Empty, result);
+                    ProjTreeItem item_data = new ProjTreeItem(Enum_ProjTreeItem.FindResult, Enum_ProjTreeFolder.None, result);
                     ladnet_tree.Add(item_data);
                 }
                 else if (fbk != null)
@@ -356,14 +347,14 @@ namespace Draverio.View.Mains.ProjTrees
                     MTreeCore fbk_tree = null;
                     if (dictfbkNode.TryGetValue(fbk, out fbk_tree) == false)
                     {
-                        ProjTreeItem item_fbk = new ProjTreeItem(Enum_ProjTreeItem.FuncBlock, Enum_ProjTreeFolder.Empty, fbk);
+                        ProjTreeItem item_fbk = new ProjTreeItem(Enum_ProjTreeItem.FuncBlock, Enum_ProjTreeFolder.None, fbk);
                         // Function block, ST and Modbus nodes are not set to expand here, unlike
                         // program and network nodes.
                         fbk_tree = tFBK.Add(item_fbk);
                         dictfbkNode.Add(fbk, fbk_tree);
                     }
 
-                    ProjTreeItem item_data = new ProjTreeItem(Enum_ProjTreeItem.Unit, Enum_ProjTreeFolder.Empty, result);
+                    ProjTreeItem item_data = new ProjTreeItem(Enum_ProjTreeItem.FindResult, Enum_ProjTreeFolder.None, result);
                     fbk_tree.Add(item_data);
                 }
                 else if (st != null)
@@ -371,12 +362,12 @@ namespace Draverio.View.Mains.ProjTrees
                     MTreeCore st_tree = null;
                     if (dictstNode.TryGetValue(st, out st_tree) == false)
                     {
-                        ProjTreeItem item_st = new ProjTreeItem(Enum_ProjTreeItem.ST, Enum_ProjTreeFolder.Empty, st);
+                        ProjTreeItem item_st = new ProjTreeItem(Enum_ProjTreeItem.StBlock, Enum_ProjTreeFolder.None, st);
                         st_tree = tST.Add(item_st);
                         dictstNode.Add(st, st_tree);
                     }
 
-                    ProjTreeItem item_data = new ProjTreeItem(Enum_ProjTreeItem.Unit, Enum_ProjTreeFolder.Empty, result);
+                    ProjTreeItem item_data = new ProjTreeItem(Enum_ProjTreeItem.FindResult, Enum_ProjTreeFolder.None, result);
                     st_tree.Add(item_data);
                 }
                 else if (mod != null)
@@ -384,12 +375,12 @@ namespace Draverio.View.Mains.ProjTrees
                     MTreeCore modbus_tree = null;
                     if (dictmodNode.TryGetValue(mod, out modbus_tree) == false)
                     {
-                        ProjTreeItem item_modbus = new ProjTreeItem(Enum_ProjTreeItem.Modbus, Enum_ProjTreeFolder.Empty, mod);
+                        ProjTreeItem item_modbus = new ProjTreeItem(Enum_ProjTreeItem.Modbus, Enum_ProjTreeFolder.None, mod);
                         modbus_tree = tModbus.Add(item_modbus);
                         dictmodNode.Add(mod, modbus_tree);
                     }
 
-                    ProjTreeItem item_data = new ProjTreeItem(Enum_ProjTreeItem.Unit, Enum_ProjTreeFolder.Empty, result);
+                    ProjTreeItem item_data = new ProjTreeItem(Enum_ProjTreeItem.FindResult, Enum_ProjTreeFolder.None, result);
                     modbus_tree.Add(item_data);
                 }
                 else if (sdomod != null)
@@ -397,19 +388,19 @@ namespace Draverio.View.Mains.ProjTrees
                     MTreeCore sdomodbus_tree = null;
                     if (dictsdomodNode.TryGetValue(sdomod, out sdomodbus_tree) == false)
                     {
-                        ProjTreeItem item_sdomodbus = new ProjTreeItem(Enum_ProjTreeItem.SDOModbus, Enum_ProjTreeFolder.Empty, sdomod);
+                        ProjTreeItem item_sdomodbus = new ProjTreeItem(Enum_ProjTreeItem.Modbus_SDO, Enum_ProjTreeFolder.None, sdomod);
                         // SDO Modbus tables are placed under the same Modbus folder as ordinary
                         // Modbus tables.
                         sdomodbus_tree = tModbus.Add(item_sdomodbus);
                         dictsdomodNode.Add(sdomod, sdomodbus_tree);
                     }
 
-                    ProjTreeItem item_data = new ProjTreeItem(Enum_ProjTreeItem.Unit, Enum_ProjTreeFolder.Empty, result);
+                    ProjTreeItem item_data = new ProjTreeItem(Enum_ProjTreeItem.FindResult, Enum_ProjTreeFolder.None, result);
                     sdomodbus_tree.Add(item_data);
                 }
                 else if (result.Data is IUnitTypeTextSegment)
                 {
-                    ProjTreeItem item_data = new ProjTreeItem(Enum_ProjTreeItem.Unit, Enum_ProjTreeFolder.Empty, result);
+                    ProjTreeItem item_data = new ProjTreeItem(Enum_ProjTreeItem.FindResult, Enum_ProjTreeFolder.None, result);
                     tStorage.Add(item_data);
                 }
             }

@@ -12,46 +12,26 @@ using System.IO;
 using System.Windows.Threading;
 
 using Draverio.Dock;
-using Draverio.Common.Packages;
-using Draverio.Common.Packages.Outlines;
-using Draverio.Common.Packages.ProjTrees;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.FuncBlocks;
 using Draverio.Common.Programs.STs;
-using Draverio.Common.Programs.Insts;
 using Draverio.Common.Programs.Modbuses;
-using Draverio.Common.Ladders;
-using Draverio.Common.STs;
 using Draverio.Common.UDVs;
 using Draverio.Common.UI;
 using Draverio.Common.UI.TreeViews;
-using Draverio.Common.UDVs.Grids;
-using Draverio.Common.UDVs.Charts;
 using Draverio.Common.UDVs.Histories;
 using Draverio.Common.UDVs.Alerts;
 using Draverio.Common.MotionControls;
-using Draverio.Common.Collection.Optimized;
-using Draverio.Common.MotionControls.Axes;
-using Draverio.Common.MotionControls.EtherCats;
 using Draverio.Common.MotionControls.GCode;
-using Draverio.Common.MotionControls.PLCAxes;
-using Draverio.Common.Modifiers;
 using Draverio.Common;
 using Draverio.Common.Mains.ProjTrees;
-using Draverio.Common.Dockable.ProjTreeFindRes;
-using Draverio.Common.Trees;
 
 using Draverio.Core.Programs;
 using Draverio.Core.Programs.Ladders;
 using Draverio.Core.Programs.FuncBlocks;
 using Draverio.Core.Programs.STs;
-using Draverio.Core.Programs.Insts;
 using Draverio.Core.Programs.Modbuses;
-using Draverio.Core.Ladders;
-using Draverio.Core.UDVs;
-using Draverio.Core.ModSimulation;
 using Draverio.Core.MotionControls;
-using Draverio.Core.Packages.ProjTrees;
 
 using Draverio.View.Mains;
 
@@ -391,7 +371,7 @@ namespace Draverio.View.Mains.ProjTrees
 		/// </summary>
 		private void OnTreeContextMenuOpened(object sender, RoutedEventArgs e)
 		{
-			var data = this.UI_Tree.SelectedItem;
+			var data = this.UI_Tree.SelectedItem?.Data;
 			var datas = this.UI_Tree.SelectedItems.ToList();
 			bool visible = (data != null)
 				&& (data is ProjTreeItem)
@@ -401,15 +381,15 @@ namespace Draverio.View.Mains.ProjTrees
 			if(visible)
 			{
 				var item = (ProjTreeItem)data;
-				visible &= item.E != Enum_ProjTreeItem.Valm;
-				visible &= item.E != Enum_ProjTreeItem.Valit;
-				visible &= item.E != Enum_ProjTreeItem.Vali;
-				visible &= item.E != Enum_ProjTreeItem.Default_Network;
-				visible &= item.E != Enum_ProjTreeItem.Instruction;
+				visible &= item.E != Enum_ProjTreeItem.MoniList;
+				visible &= item.E != Enum_ProjTreeItem.InitList;
+				visible &= item.E != Enum_ProjTreeItem.ElemList;
+				visible &= item.E != Enum_ProjTreeItem.Network;
+				visible &= item.E != Enum_ProjTreeItem.Inst;
 				visible &= item.F != Enum_ProjTreeFolder.Program;
-				visible &= item.F != Enum_ProjTreeFolder.Program_Net;
-				visible &= item.F != Enum_ProjTreeFolder.Variable;
-				visible &= item.F != Enum_ProjTreeFolder.Instruction;
+				visible &= item.F != Enum_ProjTreeFolder.Main;
+				visible &= item.F != Enum_ProjTreeFolder.ElemList;
+				visible &= item.F != Enum_ProjTreeFolder.InstAll;
 			}
 
 			if(visible)
@@ -418,38 +398,38 @@ namespace Draverio.View.Mains.ProjTrees
 				// Sub-folders are offered under every folder except Modbus and Modbus SDO.
 				bool isroot = (item.F != Enum_ProjTreeFolder.Modbus) && (item.F != Enum_ProjTreeFolder.Modbus_SDO);
 
-				this.mi_add_folder.Visibility = ((item.E == Enum_ProjTreeItem.Default) && isroot)
+				this.mi_add_folder.Visibility = ((item.E == Enum_ProjTreeItem.Folder) && isroot)
 					? Visibility.Visible : Visibility.Collapsed;
-				this.mi_add_program.Visibility = ((item.E == Enum_ProjTreeItem.Default) && (item.F == Enum_ProjTreeFolder.LocalProgram))
+				this.mi_add_program.Visibility = ((item.E == Enum_ProjTreeItem.Folder) && (item.F == Enum_ProjTreeFolder.Sub))
 					? Visibility.Visible : Visibility.Collapsed;
 				// Unlike the other entries, this one is offered on the main, subroutine and
 				// network items themselves rather than on a folder.
-				this.mi_add_network.Visibility = ((item.E == Enum_ProjTreeItem.Default_Main)
-					|| (item.E == Enum_ProjTreeItem.Default_Sbr)
-					|| (item.E == Enum_ProjTreeItem.Default_Network))
+				this.mi_add_network.Visibility = ((item.E == Enum_ProjTreeItem.MainProgram)
+					|| (item.E == Enum_ProjTreeItem.Program)
+					|| (item.E == Enum_ProjTreeItem.Network))
 					? Visibility.Visible : Visibility.Collapsed;
-				this.mi_add_funcblock.Visibility = ((item.E == Enum_ProjTreeItem.Default) && (item.F == Enum_ProjTreeFolder.FunctionBlock))
+				this.mi_add_funcblock.Visibility = ((item.E == Enum_ProjTreeItem.Folder) && (item.F == Enum_ProjTreeFolder.FuncBlock))
 					? Visibility.Visible : Visibility.Collapsed;
-				this.mi_add_stblock.Visibility = ((item.E == Enum_ProjTreeItem.Default) && (item.F == Enum_ProjTreeFolder.StructuredText))
+				this.mi_add_stblock.Visibility = ((item.E == Enum_ProjTreeItem.Folder) && (item.F == Enum_ProjTreeFolder.StBlock))
 					? Visibility.Visible : Visibility.Collapsed;
-				this.mi_add_modbus.Visibility = ((item.E == Enum_ProjTreeItem.Default) && (item.F == Enum_ProjTreeFolder.Modbus))
+				this.mi_add_modbus.Visibility = ((item.E == Enum_ProjTreeItem.Folder) && (item.F == Enum_ProjTreeFolder.Modbus))
 					? Visibility.Visible : Visibility.Collapsed;
-				this.mi_add_sdo_modbus.Visibility = ((item.E == Enum_ProjTreeItem.Default) && (item.F == Enum_ProjTreeFolder.Modbus_SDO))
+				this.mi_add_sdo_modbus.Visibility = ((item.E == Enum_ProjTreeItem.Folder) && (item.F == Enum_ProjTreeFolder.Modbus_SDO))
 					? Visibility.Visible : Visibility.Collapsed;
-				this.mi_add_udv_screen.Visibility = ((item.E == Enum_ProjTreeItem.Default) && (item.F == Enum_ProjTreeFolder.Screen))
+				this.mi_add_udv_screen.Visibility = ((item.E == Enum_ProjTreeItem.Folder) && (item.F == Enum_ProjTreeFolder.UDV_Screen))
 					? Visibility.Visible : Visibility.Collapsed;
-				this.mi_add_udv_window.Visibility = ((item.E == Enum_ProjTreeItem.Default) && (item.F == Enum_ProjTreeFolder.Window))
+				this.mi_add_udv_window.Visibility = ((item.E == Enum_ProjTreeItem.Folder) && (item.F == Enum_ProjTreeFolder.UDV_Window))
 					? Visibility.Visible : Visibility.Collapsed;
-				this.mi_add_udv_history.Visibility = ((item.E == Enum_ProjTreeItem.Default) && (item.F == Enum_ProjTreeFolder.History))
+				this.mi_add_udv_history.Visibility = ((item.E == Enum_ProjTreeItem.Folder) && (item.F == Enum_ProjTreeFolder.UDV_History))
 					? Visibility.Visible : Visibility.Collapsed;
 				// All three alert kinds share one condition.
-				this.mi_add_udv_bitalert.Visibility = ((item.E == Enum_ProjTreeItem.Default) && (item.F == Enum_ProjTreeFolder.Alert))
+				this.mi_add_udv_bitalert.Visibility = ((item.E == Enum_ProjTreeItem.Folder) && (item.F == Enum_ProjTreeFolder.UDV_Alert))
 					? Visibility.Visible : Visibility.Collapsed;
-				this.mi_add_udv_cmpalert.Visibility = ((item.E == Enum_ProjTreeItem.Default) && (item.F == Enum_ProjTreeFolder.Alert))
+				this.mi_add_udv_cmpalert.Visibility = ((item.E == Enum_ProjTreeItem.Folder) && (item.F == Enum_ProjTreeFolder.UDV_Alert))
 					? Visibility.Visible : Visibility.Collapsed;
-				this.mi_add_udv_disalert.Visibility = ((item.E == Enum_ProjTreeItem.Default) && (item.F == Enum_ProjTreeFolder.Alert))
+				this.mi_add_udv_disalert.Visibility = ((item.E == Enum_ProjTreeItem.Folder) && (item.F == Enum_ProjTreeFolder.UDV_Alert))
 					? Visibility.Visible : Visibility.Collapsed;
-				this.mi_add_mc_plcaxis.Visibility = ((item.E == Enum_ProjTreeItem.Default) && (item.F == Enum_ProjTreeFolder.MC_PLCAxis))
+				this.mi_add_mc_plcaxis.Visibility = ((item.E == Enum_ProjTreeItem.Folder) && (item.F == Enum_ProjTreeFolder.PLCControlAxis))
 					? Visibility.Visible : Visibility.Collapsed;
 			}
 

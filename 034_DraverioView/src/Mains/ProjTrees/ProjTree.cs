@@ -5,17 +5,13 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 using Microsoft.Win32;
 using Draverio.Common;
 using Draverio.Common.CAD;
 using Draverio.Common.IO;
 using Draverio.Common.Mains.ProjTrees;
-using Draverio.Common.MotionControls.Axis;
 using Draverio.Common.MotionControls.Bus;
-using Draverio.Common.MotionControls.Files;
-using Draverio.Common.MotionControls.Motions;
-using Draverio.Common.MotionControls.Spindles;
-using Draverio.Common.Programs.Enums;
 using Draverio.Common.Programs.FuncBlocks;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.STs;
@@ -23,7 +19,6 @@ using Draverio.Common.UDVs;
 using Draverio.Common.UI.TreeViews;
 using Draverio.View.CAD;
 using Draverio.View.CodeSys.Libraries;
-using Draverio.View.Ladders;
 
 namespace Draverio.View.Mains.ProjTrees {
     /// <summary>
@@ -137,7 +132,7 @@ namespace Draverio.View.Mains.ProjTrees {
         protected static ProjTreeItem _CreateFolder(string name) {
             // The node and its folder data reference each other. The node must exist before the
             // folder is built from it, and Data is assigned afterwards.
-            var tree = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.Default, name);
+            var tree = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.None, name);
             var data = new ProjTreeFolder(tree, name);
             tree.Data = data;
             return tree;
@@ -151,7 +146,7 @@ namespace Draverio.View.Mains.ProjTrees {
         protected static ProjTreeItem _CreateSubProgramFolder(string name) {
             // Same as a plain folder except for the SBR folder kind. That kind is what later code
             // can use to tell subprogram folders apart.
-            var tree = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.SBR, name);
+            var tree = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.Sub, name);
             var data = new ProjTreeFolder(tree, name);
             tree.Data = data;
             return tree;
@@ -165,7 +160,7 @@ namespace Draverio.View.Mains.ProjTrees {
         protected static ProjTreeItem _CreateFuncBlockFolder(string name) {
             // Same construction as the other folder factories, with only the folder kind set to
             // FBK.
-            var tree = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.FBK, name);
+            var tree = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.FuncBlock, name);
             var data = new ProjTreeFolder(tree, name);
             tree.Data = data;
             return tree;
@@ -179,7 +174,7 @@ namespace Draverio.View.Mains.ProjTrees {
         protected static ProjTreeItem _CreateStBlockFolder(string name) {
             // Same construction as the other folder factories, with only the folder kind set to
             // STB.
-            var tree = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.STB, name);
+            var tree = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.StBlock, name);
             var data = new ProjTreeFolder(tree, name);
             tree.Data = data;
             return tree;
@@ -193,7 +188,7 @@ namespace Draverio.View.Mains.ProjTrees {
         protected static ProjTreeItem _CreateGCodeFolder(string name) {
             // Same construction as the other folder factories, with only the folder kind set to
             // Gcode.
-            var tree = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.Gcode, name);
+            var tree = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.GCode, name);
             var data = new ProjTreeFolder(tree, name);
             tree.Data = data;
             return tree;
@@ -693,20 +688,21 @@ namespace Draverio.View.Mains.ProjTrees {
             // entry kind, so a library folder always gets the library-folder menu. The library,
             // EtherCAT and Inst checks come before the reference-ancestor test, so those entries
             // keep their menus even inside a referenced subtree.
-            if (SelectedItem is IProjTreeItem item) {
-                if (item.F == Enum_ProjTreeFolder.LIB) {
+            // The tree hands over its selected node (the XAML binds it); its data is the entry.
+            if ((SelectedItem as MTreeCore)?.Data is IProjTreeItem item) {
+                if (item.F == Enum_ProjTreeFolder.Reference) {
                     UI_Tree.ContextMenu = ctxmenu_libraryfolder;
                     return;
                 }
-                if (item.E == Enum_ProjTreeItem.Library) {
+                if (item.E == Enum_ProjTreeItem.Reference) {
                     UI_Tree.ContextMenu = ctxmenu_library;
                     return;
                 }
-                if (item.E == Enum_ProjTreeItem.EtherCatMaster) {
+                if (item.E == Enum_ProjTreeItem.MC_EtherCatMaster) {
                     UI_Tree.ContextMenu = ctxmenu_ethercatmaste;
                     return;
                 }
-                if (item.E == Enum_ProjTreeItem.EtherCatSlave) {
+                if (item.E == Enum_ProjTreeItem.MC_EtherCatSlave) {
                     UI_Tree.ContextMenu = ctxmenu_ethercatslave;
                     return;
                 }

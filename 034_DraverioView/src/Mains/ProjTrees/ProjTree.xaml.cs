@@ -1,12 +1,9 @@
 using Draverio.Common;
 using Draverio.Common.CAD;
-using Draverio.Common.Foundation;
 using Draverio.Common.Mains.ProjTrees;
 using Draverio.Common.UDVs;
 using Draverio.Common.UI.TreeViews;
 using Draverio.Dock;
-using Draverio.ICS.IO;
-using Draverio.Prg.Specific;
 using System;
 using System.ComponentModel;
 using System.Windows;
@@ -99,16 +96,16 @@ namespace Draverio.View.Mains.ProjTrees
                 {
                     // Every top-level section below hangs off t1. prjentry is replaced on each
                     // build.
-                    t3 = new ProjTreeItem(Enum_ProjTreeItem.NORMAL, Enum_ProjTreeFolder.PROJECT, Common.Properties.Resources.Project);
+                    t3 = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.Project, Common.Properties.Resources.Project);
                     t1 = t0.Add(t3);
                     prjentry = t3;
 
-                    t3 = new ProjTreeItem(Enum_ProjTreeItem.NORMAL, Enum_ProjTreeFolder.PROGRAM, Common.Properties.Resources.Program);
+                    t3 = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.Program, Common.Properties.Resources.Program);
                     t2 = t1.Add(t3);
                     prgentry = t3;
 
 
-                    t3 = new ProjTreeItem(Enum_ProjTreeItem.NORMAL, Enum_ProjTreeFolder.MAIN, Common.Properties.Resources.MainProgram);
+                    t3 = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.Main, Common.Properties.Resources.MainProgram);
                     // The folder payload is tied to its own item and stored in Data. IsOrdered is
                     // set on the child node that Add returns.
                     t4 = new ProjTreeFolder(t3, Common.Properties.Resources.MainProgram);
@@ -116,13 +113,13 @@ namespace Draverio.View.Mains.ProjTrees
                     t2.Add(t3).IsOrdered = true;
                     mainentry = t3;
 
-                    t3 = new ProjTreeItem(Enum_ProjTreeItem.NORMAL, Enum_ProjTreeFolder.SBR, Common.Properties.Resources.SubProgram);
+                    t3 = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.Sub, Common.Properties.Resources.SubProgram);
                     t4 = new ProjTreeFolder(t3, Common.Properties.Resources.SubProgram);
                     t3.Data = t4;
                     t2.Add(t3).IsOrdered = true;
                     sbrentry = t3;
 
-                    t3 = new ProjTreeItem(Enum_ProjTreeItem.NORMAL, Enum_ProjTreeFolder.FBK, Common.Properties.Resources.FuncBlock);
+                    t3 = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.FuncBlock, Common.Properties.Resources.FuncBlock);
                     t4 = new ProjTreeFolder(t3, Common.Properties.Resources.FuncBlock);
                     t3.Data = t4;
                     t2.Add(t3).IsOrdered = true;
@@ -132,7 +129,7 @@ namespace Draverio.View.Mains.ProjTrees
                     // is not assigned in this build.
                     if (App.EnableSTBlock)
                     {
-                        t3 = new ProjTreeItem(Enum_ProjTreeItem.NORMAL, Enum_ProjTreeFolder.ST, Common.Properties.Resources.STBlock);
+                        t3 = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.StBlock, Common.Properties.Resources.STBlock);
                         t4 = new ProjTreeFolder(t3, Common.Properties.Resources.STBlock);
                         t3.Data = t4;
                         t2.Add(t3).IsOrdered = true;
@@ -140,7 +137,7 @@ namespace Draverio.View.Mains.ProjTrees
                     }
 
 
-                    t3 = new ProjTreeItem(Enum_ProjTreeItem.NORMAL, Enum_ProjTreeFolder.REFERENCE, Common.Properties.Resources.Reference);
+                    t3 = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.Reference, Common.Properties.Resources.Reference);
                     t4 = new ProjTreeFolder(t3, Common.Properties.Resources.Reference);
                     t3.Data = t4;
                     t2.Add(t3).IsOrdered = true;
@@ -148,7 +145,7 @@ namespace Draverio.View.Mains.ProjTrees
 
                     // This goes directly under the project node, after the Program branch. t2 now
                     // refers to it.
-                    t3 = new ProjTreeItem(Enum_ProjTreeItem.MODBUS_GROUP, Enum_ProjTreeFolder.NONE, Common.Properties.Resources.AI_Chats);
+                    t3 = new ProjTreeItem(Enum_ProjTreeItem.AIChats, Enum_ProjTreeFolder.None, Common.Properties.Resources.AI_Chats);
                     aichats = t3;
 
                     t2 = t1.Add(t3);
@@ -157,7 +154,7 @@ namespace Draverio.View.Mains.ProjTrees
                      * Modbus
                      * 
                      * */
-                    t3 = new ProjTreeItem(Enum_ProjTreeItem.NORMAL, Enum_ProjTreeFolder.MODBUS, Common.Properties.Resources.Modbus);
+                    t3 = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.Modbus, Common.Properties.Resources.Modbus);
                     // A null project or device counts as not RT1061, so the node is shown. On
                     // RT1061 the item is still built and stored in mbsentry but never attached, so
                     // mbsentry never keeps a node from an earlier build.
@@ -172,7 +169,7 @@ namespace Draverio.View.Mains.ProjTrees
                      * Sub Modbus
                      * 
                      * */
-                    t3 = new ProjTreeItem(Enum_ProjTreeItem.NORMAL, Enum_ProjTreeFolder.MODBUS_SDO, Common.Properties.Resources.Modbus_SDO);
+                    t3 = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.Modbus_SDO, Common.Properties.Resources.Modbus_SDO);
                     // Same rule as the Modbus item above: on RT1061 the item is built and stored
                     // but not attached.
                     if (App.MC.Pro?.Device?.IsRT1061 != true)
@@ -187,7 +184,7 @@ namespace Draverio.View.Mains.ProjTrees
                      * Elem
                      * 
                      * */
-                    t3 = new ProjTreeItem(Enum_ProjTreeItem.NORMAL, Enum_ProjTreeFolder.ELEM, Common.Properties.Resources.ElemList);
+                    t3 = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.ElemList, Common.Properties.Resources.ElemList);
                     valelem = t3;
                     t2 = t1.Add(t3);
 
@@ -197,7 +194,7 @@ namespace Draverio.View.Mains.ProjTrees
                      * Init
                      * 
                      * */
-                    t3 = new ProjTreeItem(Enum_ProjTreeItem.NORMAL, Enum_ProjTreeFolder.INIT, Common.Properties.Resources.InitList);
+                    t3 = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.InitList, Common.Properties.Resources.InitList);
                     valinit = t3;
                     t2 = t1.Add(t3);
 
@@ -207,7 +204,7 @@ namespace Draverio.View.Mains.ProjTrees
                      * Monitor
                      * 
                      * */
-                    t3 = new ProjTreeItem(Enum_ProjTreeItem.NORMAL, Enum_ProjTreeFolder.MONITOR, Common.Properties.Resources.MoniList);
+                    t3 = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.MoniList, Common.Properties.Resources.MoniList);
                     valmoni = t3;
                     t2 = t1.Add(t3);
 
@@ -217,7 +214,7 @@ namespace Draverio.View.Mains.ProjTrees
                      * Instructions
                      * 
                      * */
-                    t3 = new ProjTreeItem(Enum_ProjTreeItem.NORMAL, Enum_ProjTreeFolder.INSTRUCTION, Common.Properties.Resources.Instruction);
+                    t3 = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.InstAll, Common.Properties.Resources.Instruction);
                     t2 = t1.Add(t3);
                     instentry = t3;
                     // instentry already points at the new Instructions item, so this call sees
@@ -299,7 +296,7 @@ namespace Draverio.View.Mains.ProjTrees
                  * */
                 if (!e0)
                 {
-                    t3 = new ProjTreeItem(Enum_ProjTreeItem.NORMAL, Enum_ProjTreeFolder.PROJECT, Common.Properties.Resources.Project);
+                    t3 = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.Project, Common.Properties.Resources.Project);
                     t1 = t0.Add(t3);
                     prjentry = t3;
 
@@ -308,7 +305,7 @@ namespace Draverio.View.Mains.ProjTrees
                      * MC Device.
                      * 
                      * */
-                    t3 = new ProjTreeItem(Enum_ProjTreeItem.NORMAL, Enum_ProjTreeFolder.MC_DEVICE, Common.Properties.Resources.MC_Device);
+                    t3 = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.Device, Common.Properties.Resources.MC_Device);
 
 
                     // MC Device is the first section under the project node. System and hardware
@@ -316,10 +313,10 @@ namespace Draverio.View.Mains.ProjTrees
                     t2 = t1.Add(t3);
                     mc_deviceentry = t3;
 
-                    t3 = new ProjTreeItem(Enum_ProjTreeItem.MC_CONFIG_SYS, Enum_ProjTreeFolder.NONE, Common.Properties.Resources.MC_System_Config);
+                    t3 = new ProjTreeItem(Enum_ProjTreeItem.SystemConfig, Enum_ProjTreeFolder.None, Common.Properties.Resources.MC_System_Config);
                     t5 = t2.Add(t3);
 
-                    t3 = new ProjTreeItem(Enum_ProjTreeItem.MC_CONFIG_HW, Enum_ProjTreeFolder.NONE, Common.Properties.Resources.MC_Hardware_Config);
+                    t3 = new ProjTreeItem(Enum_ProjTreeItem.HardwareConfig, Enum_ProjTreeFolder.None, Common.Properties.Resources.MC_Hardware_Config);
                     t5 = t2.Add(t3);
 
 
@@ -328,7 +325,7 @@ namespace Draverio.View.Mains.ProjTrees
                      * PLC Entry.
                      * 
                      * */
-                    t3 = new ProjTreeItem(Enum_ProjTreeItem.NORMAL, Enum_ProjTreeFolder.MC_PLC_FOLDER, "PLC");
+                    t3 = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.PLC, "PLC");
                     // The label is a fixed literal, not a Resources string, so it is not localized
                     // with the other labels.
                     t2 = t1.Add(t3);
@@ -337,25 +334,25 @@ namespace Draverio.View.Mains.ProjTrees
 
                     // t5 holds the Program node, so the main, sub and function block folders below
                     // attach to it.
-                    t3 = new ProjTreeItem(Enum_ProjTreeItem.NORMAL, Enum_ProjTreeFolder.PROGRAM, Common.Properties.Resources.Program);
+                    t3 = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.Program, Common.Properties.Resources.Program);
                     t5 = t2.Add(t3);
                     prgentry = t3;
 
-                    t3 = new ProjTreeItem(Enum_ProjTreeItem.NORMAL, Enum_ProjTreeFolder.MAIN, Common.Properties.Resources.MainProgram);
+                    t3 = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.Main, Common.Properties.Resources.MainProgram);
                     t4 = new ProjTreeFolder(t3, Common.Properties.Resources.MainProgram);
                     t3.Data = t4;
                     t5.Add(t3);
                     t5.IsOrdered = true;
                     mainentry = t3;
 
-                    t3 = new ProjTreeItem(Enum_ProjTreeItem.NORMAL, Enum_ProjTreeFolder.SBR, Common.Properties.Resources.SubProgram);
+                    t3 = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.Sub, Common.Properties.Resources.SubProgram);
                     t4 = new ProjTreeFolder(t3, Common.Properties.Resources.SubProgram);
                     t3.Data = t4;
                     t5.Add(t3);
                     t5.IsOrdered = true;
                     sbrentry = t3;
 
-                    t3 = new ProjTreeItem(Enum_ProjTreeItem.NORMAL, Enum_ProjTreeFolder.FBK, Common.Properties.Resources.FuncBlock);
+                    t3 = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.FuncBlock, Common.Properties.Resources.FuncBlock);
                     t4 = new ProjTreeFolder(t3, Common.Properties.Resources.FuncBlock);
                     t3.Data = t4;
                     t5.Add(t3);
@@ -364,7 +361,7 @@ namespace Draverio.View.Mains.ProjTrees
 
                     if (App.EnableSTBlock)
                     {
-                        t3 = new ProjTreeItem(Enum_ProjTreeItem.NORMAL, Enum_ProjTreeFolder.ST, Common.Properties.Resources.STBlock);
+                        t3 = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.StBlock, Common.Properties.Resources.STBlock);
                         t4 = new ProjTreeFolder(t3, Common.Properties.Resources.STBlock);
                         t3.Data = t4;
                         t5 = t2.Add(t3);
@@ -372,7 +369,7 @@ namespace Draverio.View.Mains.ProjTrees
                         stentry = t3;
                     }
 
-                    t3 = new ProjTreeItem(Enum_ProjTreeItem.NORMAL, Enum_ProjTreeFolder.REFERENCE, Common.Properties.Resources.Reference);
+                    t3 = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.Reference, Common.Properties.Resources.Reference);
                     t4 = new ProjTreeFolder(t3, Common.Properties.Resources.Reference);
                     t3.Data = t4;
                     t5.Add(t3).IsOrdered = true;
@@ -383,7 +380,7 @@ namespace Draverio.View.Mains.ProjTrees
                      * Modbus
                      * 
                      * */
-                    t3 = new ProjTreeItem(Enum_ProjTreeItem.NORMAL, Enum_ProjTreeFolder.MODBUS, Common.Properties.Resources.Modbus);
+                    t3 = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.Modbus, Common.Properties.Resources.Modbus);
                     
                     // Unlike the standard layout, Modbus is always shown here and has no RT1061
                     // check. The MC layout also adds no sub Modbus or AI chats item.
@@ -396,7 +393,7 @@ namespace Draverio.View.Mains.ProjTrees
                      * Elem
                      * 
                      * */
-                    t3 = new ProjTreeItem(Enum_ProjTreeItem.NORMAL, Enum_ProjTreeFolder.ELEM, Common.Properties.Resources.ElemList);
+                    t3 = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.ElemList, Common.Properties.Resources.ElemList);
                     valelem = t3;
                     t5 = t2.Add(t3);
 
@@ -406,7 +403,7 @@ namespace Draverio.View.Mains.ProjTrees
                      * Init
                      * 
                      * */
-                    t3 = new ProjTreeItem(Enum_ProjTreeItem.NORMAL, Enum_ProjTreeFolder.INIT, Common.Properties.Resources.InitList);
+                    t3 = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.InitList, Common.Properties.Resources.InitList);
                     valinit = t3;
                     t5 = t2.Add(t3);
 
@@ -416,12 +413,12 @@ namespace Draverio.View.Mains.ProjTrees
                      * Monitor
                      * 
                      * */
-                    t3 = new ProjTreeItem(Enum_ProjTreeItem.NORMAL, Enum_ProjTreeFolder.MONITOR, Common.Properties.Resources.MoniList);
+                    t3 = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.MoniList, Common.Properties.Resources.MoniList);
                     valmoni = t3;
                     t5 = t2.Add(t3);
 
                     // The axis folder sits under PLC and keeps its children ordered.
-                    t3 = new ProjTreeItem(Enum_ProjTreeItem.NORMAL, Enum_ProjTreeFolder.MC_PLC_AXIS_FOLDER, Common.Properties.Resources.MC_PLC_Axis);
+                    t3 = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.PLCControlAxis, Common.Properties.Resources.MC_PLC_Axis);
                     t5 = t2.Add(t3);
                     t5.IsOrdered = true;
                     mc_axisentry = t3;
@@ -432,7 +429,7 @@ namespace Draverio.View.Mains.ProjTrees
                      * Instructions
                      * 
                      * */
-                    t3 = new ProjTreeItem(Enum_ProjTreeItem.NORMAL, Enum_ProjTreeFolder.INSTRUCTION, Common.Properties.Resources.Instruction);
+                    t3 = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.InstAll, Common.Properties.Resources.Instruction);
                     t5 = t2.Add(t3);
                     // The Instructions node starts collapsed in the MC layout only.
                     t5.IsExpand = false;
@@ -441,36 +438,36 @@ namespace Draverio.View.Mains.ProjTrees
 
 
                     // A fixed literal label, like "PLC" above.
-                    t3 = new ProjTreeItem(Enum_ProjTreeItem.NORMAL, Enum_ProjTreeFolder.MC_MC_FOLDER, "Motion");
+                    t3 = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.Motion, "Motion");
                     t2 = t1.Add(t3);
                     mc_motionentry = t3;
 
 
-                    t3 = new ProjTreeItem(Enum_ProjTreeItem.MC_CONFIG_MC, Enum_ProjTreeFolder.NONE, Common.Properties.Resources.MC_MC_Config);
+                    t3 = new ProjTreeItem(Enum_ProjTreeItem.MC_Params, Enum_ProjTreeFolder.None, Common.Properties.Resources.MC_MC_Config);
                     t5 = t2.Add(t3);
 
-                    t3 = new ProjTreeItem(Enum_ProjTreeItem.MC_PANEL, Enum_ProjTreeFolder.NONE, Common.Properties.Resources.MC_MC_Panel);
+                    t3 = new ProjTreeItem(Enum_ProjTreeItem.MC_Panel, Enum_ProjTreeFolder.None, Common.Properties.Resources.MC_MC_Panel);
                     t5 = t2.Add(t3);
 
-                    t3 = new ProjTreeItem(Enum_ProjTreeItem.MC_HISTORY_ALARM, Enum_ProjTreeFolder.NONE, Common.Properties.Resources.MC_History_Alarm_Panel);
+                    t3 = new ProjTreeItem(Enum_ProjTreeItem.MC_Alert, Enum_ProjTreeFolder.None, Common.Properties.Resources.MC_History_Alarm_Panel);
                     t5 = t2.Add(t3);
 
 
                     // The G-code folder starts collapsed. It and its two children all use
                     // MC_GCODES_FOLDER, so the mc_gcodeentry, mc_gcodelocalentry and
                     // mc_gcoderemoteentry fields are what tell them apart here.
-                    t3 = new ProjTreeItem(Enum_ProjTreeItem.NORMAL, Enum_ProjTreeFolder.MC_GCODES_FOLDER, Common.Properties.Resources.MC_GCode_Folder);
+                    t3 = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.GCode, Common.Properties.Resources.MC_GCode_Folder);
                     mc_gcodeentry = t3;
                     t5 = t2.Add(t3);
                     t5.IsExpand = false;
 
-                    t3 = new ProjTreeItem(Enum_ProjTreeItem.NORMAL, Enum_ProjTreeFolder.MC_GCODES_FOLDER, Common.Properties.Resources.MC_GCode_LocalFile);
+                    t3 = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.GCode, Common.Properties.Resources.MC_GCode_LocalFile);
                     mc_gcodelocalentry = t3;
                     // t5 still points at the G-code folder, so the local and remote file items
                     // nest under it.
                     t5.Add(t3);
 
-                    t3 = new ProjTreeItem(Enum_ProjTreeItem.NORMAL, Enum_ProjTreeFolder.MC_GCODES_FOLDER, Common.Properties.Resources.MC_GCode_RemoteFile);
+                    t3 = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.GCode, Common.Properties.Resources.MC_GCode_RemoteFile);
                     mc_gcoderemoteentry = t3;
                     t5.Add(t3);
 
@@ -478,24 +475,24 @@ namespace Draverio.View.Mains.ProjTrees
 
                     // t5 is taken from t2 again, so later items are siblings of the G-code folder,
                     // not its children.
-                    t3 = new ProjTreeItem(Enum_ProjTreeItem.MC_GCODE_EMULATOR, Enum_ProjTreeFolder.NONE, Common.Properties.Resources.MC_GCode_Emulator);
+                    t3 = new ProjTreeItem(Enum_ProjTreeItem.MC_RouteSimulate, Enum_ProjTreeFolder.None, Common.Properties.Resources.MC_GCode_Emulator);
                     t5 = t2.Add(t3);
 
-                    t3 = new ProjTreeItem(Enum_ProjTreeItem.MC_GCODE_VIEW, Enum_ProjTreeFolder.NONE, Common.Properties.Resources.MC_GCode_Path_Editor);
+                    t3 = new ProjTreeItem(Enum_ProjTreeItem.MC_CADEditor, Enum_ProjTreeFolder.None, Common.Properties.Resources.MC_GCode_Path_Editor);
                     t5 = t2.Add(t3);
 
-                    t3 = new ProjTreeItem(Enum_ProjTreeItem.MC_OSCILLOSCOPE, Enum_ProjTreeFolder.NONE, Common.Properties.Resources.MC_Oscilloscope);
+                    t3 = new ProjTreeItem(Enum_ProjTreeItem.MC_Oscilloscope, Enum_ProjTreeFolder.None, Common.Properties.Resources.MC_Oscilloscope);
                     t5 = t2.Add(t3);
 
-                    t3 = new ProjTreeItem(Enum_ProjTreeItem.MC_ROBOT_EMULATOR, Enum_ProjTreeFolder.NONE, Common.Properties.Resources.MC_Robot_Emulator);
+                    t3 = new ProjTreeItem(Enum_ProjTreeItem.MC_RobotSimulate, Enum_ProjTreeFolder.None, Common.Properties.Resources.MC_Robot_Emulator);
                     t5 = t2.Add(t3);
 
-                    t3 = new ProjTreeItem(Enum_ProjTreeItem.NORMAL, Enum_ProjTreeFolder.MC_IO_DEVICE, Common.Properties.Resources.MC_I_O_Devcies);
+                    t3 = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.IO_Device, Common.Properties.Resources.MC_I_O_Devcies);
                     t2 = t1.Add(t3);
                     mc_ioentry = t3;
 
                     // A fixed literal label. It is the only item added under the I/O devices node.
-                    t3 = new ProjTreeItem(Enum_ProjTreeItem.MC_IO_CPU, Enum_ProjTreeFolder.NONE, "CPU Module");
+                    t3 = new ProjTreeItem(Enum_ProjTreeItem.MC_CpuModule, Enum_ProjTreeFolder.None, "CPU Module");
                     t5 = t2.Add(t3);
                 }
 
@@ -554,8 +551,8 @@ namespace Draverio.View.Mains.ProjTrees
                  * UDV project entry.
                  * 
                  * */
-                ProjTreeItem ti = new ProjTreeItem(Enum_ProjTreeItem.NORMAL,
-                    Enum_ProjTreeFolder.UDV_PROJECT,
+                ProjTreeItem ti = new ProjTreeItem(Enum_ProjTreeItem.Folder,
+                    Enum_ProjTreeFolder.UDV_Project,
                     Common.Properties.Resources.UDV_Project);
                 // t is the HMI project node. The four folders below attach to it and each keeps
                 // its children ordered.
@@ -567,8 +564,8 @@ namespace Draverio.View.Mains.ProjTrees
                  * UDV Screen folder.
                  * 
                  * */
-                ti = new ProjTreeItem(Enum_ProjTreeItem.NORMAL,
-                    Enum_ProjTreeFolder.UDV_SCREEN,
+                ti = new ProjTreeItem(Enum_ProjTreeItem.Folder,
+                    Enum_ProjTreeFolder.UDV_Screen,
                     Common.Properties.Resources.UDV_Screen);
                 t.Add(ti).IsOrdered = true;
 
@@ -578,8 +575,8 @@ namespace Draverio.View.Mains.ProjTrees
                  * UDV Window folder.
                  * 
                  * */
-                ti = new ProjTreeItem(Enum_ProjTreeItem.NORMAL,
-                    Enum_ProjTreeFolder.UDV_WINDOW,
+                ti = new ProjTreeItem(Enum_ProjTreeItem.Folder,
+                    Enum_ProjTreeFolder.UDV_Window,
                     Common.Properties.Resources.UDV_Window);
                 t.Add(ti).IsOrdered = true;
 
@@ -589,8 +586,8 @@ namespace Draverio.View.Mains.ProjTrees
                  * UDV History folder.
                  * 
                  * */
-                ti = new ProjTreeItem(Enum_ProjTreeItem.NORMAL,
-                    Enum_ProjTreeFolder.UDV_HISTORY,
+                ti = new ProjTreeItem(Enum_ProjTreeItem.Folder,
+                    Enum_ProjTreeFolder.UDV_History,
                     Common.Properties.Resources.UDV_History);
                 t.Add(ti).IsOrdered = true;
 
@@ -600,8 +597,8 @@ namespace Draverio.View.Mains.ProjTrees
                  * UDV Alert folder.
                  * 
                  * */
-                ti = new ProjTreeItem(Enum_ProjTreeItem.NORMAL,
-                    Enum_ProjTreeFolder.UDV_ALERT,
+                ti = new ProjTreeItem(Enum_ProjTreeItem.Folder,
+                    Enum_ProjTreeFolder.UDV_Alert,
                     Common.Properties.Resources.UDV_Alert);
                 t.Add(ti).IsOrdered = true;
 

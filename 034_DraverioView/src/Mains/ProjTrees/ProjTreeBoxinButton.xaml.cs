@@ -6,16 +6,11 @@ using System.Windows.Threading;
 
 using Draverio.Common;
 using Draverio.Common.Collection;
-using Draverio.Common.Packages;
-using Draverio.Common.Packages.Outlines;
 using Draverio.Common.Programs.Ladders;
-using Draverio.Common.Programs.Insts;
 using Draverio.Common.MotionControls;
 using Draverio.Common.Mains.ProjTrees;
 using Draverio.Common.UI;
 
-using Draverio.Core.Packages.Outlines;
-using Draverio.Core.Ladders;
 
 #endregion //Using
 

@@ -5,16 +5,10 @@ using System.ComponentModel;
 using System.Linq;
 
 using Draverio.Core;
-using Draverio.Core.Packages;
 using Draverio.Core.Programs;
 using Draverio.Core.Programs.Ladders;
-using Draverio.Core.Programs.Pbks;
-using Draverio.Core.Programs.Insts;
-using Draverio.Core.Ladders;
-using Draverio.Core.ModSimulation;
 using Draverio.Common.Collection;
 using Draverio.Common.Mains.ProjTrees;
-using Draverio.Common.Packages.ProjTrees;
 
 #endregion //Using
 

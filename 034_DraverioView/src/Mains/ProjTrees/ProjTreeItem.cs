@@ -400,9 +400,9 @@ namespace Draverio.View.Mains.ProjTrees
                 IProjTreeItem _parent = Parent;
                 if (_parent == null) return true;
                 if (_parent.E != Enum_ProjTreeItem.Folder) return true;
-                if (_parent.F == Enum_ProjTreeFolder.Ladder) return false;
-                if (_parent.F == Enum_ProjTreeFolder.FunctionBlock) return false;
-                if (_parent.F == Enum_ProjTreeFolder.Structured) return false;
+                if (_parent.F == Enum_ProjTreeFolder.Sub) return false;
+                if (_parent.F == Enum_ProjTreeFolder.FuncBlock) return false;
+                if (_parent.F == Enum_ProjTreeFolder.StBlock) return false;
                 return true;
             }
         }
@@ -431,55 +431,55 @@ namespace Draverio.View.Mains.ProjTrees
                 // other kind keeps Name. The description always follows after one space.
                 switch (_lu_type.E)
                 {
-                    case Enum_ILadUnitType.常开:
+                    case Enum_ILadUnitType.LD:
                         ls = "-| |-";
                         break;
-                    case Enum_ILadUnitType.常闭:
+                    case Enum_ILadUnitType.LDI:
                         ls = "-|/|-";
                         break;
-                    case Enum_ILadUnitType.立即常开:
+                    case Enum_ILadUnitType.LDIM:
                         ls = "-|||-";
                         break;
-                    case Enum_ILadUnitType.立即常闭:
+                    case Enum_ILadUnitType.LDIIM:
                         ls = "-|/||-";
                         break;
-                    case Enum_ILadUnitType.上升沿:
+                    case Enum_ILadUnitType.LDP:
                         ls = "-|↑|-";
                         break;
-                    case Enum_ILadUnitType.下降沿:
+                    case Enum_ILadUnitType.LDF:
                         ls = "-|↓|-";
                         break;
-                    case Enum_ILadUnitType.非上升沿:
+                    case Enum_ILadUnitType.LDPI:
                         ls = "-|/↑|-";
                         break;
-                    case Enum_ILadUnitType.非下降沿:
+                    case Enum_ILadUnitType.LDFI:
                         ls = "-|/↓|-";
                         break;
-                    case Enum_ILadUnitType.上升沿脉冲:
+                    case Enum_ILadUnitType.MEP:
                         ls = "-↑-";
                         break;
-                    case Enum_ILadUnitType.下降沿脉冲:
+                    case Enum_ILadUnitType.MEF:
                         ls = "-↓-";
                         break;
-                    case Enum_ILadUnitType.求反:
+                    case Enum_ILadUnitType.INV:
                         ls = "-/-";
                         break;
-                    case Enum_ILadUnitType.输出:
+                    case Enum_ILadUnitType.OUT:
                         ls = "-( )-";
                         break;
-                    case Enum_ILadUnitType.立即输出:
+                    case Enum_ILadUnitType.OUTIM:
                         ls = "-(I)-";
                         break;
-                    case Enum_ILadUnitType.置位:
+                    case Enum_ILadUnitType.SET:
                         ls = "-(S)-";
                         break;
-                    case Enum_ILadUnitType.立即置位:
+                    case Enum_ILadUnitType.SETIM:
                         ls = "-(SI)-";
                         break;
-                    case Enum_ILadUnitType.复位:
+                    case Enum_ILadUnitType.RST:
                         ls = "-(R)-";
                         break;
-                    case Enum_ILadUnitType.立即复位:
+                    case Enum_ILadUnitType.RSTIM:
                         ls = "-(RI)-";
                         break;
                 }
@@ -569,120 +569,120 @@ namespace Draverio.View.Mains.ProjTrees
             switch (f)
             {
                 case Enum_ProjTreeFolder.Project: return Icon_Project;
-                case Enum_ProjTreeFolder.Logic: case Enum_ProjTreeFolder.Program: case Enum_ProjTreeFolder.Ladder: return Icon_ProgramFolder;
-                case Enum_ProjTreeFolder.FunctionBlock: return Icon_FuncBlockFolder;
-                case Enum_ProjTreeFolder.Structured: return Icon_StBlockFolder;
-                case Enum_ProjTreeFolder.MDF: case Enum_ProjTreeFolder.Modbus: return Icon_ModbusFolder;
-                case Enum_ProjTreeFolder.Element: return Icon_ElemList;
-                case Enum_ProjTreeFolder.Initial: return Icon_InitList;
-                case Enum_ProjTreeFolder.Monitor: return Icon_MoniList;
-                case Enum_ProjTreeFolder.Unit: return Icon_UnitFolder;
+                case Enum_ProjTreeFolder.Program: case Enum_ProjTreeFolder.Main: case Enum_ProjTreeFolder.Sub: return Icon_ProgramFolder;
+                case Enum_ProjTreeFolder.FuncBlock: return Icon_FuncBlockFolder;
+                case Enum_ProjTreeFolder.StBlock: return Icon_StBlockFolder;
+                case Enum_ProjTreeFolder.Modbus_SDO: case Enum_ProjTreeFolder.Modbus: return Icon_ModbusFolder;
+                case Enum_ProjTreeFolder.ElemList: return Icon_ElemList;
+                case Enum_ProjTreeFolder.InitList: return Icon_InitList;
+                case Enum_ProjTreeFolder.MoniList: return Icon_MoniList;
+                case Enum_ProjTreeFolder.Inst: return Icon_UnitFolder;
                 case Enum_ProjTreeFolder.Reference: return Icon_Reference;
-                case Enum_ProjTreeFolder.System: return Icon_Device;
+                case Enum_ProjTreeFolder.Device: return Icon_Device;
                 case Enum_ProjTreeFolder.PLC: return Icon_PLC;
-                case Enum_ProjTreeFolder.NC: return Icon_NC;
-                case Enum_ProjTreeFolder.General: case Enum_ProjTreeFolder.MotionControl: case Enum_ProjTreeFolder.UDV: return Icon_Folder;
-                case Enum_ProjTreeFolder.UDVProject: return Icon_UDVProject;
-                case Enum_ProjTreeFolder.UDVScreen: return Icon_UDVScreen;
-                case Enum_ProjTreeFolder.UDVWindow: return Icon_UDVWindow;
-                case Enum_ProjTreeFolder.UDVHistory: return Icon_UDVHistory;
-                case Enum_ProjTreeFolder.UDVAlert: return Icon_UDVAlert;
+                case Enum_ProjTreeFolder.Motion: return Icon_NC;
+                case Enum_ProjTreeFolder.IO_Device: case Enum_ProjTreeFolder.PLCControlAxis: case Enum_ProjTreeFolder.GCode: return Icon_Folder;
+                case Enum_ProjTreeFolder.UDV_Project: return Icon_UDVProject;
+                case Enum_ProjTreeFolder.UDV_Screen: return Icon_UDVScreen;
+                case Enum_ProjTreeFolder.UDV_Window: return Icon_UDVWindow;
+                case Enum_ProjTreeFolder.UDV_History: return Icon_UDVHistory;
+                case Enum_ProjTreeFolder.UDV_Alert: return Icon_UDVAlert;
             }
             switch (e)
             {
-                case Enum_ProjTreeItem.Ladder: case Enum_ProjTreeItem.LadderNetList:
+                case Enum_ProjTreeItem.Program: case Enum_ProjTreeItem.MainProgram:
                     return Icon_Program;
-                case Enum_ProjTreeItem.LadderNetwork: return Icon_Network;
-                case Enum_ProjTreeItem.FunctionBlock:
+                case Enum_ProjTreeItem.Network: return Icon_Network;
+                case Enum_ProjTreeItem.FuncBlock:
                     if (data is IFuncBlock _fbk_m && _fbk_m.IsMacroList) return Icon_MacroList;
                     return Icon_FuncBlock;
-                case Enum_ProjTreeItem.Function: return Icon_Func;
-                case Enum_ProjTreeItem.Structured: return Icon_ST;
+                case Enum_ProjTreeItem.Func: return Icon_Func;
+                case Enum_ProjTreeItem.StBlock: return Icon_ST;
                 case Enum_ProjTreeItem.Modbus:
-                case Enum_ProjTreeItem.MDF:
+                case Enum_ProjTreeItem.Modbus_SDO:
                     return Icon_Modbus;
                 case Enum_ProjTreeItem.Reference:
                     return Icon_Reference;
-                case Enum_ProjTreeItem.CommunicationConfig:
+                case Enum_ProjTreeItem.SystemConfig:
                     return Icon_SystemConfig;
                 case Enum_ProjTreeItem.HardwareConfig:
                     return Icon_HardwareConfig;
-                case Enum_ProjTreeItem.PlcAxis:
+                case Enum_ProjTreeItem.PLCControlAxis:
                     return Icon_PlcAxis;
                 case Enum_ProjTreeItem.AIChats:
                     return Icon_AIChats;
-                case Enum_ProjTreeItem.NC:
+                case Enum_ProjTreeItem.MC_Params:
                     return Icon_NC;
-                case Enum_ProjTreeItem.MCPanel:
+                case Enum_ProjTreeItem.MC_Panel:
                     return Icon_MCPanel;
-                case Enum_ProjTreeItem.ErrorPanel:
+                case Enum_ProjTreeItem.MC_Alert:
                     return Icon_ErrorPanel;
-                case Enum_ProjTreeItem.GCodeSimulator:
+                case Enum_ProjTreeItem.MC_RouteSimulate:
                     return Icon_GCodeSimulator;
-                case Enum_ProjTreeItem.Path_Editor:
+                case Enum_ProjTreeItem.MC_CADEditor:
                     return Icon_Path_Editor;
-                case Enum_ProjTreeItem.Oscillscope:
+                case Enum_ProjTreeItem.MC_Oscilloscope:
                     return Icon_Oscillscope;
-                case Enum_ProjTreeItem.Robot:
+                case Enum_ProjTreeItem.MC_RobotSimulate:
                     return Icon_Robot;
-                case Enum_ProjTreeItem.Module:
+                case Enum_ProjTreeItem.MC_CpuModule:
                     return Icon_Module;
-                case Enum_ProjTreeItem.GFile:
+                case Enum_ProjTreeItem.MC_GCode:
                     return Icon_GCode;
-                case Enum_ProjTreeItem.EtherCat:
+                case Enum_ProjTreeItem.MC_EtherCatMaster:
                     return Icon_EtherCat;
-                case Enum_ProjTreeItem.UDVScreen:
+                case Enum_ProjTreeItem.UDV_Screen:
                     return Icon_UDVScreen;
-                case Enum_ProjTreeItem.UDVWindow:
+                case Enum_ProjTreeItem.UDV_Window:
                     return Icon_UDVWindow;
-                case Enum_ProjTreeItem.UDVHistory:
+                case Enum_ProjTreeItem.UDV_History:
                     return Icon_UDVHistory;
-                case Enum_ProjTreeItem.UDVAlert:
+                case Enum_ProjTreeItem.UDV_Alert:
                     return Icon_UDVAlert;
             }
             if (data is ILadUnitOutline _otl)
             {
                 switch (_otl.E)
                 {
-                    case Enum_ILadUnitOutline.逻辑控制:
+                    case Enum_ILadUnitOutline.LogicOperation:
                         return Icon_Logical;
-                    case Enum_ILadUnitOutline.比较控制:
+                    case Enum_ILadUnitOutline.Compare:
                         return Icon_Compare;
-                    case Enum_ILadUnitOutline.转换控制:
+                    case Enum_ILadUnitOutline.Convert:
                         return Icon_Convert;
-                    case Enum_ILadUnitOutline.程序控制:
+                    case Enum_ILadUnitOutline.ProgramControl:
                         return Icon_Control;
-                    case Enum_ILadUnitOutline.日历:
+                    case Enum_ILadUnitOutline.RealTime:
                         return Icon_Date;
-                    case Enum_ILadUnitOutline.中断:
+                    case Enum_ILadUnitOutline.Interrupt:
                         return Icon_Interuption;
-                    case Enum_ILadUnitOutline.编码:
+                    case Enum_ILadUnitOutline.BitOperation:
                         return Icon_Bit;
-                    case Enum_ILadUnitOutline.整数运算:
+                    case Enum_ILadUnitOutline.IntegerCalculation:
                         return Icon_Integer;
-                    case Enum_ILadUnitOutline.实数运算:
+                    case Enum_ILadUnitOutline.FloatCalculation:
                         return Icon_Real;
-                    case Enum_ILadUnitOutline.数据移动:
+                    case Enum_ILadUnitOutline.Move:
                         return Icon_Move;
-                    case Enum_ILadUnitOutline.定时器:
+                    case Enum_ILadUnitOutline.Timer:
                         return Icon_Timer;
-                    case Enum_ILadUnitOutline.计数器:
+                    case Enum_ILadUnitOutline.Counter:
                         return Icon_Counter;
-                    case Enum_ILadUnitOutline.列表数组:
+                    case Enum_ILadUnitOutline.List:
                         return Icon_List;
-                    case Enum_ILadUnitOutline.字符串:
+                    case Enum_ILadUnitOutline.String:
                         return Icon_String;
-                    case Enum_ILadUnitOutline.移位运算:
+                    case Enum_ILadUnitOutline.Shift:
                         return Icon_Shift;
-                    case Enum_ILadUnitOutline.通信:
+                    case Enum_ILadUnitOutline.Communication:
                         return Icon_Communication;
-                    case Enum_ILadUnitOutline.高速计数器:
+                    case Enum_ILadUnitOutline.HighCount:
                         return Icon_HighCount;
-                    case Enum_ILadUnitOutline.脉冲输出:
+                    case Enum_ILadUnitOutline.Pulse:
                         return Icon_Pulse;
-                    case Enum_ILadUnitOutline.数数解算:
+                    case Enum_ILadUnitOutline.PID:
                         return Icon_PID;
-                    case Enum_ILadUnitOutline.数据控制:
+                    case Enum_ILadUnitOutline.DataControl:
                         return Icon_DataControl;
                 }
             }
@@ -691,11 +691,11 @@ namespace Draverio.View.Mains.ProjTrees
                 // A unit type with no shape, or with a shape not listed, uses the input-unit icon.
                 switch (_lu?.Shape?.E)
                 {
-                    case Enum_ILadUnitShape.方:
+                    case Enum_ILadUnitShape.Input:
                         return Icon_UnitIn;
-                    case Enum_ILadUnitShape.篷:
+                    case Enum_ILadUnitShape.Output:
                         return Icon_UnitOut;
-                    case Enum_ILadUnitShape.三角:
+                    case Enum_ILadUnitShape.OutputRect:
                         return Icon_UnitOutRect;
                 }
                 return Icon_UnitIn;
@@ -793,11 +793,11 @@ namespace Draverio.View.Mains.ProjTrees
         {
             if (e != Enum_ProjTreeItem.Folder) return e;
             Enum_ProjTreeFolder _folder = _GatherFolder();
-            if ((_folder & Enum_ProjTreeFolder.Program) != 0) return Enum_ProjTreeItem.LadderNetList;
-            if ((_folder & Enum_ProjTreeFolder.Ladder) != 0) return Enum_ProjTreeItem.Ladder;
-            if ((_folder & Enum_ProjTreeFolder.FunctionBlock) != 0) return Enum_ProjTreeItem.FunctionBlock;
-            if ((_folder & Enum_ProjTreeFolder.Structured) != 0) return Enum_ProjTreeItem.Structured;
-            return Enum_ProjTreeItem.Unknown;
+            if ((_folder & Enum_ProjTreeFolder.Main) != 0) return Enum_ProjTreeItem.MainProgram;
+            if ((_folder & Enum_ProjTreeFolder.Sub) != 0) return Enum_ProjTreeItem.Program;
+            if ((_folder & Enum_ProjTreeFolder.FuncBlock) != 0) return Enum_ProjTreeItem.FuncBlock;
+            if ((_folder & Enum_ProjTreeFolder.StBlock) != 0) return Enum_ProjTreeItem.StBlock;
+            return Enum_ProjTreeItem.None;
         }
 
         protected bool IsAncestorOf(ProjTreeItem that)
@@ -820,11 +820,11 @@ namespace Draverio.View.Mains.ProjTrees
             if (!(_that is ProjTreeItem that)) return false;
             Enum_ProjTreeItem s_e = _SeemAs();
             Enum_ProjTreeItem t_e = that._SeemAs();
-            if (s_e == Enum_ProjTreeItem.Ladder || s_e == Enum_ProjTreeItem.LadderNetList) if (t_e == Enum_ProjTreeItem.Ladder || t_e == Enum_ProjTreeItem.LadderNetList) return true;
-            if (s_e == Enum_ProjTreeItem.LadderNetwork && t_e == Enum_ProjTreeItem.LadderNetwork) return true;
-            if (s_e == Enum_ProjTreeItem.FunctionBlock && t_e == Enum_ProjTreeItem.FunctionBlock) return true;
+            if (s_e == Enum_ProjTreeItem.Program || s_e == Enum_ProjTreeItem.MainProgram) if (t_e == Enum_ProjTreeItem.Program || t_e == Enum_ProjTreeItem.MainProgram) return true;
+            if (s_e == Enum_ProjTreeItem.Network && t_e == Enum_ProjTreeItem.Network) return true;
+            if (s_e == Enum_ProjTreeItem.FuncBlock && t_e == Enum_ProjTreeItem.FuncBlock) return true;
             if (E == Enum_ProjTreeItem.Modbus && that.E == Enum_ProjTreeItem.Modbus) return true;
-            if (E == Enum_ProjTreeItem.MDF && that.E == Enum_ProjTreeItem.MDF) return true;
+            if (E == Enum_ProjTreeItem.Modbus_SDO && that.E == Enum_ProjTreeItem.Modbus_SDO) return true;
             return false;
         }
 
@@ -839,13 +839,13 @@ namespace Draverio.View.Mains.ProjTrees
             {
                 case Enum_ProjTreeItem.Folder:
                     if (HasReferenceAncestor()) return false;
-                    if (f == Enum_ProjTreeFolder.Ladder || f == Enum_ProjTreeFolder.FunctionBlock || f == Enum_ProjTreeFolder.Structured) return !IsRootFolder;
+                    if (f == Enum_ProjTreeFolder.Sub || f == Enum_ProjTreeFolder.FuncBlock || f == Enum_ProjTreeFolder.StBlock) return !IsRootFolder;
                     return false;
-                case Enum_ProjTreeItem.Ladder:
-                case Enum_ProjTreeItem.LadderNetwork:
-                case Enum_ProjTreeItem.FunctionBlock:
-                case Enum_ProjTreeItem.Function:
-                case Enum_ProjTreeItem.Unit:
+                case Enum_ProjTreeItem.Program:
+                case Enum_ProjTreeItem.Network:
+                case Enum_ProjTreeItem.FuncBlock:
+                case Enum_ProjTreeItem.Func:
+                case Enum_ProjTreeItem.Inst:
                     return true;
             }
             return false;
@@ -865,16 +865,16 @@ namespace Draverio.View.Mains.ProjTrees
             Enum_ProjTreeItem s_e = _SeemAs();
             Enum_ProjTreeItem t_e = that._SeemAs();
             if (that.HasReferenceAncestor()) return false;
-            if (that.E == Enum_ProjTreeItem.Function) return false;
-            if (E == Enum_ProjTreeItem.Ladder && that.E == Enum_ProjTreeItem.LadderNetwork) return true;
-            if (E == Enum_ProjTreeItem.LadderNetList && that.E == Enum_ProjTreeItem.LadderNetwork) return true;
-            if (E == Enum_ProjTreeItem.LadderNetwork && that.E == Enum_ProjTreeItem.LadderNetwork) return true;
-            if (E == Enum_ProjTreeItem.Folder && s_e == Enum_ProjTreeItem.Ladder && t_e == Enum_ProjTreeItem.Ladder) return true;
-            if (E == Enum_ProjTreeItem.Folder && s_e == Enum_ProjTreeItem.FunctionBlock && t_e == Enum_ProjTreeItem.FunctionBlock) return true;
-            if (E == Enum_ProjTreeItem.Folder && s_e == Enum_ProjTreeItem.Structured && t_e == Enum_ProjTreeItem.Structured) return true;
-            if (E == Enum_ProjTreeItem.Ladder && that.E == Enum_ProjTreeItem.Ladder) return true;
-            if (E == Enum_ProjTreeItem.FunctionBlock && that.E == Enum_ProjTreeItem.FunctionBlock) return true;
-            if (E == Enum_ProjTreeItem.Structured && that.E == Enum_ProjTreeItem.Structured) return true;
+            if (that.E == Enum_ProjTreeItem.Func) return false;
+            if (E == Enum_ProjTreeItem.Program && that.E == Enum_ProjTreeItem.Network) return true;
+            if (E == Enum_ProjTreeItem.MainProgram && that.E == Enum_ProjTreeItem.Network) return true;
+            if (E == Enum_ProjTreeItem.Network && that.E == Enum_ProjTreeItem.Network) return true;
+            if (E == Enum_ProjTreeItem.Folder && s_e == Enum_ProjTreeItem.Program && t_e == Enum_ProjTreeItem.Program) return true;
+            if (E == Enum_ProjTreeItem.Folder && s_e == Enum_ProjTreeItem.FuncBlock && t_e == Enum_ProjTreeItem.FuncBlock) return true;
+            if (E == Enum_ProjTreeItem.Folder && s_e == Enum_ProjTreeItem.StBlock && t_e == Enum_ProjTreeItem.StBlock) return true;
+            if (E == Enum_ProjTreeItem.Program && that.E == Enum_ProjTreeItem.Program) return true;
+            if (E == Enum_ProjTreeItem.FuncBlock && that.E == Enum_ProjTreeItem.FuncBlock) return true;
+            if (E == Enum_ProjTreeItem.StBlock && that.E == Enum_ProjTreeItem.StBlock) return true;
             return false;
         }
 
@@ -940,21 +940,21 @@ namespace Draverio.View.Mains.ProjTrees
             Enum_ProjTreeItem t_e = that._SeemAs();
             switch (t_e)
             {
-                case Enum_ProjTreeItem.LadderNetwork:
+                case Enum_ProjTreeItem.Network:
                     {
                         List<ILadNet> nets = new List<ILadNet>();
                         ILad target_lad = null;
                         int target_net_id = -1;
                         switch (E)
                         {
-                            case Enum_ProjTreeItem.Ladder:
-                            case Enum_ProjTreeItem.LadderNetList:
+                            case Enum_ProjTreeItem.Program:
+                            case Enum_ProjTreeItem.MainProgram:
                                 // Dropping on a ladder or its net list appends after the last net,
                                 // because the index equals Count. Dropping on a network inserts in
                                 // front of it, because that network's ID is taken as the index.
                                 if (Data is ILad _ladder) target_net_id = (target_lad = _ladder).Count;
                                 break;
-                            case Enum_ProjTreeItem.LadderNetwork:
+                            case Enum_ProjTreeItem.Network:
                                 if (Data is ILadNet _network) { target_lad = _network.Parent; target_net_id = _network.ID; };
                                 break;
                         }
@@ -1027,7 +1027,7 @@ namespace Draverio.View.Mains.ProjTrees
                         }
                     }
                     break;
-                case Enum_ProjTreeItem.Ladder:
+                case Enum_ProjTreeItem.Program:
                     {
                         // A target without a view has no parent folder to take a path or index
                         // from, so the drop is ignored.
@@ -1055,7 +1055,7 @@ namespace Draverio.View.Mains.ProjTrees
                         // Dropping onto a ladder item places the dragged ladders beside it, in
                         // that ladder's own folder at that ladder's index. Dropping onto a folder
                         // moves them into the folder with no index given.
-                        if (E == Enum_ProjTreeItem.Ladder)
+                        if (E == Enum_ProjTreeItem.Program)
                         {
                             string prefix = ToLadLocalPath(View.Parent.Path);
                             int i_that = View.Parent.Children.IndexOf(View);
@@ -1159,7 +1159,7 @@ namespace Draverio.View.Mains.ProjTrees
                             }
                     }
                     break;
-                case Enum_ProjTreeItem.FunctionBlock:
+                case Enum_ProjTreeItem.FuncBlock:
                     {
                         if (this.View == null) break;
                         List<IFuncBlock> lads = new List<IFuncBlock>();
@@ -1174,7 +1174,7 @@ namespace Draverio.View.Mains.ProjTrees
                                 _GetFbks(lads, ladtrees, _item.View);
                                 for (int j = offset; j < lads.Count(); j++) pathes.Add(prefix);
                             }
-                        if (E == Enum_ProjTreeItem.FunctionBlock)
+                        if (E == Enum_ProjTreeItem.FuncBlock)
                         {
                             // Same placement and path rewriting as the ladder branch, applied to
                             // function blocks with ProjTree.FbkInsertIndics.
@@ -1250,7 +1250,7 @@ namespace Draverio.View.Mains.ProjTrees
                         }
                     }
                     break;
-                case Enum_ProjTreeItem.Structured:
+                case Enum_ProjTreeItem.StBlock:
                     {
                         if (this.View == null) break;
                         List<ISt> lads = new List<ISt>();
@@ -1265,7 +1265,7 @@ namespace Draverio.View.Mains.ProjTrees
                                 _GetSts(lads, ladtrees, _item.View);
                                 for (int j = offset; j < lads.Count(); j++) pathes.Add(prefix);
                             }
-                        if (E == Enum_ProjTreeItem.Structured)
+                        if (E == Enum_ProjTreeItem.StBlock)
                         {
                             // Same placement and path rewriting as the ladder branch, applied to
                             // structured blocks with ProjTree.StInsertIndics.
@@ -1598,7 +1598,7 @@ namespace Draverio.View.Mains.ProjTrees
                     var _slave = Data as IEtherCatSlave;
                     App.MW.MainTab.Item_Show(_slave);
                 }
-                if (E == Enum_ProjTreeItem.CommunicationConfig)
+                if (E == Enum_ProjTreeItem.SystemConfig)
                 {
                     App.MW.MainTab.Item_Show(App.MC.Pro.MC.GetSystemConfigHandle());
                 }
@@ -1606,7 +1606,7 @@ namespace Draverio.View.Mains.ProjTrees
                 {
                     App.MW.MainTab.Item_Show(App.MC.Pro.MC.HWC);
                 }
-                if (E == Enum_ProjTreeItem.NC)
+                if (E == Enum_ProjTreeItem.MC_Params)
                 {
                     App.MW.MainTab.Item_Show(App.MC.Pro.MC.CNC.Config);
                 }
@@ -1645,7 +1645,7 @@ namespace Draverio.View.Mains.ProjTrees
                         if (App.MV.ActivedItem != null) App.MV.ActivedItem.SelectedItem = mdf;
                     }
                 }
-                if (E == Enum_ProjTreeItem.MDF || F == Enum_ProjTreeFolder.MDF)
+                if (E == Enum_ProjTreeItem.Modbus_SDO || F == Enum_ProjTreeFolder.Modbus_SDO)
                 {
                     ISDOModbusSystem mbs = App.MC.Pro.SDOModbus;
                     if (mbs.Count == 0) App.MC.SDOModbusCreate();
@@ -1656,14 +1656,14 @@ namespace Draverio.View.Mains.ProjTrees
                         if (App.SDO_MV.ActivedItem != null) App.SDO_MV.ActivedItem.SelectedItem = mdf;
                     }
                 }
-                if (F == Enum_ProjTreeFolder.Element) App.MC.Execute(Common.UI.Enum_MUICommand.PRO_ELEMENT_LIST);
-                if (F == Enum_ProjTreeFolder.Initial) App.MC.Execute(Common.UI.Enum_MUICommand.PRO_INITIAL_LIST);
-                if (F == Enum_ProjTreeFolder.Monitor) App.MC.Execute(Common.UI.Enum_MUICommand.PRO_MONITOR_LIST);
+                if (F == Enum_ProjTreeFolder.ElemList) App.MC.Execute(Common.UI.Enum_MUICommand.PRO_ELEMENT_LIST);
+                if (F == Enum_ProjTreeFolder.InitList) App.MC.Execute(Common.UI.Enum_MUICommand.PRO_INITIAL_LIST);
+                if (F == Enum_ProjTreeFolder.MoniList) App.MC.Execute(Common.UI.Enum_MUICommand.PRO_MONITOR_LIST);
                 if (E == Enum_ProjTreeItem.AIChats) { var _chats = App.MC.GetAIChats() as LLM_ChatsCore; if (_chats != null) App.MW.MainTab.Item_Show(_chats); }
                 // Double-clicking a unit type inserts it into the active ladder editor. When
                 // GXW3Pro is set, that editor is used instead. Nothing happens if no editor is
                 // active.
-                if (E == Enum_ProjTreeItem.Unit)
+                if (E == Enum_ProjTreeItem.Inst)
                 {
                     if (App.MC?.GXW3Pro != null)
                     {
@@ -1710,7 +1710,7 @@ namespace Draverio.View.Mains.ProjTrees
                         }
                     }
                 }
-                if (E == Enum_ProjTreeItem.Path_Editor) App.MW.ShowCADEditor();
+                if (E == Enum_ProjTreeItem.MC_CADEditor) App.MW.ShowCADEditor();
             }
             catch (Exception _e)
             {

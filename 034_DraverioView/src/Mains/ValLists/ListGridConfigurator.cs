@@ -23,8 +23,8 @@ namespace Draverio.View.Mains.ValLists
         public void ApplyConfig()
         {
             // ListGrid.*_Defaultの値を、色のグラデーションに変更する
-            var defcol_gras = RS[Enum_ColorUsage.ListGridActive, Enum_ColorStatus.Ajust_Gradient0]?.Brush as SolidColorBrush;
-            var defcol_gred = RS[Enum_ColorUsage.ListGridActive, Enum_ColorStatus.Ajust_Gradient1]?.Brush as SolidColorBrush;
+            var defcol_gras = RS[Enum_ColorUsage.ElementTable_Ruler, Enum_ColorStatus.Gradient0]?.Brush as SolidColorBrush;
+            var defcol_gred = RS[Enum_ColorUsage.ElementTable_Ruler, Enum_ColorStatus.Gradient1]?.Brush as SolidColorBrush;
             // Both gradient ends must be solid brushes because only their colors are used. If
             // either is not, all three backgrounds keep their earlier brush.
             if (defcol_gras != null && defcol_gred != null)
@@ -44,7 +44,7 @@ namespace Draverio.View.Mains.ValLists
             }
 
             // ListGrid.Foreground_Defaultの値を、色に変更する
-            var defcol_for = FS[Enum_FontUsage.UsTba, Enum_FontStatus.Activ0]?.Foreground;
+            var defcol_for = FS[Enum_FontUsage.ElementTable_Ruler, Enum_FontStatus.Default]?.Foreground;
             if (defcol_for != null)
             {
                 // MListGridView00 gets no foreground in either the default or the mouse-down
@@ -54,7 +54,7 @@ namespace Draverio.View.Mains.ValLists
             }
 
             // ListGrid.*_MouseDownの値を、色に変更する
-            var mdcol_back = RS[Enum_ColorUsage.ListGridActive, Enum_ColorStatus.Ajust_MouseDown]?.Brush;
+            var mdcol_back = RS[Enum_ColorUsage.ElementTable_Ruler, Enum_ColorStatus.MouseDown]?.Brush;
             if (mdcol_back != null)
             {
                 MListGridView0Y.Background_MouseDown = mdcol_back;
@@ -63,7 +63,7 @@ namespace Draverio.View.Mains.ValLists
             }
 
             // ListGrid.*_MouseDownの値を、色に変更する
-            var mdcol_for = FS[Enum_FontUsage.UsTba, Enum_FontStatus.Activ1]?.Foreground;
+            var mdcol_for = FS[Enum_FontUsage.ElementTable_Ruler, Enum_FontStatus.MouseDown]?.Foreground;
             if (mdcol_for != null)
             {
                 MListGridView0Y.Foreground_MouseDown = mdcol_for;
@@ -71,7 +71,7 @@ namespace Draverio.View.Mains.ValLists
             }
 
             // ListGrid.*_Defaultの値を、色に変更する
-            var defcol_bor = RS[Enum_ColorUsage.ListGridActive, Enum_ColorStatus.BorderBrushNormal]?.Brush;
+            var defcol_bor = RS[Enum_ColorUsage.ElementTable_Ruler, Enum_ColorStatus.Border]?.Brush;
             if (defcol_bor != null)
             {
                 MListGridView0Y.BorderBrush_Default = defcol_bor;
@@ -80,79 +80,79 @@ namespace Draverio.View.Mains.ValLists
             }
 
             // ListGridView.Background_Defaultの値を、色に変更する
-            var nocol_back = RS[Enum_ColorUsage.FixationByDefined, Enum_ColorStatus.Ajust_Fill]?.Brush;
+            var nocol_back = RS[Enum_ColorUsage.ElementTable, Enum_ColorStatus.Background]?.Brush;
             if (nocol_back != null)
                 MListGridView.Background_Default = nocol_back;
 
             // ListGridView.Foreground_Defaultの値を、色に変更する
-            var nocol_for = FS[Enum_FontUsage.UsTbb, Enum_FontStatus.Activ0]?.Foreground;
+            var nocol_for = FS[Enum_FontUsage.ElementTable, Enum_FontStatus.Default]?.Foreground;
             if (nocol_for != null)
                 MListGridView.Foreground_Default = nocol_for;
 
             // ListGridView.BorderBrush_Defaultの値を、色に変更する
-            var nocol_bor = RS[Enum_ColorUsage.FixationByDefined, Enum_ColorStatus.BorderBrushNormal]?.Brush;
+            var nocol_bor = RS[Enum_ColorUsage.ElementTable, Enum_ColorStatus.Border]?.Brush;
             if (nocol_bor != null)
                 MListGridView.BorderBrush_Default = nocol_bor;
 
             // ListGridView.Background_Selectedの値を、色に変更する
-            var didcol_back = RS[Enum_ColorUsage.ScatteringInternalEnabled, Enum_ColorStatus.Ajust_Fill]?.Brush;
+            var didcol_back = RS[Enum_ColorUsage.ElementTable_Selected, Enum_ColorStatus.Background]?.Brush;
             if (didcol_back != null)
                 MListGridView.Background_Selected = didcol_back;
 
             // ListGridView.Foreground_Selectedの値を、色に変更する
-            var didcol_for = RS[Enum_ColorUsage.ScatteringInternalEnabled, Enum_ColorStatus.Ajust_BackFill]?.Brush;
+            var didcol_for = RS[Enum_ColorUsage.ElementTable_Selected, Enum_ColorStatus.Foreground]?.Brush;
             // Unlike the other foregrounds, the selected-state foregrounds come from the color
             // table rather than the font table.
             if (didcol_for != null)
                 MListGridView.Foreground_Selected = didcol_for;
 
             // ListGridView.BorderBrush_Selectedの値を、色に変更する
-            var didcol_bor = RS[Enum_ColorUsage.ScatteringInternalEnabled, Enum_ColorStatus.BorderBrushNormal]?.Brush;
+            var didcol_bor = RS[Enum_ColorUsage.ElementTable_Selected, Enum_ColorStatus.Border]?.Brush;
             if (didcol_bor != null)
                 MListGridView.BorderBrush_Selected = didcol_bor;
 
             // ListGridView.Background_Multiplyの値を、色に変更する
-            var mudcol_back = RS[Enum_ColorUsage.ScatteringInternalFocus, Enum_ColorStatus.Ajust_Fill]?.Brush;
+            var mudcol_back = RS[Enum_ColorUsage.ElementTable_MultiSelected, Enum_ColorStatus.Background]?.Brush;
             if (mudcol_back != null)
                 MListGridView.Background_Multiply = mudcol_back;
 
             // ListGridView.Foreground_Multiplyの値を、色に変更する
-            var mudcol_for = RS[Enum_ColorUsage.ScatteringInternalFocus, Enum_ColorStatus.Ajust_BackFill]?.Brush;
+            var mudcol_for = RS[Enum_ColorUsage.ElementTable_MultiSelected, Enum_ColorStatus.Foreground]?.Brush;
             if (mudcol_for != null)
                 MListGridView.Foreground_Multiply = mudcol_for;
 
             // ListGridView.BorderBrush_Multiplyの値を、色に変更する
-            var mudcol_bor = RS[Enum_ColorUsage.ScatteringInternalFocus, Enum_ColorStatus.BorderBrushNormal]?.Brush;
+            var mudcol_bor = RS[Enum_ColorUsage.ElementTable_MultiSelected, Enum_ColorStatus.Border]?.Brush;
             if (mudcol_bor != null)
                 MListGridView.BorderBrush_Multiply = mudcol_bor;
 
             // ListGridView.Background_Selected_Unfocusedの値を、色に変更する
-            var uddcol_back = RS[Enum_ColorUsage.ScatteringInternalDisable, Enum_ColorStatus.Ajust_Fill]?.Brush;
+            var uddcol_back = RS[Enum_ColorUsage.ElementTable_Selected_Unfocused, Enum_ColorStatus.Background]?.Brush;
             if (uddcol_back != null)
                 MListGridView.Background_Selected_Unfocused = uddcol_back;
 
             // ListGridView.Foreground_Selected_Unfocusedの値を、色に変更する
-            var uddcol_for = RS[Enum_ColorUsage.ScatteringInternalDisable, Enum_ColorStatus.Ajust_BackFill]?.Brush;
+            var uddcol_for = RS[Enum_ColorUsage.ElementTable_Selected_Unfocused, Enum_ColorStatus.Foreground]?.Brush;
             if (uddcol_for != null)
                 MListGridView.Foreground_Selected_Unfocused = uddcol_for;
 
             // ListGridView.BorderBrush_Selected_Unfocusedの値を、色に変更する
-            var uddcol_bor = RS[Enum_ColorUsage.ScatteringInternalDisable, Enum_ColorStatus.BorderBrushNormal]?.Brush;
+            var uddcol_bor = RS[Enum_ColorUsage.ElementTable_Selected_Unfocused, Enum_ColorStatus.Border]?.Brush;
             if (uddcol_bor != null)
                 MListGridView.BorderBrush_Selected_Unfocused = uddcol_bor;
 
             // ListGridView.Background_Multiply_Unfocusedの値を、色に変更する
-            var mdcol_back_u = RS[Enum_ColorUsage.ScatteringInternalFocusLack, Enum_ColorStatus.Ajust_Fill]?.Brush;
+            var mdcol_back_u = RS[Enum_ColorUsage.ElementTable_MultiSelected_Unfocused, Enum_ColorStatus.Background]?.Brush;
             if (mdcol_back_u != null)
                 MListGridView.Background_Multiply_Unfocused = mdcol_back_u;
 
             // ListGridView.Foreground_Multiply_Unfocusedの値を、色に変更する
-            var mdcol_for_u = RS[Enum_ColorUsage.ScatteringInternalFocusLack, Enum_ColorStatus.Ajust_BackFill]?.Brush;
+            var mdcol_for_u = RS[Enum_ColorUsage.ElementTable_MultiSelected_Unfocused, Enum_ColorStatus.Foreground]?.Brush;
             if (mdcol_for_u != null)
                 MListGridView.Foreground_Multiply_Unfocused = mdcol_for_u;
 
             // ListGridView.BorderBrush_Multiply_Unfocusedの値を、色に変更する
-            var md1col_bor_u = RS[Enum_ColorUsage.ScatteringInternalFocusLack, Enum_ColorStatus.BorderBrushNormal]?.Brush;
+            var md1col_bor_u = RS[Enum_ColorUsage.ElementTable_MultiSelected_Unfocused, Enum_ColorStatus.Border]?.Brush;
             if (md1col_bor_u != null)
                 MListGridView.BorderBrush_Multiply_Unfocused = md1col_bor_u;
         }

@@ -6,7 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 
 using Draverio.Common;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Mains.ValLists.ValPaths;
 using Draverio.Common.MessageBoxs;
 using Draverio.Common.Programs.Values;

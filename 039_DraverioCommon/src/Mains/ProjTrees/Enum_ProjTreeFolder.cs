@@ -35,6 +35,10 @@ namespace Draverio.Common.Mains.ProjTrees
     /// The highest flag is bit 24, so the ulong base leaves room for many more bits beyond what an
     /// int would allow.
     /// </summary>
-    StBlock = 16777216
+    StBlock = 16777216,
+    // 034's project tree: smart-convert and CODESYS folders
+    SmartConvertBlock = 33554432,
+    CodeSysPLC = 67108864,
+    CodeSysPOU = 134217728
   }
 }

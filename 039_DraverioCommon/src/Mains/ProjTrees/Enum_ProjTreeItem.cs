@@ -36,6 +36,15 @@ namespace Draverio.Common.Mains.ProjTrees
     UDV_Screen,
     UDV_Window,
     UDV_History,
-    UDV_Alert
+    UDV_Alert,
+    // 034's project tree: the AI chats entry, the value lists as items, and the kinds of its
+    // smart-convert and CODESYS folders
+    AIChats,
+    ElemList,
+    InitList,
+    MoniList,
+    SmartConvertBlock,
+    CodeSysPLC,
+    CodeSysPOU
   }
 }

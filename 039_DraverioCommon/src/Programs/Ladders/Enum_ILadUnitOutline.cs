@@ -32,5 +32,9 @@ public enum
     // Units whose operands are pulse-table points; units that open a master-control nesting
     ARGDOT,
     SUBROUTINE,
-    NULL
+    NULL,
+    // 034's instruction palette: the contact, coil and super groups it takes out of the tree
+    Contact,
+    Coil,
+    Super
 }

@@ -1290,6 +1290,9 @@ namespace Draverio.Common.Programs.Ladders
         SET_FROM_BIT_TO_OTH,
         A_SET_BIT,
         ASM_QUESTION,
+        // 034's instruction palette: the FBD brace elements it leaves out
+        LeftBrace,
+        RightBrace,
         /// <summary>
         /// NULL is the last member and so has the highest implicit value. It marks "no
         /// instruction". Code that treats it as the end of the list depends on it staying last.

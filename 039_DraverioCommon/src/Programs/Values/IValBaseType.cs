@@ -35,6 +35,8 @@ namespace Draverio.Common.Programs.Values
 		_vbp = 101, _vlp = 102, _vsp = 103, _vtp = 104,
 		// The library's own and environment memory that 009's library memory editor leaves out
 		Lib = 105, Env = 106,
+		// A named value (a label), which 034's find patterns tell apart from a register
+		Label = 107,
 	}
   ///<summary> 信号のデータの種類を列挙します。 </summary>
 	public enum Enum_IValDataType

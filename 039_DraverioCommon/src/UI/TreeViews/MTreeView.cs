@@ -120,6 +120,30 @@ namespace Draverio.Common.UI
 
         public event MTreeViewEventHandler Changed;
 
+        /// <summary>
+        /// The data of the selected nodes (the tree selects one node at a time).
+        /// </summary>
+        public IEnumerable<IMTreeCoreData> SelectedItems
+        {
+            get { return SelectedItem?.Data != null ? new IMTreeCoreData[] { SelectedItem.Data } : new IMTreeCoreData[0]; }
+        }
+
+        /// <summary>
+        /// Starts renaming the selected node, as F2 does.
+        /// </summary>
+        public void Rename()
+        {
+            SelectedItem?.View?.BeginRename();
+        }
+
+        /// <summary>
+        /// Rebuilds the rows from the nodes.
+        /// </summary>
+        public void Update()
+        {
+            Scanner.Update();
+        }
+
         protected override void OnKeyDown(System.Windows.Input.KeyEventArgs e)
         {
             base.OnKeyDown(e);

@@ -1,6 +1,5 @@
 using System.Windows.Input;
 using Draverio.Common;
-using Draverio.Common.Options;
 using Draverio.Common.UI;
 
 namespace Draverio.View.Mains.MenuBars.Builders

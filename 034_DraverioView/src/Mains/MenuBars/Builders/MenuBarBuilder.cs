@@ -1,4 +1,3 @@
-using Draverio.Common.Options;
 using Draverio.Common.UI;
 using System;
 

@@ -1,5 +1,4 @@
 using System;
-using Draverio.Common.Options;
 using Draverio.Common.UI;
 using Draverio.Common.UI.ToolBars;
 

@@ -1,5 +1,4 @@
 using Draverio.Common;
-using Draverio.Common.Options;
 using Draverio.Common.UI;
 
 namespace Draverio.View.Mains.MenuBars.Builders

@@ -1,6 +1,5 @@
 using Draverio.Common;
 using Draverio.Common.UI.ToolBars;
-using Draverio.View.Mains.ToolBars;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -281,13 +280,13 @@ namespace Draverio.View.Mains.MenuBars.Itemlize
         {
             // Font and colour are looked up from the application-wide settings on each call, so
             // calling this again after those settings change restyles the bar. The ?. skips the
-            // font step when Menu/Generic has no font entry. The colour entry has no such guard
+            // font step when Submenu/Default has no font entry. The colour entry has no such guard
             // and must exist.
-            App.FS[Common.UI.Fonts.Enum_FontUsage.Menu, Common.UI.Fonts.Enum_FontStatus.Generic]?.Apply(
+            App.FS[Common.UI.Fonts.Enum_FontUsage.Submenu, Common.UI.Fonts.Enum_FontStatus.Default]?.Apply(
                 UI_Menu, Common.UI.Fonts.Enum_ApplyAttribute.All);
             var rsItem = App.RS[
                 Common.UI.Colors.Enum_ColorUsage.MenuBar,
-                Common.UI.Colors.Enum_ColorStatus.Generic];
+                Common.UI.Colors.Enum_ColorStatus.Background];
             // A local Background value takes precedence over any style setter for Background on
             // UI_Menu.
             this.UI_Menu.Background = rsItem.Brush;

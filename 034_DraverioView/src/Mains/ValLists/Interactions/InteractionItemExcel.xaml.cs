@@ -8,7 +8,6 @@ using System.Windows;
 
 using Draverio.Common;
 using Draverio.Common.Collection;
-using Draverio.Common.Enum;
 using Draverio.Common.IO;
 using Draverio.Common.Mains;
 using Draverio.Common.Mains.Monitor;

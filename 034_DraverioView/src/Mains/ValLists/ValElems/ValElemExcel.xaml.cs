@@ -1,4 +1,4 @@
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Maths;
 using Draverio.Common.Programs;
 using Draverio.Common.Programs.Values;
@@ -130,15 +130,15 @@ namespace Draverio.View.Mains.ValLists.ValElems
             {
                 // 検索定型
                 var find = new FindFormat(
-                    Common.Mains.Finds.Enum_FindFormat.Whole,
+                    Common.Mains.Finds.Enum_FindFormat.Text,
                     oldlabel);
                 // 置換定型
                 var replace = new FindFormat(
-                    Common.Mains.Finds.Enum_FindFormat.Whole,
+                    Common.Mains.Finds.Enum_FindFormat.Text,
                     newlabel);
                 // 置換変数
                 var task = new Mains.Finds.ReplaceTask(
-                    new FindRange(Common.Mains.Finds.Enum_FindRange.ThisAnywhere),
+                    new FindRange(Common.Mains.Finds.Enum_FindRange.All),
                     find,
                     replace);
 

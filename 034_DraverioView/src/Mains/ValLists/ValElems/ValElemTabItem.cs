@@ -8,7 +8,7 @@ using System.Windows.Controls;
 
 using Draverio.Common;
 using Draverio.Common.Properties;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Collection;
 using Draverio.Common.Maths;
 using Draverio.Common.Programs.Values;

@@ -4,8 +4,7 @@ using System.Linq;
 using System.ComponentModel;
 using System.Windows;
 using Draverio.Common;
-using Draverio.Common.App;
-using Draverio.Common.Base;
+using static Draverio.Common.App;
 using Draverio.Common.Properties;
 using Draverio.Common.Maths;
 using Draverio.Common.Programs;
@@ -13,12 +12,8 @@ using Draverio.Common.Programs.Values;
 using Draverio.Common.Collection;
 using Draverio.Common.UI;
 using Draverio.Common.UI.DataGrids;
-using Draverio.View.UI;
-using Draverio.Common.UI.Dialogs;
 using Draverio.Core;
 using Draverio.Core.Programs.Values;
-using Draverio.Core.Codes;
-using Draverio.Core.Consoles;
 
 namespace Draverio.View.Mains.ValLists.ValInits
 {
