@@ -1302,6 +1302,9 @@ namespace Draverio.Common.Programs.Ladders
         FLTtoSTR, STRtoFLT, RSET, QDRSET, EDLIMIT, EDZONE, 日期和时间_运行时间比较, 日期和时间_天数计算,
         日期和时间_写入时间差数据, 日期和时间_日历数据变换, 日期和时间_日历数据比较_265, 日期和时间_日历数据比较, 日期和时间_日历数据计算, 日期和时间_日历数据减算, DELTA, DDELTA,
         DSPD, PatternCID,
+        // 034's instruction palette: the FBD brace elements it leaves out
+        LeftBrace,
+        RightBrace,
         /// <summary>
         /// NULL is the last member and so has the highest implicit value. It marks "no
         /// instruction". Code that treats it as the end of the list depends on it staying last.

@@ -37,6 +37,8 @@ namespace Draverio.Common.Programs.Values
 		Lib = 105, Env = 106,
 		// 018: bit variables that the grid ladder editor's value box can only force
 		BOOL_VAR = 107, BOOL_VDB = 108,
+		// A named value (a label), which 034's find patterns tell apart from a register
+		Label = 109,
 	}
   ///<summary> 信号のデータの種類を列挙します。 </summary>
 	public enum Enum_IValDataType
