@@ -54,19 +54,19 @@ namespace Draverio.View.Programs.Ladders
 			switch (Lad?.ProgType)
 			{
 				case Enum_ProgramType.Lad:
-					ILadScanItem lsi = new LadScanItem(Enum_ILadScanItem.LadPointer, net, tx, ty, 0);
+					ILadScanItem lsi = new LadScanItem(Enum_ILadScanItem.Unit, net, tx, ty, 0);
 					int lux3 = LadScanner.GetX(lsi);
 					int luy3 = LadScanner.GetY(lsi);
 					UI_In.ScrollIntoView(lux3, luy3);
 					break;
 				case Enum_ProgramType.Stl:
-					var sel = new StlScanItem(Enum_IStlScanItem.SelectText, net.StlNet, tx, ty);
+					var sel = new StlScanItem(Enum_IStlScanItem.Unit, net.StlNet, tx, ty);
 					int six = LadScanner.GetX(sel);
 					int siy = LadScanner.GetY(sel);
 					UI_In.ScrollIntoView(six, siy);
 					break;
 				case Enum_ProgramType.Fbd:
-					var fsl = new FbdScanItem(Enum_IFbdScanItem.SelectText, net.FbdNet, tx, ty);
+					var fsl = new FbdScanItem(Enum_IFbdScanItem.Unit, net.FbdNet, tx, ty);
 					int fbx = LadScanner.GetX(fsl);
 					int fby = LadScanner.GetY(fsl);
 					UI_In.ScrollIntoView(fbx, fby);
@@ -148,8 +148,8 @@ namespace Draverio.View.Programs.Ladders
 				var haf = had as ILadScanItem;
 				var hbe = hbc as ILadScanItem;
 				var hbf = hbd as ILadScanItem;
-				int hn0 = hae.E == Enum_ILadScanItem.None ? 0 : hae.Net.ID;
-				int hn1 = haf.E == Enum_ILadScanItem.None ? 0 : haf.Net.ID;
+				int hn0 = hae.E == Enum_ILadScanItem.ProgramTitle ? 0 : hae.Net.ID;
+				int hn1 = haf.E == Enum_ILadScanItem.ProgramTitle ? 0 : haf.Net.ID;
 				int hx0 = hae.X;
 				int hx1 = hbe.X;
 				int hy0 = hae.Y;
@@ -158,8 +158,8 @@ namespace Draverio.View.Programs.Ladders
 				int hyi1 = haf.YI;
 				switch (hae.E)
 				{
-					case Enum_ILadScanItem.Net:
-					case Enum_ILadScanItem.None:
+					case Enum_ILadScanItem.NetworkTitle:
+					case Enum_ILadScanItem.ProgramTitle:
 						// A top edge on a net header or an empty area starts at row 0, a Refresh
 						// row starts at the following row, and a LadPointer row starts past the
 						// net's last row (Height + 1). YI0 always restarts at 0.
@@ -170,15 +170,15 @@ namespace Draverio.View.Programs.Ladders
 						hy0++;
 						hyi0 = 0;
 						break;
-					case Enum_ILadScanItem.LadPointer:
+					case Enum_ILadScanItem.Unit:
 						hy0 = hae.Net.Height + 1;
 						hyi0 = 0;
 						break;
 				}
 				switch (haf.E)
 				{
-					case Enum_ILadScanItem.Net:
-					case Enum_ILadScanItem.None:
+					case Enum_ILadScanItem.NetworkTitle:
+					case Enum_ILadScanItem.ProgramTitle:
 						// The bottom edge sits on a net header or an empty area, so the report
 						// steps back to the previous net: N1 is decremented and Y1 becomes that
 						// net's Height, or 0 when no such net exists. For example, landing on the
@@ -192,7 +192,7 @@ namespace Draverio.View.Programs.Ladders
 						// reports below always carry YI as 0.
 						hyi1 = 2;
 						break;
-					case Enum_ILadScanItem.LadPointer:
+					case Enum_ILadScanItem.Unit:
 						hy1 = haf.Net.Height;
 						hyi1 = 2;
 						break;
@@ -204,29 +204,29 @@ namespace Draverio.View.Programs.Ladders
 				var hae = hac as IStlScanItem;
 				var haf = had as IStlScanItem;
 				var hbe = hbc as IStlScanItem;
-				int hn0 = hae.E == Enum_IStlScanItem.None ? 0 : hae.StlNet.ID;
-				int hn1 = haf.E == Enum_IStlScanItem.None ? 0 : haf.StlNet.ID;
+				int hn0 = hae.E == Enum_IStlScanItem.ProgramTitle ? 0 : hae.StlNet.ID;
+				int hn1 = haf.E == Enum_IStlScanItem.ProgramTitle ? 0 : haf.StlNet.ID;
 				int hx0 = hae.X;
 				int hx1 = hbe.X;
 				int hy0 = hae.Y;
 				int hy1 = haf.Y;
 				switch (hae.E)
 				{
-					case Enum_IStlScanItem.Net:
-					case Enum_IStlScanItem.None:
+					case Enum_IStlScanItem.NetworkTitle:
+					case Enum_IStlScanItem.ProgramTitle:
 						hy0 = 0;
 						break;
 					case Enum_IStlScanItem.Refresh:
 						hy0++;
 						break;
-					case Enum_IStlScanItem.SelectText:
+					case Enum_IStlScanItem.Unit:
 						hy0 = hae.StlNet.Height + 1;
 						break;
 				}
 				switch (haf.E)
 				{
-					case Enum_IStlScanItem.Net:
-					case Enum_IStlScanItem.None:
+					case Enum_IStlScanItem.NetworkTitle:
+					case Enum_IStlScanItem.ProgramTitle:
 						// Same step-back rule as the ladder case, using the previous net's STL
 						// height, or 0 when the net or its StlNet is null.
 						hy1 = _lad[--hn1]?.StlNet?.Height ?? 0;
@@ -234,7 +234,7 @@ namespace Draverio.View.Programs.Ladders
 					case Enum_IStlScanItem.Refresh:
 						hy1--;
 						break;
-					case Enum_IStlScanItem.SelectText:
+					case Enum_IStlScanItem.Unit:
 						hy1 = haf.StlNet.Height;
 						break;
 				}
@@ -245,35 +245,35 @@ namespace Draverio.View.Programs.Ladders
 				var hae = hac as IFbdScanItem;
 				var haf = had as IFbdScanItem;
 				var hbe = hbc as IFbdScanItem;
-				int hn0 = hae.E == Enum_IFbdScanItem.None ? 0 : hae.FbdNet.ID;
-				int hn1 = haf.E == Enum_IFbdScanItem.None ? 0 : haf.FbdNet.ID;
+				int hn0 = hae.E == Enum_IFbdScanItem.ProgramTitle ? 0 : hae.FbdNet.ID;
+				int hn1 = haf.E == Enum_IFbdScanItem.ProgramTitle ? 0 : haf.FbdNet.ID;
 				int hx0 = hae.X;
 				int hx1 = hbe.X;
 				int hy0 = hae.Y;
 				int hy1 = haf.Y;
 				switch (hae.E)
 				{
-					case Enum_IFbdScanItem.Net:
-					case Enum_IFbdScanItem.None:
+					case Enum_IFbdScanItem.NetworkTitle:
+					case Enum_IFbdScanItem.ProgramTitle:
 						hy0 = 0;
 						break;
 					case Enum_IFbdScanItem.Refresh:
 						hy0++;
 						break;
-					case Enum_IFbdScanItem.SelectText:
+					case Enum_IFbdScanItem.Unit:
 						hy0 = hae.FbdNet.Height + 1;
 						break;
 				}
 				switch (haf.E)
 				{
-					case Enum_IFbdScanItem.Net:
-					case Enum_IFbdScanItem.None:
+					case Enum_IFbdScanItem.NetworkTitle:
+					case Enum_IFbdScanItem.ProgramTitle:
 						hy1 = _lad[--hn1]?.FbdNet?.Height ?? 0;
 						break;
 					case Enum_IFbdScanItem.Refresh:
 						hy1--;
 						break;
-					case Enum_IFbdScanItem.SelectText:
+					case Enum_IFbdScanItem.Unit:
 						hy1 = haf.FbdNet.Height;
 						break;
 				}
@@ -300,7 +300,7 @@ namespace Draverio.View.Programs.Ladders
 				if (net == null) { return false; }
 				// The sub-row index is kept only for rows inside the net. Rows at or below
 				// net.Height use 0.
-				ILadScanItem sel = new LadScanItem(Enum_ILadScanItem.GridPoint, net, x, y, y >= net.Height ? 0 : yi);
+				ILadScanItem sel = new LadScanItem(Enum_ILadScanItem.Unit, net, x, y, y >= net.Height ? 0 : yi);
 				int hx = LadScanner.GetX(sel);
 				int hy = LadScanner.GetY(sel);
 				MVirStackHitTestReport report = UI_In.HitLogic(hx, hy);
@@ -310,7 +310,7 @@ namespace Draverio.View.Programs.Ladders
 			{
 				IStlNet net = Lad.Stl[ni];
 				if (net == null) { return false; }
-				var sel = new StlScanItem(Enum_IStlScanItem.GridPoint, net, x, y);
+				var sel = new StlScanItem(Enum_IStlScanItem.Unit, net, x, y);
 				int hx = LadScanner.GetX(sel);
 				int hy = LadScanner.GetY(sel);
 				MVirStackHitTestReport report = UI_In.HitLogic(hx, hy);
@@ -320,7 +320,7 @@ namespace Draverio.View.Programs.Ladders
 			{
 				IFbdNet net = Lad.Fbd[ni];
 				if (net == null) { return false; }
-				var sel = new FbdScanItem(Enum_IFbdScanItem.GridPoint, net, x, y);
+				var sel = new FbdScanItem(Enum_IFbdScanItem.Unit, net, x, y);
 				int hx = LadScanner.GetX(sel);
 				int hy = LadScanner.GetY(sel);
 				MVirStackHitTestReport report = UI_In.HitLogic(hx, hy);
@@ -527,15 +527,15 @@ namespace Draverio.View.Programs.Ladders
 				switch (Lad?.ProgType)
 				{
 					case Enum_ProgramType.Lad:
-						lad = new LadScanItem(Enum_ILadScanItem.GridPoint, core.Net, core.X, core.Y, 0);
+						lad = new LadScanItem(Enum_ILadScanItem.Unit, core.Net, core.X, core.Y, 0);
 						x = LadScanner.GetX(lad); y = LadScanner.GetY(lad);
 						break;
 					case Enum_ProgramType.Stl:
-						stl = new StlScanItem(Enum_IStlScanItem.GridPoint, core.Net.StlNet, core.X, core.Y);
+						stl = new StlScanItem(Enum_IStlScanItem.Unit, core.Net.StlNet, core.X, core.Y);
 						x = LadScanner.GetX(stl); y = LadScanner.GetY(stl);
 						break;
 					case Enum_ProgramType.Fbd:
-						fbd = new FbdScanItem(Enum_IFbdScanItem.GridPoint, core.Net.FbdNet, core.X, core.Y);
+						fbd = new FbdScanItem(Enum_IFbdScanItem.Unit, core.Net.FbdNet, core.X, core.Y);
 						x = LadScanner.GetX(fbd); y = LadScanner.GetY(fbd);
 						break;
 				}

@@ -236,15 +236,15 @@ namespace Draverio.View.Programs.Ladders
             switch (lad.ProgType)
             {
                 case Enum_ProgramType.Lad:
-                    var scanitem = new LadScanItem(Enum_ILadScanItem.Link, rect.Net, rect.RectInNet.X, rect.RectInNet.Y, 0);
+                    var scanitem = new LadScanItem(Enum_ILadScanItem.Unit, rect.Net, rect.RectInNet.X, rect.RectInNet.Y, 0);
                     y = scanner.GetY(scanitem);
                     break;
                 case Enum_ProgramType.Stl:
-                    var ladscanitem = new StlScanItem(Common.Programs.STLs.Enum_IStlScanItem.Link, rect.Net.StlNet, rect.RectInNet.X, rect.RectInNet.Y);
+                    var ladscanitem = new StlScanItem(Common.Programs.STLs.Enum_IStlScanItem.Unit, rect.Net.StlNet, rect.RectInNet.X, rect.RectInNet.Y);
                     y = scanner.GetY(ladscanitem);
                     break;
                 case Enum_ProgramType.Fbd:
-                    var fbdscanitem = new FbdScanItem(Common.Programs.FBDs.Enum_IFbdScanItem.Link, rect.Net.FbdNet, rect.RectInNet.X, rect.RectInNet.Y);
+                    var fbdscanitem = new FbdScanItem(Common.Programs.FBDs.Enum_IFbdScanItem.Unit, rect.Net.FbdNet, rect.RectInNet.X, rect.RectInNet.Y);
                     y = scanner.GetY(fbdscanitem);
                     break;
             }

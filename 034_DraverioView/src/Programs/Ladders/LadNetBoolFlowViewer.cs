@@ -162,11 +162,11 @@ namespace Draverio.View.Programs.Ladders
 				if (unit == null) { this[x, i] = it; continue; }
 				switch (unit.Type?.E)
 				{
-					case Enum_ILadUnitType.ContactPulseLeft:
+					case Enum_ILadUnitType.LDP:
 					// Pulse contacts always show an unpowered right side.
-					case Enum_ILadUnitType.ContactPulseRight: it.TrueRight = false; break;
-					case Enum_ILadUnitType.ContactNormal: it.TrueRight = update; break;
-					case Enum_ILadUnitType.ContactIvert: it.TrueRight = !update; break;
+					case Enum_ILadUnitType.LDF: it.TrueRight = false; break;
+					case Enum_ILadUnitType.LD: it.TrueRight = update; break;
+					case Enum_ILadUnitType.LDI: it.TrueRight = !update; break;
 					default:
 						// An unpowered left side gives an unpowered right side for every other
 						// type.
@@ -178,22 +178,22 @@ namespace Draverio.View.Programs.Ladders
 						{
 							switch (unit.Type.E)
 							{
-								case Enum_ILadUnitType.CoilNormal: case Enum_ILadUnitType.CoilIvert: it.TrueRight = ((ILadVal?)unit[0])?.Store?.GetInt() == 1; break;
+								case Enum_ILadUnitType.OUT: case Enum_ILadUnitType.OUTPUT_INV: it.TrueRight = ((ILadVal?)unit[0])?.Store?.GetInt() == 1; break;
 								// Pulse coils show power when their operand's store reads 0.
-								case Enum_ILadUnitType.CoilPulseLeft: case Enum_ILadUnitType.CoilPulseRight: it.TrueRight = ((ILadVal?)unit[0])?.Store?.GetInt() == 0; break;
-								case Enum_ILadUnitType.Nop: case Enum_ILadUnitType.LoadNothing: it.TrueRight = false; break;
-								case Enum_ILadUnitType.CompareEqualInt16:
-								case Enum_ILadUnitType.CompareNotEqualInt16:
-								case Enum_ILadUnitType.CompareBigEqualInt16:
-								case Enum_ILadUnitType.CompareSmallEqualInt16:
-								case Enum_ILadUnitType.CompareBigInt16:
-								case Enum_ILadUnitType.CompareSmallInt16:
-								case Enum_ILadUnitType.CompareEqualInt32:
-								case Enum_ILadUnitType.CompareNotEqualInt32:
-								case Enum_ILadUnitType.CompareBigEqualInt32:
-								case Enum_ILadUnitType.CompareSmallEqualInt32:
-								case Enum_ILadUnitType.CompareBigInt32:
-								case Enum_ILadUnitType.CompareSmallInt32:
+								case Enum_ILadUnitType.PLS: case Enum_ILadUnitType.PLF: it.TrueRight = ((ILadVal?)unit[0])?.Store?.GetInt() == 0; break;
+								case Enum_ILadUnitType.NOP: case Enum_ILadUnitType.LoadNothing: it.TrueRight = false; break;
+								case Enum_ILadUnitType.LDWEQ:
+								case Enum_ILadUnitType.LDWNE:
+								case Enum_ILadUnitType.LDWGE:
+								case Enum_ILadUnitType.LDWLE:
+								case Enum_ILadUnitType.LDWG:
+								case Enum_ILadUnitType.LDWL:
+								case Enum_ILadUnitType.LDDEQ:
+								case Enum_ILadUnitType.LDDNE:
+								case Enum_ILadUnitType.LDDGE:
+								case Enum_ILadUnitType.LDDLE:
+								case Enum_ILadUnitType.LDDG:
+								case Enum_ILadUnitType.LDDL:
 									it.TrueRight = false;
 									// Fewer than two operands, or an operand without a store,
 									// leaves the right side unpowered.
@@ -208,22 +208,22 @@ namespace Draverio.View.Programs.Ladders
 										bool value = false;
 										switch (unit.Type.E)
 										{
-											case Enum_ILadUnitType.CompareEqualInt16: case Enum_ILadUnitType.CompareEqualInt32: value = (ai == bi); break;
-											case Enum_ILadUnitType.CompareNotEqualInt16: case Enum_ILadUnitType.CompareNotEqualInt32: value = (ai != bi); break;
-											case Enum_ILadUnitType.CompareBigEqualInt16: case Enum_ILadUnitType.CompareBigEqualInt32: value = (ai >= bi); break;
-											case Enum_ILadUnitType.CompareSmallEqualInt16: case Enum_ILadUnitType.CompareSmallEqualInt32: value = (ai <= bi); break;
-											case Enum_ILadUnitType.CompareBigInt16: case Enum_ILadUnitType.CompareBigInt32: value = (ai > bi); break;
-											case Enum_ILadUnitType.CompareSmallInt16: case Enum_ILadUnitType.CompareSmallInt32: value = (ai < bi); break;
+											case Enum_ILadUnitType.LDWEQ: case Enum_ILadUnitType.LDDEQ: value = (ai == bi); break;
+											case Enum_ILadUnitType.LDWNE: case Enum_ILadUnitType.LDDNE: value = (ai != bi); break;
+											case Enum_ILadUnitType.LDWGE: case Enum_ILadUnitType.LDDGE: value = (ai >= bi); break;
+											case Enum_ILadUnitType.LDWLE: case Enum_ILadUnitType.LDDLE: value = (ai <= bi); break;
+											case Enum_ILadUnitType.LDWG: case Enum_ILadUnitType.LDDG: value = (ai > bi); break;
+											case Enum_ILadUnitType.LDWL: case Enum_ILadUnitType.LDDL: value = (ai < bi); break;
 										}
 										it.TrueRight = value;
 									}
 									break;
-								case Enum_ILadUnitType.CompareEqualFloat:
-								case Enum_ILadUnitType.CompareNotEqualFloat:
-								case Enum_ILadUnitType.CompareBigEqualFloat:
-								case Enum_ILadUnitType.CompareSmallEqualFloat:
-								case Enum_ILadUnitType.CompareBigFloat:
-								case Enum_ILadUnitType.CompareSmallFloat:
+								case Enum_ILadUnitType.LDFEQ:
+								case Enum_ILadUnitType.LDFNE:
+								case Enum_ILadUnitType.LDFGE:
+								case Enum_ILadUnitType.LDFLE:
+								case Enum_ILadUnitType.LDFG:
+								case Enum_ILadUnitType.LDFL:
 									it.TrueRight = false;
 									if (unit.Count < 2) break;
 									{
@@ -237,12 +237,12 @@ namespace Draverio.View.Programs.Ladders
 										{
 											// Exact float equality. Because NaN compares false,
 											// only "not equal" is true for it.
-											case Enum_ILadUnitType.CompareEqualFloat: value = (af == bf); break;
-											case Enum_ILadUnitType.CompareNotEqualFloat: value = (af != bf); break;
-											case Enum_ILadUnitType.CompareBigEqualFloat: value = (af >= bf); break;
-											case Enum_ILadUnitType.CompareSmallEqualFloat: value = (af <= bf); break;
-											case Enum_ILadUnitType.CompareBigFloat: value = (af > bf); break;
-											case Enum_ILadUnitType.CompareSmallFloat: value = (af < bf); break;
+											case Enum_ILadUnitType.LDFEQ: value = (af == bf); break;
+											case Enum_ILadUnitType.LDFNE: value = (af != bf); break;
+											case Enum_ILadUnitType.LDFGE: value = (af >= bf); break;
+											case Enum_ILadUnitType.LDFLE: value = (af <= bf); break;
+											case Enum_ILadUnitType.LDFG: value = (af > bf); break;
+											case Enum_ILadUnitType.LDFL: value = (af < bf); break;
 										}
 										it.TrueRight = value;
 									}

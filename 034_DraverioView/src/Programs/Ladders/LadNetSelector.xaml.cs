@@ -80,15 +80,15 @@ namespace Draverio.View.Programs.Ladders
 				switch (lad.ProgType)
 				{
 					case Enum_ProgramType.Ladder:
-						LadScanItem lsi = new LadScanItem(Enum_ILadScanItem.LadderLogic, net);
+						LadScanItem lsi = new LadScanItem(Enum_ILadScanItem.NetworkTitle, net);
 						y = ladview.LadScanner.GetY(lsi);
 						break;
-					case Enum_ProgramType.ST:
-						STLs.StlScanItem ssi = new STLs.StlScanItem(Draverio.Common.Programs.STLs.Enum_IStlScanItem.LogicBlock, net.StlNet!);
+					case Enum_ProgramType.Stl:
+						STLs.StlScanItem ssi = new STLs.StlScanItem(Draverio.Common.Programs.STLs.Enum_IStlScanItem.NetworkTitle, net.StlNet!);
 						y = ladview.LadScanner.GetY(ssi);
 						break;
 					case Enum_ProgramType.FBD:
-						FBDs.FbdScanItem fsi = new FBDs.FbdScanItem(Draverio.Common.Programs.FBDs.Enum_IFbdScanItem.LadderLogic, net.FbdNet!);
+						FBDs.FbdScanItem fsi = new FBDs.FbdScanItem(Draverio.Common.Programs.FBDs.Enum_IFbdScanItem.NetworkTitle, net.FbdNet!);
 						y = ladview.LadScanner.GetY(fsi);
 						break;
 				}

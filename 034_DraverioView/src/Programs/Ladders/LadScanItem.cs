@@ -114,7 +114,7 @@ namespace Draverio.View.Programs.Ladders
             {
                 // Only grid and comment items map to a row. For other kinds, Row, Unit and VLine
                 // are null.
-                if(this.E != Enum_ILadScanItem.UnitGrid && this.E != Enum_ILadScanItem.UnitComment) return null;
+                if(this.E != Enum_ILadScanItem.UnitGrid && this.E != Enum_ILadScanItem.Comment) return null;
                 if(this.net == null) return null;
                 return this.net[this.y];
             }
@@ -263,13 +263,13 @@ namespace Draverio.View.Programs.Ladders
             double h = 0;
             switch(this.e)
             {
-                case Enum_ILadScanItem.Net:
+                case Enum_ILadScanItem.NetworkTitle:
                 case Enum_ILadScanItem.End:
                 case Enum_ILadScanItem.TableBckGrid:
                     // With isout the item spans the whole ladder width; otherwise it is one unit
                     // wide.
                     w = isout ? this.lad.ActualWidth : LadViewItem.UnitWidth;
-                    if(this.e == Enum_ILadScanItem.Net && this.lad != null)
+                    if(this.e == Enum_ILadScanItem.NetworkTitle && this.lad != null)
                         h = this.lad.ActualHeight;
                     if(this.e == Enum_ILadScanItem.End && net != null)
                     {
@@ -293,7 +293,7 @@ namespace Draverio.View.Programs.Ladders
                     h = LadViewItem.UnitHeight;
                     break;
 
-                case Enum_ILadScanItem.UnitComment:
+                case Enum_ILadScanItem.Comment:
                     w = isout ? this.lad.ActualWidth : LadViewItem.UnitWidth;
                     h = row == null ? 0 : row.CommentHeight;
                     break;
@@ -638,7 +638,7 @@ namespace Draverio.View.Programs.Ladders
                             break;
                         case Enum_ILadUnitShape.FuncUse:
                             // Comment-type units drawn as blocks give no hit.
-                            if(unit.Type.E == Enum_ILadUnitType.Comment)
+                            if(unit.Type.E == Enum_ILadUnitType.UNITCOMMENT)
                                 return null;
                             // The block name is in sub-row 0 of the origin cell; every other cell
                             // maps through VI.

@@ -39,9 +39,9 @@ namespace Draverio.View.Programs.Ladders
         {
             // The scan items must exist before Lad is set, because the setter runs Reset, which
             // writes into them. _lad must not be null here, since its Stl and Fbd are read.
-            laditem = new LadScanItem(Enum_ILadScanItem.None, _lad);
-            stlitem = new StlScanItem(Enum_IStlScanItem.None, _lad.Stl);
-            fbditem = new FbdScanItem(Enum_IFbdScanItem.None, _lad.Fbd);
+            laditem = new LadScanItem(Enum_ILadScanItem.ProgramTitle, _lad);
+            stlitem = new StlScanItem(Enum_IStlScanItem.ProgramTitle, _lad.Stl);
+            fbditem = new FbdScanItem(Enum_IFbdScanItem.ProgramTitle, _lad.Fbd);
 
             isout = _isout;
             Lad = _lad;
@@ -83,7 +83,7 @@ namespace Draverio.View.Programs.Ladders
 
                 switch (lad?.ProgType)
                 {
-                    case Enum_ProgramType.LAD:
+                    case Enum_ProgramType.Lad:
                         return lad.Width;
 
                     case Enum_ProgramType.STL:
@@ -366,9 +366,9 @@ namespace Draverio.View.Programs.Ladders
             // pixel cursor starts one row and one header height further down, at net 0.
             if ((Lad.ShowMode & Enum_ShowMode.ProgramTitle) != Enum_ShowMode.None)
             {
-                laditem.E = Enum_ILadScanItem.None;
-                stlitem.E = Enum_IStlScanItem.None;
-                fbditem.E = Enum_IFbdScanItem.None;
+                laditem.E = Enum_ILadScanItem.ProgramTitle;
+                stlitem.E = Enum_IStlScanItem.ProgramTitle;
+                fbditem.E = Enum_IFbdScanItem.ProgramTitle;
 
                 a2i_iy++;
                 a2i_ay += Lad.ActualHeight;
@@ -379,9 +379,9 @@ namespace Draverio.View.Programs.Ladders
             // first net.
             if (Lad.Count > 0)
             {
-                laditem.E = Enum_ILadScanItem.Archive;
-                stlitem.E = Enum_IStlScanItem.Archive;
-                fbditem.E = Enum_IFbdScanItem.Archive;
+                laditem.E = Enum_ILadScanItem.NetworkTitle;
+                stlitem.E = Enum_IStlScanItem.NetworkTitle;
+                fbditem.E = Enum_IFbdScanItem.NetworkTitle;
 
                 if (IsSfc && SfcUnit != null)
                 {
@@ -403,9 +403,9 @@ namespace Draverio.View.Programs.Ladders
             else
             {
                 // An empty program leaves all three items on None.
-                laditem.E = Enum_ILadScanItem.None;
-                stlitem.E = Enum_IStlScanItem.None;
-                fbditem.E = Enum_IFbdScanItem.None;
+                laditem.E = Enum_ILadScanItem.ProgramTitle;
+                stlitem.E = Enum_IStlScanItem.ProgramTitle;
+                fbditem.E = Enum_IFbdScanItem.ProgramTitle;
             }
         }
 
@@ -437,7 +437,7 @@ namespace Draverio.View.Programs.Ladders
                     {
                         // Each net is counted through the list of the active language, so it
                         // follows that language's row layout.
-                        if (Lad.ProgType == Enum_ProgramType.LAD)
+                        if (Lad.ProgType == Enum_ProgramType.Lad)
                         {
                             ycount += _GetYCount(Lad[j]);
                             extendheight += _GetActualHeight(Lad[j]);
@@ -459,7 +459,7 @@ namespace Draverio.View.Programs.Ladders
             {
                 for (int j = 0; j < Lad.Count; j++)
                 {
-                    if (Lad.ProgType == Enum_ProgramType.LAD)
+                    if (Lad.ProgType == Enum_ProgramType.Lad)
                     {
                         ycount += _GetYCount(Lad[j]);
                         extendheight += _GetActualHeight(Lad[j]);
@@ -754,7 +754,7 @@ namespace Draverio.View.Programs.Ladders
         {
             if (net == null)
             {
-                e = Enum_ILadScanItem.UnitArchive;
+                e = Enum_ILadScanItem.Unit;
                 yi = 0;
                 return 0;
             }
@@ -769,7 +769,7 @@ namespace Draverio.View.Programs.Ladders
 
             if (offset < num)
             {
-                e = Enum_ILadScanItem.Archive;
+                e = Enum_ILadScanItem.NetworkTitle;
                 yi = offset;
                 return 0;
             }
@@ -788,11 +788,11 @@ namespace Draverio.View.Programs.Ladders
             // UnitArchive with Y equal to Count.
             if (ret < net.Count || (ret == net.Count && yi == 0))
             {
-                e = yi < 3 ? Enum_ILadScanItem.UnitArchive : Enum_ILadScanItem.CommOpen;
+                e = yi < 3 ? Enum_ILadScanItem.Unit : Enum_ILadScanItem.Comment;
                 return ret;
             }
 
-            e = Enum_ILadScanItem.TableOpen;
+            e = Enum_ILadScanItem.Table;
             // Table rows start two rows after the rung rows, so the first table row gets -1 and
             // the rest count from 0. Example: num = 1, Count = 2, k = 4. Offset 9 is the row after
             // the rungs, offset 10 gives -1 and offset 11 gives 0.
@@ -810,7 +810,7 @@ namespace Draverio.View.Programs.Ladders
         {
             if (net == null)
             {
-                e = Enum_IStlScanItem.UnitArchive;
+                e = Enum_IStlScanItem.Unit;
                 yi = 0;
                 return 0;
             }
@@ -823,7 +823,7 @@ namespace Draverio.View.Programs.Ladders
 
             if (offset < num)
             {
-                e = Enum_IStlScanItem.Archive;
+                e = Enum_IStlScanItem.NetworkTitle;
                 yi = offset;
                 return 0;
             }
@@ -842,12 +842,12 @@ namespace Draverio.View.Programs.Ladders
             {
                 // yi is cleared for both kinds, so callers tell a comment row from a unit row by E
                 // alone. This is why the item rewinds subtract one extra row for CommOpen.
-                e = yi == 0 ? Enum_IStlScanItem.UnitArchive : Enum_IStlScanItem.CommOpen;
+                e = yi == 0 ? Enum_IStlScanItem.Unit : Enum_IStlScanItem.Comment;
                 yi = 0;
                 return ret;
             }
 
-            e = Enum_IStlScanItem.TableOpen;
+            e = Enum_IStlScanItem.Table;
             yi = 0;
             // Uses the same table numbering as the ladder layout: the first table row gets -1.
             return offset - 2 - num - net.Height * k;
@@ -862,7 +862,7 @@ namespace Draverio.View.Programs.Ladders
         {
             if (net == null)
             {
-                e = Enum_IFbdScanItem.UnitArchive;
+                e = Enum_IFbdScanItem.Unit;
                 yi = 0;
                 return 0;
             }
@@ -875,7 +875,7 @@ namespace Draverio.View.Programs.Ladders
 
             if (offset < num)
             {
-                e = Enum_IFbdScanItem.Archive;
+                e = Enum_IFbdScanItem.NetworkTitle;
                 yi = offset;
                 return 0;
             }
@@ -892,12 +892,12 @@ namespace Draverio.View.Programs.Ladders
 
             if (ret < net.Height || (ret == net.Height && yi == 0))
             {
-                e = yi == 0 ? Enum_IFbdScanItem.UnitArchive : Enum_IFbdScanItem.CommOpen;
+                e = yi == 0 ? Enum_IFbdScanItem.Unit : Enum_IFbdScanItem.Comment;
                 yi = 0;
                 return ret;
             }
 
-            e = Enum_IFbdScanItem.TableOpen;
+            e = Enum_IFbdScanItem.Table;
             yi = 0;
             return offset - 2 - num - net.Height * k;
         }
@@ -916,8 +916,8 @@ namespace Draverio.View.Programs.Ladders
             double ret = net.ActualHeight;
             switch (e)
             {
-                case Enum_ILadScanItem.UnitArchive:
-                case Enum_ILadScanItem.CommOpen:
+                case Enum_ILadScanItem.Unit:
+                case Enum_ILadScanItem.Comment:
                     {
                         ret += y * LadViewItem.UnitHeight * 3;
                         if ((Lad.ShowMode & Enum_ShowMode.Comment) != Enum_ShowMode.None)
@@ -937,7 +937,7 @@ namespace Draverio.View.Programs.Ladders
                         break;
                     }
 
-                case Enum_ILadScanItem.TableOpen:
+                case Enum_ILadScanItem.Table:
                     {
                         ret += net.Height * LadViewItem.UnitHeight * 3;
 
@@ -959,7 +959,7 @@ namespace Draverio.View.Programs.Ladders
 
             switch (e)
             {
-                case Enum_ILadScanItem.Archive:
+                case Enum_ILadScanItem.NetworkTitle:
                     {
                         ret -= net.ActualHeight;
                         // Comment lines without a stored height add nothing, so a yi beyond
@@ -971,20 +971,20 @@ namespace Draverio.View.Programs.Ladders
                         break;
                     }
 
-                case Enum_ILadScanItem.UnitArchive:
+                case Enum_ILadScanItem.Unit:
                     {
                         ret += yi * LadViewItem.UnitHeight;
                         break;
                     }
 
-                case Enum_ILadScanItem.CommOpen:
+                case Enum_ILadScanItem.Comment:
                     {
                         // A comment row sits below the three unit rows of its rung.
                         ret += 3.0 * LadViewItem.UnitHeight;
                         break;
                     }
 
-                case Enum_ILadScanItem.TableOpen:
+                case Enum_ILadScanItem.Table:
                     {
                         // y here is the table index from _GetRowID, where the first table row is
                         // -1.
@@ -1007,8 +1007,8 @@ namespace Draverio.View.Programs.Ladders
             double ret = net.LadNet.ActualHeight;
             switch (e)
             {
-                case Enum_IStlScanItem.UnitArchive:
-                case Enum_IStlScanItem.CommOpen:
+                case Enum_IStlScanItem.Unit:
+                case Enum_IStlScanItem.Comment:
                     {
                         // Statement rows and their comment rows are both one unit height. Measured
                         // comment heights are not used here, matching _GetActualHeight(IStlNet).
@@ -1020,7 +1020,7 @@ namespace Draverio.View.Programs.Ladders
                         break;
                     }
 
-                case Enum_IStlScanItem.TableOpen:
+                case Enum_IStlScanItem.Table:
                     {
                         ret += net.Height * LadViewItem.UnitHeight;
 
@@ -1035,7 +1035,7 @@ namespace Draverio.View.Programs.Ladders
 
             switch (e)
             {
-                case Enum_IStlScanItem.Archive:
+                case Enum_IStlScanItem.NetworkTitle:
                     {
                         ret -= net.LadNet.ActualHeight;
                         for (int i = 0; i < yi && i < net.LadNet.CommentLineHeights.Count; i++)
@@ -1045,14 +1045,14 @@ namespace Draverio.View.Programs.Ladders
                         break;
                     }
 
-                case Enum_IStlScanItem.CommOpen:
+                case Enum_IStlScanItem.Comment:
                     {
                         // A comment row sits one unit row below its statement row.
                         ret += LadViewItem.UnitHeight;
                         break;
                     }
 
-                case Enum_IStlScanItem.TableOpen:
+                case Enum_IStlScanItem.Table:
                     {
                         ret += y * LadViewItem.TableHeight;
                         break;
@@ -1073,8 +1073,8 @@ namespace Draverio.View.Programs.Ladders
             double ret = net.LadNet.ActualHeight;
             switch (e)
             {
-                case Enum_IFbdScanItem.UnitArchive:
-                case Enum_IFbdScanItem.CommOpen:
+                case Enum_IFbdScanItem.Unit:
+                case Enum_IFbdScanItem.Comment:
                     {
                         // Function-block rows are one unit high. Their comment rows use the
                         // measured height when there is one, as in the ladder layout.
@@ -1093,7 +1093,7 @@ namespace Draverio.View.Programs.Ladders
                         break;
                     }
 
-                case Enum_IFbdScanItem.TableOpen:
+                case Enum_IFbdScanItem.Table:
                     {
                         ret += net.Height * LadViewItem.UnitHeight;
 
@@ -1111,7 +1111,7 @@ namespace Draverio.View.Programs.Ladders
 
             switch (e)
             {
-                case Enum_IFbdScanItem.Archive:
+                case Enum_IFbdScanItem.NetworkTitle:
                     {
                         ret -= net.LadNet.ActualHeight;
                         for (int i = 0; i < yi && i < net.LadNet.CommentLineHeights.Count; i++)
@@ -1121,12 +1121,12 @@ namespace Draverio.View.Programs.Ladders
                         break;
                     }
 
-                case Enum_IFbdScanItem.CommOpen:
+                case Enum_IFbdScanItem.Comment:
                     {
                         ret += LadViewItem.UnitHeight;
                         break;
                     }
-                case Enum_IFbdScanItem.TableOpen:
+                case Enum_IFbdScanItem.Table:
                     {
                         ret += y * LadViewItem.TableHeight;
                         break;
@@ -1147,7 +1147,7 @@ namespace Draverio.View.Programs.Ladders
         {
             // Dispatches on the active language. Any other language yields null.
             if (Lad == null) return null;
-            if (Lad.ProgType == Enum_ProgramType.LAD)
+            if (Lad.ProgType == Enum_ProgramType.Lad)
             {
                 return GetLadItem(x, y);
             }
@@ -1223,7 +1223,7 @@ namespace Draverio.View.Programs.Ladders
 
                     switch (laditem.E)
                     {
-                        case Enum_ILadScanItem.None:
+                        case Enum_ILadScanItem.ProgramTitle:
                             {
                                 // From the program header row, the next row is the first net's
                                 // first row, or the first row of the SFC unit's first net when a
@@ -1233,20 +1233,20 @@ namespace Draverio.View.Programs.Ladders
 
                                 if (su != null)
                                 {
-                                    laditem.E = Enum_ILadScanItem.Archive;
+                                    laditem.E = Enum_ILadScanItem.NetworkTitle;
                                     laditem.Net = Lad[su.NetStart];
                                     laditem.YI = 0;
                                 }
                                 else
                                 {
-                                    laditem.E = Enum_ILadScanItem.Archive;
+                                    laditem.E = Enum_ILadScanItem.NetworkTitle;
                                     laditem.Net = Lad[0];
                                     laditem.YI = 0;
                                 }
 
                                 break;
                             }
-                        case Enum_ILadScanItem.Archive:
+                        case Enum_ILadScanItem.NetworkTitle:
                             {
                                 if (laditem.Net == null)
                                 {
@@ -1281,7 +1281,7 @@ namespace Draverio.View.Programs.Ladders
                                             index -= 1;
                                             index_ay -= Lad.ActualHeight;
 
-                                            laditem.E = Enum_ILadScanItem.None;
+                                            laditem.E = Enum_ILadScanItem.ProgramTitle;
                                             laditem.Net = null;
                                             laditem.YI = 0;
                                         }
@@ -1307,7 +1307,7 @@ namespace Draverio.View.Programs.Ladders
                                             index -= 1;
                                             index_ay -= Lad.ActualHeight;
 
-                                            laditem.E = Enum_ILadScanItem.None;
+                                            laditem.E = Enum_ILadScanItem.ProgramTitle;
                                             laditem.Net = null;
                                             laditem.YI = 0;
                                         }
@@ -1391,8 +1391,8 @@ namespace Draverio.View.Programs.Ladders
                                 break;
                             }
 
-                        case Enum_ILadScanItem.UnitArchive:
-                        case Enum_ILadScanItem.CommOpen:
+                        case Enum_ILadScanItem.Unit:
+                        case Enum_ILadScanItem.Comment:
                             {
                                 // Undoes the offset _GetRowID produced, so the cursor returns to
                                 // the net's first row. For CommOpen, YI is 3, which covers the
@@ -1408,13 +1408,13 @@ namespace Draverio.View.Programs.Ladders
 
                                 index_ay -= _GetRowTop(laditem.Net, laditem.E, laditem.Y, laditem.YI);
 
-                                laditem.E = Enum_ILadScanItem.Archive;
+                                laditem.E = Enum_ILadScanItem.NetworkTitle;
                                 laditem.Y = 0;
                                 laditem.YI = 0;
                                 break;
                             }
 
-                        case Enum_ILadScanItem.TableOpen:
+                        case Enum_ILadScanItem.Table:
                             {
                                 // Inverse of the table branch of _GetRowID. A table row sat at
                                 // offset dis + Count*k + 2 + Y, where k is 3, or 4 with comments
@@ -1431,7 +1431,7 @@ namespace Draverio.View.Programs.Ladders
 
                                 index_ay -= _GetRowTop(laditem.Net, laditem.E, laditem.Y, laditem.YI);
 
-                                laditem.E = Enum_ILadScanItem.Archive;
+                                laditem.E = Enum_ILadScanItem.NetworkTitle;
                                 laditem.Y = 0;
                                 laditem.YI = 0;
                                 break;
@@ -1444,7 +1444,7 @@ namespace Draverio.View.Programs.Ladders
                                 index -= dis;
                                 index_ay -= laditem.Net.ActualHeight;
 
-                                laditem.E = Enum_ILadScanItem.Archive;
+                                laditem.E = Enum_ILadScanItem.NetworkTitle;
                                 laditem.Y = 0;
                                 laditem.YI = 0;
                                 break;
@@ -1521,25 +1521,25 @@ namespace Draverio.View.Programs.Ladders
 
                     switch (stlitem.E)
                     {
-                        case Enum_IStlScanItem.None:
+                        case Enum_IStlScanItem.ProgramTitle:
                             {
                                 index++;
                                 index_ay += Lad.ActualHeight;
 
                                 if (su != null)
                                 {
-                                    stlitem.E = Enum_IStlScanItem.Archive;
+                                    stlitem.E = Enum_IStlScanItem.NetworkTitle;
                                     stlitem.StlNet = Lad.Stl[su.NetStart];
                                 }
                                 else
                                 {
-                                    stlitem.E = Enum_IStlScanItem.Archive;
+                                    stlitem.E = Enum_IStlScanItem.NetworkTitle;
                                     stlitem.StlNet = Lad.Stl[0];
                                 }
 
                                 break;
                             }
-                        case Enum_IStlScanItem.Archive:
+                        case Enum_IStlScanItem.NetworkTitle:
                             {
                                 if (stlitem.StlNet == null)
                                 {
@@ -1567,7 +1567,7 @@ namespace Draverio.View.Programs.Ladders
                                             index -= 1;
                                             index_ay -= Lad.ActualHeight;
 
-                                            stlitem.E = Enum_IStlScanItem.None;
+                                            stlitem.E = Enum_IStlScanItem.ProgramTitle;
                                             stlitem.StlNet = null;
                                         }
                                         else
@@ -1589,7 +1589,7 @@ namespace Draverio.View.Programs.Ladders
                                             index -= 1;
                                             index_ay -= Lad.ActualHeight;
 
-                                            stlitem.E = Enum_IStlScanItem.None;
+                                            stlitem.E = Enum_IStlScanItem.ProgramTitle;
                                             stlitem.StlNet = null;
                                         }
                                         else
@@ -1651,25 +1651,25 @@ namespace Draverio.View.Programs.Ladders
 
                                 break;
                             }
-                        case Enum_IStlScanItem.UnitArchive:
-                        case Enum_IStlScanItem.CommOpen:
+                        case Enum_IStlScanItem.Unit:
+                        case Enum_IStlScanItem.Comment:
                             {
                                 // Inverse of _GetRowID for statement lists. YI is always 0 here,
                                 // so a comment row is told apart by E and costs one more row.
                                 index -= stlitem.Y * rd + dis;
 
-                                if (stlitem.E == Enum_IStlScanItem.CommOpen)
+                                if (stlitem.E == Enum_IStlScanItem.Comment)
                                 {
                                     index -= 1;
                                 }
 
                                 index_ay -= _GetRowTop(stlitem.StlNet, stlitem.E, stlitem.Y, stlitem.YI);
 
-                                stlitem.E = Enum_IStlScanItem.Archive;
+                                stlitem.E = Enum_IStlScanItem.NetworkTitle;
                                 stlitem.Y = 0;
                                 break;
                             }
-                        case Enum_IStlScanItem.TableOpen:
+                        case Enum_IStlScanItem.Table:
                             {
                                 // A table row sat at offset dis + Height*rd + 2 + Y.
                                 index -= stlitem.Y;
@@ -1677,7 +1677,7 @@ namespace Draverio.View.Programs.Ladders
 
                                 index_ay -= _GetRowTop(stlitem.StlNet, stlitem.E, stlitem.Y, stlitem.YI);
 
-                                stlitem.E = Enum_IStlScanItem.Archive;
+                                stlitem.E = Enum_IStlScanItem.NetworkTitle;
                                 stlitem.Y = 0;
                                 break;
                             }
@@ -1686,7 +1686,7 @@ namespace Draverio.View.Programs.Ladders
                                 index -= dis;
                                 index_ay -= stlitem.StlNet.LadNet.ActualHeight;
 
-                                stlitem.E = Enum_IStlScanItem.Archive;
+                                stlitem.E = Enum_IStlScanItem.NetworkTitle;
                                 stlitem.Y = 0;
                                 break;
                             }
@@ -1759,24 +1759,24 @@ namespace Draverio.View.Programs.Ladders
 
                     switch (fbditem.E)
                     {
-                        case Enum_IFbdScanItem.None:
+                        case Enum_IFbdScanItem.ProgramTitle:
                             {
                                 index++;
                                 index_ay += Lad.ActualHeight;
 
                                 if (su != null)
                                 {
-                                    fbditem.E = Enum_IFbdScanItem.Archive;
+                                    fbditem.E = Enum_IFbdScanItem.NetworkTitle;
                                     fbditem.FbdNet = Lad.Fbd[su.NetStart];
                                 }
                                 else
                                 {
-                                    fbditem.E = Enum_IFbdScanItem.Archive;
+                                    fbditem.E = Enum_IFbdScanItem.NetworkTitle;
                                     fbditem.FbdNet = Lad.Fbd[0];
                                 }
                                 break;
                             }
-                        case Enum_IFbdScanItem.Archive:
+                        case Enum_IFbdScanItem.NetworkTitle:
                             {
                                 if (fbditem.FbdNet == null)
                                 {
@@ -1804,7 +1804,7 @@ namespace Draverio.View.Programs.Ladders
                                             index -= 1;
                                             index_ay -= Lad.ActualHeight;
 
-                                            fbditem.E = Enum_IFbdScanItem.None;
+                                            fbditem.E = Enum_IFbdScanItem.ProgramTitle;
                                             fbditem.FbdNet = null;
                                         }
                                         else
@@ -1824,7 +1824,7 @@ namespace Draverio.View.Programs.Ladders
                                             index -= 1;
                                             index_ay -= Lad.ActualHeight;
 
-                                            fbditem.E = Enum_IFbdScanItem.None;
+                                            fbditem.E = Enum_IFbdScanItem.ProgramTitle;
                                             fbditem.FbdNet = null;
                                         }
                                         else
@@ -1886,29 +1886,29 @@ namespace Draverio.View.Programs.Ladders
 
                                 break;
                             }
-                        case Enum_IFbdScanItem.UnitArchive:
-                        case Enum_IFbdScanItem.CommOpen:
+                        case Enum_IFbdScanItem.Unit:
+                        case Enum_IFbdScanItem.Comment:
                             {
                                 index -= fbditem.Y * rd + dis;
-                                if (fbditem.E == Enum_IFbdScanItem.CommOpen)
+                                if (fbditem.E == Enum_IFbdScanItem.Comment)
                                 {
                                     index -= 1;
                                 }
 
                                 index_ay -= _GetRowTop(fbditem.FbdNet, fbditem.E, fbditem.Y, fbditem.YI);
 
-                                fbditem.E = Enum_IFbdScanItem.Archive;
+                                fbditem.E = Enum_IFbdScanItem.NetworkTitle;
                                 fbditem.Y = 0;
                                 break;
                             }
-                        case Enum_IFbdScanItem.TableOpen:
+                        case Enum_IFbdScanItem.Table:
                             {
                                 index -= fbditem.Y;
                                 index -= fbditem.FbdNet.Height * rd + 2 + dis;
 
                                 index_ay -= _GetRowTop(fbditem.FbdNet, fbditem.E, fbditem.Y, fbditem.YI);
 
-                                fbditem.E = Enum_IFbdScanItem.Archive;
+                                fbditem.E = Enum_IFbdScanItem.NetworkTitle;
                                 fbditem.Y = 0;
                                 break;
                             }
@@ -1918,7 +1918,7 @@ namespace Draverio.View.Programs.Ladders
 
                                 index_ay -= fbditem.FbdNet.LadNet.ActualHeight;
 
-                                fbditem.E = Enum_IFbdScanItem.Archive;
+                                fbditem.E = Enum_IFbdScanItem.NetworkTitle;
                                 fbditem.Y = 0;
                                 break;
                             }
@@ -1972,7 +1972,7 @@ namespace Draverio.View.Programs.Ladders
                         {
                             // Plain units and pins show their first value on the rung's first unit
                             // row and every other value on the third.
-                            return new LadScanItem(Enum_ILadScanItem.UnitArchive, n, u.X, u.Y, val.ID == 0 ? 0 : 2);
+                            return new LadScanItem(Enum_ILadScanItem.Unit, n, u.X, u.Y, val.ID == 0 ? 0 : 2);
                         }
 
                     case Enum_ILadUnitShape.Jump:
@@ -1983,7 +1983,7 @@ namespace Draverio.View.Programs.Ladders
                                 // left to right and wrap by its width into lower rows. Example:
                                 // width 2 with id 0 gives column X + 1, row 0. With id 1 it gives
                                 // column X, row 1.
-                                return new LadScanItem(Enum_ILadScanItem.UnitArchive, n, u.X + (id + 1) % u.Width, u.Y, (id + 1) / u.Width);
+                                return new LadScanItem(Enum_ILadScanItem.Unit, n, u.X + (id + 1) % u.Width, u.Y, (id + 1) / u.Width);
                             }
 
                             List<ILadEA> l = new List<ILadEA>();
@@ -1996,7 +1996,7 @@ namespace Draverio.View.Programs.Ladders
                             ILadVal top = laditem.GetS7Top(u);
                             if (val == top)
                             {
-                                return new LadScanItem(Enum_ILadScanItem.UnitArchive, n, u.X, u.Y, 0);
+                                return new LadScanItem(Enum_ILadScanItem.Unit, n, u.X, u.Y, 0);
                             }
 
                             if (laditem.GetS7Left(u, l, li) && laditem.GetS7Right(u, r, ri))
@@ -2023,7 +2023,7 @@ namespace Draverio.View.Programs.Ladders
                                         y1 = System.Math.Max(y1, sea.Y);
                                     }
 
-                                    return new LadScanItem(Enum_ILadScanItem.UnitArchive, n, u.X - 1, u.Y + y1 + 1 + num / 3, num % 3);
+                                    return new LadScanItem(Enum_ILadScanItem.Unit, n, u.X - 1, u.Y + y1 + 1 + num / 3, num % 3);
                                 }
 
                                 int num2 = -1;
@@ -2046,7 +2046,7 @@ namespace Draverio.View.Programs.Ladders
                                         y1 = System.Math.Max(y1, sea.Y);
                                     }
 
-                                    return new LadScanItem(Enum_ILadScanItem.UnitArchive, n, u.X + u.Width, u.Y + y1 + 1 + num2 / 3, num2 % 3);
+                                    return new LadScanItem(Enum_ILadScanItem.Unit, n, u.X + u.Width, u.Y + y1 + 1 + num2 / 3, num2 % 3);
                                 }
                             }
                             break;
@@ -2095,7 +2095,7 @@ namespace Draverio.View.Programs.Ladders
 
                 ISfcUnit su = IsSfc ? SfcUnit : null;
 
-                if (item.E == Enum_ILadScanItem.None)
+                if (item.E == Enum_ILadScanItem.ProgramTitle)
                 {
                     ret = 0;
                 }
@@ -2127,14 +2127,14 @@ namespace Draverio.View.Programs.Ladders
 
                 switch (item.E)
                 {
-                    case Enum_ILadScanItem.Archive:
+                    case Enum_ILadScanItem.NetworkTitle:
                         {
                             ret += item.YI;
                             break;
                         }
 
-                    case Enum_ILadScanItem.UnitArchive:
-                    case Enum_ILadScanItem.CommOpen:
+                    case Enum_ILadScanItem.Unit:
+                    case Enum_ILadScanItem.Comment:
                         {
                             // Inverse of _GetRowID: skip the header rows, then Y rungs of three
                             // unit rows each, plus a comment row per rung when comments are shown.
@@ -2151,12 +2151,12 @@ namespace Draverio.View.Programs.Ladders
                                 ret += item.Y;
                             }
 
-                            if (item.E == Enum_ILadScanItem.UnitArchive)
+                            if (item.E == Enum_ILadScanItem.Unit)
                             {
                                 ret += item.YI;
                             }
 
-                            if (item.E == Enum_ILadScanItem.CommOpen)
+                            if (item.E == Enum_ILadScanItem.Comment)
                             {
                                 // A comment row lies below the three unit rows of its rung.
                                 ret += 3;
@@ -2164,7 +2164,7 @@ namespace Draverio.View.Programs.Ladders
                         }
                         break;
 
-                    case Enum_ILadScanItem.TableOpen:
+                    case Enum_ILadScanItem.Table:
                         {
                             ret += 1;
                             if (item.Net.CommentLines.Count > 0)
@@ -2243,7 +2243,7 @@ namespace Draverio.View.Programs.Ladders
                     rd++;
                 }
 
-                if (item.E == Enum_IStlScanItem.None)
+                if (item.E == Enum_IStlScanItem.ProgramTitle)
                 {
                     ret = 0;
                 }
@@ -2272,14 +2272,14 @@ namespace Draverio.View.Programs.Ladders
 
                 switch (item.E)
                 {
-                    case Enum_IStlScanItem.Archive:
+                    case Enum_IStlScanItem.NetworkTitle:
                         {
                             ret += item.YI;
                             break;
                         }
 
-                    case Enum_IStlScanItem.UnitArchive:
-                    case Enum_IStlScanItem.CommOpen:
+                    case Enum_IStlScanItem.Unit:
+                    case Enum_IStlScanItem.Comment:
                         {
                             ret += 1;
                             if (item.StlNet.LadNet.CommentLines.Count > 0)
@@ -2290,14 +2290,14 @@ namespace Draverio.View.Programs.Ladders
                             // Each statement row spans rd rows: one, or two with comments shown.
                             ret += item.Y * rd;
 
-                            if (item.E == Enum_IStlScanItem.CommOpen)
+                            if (item.E == Enum_IStlScanItem.Comment)
                             {
                                 ret += 1;
                             }
                         }
                         break;
 
-                    case Enum_IStlScanItem.TableOpen:
+                    case Enum_IStlScanItem.Table:
                         {
                             ret += 1;
                             if (item.StlNet.LadNet.CommentLines.Count > 0)
@@ -2367,7 +2367,7 @@ namespace Draverio.View.Programs.Ladders
                     rd++;
                 }
 
-                if (item.E == Enum_IFbdScanItem.None)
+                if (item.E == Enum_IFbdScanItem.ProgramTitle)
                 {
                     ret = 0;
                 }
@@ -2396,8 +2396,8 @@ namespace Draverio.View.Programs.Ladders
 
                 switch (item.E)
                 {
-                    case Enum_IFbdScanItem.UnitArchive:
-                    case Enum_IFbdScanItem.CommOpen:
+                    case Enum_IFbdScanItem.Unit:
+                    case Enum_IFbdScanItem.Comment:
                         {
                             ret += 1;
                             if (item.FbdNet.LadNet.CommentLines.Count > 0)
@@ -2407,14 +2407,14 @@ namespace Draverio.View.Programs.Ladders
                             }
                             ret += item.Y * rd;
 
-                            if (item.E == Enum_IFbdScanItem.CommOpen)
+                            if (item.E == Enum_IFbdScanItem.Comment)
                             {
                                 ret += 1;
                             }
                         }
                         break;
 
-                    case Enum_IFbdScanItem.TableOpen:
+                    case Enum_IFbdScanItem.Table:
                         {
                             ret += 1;
                             if (item.FbdNet.LadNet.CommentLines.Count > 0)
@@ -2502,10 +2502,10 @@ namespace Draverio.View.Programs.Ladders
 
                     switch (item.E)
                     {
-                        case Enum_ILadScanItem.None:
+                        case Enum_ILadScanItem.ProgramTitle:
                             return Lad.ActualHeight;
 
-                        case Enum_ILadScanItem.Archive:
+                        case Enum_ILadScanItem.NetworkTitle:
                             {
                                 if (item.Net == null)
                                 {
@@ -2529,11 +2529,11 @@ namespace Draverio.View.Programs.Ladders
                                 return item.Net.ActualHeight;
                             }
 
-                        case Enum_ILadScanItem.UnitArchive:
+                        case Enum_ILadScanItem.Unit:
                         case Enum_ILadScanItem.NoneConv:
                             return LadViewItem.UnitHeight;
 
-                        case Enum_ILadScanItem.CommOpen:
+                        case Enum_ILadScanItem.Comment:
                             {
                                 if (item.Net == null)
                                 {
@@ -2548,7 +2548,7 @@ namespace Draverio.View.Programs.Ladders
                                 }
                                 return lr.TryGetCommentHeight() ?? LadViewItem.UnitHeight;
                             }
-                        case Enum_ILadScanItem.TableOpen:
+                        case Enum_ILadScanItem.Table:
                             return LadViewItem.TableHeight;
                     }
                 }
@@ -2558,10 +2558,10 @@ namespace Draverio.View.Programs.Ladders
 
                     switch (item.E)
                     {
-                        case Enum_IStlScanItem.None:
+                        case Enum_IStlScanItem.ProgramTitle:
                             return Lad.ActualHeight;
 
-                        case Enum_IStlScanItem.Archive:
+                        case Enum_IStlScanItem.NetworkTitle:
                             {
                                 if (item.StlNet == null)
                                 {
@@ -2584,12 +2584,12 @@ namespace Draverio.View.Programs.Ladders
 
                         // Statement-list comment rows are always one unit height, matching
                         // _GetRowTop(IStlNet).
-                        case Enum_IStlScanItem.UnitArchive:
-                        case Enum_IStlScanItem.CommOpen:
+                        case Enum_IStlScanItem.Unit:
+                        case Enum_IStlScanItem.Comment:
                         case Enum_IStlScanItem.NoneConv:
                             return LadViewItem.UnitHeight;
 
-                        case Enum_IStlScanItem.TableOpen:
+                        case Enum_IStlScanItem.Table:
                             return LadViewItem.TableHeight;
                     }
                 }
@@ -2599,10 +2599,10 @@ namespace Draverio.View.Programs.Ladders
 
                     switch (item.E)
                     {
-                        case Enum_IFbdScanItem.None:
+                        case Enum_IFbdScanItem.ProgramTitle:
                             return Lad.ActualHeight;
 
-                        case Enum_IFbdScanItem.Archive:
+                        case Enum_IFbdScanItem.NetworkTitle:
                             {
                                 if (item.FbdNet == null)
                                 {
@@ -2623,11 +2623,11 @@ namespace Draverio.View.Programs.Ladders
                                 return item.FbdNet.LadNet.ActualHeight;
                             }
 
-                        case Enum_IFbdScanItem.UnitArchive:
+                        case Enum_IFbdScanItem.Unit:
                         case Enum_IFbdScanItem.NoneConv:
                             return LadViewItem.UnitHeight;
 
-                        case Enum_IFbdScanItem.CommOpen:
+                        case Enum_IFbdScanItem.Comment:
                             {
                                 if (item.FbdNet == null)
                                 {
@@ -2641,7 +2641,7 @@ namespace Draverio.View.Programs.Ladders
                                 return lr.TryGetCommentHeight() ?? LadViewItem.UnitHeight;
                             }
 
-                        case Enum_IFbdScanItem.TableOpen:
+                        case Enum_IFbdScanItem.Table:
                             return LadViewItem.TableHeight;
                     }
                 }
@@ -2680,7 +2680,7 @@ namespace Draverio.View.Programs.Ladders
             {
                 return 0;
             }
-            if (Lad.ProgType == Enum_ProgramType.LAD)
+            if (Lad.ProgType == Enum_ProgramType.Lad)
             {
                 return LadIndexOfY(ay);
             }
@@ -3123,7 +3123,7 @@ namespace Draverio.View.Programs.Ladders
         private void OnLadRowCommentHeightChanged(object sender, RowCommentHeightChangedEventArgs e)
         {
             // Ladder row comments affect the layout only while the ladder language is active.
-            if (Lad.ProgType != Enum_ProgramType.LAD) return;
+            if (Lad.ProgType != Enum_ProgramType.Lad) return;
 
             // The deltas are in the terms of RowCommentMeasuredCount and RowCommentMeasuredHeight
             // in _GetActualHeight: each newly measured row drops one unit-height placeholder and
@@ -3152,7 +3152,7 @@ namespace Draverio.View.Programs.Ladders
                 }
                 else if (laditem.Net.ID >= e.Net.ID)
                 {
-                    if (laditem.E == Enum_ILadScanItem.TableOpen)
+                    if (laditem.E == Enum_ILadScanItem.Table)
                     {
                         after = true;
                     }
@@ -3199,7 +3199,7 @@ namespace Draverio.View.Programs.Ladders
                 }
                 else if (fbditem.FbdNet.ID >= e.Net.ID)
                 {
-                    if (fbditem.E == Enum_IFbdScanItem.TableOpen)
+                    if (fbditem.E == Enum_IFbdScanItem.Table)
                     {
                         after = true;
                     }
@@ -3242,7 +3242,7 @@ namespace Draverio.View.Programs.Ladders
                 {
                     after = true;
                 }
-                else if (laditem.Net.ID >= e.Net.ID && laditem.E != Enum_ILadScanItem.Archive)
+                else if (laditem.Net.ID >= e.Net.ID && laditem.E != Enum_ILadScanItem.NetworkTitle)
                 {
                     after = true;
                 }

@@ -40,7 +40,7 @@ namespace Draverio.View.Programs.Ladders
             {
                 // Ladder programs get Link and Unit variants for each element kind, plus one
                 // Link-only AND function shortcut.
-                case Common.Programs.Ladders.Enum_ProgramType.LAD:
+                case Common.Programs.Ladders.Enum_ProgramType.Lad:
                     AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.pLLink_SwitchNOC));
                     AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.pLUnit_SwitchNOC));
                     AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.pLLink_SwitchNOT));
@@ -110,11 +110,11 @@ namespace Draverio.View.Programs.Ladders
             IList NOCNOTBRCOIL = new List<object>();
             int NOCNOTBRCOILIX = 0;
             {
-                NOCNOTBRCOIL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.SWITCH_NOC));
-                NOCNOTBRCOIL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.SWITCH_NOT));
+                NOCNOTBRCOIL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.LD));
+                NOCNOTBRCOIL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.LDI));
                 NOCNOTBRCOIL.Add(Core.Programs.Ladders.LadUnitOutline.Get(Common.Programs.Ladders.Enum_ILadUnitOutline.OUTPUT_COIL));
-                NOCNOTBRCOIL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.OUTPUT_SET));
-                NOCNOTBRCOIL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.OUTPUT_RST));
+                NOCNOTBRCOIL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.SET));
+                NOCNOTBRCOIL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.RST));
                 NOCNOTBRCOIL.Add(Core.Programs.Ladders.LadUnitOutline.Get(Common.Programs.Ladders.Enum_ILadUnitOutline.OUTPUT_ANGLE));
                 NOCNOTBRCOIL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.OUTPUT_BREAK));
                 NOCNOTBRCOIL.Add(Core.Programs.Ladders.LadUnitShape.Get(Common.Programs.Ladders.Enum_ILadUnitShape.DEFAULT));
@@ -129,11 +129,11 @@ namespace Draverio.View.Programs.Ladders
                 // The FBD palette looks up FbdUnitType with ladder unit-type enum values and mixes
                 // in the And and Or members. It also takes the ladder outline and shape entries,
                 // so it is not limited to FbdUnitType items.
-                FBDIO.Add(Core.Programs.FBDs.FbdUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.PROGRAM_CJMP));
+                FBDIO.Add(Core.Programs.FBDs.FbdUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.CJ_));
                 FBDIO.Add(Core.Programs.FBDs.FbdUnitType.And);
                 FBDIO.Add(Core.Programs.FBDs.FbdUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.PROGRAM_CCJMP));
-                FBDIO.Add(Core.Programs.FBDs.FbdUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.OUTPUT_SET));
-                FBDIO.Add(Core.Programs.FBDs.FbdUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.OUTPUT_RST));
+                FBDIO.Add(Core.Programs.FBDs.FbdUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.SET));
+                FBDIO.Add(Core.Programs.FBDs.FbdUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.RST));
                 FBDIO.Add(Core.Programs.Ladders.LadUnitOutline.Get(Common.Programs.Ladders.Enum_ILadUnitOutline.OUTPUT_ANGLE));
                 FBDIO.Add(Core.Programs.FBDs.FbdUnitType.Or);
                 FBDIO.Add(Core.Programs.Ladders.LadUnitShape.Get(Common.Programs.Ladders.Enum_ILadUnitShape.DEFAULT));
@@ -144,16 +144,16 @@ namespace Draverio.View.Programs.Ladders
             int STARTJMPIX = 2;
             {
                 STARTJMP.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.PROGRAM_START));
-                STARTJMP.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.PROGRAM_CALL));
+                STARTJMP.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.CALL));
                 STARTJMP.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.PROGRAM_SUBSTART));
-                STARTJMP.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.PROGRAM_SUBCALL));
-                STARTJMP.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.PROGRAM_LABEL));
-                STARTJMP.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.PROGRAM_JMP));
-                STARTJMP.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.PROGRAM_CJMP));
+                STARTJMP.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.CALLS));
+                STARTJMP.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.LBL));
+                STARTJMP.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.JMP));
+                STARTJMP.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.CJ_));
                 STARTJMP.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.PROGRAM_CCJMP));
-                STARTJMP.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.PROGRAM_RET));
-                STARTJMP.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.PROGRAM_END));
-                STARTJMP.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.PROGRAM_FUNC));
+                STARTJMP.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.RET));
+                STARTJMP.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.FEND));
+                STARTJMP.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.CALL_FUNC));
                 STARTJMP.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.PROGRAM_RT_DLL));
                 STARTJMP.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.PROGRAM_RT_COM));
                 STARTJMP.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.PROGRAM_RT_VIEW));
@@ -163,22 +163,22 @@ namespace Draverio.View.Programs.Ladders
             IList BOOL = new List<object>();
             int BOOLIX = 3;
             {
-                BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.BOOL_TSWITCH));
-                BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.BOOL_FSWITCH));
+                BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.LD));
+                BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.LDI));
                 BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.BOOL_NEG));
-                BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.BOOL_OTL));
-                BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.BOOL_PLS));
-                BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.BOOL_PLF));
-                BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.BOOL_OUT));
-                BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.BOOL_AND));
-                BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.BOOL_OR));
-                BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.BOOL_XOR));
+                BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.SET));
+                BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.PLS));
+                BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.PLF));
+                BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.OUT));
+                BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.BoolAnd));
+                BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.BoolOr));
+                BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.BoolXor));
                 BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.BOOL_NAND));
                 BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.BOOL_NOR));
-                BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.BOOL_NXOR));
+                BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.BoolXnor));
                 BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.BOOL_MINUS));
                 BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.BOOL_PLUS));
-                BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.BOOL_INV));
+                BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.INV));
                 BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.BOOL_BIT_ON));
                 BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.BOOL_BIT_OFF));
             }

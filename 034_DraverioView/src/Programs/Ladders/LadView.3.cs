@@ -267,7 +267,7 @@ namespace Draverio.View.Programs.Ladders
             {
                 return null;
             }
-            if (this.Lad.ProgType != Enum_ProgramType.PrgLadder)
+            if (this.Lad.ProgType != Enum_ProgramType.Lad)
             {
                 return null;
             }
@@ -280,17 +280,17 @@ namespace Draverio.View.Programs.Ladders
             }
             if (this.Lad.Select.E == Enum_ILadSelect.ILadUnit)
             {
-                return new LadScanItem(Enum_ILadScanItem.ILadUnit, this.Lad.Select.Net, this.Lad.Select.X, this.Lad.Select.Y, 0);
+                return new LadScanItem(Enum_ILadScanItem.Unit, this.Lad.Select.Net, this.Lad.Select.X, this.Lad.Select.Y, 0);
             }
             if (this.Lad.Select.E == Enum_ILadSelect.ILadCable)
             {
-                return new LadScanItem(Enum_ILadScanItem.ILadCable, this.Lad.Select.Net, this.Lad.Select.X, this.Lad.Select.Y, 0);
+                return new LadScanItem(Enum_ILadScanItem.Unit, this.Lad.Select.Net, this.Lad.Select.X, this.Lad.Select.Y, 0);
             }
             // A row selection gives a unit scan item at the same position. No row kind is used
             // here.
             if (this.Lad.Select.E == Enum_ILadSelect.ILadRow)
             {
-                return new LadScanItem(Enum_ILadScanItem.ILadUnit, this.Lad.Select.Net, this.Lad.Select.X, this.Lad.Select.Y, 0);
+                return new LadScanItem(Enum_ILadScanItem.Unit, this.Lad.Select.Net, this.Lad.Select.X, this.Lad.Select.Y, 0);
             }
             return null;
         }
@@ -305,22 +305,22 @@ namespace Draverio.View.Programs.Ladders
             {
                 return null;
             }
-            if (this.Lad.ProgType != Enum_ProgramType.PrgStl)
+            if (this.Lad.ProgType != Enum_ProgramType.Stl)
             {
                 return null;
             }
             // Units and rows both map to an STL row item.
             if (this.Lad.Select.E == Enum_ILadSelect.ILadUnit)
             {
-                return new StlScanItem(Enum_IStlScanItem.IStlRow, this.Lad.Select.Net.StlNet, this.Lad.Select.X, this.Lad.Select.Y);
+                return new StlScanItem(Enum_IStlScanItem.Unit, this.Lad.Select.Net.StlNet, this.Lad.Select.X, this.Lad.Select.Y);
             }
             if (this.Lad.Select.E == Enum_ILadSelect.ILadCable)
             {
-                return new StlScanItem(Enum_IStlScanItem.IStlCable, this.Lad.Select.Net.StlNet, this.Lad.Select.X, this.Lad.Select.Y);
+                return new StlScanItem(Enum_IStlScanItem.Unit, this.Lad.Select.Net.StlNet, this.Lad.Select.X, this.Lad.Select.Y);
             }
             if (this.Lad.Select.E == Enum_ILadSelect.ILadRow)
             {
-                return new StlScanItem(Enum_IStlScanItem.IStlRow, this.Lad.Select.Net.StlNet, this.Lad.Select.X, this.Lad.Select.Y);
+                return new StlScanItem(Enum_IStlScanItem.Unit, this.Lad.Select.Net.StlNet, this.Lad.Select.X, this.Lad.Select.Y);
             }
             return null;
         }
@@ -335,7 +335,7 @@ namespace Draverio.View.Programs.Ladders
             {
                 return null;
             }
-            if (this.Lad.ProgType != Enum_ProgramType.PrgFbd)
+            if (this.Lad.ProgType != Enum_ProgramType.Fbd)
             {
                 return null;
             }
@@ -351,22 +351,22 @@ namespace Draverio.View.Programs.Ladders
                     {
                         // The value's position is relative to its unit, so the two are added. For
                         // example, a unit at (3,2) with a value at (1,0) gives cell (4,2).
-                        return new FbdScanItem(Enum_IFbdScanItem.IFbdUnit, unit.Parent, unit.X + val.X, unit.Y + val.Y);
+                        return new FbdScanItem(Enum_IFbdScanItem.Unit, unit.Parent, unit.X + val.X, unit.Y + val.Y);
                     }
                 }
             }
             if (this.Lad.Select.E == Enum_ILadSelect.ILadUnit)
             {
-                return new FbdScanItem(Enum_IFbdScanItem.IFbdUnit, this.Lad.Select.Net.FbdNet, this.Lad.Select.X, this.Lad.Select.Y);
+                return new FbdScanItem(Enum_IFbdScanItem.Unit, this.Lad.Select.Net.FbdNet, this.Lad.Select.X, this.Lad.Select.Y);
             }
             if (this.Lad.Select.E == Enum_ILadSelect.ILadCable)
             {
-                return new FbdScanItem(Enum_IFbdScanItem.IFbdCable, this.Lad.Select.Net.FbdNet, this.Lad.Select.X, this.Lad.Select.Y);
+                return new FbdScanItem(Enum_IFbdScanItem.Unit, this.Lad.Select.Net.FbdNet, this.Lad.Select.X, this.Lad.Select.Y);
             }
             // A row selection gives an FBD unit item at the same position.
             if (this.Lad.Select.E == Enum_ILadSelect.ILadRow)
             {
-                return new FbdScanItem(Enum_IFbdScanItem.IFbdUnit, this.Lad.Select.Net.FbdNet, this.Lad.Select.X, this.Lad.Select.Y);
+                return new FbdScanItem(Enum_IFbdScanItem.Unit, this.Lad.Select.Net.FbdNet, this.Lad.Select.X, this.Lad.Select.Y);
             }
             return null;
         }
@@ -472,13 +472,13 @@ namespace Draverio.View.Programs.Ladders
             // The switch uses this view's program type, not the type of the network's parent.
             switch (this.Lad?.ProgType)
             {
-                case Enum_ProgramType.PrgLadder:
+                case Enum_ProgramType.Lad:
                     {
-                        var item = new LadScanItem(Enum_ILadScanItem.ILadUnit, net, nx, ny, 0);
+                        var item = new LadScanItem(Enum_ILadScanItem.Unit, net, nx, ny, 0);
                         // The last argument picks a point within the row. Two points of the row
                         // are measured, one with 0 and one with 2, so both can be brought into
                         // view.
-                        var item2 = new LadScanItem(Enum_ILadScanItem.ILadUnit, net, nx, ny, 2);
+                        var item2 = new LadScanItem(Enum_ILadScanItem.Unit, net, nx, ny, 2);
                         // Past the last row there is no full row to measure, so the second point
                         // falls back to 0.
                         if (ny >= net.Count)
@@ -505,18 +505,18 @@ namespace Draverio.View.Programs.Ladders
                     }
                     break;
 
-                case Enum_ProgramType.PrgStl:
+                case Enum_ProgramType.Stl:
                     {
-                        var item = new StlScanItem(Enum_IStlScanItem.IStlRow, net.StlNet, nx, ny);
+                        var item = new StlScanItem(Enum_IStlScanItem.Unit, net.StlNet, nx, ny);
                         var x = this.LadScanner.GetX(item);
                         var y = this.LadScanner.GetY(item);
                         this.UI_In.ScrollIntoView(x, y);
                     }
                     break;
 
-                case Enum_ProgramType.PrgFbd:
+                case Enum_ProgramType.Fbd:
                     {
-                        var item = new FbdScanItem(Enum_IFbdScanItem.IFbdUnit, net.FbdNet, nx, ny);
+                        var item = new FbdScanItem(Enum_IFbdScanItem.Unit, net.FbdNet, nx, ny);
                         var x = this.LadScanner.GetX(item);
                         var y = this.LadScanner.GetY(item);
                         this.UI_In.ScrollIntoView(x, y);
@@ -561,28 +561,28 @@ namespace Draverio.View.Programs.Ladders
             }
             switch (this.Lad?.ProgType)
             {
-                case Enum_ProgramType.PrgLadder:
+                case Enum_ProgramType.Lad:
                     {
                         // The argument 1 picks the point that is centred.
-                        var item = new LadScanItem(Enum_ILadScanItem.ILadUnit, net, nx, ny, 1);
+                        var item = new LadScanItem(Enum_ILadScanItem.Unit, net, nx, ny, 1);
                         var x = this.LadScanner.GetX(item);
                         var y = this.LadScanner.GetY(item);
                         this.UI_In.ScrollCenter(x, y);
                     }
                     break;
 
-                case Enum_ProgramType.PrgStl:
+                case Enum_ProgramType.Stl:
                     {
-                        var item = new StlScanItem(Enum_IStlScanItem.IStlRow, net.StlNet, nx, ny);
+                        var item = new StlScanItem(Enum_IStlScanItem.Unit, net.StlNet, nx, ny);
                         var x = this.LadScanner.GetX(item);
                         var y = this.LadScanner.GetY(item);
                         this.UI_In.ScrollCenter(x, y);
                     }
                     break;
 
-                case Enum_ProgramType.PrgFbd:
+                case Enum_ProgramType.Fbd:
                     {
-                        var item = new FbdScanItem(Enum_IFbdScanItem.IFbdUnit, net.FbdNet, nx, ny);
+                        var item = new FbdScanItem(Enum_IFbdScanItem.Unit, net.FbdNet, nx, ny);
                         var x = this.LadScanner.GetX(item);
                         var y = this.LadScanner.GetY(item);
                         this.UI_In.ScrollCenter(x, y);

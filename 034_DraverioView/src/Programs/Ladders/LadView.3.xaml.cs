@@ -338,7 +338,7 @@ namespace Draverio.View.Programs.Ladders
             }
             switch (net.Parent?.ProgType)
             {
-                case Enum_ProgramType.LAD:
+                case Enum_ProgramType.Lad:
                     if (unit.X + unit.Width - 1 < viewport.X0)
                     {
                         return true;
@@ -411,7 +411,7 @@ namespace Draverio.View.Programs.Ladders
             }
             switch (lad.ProgType)
             {
-                case Enum_ProgramType.LAD:
+                case Enum_ProgramType.Lad:
                     {
                         LadScanItem i = null;
                         UIElement hit = null;
@@ -440,7 +440,7 @@ namespace Draverio.View.Programs.Ladders
                                         if (viewport.Inside(net.ID, xx, yy, yy0))
                                         {
                                             //forward
-                                            i = new LadScanItem(Enum_ILadScanItem.UnitContent, lad);
+                                            i = new LadScanItem(Enum_ILadScanItem.Unit, lad);
                                             i.Net = net;
                                             i.X = xx;
                                             i.Y = yy;
@@ -535,7 +535,7 @@ namespace Draverio.View.Programs.Ladders
                                         if (viewport.Inside(net.ID, xx, yy, yy0))
                                         {
                                             //forward
-                                            i = new Draverio.View.Programs.FBDs.FbdScanItem(Enum_IFbdScanItem.UnitContent, lad.Fbd);
+                                            i = new Draverio.View.Programs.FBDs.FbdScanItem(Enum_IFbdScanItem.Unit, lad.Fbd);
                                             i.FbdNet = net.FbdNet;
                                             i.X = xx;
                                             i.Y = yy;

@@ -327,7 +327,7 @@ namespace Draverio.View.Programs.Ladders
 				IFbdScanItem val = GetSelectedFbdScanItem();
 				// Typing on an FBD value that has no route goes into the value box; everything
 				// else goes to the line input.
-				if(val != null && val.E == Enum_IFbdScanItem.Element && val.Val != null && !val.Val.HasRoute)
+				if(val != null && val.E == Enum_IFbdScanItem.Unit && val.Val != null && !val.Val.HasRoute)
 				{
 					UI_ValBox.IsInputing = true;
 					UI_ValBox.FbdVal = val.Val;
@@ -411,7 +411,7 @@ namespace Draverio.View.Programs.Ladders
 				// A line can only start from the vertical middle half of a cell, and only from its
 				// outer tenth on the left or right.
 				if(hit0 != null && hit0.VY >= 0.25 && hit0.VY <= 0.75)
-					if(hititem0 != null && hititem0.E == Enum_ILadScanItem.Element)
+					if(hititem0 != null && hititem0.E == Enum_ILadScanItem.Unit)
 					{
 						bool islefttarget = false;
 						bool isrighttarget = false;
@@ -482,7 +482,7 @@ namespace Draverio.View.Programs.Ladders
 					{
 						switch(hitfbditem0.E)
 						{
-						case Enum_IFbdScanItem.Element:
+						case Enum_IFbdScanItem.Unit:
 							IFbdUnit fu0 = null;
 							IFbdUnit fu1 = null;
 							IFbdUnit fu2 = null;
@@ -541,7 +541,7 @@ namespace Draverio.View.Programs.Ladders
 				if(MouseData is ILadDrawingLineObject)
 				{
 					ILadDrawingLineObject drawing = MouseData as ILadDrawingLineObject;
-					if(hititem0 != null && hititem0.E == Enum_ILadScanItem.Element && drawing.Lad != null && drawing.Net == hititem0.Net)
+					if(hititem0 != null && hititem0.E == Enum_ILadScanItem.Unit && drawing.Lad != null && drawing.Net == hititem0.Net)
 					{
 						// While drawing, the target snaps to the nearer side of the cell, and only
 						// within the net where the line started; anything else cancels the target.
@@ -556,7 +556,7 @@ namespace Draverio.View.Programs.Ladders
 							y = hititem0.Y;
 						}
 					}
-					if(hitfbditem0 != null && hitfbditem0.E == Enum_IFbdScanItem.Element && drawing.Fbd != null && drawing.FbdNet == hitfbditem0.FbdNet)
+					if(hitfbditem0 != null && hitfbditem0.E == Enum_IFbdScanItem.Unit && drawing.Fbd != null && drawing.FbdNet == hitfbditem0.FbdNet)
 					{
 						if(hit0.VX <= 0.5)
 						{

@@ -283,18 +283,18 @@ namespace Draverio.View.Programs.Ladders
                         else
                         {
                             List<IFbdUnitType> list = new List<IFbdUnitType>();
-                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.EQ));
-                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.EQ2));
-                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.NE));
-                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.NE2));
-                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.GT));
-                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.GT2));
-                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.GE));
-                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.GE2));
-                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.LT));
-                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.LT2));
-                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.LE));
-                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.LE2));
+                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.LDWEQ));
+                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.LDDEQ));
+                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.LDWNE));
+                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.LDDNE));
+                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.LDWG));
+                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.LDDG));
+                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.LDWGE));
+                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.LDDGE));
+                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.LDWL));
+                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.LDDL));
+                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.LDWLE));
+                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.LDDLE));
                             list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.NEAR));
                             list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.NEAR2));
                             list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.OUT));

@@ -47,7 +47,7 @@ namespace Draverio.View.Programs.Ladders
                     ILadScanItem ladItem = item.LadCore;
                     // Remark rows get no menu at all. Clearing ContextMenu stops the last menu
                     // from reappearing on them.
-                    if (ladItem.E == Enum_ILadScanItem.Remark) { ContextMenu = null; return; }
+                    if (ladItem.E == Enum_ILadScanItem.Comment) { ContextMenu = null; return; }
                     else if (symbolprepare != null) { ContextMenu = argtextmenu; }
                     else if (Lad?.Status == Enum_LadStatus.MonitorRun/*MC,且运行中*/) { ContextMenu = monitormenu; }
                     else { ContextMenu = editmenu; }
@@ -55,7 +55,7 @@ namespace Draverio.View.Programs.Ladders
                     // one row, at column 0, for the row menu.
                     switch (ladItem.E)
                     {
-                        case Enum_ILadScanItem.Cell:
+                        case Enum_ILadScanItem.Unit:
                             Lad.Select.Enter(ladItem.Net);
                             networkmenu.IsOpen = true;
                             break;
@@ -70,13 +70,13 @@ namespace Draverio.View.Programs.Ladders
                 else if (item.StlCore != null)
                 {
                     IStlScanItem stlItem = item.StlCore;
-                    if (stlItem.E == Enum_IStlScanItem.Remark) { ContextMenu = null; return; }
+                    if (stlItem.E == Enum_IStlScanItem.Comment) { ContextMenu = null; return; }
                     else if (symbolprepare != null) { ContextMenu = argtextmenu; }
                     else if (Lad?.Status == Enum_LadStatus.MonitorRun/*MC,且运行中*/) { ContextMenu = monitormenu; }
                     else { ContextMenu = editmenu; }
                     switch (stlItem.E)
                     {
-                        case Enum_IStlScanItem.Cell:
+                        case Enum_IStlScanItem.Unit:
                             Lad.Select.Enter(stlItem.StlNet.LadNet);
                             networkmenu.IsOpen = true;
                             break;
@@ -93,14 +93,14 @@ namespace Draverio.View.Programs.Ladders
                     IFbdScanItem fbdItem = item.FbdCore;
                     // For FBD, a pending FBD argument edit takes precedence over a pending symbol
                     // edit, which takes precedence over the monitor menu.
-                    if (fbdItem.E == Enum_IFbdScanItem.Remark) { ContextMenu = null; return; }
+                    if (fbdItem.E == Enum_IFbdScanItem.Comment) { ContextMenu = null; return; }
                     else if (fbdargprepare != null) { ContextMenu = fbdargmenu; }
                     else if (symbolprepare != null) { ContextMenu = argtextmenu; }
                     else if (Lad?.Status == Enum_LadStatus.MonitorRun/*MC,且运行中*/) { ContextMenu = monitormenu; }
                     else { ContextMenu = editmenu; }
                     switch (fbdItem.E)
                     {
-                        case Enum_IFbdScanItem.Cell:
+                        case Enum_IFbdScanItem.Unit:
                             Lad.Select.Enter(fbdItem.FbdNet.LadNet);
                             networkmenu.IsOpen = true;
                             break;
@@ -421,7 +421,7 @@ namespace Draverio.View.Programs.Ladders
                     if (N0 != null && N0.IsExpand)
                     {
                         #region LD
-                        if (lad.ProgType == Enum_ProgramType.LD)
+                        if (lad.ProgType == Enum_ProgramType.Lad)
                         {
                             for (int y = rep.Y0; y <= rep.Y1; y++)
                             {
@@ -455,7 +455,7 @@ namespace Draverio.View.Programs.Ladders
                     if (N0 != null && N0.IsExpand)
                     {
                         #region LD
-                        if (lad.ProgType == Enum_ProgramType.LD)
+                        if (lad.ProgType == Enum_ProgramType.Lad)
                         {
                             for (int y = rep.Y0; y < N0.Count; y++)
                             {
@@ -489,7 +489,7 @@ namespace Draverio.View.Programs.Ladders
                         if (net != null && net.IsExpand)
                         {
                             #region LD
-                            if (lad.ProgType == Enum_ProgramType.LD)
+                            if (lad.ProgType == Enum_ProgramType.Lad)
                             {
                                 foreach (ILadUnit u in net.GetAll())
                                 {
@@ -516,7 +516,7 @@ namespace Draverio.View.Programs.Ladders
                     if (N1 != null && N1.IsExpand)
                     {
                         #region LD
-                        if (lad.ProgType == Enum_ProgramType.LD)
+                        if (lad.ProgType == Enum_ProgramType.Lad)
                         {
                             for (int y = 0; y <= rep.Y1; y++)
                             {
@@ -671,7 +671,7 @@ namespace Draverio.View.Programs.Ladders
                     if (N0 != null && N0.IsExpand)
                     {
                         #region LD
-                        if (lad.ProgType == Enum_ProgramType.LD)
+                        if (lad.ProgType == Enum_ProgramType.Lad)
                         {
                             for (int y = rep.Y0; y <= rep.Y1; y++)
                             {
@@ -704,7 +704,7 @@ namespace Draverio.View.Programs.Ladders
                     if (N0 != null && N0.IsExpand)
                     {
                         #region LD
-                        if (lad.ProgType == Enum_ProgramType.LD)
+                        if (lad.ProgType == Enum_ProgramType.Lad)
                         {
                             for (int y = rep.Y0; y < N0.Count; y++)
                             {
@@ -739,7 +739,7 @@ namespace Draverio.View.Programs.Ladders
                         if (net != null && net.IsExpand)
                         {
                             #region LD
-                            if (lad.ProgType == Enum_ProgramType.LD)
+                            if (lad.ProgType == Enum_ProgramType.Lad)
                             {
                                 foreach (ILadUnit u in net.GetAll())
                                 {
@@ -768,7 +768,7 @@ namespace Draverio.View.Programs.Ladders
                     if (N1 != null && N1.IsExpand)
                     {
                         #region LD
-                        if (lad.ProgType == Enum_ProgramType.LD)
+                        if (lad.ProgType == Enum_ProgramType.Lad)
                         {
                             for (int y = 0; y <= rep.Y1; y++)
                             {

@@ -168,7 +168,7 @@ namespace Draverio.View.Programs.Ladders
                         break;
 
                     // IL
-                    case Enum_ProgramType.IL:
+                    case Enum_ProgramType.Stl:
                         if (this.UI_ValBox.IsMonitor)
                         {
                             break;

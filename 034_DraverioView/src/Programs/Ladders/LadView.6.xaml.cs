@@ -152,7 +152,7 @@ namespace Draverio.View.Programs.Ladders
                                     {
                                         // The value index passed here is val.ID + 1, so value ID 0
                                         // is looked up as item 1.
-                                        StlScanItem si0 = new StlScanItem(Enum_IStlScanItem.Val, net.StlNet, val.ID + 1, unit.StlUnit.ID);
+                                        StlScanItem si0 = new StlScanItem(Enum_IStlScanItem.Unit, net.StlNet, val.ID + 1, unit.StlUnit.ID);
                                         int x = this.LadScanner.GetX(si0);
                                         int y = this.LadScanner.GetY(si0);
                                         UIElement uin = this.UI_In[x, y];
@@ -172,7 +172,7 @@ namespace Draverio.View.Programs.Ladders
                                             // cell is refreshed, and it is told whether or not a
                                             // grid cell exists.
                                             fbdflowviewer.NoticeChange(net.FbdNet, fu.X + fv.X, fu.Y + fv.Y);
-                                            FbdScanItem si = new FbdScanItem(Enum_IFbdScanItem.Val, net.FbdNet, fu.X + fv.X, fu.Y + fv.Y);
+                                            FbdScanItem si = new FbdScanItem(Enum_IFbdScanItem.Unit, net.FbdNet, fu.X + fv.X, fu.Y + fv.Y);
                                             int x = this.LadScanner.GetX(si);
                                             int y = this.LadScanner.GetY(si);
                                             UIElement uin = this.UI_In[x, y];

@@ -204,11 +204,11 @@ namespace Draverio.View.Programs.Ladders
                                 {
                                     // Header rows keep the selection's current column, while table
                                     // body rows always enter at column 0.
-                                    case Enum_ILadScanItem.Header:
+                                    case Enum_ILadScanItem.Unit:
                                         Lad?.Select?.Enter(lad_item.Net, Lad.Select.X, lad_item.Y);
                                         qis = true;
                                         break;
-                                    case Enum_ILadScanItem.TableBody:
+                                    case Enum_ILadScanItem.Table:
                                         // Table body rows with a negative Y are passed over and
                                         // the search continues.
                                         if (lad_item.Y < 0) { break; }
@@ -220,11 +220,11 @@ namespace Draverio.View.Programs.Ladders
                             case IStlScanItem stl_item:
                                 switch (stl_item.E)
                                 {
-                                    case Enum_IStlScanItem.Header:
+                                    case Enum_IStlScanItem.Unit:
                                         Lad?.Select?.Enter(stl_item.StlNet.LadNet, Lad.Select.X, stl_item.Y);
                                         qis = true;
                                         break;
-                                    case Enum_IStlScanItem.TableBody:
+                                    case Enum_IStlScanItem.Table:
                                         if (stl_item.Y < 0) { break; }
                                         Lad?.Select?.TableEnter(stl_item.StlNet.LadNet, 0, stl_item.Y);
                                         qis = true;
@@ -234,11 +234,11 @@ namespace Draverio.View.Programs.Ladders
                             case IFbdScanItem fbd_item:
                                 switch (fbd_item.E)
                                 {
-                                    case Enum_IFbdScanItem.Header:
+                                    case Enum_IFbdScanItem.Unit:
                                         Lad?.Select?.Enter(fbd_item.FbdNet.LadNet, Lad.Select.X, fbd_item.Y);
                                         qis = true;
                                         break;
-                                    case Enum_IFbdScanItem.TableBody:
+                                    case Enum_IFbdScanItem.Table:
                                         if (fbd_item.Y < 0) { break; }
                                         Lad?.Select?.TableEnter(fbd_item.FbdNet.LadNet, 0, fbd_item.Y);
                                         qis = true;

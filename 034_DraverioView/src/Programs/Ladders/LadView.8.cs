@@ -56,7 +56,7 @@ namespace Draverio.View.Programs.Ladders
             if (MouseData is ILadDraggingObject)
             {
                 ILadDraggingObject d = (ILadDraggingObject)MouseData;
-                if (hititem0 != null && hititem0.E == Enum_ILadScanItem.LadNet)
+                if (hititem0 != null && hititem0.E == Enum_ILadScanItem.Unit)
                 {
                     d.Net = hititem0.Net;
                     d.X = hititem0.X;
@@ -71,7 +71,7 @@ namespace Draverio.View.Programs.Ladders
             if (MouseData is IStlDraggingObject)
             {
                 IStlDraggingObject d = (IStlDraggingObject)MouseData;
-                if (hitstlitem0 != null && hitstlitem0.E == Enum_IStlScanItem.StlNet)
+                if (hitstlitem0 != null && hitstlitem0.E == Enum_IStlScanItem.Unit)
                 {
                     d.Net = hitstlitem0.StlNet;
                     d.X = hitstlitem0.X;
@@ -86,7 +86,7 @@ namespace Draverio.View.Programs.Ladders
             if (MouseData is IFbdDraggingObject)
             {
                 IFbdDraggingObject d = (IFbdDraggingObject)MouseData;
-                if (hitfbditem0 != null && hitfbditem0.E == Enum_IFbdScanItem.FbdNet)
+                if (hitfbditem0 != null && hitfbditem0.E == Enum_IFbdScanItem.Unit)
                 {
                     d.Net = hitfbditem0.FbdNet;
                     d.X = hitfbditem0.X;
@@ -106,7 +106,7 @@ namespace Draverio.View.Programs.Ladders
                     // A value can only become a drop target while the program is in Editing status
                     // and the pointer is over a ladder network body. The first value hit test is
                     // used first, with the second as a fallback.
-                    ILadVal lastval = (Lad.Status == Enum_LadStatus.Editing && hititem0.E == Enum_ILadScanItem.LadNet ? ladscan_hittest?.Val ?? ladscan_hittest2?.Val : null);
+                    ILadVal lastval = (Lad.Status == Enum_LadStatus.Editing && hititem0.E == Enum_ILadScanItem.Unit ? ladscan_hittest?.Val ?? ladscan_hittest2?.Val : null);
                     // A value without a parent leaves DropTarget null. OnDrop needs both
                     // DropTarget and DropNet, so the drop then changes nothing even though DropNet
                     // is set.
@@ -130,7 +130,7 @@ namespace Draverio.View.Programs.Ladders
                 {
                     // In statement list, the target is the value at index VI of the hit unit. XI
                     // and YI are zeroed because only ladder hits carry inner cell indices here.
-                    ILadVal lastval = (Lad.Status == Enum_LadStatus.Editing && hitstlitem0.E == Enum_IStlScanItem.StlNet && hitstlitem0.Unit != null ? hitstlitem0.Unit[hitstlitem0.VI] : null);
+                    ILadVal lastval = (Lad.Status == Enum_LadStatus.Editing && hitstlitem0.E == Enum_IStlScanItem.Unit && hitstlitem0.Unit != null ? hitstlitem0.Unit[hitstlitem0.VI] : null);
                     d.DropTarget = lastval;
                     d.DropNet = hitstlitem0.StlNet.LadNet;
                     d.X = hitstlitem0.X;

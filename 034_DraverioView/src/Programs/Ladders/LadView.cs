@@ -372,7 +372,7 @@ namespace Draverio.View.Programs.Ladders
                     {
                         int n = Lad.LastViewport.N0;
                         var net = Lad[n];
-                        var item = new LadScanItem(Enum_ILadScanItem.Start, net, Lad.LastViewport.X0, Lad.LastViewport.Y0, 0);
+                        var item = new LadScanItem(Enum_ILadScanItem.Unit, net, Lad.LastViewport.X0, Lad.LastViewport.Y0, 0);
                         var x = LadScanner.GetX(item);
                         var y = LadScanner.GetY(item);
                         // Scanner coordinates are clamped to 0..XCount-1 and 0..YCount-1. With

@@ -473,15 +473,15 @@ namespace Draverio.View.Programs.Ladders
             {
                 this.Cursor = Cursors.IBeam;
             }
-            else if (ladViewItem?.LadScan != null && (ladViewItem.LadScan.E == Enum_ILadScanItem.HitComment || ladViewItem.LadScan.E == Enum_ILadScanItem.HitCode))
+            else if (ladViewItem?.LadScan != null && (ladViewItem.LadScan.E == Enum_ILadScanItem.Comment || ladViewItem.LadScan.E == Enum_ILadScanItem.HitCode))
             {
                 this.Cursor = Cursors.IBeam;
             }
-            else if (ladViewItem?.StlScan != null && (ladViewItem.StlScan.E == Enum_IStlScanItem.HitComment || ladViewItem.StlScan.E == Enum_IStlScanItem.HitCode))
+            else if (ladViewItem?.StlScan != null && (ladViewItem.StlScan.E == Enum_IStlScanItem.Comment || ladViewItem.StlScan.E == Enum_IStlScanItem.HitCode))
             {
                 this.Cursor = Cursors.IBeam;
             }
-            else if (ladViewItem?.FbdScan != null && (ladViewItem.FbdScan.E == Enum_IFbdScanItem.HitComment || ladViewItem.FbdScan.E == Enum_IFbdScanItem.HitCode))
+            else if (ladViewItem?.FbdScan != null && (ladViewItem.FbdScan.E == Enum_IFbdScanItem.Comment || ladViewItem.FbdScan.E == Enum_IFbdScanItem.HitCode))
             {
                 this.Cursor = Cursors.IBeam;
             }

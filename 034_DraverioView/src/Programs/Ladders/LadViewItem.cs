@@ -938,7 +938,7 @@ namespace Draverio.View.Programs.Ladders
                 // DataContext, the last matching block sets the tooltip.
                 if (stlScan is not null)
                 {
-                    if (stlScan.E == Enum_IStlScanItem.StlCode)
+                    if (stlScan.E == Enum_IStlScanItem.Unit)
                     {
                         // Column 0 of an STL row holds the instruction name, so value columns
                         // start at 1 and map to value index X - 1.
@@ -1035,7 +1035,7 @@ namespace Draverio.View.Programs.Ladders
                 }
                 else if (stlScan is not null && !IsOut)
                 {
-                    if (stlScan.E == Enum_IStlScanItem.StlCode ||
+                    if (stlScan.E == Enum_IStlScanItem.Unit ||
                         stlScan.E == Enum_IStlScanItem.Comment ||
                         stlScan.E == Enum_IStlScanItem.InvalidNetwork)
                         singleSelected = ladSelect.IsSelected(stlNet.LadNet, stlScan.X, stlScan.Y);
@@ -1925,20 +1925,20 @@ namespace Draverio.View.Programs.Ladders
                 {
                     // Program (Nothing) and network title rows get a coloured band with left and
                     // right borders.
-                    if (ladScan is not null && ladScan.E == Enum_ILadScanItem.Nothing ||
-                        (ladScan is not null && ladScan.E == Enum_ILadScanItem.Network ||
-                        stlScan is not null && stlScan.E == Enum_IStlScanItem.Nothing ||
-                        stlScan is not null && stlScan.E == Enum_IStlScanItem.Network ||
-                        fbdScan is not null && fbdScan.E == Enum_IFbdScanItem.Nothing ||
-                        fbdScan is not null && fbdScan.E == Enum_IFbdScanItem.Network))
+                    if (ladScan is not null && ladScan.E == Enum_ILadScanItem.ProgramTitle ||
+                        (ladScan is not null && ladScan.E == Enum_ILadScanItem.NetworkTitle ||
+                        stlScan is not null && stlScan.E == Enum_IStlScanItem.ProgramTitle ||
+                        stlScan is not null && stlScan.E == Enum_IStlScanItem.NetworkTitle ||
+                        fbdScan is not null && fbdScan.E == Enum_IFbdScanItem.ProgramTitle ||
+                        fbdScan is not null && fbdScan.E == Enum_IFbdScanItem.NetworkTitle))
                     {
                         Brush bgBrush = Brush_ProgramTitle;
                         Pen borderBrush = Pen_TitleBorder;
-                        if (ladScan is not null && ladScan.E == Enum_ILadScanItem.Network)
+                        if (ladScan is not null && ladScan.E == Enum_ILadScanItem.NetworkTitle)
                             bgBrush = Brush_NetworkTitle;
-                        if (stlScan is not null && stlScan.E == Enum_IStlScanItem.Network)
+                        if (stlScan is not null && stlScan.E == Enum_IStlScanItem.NetworkTitle)
                             bgBrush = Brush_NetworkTitle;
-                        if (fbdScan is not null && fbdScan.E == Enum_IFbdScanItem.Network)
+                        if (fbdScan is not null && fbdScan.E == Enum_IFbdScanItem.NetworkTitle)
                             bgBrush = Brush_NetworkTitle;
 
                         ctx.DrawRectangle(bgBrush, null,
@@ -2032,7 +2032,7 @@ namespace Draverio.View.Programs.Ladders
                 {
                     switch (ladScan.E)
                     {
-                        case Enum_ILadScanItem.Nothing:
+                        case Enum_ILadScanItem.ProgramTitle:
                             if (IsOut)
                             {
                                 testTexts = lad?.Comment;
@@ -2042,7 +2042,7 @@ namespace Draverio.View.Programs.Ladders
                                 point = new Point(Draverio.Core.Programs.Ladders.Lad.TitleMargin, 1);
                             }
                             break;
-                        case Enum_ILadScanItem.Network:
+                        case Enum_ILadScanItem.NetworkTitle:
                             if (IsOut)
                             {
                                 if (ladNet is not null && ladNet.CommentLines.Count > 0)
@@ -2100,7 +2100,7 @@ namespace Draverio.View.Programs.Ladders
                                 // program type of the network.
                                 testTexts = ladNet.LogicError.ToString();
                             }
-                            else if (ladNet?.ProgType == Enum_ProgramType.LAD)
+                            else if (ladNet?.ProgType == Enum_ProgramType.Lad)
                             {
                                 testTexts = Draverio.Common.Properties.Resources.Message_ProgramTypeIsLad;
                             }
@@ -2123,7 +2123,7 @@ namespace Draverio.View.Programs.Ladders
                 {
                     switch (stlScan.E)
                     {
-                        case Enum_IStlScanItem.Nothing:
+                        case Enum_IStlScanItem.ProgramTitle:
                             if (IsOut)
                             {
                                 testTexts = stl?.Lad?.Comment;
@@ -2132,7 +2132,7 @@ namespace Draverio.View.Programs.Ladders
                                 point = new Point(Draverio.Core.Programs.Ladders.Lad.TitleMargin, 1);
                             }
                             break;
-                        case Enum_IStlScanItem.Network:
+                        case Enum_IStlScanItem.NetworkTitle:
                             if (IsOut)
                             {
                                 if (stlNet?.LadNet is not null && stlNet.LadNet.CommentLines.Count > 0)
@@ -2152,7 +2152,7 @@ namespace Draverio.View.Programs.Ladders
                                     drawMaxLine = 1;
                             }
                             break;
-                        case Enum_IStlScanItem.StlCode:
+                        case Enum_IStlScanItem.Unit:
                             if (!IsOut)
                             {
                                 testTextAlignment = TextAlignment.Left;
@@ -2186,7 +2186,7 @@ namespace Draverio.View.Programs.Ladders
                             {
                                 testTexts = stlNet.LadNet.LogicError.ToString();
                             }
-                            else if (stlNet?.LadNet?.ProgType == Enum_ProgramType.LAD)
+                            else if (stlNet?.LadNet?.ProgType == Enum_ProgramType.Lad)
                             {
                                 testTexts = Draverio.Common.Properties.Resources.Message_ProgramTypeIsLad;
                             }
@@ -2209,7 +2209,7 @@ namespace Draverio.View.Programs.Ladders
                 {
                     switch (fbdScan.E)
                     {
-                        case Enum_IFbdScanItem.Nothing:
+                        case Enum_IFbdScanItem.ProgramTitle:
                             if (IsOut)
                             {
                                 testTexts = fbd?.Lad?.Comment;
@@ -2219,7 +2219,7 @@ namespace Draverio.View.Programs.Ladders
                                 point = new Point(Draverio.Core.Programs.Ladders.Lad.TitleMargin, 1);
                             }
                             break;
-                        case Enum_IFbdScanItem.Network:
+                        case Enum_IFbdScanItem.NetworkTitle:
                             if (IsOut)
                             {
                                 if (fbdNet?.LadNet is not null && fbdNet.LadNet.CommentLines.Count > 0)
@@ -2268,7 +2268,7 @@ namespace Draverio.View.Programs.Ladders
                             {
                                 testTexts = fbdNet.LadNet.LogicError.ToString();
                             }
-                            else if (fbdNet?.LadNet?.ProgType == Enum_ProgramType.LAD)
+                            else if (fbdNet?.LadNet?.ProgType == Enum_ProgramType.Lad)
                             {
                                 testTexts = Draverio.Common.Properties.Resources.Message_ProgramTypeIsLad;
                             }
@@ -2296,8 +2296,8 @@ namespace Draverio.View.Programs.Ladders
                 {
                     switch (ladScan.E)
                     {
-                        case Enum_ILadScanItem.Nothing:
-                        case Enum_ILadScanItem.Network:
+                        case Enum_ILadScanItem.ProgramTitle:
+                        case Enum_ILadScanItem.NetworkTitle:
                             if (IsOut)
                             {
                                 drawFont = App.FS[Enum_FontUsage.Base_EditorTitle, Enum_FontStatus.Normal];
@@ -2428,14 +2428,14 @@ namespace Draverio.View.Programs.Ladders
                 {
                     switch (stlScan.E)
                     {
-                        case Enum_IStlScanItem.Nothing:
-                        case Enum_IStlScanItem.Network:
+                        case Enum_IStlScanItem.ProgramTitle:
+                        case Enum_IStlScanItem.NetworkTitle:
                             if (IsOut)
                             {
                                 drawFont = App.FS[Enum_FontUsage.Base_EditorTitle, Enum_FontStatus.Normal];
                             }
                             break;
-                        case Enum_IStlScanItem.StlCode:
+                        case Enum_IStlScanItem.Unit:
                             if (stlNet?.LadNet is not null && !stlNet.LadNet.IsUsed)
                             {
                                 drawFont = App.FS[Enum_FontUsage.Base_EditorBoxInst, Enum_FontStatus.EditorNotUsed];
@@ -2478,7 +2478,7 @@ namespace Draverio.View.Programs.Ladders
 
                         switch (stlScan.E)
                         {
-                            case Enum_IStlScanItem.StlCode:
+                            case Enum_IStlScanItem.Unit:
                                 drawFs *= _g_Scale;
                                 // The STL instruction name in column 0 is drawn heavy.
                                 if (stlScan.X == 0)
@@ -2506,8 +2506,8 @@ namespace Draverio.View.Programs.Ladders
                 {
                     switch (fbdScan.E)
                     {
-                        case Enum_IFbdScanItem.Nothing:
-                        case Enum_IFbdScanItem.Network:
+                        case Enum_IFbdScanItem.ProgramTitle:
+                        case Enum_IFbdScanItem.NetworkTitle:
                             if (IsOut)
                             {
                                 drawFont = App.FS[Enum_FontUsage.Base_EditorTitle, Enum_FontStatus.Normal];
@@ -3307,15 +3307,15 @@ namespace Draverio.View.Programs.Ladders
             {
                 Dispatcher.Invoke(() =>
                 {
-                    if (LadScan?.E == Enum_ILadScanItem.Nothing && IsOut)
+                    if (LadScan?.E == Enum_ILadScanItem.ProgramTitle && IsOut)
                     {
                         Update();
                     }
-                    if (StlScan?.E == Enum_IStlScanItem.Nothing && IsOut)
+                    if (StlScan?.E == Enum_IStlScanItem.ProgramTitle && IsOut)
                     {
                         Update();
                     }
-                    if (FbdScan?.E == Enum_IFbdScanItem.Nothing && IsOut)
+                    if (FbdScan?.E == Enum_IFbdScanItem.ProgramTitle && IsOut)
                     {
                         Update();
                     }
@@ -3347,15 +3347,15 @@ namespace Draverio.View.Programs.Ladders
             {
                 Dispatcher.Invoke(() =>
                 {
-                    if (LadScan?.E == Enum_ILadScanItem.Network && IsOut)
+                    if (LadScan?.E == Enum_ILadScanItem.NetworkTitle && IsOut)
                     {
                         Update();
                     }
-                    if (StlScan?.E == Enum_IStlScanItem.Network && IsOut)
+                    if (StlScan?.E == Enum_IStlScanItem.NetworkTitle && IsOut)
                     {
                         Update();
                     }
-                    if (FbdScan?.E == Enum_IFbdScanItem.Network && IsOut)
+                    if (FbdScan?.E == Enum_IFbdScanItem.NetworkTitle && IsOut)
                     {
                         Update();
                     }

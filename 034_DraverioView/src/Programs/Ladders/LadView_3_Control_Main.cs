@@ -177,19 +177,19 @@ namespace Draverio.View.Programs.Ladders
                         {
                             switch (hititem0.E)
                             {
-                                case Enum_ILadScanItem.LadTitle:
-                                case Enum_ILadScanItem.LadNetTitle:
+                                case Enum_ILadScanItem.ProgramTitle:
+                                case Enum_ILadScanItem.NetworkTitle:
                                 {
                                     // Ladder titles are editable only in Edit status. DataContext
                                     // picks the program or the net as the title source.
                                     if (Lad.Status == Enum_LadStatus.Edit)
                                     {
-                                        if (hititem0.E == Enum_ILadScanItem.LadTitle)
+                                        if (hititem0.E == Enum_ILadScanItem.ProgramTitle)
                                         {
                                             UI_TitleBox.DataContext = hititem0.Lad;
                                         }
 
-                                        if (hititem0.E == Enum_ILadScanItem.LadNetTitle)
+                                        if (hititem0.E == Enum_ILadScanItem.NetworkTitle)
                                         {
                                             UI_TitleBox.DataContext = hititem0.Net;
                                         }
@@ -198,7 +198,7 @@ namespace Draverio.View.Programs.Ladders
                                     }
                                 }
                                     break;
-                                case Enum_ILadScanItem.NetContent:
+                                case Enum_ILadScanItem.Unit:
                                 case Enum_ILadScanItem.NetOutputContent:
                                 {
                                     // Cell editing is allowed in Edit status, or in Monitor status
@@ -219,7 +219,7 @@ namespace Draverio.View.Programs.Ladders
                                             CaptureMouse();
                                             break;
                                         }
-                                        if (e.ClickCount >= 2 && hititem0.E == Enum_ILadScanItem.NetContent)
+                                        if (e.ClickCount >= 2 && hititem0.E == Enum_ILadScanItem.Unit)
                                             {
                                                 var v = ladscan_hittest;
                                                 // Double-click opens an editor only when there is no
@@ -269,7 +269,7 @@ namespace Draverio.View.Programs.Ladders
                                         // below.
                                         if (!MC.GS.CanEditWhileMonitor || !MC.GS.MouseLeftEditWhileMonitor)
                                         {
-                                            if (hititem0.E == Enum_ILadScanItem.NetContent && (ladscan_hittest?.E == Enum_LadScanHitTest.Value
+                                            if (hititem0.E == Enum_ILadScanItem.Unit && (ladscan_hittest?.E == Enum_LadScanHitTest.Value
                                                                                               || ladscan_hittest2?.E == Enum_LadScanHitTest.Value))
                                             {
                                                 var val = ladscan_hittest?.Val ?? ladscan_hittest2?.Val;
@@ -301,7 +301,7 @@ namespace Draverio.View.Programs.Ladders
                                     // opens value modification. It comes after the BOOL handling,
                                     // so a BOOL value hit never gets here.
                                     if (Lad.Status == Enum_LadStatus.Monitor
-                                        && e.ClickCount >= 2 && hititem0.E == Enum_ILadScanItem.NetContent && hititem0.Unit is { Count: > 0})
+                                        && e.ClickCount >= 2 && hititem0.E == Enum_ILadScanItem.Unit && hititem0.Unit is { Count: > 0})
                                     {
                                         MC.ModifyValue(hititem0.Unit);
                                         break;
@@ -309,7 +309,7 @@ namespace Draverio.View.Programs.Ladders
 
                                     // A hit on the unit's extra area opens the Ex editor in any
                                     // status.
-                                    if (hititem0.E == Enum_ILadScanItem.NetContent && ladscan_hittest?.E == Enum_LadScanHitTest.UnitExtra)
+                                    if (hititem0.E == Enum_ILadScanItem.Unit && ladscan_hittest?.E == Enum_LadScanHitTest.UnitExtra)
                                     {
                                         MC.ModifyEx(hititem0.Unit);
                                         break;
@@ -318,7 +318,7 @@ namespace Draverio.View.Programs.Ladders
 
                                     // Any status except None lets a press on an operand open a
                                     // value editor.
-                                    if (Lad.Status != Enum_LadStatus.None && hititem0.E == Enum_ILadScanItem.NetContent)
+                                    if (Lad.Status != Enum_LadStatus.None && hititem0.E == Enum_ILadScanItem.Unit)
                                     {
                                         if (ladscan_hittest?.E == Enum_LadScanHitTest.Value
                                             || ladscan_hittest2?.E == Enum_LadScanHitTest.Value)
@@ -413,7 +413,7 @@ namespace Draverio.View.Programs.Ladders
                                     CaptureMouse();
                                 }
                                     break;
-                                case Enum_ILadScanItem.NetTable:
+                                case Enum_ILadScanItem.Table:
                                 {
                                     if (istablehitleftside)
                                     {
@@ -484,17 +484,17 @@ namespace Draverio.View.Programs.Ladders
                         {
                             switch (hitstlitem0.E)
                             {
-                                case Enum_IStlScanItem.LadTitle:
-                                case Enum_IStlScanItem.LadNetTitle:
+                                case Enum_IStlScanItem.ProgramTitle:
+                                case Enum_IStlScanItem.NetworkTitle:
                                 {
                                     // There is no status check here, so STL titles open the title
                                     // box in any status.
-                                    if (hitstlitem0.E == Enum_IStlScanItem.LadTitle)
+                                    if (hitstlitem0.E == Enum_IStlScanItem.ProgramTitle)
                                     {
                                         UI_TitleBox.DataContext = hitstlitem0.Stl.Lad;
                                     }
 
-                                    if (hitstlitem0.E == Enum_IStlScanItem.LadNetTitle)
+                                    if (hitstlitem0.E == Enum_IStlScanItem.NetworkTitle)
                                     {
                                         UI_TitleBox.DataContext = hitstlitem0.StlNet.LadNet;
                                     }
@@ -502,13 +502,13 @@ namespace Draverio.View.Programs.Ladders
                                     IsTitleBoxOpened = true;
                                 }
                                     break;
-                                case Enum_IStlScanItem.StlComLine:
+                                case Enum_IStlScanItem.Unit:
                                 case Enum_IStlScanItem.StlUeiLine:
                                 {
                                     // Double-click on a command line away from any operand (VI <
                                     // 0) opens the line text box.
                                     if (e.ClickCount >= 2
-                                        && hitstlitem0.E == Enum_IStlScanItem.StlComLine && hitstlitem0.VI < 0)
+                                        && hitstlitem0.E == Enum_IStlScanItem.Unit && hitstlitem0.VI < 0)
                                     {
                                         IsLineOpened = true;
                                         break;
@@ -518,7 +518,7 @@ namespace Draverio.View.Programs.Ladders
                                     // operand. In Edit status that opens the Ex editor of the
                                     // ladder unit, except for ED commands.
                                     if (Lad.Status == Enum_LadStatus.Edit
-                                        && hitstlitem0.E == Enum_IStlScanItem.StlComLine && hitstlitem0.Unit != null
+                                        && hitstlitem0.E == Enum_IStlScanItem.Unit && hitstlitem0.Unit != null
                                         && hitstlitem0.VI >= hitstlitem0.Unit.Count
                                         && hitstlitem0.Unit.Type.E != Enum_IStlComType.ED)
                                     {
@@ -529,7 +529,7 @@ namespace Draverio.View.Programs.Ladders
                                     // VI >= 0 picks an operand of the STL command, which opens a
                                     // value editor as in ladder view.
                                     if (Lad.Status != Enum_LadStatus.None
-                                        && hitstlitem0.E == Enum_IStlScanItem.StlComLine
+                                        && hitstlitem0.E == Enum_IStlScanItem.Unit
                                         && hitstlitem0.Unit != null && hitstlitem0.VI >= 0)
                                     {
                                         var val = hitstlitem0.Unit[hitstlitem0.VI];
@@ -580,7 +580,7 @@ namespace Draverio.View.Programs.Ladders
                                     CaptureMouse();
                                     break;
                                 }
-                                case Enum_IStlScanItem.StlTable:
+                                case Enum_IStlScanItem.Table:
                                 {
                                     if (istablehitleftside)
                                     {
@@ -637,16 +637,16 @@ namespace Draverio.View.Programs.Ladders
                         {
                             switch (hitfbditem0.E)
                             {
-                                case Enum_IFbdScanItem.LadTitle:
-                                case Enum_IFbdScanItem.LadNetTitle:
+                                case Enum_IFbdScanItem.ProgramTitle:
+                                case Enum_IFbdScanItem.NetworkTitle:
                                 {
                                     // FBD titles also open without a status check.
-                                    if (hitfbditem0.E == Enum_IFbdScanItem.LadTitle)
+                                    if (hitfbditem0.E == Enum_IFbdScanItem.ProgramTitle)
                                     {
                                         UI_TitleBox.DataContext = hitfbditem0.Fbd.Lad;
                                     }
 
-                                    if (hitfbditem0.E == Enum_IFbdScanItem.LadNetTitle)
+                                    if (hitfbditem0.E == Enum_IFbdScanItem.NetworkTitle)
                                     {
                                         UI_TitleBox.DataContext = hitfbditem0.FbdNet.LadNet;
                                     }
@@ -793,7 +793,7 @@ namespace Draverio.View.Programs.Ladders
                                     CaptureMouse();
                                     break;
                                 }
-                                case Enum_IFbdScanItem.NetTable:
+                                case Enum_IFbdScanItem.Table:
                                 {
                                     #region 表格
 
@@ -860,12 +860,12 @@ namespace Draverio.View.Programs.Ladders
                         symbolprepare = null;
                         if (hititem0 != null)
                         {
-                            if (hititem0.E == Enum_ILadScanItem.NetContent)
+                            if (hititem0.E == Enum_ILadScanItem.Unit)
                             {
                                 // Only operand hits on a right press store a value, which later
                                 // selects the argument text menu.
                                 if (Lad.Status != Enum_LadStatus.None
-                                    && hititem0.E == Enum_ILadScanItem.NetContent)
+                                    && hititem0.E == Enum_ILadScanItem.Unit)
                                 {
                                     if (ladscan_hittest?.E == Enum_LadScanHitTest.Value
                                         || ladscan_hittest2?.E == Enum_LadScanHitTest.Value)
@@ -880,7 +880,7 @@ namespace Draverio.View.Programs.Ladders
                         {
                             // A right press on an STL operand stores it for the argument text
                             // menu; presses away from operands (VI < 0) leave it null.
-                            if (hitstlitem0.E == Enum_IStlScanItem.StlComLine && hitstlitem0.E == Enum_IStlScanItem.StlComLine && hitstlitem0.Unit != null && hitstlitem0.VI >= 0)
+                            if (hitstlitem0.E == Enum_IStlScanItem.Unit && hitstlitem0.E == Enum_IStlScanItem.Unit && hitstlitem0.Unit != null && hitstlitem0.VI >= 0)
                             {
                                 var val = hitstlitem0.Unit[hitstlitem0.VI];
                                 symbolprepare = val;

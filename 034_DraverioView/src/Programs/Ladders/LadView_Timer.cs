@@ -123,17 +123,17 @@ namespace Draverio.View.Programs.Ladders
 					switch (ctx?.ProgType)
 					{
 						case Enum_ProgramType.Ladder:
-							item_Lad = new LadScanItem(Enum_ILadScanItem.Title__Lad, ctx);
+							item_Lad = new LadScanItem(Enum_ILadScanItem.ProgramTitle, ctx);
 							x = LadScanner.GetX(item_Lad);
 							y = LadScanner.GetY(item_Lad);
 							break;
-						case Enum_ProgramType.StList:
-							item_Stl = new Draverio.View.Programs.STLs.StlScanItem(Draverio.Common.Programs.STLs.Enum_IStlScanItem.Title__Stl, ctx.Stl);
+						case Enum_ProgramType.Stl:
+							item_Stl = new Draverio.View.Programs.STLs.StlScanItem(Draverio.Common.Programs.STLs.Enum_IStlScanItem.ProgramTitle, ctx.Stl);
 							x = LadScanner.GetX(item_Stl);
 							y = LadScanner.GetY(item_Stl);
 							break;
 						case Enum_ProgramType.FBD:
-							item_Fbd = new Draverio.View.Programs.FBDs.FbdScanItem(Enum_IFbdScanItem.Title__Fbd, ctx.Fbd);
+							item_Fbd = new Draverio.View.Programs.FBDs.FbdScanItem(Enum_IFbdScanItem.ProgramTitle, ctx.Fbd);
 							x = LadScanner.GetX(item_Fbd);
 							y = LadScanner.GetY(item_Fbd);
 							break;
@@ -146,17 +146,17 @@ namespace Draverio.View.Programs.Ladders
 					switch (Lad?.ProgType)
 					{
 						case Enum_ProgramType.Ladder:
-							item_Lad = new LadScanItem(Enum_ILadScanItem.Title__Net, ctx);
+							item_Lad = new LadScanItem(Enum_ILadScanItem.NetworkTitle, ctx);
 							x = LadScanner.GetX(item_Lad);
 							y = LadScanner.GetY(item_Lad);
 							break;
-						case Enum_ProgramType.StList:
-							item_Stl = new Draverio.View.Programs.STLs.StlScanItem(Draverio.Common.Programs.STLs.Enum_IStlScanItem.Title__Net, ctx.StlNet);
+						case Enum_ProgramType.Stl:
+							item_Stl = new Draverio.View.Programs.STLs.StlScanItem(Draverio.Common.Programs.STLs.Enum_IStlScanItem.NetworkTitle, ctx.StlNet);
 							x = LadScanner.GetX(item_Stl);
 							y = LadScanner.GetY(item_Stl);
 							break;
 						case Enum_ProgramType.FBD:
-							item_Fbd = new Draverio.View.Programs.FBDs.FbdScanItem(Enum_IFbdScanItem.Title__Net, ctx.FbdNet);
+							item_Fbd = new Draverio.View.Programs.FBDs.FbdScanItem(Enum_IFbdScanItem.NetworkTitle, ctx.FbdNet);
 							x = LadScanner.GetX(item_Fbd);
 							y = LadScanner.GetY(item_Fbd);
 							break;
@@ -208,26 +208,26 @@ namespace Draverio.View.Programs.Ladders
 								{
 									if (ctx.Type.E == Enum_ILadValType.Bit || ctx.Type.E == Enum_ILadValType.CoilNormal || ctx.Type.E == Enum_ILadValType.CoilNegate)
 									{
-										item_Lad = new LadScanItem(Enum_ILadScanItem.LadVal__Right, net, unit.X - 1, unit.Y + unit.Height - 1, 0);
+										item_Lad = new LadScanItem(Enum_ILadScanItem.Unit, net, unit.X - 1, unit.Y + unit.Height - 1, 0);
 										x = LadScanner.GetX(item_Lad);
 										y = LadScanner.GetY(item_Lad);
 									}
 									else
 									{
-										item_Lad = new LadScanItem(Enum_ILadScanItem.LadVal__Right, net, unit.X + unit.Width, unit.Y + unit.Height - 1, 0);
+										item_Lad = new LadScanItem(Enum_ILadScanItem.Unit, net, unit.X + unit.Width, unit.Y + unit.Height - 1, 0);
 										x = LadScanner.GetX(item_Lad);
 										y = LadScanner.GetY(item_Lad);
 									}
 								}
 								else
 								{
-									item_Lad = new LadScanItem(Enum_ILadScanItem.LadVal__Right, net, unit.X, unit.Y + unit.Height - 1, 0);
+									item_Lad = new LadScanItem(Enum_ILadScanItem.Unit, net, unit.X, unit.Y + unit.Height - 1, 0);
 									x = LadScanner.GetX(item_Lad);
 									y = LadScanner.GetY(item_Lad);
 								}
 								break;
-							case Enum_ProgramType.StList:
-								item_Stl = new Draverio.View.Programs.STLs.StlScanItem(Draverio.Common.Programs.STLs.Enum_IStlScanItem.LadVal__ID, net.StlNet, ctx.ID + 1, unit.StlUnit.ID);
+							case Enum_ProgramType.Stl:
+								item_Stl = new Draverio.View.Programs.STLs.StlScanItem(Draverio.Common.Programs.STLs.Enum_IStlScanItem.Unit, net.StlNet, ctx.ID + 1, unit.StlUnit.ID);
 								x = LadScanner.GetX(item_Stl);
 								y = LadScanner.GetY(item_Stl);
 								break;
@@ -245,7 +245,7 @@ namespace Draverio.View.Programs.Ladders
 						switch (Lad?.ProgType)
 						{
 							case Enum_ProgramType.FBD:
-								item_Fbd = new Draverio.View.Programs.FBDs.FbdScanItem(Enum_IFbdScanItem.FbdVal__Comment, net, unit.X + ctx.X, unit.Y + ctx.Y);
+								item_Fbd = new Draverio.View.Programs.FBDs.FbdScanItem(Enum_IFbdScanItem.Unit, net, unit.X + ctx.X, unit.Y + ctx.Y);
 								x = LadScanner.GetX(item_Fbd);
 								y = LadScanner.GetY(item_Fbd);
 								break;
@@ -277,13 +277,13 @@ namespace Draverio.View.Programs.Ladders
 				{
 					// The last argument is 0 when TY is at or beyond the net's Height, and 1
 					// otherwise.
-					item_Lad = new LadScanItem(Enum_ILadScanItem.DrawingLine, this.drawinglineprepare.Net, this.drawinglineprepare.TX, this.drawinglineprepare.TY, this.drawinglineprepare.TY >= this.drawinglineprepare.Net.Height ? 0 : 1);
+					item_Lad = new LadScanItem(Enum_ILadScanItem.Unit, this.drawinglineprepare.Net, this.drawinglineprepare.TX, this.drawinglineprepare.TY, this.drawinglineprepare.TY >= this.drawinglineprepare.Net.Height ? 0 : 1);
 					x = LadScanner.GetX(item_Lad);
 					y = LadScanner.GetY(item_Lad);
 				}
 				else if (this.drawinglineprepare.FbdNet != null)
 				{
-					item_Fbd = new Draverio.View.Programs.FBDs.FbdScanItem(Enum_IFbdScanItem.DrawingLine, this.drawinglineprepare.FbdNet, this.drawinglineprepare.TX, this.drawinglineprepare.TY);
+					item_Fbd = new Draverio.View.Programs.FBDs.FbdScanItem(Enum_IFbdScanItem.Unit, this.drawinglineprepare.FbdNet, this.drawinglineprepare.TX, this.drawinglineprepare.TY);
 					x = LadScanner.GetX(item_Fbd);
 					y = LadScanner.GetY(item_Fbd);
 				}

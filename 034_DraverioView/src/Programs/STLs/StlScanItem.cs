@@ -77,7 +77,7 @@ namespace Draverio.View.Programs.STLs {
         /// </summary>
         public int HI { 
             get {
-                if (this.E == Enum_IStlScanItem.NET) {
+                if (this.E == Enum_IStlScanItem.NetworkTitle) {
                     if (this.stlnet?.LadNet != null && this.stlnet.LadNet.CommentLines.Count > 0) {
                         return this.stlnet.LadNet.CommentLines.Count;
                     }
@@ -93,7 +93,7 @@ namespace Draverio.View.Programs.STLs {
         /// </summary>
         public IStlUnit Unit { 
             get {
-                if (this.stlnet == null || (this.E != Enum_IStlScanItem.UNIT && this.E != Enum_IStlScanItem.ROW)) {
+                if (this.stlnet == null || (this.E != Enum_IStlScanItem.Unit && this.E != Enum_IStlScanItem.Comment)) {
                     return null;
                 }
                 return this.stlnet[this.y];
@@ -111,7 +111,7 @@ namespace Draverio.View.Programs.STLs {
                 if (this.Unit == null) {
                     return -1;
                 }
-                if (this.E != Enum_IStlScanItem.UNIT) {
+                if (this.E != Enum_IStlScanItem.Unit) {
                     return -1;
                 }
                 if (this.Unit.LadUnit?.Ex != null && (this.x - 1) == this.Unit.Count) {
@@ -146,15 +146,15 @@ namespace Draverio.View.Programs.STLs {
             IStlNet item = this.StlNet;
             double aw = 0;
             double ah = 0;
-            if (this.e == Enum_IStlScanItem.LINE
-                || this.e == Enum_IStlScanItem.NET
+            if (this.e == Enum_IStlScanItem.ProgramTitle
+                || this.e == Enum_IStlScanItem.NetworkTitle
                 || this.e == Enum_IStlScanItem.ADD
             ) {
                 aw = isout ? this.stl.Lad.ActualWidth : double.NaN;
-                if (this.e == Enum_IStlScanItem.LINE) {
+                if (this.e == Enum_IStlScanItem.ProgramTitle) {
                     ah = this.stl?.Lad?.ActualHeight ?? 0;
                 }
-                if (this.e == Enum_IStlScanItem.NET) {
+                if (this.e == Enum_IStlScanItem.NetworkTitle) {
                     if (item?.LadNet != null) {
                         if (item.LadNet.CommentLineHeights.Count > 0) {
                             // Yi picks one comment line of the net. An index outside
@@ -178,18 +178,18 @@ namespace Draverio.View.Programs.STLs {
                 }
                 return new Size(aw, ah);
             }
-            if (this.e == Enum_IStlScanItem.UNIT) {
+            if (this.e == Enum_IStlScanItem.Unit) {
                 aw = isout ? this.stl.Lad.ActualWidth : LadViewItem.UnitWidth;
                 ah = LadViewItem.UnitHeight;
                 return new Size(aw, ah);
             }
-            if (this.e == Enum_IStlScanItem.ROW) {
+            if (this.e == Enum_IStlScanItem.Comment) {
                 IStlRow st = item.GetRow(this.y);
                 aw = isout ? this.stl.Lad.ActualWidth : LadViewItem.UnitWidth;
                 ah = st?.CommentHeight ?? 0;
                 return new Size(aw, ah);
             }
-            if (this.e == Enum_IStlScanItem.TABLE) {
+            if (this.e == Enum_IStlScanItem.Table) {
                 aw = isout ? this.stl.Lad.ActualWidth : LadViewItem.UnitWidth;
                 // The margin is added only after the last table or for an out-of-range Y. For
                 // example, with TableCount 3, Y = 2 gets TableHeight + TableMargin, while Y = 0

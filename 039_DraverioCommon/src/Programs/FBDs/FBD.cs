@@ -269,6 +269,25 @@ namespace Draverio.Common.Programs.FBDs
         /// (5) 错误
         /// </summary>
         Error = 5,
+        // 034: other rows and hit kinds the ladder view's scanner, rulers and hit tests name
+        NoneConv = 6,
+        InvalidNetwork = 7,
+        Output = 8,
+        Input = 9,
+        Refresh = 10,
+        TableNetH = 11,
+        TableItem = 12,
+        FbdNetHandle = 13,
+        FbdHandle = 14,
+        VAL = 15,
+        OUT = 16,
+        Flow = 17,
+        Work = 18,
+        NetH = 19,
+        HitCode = 20,
+        Device = 21,
+        OutputLine = 22,
+        LastLine = 23,
     }
     
     /// <summary>

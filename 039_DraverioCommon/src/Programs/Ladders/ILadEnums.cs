@@ -1305,11 +1305,46 @@ namespace Draverio.Common.Programs.Ladders
         // 034's instruction palette: the FBD brace elements it leaves out
         LeftBrace,
         RightBrace,
+        // 034: the ladder view's palettes, unit buttons, flow display and drops; the instruction table makes no unit type for them yet
+        占位单元,
+        跳转使用单元,
+        LoadNothing,
+        SAdd,
+        DSAdd,
+        SRel,
+        T467,
+        InputLabel,
+        OutputLabel,
+        RawText,
+        CommandText,
+        OUTPUT_BREAK,
+        PROGRAM_START,
+        PROGRAM_SUBSTART,
+        PROGRAM_CCJMP,
+        PROGRAM_RT_DLL,
+        PROGRAM_RT_COM,
+        PROGRAM_RT_VIEW,
+        BOOL_NEG,
+        BOOL_NAND,
+        BOOL_NOR,
+        BOOL_MINUS,
+        BOOL_PLUS,
+        BOOL_BIT_ON,
+        BOOL_BIT_OFF,
+        AND2,
+        OR2,
+        XOR,
+        XOR2,
+        NEAR,
+        NEAR2,
+        IN,
+        IN2,
+        OUT2,
         /// <summary>
         /// NULL is the last member and so has the highest implicit value. It marks "no
         /// instruction". Code that treats it as the end of the list depends on it staying last.
         /// </summary>
-        NULL
+        NULL,
     }
 
     /// <summary>
@@ -1786,7 +1821,10 @@ namespace Draverio.Common.Programs.Ladders
         Ladder = Lad,
         LADDER = Lad,
         STL = Stl,
-        FBD = Fbd
+        FBD = Fbd,
+        // 034: a ladder drawn in the S7 and GX Works3 styles, which the ladder view's frame images tell apart
+        LadS7 = 0x20,
+        LadGX3 = 0x40,
     }
 
     /// <summary>

@@ -142,32 +142,32 @@ namespace Draverio.View.Programs.Ladders.Draggings
 				}
 				switch (unit.Type.E)
 				{
-					case Enum_ILadUnitType.LDN:
-					case Enum_ILadUnitType.NOT:
+					case Enum_ILadUnitType.LDI:
+					case Enum_ILadUnitType.INV:
 						UI_TextBlock.Text = "/";
 						break;
-					case Enum_ILadUnitType.LDNI:
+					case Enum_ILadUnitType.LDIIM:
 						UI_TextBlock.Text = "/|";
 						break;
-					case Enum_ILadUnitType.LDI:
-					case Enum_ILadUnitType.OUTI:
+					case Enum_ILadUnitType.LDIM:
+					case Enum_ILadUnitType.OUTIM:
 						UI_TextBlock.Text = "|";
 						break;
-					case Enum_ILadUnitType.EU:
+					case Enum_ILadUnitType.MEP:
 					case Enum_ILadUnitType.LDP:
 						UI_TextBlock.Text = "↑";
 						break;
-					case Enum_ILadUnitType.ED:
+					case Enum_ILadUnitType.MEF:
 					case Enum_ILadUnitType.LDF:
 						UI_TextBlock.Text = "↓";
 						break;
 					case Enum_ILadUnitType.SET:
 						UI_TextBlock.Text = "S";
 						break;
-					case Enum_ILadUnitType.LDPN:
+					case Enum_ILadUnitType.INPUT_BU:
 						UI_TextBlock.Text = "/↑";
 						break;
-					case Enum_ILadUnitType.LDFN:
+					case Enum_ILadUnitType.INPUT_BD:
 						UI_TextBlock.Text = "/↓";
 						break;
 					case Enum_ILadUnitType.RST:
@@ -191,10 +191,10 @@ namespace Draverio.View.Programs.Ladders.Draggings
 					case Enum_ILadUnitType.LDWLE:
 						UI_TextBlock.Text = "W≤";
 						break;
-					case Enum_ILadUnitType.LDWGT:
+					case Enum_ILadUnitType.LDWG:
 						UI_TextBlock.Text = "W＞";
 						break;
-					case Enum_ILadUnitType.LDWLT:
+					case Enum_ILadUnitType.LDWL:
 						UI_TextBlock.Text = "W＜";
 						break;
 					case Enum_ILadUnitType.LDDEQ:
@@ -209,10 +209,10 @@ namespace Draverio.View.Programs.Ladders.Draggings
 					case Enum_ILadUnitType.LDDLE:
 						UI_TextBlock.Text = "D≤";
 						break;
-					case Enum_ILadUnitType.LDDGT:
+					case Enum_ILadUnitType.LDDG:
 						UI_TextBlock.Text = "D＞";
 						break;
-					case Enum_ILadUnitType.LDDLT:
+					case Enum_ILadUnitType.LDDL:
 						UI_TextBlock.Text = "D＜";
 						break;
 					case Enum_ILadUnitType.LDFEQ:
@@ -227,10 +227,10 @@ namespace Draverio.View.Programs.Ladders.Draggings
 					case Enum_ILadUnitType.LDFLE:
 						UI_TextBlock.Text = "F≤";
 						break;
-					case Enum_ILadUnitType.LDFGT:
+					case Enum_ILadUnitType.LDFG:
 						UI_TextBlock.Text = "F＞";
 						break;
-					case Enum_ILadUnitType.LDFLT:
+					case Enum_ILadUnitType.LDFL:
 						UI_TextBlock.Text = "F＜";
 						break;
 					default:

@@ -680,7 +680,7 @@ namespace Draverio.View.Programs.Ladders.Drawings
                 case Enum_ProgramType.Ladder:
                     {
                         // get node-left-area-info
-                        LadScanItem lsi = new LadScanItem(Enum_ILadScanItem.EdgeLeft_1, this.net, this.rectinnet.X, this.rectinnet.Y);
+                        LadScanItem lsi = new LadScanItem(Enum_ILadScanItem.Unit, this.net, this.rectinnet.X, this.rectinnet.Y);
                         int col_left = scanner.GetX(lsi);
                         int row_left = scanner.GetY(lsi);
                         double left_left = scanner.GetLeft(col_left);
@@ -690,11 +690,11 @@ namespace Draverio.View.Programs.Ladders.Drawings
                         if ((lad.ShowMode & Enum_ShowMode.EdgeRightComplete) != Enum_ShowMode.None)
                         {
                             // compatible with undefined lad-view's behavior
-                            lsi = new LadScanItem(Enum_ILadScanItem.EdgeRight_3, this.net, this.rectinnet.X + this.rectinnet.Width - 1, this.rectinnet.Y + this.rectinnet.Height - 1);
+                            lsi = new LadScanItem(Enum_ILadScanItem.Unit, this.net, this.rectinnet.X + this.rectinnet.Width - 1, this.rectinnet.Y + this.rectinnet.Height - 1);
                         }
                         else
                         {
-                            lsi = new LadScanItem(Enum_ILadScanItem.EdgeLeft_1, this.net, this.rectinnet.X + this.rectinnet.Width - 1, this.rectinnet.Y + this.rectinnet.Height - 1, 2);
+                            lsi = new LadScanItem(Enum_ILadScanItem.Unit, this.net, this.rectinnet.X + this.rectinnet.Width - 1, this.rectinnet.Y + this.rectinnet.Height - 1, 2);
                         }
                         int col_right = scanner.GetX(lsi);
                         int row_right = scanner.GetY(lsi);
@@ -713,7 +713,7 @@ namespace Draverio.View.Programs.Ladders.Drawings
                 case Enum_ProgramType.STL:
                     {
                         // get node-left-area-info
-                        StlScanItem lsi = new StlScanItem(Enum_IStlScanItem.EdgeLeft_1, this.net.StlNet, 0, this.rectinnet.Y);
+                        StlScanItem lsi = new StlScanItem(Enum_IStlScanItem.Unit, this.net.StlNet, 0, this.rectinnet.Y);
                         // STL spans whole rows: the left edge is column 0 and the right edge is
                         // the last STL column, whatever RectInNet.X and Width hold.
                         int col_left = scanner.GetX(lsi);
@@ -725,11 +725,11 @@ namespace Draverio.View.Programs.Ladders.Drawings
                         if ((lad.ShowMode & Enum_ShowMode.EdgeRightComplete) != Enum_ShowMode.None)
                         {
                             // compatible with undefined lad-view's behavior
-                            lsi = new StlScanItem(Enum_IStlScanItem.EdgeRight_3, this.net.StlNet, this.net.StlNet.Width - 1, this.rectinnet.Y + this.rectinnet.Height - 1);
+                            lsi = new StlScanItem(Enum_IStlScanItem.Unit, this.net.StlNet, this.net.StlNet.Width - 1, this.rectinnet.Y + this.rectinnet.Height - 1);
                         }
                         else
                         {
-                            lsi = new StlScanItem(Enum_IStlScanItem.EdgeLeft_1, this.net.StlNet, this.net.StlNet.Width - 1, this.rectinnet.Y + this.rectinnet.Height - 1);
+                            lsi = new StlScanItem(Enum_IStlScanItem.Unit, this.net.StlNet, this.net.StlNet.Width - 1, this.rectinnet.Y + this.rectinnet.Height - 1);
                         }
                         int col_right = scanner.GetX(lsi);
                         int row_right = scanner.GetY(lsi);
@@ -746,7 +746,7 @@ namespace Draverio.View.Programs.Ladders.Drawings
                 case Enum_ProgramType.FBD:
                     {
                         // get node-left-area-info
-                        FbdScanItem lsi = new FbdScanItem(Enum_IFbdScanItem.EdgeLeft_1, this.net.FbdNet, this.rectinnet.X, this.rectinnet.Y);
+                        FbdScanItem lsi = new FbdScanItem(Enum_IFbdScanItem.Unit, this.net.FbdNet, this.rectinnet.X, this.rectinnet.Y);
                         int col_left = scanner.GetX(lsi);
                         int row_left = scanner.GetY(lsi);
                         double left_left = scanner.GetLeft(col_left);
@@ -756,11 +756,11 @@ namespace Draverio.View.Programs.Ladders.Drawings
                         if ((lad.ShowMode & Enum_ShowMode.EdgeRightComplete) != Enum_ShowMode.None)
                         {
                             // compatible with undefined lad-view's behavior
-                            lsi = new FbdScanItem(Enum_IFbdScanItem.EdgeRight_3, this.net.FbdNet, this.rectinnet.X + this.rectinnet.Width - 1, this.rectinnet.Y + this.rectinnet.Height - 1);
+                            lsi = new FbdScanItem(Enum_IFbdScanItem.Unit, this.net.FbdNet, this.rectinnet.X + this.rectinnet.Width - 1, this.rectinnet.Y + this.rectinnet.Height - 1);
                         }
                         else
                         {
-                            lsi = new FbdScanItem(Enum_IFbdScanItem.EdgeLeft_1, this.net.FbdNet, this.rectinnet.X + this.rectinnet.Width - 1, this.rectinnet.Y + this.rectinnet.Height - 1);
+                            lsi = new FbdScanItem(Enum_IFbdScanItem.Unit, this.net.FbdNet, this.rectinnet.X + this.rectinnet.Width - 1, this.rectinnet.Y + this.rectinnet.Height - 1);
                         }
                         int col_right = scanner.GetX(lsi);
                         int row_right = scanner.GetY(lsi);

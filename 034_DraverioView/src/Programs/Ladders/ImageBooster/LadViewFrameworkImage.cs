@@ -577,7 +577,7 @@ namespace Draverio.View.Programs.Ladders.ImageBooster
                 var _actlad = App.LV.ActivedItem;
                 // For SFC the top edge is always drawn; for other programs the left edge is. In
                 // insert mode the remaining edges are skipped unless Copy is set.
-                if (_actlad?.Lad?.ProgType == Enum_ProgramType.SFC)
+                if (_actlad?.Lad?.ProgType == Enum_ProgramType.Sfc)
                 {
                     if ((e & Enum_LadViewFrameworkImage.Select_U) != 0)
                     {

@@ -315,7 +315,7 @@ namespace Draverio.View.Programs.Ladders.Inputs
                 }
 
                 //开始绘制FBD语言的单元
-                if (FbdUnitType?.LadType?.E == Enum_ILadUnitType.延迟的触发上升沿 || FbdUnitType?.LadType?.E == Enum_ILadUnitType.延迟的触发下降沿)
+                if (FbdUnitType?.LadType?.E == Enum_ILadUnitType.MEP || FbdUnitType?.LadType?.E == Enum_ILadUnitType.MEF)
                 {
                     // Delayed-edge FBD units get a 50-wide box in row 1 with one input and one
                     // output line. With w = 100 the box spans 25 to 75. This writes into the same
@@ -438,95 +438,95 @@ namespace Draverio.View.Programs.Ladders.Inputs
                     case Enum_ILadUnitType.跳转使用单元:
                         TL_Center.Text = string.Empty;
                         break;
-                    case Enum_ILadUnitType.梯形图常开:
-                    case Enum_ILadUnitType.外观单元:
+                    case Enum_ILadUnitType.LDI:
+                    case Enum_ILadUnitType.INV:
                         TL_Center.Text = "/";
                         break;
-                    case Enum_ILadUnitType.梯形图常闭:
-                    case Enum_ILadUnitType.外观常开单元:
+                    case Enum_ILadUnitType.LDIM:
+                    case Enum_ILadUnitType.OUT:
                         TL_Center.Text = "|";
                         break;
-                    case Enum_ILadUnitType.梯形图常闭常开:
+                    case Enum_ILadUnitType.LDIIM:
                         TL_Center.Text = "|/";
                         break;
-                    case Enum_ILadUnitType.触发上升沿:
-                    case Enum_ILadUnitType.延迟的触发上升沿:
+                    case Enum_ILadUnitType.LDP:
+                    case Enum_ILadUnitType.MEP:
                         TL_Center.Text = "↑";
                         break;
-                    case Enum_ILadUnitType.触发下降沿:
-                    case Enum_ILadUnitType.延迟的触发下降沿:
+                    case Enum_ILadUnitType.LDF:
+                    case Enum_ILadUnitType.MEF:
                         TL_Center.Text = "↓";
                         break;
-                    case Enum_ILadUnitType.梯形图常闭触发上升沿:
+                    case Enum_ILadUnitType.INPUT_BU:
                         TL_Center.Text = "/↑";
                         break;
-                    case Enum_ILadUnitType.梯形图常闭触发下降沿:
+                    case Enum_ILadUnitType.INPUT_BD:
                         TL_Center.Text = "/↓";
                         break;
-                    case Enum_ILadUnitType.驱动线圈:
+                    case Enum_ILadUnitType.SET:
                         TL_Center.Text =  "S";
                         break;
-                    case Enum_ILadUnitType.解驱线圈:
+                    case Enum_ILadUnitType.RST:
                         TL_Center.Text =  "R";
                         break;
-                    case Enum_ILadUnitType.直接驱动:
+                    case Enum_ILadUnitType.SETIM:
                         TL_Center.Text =  "SI";
                         break;
-                    case Enum_ILadUnitType.直接解驱:
+                    case Enum_ILadUnitType.RSTIM:
                         TL_Center.Text =  "RI";
                         break;
-                    case Enum_ILadUnitType.字软元件等于比较运算符:
+                    case Enum_ILadUnitType.LDWEQ:
                         TL_Center.Text =  "W=";
                         break;
-                    case Enum_ILadUnitType.字软元件不等于比较运算符:
+                    case Enum_ILadUnitType.LDWNE:
                         TL_Center.Text =  "W<>";
                         break;
-                    case Enum_ILadUnitType.字软元件大于等于比较运算符:
+                    case Enum_ILadUnitType.LDWGE:
                         TL_Center.Text =  "W>=";
                         break;
-                    case Enum_ILadUnitType.字软元件小于等于比较运算符:
+                    case Enum_ILadUnitType.LDWLE:
                         TL_Center.Text =  "W<=";
                         break;
-                    case Enum_ILadUnitType.字软元件大于比较运算符:
+                    case Enum_ILadUnitType.LDWG:
                         TL_Center.Text =  "W>";
                         break;
-                    case Enum_ILadUnitType.字软元件小于比较运算符:
+                    case Enum_ILadUnitType.LDWL:
                         TL_Center.Text =  "W<";
                         break;
-                    case Enum_ILadUnitType.双字软元件等于比较运算符:
+                    case Enum_ILadUnitType.LDDEQ:
                         TL_Center.Text =  "D=";
                         break;
-                    case Enum_ILadUnitType.双字软元件不等于比较运算符:
+                    case Enum_ILadUnitType.LDDNE:
                         TL_Center.Text =  "D<>";
                         break;
-                    case Enum_ILadUnitType.双字软元件大于等于比较运算符:
+                    case Enum_ILadUnitType.LDDGE:
                         TL_Center.Text =  "D>=";
                         break;
-                    case Enum_ILadUnitType.双字软元件小于等于比较运算符:
+                    case Enum_ILadUnitType.LDDLE:
                         TL_Center.Text =  "D<=";
                         break;
-                    case Enum_ILadUnitType.双字软元件大于比较运算符:
+                    case Enum_ILadUnitType.LDDG:
                         TL_Center.Text =  "D>";
                         break;
-                    case Enum_ILadUnitType.双字软元件小于比较运算符:
+                    case Enum_ILadUnitType.LDDL:
                         TL_Center.Text =  "D<";
                         break;
-                    case Enum_ILadUnitType.浮点数等于比较运算符:
+                    case Enum_ILadUnitType.LDFEQ:
                         TL_Center.Text =  "F=";
                         break;
-                    case Enum_ILadUnitType.浮点数不等于比较运算符:
+                    case Enum_ILadUnitType.LDFNE:
                         TL_Center.Text =  "F<>";
                         break;
-                    case Enum_ILadUnitType.浮点数大于等于比较运算符:
+                    case Enum_ILadUnitType.LDFGE:
                         TL_Center.Text =  "F>=";
                         break;
-                    case Enum_ILadUnitType.浮点数小于等于比较运算符:
+                    case Enum_ILadUnitType.LDFLE:
                         TL_Center.Text =  "F<=";
                         break;
-                    case Enum_ILadUnitType.浮点数大于比较运算符:
+                    case Enum_ILadUnitType.LDFG:
                         TL_Center.Text =  "F>";
                         break;
-                    case Enum_ILadUnitType.浮点数小于比较运算符:
+                    case Enum_ILadUnitType.LDFL:
                         TL_Center.Text =  "F<";
                         break;
                     default:

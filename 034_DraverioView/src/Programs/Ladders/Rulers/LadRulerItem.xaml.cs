@@ -174,17 +174,17 @@ namespace Draverio.View.Programs.Ladders.Rulers
                     this.Width = LadRulerV.DefaultWidth;
                     switch (LadCore.E)
                     {
-                        case Enum_ILadScanItem.Lad:
+                        case Enum_ILadScanItem.ProgramTitle:
                             // A program-level cell spans the whole program, so it takes the
                             // program's rendered height.
                             this.Height = LadCore.Lad.ActualHeight;
                             this.Content = Draverio.Common.Properties.Resources.Program;
                             break;
-                        case Enum_ILadScanItem.Network:
+                        case Enum_ILadScanItem.NetworkTitle:
                             this.Height = LadCore.Net.ActualHeight;
                             this.Content = string.Format("{0} {1}", Draverio.Common.Properties.Resources.Network, LadCore.Net.ID);
                             break;
-                        case Enum_ILadScanItem.Row:
+                        case Enum_ILadScanItem.Unit:
                             // Height is HI unit rows plus the row comment, but only while row
                             // comments are shown and the row exists. For example, HI 3, unit
                             // height 20 and comment height 15 give 75.
@@ -199,7 +199,7 @@ namespace Draverio.View.Programs.Ladders.Rulers
                             this.Height = LadViewItem.UnitHeight;
                             this.Content = LadCore.Y.ToString();
                             break;
-                        case Enum_ILadScanItem.TableStart:
+                        case Enum_ILadScanItem.Table:
                             // Y below zero is the table header. Y at or past TableCount - 1 is the
                             // end. Anything between is a single cell covering the body. For
                             // example, TableCount 5 and TableHeight 20 give a body cell 80 high.
@@ -222,7 +222,7 @@ namespace Draverio.View.Programs.Ladders.Rulers
                     }
 
                     // Only network header cells in the vertical ruler show the expand toggle.
-                    if (LadCore.E == Enum_ILadScanItem.Network)
+                    if (LadCore.E == Enum_ILadScanItem.NetworkTitle)
                     {
                         if (ui_struct != null) { ui_struct.BorderThickness = new Thickness(0); }
                         if (ui_expand != null) { ui_expand.Visibility = Visibility.Visible; }
@@ -256,15 +256,15 @@ namespace Draverio.View.Programs.Ladders.Rulers
                     this.Width = LadRulerV.DefaultWidth;
                     switch (StlCore.E)
                     {
-                        case Enum_IStlScanItem.Lad:
+                        case Enum_IStlScanItem.ProgramTitle:
                             this.Height = StlCore.Stl.Lad.ActualHeight;
                             this.Content = Draverio.Common.Properties.Resources.Program;
                             break;
-                        case Enum_IStlScanItem.Network:
+                        case Enum_IStlScanItem.NetworkTitle:
                             this.Height = StlCore.StlNet.LadNet.ActualHeight;
                             this.Content = string.Format("{0} {1}", Draverio.Common.Properties.Resources.Network, StlCore.StlNet.ID);
                             break;
-                        case Enum_IStlScanItem.Row:
+                        case Enum_IStlScanItem.Unit:
                             // Statement-list rows are always one unit high plus an optional
                             // comment. There is no HI multiplier and no special case for the end
                             // row.
@@ -284,7 +284,7 @@ namespace Draverio.View.Programs.Ladders.Rulers
                             this.Height = LadViewItem.UnitHeight;
                             this.Content = StlCore.Y.ToString();
                             break;
-                        case Enum_IStlScanItem.TableStart:
+                        case Enum_IStlScanItem.Table:
                             if (StlCore.Y < 0)
                             {
                                 this.Height = LadViewItem.TableHeight + LadViewItem.TableMargin;
@@ -303,7 +303,7 @@ namespace Draverio.View.Programs.Ladders.Rulers
                             break;
                     }
 
-                    if (StlCore.E == Enum_IStlScanItem.Network)
+                    if (StlCore.E == Enum_IStlScanItem.NetworkTitle)
                     {
                         if (ui_struct != null) { ui_struct.BorderThickness = new Thickness(0); }
                         if (ui_expand != null) { ui_expand.Visibility = Visibility.Visible; }
@@ -335,15 +335,15 @@ namespace Draverio.View.Programs.Ladders.Rulers
                     this.Width = LadRulerV.DefaultWidth;
                     switch (FbdCore.E)
                     {
-                        case Draverio.Common.Programs.FBDs.Enum_IFbdScanItem.Lad:
+                        case Draverio.Common.Programs.FBDs.Enum_IFbdScanItem.ProgramTitle:
                             this.Height = FbdCore.Fbd.Lad.ActualHeight;
                             this.Content = Draverio.Common.Properties.Resources.Program;
                             break;
-                        case Draverio.Common.Programs.FBDs.Enum_IFbdScanItem.Network:
+                        case Draverio.Common.Programs.FBDs.Enum_IFbdScanItem.NetworkTitle:
                             this.Height = FbdCore.FbdNet.LadNet.ActualHeight;
                             this.Content = string.Format("{0} {1}", Draverio.Common.Properties.Resources.Network, FbdCore.FbdNet.ID);
                             break;
-                        case Draverio.Common.Programs.FBDs.Enum_IFbdScanItem.Row:
+                        case Draverio.Common.Programs.FBDs.Enum_IFbdScanItem.Unit:
                             double rowheight = LadViewItem.UnitHeight;
 
                             if ((FbdCore.Fbd.Lad.ShowMode & Enum_ShowMode.Comment) != 0)
@@ -361,7 +361,7 @@ namespace Draverio.View.Programs.Ladders.Rulers
                             this.Height = LadViewItem.UnitHeight;
                             this.Content = FbdCore.Y.ToString();
                             break;
-                        case Draverio.Common.Programs.FBDs.Enum_IFbdScanItem.TableStart:
+                        case Draverio.Common.Programs.FBDs.Enum_IFbdScanItem.Table:
                             if (FbdCore.Y < 0)
                             {
                                 this.Height = LadViewItem.TableHeight + LadViewItem.TableMargin;
@@ -380,7 +380,7 @@ namespace Draverio.View.Programs.Ladders.Rulers
                             break;
                     }
 
-                    if (FbdCore.E == Draverio.Common.Programs.FBDs.Enum_IFbdScanItem.Network)
+                    if (FbdCore.E == Draverio.Common.Programs.FBDs.Enum_IFbdScanItem.NetworkTitle)
                     {
                         if (ui_struct != null) { ui_struct.BorderThickness = new Thickness(0); }
                         if (ui_expand != null) { ui_expand.Visibility = Visibility.Visible; }
@@ -562,7 +562,7 @@ namespace Draverio.View.Programs.Ladders.Rulers
             {
                 // Only the program-level cell depends on the program's height, so other cells
                 // ignore this event.
-                if (LadCore?.E == Enum_ILadScanItem.Lad || StlCore?.E == Enum_IStlScanItem.Lad || FbdCore?.E == Draverio.Common.Programs.FBDs.Enum_IFbdScanItem.Lad)
+                if (LadCore?.E == Enum_ILadScanItem.ProgramTitle || StlCore?.E == Enum_IStlScanItem.ProgramTitle || FbdCore?.E == Draverio.Common.Programs.FBDs.Enum_IFbdScanItem.ProgramTitle)
                 {
                     // Matched by name against the model's property of the same name. Any other
                     // property change is ignored.
@@ -579,7 +579,7 @@ namespace Draverio.View.Programs.Ladders.Rulers
             {
                 // Only network header cells take the network height, so row and table cells ignore
                 // this event.
-                if (LadCore?.E == Enum_ILadScanItem.Network || StlCore?.E == Enum_IStlScanItem.Network || FbdCore?.E == Draverio.Common.Programs.FBDs.Enum_IFbdScanItem.Network)
+                if (LadCore?.E == Enum_ILadScanItem.NetworkTitle || StlCore?.E == Enum_IStlScanItem.NetworkTitle || FbdCore?.E == Draverio.Common.Programs.FBDs.Enum_IFbdScanItem.NetworkTitle)
                 {
                     if (this.IsV && e.PropertyName.Equals(nameof(ActualHeight)))
                     {

@@ -240,7 +240,7 @@ namespace Draverio.View.Programs.Ladders.Rulers
 
             if (first.LadCore != null)
             {
-                if (first.LadCore.E == Draverio.Common.Programs.Ladders.Enum_ILadScanItem.Text && lad != null && (lad.ShowMode & Draverio.Common.Programs.Ladders.Enum_ShowMode.Comment) != 0)
+                if (first.LadCore.E == Draverio.Common.Programs.Ladders.Enum_ILadScanItem.Comment && lad != null && (lad.ShowMode & Draverio.Common.Programs.Ladders.Enum_ShowMode.Comment) != 0)
                 {
                     // In a ladder comment row within three rows of the entry's top, the offset is
                     // measured in plain unit rows. Past that, three unit rows are taken as fixed
@@ -259,7 +259,7 @@ namespace Draverio.View.Programs.Ladders.Rulers
             }
             else if (first.StlCore != null)
             {
-                if (first.StlCore.E == Draverio.Common.Programs.STLs.Enum_IStlScanItem.Command)
+                if (first.StlCore.E == Draverio.Common.Programs.STLs.Enum_IStlScanItem.Unit)
                 {
                     if (lad != null && (lad.ShowMode & Draverio.Common.Programs.Ladders.Enum_ShowMode.Comment) != 0)
                     {
@@ -290,7 +290,7 @@ namespace Draverio.View.Programs.Ladders.Rulers
             }
             else if (first.FbdCore != null)
             {
-                if (first.FbdCore.E == Draverio.Common.Programs.FBDs.Enum_IFbdScanItem.Text && lad != null && (lad.ShowMode & Draverio.Common.Programs.Ladders.Enum_ShowMode.Comment) != 0)
+                if (first.FbdCore.E == Draverio.Common.Programs.FBDs.Enum_IFbdScanItem.Comment && lad != null && (lad.ShowMode & Draverio.Common.Programs.Ladders.Enum_ShowMode.Comment) != 0)
                 {
                     if (Y - vin.SY < 1)
                     {
