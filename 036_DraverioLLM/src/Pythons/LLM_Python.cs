@@ -197,8 +197,9 @@ namespace Draverio.LLM.Pythons
         /// <summary>
         /// Builds an alternation with one group per key. For example, keys AB and CD give
         /// "(AB)|(CD)". Keys go in unescaped, so regex syntax inside a key acts as pattern. With no
-        /// keys the pattern is empty and matches the empty string at every position. Rerun this
-        /// after every change to the words.
+        /// keys the pattern matches nothing (an empty one would match the empty string at every
+        /// position, and Statics_ReplaceWords would never leave its loop). Rerun this after every
+        /// change to the words.
         /// </summary>
         public static void OPENAI_replace_regex_MakeSure()
         {
@@ -210,7 +211,7 @@ namespace Draverio.LLM.Pythons
                 sb.Append(key);
                 sb.Append(")");
             }
-            OPENAI_replace_regex = new Regex(sb.ToString(), RegexOptions.Compiled);
+            OPENAI_replace_regex = new Regex(sb.Length > 0 ? sb.ToString() : "(?!)", RegexOptions.Compiled);
         }
 
         /// <summary>
@@ -468,28 +469,28 @@ namespace Draverio.LLM.Pythons
             OPENAI_roles.Clear();
 
             var ro=new OpenAI_Roles();
-            ro.WhatCanIDo = Enum_LLM_WhatCanIDo.PLC;
+            ro.WhatCanIDo = Enum_LLM_WhatCanIDo.GenerateILProgram;
             ro.RoleSystem = OPENAI_role_system_plc;
             ro.PromptHeader = string.Empty;
             ro.PromptTailer = OPENAI_prompt_gen_program;
             OPENAI_roles.Add(ro);
 
             ro = new OpenAI_Roles();
-            ro.WhatCanIDo = Enum_LLM_WhatCanIDo.LD;
+            ro.WhatCanIDo = Enum_LLM_WhatCanIDo.ModifyILProgram;
             ro.RoleSystem = OPENAI_role_system_plc;
             ro.PromptHeader = string.Empty;
             ro.PromptTailer = string.Empty;
             OPENAI_roles.Add(ro);
 
             ro = new OpenAI_Roles();
-            ro.WhatCanIDo = Enum_LLM_WhatCanIDo.Q_SYM;
+            ro.WhatCanIDo = Enum_LLM_WhatCanIDo.GenerateValueComments;
             ro.RoleSystem = OPENAI_role_system_plc;
             ro.PromptHeader = string.Empty;
             ro.PromptTailer = string.Empty;
             OPENAI_roles.Add(ro);
 
             ro = new OpenAI_Roles();
-            ro.WhatCanIDo = Enum_LLM_WhatCanIDo.Default;
+            ro.WhatCanIDo = Enum_LLM_WhatCanIDo.AnswerText;
             ro.RoleSystem = OPENAI_role_system_default;
             ro.PromptHeader = string.Empty;
             ro.PromptTailer = string.Empty;
@@ -575,7 +576,7 @@ namespace Draverio.LLM.Pythons
         public static void OpenAIPythonCode(string filename, string role_user, out PyCodeDefender defend, LLM_ChatsQA qa = null, IList<LLM_ChatsQA> qa_histories = null)
         {
             var ro = new OpenAI_Roles();
-            ro.WhatCanIDo = Enum_LLM_WhatCanIDo.Default;
+            ro.WhatCanIDo = Enum_LLM_WhatCanIDo.AnswerText;
             ro.RoleSystem = OPENAI_role_system_default;
             ro.PromptHeader = string.Empty;
             ro.PromptTailer = string.Empty;
@@ -601,7 +602,7 @@ namespace Draverio.LLM.Pythons
             bool old2 = OPENAI_prompt_tailer_enabled;
             if (what_todo != null)
             {
-                if (what_todo.E == Enum_LLM_WhatCanIDo.PLC)
+                if (what_todo.E == Enum_LLM_WhatCanIDo.GenerateILProgram)
                 {
                     if ((qa_histories == null) || (qa_histories.Count == 0))
                     {
