@@ -35,6 +35,8 @@ namespace Draverio.Common.Programs.Values
 		_vbp = 101, _vlp = 102, _vsp = 103, _vtp = 104,
 		// The library's own and environment memory that 009's library memory editor leaves out
 		Lib = 105, Env = 106,
+		// 018: bit variables that the grid ladder editor's value box can only force
+		BOOL_VAR = 107, BOOL_VDB = 108,
 	}
   ///<summary> 信号のデータの種類を列挙します。 </summary>
 	public enum Enum_IValDataType
