@@ -37,7 +37,22 @@ namespace Draverio.MarkDown.View
             this.para = _para;
         }
 
+        /// <summary>
+        /// A printer for the page of a markdown view: the view's provider, and its file's folder for
+        /// relative images.
+        /// </summary>
+        public MMDPrinter(MMarkDown view)
+        {
+            this.Provider = view.Provider;
+            if (!string.IsNullOrEmpty(view.Url)) this.CurrentDirectory = Path.GetDirectoryName(view.Url);
+        }
+
         public IHDParams Para { get { return para; } }
+
+        /// <summary>
+        /// Set by the AI chats' panes: the document is an answer of the chats.
+        /// </summary>
+        public bool IsAIChats { get; set; }
 
         /// <summary>
         /// Makes the tables of EXCEL macros and the views of program blocks.
