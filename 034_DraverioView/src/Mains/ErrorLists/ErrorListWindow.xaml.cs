@@ -228,7 +228,7 @@ namespace Draverio.View.Mains.ErrorLists {
 							App.LV?.ActivedItem?.ScrollCenterAndSpot(
 								item.Net ,
 								item.LadVal.ID + 1 , item.LadVal.Parent.StlUnit.ID ,
-								Enum_LadSpotBoardCore.Err ,
+								Enum_LadSpotBoardCore.Error ,
 								title ,
 								item.Message
 							);
@@ -237,7 +237,7 @@ namespace Draverio.View.Mains.ErrorLists {
 							App.LV?.ActivedItem?.ScrollCenterAndSpot(
 								item.Net ,
 								item.LadUnit.X , item.LadUnit.Y ,
-								Enum_LadSpotBoardCore.Err ,
+								Enum_LadSpotBoardCore.Error ,
 								title ,
 								item.Message
 							);
@@ -246,7 +246,7 @@ namespace Draverio.View.Mains.ErrorLists {
 							App.LV?.ActivedItem?.ScrollCenterAndSpot(
 								item.Net ,
 								0 , item.StlUnit.ID ,
-								Enum_LadSpotBoardCore.Err ,
+								Enum_LadSpotBoardCore.Error ,
 								title ,
 								item.Message
 							);
@@ -255,7 +255,7 @@ namespace Draverio.View.Mains.ErrorLists {
 							App.LV?.ActivedItem?.ScrollCenterAndSpot(
 								item.Net ,
 								item.FbdUnit.X , item.FbdUnit.Y ,
-								Enum_LadSpotBoardCore.Err ,
+								Enum_LadSpotBoardCore.Error ,
 								title ,
 								item.Message
 							);
@@ -263,7 +263,7 @@ namespace Draverio.View.Mains.ErrorLists {
 							App.LV?.ActivedItem?.ScrollCenterAndSpot(
 								item.Net ,
 								0 , 0 ,
-								Enum_LadSpotBoardCore.Err ,
+								Enum_LadSpotBoardCore.Error ,
 								title ,
 								item.Message
 							);

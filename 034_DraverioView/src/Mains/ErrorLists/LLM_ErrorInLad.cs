@@ -222,7 +222,7 @@ namespace Draverio.View.Mains.ErrorLists
 
             // An instruction-type unit with more than one operand gets only the
             // instruction-does-not-exist message; its operand errors are not listed.
-            if (lad.Type.E == LadUnitE.Inst)
+            if (lad.Type.E == Enum_ILadUnitType.UNDEFINE)
             {
                 if(lad.Count > 1)
                 {

@@ -324,6 +324,84 @@ namespace Draverio.View.Mains.MainTabs
             if (d is MainTab)
                 ((MainTab)d).OnSelectedItemChanged(e);
         }
+        /// <summary>
+        /// Shows the view of the selected object in the content row and collapses the others.
+        /// Each kind gets its view (made on first use) with the object as its content, as
+        /// Floating_CreateView and MainTabFloating.Binding pair them; an extension object goes to
+        /// the first of the extension's panels that accepts it. The start view and the toolbar
+        /// follow the rules of OnIsHomePageChanged. SelectionChanged is raised last, once the view
+        /// is active, so the headers and the main window see the new selection.
+        /// </summary>
+        protected virtual void OnSelectedItemChanged(DependencyPropertyChangedEventArgs e)
+        {
+            object item = e.NewValue;
+            foreach (UIElement _ui in GD_Main.Children)
+                if (_ui != UI_Start && Grid.GetRow(_ui) == 2)
+                    _ui.Visibility = Visibility.Collapsed;
+            FrameworkElement _view = null;
+            if (item is ILad _lad)
+            {
+                if (_lad.Pou != null) { UI_Pou_MakeSureNotNull(); ui_pou.Core = _lad.Pou; _view = ui_pou; }
+                else if (App.MC.GXW3Pro != null)
+                {
+                    UI_GXW3Lad_MakeSureNotNull();
+                    ui_gxw3lad.Core = (GXW3LadCore)App.MC.GXW3Pro.Lads?.FirstOrDefault(_gxwlad => _gxwlad.Lad == _lad);
+                    _view = ui_gxw3lad;
+                }
+                else { UI_Lad_MakeSureNotNull(); ui_lad.Lad = _lad; _view = ui_lad; }
+            }
+            else if (item is IFuncBlock _fbk) { UI_Fbk_MakeSureNotNull(); ui_fbk.Fbk = _fbk; _view = ui_fbk; }
+            else if (item is ISt _st) { UI_St_MakeSureNotNull(); ui_st.Core = _st; _view = ui_st; }
+            else if (item is ISTB _stb) { UI_STB_MakeSureNotNull(); ui_stb.Core = _stb; _view = ui_stb; }
+            else if (item is IModbusSystem _mbs) { UI_Mbs_MakeSureNotNull(); ui_mbs.Core = _mbs; _view = ui_mbs; }
+            else if (item is ISDOModbusSystem _sdo) { UI_Mbs_SDO_MakeSureNotNull(); ui_mbs_sdo.Core = _sdo; _view = ui_mbs_sdo; }
+            else if (item is IHelpPage _page)
+            {
+                UI_Help_MakeSureNotNull();
+                ui_help.Provider = MarkDownProvider;
+                ui_help.Url = _page.Current.Filename;
+                _view = ui_help;
+            }
+            else if (item is IValPathSystem _path) { UI_Path_MakeSureNotNull(); ui_path.Core = _path; _view = ui_path; }
+            else if (item is IPrinterPreviewTabItem) { UI_Preview_MakeSureNotNull(); _view = ui_preview; }
+            else if (item is ICsLibraryManager _cslib) { UI_CsLib_MakeSureNotNull(); ui_cslib.LibraryManager = _cslib; _view = ui_cslib; }
+            else if (item is ICAD) { UI_CAD_MakeSureNotNull(); _view = ui_cad; }
+            else if (item is IGFile _gfile) { UI_GCode_MakeSureNotNull(); ui_gcode.Core = _gfile.Core; _view = ui_gcode; }
+            else if (item is IUDVScreen _screen) { UI_UDV_MakeSureNotNull(); ui_udv.Core = _screen; _view = ui_udv; }
+            else if (item is IUDVExecutionCore _exec) { UI_UDVExec_MakeSureNotNull(); ui_udvexec.Core = _exec; _view = ui_udvexec; }
+            else if (item is ILadderAxis _axis) { UI_PlcAxis_MakeSureNotNull(); ui_plcaxis.Core = _axis; _view = ui_plcaxis; }
+            else if (item is ICNCConfig _cnc) { UI_CNC_MakeSureNotNull(); ui_cnc.Core = _cnc; _view = ui_cnc; }
+            else if (item is IMCSystemConfigHandle _sys) { UI_MC_SystemConfig_MakeSureNotNull(); ui_mc_systemconfig.Core = _sys.Project; _view = ui_mc_systemconfig; }
+            else if (item is IHardwareConfig _hwc) { UI_MC_HardwareConfig_MakeSureNotNull(); ui_mc_hardwareconfig.Core = _hwc; _view = ui_mc_hardwareconfig; }
+            else if (item is IEtherCatSlave _slave)
+            {
+                if (ui_ethercar_slave == null)
+                {
+                    ui_ethercar_slave = new EtherCatSlaveView();
+                    ui_ethercar_slave.SetValue(Grid.RowProperty, 2);
+                    GD_Main.Children.Add(ui_ethercar_slave);
+                }
+                ui_ethercar_slave.Core = _slave;
+                _view = ui_ethercar_slave;
+            }
+            else if (item is Draverio.LLM.Gens.LLM_ChatsCore _chats) { UI_Chats_MakeSureNotNull(); ui_chats.Core = _chats; _view = ui_chats; }
+            else if (item is ExtensionObjectHandle _handle)
+            {
+                foreach (UIElement _ui in GD_Main.Children)
+                    if (_ui is IExtensionPanel _panel && _panel.AssertObject(_handle.Object))
+                    {
+                        _panel.SetObject(_handle.Object);
+                        _view = _ui as FrameworkElement;
+                        break;
+                    }
+            }
+            if (_view != null)
+                _view.Visibility = Visibility.Visible;
+            UI_Start.Visibility = IsHomePage && SelectedItem == null ? Visibility.Visible : Visibility.Collapsed;
+            UI_ToolBar.Visibility = IsFullScreenMode == false && (IsHomePage == false || SelectedItem != null) ? Visibility.Visible : Visibility.Collapsed;
+            Activite();
+            SelectionChanged?.Invoke(this, e);
+        }
         #endregion
         #region IHelpView
         /// <summary>
@@ -840,7 +918,7 @@ namespace Draverio.View.Mains.MainTabs
                 ui_cad = new CADEditor();
                 ui_cad.Visibility = Visibility.Collapsed;
                 // The CAD editor is tied to the main window's CAD at the moment it is created.
-                ui_cad.Core = App.MW.CAD;
+                ui_cad.Core = App.MW.CAD as Draverio.Core.CAD.CAD;
                 ui_cad.SetValue(Grid.RowProperty, 2);
                 App.CADEditor.Add(ui_cad);
                 GD_Main.Children.Add(ui_cad);
@@ -1327,7 +1405,7 @@ namespace Draverio.View.Mains.MainTabs
         }
         /// <summary>
         /// Builds the extension tool tree recursively. A tool of any kind other than Group or
-        /// Operation is skipped together with all its children. Names are taken in the current
+        /// Button is skipped together with all its children. Names are taken in the current
         /// resource culture.
         /// </summary>
         protected void ToolBar_Extension_Build(MToolBarTree tree_parent, IExtensionTool tool)
@@ -1338,7 +1416,7 @@ namespace Draverio.View.Mains.MainTabs
                 case Enum_ExtensionTool.Group:
                     _build = tree_parent.AddG();
                     break;
-                case Enum_ExtensionTool.Operation:
+                case Enum_ExtensionTool.Button:
                     _build = tree_parent.AddO();
                     _build.Command = tool.Command;
                     _build.IsShowName = tool.IsShowName;

@@ -341,7 +341,7 @@ namespace Draverio.View.Mains.MainTabs
 			{
 				( (CsLibraryManagerView)view ).LibraryManager = obj as ICsLibraryManager;
 			}
-			else if( view is IGFile )
+			else if( view is GCodeTextEditor )
 			{
 				( (GCodeTextEditor)view ).Core = ( obj as IGFile )?.Core;
 			}

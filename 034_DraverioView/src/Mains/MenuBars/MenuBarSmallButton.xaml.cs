@@ -495,10 +495,10 @@ namespace Draverio.View.Mains.MenuBars
             base.OnPreviewKeyDown(e);
 
             switch (e.Key) {
-                case Key.Left: { e.Handled = true; Tree?.KeyboardFocusMoveLeft(); return; }
-                case Key.Right: { e.Handled = true; Tree?.KeyboardFocusMoveRight(); return; }
-                case Key.Up: { e.Handled = true; Tree?.KeyboardFocusMoveUp(); return; }
-                case Key.Down: { e.Handled = true; Tree?.KeyboardFocusMoveDown(); return; }
+                case Key.Left: { e.Handled = true; Tree?.KeyboardFocusMoveLeft(0); return; }
+                case Key.Right: { e.Handled = true; Tree?.KeyboardFocusMoveRight(0); return; }
+                case Key.Up: { e.Handled = true; Tree?.KeyboardFocusMoveUp(0); return; }
+                case Key.Down: { e.Handled = true; Tree?.KeyboardFocusMoveDown(0); return; }
                 case Key.Return: { e.Handled = true; Execute(true); return; }
             }
         }

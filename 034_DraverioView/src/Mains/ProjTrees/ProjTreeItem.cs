@@ -1614,8 +1614,8 @@ namespace Draverio.View.Mains.ProjTrees
                 {
                     IUDVScreen _scr = Data as IUDVScreen;
                     IUDVProject _proj = _scr.Parent;
-                    // A screen opens only when its project exists and reports OK.
-                    if (_proj != null && _proj.Status == Enum_UDVProjectStatus.OK)
+                    // A screen opens only when its project exists and is being edited (not running).
+                    if (_proj != null && _proj.Status == Enum_UDVProjectStatus.Editing)
                     {
                         App.MW.MainTab.Item_Show(_scr);
                         App.MW.DockShow(16);

@@ -635,7 +635,7 @@ namespace Draverio.View.Mains.ValLists
                 this.Dispatcher.Invoke(new Action(ShowOrHideMask));
 
             // ItemsのNotifyCollection変更、Itemsの置き換え
-            if (e.PropertyName.Equals(nameof(Core.Items)))
+            if (e.PropertyName.Equals("Items"))
                 this.Dispatcher.Invoke(new Action(UpdateOccupied));
         }
 

@@ -249,7 +249,7 @@ namespace Draverio.View.Mains.ValLists
 
         private void BN_Create_Click(object sender, RoutedEventArgs e)
         {
-            App.MC.WS.Start(Enum_IWizardSystem.CreateValPath);
+            App.MC.WS.Start(Enum_IWizardSystem.ValPath);
         }
         private void BN_Remove_Click(object sender, RoutedEventArgs e)
         {

@@ -38,6 +38,10 @@ public interface
     /// </summary>
     System.Windows.Threading.Dispatcher Dispatcher { get; }
     void StartAI( IFunc func );
+    /// <summary>
+    /// True while the AI is generating into this view (034's main tab opens no other object then).
+    /// </summary>
+    bool IsAIActiving();
     void StartAI( IFuncBlock fbk );
     void DisplayAIGenerated( string newcontent );
     bool IsAIPausing();

@@ -1782,6 +1782,8 @@ namespace Draverio.Common.Programs.Ladders
         Fbd = 0x4,
         Sfc = 0x8,
         CodeSys = 0x10,
+        // 034's interaction list: a function-block network placed in a ladder, spotted as FBD
+        InLadder = 0x20,
         NON = None,
         Ladder = Lad,
         LADDER = Lad,

@@ -29,6 +29,8 @@ namespace Draverio.Common.Programs.Ladders
 		/// Ladder shown in this view; setting it changes what every scanner and board draws.
 		/// </summary>
 		ILad Lad { get; set; }
+		/// <summary>True while the AI is editing this view's ladder (034's main tab opens no other object then).</summary>
+		bool IsAIActiving();
 		/// <summary>回路図描画上の足場</summary>
 		ILadScanner LadScanner { get; }
 		/// <summary>回路図出力描画上の足場</summary>

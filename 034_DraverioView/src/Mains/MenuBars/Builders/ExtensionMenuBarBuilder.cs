@@ -62,13 +62,13 @@ namespace Draverio.View.Mains.MenuBars.Builders
             {
                 MenuBarTree mtree = null;
 
-                // Menu, OnlyChildrenMenu and OnlyParentMenu become AddG nodes; every other kind
+                // Tab, Group and Vertical become AddG nodes; every other kind
                 // becomes an AddO node.
                 switch (m.E)
                 {
-                    case Enum_ExtensionMenu.Menu:
-                    case Enum_ExtensionMenu.OnlyChildrenMenu:
-                    case Enum_ExtensionMenu.OnlyParentMenu:
+                    case Enum_ExtensionMenu.Tab:
+                    case Enum_ExtensionMenu.Group:
+                    case Enum_ExtensionMenu.Vertical:
                         mtree = tree.AddG();
                         break;
                     default:

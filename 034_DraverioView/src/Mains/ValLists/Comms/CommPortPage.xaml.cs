@@ -70,10 +70,10 @@ namespace Draverio.View.Mains.ValLists.Comms
 
         /// <summary>
         /// Reference-type defaults in dependency property metadata are single instances shared by
-        /// every CommPortPage. Serial parsing starts as Ascii and network parsing as UDP.
+        /// every CommPortPage. Serial parsing starts as free port and network parsing as UDP.
         /// </summary>
         public static readonly DependencyProperty ParseSerialProtocolTypeProperty = DependencyProperty.Register(nameof(ParseSerialProtocolType), typeof(CommDebuggerProtocol), typeof(CommPortPage),
-            new PropertyMetadata(new CommDebuggerProtocol(Enum_CommDebuggerProtocol.Ascii), OnPropertyChanged_ParseSerialProtocolType));
+            new PropertyMetadata(new CommDebuggerProtocol(Enum_CommDebuggerProtocol.FreePort), OnPropertyChanged_ParseSerialProtocolType));
         public static readonly DependencyProperty ParseNetProtocolTypeProperty = DependencyProperty.Register(nameof(ParseNetProtocolType), typeof(CommDebuggerProtocol_Net), typeof(CommPortPage),
             new PropertyMetadata(new CommDebuggerProtocol_Net(Enum_CommDebuggerProtocol_Net.UDP), OnPropertyChanged_ParseNetProtocoloTpye));
         /// <summary>
@@ -120,11 +120,11 @@ namespace Draverio.View.Mains.ValLists.Comms
         private Int32 _old_TargetQuantity = 0;
         private Int32 _old_TransactionID = 0;
         private Int32 _old_PacketLength = 0;
-        private CommDebuggerSocketNumber _old_SeqNum = null;
+        private CommDebuggerSocketNumber _old_SeqNum = default;
         private Int32 _old_PortNum = 0;
         private Int32 _old_Minimum_Payload_Size = 0;
         private Int32 _old_Maximum_Payload_Size = 0;
-        private CommDebuggerAckFilter _old_Ack = null;
+        private CommDebuggerAckFilter _old_Ack = default;
         private Int32 _old_bytecount = 0;
         private Int32 _old_datahead = 0;
         private Int32 _old_errorcode = 0;  

@@ -211,7 +211,7 @@ namespace Draverio.View.Mains.ValLists.Interactions {
                     // Spotting happens only when the active ladder view holds this lad, so a
                     // different program is never scrolled.
                     if (lad == App.LV?.ActivedItem?.Lad) {
-                        App.LV?.ActivedItem?.ScrollCenterAndSpot(ladNet, ladUnit.X, ladUnit.Y, Enum_LadSpotBoardCore.Searching, stageHitString, stagePlaceString);
+                        App.LV?.ActivedItem?.ScrollCenterAndSpot(ladNet, ladUnit.X, ladUnit.Y, Enum_LadSpotBoardCore.Find, stageHitString, stagePlaceString);
                         App.LV?.ActivedItem?.SetSpotLad(lad);
                     }
                     break;
@@ -224,7 +224,7 @@ namespace Draverio.View.Mains.ValLists.Interactions {
                         stagePlaceString = String.Format(Draverio.Common.Properties.Resources.Format_FindPlace_0Lad_1NetId_2X_3Y_4NetComment, lad.Name, ladNet.ID, 0, stlUnit.ID, ladNet.Comment);
                     App.MW.MainTab.Item_Show(lad);
                     if (lad == App.LV?.ActivedItem?.Lad) {
-                        App.LV?.ActivedItem?.ScrollCenterAndSpot(ladNet, 0, stlUnit.ID, Enum_LadSpotBoardCore.Searching, stageHitString, stagePlaceString);
+                        App.LV?.ActivedItem?.ScrollCenterAndSpot(ladNet, 0, stlUnit.ID, Enum_LadSpotBoardCore.Find, stageHitString, stagePlaceString);
                         App.LV?.ActivedItem?.SetSpotLad(lad);
                     }
                     break;
@@ -238,7 +238,7 @@ namespace Draverio.View.Mains.ValLists.Interactions {
                         stagePlaceString = String.Format(Draverio.Common.Properties.Resources.Format_FindPlace_0Lad_1NetId_2X_3Y_4NetComment, lad.Name, ladNet.ID, fbdUnit.X, fbdUnit.Y, ladNet.Comment);
                     App.MW.MainTab.Item_Show(lad);
                     if (lad == App.LV?.ActivedItem?.Lad) {
-                        App.LV?.ActivedItem?.ScrollCenterAndSpot(ladNet, fbdUnit.X, fbdUnit.Y, Enum_LadSpotBoardCore.Searching, stageHitString, stagePlaceString);
+                        App.LV?.ActivedItem?.ScrollCenterAndSpot(ladNet, fbdUnit.X, fbdUnit.Y, Enum_LadSpotBoardCore.Find, stageHitString, stagePlaceString);
                         App.LV?.ActivedItem?.SetSpotLad(lad);
                     }
                     break;
@@ -251,7 +251,7 @@ namespace Draverio.View.Mains.ValLists.Interactions {
         /// rebuild is done.
         /// </summary>
         private void OnCorePropertyChanged(object sender, PropertyChangedEventArgs e) {
-            if (e.PropertyName.Equals(nameof(Interaction.Items)))
+            if (e.PropertyName.Equals("Items"))
                 Dispatcher.Invoke(new Action(this.UpdateList));
         }
 

@@ -85,12 +85,12 @@ namespace Draverio.View.Mains.ValLists.Interactions {
             }
         }
         /// <summary>
-        /// Free shows as a blank and Occupied as "×". Any other state shows its enum name.
+        /// None shows as a blank and Disable as "×". Any other state shows its enum name.
         /// NavigateTo relies on these exact strings.
         /// </summary>
         public string GetString(Enum_InteractionOccupied e) {
-            if (e == Enum_InteractionOccupied.Free) return " ";
-            if (e == Enum_InteractionOccupied.Occupied) return "×";
+            if (e == Enum_InteractionOccupied.None) return " ";
+            if (e == Enum_InteractionOccupied.Disable) return "×";
             return e.ToString();
         }
         public string GetString(int delta) {
@@ -115,7 +115,7 @@ namespace Draverio.View.Mains.ValLists.Interactions {
             for (int i = 0; i < core.Count; i += width) {
                 int j = i;
                 for (; j < i + width; j++) {
-                    if (core[j] != Enum_InteractionOccupied.Free) break;
+                    if (core[j] != Enum_InteractionOccupied.None) break;
                 }
                 // j stops at the first non-Free entry. Reaching i + width means the whole row was
                 // Free.
@@ -163,7 +163,7 @@ namespace Draverio.View.Mains.ValLists.Interactions {
                 for (int i = 0; i < part.Count; i += width) {
                     int j = i;
                     for (; j < i + width; j++) {
-                        if (part[j] != Enum_InteractionOccupied.Free) break;
+                        if (part[j] != Enum_InteractionOccupied.None) break;
                     }
                     if (j < i + width) {
                         StartPosition start;
@@ -326,7 +326,7 @@ namespace Draverio.View.Mains.ValLists.Interactions {
                     });
                     // With no match the list selection is left unchanged.
                     if (line != null) {
-                        excel.UI_DataGrid.Select(line);
+                        excel.UI_DataGrid.SelectedItem = line;
                         excel.UI_DataGrid.SelectIntoCenter();
                     }
                     return;

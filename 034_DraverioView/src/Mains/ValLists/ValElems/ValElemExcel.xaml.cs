@@ -89,7 +89,7 @@ namespace Draverio.View.Mains.ValLists.ValElems
                 // Menu editing is enabled only on the user list tab. It is false when no tab item
                 // is bound.
                 UI_DataGrid.CanMenuEdit =
-                    TabItem?.E == Common.Mains.ValLists.ValElems.Enum_ValElemTabItem.UserList;
+                    TabItem?.E == Common.Mains.ValLists.ValElems.Enum_ValElemTabItem.User;
             }
         }
 

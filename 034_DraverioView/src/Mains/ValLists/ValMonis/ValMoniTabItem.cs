@@ -51,7 +51,7 @@ namespace Draverio.View.Mains.ValLists.ValMonis
         public override string ToString()
         {
             // A Base tab always shows the base label, even when it has a list.
-            if (e == Enum_ValMoniTabItem.Base)
+            if (e == Enum_ValMoniTabItem.Default)
             {
                 return Resources.ValElemTab_Base;
             }

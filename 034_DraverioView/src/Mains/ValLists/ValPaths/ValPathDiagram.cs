@@ -299,7 +299,7 @@ namespace Draverio.View.Mains.ValLists.ValPaths
                 ibox.VerticalAlignment = VerticalAlignment.Bottom;
                 ibox.Width = double.NaN;
                 ibox.Height = 60;
-                ibox.SetValue(DockPanel.DockProperty, Dock.Bottom);
+                ibox.SetValue(DockPanel.DockProperty, System.Windows.Controls.Dock.Bottom);
                 // These bindings keep every strip's time axis in step with the chart's zoom and
                 // pan.
                 ibox.SetBinding(MQuickBoolWaveBox.LogicalViewportProperty, new Binding("LogicalViewport") { Source = this.UI_Tend, Mode = BindingMode.OneWay });
