@@ -119,7 +119,7 @@ namespace Draverio.View.Programs.Ladders
 		/// <param name="y"></param>
 		protected void WhileBoolRight(int x, int y)
 		{
-			if (net?.Parent?.Parent?.Status != Enum_LadStatus.Monitoring) return;
+			if (net?.Parent?.Parent?.Status != Enum_LadStatus.Monitor) return;
 			LadNetCellBoolFlow it = this[x, y];
 			WhileBoolLeft(x + 1, y, it.TrueLeft);
 		}
@@ -131,7 +131,7 @@ namespace Draverio.View.Programs.Ladders
 		/// <param name="en"></param>
 		protected void WhileBoolLeft(int x, int y, bool en)
 		{
-			if (net?.Parent?.Parent?.Status != Enum_LadStatus.Monitoring) return;
+			if (net?.Parent?.Parent?.Status != Enum_LadStatus.Monitor) return;
 			bool update = false;
 			int top = y;
 			int bottom = y;
@@ -271,7 +271,7 @@ namespace Draverio.View.Programs.Ladders
 			{
 				switch (unit.Type.Shape.E)
 				{
-					case Enum_ILadUnitShape.Contact:
+					case Enum_ILadUnitShape.Input:
 					case Enum_ILadUnitShape.Output:
 						NoticeChange(unit.X, unit.Y);
 						break;
@@ -285,7 +285,7 @@ namespace Draverio.View.Programs.Ladders
 		/// <param name="y">发生改变的元素所在行</param>
 		public void NoticeChange(int x, int y)
 		{
-			if (net?.Parent?.Parent?.Status != Enum_LadStatus.Monitoring) return;
+			if (net?.Parent?.Parent?.Status != Enum_LadStatus.Monitor) return;
 			// Column 0 is fed by the rail. Other columns start from the right side of the same-row
 			// cell to the left.
 			bool l = true;

@@ -360,7 +360,7 @@ namespace Draverio.View.Programs.Ladders
             if(val?.Store != null)
             {
                 text = val.Store.ShowName;
-                if(App.MC?.Pro?.Status == Enum_LadStatus.Online && !val.Store.IsConst)
+                if(App.MC?.Pro?.Status == Enum_LadStatus.Monitor && !val.Store.IsConst)
                 {
                     // A local whose value is not yet determined shows the unknown marker instead
                     // of a value. Constants never show a live value.
@@ -494,7 +494,7 @@ namespace Draverio.View.Programs.Ladders
             if(val?.Store != null)
             {
                 text = val.Store.ShowName;
-                if(App.MC?.Pro?.Status == Enum_LadStatus.Online && !val.Store.IsConst)
+                if(App.MC?.Pro?.Status == Enum_LadStatus.Monitor && !val.Store.IsConst)
                 {
                     if(val.Store.Parent is ILadLocalVal && !((ILadLocalVal)val.Store.Parent).IsValueDetermined)
                         showvalue = Resources.UnknownValue;
@@ -544,7 +544,7 @@ namespace Draverio.View.Programs.Ladders
         public string GetLabel(ILadVal val)
         {
             // Online the label is the operand's own ShowName; offline it is the pin type name.
-            if(App.MC?.Pro?.Status == Enum_LadStatus.Online)
+            if(App.MC?.Pro?.Status == Enum_LadStatus.Monitor)
                 return val.ShowName;
             return val.Type.Name;
         }

@@ -305,7 +305,7 @@ namespace Draverio.View.Programs.Ladders
 			// With edit-while-monitor on, typing is accepted in any status except Editor;
 			// otherwise only in Run.
 			if(App.MC.GS.CanEditWhileMonitor)
-				if(Lad.Status == Enum_LadStatus.Editor)
+				if(Lad.Status == Enum_LadStatus.Editable)
 					return;
 				else
 				{ }
@@ -406,7 +406,7 @@ namespace Draverio.View.Programs.Ladders
 			int x = -1;
 			int y = -1;
 
-			if(Lad?.Status == Enum_LadStatus.Run && MouseStatus == Enum_LadViewMouseStatus.Normal)
+			if(Lad?.Status == Enum_LadStatus.Run && MouseStatus == Enum_LadViewMouseStatus.Free)
 			{
 				// A line can only start from the vertical middle half of a cell, and only from its
 				// outer tenth on the left or right.

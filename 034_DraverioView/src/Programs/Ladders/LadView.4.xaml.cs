@@ -31,7 +31,7 @@ namespace Draverio.View.Programs.Ladders
 		protected void IvMouseMove(MouseEventArgs e)
 		{
 			var _status = this.MouseStatus;
-			if (_status == Enum_LadViewMouseStatus.SelectIng)
+			if (_status == Enum_LadViewMouseStatus.Selecting)
 			{
 				if (this.hititem0 != null)
 				{
@@ -107,7 +107,7 @@ namespace Draverio.View.Programs.Ladders
 					}
 				}
 			}
-			else if (_status == Enum_LadViewMouseStatus.TableResizeIng)
+			else if (_status == Enum_LadViewMouseStatus.TableResizing)
 			{
 				// Only a TableResizeContext in MouseData is acted on. Anything else makes the move
 				// a no-op.
@@ -141,7 +141,7 @@ namespace Draverio.View.Programs.Ladders
 					}
 				}
 			}
-			else if (_status == Enum_LadViewMouseStatus.None || _status == Enum_LadViewMouseStatus.MouseLeftIn)
+			else if (_status == Enum_LadViewMouseStatus.Free || _status == Enum_LadViewMouseStatus.MouseLeftIn)
 			{
 				if (this.hititem0 != null)
 				{
@@ -156,7 +156,7 @@ namespace Draverio.View.Programs.Ladders
 						_lefu != null &&
 						this.hititem0.Y == _lefu.Y + _lefu.Height - 1 &&
 						this.hititem0.X == _lefu.X + _lefu.Width &&
-						_lefu.Type.Shape.E == Enum_ILadUnitShape.Box)
+						_lefu.Type.Shape.E == Enum_ILadUnitShape.OutputRect)
 					{
 						var _row = this.hititem0.Row;
 						ILadVal _comment = null;
@@ -209,7 +209,7 @@ namespace Draverio.View.Programs.Ladders
 						else
 						{
 							this.hit0.Tag = -1;
-							this.MouseStatus = Enum_LadViewMouseStatus.None;
+							this.MouseStatus = Enum_LadViewMouseStatus.Free;
 							this.MouseData = this.hit0;
 						}
 					}
@@ -219,7 +219,7 @@ namespace Draverio.View.Programs.Ladders
 						_rigu != null &&
 						this.hititem0.Y == _rigu.Y + _rigu.Height - 1 &&
 						this.hititem0.X == _rigu.X - 1 &&
-						_rigu.Type.Shape.E == Enum_ILadUnitShape.Box)
+						_rigu.Type.Shape.E == Enum_ILadUnitShape.OutputRect)
 					{
 						// Mirror case: the output cell just left of the box's bottom row. On this
 						// side, Out, OutBlock and OutBlockSel children are skipped.
@@ -259,7 +259,7 @@ namespace Draverio.View.Programs.Ladders
 						else
 						{
 							this.hit0.Tag = -1;
-							this.MouseStatus = Enum_LadViewMouseStatus.None;
+							this.MouseStatus = Enum_LadViewMouseStatus.Free;
 							this.MouseData = this.hit0;
 						}
 					}
@@ -270,7 +270,7 @@ namespace Draverio.View.Programs.Ladders
 						// Plain per-unit comments apply only when S7Pro is absent or the unit is
 						// not a box.
 						if (Draverio.Common.App.MC.S7Pro == null ||
-							this.hititem0.Unit.Type.Shape.E != Enum_ILadUnitShape.Box)
+							this.hititem0.Unit.Type.Shape.E != Enum_ILadUnitShape.OutputRect)
 						{
 							if (this.hititem0.Unit.CommentableChildren.Count() > 0)
 							{
@@ -308,43 +308,43 @@ namespace Draverio.View.Programs.Ladders
 								else
 								{
 									this.hit0.Tag = -1;
-									this.MouseStatus = Enum_LadViewMouseStatus.None;
+									this.MouseStatus = Enum_LadViewMouseStatus.Free;
 									this.MouseData = this.hit0;
 								}
 							}
 							else if (this.hit0 != null)
 							{
 								this.hit0.Tag = -1;
-								this.MouseStatus = Enum_LadViewMouseStatus.None;
+								this.MouseStatus = Enum_LadViewMouseStatus.Free;
 								this.MouseData = this.hit0;
 							}
 							else
 							{
-								this.MouseStatus = Enum_LadViewMouseStatus.None;
+								this.MouseStatus = Enum_LadViewMouseStatus.Free;
 								this.MouseData = this.hit0;
 							}
 						}
 						else if (this.hit0 != null)
 						{
 							this.hit0.Tag = -1;
-							this.MouseStatus = Enum_LadViewMouseStatus.None;
+							this.MouseStatus = Enum_LadViewMouseStatus.Free;
 							this.MouseData = this.hit0;
 						}
 						else
 						{
-							this.MouseStatus = Enum_LadViewMouseStatus.None;
+							this.MouseStatus = Enum_LadViewMouseStatus.Free;
 							this.MouseData = this.hit0;
 						}
 					}
 					else if (this.hit0 != null)
 					{
 						this.hit0.Tag = -1;
-						this.MouseStatus = Enum_LadViewMouseStatus.None;
+						this.MouseStatus = Enum_LadViewMouseStatus.Free;
 						this.MouseData = this.hit0;
 					}
 					else
 					{
-						this.MouseStatus = Enum_LadViewMouseStatus.None;
+						this.MouseStatus = Enum_LadViewMouseStatus.Free;
 						this.MouseData = this.hit0;
 					}
 				}
@@ -365,19 +365,19 @@ namespace Draverio.View.Programs.Ladders
 						else
 						{
 							this.hit0.Tag = -1;
-							this.MouseStatus = Enum_LadViewMouseStatus.None;
+							this.MouseStatus = Enum_LadViewMouseStatus.Free;
 							this.MouseData = this.hit0;
 						}
 					}
 					else if (this.hit0 != null)
 					{
 						this.hit0.Tag = -1;
-						this.MouseStatus = Enum_LadViewMouseStatus.None;
+						this.MouseStatus = Enum_LadViewMouseStatus.Free;
 						this.MouseData = this.hit0;
 					}
 					else
 					{
-						this.MouseStatus = Enum_LadViewMouseStatus.None;
+						this.MouseStatus = Enum_LadViewMouseStatus.Free;
 						this.MouseData = this.hit0;
 					}
 				}
@@ -403,12 +403,12 @@ namespace Draverio.View.Programs.Ladders
 					else if (this.hit0 != null)
 					{
 						this.hit0.Tag = -1;
-						this.MouseStatus = Enum_LadViewMouseStatus.None;
+						this.MouseStatus = Enum_LadViewMouseStatus.Free;
 						this.MouseData = this.hit0;
 					}
 					else
 					{
-						this.MouseStatus = Enum_LadViewMouseStatus.None;
+						this.MouseStatus = Enum_LadViewMouseStatus.Free;
 						this.MouseData = this.hit0;
 					}
 				}

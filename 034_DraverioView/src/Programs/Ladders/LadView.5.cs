@@ -38,14 +38,14 @@ namespace Draverio.View.Programs.Ladders
             this.IvMouseBase(e);
             switch(this.MouseStatus)
             {
-                case Enum_LadViewMouseStatus.Default:
+                case Enum_LadViewMouseStatus.Free:
                     break;
 
-                case Enum_LadViewMouseStatus.Input:
+                case Enum_LadViewMouseStatus.Down:
 
                     if(e.ChangedButton == MouseButton.Left)
                     {
-                        this.MouseStatus = Enum_LadViewMouseStatus.Default;
+                        this.MouseStatus = Enum_LadViewMouseStatus.Free;
                         this.MouseData = this.hit0;
                         this.ReleaseMouseCapture();
                         // MouseData has just been set to hit0, so this compares the hovered item
@@ -68,11 +68,11 @@ namespace Draverio.View.Programs.Ladders
                     }
                     break;
 
-                case Enum_LadViewMouseStatus.Comment:
+                case Enum_LadViewMouseStatus.PrepareEditComment:
 
                     if(e.ChangedButton == MouseButton.Left)
                     {
-                        this.MouseStatus = Enum_LadViewMouseStatus.Default;
+                        this.MouseStatus = Enum_LadViewMouseStatus.Free;
                         this.MouseData = this.hit0;
                         this.ReleaseMouseCapture();
                     }
@@ -82,7 +82,7 @@ namespace Draverio.View.Programs.Ladders
 
                     if(e.ChangedButton == MouseButton.Left)
                     {
-                        this.MouseStatus = Enum_LadViewMouseStatus.Default;
+                        this.MouseStatus = Enum_LadViewMouseStatus.Free;
                         this.MouseData = this.hit0;
                         this.ReleaseMouseCapture();
                     }
@@ -92,7 +92,7 @@ namespace Draverio.View.Programs.Ladders
 
                     if(e.ChangedButton == MouseButton.Left)
                     {
-                        this.MouseStatus = Enum_LadViewMouseStatus.Default;
+                        this.MouseStatus = Enum_LadViewMouseStatus.Free;
                         this.MouseData = this.hit0;
                         this.ReleaseMouseCapture();
                     }
@@ -143,7 +143,7 @@ namespace Draverio.View.Programs.Ladders
 
                     // The reset runs even when MouseData is not a line object or has no net, so
                     // the drag never stays in DrawingLine.
-                    this.MouseStatus = Enum_LadViewMouseStatus.Default;
+                    this.MouseStatus = Enum_LadViewMouseStatus.Free;
                     this.MouseData = this.hit0;
                     this.ReleaseMouseCapture();
 
@@ -151,7 +151,7 @@ namespace Draverio.View.Programs.Ladders
 
                 case Enum_LadViewMouseStatus.Scrolling:
 
-                    this.MouseStatus = Enum_LadViewMouseStatus.Default;
+                    this.MouseStatus = Enum_LadViewMouseStatus.Free;
                     this.MouseData = this.hit0;
                     this.ReleaseMouseCapture();
                     break;
@@ -184,7 +184,7 @@ namespace Draverio.View.Programs.Ladders
             this.hititem0 = ((o = this.LadScanner.GetItem(e.X, e.Y)) as LadScanItem);
             // Hovering moves the selection only during an Input drag. A null item leaves the
             // selection unchanged.
-            if(this.MouseStatus == Enum_LadViewMouseStatus.Input)
+            if(this.MouseStatus == Enum_LadViewMouseStatus.Down)
             {
                 Enum_ILadScanItem? itemtype = this.hititem0?.E;
                 if(itemtype.HasValue)
@@ -323,11 +323,11 @@ namespace Draverio.View.Programs.Ladders
                 ILadUnitShape ilo = (ILadUnitShape)e.Data;
                 // Bx leads to the same list from both Home and Home_Fbd. Any other shape leaves
                 // the picker as it is.
-                if(this.UI_Selector.E == Inputs.Enum_LadInput.Home && ilo.E == Enum_ILadUnitShape.Bx)
+                if(this.UI_Selector.E == Inputs.Enum_LadInput.Home && ilo.E == Enum_ILadUnitShape.OutputRect)
                 {
                     this.UI_Selector.Enter(Enum_LadInput.OutputOutline, this.inputlists[4]);
                 }
-                else if(this.UI_Selector.E == Inputs.Enum_LadInput.Home_Fbd && ilo.E == Enum_ILadUnitShape.Bx)
+                else if(this.UI_Selector.E == Inputs.Enum_LadInput.Home_Fbd && ilo.E == Enum_ILadUnitShape.OutputRect)
                 {
                     this.UI_Selector.Enter(Enum_LadInput.OutputOutline, this.inputlists[4]);
                 }

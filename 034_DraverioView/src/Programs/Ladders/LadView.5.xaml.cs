@@ -49,7 +49,7 @@ namespace Draverio.View.Programs.Ladders
                     // from reappearing on them.
                     if (ladItem.E == Enum_ILadScanItem.Comment) { ContextMenu = null; return; }
                     else if (symbolprepare != null) { ContextMenu = argtextmenu; }
-                    else if (Lad?.Status == Enum_LadStatus.MonitorRun/*MC,且运行中*/) { ContextMenu = monitormenu; }
+                    else if (Lad?.Status == Enum_LadStatus.Monitor/*MC,且运行中*/) { ContextMenu = monitormenu; }
                     else { ContextMenu = editmenu; }
                     // Cell selects the whole network for the network menu. Flow and Work select
                     // one row, at column 0, for the row menu.
@@ -72,7 +72,7 @@ namespace Draverio.View.Programs.Ladders
                     IStlScanItem stlItem = item.StlCore;
                     if (stlItem.E == Enum_IStlScanItem.Comment) { ContextMenu = null; return; }
                     else if (symbolprepare != null) { ContextMenu = argtextmenu; }
-                    else if (Lad?.Status == Enum_LadStatus.MonitorRun/*MC,且运行中*/) { ContextMenu = monitormenu; }
+                    else if (Lad?.Status == Enum_LadStatus.Monitor/*MC,且运行中*/) { ContextMenu = monitormenu; }
                     else { ContextMenu = editmenu; }
                     switch (stlItem.E)
                     {
@@ -96,7 +96,7 @@ namespace Draverio.View.Programs.Ladders
                     if (fbdItem.E == Enum_IFbdScanItem.Comment) { ContextMenu = null; return; }
                     else if (fbdargprepare != null) { ContextMenu = fbdargmenu; }
                     else if (symbolprepare != null) { ContextMenu = argtextmenu; }
-                    else if (Lad?.Status == Enum_LadStatus.MonitorRun/*MC,且运行中*/) { ContextMenu = monitormenu; }
+                    else if (Lad?.Status == Enum_LadStatus.Monitor/*MC,且运行中*/) { ContextMenu = monitormenu; }
                     else { ContextMenu = editmenu; }
                     switch (fbdItem.E)
                     {

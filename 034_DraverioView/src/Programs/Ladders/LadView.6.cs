@@ -809,22 +809,22 @@ namespace Draverio.View.Programs.Ladders
                         // Toggles the P flag and clears both edge flags, keeping any other bits.
                         // Example: P|LEdge becomes LEdge after the XOR and None after the mask;
                         // None becomes P.
-                        lad.CmdConv(fbdv, (fbdv.Conv ^ Enum_FbdValConv.P) & ~(Enum_FbdValConv.LEdge | Enum_FbdValConv.PEdge));
+                        lad.CmdConv(fbdv, (fbdv.Conv ^ Enum_FbdValConv.Imme) & ~(Enum_FbdValConv.FallingEdge | Enum_FbdValConv.RisingEdge));
                         break;
                     case Enum_MUICommand.FbdArgumentConvNegative:
                         // Same rule with N: N|PEdge becomes None, and None becomes N.
-                        lad.CmdConv(fbdv, (fbdv.Conv ^ Enum_FbdValConv.N) & ~(Enum_FbdValConv.LEdge | Enum_FbdValConv.PEdge));
+                        lad.CmdConv(fbdv, (fbdv.Conv ^ Enum_FbdValConv.Not) & ~(Enum_FbdValConv.FallingEdge | Enum_FbdValConv.RisingEdge));
                         break;
                     case Enum_MUICommand.FbdArgumentConvLEdge:
                         // An exact LEdge goes back to None. Any other value, including one
                         // carrying P or N, is replaced by LEdge alone, so an edge never combines
                         // with a negation here.
-                        lad.CmdConv(fbdv, fbdv.Conv == Enum_FbdValConv.LEdge?Enum_FbdValConv.None:Enum_FbdValConv.LEdge);
+                        lad.CmdConv(fbdv, fbdv.Conv == Enum_FbdValConv.FallingEdge?Enum_FbdValConv.None:Enum_FbdValConv.FallingEdge);
                         break;
                     case Enum_MUICommand.FbdArgumentConvPEdge:
                         // Same rule as LEdge: an exact PEdge goes to None, and anything else
                         // becomes PEdge alone.
-                        lad.CmdConv(fbdv, fbdv.Conv == Enum_FbdValConv.PEdge ? Enum_FbdValConv.None : Enum_FbdValConv.PEdge);
+                        lad.CmdConv(fbdv, fbdv.Conv == Enum_FbdValConv.RisingEdge ? Enum_FbdValConv.None : Enum_FbdValConv.RisingEdge);
                         break;
                     case Enum_MUICommand.FbdArgumentInsertInNewArg:
                         lad.CmdInsertAB(net, x , y);

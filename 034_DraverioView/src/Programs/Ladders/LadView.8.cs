@@ -106,7 +106,7 @@ namespace Draverio.View.Programs.Ladders
                     // A value can only become a drop target while the program is in Editing status
                     // and the pointer is over a ladder network body. The first value hit test is
                     // used first, with the second as a fallback.
-                    ILadVal lastval = (Lad.Status == Enum_LadStatus.Editing && hititem0.E == Enum_ILadScanItem.Unit ? ladscan_hittest?.Val ?? ladscan_hittest2?.Val : null);
+                    ILadVal lastval = (Lad.Status == Enum_LadStatus.Editable && hititem0.E == Enum_ILadScanItem.Unit ? ladscan_hittest?.Val ?? ladscan_hittest2?.Val : null);
                     // A value without a parent leaves DropTarget null. OnDrop needs both
                     // DropTarget and DropNet, so the drop then changes nothing even though DropNet
                     // is set.
@@ -130,7 +130,7 @@ namespace Draverio.View.Programs.Ladders
                 {
                     // In statement list, the target is the value at index VI of the hit unit. XI
                     // and YI are zeroed because only ladder hits carry inner cell indices here.
-                    ILadVal lastval = (Lad.Status == Enum_LadStatus.Editing && hitstlitem0.E == Enum_IStlScanItem.Unit && hitstlitem0.Unit != null ? hitstlitem0.Unit[hitstlitem0.VI] : null);
+                    ILadVal lastval = (Lad.Status == Enum_LadStatus.Editable && hitstlitem0.E == Enum_IStlScanItem.Unit && hitstlitem0.Unit != null ? hitstlitem0.Unit[hitstlitem0.VI] : null);
                     d.DropTarget = lastval;
                     d.DropNet = hitstlitem0.StlNet.LadNet;
                     d.X = hitstlitem0.X;
@@ -178,7 +178,7 @@ namespace Draverio.View.Programs.Ladders
                 ValElemItem v = e.Data.GetData(typeof(ValElemItem)) as ValElemItem;
                 if (v.Info == null) return;
 
-                MouseStatus = Enum_LadViewMouseStatus.Drag;
+                MouseStatus = Enum_LadViewMouseStatus.Dragging;
                 MouseData = MakeDragObject(v.Info);
             }
             else
@@ -195,7 +195,7 @@ namespace Draverio.View.Programs.Ladders
                     ILadUnit unit = LadUnit.Create(null, (LadUnitType)c);
                     ILadDraggingObject o = new LadDraggingObject() { Unit = unit };
 
-                    MouseStatus = Enum_LadViewMouseStatus.Drag;
+                    MouseStatus = Enum_LadViewMouseStatus.Dragging;
                     MouseData = o;
                 }
                 if (data is IStlUnitType)
@@ -204,7 +204,7 @@ namespace Draverio.View.Programs.Ladders
                     IStlUnit unit = StlUnit.Create(null, (StlUnitType)c);
                     IStlDraggingObject o = new StlDraggingObject() { Unit = unit };
 
-                    MouseStatus = Enum_LadViewMouseStatus.Drag;
+                    MouseStatus = Enum_LadViewMouseStatus.Dragging;
                     MouseData = o;
                 }
                 if (data is IFbdUnitType)
@@ -213,7 +213,7 @@ namespace Draverio.View.Programs.Ladders
                     IFbdUnit unit = FbdUnit.Create(null, (FbdUnitType)c);
                     IFbdDraggingObject o = new FbdDraggingObject() { Unit = unit };
 
-                    MouseStatus = Enum_LadViewMouseStatus.Drag;
+                    MouseStatus = Enum_LadViewMouseStatus.Dragging;
                     MouseData = o;
                 }
                 if (data is ILad)
@@ -224,7 +224,7 @@ namespace Draverio.View.Programs.Ladders
                     ILadUnit unit = LadUnit.Create(null, (LadUnitType)c);
                     unit[0].Text = data.ToString();
 
-                    MouseStatus = Enum_LadViewMouseStatus.Drag;
+                    MouseStatus = Enum_LadViewMouseStatus.Dragging;
                     MouseData = MakeDragObject(unit);
                 }
                 if (data is ISt)
@@ -235,7 +235,7 @@ namespace Draverio.View.Programs.Ladders
                     ILadUnit unit = LadUnit.Create(null, (LadUnitType)c);
                     unit[0].Text = data.ToString();
 
-                    MouseStatus = Enum_LadViewMouseStatus.Drag;
+                    MouseStatus = Enum_LadViewMouseStatus.Dragging;
                     MouseData = MakeDragObject(unit);
                 }
                 if (data is IFunc)
@@ -247,7 +247,7 @@ namespace Draverio.View.Programs.Ladders
                     ILadUnit unit = LadUnit.Create(null, (LadUnitType)c);
                     unit[0].Text = u.Name;
 
-                    MouseStatus = Enum_LadViewMouseStatus.Drag;
+                    MouseStatus = Enum_LadViewMouseStatus.Dragging;
                     MouseData = MakeDragObject(unit);
                 }
             }
@@ -264,7 +264,7 @@ namespace Draverio.View.Programs.Ladders
         {
             base.OnDragLeave(e);
 
-            MouseStatus = Enum_LadViewMouseStatus.Normal;
+            MouseStatus = Enum_LadViewMouseStatus.Free;
             MouseData = hit0;
         }
         /// <summary>
@@ -341,7 +341,7 @@ namespace Draverio.View.Programs.Ladders
             }
 
             // The mouse state is reset whether or not anything was added.
-            MouseStatus = Enum_LadViewMouseStatus.Normal;
+            MouseStatus = Enum_LadViewMouseStatus.Free;
             MouseData = hit0;
         }
 

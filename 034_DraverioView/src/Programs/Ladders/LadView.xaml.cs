@@ -440,7 +440,7 @@ namespace Draverio.View.Programs.Ladders
             {
                 this.Cursor = null;
             }
-            else if (MouseStatus == Enum_LadViewMouseStatus.DrawingLinePoints)
+            else if (MouseStatus == Enum_LadViewMouseStatus.DrawingLine)
             {
                 this.Cursor = MCursors.Pen;
             }
@@ -456,7 +456,7 @@ namespace Draverio.View.Programs.Ladders
             {
                 this.Cursor = Cursors.SizeWE;
             }
-            else if (MouseStatus != Enum_LadViewMouseStatus.Default)
+            else if (MouseStatus != Enum_LadViewMouseStatus.Free)
             {
                 this.Cursor = null;
             }

@@ -1263,7 +1263,7 @@ namespace Draverio.View.Programs.Ladders
                 // Every visual feature of the background image is folded into this flag set first.
                 // The flags are the only input to the image lookup at the end of the region, so a
                 // feature with no flag cannot appear in the image.
-                Enum_LadViewFrameworkImage imageProp = Enum_LadViewFrameworkImage.NONE;
+                Enum_LadViewFrameworkImage imageProp = Enum_LadViewFrameworkImage.None;
                 IValSystem mySys = App.VS;
 
                 #region 情報の取得
@@ -1316,24 +1316,24 @@ namespace Draverio.View.Programs.Ladders
                                 // follow this.
                                 if (ladScan.YI == 1)
                                 {
-                                    imageProp |= Enum_LadViewFrameworkImage.HORIZONTAL_LINE_MIDDLE;
+                                    imageProp |= (Enum_LadViewFrameworkImage.LineLeft | Enum_LadViewFrameworkImage.LineRight);
                                 }
                             }
                             if (ladUnit.Type.Shape.E == Enum_ILadUnitShape.OutputChar && ladScan.YI == 1)
                             {
-                                imageProp |= Enum_LadViewFrameworkImage.HORIZONTAL_LINE_LEFT;
+                                imageProp |= Enum_LadViewFrameworkImage.LineLeft;
                             }
                             // For rectangle units, a label hit on the left or right side draws the
                             // connecting line on that side.
-                            if (ladUnit.Type.Shape.E == Enum_ILadUnitShape.Rectangle && ladScan.E == Enum_ILadScanItem.Unit)
+                            if (ladUnit.Type.Shape.E == Enum_ILadUnitShape.OutputRect && ladScan.E == Enum_ILadScanItem.Unit)
                             {
                                 if (ladHitTest?.E == Enum_LadScanHitTest.Label)
                                 {
-                                    imageProp |= Enum_LadViewFrameworkImage.HORIZONTAL_LINE_LEFT;
+                                    imageProp |= Enum_LadViewFrameworkImage.LineLeft;
                                 }
                                 if (ladHitTest2?.E == Enum_LadScanHitTest.Label)
                                 {
-                                    imageProp |= Enum_LadViewFrameworkImage.HORIZONTAL_LINE_RIGHT;
+                                    imageProp |= Enum_LadViewFrameworkImage.LineRight;
                                 }
                             }
                         }
@@ -1344,11 +1344,11 @@ namespace Draverio.View.Programs.Ladders
                         {
                             if (ladUnit.IsHLine || ladUnit.IsInput)
                             {
-                                imageProp |= Enum_LadViewFrameworkImage.HORIZONTAL_LINE_MIDDLE;
+                                imageProp |= (Enum_LadViewFrameworkImage.LineLeft | Enum_LadViewFrameworkImage.LineRight);
                             }
                             if (ladUnit.IsOutput)
                             {
-                                imageProp |= Enum_LadViewFrameworkImage.HORIZONTAL_LINE_LEFT;
+                                imageProp |= Enum_LadViewFrameworkImage.LineLeft;
                             }
                         }
                     }
@@ -1378,7 +1378,7 @@ namespace Draverio.View.Programs.Ladders
                         // it. If it has EA entries, it does so only when a Down-direction entry
                         // lands on this row. The loop keeps the last match, but any match is
                         // enough.
-                        if (testLadUnit is not null && testLadUnit.Y == ladScan.Y && testLadUnit.Type.Shape.E == Enum_ILadUnitShape.Rectangle)
+                        if (testLadUnit is not null && testLadUnit.Y == ladScan.Y && testLadUnit.Type.Shape.E == Enum_ILadUnitShape.OutputRect)
                         {
                             if (testLadUnit.CountEA == 0)
                             {
@@ -1427,8 +1427,8 @@ namespace Draverio.View.Programs.Ladders
                     {
                         if (ladDownVLine is not null)
                         {
-                            imageProp |= Enum_LadViewFrameworkImage.VERTICAL_NUNIT_TOP;
-                            imageProp |= Enum_LadViewFrameworkImage.VERTICAL_NUNIT_BOTTOM;
+                            imageProp |= Enum_LadViewFrameworkImage.LineUp;
+                            imageProp |= Enum_LadViewFrameworkImage.LineDown;
                         }
                     }
                     else
@@ -1438,19 +1438,19 @@ namespace Draverio.View.Programs.Ladders
                         // starts there.
                         if (ladUpVLine is not null && ladScan.YI <= 1)
                         {
-                            imageProp |= Enum_LadViewFrameworkImage.VERTICAL_NUNIT_TOP;
+                            imageProp |= Enum_LadViewFrameworkImage.LineUp;
                         }
                         if (ladUpVLine is not null && ladScan.YI == 0)
                         {
-                            imageProp |= Enum_LadViewFrameworkImage.VERTICAL_NUNIT_BOTTOM;
+                            imageProp |= Enum_LadViewFrameworkImage.LineDown;
                         }
                         if (ladDownVLine is not null && ladScan.YI >= 1)
                         {
-                            imageProp |= Enum_LadViewFrameworkImage.VERTICAL_NUNIT_BOTTOM;
+                            imageProp |= Enum_LadViewFrameworkImage.LineDown;
                         }
                         if (ladDownVLine is not null && ladScan.YI == 2)
                         {
-                            imageProp |= Enum_LadViewFrameworkImage.VERTICAL_NUNIT_TOP;
+                            imageProp |= Enum_LadViewFrameworkImage.LineUp;
                         }
                     }
                     if (ladScan?.E != Enum_ILadScanItem.Comment && ladUnit is not null)
@@ -1460,10 +1460,10 @@ namespace Draverio.View.Programs.Ladders
                         // below.
                         if (ladUnit.Type?.Shape?.E == Enum_ILadUnitShape.InputChar && ladScan.YI == 1)
                         {
-                            imageProp |= Enum_LadViewFrameworkImage.STATUS_INPUT;
+                            imageProp |= Enum_LadViewFrameworkImage.Input;
                             if (ladUnit.IsOn)
                             {
-                                imageProp |= Enum_LadViewFrameworkImage.STATUS_ON;
+                                imageProp |= Enum_LadViewFrameworkImage.On;
                             }
                         }
                     }
@@ -1471,16 +1471,16 @@ namespace Draverio.View.Programs.Ladders
                     {
                         if (ladUnit.Type?.Shape?.E == Enum_ILadUnitShape.OutputChar && ladScan.YI == 1)
                         {
-                            imageProp |= Enum_LadViewFrameworkImage.STATUS_OUTPUT;
+                            imageProp |= Enum_LadViewFrameworkImage.Output;
                             if (ladUnit.IsOn)
                             {
-                                imageProp |= Enum_LadViewFrameworkImage.STATUS_ON;
+                                imageProp |= Enum_LadViewFrameworkImage.On;
                             }
                         }
                     }
                     if (ladUnit is not null)
                     {
-                        if (ladUnit.Type?.Shape?.E == Enum_ILadUnitShape.Rectangle)
+                        if (ladUnit.Type?.Shape?.E == Enum_ILadUnitShape.OutputRect)
                         {
                             // The comment row below a rectangle's last row lies outside the box.
                             // Comment rows between the unit's rows lie inside it.
@@ -1502,21 +1502,21 @@ namespace Draverio.View.Programs.Ladders
                                             imageProp |= Enum_LadViewFrameworkImage.RECT_MIDDLE;
                                             if (ladScan.X == ladUnit.X)
                                             {
-                                                imageProp |= Enum_LadViewFrameworkImage.RECT_LEFT;
+                                                imageProp |= Enum_LadViewFrameworkImage.Leftside;
                                             }
                                             if (ladScan.X == ladUnit.X + ladUnit.Width - 1)
                                             {
-                                                imageProp |= Enum_LadViewFrameworkImage.RECT_RIGHT;
+                                                imageProp |= Enum_LadViewFrameworkImage.Rightside;
                                             }
                                             if (ladScan.E == Enum_ILadScanItem.Unit)
                                             {
                                                 if (ladScan.YI == 1 && ladScan.Y == ladUnit.Y)
                                                 {
-                                                    imageProp |= Enum_LadViewFrameworkImage.RECT_TOP;
+                                                    imageProp |= Enum_LadViewFrameworkImage.Upside;
                                                 }
                                                 if (ladScan.YI == 2 && ladScan.Y == ladUnit.Y + ladUnit.Height - 1)
                                                 {
-                                                    imageProp |= Enum_LadViewFrameworkImage.RECT_BOTTOM;
+                                                    imageProp |= Enum_LadViewFrameworkImage.Downside;
                                                 }
                                             }
                                         }
@@ -1526,21 +1526,21 @@ namespace Draverio.View.Programs.Ladders
                                         imageProp |= Enum_LadViewFrameworkImage.RECT_MIDDLE;
                                         if (ladScan.X == ladUnit.X)
                                         {
-                                            imageProp |= Enum_LadViewFrameworkImage.RECT_LEFT;
+                                            imageProp |= Enum_LadViewFrameworkImage.Leftside;
                                         }
                                         if (ladScan.X == ladUnit.X + ladUnit.Width - 1)
                                         {
-                                            imageProp |= Enum_LadViewFrameworkImage.RECT_RIGHT;
+                                            imageProp |= Enum_LadViewFrameworkImage.Rightside;
                                         }
                                         if (ladScan.E == Enum_ILadScanItem.Unit)
                                         {
                                             if (ladScan.YI == 0 && ladScan.Y == ladUnit.Y)
                                             {
-                                                imageProp |= Enum_LadViewFrameworkImage.RECT_TOP;
+                                                imageProp |= Enum_LadViewFrameworkImage.Upside;
                                             }
                                             if (ladScan.YI == 2 && ladScan.Y == ladUnit.Y + ladUnit.Height - 1)
                                             {
-                                                imageProp |= Enum_LadViewFrameworkImage.RECT_BOTTOM;
+                                                imageProp |= Enum_LadViewFrameworkImage.Downside;
                                             }
                                         }
                                     }
@@ -1550,40 +1550,40 @@ namespace Draverio.View.Programs.Ladders
                     }
                     if (testSelectedStatus == Enum_LadViewItemSelectStatus.SingleSelected)
                     {
-                        imageProp |= Enum_LadViewFrameworkImage.SINGLE_SELECT;
-                        if (ladUnit is null || ladUnit?.Type?.Shape?.E != Enum_ILadUnitShape.Rectangle)
+                        imageProp |= Enum_LadViewFrameworkImage.SingleSelected;
+                        if (ladUnit is null || ladUnit?.Type?.Shape?.E != Enum_ILadUnitShape.OutputRect)
                         {
-                            imageProp |= Enum_LadViewFrameworkImage.RECT_LEFT;
-                            imageProp |= Enum_LadViewFrameworkImage.RECT_RIGHT;
+                            imageProp |= Enum_LadViewFrameworkImage.Leftside;
+                            imageProp |= Enum_LadViewFrameworkImage.Rightside;
                             // Cells outside rectangle units get a full outline when selected. A
                             // row whose Y equals the network height gets both the top and bottom
                             // edges on any sub-row.
                             if (ladScan.YI == 0 || ladScan.Y == ladNet.Height)
                             {
-                                imageProp |= Enum_LadViewFrameworkImage.RECT_TOP;
+                                imageProp |= Enum_LadViewFrameworkImage.Upside;
                             }
                             if (ladScan.YI == 2 || ladScan.Y == ladNet.Height)
                             {
-                                imageProp |= Enum_LadViewFrameworkImage.RECT_BOTTOM;
+                                imageProp |= Enum_LadViewFrameworkImage.Downside;
                             }
                         }
                         else if (ladUnit?.Type?.E == Enum_ILadUnitType.T467)
                         {
                             if (ladScan.X == ladUnit.X)
                             {
-                                imageProp |= Enum_LadViewFrameworkImage.RECT_LEFT;
+                                imageProp |= Enum_LadViewFrameworkImage.Leftside;
                             }
                             if (ladScan.X == ladUnit.X + ladUnit.Width - 1)
                             {
-                                imageProp |= Enum_LadViewFrameworkImage.RECT_RIGHT;
+                                imageProp |= Enum_LadViewFrameworkImage.Rightside;
                             }
                             if (ladScan.Y == ladUnit.Y && ladScan.YI == 0)
                             {
-                                imageProp |= Enum_LadViewFrameworkImage.RECT_TOP;
+                                imageProp |= Enum_LadViewFrameworkImage.Upside;
                             }
                             if (ladScan.Y == ladUnit.Y + ladUnit.Height - 1 && ladScan.YI == 2)
                             {
-                                imageProp |= Enum_LadViewFrameworkImage.RECT_BOTTOM;
+                                imageProp |= Enum_LadViewFrameworkImage.Downside;
                             }
                         }
                     }
@@ -1591,25 +1591,25 @@ namespace Draverio.View.Programs.Ladders
                     // plot cell.
                     if (testSelectedStatus == Enum_LadViewItemSelectStatus.MultipleSelected)
                     {
-                        imageProp |= Enum_LadViewFrameworkImage.MULTI_SELECT;
+                        imageProp |= Enum_LadViewFrameworkImage.MultipleSelected;
                     }
                     if (testSelectedStatus == Enum_LadViewItemSelectStatus.MultipleSelectedAndPlot)
                     {
-                        imageProp |= Enum_LadViewFrameworkImage.MULTI_SELECT;
-                        imageProp |= Enum_LadViewFrameworkImage.MULTI_SELECT_AND_PLOT;
+                        imageProp |= Enum_LadViewFrameworkImage.MultipleSelected;
+                        imageProp |= Enum_LadViewFrameworkImage.MultipleSelectedAndPlot;
                         // Cells inside rectangle units keep the box edges set above instead of
                         // getting another outline.
-                        if (ladUnit is null || ladUnit?.Type?.Shape?.E != Enum_ILadUnitShape.Rectangle)
+                        if (ladUnit is null || ladUnit?.Type?.Shape?.E != Enum_ILadUnitShape.OutputRect)
                         {
-                            imageProp |= Enum_LadViewFrameworkImage.RECT_LEFT;
-                            imageProp |= Enum_LadViewFrameworkImage.RECT_RIGHT;
+                            imageProp |= Enum_LadViewFrameworkImage.Leftside;
+                            imageProp |= Enum_LadViewFrameworkImage.Rightside;
                             if (ladScan.YI == 0 || ladScan.Y == ladNet.Height)
                             {
-                                imageProp |= Enum_LadViewFrameworkImage.RECT_TOP;
+                                imageProp |= Enum_LadViewFrameworkImage.Upside;
                             }
                             if (ladScan.YI == 2 || ladScan.Y == ladNet.Height)
                             {
-                                imageProp |= Enum_LadViewFrameworkImage.RECT_BOTTOM;
+                                imageProp |= Enum_LadViewFrameworkImage.Downside;
                             }
                         }
                     }
@@ -1627,17 +1627,17 @@ namespace Draverio.View.Programs.Ladders
                     }
                     if (ladUnit?.Breakpoint is not null)
                     {
-                        imageProp |= Enum_LadViewFrameworkImage.BREAKPOINT;
+                        imageProp |= Enum_LadViewFrameworkImage.Breakpoint;
                     }
                     ILadDifference difference = lad?.Difference;
                     // A compare difference covering this cell and a modified network share the
                     // same flag.
                     if (ladNet is not null && difference is not null &&
                         difference.Inside(ladNet, ladScan.X, ladScan.Y))
-                        imageProp |= Enum_LadViewFrameworkImage.DIFFERENCE_PLACE;
+                        imageProp |= Enum_LadViewFrameworkImage.Changed;
                     if (ladNet is not null && ladNet.IsModified)
                     {
-                        imageProp |= Enum_LadViewFrameworkImage.DIFFERENCE_PLACE;
+                        imageProp |= Enum_LadViewFrameworkImage.Changed;
                     }
                     if (ladView?.LadFlowViewer is not null)
                     {
@@ -1654,11 +1654,11 @@ namespace Draverio.View.Programs.Ladders
                                     ladScan.Net, ladScan.X + 1, ladScan.Y];
                                 if (flow.TrueLeft)
                                 {
-                                    imageProp |= Enum_LadViewFrameworkImage.PLOT_PASSED_L;
+                                    imageProp |= Enum_LadViewFrameworkImage.TrueLeft;
                                 }
                                 if (flowRight.TrueLeft)
                                 {
-                                    imageProp |= Enum_LadViewFrameworkImage.PLOT_PASSED_R;
+                                    imageProp |= Enum_LadViewFrameworkImage.TrueRight;
                                 }
                             }
                         }
@@ -1667,7 +1667,7 @@ namespace Draverio.View.Programs.Ladders
                     // used.
                     if (ladNet is not null && !ladNet.IsUsed)
                     {
-                        imageProp |= Enum_LadViewFrameworkImage.UNUSED_NETWORK;
+                        imageProp |= Enum_LadViewFrameworkImage.Unused;
                     }
                 }
                 else if (stlScan is not null)
@@ -1676,24 +1676,24 @@ namespace Draverio.View.Programs.Ladders
                     // outline.
                     if (testSelectedStatus == Enum_LadViewItemSelectStatus.SingleSelected)
                     {
-                        imageProp |= Enum_LadViewFrameworkImage.SINGLE_SELECT;
-                        imageProp |= Enum_LadViewFrameworkImage.RECT_LEFT;
-                        imageProp |= Enum_LadViewFrameworkImage.RECT_RIGHT;
-                        imageProp |= Enum_LadViewFrameworkImage.RECT_TOP;
-                        imageProp |= Enum_LadViewFrameworkImage.RECT_BOTTOM;
+                        imageProp |= Enum_LadViewFrameworkImage.SingleSelected;
+                        imageProp |= Enum_LadViewFrameworkImage.Leftside;
+                        imageProp |= Enum_LadViewFrameworkImage.Rightside;
+                        imageProp |= Enum_LadViewFrameworkImage.Upside;
+                        imageProp |= Enum_LadViewFrameworkImage.Downside;
                     }
                     if (testSelectedStatus == Enum_LadViewItemSelectStatus.MultipleSelected)
                     {
-                        imageProp |= Enum_LadViewFrameworkImage.MULTI_SELECT;
+                        imageProp |= Enum_LadViewFrameworkImage.MultipleSelected;
                     }
                     if (testSelectedStatus == Enum_LadViewItemSelectStatus.MultipleSelectedAndPlot)
                     {
-                        imageProp |= Enum_LadViewFrameworkImage.MULTI_SELECT;
-                        imageProp |= Enum_LadViewFrameworkImage.MULTI_SELECT_AND_PLOT;
-                        imageProp |= Enum_LadViewFrameworkImage.RECT_LEFT;
-                        imageProp |= Enum_LadViewFrameworkImage.RECT_RIGHT;
-                        imageProp |= Enum_LadViewFrameworkImage.RECT_TOP;
-                        imageProp |= Enum_LadViewFrameworkImage.RECT_BOTTOM;
+                        imageProp |= Enum_LadViewFrameworkImage.MultipleSelected;
+                        imageProp |= Enum_LadViewFrameworkImage.MultipleSelectedAndPlot;
+                        imageProp |= Enum_LadViewFrameworkImage.Leftside;
+                        imageProp |= Enum_LadViewFrameworkImage.Rightside;
+                        imageProp |= Enum_LadViewFrameworkImage.Upside;
+                        imageProp |= Enum_LadViewFrameworkImage.Downside;
                     }
                     // Hover highlight applies only to STL cells that show a value (VI >= 0).
                     if (stlUnit is not null && stlScan.VI >= 0)
@@ -1705,14 +1705,14 @@ namespace Draverio.View.Programs.Ladders
                     ILadDifference difference = stl?.Lad?.Difference;
                     if (stlNet is not null && difference is not null &&
                         difference.Inside(stlNet, stlScan.X, stlScan.Y))
-                        imageProp |= Enum_LadViewFrameworkImage.DIFFERENCE_PLACE;
+                        imageProp |= Enum_LadViewFrameworkImage.Changed;
                     if (stlNet is not null && stlNet.IsModified)
                     {
-                        imageProp |= Enum_LadViewFrameworkImage.DIFFERENCE_PLACE;
+                        imageProp |= Enum_LadViewFrameworkImage.Changed;
                     }
                     if (stlNet?.LadNet is not null && !stlNet.LadNet.IsUsed)
                     {
-                        imageProp |= Enum_LadViewFrameworkImage.UNUSED_NETWORK;
+                        imageProp |= Enum_LadViewFrameworkImage.Unused;
                     }
                 }
                 else if (fbdScan is not null)
@@ -1721,7 +1721,7 @@ namespace Draverio.View.Programs.Ladders
                     {
                         if (fbdUnit.IsHLine)
                         {
-                            imageProp |= Enum_LadViewFrameworkImage.HORIZONTAL_LINE_MIDDLE;
+                            imageProp |= (Enum_LadViewFrameworkImage.LineLeft | Enum_LadViewFrameworkImage.LineRight);
                         }
                         // The values immediately left and right of this cell decide the connection
                         // lines and their conversion marks.
@@ -1730,39 +1730,39 @@ namespace Draverio.View.Programs.Ladders
 
                         if (leftVal is not null)
                         {
-                            imageProp |= Enum_LadViewFrameworkImage.HORIZONTAL_LINE_LEFT;
+                            imageProp |= Enum_LadViewFrameworkImage.LineLeft;
                         }
                         if (rightVal is not null)
                         {
-                            imageProp |= Enum_LadViewFrameworkImage.HORIZONTAL_LINE_RIGHT;
+                            imageProp |= Enum_LadViewFrameworkImage.LineRight;
                         }
-                        if (leftVal is not null && (leftVal.Conv & Enum_FbdLadValConvType.EnNot) != 0)
+                        if (leftVal is not null && (leftVal.Conv & Enum_FbdValConv.Not) != 0)
                         {
-                            imageProp |= Enum_LadViewFrameworkImage.FBD_LEFT_ENNOT;
+                            imageProp |= Enum_LadViewFrameworkImage.Fbd_LeftNot;
                         }
-                        if (leftVal is not null && (leftVal.Conv & Enum_FbdLadValConvType.EnNOT_) != 0)
+                        if (leftVal is not null && (leftVal.Conv & Enum_FbdValConv.Imme) != 0)
                         {
-                            imageProp |= Enum_LadViewFrameworkImage.FBD_LEFT_ENNOT_;
+                            imageProp |= Enum_LadViewFrameworkImage.Fbd_LeftImme;
                         }
-                        if (rightVal is not null && (rightVal.Conv & Enum_FbdLadValConvType.EnNOT_) != 0)
+                        if (rightVal is not null && (rightVal.Conv & Enum_FbdValConv.Imme) != 0)
                         {
-                            imageProp |= Enum_LadViewFrameworkImage.FBD_RIGHT_ENNOT_;
+                            imageProp |= Enum_LadViewFrameworkImage.Fbd_RightImme;
                         }
-                        if (leftVal is not null && (leftVal.Conv & Enum_FbdLadValConvType.EnBar) != 0)
+                        if (leftVal is not null && (leftVal.Conv & Enum_FbdValConv.FallingEdge) != 0)
                         {
-                            imageProp |= Enum_LadViewFrameworkImage.FBD_LEFT_ENBAR;
+                            imageProp |= Enum_LadViewFrameworkImage.Fbd_LeftArrowDown;
                         }
-                        if (rightVal is not null && (rightVal.Conv & Enum_FbdLadValConvType.EnBar) != 0)
+                        if (rightVal is not null && (rightVal.Conv & Enum_FbdValConv.FallingEdge) != 0)
                         {
-                            imageProp |= Enum_LadViewFrameworkImage.FBD_RIGHT_ENBAR;
+                            imageProp |= Enum_LadViewFrameworkImage.Fbd_RightArrowDown;
                         }
-                        if (leftVal is not null && (leftVal.Conv & Enum_FbdLadValConvType.EnEdgeP) != 0)
+                        if (leftVal is not null && (leftVal.Conv & Enum_FbdValConv.RisingEdge) != 0)
                         {
-                            imageProp |= Enum_LadViewFrameworkImage.FBD_LEFT_ENEDGEP;
+                            imageProp |= Enum_LadViewFrameworkImage.Fbd_LeftArrowUp;
                         }
-                        if (rightVal is not null && (rightVal.Conv & Enum_FbdLadValConvType.EnEdgeP) != 0)
+                        if (rightVal is not null && (rightVal.Conv & Enum_FbdValConv.RisingEdge) != 0)
                         {
-                            imageProp |= Enum_LadViewFrameworkImage.FBD_RIGHT_ENEDGEP;
+                            imageProp |= Enum_LadViewFrameworkImage.Fbd_RightArrowUp;
                         }
                     }
                     // Vertical lines are drawn only on unit rows. A comment row under a down line
@@ -1773,17 +1773,17 @@ namespace Draverio.View.Programs.Ladders
                         IFbdUnit fbdDownVLine = FbdScan.VLine;
                         if (ladUpVLine is not null)
                         {
-                            imageProp |= Enum_LadViewFrameworkImage.VERTICAL_NUNIT_TOP;
+                            imageProp |= Enum_LadViewFrameworkImage.LineUp;
                         }
                         if (fbdDownVLine is not null)
                         {
-                            imageProp |= Enum_LadViewFrameworkImage.VERTICAL_NUNIT_BOTTOM;
+                            imageProp |= Enum_LadViewFrameworkImage.LineDown;
                         }
                     }
                     else if (fbdScan.E == Enum_IFbdScanItem.Comment && FbdScan.VLine is not null)
                     {
-                        imageProp |= Enum_LadViewFrameworkImage.VERTICAL_NUNIT_TOP;
-                        imageProp |= Enum_LadViewFrameworkImage.VERTICAL_NUNIT_BOTTOM;
+                        imageProp |= Enum_LadViewFrameworkImage.LineUp;
+                        imageProp |= Enum_LadViewFrameworkImage.LineDown;
                     }
                     if (fbdUnit is not null && fbdUnit.IsRect && fbdUnit.IsInside(fbdScan.X, fbdScan.Y))
                     {
@@ -1805,11 +1805,11 @@ namespace Draverio.View.Programs.Ladders
                                 imageProp |= Enum_LadViewFrameworkImage.RECT_MIDDLE;
                                 if (fbdScan.X == fbdUnit.X)
                                 {
-                                    imageProp |= Enum_LadViewFrameworkImage.RECT_LEFT;
+                                    imageProp |= Enum_LadViewFrameworkImage.Leftside;
                                 }
                                 if (fbdScan.X == fbdUnit.X + fbdUnit.Width - 1)
                                 {
-                                    imageProp |= Enum_LadViewFrameworkImage.RECT_RIGHT;
+                                    imageProp |= Enum_LadViewFrameworkImage.Rightside;
                                 }
                                 // The top edge goes on the box's first row. That is the unit's own
                                 // first row, or the next row when the value found above takes the
@@ -1817,42 +1817,42 @@ namespace Draverio.View.Programs.Ladders
                                 if (fbdScan.Y == fbdUnit.Y + (hlineVal is null ? 0 : 1)
                                     && fbdScan.E != Enum_IFbdScanItem.Comment)
                                 {
-                                    imageProp |= Enum_LadViewFrameworkImage.RECT_TOP;
+                                    imageProp |= Enum_LadViewFrameworkImage.Upside;
                                 }
                                 if (fbdScan.Y == fbdUnit.Y + fbdUnit.Height - 1)
                                 {
-                                    imageProp |= Enum_LadViewFrameworkImage.RECT_BOTTOM;
+                                    imageProp |= Enum_LadViewFrameworkImage.Downside;
                                 }
                             }
                         }
                     }
                     if (testSelectedStatus == Enum_LadViewItemSelectStatus.SingleSelected)
                     {
-                        imageProp |= Enum_LadViewFrameworkImage.SINGLE_SELECT;
+                        imageProp |= Enum_LadViewFrameworkImage.SingleSelected;
                         // When selected, only cells not already framed by a box get the full
                         // outline.
                         if (fbdUnit is null || !fbdUnit.IsRect || !fbdUnit.IsInside(fbdScan.X, fbdScan.Y))
                         {
-                            imageProp |= Enum_LadViewFrameworkImage.RECT_LEFT;
-                            imageProp |= Enum_LadViewFrameworkImage.RECT_RIGHT;
-                            imageProp |= Enum_LadViewFrameworkImage.RECT_TOP;
-                            imageProp |= Enum_LadViewFrameworkImage.RECT_BOTTOM;
+                            imageProp |= Enum_LadViewFrameworkImage.Leftside;
+                            imageProp |= Enum_LadViewFrameworkImage.Rightside;
+                            imageProp |= Enum_LadViewFrameworkImage.Upside;
+                            imageProp |= Enum_LadViewFrameworkImage.Downside;
                         }
                     }
                     if (testSelectedStatus == Enum_LadViewItemSelectStatus.MultipleSelected)
                     {
-                        imageProp |= Enum_LadViewFrameworkImage.MULTI_SELECT;
+                        imageProp |= Enum_LadViewFrameworkImage.MultipleSelected;
                     }
                     if (testSelectedStatus == Enum_LadViewItemSelectStatus.MultipleSelectedAndPlot)
                     {
-                        imageProp |= Enum_LadViewFrameworkImage.MULTI_SELECT;
-                        imageProp |= Enum_LadViewFrameworkImage.MULTI_SELECT_AND_PLOT;
+                        imageProp |= Enum_LadViewFrameworkImage.MultipleSelected;
+                        imageProp |= Enum_LadViewFrameworkImage.MultipleSelectedAndPlot;
                         if (fbdUnit is null || !fbdUnit.IsRect)
                         {
-                            imageProp |= Enum_LadViewFrameworkImage.RECT_LEFT;
-                            imageProp |= Enum_LadViewFrameworkImage.RECT_RIGHT;
-                            imageProp |= Enum_LadViewFrameworkImage.RECT_TOP;
-                            imageProp |= Enum_LadViewFrameworkImage.RECT_BOTTOM;
+                            imageProp |= Enum_LadViewFrameworkImage.Leftside;
+                            imageProp |= Enum_LadViewFrameworkImage.Rightside;
+                            imageProp |= Enum_LadViewFrameworkImage.Upside;
+                            imageProp |= Enum_LadViewFrameworkImage.Downside;
                         }
                     }
                     // Hover highlight applies when the cell holds a value or an extra item and the
@@ -1872,10 +1872,10 @@ namespace Draverio.View.Programs.Ladders
                     ILadDifference difference = fbd?.Lad?.Difference;
                     if (fbdNet is not null && difference is not null &&
                         difference.Inside(fbdNet, fbdScan.X, fbdScan.Y))
-                        imageProp |= Enum_LadViewFrameworkImage.DIFFERENCE_PLACE;
+                        imageProp |= Enum_LadViewFrameworkImage.Changed;
                     if (fbdNet is not null && fbdNet.IsModified)
                     {
-                        imageProp |= Enum_LadViewFrameworkImage.DIFFERENCE_PLACE;
+                        imageProp |= Enum_LadViewFrameworkImage.Changed;
                     }
                     if (ladView?.FbdFlowViewer is not null)
                     {
@@ -1890,18 +1890,18 @@ namespace Draverio.View.Programs.Ladders
                                     fbdScan.FbdNet, fbdScan.X, fbdScan.Y];
                                 if (flow.TrueLeft)
                                 {
-                                    imageProp |= Enum_LadViewFrameworkImage.PLOT_PASSED_L;
+                                    imageProp |= Enum_LadViewFrameworkImage.TrueLeft;
                                 }
                                 if (flow.TrueRight)
                                 {
-                                    imageProp |= Enum_LadViewFrameworkImage.PLOT_PASSED_R;
+                                    imageProp |= Enum_LadViewFrameworkImage.TrueRight;
                                 }
                             }
                         }
                     }
                     if (fbdNet?.LadNet is not null && !fbdNet.LadNet.IsUsed)
                     {
-                        imageProp |= Enum_LadViewFrameworkImage.UNUSED_NETWORK;
+                        imageProp |= Enum_LadViewFrameworkImage.Unused;
                     }
                 }
 
@@ -1911,7 +1911,7 @@ namespace Draverio.View.Programs.Ladders
                     // returns one. The image is stretched to the full cell, so it depends on the
                     // Width and Height set in UpdateBase.
                     ImageSource image = ladView?.ImageBooster(imageProp)?.Source;
-                    if (imageProp != Enum_LadViewFrameworkImage.NONE && image is not null)
+                    if (imageProp != Enum_LadViewFrameworkImage.None && image is not null)
                     {
                         ctx.DrawImage(image, new Rect(0, 0, Width, Height));
                     }
@@ -2388,7 +2388,7 @@ namespace Draverio.View.Programs.Ladders
                                     {
                                         case Enum_ILadUnitShape.InputChar:
                                         case Enum_ILadUnitShape.OutputChar:
-                                            if ((imageProp & Enum_LadViewFrameworkImage.STATUS_ON) != 0)
+                                            if ((imageProp & Enum_LadViewFrameworkImage.On) != 0)
                                             {
                                                 drawForeground = Brush_Value_On_Fg;
                                             }
@@ -2592,9 +2592,9 @@ namespace Draverio.View.Programs.Ladders
                     {
                         while (testFormattedText.Width > maxFtWidth && zipCnt < 3)
                         {
-                            if (ladScan.YI == 1 && ladUnit?.Type?.Shape?.E != Enum_ILadUnitShape.Rectangle)
+                            if (ladScan.YI == 1 && ladUnit?.Type?.Shape?.E != Enum_ILadUnitShape.OutputRect)
                                 break;
-                            if (ladUnit?.Type?.Shape?.E == Enum_ILadUnitShape.Rectangle &&
+                            if (ladUnit?.Type?.Shape?.E == Enum_ILadUnitShape.OutputRect &&
                                 ladScan.X == ladUnit.X && ladScan.YI == 0)
                                 break;
                             testTexts = ladScan.GetZipText(ladHitTest.Val, zipCnt++);
@@ -2638,9 +2638,9 @@ namespace Draverio.View.Programs.Ladders
                     {
                         while (testFormattedText2.Width > maxFtWidth && zipCnt2 < 3)
                         {
-                            if (ladScan.YI == 1 && ladUnit?.Type?.Shape?.E != Enum_ILadUnitShape.Rectangle)
+                            if (ladScan.YI == 1 && ladUnit?.Type?.Shape?.E != Enum_ILadUnitShape.OutputRect)
                                 break;
-                            if (ladUnit?.Type?.Shape?.E == Enum_ILadUnitShape.Rectangle &&
+                            if (ladUnit?.Type?.Shape?.E == Enum_ILadUnitShape.OutputRect &&
                                 ladScan.X == ladUnit.X && ladScan.YI == 0)
                                 break;
                             testTextp = ladScan.GetZipText(ladHitTest2.Val, zipCnt2++);
@@ -2785,11 +2785,11 @@ namespace Draverio.View.Programs.Ladders
                     {
                         ILadUnit ladUnitL = ladNet?.GetU(ladScan.X - 1, ladScan.Y);
                         ILadUnit ladUnitR = ladNet?.GetU(ladScan.X + 1, ladScan.Y);
-                        if (lu != null && lu.Type?.Shape.E == Enum_ILadUnitShape.Rectangle)
+                        if (lu != null && lu.Type?.Shape.E == Enum_ILadUnitShape.OutputRect)
                             lu = null;
-                        if (ladUnitL != null && ladUnitL.Type.Shape.E == Enum_ILadUnitShape.Rectangle)
+                        if (ladUnitL != null && ladUnitL.Type.Shape.E == Enum_ILadUnitShape.OutputRect)
                             lu = ladUnitL;
-                        if (ladUnitR != null && ladUnitR.Type.Shape.E == Enum_ILadUnitShape.Rectangle)
+                        if (ladUnitR != null && ladUnitR.Type.Shape.E == Enum_ILadUnitShape.OutputRect)
                             lu = ladUnitR;
                     }
                     if (drawFont is not null && lu is not null && lu.Y + lu.Height - 1 == ladScan.Y)
@@ -2808,7 +2808,7 @@ namespace Draverio.View.Programs.Ladders
                             FormattedText ft = testSelectedStatus == Enum_LadViewItemSelectStatus.MultipleSelected ||
                                 testSelectedStatus == Enum_LadViewItemSelectStatus.MultipleSelectedAndPlot ? 
                                 App.LV.ActivedItem?.GetCommentMultiSelected(val) : App.LV.ActivedItem?.GetComment(val);
-                            if (App.MC.S7Pro is not null && lu.Type.Shape.E == Enum_ILadUnitShape.Rectangle)
+                            if (App.MC.S7Pro is not null && lu.Type.Shape.E == Enum_ILadUnitShape.OutputRect)
                             {
                                 // C, OutputY and OutputM comments appear in the column left of the
                                 // box. W, InputX and InputM comments appear in the column right of
@@ -2821,7 +2821,7 @@ namespace Draverio.View.Programs.Ladders
                                         if (ladScan.X != lu.X - 1)
                                             continue;
                                         if (ladView is not null &&
-                                            ladView.MouseStatus == Enum_LadViewMouseStatus.CommentCell &&
+                                            ladView.MouseStatus == Enum_LadViewMouseStatus.PrepareEditComment &&
                                             ladCommentHit is not null &&
                                             ladCommentHit.Val == val)
                                         {
@@ -2836,7 +2836,7 @@ namespace Draverio.View.Programs.Ladders
                                         if (ladScan.X != lu.X + lu.Width)
                                             continue;
                                         if (ladView is not null &&
-                                            ladView.MouseStatus == Enum_LadViewMouseStatus.CommentCell &&
+                                            ladView.MouseStatus == Enum_LadViewMouseStatus.PrepareEditComment &&
                                             ladCommentHit is not null &&
                                             ladCommentHit.Val == val)
                                         {
@@ -2855,7 +2855,7 @@ namespace Draverio.View.Programs.Ladders
                             if (ladScan.X == lu.X)
                             {
                                 if (ladView is not null &&
-                                    ladView.MouseStatus == Enum_LadViewMouseStatus.CommentCell &&
+                                    ladView.MouseStatus == Enum_LadViewMouseStatus.PrepareEditComment &&
                                     ladCommentHit is not null &&
                                     ladCommentHit.Val == val)
                                 {
@@ -2881,7 +2881,7 @@ namespace Draverio.View.Programs.Ladders
                             testSelectedStatus == Enum_LadViewItemSelectStatus.MultipleSelectedAndPlot ?
                             App.LV.ActivedItem?.GetCommentMultiSelected(v) : App.LV.ActivedItem?.GetComment(v);
                         if (ladView is not null &&
-                            ladView.MouseStatus == Enum_LadViewMouseStatus.CommentCell &&
+                            ladView.MouseStatus == Enum_LadViewMouseStatus.PrepareEditComment &&
                             stlCommentHit is not null &&
                             stlCommentHit.Val == v)
                         {
@@ -2904,7 +2904,7 @@ namespace Draverio.View.Programs.Ladders
                             testSelectedStatus == Enum_LadViewItemSelectStatus.MultipleSelectedAndPlot ?
                             App.LV.ActivedItem?.GetCommentMultiSelected(val.LadVal) : App.LV.ActivedItem?.GetComment(val.LadVal);
                         if (ladView is not null &&
-                            ladView.MouseStatus == Enum_LadViewMouseStatus.CommentCell &&
+                            ladView.MouseStatus == Enum_LadViewMouseStatus.PrepareEditComment &&
                             fbdCommentHit is not null &&
                             fbdCommentHit.Val == val)
                         {

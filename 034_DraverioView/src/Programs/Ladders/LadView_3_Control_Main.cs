@@ -168,7 +168,7 @@ namespace Draverio.View.Programs.Ladders
             // skips straight to picking the context menu.
             switch (MouseStatus)
             {
-                case Enum_LadViewMouseStatus.None:
+                case Enum_LadViewMouseStatus.Free:
                     if (e.ChangedButton == MouseButton.Left)
                     {
                         // Only one scan result is handled per press, taken in this order: ladder,
@@ -214,7 +214,7 @@ namespace Draverio.View.Programs.Ladders
                                         {
                                             Focus();
                                             Keyboard.Focus(this);
-                                            MouseStatus = Enum_LadViewMouseStatus.FbdAddingParameterLinkDraw;
+                                            MouseStatus = Enum_LadViewMouseStatus.DrawingLine;
                                             MouseData = drawinglineprepare;
                                             CaptureMouse();
                                             break;
@@ -387,7 +387,7 @@ namespace Draverio.View.Programs.Ladders
                                     Keyboard.Focus(this);
                                     // MouseData keeps the pressed item as the anchor for the drag
                                     // that follows.
-                                    MouseStatus = Enum_LadViewMouseStatus.ItemsSelecting;
+                                    MouseStatus = Enum_LadViewMouseStatus.Selecting;
                                     MouseData = hititem0;
                                     CaptureMouse();
                                     break;
@@ -408,7 +408,7 @@ namespace Draverio.View.Programs.Ladders
 
                                     Focus();
                                     Keyboard.Focus(this);
-                                    MouseStatus = Enum_LadViewMouseStatus.ItemsSelecting;
+                                    MouseStatus = Enum_LadViewMouseStatus.Selecting;
                                     MouseData = hititem0;
                                     CaptureMouse();
                                 }
@@ -427,7 +427,7 @@ namespace Draverio.View.Programs.Ladders
                                         // past the last column, so the last one is resized. With
                                         // TableColumnCount 4: left edge of column 2 resizes column
                                         // 1, and tablecolumn -1 resizes column 3.
-                                        MouseStatus = Enum_LadViewMouseStatus.TableResizeing;
+                                        MouseStatus = Enum_LadViewMouseStatus.TableResizing;
                                         MouseData = new TableResizeContext(tablecolumn < 0
                                             ? Lad.TableColumnCount - 1
                                             : tablecolumn - 1, e.GetPosition(this));
@@ -440,7 +440,7 @@ namespace Draverio.View.Programs.Ladders
                                         if (tablecolumn < 0 || tablecolumn >= Lad.TableColumnCount)
                                             break;
 
-                                        MouseStatus = Enum_LadViewMouseStatus.TableResizeing;
+                                        MouseStatus = Enum_LadViewMouseStatus.TableResizing;
                                         MouseData = new TableResizeContext(tablecolumn, e.GetPosition(this));
                                         CaptureMouse();
                                     }
@@ -472,7 +472,7 @@ namespace Draverio.View.Programs.Ladders
                                             break;
 
                                         Lad?.Select?.TableEnter(hititem0.Net, tablecolumn, hititem0.Y);
-                                        MouseStatus = Enum_LadViewMouseStatus.ItemsSelecting;
+                                        MouseStatus = Enum_LadViewMouseStatus.Selecting;
                                         MouseData = hititem0;
                                         CaptureMouse();
                                     }
@@ -575,7 +575,7 @@ namespace Draverio.View.Programs.Ladders
 
                                     Focus();
                                     Keyboard.Focus(this);
-                                    MouseStatus = Enum_LadViewMouseStatus.ItemsSelecting;
+                                    MouseStatus = Enum_LadViewMouseStatus.Selecting;
                                     MouseData = hititem0;
                                     CaptureMouse();
                                     break;
@@ -587,7 +587,7 @@ namespace Draverio.View.Programs.Ladders
                                         if (tablecolumn == 0)
                                             break;
 
-                                        MouseStatus = Enum_LadViewMouseStatus.TableResizeing;
+                                        MouseStatus = Enum_LadViewMouseStatus.TableResizing;
                                         MouseData = new TableResizeContext(tablecolumn < 0
                                             ? Lad.TableColumnCount - 1
                                             : tablecolumn - 1, e.GetPosition(this));
@@ -598,7 +598,7 @@ namespace Draverio.View.Programs.Ladders
                                         if (tablecolumn < 0 || tablecolumn >= Lad.TableColumnCount)
                                             break;
 
-                                        MouseStatus = Enum_LadViewMouseStatus.TableResizeing;
+                                        MouseStatus = Enum_LadViewMouseStatus.TableResizing;
                                         MouseData = new TableResizeContext(tablecolumn, e.GetPosition(this));
                                         CaptureMouse();
                                     }
@@ -625,7 +625,7 @@ namespace Draverio.View.Programs.Ladders
                                             break;
 
                                         Lad?.Select?.TableEnter(hitstlitem0.StlNet.LadNet, tablecolumn, hitstlitem0.Y);
-                                        MouseStatus = Enum_LadViewMouseStatus.ItemsSelecting;
+                                        MouseStatus = Enum_LadViewMouseStatus.Selecting;
                                         MouseData = hitstlitem0;
                                         CaptureMouse();
                                     }
@@ -664,7 +664,7 @@ namespace Draverio.View.Programs.Ladders
                                         {
                                             Focus();
                                             Keyboard.Focus(this);
-                                            MouseStatus = Enum_LadViewMouseStatus.FbdAddingParameterLinkDraw;
+                                            MouseStatus = Enum_LadViewMouseStatus.DrawingLine;
                                             MouseData = drawinglineprepare;
                                             CaptureMouse();
                                             break;
@@ -788,7 +788,7 @@ namespace Draverio.View.Programs.Ladders
 
                                     Focus();
                                     Keyboard.Focus(this);
-                                    MouseStatus = Enum_LadViewMouseStatus.ItemsSelecting;
+                                    MouseStatus = Enum_LadViewMouseStatus.Selecting;
                                     MouseData = hititem0;
                                     CaptureMouse();
                                     break;
@@ -803,7 +803,7 @@ namespace Draverio.View.Programs.Ladders
                                         if (tablecolumn == 0)
                                             break;
 
-                                        MouseStatus = Enum_LadViewMouseStatus.TableResizeing;
+                                        MouseStatus = Enum_LadViewMouseStatus.TableResizing;
                                         MouseData = new TableResizeContext(tablecolumn < 0
                                             ? Lad.TableColumnCount - 1
                                             : tablecolumn - 1, e.GetPosition(this));
@@ -814,7 +814,7 @@ namespace Draverio.View.Programs.Ladders
                                         if (tablecolumn < 0 || tablecolumn >= Lad.TableColumnCount)
                                             break;
 
-                                        MouseStatus = Enum_LadViewMouseStatus.TableResizeing;
+                                        MouseStatus = Enum_LadViewMouseStatus.TableResizing;
                                         MouseData = new TableResizeContext(tablecolumn, e.GetPosition(this));
                                         CaptureMouse();
                                     }
@@ -841,7 +841,7 @@ namespace Draverio.View.Programs.Ladders
                                             break;
 
                                         Lad?.Select?.TableEnter(hitfbditem0.FbdNet.LadNet, tablecolumn, hitfbditem0.Y);
-                                        MouseStatus = Enum_LadViewMouseStatus.ItemsSelecting;
+                                        MouseStatus = Enum_LadViewMouseStatus.Selecting;
                                         MouseData = hitfbditem0;
                                         CaptureMouse();
                                     }
@@ -903,7 +903,7 @@ namespace Draverio.View.Programs.Ladders
                     }
 
                     break;
-                case Enum_LadViewMouseStatus.CommentTipping:
+                case Enum_LadViewMouseStatus.PrepareEditComment:
                     // A left press while a comment tip is shown opens the comment editor for that
                     // value and ends the tip state. With no value the state is kept.
                     if (e.ChangedButton == MouseButton.Left)
@@ -916,7 +916,7 @@ namespace Draverio.View.Programs.Ladders
                             {
                                 // The state is reset before the editor opens, so the next press
                                 // goes through normal handling.
-                                MouseStatus = Enum_LadViewMouseStatus.None;
+                                MouseStatus = Enum_LadViewMouseStatus.Free;
                                 MouseData = hititem0;
                                 UI_Comment.DataContext = val;
                                 IsCommentOpened = true;
@@ -929,7 +929,7 @@ namespace Draverio.View.Programs.Ladders
                             var con = val?.Parent;
                             if (val != null)
                             {
-                                MouseStatus = Enum_LadViewMouseStatus.None;
+                                MouseStatus = Enum_LadViewMouseStatus.Free;
                                 MouseData = hititem0;
                                 UI_Comment.DataContext = val;
                                 IsCommentOpened = true;
@@ -942,7 +942,7 @@ namespace Draverio.View.Programs.Ladders
                             var con = val?.Parent;
                             if (val != null)
                             {
-                                MouseStatus = Enum_LadViewMouseStatus.None;
+                                MouseStatus = Enum_LadViewMouseStatus.Free;
                                 MouseData = hititem0;
                                 UI_Comment.DataContext = val;
                                 IsCommentOpened = true;

@@ -204,7 +204,7 @@ namespace Draverio.View.Programs.Ladders
 								// CoilNegate values anchor one column left of the unit and other
 								// values one column right of it. In every other case the anchor is
 								// the unit's own column. The row is always the unit's bottom row.
-								if (MC.S7Pro != null && unit.Type.Shape.E == Enum_ILadUnitShape.Coil)
+								if (MC.S7Pro != null && unit.Type.Shape.E == Enum_ILadUnitShape.Output)
 								{
 									if (ctx.Type.E == Enum_ILadValType.Bit || ctx.Type.E == Enum_ILadValType.CoilNormal || ctx.Type.E == Enum_ILadValType.CoilNegate)
 									{
@@ -269,7 +269,7 @@ namespace Draverio.View.Programs.Ladders
 					UI_Comment.Target = pos;
 				}
 			}
-			if (this.Lad?.Status == Enum_LadStatus.Editing && this.drawinglineprepare != null)
+			if (this.Lad?.Status == Enum_LadStatus.Editable && this.drawinglineprepare != null)
 			{
 				int x = 0;
 				int y = 0;
@@ -302,7 +302,7 @@ namespace Draverio.View.Programs.Ladders
 					Canvas.SetTop(UI_DrawingLinePointView, pos.Y);
 				}
 			}
-			if (this.Lad?.Status == Enum_LadStatus.Editing && this.MouseStatus == Enum_LadViewMouseStatus.DrawingLine_Place && this.MouseData is ILadDrawingLineObject && ((ILadDrawingLineObject)this.MouseData).E != Enum_LadDrawingLineObject.None)
+			if (this.Lad?.Status == Enum_LadStatus.Editable && this.MouseStatus == Enum_LadViewMouseStatus.DrawingLine && this.MouseData is ILadDrawingLineObject && ((ILadDrawingLineObject)this.MouseData).E != Enum_LadDrawingLineObject.None)
 			{
 				ILadDrawingLineObject data = (ILadDrawingLineObject)this.MouseData;
 				ILadViewportReport report = this.AnalyzeViewport();
@@ -480,7 +480,7 @@ namespace Draverio.View.Programs.Ladders
 			// UI_BoolButton gets placed at further down.
 			Action timerdragging = delegate()
 			{
-				if (this.Lad?.Status == Enum_LadStatus.Editing && this.MouseStatus == Enum_LadViewMouseStatus.Dragging_Unit)
+				if (this.Lad?.Status == Enum_LadStatus.Editable && this.MouseStatus == Enum_LadViewMouseStatus.Dragging)
 				{
 					if (MouseData is ILadDraggingObject)
 					{
@@ -546,7 +546,7 @@ namespace Draverio.View.Programs.Ladders
 			// This only sets or clears Core and never changes the view's Visibility.
 			Action timervaldragging = delegate()
 			{
-				if (Lad?.Status == Enum_LadStatus.Editing && this.MouseStatus == Enum_LadViewMouseStatus.Dragging_Unit)
+				if (Lad?.Status == Enum_LadStatus.Editable && this.MouseStatus == Enum_LadViewMouseStatus.Dragging)
 				{
 					if (this.MouseData is IValDraggingObject)
 					{

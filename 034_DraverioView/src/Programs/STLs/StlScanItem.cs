@@ -215,7 +215,7 @@ namespace Draverio.View.Programs.STLs {
                     // Live values appear only while monitoring, and only for stores that are
                     // neither constant nor local. String values are read from the view cache and
                     // quoted.
-                    if (Draverio.Common.App.MC?.Pro?.Status == Enum_LadStatus.MONITOR) {
+                    if (Draverio.Common.App.MC?.Pro?.Status == Enum_LadStatus.Monitor) {
                         if (!val.Store.IsConst & !val.Store.IsLocal) {
                             if (val.Type?.Ex == Enum_ILadValTypeEx.STRING) {
                                 vstr = this.GetShowString(val);
@@ -263,7 +263,7 @@ namespace Draverio.View.Programs.STLs {
                 string vstr = null;
                 if (val?.Store != null) {
                     zipstring = val.Store.ShowName;
-                    if (Draverio.Common.App.MC?.Pro?.Status == Enum_LadStatus.MONITOR) {
+                    if (Draverio.Common.App.MC?.Pro?.Status == Enum_LadStatus.Monitor) {
                         if (!val.Store.IsConst & !val.Store.IsLocal) {
                             if (val.Type?.Ex == Enum_ILadValTypeEx.STRING) {
                                 vstr = this.GetShowString(val);

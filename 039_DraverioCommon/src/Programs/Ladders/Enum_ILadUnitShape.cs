@@ -26,5 +26,22 @@ public enum
     InputOutput,
     UnarCode,
     Custom,
-    LeftRightRectangle
+    LeftRightRectangle,
+    // 034: the ladder view's unit buttons, scanner and hit tests
+    FuncUse,
+    Value,
+    Outline,
+    两行行号,
+    OutputChar,
+    InputChar,
+    DEFAULT,
+    方波,
+    跳转跳走,
+    Comment,
+    Other,
+    Unit,
+    Pin,
+    Jump,
+    Round,
+    ESUB_CALLSUB,
 }

@@ -1392,6 +1392,14 @@ namespace Draverio.Common.Programs.Ladders
         Monitor = 2,
         Normal = Editable,
         Edit = Editable,
+        // 034: the ladder view's run, debug and stop states
+        None = 3,
+        Run = 4,
+        Running = 5,
+        Debug = 6,
+        Stop = 7,
+        StopTest = 8,
+        Ready = 9,
     }
 
     public enum Enum_LadEADirection
@@ -1752,7 +1760,17 @@ namespace Draverio.Common.Programs.Ladders
         ColumnSelecting = 5,
         Dragging = 6,
         TableResizing = 7,
-        DrawingLine = 8
+        DrawingLine = 8,
+        // 034: the ladder view's other mouse states
+        MouseLeftIn = 9,
+        Scan = 10,
+        SelectDrag = 11,
+        SelectDrag_Waiting = 12,
+        NormalRuler = 13,
+        Announce = 14,
+        Drawing = 15,
+        Scrolling = 16,
+        InputingDescription = 17,
     }
 
     /// <summary>

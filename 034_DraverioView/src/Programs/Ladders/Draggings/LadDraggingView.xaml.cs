@@ -111,7 +111,7 @@ namespace Draverio.View.Programs.Ladders.Draggings
 					UI_Rectangle.Width = width * 0.3;
 					UI_Rectangle.Height = height;
 				}
-				else if (unit.Type.Shape.E == Enum_ILadUnitShape.Block)
+				else if (unit.Type.Shape.E == Enum_ILadUnitShape.OutputRect)
 				{
 					// Blocks are inset 4 px on each side and 1 px top and bottom, so the box sits
 					// inside the cell edges.
@@ -127,7 +127,7 @@ namespace Draverio.View.Programs.Ladders.Draggings
 					UI_Rectangle.Visibility = Visibility.Hidden;
 					UI_Rectangle.Clip = null;
 				}
-				if (unit.Type.Shape.E == Enum_ILadUnitShape.Block)
+				if (unit.Type.Shape.E == Enum_ILadUnitShape.OutputRect)
 				{
 					UI_TextBlock.VerticalAlignment = VerticalAlignment.Top;
 					UI_TextBlock.HorizontalAlignment = HorizontalAlignment.Left;
@@ -236,7 +236,7 @@ namespace Draverio.View.Programs.Ladders.Draggings
 					default:
 						// Types without a symbol show their name only when drawn as a block. Other
 						// shapes get no text.
-						if (unit.Type.Shape.E == Enum_ILadUnitShape.Block)
+						if (unit.Type.Shape.E == Enum_ILadUnitShape.OutputRect)
 							UI_TextBlock.Text = unit.Type.Name;
 						else
 							UI_TextBlock.Text = string.Empty;

@@ -52,10 +52,10 @@ namespace Draverio.View.Programs.Ladders.ImageBooster
         {
             // Directional select flags are read only inside the Coil and Select/Copy blocks of
             // Drawing. Without those flags they change no pixels.
-            if((e & (Enum_LadViewFrameworkImage.Coil | Enum_LadViewFrameworkImage.Copy | Enum_LadViewFrameworkImage.Select))==0 
-                && (e & (Enum_LadViewFrameworkImage.Select_L | Enum_LadViewFrameworkImage.Select_R | Enum_LadViewFrameworkImage.Select_U | Enum_LadViewFrameworkImage.Select_D)) != 0)
+            if((e & (Enum_LadViewFrameworkImage.Output | Enum_LadViewFrameworkImage.Copy | Enum_LadViewFrameworkImage.SingleSelected))==0 
+                && (e & (Enum_LadViewFrameworkImage.Leftside | Enum_LadViewFrameworkImage.Rightside | Enum_LadViewFrameworkImage.Upside | Enum_LadViewFrameworkImage.Downside)) != 0)
             {
-                return e & ~(Enum_LadViewFrameworkImage.Select_L | Enum_LadViewFrameworkImage.Select_R | Enum_LadViewFrameworkImage.Select_U | Enum_LadViewFrameworkImage.Select_D);
+                return e & ~(Enum_LadViewFrameworkImage.Leftside | Enum_LadViewFrameworkImage.Rightside | Enum_LadViewFrameworkImage.Upside | Enum_LadViewFrameworkImage.Downside);
             }
             // Drawing never reads Connect itself, only Connect_Rising and Connect_Falling.
             if ((e & Enum_LadViewFrameworkImage.Connect)!=0)
@@ -68,12 +68,12 @@ namespace Draverio.View.Programs.Ladders.ImageBooster
             {
                 return e & ~Enum_LadViewFrameworkImage.Breakpoint;
             }
-            if ((e & Enum_LadViewFrameworkImage.Value_Changed)!=0 && (e & Enum_LadViewFrameworkImage.Routing_Cont_A_N)!=0)
+            if ((e & Enum_LadViewFrameworkImage.Changed)!=0 && (e & Enum_LadViewFrameworkImage.Routing_Cont_A_N)!=0)
             {
-                return e & ~Enum_LadViewFrameworkImage.Value_Changed;
+                return e & ~Enum_LadViewFrameworkImage.Changed;
             }
             int _CountNonSpecified = 0;
-            if((e & Enum_LadViewFrameworkImage.Contact)!=0)
+            if((e & Enum_LadViewFrameworkImage.Input)!=0)
             {
                 _CountNonSpecified++;
             }
@@ -81,7 +81,7 @@ namespace Draverio.View.Programs.Ladders.ImageBooster
             {
                 _CountNonSpecified++;
             }
-            if ((e & Enum_LadViewFrameworkImage.Coil) != 0)
+            if ((e & Enum_LadViewFrameworkImage.Output) != 0)
             {
                 _CountNonSpecified++;
             }
@@ -92,18 +92,18 @@ namespace Draverio.View.Programs.Ladders.ImageBooster
             // Dropping Line_L here depends on App.MC.S7Pro being null, so the result holds only
             // while that stays unchanged.
             if((e & Enum_LadViewFrameworkImage.Contact_Inv)!=0
-                && (e & Enum_LadViewFrameworkImage.Line_L)!=0
+                && (e & Enum_LadViewFrameworkImage.LineLeft)!=0
                 && App.MC.S7Pro == null)
             {
-                return e & ~Enum_LadViewFrameworkImage.Line_L;
+                return e & ~Enum_LadViewFrameworkImage.LineLeft;
             }
-            if ((e & (Enum_LadViewFrameworkImage.Coil))!=0)
+            if ((e & (Enum_LadViewFrameworkImage.Output))!=0)
             {
                 // Without Select_R the coil fill reaches the last column and covers the risers at
                 // _width - 2 within its rows. Line_R_U is dropped first, and Line_R_D only once
                 // Line_R_U is gone, one per call.
                 if (
-                    (e & Enum_LadViewFrameworkImage.Select_R)==0 
+                    (e & Enum_LadViewFrameworkImage.Rightside)==0 
                     )
                 {
                     if ((e & Enum_LadViewFrameworkImage.Line_R_U)!=0)
@@ -115,18 +115,18 @@ namespace Draverio.View.Programs.Ladders.ImageBooster
                         return e & ~Enum_LadViewFrameworkImage.Line_R_D;
                     }
                 }
-                if ((e & Enum_LadViewFrameworkImage.Line_L) != 0)
+                if ((e & Enum_LadViewFrameworkImage.LineLeft) != 0)
                 {
                     var _Current=App.LV;
                     if (_Current?.ActivedItem?.Lad?.ProgType == Enum_ProgramType.LadS7
                     && App.MC.S7Pro == null)
                     {
-                        return e & ~Enum_LadViewFrameworkImage.Line_L;
+                        return e & ~Enum_LadViewFrameworkImage.LineLeft;
                     }
                 }
             }
             // Change_P is read only by the contact blocks of Drawing.
-            if ((e & (Enum_LadViewFrameworkImage.Contact | Enum_LadViewFrameworkImage.Contact_Inv)) == 0
+            if ((e & (Enum_LadViewFrameworkImage.Input | Enum_LadViewFrameworkImage.Contact_Inv)) == 0
                 && (e & (Enum_LadViewFrameworkImage.Change_P | Enum_LadViewFrameworkImage.Connect))!=0 
                 )
             {
@@ -230,7 +230,7 @@ namespace Draverio.View.Programs.Ladders.ImageBooster
                 _colorline = GetDrawingColor(LadViewItem.Brush_Line_Multi);
                 f_bg = true;
 
-                if ((e & Enum_LadViewFrameworkImage.MouseOver_Value) != 0)
+                if ((e & Enum_LadViewFrameworkImage.MouseOverValue) != 0)
                 {
                     _colorbg = GetDrawingColor(LadViewItem.Brush_MouseOver_Value_Multi);
                 }
@@ -254,13 +254,13 @@ namespace Draverio.View.Programs.Ladders.ImageBooster
                     _colorbg = GetDrawingColor(LadViewItem.Brush_Breakpoint);
                 }
 
-                if ((e & Enum_LadViewFrameworkImage.Value_Changed) != 0)
+                if ((e & Enum_LadViewFrameworkImage.Changed) != 0)
                 {
                     f_bg = true;
                     _colorbg = GetDrawingColor(LadViewItem.Brush_Changed);
                     _colorline = GetDrawingColor(LadViewItem.Brush_Line_Changed);
                 }
-                if ((e & Enum_LadViewFrameworkImage.MouseOver_Value) != 0)
+                if ((e & Enum_LadViewFrameworkImage.MouseOverValue) != 0)
                 {
                     f_bg = true;
                     _colorbg = GetDrawingColor(LadViewItem.Brush_MouseOver_Value);
@@ -294,7 +294,7 @@ namespace Draverio.View.Programs.Ladders.ImageBooster
                 || (e & Enum_LadViewFrameworkImage.Connect_Falling) != 0)
             {
                 _colortemp = _colorline;
-                if ((e & Enum_LadViewFrameworkImage.Value_On)!=0)
+                if ((e & Enum_LadViewFrameworkImage.On)!=0)
                 {
                     _colortemp = GetDrawingColor(LadViewItem.Brush_Value_On);
                 }
@@ -340,7 +340,7 @@ namespace Draverio.View.Programs.Ladders.ImageBooster
                 }
             }
             //Line(Rect.L)
-            if ((e & Enum_LadViewFrameworkImage.Line_L) != 0)
+            if ((e & Enum_LadViewFrameworkImage.LineLeft) != 0)
             {
                 _colortemp = _colorline;
                 if ((e & Enum_LadViewFrameworkImage.Change_N) != 0)
@@ -383,7 +383,7 @@ namespace Draverio.View.Programs.Ladders.ImageBooster
             }
 
             //[ ]
-            if ((e & Enum_LadViewFrameworkImage.Contact) != 0)
+            if ((e & Enum_LadViewFrameworkImage.Input) != 0)
             {
                 // Contact bars at 35% and 65% of the width, 14 and 26 for a 40-wide tile. The fill
                 // between them covers the wire.
@@ -412,7 +412,7 @@ namespace Draverio.View.Programs.Ladders.ImageBooster
                 D.Color _colorline_inv = _colorline;
                 D.Color _colorline_double = _colorline;
                 D.Color _colorbg_inv= _colorbg;
-                if ((e & Enum_LadViewFrameworkImage.Value_On) != 0)
+                if ((e & Enum_LadViewFrameworkImage.On) != 0)
                 {
                     _colorline_inv = GetDrawingColor(LadViewItem.Brush_Value_On);
                 }
@@ -474,7 +474,7 @@ namespace Draverio.View.Programs.Ladders.ImageBooster
                 }
             }
             //-()-
-            if ((e & Enum_LadViewFrameworkImage.Coil) !=0)
+            if ((e & Enum_LadViewFrameworkImage.Output) !=0)
             {
                 int _left_p = 0;
                 int _right_p = _width - 1;
@@ -482,7 +482,7 @@ namespace Draverio.View.Programs.Ladders.ImageBooster
                 int _down_p = _height - 1;
                 D.Color _colorbrace = _colorline;
                 D.Color _colorbrace_u = _colorline;
-                if ((e & Enum_LadViewFrameworkImage.Value_On)!=0)
+                if ((e & Enum_LadViewFrameworkImage.On)!=0)
                 {
                     _colorbrace = GetDrawingColor(LadViewItem.Brush_Value_On);
                 }
@@ -492,7 +492,7 @@ namespace Draverio.View.Programs.Ladders.ImageBooster
                 }
                 // Select_L moves the left brace in 4 pixels, or 8 for LadGX3 programs. The bound
                 // depends on the active program, not only on e.
-                if ((e & Enum_LadViewFrameworkImage.Select_L) != 0)
+                if ((e & Enum_LadViewFrameworkImage.Leftside) != 0)
                 {
                     _left_p += 4;
                     var _current = App.LV;
@@ -503,7 +503,7 @@ namespace Draverio.View.Programs.Ladders.ImageBooster
                 }
                 // Select_R moves the right brace in 8 for LadGX3 and 4 when App.MC.S7Pro is set.
                 // Otherwise it stays on the last column.
-                if ((e & Enum_LadViewFrameworkImage.Select_R) != 0)
+                if ((e & Enum_LadViewFrameworkImage.Rightside) != 0)
                 {
                     var _current = App.LV;
                     if (_current?.ActivedItem?.Lad?.ProgType == Enum_ProgramType.LadGX3)
@@ -515,11 +515,11 @@ namespace Draverio.View.Programs.Ladders.ImageBooster
                         _right_p -= 4;
                     }
                 }
-                if ((e & Enum_LadViewFrameworkImage.Select_U) != 0)
+                if ((e & Enum_LadViewFrameworkImage.Upside) != 0)
                 {
                     _up_p += 2;
                 }
-                if ((e & Enum_LadViewFrameworkImage.Select_D) != 0)
+                if ((e & Enum_LadViewFrameworkImage.Downside) != 0)
                 {
                     _down_p -= 2;
                 }
@@ -534,28 +534,28 @@ namespace Draverio.View.Programs.Ladders.ImageBooster
                 }
                 // The left brace follows Value_On; the right, top and bottom braces follow
                 // Change_N.
-                if ((e & Enum_LadViewFrameworkImage.Select_L) != 0)
+                if ((e & Enum_LadViewFrameworkImage.Leftside) != 0)
                 {
                     for (int i = _up_p; i <= _down_p; i++)
                     {
                         bmp.SetPixel(_left_p, i, _colorbrace);
                     }
                 }
-                if ((e & Enum_LadViewFrameworkImage.Select_R) != 0)
+                if ((e & Enum_LadViewFrameworkImage.Rightside) != 0)
                 {
                     for (int i = _up_p; i <= _down_p; i++)
                     {
                         bmp.SetPixel(_right_p, i, _colorbrace_u);
                     }
                 }
-                if ((e & Enum_LadViewFrameworkImage.Select_U) != 0)
+                if ((e & Enum_LadViewFrameworkImage.Upside) != 0)
                 {
                     for (int i = _left_p; i <= _right_p; i++)
                     {
                         bmp.SetPixel(i, _up_p, _colorbrace_u);
                     }
                 }
-                if ((e & Enum_LadViewFrameworkImage.Select_D) != 0)
+                if ((e & Enum_LadViewFrameworkImage.Downside) != 0)
                 {
                     for (int i = _left_p; i <= _right_p; i++)
                     {
@@ -565,7 +565,7 @@ namespace Draverio.View.Programs.Ladders.ImageBooster
             }
             // Select and Copy frames are two pixels thick along the tile's outer edge. Copy draws
             // in white instead of Brush_Single_Select.
-            if ((e & (Enum_LadViewFrameworkImage.Select | Enum_LadViewFrameworkImage.Copy)) != 0)
+            if ((e & (Enum_LadViewFrameworkImage.SingleSelected | Enum_LadViewFrameworkImage.Copy)) != 0)
             {
                 var _colorselsingle = GetDrawingColor(LadViewItem.Brush_Single_Select);
                 if ((e & Enum_LadViewFrameworkImage.Copy) != 0)
@@ -579,7 +579,7 @@ namespace Draverio.View.Programs.Ladders.ImageBooster
                 // insert mode the remaining edges are skipped unless Copy is set.
                 if (_actlad?.Lad?.ProgType == Enum_ProgramType.Sfc)
                 {
-                    if ((e & Enum_LadViewFrameworkImage.Select_U) != 0)
+                    if ((e & Enum_LadViewFrameworkImage.Upside) != 0)
                     {
                         for (int i = _left; i <= _right; i++)
                         {
@@ -589,7 +589,7 @@ namespace Draverio.View.Programs.Ladders.ImageBooster
                     }
                     if (!IsInsertMode || (e & Enum_LadViewFrameworkImage.Copy) != 0)
                     {
-                        if ((e & Enum_LadViewFrameworkImage.Select_L) != 0)
+                        if ((e & Enum_LadViewFrameworkImage.Leftside) != 0)
                         {
                             for (int i = _up; i <= _down; i++)
                             {
@@ -597,7 +597,7 @@ namespace Draverio.View.Programs.Ladders.ImageBooster
                                 bmp.SetPixel(_left + 1, i, _colorselsingle);
                             }
                         }
-                        if ((e & Enum_LadViewFrameworkImage.Select_R) != 0)
+                        if ((e & Enum_LadViewFrameworkImage.Rightside) != 0)
                         {
                             for (int i = _up; i <= _down; i++)
                             {
@@ -605,7 +605,7 @@ namespace Draverio.View.Programs.Ladders.ImageBooster
                                 bmp.SetPixel(_right-1, i, _colorselsingle);
                             }
                         }
-                        if ((e & Enum_LadViewFrameworkImage.Select_D) != 0)
+                        if ((e & Enum_LadViewFrameworkImage.Downside) != 0)
                         {
                             for (int i = _left; i <= _right; i++)
                             {
@@ -617,7 +617,7 @@ namespace Draverio.View.Programs.Ladders.ImageBooster
                 }
                 else
                 {
-                    if ((e & Enum_LadViewFrameworkImage.Select_L) != 0)
+                    if ((e & Enum_LadViewFrameworkImage.Leftside) != 0)
                     {
                         for (int i = _up; i <= _down; i++)
                         {
@@ -627,7 +627,7 @@ namespace Draverio.View.Programs.Ladders.ImageBooster
                     }
                     if (!IsInsertMode || (e & Enum_LadViewFrameworkImage.Copy) != 0)
                     {
-                        if ((e & Enum_LadViewFrameworkImage.Select_R) != 0)
+                        if ((e & Enum_LadViewFrameworkImage.Rightside) != 0)
                         {
                             for (int i = _up; i <= _down; i++)
                             {
@@ -635,7 +635,7 @@ namespace Draverio.View.Programs.Ladders.ImageBooster
                                 bmp.SetPixel(_right-1, i, _colorselsingle);
                             }
                         }
-                        if ((e & Enum_LadViewFrameworkImage.Select_U) != 0)
+                        if ((e & Enum_LadViewFrameworkImage.Upside) != 0)
                         {
                             for (int i = _left; i <= _right; i++)
                             {
@@ -643,7 +643,7 @@ namespace Draverio.View.Programs.Ladders.ImageBooster
                                 bmp.SetPixel(i, _up+1, _colorselsingle);
                             }
                         }
-                        if ((e & Enum_LadViewFrameworkImage.Select_D) != 0)
+                        if ((e & Enum_LadViewFrameworkImage.Downside) != 0)
                         {
                             for (int i = _left; i <= _right; i++)
                             {
@@ -662,7 +662,7 @@ namespace Draverio.View.Programs.Ladders.ImageBooster
                 var _cv0 = _height / 4;
                 var _cv1 = _height*3 / 4;
                 var _cline = _colorline;
-                if ((e & Enum_LadViewFrameworkImage.Value_On) != 0)
+                if ((e & Enum_LadViewFrameworkImage.On) != 0)
                 {
                     _cline = GetDrawingColor(LadViewItem.Brush_Value_On);
                 }
@@ -694,7 +694,7 @@ namespace Draverio.View.Programs.Ladders.ImageBooster
                 int _px = 5;
                 int _py = _height / 2;
                 var _cline = _colorline;
-                if ((e & Enum_LadViewFrameworkImage.Value_On) != 0)
+                if ((e & Enum_LadViewFrameworkImage.On) != 0)
                 {
                     _cline = GetDrawingColor(LadViewItem.Brush_Value_On);
                 }
@@ -719,7 +719,7 @@ namespace Draverio.View.Programs.Ladders.ImageBooster
                 int _px = _size;
                 int _py = _height / 2;
                 var _cline = _colorline;
-                if ((e & Enum_LadViewFrameworkImage.Value_On) != 0)
+                if ((e & Enum_LadViewFrameworkImage.On) != 0)
                 {
                     _cline = GetDrawingColor(LadViewItem.Brush_Value_On);
                 }
@@ -743,7 +743,7 @@ namespace Draverio.View.Programs.Ladders.ImageBooster
                 int _px = _size;
                 int _py = _height / 2;
                 var _cline = _colorline;
-                if ((e & Enum_LadViewFrameworkImage.Value_On) != 0)
+                if ((e & Enum_LadViewFrameworkImage.On) != 0)
                 {
                     _cline = GetDrawingColor(LadViewItem.Brush_Value_On);
                 }

@@ -235,8 +235,8 @@ namespace Draverio.View.Programs.Ladders.Inputs
             get
             {
                 if (UnitType?.Shape != null) return UnitType.Shape.E;
-                if (UnitOutline?.E == Enum_ILadUnitOutline.设备编号) return Enum_ILadUnitShape.横线;
-                return UnitShape?.E ?? Enum_ILadUnitShape.无;
+                if (UnitOutline?.E == Enum_ILadUnitOutline.设备编号) return Enum_ILadUnitShape.HLine;
+                return UnitShape?.E ?? Enum_ILadUnitShape.Null;
             }
         }
 
@@ -258,11 +258,11 @@ namespace Draverio.View.Programs.Ladders.Inputs
             {
                 switch (EnumShape)
                 {
-                    case Enum_ILadUnitShape.横线:
+                    case Enum_ILadUnitShape.HLine:
                         sgc.BeginFigure(new Point(0, h / 2), false, false);
                         sgc.LineTo(new Point(x, h / 2), true, false);
                         break;
-                    case Enum_ILadUnitShape.线圈:
+                    case Enum_ILadUnitShape.Output:
                         sgc.BeginFigure(new Point(0, h / 2), false, false);
                         // The coil's left lead stops 4 units before x instead of at the bracket
                         // line, because the coil sides are drawn as arcs below.
@@ -278,20 +278,20 @@ namespace Draverio.View.Programs.Ladders.Inputs
                 }
                 // This is the right-hand lead for 横线, running from the box's right edge to the
                 // full width.
-                if (EnumShape == Enum_ILadUnitShape.横线)
+                if (EnumShape == Enum_ILadUnitShape.HLine)
                 {
                     sgc.BeginFigure(new Point(x + h2, h / 2), false, false);
                     sgc.LineTo(new Point(w, h / 2), true, false);
                 }
                 switch (EnumShape)
                 {
-                    case Enum_ILadUnitShape.横线:
+                    case Enum_ILadUnitShape.HLine:
                         sgc.BeginFigure(new Point(x, 0), false, false);
                         sgc.LineTo(new Point(x, h), true, false);
                         sgc.BeginFigure(new Point(x + h2, 0), false, false);
                         sgc.LineTo(new Point(x + h2, h), true, false);
                         break;
-                    case Enum_ILadUnitShape.线圈:
+                    case Enum_ILadUnitShape.Output:
                         sgc.BeginFigure(new Point(x, 0), false, false);
                         sgc.ArcTo(new Point(x, h), new Size(w, h * 2), 0, false, SweepDirection.Counterclockwise, true, false);
                         sgc.BeginFigure(new Point(x + h2, 0), false, false);

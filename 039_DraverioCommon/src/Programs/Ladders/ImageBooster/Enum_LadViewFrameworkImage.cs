@@ -1,10 +1,11 @@
 namespace Draverio.Common.Programs.Ladders.ImageBooster
 {
 	/// <summary>
-	/// Bit flags, so values are combined with OR. It is uint so that TrueRight can use bit 31 (1u
-	/// &lt;&lt; 31); a signed base would make that bit negative.
+	/// Bit flags, so values are combined with OR. It is unsigned so that TrueRight can use bit 31 (1u
+	/// &lt;&lt; 31); a signed base would make that bit negative. It is ulong since 034's renderer
+	/// and ladder cells name more marks than 32 bits hold.
 	/// </summary>
-	public enum Enum_LadViewFrameworkImage : uint
+	public enum Enum_LadViewFrameworkImage : ulong
 	{
 		/// <summary>未定義</summary>
 		None = 0x0000,
@@ -77,6 +78,30 @@ namespace Draverio.Common.Programs.Ladders.ImageBooster
 		/// <summary>右側出力接点</summary>
 		TrueRight = 1u << 31,
 
+		// 034: the marks of the ladder view's frame images and cells that no bit above means
+		Contact_Inv = 1ul << 32,
+		Change_P = 1ul << 33,
+		Change_N = 1ul << 34,
+		Connect = 1ul << 35,
+		Connect_Rising = 1ul << 36,
+		Connect_Falling = 1ul << 37,
+		Copy = 1ul << 38,
+		Line_R_U = 1ul << 39,
+		Line_R_D = 1ul << 40,
+		Line_Value = 1ul << 41,
+		Routing_Cont_A_N = 1ul << 42,
+		Value_On_L_U = 1ul << 43,
+		Value_On_R_U = 1ul << 44,
+		Value_On_L_fig66 = 1ul << 45,
+		Value_On_R_fig66 = 1ul << 46,
+		Value_On_L_fig8a_UP = 1ul << 47,
+		Value_On_R_fig8a_UP = 1ul << 48,
+		Value_On_L_fig8a_DOWN = 1ul << 49,
+		Value_On_R_fig8a_DOWN = 1ul << 50,
+		RECT_MIDDLE = 1ul << 51,
+		EX_UNIT_NORMAL = 1ul << 52,
+		PLOT_START = 1ul << 53,
+		PLOT_START_TOP = 1ul << 54,
 		/// <summary>矩形表示があることを示す識別範囲</summary>
 		ExistRectangle = 1024 + 256 + 16384,
 		/// <summary>側面表示あることを示す識別範囲</summary>
