@@ -2157,6 +2157,17 @@ namespace Draverio.Common.UI
         UDVAllToCenter,
         File2,
         File3,
+        // The main tab's toolbars (history, ladder edit, file, FBD signal lines, Modbus, print preview,
+        // CAD route) and the project tree's, value lists' and tab headers' entries that no member
+        // above means (034 Draverio.View).
+        历史_返回上一个对象, 历史_到首个对象, 编辑_插入自动脚本, 编辑_切断左路, 编辑_切断上边, 文件_保存到所有, 文件_使用AI打开项目,
+        FBD_连接统一信号线_未选项方式, FBD_连接统一信号线_水平方式, FBD_解除统一信号线, FBD_插入条件支线, FBD_修改条件支线, FBD_删除条件支线,
+        Modbus_切换地址类型, Modbus_切换数据格式, 文件_打印预览窗口关闭, CAD_路由_选择工具_顶部对齐, CAD_路由_选择工具_底部对齐,
+        CAD_路由_选择工具_导线回路, CAD_路由_操作工具_跳高, CAD_路由_操作工具_跳深, CAD_路由_操作工具_交换,
+        PasteSpecial, StepRight, AutoLoc, FocusLoc, TabDropHandler,
+        ValMoniExcel_Replace, ValMoniExcel_Duplicate, Comm_SoftCut, ValElemExcel_CopyCSV,
+        ValElemExcel_PasteCSV, ValElemExcel_SaveCSV, ValElemExcel_LoadCSV, ValElemExcel_SaveLQD,
+        ValElemExcel_LoadLQD,
         // The grid ladder editor's commands that no member above means: the commands its view
         // binds, those its core answers and those it refuses while AI generation runs
         // (018 Draverio.View.GXWorks3)

@@ -97,10 +97,10 @@ namespace Draverio.View.Mains.ErrorLists {
 		protected void InitializeContextMenu() {
 			System.Windows.Controls.ContextMenu ctx = new System.Windows.Controls.ContextMenu();
 			ctx.Items.Add(new System.Windows.Controls.MenuItem() {
-				Command = App.MC.GetCommand(Enum_MUICommand.LLM_FixErrors)
+				Command = App.MC.GetCommand(Enum_MUICommand.AI_FixError)
 			});
 			ctx.Items.Add(new System.Windows.Controls.MenuItem() {
-				Command = App.MC.GetCommand(Enum_MUICommand.LLM_DeepThinking)
+				Command = App.MC.GetCommand(Enum_MUICommand.AI_FixError_DeepThinking)
 			});
 			ContextMenu = ctx;
 		}
@@ -303,9 +303,9 @@ namespace Draverio.View.Mains.ErrorLists {
 			) {
 				MToolBarTree tree = new MToolBarTree();
 				MToolBarTree n = tree.AddG().AddO();
-				n.Command = App.MC.GetCommand(Enum_MUICommand.LLM_FixErrors);
-				n.AddO().Command = App.MC.GetCommand(Enum_MUICommand.LLM_FixErrors);
-				n.AddO().Command = App.MC.GetCommand(Enum_MUICommand.LLM_DeepThinking);
+				n.Command = App.MC.GetCommand(Enum_MUICommand.AI_FixError);
+				n.AddO().Command = App.MC.GetCommand(Enum_MUICommand.AI_FixError);
+				n.AddO().Command = App.MC.GetCommand(Enum_MUICommand.AI_FixError_DeepThinking);
 				UI_ToolBar.Tree = tree;
 			}
 		}

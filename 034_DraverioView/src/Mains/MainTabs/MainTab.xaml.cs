@@ -1059,32 +1059,32 @@ namespace Draverio.View.Mains.MainTabs
                 var _tree = new MToolBarTree();
                 // 开始。
                 var _start = _tree.AddG();
-                _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.历史_返回前一个对象);
-                _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.历史_到下一个对象);
+                _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.ProgramPrevious);
+                _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.ProgramNext);
                 _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.历史_返回上一个对象);
                 _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.历史_到首个对象);
                 // 添加删除。
                 var _edit = _tree.AddG();
                 var _insert = _edit.AddO();
-                _insert.Command = App.MC.GetCommand(Enum_MUICommand.编辑_插入);
+                _insert.Command = App.MC.GetCommand(Enum_MUICommand.GI_Insert);
                 _insert.IsShowName = true;
                 _insert.Name = App.LS["Command.Edit.Insert"];
-                _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.编辑_插入);
-                _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.设备_插入常开类接点);
-                _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.设备_插入常闭类接点);
-                _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.设备_插入线圈类元件);
-                _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.设备_插入功能类组件);
-                _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.编辑_插入注释);
+                _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.GI_Insert);
+                _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.InsertLD);
+                _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.InsertLDI);
+                _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.InsertOUT);
+                _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.CMD_LAD_CREATEUNIT_BOX);
+                _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.CMD_LAD_CREATE_NETREMARK);
                 _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.编辑_插入自动脚本);
                 var _remove = _edit.AddO();
-                _remove.Command = App.MC.GetCommand(Enum_MUICommand.编辑_删除);
+                _remove.Command = App.MC.GetCommand(Enum_MUICommand.GI_Remove);
                 _remove.IsShowName = true;
                 _remove.Name = App.LS["Command.Edit.Remove"];
-                _remove.AddO().Command = App.MC.GetCommand(Enum_MUICommand.编辑_删除);
+                _remove.AddO().Command = App.MC.GetCommand(Enum_MUICommand.GI_Remove);
                 _remove.AddO().Command = App.MC.GetCommand(Enum_MUICommand.编辑_切断左路);
                 _remove.AddO().Command = App.MC.GetCommand(Enum_MUICommand.编辑_切断上边);
-                _remove.AddO().Command = App.MC.GetCommand(Enum_MUICommand.帮助_在线帮助关于);
-                _remove.AddO().Command = App.MC.GetCommand(Enum_MUICommand.编辑_查找设备);
+                _remove.AddO().Command = App.MC.GetCommand(Enum_MUICommand.About);
+                _remove.AddO().Command = App.MC.GetCommand(Enum_MUICommand.Find);
                 // 回退前进。
                 var _history = _tree.AddG();
                 _history.AddO().Command = ApplicationCommands.Undo;
@@ -1094,17 +1094,17 @@ namespace Draverio.View.Mains.MainTabs
                 _history.AddO().Command = ApplicationCommands.Paste;
                 // 打开保存和打印。
                 var _oc = _tree.AddG();
-                _oc.AddO().Command = App.MC.GetCommand(Enum_MUICommand.文件_打开);
-                _oc.AddO().Command = App.MC.GetCommand(Enum_MUICommand.文件_保存);
+                _oc.AddO().Command = App.MC.GetCommand(Enum_MUICommand.Open);
+                _oc.AddO().Command = App.MC.GetCommand(Enum_MUICommand.Save);
                 _oc.AddO().Command = App.MC.GetCommand(Enum_MUICommand.文件_保存到所有);
-                _oc.AddO().Command = App.MC.GetCommand(Enum_MUICommand.文件_页面设置);
-                _oc.AddO().Command = App.MC.GetCommand(Enum_MUICommand.文件_打印预览);
-                _oc.AddO().Command = App.MC.GetCommand(Enum_MUICommand.文件_另存为项目);
-                _oc.AddO().Command = App.MC.GetCommand(Enum_MUICommand.文件_打开添加项目);
+                _oc.AddO().Command = App.MC.GetCommand(Enum_MUICommand.PageSetting);
+                _oc.AddO().Command = App.MC.GetCommand(Enum_MUICommand.PrintPreview);
+                _oc.AddO().Command = App.MC.GetCommand(Enum_MUICommand.SaveAs);
+                _oc.AddO().Command = App.MC.GetCommand(Enum_MUICommand.ImportProject);
                 _oc.AddO().Command = App.MC.GetCommand(Enum_MUICommand.文件_使用AI打开项目);
-                _oc.AddO().Command = App.MC.GetCommand(Enum_MUICommand.梯形程序_下载);
-                _oc.AddO().Command = App.MC.GetCommand(Enum_MUICommand.梯形程序_仿真);
-                _oc.AddO().Command = App.MC.GetCommand(Enum_MUICommand.梯形程序_监视);
+                _oc.AddO().Command = App.MC.GetCommand(Enum_MUICommand.Download);
+                _oc.AddO().Command = App.MC.GetCommand(Enum_MUICommand.SimulateStart);
+                _oc.AddO().Command = App.MC.GetCommand(Enum_MUICommand.Monitor);
                 tbt_lad = _tree;
             }
             UI_ToolBar.Tree = tbt_lad;
@@ -1121,8 +1121,8 @@ namespace Draverio.View.Mains.MainTabs
                 var _tree = new MToolBarTree();
                 // 开始。
                 var _start = _tree.AddG();
-                _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.历史_返回前一个对象);
-                _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.历史_到下一个对象);
+                _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.ProgramPrevious);
+                _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.ProgramNext);
                 _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.历史_返回上一个对象);
                 _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.历史_到首个对象);
                 tbt_stl = _tree;
@@ -1141,33 +1141,33 @@ namespace Draverio.View.Mains.MainTabs
                 var _tree = new MToolBarTree();
                 // 开始。
                 var _start = _tree.AddG();
-                _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.历史_返回前一个对象);
-                _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.历史_到下一个对象);
+                _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.ProgramPrevious);
+                _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.ProgramNext);
                 _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.历史_返回上一个对象);
                 _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.历史_到首个对象);
                 // 添加删除。
                 var _edit = _tree.AddG();
                 var _insert = _edit.AddO();
-                _insert.Command = App.MC.GetCommand(Enum_MUICommand.编辑_插入);
+                _insert.Command = App.MC.GetCommand(Enum_MUICommand.GI_Insert);
                 _insert.IsShowName = true;
                 _insert.Name = App.LS["Command.Edit.Insert"];
-                _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.编辑_插入);
-                _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.设备_插入常开类接点);
-                _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.设备_插入常闭类接点);
-                _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.设备_插入线圈类元件);
-                _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.设备_插入功能类组件);
-                _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.编辑_插入注释);
+                _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.GI_Insert);
+                _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.InsertLD);
+                _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.InsertLDI);
+                _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.InsertOUT);
+                _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.CMD_LAD_CREATEUNIT_BOX);
+                _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.CMD_LAD_CREATE_NETREMARK);
                 _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.编辑_插入自动脚本);
 
                 var _remove = _edit.AddO();
-                _remove.Command = App.MC.GetCommand(Enum_MUICommand.编辑_删除);
+                _remove.Command = App.MC.GetCommand(Enum_MUICommand.GI_Remove);
                 _remove.IsShowName = true;
                 _remove.Name = App.LS["Command.Edit.Remove"];
-                _remove.AddO().Command = App.MC.GetCommand(Enum_MUICommand.编辑_删除);
+                _remove.AddO().Command = App.MC.GetCommand(Enum_MUICommand.GI_Remove);
                 _remove.AddO().Command = App.MC.GetCommand(Enum_MUICommand.编辑_切断左路);
                 _remove.AddO().Command = App.MC.GetCommand(Enum_MUICommand.编辑_切断上边);
-                _remove.AddO().Command = App.MC.GetCommand(Enum_MUICommand.帮助_在线帮助关于);
-                _remove.AddO().Command = App.MC.GetCommand(Enum_MUICommand.编辑_查找设备);
+                _remove.AddO().Command = App.MC.GetCommand(Enum_MUICommand.About);
+                _remove.AddO().Command = App.MC.GetCommand(Enum_MUICommand.Find);
                 // 回退前进。
                 var _history = _tree.AddG();
                 _history.AddO().Command = ApplicationCommands.Undo;
@@ -1199,8 +1199,8 @@ namespace Draverio.View.Mains.MainTabs
                 var _tree = new MToolBarTree();
                 // 开始。
                 var _start = _tree.AddG();
-                _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.历史_返回前一个对象);
-                _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.历史_到下一个对象);
+                _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.ProgramPrevious);
+                _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.ProgramNext);
                 _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.历史_返回上一个对象);
                 _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.历史_到首个对象);
                 tbt_funcblock = _tree;
@@ -1219,17 +1219,17 @@ namespace Draverio.View.Mains.MainTabs
                 var _tree = new MToolBarTree();
                 // 开始。
                 var _start = _tree.AddG();
-                _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.历史_返回前一个对象);
-                _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.历史_到下一个对象);
+                _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.ProgramPrevious);
+                _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.ProgramNext);
                 _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.历史_返回上一个对象);
                 // 添加删除。
                 var _edit = _tree.AddG();
-                _edit.AddO().Command = App.MC.GetCommand(Enum_MUICommand.Modbus_插入设备);
-                _edit.AddO().Command = App.MC.GetCommand(Enum_MUICommand.删除);
-                _edit.AddO().Command = App.MC.GetCommand(Enum_MUICommand.Modbus_插入起始点);
-                _edit.AddO().Command = App.MC.GetCommand(Enum_MUICommand.Modbus_插入结束点);
-                _edit.AddO().Command = App.MC.GetCommand(Enum_MUICommand.Modbus_上移一个设备);
-                _edit.AddO().Command = App.MC.GetCommand(Enum_MUICommand.Modbus_下移一个设备);
+                _edit.AddO().Command = App.MC.GetCommand(Enum_MUICommand.ModbusItemCreate);
+                _edit.AddO().Command = App.MC.GetCommand(Enum_MUICommand.ModbusItemRemove);
+                _edit.AddO().Command = App.MC.GetCommand(Enum_MUICommand.ModbusItemFirst);
+                _edit.AddO().Command = App.MC.GetCommand(Enum_MUICommand.ModbusItemLast);
+                _edit.AddO().Command = App.MC.GetCommand(Enum_MUICommand.ModbusItemUp);
+                _edit.AddO().Command = App.MC.GetCommand(Enum_MUICommand.ModbusItemDown);
                 _edit.AddO().Command = App.MC.GetCommand(Enum_MUICommand.Modbus_切换地址类型);
                 _edit.AddO().Command = App.MC.GetCommand(Enum_MUICommand.Modbus_切换数据格式);
                 tbt_modbus = _tree;
@@ -1246,10 +1246,10 @@ namespace Draverio.View.Mains.MainTabs
             var _tree = new MToolBarTree();
             // 开始。
             var _start = _tree.AddG();
-            _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.帮助_下一步);
-            _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.帮助_上一步);
-            _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.帮助_返回主页);
-            _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.帮助_查找关键字);
+            _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.HelpWeb_Next);
+            _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.HelpWeb_Back);
+            _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.HelpWeb_Home);
+            _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.Find);
             UI_ToolBar.Tree = _tree;
             UI_ToolBar.Visibility = Visibility.Visible;
             BD_Top.Visibility = Visibility.Visible;
@@ -1262,7 +1262,7 @@ namespace Draverio.View.Mains.MainTabs
             var _tree = new MToolBarTree();
             // 开始。
             var _print = _tree.AddG();
-            _print.AddO().Command = App.MC.GetCommand(Enum_MUICommand.文件_打印);
+            _print.AddO().Command = App.MC.GetCommand(Enum_MUICommand.Print);
             _print.AddO().Command = App.MC.GetCommand(Enum_MUICommand.文件_打印预览窗口关闭);
             UI_ToolBar.Tree = _tree;
             UI_ToolBar.Visibility = Visibility.Visible;
@@ -1278,25 +1278,25 @@ namespace Draverio.View.Mains.MainTabs
             var _save = _tree.AddG();
             var _save_now = _save.AddO();
             _save_now.IsShowName = true;
-            _save_now.Command = App.MC.GetCommand(Enum_MUICommand.打开选择内部栏_保存);
+            _save_now.Command = App.MC.GetCommand(Enum_MUICommand.Save);
             var _save_as = _save.AddO();
             _save_as.IsShowName = true;
-            _save_as.Command = App.MC.GetCommand(Enum_MUICommand.打开选择内部栏_另存为);
+            _save_as.Command = App.MC.GetCommand(Enum_MUICommand.SaveAs);
             var _add = _tree.AddG();
             var _add_exist = _add.AddO();
             _add_exist.IsShowName = true;
-            _add_exist.Command = App.MC.GetCommand(Enum_MUICommand.库管理器_添加库);
+            _add_exist.Command = App.MC.GetCommand(Enum_MUICommand.CodeSysV3_AddLibrary);
             var _add_calc = _add.AddO();
             _add_calc.IsShowName = true;
-            _add_calc.Command = App.MC.GetCommand(Enum_MUICommand.库管理器_编译库);
+            _add_calc.Command = App.MC.GetCommand(Enum_MUICommand.PackLibrary);
             // 更新占位符。
             var _sp = _tree.AddG().AddO();
             _sp.IsShowName = true;
-            _sp.Command = App.MC.GetCommand(Enum_MUICommand.库管理器_更新占位符);
+            _sp.Command = App.MC.GetCommand(Enum_MUICommand.CodeSysV3_PlaceFolder);
             // 编译。
             var _compile = _tree.AddG().AddO();
             _compile.IsShowName = true;
-            _compile.Command = App.MC.GetCommand(Enum_MUICommand.梯形图_工程编译);
+            _compile.Command = App.MC.GetCommand(Enum_MUICommand.Compile);
             UI_ToolBar.Tree = _tree;
             UI_ToolBar.Visibility = Visibility.Visible;
             BD_Top.Visibility = Visibility.Visible;

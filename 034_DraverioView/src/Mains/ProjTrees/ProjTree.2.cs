@@ -137,70 +137,70 @@ namespace Draverio.View.Mains.ProjTrees
             ctxmenu_default = ctx;
 
             // The Add item carries a command as well as a submenu. WPF disables a MenuItem whose
-            // command cannot execute, so when nnstructureadd's CanExecute is false the whole Add
+            // command cannot execute, so when CtxMenu_Add's CanExecute is false the whole Add
             // submenu is unreachable.
             mi_add = new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nnstructureadd ),
+                Command = App.MC.GetCommand(Enum_MUICommand.CtxMenu_Add ),
             };
             // This separator is kept in a field, unlike the one before the property item, so it
             // can still be reached after the menu is built.
             sp_add = new Separator();
             mi_add_program = new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nnadd_program),
+                Command = App.MC.GetCommand(Enum_MUICommand.InsertSub),
             };
             mi_add_network = new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nnadd_network),
+                Command = App.MC.GetCommand(Enum_MUICommand.InsertProjTreeNetwork),
             };
             mi_add_funcblock = new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nnadd_funcblock),
+                Command = App.MC.GetCommand(Enum_MUICommand.InsertFuncBlock),
             };
             mi_add_stblock = new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nnadd_stblock),
+                Command = App.MC.GetCommand(Enum_MUICommand.InsertSTBlock),
             };
             mi_add_modbus = new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nnadd_modbus),
+                Command = App.MC.GetCommand(Enum_MUICommand.InsertModbus),
             };
             mi_add_sdo_modbus = new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nnadd_sdo),
+                Command = App.MC.GetCommand(Enum_MUICommand.InsertSDOModbus),
             };
             mi_add_folder = new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nnadd_pftfolder),
+                Command = App.MC.GetCommand(Enum_MUICommand.CtxMenu_AddFolder),
             };
             mi_add_udv_screen = new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nnadd_udv_screen),
+                Command = App.MC.GetCommand(Enum_MUICommand.UDV_InsertScreen),
             };
             mi_add_udv_window = new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nnadd_udv_window),
+                Command = App.MC.GetCommand(Enum_MUICommand.UDV_InsertWindow),
             };
             mi_add_udv_history = new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nnadd_udv_history),
+                Command = App.MC.GetCommand(Enum_MUICommand.UDV_InsertHistory),
             };
             mi_add_udv_bitalert = new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nnadd_udv_alert_bit),
+                Command = App.MC.GetCommand(Enum_MUICommand.UDV_InsertBitAlert),
             };
             mi_add_udv_cmpalert = new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nnadd_udv_alert_cmp),
+                Command = App.MC.GetCommand(Enum_MUICommand.UDV_InsertCmpAlert),
             };
             mi_add_udv_disalert = new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nnadd_udv_alert_dis),
+                Command = App.MC.GetCommand(Enum_MUICommand.UDV_InsertDisAlert),
             };
             mi_add_mc_plcaxis = new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.mcadd_plcaxis),
+                Command = App.MC.GetCommand(Enum_MUICommand.MC_CreatePlcAxis),
             };
             // The order of these Add calls is the order shown in the submenu.
             mi_add.Items.Add(mi_add_program);
@@ -221,70 +221,70 @@ namespace Draverio.View.Mains.ProjTrees
             ctx.Items.Add(sp_add);
             ctx.Items.Add(new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.projcut),
+                Command = App.MC.GetCommand(Enum_MUICommand.Cut),
             });
             ctx.Items.Add(new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.projcopy),
+                Command = App.MC.GetCommand(Enum_MUICommand.Copy),
             });
             ctx.Items.Add(new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.projpaste),
+                Command = App.MC.GetCommand(Enum_MUICommand.Paste),
             });
             ctx.Items.Add(new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nnparameter),
+                Command = App.MC.GetCommand(Enum_MUICommand.CtxMenu_Rename),
             });
             ctx.Items.Add(new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nndelete),
+                Command = App.MC.GetCommand(Enum_MUICommand.CtxMenu_Delete),
             });
             ctx.Items.Add(new Separator());
             ctx.Items.Add(new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nnproperty),
+                Command = App.MC.GetCommand(Enum_MUICommand.CtxMenu_Properties),
             });
 
             // All bindings share one Executed and one CanExecute handler, so those handlers have
-            // to branch on the command. Of the Add submenu commands, only nnadd_pftfolder is bound
+            // to branch on the command. Of the Add submenu commands, only CtxMenu_AddFolder is bound
             // on this control. The rest bubble up to ancestors, and a command with no binding on
             // the route stays disabled.
             this.CommandBindings.Add(new CommandBinding(
-                App.MC.GetCommand(Enum_MUICommand.projcut),
+                App.MC.GetCommand(Enum_MUICommand.Cut),
                 CommandBinding_Executed,
                 CommandBinding_CanExecute));
             this.CommandBindings.Add(new CommandBinding(
-                App.MC.GetCommand(Enum_MUICommand.projcopy),
+                App.MC.GetCommand(Enum_MUICommand.Copy),
                 CommandBinding_Executed,
                 CommandBinding_CanExecute));
             this.CommandBindings.Add(new CommandBinding(
-                App.MC.GetCommand(Enum_MUICommand.projpaste),
+                App.MC.GetCommand(Enum_MUICommand.Paste),
                 CommandBinding_Executed,
                 CommandBinding_CanExecute));
             this.CommandBindings.Add(new CommandBinding(
-                App.MC.GetCommand(Enum_MUICommand.nnparameter),
+                App.MC.GetCommand(Enum_MUICommand.CtxMenu_Rename),
                 CommandBinding_Executed,
                 CommandBinding_CanExecute));
             this.CommandBindings.Add(new CommandBinding(
-                App.MC.GetCommand(Enum_MUICommand.nndelete),
+                App.MC.GetCommand(Enum_MUICommand.CtxMenu_Delete),
                 CommandBinding_Executed,
                 CommandBinding_CanExecute));
             this.CommandBindings.Add(new CommandBinding(
-                App.MC.GetCommand(Enum_MUICommand.nnproperty),
+                App.MC.GetCommand(Enum_MUICommand.CtxMenu_Properties),
                 CommandBinding_Executed,
                 CommandBinding_CanExecute));
             this.CommandBindings.Add(new CommandBinding(
-                App.MC.GetCommand(Enum_MUICommand.nnstructureadd),
+                App.MC.GetCommand(Enum_MUICommand.CtxMenu_Add),
                 CommandBinding_Executed,
                 CommandBinding_CanExecute));
             this.CommandBindings.Add(new CommandBinding(
-                App.MC.GetCommand(Enum_MUICommand.nnadd_pftfolder),
+                App.MC.GetCommand(Enum_MUICommand.CtxMenu_AddFolder),
                 CommandBinding_Executed,
                 CommandBinding_CanExecute));
-            // nninstadd only appears in ctxmenu_inst, but it is bound here on the control so that
+            // CtxMenu_CreateParamsFunc only appears in ctxmenu_inst, but it is bound here on the control so that
             // menu's item can execute.
             this.CommandBindings.Add(new CommandBinding(
-                App.MC.GetCommand(Enum_MUICommand.nninstadd),
+                App.MC.GetCommand(Enum_MUICommand.CtxMenu_CreateParamsFunc),
                 CommandBinding_Executed,
                 CommandBinding_CanExecute));
             // The default menu is attached to the tree before the ctx variable is reused. The
@@ -297,7 +297,7 @@ namespace Draverio.View.Mains.ProjTrees
             };
             ctx.Items.Add(new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nncompile),
+                Command = App.MC.GetCommand(Enum_MUICommand.Compile),
             });
             // The library folder menu offers only the compile command.
             ctxmenu_libraryfolder = ctx;
@@ -308,7 +308,7 @@ namespace Draverio.View.Mains.ProjTrees
             };
             ctx.Items.Add(new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nnparameter),
+                Command = App.MC.GetCommand(Enum_MUICommand.CtxMenu_Rename),
             });
             ctxmenu_library = ctx;
 
@@ -318,19 +318,19 @@ namespace Draverio.View.Mains.ProjTrees
             };
             ctx.Items.Add(new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nnsyncslavemaste),
+                Command = App.MC.GetCommand(Enum_MUICommand.MC_EnableEtherCat),
             });
             ctx.Items.Add(new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nnopenslavemastereng),
+                Command = App.MC.GetCommand(Enum_MUICommand.MC_CreateEtherCatSlave),
             });
             ctx.Items.Add(new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nnopenslavemasteretg),
+                Command = App.MC.GetCommand(Enum_MUICommand.MC_RemoveAllEtherCatSlave),
             });
             ctx.Items.Add(new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nnproperty),
+                Command = App.MC.GetCommand(Enum_MUICommand.CtxMenu_Properties),
             });
             // The EtherCAT master menu ends with the same property command as the default menu,
             // but in a separate MenuItem.
@@ -342,11 +342,11 @@ namespace Draverio.View.Mains.ProjTrees
             };
             ctx.Items.Add(new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nnparameter),
+                Command = App.MC.GetCommand(Enum_MUICommand.CtxMenu_Rename),
             });
             ctx.Items.Add(new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nnproperty),
+                Command = App.MC.GetCommand(Enum_MUICommand.CtxMenu_Properties),
             });
             ctxmenu_ethercatslave = ctx;
 
@@ -356,7 +356,7 @@ namespace Draverio.View.Mains.ProjTrees
             };
             ctx.Items.Add(new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nninstadd),
+                Command = App.MC.GetCommand(Enum_MUICommand.CtxMenu_CreateParamsFunc),
             });
             ctxmenu_inst = ctx;
 

@@ -70,20 +70,20 @@ namespace Draverio.View.Mains.ProjTrees
                         case Enum_MUICommand.Cut:
                         case Enum_MUICommand.Copy:
                         case Enum_MUICommand.Paste:
-                        case Enum_MUICommand.Rename:
-                        case Enum_MUICommand.Delete:
-                        case Enum_MUICommand.NewFolder:
+                        case Enum_MUICommand.CtxMenu_Rename:
+                        case Enum_MUICommand.CtxMenu_Delete:
+                        case Enum_MUICommand.CtxMenu_AddFolder:
                             {
                                 // Root folders accept only NewFolder and Paste. This break leaves
                                 // the switch, and the check after the switch ends the loop.
-                                if (_treeitem.IsRootFolder && _command?.E != Enum_MUICommand.NewFolder && _command?.E != Enum_MUICommand.Paste)
+                                if (_treeitem.IsRootFolder && _command?.E != Enum_MUICommand.CtxMenu_AddFolder && _command?.E != Enum_MUICommand.Paste)
                                 {
                                     _canexecute = false;
                                     break;
                                 }
                                 // These three commands act on a single target folder, so a
                                 // selection of several items is refused.
-                                if ((_command?.E == Enum_MUICommand.NewFolder || _command?.E == Enum_MUICommand.Paste || _command?.E == Enum_MUICommand.Rename) && _list.Count() > 1)
+                                if ((_command?.E == Enum_MUICommand.CtxMenu_AddFolder || _command?.E == Enum_MUICommand.Paste || _command?.E == Enum_MUICommand.CtxMenu_Rename) && _list.Count() > 1)
                                 {
                                     _canexecute = false;
                                     break;
@@ -97,7 +97,7 @@ namespace Draverio.View.Mains.ProjTrees
                                 {
                                     // Function block folders take cut, copy, paste, rename and
                                     // delete, but no new subfolder.
-                                    if (_command?.E == Enum_MUICommand.NewFolder)
+                                    if (_command?.E == Enum_MUICommand.CtxMenu_AddFolder)
                                     {
                                         _canexecute = false;
                                         break;
@@ -130,7 +130,7 @@ namespace Draverio.View.Mains.ProjTrees
                         // Prop never sets _fe2, so a folder's Prop result is left out of the
                         // same-kind check. A selection of more than one item is refused before
                         // that matters.
-                        case Enum_MUICommand.Prop:
+                        case Enum_MUICommand.CtxMenu_Properties:
                             {
                                 if (_list.Count() > 1)
                                 {
@@ -201,11 +201,11 @@ namespace Draverio.View.Mains.ProjTrees
                             _canexecute = false;
                             break;
                         }
-                    case Enum_MUICommand.Rename:
-                    case Enum_MUICommand.Delete:
+                    case Enum_MUICommand.CtxMenu_Rename:
+                    case Enum_MUICommand.CtxMenu_Delete:
                         {
                             // Rename needs exactly one item. Delete accepts several.
-                            if (_list.Count() > 1 && _command?.E == Enum_MUICommand.Rename)
+                            if (_list.Count() > 1 && _command?.E == Enum_MUICommand.CtxMenu_Rename)
                             {
                                 _canexecute = false;
                                 break;
@@ -213,7 +213,7 @@ namespace Draverio.View.Mains.ProjTrees
                             // ST items may be deleted but not renamed. Function blocks again
                             // qualify only when they are not a macro list.
                             if (_treeitem.E == Enum_ProjTreeItem.Program ||
-                                (_treeitem.E == Enum_ProjTreeItem.StBlock && _command?.E == Enum_MUICommand.Delete) ||
+                                (_treeitem.E == Enum_ProjTreeItem.StBlock && _command?.E == Enum_MUICommand.CtxMenu_Delete) ||
                                 (_treeitem.E == Enum_ProjTreeItem.FuncBlock && !(_treeitem.Data is IFuncBlock && ((IFuncBlock)_treeitem.Data).IsMacroList)) ||
                                 _treeitem.E == Enum_ProjTreeItem.SmartConvertBlock || _treeitem.E == Enum_ProjTreeItem.CodeSysPLC ||
                                 _treeitem.E == Enum_ProjTreeItem.UDV_Screen || _treeitem.E == Enum_ProjTreeItem.Modbus || _treeitem.E == Enum_ProjTreeItem.PLCControlAxis || _treeitem.E == Enum_ProjTreeItem.PLCControlAxis ||
@@ -224,7 +224,7 @@ namespace Draverio.View.Mains.ProjTrees
                             _canexecute = false;
                             break;
                         }
-                    case Enum_MUICommand.Prop:
+                    case Enum_MUICommand.CtxMenu_Properties:
                         {
                             // Only these item kinds have a properties dialog in the Executed
                             // handler.
@@ -235,7 +235,7 @@ namespace Draverio.View.Mains.ProjTrees
                             _canexecute = false;
                             break;
                         }
-                    case Enum_MUICommand.InsertStep:
+                    case Enum_MUICommand.CtxMenu_CreateParamsFunc:
                         {
                             // Parameter functions can be inserted only under Item nodes whose data
                             // is a ladder, STL or FBD unit type that allows them. STL and FBD go
@@ -322,7 +322,7 @@ namespace Draverio.View.Mains.ProjTrees
             }
             switch (_command?.E)
             {
-                case Enum_MUICommand.NewFolder:
+                case Enum_MUICommand.CtxMenu_AddFolder:
                     {
                         if (selected.E == Enum_ProjTreeItem.Folder)
                         {
@@ -358,7 +358,7 @@ namespace Draverio.View.Mains.ProjTrees
                         }
                     }
                     break;
-                case Enum_MUICommand.Prop:
+                case Enum_MUICommand.CtxMenu_Properties:
                     {
                         ILad _selectedlad = selected.Data as ILad;
                         IFuncBlock _selectedfbk = selected.Data as IFuncBlock;
@@ -396,13 +396,13 @@ namespace Draverio.View.Mains.ProjTrees
                         }
                     }
                     break;
-                case Enum_MUICommand.Rename:
+                case Enum_MUICommand.CtxMenu_Rename:
                     {
                         // Only the node being renamed goes through the password check.
                         App.MW.CheckPassword(new IProjTreeItem[] { selected }, () => UI_Tree.Rename());
                     }
                     break;
-                case Enum_MUICommand.Delete:
+                case Enum_MUICommand.CtxMenu_Delete:
                     {
                         // All selected items are checked, and Delete runs only after the check
                         // passes.
@@ -432,7 +432,7 @@ namespace Draverio.View.Mains.ProjTrees
                         App.MW.CheckPassword(items, () => Paste(selected));
                     }
                     break;
-                case Enum_MUICommand.InsertStep:
+                case Enum_MUICommand.CtxMenu_CreateParamsFunc:
                     {
                         ILadUnitType _ladtype = selected?.Data as ILadUnitType;
                         if (_ladtype == null)

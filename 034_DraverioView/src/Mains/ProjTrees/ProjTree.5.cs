@@ -445,8 +445,8 @@ namespace Draverio.View.Mains.ProjTrees
                         var toolbar_item02 = toolbar_tree.AddG();
                         toolbar_item02.AddO().Command = App.MC.GetCommand(Enum_MUICommand.AutoLoc);
                         toolbar_item02.AddO().Command = App.MC.GetCommand(Enum_MUICommand.FocusLoc);
-                        toolbar_item02.AddO().Command = App.MC.GetCommand(Enum_MUICommand.PreviousFind);
-                        toolbar_item02.AddO().Command = App.MC.GetCommand(Enum_MUICommand.NextFind);
+                        toolbar_item02.AddO().Command = App.MC.GetCommand(Enum_MUICommand.SearchPrevious);
+                        toolbar_item02.AddO().Command = App.MC.GetCommand(Enum_MUICommand.SearchNext);
                         UI_ToolBar.Tree = toolbar_tree;
                     }
 

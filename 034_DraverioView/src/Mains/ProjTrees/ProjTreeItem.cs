@@ -1656,9 +1656,9 @@ namespace Draverio.View.Mains.ProjTrees
                         if (App.SDO_MV.ActivedItem != null) App.SDO_MV.ActivedItem.SelectedItem = mdf;
                     }
                 }
-                if (F == Enum_ProjTreeFolder.ElemList) App.MC.Execute(Common.UI.Enum_MUICommand.PRO_ELEMENT_LIST);
-                if (F == Enum_ProjTreeFolder.InitList) App.MC.Execute(Common.UI.Enum_MUICommand.PRO_INITIAL_LIST);
-                if (F == Enum_ProjTreeFolder.MoniList) App.MC.Execute(Common.UI.Enum_MUICommand.PRO_MONITOR_LIST);
+                if (F == Enum_ProjTreeFolder.ElemList) App.MC.Execute(Common.UI.Enum_MUICommand.ShowElemList);
+                if (F == Enum_ProjTreeFolder.InitList) App.MC.Execute(Common.UI.Enum_MUICommand.ShowInitList);
+                if (F == Enum_ProjTreeFolder.MoniList) App.MC.Execute(Common.UI.Enum_MUICommand.ShowMoniList);
                 if (E == Enum_ProjTreeItem.AIChats) { var _chats = App.MC.GetAIChats() as LLM_ChatsCore; if (_chats != null) App.MW.MainTab.Item_Show(_chats); }
                 // Double-clicking a unit type inserts it into the active ladder editor. When
                 // GXW3Pro is set, that editor is used instead. Nothing happens if no editor is

@@ -653,10 +653,10 @@ namespace Draverio.View.Mains.ValLists
                 // The first group holds the expand-all command with three sub-options. The second
                 // group holds the search command.
                 var expand = tree.AddG().AddO();
-                expand.Command = MC.GetCommand(Enum_MUICommand.ALLExpand);
-                expand.AddO().Command = MC.GetCommand(Enum_MUICommand.LARExpand);
-                expand.AddO().Command = MC.GetCommand(Enum_MUICommand.SELExpand);
-                expand.AddO().Command = MC.GetCommand(Enum_MUICommand.REVExpand);
+                expand.Command = MC.GetCommand(Enum_MUICommand.GI_ExpandCollapse);
+                expand.AddO().Command = MC.GetCommand(Enum_MUICommand.ExpandAll);
+                expand.AddO().Command = MC.GetCommand(Enum_MUICommand.Expand);
+                expand.AddO().Command = MC.GetCommand(Enum_MUICommand.CollapseAll);
                 tree.AddG().AddO().Command = MC.GetCommand(Enum_MUICommand.Search);
                 UI_ToolBar.Tree = tree;
             }

@@ -273,12 +273,12 @@ namespace Draverio.View.Mains.ValLists
 
         private void BN_Export_Click(object sender, RoutedEventArgs e)
         {
-            App.MC.Execute(Enum_MUICommand.ExportValPaths);
+            App.MC.Execute(Enum_MUICommand.ExportChart);
         }
 
         private void BN_Import_Click(object sender, RoutedEventArgs e)
         {
-            App.MC.Execute(Enum_MUICommand.ImportValPaths);
+            App.MC.Execute(Enum_MUICommand.ImportChart);
         }
 
         private void UI_Excel_SelectionChanged(object sender, SelectionChangedEventArgs e)

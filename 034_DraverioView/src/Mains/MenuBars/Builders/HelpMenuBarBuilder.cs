@@ -18,33 +18,33 @@ namespace Draverio.View.Mains.MenuBars.Builders
             MenuBarTree t1;
             MenuBarTree t2;
 
-            // Top-level help menu with access key H. HelpLinkMenu_Help reuses H, but one level
+            // Top-level help menu with access key H. Help reuses H, but one level
             // down.
             t0 = root.AddG();
-            t0.Command = App.MC.GetCommand(Enum_MUICommand.HelpMenu);
+            t0.Command = App.MC.GetCommand(Enum_MUICommand.G_Help);
             t0.AltModeKey = "H";
 
             {//Web検索
                 t1 = t0.AddG();
-                t1.Command = App.MC.GetCommand(Enum_MUICommand.HelpWebMenu);
+                t1.Command = App.MC.GetCommand(Enum_MUICommand.GI_Web);
                 {
                     t2 = t1.AddO();
-                    t2.Command = App.MC.GetCommand(Enum_MUICommand.HelpWebMenu_WebPage);
+                    t2.Command = App.MC.GetCommand(Enum_MUICommand.Webside);
                     t2.AltModeKey = "W";
                 }
             }
             {//リンク
                 // Link group with Help and About as its plain items.
                 t1 = t0.AddG();
-                t1.Command = App.MC.GetCommand(Enum_MUICommand.HelpLinkMenu);
+                t1.Command = App.MC.GetCommand(Enum_MUICommand.GI_Help);
                 {
                     t2 = t1.AddO();
-                    t2.Command = App.MC.GetCommand(Enum_MUICommand.HelpLinkMenu_Help);
+                    t2.Command = App.MC.GetCommand(Enum_MUICommand.Help);
                     t2.AltModeKey = "H";
                 }
                 {
                     t2 = t1.AddO();
-                    t2.Command = App.MC.GetCommand(Enum_MUICommand.HelpLinkMenu_About);
+                    t2.Command = App.MC.GetCommand(Enum_MUICommand.About);
                     t2.AltModeKey = "A";
                 }
             }

@@ -40,20 +40,20 @@ namespace Draverio.View.Mains.ValLists.ValMonis
         protected void InitializeContextMenu()
         {
             contextmenu = new ContextMenu();
-            contextmenu.Items.Add(new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.ValMoniExcel_Search) });
+            contextmenu.Items.Add(new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.ValMoniSearch) });
             contextmenu.Items.Add(new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.ValMoniExcel_Replace) });
             contextmenu.Items.Add(new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.ValMoniExcel_Duplicate) });
-            contextmenu.Items.Add(new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.ValMoniExcel_Multiply) });
+            contextmenu.Items.Add(new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.ValMoniMultiAdd) });
 
             contextmenu.Items.Add(new Separator());
 
-            contextmenu.Items.Add(new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.Comm_Undo) });
-            contextmenu.Items.Add(new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.Comm_Redo) });
-            contextmenu.Items.Add(new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.Comm_Cut) });
+            contextmenu.Items.Add(new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.Undo) });
+            contextmenu.Items.Add(new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.Redo) });
+            contextmenu.Items.Add(new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.Cut) });
             contextmenu.Items.Add(new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.Comm_SoftCut) });
-            contextmenu.Items.Add(new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.Comm_Copy) });
-            contextmenu.Items.Add(new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.Comm_Pase) });
-            contextmenu.Items.Add(new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.Comm_Delete) });
+            contextmenu.Items.Add(new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.Copy) });
+            contextmenu.Items.Add(new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.Paste) });
+            contextmenu.Items.Add(new MenuItem() { Command = App.MC.GetCommand(Enum_MUICommand.Remove) });
 
             contextmenu.Items.Add(new Separator());
 
