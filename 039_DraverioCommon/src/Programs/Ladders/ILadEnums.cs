@@ -1818,7 +1818,7 @@ namespace Draverio.Common.Programs.Ladders
         Sfc = 0x8,
         CodeSys = 0x10,
         // 034's interaction list: a function-block network placed in a ladder, spotted as FBD
-        InLadder = 0x20,
+        InLadder = 0x80,
         NON = None,
         Ladder = Lad,
         LADDER = Lad,
