@@ -41,12 +41,12 @@ namespace Draverio.View.Programs.Ladders
                 // Ladder programs get Link and Unit variants for each element kind, plus one
                 // Link-only AND function shortcut.
                 case Common.Programs.Ladders.Enum_ProgramType.Lad:
-                    AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.pLLink_SwitchNOC));
-                    AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.pLUnit_SwitchNOC));
-                    AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.pLLink_SwitchNOT));
-                    AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.pLUnit_SwitchNOT));
-                    AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.pLLink_Coil));
-                    AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.pLUnit_Coil));
+                    AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.InsertLD));
+                    AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.InsertLD));
+                    AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.InsertLDI));
+                    AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.InsertLDI));
+                    AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.InsertOUT));
+                    AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.InsertOUT));
                     AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.pLLink_Buckle));
                     AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.pLUnit_Buckle));
                     AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.pLLink_Break));
@@ -57,13 +57,13 @@ namespace Draverio.View.Programs.Ladders
                 // Math. LAD shortcuts are not bound here, so keys defined only on LAD commands
                 // have no effect in an FBD program.
                 case Common.Programs.Ladders.Enum_ProgramType.FBD:
-                    AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.pFLink_ANDUnit));
-                    AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.pFUnit_ANDUnit));
+                    AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.FbdInsertAnd));
+                    AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.FbdInsertAnd));
                     AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.pFLink_ANDClose));
                     AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.pFUnit_ANDClose));
                     AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.pFLink_OUTUnit));
                     AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.pFUnit_OUTUnit));
-                    AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.pFLink_ORUnit));
+                    AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.FbdInsertOr));
                     AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.pFUnit_OROpenClose));
                     AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.pFUnit_Math));
                     break;
@@ -238,25 +238,25 @@ namespace Draverio.View.Programs.Ladders
             // No Header is set on any item, so each entry's enabled state comes from its command's
             // CanExecute.
             editmenu = new System.Windows.Controls.ContextMenu();
-            editmenu.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pLUnit_Cut) });
-            editmenu.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pLUnit_Copy) });
-            editmenu.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pLUnit_Paste) });
+            editmenu.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.UnitCut) });
+            editmenu.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.UnitCopy) });
+            editmenu.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.UnitPaste) });
             editmenu.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pLUnit_PasteBank) });
-            editmenu.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pLUnit_Delete) });
+            editmenu.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.UnitDelete) });
             {
                 // A menu item that has child items opens its submenu when clicked, so this command
                 // mainly supplies the group's enabled state. If its CanExecute is false, the whole
                 // Insert group is disabled and none of the child commands can be reached. The
                 // other grouped entries below follow the same rule.
                 var _mg_insert = new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pM_Insert) };
-                _mg_insert.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pLUnit_InsertAfter) });
-                _mg_insert.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pLUnit_InsertBefore) });
+                _mg_insert.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.InsertColumnAfter) });
+                _mg_insert.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.InsertColumnBefore) });
                 _mg_insert.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pLUnit_InsertNext) });
                 _mg_insert.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pLUnit_InsertPrior) });
-                _mg_insert.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pLUnit_InsertAbove) });
-                _mg_insert.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pLUnit_InsertBelow) });
-                _mg_insert.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pLUnit_AddBranch) });
-                _mg_insert.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pLUnit_AddRow) });
+                _mg_insert.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.InsertRowBefore) });
+                _mg_insert.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.InsertRowAfter) });
+                _mg_insert.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.InsertBranch) });
+                _mg_insert.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.InsertRow) });
                 editmenu.Items.Add(_mg_insert);
             }
             // A separator splits the cut, paste, delete and insert entries from the output,
@@ -264,16 +264,16 @@ namespace Draverio.View.Programs.Ladders
             editmenu.Items.Add(new System.Windows.Controls.Separator());
             {
                 var _mg_output = new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pLUnit_InsertOutput) };
-                _mg_output.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pLOutput_Coil) });
+                _mg_output.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.InsertOUT) });
                 _mg_output.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pLOutput_Buckle) });
                 _mg_output.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pLOutput_Break) });
                 editmenu.Items.Add(_mg_output);
             }
             {
-                var _mg_comment = new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pLUnit_InsertComment) };
-                _mg_comment.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pLLink_Comment) });
+                var _mg_comment = new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.CMD_LAD_EDIT_UNIT_COMMENT) };
+                _mg_comment.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.Comment) });
                 _mg_comment.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pLLink_AliasComment) });
-                _mg_comment.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pLLink_Note) });
+                _mg_comment.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.Note) });
                 editmenu.Items.Add(_mg_comment);
             }
             editmenu.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pLUnit_ConverNocToNot) });
@@ -372,7 +372,7 @@ namespace Draverio.View.Programs.Ladders
             fbdargmenu.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pFUnit_OUTUnit) });
             // A separator splits the AND and OUT entries from the OR and Math entries.
             fbdargmenu.Items.Add(new System.Windows.Controls.Separator());
-            fbdargmenu.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pFLink_ORUnit) });
+            fbdargmenu.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.FbdInsertOr) });
             fbdargmenu.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pFUnit_OROpenClose) });
             fbdargmenu.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pFUnit_Math) });
             // A separator splits the placement entries from the search commands.

@@ -58,8 +58,8 @@ namespace Draverio.View.Programs.Ladders
             // ArgumentNullException when given a null command, so every key listed here must
             // resolve to a command. One null aborts this method, and every later binding in the
             // list is then never added.
-            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.FIND), CommandBinding_Executed, CommandBinding_CanExecute));
-            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.REPLACE), CommandBinding_Executed, CommandBinding_CanExecute));
+            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.Find), CommandBinding_Executed, CommandBinding_CanExecute));
+            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.Replace), CommandBinding_Executed, CommandBinding_CanExecute));
 
             // ファイル。
             this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.OPEN_MNT), CommandBinding_Executed, CommandBinding_CanExecute));
@@ -71,11 +71,11 @@ namespace Draverio.View.Programs.Ladders
 
             // 編集。
             // 規定値。
-            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.INPUT_LAD_CONTACT), CommandBinding_Executed, CommandBinding_CanExecute));
-            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.INPUT_LAD_OUTPUT), CommandBinding_Executed, CommandBinding_CanExecute));
-            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.INPUT_LAD_FUN), CommandBinding_Executed, CommandBinding_CanExecute));
+            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.InsertLD), CommandBinding_Executed, CommandBinding_CanExecute));
+            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.InsertOUT), CommandBinding_Executed, CommandBinding_CanExecute));
+            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CMD_LAD_CREATEUNIT_BOX), CommandBinding_Executed, CommandBinding_CanExecute));
             this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.INPUT_LAD_FUNMOD), CommandBinding_Executed, CommandBinding_CanExecute));
-            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.INPUT_LAD_COIL), CommandBinding_Executed, CommandBinding_CanExecute));
+            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.InsertOUT), CommandBinding_Executed, CommandBinding_CanExecute));
             this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.INPUT_LAD_MOD), CommandBinding_Executed, CommandBinding_CanExecute));
             this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.INPUT_LAD_U), CommandBinding_Executed, CommandBinding_CanExecute));
             // 拡張。
@@ -95,23 +95,23 @@ namespace Draverio.View.Programs.Ladders
             this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.INPUT_LAD_EPSILON), CommandBinding_Executed, CommandBinding_CanExecute));
             this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.INPUT_LAD_CONNECTOR), CommandBinding_Executed, CommandBinding_CanExecute));
             this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.INPUT_TEXTBOX), CommandBinding_Executed, CommandBinding_CanExecute));
-            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.INPUT_LAD_HLINE), CommandBinding_Executed, CommandBinding_CanExecute));
-            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.INPUT_LAD_VLINE), CommandBinding_Executed, CommandBinding_CanExecute));
-            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.DELETE_LAD_HLINE), CommandBinding_Executed, CommandBinding_CanExecute));
-            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.DELETE_LAD_VLINE), CommandBinding_Executed, CommandBinding_CanExecute));
-            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.INSERT_LAD_ROW), CommandBinding_Executed, CommandBinding_CanExecute));
-            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.DELETE_LAD_ROW), CommandBinding_Executed, CommandBinding_CanExecute));
-            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.INSERT_LAD_NETWORK), CommandBinding_Executed, CommandBinding_CanExecute));
-            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.INSERT_LAD_COLUMN), CommandBinding_Executed, CommandBinding_CanExecute));
-            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.DELETE_LAD_COLUMN), CommandBinding_Executed, CommandBinding_CanExecute));
-            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.INPUT_LAD_COMMENT), CommandBinding_Executed, CommandBinding_CanExecute));
+            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.InsertHLine), CommandBinding_Executed, CommandBinding_CanExecute));
+            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.InsertVLine), CommandBinding_Executed, CommandBinding_CanExecute));
+            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.DeleteHLine), CommandBinding_Executed, CommandBinding_CanExecute));
+            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.RemoveVLine), CommandBinding_Executed, CommandBinding_CanExecute));
+            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.InsertRow), CommandBinding_Executed, CommandBinding_CanExecute));
+            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.RemoveRow), CommandBinding_Executed, CommandBinding_CanExecute));
+            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.InsertNetwork), CommandBinding_Executed, CommandBinding_CanExecute));
+            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.InsertColumn), CommandBinding_Executed, CommandBinding_CanExecute));
+            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.RemoveColumn), CommandBinding_Executed, CommandBinding_CanExecute));
+            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CMD_LAD_EDIT_UNIT_COMMENT), CommandBinding_Executed, CommandBinding_CanExecute));
 
 			// Undo/Redo。
-			this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.LAD_UNDO), CommandBinding_Executed, CommandBinding_CanExecute));
+			this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.Undo), CommandBinding_Executed, CommandBinding_CanExecute));
 			// LAD_UNDO and LAD_REDO are command objects separate from ApplicationCommands.Undo and
 			// Redo, which are bound above. Both pairs reach the same shared handlers, and each
 			// needs its own branch there.
-			this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.LAD_REDO), CommandBinding_Executed, CommandBinding_CanExecute));
+			this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.Redo), CommandBinding_Executed, CommandBinding_CanExecute));
 			this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.LAD_HISTORY), CommandBinding_Executed, CommandBinding_CanExecute));
 
             // オブジェクト
@@ -128,7 +128,7 @@ namespace Draverio.View.Programs.Ladders
 			this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.COLLAPS_ALL_TEXTBOX), CommandBinding_Executed, CommandBinding_CanExecute));
 			this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.SHOW_COMMENT), CommandBinding_Executed, CommandBinding_CanExecute));
 			this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.HIDE_COMMENT), CommandBinding_Executed, CommandBinding_CanExecute));
-			this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.SHOW_STATEMENT), CommandBinding_Executed, CommandBinding_CanExecute));
+			this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.ShowStatement), CommandBinding_Executed, CommandBinding_CanExecute));
 			this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.HIDE_STATEMENT), CommandBinding_Executed, CommandBinding_CanExecute));
 			this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.ZOOM_IN), CommandBinding_Executed, CommandBinding_CanExecute));
 			this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.ZOOM_OUT), CommandBinding_Executed, CommandBinding_CanExecute));
@@ -139,18 +139,18 @@ namespace Draverio.View.Programs.Ladders
             // reading or verifying is allowed at a given moment is left entirely to
             // CommandBinding_CanExecute, which WPF calls again whenever it requeries command
             // state.
-            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.WRITE_PROGRAM), CommandBinding_Executed, CommandBinding_CanExecute));
+            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.Download), CommandBinding_Executed, CommandBinding_CanExecute));
             this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.READ_ALL_PROGRAM), CommandBinding_Executed, CommandBinding_CanExecute));
-            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.READ_PROGRAM), CommandBinding_Executed, CommandBinding_CanExecute));
+            this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.Upload), CommandBinding_Executed, CommandBinding_CanExecute));
             this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.VERIFY_PROGRAM), CommandBinding_Executed, CommandBinding_CanExecute));
 
             // モニタ系。
-			this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.START_MONITOR), CommandBinding_Executed, CommandBinding_CanExecute));
+			this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.Monitor), CommandBinding_Executed, CommandBinding_CanExecute));
 			// Monitor start and stop share the single CanExecute handler with editing. Any rule
 			// that keeps editing and monitoring apart has to live in that handler, because this
 			// list adds no condition of its own.
 			this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.START_MONITOR_VIDEO), CommandBinding_Executed, CommandBinding_CanExecute));
-			this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.STOP_MONITOR), CommandBinding_Executed, CommandBinding_CanExecute));
+			this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.MonitorStop), CommandBinding_Executed, CommandBinding_CanExecute));
 			this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.PUT_MONITORX), CommandBinding_Executed, CommandBinding_CanExecute));
 			this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.PUT_MONITORY), CommandBinding_Executed, CommandBinding_CanExecute));
 			this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.HOME_MONITORY), CommandBinding_Executed, CommandBinding_CanExecute));
@@ -179,22 +179,22 @@ namespace Draverio.View.Programs.Ladders
             this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.DOWN_MONITORY_DOWN), CommandBinding_Executed, CommandBinding_CanExecute));
 
 			// システム操作コマンド。
-			this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.PROGRAM_PRINT), CommandBinding_Executed, CommandBinding_CanExecute));
+			this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.Print), CommandBinding_Executed, CommandBinding_CanExecute));
 			// Printing, export and copy share the same handlers as every other command, so the
 			// handlers alone decide which of them may run.
 			this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.PROGRAM_PRINTRECT), CommandBinding_Executed, CommandBinding_CanExecute));
 			this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.PROGRAM_PRINT_SETTING), CommandBinding_Executed, CommandBinding_CanExecute));
-			this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.PROGRAM_PRINT_PREVIEW), CommandBinding_Executed, CommandBinding_CanExecute));
+			this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.PrintPreview), CommandBinding_Executed, CommandBinding_CanExecute));
 			this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.PROGRAM_EXPORT_IMAGE), CommandBinding_Executed, CommandBinding_CanExecute));
 			this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.PROGRAM_EXPORT_CSV), CommandBinding_Executed, CommandBinding_CanExecute));
             // Closing the program is routed through this view like the other commands, so it is
             // available only while the focus is inside this view.
             this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CLOSE_PROGRAM), CommandBinding_Executed, CommandBinding_CanExecute));
 			this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.OPEN_PROGRAM_PROPERTY), CommandBinding_Executed, CommandBinding_CanExecute));
-			this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.COMPILE_PROGRAM), CommandBinding_Executed, CommandBinding_CanExecute));
-			this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CHECK_PROGRAM), CommandBinding_Executed, CommandBinding_CanExecute));
-			this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CONVERT_PROGRAM), CommandBinding_Executed, CommandBinding_CanExecute));
-			this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CONVERT_ALL_PROGRAM), CommandBinding_Executed, CommandBinding_CanExecute));
+			this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.Compile), CommandBinding_Executed, CommandBinding_CanExecute));
+			this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.CheckProgram), CommandBinding_Executed, CommandBinding_CanExecute));
+			this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.Convert), CommandBinding_Executed, CommandBinding_CanExecute));
+			this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.ConvertAll), CommandBinding_Executed, CommandBinding_CanExecute));
 			this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.COPY_PROGRAM_IMAGE), CommandBinding_Executed, CommandBinding_CanExecute));
 			this.CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.COPY_PROGRAM_TEXT), CommandBinding_Executed, CommandBinding_CanExecute));
 		}

@@ -37,13 +37,13 @@ namespace Draverio.View.Programs.Ladders
             this.rowmenu = new ContextMenu();
             // Each parent item carries its own command, and the child items are its variants.
             MenuItem row_insert = new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.InsertRow) };
-            row_insert.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.InsertRowAbove) });
-            row_insert.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.InsertRowBelow) });
+            row_insert.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.InsertRowBefore) });
+            row_insert.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.InsertRowAfter) });
             row_insert.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.InsertRowNets) });
             this.rowmenu.Items.Add(row_insert);
             MenuItem row_remove = new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.RemoveRow) };
             row_remove.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.RemoveRowRelate) });
-            row_remove.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.RemoveRowOnly) });
+            row_remove.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.RemoveRow) });
             row_remove.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.RemoveRowWithStep) });
             this.rowmenu.Items.Add(row_remove);
             this.rowmenu.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.RemoveNetworkWithOneRow) });
@@ -58,8 +58,8 @@ namespace Draverio.View.Programs.Ladders
         {
             this.columnmenu = new ContextMenu();
             MenuItem col_insert = new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.InsertColumn) };
-            col_insert.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.InsertColumnLeft) });
-            col_insert.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.InsertColumnRight) });
+            col_insert.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.InsertColumnBefore) });
+            col_insert.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.InsertColumnAfter) });
             this.columnmenu.Items.Add(col_insert);
             this.columnmenu.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.RemoveColumn) });
             this.columnmenu.PlacementTarget = this;
@@ -69,13 +69,13 @@ namespace Draverio.View.Programs.Ladders
         {
             this.networkmenu = new ContextMenu();
             MenuItem net_insert = new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.InsertNetwork) };
-            net_insert.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.InsertNetworkFromTop) });
-            net_insert.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.InsertNetworkFromBottom) });
-            net_insert.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.InsertNetworkFromHere) });
+            net_insert.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.InsertNetworkBefore) });
+            net_insert.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.InsertNetworkAfter) });
+            net_insert.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.InsertNetwork) });
             this.networkmenu.Items.Add(net_insert);
             MenuItem net_remove = new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.RemoveNetwork) };
             net_remove.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.RemoveNetworkWithRelation) });
-            net_remove.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.RemoveNetworkOnly) });
+            net_remove.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.RemoveNetwork) });
             net_remove.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.RemoveNetworkWithStep) });
             this.networkmenu.Items.Add(net_remove);
             this.networkmenu.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.ExpandNetwork) });

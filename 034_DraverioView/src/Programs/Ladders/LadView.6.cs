@@ -479,14 +479,14 @@ namespace Draverio.View.Programs.Ladders
         {
             switch (cmd?.E)
             {
-                case Enum_MUICommand.SymbolAdd:
-                case Enum_MUICommand.SymbolAlt:
-                case Enum_MUICommand.SymbolWriteValueTrue:
-                case Enum_MUICommand.SymbolWriteValueFalse:
-                case Enum_MUICommand.SymbolWriteValueInput:
-                case Enum_MUICommand.SymbolWriteMemoryUnlock:
+                case Enum_MUICommand.SymbolCreate:
+                case Enum_MUICommand.SymbolModify:
+                case Enum_MUICommand.SymbolSwitchOn:
+                case Enum_MUICommand.SymbolSwitchOff:
+                case Enum_MUICommand.SymbolChangeValue:
+                case Enum_MUICommand.SymbolUnforce:
                 case Enum_MUICommand.SymbolWriteMemoryLock:
-                case Enum_MUICommand.SymbolWriteMemoryUnlockAll:
+                case Enum_MUICommand.SymbolUnforceAll:
                     return true;
 
                 default:
@@ -515,26 +515,26 @@ namespace Draverio.View.Programs.Ladders
 
             switch (cmd?.E)
             {
-                case Enum_MUICommand.SymbolAdd:
+                case Enum_MUICommand.SymbolCreate:
                     return this.symbolprepare.Store == null;
 
-                case Enum_MUICommand.SymbolAlt:
+                case Enum_MUICommand.SymbolModify:
                     return this.symbolprepare.Store != null;
 
                 case Enum_MUICommand.SymbolWriteMemoryLock:
                     return true;
 
-                case Enum_MUICommand.SymbolWriteValueInput:
+                case Enum_MUICommand.SymbolChangeValue:
                     return (this.symbolprepare.Store != null)
                         && this.Lad.Status == Enum_LadStatus.Running;
 
-                case Enum_MUICommand.SymbolWriteValueTrue:
-                case Enum_MUICommand.SymbolWriteValueFalse:
+                case Enum_MUICommand.SymbolSwitchOn:
+                case Enum_MUICommand.SymbolSwitchOff:
                     return (this.symbolprepare.Store != null) 
                         && this.Lad.Status == Enum_LadStatus.Running
                         && this.symbolprepare.Store.Dat.E == Enum_IValDataType.Bit;
 
-                case Enum_MUICommand.SymbolWriteMemoryUnlock:
+                case Enum_MUICommand.SymbolUnforce:
                     return (this.symbolprepare.Store != null) 
                         && this.Lad.Status == Enum_LadStatus.Running
                         && this.symbolprepare.Store.Dat.E == Enum_IValDataType.Bit
@@ -543,7 +543,7 @@ namespace Draverio.View.Programs.Ladders
                             this.symbolprepare.Store.Bas.E == Enum_IValBaseType.Y
                            );
 
-                case Enum_MUICommand.SymbolWriteMemoryUnlockAll:
+                case Enum_MUICommand.SymbolUnforceAll:
                     return (this.symbolprepare.Store != null)
                         && this.Lad.Status == Enum_LadStatus.Running;
 
@@ -566,18 +566,18 @@ namespace Draverio.View.Programs.Ladders
 
             switch (cmd?.E)
             {
-                case Enum_MUICommand.SymbolAdd:
+                case Enum_MUICommand.SymbolCreate:
                     MC.ShowSymbolCreateDialog(this.symbolprepare);
                     break;
 
-                case Enum_MUICommand.SymbolAlt:
+                case Enum_MUICommand.SymbolModify:
                     MC.ShowSymbolEditDialog(this.symbolprepare);
                     break;
 
                 // A bit store gets the on/off buttons, and any other store gets the value box in
                 // monitor mode, which ValBoxEnsure writes on confirm. Both first move the
                 // selection onto the value's unit.
-                case Enum_MUICommand.SymbolWriteValueInput:
+                case Enum_MUICommand.SymbolChangeValue:
                     if (lunit == null || lnet == null || lval.Store == null)
                     {
                         break;
@@ -604,7 +604,7 @@ namespace Draverio.View.Programs.Ladders
                     }
                     break;
 
-                case Enum_MUICommand.SymbolWriteValueTrue:
+                case Enum_MUICommand.SymbolSwitchOn:
                     if (lval.Store == null)
                     {
                         break;
@@ -612,7 +612,7 @@ namespace Draverio.View.Programs.Ladders
                     MC.ComRunner.Write(lval.Store, true);
                     break;
 
-                case Enum_MUICommand.SymbolWriteValueFalse:
+                case Enum_MUICommand.SymbolSwitchOff:
                     if (lval.Store == null)
                     {
                         break;
@@ -622,11 +622,11 @@ namespace Draverio.View.Programs.Ladders
 
                 // Store is not checked here, because CanExecute enables this command only for a
                 // bit store of base X or Y.
-                case Enum_MUICommand.SymbolWriteMemoryUnlock:
+                case Enum_MUICommand.SymbolUnforce:
                     MC.ComRunner.Unlock(lval.Store);
                     break;
 
-                case Enum_MUICommand.SymbolWriteMemoryUnlockAll:
+                case Enum_MUICommand.SymbolUnforceAll:
                     MC.ComRunner.UnlockAll();
                     break;
             }
@@ -640,10 +640,10 @@ namespace Draverio.View.Programs.Ladders
         {
             switch (cmd?.E)
             {
-                case Enum_MUICommand.FbdArgumentConvPNegative:
-                case Enum_MUICommand.FbdArgumentConvNegative:
-                case Enum_MUICommand.FbdArgumentConvLEdge:
-                case Enum_MUICommand.FbdArgumentConvPEdge:
+                case Enum_MUICommand.FbdConvertImme:
+                case Enum_MUICommand.FbdConvertNot:
+                case Enum_MUICommand.FbdConvertFallingEdge:
+                case Enum_MUICommand.FbdConvertRisingEdge:
                 case Enum_MUICommand.FbdArgumentInsertInCurBase:
                 case Enum_MUICommand.FbdArgumentInsertInNewBase:
                 case Enum_MUICommand.FbdArgumentInsertInNewArg:
@@ -698,14 +698,14 @@ namespace Draverio.View.Programs.Ladders
             }
             switch (cmd?.E)
             {
-                    case Enum_MUICommand.FbdArgumentConvPNegative:
+                    case Enum_MUICommand.FbdConvertImme:
                         // P negation is refused on a value that has a route.
                         if (fbdv.HasRoute)
                         {
                             return false;
                         }
                         return true;
-                    case Enum_MUICommand.FbdArgumentConvNegative:
+                    case Enum_MUICommand.FbdConvertNot:
                         // A right-hand value cannot be negated on a base unit or while it has a
                         // route.
                         if (fbdv.IsRight && fbdv.Parent.IsBase)
@@ -717,8 +717,8 @@ namespace Draverio.View.Programs.Ladders
                             return false;
                         }
                         return true;
-                    case Enum_MUICommand.FbdArgumentConvLEdge:
-                    case Enum_MUICommand.FbdArgumentConvPEdge:
+                    case Enum_MUICommand.FbdConvertFallingEdge:
+                    case Enum_MUICommand.FbdConvertRisingEdge:
                         // Edges and insertions apply only to left-hand values, and insertions also
                         // require a base unit.
                         if (!fbdv.IsLeft)
@@ -805,23 +805,23 @@ namespace Draverio.View.Programs.Ladders
             }
             switch (cmd?.E)
             {
-                    case Enum_MUICommand.FbdArgumentConvPNegative:
+                    case Enum_MUICommand.FbdConvertImme:
                         // Toggles the P flag and clears both edge flags, keeping any other bits.
                         // Example: P|LEdge becomes LEdge after the XOR and None after the mask;
                         // None becomes P.
                         lad.CmdConv(fbdv, (fbdv.Conv ^ Enum_FbdValConv.Imme) & ~(Enum_FbdValConv.FallingEdge | Enum_FbdValConv.RisingEdge));
                         break;
-                    case Enum_MUICommand.FbdArgumentConvNegative:
+                    case Enum_MUICommand.FbdConvertNot:
                         // Same rule with N: N|PEdge becomes None, and None becomes N.
                         lad.CmdConv(fbdv, (fbdv.Conv ^ Enum_FbdValConv.Not) & ~(Enum_FbdValConv.FallingEdge | Enum_FbdValConv.RisingEdge));
                         break;
-                    case Enum_MUICommand.FbdArgumentConvLEdge:
+                    case Enum_MUICommand.FbdConvertFallingEdge:
                         // An exact LEdge goes back to None. Any other value, including one
                         // carrying P or N, is replaced by LEdge alone, so an edge never combines
                         // with a negation here.
                         lad.CmdConv(fbdv, fbdv.Conv == Enum_FbdValConv.FallingEdge?Enum_FbdValConv.None:Enum_FbdValConv.FallingEdge);
                         break;
-                    case Enum_MUICommand.FbdArgumentConvPEdge:
+                    case Enum_MUICommand.FbdConvertRisingEdge:
                         // Same rule as LEdge: an exact PEdge goes to None, and anything else
                         // becomes PEdge alone.
                         lad.CmdConv(fbdv, fbdv.Conv == Enum_FbdValConv.RisingEdge ? Enum_FbdValConv.None : Enum_FbdValConv.RisingEdge);

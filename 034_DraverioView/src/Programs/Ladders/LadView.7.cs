@@ -87,10 +87,10 @@ namespace Draverio.View.Programs.Ladders
             {
                 case Enum_MUICommand.Edit_HomeOfNet:
                 case Enum_MUICommand.Edit_EndOfNet:
-                case Enum_MUICommand.Edit_HomeOfFile:
-                case Enum_MUICommand.Edit_EndOfFile:
-                case Enum_MUICommand.Edit_PageDown:
-                case Enum_MUICommand.Edit_PageUp:
+                case Enum_MUICommand.ColumnHome:
+                case Enum_MUICommand.ColumnEnd:
+                case Enum_MUICommand.PageDown:
+                case Enum_MUICommand.PageUp:
                     return true;
             }
             return false;
@@ -103,10 +103,10 @@ namespace Draverio.View.Programs.Ladders
             {
                 case Enum_MUICommand.Edit_HomeOfNet:
                 case Enum_MUICommand.Edit_EndOfNet:
-                case Enum_MUICommand.Edit_HomeOfFile:
-                case Enum_MUICommand.Edit_EndOfFile:
-                case Enum_MUICommand.Edit_PageDown:
-                case Enum_MUICommand.Edit_PageUp:
+                case Enum_MUICommand.ColumnHome:
+                case Enum_MUICommand.ColumnEnd:
+                case Enum_MUICommand.PageDown:
+                case Enum_MUICommand.PageUp:
                     return true;
             }
             return false;
@@ -132,17 +132,17 @@ namespace Draverio.View.Programs.Ladders
                     Lad?.Select?.Enter(Lad[Lad.Count - 1], Lad.Select.X, Lad[Lad.Count - 1].Height);
                     SelectIntoView();
                     break;
-                case Enum_MUICommand.Edit_HomeOfFile:
+                case Enum_MUICommand.ColumnHome:
                     // HomeOfFile and EndOfFile move horizontally within the current net and row,
                     // to column 0 or to the last column (Width - 1).
                     Lad?.Select?.Enter(Lad.Select.Net, 0, Lad.Select.Y);
                     SelectIntoView();
                     break;
-                case Enum_MUICommand.Edit_EndOfFile:
+                case Enum_MUICommand.ColumnEnd:
                     Lad?.Select?.Enter(Lad.Select.Net, Lad.Width - 1, Lad.Select.Y);
                     SelectIntoView();
                     break;
-                case Enum_MUICommand.Edit_PageDown:
+                case Enum_MUICommand.PageDown:
                     // PageDown measures back from the last row rather than forward from the
                     // current top.
                     y = this.LadScanner.YCount - 1;
@@ -150,8 +150,8 @@ namespace Draverio.View.Programs.Ladders
             }
             switch (cmd?.E)
             {
-                case Enum_MUICommand.Edit_PageUp:
-                case Enum_MUICommand.Edit_PageDown:
+                case Enum_MUICommand.PageUp:
+                case Enum_MUICommand.PageDown:
                     // Walks upward from y, subtracting each row's height until one viewport height
                     // is used up or row 0 is reached. The post-decrement leaves y one row above
                     // the last row measured. For example, with a viewport of 300 and rows of 100,
@@ -168,7 +168,7 @@ namespace Draverio.View.Programs.Ladders
                     // PageDown started from the last row, so the walk above finds the top row of
                     // the last full page. The clamp limits the jump to the row at the current top
                     // plus the visible count.
-                    if (cmd.E == Enum_MUICommand.Edit_PageDown) { y = Math.Min(y, UI_In.Y + UI_In.VH); }
+                    if (cmd.E == Enum_MUICommand.PageDown) { y = Math.Min(y, UI_In.Y + UI_In.VH); }
                     // Backs up over the continuation rows of a ladder item (YI above 0), so the
                     // new top is that item's first row. STL and FBD items are not adjusted here.
                     while (y > 0)
@@ -188,8 +188,8 @@ namespace Draverio.View.Programs.Ladders
             }
             switch (cmd?.E)
             {
-                case Enum_MUICommand.Edit_PageUp:
-                case Enum_MUICommand.Edit_PageDown:
+                case Enum_MUICommand.PageUp:
+                case Enum_MUICommand.PageDown:
                     // After scrolling, moves the selection to the first header or table body row
                     // at or below the new top. If no such row is found, the selection stays where
                     // it was.
@@ -327,8 +327,8 @@ namespace Draverio.View.Programs.Ladders
                 case Enum_MUICommand.Monitor_UsingProgramParameter:
                 case Enum_MUICommand.SearchAddress:
                 case Enum_MUICommand.Monitor_MonitorOptions:
-                case Enum_MUICommand.Monitor_ForceOn:
-                case Enum_MUICommand.Monitor_ForceOff:
+                case Enum_MUICommand.ForceOn:
+                case Enum_MUICommand.ForceOff:
                 case Enum_MUICommand.Monitor_ForceAllOff:
                 case Enum_MUICommand.ForceOn:
                 case Enum_MUICommand.Monitor_EditCurrentValue:
