@@ -4,8 +4,6 @@ using Draverio.Common.Compares.Modbuses;
 using Draverio.Common.Programs.FuncBlocks;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.Modbuses;
-using Draverio.Common.Programs.Symbols;
-using Draverio.View.Resources.Converts;
 using Draverio.Common.UI;
 using System.Windows;
 

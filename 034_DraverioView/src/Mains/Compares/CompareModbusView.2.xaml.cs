@@ -2,7 +2,6 @@ using Draverio.Common;
 using Draverio.Common.Compares.Modbuses;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.Modbuses;
-using Draverio.View.Resources.Converts;
 using Draverio.Common.UI;
 using System;
 using System.Collections.Generic;

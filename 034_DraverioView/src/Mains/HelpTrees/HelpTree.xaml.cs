@@ -11,6 +11,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 using System.Windows.Documents;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
@@ -145,18 +146,18 @@ namespace Draverio.View.Mains.HelpTrees
         {
             // Missing colours come through as null brushes. Slot 0 is always null, and slot 7
             // repeats the brush in slot 3.
-            FontUnit FU = App.FS[Enum_FontUsage.SmallT];
+            FontUnit FU = App.FS[Enum_FontUsage.TreeView, Enum_FontStatus.Normal];
             List<Brush> tempList = new List<Brush>();
             tempList.Add(null);
             tempList.Add(FU.Foreground);
-            tempList.Add(App.RS[Enum_ColorUsage.BaseT, Enum_ColorStatus.Over]?.Brush);
-            tempList.Add(App.RS[Enum_ColorUsage.BaseT, Enum_ColorStatus.Press]?.Brush);
-            tempList.Add(App.RS[Enum_ColorUsage.FuncT, Enum_ColorStatus.Over]?.Brush);
-            tempList.Add(App.RS[Enum_ColorUsage.FuncT, Enum_ColorStatus.Press]?.Brush);
-            tempList.Add(App.RS[Enum_ColorUsage.Good, Enum_ColorStatus.Visited]?.Brush);
-            tempList.Add(App.RS[Enum_ColorUsage.BaseT, Enum_ColorStatus.Press]?.Brush);
+            tempList.Add(App.RS[Enum_ColorUsage.ProjTree, Enum_ColorStatus.Gradient0]?.Brush);
+            tempList.Add(App.RS[Enum_ColorUsage.ProjTree, Enum_ColorStatus.MouseDown]?.Brush);
+            tempList.Add(App.RS[Enum_ColorUsage.ProjTree_Selected, Enum_ColorStatus.Gradient0]?.Brush);
+            tempList.Add(App.RS[Enum_ColorUsage.ProjTree_Selected, Enum_ColorStatus.MouseDown]?.Brush);
+            tempList.Add(App.RS[Enum_ColorUsage.ProjTree, Enum_ColorStatus.MouseOver]?.Brush);
+            tempList.Add(App.RS[Enum_ColorUsage.ProjTree, Enum_ColorStatus.MouseDown]?.Brush);
 
-            UI_Tree.Background = App.RS[Enum_ColorUsage.Good, Enum_ColorStatus.Over]?.Brush;
+            UI_Tree.Background = App.RS[Enum_ColorUsage.ProjTree, Enum_ColorStatus.Background]?.Brush;
             UI_Tree.FontSize = FU.FontSize;
             UI_Tree.FontFamily = FU.Family;
             UI_Tree.FontStyle = FU.Style;

@@ -6,7 +6,6 @@ namespace Draverio.View.Mains.HelpTrees
 
     using Draverio.Common.UI.TreeViews;
     using Draverio.Common.Mains.HelpTrees;
-    using Draverio.Common.Mains.Dockers;
     using System.Windows.Media;
 
     /// <summary>
@@ -55,7 +54,7 @@ namespace Draverio.View.Mains.HelpTrees
             // The new item is not added to the parent's Children here; the caller must do that, as
             // CreateHelpTreeItem does. IsFloating stays false until set.
             this.parent = _parent;
-            this.e = Enum_HelpTreeItem.Item;
+            this.e = Enum_HelpTreeItem.Page;
             this.name = string.Empty;
             this.filename = string.Empty;
             this.view = null;
@@ -275,9 +274,9 @@ namespace Draverio.View.Mains.HelpTrees
         {
             get
             {
-                // Only List items show a book. It is open only while a view is attached and
+                // Only Folder items show a book. It is open only while a view is attached and
                 // expanded; with no view it shows the closed book.
-                if (this.e == Enum_HelpTreeItem.List)
+                if (this.e == Enum_HelpTreeItem.Folder)
                 {
                     if (this.view?.IsExpand == true)
                         return Icon_BookOpen;

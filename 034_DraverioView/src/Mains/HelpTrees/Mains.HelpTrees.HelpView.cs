@@ -11,11 +11,10 @@ namespace Draverio.View.Mains.HelpTrees
     using Draverio.Common;
     using Draverio.Common.IO;
     using Draverio.Common.Mains.HelpTrees;
-    using Draverio.Common.UI.Langs;
+    using Draverio.Common.Langs;
     using Draverio.Common.UI.TreeViews;
     using Draverio.MarkDown;
     using Draverio.MarkDown.Core;
-    using Draverio.View.Properties;
 
     /// <summary>
     /// 帮助文档View
@@ -195,7 +194,7 @@ namespace Draverio.View.Mains.HelpTrees
             string file = string.Format("{0}/Documents/MacroMap.csv", Common.App.Path);
             string file_catalog = string.Format("{0}/Documents/Catalog.md", Common.App.Path);
             // Chinese reads from Documents. Every other language reads from Documents_Eng.
-            if (Common.App.LS.Lang != Enum_Lang.Chinese)
+            if (Common.App.LS.Lang != LangSystem.CHINESE)
             {
                 file = string.Format("{0}/Documents_Eng/MacroMap.csv", Common.App.Path);
                 file_catalog = string.Format("{0}/Documents_Eng/Catalog.md", Common.App.Path);
@@ -233,7 +232,7 @@ namespace Draverio.View.Mains.HelpTrees
                 var parent = tree;
                 var parents = new Dictionary<string, HelpTreeItem>();
 
-                tree.E = Enum_HelpTreeItem.List;
+                tree.E = Enum_HelpTreeItem.Folder;
                 tree.Name = "Root";
 
                 foreach (var result in results.Items)
@@ -317,19 +316,19 @@ namespace Draverio.View.Mains.HelpTrees
                 return null;
 
             var result = new HelpTreeItem(parent);
-            result.E = Enum_HelpTreeItem.Item;
+            result.E = Enum_HelpTreeItem.Page;
             result.Name = hyperlink.GetFullText();
             // App.Path "C:/Q" with link "intro.md" gives "C:/Q/Documents/intro.md", or
             // "C:/Q/Documents_Eng/intro.md" for languages other than Chinese.
             result.Filename = string.Format("{0}/Documents/{1}", Common.App.Path, hyperlink.Url);
-            if (Common.App.LS.Lang != Enum_Lang.Chinese)
+            if (Common.App.LS.Lang != LangSystem.CHINESE)
                 result.Filename = string.Format("{0}/Documents_Eng/{1}", Common.App.Path, hyperlink.Url);
 
             if (parent != null)
             {
                 // A parent becomes a List as soon as it receives a child, which gives it the book
                 // icon.
-                parent.E = Enum_HelpTreeItem.List;
+                parent.E = Enum_HelpTreeItem.Folder;
                 parent.Children.Add(result);
             }
             return result;
@@ -381,11 +380,11 @@ namespace Draverio.View.Mains.HelpTrees
             try
             {
                 var helptree = (HelpTree)sender;
-                var item = (HelpTreeItem)((IMTreeCoreDataWithView)helptree.Tree).View.Root.SelectedItem;
+                var item = (HelpTreeItem)((IMTreeCoreDataWithView)helptree.Tree).View.Root.SelectedItem?.Data;
                 // While search results are shown, the selection is taken from the find tree
                 // instead of the full tree.
                 if (helptree.IsFound)
-                    item = (HelpTreeItem)((IMTreeCoreDataWithView)helptree.FindTree).View.Root.SelectedItem;
+                    item = (HelpTreeItem)((IMTreeCoreDataWithView)helptree.FindTree).View.Root.SelectedItem?.Data;
 
                 if (item != null)
                 {

@@ -1,11 +1,8 @@
 using Draverio.Common;
-using Draverio.Common.Files.OMFs;
 using Draverio.Common.Files.Pys;
-using Draverio.Common.Files.Xmls;
 using Draverio.Common.LLM.Agents;
 using Draverio.Common.LLM.Gens;
 using Draverio.Common.Programs.Ladders;
-using Draverio.Extensions.Interfaces.Smart7;
 using Draverio.LLM;
 using Draverio.LLM.Agents;
 using Draverio.LLM.Gens;

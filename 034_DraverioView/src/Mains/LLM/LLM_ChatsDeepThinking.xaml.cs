@@ -1,4 +1,4 @@
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Files.Pys;
 using Draverio.LLM.Gens;
 using Draverio.LLM.MarkDown;

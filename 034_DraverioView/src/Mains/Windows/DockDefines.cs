@@ -67,7 +67,7 @@ namespace Draverio.View.Mains.Windows {
 			// otherwise. Each 0.20 taken matches the width of the left tree or the right monitor
 			// list.
 			double m = 1.00d;
-			if( e != Enum_DockStatus.StartUp ) m -= 0.20d;
+			if( e != Enum_DockStatus.Startup ) m -= 0.20d;
 			if( e == Enum_DockStatus.Monitor ) m -= 0.20d;
 			// The root is not shown. Its RectIn height of 0.6 matches the centre's 0.6, and the
 			// bottom panel takes the remaining 0.40.
@@ -89,27 +89,27 @@ namespace Draverio.View.Mains.Windows {
 			back.Rect = new Rect( 0d, 0d, 1.00d, 0.40d );
 			back.RectIn = new Rect( 0d, 0d, 0.50d, 0.40d );
 			// The bottom panel and its tabs are hidden only at StartUp.
-			back.IsVisible = e != Enum_DockStatus.StartUp;
+			back.IsVisible = e != Enum_DockStatus.Startup;
 			MDockTree returnvalue = back.Add( Enum_MDock.Tabbed );
 			returnvalue.DockId = DockDefines.ID_INITLIST;
 			returnvalue.Rect = new Rect( 0d, 0d, 0.50d, 0.40d );
 			returnvalue.RectIn = returnvalue.Rect;
-			returnvalue.IsVisible = e != Enum_DockStatus.StartUp;
+			returnvalue.IsVisible = e != Enum_DockStatus.Startup;
 			MDockTree arguments = back.Add( Enum_MDock.Tabbed );
 			arguments.DockId = DockDefines.ID_ARGUMENTS;
 			arguments.Rect = new Rect( 0d, 0d, 0.50d, 0.40d );
 			arguments.RectIn = arguments.Rect;
-			arguments.IsVisible = e != Enum_DockStatus.StartUp;
+			arguments.IsVisible = e != Enum_DockStatus.Startup;
 			MDockTree error = back.Add( Enum_MDock.Tabbed );
 			error.DockId = DockDefines.ID_ERRORLIST;
 			error.Rect = new Rect( 0d, 0d, 0.50d, 0.40d );
 			error.RectIn = error.Rect;
-			error.IsVisible = e != Enum_DockStatus.StartUp;
+			error.IsVisible = e != Enum_DockStatus.Startup;
 			MDockTree output = back.Add( Enum_MDock.Tabbed );
 			output.DockId = DockDefines.ID_OUTPUT;
 			output.Rect = new Rect( 0d, 0d, 0.50d, 0.40d );
 			output.RectIn = error.Rect;
-			output.IsVisible = e != Enum_DockStatus.StartUp;
+			output.IsVisible = e != Enum_DockStatus.Startup;
 			// The monitor list is visible only in Monitor, the one state that gives up a second
 			// 0.20 of width.
 			MDockTree overlay = root.Add( Enum_MDock.Right );
@@ -123,12 +123,12 @@ namespace Draverio.View.Mains.Windows {
 			left.DockId = DockDefines.ID_PROJTREE;
 			left.Rect = new Rect( 0d, 0d, 0.20d, 0.80d );
 			left.RectIn = left.Rect;
-			left.IsVisible = e != Enum_DockStatus.StartUp;
+			left.IsVisible = e != Enum_DockStatus.Startup;
 			MDockTree projtreetab = left.Add( Enum_MDock.Tabbed );
 			projtreetab.DockId = DockDefines.ID_SFC;
 			projtreetab.Rect = new Rect( 0d, 0d, 1d, 1d );
 			projtreetab.RectIn = new Rect( 0d, 0d, 1d, 1d );
-			projtreetab.IsVisible = e != Enum_DockStatus.StartUp;
+			projtreetab.IsVisible = e != Enum_DockStatus.Startup;
 			// Find and replace start as hidden floating windows. Their Rect values exceed 1,
 			// unlike the 0..1 fractions of the docked nodes.
 			MDockTree window1 = root.Add( Enum_MDock.Floating );

@@ -2,6 +2,7 @@ using Draverio.Dock;
 using Draverio.Extensions.Interfaces;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 using System.Windows.Media;
 
 namespace Draverio.View.Mains.Windows

@@ -101,25 +101,25 @@ namespace Draverio.View.Mains.Windows
 		public void ApplyConfig()
 		{
 			//フォント
-			Common.App.FS[Enum_FontUsage.MainWindowTopline, Enum_FontStatus.Default]?.Apply(this.TL_Title, Enum_ApplyAttribute.All);
+			Common.App.FS[Enum_FontUsage.Topline, Enum_FontStatus.Default]?.Apply(this.TL_Title, Enum_ApplyAttribute.All);
 
 			//色
 			ColorUnit c;
-			c = Common.App.RS[Enum_ColorUsage.MainWindowTopline, Enum_ColorStatus.Background];
+			c = Common.App.RS[Enum_ColorUsage.Topline, Enum_ColorStatus.Background];
 			this.Background = c.Brush;
-			c = Common.App.RS[Enum_ColorUsage.MainWindowTopright, Enum_ColorStatus.Foreground];
+			c = Common.App.RS[Enum_ColorUsage.MainWindowButton, Enum_ColorStatus.Foreground];
 			this.BN_Res.Foreground
 			= this.BN_Cls.Foreground
 			= this.BN_Max.Foreground
 			= this.BN_Min.Foreground
 			= c.Brush;
-			c = Common.App.RS[Enum_ColorUsage.MainWindowTopright, Enum_ColorStatus.Border];
+			c = Common.App.RS[Enum_ColorUsage.MainWindowButton, Enum_ColorStatus.Border];
 			this.BN_Res.BorderBrush
 			= this.BN_Cls.BorderBrush
 			= this.BN_Max.BorderBrush
 			= this.BN_Min.BorderBrush
 			= c.Brush;
-			c = Common.App.RS[Enum_ColorUsage.MainWindowTopright, Enum_ColorStatus.TranslucentForeground];
+			c = Common.App.RS[Enum_ColorUsage.MainWindowButton, Enum_ColorStatus.MouseOver];
 			this.BN_Res.BackgroundMouseOver
 			= this.BN_Res.BackgroundMouseOver
 			= this.BN_Max.BackgroundMouseOver
@@ -132,9 +132,9 @@ namespace Draverio.View.Mains.Windows
 				// A fresh collection is needed each time because the previous one now belongs to a
 				// brush.
 				gsc = new GradientStopCollection();
-				cus.Add(Common.App.RS[Enum_ColorUsage.MainWindowTopright, Enum_ColorStatus.Background1]);
-				cus.Add(Common.App.RS[Enum_ColorUsage.MainWindowTopright, Enum_ColorStatus.Background2]);
-				cus.Add(Common.App.RS[Enum_ColorUsage.MainWindowTopright, Enum_ColorStatus.Background3]);
+				cus.Add(Common.App.RS[Enum_ColorUsage.MainWindowButton, Enum_ColorStatus.Gradient0]);
+				cus.Add(Common.App.RS[Enum_ColorUsage.MainWindowButton, Enum_ColorStatus.Gradient1]);
+				cus.Add(Common.App.RS[Enum_ColorUsage.MainWindowButton, Enum_ColorStatus.Gradient2]);
 				foreach (ColorUnit cu in cus)
 				{
 					if (cu?.Brush is SolidColorBrush b)
@@ -165,9 +165,9 @@ namespace Draverio.View.Mains.Windows
 				cus.Clear();
 
 				gsc = new GradientStopCollection();
-				cus.Add(Common.App.RS[Enum_ColorUsage.MainWindowTopclose, Enum_ColorStatus.Background1]);
-				cus.Add(Common.App.RS[Enum_ColorUsage.MainWindowTopclose, Enum_ColorStatus.Background2]);
-				cus.Add(Common.App.RS[Enum_ColorUsage.MainWindowTopclose, Enum_ColorStatus.Background3]);
+				cus.Add(Common.App.RS[Enum_ColorUsage.MainWindowCloseButton, Enum_ColorStatus.Gradient0]);
+				cus.Add(Common.App.RS[Enum_ColorUsage.MainWindowCloseButton, Enum_ColorStatus.Gradient1]);
+				cus.Add(Common.App.RS[Enum_ColorUsage.MainWindowCloseButton, Enum_ColorStatus.Gradient2]);
 				foreach (ColorUnit cu in cus)
 				{
 					if (cu?.Brush is SolidColorBrush b)
@@ -193,19 +193,19 @@ namespace Draverio.View.Mains.Windows
 		}
 
 		/// <summary>
-		/// All shows the command bar with a centred title. Bar hides it and shows the app icon with
+		/// Siemens (the modern style) shows the command bar with a centred title. Tranditional hides it and shows the app icon with
 		/// the title at the left. Any other value changes nothing.
 		/// </summary>
 		public void LayoutStyleChange()
 		{
 			switch (Common.App.MC.GS.LayoutStyle)
 			{
-				case Enum_LayoutStyle.All:
+				case Enum_LayoutStyle.Siemens:
 					this.UI_Bar.Visibility = Visibility.Visible;
 					this.SP_Title.HorizontalAlignment = HorizontalAlignment.Center;
 					this.UI_AppIcon.Visibility = Visibility.Collapsed;
 					break;
-				case Enum_LayoutStyle.Bar:
+				case Enum_LayoutStyle.Tranditional:
 					this.UI_Bar.Visibility = Visibility.Collapsed;
 					this.SP_Title.HorizontalAlignment = HorizontalAlignment.Left;
 					this.UI_AppIcon.Visibility = Visibility.Visible;

@@ -111,6 +111,11 @@ namespace Draverio.View.Mains.Windows
 			this.ctxmenu.Show(this.BN_Setting);
 		}
 
+		private void BN_Setting_Click(object sender, RoutedEventArgs e)
+		{
+			this.ShowContextMenu();
+		}
+
 		public MainWindowToplineButton GetButton(int id)
 		{
 			// Out-of-range ids return null rather than throwing.

@@ -1,6 +1,4 @@
 using Draverio.Common.Programs.FBDs;
-using Draverio.Common.Programs.FBDs.Args;
-using Draverio.Common.Programs.Values.Types;
 using Draverio.Common.UI.VirStacks;
 using Draverio.View.Programs.Values;
 using System.Windows;

@@ -1,5 +1,4 @@
 using Draverio.Common.Programs.FBDs;
-using Draverio.Common.Programs.FBDs.Args;
 
 namespace Draverio.View.Programs.FBDs
 {

@@ -11,10 +11,7 @@ using Draverio.Common;
 
 using Draverio.Common.Collection;
 
-using Draverio.Common.Logics;
-using Draverio.Common.Logics.Edits;
 
-using Draverio.Common.Logics.Sources;
 
 
 
@@ -25,15 +22,10 @@ using Draverio.Common.Programs.FBDs;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.Values;
 
-using Draverio.Common.Programs.Sheets;
-
-using Draverio.Common.Projects;
-
-using Draverio.Common.Variables;
 
 
-using Draverio.Common.Account;
-using Draverio.Common.Programs.ST.Nodes;
+
+
 using Draverio.View.Programs.Ladders;
 
 namespace Draverio.View.Programs.FBDs {

@@ -24,7 +24,7 @@ using Draverio.Common.Mains.Monitor;
 using Draverio.Common.MessageBoxs;
 using Draverio.Common.Converters;
 using Draverio.Common.Programs.SFCs.ImageBooster;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 
 using Draverio.Core.Programs.SFCs;
 
@@ -33,7 +33,6 @@ using WS = System.Windows.WPFExtends;
 using Draverio.Common;
 using Draverio.View.Programs.SFCs.Drawings;
 using Draverio.View.Programs.SFCs.Inputs;
-using Draverio.Common.Programs.SFCs.Converters;
 using Draverio.View.Programs.SFCs.Args;
 
 namespace Draverio.View.Programs.SFCs

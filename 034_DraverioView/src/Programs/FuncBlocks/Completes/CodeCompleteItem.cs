@@ -2,7 +2,6 @@ using Draverio.Common.Programs.FuncBlocks;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.Modbuses;
 using Draverio.Common.Programs.PlsBlocks;
-using Draverio.Common.Programs.PlsBlocks.Images.Dxfs;
 using Draverio.Common.Programs.Values;
 using System;
 

@@ -111,7 +111,7 @@ namespace System.Windows.Input
 
     public static class KeyboardExtension
     {
-        public static KeyboardFocusBinding FocusBinding(UIElement _from, UIElement _to)
+        public static KeyboardFocusBinding FocusBinding(this UIElement _from, UIElement _to)
         {
             return new KeyboardFocusBinding { From = _from, To = _to };
         }
