@@ -123,18 +123,18 @@ namespace Draverio.View.Mains.LLM
                 var coder = LLM_GenILProgram_Exec.DetermineNetwork(Core);
                 if (coder != null)
                 {
-                    var todo = new LLM_AnswerTodo(Core, Enum_AnswerTodo.AddILProgram);
+                    var todo = new LLM_AnswerTodo(Core, Enum_AnswerTodo.GenILProgram);
                     realtime_coder = new LLM_GenILProgram_RealTime_Exec(todo, md_root);
                     md_llm.RealTimeCoder = realtime_coder;
 
-                    todo = new LLM_AnswerTodo(Core, Enum_AnswerTodo.AddComment);
+                    todo = new LLM_AnswerTodo(Core, Enum_AnswerTodo.GenValueComments);
                     realtime_cmtor = new LLM_GenValueComments_RealTime_Exec(todo, md_root);
                     md_llm.RealTimeCommentor = realtime_cmtor;
                 }
                 var fsc = LLM_GenCProgram_Exec.DetermineFunction(Core);
                 if (fsc != null)
                 {
-                    var todo = new LLM_AnswerTodo(Core, Enum_AnswerTodo.AddCProgram);
+                    var todo = new LLM_AnswerTodo(Core, Enum_AnswerTodo.GenCProgram);
                     realtime_coder_c = new LLM_GenCProgram_RealTime_Exec(todo, md_root);
                     md_llm.RealTimeCoderC = realtime_coder_c;
                 }
@@ -146,7 +146,7 @@ namespace Draverio.View.Mains.LLM
                     var fscs = LLM_GenCProgram_Exec.DetermineFunctionBlocks(Core);
                     if (fscs != null)
                     {
-                        var todo = new LLM_AnswerTodo(Core, Enum_AnswerTodo.AddCProgram);
+                        var todo = new LLM_AnswerTodo(Core, Enum_AnswerTodo.GenCProgram);
                         realtime_coder_c = new LLM_GenCProgram_RealTime_Exec(todo, md_root);
                         realtime_coder_c.MultiGens = fscs;
                         md_llm.RealTimeCoderC = realtime_coder_c;
@@ -160,7 +160,7 @@ namespace Draverio.View.Mains.LLM
                     // copied into the fixer before it is attached to md_llm.
                     if (Core?.Todo is LLM_FixErrorInProgram fixcoder)
                     {
-                        var todo = new LLM_AnswerTodo(Core, Enum_AnswerTodo.FixError);
+                        var todo = new LLM_AnswerTodo(Core, Enum_AnswerTodo.FixILError);
                         realtime_fixer = new LLM_FixILError_RealTime_Exec(todo, md_root);
                         realtime_fixer.ErrorUnits.AddRange(fixcoder.ErrorUnits);
                         md_llm.RealTimeFixer = realtime_fixer;
@@ -192,34 +192,34 @@ namespace Draverio.View.Mains.LLM
                     && qaw.Agent_PLC_JsonFile != null
                     && File.Exists(qaw.Agent_PLC_JsonFile))
                 {
-                    _core.AnswerTodos.Add(new LLM_AnswerTodo(_core, Enum_AnswerTodo.AddILProgram));
+                    _core.AnswerTodos.Add(new LLM_AnswerTodo(_core, Enum_AnswerTodo.GenILProgram));
                 }
             }
             else
             {
                 switch (_core.Todo.E)
                 {
-                    case Enum_LLM_WhatCanIDo.GenerateProgram:
-                    case Enum_LLM_WhatCanIDo.ModifyProgram:
+                    case Enum_LLM_WhatCanIDo.GenerateILProgram:
+                    case Enum_LLM_WhatCanIDo.ModifyILProgram:
                         if (realtime_coder == null)
                         {
                             // FixError is offered, ahead of AddILProgram, only when the answer
                             // contains at least one error instruction.
                             if (LLM_FixILError_Exec.GetErrorInstructions(md_root).FirstOrDefault() != null)
-                                _core.AnswerTodos.Add(new LLM_AnswerTodo(_core, Enum_AnswerTodo.FixError));
-                            _core.AnswerTodos.Add(new LLM_AnswerTodo(_core, Enum_AnswerTodo.AddILProgram));
-                            _core.AnswerTodos.Add(new LLM_AnswerTodo(_core, Enum_AnswerTodo.AddComment));
+                                _core.AnswerTodos.Add(new LLM_AnswerTodo(_core, Enum_AnswerTodo.FixILError));
+                            _core.AnswerTodos.Add(new LLM_AnswerTodo(_core, Enum_AnswerTodo.GenILProgram));
+                            _core.AnswerTodos.Add(new LLM_AnswerTodo(_core, Enum_AnswerTodo.GenValueComments));
                             break;
                         }
                         break;
-                    case Enum_LLM_WhatCanIDo.GenerateComments:
-                        _core.AnswerTodos.Add(new LLM_AnswerTodo(_core, Enum_AnswerTodo.AddComment));
+                    case Enum_LLM_WhatCanIDo.GenerateValueComments:
+                        _core.AnswerTodos.Add(new LLM_AnswerTodo(_core, Enum_AnswerTodo.GenValueComments));
                         break;
                     case Enum_LLM_WhatCanIDo.GenerateCProgram:
                         if (LLM_MD_IL.Exists(md_root))
-                            _core.AnswerTodos.Add(new LLM_AnswerTodo(_core, Enum_AnswerTodo.AddILProgram));
+                            _core.AnswerTodos.Add(new LLM_AnswerTodo(_core, Enum_AnswerTodo.GenILProgram));
                         if (LLM_GenValueComments_Exec.TableExists(md_root))
-                            _core.AnswerTodos.Add(new LLM_AnswerTodo(_core, Enum_AnswerTodo.AddComment));
+                            _core.AnswerTodos.Add(new LLM_AnswerTodo(_core, Enum_AnswerTodo.GenValueComments));
                         break;
                 }
             }

@@ -38,10 +38,10 @@ namespace Draverio.View.Mains.LLM
         /// </summary>
         protected void InitializeAITodoList()
         {
-            // Only Chat passes the filter, so the list holds exactly one entry.
+            // Only AnswerText passes the filter, so the list holds exactly one entry.
             AITodoList = Enum.GetValues(typeof(Enum_LLM_WhatCanIDo)).
                 Cast<Enum_LLM_WhatCanIDo>().
-                Where(_e => _e == Enum_LLM_WhatCanIDo.Chat).
+                Where(_e => _e == Enum_LLM_WhatCanIDo.AnswerText).
                 Select(_e => new LLM_WhatCanIDo(_e)).
                 ToList();
             // Select the first entry so the ComboBox never starts empty. This depends on the

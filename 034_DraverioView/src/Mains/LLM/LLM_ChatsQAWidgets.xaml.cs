@@ -815,7 +815,7 @@ namespace Draverio.View.Mains.LLM
                     //  1. 如果历史的panel为Printing，将其转换为结果
                     //  2. 如果当前的panel和历史的panel不同，那么说明转换了工具，转换当前的panel
                     //  3. 如果当前的panel是Ended，那么说明整个Agent Execute已经完成
-                    if (old?.Type == Enum_AgentPanelType.Printing)
+                    if (old?.Type == Enum_AgentPanelType.RawText)
                     {
                         UI_Ans.ConvertAgentPanel(old);
                     }
@@ -823,7 +823,7 @@ namespace Draverio.View.Mains.LLM
                     {
                         UI_Ans.ConvertAgentPanel(cur);
                     }
-                    if (cur?.Type == Enum_AgentPanelType.Ended)
+                    if (cur?.Type == Enum_AgentPanelType.EndOfAll)
                     {
                         // Agent_End clears Agent, which raises AgentEnd. Later ticks then find no
                         // agent and do nothing.
@@ -836,7 +836,7 @@ namespace Draverio.View.Mains.LLM
                     // 考虑找到plc_json_path参数将其作为最终的结果
                     if (this.agent_result_panel == null && this.agent_cur_panel != null)
                     {
-                        if (this.agent_cur_panel.Tool?.Name?.E == Enum_AgentTool.run_exe_file && this.agent_cur_panel.ToolArguments.ContainsKey("plc_json_path"))
+                        if (this.agent_cur_panel.Tool?.Name?.E == Enum_AgentTool.all_completed && this.agent_cur_panel.ToolArguments.ContainsKey("plc_json_path"))
                         {
                             this.agent_result_panel = this.agent_cur_panel;
                         }

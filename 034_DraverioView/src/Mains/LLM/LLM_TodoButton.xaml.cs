@@ -48,7 +48,7 @@ namespace Draverio.View.Mains.LLM
                         Message = Draverio.Common.Properties.Resources.LLM_ErrorInILNeedToBeFixed;
                         GD_DeepTh.Visibility = Visibility.Visible;
                         break;
-                    case Enum_AnswerTodo.ConvertLAD:
+                    case Enum_AnswerTodo.GenILProgram:
                         // Only generated or modified IL carries a target network. Anything else
                         // asks the user to choose where to put the IL.
                         if (core is LLM_GenerateILProgram || core is LLM_ModifyILProgram)
@@ -71,10 +71,10 @@ namespace Draverio.View.Mains.LLM
                                 case Enum_ProgramType.Ladder:
                                     Message = string.Format(Draverio.Common.Properties.Resources.Format_ConvertLAD_0Lad_1NetId, lad.Name, network.ID);
                                     break;
-                                case Enum_ProgramType.ST:
+                                case Enum_ProgramType.Stl:
                                     Message = string.Format(Draverio.Common.Properties.Resources.Format_PutIL_0Lad_1NetId, lad.Name, network.ID);
                                     break;
-                                case Enum_ProgramType.FB:
+                                case Enum_ProgramType.Fbd:
                                     Message = string.Format(Draverio.Common.Properties.Resources.Format_ConvertFBD_0Lad_1NetId, lad.Name, network.ID);
                                     break;
                                 default:
@@ -87,7 +87,7 @@ namespace Draverio.View.Mains.LLM
                             Message = Draverio.Common.Properties.Resources.SelectProgramPlaceToPutIL;
                         }
                         break;
-                    case Enum_AnswerTodo.GatherValues:
+                    case Enum_AnswerTodo.GenValueComments:
                         Message = Draverio.Common.Properties.Resources.GatherValueCommentsOfAIAnswer;
                         break;
                     // Other kinds leave Message as it was, so a reused button keeps its previous

@@ -26,9 +26,9 @@ namespace Draverio.View.Mains.Startup
         public void ApplyConfig()
         {
             // A missing colour unit clears the brush rather than keeping the previous one.
-            ColorUnit cu = App.RS[Enum_ColorUsage.Content, Enum_ColorStatus.Normal];
+            ColorUnit cu = App.RS[Enum_ColorUsage.MainPage, Enum_ColorStatus.Normal];
             Background = (cu == null) ? null : cu.Brush;
-            cu = App.RS[Enum_ColorUsage.Content, Enum_ColorStatus.Highlight];
+            cu = App.RS[Enum_ColorUsage.MainPage, Enum_ColorStatus.Foreground];
             Foreground = (cu == null) ? null : cu.Brush;
         }
 

@@ -563,7 +563,7 @@ namespace Draverio.View.Programs.FuncBlocks
                 if (c is FrameworkElement)
                 {
                     FrameworkElement fe = (FrameworkElement)c;
-                    App.MW.Add(Enum_UILevel.CommonUI, fe);
+                    App.MW.Add(4, fe);
                 }
             }
         }
@@ -612,7 +612,7 @@ namespace Draverio.View.Programs.FuncBlocks
             FontUnit font = null;
             ColorUnit color = null;
 
-            font = App.FS[Enum_FontUsage.FBEditor, Enum_FontStatus.Normal];
+            font = App.FS[Enum_FontUsage.FuncBlock, Enum_FontStatus.Normal];
             // The base size is multiplied by Scale, so 14 at a scale of 1.5 gives 21.
             CodeTextBox.FontSize = font.FontSize * Scale;
             CodeTextBox.FontFamily = font.Family;
@@ -625,11 +625,11 @@ namespace Draverio.View.Programs.FuncBlocks
             // highlighting below is still set.
             try
             {
-                color = App.RS[Enum_ColorUsage.FBEditorArea, Enum_ColorStatus.Disabled];
+                color = App.RS[Enum_ColorUsage.FuncBlock, Enum_ColorStatus.Background];
                 CodeTextBox.Background = color.Brush;
-                color = App.RS[Enum_ColorUsage.FBEditorArea, Enum_ColorStatus.Selected];
+                color = App.RS[Enum_ColorUsage.FuncBlock, Enum_ColorStatus.Selected];
                 CodeTextBox.SelectionBrush = color.Brush;
-                color = App.RS[Enum_ColorUsage.Specific_FBEditorCaret, Enum_ColorStatus.Activing];
+                color = App.RS[Enum_ColorUsage.FuncBlockCaret, Enum_ColorStatus.Active];
                 CodeTextBox.CaretBrush = color.Brush;
                 aigen_layer.UpdateFlowingBrush();
             }
@@ -878,7 +878,7 @@ namespace Draverio.View.Programs.FuncBlocks
             if (IsCompleteOpened)
             {
                 //原点
-                Point zero = App.MW.GetPos(Draverio.Common.Enum_UILevel.CommonUI, CodeTextBox.TextArea);
+                Point zero = App.MW.GetPos(4, CodeTextBox.TextArea);
                 //矩形
                 Rect rect = CodeTextBox.TextArea.Caret.CalculateCaretRectangle();
                 rect.X += zero.X;
@@ -931,7 +931,7 @@ namespace Draverio.View.Programs.FuncBlocks
                 {
                     Rect rect1 = rects.FirstOrDefault();
                     Rect rect2 = rects.LastOrDefault();
-                    Vector zero = (Vector)App.MW.GetPos(Enum_UILevel.CommonUI, CodeTextBox.TextArea.TextView);
+                    Vector zero = (Vector)App.MW.GetPos(4, CodeTextBox.TextArea.TextView);
                     rect1 = new Rect(rect1.TopLeft + zero, rect1.Size);
                     rect2 = new Rect(rect2.TopLeft + zero, rect2.Size);
                     // The status border sits below the last flowing rectangle, shifted by the text

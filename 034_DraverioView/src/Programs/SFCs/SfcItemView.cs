@@ -114,10 +114,10 @@ namespace Draverio.View.Programs.SFCs
         /// </summary>
         public static void InvalidateWidthAndHeight()
         {
-            double fheight = App.FS[Enum_FontUsage.SfcViewStep, Enum_FontStatus.Normal].FontSize * _g_Scale;
+            double fheight = App.FS[Enum_FontUsage.SfcUnit, Enum_FontStatus.Normal].FontSize * _g_Scale;
             _g_UnitHeight = Math.Max(32, fheight + 4);
             _g_UnitWidth = (_g_UnitHeight * 80) / 32;
-            _g_CommentHeight = App.FS[Enum_FontUsage.SfcViewComment, Enum_FontStatus.Normal].FontSize * _g_Scale + 4;
+            _g_CommentHeight = App.FS[Enum_FontUsage.SfcComment, Enum_FontStatus.Normal].FontSize * _g_Scale + 4;
             App.SV.InvalidateUnitSize();
             App.SV.Update();
         }
@@ -125,11 +125,11 @@ namespace Draverio.View.Programs.SFCs
         public static void ApplyConfig()
         {
             Brush_Background = App.RS[Enum_ColorUsage.SfcView, Enum_ColorStatus.Background]?.Brush;
-            Brush_Line = App.RS[Enum_ColorUsage.SfcView, Enum_ColorStatus.Line]?.Brush;
-            Brush_Single_Select = App.RS[Enum_ColorUsage.SfcView, Enum_ColorStatus.Select]?.Brush;
-            Brush_Value_On = App.RS[Enum_ColorUsage.SfcView, Enum_ColorStatus.Number_On]?.Brush;
-            Brush_Multi = App.RS[Enum_ColorUsage.SfcMultiView, Enum_ColorStatus.Background]?.Brush;
-            Brush_Line_Multi = App.RS[Enum_ColorUsage.SfcMultiView, Enum_ColorStatus.Line]?.Brush;
+            Brush_Line = App.RS[Enum_ColorUsage.SfcView, Enum_ColorStatus.Border]?.Brush;
+            Brush_Single_Select = App.RS[Enum_ColorUsage.SfcView, Enum_ColorStatus.Selected]?.Brush;
+            Brush_Value_On = App.RS[Enum_ColorUsage.SfcView, Enum_ColorStatus.BoolOn]?.Brush;
+            Brush_Multi = App.RS[Enum_ColorUsage.SfcView_MultiSelected, Enum_ColorStatus.Background]?.Brush;
+            Brush_Line_Multi = App.RS[Enum_ColorUsage.SfcView_MultiSelected, Enum_ColorStatus.Border]?.Brush;
             return;
         }
 
@@ -183,7 +183,7 @@ namespace Draverio.View.Programs.SFCs
                 // the indent and is capped at 256 lines, and the row never gets shorter than
                 // UnitHeight. Step rows keep the unit size.
                 case Enum_SfcScanItem.Comment:
-                    fu = App.FS[Enum_FontUsage.SfcViewComment, Enum_FontStatus.Normal];
+                    fu = App.FS[Enum_FontUsage.SfcComment, Enum_FontStatus.Normal];
                     if (item != null && !string.IsNullOrEmpty(item.Comment))
                     {
                         ft = WPFExtends.GetFormattedText(item.Comment, fu.Typeface, fu.FontSize, fu.Foreground);
@@ -316,8 +316,8 @@ namespace Draverio.View.Programs.SFCs
                     case Enum_SfcScanItem.Step:
                         // 폰트 선택. 
                         if ((firmimage & (Enum_SfcViewFrameworkImage.SelectSingle | Enum_SfcViewFrameworkImage.UnSelectSingle)) != 0) 
-                            fu = App.FS[Enum_FontUsage.SfcViewStep, Enum_FontStatus.Select];
-                        else fu = App.FS[Enum_FontUsage.SfcViewStep, Enum_FontStatus.Normal];
+                            fu = App.FS[Enum_FontUsage.SfcUnit, Enum_FontStatus.Selected];
+                        else fu = App.FS[Enum_FontUsage.SfcUnit, Enum_FontStatus.Normal];
 
 
                         // 넘버그리기 
@@ -335,8 +335,8 @@ namespace Draverio.View.Programs.SFCs
                         break;
                     case Enum_SfcScanItem.Comment:
                         if ((firmimage & (Enum_SfcViewFrameworkImage.SelectSingle | Enum_SfcViewFrameworkImage.UnSelectSingle)) != 0)
-                            fu = App.FS[Enum_FontUsage.SfcViewComment, Enum_FontStatus.Select];
-                        else fu = App.FS[Enum_FontUsage.SfcViewComment, Enum_FontStatus.Normal];
+                            fu = App.FS[Enum_FontUsage.SfcComment, Enum_FontStatus.Selected];
+                        else fu = App.FS[Enum_FontUsage.SfcComment, Enum_FontStatus.Normal];
                         
                         if (item != null && !string.IsNullOrEmpty(item.Comment))
                         {

@@ -1080,7 +1080,7 @@ namespace Draverio.View.Programs.STs
             FontUnit fu = null;
             ColorUnit cu = null;
 
-            fu = App.FS[Enum_FontUsage.STCode_Code, Enum_FontStatus.Normal];
+            fu = App.FS[Enum_FontUsage.FuncBlock, Enum_FontStatus.Normal];
 
             CodeTextBox.FontSize = fu.FontSize * scale;
 
@@ -1092,14 +1092,14 @@ namespace Draverio.View.Programs.STs
 
             try
             {
-                cu = App.RS[Enum_ColorUsage.STCode_Back, Enum_ColorStatus.Background];
+                cu = App.RS[Enum_ColorUsage.FuncBlock, Enum_ColorStatus.Background];
                 CodeTextBox.Background = cu.Brush;
                 BD_Monitor.Background = cu.Brush;
 
-                cu = App.RS[Enum_ColorUsage.STCode_Back, Enum_ColorStatus.Selected];
+                cu = App.RS[Enum_ColorUsage.FuncBlock, Enum_ColorStatus.Selected];
                 CodeTextBox.SelectionBrush = cu.Brush;
 
-                cu = App.RS[Enum_ColorUsage.STCode_Caret, Enum_ColorStatus.Normal];
+                cu = App.RS[Enum_ColorUsage.FuncBlockCaret, Enum_ColorStatus.Normal];
                 CodeTextBox.CaretBrush = cu.Brush;
             }
             catch (Exception)

@@ -103,7 +103,7 @@ namespace Draverio.View.Programs.STs {
                     stb.Append(";");
                 }
             }
-            fu = App.FS[Enum_FontUsage.STMonitor, Enum_FontStatus.Enabled];
+            fu = App.FS[Enum_FontUsage.FuncBlock, Enum_FontStatus.Default];
             steditor = this.parent?.steditor;
             // The shared font unit is cloned before scaling, so the editor's Scale only affects
             // this copy.

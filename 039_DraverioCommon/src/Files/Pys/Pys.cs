@@ -302,7 +302,7 @@ namespace Draverio.Common.Files.Pys
             base.WriteFromPythonSTDOUT(text);
         }
     }
-    public class PySTDOUTReader : IStreamReader
+    public class PySTDOUTReader : IStreamReader, IDisposable
     {
         private PySTDOUTStream stream;
         private Encoding encoding = new UTF8Encoding(false);

@@ -41,4 +41,8 @@ public interface
     void StartAI( IFuncBlock fbk );
     void DisplayAIGenerated( string newcontent );
     bool IsAIPausing();
+    /// <summary>
+    /// Stops the AI generating mode when the chats' answer has ended.
+    /// </summary>
+    void AutoStopAI();
 }

@@ -153,6 +153,8 @@ namespace Draverio.Common.Programs.Ladders
 		bool IsAIPausing();
 		void DisplayAIGenerated(ILadNet net, Int32Rect wnd, string comment);
 		void DisplayAIGenerated(ILadNet net, Int32Rect wnd, string comment, Converts.Logics.ILogicDoubleFlower logicflower);
+		/// <summary>Stops the AI generating mode when the chats' answer has ended.</summary>
+		void AutoStopAI();
 	}
 	/// <summary>回路図エディタの閉鎖対象表</summary>
 	public interface ILadViewItem

@@ -52,5 +52,10 @@ namespace Draverio.Common.UI.Fonts
 
         DataView,
         DataHeader,
+
+        /// <summary>
+        /// A question in the AI chats pane (034 LLM_ChatsAsk).
+        /// </summary>
+        LLM_ChatsAsk,
     }
 }

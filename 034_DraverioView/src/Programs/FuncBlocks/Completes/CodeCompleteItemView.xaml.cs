@@ -68,7 +68,7 @@ namespace Draverio.View.Programs.FuncBlocks.Completes
         {
             // Only the header text gets the selected or default font. The description keeps its
             // own.
-            Draverio.Common.App.FS[Enum_FontUsage.EDITOR_LIST, IsSelected ? Enum_FontStatus.Selected : Enum_FontStatus.Default]
+            Draverio.Common.App.FS[Enum_FontUsage.FuncBlockCompletation, IsSelected ? Enum_FontStatus.Selected : Enum_FontStatus.Default]
                 .Apply(this.TL_Header, Enum_ApplyAttribute.All);
             
             // Besides the font, selection also swaps the background brush.
@@ -138,7 +138,7 @@ namespace Draverio.View.Programs.FuncBlocks.Completes
                 // selection changes.
                 if (IsVisible)
                 {
-                    Draverio.Common.App.FS[Enum_FontUsage.EDITOR_LIST, IsSelected ? Enum_FontStatus.Selected : Enum_FontStatus.Default]
+                    Draverio.Common.App.FS[Enum_FontUsage.FuncBlockCompletation, IsSelected ? Enum_FontStatus.Selected : Enum_FontStatus.Default]
                         .Apply(this.TL_Header, Enum_ApplyAttribute.All);
                 }
             }

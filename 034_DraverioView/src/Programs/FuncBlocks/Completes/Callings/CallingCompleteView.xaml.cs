@@ -554,7 +554,7 @@ namespace Draverio.View.Programs.FuncBlocks.Completes.Callings
 
             switch (e.PropertyName)
             {
-                case "AssginedObject":
+                case nameof(core.AssignedObject):
 
                     if (core.AssignedObject != null)
                     {
@@ -586,7 +586,7 @@ namespace Draverio.View.Programs.FuncBlocks.Completes.Callings
 
             switch (e.PropertyName)
             {
-                case "AssginedObject":
+                case nameof(core.AssignedObject):
 
                     if (core.AssignedObject != null)
                     {
