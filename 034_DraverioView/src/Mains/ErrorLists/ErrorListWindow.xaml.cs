@@ -97,10 +97,10 @@ namespace Draverio.View.Mains.ErrorLists {
 		protected void InitializeContextMenu() {
 			System.Windows.Controls.ContextMenu ctx = new System.Windows.Controls.ContextMenu();
 			ctx.Items.Add(new System.Windows.Controls.MenuItem() {
-				Command = App.MC.GetCommand(Enum_MUICommand.LLM_FixErrors)
+				Command = App.MC.GetCommand(Enum_MUICommand.AI_FixError)
 			});
 			ctx.Items.Add(new System.Windows.Controls.MenuItem() {
-				Command = App.MC.GetCommand(Enum_MUICommand.LLM_DeepThinking)
+				Command = App.MC.GetCommand(Enum_MUICommand.AI_FixError_DeepThinking)
 			});
 			ContextMenu = ctx;
 		}
@@ -228,7 +228,7 @@ namespace Draverio.View.Mains.ErrorLists {
 							App.LV?.ActivedItem?.ScrollCenterAndSpot(
 								item.Net ,
 								item.LadVal.ID + 1 , item.LadVal.Parent.StlUnit.ID ,
-								Enum_LadSpotBoardCore.Err ,
+								Enum_LadSpotBoardCore.Error ,
 								title ,
 								item.Message
 							);
@@ -237,7 +237,7 @@ namespace Draverio.View.Mains.ErrorLists {
 							App.LV?.ActivedItem?.ScrollCenterAndSpot(
 								item.Net ,
 								item.LadUnit.X , item.LadUnit.Y ,
-								Enum_LadSpotBoardCore.Err ,
+								Enum_LadSpotBoardCore.Error ,
 								title ,
 								item.Message
 							);
@@ -246,7 +246,7 @@ namespace Draverio.View.Mains.ErrorLists {
 							App.LV?.ActivedItem?.ScrollCenterAndSpot(
 								item.Net ,
 								0 , item.StlUnit.ID ,
-								Enum_LadSpotBoardCore.Err ,
+								Enum_LadSpotBoardCore.Error ,
 								title ,
 								item.Message
 							);
@@ -255,7 +255,7 @@ namespace Draverio.View.Mains.ErrorLists {
 							App.LV?.ActivedItem?.ScrollCenterAndSpot(
 								item.Net ,
 								item.FbdUnit.X , item.FbdUnit.Y ,
-								Enum_LadSpotBoardCore.Err ,
+								Enum_LadSpotBoardCore.Error ,
 								title ,
 								item.Message
 							);
@@ -263,7 +263,7 @@ namespace Draverio.View.Mains.ErrorLists {
 							App.LV?.ActivedItem?.ScrollCenterAndSpot(
 								item.Net ,
 								0 , 0 ,
-								Enum_LadSpotBoardCore.Err ,
+								Enum_LadSpotBoardCore.Error ,
 								title ,
 								item.Message
 							);
@@ -303,9 +303,9 @@ namespace Draverio.View.Mains.ErrorLists {
 			) {
 				MToolBarTree tree = new MToolBarTree();
 				MToolBarTree n = tree.AddG().AddO();
-				n.Command = App.MC.GetCommand(Enum_MUICommand.LLM_FixErrors);
-				n.AddO().Command = App.MC.GetCommand(Enum_MUICommand.LLM_FixErrors);
-				n.AddO().Command = App.MC.GetCommand(Enum_MUICommand.LLM_DeepThinking);
+				n.Command = App.MC.GetCommand(Enum_MUICommand.AI_FixError);
+				n.AddO().Command = App.MC.GetCommand(Enum_MUICommand.AI_FixError);
+				n.AddO().Command = App.MC.GetCommand(Enum_MUICommand.AI_FixError_DeepThinking);
 				UI_ToolBar.Tree = tree;
 			}
 		}

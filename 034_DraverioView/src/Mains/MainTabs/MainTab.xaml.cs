@@ -324,6 +324,84 @@ namespace Draverio.View.Mains.MainTabs
             if (d is MainTab)
                 ((MainTab)d).OnSelectedItemChanged(e);
         }
+        /// <summary>
+        /// Shows the view of the selected object in the content row and collapses the others.
+        /// Each kind gets its view (made on first use) with the object as its content, as
+        /// Floating_CreateView and MainTabFloating.Binding pair them; an extension object goes to
+        /// the first of the extension's panels that accepts it. The start view and the toolbar
+        /// follow the rules of OnIsHomePageChanged. SelectionChanged is raised last, once the view
+        /// is active, so the headers and the main window see the new selection.
+        /// </summary>
+        protected virtual void OnSelectedItemChanged(DependencyPropertyChangedEventArgs e)
+        {
+            object item = e.NewValue;
+            foreach (UIElement _ui in GD_Main.Children)
+                if (_ui != UI_Start && Grid.GetRow(_ui) == 2)
+                    _ui.Visibility = Visibility.Collapsed;
+            FrameworkElement _view = null;
+            if (item is ILad _lad)
+            {
+                if (_lad.Pou != null) { UI_Pou_MakeSureNotNull(); ui_pou.Core = _lad.Pou; _view = ui_pou; }
+                else if (App.MC.GXW3Pro != null)
+                {
+                    UI_GXW3Lad_MakeSureNotNull();
+                    ui_gxw3lad.Core = (GXW3LadCore)App.MC.GXW3Pro.Lads?.FirstOrDefault(_gxwlad => _gxwlad.Lad == _lad);
+                    _view = ui_gxw3lad;
+                }
+                else { UI_Lad_MakeSureNotNull(); ui_lad.Lad = _lad; _view = ui_lad; }
+            }
+            else if (item is IFuncBlock _fbk) { UI_Fbk_MakeSureNotNull(); ui_fbk.Fbk = _fbk; _view = ui_fbk; }
+            else if (item is ISt _st) { UI_St_MakeSureNotNull(); ui_st.Core = _st; _view = ui_st; }
+            else if (item is ISTB _stb) { UI_STB_MakeSureNotNull(); ui_stb.Core = _stb; _view = ui_stb; }
+            else if (item is IModbusSystem _mbs) { UI_Mbs_MakeSureNotNull(); ui_mbs.Core = _mbs; _view = ui_mbs; }
+            else if (item is ISDOModbusSystem _sdo) { UI_Mbs_SDO_MakeSureNotNull(); ui_mbs_sdo.Core = _sdo; _view = ui_mbs_sdo; }
+            else if (item is IHelpPage _page)
+            {
+                UI_Help_MakeSureNotNull();
+                ui_help.Provider = MarkDownProvider;
+                ui_help.Url = _page.Current.Filename;
+                _view = ui_help;
+            }
+            else if (item is IValPathSystem _path) { UI_Path_MakeSureNotNull(); ui_path.Core = _path; _view = ui_path; }
+            else if (item is IPrinterPreviewTabItem) { UI_Preview_MakeSureNotNull(); _view = ui_preview; }
+            else if (item is ICsLibraryManager _cslib) { UI_CsLib_MakeSureNotNull(); ui_cslib.LibraryManager = _cslib; _view = ui_cslib; }
+            else if (item is ICAD) { UI_CAD_MakeSureNotNull(); _view = ui_cad; }
+            else if (item is IGFile _gfile) { UI_GCode_MakeSureNotNull(); ui_gcode.Core = _gfile.Core; _view = ui_gcode; }
+            else if (item is IUDVScreen _screen) { UI_UDV_MakeSureNotNull(); ui_udv.Core = _screen; _view = ui_udv; }
+            else if (item is IUDVExecutionCore _exec) { UI_UDVExec_MakeSureNotNull(); ui_udvexec.Core = _exec; _view = ui_udvexec; }
+            else if (item is ILadderAxis _axis) { UI_PlcAxis_MakeSureNotNull(); ui_plcaxis.Core = _axis; _view = ui_plcaxis; }
+            else if (item is ICNCConfig _cnc) { UI_CNC_MakeSureNotNull(); ui_cnc.Core = _cnc; _view = ui_cnc; }
+            else if (item is IMCSystemConfigHandle _sys) { UI_MC_SystemConfig_MakeSureNotNull(); ui_mc_systemconfig.Core = _sys.Project; _view = ui_mc_systemconfig; }
+            else if (item is IHardwareConfig _hwc) { UI_MC_HardwareConfig_MakeSureNotNull(); ui_mc_hardwareconfig.Core = _hwc; _view = ui_mc_hardwareconfig; }
+            else if (item is IEtherCatSlave _slave)
+            {
+                if (ui_ethercar_slave == null)
+                {
+                    ui_ethercar_slave = new EtherCatSlaveView();
+                    ui_ethercar_slave.SetValue(Grid.RowProperty, 2);
+                    GD_Main.Children.Add(ui_ethercar_slave);
+                }
+                ui_ethercar_slave.Core = _slave;
+                _view = ui_ethercar_slave;
+            }
+            else if (item is Draverio.LLM.Gens.LLM_ChatsCore _chats) { UI_Chats_MakeSureNotNull(); ui_chats.Core = _chats; _view = ui_chats; }
+            else if (item is ExtensionObjectHandle _handle)
+            {
+                foreach (UIElement _ui in GD_Main.Children)
+                    if (_ui is IExtensionPanel _panel && _panel.AssertObject(_handle.Object))
+                    {
+                        _panel.SetObject(_handle.Object);
+                        _view = _ui as FrameworkElement;
+                        break;
+                    }
+            }
+            if (_view != null)
+                _view.Visibility = Visibility.Visible;
+            UI_Start.Visibility = IsHomePage && SelectedItem == null ? Visibility.Visible : Visibility.Collapsed;
+            UI_ToolBar.Visibility = IsFullScreenMode == false && (IsHomePage == false || SelectedItem != null) ? Visibility.Visible : Visibility.Collapsed;
+            Activite();
+            SelectionChanged?.Invoke(this, e);
+        }
         #endregion
         #region IHelpView
         /// <summary>
@@ -840,7 +918,7 @@ namespace Draverio.View.Mains.MainTabs
                 ui_cad = new CADEditor();
                 ui_cad.Visibility = Visibility.Collapsed;
                 // The CAD editor is tied to the main window's CAD at the moment it is created.
-                ui_cad.Core = App.MW.CAD;
+                ui_cad.Core = App.MW.CAD as Draverio.Core.CAD.CAD;
                 ui_cad.SetValue(Grid.RowProperty, 2);
                 App.CADEditor.Add(ui_cad);
                 GD_Main.Children.Add(ui_cad);
@@ -981,32 +1059,32 @@ namespace Draverio.View.Mains.MainTabs
                 var _tree = new MToolBarTree();
                 // 开始。
                 var _start = _tree.AddG();
-                _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.历史_返回前一个对象);
-                _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.历史_到下一个对象);
+                _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.ProgramPrevious);
+                _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.ProgramNext);
                 _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.历史_返回上一个对象);
                 _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.历史_到首个对象);
                 // 添加删除。
                 var _edit = _tree.AddG();
                 var _insert = _edit.AddO();
-                _insert.Command = App.MC.GetCommand(Enum_MUICommand.编辑_插入);
+                _insert.Command = App.MC.GetCommand(Enum_MUICommand.GI_Insert);
                 _insert.IsShowName = true;
                 _insert.Name = App.LS["Command.Edit.Insert"];
-                _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.编辑_插入);
-                _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.设备_插入常开类接点);
-                _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.设备_插入常闭类接点);
-                _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.设备_插入线圈类元件);
-                _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.设备_插入功能类组件);
-                _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.编辑_插入注释);
+                _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.GI_Insert);
+                _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.InsertLD);
+                _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.InsertLDI);
+                _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.InsertOUT);
+                _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.CMD_LAD_CREATEUNIT_BOX);
+                _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.CMD_LAD_CREATE_NETREMARK);
                 _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.编辑_插入自动脚本);
                 var _remove = _edit.AddO();
-                _remove.Command = App.MC.GetCommand(Enum_MUICommand.编辑_删除);
+                _remove.Command = App.MC.GetCommand(Enum_MUICommand.GI_Remove);
                 _remove.IsShowName = true;
                 _remove.Name = App.LS["Command.Edit.Remove"];
-                _remove.AddO().Command = App.MC.GetCommand(Enum_MUICommand.编辑_删除);
+                _remove.AddO().Command = App.MC.GetCommand(Enum_MUICommand.GI_Remove);
                 _remove.AddO().Command = App.MC.GetCommand(Enum_MUICommand.编辑_切断左路);
                 _remove.AddO().Command = App.MC.GetCommand(Enum_MUICommand.编辑_切断上边);
-                _remove.AddO().Command = App.MC.GetCommand(Enum_MUICommand.帮助_在线帮助关于);
-                _remove.AddO().Command = App.MC.GetCommand(Enum_MUICommand.编辑_查找设备);
+                _remove.AddO().Command = App.MC.GetCommand(Enum_MUICommand.About);
+                _remove.AddO().Command = App.MC.GetCommand(Enum_MUICommand.Find);
                 // 回退前进。
                 var _history = _tree.AddG();
                 _history.AddO().Command = ApplicationCommands.Undo;
@@ -1016,17 +1094,17 @@ namespace Draverio.View.Mains.MainTabs
                 _history.AddO().Command = ApplicationCommands.Paste;
                 // 打开保存和打印。
                 var _oc = _tree.AddG();
-                _oc.AddO().Command = App.MC.GetCommand(Enum_MUICommand.文件_打开);
-                _oc.AddO().Command = App.MC.GetCommand(Enum_MUICommand.文件_保存);
+                _oc.AddO().Command = App.MC.GetCommand(Enum_MUICommand.Open);
+                _oc.AddO().Command = App.MC.GetCommand(Enum_MUICommand.Save);
                 _oc.AddO().Command = App.MC.GetCommand(Enum_MUICommand.文件_保存到所有);
-                _oc.AddO().Command = App.MC.GetCommand(Enum_MUICommand.文件_页面设置);
-                _oc.AddO().Command = App.MC.GetCommand(Enum_MUICommand.文件_打印预览);
-                _oc.AddO().Command = App.MC.GetCommand(Enum_MUICommand.文件_另存为项目);
-                _oc.AddO().Command = App.MC.GetCommand(Enum_MUICommand.文件_打开添加项目);
+                _oc.AddO().Command = App.MC.GetCommand(Enum_MUICommand.PageSetting);
+                _oc.AddO().Command = App.MC.GetCommand(Enum_MUICommand.PrintPreview);
+                _oc.AddO().Command = App.MC.GetCommand(Enum_MUICommand.SaveAs);
+                _oc.AddO().Command = App.MC.GetCommand(Enum_MUICommand.ImportProject);
                 _oc.AddO().Command = App.MC.GetCommand(Enum_MUICommand.文件_使用AI打开项目);
-                _oc.AddO().Command = App.MC.GetCommand(Enum_MUICommand.梯形程序_下载);
-                _oc.AddO().Command = App.MC.GetCommand(Enum_MUICommand.梯形程序_仿真);
-                _oc.AddO().Command = App.MC.GetCommand(Enum_MUICommand.梯形程序_监视);
+                _oc.AddO().Command = App.MC.GetCommand(Enum_MUICommand.Download);
+                _oc.AddO().Command = App.MC.GetCommand(Enum_MUICommand.SimulateStart);
+                _oc.AddO().Command = App.MC.GetCommand(Enum_MUICommand.Monitor);
                 tbt_lad = _tree;
             }
             UI_ToolBar.Tree = tbt_lad;
@@ -1043,8 +1121,8 @@ namespace Draverio.View.Mains.MainTabs
                 var _tree = new MToolBarTree();
                 // 开始。
                 var _start = _tree.AddG();
-                _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.历史_返回前一个对象);
-                _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.历史_到下一个对象);
+                _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.ProgramPrevious);
+                _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.ProgramNext);
                 _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.历史_返回上一个对象);
                 _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.历史_到首个对象);
                 tbt_stl = _tree;
@@ -1063,33 +1141,33 @@ namespace Draverio.View.Mains.MainTabs
                 var _tree = new MToolBarTree();
                 // 开始。
                 var _start = _tree.AddG();
-                _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.历史_返回前一个对象);
-                _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.历史_到下一个对象);
+                _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.ProgramPrevious);
+                _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.ProgramNext);
                 _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.历史_返回上一个对象);
                 _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.历史_到首个对象);
                 // 添加删除。
                 var _edit = _tree.AddG();
                 var _insert = _edit.AddO();
-                _insert.Command = App.MC.GetCommand(Enum_MUICommand.编辑_插入);
+                _insert.Command = App.MC.GetCommand(Enum_MUICommand.GI_Insert);
                 _insert.IsShowName = true;
                 _insert.Name = App.LS["Command.Edit.Insert"];
-                _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.编辑_插入);
-                _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.设备_插入常开类接点);
-                _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.设备_插入常闭类接点);
-                _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.设备_插入线圈类元件);
-                _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.设备_插入功能类组件);
-                _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.编辑_插入注释);
+                _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.GI_Insert);
+                _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.InsertLD);
+                _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.InsertLDI);
+                _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.InsertOUT);
+                _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.CMD_LAD_CREATEUNIT_BOX);
+                _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.CMD_LAD_CREATE_NETREMARK);
                 _insert.AddO().Command = App.MC.GetCommand(Enum_MUICommand.编辑_插入自动脚本);
 
                 var _remove = _edit.AddO();
-                _remove.Command = App.MC.GetCommand(Enum_MUICommand.编辑_删除);
+                _remove.Command = App.MC.GetCommand(Enum_MUICommand.GI_Remove);
                 _remove.IsShowName = true;
                 _remove.Name = App.LS["Command.Edit.Remove"];
-                _remove.AddO().Command = App.MC.GetCommand(Enum_MUICommand.编辑_删除);
+                _remove.AddO().Command = App.MC.GetCommand(Enum_MUICommand.GI_Remove);
                 _remove.AddO().Command = App.MC.GetCommand(Enum_MUICommand.编辑_切断左路);
                 _remove.AddO().Command = App.MC.GetCommand(Enum_MUICommand.编辑_切断上边);
-                _remove.AddO().Command = App.MC.GetCommand(Enum_MUICommand.帮助_在线帮助关于);
-                _remove.AddO().Command = App.MC.GetCommand(Enum_MUICommand.编辑_查找设备);
+                _remove.AddO().Command = App.MC.GetCommand(Enum_MUICommand.About);
+                _remove.AddO().Command = App.MC.GetCommand(Enum_MUICommand.Find);
                 // 回退前进。
                 var _history = _tree.AddG();
                 _history.AddO().Command = ApplicationCommands.Undo;
@@ -1121,8 +1199,8 @@ namespace Draverio.View.Mains.MainTabs
                 var _tree = new MToolBarTree();
                 // 开始。
                 var _start = _tree.AddG();
-                _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.历史_返回前一个对象);
-                _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.历史_到下一个对象);
+                _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.ProgramPrevious);
+                _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.ProgramNext);
                 _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.历史_返回上一个对象);
                 _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.历史_到首个对象);
                 tbt_funcblock = _tree;
@@ -1141,17 +1219,17 @@ namespace Draverio.View.Mains.MainTabs
                 var _tree = new MToolBarTree();
                 // 开始。
                 var _start = _tree.AddG();
-                _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.历史_返回前一个对象);
-                _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.历史_到下一个对象);
+                _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.ProgramPrevious);
+                _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.ProgramNext);
                 _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.历史_返回上一个对象);
                 // 添加删除。
                 var _edit = _tree.AddG();
-                _edit.AddO().Command = App.MC.GetCommand(Enum_MUICommand.Modbus_插入设备);
-                _edit.AddO().Command = App.MC.GetCommand(Enum_MUICommand.删除);
-                _edit.AddO().Command = App.MC.GetCommand(Enum_MUICommand.Modbus_插入起始点);
-                _edit.AddO().Command = App.MC.GetCommand(Enum_MUICommand.Modbus_插入结束点);
-                _edit.AddO().Command = App.MC.GetCommand(Enum_MUICommand.Modbus_上移一个设备);
-                _edit.AddO().Command = App.MC.GetCommand(Enum_MUICommand.Modbus_下移一个设备);
+                _edit.AddO().Command = App.MC.GetCommand(Enum_MUICommand.ModbusItemCreate);
+                _edit.AddO().Command = App.MC.GetCommand(Enum_MUICommand.ModbusItemRemove);
+                _edit.AddO().Command = App.MC.GetCommand(Enum_MUICommand.ModbusItemFirst);
+                _edit.AddO().Command = App.MC.GetCommand(Enum_MUICommand.ModbusItemLast);
+                _edit.AddO().Command = App.MC.GetCommand(Enum_MUICommand.ModbusItemUp);
+                _edit.AddO().Command = App.MC.GetCommand(Enum_MUICommand.ModbusItemDown);
                 _edit.AddO().Command = App.MC.GetCommand(Enum_MUICommand.Modbus_切换地址类型);
                 _edit.AddO().Command = App.MC.GetCommand(Enum_MUICommand.Modbus_切换数据格式);
                 tbt_modbus = _tree;
@@ -1168,10 +1246,10 @@ namespace Draverio.View.Mains.MainTabs
             var _tree = new MToolBarTree();
             // 开始。
             var _start = _tree.AddG();
-            _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.帮助_下一步);
-            _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.帮助_上一步);
-            _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.帮助_返回主页);
-            _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.帮助_查找关键字);
+            _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.HelpWeb_Next);
+            _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.HelpWeb_Back);
+            _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.HelpWeb_Home);
+            _start.AddO().Command = App.MC.GetCommand(Enum_MUICommand.Find);
             UI_ToolBar.Tree = _tree;
             UI_ToolBar.Visibility = Visibility.Visible;
             BD_Top.Visibility = Visibility.Visible;
@@ -1184,7 +1262,7 @@ namespace Draverio.View.Mains.MainTabs
             var _tree = new MToolBarTree();
             // 开始。
             var _print = _tree.AddG();
-            _print.AddO().Command = App.MC.GetCommand(Enum_MUICommand.文件_打印);
+            _print.AddO().Command = App.MC.GetCommand(Enum_MUICommand.Print);
             _print.AddO().Command = App.MC.GetCommand(Enum_MUICommand.文件_打印预览窗口关闭);
             UI_ToolBar.Tree = _tree;
             UI_ToolBar.Visibility = Visibility.Visible;
@@ -1200,25 +1278,25 @@ namespace Draverio.View.Mains.MainTabs
             var _save = _tree.AddG();
             var _save_now = _save.AddO();
             _save_now.IsShowName = true;
-            _save_now.Command = App.MC.GetCommand(Enum_MUICommand.打开选择内部栏_保存);
+            _save_now.Command = App.MC.GetCommand(Enum_MUICommand.Save);
             var _save_as = _save.AddO();
             _save_as.IsShowName = true;
-            _save_as.Command = App.MC.GetCommand(Enum_MUICommand.打开选择内部栏_另存为);
+            _save_as.Command = App.MC.GetCommand(Enum_MUICommand.SaveAs);
             var _add = _tree.AddG();
             var _add_exist = _add.AddO();
             _add_exist.IsShowName = true;
-            _add_exist.Command = App.MC.GetCommand(Enum_MUICommand.库管理器_添加库);
+            _add_exist.Command = App.MC.GetCommand(Enum_MUICommand.CodeSysV3_AddLibrary);
             var _add_calc = _add.AddO();
             _add_calc.IsShowName = true;
-            _add_calc.Command = App.MC.GetCommand(Enum_MUICommand.库管理器_编译库);
+            _add_calc.Command = App.MC.GetCommand(Enum_MUICommand.PackLibrary);
             // 更新占位符。
             var _sp = _tree.AddG().AddO();
             _sp.IsShowName = true;
-            _sp.Command = App.MC.GetCommand(Enum_MUICommand.库管理器_更新占位符);
+            _sp.Command = App.MC.GetCommand(Enum_MUICommand.CodeSysV3_PlaceFolder);
             // 编译。
             var _compile = _tree.AddG().AddO();
             _compile.IsShowName = true;
-            _compile.Command = App.MC.GetCommand(Enum_MUICommand.梯形图_工程编译);
+            _compile.Command = App.MC.GetCommand(Enum_MUICommand.Compile);
             UI_ToolBar.Tree = _tree;
             UI_ToolBar.Visibility = Visibility.Visible;
             BD_Top.Visibility = Visibility.Visible;
@@ -1327,7 +1405,7 @@ namespace Draverio.View.Mains.MainTabs
         }
         /// <summary>
         /// Builds the extension tool tree recursively. A tool of any kind other than Group or
-        /// Operation is skipped together with all its children. Names are taken in the current
+        /// Button is skipped together with all its children. Names are taken in the current
         /// resource culture.
         /// </summary>
         protected void ToolBar_Extension_Build(MToolBarTree tree_parent, IExtensionTool tool)
@@ -1338,7 +1416,7 @@ namespace Draverio.View.Mains.MainTabs
                 case Enum_ExtensionTool.Group:
                     _build = tree_parent.AddG();
                     break;
-                case Enum_ExtensionTool.Operation:
+                case Enum_ExtensionTool.Button:
                     _build = tree_parent.AddO();
                     _build.Command = tool.Command;
                     _build.IsShowName = tool.IsShowName;
