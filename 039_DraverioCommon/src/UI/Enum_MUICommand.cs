@@ -2193,5 +2193,10 @@ namespace Draverio.Common.UI
         CheckProgram, CheckDoubleCoil, CheckParameter, ShowStatement, SelectStatusUp, SelectStatusDown,
         SelectStatusLeft, SelectStatusRight, ShowNote, ShowDeviceComment, ShowLabelComment, ShowAlias,
         ForceOn, ForceOff, ForceToggle,
+        // 034 part 2's windows and editors: the entries no member above means (the ladder argument
+        // list, the function's doxygen comment, the project compare window's toolbars)
+        AddArguments, DelArguments, ModifyFuncDoxygen,
+        CP_Show_Difference, CP_Show_Difference_Extra, CP_Show_Difference_LadArea, CP_Show_Difference_Error,
+        CP_Compare_Program, CP_Compare_Program_Can_Edit, CP_Compare_Program_Can_Not_Edit,
     }
 }

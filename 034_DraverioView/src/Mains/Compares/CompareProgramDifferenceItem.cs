@@ -190,11 +190,11 @@ namespace Draverio.View.Mains.Compares
                 System.Nullable<Draverio.Common.Programs.Ladders.Enum_ILadUnitType> type0 = unit0.Type?.E;
                 switch (type0)
                 {
-                    case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.I:
-                    case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.O:
+                    case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.LD:
+                    case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.LDIM:
                         {
                             System.Nullable<Draverio.Common.Programs.Ladders.Enum_ILadUnitType> type1 = unit1.Type?.E;
-                            if ((type1 != Draverio.Common.Programs.Ladders.Enum_ILadUnitType.I && type1 != Draverio.Common.Programs.Ladders.Enum_ILadUnitType.O))
+                            if ((type1 != Draverio.Common.Programs.Ladders.Enum_ILadUnitType.LD && type1 != Draverio.Common.Programs.Ladders.Enum_ILadUnitType.LDIM))
                                 break;
                             var v0 = unit0[0];
                             var v1 = unit1[0];
@@ -207,11 +207,11 @@ namespace Draverio.View.Mains.Compares
                             isSteepEqual = true;
                             break;
                         }
-                    case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.INone:
-                    case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.ONone:
+                    case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.LDI:
+                    case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.LDIIM:
                         {
                             var type1 = unit1.Type?.E;
-                            if ((type1 != Draverio.Common.Programs.Ladders.Enum_ILadUnitType.INone && type1 != Draverio.Common.Programs.Ladders.Enum_ILadUnitType.ONone))
+                            if ((type1 != Draverio.Common.Programs.Ladders.Enum_ILadUnitType.LDI && type1 != Draverio.Common.Programs.Ladders.Enum_ILadUnitType.LDIIM))
                                 break;
                             var v0 = unit0[0];
                             var v1 = unit1[0];
@@ -229,20 +229,21 @@ namespace Draverio.View.Mains.Compares
             }
             if (isSteepEqual)
                 return true;
-            // Rising and falling edge forms are interchangeable within each family. Up/Down
-            // compare the first operand only. Up0/Down0 and UpNone/DownNone also need the second
-            // operands to match, though only the first operands are tested for immediates.
+            // A coil and its immediate form are interchangeable on a register that can't be
+            // refreshed immediately. OUT/OUTIM compare the first operand only. SET/SETIM and
+            // RST/RSTIM also need the second operands to match, though only the first operands
+            // are tested for immediates.
             bool isupanddown0EdgeEqual = false;
             while (true)
             {
                 System.Nullable<Draverio.Common.Programs.Ladders.Enum_ILadUnitType> type0 = unit0.Type?.E;
                 switch (type0)
                 {
-                    case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.VCEdgeUp:
-                    case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.VCEdgeDown:
+                    case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.OUT:
+                    case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.OUTIM:
                         {
                             System.Nullable<Draverio.Common.Programs.Ladders.Enum_ILadUnitType> type1 = unit1.Type?.E;
-                            if ((type1 != Draverio.Common.Programs.Ladders.Enum_ILadUnitType.VCEdgeUp && type1 != Draverio.Common.Programs.Ladders.Enum_ILadUnitType.VCEdgeDown))
+                            if ((type1 != Draverio.Common.Programs.Ladders.Enum_ILadUnitType.OUT && type1 != Draverio.Common.Programs.Ladders.Enum_ILadUnitType.OUTIM))
                                 break;
                             var v0 = unit0[0];
                             var v1 = unit1[0];
@@ -255,11 +256,11 @@ namespace Draverio.View.Mains.Compares
                             isupanddown0EdgeEqual = true;
                             break;
                         }
-                    case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.VCEdgeUp0:
-                    case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.VCEdgeDown0:
+                    case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.SET:
+                    case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.SETIM:
                         {
                             var type1 = unit1.Type?.E;
-                            if ((type1 != Draverio.Common.Programs.Ladders.Enum_ILadUnitType.VCEdgeUp0 && type1 != Draverio.Common.Programs.Ladders.Enum_ILadUnitType.VCEdgeDown0))
+                            if ((type1 != Draverio.Common.Programs.Ladders.Enum_ILadUnitType.SET && type1 != Draverio.Common.Programs.Ladders.Enum_ILadUnitType.SETIM))
                                 break;
                             var v0 = unit0[0];
                             var v2 = unit0[1];
@@ -276,11 +277,11 @@ namespace Draverio.View.Mains.Compares
                             isupanddown0EdgeEqual = true;
                             break;
                         }
-                    case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.VCEdgeUpNone:
-                    case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.VCEdgeDownNone:
+                    case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.RST:
+                    case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.RSTIM:
                         {
                             var type1 = unit1.Type?.E;
-                            if ((type1 != Draverio.Common.Programs.Ladders.Enum_ILadUnitType.VCEdgeUpNone && type1 != Draverio.Common.Programs.Ladders.Enum_ILadUnitType.VCEdgeDownNone))
+                            if ((type1 != Draverio.Common.Programs.Ladders.Enum_ILadUnitType.RST && type1 != Draverio.Common.Programs.Ladders.Enum_ILadUnitType.RSTIM))
                                 break;
                             var v0 = unit0[0];
                             var v2 = unit0[1];
@@ -356,12 +357,13 @@ namespace Draverio.View.Mains.Compares
             return true;
         }
         /// <summary>
-        /// A null value or a value without a store counts as not immediate.
+        /// Only X and Y (the device's inputs and outputs) can be refreshed immediately. A null value
+        /// or a value without a store counts as not immediate.
         /// </summary>
         public bool CanImme(Draverio.Common.Programs.Ladders.ILadVal v)
         {
             var bas = v?.Store?.Bas?.E;
-            if (bas == Draverio.Common.Programs.Values.Enum_IValBaseType.Imme0 || bas == Draverio.Common.Programs.Values.Enum_IValBaseType.Imme1)
+            if (bas == Draverio.Common.Programs.Values.Enum_IValBaseType.X || bas == Draverio.Common.Programs.Values.Enum_IValBaseType.Y)
                 return true;
             return false;
         }
@@ -415,7 +417,7 @@ namespace Draverio.View.Mains.Compares
             var type = unit?.Type?.E;
             switch (type)
             {
-                case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.DINC:
+                case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.INCD:
                     {
                         var v0 = unit[0];
                         var v1 = unit[1];
@@ -427,7 +429,7 @@ namespace Draverio.View.Mains.Compares
                             return null;
                         return v0;
                     }
-                case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.DDEC:
+                case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.DECD:
                     {
                         var v0 = unit[0];
                         var v1 = unit[1];
@@ -492,7 +494,7 @@ namespace Draverio.View.Mains.Compares
             var type = unit?.Type?.E;
             switch (type)
             {
-                case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.DINC:
+                case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.INCD:
                     {
                         var v0 = unit[0];
                         var v1 = unit[1];
@@ -504,7 +506,7 @@ namespace Draverio.View.Mains.Compares
                             return null;
                         return v0;
                     }
-                case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.DDEC:
+                case Draverio.Common.Programs.Ladders.Enum_ILadUnitType.DECD:
                     {
                         var v0 = unit[0];
                         var v1 = unit[1];

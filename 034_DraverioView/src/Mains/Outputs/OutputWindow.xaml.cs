@@ -211,7 +211,7 @@ namespace Draverio.View.Mains.Outputs
        // The stack is asked to navigate to row Count, past the newest line, after every append.
        UI_VirStack.Navigate = new MVirStackNavigate()
        {
-         E = Enum_MVirStackNavigate.Set,
+         E = Enum_MVirStackNavigate.VerticalAlignmentDown,
          Y = items.Count(),
          X = 0
        };

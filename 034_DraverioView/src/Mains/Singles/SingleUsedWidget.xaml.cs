@@ -142,7 +142,7 @@ namespace Draverio.View.Mains.Singles
 		{
 			InitializeComponent();
 			// App.MC must already be available when the widget is constructed.
-			InstallCommand(BN_Download, App.MC.GetCommand(Enum_MUICommand.ServerDownload));
+			InstallCommand(BN_Download, App.MC.GetCommand(Enum_MUICommand.Download));
 			InstallCommand(BN_Close, App.MC.GetCommand(Enum_MUICommand.Close));
 		}
 
@@ -167,7 +167,7 @@ namespace Draverio.View.Mains.Singles
 				{
 					case 0:
 						TextBlock tb = new TextBlock();
-						DockPanel.SetDock(tb, Dock.Bottom);
+						DockPanel.SetDock(tb, System.Windows.Controls.Dock.Bottom);
 						tb.HorizontalAlignment = HorizontalAlignment.Center;
 						tb.VerticalAlignment = VerticalAlignment.Center;
 						tb.FontSize = 14;

@@ -155,7 +155,7 @@ namespace Draverio.View.Programs.FBDs
         {
             // Propagation runs only while the owning program is in Debugging status. Otherwise
             // cells are stored but never pushed on.
-            if (net?.Parent?.Parent?.Status != Enum_LadStatus.Debugging) return;
+            if (net?.Parent?.Parent?.Status != Enum_LadStatus.Monitor) return;
             FbdNetCellBoolFlow cell = this[x, y];
             IFbdUnit unit = net.GetU(x, y);
             IFbdUnit uptop = net.GetV(x, y);
@@ -171,21 +171,21 @@ namespace Draverio.View.Programs.FBDs
                     {
                         // NegP is tested first, so with both flags set the output is forced false.
                         // RisingFalling alone inverts.
-                        if ((unit[0].Conv & Enum_IFbdValConvType.NegP) != 0)
+                        if ((unit[0].Conv & (Enum_FbdValConv.RisingEdge | Enum_FbdValConv.FallingEdge)) != 0)
                             chkleft = false;
-                        else if ((unit[0].Conv & Enum_IFbdValConvType.RisingFalling) != 0)
+                        else if ((unit[0].Conv & Enum_FbdValConv.Not) != 0)
                             chkleft = !chkleft;
                         WhileBoolLeft(x + 1, y, chkleft);
                     }
                     break;
-                case Enum_IFbdUnitType.StepReturn:
+                case Enum_IFbdUnitType.Output:
                     // Step return passes on only when ENO is shown, and only from the row of
                     // unit[0].
                     if (unit.IsShowENO && unit.Count >= 1 && x == unit.X + unit.Width - 1 && y == unit.Y + unit[0].Y)
                     {
-                        if ((unit[0].Conv & Enum_IFbdValConvType.NegP) != 0)
+                        if ((unit[0].Conv & (Enum_FbdValConv.RisingEdge | Enum_FbdValConv.FallingEdge)) != 0)
                             chkleft = false;
-                        else if ((unit[0].Conv & Enum_IFbdValConvType.RisingFalling) != 0)
+                        else if ((unit[0].Conv & Enum_FbdValConv.Not) != 0)
                             chkleft = !chkleft;
                         WhileBoolLeft(x + 1, y, chkleft);
                     }
@@ -225,7 +225,7 @@ namespace Draverio.View.Programs.FBDs
         /// <param name="en">入力</param>
         protected void WhileBoolLeft(int x, int y, bool en)
         {
-            if (net?.Parent?.Parent?.Status != Enum_LadStatus.Debugging) return;
+            if (net?.Parent?.Parent?.Status != Enum_LadStatus.Monitor) return;
             IFbdUnit unit = net.GetU(x, y);
             // value receives the block output. chk gets one bit per input row, relative to unit.Y,
             // so the write-back below knows which left-side cells are inputs. Not copies en, and
@@ -234,7 +234,7 @@ namespace Draverio.View.Programs.FBDs
             uint chk = 0U;
             switch (unit?.Type?.E)
             {
-                case Enum_IFbdUnitType.Not:
+                case Enum_IFbdUnitType.TONOT:
                     value = en;
                     break;
                 case Enum_IFbdUnitType.And:
@@ -251,9 +251,9 @@ namespace Draverio.View.Programs.FBDs
                         // value is what gets stored as TrueLeft below.
                         if(x == unit.X && y == unit.Y + val.Y)
                         {
-                            if ((val.Conv & Enum_IFbdValConvType.NegP) != 0)
+                            if ((val.Conv & (Enum_FbdValConv.RisingEdge | Enum_FbdValConv.FallingEdge)) != 0)
                                 en = false;
-                            else if ((val.Conv & Enum_IFbdValConvType.RisingFalling) != 0)
+                            else if ((val.Conv & Enum_FbdValConv.Not) != 0)
                                 en = !en;
                             o = en;
                         }
@@ -270,9 +270,9 @@ namespace Draverio.View.Programs.FBDs
                         bool o = dat.TrueLeft;
                         if (x == unit.X && y == unit.Y + val.Y)
                         {
-                            if ((val.Conv & Enum_IFbdValConvType.NegP) != 0)
+                            if ((val.Conv & (Enum_FbdValConv.RisingEdge | Enum_FbdValConv.FallingEdge)) != 0)
                                 en = false;
-                            else if ((val.Conv & Enum_IFbdValConvType.RisingFalling) != 0)
+                            else if ((val.Conv & Enum_FbdValConv.Not) != 0)
                                 en = !en;
                             o = en;
                         }
@@ -280,13 +280,13 @@ namespace Draverio.View.Programs.FBDs
                         chk |= 1U << val.Y;
                     }
                     break;
-                case Enum_IFbdUnitType.StepReturn:
+                case Enum_IFbdUnitType.Output:
                     // Only the EN row of a shown EN is accepted. Any other row returns without
                     // touching a cell.
                     if (!unit.IsShowEN || y != unit.Y + unit[1].Y) return;
-                    if ((unit[1].Conv & Enum_IFbdValConvType.NegP) != 0)
+                    if ((unit[1].Conv & (Enum_FbdValConv.RisingEdge | Enum_FbdValConv.FallingEdge)) != 0)
                         en = false;
-                    else if ((unit[1].Conv & Enum_IFbdValConvType.RisingFalling) != 0)
+                    else if ((unit[1].Conv & Enum_FbdValConv.Not) != 0)
                         en = !en;
                     value = en;
                     chk |= (1U << (y - unit.Y));
@@ -294,11 +294,11 @@ namespace Draverio.View.Programs.FBDs
                     // converted input.
                     switch (unit.Type.ELad)
                     {
-                        case Enum_ILadUnitType.Coil_HighSet:
-                        case Enum_ILadUnitType.Coil_LowReset:
+                        case Enum_ILadUnitType.SET:
+                        case Enum_ILadUnitType.RST:
                             value = false;
                             break;
-                        case Enum_ILadUnitType.Coil_SetBit:
+                        case Enum_ILadUnitType.OUTPUT_INV:
                             value = !value;
                             break;
                     }
@@ -308,7 +308,7 @@ namespace Draverio.View.Programs.FBDs
             {
                 case Enum_IFbdUnitType.And:
                 case Enum_IFbdUnitType.Or:
-                case Enum_IFbdUnitType.StepReturn:
+                case Enum_IFbdUnitType.Output:
                     // Every cell of the block takes the output as TrueRight. TrueLeft becomes en
                     // on the driven cell and value on cells right of it. Cells in its column or
                     // left of it also get value unless they are input rows, which keep their own
@@ -352,7 +352,7 @@ namespace Draverio.View.Programs.FBDs
                 {
                     case Enum_IFbdUnitType.And:
                     case Enum_IFbdUnitType.Or:
-                    case Enum_IFbdUnitType.StepReturn:
+                    case Enum_IFbdUnitType.Output:
                         for (int i = 1; i < unit.Count; i++)
                         {
                             NoticeChange(unit.X + unit[i].X, unit.Y + unit[i].Y);
@@ -370,7 +370,7 @@ namespace Draverio.View.Programs.FBDs
         /// <param name="y">Y座標</param>
         public void NoticeChange(int x, int y)
         {
-            if (net?.Parent?.Parent?.Status != Enum_LadStatus.Debugging) return;
+            if (net?.Parent?.Parent?.Status != Enum_LadStatus.Monitor) return;
             // Falls back to GetVal2 when GetVal finds nothing at the cell.
             IFbdVal val = net.GetVal(x, y) ?? net.GetVal2(x, y);
             if (val == null) return;
@@ -392,18 +392,18 @@ namespace Draverio.View.Programs.FBDs
             }
             switch (unit.Type.ELad)
             {
-                case Enum_ILadUnitType.CompareInt:
-                case Enum_ILadUnitType.CompareIntNot:
-                case Enum_ILadUnitType.CompareIntGreaterOrEqual:
-                case Enum_ILadUnitType.CompareIntLessOrEqual:
-                case Enum_ILadUnitType.CompareIntGreater:
-                case Enum_ILadUnitType.CompareIntLess:
-                case Enum_ILadUnitType.CompareDInt:
-                case Enum_ILadUnitType.CompareDIntNot:
-                case Enum_ILadUnitType.CompareDIntGreaterOrEqual:
-                case Enum_ILadUnitType.CompareDIntLessOrEqual:
-                case Enum_ILadUnitType.CompareDIntGreater:
-                case Enum_ILadUnitType.CompareDIntLess:
+                case Enum_ILadUnitType.LDWEQ:
+                case Enum_ILadUnitType.LDWNE:
+                case Enum_ILadUnitType.LDWGE:
+                case Enum_ILadUnitType.LDWLE:
+                case Enum_ILadUnitType.LDWG:
+                case Enum_ILadUnitType.LDWL:
+                case Enum_ILadUnitType.LDDEQ:
+                case Enum_ILadUnitType.LDDNE:
+                case Enum_ILadUnitType.LDDGE:
+                case Enum_ILadUnitType.LDDLE:
+                case Enum_ILadUnitType.LDDG:
+                case Enum_ILadUnitType.LDDL:
                     // A comparison needs at least four values, with operands unit[2] and unit[3].
                     // The result is recomputed from both whichever value changed. INT and DINT
                     // alike are read with GetInt.
@@ -416,18 +416,18 @@ namespace Draverio.View.Programs.FBDs
                     bool test2 = false;
                     switch (val.Parent.Type.ELad)
                     {
-                        case Enum_ILadUnitType.CompareInt:
-                        case Enum_ILadUnitType.CompareDInt: test2 = (iv1 == iv2); break;
-                        case Enum_ILadUnitType.CompareIntNot:
-                        case Enum_ILadUnitType.CompareDIntNot: test2 = !(iv1 == iv2); break;
-                        case Enum_ILadUnitType.CompareIntGreaterOrEqual:
-                        case Enum_ILadUnitType.CompareDIntGreaterOrEqual: test2 = iv1 >= iv2; break;
-                        case Enum_ILadUnitType.CompareIntLessOrEqual:
-                        case Enum_ILadUnitType.CompareDIntLessOrEqual: test2 = iv1 <= iv2; break;
-                        case Enum_ILadUnitType.CompareIntGreater:
-                        case Enum_ILadUnitType.CompareDIntGreater: test2 = iv1 > iv2; break;
-                        case Enum_ILadUnitType.CompareIntLess:
-                        case Enum_ILadUnitType.CompareDIntLess: test2 = iv1 < iv2; break;
+                        case Enum_ILadUnitType.LDWEQ:
+                        case Enum_ILadUnitType.LDDEQ: test2 = (iv1 == iv2); break;
+                        case Enum_ILadUnitType.LDWNE:
+                        case Enum_ILadUnitType.LDDNE: test2 = !(iv1 == iv2); break;
+                        case Enum_ILadUnitType.LDWGE:
+                        case Enum_ILadUnitType.LDDGE: test2 = iv1 >= iv2; break;
+                        case Enum_ILadUnitType.LDWLE:
+                        case Enum_ILadUnitType.LDDLE: test2 = iv1 <= iv2; break;
+                        case Enum_ILadUnitType.LDWG:
+                        case Enum_ILadUnitType.LDDG: test2 = iv1 > iv2; break;
+                        case Enum_ILadUnitType.LDWL:
+                        case Enum_ILadUnitType.LDDL: test2 = iv1 < iv2; break;
                     }
                     // The result goes to both sides of every cell of the block, so the whole block
                     // shows one state.
@@ -439,12 +439,12 @@ namespace Draverio.View.Programs.FBDs
                             this[j, i] = f;
                         }
                     break;
-                case Enum_ILadUnitType.CompareReal:
-                case Enum_ILadUnitType.CompareRealNot:
-                case Enum_ILadUnitType.CompareRealGreaterOrEqual:
-                case Enum_ILadUnitType.CompareRealLessOrEqual:
-                case Enum_ILadUnitType.CompareRealGreater:
-                case Enum_ILadUnitType.CompareRealLess:
+                case Enum_ILadUnitType.LDFEQ:
+                case Enum_ILadUnitType.LDFNE:
+                case Enum_ILadUnitType.LDFGE:
+                case Enum_ILadUnitType.LDFLE:
+                case Enum_ILadUnitType.LDFG:
+                case Enum_ILadUnitType.LDFL:
                     if (unit.Count < 4) break;
                     IFbdVal val1 = unit[2];
                     IFbdVal val2 = unit[3];
@@ -456,12 +456,12 @@ namespace Draverio.View.Programs.FBDs
                     bool test = false;
                     switch (val.Parent.Type.ELad)
                     {
-                        case Enum_ILadUnitType.CompareReal: test = (fv1 == fv2); break;
-                        case Enum_ILadUnitType.CompareRealNot: test = !(fv1 == fv2); break;
-                        case Enum_ILadUnitType.CompareRealGreaterOrEqual: test = fv1 >= fv2; break;
-                        case Enum_ILadUnitType.CompareRealLessOrEqual: test = fv1 <= fv2; break;
-                        case Enum_ILadUnitType.CompareRealGreater: test = fv1 > fv2; break;
-                        case Enum_ILadUnitType.CompareRealLess: test = fv1 < fv2; break;
+                        case Enum_ILadUnitType.LDFEQ: test = (fv1 == fv2); break;
+                        case Enum_ILadUnitType.LDFNE: test = !(fv1 == fv2); break;
+                        case Enum_ILadUnitType.LDFGE: test = fv1 >= fv2; break;
+                        case Enum_ILadUnitType.LDFLE: test = fv1 <= fv2; break;
+                        case Enum_ILadUnitType.LDFG: test = fv1 > fv2; break;
+                        case Enum_ILadUnitType.LDFL: test = fv1 < fv2; break;
                     }
                     for (int i = unit.Y; i < unit.Y + unit.Height; i++)
                         for (int j = unit.X; j < unit.X + unit.Width; j++)

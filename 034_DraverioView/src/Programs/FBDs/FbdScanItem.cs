@@ -115,7 +115,7 @@ namespace Draverio.View.Programs.FBDs {
 				// A net takes one row per comment line, with at least one row, so a net without
 				// comments still has a line.
 				return E switch {
-					Enum_IFbdScanItem.Net => fbdnet?.LadNet != null && fbdnet.LadNet.CommentLines.Count > 0 ? fbdnet.LadNet.CommentLines.Count : 1,
+					Enum_IFbdScanItem.NetworkTitle => fbdnet?.LadNet != null && fbdnet.LadNet.CommentLines.Count > 0 ? fbdnet.LadNet.CommentLines.Count : 1,
 					_ => 1,
 				};
 			}
@@ -125,7 +125,7 @@ namespace Draverio.View.Programs.FBDs {
 		public IFbdUnit Unit {
 			get {
 				if( fbdnet == null ) return null;
-				if( e != Enum_IFbdScanItem.Unit && e != Enum_IFbdScanItem.Row ) return null;
+				if( e != Enum_IFbdScanItem.Unit && e != Enum_IFbdScanItem.Comment ) return null;
 				// A cell without a unit of its own still belongs to a neighbouring unit that
 				// reports a value at this cell. Neighbours are tried left, right, above, then
 				// below, and the first match wins.
@@ -198,15 +198,15 @@ namespace Draverio.View.Programs.FBDs {
 			double w = 0d;
 			double h = 0d;
 			switch( e ) {
-				case Enum_IFbdScanItem.Fbd:
-				case Enum_IFbdScanItem.Net:
+				case Enum_IFbdScanItem.ProgramTitle:
+				case Enum_IFbdScanItem.NetworkTitle:
 					// When isout is true the width follows the whole FBD, so fbd.Lad must be set.
 					// Otherwise the width is NaN.
 					w = isout ? fbd.Lad.ActualWidth : double.NaN;
-					if( e == Enum_IFbdScanItem.Fbd && fbd?.Lad != null ) h = fbd.Lad.ActualHeight;
+					if( e == Enum_IFbdScanItem.ProgramTitle && fbd?.Lad != null ) h = fbd.Lad.ActualHeight;
 					// With comment lines, each net item takes the height of its own line yi, and 0
 					// when yi is out of range. Without comment lines the whole net height is used.
-					if( e == Enum_IFbdScanItem.Net && net?.LadNet != null ) h = net.LadNet.CommentLineHeights.Count > 0 ? ( yi < 0 || yi >= net.LadNet.CommentLineHeights.Count ? 0 : net.LadNet.CommentLineHeights[yi] ) : net.LadNet.ActualHeight; // 改行を考慮してね
+					if( e == Enum_IFbdScanItem.NetworkTitle && net?.LadNet != null ) h = net.LadNet.CommentLineHeights.Count > 0 ? ( yi < 0 || yi >= net.LadNet.CommentLineHeights.Count ? 0 : net.LadNet.CommentLineHeights[yi] ) : net.LadNet.ActualHeight; // 改行を考慮してね
 					if( e == Enum_IFbdScanItem.GettingNewSpaceUp ) h = LadViewItem.UnitHeight;
 					break;
 				case Enum_IFbdScanItem.GettingNewSpaceUp:
@@ -217,13 +217,13 @@ namespace Draverio.View.Programs.FBDs {
 					w = isout ? fbd.Lad.ActualWidth : LadViewItem.UnitWidth;
 					h = LadViewItem.UnitHeight;
 					break;
-				case Enum_IFbdScanItem.Row:
+				case Enum_IFbdScanItem.Comment:
 					// A missing row gives height 0, not an exception.
 					IFbdRow row = net[y];
 					w = isout ? fbd.Lad.ActualWidth : LadViewItem.UnitWidth;
 					h = row?.CommentHeight ?? 0;
 					break;
-				case Enum_IFbdScanItem.GettingNewSpaceDown:
+				case Enum_IFbdScanItem.Table:
 					w = isout ? fbd.Lad.ActualWidth : LadViewItem.UnitWidth;
 					// Needs net.LadNet. Example: with TableCount 3, Y = 2 and Y = -1 get
 					// TableMargin added, while Y = 0 and Y = 1 do not.
@@ -253,9 +253,9 @@ namespace Draverio.View.Programs.FBDs {
 
 				// Live values are shown only while debugging, and only for globals. Constants and
 				// locals keep their name.
-				if( App.MC?.Pro?.Status == Enum_LadStatus.Debug && !v.LadVal.Store.IsConst && !v.LadVal.Store.IsLocal ) {
+				if( App.MC?.Pro?.Status == Enum_LadStatus.Monitor && !v.LadVal.Store.IsConst && !v.LadVal.Store.IsLocal ) {
 					// グローバル変数は値を表示する
-					if( v.LadVal.Type?.Ex == Enum_ILadValTypeEx.ComRef ) {
+					if( v.LadVal.Type?.Ex == Enum_ILadValTypeEx.ShowAsString ) {
 						// 一応コンポーネント参照を網羅しておく
 						z = GetShowString( v.LadVal );
 					} else {
@@ -280,19 +280,18 @@ namespace Draverio.View.Programs.FBDs {
 
 		public string GetLabel( IFbdVal v ) {
 			// v must not be null. Only typed pins on real units get a label. Base cells, lines and
-			// open or close shapes get none.
+			// contacts (open or closed, the Input shape) get none.
 			if( v.Parent == null ) return null;
 			if( v.Type == null ) return null;
 			if( v.Parent.IsBase ) return null;
 			if( v.Parent.IsHLine ) return null;
 			if( v.Parent.IsVLine ) return null;
-			if( v.Parent.LadUnit?.Type?.Shape?.E == Enum_ILadUnitShape.Open ) return null;
-			if( v.Parent.LadUnit?.Type?.Shape?.E == Enum_ILadUnitShape.Close ) return null;
+			if( v.Parent.LadUnit?.Type?.Shape?.E == Enum_ILadUnitShape.Input ) return null;
 			// ID 0 is labelled ENO and ID 1 EN. Each is hidden unless its unit shows that pin.
 			if( v.ID == 0 && !v.Parent.IsShowENO ) return null;
 			if( v.ID == 1 && !v.Parent.IsShowEN ) return null;
 
-			if( App.MC?.Pro?.Status == Enum_LadStatus.Debug ) {
+			if( App.MC?.Pro?.Status == Enum_LadStatus.Monitor ) {
 				// デバッグ実行中はコメントを優先的に表示
 				if( v.ID == 0 ) return !string.IsNullOrEmpty( v.ShowName ) ? v.ShowName : "ENO";
 				if( v.ID == 1 ) return !string.IsNullOrEmpty( v.ShowName ) ? v.ShowName : "EN";
@@ -403,7 +402,7 @@ namespace Draverio.View.Programs.FBDs {
 			// Details attach only to the bottom-left cell of a unit, and never to Step units.
 			if( y != unit.Y + unit.Height - 1 ) return null;
 			if( x != unit.X ) return null;
-			if( unit.LadUnit?.Type?.E == Enum_ILadUnitType.Step ) return null;
+			if( unit.LadUnit?.Type?.E == Enum_ILadUnitType.STL ) return null;
 			return unit.LadUnit?.Ex;
 		}
 

@@ -109,7 +109,7 @@ namespace Draverio.View.Programs.FuncBlocks
                 // code.
                 fbk.Code = this.Text;
 
-                App.MW.IvFbk(fbk, Enum_IFuncBlockEvent.Unload);
+                App.MW.IvFbk(fbk, Enum_IFuncBlockEvent.EditingEnd);
             }
             if (e.NewValue is IFuncBlock)
             {
@@ -117,7 +117,7 @@ namespace Draverio.View.Programs.FuncBlocks
                 fbk.View = this;
                 this.Text = fbk.Code;
 
-                App.MW.IvFbk(fbk, Enum_IFuncBlockEvent.Open);
+                App.MW.IvFbk(fbk, Enum_IFuncBlockEvent.EditingStart);
             }
 
             // This runs after the value changed, so Fbk already holds the new block. The text is
@@ -582,9 +582,9 @@ namespace Draverio.View.Programs.FuncBlocks
                 return;
 
             Fbk.Code = this.CodeTextBox.Text;
-            App.MW.IvFbk(this.Fbk, Enum_IFuncBlockEvent.Unload);
+            App.MW.IvFbk(this.Fbk, Enum_IFuncBlockEvent.EditingEnd);
             // Unload followed by Open announces the block again with its new code.
-            App.MW.IvFbk(this.Fbk, Enum_IFuncBlockEvent.Open);
+            App.MW.IvFbk(this.Fbk, Enum_IFuncBlockEvent.EditingStart);
         }
 
         /// <summary>
@@ -1089,7 +1089,7 @@ namespace Draverio.View.Programs.FuncBlocks
                     Fbk.Code = this.Text;
                 }
                 App.MC.Pro.NoticeModifyFbkTiny(Fbk);
-                App.MW.IvFbk(this.Fbk, Enum_IFuncBlockEvent.Modify);
+                App.MW.IvFbk(this.Fbk, Enum_IFuncBlockEvent.TextChanged);
             }
 
             // This runs even while a block is being swapped.
@@ -1104,7 +1104,7 @@ namespace Draverio.View.Programs.FuncBlocks
         private void TextArea_GotKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
         {
             // Sent even when Fbk is null.
-            App.MW.IvFbk(this.Fbk, Enum_IFuncBlockEvent.Focused);
+            App.MW.IvFbk(this.Fbk, Enum_IFuncBlockEvent.GotKeyboardFocus);
         }
 
         /// <summary>
@@ -1114,7 +1114,7 @@ namespace Draverio.View.Programs.FuncBlocks
         /// <param name="e">事件参数</param>
         private void TextArea_LostKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
         {
-            App.MW.IvFbk(this.Fbk, Enum_IFuncBlockEvent.Unfocused);
+            App.MW.IvFbk(this.Fbk, Enum_IFuncBlockEvent.LostKeyboardFocus);
         }
 
         /// <summary>

@@ -773,9 +773,9 @@ namespace Draverio.View.Programs.STs
 
                 switch (valtype?.Ex)
                 {
-                    case Enum_ILadValTypeEx.IPData:
-                    case Enum_ILadValTypeEx.LData:
-                    case Enum_ILadValTypeEx.StData:
+                    case Enum_ILadValTypeEx.SubRoutine:
+                    case Enum_ILadValTypeEx.FuncBlock:
+                    case Enum_ILadValTypeEx.STBlock:
                         {
                             if (arg.StartsWith("\"")) { arg = arg.SafeSub(1); }
                             if (arg.EndsWith("\"")) { arg = arg.SafeSub(0, arg.Length - 1); }
@@ -819,8 +819,8 @@ namespace Draverio.View.Programs.STs
                 string vt = valtype.Dat.E.ToString();
                 switch (lut.E)
                 {
-                    case Enum_ILadUnitType.GTime:
-                    case Enum_ILadUnitType.LTime:
+                    case Enum_ILadUnitType.TRD:
+                    case Enum_ILadUnitType.TWR:
                         vt = "DATE_AND_TIME";
                         break;
                 }
@@ -1637,7 +1637,7 @@ namespace Draverio.View.Programs.STs
         // 错误移除被点击。
         private void ErrorToolTip_Fixing(object sender, RoutedEventArgs e)
         {
-            App.MC.Execute(Enum_MUICommand.PRO_PUBLIC_FIX_ERROR);
+            App.MC.Execute(Enum_MUICommand.StFixingError);
         }
 
         /// <summary>
@@ -1722,12 +1722,12 @@ namespace Draverio.View.Programs.STs
                         bool hastrue = false;
                         switch (valtype.Ex)
                         {
-                            case Enum_ILadValTypeEx.IPData:
-                            case Enum_ILadValTypeEx.LData:
-                            case Enum_ILadValTypeEx.ModbusData:
-                            case Enum_ILadValTypeEx.StData:
-                            case Enum_ILadValTypeEx.SDOModbusData:
-                            case Enum_ILadValTypeEx.PlsBlockData:
+                            case Enum_ILadValTypeEx.SubRoutine:
+                            case Enum_ILadValTypeEx.FuncBlock:
+                            case Enum_ILadValTypeEx.Modbus:
+                            case Enum_ILadValTypeEx.STBlock:
+                            case Enum_ILadValTypeEx.SDOModbus:
+                            case Enum_ILadValTypeEx.TCT:
                                 hastrue = true;
                                 break;
                         }
@@ -1740,16 +1740,16 @@ namespace Draverio.View.Programs.STs
 
                             switch (valtype.Ex)
                             {
-                                case Enum_ILadValTypeEx.IPData:
+                                case Enum_ILadValTypeEx.SubRoutine:
                                     nmlt.AddRange(pro.Lads.Where(_lad => !_lad.IsMain && !string.IsNullOrEmpty(_lad.Name) && _lad.Name.StartsWith(word)));
                                     break;
-                                case Enum_ILadValTypeEx.LData:
+                                case Enum_ILadValTypeEx.FuncBlock:
                                     nmlt.AddRange(pro.Funcs.Where(_func => !string.IsNullOrEmpty(_func.Name) && _func.Name.StartsWith(word)));
                                     break;
-                                case Enum_ILadValTypeEx.StData:
+                                case Enum_ILadValTypeEx.STBlock:
                                     nmlt.AddRange(pro.Sts.Where(_st => !string.IsNullOrEmpty(_st.Name) && _st.Name.StartsWith(word)));
                                     break;
-                                case Enum_ILadValTypeEx.ModbusData:
+                                case Enum_ILadValTypeEx.Modbus:
                                     for (int i = 0; i < pro.Modbus.Count; i++)
                                     {
                                         IModbus modbus = pro.Modbus[i];
@@ -1759,7 +1759,7 @@ namespace Draverio.View.Programs.STs
                                         }
                                     }
                                     break;
-                                case Enum_ILadValTypeEx.SDOModbusData:
+                                case Enum_ILadValTypeEx.SDOModbus:
                                     for (int i = 0; i < pro.SDOModbus.Count; i++)
                                     {
                                         ISDOModbus modbus = pro.SDOModbus[i];
@@ -1769,7 +1769,7 @@ namespace Draverio.View.Programs.STs
                                         }
                                     }
                                     break;
-                                case Enum_ILadValTypeEx.PlsBlockData:
+                                case Enum_ILadValTypeEx.TCT:
                                     foreach (IPlsBlockImage pbk in pro.Pbks)
                                     {
                                         if (!string.IsNullOrEmpty(pbk.Name) && pbk.Name.StartsWith(word))

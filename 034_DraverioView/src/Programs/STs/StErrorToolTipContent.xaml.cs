@@ -31,7 +31,7 @@ namespace Draverio.View.Programs.STs {
         /// Hover underlines the fix text, and leaving removes it.
         /// </summary>
         private void UI_Fixing_MouseEnter(object sender, MouseEventArgs e) {
-            this.UI_Fixing.Decoration = Common.UI.Enum_MTextDecoration.Underline;
+            this.UI_Fixing.Decoration = Common.UI.Enum_MTextDecoration.BlueUnderline;
         }
 
         private void UI_Fixing_MouseLeave(object sender, MouseEventArgs e) {

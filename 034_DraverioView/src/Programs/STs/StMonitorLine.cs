@@ -109,7 +109,7 @@ namespace Draverio.View.Programs.STs {
             // this copy.
             fu = fu.Clone();
             if (steditor != null) { fu.FontSize *= steditor.Scale; }
-            this.fmttext = fu.CreateFormattedText(stb.ToString(), 10000);
+            this.fmttext = fu.CreateFormattedText(stb.ToString(), 10000, 1);
         }
 
         protected override Size MeasureOverride(Size sz) {

@@ -288,6 +288,8 @@ namespace Draverio.Common.Programs.FBDs
         Device = 21,
         OutputLine = 22,
         LastLine = 23,
+        // 034: the unit-high space above a net that the FBD scan item sizes
+        GettingNewSpaceUp = 24,
     }
     
     /// <summary>

@@ -1340,6 +1340,11 @@ namespace Draverio.Common.Programs.Ladders
         IN,
         IN2,
         OUT2,
+        // 034 P2: the one-operand increments and decrements the program compare counts as +1/-1
+        INCDSTOP,
+        DINCDSTOP,
+        DECDSTOP,
+        DDECDSTOP,
         /// <summary>
         /// NULL is the last member and so has the highest implicit value. It marks "no
         /// instruction". Code that treats it as the end of the list depends on it staying last.

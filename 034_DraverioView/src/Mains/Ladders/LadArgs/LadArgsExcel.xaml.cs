@@ -118,7 +118,7 @@ namespace Draverio.View.Mains.Ladders.LadArgs
             bool IsCallThis = false;
             // Without a Core, nothing is flagged and no sync task is queued.
             if (CallLad == null) return;
-            IProgramSyncTask Sync = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.Lad);
+            IProgramSyncTask Sync = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.Convert);
             Sync.Lad = CallLad;
             ((Lad)CallLad).IvOtherChanged();
             App.MC.Pro.NoticeModifyLad(CallLad);
@@ -130,17 +130,17 @@ namespace Draverio.View.Mains.Ladders.LadArgs
             {
                 // The first element's text holds the callee name, and units with no elements never
                 // match. The comparison is case-sensitive.
-                if (unit.Type.E == Enum_ILadUnitType.LadCall)
+                if (unit.Type.E == Enum_ILadUnitType.CALL)
                 {
                     if (unit.Count > 0 && unit[0].Text.Equals(CallLad.Name)) IsCallThis = true;
                 }
-                if (unit.Type.E == Enum_ILadUnitType.StCall)
+                if (unit.Type.E == Enum_ILadUnitType.CALLST)
                 {
                     // ST calls are matched by the name of the ladder's St, not by the ladder's own
                     // name.
                     if (unit.Count > 0 && unit[0].Text.Equals(CallLad.St.Name)) IsCallThis = true;
                 }
-                if (unit.Type.E == Enum_ILadUnitType.InterruptCall)
+                if (unit.Type.E == Enum_ILadUnitType.ATCH)
                 {
                     if (unit.Count > 0 && unit[0].Text.Equals(CallLad.Name)) IsCallThis = true;
                 }
@@ -160,14 +160,14 @@ namespace Draverio.View.Mains.Ladders.LadArgs
                             net.Parent.IsAccepted = false;
                             ((Lad)net.Parent).IvOtherChanged();
                             break;
-                        case Enum_ProgramType.StatementList:
+                        case Enum_ProgramType.Stl:
                             net.StlNet.IsModified = true;
                             net.StlNet.IsAccepted = false;
                             net.Parent.Stl.IsModified = true;
                             net.Parent.Stl.IsAccepted = false;
                             ((Lad)net.Parent).IvOtherChanged();
                             break;
-                        case Enum_ProgramType.FunctionBlock:
+                        case Enum_ProgramType.Fbd:
                             net.FbdNet.IsModified = true;
                             net.FbdNet.IsAccepted = false;
                             net.Parent.Fbd.IsModified = true;

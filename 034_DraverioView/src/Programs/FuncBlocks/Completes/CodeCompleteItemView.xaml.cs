@@ -1,4 +1,5 @@
 using Draverio.Common.UI.Fonts;
+using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;

@@ -186,7 +186,7 @@ namespace Draverio.View.Programs.FuncBlocks.Coops
 
                 if (istack != null)
                 {
-                    if (istack.Pair?.Left?.E == Enum_CodeTreeFormat.Bracket_DQ && istack.IsOneline())
+                    if (istack.Pair?.Left?.E == Enum_CodeTreeFormat.FlowerLeft && istack.IsOneline())
                     {
                         var ht = istack.GetTabHeight();
                         var tabs = new string('\t', ht);
