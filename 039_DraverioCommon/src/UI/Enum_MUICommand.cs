@@ -2238,5 +2238,10 @@ namespace Draverio.Common.UI
         Debug_ReloadProStore3, Debug_Instruction, Debug_Defvar, Debug_Deftag, Debug_Defdev, Debug_Defvard, Debug_ModuleTest,
         Debug_StackTest, Debug_KeyTest, Debug_ObsTest, Debug_XisStopped, Debug_XisNewNet, Debug_XisTableRow, Debug_LetRowToTable,
         Debug_LetNetToTable, Debug_LetNetToRow,
+        // 034 part 2's windows and editors: the entries no member above means (the ladder argument
+        // list, the function's doxygen comment, the project compare window's toolbars)
+        AddArguments, DelArguments, ModifyFuncDoxygen,
+        CP_Show_Difference, CP_Show_Difference_Extra, CP_Show_Difference_LadArea, CP_Show_Difference_Error,
+        CP_Compare_Program, CP_Compare_Program_Can_Edit, CP_Compare_Program_Can_Not_Edit,
     }
 }

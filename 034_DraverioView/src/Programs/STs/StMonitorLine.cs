@@ -103,13 +103,13 @@ namespace Draverio.View.Programs.STs {
                     stb.Append(";");
                 }
             }
-            fu = App.FS[Enum_FontUsage.STMonitor, Enum_FontStatus.Enabled];
+            fu = App.FS[Enum_FontUsage.FuncBlock, Enum_FontStatus.Default];
             steditor = this.parent?.steditor;
             // The shared font unit is cloned before scaling, so the editor's Scale only affects
             // this copy.
             fu = fu.Clone();
             if (steditor != null) { fu.FontSize *= steditor.Scale; }
-            this.fmttext = fu.CreateFormattedText(stb.ToString(), 10000);
+            this.fmttext = fu.CreateFormattedText(stb.ToString(), 10000, 1);
         }
 
         protected override Size MeasureOverride(Size sz) {
