@@ -13,17 +13,13 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
-using Draverio.Core.ProjFiles;
 using Draverio.Core.Compile;
 using Draverio.Common.Files;
 using Draverio.Core.Programs.Devices;
 using Draverio.Core.Programs.Values;
-using Draverio.Core.Files.Compress;
 using Draverio.Common.Compile;
-using Draverio.LLM.Compile;
 using Draverio.Extensions;
 using Draverio.Common.Programs;
-using Draverio.Extensions.Programs.Devices;
 
 namespace LLMCompiler {
     class Program {
@@ -106,6 +102,8 @@ namespace LLMCompiler {
             //把 Main视为应用程序的入口，需执行与App班相关的任务。暂时没有任何已经注册的方法来执行这一任务
             App.MC = MC = new VirtualMainCore();
             App.MW = MW = new VirtualMainWindow();
+            // Every project made from here on gets its motion-control part (024).
+            Draverio.Core.Project.MCCreator = pro => new Draverio.Core.MotionControls.ProjectMC(pro);
             App.Log = new LogSystem();
             App.LS = new LangSystem(true);
             App.FS = new FontSystem();
@@ -819,7 +817,7 @@ namespace LLMCompiler {
 
                         // A series counts as PLC if its type has the PLC bit set; its used devices
                         // are also gathered in DeviceSeries.PLC.
-                        if ((series.E & Enum_DeviceSeriesType.PLC) != 0 && dev.IsUsed) {
+                        if ((series.E & Enum_DeviceSeries.PLC) != 0 && dev.IsUsed) {
                             DeviceSeries.PLC.Devices.Add(dev);
                         }
                     }

@@ -30,7 +30,7 @@ namespace LLMCompiler
     /// A headless IMainCore that imports and compiles program descriptions without any UI. Members
     /// outside the import and compile path return null, false, empty results or do nothing.
     /// </summary>
-    public class VirtualMainCore : IMainCore, IDisposable
+    public partial class VirtualMainCore : IMainCore, IDisposable
     {
         private CommSystem com = new CommSystem();
         private CompileSystem cpl = new CompileSystem();
@@ -41,7 +41,12 @@ namespace LLMCompiler
         private int tick;
         private TextWriter STDOUT_writer;
         /// <summary>
-        /// Signaled by Pro_ProgEnd and consumed by the WaitOne calls in Task_CheckJson. Being an
+        /// The console's own writer, taken when the core is made (before any redirection), which
+        /// _Finalize puts back.
+        /// </summary>
+        private TextWriter console_writer = Console.Out;
+        /// <summary>
+        /// Signaled by Pro_ProgEnd and consumed by the WaitOne calls in Task_CheckJson and Simulation. Being an
         /// AutoResetEvent, one Set releases exactly one waiter. A Set that comes before the wait
         /// stays pending until the next WaitOne. Several Sets before a wait count as one.
         /// </summary>
@@ -68,7 +73,7 @@ namespace LLMCompiler
 
         ISimulateSystem IMainCore.Sim => sim;
 
-        public GlobalSetting GlobalSettings => gs;
+        public GlobalSetting GS => gs;
 
         Draverio.Common.Comm.Downloads.IDownloadRunner IMainCore.DownRunner => null;
 
@@ -704,6 +709,14 @@ namespace LLMCompiler
         void IMainCore.XDDetermine(object xd_object)
         {
         }
+
+        void IMainCore.UserSetPdevice(string devicename)
+        {
+        }
+
+        void IMainCore.RefreshNetParams()
+        {
+        }
         
 
         public ILLM_ChatsCore GetAIChats()
@@ -745,13 +758,13 @@ namespace LLMCompiler
             pro.ProgEnd -= Pro_ProgEnd;
             pro.Dispose();
             pro = null;
-            // The console is restored to Program.STDOUT_writer only when a log file was actually
+            // The console is restored to console_writer only when a log file was actually
             // opened. An empty outfile leaves the console untouched throughout.
             if (STDOUT_writer != null)
             {
                 STDOUT_writer.Close();
                 STDOUT_writer = null;
-                Console.SetOut(Program.STDOUT_writer);
+                Console.SetOut(console_writer);
             }
         }
         /// <summary>
@@ -792,10 +805,77 @@ namespace LLMCompiler
             if (e.Progress.GetType().Name == "LoadProgress"
                 || e.Progress.GetType().Name == "TranslatorProgress")
                 ev.Set();
-            if (e.Progress.GetType().Name == "CompileProgress")
+            if (e.Progress.GetType().Name == "CompileProgress"
+                || e.Progress.GetType().Name == "SimulatePrepareProgress")
                 ev.Set();
             if (e.Progress.GetType().Name == "ImportProgress")
                 ev.Set();
+        }
+
+        /// <summary>
+        /// Makes a new project on HAs_64MT_AC, imports the program file into it and compiles it,
+        /// waiting for each to end.
+        /// </summary>
+        void _ImportAndCompile(string infile)
+        {
+            // Detaches the handlers from the previous project so its late progress ends
+            // cannot set ev while the next file is being waited on.
+            if (pro != null)
+            {
+                pro.ProgStart -= Pro_ProgStart;
+                pro.ProgEnd -= Pro_ProgEnd;
+            }
+            // Each input file gets a brand-new project. CurrentProject reads the same
+            // field, so the type initialization below must run after this assignment.
+            pro = new Project();
+            pro.ProgStart += Pro_ProgStart;
+            pro.ProgEnd += Pro_ProgEnd;
+            // IsInfoMasked is raised and lowered around every single unit type, so it is
+            // false again between types and after the loop.
+            foreach (Draverio.Core.Programs.Ladders.LadUnitType luty in Draverio.Core.Programs.Ladders.LadUnitType.List)
+            {
+                CurrentProject.VS.IsInfoMasked = true;
+                luty.V3Initialize();
+                luty.InvalidateArguments();
+                CurrentProject.VS.IsInfoMasked = false;
+            }
+            foreach (Draverio.Core.Programs.FBDs.FbdUnitType luty in Draverio.Core.Programs.FBDs.FbdUnitType.List)
+            {
+                CurrentProject.VS.IsInfoMasked = true;
+                luty.InvalidateArguments();
+                CurrentProject.VS.IsInfoMasked = false;
+            }
+            // And and Or are invalidated once more after the whole FBD list, outside the
+            // masking.
+            Draverio.Core.Programs.FBDs.FbdUnitType.And.InvalidateArguments();
+            Draverio.Core.Programs.FBDs.FbdUnitType.Or.InvalidateArguments();
+            // Cleared once per file, before the device is set and the import starts.
+            Draverio.Common.App.DAS.Clear();
+            
+            // Every file is checked and compiled against this one fixed device key,
+            // whatever the input describes.
+            pro.Device = Draverio.Core.Programs.Devices.Device.Get("HAs_64MT_AC");
+            pro.JSON_Locator_Interf = new LLM_StlLocateJSON(string.Empty);
+            pro.JSON_Locator_List.Clear();
+            // Fresh checker, fixer and remapper per file, so no instance is shared between
+            // files.
+            pro.LLM_StlChecker = new LLM_StlChecker();
+            pro.LLM_StlFixer = new LLM_StlFixer();
+            pro.LLM_ValRemapper = new LLM_ValRemapper();
+            // Imports one file per project. Completion is learned only through ProgEnd,
+            // hence the wait that follows.
+            pro.ImportPrepare(Draverio.Common.Dialogs.Imports.Enum_ImportType.Program, new string[] { infile });
+            // Blocks with no timeout until the import reports a LoadProgress,
+            // TranslatorProgress, ImportProgress, CompileProgress or SimulatePrepareProgress
+            // end. Any one of these releases the wait, not only the import's own.
+            ev.WaitOne();
+            // Compile starts only after the import has signaled.
+            pro.InvalidateCompile();
+            pro.Compile();
+            // Second wait of the pair, so each file costs exactly two signals. If one
+            // extra signal arrives during the import, the compile wait returns without
+            // blocking.
+            ev.WaitOne();
         }
 
         /// <summary>
@@ -813,69 +893,12 @@ namespace LLMCompiler
             {
                 foreach (var infile in infiles)
                 {
-                    // Detaches the handlers from the previous project so its late progress ends
-                    // cannot set ev while the next file is being waited on.
-                    if (pro != null)
-                    {
-                        pro.ProgStart -= Pro_ProgStart;
-                        pro.ProgEnd -= Pro_ProgEnd;
-                    }
-                    // Each input file gets a brand-new project. CurrentProject reads the same
-                    // field, so the type initialization below must run after this assignment.
-                    pro = new Project();
-                    pro.ProgStart += Pro_ProgStart;
-                    pro.ProgEnd += Pro_ProgEnd;
-                    // IsInfoMasked is raised and lowered around every single unit type, so it is
-                    // false again between types and after the loop.
-                    foreach (Draverio.Core.Programs.Ladders.LadUnitType luty in Draverio.Core.Programs.Ladders.LadUnitType.List)
-                    {
-                        CurrentProject.VS.IsInfoMasked = true;
-                        luty.V3Initialize();
-                        luty.InvalidateArguments();
-                        CurrentProject.VS.IsInfoMasked = false;
-                    }
-                    foreach (Draverio.Core.Programs.FBDs.FbdUnitType luty in Draverio.Core.Programs.FBDs.FbdUnitType.List)
-                    {
-                        CurrentProject.VS.IsInfoMasked = true;
-                        luty.InvalidateArguments();
-                        CurrentProject.VS.IsInfoMasked = false;
-                    }
-                    // And and Or are invalidated once more after the whole FBD list, outside the
-                    // masking.
-                    Draverio.Core.Programs.FBDs.FbdUnitType.And.InvalidateArguments();
-                    Draverio.Core.Programs.FBDs.FbdUnitType.Or.InvalidateArguments();
-                    // Cleared once per file, before the device is set and the import starts.
-                    Draverio.Common.App.DAS.Clear();
-                    
-                    // Every file is checked and compiled against this one fixed device key,
-                    // whatever the input describes.
-                    pro.Device = Draverio.Core.Programs.Devices.Device.Get("HAs_64MT_AC");
-                    pro.JSON_Locator_Interf = new LLM_StlLocateJSON(string.Empty);
-                    pro.JSON_Locator_List.Clear();
-                    // Fresh checker, fixer and remapper per file, so no instance is shared between
-                    // files.
-                    pro.LLM_StlChecker = new LLM_StlChecker();
-                    pro.LLM_StlFixer = new LLM_StlFixer();
-                    pro.LLM_ValRemapper = new LLM_ValRemapper();
-                    // Imports one file per project. Completion is learned only through ProgEnd,
-                    // hence the wait that follows.
-                    pro.ImportPrepare(Draverio.Common.Dialogs.Imports.Enum_ImportType.智能编程象, new string[] { infile });
-                    // Blocks with no timeout until the import reports a LoadProgress,
-                    // TranslatorProgress, ImportProgress or CompileProgress end. Any one of these
-                    // releases the wait, not only the import's own.
-                    ev.WaitOne();
-                    // Compile starts only after the import has signaled.
-                    pro.InvalidateCompile();
-                    pro.Compile();
-                    // Second wait of the pair, so each file costs exactly two signals. If one
-                    // extra signal arrives during the import, the compile wait returns without
-                    // blocking.
-                    ev.WaitOne();
+                    _ImportAndCompile(infile);
                 }
             }
             catch(Exception ex)
             {
-                Program.STDERR_writer.WriteLine(ex.Message);
+                Console.Error.WriteLine(ex.Message);
             }
             finally
             {

@@ -25,6 +25,7 @@ using Draverio.Common.Programs.Values;
 using Draverio.Common.UI;
 using Draverio.Common.UI.Focus;
 using Draverio.LLM.Stls;
+using Draverio.View.Mains.ErrorLists;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -92,6 +93,10 @@ namespace LLMCompiler
         ICommand Common.IMainWindow.CfcCommand { get { return null; } set { } }
         int Common.Collection.IQList<Canvas>.Count { get { return 0; } }
         ISfcView Common.IMainWindow.SfcView { get { return null; } }
+        /// <summary>
+        /// No status bar, so no progress bar.
+        /// </summary>
+        MProgressBar Common.IMainWindow.Pp { get { return null; } }
 
         /// <summary>
         /// Every event accessor discards the handler, so subscribers are never called and need no
@@ -115,7 +120,7 @@ namespace LLMCompiler
         /// </summary>
         void Common.IMainWindow.ApplyErrorItems(IEnumerable items)
         {
-            var p = Program.MC.Pro;
+            var p = ((VirtualMainCore)App.MC).CurrentProject;
             if (p == null) return;
             var c = p.LLM_StlChecker as LLM_StlChecker;
             if (c == null) return;
@@ -168,7 +173,7 @@ namespace LLMCompiler
         /// </summary>
         IDialogContext Common.IMainWindow.DialogEnter(FrameworkElement ui) { return null; }
         IDialogContext Common.IMainWindow.DialogEnterAsync(FrameworkElement ui) { return null; }
-        bool Common.IMainWindow.IsDialogEnterred(FrameworkElement ui) { return false; }
+        public bool IsDialogEnterred(FrameworkElement ui) { return false; }
         void OnDialogYes(object sender, RoutedEventArgs e) { }
         void OnDialogNo(object sender, RoutedEventArgs e) { }
         /// <summary>
@@ -226,8 +231,8 @@ namespace LLMCompiler
         IValMoniTabItem Common.IMainWindow.GetValMoniTabItem() { return null; }
         IValPathTabItem Common.IMainWindow.GetValPathTabItem() { return null; }
         void Common.IMainWindow.SetValElemTabItem(IValElemTabItem item) { }
-        void Common.IMainWindow.SetValInitTabItem(IValInitTabItem item) { }
-        void Common.IMainWindow.SetValMoniTabItem(IValMoniTabItem item) { }
+        public void SetValInitTabItem(IValInitTabItem item) { }
+        public void SetValMoniTabItem(IValMoniTabItem item) { }
         MQuickTendencyBoxCore Common.IMainWindow.GetVPSBoxCore() { return null; }
 
         IWarningItemCreator Common.IMainWindow.GetWarningItemCreator() { return new WarningItemCreator(); }
@@ -303,6 +308,21 @@ namespace LLMCompiler
         void Common.IMainWindow.UpdateSingleUsedMode() { }
         void Common.IMainWindow.WizardBegin() { }
         void Common.IMainWindow.WizardEnd() { }
+        /// <summary>
+        /// No window to bring forward; reports that none was activated.
+        /// </summary>
+        bool Common.IMainWindow.Activate() { return false; }
+        void Common.IMainWindow.SyncLock(IProjectProgress progress) { }
+        void Common.IMainWindow.RefreshTreeView() { }
+        void Common.IMainWindow.RefreshFindResults(IProjectProgress progress) { }
+        void Common.IMainWindow.RefreshReplaceResults(IProjectProgress progress) { }
+        void Common.IMainWindow.RefreshLogicMachineEdit(ILad lad) { }
+        void Common.IMainWindow.RemoveLogicMachineEdit(ILad lad) { }
+        void Common.IMainWindow.RefreshDAInfoEdit() { }
+        void Common.IMainWindow.RefreshApplylabels() { }
+        void Common.IMainWindow.RefreshCreateUndefinedLabels() { }
+        void Common.IMainWindow.RefreshCodeSysLib() { }
+        void Common.IMainWindow.RefreshCodeSys() { }
         /// <summary>
         /// Public members rather than explicit interface members, so they can be called on the
         /// class itself. Both do nothing.

@@ -4,6 +4,7 @@ using Draverio.Common.Programs.FuncBlocks;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.Modbuses;
 using Draverio.Common.Programs.STLs;
+using Draverio.View.Mains.ErrorLists;
 
 namespace LLMCompiler
 {

@@ -20,6 +20,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Xml.Linq;
+using LLMCompiler;
 
 namespace LLMSimulator
 {
@@ -27,7 +28,7 @@ namespace LLMSimulator
     /// Console entry point. It builds the core, loads the XML configuration, collects command-line
     /// options into Options, and then simulates the single program file it was given.
     /// </summary>
-    class Program
+    public class Program
     {
         /// <summary>
         /// 标准文件输出流
@@ -122,84 +123,7 @@ namespace LLMSimulator
                     return;
                 }
 
-                string fname = null;
-                Option opt = null;
-                foreach (string arg in args)
-                {
-                    // Empty arguments are skipped without touching opt, so they neither fill nor
-                    // end an option.
-                    if (String.IsNullOrEmpty(arg))
-                    {
-                        continue;
-                    }
-                    // An option that still lacks arguments takes the next non-empty argument even
-                    // if it begins with "-", so "-EndTime -5" stores "-5". This check must stay
-                    // ahead of the option match below.
-                    if (opt != null && opt.Args.Count < opt.Type.ArgsCount)
-                    {
-                        opt.Args.Add(arg) ;
-                        continue;
-                    }
-                    else if (opt != null && opt.Args.Count >= opt.Type.ArgsCount)
-                    {
-                        // The previous option is full, so this argument is parsed afresh as an
-                        // option or as the program file.
-                        opt = null;
-                    }
-
-                    // An argument beginning with "-" that matches no option type is dropped
-                    // without error.
-                    if (arg.StartsWith("-"))
-                    {
-                        foreach (OptionType oType in OptionTypes)
-                        {
-                            string type_str = "-" + oType.E.ToString();
-                            // Matching is by prefix and ignores case, so "-endtime500" also
-                            // selects EndTime. The loop does not stop at the first match. An
-                            // argument that begins with several option names adds one Option per
-                            // match, and opt is left pointing at the last one.
-                            if (arg.StartsWith(type_str, StringComparison.CurrentCultureIgnoreCase))
-                            {
-                                opt = new Option();
-                                opt.Type = oType;
-                                Options.Add(opt);
-                                // A value attached to the switch, as in "-EndTime500", fills the
-                                // option's only argument at once, so the next argument is not
-                                // consumed. "-EndTime" on its own leaves Args empty for the next
-                                // argument to fill.
-                                if (oType.ArgsCount > 0 && arg.Length > type_str.Length)
-                                {
-                                    string argstr = arg.Substring(type_str.Length);
-                                    if(String.IsNullOrWhiteSpace(argstr))
-                                    {
-                                        opt.Args = new List<string>();
-                                    }
-                                    else
-                                    {
-                                        opt.Args = new List<string> { argstr };
-                                    }
-                                }
-                                else
-                                {
-                                    opt.Args = new List<string>();
-                                }
-                            }
-                        }
-                    }
-                    else
-                    {
-                        // Only one bare argument is accepted. A second one aborts before the
-                        // simulation starts.
-                        if(String.IsNullOrEmpty(fname))
-                        {
-                            fname = arg;
-                        }
-                        else
-                        {
-                            throw new Exception(string.Format("已经指定程序文件\"{0}\"了，无需再指定\"{1}\"。",fname,arg));
-                        }
-                    }
-                }
+                string fname = ParseArgs(args);
 
                 if (String.IsNullOrEmpty(fname))
                 {
@@ -222,7 +146,38 @@ namespace LLMSimulator
             // core through App.MC, so this must come before LoadXmls.
             App.MC = MC = new VirtualMainCore();
             App.MW = MW = new VirtualMainWindow();
+            // Every project made from here on gets its motion-control part (024).
+            Draverio.Core.Project.MCCreator = pro => new Draverio.Core.MotionControls.ProjectMC(pro);
 
+            CreateOptionTypes();
+
+            // These systems must exist before LoadXmls, whose error handlers write to App.Log and
+            // whose language step sets App.LS.Lang.
+            App.Log = new LogSystem();
+            App.LS = new LangSystem(true);
+            App.FS = new FontSystem();
+            App.RS = new ColorSystem();
+            App.CS = new CommandSystem();
+            App.DAS = new DASystem();
+            App.DADS = new DADSystem();
+            LoadXmls(true);
+            CompileSystem.ElfReader = new ElfReader();
+            CompileSystem.CopyDownloadFasterDirectory();
+            CompileSystem.CreateDownloadFasterDirectoryWatcher();
+            // Error texts are read from a resource embedded in the assembly that defines the
+            // LangSystem type. This happens after LoadXmls has chosen the language.
+            using (StreamReader sr = new StreamReader(Assembly.GetAssembly(App.LS.GetType()).GetManifestResourceStream("Draverio.Common.Properties.langs_error.txt")))
+            {
+                App.LS.Load(sr.ReadToEnd());
+            }
+            App.LS.Home();
+        }
+
+        /// <summary>
+        /// One OptionType per member of Enum_OptionType, with its description and arguments.
+        /// </summary>
+        public static void CreateOptionTypes()
+        {
             // One OptionType is created per enum member, in enum order. That order is both the
             // Usage listing and the match order in Main. Usage iterates ArgsDesc, so every member
             // needs a case that sets it.
@@ -277,28 +232,93 @@ namespace LLMSimulator
 
                 }
             }
+        }
 
-
-            // These systems must exist before LoadXmls, whose error handlers write to App.Log and
-            // whose language step sets App.LS.Lang.
-            App.Log = new LogSystem();
-            App.LS = new LangSystem(true);
-            App.FS = new FontSystem();
-            App.RS = new ColorSystem();
-            App.CS = new CommandSystem();
-            App.DAS = new DASystem();
-            App.DADS = new DADSystem();
-            LoadXmls(true);
-            CompileSystem.ElfReader = new ElfReader();
-            CompileSystem.CopyDownloadFasterDirectory();
-            CompileSystem.CreateDownloadFasterDirectoryWatcher();
-            // Error texts are read from a resource embedded in the assembly that defines the
-            // LangSystem type. This happens after LoadXmls has chosen the language.
-            using (StreamReader sr = new StreamReader(Assembly.GetAssembly(App.LS.GetType()).GetManifestResourceStream("Draverio.Common.Properties.langs_error.txt")))
+        /// <summary>
+        /// Collects the options of the command line into Options and returns the program file
+        /// (null when none is given). Needs OptionTypes, which CreateOptionTypes fills.
+        /// </summary>
+        public static string ParseArgs(string[] args)
+        {
+            string fname = null;
+            Option opt = null;
+            foreach (string arg in args)
             {
-                App.LS.Load(sr.ReadToEnd());
+                // Empty arguments are skipped without touching opt, so they neither fill nor
+                // end an option.
+                if (String.IsNullOrEmpty(arg))
+                {
+                    continue;
+                }
+                // An option that still lacks arguments takes the next non-empty argument even
+                // if it begins with "-", so "-EndTime -5" stores "-5". This check must stay
+                // ahead of the option match below.
+                if (opt != null && opt.Args.Count < opt.Type.ArgsCount)
+                {
+                    opt.Args.Add(arg) ;
+                    continue;
+                }
+                else if (opt != null && opt.Args.Count >= opt.Type.ArgsCount)
+                {
+                    // The previous option is full, so this argument is parsed afresh as an
+                    // option or as the program file.
+                    opt = null;
+                }
+
+                // An argument beginning with "-" that matches no option type is dropped
+                // without error.
+                if (arg.StartsWith("-"))
+                {
+                    foreach (OptionType oType in OptionTypes)
+                    {
+                        string type_str = "-" + oType.E.ToString();
+                        // Matching is by prefix and ignores case, so "-endtime500" also
+                        // selects EndTime. The loop does not stop at the first match. An
+                        // argument that begins with several option names adds one Option per
+                        // match, and opt is left pointing at the last one.
+                        if (arg.StartsWith(type_str, StringComparison.CurrentCultureIgnoreCase))
+                        {
+                            opt = new Option();
+                            opt.Type = oType;
+                            Options.Add(opt);
+                            // A value attached to the switch, as in "-EndTime500", fills the
+                            // option's only argument at once, so the next argument is not
+                            // consumed. "-EndTime" on its own leaves Args empty for the next
+                            // argument to fill.
+                            if (oType.ArgsCount > 0 && arg.Length > type_str.Length)
+                            {
+                                string argstr = arg.Substring(type_str.Length);
+                                if(String.IsNullOrWhiteSpace(argstr))
+                                {
+                                    opt.Args = new List<string>();
+                                }
+                                else
+                                {
+                                    opt.Args = new List<string> { argstr };
+                                }
+                            }
+                            else
+                            {
+                                opt.Args = new List<string>();
+                            }
+                        }
+                    }
+                }
+                else
+                {
+                    // Only one bare argument is accepted. A second one aborts before the
+                    // simulation starts.
+                    if(String.IsNullOrEmpty(fname))
+                    {
+                        fname = arg;
+                    }
+                    else
+                    {
+                        throw new Exception(string.Format("已经指定程序文件\"{0}\"了，无需再指定\"{1}\"。",fname,arg));
+                    }
+                }
             }
-            App.LS.Home();
+            return fname;
         }
 
         /// <summary>
@@ -1085,7 +1105,7 @@ namespace LLMSimulator
                         dsUsd.Devices.Add(dev);
                         // Used devices of any PLC-family series are also collected in the combined
                         // DeviceSeries.PLC.
-                        if ((dsUsd.E & Enum_IDeviceSeries.PLCs) != 0 && dev.IsUsed)
+                        if ((dsUsd.E & Enum_DeviceSeries.PLC) != 0 && dev.IsUsed)
                         {
                             DeviceSeries.PLC.Devices.Add(dev);
                         }

@@ -14,6 +14,7 @@ using Draverio.Core;
 using Draverio.Core.Programs.FBDs;
 using Draverio.Core.Programs.Ladders;
 using Draverio.Core.Programs.Values;
+using LLMCompiler;
 
 namespace LLMLADDecoder
 {
@@ -108,7 +109,7 @@ namespace LLMLADDecoder
             Project pro = new Project();
             ValSystem vs = pro.VS;
 
-            ((VirtualMainCore)App.MC).Pro = pro;
+            ((VirtualMainCore)App.MC).CurrentProject = pro;
             //重置所有梯形图单元
             foreach (LadUnitType unittype in LadUnitType.List)
             {
@@ -311,15 +312,15 @@ namespace LLMLADDecoder
                             if (mL == mMin)
                             {
                                 // The text between the bars picks the contact kind. For example,
-                                // "-| |-" trims to empty and gives LDI_Or, and "-|/|-" gives
-                                // LDI_Not. Any other text leaves the element unrecognised.
+                                // "-| |-" trims to empty and gives LD, and "-|/|-" gives
+                                // LDI. Any other text leaves the element unrecognised.
                                 switch (mL.Groups[1].Value.Trim().ToUpper())
                                 {
-                                    case "": unit_enu = Enum_ILadUnitType.LDI_Or; break;
-                                    case "|": unit_enu = Enum_ILadUnitType.LDI_And; break;
-                                    case "/": unit_enu = Enum_ILadUnitType.LDI_Not; break;
-                                    case "P": unit_enu = Enum_ILadUnitType.LDI_PPls; break;
-                                    case "F": unit_enu = Enum_ILadUnitType.LDI_FPls; break;
+                                    case "": unit_enu = Enum_ILadUnitType.LD; break;
+                                    case "|": unit_enu = Enum_ILadUnitType.LD; break;
+                                    case "/": unit_enu = Enum_ILadUnitType.LDI; break;
+                                    case "P": unit_enu = Enum_ILadUnitType.LDP; break;
+                                    case "F": unit_enu = Enum_ILadUnitType.LDF; break;
                                     default: break;
                                 }
                             }
@@ -385,12 +386,12 @@ namespace LLMLADDecoder
                                     { break; }
                                 }
                                 // A run of '-', '|' or '+' just before the element becomes a
-                                // CELL_H wire segment. Its span is exactly that run, for example
+                                // HLINE wire segment. Its span is exactly that run, for example
                                 // columns 3 to 5 gives TextStart 3 and TextLength 3.
                                 if (idx1 < textIdx - 1)
                                 {
                                     UnitInTextLine ulink = new UnitInTextLine();
-                                    ulink.UnitType = Enum_ILadUnitType.CELL_H;
+                                    ulink.UnitType = Enum_ILadUnitType.HLINE;
                                     ulink.TextStart = idx1 + 1;
                                     ulink.TextLength = textIdx - 1 - idx1;
                                     unitlines.Add(ulink);
@@ -440,7 +441,7 @@ namespace LLMLADDecoder
                         }
                         // An operand written over a wire segment belongs to the element that
                         // follows that wire.
-                        if(u != null && u.UnitType == Enum_ILadUnitType.CELL_H && unitIdx + 1 < unitlines.Count)
+                        if(u != null && u.UnitType == Enum_ILadUnitType.HLINE && unitIdx + 1 < unitlines.Count)
                         {
                             u = unitlines[unitIdx + 1];
                         }
@@ -481,13 +482,13 @@ namespace LLMLADDecoder
                                     {
                                         switch (brace_args[1])
                                         {
-                                            case "==": { u_enu = Enum_ILadUnitType.OUT_FBD_Equal; break; }
+                                            case "==": { u_enu = Enum_ILadUnitType.LDWEQ; break; }
                                             case "<>":
-                                            case "!=": { u_enu = Enum_ILadUnitType.OUT_FBD_UnEqual; break; }
-                                            case ">=": { u_enu = Enum_ILadUnitType.OUT_FBD_EqGrater; break; }
-                                            case "<=": { u_enu = Enum_ILadUnitType.OUT_FBD_EqLess; break; }
-                                            case ">": { u_enu = Enum_ILadUnitType.OUT_FBD_Grater; break; }
-                                            case "<": { u_enu = Enum_ILadUnitType.OUT_FBD_Less; break; }
+                                            case "!=": { u_enu = Enum_ILadUnitType.LDWNE; break; }
+                                            case ">=": { u_enu = Enum_ILadUnitType.LDWGE; break; }
+                                            case "<=": { u_enu = Enum_ILadUnitType.LDWLE; break; }
+                                            case ">": { u_enu = Enum_ILadUnitType.LDWG; break; }
+                                            case "<": { u_enu = Enum_ILadUnitType.LDWL; break; }
                                         }
                                         if(u_enu != Enum_ILadUnitType.NULL)
                                         {
@@ -592,7 +593,7 @@ namespace LLMLADDecoder
                 int Y = H0 + i0;
                 foreach (UnitInTextLine u in lines[i0])
                 {
-                    if(u.UnitType == Enum_ILadUnitType.CELL_H)
+                    if(u.UnitType == Enum_ILadUnitType.HLINE)
                     {
                         int u_ptr = u.TextStart;
                         int u_end = u.TextLength + u_ptr - 1;

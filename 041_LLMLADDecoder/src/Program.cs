@@ -10,6 +10,7 @@ using System.Xml.Linq;
 using Draverio.Common.Programs.Values;
 using Draverio.Core.Programs.Devices;
 using Draverio.Core.Programs.Ladders;
+using LLMCompiler;
 
 namespace LLMLADDecoder
 {
@@ -83,6 +84,8 @@ namespace LLMLADDecoder
         {
             App.MC = MC = new VirtualMainCore();
             App.MW = MW = new VirtualMainWindow();
+            // Every project made from here on gets its motion-control part (024).
+            Draverio.Core.Project.MCCreator = pro => new Draverio.Core.MotionControls.ProjectMC(pro);
 
             //日志系统
             App.Log = new Draverio.Common.LogSystem();
