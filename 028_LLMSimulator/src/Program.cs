@@ -39,10 +39,11 @@ namespace LLMSimulator
         /// </summary>
         public static TextWriter STDERR_writer = null;
         /// <summary>
-        /// 主核心
+        /// 主核心 (no initializer: the static constructor then leaves these WPF-typed fields alone,
+        /// so the option parsing can run without WPF)
         /// </summary>
-        public static VirtualMainCore MC = null;
-        public static VirtualMainWindow MW = null;
+        public static VirtualMainCore MC;
+        public static VirtualMainWindow MW;
 
         /// <summary>
         /// 载入完毕核心xml？
