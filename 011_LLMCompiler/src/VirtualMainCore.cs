@@ -745,6 +745,8 @@ namespace LLMCompiler
             pro.ProgEnd += Pro_ProgEnd;
             // Started once per task and aborted in _Finalize. It is not restarted per file.
             pss.Start();
+            // The compile's gcc steps run on this worker.
+            cpl.Start();
         }
         /// <summary>
         /// The sync system is aborted before the project is detached and disposed. Only the current
@@ -754,6 +756,7 @@ namespace LLMCompiler
         void _Finalize()
         {
             pss.Abort();
+            cpl.Abort();
             pro.ProgStart -= Pro_ProgStart;
             pro.ProgEnd -= Pro_ProgEnd;
             pro.Dispose();
