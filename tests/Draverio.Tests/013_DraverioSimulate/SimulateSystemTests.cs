@@ -144,6 +144,8 @@ namespace Draverio.Tests.Simulate
         public void Steps_EnterStepOverAndOutOfRoutines_AndRunToAUnit()
         {
             var p = new Program();
+            // Stepping is asked for before the program starts, so its first unit pauses.
+            p.Sim.StepEnter();
             var run = Task.Run(() =>
             {
                 p.Enter();
@@ -159,7 +161,6 @@ namespace Draverio.Tests.Simulate
                 p.Leave();
             });
 
-            p.Sim.StepEnter();
             Assert.Equal(1, p.NextPause().At);
             Assert.Equal(Enum_SimulateAction.None, p.Sim.Action.E);
             p.Sim.StepFace();

@@ -9,6 +9,7 @@ namespace Draverio.Tests.DraverioCore
     /// The code tree a C function block's declarations and an ST program are read from: tokens
     /// and the paired regions around them.
     /// </summary>
+    [Collection("CodeTree")]
     public class CodeTreeTests
     {
         static CodeTree Parse(Enum_CodeTreeCultureInfo culture, string code)

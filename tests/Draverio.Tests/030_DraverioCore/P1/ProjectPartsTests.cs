@@ -24,6 +24,7 @@ namespace Draverio.Tests.Core.P1
         }
     }
 
+    [Collection("CodeTree")]
     public class STBTests
     {
         /// <summary>
