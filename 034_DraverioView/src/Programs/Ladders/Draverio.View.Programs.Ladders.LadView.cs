@@ -329,15 +329,15 @@ namespace Draverio.View.Programs.Ladders
 			if (fel == null) { return false; }
 			// A docked view asks the main window for the position. A floating view measures
 			// relative to CV_Out instead.
-			if (IsFloating == false) { p = MW.GetPos(Enum_HasLocation.Left, fel); }
+			if (IsFloating == false) { p = MW.GetPos(4, fel); }
 			else { p = fel.TranslatePoint(new Point(0, 0), CV_Out); }
 			// Right takes priority over Left. When neither flag is set, the point moves to the
-			// horizontal centre, for example +30 for a 60-wide element. Bottom and Top work the
+			// horizontal centre, for example +30 for a 60-wide element. Down and Up work the
 			// same way vertically.
 			if (((int)attr & (int)Enum_GlobalPositionAttributes.Right) != 0) { p.X += fel.ActualWidth; }
 			else if (((int)attr & (int)Enum_GlobalPositionAttributes.Left) == 0) { p.X += fel.ActualWidth / 2; }
-			if (((int)attr & (int)Enum_GlobalPositionAttributes.Bottom) != 0) { p.Y += fel.ActualHeight; }
-			else if (((int)attr & (int)Enum_GlobalPositionAttributes.Top) == 0) { p.Y += fel.ActualHeight / 2; }
+			if (((int)attr & (int)Enum_GlobalPositionAttributes.Down) != 0) { p.Y += fel.ActualHeight; }
+			else if (((int)attr & (int)Enum_GlobalPositionAttributes.Up) == 0) { p.Y += fel.ActualHeight / 2; }
 			return true;
 		}
 		public double GetUnitHeight() { return LadViewItem.UnitHeight; }
@@ -428,7 +428,7 @@ namespace Draverio.View.Programs.Ladders
 			/// <returns></returns>
 			public FormattedText GetCommentMultiSelected(ILadVal val)
 		{
-			FontUnit font = FS[Enum_FontUsage.LadComment, Enum_FontStatus.CompileMultiSelected];
+			FontUnit font = FS[Enum_FontUsage.LadComment, Enum_FontStatus.Selected];
 			return GetComment(val, font);
 		}
 			public bool GetAndCloseInputing(out string text)
@@ -450,7 +450,7 @@ namespace Draverio.View.Programs.Ladders
 			public bool MonitorUnfinishedString(ILadVal val)
 		{
 			if (Lad?.Status != Enum_LadStatus.Debug) { return false; }
-			if (val == null || val.Type?.Ex != Enum_ILadValTypeEx.Text) { return false; }
+			if (val == null || val.Type?.Ex != Enum_ILadValTypeEx.ShowAsString) { return false; }
 			if ((val as IMonitorViewportElement)?.Store == null) { return false; }
 			LadViewString inst = null;
 			// Instances is accessed under its own lock because it is shared across instances.
@@ -472,11 +472,11 @@ namespace Draverio.View.Programs.Ladders
 		{
 			var anim = this.UI_SpotBoard.Anim;
 			// Moves the latest target into the previous slot before SpotBoardAnim_Update1
-			// recomputes it. With From, the start is the board's current on-screen rect rather
+			// recomputes it. With None (on screen), the start is the board's current on-screen rect rather
 			// than the stored one.
 			anim.Dir0 = anim.Dir1;
 			anim.Spot0 = anim.Spot1;
-			if (anim.Dir0 == Enum_LadSpotDirection.From)
+			if (anim.Dir0 == Enum_LadSpotDirection.None)
 			{
 				anim.Spot0 = this.UI_SpotBoard.GetActualSpot();
 			}
@@ -490,15 +490,15 @@ namespace Draverio.View.Programs.Ladders
 			if (e != null)
 			{
 				// The open/close kind is recomputed only when a property change is passed in: null
-				// to core gives Open, core to null gives Close, and anything else gives None.
-				anim.E = Enum_LadSpotBoardAnim.None;
+				// to core gives Show, core to null gives Hide, and anything else gives Move.
+				anim.E = Enum_LadSpotBoardAnim.Move;
 				if (e.Value.OldValue is LadSpotBoardCore == false)
 				{
-					if (e.Value.NewValue is LadSpotBoardCore) { anim.E = Enum_LadSpotBoardAnim.Open; }
+					if (e.Value.NewValue is LadSpotBoardCore) { anim.E = Enum_LadSpotBoardAnim.Show; }
 				}
 				if (e.Value.OldValue is LadSpotBoardCore)
 				{
-					if (e.Value.NewValue is LadSpotBoardCore == false) { anim.E = Enum_LadSpotBoardAnim.Close; }
+					if (e.Value.NewValue is LadSpotBoardCore == false) { anim.E = Enum_LadSpotBoardAnim.Hide; }
 				}
 			}
 			if (this.SpotBoardCore != null)
@@ -506,7 +506,7 @@ namespace Draverio.View.Programs.Ladders
 				var core = this.SpotBoardCore;
 				UIElement com = null;
 				Point point = default(Point);
-				Enum_LadSpotDirection dir = Enum_LadSpotDirection.From;
+				Enum_LadSpotDirection dir = Enum_LadSpotDirection.None;
 				ILadScanItem lad = null;
 				IStlScanItem stl = null;
 				IFbdScanItem fbd = null;
@@ -520,7 +520,7 @@ namespace Draverio.View.Programs.Ladders
 					if (SpotBoard_TargetSTB_Measure(SpotBoardCore, editor, this, out rect))
 					{
 						anim.Spot1 = rect;
-						anim.Dir1 = Enum_LadSpotDirection.From;
+						anim.Dir1 = Enum_LadSpotDirection.None;
 						return;
 					}
 				}
@@ -544,12 +544,12 @@ namespace Draverio.View.Programs.Ladders
 					com = this.UI_In.HitLogic(x, y)?.HitUI;
 					if (com is FrameworkElement)
 					{
-						dir = Enum_LadSpotDirection.From;
+						dir = Enum_LadSpotDirection.None;
 						point = com.TranslatePoint(new Point(0, 0), this);
 					}
 					else
 					{
-						// The cell has no realized element, so side flags are ORed onto From to
+						// The cell has no realized element, so side flags are ORed onto None to
 						// tell which edge of the viewport the target lies beyond. Point stays at
 						// (0,0).
 						if (x < this.UI_In.X) { dir |= Enum_LadSpotDirection.Left; }
@@ -595,7 +595,7 @@ namespace Draverio.View.Programs.Ladders
 			}
 			else
 			{
-				anim.Dir1 = Enum_LadSpotDirection.From;
+				anim.Dir1 = Enum_LadSpotDirection.None;
 				// With no board, the target shrinks to the centred half-size of the previous rect,
 				// for example (0,0,200,100) becomes (50,25,100,50).
 				anim.Spot1 = new Rect(anim.Spot0.X + anim.Spot0.Width / 4, anim.Spot0.Y + anim.Spot0.Height / 4, anim.Spot0.Width / 2, anim.Spot0.Height / 2);

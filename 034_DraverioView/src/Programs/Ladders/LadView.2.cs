@@ -112,10 +112,10 @@ namespace Draverio.View.Programs.Ladders
             {
                 NOCNOTBRCOIL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.LD));
                 NOCNOTBRCOIL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.LDI));
-                NOCNOTBRCOIL.Add(Core.Programs.Ladders.LadUnitOutline.Get(Common.Programs.Ladders.Enum_ILadUnitOutline.OUTPUT_COIL));
+                NOCNOTBRCOIL.Add(Core.Programs.Ladders.LadUnitOutline.Get(Common.Programs.Ladders.Enum_ILadUnitOutline.Coil));
                 NOCNOTBRCOIL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.SET));
                 NOCNOTBRCOIL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.RST));
-                NOCNOTBRCOIL.Add(Core.Programs.Ladders.LadUnitOutline.Get(Common.Programs.Ladders.Enum_ILadUnitOutline.OUTPUT_ANGLE));
+                NOCNOTBRCOIL.Add(Core.Programs.Ladders.LadUnitOutline.Get(Common.Programs.Ladders.Enum_ILadUnitOutline.Super));
                 NOCNOTBRCOIL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.OUTPUT_BREAK));
                 NOCNOTBRCOIL.Add(Core.Programs.Ladders.LadUnitShape.Get(Common.Programs.Ladders.Enum_ILadUnitShape.DEFAULT));
             }
@@ -134,7 +134,7 @@ namespace Draverio.View.Programs.Ladders
                 FBDIO.Add(Core.Programs.FBDs.FbdUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.PROGRAM_CCJMP));
                 FBDIO.Add(Core.Programs.FBDs.FbdUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.SET));
                 FBDIO.Add(Core.Programs.FBDs.FbdUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.RST));
-                FBDIO.Add(Core.Programs.Ladders.LadUnitOutline.Get(Common.Programs.Ladders.Enum_ILadUnitOutline.OUTPUT_ANGLE));
+                FBDIO.Add(Core.Programs.Ladders.LadUnitOutline.Get(Common.Programs.Ladders.Enum_ILadUnitOutline.Super));
                 FBDIO.Add(Core.Programs.FBDs.FbdUnitType.Or);
                 FBDIO.Add(Core.Programs.Ladders.LadUnitShape.Get(Common.Programs.Ladders.Enum_ILadUnitShape.DEFAULT));
             }
@@ -187,12 +187,11 @@ namespace Draverio.View.Programs.Ladders
             IList DRAW = new List<object>();
             int DRAWIX = 4;
             {
-                // This slot follows LadUnitOutline.List in its own order, minus ROOT and NONE. New
+                // This slot follows LadUnitOutline.List in its own order, minus NULL. New
                 // outlines appear here without changes to this method.
                 foreach (var k in Core.Programs.Ladders.LadUnitOutline.List)
                 {
-                    if (k.E == Common.Programs.Ladders.Enum_ILadUnitOutline.ROOT) continue;
-                    if (k.E == Common.Programs.Ladders.Enum_ILadUnitOutline.NONE) continue;
+                    if (k.E == Common.Programs.Ladders.Enum_ILadUnitOutline.NULL) continue;
                     DRAW.Add(k);
                 }
 

@@ -278,17 +278,17 @@ namespace Draverio.View.Programs.Ladders
                 var val = this.UI_ValBox.LadVal;
                 return this.LadScanner.GetLadItem(val);
             }
-            if (this.Lad.Select.E == Enum_ILadSelect.ILadUnit)
+            if (this.Lad.Select.E == Enum_ILadSelect.Single)
             {
                 return new LadScanItem(Enum_ILadScanItem.Unit, this.Lad.Select.Net, this.Lad.Select.X, this.Lad.Select.Y, 0);
             }
-            if (this.Lad.Select.E == Enum_ILadSelect.ILadCable)
+            if (this.Lad.Select.E == Enum_ILadSelect.Table)
             {
                 return new LadScanItem(Enum_ILadScanItem.Unit, this.Lad.Select.Net, this.Lad.Select.X, this.Lad.Select.Y, 0);
             }
-            // A row selection gives a unit scan item at the same position. No row kind is used
+            // A range selection (Multi) gives a unit scan item at the same position. No row kind is used
             // here.
-            if (this.Lad.Select.E == Enum_ILadSelect.ILadRow)
+            if (this.Lad.Select.E == Enum_ILadSelect.Multi)
             {
                 return new LadScanItem(Enum_ILadScanItem.Unit, this.Lad.Select.Net, this.Lad.Select.X, this.Lad.Select.Y, 0);
             }
@@ -309,16 +309,16 @@ namespace Draverio.View.Programs.Ladders
             {
                 return null;
             }
-            // Units and rows both map to an STL row item.
-            if (this.Lad.Select.E == Enum_ILadSelect.ILadUnit)
+            // Single, table and range selections all map to an STL row item.
+            if (this.Lad.Select.E == Enum_ILadSelect.Single)
             {
                 return new StlScanItem(Enum_IStlScanItem.Unit, this.Lad.Select.Net.StlNet, this.Lad.Select.X, this.Lad.Select.Y);
             }
-            if (this.Lad.Select.E == Enum_ILadSelect.ILadCable)
+            if (this.Lad.Select.E == Enum_ILadSelect.Table)
             {
                 return new StlScanItem(Enum_IStlScanItem.Unit, this.Lad.Select.Net.StlNet, this.Lad.Select.X, this.Lad.Select.Y);
             }
-            if (this.Lad.Select.E == Enum_ILadSelect.ILadRow)
+            if (this.Lad.Select.E == Enum_ILadSelect.Multi)
             {
                 return new StlScanItem(Enum_IStlScanItem.Unit, this.Lad.Select.Net.StlNet, this.Lad.Select.X, this.Lad.Select.Y);
             }
@@ -355,16 +355,16 @@ namespace Draverio.View.Programs.Ladders
                     }
                 }
             }
-            if (this.Lad.Select.E == Enum_ILadSelect.ILadUnit)
+            if (this.Lad.Select.E == Enum_ILadSelect.Single)
             {
                 return new FbdScanItem(Enum_IFbdScanItem.Unit, this.Lad.Select.Net.FbdNet, this.Lad.Select.X, this.Lad.Select.Y);
             }
-            if (this.Lad.Select.E == Enum_ILadSelect.ILadCable)
+            if (this.Lad.Select.E == Enum_ILadSelect.Table)
             {
                 return new FbdScanItem(Enum_IFbdScanItem.Unit, this.Lad.Select.Net.FbdNet, this.Lad.Select.X, this.Lad.Select.Y);
             }
-            // A row selection gives an FBD unit item at the same position.
-            if (this.Lad.Select.E == Enum_ILadSelect.ILadRow)
+            // A range selection (Multi) gives an FBD unit item at the same position.
+            if (this.Lad.Select.E == Enum_ILadSelect.Multi)
             {
                 return new FbdScanItem(Enum_IFbdScanItem.Unit, this.Lad.Select.Net.FbdNet, this.Lad.Select.X, this.Lad.Select.Y);
             }
@@ -375,20 +375,20 @@ namespace Draverio.View.Programs.Ladders
         {
             switch (this.Lad?.Select?.E)
             {
-                case Enum_ILadSelect.ILadUnit:
-                case Enum_ILadSelect.ILadRow:
+                case Enum_ILadSelect.Single:
+                case Enum_ILadSelect.Multi:
                     this.ScrollIntoView(this.Lad.Select.Net, this.Lad.Select.X, this.Lad.Select.Y);
                     return;
 
-                case Enum_ILadSelect.ILadCable:
-                case Enum_ILadSelect.IPrgRow:
+                case Enum_ILadSelect.Table:
+                case Enum_ILadSelect.MultiTable:
                     this.TableIntoView(this.Lad.Select.Net, this.Lad.Select.X, this.Lad.Select.Y);
                     return;
 
-                // A network selection scrolls to the top of the network when the network is the N0
+                // A selection across networks scrolls to the top of the network when the network is the N0
                 // end of the selection, and to its bottom (row Height) when it is N1. If both
                 // match, both scrolls run and the bottom one wins.
-                case Enum_ILadSelect.ILadNet:
+                case Enum_ILadSelect.MuitiCross:
                     if (this.Lad.Select.Net != null)
                     {
                         if (this.Lad.Select.Net.ID == this.Lad.Select.N0)
@@ -411,7 +411,7 @@ namespace Draverio.View.Programs.Ladders
         {
             switch (this.Lad?.Select?.E)
             {
-                case Enum_ILadSelect.ILadUnit:
+                case Enum_ILadSelect.Single:
                     this.ScrollCenter(this.Lad.Select.Net, this.Lad.Select.X, this.Lad.Select.Y);
                     return;
             }

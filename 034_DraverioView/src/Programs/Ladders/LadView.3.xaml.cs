@@ -851,7 +851,7 @@ namespace Draverio.View.Programs.Ladders
             {
                 if ((bool)e.OldValue == false && (bool)e.NewValue == true)
                 {
-                    this.ListenDragBegin();
+                    MouseExtension.ListenDragBegin(this);
                     {
                         // Timers are created on every hide-to-visible change and disposed on every
                         // visible-to-hidden change, so each visible period owns exactly one pair.
@@ -884,7 +884,7 @@ namespace Draverio.View.Programs.Ladders
                 else
                 if ((bool)e.OldValue == true && (bool)e.NewValue == false)
                 {
-                    this.ListenDragEnd();
+                    MouseExtension.ListenDragEnd(this);
                     {
                         // The handler is removed before disposal so no tick reaches OnTimer
                         // afterwards.

@@ -8,6 +8,7 @@ using System.Windows.Input;
 
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.FBDs;
+using Draverio.Common.Programs.STLs;
 using Draverio.View.Programs.STLs;
 using Draverio.View.Programs.FBDs;
 using Draverio.View.Programs.Ladders.Rulers;
@@ -180,7 +181,7 @@ namespace Draverio.View.Programs.Ladders
 			case Key.Enter:
 				if(Lad?.Status == Enum_LadStatus.Run)
 				{
-					if(Lad?.Select?.E == Enum_ILadSelect.Element)
+					if(Lad?.Select?.E == Enum_ILadSelect.Single)
 					{
 						e.Handled = true;
 						// Labels are not edited as units; Enter on them opens the line input
@@ -204,7 +205,7 @@ namespace Draverio.View.Programs.Ladders
 				}
 				else if(Lad?.Status == Enum_LadStatus.Stop)
 				{
-					if(Lad?.Select?.E == Enum_ILadSelect.Element)
+					if(Lad?.Select?.E == Enum_ILadSelect.Single)
 					{
 						if(App.MC.GS.ElderAppEditStyle)
 						{
@@ -380,9 +381,9 @@ namespace Draverio.View.Programs.Ladders
 			istablehitrightside = false;
 			if(p.X >= 0)
 			{
-				if(hititem0 is LadScanValue_TableLine ||
-					hitstlitem0 is StlScanValue_TableLine ||
-					hitfbditem0 is FbdScanValue_TableLine)
+				if(hititem0?.E == Enum_ILadScanItem.Table ||
+					hitstlitem0?.E == Enum_IStlScanItem.Table ||
+					hitfbditem0?.E == Enum_IFbdScanItem.Table)
 				{
 					left = LadViewItem.TableMargin;
 					int r;

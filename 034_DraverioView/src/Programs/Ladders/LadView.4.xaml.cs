@@ -171,9 +171,9 @@ namespace Draverio.View.Programs.Ladders
 
 						foreach (var _c in _lefu.CommentableChildren)
 						{
-							// On this side, children of type Bit, In and InOut are skipped and
+							// On this side, children of type En, In and InOut are skipped and
 							// take no part in the offset.
-							if (_c.Type.E != Enum_ILadValType.Bit && _c.Type.E != Enum_ILadValType.In && _c.Type.E != Enum_ILadValType.InOut)
+							if (_c.Type.E != Enum_ILadValType.En && _c.Type.E != Enum_ILadValType.In && _c.Type.E != Enum_ILadValType.InOut)
 							{
 								// A negative offset means the pointer is above the first comment,
 								// so nothing is hit.
@@ -222,7 +222,7 @@ namespace Draverio.View.Programs.Ladders
 						_rigu.Type.Shape.E == Enum_ILadUnitShape.OutputRect)
 					{
 						// Mirror case: the output cell just left of the box's bottom row. On this
-						// side, Out, OutBlock and OutBlockSel children are skipped.
+						// side, Out, Eno and OPTIONAL_OUTPUT children are skipped.
 						var _row = this.hititem0.Row;
 						ILadVal _comment = null;
 
@@ -232,7 +232,7 @@ namespace Draverio.View.Programs.Ladders
 
 						foreach (var _c in _rigu.CommentableChildren)
 						{
-							if (_c.Type.E != Enum_ILadValType.Out && _c.Type.E != Enum_ILadValType.OutBlock && _c.Type.E != Enum_ILadValType.OutBlockSel)
+							if (_c.Type.E != Enum_ILadValType.Out && _c.Type.E != Enum_ILadValType.Eno && _c.Type.E != Enum_ILadValType.OPTIONAL_OUTPUT)
 							{
 								if (_y < 0d)
 								{

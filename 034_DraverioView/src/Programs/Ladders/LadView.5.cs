@@ -219,9 +219,9 @@ namespace Draverio.View.Programs.Ladders
             {
                 // Only these spot board kinds close on an outside click. Other kinds stay open
                 // until closed elsewhere.
-                if ((this.SpotBoardCore?.E == Enum_LadSpotBoardCore.Outline || this.SpotBoardCore?.E == Enum_LadSpotBoardCore.UnitType) || 
-                    (this.SpotBoardCore?.E == Enum_LadSpotBoardCore.VariableHead || this.SpotBoardCore?.E == Enum_LadSpotBoardCore.VariableTail) ||
-                    (this.SpotBoardCore?.E == Enum_LadSpotBoardCore.TableHead || this.SpotBoardCore?.E == Enum_LadSpotBoardCore.TableTail))
+                if ((this.SpotBoardCore?.E == Enum_LadSpotBoardCore.Replace || this.SpotBoardCore?.E == Enum_LadSpotBoardCore.AIGen) || 
+                    (this.SpotBoardCore?.E == Enum_LadSpotBoardCore.DlrSimple || this.SpotBoardCore?.E == Enum_LadSpotBoardCore.DlrAdvanced) ||
+                    (this.SpotBoardCore?.E == Enum_LadSpotBoardCore.Interaction))
                 {
                     // A click source that is not a FrameworkElement, such as a content element,
                     // leaves the board open.
@@ -259,17 +259,17 @@ namespace Draverio.View.Programs.Ladders
                 {
                     this.UI_Selector.Enter(Enum_LadInput.Compare, this.inputlists[3]);
                 }
-                else if(this.UI_Selector.E == Inputs.Enum_LadInput.Home && ilo.E == Enum_ILadUnitOutline.Logic)
+                else if(this.UI_Selector.E == Inputs.Enum_LadInput.Home && ilo.E == Enum_ILadUnitOutline.LogicOperation)
                 {
                     this.UI_Selector.Enter(Enum_LadInput.Logic, this.inputlists[2]);
                 }
-                else if(ilo.E == Enum_ILadUnitOutline.Compare || ilo.E == Enum_ILadUnitOutline.Logic)
+                else if(ilo.E == Enum_ILadUnitOutline.Compare || ilo.E == Enum_ILadUnitOutline.LogicOperation)
                 {
                     // For FBD, the offered types are a fixed list added in pairs. The order of the
                     // adds is the order shown.
                     if(this.Lad?.ProgType== Enum_ProgramType.Fbd)
                     {
-                        if(ilo.E == Enum_ILadUnitOutline.Logic)
+                        if(ilo.E == Enum_ILadUnitOutline.LogicOperation)
                         {
                             List<IFbdUnitType> list = new List<IFbdUnitType>();
                             list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.AND));
@@ -344,11 +344,11 @@ namespace Draverio.View.Programs.Ladders
         private void UI_LineBox_Yes(object sender, RoutedEventArgs e)
         {
             if(!this.IsLineOpened) return;
-            // The argument-count check is skipped for the FBD AB and AA types and for the unit
+            // The argument-count check is skipped for the FBD And and Or boxes (which take added pins) and for the unit
             // type codes 507 and 508. Those are the only cases allowed more arguments than
             // UnitType.Count. It runs before the program type is checked, and only when UnitType
             // is not null.
-            if((this.UI_Line.FbdUnitType == null || (this.UI_Line.FbdUnitType.E != Enum_IFbdUnitType.AB && this.UI_Line.FbdUnitType.E != Enum_IFbdUnitType.AA)) && this.UI_Line.UnitType != null && this.UI_Line.Arguments.Count() > this.UI_Line.UnitType.Count && ((int)this.UI_Line.UnitType.E != 507 && (int)this.UI_Line.UnitType.E != 508))
+            if((this.UI_Line.FbdUnitType == null || (this.UI_Line.FbdUnitType.E != Enum_IFbdUnitType.And && this.UI_Line.FbdUnitType.E != Enum_IFbdUnitType.Or)) && this.UI_Line.UnitType != null && this.UI_Line.Arguments.Count() > this.UI_Line.UnitType.Count && ((int)this.UI_Line.UnitType.E != 507 && (int)this.UI_Line.UnitType.E != 508))
             {
                 App.MW.ShowUnder(Draverio.Common.Properties.Resources.Message_ArgumentsOverflow, Enum_MessageBoxIcon.Warning);
                 return;

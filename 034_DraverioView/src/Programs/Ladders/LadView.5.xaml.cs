@@ -243,7 +243,7 @@ namespace Draverio.View.Programs.Ladders
             }
 
             // CellWork
-            if ((Lad.ShowMode & Enum_LadNetShowWorkMode.ShowOnCell) != 0)
+            if ((Lad.ShowMode & Enum_ShowMode.ShowOnCell) != 0)
             {
                 LadScanItem item = new LadScanItem(Enum_ILadScanItem.Work, e.LadNet, e.X, e.Y, 0);
 
@@ -632,20 +632,20 @@ namespace Draverio.View.Programs.Ladders
 
         /// <summary>
         /// Monitor elements are the values behind visible units. A unit that is a value is yielded
-        /// itself; a middle or merged branch unit yields the value it holds.
+        /// itself; any other unit yields the values it holds.
         /// </summary>
         public IEnumerable<IMonitorViewportElement> Visibles
         {
             get
             {
                 #region V MC 
-                // When GXW3Pro is loaded, the active sub-view supplies the elements. No active
-                // item gives an empty sequence.
+                // When GXW3Pro is loaded, the values of the active sub-view's visible units are
+                // the elements. No active item gives an empty sequence.
                 if (App.MC?.GXW3Pro != null)
                 {
                     if (App.GXW3LV.ActivedItem == null) yield break;
-                    var subs = App.GXW3LV.ActivedItem?.Visibles;
-                    foreach (var e in subs) yield return e;
+                    var subs = App.GXW3LV.ActivedItem?.VisibleUnits;
+                    foreach (var u in subs) for (int i = 0; i < u.Count; i++) yield return u[i];
                     yield break;
                 }
                 #endregion
@@ -679,7 +679,7 @@ namespace Draverio.View.Programs.Ladders
                                 {
                                     ILadUnit u = N0.GetU(x, y);
                                     if (u is ILadVal) yield return (ILadVal)u;
-                                    else if (u is ILadMiddle) yield return ((ILadMiddle)u).LadVal;
+                                    else if (u != null) for (int i = 0; i < u.Count; i++) yield return u[i];
                                 }
                             }
                         }
@@ -691,7 +691,7 @@ namespace Draverio.View.Programs.Ladders
                             {
                                 IStlUnit u = N0.StlNet[y];
                                 if (u?.LadUnit is ILadVal) yield return (ILadVal)u.LadUnit;
-                                else if (u?.LadUnit is ILadMiddle) yield return ((ILadMiddle)u.LadUnit).LadVal;
+                                else if (u?.LadUnit != null) for (int i = 0; i < u.LadUnit.Count; i++) yield return u.LadUnit[i];
                             }
                         }
                         #endregion
@@ -712,8 +712,7 @@ namespace Draverio.View.Programs.Ladders
                                 {
                                     ILadUnit u = N0.GetU(x, y);
                                     if (u is ILadVal) yield return (ILadVal)u;
-                                    else if (u is ILadMiddle) yield return ((ILadMiddle)u).LadVal;
-                                    else if (u is ILadMegVBranch) yield return ((ILadMegVBranch)u).LadVal;
+                                    else if (u != null) for (int i = 0; i < u.Count; i++) yield return u[i];
                                 }
                             }
                         }
@@ -725,7 +724,7 @@ namespace Draverio.View.Programs.Ladders
                             {
                                 IStlUnit u = N0.StlNet[y];
                                 if (u?.LadUnit is ILadVal) yield return (ILadVal)u.LadUnit;
-                                else if (u?.LadUnit is ILadMiddle) yield return ((ILadMiddle)u.LadUnit).LadVal;
+                                else if (u?.LadUnit != null) for (int i = 0; i < u.LadUnit.Count; i++) yield return u.LadUnit[i];
                             }
                         }
                         #endregion
@@ -744,8 +743,7 @@ namespace Draverio.View.Programs.Ladders
                                 foreach (ILadUnit u in net.GetAll())
                                 {
                                     if (u is ILadVal) yield return (ILadVal)u;
-                                    else if (u is ILadMiddle) yield return ((ILadMiddle)u).LadVal;
-                                    else if (u is ILadMegVBranch) yield return ((ILadMegVBranch)u).LadVal;
+                                    else if (u != null) for (int i = 0; i < u.Count; i++) yield return u[i];
                                 }
                             }
                             #endregion
@@ -756,7 +754,7 @@ namespace Draverio.View.Programs.Ladders
                                 {
                                     IStlUnit u = net.StlNet[x];
                                     if (u?.LadUnit is ILadVal) yield return (ILadVal)u.LadUnit;
-                                    else if (u?.LadUnit is ILadMiddle) yield return ((ILadMiddle)u.LadUnit).LadVal;
+                                    else if (u?.LadUnit != null) for (int i = 0; i < u.LadUnit.Count; i++) yield return u.LadUnit[i];
                                 }
                             }
                             #endregion
@@ -776,8 +774,7 @@ namespace Draverio.View.Programs.Ladders
                                 {
                                     ILadUnit u = N1.GetU(x, y);
                                     if (u is ILadVal) yield return (ILadVal)u;
-                                    else if (u is ILadMiddle) yield return ((ILadMiddle)u).LadVal;
-                                    else if (u is ILadMegVBranch) yield return ((ILadMegVBranch)u).LadVal;
+                                    else if (u != null) for (int i = 0; i < u.Count; i++) yield return u[i];
                                 }
                             }
                         }
@@ -788,7 +785,7 @@ namespace Draverio.View.Programs.Ladders
                             {
                                 IStlUnit u = N1.StlNet[y];
                                 if (u?.LadUnit is ILadVal) yield return (ILadVal)u.LadUnit;
-                                else if (u?.LadUnit is ILadMiddle) yield return ((ILadMiddle)u.LadUnit).LadVal;
+                                else if (u?.LadUnit != null) for (int i = 0; i < u.LadUnit.Count; i++) yield return u.LadUnit[i];
                             }
                         }
                     }

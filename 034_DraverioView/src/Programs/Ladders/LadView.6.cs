@@ -87,8 +87,8 @@ namespace Draverio.View.Programs.Ladders
                         if(MC.S7Pro != null)
                         {
                             // For this controller family the continuation queue is built in three
-                            // passes. Top-placed values come first in unit order, then Rung, V and
-                            // H values, then Rung2, H2 and V2. A value of any other type is not
+                            // passes. Top-placed values come first in unit order, then the inputs (En, In,
+                            // InPtr), then the outputs (Eno, Out, InOut). A value of any other type is not
                             // queued, so IndexOf gives -1 and input stops after this field.
                             List<ILadVal> lq = new List<ILadVal>();
                             for (int i = 0; i < lunit.Count; i++)
@@ -104,15 +104,15 @@ namespace Draverio.View.Programs.Ladders
                                 ILadVal va = lunit[i];
                                 if (!va.Type.IsPlaceTop)
                                 {
-                                    if (va.Type.E == Enum_ILadValType.Rung)
+                                    if (va.Type.E == Enum_ILadValType.En)
                                     {
                                         lq.Add(va);
                                     }
-                                    if (va.Type.E == Enum_ILadValType.V)
+                                    if (va.Type.E == Enum_ILadValType.In)
                                     {
                                         lq.Add(va);
                                     }
-                                    if (va.Type.E == Enum_ILadValType.H)
+                                    if (va.Type.E == Enum_ILadValType.InPtr)
                                     {
                                         lq.Add(va);
                                     }
@@ -123,15 +123,15 @@ namespace Draverio.View.Programs.Ladders
                                 ILadVal va = lunit[i];
                                 if (!va.Type.IsPlaceTop)
                                 {
-                                    if (va.Type.E == Enum_ILadValType.Rung2)
+                                    if (va.Type.E == Enum_ILadValType.Eno)
                                     {
                                         lq.Add(va);
                                     }
-                                    if (va.Type.E == Enum_ILadValType.H2)
+                                    if (va.Type.E == Enum_ILadValType.Out)
                                     {
                                         lq.Add(va);
                                     }
-                                    if (va.Type.E == Enum_ILadValType.V2)
+                                    if (va.Type.E == Enum_ILadValType.InOut)
                                     {
                                         lq.Add(va);
                                     }
@@ -224,7 +224,7 @@ namespace Draverio.View.Programs.Ladders
                         for (int i = 0; i < funit.Count; i++)
                         {
                             IFbdVal va = funit[i];
-                            if (va.Type.E == Enum_IFbdValType.EN && !funit.IsShowEN)
+                            if (va.Type.E == Enum_IFbdValType.En && !funit.IsShowEN)
                             {
                                 continue;
                             }
@@ -236,7 +236,7 @@ namespace Draverio.View.Programs.Ladders
                         for (int i = 0; i < funit.Count; i++)
                         {
                             IFbdVal va = funit[i];
-                            if (va.Type.E == Enum_IFbdValType.ENO && !funit.IsShowENO)
+                            if (va.Type.E == Enum_IFbdValType.Eno && !funit.IsShowENO)
                             {
                                 continue;
                             }
@@ -262,7 +262,7 @@ namespace Draverio.View.Programs.Ladders
             // text.
             if (this.UI_ValBox.IsMonitor)
             {
-                if (lval.Type?.Ex == Enum_ILadValTypeEx.V_Text)
+                if (lval.Type?.Ex == Enum_ILadValTypeEx.ShowAsString)
                 {
                     MC.ComRunner.WriteText(lval.Store, text);
                 }
@@ -532,12 +532,12 @@ namespace Draverio.View.Programs.Ladders
                 case Enum_MUICommand.SymbolSwitchOff:
                     return (this.symbolprepare.Store != null) 
                         && this.Lad.Status == Enum_LadStatus.Running
-                        && this.symbolprepare.Store.Dat.E == Enum_IValDataType.Bit;
+                        && this.symbolprepare.Store.Dat.E == Enum_IValDataType.BOOL;
 
                 case Enum_MUICommand.SymbolUnforce:
                     return (this.symbolprepare.Store != null) 
                         && this.Lad.Status == Enum_LadStatus.Running
-                        && this.symbolprepare.Store.Dat.E == Enum_IValDataType.Bit
+                        && this.symbolprepare.Store.Dat.E == Enum_IValDataType.BOOL
                         && (
                             this.symbolprepare.Store.Bas.E == Enum_IValBaseType.X ||
                             this.symbolprepare.Store.Bas.E == Enum_IValBaseType.Y
@@ -582,7 +582,7 @@ namespace Draverio.View.Programs.Ladders
                     {
                         break;
                     }
-                    if(lval.Store.Dat.E == Enum_IValDataType.Bit)
+                    if(lval.Store.Dat.E == Enum_IValDataType.BOOL)
                     {
                         this.Lad?.Select?.Enter(lnet, lunit.X, lunit.Y);
                         this.UI_BoolButton.LadVal = lval;

@@ -33,7 +33,7 @@ namespace Draverio.View.Programs.Ladders
         public static readonly DependencyProperty S7LadProperty = DependencyProperty.Register("S7Lad", typeof(IS7LadCore), typeof(LadView), new PropertyMetadata(null, OnPropertyChanged_S7Lad));
         public static readonly DependencyProperty MouseStatusProperty = DependencyProperty.Register("MouseStatus", typeof(Enum_LadViewMouseStatus), typeof(LadView), new PropertyMetadata(Enum_LadViewMouseStatus.Free, OnPropertyChanged_MouseStatus));
         public static readonly DependencyProperty MouseDataProperty = DependencyProperty.Register("MouseData", typeof(object), typeof(LadView), new PropertyMetadata(null, OnPropertyChanged_MouseData));
-        public static readonly DependencyProperty KeyStatusProperty = DependencyProperty.Register("KeyStatus", typeof(Enum_LadViewKeyStatus), typeof(LadView), new PropertyMetadata(Enum_LadViewKeyStatus.None, OnPropertyChanged_KeyStatus));
+        public static readonly DependencyProperty KeyStatusProperty = DependencyProperty.Register("KeyStatus", typeof(Enum_LadViewKeyStatus), typeof(LadView), new PropertyMetadata(Enum_LadViewKeyStatus.Free, OnPropertyChanged_KeyStatus));
         public static readonly DependencyProperty KeyDataProperty = DependencyProperty.Register("KeyData", typeof(object), typeof(LadView), new PropertyMetadata(null, OnPropertyChanged_KeyData));
 
         public static readonly DependencyProperty IsSelectorOpenedProperty = DependencyProperty.Register("IsSelectorOpened", typeof(bool), typeof(LadView), new PropertyMetadata(false, OnPropertyChanged_IsSelectorOpened));

@@ -39,10 +39,10 @@ namespace Draverio.View.Programs.Ladders
             MC.Pro.ForEachLadVal(
                 (v) =>
                 {
-                    // Only Bool and Bit values are collected, and a value with no store or base
+                    // Only Bool and BIT values are collected, and a value with no store or base
                     // type is skipped. The per-net callback does nothing.
                     if (v?.Store?.Bas?.E == Enum_IValBaseType.Bool) { mls.Add(v); }
-                    if (v?.Store?.Bas?.E == Enum_IValBaseType.Bit) { mls.Add(v); }
+                    if (v?.Store?.Bas?.E == Enum_IValBaseType.BIT) { mls.Add(v); }
                 },
                 (net) =>
                 {
@@ -180,7 +180,7 @@ namespace Draverio.View.Programs.Ladders
                     // Scrolls to the computed row and keeps the horizontal position.
                     this.UI_In.Navigate = new MVirStackNavigate
                     {
-                        E = Enum_MVirStackNavigate.GotoPositionify,
+                        E = Enum_MVirStackNavigate.VerticalAlignmentUp,
                         X = UI_In.X,
                         Y = y,
                     };
@@ -327,8 +327,6 @@ namespace Draverio.View.Programs.Ladders
                 case Enum_MUICommand.Monitor_UsingProgramParameter:
                 case Enum_MUICommand.SearchAddress:
                 case Enum_MUICommand.Monitor_MonitorOptions:
-                case Enum_MUICommand.ForceOn:
-                case Enum_MUICommand.ForceOff:
                 case Enum_MUICommand.Monitor_ForceAllOff:
                 case Enum_MUICommand.ForceOn:
                 case Enum_MUICommand.Monitor_EditCurrentValue:

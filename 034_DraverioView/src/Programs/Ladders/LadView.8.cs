@@ -629,7 +629,7 @@ namespace Draverio.View.Programs.Ladders
                             // are selected. With a single network, N0 and N1 are both 0, so the
                             // first click already counts as "all selected" and goes to the restore
                             // branch.
-                            if (Lad.Select.E == Enum_ILadSelect.Span && Lad.Select.N0 == 0 && Lad.Select.N1 == Lad.Count - 1)
+                            if (Lad.Select.E == Enum_ILadSelect.MuitiCross && Lad.Select.N0 == 0 && Lad.Select.N1 == Lad.Count - 1)
                             {
                                 // The saved selection comes back in the same shape it had.
                                 // Different networks give a network span. One network with

@@ -844,7 +844,7 @@ namespace Draverio.View.Programs.Ladders
                 if (!(unit?.Type?.Shape?.E == Enum_ILadUnitShape.Outline))
                     unit = null;
                 // Outline units that take only a bool output get their own list, inputlists[4].
-                if (unit != null && unit.Type.ParamsLayout == Enum_ILadUnitParamsLayout.OnlyBoolOut)
+                if (unit != null && unit.Type.ParamsLayout == Enum_ILadUnitParamsLayout.OutputBit)
                 {
                     UI_Selector.E = Enum_LadInput.OutputOutline;
                     UI_Selector.ItemsSource = inputlists[4];

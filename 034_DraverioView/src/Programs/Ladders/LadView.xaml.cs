@@ -387,7 +387,7 @@ namespace Draverio.View.Programs.Ladders
 
         protected void UpdateInternal()
         {
-            var c1 = RS[Enum_ColorUsage.WorkSpace, Enum_ColorStatus.Control];
+            var c1 = RS[Enum_ColorUsage.LadView, Enum_ColorStatus.Background];
             this.Background = c1?.Brush;
 
             // The SFC unit is refreshed before the scanners rebuild, so they see the current
@@ -460,8 +460,8 @@ namespace Draverio.View.Programs.Ladders
             {
                 this.Cursor = null;
             }
-            else if ((ladHitTestResult != null && ladHitTestResult.E == Enum_LadPartsTableHitTest.HitTextBlock)
-                || (ladHitTestResult2 != null && ladHitTestResult2.E == Enum_LadPartsTableHitTest.HitTextBlock))
+            else if ((ladHitTestResult != null && ladHitTestResult.E == Enum_LadScanHitTest.Value)
+                || (ladHitTestResult2 != null && ladHitTestResult2.E == Enum_LadScanHitTest.Value))
             {
                 this.Cursor = Cursors.IBeam;
             }

@@ -83,7 +83,7 @@ namespace Draverio.View.Programs.Ladders
                         // Otherwise clicking away confirms the typed value through ValBoxEnsure.
                         if (!MC.GS.EnterKeyEnsureInputArgument)
                         {
-                            ValBoxEnsure();
+                            ValBoxEnsure(false);
                         }
                         else
                         {
@@ -141,12 +141,12 @@ namespace Draverio.View.Programs.Ladders
             {
                 // The spot board blocks other handling only for these kinds. For any other kind
                 // the press falls through to normal handling and the board stays open.
-                if (SpotBoardCore?.E == Enum_LadSpotBoardCore.CoilAddressDefine
-                    || SpotBoardCore?.E == Enum_LadSpotBoardCore.CoilRstAddressDefine
-                    || SpotBoardCore?.E == Enum_LadSpotBoardCore.CoilSetAddressDefine
-                    || SpotBoardCore?.E == Enum_LadSpotBoardCore.ReturnLevelDefine
-                    || SpotBoardCore?.E == Enum_LadSpotBoardCore.CoilReload
-                    || SpotBoardCore?.E == Enum_LadSpotBoardCore.FbdLink)
+                // These are the kinds that close on a click, as in the grid ladder view.
+                if (SpotBoardCore?.E == Enum_LadSpotBoardCore.Replace
+                    || SpotBoardCore?.E == Enum_LadSpotBoardCore.AIGen
+                    || SpotBoardCore?.E == Enum_LadSpotBoardCore.DlrSimple
+                    || SpotBoardCore?.E == Enum_LadSpotBoardCore.DlrAdvanced
+                    || SpotBoardCore?.E == Enum_LadSpotBoardCore.Interaction)
                 {
                     if (e.OriginalSource is FrameworkElement element)
                     {
@@ -221,11 +221,9 @@ namespace Draverio.View.Programs.Ladders
                                         }
                                         if (e.ClickCount >= 2 && hititem0.E == Enum_ILadScanItem.Unit)
                                             {
-                                                var v = ladscan_hittest;
-                                                // Double-click opens an editor only when there is no
-                                                // hit-test result, or when the result names
-                                                // something other than None.
-                                                if (v == null || v.E != Enum_LadScanHitTest.None)
+                                                // Double-click opens an editor whether or not the
+                                                // hit test names a part of the unit (a hit on no part
+                                                // gives no hit-test result).
                                                 {
                                                     Lad?.Select?.Enter(hititem0.Net, hititem0.X, hititem0.Y);
                                                     if (MC.GS.ElderAppEditStyle)
@@ -516,11 +514,10 @@ namespace Draverio.View.Programs.Ladders
 
                                     // A VI at or past Unit.Count means the press is after the last
                                     // operand. In Edit status that opens the Ex editor of the
-                                    // ladder unit, except for ED commands.
+                                    // ladder unit (the statement list has no end command to leave out).
                                     if (Lad.Status == Enum_LadStatus.Edit
                                         && hitstlitem0.E == Enum_IStlScanItem.Unit && hitstlitem0.Unit != null
-                                        && hitstlitem0.VI >= hitstlitem0.Unit.Count
-                                        && hitstlitem0.Unit.Type.E != Enum_IStlComType.ED)
+                                        && hitstlitem0.VI >= hitstlitem0.Unit.Count)
                                     {
                                         MC.ModifyEx(hitstlitem0.Unit.LadUnit);
                                         break;

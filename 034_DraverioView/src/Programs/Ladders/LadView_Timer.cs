@@ -200,13 +200,13 @@ namespace Draverio.View.Programs.Ladders
 						switch (Lad?.ProgType)
 						{
 							case Enum_ProgramType.Ladder:
-								// For coil units when MC.S7Pro is set, Bit, CoilNormal and
-								// CoilNegate values anchor one column left of the unit and other
+								// For coil units when MC.S7Pro is set, Coil and ErrorCoil
+								// values anchor one column left of the unit and other
 								// values one column right of it. In every other case the anchor is
 								// the unit's own column. The row is always the unit's bottom row.
 								if (MC.S7Pro != null && unit.Type.Shape.E == Enum_ILadUnitShape.Output)
 								{
-									if (ctx.Type.E == Enum_ILadValType.Bit || ctx.Type.E == Enum_ILadValType.CoilNormal || ctx.Type.E == Enum_ILadValType.CoilNegate)
+									if (ctx.Type.E == Enum_ILadValType.Coil || ctx.Type.E == Enum_ILadValType.ErrorCoil)
 									{
 										item_Lad = new LadScanItem(Enum_ILadScanItem.Unit, net, unit.X - 1, unit.Y + unit.Height - 1, 0);
 										x = LadScanner.GetX(item_Lad);
@@ -325,19 +325,19 @@ namespace Draverio.View.Programs.Ladders
 				if (data.E == Enum_LadDrawingLineObject.HorizontalFirst) gx1 = gx2;
 				if (data.E == Enum_LadDrawingLineObject.VerticalFirst) gy1 = gy2;
 				// When the corner is on screen, both ends are clamped to the viewport. An end off
-				// the left edge snaps to column X0 with the Middle attribute. Other ends are
+				// the left edge snaps to column X0 at its centre (no attribute). Other ends are
 				// limited to column X1, or to rows Y0/Y1 in the first and last visible nets.
 				if (report.Inside(t, gx1, gy1, 1))
 				{
-					result &= this.GetGlobalPosition(t, gx1, gy1, 1, Enum_GlobalPositionAttributes.Boundary, out p1);
+					result &= this.GetGlobalPosition(t, gx1, gy1, 1, Enum_GlobalPositionAttributes.Left, out p1);
 					if (data.E == Enum_LadDrawingLineObject.HorizontalFirst)
 					{
 						if (gx0 < gx1)
 						{
-							if (gx0 < report.X0) result &= this.GetGlobalPosition(t, report.X0, gy0, 1, Enum_GlobalPositionAttributes.Middle, out p0);
-							else result &= this.GetGlobalPosition(t, gx0, gy0, 1, Enum_GlobalPositionAttributes.Boundary, out p0);
+							if (gx0 < report.X0) result &= this.GetGlobalPosition(t, report.X0, gy0, 1, Enum_GlobalPositionAttributes.None, out p0);
+							else result &= this.GetGlobalPosition(t, gx0, gy0, 1, Enum_GlobalPositionAttributes.Left, out p0);
 						}
-						else result &= this.GetGlobalPosition(t, Math.Min(report.X1, gx0), gy0, 1, Enum_GlobalPositionAttributes.Boundary, out p0);
+						else result &= this.GetGlobalPosition(t, Math.Min(report.X1, gx0), gy0, 1, Enum_GlobalPositionAttributes.Left, out p0);
 					}
 					else if (data.E == Enum_LadDrawingLineObject.VerticalFirst)
 					{
@@ -346,31 +346,31 @@ namespace Draverio.View.Programs.Ladders
 						// any other net gy0 is used unchanged.
 						if (t == report.N0) ty = Math.Max(ty, report.Y0);
 						if (t == report.N1) ty = Math.Min(ty, report.Y1);
-						result &= this.GetGlobalPosition(t, gx0, ty, 1, Enum_GlobalPositionAttributes.Boundary, out p0);
+						result &= this.GetGlobalPosition(t, gx0, ty, 1, Enum_GlobalPositionAttributes.Left, out p0);
 					}
 					if (data.E == Enum_LadDrawingLineObject.VerticalFirst)
 					{
 						if (gx2 < gx0)
 						{
-							if (gx2 < report.X0) result &= this.GetGlobalPosition(t, report.X0, gy2, 1, Enum_GlobalPositionAttributes.Middle, out p2);
-							else result &= this.GetGlobalPosition(t, gx2, gy2, 1, Enum_GlobalPositionAttributes.Boundary, out p2);
+							if (gx2 < report.X0) result &= this.GetGlobalPosition(t, report.X0, gy2, 1, Enum_GlobalPositionAttributes.None, out p2);
+							else result &= this.GetGlobalPosition(t, gx2, gy2, 1, Enum_GlobalPositionAttributes.Left, out p2);
 						}
-						else result &= this.GetGlobalPosition(t, Math.Min(report.X1, gx2), gy2, 1, Enum_GlobalPositionAttributes.Boundary, out p2);
+						else result &= this.GetGlobalPosition(t, Math.Min(report.X1, gx2), gy2, 1, Enum_GlobalPositionAttributes.Left, out p2);
 					}
 					else if (data.E == Enum_LadDrawingLineObject.HorizontalFirst)
 					{
 						int ty = gy2;
 						if (t == report.N0) ty = Math.Max(ty, report.Y0);
 						if (t == report.N1) ty = Math.Min(ty, report.Y1);
-						result &= this.GetGlobalPosition(t, gx2, ty, 1, Enum_GlobalPositionAttributes.Boundary, out p2);
+						result &= this.GetGlobalPosition(t, gx2, ty, 1, Enum_GlobalPositionAttributes.Left, out p2);
 					}
 				}
 				else if (data.E == Enum_LadDrawingLineObject.HorizontalFirst &&
 					report.InsideY(t, gy1, 1) && report.CompareX(gx0) <= 0 && report.CompareX(gx1) >= 0)
 				{
-					if (report.CompareX(gx0) < 0) result &= this.GetGlobalPosition(t, report.X0, gy0, 1, Enum_GlobalPositionAttributes.Middle, out p0);
-					else result &= this.GetGlobalPosition(t, gx0, gy0, 1, Enum_GlobalPositionAttributes.Boundary, out p0);
-					result &= this.GetGlobalPosition(t, report.X1, gy1, 1, Enum_GlobalPositionAttributes.Boundary, out p1);
+					if (report.CompareX(gx0) < 0) result &= this.GetGlobalPosition(t, report.X0, gy0, 1, Enum_GlobalPositionAttributes.None, out p0);
+					else result &= this.GetGlobalPosition(t, gx0, gy0, 1, Enum_GlobalPositionAttributes.Left, out p0);
+					result &= this.GetGlobalPosition(t, report.X1, gy1, 1, Enum_GlobalPositionAttributes.Left, out p1);
 					// The corner is off screen, so only the first leg is drawn. Setting p2 = p1
 					// gives the second leg zero length.
 					if (result) p2 = p1;
@@ -378,52 +378,52 @@ namespace Draverio.View.Programs.Ladders
 				else if (data.E == Enum_LadDrawingLineObject.HorizontalFirst &&
 					report.InsideY(t, gy1, 1) && report.CompareX(gx0) >= 0 && report.CompareX(gx1) <= 0)
 				{
-					result &= this.GetGlobalPosition(t, Math.Min(report.X1, gx0), gy0, 1, Enum_GlobalPositionAttributes.Boundary, out p0);
-					result &= this.GetGlobalPosition(t, report.X0, gy1, 1, Enum_GlobalPositionAttributes.Middle, out p1);
+					result &= this.GetGlobalPosition(t, Math.Min(report.X1, gx0), gy0, 1, Enum_GlobalPositionAttributes.Left, out p0);
+					result &= this.GetGlobalPosition(t, report.X0, gy1, 1, Enum_GlobalPositionAttributes.None, out p1);
 					if (result) p2 = p1;
 				}
 				else if (data.E == Enum_LadDrawingLineObject.VerticalFirst &&
 					report.InsideX(gx1) && report.CompareY(t, gy0, 1) <= 0 && report.CompareY(t, gy1, 1) >= 0)
 				{
-					result &= this.GetGlobalPosition(t, gx0, Math.Max(report.Y0, gy0), 1, Enum_GlobalPositionAttributes.Boundary, out p0);
-					result &= this.GetGlobalPosition(t, gx1, report.Y1, 1, Enum_GlobalPositionAttributes.Boundary, out p1);
+					result &= this.GetGlobalPosition(t, gx0, Math.Max(report.Y0, gy0), 1, Enum_GlobalPositionAttributes.Left, out p0);
+					result &= this.GetGlobalPosition(t, gx1, report.Y1, 1, Enum_GlobalPositionAttributes.Left, out p1);
 					if (result) p2 = p1;
 				}
 				else if (data.E == Enum_LadDrawingLineObject.VerticalFirst &&
 					report.InsideX(gx1) && report.CompareY(t, gy0, 1) >= 0 && report.CompareY(t, gy1, 1) <= 0)
 				{
-					result &= this.GetGlobalPosition(t, gx0, Math.Min(report.Y1, gy0), 1, Enum_GlobalPositionAttributes.Boundary, out p0);
-					result &= this.GetGlobalPosition(t, gx1, report.Y0, 1, Enum_GlobalPositionAttributes.Boundary, out p1);
+					result &= this.GetGlobalPosition(t, gx0, Math.Min(report.Y1, gy0), 1, Enum_GlobalPositionAttributes.Left, out p0);
+					result &= this.GetGlobalPosition(t, gx1, report.Y0, 1, Enum_GlobalPositionAttributes.Left, out p1);
 					if (result) p2 = p1;
 				}
 				else if (data.E == Enum_LadDrawingLineObject.VerticalFirst &&
 					report.InsideY(t, gy1, 1) && report.CompareX(gx2) <= 0 && report.CompareX(gx0) >= 0)
 				{
-					if (report.CompareX(gx2) < 0) result &= this.GetGlobalPosition(t, report.X1, gy2, 1, Enum_GlobalPositionAttributes.Middle, out p2);
-					else result &= this.GetGlobalPosition(t, gx2, gy2, 1, Enum_GlobalPositionAttributes.Boundary, out p2);
-					result &= this.GetGlobalPosition(t, report.X1, gy1, 1, Enum_GlobalPositionAttributes.Boundary, out p1);
+					if (report.CompareX(gx2) < 0) result &= this.GetGlobalPosition(t, report.X1, gy2, 1, Enum_GlobalPositionAttributes.None, out p2);
+					else result &= this.GetGlobalPosition(t, gx2, gy2, 1, Enum_GlobalPositionAttributes.Left, out p2);
+					result &= this.GetGlobalPosition(t, report.X1, gy1, 1, Enum_GlobalPositionAttributes.Left, out p1);
 					// Mirror case: here the first leg is dropped by setting p0 = p1.
 					if (result) p0 = p1;
 				}
 				else if (data.E == Enum_LadDrawingLineObject.VerticalFirst &&
 					report.InsideY(t, gy1, 1) && report.CompareX(gx2) >= 0 && report.CompareX(gx1) <= 0)
 				{
-					result &= this.GetGlobalPosition(t, Math.Min(report.X1, gx2), gy2, 1, Enum_GlobalPositionAttributes.Boundary, out p2);
-					result &= this.GetGlobalPosition(t, report.X0, gy1, 1, Enum_GlobalPositionAttributes.Middle, out p1);
+					result &= this.GetGlobalPosition(t, Math.Min(report.X1, gx2), gy2, 1, Enum_GlobalPositionAttributes.Left, out p2);
+					result &= this.GetGlobalPosition(t, report.X0, gy1, 1, Enum_GlobalPositionAttributes.None, out p1);
 					if (result) p0 = p1;
 				}
 				else if (data.E == Enum_LadDrawingLineObject.HorizontalFirst &&
 					report.InsideX(gx1) && report.CompareY(t, gy2, 1) <= 0 && report.CompareY(t, gy1, 1) >= 0)
 				{
-					result &= this.GetGlobalPosition(t, gx2, Math.Max(report.Y0, gy2), 1, Enum_GlobalPositionAttributes.Boundary, out p2);
-					result &= this.GetGlobalPosition(t, gx1, report.Y1, 1, Enum_GlobalPositionAttributes.Boundary, out p1);
+					result &= this.GetGlobalPosition(t, gx2, Math.Max(report.Y0, gy2), 1, Enum_GlobalPositionAttributes.Left, out p2);
+					result &= this.GetGlobalPosition(t, gx1, report.Y1, 1, Enum_GlobalPositionAttributes.Left, out p1);
 					if (result) p0 = p1;
 				}
 				else if (data.E == Enum_LadDrawingLineObject.HorizontalFirst &&
 					report.InsideX(gx1) && report.CompareY(t, gy2, 1) >= 0 && report.CompareY(t, gy1, 1) <= 0)
 				{
-					result &= this.GetGlobalPosition(t, gx2, Math.Min(report.Y1, gy2), 1, Enum_GlobalPositionAttributes.Boundary, out p2);
-					result &= this.GetGlobalPosition(t, gx1, report.Y0, 1, Enum_GlobalPositionAttributes.Boundary, out p1);
+					result &= this.GetGlobalPosition(t, gx2, Math.Min(report.Y1, gy2), 1, Enum_GlobalPositionAttributes.Left, out p2);
+					result &= this.GetGlobalPosition(t, gx1, report.Y0, 1, Enum_GlobalPositionAttributes.Left, out p1);
 					if (result) p0 = p1;
 				}
 				// DashTick wraps to 0 after passing DashTickMax, so it stays in 0..DashTickMax.
@@ -453,7 +453,7 @@ namespace Draverio.View.Programs.Ladders
 					// AddRow_Up.
 					if (data.E == Enum_LadDrawingLineObject.AddRow_Down) gy--;
 					if (data.E == Enum_LadDrawingLineObject.AddRow_Up) gy++;
-					this.GetGlobalPosition(t, gx, gy, 1, Enum_GlobalPositionAttributes.Middle, out p0);
+					this.GetGlobalPosition(t, gx, gy, 1, Enum_GlobalPositionAttributes.None, out p0);
 					Canvas.SetLeft(this.UI_DrawingHint, p0.X);
 					// Raised half a unit height from the Middle point.
 					Canvas.SetTop(this.UI_DrawingHint, p0.Y - LadViewItem.UnitHeight / 2);
@@ -488,7 +488,7 @@ namespace Draverio.View.Programs.Ladders
 						// If the position lookup fails, the preview keeps its previous location
 						// but stays visible.
 						if (data.Net != null)
-						if (this.GetGlobalPosition(data.Net.ID, data.X, data.Y, 0, Enum_GlobalPositionAttributes.LeftTop, out pos))
+						if (this.GetGlobalPosition(data.Net.ID, data.X, data.Y, 0, Enum_GlobalPositionAttributes.Left | Enum_GlobalPositionAttributes.Up, out pos))
 						{
 							Canvas.SetLeft(this.UI_DraggingView, pos.X);
 							Canvas.SetTop(this.UI_DraggingView, pos.Y);
@@ -503,7 +503,7 @@ namespace Draverio.View.Programs.Ladders
 					{
 						IStlDraggingObject data = (IStlDraggingObject)this.MouseData;
 						if (data.Net != null)
-						if (this.GetGlobalPosition(data.Net.ID, data.X, data.Y, 0, Enum_GlobalPositionAttributes.LeftTop, out pos))
+						if (this.GetGlobalPosition(data.Net.ID, data.X, data.Y, 0, Enum_GlobalPositionAttributes.Left | Enum_GlobalPositionAttributes.Up, out pos))
 						{
 							Canvas.SetLeft(this.UI_DraggingView, pos.X);
 							Canvas.SetTop(this.UI_DraggingView, pos.Y);
@@ -518,7 +518,7 @@ namespace Draverio.View.Programs.Ladders
 					{
 						IFbdDraggingObject data = (IFbdDraggingObject)this.MouseData;
 						if (data.Net != null)
-						if (this.GetGlobalPosition(data.Net.ID, data.X, data.Y, 0, Enum_GlobalPositionAttributes.LeftTop, out pos))
+						if (this.GetGlobalPosition(data.Net.ID, data.X, data.Y, 0, Enum_GlobalPositionAttributes.Left | Enum_GlobalPositionAttributes.Up, out pos))
 						{
 							Canvas.SetLeft(this.UI_DraggingView, pos.X);
 							// FBD units that are not base units are drawn one unit height higher.
@@ -552,7 +552,7 @@ namespace Draverio.View.Programs.Ladders
 					{
 						IValDraggingObject data = (IValDraggingObject)this.MouseData;
 						if (data.DropNet != null)
-						if (this.GetGlobalPosition(data.DropNet.ID, data.X, data.Y, 0, Enum_GlobalPositionAttributes.LeftTop, out pos))
+						if (this.GetGlobalPosition(data.DropNet.ID, data.X, data.Y, 0, Enum_GlobalPositionAttributes.Left | Enum_GlobalPositionAttributes.Up, out pos))
 						{
 							Canvas.SetLeft(this.UI_ValDraggingView, pos.X);
 							Canvas.SetTop(this.UI_ValDraggingView, pos.Y);

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Windows;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.Ladders.SpotBoards;
 using Draverio.Common.Programs.STLs;
@@ -46,4 +47,11 @@ public interface IGXW3LadView
     void CheckoutStbIsShowedInTab();
     void SetOffsetInStb(ISTB stb, int start, int count);
     IEnumerable<IMonitorViewportElement> GetMonitorViewportElements(ISTB stb);
+    // 034 P4: the AI generation overlay, which the ladder view hands to the active grid view (018's GXW3LadView has them)
+    bool IsAIActiving();
+    bool IsAIPausing();
+    void StartAI(Enum_LadViewAIGeneration mode);
+    void StopAI();
+    void AutoStopAI();
+    void DisplayAIGenerated(ILadNet net, Int32Rect wnd, string comment);
 }

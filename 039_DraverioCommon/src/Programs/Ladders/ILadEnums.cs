@@ -1814,6 +1814,8 @@ namespace Draverio.Common.Programs.Ladders
 
         // 034: the ladder view's selection mask reaches the right edge of the net
         EdgeRightComplete = 0x10,
+        // 034 P4: a cell's work value is shown on the cell (the ladder view refreshes it with the flow)
+        ShowOnCell = 0x20,
     }
 
     /// <summary>
