@@ -86,8 +86,9 @@ namespace Draverio.View.Mains.Finds
             if (items == null || e == null) return null;
             bool changed = false;
             var list = new List<FindResult>();
-            // The old text ended at Start + Count - Changed; the new one ends at Start + Count.
-            int oldend = e.Start + e.Count - e.Changed;
+            // Count is the length of the replaced text (the editors pass the removal length), Changed
+            // the length difference of the edit.
+            int oldend = e.Start + e.Count;
             foreach (var res in items)
             {
                 if (res.Data is IFindFuncBlockSegment seg && seg.Fbk == e.Fbk)

@@ -330,6 +330,16 @@ namespace Draverio.View.Mains.Windows
             UI_KeyCover.KeyInputted = typed;
         }
 
+        /// <summary>
+        /// Focus leaving the widget (a click elsewhere) closes the access keys.
+        /// </summary>
+        protected override void OnIsKeyboardFocusWithinChanged(DependencyPropertyChangedEventArgs e)
+        {
+            base.OnIsKeyboardFocusWithinChanged(e);
+            if (!IsKeyboardFocusWithin && UI_KeyCover.Status != Enum_MenuBarKeyCoverStatus.Closed)
+                UI_KeyCover.Status = Enum_MenuBarKeyCoverStatus.Closed;
+        }
+
         private void Choose(MenuBarTree tree)
         {
             if (UI_KeyCover.Status == Enum_MenuBarKeyCoverStatus.LabelSelecting)
@@ -375,8 +385,8 @@ namespace Draverio.View.Mains.Windows
                 if (value == dockstatus) return;
                 MDockTree old = UI_Dock.Tree;
                 if (old != null && dockstatus != null) SaveLayout(dockstatus, old);
-                UI_Dock.Tree = null;
                 if (old != null) ClearContent(old);
+                UI_Dock.Tree = null;
                 dockstatus = value;
                 if (value == null) return;
                 MDockTree tree = LoadLayout(value) ?? value.CreateDefaultTree();
