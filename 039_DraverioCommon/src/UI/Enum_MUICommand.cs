@@ -2243,5 +2243,9 @@ namespace Draverio.Common.UI
         AddArguments, DelArguments, ModifyFuncDoxygen,
         CP_Show_Difference, CP_Show_Difference_Extra, CP_Show_Difference_LadArea, CP_Show_Difference_Error,
         CP_Compare_Program, CP_Compare_Program_Can_Edit, CP_Compare_Program_Can_Not_Edit,
+        // 034 part 2's SFC view: its ladder-key and drawing commands that no SfcInsert* member means
+        SFC_LD_Contact_NO, SFC_LD_Contact_NC, SFC_LD_Contact_CncUp, SFC_LD_Coil, SFC_LD_Coil_Set, SFC_LD_Coil_Reset,
+        SFC_LD_ShortCircuit, SFC_LD_AppInst, SFC_Drawing_VLH1, SFC_Drawing_VLH2, SFC_Drawing_T, SFC_Drawing_INV,
+        SFC_Drawing_Comment, SFC_Drawing_Erase,
     }
 }

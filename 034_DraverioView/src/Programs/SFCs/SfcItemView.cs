@@ -142,7 +142,7 @@ namespace Draverio.View.Programs.SFCs
             protected set { SetValue(EnumFwImageProperty, value); }
         }
         public static readonly DependencyProperty EnumFwImageProperty = DependencyProperty.Register(
-            "EnumFwImage", typeof(Enum_SfcViewFrameworkImage), typeof(SfcItemView), new PropertyMetadata(Enum_SfcViewFrameworkImage.Empty,
+            "EnumFwImage", typeof(Enum_SfcViewFrameworkImage), typeof(SfcItemView), new PropertyMetadata(Enum_SfcViewFrameworkImage.None,
                 new PropertyChangedCallback(OnPropertyChanged_EnumFwImage))
         );
         private static void OnPropertyChanged_EnumFwImage(DependencyObject d, DependencyPropertyChangedEventArgs e)
@@ -205,7 +205,7 @@ namespace Draverio.View.Programs.SFCs
             var sfc = scan.Sfc;
             var item = scan.Unit;
             var sfcselect = sfc?.Select;
-            var firmimage = Enum_SfcViewFrameworkImage.Empty;
+            var firmimage = Enum_SfcViewFrameworkImage.None;
 
             // The flags form one combined key, and SfcView.ImageBooster turns that key into the
             // cell's background image.
@@ -215,7 +215,7 @@ namespace Draverio.View.Programs.SFCs
             // 코멘트
             if (sfc?.IsCommentVisible ?? false)
             {
-                if (scan.E == Enum_SfcScanItem.Step) firmimage |= Enum_SfcViewFrameworkImage.DisplayStepComment;
+                if (scan.E == Enum_SfcScanItem.Unit) firmimage |= Enum_SfcViewFrameworkImage.DisplayStepComment;
                 if (scan.E == Enum_SfcScanItem.Comment) firmimage |= Enum_SfcViewFrameworkImage.DisplayCommentRect;
 
             } else
@@ -226,48 +226,48 @@ namespace Draverio.View.Programs.SFCs
             // 선택 여부
             if (sfcselect != null && sfcselect.IsSelected(scan.X, scan.Y))
             {
-                if (sfcselect.E == Enum_ISfcSelect.Multi) firmimage |= Enum_SfcViewFrameworkImage.SelectMultiple;
-                else if (sfcselect.X == scan.X && sfcselect.Y == scan.Y) firmimage |= Enum_SfcViewFrameworkImage.SelectSingle;
+                if (sfcselect.E == Enum_ISfcSelect.Multi) firmimage |= Enum_SfcViewFrameworkImage.MultipleSelected;
+                else if (sfcselect.X == scan.X && sfcselect.Y == scan.Y) firmimage |= Enum_SfcViewFrameworkImage.SingleSelected;
                 else firmimage |= Enum_SfcViewFrameworkImage.UnSelectSingle;
             }
 
-            if (scan.E == Enum_SfcScanItem.Step)
+            if (scan.E == Enum_SfcScanItem.Unit)
             {
                 // 단독컨트롤
                 switch (item?.Type?.E)
                 {
-                    case Enum_SfcType.Set:
-                        firmimage |= Enum_SfcViewFrameworkImage.StepSet;
+                    case Enum_SfcType.Start:
+                        firmimage |= Enum_SfcViewFrameworkImage.Start;
                         break;
-                    case Enum_SfcType.Skip:
+                    case Enum_SfcType.Tran:
                         firmimage |= Enum_SfcViewFrameworkImage.HideStepRect;
-                        firmimage |= Enum_SfcViewFrameworkImage.StepSkip;
-                        if (item.IsOn) firmimage |= Enum_SfcViewFrameworkImage.StepOnXXXXX;
+                        firmimage |= Enum_SfcViewFrameworkImage.Tran;
+                        if (item.IsOn) firmimage |= Enum_SfcViewFrameworkImage.On;
                         break;
-                    case Enum_SfcType.CallName:
-                        firmimage |= Enum_SfcViewFrameworkImage.StepCallName;
+                    case Enum_SfcType.Step:
+                        firmimage |= Enum_SfcViewFrameworkImage.Rect;
                         break;
-                    case Enum_SfcType.Call:
+                    case Enum_SfcType.NONE:
                         firmimage |= Enum_SfcViewFrameworkImage.HideStepRect;
-                        if (item.IsOn) firmimage |= Enum_SfcViewFrameworkImage.StepOnXXXXX;
+                        if (item.IsOn) firmimage |= Enum_SfcViewFrameworkImage.On;
                         break;
-                    case Enum_SfcType.Goto:
-                        firmimage |= Enum_SfcViewFrameworkImage.StepGoto;
+                    case Enum_SfcType.Jump:
+                        firmimage |= Enum_SfcViewFrameworkImage.Arrow;
                         break;
-                    case Enum_SfcType.CallOut:
-                        firmimage |= Enum_SfcViewFrameworkImage.StepCallOut;
+                    case Enum_SfcType.End:
+                        firmimage |= Enum_SfcViewFrameworkImage.End;
                         break;
                 }
                 // 방향
-                if (item != null && item.IsLinkTo(Enum_ISfcDirect.Top)) firmimage |= Enum_SfcViewFrameworkImage.DirectTop;
-                if (item != null && item.IsLinkTo(Enum_ISfcDirect.Bottom)) firmimage |= Enum_SfcViewFrameworkImage.DirectBottom;
-                if (item != null && item.IsLinkTo(Enum_ISfcDirect.Left)) firmimage |= Enum_SfcViewFrameworkImage.DirectLeft;
-                if (item != null && item.IsLinkTo(Enum_ISfcDirect.Right)) firmimage |= Enum_SfcViewFrameworkImage.DirectRight;
+                if (item != null && item.IsLinkTo(Enum_ISfcDirect.Up)) firmimage |= Enum_SfcViewFrameworkImage.LineUp;
+                if (item != null && item.IsLinkTo(Enum_ISfcDirect.Down)) firmimage |= Enum_SfcViewFrameworkImage.LineDown;
+                if (item != null && item.IsLinkTo(Enum_ISfcDirect.Left)) firmimage |= Enum_SfcViewFrameworkImage.LineLeft;
+                if (item != null && item.IsLinkTo(Enum_ISfcDirect.Right)) firmimage |= Enum_SfcViewFrameworkImage.LineRight;
             }
             else if (scan.E == Enum_SfcScanItem.Comment)
             {
                 // 방향
-                if (item != null && item.IsLinkTo(Enum_ISfcDirect.Right)) firmimage |= Enum_SfcViewFrameworkImage.DirectRight;
+                if (item != null && item.IsLinkTo(Enum_ISfcDirect.Right)) firmimage |= Enum_SfcViewFrameworkImage.LineRight;
             }
             EnumFwImage = firmimage;
         }
@@ -313,15 +313,15 @@ namespace Draverio.View.Programs.SFCs
  
                 switch (scp.E)
                 {
-                    case Enum_SfcScanItem.Step:
+                    case Enum_SfcScanItem.Unit:
                         // 폰트 선택. 
-                        if ((firmimage & (Enum_SfcViewFrameworkImage.SelectSingle | Enum_SfcViewFrameworkImage.UnSelectSingle)) != 0) 
+                        if ((firmimage & (Enum_SfcViewFrameworkImage.SingleSelected | Enum_SfcViewFrameworkImage.UnSelectSingle)) != 0) 
                             fu = App.FS[Enum_FontUsage.SfcUnit, Enum_FontStatus.Selected];
                         else fu = App.FS[Enum_FontUsage.SfcUnit, Enum_FontStatus.Normal];
 
 
                         // 넘버그리기 
-                        if (item != null && !item.Type.IsLine && item.Type.E != Enum_SfcType.CallOut)
+                        if (item != null && !item.Type.IsLine && item.Type.E != Enum_SfcType.End)
                         {
                             int step = item.Arg0;
                             string text = step.ToString();
@@ -334,7 +334,7 @@ namespace Draverio.View.Programs.SFCs
                         }
                         break;
                     case Enum_SfcScanItem.Comment:
-                        if ((firmimage & (Enum_SfcViewFrameworkImage.SelectSingle | Enum_SfcViewFrameworkImage.UnSelectSingle)) != 0)
+                        if ((firmimage & (Enum_SfcViewFrameworkImage.SingleSelected | Enum_SfcViewFrameworkImage.UnSelectSingle)) != 0)
                             fu = App.FS[Enum_FontUsage.SfcComment, Enum_FontStatus.Selected];
                         else fu = App.FS[Enum_FontUsage.SfcComment, Enum_FontStatus.Normal];
                         
@@ -441,12 +441,12 @@ namespace Draverio.View.Programs.SFCs
             {
                 if (y / 2 >= sfc.Height) return null;
                 if ((y & 1) != 0) return new SfcScanItem(Enum_SfcScanItem.Comment, sfc, x, y / 2);
-                else return new SfcScanItem(Enum_SfcScanItem.Step, sfc, x, y / 2);
+                else return new SfcScanItem(Enum_SfcScanItem.Unit, sfc, x, y / 2);
             } 
             else
             {
                 if (y >= sfc.Height) return null;
-                return new SfcScanItem(Enum_SfcScanItem.Step, sfc, x, y);
+                return new SfcScanItem(Enum_SfcScanItem.Unit, sfc, x, y);
             }
         }
         public int GetX(ISfcScanItem item) => item.X;
@@ -468,6 +468,6 @@ namespace Draverio.View.Programs.SFCs
         public event MVirStackEventHandler Changed;
         public void IvChanged() => IvChangedOnly();
         public void IvChangedOnly() 
-            => Changed?.Invoke(this, new MVirStackEventArgs(Enum_MVirStackEvent.IvChangedOnly, -1));
+            => Changed?.Invoke(this, new MVirStackEventArgs(Enum_MVirStackEvent.Reset, -1));
     }
 }

@@ -243,7 +243,7 @@ namespace Draverio.View.Programs.SFCs
             {
                 Enum_SfcViewMouseStatus a = (Enum_SfcViewMouseStatus)e.OldValue;
                 
-                if (a == Enum_SfcViewMouseStatus.Insert || a == Enum_SfcViewMouseStatus.Operate || a == Enum_SfcViewMouseStatus.Draw)
+                if (a == Enum_SfcViewMouseStatus.Insert || a == Enum_SfcViewMouseStatus.Selecting || a == Enum_SfcViewMouseStatus.DrawingLine)
                 {
                     UI_In.MouseFollowLeave();
                 }
@@ -253,7 +253,7 @@ namespace Draverio.View.Programs.SFCs
             {
                 Enum_SfcViewMouseStatus a = (Enum_SfcViewMouseStatus)e.NewValue;
                 
-                if (a == Enum_SfcViewMouseStatus.Insert || a == Enum_SfcViewMouseStatus.Operate || a == Enum_SfcViewMouseStatus.Draw)
+                if (a == Enum_SfcViewMouseStatus.Insert || a == Enum_SfcViewMouseStatus.Selecting || a == Enum_SfcViewMouseStatus.DrawingLine)
                 {
                     UI_In.MouseFollowEnter();
                 }
@@ -420,9 +420,9 @@ namespace Draverio.View.Programs.SFCs
             CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.SFC_LD_ShortCircuit), CommandBinding_Executed, CommandBinding_CanExecute));
             CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.SFC_LD_AppInst), CommandBinding_Executed, CommandBinding_CanExecute));
 
-            CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.SFC_Drawing_V), CommandBinding_Executed, CommandBinding_CanExecute));
-            CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.SFC_Drawing_H1), CommandBinding_Executed, CommandBinding_CanExecute));
-            CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.SFC_Drawing_H2), CommandBinding_Executed, CommandBinding_CanExecute));
+            CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.SfcInsertVLine), CommandBinding_Executed, CommandBinding_CanExecute));
+            CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.SfcInsertHLine1), CommandBinding_Executed, CommandBinding_CanExecute));
+            CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.SfcInsertHLine2), CommandBinding_Executed, CommandBinding_CanExecute));
             CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.SFC_Drawing_VLH1), CommandBinding_Executed, CommandBinding_CanExecute));
             CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.SFC_Drawing_VLH2), CommandBinding_Executed, CommandBinding_CanExecute));
             CommandBindings.Add(new CommandBinding(App.MC.GetCommand(Enum_MUICommand.SFC_Drawing_T), CommandBinding_Executed, CommandBinding_CanExecute));
@@ -462,9 +462,9 @@ namespace Draverio.View.Programs.SFCs
             {
                 var gl = tree.AddG();
 
-                gl.AddO().Command = App.MC.GetCommand(Enum_MUICommand.SFC_Drawing_V);
-                gl.AddO().Command = App.MC.GetCommand(Enum_MUICommand.SFC_Drawing_H1);
-                gl.AddO().Command = App.MC.GetCommand(Enum_MUICommand.SFC_Drawing_H2);
+                gl.AddO().Command = App.MC.GetCommand(Enum_MUICommand.SfcInsertVLine);
+                gl.AddO().Command = App.MC.GetCommand(Enum_MUICommand.SfcInsertHLine1);
+                gl.AddO().Command = App.MC.GetCommand(Enum_MUICommand.SfcInsertHLine2);
                 gl.AddO().Command = App.MC.GetCommand(Enum_MUICommand.SFC_Drawing_VLH1);
                 gl.AddO().Command = App.MC.GetCommand(Enum_MUICommand.SFC_Drawing_VLH2);
                 gl.AddO().Command = App.MC.GetCommand(Enum_MUICommand.SFC_Drawing_T);
@@ -560,7 +560,7 @@ namespace Draverio.View.Programs.SFCs
 
         protected void UpdateCursor()
         {
-            if (MouseStatus == Enum_SfcViewMouseStatus.Draw)
+            if (MouseStatus == Enum_SfcViewMouseStatus.DrawingLine)
             {
                 Cursor = MCursors.Pen;
             }
@@ -629,13 +629,13 @@ namespace Draverio.View.Programs.SFCs
 
             if (type.IsLine)
             {
-                if (eline != Enum_SfcDrawingLineObject.Absent)
+                if (eline != Enum_SfcDrawingLineObject.None)
                 {
                     // 状態
                     SfcDrawingLineObject wlineInsert = new SfcDrawingLineObject(eline, Sfc, Sfc.Select.X, Sfc.Select.Y);
                     // MouseStatus is set before MouseData so that the cursor update triggered by
                     // MouseData sees Draw.
-                    MouseStatus = Enum_SfcViewMouseStatus.Draw;
+                    MouseStatus = Enum_SfcViewMouseStatus.DrawingLine;
                     MouseData = wlineInsert;
 
                     CaptureMouse();
@@ -682,7 +682,7 @@ namespace Draverio.View.Programs.SFCs
             {
                 foreach (ISfcUnit u in VisibleUnits)
                 {
-                    if (u?.Type?.E == Enum_SfcType.StepSkip || u?.Type?.E == Enum_SfcType.StepBranch)
+                    if (u?.Type?.E == Enum_SfcType.Start || u?.Type?.E == Enum_SfcType.Step)
                     {
                         yield return u;
                         continue;
@@ -878,7 +878,7 @@ namespace Draverio.View.Programs.SFCs
             
             // The dash phase cycles through 0..DashTickMax-1 once per timer tick, which animates
             // the line being drawn.
-            if (Sfc.Status == Enum_SfcStatus.Edit && MouseStatus == Enum_SfcViewMouseStatus.Draw && MouseData is ISfcDrawingLineObject)
+            if (Sfc.Status == Enum_SfcStatus.Editable && MouseStatus == Enum_SfcViewMouseStatus.DrawingLine && MouseData is ISfcDrawingLineObject)
             {
                 ISfcDrawingLineObject dl = (ISfcDrawingLineObject)MouseData;
                 ((ISfcDrawingLineObject)MouseData).DashTick++;
@@ -1022,8 +1022,8 @@ namespace Draverio.View.Programs.SFCs
                 if (hititem is ISfcScanItem && ((ISfcScanItem)hititem).E == Enum_SfcScanItem.Unit
                  && hit.VX * SfcItemView.UnitWidth >= SfcItemView.RectMargin * 2 + SfcItemView.RectWidth
                  && hititem.Unit != null
-                 && hititem.Unit.Type.Arg0Mean != Enum_ArgMean.Zero
-                 && Sfc?.Select?.E == Enum_ISfcSelect.Unit)
+                 && hititem.Unit.Type.Arg0Mean != Enum_ArgMean.None
+                 && Sfc?.Select?.E == Enum_ISfcSelect.Single)
                 {
                     if (Sfc?.Select?.Selected == hititem.Unit)
                     {
@@ -1044,7 +1044,7 @@ namespace Draverio.View.Programs.SFCs
         {
             switch (MouseStatus)
             {
-                case Enum_SfcViewMouseStatus.Operate:
+                case Enum_SfcViewMouseStatus.Selecting:
                     {
                         // [OPERATE] <MouseMove>
                         if (hititem != null)
@@ -1056,7 +1056,7 @@ namespace Draverio.View.Programs.SFCs
                         break;
                     }
 
-                case Enum_SfcViewMouseStatus.Draw:
+                case Enum_SfcViewMouseStatus.DrawingLine:
                     {
                         // [DRAW] <MouseMove>
                         // マウスが線を描いている場合の更新。
@@ -1070,17 +1070,17 @@ namespace Draverio.View.Programs.SFCs
                             // Edge lines keep the start row and vertical lines keep the start
                             // column, so the drawn line stays axis-aligned whatever cell the
                             // pointer is over.
-                            if (wline.E == Enum_SfcDrawingLineObject.LeftEdge)
+                            if (wline.E == Enum_SfcDrawingLineObject.HLine1)
                             {
                                 wy = wline.SY;
                             }
 
-                            if (wline.E == Enum_SfcDrawingLineObject.RightEdge)
+                            if (wline.E == Enum_SfcDrawingLineObject.HLine2)
                             {
                                 wy = wline.SY;
                             }
 
-                            if (wline.E == Enum_SfcDrawingLineObject.VerticalLine)
+                            if (wline.E == Enum_SfcDrawingLineObject.VLine)
                             {
                                 wx = wline.SX;
                             }
@@ -1184,7 +1184,7 @@ namespace Draverio.View.Programs.SFCs
                         {
                             if (hititem != null)
                             {
-                                if (Sfc.Status == Enum_SfcStatus.Edit)
+                                if (Sfc.Status == Enum_SfcStatus.Editable)
                                 {
                                     // A click on the arg preview opens the arg box for that unit
                                     // instead of changing the selection.
@@ -1225,7 +1225,7 @@ namespace Draverio.View.Programs.SFCs
 
                                 Focus();
                                 Keyboard.Focus(this);
-                                MouseStatus = Enum_SfcViewMouseStatus.Operate;
+                                MouseStatus = Enum_SfcViewMouseStatus.Selecting;
                                 MouseData = hititem;
                                 // The capture keeps MouseMove arriving during the drag even
                                 // outside the view, until a left-button up.
@@ -1234,7 +1234,7 @@ namespace Draverio.View.Programs.SFCs
                         }
                         break;
                     }
-                case Enum_SfcViewMouseStatus.Draw:
+                case Enum_SfcViewMouseStatus.DrawingLine:
                     {
                         // [Draw] <MouseDown._Draw>
                         if (MouseData is ISfcDrawingLineObject)
@@ -1243,7 +1243,7 @@ namespace Draverio.View.Programs.SFCs
 
                             switch (wline.E)
                             {
-                                case Enum_SfcDrawingLineObject.LeftEdge:
+                                case Enum_SfcDrawingLineObject.HLine1:
                                     {
                                         // A horizontal line is committed only when the target lies
                                         // strictly right of the start. A leftward or zero-length
@@ -1254,7 +1254,7 @@ namespace Draverio.View.Programs.SFCs
                                         }
                                         break;
                                     }
-                                case Enum_SfcDrawingLineObject.RightEdge:
+                                case Enum_SfcDrawingLineObject.HLine2:
                                     {
                                         if (wline.TX > wline.SX)
                                         {
@@ -1262,7 +1262,7 @@ namespace Draverio.View.Programs.SFCs
                                         }
                                         break;
                                     }
-                                case Enum_SfcDrawingLineObject.VerticalLine:
+                                case Enum_SfcDrawingLineObject.VLine:
                                     {
                                         // A vertical line may end on its start row, so a
                                         // single-cell line is allowed. An upward drag inserts
@@ -1295,7 +1295,7 @@ namespace Draverio.View.Programs.SFCs
 
             // Only a left-button release ends Operate mode, so a right click during a drag leaves
             // the capture in place.
-            if (MouseStatus == Enum_SfcViewMouseStatus.Operate && e.ChangedButton == MouseButton.Left)
+            if (MouseStatus == Enum_SfcViewMouseStatus.Selecting && e.ChangedButton == MouseButton.Left)
             {
                 MouseStatus = Enum_SfcViewMouseStatus.Free;
                 MouseData = hit;
@@ -1479,7 +1479,7 @@ namespace Draverio.View.Programs.SFCs
             int ny = UI_ArgBox.Arg1;
             
             // Only TranPoint units are checked against the transition table.
-            if (UI_ArgBox.Unit.Type.E == Enum_SfcType.TranPoint && nx < Sfc.Trans.Count())
+            if (UI_ArgBox.Unit.Type.E == Enum_SfcType.Tran && nx < Sfc.Trans.Count())
             {
                 ISfcUnit ux = Sfc.Trans[nx];
                 if (ux != null && ux != ty)
@@ -1491,7 +1491,7 @@ namespace Draverio.View.Programs.SFCs
 
             // StepBranch and StepSkip share the step table, so one number cannot be used by both
             // kinds.
-            if (UI_ArgBox.Unit.Type.E == Enum_SfcType.StepBranch || UI_ArgBox.Unit.Type.E == Enum_SfcType.StepSkip)
+            if (UI_ArgBox.Unit.Type.E == Enum_SfcType.Step || UI_ArgBox.Unit.Type.E == Enum_SfcType.Start)
             {
                 if (nx < Sfc.Steps.Count())
                 {

@@ -45,7 +45,15 @@ namespace Draverio.Common.Programs.SFCs
         /// <summary>
         /// A line is being drawn. MouseData carries the gesture's extra state.
         /// </summary>
-        DrawingLine
+        DrawingLine,
+        /// <summary>
+        /// 034 P2: a unit insert follows the mouse (the view's input selector follows it).
+        /// </summary>
+        Insert,
+        /// <summary>
+        /// 034 P2: the view holds focus with no gesture in progress; counts as free.
+        /// </summary>
+        Focused
     }
     /// <summary>
     /// 步階轉移編輯的視窗模組。

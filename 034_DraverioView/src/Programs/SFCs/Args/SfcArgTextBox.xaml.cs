@@ -173,9 +173,9 @@ namespace Draverio.View.Programs.SFCs.Args
         {
             switch (e)
             {
-                case Enum_ArgMean.StageNumber:
+                case Enum_ArgMean.Stage:
                     return Draverio.Common.Properties.Resources.StageNumber;
-                case Enum_ArgMean.IdentifyNumber:
+                case Enum_ArgMean.Identify:
                     return Draverio.Common.Properties.Resources.IdentifyNumber;
                 default:
                     // Any meaning other than stage number or identifier number yields an empty

@@ -124,8 +124,8 @@ namespace Draverio.View.Programs.SFCs.Drawings
             ty = _ty;
             // Only the two horizontal dash kinds compute connection info; for other kinds HCtx is
             // left as it was.
-            if (e == Enum_SfcDrawingLineObject.DashH1 ||
-                e == Enum_SfcDrawingLineObject.DashH2)
+            if (e == Enum_SfcDrawingLineObject.HLine1 ||
+                e == Enum_SfcDrawingLineObject.HLine2)
             {
                 // Connection info is computed only for a drag to the right; a zero-length or
                 // leftward drag clears it (for example sx = 3, tx = 3 gives null).
@@ -134,9 +134,9 @@ namespace Draverio.View.Programs.SFCs.Drawings
                     // The analyzer takes the start row first, then the column span from start X to
                     // end X.
                     var ha = sfc.HorizonAnalyzer(sy, sx, tx);
-                    if (e == Enum_SfcDrawingLineObject.DashH1)
+                    if (e == Enum_SfcDrawingLineObject.HLine1)
                         HCtx = ha.AssertInsert(SfcType.HLine1);
-                    if (e == Enum_SfcDrawingLineObject.DashH2)
+                    if (e == Enum_SfcDrawingLineObject.HLine2)
                         HCtx = ha.AssertInsert(SfcType.HLine2);
                 }
                 else

@@ -157,7 +157,7 @@ namespace Draverio.View.Programs.SFCs.Drawings
             {
                 // The vertical dash takes X from the cell centers, but Y from cell positions, with
                 // the end using row TY + 1 instead of the target row itself.
-                case Enum_SfcDrawingLineObject.Dash:
+                case Enum_SfcDrawingLineObject.VLine:
                     {
                         var spr2 = ViewCtx.GetPosition(Core.SX, Core.SY);
                         var tpr2 = ViewCtx.GetPosition(Core.TX, Core.TY + 1);
@@ -170,7 +170,7 @@ namespace Draverio.View.Programs.SFCs.Drawings
                     }
                     break;
                 // A single line from the start cell center to the end cell center.
-                case Enum_SfcDrawingLineObject.DashH1:
+                case Enum_SfcDrawingLineObject.HLine1:
                     {
                         LN_0.Visibility = Visibility.Visible;
                         RN_0.Visibility = Visibility.Collapsed;
@@ -182,7 +182,7 @@ namespace Draverio.View.Programs.SFCs.Drawings
                     break;
                 // Drawn as a 4-unit-high rectangle centered on the start row; min and max keep the
                 // width positive when dragging leftward.
-                case Enum_SfcDrawingLineObject.DashH2:
+                case Enum_SfcDrawingLineObject.HLine2:
                     {
                         LN_0.Visibility = Visibility.Collapsed;
                         RN_0.Visibility = Visibility.Visible;

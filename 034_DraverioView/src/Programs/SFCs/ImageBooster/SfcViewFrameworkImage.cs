@@ -41,40 +41,40 @@ namespace Draverio.View.Programs.SFCs.ImageBooster
             do
             {
                 if ((e & Enum_SfcViewFrameworkImage.AllFlag) == Enum_SfcViewFrameworkImage.None
-                    && (e & Enum_SfcViewFrameworkImage.DirectionFlag) != Enum_SfcViewFrameworkImage.None)
+                    && (e & Enum_SfcViewFrameworkImage.Side) != Enum_SfcViewFrameworkImage.None)
                 {
-                    return e & ~Enum_SfcViewFrameworkImage.DirectionFlag;
+                    return e & ~Enum_SfcViewFrameworkImage.Side;
                 }
                 var nway = 0;
-                if ((e & Enum_SfcViewFrameworkImage.EndArrow1) != Enum_SfcViewFrameworkImage.None) nway++;
-                if ((e & Enum_SfcViewFrameworkImage.EndArrow2) != Enum_SfcViewFrameworkImage.None) nway++;
-                if ((e & Enum_SfcViewFrameworkImage.ClampRight) != Enum_SfcViewFrameworkImage.None) nway++;
-                if ((e & Enum_SfcViewFrameworkImage.AllFlag1) != Enum_SfcViewFrameworkImage.None) nway++;
+                if ((e & Enum_SfcViewFrameworkImage.Arrow) != Enum_SfcViewFrameworkImage.None) nway++;
+                if ((e & Enum_SfcViewFrameworkImage.Tran) != Enum_SfcViewFrameworkImage.None) nway++;
+                if ((e & Enum_SfcViewFrameworkImage.End) != Enum_SfcViewFrameworkImage.None) nway++;
+                if ((e & Enum_SfcViewFrameworkImage.Rect) != Enum_SfcViewFrameworkImage.None) nway++;
                 if (nway > 1) return default;
 
-                if ((e & Enum_SfcViewFrameworkImage.AllFlag1) != Enum_SfcViewFrameworkImage.None)
+                if ((e & Enum_SfcViewFrameworkImage.Rect) != Enum_SfcViewFrameworkImage.None)
                 {
-                    if ((e & Enum_SfcViewFrameworkImage.Left) != Enum_SfcViewFrameworkImage.None)
-                        return e & ~Enum_SfcViewFrameworkImage.Left;
-                    if ((e & Enum_SfcViewFrameworkImage.Right) != Enum_SfcViewFrameworkImage.None)
-                        return e & ~Enum_SfcViewFrameworkImage.Right;
-                    if ((e & Enum_SfcViewFrameworkImage.Up) == Enum_SfcViewFrameworkImage.None)
-                        return e | Enum_SfcViewFrameworkImage.Up;
-                    if ((e & Enum_SfcViewFrameworkImage.Down) == Enum_SfcViewFrameworkImage.None)
-                        return e | Enum_SfcViewFrameworkImage.Down;
+                    if ((e & Enum_SfcViewFrameworkImage.LineLeft) != Enum_SfcViewFrameworkImage.None)
+                        return e & ~Enum_SfcViewFrameworkImage.LineLeft;
+                    if ((e & Enum_SfcViewFrameworkImage.LineRight) != Enum_SfcViewFrameworkImage.None)
+                        return e & ~Enum_SfcViewFrameworkImage.LineRight;
+                    if ((e & Enum_SfcViewFrameworkImage.LineUp) == Enum_SfcViewFrameworkImage.None)
+                        return e | Enum_SfcViewFrameworkImage.LineUp;
+                    if ((e & Enum_SfcViewFrameworkImage.LineDown) == Enum_SfcViewFrameworkImage.None)
+                        return e | Enum_SfcViewFrameworkImage.LineDown;
                 }
-                if ((e & (Enum_SfcViewFrameworkImage.EndArrow1 | Enum_SfcViewFrameworkImage.ClampRight)) != Enum_SfcViewFrameworkImage.None)
+                if ((e & (Enum_SfcViewFrameworkImage.Arrow | Enum_SfcViewFrameworkImage.End)) != Enum_SfcViewFrameworkImage.None)
                 {
-                    if ((e & Enum_SfcViewFrameworkImage.Left) != Enum_SfcViewFrameworkImage.None)
-                        return e & ~Enum_SfcViewFrameworkImage.Left;
-                    if ((e & Enum_SfcViewFrameworkImage.Right) != Enum_SfcViewFrameworkImage.None)
-                        return e & ~Enum_SfcViewFrameworkImage.Right;
-                    if ((e & Enum_SfcViewFrameworkImage.Down) != Enum_SfcViewFrameworkImage.None)
-                        return e & ~Enum_SfcViewFrameworkImage.Down;
-                    if ((e & Enum_SfcViewFrameworkImage.Up) == Enum_SfcViewFrameworkImage.None)
-                        return e | Enum_SfcViewFrameworkImage.Up;
+                    if ((e & Enum_SfcViewFrameworkImage.LineLeft) != Enum_SfcViewFrameworkImage.None)
+                        return e & ~Enum_SfcViewFrameworkImage.LineLeft;
+                    if ((e & Enum_SfcViewFrameworkImage.LineRight) != Enum_SfcViewFrameworkImage.None)
+                        return e & ~Enum_SfcViewFrameworkImage.LineRight;
+                    if ((e & Enum_SfcViewFrameworkImage.LineDown) != Enum_SfcViewFrameworkImage.None)
+                        return e & ~Enum_SfcViewFrameworkImage.LineDown;
+                    if ((e & Enum_SfcViewFrameworkImage.LineUp) == Enum_SfcViewFrameworkImage.None)
+                        return e | Enum_SfcViewFrameworkImage.LineUp;
                 }
-                if ((e & Enum_SfcViewFrameworkImage.AllFlag1) == Enum_SfcViewFrameworkImage.None
+                if ((e & Enum_SfcViewFrameworkImage.Rect) == Enum_SfcViewFrameworkImage.None
                     && (e & (Enum_SfcViewFrameworkImage.Clamp)) != Enum_SfcViewFrameworkImage.None)
                 {
                     return e & ~Enum_SfcViewFrameworkImage.Clamp;
@@ -129,7 +129,7 @@ namespace Draverio.View.Programs.SFCs.ImageBooster
 
             var Fill = true;
             // MultiFlag swaps both the line colour and the fill colour for the whole cell.
-            if ((e & Enum_SfcViewFrameworkImage.MultiFlag) != Enum_SfcViewFrameworkImage.None)
+            if ((e & Enum_SfcViewFrameworkImage.MultipleSelected) != Enum_SfcViewFrameworkImage.None)
             {
                 Fill = true;
                 RectLineColor = GetDrawingColor(SfcItemView.Brush_Line_Multi);
@@ -146,7 +146,7 @@ namespace Draverio.View.Programs.SFCs.ImageBooster
             }
 
 
-            if ((e & Enum_SfcViewFrameworkImage.Up) != Enum_SfcViewFrameworkImage.None)
+            if ((e & Enum_SfcViewFrameworkImage.LineUp) != Enum_SfcViewFrameworkImage.None)
             {// 上方向へ
                 var drvc = (int)(SfcItemView.RectMargin + SfcItemView.RectWidth / 2);
                 // Up covers rows 0..hc and Down covers rows hc..height-1, so together they meet at
@@ -154,20 +154,20 @@ namespace Draverio.View.Programs.SFCs.ImageBooster
                 for (int y = 0; y <= hc; y++)
                     drawing.SetPixel(drvc, y, RectLineColor);
             }
-            if ((e & Enum_SfcViewFrameworkImage.Down) != Enum_SfcViewFrameworkImage.None)
+            if ((e & Enum_SfcViewFrameworkImage.LineDown) != Enum_SfcViewFrameworkImage.None)
             {// 下方向へ
                 var drvc = (int)(SfcItemView.RectMargin + SfcItemView.RectWidth / 2);
                 for (int y = hc; y < height; y++)
                     drawing.SetPixel(drvc, y, RectLineColor);
             }
-            if ((e & Enum_SfcViewFrameworkImage.Left) != Enum_SfcViewFrameworkImage.None)
+            if ((e & Enum_SfcViewFrameworkImage.LineLeft) != Enum_SfcViewFrameworkImage.None)
             {// 左方向へ
                 for (int x = 0; x <= vc; x++)
                 {
                     // The clamp draws rails at hc - 2 and hc + 2 and fills the three rows between
                     // with the fill colour. At column vc those rows are left alone, so the
                     // vertical line there survives.
-                    if ((e & Enum_SfcViewFrameworkImage.ClampLeft) != Enum_SfcViewFrameworkImage.None)
+                    if ((e & Enum_SfcViewFrameworkImage.HorizontalDoubleLine) != Enum_SfcViewFrameworkImage.None)
                     {
                         drawing.SetPixel(x, hc - 2, RectLineColor);
                         if (x != vc)
@@ -181,12 +181,12 @@ namespace Draverio.View.Programs.SFCs.ImageBooster
                     else drawing.SetPixel(x, hc, RectLineColor);
                 }
             }
-            if ((e & Enum_SfcViewFrameworkImage.Right) != Enum_SfcViewFrameworkImage.None)
+            if ((e & Enum_SfcViewFrameworkImage.LineRight) != Enum_SfcViewFrameworkImage.None)
             {// 右方向へ
                 // Starts at vc, so a Left and a Right line overlap only in column vc.
                 for (int x = vc; x < width; x++)
                 {
-                    if ((e & Enum_SfcViewFrameworkImage.ClampLeft) != Enum_SfcViewFrameworkImage.None)
+                    if ((e & Enum_SfcViewFrameworkImage.HorizontalDoubleLine) != Enum_SfcViewFrameworkImage.None)
                     {
                         drawing.SetPixel(x, hc - 2, RectLineColor);
                         if (x != vc)
@@ -202,7 +202,7 @@ namespace Draverio.View.Programs.SFCs.ImageBooster
             }
             // Bounds are inclusive, so the outline falls on x2 and y2. Value_On changes only the
             // inner fill, never the outline.
-            if ((e & Enum_SfcViewFrameworkImage.AllFlag1) != Enum_SfcViewFrameworkImage.None)
+            if ((e & Enum_SfcViewFrameworkImage.Rect) != Enum_SfcViewFrameworkImage.None)
             {
                 /// 塗りつぶし矩形の描画
                 var x1 = (int)SfcItemView.RectMargin;
@@ -211,7 +211,7 @@ namespace Draverio.View.Programs.SFCs.ImageBooster
                 var y2 = (int)(SfcItemView.UnitHeight - SfcItemView.RectMargin);
 
                 var fillColor = RectFillColor;
-                if ((e & Enum_SfcViewFrameworkImage.Value_On) != Enum_SfcViewFrameworkImage.None)
+                if ((e & Enum_SfcViewFrameworkImage.On) != Enum_SfcViewFrameworkImage.None)
                 {
                     fillColor = GetDrawingColor(SfcItemView.Brush_Value_On);
                 }
@@ -226,7 +226,7 @@ namespace Draverio.View.Programs.SFCs.ImageBooster
             }
             // An inset of 4 px on each side; drawn after AllFlag1, it appears inside that box when
             // both flags are set.
-            if ((e & Enum_SfcViewFrameworkImage.AllFlag2) != Enum_SfcViewFrameworkImage.None)
+            if ((e & Enum_SfcViewFrameworkImage.Start) != Enum_SfcViewFrameworkImage.None)
             {
                 /// 塗りつぶし矩形の描画
                 var x1 = (int)(SfcItemView.RectMargin + 4);
@@ -235,7 +235,7 @@ namespace Draverio.View.Programs.SFCs.ImageBooster
                 var y2 = (int)(SfcItemView.UnitHeight - SfcItemView.RectMargin - 4);
 
                 var fillColor = RectFillColor;
-                if ((e & Enum_SfcViewFrameworkImage.Value_On) != Enum_SfcViewFrameworkImage.None)
+                if ((e & Enum_SfcViewFrameworkImage.On) != Enum_SfcViewFrameworkImage.None)
                 {
                     fillColor = GetDrawingColor(SfcItemView.Brush_Value_On);
                 }
@@ -251,7 +251,7 @@ namespace Draverio.View.Programs.SFCs.ImageBooster
             // The vertical stroke runs from the top to hc, and the horizontal one runs to the
             // box's right edge. The head is two diagonals ending at (valueRight, hc); with
             // ArrowSize 5 they start at (valueRight - 4, hc ± 4).
-            if ((e & Enum_SfcViewFrameworkImage.EndArrow1) != Enum_SfcViewFrameworkImage.None)
+            if ((e & Enum_SfcViewFrameworkImage.Arrow) != Enum_SfcViewFrameworkImage.None)
             {// 矢印
                 var valueLeft = (int)(SfcItemView.RectMargin + SfcItemView.RectWidth / 2);
                 var valueRight = (int)(SfcItemView.RectMargin + SfcItemView.RectWidth);
@@ -274,7 +274,7 @@ namespace Draverio.View.Programs.SFCs.ImageBooster
             }
             // A 5-row band across the box width, in which only the top and bottom rows use the
             // line colour.
-            if ((e & Enum_SfcViewFrameworkImage.ClampRight) != Enum_SfcViewFrameworkImage.None)
+            if ((e & Enum_SfcViewFrameworkImage.End) != Enum_SfcViewFrameworkImage.None)
             {
                 /// 塗りつぶし矩形の描画
                 var x1 = (int)(SfcItemView.RectMargin);
@@ -283,7 +283,7 @@ namespace Draverio.View.Programs.SFCs.ImageBooster
                 var y2 = (int)(hc + 2);
 
                 var fillColor = RectFillColor;
-                if ((e & Enum_SfcViewFrameworkImage.Value_On) != Enum_SfcViewFrameworkImage.None)
+                if ((e & Enum_SfcViewFrameworkImage.On) != Enum_SfcViewFrameworkImage.None)
                 {
                     fillColor = GetDrawingColor(SfcItemView.Brush_Value_On);
                 }
@@ -296,7 +296,7 @@ namespace Draverio.View.Programs.SFCs.ImageBooster
                     }
                 }
             }
-            if ((e & Enum_SfcViewFrameworkImage.EndArrow2) != Enum_SfcViewFrameworkImage.None)
+            if ((e & Enum_SfcViewFrameworkImage.Tran) != Enum_SfcViewFrameworkImage.None)
             {
                 var valueLeft = (int)(SfcItemView.RectMargin);
                 var valueRight = (int)(SfcItemView.RectMargin + SfcItemView.RectWidth);
@@ -306,11 +306,11 @@ namespace Draverio.View.Programs.SFCs.ImageBooster
             }
             // Drawn last so the 2-px border stays on top on each flagged side. Select2 replaces
             // Brush_Single_Select with white.
-            if ((e & Enum_SfcViewFrameworkImage.Select1) != Enum_SfcViewFrameworkImage.None ||
-                (e & Enum_SfcViewFrameworkImage.Select2) != Enum_SfcViewFrameworkImage.None)
+            if ((e & Enum_SfcViewFrameworkImage.SingleSelected) != Enum_SfcViewFrameworkImage.None ||
+                (e & Enum_SfcViewFrameworkImage.UnSelectSingle) != Enum_SfcViewFrameworkImage.None)
             {// 選択
                 var SelectLineColor = GetDrawingColor(SfcItemView.Brush_Single_Select);
-                if ((e & Enum_SfcViewFrameworkImage.Select2) != Enum_SfcViewFrameworkImage.None)
+                if ((e & Enum_SfcViewFrameworkImage.UnSelectSingle) != Enum_SfcViewFrameworkImage.None)
                 {
                     SelectLineColor = GetDrawingColor(Brushes.White);
                 }
@@ -320,7 +320,7 @@ namespace Draverio.View.Programs.SFCs.ImageBooster
                 var valueUp = 0;
                 var valueDown = height - 1;
 
-                if ((e & Enum_SfcViewFrameworkImage.SelectLeft) != Enum_SfcViewFrameworkImage.None)
+                if ((e & Enum_SfcViewFrameworkImage.Leftside) != Enum_SfcViewFrameworkImage.None)
                 {
                     for (int y = valueUp; y <= valueDown; y++)
                     {
@@ -328,7 +328,7 @@ namespace Draverio.View.Programs.SFCs.ImageBooster
                         drawing.SetPixel(valueLeft + 1, y, SelectLineColor);
                     }
                 }
-                if ((e & Enum_SfcViewFrameworkImage.SelectRight) != Enum_SfcViewFrameworkImage.None)
+                if ((e & Enum_SfcViewFrameworkImage.Rightside) != Enum_SfcViewFrameworkImage.None)
                 {
                     for (int y = valueUp; y <= valueDown; y++)
                     {
@@ -336,7 +336,7 @@ namespace Draverio.View.Programs.SFCs.ImageBooster
                         drawing.SetPixel(valueRight - 1, y, SelectLineColor);
                     }
                 }
-                if ((e & Enum_SfcViewFrameworkImage.SelectUp) != Enum_SfcViewFrameworkImage.None)
+                if ((e & Enum_SfcViewFrameworkImage.Upside) != Enum_SfcViewFrameworkImage.None)
                 {
                     for (int x = valueLeft; x <= valueRight; x++)
                     {
@@ -344,7 +344,7 @@ namespace Draverio.View.Programs.SFCs.ImageBooster
                         drawing.SetPixel(x, valueUp + 1, SelectLineColor);
                     }
                 }
-                if ((e & Enum_SfcViewFrameworkImage.SelectDown) != Enum_SfcViewFrameworkImage.None)
+                if ((e & Enum_SfcViewFrameworkImage.Downside) != Enum_SfcViewFrameworkImage.None)
                 {
                     for (int x = valueLeft; x <= valueRight; x++)
                     {

@@ -38,7 +38,7 @@ namespace Draverio.View.Programs.SFCs.Inputs
         {
             // The tooltip holds an object rather than text, so the text comes from its ToString
             // when shown. A null UnitType falls back to the StepPrevious text.
-            ToolTip = new SfcInputButtonTooltipCore(UnitType?.E ?? Enum_SfcType.StepPrevious);
+            ToolTip = new SfcInputButtonTooltipCore(UnitType?.E ?? Enum_SfcType.HLine1);
         }
 
         public static readonly DependencyProperty XProperty = DependencyProperty.Register("X", typeof(Int32), typeof(SfcInputButton), new PropertyMetadata(0, OnPropertyChanged_X));

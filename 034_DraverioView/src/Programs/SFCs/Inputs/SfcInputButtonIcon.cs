@@ -50,24 +50,24 @@ namespace Draverio.View.Programs.SFCs.Inputs
             // A null UnitType, or any type without a case here, draws nothing.
             switch (parent.UnitType?.E)
             {
-                case Draverio.Common.Programs.SFCs.Enum_SfcType.StepPrevious: // -
+                case Draverio.Common.Programs.SFCs.Enum_SfcType.HLine1: // -
                     ctx.DrawLine(p, new Point(0, h / 2), new Point(w, h / 2));
                     break;
-                case Draverio.Common.Programs.SFCs.Enum_SfcType.StepActivity: // =
+                case Draverio.Common.Programs.SFCs.Enum_SfcType.HLine2: // =
                     ctx.DrawLine(p, new Point(0, h / 2 - 2), new Point(w, h / 2 - 2));
                     ctx.DrawLine(p, new Point(0, h / 2 + 2), new Point(w, h / 2 + 2));
                     break;
-                case Draverio.Common.Programs.SFCs.Enum_SfcType.StepNext: // |
+                case Draverio.Common.Programs.SFCs.Enum_SfcType.VLine: // |
                     ctx.DrawLine(p, new Point(w / 2, 0), new Point(w / 2, h));
                     break;
-                case Draverio.Common.Programs.SFCs.Enum_SfcType.StepPreviousJump: // [
+                case Draverio.Common.Programs.SFCs.Enum_SfcType.Step: // [
                     ctx.DrawLine(p, new Point(w / 2, 0), new Point(w / 2, h));
                     // The white-filled rect starts at (3, 3) and is inset by 3 pixels. At 20 x 24
                     // it spans x 3 to 23 and y 3 to 27, reaching past the box's right and bottom
                     // edges and covering part of the vertical line.
                     ctx.DrawRectangle(b, p, new Rect(3, 3, w - 3, h - 3));
                     break;
-                case Draverio.Common.Programs.SFCs.Enum_SfcType.TransferNext: // \
+                case Draverio.Common.Programs.SFCs.Enum_SfcType.Jump: // \
                     ctx.DrawLine(p, new Point(w / 2, 0), new Point(w / 2, h / 2));
                     ctx.DrawLine(p, new Point(w / 2, h / 2), new Point(w * 0.8, h / 2));
                     // The arrow tip is at 80% of the width. At 20 x 24 the tip is (16, 12) and the
@@ -75,12 +75,12 @@ namespace Draverio.View.Programs.SFCs.Inputs
                     ctx.DrawLine(p, new Point(w * 0.8 - 4, h / 2 - 4), new Point(w * 0.8, h / 2));
                     ctx.DrawLine(p, new Point(w * 0.8 - 4, h / 2 + 4), new Point(w * 0.8, h / 2));
                     break;
-                case Draverio.Common.Programs.SFCs.Enum_SfcType.JudgmentNext: // {
+                case Draverio.Common.Programs.SFCs.Enum_SfcType.End: // {
                     ctx.DrawLine(p, new Point(w / 2, 0), new Point(w / 2, h / 2 - 2));
                     ctx.DrawLine(p, new Point(w * 0.2, h / 2 - 2), new Point(w * 0.8, h / 2 - 2));
                     ctx.DrawLine(p, new Point(w * 0.2, h / 2 + 2), new Point(w * 0.8, h / 2 + 2));
                     break;
-                case Draverio.Common.Programs.SFCs.Enum_SfcType.JudgmentPrevious: // }
+                case Draverio.Common.Programs.SFCs.Enum_SfcType.Tran: // }
                     ctx.DrawLine(p, new Point(w / 2, 0), new Point(w / 2, h));
                     ctx.DrawLine(p, new Point(w * 0.2, h / 2), new Point(w * 0.8, h / 2));
                     break;

@@ -20,14 +20,14 @@ namespace Draverio.View.Programs.SFCs.Inputs
         {
             switch (Type?.E)
             {
-                case Enum_SfcType.StepPrevious:
-                    return Enum_SfcDrawingLineObject.LineB;
-                case Enum_SfcType.StepActivity:
-                    return Enum_SfcDrawingLineObject.LineC;
-                case Enum_SfcType.StepNext:
-                    return Enum_SfcDrawingLineObject.LineA;
+                case Enum_SfcType.HLine1:
+                    return Enum_SfcDrawingLineObject.HLine1;
+                case Enum_SfcType.HLine2:
+                    return Enum_SfcDrawingLineObject.HLine2;
+                case Enum_SfcType.VLine:
+                    return Enum_SfcDrawingLineObject.VLine;
                 default:
-                    return Enum_SfcDrawingLineObject.Cursor;
+                    return Enum_SfcDrawingLineObject.None;
             }
         }
     }

@@ -509,7 +509,7 @@ namespace Draverio.View.Programs.SFCs.Rulers
             // item is not Normal. Every other row gets a line dashed 4 on, 4 off.
             if ((item.Core.Y + 1) >= sfc.Height)
             {
-                if (!sfc.IsCommentVisible || item.Core.E == Enum_SfcScanItem.Normal)
+                if (!sfc.IsCommentVisible || item.Core.E == Enum_SfcScanItem.Unit)
                 {
                     line.StrokeDashArray = null;
                     line.Stroke = SfcRulerH.Brush_Border;

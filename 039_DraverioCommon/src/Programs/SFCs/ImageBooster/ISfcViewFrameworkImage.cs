@@ -50,6 +50,25 @@ namespace Draverio.Common.Programs.SFCs.ImageBooster
         Tran = 0x40000,
         Point = 0x80000,
         #endregion
+        #region View (034 P2: the SFC view's cell marks no bit above meant)
+        /// <summary>
+        /// A cell inside the selected range that is not its anchor.
+        /// </summary>
+        UnSelectSingle = 0x100000,
+        DisplayStepNumber = 0x200000,
+        DisplayStepRect = 0x400000,
+        DisplayStepComment = 0x800000,
+        DisplayCommentRect = 0x1000000,
+        HideStepRect = 0x2000000,
+        /// <summary>
+        /// Every unit shape: Rect | Arrow | Start | End | Tran.
+        /// </summary>
+        AllFlag = Rect | Arrow | Start | End | Tran,
+        /// <summary>
+        /// Both clamp shapes: HorizontalDoubleLine | End.
+        /// </summary>
+        Clamp = HorizontalDoubleLine | End,
+        #endregion
     }
     /// <summary>
     /// 框架圖示。
