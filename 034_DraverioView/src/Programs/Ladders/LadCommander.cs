@@ -14,10 +14,10 @@ namespace Draverio.View.Programs.Ladders
 	{
 		public bool CanExecute(IMCommand cmd)
 		{
-			// Commands are disabled with no project, under the YkL company style, or when the
-			// active item is not a LadView.
+			// Commands are disabled with no project, under the MITSUBISHI company style (whose
+			// ladder commands GXW3LadCommander answers), or when the active item is not a LadView.
 			if (MC.Pro == null) return false;
-			if (MC.GS.CompanyStyle == Enum_CompanyStyle.YkL) return false;
+			if (MC.GS.CompanyStyle == Enum_CompanyStyle.MITSUBISHI) return false;
 			return (LV.ActivedItem as LadView)?.CanExecute(cmd)??false;
 		}
 

@@ -366,7 +366,7 @@ namespace Draverio.View.Programs.Ladders
                     // of a value. Constants never show a live value.
                     if(val.Store.Parent is ILadLocalVal && !((ILadLocalVal)val.Store.Parent).IsValueDetermined)
                         showvalue = Resources.UnknownValue;
-                    else if(val.Type?.Ex == Enum_ILadValTypeEx.ConstString)
+                    else if(val.Type?.Ex == Enum_ILadValTypeEx.ShowAsString)
                         showvalue = this.GetShowString(val);
                     else
                         showvalue = val.Store.ShowValue;
@@ -417,13 +417,13 @@ namespace Draverio.View.Programs.Ladders
                         {
                             switch(((ILadArgVal)unit[0].Store.Parent).SpUse)
                             {
-                                case Enum_LadArgSpecialUse.Ans100Ms:
+                                case Enum_LadArgSpecialUse.Timer100ms:
                                     text += "(100ms)";
                                     break;
-                                case Enum_LadArgSpecialUse.Ans10Ms:
+                                case Enum_LadArgSpecialUse.Timer10ms:
                                     text += "(10ms)";
                                     break;
-                                case Enum_LadArgSpecialUse.Ans1Ms:
+                                case Enum_LadArgSpecialUse.Timer1ms:
                                     text += "(1ms)";
                                     break;
                             }
@@ -498,7 +498,7 @@ namespace Draverio.View.Programs.Ladders
                 {
                     if(val.Store.Parent is ILadLocalVal && !((ILadLocalVal)val.Store.Parent).IsValueDetermined)
                         showvalue = Resources.UnknownValue;
-                    else if(val.Type?.Ex == Enum_ILadValTypeEx.ConstString)
+                    else if(val.Type?.Ex == Enum_ILadValTypeEx.ShowAsString)
                         showvalue = this.GetShowString(val);
                     else
                         showvalue = val.Store.ShowValue;
@@ -516,11 +516,11 @@ namespace Draverio.View.Programs.Ladders
                 else
                 {
                     // 触点和线圈
-                    if(unit.Type.Shape.E == Enum_ILadUnitShape.Value && val.Type.Dat.E == Enum_IValDataType.Bit)
+                    if(unit.Type.Shape.E == Enum_ILadUnitShape.Value && val.Type.Dat.E == Enum_IValDataType.BOOL)
                     {
 
                     }
-                    else if(unit.Type.Shape.E == Enum_ILadUnitShape.Special && val.Type.Dat.E == Enum_IValDataType.Bit)
+                    else if(unit.Type.Shape.E == Enum_ILadUnitShape.Special && val.Type.Dat.E == Enum_IValDataType.BOOL)
                     {
 
                     }
@@ -675,7 +675,7 @@ namespace Draverio.View.Programs.Ladders
                             maxy = Math.Max(maxy, ea.Y);
                             if(this.Y == unit.Y + ea.Y)
                             {
-                                if(this.YI == 1) return new LadScanHitTest(Enum_LadScanHitTest.Label, null, ea.Type.Name, TextAlignment.Left);
+                                if(this.YI == 1) return new LadScanHitTest(Enum_LadScanHitTest.Label, (ILadVal)null, ea.Type.Name, TextAlignment.Left);
                                 return new LadScanHitTest(Enum_LadScanHitTest.Unit, unit, string.Empty, TextAlignment.Center);
                             }
                         }
@@ -683,7 +683,7 @@ namespace Draverio.View.Programs.Ladders
                         // row.
                         if(this.Y == unit.Y && unit.CountEA == 0)
                         {
-                            if(this.YI == 1) return new LadScanHitTest(Enum_LadScanHitTest.Label, null, "EN", TextAlignment.Left);
+                            if(this.YI == 1) return new LadScanHitTest(Enum_LadScanHitTest.Label, (ILadVal)null, "EN", TextAlignment.Left);
                             return new LadScanHitTest(Enum_LadScanHitTest.Unit, unit, string.Empty, TextAlignment.Left);
                         }
                         // Operand labels follow the last pin row, three per grid row and one per
@@ -718,13 +718,13 @@ namespace Draverio.View.Programs.Ladders
                         {
                             // A right-side pin row offers a link point only in its middle sub-row;
                             // its other sub-rows give no hit.
-                            if(this.YI == 1) return new LadScanHitTest(Enum_LadScanHitTest.LinkPin, null, string.Empty, TextAlignment.Left);
+                            if(this.YI == 1) return new LadScanHitTest(Enum_LadScanHitTest.LinkPin, (ILadVal)null, string.Empty, TextAlignment.Left);
                             return null;
                         }
                     }
                     if(this.Y == netu.Y && netu.CountEA == 0)
                     {
-                        if(this.YI == 1) return new LadScanHitTest(Enum_LadScanHitTest.LinkPin, null, string.Empty, TextAlignment.Left);
+                        if(this.YI == 1) return new LadScanHitTest(Enum_LadScanHitTest.LinkPin, (ILadVal)null, string.Empty, TextAlignment.Left);
                         return null;
                     }
                     vi = (this.Y - netu.Y - maxy - 1) * 3 + this.YI;
@@ -772,13 +772,13 @@ namespace Draverio.View.Programs.Ladders
                         maxy = Math.Max(maxy, ea.Y);
                         if(this.Y == unit.Y + ea.Y)
                         {
-                            if(this.YI == 1) return new LadScanHitTest(Enum_LadScanHitTest.Label, null, ea.Type.Name, TextAlignment.Right);
+                            if(this.YI == 1) return new LadScanHitTest(Enum_LadScanHitTest.Label, (ILadVal)null, ea.Type.Name, TextAlignment.Right);
                             return new LadScanHitTest(Enum_LadScanHitTest.Unit, unit, string.Empty, TextAlignment.Center);
                         }
                     }
                     if(this.Y == unit.Y && unit.CountEA == 0)
                     {
-                        if(this.YI == 1) return new LadScanHitTest(Enum_LadScanHitTest.Label, null, "ENO", TextAlignment.Right);
+                        if(this.YI == 1) return new LadScanHitTest(Enum_LadScanHitTest.Label, (ILadVal)null, "ENO", TextAlignment.Right);
                         return new LadScanHitTest(Enum_LadScanHitTest.Unit, unit, string.Empty, TextAlignment.Right);
                     }
                     int vi = (this.Y - unit.Y - maxy - 1) * 3 + this.YI;
@@ -804,13 +804,13 @@ namespace Draverio.View.Programs.Ladders
                         maxy = Math.Max(maxy, ea.Y);
                         if(this.Y == netu.Y + ea.Y)
                         {
-                            if(this.YI == 1) return new LadScanHitTest(Enum_LadScanHitTest.LinkPin, null, string.Empty, TextAlignment.Right);
+                            if(this.YI == 1) return new LadScanHitTest(Enum_LadScanHitTest.LinkPin, (ILadVal)null, string.Empty, TextAlignment.Right);
                             return null;
                         }
                     }
                     if(this.Y == netu.Y && netu.CountEA == 0)
                     {
-                        if(this.YI == 1) return new LadScanHitTest(Enum_LadScanHitTest.LinkPin, null, string.Empty, TextAlignment.Right);
+                        if(this.YI == 1) return new LadScanHitTest(Enum_LadScanHitTest.LinkPin, (ILadVal)null, string.Empty, TextAlignment.Right);
                         return null;
                     }
                     int vi = (this.Y - netu.Y - maxy - 1) * 3 + this.YI;
@@ -856,7 +856,7 @@ namespace Draverio.View.Programs.Ladders
                     // Only these three operand types count as left-side inputs, kept in operand
                     // order, which the vi index relies on. Top-placed operands are left out
                     // because GetS7Top shows them.
-                    if(val.Type.E == Enum_ILadValType.ToDA || val.Type.E == Enum_ILadValType.ToDG || val.Type.E == Enum_ILadValType.FromD)
+                    if(val.Type.E == Enum_ILadValType.In || val.Type.E == Enum_ILadValType.InPtr || val.Type.E == Enum_ILadValType.En)
                         vs.Add(val);
                 }
             }
@@ -884,7 +884,7 @@ namespace Draverio.View.Programs.Ladders
                 {
                     // The output side takes these three operand types, also in operand order and
                     // without top-placed ones.
-                    if(val.Type.E == Enum_ILadValType.ToTv || val.Type.E == Enum_ILadValType.ToCntU || val.Type.E == Enum_ILadValType.ToD)
+                    if(val.Type.E == Enum_ILadValType.Out || val.Type.E == Enum_ILadValType.InOut || val.Type.E == Enum_ILadValType.Eno)
                         vs.Add(val);
                 }
             }

@@ -148,7 +148,7 @@ namespace Draverio.View.Programs.Ladders
                 ILadUnitType unittype = null;
                 IStlUnitType stlunittype = null;
                 IFbdUnitType fbdunittype = null;
-                Enum_LogicalRelation logicalrelation = Enum_LogicalRelation.Error;
+                Enum_LogicalRelation logicalrelation = Enum_LogicalRelation.None;
 
                 string unittypename = string.Empty;
                 List<string> arguments = new List<string>();
@@ -209,19 +209,19 @@ namespace Draverio.View.Programs.Ladders
                                 if (fbdunittype?.LadType != null) { unittype = fbdunittype.LadType; }
                                 switch (stlunittype?.E)
                                 {
-                                    case Enum_IStlUnitType.BRB:
+                                    case Enum_IStlUnitType.ORB:
                                     case Enum_IStlUnitType.AND:
-                                    case Enum_IStlUnitType.ANB:
-                                        logicalrelation = Enum_LogicalRelation.Error;
+                                    case Enum_IStlUnitType.ANDB:
+                                        logicalrelation = Enum_LogicalRelation.None;
                                         break;
                                     default:
-                                        // Only NotOr and NotAnd set a relation (And and Xor
-                                        // respectively). Everything else, including BRB, AND and
-                                        // ANB, leaves Error.
+                                        // Only an Or or And instruction sets a relation (Or and
+                                        // And respectively). Everything else, including ORB, AND and
+                                        // ANDB, leaves None.
                                         switch (stlunittype?.Logic)
                                         {
-                                            case Enum_StlLogicType.NotOr: logicalrelation = Enum_LogicalRelation.And; break;
-                                            case Enum_StlLogicType.NotAnd: logicalrelation = Enum_LogicalRelation.Xor; break;
+                                            case Enum_StlLogicType.Or: logicalrelation = Enum_LogicalRelation.Or; break;
+                                            case Enum_StlLogicType.And: logicalrelation = Enum_LogicalRelation.And; break;
                                         }
                                         break;
                                 }
@@ -345,7 +345,7 @@ namespace Draverio.View.Programs.Ladders
                         {
                             this.IsListOpened = false; this.List = go;
                         }
-                        else if (this.ValType.Ex == Enum_ILadValTypeEx.LAD)
+                        else if (this.ValType.Ex == Enum_ILadValTypeEx.SubRoutine)
                         {
                             // In ArgumentStart the last entry of Arguments is the previous,
                             // finished argument. An empty prefix is used instead, so every
@@ -354,13 +354,13 @@ namespace Draverio.View.Programs.Ladders
                             go = Draverio.Common.App.MC.Pro.Lads.Where(lad => !lad.IsMain && lad.Name.StartsWith(inputtext)).ToList<Object>();
                             this.IsListOpened = go.Count > 0; this.List = go;
                         }
-                        else if (this.ValType.Ex == Enum_ILadValTypeEx.FUNC)
+                        else if (this.ValType.Ex == Enum_ILadValTypeEx.FuncBlock)
                         {
                             string inputtext = (this.E == Enum_LadTextLineBox.ArgumentStart ? string.Empty : this.Arguments.LastOrDefault());
                             go = Draverio.Common.App.MC.Pro.Funcs.Where(func => func.Name.StartsWith(inputtext)).ToList<Object>();
                             this.IsListOpened = go.Count > 0; this.List = go;
                         }
-                        else if (this.ValType.Ex == Enum_ILadValTypeEx.ST)
+                        else if (this.ValType.Ex == Enum_ILadValTypeEx.STBlock)
                         {
                             string inputtext = (this.E == Enum_LadTextLineBox.ArgumentStart ? string.Empty : this.Arguments.LastOrDefault());
                             go = Draverio.Common.App.MC.Pro.Sts.Where(st => st.Name.StartsWith(inputtext)).ToList<Object>();
@@ -393,7 +393,7 @@ namespace Draverio.View.Programs.Ladders
                             }
                             this.IsListOpened = go.Count > 0; this.List = go;
                         }
-                        else if (this.ValType.Ex == Enum_ILadValTypeEx.PBK)
+                        else if (this.ValType.Ex == Enum_ILadValTypeEx.TCT)
                         {
                             string inputtext = (this.E == Enum_LadTextLineBox.ArgumentStart ? string.Empty : this.Arguments.LastOrDefault());
                             foreach (IPlsBlockImage image in Draverio.Common.App.MC.Pro.Pbks)
@@ -474,9 +474,9 @@ namespace Draverio.View.Programs.Ladders
                     }
                     else
                     {
-                        // Only IX, QX, MX and SX bit addresses are compared. Any other valid value
+                        // Only X, Y, M and S bit addresses are compared. Any other valid value
                         // presets nothing.
-                        if (ana.Bas?.E == Enum_IValBaseType.IX || ana.Bas?.E == Enum_IValBaseType.QX || ana.Bas?.E == Enum_IValBaseType.MX || ana.Bas?.E == Enum_IValBaseType.SX)
+                        if (ana.Bas?.E == Enum_IValBaseType.X || ana.Bas?.E == Enum_IValBaseType.Y || ana.Bas?.E == Enum_IValBaseType.M || ana.Bas?.E == Enum_IValBaseType.S)
                         {
                             ILadLocalVal localval = (this.List[0] as IValInputKey)?.Info as ILadLocalVal;
                             if (localval?.Bas != null && localval.Bas.E == ana.Bas.E)
@@ -560,7 +560,7 @@ namespace Draverio.View.Programs.Ladders
             get { return (Enum_LogicalRelation)GetValue(LogicalRelationProperty); }
             set { SetValue(LogicalRelationProperty, value); }
         }
-        public static readonly DependencyProperty LogicalRelationProperty = DependencyProperty.Register("LogicalRelation", typeof(Enum_LogicalRelation), typeof(LadTextLineBox), new PropertyMetadata(Enum_LogicalRelation.Error, OnPropertyChanged_LogicalRelation));
+        public static readonly DependencyProperty LogicalRelationProperty = DependencyProperty.Register("LogicalRelation", typeof(Enum_LogicalRelation), typeof(LadTextLineBox), new PropertyMetadata(Enum_LogicalRelation.None, OnPropertyChanged_LogicalRelation));
         private static void OnPropertyChanged_LogicalRelation(DependencyObject d, DependencyPropertyChangedEventArgs e) { if (d is LadTextLineBox) { ((LadTextLineBox)d).OnLogicalRelationChanged(e); } }
         protected virtual void OnLogicalRelationChanged(DependencyPropertyChangedEventArgs e) { }
 

@@ -121,7 +121,7 @@ namespace Draverio.View.Programs.Ladders
         /// <summary>
         /// Switching the task first saves the box text into the field of the old task, then loads
         /// the field of the new task. Reversing the order would lose the unsaved edit.
-        /// ModifyComment keeps its own text; every other task shares Comment. If the data context
+        /// ModifyILProgram keeps its own text (ModifyComment); every other task shares Comment. If the data context
         /// is neither a ladder nor a network, nothing is saved and the box keeps its text.
         /// </summary>
         protected virtual void OnAITodoChanged(DependencyPropertyChangedEventArgs e)
@@ -131,7 +131,7 @@ namespace Draverio.View.Programs.Ladders
             // oldvalue
             if (e.OldValue is LLM_WhatCanIDo _w_old)
             {
-                if (_w_old.E == Enum_LLM_WhatCanIDo.ModifyComment)
+                if (_w_old.E == Enum_LLM_WhatCanIDo.ModifyILProgram)
                 {
                     if (_lad_old is not null)
                         _lad_old.ModifyComment = this.UI_TextBox.Text;
@@ -149,7 +149,7 @@ namespace Draverio.View.Programs.Ladders
             // newvalue
             if (e.NewValue is LLM_WhatCanIDo _w_new)
             {
-                if (_w_new.E == Enum_LLM_WhatCanIDo.ModifyComment)
+                if (_w_new.E == Enum_LLM_WhatCanIDo.ModifyILProgram)
                 {
                     if (_lad_old is not null)
                         this.UI_TextBox.Text = _lad_old.ModifyComment;
@@ -236,8 +236,8 @@ namespace Draverio.View.Programs.Ladders
                 .Cast<Enum_LLM_WhatCanIDo>()
                 .Where(_e => _e switch
                 {
-                    Enum_LLM_WhatCanIDo.CreateNewProgramFromScratch => true,
-                    Enum_LLM_WhatCanIDo.ModifyComment => true,
+                    Enum_LLM_WhatCanIDo.GenerateILProgram => true,
+                    Enum_LLM_WhatCanIDo.ModifyILProgram => true,
                     Enum_LLM_WhatCanIDo.GenerateValueComments => true,
                     _ => false,
                 })
@@ -311,7 +311,7 @@ namespace Draverio.View.Programs.Ladders
                 // on the wrong network.
                 if (e.OldValue is ILad _lad_old)
                 {
-                    if (this.AITodo?.E == Enum_LLM_WhatCanIDo.ModifyComment)
+                    if (this.AITodo?.E == Enum_LLM_WhatCanIDo.ModifyILProgram)
                     {
                         _lad_old.ModifyComment = this.UI_TextBox.Text;
                     }
@@ -323,7 +323,7 @@ namespace Draverio.View.Programs.Ladders
                 }
                 if (e.OldValue is ILadNet _net_old)
                 {
-                    if (this.AITodo?.E == Enum_LLM_WhatCanIDo.ModifyComment)
+                    if (this.AITodo?.E == Enum_LLM_WhatCanIDo.ModifyILProgram)
                     {
                         _net_old.ModifyComment = this.UI_TextBox.Text;
                     }
@@ -336,7 +336,7 @@ namespace Draverio.View.Programs.Ladders
                 if (e.NewValue is ILad _lad_new)
                 {
                     _lad_new.PropertyChanged += this.OnLadPropertyChanged;
-                    if (this.AITodo?.E == Enum_LLM_WhatCanIDo.ModifyComment)
+                    if (this.AITodo?.E == Enum_LLM_WhatCanIDo.ModifyILProgram)
                     {
                         this.UI_TextBox.Text = _lad_new.ModifyComment;
                     }
@@ -348,7 +348,7 @@ namespace Draverio.View.Programs.Ladders
                 if (e.NewValue is ILadNet _net_new)
                 {
                     _net_new.PropertyChanged += this.OnNetPropertyChanged;
-                    if (this.AITodo?.E == Enum_LLM_WhatCanIDo.ModifyComment)
+                    if (this.AITodo?.E == Enum_LLM_WhatCanIDo.ModifyILProgram)
                     {
                         this.UI_TextBox.Text = _net_new.ModifyComment;
                     }
@@ -435,13 +435,13 @@ namespace Draverio.View.Programs.Ladders
                 // network. Without one, _w stays the plain selection.
                 switch (_w.E)
                 {
-                    case Enum_LLM_WhatCanIDo.CreateNewProgramFromScratch:
+                    case Enum_LLM_WhatCanIDo.GenerateILProgram:
                         {
                             LLM_GenerateILProgram _w_new = new LLM_GenerateILProgram(_net);
                             _w = _w_new;
                             break;
                         }
-                    case Enum_LLM_WhatCanIDo.ModifyComment:
+                    case Enum_LLM_WhatCanIDo.ModifyILProgram:
                         {
                             LLM_ModifyILProgram _w_new = new LLM_ModifyILProgram(_net);
                             _w = _w_new;
@@ -515,7 +515,7 @@ namespace Draverio.View.Programs.Ladders
                 // after task of new st
                 AfterSTLUpdated _new = new AfterSTLUpdated(_task_after);
                 // syncstl
-                ProgramSyncTask _task = new ProgramSyncTask(Enum_IProgramSyncTask.Ad2Stl);
+                ProgramSyncTask _task = new ProgramSyncTask(Enum_IProgramSyncTask.Convert);
                 _task.Lad = _net.Parent;
                 _task.Progress = null;
                 _task.EndAction = _new;

@@ -17,6 +17,7 @@ using Draverio.Common.Properties;
 using Draverio.Common.UI.Colors;
 using Draverio.Common.UI.DataGrids;
 using Draverio.Common.UI.Fonts;
+using Draverio.Common.UI.ListGrids;
 using Draverio.Common.UI.VirStacks;
 using Draverio.View.Programs.FBDs;
 using Draverio.View.Programs.Ladders.Comments;
@@ -416,16 +417,16 @@ namespace Draverio.View.Programs.Ladders
 
             // The title height follows the title font only and ignores _g_Scale, so zooming
             // changes cells but not title rows. Example: font size 12 gives 16.
-            _g_TitleHeight = App.FS[Enum_FontUsage.Base_EditorTitle, Enum_FontStatus.Normal].FontSize + 4;
+            _g_TitleHeight = App.FS[Enum_FontUsage.LadTitle, Enum_FontStatus.Normal].FontSize + 4;
             // The unit height uses the code font of the active program type, scaled, plus 4.
             // Example: size 12 at scale 1.5 gives 12 * 1.5 + 4 = 22. FBD adds 2 more, giving 24.
             _g_UnitHeight = ((lad?.ProgType == Enum_ProgramType.STL) ?
-                App.FS[Enum_FontUsage.Base_EditorBoxStlCode,
+                App.FS[Enum_FontUsage.StlUnit,
                     Enum_FontStatus.Normal] :
                 (lad?.ProgType == Enum_ProgramType.FBD) ?
-                App.FS[Enum_FontUsage.Base_EditorBoxFbdCode,
+                App.FS[Enum_FontUsage.FbdUnit,
                     Enum_FontStatus.Normal] :
-                App.FS[Enum_FontUsage.Base_EditorBoxInst,
+                App.FS[Enum_FontUsage.LadUnit,
                     Enum_FontStatus.Normal]).FontSize * _g_Scale + 4;
             if (lad?.ProgType == Enum_ProgramType.FBD)
                 _g_UnitHeight += 2;
@@ -435,15 +436,15 @@ namespace Draverio.View.Programs.Ladders
             // Comment rows scale with the zoom like unit rows but get 2 of padding instead of 4.
             _g_CommentHeight =
                 (lad?.ProgType == Enum_ProgramType.STL) ?
-                App.FS[Enum_FontUsage.Base_EditorBoxStlComment,
+                App.FS[Enum_FontUsage.StlComment,
                     Enum_FontStatus.Normal].FontSize * _g_Scale + 2 :
                 (lad?.ProgType == Enum_ProgramType.FBD) ?
-                App.FS[Enum_FontUsage.Base_EditorBoxFbdComment,
+                App.FS[Enum_FontUsage.FbdComment,
                     Enum_FontStatus.Normal].FontSize * _g_Scale + 2 :
-                App.FS[Enum_FontUsage.Base_EditorBoxComment,
+                App.FS[Enum_FontUsage.LadComment,
                     Enum_FontStatus.Normal].FontSize * _g_Scale + 2;
             // Like the title height, the table row height is not scaled.
-            _g_TableHeight = App.FS[Enum_FontUsage.Base_EditorTable, Enum_FontStatus.Normal].FontSize + 4;
+            _g_TableHeight = App.FS[Enum_FontUsage.ElementTable, Enum_FontStatus.Normal].FontSize + 4;
 
             // These three calls read the sizes just computed, so they must stay after the
             // assignments above.
@@ -460,19 +461,19 @@ namespace Draverio.View.Programs.Ladders
             // Each lookup may yield null when the resource has no entry. The field then becomes
             // null rather than keeping its earlier brush. The brushes assigned here are not
             // frozen.
-            Brush_Background = App.RS[Enum_ColorUsage.EditorBox, Enum_ColorStatus.Unuse]?.Brush;
-            Brush_Line = App.RS[Enum_ColorUsage.EditorBox, Enum_ColorStatus.Select]?.Brush;
-            Brush_Single_Select = App.RS[Enum_ColorUsage.EditorBox, Enum_ColorStatus.FlowWaitTrue]?.Brush;
-            Brush_Value_On = App.RS[Enum_ColorUsage.EditorBox, Enum_ColorStatus.OverFlow]?.Brush;
-            Brush_NetworkTitle = App.RS[Enum_ColorUsage.EditorTitle, Enum_ColorStatus.Unuse]?.Brush;
-            Brush_Multi = App.RS[Enum_ColorUsage.EditorRect, Enum_ColorStatus.Unuse]?.Brush;
-            Brush_Line_Multi = App.RS[Enum_ColorUsage.EditorRect, Enum_ColorStatus.Select]?.Brush;
-            Brush_Unused = App.RS[Enum_ColorUsage.EditorRectNotUsed, Enum_ColorStatus.Unuse]?.Brush;
-            Brush_Unused_Line = App.RS[Enum_ColorUsage.EditorRectNotUsed, Enum_ColorStatus.Select]?.Brush;
-            Brush_Unused_Multi = App.RS[Enum_ColorUsage.EditorRectSelectedNotUsed, Enum_ColorStatus.Unuse]?.Brush;
-            Brush_Unused_Line_Multi = App.RS[Enum_ColorUsage.EditorRectSelectedNotUsed, Enum_ColorStatus.Select]?.Brush;
-            Brush_Changed = App.RS[Enum_ColorUsage.EditorGridRowSelectAndFocus, Enum_ColorStatus.Unuse]?.Brush;
-            Brush_Line_Changed = App.RS[Enum_ColorUsage.EditorGridRowSelectAndFocus, Enum_ColorStatus.Select]?.Brush;
+            Brush_Background = App.RS[Enum_ColorUsage.LadView, Enum_ColorStatus.Background]?.Brush;
+            Brush_Line = App.RS[Enum_ColorUsage.LadView, Enum_ColorStatus.Foreground]?.Brush;
+            Brush_Single_Select = App.RS[Enum_ColorUsage.LadView, Enum_ColorStatus.Selected]?.Brush;
+            Brush_Value_On = App.RS[Enum_ColorUsage.LadView, Enum_ColorStatus.BoolOn]?.Brush;
+            Brush_NetworkTitle = App.RS[Enum_ColorUsage.LadView_Title, Enum_ColorStatus.Background]?.Brush;
+            Brush_Multi = App.RS[Enum_ColorUsage.LadView_MultiSelected, Enum_ColorStatus.Background]?.Brush;
+            Brush_Line_Multi = App.RS[Enum_ColorUsage.LadView_MultiSelected, Enum_ColorStatus.Foreground]?.Brush;
+            Brush_Unused = App.RS[Enum_ColorUsage.LadView_Unused, Enum_ColorStatus.Background]?.Brush;
+            Brush_Unused_Line = App.RS[Enum_ColorUsage.LadView_Unused, Enum_ColorStatus.Foreground]?.Brush;
+            Brush_Unused_Multi = App.RS[Enum_ColorUsage.LadView_Unused_MultiSelected, Enum_ColorStatus.Background]?.Brush;
+            Brush_Unused_Line_Multi = App.RS[Enum_ColorUsage.LadView_Unused_MultiSelected, Enum_ColorStatus.Foreground]?.Brush;
+            Brush_Changed = App.RS[Enum_ColorUsage.LadView_Changed, Enum_ColorStatus.Background]?.Brush;
+            Brush_Line_Changed = App.RS[Enum_ColorUsage.LadView_Changed, Enum_ColorStatus.Foreground]?.Brush;
         }
 
         #endregion
@@ -1390,7 +1391,7 @@ namespace Draverio.View.Programs.Ladders
                                 for (int i = 0; i < testLadUnit.CountEA; i++)
                                 {
                                     ILadEA testLadEA = testLadUnit.GetEA(i);
-                                    if (testLadEA.Dir == Enum_LadEADirection.Down &&
+                                    if (testLadEA.Dir == Enum_LadEADirection.SDOWN &&
                                         testLadUnit.Y + testLadEA.Y == ladScan.Y)
                                     {
                                         exit = testLadEA;
@@ -2062,8 +2063,8 @@ namespace Draverio.View.Programs.Ladders
                                 testTextAlignment = TextAlignment.Left;
                                 drawMaxLine = 65535;
                                 point = new Point(Draverio.Core.Programs.Ladders.Lad.TitleMargin, 1);
-                                // Outside Output show mode, the title is cut to one line.
-                                if ((App.MC.Pro.ShowMode & Enum_LadViewMode.Output) == 0)
+                                // Unless network titles are shown in full (NetworkTitle), the title is cut to one line.
+                                if ((App.MC.Pro.ShowMode & Enum_ShowMode.NetworkTitle) == 0)
                                     drawMaxLine = 1;
                             }
                             break;
@@ -2148,7 +2149,7 @@ namespace Draverio.View.Programs.Ladders
                                 testTextAlignment = TextAlignment.Left;
                                 drawMaxLine = 65535;
                                 point = new Point(Draverio.Core.Programs.Ladders.Lad.TitleMargin, 1);
-                                if ((App.MC.Pro.ShowMode & Enum_LadViewMode.Output) == 0)
+                                if ((App.MC.Pro.ShowMode & Enum_ShowMode.NetworkTitle) == 0)
                                     drawMaxLine = 1;
                             }
                             break;
@@ -2165,7 +2166,7 @@ namespace Draverio.View.Programs.Ladders
                                 // edge. Other columns show value VI. A negative VI leaves the cell
                                 // empty.
                                 if (stlScan.X == 0 &&
-                                    stlUnit.Type.E != Enum_IStlUnitType.Nothing)
+                                    stlUnit.Type.E != Enum_IStlUnitType.NULL)
                                 {
                                     testTexts = stlUnit.Type.Name;
                                     if (stlUnit.LadUnit?.IsRisingEdge == true)
@@ -2236,7 +2237,7 @@ namespace Draverio.View.Programs.Ladders
                                 testTextp = null;
                                 drawMaxLine = 65535;
                                 point = new Point(Draverio.Core.Programs.Ladders.Lad.TitleMargin, 1);
-                                if ((App.MC.Pro.ShowMode & Enum_LadViewMode.Output) == 0)
+                                if ((App.MC.Pro.ShowMode & Enum_ShowMode.NetworkTitle) == 0)
                                     drawMaxLine = 1;
                             }
                             break;
@@ -2300,7 +2301,7 @@ namespace Draverio.View.Programs.Ladders
                         case Enum_ILadScanItem.NetworkTitle:
                             if (IsOut)
                             {
-                                drawFont = App.FS[Enum_FontUsage.Base_EditorTitle, Enum_FontStatus.Normal];
+                                drawFont = App.FS[Enum_FontUsage.LadTitle, Enum_FontStatus.Normal];
                             }
                             break;
                         case Enum_ILadScanItem.Unit:
@@ -2309,14 +2310,14 @@ namespace Draverio.View.Programs.Ladders
                             // during StopTest, then normal.
                             if (ladNet is not null && !ladNet.IsUsed)
                             {
-                                drawFont = App.FS[Enum_FontUsage.Base_EditorBoxInst, Enum_FontStatus.EditorNotUsed];
+                                drawFont = App.FS[Enum_FontUsage.LadUnit, Enum_FontStatus.Disable];
                                 break;
                             }
                             if (ladHitTest is not null && ladHitTest.E == Enum_LadScanHitTest.Value)
                             {
                                 if (ladHitTest.Val?.Error is not null)
                                 {
-                                    drawFont = App.FS[Enum_FontUsage.Base_EditorBoxInst, Enum_FontStatus.EditorError];
+                                    drawFont = App.FS[Enum_FontUsage.LadUnit, Enum_FontStatus.Error];
                                     break;
                                 }
                             }
@@ -2324,21 +2325,21 @@ namespace Draverio.View.Programs.Ladders
                             {
                                 if (ladHitTest2.Val?.Error is not null)
                                 {
-                                    drawFont = App.FS[Enum_FontUsage.Base_EditorBoxInst, Enum_FontStatus.EditorError];
+                                    drawFont = App.FS[Enum_FontUsage.LadUnit, Enum_FontStatus.Error];
                                     break;
                                 }
                             }
                             if (testSelectedStatus == Enum_LadViewItemSelectStatus.MultipleSelected ||
                                 testSelectedStatus == Enum_LadViewItemSelectStatus.MultipleSelectedAndPlot)
                             {
-                                drawFont = App.FS[Enum_FontUsage.Base_EditorBoxInst, Enum_FontStatus.EditorMultiSelect];
+                                drawFont = App.FS[Enum_FontUsage.LadUnit, Enum_FontStatus.Selected];
                             }
                             else if (lad?.Status == Enum_LadStatus.StopTest &&
                                 ladHitTest?.E == Enum_LadScanHitTest.Value &&
                                 ladHitTest.Val?.Parent is ILadLocalVal localVal &&
                                     localVal.IsValueDetermined == false)
                             {
-                                drawFont = App.FS[Enum_FontUsage.Base_EditorBoxInst, Enum_FontStatus.EditorNotUsed];
+                                drawFont = App.FS[Enum_FontUsage.LadUnit, Enum_FontStatus.Disable];
                                 break;
                             }
                             else if (lad?.Status == Enum_LadStatus.StopTest &&
@@ -2346,26 +2347,26 @@ namespace Draverio.View.Programs.Ladders
                                 ladHitTest2.Val?.Parent is ILadLocalVal localVal2 &&
                                     localVal2.IsValueDetermined == false)
                             {
-                                drawFont = App.FS[Enum_FontUsage.Base_EditorBoxInst, Enum_FontStatus.EditorNotUsed];
+                                drawFont = App.FS[Enum_FontUsage.LadUnit, Enum_FontStatus.Disable];
                                 break;
                             }
                             else
                             {
-                                drawFont = App.FS[Enum_FontUsage.Base_EditorBoxInst, Enum_FontStatus.Normal];
+                                drawFont = App.FS[Enum_FontUsage.LadUnit, Enum_FontStatus.Normal];
                             }
                             break;
                         case Enum_ILadScanItem.Comment:
                             if (!IsOut)
-                                drawFont = App.FS[Enum_FontUsage.Base_EditorBoxComment, Enum_FontStatus.Normal];
+                                drawFont = App.FS[Enum_FontUsage.LadComment, Enum_FontStatus.Normal];
                             break;
                         case Enum_ILadScanItem.Table:
                             // The table font is not scaled, matching the unscaled TableHeight.
-                            drawFont = App.FS[Enum_FontUsage.Base_EditorTable, Enum_FontStatus.Normal];
+                            drawFont = App.FS[Enum_FontUsage.ElementTable, Enum_FontStatus.Normal];
                             break;
                         case Enum_ILadScanItem.InvalidNetwork:
                             if (IsOut)
                             {
-                                drawFont = App.FS[Enum_FontUsage.Base_EditorBoxInst, Enum_FontStatus.EditorError];
+                                drawFont = App.FS[Enum_FontUsage.LadUnit, Enum_FontStatus.Error];
                             }
                             break;
                     }
@@ -2432,41 +2433,41 @@ namespace Draverio.View.Programs.Ladders
                         case Enum_IStlScanItem.NetworkTitle:
                             if (IsOut)
                             {
-                                drawFont = App.FS[Enum_FontUsage.Base_EditorTitle, Enum_FontStatus.Normal];
+                                drawFont = App.FS[Enum_FontUsage.LadTitle, Enum_FontStatus.Normal];
                             }
                             break;
                         case Enum_IStlScanItem.Unit:
                             if (stlNet?.LadNet is not null && !stlNet.LadNet.IsUsed)
                             {
-                                drawFont = App.FS[Enum_FontUsage.Base_EditorBoxInst, Enum_FontStatus.EditorNotUsed];
+                                drawFont = App.FS[Enum_FontUsage.LadUnit, Enum_FontStatus.Disable];
                                 break;
                             }
                             if (stlUnit is not null && stlUnit[stlScan.VI]?.Error is not null)
                             {
-                                drawFont = App.FS[Enum_FontUsage.Base_EditorBoxInst, Enum_FontStatus.EditorError];
+                                drawFont = App.FS[Enum_FontUsage.LadUnit, Enum_FontStatus.Error];
                                 break;
                             }
                             if (testSelectedStatus == Enum_LadViewItemSelectStatus.MultipleSelected ||
                                 testSelectedStatus == Enum_LadViewItemSelectStatus.MultipleSelectedAndPlot)
                             {
-                                drawFont = App.FS[Enum_FontUsage.Base_EditorBoxInst, Enum_FontStatus.EditorMultiSelect];
+                                drawFont = App.FS[Enum_FontUsage.LadUnit, Enum_FontStatus.Selected];
                             }
                             else
                             {
-                                drawFont = App.FS[Enum_FontUsage.Base_EditorBoxInst, Enum_FontStatus.Normal];
+                                drawFont = App.FS[Enum_FontUsage.LadUnit, Enum_FontStatus.Normal];
                             }
                             break;
                         case Enum_IStlScanItem.Comment:
                             if (!IsOut)
-                                drawFont = App.FS[Enum_FontUsage.Base_EditorBoxComment, Enum_FontStatus.Normal];
+                                drawFont = App.FS[Enum_FontUsage.LadComment, Enum_FontStatus.Normal];
                             break;
                         case Enum_IStlScanItem.Table:
-                            drawFont = App.FS[Enum_FontUsage.Base_EditorTable, Enum_FontStatus.Normal];
+                            drawFont = App.FS[Enum_FontUsage.ElementTable, Enum_FontStatus.Normal];
                             break;
                         case Enum_IStlScanItem.InvalidNetwork:
                             if (IsOut)
                             {
-                                drawFont = App.FS[Enum_FontUsage.Base_EditorBoxInst, Enum_FontStatus.EditorError];
+                                drawFont = App.FS[Enum_FontUsage.LadUnit, Enum_FontStatus.Error];
                             }
                             break;
                     }
@@ -2510,41 +2511,41 @@ namespace Draverio.View.Programs.Ladders
                         case Enum_IFbdScanItem.NetworkTitle:
                             if (IsOut)
                             {
-                                drawFont = App.FS[Enum_FontUsage.Base_EditorTitle, Enum_FontStatus.Normal];
+                                drawFont = App.FS[Enum_FontUsage.LadTitle, Enum_FontStatus.Normal];
                             }
                             break;
                         case Enum_IFbdScanItem.Unit:
                             if (fbdNet?.LadNet is not null && !fbdNet.LadNet.IsUsed)
                             {
-                                drawFont = App.FS[Enum_FontUsage.Base_EditorBoxInst, Enum_FontStatus.EditorNotUsed];
+                                drawFont = App.FS[Enum_FontUsage.LadUnit, Enum_FontStatus.Disable];
                                 break;
                             }
                             if (fbdScan?.GetError() is not null)
                             {
-                                drawFont = App.FS[Enum_FontUsage.Base_EditorBoxInst, Enum_FontStatus.EditorError];
+                                drawFont = App.FS[Enum_FontUsage.LadUnit, Enum_FontStatus.Error];
                                 break;
                             }
                             if (testSelectedStatus == Enum_LadViewItemSelectStatus.MultipleSelected ||
                                 testSelectedStatus == Enum_LadViewItemSelectStatus.MultipleSelectedAndPlot)
                             {
-                                drawFont = App.FS[Enum_FontUsage.Base_EditorBoxInst, Enum_FontStatus.EditorMultiSelect];
+                                drawFont = App.FS[Enum_FontUsage.LadUnit, Enum_FontStatus.Selected];
                             }
                             else
                             {
-                                drawFont = App.FS[Enum_FontUsage.Base_EditorBoxInst, Enum_FontStatus.Normal];
+                                drawFont = App.FS[Enum_FontUsage.LadUnit, Enum_FontStatus.Normal];
                             }
                             break;
                         case Enum_IFbdScanItem.Comment:
                             if (!IsOut)
-                                drawFont = App.FS[Enum_FontUsage.Base_EditorBoxComment, Enum_FontStatus.Normal];
+                                drawFont = App.FS[Enum_FontUsage.LadComment, Enum_FontStatus.Normal];
                             break;
                         case Enum_IFbdScanItem.Table:
-                            drawFont = App.FS[Enum_FontUsage.Base_EditorTable, Enum_FontStatus.Normal];
+                            drawFont = App.FS[Enum_FontUsage.ElementTable, Enum_FontStatus.Normal];
                             break;
                         case Enum_IFbdScanItem.InvalidNetwork:
                             if (IsOut)
                             {
-                                drawFont = App.FS[Enum_FontUsage.Base_EditorBoxInst, Enum_FontStatus.EditorError];
+                                drawFont = App.FS[Enum_FontUsage.LadUnit, Enum_FontStatus.Error];
                             }
                             break;
                     }
@@ -2810,14 +2811,14 @@ namespace Draverio.View.Programs.Ladders
                                 App.LV.ActivedItem?.GetCommentMultiSelected(val) : App.LV.ActivedItem?.GetComment(val);
                             if (App.MC.S7Pro is not null && lu.Type.Shape.E == Enum_ILadUnitShape.OutputRect)
                             {
-                                // C, OutputY and OutputM comments appear in the column left of the
-                                // box. W, InputX and InputM comments appear in the column right of
-                                // it. Other value types are not listed for rectangles.
+                                // Input pins' comments (En, In, InPtr) appear in the column left of the
+                                // box, output pins' (Eno, Out, InOut) in the column right of it.
+                                // Other value types are not listed for rectangles.
                                 switch (val.Type.E)
                                 {
-                                    case Enum_ILadValType.C:
-                                    case Enum_ILadValType.OutputY:
-                                    case Enum_ILadValType.OutputM:
+                                    case Enum_ILadValType.En:
+                                    case Enum_ILadValType.In:
+                                    case Enum_ILadValType.InPtr:
                                         if (ladScan.X != lu.X - 1)
                                             continue;
                                         if (ladView is not null &&
@@ -2830,9 +2831,9 @@ namespace Draverio.View.Programs.Ladders
                                         ctx.DrawText(ft, new Point(0, startY));
                                         startY += ft.Height;
                                         break;
-                                    case Enum_ILadValType.W:
-                                    case Enum_ILadValType.InputX:
-                                    case Enum_ILadValType.InputM:
+                                    case Enum_ILadValType.Eno:
+                                    case Enum_ILadValType.Out:
+                                    case Enum_ILadValType.InOut:
                                         if (ladScan.X != lu.X + lu.Width)
                                             continue;
                                         if (ladView is not null &&
@@ -2926,7 +2927,7 @@ namespace Draverio.View.Programs.Ladders
                     bool isSelected1 = (TableSelectedStatus & Enum_LadViewItemTableSelectStatus.Selected1) != 0;
                     bool isSelected2 = (TableSelectedStatus & Enum_LadViewItemTableSelectStatus.Selected2) != 0;
                     bool isSelectedMulti = (TableSelectedStatus & Enum_LadViewItemTableSelectStatus.MultiSelected) != 0;
-                    FontUnit font = App.FS[Enum_FontUsage.Base_EditorTable, Enum_FontStatus.Normal];
+                    FontUnit font = App.FS[Enum_FontUsage.ElementTable, Enum_FontStatus.Normal];
                     // Columns start at TableMargin and follow TableWidths. Example with the
                     // defaults: label from 8 to 108, address from 108 to 208, comment from 208 to
                     // 608.
@@ -2948,11 +2949,11 @@ namespace Draverio.View.Programs.Ladders
                     // back to the grid defaults.
                     bgBrushComment =
                     bgBrushAddress =
-                    bgBrushLabel = App.RS[Enum_ColorUsage.EditorDataGridNotUsed, Enum_ColorStatus.Unuse]?.Brush ??
+                    bgBrushLabel = App.RS[Enum_ColorUsage.ElementTable, Enum_ColorStatus.Background]?.Brush ??
                         MDataGridView.Background_Default;
                     borderBrushComment =
                     borderBrushAddress =
-                    borderBrushLabel = App.RS[Enum_ColorUsage.EditorDataGridNotUsed, Enum_ColorStatus.Border]?.Brush ??
+                    borderBrushLabel = App.RS[Enum_ColorUsage.ElementTable, Enum_ColorStatus.Border]?.Brush ??
                         MDataGridView.BorderBrush_Default;
 
                     if (ladScan is not null && ladScan.E == Enum_ILadScanItem.Table)
@@ -2988,21 +2989,21 @@ namespace Draverio.View.Programs.Ladders
                             {
                                 if (isSelected0)
                                 {
-                                    bgBrushLabel = MDataGridView.Background_Multiply;
-                                    fgBrushLabel = MDataGridView.Foreground_Multiply;
-                                    borderBrushLabel = MDataGridView.BorderBrush_Multiply;
+                                    bgBrushLabel = MListGridView.Background_Multiply;
+                                    fgBrushLabel = MListGridView.Foreground_Multiply;
+                                    borderBrushLabel = MListGridView.BorderBrush_Multiply;
                                 }
                                 if (isSelected1)
                                 {
-                                    bgBrushAddress = MDataGridView.Background_Multiply;
-                                    fgBrushAddress = MDataGridView.Foreground_Multiply;
-                                    borderBrushAddress = MDataGridView.BorderBrush_Multiply;
+                                    bgBrushAddress = MListGridView.Background_Multiply;
+                                    fgBrushAddress = MListGridView.Foreground_Multiply;
+                                    borderBrushAddress = MListGridView.BorderBrush_Multiply;
                                 }
                                 if (isSelected2)
                                 {
-                                    bgBrushComment = MDataGridView.Background_Multiply;
-                                    fgBrushComment = MDataGridView.Foreground_Multiply;
-                                    borderBrushComment = MDataGridView.BorderBrush_Multiply;
+                                    bgBrushComment = MListGridView.Background_Multiply;
+                                    fgBrushComment = MListGridView.Foreground_Multiply;
+                                    borderBrushComment = MListGridView.BorderBrush_Multiply;
                                 }
                             }
                         }
@@ -3019,8 +3020,8 @@ namespace Draverio.View.Programs.Ladders
                             bgBrushAddress =
                             bgBrushLabel = MDataGridViewX0.Background_Default;
                             List<SolidColorBrush> grads = new List<SolidColorBrush>();
-                            grads.Add(App.RS[Enum_ColorUsage.EditorGridInvalid, Enum_ColorStatus.GradientStart]?.Brush as SolidColorBrush);
-                            grads.Add(App.RS[Enum_ColorUsage.EditorGridInvalid, Enum_ColorStatus.GradientEnd]?.Brush as SolidColorBrush);
+                            grads.Add(App.RS[Enum_ColorUsage.ElementTable_Ruler, Enum_ColorStatus.Gradient0]?.Brush as SolidColorBrush);
+                            grads.Add(App.RS[Enum_ColorUsage.ElementTable_Ruler, Enum_ColorStatus.Gradient1]?.Brush as SolidColorBrush);
                             // The gradient is used only when both ends are solid colours.
                             // Otherwise the header keeps the plain background.
                             if (grads[0] is not null && grads[1] is not null)
@@ -3066,7 +3067,7 @@ namespace Draverio.View.Programs.Ladders
                         {
                             // Single selection draws a 1-wide outline, inset by 1, inside each
                             // selected column.
-                            Pen selectedPen = new Pen(MDataGridView.BorderBrush_Selected, 1);
+                            Pen selectedPen = new Pen(MListGridView.BorderBrush_Selected, 1);
                             if (isSelected0)
                                 ctx.DrawRectangle(null, selectedPen,
                                     new Rect(labelRect.X + 1, labelRect.Y + 1,

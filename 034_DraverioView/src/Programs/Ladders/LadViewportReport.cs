@@ -97,9 +97,9 @@ namespace Draverio.View.Programs.Ladders
                 return -1;
             if (_n == this.n1 && _y > this.y1)
                 return 1;
-            // YI is checked only in Part4Y mode. In any other mode, a row equal to a boundary Y
+            // YI is checked only for a ladder report (its rows have sub-rows). In any other mode, a row equal to a boundary Y
             // counts as inside whatever its YI.
-            if (this.e == Enum_ILadViewportReport.Part4Y)
+            if (this.e == Enum_ILadViewportReport.Lad)
             {
                 if (_n == this.n0 && _y == this.y0 && _yi < this.yi0)
                     return -1;

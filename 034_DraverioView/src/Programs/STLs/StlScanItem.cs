@@ -217,7 +217,7 @@ namespace Draverio.View.Programs.STLs {
                     // quoted.
                     if (Draverio.Common.App.MC?.Pro?.Status == Enum_LadStatus.Monitor) {
                         if (!val.Store.IsConst & !val.Store.IsLocal) {
-                            if (val.Type?.Ex == Enum_ILadValTypeEx.STRING) {
+                            if (val.Type?.Ex == Enum_ILadValTypeEx.ShowAsString) {
                                 vstr = this.GetShowString(val);
                             }
                             else {
@@ -240,7 +240,7 @@ namespace Draverio.View.Programs.STLs {
             // except for coils.
             if (this.Unit?.LadUnit?.Ex != null) {
                 if (id == this.Unit.Count) {
-                    if (this.Unit.LadUnit.Type.E != Enum_UdvEx.COIL) {
+                    if (this.Unit.LadUnit.Type.E != Enum_ILadUnitType.OUT) {
                         return Draverio.Common.Properties.Resources.LadEx_More;
                     }
                 }
@@ -265,7 +265,7 @@ namespace Draverio.View.Programs.STLs {
                     zipstring = val.Store.ShowName;
                     if (Draverio.Common.App.MC?.Pro?.Status == Enum_LadStatus.Monitor) {
                         if (!val.Store.IsConst & !val.Store.IsLocal) {
-                            if (val.Type?.Ex == Enum_ILadValTypeEx.STRING) {
+                            if (val.Type?.Ex == Enum_ILadValTypeEx.ShowAsString) {
                                 vstr = this.GetShowString(val);
                             }
                             else {

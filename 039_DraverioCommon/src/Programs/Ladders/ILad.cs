@@ -51,6 +51,8 @@ namespace Draverio.Common.Programs.Ladders
         string CInit { set; get; }
         string Comment { set; get; }
         string Path { set; get; }
+        // 034 P1: the modification request the ladder title box edits for the AI (030 Lad has it)
+        string ModifyComment { set; get; }
 
         double ActualWidth { set; get; }
         double ActualHeight { set; get; }

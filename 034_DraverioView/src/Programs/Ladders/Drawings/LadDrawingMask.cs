@@ -419,21 +419,22 @@ namespace Draverio.View.Programs.Ladders.Drawings
         /// </summary>
         protected void DisplayAIGenerated(IFbdNet net, Int32Rect wnd, IFbdBlock block)
         {
-            // A null block gives a null E and falls to default. Only InLine, Contact_N and Combo
-            // produce rects.
+            // A null block gives a null E and falls to default. Only units, values and their
+            // And/Branch combinations produce rects.
             switch (block?.E)
             {
-                case Enum_FbdBlock.InLine:
+                case Enum_FbdBlock.Unit:
                     // Single blocks are widened by one column on each side. Example: X 3, Width 2
                     // becomes X 2, Width 4, which covers columns 2 to 5.
                     Int32Rect block0 = new Int32Rect(block.X - 1, block.Y, block.Width + 2, block.Height);
                     this.GenerateMaskRect(net, wnd, block0);
                     return;
-                case Enum_FbdBlock.Contact_N:
+                case Enum_FbdBlock.Value:
                     Int32Rect block1 = new Int32Rect(block.X - 1, block.Y, block.Width + 2, block.Height);
                     this.GenerateMaskRect(net, wnd, block1);
                     return;
-                case Enum_FbdBlock.Combo:
+                case Enum_FbdBlock.And:
+                case Enum_FbdBlock.Branch:
                     break;
                 default:
                     return;
@@ -680,7 +681,7 @@ namespace Draverio.View.Programs.Ladders.Drawings
                 case Enum_ProgramType.Ladder:
                     {
                         // get node-left-area-info
-                        LadScanItem lsi = new LadScanItem(Enum_ILadScanItem.Unit, this.net, this.rectinnet.X, this.rectinnet.Y);
+                        LadScanItem lsi = new LadScanItem(Enum_ILadScanItem.Unit, this.net, this.rectinnet.X, this.rectinnet.Y, 0);
                         int col_left = scanner.GetX(lsi);
                         int row_left = scanner.GetY(lsi);
                         double left_left = scanner.GetLeft(col_left);
@@ -690,7 +691,7 @@ namespace Draverio.View.Programs.Ladders.Drawings
                         if ((lad.ShowMode & Enum_ShowMode.EdgeRightComplete) != Enum_ShowMode.None)
                         {
                             // compatible with undefined lad-view's behavior
-                            lsi = new LadScanItem(Enum_ILadScanItem.Unit, this.net, this.rectinnet.X + this.rectinnet.Width - 1, this.rectinnet.Y + this.rectinnet.Height - 1);
+                            lsi = new LadScanItem(Enum_ILadScanItem.Unit, this.net, this.rectinnet.X + this.rectinnet.Width - 1, this.rectinnet.Y + this.rectinnet.Height - 1, 0);
                         }
                         else
                         {

@@ -229,13 +229,13 @@ namespace Draverio.View.Programs.Ladders.Inputs
         /// </summary>
         public Enum_ILadUnitShape EnumShape
         {
-            // Precedence: a UnitType with a Shape wins. Otherwise an outline of 设备编号 draws as 横线.
-            // Otherwise UnitShape decides, falling back to 无 when the DataContext is none of
+            // Precedence: a UnitType with a Shape wins. Otherwise a BitOperation outline draws as HLine.
+            // Otherwise UnitShape decides, falling back to Null when the DataContext is none of
             // these.
             get
             {
                 if (UnitType?.Shape != null) return UnitType.Shape.E;
-                if (UnitOutline?.E == Enum_ILadUnitOutline.设备编号) return Enum_ILadUnitShape.HLine;
+                if (UnitOutline?.E == Enum_ILadUnitOutline.BitOperation) return Enum_ILadUnitShape.HLine;
                 return UnitShape?.E ?? Enum_ILadUnitShape.Null;
             }
         }
@@ -357,21 +357,21 @@ namespace Draverio.View.Programs.Ladders.Inputs
             //梯形图语言的单元
             switch (UnitOutline?.E)
             {
-                case Enum_ILadUnitOutline.传送: image = Image_Move; break;
-                case Enum_ILadUnitOutline.转换: image = Image_Convert; break;
-                case Enum_ILadUnitOutline.浮点运算: image = Image_FloatCalculation; break;
-                case Enum_ILadUnitOutline.定时器: image = Image_Timer; break;
-                case Enum_ILadUnitOutline.计数器: image = Image_Counter; break;
-                case Enum_ILadUnitOutline.高速计数器: image = Image_HighCounter; break;
-                case Enum_ILadUnitOutline.PID运算: image = Image_PID; break;
-                case Enum_ILadUnitOutline.脉冲输出: image = Image_Pulse; break;
-                case Enum_ILadUnitOutline.程序控制: image = Image_ProgramControl; break;
-                case Enum_ILadUnitOutline.列: image = Image_List; break;
-                case Enum_ILadUnitOutline.实时信息: image = Image_RealTime; break;
-                case Enum_ILadUnitOutline.数据移位: image = Image_Shift; break;
-                case Enum_ILadUnitOutline.中断设定: image = Image_Interruption; break;
-                case Enum_ILadUnitOutline.通信: image = Image_Comm; break;
-                case Enum_ILadUnitOutline.数据控制: image = Image_DataControl; break;
+                case Enum_ILadUnitOutline.Move: image = Image_Move; break;
+                case Enum_ILadUnitOutline.Convert: image = Image_Convert; break;
+                case Enum_ILadUnitOutline.FloatCalculation: image = Image_FloatCalculation; break;
+                case Enum_ILadUnitOutline.Timer: image = Image_Timer; break;
+                case Enum_ILadUnitOutline.Counter: image = Image_Counter; break;
+                case Enum_ILadUnitOutline.HighCount: image = Image_HighCounter; break;
+                case Enum_ILadUnitOutline.PID: image = Image_PID; break;
+                case Enum_ILadUnitOutline.Pulse: image = Image_Pulse; break;
+                case Enum_ILadUnitOutline.ProgramControl: image = Image_ProgramControl; break;
+                case Enum_ILadUnitOutline.List: image = Image_List; break;
+                case Enum_ILadUnitOutline.RealTime: image = Image_RealTime; break;
+                case Enum_ILadUnitOutline.Shift: image = Image_Shift; break;
+                case Enum_ILadUnitOutline.Interrupt: image = Image_Interruption; break;
+                case Enum_ILadUnitOutline.Communication: image = Image_Comm; break;
+                case Enum_ILadUnitOutline.DataControl: image = Image_DataControl; break;
             }
 
             UI_Path.Data = geometry;
@@ -537,11 +537,11 @@ namespace Draverio.View.Programs.Ladders.Inputs
             }
             else if (UnitOutline != null)
             {
-                if (UnitOutline.E == Enum_ILadUnitOutline.设备编号) TL_Center.Text = "...";
-                else if (UnitOutline.E == Enum_ILadUnitOutline.比较运算) TL_Center.Text = "A > B";
-                else if (UnitOutline.E == Enum_ILadUnitOutline.加法) TL_Center.Text = "1 + 1";
-                else if (UnitOutline.E == Enum_ILadUnitOutline.解码器) TL_Center.Text = "0 1 0 0";
-                else if (UnitOutline.E == Enum_ILadUnitOutline.异或) TL_Center.Text = "ABC_";
+                if (UnitOutline.E == Enum_ILadUnitOutline.BitOperation) TL_Center.Text = "...";
+                else if (UnitOutline.E == Enum_ILadUnitOutline.Compare) TL_Center.Text = "A > B";
+                else if (UnitOutline.E == Enum_ILadUnitOutline.IntegerCalculation) TL_Center.Text = "1 + 1";
+                else if (UnitOutline.E == Enum_ILadUnitOutline.LogicOperation) TL_Center.Text = "0 1 0 0";
+                else if (UnitOutline.E == Enum_ILadUnitOutline.String) TL_Center.Text = "ABC_";
                 else TL_Center.Text = string.Empty;
             }
             else if (UnitShape != null)

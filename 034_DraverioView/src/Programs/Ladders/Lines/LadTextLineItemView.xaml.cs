@@ -105,32 +105,33 @@ namespace Draverio.View.Programs.Ladders.Lines
                     this.TL_Sub.Text = info2.Label;
                     this.TL_Desc.Text = info2.Comment;
                     this.TL_Sub.Visibility = string.IsNullOrEmpty(info2.Label) ? Visibility.Collapsed : Visibility.Visible;
-                    if (key.E == Enum_IValInputKey.B_BaseK)
+                    if (key.E == Enum_IValInputKey.BitWord)
                     {
                         // For example, Argument 4 and Address "X0" give "K4X0".
                         this.TL_Name.Text = string.Format("K{0}{1}", key.Argument, info2.Address);
                     }
-                    if (key.E == Enum_IValInputKey.H_BaseHex)
+                    if (key.E == Enum_IValInputKey.WordBit)
                     {
                         // The argument is printed as uppercase hex, so Address "D0" with Argument
                         // 10 gives "D0.A".
                         this.TL_Name.Text = string.Format("{0}.{1:X}", info2.Address, key.Argument);
                     }
-                    if (key.E == Enum_IValInputKey.D_BaseDec)
+                    if (key.E == Enum_IValInputKey.V)
                     {
                         // A negative Argument switches to the localized format, which takes only
                         // the address. Otherwise "D0" with 3 gives "D0V3".
                         if (key.Argument < 0) this.TL_Name.Text = string.Format(Draverio.Common.Properties.Resources.Format_OffsetV_0Addr, info2.Address);
                         else this.TL_Name.Text = string.Format("{0}V{1}", info2.Address, key.Argument);
                     }
-                    if (key.E == Enum_IValInputKey.O_BaseOct)
+                    if (key.E == Enum_IValInputKey.Z)
                     {
                         if (key.Argument < 0) this.TL_Name.Text = string.Format(Draverio.Common.Properties.Resources.Format_OffsetZ_0Addr, info2.Address);
                         else this.TL_Name.Text = string.Format("{0}Z{1}", info2.Address, key.Argument);
                     }
-                    if (key.E == Enum_IValInputKey.A_LikeSearch)
+                    if (key.E == Enum_IValInputKey.Label && key.InputText != null)
                     {
-                        // This drops the plain label set above, so the runs below replace it
+                        // A label key found by a part of the label (ValSystem's label search
+                        // sets InputText and MatchIndex). This drops the plain label set above, so the runs below replace it
                         // instead of following it.
                         this.TL_Sub.Text = string.Empty;
                         // The label is split around the match into a plain head, the bold
@@ -157,11 +158,11 @@ namespace Draverio.View.Programs.Ladders.Lines
                     this.TL_Name.Text = key.Bas.E.ToString();
                     this.TL_Desc.Text = key.Bas.Description;
                     this.TL_Sub.Visibility = Visibility.Collapsed;
-                    if (key.E == Enum_IValInputKey.B_BaseK)
+                    if (key.E == Enum_IValInputKey.BitWord)
                     {
                         this.TL_Name.Text = string.Format(Draverio.Common.Properties.Resources.Format_BitWord_0Base, key.Bas.E);
                     }
-                    if (key.E == Enum_IValInputKey.H_BaseHex)
+                    if (key.E == Enum_IValInputKey.WordBit)
                     {
                         this.TL_Name.Text = string.Format(Draverio.Common.Properties.Resources.Format_WordBit_0Base, key.Bas.E);
                     }
@@ -230,8 +231,8 @@ namespace Draverio.View.Programs.Ladders.Lines
 
                 if (this.DataContext is IValInputKey key)
                 {
-                    if (key.E == Enum_IValInputKey.D_BaseDec || key.E == Enum_IValInputKey.O_BaseOct ||
-                        key.E == Enum_IValInputKey.B_BaseK || key.E == Enum_IValInputKey.H_BaseHex)
+                    if (key.E == Enum_IValInputKey.V || key.E == Enum_IValInputKey.Z ||
+                        key.E == Enum_IValInputKey.BitWord || key.E == Enum_IValInputKey.WordBit)
                     {
                         // Offset items with a negative Argument get their name in
                         // Foreground_Special, but only while unselected.

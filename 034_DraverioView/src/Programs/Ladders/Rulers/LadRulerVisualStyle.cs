@@ -162,31 +162,31 @@ namespace Draverio.View.Programs.Ladders.Rulers
             font = Draverio.Common.App.FS[Draverio.Common.UI.Fonts.Enum_FontUsage.LadRuler, Draverio.Common.UI.Fonts.Enum_FontStatus.MouseDown];
             ForegroundMouseDown = font?.Foreground;
 
-            // The expand button takes its brushes from LadRulerButton entries. The border and the
-            // ruler's hover and pressed backgrounds take theirs from LadRuler entries, and the
-            // dash brush from Dash.
-            var color = Draverio.Common.App.RS[Draverio.Common.UI.Colors.Enum_ColorUsage.LadRulerButton, Draverio.Common.UI.Colors.Enum_ColorStatus.Line];
+            // The expand button takes its brushes from LadView_Ruler_Expand entries. The border and
+            // the ruler's hover and pressed backgrounds take theirs from LadView_Ruler entries, and
+            // the dash brush from LadView_Excel_Dash.
+            var color = Draverio.Common.App.RS[Draverio.Common.UI.Colors.Enum_ColorUsage.LadView_Ruler_Expand, Draverio.Common.UI.Colors.Enum_ColorStatus.Normal];
             BackgroundExpandDefault = color?.Brush;
-            color = Draverio.Common.App.RS[Draverio.Common.UI.Colors.Enum_ColorUsage.LadRulerButton, Draverio.Common.UI.Colors.Enum_ColorStatus.Organge];
+            color = Draverio.Common.App.RS[Draverio.Common.UI.Colors.Enum_ColorUsage.LadView_Ruler_Expand, Draverio.Common.UI.Colors.Enum_ColorStatus.MouseOver];
             BackgroundExpandMouseOver = color?.Brush;
-            color = Draverio.Common.App.RS[Draverio.Common.UI.Colors.Enum_ColorUsage.LadRulerButton, Draverio.Common.UI.Colors.Enum_ColorStatus.Parameter];
+            color = Draverio.Common.App.RS[Draverio.Common.UI.Colors.Enum_ColorUsage.LadView_Ruler_Expand, Draverio.Common.UI.Colors.Enum_ColorStatus.Border];
             StructBrushDefault = color?.Brush;
-            color = Draverio.Common.App.RS[Draverio.Common.UI.Colors.Enum_ColorUsage.LadRuler, Draverio.Common.UI.Colors.Enum_ColorStatus.Parameter];
+            color = Draverio.Common.App.RS[Draverio.Common.UI.Colors.Enum_ColorUsage.LadView_Ruler, Draverio.Common.UI.Colors.Enum_ColorStatus.Border];
             BorderBrushDefault = color?.Brush;
-            color = Draverio.Common.App.RS[Draverio.Common.UI.Colors.Enum_ColorUsage.LadRuler, Draverio.Common.UI.Colors.Enum_ColorStatus.Organge];
+            color = Draverio.Common.App.RS[Draverio.Common.UI.Colors.Enum_ColorUsage.LadView_Ruler, Draverio.Common.UI.Colors.Enum_ColorStatus.MouseOver];
             BackgroundMouseOver = color?.Brush;
-            color = Draverio.Common.App.RS[Draverio.Common.UI.Colors.Enum_ColorUsage.LadRuler, Draverio.Common.UI.Colors.Enum_ColorStatus.Loaded];
+            color = Draverio.Common.App.RS[Draverio.Common.UI.Colors.Enum_ColorUsage.LadView_Ruler, Draverio.Common.UI.Colors.Enum_ColorStatus.MouseDown];
             BackgroundMouseDown = color?.Brush;
-            color = Draverio.Common.App.RS[Draverio.Common.UI.Colors.Enum_ColorUsage.Dash, Draverio.Common.UI.Colors.Enum_ColorStatus.Default];
+            color = Draverio.Common.App.RS[Draverio.Common.UI.Colors.Enum_ColorUsage.LadView_Excel_Dash, Draverio.Common.UI.Colors.Enum_ColorStatus.Default];
             DashBrushDefault = color?.Brush;
 
-            // The default background is built as a three-stop gradient from the Normal, Click and
-            // Green entries of LadRuler.
+            // The default background is built as a three-stop gradient from the Disable, Selected
+            // and Used entries of LadView_Ruler.
             var colors = new List<SolidColorBrush>();
             var grads = new GradientStopCollection();
-            colors.Add(Draverio.Common.App.RS[Draverio.Common.UI.Colors.Enum_ColorUsage.LadRuler, Draverio.Common.UI.Colors.Enum_ColorStatus.Normal]?.Brush as SolidColorBrush);
-            colors.Add(Draverio.Common.App.RS[Draverio.Common.UI.Colors.Enum_ColorUsage.LadRuler, Draverio.Common.UI.Colors.Enum_ColorStatus.Click]?.Brush as SolidColorBrush);
-            colors.Add(Draverio.Common.App.RS[Draverio.Common.UI.Colors.Enum_ColorUsage.LadRuler, Draverio.Common.UI.Colors.Enum_ColorStatus.Green]?.Brush as SolidColorBrush);
+            colors.Add(Draverio.Common.App.RS[Draverio.Common.UI.Colors.Enum_ColorUsage.LadView_Ruler, Draverio.Common.UI.Colors.Enum_ColorStatus.Disable]?.Brush as SolidColorBrush);
+            colors.Add(Draverio.Common.App.RS[Draverio.Common.UI.Colors.Enum_ColorUsage.LadView_Ruler, Draverio.Common.UI.Colors.Enum_ColorStatus.Selected]?.Brush as SolidColorBrush);
+            colors.Add(Draverio.Common.App.RS[Draverio.Common.UI.Colors.Enum_ColorUsage.LadView_Ruler, Draverio.Common.UI.Colors.Enum_ColorStatus.Used]?.Brush as SolidColorBrush);
             // All three entries must exist and be SolidColorBrush. "as" gives null for any other
             // brush type, so a gradient brush in the settings also skips this block. In that case
             // BackgroundDefault keeps its previous value.
@@ -196,7 +196,7 @@ namespace Draverio.View.Programs.Ladders.Rulers
                 grads.Add(new GradientStop(colors[1].Color, 0.5));
                 grads.Add(new GradientStop(colors[2].Color, 1));
                 // The points are relative to the element's bounds, so the gradient runs top to
-                // bottom. On a ruler 20 units tall, Normal sits at y 0, Click at y 10 and Green at
+                // bottom. On a ruler 20 units tall, Disable sits at y 0, Selected at y 10 and Used at
                 // y 20.
                 BackgroundDefault = new BrushGradient(grads) { StartPoint = new Point(0, 0), EndPoint = new Point(0, 1) };
             }

@@ -175,9 +175,9 @@ namespace Draverio.View.Programs.Ladders.SpotBoards
             Brush Bt = Brush_Title_Normal;
 
             // 确定状态
-            if (Core != null && (Core.E == Enum_LadSpotBoardCore.NoneError || Core.E == Enum_LadSpotBoardCore.ParamError))
+            if (Core != null && (Core.E == Enum_LadSpotBoardCore.Error || Core.E == Enum_LadSpotBoardCore.Exception))
             {
-                // Only the NoneError and ParamError states turn the outer and title areas red.
+                // Only the Error and Exception states turn the outer and title areas red.
                 // Every other state, and a null Core, keeps the blue brushes.
                 Bo = Brush_Out_Error;
                 Bt = Brush_Title_Error;
@@ -205,21 +205,21 @@ namespace Draverio.View.Programs.Ladders.SpotBoards
                     // button whose E is not listed keeps its current visibility.
                     switch (btn.E)
                     {
-                        case Enum_LadSpotBoardToolButton.Debug:
-                        case Enum_LadSpotBoardToolButton.Execute:
-                            btn.Visibility = (Core.E == Enum_LadSpotBoardCore.Blank || Core.E == Enum_LadSpotBoardCore.Idle || Core.E == Enum_LadSpotBoardCore.Locked) ? Visibility.Visible : Visibility.Collapsed;
+                        case Enum_LadSpotBoardToolButton.FindPrevious:
+                        case Enum_LadSpotBoardToolButton.FindNext:
+                            btn.Visibility = (Core.E == Enum_LadSpotBoardCore.Find || Core.E == Enum_LadSpotBoardCore.Replace || Core.E == Enum_LadSpotBoardCore.Pause) ? Visibility.Visible : Visibility.Collapsed;
                             break;
-                        case Enum_LadSpotBoardToolButton.Abort:
-                        case Enum_LadSpotBoardToolButton.Break:
-                            btn.Visibility = Core.E == Enum_LadSpotBoardCore.Idle ? Visibility.Visible : Visibility.Collapsed;
+                        case Enum_LadSpotBoardToolButton.Replace:
+                        case Enum_LadSpotBoardToolButton.ReplaceAll:
+                            btn.Visibility = Core.E == Enum_LadSpotBoardCore.Replace ? Visibility.Visible : Visibility.Collapsed;
                             break;
-                        case Enum_LadSpotBoardToolButton.Run:
-                        case Enum_LadSpotBoardToolButton.Step:
-                        case Enum_LadSpotBoardToolButton.Abolish:
-                            btn.Visibility = Core.E == Enum_LadSpotBoardCore.Locked ? Visibility.Visible : Visibility.Collapsed;
+                        case Enum_LadSpotBoardToolButton.Resume:
+                        case Enum_LadSpotBoardToolButton.StepFace:
+                        case Enum_LadSpotBoardToolButton.StepOne:
+                            btn.Visibility = Core.E == Enum_LadSpotBoardCore.Pause ? Visibility.Visible : Visibility.Collapsed;
                             break;
                         case Enum_LadSpotBoardToolButton.Stop:
-                            btn.Visibility = Core.E == Enum_LadSpotBoardCore.Running ? Visibility.Visible : Visibility.Collapsed;
+                            btn.Visibility = Core.E == Enum_LadSpotBoardCore.Exception ? Visibility.Visible : Visibility.Collapsed;
                             break;
                     }
                 }
@@ -234,10 +234,10 @@ namespace Draverio.View.Programs.Ladders.SpotBoards
         private void InitializeToolButtons()
         {
             // Buttons are created in the order Enum.GetValues returns, and that order is the
-            // left-to-right order in SP_Tool. Unknown gets no button.
+            // left-to-right order in SP_Tool. None gets no button.
             foreach (Enum_LadSpotBoardToolButton e in Enum.GetValues(typeof(Enum_LadSpotBoardToolButton)))
             {
-                if (e == Enum_LadSpotBoardToolButton.Unknown) continue;
+                if (e == Enum_LadSpotBoardToolButton.None) continue;
 
                 // 设置回路按钮
                 LadSpotBoardToolButton btn = new LadSpotBoardToolButton()
@@ -299,7 +299,7 @@ namespace Draverio.View.Programs.Ladders.SpotBoards
         /// 样式
         /// </summary>
         public static readonly DependencyProperty EProperty =
-            DependencyProperty.Register(nameof(E), typeof(Enum_LadSpotBoardToolButton), typeof(LadSpotBoardToolButton), new PropertyMetadata(Enum_LadSpotBoardToolButton.Unknown, OnPropertyChanged_E));
+            DependencyProperty.Register(nameof(E), typeof(Enum_LadSpotBoardToolButton), typeof(LadSpotBoardToolButton), new PropertyMetadata(Enum_LadSpotBoardToolButton.None, OnPropertyChanged_E));
 
         /// <summary>
         /// 样式

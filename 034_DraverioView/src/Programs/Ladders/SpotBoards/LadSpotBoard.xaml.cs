@@ -159,11 +159,11 @@ namespace Draverio.View.Programs.Ladders.SpotBoards
 		public void UpdateTick()
 		{
 			// Hides outright when there is no animation, or when a hide animation has reached its
-			// last tick. With the defaults (HideAnime, Tick 20, TickMax 20) a new board starts
+			// last tick. With the defaults (Hide, Tick 20, TickMax 20) a new board starts
 			// hidden.
 			if (
 				(this.Anim == null) ||
-				(this.Anim.E == Enum_LadSpotBoardAnim.HideAnime) && (this.Tick == this.TickMax))
+				(this.Anim.E == Enum_LadSpotBoardAnim.Hide) && (this.Tick == this.TickMax))
 			{
 				this.Visibility = Visibility.Hidden;
 				return;
@@ -182,9 +182,9 @@ namespace Draverio.View.Programs.Ladders.SpotBoards
 			// TickMax is the divisor here and in the interpolation below, so it must be above
 			// zero. Show ramps opacity up and hide ramps it down, e.g. Tick 5 of 20 gives 0.25
 			// when showing and 0.75 when hiding.
-			if (this.Anim.E == Enum_LadSpotBoardAnim.ShowAnime)
+			if (this.Anim.E == Enum_LadSpotBoardAnim.Show)
 				this.Opacity = (double)this.Tick / (double)this.TickMax;
-			else if (this.Anim.E == Enum_LadSpotBoardAnim.HideAnime)
+			else if (this.Anim.E == Enum_LadSpotBoardAnim.Hide)
 				this.Opacity = (double)(this.TickMax - this.Tick) / (double)this.TickMax;
 			else this.Opacity = 1.0;
 			double left, top, width, height;
@@ -377,7 +377,7 @@ namespace Draverio.View.Programs.Ladders.SpotBoards
 	{
 		public LadSpotBoardAnim()
 		{
-			this.e = Enum_LadSpotBoardAnim.HideAnime;
+			this.e = Enum_LadSpotBoardAnim.Hide;
 			this.dir0 = Enum_LadSpotDirection.None;
 			this.dir1 = Enum_LadSpotDirection.None;
 			this.boundary = default(Rect);
@@ -516,10 +516,10 @@ namespace Draverio.View.Programs.Ladders.SpotBoards
 		{
 			Brush ob = LadSpotBoardRect.Brush_Out_Normal;
 			Brush tb = LadSpotBoardRect.Brush_Title_Normal;
-			// Either CanNotLink state swaps the outer brush for the error brush, and the title
+			// Either error state (Error, Exception) swaps the outer brush for the error brush, and the title
 			// brush stays normal in both cases.
-			if ((this.Core?.E == Enum_LadSpotBoardCore.CanNotLink_No_Modify) ||
-				(this.Core?.E == Enum_LadSpotBoardCore.CanNotLink_No_To))
+			if ((this.Core?.E == Enum_LadSpotBoardCore.Error) ||
+				(this.Core?.E == Enum_LadSpotBoardCore.Exception))
 			{
 				ob = LadSpotBoardRect.Brush_Out_Error;
 				tb = LadSpotBoardRect.Brush_Title_Normal;

@@ -52,11 +52,11 @@ namespace Draverio.View.Programs.Ladders.Tooltips
             IValInfo vi = vs?.Parent;
             string sv = vs?.ShowValue;
             string mes = null;
-            if (val.Type?.Ex == Enum_ILadValTypeEx.ConstStr)
+            if (val.Type?.Ex == Enum_ILadValTypeEx.ShowAsString)
                 if (val.IsConstString && !string.IsNullOrEmpty(sv))
                     if (sv.StartsWith("DNS:"))
                     {
-                        TL_First.Text = Properties.Resources.LadLabelTooltip_DNS;
+                        TL_First.Text = Resources.LadLabelTooltip_DNS;
                         TL_Argument.Visibility = Visibility.Collapsed;
                         TL_Label.Visibility = Visibility.Collapsed;
                         TL_Address.Visibility = Visibility.Visible;
@@ -64,13 +64,13 @@ namespace Draverio.View.Programs.Ladders.Tooltips
                         TL_Error.Visibility = Visibility.Collapsed;
                         TL_Value.Visibility = Visibility.Collapsed;
                         TL_Message.Visibility = Visibility.Collapsed;
-                        TL_Address.Text = $"{Properties.Resources.LadLabelTooltip_Address}: {sv}";
+                        TL_Address.Text = $"{Resources.LadLabelTooltip_Address}: {sv}";
                         return;
                     }
                     else if (sv.StartsWith("\"www.", StringComparison.CurrentCultureIgnoreCase) ||
                         sv.StartsWith("www.", StringComparison.CurrentCultureIgnoreCase))
                     {
-                        TL_First.Text = Properties.Resources.LadLabelTooltip_WWW;
+                        TL_First.Text = Resources.LadLabelTooltip_WWW;
                         TL_Argument.Visibility = Visibility.Collapsed;
                         TL_Label.Visibility = Visibility.Collapsed;
                         TL_Address.Visibility = Visibility.Visible;
@@ -78,13 +78,13 @@ namespace Draverio.View.Programs.Ladders.Tooltips
                         TL_Error.Visibility = Visibility.Collapsed;
                         TL_Value.Visibility = Visibility.Collapsed;
                         TL_Message.Visibility = Visibility.Collapsed;
-                        TL_Address.Text = $"{Properties.Resources.LadLabelTooltip_Address}: {sv}";
+                        TL_Address.Text = $"{Resources.LadLabelTooltip_Address}: {sv}";
                         return;
                     }
-            // Wide-string constants take their display text from LadViewString.Instances, wrapped
+            // String constants take their display text from LadViewString.Instances, wrapped
             // in quotes. For example, text abc shows as "abc". Any other code using that shared
             // dictionary must lock on it in the same way.
-            if (val?.Type?.Ex == Enum_ILadValTypeEx.ConstWStr)
+            if (val?.Type?.Ex == Enum_ILadValTypeEx.ShowAsString)
             {
                 LadViewString lvs = null;
                 lock (LadViewString.Instances)
@@ -98,27 +98,27 @@ namespace Draverio.View.Programs.Ladders.Tooltips
             // guidance on resolving it; other locals get a message that the value cannot be read.
             if (vs?.Parent is ILadLocalVal lv && !lv.IsValueDetermined)
             {
-                sv = Properties.Resources.UnknownValue;
+                sv = Resources.UnknownValue;
                 if (vs.Parent is ILadArgVal)
-                    mes = Properties.Resources.HowToSolveUnknownValue;
+                    mes = Resources.HowToSolveUnknownValue;
                 else
-                    mes = Properties.Resources.CannotGetLocalVariableValue;
+                    mes = Resources.CannotGetLocalVariableValue;
             }
-            // Binding errors are hidden for FBD inputs of type IN. Other error kinds still show.
+            // An FBD input bound by a wire has no text: its Empty error is hidden. Other error kinds still show.
             IFbdVal fv = val?.FbdVal;
-            if (fv?.Type?.E == Enum_IFbdValType.IN)
-                if (ve?.E == Enum_IValError.BindingError)
+            if (fv?.Type?.E == Enum_IFbdValType.In)
+                if (ve?.E == Enum_IValError.Empty)
                     ve = null;
             // Header priority: a constant store, then any store, then an error, otherwise the
             // label heading.
             if (vs != null && vs.IsConst)
-                TL_First.Text = Properties.Resources.LadLabelTooltip_Value;
+                TL_First.Text = Resources.LadLabelTooltip_Value;
             else if (vs != null)
-                TL_First.Text = Properties.Resources.LadLabelTooltip_Label;
+                TL_First.Text = Resources.LadLabelTooltip_Label;
             else if (ve != null)
-                TL_First.Text = Properties.Resources.LadLabelTooltip_Error;
+                TL_First.Text = Resources.LadLabelTooltip_Error;
             else
-                TL_First.Text = Properties.Resources.LadLabelTooltip_Label;
+                TL_First.Text = Resources.LadLabelTooltip_Label;
             // Val is never null here because of the early return, so the argument line always
             // shows.
             TL_Argument.Visibility = val != null ? Visibility.Visible : Visibility.Collapsed;
@@ -131,12 +131,12 @@ namespace Draverio.View.Programs.Ladders.Tooltips
             TL_Value.Visibility = App.MC?.Pro?.Status == Enum_LadStatus.Run ? Visibility.Visible : Visibility.Collapsed;
             TL_Message.Visibility = string.IsNullOrEmpty(mes) ? Visibility.Collapsed : Visibility.Visible;
 
-            TL_Argument.Text = $"{Properties.Resources.LadLabelTooltip_Argument}: {val?.Type?.FullName}";
-            TL_Label.Text = $"{Properties.Resources.LadLabelTooltip_Label}: {vi?.Label}";
-            TL_Address.Text = $"{Properties.Resources.LadLabelTooltip_Address}: {vs?.Address}";
-            TL_Comment.Text = $"{Properties.Resources.LadLabelTooltip_Comment}: {vi?.Comment}";
-            TL_Error.Text = $"{Properties.Resources.LadLabelTooltip_Error}: {ve?.Message}";
-            TL_Value.Text = $"{Properties.Resources.LadLabelTooltip_Value}: {sv}";
+            TL_Argument.Text = $"{Resources.LadLabelTooltip_Argument}: {val?.Type?.FullName}";
+            TL_Label.Text = $"{Resources.LadLabelTooltip_Label}: {vi?.Label}";
+            TL_Address.Text = $"{Resources.LadLabelTooltip_Address}: {vs?.Address}";
+            TL_Comment.Text = $"{Resources.LadLabelTooltip_Comment}: {vi?.Comment}";
+            TL_Error.Text = $"{Resources.LadLabelTooltip_Error}: {ve?.Message}";
+            TL_Value.Text = $"{Resources.LadLabelTooltip_Value}: {sv}";
             TL_Message.Text = mes;
         }
     }

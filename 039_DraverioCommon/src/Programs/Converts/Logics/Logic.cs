@@ -311,6 +311,9 @@ namespace Draverio.Common.Programs.Converts.Logics
         /// </summary>
         /// <param name="stlnet">Stl网络</param>
         void ArrangeStl(Programs.STLs.IStlNet stlnet);
+
+        // 034 P1: the FBD block this flower built (MeasureFbd), which the ladder view's AI mask outlines
+        Converts.FBDs.IFbdBlock FbdBlock { get; }
     }
 
     /// <summary>
