@@ -56,7 +56,7 @@ namespace Draverio.View.Programs.Ladders.Tooltips
                 if (val.IsConstString && !string.IsNullOrEmpty(sv))
                     if (sv.StartsWith("DNS:"))
                     {
-                        TL_First.Text = Resources.LadLabelTooltip_DNS;
+                        TL_First.Text = Draverio.Common.Properties.Resources.LadLabelTooltip_DNS;
                         TL_Argument.Visibility = Visibility.Collapsed;
                         TL_Label.Visibility = Visibility.Collapsed;
                         TL_Address.Visibility = Visibility.Visible;
@@ -64,13 +64,13 @@ namespace Draverio.View.Programs.Ladders.Tooltips
                         TL_Error.Visibility = Visibility.Collapsed;
                         TL_Value.Visibility = Visibility.Collapsed;
                         TL_Message.Visibility = Visibility.Collapsed;
-                        TL_Address.Text = $"{Resources.LadLabelTooltip_Address}: {sv}";
+                        TL_Address.Text = $"{Draverio.Common.Properties.Resources.LadLabelTooltip_Address}: {sv}";
                         return;
                     }
                     else if (sv.StartsWith("\"www.", StringComparison.CurrentCultureIgnoreCase) ||
                         sv.StartsWith("www.", StringComparison.CurrentCultureIgnoreCase))
                     {
-                        TL_First.Text = Resources.LadLabelTooltip_WWW;
+                        TL_First.Text = Draverio.Common.Properties.Resources.LadLabelTooltip_WWW;
                         TL_Argument.Visibility = Visibility.Collapsed;
                         TL_Label.Visibility = Visibility.Collapsed;
                         TL_Address.Visibility = Visibility.Visible;
@@ -78,7 +78,7 @@ namespace Draverio.View.Programs.Ladders.Tooltips
                         TL_Error.Visibility = Visibility.Collapsed;
                         TL_Value.Visibility = Visibility.Collapsed;
                         TL_Message.Visibility = Visibility.Collapsed;
-                        TL_Address.Text = $"{Resources.LadLabelTooltip_Address}: {sv}";
+                        TL_Address.Text = $"{Draverio.Common.Properties.Resources.LadLabelTooltip_Address}: {sv}";
                         return;
                     }
             // String constants take their display text from LadViewString.Instances, wrapped
@@ -98,11 +98,11 @@ namespace Draverio.View.Programs.Ladders.Tooltips
             // guidance on resolving it; other locals get a message that the value cannot be read.
             if (vs?.Parent is ILadLocalVal lv && !lv.IsValueDetermined)
             {
-                sv = Resources.UnknownValue;
+                sv = Draverio.Common.Properties.Resources.UnknownValue;
                 if (vs.Parent is ILadArgVal)
-                    mes = Resources.HowToSolveUnknownValue;
+                    mes = Draverio.Common.Properties.Resources.HowToSolveUnknownValue;
                 else
-                    mes = Resources.CannotGetLocalVariableValue;
+                    mes = Draverio.Common.Properties.Resources.CannotGetLocalVariableValue;
             }
             // An FBD input bound by a wire has no text: its Empty error is hidden. Other error kinds still show.
             IFbdVal fv = val?.FbdVal;
@@ -112,13 +112,13 @@ namespace Draverio.View.Programs.Ladders.Tooltips
             // Header priority: a constant store, then any store, then an error, otherwise the
             // label heading.
             if (vs != null && vs.IsConst)
-                TL_First.Text = Resources.LadLabelTooltip_Value;
+                TL_First.Text = Draverio.Common.Properties.Resources.LadLabelTooltip_Value;
             else if (vs != null)
-                TL_First.Text = Resources.LadLabelTooltip_Label;
+                TL_First.Text = Draverio.Common.Properties.Resources.LadLabelTooltip_Label;
             else if (ve != null)
-                TL_First.Text = Resources.LadLabelTooltip_Error;
+                TL_First.Text = Draverio.Common.Properties.Resources.LadLabelTooltip_Error;
             else
-                TL_First.Text = Resources.LadLabelTooltip_Label;
+                TL_First.Text = Draverio.Common.Properties.Resources.LadLabelTooltip_Label;
             // Val is never null here because of the early return, so the argument line always
             // shows.
             TL_Argument.Visibility = val != null ? Visibility.Visible : Visibility.Collapsed;
@@ -131,12 +131,12 @@ namespace Draverio.View.Programs.Ladders.Tooltips
             TL_Value.Visibility = App.MC?.Pro?.Status == Enum_LadStatus.Run ? Visibility.Visible : Visibility.Collapsed;
             TL_Message.Visibility = string.IsNullOrEmpty(mes) ? Visibility.Collapsed : Visibility.Visible;
 
-            TL_Argument.Text = $"{Resources.LadLabelTooltip_Argument}: {val?.Type?.FullName}";
-            TL_Label.Text = $"{Resources.LadLabelTooltip_Label}: {vi?.Label}";
-            TL_Address.Text = $"{Resources.LadLabelTooltip_Address}: {vs?.Address}";
-            TL_Comment.Text = $"{Resources.LadLabelTooltip_Comment}: {vi?.Comment}";
-            TL_Error.Text = $"{Resources.LadLabelTooltip_Error}: {ve?.Message}";
-            TL_Value.Text = $"{Resources.LadLabelTooltip_Value}: {sv}";
+            TL_Argument.Text = $"{Draverio.Common.Properties.Resources.LadLabelTooltip_Argument}: {val?.Type?.FullName}";
+            TL_Label.Text = $"{Draverio.Common.Properties.Resources.LadLabelTooltip_Label}: {vi?.Label}";
+            TL_Address.Text = $"{Draverio.Common.Properties.Resources.LadLabelTooltip_Address}: {vs?.Address}";
+            TL_Comment.Text = $"{Draverio.Common.Properties.Resources.LadLabelTooltip_Comment}: {vi?.Comment}";
+            TL_Error.Text = $"{Draverio.Common.Properties.Resources.LadLabelTooltip_Error}: {ve?.Message}";
+            TL_Value.Text = $"{Draverio.Common.Properties.Resources.LadLabelTooltip_Value}: {sv}";
             TL_Message.Text = mes;
         }
     }
