@@ -126,8 +126,8 @@ namespace Draverio.View.Programs.Ladders
 		}
 			internal ILadViewportReport _AnalyzeViewport(ILad _lad)
 		{
-			if (_lad == null) { return new LadViewportReport(Enum_ILadViewportReport.Exception); }
-			if (LadScanner == null) { return new LadViewportReport(Enum_ILadViewportReport.Exception); }
+			if (_lad == null) { return new LadViewportReport(Enum_ILadViewportReport.None); }
+			if (LadScanner == null) { return new LadViewportReport(Enum_ILadViewportReport.None); }
 			int hax = this.UI_In.X;
 			int hay = this.UI_In.Y;
 			int hbx = this.UI_In.X + this.UI_In.VW;
@@ -279,7 +279,7 @@ namespace Draverio.View.Programs.Ladders
 				}
 				return new LadViewportReport(Enum_ILadViewportReport.Fbd) { N0 = hn0, N1 = hn1, X0 = hx0, X1 = hx1, Y0 = hy0, Y1 = hy1, YI0 = 0, YI1 = 0 };
 			}
-			return new LadViewportReport(Enum_ILadViewportReport.Exception);
+			return new LadViewportReport(Enum_ILadViewportReport.None);
 		}
 			/// <summary>
 			/// 返回坐标--ILad专用
