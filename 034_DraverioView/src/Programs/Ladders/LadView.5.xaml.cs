@@ -645,7 +645,7 @@ namespace Draverio.View.Programs.Ladders
                 {
                     if (App.GXW3LV.ActivedItem == null) yield break;
                     var subs = App.GXW3LV.ActivedItem?.VisibleUnits;
-                    foreach (var u in subs) for (int i = 0; i < u.Count; i++) yield return u[i];
+                    foreach (var u in subs) for (int i = 0; i < u.Count; i++) { if (u[i] != null) yield return u[i]; }
                     yield break;
                 }
                 #endregion
@@ -679,7 +679,7 @@ namespace Draverio.View.Programs.Ladders
                                 {
                                     ILadUnit u = N0.GetU(x, y);
                                     if (u is ILadVal) yield return (ILadVal)u;
-                                    else if (u != null) for (int i = 0; i < u.Count; i++) yield return u[i];
+                                    else if (u != null) for (int i = 0; i < u.Count; i++) { if (u[i] != null) yield return u[i]; }
                                 }
                             }
                         }
@@ -691,7 +691,7 @@ namespace Draverio.View.Programs.Ladders
                             {
                                 IStlUnit u = N0.StlNet[y];
                                 if (u?.LadUnit is ILadVal) yield return (ILadVal)u.LadUnit;
-                                else if (u?.LadUnit != null) for (int i = 0; i < u.LadUnit.Count; i++) yield return u.LadUnit[i];
+                                else if (u?.LadUnit != null) for (int i = 0; i < u.LadUnit.Count; i++) { if (u.LadUnit[i] != null) yield return u.LadUnit[i]; }
                             }
                         }
                         #endregion
@@ -712,7 +712,7 @@ namespace Draverio.View.Programs.Ladders
                                 {
                                     ILadUnit u = N0.GetU(x, y);
                                     if (u is ILadVal) yield return (ILadVal)u;
-                                    else if (u != null) for (int i = 0; i < u.Count; i++) yield return u[i];
+                                    else if (u != null) for (int i = 0; i < u.Count; i++) { if (u[i] != null) yield return u[i]; }
                                 }
                             }
                         }
@@ -724,7 +724,7 @@ namespace Draverio.View.Programs.Ladders
                             {
                                 IStlUnit u = N0.StlNet[y];
                                 if (u?.LadUnit is ILadVal) yield return (ILadVal)u.LadUnit;
-                                else if (u?.LadUnit != null) for (int i = 0; i < u.LadUnit.Count; i++) yield return u.LadUnit[i];
+                                else if (u?.LadUnit != null) for (int i = 0; i < u.LadUnit.Count; i++) { if (u.LadUnit[i] != null) yield return u.LadUnit[i]; }
                             }
                         }
                         #endregion
@@ -743,7 +743,7 @@ namespace Draverio.View.Programs.Ladders
                                 foreach (ILadUnit u in net.GetAll())
                                 {
                                     if (u is ILadVal) yield return (ILadVal)u;
-                                    else if (u != null) for (int i = 0; i < u.Count; i++) yield return u[i];
+                                    else if (u != null) for (int i = 0; i < u.Count; i++) { if (u[i] != null) yield return u[i]; }
                                 }
                             }
                             #endregion
@@ -754,7 +754,7 @@ namespace Draverio.View.Programs.Ladders
                                 {
                                     IStlUnit u = net.StlNet[x];
                                     if (u?.LadUnit is ILadVal) yield return (ILadVal)u.LadUnit;
-                                    else if (u?.LadUnit != null) for (int i = 0; i < u.LadUnit.Count; i++) yield return u.LadUnit[i];
+                                    else if (u?.LadUnit != null) for (int i = 0; i < u.LadUnit.Count; i++) { if (u.LadUnit[i] != null) yield return u.LadUnit[i]; }
                                 }
                             }
                             #endregion
@@ -774,7 +774,7 @@ namespace Draverio.View.Programs.Ladders
                                 {
                                     ILadUnit u = N1.GetU(x, y);
                                     if (u is ILadVal) yield return (ILadVal)u;
-                                    else if (u != null) for (int i = 0; i < u.Count; i++) yield return u[i];
+                                    else if (u != null) for (int i = 0; i < u.Count; i++) { if (u[i] != null) yield return u[i]; }
                                 }
                             }
                         }
@@ -785,7 +785,7 @@ namespace Draverio.View.Programs.Ladders
                             {
                                 IStlUnit u = N1.StlNet[y];
                                 if (u?.LadUnit is ILadVal) yield return (ILadVal)u.LadUnit;
-                                else if (u?.LadUnit != null) for (int i = 0; i < u.LadUnit.Count; i++) yield return u.LadUnit[i];
+                                else if (u?.LadUnit != null) for (int i = 0; i < u.LadUnit.Count; i++) { if (u.LadUnit[i] != null) yield return u.LadUnit[i]; }
                             }
                         }
                     }
