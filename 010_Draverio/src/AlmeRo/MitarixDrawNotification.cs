@@ -1,4 +1,3 @@
-using Draverio.Common.Localization;
 using AlmeRo.Dialogs;
 using System;
 using System.Windows;
