@@ -419,6 +419,7 @@ namespace Draverio.Common
 
         #region PlaneMethod
         void InitializePlane();
+        void InitializePlsVirtualAxis();
         void NoticeModifyPlane();
 
         void AddPlane(IPlaneSystem ps);
@@ -724,6 +725,12 @@ namespace Draverio.Common
         LLM.Stls.ILLM_StlFixer LLM_StlFixer { get; set; }
 
         LLM.Values.ILLM_ValRemapper LLM_ValRemapper { get; set; }
+
+        LLM.Stls.ILLM_StlLocateJSON JSON_Locator_Interf { get; set; }
+
+        LLM.Stls.ILLM_StlChecker LLM_StlChecker { get; set; }
+
+        LLM.Ladders.ILLM_LadGoodCut LLM_GoodCut { get; set; }
 
         IList<LLM.Stls.ILLM_StlLocateJSON> JSON_Locator_List { get; }
 

@@ -131,7 +131,7 @@ namespace Draverio
         {
             // When the project is OnEdit, detection is not run directly. If the user agrees,
             // ProgEndToDo is set to ExtensionDetect before MonitorFinalize starts, so detection
-            // follows from the ExtensionDetect case in IvProgressEnd. Answering No does nothing.
+            // follows from the ExtensionDetect case in OnProjectProgressEnd. Answering No does nothing.
             if (pro != null && pro.ProjectStatus == Enum_ProjectStatus.OnEdit)
             {
                 if (App.MW.ShowYesNo(Resources.Message_MonitorStop2DetectExpansion) == Common.MessageBoxs.Enum_MessageBoxResult.Yes)
@@ -391,8 +391,9 @@ namespace Draverio
         /// <summary>
         /// 工程进度结束时
         /// </summary>
-        void IvProgressEnd(Common.ProjectProgressEventArgs e)
+        void OnProjectProgressEnd(object sender, Common.ProjectProgressEventArgs e)
         {
+            ProgressEnd?.Invoke(this, e);
             // Maps each known progress type to its follow-up callback and end action. Any other
             // progress type leaves both empty, so nothing further happens.
             System.Action endNext = null;
@@ -502,6 +503,7 @@ namespace Draverio
             // Makes WPF re-query CanExecute, so command states update as soon as a progress
             // starts.
             System.Windows.Input.CommandManager.InvalidateRequerySuggested();
+            ProgressStart?.Invoke(this, e);
         }
     }
 }

@@ -1400,5 +1400,237 @@ namespace Draverio
         /// 梯形图视图事件绑定已监听集合
         /// </summary>
         private HashSet<ILadView> _eventlistened_ladviews;
+
+        /// <summary>
+        /// 工程进度开始
+        /// </summary>
+        public event ProjectProgressEventHandler ProgressStart;
+        /// <summary>
+        /// 工程进度结束
+        /// </summary>
+        public event ProjectProgressEventHandler ProgressEnd;
+
+        /// <summary>
+        /// 构造主核心：创建所持有的服务和对话框，并连接它们的事件
+        /// </summary>
+        /// <param name="_backwork">是否由后台处理事项（由伴随程序驱动、无界面启动）</param>
+        public MainCore(bool _backwork)
+        {
+            backwork = _backwork;
+            // Every project made from here on (new, opened, uploaded, compared) gets its
+            // motion-control part, which 030 cannot make itself.
+            Draverio.Core.Project.MCCreator = _pro => new Draverio.Core.MotionControls.ProjectMC(_pro);
+
+            cmds = new List<Draverio.Common.UI.IMCommand>();
+            togglecmds = new List<Draverio.Common.UI.MUIToggleCommand>();
+            // GetCommand indexes this list by the command's number, so there is one command for
+            // every number up to the largest.
+            int cmdcount = Enum.GetValues(typeof(Draverio.Common.UI.Enum_MUICommand)).Cast<int>().Max() + 1;
+            for (int i = 0; i < cmdcount; i++)
+            {
+                var cmd = Draverio.Common.UI.MCommand.Create((Draverio.Common.UI.Enum_MUICommand)i);
+                cmds.Add(cmd);
+                if (cmd is Draverio.Common.UI.MUIToggleCommand)
+                    togglecmds.Add((Draverio.Common.UI.MUIToggleCommand)cmd);
+            }
+            pwfolders = new List<Draverio.Common.Mains.ProjTrees.IProjTreeFolder>();
+            recents = new List<DatedFile>();
+            backups = new List<DatedFile>();
+            unused_gcodeeditors = new List<GCodeTextEditor>();
+            unused_routereplayers = new List<RouteMediaPlayer>();
+            unused_robotreplayers = new List<Draverio.View.GCode.Robots.RobotMediaPlayer>();
+            _eventlistened_gxw3ladviews = new HashSet<IGXW3LadView>();
+            _eventlistened_ladviews = new HashSet<ILadView>();
+
+            gs = new Draverio.Common.GlobalSetting();
+            com = new Draverio.Comm.CommSystem();
+            cpl = new Draverio.Core.Compile.CompileSystem();
+            sim = new SimulateSystem();
+            pss = new Draverio.Core.Programs.Syncs.ProgramSyncSystem();
+            ws = new Draverio.Wizard.WizardSystem();
+            dr = new Draverio.Dialogs.DialogRunner();
+            schedialog = new Draverio.Dialogs.Progresses.ProgressScheduleDialog();
+            comrunner = new CommRunner(com);
+            comviewer = new CommViewer();
+            comtestor = new CommTestor(com);
+            downrunner = new DownloadRunner(com, schedialog);
+            uprunner = new UploadRunner(com, schedialog);
+            downsuper = new DownloadSuperiorSystem();
+            ipsyncer = new IPSynchronizer(com, schedialog);
+            expadector = new ExpansionDetector(com);
+            printerpage = new Draverio.Printers.PrinterPage();
+            hdparams = new Draverio.Printers.HelpDocs.HDParams();
+            cslibs = new Draverio.Core.CodeSys.Libraries.Compiled.CsLibraryResources();
+            exts = new Draverio.Extensions.ExtensionManager();
+            sdp = new MitarixDrawPipe();
+            usbswi = new UsbSwitcher(com);
+            samprobinder = new BinderFromMitarixProIDE();
+            esi = new Draverio.Core.MotionControls.Parser.ESI.ESIResourcesManager();
+            cadmam = new Draverio.Core.CAD.Routes.CADManuActionManager();
+            cadmkm = new Draverio.Core.CAD.Routes.CADManuKnifeManager();
+
+            // The dialogs the core opens; those made on first use (parameters, unit selector,
+            // download, settings, UDV object and alert dialogs, ...) are left null here.
+            newprojdialog = new NewProjectDialog();
+            importdialog = new ImportDialog();
+            exportdialog = new ExportDialog();
+            uploaddialog = new UploadDialog();
+            portdialog = new PortSettingDialog();
+            netdialog = new NetSettingDialog();
+            iapdialog = new IapSettingDialog();
+            netadvancedsettingdialog = new NetAdvancedSettingDialog();
+            commtestdialog = new CommTestDialog();
+            commdetectdialog = new CommDetectDialog();
+            aboutdialog = new AboutDialog();
+            plcinfodialog = new PlcCatchDialog();
+            plchardfaultdialog = new PlcHardfaultDialog();
+            topsetdialog = new ToplineCommandConfigDialog();
+            modbusdialog = new CreateModbusDialog();
+            sdomodbusdialog = new CreateSDOModbusDialog();
+            ladexdialog = new LadExDialog();
+            folderdialog = new FolderDialog();
+            folderpassworddialog = new ProjTreeFolderPasswordInputDialog();
+            openingnoticedialog = new OpeningNoticeDialog();
+            versionmessagedialog = new VersionMessageDialog();
+            planedialog = new Draverio.Dialogs.Projects.Planes.PolylineSystemDialog();
+            plsblkdialog = new PlsBlockDialog();
+            backupdialog = new BackupReloadDialog();
+            ecamselectdialog = new ECAMSelectDialog();
+            tecamselectdialog = new TECAMDataSetSelectDialog();
+            tecamloadcaddialog = new TECAMLoadFromCADDialog();
+            downsuperdialog = new DownloadSuperiorDialog();
+            genusbdialog = new GenerateUsbFileDialog();
+            ladunitparadialog = new LadUnitParamsDialog();
+            ladunitparafuncdialog = new LadUnitParamsFuncDialog();
+            ladunitwvdialog = new LadUnitWriteValueDialog();
+            subcreatedialog = new LadExSubCreateDialog();
+            printerpagedialog = new Draverio.Dialogs.Printers.PrinterPageDialog();
+            printerselectdialog = new PrinterSelectDialog();
+            hdprintdialog = new Draverio.Dialogs.Printers.HelpDocumentPrintSettingDialog();
+            inputpswddialog = new InputPasswordDialog();
+            setpswddialog = new SettingPasswordDialog();
+            nbldialog0 = new LadNetLabelCreateDialog();
+            nbldialog1 = new LadNetLabelEditDialog();
+            newpoudialog = new NewPouDialog();
+            selblkdialog = new SelectBlockDialog();
+            decvardialog = new DeclearVariableDialog();
+            moexpdialog = new MonitorExpressionOperationDialog();
+            cslibdialog0 = new CsLibraryCreateDialog();
+            cslibdialog1 = new CsLibraryCreateDialogEx();
+            cslibdialog2 = new CsLibraryResourcesDialog();
+            gxw3pastemore = new GXW3PasteMore();
+            gxw3commentor = new GXW3Commentor();
+            gxw3linecommentor = new GXW3LineCommentor();
+            gotodialog = new GotoStepDialog();
+            ladattrsdialog = new LadAttributeDialog();
+            fbkattrsdialog = new FuncBlockAttributeDialog();
+            fbkaigendialog = new FuncBlockAIGenDialog();
+            fbkheadrepdialog = new FuncBlockHeaderReplaceDialog();
+            stattrsdialog = new StBlockAttrDialog();
+            viplcloaddialog = new ValInitPlcLoadDialog();
+            searchdialog = new SearchDialog();
+            libpackdialog = new LibraryPackDialog();
+            mbrushdialog = new Draverio.Common.UI.Colors.MBrushDialog();
+            udvprodialog = new Draverio.View.UDVs.Dialogs.UDVProjectSettingDialog();
+            udvscreendialog = new Draverio.View.UDVs.Dialogs.UDVScreenSettingDialog();
+            udvmisdialog = new Draverio.View.UDVs.Editors.Dialogs.UDVMisleadingDetermineDialog();
+            udvmulcpdialog = new Draverio.View.UDVs.Editors.Dialogs.UDVMultiCopyDialog();
+            udvhistorydialog = new Draverio.View.UDVs.Histories.Dialogs.UDVHistoryDialog();
+            udvimageresviewer = new Draverio.View.UDVs.Editors.Dialogs.UDVImageResourceViewer();
+            udvtextresviewer = new Draverio.View.UDVs.Editors.Dialogs.UDVTextResourceViewer();
+            udvtextresadddialog = new Draverio.View.UDVs.Editors.Dialogs.UDVTextResourceAddDialog();
+            udvstopdialog = new Draverio.View.UDVs.Dialogs.StopUDVWithOthersDialog();
+            m2dtrandialog = new Draverio.Dialogs.GCodes.GModel2DTransformDialog();
+            gmexportdialog = new Draverio.Dialogs.GCodes.GMediaExportDialog();
+            ethercatdialog = new Draverio.View.MotionControls.Dialogs.EtherCatSelectDialog();
+            cadwaitdialog = new Draverio.View.CAD.Dialogs.CADImageDrawer2WaitDialog();
+            recentdialog = new Draverio.Dialogs.Projects.RecentFileListDialog();
+            upgratedialog = new Draverio.Upgrates.UpgrateDialog();
+            memaccdialog = new Draverio.Dialogs.Projects.Accessments.MemoryAccessmentDialog();
+            authdialog = new Draverio.Dialogs.Authorizes.RemoteAuthorizeDialog();
+            valmultiadddialog = new Draverio.Dialogs.Projects.Values.ValElemMultiAddDialog();
+            strrwdialog = new StringRWDialog();
+            vimovedialog = new ValInfoMoveDialog();
+            newprojdialog.Yes += (_sender, _e) => _NewDialog_Step0();
+
+            InitializeDialogs();
+            ResetCommunication();
+            ResetCommands();
+            InitializeVersionInfo();
+
+            com.Aborted += OnComAborted;
+            sim.Aborted += OnSimAborted;
+            sim.SimulatePaused += OnSimPaused;
+            comrunner.ExReadCompleted += OnExReadCompleted;
+            comrunner.ExReadFailed += OnExReadFailed;
+            comrunner.ExWriteCompleted += OnExWriteCompleted;
+            comrunner.ExWriteFailed += OnExWriteFailed;
+            expadector.Failed += ExpaDector_Failed;
+            expadector.Completed += ExpaDector_Completed;
+            uprunner.Succeed += UpRunner_Succeed;
+            sdp.OnReceived += OnMitarixDrawPipeReceived;
+
+            // The sync and compile loops run for the whole session; Dispose aborts them.
+            pss.Start();
+            cpl.Start();
+        }
+
+        public void OpenProject(string filename)
+        {
+            string _filename = filename;
+
+            // Background mode opens without the save prompt and reports load errors itself,
+            // clearing the backup state. In the interactive branch, load exceptions are not caught
+            // here.
+            if (Backwork)
+            {
+                try
+                {
+                    Pro = new Core.Project();
+                    Pro.Filename = _filename;
+                    Pro.InitializePlane();
+
+                    var saver = new Files.SR3.SR3Loader();
+                    // The SR3 loader is attached only when it accepts the file; otherwise LoadSync
+                    // runs without it.
+                    if (saver.Assert(_filename))
+                    {
+                        Pro.SR3Loader = saver;
+                    }
+
+                    Pro.LoadSync();
+                }
+                catch (Exception exp)
+                {
+                    App.MW.ShowError(exp.Message);
+                    isbackuploaded = false;
+                    backupfile = null;
+                }
+            }
+            else
+            {
+                QuestSave(() =>
+                {
+                    Pro = new Core.Project();
+                    Pro.Filename = _filename;
+                    Pro.InitializePlane();
+
+                    var saver = new Files.SR3.SR3Loader();
+                    if (saver.Assert(_filename))
+                    {
+                        Pro.SR3Loader = saver;
+                    }
+
+                    Pro.LoadSync();
+                }
+                );
+            }
+        }
+
+        public void OpenUpload(string filename)
+        {
+            // This overload opens with an empty attachment list.
+            OpenUpload(filename, new List<FileAttached>());
+        }
     }
 }
