@@ -8,7 +8,6 @@ namespace Draverio
     using Common;
     using Common.Comm;
     using Common.Comm.Commands.Monitors;
-    using Common.Comm.Commands.Monitors.MotionControls;
     using Common.Comm.Downloads;
     using Common.Comm.Uploads;
     using Common.Collection;
@@ -18,7 +17,6 @@ namespace Draverio
     using Common.Programs.Ladders;
     using Common.Programs.Values;
     using Common.Properties;
-    using Core.ComWays.ComCores;
     using Core.Programs.Devices;
     using Core.Programs.Ladders.LadExs;
     using Core.Programs.Values;
@@ -1200,7 +1198,7 @@ namespace Draverio
         {
             if (e == Enum_ICommRunner.Free)
             {
-                e = Enum_ICommRunner.WriteEx;
+                e = Enum_ICommRunner.LadExWrite;
             }
             else
             {
@@ -1231,7 +1229,7 @@ namespace Draverio
         {
             if (e == Enum_ICommRunner.Free)
             {
-                e = Enum_ICommRunner.ReadEx;
+                e = Enum_ICommRunner.LadExRead;
             }
             else
             {
@@ -1262,7 +1260,7 @@ namespace Draverio
         {
             if (e == Enum_ICommRunner.Free)
             {
-                e = Enum_ICommRunner.WriteImmeData;
+                e = Enum_ICommRunner.ImmeDataSegmentsWrite;
             }
             else
             {
@@ -1300,9 +1298,9 @@ namespace Draverio
             {
                 case Enum_ICommRunner.Free:
                     return Resources.CommRunner_Free;
-                case Enum_ICommRunner.ReadEx:
+                case Enum_ICommRunner.LadExRead:
                     return Resources.CommRunner_ReadEx;
-                case Enum_ICommRunner.WriteEx:
+                case Enum_ICommRunner.LadExWrite:
                     return Resources.CommRunner_WriteEx;
                 default:
                     break;
@@ -1321,7 +1319,7 @@ namespace Draverio
             {
                 case Enum_ICommRunner.Free:
                     return 0;
-                case Enum_ICommRunner.ReadEx:
+                case Enum_ICommRunner.LadExRead:
                     if (exr_total == 0)
                     {
                         return 0;
@@ -1331,7 +1329,7 @@ namespace Draverio
                         return (double)exr_done / exr_total;
                     }
                     return 100.0 * (exr_done * progpacks.Count() + progindex) / (exr_total * progpacks.Count());
-                case Enum_ICommRunner.WriteEx:
+                case Enum_ICommRunner.LadExWrite:
                     if (progpacks.Count() == 0)
                     {
                         return 0;
@@ -1466,7 +1464,7 @@ namespace Draverio
 
         protected void _ExReadEnd()
         {
-            if (e == Enum_ICommRunner.ReadEx)
+            if (e == Enum_ICommRunner.LadExRead)
             {
                 e = Enum_ICommRunner.Free;
             }
@@ -1480,7 +1478,7 @@ namespace Draverio
 
         protected void _ExWriteEnd()
         {
-            if (e == Enum_ICommRunner.WriteEx)
+            if (e == Enum_ICommRunner.LadExWrite)
             {
                 e = Enum_ICommRunner.Free;
             }
@@ -1494,11 +1492,11 @@ namespace Draverio
 
         protected void _ImmeSegEnd()
         {
-            if (e == Enum_ICommRunner.WriteImmeSeg)
+            if (e == Enum_ICommRunner.ImmeDataSegmentsWrite)
             {
                 e = Enum_ICommRunner.Free;
             }
-            else if (e == Enum_ICommRunner.WriteImmeData)
+            else if (e == Enum_ICommRunner.ImmeDataSegmentsWrite)
             {
                 e = Enum_ICommRunner.Free;
             }
@@ -1508,7 +1506,7 @@ namespace Draverio
 
         protected void _ExReadFail()
         {
-            if (e == Enum_ICommRunner.ReadEx)
+            if (e == Enum_ICommRunner.LadExRead)
             {
                 e = Enum_ICommRunner.Free;
             }
@@ -1518,7 +1516,7 @@ namespace Draverio
 
         protected void _ExWriteFail()
         {
-            if (e == Enum_ICommRunner.WriteEx)
+            if (e == Enum_ICommRunner.LadExWrite)
             {
                 e = Enum_ICommRunner.Free;
             }
@@ -1528,11 +1526,11 @@ namespace Draverio
 
         protected void _ImmeSegFail()
         {
-            if (e == Enum_ICommRunner.WriteImmeSeg)
+            if (e == Enum_ICommRunner.ImmeDataSegmentsWrite)
             {
                 e = Enum_ICommRunner.Free;
             }
-            else if (e == Enum_ICommRunner.WriteImmeData)
+            else if (e == Enum_ICommRunner.ImmeDataSegmentsWrite)
             {
                 e = Enum_ICommRunner.Free;
             }
@@ -1611,13 +1609,13 @@ namespace Draverio
             }
 
             if (com.Way?.E == Enum_CommWay.Usb &&
-                e.Error?.E == Enum_CommError.RetryEnough)
+                e.Error?.E == Enum_CommError.Timeout)
             {
                 com.Core?.Close();
                 com.Core?.Open();
             }
             else if (com.Way?.E == Enum_CommWay.Usb &&
-                e.E == Enum_CommActionEvent.Failed)
+                e.E == Enum_CommActionEvent.ReTryTimeOut)
             {
                 com.Core?.Close();
                 com.Core?.Open();
@@ -1638,7 +1636,7 @@ namespace Draverio
 
             // Any reply resets both failure counters. Only a reply to the packet currently
             // expected advances progress, so replies arriving out of order are ignored.
-            if (e.E == Enum_CommActionEvent.Recv)
+            if (e.E == Enum_CommActionEvent.ActionSuc)
             {
                 failtotal = 0;
                 relinktotal = 0;
@@ -1689,14 +1687,14 @@ namespace Draverio
                     }
                 }
             }
-            else if (this.e == Enum_ICommRunner.WriteEx)
+            else if (this.e == Enum_ICommRunner.LadExWrite)
             {
             }
-            else if (this.e == Enum_ICommRunner.WriteImmeData)
+            else if (this.e == Enum_ICommRunner.ImmeDataSegmentsWrite)
             {
             }
-            else if (e.E == Enum_CommActionEvent.Failed ||
-                e.E == Enum_CommActionEvent.Timeout)
+            else if (e.E == Enum_CommActionEvent.ReTryTimeOut ||
+                e.E == Enum_CommActionEvent.RetryFail)
             {
                 failtotal++;
                 // Every second failure triggers a reconnect. On the fourth reconnect the pending

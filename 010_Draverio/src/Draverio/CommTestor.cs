@@ -193,7 +193,7 @@ namespace Draverio
                 return;
             }
             //1.如果切到PLC模式，方向同意，且结束，则 执行通信测试包
-            if (com.Way?.E == Enum_CommWay.USB2PLC && e.E == Enum_CommActionEvent.END)
+            if (com.Way?.E == Enum_CommWay.Usb && e.E == Enum_CommActionEvent.ActionSuc)
             {
                 if (e.Action?.Package is SwitchUsb2PlcPackage
                     || e.Action?.Package is SwitchUsb2HmiPackage)
@@ -259,7 +259,7 @@ namespace Draverio
                 switch (e.E)
                 {
                     //2.1 成了
-                    case Enum_CommActionEvent.END:
+                    case Enum_CommActionEvent.ActionSuc:
                         // Only END and ABORT finish the test; other events on the test package
                         // leave it waiting.
                         this.isactive = false;
@@ -270,7 +270,7 @@ namespace Draverio
                         this.ev.Set();
                         break;
                     //2.2 失败了
-                    case Enum_CommActionEvent.ABORT:
+                    case Enum_CommActionEvent.ReTryTimeOut:
                         this.isactive = false;
                         this.issuccess = false;
                         this.plcinfo = null;

@@ -10,7 +10,6 @@ using System.Windows;
 using System.Windows.Input;
 using Draverio.AIO;
 using Draverio.Comm;
-using Draverio.Comm.CANFrames;
 using Draverio.Comm.Commands;
 using Draverio.Comm.Commands.Downloads;
 using Draverio.Comm.Commands.Monitors;
@@ -30,20 +29,15 @@ using Draverio.Common.Dialogs;
 using Draverio.Common.Files.SR3;
 using Draverio.Common.MessageBoxs;
 using Draverio.Common.Params;
-using Draverio.Common.Passwords;
 using Draverio.Common.Programs.Devices;
 using Draverio.Common.Programs.Ladders;
-using Draverio.Common.Programs.Storages;
 using Draverio.Common.Programs.Values;
-using Draverio.Common.Projects;
 using Draverio.Common.Properties;
 using Draverio.Core;
 using Draverio.Core.Compile;
 using Draverio.Core.DirectlyAsse;
 using Draverio.Core.Programs.Devices;
-using Draverio.Dialogs.Downloads;
 using Draverio.Dialogs.Progresses;
-using Draverio.Dialogs.Utilities;
 using Draverio.Files.SR3;
 using Draverio.Simulate;
 using LibUsbDotNet;
@@ -113,7 +107,7 @@ namespace Draverio
 			ev = new AutoResetEvent(false);
 			ev_win32hook = new AutoResetEvent(false);
 
-			enumtarget = Enum_DownloadTarget.DownloadProject;
+			enumtarget = Enum_DownloadTarget.PLC;
 			superior = null;
 			superinfo = new DownloadSuperiorInfo();
 
@@ -217,7 +211,7 @@ namespace Draverio
 					return 0;
 				var select = com.UICore.DownloadSelect;
 				if (canonlinedownload == false)			// 不能在线下载时，剔除在线下载选项。
-					select &= ~Enum_DownloadSelect.OnlyUserBin;
+					select &= ~Enum_DownloadSelect.OnlineDownload;
 				return select;
 			}
 			set
@@ -237,9 +231,9 @@ namespace Draverio
 				if (App.MC.Backwork == true)			// 后台下载
 				{
 					config &= ~Enum_DownloadConfig.BackWork;
-					config &= ~Enum_DownloadConfig.StopPlc;
-					config &= ~Enum_DownloadConfig.Start;
-					config &= ~Enum_DownloadConfig.ExitDownloadDialog;
+					config &= ~Enum_DownloadConfig.HintRunToStop;
+					config &= ~Enum_DownloadConfig.HintStopToRun;
+					config &= ~Enum_DownloadConfig.AutoClose;
 				}
 				return config;
 			}
@@ -389,11 +383,11 @@ namespace Draverio
 		{
 			if (IsFree == false)
 				return null;
-			e = Enum_IDownloadRunner.VerifyCommunication;			// Free也可以立即下载
+			e = Enum_IDownloadRunner.CommStart;			// Free也可以立即下载
 			if (App.MC.Backwork == false)						// 后台下载
 				schedialog.Clear();
 			var task = StartAsync();
-			if (superior == null && enumtarget == Enum_DownloadTarget.DownloadProject && App.MC.Backwork == false)
+			if (superior == null && enumtarget == Enum_DownloadTarget.PLC && App.MC.Backwork == false)
 			{
 				schedialog.Schedule = Enum_Schedule.None;
 				App.MW.DialogEnterAsync(schedialog);
@@ -406,7 +400,7 @@ namespace Draverio
 			{
 				try
 				{
-					e = Enum_IDownloadRunner.VerifyCommunication;			// Free也可以立即下载
+					e = Enum_IDownloadRunner.CommStart;			// Free也可以立即下载
 					isdetectsuccess = false;
 					canonlinedownload = true;
 					if (com.Way.Core is UsbCore cr_usb)
@@ -445,7 +439,7 @@ namespace Draverio
 						// An Ethernet comm test that cannot connect scans the last octet of the
 						// current subnet for any controller that answers.
 						if (com.Way.E == Enum_CommWay.Net &&
-							enumtarget == Enum_DownloadTarget.CommTest)
+							enumtarget == Enum_DownloadTarget.DetectConnection)
 						{
 							if (DetectNetwork(false, 0, 255) == true)
 								IvSuccess();
@@ -474,8 +468,8 @@ namespace Draverio
 					// A serial comm test starts at 115200 with the first data, stop and parity
 					// values. With 10,000 retries, OnComEvent cycles through the settings on each
 					// timeout until one answers or the list runs out.
-					if (com.Way.E == Enum_CommWay.Port &&
-						enumtarget == Enum_DownloadTarget.CommTest)
+					if (com.Way.E == Enum_CommWay.Serial &&
+						enumtarget == Enum_DownloadTarget.DetectConnection)
 					{
 						action.SendRetry = 1;
 						action.RecvRetry = 1;
@@ -502,7 +496,7 @@ namespace Draverio
 				catch (Exception)
 				{
 					IvFail();
-					return new CommError(Enum_CommError.DownloadFailed);
+					return new CommError(Enum_CommError.Failed);
 				}
 			});
 			await task;
@@ -515,7 +509,7 @@ namespace Draverio
 			// When the comm runner is not working, the session is aborted. When it is working, the
 			// session is left running for monitoring, unless the download came from MitarixDraw.
 			var core = App.MC as MainCore;							// 终止业务：监视，诊断，监视地址的监视。（在各自的Runner里有各自的循环）
-			if (core.comrunner.E != Enum_ICommRunner.Working)		// 终止Runner。
+			if (core.comrunner.E != Enum_ICommRunner.Monitor)		// 终止Runner。
 				ComAbortForReasonFromEnumTarget();
 			else if (App.MitarixDrawStartInfo != null)					// 从SamDraw上下载的，需要回到SamDraw
 			{
@@ -530,34 +524,34 @@ namespace Draverio
 				return;
 			switch (EnumTarget)
 			{
-				case Enum_DownloadTarget.DownloadProject:
+				case Enum_DownloadTarget.PLC:
 					com.AbortForReason("下载结束。");
 					break;
-				case Enum_DownloadTarget.PlcRun:
+				case Enum_DownloadTarget.Run:
 					com.AbortForReason("PLC切换到RUN。");
 					break;
-				case Enum_DownloadTarget.PlcStop:
+				case Enum_DownloadTarget.Stop:
 					com.AbortForReason("PLC切换到STOP。");
 					break;
-				case Enum_DownloadTarget.PlcResetFactory:
+				case Enum_DownloadTarget.ResetFactory:
 					com.AbortForReason("恢复出厂。");
 					break;
 				case Enum_DownloadTarget.WriteRealTime:
 					com.AbortForReason("写入实时时钟。");
 					break;
-				case Enum_DownloadTarget.WriteBarcode:
+				case Enum_DownloadTarget.PLCBarCode:
 					com.AbortForReason("写入PLC条形码。");
 					break;
-				case Enum_DownloadTarget.WriteFPGA:
+				case Enum_DownloadTarget.FPGA:
 					com.AbortForReason("写入FPGA底层。");
 					break;
-				case Enum_DownloadTarget.WriteBarcode_Expansion:
+				case Enum_DownloadTarget.ExpansionUnitBarCode:
 					com.AbortForReason("写入扩展模块条形码。");
 					break;
-				case Enum_DownloadTarget.IAPDownload:
+				case Enum_DownloadTarget.ReloadIap:
 					com.AbortForReason("重新下载IAP。");
 					break;
-				case Enum_DownloadTarget.CommTest:
+				case Enum_DownloadTarget.DetectConnection:
 					com.AbortForReason("通信检测。");
 					break;
 				default:
@@ -594,7 +588,7 @@ namespace Draverio
 			netdev_pause = false;
 
 			if (IsFree == true)
-				e = Enum_IDownloadRunner.WiFiSearch;
+				e = Enum_IDownloadRunner.DetectNetwork;
 			// Each address is probed in parallel on a fresh socket. A probe returns early once the
 			// state is Free, which is how DetectNetworkAbort stops the scan. Every path still
 			// counts the address as done.
@@ -699,7 +693,7 @@ namespace Draverio
 			});
 			// The state goes back to Free only if the scan set it. A state set by a running
 			// download is kept.
-			if (E == Enum_IDownloadRunner.WiFiSearch)		// 在超时完成时，才能设置为Free。
+			if (E == Enum_IDownloadRunner.DetectNetwork)		// 在超时完成时，才能设置为Free。
 				e = Enum_IDownloadRunner.Free;
 
 			lock (accepted_ips)
@@ -760,7 +754,7 @@ namespace Draverio
 		/// <returns></returns>
 		public int GetSerialPortPackSize(IDevice dev)
 		{
-			if (com.Way.E == Enum_CommWay.Port)
+			if (com.Way.E == Enum_CommWay.Serial)
 			{
 				if (dev != null && dev.IsRT1061)
 					return com.PortDownloadParams.PackSize;
@@ -777,7 +771,7 @@ namespace Draverio
 		/// <returns></returns>
 		public int GetOtherDataPackSize(IDevice dev)
 		{
-			if (com.Way.E != Enum_CommWay.USB)
+			if (com.Way.E != Enum_CommWay.Usb)
 			{
 				return 256;
 			}
@@ -802,23 +796,23 @@ namespace Draverio
 		{
 			switch (e)
 			{
-				case Enum_IDownloadRunner.Downloading_Binary:		// hex
-					return data.GetType(Enum_ICommProjectDataType.Bin);
-				case Enum_IDownloadRunner.Downloading_Config:
+				case Enum_IDownloadRunner.DownloadBinary:		// hex
+					return data.GetType(Enum_ICommProjectDataType.Binary);
+				case Enum_IDownloadRunner.DownloadConfig:
 					return data.GetType(Enum_ICommProjectDataType.Config);
-				case Enum_IDownloadRunner.Downloading_HashCode:
+				case Enum_IDownloadRunner.DownloadHashCode:
 					return data.GetType(Enum_ICommProjectDataType.HashCode);
-				case Enum_IDownloadRunner.Downloading_PlsBlock:
-					return data.GetType(Enum_ICommProjectDataType.BlockTable);
-				case Enum_IDownloadRunner.Downloading_PlsTable:
-					return data.GetType(Enum_ICommProjectDataType.DataTable);
-				case Enum_IDownloadRunner.Downloading_Project:		// xml
-					return data.GetType(Enum_ICommProjectDataType.Xml);
-				case Enum_IDownloadRunner.Downloading_Modbus:
+				case Enum_IDownloadRunner.DownloadPlsBlock:
+					return data.GetType(Enum_ICommProjectDataType.PlsBlock);
+				case Enum_IDownloadRunner.DownloadPlsTable:
+					return data.GetType(Enum_ICommProjectDataType.PlsTable);
+				case Enum_IDownloadRunner.DownloadProject:		// xml
+					return data.GetType(Enum_ICommProjectDataType.ProjectFile);
+				case Enum_IDownloadRunner.DownloadModbus:
 					return data.GetType(Enum_ICommProjectDataType.Modbus);
-				case Enum_IDownloadRunner.Downloading_ProjectOnline:		// userbin
-					return data.GetType(Enum_ICommProjectDataType.UserBin);
-				case Enum_IDownloadRunner.Downloading_FPGA:
+				case Enum_IDownloadRunner.DownloadProjectOnline:		// userbin
+					return data.GetType(Enum_ICommProjectDataType.UserBinary);
+				case Enum_IDownloadRunner.DownloadRunTime:
 					return data.GetType(Enum_ICommProjectDataType.RT);
 				default:
 					return null;
@@ -849,38 +843,38 @@ namespace Draverio
 			var process = string.Empty;
 			switch (e)
 			{
-				case Enum_IDownloadRunner.Downloading:
+				case Enum_IDownloadRunner.DataPrepare:
 					return Resources.Message_GeneratingDownloadFile;
-				case Enum_IDownloadRunner.Downloading_Binary:		// hex
+				case Enum_IDownloadRunner.DownloadBinary:		// hex
 					process = Resources.Message_DownloadingBinary;
 					break;
-				case Enum_IDownloadRunner.Downloading_ProjectOnline:
+				case Enum_IDownloadRunner.DownloadProjectOnline:
 					process = Resources.Message_DownloadingUserBinary;
 					break;
-				case Enum_IDownloadRunner.Downloading_Project:
+				case Enum_IDownloadRunner.DownloadProject:
 					process = Resources.Message_DownloadingProject;
 					break;
-				case Enum_IDownloadRunner.Downloading_Config:
+				case Enum_IDownloadRunner.DownloadConfig:
 					process = Resources.Message_DownloadingConfig;
 					break;
-				case Enum_IDownloadRunner.Downloading_PlsBlock:
+				case Enum_IDownloadRunner.DownloadPlsBlock:
 					process = Resources.Message_DownloadingPlsBlock;
 					break;
-				case Enum_IDownloadRunner.Downloading_PlsTable:
+				case Enum_IDownloadRunner.DownloadPlsTable:
 					process = Resources.Message_DownloadingPlsTable;
 					break;
-				case Enum_IDownloadRunner.Downloading_Modbus:
+				case Enum_IDownloadRunner.DownloadModbus:
 					process = Resources.Message_DownloadingModbus;
 					break;
-				case Enum_IDownloadRunner.Downloading_HashCode:
+				case Enum_IDownloadRunner.DownloadHashCode:
 					process = Resources.Message_DownloadingHashCode;
 					break;
-				case Enum_IDownloadRunner.Downloading_FPGA:
+				case Enum_IDownloadRunner.DownloadRunTime:
 					process = Resources.Message_DownloadingProjectOnline;
 					break;
 				case Enum_IDownloadRunner.InitializeElement:
 					return Resources.Message_InitializeElement;
-				case Enum_IDownloadRunner.InitializeExUnits:
+				case Enum_IDownloadRunner.InitializeLadEx:
 					return Resources.Message_InitializeLadEx;
 				default:
 					return string.Empty;
@@ -905,13 +899,13 @@ namespace Draverio
 		{
 			switch (enumtarget)
 			{
-				case Enum_DownloadTarget.PlcRun:
+				case Enum_DownloadTarget.Run:
 					return Resources.Message_PlcRunSuccess;
-				case Enum_DownloadTarget.PlcStop:
+				case Enum_DownloadTarget.Stop:
 					return Resources.Message_PlcStopSuccess;
-				case Enum_DownloadTarget.PlcResetFactory:
+				case Enum_DownloadTarget.ResetFactory:
 					return Resources.Message_ResetFactorySuccess;
-				case Enum_DownloadTarget.IAPDownload:
+				case Enum_DownloadTarget.ReloadIap:
 					return Resources.Message_IapReloadSuccess;
 				default:
 					return Resources.Message_DownloadSuccess;
@@ -925,13 +919,13 @@ namespace Draverio
 		{
 			switch (enumtarget)
 			{
-				case Enum_DownloadTarget.PlcRun:
+				case Enum_DownloadTarget.Run:
 					return Resources.Message_PlcRunFailed;
-				case Enum_DownloadTarget.PlcStop:
+				case Enum_DownloadTarget.Stop:
 					return Resources.Message_PlcStopFailed;
-				case Enum_DownloadTarget.PlcResetFactory:
+				case Enum_DownloadTarget.ResetFactory:
 					return Resources.Message_ResetFactoryFailed;
-				case Enum_DownloadTarget.IAPDownload:
+				case Enum_DownloadTarget.ReloadIap:
 					return Resources.Message_IapReloadFailed;
 				default:
 					return Resources.Message_DownloadFailed;
@@ -945,26 +939,25 @@ namespace Draverio
 		public bool CanBackWork()
 		{
 			// Run, stop and factory reset send no data, so they can always go to the background.
-			if (enumtarget == Enum_DownloadTarget.PlcRun ||
-					enumtarget == Enum_DownloadTarget.PlcStop ||
-					enumtarget == Enum_DownloadTarget.PlcResetFactory)				// 没有下载，直接可以使用后台规则。
+			if (enumtarget == Enum_DownloadTarget.Run ||
+					enumtarget == Enum_DownloadTarget.Stop ||
+					enumtarget == Enum_DownloadTarget.ResetFactory)				// 没有下载，直接可以使用后台规则。
 				return true;
 			switch (e)
 			{
-				case Enum_IDownloadRunner.Downloading:
-				case Enum_IDownloadRunner.SwitchStop:					// 中间步骤也算
-				case Enum_IDownloadRunner.Downloading_Binary:
-				case Enum_IDownloadRunner.Downloading_FPGA:
-				case Enum_IDownloadRunner.Downloading_ProjectOnline:
-				case Enum_IDownloadRunner.Downloading_Project:
-				case Enum_IDownloadRunner.Downloading_HashCode:
-				case Enum_IDownloadRunner.Downloading_PlsTable:
-				case Enum_IDownloadRunner.Downloading_PlsBlock:
-				case Enum_IDownloadRunner.Downloading_Config:
-				case Enum_IDownloadRunner.Downloading_Modbus:
-				case Enum_IDownloadRunner.SwitchRun:
-				case Enum_IDownloadRunner.SwitchRunConfirm:
-				case Enum_IDownloadRunner.Finished:
+				case Enum_IDownloadRunner.DataPrepare:
+				case Enum_IDownloadRunner.RunToStop:					// 中间步骤也算
+				case Enum_IDownloadRunner.DownloadBinary:
+				case Enum_IDownloadRunner.DownloadRunTime:
+				case Enum_IDownloadRunner.DownloadProjectOnline:
+				case Enum_IDownloadRunner.DownloadProject:
+				case Enum_IDownloadRunner.DownloadHashCode:
+				case Enum_IDownloadRunner.DownloadPlsTable:
+				case Enum_IDownloadRunner.DownloadPlsBlock:
+				case Enum_IDownloadRunner.DownloadConfig:
+				case Enum_IDownloadRunner.DownloadModbus:
+				case Enum_IDownloadRunner.StopToRun:
+				case Enum_IDownloadRunner.Finish:
 					return true;
 				default:
 					return false;
@@ -980,9 +973,9 @@ namespace Draverio
 			// code is never used there.
 			if (App.MC.Backwork == true)
 				return false;
-			if (enumtarget == Enum_DownloadTarget.PlcRun ||
-					enumtarget == Enum_DownloadTarget.PlcStop ||
-					enumtarget == Enum_DownloadTarget.PlcResetFactory)				// 监视时，运行启动按钮，不算后台工作。
+			if (enumtarget == Enum_DownloadTarget.Run ||
+					enumtarget == Enum_DownloadTarget.Stop ||
+					enumtarget == Enum_DownloadTarget.ResetFactory)				// 监视时，运行启动按钮，不算后台工作。
 				return true;
 			return CanBackWork() && (EnumConfig & Enum_DownloadConfig.BackWork) != 0;
 		}
@@ -1031,19 +1024,19 @@ namespace Draverio
 		{
 			System.Diagnostics.Trace.WriteLine($"{com.Way?.E} IvDataPrepare");
 			var pro = App.MC.Pro;
-			if (e != Enum_IDownloadRunner.Downloading)				// 只有下载的时候，才需要重新生成数据。
+			if (e != Enum_IDownloadRunner.DataPrepare)				// 只有下载的时候，才需要重新生成数据。
 				return;
-			if ((EnumSelect & Enum_DownloadSelect.Input) == 0)
+			if ((EnumSelect & Enum_DownloadSelect.Program) == 0)
 			{
 				// Without Input no compile output is needed. The data is built directly from the
 				// project, and the flag passed in skips side effects.
 				data = new CommProjectData(pro, true);		// 各个数据块经Xml格式化，是否跳过副作用
-				IvNextStage(Enum_IDownloadRunner.SwitchStop);
+				IvNextStage(Enum_IDownloadRunner.RunToStop);
 				return;
 			}
 
 			// 执行数据编译。
-			if (e == Enum_IDownloadRunner.Downloading)
+			if (e == Enum_IDownloadRunner.DataPrepare)
 			{
 				var mapfile = $"{App.Path}\\aa.map";
 				var disasmfile = $"{App.MC.Cpl.GetBuildingDirectory()}\\disasm_aux.bin";
@@ -1069,7 +1062,7 @@ namespace Draverio
 						if (CompileSystem.IsOnlineDownloadStrategy)
 						{
 							checkstep = 2;
-							if ((EnumSelect & Enum_DownloadSelect.OnlyUserBin) == 0)
+							if ((EnumSelect & Enum_DownloadSelect.OnlineDownload) == 0)
 							{
 								if (string.IsNullOrEmpty(pro.BinFile))
 									break;
@@ -1169,7 +1162,7 @@ namespace Draverio
 								// KB + 10 KB = 130 KB fails, and the limit applies only to
 								// non-traditional CPUs without online download.
 								var lbyte = data.GetBytes().ToArray().Length;
-								datatype = data.GetType(Enum_ICommProjectDataType.Xml);							// Xml
+								datatype = data.GetType(Enum_ICommProjectDataType.ProjectFile);							// Xml
 								data.DataType = datatype;
 								lbyte += data.GetBytes().ToArray().Length;
 								datatype = data.GetType(Enum_ICommProjectDataType.Config);						// Config
@@ -1204,7 +1197,7 @@ namespace Draverio
 								App.MC.Cpl.CloseMapper();
 							}
 						}
-						IvNextStage(Enum_IDownloadRunner.SwitchStop);
+						IvNextStage(Enum_IDownloadRunner.RunToStop);
 						break;
 					}
 					catch (Exception ex)
@@ -1250,17 +1243,17 @@ namespace Draverio
 			{
 				default:
 					return;
-				case Enum_IDownloadRunner.PasswordDownloading:
+				case Enum_IDownloadRunner.Quest_DownloadPassword:
 					message = Resources.Message_InputDownloadPassword;
-					info = Enum_DownloadSuperiorInfo.Password4Download;
+					info = Enum_DownloadSuperiorInfo.DownloadPassword;
 					break;
-				case Enum_IDownloadRunner.PasswordUploading:
+				case Enum_IDownloadRunner.Quest_UploadPassword:
 					message = Resources.Message_InputUploadPassword;
-					info = Enum_DownloadSuperiorInfo.Password4Upload;
+					info = Enum_DownloadSuperiorInfo.UploadPassword;
 					break;
-				case Enum_IDownloadRunner.PasswordMonitoring:
+				case Enum_IDownloadRunner.Quest_MonitorPassword:
 					message = Resources.Message_InputMonitorPassword;
-					info = Enum_DownloadSuperiorInfo.Password4Monitor;
+					info = Enum_DownloadSuperiorInfo.MonitorPassword;
 					break;
 			}
 			// The password is checked on the controller. An empty password, or one longer than 24
@@ -1273,11 +1266,11 @@ namespace Draverio
 				if (password.Length > 24)
 					return false;
 				var package = (PasswordPackage)null;
-				if (e == Enum_IDownloadRunner.PasswordDownloading)
+				if (e == Enum_IDownloadRunner.Quest_DownloadPassword)
 					package = new DownloadPasswordPackage();
-				else if (e == Enum_IDownloadRunner.PasswordUploading)
+				else if (e == Enum_IDownloadRunner.Quest_UploadPassword)
 					package = new UploadPasswordPackage();
-				else if (e == Enum_IDownloadRunner.PasswordMonitoring)
+				else if (e == Enum_IDownloadRunner.Quest_MonitorPassword)
 					package = new MonitorPasswordPackage();
 				else
 					return true;
@@ -1315,14 +1308,14 @@ namespace Draverio
 					{
 						default:
 							return;
-						case Enum_IDownloadRunner.PasswordDownloading:
-							IvNextStage(Enum_IDownloadRunner.PasswordUploading);
+						case Enum_IDownloadRunner.Quest_DownloadPassword:
+							IvNextStage(Enum_IDownloadRunner.Quest_UploadPassword);
 							break;
-						case Enum_IDownloadRunner.PasswordUploading:
-							IvNextStage(Enum_IDownloadRunner.PasswordMonitoring);
+						case Enum_IDownloadRunner.Quest_UploadPassword:
+							IvNextStage(Enum_IDownloadRunner.Quest_MonitorPassword);
 							break;
-						case Enum_IDownloadRunner.PasswordMonitoring:
-							IvNextStage(Enum_IDownloadRunner.Downloading);
+						case Enum_IDownloadRunner.Quest_MonitorPassword:
+							IvNextStage(Enum_IDownloadRunner.DataPrepare);
 							break;
 					}
 				}
@@ -1342,15 +1335,15 @@ namespace Draverio
 			progress.IsActive = false;
 			// Models without PLS block support skip that stage by recursing into
 			// Downloading_Config. The switch below is not run for PlsBlock in that case.
-			if (e == Enum_IDownloadRunner.Downloading_PlsBlock &&
+			if (e == Enum_IDownloadRunner.DownloadPlsBlock &&
 				data.Device.IsSupportPlsBlock == false)				// 型号不支持
-				IvNextStage(Enum_IDownloadRunner.Downloading_Config);
+				IvNextStage(Enum_IDownloadRunner.DownloadConfig);
 			else
 				switch (e)
 				{
 					default:
 						return;
-					case Enum_IDownloadRunner.DeviceConfirm:
+					case Enum_IDownloadRunner.Quest_DeviceChange:
 						// 在线升级只支持新型号升级
 						if (plcinfo == null ||
 							App.MC.Pro?.Device == null)
@@ -1423,7 +1416,7 @@ namespace Draverio
 									IvFail(string.Format(Resources.IAP_Versions_Do_Not_Support_Network_Firmware_Updates, dl_ver, plcinfo.IapVersion));
 									return;
 								}
-								IvNextStage(Enum_IDownloadRunner.DevelopmentSectionConfirm);
+								IvNextStage(Enum_IDownloadRunner.Quest_ExpansionChange);
 							}
 							else if (dev0.Parent == dev || dev.Parent == dev0 ||	// 们的型号是父子、是兄弟，或无所谓，直接修改为设备的型号（不再弹窗询问了,15.2离现在太远了）
 									 (dev0.Parent != null && dev0.Parent == dev.Parent) ||
@@ -1458,7 +1451,7 @@ namespace Draverio
 									IvFail(string.Format(Resources.IAP_Versions_Do_Not_Support_Network_Firmware_Updates, dl_ver, plcinfo.IapVersion));
 									return;
 								}
-								IvNextStage(Enum_IDownloadRunner.DevelopmentSectionConfirm);
+								IvNextStage(Enum_IDownloadRunner.Quest_ExpansionChange);
 							}
 							else if (App.MitarixDrawStartInfo != null)
 							{
@@ -1472,11 +1465,11 @@ namespace Draverio
 							}
 						}
 						return;
-					case Enum_IDownloadRunner.DevelopmentSectionConfirm:
+					case Enum_IDownloadRunner.Quest_ExpansionChange:
 						// 先检查设备运行模式
 						if (plcinfo.Status == Enum_RunStatus.Run)
 						{
-							IvNextStage(Enum_IDownloadRunner.PasswordDownloading);
+							IvNextStage(Enum_IDownloadRunner.Quest_DownloadPassword);
 							return;
 						}
 
@@ -1485,31 +1478,31 @@ namespace Draverio
 						// 已经初始化过数据即可返回
 						if (superinfo != null)
 						{
-							IvNextStage(Enum_IDownloadRunner.PasswordDownloading);
+							IvNextStage(Enum_IDownloadRunner.Quest_DownloadPassword);
 							return;
 						}
 						if (!App.MC.Pro.Para.ExMods.IsUsed)
 						{
-							flag |= Enum_ExpansionDetectFlag.Detect232Or485;
+							flag |= Enum_ExpansionDetectFlag.DontDetectModule;
 						}
 						if (App.MC.Pro.Para.ExMods.IsCAN)
 						{
-							flag |= Enum_ExpansionDetectFlag.Detect232Or485;
+							flag |= Enum_ExpansionDetectFlag.DontDetectModule;
 						}
 						if (!App.MC.Pro.Device.AllowPlugins)
 						{
 							/*
 							 * 拓展模块在嵌入型PLC上的时候，不能添加拓展模块。
 							 */
-							flag |= Enum_ExpansionDetectFlag.NotifyPlugins;
+							flag |= Enum_ExpansionDetectFlag.DontDetectPlugin;
 						}
 						// If both flags are set there is nothing to detect, so the password stage
 						// follows at once. Otherwise the extension detector takes over, and
 						// nothing here advances the stage.
-						if ((flag & Enum_ExpansionDetectFlag.Detect232Or485) != 0 &&
-							(flag & Enum_ExpansionDetectFlag.NotifyPlugins) != 0)
+						if ((flag & Enum_ExpansionDetectFlag.DontDetectModule) != 0 &&
+							(flag & Enum_ExpansionDetectFlag.DontDetectPlugin) != 0)
 						{
-							IvNextStage(Enum_IDownloadRunner.PasswordDownloading);
+							IvNextStage(Enum_IDownloadRunner.Quest_DownloadPassword);
 							return;
 						}
 
@@ -1520,40 +1513,40 @@ namespace Draverio
 						App.MC.ExpaDector.ExecuteEx(flag);
 
 						return;
-					case Enum_IDownloadRunner.PasswordDownloading:
+					case Enum_IDownloadRunner.Quest_DownloadPassword:
 						// 扩展卡检测之后，直接下载。
 						if (plcinfo.HasDownloadPassword == false)
 						{
-							IvNextStage(Enum_IDownloadRunner.PasswordUploading);
+							IvNextStage(Enum_IDownloadRunner.Quest_UploadPassword);
 							return;
 						}
 						IvPassword();
 						return;
 
-					case Enum_IDownloadRunner.PasswordUploading:
+					case Enum_IDownloadRunner.Quest_UploadPassword:
 						// 扩展卡检测之后，直接下载。
 						if (plcinfo.HasUploadPassword == true &&
-							(EnumSelect & Enum_DownloadSelect.ProjectConfig) != 0 &&
-							(EnumSelect & Enum_DownloadSelect.Input) == 0)
+							(EnumSelect & Enum_DownloadSelect.Config) != 0 &&
+							(EnumSelect & Enum_DownloadSelect.Program) == 0)
 						{
 							IvPassword();
 							return;
 						}
-						IvNextStage(Enum_IDownloadRunner.PasswordMonitoring);
+						IvNextStage(Enum_IDownloadRunner.Quest_MonitorPassword);
 						return;
 
-					case Enum_IDownloadRunner.PasswordMonitoring:
+					case Enum_IDownloadRunner.Quest_MonitorPassword:
 						if (plcinfo.HasMonitorPassword == true &&
-							(EnumSelect & Enum_DownloadSelect.ProjectConfig) != 0 &&
-							(EnumSelect & Enum_DownloadSelect.Input) == 0)
+							(EnumSelect & Enum_DownloadSelect.Config) != 0 &&
+							(EnumSelect & Enum_DownloadSelect.Program) == 0)
 						{
 							IvPassword();
 							return;
 						}
-						IvNextStage(Enum_IDownloadRunner.Downloading);
+						IvNextStage(Enum_IDownloadRunner.DataPrepare);
 						return;
 
-					case Enum_IDownloadRunner.CheckingVersion:
+					case Enum_IDownloadRunner.Barrier:
 						if (App.Ignore_Iap_Version == false)			// 忽略IAP版本进度条，快速复位。
 						{
 							var info = Device.Get(plcinfo.DeviceIdenCode)?.Cpu;
@@ -1612,7 +1605,7 @@ namespace Draverio
 						IvAfterBarrier();
 						return;
 
-					case Enum_IDownloadRunner.Downloading:
+					case Enum_IDownloadRunner.DataPrepare:
 						dataprepared = 0;
 						progress.Message = Resources.Message_GeneratingDownloadFile;
 						progress.IsScrolling = true;
@@ -1631,8 +1624,8 @@ namespace Draverio
 						IvDataPrepare();
 						return;
 
-					case Enum_IDownloadRunner.SwitchStop:
-						if (EnumTarget == Enum_DownloadTarget.PlcStop)
+					case Enum_IDownloadRunner.RunToStop:
+						if (EnumTarget == Enum_DownloadTarget.Stop)
 						{
 							var switchpack = new CommAction(new SwitchStopPackage());
 							com.Add(switchpack);
@@ -1641,10 +1634,10 @@ namespace Draverio
 						// Asking about RUN→STOP happens only when StopPlc is set and Input is
 						// selected. An online user-binary-only download without Reboot leaves the
 						// PLC running and does not ask.
-						if ((EnumConfig & Enum_DownloadConfig.StopPlc) != 0 &&                // 配置StopBeforeDownload
-							(EnumSelect & Enum_DownloadSelect.Input) != 0)
+						if ((EnumConfig & Enum_DownloadConfig.HintRunToStop) != 0 &&                // 配置StopBeforeDownload
+							(EnumSelect & Enum_DownloadSelect.Program) != 0)
 						{
-							if ((EnumSelect & Enum_DownloadSelect.OnlyUserBin) == 0 ||
+							if ((EnumSelect & Enum_DownloadSelect.OnlineDownload) == 0 ||
 								(EnumConfig & Enum_DownloadConfig.Reboot) != 0)
 							{
 								if (IvQuestAndWait(Resources.Message_RunToStop) == false) // 询问：运行切停止
@@ -1655,23 +1648,23 @@ namespace Draverio
 							}
 						}
 
-						if ((EnumSelect & Enum_DownloadSelect.Input) == 0)									// OnlyCommunicationVersion
+						if ((EnumSelect & Enum_DownloadSelect.Program) == 0)									// OnlyCommunicationVersion
 						{
 							if ((EnumConfig & Enum_DownloadConfig.Reboot) != 0)
 							{
 								var switchpack = new CommAction(new SwitchStopPackage());
 								com.Add(switchpack);
 							}
-							IvNextStage(Enum_IDownloadRunner.Downloading_Config);
+							IvNextStage(Enum_IDownloadRunner.DownloadConfig);
 						}
-						else if ((EnumSelect & Enum_DownloadSelect.OnlyUserBin) != 0)						// OnlyRunTimeVariable
+						else if ((EnumSelect & Enum_DownloadSelect.OnlineDownload) != 0)						// OnlyRunTimeVariable
 						{
 							if ((EnumConfig & Enum_DownloadConfig.Reboot) != 0)
 							{
 								var switchpack = new CommAction(new SwitchStopPackage());
 								com.Add(switchpack);
 							}
-							IvNextStage(Enum_IDownloadRunner.Downloading_FPGA);
+							IvNextStage(Enum_IDownloadRunner.DownloadRunTime);
 						}
 						else if (plcinfo.Status == Enum_RunStatus.Monitor)
 						{
@@ -1680,20 +1673,19 @@ namespace Draverio
 						}
 						else
 						{
-							IvNextStage(Enum_IDownloadRunner.Downloading_Binary);
+							IvNextStage(Enum_IDownloadRunner.DownloadBinary);
 						}
 						return;
 
-					case Enum_IDownloadRunner.SwitchRun:
-					case Enum_IDownloadRunner.SwitchRunConfirm:
-						if (EnumTarget == Enum_DownloadTarget.PlcRun)
+					case Enum_IDownloadRunner.StopToRun:
+						if (EnumTarget == Enum_DownloadTarget.Run)
 						{
 							var switchpack = new CommAction(new SwitchRunPackage());
 							com.Add(switchpack);
 							return;
 						}
 						// 当下载数据、断电重连、并且配置了Start，就切换。
-						if ((EnumConfig & Enum_DownloadConfig.Start) == 0 ||			// 没下载配置，继续。
+						if ((EnumConfig & Enum_DownloadConfig.HintStopToRun) == 0 ||			// 没下载配置，继续。
 							IvQuestAndWait(Resources.Message_StopToRun))					// 询问：停止切运行
 						{
 							var switchpack = new CommAction(new SwitchRunPackage());
@@ -1702,8 +1694,8 @@ namespace Draverio
 						}
 						IvSuccess();
 						return;
-					case Enum_IDownloadRunner.Finished:
-						if ((EnumConfig & Enum_DownloadConfig.RealTime) != 0) // 配置改变系统时间
+					case Enum_IDownloadRunner.Finish:
+						if ((EnumConfig & Enum_DownloadConfig.WriteRealTime) != 0) // 配置改变系统时间
 						{
 							var writesys = new CommAction(new WriteRealTimePackage());
 							com.Add(writesys);
@@ -1713,19 +1705,19 @@ namespace Draverio
 						var finish = new CommAction(new DownloadAllFinishPackage() { Dev = data.Device });
 						com.Add(finish);
 						return;
-					case Enum_IDownloadRunner.Downloading_FPGA:
-					case Enum_IDownloadRunner.Downloading_ProjectOnline:
-					case Enum_IDownloadRunner.Downloading_Project:
-					case Enum_IDownloadRunner.Downloading_HashCode:
-					case Enum_IDownloadRunner.Downloading_PlsTable:
-					case Enum_IDownloadRunner.Downloading_PlsBlock:
-					case Enum_IDownloadRunner.Downloading_Config:
-					case Enum_IDownloadRunner.Downloading_Modbus:
+					case Enum_IDownloadRunner.DownloadRunTime:
+					case Enum_IDownloadRunner.DownloadProjectOnline:
+					case Enum_IDownloadRunner.DownloadProject:
+					case Enum_IDownloadRunner.DownloadHashCode:
+					case Enum_IDownloadRunner.DownloadPlsTable:
+					case Enum_IDownloadRunner.DownloadPlsBlock:
+					case Enum_IDownloadRunner.DownloadConfig:
+					case Enum_IDownloadRunner.DownloadModbus:
 					{
 						progtotal = 0;
 						progfinished = 0;
-						if (e == Enum_IDownloadRunner.Downloading_FPGA ||
-							e == Enum_IDownloadRunner.Downloading_Config)
+						if (e == Enum_IDownloadRunner.DownloadRunTime ||
+							e == Enum_IDownloadRunner.DownloadConfig)
 						{
 							if (OneStepDownload)
 							{
@@ -1733,28 +1725,28 @@ namespace Draverio
 								// ProjectConfig is selected, so there is nothing to send.
 								// OneStepDownload is already true here, so the inner test always
 								// picks SwitchRunConfirm.
-								if ((EnumSelect & (Enum_DownloadSelect.Input | Enum_DownloadSelect.ProjectConfig)) == 0)
+								if ((EnumSelect & (Enum_DownloadSelect.Program | Enum_DownloadSelect.Config)) == 0)
 								{
 									if (OneStepDownload)
 									{
-										IvNextStage(Enum_IDownloadRunner.SwitchRunConfirm);
+										IvNextStage(Enum_IDownloadRunner.StopToRun);
 									}
                                     else if(CompileSystem.OptimizeFlashFixed)
                                     {
-										IvNextStage(Enum_IDownloadRunner.Downloading_Project);
+										IvNextStage(Enum_IDownloadRunner.DownloadProject);
 									}
-									else if ((EnumSelect & Enum_DownloadSelect.ProjectConfig) != 0)
+									else if ((EnumSelect & Enum_DownloadSelect.Config) != 0)
 									{
-										IvNextStage(Enum_IDownloadRunner.Downloading_Config);
+										IvNextStage(Enum_IDownloadRunner.DownloadConfig);
 									}
 									else
                                     {
-										IvNextStage(Enum_IDownloadRunner.Finished);
+										IvNextStage(Enum_IDownloadRunner.Finish);
 									}
 									return;
 								}
 								var dtc = data.GetType(Enum_ICommProjectDataType.RT);                           // RT
-								var dtx = data.GetType(Enum_ICommProjectDataType.Xml);                          // Xml
+								var dtx = data.GetType(Enum_ICommProjectDataType.ProjectFile);                          // Xml
 								var dtcfg = data.GetType(Enum_ICommProjectDataType.Config);                     // Config
 								// Each GetBytes call reads from whatever data.DataType is at that
 								// moment. The type must be set, and its capacity set, before each
@@ -1776,11 +1768,11 @@ namespace Draverio
 								// An empty array keeps a region's length at zero in the start
 								// packet. The total sent below is then only the selected regions,
 								// in the order program, XML, config.
-								if ((EnumSelect & Enum_DownloadSelect.Input) == 0)                              //所有的这些判断是因为有的时候只执行配置下载
+								if ((EnumSelect & Enum_DownloadSelect.Program) == 0)                              //所有的这些判断是因为有的时候只执行配置下载
 									FPGAData = new byte[] { };
-								if ((EnumSelect & Enum_DownloadSelect.Input) == 0)
+								if ((EnumSelect & Enum_DownloadSelect.Program) == 0)
 									xmlFlash = new byte[] { };
-								if ((EnumSelect & Enum_DownloadSelect.ProjectConfig) == 0)
+								if ((EnumSelect & Enum_DownloadSelect.Config) == 0)
 									cfgData = new byte[] { };
 								var checkDataLenString = 0;
 								checkDataLenString += FPGAData.Length;
@@ -1789,7 +1781,7 @@ namespace Draverio
 								if (superior == null && IsBackWork() == false)
 								{
 									var message = GetProgressMessage(checkDataLenString);
-									schedialog.Append(Enum_ProgressStatus.Process, message);
+									schedialog.Append(Enum_ProgressStatus.Message, message);
 									progress.Message = message;
 								}
 								// The CRCs are taken over the buffers after the unselected ones
@@ -1801,11 +1793,11 @@ namespace Draverio
 								var tbouty = CRC16.GetCRC(xmlFlash);
 								var tdata = CRC16.GetCRC(cfgData);
 
-								if ((EnumSelect & Enum_DownloadSelect.Input) == 0)             //output为0之时，表示修改时已经知道flash对应位置并未更新
+								if ((EnumSelect & Enum_DownloadSelect.Program) == 0)             //output为0之时，表示修改时已经知道flash对应位置并未更新
 									tby = new byte[] { 0xff, 0xff };
-								if ((EnumSelect & Enum_DownloadSelect.Input) == 0)
+								if ((EnumSelect & Enum_DownloadSelect.Program) == 0)
 									tbouty = new byte[] { 0xff, 0xff };
-								if ((EnumSelect & Enum_DownloadSelect.ProjectConfig) == 0)
+								if ((EnumSelect & Enum_DownloadSelect.Config) == 0)
 									tdata = new byte[] { 0xff, 0xff };
 								//需要先发一个开始数据包告诉写入长度
 								var downloadStart = new CommAction(new OneStepDownloadStart()
@@ -1820,7 +1812,7 @@ namespace Draverio
 								downloadStart.Retry = 10;
 								downloadStart.RetryInterval = 100;  //每5次重发等待100ms
 
-								if (e == Enum_IDownloadRunner.Downloading_ProjectOnline || e == Enum_IDownloadRunner.Downloading_FPGA)
+								if (e == Enum_IDownloadRunner.DownloadProjectOnline || e == Enum_IDownloadRunner.DownloadRunTime)
 								{
 									// For serial links the start packet waits 5 s before sending
 									// and retries only 3 times. For USB the code first polls until
@@ -1829,8 +1821,8 @@ namespace Draverio
 									// the device never reappears.
 									if (com.Way?.E != Enum_CommWay.Net)
 									{
-										if (com.Way?.E != Enum_CommWay.USB &&
-											com.Way?.E != Enum_CommWay.HIDUSB)
+										if (com.Way?.E != Enum_CommWay.Usb &&
+											com.Way?.E != Enum_CommWay.Hid)
 										{
 											downloadStart.Retry = 3;
 											downloadStart.RetryInterval = 0;
@@ -1879,14 +1871,14 @@ namespace Draverio
 								}
 								switch(com.Way.E)
 								{
-									case Enum_CommWay.Port:
+									case Enum_CommWay.Serial:
 										if (data.Device.Cpu.Properties.TryGet("DownloadAppPackageLength_Serial", out applength))
 										{
 											onepacknum = applength;
 										}
 										break;
-									case Enum_CommWay.USB:
-									case Enum_CommWay.HIDUSB:
+									case Enum_CommWay.Usb:
+									case Enum_CommWay.Hid:
 										if (data.Device.Cpu.Properties.TryGet("DownloadAppPackageLength_Usb", out applength))
 										{
 											onepacknum = applength;
@@ -1923,7 +1915,7 @@ namespace Draverio
 										com.Add(PackagePort2);
 										progtotal++;
 									}
-									else if (com.Way.E == Enum_CommWay.USB || com.Way.E == Enum_CommWay.HIDUSB)
+									else if (com.Way.E == Enum_CommWay.Usb || com.Way.E == Enum_CommWay.Hid)
 									{
 										var PackagePort2 = new CommAction(new DownloadPackageUsb() { Data = total2 });
 										com.Add(PackagePort2);
@@ -1942,7 +1934,7 @@ namespace Draverio
 								com.Add(osdEnd);
 								progtotal++;
 
-								if ((EnumConfig & Enum_DownloadConfig.RealTime) != 0) // 配置改变系统时间
+								if ((EnumConfig & Enum_DownloadConfig.WriteRealTime) != 0) // 配置改变系统时间
 								{
 									var writesys = new CommAction(new WriteRealTimePackage());
 									com.Add(writesys);
@@ -1967,17 +1959,17 @@ namespace Draverio
 						// except the online user binary, get what is left of the previous type's
 						// capacity after subtracting the bytes it already holds.
 						data.DataType.MaxinumCapacity = 129024;
-						if (e == Enum_IDownloadRunner.Downloading_Config)
+						if (e == Enum_IDownloadRunner.DownloadConfig)
 							data.DataType.MaxinumCapacity = 32768;
-						else if (e == Enum_IDownloadRunner.Downloading_FPGA)        // 换IAP4后   在线更新程序失败 发现byte[]长度为0  因此手动改一下
+						else if (e == Enum_IDownloadRunner.DownloadRunTime)        // 换IAP4后   在线更新程序失败 发现byte[]长度为0  因此手动改一下
 							data.DataType.MaxinumCapacity = 1024 * 128;
-						else if (e != Enum_IDownloadRunner.Downloading_ProjectOnline)
+						else if (e != Enum_IDownloadRunner.DownloadProjectOnline)
 							data.DataType.MaxinumCapacity = datatypeold.MaxinumCapacity - alllength;
 
 						if (superior == null && IsBackWork() == false)
 						{
 							var message = GetProgressMessage();
-							schedialog.Append(Enum_ProgressStatus.Process, message);
+							schedialog.Append(Enum_ProgressStatus.Message, message);
 						}
 
 						#region 初始化包
@@ -1990,9 +1982,9 @@ namespace Draverio
 						var downloadstart = new CommAction(new DownloadPackageStart() { Data = data, DataType = GetDataType(), Dev = data.Device });
 						downloadstart.Retry = 10;
 						downloadstart.RetryInterval = 100;  //每5次重发等待100ms
-						if (e == Enum_IDownloadRunner.Downloading_ProjectOnline || e == Enum_IDownloadRunner.Downloading_FPGA)
+						if (e == Enum_IDownloadRunner.DownloadProjectOnline || e == Enum_IDownloadRunner.DownloadRunTime)
 						{
-							if (com.Way?.E != Enum_CommWay.USB && com.Way?.E != Enum_CommWay.HIDUSB)
+							if (com.Way?.E != Enum_CommWay.Usb && com.Way?.E != Enum_CommWay.Hid)
 							{
 								downloadstart.BeforeInterval = 2000;       //增加等待时间因为在线更新以后仿真器会自动复位  此处usb port操作接口都会重置为正常功能  即虚拟串口从第二次使用开始会自动失效
 							}
@@ -2042,20 +2034,20 @@ namespace Draverio
 							com.Add(action);
 							progtotal++;
 						}
-						if (e == Enum_IDownloadRunner.Downloading_Project ||
-							e == Enum_IDownloadRunner.Downloading_Config ||
-							e == Enum_IDownloadRunner.Downloading_FPGA ||
-							e == Enum_IDownloadRunner.Downloading_ProjectOnline)
+						if (e == Enum_IDownloadRunner.DownloadProject ||
+							e == Enum_IDownloadRunner.DownloadConfig ||
+							e == Enum_IDownloadRunner.DownloadRunTime ||
+							e == Enum_IDownloadRunner.DownloadProjectOnline)
 						{
 							// File type tag in the check packet: 1 for XML, 2 for config, 3 for
 							// the online user binary and for FPGA. The Bin check further down uses
 							// 0.
 							byte xmlorconfig = 1;
-							if (e == Enum_IDownloadRunner.Downloading_Config)
+							if (e == Enum_IDownloadRunner.DownloadConfig)
 								xmlorconfig = 2;
-							if (e == Enum_IDownloadRunner.Downloading_ProjectOnline)
+							if (e == Enum_IDownloadRunner.DownloadProjectOnline)
 								xmlorconfig = 3;
-							if (e == Enum_IDownloadRunner.Downloading_FPGA)
+							if (e == Enum_IDownloadRunner.DownloadRunTime)
 								xmlorconfig = 3;
 							var crc = new DownloadCheckPackage();							// 校验包
 							var XmlorConfigHead = new byte[4];
@@ -2081,17 +2073,17 @@ namespace Draverio
 						progress.Value = 0;
 						return;
 					}
-					case Enum_IDownloadRunner.Downloading_Binary:
+					case Enum_IDownloadRunner.DownloadBinary:
 					{
 						progtotal = 0;
 						progfinished = 0;
 						iapbaudratesuccessed = false;
-						data.DataType = data.GetType(Enum_ICommProjectDataType.Bin);
+						data.DataType = data.GetType(Enum_ICommProjectDataType.Binary);
 						data.DataType.MaxinumCapacity = data.Device.BinMaxSize;
 						if (superior == null && IsBackWork() == false)
 						{
 							var message = GetProgressMessage();
-							schedialog.Append(Enum_ProgressStatus.Process, message);
+							schedialog.Append(Enum_ProgressStatus.Message, message);
 						}
 
 						// The retentive ranges are sent only when the PLC is not running.
@@ -2107,7 +2099,7 @@ namespace Draverio
 						// The IAP baud-rate change is sent only on serial links and only when the
 						// IAP version is 2.2.16 or later. Earlier IAPs do not know the packet.
 						// OnComEvent treats a WrongDestAddress reply to it as "skip and continue".
-						if (com.Way.E == Enum_CommWay.Port)
+						if (com.Way.E == Enum_CommWay.Serial)
 						{
 							// 先改波特率
 							var ibr_version = plcinfo.IapVersion;
@@ -2137,8 +2129,8 @@ namespace Draverio
 						#region 写数据
 
 						var bindata = data.GetBytes().ToArray();
-						if (com.Way.E == Enum_CommWay.USB ||
-							com.Way.E == Enum_CommWay.HIDUSB ||
+						if (com.Way.E == Enum_CommWay.Usb ||
+							com.Way.E == Enum_CommWay.Hid ||
 							(com.Way.E == Enum_CommWay.Net && App.MC.Pro.Device.Cpu.Tranditional && App.MC.Pro.Device.Cpu.OnlineDownloadInTranditional == false))
 						{
 							// The USB path, and the Ethernet path for traditional CPUs without
@@ -2330,7 +2322,7 @@ namespace Draverio
 						progress.Value = 0;
 						return;
 					}
-					case Enum_IDownloadRunner.IapReset:
+					case Enum_IDownloadRunner.IapReload:
 						{
 							dataprepared = 0;
 							iapbaudratesuccessed = false;
@@ -2346,7 +2338,7 @@ namespace Draverio
 								return;
 							}
 
-							if (com.Way.E == Enum_CommWay.Port)
+							if (com.Way.E == Enum_CommWay.Serial)
 							{
 								var version = plcinfo.IapVersion;
 								if (version.CompareTo(2, 2, 16) >= 0)
@@ -2384,7 +2376,7 @@ namespace Draverio
 							com.Add(actionRT);
 						}
 						return;
-					case Enum_IDownloadRunner.Downloading_DLLInject:
+					case Enum_IDownloadRunner.DownloadPlcIcon:
 						{
 							var package = new DownloadPlcIconPackage();
 							data.DataType = data.GetType(Enum_ICommProjectDataType.DLL);		// PLc图标
@@ -2394,7 +2386,7 @@ namespace Draverio
 							com.Add(iconAction);
 						}
 						return;
-					case Enum_IDownloadRunner.Downloading_DLLWen:
+					case Enum_IDownloadRunner.DownloadExtIcon:
 						{
 							var package = new DownloadExtIconPackage();
 							data.DataType = data.GetType(Enum_ICommProjectDataType.DLLWen);		// DLLWEN文件
@@ -2404,7 +2396,7 @@ namespace Draverio
 							com.Add(iconAction);
 						}
 						return;
-					case Enum_IDownloadRunner.Downloading_FPGAData:
+					case Enum_IDownloadRunner.DownloadFPGA:
 						{
 							progtotal = 0;
 							progfinished = 0;
@@ -2418,7 +2410,7 @@ namespace Draverio
 							var totallength = total.Length;//最大1M
 							// USB uses 32-byte chunks here. Other links use the serial pack size,
 							// which is 1024 unless the serial device is RT1061.
-							var onepacknum = com.Way.E == Enum_CommWay.USB ? 32 : GetSerialPortPackSize(data.Device);	// USB是32字节
+							var onepacknum = com.Way.E == Enum_CommWay.Usb ? 32 : GetSerialPortPackSize(data.Device);	// USB是32字节
 							var packagenum = totallength / onepacknum;
 							var el = totallength % onepacknum;
 							var xx = new List<byte[]>();
@@ -2466,11 +2458,11 @@ namespace Draverio
 							var vis = App.MC.Pro.VIS;
 							var dev = App.MC.Pro?.Device;
 							var para = (IPLCCommParams)null;
-							if (plcinfo.PLCComm == Enum_PlcComm.RS_232)
+							if (plcinfo.PLCComm == Enum_PlcComm.Com232)
 								para = App.MC.Pro.Para.Com232;
-							if (plcinfo.PLCComm == Enum_PlcComm.RS_485)
+							if (plcinfo.PLCComm == Enum_PlcComm.Com485)
 								para = App.MC.Pro.Para.Com485;
-							if (plcinfo.PLCComm == Enum_PlcComm.RS_IHM)
+							if (plcinfo.PLCComm == Enum_PlcComm.Com485_2)
 								para = App.MC.Pro.Para.Com3;
 
 							// The station number defaults to 1. Traditional CPUs always use the
@@ -2491,7 +2483,7 @@ namespace Draverio
 							}
 
 							vs.ClearRanges();
-							if ((EnumSelect & Enum_DownloadSelect.Communication) != 0 &&	//有么有监视程序都可以确保这些初始化程序被执行。
+							if ((EnumSelect & Enum_DownloadSelect.Initialize) != 0 &&	//有么有监视程序都可以确保这些初始化程序被执行。
 								DASystem.ElementInitializeInMain == false)
 							{
 								var readPkg = new ReadPackage();
@@ -2528,13 +2520,13 @@ namespace Draverio
 							// would need a comm event that never comes.
 							if (ws.Count() == 0)	// 跳过空指令，立即启动后续asse。否则需要多按一次启动。
 							{
-								IvNextStage(Enum_IDownloadRunner.InitializeExUnits);
+								IvNextStage(Enum_IDownloadRunner.InitializeLadEx);
 								return;
 							}
 							if (superior == null && IsBackWork() == false)
 							{
 								var info = GetProgressMessage();
-								schedialog.Append(Enum_ProgressStatus.Process, info);
+								schedialog.Append(Enum_ProgressStatus.Message, info);
 							}
 							progress.Message = GetProgressMessage();
 							progress.IsScrolling = false;
@@ -2547,9 +2539,9 @@ namespace Draverio
 							cr.Write(ws);
 						}
 						return;
-					case Enum_IDownloadRunner.InitializeExUnits:
+					case Enum_IDownloadRunner.InitializeLadEx:
 						{
-							if ((EnumSelect & Enum_DownloadSelect.Input) == 0)
+							if ((EnumSelect & Enum_DownloadSelect.Program) == 0)
 							{
 								IvSuccess();
 							}
@@ -2574,7 +2566,7 @@ namespace Draverio
 								if (superior == null && IsBackWork() == false)
 								{
 									var info = GetProgressMessage();
-									schedialog.Append(Enum_ProgressStatus.Process, info);
+									schedialog.Append(Enum_ProgressStatus.Message, info);
 								}
 								progress.Message = GetProgressMessage();
 								progress.IsScrolling = false;
@@ -2623,8 +2615,8 @@ namespace Draverio
 			// Warn only when the user asked for an online user-binary download that cannot be
 			// done.
 			if (canonlinedownload == false &&												// 需要采用离线下载
-				 EnumTarget == Enum_DownloadTarget.DownloadProject &&						// 主要下载目标
-				 (com.UICore.DownloadSelect & Enum_DownloadSelect.OnlyUserBin) != 0)		// 要求采用在线下载
+				 EnumTarget == Enum_DownloadTarget.PLC &&						// 主要下载目标
+				 (com.UICore.DownloadSelect & Enum_DownloadSelect.OnlineDownload) != 0)		// 要求采用在线下载
 				App.MW.DispatcherInvoke(() =>
 				{
 					App.MW.ShowUnder(Resources.Message_CannotOnlineDownload);
@@ -2634,15 +2626,15 @@ namespace Draverio
 
 		internal void IvFail()
         {
-			IvFail(new CommActionEventArgs(Enum_CommActionEvent.Failed, null, null, -1));
+			IvFail(new CommActionEventArgs(Enum_CommActionEvent.ReTryTimeOut, null, null, -1));
         }
 		internal void IvFail(string message)
 		{
-			IvFail(new CommActionEventArgs(Enum_CommActionEvent.Failed, null, null, -1), message);
+			IvFail(new CommActionEventArgs(Enum_CommActionEvent.ReTryTimeOut, null, null, -1), message);
         }
 		internal void IvFail(CommActionEventArgs e)
 		{
-			if (this.e == Enum_IDownloadRunner.VerifyCommunication)
+			if (this.e == Enum_IDownloadRunner.CommStart)
 				IvFail(e, Resources.Message_CommFailed);
 			else
 				IvFail(e, GetFailedMessage());
@@ -2656,7 +2648,7 @@ namespace Draverio
 			System.Diagnostics.Trace.WriteLine($"{com.Way?.E} IvFail");
 			if (e != null)
 				e.Handle = Enum_CommEventHandle.Abort;
-			if (enumtarget == Enum_DownloadTarget.CommTest)
+			if (enumtarget == Enum_DownloadTarget.DetectConnection)
 				isdetectsuccess = false;
 			Close();
 			// Clearing the counter lets the failure message show once per failure.
@@ -2671,7 +2663,7 @@ namespace Draverio
 		}
 		internal void IvSuccess()
 		{
-			if (EnumTarget == Enum_DownloadTarget.DownloadProject)
+			if (EnumTarget == Enum_DownloadTarget.PLC)
 			{
 				// The plug lock holds for 3 s after a project download, so that the device resets
 				// during this window are not taken for a hot-plug.
@@ -2683,13 +2675,13 @@ namespace Draverio
 				});
 			}
 			var backwork = IsBackWork();
-			if (enumtarget == Enum_DownloadTarget.CommTest)
+			if (enumtarget == Enum_DownloadTarget.DetectConnection)
 				isdetectsuccess = true;
 			if (superior == null)
 				Close();
 			else
 				Reset();
-			if (EnumTarget == Enum_DownloadTarget.DownloadProject && (EnumSelect & Enum_DownloadSelect.ProjectConfig) != 0)
+			if (EnumTarget == Enum_DownloadTarget.PLC && (EnumSelect & Enum_DownloadSelect.Config) != 0)
 			{
 				// With dynamic IP sync, success is handed to the IP synchronizer and returns
 				// early. The success UI and the MitarixDraw notice are skipped in that case.
@@ -2698,7 +2690,7 @@ namespace Draverio
 					superior == null)
 				{
 					// 只有配置通信参数时才需要同步
-					if ((EnumSelect & Enum_DownloadSelect.OnlyUserBin) == 0 ||
+					if ((EnumSelect & Enum_DownloadSelect.OnlineDownload) == 0 ||
 						(EnumConfig & Enum_DownloadConfig.Reboot) != 0)
 					{
 						App.MC.IPSynchronizer.Reset();
@@ -2719,7 +2711,7 @@ namespace Draverio
             {
 				// A successful Ethernet download while monitoring needs the session restarted,
 				// because the controller reset during the download.
-				if ((App.MC as MainCore).comrunner.E == Enum_ICommRunner.Working &&
+				if ((App.MC as MainCore).comrunner.E == Enum_ICommRunner.Monitor &&
 					com.Way.E == Enum_CommWay.Net)
 				{
 					com.AbortForReason("网口下载成功。");
@@ -2730,10 +2722,10 @@ namespace Draverio
 		}
 		internal void IvAfterBarrier()
 		{
-			if (EnumTarget == Enum_DownloadTarget.DownloadProject)
-				IvNextStage(Enum_IDownloadRunner.DeviceConfirm);
-			else if (EnumTarget == Enum_DownloadTarget.PlcResetFactory)		// 恢复出厂
-				IvNextStage(Enum_IDownloadRunner.IapReset);
+			if (EnumTarget == Enum_DownloadTarget.PLC)
+				IvNextStage(Enum_IDownloadRunner.Quest_DeviceChange);
+			else if (EnumTarget == Enum_DownloadTarget.ResetFactory)		// 恢复出厂
+				IvNextStage(Enum_IDownloadRunner.IapReload);
 		}
 
         #endregion
@@ -2764,7 +2756,7 @@ namespace Draverio
 				}
 				else if (isbackwork == false)
 				{
-					if ((EnumConfig & Enum_DownloadConfig.ExitDownloadDialog) != 0)
+					if ((EnumConfig & Enum_DownloadConfig.AutoClose) != 0)
 						App.MW.DispatcherInvoke(App.MW.CloseDownLoadDialog);
 					else if (Interlocked.Increment(ref schesucc_displayed) == 1)	// 给个成功的弹窗
 						schedialog.AppendFinish(GetSuccessMessage());
@@ -2816,7 +2808,7 @@ namespace Draverio
 					else if (IsBackWork() == false)
 					{
 						if (Interlocked.Increment(ref scheerror_displayed) == 1)
-							schedialog?.Append(Enum_ProgressStatus.Failed, message);			// 个体模式则直接显示输入框。之前的基准状态机已经很好地处理了返回状态。
+							schedialog?.Append(Enum_ProgressStatus.Fail, message);			// 个体模式则直接显示输入框。之前的基准状态机已经很好地处理了返回状态。
 					}
 					else
 					{
@@ -2831,7 +2823,7 @@ namespace Draverio
 					if (superior == null)
 						CommandManager.InvalidateRequerySuggested();        // 通信配置后成功弹窗会导致点击按钮无效。直到运行，强制刷新按钮状态。
 					
-					if (e?.Error?.E == Enum_CommError.MismatchRunStatus && DownloadRemainsCountDown() == false)
+					if (e?.Error?.E == Enum_CommError.CannotRun && DownloadRemainsCountDown() == false)
 						App.MW.DialogCloseAll();
 				}
 				catch (Exception ex)
@@ -2848,17 +2840,17 @@ namespace Draverio
 			if (App.MC.Pro.IsDownloadCommand4Hmi == true)
 			{
 				if (App.MitarixDrawStartInfo.Code == MitarixDrawCode.SimulationStart)
-					App.MC.SDP.Send(MitarixDrawPipeEvent.SimulationDownloadSuccessed);
+					App.MC.SDP.Send(MitarixDrawPipeEvent.DownloadKeepSuccess);
 				else if (com.Way?.E == Enum_CommWay.Net)
-					App.MC.SDP.Send(MitarixDrawPipeEvent.XHSCProjectDownloadSuccessed);
+					App.MC.SDP.Send(MitarixDrawPipeEvent.DownloadEtherNetSuccess);
 				else
-					App.MC.SDP.Send(MitarixDrawPipeEvent.ProjectDownloadSuccessed);
+					App.MC.SDP.Send(MitarixDrawPipeEvent.DownloadSuccess);
 				App.MC.Pro.IsDownloadCommand4Hmi = false;
 			}
 			if (App.MitarixDrawStartInfo.Code == MitarixDrawCode.SimulationStart)
 			{
 				if (Interlocked.Increment(ref schesucc_displayed) == 1)	// 给个成功的弹窗
-					schedialog.Append(Enum_ProgressStatus.Successful, GetSuccessMessage());
+					schedialog.Append(Enum_ProgressStatus.Done, GetSuccessMessage());
 				Task.Factory.StartNew(() =>
 				{
 					if (schedialog.AppendYesNo(Resources.DownloadSuccessAndQuestContinue) == Enum_MessageBoxResult.YES)
@@ -2898,17 +2890,17 @@ namespace Draverio
 			if (App.MC.Pro.IsDownloadCommand4Hmi == true)
 			{
 				if (App.MitarixDrawStartInfo.Code == MitarixDrawCode.SimulationStart)
-					App.MC.SDP.Send(MitarixDrawPipeEvent.SimulationDownloadFailed);
+					App.MC.SDP.Send(MitarixDrawPipeEvent.DownloadKeepFailed);
 				else if (com.Way?.E == Enum_CommWay.Net)
-					App.MC.SDP.Send(MitarixDrawPipeEvent.XHSCProjectDownloadFailed);
+					App.MC.SDP.Send(MitarixDrawPipeEvent.DownloadEtherNetFailed);
 				else
-					App.MC.SDP.Send(MitarixDrawPipeEvent.ProjectDownloadFailed);
+					App.MC.SDP.Send(MitarixDrawPipeEvent.DownloadFailed);
 				App.MC.Pro.IsDownloadCommand4Hmi = false;
 			}
 			if (App.MitarixDrawStartInfo.Code == MitarixDrawCode.SimulationStart)
 			{
 				if (Interlocked.Increment(ref scheerror_displayed) == 1)
-					schedialog.Append(Enum_ProgressStatus.Failed, message);			// 个体模式则直接显示输入框。之前的基准状态机已经很好地处理了返回状态。
+					schedialog.Append(Enum_ProgressStatus.Fail, message);			// 个体模式则直接显示输入框。之前的基准状态机已经很好地处理了返回状态。
 				Task.Factory.StartNew(() =>
 				{
 					if (schedialog.AppendYesNo(Resources.DownloadFailedAndQuestContinue) == Enum_MessageBoxResult.YES)
@@ -3036,14 +3028,14 @@ namespace Draverio
 				data = new CommProjectData(pro);
 				App.MC.Cpl.CloseMapper();
 			}
-			var bindatatype = data.GetType(Enum_ICommProjectDataType.Bin);							// bin
+			var bindatatype = data.GetType(Enum_ICommProjectDataType.Binary);							// bin
 			var rtdatatype = data.GetType(Enum_ICommProjectDataType.RT);								// runtime
-			var xmldatatype = data.GetType(Enum_ICommProjectDataType.Xml);							// xml
+			var xmldatatype = data.GetType(Enum_ICommProjectDataType.ProjectFile);							// xml
 			var configdatatype = data.GetType(Enum_ICommProjectDataType.Config);							// config
 			data.DataType = bindatatype;
 			data.DataType.MaxinumCapacity = 655360;
 			// The bin region is left empty for online user-binary-only downloads.
-			var data0 = (EnumSelect & Enum_DownloadSelect.OnlyUserBin) == 0 ? data.GetBytes().ToArray() : new byte[] { };   // bin数据
+			var data0 = (EnumSelect & Enum_DownloadSelect.OnlineDownload) == 0 ? data.GetBytes().ToArray() : new byte[] { };   // bin数据
 			data.DataType = rtdatatype;
 			data.DataType.MaxinumCapacity = 1024 * 128;     //增加FPGA  长度不够会数组越界  memory  Segmentation
 			var data1 = data.GetBytes().ToArray();												// runtime数据
@@ -3103,14 +3095,14 @@ namespace Draverio
 			{
 				default:
 					return;
-				case Enum_IDownloadRunner.PasswordDownloading:
-					IvNextStage(Enum_IDownloadRunner.PasswordUploading);
+				case Enum_IDownloadRunner.Quest_DownloadPassword:
+					IvNextStage(Enum_IDownloadRunner.Quest_UploadPassword);
 					break;
-				case Enum_IDownloadRunner.PasswordUploading:
-					IvNextStage(Enum_IDownloadRunner.PasswordMonitoring);
+				case Enum_IDownloadRunner.Quest_UploadPassword:
+					IvNextStage(Enum_IDownloadRunner.Quest_MonitorPassword);
 					break;
-				case Enum_IDownloadRunner.PasswordMonitoring:
-					IvNextStage(Enum_IDownloadRunner.Downloading);
+				case Enum_IDownloadRunner.Quest_MonitorPassword:
+					IvNextStage(Enum_IDownloadRunner.DataPrepare);
 					break;
 			}
 		}
@@ -3127,7 +3119,7 @@ namespace Draverio
 			// While the initial values are being written, the comm runner reports progress, and
 			// events here only update the bar.
 			if (this.E == Enum_IDownloadRunner.InitializeElement ||
-				this.E == Enum_IDownloadRunner.InitializeExUnits)
+				this.E == Enum_IDownloadRunner.InitializeLadEx)
 			{
 				progress.Value = App.MC.ComRunner.GetProgressValue();
 				return;
@@ -3137,7 +3129,7 @@ namespace Draverio
 				IvFail(e);
 				return;
 			}
-			if (com.Way?.E == Enum_CommWay.USB &&
+			if (com.Way?.E == Enum_CommWay.Usb &&
 				e.Error?.E == Enum_CommError.AuthenticationFailed)
 			{
 				// USB authentication failures reopen the port, with a 1 s pause for XHSC and 500
@@ -3156,8 +3148,8 @@ namespace Draverio
 					com.Core?.Open();
 				}
 			}
-			else if ((com.Way?.E == Enum_CommWay.USB || com.Way?.E == Enum_CommWay.HIDUSB) &&
-				e.E == Enum_CommActionEvent.Timeout)			// 通信口状态断开
+			else if ((com.Way?.E == Enum_CommWay.Usb || com.Way?.E == Enum_CommWay.Hid) &&
+				e.E == Enum_CommActionEvent.RetryFail)			// 通信口状态断开
 			{
 				Device d = Device.Get(plcinfo.DeviceIdenCode);
 				if (d != null && d.IsHPM == true)
@@ -3173,8 +3165,8 @@ namespace Draverio
 					com.Core?.Open();
 				}
 			}
-			else if (com.Way?.E == Enum_CommWay.USB &&
-				e.E == Enum_CommActionEvent.Successful)
+			else if (com.Way?.E == Enum_CommWay.Usb &&
+				e.E == Enum_CommActionEvent.ActionSuc)
 			{
 				if (e.Action?.Package is SwitchUsb2PlcPackage || e.Action?.Package is SwitchUsb2HmiPackage)
 				{
@@ -3200,10 +3192,10 @@ namespace Draverio
 					}
 				}
 			}
-			if (com.Way?.E == Enum_CommWay.Port && enumtarget == Enum_DownloadTarget.CommTest)			// 通信口检测中事件
+			if (com.Way?.E == Enum_CommWay.Serial && enumtarget == Enum_DownloadTarget.DetectConnection)			// 通信口检测中事件
 			{
-				if (e.E == Enum_CommActionEvent.Timeout ||
-					e.E == Enum_CommActionEvent.Failed2)									// 通信口状态断开
+				if (e.E == Enum_CommActionEvent.RetryFail ||
+					e.E == Enum_CommActionEvent.SendRetryFail)									// 通信口状态断开
 				{
 					var cindex = com.PortParams.BaudRateList.IndexOf(com.PortParams.BaudRate);
 					var dindex = com.PortParams.DataBitsList.IndexOf(com.PortParams.DataBits);
@@ -3252,13 +3244,13 @@ namespace Draverio
 					}
 					return;
 				}
-				else if (e.E == Enum_CommActionEvent.Successful)
+				else if (e.E == Enum_CommActionEvent.ActionSuc)
 				{
 					e.Handle = Enum_CommEventHandle.Abort;
 					IvSuccess();
 					return;
 				}
-				else if (e.E == Enum_CommActionEvent.Failed)
+				else if (e.E == Enum_CommActionEvent.ReTryTimeOut)
 				{
 					e.Handle = Enum_CommEventHandle.Abort;
 					IvFail(e);
@@ -3267,7 +3259,7 @@ namespace Draverio
 				return;
 			}
 
-			if (e.E == Enum_CommActionEvent.Successful &&
+			if (e.E == Enum_CommActionEvent.ActionSuc &&
 				 e.Action?.Package is IapRebootPackage)
 			{
 				var dev = App.MC.Pro.Device;
@@ -3286,15 +3278,15 @@ namespace Draverio
 			{
 				default:
 					return;
-				case Enum_IDownloadRunner.VerifyCommunication:
+				case Enum_IDownloadRunner.CommStart:
 					if (e.Action?.Package is CommTestPackage)
 					{
 						// The comm-test reply becomes plcinfo. Every version and model check after
 						// this reads it.
 						plcinfo = (CommTestPackage)e.Action.Package;
-						if (e.E == Enum_CommActionEvent.Successful)
+						if (e.E == Enum_CommActionEvent.ActionSuc)
 						{
-							if (enumtarget == Enum_DownloadTarget.CommTest)
+							if (enumtarget == Enum_DownloadTarget.DetectConnection)
 							{
 								IvSuccess();
 								return;
@@ -3327,7 +3319,7 @@ namespace Draverio
 								}
 							}
 							else if (canonlinedownload == false ||
-								(com.UICore.DownloadSelect & Enum_DownloadSelect.OnlyUserBin) == 0)		// 离线下载
+								(com.UICore.DownloadSelect & Enum_DownloadSelect.OnlineDownload) == 0)		// 离线下载
 							{
 								if ((dev == null || dev.Cpu?.Tranditional != true) &&
 									plcinfo.IapVersion < new Version(3, 1, 0))
@@ -3345,28 +3337,28 @@ namespace Draverio
 								}
 							}
 							var dl_ver = new Version(3, 1, 6);
-							if (plcinfo.IapVersion < dl_ver && com.Way.E == Enum_CommWay.Net && (com.UICore.DownloadSelect & Enum_DownloadSelect.OnlyUserBin) == 0)
+							if (plcinfo.IapVersion < dl_ver && com.Way.E == Enum_CommWay.Net && (com.UICore.DownloadSelect & Enum_DownloadSelect.OnlineDownload) == 0)
 							{
 								IvFail(string.Format(Resources.IAP_Versions_Do_Not_Support_Network_Firmware_Updates, dl_ver, plcinfo.IapVersion));
 								return;
 							}
 
-							if (enumtarget == Enum_DownloadTarget.PlcRun)
+							if (enumtarget == Enum_DownloadTarget.Run)
 							{
-								IvNextStage(Enum_IDownloadRunner.SwitchRunConfirm);
+								IvNextStage(Enum_IDownloadRunner.StopToRun);
 								return;
 							}
-							if (enumtarget == Enum_DownloadTarget.PlcStop)
+							if (enumtarget == Enum_DownloadTarget.Stop)
 							{
-								IvNextStage(Enum_IDownloadRunner.SwitchStop);
+								IvNextStage(Enum_IDownloadRunner.RunToStop);
 								return;
 							}
-							IvNextStage(Enum_IDownloadRunner.CheckingVersion);
+							IvNextStage(Enum_IDownloadRunner.Barrier);
 							return;
 						}
-						else if (e.E == Enum_CommActionEvent.Failed)
+						else if (e.E == Enum_CommActionEvent.ReTryTimeOut)
 						{
-							if (enumtarget == Enum_DownloadTarget.CommTest && com.Way.E == Enum_CommWay.Net)
+							if (enumtarget == Enum_DownloadTarget.DetectConnection && com.Way.E == Enum_CommWay.Net)
 							{
 								if (DetectNetwork(false, 0, 255) == true)
 									IvSuccess();
@@ -3388,21 +3380,21 @@ namespace Draverio
 						}
 					}
 					return;
-				case Enum_IDownloadRunner.CheckingVersion:
+				case Enum_IDownloadRunner.Barrier:
 					if (e.Action?.Package is SendVersionPackage)
 					{
-						if (e.E == Enum_CommActionEvent.Successful)
+						if (e.E == Enum_CommActionEvent.ActionSuc)
 						{
 							IvAfterBarrier();
 							return;
 						}
-						if (e.E == Enum_CommActionEvent.Failed)
+						if (e.E == Enum_CommActionEvent.ReTryTimeOut)
 						{
 							IvFail();
 							return;
 						}
-						if (e.E == Enum_CommActionEvent.Failed0 &&
-							e.Error?.E == Enum_CommError.WrongDestAddress)
+						if (e.E == Enum_CommActionEvent.RecvAfter &&
+							e.Error?.E == Enum_CommError.FunctionNotSupport)
 						{
 							// 因为该包的兼容性可能不好，未应答则直接下一步。
 							e.Handle = Enum_CommEventHandle.Next;
@@ -3411,20 +3403,20 @@ namespace Draverio
 						}
 					}
 					return;
-				case Enum_IDownloadRunner.PasswordDownloading:
-				case Enum_IDownloadRunner.PasswordUploading:
-				case Enum_IDownloadRunner.PasswordMonitoring:
+				case Enum_IDownloadRunner.Quest_DownloadPassword:
+				case Enum_IDownloadRunner.Quest_UploadPassword:
+				case Enum_IDownloadRunner.Quest_MonitorPassword:
 					if (e.Action?.Package is PasswordPackage)
 					{
-						if (e.E == Enum_CommActionEvent.Successful)
+						if (e.E == Enum_CommActionEvent.ActionSuc)
 						{
 							passwordaccepted = true;
 							ev.Set();
 							return;
 						}
-						if (e.E == Enum_CommActionEvent.Failed ||
-							(e.E == Enum_CommActionEvent.Failed0 &&
-							e.Error?.E == Enum_CommError.PasswordAssertFailed))
+						if (e.E == Enum_CommActionEvent.ReTryTimeOut ||
+							(e.E == Enum_CommActionEvent.RecvAfter &&
+							e.Error?.E == Enum_CommError.PasswordError))
 						{
 							// A wrong password moves the queue on instead of retrying, and wakes
 							// the waiting check with a refusal.
@@ -3435,40 +3427,39 @@ namespace Draverio
 						}
 					}
 					return;
-				case Enum_IDownloadRunner.SwitchStop:
+				case Enum_IDownloadRunner.RunToStop:
 					if (e.Action?.Package is SwitchStopPackage)
 					{
-						if (e.E == Enum_CommActionEvent.Successful)
+						if (e.E == Enum_CommActionEvent.ActionSuc)
 						{
-							if (EnumTarget == Enum_DownloadTarget.PlcStop)
+							if (EnumTarget == Enum_DownloadTarget.Stop)
 							{
 								IvSuccess();
 								return;
 							}
-							if ((EnumSelect & Enum_DownloadSelect.Input) == 0)
+							if ((EnumSelect & Enum_DownloadSelect.Program) == 0)
                             {
-								IvNextStage(Enum_IDownloadRunner.Downloading_Config);
+								IvNextStage(Enum_IDownloadRunner.DownloadConfig);
 								return;
                             }
-							IvNextStage(Enum_IDownloadRunner.Downloading_Binary);
+							IvNextStage(Enum_IDownloadRunner.DownloadBinary);
 							return;
 						}
-						if (e.E == Enum_CommActionEvent.Failed)
+						if (e.E == Enum_CommActionEvent.ReTryTimeOut)
 						{
 							IvFail(e);
 							return;
 						}
 					}
 					return;
-				case Enum_IDownloadRunner.SwitchRun:
-				case Enum_IDownloadRunner.SwitchRunConfirm:
+				case Enum_IDownloadRunner.StopToRun:
 					if (e.Action?.Package is SwitchRunPackage)
 					{
-						if (e.E == Enum_CommActionEvent.Successful)
+						if (e.E == Enum_CommActionEvent.ActionSuc)
 						{
 							var curdev = App.MC.Pro?.Device;
 							if ((EnumConfig & Enum_DownloadConfig.Reboot) != 0 ||
-								(EnumSelect & Enum_DownloadSelect.OnlyUserBin) == 0 ||
+								(EnumSelect & Enum_DownloadSelect.OnlineDownload) == 0 ||
 								(curdev != null &&
 								 curdev.Cpu?.Tranditional == true &&
 								 curdev.Cpu?.OnlineDownloadInTranditional == false))
@@ -3479,11 +3470,11 @@ namespace Draverio
 								// least at its minimum.
 								IPLCCommParams comParams = null;
 								var bauddaul = com.PortParams;
-								if (plcinfo.PLCComm == Enum_PlcComm.RS_232)
+								if (plcinfo.PLCComm == Enum_PlcComm.Com232)
 									comParams = App.MC.Pro.Para.Com232;
-								if (plcinfo.PLCComm == Enum_PlcComm.RS_485)
+								if (plcinfo.PLCComm == Enum_PlcComm.Com485)
 									comParams = App.MC.Pro.Para.Com485;
-								if (plcinfo.PLCComm == Enum_PlcComm.RS_IHM)
+								if (plcinfo.PLCComm == Enum_PlcComm.Com485_2)
 									comParams = App.MC.Pro.Para.Com3;
 								if (comParams != null && bauddaul != null)
 								{
@@ -3504,7 +3495,7 @@ namespace Draverio
 									portcore1.Open();
 								}
 							}
-							if (EnumTarget == Enum_DownloadTarget.PlcRun)
+							if (EnumTarget == Enum_DownloadTarget.Run)
 							{
 								IvSuccess();
 								return;
@@ -3512,16 +3503,16 @@ namespace Draverio
 							IvNextStage(Enum_IDownloadRunner.InitializeElement);
 							return;
 						}
-						if (e.E == Enum_CommActionEvent.Failed)
+						if (e.E == Enum_CommActionEvent.ReTryTimeOut)
 						{
 							// A run-status mismatch during a download is not a failure. The user
 							// is told to switch to RUN by hand, and the download goes on to
 							// initialization.
-							if (e.Error?.E != Enum_CommError.MismatchRunStatus)
+							if (e.Error?.E != Enum_CommError.CannotRun)
 								IvFail(e);
 							else
 							{
-								if (EnumTarget == Enum_DownloadTarget.PlcRun)
+								if (EnumTarget == Enum_DownloadTarget.Run)
 									IvFail(e);
 								else
 								{
@@ -3547,68 +3538,68 @@ namespace Draverio
 					}
                     return;
 				case Enum_IDownloadRunner.InitializeElement:
-					if (e.E == Enum_CommActionEvent.Successful)
+					if (e.E == Enum_CommActionEvent.ActionSuc)
 					{
 						// The stage moves on only when the queue is empty, that is after the last
 						// packet of the stage has been answered.
 						if (com.Count != 0)
 							return;
-						IvNextStage(Enum_IDownloadRunner.InitializeExUnits);
+						IvNextStage(Enum_IDownloadRunner.InitializeLadEx);
 						return;
 					}
-					if (e.E == Enum_CommActionEvent.Failed)
+					if (e.E == Enum_CommActionEvent.ReTryTimeOut)
 					{
 						IvFail(e);
 						return;
 					}
 					return;
-				case Enum_IDownloadRunner.InitializeExUnits:
+				case Enum_IDownloadRunner.InitializeLadEx:
 					{
-						if (e.E == Enum_CommActionEvent.Successful)
+						if (e.E == Enum_CommActionEvent.ActionSuc)
 						{
 							if (com.Count != 0)
 								return;
 							IvSuccess();
 						}
-						else if (e.E == Enum_CommActionEvent.Failed)
+						else if (e.E == Enum_CommActionEvent.ReTryTimeOut)
 						{
 							IvFail(e);
 							return;
 						}
 					}
 					return;
-				case Enum_IDownloadRunner.Downloading_Binary:
+				case Enum_IDownloadRunner.DownloadBinary:
 					{
 						// USB timeout drops to 100 ms after the key exchange and goes back to 1000
 						// ms for the page traffic.
-						if (e.Action?.Package is IapDesKeyPackage && com.Way.E == Enum_CommWay.USB)
+						if (e.Action?.Package is IapDesKeyPackage && com.Way.E == Enum_CommWay.Usb)
 						{
 							if (com.Way.Core is UsbCore usb0)
 								usb0.Timeout = 100;
 						}
-						else if (e.Action?.Package is IapBinPackageUsbStart && com.Way.E == Enum_CommWay.USB)
+						else if (e.Action?.Package is IapBinPackageUsbStart && com.Way.E == Enum_CommWay.Usb)
 						{
 							if (com.Way.Core is UsbCore usb1)
 								usb1.Timeout = 1000;
 						}
-						else if (com.Way.E == Enum_CommWay.USB)
+						else if (com.Way.E == Enum_CommWay.Usb)
 						{
 							if (com.Way.Core is UsbCore usb2)
 								usb2.Timeout = 1000;
 						}
 
-						if (e.Action?.Package is IapBaudrateChangePackage && e.E == Enum_CommActionEvent.Failed0)
+						if (e.Action?.Package is IapBaudrateChangePackage && e.E == Enum_CommActionEvent.RecvAfter)
 						{
-							if (e.Error?.E == Enum_CommError.WrongDestAddress)
+							if (e.Error?.E == Enum_CommError.FunctionNotSupport)
 								e.Handle = Enum_CommEventHandle.Next;
 						}
-						else if (e.Action?.Package is IapBaudrateChangePackage && e.E == Enum_CommActionEvent.Successful)
+						else if (e.Action?.Package is IapBaudrateChangePackage && e.E == Enum_CommActionEvent.ActionSuc)
 						{
 							iapbaudratesuccessed = true;
 						}
-						else if (e.Action?.Package is IapRebootPackage && e.E == Enum_CommActionEvent.Successful)
+						else if (e.Action?.Package is IapRebootPackage && e.E == Enum_CommActionEvent.ActionSuc)
 						{
-							if (com.Way.E == Enum_CommWay.Port)
+							if (com.Way.E == Enum_CommWay.Serial)
 							{
 								var port = (PortCore)(com.Way.Core);
 								var portparams = com.PortParams;
@@ -3630,7 +3621,7 @@ namespace Draverio
 								port.Open();
 							}
 						}
-						else if (e.E == Enum_CommActionEvent.Timeout &&
+						else if (e.E == Enum_CommActionEvent.RetryFail &&
 							com.Way.E == Enum_CommWay.Net &&
 							e.Action?.Package is IapDesKeyPackage)
 						{
@@ -3639,11 +3630,11 @@ namespace Draverio
 							Thread.Sleep(3000);
 							netcore0.Open();
 						}
-						else if (e.E == Enum_CommActionEvent.Failed)
+						else if (e.E == Enum_CommActionEvent.ReTryTimeOut)
 						{
 							IvFail(e);
 						}
-						else if (e.E == Enum_CommActionEvent.Successful &&
+						else if (e.E == Enum_CommActionEvent.ActionSuc &&
 							 e.Action?.Package is IapBinFinPackage)	
 						{
 							var dev = App.MC.Pro.Device;
@@ -3693,7 +3684,7 @@ namespace Draverio
 	                            }
 								if (com.Way.Core is UsbCore uc)
 								{
-									if (dev.IsHPM == true && com.Way.E == Enum_CommWay.HIDUSB)
+									if (dev.IsHPM == true && com.Way.E == Enum_CommWay.Hid)
 									{
 										try
 										{
@@ -3714,33 +3705,33 @@ namespace Draverio
 							// After the binary, the user-binary strategy continues with the
 							// FPGA/one-step stage and the others continue with the XML project.
 							if (CompileSystem.IsOnlineDownloadStrategy)					// userbin模式时，下载文件报格式错误。2020-11-03
-								IvNextStage(Enum_IDownloadRunner.Downloading_FPGA);
+								IvNextStage(Enum_IDownloadRunner.DownloadRunTime);
 							else
-								IvNextStage(Enum_IDownloadRunner.Downloading_Project);
+								IvNextStage(Enum_IDownloadRunner.DownloadProject);
 						}
-						if (e.E == Enum_CommActionEvent.Successful)
+						if (e.E == Enum_CommActionEvent.ActionSuc)
 						{
 							progfinished++;
 							progress.Value = progtotal > 0 ? progfinished * 100.0 / progtotal : 0;
 						}
 					}
 					return;
-				case Enum_IDownloadRunner.Downloading_ProjectOnline:			// UData
-					if (e.E == Enum_CommActionEvent.Failed)
+				case Enum_IDownloadRunner.DownloadProjectOnline:			// UData
+					if (e.E == Enum_CommActionEvent.ReTryTimeOut)
 					{
 						IvFail(e);
 						return;
 					}
-					if (e.E == Enum_CommActionEvent.Successful &&
+					if (e.E == Enum_CommActionEvent.ActionSuc &&
 						com.Count == 0)
 					{
-						IvNextStage(Enum_IDownloadRunner.Downloading_Project);
+						IvNextStage(Enum_IDownloadRunner.DownloadProject);
 					}
-					if (e.E == Enum_CommActionEvent.Failed1 || e.E == Enum_CommActionEvent.Failed2)     // 解决1.3.1以前的版本BUG,如果组合包前面加其他按钮后续代码就会报错
+					if (e.E == Enum_CommActionEvent.RetryFail || e.E == Enum_CommActionEvent.SendRetryFail)     // 解决1.3.1以前的版本BUG,如果组合包前面加其他按钮后续代码就会报错
 					{
 						if (e.Action?.Package is DownloadPackageStart)
 						{
-							if (com.Way.E == Enum_CommWay.Port)
+							if (com.Way.E == Enum_CommWay.Serial)
 							{
 								var port = (PortCore)(com.Way.Core);
 								var portparams = com.PortParams;
@@ -3750,117 +3741,117 @@ namespace Draverio
 							}
 						}
 					}
-					if (e.E == Enum_CommActionEvent.Successful)
+					if (e.E == Enum_CommActionEvent.ActionSuc)
 					{
 						progfinished++;
 						progress.Value = progtotal > 0 ? progfinished * 100.0 / progtotal : 0;
 					}
 					return;
-				case Enum_IDownloadRunner.Downloading_Project:
-					if (e.E == Enum_CommActionEvent.Failed)
+				case Enum_IDownloadRunner.DownloadProject:
+					if (e.E == Enum_CommActionEvent.ReTryTimeOut)
 					{
 						IvFail(e);
 						return;
 					}
-					if (e.E == Enum_CommActionEvent.Successful &&
+					if (e.E == Enum_CommActionEvent.ActionSuc &&
 						com.Count == 0)
 					{
 						if (App.MC.Pro.Device.Cpu.Tranditional && App.MC.Pro.Device.Cpu.OnlineDownloadInTranditional == false)
 						{
-							IvNextStage(Enum_IDownloadRunner.Downloading_HashCode);
+							IvNextStage(Enum_IDownloadRunner.DownloadHashCode);
 						}
-						else if ((EnumSelect & Enum_DownloadSelect.ProjectConfig) != 0)
+						else if ((EnumSelect & Enum_DownloadSelect.Config) != 0)
 						{
-							IvNextStage(Enum_IDownloadRunner.Downloading_Config);
+							IvNextStage(Enum_IDownloadRunner.DownloadConfig);
 						}
 						else
 						{
-							IvNextStage(Enum_IDownloadRunner.Finished);
+							IvNextStage(Enum_IDownloadRunner.Finish);
 						}
 					}
-					if (e.E == Enum_CommActionEvent.Successful)
+					if (e.E == Enum_CommActionEvent.ActionSuc)
 					{
 						progfinished++;
 						progress.Value = progtotal > 0 ? progfinished * 100.0 / progtotal : 0;
 					}
 					return;
-				case Enum_IDownloadRunner.Downloading_HashCode:									// BObject
-					if (e.E == Enum_CommActionEvent.Failed)
+				case Enum_IDownloadRunner.DownloadHashCode:									// BObject
+					if (e.E == Enum_CommActionEvent.ReTryTimeOut)
 					{
 						IvFail(e);
 						return;
 					}
-					if (e.E == Enum_CommActionEvent.Successful &&
+					if (e.E == Enum_CommActionEvent.ActionSuc &&
 						com.Count == 0)
 					{
-						IvNextStage(Enum_IDownloadRunner.Downloading_Modbus);
+						IvNextStage(Enum_IDownloadRunner.DownloadModbus);
 					}
-					if (e.E == Enum_CommActionEvent.Successful)
+					if (e.E == Enum_CommActionEvent.ActionSuc)
 					{
 						progfinished++;
 						progress.Value = progtotal > 0 ? progfinished * 100.0 / progtotal : 0;
 					}
 					return;
-				case Enum_IDownloadRunner.Downloading_Modbus:
-					if (e.E == Enum_CommActionEvent.Failed)
+				case Enum_IDownloadRunner.DownloadModbus:
+					if (e.E == Enum_CommActionEvent.ReTryTimeOut)
 					{
 						IvFail(e);
 						return;
 					}
-					if (e.E == Enum_CommActionEvent.Successful &&
+					if (e.E == Enum_CommActionEvent.ActionSuc &&
 						com.Count == 0)
 					{
-						IvNextStage(Enum_IDownloadRunner.Downloading_PlsTable);
+						IvNextStage(Enum_IDownloadRunner.DownloadPlsTable);
 					}
-					if (e.E == Enum_CommActionEvent.Successful)
+					if (e.E == Enum_CommActionEvent.ActionSuc)
 					{
 						progfinished++;
 						progress.Value = progtotal > 0 ? progfinished * 100.0 / progtotal : 0;
 					}
 					return;
-				case Enum_IDownloadRunner.Downloading_PlsTable:
-					if (e.E == Enum_CommActionEvent.Failed)
+				case Enum_IDownloadRunner.DownloadPlsTable:
+					if (e.E == Enum_CommActionEvent.ReTryTimeOut)
 					{
 						IvFail(e);
 						return;
 					}
-					if (e.E == Enum_CommActionEvent.Successful &&
+					if (e.E == Enum_CommActionEvent.ActionSuc &&
 						com.Count == 0)
 					{
-						IvNextStage(Enum_IDownloadRunner.Downloading_PlsBlock);
+						IvNextStage(Enum_IDownloadRunner.DownloadPlsBlock);
 					}
-					if (e.E == Enum_CommActionEvent.Successful)
+					if (e.E == Enum_CommActionEvent.ActionSuc)
 					{
 						progfinished++;
 						progress.Value = progtotal > 0 ? progfinished * 100.0 / progtotal : 0;
 					}
 					return;
-				case Enum_IDownloadRunner.Downloading_PlsBlock:
-					if (e.E == Enum_CommActionEvent.Failed)
+				case Enum_IDownloadRunner.DownloadPlsBlock:
+					if (e.E == Enum_CommActionEvent.ReTryTimeOut)
 					{
 						IvFail(e);
 						return;
 					}
-					if (e.E == Enum_CommActionEvent.Successful &&
+					if (e.E == Enum_CommActionEvent.ActionSuc &&
 						com.Count == 0)
 					{
-						if ((EnumSelect & Enum_DownloadSelect.ProjectConfig) != 0)
+						if ((EnumSelect & Enum_DownloadSelect.Config) != 0)
 						{
-							IvNextStage(Enum_IDownloadRunner.Downloading_Config);
+							IvNextStage(Enum_IDownloadRunner.DownloadConfig);
 						}
 						else
 						{
-							IvNextStage(Enum_IDownloadRunner.Finished);
+							IvNextStage(Enum_IDownloadRunner.Finish);
 						}
 					}
-					if (e.E == Enum_CommActionEvent.Successful)
+					if (e.E == Enum_CommActionEvent.ActionSuc)
 					{
 						progfinished++;
 						progress.Value = progtotal > 0 ? progfinished * 100.0 / progtotal : 0;
 					}
 					return;
-				case Enum_IDownloadRunner.Downloading_FPGA:
-					if (e.E == Enum_CommActionEvent.Failed)
+				case Enum_IDownloadRunner.DownloadRunTime:
+					if (e.E == Enum_CommActionEvent.ReTryTimeOut)
 					{
 						IvFail(e);
 						return;
@@ -3868,80 +3859,80 @@ namespace Draverio
 					// A one-step transfer is complete on the clock-write reply when RealTime is
 					// set, and on the end packet otherwise, because the clock write is queued
 					// last.
-					if (((EnumConfig & Enum_DownloadConfig.RealTime) != 0 &&
-						 e.E == Enum_CommActionEvent.Successful &&
+					if (((EnumConfig & Enum_DownloadConfig.WriteRealTime) != 0 &&
+						 e.E == Enum_CommActionEvent.ActionSuc &&
 						 e.Action?.Package is WriteRealTimePackage)            //一键下载 配置了系统时间
 						||
-						((EnumConfig & Enum_DownloadConfig.RealTime) == 0 &&
-						e.E == Enum_CommActionEvent.Successful &&
+						((EnumConfig & Enum_DownloadConfig.WriteRealTime) == 0 &&
+						e.E == Enum_CommActionEvent.ActionSuc &&
 						e.Action?.Package is OneStepDownloadEnd))
 					{
 						if (OneStepDownload)
 						{
-							IvNextStage(Enum_IDownloadRunner.SwitchRunConfirm);
+							IvNextStage(Enum_IDownloadRunner.StopToRun);
 						}
 						else if(CompileSystem.OptimizeFlashFixed)
                         {
-							IvNextStage(Enum_IDownloadRunner.Downloading_Project);
+							IvNextStage(Enum_IDownloadRunner.DownloadProject);
 						}
-						else if ((EnumSelect & Enum_DownloadSelect.ProjectConfig) != 0)
+						else if ((EnumSelect & Enum_DownloadSelect.Config) != 0)
 						{
-							IvNextStage(Enum_IDownloadRunner.Downloading_Config);
+							IvNextStage(Enum_IDownloadRunner.DownloadConfig);
 						}
 						else
 						{
-							IvNextStage(Enum_IDownloadRunner.Finished);
+							IvNextStage(Enum_IDownloadRunner.Finish);
 						}
 					}
-					if (e.E == Enum_CommActionEvent.Successful)
+					if (e.E == Enum_CommActionEvent.ActionSuc)
 					{
 						progfinished++;
 						progress.Value = progtotal > 0 ? progfinished * 100.0 / progtotal : 0;
 					}
 					return;
-				case Enum_IDownloadRunner.Downloading_Config:                    //此处代码块为传统PLC下发使用   直接写到配置下载界面
-					if (e.E == Enum_CommActionEvent.Failed)
+				case Enum_IDownloadRunner.DownloadConfig:                    //此处代码块为传统PLC下发使用   直接写到配置下载界面
+					if (e.E == Enum_CommActionEvent.ReTryTimeOut)
 					{
 						IvFail(e);
 						return;
 					}
 
 					if (App.MC.Pro.Device.Cpu.Tranditional && App.MC.Pro.Device.Cpu.OnlineDownloadInTranditional == false                  //传统PLC也可以在线下载无需跳转RT下载
-						&& e.E == Enum_CommActionEvent.Successful && e.Action?.Package is DownloadPackageEnd)
+						&& e.E == Enum_CommActionEvent.ActionSuc && e.Action?.Package is DownloadPackageEnd)
 					{
-						IvNextStage(Enum_IDownloadRunner.Finished);
+						IvNextStage(Enum_IDownloadRunner.Finish);
 					}
-					else if (((EnumConfig & Enum_DownloadConfig.RealTime) != 0 &&
-						e.E == Enum_CommActionEvent.Successful &&
+					else if (((EnumConfig & Enum_DownloadConfig.WriteRealTime) != 0 &&
+						e.E == Enum_CommActionEvent.ActionSuc &&
 						e.Action?.Package is WriteRealTimePackage)            //一键下载 配置了系统时间
 						||
-						((EnumConfig & Enum_DownloadConfig.RealTime) == 0 &&
-						e.E == Enum_CommActionEvent.Successful &&
+						((EnumConfig & Enum_DownloadConfig.WriteRealTime) == 0 &&
+						e.E == Enum_CommActionEvent.ActionSuc &&
 						e.Action?.Package is OneStepDownloadEnd))
 					{
 						if (OneStepDownload)
 						{
-							IvNextStage(Enum_IDownloadRunner.SwitchRunConfirm);
+							IvNextStage(Enum_IDownloadRunner.StopToRun);
 						}
 						else
 						{
-							IvNextStage(Enum_IDownloadRunner.Finished);
+							IvNextStage(Enum_IDownloadRunner.Finish);
 						}
 					}
-					if (e.E == Enum_CommActionEvent.Successful)
+					if (e.E == Enum_CommActionEvent.ActionSuc)
 					{
 						progfinished++;
 						progress.Value = progtotal > 0 ? progfinished * 100.0 / progtotal : 0;
 					}
 					return;
-				case Enum_IDownloadRunner.Finished:
+				case Enum_IDownloadRunner.Finish:
 					{
-						if (e.E == Enum_CommActionEvent.Failed)
+						if (e.E == Enum_CommActionEvent.ReTryTimeOut)
 						{
 							IvFail(e);
 							return;
 						}
-						if (e.E != Enum_CommActionEvent.Successful ||
+						if (e.E != Enum_CommActionEvent.ActionSuc ||
 							com.Count != 0)
 							return;
 						
@@ -3955,11 +3946,11 @@ namespace Draverio
 							{
 								IPLCCommParams comParams = null;
 								var bauddaul = com.PortParams;
-								if (plcinfo.PLCComm == Enum_PlcComm.RS_232)
+								if (plcinfo.PLCComm == Enum_PlcComm.Com232)
 									comParams = App.MC.Pro.Para.Com232;
-								if (plcinfo.PLCComm == Enum_PlcComm.RS_485)
+								if (plcinfo.PLCComm == Enum_PlcComm.Com485)
 									comParams = App.MC.Pro.Para.Com485;
-								if (plcinfo.PLCComm == Enum_PlcComm.RS_IHM)
+								if (plcinfo.PLCComm == Enum_PlcComm.Com485_2)
 									comParams = App.MC.Pro.Para.Com3;
 								if (comParams != null && bauddaul != null)
 								{
@@ -3996,28 +3987,28 @@ namespace Draverio
 								}
 							}
 						}
-						IvNextStage(Enum_IDownloadRunner.SwitchRunConfirm);
+						IvNextStage(Enum_IDownloadRunner.StopToRun);
 						return;
 					}
-				case Enum_IDownloadRunner.IapReset:
+				case Enum_IDownloadRunner.IapReload:
 					{
-						if (e.E == Enum_CommActionEvent.Failed)
+						if (e.E == Enum_CommActionEvent.ReTryTimeOut)
 						{
 							IvFail(e);
 							return;
 						}
-						if (e.Action?.Package is IapBaudrateChangePackage && e.E == Enum_CommActionEvent.Failed0)
+						if (e.Action?.Package is IapBaudrateChangePackage && e.E == Enum_CommActionEvent.RecvAfter)
 						{
-							if (e.Error?.E == Enum_CommError.WrongDestAddress)
+							if (e.Error?.E == Enum_CommError.FunctionNotSupport)
 								e.Handle = Enum_CommEventHandle.Next;
 							return;
 						}
-						if (e.Action?.Package is IapBaudrateChangePackage && e.E == Enum_CommActionEvent.Successful)
+						if (e.Action?.Package is IapBaudrateChangePackage && e.E == Enum_CommActionEvent.ActionSuc)
 						{
 							iapbaudratesuccessed = true;
 							return;
 						}
-						if (e.Action?.Package is CommTestPackage && e.E == Enum_CommActionEvent.Successful)
+						if (e.Action?.Package is CommTestPackage && e.E == Enum_CommActionEvent.ActionSuc)
 						{
 							plcinfo = (CommTestPackage)e.Action.Package;
 							// The comm test repeats until the PLC reports UnknownSource. That
@@ -4027,9 +4018,9 @@ namespace Draverio
 							e.Handle = Enum_CommEventHandle.Repeat;
 							return;
 						}
-						if (e.Action?.Package is IapRebootPackage && e.E == Enum_CommActionEvent.Successful)
+						if (e.Action?.Package is IapRebootPackage && e.E == Enum_CommActionEvent.ActionSuc)
 						{
-							if (com.Way.E == Enum_CommWay.Port)
+							if (com.Way.E == Enum_CommWay.Serial)
 							{
 								var port = (PortCore)(com.Way.Core);
 								var portparams = com.PortParams;
@@ -4049,24 +4040,24 @@ namespace Draverio
 							}
 							return;
 						}
-						if (e.Action?.Package is ResetPackage && e.E == Enum_CommActionEvent.Successful)
+						if (e.Action?.Package is ResetPackage && e.E == Enum_CommActionEvent.ActionSuc)
 						{
 							IvSuccess();
 						}
 					}
 					return;
-				case Enum_IDownloadRunner.Downloading_FPGAData:
+				case Enum_IDownloadRunner.DownloadFPGA:
 					break;
 			}
 			// Only the FPGA data stage reaches this point. It fails on any failure and reopens the
 			// serial port after the start packet, the same way as the reboot above.
-			if (e.E == Enum_CommActionEvent.Failed)
+			if (e.E == Enum_CommActionEvent.ReTryTimeOut)
 			{
 				IvFail(e);
 			}
-			else if (e.Action?.Package is FPGADownloadStartPackage && e.E == Enum_CommActionEvent.Successful)
+			else if (e.Action?.Package is FPGADownloadStartPackage && e.E == Enum_CommActionEvent.ActionSuc)
 			{
-				if (com.Way.E == Enum_CommWay.Port)
+				if (com.Way.E == Enum_CommWay.Serial)
 				{
 					var port = (PortCore)(com.Way.Core);
 					var portparams = com.PortParams;
@@ -4085,7 +4076,7 @@ namespace Draverio
 					port.Open();
 				}
 			}
-			else if (e.Action?.Package is FPGADownloadEndPackage && e.E == Enum_CommActionEvent.Successful)
+			else if (e.Action?.Package is FPGADownloadEndPackage && e.E == Enum_CommActionEvent.ActionSuc)
 			{
 				IvSuccess();
 				com.UIApplyIgnoreAlive();
@@ -4114,7 +4105,7 @@ namespace Draverio
 			var cr = (CommRunner)App.MC.ComRunner;
 			cr.ImmeSegCompleted -= Cr_ImmeSegCompleted;
 			cr.ImmeSegFailed -= Cr_ImmeSegFailed;
-			IvNextStage(Enum_IDownloadRunner.InitializeExUnits);
+			IvNextStage(Enum_IDownloadRunner.InitializeLadEx);
 		}
 
 		private void Cr_ImmeSegCompleted(object sender, System.EventArgs e)
@@ -4122,7 +4113,7 @@ namespace Draverio
 			var cr = (CommRunner)App.MC.ComRunner;
 			cr.ImmeSegCompleted -= Cr_ImmeSegCompleted;
 			cr.ImmeSegFailed -= Cr_ImmeSegFailed;
-			IvNextStage(Enum_IDownloadRunner.InitializeExUnits);
+			IvNextStage(Enum_IDownloadRunner.InitializeLadEx);
 		}
 
 		private void Cr_ExWriteFailed(object sender, System.EventArgs e)

@@ -53,7 +53,7 @@ namespace Draverio
         /// </summary>
         public void Reset()
         {
-            e = Enum_DownloadSuperiorInfo.NONE;
+            e = Enum_DownloadSuperiorInfo.None;
             message = string.Empty;
             passwordassert = null;
         }

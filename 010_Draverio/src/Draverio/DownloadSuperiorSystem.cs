@@ -12,13 +12,7 @@ using Draverio.Comm.Hardwares;
 using Draverio.Core.Programs.Devices;
 using Draverio.Dialogs.Progresses;
 using Draverio.Files;
-using Draverio.Files.Common;
-using Draverio.Files.Common.Standards;
-using Draverio.IAP;
-using Draverio.IAP.Exina;
-using Draverio.IAP.Plc;
 using Draverio.View;
-using Draverio.View.Common.Ports;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -216,21 +210,21 @@ namespace Draverio
             {
                 switch (runner.Com?.Way?.E)
                 {
-                    case Enum_CommWay.S_USB_METAS_RS232:
+                    case Enum_CommWay.UsbSerial:
                         if (string.IsNullOrEmpty(runner.Com.PortParams.PortName) ||
                             hashUartConverters.ContainsKey(runner.Com.PortParams.PortName))
                             continue;
                         hashUartConverters.Add(runner.Com.PortParams.PortName, runner);
                         break;
 
-                    case Enum_CommWay.S_COM:
+                    case Enum_CommWay.Serial:
                         if (string.IsNullOrEmpty(runner.Com.PortParams.PortName) ||
                             hashNativeSerialPorts.ContainsKey(runner.Com.PortParams.PortName))
                             continue;
                         hashNativeSerialPorts.Add(runner.Com.PortParams.PortName, runner);
                         break;
 
-                    case Enum_CommWay.S_USB:
+                    case Enum_CommWay.Usb:
                         if (!string.IsNullOrEmpty(runner.UsbSymbolicPath) &&
                             !hashUsbPorts.ContainsKey(runner.UsbSymbolicPath))
                             hashUsbPorts.Add(runner.UsbSymbolicPath, runner);
@@ -262,8 +256,8 @@ namespace Draverio
                 // Gives each way a fresh core before one is selected. The type checks below only
                 // configure the core when the selected way's core has the expected type.
                 ResetCommunication(mw);
-                mw.Way = mw.Ways.FirstOrDefault(_way => _way.E == Enum_CommWay.S_USB_METAS_RS232);
-                mw.UICore.Way = Enum_CommWay.S_INVALID;
+                mw.Way = mw.Ways.FirstOrDefault(_way => _way.E == Enum_CommWay.UsbSerial);
+                mw.UICore.Way = Enum_CommWay.Invalid;
                 if (mw.Core is PortCore)
                 {
                     var core = (PortCore)mw.Core;
@@ -300,8 +294,8 @@ namespace Draverio
                 var mw = new CommSystem();
                 var progressdlg = new ProgressScheduleDialog();
                 ResetCommunication(mw);
-                mw.Way = mw.Ways.FirstOrDefault(_way => _way.E == Enum_CommWay.S_COM);
-                mw.UICore.Way = Enum_CommWay.S_INVALID;
+                mw.Way = mw.Ways.FirstOrDefault(_way => _way.E == Enum_CommWay.Serial);
+                mw.UICore.Way = Enum_CommWay.Invalid;
                 mw.PortParams.PortName = com;
                 // Saved settings for this port name take precedence. Otherwise both the normal and
                 // the IAP baud rate default to 115200.
@@ -342,8 +336,8 @@ namespace Draverio
                 var mw = new CommSystem();
                 var progressdlg = new ProgressScheduleDialog();
                 ResetCommunication(mw);
-                mw.Way = mw.Ways.FirstOrDefault(_way => _way.E == Enum_CommWay.S_USB);
-                mw.UICore.Way = Enum_CommWay.S_INVALID;
+                mw.Way = mw.Ways.FirstOrDefault(_way => _way.E == Enum_CommWay.Usb);
+                mw.UICore.Way = Enum_CommWay.Invalid;
                 if (mw.Core is UsbCore)
                 {
                     var core = (UsbCore)mw.Core;
@@ -367,8 +361,8 @@ namespace Draverio
                 var mw = new CommSystem();
                 var progressdlg = new ProgressScheduleDialog();
                 ResetCommunication(mw);
-                mw.Way = mw.Ways.FirstOrDefault(_way => _way.E == Enum_CommWay.S_ETHER);
-                mw.UICore.Way = Enum_CommWay.S_INVALID;
+                mw.Way = mw.Ways.FirstOrDefault(_way => _way.E == Enum_CommWay.Net);
+                mw.UICore.Way = Enum_CommWay.Invalid;
                 var runner = new DownloadRunner(mw, progressdlg);
                 // Marked as not hot-plugged even though it is newly built each scan.
                 runner.HotPlugging = false;
@@ -396,7 +390,7 @@ namespace Draverio
             {
                 // Only native COM port settings are stored; converter, USB and Ethernet lines are
                 // skipped.
-                if (runner.Com.Way?.E == Enum_CommWay.S_COM)
+                if (runner.Com.Way?.E == Enum_CommWay.Serial)
                 {
                     var pp = runner.Com.PortParams;
                     var portname = pp.PortName;
@@ -420,7 +414,7 @@ namespace Draverio
             //加载所有端口的参数
             foreach (var runner in runners)
             {
-                if (runner.Com.Way.E == Enum_CommWay.S_COM)
+                if (runner.Com.Way.E == Enum_CommWay.Serial)
                 {
                     var portname = runner.Com.PortParams.PortName;
                     if (defaultportparams.ContainsKey(portname))
@@ -445,14 +439,14 @@ namespace Draverio
             {
                 switch (way.E)
                 {
-                    case Enum_CommWay.S_COM:
-                    case Enum_CommWay.S_USB_METAS_RS232:
+                    case Enum_CommWay.Serial:
+                    case Enum_CommWay.UsbSerial:
                         way.Core = new PortCore();
                         break;
-                    case Enum_CommWay.S_USB:
+                    case Enum_CommWay.Usb:
                         way.Core = new UsbCore();
                         break;
-                    case Enum_CommWay.S_ETHER:
+                    case Enum_CommWay.Net:
                         way.Core = new NetCore();
                         break;
                 }
@@ -468,7 +462,7 @@ namespace Draverio
             var mcComE = (ICommSystem)null;
             foreach (var runner in runners)
             {
-                if (runner.Com.Way?.E == Enum_CommWay.S_ETHER)
+                if (runner.Com.Way?.E == Enum_CommWay.Net)
                 {
                     mcComE = runner.Com;
                     break;
@@ -576,7 +570,7 @@ namespace Draverio
             }
             foreach (var runner in runners)
             {
-                runner.EnumTarget = Enum_DownloadTarget.DETECT;
+                runner.EnumTarget = Enum_DownloadTarget.DetectConnection;
                 runner.SuperiorEnabled = true;
                 runner.AutoDetectWhileCommFailed = false;
                 runner.Start();
@@ -708,7 +702,7 @@ namespace Draverio
                     MW.ShowError(Draverio.Common.Properties.Resources.Message_DeviceNotUniform);
                     foreach (var _runner in runners)
                     {
-                        if (_runner.SuperiorEnabled && _runner.EnumTarget == Enum_DownloadTarget.PLC && _runner.E == Enum_IDownloadRunner.CALCSTACK)
+                        if (_runner.SuperiorEnabled && _runner.EnumTarget == Enum_DownloadTarget.PLC && _runner.E == Enum_IDownloadRunner.Quest_DeviceChange)
                             _runner.IvFail();
                     }
                     return;
@@ -721,8 +715,8 @@ namespace Draverio
                 }
                 foreach (var _runner in runners)
                 {
-                    if (_runner.SuperiorEnabled && _runner.EnumTarget == Enum_DownloadTarget.PLC && _runner.E == Enum_IDownloadRunner.CALCSTACK)
-                        _runner.IvNextStage(Enum_IDownloadRunner.DOWNLOAD);
+                    if (_runner.SuperiorEnabled && _runner.EnumTarget == Enum_DownloadTarget.PLC && _runner.E == Enum_IDownloadRunner.Quest_DeviceChange)
+                        _runner.IvNextStage(Enum_IDownloadRunner.Quest_ExpansionChange);
                 }
             });
         }

@@ -65,7 +65,7 @@ namespace Draverio
             numinfo = null;
             msginfos = new List<ExpansionMessagePackage>();
             msginfo2s = new List<PluginMessagePackage>();
-            lasterror = Enum_ExpansionDetectError.None;
+            lasterror = Enum_ExpansionDetectError.Ok;
             // Without a known controller status, a communication test is queued first; its reply
             // in OnComEvent continues with _ExecuteAfterStatusDetermined.
             if (plcinfo == null)
@@ -87,7 +87,7 @@ namespace Draverio
             if (!isactive) { return; }
             if (plcinfo == null)
             {
-                lasterror = Enum_ExpansionDetectError.Timeout_CommTest;
+                lasterror = Enum_ExpansionDetectError.CommunicationFailed;
                 isactive = false;
                 Failed?.Invoke(this, new EventArgs());
                 return;
@@ -114,9 +114,9 @@ namespace Draverio
             bool allow_plugins = plc?.AllowPlugins ?? false;
             // The caller can suppress plug-in or CAN queries through the flags even when the
             // device supports them.
-            allow_plugins &= ((this.flag & Enum_ExpansionDetectFlag.NoAllowPlugins) == 0);
+            allow_plugins &= ((this.flag & Enum_ExpansionDetectFlag.DontDetectPlugin) == 0);
             bool attach_can = plc?.AttachCANModule ?? false;
-            attach_can &= ((this.flag & Enum_ExpansionDetectFlag.NoAttachCANModule) == 0);
+            attach_can &= ((this.flag & Enum_ExpansionDetectFlag.DontDetectModule) == 0);
             if (allow_plugins || attach_can)
             {
                 if (allow_plugins)
@@ -190,7 +190,7 @@ namespace Draverio
             // failure.
             if (numinfo == null)
             {
-                lasterror = Enum_ExpansionDetectError.Timeout_CommTest;
+                lasterror = Enum_ExpansionDetectError.CommunicationFailed;
             }
             else
             {
@@ -214,7 +214,7 @@ namespace Draverio
             {
                 isactive = false;
                 _GatherResults();
-                if (lasterror == Enum_ExpansionDetectError.None)
+                if (lasterror == Enum_ExpansionDetectError.Ok)
                 {
                     Completed?.Invoke(this, new EventArgs());
                 }
@@ -257,9 +257,9 @@ namespace Draverio
             if (plcinfo == null) { return null; }
             IDevice plc = Device.Get(plcinfo.DeviceIdenCode);
             bool allow_plugins = plc?.AllowPlugins ?? false;
-            allow_plugins &= ((this.flag & Enum_ExpansionDetectFlag.NoAllowPlugins) == 0);
+            allow_plugins &= ((this.flag & Enum_ExpansionDetectFlag.DontDetectPlugin) == 0);
             bool attach_can = plc?.AttachCANModule ?? false;
-            attach_can &= ((this.flag & Enum_ExpansionDetectFlag.NoAttachCANModule) == 0);
+            attach_can &= ((this.flag & Enum_ExpansionDetectFlag.DontDetectModule) == 0);
             // Eight is the starting count of configured units scanned when only the module-count
             // path is used.
             int num = 8;
@@ -413,24 +413,24 @@ namespace Draverio
             // arriving while no detection is active are ignored.
             if (e.Action.Package is CommTestPackage ctp)
             {
-                if (e.E == Enum_CommActionEvent.Success)
+                if (e.E == Enum_CommActionEvent.ActionSuc)
                 {
                     plcinfo = ctp;
                     _ExecuteAfterStatusDetermined();
                 }
-                else if (e.E == Enum_CommActionEvent.Timeout)
+                else if (e.E == Enum_CommActionEvent.RetryFail)
                 {
                     // On a timeout the event is marked handled here and detection stops with an
                     // error matching the step that failed.
                     e.Handle = Enum_CommEventHandle.Delegate;
                     isactive = false;
-                    lasterror = Enum_ExpansionDetectError.Timeout_CommTest;
+                    lasterror = Enum_ExpansionDetectError.CommunicationFailed;
                     Failed?.Invoke(this, new EventArgs());
                 }
             }
             else if (e.Action.Package is ExpansionNumberPackage enp)
             {
-                if (e.E == Enum_CommActionEvent.Success)
+                if (e.E == Enum_CommActionEvent.ActionSuc)
                 {
                     // Three identical number queries are queued; the largest count reported wins,
                     // so a single short reply cannot shrink the module list.
@@ -442,18 +442,18 @@ namespace Draverio
                         _ExecuteAfterNumberDetermined();
                     }
                 }
-                else if(e.E == Enum_CommActionEvent.Timeout)
+                else if(e.E == Enum_CommActionEvent.RetryFail)
                 {
                     e.Handle = Enum_CommEventHandle.Delegate;
                     isactive = false;
-                    lasterror = Enum_ExpansionDetectError.Timeout_ExpansionMessage;
+                    lasterror = Enum_ExpansionDetectError.CannotGetExpansionMessage;
                     Failed?.Invoke(this, new EventArgs());
                 }
             }
             else if (e.Action.Package is ExpansionMessagePackage)
             {
                 ExpansionMessagePackage emp = e.Action.Package as ExpansionMessagePackage;
-                if (e.E == Enum_CommActionEvent.Success)
+                if (e.E == Enum_CommActionEvent.ActionSuc)
                 {
                     // Indexes of 256 or more are dropped so the padding loop cannot grow the list
                     // without bound; smaller indexes are padded with nulls so the list position
@@ -474,25 +474,25 @@ namespace Draverio
                     {
                         isactive = false;
                         _GatherResults();
-                        if (lasterror == Enum_ExpansionDetectError.None)
+                        if (lasterror == Enum_ExpansionDetectError.Ok)
                         {
                             Completed?.Invoke(this, new EventArgs());
                         }
                         else { Failed?.Invoke(this, new EventArgs()); }
                     }
                 }
-                else if(e.E == Enum_CommActionEvent.Timeout)
+                else if(e.E == Enum_CommActionEvent.RetryFail)
                 {
                     e.Handle = Enum_CommEventHandle.Delegate;
                     isactive = false;
-                    lasterror = Enum_ExpansionDetectError.Timeout_ExpansionMessage;
+                    lasterror = Enum_ExpansionDetectError.CannotGetExpansionMessage;
                     Failed?.Invoke(this, new EventArgs());
                 }
             }
             else if (e.Action.Package is PluginMessagePackage)
             {
                 PluginMessagePackage pmp = e.Action.Package as PluginMessagePackage;
-                if (e.E == Enum_CommActionEvent.Success)
+                if (e.E == Enum_CommActionEvent.ActionSuc)
                 {
                     if (pmp.PackageIndex < 256)
                     {
@@ -506,52 +506,52 @@ namespace Draverio
                     {
                         isactive = false;
                         _GatherResults();
-                        if (lasterror == Enum_ExpansionDetectError.None)
+                        if (lasterror == Enum_ExpansionDetectError.Ok)
                         {
                             Completed?.Invoke(this, new EventArgs());
                         }
                         else { Failed?.Invoke(this, new EventArgs()); }
                     }
                 }
-                else if (e.E == Enum_CommActionEvent.Timeout)
+                else if (e.E == Enum_CommActionEvent.RetryFail)
                 {
                     e.Handle = Enum_CommEventHandle.Delegate;
                     isactive = false;
-                    lasterror = Enum_ExpansionDetectError.Timeout_ExpansionMessage;
+                    lasterror = Enum_ExpansionDetectError.CannotGetExpansionMessage;
                     Failed?.Invoke(this, new EventArgs());
                 }
             }
             else if (e.Action.Package is SwitchStopPackage)
             {
                 // A successful stop needs no action; only its timeout ends detection.
-                if (e.E == Enum_CommActionEvent.Timeout)
+                if (e.E == Enum_CommActionEvent.RetryFail)
                 {
                     e.Handle = Enum_CommEventHandle.Delegate;
                     isactive = false;
-                    lasterror = Enum_ExpansionDetectError.Timeout_ChangeStatus;
+                    lasterror = Enum_ExpansionDetectError.CannotSwitchStop;
                     Failed?.Invoke(this, new EventArgs());
                 }
             }
             else if (e.Action.Package is SwitchRunPackage)
             {
-                if (e.E == Enum_CommActionEvent.Success)
+                if (e.E == Enum_CommActionEvent.ActionSuc)
                 {
                     if (com.Count == 0)
                     {
                         isactive = false;
                         _GatherResults();
-                        if (lasterror == Enum_ExpansionDetectError.None)
+                        if (lasterror == Enum_ExpansionDetectError.Ok)
                         {
                             Completed?.Invoke(this, new EventArgs());
                         }
                         else { Failed?.Invoke(this, new EventArgs()); }
                     }
                 }
-                else if(e.E == Enum_CommActionEvent.Timeout)
+                else if(e.E == Enum_CommActionEvent.RetryFail)
                 {
                     e.Handle = Enum_CommEventHandle.Delegate;
                     isactive = false;
-                    lasterror = Enum_ExpansionDetectError.Timeout_SwitchRun;
+                    lasterror = Enum_ExpansionDetectError.CannotSwitchRun;
                     Failed?.Invoke(this, new EventArgs());
                 }
             }

@@ -1,6 +1,5 @@
 using Draverio.Common;
-using Draverio.Common.App;
-using Draverio.Common.App.MC;
+using static Draverio.Common.App;
 using Draverio.Common.Comm;
 using Draverio.Common.Comm.Catchs;
 using Draverio.Common.Comm.Downloads;
@@ -27,7 +26,7 @@ namespace Draverio
         /// Free only in the 空闲 state; Start uses this to ignore a second request while a
         /// synchronization is already running.
         /// </summary>
-        public bool IsFree { get { return this.E == Enum_IPSynchronizer.空闲; } }
+        public bool IsFree { get { return this.E == Enum_IPSynchronizer.Free; } }
 
         #region 成员和访问器
 
@@ -98,7 +97,7 @@ namespace Draverio
         {
             // Also clears the retry count and the captured package, so each Start begins a fresh
             // capture with a full retry budget.
-            this.e = Enum_IPSynchronizer.空闲;
+            this.e = Enum_IPSynchronizer.Free;
             this.dip = null;
             this.catch_retry = 0;
             this.progress.IsActive = false;
@@ -109,7 +108,7 @@ namespace Draverio
         public void Start()
         {
             if (this.IsFree == false) return;
-            this.e = Enum_IPSynchronizer.同步等待;
+            this.e = Enum_IPSynchronizer.Delay;
             this.schedialog.AppendWait(Resources.Message_PrepareToSynchronizeIP, -1);
             this.progress.IsScrolling = true;
             this.progress.Message = Resources.Message_PrepareToSynchronizeIP;
@@ -119,11 +118,11 @@ namespace Draverio
             {
                 // The delay before the first connection depends on the way: 3 s for X网口 or when
                 // the project was not sent, otherwise 2 s.
-                if (this.com.Way.E == Enum_CommWay.X网口)
+                if (this.com.Way.E == Enum_CommWay.Net)
                 {
                     System.Threading.Thread.Sleep(3000);
                 }
-                else if ((App.MC.DownRunner.EnumSelect & Enum_AtomSelect.ExsP0发送项目) == 0)
+                else if ((App.MC.DownRunner.EnumSelect & Enum_DownloadSelect.Program) == 0)
                 {
                     System.Threading.Thread.Sleep(3000);
                 }
@@ -133,9 +132,9 @@ namespace Draverio
                 }
                 // Set before the test package is queued so that its 已结束 event is handled in the
                 // 连接初始 branch.
-                this.e = Enum_IPSynchronizer.连接初始;
+                this.e = Enum_IPSynchronizer.CommTest;
                 CommAction action = new CommAction(new CommTestPackage());
-                if (this.com.Way.E == Enum_CommWay.X网口)
+                if (this.com.Way.E == Enum_CommWay.Net)
                 {
                     // Only the X网口 way gets two extra tries, 3 seconds apart, for the initial test
                     // package.
@@ -194,7 +193,7 @@ namespace Draverio
         /// </summary>
         internal void IvFail()
         {
-            this.IvFail(new CommActionEventArgs(Enum_CommActionEvent.出错, null, null, -1));
+            this.IvFail(new CommActionEventArgs(Enum_CommActionEvent.ReTryTimeOut, null, null, -1));
         }
         /// <summary>
         /// 抓拍动态IP失败将执行该过程。
@@ -202,7 +201,7 @@ namespace Draverio
         /// <param name="message">如果消息不为空，将显示提供的消息内容。</param>
         internal void IvFail(string message)
         {
-            this.IvFail(new CommActionEventArgs(Enum_CommActionEvent.出错, null, null, -1), message);
+            this.IvFail(new CommActionEventArgs(Enum_CommActionEvent.ReTryTimeOut, null, null, -1), message);
         }
         /// <summary>
         /// 抓拍动态IP失败将执行该过程。
@@ -260,31 +259,31 @@ namespace Draverio
             //通讯测试完毕。
             switch (this.E)
             {
-                case Enum_IPSynchronizer.连接初始:
-                    if (e.E == Enum_CommActionEvent.已结束)
+                case Enum_IPSynchronizer.CommTest:
+                    if (e.E == Enum_CommActionEvent.ActionSuc)
                     {
                         CommAction ca = new CommAction(new DynamicIPDeterminePackage());
-                        this.e = Enum_IPSynchronizer.开始抓拍;
+                        this.e = Enum_IPSynchronizer.CatchIP;
                         this.com.Add(ca);
                     }
-                    else if (e.E == Enum_CommActionEvent.出错)
+                    else if (e.E == Enum_CommActionEvent.ReTryTimeOut)
                     {
                         this.IvFail(e);
                     }
                     break;
-                case Enum_IPSynchronizer.开始抓拍:
+                case Enum_IPSynchronizer.CatchIP:
                     // Events from other packages in this state are ignored, for example one still
                     // queued from the earlier connection test.
                     if (e.Action.Package is DynamicIPDeterminePackage)
                     {
                         DynamicIPDeterminePackage dp = (DynamicIPDeterminePackage)e.Action.Package;
                         bool did_fail = false;
-                        if (e.E == Enum_CommActionEvent.已结束)
+                        if (e.E == Enum_CommActionEvent.ActionSuc)
                         {
                             App.Log.WriteLine("DynamicIPDeterminePackage");
                             App.Log.WriteLine("Status = {0}", dp.Status);
-                            if (dp.Status == Enum_IP_CatchingStatus.数据无效
-                                || dp.Status == Enum_IP_CatchingStatus.抓取异常)
+                            if (dp.Status == Enum_IP_CatchingStatus.Startup
+                                || dp.Status == Enum_IP_CatchingStatus.Pending)
                             {
                                 // Post-increment: the check uses the old count, so with
                                 // catch_retry_max = 2 the capture is resent twice (counts 0 and 1)
@@ -308,27 +307,27 @@ namespace Draverio
                                     this.com.Add(ca);
                                 }
                             }
-                            else if (dp.Status == Enum_IP_CatchingStatus.成功
-                                || dp.Status == Enum_IP_CatchingStatus.成功但TCP超时)
+                            else if (dp.Status == Enum_IP_CatchingStatus.Ok
+                                || dp.Status == Enum_IP_CatchingStatus.Timeout)
                             {
-                                if (dp.Status == Enum_IP_CatchingStatus.成功但TCP超时)
+                                if (dp.Status == Enum_IP_CatchingStatus.Timeout)
                                 {
-                                    this.schedialog.Append(Enum_ProgressStatus.错误, Resources.Message_TcpTimeoutCauseStaticIP);
+                                    this.schedialog.Append(Enum_ProgressStatus.Error, Resources.Message_TcpTimeoutCauseStaticIP);
                                     this.progress.Message = Resources.Message_TcpTimeoutCauseStaticIP;
                                 }
                                 this.dip = dp;
-                                this.e = Enum_IPSynchronizer.获取参数;
+                                this.e = Enum_IPSynchronizer.Finish;
                                 // Saves the current network parameters before they are
                                 // overwritten, so a failed test in the 测试 state can bring them
                                 // back with LoadRestore.
                                 this.com.NetParams.SaveRestore();
                                 this.com.NetParams.SynchorousFromDynamicInfo(this.dip);
-                                if (com.Way.E == Enum_CommWay.X网口)
+                                if (com.Way.E == Enum_CommWay.Net)
                                 {
                                     // The state changes to 测试 before the reconnect, so the test
                                     // package's 已结束 or 出错 event lands in the 测试 branch and not
                                     // here.
-                                    this.e = Enum_IPSynchronizer.测试;
+                                    this.e = Enum_IPSynchronizer.CommTestAfter;
                                     com.AbortForReason("获取动态IP成功，重连以测试。");
                                     // Short pause between abort and restart, giving the old
                                     // connection time to close before the new parameters are
@@ -363,16 +362,16 @@ namespace Draverio
                                     this.IvSuccess();
                                 }
                             }
-                            else if (dp.Status == Enum_IP_CatchingStatus.成功但数据解码异常)
+                            else if (dp.Status == Enum_IP_CatchingStatus.Offline)
                             {
-                                this.schedialog.Append(Enum_ProgressStatus.错误, Resources.Message_TcpOfflineCauseStaticIP);
+                                this.schedialog.Append(Enum_ProgressStatus.Error, Resources.Message_TcpOfflineCauseStaticIP);
                                 this.progress.Message = Resources.Message_TcpOfflineCauseStaticIP;
                                 // A decode fault after capture still ends in success; the user is
                                 // only shown a warning.
                                 this.IvSuccess();
                             }
                         }
-                        else if (e.E == Enum_CommActionEvent.出错)
+                        else if (e.E == Enum_CommActionEvent.ReTryTimeOut)
                         {
                             did_fail = true;
                         }
@@ -382,12 +381,12 @@ namespace Draverio
                         }
                     }
                     break;
-                case Enum_IPSynchronizer.测试:
-                    if (e.E == Enum_CommActionEvent.已结束)
+                case Enum_IPSynchronizer.CommTestAfter:
+                    if (e.E == Enum_CommActionEvent.ActionSuc)
                     {
                         this.IvSuccess();
                     }
-                    else if (e.E == Enum_CommActionEvent.出错)
+                    else if (e.E == Enum_CommActionEvent.ReTryTimeOut)
                     {
                         // Only a failed test restores the saved parameters; failures before 测试
                         // never changed them.

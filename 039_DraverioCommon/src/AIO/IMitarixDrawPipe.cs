@@ -117,7 +117,14 @@ namespace Draverio.Common.AIO
         /// </summary>
         Notice_End,
         Notice_CommandCancel,
-        Notice_Opened
+        Notice_Opened,
+        /// <summary>
+        /// The pipe's own commands, each sent and read as the four-byte code MitarixDrawPipe gives it
+        /// (QUIT: ENDSAM, sent only).
+        /// </summary>
+        BARS, BROWSER, DELETE, DRAW, DSELECT, HELLO, HIDE, INVERT, JOIN, LINES, LOADED, MOUSE, MOVE, OPEN,
+        PAGE, PLCOPY, REPEAT, REPORT, RUN, SAMBARS, SAMLINE, SAMSAVE, SAVE, SELECT, SETC, PRINT, STATION,
+        TOPLC, TOTEXT, UNDELETE, UPLOAD, QUIT
     }
 
     /// <summary>

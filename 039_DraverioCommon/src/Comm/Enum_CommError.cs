@@ -111,5 +111,7 @@ namespace Draverio.Common.Comm
         RecvFail,
         UsbNotOpen,
         VarNoRegister,
+        AuthenticationFailed, // USB認証に失敗
+        IapNoModifyPlcData, // IAPはPLCデータを変更しない
     } // Enum_CommError
 }

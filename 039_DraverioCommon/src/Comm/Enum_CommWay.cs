@@ -26,5 +26,7 @@ namespace Draverio.Common.Comm
         /// The program file itself, as the HMI's step and discrete runs load it.
         /// </summary>
         PROGRAM_FILE,
+        Hid, // USB HID通訊
+        Invalid, // 未指定 (a superior download runner's UI way, which selects nothing)
     }
 }

@@ -11,5 +11,9 @@ namespace Draverio.Common.Comm
         CannotSwitchRun,
         CannotGetExpansionMessage,
         Iap,
+        /// <summary>
+        /// The controller reports an error state and cannot be queried.
+        /// </summary>
+        PlcUnavailable,
     }
 }

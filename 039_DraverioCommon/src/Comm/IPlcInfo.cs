@@ -31,6 +31,9 @@ namespace Draverio.Common.Comm
         Run = 0x01,	                /* 运行状态 */
         Stop = 0x00,                /* 停止状态 */
         Iap = 0x02,                 /* IAP状态 */
+        Monitor = 0x03,             /* 监视状态 */
+        Error = 0x04,               /* 错误状态 */
+        UnknownSource = 0xFF,       /* 未知来源 */
     }
 
     /// <summary>

@@ -166,7 +166,7 @@ namespace Draverio.AIO
                 {
                     Close();
                     System.Threading.Thread.Sleep(200);
-                    App.MC.SDP.Send(Common.AIO.MitarixDrawPipeEvent.OnSwitchUsb2HmiSuccess);
+                    App.MC.SDP.Send(Common.AIO.MitarixDrawPipeEvent.SwitchUsb2HmiSuccess);
                     App.MW?.Dispatcher?.Invoke(() =>
                     {
                         App.MW.ShowUnder(Resources.Message_SwitchUsb2HmiSuccess);
@@ -197,7 +197,7 @@ namespace Draverio.AIO
                 {
                     App.MW.ShowUnder(exce.Message, Common.MessageBoxs.Enum_MessageBoxIcon.Error);
                 });
-                App.MC.SDP.Send(Common.AIO.MitarixDrawPipeEvent.OnSwitchUsb2HmiFailed);
+                App.MC.SDP.Send(Common.AIO.MitarixDrawPipeEvent.SwitchUsb2HmiFailed);
                 ShutdownIfBackwork();
                 return;
             }
@@ -228,7 +228,7 @@ namespace Draverio.AIO
                 {
                     Close();
                     System.Threading.Thread.Sleep(200);
-                    App.MC.SDP.Send(Common.AIO.MitarixDrawPipeEvent.OnSwitchUsb2PlcSuccess);
+                    App.MC.SDP.Send(Common.AIO.MitarixDrawPipeEvent.SwitchUsb2PlcSuccess);
                     App.MW?.Dispatcher?.Invoke(() =>
                     {
                         App.MW.ShowUnder(Resources.Message_SwitchUsb2PlcSuccess);
@@ -256,7 +256,7 @@ namespace Draverio.AIO
                 {
                     App.MW.ShowUnder(exce.Message, Common.MessageBoxs.Enum_MessageBoxIcon.Error);
                 });
-                App.MC.SDP.Send(Common.AIO.MitarixDrawPipeEvent.OnSwitchUsb2PlcFailed);
+                App.MC.SDP.Send(Common.AIO.MitarixDrawPipeEvent.SwitchUsb2PlcFailed);
                 ShutdownIfBackwork();
                 return;
             }
@@ -293,7 +293,7 @@ namespace Draverio.AIO
             {
                 if (e.Action?.Package is Comm.Commands.Tools.SwitchUsb2PlcPackage)
                 {
-                    if (e.E == Enum_CommActionEvent.OnCancel || e.E == Enum_CommActionEvent.OnFailed)
+                    if (e.E == Enum_CommActionEvent.SendRetryFail || e.E == Enum_CommActionEvent.ReTryTimeOut)
                     {
                         // Close sets isfree, so events raised by the probing below return at once.
                         Close();
@@ -304,7 +304,7 @@ namespace Draverio.AIO
                             // Closes the core after the probe, whatever the outcome.
                             com.Core.Close();
                             System.Threading.Thread.Sleep(200);
-                            App.MC.SDP.Send(Common.AIO.MitarixDrawPipeEvent.OnSwitchUsb2PlcSuccess);
+                            App.MC.SDP.Send(Common.AIO.MitarixDrawPipeEvent.SwitchUsb2PlcSuccess);
                             // Set before the UI call, so if the UI throws, the catch does not send
                             // a second failure event after the success.
                             IsExit = true;
@@ -317,7 +317,7 @@ namespace Draverio.AIO
                         {
                             com.Core.Close();
                             System.Threading.Thread.Sleep(200);
-                            App.MC.SDP.Send(Common.AIO.MitarixDrawPipeEvent.OnSwitchUsb2PlcFailed);
+                            App.MC.SDP.Send(Common.AIO.MitarixDrawPipeEvent.SwitchUsb2PlcFailed);
                             IsExit = true;
                             App.MW?.Dispatcher?.Invoke(() =>
                             {
@@ -330,14 +330,14 @@ namespace Draverio.AIO
                 }
                 if (e.Action?.Package is Comm.Commands.Tools.SwitchUsb2HmiPackage)
                 {
-                    if (e.E == Enum_CommActionEvent.OnCancel || e.E == Enum_CommActionEvent.OnFailed)
+                    if (e.E == Enum_CommActionEvent.SendRetryFail || e.E == Enum_CommActionEvent.ReTryTimeOut)
                     {
                         Close();
                         if (CheckConnect2Hmi(com, 10))
                         {
                             com.Core.Close();
                             System.Threading.Thread.Sleep(200);
-                            App.MC.SDP.Send(Common.AIO.MitarixDrawPipeEvent.OnSwitchUsb2HmiSuccess);
+                            App.MC.SDP.Send(Common.AIO.MitarixDrawPipeEvent.SwitchUsb2HmiSuccess);
                             IsExit = true;
                             App.MW?.Dispatcher?.Invoke(() =>
                             {
@@ -348,7 +348,7 @@ namespace Draverio.AIO
                         {
                             com.Core.Close();
                             System.Threading.Thread.Sleep(200);
-                            App.MC.SDP.Send(Common.AIO.MitarixDrawPipeEvent.OnSwitchUsb2HmiFailed);
+                            App.MC.SDP.Send(Common.AIO.MitarixDrawPipeEvent.SwitchUsb2HmiFailed);
                             IsExit = true;
                             App.MW?.Dispatcher?.Invoke(() =>
                             {
@@ -371,12 +371,12 @@ namespace Draverio.AIO
                 {
                     if (e.Action?.Package is Comm.Commands.Tools.SwitchUsb2PlcPackage)
                     {
-                        App.MC.SDP.Send(Common.AIO.MitarixDrawPipeEvent.OnSwitchUsb2PlcFailed);
+                        App.MC.SDP.Send(Common.AIO.MitarixDrawPipeEvent.SwitchUsb2PlcFailed);
                         IsExit = true;
                     }
                     else if (e.Action?.Package is Comm.Commands.Tools.SwitchUsb2HmiPackage)
                     {
-                        App.MC.SDP.Send(Common.AIO.MitarixDrawPipeEvent.OnSwitchUsb2HmiFailed);
+                        App.MC.SDP.Send(Common.AIO.MitarixDrawPipeEvent.SwitchUsb2HmiFailed);
                         IsExit = true;
                     }
                 }

@@ -1,13 +1,6 @@
 using Draverio.Common;
-using Draverio.Common.Datas;
-using Draverio.Common.Datas.Tables;
-using Draverio.Common.Helps;
-using Draverio.Common.Pages;
-using Draverio.View.Dash;
 using Draverio.Creates;
 using Draverio.Wizard;
-using Draverio.Wizard.Wizards.Converts;
-using Draverio.Wizard.Wizards.Imports;
 using System.Windows;
 
 namespace Draverio.Creates

@@ -1,7 +1,5 @@
 using Draverio;
 using Draverio.Common;
-using Draverio.Common.Helps;
-using Draverio.Common.Programs.PLCOpens.Views;
 using System;
 
 namespace Draverio.Creates

@@ -1,6 +1,5 @@
 using Draverio.Common;
 using Draverio.Common.MessageBoxs;
-using Draverio.Common.Utils;
 using Draverio.Extensions.Interfaces;
 using System;
 using System.Collections.Generic;

@@ -14,7 +14,6 @@ using Draverio.Common.Programs.FuncBlocks;
 using Draverio.Common.Programs.Modbuses;
 using Draverio.Common.Programs.Values;
 using Draverio.Common.Properties;
-using Draverio.Common.UI.Views;
 using Draverio.MarkDown.LADs;
 using Draverio.MarkDown.Core;
 using Draverio.MarkDown.FBDs;

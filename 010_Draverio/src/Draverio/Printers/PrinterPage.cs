@@ -5,7 +5,6 @@ using System.Text.RegularExpressions;
 using System.Windows;
 using Draverio.Common;
 using Draverio.Common.Printers;
-using Draverio.Common.Files.CodeSys;
 using System.Linq;
 using System.Xml.Linq;
 using System.ComponentModel;
@@ -20,7 +19,6 @@ using Draverio.MarkDown.Core;
 using Draverio.MarkDown.FBDs;
 using System.Windows.Documents;
 using Draverio.Common.UI.Fonts;
-using Draverio.Common.UI.Views;
 using Draverio.Common.Properties;
 
 namespace Draverio.Printers

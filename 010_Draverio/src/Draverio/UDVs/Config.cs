@@ -12,26 +12,16 @@ using Draverio.Common.CAD;
 using Draverio.Core.Programs.Ladders;
 using Draverio.Common.Comm;
 using Draverio.Common.MessageBoxs;
-using Draverio.Common.Enums;
 using Draverio.Common.MotionControls;
-using Draverio.Common.CodeSys;
 using Draverio.Common.Compares;
-using Draverio.Common.MapTables;
 using Draverio.Common.Simulate;
 using Draverio.Common.Programs;
 using Draverio.Core.MotionControls;
-using Draverio.Core.Seriable;
 using Draverio.Wizard;
 using System.Windows;
-using Draverio.CAD.Graphic;
-using Draverio.Common.Graphic;
-using Draverio.Common.Graphic.Datas;
 using System.Windows.Media.Media3D;
 using Draverio.Core;
-using Draverio.Core.MotionControls.Rs274;
 using Draverio.Common.Collection;
-using Draverio.Common.Plugins;
-using Draverio.Common.Settings;
 
 namespace Draverio.UDVs
 {

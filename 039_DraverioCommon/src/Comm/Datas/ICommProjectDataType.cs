@@ -40,5 +40,11 @@ namespace Draverio.Common.Comm.Datas
         SDOModbus = SDO_Modbus,
         BinaryReadFromFlash = All, // the combined image read back
         IAP_BIN_STRM = 0x0e,
+        /// <summary>
+        /// The run-time variables, the PLC icon library and its extension file.
+        /// </summary>
+        RT = 0x0f,
+        DLL,
+        DLLWen,
     }
 }

@@ -28,5 +28,9 @@ namespace Draverio.Common.Comm.Downloads
         DOWNLOAD_DISCRETURE_INFORMATION_CREATE = 0x00000100,
 
         All = 0xFFFFFFFF,
+        /// <summary>
+        /// Restarts the controller after the download.
+        /// </summary>
+        Reboot = 0x00000200,
     }
 }

@@ -40,5 +40,14 @@ namespace Draverio.Common.Comm.Downloads
         Quest_MonitorPassword,
         Quest_ExtensionMatch,
         DetectNetwork,
+        /// <summary>
+        /// Downloads the run-time variables (the online download's data).
+        /// </summary>
+        DownloadRunTime,
+        /// <summary>
+        /// Background downloads of the program or the system, during which monitoring goes on.
+        /// </summary>
+        DownloadProgramInBackground,
+        DownloadSystemInBackground,
     }
 }

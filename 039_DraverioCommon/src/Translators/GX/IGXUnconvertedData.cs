@@ -17,5 +17,10 @@ namespace Draverio.Common.Translators.GX
 		/// Register name to comment, as read from the source project (036's remapper moves them).
 		/// </summary>
 		System.Collections.Generic.IDictionary<string, string> RegisterComments { get; }
+
+		/// <summary>
+		/// Output unit to the comment that followed it in the source program.
+		/// </summary>
+		System.Collections.Generic.IDictionary<IStlUnit, string> OutputComments { get; }
 	}
 }

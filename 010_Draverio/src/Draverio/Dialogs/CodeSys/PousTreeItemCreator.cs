@@ -1,5 +1,4 @@
 using Draverio.Common.Programs.CodeSys.Views;
-using Draverio.ControlExtensions;
 using Draverio.View.CodeSys.Mains;
 
 namespace Draverio.Dialogs.CodeSys

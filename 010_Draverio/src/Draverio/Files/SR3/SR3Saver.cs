@@ -2,7 +2,6 @@ using Draverio.Common;
 using Draverio.Common.Files.SR3;
 using Draverio.Common.Mains;
 using Draverio.Common.Programs.Ladders;
-using Draverio.Common.Programs.Networks;
 using Draverio.Common.Programs.SFCs;
 using Draverio.Common.UI;
 using System;

@@ -1,6 +1,5 @@
 using Draverio.Common;
 using Draverio.Common.Programs.FBDs;
-using Draverio.Common.UI.DCenters;
 using Draverio.Common.UI.Fonts;
 using System;
 using System.Linq;

@@ -1,5 +1,4 @@
 using Draverio.Common;
-using Draverio.Common.Extensions;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Properties;
 using Draverio.Common.UI.Fonts;
