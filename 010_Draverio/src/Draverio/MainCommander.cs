@@ -90,7 +90,7 @@ namespace Draverio
                 Enum_MUICommand e = cmd.E;
 
                 // 内存镜像跨屏启动时不允许新建工程和打开最近工程
-                if (e == Enum_MUICommand.newPro || e == Enum_MUICommand.rct)
+                if (e == Enum_MUICommand.New || e == Enum_MUICommand.Recent)
                 {
                     if (App.MW.MainViewState != Enum_MainViewState.GXWorks3 && App.MitarixDrawStartInfo != null)
                     {
@@ -103,9 +103,9 @@ namespace Draverio
                 // their own case below would return.
                 if (!App.MC.DownRunner.IsFree || !App.MC.UpRunner.IsFree)
                 {
-                    if (e == Enum_MUICommand.newPro || e == Enum_MUICommand.openPro || e == Enum_MUICommand.cls_projs
-                        || e == Enum_MUICommand.cmp || e == Enum_MUICommand.dcpSbr || e == Enum_MUICommand.upl
-                        || e == Enum_MUICommand.dca || e == Enum_MUICommand.cnrDwn || e == Enum_MUICommand.circTest)
+                    if (e == Enum_MUICommand.New || e == Enum_MUICommand.Open || e == Enum_MUICommand.Close
+                        || e == Enum_MUICommand.Compile || e == Enum_MUICommand.PackLibrary || e == Enum_MUICommand.Upload
+                        || e == Enum_MUICommand.Download || e == Enum_MUICommand.DownloadSuperior || e == Enum_MUICommand.GenerateUsbFile)
                     {
                         return false;
                     }
@@ -114,31 +114,31 @@ namespace Draverio
                 // This shortcut depends on enum order. Every value declared from grp_file through
                 // grp_help is treated as a menu group and is always enabled. Inserting or moving
                 // enum members changes which commands take this path.
-                if (e >= Enum_MUICommand.grp_file && e <= Enum_MUICommand.grp_help)
+                if (e >= Enum_MUICommand.G_File && e <= Enum_MUICommand.G_Help)
                 {
                     return true;
                 }
 
                 switch (e)
                 {
-                    case Enum_MUICommand.newPro:
-                    case Enum_MUICommand.openPro:
-                    case Enum_MUICommand.rct:
+                    case Enum_MUICommand.New:
+                    case Enum_MUICommand.Open:
+                    case Enum_MUICommand.Recent:
                         // New and open are allowed without a project. They are blocked only while
                         // a project operation is in progress or an extension fills the view.
                         if (mc.Pro?.Progress != null) { return false; }
                         if (mw.FullExecutedEXT != null) { return false; }
                         return true;
 
-                    case Enum_MUICommand.svr:
-                    case Enum_MUICommand.svrAs:
-                    case Enum_MUICommand.svrAs2SSR:
+                    case Enum_MUICommand.Save:
+                    case Enum_MUICommand.SaveAs:
+                    case Enum_MUICommand.SaveAsCalnoRioII:
                         if (mc.Pro == null) { return false; }
                         if (mw.IsSingleUsed) { return false; }
                         if (mw.FullExecutedEXT != null) { return false; }
                         return true;
 
-                    case Enum_MUICommand.cls_projs:
+                    case Enum_MUICommand.Close:
                         // In this main view state, closing depends only on mc.CAD, not on a
                         // project.
                         if (mw.MainViewState == Enum_MainViewState.GXWorks3)
@@ -151,55 +151,55 @@ namespace Draverio
                         if (mw.FullExecutedEXT != null) { return false; }
                         return true;
 
-                    case Enum_MUICommand.cut:
-                    case Enum_MUICommand.cop:
-                    case Enum_MUICommand.pas:
-                    case Enum_MUICommand.ren:
-                    case Enum_MUICommand.del:
-                    case Enum_MUICommand.prjDel:
-                    case Enum_MUICommand.expand:
+                    case Enum_MUICommand.Cut:
+                    case Enum_MUICommand.Copy:
+                    case Enum_MUICommand.Paste:
+                    case Enum_MUICommand.CtxMenu_Rename:
+                    case Enum_MUICommand.Delete:
+                    case Enum_MUICommand.CtxMenu_Delete:
+                    case Enum_MUICommand.Expand:
                         if (mw.GetFocusView() == Enum_GlobalFocusTarget.None) { return false; }
                         return true;
 
-                    case Enum_MUICommand.imp:
-                    case Enum_MUICommand.impFrmRtinMitarix2020:
-                    case Enum_MUICommand.impFrmHtxFile:
-                    case Enum_MUICommand.impFrmScxFile:
-                    case Enum_MUICommand.impFrmXca:
-                    case Enum_MUICommand.impFrmXcx:
-                    case Enum_MUICommand.impFrmE6FullFile:
-                    case Enum_MUICommand.impE6ModFile:
-                    case Enum_MUICommand.impPlf:
-                    case Enum_MUICommand.exp:
-                    case Enum_MUICommand.expToPlainText:
-                    case Enum_MUICommand.expToPdf:
-                    case Enum_MUICommand.expToHtml:
-                    case Enum_MUICommand.expToCsv:
-                    case Enum_MUICommand.expToWord:
-                    case Enum_MUICommand.expToMitarixVal:
-                    case Enum_MUICommand.expToRtf:
-                    case Enum_MUICommand.prt:
-                    case Enum_MUICommand.prtPvw:
+                    case Enum_MUICommand.GI_Import:
+                    case Enum_MUICommand.ImportProject:
+                    case Enum_MUICommand.ImportProgram:
+                    case Enum_MUICommand.ImportFuncBlock:
+                    case Enum_MUICommand.ImportElemList:
+                    case Enum_MUICommand.ImportInitList:
+                    case Enum_MUICommand.ImportMoniList:
+                    case Enum_MUICommand.ImportChart:
+                    case Enum_MUICommand.ImportLibrary:
+                    case Enum_MUICommand.GI_Export:
+                    case Enum_MUICommand.ExportProgram:
+                    case Enum_MUICommand.ExportFuncBlock:
+                    case Enum_MUICommand.ExportElemList:
+                    case Enum_MUICommand.ExportInitList:
+                    case Enum_MUICommand.ExportMoniList:
+                    case Enum_MUICommand.ExportChart:
+                    case Enum_MUICommand.ExportInteraction:
+                    case Enum_MUICommand.Print:
+                    case Enum_MUICommand.PrintPreview:
                         if (mc.Pro == null) { return false; }
                         if (mc.Pro.Progress != null) { return false; }
                         if (mw.IsSingleUsed) { return false; }
                         if (mw.FullExecutedEXT != null) { return false; }
                         return true;
 
-                    case Enum_MUICommand.prtSet:
+                    case Enum_MUICommand.PageSetting:
                         return true;
 
-                    case Enum_MUICommand.svrBin:
-                    case Enum_MUICommand.saveAsFol:
-                    case Enum_MUICommand.mdfLsc:
+                    case Enum_MUICommand.ProtectProject:
+                    case Enum_MUICommand.ProtectFolder:
+                    case Enum_MUICommand.Authorize:
                         if (mc.Pro == null) { return false; }
                         if (mw.IsSingleUsed) { return false; }
                         if (mc.Pro.IsLoading) { return false; }
                         if (mw.FullExecutedEXT != null) { return false; }
                         return true;
 
-                    case Enum_MUICommand.dca:
-                    case Enum_MUICommand.cnrDwn:
+                    case Enum_MUICommand.Download:
+                    case Enum_MUICommand.DownloadSuperior:
                         if (mc.Pro == null) { return false; }
                         if (mc.Pro.Progress != null) { return false; }
                         if (!mc.DownRunner.IsFree) { return false; }
@@ -210,7 +210,7 @@ namespace Draverio
                         // "x" or a missing key disables it.
                         if (mw.IsSingleUsed)
                         {
-                            if (cmd.E == Enum_MUICommand.cnrDwn) { return false; }
+                            if (cmd.E == Enum_MUICommand.DownloadSuperior) { return false; }
 
                             if (!mc.Pro.LicenseAttributes.ContainsKey("DownloadAuthorized"))
                             {
@@ -229,12 +229,12 @@ namespace Draverio
                         }
                         return true;
 
-                    case Enum_MUICommand.circTest:
+                    case Enum_MUICommand.GenerateUsbFile:
                         if (mc.Pro == null) { return false; }
                         if (mc.Pro.Progress != null) { return false; }
                         return true;
 
-                    case Enum_MUICommand.upl:
+                    case Enum_MUICommand.Upload:
                         if (mc.Pro?.Progress != null) { return false; }
                         // Upload does not need an open project, but the communication runner must
                         // be idle.
@@ -243,13 +243,13 @@ namespace Draverio
                         if (!mc.UpRunner.IsFree) { return false; }
                         return true;
 
-                    case Enum_MUICommand.cmp:
-                    case Enum_MUICommand.dcpSbr:
+                    case Enum_MUICommand.Compile:
+                    case Enum_MUICommand.PackLibrary:
                         if (mc.Pro == null) { return false; }
                         if (mc.Pro.Progress != null) { return false; }
                         return true;
 
-                    case Enum_MUICommand.mon:
+                    case Enum_MUICommand.Monitor:
                         if (mc.Pro == null) { return false; }
                         if (mc.Pro.Progress != null) { return false; }
                         if (mc.Pro.ProjectStatus == Enum_ProjectStatus.Off) { return false; }
@@ -260,104 +260,104 @@ namespace Draverio
                         if ((mc.uploaddialog?.IsVisible).GetValueOrDefault()) { return false; }
                         return true;
 
-                    case Enum_MUICommand.ltm:
+                    case Enum_MUICommand.EditProgram:
                         if (mc.Pro == null) { return false; }
                         if (mc.Pro.ProjectStatus == Enum_ProjectStatus.None) { return false; }
                         return true;
 
-                    case Enum_MUICommand.dwn:
-                    case Enum_MUICommand.dwlSbr:
-                    case Enum_MUICommand.tstCom:
-                    case Enum_MUICommand.detRhy:
-                    case Enum_MUICommand.detNet:
-                    case Enum_MUICommand.dwlSet:
-                    case Enum_MUICommand.upr:
-                    case Enum_MUICommand.uplSbr:
-                    case Enum_MUICommand.switchToHMI:
-                    case Enum_MUICommand.switchToSolver:
+                    case Enum_MUICommand.PLCRun:
+                    case Enum_MUICommand.PLCStop:
+                    case Enum_MUICommand.CommTest:
+                    case Enum_MUICommand.CommDetect:
+                    case Enum_MUICommand.CommDetectDevicesInNetwork:
+                    case Enum_MUICommand.ResetFactory:
+                    case Enum_MUICommand.GetPLCVersion:
+                    case Enum_MUICommand.GetHardFault:
+                    case Enum_MUICommand.SwitchUsb2Hmi:
+                    case Enum_MUICommand.SwitchUsb2Plc:
                         // Device communication commands are disabled while the link is alive. Of
                         // them, only dwlSet also needs a project.
                         if (mc.Com.IsAlive) { return false; }
                         if (!mc.DownRunner.IsFree) { return false; }
                         if (!mc.UpRunner.IsFree) { return false; }
-                        if (cmd.E == Enum_MUICommand.dwlSet && mc.Pro == null) { return false; }
+                        if (cmd.E == Enum_MUICommand.ResetFactory && mc.Pro == null) { return false; }
                         return true;
 
-                    case Enum_MUICommand.dbg:
+                    case Enum_MUICommand.CommDebugger:
                         if (mc.Pro == null) { return false; }
                         if (!mw.IsMonitor) { return false; }
                         return true;
 
-                    case Enum_MUICommand.pjprsTreCls:
-                    case Enum_MUICommand.plsVasCls:
-                    case Enum_MUICommand.plsBlk:
+                    case Enum_MUICommand.PlaneSystem:
+                    case Enum_MUICommand.PlsVirtualAxisSetting:
+                    case Enum_MUICommand.PlsBlockSetting:
                         if (mc.Pro == null) { return false; }
                         return true;
 
-                    case Enum_MUICommand.tstComDlg:
+                    case Enum_MUICommand.CommSetting:
                         return !mc.Com.IsConnected;
 
-                    case Enum_MUICommand.cfgImp:
-                    case Enum_MUICommand.cfgExp:
-                    case Enum_MUICommand.cfgSet:
+                    case Enum_MUICommand.ImportAppConfig:
+                    case Enum_MUICommand.ExportAppConfig:
+                    case Enum_MUICommand.AppSetting:
                         return true;
 
-                    case Enum_MUICommand.prm:
+                    case Enum_MUICommand.PlcSetting:
                         if (mc.Pro == null) { return false; }
                         if (mc.Pro.IsLoading) { return false; }
                         return true;
 
-                    case Enum_MUICommand.ENG:
-                    case Enum_MUICommand.CHS:
-                    case Enum_MUICommand.Rus:
-                    case Enum_MUICommand.Tu:
+                    case Enum_MUICommand.LangEng:
+                    case Enum_MUICommand.LangCns:
+                    case Enum_MUICommand.LangRus:
+                    case Enum_MUICommand.LangTur:
                         return true;
 
-                    case Enum_MUICommand.chgPlate_mitarix:
-                    case Enum_MUICommand.chgPlate_siem:
-                    case Enum_MUICommand.chgPlate_mit:
-                    case Enum_MUICommand.chgPlate_codesys:
+                    case Enum_MUICommand.CompanyStyle_Norrotor:
+                    case Enum_MUICommand.CompanyStyle_Siemens:
+                    case Enum_MUICommand.CompanyStyle_MITSUBISHI:
+                    case Enum_MUICommand.CompanyStyle_CoDeSys:
                         // The command for the style already in use is disabled. All four are
                         // disabled during a project operation.
-                        if (mc.GS.CompanyStyle == Enum_CompanyStyle.Norrotor && cmd.E == Enum_MUICommand.chgPlate_mitarix) { return false; }
-                        if (mc.GS.CompanyStyle == Enum_CompanyStyle.Siemens && cmd.E == Enum_MUICommand.chgPlate_siem) { return false; }
-                        if (mc.GS.CompanyStyle == Enum_CompanyStyle.Mitsubishi && cmd.E == Enum_MUICommand.chgPlate_mit) { return false; }
-                        if (mc.GS.CompanyStyle == Enum_CompanyStyle.CoDeSys && cmd.E == Enum_MUICommand.chgPlate_codesys) { return false; }
+                        if (mc.GS.CompanyStyle == Enum_CompanyStyle.Norrotor && cmd.E == Enum_MUICommand.CompanyStyle_Norrotor) { return false; }
+                        if (mc.GS.CompanyStyle == Enum_CompanyStyle.Siemens && cmd.E == Enum_MUICommand.CompanyStyle_Siemens) { return false; }
+                        if (mc.GS.CompanyStyle == Enum_CompanyStyle.Mitsubishi && cmd.E == Enum_MUICommand.CompanyStyle_MITSUBISHI) { return false; }
+                        if (mc.GS.CompanyStyle == Enum_CompanyStyle.CoDeSys && cmd.E == Enum_MUICommand.CompanyStyle_CoDeSys) { return false; }
                         if (mc.Pro != null && mc.Pro.Progress != null) { return false; }
                         return true;
 
-                    case Enum_MUICommand.chgLayout_siem:
-                    case Enum_MUICommand.chgLayout_tra:
+                    case Enum_MUICommand.LayoutStyle_Siemens:
+                    case Enum_MUICommand.LayoutStyle_Tranditional:
                         return true;
 
-                    case Enum_MUICommand.stp:
-                    case Enum_MUICommand.aid:
-                    case Enum_MUICommand.abt:
+                    case Enum_MUICommand.Help:
+                    case Enum_MUICommand.Webside:
+                    case Enum_MUICommand.About:
                         return true;
 
-                    case Enum_MUICommand.mod:
-                    case Enum_MUICommand.hlmtop_rst:
-                    case Enum_MUICommand.hlmtop_lck:
-                    case Enum_MUICommand.hlmtop_set:
-                    case Enum_MUICommand.hlmtop_hid:
+                    case Enum_MUICommand.ToplineBar_ShowContextMenu:
+                    case Enum_MUICommand.ToplineBar_Reset:
+                    case Enum_MUICommand.ToplineBar_Lock:
+                    case Enum_MUICommand.ToplineBar_Setting:
+                    case Enum_MUICommand.ToplineBar_AutoHideToolBar:
                         return true;
 
-                    case Enum_MUICommand.hlpHom:
+                    case Enum_MUICommand.HelpWeb_Home:
                         return mw.MainViewState == Enum_MainViewState.Help;
 
-                    case Enum_MUICommand.hlpBk:
+                    case Enum_MUICommand.HelpWeb_Back:
                         if (mw.MainViewState != Enum_MainViewState.Help) { return false; }
                         return mw.MainTab.Help_CanBack();
 
-                    case Enum_MUICommand.fwd:
+                    case Enum_MUICommand.HelpWeb_Next:
                         if (mw.MainViewState != Enum_MainViewState.Help) { return false; }
                         return mw.MainTab.Help_CanNext();
 
-                    case Enum_MUICommand.stpPrt:
+                    case Enum_MUICommand.HelpWeb_Print:
                         return mw.MainViewState == Enum_MainViewState.Help;
 
-                    case Enum_MUICommand.zom_in:
-                    case Enum_MUICommand.zom_out:
+                    case Enum_MUICommand.ScaleUp:
+                    case Enum_MUICommand.ScaleDown:
                         if (mw.MainViewState == Enum_MainViewState.Ladder) { return true; }
                         if (mw.MainViewState == Enum_MainViewState.FuncBlock) { return true; }
                         if (mw.MainViewState == Enum_MainViewState.St) { return true; }
@@ -366,58 +366,58 @@ namespace Draverio
                         // Any other view state falls through to the final return false.
                         break;
 
-                    case Enum_MUICommand.ful:
+                    case Enum_MUICommand.FullScreen:
                         return true;
 
-                    case Enum_MUICommand.switchODPD:
-                    case Enum_MUICommand.switchNOshow:
-                    case Enum_MUICommand.switchODshow:
-                    case Enum_MUICommand.switchOshow:
-                    case Enum_MUICommand.moveTagAll:
-                    case Enum_MUICommand.uncefin:
-                    case Enum_MUICommand.hdh:
+                    case Enum_MUICommand.SwitchShowLabelAndAddress:
+                    case Enum_MUICommand.ShowLabel:
+                    case Enum_MUICommand.ShowAddress:
+                    case Enum_MUICommand.ShowLabelAndAddress:
+                    case Enum_MUICommand.ApplyLabel:
+                    case Enum_MUICommand.CreateUndefinedLabelList:
+                    case Enum_MUICommand.ShowDiagramComment:
                         if (mc.Pro == null) { return false; }
                         return true;
 
-                    case Enum_MUICommand.grp_add:
-                    case Enum_MUICommand.grp_del:
-                    case Enum_MUICommand.cad_ins:
-                    case Enum_MUICommand.cad_dln:
-                    case Enum_MUICommand.ldrAdd:
-                    case Enum_MUICommand.fcbAdd:
-                    case Enum_MUICommand.stAdd:
-                    case Enum_MUICommand.modAdd:
-                    case Enum_MUICommand.sdomodAdd:
-                    case Enum_MUICommand.elaAdd:
-                    case Enum_MUICommand.iniAdd:
-                    case Enum_MUICommand.monAdd:
-                    case Enum_MUICommand.litAdd:
-                    case Enum_MUICommand.ladDel:
-                    case Enum_MUICommand.fcbDel:
-                    case Enum_MUICommand.modDel:
-                    case Enum_MUICommand.sdomodDel:
-                    case Enum_MUICommand.elmDel:
-                    case Enum_MUICommand.iniDel:
-                    case Enum_MUICommand.monDel:
-                    case Enum_MUICommand.litDel:
+                    case Enum_MUICommand.ProjTree_GroupAdd:
+                    case Enum_MUICommand.ProjTree_GroupRemove:
+                    case Enum_MUICommand.ProjTree_NetInsert:
+                    case Enum_MUICommand.ProjTree_NetDelete:
+                    case Enum_MUICommand.InsertSub:
+                    case Enum_MUICommand.InsertFuncBlock:
+                    case Enum_MUICommand.InsertSTBlock:
+                    case Enum_MUICommand.InsertModbus:
+                    case Enum_MUICommand.InsertSDOModbus:
+                    case Enum_MUICommand.InsertElemList:
+                    case Enum_MUICommand.InsertInitList:
+                    case Enum_MUICommand.InsertMoniList:
+                    case Enum_MUICommand.InsertChart:
+                    case Enum_MUICommand.RemoveSub:
+                    case Enum_MUICommand.RemoveFuncBlock:
+                    case Enum_MUICommand.RemoveModbus:
+                    case Enum_MUICommand.RemoveSDOModbus:
+                    case Enum_MUICommand.RemoveElemList:
+                    case Enum_MUICommand.RemoveInitList:
+                    case Enum_MUICommand.RemoveMoniList:
+                    case Enum_MUICommand.RemoveChart:
                         if (mc.Pro == null) { return false; }
                         return true;
 
-                    case Enum_MUICommand.lwd:
-                    case Enum_MUICommand.rwd:
+                    case Enum_MUICommand.MainTab_Previous:
+                    case Enum_MUICommand.MainTab_Next:
                         if (mw.maintab == null) { return false; }
                         return true;
 
-                    case Enum_MUICommand.cad_adn:
+                    case Enum_MUICommand.ProjTree_NetAppend:
                         return true;
 
-                    case Enum_MUICommand.xpv:
-                    case Enum_MUICommand.xpv_code:
-                    case Enum_MUICommand.xpv_cntDg:
-                    case Enum_MUICommand.xpv_pgeCfg:
-                    case Enum_MUICommand.xbk:
-                    case Enum_MUICommand.xst:
-                    case Enum_MUICommand.xci:
+                    case Enum_MUICommand.ModbusItemCreate:
+                    case Enum_MUICommand.ModbusItemInsert:
+                    case Enum_MUICommand.ModbusItemRemove:
+                    case Enum_MUICommand.ModbusItemUp:
+                    case Enum_MUICommand.ModbusItemDown:
+                    case Enum_MUICommand.ModbusItemFirst:
+                    case Enum_MUICommand.ModbusItemLast:
                         {
                             if (App.MC.Pro == null) { return false; }
                             ActivableCollection<IModbusView> nthModV = App.MV;
@@ -436,45 +436,45 @@ namespace Draverio
                             return false;
                         }
 
-                    case Enum_MUICommand.vwGrp:
-                    case Enum_MUICommand.vwPjtTre:
-                    case Enum_MUICommand.vwElmLst:
-                    case Enum_MUICommand.vwIniLst:
-                    case Enum_MUICommand.vwCtlCon:
-                    case Enum_MUICommand.vwMtrLst:
-                    case Enum_MUICommand.vwPlsBlk:
-                    case Enum_MUICommand.vwLog:
-                    case Enum_MUICommand.vwFindRst:
-                    case Enum_MUICommand.vwErrLst:
-                    case Enum_MUICommand.vwSrh:
-                    case Enum_MUICommand.vwCad:
-                    case Enum_MUICommand.findItem:
-                    case Enum_MUICommand.replItem:
+                    case Enum_MUICommand.GI_ViewComponent:
+                    case Enum_MUICommand.ShowProjTree:
+                    case Enum_MUICommand.ShowElemList:
+                    case Enum_MUICommand.ShowInitList:
+                    case Enum_MUICommand.ShowInteraction:
+                    case Enum_MUICommand.ShowMoniList:
+                    case Enum_MUICommand.ShowVarList:
+                    case Enum_MUICommand.ShowChart:
+                    case Enum_MUICommand.ShowCompare:
+                    case Enum_MUICommand.ShowErrorList:
+                    case Enum_MUICommand.ShowBreakpoint:
+                    case Enum_MUICommand.ShowSfcEditor:
+                    case Enum_MUICommand.Find:
+                    case Enum_MUICommand.Replace:
                         if (App.MC.Pro == null) { return false; }
                         return true;
 
-                    case Enum_MUICommand.lad_grd:
-                    case Enum_MUICommand.lad_grl:
-                    case Enum_MUICommand.lad_grr:
+                    case Enum_MUICommand.ShowNetworkComment:
+                    case Enum_MUICommand.ShowElementComment:
+                    case Enum_MUICommand.ShowTable:
                         if (App.MC.Pro == null) { return false; }
                         return App.MW.MainViewState == Enum_MainViewState.Ladder;
 
-                    case Enum_MUICommand.elmTblAdd:
-                    case Enum_MUICommand.itw_cfgFun:
-                    case Enum_MUICommand.fnd:
-                    case Enum_MUICommand.valShm:
-                    case Enum_MUICommand.valCcy:
+                    case Enum_MUICommand.ValElemListAdd:
+                    case Enum_MUICommand.ValElemWizard:
+                    case Enum_MUICommand.ValElemSearch:
+                    case Enum_MUICommand.ValElemUsedVisibleOnly:
+                    case Enum_MUICommand.ValElemCommentVisibleOnly:
                         return App.MC.Pro != null;
 
-                    case Enum_MUICommand.elmTblDel:
+                    case Enum_MUICommand.ValElemListRemove:
                         {
                             if (App.MC.Pro == null) { return false; }
                             IValElemTabItem item = App.MW.GetValElemTabItem();
                             return item != null && item.E == Enum_ValElemTabItem.User;
                         }
 
-                    case Enum_MUICommand.valFby:
-                    case Enum_MUICommand.mdfLis:
+                    case Enum_MUICommand.ValElemItemAdd:
+                    case Enum_MUICommand.ValElemItemMultiAdd:
                         {
                             if (App.MC.Pro == null) { return false; }
                             IValElemTabItem item = App.MW.GetValElemTabItem();
@@ -482,7 +482,7 @@ namespace Draverio
                             return true;
                         }
 
-                    case Enum_MUICommand.elaDel:
+                    case Enum_MUICommand.ValElemItemRemove:
                         {
                             if (App.MC.Pro == null) { return false; }
                             IValElemTabItem item = App.MW.GetValElemTabItem();
@@ -491,58 +491,58 @@ namespace Draverio
                             return true;
                         }
 
-                    case Enum_MUICommand.viplcAdd:
-                    case Enum_MUICommand.iniFby:
-                    case Enum_MUICommand.itw_cfgIni:
-                    case Enum_MUICommand.viplcWrt:
-                    case Enum_MUICommand.fndIni:
+                    case Enum_MUICommand.ValInitListAdd:
+                    case Enum_MUICommand.ValInitItemAdd:
+                    case Enum_MUICommand.ValInitWizard:
+                    case Enum_MUICommand.ValInitLoadPlc:
+                    case Enum_MUICommand.ValInitSearch:
                         return App.MC.Pro != null;
 
-                    case Enum_MUICommand.ctrOut:
+                    case Enum_MUICommand.ValInitItemRemove:
                         if (App.MC.Pro == null) { return false; }
                         if (App.MW.GetSelectedValInitItems().Count() == 0) { return false; }
                         return true;
 
-                    case Enum_MUICommand.viplcDel:
+                    case Enum_MUICommand.ValInitListRemove:
                         {
                             if (App.MC.Pro == null) { return false; }
                             IValInitTabItem item = App.MW.GetValInitTabItem();
                             return item != null && item.E == Enum_ValInitTabItem.User;
                         }
 
-                    case Enum_MUICommand.monTblAdd:
-                    case Enum_MUICommand.monFby:
-                    case Enum_MUICommand.itw_regModel2:
-                    case Enum_MUICommand.itw_regModel:
-                    case Enum_MUICommand.itw_regMon:
-                    case Enum_MUICommand.fndMon:
-                    case Enum_MUICommand.monClr:
-                    case Enum_MUICommand.monClrAll:
+                    case Enum_MUICommand.ValMoniListAdd:
+                    case Enum_MUICommand.ValMoniItemAdd:
+                    case Enum_MUICommand.ValMoniMultiAdd:
+                    case Enum_MUICommand.ValMoniQuickAdd:
+                    case Enum_MUICommand.ValMoniWizard:
+                    case Enum_MUICommand.ValMoniSearch:
+                    case Enum_MUICommand.ValMoniClearTable:
+                    case Enum_MUICommand.ValMoniListRemoveAll:
                         return App.MC.Pro != null;
 
-                    case Enum_MUICommand.monItmDel:
+                    case Enum_MUICommand.ValMoniItemRemove:
                         if (App.MC.Pro == null) { return false; }
                         if (App.MW.GetSelectedValMoniItems().Count() == 0) { return false; }
                         return true;
 
-                    case Enum_MUICommand.monTblDel:
+                    case Enum_MUICommand.ValMoniListRemove:
                         {
                             if (App.MC.Pro == null) { return false; }
                             IValMoniTabItem item = App.MW.GetValMoniTabItem();
                             return item != null && item.E == Enum_ValMoniTabItem.User;
                         }
 
-                    case Enum_MUICommand.monBit:
-                    case Enum_MUICommand.monUnl:
+                    case Enum_MUICommand.ValMoniSetValue:
+                    case Enum_MUICommand.ValMoniUnlock:
                         return App.MC.Pro != null && App.MC.Pro.Status == Enum_LadStatus.Monitor
                             && App.MW.GetSelectedValMoniItems().Count() > 0;
 
-                    case Enum_MUICommand.monWrt:
-                    case Enum_MUICommand.monUnlAll:
+                    case Enum_MUICommand.ValMoniSetAllValue:
+                    case Enum_MUICommand.ValMoniUnlockAll:
                         return App.MC.Pro != null && App.MC.Pro.Status == Enum_LadStatus.Monitor;
 
-                    case Enum_MUICommand.monSet1:
-                    case Enum_MUICommand.monReset:
+                    case Enum_MUICommand.ValMoniLockOn:
+                    case Enum_MUICommand.ValMoniLockOff:
                         if (App.MC.Pro == null || App.MC.Pro.Status != Enum_LadStatus.Monitor)
                         {
                             return false;
@@ -557,8 +557,8 @@ namespace Draverio
                         }
                         return App.MW.GetSelectedValMoniItems().Count(_item => _item.Store.IsBitWord) < 1;
 
-                    case Enum_MUICommand.argAdd:
-                    case Enum_MUICommand.argDel:
+                    case Enum_MUICommand.LadArgAdd:
+                    case Enum_MUICommand.LadArgRemove:
                         if (App.MC.Pro == null) { return false; }
                         if (App.MW.MainViewState != Enum_MainViewState.Ladder) { return false; }
                         // Arguments can be added or removed only on a non-main ladder in the
@@ -566,31 +566,31 @@ namespace Draverio
                         if (App.LV.ActivedItem == null) { return false; }
                         if (App.LV.ActivedItem.Lad == null) { return false; }
                         if (App.LV.ActivedItem.Lad.IsMain) { return false; }
-                        if (cmd.E == Enum_MUICommand.argDel && App.MW.GetSelectedLadArgItems().Count() == 0) { return false; }
+                        if (cmd.E == Enum_MUICommand.LadArgRemove && App.MW.GetSelectedLadArgItems().Count() == 0) { return false; }
                         return true;
 
-                    case Enum_MUICommand.dif:
+                    case Enum_MUICommand.ProjectCompareShowWindow:
                         return App.MC.Pro != null;
 
-                    case Enum_MUICommand.cmpDwn:
-                    case Enum_MUICommand.cmpUpl:
+                    case Enum_MUICommand.ProjectCompareFromLocalFile:
+                    case Enum_MUICommand.ProjectCompareFromUpload:
                         if (App.MC.Pro == null) { return false; }
                         if (mc.Pro.Progress != null) { return false; }
                         // Comparison cannot start while mc.pss holds any entries.
                         if (mc.pss.Count != 0) { return false; }
                         return true;
 
-                    case Enum_MUICommand.cpdMow:
-                    case Enum_MUICommand.endCmp:
+                    case Enum_MUICommand.ProjectCompareHome:
+                    case Enum_MUICommand.ProjectCompareClose:
                         return mw.Comparer != null;
 
-                    case Enum_MUICommand.prevDiff:
+                    case Enum_MUICommand.ProjectCompareLooking:
                         if (mw.compare.Core == null) { return false; }
                         if (mw.compare.SelectedProgramDifference != null) { return true; }
                         if (mw.compare.SelectedFuncBlockDifference != null) { return true; }
                         return false;
 
-                    case Enum_MUICommand.previous:
+                    case Enum_MUICommand.ProjectCompareLookingPrevious:
                         if (mw.compare.Core == null) { return false; }
                         if (mw.compare.ProgramLooking != null)
                         {
@@ -602,7 +602,7 @@ namespace Draverio
                         }
                         return false;
 
-                    case Enum_MUICommand.next:
+                    case Enum_MUICommand.ProjectCompareLookingNext:
                         if (mw.compare.Core == null) { return false; }
                         if (mw.compare.ProgramLooking != null)
                         {
@@ -614,106 +614,106 @@ namespace Draverio
                         }
                         return false;
 
-                    case Enum_MUICommand.dck_float:
-                    case Enum_MUICommand.dck_dock:
-                    case Enum_MUICommand.dck_hide:
-                    case Enum_MUICommand.dck_close:
+                    case Enum_MUICommand.Dock_Float:
+                    case Enum_MUICommand.Dock_Pinned:
+                    case Enum_MUICommand.Dock_AutoHide:
+                    case Enum_MUICommand.Dock_Hide:
                         // Without a root dock panel, the dock commands are disabled.
                         return MDockPanel.RootPanel?.CanExecute(cmd) ?? false;
 
-                    case Enum_MUICommand.ExFloat:
-                    case Enum_MUICommand.ExUnite:
-                    case Enum_MUICommand.ExClose:
-                    case Enum_MUICommand.ExCloseAll:
+                    case Enum_MUICommand.MainTab_Float:
+                    case Enum_MUICommand.MainTab_Pinned:
+                    case Enum_MUICommand.MainTab_Close:
+                    case Enum_MUICommand.MainTab_CloseAll:
                         if (App.MW.MainTab.ExecutedItem == null) { return false; }
                         return true;
 
-                    case Enum_MUICommand.sim:
+                    case Enum_MUICommand.SimulateStart:
                         // sim is offered whenever simulation is not running, which covers both
                         // starting and resuming from pause. Step is offered only while running,
                         // and stop whenever not stopped.
                         return App.MC.Pro != null && App.MC.Sim.Status != Enum_SimulateStatus.Run;
 
-                    case Enum_MUICommand.simStep:
+                    case Enum_MUICommand.GotoCurrent:
                         return App.MC.Pro != null && App.MC.Sim.Status == Enum_SimulateStatus.Run;
 
-                    case Enum_MUICommand.simStop:
+                    case Enum_MUICommand.SimulateStop:
                         return App.MC.Pro != null && App.MC.Sim.Status != Enum_SimulateStatus.Stop;
 
-                    case Enum_MUICommand.simPause:
-                    case Enum_MUICommand.simStepOver:
-                    case Enum_MUICommand.simStepIn:
-                    case Enum_MUICommand.simStepOut:
+                    case Enum_MUICommand.SimulatePause:
+                    case Enum_MUICommand.StepFace:
+                    case Enum_MUICommand.StepEnter:
+                    case Enum_MUICommand.JumpOut:
                         return App.MC.Pro != null && App.MC.Sim.Status == Enum_SimulateStatus.Pause;
 
-                    case Enum_MUICommand.cslibCat:
-                    case Enum_MUICommand.cslibOpt:
-                    case Enum_MUICommand.cslibPref:
+                    case Enum_MUICommand.CodeSysV3_AddLibrary:
+                    case Enum_MUICommand.CodeSysV3_PlaceFolder:
+                    case Enum_MUICommand.CodeSysV3_LibraryResources:
                         if (App.MC.Pro == null) { return false; }
                         if (App.MC.Pro.CodeSys == null) { return false; }
                         if (App.MW.MainViewState != Enum_MainViewState.CodeSys) { return false; }
                         return true;
 
-                    case Enum_MUICommand.cslibAdd:
-                    case Enum_MUICommand.cslibDel:
-                    case Enum_MUICommand.cslibUpd:
+                    case Enum_MUICommand.CodeSysV3_LibraryInformation:
+                    case Enum_MUICommand.CodeSysV3_RemoveLibrary:
+                    case Enum_MUICommand.CodeSysV3_LibraryAttributes:
                         if (App.MC.Pro == null) { return false; }
                         if (App.MC.Pro.CodeSys == null) { return false; }
                         if (App.MW.MainViewState != Enum_MainViewState.CodeSys) { return false; }
                         if (App.CsLMV.ActivedItem?.Library == null) { return false; }
                         return true;
 
-                    case Enum_MUICommand.gotItem:
+                    case Enum_MUICommand.GXW3_GotoStep:
                         return mc.GXW3Pro != null;
 
-                    case Enum_MUICommand.udv_prj_crt:
+                    case Enum_MUICommand.UDV_CreateProject:
                         return true;
 
-                    case Enum_MUICommand.udv_prj_rmv:
+                    case Enum_MUICommand.UDV_RemoveProject:
                         return mc.UDV != null;
 
-                    case Enum_MUICommand.udv_scn_new:
-                    case Enum_MUICommand.udv_win_new:
-                    case Enum_MUICommand.udv_hst:
-                    case Enum_MUICommand.udv_bitalert:
-                    case Enum_MUICommand.udv_cmpalert:
-                    case Enum_MUICommand.udv_disalert:
+                    case Enum_MUICommand.UDV_InsertScreen:
+                    case Enum_MUICommand.UDV_InsertWindow:
+                    case Enum_MUICommand.UDV_InsertHistory:
+                    case Enum_MUICommand.UDV_InsertBitAlert:
+                    case Enum_MUICommand.UDV_InsertCmpAlert:
+                    case Enum_MUICommand.UDV_InsertDisAlert:
                         return mc.UDV != null && mc.UDV.Status != Enum_UDVProjectStatus.Show;
 
-                    case Enum_MUICommand.udv_plg_imp:
-                    case Enum_MUICommand.udv_plg_exc:
+                    case Enum_MUICommand.UDV_ImportAsPlugin:
+                    case Enum_MUICommand.UDV_ExecutePlugin:
                         return true;
 
-                    case Enum_MUICommand.udv_exc_iom:
+                    case Enum_MUICommand.UDV_Debug:
                         return mc.UDV != null && mc.UDV.Status != Enum_UDVProjectStatus.Show;
 
-                    case Enum_MUICommand.udv_exc_rmv:
+                    case Enum_MUICommand.UDV_ExitDebug:
                         return mc.UDV != null && mc.UDV.Status == Enum_UDVProjectStatus.Show;
 
-                    case Enum_MUICommand.udv_exc_sim:
+                    case Enum_MUICommand.UDV_DebugWithSimulation:
                         // Simulating a screen needs a screen project that is not independent and a
                         // project that is not monitoring.
                         return mc.UDV != null && mc.UDV.Status != Enum_UDVProjectStatus.Show && !mc.UDV.Independent
                             && mc.Pro != null && mc.Pro.Status != Enum_LadStatus.Monitor;
 
-                    case Enum_MUICommand.udv_exc_mon:
+                    case Enum_MUICommand.UDV_DebugWithMonitor:
                         return mc.UDV != null && mc.UDV.Status != Enum_UDVProjectStatus.Show
                             && mc.Pro != null && mc.Pro.Status != Enum_LadStatus.Monitor;
 
-                    case Enum_MUICommand.udv_sys_cfg:
+                    case Enum_MUICommand.UDV_ProjectProperties:
                         return mc.UDV != null;
 
-                    case Enum_MUICommand.mc_bs_lac_add:
-                    case Enum_MUICommand.mc_bs_ext_enb:
-                    case Enum_MUICommand.mc_bs_ext_add:
-                    case Enum_MUICommand.mc_bs_lac_cls:
+                    case Enum_MUICommand.MC_CreatePlcAxis:
+                    case Enum_MUICommand.MC_EnableEtherCat:
+                    case Enum_MUICommand.MC_CreateEtherCatSlave:
+                    case Enum_MUICommand.MC_RemoveAllEtherCatSlave:
                         // Motion commands need a device that reports IsMC.
                         return mc.Pro?.Device?.IsMC ?? false;
 
-                    case Enum_MUICommand.undo:
+                    case Enum_MUICommand.StFixingError:
                         return mc.Pro != null;
 
-                    case Enum_MUICommand.stInTab:
+                    case Enum_MUICommand.StbShowInTab:
                         {
                             DependencyObject focused = Keyboard.FocusedElement as DependencyObject;
                             StEditor editor = null;
@@ -741,28 +741,28 @@ namespace Draverio
                             return editor?.Core is ISTB;
                         }
 
-                    case Enum_MUICommand.doxGui:
+                    case Enum_MUICommand.ShowDoxygenEditor:
                         return App.FV?.ActivedItem?.Fbk != null;
 
-                    case Enum_MUICommand.lchEzyChk:
-                    case Enum_MUICommand.lchDepChk:
+                    case Enum_MUICommand.AI_FixError:
+                    case Enum_MUICommand.AI_FixError_DeepThinking:
                         if (mc.Pro == null) { return false; }
                         if (mc.Pro.Progress != null) { return false; }
                         return true;
 
-                    case Enum_MUICommand.tst:
+                    case Enum_MUICommand.CodeStatics:
                         return true;
-                    case Enum_MUICommand.initAux:
+                    case Enum_MUICommand.InitializeAuxiliaries:
                         return App.MC.Pro != null;
-                    case Enum_MUICommand.elfCycFil:
+                    case Enum_MUICommand.RecoveryThumb2:
                         return true;
-                    case Enum_MUICommand.sddToInt:
+                    case Enum_MUICommand.DocumentImageRedraw:
                         return true;
-                    case Enum_MUICommand.binEdr:
+                    case Enum_MUICommand.DisasmFullBinaryCode:
                         return App.MC.Pro != null;
-                    case Enum_MUICommand.trnSetGen:
+                    case Enum_MUICommand.TrainerSetGenerate:
                         return true;
-                    case Enum_MUICommand.curDf:
+                    case Enum_MUICommand.OpenAIConfig:
                         return true;
                 }
                 return false;
@@ -788,7 +788,7 @@ namespace Draverio
 
             #region 工程文件
 
-            if (cmd.E == Enum_MUICommand.newPro)
+            if (cmd.E == Enum_MUICommand.New)
             {
                 // The creator dialog opens from the close callback. It is created on first use and
                 // reused after that.
@@ -803,7 +803,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.openPro)
+            if (cmd.E == Enum_MUICommand.Open)
             {
                 Boolean r = false;
                 String filename = mc.ShowOpenProjectDialog(out r);
@@ -844,7 +844,7 @@ namespace Draverio
                         {
                             mc.OpenProject(filename);
                         });
-                        Execute(mc.GetCommand(Enum_MUICommand.cls_projs));
+                        Execute(mc.GetCommand(Enum_MUICommand.Close));
                         return;
                     }
                     mc.OpenProject(filename);
@@ -857,7 +857,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.svr)
+            if (cmd.E == Enum_MUICommand.Save)
             {
                 // A SaveAsSSRCommand also reports E as svr, so both reach this branch, and only
                 // the runtime type tells them apart. The plain save checks the file name and may
@@ -868,7 +868,7 @@ namespace Draverio
                 {
                     if (String.IsNullOrEmpty(mc.Pro.Filename) || !mc.AssertProjectFileName(mc.Pro.Filename))
                     {
-                        Execute(mc.GetCommand(Enum_MUICommand.svrAs));
+                        Execute(mc.GetCommand(Enum_MUICommand.SaveAs));
                         return;
                     }
                 }
@@ -908,7 +908,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.svrAs || cmd.E == Enum_MUICommand.svrAs2SSR)
+            if (cmd.E == Enum_MUICommand.SaveAs || cmd.E == Enum_MUICommand.SaveAsCalnoRioII)
             {
                 Boolean r = false;
                 String filename = mc.ShowSaveProjectDialog(out r, cmd.E);
@@ -959,17 +959,17 @@ namespace Draverio
                 // The ordinary Save As sets the new name and reuses the save branch, which checks
                 // the name again.
                 mc.Pro.Filename = filename;
-                Execute(mc.GetCommand(Enum_MUICommand.svr));
+                Execute(mc.GetCommand(Enum_MUICommand.Save));
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.cls_projs)
+            if (cmd.E == Enum_MUICommand.Close)
             {
                 // A running comparison is ended before the close. The endCmp call only acts when a
                 // comparer exists, because its CanExecute checks mw.Comparer. While monitoring,
                 // the close is deferred: ProgEndToDo is set to ProjCls and monitoring is finalized
                 // first.
-                Execute(mc.GetCommand(Enum_MUICommand.endCmp));
+                Execute(mc.GetCommand(Enum_MUICommand.ProjectCompareClose));
                 if (mc.Pro.ProjectStatus == Enum_ProjectStatus.On)
                 {
                     mc.Pro.ProgEndToDo = Enum_ProjectProgressEndToDo.ProjCls;
@@ -988,7 +988,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.svrBin)
+            if (cmd.E == Enum_MUICommand.ProtectProject)
             {
                 if (mc.Pro == null)
                 {
@@ -1011,7 +1011,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.saveAsFol)
+            if (cmd.E == Enum_MUICommand.ProtectFolder)
             {
                 if (mc.Pro == null)
                 {
@@ -1022,7 +1022,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.mdfLsc)
+            if (cmd.E == Enum_MUICommand.Authorize)
             {
                 if (mc.Pro == null)
                 {
@@ -1033,58 +1033,58 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.exp)
+            if (cmd.E == Enum_MUICommand.GI_Export)
             {
                 mw.DialogEnter(mc.exportdialog, true);
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.expToPlainText || cmd.E == Enum_MUICommand.expToCsv ||
-                cmd.E == Enum_MUICommand.expToWord || cmd.E == Enum_MUICommand.expToHtml ||
-                cmd.E == Enum_MUICommand.expToPdf || cmd.E == Enum_MUICommand.expToRtf ||
-                cmd.E == Enum_MUICommand.expToMitarixVal)
+            if (cmd.E == Enum_MUICommand.ExportProgram || cmd.E == Enum_MUICommand.ExportInitList ||
+                cmd.E == Enum_MUICommand.ExportMoniList || cmd.E == Enum_MUICommand.ExportElemList ||
+                cmd.E == Enum_MUICommand.ExportFuncBlock || cmd.E == Enum_MUICommand.ExportInteraction ||
+                cmd.E == Enum_MUICommand.ExportChart)
             {
-                if (cmd.E == Enum_MUICommand.expToMitarixVal) { mc.exportdialog.SelectedTypePreview = Enum_ExportType.MitarixVal; }
-                if (cmd.E == Enum_MUICommand.expToPlainText) { mc.exportdialog.SelectedTypePreview = Enum_ExportType.Txt; }
-                if (cmd.E == Enum_MUICommand.expToHtml) { mc.exportdialog.SelectedTypePreview = Enum_ExportType.Html; }
-                if (cmd.E == Enum_MUICommand.expToCsv) { mc.exportdialog.SelectedTypePreview = Enum_ExportType.Csv; }
-                if (cmd.E == Enum_MUICommand.expToWord) { mc.exportdialog.SelectedTypePreview = Enum_ExportType.Doc; }
-                if (cmd.E == Enum_MUICommand.expToPdf) { mc.exportdialog.SelectedTypePreview = Enum_ExportType.Pdf; }
-                if (cmd.E == Enum_MUICommand.expToRtf) { mc.exportdialog.SelectedTypePreview = Enum_ExportType.Rtf; }
+                if (cmd.E == Enum_MUICommand.ExportChart) { mc.exportdialog.SelectedTypePreview = Enum_ExportType.MitarixVal; }
+                if (cmd.E == Enum_MUICommand.ExportProgram) { mc.exportdialog.SelectedTypePreview = Enum_ExportType.Txt; }
+                if (cmd.E == Enum_MUICommand.ExportElemList) { mc.exportdialog.SelectedTypePreview = Enum_ExportType.Html; }
+                if (cmd.E == Enum_MUICommand.ExportInitList) { mc.exportdialog.SelectedTypePreview = Enum_ExportType.Csv; }
+                if (cmd.E == Enum_MUICommand.ExportMoniList) { mc.exportdialog.SelectedTypePreview = Enum_ExportType.Doc; }
+                if (cmd.E == Enum_MUICommand.ExportFuncBlock) { mc.exportdialog.SelectedTypePreview = Enum_ExportType.Pdf; }
+                if (cmd.E == Enum_MUICommand.ExportInteraction) { mc.exportdialog.SelectedTypePreview = Enum_ExportType.Rtf; }
 
                 mw.DialogEnter(mc.exportdialog, true);
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.cfgExp)
+            if (cmd.E == Enum_MUICommand.ExportAppConfig)
             {
                 mc.configexportdialog = new Dialogs.Configs.Views.ConfigExportDialog();
                 mw.DialogEnter(mc.configexportdialog, true);
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.imp)
+            if (cmd.E == Enum_MUICommand.GI_Import)
             {
                 mw.DialogEnter(mc.importdialog, true);
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.impFrmRtinMitarix2020 || cmd.E == Enum_MUICommand.impFrmHtxFile || cmd.E == Enum_MUICommand.impFrmScxFile
-                || cmd.E == Enum_MUICommand.impFrmXca || cmd.E == Enum_MUICommand.impFrmXcx || cmd.E == Enum_MUICommand.impFrmE6FullFile
-                || cmd.E == Enum_MUICommand.impE6ModFile)
+            if (cmd.E == Enum_MUICommand.ImportProject || cmd.E == Enum_MUICommand.ImportProgram || cmd.E == Enum_MUICommand.ImportFuncBlock
+                || cmd.E == Enum_MUICommand.ImportElemList || cmd.E == Enum_MUICommand.ImportInitList || cmd.E == Enum_MUICommand.ImportMoniList
+                || cmd.E == Enum_MUICommand.ImportChart)
             {
-                if (cmd.E == Enum_MUICommand.impFrmHtxFile) { mc.importdialog.SelectedTypePreview = Enum_ImportType.HtxFile; }
-                if (cmd.E == Enum_MUICommand.impFrmScxFile) { mc.importdialog.SelectedTypePreview = Enum_ImportType.ScxFile; }
-                if (cmd.E == Enum_MUICommand.impFrmXca) { mc.importdialog.SelectedTypePreview = Enum_ImportType.Xca; }
-                if (cmd.E == Enum_MUICommand.impFrmXcx) { mc.importdialog.SelectedTypePreview = Enum_ImportType.Xcx; }
-                if (cmd.E == Enum_MUICommand.impFrmE6FullFile) { mc.importdialog.SelectedTypePreview = Enum_ImportType.E6FullFile; }
-                if (cmd.E == Enum_MUICommand.impE6ModFile) { mc.importdialog.SelectedTypePreview = Enum_ImportType.E6ModFile; }
+                if (cmd.E == Enum_MUICommand.ImportProgram) { mc.importdialog.SelectedTypePreview = Enum_ImportType.HtxFile; }
+                if (cmd.E == Enum_MUICommand.ImportFuncBlock) { mc.importdialog.SelectedTypePreview = Enum_ImportType.ScxFile; }
+                if (cmd.E == Enum_MUICommand.ImportElemList) { mc.importdialog.SelectedTypePreview = Enum_ImportType.Xca; }
+                if (cmd.E == Enum_MUICommand.ImportInitList) { mc.importdialog.SelectedTypePreview = Enum_ImportType.Xcx; }
+                if (cmd.E == Enum_MUICommand.ImportMoniList) { mc.importdialog.SelectedTypePreview = Enum_ImportType.E6FullFile; }
+                if (cmd.E == Enum_MUICommand.ImportChart) { mc.importdialog.SelectedTypePreview = Enum_ImportType.E6ModFile; }
 
                 mw.DialogEnter(mc.importdialog, true);
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.impPlf)
+            if (cmd.E == Enum_MUICommand.ImportLibrary)
             {
                 //解析文件
                 OpenFileDialog dialog = new OpenFileDialog();
@@ -1100,14 +1100,14 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.cfgImp)
+            if (cmd.E == Enum_MUICommand.ImportAppConfig)
             {
                 mc.configimportdialog = new Dialogs.Configs.Views.ConfigImportDialog();
                 mw.DialogEnter(mc.configimportdialog, true);
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.rct)
+            if (cmd.E == Enum_MUICommand.Recent)
             {
                 mc.recentdialog.ItemsSource = mc.Recents;
                 mc.recentdialog.SelectedItem = null;
@@ -1119,7 +1119,7 @@ namespace Draverio
 
             #region 打印
 
-            if (cmd.E == Enum_MUICommand.prt)
+            if (cmd.E == Enum_MUICommand.Print)
             {
                 // In the preview view, printing goes straight to the preview. Elsewhere the
                 // printer selection dialog opens.
@@ -1132,7 +1132,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.prtPvw)
+            if (cmd.E == Enum_MUICommand.PrintPreview)
             {
                 FlowDocument document = mc.GetPrintingDocument();
                 // Without a printable document nothing happens. Otherwise the first preview tab is
@@ -1156,7 +1156,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.prtSet)
+            if (cmd.E == Enum_MUICommand.PageSetting)
             {
                 mc.printerpagedialog.Core = mc.PrinterPage;
                 App.MW.DialogEnter(mc.printerpagedialog);
@@ -1168,7 +1168,7 @@ namespace Draverio
 
             #region 通信
 
-            if (cmd.E == Enum_MUICommand.dca)
+            if (cmd.E == Enum_MUICommand.Download)
             {
                 // While monitoring is on, this command ends monitoring and stops there; no
                 // download starts. A second invocation is needed to download.
@@ -1217,7 +1217,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.upl)
+            if (cmd.E == Enum_MUICommand.Upload)
             {
                 if (App.MitarixDrawStartInfo != null)
                 {
@@ -1242,7 +1242,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.cmp)
+            if (cmd.E == Enum_MUICommand.Compile)
             {
                 if (App.MitarixDrawStartInfo != null)
                 {
@@ -1266,7 +1266,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.dcpSbr)
+            if (cmd.E == Enum_MUICommand.PackLibrary)
             {
                 if (mc.Pro == null || mc.Pro.Progress != null)
                 {
@@ -1279,7 +1279,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.mon)
+            if (cmd.E == Enum_MUICommand.Monitor)
             {
                 if (mc.Pro == null || mc.Pro.Progress != null)
                 {
@@ -1296,7 +1296,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.ltm)
+            if (cmd.E == Enum_MUICommand.EditProgram)
             {
                 // Both edit-while-monitoring flags are toggled together. If only one of them was
                 // set, both become set.
@@ -1314,7 +1314,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.dwn)
+            if (cmd.E == Enum_MUICommand.PLCRun)
             {
                 // One runner instance is shared, so the target and the auto-detect option are set
                 // again before every Start.
@@ -1325,7 +1325,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.dwlSbr)
+            if (cmd.E == Enum_MUICommand.PLCStop)
             {
                 DownloadRunner runner = (DownloadRunner)mc.DownRunner;
                 runner.EnumTarget = Enum_DownloadTarget.Pro_Subroutine;
@@ -1334,7 +1334,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.dwlSet)
+            if (cmd.E == Enum_MUICommand.ResetFactory)
             {
                 // Factory-reset download asks first; any answer other than Yes cancels it.
                 if (App.MW.ShowYesNo(Common.Properties.Resources.Quest_ResetFactory) != Enum_MessageBoxResult.Yes)
@@ -1348,7 +1348,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.upr)
+            if (cmd.E == Enum_MUICommand.GetPLCVersion)
             {
                 UploadRunner runner = (UploadRunner)mc.UpRunner;
                 runner.EnumTarget = Enum_UploadTarget.Pro_Routine;
@@ -1357,7 +1357,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.uplSbr)
+            if (cmd.E == Enum_MUICommand.GetHardFault)
             {
                 UploadRunner runner = (UploadRunner)mc.UpRunner;
                 runner.EnumTarget = Enum_UploadTarget.Pro_Subroutine;
@@ -1366,7 +1366,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.cnrDwn)
+            if (cmd.E == Enum_MUICommand.DownloadSuperior)
             {
                 if (mc.Pro == null || mc.Pro.Progress != null)
                 {
@@ -1385,7 +1385,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.circTest)
+            if (cmd.E == Enum_MUICommand.GenerateUsbFile)
             {
                 if (mc.Pro == null || mc.Pro.Progress != null)
                 {
@@ -1404,7 +1404,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.tstCom)
+            if (cmd.E == Enum_MUICommand.CommTest)
             {
                 if (((CommTestor)mc.ComTestor).Test())
                 {
@@ -1416,7 +1416,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.detRhy)
+            if (cmd.E == Enum_MUICommand.CommDetect)
             {
                 DownloadSuperiorSystem superiorSystem = (DownloadSuperiorSystem)mc.DownSuper;
                 superiorSystem.DetectConnect();
@@ -1428,7 +1428,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.detNet)
+            if (cmd.E == Enum_MUICommand.CommDetectDevicesInNetwork)
             {
                 {
                     if (mc.netdevresdialog == null)
@@ -1448,26 +1448,26 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.switchToSolver)
+            if (cmd.E == Enum_MUICommand.SwitchUsb2Plc)
             {
                 mc.UsbSwitcher.SwitchPlc();
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.switchToHMI)
+            if (cmd.E == Enum_MUICommand.SwitchUsb2Hmi)
             {
                 mc.UsbSwitcher.SwitchHmi();
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.dbg)
+            if (cmd.E == Enum_MUICommand.CommDebugger)
             {
                 mw.DockCreateIfNotExists(Common.Enum.Enum_DockWindow.DebugCenter_Debug, mw.comdbg);
                 mw.DockShow(Common.Enum.Enum_DockWindow.DebugCenter_Debug);
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.pjprsTreCls)
+            if (cmd.E == Enum_MUICommand.PlaneSystem)
             {
                 // The dialog edits clones, so the project's planes stay unchanged while it is
                 // open.
@@ -1476,7 +1476,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.plsVasCls)
+            if (cmd.E == Enum_MUICommand.PlsVirtualAxisSetting)
             {
                 mc.plsvirtualaxsdialog = new PlsVirtualAxisDialog();
                 // The dialog is recreated every time and gets cloned axes, so no state is left
@@ -1486,7 +1486,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.plsBlk)
+            if (cmd.E == Enum_MUICommand.PlsBlockSetting)
             {
                 mc.plsblkdialog.Project = mc.Pro;
                 mc.plsblkdialog.EditingImage = null;
@@ -1494,7 +1494,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.tstComDlg)
+            if (cmd.E == Enum_MUICommand.CommSetting)
             {
                 mw.DialogEnter(mc.commtestdialog, true);
                 return;
@@ -1503,7 +1503,7 @@ namespace Draverio
             #endregion
 
             #region 设置
-            if (cmd.E == Enum_MUICommand.cfgSet)
+            if (cmd.E == Enum_MUICommand.AppSetting)
             {
                 if (mc.configdialog == null)
                 {
@@ -1535,7 +1535,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.prm)
+            if (cmd.E == Enum_MUICommand.PlcSetting)
             {
                 mc.MakeSureParamsDialog();
 
@@ -1550,20 +1550,20 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.CHS || cmd.E == Enum_MUICommand.ENG || cmd.E == Enum_MUICommand.Rus || cmd.E == Enum_MUICommand.Tu)
+            if (cmd.E == Enum_MUICommand.LangCns || cmd.E == Enum_MUICommand.LangEng || cmd.E == Enum_MUICommand.LangRus || cmd.E == Enum_MUICommand.LangTur)
             {
                 // Language codes are ENG 0, CHS 1, Rus 2 and Tu 3. The config dialog and the help
                 // path rely on the same numbers.
                 int lang = 0;
-                if (cmd.E == Enum_MUICommand.CHS)
+                if (cmd.E == Enum_MUICommand.LangCns)
                 {
                     lang = 1;
                 }
-                if (cmd.E == Enum_MUICommand.Rus)
+                if (cmd.E == Enum_MUICommand.LangRus)
                 {
                     lang = 2;
                 }
-                if (cmd.E == Enum_MUICommand.Tu)
+                if (cmd.E == Enum_MUICommand.LangTur)
                 {
                     lang = 3;
                 }
@@ -1603,10 +1603,10 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.chgPlate_mitarix
-                || cmd.E == Enum_MUICommand.chgPlate_siem
-                || cmd.E == Enum_MUICommand.chgPlate_mit
-                || cmd.E == Enum_MUICommand.chgPlate_codesys)
+            if (cmd.E == Enum_MUICommand.CompanyStyle_Norrotor
+                || cmd.E == Enum_MUICommand.CompanyStyle_Siemens
+                || cmd.E == Enum_MUICommand.CompanyStyle_MITSUBISHI
+                || cmd.E == Enum_MUICommand.CompanyStyle_CoDeSys)
             {
                 Action<Enum_MUICommand> action = delegate (Enum_MUICommand e)
                 {
@@ -1614,7 +1614,7 @@ namespace Draverio
                     {
                         default:
                             return;
-                        case Enum_MUICommand.chgPlate_mitarix:
+                        case Enum_MUICommand.CompanyStyle_Norrotor:
                             mc.GS.CompanyStyle = Enum_CompanyStyle.Norrotor;
                             mw.ShowUnder(Common.Properties.Resources.Message_SwitchCompanyStyleToNorrotor);
                             if (mc.Pro != null && mc.Pro.CodeSys != null)
@@ -1622,7 +1622,7 @@ namespace Draverio
                                 mw.ShowUnder(Common.Properties.Resources.Message_OpeningProjectIsCoDeSys);
                             }
                             break;
-                        case Enum_MUICommand.chgPlate_siem:
+                        case Enum_MUICommand.CompanyStyle_Siemens:
                             mc.GS.CompanyStyle = Enum_CompanyStyle.Siemens;
                             mw.ShowUnder(Common.Properties.Resources.Message_SwitchCompanyStyleToSiemens);
                             if (mc.Pro != null && mc.Pro.CodeSys != null)
@@ -1630,7 +1630,7 @@ namespace Draverio
                                 mw.ShowUnder(Common.Properties.Resources.Message_OpeningProjectIsCoDeSys);
                             }
                             break;
-                        case Enum_MUICommand.chgPlate_mit:
+                        case Enum_MUICommand.CompanyStyle_MITSUBISHI:
                             mc.GS.CompanyStyle = Enum_CompanyStyle.Mitsubishi;
                             mw.ShowUnder(Common.Properties.Resources.Message_SwitchCompanyStyleToMITSUBISHI);
                             if (mc.Pro != null && mc.Pro.CodeSys != null)
@@ -1638,7 +1638,7 @@ namespace Draverio
                                 mw.ShowUnder(Common.Properties.Resources.Message_OpeningProjectIsCoDeSys);
                             }
                             break;
-                        case Enum_MUICommand.chgPlate_codesys:
+                        case Enum_MUICommand.CompanyStyle_CoDeSys:
                             mc.GS.CompanyStyle = Enum_CompanyStyle.CoDeSys;
                             mw.ShowUnder(Common.Properties.Resources.Message_SwitchCompanyStyleToCoDeSys);
                             if (mc.Pro != null && mc.Pro.CodeSys == null)
@@ -1662,7 +1662,7 @@ namespace Draverio
                     // The chgPlate_mit style is applied only after every ladder network is marked
                     // used. If any network is unused, the user must agree to that, and refusing
                     // cancels the whole switch.
-                    if (cmd.E == Enum_MUICommand.chgPlate_mit)
+                    if (cmd.E == Enum_MUICommand.CompanyStyle_MITSUBISHI)
                     {
                         bool unused = false;
                         // Only the network callback does work here. The unit callback is left
@@ -1719,12 +1719,12 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.chgLayout_siem || cmd.E == Enum_MUICommand.chgLayout_tra)
+            if (cmd.E == Enum_MUICommand.LayoutStyle_Siemens || cmd.E == Enum_MUICommand.LayoutStyle_Tranditional)
             {
                 Enum_LayoutStyle laoutstyle = Enum_LayoutStyle.Siemens;
                 string p = Common.Properties.Resources.Message_SwitchLayoutStyleToSiemens;
 
-                if (cmd.E == Enum_MUICommand.chgLayout_tra)
+                if (cmd.E == Enum_MUICommand.LayoutStyle_Tranditional)
                 {
                     laoutstyle = Enum_LayoutStyle.Tradition;
                     p = Common.Properties.Resources.Message_SwitchLayoutStyleToTranditional;
@@ -1736,7 +1736,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.zom_in)
+            if (cmd.E == Enum_MUICommand.ScaleUp)
             {
                 // Zoom moves in steps of 0.05 and is clamped to [0.5, 2]. For example, 1.98
                 // becomes 2.0 instead of 2.03.
@@ -1745,21 +1745,21 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.zom_out)
+            if (cmd.E == Enum_MUICommand.ScaleDown)
             {
                 App.MW.Scale = Math.Max(App.MW.Scale - 0.05, 0.5);
 
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.ful)
+            if (cmd.E == Enum_MUICommand.FullScreen)
             {
                 mw.IsFullScreenMaximize = !mw.IsFullScreenMaximize;
                 return;
             }
             #endregion
 
-            if (cmd.E == Enum_MUICommand.switchODPD)
+            if (cmd.E == Enum_MUICommand.SwitchShowLabelAndAddress)
             {
                 // The mode cycles Decimal, NO, Object, Decimal. Any other value stays as it is but
                 // is still copied to the global settings.
@@ -1782,7 +1782,7 @@ namespace Draverio
                 });
                 return;
             }
-            if (cmd.E == Enum_MUICommand.switchODshow)
+            if (cmd.E == Enum_MUICommand.ShowAddress)
             {
                 mc.gs.ShowValueMode = mc.Pro.ShowValueMode = Enum_ShowValueMode.Decimal;
                 App.LV.ForEach(delegate (ILadView _lv)
@@ -1791,7 +1791,7 @@ namespace Draverio
                 });
                 return;
             }
-            if (cmd.E == Enum_MUICommand.switchNOshow)
+            if (cmd.E == Enum_MUICommand.ShowLabel)
             {
                 mc.gs.ShowValueMode = mc.Pro.ShowValueMode = Enum_ShowValueMode.NO;
                 App.LV.ForEach(delegate (ILadView _lv)
@@ -1800,7 +1800,7 @@ namespace Draverio
                 });
                 return;
             }
-            if (cmd.E == Enum_MUICommand.switchOshow)
+            if (cmd.E == Enum_MUICommand.ShowLabelAndAddress)
             {
                 mc.gs.ShowValueMode = mc.Pro.ShowValueMode = Enum_ShowValueMode.Object;
                 App.LV.ForEach(delegate (ILadView _lv)
@@ -1809,17 +1809,17 @@ namespace Draverio
                 });
                 return;
             }
-            if (cmd.E == Enum_MUICommand.moveTagAll)
+            if (cmd.E == Enum_MUICommand.ApplyLabel)
             {
                 mc.Pro.ApplyAllLabel();
                 return;
             }
-            if (cmd.E == Enum_MUICommand.uncefin)
+            if (cmd.E == Enum_MUICommand.CreateUndefinedLabelList)
             {
                 mc.Pro.CreateUndefinedLabelList();
                 return;
             }
-            if (cmd.E == Enum_MUICommand.hdh)
+            if (cmd.E == Enum_MUICommand.ShowDiagramComment)
             {
                 // XOR flips only this flag and keeps the other show-mode flags. The result is
                 // copied to the global settings, and all ladder views and the SV view are
@@ -1833,17 +1833,17 @@ namespace Draverio
                 App.SV.Update();
                 return;
             }
-            if (cmd.E == Enum_MUICommand.lad_grd || cmd.E == Enum_MUICommand.lad_grl || cmd.E == Enum_MUICommand.lad_grr)
+            if (cmd.E == Enum_MUICommand.ShowNetworkComment || cmd.E == Enum_MUICommand.ShowElementComment || cmd.E == Enum_MUICommand.ShowTable)
             {
-                if (cmd.E == Enum_MUICommand.lad_grd)
+                if (cmd.E == Enum_MUICommand.ShowNetworkComment)
                 {
                     mc.Pro.ShowMode ^= Enum_ShowMode.Grid;
                 }
-                if (cmd.E == Enum_MUICommand.lad_grl)
+                if (cmd.E == Enum_MUICommand.ShowElementComment)
                 {
                     mc.Pro.ShowMode ^= Enum_ShowMode.GridLeft;
                 }
-                if (cmd.E == Enum_MUICommand.lad_grr)
+                if (cmd.E == Enum_MUICommand.ShowTable)
                 {
                     mc.Pro.ShowMode ^= Enum_ShowMode.GridRight;
                 }
@@ -1857,69 +1857,69 @@ namespace Draverio
             }
 
             #region 改变视野
-            if (cmd.E == Enum_MUICommand.vwPjtTre)
+            if (cmd.E == Enum_MUICommand.ShowProjTree)
             {
                 mw.DockShow(Common.Enum.Enum_DockWindow.Project_Tree);
                 return;
             }
-            if (cmd.E == Enum_MUICommand.vwElmLst)
+            if (cmd.E == Enum_MUICommand.ShowElemList)
             {
                 mw.DockShow(Common.Enum.Enum_DockWindow.Base_ElementList);
                 return;
             }
-            if (cmd.E == Enum_MUICommand.vwIniLst)
+            if (cmd.E == Enum_MUICommand.ShowInitList)
             {
                 mw.DockShow(Common.Enum.Enum_DockWindow.Base_InitList);
                 return;
             }
-            if (cmd.E == Enum_MUICommand.vwMtrLst)
+            if (cmd.E == Enum_MUICommand.ShowMoniList)
             {
                 mw.DockShow(Common.Enum.Enum_DockWindow.Base_MonitorList);
                 return;
             }
-            if (cmd.E == Enum_MUICommand.vwCtlCon)
+            if (cmd.E == Enum_MUICommand.ShowInteraction)
             {
                 mw.DockShow(Common.Enum.Enum_DockWindow.Base_OptionsConfig);
                 return;
             }
-            if (cmd.E == Enum_MUICommand.vwPlsBlk)
+            if (cmd.E == Enum_MUICommand.ShowVarList)
             {
                 mw.DockShow(Common.Enum.Enum_DockWindow.Motion_PulseBlock);
                 return;
             }
-            if (cmd.E == Enum_MUICommand.vwLog)
+            if (cmd.E == Enum_MUICommand.ShowChart)
             {
                 mw.MainTab.Item_Show(mc.Pro.VPS);
                 return;
             }
-            if (cmd.E == Enum_MUICommand.vwFindRst)
+            if (cmd.E == Enum_MUICommand.ShowCompare)
             {
                 App.MW.DockShow(Common.Enum.Enum_DockWindow.Result_Find);
                 return;
             }
-            if (cmd.E == Enum_MUICommand.vwErrLst)
+            if (cmd.E == Enum_MUICommand.ShowErrorList)
             {
                 mw.DockShow(Common.Enum.Enum_DockWindow.Result_Error);
                 return;
             }
-            if (cmd.E == Enum_MUICommand.vwCad)
+            if (cmd.E == Enum_MUICommand.ShowSfcEditor)
             {
                 mw.DockShow(Common.Enum.Enum_DockWindow.View_Cad);
                 return;
             }
-            if (cmd.E == Enum_MUICommand.vwSrh)
+            if (cmd.E == Enum_MUICommand.ShowBreakpoint)
             {
                 mw.DockShow(Common.Enum.Enum_DockWindow.Result_Search);
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.findItem)
+            if (cmd.E == Enum_MUICommand.Find)
             {
                 GatherFindItem();
                 mw.DockShow(Common.Enum.Enum_DockWindow.Base_Find);
                 return;
             }
-            if (cmd.E == Enum_MUICommand.replItem)
+            if (cmd.E == Enum_MUICommand.Replace)
             {
                 GatherReplaceItem();
                 mw.DockShow(Common.Enum.Enum_DockWindow.Base_Replace);
@@ -1929,7 +1929,7 @@ namespace Draverio
 
             #region 组态
 
-            if (cmd.E == Enum_MUICommand.ldrAdd)
+            if (cmd.E == Enum_MUICommand.InsertSub)
             {
                 IProjTreeItem nthItem = mw.GetProjTreeSelectedItem();
                 IProjTreeItem entry = mw.GetProjTreeSbrEntry();
@@ -1976,7 +1976,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.fcbAdd)
+            if (cmd.E == Enum_MUICommand.InsertFuncBlock)
             {
                 IProjTreeItem nthItem = mw.GetProjTreeSelectedItem();
                 IProjTreeItem entry = mw.GetProjTreeFbkEntry();
@@ -2019,7 +2019,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.stAdd)
+            if (cmd.E == Enum_MUICommand.InsertSTBlock)
             {
                 StBlockAttrDialog dialog = mc.stattrsdialog;
                 Project pro = mc.Pro as Project;
@@ -2035,51 +2035,51 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.modAdd)
+            if (cmd.E == Enum_MUICommand.InsertModbus)
             {
                 mc.modbusdialog.Core = null;
                 App.MW.DialogEnter(mc.modbusdialog);
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.sdomodAdd)
+            if (cmd.E == Enum_MUICommand.InsertSDOModbus)
             {
                 mc.sdomodbusdialog.Core = null;
                 App.MW.DialogEnter(mc.sdomodbusdialog);
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.elaAdd)
+            if (cmd.E == Enum_MUICommand.InsertElemList)
             {
                 // These composite commands show the matching list first, then run the table
                 // command through the core.
-                App.MC.Execute(Enum_MUICommand.vwElmLst);
-                App.MC.Execute(Enum_MUICommand.elmTblAdd);
+                App.MC.Execute(Enum_MUICommand.ShowElemList);
+                App.MC.Execute(Enum_MUICommand.ValElemListAdd);
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.iniAdd)
+            if (cmd.E == Enum_MUICommand.InsertInitList)
             {
-                App.MC.Execute(Enum_MUICommand.vwIniLst);
-                App.MC.Execute(Enum_MUICommand.viplcAdd);
+                App.MC.Execute(Enum_MUICommand.ShowInitList);
+                App.MC.Execute(Enum_MUICommand.ValInitListAdd);
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.monAdd)
+            if (cmd.E == Enum_MUICommand.InsertMoniList)
             {
-                App.MC.Execute(Enum_MUICommand.vwMtrLst);
-                App.MC.Execute(Enum_MUICommand.monTblAdd);
+                App.MC.Execute(Enum_MUICommand.ShowMoniList);
+                App.MC.Execute(Enum_MUICommand.ValMoniListAdd);
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.litAdd)
+            if (cmd.E == Enum_MUICommand.InsertChart)
             {
-                App.MC.Execute(Enum_MUICommand.vwLog);
+                App.MC.Execute(Enum_MUICommand.ShowChart);
                 App.MC.WS.Start(Enum_IWizardSystem.ValuePath);
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.ladDel)
+            if (cmd.E == Enum_MUICommand.RemoveSub)
             {
                 if (App.MW.MainViewState != Enum_MainViewState.Ladder || App.LV.ActivedItem?.Lad == null)
                 {
@@ -2102,7 +2102,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.fcbDel)
+            if (cmd.E == Enum_MUICommand.RemoveFuncBlock)
             {
                 if (App.MW.MainViewState != Enum_MainViewState.FuncBlock || App.FV.ActivedItem?.Fbk == null)
                 {
@@ -2125,7 +2125,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.modDel)
+            if (cmd.E == Enum_MUICommand.RemoveModbus)
             {
                 if (App.MW.MainViewState != Enum_MainViewState.Modbus || App.MW.MainTab.MbsView?.SelectedItem == null)
                 {
@@ -2142,7 +2142,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.sdomodDel)
+            if (cmd.E == Enum_MUICommand.RemoveSDOModbus)
             {
                 if (App.MW.MainViewState != Enum_MainViewState.SDOModbus || App.MW.MainTab.SDOMbsView?.SelectedItem == null)
                 {
@@ -2159,7 +2159,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.elmDel)
+            if (cmd.E == Enum_MUICommand.RemoveElemList)
             {
                 IValElemTabItem item = App.MW.GetValElemTabItem();
                 if (item == null)
@@ -2168,7 +2168,7 @@ namespace Draverio
                     return;
                 }
 
-                App.MC.Execute(Enum_MUICommand.vwElmLst);
+                App.MC.Execute(Enum_MUICommand.ShowElemList);
 
                 // Built-in tables are recognised by their display text from the resources and
                 // cannot be deleted. The list view is shown before this check runs.
@@ -2179,12 +2179,12 @@ namespace Draverio
                     return;
                 }
 
-                App.MC.Execute(Enum_MUICommand.elmTblDel);
+                App.MC.Execute(Enum_MUICommand.ValElemListRemove);
 
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.iniDel)
+            if (cmd.E == Enum_MUICommand.RemoveInitList)
             {
                 IValInitTabItem item = App.MW.GetValInitTabItem();
                 if (item == null)
@@ -2193,7 +2193,7 @@ namespace Draverio
                     return;
                 }
 
-                App.MC.Execute(Enum_MUICommand.vwIniLst);
+                App.MC.Execute(Enum_MUICommand.ShowInitList);
 
                 if (item.ToString().Equals(Common.Properties.Resources.ValInitTab_Default))
                 {
@@ -2202,12 +2202,12 @@ namespace Draverio
                     return;
                 }
 
-                App.MC.Execute(Enum_MUICommand.viplcDel);
+                App.MC.Execute(Enum_MUICommand.ValInitListRemove);
 
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.monDel)
+            if (cmd.E == Enum_MUICommand.RemoveMoniList)
             {
                 IValMoniTabItem item = App.MW.GetValMoniTabItem();
                 if (item == null)
@@ -2216,7 +2216,7 @@ namespace Draverio
                     return;
                 }
 
-                App.MC.Execute(Enum_MUICommand.vwMtrLst);
+                App.MC.Execute(Enum_MUICommand.ShowMoniList);
 
                 if (item.ToString().Equals(Common.Properties.Resources.ValMoniTab_Default))
                 {
@@ -2225,15 +2225,15 @@ namespace Draverio
                     return;
                 }
 
-                App.MC.Execute(Enum_MUICommand.monTblDel);
+                App.MC.Execute(Enum_MUICommand.ValMoniListRemove);
 
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.litDel)
+            if (cmd.E == Enum_MUICommand.RemoveChart)
             {
                 IEnumerable<IValPathItem> items = App.MW.GetSelectedValPathItems();
-                App.MC.Execute(Enum_MUICommand.vwLog);
+                App.MC.Execute(Enum_MUICommand.ShowChart);
                 if (items == null || items.Count() == 0)
                 {
                     App.MW.ShowUnder(Common.Properties.Resources.Message_SelectValuePathAndDelete);
@@ -2247,7 +2247,7 @@ namespace Draverio
 
             #endregion
 
-            if (cmd.E == Enum_MUICommand.lwd)
+            if (cmd.E == Enum_MUICommand.MainTab_Previous)
             {
                 // Index 0 or -1 (no selection) has no tab to the left.
                 int idx = mw.maintab.Items.IndexOf(mw.maintab.SelectedItem);
@@ -2259,7 +2259,7 @@ namespace Draverio
                 mw.MainTab.Item_Show(mw.maintab.Items[idx - 1]);
                 return;
             }
-            if (cmd.E == Enum_MUICommand.rwd)
+            if (cmd.E == Enum_MUICommand.MainTab_Next)
             {
                 int idx = mw.maintab.Items.IndexOf(mw.maintab.SelectedItem);
                 // Moving right needs a selected tab that is not the last one.
@@ -2273,7 +2273,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.cad_adn)
+            if (cmd.E == Enum_MUICommand.ProjTree_NetAppend)
             {
                 IProjTreeItem nthItem_gxwCad = App.MW.GetProjTreeSelectedItem();
                 if ((nthItem_gxwCad != null) && (nthItem_gxwCad.Data is ILad))
@@ -2286,9 +2286,9 @@ namespace Draverio
                 }
                 return;
             }
-            if (cmd.E == Enum_MUICommand.xpv ||
-                cmd.E == Enum_MUICommand.xpv_code || cmd.E == Enum_MUICommand.xpv_cntDg || cmd.E == Enum_MUICommand.xpv_pgeCfg ||
-                cmd.E == Enum_MUICommand.xbk || cmd.E == Enum_MUICommand.xst || cmd.E == Enum_MUICommand.xci
+            if (cmd.E == Enum_MUICommand.ModbusItemCreate ||
+                cmd.E == Enum_MUICommand.ModbusItemInsert || cmd.E == Enum_MUICommand.ModbusItemRemove || cmd.E == Enum_MUICommand.ModbusItemUp ||
+                cmd.E == Enum_MUICommand.ModbusItemDown || cmd.E == Enum_MUICommand.ModbusItemFirst || cmd.E == Enum_MUICommand.ModbusItemLast
                 )
             {
                 ActivableCollection<IModbusView> nthModV = App.MV;
@@ -2307,13 +2307,13 @@ namespace Draverio
 
             #region 监控
 
-            if (cmd.E == Enum_MUICommand.elmTblAdd)
+            if (cmd.E == Enum_MUICommand.ValElemListAdd)
             {
                 mc.Pro.VES.Create();
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.elmTblDel)
+            if (cmd.E == Enum_MUICommand.ValElemListRemove)
             {
                 IValElemTabItem item = mw.GetValElemTabItem();
                 if (mw.ShowYesNo(string.Format(Common.Properties.Resources.Format_QuestDelete_0Prop_1Name, Common.Properties.Resources.Table,
@@ -2325,13 +2325,13 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.valFby)
+            if (cmd.E == Enum_MUICommand.ValElemItemAdd)
             {
                 mw.Execute(cmd);
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.mdfLis)
+            if (cmd.E == Enum_MUICommand.ValElemItemMultiAdd)
             {
                 mc.valmultiadddialog.BaseList = ValBaseType.ListVar;
                 mc.valmultiadddialog.DataTypeSource = ValDataType.List;
@@ -2339,7 +2339,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.elaDel)
+            if (cmd.E == Enum_MUICommand.ValElemItemRemove)
             {
                 IValElemTabItem item = mw.GetValElemTabItem();
                 IEnumerable<IValElemItem> items = mw.GetSelectedValElemItems();
@@ -2347,38 +2347,38 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.itw_cfgFun)
+            if (cmd.E == Enum_MUICommand.ValElemWizard)
             {
                 mc.WS.Start(Enum_IWizardSystem.ElemData);
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.fnd)
+            if (cmd.E == Enum_MUICommand.ValElemSearch)
             {
                 mc.searchdialog.E = Enum_SearchDialog.Element;
                 mw.DialogEnter(mc.searchdialog, true);
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.valShm)
+            if (cmd.E == Enum_MUICommand.ValElemUsedVisibleOnly)
             {
                 mw.valelem.SwitchShowUsedElementOnly();
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.valCcy)
+            if (cmd.E == Enum_MUICommand.ValElemCommentVisibleOnly)
             {
                 mw.valelem.SwitchShowCommentElementOnly();
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.viplcAdd)
+            if (cmd.E == Enum_MUICommand.ValInitListAdd)
             {
                 mc.Pro.VIS.Create();
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.viplcDel)
+            if (cmd.E == Enum_MUICommand.ValInitListRemove)
             {
                 IValInitTabItem item = mw.GetValInitTabItem();
                 if (mw.ShowYesNo(string.Format(Common.Properties.Resources.Format_QuestDelete_0Prop_1Name, Common.Properties.Resources.Table,
@@ -2390,13 +2390,13 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.iniFby)
+            if (cmd.E == Enum_MUICommand.ValInitItemAdd)
             {
                 mw.Execute(cmd);
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.ctrOut)
+            if (cmd.E == Enum_MUICommand.ValInitItemRemove)
             {
                 IValInitTabItem item = mw.GetValInitTabItem();
                 IEnumerable<IValInitItem> items = mw.GetSelectedValInitItems();
@@ -2405,33 +2405,33 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.itw_cfgIni)
+            if (cmd.E == Enum_MUICommand.ValInitWizard)
             {
                 mc.WS.Start(Enum_IWizardSystem.InitData);
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.viplcWrt)
+            if (cmd.E == Enum_MUICommand.ValInitLoadPlc)
             {
                 mc.viplcloaddialog.Core = mc.Pro.VIS;
                 mw.DialogEnter(mc.viplcloaddialog, true);
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.fndIni)
+            if (cmd.E == Enum_MUICommand.ValInitSearch)
             {
                 mc.searchdialog.E = Enum_SearchDialog.Init;
                 mw.DialogEnter(mc.searchdialog, true);
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.monTblAdd)
+            if (cmd.E == Enum_MUICommand.ValMoniListAdd)
             {
                 mc.Pro.VMS.Create();
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.monTblDel)
+            if (cmd.E == Enum_MUICommand.ValMoniListRemove)
             {
                 IValMoniTabItem item = mw.GetValMoniTabItem();
                 if (item == null || mw.ShowYesNo(string.Format(Common.Properties.Resources.Format_QuestDelete_0Prop_1Name, Common.Properties.Resources.Table,
@@ -2443,7 +2443,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.monClrAll)
+            if (cmd.E == Enum_MUICommand.ValMoniListRemoveAll)
             {
                 if (mw.ShowYesNo(Common.Properties.Resources.Message_QuestDeleteAllTables) != Enum_MessageBoxResult.Yes)
                 {
@@ -2468,7 +2468,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.monClr)
+            if (cmd.E == Enum_MUICommand.ValMoniClearTable)
             {
                 IValMoniTabItem item = mw.GetValMoniTabItem();
                 if (item == null || mw.ShowYesNo(Common.Properties.Resources.Message_QuestClearTable) != Enum_MessageBoxResult.Yes)
@@ -2479,13 +2479,13 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.monFby)
+            if (cmd.E == Enum_MUICommand.ValMoniItemAdd)
             {
                 mw.Execute(cmd);
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.monItmDel)
+            if (cmd.E == Enum_MUICommand.ValMoniItemRemove)
             {
                 IValMoniTabItem item = mw.GetValMoniTabItem();
                 IEnumerable<IValMoniItem> items = mw.GetSelectedValMoniItems();
@@ -2494,13 +2494,13 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.itw_regMon)
+            if (cmd.E == Enum_MUICommand.ValMoniWizard)
             {
                 mc.WS.Start(Enum_IWizardSystem.ValueMonitor);
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.itw_regModel)
+            if (cmd.E == Enum_MUICommand.ValMoniQuickAdd)
             {
                 Dictionary<string, object> args = new Dictionary<string, object>();
                 args.Add("Mode", ValMoniMode.List.FirstOrDefault(_mode => _mode.E == Enum_ValMoniMode.Model));
@@ -2508,7 +2508,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.itw_regModel2)
+            if (cmd.E == Enum_MUICommand.ValMoniMultiAdd)
             {
                 Dictionary<string, object> args = new Dictionary<string, object>();
                 args.Add("Mode", ValMoniMode.List.FirstOrDefault(_mode => _mode.E == Enum_ValMoniMode.Batch));
@@ -2517,14 +2517,14 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.fndMon)
+            if (cmd.E == Enum_MUICommand.ValMoniSearch)
             {
                 mc.searchdialog.E = Enum_SearchDialog.Monitor;
                 mw.DialogEnter(mc.searchdialog, true);
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.monBit)
+            if (cmd.E == Enum_MUICommand.ValMoniSetValue)
             {
                 foreach (IValMoniItem item in mw.GetSelectedValMoniItems())
                 {
@@ -2533,7 +2533,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.monWrt)
+            if (cmd.E == Enum_MUICommand.ValMoniSetAllValue)
             {
                 IValMoniTabItem item_writeAll = mw.GetValMoniTabItem();
                 if (item_writeAll?.OldList == null)
@@ -2550,7 +2550,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.monSet1)
+            if (cmd.E == Enum_MUICommand.ValMoniLockOn)
             {
                 foreach (IValMoniItem item in mw.GetSelectedValMoniItems())
                 {
@@ -2569,7 +2569,7 @@ namespace Draverio
 
                 return;
             }
-            if (cmd.E == Enum_MUICommand.monReset)
+            if (cmd.E == Enum_MUICommand.ValMoniLockOff)
             {
                 foreach (IValMoniItem item in mw.GetSelectedValMoniItems())
                 {
@@ -2586,7 +2586,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.monUnl)
+            if (cmd.E == Enum_MUICommand.ValMoniUnlock)
             {
                 foreach (IValMoniItem item in mw.GetSelectedValMoniItems())
                 {
@@ -2603,13 +2603,13 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.monUnlAll)
+            if (cmd.E == Enum_MUICommand.ValMoniUnlockAll)
             {
                 mc.ComRunner.UnlockAll();
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.argAdd || cmd.E == Enum_MUICommand.argDel)
+            if (cmd.E == Enum_MUICommand.LadArgAdd || cmd.E == Enum_MUICommand.LadArgRemove)
             {
                 mw.Execute(cmd);
                 return;
@@ -2619,14 +2619,14 @@ namespace Draverio
 
             #region 停靠、浮动
 
-            if (cmd.E == Enum_MUICommand.dck_float || cmd.E == Enum_MUICommand.dck_dock
-                || cmd.E == Enum_MUICommand.dck_hide || cmd.E == Enum_MUICommand.dck_close)
+            if (cmd.E == Enum_MUICommand.Dock_Float || cmd.E == Enum_MUICommand.Dock_Pinned
+                || cmd.E == Enum_MUICommand.Dock_AutoHide || cmd.E == Enum_MUICommand.Dock_Hide)
             {
                 MDockPanel.RootPanel?.Execute(cmd);
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.ExFloat)
+            if (cmd.E == Enum_MUICommand.MainTab_Float)
             {
                 object item = App.MW.MainTab.ExecutedItem;
                 if (item == null)
@@ -2640,7 +2640,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.ExUnite)
+            if (cmd.E == Enum_MUICommand.MainTab_Pinned)
             {
                 object item = App.MW.MainTab.ExecutedItem;
                 if (item == null)
@@ -2656,7 +2656,7 @@ namespace Draverio
 
             #region 仿真
 
-            if (cmd.E == Enum_MUICommand.sim)
+            if (cmd.E == Enum_MUICommand.SimulateStart)
             {
                 // Open spots in the ladder views are closed before simulation starts or stops.
                 App.LV?.ForEach(delegate (ILadView _lv)
@@ -2691,7 +2691,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.simStep)
+            if (cmd.E == Enum_MUICommand.GotoCurrent)
             {
                 if (mc.Sim.Status == Enum_SimulateStatus.Run)
                 {
@@ -2700,7 +2700,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.simStop)
+            if (cmd.E == Enum_MUICommand.SimulateStop)
             {
                 App.LV?.ForEach(delegate (ILadView _lv)
                 {
@@ -2717,25 +2717,25 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.simStepIn)
+            if (cmd.E == Enum_MUICommand.StepEnter)
             {
                 mc.Sim.StepEnter();
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.simStepOver)
+            if (cmd.E == Enum_MUICommand.StepFace)
             {
                 mc.Sim.StepFace();
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.simStepOut)
+            if (cmd.E == Enum_MUICommand.JumpOut)
             {
                 mc.Sim.JumpOut();
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.simPause)
+            if (cmd.E == Enum_MUICommand.SimulatePause)
             {
                 mc.GotoSimulatePause();
                 return;
@@ -2745,7 +2745,7 @@ namespace Draverio
 
             #region 帮助
 
-            if (cmd.E == Enum_MUICommand.stp)
+            if (cmd.E == Enum_MUICommand.Help)
             {
                 ILad lad = App.LV?.ActivedItem?.Lad;
                 ILadUnit unit = lad?.Select?.Selected;
@@ -2784,7 +2784,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.aid)
+            if (cmd.E == Enum_MUICommand.Webside)
             {
                 Process proc = null;
                 proc = new Process();
@@ -2801,25 +2801,25 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.hlpBk)
+            if (cmd.E == Enum_MUICommand.HelpWeb_Back)
             {
                 App.MW.MainTab.Help_Back();
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.fwd)
+            if (cmd.E == Enum_MUICommand.HelpWeb_Next)
             {
                 App.MW.MainTab.Help_Next();
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.hlpHom)
+            if (cmd.E == Enum_MUICommand.HelpWeb_Home)
             {
                 App.MW.MainTab.Help_Home();
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.stpPrt)
+            if (cmd.E == Enum_MUICommand.HelpWeb_Print)
             {
                 // The help tree is cloned only once and then reused. Layout and catalog parameters
                 // are refreshed on every open.
@@ -2834,7 +2834,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.abt)
+            if (cmd.E == Enum_MUICommand.About)
             {
                 mw.DialogEnter(mc.aboutdialog, true);
                 return;
@@ -2843,13 +2843,13 @@ namespace Draverio
             #endregion
 
             #region 默认工具条、设置
-            if (cmd.E == Enum_MUICommand.mod)
+            if (cmd.E == Enum_MUICommand.ToplineBar_ShowContextMenu)
             {
                 mw.widget.ShowToplineContextMenu();
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.hlmtop_set)
+            if (cmd.E == Enum_MUICommand.ToplineBar_Setting)
             {
                 // The left list holds every used non-group command. The right list holds the
                 // commands currently on the toolbar.
@@ -2864,13 +2864,13 @@ namespace Draverio
 
             #region 比较
 
-            if (cmd.E == Enum_MUICommand.dif)
+            if (cmd.E == Enum_MUICommand.ProjectCompareShowWindow)
             {
                 mw.DockShow(Common.Enum.Enum_DockWindow.Result_Find);
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.cmpDwn)
+            if (cmd.E == Enum_MUICommand.ProjectCompareFromLocalFile)
             {
                 // The current project is kept as the comparison base before another one is opened.
                 // IsModified is cleared after the save question, then the chosen file is opened.
@@ -2899,17 +2899,17 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.cmpUpl)
+            if (cmd.E == Enum_MUICommand.ProjectCompareFromUpload)
             {
                 mc.CmpPro = mc.Pro;
                 // The flag is set before upl runs, because the upload branch copies
                 // IsCompareUpload into the dialog.
                 mc.IsCompareUpload = true;
-                Execute(mc.GetCommand(Enum_MUICommand.upl));
+                Execute(mc.GetCommand(Enum_MUICommand.Upload));
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.cpdMow)
+            if (cmd.E == Enum_MUICommand.ProjectCompareHome)
             {
                 mw.compare.ProgramLooking = null;
                 mw.compare.FuncBlockLooking = null;
@@ -2917,7 +2917,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.prevDiff)
+            if (cmd.E == Enum_MUICommand.ProjectCompareLooking)
             {
                 var item = mw.compare.SelectedSeries;
                 if (item?.E == Enum_CompareSeries.Program &&
@@ -2933,7 +2933,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.previous)
+            if (cmd.E == Enum_MUICommand.ProjectCompareLookingPrevious)
             {
                 if (mw.compare.ProgramLooking != null)
                 {
@@ -2954,7 +2954,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.next)
+            if (cmd.E == Enum_MUICommand.ProjectCompareLookingNext)
             {
                 if (mw.compare.ProgramLooking != null)
                 {
@@ -2975,7 +2975,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.endCmp)
+            if (cmd.E == Enum_MUICommand.ProjectCompareClose)
             {
                 // The comparison project is disposed here. Since cls_projs routes through this
                 // command, it is only disposed when a comparer exists.
@@ -2986,13 +2986,13 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.cslibCat)
+            if (cmd.E == Enum_MUICommand.CodeSysV3_AddLibrary)
             {
                 mw.DialogEnter(mc.cslibdialog0, true);
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.cslibPref)
+            if (cmd.E == Enum_MUICommand.CodeSysV3_LibraryResources)
             {
                 mw.DialogEnter(mc.cslibdialog2, true);
                 return;
@@ -3000,7 +3000,7 @@ namespace Draverio
             #endregion
 
             #region 撤回
-            if (cmd.E == Enum_MUICommand.undo)
+            if (cmd.E == Enum_MUICommand.StFixingError)
             {
                 // Every ladder view and independent ST view steps its code back first. After that,
                 // the first ladder view with an ST error under the mouse that has fixing schemes
@@ -3044,7 +3044,7 @@ namespace Draverio
             }
             #endregion
 
-            if (cmd.E == Enum_MUICommand.stInTab)
+            if (cmd.E == Enum_MUICommand.StbShowInTab)
             {
                 DependencyObject focused = Keyboard.FocusedElement as DependencyObject;
                 StEditor editor = null;
@@ -3077,25 +3077,25 @@ namespace Draverio
 
             #region 特殊功能
 
-            if (cmd.E == Enum_MUICommand.initAux)
+            if (cmd.E == Enum_MUICommand.InitializeAuxiliaries)
             {
                 mw.DialogEnter(new Test.InitAuxs.InitAuxWindow(), true);
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.elfCycFil)
+            if (cmd.E == Enum_MUICommand.RecoveryThumb2)
             {
                 mw.DialogEnter(new Test.ElfCycleFills.ElfCycleFillsWindow(), true);
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.sddToInt)
+            if (cmd.E == Enum_MUICommand.DocumentImageRedraw)
             {
                 mw.DialogEnter(new Draverio.MarkDown.ImageRedraws.MMDRedrawViewer(), true);
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.binEdr)
+            if (cmd.E == Enum_MUICommand.DisasmFullBinaryCode)
             {
                 // The test windows are created fresh on every call. This one takes the current
                 // device name, which may be null.
@@ -3103,19 +3103,19 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.trnSetGen)
+            if (cmd.E == Enum_MUICommand.TrainerSetGenerate)
             {
                 mw.DialogEnter(new Test.AIs.TrainingSetGenDialog(), true);
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.curDf)
+            if (cmd.E == Enum_MUICommand.OpenAIConfig)
             {
                 mw.DialogEnter(new Draverio.LLM.Pythons.LLM_OpenAI_ConfigDialog(), true);
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.gotItem)
+            if (cmd.E == Enum_MUICommand.GXW3_GotoStep)
             {
                 mw.DialogEnter(mc.gotodialog, true);
                 return;
@@ -3125,7 +3125,7 @@ namespace Draverio
 
             #region 用户界面
 
-            if (cmd.E == Enum_MUICommand.udv_prj_crt)
+            if (cmd.E == Enum_MUICommand.UDV_CreateProject)
             {
                 bool free = false;
                 string filename = null;
@@ -3163,7 +3163,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.udv_prj_rmv)
+            if (cmd.E == Enum_MUICommand.UDV_RemoveProject)
             {
                 if (mc.UDV == null)
                 {
@@ -3183,7 +3183,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.udv_scn_new)
+            if (cmd.E == Enum_MUICommand.UDV_InsertScreen)
             {
                 if (mc.UDV == null)
                 {
@@ -3201,7 +3201,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.udv_win_new)
+            if (cmd.E == Enum_MUICommand.UDV_InsertWindow)
             {
                 if (mc.UDV == null)
                 {
@@ -3220,7 +3220,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.udv_hst)
+            if (cmd.E == Enum_MUICommand.UDV_InsertHistory)
             {
                 if (mc.UDV == null)
                 {
@@ -3234,7 +3234,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.udv_bitalert)
+            if (cmd.E == Enum_MUICommand.UDV_InsertBitAlert)
             {
                 if (mc.UDV == null)
                 {
@@ -3253,7 +3253,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.udv_cmpalert)
+            if (cmd.E == Enum_MUICommand.UDV_InsertCmpAlert)
             {
                 if (mc.UDV == null)
                 {
@@ -3271,7 +3271,7 @@ namespace Draverio
                 mw.DialogEnter(mc.udvcmpalertdialog, true);
                 return;
             }
-            if (cmd.E == Enum_MUICommand.udv_disalert)
+            if (cmd.E == Enum_MUICommand.UDV_InsertDisAlert)
             {
                 if (mc.UDV == null)
                 {
@@ -3290,7 +3290,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.udv_plg_imp)
+            if (cmd.E == Enum_MUICommand.UDV_ImportAsPlugin)
             {
                 //解析文件
                 OpenFileDialog dialog = new OpenFileDialog();
@@ -3306,7 +3306,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.udv_plg_exc)
+            if (cmd.E == Enum_MUICommand.UDV_ExecutePlugin)
             {
                 if (!(cmd is UDVPluginCommand))
                 {
@@ -3319,7 +3319,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.udv_exc_iom)
+            if (cmd.E == Enum_MUICommand.UDV_Debug)
             {
                 if (mc.UDV == null || mc.UDV.Status == Enum_UDVProjectStatus.Show)
                 {
@@ -3350,7 +3350,7 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.udv_exc_rmv)
+            if (cmd.E == Enum_MUICommand.UDV_ExitDebug)
             {
                 if (mc.UDV == null || mc.UDV.Status != Enum_UDVProjectStatus.Show)
                 {
@@ -3378,24 +3378,24 @@ namespace Draverio
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.udv_exc_sim)
+            if (cmd.E == Enum_MUICommand.UDV_DebugWithSimulation)
             {
                 // Both calls pass through CanExecute separately. If sim is disabled at that
                 // moment, the screen is still shown without simulation. udv_exc_mon behaves the
                 // same way for monitoring.
-                Execute(mc.GetCommand(Enum_MUICommand.udv_exc_iom));
-                Execute(mc.GetCommand(Enum_MUICommand.sim));
+                Execute(mc.GetCommand(Enum_MUICommand.UDV_Debug));
+                Execute(mc.GetCommand(Enum_MUICommand.SimulateStart));
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.udv_exc_mon)
+            if (cmd.E == Enum_MUICommand.UDV_DebugWithMonitor)
             {
-                Execute(mc.GetCommand(Enum_MUICommand.udv_exc_iom));
-                Execute(mc.GetCommand(Enum_MUICommand.mon));
+                Execute(mc.GetCommand(Enum_MUICommand.UDV_Debug));
+                Execute(mc.GetCommand(Enum_MUICommand.Monitor));
                 return;
             }
 
-            if (cmd.E == Enum_MUICommand.udv_sys_cfg)
+            if (cmd.E == Enum_MUICommand.UDV_ProjectProperties)
             {
                 App.MC.UDVProjectSetting(App.MC.UDV);
                 return;
@@ -3405,18 +3405,18 @@ namespace Draverio
 
             #region 运动控制
 
-            if (cmd.E == Enum_MUICommand.mc_bs_lac_add)
+            if (cmd.E == Enum_MUICommand.MC_CreatePlcAxis)
             {
                 ILadderAxis lac = App.MC.Pro.MC.LAC.Create();
                 App.MW.MainTab.Item_Show(lac);
                 return;
             }
-            if (cmd.E == Enum_MUICommand.mc_bs_ext_add)
+            if (cmd.E == Enum_MUICommand.MC_CreateEtherCatSlave)
             {
                 App.MC.ShowEtherCATAddDeviceDialog();
                 return;
             }
-            if (cmd.E == Enum_MUICommand.mc_bs_ext_enb)
+            if (cmd.E == Enum_MUICommand.MC_EnableEtherCat)
             {
                 if (mc.Pro?.MC?.LBC?.EtherCat == null)
                 {
@@ -3432,14 +3432,14 @@ namespace Draverio
 
             #endregion
 
-            if (cmd.E == Enum_MUICommand.doxGui)
+            if (cmd.E == Enum_MUICommand.ShowDoxygenEditor)
             {
                 App.FV?.ActivedItem?.ShowDoxygenEditor();
                 return;
             }
-            if (cmd.E == Enum_MUICommand.lchEzyChk || cmd.E == Enum_MUICommand.lchDepChk)
+            if (cmd.E == Enum_MUICommand.AI_FixError || cmd.E == Enum_MUICommand.AI_FixError_DeepThinking)
             {
-                mw.errorlist.SetDeepThinking(cmd.E == Enum_MUICommand.lchDepChk);
+                mw.errorlist.SetDeepThinking(cmd.E == Enum_MUICommand.AI_FixError_DeepThinking);
                 // The check runs after compilation as its end action. The error list mode is set
                 // first.
                 mc.Pro.ProgEndToDo = Enum_ProjectProgressEndToDo.PreLchCtlAryChk;
@@ -3627,7 +3627,7 @@ namespace Draverio
                 this.filename = _filename;
             }
 
-            public Enum_MUICommand E => Enum_MUICommand.svr;
+            public Enum_MUICommand E => Enum_MUICommand.Save;
             public ImageSource Icon { get => null; set { } }
             public ImageSource Icon_Dark { get => null; set { } }
             public String MenuKey { get => String.Empty; set { } }

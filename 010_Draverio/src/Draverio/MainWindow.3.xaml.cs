@@ -172,7 +172,7 @@ namespace Draverio
             // focused view, for example ADD becomes ELEM_ADD while the element list has focus.
             // Only when no such variant exists is the command executed as it arrived.
             var target = this.DetermineTargetCommand( this.GetFocusView(), MCommand.Get( e.Command ) );
-            if ( target != Draverio.Common.UI.Enum_MUICommand.INVALID ) {
+            if ( target != Draverio.Common.UI.Enum_MUICommand.None ) {
                 App.MC.Execute( target );
             } else {
                 App.MC.Execute( e.Command );
@@ -190,7 +190,7 @@ namespace Draverio
             // The null-conditional yields null for a command that has no wrapper, which matches no
             // case, so such a command does nothing here.
             switch ( MCommand.Get( cmd )?.E ) {
-                case Enum_MUICommand.ELEM_INSERT: {
+                case Enum_MUICommand.ValElemItemAdd: {
                         var tab = this.GetValElemTabItem();
                         // The base element tab does not accept inserted rows; the user gets a
                         // message instead and nothing changes.
@@ -206,24 +206,24 @@ namespace Draverio
                         if ( index >= 0 ) this.valelem.SelectIntoView( index );
                         break;
                     }
-                case Enum_MUICommand.INIT_INSERT: {
+                case Enum_MUICommand.ValInitItemAdd: {
                         var tab = this.GetValInitTabItem();
                         var index = this.valinit.GetSelectedIndex();
                         if ( index >= 0 && index < tab.OldList.Count ) tab.InsertAt( index );
                         if ( index >= 0 ) this.valinit.SelectIntoView( index );
                         break;
                     }
-                case Enum_MUICommand.MONI_INSERT: {
+                case Enum_MUICommand.ValMoniItemAdd: {
                         var tab = this.GetValMoniTabItem();
                         var index = this.valmoni.GetSelectedIndex();
                         if ( index >= 0 && index < tab.OldList.Count ) tab.InsertAt( index );
                         if ( index >= 0 ) this.valmoni.SelectIntoView( index );
                         break;
                     }
-                case Enum_MUICommand.LADARGS_ADD:
+                case Enum_MUICommand.LadArgAdd:
                     this.ladargs.Create();
                     break;
-                case Enum_MUICommand.LADARGS_REMOVE:
+                case Enum_MUICommand.LadArgRemove:
                     this.ladargs.RemoveSelection();
                     break;
             }
@@ -239,55 +239,55 @@ namespace Draverio
         {
             // Checked first so that an unfocused state never reads Mcommand. In every other branch
             // Mcommand must not be null.
-            if ( FocusTargetWindow == Enum_GlobalFocusTarget.INVALID ) return Enum_MUICommand.INVALID;
+            if ( FocusTargetWindow == Enum_GlobalFocusTarget.INVALID ) return Enum_MUICommand.None;
 
             switch ( FocusTargetWindow ) {
                 case Enum_GlobalFocusTarget.LADDER_ELEMENT: switch ( Mcommand.E ) {
-                        case Enum_MUICommand.ADD: return Enum_MUICommand.ELEM_ADD;
-                        case Enum_MUICommand.INSERT: return Enum_MUICommand.ELEM_INSERT;
+                        case Enum_MUICommand.ItemAdd: return Enum_MUICommand.ValElemItemAdd;
+                        case Enum_MUICommand.DataGrid_Insert: return Enum_MUICommand.ValElemItemAdd;
                         case Enum_MUICommand.OVERWRITE: return Enum_MUICommand.ELEM_OVERWRITE;
-                        case Enum_MUICommand.REMOVE: return Enum_MUICommand.ELEM_REMOVE;
-                        case Enum_MUICommand.GOTO: return Enum_MUICommand.ELEM_GOTO;
+                        case Enum_MUICommand.ItemRemove: return Enum_MUICommand.ValElemItemRemove;
+                        case Enum_MUICommand.Goto: return Enum_MUICommand.ELEM_GOTO;
                         case Enum_MUICommand.GOBACK: return Enum_MUICommand.ELEM_GOBACK;
                         case Enum_MUICommand.SHOWUSAGE: return Enum_MUICommand.ELEM_SHOWUSAGE;
-                        default: return Enum_MUICommand.INVALID;
+                        default: return Enum_MUICommand.None;
                     }
                 case Enum_GlobalFocusTarget.LADDER_INITIAL: switch ( Mcommand.E ) {
-                        case Enum_MUICommand.ADD: return Enum_MUICommand.INIT_ADD;
-                        case Enum_MUICommand.INSERT: return Enum_MUICommand.INIT_INSERT;
-                        case Enum_MUICommand.REMOVE: return Enum_MUICommand.INIT_REMOVE;
-                        case Enum_MUICommand.GOTO: return Enum_MUICommand.INIT_GOTO;
+                        case Enum_MUICommand.ItemAdd: return Enum_MUICommand.ValInitItemAdd;
+                        case Enum_MUICommand.DataGrid_Insert: return Enum_MUICommand.ValInitItemAdd;
+                        case Enum_MUICommand.ItemRemove: return Enum_MUICommand.ValInitItemRemove;
+                        case Enum_MUICommand.Goto: return Enum_MUICommand.INIT_GOTO;
                         case Enum_MUICommand.GOBACK: return Enum_MUICommand.INIT_GOBACK;
                         case Enum_MUICommand.SHOWUSAGE: return Enum_MUICommand.INIT_SHOWUSAGE;
-                        default: return Enum_MUICommand.INVALID;
+                        default: return Enum_MUICommand.None;
                     }
                 case Enum_GlobalFocusTarget.LADDER_MONITOR: switch ( Mcommand.E ) {
-                        case Enum_MUICommand.ADD: return Enum_MUICommand.MONI_ADD;
-                        case Enum_MUICommand.INSERT: return Enum_MUICommand.MONI_INSERT;
+                        case Enum_MUICommand.ItemAdd: return Enum_MUICommand.ValMoniItemAdd;
+                        case Enum_MUICommand.DataGrid_Insert: return Enum_MUICommand.ValMoniItemAdd;
                         case Enum_MUICommand.OVERWRITE: return Enum_MUICommand.MONI_OVERWRITE;
-                        case Enum_MUICommand.REMOVE: return Enum_MUICommand.MONI_REMOVE;
-                        case Enum_MUICommand.GOTO: return Enum_MUICommand.MONI_GOTO;
+                        case Enum_MUICommand.ItemRemove: return Enum_MUICommand.ValMoniItemRemove;
+                        case Enum_MUICommand.Goto: return Enum_MUICommand.MONI_GOTO;
                         case Enum_MUICommand.GOBACK: return Enum_MUICommand.MONI_GOBACK;
                         case Enum_MUICommand.SHOWUSAGE: return Enum_MUICommand.MONI_SHOWUSAGE;
-                        default: return Enum_MUICommand.INVALID;
+                        default: return Enum_MUICommand.None;
                     }
                 case Enum_GlobalFocusTarget.LADDER_NETWORK: switch ( Mcommand.E ) {
-                        case Enum_MUICommand.ADD: return Enum_MUICommand.LADVIEW_ADD;
-                        case Enum_MUICommand.REMOVE: return Enum_MUICommand.LADVIEW_REMOVE;
-                        default: return Enum_MUICommand.INVALID;
+                        case Enum_MUICommand.ItemAdd: return Enum_MUICommand.InsertNetwork;
+                        case Enum_MUICommand.ItemRemove: return Enum_MUICommand.RemoveNetwork;
+                        default: return Enum_MUICommand.None;
                     }
                 case Enum_GlobalFocusTarget.SFC_VIEW: switch ( Mcommand.E ) {
-                        case Enum_MUICommand.ADD: return Enum_MUICommand.SFCVIEW_ADD_BLOCK;
-                        case Enum_MUICommand.INSERT: return Enum_MUICommand.SFCVIEW_INSERT_BLOCK;
-                        case Enum_MUICommand.REMOVE: return Enum_MUICommand.SFCVIEW_REMOVE_BLOCK;
+                        case Enum_MUICommand.ItemAdd: return Enum_MUICommand.SFCVIEW_ADD_BLOCK;
+                        case Enum_MUICommand.DataGrid_Insert: return Enum_MUICommand.SFCVIEW_INSERT_BLOCK;
+                        case Enum_MUICommand.ItemRemove: return Enum_MUICommand.SFCVIEW_REMOVE_BLOCK;
                         case Enum_MUICommand.MOVE: return Enum_MUICommand.SFCVIEW_MOVE_BLOCK;
-                        default: return Enum_MUICommand.INVALID;
+                        default: return Enum_MUICommand.None;
                     }
                 case Enum_GlobalFocusTarget.COMPARE_ALL_DETAIL_DEVICE_MEMORY: switch ( Mcommand.E ) {
-                        case Enum_MUICommand.NEXT: return Enum_MUICommand.COMPARE_ALL_DETAIL_DEVICE_MEMORY_SHOW_DIFF;
-                        default: return Enum_MUICommand.INVALID;
+                        case Enum_MUICommand.ProjectCompareLookingNext: return Enum_MUICommand.ProjectCompareLooking;
+                        default: return Enum_MUICommand.None;
                     }
-                default: return Enum_MUICommand.INVALID;
+                default: return Enum_MUICommand.None;
             }
         }
 

@@ -564,13 +564,13 @@ namespace Draverio
             switch (e.E)
             {
                 case View.Mains.Startup.Enum_StartupGroupBox.NewProject:
-                    App.MC.Execute(Enum_MUICommand.NEW);
+                    App.MC.Execute(Enum_MUICommand.New);
                     break;
                 case View.Mains.Startup.Enum_StartupGroupBox.OpenProject:
-                    App.MC.Execute(Enum_MUICommand.OPEN);
+                    App.MC.Execute(Enum_MUICommand.Open);
                     break;
                 case View.Mains.Startup.Enum_StartupGroupBox.OpenExampleProject:
-                    App.MC.Execute(Enum_MUICommand.EXAMPLE);
+                    App.MC.Execute(Enum_MUICommand.OpenExample);
                     break;
                 default:
                     break;

@@ -707,7 +707,7 @@ namespace Draverio
 				}
 				else if (!IsFullScreenMaximize && value)
 				{
-					ConfigKeyItem ckit = new ConfigKeyItem(App.MC.GetCommand(Enum_MUICommand.Full_Exit));
+					ConfigKeyItem ckit = new ConfigKeyItem(App.MC.GetCommand(Enum_MUICommand.FullScreen));
 					ShowUnder(string.Format(Common.Properties.Resources.Format_PressKeyExitFullScreen, ckit.KeyText));
 				}
 				base.IsFullScreenMaximize = value;

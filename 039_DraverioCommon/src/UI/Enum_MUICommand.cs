@@ -2182,5 +2182,20 @@ namespace Draverio.Common.UI
         CheckProgram, CheckDoubleCoil, CheckParameter, ShowStatement, SelectStatusUp, SelectStatusDown,
         SelectStatusLeft, SelectStatusRight, ShowNote, ShowDeviceComment, ShowLabelComment, ShowAlias,
         ForceOn, ForceOff, ForceToggle,
+        // The program's commands (010 MainCommander, IMCommandLangPath, MainWindow) that no member
+        // above means: edit delete, the main tab's previous/next/close, the top line's reset and
+        // lock, the project tree's group and network entries, the pulse block dialog, the
+        // function block's doxygen editor, the value table toggle and the home page's example
+        Delete, MainTab_Previous, MainTab_Next, MainTab_Close, MainTab_CloseAll,
+        ToplineBar_Reset, ToplineBar_Lock, ProjTree_GroupAdd, ProjTree_GroupRemove,
+        ProjTree_NetInsert, ProjTree_NetDelete, ProjTree_NetAppend, PlsBlockSetting,
+        ShowDoxygenEditor, ShowTable, OpenExample,
+        // The main window's list commands that its focus routing (DetermineTargetCommand) names
+        // and no member above means; nothing executes them yet
+        OVERWRITE, GOBACK, SHOWUSAGE, MOVE,
+        ELEM_OVERWRITE, ELEM_GOTO, ELEM_GOBACK, ELEM_SHOWUSAGE,
+        INIT_GOTO, INIT_GOBACK, INIT_SHOWUSAGE,
+        MONI_OVERWRITE, MONI_GOTO, MONI_GOBACK, MONI_SHOWUSAGE,
+        SFCVIEW_ADD_BLOCK, SFCVIEW_INSERT_BLOCK, SFCVIEW_REMOVE_BLOCK, SFCVIEW_MOVE_BLOCK,
     }
 }
