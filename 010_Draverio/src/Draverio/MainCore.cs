@@ -1552,6 +1552,7 @@ namespace Draverio
             strrwdialog = new StringRWDialog();
             vimovedialog = new ValInfoMoveDialog();
             newprojdialog.Yes += (_sender, _e) => _NewDialog_Step0();
+            fbkaigendialog.AIGen += FBKAIGenDialog_AIGen;
 
             InitializeDialogs();
             ResetCommunication();
@@ -1569,6 +1570,12 @@ namespace Draverio
             expadector.Completed += ExpaDector_Completed;
             uprunner.Succeed += UpRunner_Succeed;
             sdp.OnReceived += OnMitarixDrawPipeReceived;
+            cpl.Event += OnCplEvent;
+            App.LV.CollectionChanged += OnLadViewCollectionChanged;
+            App.PV.CollectionChanged += OnPouViewCollectionChanged;
+            App.GXW3LV.CollectionChanged += OnGXW3LadViewCollectionChanged;
+            App.UDVExec.CollectionChanged += OnUDVExecCollectionChanged;
+            App.STBV.CollectionChanged += OnSTBIndepViewCollectionChanged;
 
             // The sync and compile loops run for the whole session; Dispose aborts them.
             pss.Start();
@@ -1631,6 +1638,136 @@ namespace Draverio
         {
             // This overload opens with an empty attachment list.
             OpenUpload(filename, new List<FileAttached>());
+        }
+
+        /// <summary>
+        /// 另存为工程的文件对话框：另存为CalnoRioII格式时选择.ssr文件，否则同另存为。
+        /// </summary>
+        public string ShowSaveProjectDialog(out bool result, Draverio.Common.UI.Enum_MUICommand command)
+        {
+            if (command != Draverio.Common.UI.Enum_MUICommand.SaveAsCalnoRioII)
+                return ShowSaveProjectDialog(out result);
+            var dialog = new Microsoft.Win32.SaveFileDialog();
+            dialog.Filter = $"{Draverio.Common.Properties.Resources.OpenDialog_SSRFile_CalnoRioII}|*.ssr";
+            if (!string.IsNullOrEmpty(Pro.Filename))
+            {
+                dialog.InitialDirectory = Path.GetDirectoryName(Pro.Filename);
+                dialog.FileName = Path.GetFileNameWithoutExtension(Pro.Filename) + ".ssr";
+            }
+            else if (!string.IsNullOrEmpty(Pro.Name)) dialog.FileName = Pro.Name;
+            result = dialog.ShowDialog() == true;
+            return dialog.FileName;
+        }
+
+        public IDevice GetDeviceFromCode(int devcode)
+        {
+            return Draverio.Core.Programs.Devices.Device.Get(devcode);
+        }
+
+        /// <summary>
+        /// 打开字符串读写窗口
+        /// </summary>
+        public void ModifyString(Draverio.Common.Programs.Values.IValStore store)
+        {
+            strrwdialog.Store = store;
+            App.MW.DialogEnter(strrwdialog);
+        }
+
+        /// <summary>
+        /// 打开功能块源AI生成窗口（生成、修改源或注释）
+        /// </summary>
+        public void ModifyFuncDoxygen(Draverio.Common.Programs.FuncBlocks.IFunc func)
+        {
+            fbkaigendialog.Func = func;
+            App.MW.DialogEnter(fbkaigendialog);
+        }
+
+        /// <summary>
+        /// 确认功能块头信息的替换，返回是否选择了是
+        /// </summary>
+        public bool ModifyFuncHeaderYesNo(Draverio.Common.Programs.FuncBlocks.IFunc func, string oldhead, string newhead)
+        {
+            fbkheadrepdialog.SetHeaderCouple(oldhead, newhead);
+            return App.MW.DialogEnter(fbkheadrepdialog)?.MessageBoxResult == Draverio.Common.MessageBoxs.Enum_MessageBoxResult.Yes;
+        }
+
+        /// <summary>
+        /// 打开变量移动窗口
+        /// </summary>
+        public void QuestMove(Draverio.Common.Programs.Values.IValInfoMove move)
+        {
+            vimovedialog.Core = move;
+            App.MW.DialogEnter(vimovedialog);
+        }
+
+        /// <summary>
+        /// 打开线注释窗口；aigen时显示AI生成部分
+        /// </summary>
+        public void GXW3LineComment(ILadNet net, bool aigen)
+        {
+            gxw3linecommentor.Net = net;
+            if (aigen) gxw3linecommentor.ShowAIGenerationWidgets();
+            App.MW.DialogEnter(gxw3linecommentor);
+        }
+
+        /// <summary>
+        /// 取得工程从GX Works转换时未能转换的数据
+        /// </summary>
+        public Draverio.Common.Translators.GX.IGXUnconvertedData GXUnconvertedData(IProject pro)
+        {
+            Draverio.Translators.GX.GXFinalTranslator.UnconvertedDatas.TryGetValue(pro, out var data);
+            return data;
+        }
+
+        /// <summary>
+        /// 按HMI设备设置PLC设备
+        /// </summary>
+        public void UserSetPdevice(string devicename)
+        {
+            if (pro != null) ChangeHMIModule(devicename);
+        }
+
+        /// <summary>
+        /// 以通信系统的网络参数刷新网络设置窗口
+        /// </summary>
+        public void RefreshNetParams()
+        {
+            netdialog.Params = com.NetParams.Clone();
+        }
+
+        public Draverio.Common.LLM.Gens.ILLM_ChatsCore GetAIChats()
+        {
+            return Draverio.LLM.Gens.LLM_ChatsCore.Instance;
+        }
+
+        public Draverio.Common.LLM.Agents.ILLM_Agent GetAIAgent()
+        {
+            return Draverio.LLM.Agents.LLM_Agent.Instance;
+        }
+
+        public void QA(Draverio.Common.LLM.Gens.ILLM_ChatsCore chats, string question, object aiTodo, bool deepThinking)
+        {
+            QA(chats, question, aiTodo, deepThinking, null);
+        }
+
+        public void QA(Draverio.Common.LLM.Gens.ILLM_ChatsCore chats, string question, object aiTodo, bool deepThinking, IList<Draverio.Common.LLM.Gens.ILLM_ChatsQA> qa_histories)
+        {
+            (chats as Draverio.LLM.Gens.LLM_ChatsCore)?.QA(question, aiTodo as Draverio.LLM.Gens.LLM_WhatCanIDo, deepThinking, qa_histories);
+        }
+
+        public void QAAsync(Draverio.Common.LLM.Gens.ILLM_ChatsCore chats, string question, object aiTodo, bool deepThinking, IList<Draverio.Common.LLM.Gens.ILLM_ChatsQA> qa_histories, object tag)
+        {
+            (chats as Draverio.LLM.Gens.LLM_ChatsCore)?.QAAsync(question, aiTodo as Draverio.LLM.Gens.LLM_WhatCanIDo, deepThinking, qa_histories, tag);
+        }
+
+        /// <summary>
+        /// 启动Agent程序并让它生成回答
+        /// </summary>
+        public void RunAgent(Draverio.Common.LLM.Gens.ILLM_ChatsCore chats, Draverio.Common.LLM.Agents.ILLM_Agent agent, string user_input, object aiTodo)
+        {
+            if (!(agent is Draverio.LLM.Agents.LLM_Agent _agent)) return;
+            _agent.Run();
+            _agent.Generate(user_input);
         }
     }
 }
