@@ -164,7 +164,9 @@ namespace Draverio.Common
         Export,
         ExtensionDetect,
 		Close,
-		CloseApp
+		CloseApp,
+		// 010 MainCommander's AI fix commands: the compile is followed by the AI error check
+		AIFixError
     }
     /// <summary>
     /// These are bit flags. They are a separate set from Enum_ProjectCompileAttribute, and the bit

@@ -417,6 +417,8 @@ namespace Draverio.Common
         IEnumerable<IPlaneSystem> Planes { get; }
         #endregion Plane
 
+        IEnumerable<Draverio.Common.Programs.PlsBlocks.IPlsVirtualAxis> Pvas { get; }
+
         #region PlaneMethod
         void InitializePlane();
         void NoticeModifyPlane();

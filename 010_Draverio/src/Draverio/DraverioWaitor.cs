@@ -43,17 +43,17 @@ namespace Draverio
 
         public void ChangeTitle(string newtitle)
         {
-            this.process.StandardInput.WriteLine("{0} {1}", Common.Enum_DraverioWaitorActionObject.Title, newtitle);
+            this.process.StandardInput.WriteLine("{0} {1}", Common.Enum_DraverioWaitorActionObject.ChangeTitle, newtitle);
         }
 
         public void ChangeMessage(string newmessage)
         {
-            this.process.StandardInput.WriteLine("{0} {1}", Common.Enum_DraverioWaitorActionObject.Message, newmessage);
+            this.process.StandardInput.WriteLine("{0} {1}", Common.Enum_DraverioWaitorActionObject.ChangeMessage, newmessage);
         }
 
         public void ChangeProgressValue(double newprogvalue)
         {
-            this.process.StandardInput.WriteLine("{0} {1}", Common.Enum_DraverioWaitorActionObject.ProgressValue, newprogvalue);
+            this.process.StandardInput.WriteLine("{0} {1}", Common.Enum_DraverioWaitorActionObject.ChangeProgressValue, newprogvalue);
         }
 
         public void Close()

@@ -92,7 +92,7 @@ namespace Draverio
                 // 内存镜像跨屏启动时不允许新建工程和打开最近工程
                 if (e == Enum_MUICommand.New || e == Enum_MUICommand.Recent)
                 {
-                    if (App.MW.MainViewState != Enum_MainViewState.GXWorks3 && App.MitarixDrawStartInfo != null)
+                    if (App.MW.MainViewState != Enum_MainViewState.CAD && App.MitarixDrawStartInfo != null)
                     {
                         return false;
                     }
@@ -141,7 +141,7 @@ namespace Draverio
                     case Enum_MUICommand.Close:
                         // In this main view state, closing depends only on mc.CAD, not on a
                         // project.
-                        if (mw.MainViewState == Enum_MainViewState.GXWorks3)
+                        if (mw.MainViewState == Enum_MainViewState.CAD)
                         {
                             if (mc.CAD == null) { return false; }
                             return true;
@@ -238,7 +238,7 @@ namespace Draverio
                         if (mc.Pro?.Progress != null) { return false; }
                         // Upload does not need an open project, but the communication runner must
                         // be idle.
-                        if (App.MC.ComRunner.E != Enum_ICommRunner.None) { return false; }
+                        if (App.MC.ComRunner.E != Enum_ICommRunner.Free) { return false; }
                         if (!mc.DownRunner.IsFree) { return false; }
                         if (!mc.UpRunner.IsFree) { return false; }
                         return true;
@@ -252,7 +252,7 @@ namespace Draverio
                     case Enum_MUICommand.Monitor:
                         if (mc.Pro == null) { return false; }
                         if (mc.Pro.Progress != null) { return false; }
-                        if (mc.Pro.ProjectStatus == Enum_ProjectStatus.Off) { return false; }
+                        if (mc.Pro.ProjectStatus == Enum_ProjectStatus.None) { return false; }
                         if (!mc.DownRunner.IsFree) { return false; }
                         if (!mc.UpRunner.IsFree) { return false; }
                         // A dialog that does not exist counts as not visible.
@@ -321,7 +321,7 @@ namespace Draverio
                         // disabled during a project operation.
                         if (mc.GS.CompanyStyle == Enum_CompanyStyle.Norrotor && cmd.E == Enum_MUICommand.CompanyStyle_Norrotor) { return false; }
                         if (mc.GS.CompanyStyle == Enum_CompanyStyle.Siemens && cmd.E == Enum_MUICommand.CompanyStyle_Siemens) { return false; }
-                        if (mc.GS.CompanyStyle == Enum_CompanyStyle.Mitsubishi && cmd.E == Enum_MUICommand.CompanyStyle_MITSUBISHI) { return false; }
+                        if (mc.GS.CompanyStyle == Enum_CompanyStyle.MITSUBISHI && cmd.E == Enum_MUICommand.CompanyStyle_MITSUBISHI) { return false; }
                         if (mc.GS.CompanyStyle == Enum_CompanyStyle.CoDeSys && cmd.E == Enum_MUICommand.CompanyStyle_CoDeSys) { return false; }
                         if (mc.Pro != null && mc.Pro.Progress != null) { return false; }
                         return true;
@@ -359,10 +359,10 @@ namespace Draverio
                     case Enum_MUICommand.ScaleUp:
                     case Enum_MUICommand.ScaleDown:
                         if (mw.MainViewState == Enum_MainViewState.Ladder) { return true; }
-                        if (mw.MainViewState == Enum_MainViewState.FuncBlock) { return true; }
+                        if (mw.MainViewState == Enum_MainViewState.Funcblock) { return true; }
                         if (mw.MainViewState == Enum_MainViewState.St) { return true; }
-                        if (mw.MainViewState == Enum_MainViewState.ValList) { return true; }
-                        if (mw.MainViewState == Enum_MainViewState.Smart7) { return true; }
+                        if (mw.MainViewState == Enum_MainViewState.Chart) { return true; }
+                        if (mw.MainViewState == Enum_MainViewState.Ladder) { return true; }
                         // Any other view state falls through to the final return false.
                         break;
 
@@ -651,7 +651,7 @@ namespace Draverio
                     case Enum_MUICommand.CodeSysV3_LibraryResources:
                         if (App.MC.Pro == null) { return false; }
                         if (App.MC.Pro.CodeSys == null) { return false; }
-                        if (App.MW.MainViewState != Enum_MainViewState.CodeSys) { return false; }
+                        if (App.MW.MainViewState != Enum_MainViewState.CodeSys_LibraryManager) { return false; }
                         return true;
 
                     case Enum_MUICommand.CodeSysV3_LibraryInformation:
@@ -659,7 +659,7 @@ namespace Draverio
                     case Enum_MUICommand.CodeSysV3_LibraryAttributes:
                         if (App.MC.Pro == null) { return false; }
                         if (App.MC.Pro.CodeSys == null) { return false; }
-                        if (App.MW.MainViewState != Enum_MainViewState.CodeSys) { return false; }
+                        if (App.MW.MainViewState != Enum_MainViewState.CodeSys_LibraryManager) { return false; }
                         if (App.CsLMV.ActivedItem?.Library == null) { return false; }
                         return true;
 
@@ -678,26 +678,26 @@ namespace Draverio
                     case Enum_MUICommand.UDV_InsertBitAlert:
                     case Enum_MUICommand.UDV_InsertCmpAlert:
                     case Enum_MUICommand.UDV_InsertDisAlert:
-                        return mc.UDV != null && mc.UDV.Status != Enum_UDVProjectStatus.Show;
+                        return mc.UDV != null && mc.UDV.Status != Enum_UDVProjectStatus.Running;
 
                     case Enum_MUICommand.UDV_ImportAsPlugin:
                     case Enum_MUICommand.UDV_ExecutePlugin:
                         return true;
 
                     case Enum_MUICommand.UDV_Debug:
-                        return mc.UDV != null && mc.UDV.Status != Enum_UDVProjectStatus.Show;
+                        return mc.UDV != null && mc.UDV.Status != Enum_UDVProjectStatus.Running;
 
                     case Enum_MUICommand.UDV_ExitDebug:
-                        return mc.UDV != null && mc.UDV.Status == Enum_UDVProjectStatus.Show;
+                        return mc.UDV != null && mc.UDV.Status == Enum_UDVProjectStatus.Running;
 
                     case Enum_MUICommand.UDV_DebugWithSimulation:
                         // Simulating a screen needs a screen project that is not independent and a
                         // project that is not monitoring.
-                        return mc.UDV != null && mc.UDV.Status != Enum_UDVProjectStatus.Show && !mc.UDV.Independent
+                        return mc.UDV != null && mc.UDV.Status != Enum_UDVProjectStatus.Running && !mc.UDV.Independent
                             && mc.Pro != null && mc.Pro.Status != Enum_LadStatus.Monitor;
 
                     case Enum_MUICommand.UDV_DebugWithMonitor:
-                        return mc.UDV != null && mc.UDV.Status != Enum_UDVProjectStatus.Show
+                        return mc.UDV != null && mc.UDV.Status != Enum_UDVProjectStatus.Running
                             && mc.Pro != null && mc.Pro.Status != Enum_LadStatus.Monitor;
 
                     case Enum_MUICommand.UDV_ProjectProperties:
@@ -741,7 +741,7 @@ namespace Draverio
                             return editor?.Core is ISTB;
                         }
 
-                    case Enum_MUICommand.ShowDoxygenEditor:
+                    case Enum_MUICommand.ModifyFuncDoxygen:
                         return App.FV?.ActivedItem?.Fbk != null;
 
                     case Enum_MUICommand.AI_FixError:
@@ -890,13 +890,13 @@ namespace Draverio
                 // bits are cleared so a manual save is not tagged as one of those. All other bits
                 // pass through unchanged. The SSR path then adds SSR and SaveAs.
                 Enum_ProjectSaveAttribute attribute = mc.Pro.SaveAttribute;
-                attribute &= ~Enum_ProjectSaveAttribute.AutoSave;
-                attribute &= ~Enum_ProjectSaveAttribute.BackUp;
-                attribute &= ~Enum_ProjectSaveAttribute.SaveAs;
+                attribute &= ~Enum_ProjectSaveAttribute.CompileBackup;
+                attribute &= ~Enum_ProjectSaveAttribute.SaveToBackup;
+                attribute &= ~Enum_ProjectSaveAttribute.DontSaveOriginFile;
                 if (ssrCommand != null)
                 {
-                    attribute |= Enum_ProjectSaveAttribute.SSR;
-                    attribute |= Enum_ProjectSaveAttribute.SaveAs;
+                    attribute |= Enum_ProjectSaveAttribute.SaveToCalnoRioIIFile;
+                    attribute |= Enum_ProjectSaveAttribute.DontSaveOriginFile;
                     mc.Pro.SSIIFilename = ssrCommand.FileName;
                 }
                 mc.Pro.SaveSync(attribute);
@@ -911,7 +911,7 @@ namespace Draverio
             if (cmd.E == Enum_MUICommand.SaveAs || cmd.E == Enum_MUICommand.SaveAsCalnoRioII)
             {
                 Boolean r = false;
-                String filename = mc.ShowSaveProjectDialog(out r, cmd.E);
+                String filename = mc.ShowSaveProjectDialog(out r);
                 if (!r)
                 {
                     return;
@@ -931,7 +931,7 @@ namespace Draverio
                 if (filename.EndsWith("ssr", StringComparison.CurrentCultureIgnoreCase))
                 {
                     String reason = null;
-                    if (!mc.Pro.CanOpenInCalnoRioII(ref reason))
+                    if (!mc.Pro.CanOpenInCalnoRioII(out reason))
                     {
                         mw.ShowUnder(reason, Enum_MessageBoxIcon.Warning);
                         return;
@@ -970,9 +970,9 @@ namespace Draverio
                 // the close is deferred: ProgEndToDo is set to ProjCls and monitoring is finalized
                 // first.
                 Execute(mc.GetCommand(Enum_MUICommand.ProjectCompareClose));
-                if (mc.Pro.ProjectStatus == Enum_ProjectStatus.On)
+                if (mc.Pro.ProjectStatus == Enum_ProjectStatus.MonitorPlc)
                 {
-                    mc.Pro.ProgEndToDo = Enum_ProjectProgressEndToDo.ProjCls;
+                    mc.Pro.ProgEndToDo = Enum_ProjectProgressEndToDo.Close;
                     mc.Pro.MonitorFinalize();
                 }
                 else
@@ -1044,13 +1044,13 @@ namespace Draverio
                 cmd.E == Enum_MUICommand.ExportFuncBlock || cmd.E == Enum_MUICommand.ExportInteraction ||
                 cmd.E == Enum_MUICommand.ExportChart)
             {
-                if (cmd.E == Enum_MUICommand.ExportChart) { mc.exportdialog.SelectedTypePreview = Enum_ExportType.MitarixVal; }
-                if (cmd.E == Enum_MUICommand.ExportProgram) { mc.exportdialog.SelectedTypePreview = Enum_ExportType.Txt; }
-                if (cmd.E == Enum_MUICommand.ExportElemList) { mc.exportdialog.SelectedTypePreview = Enum_ExportType.Html; }
-                if (cmd.E == Enum_MUICommand.ExportInitList) { mc.exportdialog.SelectedTypePreview = Enum_ExportType.Csv; }
-                if (cmd.E == Enum_MUICommand.ExportMoniList) { mc.exportdialog.SelectedTypePreview = Enum_ExportType.Doc; }
-                if (cmd.E == Enum_MUICommand.ExportFuncBlock) { mc.exportdialog.SelectedTypePreview = Enum_ExportType.Pdf; }
-                if (cmd.E == Enum_MUICommand.ExportInteraction) { mc.exportdialog.SelectedTypePreview = Enum_ExportType.Rtf; }
+                if (cmd.E == Enum_MUICommand.ExportChart) { mc.exportdialog.SelectedTypePreview = Enum_ExportType.Chart; }
+                if (cmd.E == Enum_MUICommand.ExportProgram) { mc.exportdialog.SelectedTypePreview = Enum_ExportType.Program; }
+                if (cmd.E == Enum_MUICommand.ExportElemList) { mc.exportdialog.SelectedTypePreview = Enum_ExportType.ElemList; }
+                if (cmd.E == Enum_MUICommand.ExportInitList) { mc.exportdialog.SelectedTypePreview = Enum_ExportType.InitList; }
+                if (cmd.E == Enum_MUICommand.ExportMoniList) { mc.exportdialog.SelectedTypePreview = Enum_ExportType.MoniList; }
+                if (cmd.E == Enum_MUICommand.ExportFuncBlock) { mc.exportdialog.SelectedTypePreview = Enum_ExportType.FuncBlock; }
+                if (cmd.E == Enum_MUICommand.ExportInteraction) { mc.exportdialog.SelectedTypePreview = Enum_ExportType.Interaction; }
 
                 mw.DialogEnter(mc.exportdialog, true);
                 return;
@@ -1073,12 +1073,12 @@ namespace Draverio
                 || cmd.E == Enum_MUICommand.ImportElemList || cmd.E == Enum_MUICommand.ImportInitList || cmd.E == Enum_MUICommand.ImportMoniList
                 || cmd.E == Enum_MUICommand.ImportChart)
             {
-                if (cmd.E == Enum_MUICommand.ImportProgram) { mc.importdialog.SelectedTypePreview = Enum_ImportType.HtxFile; }
-                if (cmd.E == Enum_MUICommand.ImportFuncBlock) { mc.importdialog.SelectedTypePreview = Enum_ImportType.ScxFile; }
-                if (cmd.E == Enum_MUICommand.ImportElemList) { mc.importdialog.SelectedTypePreview = Enum_ImportType.Xca; }
-                if (cmd.E == Enum_MUICommand.ImportInitList) { mc.importdialog.SelectedTypePreview = Enum_ImportType.Xcx; }
-                if (cmd.E == Enum_MUICommand.ImportMoniList) { mc.importdialog.SelectedTypePreview = Enum_ImportType.E6FullFile; }
-                if (cmd.E == Enum_MUICommand.ImportChart) { mc.importdialog.SelectedTypePreview = Enum_ImportType.E6ModFile; }
+                if (cmd.E == Enum_MUICommand.ImportProgram) { mc.importdialog.SelectedTypePreview = Enum_ImportType.Program; }
+                if (cmd.E == Enum_MUICommand.ImportFuncBlock) { mc.importdialog.SelectedTypePreview = Enum_ImportType.FuncBlock; }
+                if (cmd.E == Enum_MUICommand.ImportElemList) { mc.importdialog.SelectedTypePreview = Enum_ImportType.ElemList; }
+                if (cmd.E == Enum_MUICommand.ImportInitList) { mc.importdialog.SelectedTypePreview = Enum_ImportType.InitList; }
+                if (cmd.E == Enum_MUICommand.ImportMoniList) { mc.importdialog.SelectedTypePreview = Enum_ImportType.MoniList; }
+                if (cmd.E == Enum_MUICommand.ImportChart) { mc.importdialog.SelectedTypePreview = Enum_ImportType.Chart; }
 
                 mw.DialogEnter(mc.importdialog, true);
                 return;
@@ -1123,7 +1123,7 @@ namespace Draverio
             {
                 // In the preview view, printing goes straight to the preview. Elsewhere the
                 // printer selection dialog opens.
-                if (App.MW.MainViewState == Enum_MainViewState.Preview)
+                if (App.MW.MainViewState == Enum_MainViewState.PrinterPreview)
                 {
                     App.MW.MainTab.Preview_Print();
                     return;
@@ -1172,9 +1172,9 @@ namespace Draverio
             {
                 // While monitoring is on, this command ends monitoring and stops there; no
                 // download starts. A second invocation is needed to download.
-                if (mc.Pro.ProjectStatus == Enum_ProjectStatus.On)
+                if (mc.Pro.ProjectStatus == Enum_ProjectStatus.MonitorPlc)
                 {
-                    mc.Pro.ProgEndToDo = Enum_ProjectProgressEndToDo.MoniFin;
+                    mc.Pro.ProgEndToDo = Enum_ProjectProgressEndToDo.None;
                     mc.Pro.MonitorFinalize();
                     return;
                 }
@@ -1212,7 +1212,7 @@ namespace Draverio
                 // The download is not started here. It runs after the compile finishes, chosen by
                 // ProgEndToDo. cmp, cnrDwn, circTest, sim and the launch checks follow the same
                 // pattern with their own end actions.
-                mc.Pro.ProgEndToDo = Enum_ProjectProgressEndToDo.Dwn;
+                mc.Pro.ProgEndToDo = Enum_ProjectProgressEndToDo.Download;
                 mc.Pro.Compile();
                 return;
             }
@@ -1225,7 +1225,7 @@ namespace Draverio
                 }
                 // No dialog opens while any communication runner is active, or before the upload
                 // dialog exists.
-                if (App.MC.ComRunner.E != Enum_ICommRunner.None || mc.uploaddialog == null)
+                if (App.MC.ComRunner.E != Enum_ICommRunner.Free || mc.uploaddialog == null)
                 {
                     return;
                 }
@@ -1285,7 +1285,7 @@ namespace Draverio
                 {
                     return;
                 }
-                if (mc.Pro.ProjectStatus == Enum_ProjectStatus.On)
+                if (mc.Pro.ProjectStatus == Enum_ProjectStatus.MonitorPlc)
                 {
                     mc.Pro.MonitorFinalize();
                     return;
@@ -1319,7 +1319,7 @@ namespace Draverio
                 // One runner instance is shared, so the target and the auto-detect option are set
                 // again before every Start.
                 DownloadRunner runner = (DownloadRunner)mc.DownRunner;
-                runner.EnumTarget = Enum_DownloadTarget.Pro_Routine;
+                runner.EnumTarget = Enum_DownloadTarget.Run;
                 runner.AutoDetectWhileCommFailed = mc.GS.IsAutoDetectWhileCommunicationFailed;
                 runner.Start();
                 return;
@@ -1328,7 +1328,7 @@ namespace Draverio
             if (cmd.E == Enum_MUICommand.PLCStop)
             {
                 DownloadRunner runner = (DownloadRunner)mc.DownRunner;
-                runner.EnumTarget = Enum_DownloadTarget.Pro_Subroutine;
+                runner.EnumTarget = Enum_DownloadTarget.Stop;
                 runner.AutoDetectWhileCommFailed = mc.GS.IsAutoDetectWhileCommunicationFailed;
                 runner.Start();
                 return;
@@ -1342,7 +1342,7 @@ namespace Draverio
                     return;
                 }
                 DownloadRunner runner = (DownloadRunner)mc.DownRunner;
-                runner.EnumTarget = Enum_DownloadTarget.Pro_Set;
+                runner.EnumTarget = Enum_DownloadTarget.ResetFactory;
                 runner.AutoDetectWhileCommFailed = mc.GS.IsAutoDetectWhileCommunicationFailed;
                 runner.Start();
                 return;
@@ -1351,7 +1351,7 @@ namespace Draverio
             if (cmd.E == Enum_MUICommand.GetPLCVersion)
             {
                 UploadRunner runner = (UploadRunner)mc.UpRunner;
-                runner.EnumTarget = Enum_UploadTarget.Pro_Routine;
+                runner.EnumTarget = Enum_UploadTarget.Information;
                 runner.AutoDetectWhileCommFailed = mc.GS.IsAutoDetectWhileCommunicationFailed;
                 runner.Start();
                 return;
@@ -1360,7 +1360,7 @@ namespace Draverio
             if (cmd.E == Enum_MUICommand.GetHardFault)
             {
                 UploadRunner runner = (UploadRunner)mc.UpRunner;
-                runner.EnumTarget = Enum_UploadTarget.Pro_Subroutine;
+                runner.EnumTarget = Enum_UploadTarget.Hardfault;
                 runner.AutoDetectWhileCommFailed = mc.GS.IsAutoDetectWhileCommunicationFailed;
                 runner.Start();
                 return;
@@ -1380,7 +1380,7 @@ namespace Draverio
                 {
                     mc.Pro.SR3Saver = null;
                 }
-                mc.Pro.ProgEndToDo = Enum_ProjectProgressEndToDo.CenterModeDwn;
+                mc.Pro.ProgEndToDo = Enum_ProjectProgressEndToDo.DownloadSuperior;
                 mc.Pro.Compile();
                 return;
             }
@@ -1399,7 +1399,7 @@ namespace Draverio
                 {
                     mc.Pro.SR3Saver = null;
                 }
-                mc.Pro.ProgEndToDo = Enum_ProjectProgressEndToDo.CirTest;
+                mc.Pro.ProgEndToDo = Enum_ProjectProgressEndToDo.GenerateUsbFile;
                 mc.Pro.Compile();
                 return;
             }
@@ -1462,8 +1462,8 @@ namespace Draverio
 
             if (cmd.E == Enum_MUICommand.CommDebugger)
             {
-                mw.DockCreateIfNotExists(Common.Enum.Enum_DockWindow.DebugCenter_Debug, mw.comdbg);
-                mw.DockShow(Common.Enum.Enum_DockWindow.DebugCenter_Debug);
+                mw.DockCreateIfNotExists(17, mw.comdbg);
+                mw.DockShow(17);
                 return;
             }
 
@@ -1631,7 +1631,7 @@ namespace Draverio
                             }
                             break;
                         case Enum_MUICommand.CompanyStyle_MITSUBISHI:
-                            mc.GS.CompanyStyle = Enum_CompanyStyle.Mitsubishi;
+                            mc.GS.CompanyStyle = Enum_CompanyStyle.MITSUBISHI;
                             mw.ShowUnder(Common.Properties.Resources.Message_SwitchCompanyStyleToMITSUBISHI);
                             if (mc.Pro != null && mc.Pro.CodeSys != null)
                             {
@@ -1726,7 +1726,7 @@ namespace Draverio
 
                 if (cmd.E == Enum_MUICommand.LayoutStyle_Tranditional)
                 {
-                    laoutstyle = Enum_LayoutStyle.Tradition;
+                    laoutstyle = Enum_LayoutStyle.Tranditional;
                     p = Common.Properties.Resources.Message_SwitchLayoutStyleToTranditional;
                 }
                 mc.GS.LayoutStyle = laoutstyle;
@@ -1763,17 +1763,17 @@ namespace Draverio
             {
                 // The mode cycles Decimal, NO, Object, Decimal. Any other value stays as it is but
                 // is still copied to the global settings.
-                if (mc.Pro.ShowValueMode == Enum_ShowValueMode.Decimal)
+                if (mc.Pro.ShowValueMode == Enum_ShowValueMode.Address)
                 {
-                    mc.Pro.ShowValueMode = Enum_ShowValueMode.NO;
+                    mc.Pro.ShowValueMode = Enum_ShowValueMode.Label;
                 }
-                else if (mc.Pro.ShowValueMode == Enum_ShowValueMode.NO)
+                else if (mc.Pro.ShowValueMode == Enum_ShowValueMode.Label)
                 {
-                    mc.Pro.ShowValueMode = Enum_ShowValueMode.Object;
+                    mc.Pro.ShowValueMode = Enum_ShowValueMode.AddrAndLabel;
                 }
-                else if (mc.Pro.ShowValueMode == Enum_ShowValueMode.Object)
+                else if (mc.Pro.ShowValueMode == Enum_ShowValueMode.AddrAndLabel)
                 {
-                    mc.Pro.ShowValueMode = Enum_ShowValueMode.Decimal;
+                    mc.Pro.ShowValueMode = Enum_ShowValueMode.Address;
                 }
                 mc.gs.ShowValueMode = mc.Pro.ShowValueMode;
                 App.LV.ForEach(delegate (ILadView _lv)
@@ -1784,7 +1784,7 @@ namespace Draverio
             }
             if (cmd.E == Enum_MUICommand.ShowAddress)
             {
-                mc.gs.ShowValueMode = mc.Pro.ShowValueMode = Enum_ShowValueMode.Decimal;
+                mc.gs.ShowValueMode = mc.Pro.ShowValueMode = Enum_ShowValueMode.Address;
                 App.LV.ForEach(delegate (ILadView _lv)
                 {
                     _lv.Update();
@@ -1793,7 +1793,7 @@ namespace Draverio
             }
             if (cmd.E == Enum_MUICommand.ShowLabel)
             {
-                mc.gs.ShowValueMode = mc.Pro.ShowValueMode = Enum_ShowValueMode.NO;
+                mc.gs.ShowValueMode = mc.Pro.ShowValueMode = Enum_ShowValueMode.Label;
                 App.LV.ForEach(delegate (ILadView _lv)
                 {
                     _lv.Update();
@@ -1802,7 +1802,7 @@ namespace Draverio
             }
             if (cmd.E == Enum_MUICommand.ShowLabelAndAddress)
             {
-                mc.gs.ShowValueMode = mc.Pro.ShowValueMode = Enum_ShowValueMode.Object;
+                mc.gs.ShowValueMode = mc.Pro.ShowValueMode = Enum_ShowValueMode.AddrAndLabel;
                 App.LV.ForEach(delegate (ILadView _lv)
                 {
                     _lv.Update();
@@ -1824,7 +1824,7 @@ namespace Draverio
                 // XOR flips only this flag and keeps the other show-mode flags. The result is
                 // copied to the global settings, and all ladder views and the SV view are
                 // refreshed.
-                mc.Pro.ShowMode ^= Enum_ShowMode.HD;
+                mc.Pro.ShowMode ^= Enum_ShowMode.Comment;
                 mc.GS.ShowMode = mc.Pro.ShowMode;
                 App.LV.ForEach(delegate (ILadView _lv)
                 {
@@ -1837,15 +1837,15 @@ namespace Draverio
             {
                 if (cmd.E == Enum_MUICommand.ShowNetworkComment)
                 {
-                    mc.Pro.ShowMode ^= Enum_ShowMode.Grid;
+                    mc.Pro.ShowMode ^= Enum_ShowMode.NetworkTitle;
                 }
                 if (cmd.E == Enum_MUICommand.ShowElementComment)
                 {
-                    mc.Pro.ShowMode ^= Enum_ShowMode.GridLeft;
+                    mc.Pro.ShowMode ^= Enum_ShowMode.ProgramTitle;
                 }
                 if (cmd.E == Enum_MUICommand.ShowTable)
                 {
-                    mc.Pro.ShowMode ^= Enum_ShowMode.GridRight;
+                    mc.Pro.ShowMode ^= Enum_ShowMode.Table;
                 }
                 mc.GS.ShowMode = mc.Pro.ShowMode;
                 App.LV.ForEach(delegate (ILadView _lv)
@@ -1859,32 +1859,32 @@ namespace Draverio
             #region 改变视野
             if (cmd.E == Enum_MUICommand.ShowProjTree)
             {
-                mw.DockShow(Common.Enum.Enum_DockWindow.Project_Tree);
+                mw.DockShow(1);
                 return;
             }
             if (cmd.E == Enum_MUICommand.ShowElemList)
             {
-                mw.DockShow(Common.Enum.Enum_DockWindow.Base_ElementList);
+                mw.DockShow(2);
                 return;
             }
             if (cmd.E == Enum_MUICommand.ShowInitList)
             {
-                mw.DockShow(Common.Enum.Enum_DockWindow.Base_InitList);
+                mw.DockShow(3);
                 return;
             }
             if (cmd.E == Enum_MUICommand.ShowMoniList)
             {
-                mw.DockShow(Common.Enum.Enum_DockWindow.Base_MonitorList);
+                mw.DockShow(4);
                 return;
             }
             if (cmd.E == Enum_MUICommand.ShowInteraction)
             {
-                mw.DockShow(Common.Enum.Enum_DockWindow.Base_OptionsConfig);
+                mw.DockShow(15);
                 return;
             }
             if (cmd.E == Enum_MUICommand.ShowVarList)
             {
-                mw.DockShow(Common.Enum.Enum_DockWindow.Motion_PulseBlock);
+                mw.DockShow(7);
                 return;
             }
             if (cmd.E == Enum_MUICommand.ShowChart)
@@ -1894,35 +1894,35 @@ namespace Draverio
             }
             if (cmd.E == Enum_MUICommand.ShowCompare)
             {
-                App.MW.DockShow(Common.Enum.Enum_DockWindow.Result_Find);
+                App.MW.DockShow(14);
                 return;
             }
             if (cmd.E == Enum_MUICommand.ShowErrorList)
             {
-                mw.DockShow(Common.Enum.Enum_DockWindow.Result_Error);
+                mw.DockShow(5);
                 return;
             }
             if (cmd.E == Enum_MUICommand.ShowSfcEditor)
             {
-                mw.DockShow(Common.Enum.Enum_DockWindow.View_Cad);
+                mw.DockShow(12);
                 return;
             }
             if (cmd.E == Enum_MUICommand.ShowBreakpoint)
             {
-                mw.DockShow(Common.Enum.Enum_DockWindow.Result_Search);
+                mw.DockShow(6);
                 return;
             }
 
             if (cmd.E == Enum_MUICommand.Find)
             {
                 GatherFindItem();
-                mw.DockShow(Common.Enum.Enum_DockWindow.Base_Find);
+                mw.DockShow(8);
                 return;
             }
             if (cmd.E == Enum_MUICommand.Replace)
             {
                 GatherReplaceItem();
-                mw.DockShow(Common.Enum.Enum_DockWindow.Base_Replace);
+                mw.DockShow(9);
                 return;
             }
             #endregion
@@ -1940,7 +1940,7 @@ namespace Draverio
                 // itself, so the name prefix is empty. Otherwise folder headers are gathered
                 // upward until the entry, or until a parent is not a tree item. They are then
                 // joined root-first with ".": folder B inside folder A gives "A.B".
-                if (!(nthItem != null && nthItem.E == Enum_ProjTreeItem.Folder && nthItem.F == Enum_ProjTreeFolder.Sbr))
+                if (!(nthItem != null && nthItem.E == Enum_ProjTreeItem.Folder && nthItem.F == Enum_ProjTreeFolder.Sub))
                 {
                     nthItem = entry;
                 }
@@ -1969,7 +1969,7 @@ namespace Draverio
                     // The new routine's tree node is found by its path under the entry, selected,
                     // scrolled into view and put into rename mode.
                     MTreeCore nthProjTreeItem = entry.View[nthLad.Path];
-                    nthProjTreeItem.Root.SelectedItem = nthProjTreeItem.Data;
+                    nthProjTreeItem.Root.SelectedItem = nthProjTreeItem;
                     nthProjTreeItem.Root.ScrollIntoView(nthProjTreeItem);
                     nthProjTreeItem.Root.Rename();
                 }
@@ -1984,7 +1984,7 @@ namespace Draverio
                 var fallback = new List<IProjTreeItem>();
                 var name = new StringBuilder();
                 // Same naming walk as ldrAdd, limited to function block folders.
-                if (!(nthItem != null && nthItem.E == Enum_ProjTreeItem.Folder && nthItem.F == Enum_ProjTreeFolder.Fbk))
+                if (!(nthItem != null && nthItem.E == Enum_ProjTreeItem.Folder && nthItem.F == Enum_ProjTreeFolder.FuncBlock))
                 {
                     nthItem = entry;
                 }
@@ -2012,7 +2012,7 @@ namespace Draverio
                     var nthFbk = mc.Pro.AddFbk(nameStr);
 
                     MTreeCore nthProjTreeItem = entry.View[nthFbk.Path];
-                    nthProjTreeItem.Root.SelectedItem = nthProjTreeItem.Data;
+                    nthProjTreeItem.Root.SelectedItem = nthProjTreeItem;
                     nthProjTreeItem.Root.ScrollIntoView(nthProjTreeItem);
                     nthProjTreeItem.Root.Rename();
                 }
@@ -2075,7 +2075,7 @@ namespace Draverio
             if (cmd.E == Enum_MUICommand.InsertChart)
             {
                 App.MC.Execute(Enum_MUICommand.ShowChart);
-                App.MC.WS.Start(Enum_IWizardSystem.ValuePath);
+                App.MC.WS.Start(Enum_IWizardSystem.ValPath);
                 return;
             }
 
@@ -2104,7 +2104,7 @@ namespace Draverio
 
             if (cmd.E == Enum_MUICommand.RemoveFuncBlock)
             {
-                if (App.MW.MainViewState != Enum_MainViewState.FuncBlock || App.FV.ActivedItem?.Fbk == null)
+                if (App.MW.MainViewState != Enum_MainViewState.Funcblock || App.FV.ActivedItem?.Fbk == null)
                 {
                     App.MW.ShowUnder(Common.Properties.Resources.Message_OpenFuncBlockToDelete);
                     return;
@@ -2349,13 +2349,13 @@ namespace Draverio
 
             if (cmd.E == Enum_MUICommand.ValElemWizard)
             {
-                mc.WS.Start(Enum_IWizardSystem.ElemData);
+                mc.WS.Start(Enum_IWizardSystem.ValElem);
                 return;
             }
 
             if (cmd.E == Enum_MUICommand.ValElemSearch)
             {
-                mc.searchdialog.E = Enum_SearchDialog.Element;
+                mc.searchdialog.E = Enum_SearchDialog.ValElemList;
                 mw.DialogEnter(mc.searchdialog, true);
                 return;
             }
@@ -2407,7 +2407,7 @@ namespace Draverio
 
             if (cmd.E == Enum_MUICommand.ValInitWizard)
             {
-                mc.WS.Start(Enum_IWizardSystem.InitData);
+                mc.WS.Start(Enum_IWizardSystem.ValInit);
                 return;
             }
 
@@ -2420,7 +2420,7 @@ namespace Draverio
 
             if (cmd.E == Enum_MUICommand.ValInitSearch)
             {
-                mc.searchdialog.E = Enum_SearchDialog.Init;
+                mc.searchdialog.E = Enum_SearchDialog.ValInitList;
                 mw.DialogEnter(mc.searchdialog, true);
                 return;
             }
@@ -2496,30 +2496,30 @@ namespace Draverio
 
             if (cmd.E == Enum_MUICommand.ValMoniWizard)
             {
-                mc.WS.Start(Enum_IWizardSystem.ValueMonitor);
+                mc.WS.Start(Enum_IWizardSystem.ValMoni);
                 return;
             }
 
             if (cmd.E == Enum_MUICommand.ValMoniQuickAdd)
             {
                 Dictionary<string, object> args = new Dictionary<string, object>();
-                args.Add("Mode", ValMoniMode.List.FirstOrDefault(_mode => _mode.E == Enum_ValMoniMode.Model));
-                mc.WS.Start(Enum_IWizardSystem.ValueMonitor, args);
+                args.Add("Mode", ValMoniMode.List.FirstOrDefault(_mode => _mode.E == Enum_ValMoniMode.Quick));
+                mc.WS.Start(Enum_IWizardSystem.ValMoni, args);
                 return;
             }
 
             if (cmd.E == Enum_MUICommand.ValMoniMultiAdd)
             {
                 Dictionary<string, object> args = new Dictionary<string, object>();
-                args.Add("Mode", ValMoniMode.List.FirstOrDefault(_mode => _mode.E == Enum_ValMoniMode.Batch));
+                args.Add("Mode", ValMoniMode.List.FirstOrDefault(_mode => _mode.E == Enum_ValMoniMode.NewItem));
                 args.Add("IsMulti", true);
-                mc.WS.Start(Enum_IWizardSystem.ValueMonitor, args);
+                mc.WS.Start(Enum_IWizardSystem.ValMoni, args);
                 return;
             }
 
             if (cmd.E == Enum_MUICommand.ValMoniSearch)
             {
-                mc.searchdialog.E = Enum_SearchDialog.Monitor;
+                mc.searchdialog.E = Enum_SearchDialog.ValMoniList;
                 mw.DialogEnter(mc.searchdialog, true);
                 return;
             }
@@ -2680,7 +2680,7 @@ namespace Draverio
                     {
                         mc.Pro.SR3Saver = null;
                     }
-                    mc.Pro.ProgEndToDo = Enum_ProjectProgressEndToDo.SimFin;
+                    mc.Pro.ProgEndToDo = Enum_ProjectProgressEndToDo.Simulate;
                     mc.Pro.Compile();
                     return;
                 }
@@ -2761,7 +2761,7 @@ namespace Draverio
                 {
                     hp = App.MW.GetHelpHomePage();
                 }
-                App.MW.DockShow(Common.Enum.Enum_DockWindow.Base_Doc_Navigation);
+                App.MW.DockShow(13);
                 App.MW.MainTab.Item_Show(hp);
                 // The help tab goes to its home page first. It only moves on to the instruction
                 // page when the selected unit has a help URL.
@@ -2866,7 +2866,7 @@ namespace Draverio
 
             if (cmd.E == Enum_MUICommand.ProjectCompareShowWindow)
             {
-                mw.DockShow(Common.Enum.Enum_DockWindow.Result_Find);
+                mw.DockShow(14);
                 return;
             }
 
@@ -2920,13 +2920,13 @@ namespace Draverio
             if (cmd.E == Enum_MUICommand.ProjectCompareLooking)
             {
                 var item = mw.compare.SelectedSeries;
-                if (item?.E == Enum_CompareSeries.Program &&
+                if (item?.E == Enum_CompareSeries.Programs &&
                     mw.compare.SelectedProgramDifference != null)
                 {
                     mw.compare.ProgramLooking = mw.compare.SelectedProgramDifference;
                 }
                 item = mw.compare.SelectedSeries;
-                if (item?.E == Enum_CompareSeries.FuncBlock && mw.compare.SelectedFuncBlockDifference != null)
+                if (item?.E == Enum_CompareSeries.FuncBlocks && mw.compare.SelectedFuncBlockDifference != null)
                 {
                     mw.compare.FuncBlockLooking = mw.compare.SelectedFuncBlockDifference;
                 }
@@ -3321,7 +3321,7 @@ namespace Draverio
 
             if (cmd.E == Enum_MUICommand.UDV_Debug)
             {
-                if (mc.UDV == null || mc.UDV.Status == Enum_UDVProjectStatus.Show)
+                if (mc.UDV == null || mc.UDV.Status == Enum_UDVProjectStatus.Running)
                 {
                     return;
                 }
@@ -3332,7 +3332,7 @@ namespace Draverio
                 {
                     return item is IUDVScreen;
                 }).Cast<IUDVScreen>().ToList();
-                mc.UDV.Status = Enum_UDVProjectStatus.Show;
+                mc.UDV.Status = Enum_UDVProjectStatus.Running;
 
                 mw.MainTab.Item_Remove(delegate (object item)
                 {
@@ -3340,7 +3340,7 @@ namespace Draverio
                 });
                 mw.MainTab.Item_Show(mc.UDV.Execution);
 
-                if (mc.UDV.ShowStatus == Enum_UDVShowStatus.Fullscreen)
+                if (mc.UDV.ShowStatus == Enum_UDVShowStatus.FullScreen)
                 {
                     // Full-screen execution remembers the screen project, so ending execution can
                     // leave full screen again.
@@ -3352,7 +3352,7 @@ namespace Draverio
 
             if (cmd.E == Enum_MUICommand.UDV_ExitDebug)
             {
-                if (mc.UDV == null || mc.UDV.Status != Enum_UDVProjectStatus.Show)
+                if (mc.UDV == null || mc.UDV.Status != Enum_UDVProjectStatus.Running)
                 {
                     return;
                 }
@@ -3360,7 +3360,7 @@ namespace Draverio
                 // Simulation takes precedence: the project counts as monitoring only when it is
                 // not simulating. The stop dialog therefore never offers both.
                 bool simulating = mc.Pro != null && mc.Sim.Status != Enum_SimulateStatus.Stop;
-                bool monitoring = mc.Pro != null && mc.Pro.ProjectStatus == Enum_ProjectStatus.On && !simulating;
+                bool monitoring = mc.Pro != null && mc.Pro.ProjectStatus == Enum_ProjectStatus.MonitorPlc && !simulating;
 
                 if (simulating || monitoring)
                 {
@@ -3432,7 +3432,7 @@ namespace Draverio
 
             #endregion
 
-            if (cmd.E == Enum_MUICommand.ShowDoxygenEditor)
+            if (cmd.E == Enum_MUICommand.ModifyFuncDoxygen)
             {
                 App.FV?.ActivedItem?.ShowDoxygenEditor();
                 return;
@@ -3442,7 +3442,7 @@ namespace Draverio
                 mw.errorlist.SetDeepThinking(cmd.E == Enum_MUICommand.AI_FixError_DeepThinking);
                 // The check runs after compilation as its end action. The error list mode is set
                 // first.
-                mc.Pro.ProgEndToDo = Enum_ProjectProgressEndToDo.PreLchCtlAryChk;
+                mc.Pro.ProgEndToDo = Enum_ProjectProgressEndToDo.AIFixError;
                 mc.Pro.Compile();
                 return;
             }
@@ -3468,7 +3468,7 @@ namespace Draverio
             {//恢复之前的打开视图
                 mw.MainTab.Item_Show(scn);
             }
-            mc.UDV.Status = Enum_UDVProjectStatus.Simulate;
+            mc.UDV.Status = Enum_UDVProjectStatus.Editing;
         }
 
         public void GatherFindItem()
@@ -3554,7 +3554,7 @@ namespace Draverio
                 {
                     return String.Empty;
                 }
-                if (selected.Type?.E == Enum_LadUnitType.NopNop)
+                if (selected.Type?.E == Enum_ILadUnitType.NULL)
                 {
                     return String.Empty;
                 }
@@ -3579,17 +3579,17 @@ namespace Draverio
             {
                 IFbdUnit selected = lad.Select.SelectedFbd;
                 {
-                    if (selected.Type?.E == Enum_IFbdUnitType.Variable)
+                    if (selected.Type?.E == Enum_IFbdUnitType.Input)
                     {
                         return String.Empty;
                     }
 
-                    if (selected.Type?.E == Enum_IFbdUnitType.NopNop)
+                    if (selected.Type?.E == Enum_IFbdUnitType.NULL)
                     {
                         return String.Empty;
                     }
 
-                    if (selected.Type?.E == Enum_IFbdUnitType.String)
+                    if (selected.Type?.E == Enum_IFbdUnitType.Special)
                     {
                         return String.Empty;
                     }

@@ -577,10 +577,6 @@ namespace Draverio
         public MQuickTendencyBoxCore NewVPSBoxCore() => this.maintab.VphView.NewVPSBoxCore();
 
         /// <summary>
-        /// 等待刷新的元素列表
-        /// </summary>
-        private List<IValElemList> reseting_elemlists = new List<IValElemList>();
-        /// <summary>
         /// 延迟刷新该元素列表
         /// </summary>
         public void DelayReset( IValElemList list )

@@ -31,7 +31,6 @@ using System.Windows.Threading;
 using Draverio.UDVs;
 using Draverio.Translators;
 using Draverio.Common.Programs.Ladders;
-using Draverio.Common.IO.Xml;
 
 namespace Draverio
 {

@@ -73,7 +73,7 @@ namespace Draverio
                     for (int j = 0; j < stls.Count; j++)
                     {
                         var stl = stls[j];
-                        if (stl == null || stl.Type.E == Enum_IStlUnitType.Comment)
+                        if (stl == null || stl.Type.E == Enum_IStlUnitType.NULL)
                             continue;
                         // A unit that reports no step count still counts as one step. Comment
                         // units and null entries count nothing.
@@ -135,7 +135,7 @@ namespace Draverio
 
             //MDB文件大小
             memoryused = new MemoryUsed();
-            projectCommData.DataType = projectCommData.GetType(Enum_ICommProjectDataType.ModbusFile);
+            projectCommData.DataType = projectCommData.GetType(Enum_ICommProjectDataType.Modbus);
             memoryused.Name = Common.Properties.Resources.MemoryUsed_Modbus;
             memoryused.ByteStart = idx;
             memoryused.ByteCount = projectCommData.GetBytes().Count();
@@ -148,7 +148,7 @@ namespace Draverio
 
             //CMT文件大小
             memoryused = new MemoryUsed();
-            projectCommData.DataType = projectCommData.GetType(Enum_ICommProjectDataType.VariablesFile);
+            projectCommData.DataType = projectCommData.GetType(Enum_ICommProjectDataType.Table);
             memoryused.Name = Common.Properties.Resources.MemoryUsed_Table;
             memoryused.ByteStart = idx;
             memoryused.ByteCount = projectCommData.GetBytes().Count();
@@ -158,7 +158,7 @@ namespace Draverio
 
             //CMB文件大小
             memoryused = new MemoryUsed();
-            projectCommData.DataType = projectCommData.GetType(Enum_ICommProjectDataType.ChartFile);
+            projectCommData.DataType = projectCommData.GetType(Enum_ICommProjectDataType.Block);
             memoryused.Name = Common.Properties.Resources.MemoryUsed_Block;
             memoryused.ByteStart = idx;
             memoryused.ByteCount = projectCommData.GetBytes().Count();

@@ -2189,7 +2189,7 @@ namespace Draverio.Common.UI
         Delete, MainTab_Previous, MainTab_Next, MainTab_Close, MainTab_CloseAll,
         ToplineBar_Reset, ToplineBar_Lock, ProjTree_GroupAdd, ProjTree_GroupRemove,
         ProjTree_NetInsert, ProjTree_NetDelete, ProjTree_NetAppend, PlsBlockSetting,
-        ShowDoxygenEditor, ShowTable, OpenExample,
+        ModifyFuncDoxygen, ShowTable, OpenExample,
         // The main window's list commands that its focus routing (DetermineTargetCommand) names
         // and no member above means; nothing executes them yet
         OVERWRITE, GOBACK, SHOWUSAGE, MOVE,

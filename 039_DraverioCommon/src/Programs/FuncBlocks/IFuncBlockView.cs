@@ -41,4 +41,5 @@ public interface
     void StartAI( IFuncBlock fbk );
     void DisplayAIGenerated( string newcontent );
     bool IsAIPausing();
+    void ShowDoxygenEditor();
 }

@@ -56,6 +56,14 @@ namespace Draverio.Common.UI
         /// </summary>
         public IList<Brush> BrushList { get; set; }
 
+        /// <summary>
+        /// Scrolls the row of the node into view (its ancestors are taken as expanded).
+        /// </summary>
+        public void ScrollIntoView(MTreeCore core)
+        {
+            if (core != null) stack.ScrollIntoView(0, core.GetListIndex());
+        }
+
         public Brush GetBrushListItem(int id)
         {
             if (BrushList == null || id < 0 || id >= BrushList.Count) return null;
