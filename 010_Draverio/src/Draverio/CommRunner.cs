@@ -23,7 +23,10 @@ namespace Draverio
     using Comm;
     using Comm.Commands;
     using Comm.Commands.Monitors;
+    using MonitorValueSegment = Draverio.Comm.Commands.Monitors.MonitorValueSegment;
+    using MonitorImmeDataSegment = Draverio.Comm.Commands.Monitors.MonitorImmeDataSegment;
     using Comm.Commands.Monitors.MotionControls;
+    using Comm.Commands.Monitors.MotionControls.Modbus;
     using Common.Comm.Modbus;
     using Comm.Commands.Monitors.MotionControls.Modbus.Reads;
     using Comm.Commands.Monitors.MotionControls.Modbus.Writes;
@@ -291,7 +294,7 @@ namespace Draverio
             {
                 if (value != null)
                 {
-                    if (store.Dat.E == Enum_IValDataType.Real)
+                    if (store.Dat.E == Enum_IValDataType.FLOAT)
                     {
                         float f = 0;
                         if (float.TryParse(value.ToString(), out f))
@@ -314,8 +317,8 @@ namespace Draverio
                         string ss = value.ToString();
                         switch (store.Dat.E)
                         {
-                            case Enum_IValDataType.Hex:
-                            case Enum_IValDataType.DHex:
+                            case Enum_IValDataType.HEX:
+                            case Enum_IValDataType.DHEX:
                                 // Only a lowercase "0x" prefix is stripped, because HexNumber
                                 // parsing rejects any prefix.
                                 if (ss.StartsWith("0x"))
@@ -332,10 +335,10 @@ namespace Draverio
                                 }
                                 switch (store.Dat.E)
                                 {
-                                    case Enum_IValDataType.Hex:
+                                    case Enum_IValDataType.HEX:
                                         bw = ValueLimit(vi, (ushort)bw);
                                         break;
-                                    case Enum_IValDataType.DHex:
+                                    case Enum_IValDataType.DHEX:
                                         bw = ValueLimit(vi, bw);
                                         break;
                                 }
@@ -366,18 +369,18 @@ namespace Draverio
                                 }
                                 switch (store.Dat.E)
                                 {
-                                    case Enum_IValDataType.Int:
+                                    case Enum_IValDataType.WORD:
                                         bw = (uint)ValueLimit(vi, (short)bw);
                                         break;
                                     case Enum_IValDataType.DWORD:
                                         bw = (uint)ValueLimit(vi, (int)bw);
                                         break;
-                                    case Enum_IValDataType.UInt:
-                                    case Enum_IValDataType.WORD:
+                                    case Enum_IValDataType.UWORD:
+                                    case Enum_IValDataType.BCD:
                                         bw = ValueLimit(vi, (ushort)bw);
                                         break;
-                                    case Enum_IValDataType.UDInt:
-                                    case Enum_IValDataType.DWORD:
+                                    case Enum_IValDataType.UDWORD:
+                                    case Enum_IValDataType.DBCD:
                                         bw = ValueLimit(vi, bw);
                                         break;
                                 }
@@ -392,13 +395,13 @@ namespace Draverio
             }
             switch (store.Dat?.E)
             {
-                case Enum_IValDataType.WORD:
+                case Enum_IValDataType.BCD:
                     // Rewrites the value as packed BCD, one decimal digit per nibble, so 1234
                     // becomes 0x1234. Digits above the fourth are dropped for Word, so 12345
                     // becomes 0x2345.
                     bw = (bw % 10) | ((bw / 10 % 10) << 4) | ((bw / 100 % 10) << 8) | ((bw / 1000 % 10) << 12);
                     break;
-                case Enum_IValDataType.DWORD:
+                case Enum_IValDataType.DBCD:
                     // Eight-digit BCD for DWord. For example, 12345678 becomes 0x12345678; any
                     // digit above the eighth is dropped.
                     bw = (bw % 10) | ((bw / 10 % 10) << 4) | ((bw / 100 % 10) << 8) | ((bw / 1000 % 10) << 12) | ((bw / 10000 % 10) << 16) | ((bw / 100000 % 10) << 20) | ((bw / 1000000 % 10) << 24) | ((bw / 10000000 % 10) << 28);
@@ -634,7 +637,7 @@ namespace Draverio
             }
             else if (value != null)
             {
-                if (store.Dat.E == Enum_IValDataType.Real)
+                if (store.Dat.E == Enum_IValDataType.FLOAT)
                 {
                     float f = 0;
                     if (float.TryParse(value.ToString(), out f))
@@ -723,7 +726,7 @@ namespace Draverio
             int blength = length;
             int psegmentlength = 0x20;
             int pdatalength = 0x40;
-            if (store.Bas.DefaultDataType.E == Enum_IValDataType.Bin)
+            if (store.Bas.DefaultDataType.E == Enum_IValDataType.BOOL)
             {
                 // Bit areas: 8 channels per byte, and 32 bits per segment packed into 4 bytes.
                 blength *= 8;
@@ -799,7 +802,7 @@ namespace Draverio
                 int psclength = psegmentlength;
                 if (i >= segc - 1 && lsegc > 0)
                 {
-                    if (store.Bas.DefaultDataType.E == Enum_IValDataType.Bin)
+                    if (store.Bas.DefaultDataType.E == Enum_IValDataType.BOOL)
                     {
                         // A partial bit segment needs ceil(bits/8) bytes. For example, 9 bits take
                         // (8*4/32)+1 = 2 bytes.
@@ -822,7 +825,7 @@ namespace Draverio
                 segchannel = Math.Min(segchannel, psclength);
                 byte[] lldata = new byte[dlength];
                 Array.Copy(data, datastart + dstart, lldata, 0, dlength);
-                if (store.Bas.DefaultDataType.E != Enum_IValDataType.Bin)
+                if (store.Bas.DefaultDataType.E != Enum_IValDataType.BOOL)
                 {
                     // Swaps each byte pair so that the 16-bit words go out high byte first. An odd
                     // dlength would index past the end, so word data must come in even lengths.
@@ -858,7 +861,7 @@ namespace Draverio
                 {
                     break;
                 }
-                if (store.Bas.DefaultDataType.E == Enum_IValDataType.Bin)
+                if (store.Bas.DefaultDataType.E == Enum_IValDataType.BOOL)
                 {
                     dlength = Math.Min(dlength, (segchannel - 1) * pdatalength / psegmentlength + 1);
                 }
@@ -1058,7 +1061,7 @@ namespace Draverio
                 uabw[1] = tabw;
                 ccb = new MCWriteSingle(ModbusConstant.SlaveNumber, addr, uabw);
             }
-            else if (segment.ValueSegment.Base.Bas.DefaultDataType.E == Enum_IValDataType.Bin)
+            else if (segment.ValueSegment.Base.Bas.DefaultDataType.E == Enum_IValDataType.BOOL)
             {
                 if (segment.ValueSegment.Length == 1)
                 {
@@ -1361,7 +1364,7 @@ namespace Draverio
             int blength = ler.Data.Length;
             int psegmentlength = 0x20;
             int pdatalength = 0x40;
-            if (vs.Bas.DefaultDataType.E == Enum_IValDataType.Bin)
+            if (vs.Bas.DefaultDataType.E == Enum_IValDataType.BOOL)
             {
                 blength *= 8;
                 pdatalength = 4;
@@ -1736,7 +1739,7 @@ namespace Draverio
                     {
                         // The failed packet is re-queued only if it is the one expected next, so
                         // progress order is kept.
-                        e.Action.E = Enum_ICommAction.Preparing;
+                        e.Action.E = Enum_ICommAction.Normal;
                         com.Add(e.Action);
                     }
                 }

@@ -62,7 +62,7 @@ namespace Draverio
             }
 
             //只在状态为运行的时候获取数值数据
-            if (pro.Status != Draverio.Common.Programs.Ladders.Enum_LadStatus.Run)
+            if (pro.Status != Draverio.Common.Programs.Ladders.Enum_LadStatus.Monitor)
             {
                 return;
             }

@@ -389,7 +389,7 @@ namespace Draverio
 			var task = StartAsync();
 			if (superior == null && enumtarget == Enum_DownloadTarget.PLC && App.MC.Backwork == false)
 			{
-				schedialog.Schedule = Enum_Schedule.None;
+				schedialog.Schedule = Enum_Schedule.Download;
 				App.MW.DialogEnterAsync(schedialog);
 			}
 			return task;
@@ -2647,7 +2647,7 @@ namespace Draverio
 		{
 			System.Diagnostics.Trace.WriteLine($"{com.Way?.E} IvFail");
 			if (e != null)
-				e.Handle = Enum_CommEventHandle.Abort;
+				e.Handle = Enum_CommEventHandle.Cancel;
 			if (enumtarget == Enum_DownloadTarget.DetectConnection)
 				isdetectsuccess = false;
 			Close();
@@ -3246,13 +3246,13 @@ namespace Draverio
 				}
 				else if (e.E == Enum_CommActionEvent.ActionSuc)
 				{
-					e.Handle = Enum_CommEventHandle.Abort;
+					e.Handle = Enum_CommEventHandle.Cancel;
 					IvSuccess();
 					return;
 				}
 				else if (e.E == Enum_CommActionEvent.ReTryTimeOut)
 				{
-					e.Handle = Enum_CommEventHandle.Abort;
+					e.Handle = Enum_CommEventHandle.Cancel;
 					IvFail(e);
 					return;
 				}
@@ -3397,7 +3397,7 @@ namespace Draverio
 							e.Error?.E == Enum_CommError.FunctionNotSupport)
 						{
 							// 因为该包的兼容性可能不好，未应答则直接下一步。
-							e.Handle = Enum_CommEventHandle.Next;
+							e.Handle = Enum_CommEventHandle.NextRetry;
 							IvAfterBarrier();
 							return;
 						}
@@ -3420,7 +3420,7 @@ namespace Draverio
 						{
 							// A wrong password moves the queue on instead of retrying, and wakes
 							// the waiting check with a refusal.
-							e.Handle = Enum_CommEventHandle.Next;
+							e.Handle = Enum_CommEventHandle.NextRetry;
 							passwordaccepted = false;
 							ev.Set();
 							return;
@@ -3591,7 +3591,7 @@ namespace Draverio
 						if (e.Action?.Package is IapBaudrateChangePackage && e.E == Enum_CommActionEvent.RecvAfter)
 						{
 							if (e.Error?.E == Enum_CommError.FunctionNotSupport)
-								e.Handle = Enum_CommEventHandle.Next;
+								e.Handle = Enum_CommEventHandle.NextRetry;
 						}
 						else if (e.Action?.Package is IapBaudrateChangePackage && e.E == Enum_CommActionEvent.ActionSuc)
 						{
@@ -4000,7 +4000,7 @@ namespace Draverio
 						if (e.Action?.Package is IapBaudrateChangePackage && e.E == Enum_CommActionEvent.RecvAfter)
 						{
 							if (e.Error?.E == Enum_CommError.FunctionNotSupport)
-								e.Handle = Enum_CommEventHandle.Next;
+								e.Handle = Enum_CommEventHandle.NextRetry;
 							return;
 						}
 						if (e.Action?.Package is IapBaudrateChangePackage && e.E == Enum_CommActionEvent.ActionSuc)
@@ -4015,7 +4015,7 @@ namespace Draverio
 							// status is the sign that the queue may go on to the reboot.
 							if (plcinfo.Status.Equals(Enum_RunStatus.UnknownSource))
 								return;
-							e.Handle = Enum_CommEventHandle.Repeat;
+							e.Handle = Enum_CommEventHandle.ForceRetry;
 							return;
 						}
 						if (e.Action?.Package is IapRebootPackage && e.E == Enum_CommActionEvent.ActionSuc)

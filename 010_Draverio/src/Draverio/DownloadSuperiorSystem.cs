@@ -163,7 +163,7 @@ namespace Draverio
         /// </summary>
         public void FindAll()
         {
-            FindAll(Enum_FindAllAttributes.A_FULL);
+            FindAll(Enum_FindAllAttributes.None);
         }
         /// <summary>
         /// 查找全部设备

@@ -422,7 +422,7 @@ namespace Draverio
                 {
                     // On a timeout the event is marked handled here and detection stops with an
                     // error matching the step that failed.
-                    e.Handle = Enum_CommEventHandle.Delegate;
+                    e.Handle = Enum_CommEventHandle.Cancel;
                     isactive = false;
                     lasterror = Enum_ExpansionDetectError.CommunicationFailed;
                     Failed?.Invoke(this, new EventArgs());
@@ -444,7 +444,7 @@ namespace Draverio
                 }
                 else if(e.E == Enum_CommActionEvent.RetryFail)
                 {
-                    e.Handle = Enum_CommEventHandle.Delegate;
+                    e.Handle = Enum_CommEventHandle.Cancel;
                     isactive = false;
                     lasterror = Enum_ExpansionDetectError.CannotGetExpansionMessage;
                     Failed?.Invoke(this, new EventArgs());
@@ -483,7 +483,7 @@ namespace Draverio
                 }
                 else if(e.E == Enum_CommActionEvent.RetryFail)
                 {
-                    e.Handle = Enum_CommEventHandle.Delegate;
+                    e.Handle = Enum_CommEventHandle.Cancel;
                     isactive = false;
                     lasterror = Enum_ExpansionDetectError.CannotGetExpansionMessage;
                     Failed?.Invoke(this, new EventArgs());
@@ -515,7 +515,7 @@ namespace Draverio
                 }
                 else if (e.E == Enum_CommActionEvent.RetryFail)
                 {
-                    e.Handle = Enum_CommEventHandle.Delegate;
+                    e.Handle = Enum_CommEventHandle.Cancel;
                     isactive = false;
                     lasterror = Enum_ExpansionDetectError.CannotGetExpansionMessage;
                     Failed?.Invoke(this, new EventArgs());
@@ -526,7 +526,7 @@ namespace Draverio
                 // A successful stop needs no action; only its timeout ends detection.
                 if (e.E == Enum_CommActionEvent.RetryFail)
                 {
-                    e.Handle = Enum_CommEventHandle.Delegate;
+                    e.Handle = Enum_CommEventHandle.Cancel;
                     isactive = false;
                     lasterror = Enum_ExpansionDetectError.CannotSwitchStop;
                     Failed?.Invoke(this, new EventArgs());
@@ -549,7 +549,7 @@ namespace Draverio
                 }
                 else if(e.E == Enum_CommActionEvent.RetryFail)
                 {
-                    e.Handle = Enum_CommEventHandle.Delegate;
+                    e.Handle = Enum_CommEventHandle.Cancel;
                     isactive = false;
                     lasterror = Enum_ExpansionDetectError.CannotSwitchRun;
                     Failed?.Invoke(this, new EventArgs());

@@ -222,7 +222,7 @@ namespace Draverio
         {
             // Marking the event handled keeps the communication system from treating the error
             // again after this method has dealt with it.
-            if (e != null) e.Handle = Enum_CommEventHandle.Handled;
+            if (e != null) e.Handle = Enum_CommEventHandle.Cancel;
             this.Close();
             App.MC.DownRunner.ResetAtom_DownloadFailed();
             if (App.MC.Backwork == false)

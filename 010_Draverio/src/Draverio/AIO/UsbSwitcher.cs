@@ -26,7 +26,7 @@ namespace Draverio.AIO
         {
             int retry = 0;
             if (com.Way.Core is Comm.Core.UsbCore core)
-                core.ProbTarget = Comm.Core.UsbCore.ProbablyTarget.Hmi;
+                core.ProbTarget = Comm.Core.UsbCore.ProbablyTarget.HMI;
             while (retry < retrymax)
             {
                 try
@@ -72,7 +72,7 @@ namespace Draverio.AIO
         {
             int retry = 0;
             if (com.Way.Core is Comm.Core.UsbCore core)
-                core.ProbTarget = Comm.Core.UsbCore.ProbablyTarget.Plc;
+                core.ProbTarget = Comm.Core.UsbCore.ProbablyTarget.PLC;
             while (retry < retrymax)
             {
                 try
@@ -149,7 +149,7 @@ namespace Draverio.AIO
                 // throws, which the catch reports as a failure.
                 com.Way = com.Ways.FirstOrDefault(_way => _way.E == Enum_CommWay.Usb);
                 if (com.Way.Core is Comm.Core.UsbCore core)
-                    core.ProbTarget = Comm.Core.UsbCore.ProbablyTarget.Hmi;
+                    core.ProbTarget = Comm.Core.UsbCore.ProbablyTarget.HMI;
                 // Up to 5 start attempts with 200 ms between them and no pause after the last.
                 for (int test = 0; test < 5 && !com.IsConnected; test++)
                 {
@@ -213,7 +213,7 @@ namespace Draverio.AIO
                 isfree = false;
                 com.Way = com.Ways.FirstOrDefault(_way => _way.E == Enum_CommWay.Usb);
                 if (com.Way.Core is Comm.Core.UsbCore core)
-                    core.ProbTarget = Comm.Core.UsbCore.ProbablyTarget.Plc;
+                    core.ProbTarget = Comm.Core.UsbCore.ProbablyTarget.PLC;
                 for (int test = 0; test < 5 && !com.IsConnected; test++)
                 {
                     com.StartForReason("尝试将USB连接切换到一体机PLC部分。");

@@ -35,5 +35,9 @@ namespace Draverio.Common.Comm.Downloads
     {
         None,
         UserSettingNetworks,
+        /// <summary>
+        /// Leaves the Ethernet line out of the search.
+        /// </summary>
+        D_SIM,
     }
 }
