@@ -571,20 +571,20 @@ namespace AlmeRo
 					App.xmlloaded_font = true;
 					foreach (Enum_FontUsage x in new Enum_FontUsage[]
 					{
-						Enum_FontUsage.Default,
-						Enum_FontUsage.Menu,
-						Enum_FontUsage.Widget,
-						Enum_FontUsage.Toolbar,
-						Enum_FontUsage.List,
-						Enum_FontUsage.Header,
-						Enum_FontUsage.Exword,
-						Enum_FontUsage.Ladder,
-						Enum_FontUsage.Instruction,
-						Enum_FontUsage.Symbol,
-						Enum_FontUsage.Rule,
-						Enum_FontUsage.Statement,
-						Enum_FontUsage.Log,
-						Enum_FontUsage.LadderBackground,
+						Enum_FontUsage.Topline,
+						Enum_FontUsage.MenuBar,
+						Enum_FontUsage.Submenu,
+						Enum_FontUsage.ToolBar,
+						Enum_FontUsage.ElementTable,
+						Enum_FontUsage.DataHeader,
+						Enum_FontUsage.TreeView,
+						Enum_FontUsage.LadUnit,
+						Enum_FontUsage.StlUnit,
+						Enum_FontUsage.LadComment,
+						Enum_FontUsage.LadRuler,
+						Enum_FontUsage.FuncBlock,
+						Enum_FontUsage.DataView,
+						Enum_FontUsage.LadTitle,
 					})
 					{
 						// Every core usage must have a Normal-status font. Otherwise the file
@@ -602,14 +602,14 @@ namespace AlmeRo
 							break;
 						}
 					}
-					// Demo header fonts missing from the file are created as copies of the
-					// matching demo fonts, so older Font.xml files still load as complete.
+					// Print title fonts missing from the file are created as copies of the
+					// print text font, so older Font.xml files still load as complete.
 					Dictionary<Enum_FontUsage, Enum_FontUsage> fonts = new Dictionary<Enum_FontUsage, Enum_FontUsage>();
-					fonts[Enum_FontUsage.DemoHeader0] = Enum_FontUsage.DemoDefault;
-					fonts[Enum_FontUsage.DemoHeader1] = Enum_FontUsage.DemoMenu;
-					fonts[Enum_FontUsage.DemoHeader2] = Enum_FontUsage.DemoWidget;
-					fonts[Enum_FontUsage.DemoHeader3] = Enum_FontUsage.DemoToolbar;
-					fonts[Enum_FontUsage.DemoHeader4] = Enum_FontUsage.DemoLadder;
+					fonts[Enum_FontUsage.PrintTitle0] = Enum_FontUsage.PrintText;
+					fonts[Enum_FontUsage.PrintTitle1] = Enum_FontUsage.PrintText;
+					fonts[Enum_FontUsage.PrintTitle2] = Enum_FontUsage.PrintText;
+					fonts[Enum_FontUsage.PrintHeaderAndTailer] = Enum_FontUsage.PrintText;
+					fonts[Enum_FontUsage.PrintImageName] = Enum_FontUsage.PrintText;
 					foreach (var kv in fonts)
 					{
 						if (Draverio.Common.App.FS[kv.Key, Enum_FontStatus.Normal] == null)
@@ -641,15 +641,15 @@ namespace AlmeRo
 					App.xmlloaded_color = true;
 					foreach (Enum_ColorUsage x in new Enum_ColorUsage[]
 					{
-						Enum_ColorUsage.Background,
-						Enum_ColorUsage.Foreground,
-						Enum_ColorUsage.BorderBrush,
-						Enum_ColorUsage.MenuBackground,
-						Enum_ColorUsage.WidgetForeground,
-						Enum_ColorUsage.ToolbarBackground,
-						Enum_ColorUsage.WidgetBackground,
-						Enum_ColorUsage.Ladder,
-						Enum_ColorUsage.LadderBackground,
+						Enum_ColorUsage.MainPage,
+						Enum_ColorUsage.Topline,
+						Enum_ColorUsage.MainWindowButton,
+						Enum_ColorUsage.MenuBar,
+						Enum_ColorUsage.Submenu,
+						Enum_ColorUsage.ToolBar,
+						Enum_ColorUsage.ProjTree,
+						Enum_ColorUsage.LadView,
+						Enum_ColorUsage.LadView_Title,
 					})
 					{
 						ColorUsageUnit unit = Draverio.Common.App.RS[x];
@@ -762,10 +762,10 @@ namespace AlmeRo
 					}
 				}
 				{
-					MUICommand mcmd = Draverio.Common.App.MC.GetCommand(Enum_MUICommand.NullStlWrite) as MUICommand;
+					MUICommand mcmd = Draverio.Common.App.MC.GetCommand(Enum_MUICommand.StFixingError) as MUICommand;
 					if (mcmd != null)
 					{
-						// NullStlWrite is always bound to Ctrl+Period, replacing whatever Key.xml
+						// StFixingError is always bound to Ctrl+Period, replacing whatever Key.xml
 						// assigned to it.
 						System.Windows.Input.KeyGesture g = new System.Windows.Input.KeyGesture(System.Windows.Input.Key.OemPeriod, System.Windows.Input.ModifierKeys.Control);
 						mcmd.InputGestures.Clear();
@@ -2070,11 +2070,11 @@ namespace AlmeRo
 				Draverio.Common.App.MC.Com.UICore.Load(xe);
 			// UICore and GS settings both feed these flags, so they are computed here and again in
 			// LoadConfig. LoadConfig runs later, so its values are the final ones.
-			bool exun = ((Draverio.Common.App.MC.Com.UICore.DownloadSelect & Enum_DownloadTarget.ExUnit) != 0)
-				&& Draverio.Common.App.MC.GS.ElemInitMode.E == Enum_ElementInitializeMode.Minimum;
+			bool exun = ((Draverio.Common.App.MC.Com.UICore.DownloadSelect & Enum_DownloadSelect.Initialize) != 0)
+				&& Draverio.Common.App.MC.GS.ElemInitMode.E == Enum_ElementInitializeMode.Program;
 			Stl.InitUserRegistersEnabled = exun;
 			DASystem.ElementInitializeInMain = exun;
-			bool exunit = Draverio.Common.App.MC.GS.InitializeExUnits && Draverio.Common.App.MC.GS.ElemInitMode.E == Enum_ElementInitializeMode.Minimum;
+			bool exunit = Draverio.Common.App.MC.GS.InitializeExUnits && Draverio.Common.App.MC.GS.ElemInitMode.E == Enum_ElementInitializeMode.Program;
 			Stl.InitExUnitsEnabled = exunit;
 			DASystem.ExUnitInitializeIsMain = exunit;
 		}
@@ -2177,11 +2177,11 @@ namespace AlmeRo
 			bool div = Draverio.Common.App.MC.GS.FasterCompile
 				&& Draverio.Common.App.MC.Pro?.Device?.Cpu?.Tranditional != true;
 			DASystem.DirectlyCreateMachineBinary = div;
-			bool exun = ((Draverio.Common.App.MC.Com.UICore.DownloadSelect & Enum_DownloadTarget.ExUnit) != 0)
-				&& Draverio.Common.App.MC.GS.ElemInitMode.E == Enum_ElementInitializeMode.Minimum;
+			bool exun = ((Draverio.Common.App.MC.Com.UICore.DownloadSelect & Enum_DownloadSelect.Initialize) != 0)
+				&& Draverio.Common.App.MC.GS.ElemInitMode.E == Enum_ElementInitializeMode.Program;
 			Stl.InitUserRegistersEnabled = exun;
 			DASystem.ElementInitializeInMain = exun;
-			bool exunit = Draverio.Common.App.MC.GS.InitializeExUnits && Draverio.Common.App.MC.GS.ElemInitMode.E == Enum_ElementInitializeMode.Minimum;
+			bool exunit = Draverio.Common.App.MC.GS.InitializeExUnits && Draverio.Common.App.MC.GS.ElemInitMode.E == Enum_ElementInitializeMode.Program;
 			Stl.InitExUnitsEnabled = exunit;
 			DASystem.ExUnitInitializeIsMain = exunit;
 		}
@@ -2276,7 +2276,9 @@ namespace AlmeRo
 				{
 					case "Tree":
 						{
-							MenuBarTree subtree = tree.AddS();
+							// The child is created with the status its own E attribute names.
+							Enum.TryParse(xc.Attribute("E")?.Value, out Enum_MenuBarTreeStatus status);
+							MenuBarTree subtree = tree.AddS(status);
 							this.LoadMenuBar(xc, subtree);
 							break;
 						}
@@ -2321,7 +2323,8 @@ namespace AlmeRo
 				{
 					case "Tree":
 						{
-							DemoMenuBarTree subtree = tree.AddS();
+							Enum.TryParse(xc.Attribute("E")?.Value, out Enum_DemoMenuBarTreeStatus status);
+							DemoMenuBarTree subtree = tree.AddS(status);
 							this.LoadMenuBar(xc, subtree);
 							break;
 						}
@@ -3980,14 +3983,14 @@ namespace AlmeRo
 					case MitarixDrawCode.UploadProject:
 						{
 							Draverio.Common.App.MW.DialogEnterAsync(prsdlg);
-							prsdlg.Append(Enum_ProgressStatus.Doing, "正在打开文件...");
+							prsdlg.Append(Enum_ProgressStatus.Message, "正在打开文件...");
 							Draverio.Common.App.MC.OpenProject(Draverio.Common.App.CalnoRioStartInfo.OpennedFilename);
 							break;
 						}
 					case MitarixDrawCode.HMIProject:
 						{
 							Draverio.Common.App.MW.DialogEnterAsync(prsdlg);
-							prsdlg.Append(Enum_ProgressStatus.Doing, "正在打开文件...");
+							prsdlg.Append(Enum_ProgressStatus.Message, "正在打开文件...");
 							string filename_dafuncmap = string.Format(@"{0}\dafuncs.map", Draverio.Common.App.Path);
 							Draverio.Common.App.DAS.FuncMap.LoadFile(filename_dafuncmap);
 							Draverio.Common.App.MC.OpenProject(Draverio.Common.App.CalnoRioStartInfo.OpennedFilename);
@@ -3998,7 +4001,7 @@ namespace AlmeRo
 							Draverio.Common.App.MC.Com.UICore.Way = Enum_CommWay.Usb;
 							Draverio.Common.App.MC.Com.Way = comu.Ways.FirstOrDefault((_way) => _way.E == Enum_CommWay.Usb);
 							var uprunner = ((MainCore)Draverio.Common.App.MC).uprunner;
-							uprunner.EnumTarget = Enum_UploadTarget.Screen;
+							uprunner.EnumTarget = Enum_UploadTarget.PLC;
 							uprunner.AutoDetectWhileCommFailed = false;
 							uprunner.Start();
 							break;
@@ -4105,11 +4108,11 @@ namespace AlmeRo
 					switch (emenubar)
 					{
 						case SelectedMenuBarStyle.Traditional:
-							Draverio.Common.App.MC.GS.LayoutStyle = Enum_LayoutStyle.Menu;
+							Draverio.Common.App.MC.GS.LayoutStyle = Enum_LayoutStyle.Tranditional;
 							((MainWindow)Draverio.Common.App.MW).LayoutStyleChange();
 							break;
 						case SelectedMenuBarStyle.ExTab:
-							Draverio.Common.App.MC.GS.LayoutStyle = Enum_LayoutStyle.Tab;
+							Draverio.Common.App.MC.GS.LayoutStyle = Enum_LayoutStyle.Siemens;
 							((MainWindow)Draverio.Common.App.MW).LayoutStyleChange();
 							break;
 					}
@@ -4122,7 +4125,7 @@ namespace AlmeRo
 		{
 
 			// Other instances are told about the exit before any teardown.
-			Draverio.Common.App.IM?.Post(AppInteractionMessage.Types.ActiveAppExit);
+			Draverio.Common.App.IM?.Post(AppInteractionMessage.Types.CloseApp);
 
 			if (Draverio.Common.App.MW is Draverio.View.Mains.MainWindow)
 			{

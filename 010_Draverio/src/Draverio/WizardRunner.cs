@@ -1,5 +1,5 @@
 using Draverio.Common;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Collection;
 using Draverio.Common.Mains.ValLists.ValElems;
 using Draverio.Common.Mains.ValLists.ValInits;
@@ -93,10 +93,10 @@ namespace Draverio
             Core.Progresses.WizardProgress prog1 = pro.Progress is Core.Progresses.WizardProgress ? (Core.Progresses.WizardProgress)pro.Progress : null;
             switch (_core?.Mode?.E)
             {
-                case Enum_ValElemMode.Single:
+                case Enum_ValElemMode.NewTable:
                     MW.DispatcherInvoke((Action)(() => { ves.Create(_core.TableName); }));
                     break;
-                case Enum_ValElemMode.Multi:
+                case Enum_ValElemMode.NewItem:
                     // prog1 is null when the project's progress is not a WizardProgress, and in
                     // that case this line throws. The same holds for every other multi-entry
                     // branch.
@@ -110,7 +110,7 @@ namespace Draverio
                             IValBaseType vzb = _core.Vzb;
                             if (!_core.IsVz) vzb = ValBaseType.NULL;
                             List<IValStore> stores = new List<IValStore>();
-                            IValStore store = vs.GetStore(_core.Bas, _core.Idx, vzb, _core.Vzi, _core.Dat, _core.Acc, _core.Arg);
+                            IValStore store = vs.GetStore(_core.Bas, _core.Idx, vzb, _core.Vzi, _core.Dat, _core.Acc, _core.Arg, false);
                             // A null first store leaves the using block through this break, so no
                             // list is created and the progress stays at zero.
                             if (store == null) break;
@@ -130,14 +130,14 @@ namespace Draverio
                                         // the mask below gives the bit within that word (0 to 15).
                                         int idx = arg / 16;
                                         int asg = arg & 15;
-                                        store = vs.GetStore(_core.Bas, idx, vzb, _core.Vzi, _core.Dat, _core.Acc, asg);
+                                        store = vs.GetStore(_core.Bas, idx, vzb, _core.Vzi, _core.Dat, _core.Acc, asg, false);
                                     }
                                     else
                                     {
                                         // Word stepping moves by MultiSpan per item. Example: Idx
                                         // 100, span 2, i = 3 gives index 106.
                                         int idx = _core.Idx + _core.MultiSpan * i;
-                                        store = vs.GetStore(_core.Bas, idx, vzb, _core.Vzi, _core.Dat, _core.Acc, _core.Arg);
+                                        store = vs.GetStore(_core.Bas, idx, vzb, _core.Vzi, _core.Dat, _core.Acc, _core.Arg, false);
                                     }
                                     // The first index that cannot be resolved ends the run. Stores
                                     // gathered so far are still handed to the tab.
@@ -159,8 +159,8 @@ namespace Draverio
                             }));
                         }
                     break;
-                case Enum_ValElemMode.Subentry1:
-                case Enum_ValElemMode.Subentry2:
+                case Enum_ValElemMode.TECAM:
+                case Enum_ValElemMode.EPID:
                     List<ILadUnit> ex_units = new List<ILadUnit>();
                     // Units are gathered in the order ForEachLadUnit visits them. The network
                     // callback does nothing.
@@ -171,12 +171,12 @@ namespace Draverio
                             // whatever mode is set while the walk runs.
                             switch (_core?.Mode?.E)
                             {
-                                case Enum_ValElemMode.Subentry1:
-                                    if (_unit.Type.E == Enum_ILadUnitType.FUN || _unit.Type.E == Enum_ILadUnitType.BOP)
+                                case Enum_ValElemMode.TECAM:
+                                    if (_unit.Type.E == Enum_ILadUnitType.TECAM || _unit.Type.E == Enum_ILadUnitType.TECAMP)
                                         ex_units.Add(_unit);
                                     break;
-                                case Enum_ValElemMode.Subentry2:
-                                    if (_unit.Type.E == Enum_ILadUnitType.MOV)
+                                case Enum_ValElemMode.EPID:
+                                    if (_unit.Type.E == Enum_ILadUnitType.EPID)
                                         ex_units.Add(_unit);
                                     break;
                             }
@@ -194,7 +194,7 @@ namespace Draverio
                     // built.
                     if (_core.AutoGenLabel) _LadUnit_AutoGenLabels(ex_units);
                     if (_core.AutoGenComment) _LadUnit_AutoGenComments(ex_units);
-                    if (_core.UnitsProcessMode?.E == Enum_ValMoniUnitsProcessMode.AddToList)
+                    if (_core.UnitsProcessMode?.E == Enum_ValMoniUnitsProcessMode.AllOneTable)
                     {
                         IValElemList list = null;
                         // The fixed list for this mode is named after the enum member, so running
@@ -243,10 +243,10 @@ namespace Draverio
             Core.Progresses.WizardProgress prog1 = pro.Progress is Core.Progresses.WizardProgress ? (Core.Progresses.WizardProgress)pro.Progress : null;
             switch (_core?.Mode?.E)
             {
-                case Enum_ValInitMode.Single:
+                case Enum_ValInitMode.NewTable:
                     MW.DispatcherInvoke((Action)(() => { vis.Create(_core.TableName); }));
                     break;
-                case Enum_ValInitMode.Multi:
+                case Enum_ValInitMode.NewItem:
                     using (ves.Frozener())
                     {
                         prog1.Length = _core.MultiCount;
@@ -255,7 +255,7 @@ namespace Draverio
                         IValBaseType vzb = _core.Vzb;
                         if (!_core.IsVz) vzb = ValBaseType.NULL;
                         List<IValStore> stores = new List<IValStore>();
-                        IValStore store = vs.GetStore(_core.Bas, _core.Idx, vzb, _core.Vzi, _core.Dat, _core.Acc, _core.Arg);
+                        IValStore store = vs.GetStore(_core.Bas, _core.Idx, vzb, _core.Vzi, _core.Dat, _core.Acc, _core.Arg, false);
                         if (store == null) break;
                         stores.Add(store);
                         prog1.Done++;
@@ -268,12 +268,12 @@ namespace Draverio
                                     int arg = _core.Idx * 16 + _core.Arg + i;
                                     int idx = arg / 16;
                                     int asg = arg & 15;
-                                    store = vs.GetStore(_core.Bas, idx, vzb, _core.Vzi, _core.Dat, _core.Acc, asg);
+                                    store = vs.GetStore(_core.Bas, idx, vzb, _core.Vzi, _core.Dat, _core.Acc, asg, false);
                                 }
                                 else
                                 {
                                     int idx = _core.Idx + _core.MultiSpan * i;
-                                    store = vs.GetStore(_core.Bas, idx, vzb, _core.Vzi, _core.Dat, _core.Acc, _core.Arg);
+                                    store = vs.GetStore(_core.Bas, idx, vzb, _core.Vzi, _core.Dat, _core.Acc, _core.Arg, false);
                                 }
                                 if (store == null) break;
                                 stores.Add(store);
@@ -283,20 +283,20 @@ namespace Draverio
                         MW.DispatcherInvoke((Action)(() => { tab.Create(stores); }));
                     }
                     break;
-                case Enum_ValInitMode.Subentry1:
-                case Enum_ValInitMode.Subentry2:
+                case Enum_ValInitMode.TECAM:
+                case Enum_ValInitMode.EPID:
                     List<ILadUnit> ex_units = new List<ILadUnit>();
                     pro.ForEachLadUnit(
                         _unit =>
                         {
                             switch (_core?.Mode?.E)
                             {
-                                case Enum_ValInitMode.Subentry1:
-                                    if (_unit.Type.E == Enum_ILadUnitType.FUN || _unit.Type.E == Enum_ILadUnitType.BOP)
+                                case Enum_ValInitMode.TECAM:
+                                    if (_unit.Type.E == Enum_ILadUnitType.TECAM || _unit.Type.E == Enum_ILadUnitType.TECAMP)
                                         ex_units.Add(_unit);
                                     break;
-                                case Enum_ValInitMode.Subentry2:
-                                    if (_unit.Type.E == Enum_ILadUnitType.MOV)
+                                case Enum_ValInitMode.EPID:
+                                    if (_unit.Type.E == Enum_ILadUnitType.EPID)
                                         ex_units.Add(_unit);
                                     break;
                             }
@@ -310,7 +310,7 @@ namespace Draverio
                     }
                     if (_core.AutoGenLabel) _LadUnit_AutoGenLabels(ex_units);
                     if (_core.AutoGenComment) _LadUnit_AutoGenComments(ex_units);
-                    if (_core.UnitsProcessMode?.E == Enum_ValMoniUnitsProcessMode.AddToList)
+                    if (_core.UnitsProcessMode?.E == Enum_ValMoniUnitsProcessMode.AllOneTable)
                     {
                         IValInitList list = null;
                         string listname = _core.Mode.E.ToString();
@@ -361,10 +361,10 @@ namespace Draverio
             Core.Progresses.WizardProgress prog1 = pro.Progress is Core.Progresses.WizardProgress ? (Core.Progresses.WizardProgress)pro.Progress : null;
             switch (_core?.Mode?.E)
             {
-                case Enum_ValMoniMode.Single:
+                case Enum_ValMoniMode.NewTable:
                     MW.DispatcherInvoke((Action)(() => { vms.Create(_core.TableName); }));
                     break;
-                case Enum_ValMoniMode.Multi:
+                case Enum_ValMoniMode.NewItem:
                     using (ves.Frozener())
                     {
                         prog1.Length = _core.MultiCount;
@@ -373,7 +373,7 @@ namespace Draverio
                         IValBaseType vzb = _core.Vzb;
                         if (!_core.IsVz) vzb = ValBaseType.NULL;
                         List<IValStore> stores = new List<IValStore>();
-                        IValStore store = vs.GetStore(_core.Bas, _core.Idx, vzb, _core.Vzi, _core.Dat, _core.Acc, _core.Arg);
+                        IValStore store = vs.GetStore(_core.Bas, _core.Idx, vzb, _core.Vzi, _core.Dat, _core.Acc, _core.Arg, false);
                         if (store == null) break;
                         stores.Add(store);
                         prog1.Done++;
@@ -386,12 +386,12 @@ namespace Draverio
                                     int arg = _core.Idx * 16 + _core.Arg + i;
                                     int idx = arg / 16;
                                     int asg = arg & 15;
-                                    store = vs.GetStore(_core.Bas, idx, vzb, _core.Vzi, _core.Dat, _core.Acc, asg);
+                                    store = vs.GetStore(_core.Bas, idx, vzb, _core.Vzi, _core.Dat, _core.Acc, asg, false);
                                 }
                                 else
                                 {
                                     int idx = _core.Idx + _core.MultiSpan * i;
-                                    store = vs.GetStore(_core.Bas, idx, vzb, _core.Vzi, _core.Dat, _core.Acc, _core.Arg);
+                                    store = vs.GetStore(_core.Bas, idx, vzb, _core.Vzi, _core.Dat, _core.Acc, _core.Arg, false);
                                 }
                                 if (store == null) break;
                                 stores.Add(store);
@@ -401,13 +401,13 @@ namespace Draverio
                         MW.DispatcherInvoke((Action)(() => { tab.InsertAtSelection(stores); }));
                     }
                     break;
-                case Enum_ValMoniMode.ForLadSfc:
+                case Enum_ValMoniMode.Quick:
                     {
                         IValMoniList tablelist = null;
                         #region 対象シーケンスの取得
                         // OnlyCurrent takes the SFC of the current ladder only. Every other
                         // setting takes the SFC of every ladder in the project.
-                        if (_core.Lad?.E == Enum_ValMoniLad.OnlyCurrent)
+                        if (_core.Lad?.E == Enum_ValMoniLad.Current)
                         {
                             ILad lad = _core.CurrentLad;
                             if (lad?.Sfc != null) lad_sfcs.Add(lad.Sfc);
@@ -471,8 +471,8 @@ namespace Draverio
                                 switch (val?.Parent?.Type?.E)
                                 {
                                     case Enum_ILadUnitType.XCH:
-                                    case Enum_ILadUnitType.PLSR:
-                                    case Enum_ILadUnitType.DMOV:
+                                    case Enum_ILadUnitType.PLSR_:
+                                    case Enum_ILadUnitType.MOVD:
                                     case Enum_ILadUnitType.BMOV:
                                     case Enum_ILadUnitType.CML:
                                     case Enum_ILadUnitType.FMOV:
@@ -481,14 +481,14 @@ namespace Draverio
                                             // every DMOV operand except the first, every BMOV
                                             // operand except the second, the second CML operand,
                                             // and the third FMOV operand.
-                                            if ((val.Parent.Type.E == Enum_ILadUnitType.DMOV && val != val.Parent[0]) ||
+                                            if ((val.Parent.Type.E == Enum_ILadUnitType.MOVD && val != val.Parent[0]) ||
                                                 (val.Parent.Type.E == Enum_ILadUnitType.BMOV && val != val.Parent[1]) ||
                                                 (val.Parent.Type.E == Enum_ILadUnitType.CML && val == val.Parent[1]) ||
                                                 (val.Parent.Type.E == Enum_ILadUnitType.FMOV && val == val.Parent[2]))
                                             { continue; }
                                             switch (val.Store?.Vzb?.E)
                                             {
-                                                case Enum_IValBaseType.VZ:
+                                                case Enum_IValBaseType.Z:
                                                     KeyValuePair<IValInfo, int> key1 = new KeyValuePair<IValInfo, int>(info, val.Store.Vzi);
                                                     if (!vzb.TryGetValue(key1, out unit))
                                                     {
@@ -502,16 +502,16 @@ namespace Draverio
                                                         // claimed further down.
                                                         switch (unit.Type.E)
                                                         {
-                                                            case Enum_ILadUnitType.SFR:
+                                                            case Enum_ILadUnitType.BSFR:
                                                             case Enum_ILadUnitType.DSFR:
-                                                            case Enum_ILadUnitType.RTC:
-                                                            case Enum_ILadUnitType.RTCW:
+                                                            case Enum_ILadUnitType.TRD:
+                                                            case Enum_ILadUnitType.TWR:
                                                                 vzb[key1] = val.Parent;
                                                                 break;
                                                         }
                                                     }
                                                     continue;
-                                                case Enum_IValBaseType.VW:
+                                                case Enum_IValBaseType.V:
                                                     KeyValuePair<IValInfo, int> key2 = new KeyValuePair<IValInfo, int>(info, val.Store.Vzi);
                                                     if (!vzw.TryGetValue(key2, out unit))
                                                     {
@@ -521,10 +521,10 @@ namespace Draverio
                                                     {
                                                         switch (unit.Type.E)
                                                         {
-                                                            case Enum_ILadUnitType.SFR:
+                                                            case Enum_ILadUnitType.BSFR:
                                                             case Enum_ILadUnitType.DSFR:
-                                                            case Enum_ILadUnitType.RTC:
-                                                            case Enum_ILadUnitType.RTCW:
+                                                            case Enum_ILadUnitType.TRD:
+                                                            case Enum_ILadUnitType.TWR:
                                                                 vzw[key2] = val.Parent;
                                                                 break;
                                                         }
@@ -539,28 +539,28 @@ namespace Draverio
                                             {
                                                 switch (unit.Type.E)
                                                 {
-                                                    case Enum_ILadUnitType.SFR:
+                                                    case Enum_ILadUnitType.BSFR:
                                                     case Enum_ILadUnitType.DSFR:
-                                                    case Enum_ILadUnitType.RTC:
-                                                    case Enum_ILadUnitType.RTCW:
+                                                    case Enum_ILadUnitType.TRD:
+                                                    case Enum_ILadUnitType.TWR:
                                                         prf[info] = val.Parent;
                                                         break;
                                                 }
                                             }
                                         }
                                         break;
-                                    case Enum_ILadUnitType.SFR:
+                                    case Enum_ILadUnitType.BSFR:
                                     case Enum_ILadUnitType.DSFR:
                                         {
                                             // SFR skips its second operand and DSFR its third. An
                                             // SFR unit replaces an earlier owner only when that
                                             // owner is RTC or RTCW.
-                                            if ((val.Parent.Type.E == Enum_ILadUnitType.SFR && val == val.Parent[1]) ||
+                                            if ((val.Parent.Type.E == Enum_ILadUnitType.BSFR && val == val.Parent[1]) ||
                                                 (val.Parent.Type.E == Enum_ILadUnitType.DSFR && val == val.Parent[2]))
                                             { continue; }
                                             switch (val.Store?.Vzb?.E)
                                             {
-                                                case Enum_IValBaseType.VZ:
+                                                case Enum_IValBaseType.Z:
                                                     KeyValuePair<IValInfo, int> key1 = new KeyValuePair<IValInfo, int>(info, val.Store.Vzi);
                                                     if (!vzb.TryGetValue(key1, out unit))
                                                     {
@@ -570,14 +570,14 @@ namespace Draverio
                                                     {
                                                         switch (unit.Type.E)
                                                         {
-                                                            case Enum_ILadUnitType.RTC:
-                                                            case Enum_ILadUnitType.RTCW:
+                                                            case Enum_ILadUnitType.TRD:
+                                                            case Enum_ILadUnitType.TWR:
                                                                 vzb[key1] = val.Parent;
                                                                 break;
                                                         }
                                                     }
                                                     continue;
-                                                case Enum_IValBaseType.VW:
+                                                case Enum_IValBaseType.V:
                                                     KeyValuePair<IValInfo, int> key2 = new KeyValuePair<IValInfo, int>(info, val.Store.Vzi);
                                                     if (!vzw.TryGetValue(key2, out unit))
                                                     {
@@ -587,8 +587,8 @@ namespace Draverio
                                                     {
                                                         switch (unit.Type.E)
                                                         {
-                                                            case Enum_ILadUnitType.RTC:
-                                                            case Enum_ILadUnitType.RTCW:
+                                                            case Enum_ILadUnitType.TRD:
+                                                            case Enum_ILadUnitType.TWR:
                                                                 vzw[key2] = val.Parent;
                                                                 break;
                                                         }
@@ -603,34 +603,34 @@ namespace Draverio
                                             {
                                                 switch (unit.Type.E)
                                                 {
-                                                    case Enum_ILadUnitType.RTC:
-                                                    case Enum_ILadUnitType.RTCW:
+                                                    case Enum_ILadUnitType.TRD:
+                                                    case Enum_ILadUnitType.TWR:
                                                         prf[info] = val.Parent;
                                                         break;
                                                 }
                                             }
                                         }
                                         break;
-                                    case Enum_ILadUnitType.RTC:
-                                    case Enum_ILadUnitType.RTCW:
+                                    case Enum_ILadUnitType.TRD:
+                                    case Enum_ILadUnitType.TWR:
                                         {
                                             // RTC skips its second operand and RTCW its third. RTC
                                             // and RTCW never replace an owner that is already
                                             // there; the first unit found keeps the key.
-                                            if (val.Parent.Type.E != Enum_ILadUnitType.RTC || val != val.Parent[1])
+                                            if (val.Parent.Type.E != Enum_ILadUnitType.TRD || val != val.Parent[1])
                                             {
-                                                if (val.Parent.Type.E != Enum_ILadUnitType.RTCW || val != val.Parent[2])
+                                                if (val.Parent.Type.E != Enum_ILadUnitType.TWR || val != val.Parent[2])
                                                 {
                                                     switch (val.Store?.Vzb?.E)
                                                     {
-                                                        case Enum_IValBaseType.VZ:
+                                                        case Enum_IValBaseType.Z:
                                                             KeyValuePair<IValInfo, int> key1 = new KeyValuePair<IValInfo, int>(info, val.Store.Vzi);
                                                             if (!vzb.TryGetValue(key1, out unit))
                                                             {
                                                                 vzb.Add(key1, val.Parent);
                                                             }
                                                             continue;
-                                                        case Enum_IValBaseType.VW:
+                                                        case Enum_IValBaseType.V:
                                                             KeyValuePair<IValInfo, int> key2 = new KeyValuePair<IValInfo, int>(info, val.Store.Vzi);
                                                             if (!vzw.TryGetValue(key2, out unit))
                                                             {
@@ -654,8 +654,8 @@ namespace Draverio
                             switch (add.Value.Type.E)
                             {
                                 case Enum_ILadUnitType.XCH:
-                                case Enum_ILadUnitType.PLSR:
-                                case Enum_ILadUnitType.DMOV:
+                                case Enum_ILadUnitType.PLSR_:
+                                case Enum_ILadUnitType.MOVD:
                                 case Enum_ILadUnitType.BMOV:
                                 case Enum_ILadUnitType.CML:
                                 case Enum_ILadUnitType.FMOV:
@@ -669,7 +669,7 @@ namespace Draverio
                                         if (!prf_devs.Contains(info)) prf_devs.Add(info);
                                     }
                                     break;
-                                case Enum_ILadUnitType.SFR:
+                                case Enum_ILadUnitType.BSFR:
                                 case Enum_ILadUnitType.DSFR:
                                     for (int i = 3; i < 8; i++)
                                     {
@@ -677,8 +677,8 @@ namespace Draverio
                                         if (!prf_devs.Contains(info)) prf_devs.Add(info);
                                     }
                                     break;
-                                case Enum_ILadUnitType.RTC:
-                                case Enum_ILadUnitType.RTCW:
+                                case Enum_ILadUnitType.TRD:
+                                case Enum_ILadUnitType.TWR:
                                     for (int i = 3; i < 6; i++)
                                     {
                                         IValInfo info = vs.GetInfo(add.Key.Bas, add.Key.Idx + i);
@@ -692,8 +692,8 @@ namespace Draverio
                             switch (add.Value.Type.E)
                             {
                                 case Enum_ILadUnitType.XCH:
-                                case Enum_ILadUnitType.PLSR:
-                                case Enum_ILadUnitType.DMOV:
+                                case Enum_ILadUnitType.PLSR_:
+                                case Enum_ILadUnitType.MOVD:
                                 case Enum_ILadUnitType.BMOV:
                                 case Enum_ILadUnitType.CML:
                                 case Enum_ILadUnitType.FMOV:
@@ -706,7 +706,7 @@ namespace Draverio
                                         if (!vzb_devs.Contains(key)) vzb_devs.Add(key);
                                     }
                                     break;
-                                case Enum_ILadUnitType.SFR:
+                                case Enum_ILadUnitType.BSFR:
                                 case Enum_ILadUnitType.DSFR:
                                     for (int i = 3; i < 8; i++)
                                     {
@@ -714,8 +714,8 @@ namespace Draverio
                                         if (!vzb_devs.Contains(key)) vzb_devs.Add(key);
                                     }
                                     break;
-                                case Enum_ILadUnitType.RTC:
-                                case Enum_ILadUnitType.RTCW:
+                                case Enum_ILadUnitType.TRD:
+                                case Enum_ILadUnitType.TWR:
                                     for (int i = 3; i < 6; i++)
                                     {
                                         KeyValuePair<IValInfo, int> key = new KeyValuePair<IValInfo, int>(vs.GetInfo(add.Key.Key.Bas, add.Key.Key.Idx + i), add.Key.Value);
@@ -729,8 +729,8 @@ namespace Draverio
                             switch (add.Value.Type.E)
                             {
                                 case Enum_ILadUnitType.XCH:
-                                case Enum_ILadUnitType.PLSR:
-                                case Enum_ILadUnitType.DMOV:
+                                case Enum_ILadUnitType.PLSR_:
+                                case Enum_ILadUnitType.MOVD:
                                 case Enum_ILadUnitType.BMOV:
                                 case Enum_ILadUnitType.CML:
                                 case Enum_ILadUnitType.FMOV:
@@ -740,7 +740,7 @@ namespace Draverio
                                         if (!vzw_devs.Contains(key)) vzw_devs.Add(key);
                                     }
                                     break;
-                                case Enum_ILadUnitType.SFR:
+                                case Enum_ILadUnitType.BSFR:
                                 case Enum_ILadUnitType.DSFR:
                                     for (int i = 3; i < 8; i++)
                                     {
@@ -748,8 +748,8 @@ namespace Draverio
                                         if (!vzw_devs.Contains(key)) vzw_devs.Add(key);
                                     }
                                     break;
-                                case Enum_ILadUnitType.RTC:
-                                case Enum_ILadUnitType.RTCW:
+                                case Enum_ILadUnitType.TRD:
+                                case Enum_ILadUnitType.TWR:
                                     for (int i = 3; i < 6; i++)
                                     {
                                         KeyValuePair<IValInfo, int> key = new KeyValuePair<IValInfo, int>(vs.GetInfo(add.Key.Key.Bas, add.Key.Key.Idx + i), add.Key.Value);
@@ -760,7 +760,7 @@ namespace Draverio
                         }
                         #endregion
                         #region ラダーとシーケンスを個別に実行
-                        if (_core.Lad?.E == Enum_ValMoniLad.OnlyCurrent)
+                        if (_core.Lad?.E == Enum_ValMoniLad.Current)
                         {
                             ILad curlad = _core.CurrentLad;
                             #region 一つ目のリストを取得
@@ -772,7 +772,7 @@ namespace Draverio
                             HashSet<KeyValuePair<IValInfo, int>> vzb_added = new HashSet<KeyValuePair<IValInfo, int>>();
                             HashSet<KeyValuePair<IValInfo, int>> vzw_added = new HashSet<KeyValuePair<IValInfo, int>>();
                             IValMoniList list = null;
-                            if (_core.Net?.E == Enum_ValMoniNet.OnlyAppointment)
+                            if (_core.Net?.E == Enum_ValMoniNet.Range)
                             {
                                 n0 = _core.N0;
                                 n1 = _core.N1;
@@ -801,7 +801,7 @@ namespace Draverio
                                         { continue; }
                                         switch (val.Store?.Vzb?.E)
                                         {
-                                            case Enum_IValBaseType.VZ:
+                                            case Enum_IValBaseType.Z:
                                                 KeyValuePair<IValInfo, int> key1 = new KeyValuePair<IValInfo, int>(val.Store.Parent, val.Store.Vzi);
                                                 // Each device is listed once per index register
                                                 // number. Registers claimed by clock or transfer
@@ -811,7 +811,7 @@ namespace Draverio
                                                 list.Create(val.Store);
                                                 vzb_added.Add(key1);
                                                 continue;
-                                            case Enum_IValBaseType.VW:
+                                            case Enum_IValBaseType.V:
                                                 KeyValuePair<IValInfo, int> key2 = new KeyValuePair<IValInfo, int>(val.Store.Parent, val.Store.Vzi);
                                                 if (vzw_added.Contains(key2) || vzw_devs.Contains(key2)) continue;
                                                 list.Create(val.Store);
@@ -855,7 +855,7 @@ namespace Draverio
                             {
                                 progress.Done++;
                                 // Input and output devices are never put into the monitor list.
-                                if (info.Bas.E == Enum_IValBaseType.IN || info.Bas.E == Enum_IValBaseType.OUT) continue;
+                                if (info.Bas.E == Enum_IValBaseType.X || info.Bas.E == Enum_IValBaseType.Y) continue;
                                 foreach (ILadVal val1 in info.LadVals)
                                 {
                                     if (val1.Store == null) continue;
@@ -865,13 +865,13 @@ namespace Draverio
                                     if (val1?.Parent?.Parent?.Parent == null) continue;
                                     switch (val1.Store.Vzb?.E)
                                     {
-                                        case Enum_IValBaseType.VZ:
+                                        case Enum_IValBaseType.Z:
                                             KeyValuePair<IValInfo, int> key1 = new KeyValuePair<IValInfo, int>(info, val1.Store.Vzi);
                                             if (vzb_added.Contains(key1) || vzb_devs.Contains(key1)) continue;
                                             list.Create(val1.Store);
                                             vzb_added.Add(key1);
                                             continue;
-                                        case Enum_IValBaseType.VW:
+                                        case Enum_IValBaseType.V:
                                             KeyValuePair<IValInfo, int> key2 = new KeyValuePair<IValInfo, int>(info, val1.Store.Vzi);
                                             if (vzw_added.Contains(key2) || vzw_devs.Contains(key2)) continue;
                                             list.Create(val1.Store);
@@ -910,7 +910,7 @@ namespace Draverio
                                 base_lads.Clear();
                                 vzb_lads.Clear();
                                 vzw_lads.Clear();
-                                if (info.Bas.E == Enum_IValBaseType.IN || info.Bas.E == Enum_IValBaseType.OUT) continue;
+                                if (info.Bas.E == Enum_IValBaseType.X || info.Bas.E == Enum_IValBaseType.Y) continue;
                                 foreach (ILadVal val1 in info.LadVals)
                                 {
                                     if (val1.Store == null) continue;
@@ -919,7 +919,7 @@ namespace Draverio
                                     ILad lad = val1.Parent.Parent.Parent;
                                     switch (val1.Store.Vzb?.E)
                                     {
-                                        case Enum_IValBaseType.VZ:
+                                        case Enum_IValBaseType.Z:
                                             KeyValuePair<ILad, int> key1 = new KeyValuePair<ILad, int>(lad, val1.Store.Vzi);
                                             KeyValuePair<IValInfo, int> key2 = new KeyValuePair<IValInfo, int>(info, val1.Store.Vzi);
                                             if (vzb_lads.Contains(key1) || vzb_devs.Contains(key2)) continue;
@@ -935,7 +935,7 @@ namespace Draverio
                                             list.Create(val1.Store);
                                             vzb_lads.Add(key1);
                                             continue;
-                                        case Enum_IValBaseType.VW:
+                                        case Enum_IValBaseType.V:
                                             KeyValuePair<ILad, int> key3 = new KeyValuePair<ILad, int>(lad, val1.Store.Vzi);
                                             KeyValuePair<IValInfo, int> key4 = new KeyValuePair<IValInfo, int>(info, val1.Store.Vzi);
                                             if (vzw_lads.Contains(key3) || vzw_devs.Contains(key4)) continue;
@@ -1025,8 +1025,8 @@ namespace Draverio
                                 switch (kvp.Value.Type.E)
                                 {
                                     case Enum_ILadUnitType.XCH:
-                                    case Enum_ILadUnitType.PLSR:
-                                    case Enum_ILadUnitType.DMOV:
+                                    case Enum_ILadUnitType.PLSR_:
+                                    case Enum_ILadUnitType.MOVD:
                                     case Enum_ILadUnitType.BMOV:
                                     case Enum_ILadUnitType.CML:
                                     case Enum_ILadUnitType.FMOV:
@@ -1047,7 +1047,7 @@ namespace Draverio
                                             list.Create(store);
                                         }
                                         break;
-                                    case Enum_ILadUnitType.SFR:
+                                    case Enum_ILadUnitType.BSFR:
                                     case Enum_ILadUnitType.DSFR:
                                         for (int i = 3; i < 8; i++)
                                         {
@@ -1063,8 +1063,8 @@ namespace Draverio
                                             list.Create(store);
                                         }
                                         break;
-                                    case Enum_ILadUnitType.RTC:
-                                    case Enum_ILadUnitType.RTCW:
+                                    case Enum_ILadUnitType.TRD:
+                                    case Enum_ILadUnitType.TWR:
                                         for (int i = 3; i < 6; i++)
                                         {
                                             string address = vs.GetInfo(kvp.Key.Bas, kvp.Key.Idx + i).Address;
@@ -1086,20 +1086,20 @@ namespace Draverio
                         #endregion
                         break;
                     }
-                case Enum_ValMoniMode.ForLadUnit1:
-                case Enum_ValMoniMode.ForLadUnit2:
+                case Enum_ValMoniMode.TECAM:
+                case Enum_ValMoniMode.EPID:
                     List<ILadUnit> ex_units = new List<ILadUnit>();
                     pro.ForEachLadUnit(
                         _unit =>
                         {
                             switch (_core?.Mode?.E)
                             {
-                                case Enum_ValMoniMode.ForLadUnit1:
-                                    if (_unit.Type.E == Enum_ILadUnitType.FUN || _unit.Type.E == Enum_ILadUnitType.BOP)
+                                case Enum_ValMoniMode.TECAM:
+                                    if (_unit.Type.E == Enum_ILadUnitType.TECAM || _unit.Type.E == Enum_ILadUnitType.TECAMP)
                                         ex_units.Add(_unit);
                                     break;
-                                case Enum_ValMoniMode.ForLadUnit2:
-                                    if (_unit.Type.E == Enum_ILadUnitType.MOV)
+                                case Enum_ValMoniMode.EPID:
+                                    if (_unit.Type.E == Enum_ILadUnitType.EPID)
                                         ex_units.Add(_unit);
                                     break;
                             }
@@ -1113,7 +1113,7 @@ namespace Draverio
                     }
                     if (_core.AutoGenLabel) _LadUnit_AutoGenLabels(ex_units);
                     if (_core.AutoGenComment) _LadUnit_AutoGenComments(ex_units);
-                    if (_core.UnitsProcessMode?.E == Enum_ValMoniUnitsProcessMode.AddToList)
+                    if (_core.UnitsProcessMode?.E == Enum_ValMoniUnitsProcessMode.AllOneTable)
                     {
                         IValMoniList list = null;
                         string listname = _core.Mode.E.ToString();
@@ -1158,7 +1158,7 @@ namespace Draverio
             Core.Progresses.WizardProgress prog1 = pro.Progress is Core.Progresses.WizardProgress ? (Core.Progresses.WizardProgress)pro.Progress : null;
             switch (_core?.Mode?.E)
                 {
-                case Enum_ValPathMode.Single:
+                case Enum_ValPathMode.NewItem:
                     using (ves.Frozener())
                     {
                         prog1.Length = _core.MultiCount;
@@ -1167,7 +1167,7 @@ namespace Draverio
                         IValBaseType vzb = _core.Vzb;
                         if (!_core.IsVz) vzb = ValBaseType.NULL;
                         List<IValStore> stores = new List<IValStore>();
-                        IValStore store = vs.GetStore(_core.Bas, _core.Idx, vzb, _core.Vzi, _core.Dat, _core.Acc, _core.Arg);
+                        IValStore store = vs.GetStore(_core.Bas, _core.Idx, vzb, _core.Vzi, _core.Dat, _core.Acc, _core.Arg, false);
                         if (store == null) break;
                         stores.Add(store);
                         prog1.Done++;
@@ -1180,12 +1180,12 @@ namespace Draverio
                                     int arg = _core.Idx * 16 + _core.Arg + i;
                                     int idx = arg / 16;
                                     int asg = arg & 15;
-                                    store = vs.GetStore(_core.Bas, idx, vzb, _core.Vzi, _core.Dat, _core.Acc, asg);
+                                    store = vs.GetStore(_core.Bas, idx, vzb, _core.Vzi, _core.Dat, _core.Acc, asg, false);
                                 }
                                 else
                                 {
                                     int idx = _core.Idx + _core.MultiSpan * i;
-                                    store = vs.GetStore(_core.Bas, idx, vzb, _core.Vzi, _core.Dat, _core.Acc, _core.Arg);
+                                    store = vs.GetStore(_core.Bas, idx, vzb, _core.Vzi, _core.Dat, _core.Acc, _core.Arg, false);
                                 }
                                 if (store == null) break;
                                 stores.Add(store);
@@ -1292,11 +1292,11 @@ namespace Draverio
                         // The data type follows the CLR type of the first value. Values of any
                         // other type are skipped.
                         if (init is bool) dat = ValDataType.Get(Enum_IValDataType.BOOL);
-                        if (init is Int16) dat = ValDataType.Get(Enum_IValDataType.SINT);
-                        if (init is UInt16) dat = ValDataType.Get(Enum_IValDataType.UINT);
-                        if (init is Int32) dat = ValDataType.Get(Enum_IValDataType.LINT);
-                        if (init is UInt32) dat = ValDataType.Get(Enum_IValDataType.ULINT);
-                        if (init is Single) dat = ValDataType.Get(Enum_IValDataType.SFLOAT);
+                        if (init is Int16) dat = ValDataType.Get(Enum_IValDataType.WORD);
+                        if (init is UInt16) dat = ValDataType.Get(Enum_IValDataType.UWORD);
+                        if (init is Int32) dat = ValDataType.Get(Enum_IValDataType.DWORD);
+                        if (init is UInt32) dat = ValDataType.Get(Enum_IValDataType.UDWORD);
+                        if (init is Single) dat = ValDataType.Get(Enum_IValDataType.FLOAT);
                         if (dat == null) continue;
                         bool isHex;
                         // Values flagged as hex are shown as WORD or DWORD instead of signed or
@@ -1305,12 +1305,12 @@ namespace Draverio
                         {
                             switch (dat.E)
                             {
-                                case Enum_IValDataType.SINT:
-                                case Enum_IValDataType.UINT:
+                                case Enum_IValDataType.WORD:
+                                case Enum_IValDataType.UWORD:
                                     dat = ValDataType.Get(Enum_IValDataType.WORD);
                                     break;
-                                case Enum_IValDataType.LINT:
-                                case Enum_IValDataType.ULINT:
+                                case Enum_IValDataType.DWORD:
+                                case Enum_IValDataType.UDWORD:
                                     dat = ValDataType.Get(Enum_IValDataType.DWORD);
                                     break;
                             }
@@ -1375,11 +1375,11 @@ namespace Draverio
                         IValDataType dat = null;
                         object init = valinits.FirstOrDefault();
                         if (init is bool) dat = ValDataType.Get(Enum_IValDataType.BOOL);
-                        if (init is Int16) dat = ValDataType.Get(Enum_IValDataType.SINT);
-                        if (init is UInt16) dat = ValDataType.Get(Enum_IValDataType.UINT);
-                        if (init is Int32) dat = ValDataType.Get(Enum_IValDataType.LINT);
-                        if (init is UInt32) dat = ValDataType.Get(Enum_IValDataType.ULINT);
-                        if (init is Single) dat = ValDataType.Get(Enum_IValDataType.SFLOAT);
+                        if (init is Int16) dat = ValDataType.Get(Enum_IValDataType.WORD);
+                        if (init is UInt16) dat = ValDataType.Get(Enum_IValDataType.UWORD);
+                        if (init is Int32) dat = ValDataType.Get(Enum_IValDataType.DWORD);
+                        if (init is UInt32) dat = ValDataType.Get(Enum_IValDataType.UDWORD);
+                        if (init is Single) dat = ValDataType.Get(Enum_IValDataType.FLOAT);
                         if (dat == null) continue;
                         IValStore store = vs.GetStore(valinits.Key, dat);
                         if (store == null) continue;

@@ -126,10 +126,10 @@ namespace Draverio.MarkDown
                                 // any unlisted access type.
                                 switch (_ana.Acc?.E)
                                 {
-                                    case Enum_IValAccessType.BitOfWord:
+                                    case Enum_IValAccessType.IsBitWord:
                                         _bitwords.Add(_bas);
                                         break;
-                                    case Enum_IValAccessType.WordOfBit:
+                                    case Enum_IValAccessType.IsWordBit:
                                         _wordbits.Add(_bas);
                                         break;
                                     case Enum_IValAccessType.Local:
@@ -613,7 +613,7 @@ namespace Draverio.MarkDown
                     // still matches the source.
                     if (j.Items.Count() == 0)
                     {
-                        _type = StlUnitType.Get(Enum_IStlUnitType._EMPTY);
+                        _type = StlUnitType.Get(Enum_IStlUnitType.NULL);
                     }
                     else
                     {

@@ -169,7 +169,7 @@ namespace Draverio.MarkDown.FBDs
                     if (this.y < 0)
                     {
                         // 如果是M画面风格
-                        if (this.style == Enum_MMDFbdStyle.ToScreen)
+                        if (this.style == Enum_MMDFbdStyle.HelpDocumentImage)
                         {
                             // 打印网络标识
                             this.printedheight += this.PrintText(
@@ -327,11 +327,11 @@ namespace Draverio.MarkDown.FBDs
         private double PrintText(string text, Enum_MMDFbdDrawText e, double x, out MMDFbdPageContext next)
         {
             next = null;
-            var usage = Enum_FontUsage.ProgramDoForeground;
-            var status = Enum_FontStatus.AllDisable;
+            var usage = Enum_FontUsage.FbdUnit;
+            var status = Enum_FontStatus.Disable;
             Thickness pad = new Thickness(0);
             // M画面风格
-            if (this.style == Enum_MMDFbdStyle.ToScreen)
+            if (this.style == Enum_MMDFbdStyle.HelpDocumentImage)
             {
                 switch (e)
                 {
@@ -340,13 +340,13 @@ namespace Draverio.MarkDown.FBDs
                     case Enum_MMDFbdDrawText.NetworkName:
                     case Enum_MMDFbdDrawText.NetworkComment:
                         pad = new Thickness(2);
-                        usage = Enum_FontUsage.ProgramEditorInfoTextForeground;
+                        usage = Enum_FontUsage.LadTitle;
                         break;
                     case Enum_MMDFbdDrawText.UnitValue:
-                        usage = Enum_FontUsage.ProgramEditorDoForeground;
+                        usage = Enum_FontUsage.FbdUnit;
                         break;
                     case Enum_MMDFbdDrawText.UnitComment:
-                        usage = Enum_FontUsage.ProgramEditorDoCommentForeground;
+                        usage = Enum_FontUsage.FbdComment;
                         break;
                 }
             }
@@ -357,11 +357,11 @@ namespace Draverio.MarkDown.FBDs
                 {
                     case Enum_MMDFbdDrawText.ProgramName:
                         pad = new Thickness(2);
-                        usage = Enum_FontUsage.PrintProgramTitleForeground;
+                        usage = Enum_FontUsage.PrintTitle1;
                         break;
                     case Enum_MMDFbdDrawText.NetworkName:
                         pad = new Thickness(2);
-                        usage = Enum_FontUsage.PrintProgramNetworkTitleForeground;
+                        usage = Enum_FontUsage.PrintTitle2;
                         break;
                 }
             }

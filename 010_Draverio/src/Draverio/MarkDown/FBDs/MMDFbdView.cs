@@ -1,5 +1,5 @@
 using Draverio.Common;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Programs;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.FBDs;
@@ -34,9 +34,9 @@ namespace Draverio.MarkDown.FBDs
         /// <param name="style"></param>
         public static void InvalidateWidthAndHeight(Enum_MMDFbdStyle style)
         {
-            Enum_FontUsage fu = Enum_FontUsage.指令名称;
-            if (style == Enum_MMDFbdStyle.PrinterToPage) fu = Enum_FontUsage.适用于印刷机;
-            FontUnit fontUnit = Common.App.FS[fu, Enum_FontStatus.正常];
+            Enum_FontUsage fu = Enum_FontUsage.FbdUnit;
+            if (style == Enum_MMDFbdStyle.PrinterToPage) fu = Enum_FontUsage.PrintText;
+            FontUnit fontUnit = Common.App.FS[fu, Enum_FontStatus.Normal];
             // With this sample string, a font whose digits render 7 wide gives a cell of roughly
             // 84 wide before any padding.
             FormattedText formattedText = new FormattedText("K-2147483648", Common.Properties.Resources.Culture, FlowDirection.LeftToRight, fontUnit.Typeface, fontUnit.FontSize, fontUnit.Foreground);
@@ -122,9 +122,9 @@ namespace Draverio.MarkDown.FBDs
         {
             IFbdVal value = null; 
 
-            Enum_FontUsage fu = Enum_FontUsage.指令名称;
-            if (PageContext.Style == Enum_MMDFbdStyle.PrinterToPage) fu = Enum_FontUsage.适用于印刷机;
-            FontUnit fontUnit = Common.App.FS[fu, Enum_FontStatus.正常];
+            Enum_FontUsage fu = Enum_FontUsage.FbdUnit;
+            if (PageContext.Style == Enum_MMDFbdStyle.PrinterToPage) fu = Enum_FontUsage.PrintText;
+            FontUnit fontUnit = Common.App.FS[fu, Enum_FontStatus.Normal];
 
             // Every drawn cell pushes the bottom edge down, even when the unit type draws no
             // outline.
@@ -133,17 +133,17 @@ namespace Draverio.MarkDown.FBDs
             {
                 switch (unit?.Type?.E)
                 {
-                    case Enum_IFbdUnitType.HorizontalWire:
+                    case Enum_IFbdUnitType.HLine:
                         ctx.DrawLine(Pen_Line, new Point(x, y + UnitHeight / 2), new Point(x + UnitWidth, y + UnitHeight / 2));
                         return;
-                    case Enum_IFbdUnitType.VerticalWire:
+                    case Enum_IFbdUnitType.VLine:
                         // The vertical wire runs from the middle of this cell to the middle of the
                         // cell below, along the right edge.
                         ctx.DrawLine(Pen_Line, new Point(x + UnitWidth, y + UnitHeight / 2), new Point(x + UnitWidth, y + UnitHeight / 2 + UnitHeight));
                         return;
-                    case Enum_IFbdUnitType.FbBit:
-                    case Enum_IFbdUnitType.FbNonBit:
-                    case Enum_IFbdUnitType.DFBit:
+                    case Enum_IFbdUnitType.Rect:
+                    case Enum_IFbdUnitType.And:
+                    case Enum_IFbdUnitType.Or:
                         // Block outlines are inset 4 from the left and right and 2 from the top
                         // and bottom, only on cells at the block's border, so adjacent cells join
                         // into one rectangle.
@@ -218,8 +218,8 @@ namespace Draverio.MarkDown.FBDs
             {
                 if (value.Parent != null && !value.Parent.IsBase)
                 {
-                    if (value.Parent.LadUnit?.Type?.Shape?.E != Enum_ILadUnitShape.HeadCoil &&
-                        value.Parent.LadUnit?.Type?.Shape?.E != Enum_ILadUnitShape.EndCoil)
+                    if (value.Parent.LadUnit?.Type?.Shape?.E != Enum_ILadUnitShape.Input &&
+                        value.Parent.LadUnit?.Type?.Shape?.E != Enum_ILadUnitShape.Output)
                     {
                         // ID 0 is labelled only when ENO is shown and ID 1 only when EN is shown;
                         // head and end coils and base units never get pin labels.
@@ -238,19 +238,19 @@ namespace Draverio.MarkDown.FBDs
                 ctx.DrawLine(Pen_Line, new Point(x, y + 0.5d * UnitHeight), new Point(x + 4, y + 0.5d * UnitHeight));
                 // The Conv flags add markers: P a vertical tick, C a small circle, U an up arrow,
                 // F a down arrow.
-                if ((value.Conv & Enum_IFbdConv.P) == Enum_IFbdConv.P)
+                if ((value.Conv & Enum_FbdValConv.Imme) == Enum_FbdValConv.Imme)
                 {
                     ctx.DrawLine(Pen_Line, new Point(x, y + 0.5d * UnitHeight - 4), new Point(x, y + 0.5d * UnitHeight + 4));
                 }
-                if ((value.Conv & Enum_IFbdConv.C) == Enum_IFbdConv.C)
+                if ((value.Conv & Enum_FbdValConv.Not) == Enum_FbdValConv.Not)
                 {
                     ctx.DrawEllipse(Brushes.White, Pen_Line, new Point(x + 2, y + 0.5 * UnitHeight), 2, 2);
                 }
-                if ((value.Conv & Enum_IFbdConv.U) == Enum_IFbdConv.U)
+                if ((value.Conv & Enum_FbdValConv.RisingEdge) == Enum_FbdValConv.RisingEdge)
                 {
                     ctx.DrawText(new FormattedText("↑", Common.Properties.Resources.Culture, FlowDirection.LeftToRight, fontUnit.Typeface, 12, Brushes.Black), new Point(x - 2, y + 0.5 * UnitHeight - 8));
                 }
-                if ((value.Conv & Enum_IFbdConv.F) == Enum_IFbdConv.F)
+                if ((value.Conv & Enum_FbdValConv.FallingEdge) == Enum_FbdValConv.FallingEdge)
                 {
                     ctx.DrawText(new FormattedText("↓", Common.Properties.Resources.Culture, FlowDirection.LeftToRight, fontUnit.Typeface, 12, Brushes.Black), new Point(x - 2, y + 0.5 * UnitHeight - 8));
                 }
@@ -260,8 +260,8 @@ namespace Draverio.MarkDown.FBDs
             {
                 if (value.Parent != null && !value.Parent.IsBase)
                 {
-                    if (value.Parent.LadUnit?.Type?.Shape?.E != Enum_ILadUnitShape.HeadCoil &&
-                        value.Parent.LadUnit?.Type?.Shape?.E != Enum_ILadUnitShape.EndCoil)
+                    if (value.Parent.LadUnit?.Type?.Shape?.E != Enum_ILadUnitShape.Input &&
+                        value.Parent.LadUnit?.Type?.Shape?.E != Enum_ILadUnitShape.Output)
                     {
                         if ((value.ID != 0 || value.Parent.IsShowENO)
                             && (value.ID != 1 || value.Parent.IsShowEN))
@@ -322,7 +322,7 @@ namespace Draverio.MarkDown.FBDs
                 case Enum_MMDFbdDrawText.ProgramName:
                 case Enum_MMDFbdDrawText.NetworkName:
                     // 标题背景
-                    if (PageContext.Style == Enum_MMDFbdStyle.PrinterToScreen)
+                    if (PageContext.Style == Enum_MMDFbdStyle.HelpDocumentImage)
                     {
                         drawctx.DrawRectangle(Brush_NetworkTitle, Pen_TitleBorder, new Rect(e.Point.X - 2, e.Point.Y - 2, Math.Min(Fbd.Width * UnitWidth, PageContext.PageSize.Width - 4), e.Text.Height + 4));
                     }
@@ -345,7 +345,7 @@ namespace Draverio.MarkDown.FBDs
             if (drawctx == null) return;
 
             // Grid coordinates at a line break always use the printer font, whatever the style.
-            FontUnit fontUnit = Common.App.FS[Enum_FontUsage.适用于印刷机, Enum_FontStatus.正常];
+            FontUnit fontUnit = Common.App.FS[Enum_FontUsage.PrintText, Enum_FontStatus.Normal];
             FormattedText formattedText = new FormattedText(string.Format("({0},{1})", e.X, e.Y), Common.Properties.Resources.Culture, FlowDirection.LeftToRight, fontUnit.Typeface, fontUnit.FontSize, fontUnit.Foreground);
             drawctx.DrawText(formattedText, e.Point);
         }

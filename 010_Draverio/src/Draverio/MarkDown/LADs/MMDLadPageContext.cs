@@ -170,7 +170,7 @@ namespace Draverio.MarkDown.LADs
                     // comment, have not been printed yet.
                     if (y < 0)
                     {
-                        if (style == Enum_MMDLadStyle.TabForm1)
+                        if (style == Enum_MMDLadStyle.HelpDocumentImage)
                         {
                             printedheight += PrintText($"{Resources.Network} {net.ID}", Enum_MMDLadDrawText.NetworkName, 0, out next);
                             if (next != null)
@@ -446,14 +446,14 @@ namespace Draverio.MarkDown.LADs
         private Double PrintText(String text, Enum_MMDLadDrawText e, Double x, out MMDLadPageContext next)
         {
             next = null;
-            var usage = Enum_FontUsage.LadCode;
+            var usage = Enum_FontUsage.LadUnit;
             var state = Enum_FontStatus.Normal;
             var margin = new Thickness(0);
             // TabForm1 settings are applied first. The PrinterToPage switch that follows sets only
             // the names. Any case that is not listed keeps the LadCode font and a zero margin.
             switch (this.style)
             {
-                case Enum_MMDLadStyle.TabForm1:
+                case Enum_MMDLadStyle.HelpDocumentImage:
                     {
                         switch (e)
                         {
@@ -462,13 +462,13 @@ namespace Draverio.MarkDown.LADs
                             case Enum_MMDLadDrawText.NetworkName:
                             case Enum_MMDLadDrawText.NetworkComment:
                                 margin = new Thickness(2);
-                                usage = Enum_FontUsage.Text;
+                                usage = Enum_FontUsage.LadTitle;
                                 break;
                             case Enum_MMDLadDrawText.UnitValue:
-                                usage = Enum_FontUsage.TextCode;
+                                usage = Enum_FontUsage.LadUnit;
                                 break;
                             case Enum_MMDLadDrawText.UnitComment:
-                                usage = Enum_FontUsage.TextComment;
+                                usage = Enum_FontUsage.LadComment;
                                 break;
                         }
                     }
@@ -482,11 +482,11 @@ namespace Draverio.MarkDown.LADs
                         {
                             case Enum_MMDLadDrawText.ProgramName:
                                 margin = new Thickness(2);
-                                usage = Enum_FontUsage.Text_Bold;
+                                usage = Enum_FontUsage.PrintTitle1;
                                 break;
                             case Enum_MMDLadDrawText.NetworkName:
                                 margin = new Thickness(2);
-                                usage = Enum_FontUsage.Text_Bold2; ;
+                                usage = Enum_FontUsage.PrintTitle2; ;
                                 break;
                         }
                     }
@@ -637,7 +637,7 @@ namespace Draverio.MarkDown.LADs
             }
 
             printedheight += MMDLadView.UnitHeight;
-            if ((lad.ShowMode & Enum_LadViewShowMode.Comment) == 0)
+            if ((lad.ShowMode & Enum_ShowMode.Comment) == 0)
             {
                 return MMDLadView.UnitHeight;
             }

@@ -30,13 +30,13 @@ namespace Draverio.MarkDown.LADs
         /// </summary>
         public static void InvalidateWidthAndHeight(Enum_MMDLadStyle style)
         {
-            var fid = Enum_FontUsage.LogEditorView_List1;
+            var fid = Enum_FontUsage.LadUnit;
             if (style == Enum_MMDLadStyle.PrinterToPage)
-                fid = Enum_FontUsage.LogEditorView_Print1;
-            var font = App.FS[fid, Enum_FontStatus.本格];
+                fid = Enum_FontUsage.PrintText;
+            var font = App.FS[fid, Enum_FontStatus.Normal];
             var nu = new FormattedText(
                 "K-2147483648",
-                Properties.Resources.Culture,
+                Draverio.Common.Properties.Resources.Culture,
                 FlowDirection.LeftToRight,
                 font.Typeface,
                 font.FontSize,
@@ -122,14 +122,14 @@ namespace Draverio.MarkDown.LADs
         {
             switch (unit?.Type?.Shape?.E)
             {
-                case Enum_ILadUnitShape.横线上箭头:
-                case Enum_ILadUnitShape.横线下箭头:
+                case Enum_ILadUnitShape.Special:
+                case Enum_ILadUnitShape.HLine:
                     ctx.DrawLine(Pen_Line, new Point(x, y + UnitHeight / 2), new Point(x + UnitWidth, y + UnitHeight / 2));
                     break;
-                case Enum_ILadUnitShape.竖线下箭头:
+                case Enum_ILadUnitShape.VLine:
                     ctx.DrawLine(Pen_Line, new Point(x + UnitWidth, y + UnitHeight / 2), new Point(x + UnitWidth, y + UnitHeight * 1.5));
                     break;
-                case Enum_ILadUnitShape.横线常开接点:
+                case Enum_ILadUnitShape.Input:
                     // The clip keeps only the middle third of the cell. The full-height rectangle
                     // therefore shows as the two short vertical bars of a contact, with the wire
                     // stubs on each side.
@@ -139,7 +139,7 @@ namespace Draverio.MarkDown.LADs
                     ctx.DrawRectangle(null, Pen_Line, new Rect(x + UnitWidth * 0.25, y, UnitWidth * 0.5, UnitHeight));
                     ctx.Pop();
                     break;
-                case Enum_ILadUnitShape.横线常闭接点:
+                case Enum_ILadUnitShape.Output:
                     // The same middle-third clip turns the full-height ellipse into two arcs.
                     ctx.PushClip(new RectangleGeometry(new Rect(x, y + UnitHeight / 3, UnitWidth, UnitHeight / 3)));
                     ctx.DrawLine(Pen_Line, new Point(x, y + UnitHeight / 2), new Point(x + UnitWidth * 0.25, y + UnitHeight / 2));
@@ -150,7 +150,7 @@ namespace Draverio.MarkDown.LADs
                 // edges are drawn only in the first and last row, inset by 2. In inner rows the
                 // side lines run the full cell height so they join across rows. Side lines are
                 // drawn only in the first and last column.
-                case Enum_ILadUnitShape.方体:
+                case Enum_ILadUnitShape.OutputRect:
                     var left = x;
                     var right = x + UnitWidth;
                     var top = y + 2;
@@ -177,13 +177,13 @@ namespace Draverio.MarkDown.LADs
         /// </summary>
         protected void DrawingUnitIOS(DrawingContext ctx, ILadUnit unit, int ux, int uy, double x, double y)
         {
-            var fid = Enum_FontUsage.LogEditorView_List1;
+            var fid = Enum_FontUsage.LadUnit;
             if (PageContext.Style == Enum_MMDLadStyle.PrinterToPage)
-                fid = Enum_FontUsage.LogEditorView_Print1;
+                fid = Enum_FontUsage.PrintText;
             if (unit.Count > 0)
             {
-                var txtfont0 = App.FS[fid, Enum_FontStatus.本格];
-                var txt0 = new FormattedText(unit[0].Text, Properties.Resources.Culture, FlowDirection.LeftToRight, txtfont0.Typeface, txtfont0.FontSize, Brushes.Black);
+                var txtfont0 = App.FS[fid, Enum_FontStatus.Normal];
+                var txt0 = new FormattedText(unit[0].Text, Draverio.Common.Properties.Resources.Culture, FlowDirection.LeftToRight, txtfont0.Typeface, txtfont0.FontSize, Brushes.Black);
                 txt0.TextAlignment = TextAlignment.Center;
                 txt0.MaxTextWidth = UnitWidth;
                 txt0.MaxLineCount = 1;
@@ -191,8 +191,8 @@ namespace Draverio.MarkDown.LADs
             }
             if (unit.Count > 1)
             {
-                var txtfont1 = App.FS[fid, Enum_FontStatus.本格];
-                var txt1 = new FormattedText(unit[1].Text, Properties.Resources.Culture, FlowDirection.LeftToRight, txtfont1.Typeface, txtfont1.FontSize, Brushes.Black);
+                var txtfont1 = App.FS[fid, Enum_FontStatus.Normal];
+                var txt1 = new FormattedText(unit[1].Text, Draverio.Common.Properties.Resources.Culture, FlowDirection.LeftToRight, txtfont1.Typeface, txtfont1.FontSize, Brushes.Black);
                 txt1.TextAlignment = TextAlignment.Center;
                 txt1.MaxTextWidth = UnitWidth;
                 txt1.MaxLineCount = 1;
@@ -200,14 +200,14 @@ namespace Draverio.MarkDown.LADs
             }
             if (!string.IsNullOrEmpty(unit.GetCenterString()))
             {
-                var txtfont = App.FS[fid, Enum_FontStatus.本格];
+                var txtfont = App.FS[fid, Enum_FontStatus.Normal];
                 // The up-arrow's centre string is drawn at 1.5 times the font size and raised by
                 // 8% of the unit height, so it sits over the wire rather than below it.
-                var txt = new FormattedText(unit.GetCenterString(), Properties.Resources.Culture, FlowDirection.LeftToRight, txtfont.Typeface, txtfont.FontSize * (unit?.Type?.Shape?.E == Enum_ILadUnitShape.横线上箭头 ? 1.5 : 1), Brush_Line);
+                var txt = new FormattedText(unit.GetCenterString(), Draverio.Common.Properties.Resources.Culture, FlowDirection.LeftToRight, txtfont.Typeface, txtfont.FontSize * (unit?.Type?.Shape?.E == Enum_ILadUnitShape.Special ? 1.5 : 1), Brush_Line);
                 txt.TextAlignment = TextAlignment.Center;
                 txt.MaxTextWidth = UnitWidth;
                 txt.MaxLineCount = 1;
-                ctx.DrawText(txt, new Point(x, y + UnitHeight / 3 - UnitHeight * (unit?.Type?.Shape?.E == Enum_ILadUnitShape.横线上箭头 ? 0.08 : 0)));
+                ctx.DrawText(txt, new Point(x, y + UnitHeight / 3 - UnitHeight * (unit?.Type?.Shape?.E == Enum_ILadUnitShape.Special ? 0.08 : 0)));
             }
         }
         
@@ -225,24 +225,24 @@ namespace Draverio.MarkDown.LADs
                 DrawingUnitGX(ctx, unit, ux, uy, x, y);
                 return;
             }
-            var fid = Enum_FontUsage.LogEditorView_List1;
+            var fid = Enum_FontUsage.LadUnit;
             if (PageContext.Style == Enum_MMDLadStyle.PrinterToPage)
-                fid = Enum_FontUsage.LogEditorView_Print1;
+                fid = Enum_FontUsage.PrintText;
             // Every drawn cell pushes maxy down to its bottom edge, so Height covers all units.
             maxy = Math.Max(maxy, y + UnitHeight);
             DrawingUnitFramework(ctx, unit, ux, uy, x, y);
             switch (unit?.Type?.Shape?.E)
             {
-                case Enum_ILadUnitShape.方体:
+                case Enum_ILadUnitShape.OutputRect:
                     if (ux == unit.X && uy == unit.Y)
                     {
-                        var txtfont0 = App.FS[fid, Enum_FontStatus.本格];
+                        var txtfont0 = App.FS[fid, Enum_FontStatus.Normal];
                         var txt0 = unit.Type.Name;
                         if (unit.IsRisingEdge)
                             txt0 += "(P)";
                         var txttype0 = txtfont0.Typeface;
                         txttype0 = new Typeface(txttype0.FontFamily, txttype0.Style, FontWeights.Heavy, txttype0.Stretch);
-                        var txtmask0 = new FormattedText(txt0, Properties.Resources.Culture, FlowDirection.LeftToRight, txttype0, txtfont0.FontSize, Brushes.Black);
+                        var txtmask0 = new FormattedText(txt0, Draverio.Common.Properties.Resources.Culture, FlowDirection.LeftToRight, txttype0, txtfont0.FontSize, Brushes.Black);
                         txtmask0.MaxTextWidth = UnitWidth;
                         txtmask0.MaxLineCount = 1;
                         ctx.DrawText(txtmask0, new Point(x, y));
@@ -250,10 +250,10 @@ namespace Draverio.MarkDown.LADs
                     for (int i = 0; i < unit.Count; i++)
                     {
                         var val = unit[i];
-                        var txtfont = App.FS[fid, Enum_FontStatus.本格];
+                        var txtfont = App.FS[fid, Enum_FontStatus.Normal];
                         var txt = new FormattedText(
                             $"{val.Type.Name}:{val.Text}",
-                            Properties.Resources.Culture,
+                            Draverio.Common.Properties.Resources.Culture,
                             FlowDirection.LeftToRight,
                             txtfont.Typeface,
                             txtfont.FontSize,
@@ -272,41 +272,41 @@ namespace Draverio.MarkDown.LADs
                             // that is still too wide and a store is present, its address is shown
                             // instead. Whatever is drawn is then cut to one line.
                             if (txt.Width > UnitWidth)
-                                txt = new FormattedText(val.Text, Properties.Resources.Culture, FlowDirection.LeftToRight, txtfont.Typeface, txtfont.FontSize, Brushes.Black);
+                                txt = new FormattedText(val.Text, Draverio.Common.Properties.Resources.Culture, FlowDirection.LeftToRight, txtfont.Typeface, txtfont.FontSize, Brushes.Black);
                             if (txt.Width > UnitWidth && val.Store != null)
-                                txt = new FormattedText(val.Store.Address, Properties.Resources.Culture, FlowDirection.LeftToRight, txtfont.Typeface, txtfont.FontSize, Brushes.Black);
+                                txt = new FormattedText(val.Store.Address, Draverio.Common.Properties.Resources.Culture, FlowDirection.LeftToRight, txtfont.Typeface, txtfont.FontSize, Brushes.Black);
                             txt.MaxTextWidth = UnitWidth;
                             txt.MaxLineCount = 1;
                             ctx.DrawText(txt, new Point(x, y + c * UnitHeight / 3));
                         }
                     }
                     break;
-                case Enum_ILadUnitShape.横线常开接点:
-                case Enum_ILadUnitShape.横线常闭接点:
-                case Enum_ILadUnitShape.横线上箭头:
+                case Enum_ILadUnitShape.Input:
+                case Enum_ILadUnitShape.Output:
+                case Enum_ILadUnitShape.Special:
                     DrawingUnitIOS(ctx, unit, ux, uy, x, y);
                     break;
             }
         }
         protected void DrawingUnitS7(DrawingContext ctx, ILadUnit unit, int ux, int uy, double x, double y)
         {
-            var fid = Enum_FontUsage.LogEditorView_List1;
+            var fid = Enum_FontUsage.LadUnit;
             if (PageContext.Style == Enum_MMDLadStyle.PrinterToPage)
-                fid = Enum_FontUsage.LogEditorView_Print1;
+                fid = Enum_FontUsage.PrintText;
             maxy = Math.Max(maxy, y + UnitHeight);
             DrawingUnitFramework(ctx, unit, ux, uy, x, y);
             switch (unit?.Type?.Shape?.E)
             {
-                case Enum_ILadUnitShape.方体:
+                case Enum_ILadUnitShape.OutputRect:
                     if (ux == unit.X && uy == unit.Y)
                     {
-                        var txtfont0 = App.FS[fid, Enum_FontStatus.本格];
+                        var txtfont0 = App.FS[fid, Enum_FontStatus.Normal];
                         var txt0 = unit.Type.Name;
                         if (unit.IsRisingEdge)
                             txt0 += "(P)";
                         var txttype0 = txtfont0.Typeface;
                         txttype0 = new Typeface(txttype0.FontFamily, txttype0.Style, FontWeights.Heavy, txttype0.Stretch);
-                        var txtmask0 = new FormattedText(txt0, Properties.Resources.Culture, FlowDirection.LeftToRight, txttype0, txtfont0.FontSize, Brushes.Black);
+                        var txtmask0 = new FormattedText(txt0, Draverio.Common.Properties.Resources.Culture, FlowDirection.LeftToRight, txttype0, txtfont0.FontSize, Brushes.Black);
                         txtmask0.MaxTextWidth = UnitWidth;
                         txtmask0.MaxLineCount = 1;
                         txtmask0.TextAlignment = TextAlignment.Center;
@@ -320,9 +320,9 @@ namespace Draverio.MarkDown.LADs
                     {
                         if (uy == unit.Y)
                         {
-                            var txtfont0 = App.FS[fid, Enum_FontStatus.本格];
+                            var txtfont0 = App.FS[fid, Enum_FontStatus.Normal];
                             var txttype0 = txtfont0.Typeface;
-                            var txtmask0 = new FormattedText("EN", Properties.Resources.Culture, FlowDirection.LeftToRight, txttype0, txtfont0.FontSize, Brushes.Black);
+                            var txtmask0 = new FormattedText("EN", Draverio.Common.Properties.Resources.Culture, FlowDirection.LeftToRight, txttype0, txtfont0.FontSize, Brushes.Black);
                             txtmask0.MaxTextWidth = UnitWidth;
                             txtmask0.MaxLineCount = 1;
                             txtmask0.TextAlignment = TextAlignment.Left;
@@ -337,7 +337,7 @@ namespace Draverio.MarkDown.LADs
                                 switch (val.Type.E)
                                 {
                                     case Enum_ILadValType.In:
-                                    case Enum_ILadValType.Reference_In:
+                                    case Enum_ILadValType.InPtr:
                                     case Enum_ILadValType.InOut:
                                         vals.Add(val);
                                         break;
@@ -346,13 +346,13 @@ namespace Draverio.MarkDown.LADs
                             for (int ind = (uy - unit.Y - 1) * 3; ind >= 0 && ind < (uy - unit.Y) * 3 && ind < vals.Count(); ind++)
                             {
                                 var val = vals[ind];
-                                var txtfont0 = App.FS[fid, Enum_FontStatus.本格];
+                                var txtfont0 = App.FS[fid, Enum_FontStatus.Normal];
                                 var t0 = val.Type.Name;
                                 var t1 = val.Text;
                                 var y0 = ind % 3;
                                 if (!string.IsNullOrEmpty(t0))
                                 {
-                                    var txtmask0 = new FormattedText(t0, Properties.Resources.Culture, FlowDirection.LeftToRight, txtfont0.Typeface, txtfont0.FontSize, Brushes.Black);
+                                    var txtmask0 = new FormattedText(t0, Draverio.Common.Properties.Resources.Culture, FlowDirection.LeftToRight, txtfont0.Typeface, txtfont0.FontSize, Brushes.Black);
                                     txtmask0.MaxTextWidth = UnitWidth;
                                     txtmask0.MaxLineCount = 1;
                                     txtmask0.TextAlignment = TextAlignment.Left;
@@ -360,7 +360,7 @@ namespace Draverio.MarkDown.LADs
                                 }
                                 if (!string.IsNullOrEmpty(t1))
                                 {
-                                    var txtmask1 = new FormattedText(t1, Properties.Resources.Culture, FlowDirection.LeftToRight, txtfont0.Typeface, txtfont0.FontSize, Brushes.Black);
+                                    var txtmask1 = new FormattedText(t1, Draverio.Common.Properties.Resources.Culture, FlowDirection.LeftToRight, txtfont0.Typeface, txtfont0.FontSize, Brushes.Black);
                                     txtmask1.MaxTextWidth = UnitWidth;
                                     txtmask1.MaxLineCount = 1;
                                     txtmask1.TextAlignment = TextAlignment.Right;
@@ -375,9 +375,9 @@ namespace Draverio.MarkDown.LADs
                     {
                         if (uy == unit.Y)
                         {
-                            var txtfont0 = App.FS[fid, Enum_FontStatus.本格];
+                            var txtfont0 = App.FS[fid, Enum_FontStatus.Normal];
                             var txttype0 = txtfont0.Typeface;
-                            var txtmask0 = new FormattedText("ENO", Properties.Resources.Culture, FlowDirection.LeftToRight, txttype0, txtfont0.FontSize, Brushes.Black);
+                            var txtmask0 = new FormattedText("ENO", Draverio.Common.Properties.Resources.Culture, FlowDirection.LeftToRight, txttype0, txtfont0.FontSize, Brushes.Black);
                             txtmask0.MaxTextWidth = UnitWidth;
                             txtmask0.MaxLineCount = 1;
                             txtmask0.TextAlignment = TextAlignment.Right;
@@ -392,8 +392,7 @@ namespace Draverio.MarkDown.LADs
                                 switch (val.Type.E)
                                 {
                                     case Enum_ILadValType.Out:
-                                    case Enum_ILadValType.Reference_Out:
-                                    case Enum_ILadValType.Reference_Io:
+                                    case Enum_ILadValType.InOut:
                                         vals.Add(val);
                                         break;
                                 }
@@ -401,13 +400,13 @@ namespace Draverio.MarkDown.LADs
                             for (int ind = (uy - unit.Y - 1) * 3; ind >= 0 && ind < (uy - unit.Y) * 3 && ind < vals.Count(); ind++)
                             {
                                 var val = vals[ind];
-                                var txtfont0 = App.FS[fid, Enum_FontStatus.本格];
+                                var txtfont0 = App.FS[fid, Enum_FontStatus.Normal];
                                 var t0 = val.Type.Name;
                                 var t1 = val.Text;
                                 var y0 = ind % 3;
                                 if (!string.IsNullOrEmpty(t0))
                                 {
-                                    var txtmask0 = new FormattedText(t0, Properties.Resources.Culture, FlowDirection.LeftToRight, txtfont0.Typeface, txtfont0.FontSize, Brushes.Black);
+                                    var txtmask0 = new FormattedText(t0, Draverio.Common.Properties.Resources.Culture, FlowDirection.LeftToRight, txtfont0.Typeface, txtfont0.FontSize, Brushes.Black);
                                     txtmask0.MaxTextWidth = UnitWidth;
                                     txtmask0.MaxLineCount = 1;
                                     txtmask0.TextAlignment = TextAlignment.Right;
@@ -415,7 +414,7 @@ namespace Draverio.MarkDown.LADs
                                 }
                                 if (!string.IsNullOrEmpty(t1))
                                 {
-                                    var txtmask1 = new FormattedText(t1, Properties.Resources.Culture, FlowDirection.LeftToRight, txtfont0.Typeface, txtfont0.FontSize, Brushes.Black);
+                                    var txtmask1 = new FormattedText(t1, Draverio.Common.Properties.Resources.Culture, FlowDirection.LeftToRight, txtfont0.Typeface, txtfont0.FontSize, Brushes.Black);
                                     txtmask1.MaxTextWidth = UnitWidth;
                                     txtmask1.MaxLineCount = 1;
                                     txtmask1.TextAlignment = TextAlignment.Left;
@@ -425,33 +424,33 @@ namespace Draverio.MarkDown.LADs
                         }
                     }
                     break;
-                case Enum_ILadUnitShape.横线常开接点:
-                case Enum_ILadUnitShape.横线常闭接点:
-                case Enum_ILadUnitShape.横线上箭头:
+                case Enum_ILadUnitShape.Input:
+                case Enum_ILadUnitShape.Output:
+                case Enum_ILadUnitShape.Special:
                     DrawingUnitIOS(ctx, unit, ux, uy, x, y);
                     break;
             }
         }
         protected void DrawingUnitGX(DrawingContext ctx, ILadUnit unit, int ux, int uy, double x, double y)
         {
-            var fid = Enum_FontUsage.LogEditorView_List1;
+            var fid = Enum_FontUsage.LadUnit;
             var ismatch = false;
             if (PageContext.Style == Enum_MMDLadStyle.PrinterToPage)
-                fid = Enum_FontUsage.LogEditorView_Print1;
+                fid = Enum_FontUsage.PrintText;
             maxy = Math.Max(maxy, y + UnitHeight);
             // In GX style, a box is always drawn as a framed cell. An open contact gets this frame
             // only when it has more than one operand. A closed contact gets it when it has more
             // than one operand, or when it is anything other than a step end or step next.
             switch (unit?.Type?.Shape?.E)
             {
-                case Enum_ILadUnitShape.横线常开接点:
+                case Enum_ILadUnitShape.Input:
                     ismatch = unit.Count > 1;
                     break;
-                case Enum_ILadUnitShape.横线常闭接点:
+                case Enum_ILadUnitShape.Output:
                     ismatch = unit.Count > 1;
-                    ismatch |= unit.Type.E != Enum_ILadUnitType.Step_End && unit.Type.E != Enum_ILadUnitType.Step_Next;
+                    ismatch |= unit.Type.E != Enum_ILadUnitType.STLE && unit.Type.E != Enum_ILadUnitType.ST;
                     break;
-                case Enum_ILadUnitShape.方体:
+                case Enum_ILadUnitShape.OutputRect:
                     ismatch = true;
                     break;
             }
@@ -490,8 +489,8 @@ namespace Draverio.MarkDown.LADs
                 }
                 if (!string.IsNullOrEmpty(txt))
                 {
-                    var txtfont = App.FS[fid, Enum_FontStatus.本格];
-                    var txtmask = new FormattedText(txt, Properties.Resources.Culture, FlowDirection.LeftToRight, txtfont.Typeface, txtfont.FontSize, Brushes.Black);
+                    var txtfont = App.FS[fid, Enum_FontStatus.Normal];
+                    var txtmask = new FormattedText(txt, Draverio.Common.Properties.Resources.Culture, FlowDirection.LeftToRight, txtfont.Typeface, txtfont.FontSize, Brushes.Black);
                     txtmask.MaxTextWidth = UnitWidth;
                     txtmask.MaxLineCount = 1;
                     txtmask.TextAlignment = TextAlignment.Center;
@@ -505,9 +504,9 @@ namespace Draverio.MarkDown.LADs
                 DrawingUnitIOS(ctx, unit, ux, uy, x, y);
                 switch (unit?.Type?.Shape?.E)
                 {
-                    case Enum_ILadUnitShape.横线常开接点:
-                    case Enum_ILadUnitShape.横线常闭接点:
-                    case Enum_ILadUnitShape.横线上箭头:
+                    case Enum_ILadUnitShape.Input:
+                    case Enum_ILadUnitShape.Output:
+                    case Enum_ILadUnitShape.Special:
                         DrawingUnitIOS(ctx, unit, ux, uy, x, y);
                         break;
                 }
@@ -559,7 +558,7 @@ namespace Draverio.MarkDown.LADs
                     // Only the General style puts a tinted, bordered band behind program and
                     // network names. It is padded 2 on each side and limited to the ladder or page
                     // width.
-                    if (PageContext.Style == Enum_MMDLadStyle.General)
+                    if (PageContext.Style == Enum_MMDLadStyle.HelpDocumentImage)
                     {
                         drawctx.DrawRectangle(Brush_NetworkTitle, Pen_TitleBorder,
                            new Rect(e.Point.X - 2, e.Point.Y - 2,
@@ -585,7 +584,7 @@ namespace Draverio.MarkDown.LADs
             {
                 switch (e.Unit?.Type?.Shape?.E)
                 {
-                    case Enum_ILadUnitShape.竖线下箭头:
+                    case Enum_ILadUnitShape.VLine:
                         drawctx.DrawLine(Pen_Line, new Point(e.Point.X + UnitWidth, e.Point.Y), new Point(e.Point.X + UnitWidth, e.Point.Y + e.FillHeight.Value));
                         return;
                 }
@@ -599,10 +598,10 @@ namespace Draverio.MarkDown.LADs
             if (this.drawctx == null)
                 return;
             // The cell coordinates always use the print font, whatever the style.
-            var font = App.FS[Enum_FontUsage.LogEditorView_Print1, Enum_FontStatus.本格];
+            var font = App.FS[Enum_FontUsage.PrintText, Enum_FontStatus.Normal];
             var txt = new FormattedText(
                 $"({e.X},{e.Y})",
-                Properties.Resources.Culture,
+                Draverio.Common.Properties.Resources.Culture,
                 FlowDirection.LeftToRight,
                 font.Typeface,
                 font.FontSize,
