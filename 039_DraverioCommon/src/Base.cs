@@ -137,7 +137,10 @@ namespace Draverio.Common
         SaveRetainHmiNeedBak            = 1 << 14,
         SaveEnergyHmiNeedBak            = 1 << 15,
         PLAINONLINE                     = 1 << 16,
-        ONLINETEST                      = 1 << 17
+        ONLINETEST                      = 1 << 17,
+        // AlmeRo piece 2: the auto-compile timer's flags (MainWindow.6), read by no compile step yet
+        ForceCompileIfError             = 1 << 18,
+        IfErrorThenDeleteHex            = 1 << 19
     }
     public enum Enum_ProjectLoadAttribute
     {
@@ -206,7 +209,9 @@ namespace Draverio.Common
         /// <summary>
         /// A save the user asked for, as against one a command makes on its way.
         /// </summary>
-        Physics                 = 1 << 12
+        Physics                 = 1 << 12,
+        // AlmeRo piece 2: cleared by the auto-save timer (MainWindow.6)
+        NoBackup                = 1 << 13
     }
     public enum Enum_ProjectStatus
     {

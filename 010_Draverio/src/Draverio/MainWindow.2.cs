@@ -2,17 +2,12 @@ using Draverio.Common;
 using Draverio.Common.CAD;
 using Draverio.Common.Collection;
 using Draverio.Common.Compares;
-using Draverio.Common.CodeSys;
-using Draverio.Common.Handles.Commands;
-using Draverio.Common.Interactives;
 using Draverio.Common.MessageBoxs;
 using Draverio.Common.Simulate;
 using Draverio.Common.UDVs;
 using Draverio.Common.UI;
 using Draverio.Common.UI.Commands;
 using Draverio.Common.UI.Windows;
-using Draverio.Common.Text;
-using Draverio.CAD;
 using RoutedEventArgs = System.Windows.RoutedEventArgs;
 using Draverio.Core;
 using Draverio.Core.Programs;
@@ -117,7 +112,7 @@ namespace Draverio
         /// 主视图区域状态依赖属性
         /// </summary>
         public static readonly DependencyProperty MainViewStateProperty = DependencyProperty.Register("MainViewState", typeof(Enum_MainViewState), typeof(MainWindow),
-            new PropertyMetadata(Enum_MainViewState.LD, OnPropertyChanged_MainViewState));
+            new PropertyMetadata(Enum_MainViewState.Ladder, OnPropertyChanged_MainViewState));
         /// <summary>
         /// 全程序组件依赖属性
         /// </summary>

@@ -17,7 +17,6 @@ using Draverio.View.Mains;
 using Draverio.View.Mains.Windows;
 using Draverio.View.Programs.Ladders;
 using Draverio.View.Programs.Ladders.Lines;
-using Draverio.View.Projects.RemoteMonitors;
 using Draverio.Wizard;
 using System;
 using System.Collections.Generic;
@@ -97,12 +96,12 @@ namespace Draverio
             {
                 var temp = new QListFace<IValInputKey>(vinkl);
                 ladvalpopup.ItemsSource = temp;
-                // For an Id value of text kind with no other suggestion, the popup lists the names
+                // For an input naming a subroutine, with no other suggestion, the popup lists the names
                 // of non-main ladders that start with the typed text. If there is no project, the
                 // source becomes null.
                 if ((temp == null || temp.Count == 0) &&
-                    ladval.Type.E == Enum_ILadValType.Id &&
-                    ladval.Type.Ex == Enum_ILadValTypeEx.Text)
+                    ladval.Type.E == Enum_ILadValType.In &&
+                    ladval.Type.Ex == Enum_ILadValTypeEx.SubRoutine)
                 {
                     ladvalpopup.ItemsSource = App.MC.Pro?.Lads?.Where(a => !a.IsMain && a.Name.StartsWith(text)).ToList();
                 }
@@ -727,12 +726,12 @@ namespace Draverio
                 if (undercount < unders.Count())
                 {
                     u = unders[undercount++];
-                    u.Status = Enum_MUnderBoxStatus.Closed;
+                    u.Status = Enum_MUnderBoxStatus.PrepareOpen;
                 }
                 else if (unders.Count() >= UnderlineCapacity)
                 {
                     u = unders[0];
-                    u.Status = Enum_MUnderBoxStatus.Closed;
+                    u.Status = Enum_MUnderBoxStatus.PrepareOpen;
                     unders.RemoveAt(0);
                     unders.Add(u);
                     --undercount;
@@ -748,7 +747,7 @@ namespace Draverio
             {
                 u = new MUnderBox();
                 u.MouseLeftButtonDown += OnUnderLeftDown;
-                u.Status = Enum_MUnderBoxStatus.Closed;
+                u.Status = Enum_MUnderBoxStatus.PrepareOpen;
                 this.Add(7, u);
                 try
                 {
@@ -769,7 +768,7 @@ namespace Draverio
             // lifetime again from zero.
             u.Tick = 0;
             u.AliveTime = 0;
-            u.Status = Enum_MUnderBoxStatus.OpenUnknown;
+            u.Status = Enum_MUnderBoxStatus.Open;
             // Notices never wait for the user, so the result is always None.
             return Enum_MessageBoxResult.None;
         }
@@ -788,7 +787,7 @@ namespace Draverio
             // here.
             if (box.EnumButton == Enum_MessageBoxButton.None)
             {
-                box.Status = Enum_MUnderBoxStatus.Pass;
+                box.Status = Enum_MUnderBoxStatus.Close;
             }
         }
     }

@@ -1,14 +1,10 @@
 #region Includes
 
 using Draverio.Common;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Collection;
-using Draverio.Common.Control;
-using Draverio.Common.Enums;
-using Draverio.Common.Exts;
 using Draverio.Common.IO;
 using Draverio.Common.Mains;
-using Draverio.Common.Mvvm;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Properties;
 using Draverio.Common.UI;
@@ -18,49 +14,23 @@ using Draverio.Dialogs;
 using Draverio.Dock;
 using Draverio.Extensions.Interfaces;
 using Draverio.Startup;
-using Draverio.View.Top.Windows;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
-using Draverio.View.Mains.Windows.Monitors;
-using Draverio.View.Mains.SimViews;
 using View.CAD;
-using Excepts;
 using View.Mains.Windows;
-using Draverio.View.Mains.Find;
-using Draverio.View.Mains.Windows.LadEditors;
 using Draverio.Common.Programs.Values;
-using View.Mains.Views;
-using Draverio.View.Mains.Sfc;
-using Draverio.View.Simulates;
-using Draverio.View.Help.Windows;
 using System.Windows.Controls;
-using Draverio.View.Test;
-using Draverio.View.Debug;
-using Draverio.View.Tools;
-using Draverio.View.OutputConfig;
-using Draverio.View.Compares;
 using Draverio.Core;
-using Draverio.Common.Compares.Outputs;
-using Draverio.View.Mains.Windows.Curves;
-using Draverio.View.Poustules;
-using Draverio.View.UDVs.Views;
-using Draverio.View.CAD.UCs;
-using Draverio.View.CAD.IO;
 using Draverio.UDVs;
 using Draverio.Translators;
-using Draverio.View.Simulates.UCs;
-using Draverio.Core.CodeSys.Windows;
 using Draverio.View.CodeSys;
-using Draverio.Common.CodeSys.Programs;
 using Draverio.View.Mains.Windows;
 using Draverio.View.Mains.ValLists;
 using Draverio.Common.Compares;
-using Draverio.View.Mains.Extends;
-using Draverio.Common.ModBus.Configuration;
 using View.GXWorks3;
 using View.MotionControls;
 using View.Mains.ValLists;
@@ -72,12 +42,9 @@ using View.Mains.ValLists.ValElems;
 using View.Mains.ValLists.ValInits;
 using View.Mains.ValLists.ValMonis;
 using Draverio.Common.Mains.ValLists.ValPaths;
-using Draverio.Common.Programs.Ladders.LadVars;
 using Draverio.View.Mains.ValLists.ValPaths;
 using Draverio.Core.MotionControls;
 using View.Mains;
-using Draverio.Common.Mains.VarSelectors;
-using Draverio.View.Mains.Windows.VarSelectors;
 using Draverio.Core.Programs.Ladders.LadExs;
 
 #endregion Includes
@@ -230,7 +197,7 @@ namespace Draverio
         }
 
         /// <summary>
-        /// Maps a generic command to the variant for the focused view. INVALID means "no
+        /// Maps a generic command to the variant for the focused view. None means "no
         /// focus-specific variant", and the caller then executes the generic command. The
         /// initial-value list has no OVERWRITE, the ladder network accepts only ADD and REMOVE, and
         /// the device-memory compare view accepts only NEXT.
@@ -239,10 +206,10 @@ namespace Draverio
         {
             // Checked first so that an unfocused state never reads Mcommand. In every other branch
             // Mcommand must not be null.
-            if ( FocusTargetWindow == Enum_GlobalFocusTarget.INVALID ) return Enum_MUICommand.None;
+            if ( FocusTargetWindow == Enum_GlobalFocusTarget.None ) return Enum_MUICommand.None;
 
             switch ( FocusTargetWindow ) {
-                case Enum_GlobalFocusTarget.LADDER_ELEMENT: switch ( Mcommand.E ) {
+                case Enum_GlobalFocusTarget.ValElem: switch ( Mcommand.E ) {
                         case Enum_MUICommand.ItemAdd: return Enum_MUICommand.ValElemItemAdd;
                         case Enum_MUICommand.DataGrid_Insert: return Enum_MUICommand.ValElemItemAdd;
                         case Enum_MUICommand.OVERWRITE: return Enum_MUICommand.ELEM_OVERWRITE;
@@ -252,7 +219,7 @@ namespace Draverio
                         case Enum_MUICommand.SHOWUSAGE: return Enum_MUICommand.ELEM_SHOWUSAGE;
                         default: return Enum_MUICommand.None;
                     }
-                case Enum_GlobalFocusTarget.LADDER_INITIAL: switch ( Mcommand.E ) {
+                case Enum_GlobalFocusTarget.ValInit: switch ( Mcommand.E ) {
                         case Enum_MUICommand.ItemAdd: return Enum_MUICommand.ValInitItemAdd;
                         case Enum_MUICommand.DataGrid_Insert: return Enum_MUICommand.ValInitItemAdd;
                         case Enum_MUICommand.ItemRemove: return Enum_MUICommand.ValInitItemRemove;
@@ -261,7 +228,7 @@ namespace Draverio
                         case Enum_MUICommand.SHOWUSAGE: return Enum_MUICommand.INIT_SHOWUSAGE;
                         default: return Enum_MUICommand.None;
                     }
-                case Enum_GlobalFocusTarget.LADDER_MONITOR: switch ( Mcommand.E ) {
+                case Enum_GlobalFocusTarget.ValMoni: switch ( Mcommand.E ) {
                         case Enum_MUICommand.ItemAdd: return Enum_MUICommand.ValMoniItemAdd;
                         case Enum_MUICommand.DataGrid_Insert: return Enum_MUICommand.ValMoniItemAdd;
                         case Enum_MUICommand.OVERWRITE: return Enum_MUICommand.MONI_OVERWRITE;
@@ -271,19 +238,19 @@ namespace Draverio
                         case Enum_MUICommand.SHOWUSAGE: return Enum_MUICommand.MONI_SHOWUSAGE;
                         default: return Enum_MUICommand.None;
                     }
-                case Enum_GlobalFocusTarget.LADDER_NETWORK: switch ( Mcommand.E ) {
+                case Enum_GlobalFocusTarget.LadView: switch ( Mcommand.E ) {
                         case Enum_MUICommand.ItemAdd: return Enum_MUICommand.InsertNetwork;
                         case Enum_MUICommand.ItemRemove: return Enum_MUICommand.RemoveNetwork;
                         default: return Enum_MUICommand.None;
                     }
-                case Enum_GlobalFocusTarget.SFC_VIEW: switch ( Mcommand.E ) {
+                case Enum_GlobalFocusTarget.SfcView: switch ( Mcommand.E ) {
                         case Enum_MUICommand.ItemAdd: return Enum_MUICommand.SFCVIEW_ADD_BLOCK;
                         case Enum_MUICommand.DataGrid_Insert: return Enum_MUICommand.SFCVIEW_INSERT_BLOCK;
                         case Enum_MUICommand.ItemRemove: return Enum_MUICommand.SFCVIEW_REMOVE_BLOCK;
                         case Enum_MUICommand.MOVE: return Enum_MUICommand.SFCVIEW_MOVE_BLOCK;
                         default: return Enum_MUICommand.None;
                     }
-                case Enum_GlobalFocusTarget.COMPARE_ALL_DETAIL_DEVICE_MEMORY: switch ( Mcommand.E ) {
+                case Enum_GlobalFocusTarget.CompareAllDetailDeviceMemory: switch ( Mcommand.E ) {
                         case Enum_MUICommand.ProjectCompareLookingNext: return Enum_MUICommand.ProjectCompareLooking;
                         default: return Enum_MUICommand.None;
                     }
@@ -405,17 +372,17 @@ namespace Draverio
             // then the plain project layout, and finally home. For example, a monitored project
             // containing both CodeSys and SFC gets slot 6, because the CodeSys test comes before
             // the SFC test.
-            if ( this.MainViewState == Enum_MainViewState.RESULTVIEW ) {
+            if ( this.MainViewState == Enum_MainViewState.UDV_Executing ) {
                 this.widget.DockStatus = this.dockstatus[ 10 ];
-            } else if ( this.MainViewState == Enum_MainViewState.RESULTREPORTVIEW ) {
+            } else if ( this.MainViewState == Enum_MainViewState.UDV ) {
                 this.widget.DockStatus = this.dockstatus[ 9 ];
-            } else if ( this.Project?.Status == Enum_LadStatus.REMOTE_MONITOR
+            } else if ( this.Project?.Status == Enum_LadStatus.Monitor
                 && this.Project?.CodeSys != null ) {
                 this.widget.DockStatus = this.dockstatus[ 6 ];    // CodeSys+监控
-            } else if ( this.Project?.Status == Enum_LadStatus.REMOTE_MONITOR 
+            } else if ( this.Project?.Status == Enum_LadStatus.Monitor 
                      && this.Project?.IsExistSfc() == true ) {
                 this.widget.DockStatus = this.dockstatus[ 4 ];    // Sfc监控
-            } else if ( this.Project?.Status == Enum_LadStatus.REMOTE_MONITOR ) {
+            } else if ( this.Project?.Status == Enum_LadStatus.Monitor ) {
                 this.widget.DockStatus = this.dockstatus[ 3 ];    // 监控
             } else if ( this.Comparer != null ) {
                 this.widget.DockStatus = this.dockstatus[ 7 ];   // 比较
@@ -423,10 +390,10 @@ namespace Draverio
                 this.widget.DockStatus = this.dockstatus[ 5 ];    // CodeSys编辑
             } else if ( this.Project?.IsExistSfc() == true ) {
                 this.widget.DockStatus = this.dockstatus[ 2 ];
-            } else if ( this.MainViewState == Enum_MainViewState.CADEDITOR
-                     || this.MainViewState == Enum_MainViewState.CADSELECT
-                     || this.MainViewState == Enum_MainViewState.CADVIEWER
-                     || this.MainViewState == Enum_MainViewState.SIMULATORVIEW ) {
+            } else if ( this.MainViewState == Enum_MainViewState.CAD
+                     || this.MainViewState == Enum_MainViewState.CAD_Route_Select
+                     || this.MainViewState == Enum_MainViewState.CAD_Route
+                     || this.MainViewState == Enum_MainViewState.CAD_Route_Handle ) {
                 this.widget.DockStatus = this.dockstatus[ 8 ];    // 界面
             } else if ( this.Project != null ) {
                 this.widget.DockStatus = this.dockstatus[ 1 ];    // 工程
@@ -615,11 +582,11 @@ namespace Draverio
             // Only these five targets have a focusable control; every other value returns null,
             // and Focus then does nothing.
             switch ( target ) {
-                case Enum_GlobalFocusTarget.MENU: return this.widget.MenuBar;
-                case Enum_GlobalFocusTarget.LADDER_EDITOR: return this.maintab?.LadView;
-                case Enum_GlobalFocusTarget.LADDER_ELEMENT: return this.valelem;
-                case Enum_GlobalFocusTarget.LADDER_INITIAL: return this.valinit;
-                case Enum_GlobalFocusTarget.LADDER_MONITOR: return this.valmoni;
+                case Enum_GlobalFocusTarget.MenuBar: return this.widget.MenuBar;
+                case Enum_GlobalFocusTarget.LadView: return this.maintab?.LadView;
+                case Enum_GlobalFocusTarget.ValElem: return this.valelem;
+                case Enum_GlobalFocusTarget.ValInit: return this.valinit;
+                case Enum_GlobalFocusTarget.ValMoni: return this.valmoni;
                 default: return null;
             }
         }

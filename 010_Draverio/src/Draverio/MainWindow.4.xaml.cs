@@ -54,11 +54,11 @@ namespace Draverio
             }
             else if (maintab.IsKeyboardFocusWithin && maintab.SelectedItem is IModbusSystem)
             {
-                return Enum_GlobalFocusTarget.MBusTable;
+                return Enum_GlobalFocusTarget.Modbus;
             }
             else if (maintab.IsKeyboardFocusWithin && maintab.SelectedItem is ISDOModbusSystem)
             {
-                return Enum_GlobalFocusTarget.SDOMBusTable;
+                return Enum_GlobalFocusTarget.SDOModbus;
             }
             else if (projtree.IsKeyboardFocusWithin)
             {
@@ -161,7 +161,7 @@ namespace Draverio
             // focus. A null SpotBoardCore yields null, which matches no case, so nothing happens.
             switch (maintab.LadView.SpotBoardCore?.E)
             {
-                case Enum_LadSpotBoardCore.FindReplace:
+                case Enum_LadSpotBoardCore.Find:
                     if (find.SelectedItem != null)
                     {
                         // The selection stops at the first item and never wraps; with nothing
@@ -183,11 +183,11 @@ namespace Draverio
                     }
                     break;
 
-                case Enum_LadSpotBoardCore.ProjTree:
+                case Enum_LadSpotBoardCore.ProjectManager:
                     projtree.FindPrevious();
                     break;
 
-                case Enum_LadSpotBoardCore.VariableQuery:
+                case Enum_LadSpotBoardCore.Interaction:
                     iaview.FindPrevious();
                     break;
             }
@@ -200,7 +200,7 @@ namespace Draverio
         {
             switch (maintab.LadView.SpotBoardCore?.E)
             {
-                case Enum_LadSpotBoardCore.FindReplace:
+                case Enum_LadSpotBoardCore.Find:
                     if (find.SelectedItem != null)
                     {
                         // The selection stops at the last item and never wraps. For example, with
@@ -223,11 +223,11 @@ namespace Draverio
                     }
                     break;
 
-                case Enum_LadSpotBoardCore.ProjTree:
+                case Enum_LadSpotBoardCore.ProjectManager:
                     projtree.FindNext();
                     break;
 
-                case Enum_LadSpotBoardCore.VariableQuery:
+                case Enum_LadSpotBoardCore.Interaction:
                     iaview.FindNext();
                     break;
             }
@@ -486,7 +486,7 @@ namespace Draverio
             string path_macro = $"{Common.App.Path}/Documents/MacroMap.csv";
             string path_catalog = $"{Common.App.Path}/Documents/Catalog.md";
 
-            if (Common.App.LS.Lang != Enum_Language.Chinese)
+            if (Common.App.LS.Lang != Common.Langs.LangSystem.CHINESE)
             {
                 path_macro = $"{Common.App.Path}/Documents_Eng/MacroMap.csv";
                 path_catalog = $"{Common.App.Path}/Documents_Eng/Catalog.md";
@@ -602,10 +602,10 @@ namespace Draverio
             }
 
             HelpTreeItem hti = new HelpTreeItem(parent);
-            hti.E = Common.Mains.HelpTrees.Enum_HelpTreeItem.File;
+            hti.E = Common.Mains.HelpTrees.Enum_HelpTreeItem.Page;
             hti.Name = link.GetFullText();
             hti.Filename = $"{Common.App.Path}/Documents/{link.Url}";
-            if (Common.App.LS.Lang != Enum_Language.Chinese)
+            if (Common.App.LS.Lang != Common.Langs.LangSystem.CHINESE)
             {
                 hti.Filename = $"{Common.App.Path}/Documents_Eng/{link.Url}";
             }
@@ -903,9 +903,9 @@ namespace Draverio
             // the rest of the theme is still applied.
             try
             {
-                LadViewItem.Brush_NetworkTitle = App.RS[Enum_ColorUsage.LAD_Network, Enum_ColorStatus.Uncolored].Brush;
-                LadViewItem.Brush_Multi = App.RS[Enum_ColorUsage.LAD_Search, Enum_ColorStatus.Uncolored].Brush;
-                LadViewItem.Brush_Line_Multi = App.RS[Enum_ColorUsage.LAD_Search, Enum_ColorStatus.Uncolored2].Brush;
+                LadViewItem.Brush_NetworkTitle = App.RS[Enum_ColorUsage.LadView_Title, Enum_ColorStatus.Background].Brush;
+                LadViewItem.Brush_Multi = App.RS[Enum_ColorUsage.LadView_MultiSelected, Enum_ColorStatus.Background].Brush;
+                LadViewItem.Brush_Line_Multi = App.RS[Enum_ColorUsage.LadView_MultiSelected, Enum_ColorStatus.Border].Brush;
             }
             catch (Exception)
             {

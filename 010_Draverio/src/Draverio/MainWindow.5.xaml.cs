@@ -1,11 +1,6 @@
 using Draverio.Common;
 using Draverio.Common.Collection;
 using Draverio.Common.Comm;
-using Draverio.Common.Components;
-using Draverio.Common.Contexts;
-using Draverio.Common.FileTypes;
-using Draverio.Common.IOs;
-using Draverio.Common.Logs;
 using Draverio.Common.MessageBoxs;
 using Draverio.Common.Printers;
 using Draverio.Common.Programs.CodeSys.Views;
@@ -15,7 +10,6 @@ using Draverio.Common.Properties;
 using Draverio.Common.UDVs;
 using Draverio.Common.UI;
 using Draverio.Common.UI.Colors;
-using Draverio.Common.UI.Conventions;
 using Draverio.Common.UI.DataGrids;
 using Draverio.Common.UI.Fonts;
 using Draverio.Common.UI.Themes;
@@ -27,10 +21,8 @@ using Draverio.Extensions.Interfaces;
 using Draverio.View.CodeSys.Mains;
 using Draverio.View.Mains.MainTabs;
 using Draverio.View.Mains.MenuBars;
-using Draverio.View.Mains.Ribbons;
 using Draverio.View.Mains.Windows;
 using Draverio.View.UDVs;
-using Draverio.View.UDVs.ElementTables;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -62,23 +54,23 @@ namespace Draverio
         public void ApplyFontAndColorToDock()
         {
             var dockfe = MDockPanel.GlobalVisualStyle;
-            FontUnit fontunit = App.FS[Enum_FontUsage.DockAdornator, Enum_FontStatus.Default__Only];
+            FontUnit fontunit = App.FS[Enum_FontUsage.DockAdornatorTitle, Enum_FontStatus.Default];
             dockfe.AdornatorFontSize   = fontunit.FontSize;
             dockfe.AdornatorFontFamily = fontunit.Family;
             dockfe.AdornatorFontStyle  = fontunit.Style;
             dockfe.AdornatorFontWeight = fontunit.Weight;
             dockfe.AdornatorFontStretch= fontunit.Stretch;
             dockfe.AdornatorForeground = fontunit.Foreground;
-            fontunit = App.FS[Enum_FontUsage.DockAdornator, Enum_FontStatus.Current];
+            fontunit = App.FS[Enum_FontUsage.DockAdornatorTitle, Enum_FontStatus.Active];
             dockfe.AdornatorActiveForeground = fontunit.Foreground;
 
             {
                 List<ColorUnit> cus = new List<ColorUnit>();
                 GradientStopCollection coll = new GradientStopCollection();
-                cus.Add(App.RS[Enum_ColorUsage.Window, Enum_ColorStatus.Text__Gradient_A_Start]);
-                cus.Add(App.RS[Enum_ColorUsage.Window, Enum_ColorStatus.Text__Gradient_B]);
-                cus.Add(App.RS[Enum_ColorUsage.Window, Enum_ColorStatus.Text__Gradient_C]);
-                cus.Add(App.RS[Enum_ColorUsage.Window, Enum_ColorStatus.Text__Gradient_D_End]);
+                cus.Add(App.RS[Enum_ColorUsage.DockAdornatorTitle, Enum_ColorStatus.Gradient0]);
+                cus.Add(App.RS[Enum_ColorUsage.DockAdornatorTitle, Enum_ColorStatus.Gradient1]);
+                cus.Add(App.RS[Enum_ColorUsage.DockAdornatorTitle, Enum_ColorStatus.Gradient2]);
+                cus.Add(App.RS[Enum_ColorUsage.DockAdornatorTitle, Enum_ColorStatus.Gradient3]);
                 foreach (var cu in cus)
                 {
                     // Colors that are missing or are not solid brushes are skipped, and the
@@ -103,10 +95,10 @@ namespace Draverio
             {
                 List<ColorUnit> cus = new List<ColorUnit>();
                 GradientStopCollection coll = new GradientStopCollection();
-                cus.Add(App.RS[Enum_ColorUsage.WindowActive, Enum_ColorStatus.Text__Gradient_A_Start]);
-                cus.Add(App.RS[Enum_ColorUsage.WindowActive, Enum_ColorStatus.Text__Gradient_B]);
-                cus.Add(App.RS[Enum_ColorUsage.WindowActive, Enum_ColorStatus.Text__Gradient_C]);
-                cus.Add(App.RS[Enum_ColorUsage.WindowActive, Enum_ColorStatus.Text__Gradient_D_End]);
+                cus.Add(App.RS[Enum_ColorUsage.DockAdornatorTitle_Active, Enum_ColorStatus.Gradient0]);
+                cus.Add(App.RS[Enum_ColorUsage.DockAdornatorTitle_Active, Enum_ColorStatus.Gradient1]);
+                cus.Add(App.RS[Enum_ColorUsage.DockAdornatorTitle_Active, Enum_ColorStatus.Gradient2]);
+                cus.Add(App.RS[Enum_ColorUsage.DockAdornatorTitle_Active, Enum_ColorStatus.Gradient3]);
                 foreach (var cu in cus)
                 {
                     if (cu?.Brush is SolidColorBrush)
@@ -217,7 +209,7 @@ namespace Draverio
         public void LayoutStyleChange()
         {
             this.widget.LayoutStyleChange();
-            filebutton.Visibility = App.MC.GS.LayoutStyle == Enum_LayoutStyle.Neat_LongQuick ? Visibility.Hidden: Visibility.Visible;
+            filebutton.Visibility = App.MC.GS.LayoutStyle == Enum_LayoutStyle.Tranditional ? Visibility.Hidden: Visibility.Visible;
         }
 
         public void UpdateCodeSysTree()
@@ -332,9 +324,9 @@ namespace Draverio
             {
                 UpdateDock();
                 App.MC.InvalidateToggleCommands();
-                // The file button is hidden in the neat long-quick layout, when minimized or in
+                // The file button is hidden in the traditional layout, when minimized or in
                 // full-screen.
-                filebutton.Visibility = App.MC.GS.LayoutStyle == Enum_LayoutStyle.Neat_LongQuick
+                filebutton.Visibility = App.MC.GS.LayoutStyle == Enum_LayoutStyle.Tranditional
                         || this.WindowState == WindowState.Minimized || IsFullScreenMaximize ? Visibility.Hidden : Visibility.Visible;
             }
 
@@ -429,29 +421,29 @@ namespace Draverio
                 {
                     MUnderBox item = this.unders[i];
                     double itemheight = item.ActualHeight;
-                    if (item.Status == Enum_MUnderBoxStatus.Active)
+                    if (item.Status == Enum_MUnderBoxStatus.Open)
                     {
-                        // The status cycle per tick runs Active, counting Tick up to TickMax, then
-                        // Deadline, then Expired, counting Tick back down to 0, then Default,
+                        // The status cycle per tick runs Open, counting Tick up to TickMax, then
+                        // Show, then Close, counting Tick back down to 0, then Free,
                         // after which the box is moved into the free slots below.
                         item.Tick = Math.Min(item.Tick + 1, item.TickMax);
                         if (item.Tick == item.TickMax)
                         {
-                            item.Status = Enum_MUnderBoxStatus.Deadline;
+                            item.Status = Enum_MUnderBoxStatus.Show;
                         }
                     }
-                    if (item.Status == Enum_MUnderBoxStatus.Expired)
+                    if (item.Status == Enum_MUnderBoxStatus.Close)
                     {
                         item.Tick = Math.Max(item.Tick - 1, 0);
                         if (item.Tick == 0)
                         {
-                            item.Status = Enum_MUnderBoxStatus.Default;
+                            item.Status = Enum_MUnderBoxStatus.Free;
                         }
                     }
-                    if (item.Status == Enum_MUnderBoxStatus.Deadline)
+                    if (item.Status == Enum_MUnderBoxStatus.Show)
                     {
                         // Only OK-style boxes age on their own; boxes with other buttons stay at
-                        // Deadline until something outside this loop changes their status.
+                        // Show until something outside this loop changes their status.
                         if (item.EnumButton == Enum_MessageBoxButton.OK)
                         {
                             // The 10 matches the 10 ms interval of the fast timer, so AliveTime is
@@ -460,7 +452,7 @@ namespace Draverio
                         }
                         if (item.AliveTime >= UnderDelay)
                         {
-                            item.Status = Enum_MUnderBoxStatus.Expired;
+                            item.Status = Enum_MUnderBoxStatus.Close;
                         }
                     }
                     if (item.IsVisible)
@@ -476,7 +468,7 @@ namespace Draverio
             }
             bool contained = false;
             // The notice list is compacted in place: boxes still showing keep their order at the
-            // front and undercount shrinks to them, while boxes back in Default are moved after
+            // front and undercount shrinks to them, while boxes back in Free are moved after
             // undercount so their slots stay in the array for reuse instead of being dropped.
             int jungle = 0;
             int campus = 0;
@@ -490,7 +482,7 @@ namespace Draverio
                 for ( ; jungle < undercount; jungle++)
                 {
                     MUnderBox item = this.unders[jungle];
-                    if (item.Status == Enum_MUnderBoxStatus.Default)
+                    if (item.Status == Enum_MUnderBoxStatus.Free)
                     {
                         underfrees.Add(item);
                         continue;
@@ -532,8 +524,8 @@ namespace Draverio
                 this.widget.IsProgressActive = true;
                 this.widget.IsProgressScrolling = ulprogress.IsScrolling;
             }
-            else if (App.MC?.ComRunner?.E == Enum_ICommRunner.Invoking 
-                  || App.MC?.ComRunner?.E == Enum_ICommRunner.Trying)
+            else if (App.MC?.ComRunner?.E == Enum_ICommRunner.LadExRead 
+                  || App.MC?.ComRunner?.E == Enum_ICommRunner.LadExWrite)
             {
                 var runner = App.MC.ComRunner;
                 this.widget.ProgressMessage = runner.GetProgressMessage();

@@ -10,28 +10,19 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Markup;
 using Draverio.Common;
-using Draverio.Common.BackupUpdatables;
 using Draverio.Common.CAD;
 using Draverio.Common.Collection;
 using Draverio.Common.Compares;
 using Draverio.Common.Dialogs;
 using Draverio.Common.MessageBoxs;
-using Draverio.Common.Progresses;
 using Draverio.Common.Programs;
-using Draverio.Common.Programs.CAD;
-using Draverio.Common.Programs.CodeAsses;
-using Draverio.Common.Programs.CodeSyses;
 using Draverio.Common.Programs.FuncBlocks;
 using Draverio.Common.Programs.GXWorks3;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.SFCs;
-using Draverio.Common.Programs.SFCs.Elements;
-using Draverio.Common.Programs.UDVs;
 using Draverio.Common.Simulate;
 using Draverio.Common.UI;
-using Draverio.Common.UI.Ribbons;
 using Draverio.Common.UI.Windows;
-using Draverio.Dialog;
 using Draverio.View.Mains.ErrorLists;
 using Draverio.View.Mains.Finds;
 using Draverio.View.Mains.HelpTrees;
@@ -40,25 +31,14 @@ using Draverio.View.Mains.Ladders;
 using Draverio.View.Mains.MainTabs;
 using Draverio.View.Mains.Outputs;
 using Draverio.View.Mains.ProjTrees;
-using Draverio.View.Mains.TopHelpTrees;
 using Draverio.View.Mains.Windows;
 using Draverio.View.Programs.FuncBlocks;
-using Draverio.View.Programs.GrafcetEx;
-using Draverio.View.Programs.GXWorks3;
 using Draverio.View.Programs.Ladders;
 using Draverio.View.Programs.SFCs;
-using Draverio.View.Programs.UDVs;
-using Draverio.View.Simulates;
-using Draverio.Common.Programs.Alarms;
 using Microsoft.Win32;
-using Draverio.Common.Programs.Endian;
 using Draverio.View.Programs;
-using Draverio.Common.Dialogs.Alarms.MessageEditors;
 using Draverio.Core.Programs.SFCs;
 using Draverio.Dialogs;
-using Draverio.Common.Programs.CPLDs;
-using Draverio.Common.Programs.DirectlyAsses;
-using AlmeRo.Options;
 
 namespace Draverio
 {
@@ -174,29 +154,28 @@ namespace Draverio
             // both, so the project is not written twice in one tick.
             if ((isSave | isBackup) & isCheck) // 同时需要保存并编译
             {
-                var attribute = Enum_ProjectCompileAttribute.Useless;
+                var attribute = Enum_ProjectCompileAttribute.None;
                 attribute |= Enum_ProjectCompileAttribute.ForceCompileIfError;
                 attribute |= Enum_ProjectCompileAttribute.IfErrorThenDeleteHex;
-                attribute |= Enum_ProjectCompileAttribute.CalculateProgramHost;
-                attribute |= Enum_ProjectCompileAttribute.IsFullCompile;
+                attribute |= Enum_ProjectCompileAttribute.PLAINONLINE;
+                attribute |= Enum_ProjectCompileAttribute.PreCompile;
 
-                // A backup must write the file even if the project is unchanged, so ForceSave is
+                // A backup must write the file even if the project is unchanged, so SaveBefore is
                 // added only when a backup is due.
                 if (isBackup == true) 
-                    attribute |= Enum_ProjectCompileAttribute.ForceSave;
-                // Only a backup is due, so the compile is allowed to save even when the project's
-                // own save attribute would normally stop it.
+                    attribute |= Enum_ProjectCompileAttribute.SaveBefore;
+                // Only a backup is due, so the compile is marked as one that saves to the backup.
                 if (isSave == false)
-                    attribute |= Enum_ProjectCompileAttribute.AutoSave_IgnoreNotSaveAttribute;
+                    attribute |= Enum_ProjectCompileAttribute.SaveToBackup;
                 // On traditional CPUs the auto-check never calculates the host program. It also
-                // drops the full compile unless that CPU supports online download.
+                // drops the precompile unless that CPU supports online download.
                 if (App.MC.Pro?.Device?.Cpu?.Tranditional == true)
                 {
                     // 老式设备
                     if (App.MC.Pro?.Device?.Cpu?.OnlineDownloadInTranditional != true)
-                        attribute &= ~Enum_ProjectCompileAttribute.IsFullCompile;// 清理完全编译
+                        attribute &= ~Enum_ProjectCompileAttribute.PreCompile;// 清理完全编译
 
-                    attribute &= ~Enum_ProjectCompileAttribute.CalculateProgramHost; // 自动编译不计算主机程序！
+                    attribute &= ~Enum_ProjectCompileAttribute.PLAINONLINE; // 自动编译不计算主机程序！
                 }
 
                 App.MC.Pro?.CompileEx(attribute);
@@ -206,25 +185,25 @@ namespace Draverio
                 if (App.MC.Pro != null)
                 {
                     // This works on a copy of the project's save attribute. NoBackup is always
-                    // cleared, and BackupImmediately and SkipSave are set from this tick's flags,
-                    // so a backup-only tick skips the save but still backs up.
+                    // cleared, and SaveToBackup and SaveToMain are set from this tick's flags,
+                    // so a backup-only tick writes straight to the backup path.
                     var attribute = App.MC.Pro.SaveAttribute;
                     attribute &= ~Enum_ProjectSaveAttribute.NoBackup;
-                    if (isBackup) attribute |= Enum_ProjectSaveAttribute.BackupImmediately;
-                    else attribute &= ~Enum_ProjectSaveAttribute.BackupImmediately;
+                    if (isBackup) attribute |= Enum_ProjectSaveAttribute.SaveToBackup;
+                    else attribute &= ~Enum_ProjectSaveAttribute.SaveToBackup;
 
-                    if (!isSave) attribute |= Enum_ProjectSaveAttribute.SkipSave;
-                    else attribute &= ~Enum_ProjectSaveAttribute.SkipSave;
+                    if (!isSave) attribute |= Enum_ProjectSaveAttribute.SaveToMain;
+                    else attribute &= ~Enum_ProjectSaveAttribute.SaveToMain;
 
                     App.MC.Pro.SaveSync(attribute);
                 }
             }
             else if (isCheck)    // 只需要编译
             {
-                var attribute = Enum_ProjectCompileAttribute.Useless;
+                var attribute = Enum_ProjectCompileAttribute.None;
                 attribute |= Enum_ProjectCompileAttribute.ForceCompileIfError;
-                attribute |= Enum_ProjectCompileAttribute.CalculateProgramHost;
-                attribute |= Enum_ProjectCompileAttribute.IsFullCompile;
+                attribute |= Enum_ProjectCompileAttribute.PLAINONLINE;
+                attribute |= Enum_ProjectCompileAttribute.PreCompile;
 
                 // This applies the same traditional CPU rule as the combined branch. Keep the two
                 // branches in step when either one changes.
@@ -232,9 +211,9 @@ namespace Draverio
                 {
                     // 老式设备
                     if (App.MC.Pro?.Device?.Cpu?.OnlineDownloadInTranditional != true)
-                        attribute &= ~Enum_ProjectCompileAttribute.IsFullCompile;// 清理完全编译
+                        attribute &= ~Enum_ProjectCompileAttribute.PreCompile;// 清理完全编译
 
-                    attribute &= ~Enum_ProjectCompileAttribute.CalculateProgramHost; // 自动编译不计算主机程序！
+                    attribute &= ~Enum_ProjectCompileAttribute.PLAINONLINE; // 自动编译不计算主机程序！
                 }
 
                 App.MC.Pro?.CompileEx(attribute);
@@ -292,7 +271,7 @@ namespace Draverio
                     // Alt is intercepted only when no dialog is stacked and the layout is
                     // horizontal. In all other cases the key passes through to the system.
                     if (dialogcontexts.Count() <= 0 && 
-                        App.MC.GS.LayoutStyle == Enum_LayoutStyle.Horizion)
+                        App.MC.GS.LayoutStyle == Enum_LayoutStyle.Siemens)
                     {
                         e.Handled = true;
                         this.widget.MenuBar.AltHere();

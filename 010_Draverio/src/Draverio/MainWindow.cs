@@ -25,7 +25,6 @@ using Draverio.Common.Mains.MainTabs;
 using Draverio.Common.UDVs;
 using Draverio.Common.Programs.Values;
 using Draverio.Extensions.Interfaces;
-using Draverio.View.Mains.Compares.Existes;
 using Draverio.Common.CAD;
 using System.Windows.Threading;
 using Draverio.UDVs;
@@ -502,7 +501,7 @@ namespace Draverio
 					maintab.ToolBar_Ladder();
 					widget.MenuBar_Default();
 					break;
-				case Enum_MainViewState.FuncBlock:
+				case Enum_MainViewState.Funcblock:
 					Scale = App.FV.ActivedItem?.Scale ?? 1;
 					maintab.ToolBar_FuncBlock();
 					widget.MenuBar_Default();
@@ -513,7 +512,7 @@ namespace Draverio
 					maintab.ToolBar_FuncBlock();
 					widget.MenuBar_Default();
 					break;
-				case Enum_MainViewState.StBlock:
+				case Enum_MainViewState.STBlock:
 					Scale = App.STBV.ActivedItem?.Scale ?? 1;
 					maintab.ToolBar_FuncBlock();
 					widget.MenuBar_Default();
@@ -523,15 +522,15 @@ namespace Draverio
 					maintab.ToolBar_Modbus();
 					widget.MenuBar_Default();
 					break;
-				case Enum_MainViewState.HelpWeb:
+				case Enum_MainViewState.Help:
 					maintab.ToolBar_HelpWeb();
 					widget.MenuBar_Default();
 					break;
-				case Enum_MainViewState.PreviewPaper:
+				case Enum_MainViewState.PrinterPreview:
 					maintab.ToolBar_Preview();
 					widget.MenuBar_Default();
 					break;
-				case Enum_MainViewState.CsLib:
+				case Enum_MainViewState.CodeSys_LibraryManager:
 					maintab.ToolBar_CodeSys_LibraryManager();
 					widget.MenuBar_Default();
 					break;
@@ -539,15 +538,15 @@ namespace Draverio
 					maintab.ToolBar_CAD();
 					widget.MenuBar_CAD();
 					break;
-				case Enum_MainViewState.CADRoute:
+				case Enum_MainViewState.CAD_Route:
 					maintab.ToolBar_CAD_Route();
 					widget.MenuBar_CAD_Route();
 					break;
-				case Enum_MainViewState.CADRouteSelect:
+				case Enum_MainViewState.CAD_Route_Select:
 					maintab.ToolBar_CAD_Route_Select();
 					widget.MenuBar_CAD_Route();
 					break;
-				case Enum_MainViewState.CADRouteHandle:
+				case Enum_MainViewState.CAD_Route_Handle:
 					maintab.ToolBar_CAD_Route_Handle();
 					widget.MenuBar_CAD_Route();
 					break;
@@ -592,7 +591,7 @@ namespace Draverio
 			}
 			if (maintab?.SelectedItem is Draverio.Common.Programs.FuncBlocks.IFuncBlock)
 			{
-				MainViewState = Enum_MainViewState.FuncBlock;
+				MainViewState = Enum_MainViewState.Funcblock;
 				return;
 			}
 			if (maintab?.SelectedItem is Draverio.Common.Programs.STs.ISt)
@@ -602,7 +601,7 @@ namespace Draverio
 			}
 			if (maintab?.SelectedItem is Common.Programs.Ladders.ISTB)
 			{
-				MainViewState = Enum_MainViewState.StBlock;
+				MainViewState = Enum_MainViewState.STBlock;
 				return;
 			}
 			if (maintab?.SelectedItem is Draverio.Common.Programs.Modbuses.IModbusSystem)
@@ -617,22 +616,22 @@ namespace Draverio
 			}
 			if (maintab?.SelectedItem is Draverio.Common.Mains.HelpTrees.IHelpPage)
 			{
-				MainViewState = Enum_MainViewState.HelpWeb;
+				MainViewState = Enum_MainViewState.Help;
 				return;
 			}
 			if (maintab?.SelectedItem is Draverio.Common.Programs.Values.IValPathSystem)
 			{
-				MainViewState = Enum_MainViewState.ValPath;
+				MainViewState = Enum_MainViewState.Chart;
 				return;
 			}
 			if (maintab?.SelectedItem is Draverio.Common.Printers.IPrinterPreviewTabItem)
 			{
-				MainViewState = Enum_MainViewState.PreviewPaper;
+				MainViewState = Enum_MainViewState.PrinterPreview;
 				return;
 			}
 			if (maintab?.SelectedItem is Draverio.Common.Programs.CodeSys.Libraries.Compiled.ICsLibraryManager)
 			{
-				MainViewState = Enum_MainViewState.CsLib;
+				MainViewState = Enum_MainViewState.CodeSys_LibraryManager;
 				return;
 			}
 			// Inside CAD, branch select and branch modify are checked before route mode, so they
@@ -641,17 +640,17 @@ namespace Draverio
 			{
 				if (App.CADEditor?.ActivedItem?.GlobalMode == Common.CAD.CADGlobalMode.BranchSelect)
 				{
-					MainViewState = Enum_MainViewState.CADRouteSelect;
+					MainViewState = Enum_MainViewState.CAD_Route_Select;
 					return;
 				}
 				else if (App.CADEditor?.ActivedItem?.GlobalMode == Common.CAD.CADGlobalMode.BranchModify)
 				{
-					MainViewState = Enum_MainViewState.CADRouteHandle;
+					MainViewState = Enum_MainViewState.CAD_Route_Handle;
 					return;
 				}
 				else if (App.CADEditor?.ActivedItem?.IsRouteMode == true)
 				{
-					MainViewState = Enum_MainViewState.CADRoute;
+					MainViewState = Enum_MainViewState.CAD_Route;
 					return;
 				}
 				else
@@ -672,11 +671,11 @@ namespace Draverio
 			}
 			if (maintab?.SelectedItem is Common.UDVs.Executes.IUDVExecutionCore)
 			{
-				MainViewState = Enum_MainViewState.UDVExecution;
+				MainViewState = Enum_MainViewState.UDV_Executing;
 				return;
 			}
 			// Also reached when maintab is null or no tab is selected.
-			MainViewState = Enum_MainViewState.None;
+			MainViewState = Enum_MainViewState.Empty;
 		}
 
 		List<Window> dialogs;

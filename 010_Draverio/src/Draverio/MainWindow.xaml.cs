@@ -20,13 +20,10 @@ namespace Draverio
     using System.Windows.Controls;
     using System.Printing;
     using Core = Draverio.Core;
-    using Common = Draverio.Common;
     using Properties = Draverio.Common.Properties;
-    using LocalData = Draverio.LocalData;
     using WPFExtends = System.Windows.WPFExtends;
     using Draverio.Common.UI.Windows;
     using Draverio.Common.UI;
-    using Draverio.Core.Broadcasts;
     using Draverio.Common.Collection;
     using Draverio.Extensions.Interfaces;
 
@@ -54,7 +51,7 @@ namespace Draverio
                         Draverio.View.GXWorks3.GXW3LadItemView.SetScale(Scale);
                     }
                     break;
-                case Draverio.Common.Enum_MainViewState.FuncBlock:
+                case Draverio.Common.Enum_MainViewState.Funcblock:
                     {
                         Draverio.Common.App.FV.ForEach(_fv =>
                         {
@@ -65,7 +62,7 @@ namespace Draverio
                         compare.SetFuncBlockScale(Scale);
                         break;
                     }
-                case Draverio.Common.Enum_MainViewState.StructuredText:
+                case Draverio.Common.Enum_MainViewState.St:
                     {
                         Draverio.Common.App.STV.ForEach(_stv =>
                         {
@@ -73,7 +70,7 @@ namespace Draverio
                         });
                         break;
                     }
-                case Draverio.Common.Enum_MainViewState.StructuredTextBlock:
+                case Draverio.Common.Enum_MainViewState.STBlock:
                     {
                         Draverio.Common.App.STBV.ForEach(_stbv =>
                         {
@@ -1068,19 +1065,19 @@ namespace Draverio
             // argument first, as "K" followed by the argument and then the address.
             if (_key != null && _key.Argument >= 0)
             {
-                if (_key.E == Draverio.Common.Programs.Values.Enum_IValInputKey.IncSensitive)
+                if (_key.E == Draverio.Common.Programs.Values.Enum_IValInputKey.V)
                 {
                     LadValBox.Text = string.Format("{0}V{1}", _info.Address, _key.Argument);
                 }
-                if (_key.E == Draverio.Common.Programs.Values.Enum_IValInputKey.DecSensitive)
+                if (_key.E == Draverio.Common.Programs.Values.Enum_IValInputKey.Z)
                 {
                     LadValBox.Text = string.Format("{0}Z{1}", _info.Address, _key.Argument);
                 }
-                if (_key.E == Draverio.Common.Programs.Values.Enum_IValInputKey.SpecHex)
+                if (_key.E == Draverio.Common.Programs.Values.Enum_IValInputKey.BitWord)
                 {
                     LadValBox.Text = string.Format("K{1}{0}", _info.Address, _key.Argument);
                 }
-                if (_key.E == Draverio.Common.Programs.Values.Enum_IValInputKey.BitIndex)
+                if (_key.E == Draverio.Common.Programs.Values.Enum_IValInputKey.WordBit)
                 {
                     LadValBox.Text = string.Format("{0}.{1:X}", _info.Address, _key.Argument);
                 }

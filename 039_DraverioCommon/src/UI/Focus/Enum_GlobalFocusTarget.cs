@@ -15,5 +15,8 @@ namespace Draverio.Common.UI.Focus
         ErrorList,
         Modbus,
         SDOModbus,
+        // AlmeRo piece 2: the SFC editor and the compare view's device-memory detail (MainWindow.DetermineTargetCommand)
+        SfcView,
+        CompareAllDetailDeviceMemory,
     }
 }
