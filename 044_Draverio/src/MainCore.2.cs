@@ -38,7 +38,7 @@ namespace Draverio
             foreach (FileAttached attached in attacheds) sr3loader.Attacheds.Add(attached);
 
             Pro = new Project();
-            Pro.LoadAttribute = Enum_ProjectLoadAttribute.AndroidSpreadsheet;
+            Pro.LoadAttribute = Enum_ProjectLoadAttribute.Upload;
             Pro.Filename = filename;
             Pro.InitializePlane();
             // The loader with its attachments is kept only when Assert accepts the file.
@@ -51,7 +51,7 @@ namespace Draverio
             OpeningNoticeCore core = new OpeningNoticeCore(Pro, filename);
             // If the notice is not OK and this is not background work, this method returns without
             // LoadSync and hands the core to the notice dialog.
-            if (core.E != Enum_OpeningNoticeDialog.OK && !backwork)
+            if (core.E != Enum_OpeningNoticeDialog.None && !backwork)
             { if (openingnoticedialog == null) openingnoticedialog = new OpeningNoticeDialog(); openingnoticedialog.Core = core; App.MW.DialogEnter(openingnoticedialog); return; }
             Pro.LoadSync();
         }
@@ -87,7 +87,7 @@ namespace Draverio
             // With no project, the pending action runs and is cleared here. Otherwise it stays set
             // while the close is queued as a sync task.
             if (Pro == null) { if (closetodo != null) closetodo(); closetodo = null; return; }
-            Pss.Add(new ProgramSyncTask(Enum_IProgramSyncTask.CloseProject) { Lad = Pro.Main });
+            Pss.Add(new ProgramSyncTask(Enum_IProgramSyncTask.Close) { Lad = Pro.Main });
         }
 
         public void CloseProjectForce()
@@ -428,11 +428,9 @@ namespace Draverio
                 isbackupsaved = true;
                 // Each backup gets a new path, and the previous backup file is deleted.
                 ChangeProjectBackupFilePath();
-                // These attribute bits stay set on the project after the save.
-                pro.SaveAttribute &= ~Enum_ProjectSaveAttribute.UseRelative;
-                pro.SaveAttribute |= Enum_ProjectSaveAttribute.SaveLadsOnly;
-                pro.SaveAttribute |= Enum_ProjectSaveAttribute.NoBackup;
-                try { pro.Save(); }
+                // The backup is written straight to the backup path; the project's own save
+                // attributes are left as they are.
+                try { pro.Save(pro.SaveAttribute | Enum_ProjectSaveAttribute.SaveToBackup | Enum_ProjectSaveAttribute.SaveToMain | Enum_ProjectSaveAttribute.NoBackup); }
                 catch (Exception e) { MessageBox.Show(e.StackTrace, e.Message); }
             });
         }
@@ -484,11 +482,11 @@ namespace Draverio
         #region 其他企业风格化
         public void ProjectOtherCorpoStylelizePreview()
         {
-            if (pro != null && gs.CompanyStyle == Enum_CompanyStyle.GXWorks3) gxw3pro = new GXW3Projectilize(pro);
-            if (pro != null && gs.CompanyStyle == Enum_CompanyStyle.Smart7) s7pro = new S7Projectilize(pro);
+            if (pro != null && gs.CompanyStyle == Enum_CompanyStyle.MITSUBISHI) gxw3pro = new GXW3Projectilize(pro);
+            if (pro != null && gs.CompanyStyle == Enum_CompanyStyle.Siemens) s7pro = new S7Projectilize(pro);
             // Only the GXWorks3 style forces compile on first open and value display mode.
             if (gxw3pro != null) gs.FirstOpenCompile = true;
-            if (gxw3pro != null) { gs.ShowValueMode = Enum_ShowValueMode.Value; if (pro != null) pro.ShowValueMode = gs.ShowValueMode; }
+            if (gxw3pro != null) { gs.ShowValueMode = Enum_ShowValueMode.Address; if (pro != null) pro.ShowValueMode = gs.ShowValueMode; }
         }
         public void ProjectOtherCorpoFinalize()
         {

@@ -137,86 +137,70 @@ namespace Draverio
                         var t = cmd_.E;
                         switch (t)
                         {
-                            case Enum_MUICommand.ToolSetting:
+                            case Enum_MUICommand.AppSetting:
                                 uri = new Uri(string.Format("pack://application:,,,/Draverio.View;component/Images/Toplines/Dark/Setting.png"));
                                 break;
-                            case Enum_MUICommand.AddCalcBlock:
-                            case Enum_MUICommand.EditCalcBlock:
+                            case Enum_MUICommand.CodeSysV3_InsertCalculateBlock:
                                 uri = new Uri(string.Format("pack://application:,,,/Draverio.View;component/Images/Tree/Dark/CalcBlock.png"));
                                 break;
-                            case Enum_MUICommand.AddExecuteBox:
+                            case Enum_MUICommand.CodeSysV3_InsertFunctionBlockWithEN:
                                 uri = new Uri(string.Format("pack://application:,,,/Draverio.View;component/Images/Tree/Dark/EnBlock.png"));
                                 break;
-                            case Enum_MUICommand.EditExecuteBox:
+                            case Enum_MUICommand.CodeSysV3_InsertExecuteBox:
                                 uri = new Uri(string.Format("pack://application:,,,/Draverio.View;component/Images/Tree/Dark/ExecuteBox.png"));
                                 break;
-                            case Enum_MUICommand.AddCoil:
-                            case Enum_MUICommand.EditCoil:
+                            case Enum_MUICommand.CodeSysV3_InsertCoil:
                                 uri = new Uri(string.Format("pack://application:,,,/Draverio.View;component/Images/Icon/Dark/Coil.png"));
                                 break;
-                            case Enum_MUICommand.AddSet:
-                            case Enum_MUICommand.EditSet:
+                            case Enum_MUICommand.CodeSysV3_InsertSet:
                                 uri = new Uri(string.Format("pack://application:,,,/Draverio.View;component/Images/Icon/Dark/Set.png"));
                                 break;
-                            case Enum_MUICommand.AddReset:
-                            case Enum_MUICommand.EditReset:
+                            case Enum_MUICommand.CodeSysV3_InsertReset:
                                 uri = new Uri(string.Format("pack://application:,,,/Draverio.View;component/Images/Icon/Dark/Reset.png"));
                                 break;
-                            case Enum_MUICommand.AddJump:
-                            case Enum_MUICommand.EditJump:
+                            case Enum_MUICommand.CodeSysV3_InsertJump:
                                 uri = new Uri(string.Format("pack://application:,,,/Draverio.View;component/Images/Tree/Dark/Jump.png"));
                                 break;
-                            case Enum_MUICommand.AddReturn:
-                            case Enum_MUICommand.EditReturn:
+                            case Enum_MUICommand.CodeSysV3_InsertReturn:
                                 uri = new Uri(string.Format("pack://application:,,,/Draverio.View;component/Images/Tree/Dark/Return.png"));
                                 break;
-                            case Enum_MUICommand.AddContact:
-                            case Enum_MUICommand.EditContact:
+                            case Enum_MUICommand.CodeSysV3_InsertContact:
                                 uri = new Uri(string.Format("pack://application:,,,/Draverio.View;component/Images/Icon/Dark/Contact.png"));
                                 break;
-                            case Enum_MUICommand.AddContactReverse:
-                            case Enum_MUICommand.EditContactReverse:
+                            case Enum_MUICommand.CodeSysV3_InsertReverseContact:
                                 uri = new Uri(string.Format("pack://application:,,,/Draverio.View;component/Images/Icon/Dark/ContactReverse.png"));
                                 break;
-                            case Enum_MUICommand.AddContactRight:
-                            case Enum_MUICommand.EditContactRight:
+                            case Enum_MUICommand.CodeSysV3_InsertRightContact:
                                 uri = new Uri(string.Format("pack://application:,,,/Draverio.View;component/Images/Icon/Dark/ContactRight.png"));
                                 break;
-                            case Enum_MUICommand.AddContactParallel:
-                            case Enum_MUICommand.EditContactParallel:
+                            case Enum_MUICommand.CodeSysV3_InsertParallelContact:
                                 uri = new Uri(string.Format("pack://application:,,,/Draverio.View;component/Images/Icon/Dark/ContactParallel.png"));
                                 break;
-                            case Enum_MUICommand.AddContactParallelReverse:
-                            case Enum_MUICommand.EditContactParallelReverse:
+                            case Enum_MUICommand.CodeSysV3_InsertReverseParallelContact:
                                 uri = new Uri(string.Format("pack://application:,,,/Draverio.View;component/Images/Icon/Dark/ContactParallelReverse.png"));
                                 break;
-                            case Enum_MUICommand.AddContactParallelTop:
-                            case Enum_MUICommand.EditContactParallelTop:
+                            case Enum_MUICommand.CodeSysV3_InsertUpwardParallelContact:
                                 uri = new Uri(string.Format("pack://application:,,,/Draverio.View;component/Images/Icon/Dark/ContactParallelTop.png"));
                                 break;
-                            case Enum_MUICommand.AddInput:
-                            case Enum_MUICommand.EditInput:
+                            case Enum_MUICommand.CodeSysV3_InsertInput:
                                 uri = new Uri(string.Format("pack://application:,,,/Draverio.View;component/Images/Tree/Dark/Input.png"));
                                 break;
-                            case Enum_MUICommand.AddOutput:
-                            case Enum_MUICommand.EditOutput:
+                            case Enum_MUICommand.CodeSysV3_InsertOutput:
                                 uri = new Uri(string.Format("pack://application:,,,/Draverio.View;component/Images/Tree/Dark/Output.png"));
                                 break;
-                            case Enum_MUICommand.AddBranch:
-                            case Enum_MUICommand.EditBranch:
+                            case Enum_MUICommand.CodeSysV3_InsertBranch:
                                 uri = new Uri(string.Format("pack://application:,,,/Draverio.View;component/Images/Tree/Dark/Branch.png"));
                                 break;
-                            case Enum_MUICommand.AddVarData:
-                            case Enum_MUICommand.EditVarData:
+                            case Enum_MUICommand.CodeSysV3_InsertAssignment:
                                 uri = new Uri(string.Format("pack://application:,,,/Draverio.View;component/Images/Tree/Dark/Var.png"));
                                 break;
-                            case Enum_MUICommand.AddReverse:
+                            case Enum_MUICommand.CodeSysV3_Reverse:
                                 uri = new Uri(string.Format("pack://application:,,,/Draverio.View;component/Images/Icon/Dark/Reverse.png"));
                                 break;
-                            case Enum_MUICommand.AddEdge:
+                            case Enum_MUICommand.CodeSysV3_EdgeDetect:
                                 uri = new Uri(string.Format("pack://application:,,,/Draverio.View;component/Images/Icon/Dark/Edge.png"));
                                 break;
-                            case Enum_MUICommand.AddSetAndReset:
+                            case Enum_MUICommand.CodeSysV3_SetAndReset:
                                 uri = new Uri(string.Format("pack://application:,,,/Draverio.View;component/Images/Icon/Dark/SetAndReset.png"));
                                 break;
                             default:
@@ -270,23 +254,23 @@ namespace Draverio
         private void ResetCommunication()
         {
             // Gives each communication way a fresh link object. The simulation way reuses the
-            // shared sim instance instead of a new one. RS232 and RS485 both use PortCore, and any
+            // shared sim instance instead of a new one. Serial and USB serial both use PortCore, and any
             // way not listed keeps its current Core.
             foreach(var way in com.Ways)
             {
                 switch (way.E)
                 {
-                    case Enum_CommWay.Simulation:
+                    case Enum_CommWay.Simulate:
                         way.Core = sim;
                         break;
-                    case Enum_CommWay.RS232:
-                    case Enum_CommWay.RS485:
+                    case Enum_CommWay.Serial:
+                    case Enum_CommWay.UsbSerial:
                         way.Core = new PortCore();
                         break;
                     case Enum_CommWay.Usb:
                         way.Core = new UsbCore();
                         break;
-                    case Enum_CommWay.Lan:
+                    case Enum_CommWay.Net:
                         way.Core = new NetCore();
                         break;
                 }
@@ -457,54 +441,54 @@ namespace Draverio
             {
                 switch (tgl_cmd.E)
                 {
-                    case Enum_MUICommand.ViewEdge:
+                    case Enum_MUICommand.ValElemUsedVisibleOnly:
                         tgl_cmd.IsChecked = App.MW.IsOnlyShowElementUsed();
                         break;
-                    case Enum_MUICommand.ViewBookmark:
+                    case Enum_MUICommand.ValElemCommentVisibleOnly:
                         tgl_cmd.IsChecked = App.MW.IsOnlyShowElementCommented();
                         break;
-                    case Enum_MUICommand.ShowLocalBus:
+                    case Enum_MUICommand.MC_EnableEtherCat:
                         // Checked only when every link in the chain is present and EtherCat is
                         // enabled; any null along the way counts as unchecked.
                         tgl_cmd.IsChecked = (App.MC.Pro?.MC?.LBC?.EtherCat?.IsEnable ?? false) == true;
                         break;
-                    case Enum_MUICommand.ShowMode0:
+                    case Enum_MUICommand.ShowDiagramComment:
                         // ShowMode is a flag set, so more than one of the ShowMode toggles can be
                         // checked at the same time. ShowValueMode, by contrast, is a single value,
                         // so exactly one of the ViewValue toggles can be on.
-                        tgl_cmd.IsChecked = Pro != null && (Pro.ShowMode & ProjectShowMode.Basic) != 0;
+                        tgl_cmd.IsChecked = Pro != null && (Pro.ShowMode & Enum_ShowMode.Comment) != 0;
                         break;
-                    case Enum_MUICommand.ShowMode1:
-                        tgl_cmd.IsChecked = Pro != null && (Pro.ShowMode & ProjectShowMode.Extended) != 0;
+                    case Enum_MUICommand.ShowNetworkComment:
+                        tgl_cmd.IsChecked = Pro != null && (Pro.ShowMode & Enum_ShowMode.NetworkTitle) != 0;
                         break;
-                    case Enum_MUICommand.ShowModeMov:
-                        tgl_cmd.IsChecked = Pro != null && (Pro.ShowMode & ProjectShowMode.MyOwn) != 0;
+                    case Enum_MUICommand.ShowElementComment:
+                        tgl_cmd.IsChecked = Pro != null && (Pro.ShowMode & Enum_ShowMode.ProgramTitle) != 0;
                         break;
-                    case Enum_MUICommand.ShowModeDec:
-                        tgl_cmd.IsChecked = Pro != null && (Pro.ShowMode & ProjectShowMode.Declaration) != 0;
+                    case Enum_MUICommand.ShowTable:
+                        tgl_cmd.IsChecked = Pro != null && (Pro.ShowMode & Enum_ShowMode.Table) != 0;
                         break;
-                    case Enum_MUICommand.ViewValueNon:
-                        tgl_cmd.IsChecked = Pro != null && Pro.ShowValueMode == Enum_ShowValueMode.NonValue;
+                    case Enum_MUICommand.ShowAddress:
+                        tgl_cmd.IsChecked = Pro != null && Pro.ShowValueMode == Enum_ShowValueMode.Address;
                         break;
-                    case Enum_MUICommand.ViewValueBit:
-                        tgl_cmd.IsChecked = Pro != null && Pro.ShowValueMode == Enum_ShowValueMode.BitMode;
+                    case Enum_MUICommand.ShowLabel:
+                        tgl_cmd.IsChecked = Pro != null && Pro.ShowValueMode == Enum_ShowValueMode.Label;
                         break;
-                    case Enum_MUICommand.ViewValueWord:
-                        tgl_cmd.IsChecked = Pro != null && Pro.ShowValueMode == Enum_ShowValueMode.WordMode;
+                    case Enum_MUICommand.ShowLabelAndAddress:
+                        tgl_cmd.IsChecked = Pro != null && Pro.ShowValueMode == Enum_ShowValueMode.AddrAndLabel;
                         break;
-                    case Enum_MUICommand.DivideHorizontal:
-                        tgl_cmd.IsChecked = App.LV.ActivedItem?.Lad != null && App.LV.ActivedItem.Lad.ProgType == Enum_ProgramType.Horizontal;
+                    case Enum_MUICommand.ProgramLAD:
+                        tgl_cmd.IsChecked = App.LV.ActivedItem?.Lad != null && App.LV.ActivedItem.Lad.ProgType == Enum_ProgramType.Lad;
                         break;
-                    case Enum_MUICommand.DivideVertical:
-                        tgl_cmd.IsChecked = App.LV.ActivedItem?.Lad != null && App.LV.ActivedItem.Lad.ProgType == Enum_ProgramType.Vertical;
+                    case Enum_MUICommand.ProgramSTL:
+                        tgl_cmd.IsChecked = App.LV.ActivedItem?.Lad != null && App.LV.ActivedItem.Lad.ProgType == Enum_ProgramType.Stl;
                         break;
-                    case Enum_MUICommand.DivideCombine:
-                        tgl_cmd.IsChecked = App.LV.ActivedItem?.Lad != null && App.LV.ActivedItem.Lad.ProgType == Enum_ProgramType.Co;
+                    case Enum_MUICommand.ProgramFBD:
+                        tgl_cmd.IsChecked = App.LV.ActivedItem?.Lad != null && App.LV.ActivedItem.Lad.ProgType == Enum_ProgramType.Fbd;
                         break;
-                    case Enum_MUICommand.FullScreenMaximize:
+                    case Enum_MUICommand.FullScreen:
                         tgl_cmd.IsChecked = App.MW.IsFullScreenMaximize;
                         break;
-                    case Enum_MUICommand.MouseLeftEditWhileMonitor:
+                    case Enum_MUICommand.EditProgram:
                         // Editing with the left mouse while monitoring shows as checked only when
                         // the global setting allows editing during monitoring at all.
                         tgl_cmd.IsChecked = App.MC.GS.CanEditWhileMonitor == true ? App.MC.GS.MouseLeftEditWhileMonitor : false;

@@ -188,9 +188,9 @@ namespace Draverio
             // one. Children without a ladder unit are skipped.
             var unit = (net?.StlNet as StlNet)?.Children?.FirstOrDefault((_stlunit) => _stlunit?.LadUnit != null && _stlunit.LadUnit.BPID >= bpid);
 
-            var simspot = Common.Programs.Ladders.SpotBoards.Enum_LadSpotBoardCore.Warning;
+            var simspot = Common.Programs.Ladders.SpotBoards.Enum_LadSpotBoardCore.Pause;
             // An exception outranks error IDs 122 and 123. Anything else is an ordinary pause and
-            // keeps the Warning spot style.
+            // keeps the Pause spot style.
             if (sim.ErrorExce != null) // 出现异常
             {
                 simspot = Common.Programs.Ladders.SpotBoards.Enum_LadSpotBoardCore.Error;
@@ -230,18 +230,18 @@ namespace Draverio
                 {
                     // Application and service programs never jump to the pause location. Only
                     // subroutines and function blocks are brought into view.
-                    case Common.Programs.Ladders.Enum_ProgramType.ApplicationProg:
-                    case Common.Programs.Ladders.Enum_ProgramType.ServiceProg:
+                    case Common.Programs.Ladders.Enum_ProgramType.Stl:
+                    case Common.Programs.Ladders.Enum_ProgramType.Sfc:
                         break;
 
-                    case Common.Programs.Ladders.Enum_ProgramType.Subroutine:
+                    case Common.Programs.Ladders.Enum_ProgramType.Lad:
                         if (unit.LadUnit == null) break; // 只有梯形图下可以跳转
                         MW.MainTab.Item_Show(lad);
                         lv?.ScrollCenterAndSpot(net, unit.LadUnit.X, unit.LadUnit.Y, simspot, warning, remark);
                         lv?.SetSpotLad(lad);
                         break;
 
-                    case Common.Programs.Ladders.Enum_ProgramType.FunctionBlock:
+                    case Common.Programs.Ladders.Enum_ProgramType.Fbd:
                         MW.MainTab.Item_Show(lad);
                         // Passes column 0 and the unit ID in the coordinate slots instead of
                         // ladder X and Y.
@@ -318,23 +318,23 @@ namespace Draverio
             if (Backwork) return;
             if (downsuperdialog == null) return;
             // The defaults are rebuilt from scratch in the order of the dialog's Targets. When a
-            // target kind repeats, the last item wins. A FirmwareIap item without a device leaves
+            // target kind repeats, the last item wins. A ReloadIap item without a device leaves
             // the stored code unchanged.
             downsuper.DefaultTargets.Clear();
-            ObservableCollection<DownloadTargetItem> dts = downsuperdialog.Targets;
+            var dts = downsuperdialog.Targets;
 
             foreach (var item in dts)
             {
                 downsuper.DefaultTargets.Add(item.Target.E);
                 switch (item.Target.E)
                 {
-                    case Enum_DownloadTarget.CodesysPlc:
+                    case Enum_DownloadTarget.PLCBarCode:
                         downsuper.DefaultPlcIconText = item.IconText;
                         break;
-                    case Enum_DownloadTarget.Extend:
+                    case Enum_DownloadTarget.ExpansionUnitBarCode:
                         downsuper.DefaultExtIconText = item.IconText;
                         break;
-                    case Enum_DownloadTarget.FirmwareIap:
+                    case Enum_DownloadTarget.ReloadIap:
                         if (item.Device != null) downsuper.DefaultIapDeviceCode = item.Device.IdentifyCode;
                         break;
                 }
@@ -353,13 +353,13 @@ namespace Draverio
             {
                 switch (item.Target.E)
                 {
-                    case Enum_DownloadTarget.CodesysPlc:
+                    case Enum_DownloadTarget.PLCBarCode:
                         item.IconText = downsuper.DefaultPlcIconText;
                         break;
-                    case Enum_DownloadTarget.Extend:
+                    case Enum_DownloadTarget.ExpansionUnitBarCode:
                         item.IconText = downsuper.DefaultExtIconText;
                         break;
-                    case Enum_DownloadTarget.FirmwareIap:
+                    case Enum_DownloadTarget.ReloadIap:
                         // Leaves Device null when no device has the stored identify code.
                         item.Device = item.DeviceList.FirstOrDefault((_dev) => _dev.IdentifyCode == downsuper.DefaultIapDeviceCode);
                         break;
@@ -391,15 +391,15 @@ namespace Draverio
         public FlowDocument GetPrintingDocument()
         {
             var printer = new Printer();
-            var extype = null as Dialogs.Printers.IPrintType;
+            var extype = null as Common.Dialogs.Printers.IPrintType;
             var flowdoc = null as FlowDocument;
 
             // 获取打印项目
             App.MW.DispatcherInvoke(() =>
             {
                 // Only the selection is read on the UI thread; the document is built on the
-                // caller's thread. SelectedTypeIndex must be within Items.
-                extype = printerselectdialog.Items[printerselectdialog.SelectedTypeIndex];
+                // caller's thread.
+                extype = printerselectdialog.SelectedType;
             });
 
             try
@@ -411,7 +411,7 @@ namespace Draverio
                 // Print types not listed here leave flowdoc null.
                 switch (extype.E)
                 {
-                    case Common.Dialogs.Printers.Enum_PrintType.Ladder:
+                    case Common.Dialogs.Printers.Enum_PrintType.Program:
                         {
                             var lads = extype.Items.Where((item) => item.IsExport && item.Data is ILad).Select((item) => item.Data as ILad);
                             if (lads.Count() == 0) throw new Exception(Common.Properties.Resources.Message_SelectionEmpty);
@@ -441,7 +441,7 @@ namespace Draverio
                             });
                         }
                         break;
-                    case Common.Dialogs.Printers.Enum_PrintType.ValElem:
+                    case Common.Dialogs.Printers.Enum_PrintType.ElemList:
                         {
                             var valelems = extype.Items.Where((item) => item.IsExport && item.Data is IValElemList).Select((item) => item.Data as IValElemList);
                             if (valelems.Count() == 0) throw new Exception(Common.Properties.Resources.Message_SelectionEmpty);
@@ -449,7 +449,7 @@ namespace Draverio
                             flowdoc = printer.Print(valelems);
                         }
                         break;
-                    case Common.Dialogs.Printers.Enum_PrintType.ValInit:
+                    case Common.Dialogs.Printers.Enum_PrintType.InitList:
                         {
                             var valinits = extype.Items.Where((item) => item.IsExport && item.Data is IValInitList).Select((item) => item.Data as IValInitList);
                             if (valinits.Count() == 0) throw new Exception(Common.Properties.Resources.Message_SelectionEmpty);
@@ -457,7 +457,7 @@ namespace Draverio
                             flowdoc = printer.Print(valinits);
                         }
                         break;
-                    case Common.Dialogs.Printers.Enum_PrintType.ValMoni:
+                    case Common.Dialogs.Printers.Enum_PrintType.MoniList:
                         {
                             var valmoni = extype.Items.Where((item) => item.IsExport && item.Data is IValMoniList).Select((item) => item.Data as IValMoniList);
                             if (valmoni.Count() == 0) throw new Exception(Common.Properties.Resources.Message_SelectionEmpty);
@@ -465,7 +465,7 @@ namespace Draverio
                             flowdoc = printer.Print(valmoni);
                         }
                         break;
-                    case Common.Dialogs.Printers.Enum_PrintType.Path:
+                    case Common.Dialogs.Printers.Enum_PrintType.Chart:
                         {
                             var valpths = extype.Items.Where((item) => item.IsExport && item.Data is IValPathItem).Select((item) => item.Data as IValPathItem);
                             if (valpths.Count() == 0) throw new Exception(Common.Properties.Resources.Message_SelectionEmpty);
@@ -532,7 +532,7 @@ namespace Draverio
             LoadPasswordFolders();
             // 重置初始工程
             CmpPro = Pro;
-            CmpPro.Status = Common.Programs.Ladders.Enum_LadStatus.None;
+            CmpPro.Status = Common.Programs.Ladders.Enum_LadStatus.Normal;
             // 重置预览工程
             cmp.FormattedFileHeader = null;
             Pro = cmp; // pro 可能不是initial
@@ -547,10 +547,10 @@ namespace Draverio
 
             // 卸载不需要显示的文件夹
             var unchecks = new List<Common.Mains.ProjTrees.IProjTreeFolder>();
-            // Folders in pwfolders whose parent is not Template go through AssertFolder before the
+            // Folders in pwfolders whose parent is not the project root go through AssertFolder before the
             // compare starts.
             foreach (var folder in pwfolders)
-                if (folder.Parent.F != Common.Mains.ProjTrees.Enum_ProjTreeFolder.Template)
+                if (folder.Parent.F != Common.Mains.ProjTrees.Enum_ProjTreeFolder.Project)
                     unchecks.Add(folder);
 
             if (unchecks.Count() > 0)

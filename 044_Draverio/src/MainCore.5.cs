@@ -135,7 +135,7 @@ namespace Draverio
 
         public IStObject CodeSysStAnalyze(IPou pou, string name)
         {
-            ICodeTree codetree = pro.CreateCodeTree(Enum_CodeTreeCultureInfo.StructuredText, name);
+            ICodeTree codetree = pro.CreateCodeTree(Enum_CodeTreeCultureInfo.ST, name);
             using (StAnalyzer analyzer = new StAnalyzer((Pou)pou, name, codetree))
             {
                 var list = analyzer.Analyze();
@@ -254,11 +254,11 @@ namespace Draverio
             });
             if (selected == null)
             {
-                // Without a match, the first unit of type 行 with logic 通用 is preselected; selected
+                // Without a match, the first unit of type LD with logic Load is preselected; selected
                 // stays null if none exists.
                 selected = GXW3LadCore.UnitList.FirstOrDefault(delegate (GXW3UnitFormat _unitformat)
                 {
-                    return _unitformat.OriginType.E == Enum_ILadUnitType.行 && _unitformat.Logic == Enum_GXW3UnitLogic.通用;
+                    return _unitformat.OriginType.E == Enum_ILadUnitType.LD && _unitformat.Logic == Enum_GXW3UnitLogic.Load;
                 });
             }
             gxw3unitselector.SelectedItem = selected;
@@ -786,7 +786,7 @@ namespace Draverio
                     {
                         pluginobj = new UDVProject();
                         ((UDVProject)pluginobj).Load(attache.Filename);
-                        pluginobj.Status = Enum_UDVProjectStatus.Execute;
+                        pluginobj.Status = Enum_UDVProjectStatus.Running;
                         plugins.ExecutingPlugins.Add(plugin, pluginobj);
                         Common.App.MW.MainTab.Item_Show(pluginobj.Execution);
                     }
@@ -807,7 +807,7 @@ namespace Draverio
             {
                 // Status is reset before the map is cleared, so each project leaves execute mode
                 // and the next run loads it again.
-                kvp.Value.Status = Enum_UDVProjectStatus.Origin;
+                kvp.Value.Status = Enum_UDVProjectStatus.Editing;
             }
             plugins.ExecutingPlugins.Clear();
         }

@@ -586,13 +586,9 @@ namespace Draverio
                             {
                                 dev = paramsdialog.Core?.NewDevice;
                             }
-                            // Zero means no optional modules are requested; the CAN flag is added
-                            // only when the chosen device attaches a CAN module.
-                            Enum_ExpansionDetectFlag flags = 0;
-                            if (dev != null && dev.AttachCANModule)
-                            {
-                                flags |= Enum_ExpansionDetectFlag.CANModule;
-                            }
+                            // No part is skipped; the detector itself queries the CAN module when
+                            // the device attaches one.
+                            Enum_ExpansionDetectFlag flags = Enum_ExpansionDetectFlag.None;
                             // PlcInfo from the communication test must be set before ExecuteEx.
                             expadector.PlcInfo = comtestor.PlcInfo;
                             expadector.ExecuteEx(flags);
@@ -815,7 +811,7 @@ namespace Draverio
         /// </summary>
         private void DownloadDialog_CommSetting(object sender, RoutedEventArgs e)
         {
-            if (com.UICore.Way == Enum_CommWay.NET_IP)
+            if (com.UICore.Way == Enum_CommWay.Net)
             {
                 netdialog.Params = com.NetParams.Clone();
                 App.MW.DialogEnter(netdialog);
@@ -838,12 +834,12 @@ namespace Draverio
                 configdialog = new AppConfigDialog();
             }
             configdialog.TabToInitialize();
-            Execute(Enum_MUICommand.DICT_GLOBAL_SETTING);
+            Execute(Enum_MUICommand.AppSetting);
         }
 
         private void UploadDialog_CommSetting(object sender, RoutedEventArgs e)
         {
-            if (com.UICore.Way == Enum_CommWay.NET_IP)
+            if (com.UICore.Way == Enum_CommWay.Net)
             {
                 netdialog.Params = com.NetParams.Clone();
                 App.MW.DialogEnter(netdialog);

@@ -21,7 +21,7 @@ namespace Draverio
         {
             // The dialog matches the current communication way. It receives a clone, so edits do
             // not touch the live parameters.
-            if (com.UICore.Way == Draverio.Common.Comm.Enum_CommWay.EtherNet)
+            if (com.UICore.Way == Draverio.Common.Comm.Enum_CommWay.Net)
             {
                 netdialog.Params = com.NetParams.Clone();
                 Common.App.MW.DialogEnter(netdialog);
@@ -61,7 +61,7 @@ namespace Draverio
         /// </summary>
         void DownloadDialog_Test(object sender, RoutedEventArgs e)
         {
-            Execute(Enum_MUICommand.TestCommunicate);
+            Execute(Enum_MUICommand.CommTest);
         }
 
         /// <summary>
@@ -69,27 +69,27 @@ namespace Draverio
         /// </summary>
         void DownloadDialog_Detect(object sender, RoutedEventArgs e)
         {
-            Execute(Enum_MUICommand.DetectCommunicate);
+            Execute(Enum_MUICommand.CommDetect);
         }
 
         void DownloadDialog_DetectDevicesInNetworks(object sender, RoutedEventArgs e)
         {
-            Execute(MUICommands.DedectDevInNets);
+            Execute(Enum_MUICommand.CommDetectDevicesInNetwork);
         }
 
         void UploadDialog_Test(object sender, RoutedEventArgs e)
         {
-            Execute(Enum_MUICommand.TestCommunicate);
+            Execute(Enum_MUICommand.CommTest);
         }
 
         void UploadDialog_Detect(object sender, RoutedEventArgs e)
         {
-            Execute(Enum_MUICommand.DetectCommunicate);
+            Execute(Enum_MUICommand.CommDetect);
         }
 
         void UploadDialog_DetectDevicesInNetworks(object sender, RoutedEventArgs e)
         {
-            Execute(MUICommands.DedectDevInNets);
+            Execute(Enum_MUICommand.CommDetectDevicesInNetwork);
         }
 
         /// <summary>
@@ -97,7 +97,7 @@ namespace Draverio
         /// </summary>
         void CommTestDialog_Test(object sender, RoutedEventArgs e)
         {
-            Execute(Enum_MUICommand.TestCommunicate);
+            Execute(Enum_MUICommand.CommTest);
         }
 
         /// <summary>
@@ -105,12 +105,12 @@ namespace Draverio
         /// </summary>
         void CommTestDialog_Detect(object sender, RoutedEventArgs e)
         {
-            Execute(Enum_MUICommand.DetectCommunicate);
+            Execute(Enum_MUICommand.CommDetect);
         }
 
         void CommTestDialog_DetectDevicesInNetworks(object sender, RoutedEventArgs e)
         {
-            Execute(MUICommands.DedectDevInNets);
+            Execute(Enum_MUICommand.CommDetectDevicesInNetwork);
         }
 
         /// <summary>
@@ -238,14 +238,14 @@ namespace Draverio
             // shown, and home is entered, before any specific page is opened.
             Draverio.Common.Mains.HelpTrees.IHelpPage item = App.MW.MainTab.Help_First();
             if (item == null) item = App.MW.GetHelpHomePage();
-            App.MW.DockShow(Common.Mains.DockTypes.Enum_MainDockType.TabHelp);
+            App.MW.DockShow(13);
             App.MW.MainTab.Item_Show(item);
             App.MW.MainTab.Help_Home();
             if (!string.IsNullOrEmpty(htmlname))
             {
                 // Simplified Chinese reads from Documents; every other language reads from
                 // Documents_Eng.
-                if (App.LS.Lang == Common.Languages.Enum_LanguageType.ChineseSim)
+                if (App.LS.Lang == 1)
                     htmlname = string.Format("{0}\\Documents\\Inst\\{1}", App.Path, htmlname);
                 else htmlname = string.Format("{0}\\Documents_Eng\\Inst\\{1}", App.Path, htmlname);
                 App.MW.MainTab.Help_Enter(htmlname);
@@ -286,11 +286,11 @@ namespace Draverio
         {
             Draverio.Common.Mains.HelpTrees.IHelpPage item = App.MW.MainTab.Help_First();
             if (item == null) item = App.MW.GetHelpHomePage();
-            App.MW.DockShow(Common.Mains.DockTypes.Enum_MainDockType.TabHelp);
+            App.MW.DockShow(13);
             App.MW.MainTab.Item_Show(item);
             App.MW.MainTab.Help_Home();
             string htmlname = string.Format("{0}\\Documents\\ProgramKnowledge\\SoftElementNameAndUse\\SoftElementManager\\MultiAdd.md", App.Path);
-            if (App.LS.Lang != Common.Languages.Enum_LanguageType.ChineseSim)
+            if (App.LS.Lang != 1)
                 htmlname = string.Format("{0}\\Documents_Eng\\ProgramKnowledge\\SoftElementNameAndUse\\SoftElementManager\\MultiAdd.md", App.Path);
             App.MW.MainTab.Help_Enter(htmlname);
             // All open dialogs are closed after navigating, so that the help tab is not hidden
@@ -302,11 +302,11 @@ namespace Draverio
         {
             Draverio.Common.Mains.HelpTrees.IHelpPage item = App.MW.MainTab.Help_First();
             if (item == null) item = App.MW.GetHelpHomePage();
-            App.MW.DockShow(Common.Mains.DockTypes.Enum_MainDockType.TabHelp);
+            App.MW.DockShow(13);
             App.MW.MainTab.Item_Show(item);
             App.MW.MainTab.Help_Home();
             string htmlname = string.Format("{0}\\Documents\\Inst\\Pulse\\PlaneSystem.md", App.Path);
-            if (App.LS.Lang != Common.Languages.Enum_LanguageType.ChineseSim)
+            if (App.LS.Lang != 1)
                 htmlname = string.Format("{0}\\Documents_Eng\\Inst\\Pulse\\PlaneSystem.md", App.Path);
             App.MW.MainTab.Help_Enter(htmlname);
             App.MW.DialogCloseAll();
@@ -366,7 +366,7 @@ namespace Draverio
         {
             // The current dialog is closed before the preview is generated.
             Common.App.MW.DialogClose();
-            Execute(MUICommands.GeneratePrintPreview);
+            Execute(Enum_MUICommand.PrintPreview);
         }
     }
 

@@ -27,6 +27,9 @@ namespace Draverio.Common.Files
         public string Filename { get; set; }
         public string Name { get; set; }
         public DateTime Date { get; set; }
+        // 010 MainCore: a backup's project file and the instance that wrote it
+        public string OldFileName { get; set; }
+        public uint? AppId { get; set; }
 
         public void Load(XElement xe)
         {
@@ -35,6 +38,8 @@ namespace Draverio.Common.Files
             DateTime date;
             if (DateTime.TryParse((string)xe.Attribute("Date"), CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out date))
                 Date = date;
+            OldFileName = (string)xe.Attribute("OldFileName");
+            AppId = (uint?)xe.Attribute("AppId");
         }
 
         public void Save(XElement xe)
@@ -42,6 +47,8 @@ namespace Draverio.Common.Files
             xe.SetAttributeValue("Filename", Filename);
             xe.SetAttributeValue("Name", Name);
             xe.SetAttributeValue("Date", Date.ToString("o", CultureInfo.InvariantCulture));
+            xe.SetAttributeValue("OldFileName", OldFileName);
+            xe.SetAttributeValue("AppId", AppId);
         }
 
         public override string ToString()
