@@ -1601,7 +1601,7 @@ namespace Draverio
             }
             if (!App.MC.UpRunner.IsFree)
             {
-                if (App.MC.UpRunner.E != Enum_IUploadRunner.UploadProgramInBackground)
+                if (App.MC.UpRunner.E != Enum_IUploadRunner.UploadProjectOnline)
                 {
                     return;
                 }

@@ -378,7 +378,7 @@ namespace Draverio
             {
                 if (DetectResult.Count() > 0)
                 {
-                    if (DetectResult[0] == null || DetectResult[0].Type == null || DetectResult[0].Type.E == BaseExModUnitType.None)
+                    if (DetectResult[0] == null || DetectResult[0].Type == null || DetectResult[0].Type.E == Enum_IExModUnitType.None)
                     {
                         flagMismatch = true;
                         pings--;

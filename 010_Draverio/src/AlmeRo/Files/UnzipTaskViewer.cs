@@ -26,7 +26,7 @@ namespace AlmeRo.Files
         public UnzipTaskViewer()
         {
             schedialog = new ProgressScheduleDialog();
-            schedialog.Schedule= Enum_Schedule.Fail;
+            schedialog.Schedule= Enum_Schedule.FirstStartup;
             // The ticks run on the dialog's dispatcher at background priority, every 20 ms.
             timer = new DispatcherTimer(DispatcherPriority.Background, schedialog.Dispatcher);
             timer.Interval = TimeSpan.FromMilliseconds(20);
@@ -83,7 +83,7 @@ namespace AlmeRo.Files
             // once.
             if (tsk != curtask)
             {
-                schedialog.Append(Enum_ProgressStatus.Wait, string.Format(Resources.Format_Unzip_0File, Path.GetFileName(tsk.ZipFile)));
+                schedialog.Append(Enum_ProgressStatus.Scrolling, string.Format(Resources.Format_Unzip_0File, Path.GetFileName(tsk.ZipFile)));
                 curtask = tsk;
             }
             // Percentage is scaled by 100 for the dialog, so 0.42 is shown as 42.

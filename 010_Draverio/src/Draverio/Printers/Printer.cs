@@ -413,8 +413,8 @@ namespace Draverio.Printers
       /// <param name="level"></param>
       public void PrintText( BlockCollection colle, string text, int level = 0 )
       {
-         // Level 0 uses the largest heading font (W24), and levels 1 and 2 step down. Any other
-         // level, negative ones included, uses W16. The font is set on the paragraph and the run
+         // Level 0 uses the largest heading font (PrintTitle0), and levels 1 and 2 step down. Any other
+         // level, negative ones included, uses PrintText. The font is set on the paragraph and the run
          // inherits it.
          FontUnit fu = null;
          Paragraph para = new Paragraph();
@@ -422,16 +422,16 @@ namespace Draverio.Printers
          switch ( level )
          {
          case 0:
-            fu = App.FS[Enum_FontUsage.FontW24, Enum_FontStatus.Static];
+            fu = App.FS[Enum_FontUsage.PrintTitle0, Enum_FontStatus.Default];
             break;
          case 1:
-            fu = App.FS[Enum_FontUsage.FontW22, Enum_FontStatus.Static];
+            fu = App.FS[Enum_FontUsage.PrintTitle1, Enum_FontStatus.Default];
             break;
          case 2:
-            fu = App.FS[Enum_FontUsage.FontW18, Enum_FontStatus.Static];
+            fu = App.FS[Enum_FontUsage.PrintTitle2, Enum_FontStatus.Default];
             break;
          default:
-            fu = App.FS[Enum_FontUsage.FontW16, Enum_FontStatus.Static];
+            fu = App.FS[Enum_FontUsage.PrintText, Enum_FontStatus.Default];
             break;
          }
          this.SetupFont( para, fu );
@@ -458,7 +458,7 @@ namespace Draverio.Printers
          TableRow trTitle = new TableRow();
          List<TableCell> lastCells = new List<TableCell>();
          List<TableCell> nextCells = new List<TableCell>();
-         FontUnit fu = App.FS[Enum_FontUsage.FontW16, Enum_FontStatus.Static];
+         FontUnit fu = App.FS[Enum_FontUsage.PrintText, Enum_FontStatus.Default];
          bool isfirst = true;
          table.Margin = new Thickness( 4, 8, 4, 8 );
          // With no cell spacing, neighbouring borders touch, so cells leave out shared edges to

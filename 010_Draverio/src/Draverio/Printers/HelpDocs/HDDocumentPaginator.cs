@@ -457,7 +457,7 @@ namespace Draverio.Printers.HelpDocs
             // one typeface and size.
             Common.UI.Fonts.FontUnit
                 fu      = App.FS[
-                    Enum_FontUsage.PredefPrinter, 
+                    Enum_FontUsage.PrintHeaderAndTailer, 
                     Enum_FontStatus.Normal];
             FormattedText
                 result  = new FormattedText(

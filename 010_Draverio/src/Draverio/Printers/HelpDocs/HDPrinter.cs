@@ -173,7 +173,7 @@ namespace Draverio.Printers.HelpDocs
             }
 
             Paragraph title = new Paragraph(new Run("目录"));
-            FontUnit fu_title = App.FS[Enum_FontUsage.Catalog_Title, Enum_FontStatus.Normal];
+            FontUnit fu_title = App.FS[Enum_FontUsage.PrintTitle0, Enum_FontStatus.Normal];
 
             SetupFont(title, fu_title);
             title.Margin = new Thickness(4, 2, 4, 4);
@@ -183,7 +183,7 @@ namespace Draverio.Printers.HelpDocs
             TableColumn tc2 = new TableColumn();
             TableRowGroup trg = new TableRowGroup();
             Section section = new Section(table);
-            FontUnit fu_catalog = App.FS[Enum_FontUsage.CatalogContent, Enum_FontStatus.Normal];
+            FontUnit fu_catalog = App.FS[Enum_FontUsage.PrintText, Enum_FontStatus.Normal];
 
             tc1.Width = new GridLength(600, GridUnitType.Pixel);
             tc2.Width = new GridLength(60, GridUnitType.Pixel);

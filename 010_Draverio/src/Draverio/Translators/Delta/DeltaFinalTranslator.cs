@@ -1,6 +1,7 @@
 using Draverio.Common;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Collection;
+using Draverio.Common.Programs.Converts.Logics;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.STLs;
 using Draverio.Common.Translators;
@@ -179,9 +180,9 @@ namespace Draverio.Translators.Delta
                             {
                                 var t = StlUnitType.Parse(seg[0]);
                                 // Some mnemonics do not parse as a known type. These fall back to
-                                // F_TIMER, which keeps every segment as an operand rather than
+                                // NULL (the unknown instruction), which keeps every segment as an operand rather than
                                 // dropping the first one.
-                                if (t != null && t.E == Enum_IStlUnitType.F_TIMER)
+                                if (t != null && t.E == Enum_IStlUnitType.NULL)
                                 {
                                     seg = seg.Skip(1).ToArray();
                                 }
@@ -196,7 +197,7 @@ namespace Draverio.Translators.Delta
                                         t = StlUnitType.Parse(ssg);
                                         if (t == null)
                                         {
-                                            t = StlUnitType.Get(Enum_IStlUnitType.F_TIMER);
+                                            t = StlUnitType.Get(Enum_IStlUnitType.NULL);
                                             isinverted = false;
                                         }
                                         else
@@ -207,25 +208,25 @@ namespace Draverio.Translators.Delta
                                     }
                                     else
                                     {
-                                        t = StlUnitType.Get(Enum_IStlUnitType.F_TIMER);
+                                        t = StlUnitType.Get(Enum_IStlUnitType.NULL);
                                         isinverted = false;
                                     }
                                 } 
                                 var stlu = StlUnit.Create(net.StlNet, t);
-                                if (t != null && t.E == Enum_IStlUnitType.F_TIMER)
+                                if (t != null && t.E == Enum_IStlUnitType.NULL)
                                 {
-                                    // F_TIMER units are created through a ladder unit sized to the
+                                    // NULL units are created through a ladder unit sized to the
                                     // segment count, so that the instruction-list unit comes with
                                     // matching operand slots.
-                                    var ladt = (LadUnitType)t.LadType.GetAnnounce(seg.Count());
+                                    var ladt = (LadUnitType)LadUnitType.Get(Enum_ILadUnitType.Announce).GetAnnounce(seg.Count());
                                     var ladu = LadUnit.Create(net, ladt);
                                     stlu = ladu.StlUnit;
                                 }
 
-                                // An F_TIMER unit holds all segments as operands. Other types skip
+                                // A NULL unit holds all segments as operands. Other types skip
                                 // segment 0, which is the mnemonic. Extra segments beyond the
                                 // unit's slots are dropped.
-                                if (stlu?.Type?.E == Enum_IStlUnitType.F_TIMER)
+                                if (stlu?.Type?.E == Enum_IStlUnitType.NULL)
                                 {
                                     for (var i = 0; i < stlu.Count; i++)
                                     {
@@ -269,13 +270,13 @@ namespace Draverio.Translators.Delta
                 {
                     // The program type is set to LAD before conversion so that _Convert treats
                     // each network as moving to ladder.
-                    lad.ProgType = Enum_ProgramType.LAD;
+                    lad.ProgType = Enum_ProgramType.Lad;
                     using (var logiccore = new LogicCore(lad))
                     {
                         for (var i = 0; i < lad.Count; i++)
                         {
                             var net = lad[i];
-                            this._Convert(logiccore, net, Enum_ProgramType.LAD, true);
+                            this._Convert(logiccore, net, Enum_ProgramType.Lad, true);
                             prog.SetValue(80 + 20d * counter++ / counttl);
                         }
                     } 
@@ -379,18 +380,18 @@ namespace Draverio.Translators.Delta
                     if (seg.Length > 0)
                     {
                         var t = LadUnitType.Parse(seg[0]);
-                        // A counter type keeps every segment as an operand, sized to the segment
+                        // A code instruction (Announce) keeps every segment as an operand, sized to the segment
                         // count. Unknown mnemonics fall back to this type, so no operand text is
                         // lost.
-                        if (t != null && t.E == Enum_ILadUnitType.CNT)
+                        if (t != null && t.E == Enum_ILadUnitType.Announce)
                         {
                             seg = seg.Skip(1).ToArray();
                         }
                         if (t == null)
                         {
-                            t = LadUnitType.Get(Enum_ILadUnitType.CNT);
+                            t = LadUnitType.Get(Enum_ILadUnitType.Announce);
                         }
-                        if (t != null && t.E == Enum_ILadUnitType.CNT)
+                        if (t != null && t.E == Enum_ILadUnitType.Announce)
                         {
                             t = (LadUnitType)t.GetAnnounce(seg.Length);
                         }
@@ -398,7 +399,7 @@ namespace Draverio.Translators.Delta
                         unn.X = rect.X;
                         unn.Y = rect.Y;
 
-                        if (unn?.Type?.E == Enum_ILadUnitType.CNT)
+                        if (unn?.Type?.E == Enum_ILadUnitType.Announce)
                         {
                             for (var i = 0; i < unn.Count; i++)
                             {
@@ -446,12 +447,12 @@ namespace Draverio.Translators.Delta
                     {
                         if (unit.E == Enum_DeltaUnit.NCon || unit.E == Enum_DeltaUnit.PCon || unit.E == Enum_DeltaUnit.LDI || unit.E == Enum_DeltaUnit.PContC)
                         {
-                            var t = LadUnitType.Get(Enum_ILadUnitType.C);
+                            var t = LadUnitType.Get(Enum_ILadUnitType.LD);
                             switch (unit.E)
                             {
-                                case Enum_DeltaUnit.PCon: t = LadUnitType.Get(Enum_ILadUnitType.CON); break;
-                                case Enum_DeltaUnit.LDI: t = LadUnitType.Get(Enum_ILadUnitType.CNC); break;
-                                case Enum_DeltaUnit.PContC: t = LadUnitType.Get(Enum_ILadUnitType.CPC); break;
+                                case Enum_DeltaUnit.PCon: t = LadUnitType.Get(Enum_ILadUnitType.LDP); break;
+                                case Enum_DeltaUnit.LDI: t = LadUnitType.Get(Enum_ILadUnitType.LDI); break;
+                                case Enum_DeltaUnit.PContC: t = LadUnitType.Get(Enum_ILadUnitType.LDF); break;
                             }
                             var u = LadUnit.Create(net, t);
                             u[0].Text = unit.DevName;
@@ -468,8 +469,8 @@ namespace Draverio.Translators.Delta
                                 var t = LadUnitType.Get(Enum_ILadUnitType.CALL);
                                 switch (unit.E)
                                 {
-                                    case Enum_DeltaUnit.LCall2: t = LadUnitType.Get(Enum_ILadUnitType.CALLBIN); break;
-                                    case Enum_DeltaUnit.MCAL: t = LadUnitType.Get(Enum_ILadUnitType.ACAL); break;
+                                    case Enum_DeltaUnit.LCall2: t = LadUnitType.Get(Enum_ILadUnitType.CALLM); break;
+                                    case Enum_DeltaUnit.MCAL: t = LadUnitType.Get(Enum_ILadUnitType.ACALL); break;
                                 }
                                 var u = LadUnit.Create(net, t);
                                 u[0].Text = unit.DevName;
@@ -501,7 +502,7 @@ namespace Draverio.Translators.Delta
         {
             // A LAD or FBD network already accepted into instruction-list form returns right away
             // without being rebuilt.
-            if (_net.ProgType == Enum_ProgramType.LAD && _newtype == Enum_ProgramType.STL && _net.IsAccepted)
+            if (_net.ProgType == Enum_ProgramType.Lad && _newtype == Enum_ProgramType.STL && _net.IsAccepted)
             {
                 if (_tochanged)
                 {
@@ -522,7 +523,7 @@ namespace Draverio.Translators.Delta
             lcn.Build();
             // Besides the target form, the network's own form is rebuilt when its type will not
             // change, so both views stay in step.
-            if (_newtype == Enum_ProgramType.LAD || (_net.ProgType == Enum_ProgramType.LAD && !_tochanged))
+            if (_newtype == Enum_ProgramType.Lad || (_net.ProgType == Enum_ProgramType.Lad && !_tochanged))
             {
                 lcn.BuildBackLad();
             }
@@ -537,7 +538,7 @@ namespace Draverio.Translators.Delta
             _net.LogicError = lcn.Error;
             // The current form is marked unmodified before success is checked, so even a failed
             // conversion clears that flag.
-            if (_net.ProgType == Enum_ProgramType.LAD)
+            if (_net.ProgType == Enum_ProgramType.Lad)
             {
                 _net.IsModified = false;
             }
@@ -553,7 +554,7 @@ namespace Draverio.Translators.Delta
             {
                 // The accepted flags mark a ladder or FBD network whose instruction-list form was
                 // built from it. They are recomputed on every successful conversion.
-                _net.IsAccepted = _net.ProgType == Enum_ProgramType.LAD && _newtype == Enum_ProgramType.STL;
+                _net.IsAccepted = _net.ProgType == Enum_ProgramType.Lad && _newtype == Enum_ProgramType.STL;
                 _net.FbdNet.IsAccepted = _net.ProgType == Enum_ProgramType.FBD && _newtype == Enum_ProgramType.STL;
                 if (_newtype == Enum_ProgramType.STL)
                 {
@@ -564,7 +565,7 @@ namespace Draverio.Translators.Delta
                     _net.ProgType = _newtype;
                 }
                 // The freshly built target form is marked modified and not yet accepted.
-                if (_newtype == Enum_ProgramType.LAD)
+                if (_newtype == Enum_ProgramType.Lad)
                 {
                     _net.IsModified = true;
                     _net.IsAccepted = false;

@@ -46,7 +46,7 @@ namespace Draverio.Translators.XD
                     {
                         project.RemoveLad(lad);
                     }
-                    lad.ProgType = Enum_ProgramType.XD;
+                    lad.ProgType = Enum_ProgramType.Lad;
 
                     foreach (LadNet n in lad.Nets)
                     {
@@ -102,7 +102,7 @@ namespace Draverio.Translators.XD
                                         break;
                                     {
                                         LadNet net = new LadNet(lad);
-                                        net.ProgType = Enum_ProgramType.XD;
+                                        net.ProgType = Enum_ProgramType.Lad;
                                         net.ID = lad.Count;
                                         lad.Nets.Add(net);
                                         _TranslateComment(net, e, upos, current, ny);
@@ -117,7 +117,7 @@ namespace Draverio.Translators.XD
                                     {
                                         // 创建网段, 并把影响的本文赋值给新的网段.
                                         LadNet net = new LadNet(lad);
-                                        net.ProgType = Enum_ProgramType.XD;
+                                        net.ProgType = Enum_ProgramType.Lad;
                                         net.ID = lad.Count;
                                         lad.Nets.Add(net);
                                         _TranslateComment(net, e, upos, current, ny);
@@ -133,7 +133,7 @@ namespace Draverio.Translators.XD
                         {
                             // 创建网段, 并把影响的本文赋值给新的网段.
                             LadNet net = new LadNet(lad);
-                            net.ProgType = Enum_ProgramType.XD;
+                            net.ProgType = Enum_ProgramType.Lad;
                             net.ID = lad.Count;
                             lad.Nets.Add(net);
                             _TranslateComment(net, e, upos, current, ny);
@@ -148,7 +148,7 @@ namespace Draverio.Translators.XD
 
                         // 创建网段, 并把影响的本文赋值给新的网段.
                         LadNet net = new LadNet(lad);
-                        net.ProgType = Enum_ProgramType.XD;
+                        net.ProgType = Enum_ProgramType.Lad;
                         net.ID = lad.Count;
                         lad.Nets.Add(net);
                         _TranslateComment(net, e, upos, current, ny);
@@ -282,7 +282,7 @@ namespace Draverio.Translators.XD
                                 LadUnit lunit = null;
                                 // For a code instruction the type name is dropped, so ss holds
                                 // only operands.
-                                if (ty != null && ty.E == Enum_ILadUnitType.__CODE)
+                                if (ty != null && ty.E == Enum_ILadUnitType.Announce)
                                 {
                                     ss = ss.Skip(1).ToArray();
                                 }
@@ -290,9 +290,9 @@ namespace Draverio.Translators.XD
                                 // entry is its mnemonic, so the whole of ss remains its operands.
                                 if (ty == null)
                                 {
-                                    ty = LadUnitType.Get(Enum_ILadUnitType.__CODE);
+                                    ty = LadUnitType.Get(Enum_ILadUnitType.Announce);
                                 }
-                                if (ty != null && ty.E == Enum_ILadUnitType.__CODE)
+                                if (ty != null && ty.E == Enum_ILadUnitType.Announce)
                                 {
                                     // The code instruction's form is picked by the number of
                                     // operands in ss.
@@ -300,8 +300,8 @@ namespace Draverio.Translators.XD
                                 }
                                 switch (ty?.Shape?.E)
                                 {
-                                    case Enum_ILadUnitShape.LEFT:
-                                    case Enum_ILadUnitShape.RIGHT:
+                                    case Enum_ILadUnitShape.Output:
+                                    case Enum_ILadUnitShape.OutputRect:
                                         {
                                             lunit = LadUnit.Create(net, ty);
                                             lunit.Y = y - sy;
@@ -330,9 +330,9 @@ namespace Draverio.Translators.XD
                                             }
                                         }
                                         break;
-                                    case Enum_ILadUnitShape.UP:
-                                    case Enum_ILadUnitShape.DOWN:
-                                    case Enum_ILadUnitShape.TOP:
+                                    case Enum_ILadUnitShape.Input:
+                                    case Enum_ILadUnitShape.Special:
+                                    case Enum_ILadUnitShape.SERIES:
                                         lunit = LadUnit.Create(net, ty);
                                         lunit.Y = y - sy;
                                         lunit.X = x;
@@ -341,7 +341,7 @@ namespace Draverio.Translators.XD
                                 }
                                 if (lunit != null)
                                 {
-                                    if (lunit.Type?.E == Enum_ILadUnitType.__CODE)
+                                    if (lunit.Type?.E == Enum_ILadUnitType.Announce)
                                     {
                                         // Code units take ss entries in order; surplus entries are
                                         // ignored and missing ones leave fields unchanged.
