@@ -377,11 +377,15 @@ namespace Draverio
         {
             // The translator is given the file from the event before the project loads the
             // library.
+            // CODESYS_V3_READER: the compiled-library translator is built only with its reader of
+            // the other maker's library file, which the code does not hold.
+#if CODESYS_V3_READER
             Common.Translators.IOtherCorpoTranslator tran = new Draverio.Translators.CoDeSys.CsV3CompiledLibraryTranslator()
             {
                 Filename = e.Filename
             };
             Pro.LoadCodeSysLibrary(tran);
+#endif
         }
     }
 

@@ -1605,7 +1605,9 @@ namespace Draverio
                         Pro.SR3Loader = saver;
                     }
 
-                    Pro.LoadSync();
+                    var translator = OtherCorpoTranslator(_filename);
+                    if (translator != null) Pro.LoadOtherCorpo(translator);
+                    else Pro.LoadSync();
                 }
                 catch (Exception exp)
                 {
@@ -1628,10 +1630,28 @@ namespace Draverio
                         Pro.SR3Loader = saver;
                     }
 
-                    Pro.LoadSync();
+                    var translator = OtherCorpoTranslator(_filename);
+                    if (translator != null) Pro.LoadOtherCorpo(translator);
+                    else Pro.LoadSync();
                 }
                 );
             }
+        }
+
+        /// <summary>
+        /// Another maker's project is told by its file's extension and read through its translator;
+        /// every other file loads as this program's own project.
+        /// </summary>
+        Common.Translators.IOtherCorpoTranslator OtherCorpoTranslator(string filename)
+        {
+            switch (Path.GetExtension(filename)?.ToLowerInvariant())
+            {
+                case ".dvp":
+                case ".isp": return new Translators.Delta.DeltaFinalTranslator();
+                case ".xdp": return new Translators.XD.XDFinalTranslator();
+                case ".pro": return new Translators.CoDeSys.CsFinalTranslator();
+            }
+            return null;
         }
 
         public void OpenUpload(string filename)
@@ -1715,8 +1735,14 @@ namespace Draverio
         /// </summary>
         public Draverio.Common.Translators.GX.IGXUnconvertedData GXUnconvertedData(IProject pro)
         {
+            // GX_READER: the GX Works import that keeps these (GXFinalTranslator) is built only with
+            // its reader of the other maker's file, which the code does not hold.
+#if GX_READER
             Draverio.Translators.GX.GXFinalTranslator.UnconvertedDatas.TryGetValue(pro, out var data);
             return data;
+#else
+            return null;
+#endif
         }
 
         /// <summary>

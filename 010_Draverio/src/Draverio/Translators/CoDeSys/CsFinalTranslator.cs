@@ -1,5 +1,5 @@
 using Draverio.Common;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Translators;
 using Draverio.Core;
 using Draverio.Core.CodeSys;

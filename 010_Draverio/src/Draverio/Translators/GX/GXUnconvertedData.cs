@@ -15,6 +15,7 @@ namespace Draverio.Translators.GX
         /// Keys are upper-cased by the importer.
         /// </summary>
         public readonly Dictionary<string, string> RegisterComments = new Dictionary<string, string>();
+        IDictionary<IStlUnit, string> IGXUnconvertedData.OutputComments => OutputComments;
         IDictionary<string, string> IGXUnconvertedData.RegisterComments => RegisterComments;
 
         /// <summary>
