@@ -83,7 +83,7 @@ namespace AlmeRo.Files
             // once.
             if (tsk != curtask)
             {
-                schedialog.Append(Enum_ProgressStatus.Scrolling, string.Format(Resources.Format_Unzip_0File, Path.GetFileName(tsk.ZipFile)));
+                schedialog.Append(Enum_ProgressStatus.Message, string.Format(Resources.Format_Unzip_0File, Path.GetFileName(tsk.ZipFile)));
                 curtask = tsk;
             }
             // Percentage is scaled by 100 for the dialog, so 0.42 is shown as 42.
