@@ -129,10 +129,10 @@ namespace Draverio
         /// </summary>
         void ParamsDialog_ExModChecked(object sender, RoutedEventArgs e)
         {
-            // When the project is OnEdit, detection is not run directly. If the user agrees,
+            // When the PLC is being monitored, detection is not run directly. If the user agrees,
             // ProgEndToDo is set to ExtensionDetect before MonitorFinalize starts, so detection
             // follows from the ExtensionDetect case in OnProjectProgressEnd. Answering No does nothing.
-            if (pro != null && pro.ProjectStatus == Enum_ProjectStatus.OnEdit)
+            if (pro != null && pro.ProjectStatus == Enum_ProjectStatus.MonitorPlc)
             {
                 if (App.MW.ShowYesNo(Resources.Message_MonitorStop2DetectExpansion) == Common.MessageBoxs.Enum_MessageBoxResult.Yes)
                 {
@@ -271,7 +271,7 @@ namespace Draverio
             else if (dialog.Core?.Ex is Core.Programs.Ladders.LadExs.ECAMs.ECAM)
             {
                 Core.Programs.Ladders.LadExs.ECAMs.ECAM ecamex = (Core.Programs.Ladders.LadExs.ECAMs.ECAM)dialog.Core.Ex;
-                if (ecamex.CAMType.E == Core.Programs.Ladders.LadExs.ECAMs.Enum_ECAMType.ECAM_DataChange)
+                if (ecamex.CAMType.E == Core.Programs.Ladders.LadExs.ECAMs.Enum_ECAMType.Custom)
                 {
                     System.Threading.Tasks.Task.Factory.StartNew(() =>
                     {
@@ -319,13 +319,13 @@ namespace Draverio
         {
             if (!(sender is DownloadSuperiorDialog)) return;
             DownloadSuperiorDialog downsuperdialog = (DownloadSuperiorDialog)sender;
-            // Targets are rebuilt on every confirmation and entries marked NotDownload are
+            // Targets are rebuilt on every confirmation and entries marked None are
             // dropped. The download starts only if at least one target remains and at least one
             // runner has SuperiorEnabled; otherwise an error is shown.
             downsuper.Targets.Clear();
             foreach (var item in downsuperdialog.Targets)
             {
-                if (item.Target.E == Common.Comm.Downloads.Enum_DownloadTarget.NotDownload) continue;
+                if (item.Target.E == Common.Comm.Downloads.Enum_DownloadTarget.None) continue;
                 downsuper.Targets.Add(item);
             }
             if (downsuper.Targets.Count() == 0)
@@ -346,9 +346,9 @@ namespace Draverio
         /// </summary>
         void DownSuperDialog_TargetExecuted(object sender, Dialogs.Projects.Downloads.DownloadTargetEventArgs e)
         {
-            // Runs a single target. A null target or one marked NotDownload counts as an empty
+            // Runs a single target. A null target or one marked None counts as an empty
             // operation list.
-            if (e.Target == null || e.Target.Target.E == Common.Comm.Downloads.Enum_DownloadTarget.NotDownload)
+            if (e.Target == null || e.Target.Target.E == Common.Comm.Downloads.Enum_DownloadTarget.None)
             {
                 Common.App.MW.ShowError(Resources.Message_DownloadOpeationsEmpty);
                 return;
@@ -431,10 +431,10 @@ namespace Draverio
             if (endNext != null) endNext();
             switch (todo)
             {
-                case Enum_ProjectProgressEndToDo.StartSimulate:
+                case Enum_ProjectProgressEndToDo.Simulate:
                     Pro.SimulatePrepare();
                     break;
-                case Enum_ProjectProgressEndToDo.PrepareDownloading:
+                case Enum_ProjectProgressEndToDo.Download:
                     // The download dialog is created once and its handlers are attached only at
                     // creation. This keeps repeated downloads from subscribing the same handler
                     // twice.
@@ -452,35 +452,32 @@ namespace Draverio
                     }
                     Common.App.MW.DialogEnterAsync(downloaddialog);
                     break;
-                case Enum_ProjectProgressEndToDo.StartDownload:
-                    downrunner.EnumTarget = Enum_DownloadTarget.Project;
+                case Enum_ProjectProgressEndToDo.DownloadStart:
+                    downrunner.EnumTarget = Enum_DownloadTarget.PLC;
                     downrunner.AutoDetectWhileCommFailed = GS.IsAutoDetectWhileCommunicationFailed;
                     downrunner.Start();
                     break;
-                case Enum_ProjectProgressEndToDo.Upload:
-                    Execute(Enum_MUICommand.Upload);
-                    break;
-                case Enum_ProjectProgressEndToDo.SuperDownload:
+                case Enum_ProjectProgressEndToDo.DownloadSuperior:
                     Common.App.MW.DialogEnterAsync(downsuperdialog);
                     break;
-                case Enum_ProjectProgressEndToDo.PrepareGenerateUsb:
+                case Enum_ProjectProgressEndToDo.GenerateUsbFile:
                     // HasAppBinary is preset to true and NotClearHolding is seeded from the
                     // current config. After DialogEnter returns, both flags are written back. For
-                    // example, HasAppBinary = false sets OnlyBootloader, and NotClearHolding =
-                    // true sets NotClearHoldingMemory.
+                    // example, HasAppBinary = false clears Program from the download selection, and
+                    // NotClearHolding = true sets NotClearHolding.
                     genusbdialog.HasAppBinary = true;//有应用二进制
                     //是否不擦除
-                    genusbdialog.NotClearHolding = (com.UICore.DownloadConfig & Common.Comm.Downloads.Enum_DownloadConfig.NotClearHoldingMemory) != 0;
+                    genusbdialog.NotClearHolding = (com.UICore.DownloadConfig & Common.Comm.Downloads.Enum_DownloadConfig.NotClearHolding) != 0;
                     Common.App.MW.DialogEnter(genusbdialog);
-                    if (genusbdialog.HasAppBinary) com.UICore.DownloadSelect &= ~Common.Comm.Downloads.Enum_DownloadSelect.OnlyBootloader;
-                    else com.UICore.DownloadSelect |= Common.Comm.Downloads.Enum_DownloadSelect.OnlyBootloader; //下载时候，下载的数据
-                    if (genusbdialog.NotClearHolding) com.UICore.DownloadConfig |= Common.Comm.Downloads.Enum_DownloadConfig.NotClearHoldingMemory;
-                    else com.UICore.DownloadConfig &= ~Common.Comm.Downloads.Enum_DownloadConfig.NotClearHoldingMemory; //下载配置下载之前，是否不清除保持型存储器
+                    if (genusbdialog.HasAppBinary) com.UICore.DownloadSelect |= Common.Comm.Downloads.Enum_DownloadSelect.Program;
+                    else com.UICore.DownloadSelect &= ~Common.Comm.Downloads.Enum_DownloadSelect.Program; //下载时候，下载的数据
+                    if (genusbdialog.NotClearHolding) com.UICore.DownloadConfig |= Common.Comm.Downloads.Enum_DownloadConfig.NotClearHolding;
+                    else com.UICore.DownloadConfig &= ~Common.Comm.Downloads.Enum_DownloadConfig.NotClearHolding; //下载配置下载之前，是否不清除保持型存储器
                     break;
-                case Enum_ProjectProgressEndToDo.MonitorPrepare:
+                case Enum_ProjectProgressEndToDo.Monitor:
                     Pro.MonitorPrepare();
                     break;
-                case Enum_ProjectProgressEndToDo.MP_Export:
+                case Enum_ProjectProgressEndToDo.Export:
                     // ProgEndToDo is reset before the export starts, so that a later progress end
                     // does not repeat this action.
                     Pro.ProgEndToDo = Enum_ProjectProgressEndToDo.None; //改变为正常
@@ -489,12 +486,12 @@ namespace Draverio
                 case Enum_ProjectProgressEndToDo.ExtensionDetect:
                     ExtensionDetect();
                     break;
-                case Enum_ProjectProgressEndToDo.CloseProWin:
+                case Enum_ProjectProgressEndToDo.Close:
                     // ProgEndToDo is reset before the project closes, for the same reason.
                     Pro.ProgEndToDo = Enum_ProjectProgressEndToDo.None; //改变为正常
                     CloseProject();
                     break;
-                case Enum_ProjectProgressEndToDo.CloseSoftWinExit:
+                case Enum_ProjectProgressEndToDo.CloseApp:
                     App.MW.Close();
                     break;
             }

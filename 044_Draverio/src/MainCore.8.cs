@@ -41,7 +41,6 @@ using Draverio.Common.Compares;
 using Draverio.Core.Compares;
 using Draverio.Core.Compile;
 using Draverio.Dialogs.Projects.Params;
-using Update = Draverio.Update;
 using Draverio.Extensions;
 using Draverio.Extensions.Interfaces;
 using Draverio.Common.Files;
@@ -90,23 +89,23 @@ namespace Draverio
             var lads = (ILadSelect)sender;
             switch (lads.E)
             {
-                // The Point format takes the net, then the line (Y0), then the column (X0), so Y
+                // The single-unit format takes the net, then the line (Y0), then the column (X0), so Y
                 // comes before X.
-                case Enum_ILadSelect.Point:
+                case Enum_ILadSelect.Single:
                     App.MW.DispatcherInvoke(new Action(
                         () => App.MW.LocationMessage = string.Format(
                             Resources.Format_Location_0Net_1Line_2Column, lads.N0, lads.Y0, lads.X0)
                     ));
                     break;
-                // The Area format takes the net, then the X range, then the Y range.
-                case Enum_ILadSelect.Area:
+                // The area format takes the net, then the X range, then the Y range.
+                case Enum_ILadSelect.Multi:
                     App.MW.DispatcherInvoke(new Action(
                         () => App.MW.LocationMessage = string.Format(
                             Resources.Format_Location_0Net_1X0_2X1_3Y0_4Y1,
                             lads.N0, lads.X0, lads.X1, lads.Y0, lads.Y1)
                     ));
                     break;
-                case Enum_ILadSelect.NetAeroTop:
+                case Enum_ILadSelect.Table:
                     App.MW.DispatcherInvoke(new Action(
                         () => App.MW.LocationMessage = string.Format(
                             Resources.Format_Location_0N0_1N1, lads.N0, lads.N1)
@@ -142,7 +141,7 @@ namespace Draverio
         }
 
         /// <summary>
-        /// When the upload runner is in CompletedForStop, the handler does nothing at all: no
+        /// When the upload runner is in Finish, the handler does nothing at all: no
         /// abort, no list setup, no message.
         /// </summary>
         void OnExReadCompleted(object sender, EventArgs e)
@@ -150,11 +149,11 @@ namespace Draverio
             App.MW.DispatcherInvoke(new Action(
                 () =>
                 {
-                    if (uprunner.E == Enum_IUploadRunner.CompletedForStop)
+                    if (uprunner.E == Enum_IUploadRunner.Finish)
                         return;
                     // The link is aborted only if the comm runner is not already stopped, so a
                     // stopped link is never aborted twice.
-                    if (comrunner.E != Enum_ICommRunner.Stopped)
+                    if (comrunner.E != Enum_ICommRunner.Free)
                         com.AbortForReason("OnExReadCompleted");
                     // A pending viplcloader receives the read result instead of the dialog. It is
                     // cleared afterwards, so the next result goes to the LadEx dialog again.
@@ -179,9 +178,9 @@ namespace Draverio
                 () =>
                 {
                     // Same rules as a completed read, but with the failure message.
-                    if (uprunner.E == Enum_IUploadRunner.CompletedForStop)
+                    if (uprunner.E == Enum_IUploadRunner.Finish)
                         return;
-                    if (comrunner.E != Enum_ICommRunner.Stopped)
+                    if (comrunner.E != Enum_ICommRunner.Free)
                         com.AbortForReason("OnExReadFailed");
                     if (viplcloader != null)
                     {
@@ -203,15 +202,15 @@ namespace Draverio
             App.MW.DispatcherInvoke(new Action(
                 () =>
                 {
-                    // CompletedForStop on the download runner suppresses the whole handler.
+                    // Finish on the download runner suppresses the whole handler.
                     // Otherwise the dialog's writing flag is cleared and the message shown before
                     // the link is aborted.
-                    if (downrunner.E == Enum_IDownloadRunner.CompletedForStop)
+                    if (downrunner.E == Enum_IDownloadRunner.Finish)
                         return;
                     ladexdialog.IsWriting = false;
                     App.MW.ShowMsgBox(
                         Resources.Message_LadExWriteCompleted);
-                    if (comrunner.E != Enum_ICommRunner.Stopped)
+                    if (comrunner.E != Enum_ICommRunner.Free)
                         com.AbortForReason("OnExWriteCompleted");
                 }
             ));
@@ -224,12 +223,12 @@ namespace Draverio
                 {
                     // Same ordering as a completed write: reset the flag, report, then abort
                     // unless already stopped.
-                    if (downrunner.E == Enum_IDownloadRunner.CompletedForStop)
+                    if (downrunner.E == Enum_IDownloadRunner.Finish)
                         return;
                     ladexdialog.IsWriting = false;
                     App.MW.ShowMsgBox(
                         Resources.Message_LadExWriteFailed);
-                    if (comrunner.E != Enum_ICommRunner.Stopped)
+                    if (comrunner.E != Enum_ICommRunner.Free)
                         com.AbortForReason("OnExWriteFailed");
                 }
             ));
@@ -237,7 +236,7 @@ namespace Draverio
 
         /// <summary>
         /// While a download is running, a failed detection does not stop it. The runner is moved to
-        /// DownloadReady on a worker task. Outside a download the link is aborted and a failure
+        /// Quest_DownloadPassword on a worker task. Outside a download the link is aborted and a failure
         /// message is shown.
         /// </summary>
         void ExpaDector_Failed(object sender, EventArgs e)
@@ -247,7 +246,7 @@ namespace Draverio
                 {
                     if (!downrunner.IsFree)
                         Task.Factory.StartNew(new Action(
-                            () => downrunner.IvNextStage(Enum_IDownloadRunner.DownloadReady)
+                            () => downrunner.IvNextStage(Enum_IDownloadRunner.Quest_DownloadPassword)
                         ));
                     else
                     {
@@ -304,7 +303,7 @@ namespace Draverio
                 }
             ));
             if (isallsame)
-                downrunner.IvNextStage(Enum_IDownloadRunner.DownloadReady);
+                downrunner.IvNextStage(Enum_IDownloadRunner.Quest_DownloadPassword);
         }
 
 
@@ -321,18 +320,18 @@ namespace Draverio
                     {
                         if (MustCompileAfterOpenned())
                         {
-                            var c = Enum_ProjectCompileAttribute.WithParams;
-                            c |= Enum_ProjectCompileAttribute.WithIap;
-                            c |= Enum_ProjectCompileAttribute.Compile;
+                            var c = Enum_ProjectCompileAttribute.PLAINONLINE;
+                            c |= Enum_ProjectCompileAttribute.RealDownload;
+                            c |= Enum_ProjectCompileAttribute.Build;
                             // A traditional CPU never gets the IAP, and gets parameters only when
                             // it allows online download. For example, with
-                            // OnlineDownloadInTranditional true the flags end as WithParams |
-                            // Compile; otherwise only Compile is left.
+                            // OnlineDownloadInTranditional true the flags end as PLAINONLINE |
+                            // Build; otherwise only Build is left.
                             if (App.MC.Pro?.Device?.Cpu?.Tranditional == true)
                             {
                                 if (App.MC.Pro?.Device?.Cpu?.OnlineDownloadInTranditional != true)
-                                    c &= ~Enum_ProjectCompileAttribute.WithParams;
-                                c &= ~Enum_ProjectCompileAttribute.WithIap;
+                                    c &= ~Enum_ProjectCompileAttribute.PLAINONLINE;
+                                c &= ~Enum_ProjectCompileAttribute.RealDownload;
                             }
                             Pro.CompileEx(c);
                         }
@@ -402,17 +401,17 @@ namespace Draverio
                 return;
             switch (e.E)
             {
-                // Both OK variants write the entered text.
-                case LadUnitWriteEvent.OK_ForRead:
-                case LadUnitWriteEvent.OK_ForWrite:
+                // Both Write and Force write the entered text.
+                case LadUnitWriteEvent.Write:
+                case LadUnitWriteEvent.Force:
                     comrunner.Write(vp, e.WriteText);
                     break;
-                case LadUnitWriteEvent.Unlock:
+                case LadUnitWriteEvent.CancelForce:
                     comrunner.Unlock(vp);
                     break;
-                // UnlockAll does not use the resolved store, but it still runs only when that
+                // CancelAllForce does not use the resolved store, but it still runs only when that
                 // store resolved.
-                case LadUnitWriteEvent.UnlockAll:
+                case LadUnitWriteEvent.CancelAllForce:
                     comrunner.UnlockAll();
                     break;
             }
@@ -560,7 +559,7 @@ namespace Draverio
                         if (Backwork)
                         {
                             schedialog.Clear();
-                            schedialog.Append(Enum_ProgressStatus.Start, "正在编译...");
+                            schedialog.Append(Enum_ProgressStatus.Message, "正在编译...");
                             if (!schedialog.IsVisible)
                                 App.MW.DialogEnterAsync(schedialog);
                         }

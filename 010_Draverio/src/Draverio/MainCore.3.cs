@@ -37,7 +37,7 @@ namespace Draverio
                 var _map_aux = $"{Draverio.Core.Compile.CompileSystem.Dir_Build}\\map_aux.bin";
                 // Many tasks finish during one build. Only the task whose targets include the user
                 // binary triggers the patching.
-                if (e.Task.TargetFiles.Contains(_bin) && e.Action == Common.Compile.Enum_GccTaskAction.FinishCompile)
+                if (e.Task.TargetFiles.Contains(_bin) && e.Action == Common.Compile.Enum_GccTaskAction.Done)
                 {
                     // The map and the binary must both exist. Without them nothing is written and
                     // no "finished" line is logged.
@@ -76,7 +76,7 @@ namespace Draverio
             {
                 var _map = $"{Common.App.Path}\\aauser.map";
                 var _bin = Pro.UserBinFile;
-                if (e.Task.TargetFiles.Contains(_bin) && e.Action == Common.Compile.Enum_GccTaskAction.FinishCompile)
+                if (e.Task.TargetFiles.Contains(_bin) && e.Action == Common.Compile.Enum_GccTaskAction.Done)
                 {
                     if (File.Exists(_map) && File.Exists(_bin))
                     {
@@ -86,16 +86,16 @@ namespace Draverio
                 }
             }
 
-            // Only FinishCompile and FailCompile drive the runner; Finalize is ignored. Any
+            // Only Done and Failed drive the runner; Start is ignored. Any
             // finished task calls IvDataPrepare, not only the one that builds the user binary.
             if (!downrunner.IsFree &&
-                e.Action != Common.Compile.Enum_GccTaskAction.Finalize)
+                e.Action != Common.Compile.Enum_GccTaskAction.Start)
             {
-                if (e.Action == Common.Compile.Enum_GccTaskAction.FinishCompile)
+                if (e.Action == Common.Compile.Enum_GccTaskAction.Done)
                 {
                     downrunner.IvDataPrepare();
                 }
-                else if (e.Action == Common.Compile.Enum_GccTaskAction.FailCompile)
+                else if (e.Action == Common.Compile.Enum_GccTaskAction.Failed)
                 {
                     // 如果此文件属于终止任务所关联的编译任务，
                     // 那么IsActived和Step已经在IvKillCompile事件中被调整，
@@ -106,13 +106,13 @@ namespace Draverio
 
             // Same rule for the supervisor. Killed tasks never report a compile failure here.
             if (downsuper.IsActive &&
-                e.Action != Common.Compile.Enum_GccTaskAction.Finalize)
+                e.Action != Common.Compile.Enum_GccTaskAction.Start)
             {
-                if (e.Action == Common.Compile.Enum_GccTaskAction.FinishCompile)
+                if (e.Action == Common.Compile.Enum_GccTaskAction.Done)
                 {
                     downsuper.IvDataPrepare();
                 }
-                else if (e.Action == Common.Compile.Enum_GccTaskAction.FailCompile)
+                else if (e.Action == Common.Compile.Enum_GccTaskAction.Failed)
                 {
                     if (!e.Task.ToKill) downsuper.IvCompiledFail();
                 }
@@ -121,7 +121,7 @@ namespace Draverio
             // 此时已经刷写到文件了
             if (Common.App.MitarixDrawStartInfo != null)
             {
-                if (e.Action == Common.Compile.Enum_GccTaskAction.FinishCompile)
+                if (e.Action == Common.Compile.Enum_GccTaskAction.Done)
                 {
                     var _bin = Pro.UserBinFile;
                     // An empty path is skipped, so HMI compilation only follows the task that
@@ -135,7 +135,7 @@ namespace Draverio
 
             // The file-name filter ignores case, so "DOWNC_main.O" passes. Target files missing on
             // disk are skipped.
-            if (e.Action == Common.Compile.Enum_GccTaskAction.FinishCompile && Draverio.Core.Compile.CompileSystem.IsRelinkInternalStrategy)
+            if (e.Action == Common.Compile.Enum_GccTaskAction.Done && Draverio.Core.Compile.CompileSystem.IsRelinkInternalStrategy)
             {
                 foreach (var targetfile in e.Task.TargetFiles)
                 {
@@ -158,13 +158,13 @@ namespace Draverio
             }
 
             // Only tasks that compile the function-block C file reach this branch, and never on
-            // Finalize.
+            // Start.
             if (!string.IsNullOrEmpty(Pro.FbkCFile) && e.Task.SourceFiles.Contains(Pro.FbkCFile) &&
-                e.Action != Common.Compile.Enum_GccTaskAction.Finalize)
+                e.Action != Common.Compile.Enum_GccTaskAction.Start)
             {
                 if (Pro.Device.IsHPM)
                 {
-                    if (e.Action == Common.Compile.Enum_GccTaskAction.FinishCompile &&
+                    if (e.Action == Common.Compile.Enum_GccTaskAction.Done &&
                         File.Exists(Pro.FbkSFile))
                     {
                         var _scb = Common.App.MC.Cpl.CreateSCodeBuilder(Pro.Device, Pro.FbkSFile);
@@ -186,13 +186,13 @@ namespace Draverio
                     // HPM 重链接 .s 是在编译线程重链接的。
                     if (Draverio.Core.Compile.CompileSystem.IsRelinkEabiStrategy)
                     {
-                        if (e.Action == Common.Compile.Enum_GccTaskAction.FinishCompile &&
+                        if (e.Action == Common.Compile.Enum_GccTaskAction.Done &&
                             File.Exists(Pro.FbkSFile))
                         {
                             Common.App.DAS.EabiRelink(Pro.FbkSFile);
                         }
                     }
-                    // This copy runs on every non-Finalize action, FailCompile included, and even
+                    // This copy runs on every non-Start action, Failed included, and even
                     // when EabiRelink did not run. The list then holds whatever the shared DAS
                     // list contains at that point.
                     Pro.RelinkFaileds.Clear();
@@ -204,8 +204,8 @@ namespace Draverio
 
                 switch (e.Action)
                 {
-                    case Common.Compile.Enum_GccTaskAction.FinishCompile:
-                    case Common.Compile.Enum_GccTaskAction.FailCompile:
+                    case Common.Compile.Enum_GccTaskAction.Done:
+                    case Common.Compile.Enum_GccTaskAction.Failed:
                         {
                             // An empty error log is stored as "Okey", whether the action was a
                             // finish or a fail.
@@ -222,7 +222,7 @@ namespace Draverio
             // queues the upload of Main.
             if (Pro?.CreatingLibrary != null)
             {
-                if (e.Action == Common.Compile.Enum_GccTaskAction.FailCompile && !e.Task.ToKill)
+                if (e.Action == Common.Compile.Enum_GccTaskAction.Failed && !e.Task.ToKill)
                 {
                     Pro.CreatingLibrary = null;
                     Common.App.MW.DispatcherInvoke(() =>
@@ -232,18 +232,18 @@ namespace Draverio
                             Common.MessageBoxs.Enum_MessageBoxIcon.Warn);
                     });
                 }
-                else if (e.Action == Common.Compile.Enum_GccTaskAction.FinishCompile &&
+                else if (e.Action == Common.Compile.Enum_GccTaskAction.Done &&
                     e.Task.TargetFiles.Contains(Pro.UserBinFile) &&
                     File.Exists(Pro.UserBinFile))
                 {
-                    var _file = Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.CreateLibraryFile_UploadUserLadProgram);
+                    var _file = Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.ExportLibrary);
                     _file.Lad = Pro.Main;
                     Pss.Add(_file);
                 }
             }
 
             // Perfprint
-            if (e.Action != Common.Compile.Enum_GccTaskAction.Finalize && memaccdialog != null)
+            if (e.Action != Common.Compile.Enum_GccTaskAction.Start && memaccdialog != null)
             {
                 // Invoke is synchronous, so the compile-event thread waits until the dialog has
                 // been notified. Builder is checked on the UI thread.
@@ -309,7 +309,7 @@ namespace Draverio
 
             if (Pro?.CreatingLibrary != null)
             {
-                var _file = Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.CreateLibraryFile_UploadUserLadProgram);
+                var _file = Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.ExportLibrary);
                 _file.Lad = Pro.Main;
                 Pss.Add(_file);
             }
@@ -398,23 +398,11 @@ namespace Draverio
                 case Common.Programs.Ladders.SpotBoards.Enum_LadSpotBoardToolButton.FindNext:
                     Common.App.MW.FindNext();
                     break;
-                case Common.Programs.Ladders.SpotBoards.Enum_LadSpotBoardToolButton.ReplaceSelection:
+                case Common.Programs.Ladders.SpotBoards.Enum_LadSpotBoardToolButton.Replace:
                     Common.App.MW.ReplaceSelection();
                     break;
                 case Common.Programs.Ladders.SpotBoards.Enum_LadSpotBoardToolButton.ReplaceAll:
                     Common.App.MW.ReplaceAll();
-                    break;
-                case Common.Programs.Ladders.SpotBoards.Enum_LadSpotBoardToolButton.OptionMatchWholeWordOnly:
-                    Execute(Common.UI.Enum_MUICommand.Flic_FindSpotBoard_M);
-                    break;
-                case Common.Programs.Ladders.SpotBoards.Enum_LadSpotBoardToolButton.OptionMatchUpperLower:
-                    Execute(Common.UI.Enum_MUICommand.Flic_FindSpotBoard_C);
-                    break;
-                case Common.Programs.Ladders.SpotBoards.Enum_LadSpotBoardToolButton.OptionMatchRegex:
-                    Execute(Common.UI.Enum_MUICommand.Flic_FindSpotBoard_R);
-                    break;
-                case Common.Programs.Ladders.SpotBoards.Enum_LadSpotBoardToolButton.OptionMatchCheckSelection:
-                    Execute(Common.UI.Enum_MUICommand.Flic_FindSpotBoard_S);
                     break;
                 default:
                     break;
@@ -687,7 +675,7 @@ namespace Draverio
 
         void AppendCompilingStatus()
         {
-            schedialog.Append(Dialogs.Progresses.Enum_ProgressStatus.Working, $"正在编译...");
+            schedialog.Append(Dialogs.Progresses.Enum_ProgressStatus.Message, $"正在编译...");
         }
         /// <summary>
         /// Compares the device's identify code with the one last read from the connected PLC.

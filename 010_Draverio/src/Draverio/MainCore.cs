@@ -581,7 +581,7 @@ namespace Draverio
             // so the error list, main window, corporate styling and PLC value-type registrations
             // are reset even when no project stays open.
             App.DAS.Clear();
-            App.MW.ApplyErrorItems();
+            App.MW.ApplyErrorItems(new object[0]);
             // MW is App.MW cast with "as", so it is null whenever the main window is not a
             // MainWindow instance. Every MW access in this class is guarded for that reason.
             if (MW != null) MW.Project = value;
@@ -756,11 +756,11 @@ namespace Draverio
                     });
                 });
             }
-            else if (nd.ProgType.E == Draverio.Common.Programs.Ladders.Enum_ProgramType.SFC)
+            else if (nd.ProgType.E == Draverio.Common.Programs.Ladders.Enum_ProgramType.Sfc)
             {
                 // An SFC project keeps its main program typed as LAD and carries the SFC as an
                 // attachment. Auto-activation of the start step is switched on.
-                Pro.Main.ProgType = Draverio.Common.Programs.Ladders.Enum_ProgramType.LAD;
+                Pro.Main.ProgType = Draverio.Common.Programs.Ladders.Enum_ProgramType.Lad;
                 Pro.Main.CreateSfc();
                 Pro.Main.Sfc.IsAutoActiveStart = true;
                 // The main program is trimmed to its first two entries. For example, a Count of 5
@@ -770,7 +770,7 @@ namespace Draverio
                     Pro.Main.RemoveRange(2, Pro.Main.Count - 2);
                 }
             }
-            else if (nd.ProgType.E != Draverio.Common.Programs.Ladders.Enum_ProgramType.LAD)
+            else if (nd.ProgType.E != Draverio.Common.Programs.Ladders.Enum_ProgramType.Lad)
             {
                 ((Draverio.Core.Programs.Ladders.Lad)Pro.Main).CmdSyncConvertProgType(nd.ProgType.E);
             }
@@ -800,9 +800,9 @@ namespace Draverio
                     }
                     Pro.Name = nd.Name;
                     Pro.Filename = outputfile;
-                    // Saving is queued as a Save01 task on the program sync system rather than
+                    // Saving is queued as a Save task on the program sync system rather than
                     // done here, so the file is written asynchronously.
-                    Pss.Add(new ProgramSyncTask(Enum_IProgramSyncTask.Save01) { Lad = Pro.Main });
+                    Pss.Add(new ProgramSyncTask(Enum_IProgramSyncTask.Save) { Lad = Pro.Main });
                     SetRecent();
                 }
                 else
@@ -1371,7 +1371,7 @@ namespace Draverio
             //停止程序编译
             cpl.Abort();
             //停止动画
-            sdp.Send(Draverio.Common.AIO.MitarixDrawPipeEvent.ForceEnd);
+            sdp.Send(Draverio.Common.AIO.MitarixDrawPipeEvent.QUIT);
             //结束线程
             sdp.Abort();
             //结束模拟演示器线程
