@@ -448,6 +448,24 @@ namespace Draverio
 
 
         /// <summary>
+        /// Compiles the project for the HMI designer's simulation.
+        /// </summary>
+        void ProCompile()
+        {
+            Pro?.Compile();
+        }
+
+        /// <summary>
+        /// Compiles the project; when the compile ends, the download to the PLC starts.
+        /// </summary>
+        void ProCompile4Download()
+        {
+            if (Pro == null) return;
+            Pro.ProgEndToDo = Enum_ProjectProgressEndToDo.DownloadStart;
+            Pro.Compile();
+        }
+
+        /// <summary>
         /// Dispatches commands received from the HMI designer over the pipe. Most cases return
         /// early when there is no MitarixDrawStartInfo.
         /// </summary>
@@ -455,22 +473,20 @@ namespace Draverio
         {
             switch (e.E)
             {
-                case MitarixDrawPipeEvent.LoadSR3:
+                case MitarixDrawPipeEvent.OPEN:
                     {
                         if (App.MitarixDrawStartInfo == null) return;
                         if (e.Args.Length < 1 || string.IsNullOrEmpty(e.Args[0])) return; string name = e.Args[0];
                         // For example, the name Main becomes <LadderPath>\Main.ssr.
                         string path = string.Format(@"{0}\{1}.ssr", App.MitarixDrawStartInfo.LadderPath, name);
-                        // The project is created on the application dispatcher, because the pipe
+                        // The project is opened on the application dispatcher, because the pipe
                         // event handler is separate from UI code.
-                        System.Windows.Application.Current.Dispatcher.Invoke(new Action(() => Pro = CreateNewProject(
-                            Enum_POUType.Program, path, RDC(path)
-                        )));
+                        System.Windows.Application.Current.Dispatcher.Invoke(new Action(() => OpenProject(path)));
                     }
                     break;
 
-                case MitarixDrawPipeEvent.SaveSR3:
-                case MitarixDrawPipeEvent.SavePOU4MitarixDraw:
+                case MitarixDrawPipeEvent.SAVE:
+                case MitarixDrawPipeEvent.SAMSAVE:
                     {
                         if (App.MitarixDrawStartInfo == null || Pro == null) return;
                         // A pending SaveLadderReady becomes SaveLadder. Any other code is left
@@ -491,29 +507,16 @@ namespace Draverio
                         // HMI-driven saves run silently, with no backup and no compile, and are
                         // queued on Pss rather than saved here.
                         var attr = Pro.SaveAttribute;
-                        attr |= Enum_ProjectSaveAttribute.Silent;
-                        attr &= ~Enum_ProjectSaveAttribute.Backup;
-                        attr &= ~Enum_ProjectSaveAttribute.Compile;
+                        attr |= Enum_ProjectSaveAttribute.CommandFromMitarixDraw;
+                        attr &= ~Enum_ProjectSaveAttribute.SaveToBackup;
+                        attr &= ~Enum_ProjectSaveAttribute.CompileBackup;
                         var task = new ProgramSaveSyncTask(Pro);
                         task.Attribute = attr;
                         Pss.Add(task);
                     }
                     break;
 
-                case MitarixDrawPipeEvent.LoadPOU:
-                case MitarixDrawPipeEvent.LoadPOU4MitarixDraw:
-                    {
-                        if (App.MitarixDrawStartInfo == null) return;
-                        // The first argument is the POU path. At least two arguments are required
-                        // even though only the first is read here.
-                        if (e.Args.Length < 2 || string.IsNullOrEmpty(e.Args[0])) return; string path = e.Args[0];
-                        System.Windows.Application.Current.Dispatcher.Invoke(new Action(() => Pro = CreateNewProject(
-                             Enum_POUType.POU4Mach508, path, RDC(path), RDP(path)
-                        )));
-                    }
-                    break;
-
-                case MitarixDrawPipeEvent.UpdateHmiDevice:
+                case MitarixDrawPipeEvent.AlterModule:
                     {
                         if (App.MitarixDrawStartInfo == null) return;
                         if (e.Args.Length < 1 || string.IsNullOrEmpty(e.Args[0])) return;
@@ -523,7 +526,7 @@ namespace Draverio
                     }
                     break;
 
-                case MitarixDrawPipeEvent.CompileForSimulate:
+                case MitarixDrawPipeEvent.RUN:
                     {
                         if (App.MitarixDrawStartInfo == null) return;
                         App.MitarixDrawStartInfo.Code = MitarixDrawCode.SimulateReady;
@@ -532,24 +535,9 @@ namespace Draverio
                     }
                     break;
 
-                case MitarixDrawPipeEvent.CompileForWireless:
-                    {
-                        App.MitarixDrawStartInfo.Code = MitarixDrawCode.CompileForWireless;
-                        System.Windows.Application.Current.Dispatcher.Invoke(new Action(() => ProCompile4Wireless()));
-                    }
-                    break;
-
-                case MitarixDrawPipeEvent.CompileForDisconnect:
-                    {
-                        App.MitarixDrawStartInfo.Code = MitarixDrawCode.CompileForDisconnect;
-                        System.Windows.Application.Current.Dispatcher.Invoke(
-                            new Action(() => ProCompile4Disconnect()));
-                    }
-                    break;
-
                 // A compile for download is ignored while a download is already running, or before
                 // the progress dialog exists.
-                case MitarixDrawPipeEvent.CompileForDownload:
+                case MitarixDrawPipeEvent.TOPLC:
                     {
                         if (App.MitarixDrawStartInfo == null || Pro == null) return;
                         if (!downrunner.IsFree) return;
@@ -571,7 +559,7 @@ namespace Draverio
                         if (Pro.IsSaveAsSR3Format())
                         {
                             Pro.SR3Saver = new SR3Saver(false);
-                            if ((com.UICore.DownloadSelect & Enum_CommUIDownload.Comment) == 0)
+                            if ((com.UICore.DownloadSelect & Enum_DownloadSelect.Comment) == 0)
                                 Pro.SR3Saver.DontSaveComment();
                         }
                         else
@@ -579,82 +567,6 @@ namespace Draverio
                         System.Windows.Application.Current.Dispatcher.Invoke(new Action(() => ProCompile4Download()));
                     }
                     break;
-
-                // Both variants use the same steps and differ only in the communication way chosen
-                // below. The command is ignored while a download runs or when no progress dialog
-                // exists.
-                case MitarixDrawPipeEvent.FullSystemDownload:
-                case MitarixDrawPipeEvent.FullSystemDownload4Wireless:
-                    {
-                        if (App.MitarixDrawStartInfo == null || Pro == null) return;
-                        if (!downrunner.IsFree) return;
-                        if (schedialog == null) return;
-                        if (Backwork)
-                        {
-                            schedialog.Clear();
-                            if (!schedialog.IsVisible)
-                                App.MW.DialogEnterAsync(schedialog);
-                        }
-                        else
-                            App.MW.DispatcherInvoke(new Action(() => App.MW.Activate()));
-                        App.MitarixDrawStartInfo.Code = MitarixDrawCode.DownloadFullSystem;
-                        var d = App.MC.Pro?.Device?.Cpu;
-                        // The compiler version comes from the project CPU's AppVersion, or from
-                        // App.Version_Iap when there is no CPU. The ELF path is
-                        // <App.Path>\Compiler\plc\bin\<ver>\<device name>\execute.elf.
-                        var ver = d == null ? App.Version_Iap : d.AppVersion;
-                        var elfPath = System.IO.Path.Combine(System.IO.Path.Combine(
-                            App.Path, "Compiler", "plc", "bin",
-                            ver.ToString(), pro.Device.Name),
-                            "execute.elf");
-                        // These flags mark the project as already compiled for the HMI, so the
-                        // download uses the HMI's binaries in CompilePath.
-                        pro.IsCompileSuccessed = true;
-                        pro.IsCompiledFile2Hmi = true;
-                        pro.IsDownloadCommand4Hmi = true;
-                        // IapVersion is replaced only when an ELF reader exists and the file is
-                        // present; otherwise it keeps its previous value.
-                        if (CompileSystem.ElfReader != null && File.Exists(elfPath))
-                            pro.IapVersion = CompileSystem.ElfReader.GetVersion(elfPath);
-                        App.Log.WriteLine("ElfReader = {0}", CompileSystem.ElfReader);
-                        App.Log.WriteLine("Program Version = {0}", pro.IapVersion);
-                        pro.BinFile = System.IO.Path.Combine(App.MitarixDrawStartInfo.CompilePath, "deviceexec.bin");
-                        pro.UserBinFile = System.IO.Path.Combine(App.MitarixDrawStartInfo.CompilePath, "execute.bin");
-                        if (e.E == MitarixDrawPipeEvent.FullSystemDownload)
-                            com.UICore.Way = Enum_CommWay.Serial;
-                        else
-                            com.UICore.Way = Enum_CommWay.Wireless;
-                        // The wireless way adds NewPassword to the download selection.
-                        if (com.UICore.Way == Enum_CommWay.Wireless)
-                            downrunner.EnumSelect |= Enum_DownloadSelect.NewPassword;
-                        com.UICore.DownloadConfig &= ~Enum_DownloadConfig.FileReload;
-                        com.Way = com.Ways.FirstOrDefault(_way => _way.E == Enum_CommWay.Serial);
-                        // The target is the all-in-one image, and no automatic device detection
-                        // happens if communication fails.
-                        downrunner.EnumTarget = Enum_DownloadTarget.AllInOne;
-                        downrunner.AutoDetectWhileCommFailed = false;
-                        System.Windows.Application.Current.Dispatcher.Invoke(
-                            new Action(() => ProCompile4DownloadFullSystem()));
-                    }
-                    break;
-
-                // A local online upgrade is ignored while an upload runs. It always uses the
-                // serial way, turns off FileReload, targets the all-in-one image and has automatic
-                // detection off.
-                case MitarixDrawPipeEvent.OnlineUpgradeLocal:
-                    {
-                        if (App.MitarixDrawStartInfo == null) return;
-                        if (!uprunner.IsFree) return;
-                        com.UICore.Way = Enum_CommWay.Serial;
-                        com.UICore.DownloadConfig &= ~Enum_DownloadConfig.FileReload;
-                        com.Way = com.Ways.FirstOrDefault(_way => _way.E == Enum_CommWay.Serial);
-                        uprunner.EnumTarget = Enum_UploadTarget.AllInOne;
-                        uprunner.AutoDetectWhileCommFailed = false;
-                        System.Windows.Application.Current.Dispatcher.Invoke(
-                            new Action(() => ProCompile4OnlineUpgradeLocal()));
-                    }
-                    break;
-
 
                 #region System
                 case MitarixDrawPipeEvent.Exit:
