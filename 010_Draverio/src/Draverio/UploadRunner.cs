@@ -1,0 +1,266 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Input;
+using Draverio.Comm;
+using Draverio.Comm.Commands;
+using Draverio.Comm.Commands.Catchs;
+using Draverio.Comm.Commands.Tools;
+using Draverio.Comm.Datas;
+using Draverio.Comm.Uploads;
+using Draverio.Common;
+using Draverio.Common.Collection;
+using Draverio.Common.Comm;
+using Draverio.Common.Comm.Catchs;
+using Draverio.Common.Comm.Datas;
+using Draverio.Common.Comm.Uploads;
+using Draverio.Common.MessageBoxs;
+using Draverio.Common.Properties;
+using Draverio.Dialogs.Progresses;
+using Version = Draverio.Common.Version;
+
+namespace Draverio
+{
+	/// <summary>
+	/// Reads from the controller what the Tool menu asks for: its versions (Information) or its
+	/// crash records (Hardfault). E gives the stage: CommStart (the comm test, whose reply is
+	/// PlcInfo), then LoadInformation or LoadHardfault, then Free again.
+	/// </summary>
+	public class UploadRunner : IUploadRunner, IDisposable
+	{
+		private bool isdisposed;
+		private Enum_IUploadRunner e;
+		private ICommSystem com;
+		private UploadProgress progress;
+		private CommProjectData data;
+		private CommTestPackage plcinfo;
+		private ProgressScheduleDialog schedialog;
+		private Enum_UploadTarget enumtarget;
+		private bool autodetectwhilecommfailed;
+
+		public UploadRunner(ICommSystem _com, ProgressScheduleDialog _schedialog)
+		{
+			e = Enum_IUploadRunner.Free;
+			com = _com;
+			progress = new UploadProgress();
+			data = new CommProjectData();
+			schedialog = _schedialog;
+			enumtarget = Enum_UploadTarget.Information;
+			autodetectwhilecommfailed = false;
+			com.Event += OnComEvent;
+		}
+
+		public void Dispose()
+		{
+			if (isdisposed) return;
+			isdisposed = true;
+			com?.AbortForReason("释放上传执行者(UploadRunner)。");
+			data?.Reset();
+			data = null;
+			com = null;
+			schedialog = null;
+		}
+
+		#region 属性
+
+		public Enum_IUploadRunner E { get { return e; } }
+		public ICommSystem Com { get { return com; } }
+		public UploadProgress Progress { get { return progress; } }
+		IUploadProgress IUploadRunner.Progress { get { return Progress; } }
+		public CommProjectData Data { get { return data; } }
+		ICommProjectData IUploadRunner.Data { get { return Data; } }
+		/// <summary>
+		/// The comm test's reply; null until the controller has answered once.
+		/// </summary>
+		public CommTestPackage PlcInfo { get { return plcinfo; } }
+		IPlcInfo IUploadRunner.PlcInfo { get { return PlcInfo; } }
+		public bool IsFree { get { return e == Enum_IUploadRunner.Free; } }
+		public ProgressScheduleDialog ScheduleDialog { get { return schedialog; } }
+		public Enum_UploadTarget EnumTarget { get { return enumtarget; } set { enumtarget = value; } }
+		/// <summary>
+		/// Kept for the callers that set it; a failed connection ends the upload with the comm
+		/// failure message.
+		/// </summary>
+		public bool AutoDetectWhileCommFailed { get { return autodetectwhilecommfailed; } set { autodetectwhilecommfailed = value; } }
+
+		public event EventHandler Succeed;
+		public event CommActionEventHandler Failed;
+
+		#endregion
+
+		#region 主要操作
+
+		public void Reset()
+		{
+			e = Enum_IUploadRunner.Free;
+			progress.E = Enum_IUploadProgress.None;
+			progress.IsActive = false;
+			progress.IsScrolling = false;
+			progress.Message = string.Empty;
+			progress.Value = 0;
+		}
+
+		/// <summary>
+		/// Connects (two attempts, an earlier session being aborted first) and sends the comm test.
+		/// Returns null when the runner is busy.
+		/// </summary>
+		public Task<ICommError> Start()
+		{
+			if (IsFree == false)
+				return null;
+			e = Enum_IUploadRunner.CommStart;
+			progress.E = Enum_IUploadProgress.Running;
+			progress.IsActive = true;
+			progress.IsScrolling = true;
+			progress.Message = Resources.Message_Uploading;
+			return Task.Factory.StartNew(() =>
+			{
+				try
+				{
+					for (int i = 0; i < 2; i++)
+					{
+						if (com.IsAlive)
+						{
+							com.AbortForReason($"上传器开始任务({EnumTarget})前，关闭上次通信。");
+							for (int j = 0; j < 50 && com.IsAlive; j++)
+								Thread.Sleep(100);
+						}
+						com.Clear();
+						com.UIApply();
+						com.StartForReason($"上传器开始任务({EnumTarget})。");
+						if (com.IsConnected == true)
+							break;
+						Thread.Sleep(500);
+					}
+					if (com.IsConnected == false)
+					{
+						IvFail(null, Resources.Message_CommFailed);
+						return com.LastError;
+					}
+					if (com.Core.IsConnected2HMI)
+						com.Add(new CommAction(new SwitchUsb2PlcPackage()));
+					var action = new CommAction(new CommTestPackage());
+					action.Retry = 5;
+					com.Add(action);
+					return (ICommError)null;
+				}
+				catch (Exception)
+				{
+					IvFail(null, Resources.Message_CommFailed);
+					return new CommError(Enum_CommError.Failed);
+				}
+			});
+		}
+
+		// 不置回Free以外的状态：结束通信并复位。
+		public void Close()
+		{
+			if (((MainCore)App.MC).comrunner.E != Enum_ICommRunner.Monitor)
+				com?.AbortForReason(EnumTarget == Enum_UploadTarget.Hardfault ? "读取死机记录结束。" : "读取PLC信息结束。");
+			Reset();
+		}
+
+		public Version GetPlcAppVersion() { return plcinfo?.AppVersion; }
+		public Version GetPlcIapVersion() { return plcinfo?.IapVersion; }
+		public int GetPlcDevVersion() { return plcinfo?.DevVersion ?? 0; }
+
+		#endregion
+
+		#region 通信事件
+
+		private void OnComEvent(object sender, CommActionEventArgs e)
+		{
+			if (IsFree)
+				return;
+			var package = e.Action?.Package;
+			switch (E)
+			{
+				case Enum_IUploadRunner.CommStart:
+					if (package is CommTestPackage test)
+					{
+						if (e.E == Enum_CommActionEvent.ActionSuc)
+						{
+							plcinfo = test;
+							if (EnumTarget == Enum_UploadTarget.Hardfault)
+							{
+								this.e = Enum_IUploadRunner.LoadHardfault;
+								com.Add(new CommAction(new CatchHardfaultPackage() { DeviceIdenCode = plcinfo.DeviceIdenCode }));
+							}
+							else
+							{
+								this.e = Enum_IUploadRunner.LoadInformation;
+								com.Add(new CommAction(new CatchInformationPackage()));
+							}
+						}
+						else if (e.E == Enum_CommActionEvent.ReTryTimeOut)
+							IvFail(e, Resources.Message_CommFailed);
+					}
+					break;
+				case Enum_IUploadRunner.LoadInformation:
+					if (package is CatchInformationPackage info)
+					{
+						if (e.E == Enum_CommActionEvent.ActionSuc)
+							IvSuccess(Resources.Message_CatchInformationSuccess, () =>
+							{
+								var mc = (MainCore)App.MC;
+								mc.plcinfodialog.List = new QListFace<IPlcCatchItem>(info.Catched);
+								App.MW.DialogEnter(mc.plcinfodialog);
+							});
+						else if (e.E == Enum_CommActionEvent.ReTryTimeOut)
+							IvFail(e, Resources.Message_CatchInformationFailed);
+					}
+					break;
+				case Enum_IUploadRunner.LoadHardfault:
+					if (package is CatchHardfaultPackage hardfault)
+					{
+						if (e.E == Enum_CommActionEvent.ActionSuc)
+							IvSuccess(Resources.Message_CatchHardfaultSuccess, () =>
+							{
+								var mc = (MainCore)App.MC;
+								mc.plchardfaultdialog.HardfaultList = hardfault.Hardfaults.Cast<IPlcCatchHardfault>().ToList();
+								App.MW.DialogEnter(mc.plchardfaultdialog);
+							});
+						else if (e.E == Enum_CommActionEvent.ReTryTimeOut)
+							IvFail(e, Resources.Message_CatchHardfaultFailed);
+					}
+					break;
+			}
+		}
+
+		/// <summary>
+		/// Ends the session, then on the UI thread shows what was read and raises Succeed.
+		/// </summary>
+		internal void IvSuccess(string message, Action show)
+		{
+			Close();
+			App.MW.DispatcherInvoke(() =>
+			{
+				App.MW.UnderlineMessage = message;
+				show();
+				Succeed?.Invoke(this, EventArgs.Empty);
+				CommandManager.InvalidateRequerySuggested();
+			});
+		}
+
+		/// <summary>
+		/// Cancels the rest of the comm queue, ends the session and tells the user.
+		/// </summary>
+		internal void IvFail(CommActionEventArgs e, string message)
+		{
+			if (e != null)
+				e.Handle = Enum_CommEventHandle.Cancel;
+			Close();
+			App.MW.DispatcherInvoke(() =>
+			{
+				App.MW.UnderlineMessage = message;
+				App.MW.ShowUnder(message, Enum_MessageBoxIcon.Failed);
+				Failed?.Invoke(this, e);
+				CommandManager.InvalidateRequerySuggested();
+			});
+		}
+
+		#endregion
+	}
+}
