@@ -68,10 +68,14 @@ namespace Draverio.Common
         TextChanged,
         // The name 008 (EPLSRParams) uses when it rewrites a function's code
         CodeChanged = TextChanged,
+        // AlmeRo piece 2: MainWindow.IvFbk's case for a renamed or moved block
+        IndexOrNameChanged,
     }
     public enum Enum_ILadEvent
     {
-        NetworkChanged
+        NetworkChanged,
+        // AlmeRo piece 2: MainWindow.IvLad resets the ladder's tree node
+        IndexOrNameChanged
     }
     public enum Enum_MainViewState
     {

@@ -2877,7 +2877,7 @@ namespace Draverio
                 // Cancelling the file dialog drops the comparison state.
                 mc.CmpPro = mc.Pro;
                 mc.IsComparePrepare = true;
-                App.MC.QuestSave(delegate
+                App.MC.QuestSave(delegate ()
                 {
                     Boolean r = false;
                     String fn = mc.ShowOpenProjectDialog(out r);

@@ -104,6 +104,110 @@ namespace Draverio
             }
         }
 
+        /// <summary>
+        /// The commanders as the interface lists them.
+        /// </summary>
+        IList<IMCommander> IMainWindow.Commanders
+        {
+            get { return Commanders; }
+        }
+
+        /// <summary>
+        /// The progress bar the program's sync tasks reset and hide when a translation ends.
+        /// </summary>
+        public MProgressBar Pp { get; } = new MProgressBar() { Visibility = Visibility.Hidden };
+
+        /// <summary>
+        /// Called after each step while a project loads or translates. ProjectOpeningBegin and
+        /// ProjectOpeningEnd hold the panels' freeze, so a single step changes nothing here.
+        /// </summary>
+        public void SyncLock(IProjectProgress progress)
+        {
+        }
+
+        public void RefreshTreeView()
+        {
+            projtree.Reset();
+        }
+
+        public void RefreshFindResults(IProjectProgress progress)
+        {
+            var task = (progress as Draverio.Core.Progresses.FindProgress)?.Task;
+            if (task != null)
+            {
+                UpdateFind(task);
+            }
+        }
+
+        public void RefreshReplaceResults(IProjectProgress progress)
+        {
+            var task = (progress as Draverio.Core.Progresses.ReplaceProgress)?.Task;
+            if (task != null)
+            {
+                UpdateReplace(task);
+            }
+        }
+
+        /// <summary>
+        /// A reloaded ladder gets its project tree node rebuilt.
+        /// </summary>
+        public void RefreshLogicMachineEdit(Draverio.Common.Programs.Ladders.ILad lad)
+        {
+            if (lad != null)
+            {
+                projtree.Reset(lad);
+            }
+        }
+
+        /// <summary>
+        /// A removed ladder's tab is closed.
+        /// </summary>
+        public void RemoveLogicMachineEdit(Draverio.Common.Programs.Ladders.ILad lad)
+        {
+            if (lad != null)
+            {
+                maintab.Item_Remove(lad);
+            }
+        }
+
+        /// <summary>
+        /// The window shows no disassembly information, so there is nothing to refresh.
+        /// </summary>
+        public void RefreshDAInfoEdit()
+        {
+        }
+
+        /// <summary>
+        /// Labels were applied or collected: every element table shows them again.
+        /// </summary>
+        public void RefreshApplylabels()
+        {
+            foreach (var tab in GetAllValElemTabItems())
+            {
+                tab.Update();
+            }
+        }
+
+        public void RefreshCreateUndefinedLabels()
+        {
+            RefreshApplylabels();
+        }
+
+        public void RefreshCodeSysLib()
+        {
+            UpdateCodeSysTree();
+        }
+
+        public void RefreshCodeSys()
+        {
+            poustree.Reset();
+        }
+
+        public void SetValElemTabItem(Draverio.Common.Mains.ValLists.ValElems.IValElemTabItem item)
+        {
+            valelem.SelectedItem = item;
+        }
+
         #endregion
 
         #region 依赖属性接口

@@ -161,8 +161,8 @@ namespace Draverio
                         var tab = this.GetValElemTabItem();
                         // The base element tab does not accept inserted rows; the user gets a
                         // message instead and nothing changes.
-                        if ( tab.E == Enum_ValElemTabItem.BASE ) {
-                            this.ShowUnder( Resources.Message_InsertNewItemInBaseElemList );
+                        if ( tab.E == Enum_ValElemTabItem.Base ) {
+                            this.ShowUnder( Draverio.Common.Properties.Resources.Message_InsertNewItemInBaseElemList );
                             return;
                         }
                         var index = this.valelem.GetSelectedIndex();

@@ -389,7 +389,7 @@ namespace Draverio
 
             MainWindow.MenuBar_DefaultTree = this.widget.MenuBar_DefaultTree;
             this.DisposeAllDispatcherTimers();
-            App.IM.Post(AppInteractionMessage.Types._MainExitMessage);
+            App.IM.Post(AppInteractionMessage.Types.CloseApp);
             App.Shutdown();
         }
         private void OnTimer(object sender, EventArgs e)

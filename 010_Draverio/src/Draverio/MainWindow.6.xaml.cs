@@ -288,7 +288,7 @@ namespace Draverio
             {
                 // Escape acts only on the topmost dialog. IDialog content goes through the No
                 // path, so DialogNo handlers can still veto the close.
-                if (this.dialogs.LastOrDefault() is MWindow m)
+                if (this.dialogs.LastOrDefault() is Window m)
                 {
                     if (m.Content is IDialog)
                     {
@@ -649,13 +649,13 @@ namespace Draverio
                     if (App.MC.Pro != null)
                         App.MC.Pro.IsModified = true;
                     // A text change only marks the project as modified. The tree refresh and
-                    // modify notice are deferred until the block's next property change or
-                    // activation, and then happen once.
+                    // modify notice are deferred until the block's next editing end or
+                    // keyboard focus, and then happen once.
                     this._fbk_textchanged = true;
 
                     break;
-                case Enum_IFuncBlockEvent.PropertyChangedEvent:
-                case Enum_IFuncBlockEvent.FbkActivated:
+                case Enum_IFuncBlockEvent.EditingEnd:
+                case Enum_IFuncBlockEvent.GotKeyboardFocus:
                     if (this._fbk_textchanged)
                     {
                         this._fbk_textchanged = false;

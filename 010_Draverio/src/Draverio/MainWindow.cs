@@ -634,16 +634,16 @@ namespace Draverio
 				MainViewState = Enum_MainViewState.CodeSys_LibraryManager;
 				return;
 			}
-			// Inside CAD, branch select and branch modify are checked before route mode, so they
+			// Inside CAD, route selecting and route handling are checked before route mode, so they
 			// take precedence over it.
 			if (maintab?.SelectedItem is Draverio.Common.CAD.ICAD)
 			{
-				if (App.CADEditor?.ActivedItem?.GlobalMode == Common.CAD.CADGlobalMode.BranchSelect)
+				if (App.CADEditor?.ActivedItem?.GlobalMode == Common.CAD.CADGlobalMode.RouteSelecting)
 				{
 					MainViewState = Enum_MainViewState.CAD_Route_Select;
 					return;
 				}
-				else if (App.CADEditor?.ActivedItem?.GlobalMode == Common.CAD.CADGlobalMode.BranchModify)
+				else if (App.CADEditor?.ActivedItem?.GlobalMode == Common.CAD.CADGlobalMode.RouteHandle)
 				{
 					MainViewState = Enum_MainViewState.CAD_Route_Handle;
 					return;

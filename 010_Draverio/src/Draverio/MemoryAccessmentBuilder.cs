@@ -318,7 +318,7 @@ namespace Draverio
             var callmmode = Common.App.DAS.IsDirectlyCreateMachineBinary() && Common.App.DAS.UsedCallm == false;
             if (string.IsNullOrEmpty(project.UserBinFile) || !File.Exists(project.UserBinFile) || (!callmmode && !File.Exists(mapfile)))
             {
-                if (Common.App.MC.Cpl.Count() == 0 && !project.IsGccWorking)
+                if (Common.App.MC.Cpl.Count == 0 && !project.IsGccWorking)
                     return false;
                 return null;
             }

@@ -377,7 +377,7 @@ namespace Draverio
                     // Pair kinds other than these two are ignored.
                     switch(p.E)
                     {
-                        case Enum_ExpanisonPair.ExMod:
+                        case Enum_ExpanisonPair.Device:
                             {
                                 if(null != prj)
                                 {
@@ -390,7 +390,7 @@ namespace Draverio
                                 }
                             }
                             break;
-                        case Enum_ExpanisonPair.ExProDualCC:
+                        case Enum_ExpanisonPair.ExpansionUnit:
                             {
                                 // A pair without a Unit is skipped. When there is no result, or
                                 // the result has no type, the unit is marked unused. Otherwise it
@@ -417,13 +417,13 @@ namespace Draverio
                 // changes stay in the parameters dialog.
                 if(!mc.downrunner.IsFree)
                 {
-                    // Comments are left out of the SR3 save unless the Argument flag is set in
+                    // Comments are left out of the SR3 save unless the Comment flag is set in
                     // DownloadSelect. A project not saved as SR3 has its saver cleared, so nothing
                     // stale from an earlier run is reused.
                     if(mc.Pro.IsSaveAsSR3Format())
                     {
                         mc.Pro.SR3Saver = new SR3Saver(false);
-                        if(Enum_UIDownloadSelect.Argument != (mc.com.UICore.DownloadSelect & Enum_UIDownloadSelect.Argument))
+                        if(Enum_DownloadSelect.Comment != (mc.com.UICore.DownloadSelect & Enum_DownloadSelect.Comment))
                         {
                             mc.Pro.SR3Saver.DontSaveComment();
                         }
@@ -434,10 +434,10 @@ namespace Draverio
                     }
 
                     // The next stage runs on a pool thread rather than in this dispatcher handler.
-                    // That way the UI thread is not held by the ExportComments stage.
+                    // That way the UI thread is not held by the password stage.
                     Task.Factory.StartNew(() =>
                     {
-                        mc.downrunner.IvNextStage(Enum_IDownloadRunner.ExportComments);
+                        mc.downrunner.IvNextStage(Enum_IDownloadRunner.Quest_DownloadPassword);
                     });
                 }
             }
@@ -460,7 +460,7 @@ namespace Draverio
                 }
             }
             // Declining applies no detected devices, but an active download still resumes at the
-            // same ExportComments stage as Yes, with the same SR3 setup.
+            // same password stage as Yes, with the same SR3 setup.
             if (sender is ExModDetectReportDialog exmodDialog)
             {
                 if (!mc.downrunner.IsFree)
@@ -468,7 +468,7 @@ namespace Draverio
                     if (mc.Pro.IsSaveAsSR3Format())
                     {
                         mc.Pro.SR3Saver = new SR3Saver(false);
-                        if (Enum_UIDownloadSelect.Argument != (mc.com.UICore.DownloadSelect & Enum_UIDownloadSelect.Argument))
+                        if (Enum_DownloadSelect.Comment != (mc.com.UICore.DownloadSelect & Enum_DownloadSelect.Comment))
                         {
                             mc.Pro.SR3Saver.DontSaveComment();
                         }
@@ -480,7 +480,7 @@ namespace Draverio
 
                     Task.Factory.StartNew(() =>
                     {
-                        mc.downrunner.IvNextStage(Enum_IDownloadRunner.ExportComments);
+                        mc.downrunner.IvNextStage(Enum_IDownloadRunner.Quest_DownloadPassword);
                     });
                 }
             }
@@ -730,6 +730,39 @@ namespace Draverio
         void IMainWindow.LadValPopup_Open(FrameworkElement fe)
         {
         }
+
+        bool IMainWindow.Activate() => false;
+
+        MProgressBar pp;
+
+        /// <summary>
+        /// A bar that is never shown, so the sync tasks can still reset it.
+        /// </summary>
+        MProgressBar IMainWindow.Pp => pp ??= new MProgressBar();
+
+        void IMainWindow.SyncLock(IProjectProgress progress) { }
+
+        void IMainWindow.RefreshTreeView() { }
+
+        void IMainWindow.RefreshFindResults(IProjectProgress progress) { }
+
+        void IMainWindow.RefreshReplaceResults(IProjectProgress progress) { }
+
+        void IMainWindow.RefreshLogicMachineEdit(ILad lad) { }
+
+        void IMainWindow.RemoveLogicMachineEdit(ILad lad) { }
+
+        void IMainWindow.RefreshDAInfoEdit() { }
+
+        void IMainWindow.RefreshApplylabels() { }
+
+        void IMainWindow.RefreshCreateUndefinedLabels() { }
+
+        void IMainWindow.RefreshCodeSysLib() { }
+
+        void IMainWindow.RefreshCodeSys() { }
+
+        void IMainWindow.SetValElemTabItem(IValElemTabItem item) { }
 
         void IMainWindow.LadValPopup_Select(object obj)
         {
