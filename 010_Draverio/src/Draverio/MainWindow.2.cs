@@ -105,14 +105,6 @@ namespace Draverio
         }
 
         /// <summary>
-        /// The commanders as the interface lists them.
-        /// </summary>
-        IList<IMCommander> IMainWindow.Commanders
-        {
-            get { return Commanders; }
-        }
-
-        /// <summary>
         /// The progress bar the program's sync tasks reset and hide when a translation ends.
         /// </summary>
         public MProgressBar Pp { get; } = new MProgressBar() { Visibility = Visibility.Hidden };
