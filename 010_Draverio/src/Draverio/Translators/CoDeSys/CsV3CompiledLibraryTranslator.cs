@@ -2,13 +2,30 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using Draverio.Utilities;
 using Draverio.Common.IO;
 using Draverio.Common.MessageBoxs;
+using Draverio.Common.ModNames;
+using Draverio.Common.ModXs;
+using Draverio.Common.ModLogs;
 using Draverio.Common.Translators;
 using Draverio.Common;
 using Draverio.Core.CodeSys.Libraries.Editable;
+using Draverio.Core.CodeSys.POUs.Functions;
 using Draverio.Core.Programs.Ladders;
 using Draverio.Core.CodeSys;
+using Draverio.Files.CodeSys;
+using Draverio.Core.CodeSys.POUs;
+using Draverio.Core.ModPours;
+using Draverio.Core.ModTestAnses;
+using Draverio.Core.CodeSys.POUs.Steps;
+using Draverio.Core.CodeSys.Variables;
+using Draverio.Core.CodeSys.POUs.Systems;
+using Draverio.Core.CodeSys.POUs.Programs;
+using Draverio.Core.Circuits.Routeables;
+using Draverio.Core.CodeSys.POUs.Functions.FunctionBlock.Systems;
+using Draverio.Common.Shows;
+using Draverio.Common.ModBanClicks;
 
 namespace Draverio.Translators.CoDeSys
 {

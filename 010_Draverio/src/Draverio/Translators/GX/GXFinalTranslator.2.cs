@@ -1,5 +1,7 @@
 using Draverio.Common;
 using Draverio.Common.Collection;
+using Draverio.Common.Collections;
+using Draverio.Common.Components;
 using Draverio.Common.Programs;
 using Draverio.Common.Programs.Converts.Logics;
 using Draverio.Common.Programs.Ladders;
@@ -7,6 +9,8 @@ using Draverio.Common.Translators;
 using Draverio.Common.Translators.GX;
 using Draverio.Common.MessageBoxs;
 
+using Draverio.Core.Collections;
+using Draverio.Core.Components;
 using Draverio.Core.Programs;
 using Draverio.Core.Programs.Converts.Logics;
 using Draverio.Core.Programs.Ladders;
