@@ -61,6 +61,55 @@ namespace Draverio.Core.CodeSys
         }
 
         /// <summary>
+        /// Settles the levels after a network was built with its FROM/TO pairs: an element that
+        /// holds the TO of a FROM standing in another element goes one level deeper than that
+        /// element (its code is written from the FROM), the others stay at 0; every object of an
+        /// element takes the element's level.
+        /// </summary>
+        public void ManageFromToLevel()
+        {
+            var levels = this.objs.ToDictionary(obj => obj, obj => 0);
+            // Each pass can only deepen a level, and a chain is at most as long as the network.
+            for (int pass = 0, changed = 1; changed > 0 && pass < this.objs.Count; pass++)
+            {
+                changed = 0;
+                foreach (PouObj root in this.objs)
+                {
+                    foreach (PouTo to in Descendants(root).OfType<PouTo>())
+                    {
+                        PouObj fromroot = to.From;
+                        while (fromroot?.Parent != null) fromroot = fromroot.Parent;
+                        if (fromroot == null || fromroot == root || !levels.ContainsKey(fromroot)) continue;
+                        if (levels[root] < levels[fromroot] + 1)
+                        {
+                            levels[root] = levels[fromroot] + 1;
+                            changed++;
+                        }
+                    }
+                }
+            }
+            foreach (PouObj root in this.objs)
+            {
+                foreach (PouObj obj in Descendants(root))
+                {
+                    obj.FromToLevel = levels[root];
+                }
+            }
+        }
+
+        private static IEnumerable<PouObj> Descendants(PouObj obj)
+        {
+            if (obj == null) yield break;
+            yield return obj;
+            IEnumerable<PouObj> items = (obj as PouSequ)?.Items ?? (obj as PouUnit)?.Items
+                ?? (IEnumerable<PouObj>)new[] { (obj as PouArg)?.Ex as PouObj };
+            foreach (PouObj item in items)
+            {
+                foreach (PouObj sub in Descendants(item)) yield return sub;
+            }
+        }
+
+        /// <summary>
         /// Each element reports its own errors, then those of an input or output left open.
         /// </summary>
         public void Check(IList<ICsError> errors)

@@ -1650,6 +1650,7 @@ namespace Draverio
                 case ".isp": return new Translators.Delta.DeltaFinalTranslator();
                 case ".xdp": return new Translators.XD.XDFinalTranslator();
                 case ".pro": return new Translators.CoDeSys.CsFinalTranslator();
+                case ".project": return new Translators.CoDeSys.CsV3FinalTranslator();
             }
             return null;
         }

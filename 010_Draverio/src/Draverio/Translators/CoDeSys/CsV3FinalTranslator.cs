@@ -16,6 +16,13 @@ using System.Xml.Linq;
 using Draverio.Common.Files;
 using Draverio.Common.MessageBoxs;
 using Draverio.Common.Properties;
+// The .project archive is read with the same readers as this program's own SR3 archive (017).
+using V3ProjectDecryptor = Draverio.Files.SR3.SR3ProjectDecryptor;
+using V3FileObject = Draverio.Files.SR3.SR3FileObject;
+using V3WordDictionary = Draverio.Files.SR3.SR3WordDictionary;
+using V3SchemaDictionary = Draverio.Files.SR3.SR3SchemaDictionary;
+using V3SchemaTableEntry = Draverio.Files.SR3.SR3SchemaTableEntry;
+using V3SchemaItem = Draverio.Files.SR3.SR3SchemaItem;
 
 namespace Draverio.Translators.CoDeSys
 {
@@ -468,9 +475,9 @@ namespace Draverio.Translators.CoDeSys
                                                         // which never reads it.
                                                         identifiedbranchs = new Dictionary<int, PouSequ>();
 
-                                                        _lad = new Lad((Project)project, isversionshared: false);
-                                                        _pou = new Pou(_lad, porigin: null, isshared: Enum_Pou.Program,
-                                                            style: ((sstyle.Equals("Ld")) ? Enum_PouProgStyle.Ld : Enum_PouProgStyle.Fbd));
+                                                        _lad = new Lad((Project)project, false);
+                                                        _pou = new Pou(_lad, null, Enum_Pou.Program,
+                                                            ((sstyle.Equals("Ld")) ? Enum_PouProgStyle.LD : Enum_PouProgStyle.FBD));
                                                         _pou.Name = sname;
 
                                                         BuildLdFbdFromRoot(_pou, _objfix, sstyle);
@@ -505,8 +512,8 @@ namespace Draverio.Translators.CoDeSys
                                                     break;
                                                 case "St":
                                                     {
-                                                        _lad = new Lad((Project)project, isversionshared: false);
-                                                        _pou = new Pou(_lad, porigin: null, isshared: Enum_Pou.Program, style: Enum_PouProgStyle.St);
+                                                        _lad = new Lad((Project)project, false);
+                                                        _pou = new Pou(_lad, null, Enum_Pou.Program, Enum_PouProgStyle.ST);
                                                         _pou.Name = sname;
 
                                                         BuildStFromRoot(_pou, _objfix);
@@ -1001,19 +1008,19 @@ namespace Draverio.Translators.CoDeSys
                             switch (_conv)
                             {
                                 case Enum_V3LdConversion.Inv:
-                                    _pouarg.Conv = Enum_PouArgConv.Inv;
+                                    _pouarg.Conv = Enum_PouArgConv.I;
                                     break;
                                 case Enum_V3LdConversion.Rising:
-                                    _pouarg.Conv = Enum_PouArgConv.Rising;
+                                    _pouarg.Conv = Enum_PouArgConv.P;
                                     break;
                                 case Enum_V3LdConversion.Falling:
-                                    _pouarg.Conv = Enum_PouArgConv.Falling;
+                                    _pouarg.Conv = Enum_PouArgConv.N;
                                     break;
                                 case Enum_V3LdConversion.Set:
-                                    _pouarg.Conv = Enum_PouArgConv.Set;
+                                    _pouarg.Conv = Enum_PouArgConv.S;
                                     break;
                                 case Enum_V3LdConversion.Reset:
-                                    _pouarg.Conv = Enum_PouArgConv.Reset;
+                                    _pouarg.Conv = Enum_PouArgConv.R;
                                     break;
                             }
 
@@ -1027,23 +1034,23 @@ namespace Draverio.Translators.CoDeSys
                                 _pou.Parent = parent;
                                 _pou.Network = network;
 
-                                // A stand-alone input is stored as a ContactB unit with one input
+                                // A stand-alone input is stored as a Contact unit with one input
                                 // argument. Only Inv, Rising and Falling carry over; Set and Reset
                                 // on an input are dropped.
-                                _pou.LDBaseLogic.E = Enum_LDBaseLogic.ContactB;
+                                _pou.LDBaseLogic.E = Enum_LDBaseLogic.Contact;
                                 _pou.FillInput(1);
                                 (_pou[0] as PouArg).Text = _operandfix?.GetString();
 
                                 switch (_conv)
                                 {
                                     case Enum_V3LdConversion.Inv:
-                                        _pou.LDBaseLogic.Attributes = Enum_LDBaseLogicAttributes.Inv;
+                                        _pou.LDBaseLogic.Attributes = Enum_LDBaseLogicAttributes.I;
                                         break;
                                     case Enum_V3LdConversion.Rising:
-                                        _pou.LDBaseLogic.Attributes = Enum_LDBaseLogicAttributes.MP;
+                                        _pou.LDBaseLogic.Attributes = Enum_LDBaseLogicAttributes.P;
                                         break;
                                     case Enum_V3LdConversion.Falling:
-                                        _pou.LDBaseLogic.Attributes = Enum_LDBaseLogicAttributes.MN;
+                                        _pou.LDBaseLogic.Attributes = Enum_LDBaseLogicAttributes.N;
                                         break;
                                 }
 
@@ -1055,23 +1062,23 @@ namespace Draverio.Translators.CoDeSys
                                 _pou.Parent = parent;
                                 _pou.Network = network;
 
-                                // A stand-alone output is stored as a CoilN unit with one output
+                                // A stand-alone output is stored as a Coil unit with one output
                                 // argument. Only Inv, Set and Reset carry over; edge conversions
                                 // on an output are dropped.
-                                _pou.LDBaseLogic.E = Enum_LDBaseLogic.CoilN;
+                                _pou.LDBaseLogic.E = Enum_LDBaseLogic.Coil;
                                 _pou.FillOutput(1);
                                 (_pou[0] as PouArg).Text = _operandfix?.GetString();
 
                                 switch (_conv)
                                 {
                                     case Enum_V3LdConversion.Inv:
-                                        _pou.LDBaseLogic.Attributes = Enum_LDBaseLogicAttributes.Inv;
+                                        _pou.LDBaseLogic.Attributes = Enum_LDBaseLogicAttributes.I;
                                         break;
                                     case Enum_V3LdConversion.Set:
-                                        _pou.LDBaseLogic.Attributes = Enum_LDBaseLogicAttributes.M;
+                                        _pou.LDBaseLogic.Attributes = Enum_LDBaseLogicAttributes.S;
                                         break;
                                     case Enum_V3LdConversion.Reset:
-                                        _pou.LDBaseLogic.Attributes = Enum_LDBaseLogicAttributes.MI;
+                                        _pou.LDBaseLogic.Attributes = Enum_LDBaseLogicAttributes.R;
                                         break;
                                 }
 
@@ -1210,7 +1217,7 @@ namespace Draverio.Translators.CoDeSys
                             _unit.Parent = parent;
                             _unit.Network = network;
 
-                            _unit.LDBaseLogic.E = Enum_LDBaseLogic.Command;
+                            _unit.LDBaseLogic.E = Enum_LDBaseLogic.Block;
                             // One EN/ENO flag on the unit stands for either flag in the file. On
                             // write-back both are set from it.
                             _unit.IsWithEN = (_isen || _ise0);
@@ -1255,13 +1262,13 @@ namespace Draverio.Translators.CoDeSys
                                         switch(_inputconvs[_j])
                                         {
                                             case Enum_V3LdConversion.Inv:
-                                                _pouarg.Conv = Enum_PouArgConv.Inv;
+                                                _pouarg.Conv = Enum_PouArgConv.I;
                                                 break;
                                             case Enum_V3LdConversion.Rising:
-                                                _pouarg.Conv = Enum_PouArgConv.Rising;
+                                                _pouarg.Conv = Enum_PouArgConv.P;
                                                 break;
                                             case Enum_V3LdConversion.Falling:
-                                                _pouarg.Conv = Enum_PouArgConv.Falling;
+                                                _pouarg.Conv = Enum_PouArgConv.N;
                                                 break;
                                         }
                                     }
@@ -1307,13 +1314,13 @@ namespace Draverio.Translators.CoDeSys
                                             switch (_conv)
                                             {
                                                 case Enum_V3LdConversion.Inv:
-                                                    _pouarg.Conv = Enum_PouArgConv.Inv;
+                                                    _pouarg.Conv = Enum_PouArgConv.I;
                                                     break;
                                                 case Enum_V3LdConversion.Set:
-                                                    _pouarg.Conv = Enum_PouArgConv.Set;
+                                                    _pouarg.Conv = Enum_PouArgConv.S;
                                                     break;
                                                 case Enum_V3LdConversion.Reset:
-                                                    _pouarg.Conv = Enum_PouArgConv.Reset;
+                                                    _pouarg.Conv = Enum_PouArgConv.R;
                                                     break;
                                             }
                                         }
@@ -1327,11 +1334,11 @@ namespace Draverio.Translators.CoDeSys
                         {
                             // Any non-rectangular box name other than "OR" is treated as AND. For
                             // example, a box named "XOR" would become an AND sequence.
-                            var _style = Enum_PouObj.AND;
+                            var _style = Enum_PouObj.And;
 
                             if(_name.Equals("OR"))
                             {
-                                _style = Enum_PouObj.OR;
+                                _style = Enum_PouObj.Or;
                             }
 
                             var _seq = new PouSequ(_style);
@@ -1713,33 +1720,33 @@ namespace Draverio.Translators.CoDeSys
 
                 switch(_unit.LDBaseLogic.Attributes)
                 {
-                    case Enum_LDBaseLogicAttributes.MP:
+                    case Enum_LDBaseLogicAttributes.P:
                         conv = Enum_V3LdConversion.Rising;
                         break;
-                    case Enum_LDBaseLogicAttributes.MN:
+                    case Enum_LDBaseLogicAttributes.N:
                         conv = Enum_V3LdConversion.Falling;
                         break;
-                    case Enum_LDBaseLogicAttributes.M:
+                    case Enum_LDBaseLogicAttributes.S:
                         conv = Enum_V3LdConversion.Set;
                         break;
-                    case Enum_LDBaseLogicAttributes.MI:
+                    case Enum_LDBaseLogicAttributes.R:
                         conv = Enum_V3LdConversion.Reset;
                         break;
-                    case Enum_LDBaseLogicAttributes.Inv:
+                    case Enum_LDBaseLogicAttributes.I:
                         conv = Enum_V3LdConversion.Inv;
                         break;
                 }
 
-                if (_unit.LDBaseLogic.E == Enum_LDBaseLogic.ContactB)
+                if (_unit.LDBaseLogic.E == Enum_LDBaseLogic.Contact)
                 {
                     // A contact or coil unit keeps its operand in its first argument.
                     return BuildBackContact(fileparent, (_unit[0] as PouArg).Text, _inputtype, conv, false, false);
                 }
-                else if (_unit.LDBaseLogic.E == Enum_LDBaseLogic.CoilN)
+                else if (_unit.LDBaseLogic.E == Enum_LDBaseLogic.Coil)
                 {
                     return BuildBackCoil(fileparent, (_unit[0] as PouArg).Text, _inputtype, conv, false, false);
                 }
-                else if(_unit.LDBaseLogic.E == Enum_LDBaseLogic.Command)
+                else if(_unit.LDBaseLogic.E == Enum_LDBaseLogic.Block)
                 {
                     return BuildBackBlock(fileparent, _unit.Name, _unit.BlockName, _unit.Block?.DataType?.ToString() ?? String.Empty,
                         GetCallType(_unit), progstyle, true, _unit.IsWithEN,
@@ -1778,19 +1785,19 @@ namespace Draverio.Translators.CoDeSys
 
                 switch (_arg.Conv)
                 {
-                    case Enum_PouArgConv.Rising:
+                    case Enum_PouArgConv.P:
                         conv = Enum_V3LdConversion.Rising;
                         break;
-                    case Enum_PouArgConv.Falling:
+                    case Enum_PouArgConv.N:
                         conv = Enum_V3LdConversion.Falling;
                         break;
-                    case Enum_PouArgConv.Set:
+                    case Enum_PouArgConv.S:
                         conv = Enum_V3LdConversion.Set;
                         break;
-                    case Enum_PouArgConv.Reset:
+                    case Enum_PouArgConv.R:
                         conv = Enum_V3LdConversion.Reset;
                         break;
-                    case Enum_PouArgConv.Inv:
+                    case Enum_PouArgConv.I:
                         conv = Enum_V3LdConversion.Inv;
                         break;
                 }
@@ -2042,7 +2049,7 @@ namespace Draverio.Translators.CoDeSys
 
                     // Conv is tested as a bit field, so any value that contains the Inv bit counts
                     // as inverted.
-                    if ((_input is PouArg) && (((PouArg)_input).Conv & Enum_PouArgConv.Inv) != 0)
+                    if ((_input is PouArg) && (((PouArg)_input).Conv & Enum_PouArgConv.I) != 0)
                     {
                         _conv = Enum_V3LdConversion.Inv;
                     }
