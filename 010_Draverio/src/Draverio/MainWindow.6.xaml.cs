@@ -542,14 +542,14 @@ namespace Draverio
         {
             switch (e.E)
             {
-                case View.Mains.Startup.Enum_StartupGroupBox.NewProject:
+                case View.Mains.Startup.Enum_StartupGroupBox.New:
                     App.MC.Execute(Enum_MUICommand.New);
                     break;
-                case View.Mains.Startup.Enum_StartupGroupBox.OpenProject:
+                case View.Mains.Startup.Enum_StartupGroupBox.Open:
                     App.MC.Execute(Enum_MUICommand.Open);
                     break;
-                case View.Mains.Startup.Enum_StartupGroupBox.OpenExampleProject:
-                    App.MC.Execute(Enum_MUICommand.OpenExample);
+                case View.Mains.Startup.Enum_StartupGroupBox.Upload:
+                    App.MC.Execute(Enum_MUICommand.Upload);
                     break;
                 default:
                     break;

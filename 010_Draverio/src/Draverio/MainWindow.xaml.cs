@@ -392,7 +392,7 @@ namespace Draverio
                 // Return is always swallowed so the value box never gets a newline. It commits the
                 // highlighted entry only if one exists and was last chosen with the arrow keys,
                 // and otherwise closes the popup without changing the text.
-                if (ladvalpopup.SelectedIndex >= 0 && ladvalpopup.LastDevice == Draverio.View.Programs.Ladders.Lines.Enum_LadTextLinePopup_Device.Select)
+                if (ladvalpopup.SelectedIndex >= 0 && ladvalpopup.LastDevice == Draverio.View.Programs.Ladders.Lines.Enum_LadTextLinePopup_Device.Keyboard)
                 {
                     LadValPopup_Select(ladvalpopup.ItemsSource[ladvalpopup.SelectedIndex]);
                 }
@@ -411,9 +411,9 @@ namespace Draverio
             {
                 e.Handled = true;
                 // Arrow keys mark the selection as made from the keyboard. The Return branch above
-                // only accepts the highlighted item when this mark is set, so the last Select mark
+                // only accepts the highlighted item when this mark is set, so the last Keyboard mark
                 // decides whether Return commits an item or just closes the popup.
-                ladvalpopup.LastDevice = Draverio.View.Programs.Ladders.Lines.Enum_LadTextLinePopup_Device.Select;
+                ladvalpopup.LastDevice = Draverio.View.Programs.Ladders.Lines.Enum_LadTextLinePopup_Device.Keyboard;
                 // Clamping keeps the index inside the list: from 0 it stays at 0, and with 5 items
                 // it stops at 4. If the list is empty the Min gives -1 and the Max lifts it back
                 // to 0, so Up and Down never produce a negative index.
@@ -422,7 +422,7 @@ namespace Draverio
             if (e.Key == Key.Down)
             {
                 e.Handled = true;
-                ladvalpopup.LastDevice = Draverio.View.Programs.Ladders.Lines.Enum_LadTextLinePopup_Device.Select;
+                ladvalpopup.LastDevice = Draverio.View.Programs.Ladders.Lines.Enum_LadTextLinePopup_Device.Keyboard;
                 ladvalpopup.SelectedIndex = Math.Max(0, Math.Min(ladvalpopup.ItemsSource.Count - 1, ladvalpopup.SelectedIndex + 1));
             }
         }

@@ -2185,11 +2185,11 @@ namespace Draverio.Common.UI
         // The program's commands (010 MainCommander, IMCommandLangPath, MainWindow) that no member
         // above means: edit delete, the main tab's previous/next/close, the top line's reset and
         // lock, the project tree's group and network entries, the pulse block dialog, the
-        // function block's doxygen editor, the value table toggle and the home page's example
+        // function block's doxygen editor and the value table toggle
         Delete, MainTab_Previous, MainTab_Next, MainTab_Close, MainTab_CloseAll,
         ToplineBar_Reset, ToplineBar_Lock, ProjTree_GroupAdd, ProjTree_GroupRemove,
         ProjTree_NetInsert, ProjTree_NetDelete, ProjTree_NetAppend, PlsBlockSetting,
-        ModifyFuncDoxygen, ShowTable, OpenExample,
+        ModifyFuncDoxygen, ShowTable,
         // The main window's list commands that its focus routing (DetermineTargetCommand) names
         // and no member above means; nothing executes them yet
         OVERWRITE, GOBACK, SHOWUSAGE, MOVE,
