@@ -406,7 +406,14 @@ namespace Draverio
             {
                 CompileProgress pro = (CompileProgress)e.Progress;
                 endNext = pro.EndNext;
-                if (pro.IsSuccess) todo = pro.EndToDo;
+                // The AI error fix follows the compile whether it succeeded or not, since it
+                // works on the errors the compile left.
+                if (pro.IsSuccess || pro.EndToDo == Common.Enum_ProjectProgressEndToDo.AIFixError) todo = pro.EndToDo;
+            }
+            else if (e.Progress is Draverio.View.Mains.ErrorLists.LLM_ErrorFixProgress)
+            {
+                // The fix run has had every answer: the error list reports what is left.
+                (App.MW as MainWindow)?.errorlist.FixAllErrors_Checkout();
             }
             else if (e.Progress is MonitorFinalizeProgress)
             {
@@ -490,6 +497,10 @@ namespace Draverio
                     // ProgEndToDo is reset before the project closes, for the same reason.
                     Pro.ProgEndToDo = Enum_ProjectProgressEndToDo.None; //改变为正常
                     CloseProject();
+                    break;
+                case Enum_ProjectProgressEndToDo.AIFixError:
+                    // Set by the AI fix commands before they compile (MainCommander).
+                    (App.MW as MainWindow)?.errorlist.FixAllErrors();
                     break;
                 case Enum_ProjectProgressEndToDo.CloseApp:
                     App.MW.Close();
