@@ -61,7 +61,9 @@ namespace Draverio.Common.UI
             rulerx0 = new MDataGridRulerX0();
             ruler0y = new MDataGridRuler0Y();
             gridxy = new MVirStack();
-            covercanvas = new Canvas() { IsHitTestVisible = false };
+            // Without a background the cover lets clicks through to the cells; only the fill
+            // handle on it takes them.
+            covercanvas = new Canvas();
             Grid.SetColumn(rulerx0, 1);
             Grid.SetRow(ruler0y, 1);
             Grid.SetRow(gridxy, 1); Grid.SetColumn(gridxy, 1);
@@ -74,6 +76,9 @@ namespace Draverio.Common.UI
             AddVisualChild(host);
             AttachGridXY();
             CreateEditMenu();
+            dragbutton = new MDataGridDragExpandButton(this);
+            dragbutton.MouseLeftButtonDown += (s, e) => { DragExpandEnter(); e.Handled = true; };
+            covercanvas.Children.Add(dragbutton);
         }
 
         protected override int VisualChildrenCount { get { return 1; } }
@@ -549,8 +554,84 @@ namespace Draverio.Common.UI
 
         public void MouseTaskEnter(int x, int y)
         {
+            if (dragtask != null)
+            {
+                if (Mouse.LeftButton == MouseButtonState.Pressed) DragExpandTo(y);
+                else DragExpandLeave(false);
+                return;
+            }
             if (Mouse.LeftButton == MouseButtonState.Pressed) Multi(x, y);
         }
+
+        #region drag expand
+
+        private MDataGridDragExpandButton dragbutton;
+        private MDataGridDragExpandTask dragtask;
+
+        /// <summary>
+        /// The fill handle was pressed: the selected cells of the selection's first column are
+        /// dragged down, and the main window shows the dashed outline (GetDragExpandViewContext).
+        /// </summary>
+        private void DragExpandEnter()
+        {
+            IntRect r = SelectedRect;
+            if (!CanDragExpand || r.W <= 0 || r.H <= 0) return;
+            dragtask = new MDataGridDragExpandTask(r.X, r.Y, r.H);
+            IsDragMode = true;
+            App.MW?.DataGridExpand_Open(this);
+            DragExpandTo(r.Y + r.H - 1);
+        }
+
+        /// <summary>
+        /// The cell row under the mouse sets how many rows past the selection are filled; the
+        /// owner (ExpandDragging) gives the text the furthest row would get.
+        /// </summary>
+        private void DragExpandTo(int y)
+        {
+            var t = dragtask;
+            t.Expand = Math.Max(0, y - (t.Start + t.Count - 1));
+            var e = new MDataGridExpandDraggingEventArgs(t.Column, t.Start, t.Count, t.Expand);
+            IvExpandDragging(e);
+            t.Text = e.Text;
+        }
+
+        /// <summary>
+        /// Ends the drag; with drop set and rows dragged over, the owner fills them (ExpandDrop).
+        /// </summary>
+        private void DragExpandLeave(bool drop)
+        {
+            var t = dragtask;
+            dragtask = null;
+            IsDragMode = false;
+            App.MW?.DataGridExpand_Close();
+            if (drop && t != null && t.Expand > 0)
+            {
+                IvExpandDrop(new MDataGridExpandDropEventArgs(t.Column, t.Start, t.Count, t.Expand));
+            }
+        }
+
+        /// <summary>
+        /// The dashed outline of the drag (from the selection's first cell to the furthest row) and
+        /// the furthest cell with its preview text, in the window's coordinates.
+        /// </summary>
+        public MDataGridDragExpandViewContext GetDragExpandViewContext()
+        {
+            var ctx = new MDataGridDragExpandViewContext();
+            var t = dragtask;
+            var root = Window.GetWindow(this);
+            if (t == null || root == null) return ctx;
+            // The hit test counts columns without the row header, as the fill handle does.
+            int hx = t.Column - (HasLeftRow() ? 1 : 0);
+            int last = t.Start + t.Count - 1 + t.Expand;
+            Point p0 = GetRelatePoint(root, hx, t.Start, false, false);
+            Point p1 = GetRelatePoint(root, hx, last, true, true);
+            ctx.Rect = new Rect(p0, p1);
+            ctx.RectText = new Rect(GetRelatePoint(root, hx, last, false, false), p1);
+            ctx.Text = t.Text;
+            return ctx;
+        }
+
+        #endregion
 
         public MVirStackHitTestReport HitLogic(int x, int y)
         {
@@ -610,6 +691,7 @@ namespace Draverio.Common.UI
         protected override void OnMouseLeftButtonUp(MouseButtonEventArgs e)
         {
             base.OnMouseLeftButtonUp(e);
+            if (dragtask != null) DragExpandLeave(true);
             if (resizetask == null) return;
             resizetask = null;
             ReleaseMouseCapture();
