@@ -7,7 +7,6 @@ using Draverio.Core.CodeSys.Directories;
 using Draverio.Core.CodeSys.Libraries.Compiled;
 using Draverio.Core.CodeSys.Tasks;
 using Draverio.Core.Programs.Ladders;
-using Draverio.Files.CodeSys;
 using System;
 using System.Collections.Generic;
 using System.IO;
