@@ -204,9 +204,9 @@ namespace Draverio
         /// </summary>
         internal Enum_MUICommand DetermineTargetCommand( Enum_GlobalFocusTarget FocusTargetWindow, IMCommand Mcommand )
         {
-            // Checked first so that an unfocused state never reads Mcommand. In every other branch
-            // Mcommand must not be null.
-            if ( FocusTargetWindow == Enum_GlobalFocusTarget.None ) return Enum_MUICommand.None;
+            // Checked first so that an unfocused state never reads Mcommand. A command without a
+            // program wrapper (MCommand.Get gives null, e.g. the scale bar's) has no variant either.
+            if ( FocusTargetWindow == Enum_GlobalFocusTarget.None || Mcommand == null ) return Enum_MUICommand.None;
 
             switch ( FocusTargetWindow ) {
                 case Enum_GlobalFocusTarget.ValElem: switch ( Mcommand.E ) {
