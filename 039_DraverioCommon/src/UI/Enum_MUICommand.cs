@@ -2157,6 +2157,17 @@ namespace Draverio.Common.UI
         UDVAllToCenter,
         File2,
         File3,
+        // The main tab's toolbars (history, ladder edit, file, FBD signal lines, Modbus, print preview,
+        // CAD route) and the project tree's, value lists' and tab headers' entries that no member
+        // above means (034 Draverio.View).
+        历史_返回上一个对象, 历史_到首个对象, 编辑_插入自动脚本, 编辑_切断左路, 编辑_切断上边, 文件_保存到所有, 文件_使用AI打开项目,
+        FBD_连接统一信号线_未选项方式, FBD_连接统一信号线_水平方式, FBD_解除统一信号线, FBD_插入条件支线, FBD_修改条件支线, FBD_删除条件支线,
+        Modbus_切换地址类型, Modbus_切换数据格式, 文件_打印预览窗口关闭, CAD_路由_选择工具_顶部对齐, CAD_路由_选择工具_底部对齐,
+        CAD_路由_选择工具_导线回路, CAD_路由_操作工具_跳高, CAD_路由_操作工具_跳深, CAD_路由_操作工具_交换,
+        PasteSpecial, StepRight, AutoLoc, FocusLoc, TabDropHandler,
+        ValMoniExcel_Replace, ValMoniExcel_Duplicate, Comm_SoftCut, ValElemExcel_CopyCSV,
+        ValElemExcel_PasteCSV, ValElemExcel_SaveCSV, ValElemExcel_LoadCSV, ValElemExcel_SaveLQD,
+        ValElemExcel_LoadLQD,
         // The grid ladder editor's commands that no member above means: the commands its view
         // binds, those its core answers and those it refuses while AI generation runs
         // (018 Draverio.View.GXWorks3)
@@ -2182,6 +2193,7 @@ namespace Draverio.Common.UI
         CheckProgram, CheckDoubleCoil, CheckParameter, ShowStatement, SelectStatusUp, SelectStatusDown,
         SelectStatusLeft, SelectStatusRight, ShowNote, ShowDeviceComment, ShowLabelComment, ShowAlias,
         ForceOn, ForceOff, ForceToggle,
+<<<<<<< HEAD
         // The program's commands (010 MainCommander, IMCommandLangPath, MainWindow) that no member
         // above means: edit delete, the main tab's previous/next/close, the top line's reset and
         // lock, the project tree's group and network entries, the pulse block dialog, the
@@ -2197,5 +2209,61 @@ namespace Draverio.Common.UI
         INIT_GOTO, INIT_GOBACK, INIT_SHOWUSAGE,
         MONI_OVERWRITE, MONI_GOTO, MONI_GOBACK, MONI_SHOWUSAGE,
         SFCVIEW_ADD_BLOCK, SFCVIEW_INSERT_BLOCK, SFCVIEW_REMOVE_BLOCK, SFCVIEW_MOVE_BLOCK,
+=======
+        // The ladder view's commands that no member above means: its command bindings, menus,
+        // symbol, FBD argument, monitor and debug groups (034 Draverio.View)
+        pLLink_Buckle, pLUnit_Buckle, pLLink_Break, pLUnit_Break, pLLink_ANDFunction, pFLink_ANDClose, pFUnit_ANDClose,
+        pFLink_OUTUnit, pFUnit_OUTUnit, pFUnit_OROpenClose, pFUnit_Math, pLUnit_PasteBank, pM_Insert, pLUnit_InsertNext,
+        pLUnit_InsertPrior, pLUnit_InsertOutput, pLOutput_Buckle, pLOutput_Break, pLLink_AliasComment, pLUnit_ConverNocToNot,
+        pLUnit_ConvertOpenAndLoadOperator, pFUnit_ANDUnitToggleDescend, pFUnit_ANDUnitToggleSafety, pFUnit_ANDUnitIsolated,
+        pLUnit_ToggleError, pLUnit_FixError, pLUnit_NoFixError, pLUnit_IgnoreError, pLUnit_ToggleOptimization,
+        pLUnit_UseOptimization, pLUnit_NoUseOptimization, pLUnit_AllowOptimization, pLUnit_ToggleLink, pLUnit_Arrange,
+        pLUnit_Select, pLUnit_Duplicate, pLUnit_RebindArgs, pLUnit_ToggleDescend, Monitoring_WatchingToggle, Monitoring_SettingWatching,
+        LadderEditView_MonitorEditStart, LadderEditView_MonitorEditCancel, LadderEditView_MonitorEditReflection,
+        LadderEditView_MonitorEditToggle, pLArg_CurrentIsolated, pLArg_CurrentIsolatedF, pLArg_ArgTextPin, pLArg_ArgTextPinSave,
+        pLArg_ArgTextComIsolated, pLArg_ArgTextIgnore, pLArg_ArgTextFix, pLArg_ArgTextNoFix, pLRules_GCodeFindArg,
+        pLRules_GCodeFindElement, OPEN_MNT, SAVE_MNT, OPEN_MXL, SAVE_MXL, INPUT_LAD_FUNMOD, INPUT_LAD_MOD, INPUT_LAD_U,
+        INPUT_LAD_CONTACTEX, INPUT_LAD_OUTPUTEX, INPUT_LAD_FUNEX, INPUT_LAD_FUNMODEX, INPUT_LAD_COILEX, INPUT_LAD_MODEX,
+        INPUT_LAD_UEX, INPUT_LAD_CONTACTONLY, INPUT_LAD_COILONLY, INPUT_LAD_SQUARE, INPUT_LAD_RECT, INPUT_LAD_TRUE,
+        INPUT_LAD_EPSILON, INPUT_LAD_CONNECTOR, INPUT_TEXTBOX, LAD_HISTORY, LAD_OBJKEYS, LAD_OBJKEYSREPLACE, ANALYSIS_CONTACT,
+        ANALYSIS_OUTPUT, EXPAND_TEXTBOX, COLLAPS_TEXTBOX, EXPAND_ALL_TEXTBOX, COLLAPS_ALL_TEXTBOX, SHOW_COMMENT,
+        HIDE_COMMENT, HIDE_STATEMENT, ZOOM_IN, ZOOM_OUT, WRITE_ALL_PROGRAM, READ_ALL_PROGRAM, VERIFY_PROGRAM,
+        START_MONITOR_VIDEO, PUT_MONITORX, PUT_MONITORY, HOME_MONITORY, END_MONITORY, UP_MONITORY, DOWN_MONITORY,
+        PUT_MONITORX_LEFT, PUT_MONITORX_RIGHT, GOTO_TOP, GOTO_BOTTOM, GOTO_LINE, GOTO_STEP, GOTO_LABEL, PREV_PAGE,
+        NEXT_PAGE, PREV_BLOCK, NEXT_BLOCK, PREV_SELECTION, NEXT_SELECTION, HOME_MONITORY_HOME, END_MONITORY_END,
+        UP_MONITORY_UP, DOWN_MONITORY_DOWN, PROGRAM_PRINTRECT, PROGRAM_PRINT_SETTING, PROGRAM_EXPORT_IMAGE, PROGRAM_EXPORT_CSV,
+        CLOSE_PROGRAM, OPEN_PROGRAM_PROPERTY, COPY_PROGRAM_IMAGE, COPY_PROGRAM_TEXT, InsertRowNets, RemoveRowRelate,
+        RemoveRowWithStep, RemoveNetworkWithOneRow, RemoveNetworkWithRelation, RemoveNetworkWithStep, ExpandNetwork,
+        AIAdvanceDetailNetwork, AIGenerateLadProgram, AIGenerateLadCell, SymbolWriteMemoryLock, FbdArgumentInsertInCurBase,
+        FbdArgumentInsertInNewBase, FbdArgumentInsertInNewArg, FbdArgumentRemove, Monitor_AddValue, Monitor_RemoveValue,
+        Edit_HomeOfNet, Edit_EndOfNet, OpenSymbolDatabaseView, OpenSymbolView, NewSymbol, ImportExcelSymbol, RemoveAllSymbol,
+        RemoveSymbol, SaveSymbollist, ExportSymbollist, ImportSymbollist, VarSymbolbasic, VarSymbolmodel, VarSymbolusual,
+        Symboleditcomment, VarSymboltool, Format1_S, Format2, F2, Format3, F3, TableComment, CrossReference_Comment,
+        SearchReplace_Comment, ConvertCommonComments, ImportExcelComment, ExportExcelComment, RemoveAllComments,
+        MultiRowEditAverage, ConvertOldCommentFormat, CommentEdit, FormatGrid, OpenIoAssingmentView, IoAssingmentModeComponentMap,
+        IoAssingmentModeModuleMap, ParameterSetting, IoAssingmentAutoAssign, IoAssingmentManualAssign, IoAssingmentManualSelect,
+        IoAssingmentManualCancel, IoAssingmentManualSetting, VarSymboldlb, VarSymbollbl, VarSymbolsfd, Format4,
+        F4, Format5, F5, Format6, F6, Format7, F7, Monitor_LogicExport, Monitor_DataExport, Monitor_SearchProgram,
+        Monitor_SearchProgramParameter, Monitor_EditValueProgram, Monitor_EditValueProgramParameter, Monitor_ValueGraph,
+        Monitor_UsingEditor, Monitor_UsingProgram, Monitor_UsingProgramParameter, SearchAddress, Monitor_MonitorOptions,
+        Monitor_ForceAllOff, Monitor_EditCurrentValue, Monitor_EditOdd, Monitor_EditEven, Monitor_SetAll0, Monitor_SetAll1,
+        Monitor_ExecProgram, Monitor_StopProgram, Debug_SelectAllNet, Debug_SelectNetWithFirst, Debug_SelectNetWithLast,
+        Debug_SelectNetWithSelect, Debug_SelectNetWithRowFirst, Debug_SelectNetWithRowLast, Debug_SelectNetWithRowSelect,
+        Debug_GetYs, Debug_XYChanged, Debug_MakeNewView, Debug_MakeLadView, Debug_MakeSttView, Debug_MakeFbdView,
+        Debug_SaveAST, Debug_SaveSYNTAX, Debug_ForceSetAST_LD, Debug_ForceSetAST_STL, Debug_ForceSetAST_SFC, Debug_ForceSetAST_FBD,
+        Debug_ForceSetAST_MIX, Debug_SelectMap, Debug_TestEdit, Debug_ConvertAddress, Debug_ReloadProStore1, Debug_ReloadProStore2,
+        Debug_ReloadProStore3, Debug_Instruction, Debug_Defvar, Debug_Deftag, Debug_Defdev, Debug_Defvard, Debug_ModuleTest,
+        Debug_StackTest, Debug_KeyTest, Debug_ObsTest, Debug_XisStopped, Debug_XisNewNet, Debug_XisTableRow, Debug_LetRowToTable,
+        Debug_LetNetToTable, Debug_LetNetToRow,
+        // 034 part 2's windows and editors: the entries no member above means (the ladder argument
+        // list, the function's doxygen comment, the project compare window's toolbars)
+        AddArguments, DelArguments, ModifyFuncDoxygen,
+        CP_Show_Difference, CP_Show_Difference_Extra, CP_Show_Difference_LadArea, CP_Show_Difference_Error,
+        CP_Compare_Program, CP_Compare_Program_Can_Edit, CP_Compare_Program_Can_Not_Edit,
+        // 034 part 2's SFC view: its ladder-key and drawing commands that no SfcInsert* member means
+        SFC_LD_Contact_NO, SFC_LD_Contact_NC, SFC_LD_Contact_CncUp, SFC_LD_Coil, SFC_LD_Coil_Set, SFC_LD_Coil_Reset,
+        SFC_LD_ShortCircuit, SFC_LD_AppInst, SFC_Drawing_VLH1, SFC_Drawing_VLH2, SFC_Drawing_T, SFC_Drawing_INV,
+        SFC_Drawing_Comment, SFC_Drawing_Erase,
+>>>>>>> main
     }
 }

@@ -70,39 +70,39 @@ namespace Draverio.View.Mains.ProjTrees
                         case Enum_MUICommand.Cut:
                         case Enum_MUICommand.Copy:
                         case Enum_MUICommand.Paste:
-                        case Enum_MUICommand.Rename:
-                        case Enum_MUICommand.Delete:
-                        case Enum_MUICommand.NewFolder:
+                        case Enum_MUICommand.CtxMenu_Rename:
+                        case Enum_MUICommand.CtxMenu_Delete:
+                        case Enum_MUICommand.CtxMenu_AddFolder:
                             {
                                 // Root folders accept only NewFolder and Paste. This break leaves
                                 // the switch, and the check after the switch ends the loop.
-                                if (_treeitem.IsRootFolder && _command?.E != Enum_MUICommand.NewFolder && _command?.E != Enum_MUICommand.Paste)
+                                if (_treeitem.IsRootFolder && _command?.E != Enum_MUICommand.CtxMenu_AddFolder && _command?.E != Enum_MUICommand.Paste)
                                 {
                                     _canexecute = false;
                                     break;
                                 }
                                 // These three commands act on a single target folder, so a
                                 // selection of several items is refused.
-                                if ((_command?.E == Enum_MUICommand.NewFolder || _command?.E == Enum_MUICommand.Paste || _command?.E == Enum_MUICommand.Rename) && _list.Count() > 1)
+                                if ((_command?.E == Enum_MUICommand.CtxMenu_AddFolder || _command?.E == Enum_MUICommand.Paste || _command?.E == Enum_MUICommand.CtxMenu_Rename) && _list.Count() > 1)
                                 {
                                     _canexecute = false;
                                     break;
                                 }
-                                if (_treeitem.F == Enum_ProjTreeFolder.Ladder)
+                                if (_treeitem.F == Enum_ProjTreeFolder.Sub)
                                 {
-                                    _fe2 = Enum_ProjTreeItem.Ladder;
+                                    _fe2 = Enum_ProjTreeItem.Program;
                                     break;
                                 }
-                                else if (_treeitem.F == Enum_ProjTreeFolder.Fbk)
+                                else if (_treeitem.F == Enum_ProjTreeFolder.FuncBlock)
                                 {
                                     // Function block folders take cut, copy, paste, rename and
                                     // delete, but no new subfolder.
-                                    if (_command?.E == Enum_MUICommand.NewFolder)
+                                    if (_command?.E == Enum_MUICommand.CtxMenu_AddFolder)
                                     {
                                         _canexecute = false;
                                         break;
                                     }
-                                    _fe2 = Enum_ProjTreeItem.Fbk;
+                                    _fe2 = Enum_ProjTreeItem.FuncBlock;
                                     break;
                                 }
                                 else if (_treeitem.F == Enum_ProjTreeFolder.SmartConvertBlock)
@@ -112,12 +112,12 @@ namespace Draverio.View.Mains.ProjTrees
                                 }
                                 else if (_treeitem.F == Enum_ProjTreeFolder.CodeSysPLC)
                                 {
-                                    _fe2 = Enum_ProjTreeItem.CSPLC;
+                                    _fe2 = Enum_ProjTreeItem.CodeSysPLC;
                                     break;
                                 }
                                 else if (_treeitem.F == Enum_ProjTreeFolder.CodeSysPOU)
                                 {
-                                    _fe2 = Enum_ProjTreeItem.CSPOU;
+                                    _fe2 = Enum_ProjTreeItem.CodeSysPOU;
                                     break;
                                 }
                                 else
@@ -130,7 +130,7 @@ namespace Draverio.View.Mains.ProjTrees
                         // Prop never sets _fe2, so a folder's Prop result is left out of the
                         // same-kind check. A selection of more than one item is refused before
                         // that matters.
-                        case Enum_MUICommand.Prop:
+                        case Enum_MUICommand.CtxMenu_Properties:
                             {
                                 if (_list.Count() > 1)
                                 {
@@ -141,13 +141,13 @@ namespace Draverio.View.Mains.ProjTrees
                                 {
                                     // Properties exist only for Ladder, Fbk, St and CodeSysPOU
                                     // folders. The Udvs folder is handled just below.
-                                    if (_treeitem.F == Enum_ProjTreeFolder.Ladder || _treeitem.F == Enum_ProjTreeFolder.Fbk || _treeitem.F == Enum_ProjTreeFolder.St || _treeitem.F == Enum_ProjTreeFolder.CodeSysPOU)
+                                    if (_treeitem.F == Enum_ProjTreeFolder.Sub || _treeitem.F == Enum_ProjTreeFolder.FuncBlock || _treeitem.F == Enum_ProjTreeFolder.StBlock || _treeitem.F == Enum_ProjTreeFolder.CodeSysPOU)
                                     {
                                         _canexecute = true;
                                         break;
                                     }
                                 }
-                                if (_treeitem.F == Enum_ProjTreeFolder.Udvs)
+                                if (_treeitem.F == Enum_ProjTreeFolder.UDV_Project)
                                 {
                                     _canexecute = true;
                                     break;
@@ -191,56 +191,56 @@ namespace Draverio.View.Mains.ProjTrees
                         {
                             // A project may be copied but not cut. A function block qualifies only
                             // when it is not a macro list.
-                            if ((_treeitem.E == Enum_ProjTreeItem.Project && _command?.E != Enum_MUICommand.Cut) ||
-                                _treeitem.E == Enum_ProjTreeItem.Ladder || _treeitem.E == Enum_ProjTreeItem.St ||
-                                (_treeitem.E == Enum_ProjTreeItem.Fbk && !(_treeitem.Data is IFuncBlock && ((IFuncBlock)_treeitem.Data).IsMacroList)) ||
-                                _treeitem.E == Enum_ProjTreeItem.SmartConvertBlock || _treeitem.E == Enum_ProjTreeItem.CSPLC || _treeitem.E == Enum_ProjTreeItem.CSPOU)
+                            if ((_treeitem.E == Enum_ProjTreeItem.MainProgram && _command?.E != Enum_MUICommand.Cut) ||
+                                _treeitem.E == Enum_ProjTreeItem.Program || _treeitem.E == Enum_ProjTreeItem.StBlock ||
+                                (_treeitem.E == Enum_ProjTreeItem.FuncBlock && !(_treeitem.Data is IFuncBlock && ((IFuncBlock)_treeitem.Data).IsMacroList)) ||
+                                _treeitem.E == Enum_ProjTreeItem.SmartConvertBlock || _treeitem.E == Enum_ProjTreeItem.CodeSysPLC || _treeitem.E == Enum_ProjTreeItem.CodeSysPOU)
                             {
                                 break;
                             }
                             _canexecute = false;
                             break;
                         }
-                    case Enum_MUICommand.Rename:
-                    case Enum_MUICommand.Delete:
+                    case Enum_MUICommand.CtxMenu_Rename:
+                    case Enum_MUICommand.CtxMenu_Delete:
                         {
                             // Rename needs exactly one item. Delete accepts several.
-                            if (_list.Count() > 1 && _command?.E == Enum_MUICommand.Rename)
+                            if (_list.Count() > 1 && _command?.E == Enum_MUICommand.CtxMenu_Rename)
                             {
                                 _canexecute = false;
                                 break;
                             }
                             // ST items may be deleted but not renamed. Function blocks again
                             // qualify only when they are not a macro list.
-                            if (_treeitem.E == Enum_ProjTreeItem.Ladder ||
-                                (_treeitem.E == Enum_ProjTreeItem.St && _command?.E == Enum_MUICommand.Delete) ||
-                                (_treeitem.E == Enum_ProjTreeItem.Fbk && !(_treeitem.Data is IFuncBlock && ((IFuncBlock)_treeitem.Data).IsMacroList)) ||
-                                _treeitem.E == Enum_ProjTreeItem.SmartConvertBlock || _treeitem.E == Enum_ProjTreeItem.CSPLC ||
-                                _treeitem.E == Enum_ProjTreeItem.UDVTable || _treeitem.E == Enum_ProjTreeItem.Modelow || _treeitem.E == Enum_ProjTreeItem.Motion || _treeitem.E == Enum_ProjTreeItem.MotionAxis ||
-                                _treeitem.E == Enum_ProjTreeItem.CSPOU)
+                            if (_treeitem.E == Enum_ProjTreeItem.Program ||
+                                (_treeitem.E == Enum_ProjTreeItem.StBlock && _command?.E == Enum_MUICommand.CtxMenu_Delete) ||
+                                (_treeitem.E == Enum_ProjTreeItem.FuncBlock && !(_treeitem.Data is IFuncBlock && ((IFuncBlock)_treeitem.Data).IsMacroList)) ||
+                                _treeitem.E == Enum_ProjTreeItem.SmartConvertBlock || _treeitem.E == Enum_ProjTreeItem.CodeSysPLC ||
+                                _treeitem.E == Enum_ProjTreeItem.UDV_Screen || _treeitem.E == Enum_ProjTreeItem.Modbus || _treeitem.E == Enum_ProjTreeItem.PLCControlAxis || _treeitem.E == Enum_ProjTreeItem.PLCControlAxis ||
+                                _treeitem.E == Enum_ProjTreeItem.CodeSysPOU)
                             {
                                 break;
                             }
                             _canexecute = false;
                             break;
                         }
-                    case Enum_MUICommand.Prop:
+                    case Enum_MUICommand.CtxMenu_Properties:
                         {
                             // Only these item kinds have a properties dialog in the Executed
                             // handler.
-                            if (_treeitem.E == Enum_ProjTreeItem.Project || _treeitem.E == Enum_ProjTreeItem.Ladder || _treeitem.E == Enum_ProjTreeItem.Fbk || _treeitem.E == Enum_ProjTreeItem.UDVTable)
+                            if (_treeitem.E == Enum_ProjTreeItem.MainProgram || _treeitem.E == Enum_ProjTreeItem.Program || _treeitem.E == Enum_ProjTreeItem.FuncBlock || _treeitem.E == Enum_ProjTreeItem.UDV_Screen)
                             {
                                 break;
                             }
                             _canexecute = false;
                             break;
                         }
-                    case Enum_MUICommand.InsertStep:
+                    case Enum_MUICommand.CtxMenu_CreateParamsFunc:
                         {
                             // Parameter functions can be inserted only under Item nodes whose data
                             // is a ladder, STL or FBD unit type that allows them. STL and FBD go
                             // through LadType, and a null LadType counts as no.
-                            if (_treeitem.E == Enum_ProjTreeItem.Item)
+                            if (_treeitem.E == Enum_ProjTreeItem.Inst)
                             {
                                 if (_treeitem.Data is ILadUnitType && ((ILadUnitType)_treeitem.Data).CanUseParamsFunc())
                                 {
@@ -266,7 +266,7 @@ namespace Draverio.View.Mains.ProjTrees
                         {
                             // Paste targets only the project, a ladder or an ST item. Folder
                             // targets are decided in the folder branch.
-                            if (_treeitem.E == Enum_ProjTreeItem.Project || _treeitem.E == Enum_ProjTreeItem.Ladder || _treeitem.E == Enum_ProjTreeItem.St)
+                            if (_treeitem.E == Enum_ProjTreeItem.MainProgram || _treeitem.E == Enum_ProjTreeItem.Program || _treeitem.E == Enum_ProjTreeItem.StBlock)
                             {
                                 break;
                             }
@@ -322,11 +322,11 @@ namespace Draverio.View.Mains.ProjTrees
             }
             switch (_command?.E)
             {
-                case Enum_MUICommand.NewFolder:
+                case Enum_MUICommand.CtxMenu_AddFolder:
                     {
                         if (selected.E == Enum_ProjTreeItem.Folder)
                         {
-                            if (selected.F == Enum_ProjTreeFolder.Ladder)
+                            if (selected.F == Enum_ProjTreeFolder.Sub)
                             {
                                 String _name = Draverio.Common.Properties.Resources.NewFolder;
                                 // The name is made unique among the siblings' headers. If the
@@ -336,15 +336,15 @@ namespace Draverio.View.Mains.ProjTrees
                                 ProjTreeFolder _folder = new ProjTreeFolder((ProjTreeItem)selected, _name);
                                 // The new folder keeps its parent's folder kind, so CanExecute
                                 // maps it to the same item kind as its siblings.
-                                ProjTreeItem _item = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.Ladder, _folder);
+                                ProjTreeItem _item = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.Sub, _folder);
                                 ((IMTreeCoreDataWithView)selected).View.Add(_item);
                             }
-                            if (selected.F == Enum_ProjTreeFolder.Fbk)
+                            if (selected.F == Enum_ProjTreeFolder.FuncBlock)
                             {
                                 String _name = Draverio.Common.Properties.Resources.NewFolder;
                                 _name = ((IMTreeCoreDataWithView)selected).View.Children.GetUniqueName(_name, tree => tree.Data.Header.ToString());
                                 ProjTreeFolder _folder = new ProjTreeFolder((ProjTreeItem)selected, _name);
-                                ProjTreeItem _item = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.Fbk, _folder);
+                                ProjTreeItem _item = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.FuncBlock, _folder);
                                 ((IMTreeCoreDataWithView)selected).View.Add(_item);
                             }
                             if (selected.F == Enum_ProjTreeFolder.CodeSysPOU)
@@ -358,7 +358,7 @@ namespace Draverio.View.Mains.ProjTrees
                         }
                     }
                     break;
-                case Enum_MUICommand.Prop:
+                case Enum_MUICommand.CtxMenu_Properties:
                     {
                         ILad _selectedlad = selected.Data as ILad;
                         IFuncBlock _selectedfbk = selected.Data as IFuncBlock;
@@ -387,7 +387,7 @@ namespace Draverio.View.Mains.ProjTrees
                             App.MC.UDVScreenSetting(_selectedudvscr);
                             break;
                         }
-                        if (selected.F == Enum_ProjTreeFolder.Udvs)
+                        if (selected.F == Enum_ProjTreeFolder.UDV_Project)
                         {
                             // The Udvs folder edits the project-wide UDV settings rather than one
                             // screen.
@@ -396,13 +396,13 @@ namespace Draverio.View.Mains.ProjTrees
                         }
                     }
                     break;
-                case Enum_MUICommand.Rename:
+                case Enum_MUICommand.CtxMenu_Rename:
                     {
                         // Only the node being renamed goes through the password check.
                         App.MW.CheckPassword(new IProjTreeItem[] { selected }, () => UI_Tree.Rename());
                     }
                     break;
-                case Enum_MUICommand.Delete:
+                case Enum_MUICommand.CtxMenu_Delete:
                     {
                         // All selected items are checked, and Delete runs only after the check
                         // passes.
@@ -432,7 +432,7 @@ namespace Draverio.View.Mains.ProjTrees
                         App.MW.CheckPassword(items, () => Paste(selected));
                     }
                     break;
-                case Enum_MUICommand.InsertStep:
+                case Enum_MUICommand.CtxMenu_CreateParamsFunc:
                     {
                         ILadUnitType _ladtype = selected?.Data as ILadUnitType;
                         if (_ladtype == null)

@@ -6,7 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 
 using Draverio.Common;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Mains.ValLists.ValPaths;
 using Draverio.Common.MessageBoxs;
 using Draverio.Common.Programs.Values;
@@ -249,7 +249,7 @@ namespace Draverio.View.Mains.ValLists
 
         private void BN_Create_Click(object sender, RoutedEventArgs e)
         {
-            App.MC.WS.Start(Enum_IWizardSystem.CreateValPath);
+            App.MC.WS.Start(Enum_IWizardSystem.ValPath);
         }
         private void BN_Remove_Click(object sender, RoutedEventArgs e)
         {
@@ -273,12 +273,12 @@ namespace Draverio.View.Mains.ValLists
 
         private void BN_Export_Click(object sender, RoutedEventArgs e)
         {
-            App.MC.Execute(Enum_MUICommand.ExportValPaths);
+            App.MC.Execute(Enum_MUICommand.ExportChart);
         }
 
         private void BN_Import_Click(object sender, RoutedEventArgs e)
         {
-            App.MC.Execute(Enum_MUICommand.ImportValPaths);
+            App.MC.Execute(Enum_MUICommand.ImportChart);
         }
 
         private void UI_Excel_SelectionChanged(object sender, SelectionChangedEventArgs e)

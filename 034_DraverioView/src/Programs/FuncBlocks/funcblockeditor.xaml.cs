@@ -109,7 +109,7 @@ namespace Draverio.View.Programs.FuncBlocks
                 // code.
                 fbk.Code = this.Text;
 
-                App.MW.IvFbk(fbk, Enum_IFuncBlockEvent.Unload);
+                App.MW.IvFbk(fbk, Enum_IFuncBlockEvent.EditingEnd);
             }
             if (e.NewValue is IFuncBlock)
             {
@@ -117,7 +117,7 @@ namespace Draverio.View.Programs.FuncBlocks
                 fbk.View = this;
                 this.Text = fbk.Code;
 
-                App.MW.IvFbk(fbk, Enum_IFuncBlockEvent.Open);
+                App.MW.IvFbk(fbk, Enum_IFuncBlockEvent.EditingStart);
             }
 
             // This runs after the value changed, so Fbk already holds the new block. The text is
@@ -563,7 +563,7 @@ namespace Draverio.View.Programs.FuncBlocks
                 if (c is FrameworkElement)
                 {
                     FrameworkElement fe = (FrameworkElement)c;
-                    App.MW.Add(Enum_UILevel.CommonUI, fe);
+                    App.MW.Add(4, fe);
                 }
             }
         }
@@ -582,9 +582,9 @@ namespace Draverio.View.Programs.FuncBlocks
                 return;
 
             Fbk.Code = this.CodeTextBox.Text;
-            App.MW.IvFbk(this.Fbk, Enum_IFuncBlockEvent.Unload);
+            App.MW.IvFbk(this.Fbk, Enum_IFuncBlockEvent.EditingEnd);
             // Unload followed by Open announces the block again with its new code.
-            App.MW.IvFbk(this.Fbk, Enum_IFuncBlockEvent.Open);
+            App.MW.IvFbk(this.Fbk, Enum_IFuncBlockEvent.EditingStart);
         }
 
         /// <summary>
@@ -612,7 +612,7 @@ namespace Draverio.View.Programs.FuncBlocks
             FontUnit font = null;
             ColorUnit color = null;
 
-            font = App.FS[Enum_FontUsage.FBEditor, Enum_FontStatus.Normal];
+            font = App.FS[Enum_FontUsage.FuncBlock, Enum_FontStatus.Normal];
             // The base size is multiplied by Scale, so 14 at a scale of 1.5 gives 21.
             CodeTextBox.FontSize = font.FontSize * Scale;
             CodeTextBox.FontFamily = font.Family;
@@ -625,11 +625,11 @@ namespace Draverio.View.Programs.FuncBlocks
             // highlighting below is still set.
             try
             {
-                color = App.RS[Enum_ColorUsage.FBEditorArea, Enum_ColorStatus.Disabled];
+                color = App.RS[Enum_ColorUsage.FuncBlock, Enum_ColorStatus.Background];
                 CodeTextBox.Background = color.Brush;
-                color = App.RS[Enum_ColorUsage.FBEditorArea, Enum_ColorStatus.Selected];
+                color = App.RS[Enum_ColorUsage.FuncBlock, Enum_ColorStatus.Selected];
                 CodeTextBox.SelectionBrush = color.Brush;
-                color = App.RS[Enum_ColorUsage.Specific_FBEditorCaret, Enum_ColorStatus.Activing];
+                color = App.RS[Enum_ColorUsage.FuncBlockCaret, Enum_ColorStatus.Active];
                 CodeTextBox.CaretBrush = color.Brush;
                 aigen_layer.UpdateFlowingBrush();
             }
@@ -878,7 +878,7 @@ namespace Draverio.View.Programs.FuncBlocks
             if (IsCompleteOpened)
             {
                 //原点
-                Point zero = App.MW.GetPos(Draverio.Common.Enum_UILevel.CommonUI, CodeTextBox.TextArea);
+                Point zero = App.MW.GetPos(4, CodeTextBox.TextArea);
                 //矩形
                 Rect rect = CodeTextBox.TextArea.Caret.CalculateCaretRectangle();
                 rect.X += zero.X;
@@ -931,7 +931,7 @@ namespace Draverio.View.Programs.FuncBlocks
                 {
                     Rect rect1 = rects.FirstOrDefault();
                     Rect rect2 = rects.LastOrDefault();
-                    Vector zero = (Vector)App.MW.GetPos(Enum_UILevel.CommonUI, CodeTextBox.TextArea.TextView);
+                    Vector zero = (Vector)App.MW.GetPos(4, CodeTextBox.TextArea.TextView);
                     rect1 = new Rect(rect1.TopLeft + zero, rect1.Size);
                     rect2 = new Rect(rect2.TopLeft + zero, rect2.Size);
                     // The status border sits below the last flowing rectangle, shifted by the text
@@ -1089,7 +1089,7 @@ namespace Draverio.View.Programs.FuncBlocks
                     Fbk.Code = this.Text;
                 }
                 App.MC.Pro.NoticeModifyFbkTiny(Fbk);
-                App.MW.IvFbk(this.Fbk, Enum_IFuncBlockEvent.Modify);
+                App.MW.IvFbk(this.Fbk, Enum_IFuncBlockEvent.TextChanged);
             }
 
             // This runs even while a block is being swapped.
@@ -1104,7 +1104,7 @@ namespace Draverio.View.Programs.FuncBlocks
         private void TextArea_GotKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
         {
             // Sent even when Fbk is null.
-            App.MW.IvFbk(this.Fbk, Enum_IFuncBlockEvent.Focused);
+            App.MW.IvFbk(this.Fbk, Enum_IFuncBlockEvent.GotKeyboardFocus);
         }
 
         /// <summary>
@@ -1114,7 +1114,7 @@ namespace Draverio.View.Programs.FuncBlocks
         /// <param name="e">事件参数</param>
         private void TextArea_LostKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
         {
-            App.MW.IvFbk(this.Fbk, Enum_IFuncBlockEvent.Unfocused);
+            App.MW.IvFbk(this.Fbk, Enum_IFuncBlockEvent.LostKeyboardFocus);
         }
 
         /// <summary>

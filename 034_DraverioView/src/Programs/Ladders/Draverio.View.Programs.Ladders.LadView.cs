@@ -8,28 +8,16 @@ using System.Windows.Media.Animation;
 using Draverio.Common;
 using Draverio.Common.UI;
 using Draverio.Common.UI.VirStacks;
-using Draverio.Common.UI.Anys;
-using Draverio.Common.UI.Editors;
 using Draverio.Common.UI.Fonts;
-using Draverio.Common.UI.WpfFontProviders;
 using Draverio.Common.Collection;
 using Draverio.Common.Programs.FBDs;
 using Draverio.Common.Programs.SFCs;
 using Draverio.Common.Programs.Ladders;
-using Draverio.Common.Programs.Ladders.Bookmarks;
 using Draverio.Common.Programs.Ladders.SpotBoards;
 using Draverio.Common.Programs.Ladders.ImageBooster;
 using Draverio.Common.Programs.STLs;
 using Draverio.Common.Programs.STs;
-using Draverio.Common.Scopes;
-using Draverio.Common.Scopes.BasicScopes;
-using Draverio.Common.Scopes.SmartScopes;
-using Draverio.Common.Scopes.SmartScopes.SmartFoldings;
-using Draverio.Common.Scopes.SmartScopes.SmartCodes;
-using Draverio.Common.Programs.STs.STValRecords;
-using Draverio.Common.Programs.STs.STBatchRefs;
 using Draverio.Common.Mains.Monitor;
-using Draverio.Lib.Extends;
 using Draverio.View.Programs.Dialogs;
 using Draverio.View.Programs.FBDs;
 using Draverio.View.Programs.STLs;
@@ -66,19 +54,19 @@ namespace Draverio.View.Programs.Ladders
 			switch (Lad?.ProgType)
 			{
 				case Enum_ProgramType.Lad:
-					ILadScanItem lsi = new LadScanItem(Enum_ILadScanItem.LadPointer, net, tx, ty, 0);
+					ILadScanItem lsi = new LadScanItem(Enum_ILadScanItem.Unit, net, tx, ty, 0);
 					int lux3 = LadScanner.GetX(lsi);
 					int luy3 = LadScanner.GetY(lsi);
 					UI_In.ScrollIntoView(lux3, luy3);
 					break;
 				case Enum_ProgramType.Stl:
-					var sel = new StlScanItem(Enum_IStlScanItem.SelectText, net.StlNet, tx, ty);
+					var sel = new StlScanItem(Enum_IStlScanItem.Unit, net.StlNet, tx, ty);
 					int six = LadScanner.GetX(sel);
 					int siy = LadScanner.GetY(sel);
 					UI_In.ScrollIntoView(six, siy);
 					break;
 				case Enum_ProgramType.Fbd:
-					var fsl = new FbdScanItem(Enum_IFbdScanItem.SelectText, net.FbdNet, tx, ty);
+					var fsl = new FbdScanItem(Enum_IFbdScanItem.Unit, net.FbdNet, tx, ty);
 					int fbx = LadScanner.GetX(fsl);
 					int fby = LadScanner.GetY(fsl);
 					UI_In.ScrollIntoView(fbx, fby);
@@ -138,8 +126,8 @@ namespace Draverio.View.Programs.Ladders
 		}
 			internal ILadViewportReport _AnalyzeViewport(ILad _lad)
 		{
-			if (_lad == null) { return new LadViewportReport(Enum_ILadViewportReport.Exception); }
-			if (LadScanner == null) { return new LadViewportReport(Enum_ILadViewportReport.Exception); }
+			if (_lad == null) { return new LadViewportReport(Enum_ILadViewportReport.None); }
+			if (LadScanner == null) { return new LadViewportReport(Enum_ILadViewportReport.None); }
 			int hax = this.UI_In.X;
 			int hay = this.UI_In.Y;
 			int hbx = this.UI_In.X + this.UI_In.VW;
@@ -160,8 +148,8 @@ namespace Draverio.View.Programs.Ladders
 				var haf = had as ILadScanItem;
 				var hbe = hbc as ILadScanItem;
 				var hbf = hbd as ILadScanItem;
-				int hn0 = hae.E == Enum_ILadScanItem.None ? 0 : hae.Net.ID;
-				int hn1 = haf.E == Enum_ILadScanItem.None ? 0 : haf.Net.ID;
+				int hn0 = hae.E == Enum_ILadScanItem.ProgramTitle ? 0 : hae.Net.ID;
+				int hn1 = haf.E == Enum_ILadScanItem.ProgramTitle ? 0 : haf.Net.ID;
 				int hx0 = hae.X;
 				int hx1 = hbe.X;
 				int hy0 = hae.Y;
@@ -170,8 +158,8 @@ namespace Draverio.View.Programs.Ladders
 				int hyi1 = haf.YI;
 				switch (hae.E)
 				{
-					case Enum_ILadScanItem.Net:
-					case Enum_ILadScanItem.None:
+					case Enum_ILadScanItem.NetworkTitle:
+					case Enum_ILadScanItem.ProgramTitle:
 						// A top edge on a net header or an empty area starts at row 0, a Refresh
 						// row starts at the following row, and a LadPointer row starts past the
 						// net's last row (Height + 1). YI0 always restarts at 0.
@@ -182,15 +170,15 @@ namespace Draverio.View.Programs.Ladders
 						hy0++;
 						hyi0 = 0;
 						break;
-					case Enum_ILadScanItem.LadPointer:
+					case Enum_ILadScanItem.Unit:
 						hy0 = hae.Net.Height + 1;
 						hyi0 = 0;
 						break;
 				}
 				switch (haf.E)
 				{
-					case Enum_ILadScanItem.Net:
-					case Enum_ILadScanItem.None:
+					case Enum_ILadScanItem.NetworkTitle:
+					case Enum_ILadScanItem.ProgramTitle:
 						// The bottom edge sits on a net header or an empty area, so the report
 						// steps back to the previous net: N1 is decremented and Y1 becomes that
 						// net's Height, or 0 when no such net exists. For example, landing on the
@@ -204,7 +192,7 @@ namespace Draverio.View.Programs.Ladders
 						// reports below always carry YI as 0.
 						hyi1 = 2;
 						break;
-					case Enum_ILadScanItem.LadPointer:
+					case Enum_ILadScanItem.Unit:
 						hy1 = haf.Net.Height;
 						hyi1 = 2;
 						break;
@@ -216,29 +204,29 @@ namespace Draverio.View.Programs.Ladders
 				var hae = hac as IStlScanItem;
 				var haf = had as IStlScanItem;
 				var hbe = hbc as IStlScanItem;
-				int hn0 = hae.E == Enum_IStlScanItem.None ? 0 : hae.StlNet.ID;
-				int hn1 = haf.E == Enum_IStlScanItem.None ? 0 : haf.StlNet.ID;
+				int hn0 = hae.E == Enum_IStlScanItem.ProgramTitle ? 0 : hae.StlNet.ID;
+				int hn1 = haf.E == Enum_IStlScanItem.ProgramTitle ? 0 : haf.StlNet.ID;
 				int hx0 = hae.X;
 				int hx1 = hbe.X;
 				int hy0 = hae.Y;
 				int hy1 = haf.Y;
 				switch (hae.E)
 				{
-					case Enum_IStlScanItem.Net:
-					case Enum_IStlScanItem.None:
+					case Enum_IStlScanItem.NetworkTitle:
+					case Enum_IStlScanItem.ProgramTitle:
 						hy0 = 0;
 						break;
 					case Enum_IStlScanItem.Refresh:
 						hy0++;
 						break;
-					case Enum_IStlScanItem.SelectText:
+					case Enum_IStlScanItem.Unit:
 						hy0 = hae.StlNet.Height + 1;
 						break;
 				}
 				switch (haf.E)
 				{
-					case Enum_IStlScanItem.Net:
-					case Enum_IStlScanItem.None:
+					case Enum_IStlScanItem.NetworkTitle:
+					case Enum_IStlScanItem.ProgramTitle:
 						// Same step-back rule as the ladder case, using the previous net's STL
 						// height, or 0 when the net or its StlNet is null.
 						hy1 = _lad[--hn1]?.StlNet?.Height ?? 0;
@@ -246,7 +234,7 @@ namespace Draverio.View.Programs.Ladders
 					case Enum_IStlScanItem.Refresh:
 						hy1--;
 						break;
-					case Enum_IStlScanItem.SelectText:
+					case Enum_IStlScanItem.Unit:
 						hy1 = haf.StlNet.Height;
 						break;
 				}
@@ -257,41 +245,41 @@ namespace Draverio.View.Programs.Ladders
 				var hae = hac as IFbdScanItem;
 				var haf = had as IFbdScanItem;
 				var hbe = hbc as IFbdScanItem;
-				int hn0 = hae.E == Enum_IFbdScanItem.None ? 0 : hae.FbdNet.ID;
-				int hn1 = haf.E == Enum_IFbdScanItem.None ? 0 : haf.FbdNet.ID;
+				int hn0 = hae.E == Enum_IFbdScanItem.ProgramTitle ? 0 : hae.FbdNet.ID;
+				int hn1 = haf.E == Enum_IFbdScanItem.ProgramTitle ? 0 : haf.FbdNet.ID;
 				int hx0 = hae.X;
 				int hx1 = hbe.X;
 				int hy0 = hae.Y;
 				int hy1 = haf.Y;
 				switch (hae.E)
 				{
-					case Enum_IFbdScanItem.Net:
-					case Enum_IFbdScanItem.None:
+					case Enum_IFbdScanItem.NetworkTitle:
+					case Enum_IFbdScanItem.ProgramTitle:
 						hy0 = 0;
 						break;
 					case Enum_IFbdScanItem.Refresh:
 						hy0++;
 						break;
-					case Enum_IFbdScanItem.SelectText:
+					case Enum_IFbdScanItem.Unit:
 						hy0 = hae.FbdNet.Height + 1;
 						break;
 				}
 				switch (haf.E)
 				{
-					case Enum_IFbdScanItem.Net:
-					case Enum_IFbdScanItem.None:
+					case Enum_IFbdScanItem.NetworkTitle:
+					case Enum_IFbdScanItem.ProgramTitle:
 						hy1 = _lad[--hn1]?.FbdNet?.Height ?? 0;
 						break;
 					case Enum_IFbdScanItem.Refresh:
 						hy1--;
 						break;
-					case Enum_IFbdScanItem.SelectText:
+					case Enum_IFbdScanItem.Unit:
 						hy1 = haf.FbdNet.Height;
 						break;
 				}
 				return new LadViewportReport(Enum_ILadViewportReport.Fbd) { N0 = hn0, N1 = hn1, X0 = hx0, X1 = hx1, Y0 = hy0, Y1 = hy1, YI0 = 0, YI1 = 0 };
 			}
-			return new LadViewportReport(Enum_ILadViewportReport.Exception);
+			return new LadViewportReport(Enum_ILadViewportReport.None);
 		}
 			/// <summary>
 			/// 返回坐标--ILad专用
@@ -312,7 +300,7 @@ namespace Draverio.View.Programs.Ladders
 				if (net == null) { return false; }
 				// The sub-row index is kept only for rows inside the net. Rows at or below
 				// net.Height use 0.
-				ILadScanItem sel = new LadScanItem(Enum_ILadScanItem.GridPoint, net, x, y, y >= net.Height ? 0 : yi);
+				ILadScanItem sel = new LadScanItem(Enum_ILadScanItem.Unit, net, x, y, y >= net.Height ? 0 : yi);
 				int hx = LadScanner.GetX(sel);
 				int hy = LadScanner.GetY(sel);
 				MVirStackHitTestReport report = UI_In.HitLogic(hx, hy);
@@ -322,7 +310,7 @@ namespace Draverio.View.Programs.Ladders
 			{
 				IStlNet net = Lad.Stl[ni];
 				if (net == null) { return false; }
-				var sel = new StlScanItem(Enum_IStlScanItem.GridPoint, net, x, y);
+				var sel = new StlScanItem(Enum_IStlScanItem.Unit, net, x, y);
 				int hx = LadScanner.GetX(sel);
 				int hy = LadScanner.GetY(sel);
 				MVirStackHitTestReport report = UI_In.HitLogic(hx, hy);
@@ -332,7 +320,7 @@ namespace Draverio.View.Programs.Ladders
 			{
 				IFbdNet net = Lad.Fbd[ni];
 				if (net == null) { return false; }
-				var sel = new FbdScanItem(Enum_IFbdScanItem.GridPoint, net, x, y);
+				var sel = new FbdScanItem(Enum_IFbdScanItem.Unit, net, x, y);
 				int hx = LadScanner.GetX(sel);
 				int hy = LadScanner.GetY(sel);
 				MVirStackHitTestReport report = UI_In.HitLogic(hx, hy);
@@ -341,15 +329,15 @@ namespace Draverio.View.Programs.Ladders
 			if (fel == null) { return false; }
 			// A docked view asks the main window for the position. A floating view measures
 			// relative to CV_Out instead.
-			if (IsFloating == false) { p = MW.GetPos(Enum_HasLocation.Left, fel); }
+			if (IsFloating == false) { p = MW.GetPos(4, fel); }
 			else { p = fel.TranslatePoint(new Point(0, 0), CV_Out); }
 			// Right takes priority over Left. When neither flag is set, the point moves to the
-			// horizontal centre, for example +30 for a 60-wide element. Bottom and Top work the
+			// horizontal centre, for example +30 for a 60-wide element. Down and Up work the
 			// same way vertically.
 			if (((int)attr & (int)Enum_GlobalPositionAttributes.Right) != 0) { p.X += fel.ActualWidth; }
 			else if (((int)attr & (int)Enum_GlobalPositionAttributes.Left) == 0) { p.X += fel.ActualWidth / 2; }
-			if (((int)attr & (int)Enum_GlobalPositionAttributes.Bottom) != 0) { p.Y += fel.ActualHeight; }
-			else if (((int)attr & (int)Enum_GlobalPositionAttributes.Top) == 0) { p.Y += fel.ActualHeight / 2; }
+			if (((int)attr & (int)Enum_GlobalPositionAttributes.Down) != 0) { p.Y += fel.ActualHeight; }
+			else if (((int)attr & (int)Enum_GlobalPositionAttributes.Up) == 0) { p.Y += fel.ActualHeight / 2; }
 			return true;
 		}
 		public double GetUnitHeight() { return LadViewItem.UnitHeight; }
@@ -440,7 +428,7 @@ namespace Draverio.View.Programs.Ladders
 			/// <returns></returns>
 			public FormattedText GetCommentMultiSelected(ILadVal val)
 		{
-			FontUnit font = FS[Enum_FontUsage.LadComment, Enum_FontStatus.CompileMultiSelected];
+			FontUnit font = FS[Enum_FontUsage.LadComment, Enum_FontStatus.Selected];
 			return GetComment(val, font);
 		}
 			public bool GetAndCloseInputing(out string text)
@@ -462,7 +450,7 @@ namespace Draverio.View.Programs.Ladders
 			public bool MonitorUnfinishedString(ILadVal val)
 		{
 			if (Lad?.Status != Enum_LadStatus.Debug) { return false; }
-			if (val == null || val.Type?.Ex != Enum_ILadValTypeEx.Text) { return false; }
+			if (val == null || val.Type?.Ex != Enum_ILadValTypeEx.ShowAsString) { return false; }
 			if ((val as IMonitorViewportElement)?.Store == null) { return false; }
 			LadViewString inst = null;
 			// Instances is accessed under its own lock because it is shared across instances.
@@ -484,11 +472,11 @@ namespace Draverio.View.Programs.Ladders
 		{
 			var anim = this.UI_SpotBoard.Anim;
 			// Moves the latest target into the previous slot before SpotBoardAnim_Update1
-			// recomputes it. With From, the start is the board's current on-screen rect rather
+			// recomputes it. With None (on screen), the start is the board's current on-screen rect rather
 			// than the stored one.
 			anim.Dir0 = anim.Dir1;
 			anim.Spot0 = anim.Spot1;
-			if (anim.Dir0 == Enum_LadSpotDirection.From)
+			if (anim.Dir0 == Enum_LadSpotDirection.None)
 			{
 				anim.Spot0 = this.UI_SpotBoard.GetActualSpot();
 			}
@@ -502,15 +490,15 @@ namespace Draverio.View.Programs.Ladders
 			if (e != null)
 			{
 				// The open/close kind is recomputed only when a property change is passed in: null
-				// to core gives Open, core to null gives Close, and anything else gives None.
-				anim.E = Enum_LadSpotBoardAnim.None;
+				// to core gives Show, core to null gives Hide, and anything else gives Move.
+				anim.E = Enum_LadSpotBoardAnim.Move;
 				if (e.Value.OldValue is LadSpotBoardCore == false)
 				{
-					if (e.Value.NewValue is LadSpotBoardCore) { anim.E = Enum_LadSpotBoardAnim.Open; }
+					if (e.Value.NewValue is LadSpotBoardCore) { anim.E = Enum_LadSpotBoardAnim.Show; }
 				}
 				if (e.Value.OldValue is LadSpotBoardCore)
 				{
-					if (e.Value.NewValue is LadSpotBoardCore == false) { anim.E = Enum_LadSpotBoardAnim.Close; }
+					if (e.Value.NewValue is LadSpotBoardCore == false) { anim.E = Enum_LadSpotBoardAnim.Hide; }
 				}
 			}
 			if (this.SpotBoardCore != null)
@@ -518,7 +506,7 @@ namespace Draverio.View.Programs.Ladders
 				var core = this.SpotBoardCore;
 				UIElement com = null;
 				Point point = default(Point);
-				Enum_LadSpotDirection dir = Enum_LadSpotDirection.From;
+				Enum_LadSpotDirection dir = Enum_LadSpotDirection.None;
 				ILadScanItem lad = null;
 				IStlScanItem stl = null;
 				IFbdScanItem fbd = null;
@@ -532,22 +520,22 @@ namespace Draverio.View.Programs.Ladders
 					if (SpotBoard_TargetSTB_Measure(SpotBoardCore, editor, this, out rect))
 					{
 						anim.Spot1 = rect;
-						anim.Dir1 = Enum_LadSpotDirection.From;
+						anim.Dir1 = Enum_LadSpotDirection.None;
 						return;
 					}
 				}
 				switch (Lad?.ProgType)
 				{
 					case Enum_ProgramType.Lad:
-						lad = new LadScanItem(Enum_ILadScanItem.GridPoint, core.Net, core.X, core.Y, 0);
+						lad = new LadScanItem(Enum_ILadScanItem.Unit, core.Net, core.X, core.Y, 0);
 						x = LadScanner.GetX(lad); y = LadScanner.GetY(lad);
 						break;
 					case Enum_ProgramType.Stl:
-						stl = new StlScanItem(Enum_IStlScanItem.GridPoint, core.Net.StlNet, core.X, core.Y);
+						stl = new StlScanItem(Enum_IStlScanItem.Unit, core.Net.StlNet, core.X, core.Y);
 						x = LadScanner.GetX(stl); y = LadScanner.GetY(stl);
 						break;
 					case Enum_ProgramType.Fbd:
-						fbd = new FbdScanItem(Enum_IFbdScanItem.GridPoint, core.Net.FbdNet, core.X, core.Y);
+						fbd = new FbdScanItem(Enum_IFbdScanItem.Unit, core.Net.FbdNet, core.X, core.Y);
 						x = LadScanner.GetX(fbd); y = LadScanner.GetY(fbd);
 						break;
 				}
@@ -556,12 +544,12 @@ namespace Draverio.View.Programs.Ladders
 					com = this.UI_In.HitLogic(x, y)?.HitUI;
 					if (com is FrameworkElement)
 					{
-						dir = Enum_LadSpotDirection.From;
+						dir = Enum_LadSpotDirection.None;
 						point = com.TranslatePoint(new Point(0, 0), this);
 					}
 					else
 					{
-						// The cell has no realized element, so side flags are ORed onto From to
+						// The cell has no realized element, so side flags are ORed onto None to
 						// tell which edge of the viewport the target lies beyond. Point stays at
 						// (0,0).
 						if (x < this.UI_In.X) { dir |= Enum_LadSpotDirection.Left; }
@@ -607,7 +595,7 @@ namespace Draverio.View.Programs.Ladders
 			}
 			else
 			{
-				anim.Dir1 = Enum_LadSpotDirection.From;
+				anim.Dir1 = Enum_LadSpotDirection.None;
 				// With no board, the target shrinks to the centred half-size of the previous rect,
 				// for example (0,0,200,100) becomes (50,25,100,50).
 				anim.Spot1 = new Rect(anim.Spot0.X + anim.Spot0.Width / 4, anim.Spot0.Y + anim.Spot0.Height / 4, anim.Spot0.Width / 2, anim.Spot0.Height / 2);

@@ -10,7 +10,6 @@ using Draverio.Common.Programs.STs;
 using Draverio.Common.UI;
 using Draverio.Core.Programs.FBDs;
 using Draverio.Core.Programs.STLs;
-using Draverio.View.Documents;
 using Draverio.View.Programs.FBDs;
 using Draverio.View.Programs.STs;
 using System;
@@ -339,7 +338,7 @@ namespace Draverio.View.Programs.Ladders
             }
             switch (net.Parent?.ProgType)
             {
-                case Enum_ProgramType.LAD:
+                case Enum_ProgramType.Lad:
                     if (unit.X + unit.Width - 1 < viewport.X0)
                     {
                         return true;
@@ -412,7 +411,7 @@ namespace Draverio.View.Programs.Ladders
             }
             switch (lad.ProgType)
             {
-                case Enum_ProgramType.LAD:
+                case Enum_ProgramType.Lad:
                     {
                         LadScanItem i = null;
                         UIElement hit = null;
@@ -441,7 +440,7 @@ namespace Draverio.View.Programs.Ladders
                                         if (viewport.Inside(net.ID, xx, yy, yy0))
                                         {
                                             //forward
-                                            i = new LadScanItem(Enum_ILadScanItem.UnitContent, lad);
+                                            i = new LadScanItem(Enum_ILadScanItem.Unit, lad);
                                             i.Net = net;
                                             i.X = xx;
                                             i.Y = yy;
@@ -485,7 +484,7 @@ namespace Draverio.View.Programs.Ladders
                                 s_offset_s += LadViewItem.UnitHeight * 3;
                             }
 
-                            if ((lad.ShowMode & Enum_ViewShowMode.Comment) != 0)
+                            if ((lad.ShowMode & Enum_ShowMode.Comment) != 0)
                             {
                                 var row = net[yy];
                                 s_height += row.CommentHeight;
@@ -536,7 +535,7 @@ namespace Draverio.View.Programs.Ladders
                                         if (viewport.Inside(net.ID, xx, yy, yy0))
                                         {
                                             //forward
-                                            i = new Draverio.View.Programs.FBDs.FbdScanItem(Enum_IFbdScanItem.UnitContent, lad.Fbd);
+                                            i = new Draverio.View.Programs.FBDs.FbdScanItem(Enum_IFbdScanItem.Unit, lad.Fbd);
                                             i.FbdNet = net.FbdNet;
                                             i.X = xx;
                                             i.Y = yy;
@@ -568,7 +567,7 @@ namespace Draverio.View.Programs.Ladders
                                 s_offset_s += LadViewItem.UnitHeight;
                             }
 
-                            if ((lad.ShowMode & Enum_ViewShowMode.Comment) != 0)
+                            if ((lad.ShowMode & Enum_ShowMode.Comment) != 0)
                             {
                                 var row = net.FbdNet[yy];
                                 s_height += row.CommentHeight;
@@ -852,7 +851,7 @@ namespace Draverio.View.Programs.Ladders
             {
                 if ((bool)e.OldValue == false && (bool)e.NewValue == true)
                 {
-                    this.ListenDragBegin();
+                    MouseExtension.ListenDragBegin(this);
                     {
                         // Timers are created on every hide-to-visible change and disposed on every
                         // visible-to-hidden change, so each visible period owns exactly one pair.
@@ -885,7 +884,7 @@ namespace Draverio.View.Programs.Ladders
                 else
                 if ((bool)e.OldValue == true && (bool)e.NewValue == false)
                 {
-                    this.ListenDragEnd();
+                    MouseExtension.ListenDragEnd(this);
                     {
                         // The handler is removed before disposal so no tick reaches OnTimer
                         // afterwards.

@@ -8,20 +8,14 @@ using System.Windows.Input;
 
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.FBDs;
-using Draverio.View.Programs.Ladders.Configures;
+using Draverio.Common.Programs.STLs;
 using Draverio.View.Programs.STLs;
 using Draverio.View.Programs.FBDs;
-using Draverio.View.StructuredText;
-using Draverio.View.Programs.Ladders.Credits;
 using Draverio.View.Programs.Ladders.Rulers;
-using Draverio.View.Programs.Ladders.UserControls;
 using Draverio.View.Programs.Ladders.Drawings;
-using Draverio.View.Programs.Ladders.Overlayers;
 using Draverio.Common.Mains;
 using Draverio.Common.Mains.Monitor;
 using Draverio.Common.UI;
-using Draverio.Common.Texts;
-using Draverio.Common.Executes;
 
 using App = Draverio.Common.App;
 using DPP = System.Windows.DependencyProperty;
@@ -187,7 +181,7 @@ namespace Draverio.View.Programs.Ladders
 			case Key.Enter:
 				if(Lad?.Status == Enum_LadStatus.Run)
 				{
-					if(Lad?.Select?.E == Enum_ILadSelect.Element)
+					if(Lad?.Select?.E == Enum_ILadSelect.Single)
 					{
 						e.Handled = true;
 						// Labels are not edited as units; Enter on them opens the line input
@@ -211,7 +205,7 @@ namespace Draverio.View.Programs.Ladders
 				}
 				else if(Lad?.Status == Enum_LadStatus.Stop)
 				{
-					if(Lad?.Select?.E == Enum_ILadSelect.Element)
+					if(Lad?.Select?.E == Enum_ILadSelect.Single)
 					{
 						if(App.MC.GS.ElderAppEditStyle)
 						{
@@ -312,7 +306,7 @@ namespace Draverio.View.Programs.Ladders
 			// With edit-while-monitor on, typing is accepted in any status except Editor;
 			// otherwise only in Run.
 			if(App.MC.GS.CanEditWhileMonitor)
-				if(Lad.Status == Enum_LadStatus.Editor)
+				if(Lad.Status == Enum_LadStatus.Editable)
 					return;
 				else
 				{ }
@@ -334,7 +328,7 @@ namespace Draverio.View.Programs.Ladders
 				IFbdScanItem val = GetSelectedFbdScanItem();
 				// Typing on an FBD value that has no route goes into the value box; everything
 				// else goes to the line input.
-				if(val != null && val.E == Enum_IFbdScanItem.Element && val.Val != null && !val.Val.HasRoute)
+				if(val != null && val.E == Enum_IFbdScanItem.Unit && val.Val != null && !val.Val.HasRoute)
 				{
 					UI_ValBox.IsInputing = true;
 					UI_ValBox.FbdVal = val.Val;
@@ -387,9 +381,9 @@ namespace Draverio.View.Programs.Ladders
 			istablehitrightside = false;
 			if(p.X >= 0)
 			{
-				if(hititem0 is LadScanValue_TableLine ||
-					hitstlitem0 is StlScanValue_TableLine ||
-					hitfbditem0 is FbdScanValue_TableLine)
+				if(hititem0?.E == Enum_ILadScanItem.Table ||
+					hitstlitem0?.E == Enum_IStlScanItem.Table ||
+					hitfbditem0?.E == Enum_IFbdScanItem.Table)
 				{
 					left = LadViewItem.TableMargin;
 					int r;
@@ -413,12 +407,12 @@ namespace Draverio.View.Programs.Ladders
 			int x = -1;
 			int y = -1;
 
-			if(Lad?.Status == Enum_LadStatus.Run && MouseStatus == Enum_LadViewMouseStatus.Normal)
+			if(Lad?.Status == Enum_LadStatus.Run && MouseStatus == Enum_LadViewMouseStatus.Free)
 			{
 				// A line can only start from the vertical middle half of a cell, and only from its
 				// outer tenth on the left or right.
 				if(hit0 != null && hit0.VY >= 0.25 && hit0.VY <= 0.75)
-					if(hititem0 != null && hititem0.E == Enum_ILadScanItem.Element)
+					if(hititem0 != null && hititem0.E == Enum_ILadScanItem.Unit)
 					{
 						bool islefttarget = false;
 						bool isrighttarget = false;
@@ -489,7 +483,7 @@ namespace Draverio.View.Programs.Ladders
 					{
 						switch(hitfbditem0.E)
 						{
-						case Enum_IFbdScanItem.Element:
+						case Enum_IFbdScanItem.Unit:
 							IFbdUnit fu0 = null;
 							IFbdUnit fu1 = null;
 							IFbdUnit fu2 = null;
@@ -548,7 +542,7 @@ namespace Draverio.View.Programs.Ladders
 				if(MouseData is ILadDrawingLineObject)
 				{
 					ILadDrawingLineObject drawing = MouseData as ILadDrawingLineObject;
-					if(hititem0 != null && hititem0.E == Enum_ILadScanItem.Element && drawing.Lad != null && drawing.Net == hititem0.Net)
+					if(hititem0 != null && hititem0.E == Enum_ILadScanItem.Unit && drawing.Lad != null && drawing.Net == hititem0.Net)
 					{
 						// While drawing, the target snaps to the nearer side of the cell, and only
 						// within the net where the line started; anything else cancels the target.
@@ -563,7 +557,7 @@ namespace Draverio.View.Programs.Ladders
 							y = hititem0.Y;
 						}
 					}
-					if(hitfbditem0 != null && hitfbditem0.E == Enum_IFbdScanItem.Element && drawing.Fbd != null && drawing.FbdNet == hitfbditem0.FbdNet)
+					if(hitfbditem0 != null && hitfbditem0.E == Enum_IFbdScanItem.Unit && drawing.Fbd != null && drawing.FbdNet == hitfbditem0.FbdNet)
 					{
 						if(hit0.VX <= 0.5)
 						{

@@ -47,15 +47,15 @@ namespace Draverio.View.Programs.Ladders
                     ILadScanItem ladItem = item.LadCore;
                     // Remark rows get no menu at all. Clearing ContextMenu stops the last menu
                     // from reappearing on them.
-                    if (ladItem.E == Enum_ILadScanItem.Remark) { ContextMenu = null; return; }
+                    if (ladItem.E == Enum_ILadScanItem.Comment) { ContextMenu = null; return; }
                     else if (symbolprepare != null) { ContextMenu = argtextmenu; }
-                    else if (Lad?.Status == Enum_LadStatus.MonitorRun/*MC,且运行中*/) { ContextMenu = monitormenu; }
+                    else if (Lad?.Status == Enum_LadStatus.Monitor/*MC,且运行中*/) { ContextMenu = monitormenu; }
                     else { ContextMenu = editmenu; }
                     // Cell selects the whole network for the network menu. Flow and Work select
                     // one row, at column 0, for the row menu.
                     switch (ladItem.E)
                     {
-                        case Enum_ILadScanItem.Cell:
+                        case Enum_ILadScanItem.Unit:
                             Lad.Select.Enter(ladItem.Net);
                             networkmenu.IsOpen = true;
                             break;
@@ -70,13 +70,13 @@ namespace Draverio.View.Programs.Ladders
                 else if (item.StlCore != null)
                 {
                     IStlScanItem stlItem = item.StlCore;
-                    if (stlItem.E == Enum_IStlScanItem.Remark) { ContextMenu = null; return; }
+                    if (stlItem.E == Enum_IStlScanItem.Comment) { ContextMenu = null; return; }
                     else if (symbolprepare != null) { ContextMenu = argtextmenu; }
-                    else if (Lad?.Status == Enum_LadStatus.MonitorRun/*MC,且运行中*/) { ContextMenu = monitormenu; }
+                    else if (Lad?.Status == Enum_LadStatus.Monitor/*MC,且运行中*/) { ContextMenu = monitormenu; }
                     else { ContextMenu = editmenu; }
                     switch (stlItem.E)
                     {
-                        case Enum_IStlScanItem.Cell:
+                        case Enum_IStlScanItem.Unit:
                             Lad.Select.Enter(stlItem.StlNet.LadNet);
                             networkmenu.IsOpen = true;
                             break;
@@ -93,14 +93,14 @@ namespace Draverio.View.Programs.Ladders
                     IFbdScanItem fbdItem = item.FbdCore;
                     // For FBD, a pending FBD argument edit takes precedence over a pending symbol
                     // edit, which takes precedence over the monitor menu.
-                    if (fbdItem.E == Enum_IFbdScanItem.Remark) { ContextMenu = null; return; }
+                    if (fbdItem.E == Enum_IFbdScanItem.Comment) { ContextMenu = null; return; }
                     else if (fbdargprepare != null) { ContextMenu = fbdargmenu; }
                     else if (symbolprepare != null) { ContextMenu = argtextmenu; }
-                    else if (Lad?.Status == Enum_LadStatus.MonitorRun/*MC,且运行中*/) { ContextMenu = monitormenu; }
+                    else if (Lad?.Status == Enum_LadStatus.Monitor/*MC,且运行中*/) { ContextMenu = monitormenu; }
                     else { ContextMenu = editmenu; }
                     switch (fbdItem.E)
                     {
-                        case Enum_IFbdScanItem.Cell:
+                        case Enum_IFbdScanItem.Unit:
                             Lad.Select.Enter(fbdItem.FbdNet.LadNet);
                             networkmenu.IsOpen = true;
                             break;
@@ -243,7 +243,7 @@ namespace Draverio.View.Programs.Ladders
             }
 
             // CellWork
-            if ((Lad.ShowMode & Enum_LadNetShowWorkMode.ShowOnCell) != 0)
+            if ((Lad.ShowMode & Enum_ShowMode.ShowOnCell) != 0)
             {
                 LadScanItem item = new LadScanItem(Enum_ILadScanItem.Work, e.LadNet, e.X, e.Y, 0);
 
@@ -421,7 +421,7 @@ namespace Draverio.View.Programs.Ladders
                     if (N0 != null && N0.IsExpand)
                     {
                         #region LD
-                        if (lad.ProgType == Enum_ProgramType.LD)
+                        if (lad.ProgType == Enum_ProgramType.Lad)
                         {
                             for (int y = rep.Y0; y <= rep.Y1; y++)
                             {
@@ -455,7 +455,7 @@ namespace Draverio.View.Programs.Ladders
                     if (N0 != null && N0.IsExpand)
                     {
                         #region LD
-                        if (lad.ProgType == Enum_ProgramType.LD)
+                        if (lad.ProgType == Enum_ProgramType.Lad)
                         {
                             for (int y = rep.Y0; y < N0.Count; y++)
                             {
@@ -489,7 +489,7 @@ namespace Draverio.View.Programs.Ladders
                         if (net != null && net.IsExpand)
                         {
                             #region LD
-                            if (lad.ProgType == Enum_ProgramType.LD)
+                            if (lad.ProgType == Enum_ProgramType.Lad)
                             {
                                 foreach (ILadUnit u in net.GetAll())
                                 {
@@ -516,7 +516,7 @@ namespace Draverio.View.Programs.Ladders
                     if (N1 != null && N1.IsExpand)
                     {
                         #region LD
-                        if (lad.ProgType == Enum_ProgramType.LD)
+                        if (lad.ProgType == Enum_ProgramType.Lad)
                         {
                             for (int y = 0; y <= rep.Y1; y++)
                             {
@@ -632,20 +632,20 @@ namespace Draverio.View.Programs.Ladders
 
         /// <summary>
         /// Monitor elements are the values behind visible units. A unit that is a value is yielded
-        /// itself; a middle or merged branch unit yields the value it holds.
+        /// itself; any other unit yields the values it holds.
         /// </summary>
         public IEnumerable<IMonitorViewportElement> Visibles
         {
             get
             {
                 #region V MC 
-                // When GXW3Pro is loaded, the active sub-view supplies the elements. No active
-                // item gives an empty sequence.
+                // When GXW3Pro is loaded, the values of the active sub-view's visible units are
+                // the elements. No active item gives an empty sequence.
                 if (App.MC?.GXW3Pro != null)
                 {
                     if (App.GXW3LV.ActivedItem == null) yield break;
-                    var subs = App.GXW3LV.ActivedItem?.Visibles;
-                    foreach (var e in subs) yield return e;
+                    var subs = App.GXW3LV.ActivedItem?.VisibleUnits;
+                    foreach (var u in subs) for (int i = 0; i < u.Count; i++) { if (u[i] != null) yield return u[i]; }
                     yield break;
                 }
                 #endregion
@@ -671,7 +671,7 @@ namespace Draverio.View.Programs.Ladders
                     if (N0 != null && N0.IsExpand)
                     {
                         #region LD
-                        if (lad.ProgType == Enum_ProgramType.LD)
+                        if (lad.ProgType == Enum_ProgramType.Lad)
                         {
                             for (int y = rep.Y0; y <= rep.Y1; y++)
                             {
@@ -679,7 +679,7 @@ namespace Draverio.View.Programs.Ladders
                                 {
                                     ILadUnit u = N0.GetU(x, y);
                                     if (u is ILadVal) yield return (ILadVal)u;
-                                    else if (u is ILadMiddle) yield return ((ILadMiddle)u).LadVal;
+                                    else if (u != null) for (int i = 0; i < u.Count; i++) { if (u[i] != null) yield return u[i]; }
                                 }
                             }
                         }
@@ -691,7 +691,7 @@ namespace Draverio.View.Programs.Ladders
                             {
                                 IStlUnit u = N0.StlNet[y];
                                 if (u?.LadUnit is ILadVal) yield return (ILadVal)u.LadUnit;
-                                else if (u?.LadUnit is ILadMiddle) yield return ((ILadMiddle)u.LadUnit).LadVal;
+                                else if (u?.LadUnit != null) for (int i = 0; i < u.LadUnit.Count; i++) { if (u.LadUnit[i] != null) yield return u.LadUnit[i]; }
                             }
                         }
                         #endregion
@@ -704,7 +704,7 @@ namespace Draverio.View.Programs.Ladders
                     if (N0 != null && N0.IsExpand)
                     {
                         #region LD
-                        if (lad.ProgType == Enum_ProgramType.LD)
+                        if (lad.ProgType == Enum_ProgramType.Lad)
                         {
                             for (int y = rep.Y0; y < N0.Count; y++)
                             {
@@ -712,8 +712,7 @@ namespace Draverio.View.Programs.Ladders
                                 {
                                     ILadUnit u = N0.GetU(x, y);
                                     if (u is ILadVal) yield return (ILadVal)u;
-                                    else if (u is ILadMiddle) yield return ((ILadMiddle)u).LadVal;
-                                    else if (u is ILadMegVBranch) yield return ((ILadMegVBranch)u).LadVal;
+                                    else if (u != null) for (int i = 0; i < u.Count; i++) { if (u[i] != null) yield return u[i]; }
                                 }
                             }
                         }
@@ -725,7 +724,7 @@ namespace Draverio.View.Programs.Ladders
                             {
                                 IStlUnit u = N0.StlNet[y];
                                 if (u?.LadUnit is ILadVal) yield return (ILadVal)u.LadUnit;
-                                else if (u?.LadUnit is ILadMiddle) yield return ((ILadMiddle)u.LadUnit).LadVal;
+                                else if (u?.LadUnit != null) for (int i = 0; i < u.LadUnit.Count; i++) { if (u.LadUnit[i] != null) yield return u.LadUnit[i]; }
                             }
                         }
                         #endregion
@@ -739,13 +738,12 @@ namespace Draverio.View.Programs.Ladders
                         if (net != null && net.IsExpand)
                         {
                             #region LD
-                            if (lad.ProgType == Enum_ProgramType.LD)
+                            if (lad.ProgType == Enum_ProgramType.Lad)
                             {
                                 foreach (ILadUnit u in net.GetAll())
                                 {
                                     if (u is ILadVal) yield return (ILadVal)u;
-                                    else if (u is ILadMiddle) yield return ((ILadMiddle)u).LadVal;
-                                    else if (u is ILadMegVBranch) yield return ((ILadMegVBranch)u).LadVal;
+                                    else if (u != null) for (int i = 0; i < u.Count; i++) { if (u[i] != null) yield return u[i]; }
                                 }
                             }
                             #endregion
@@ -756,7 +754,7 @@ namespace Draverio.View.Programs.Ladders
                                 {
                                     IStlUnit u = net.StlNet[x];
                                     if (u?.LadUnit is ILadVal) yield return (ILadVal)u.LadUnit;
-                                    else if (u?.LadUnit is ILadMiddle) yield return ((ILadMiddle)u.LadUnit).LadVal;
+                                    else if (u?.LadUnit != null) for (int i = 0; i < u.LadUnit.Count; i++) { if (u.LadUnit[i] != null) yield return u.LadUnit[i]; }
                                 }
                             }
                             #endregion
@@ -768,7 +766,7 @@ namespace Draverio.View.Programs.Ladders
                     if (N1 != null && N1.IsExpand)
                     {
                         #region LD
-                        if (lad.ProgType == Enum_ProgramType.LD)
+                        if (lad.ProgType == Enum_ProgramType.Lad)
                         {
                             for (int y = 0; y <= rep.Y1; y++)
                             {
@@ -776,8 +774,7 @@ namespace Draverio.View.Programs.Ladders
                                 {
                                     ILadUnit u = N1.GetU(x, y);
                                     if (u is ILadVal) yield return (ILadVal)u;
-                                    else if (u is ILadMiddle) yield return ((ILadMiddle)u).LadVal;
-                                    else if (u is ILadMegVBranch) yield return ((ILadMegVBranch)u).LadVal;
+                                    else if (u != null) for (int i = 0; i < u.Count; i++) { if (u[i] != null) yield return u[i]; }
                                 }
                             }
                         }
@@ -788,7 +785,7 @@ namespace Draverio.View.Programs.Ladders
                             {
                                 IStlUnit u = N1.StlNet[y];
                                 if (u?.LadUnit is ILadVal) yield return (ILadVal)u.LadUnit;
-                                else if (u?.LadUnit is ILadMiddle) yield return ((ILadMiddle)u.LadUnit).LadVal;
+                                else if (u?.LadUnit != null) for (int i = 0; i < u.LadUnit.Count; i++) { if (u.LadUnit[i] != null) yield return u.LadUnit[i]; }
                             }
                         }
                     }

@@ -8,29 +8,17 @@ using System.Windows.Input;
 
 namespace Draverio.View.Programs.Ladders
 {
-    using Common.App;
+    using static Draverio.Common.App;
     using Common.Collection;
-    using Common.Init;
     using Common.Programs.Ladders;
     using Common.Programs.FBDs;
     using Common.UI;
     using Common.UI.VirStacks;
-    using Common.Programs.Variants;
-    using Common.Programs.Symbols;
     using Common.Programs.Values;
-    using Common.Programs.Variants.Draggings;
-    using Common.Programs.Ladders.Draggings;
-    using Common.Programs.Ladders.Elements;
-    using Common.Programs.Ladders.Serializes;
-    using Common.Activities;
     using Common.Programs.STLs;
     using Microsoft.Win32;
     using Common.Mains;
-    using Common.Programs.Comments;
-    using Common.UI.PropertyGrids;
     using Common.Mains.Monitor;
-    using Common.Mains.Cu;
-    using Common.Mains.Commands;
 
     public partial class LadView : IMonitorViewport
     {
@@ -51,10 +39,10 @@ namespace Draverio.View.Programs.Ladders
             MC.Pro.ForEachLadVal(
                 (v) =>
                 {
-                    // Only Bool and Bit values are collected, and a value with no store or base
+                    // Only Bool and BIT values are collected, and a value with no store or base
                     // type is skipped. The per-net callback does nothing.
                     if (v?.Store?.Bas?.E == Enum_IValBaseType.Bool) { mls.Add(v); }
-                    if (v?.Store?.Bas?.E == Enum_IValBaseType.Bit) { mls.Add(v); }
+                    if (v?.Store?.Bas?.E == Enum_IValBaseType.BIT) { mls.Add(v); }
                 },
                 (net) =>
                 {
@@ -99,10 +87,10 @@ namespace Draverio.View.Programs.Ladders
             {
                 case Enum_MUICommand.Edit_HomeOfNet:
                 case Enum_MUICommand.Edit_EndOfNet:
-                case Enum_MUICommand.Edit_HomeOfFile:
-                case Enum_MUICommand.Edit_EndOfFile:
-                case Enum_MUICommand.Edit_PageDown:
-                case Enum_MUICommand.Edit_PageUp:
+                case Enum_MUICommand.ColumnHome:
+                case Enum_MUICommand.ColumnEnd:
+                case Enum_MUICommand.PageDown:
+                case Enum_MUICommand.PageUp:
                     return true;
             }
             return false;
@@ -115,10 +103,10 @@ namespace Draverio.View.Programs.Ladders
             {
                 case Enum_MUICommand.Edit_HomeOfNet:
                 case Enum_MUICommand.Edit_EndOfNet:
-                case Enum_MUICommand.Edit_HomeOfFile:
-                case Enum_MUICommand.Edit_EndOfFile:
-                case Enum_MUICommand.Edit_PageDown:
-                case Enum_MUICommand.Edit_PageUp:
+                case Enum_MUICommand.ColumnHome:
+                case Enum_MUICommand.ColumnEnd:
+                case Enum_MUICommand.PageDown:
+                case Enum_MUICommand.PageUp:
                     return true;
             }
             return false;
@@ -144,17 +132,17 @@ namespace Draverio.View.Programs.Ladders
                     Lad?.Select?.Enter(Lad[Lad.Count - 1], Lad.Select.X, Lad[Lad.Count - 1].Height);
                     SelectIntoView();
                     break;
-                case Enum_MUICommand.Edit_HomeOfFile:
+                case Enum_MUICommand.ColumnHome:
                     // HomeOfFile and EndOfFile move horizontally within the current net and row,
                     // to column 0 or to the last column (Width - 1).
                     Lad?.Select?.Enter(Lad.Select.Net, 0, Lad.Select.Y);
                     SelectIntoView();
                     break;
-                case Enum_MUICommand.Edit_EndOfFile:
+                case Enum_MUICommand.ColumnEnd:
                     Lad?.Select?.Enter(Lad.Select.Net, Lad.Width - 1, Lad.Select.Y);
                     SelectIntoView();
                     break;
-                case Enum_MUICommand.Edit_PageDown:
+                case Enum_MUICommand.PageDown:
                     // PageDown measures back from the last row rather than forward from the
                     // current top.
                     y = this.LadScanner.YCount - 1;
@@ -162,8 +150,8 @@ namespace Draverio.View.Programs.Ladders
             }
             switch (cmd?.E)
             {
-                case Enum_MUICommand.Edit_PageUp:
-                case Enum_MUICommand.Edit_PageDown:
+                case Enum_MUICommand.PageUp:
+                case Enum_MUICommand.PageDown:
                     // Walks upward from y, subtracting each row's height until one viewport height
                     // is used up or row 0 is reached. The post-decrement leaves y one row above
                     // the last row measured. For example, with a viewport of 300 and rows of 100,
@@ -180,7 +168,7 @@ namespace Draverio.View.Programs.Ladders
                     // PageDown started from the last row, so the walk above finds the top row of
                     // the last full page. The clamp limits the jump to the row at the current top
                     // plus the visible count.
-                    if (cmd.E == Enum_MUICommand.Edit_PageDown) { y = Math.Min(y, UI_In.Y + UI_In.VH); }
+                    if (cmd.E == Enum_MUICommand.PageDown) { y = Math.Min(y, UI_In.Y + UI_In.VH); }
                     // Backs up over the continuation rows of a ladder item (YI above 0), so the
                     // new top is that item's first row. STL and FBD items are not adjusted here.
                     while (y > 0)
@@ -192,7 +180,7 @@ namespace Draverio.View.Programs.Ladders
                     // Scrolls to the computed row and keeps the horizontal position.
                     this.UI_In.Navigate = new MVirStackNavigate
                     {
-                        E = Enum_MVirStackNavigate.GotoPositionify,
+                        E = Enum_MVirStackNavigate.VerticalAlignmentUp,
                         X = UI_In.X,
                         Y = y,
                     };
@@ -200,8 +188,8 @@ namespace Draverio.View.Programs.Ladders
             }
             switch (cmd?.E)
             {
-                case Enum_MUICommand.Edit_PageUp:
-                case Enum_MUICommand.Edit_PageDown:
+                case Enum_MUICommand.PageUp:
+                case Enum_MUICommand.PageDown:
                     // After scrolling, moves the selection to the first header or table body row
                     // at or below the new top. If no such row is found, the selection stays where
                     // it was.
@@ -216,11 +204,11 @@ namespace Draverio.View.Programs.Ladders
                                 {
                                     // Header rows keep the selection's current column, while table
                                     // body rows always enter at column 0.
-                                    case Enum_ILadScanItem.Header:
+                                    case Enum_ILadScanItem.Unit:
                                         Lad?.Select?.Enter(lad_item.Net, Lad.Select.X, lad_item.Y);
                                         qis = true;
                                         break;
-                                    case Enum_ILadScanItem.TableBody:
+                                    case Enum_ILadScanItem.Table:
                                         // Table body rows with a negative Y are passed over and
                                         // the search continues.
                                         if (lad_item.Y < 0) { break; }
@@ -232,11 +220,11 @@ namespace Draverio.View.Programs.Ladders
                             case IStlScanItem stl_item:
                                 switch (stl_item.E)
                                 {
-                                    case Enum_IStlScanItem.Header:
+                                    case Enum_IStlScanItem.Unit:
                                         Lad?.Select?.Enter(stl_item.StlNet.LadNet, Lad.Select.X, stl_item.Y);
                                         qis = true;
                                         break;
-                                    case Enum_IStlScanItem.TableBody:
+                                    case Enum_IStlScanItem.Table:
                                         if (stl_item.Y < 0) { break; }
                                         Lad?.Select?.TableEnter(stl_item.StlNet.LadNet, 0, stl_item.Y);
                                         qis = true;
@@ -246,11 +234,11 @@ namespace Draverio.View.Programs.Ladders
                             case IFbdScanItem fbd_item:
                                 switch (fbd_item.E)
                                 {
-                                    case Enum_IFbdScanItem.Header:
+                                    case Enum_IFbdScanItem.Unit:
                                         Lad?.Select?.Enter(fbd_item.FbdNet.LadNet, Lad.Select.X, fbd_item.Y);
                                         qis = true;
                                         break;
-                                    case Enum_IFbdScanItem.TableBody:
+                                    case Enum_IFbdScanItem.Table:
                                         if (fbd_item.Y < 0) { break; }
                                         Lad?.Select?.TableEnter(fbd_item.FbdNet.LadNet, 0, fbd_item.Y);
                                         qis = true;
@@ -339,8 +327,6 @@ namespace Draverio.View.Programs.Ladders
                 case Enum_MUICommand.Monitor_UsingProgramParameter:
                 case Enum_MUICommand.SearchAddress:
                 case Enum_MUICommand.Monitor_MonitorOptions:
-                case Enum_MUICommand.Monitor_ForceOn:
-                case Enum_MUICommand.Monitor_ForceOff:
                 case Enum_MUICommand.Monitor_ForceAllOff:
                 case Enum_MUICommand.ForceOn:
                 case Enum_MUICommand.Monitor_EditCurrentValue:

@@ -1,29 +1,18 @@
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Collection;
-using Draverio.Common.Memories;
-using Draverio.Common.Mouses;
 using Draverio.Common.Programs.Ladders;
-using Draverio.Common.Programs.Scannings;
-using Draverio.Common.Programs.PMarks;
 using Draverio.Common.Programs.SFCs;
 using Draverio.Common.Programs.STLs;
 using Draverio.Common.Programs.FBDs;
 using Draverio.Common.Programs.STs;
 using Draverio.Common.Programs.FuncBlocks;
 using Draverio.Common.UI.VirStacks;
-using Draverio.Common.Utilitys;
-using Draverio.Common.Vars;
 using Draverio.Core.Programs.Ladders;
 using Draverio.Core.Programs.STLs;
 using Draverio.Core.Programs.FBDs;
 using Draverio.Core.Programs.Values;
-using Draverio.Core.Programs.PMarks;
-using Draverio.Core.Programs.UDVs;
-using Draverio.Core.Projects;
 using Draverio.Extensions.Interfaces;
-using Draverio.View.Programs.Bases;
 using Draverio.View.Programs.FBDs;
-using Draverio.View.Programs.Comments;
 using Draverio.View.Programs.Ladders.Draggings;
 using Draverio.View.Programs.Ladders.Rulers;
 using Draverio.View.Programs.STLs;
@@ -32,24 +21,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Draverio.Core.Controls;
-using Draverio.Common.Pids;
-using Draverio.View.Programs.Ladders.Articles;
-using Draverio.View.Programs.UDVs;
-using Draverio.Core.Cmds;
-using Draverio.Core.Pids.CerPoints;
-using MControl = Draverio.Core.Controls.MControl;
-using Draverio.View.Programs.GCodes;
-using Draverio.Common.Cmds;
-using Draverio.Core.Pids.SupParams;
-using Draverio.View.Programs.ReportImages;
-using Draverio.View.Programs.ADVs;
 using System.Windows.Shell;
-using Draverio.Common.Drawings;
-using Draverio.View.Drawings.Modes.Arrows;
-using Draverio.View.Drawings.Modes.Texts;
-using Draverio.View.Drawings.Modes.Images;
-using Draverio.View.Drawings.Modes.Shapes;
 using Microsoft.Win32;
 using System.IO;
 
@@ -60,113 +32,6 @@ namespace Draverio.View.Programs.Ladders
     /// </summary>
     public partial class LadView : UserControl, ILadView
     {
-        #region フィールド
-        /// <summary>
-        /// UI_ItemsHitTest用
-        /// </summary>
-        MVirStackHitTestReport hit0 = null;
-        /// <summary>
-        /// UI_ItemsHitTest用
-        /// </summary>
-        MVirStackHitTestReport hit1 = null;
-        /// <summary>
-        /// UI_ItemsHitTest用
-        /// </summary>
-        LadScanItem hititem0 = null;
-        /// <summary>
-        /// UI_ItemsHitTest用
-        /// </summary>
-        LadScanItem hititem1 = null;
-        /// <summary>
-        /// UI_ItemsHitTest用
-        /// </summary>
-        StlScanItem hitstlitem0 = null;
-        /// <summary>
-        /// UI_ItemsHitTest用
-        /// </summary>
-        StlScanItem hitstlitem1 = null;
-        /// <summary>
-        /// UI_ItemsHitTest用
-        /// </summary>
-        FbdScanItem hitfbditem0 = null;
-        /// <summary>
-        /// UI_ItemsHitTest用
-        /// </summary>
-        FbdScanItem hitfbditem1 = null;
-        /// <summary>
-        /// ValBox用
-        /// </summary>
-        LadScanHitTest ladscan_hittest = null;
-        /// <summary>
-        /// ValBox用
-        /// </summary>
-        LadScanHitTest ladscan_hittest2 = null;
-        /// <summary>
-        /// 列の右クリックメニュー
-        /// </summary>
-        ContextMenu columnmenu = null;
-        /// <summary>
-        /// インスタンスの選択用
-        /// </summary>
-        ContextMenu instselmenu = null;
-        /// <summary>
-        /// 全選択する前の選択位置
-        /// </summary>
-        int beforeselectall_n0 = 0;
-        /// <summary>
-        /// 全選択する前の選択位置
-        /// </summary>
-        int beforeselectall_n1 = 0;
-        /// <summary>
-        /// These are the cell corners of the saved selection. They are only used when the saved
-        /// selection lay inside one network (n0 equals n1).
-        /// </summary>
-        int beforeselectall_x0 = 0;
-        int beforeselectall_x1 = 0;
-        int beforeselectall_y0 = 0;
-        int beforeselectall_y1 = 0;
-        #endregion フィールド
-        #region プロパティ
-        /// <summary>
-        /// ラダープログラム
-        /// </summary>
-        public ILad Lad { get; set; } = null;
-
-        /// <summary>
-        /// SFCユニット
-        /// </summary>
-        public ISfcUnit SfcUnit { get; set; } = null;
-
-        /// <summary>
-        /// S7ラダープログラム
-        /// </summary>
-        public Draverio.Common.Programs.Smart7.IS7LadCore S7Lad { get; set; } = null;
-
-        /// <summary>
-        /// 命令が開かれているか
-        /// </summary>
-        public bool IsLineOpened { get; set; } = false;
-
-        /// <summary>
-        /// VALが開かれているか
-        /// </summary>
-        public bool IsValBoxOpened { get; set; } = false;
-
-        /// <summary>
-        /// タイトルが開かれているか
-        /// </summary>
-        public bool IsTitleBoxOpened { get; set; } = false;
-
-        /// <summary>
-        /// 表が開かれているか
-        /// </summary>
-        public bool IsTableBoxOpened { get; set; } = false;
-
-        /// <summary>
-        /// 注釈が開かれているか
-        /// </summary>
-        public bool IsCommentOpened { get; set; } = false;
-        #endregion プロパティ
         #region 関数
         /// <summary>
         /// D&D
@@ -191,7 +56,7 @@ namespace Draverio.View.Programs.Ladders
             if (MouseData is ILadDraggingObject)
             {
                 ILadDraggingObject d = (ILadDraggingObject)MouseData;
-                if (hititem0 != null && hititem0.E == Enum_ILadScanItem.LadNet)
+                if (hititem0 != null && hititem0.E == Enum_ILadScanItem.Unit)
                 {
                     d.Net = hititem0.Net;
                     d.X = hititem0.X;
@@ -206,7 +71,7 @@ namespace Draverio.View.Programs.Ladders
             if (MouseData is IStlDraggingObject)
             {
                 IStlDraggingObject d = (IStlDraggingObject)MouseData;
-                if (hitstlitem0 != null && hitstlitem0.E == Enum_IStlScanItem.StlNet)
+                if (hitstlitem0 != null && hitstlitem0.E == Enum_IStlScanItem.Unit)
                 {
                     d.Net = hitstlitem0.StlNet;
                     d.X = hitstlitem0.X;
@@ -221,7 +86,7 @@ namespace Draverio.View.Programs.Ladders
             if (MouseData is IFbdDraggingObject)
             {
                 IFbdDraggingObject d = (IFbdDraggingObject)MouseData;
-                if (hitfbditem0 != null && hitfbditem0.E == Enum_IFbdScanItem.FbdNet)
+                if (hitfbditem0 != null && hitfbditem0.E == Enum_IFbdScanItem.Unit)
                 {
                     d.Net = hitfbditem0.FbdNet;
                     d.X = hitfbditem0.X;
@@ -241,7 +106,7 @@ namespace Draverio.View.Programs.Ladders
                     // A value can only become a drop target while the program is in Editing status
                     // and the pointer is over a ladder network body. The first value hit test is
                     // used first, with the second as a fallback.
-                    ILadVal lastval = (Lad.Status == Enum_LadStatus.Editing && hititem0.E == Enum_ILadScanItem.LadNet ? ladscan_hittest?.Val ?? ladscan_hittest2?.Val : null);
+                    ILadVal lastval = (Lad.Status == Enum_LadStatus.Editable && hititem0.E == Enum_ILadScanItem.Unit ? ladscan_hittest?.Val ?? ladscan_hittest2?.Val : null);
                     // A value without a parent leaves DropTarget null. OnDrop needs both
                     // DropTarget and DropNet, so the drop then changes nothing even though DropNet
                     // is set.
@@ -265,7 +130,7 @@ namespace Draverio.View.Programs.Ladders
                 {
                     // In statement list, the target is the value at index VI of the hit unit. XI
                     // and YI are zeroed because only ladder hits carry inner cell indices here.
-                    ILadVal lastval = (Lad.Status == Enum_LadStatus.Editing && hitstlitem0.E == Enum_IStlScanItem.StlNet && hitstlitem0.Unit != null ? hitstlitem0.Unit[hitstlitem0.VI] : null);
+                    ILadVal lastval = (Lad.Status == Enum_LadStatus.Editable && hitstlitem0.E == Enum_IStlScanItem.Unit && hitstlitem0.Unit != null ? hitstlitem0.Unit[hitstlitem0.VI] : null);
                     d.DropTarget = lastval;
                     d.DropNet = hitstlitem0.StlNet.LadNet;
                     d.X = hitstlitem0.X;
@@ -313,7 +178,7 @@ namespace Draverio.View.Programs.Ladders
                 ValElemItem v = e.Data.GetData(typeof(ValElemItem)) as ValElemItem;
                 if (v.Info == null) return;
 
-                MouseStatus = Enum_LadViewMouseStatus.Drag;
+                MouseStatus = Enum_LadViewMouseStatus.Dragging;
                 MouseData = MakeDragObject(v.Info);
             }
             else
@@ -330,7 +195,7 @@ namespace Draverio.View.Programs.Ladders
                     ILadUnit unit = LadUnit.Create(null, (LadUnitType)c);
                     ILadDraggingObject o = new LadDraggingObject() { Unit = unit };
 
-                    MouseStatus = Enum_LadViewMouseStatus.Drag;
+                    MouseStatus = Enum_LadViewMouseStatus.Dragging;
                     MouseData = o;
                 }
                 if (data is IStlUnitType)
@@ -339,7 +204,7 @@ namespace Draverio.View.Programs.Ladders
                     IStlUnit unit = StlUnit.Create(null, (StlUnitType)c);
                     IStlDraggingObject o = new StlDraggingObject() { Unit = unit };
 
-                    MouseStatus = Enum_LadViewMouseStatus.Drag;
+                    MouseStatus = Enum_LadViewMouseStatus.Dragging;
                     MouseData = o;
                 }
                 if (data is IFbdUnitType)
@@ -348,7 +213,7 @@ namespace Draverio.View.Programs.Ladders
                     IFbdUnit unit = FbdUnit.Create(null, (FbdUnitType)c);
                     IFbdDraggingObject o = new FbdDraggingObject() { Unit = unit };
 
-                    MouseStatus = Enum_LadViewMouseStatus.Drag;
+                    MouseStatus = Enum_LadViewMouseStatus.Dragging;
                     MouseData = o;
                 }
                 if (data is ILad)
@@ -359,7 +224,7 @@ namespace Draverio.View.Programs.Ladders
                     ILadUnit unit = LadUnit.Create(null, (LadUnitType)c);
                     unit[0].Text = data.ToString();
 
-                    MouseStatus = Enum_LadViewMouseStatus.Drag;
+                    MouseStatus = Enum_LadViewMouseStatus.Dragging;
                     MouseData = MakeDragObject(unit);
                 }
                 if (data is ISt)
@@ -370,7 +235,7 @@ namespace Draverio.View.Programs.Ladders
                     ILadUnit unit = LadUnit.Create(null, (LadUnitType)c);
                     unit[0].Text = data.ToString();
 
-                    MouseStatus = Enum_LadViewMouseStatus.Drag;
+                    MouseStatus = Enum_LadViewMouseStatus.Dragging;
                     MouseData = MakeDragObject(unit);
                 }
                 if (data is IFunc)
@@ -382,7 +247,7 @@ namespace Draverio.View.Programs.Ladders
                     ILadUnit unit = LadUnit.Create(null, (LadUnitType)c);
                     unit[0].Text = u.Name;
 
-                    MouseStatus = Enum_LadViewMouseStatus.Drag;
+                    MouseStatus = Enum_LadViewMouseStatus.Dragging;
                     MouseData = MakeDragObject(unit);
                 }
             }
@@ -399,7 +264,7 @@ namespace Draverio.View.Programs.Ladders
         {
             base.OnDragLeave(e);
 
-            MouseStatus = Enum_LadViewMouseStatus.Normal;
+            MouseStatus = Enum_LadViewMouseStatus.Free;
             MouseData = hit0;
         }
         /// <summary>
@@ -476,7 +341,7 @@ namespace Draverio.View.Programs.Ladders
             }
 
             // The mouse state is reset whether or not anything was added.
-            MouseStatus = Enum_LadViewMouseStatus.Normal;
+            MouseStatus = Enum_LadViewMouseStatus.Free;
             MouseData = hit0;
         }
 
@@ -764,7 +629,7 @@ namespace Draverio.View.Programs.Ladders
                             // are selected. With a single network, N0 and N1 are both 0, so the
                             // first click already counts as "all selected" and goes to the restore
                             // branch.
-                            if (Lad.Select.E == Enum_ILadSelect.Span && Lad.Select.N0 == 0 && Lad.Select.N1 == Lad.Count - 1)
+                            if (Lad.Select.E == Enum_ILadSelect.MuitiCross && Lad.Select.N0 == 0 && Lad.Select.N1 == Lad.Count - 1)
                             {
                                 // The saved selection comes back in the same shape it had.
                                 // Different networks give a network span. One network with

@@ -8,7 +8,6 @@ using System.Windows.Media.Imaging;
 using Draverio.Common;
 using Draverio.Common.Compares.Ladders;
 using Draverio.Common.Mains.Monitor;
-using Draverio.Common.Programs.Environments.Projects;
 using Draverio.Common.Programs.FBDs;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.Ladders.ImageBooster;
@@ -18,6 +17,7 @@ using Draverio.Common.Properties;
 using Draverio.Common.UI.Colors;
 using Draverio.Common.UI.DataGrids;
 using Draverio.Common.UI.Fonts;
+using Draverio.Common.UI.ListGrids;
 using Draverio.Common.UI.VirStacks;
 using Draverio.View.Programs.FBDs;
 using Draverio.View.Programs.Ladders.Comments;
@@ -417,16 +417,16 @@ namespace Draverio.View.Programs.Ladders
 
             // The title height follows the title font only and ignores _g_Scale, so zooming
             // changes cells but not title rows. Example: font size 12 gives 16.
-            _g_TitleHeight = App.FS[Enum_FontUsage.Base_EditorTitle, Enum_FontStatus.Normal].FontSize + 4;
+            _g_TitleHeight = App.FS[Enum_FontUsage.LadTitle, Enum_FontStatus.Normal].FontSize + 4;
             // The unit height uses the code font of the active program type, scaled, plus 4.
             // Example: size 12 at scale 1.5 gives 12 * 1.5 + 4 = 22. FBD adds 2 more, giving 24.
             _g_UnitHeight = ((lad?.ProgType == Enum_ProgramType.STL) ?
-                App.FS[Enum_FontUsage.Base_EditorBoxStlCode,
+                App.FS[Enum_FontUsage.StlUnit,
                     Enum_FontStatus.Normal] :
                 (lad?.ProgType == Enum_ProgramType.FBD) ?
-                App.FS[Enum_FontUsage.Base_EditorBoxFbdCode,
+                App.FS[Enum_FontUsage.FbdUnit,
                     Enum_FontStatus.Normal] :
-                App.FS[Enum_FontUsage.Base_EditorBoxInst,
+                App.FS[Enum_FontUsage.LadUnit,
                     Enum_FontStatus.Normal]).FontSize * _g_Scale + 4;
             if (lad?.ProgType == Enum_ProgramType.FBD)
                 _g_UnitHeight += 2;
@@ -436,15 +436,15 @@ namespace Draverio.View.Programs.Ladders
             // Comment rows scale with the zoom like unit rows but get 2 of padding instead of 4.
             _g_CommentHeight =
                 (lad?.ProgType == Enum_ProgramType.STL) ?
-                App.FS[Enum_FontUsage.Base_EditorBoxStlComment,
+                App.FS[Enum_FontUsage.StlComment,
                     Enum_FontStatus.Normal].FontSize * _g_Scale + 2 :
                 (lad?.ProgType == Enum_ProgramType.FBD) ?
-                App.FS[Enum_FontUsage.Base_EditorBoxFbdComment,
+                App.FS[Enum_FontUsage.FbdComment,
                     Enum_FontStatus.Normal].FontSize * _g_Scale + 2 :
-                App.FS[Enum_FontUsage.Base_EditorBoxComment,
+                App.FS[Enum_FontUsage.LadComment,
                     Enum_FontStatus.Normal].FontSize * _g_Scale + 2;
             // Like the title height, the table row height is not scaled.
-            _g_TableHeight = App.FS[Enum_FontUsage.Base_EditorTable, Enum_FontStatus.Normal].FontSize + 4;
+            _g_TableHeight = App.FS[Enum_FontUsage.ElementTable, Enum_FontStatus.Normal].FontSize + 4;
 
             // These three calls read the sizes just computed, so they must stay after the
             // assignments above.
@@ -461,19 +461,19 @@ namespace Draverio.View.Programs.Ladders
             // Each lookup may yield null when the resource has no entry. The field then becomes
             // null rather than keeping its earlier brush. The brushes assigned here are not
             // frozen.
-            Brush_Background = App.RS[Enum_ColorUsage.EditorBox, Enum_ColorStatus.Unuse]?.Brush;
-            Brush_Line = App.RS[Enum_ColorUsage.EditorBox, Enum_ColorStatus.Select]?.Brush;
-            Brush_Single_Select = App.RS[Enum_ColorUsage.EditorBox, Enum_ColorStatus.FlowWaitTrue]?.Brush;
-            Brush_Value_On = App.RS[Enum_ColorUsage.EditorBox, Enum_ColorStatus.OverFlow]?.Brush;
-            Brush_NetworkTitle = App.RS[Enum_ColorUsage.EditorTitle, Enum_ColorStatus.Unuse]?.Brush;
-            Brush_Multi = App.RS[Enum_ColorUsage.EditorRect, Enum_ColorStatus.Unuse]?.Brush;
-            Brush_Line_Multi = App.RS[Enum_ColorUsage.EditorRect, Enum_ColorStatus.Select]?.Brush;
-            Brush_Unused = App.RS[Enum_ColorUsage.EditorRectNotUsed, Enum_ColorStatus.Unuse]?.Brush;
-            Brush_Unused_Line = App.RS[Enum_ColorUsage.EditorRectNotUsed, Enum_ColorStatus.Select]?.Brush;
-            Brush_Unused_Multi = App.RS[Enum_ColorUsage.EditorRectSelectedNotUsed, Enum_ColorStatus.Unuse]?.Brush;
-            Brush_Unused_Line_Multi = App.RS[Enum_ColorUsage.EditorRectSelectedNotUsed, Enum_ColorStatus.Select]?.Brush;
-            Brush_Changed = App.RS[Enum_ColorUsage.EditorGridRowSelectAndFocus, Enum_ColorStatus.Unuse]?.Brush;
-            Brush_Line_Changed = App.RS[Enum_ColorUsage.EditorGridRowSelectAndFocus, Enum_ColorStatus.Select]?.Brush;
+            Brush_Background = App.RS[Enum_ColorUsage.LadView, Enum_ColorStatus.Background]?.Brush;
+            Brush_Line = App.RS[Enum_ColorUsage.LadView, Enum_ColorStatus.Foreground]?.Brush;
+            Brush_Single_Select = App.RS[Enum_ColorUsage.LadView, Enum_ColorStatus.Selected]?.Brush;
+            Brush_Value_On = App.RS[Enum_ColorUsage.LadView, Enum_ColorStatus.BoolOn]?.Brush;
+            Brush_NetworkTitle = App.RS[Enum_ColorUsage.LadView_Title, Enum_ColorStatus.Background]?.Brush;
+            Brush_Multi = App.RS[Enum_ColorUsage.LadView_MultiSelected, Enum_ColorStatus.Background]?.Brush;
+            Brush_Line_Multi = App.RS[Enum_ColorUsage.LadView_MultiSelected, Enum_ColorStatus.Foreground]?.Brush;
+            Brush_Unused = App.RS[Enum_ColorUsage.LadView_Unused, Enum_ColorStatus.Background]?.Brush;
+            Brush_Unused_Line = App.RS[Enum_ColorUsage.LadView_Unused, Enum_ColorStatus.Foreground]?.Brush;
+            Brush_Unused_Multi = App.RS[Enum_ColorUsage.LadView_Unused_MultiSelected, Enum_ColorStatus.Background]?.Brush;
+            Brush_Unused_Line_Multi = App.RS[Enum_ColorUsage.LadView_Unused_MultiSelected, Enum_ColorStatus.Foreground]?.Brush;
+            Brush_Changed = App.RS[Enum_ColorUsage.LadView_Changed, Enum_ColorStatus.Background]?.Brush;
+            Brush_Line_Changed = App.RS[Enum_ColorUsage.LadView_Changed, Enum_ColorStatus.Foreground]?.Brush;
         }
 
         #endregion
@@ -939,7 +939,7 @@ namespace Draverio.View.Programs.Ladders
                 // DataContext, the last matching block sets the tooltip.
                 if (stlScan is not null)
                 {
-                    if (stlScan.E == Enum_IStlScanItem.StlCode)
+                    if (stlScan.E == Enum_IStlScanItem.Unit)
                     {
                         // Column 0 of an STL row holds the instruction name, so value columns
                         // start at 1 and map to value index X - 1.
@@ -1036,7 +1036,7 @@ namespace Draverio.View.Programs.Ladders
                 }
                 else if (stlScan is not null && !IsOut)
                 {
-                    if (stlScan.E == Enum_IStlScanItem.StlCode ||
+                    if (stlScan.E == Enum_IStlScanItem.Unit ||
                         stlScan.E == Enum_IStlScanItem.Comment ||
                         stlScan.E == Enum_IStlScanItem.InvalidNetwork)
                         singleSelected = ladSelect.IsSelected(stlNet.LadNet, stlScan.X, stlScan.Y);
@@ -1264,7 +1264,7 @@ namespace Draverio.View.Programs.Ladders
                 // Every visual feature of the background image is folded into this flag set first.
                 // The flags are the only input to the image lookup at the end of the region, so a
                 // feature with no flag cannot appear in the image.
-                Enum_LadViewFrameworkImage imageProp = Enum_LadViewFrameworkImage.NONE;
+                Enum_LadViewFrameworkImage imageProp = Enum_LadViewFrameworkImage.None;
                 IValSystem mySys = App.VS;
 
                 #region 情報の取得
@@ -1317,24 +1317,24 @@ namespace Draverio.View.Programs.Ladders
                                 // follow this.
                                 if (ladScan.YI == 1)
                                 {
-                                    imageProp |= Enum_LadViewFrameworkImage.HORIZONTAL_LINE_MIDDLE;
+                                    imageProp |= (Enum_LadViewFrameworkImage.LineLeft | Enum_LadViewFrameworkImage.LineRight);
                                 }
                             }
                             if (ladUnit.Type.Shape.E == Enum_ILadUnitShape.OutputChar && ladScan.YI == 1)
                             {
-                                imageProp |= Enum_LadViewFrameworkImage.HORIZONTAL_LINE_LEFT;
+                                imageProp |= Enum_LadViewFrameworkImage.LineLeft;
                             }
                             // For rectangle units, a label hit on the left or right side draws the
                             // connecting line on that side.
-                            if (ladUnit.Type.Shape.E == Enum_ILadUnitShape.Rectangle && ladScan.E == Enum_ILadScanItem.Unit)
+                            if (ladUnit.Type.Shape.E == Enum_ILadUnitShape.OutputRect && ladScan.E == Enum_ILadScanItem.Unit)
                             {
                                 if (ladHitTest?.E == Enum_LadScanHitTest.Label)
                                 {
-                                    imageProp |= Enum_LadViewFrameworkImage.HORIZONTAL_LINE_LEFT;
+                                    imageProp |= Enum_LadViewFrameworkImage.LineLeft;
                                 }
                                 if (ladHitTest2?.E == Enum_LadScanHitTest.Label)
                                 {
-                                    imageProp |= Enum_LadViewFrameworkImage.HORIZONTAL_LINE_RIGHT;
+                                    imageProp |= Enum_LadViewFrameworkImage.LineRight;
                                 }
                             }
                         }
@@ -1345,11 +1345,11 @@ namespace Draverio.View.Programs.Ladders
                         {
                             if (ladUnit.IsHLine || ladUnit.IsInput)
                             {
-                                imageProp |= Enum_LadViewFrameworkImage.HORIZONTAL_LINE_MIDDLE;
+                                imageProp |= (Enum_LadViewFrameworkImage.LineLeft | Enum_LadViewFrameworkImage.LineRight);
                             }
                             if (ladUnit.IsOutput)
                             {
-                                imageProp |= Enum_LadViewFrameworkImage.HORIZONTAL_LINE_LEFT;
+                                imageProp |= Enum_LadViewFrameworkImage.LineLeft;
                             }
                         }
                     }
@@ -1379,7 +1379,7 @@ namespace Draverio.View.Programs.Ladders
                         // it. If it has EA entries, it does so only when a Down-direction entry
                         // lands on this row. The loop keeps the last match, but any match is
                         // enough.
-                        if (testLadUnit is not null && testLadUnit.Y == ladScan.Y && testLadUnit.Type.Shape.E == Enum_ILadUnitShape.Rectangle)
+                        if (testLadUnit is not null && testLadUnit.Y == ladScan.Y && testLadUnit.Type.Shape.E == Enum_ILadUnitShape.OutputRect)
                         {
                             if (testLadUnit.CountEA == 0)
                             {
@@ -1391,7 +1391,7 @@ namespace Draverio.View.Programs.Ladders
                                 for (int i = 0; i < testLadUnit.CountEA; i++)
                                 {
                                     ILadEA testLadEA = testLadUnit.GetEA(i);
-                                    if (testLadEA.Dir == Enum_LadEADirection.Down &&
+                                    if (testLadEA.Dir == Enum_LadEADirection.SDOWN &&
                                         testLadUnit.Y + testLadEA.Y == ladScan.Y)
                                     {
                                         exit = testLadEA;
@@ -1428,8 +1428,8 @@ namespace Draverio.View.Programs.Ladders
                     {
                         if (ladDownVLine is not null)
                         {
-                            imageProp |= Enum_LadViewFrameworkImage.VERTICAL_NUNIT_TOP;
-                            imageProp |= Enum_LadViewFrameworkImage.VERTICAL_NUNIT_BOTTOM;
+                            imageProp |= Enum_LadViewFrameworkImage.LineUp;
+                            imageProp |= Enum_LadViewFrameworkImage.LineDown;
                         }
                     }
                     else
@@ -1439,19 +1439,19 @@ namespace Draverio.View.Programs.Ladders
                         // starts there.
                         if (ladUpVLine is not null && ladScan.YI <= 1)
                         {
-                            imageProp |= Enum_LadViewFrameworkImage.VERTICAL_NUNIT_TOP;
+                            imageProp |= Enum_LadViewFrameworkImage.LineUp;
                         }
                         if (ladUpVLine is not null && ladScan.YI == 0)
                         {
-                            imageProp |= Enum_LadViewFrameworkImage.VERTICAL_NUNIT_BOTTOM;
+                            imageProp |= Enum_LadViewFrameworkImage.LineDown;
                         }
                         if (ladDownVLine is not null && ladScan.YI >= 1)
                         {
-                            imageProp |= Enum_LadViewFrameworkImage.VERTICAL_NUNIT_BOTTOM;
+                            imageProp |= Enum_LadViewFrameworkImage.LineDown;
                         }
                         if (ladDownVLine is not null && ladScan.YI == 2)
                         {
-                            imageProp |= Enum_LadViewFrameworkImage.VERTICAL_NUNIT_TOP;
+                            imageProp |= Enum_LadViewFrameworkImage.LineUp;
                         }
                     }
                     if (ladScan?.E != Enum_ILadScanItem.Comment && ladUnit is not null)
@@ -1461,10 +1461,10 @@ namespace Draverio.View.Programs.Ladders
                         // below.
                         if (ladUnit.Type?.Shape?.E == Enum_ILadUnitShape.InputChar && ladScan.YI == 1)
                         {
-                            imageProp |= Enum_LadViewFrameworkImage.STATUS_INPUT;
+                            imageProp |= Enum_LadViewFrameworkImage.Input;
                             if (ladUnit.IsOn)
                             {
-                                imageProp |= Enum_LadViewFrameworkImage.STATUS_ON;
+                                imageProp |= Enum_LadViewFrameworkImage.On;
                             }
                         }
                     }
@@ -1472,16 +1472,16 @@ namespace Draverio.View.Programs.Ladders
                     {
                         if (ladUnit.Type?.Shape?.E == Enum_ILadUnitShape.OutputChar && ladScan.YI == 1)
                         {
-                            imageProp |= Enum_LadViewFrameworkImage.STATUS_OUTPUT;
+                            imageProp |= Enum_LadViewFrameworkImage.Output;
                             if (ladUnit.IsOn)
                             {
-                                imageProp |= Enum_LadViewFrameworkImage.STATUS_ON;
+                                imageProp |= Enum_LadViewFrameworkImage.On;
                             }
                         }
                     }
                     if (ladUnit is not null)
                     {
-                        if (ladUnit.Type?.Shape?.E == Enum_ILadUnitShape.Rectangle)
+                        if (ladUnit.Type?.Shape?.E == Enum_ILadUnitShape.OutputRect)
                         {
                             // The comment row below a rectangle's last row lies outside the box.
                             // Comment rows between the unit's rows lie inside it.
@@ -1503,21 +1503,21 @@ namespace Draverio.View.Programs.Ladders
                                             imageProp |= Enum_LadViewFrameworkImage.RECT_MIDDLE;
                                             if (ladScan.X == ladUnit.X)
                                             {
-                                                imageProp |= Enum_LadViewFrameworkImage.RECT_LEFT;
+                                                imageProp |= Enum_LadViewFrameworkImage.Leftside;
                                             }
                                             if (ladScan.X == ladUnit.X + ladUnit.Width - 1)
                                             {
-                                                imageProp |= Enum_LadViewFrameworkImage.RECT_RIGHT;
+                                                imageProp |= Enum_LadViewFrameworkImage.Rightside;
                                             }
                                             if (ladScan.E == Enum_ILadScanItem.Unit)
                                             {
                                                 if (ladScan.YI == 1 && ladScan.Y == ladUnit.Y)
                                                 {
-                                                    imageProp |= Enum_LadViewFrameworkImage.RECT_TOP;
+                                                    imageProp |= Enum_LadViewFrameworkImage.Upside;
                                                 }
                                                 if (ladScan.YI == 2 && ladScan.Y == ladUnit.Y + ladUnit.Height - 1)
                                                 {
-                                                    imageProp |= Enum_LadViewFrameworkImage.RECT_BOTTOM;
+                                                    imageProp |= Enum_LadViewFrameworkImage.Downside;
                                                 }
                                             }
                                         }
@@ -1527,21 +1527,21 @@ namespace Draverio.View.Programs.Ladders
                                         imageProp |= Enum_LadViewFrameworkImage.RECT_MIDDLE;
                                         if (ladScan.X == ladUnit.X)
                                         {
-                                            imageProp |= Enum_LadViewFrameworkImage.RECT_LEFT;
+                                            imageProp |= Enum_LadViewFrameworkImage.Leftside;
                                         }
                                         if (ladScan.X == ladUnit.X + ladUnit.Width - 1)
                                         {
-                                            imageProp |= Enum_LadViewFrameworkImage.RECT_RIGHT;
+                                            imageProp |= Enum_LadViewFrameworkImage.Rightside;
                                         }
                                         if (ladScan.E == Enum_ILadScanItem.Unit)
                                         {
                                             if (ladScan.YI == 0 && ladScan.Y == ladUnit.Y)
                                             {
-                                                imageProp |= Enum_LadViewFrameworkImage.RECT_TOP;
+                                                imageProp |= Enum_LadViewFrameworkImage.Upside;
                                             }
                                             if (ladScan.YI == 2 && ladScan.Y == ladUnit.Y + ladUnit.Height - 1)
                                             {
-                                                imageProp |= Enum_LadViewFrameworkImage.RECT_BOTTOM;
+                                                imageProp |= Enum_LadViewFrameworkImage.Downside;
                                             }
                                         }
                                     }
@@ -1551,40 +1551,40 @@ namespace Draverio.View.Programs.Ladders
                     }
                     if (testSelectedStatus == Enum_LadViewItemSelectStatus.SingleSelected)
                     {
-                        imageProp |= Enum_LadViewFrameworkImage.SINGLE_SELECT;
-                        if (ladUnit is null || ladUnit?.Type?.Shape?.E != Enum_ILadUnitShape.Rectangle)
+                        imageProp |= Enum_LadViewFrameworkImage.SingleSelected;
+                        if (ladUnit is null || ladUnit?.Type?.Shape?.E != Enum_ILadUnitShape.OutputRect)
                         {
-                            imageProp |= Enum_LadViewFrameworkImage.RECT_LEFT;
-                            imageProp |= Enum_LadViewFrameworkImage.RECT_RIGHT;
+                            imageProp |= Enum_LadViewFrameworkImage.Leftside;
+                            imageProp |= Enum_LadViewFrameworkImage.Rightside;
                             // Cells outside rectangle units get a full outline when selected. A
                             // row whose Y equals the network height gets both the top and bottom
                             // edges on any sub-row.
                             if (ladScan.YI == 0 || ladScan.Y == ladNet.Height)
                             {
-                                imageProp |= Enum_LadViewFrameworkImage.RECT_TOP;
+                                imageProp |= Enum_LadViewFrameworkImage.Upside;
                             }
                             if (ladScan.YI == 2 || ladScan.Y == ladNet.Height)
                             {
-                                imageProp |= Enum_LadViewFrameworkImage.RECT_BOTTOM;
+                                imageProp |= Enum_LadViewFrameworkImage.Downside;
                             }
                         }
                         else if (ladUnit?.Type?.E == Enum_ILadUnitType.T467)
                         {
                             if (ladScan.X == ladUnit.X)
                             {
-                                imageProp |= Enum_LadViewFrameworkImage.RECT_LEFT;
+                                imageProp |= Enum_LadViewFrameworkImage.Leftside;
                             }
                             if (ladScan.X == ladUnit.X + ladUnit.Width - 1)
                             {
-                                imageProp |= Enum_LadViewFrameworkImage.RECT_RIGHT;
+                                imageProp |= Enum_LadViewFrameworkImage.Rightside;
                             }
                             if (ladScan.Y == ladUnit.Y && ladScan.YI == 0)
                             {
-                                imageProp |= Enum_LadViewFrameworkImage.RECT_TOP;
+                                imageProp |= Enum_LadViewFrameworkImage.Upside;
                             }
                             if (ladScan.Y == ladUnit.Y + ladUnit.Height - 1 && ladScan.YI == 2)
                             {
-                                imageProp |= Enum_LadViewFrameworkImage.RECT_BOTTOM;
+                                imageProp |= Enum_LadViewFrameworkImage.Downside;
                             }
                         }
                     }
@@ -1592,25 +1592,25 @@ namespace Draverio.View.Programs.Ladders
                     // plot cell.
                     if (testSelectedStatus == Enum_LadViewItemSelectStatus.MultipleSelected)
                     {
-                        imageProp |= Enum_LadViewFrameworkImage.MULTI_SELECT;
+                        imageProp |= Enum_LadViewFrameworkImage.MultipleSelected;
                     }
                     if (testSelectedStatus == Enum_LadViewItemSelectStatus.MultipleSelectedAndPlot)
                     {
-                        imageProp |= Enum_LadViewFrameworkImage.MULTI_SELECT;
-                        imageProp |= Enum_LadViewFrameworkImage.MULTI_SELECT_AND_PLOT;
+                        imageProp |= Enum_LadViewFrameworkImage.MultipleSelected;
+                        imageProp |= Enum_LadViewFrameworkImage.MultipleSelectedAndPlot;
                         // Cells inside rectangle units keep the box edges set above instead of
                         // getting another outline.
-                        if (ladUnit is null || ladUnit?.Type?.Shape?.E != Enum_ILadUnitShape.Rectangle)
+                        if (ladUnit is null || ladUnit?.Type?.Shape?.E != Enum_ILadUnitShape.OutputRect)
                         {
-                            imageProp |= Enum_LadViewFrameworkImage.RECT_LEFT;
-                            imageProp |= Enum_LadViewFrameworkImage.RECT_RIGHT;
+                            imageProp |= Enum_LadViewFrameworkImage.Leftside;
+                            imageProp |= Enum_LadViewFrameworkImage.Rightside;
                             if (ladScan.YI == 0 || ladScan.Y == ladNet.Height)
                             {
-                                imageProp |= Enum_LadViewFrameworkImage.RECT_TOP;
+                                imageProp |= Enum_LadViewFrameworkImage.Upside;
                             }
                             if (ladScan.YI == 2 || ladScan.Y == ladNet.Height)
                             {
-                                imageProp |= Enum_LadViewFrameworkImage.RECT_BOTTOM;
+                                imageProp |= Enum_LadViewFrameworkImage.Downside;
                             }
                         }
                     }
@@ -1628,17 +1628,17 @@ namespace Draverio.View.Programs.Ladders
                     }
                     if (ladUnit?.Breakpoint is not null)
                     {
-                        imageProp |= Enum_LadViewFrameworkImage.BREAKPOINT;
+                        imageProp |= Enum_LadViewFrameworkImage.Breakpoint;
                     }
                     ILadDifference difference = lad?.Difference;
                     // A compare difference covering this cell and a modified network share the
                     // same flag.
                     if (ladNet is not null && difference is not null &&
                         difference.Inside(ladNet, ladScan.X, ladScan.Y))
-                        imageProp |= Enum_LadViewFrameworkImage.DIFFERENCE_PLACE;
+                        imageProp |= Enum_LadViewFrameworkImage.Changed;
                     if (ladNet is not null && ladNet.IsModified)
                     {
-                        imageProp |= Enum_LadViewFrameworkImage.DIFFERENCE_PLACE;
+                        imageProp |= Enum_LadViewFrameworkImage.Changed;
                     }
                     if (ladView?.LadFlowViewer is not null)
                     {
@@ -1655,11 +1655,11 @@ namespace Draverio.View.Programs.Ladders
                                     ladScan.Net, ladScan.X + 1, ladScan.Y];
                                 if (flow.TrueLeft)
                                 {
-                                    imageProp |= Enum_LadViewFrameworkImage.PLOT_PASSED_L;
+                                    imageProp |= Enum_LadViewFrameworkImage.TrueLeft;
                                 }
                                 if (flowRight.TrueLeft)
                                 {
-                                    imageProp |= Enum_LadViewFrameworkImage.PLOT_PASSED_R;
+                                    imageProp |= Enum_LadViewFrameworkImage.TrueRight;
                                 }
                             }
                         }
@@ -1668,7 +1668,7 @@ namespace Draverio.View.Programs.Ladders
                     // used.
                     if (ladNet is not null && !ladNet.IsUsed)
                     {
-                        imageProp |= Enum_LadViewFrameworkImage.UNUSED_NETWORK;
+                        imageProp |= Enum_LadViewFrameworkImage.Unused;
                     }
                 }
                 else if (stlScan is not null)
@@ -1677,24 +1677,24 @@ namespace Draverio.View.Programs.Ladders
                     // outline.
                     if (testSelectedStatus == Enum_LadViewItemSelectStatus.SingleSelected)
                     {
-                        imageProp |= Enum_LadViewFrameworkImage.SINGLE_SELECT;
-                        imageProp |= Enum_LadViewFrameworkImage.RECT_LEFT;
-                        imageProp |= Enum_LadViewFrameworkImage.RECT_RIGHT;
-                        imageProp |= Enum_LadViewFrameworkImage.RECT_TOP;
-                        imageProp |= Enum_LadViewFrameworkImage.RECT_BOTTOM;
+                        imageProp |= Enum_LadViewFrameworkImage.SingleSelected;
+                        imageProp |= Enum_LadViewFrameworkImage.Leftside;
+                        imageProp |= Enum_LadViewFrameworkImage.Rightside;
+                        imageProp |= Enum_LadViewFrameworkImage.Upside;
+                        imageProp |= Enum_LadViewFrameworkImage.Downside;
                     }
                     if (testSelectedStatus == Enum_LadViewItemSelectStatus.MultipleSelected)
                     {
-                        imageProp |= Enum_LadViewFrameworkImage.MULTI_SELECT;
+                        imageProp |= Enum_LadViewFrameworkImage.MultipleSelected;
                     }
                     if (testSelectedStatus == Enum_LadViewItemSelectStatus.MultipleSelectedAndPlot)
                     {
-                        imageProp |= Enum_LadViewFrameworkImage.MULTI_SELECT;
-                        imageProp |= Enum_LadViewFrameworkImage.MULTI_SELECT_AND_PLOT;
-                        imageProp |= Enum_LadViewFrameworkImage.RECT_LEFT;
-                        imageProp |= Enum_LadViewFrameworkImage.RECT_RIGHT;
-                        imageProp |= Enum_LadViewFrameworkImage.RECT_TOP;
-                        imageProp |= Enum_LadViewFrameworkImage.RECT_BOTTOM;
+                        imageProp |= Enum_LadViewFrameworkImage.MultipleSelected;
+                        imageProp |= Enum_LadViewFrameworkImage.MultipleSelectedAndPlot;
+                        imageProp |= Enum_LadViewFrameworkImage.Leftside;
+                        imageProp |= Enum_LadViewFrameworkImage.Rightside;
+                        imageProp |= Enum_LadViewFrameworkImage.Upside;
+                        imageProp |= Enum_LadViewFrameworkImage.Downside;
                     }
                     // Hover highlight applies only to STL cells that show a value (VI >= 0).
                     if (stlUnit is not null && stlScan.VI >= 0)
@@ -1706,14 +1706,14 @@ namespace Draverio.View.Programs.Ladders
                     ILadDifference difference = stl?.Lad?.Difference;
                     if (stlNet is not null && difference is not null &&
                         difference.Inside(stlNet, stlScan.X, stlScan.Y))
-                        imageProp |= Enum_LadViewFrameworkImage.DIFFERENCE_PLACE;
+                        imageProp |= Enum_LadViewFrameworkImage.Changed;
                     if (stlNet is not null && stlNet.IsModified)
                     {
-                        imageProp |= Enum_LadViewFrameworkImage.DIFFERENCE_PLACE;
+                        imageProp |= Enum_LadViewFrameworkImage.Changed;
                     }
                     if (stlNet?.LadNet is not null && !stlNet.LadNet.IsUsed)
                     {
-                        imageProp |= Enum_LadViewFrameworkImage.UNUSED_NETWORK;
+                        imageProp |= Enum_LadViewFrameworkImage.Unused;
                     }
                 }
                 else if (fbdScan is not null)
@@ -1722,7 +1722,7 @@ namespace Draverio.View.Programs.Ladders
                     {
                         if (fbdUnit.IsHLine)
                         {
-                            imageProp |= Enum_LadViewFrameworkImage.HORIZONTAL_LINE_MIDDLE;
+                            imageProp |= (Enum_LadViewFrameworkImage.LineLeft | Enum_LadViewFrameworkImage.LineRight);
                         }
                         // The values immediately left and right of this cell decide the connection
                         // lines and their conversion marks.
@@ -1731,39 +1731,39 @@ namespace Draverio.View.Programs.Ladders
 
                         if (leftVal is not null)
                         {
-                            imageProp |= Enum_LadViewFrameworkImage.HORIZONTAL_LINE_LEFT;
+                            imageProp |= Enum_LadViewFrameworkImage.LineLeft;
                         }
                         if (rightVal is not null)
                         {
-                            imageProp |= Enum_LadViewFrameworkImage.HORIZONTAL_LINE_RIGHT;
+                            imageProp |= Enum_LadViewFrameworkImage.LineRight;
                         }
-                        if (leftVal is not null && (leftVal.Conv & Enum_FbdLadValConvType.EnNot) != 0)
+                        if (leftVal is not null && (leftVal.Conv & Enum_FbdValConv.Not) != 0)
                         {
-                            imageProp |= Enum_LadViewFrameworkImage.FBD_LEFT_ENNOT;
+                            imageProp |= Enum_LadViewFrameworkImage.Fbd_LeftNot;
                         }
-                        if (leftVal is not null && (leftVal.Conv & Enum_FbdLadValConvType.EnNOT_) != 0)
+                        if (leftVal is not null && (leftVal.Conv & Enum_FbdValConv.Imme) != 0)
                         {
-                            imageProp |= Enum_LadViewFrameworkImage.FBD_LEFT_ENNOT_;
+                            imageProp |= Enum_LadViewFrameworkImage.Fbd_LeftImme;
                         }
-                        if (rightVal is not null && (rightVal.Conv & Enum_FbdLadValConvType.EnNOT_) != 0)
+                        if (rightVal is not null && (rightVal.Conv & Enum_FbdValConv.Imme) != 0)
                         {
-                            imageProp |= Enum_LadViewFrameworkImage.FBD_RIGHT_ENNOT_;
+                            imageProp |= Enum_LadViewFrameworkImage.Fbd_RightImme;
                         }
-                        if (leftVal is not null && (leftVal.Conv & Enum_FbdLadValConvType.EnBar) != 0)
+                        if (leftVal is not null && (leftVal.Conv & Enum_FbdValConv.FallingEdge) != 0)
                         {
-                            imageProp |= Enum_LadViewFrameworkImage.FBD_LEFT_ENBAR;
+                            imageProp |= Enum_LadViewFrameworkImage.Fbd_LeftArrowDown;
                         }
-                        if (rightVal is not null && (rightVal.Conv & Enum_FbdLadValConvType.EnBar) != 0)
+                        if (rightVal is not null && (rightVal.Conv & Enum_FbdValConv.FallingEdge) != 0)
                         {
-                            imageProp |= Enum_LadViewFrameworkImage.FBD_RIGHT_ENBAR;
+                            imageProp |= Enum_LadViewFrameworkImage.Fbd_RightArrowDown;
                         }
-                        if (leftVal is not null && (leftVal.Conv & Enum_FbdLadValConvType.EnEdgeP) != 0)
+                        if (leftVal is not null && (leftVal.Conv & Enum_FbdValConv.RisingEdge) != 0)
                         {
-                            imageProp |= Enum_LadViewFrameworkImage.FBD_LEFT_ENEDGEP;
+                            imageProp |= Enum_LadViewFrameworkImage.Fbd_LeftArrowUp;
                         }
-                        if (rightVal is not null && (rightVal.Conv & Enum_FbdLadValConvType.EnEdgeP) != 0)
+                        if (rightVal is not null && (rightVal.Conv & Enum_FbdValConv.RisingEdge) != 0)
                         {
-                            imageProp |= Enum_LadViewFrameworkImage.FBD_RIGHT_ENEDGEP;
+                            imageProp |= Enum_LadViewFrameworkImage.Fbd_RightArrowUp;
                         }
                     }
                     // Vertical lines are drawn only on unit rows. A comment row under a down line
@@ -1774,17 +1774,17 @@ namespace Draverio.View.Programs.Ladders
                         IFbdUnit fbdDownVLine = FbdScan.VLine;
                         if (ladUpVLine is not null)
                         {
-                            imageProp |= Enum_LadViewFrameworkImage.VERTICAL_NUNIT_TOP;
+                            imageProp |= Enum_LadViewFrameworkImage.LineUp;
                         }
                         if (fbdDownVLine is not null)
                         {
-                            imageProp |= Enum_LadViewFrameworkImage.VERTICAL_NUNIT_BOTTOM;
+                            imageProp |= Enum_LadViewFrameworkImage.LineDown;
                         }
                     }
                     else if (fbdScan.E == Enum_IFbdScanItem.Comment && FbdScan.VLine is not null)
                     {
-                        imageProp |= Enum_LadViewFrameworkImage.VERTICAL_NUNIT_TOP;
-                        imageProp |= Enum_LadViewFrameworkImage.VERTICAL_NUNIT_BOTTOM;
+                        imageProp |= Enum_LadViewFrameworkImage.LineUp;
+                        imageProp |= Enum_LadViewFrameworkImage.LineDown;
                     }
                     if (fbdUnit is not null && fbdUnit.IsRect && fbdUnit.IsInside(fbdScan.X, fbdScan.Y))
                     {
@@ -1806,11 +1806,11 @@ namespace Draverio.View.Programs.Ladders
                                 imageProp |= Enum_LadViewFrameworkImage.RECT_MIDDLE;
                                 if (fbdScan.X == fbdUnit.X)
                                 {
-                                    imageProp |= Enum_LadViewFrameworkImage.RECT_LEFT;
+                                    imageProp |= Enum_LadViewFrameworkImage.Leftside;
                                 }
                                 if (fbdScan.X == fbdUnit.X + fbdUnit.Width - 1)
                                 {
-                                    imageProp |= Enum_LadViewFrameworkImage.RECT_RIGHT;
+                                    imageProp |= Enum_LadViewFrameworkImage.Rightside;
                                 }
                                 // The top edge goes on the box's first row. That is the unit's own
                                 // first row, or the next row when the value found above takes the
@@ -1818,42 +1818,42 @@ namespace Draverio.View.Programs.Ladders
                                 if (fbdScan.Y == fbdUnit.Y + (hlineVal is null ? 0 : 1)
                                     && fbdScan.E != Enum_IFbdScanItem.Comment)
                                 {
-                                    imageProp |= Enum_LadViewFrameworkImage.RECT_TOP;
+                                    imageProp |= Enum_LadViewFrameworkImage.Upside;
                                 }
                                 if (fbdScan.Y == fbdUnit.Y + fbdUnit.Height - 1)
                                 {
-                                    imageProp |= Enum_LadViewFrameworkImage.RECT_BOTTOM;
+                                    imageProp |= Enum_LadViewFrameworkImage.Downside;
                                 }
                             }
                         }
                     }
                     if (testSelectedStatus == Enum_LadViewItemSelectStatus.SingleSelected)
                     {
-                        imageProp |= Enum_LadViewFrameworkImage.SINGLE_SELECT;
+                        imageProp |= Enum_LadViewFrameworkImage.SingleSelected;
                         // When selected, only cells not already framed by a box get the full
                         // outline.
                         if (fbdUnit is null || !fbdUnit.IsRect || !fbdUnit.IsInside(fbdScan.X, fbdScan.Y))
                         {
-                            imageProp |= Enum_LadViewFrameworkImage.RECT_LEFT;
-                            imageProp |= Enum_LadViewFrameworkImage.RECT_RIGHT;
-                            imageProp |= Enum_LadViewFrameworkImage.RECT_TOP;
-                            imageProp |= Enum_LadViewFrameworkImage.RECT_BOTTOM;
+                            imageProp |= Enum_LadViewFrameworkImage.Leftside;
+                            imageProp |= Enum_LadViewFrameworkImage.Rightside;
+                            imageProp |= Enum_LadViewFrameworkImage.Upside;
+                            imageProp |= Enum_LadViewFrameworkImage.Downside;
                         }
                     }
                     if (testSelectedStatus == Enum_LadViewItemSelectStatus.MultipleSelected)
                     {
-                        imageProp |= Enum_LadViewFrameworkImage.MULTI_SELECT;
+                        imageProp |= Enum_LadViewFrameworkImage.MultipleSelected;
                     }
                     if (testSelectedStatus == Enum_LadViewItemSelectStatus.MultipleSelectedAndPlot)
                     {
-                        imageProp |= Enum_LadViewFrameworkImage.MULTI_SELECT;
-                        imageProp |= Enum_LadViewFrameworkImage.MULTI_SELECT_AND_PLOT;
+                        imageProp |= Enum_LadViewFrameworkImage.MultipleSelected;
+                        imageProp |= Enum_LadViewFrameworkImage.MultipleSelectedAndPlot;
                         if (fbdUnit is null || !fbdUnit.IsRect)
                         {
-                            imageProp |= Enum_LadViewFrameworkImage.RECT_LEFT;
-                            imageProp |= Enum_LadViewFrameworkImage.RECT_RIGHT;
-                            imageProp |= Enum_LadViewFrameworkImage.RECT_TOP;
-                            imageProp |= Enum_LadViewFrameworkImage.RECT_BOTTOM;
+                            imageProp |= Enum_LadViewFrameworkImage.Leftside;
+                            imageProp |= Enum_LadViewFrameworkImage.Rightside;
+                            imageProp |= Enum_LadViewFrameworkImage.Upside;
+                            imageProp |= Enum_LadViewFrameworkImage.Downside;
                         }
                     }
                     // Hover highlight applies when the cell holds a value or an extra item and the
@@ -1873,10 +1873,10 @@ namespace Draverio.View.Programs.Ladders
                     ILadDifference difference = fbd?.Lad?.Difference;
                     if (fbdNet is not null && difference is not null &&
                         difference.Inside(fbdNet, fbdScan.X, fbdScan.Y))
-                        imageProp |= Enum_LadViewFrameworkImage.DIFFERENCE_PLACE;
+                        imageProp |= Enum_LadViewFrameworkImage.Changed;
                     if (fbdNet is not null && fbdNet.IsModified)
                     {
-                        imageProp |= Enum_LadViewFrameworkImage.DIFFERENCE_PLACE;
+                        imageProp |= Enum_LadViewFrameworkImage.Changed;
                     }
                     if (ladView?.FbdFlowViewer is not null)
                     {
@@ -1891,18 +1891,18 @@ namespace Draverio.View.Programs.Ladders
                                     fbdScan.FbdNet, fbdScan.X, fbdScan.Y];
                                 if (flow.TrueLeft)
                                 {
-                                    imageProp |= Enum_LadViewFrameworkImage.PLOT_PASSED_L;
+                                    imageProp |= Enum_LadViewFrameworkImage.TrueLeft;
                                 }
                                 if (flow.TrueRight)
                                 {
-                                    imageProp |= Enum_LadViewFrameworkImage.PLOT_PASSED_R;
+                                    imageProp |= Enum_LadViewFrameworkImage.TrueRight;
                                 }
                             }
                         }
                     }
                     if (fbdNet?.LadNet is not null && !fbdNet.LadNet.IsUsed)
                     {
-                        imageProp |= Enum_LadViewFrameworkImage.UNUSED_NETWORK;
+                        imageProp |= Enum_LadViewFrameworkImage.Unused;
                     }
                 }
 
@@ -1912,7 +1912,7 @@ namespace Draverio.View.Programs.Ladders
                     // returns one. The image is stretched to the full cell, so it depends on the
                     // Width and Height set in UpdateBase.
                     ImageSource image = ladView?.ImageBooster(imageProp)?.Source;
-                    if (imageProp != Enum_LadViewFrameworkImage.NONE && image is not null)
+                    if (imageProp != Enum_LadViewFrameworkImage.None && image is not null)
                     {
                         ctx.DrawImage(image, new Rect(0, 0, Width, Height));
                     }
@@ -1926,20 +1926,20 @@ namespace Draverio.View.Programs.Ladders
                 {
                     // Program (Nothing) and network title rows get a coloured band with left and
                     // right borders.
-                    if (ladScan is not null && ladScan.E == Enum_ILadScanItem.Nothing ||
-                        (ladScan is not null && ladScan.E == Enum_ILadScanItem.Network ||
-                        stlScan is not null && stlScan.E == Enum_IStlScanItem.Nothing ||
-                        stlScan is not null && stlScan.E == Enum_IStlScanItem.Network ||
-                        fbdScan is not null && fbdScan.E == Enum_IFbdScanItem.Nothing ||
-                        fbdScan is not null && fbdScan.E == Enum_IFbdScanItem.Network))
+                    if (ladScan is not null && ladScan.E == Enum_ILadScanItem.ProgramTitle ||
+                        (ladScan is not null && ladScan.E == Enum_ILadScanItem.NetworkTitle ||
+                        stlScan is not null && stlScan.E == Enum_IStlScanItem.ProgramTitle ||
+                        stlScan is not null && stlScan.E == Enum_IStlScanItem.NetworkTitle ||
+                        fbdScan is not null && fbdScan.E == Enum_IFbdScanItem.ProgramTitle ||
+                        fbdScan is not null && fbdScan.E == Enum_IFbdScanItem.NetworkTitle))
                     {
                         Brush bgBrush = Brush_ProgramTitle;
                         Pen borderBrush = Pen_TitleBorder;
-                        if (ladScan is not null && ladScan.E == Enum_ILadScanItem.Network)
+                        if (ladScan is not null && ladScan.E == Enum_ILadScanItem.NetworkTitle)
                             bgBrush = Brush_NetworkTitle;
-                        if (stlScan is not null && stlScan.E == Enum_IStlScanItem.Network)
+                        if (stlScan is not null && stlScan.E == Enum_IStlScanItem.NetworkTitle)
                             bgBrush = Brush_NetworkTitle;
-                        if (fbdScan is not null && fbdScan.E == Enum_IFbdScanItem.Network)
+                        if (fbdScan is not null && fbdScan.E == Enum_IFbdScanItem.NetworkTitle)
                             bgBrush = Brush_NetworkTitle;
 
                         ctx.DrawRectangle(bgBrush, null,
@@ -2033,7 +2033,7 @@ namespace Draverio.View.Programs.Ladders
                 {
                     switch (ladScan.E)
                     {
-                        case Enum_ILadScanItem.Nothing:
+                        case Enum_ILadScanItem.ProgramTitle:
                             if (IsOut)
                             {
                                 testTexts = lad?.Comment;
@@ -2043,7 +2043,7 @@ namespace Draverio.View.Programs.Ladders
                                 point = new Point(Draverio.Core.Programs.Ladders.Lad.TitleMargin, 1);
                             }
                             break;
-                        case Enum_ILadScanItem.Network:
+                        case Enum_ILadScanItem.NetworkTitle:
                             if (IsOut)
                             {
                                 if (ladNet is not null && ladNet.CommentLines.Count > 0)
@@ -2063,8 +2063,8 @@ namespace Draverio.View.Programs.Ladders
                                 testTextAlignment = TextAlignment.Left;
                                 drawMaxLine = 65535;
                                 point = new Point(Draverio.Core.Programs.Ladders.Lad.TitleMargin, 1);
-                                // Outside Output show mode, the title is cut to one line.
-                                if ((App.MC.Pro.ShowMode & Enum_LadViewMode.Output) == 0)
+                                // Unless network titles are shown in full (NetworkTitle), the title is cut to one line.
+                                if ((App.MC.Pro.ShowMode & Enum_ShowMode.NetworkTitle) == 0)
                                     drawMaxLine = 1;
                             }
                             break;
@@ -2101,7 +2101,7 @@ namespace Draverio.View.Programs.Ladders
                                 // program type of the network.
                                 testTexts = ladNet.LogicError.ToString();
                             }
-                            else if (ladNet?.ProgType == Enum_ProgramType.LAD)
+                            else if (ladNet?.ProgType == Enum_ProgramType.Lad)
                             {
                                 testTexts = Draverio.Common.Properties.Resources.Message_ProgramTypeIsLad;
                             }
@@ -2124,7 +2124,7 @@ namespace Draverio.View.Programs.Ladders
                 {
                     switch (stlScan.E)
                     {
-                        case Enum_IStlScanItem.Nothing:
+                        case Enum_IStlScanItem.ProgramTitle:
                             if (IsOut)
                             {
                                 testTexts = stl?.Lad?.Comment;
@@ -2133,7 +2133,7 @@ namespace Draverio.View.Programs.Ladders
                                 point = new Point(Draverio.Core.Programs.Ladders.Lad.TitleMargin, 1);
                             }
                             break;
-                        case Enum_IStlScanItem.Network:
+                        case Enum_IStlScanItem.NetworkTitle:
                             if (IsOut)
                             {
                                 if (stlNet?.LadNet is not null && stlNet.LadNet.CommentLines.Count > 0)
@@ -2149,11 +2149,11 @@ namespace Draverio.View.Programs.Ladders
                                 testTextAlignment = TextAlignment.Left;
                                 drawMaxLine = 65535;
                                 point = new Point(Draverio.Core.Programs.Ladders.Lad.TitleMargin, 1);
-                                if ((App.MC.Pro.ShowMode & Enum_LadViewMode.Output) == 0)
+                                if ((App.MC.Pro.ShowMode & Enum_ShowMode.NetworkTitle) == 0)
                                     drawMaxLine = 1;
                             }
                             break;
-                        case Enum_IStlScanItem.StlCode:
+                        case Enum_IStlScanItem.Unit:
                             if (!IsOut)
                             {
                                 testTextAlignment = TextAlignment.Left;
@@ -2166,7 +2166,7 @@ namespace Draverio.View.Programs.Ladders
                                 // edge. Other columns show value VI. A negative VI leaves the cell
                                 // empty.
                                 if (stlScan.X == 0 &&
-                                    stlUnit.Type.E != Enum_IStlUnitType.Nothing)
+                                    stlUnit.Type.E != Enum_IStlUnitType.NULL)
                                 {
                                     testTexts = stlUnit.Type.Name;
                                     if (stlUnit.LadUnit?.IsRisingEdge == true)
@@ -2187,7 +2187,7 @@ namespace Draverio.View.Programs.Ladders
                             {
                                 testTexts = stlNet.LadNet.LogicError.ToString();
                             }
-                            else if (stlNet?.LadNet?.ProgType == Enum_ProgramType.LAD)
+                            else if (stlNet?.LadNet?.ProgType == Enum_ProgramType.Lad)
                             {
                                 testTexts = Draverio.Common.Properties.Resources.Message_ProgramTypeIsLad;
                             }
@@ -2210,7 +2210,7 @@ namespace Draverio.View.Programs.Ladders
                 {
                     switch (fbdScan.E)
                     {
-                        case Enum_IFbdScanItem.Nothing:
+                        case Enum_IFbdScanItem.ProgramTitle:
                             if (IsOut)
                             {
                                 testTexts = fbd?.Lad?.Comment;
@@ -2220,7 +2220,7 @@ namespace Draverio.View.Programs.Ladders
                                 point = new Point(Draverio.Core.Programs.Ladders.Lad.TitleMargin, 1);
                             }
                             break;
-                        case Enum_IFbdScanItem.Network:
+                        case Enum_IFbdScanItem.NetworkTitle:
                             if (IsOut)
                             {
                                 if (fbdNet?.LadNet is not null && fbdNet.LadNet.CommentLines.Count > 0)
@@ -2237,7 +2237,7 @@ namespace Draverio.View.Programs.Ladders
                                 testTextp = null;
                                 drawMaxLine = 65535;
                                 point = new Point(Draverio.Core.Programs.Ladders.Lad.TitleMargin, 1);
-                                if ((App.MC.Pro.ShowMode & Enum_LadViewMode.Output) == 0)
+                                if ((App.MC.Pro.ShowMode & Enum_ShowMode.NetworkTitle) == 0)
                                     drawMaxLine = 1;
                             }
                             break;
@@ -2269,7 +2269,7 @@ namespace Draverio.View.Programs.Ladders
                             {
                                 testTexts = fbdNet.LadNet.LogicError.ToString();
                             }
-                            else if (fbdNet?.LadNet?.ProgType == Enum_ProgramType.LAD)
+                            else if (fbdNet?.LadNet?.ProgType == Enum_ProgramType.Lad)
                             {
                                 testTexts = Draverio.Common.Properties.Resources.Message_ProgramTypeIsLad;
                             }
@@ -2297,11 +2297,11 @@ namespace Draverio.View.Programs.Ladders
                 {
                     switch (ladScan.E)
                     {
-                        case Enum_ILadScanItem.Nothing:
-                        case Enum_ILadScanItem.Network:
+                        case Enum_ILadScanItem.ProgramTitle:
+                        case Enum_ILadScanItem.NetworkTitle:
                             if (IsOut)
                             {
-                                drawFont = App.FS[Enum_FontUsage.Base_EditorTitle, Enum_FontStatus.Normal];
+                                drawFont = App.FS[Enum_FontUsage.LadTitle, Enum_FontStatus.Normal];
                             }
                             break;
                         case Enum_ILadScanItem.Unit:
@@ -2310,14 +2310,14 @@ namespace Draverio.View.Programs.Ladders
                             // during StopTest, then normal.
                             if (ladNet is not null && !ladNet.IsUsed)
                             {
-                                drawFont = App.FS[Enum_FontUsage.Base_EditorBoxInst, Enum_FontStatus.EditorNotUsed];
+                                drawFont = App.FS[Enum_FontUsage.LadUnit, Enum_FontStatus.Disable];
                                 break;
                             }
                             if (ladHitTest is not null && ladHitTest.E == Enum_LadScanHitTest.Value)
                             {
                                 if (ladHitTest.Val?.Error is not null)
                                 {
-                                    drawFont = App.FS[Enum_FontUsage.Base_EditorBoxInst, Enum_FontStatus.EditorError];
+                                    drawFont = App.FS[Enum_FontUsage.LadUnit, Enum_FontStatus.Error];
                                     break;
                                 }
                             }
@@ -2325,21 +2325,21 @@ namespace Draverio.View.Programs.Ladders
                             {
                                 if (ladHitTest2.Val?.Error is not null)
                                 {
-                                    drawFont = App.FS[Enum_FontUsage.Base_EditorBoxInst, Enum_FontStatus.EditorError];
+                                    drawFont = App.FS[Enum_FontUsage.LadUnit, Enum_FontStatus.Error];
                                     break;
                                 }
                             }
                             if (testSelectedStatus == Enum_LadViewItemSelectStatus.MultipleSelected ||
                                 testSelectedStatus == Enum_LadViewItemSelectStatus.MultipleSelectedAndPlot)
                             {
-                                drawFont = App.FS[Enum_FontUsage.Base_EditorBoxInst, Enum_FontStatus.EditorMultiSelect];
+                                drawFont = App.FS[Enum_FontUsage.LadUnit, Enum_FontStatus.Selected];
                             }
                             else if (lad?.Status == Enum_LadStatus.StopTest &&
                                 ladHitTest?.E == Enum_LadScanHitTest.Value &&
                                 ladHitTest.Val?.Parent is ILadLocalVal localVal &&
                                     localVal.IsValueDetermined == false)
                             {
-                                drawFont = App.FS[Enum_FontUsage.Base_EditorBoxInst, Enum_FontStatus.EditorNotUsed];
+                                drawFont = App.FS[Enum_FontUsage.LadUnit, Enum_FontStatus.Disable];
                                 break;
                             }
                             else if (lad?.Status == Enum_LadStatus.StopTest &&
@@ -2347,26 +2347,26 @@ namespace Draverio.View.Programs.Ladders
                                 ladHitTest2.Val?.Parent is ILadLocalVal localVal2 &&
                                     localVal2.IsValueDetermined == false)
                             {
-                                drawFont = App.FS[Enum_FontUsage.Base_EditorBoxInst, Enum_FontStatus.EditorNotUsed];
+                                drawFont = App.FS[Enum_FontUsage.LadUnit, Enum_FontStatus.Disable];
                                 break;
                             }
                             else
                             {
-                                drawFont = App.FS[Enum_FontUsage.Base_EditorBoxInst, Enum_FontStatus.Normal];
+                                drawFont = App.FS[Enum_FontUsage.LadUnit, Enum_FontStatus.Normal];
                             }
                             break;
                         case Enum_ILadScanItem.Comment:
                             if (!IsOut)
-                                drawFont = App.FS[Enum_FontUsage.Base_EditorBoxComment, Enum_FontStatus.Normal];
+                                drawFont = App.FS[Enum_FontUsage.LadComment, Enum_FontStatus.Normal];
                             break;
                         case Enum_ILadScanItem.Table:
                             // The table font is not scaled, matching the unscaled TableHeight.
-                            drawFont = App.FS[Enum_FontUsage.Base_EditorTable, Enum_FontStatus.Normal];
+                            drawFont = App.FS[Enum_FontUsage.ElementTable, Enum_FontStatus.Normal];
                             break;
                         case Enum_ILadScanItem.InvalidNetwork:
                             if (IsOut)
                             {
-                                drawFont = App.FS[Enum_FontUsage.Base_EditorBoxInst, Enum_FontStatus.EditorError];
+                                drawFont = App.FS[Enum_FontUsage.LadUnit, Enum_FontStatus.Error];
                             }
                             break;
                     }
@@ -2389,7 +2389,7 @@ namespace Draverio.View.Programs.Ladders
                                     {
                                         case Enum_ILadUnitShape.InputChar:
                                         case Enum_ILadUnitShape.OutputChar:
-                                            if ((imageProp & Enum_LadViewFrameworkImage.STATUS_ON) != 0)
+                                            if ((imageProp & Enum_LadViewFrameworkImage.On) != 0)
                                             {
                                                 drawForeground = Brush_Value_On_Fg;
                                             }
@@ -2429,45 +2429,45 @@ namespace Draverio.View.Programs.Ladders
                 {
                     switch (stlScan.E)
                     {
-                        case Enum_IStlScanItem.Nothing:
-                        case Enum_IStlScanItem.Network:
+                        case Enum_IStlScanItem.ProgramTitle:
+                        case Enum_IStlScanItem.NetworkTitle:
                             if (IsOut)
                             {
-                                drawFont = App.FS[Enum_FontUsage.Base_EditorTitle, Enum_FontStatus.Normal];
+                                drawFont = App.FS[Enum_FontUsage.LadTitle, Enum_FontStatus.Normal];
                             }
                             break;
-                        case Enum_IStlScanItem.StlCode:
+                        case Enum_IStlScanItem.Unit:
                             if (stlNet?.LadNet is not null && !stlNet.LadNet.IsUsed)
                             {
-                                drawFont = App.FS[Enum_FontUsage.Base_EditorBoxInst, Enum_FontStatus.EditorNotUsed];
+                                drawFont = App.FS[Enum_FontUsage.LadUnit, Enum_FontStatus.Disable];
                                 break;
                             }
                             if (stlUnit is not null && stlUnit[stlScan.VI]?.Error is not null)
                             {
-                                drawFont = App.FS[Enum_FontUsage.Base_EditorBoxInst, Enum_FontStatus.EditorError];
+                                drawFont = App.FS[Enum_FontUsage.LadUnit, Enum_FontStatus.Error];
                                 break;
                             }
                             if (testSelectedStatus == Enum_LadViewItemSelectStatus.MultipleSelected ||
                                 testSelectedStatus == Enum_LadViewItemSelectStatus.MultipleSelectedAndPlot)
                             {
-                                drawFont = App.FS[Enum_FontUsage.Base_EditorBoxInst, Enum_FontStatus.EditorMultiSelect];
+                                drawFont = App.FS[Enum_FontUsage.LadUnit, Enum_FontStatus.Selected];
                             }
                             else
                             {
-                                drawFont = App.FS[Enum_FontUsage.Base_EditorBoxInst, Enum_FontStatus.Normal];
+                                drawFont = App.FS[Enum_FontUsage.LadUnit, Enum_FontStatus.Normal];
                             }
                             break;
                         case Enum_IStlScanItem.Comment:
                             if (!IsOut)
-                                drawFont = App.FS[Enum_FontUsage.Base_EditorBoxComment, Enum_FontStatus.Normal];
+                                drawFont = App.FS[Enum_FontUsage.LadComment, Enum_FontStatus.Normal];
                             break;
                         case Enum_IStlScanItem.Table:
-                            drawFont = App.FS[Enum_FontUsage.Base_EditorTable, Enum_FontStatus.Normal];
+                            drawFont = App.FS[Enum_FontUsage.ElementTable, Enum_FontStatus.Normal];
                             break;
                         case Enum_IStlScanItem.InvalidNetwork:
                             if (IsOut)
                             {
-                                drawFont = App.FS[Enum_FontUsage.Base_EditorBoxInst, Enum_FontStatus.EditorError];
+                                drawFont = App.FS[Enum_FontUsage.LadUnit, Enum_FontStatus.Error];
                             }
                             break;
                     }
@@ -2479,7 +2479,7 @@ namespace Draverio.View.Programs.Ladders
 
                         switch (stlScan.E)
                         {
-                            case Enum_IStlScanItem.StlCode:
+                            case Enum_IStlScanItem.Unit:
                                 drawFs *= _g_Scale;
                                 // The STL instruction name in column 0 is drawn heavy.
                                 if (stlScan.X == 0)
@@ -2507,45 +2507,45 @@ namespace Draverio.View.Programs.Ladders
                 {
                     switch (fbdScan.E)
                     {
-                        case Enum_IFbdScanItem.Nothing:
-                        case Enum_IFbdScanItem.Network:
+                        case Enum_IFbdScanItem.ProgramTitle:
+                        case Enum_IFbdScanItem.NetworkTitle:
                             if (IsOut)
                             {
-                                drawFont = App.FS[Enum_FontUsage.Base_EditorTitle, Enum_FontStatus.Normal];
+                                drawFont = App.FS[Enum_FontUsage.LadTitle, Enum_FontStatus.Normal];
                             }
                             break;
                         case Enum_IFbdScanItem.Unit:
                             if (fbdNet?.LadNet is not null && !fbdNet.LadNet.IsUsed)
                             {
-                                drawFont = App.FS[Enum_FontUsage.Base_EditorBoxInst, Enum_FontStatus.EditorNotUsed];
+                                drawFont = App.FS[Enum_FontUsage.LadUnit, Enum_FontStatus.Disable];
                                 break;
                             }
                             if (fbdScan?.GetError() is not null)
                             {
-                                drawFont = App.FS[Enum_FontUsage.Base_EditorBoxInst, Enum_FontStatus.EditorError];
+                                drawFont = App.FS[Enum_FontUsage.LadUnit, Enum_FontStatus.Error];
                                 break;
                             }
                             if (testSelectedStatus == Enum_LadViewItemSelectStatus.MultipleSelected ||
                                 testSelectedStatus == Enum_LadViewItemSelectStatus.MultipleSelectedAndPlot)
                             {
-                                drawFont = App.FS[Enum_FontUsage.Base_EditorBoxInst, Enum_FontStatus.EditorMultiSelect];
+                                drawFont = App.FS[Enum_FontUsage.LadUnit, Enum_FontStatus.Selected];
                             }
                             else
                             {
-                                drawFont = App.FS[Enum_FontUsage.Base_EditorBoxInst, Enum_FontStatus.Normal];
+                                drawFont = App.FS[Enum_FontUsage.LadUnit, Enum_FontStatus.Normal];
                             }
                             break;
                         case Enum_IFbdScanItem.Comment:
                             if (!IsOut)
-                                drawFont = App.FS[Enum_FontUsage.Base_EditorBoxComment, Enum_FontStatus.Normal];
+                                drawFont = App.FS[Enum_FontUsage.LadComment, Enum_FontStatus.Normal];
                             break;
                         case Enum_IFbdScanItem.Table:
-                            drawFont = App.FS[Enum_FontUsage.Base_EditorTable, Enum_FontStatus.Normal];
+                            drawFont = App.FS[Enum_FontUsage.ElementTable, Enum_FontStatus.Normal];
                             break;
                         case Enum_IFbdScanItem.InvalidNetwork:
                             if (IsOut)
                             {
-                                drawFont = App.FS[Enum_FontUsage.Base_EditorBoxInst, Enum_FontStatus.EditorError];
+                                drawFont = App.FS[Enum_FontUsage.LadUnit, Enum_FontStatus.Error];
                             }
                             break;
                     }
@@ -2593,9 +2593,9 @@ namespace Draverio.View.Programs.Ladders
                     {
                         while (testFormattedText.Width > maxFtWidth && zipCnt < 3)
                         {
-                            if (ladScan.YI == 1 && ladUnit?.Type?.Shape?.E != Enum_ILadUnitShape.Rectangle)
+                            if (ladScan.YI == 1 && ladUnit?.Type?.Shape?.E != Enum_ILadUnitShape.OutputRect)
                                 break;
-                            if (ladUnit?.Type?.Shape?.E == Enum_ILadUnitShape.Rectangle &&
+                            if (ladUnit?.Type?.Shape?.E == Enum_ILadUnitShape.OutputRect &&
                                 ladScan.X == ladUnit.X && ladScan.YI == 0)
                                 break;
                             testTexts = ladScan.GetZipText(ladHitTest.Val, zipCnt++);
@@ -2639,9 +2639,9 @@ namespace Draverio.View.Programs.Ladders
                     {
                         while (testFormattedText2.Width > maxFtWidth && zipCnt2 < 3)
                         {
-                            if (ladScan.YI == 1 && ladUnit?.Type?.Shape?.E != Enum_ILadUnitShape.Rectangle)
+                            if (ladScan.YI == 1 && ladUnit?.Type?.Shape?.E != Enum_ILadUnitShape.OutputRect)
                                 break;
-                            if (ladUnit?.Type?.Shape?.E == Enum_ILadUnitShape.Rectangle &&
+                            if (ladUnit?.Type?.Shape?.E == Enum_ILadUnitShape.OutputRect &&
                                 ladScan.X == ladUnit.X && ladScan.YI == 0)
                                 break;
                             testTextp = ladScan.GetZipText(ladHitTest2.Val, zipCnt2++);
@@ -2786,11 +2786,11 @@ namespace Draverio.View.Programs.Ladders
                     {
                         ILadUnit ladUnitL = ladNet?.GetU(ladScan.X - 1, ladScan.Y);
                         ILadUnit ladUnitR = ladNet?.GetU(ladScan.X + 1, ladScan.Y);
-                        if (lu != null && lu.Type?.Shape.E == Enum_ILadUnitShape.Rectangle)
+                        if (lu != null && lu.Type?.Shape.E == Enum_ILadUnitShape.OutputRect)
                             lu = null;
-                        if (ladUnitL != null && ladUnitL.Type.Shape.E == Enum_ILadUnitShape.Rectangle)
+                        if (ladUnitL != null && ladUnitL.Type.Shape.E == Enum_ILadUnitShape.OutputRect)
                             lu = ladUnitL;
-                        if (ladUnitR != null && ladUnitR.Type.Shape.E == Enum_ILadUnitShape.Rectangle)
+                        if (ladUnitR != null && ladUnitR.Type.Shape.E == Enum_ILadUnitShape.OutputRect)
                             lu = ladUnitR;
                     }
                     if (drawFont is not null && lu is not null && lu.Y + lu.Height - 1 == ladScan.Y)
@@ -2809,20 +2809,20 @@ namespace Draverio.View.Programs.Ladders
                             FormattedText ft = testSelectedStatus == Enum_LadViewItemSelectStatus.MultipleSelected ||
                                 testSelectedStatus == Enum_LadViewItemSelectStatus.MultipleSelectedAndPlot ? 
                                 App.LV.ActivedItem?.GetCommentMultiSelected(val) : App.LV.ActivedItem?.GetComment(val);
-                            if (App.MC.S7Pro is not null && lu.Type.Shape.E == Enum_ILadUnitShape.Rectangle)
+                            if (App.MC.S7Pro is not null && lu.Type.Shape.E == Enum_ILadUnitShape.OutputRect)
                             {
-                                // C, OutputY and OutputM comments appear in the column left of the
-                                // box. W, InputX and InputM comments appear in the column right of
-                                // it. Other value types are not listed for rectangles.
+                                // Input pins' comments (En, In, InPtr) appear in the column left of the
+                                // box, output pins' (Eno, Out, InOut) in the column right of it.
+                                // Other value types are not listed for rectangles.
                                 switch (val.Type.E)
                                 {
-                                    case Enum_ILadValType.C:
-                                    case Enum_ILadValType.OutputY:
-                                    case Enum_ILadValType.OutputM:
+                                    case Enum_ILadValType.En:
+                                    case Enum_ILadValType.In:
+                                    case Enum_ILadValType.InPtr:
                                         if (ladScan.X != lu.X - 1)
                                             continue;
                                         if (ladView is not null &&
-                                            ladView.MouseStatus == Enum_LadViewMouseStatus.CommentCell &&
+                                            ladView.MouseStatus == Enum_LadViewMouseStatus.PrepareEditComment &&
                                             ladCommentHit is not null &&
                                             ladCommentHit.Val == val)
                                         {
@@ -2831,13 +2831,13 @@ namespace Draverio.View.Programs.Ladders
                                         ctx.DrawText(ft, new Point(0, startY));
                                         startY += ft.Height;
                                         break;
-                                    case Enum_ILadValType.W:
-                                    case Enum_ILadValType.InputX:
-                                    case Enum_ILadValType.InputM:
+                                    case Enum_ILadValType.Eno:
+                                    case Enum_ILadValType.Out:
+                                    case Enum_ILadValType.InOut:
                                         if (ladScan.X != lu.X + lu.Width)
                                             continue;
                                         if (ladView is not null &&
-                                            ladView.MouseStatus == Enum_LadViewMouseStatus.CommentCell &&
+                                            ladView.MouseStatus == Enum_LadViewMouseStatus.PrepareEditComment &&
                                             ladCommentHit is not null &&
                                             ladCommentHit.Val == val)
                                         {
@@ -2856,7 +2856,7 @@ namespace Draverio.View.Programs.Ladders
                             if (ladScan.X == lu.X)
                             {
                                 if (ladView is not null &&
-                                    ladView.MouseStatus == Enum_LadViewMouseStatus.CommentCell &&
+                                    ladView.MouseStatus == Enum_LadViewMouseStatus.PrepareEditComment &&
                                     ladCommentHit is not null &&
                                     ladCommentHit.Val == val)
                                 {
@@ -2882,7 +2882,7 @@ namespace Draverio.View.Programs.Ladders
                             testSelectedStatus == Enum_LadViewItemSelectStatus.MultipleSelectedAndPlot ?
                             App.LV.ActivedItem?.GetCommentMultiSelected(v) : App.LV.ActivedItem?.GetComment(v);
                         if (ladView is not null &&
-                            ladView.MouseStatus == Enum_LadViewMouseStatus.CommentCell &&
+                            ladView.MouseStatus == Enum_LadViewMouseStatus.PrepareEditComment &&
                             stlCommentHit is not null &&
                             stlCommentHit.Val == v)
                         {
@@ -2905,7 +2905,7 @@ namespace Draverio.View.Programs.Ladders
                             testSelectedStatus == Enum_LadViewItemSelectStatus.MultipleSelectedAndPlot ?
                             App.LV.ActivedItem?.GetCommentMultiSelected(val.LadVal) : App.LV.ActivedItem?.GetComment(val.LadVal);
                         if (ladView is not null &&
-                            ladView.MouseStatus == Enum_LadViewMouseStatus.CommentCell &&
+                            ladView.MouseStatus == Enum_LadViewMouseStatus.PrepareEditComment &&
                             fbdCommentHit is not null &&
                             fbdCommentHit.Val == val)
                         {
@@ -2927,7 +2927,7 @@ namespace Draverio.View.Programs.Ladders
                     bool isSelected1 = (TableSelectedStatus & Enum_LadViewItemTableSelectStatus.Selected1) != 0;
                     bool isSelected2 = (TableSelectedStatus & Enum_LadViewItemTableSelectStatus.Selected2) != 0;
                     bool isSelectedMulti = (TableSelectedStatus & Enum_LadViewItemTableSelectStatus.MultiSelected) != 0;
-                    FontUnit font = App.FS[Enum_FontUsage.Base_EditorTable, Enum_FontStatus.Normal];
+                    FontUnit font = App.FS[Enum_FontUsage.ElementTable, Enum_FontStatus.Normal];
                     // Columns start at TableMargin and follow TableWidths. Example with the
                     // defaults: label from 8 to 108, address from 108 to 208, comment from 208 to
                     // 608.
@@ -2949,11 +2949,11 @@ namespace Draverio.View.Programs.Ladders
                     // back to the grid defaults.
                     bgBrushComment =
                     bgBrushAddress =
-                    bgBrushLabel = App.RS[Enum_ColorUsage.EditorDataGridNotUsed, Enum_ColorStatus.Unuse]?.Brush ??
+                    bgBrushLabel = App.RS[Enum_ColorUsage.ElementTable, Enum_ColorStatus.Background]?.Brush ??
                         MDataGridView.Background_Default;
                     borderBrushComment =
                     borderBrushAddress =
-                    borderBrushLabel = App.RS[Enum_ColorUsage.EditorDataGridNotUsed, Enum_ColorStatus.Border]?.Brush ??
+                    borderBrushLabel = App.RS[Enum_ColorUsage.ElementTable, Enum_ColorStatus.Border]?.Brush ??
                         MDataGridView.BorderBrush_Default;
 
                     if (ladScan is not null && ladScan.E == Enum_ILadScanItem.Table)
@@ -2989,21 +2989,21 @@ namespace Draverio.View.Programs.Ladders
                             {
                                 if (isSelected0)
                                 {
-                                    bgBrushLabel = MDataGridView.Background_Multiply;
-                                    fgBrushLabel = MDataGridView.Foreground_Multiply;
-                                    borderBrushLabel = MDataGridView.BorderBrush_Multiply;
+                                    bgBrushLabel = MListGridView.Background_Multiply;
+                                    fgBrushLabel = MListGridView.Foreground_Multiply;
+                                    borderBrushLabel = MListGridView.BorderBrush_Multiply;
                                 }
                                 if (isSelected1)
                                 {
-                                    bgBrushAddress = MDataGridView.Background_Multiply;
-                                    fgBrushAddress = MDataGridView.Foreground_Multiply;
-                                    borderBrushAddress = MDataGridView.BorderBrush_Multiply;
+                                    bgBrushAddress = MListGridView.Background_Multiply;
+                                    fgBrushAddress = MListGridView.Foreground_Multiply;
+                                    borderBrushAddress = MListGridView.BorderBrush_Multiply;
                                 }
                                 if (isSelected2)
                                 {
-                                    bgBrushComment = MDataGridView.Background_Multiply;
-                                    fgBrushComment = MDataGridView.Foreground_Multiply;
-                                    borderBrushComment = MDataGridView.BorderBrush_Multiply;
+                                    bgBrushComment = MListGridView.Background_Multiply;
+                                    fgBrushComment = MListGridView.Foreground_Multiply;
+                                    borderBrushComment = MListGridView.BorderBrush_Multiply;
                                 }
                             }
                         }
@@ -3020,8 +3020,8 @@ namespace Draverio.View.Programs.Ladders
                             bgBrushAddress =
                             bgBrushLabel = MDataGridViewX0.Background_Default;
                             List<SolidColorBrush> grads = new List<SolidColorBrush>();
-                            grads.Add(App.RS[Enum_ColorUsage.EditorGridInvalid, Enum_ColorStatus.GradientStart]?.Brush as SolidColorBrush);
-                            grads.Add(App.RS[Enum_ColorUsage.EditorGridInvalid, Enum_ColorStatus.GradientEnd]?.Brush as SolidColorBrush);
+                            grads.Add(App.RS[Enum_ColorUsage.ElementTable_Ruler, Enum_ColorStatus.Gradient0]?.Brush as SolidColorBrush);
+                            grads.Add(App.RS[Enum_ColorUsage.ElementTable_Ruler, Enum_ColorStatus.Gradient1]?.Brush as SolidColorBrush);
                             // The gradient is used only when both ends are solid colours.
                             // Otherwise the header keeps the plain background.
                             if (grads[0] is not null && grads[1] is not null)
@@ -3067,7 +3067,7 @@ namespace Draverio.View.Programs.Ladders
                         {
                             // Single selection draws a 1-wide outline, inset by 1, inside each
                             // selected column.
-                            Pen selectedPen = new Pen(MDataGridView.BorderBrush_Selected, 1);
+                            Pen selectedPen = new Pen(MListGridView.BorderBrush_Selected, 1);
                             if (isSelected0)
                                 ctx.DrawRectangle(null, selectedPen,
                                     new Rect(labelRect.X + 1, labelRect.Y + 1,
@@ -3308,15 +3308,15 @@ namespace Draverio.View.Programs.Ladders
             {
                 Dispatcher.Invoke(() =>
                 {
-                    if (LadScan?.E == Enum_ILadScanItem.Nothing && IsOut)
+                    if (LadScan?.E == Enum_ILadScanItem.ProgramTitle && IsOut)
                     {
                         Update();
                     }
-                    if (StlScan?.E == Enum_IStlScanItem.Nothing && IsOut)
+                    if (StlScan?.E == Enum_IStlScanItem.ProgramTitle && IsOut)
                     {
                         Update();
                     }
-                    if (FbdScan?.E == Enum_IFbdScanItem.Nothing && IsOut)
+                    if (FbdScan?.E == Enum_IFbdScanItem.ProgramTitle && IsOut)
                     {
                         Update();
                     }
@@ -3348,15 +3348,15 @@ namespace Draverio.View.Programs.Ladders
             {
                 Dispatcher.Invoke(() =>
                 {
-                    if (LadScan?.E == Enum_ILadScanItem.Network && IsOut)
+                    if (LadScan?.E == Enum_ILadScanItem.NetworkTitle && IsOut)
                     {
                         Update();
                     }
-                    if (StlScan?.E == Enum_IStlScanItem.Network && IsOut)
+                    if (StlScan?.E == Enum_IStlScanItem.NetworkTitle && IsOut)
                     {
                         Update();
                     }
-                    if (FbdScan?.E == Enum_IFbdScanItem.Network && IsOut)
+                    if (FbdScan?.E == Enum_IFbdScanItem.NetworkTitle && IsOut)
                     {
                         Update();
                     }

@@ -11,7 +11,6 @@ using Draverio.Common.Programs.Ladders.SpotBoards;
 using Draverio.Common.Programs.STLs;
 using Draverio.Common.Programs.Values;
 using Draverio.View.Programs.FBDs;
-using Draverio.View.Programs.Ladders.AssValueBoxs;
 using Draverio.View.Programs.Ladders.Comments;
 using Draverio.View.Programs.Ladders.Inputs;
 using Draverio.View.Programs.Ladders.SpotBoards;
@@ -84,7 +83,7 @@ namespace Draverio.View.Programs.Ladders
                         // Otherwise clicking away confirms the typed value through ValBoxEnsure.
                         if (!MC.GS.EnterKeyEnsureInputArgument)
                         {
-                            ValBoxEnsure();
+                            ValBoxEnsure(false);
                         }
                         else
                         {
@@ -142,12 +141,12 @@ namespace Draverio.View.Programs.Ladders
             {
                 // The spot board blocks other handling only for these kinds. For any other kind
                 // the press falls through to normal handling and the board stays open.
-                if (SpotBoardCore?.E == Enum_LadSpotBoardCore.CoilAddressDefine
-                    || SpotBoardCore?.E == Enum_LadSpotBoardCore.CoilRstAddressDefine
-                    || SpotBoardCore?.E == Enum_LadSpotBoardCore.CoilSetAddressDefine
-                    || SpotBoardCore?.E == Enum_LadSpotBoardCore.ReturnLevelDefine
-                    || SpotBoardCore?.E == Enum_LadSpotBoardCore.CoilReload
-                    || SpotBoardCore?.E == Enum_LadSpotBoardCore.FbdLink)
+                // These are the kinds that close on a click, as in the grid ladder view.
+                if (SpotBoardCore?.E == Enum_LadSpotBoardCore.Replace
+                    || SpotBoardCore?.E == Enum_LadSpotBoardCore.AIGen
+                    || SpotBoardCore?.E == Enum_LadSpotBoardCore.DlrSimple
+                    || SpotBoardCore?.E == Enum_LadSpotBoardCore.DlrAdvanced
+                    || SpotBoardCore?.E == Enum_LadSpotBoardCore.Interaction)
                 {
                     if (e.OriginalSource is FrameworkElement element)
                     {
@@ -169,7 +168,7 @@ namespace Draverio.View.Programs.Ladders
             // skips straight to picking the context menu.
             switch (MouseStatus)
             {
-                case Enum_LadViewMouseStatus.None:
+                case Enum_LadViewMouseStatus.Free:
                     if (e.ChangedButton == MouseButton.Left)
                     {
                         // Only one scan result is handled per press, taken in this order: ladder,
@@ -178,19 +177,19 @@ namespace Draverio.View.Programs.Ladders
                         {
                             switch (hititem0.E)
                             {
-                                case Enum_ILadScanItem.LadTitle:
-                                case Enum_ILadScanItem.LadNetTitle:
+                                case Enum_ILadScanItem.ProgramTitle:
+                                case Enum_ILadScanItem.NetworkTitle:
                                 {
                                     // Ladder titles are editable only in Edit status. DataContext
                                     // picks the program or the net as the title source.
                                     if (Lad.Status == Enum_LadStatus.Edit)
                                     {
-                                        if (hititem0.E == Enum_ILadScanItem.LadTitle)
+                                        if (hititem0.E == Enum_ILadScanItem.ProgramTitle)
                                         {
                                             UI_TitleBox.DataContext = hititem0.Lad;
                                         }
 
-                                        if (hititem0.E == Enum_ILadScanItem.LadNetTitle)
+                                        if (hititem0.E == Enum_ILadScanItem.NetworkTitle)
                                         {
                                             UI_TitleBox.DataContext = hititem0.Net;
                                         }
@@ -199,7 +198,7 @@ namespace Draverio.View.Programs.Ladders
                                     }
                                 }
                                     break;
-                                case Enum_ILadScanItem.NetContent:
+                                case Enum_ILadScanItem.Unit:
                                 case Enum_ILadScanItem.NetOutputContent:
                                 {
                                     // Cell editing is allowed in Edit status, or in Monitor status
@@ -215,18 +214,16 @@ namespace Draverio.View.Programs.Ladders
                                         {
                                             Focus();
                                             Keyboard.Focus(this);
-                                            MouseStatus = Enum_LadViewMouseStatus.FbdAddingParameterLinkDraw;
+                                            MouseStatus = Enum_LadViewMouseStatus.DrawingLine;
                                             MouseData = drawinglineprepare;
                                             CaptureMouse();
                                             break;
                                         }
-                                        if (e.ClickCount >= 2 && hititem0.E == Enum_ILadScanItem.NetContent)
+                                        if (e.ClickCount >= 2 && hititem0.E == Enum_ILadScanItem.Unit)
                                             {
-                                                var v = ladscan_hittest;
-                                                // Double-click opens an editor only when there is no
-                                                // hit-test result, or when the result names
-                                                // something other than None.
-                                                if (v == null || v.E != Enum_LadScanHitTest.None)
+                                                // Double-click opens an editor whether or not the
+                                                // hit test names a part of the unit (a hit on no part
+                                                // gives no hit-test result).
                                                 {
                                                     Lad?.Select?.Enter(hititem0.Net, hititem0.X, hititem0.Y);
                                                     if (MC.GS.ElderAppEditStyle)
@@ -270,7 +267,7 @@ namespace Draverio.View.Programs.Ladders
                                         // below.
                                         if (!MC.GS.CanEditWhileMonitor || !MC.GS.MouseLeftEditWhileMonitor)
                                         {
-                                            if (hititem0.E == Enum_ILadScanItem.NetContent && (ladscan_hittest?.E == Enum_LadScanHitTest.Value
+                                            if (hititem0.E == Enum_ILadScanItem.Unit && (ladscan_hittest?.E == Enum_LadScanHitTest.Value
                                                                                               || ladscan_hittest2?.E == Enum_LadScanHitTest.Value))
                                             {
                                                 var val = ladscan_hittest?.Val ?? ladscan_hittest2?.Val;
@@ -302,7 +299,7 @@ namespace Draverio.View.Programs.Ladders
                                     // opens value modification. It comes after the BOOL handling,
                                     // so a BOOL value hit never gets here.
                                     if (Lad.Status == Enum_LadStatus.Monitor
-                                        && e.ClickCount >= 2 && hititem0.E == Enum_ILadScanItem.NetContent && hititem0.Unit is { Count: > 0})
+                                        && e.ClickCount >= 2 && hititem0.E == Enum_ILadScanItem.Unit && hititem0.Unit is { Count: > 0})
                                     {
                                         MC.ModifyValue(hititem0.Unit);
                                         break;
@@ -310,7 +307,7 @@ namespace Draverio.View.Programs.Ladders
 
                                     // A hit on the unit's extra area opens the Ex editor in any
                                     // status.
-                                    if (hititem0.E == Enum_ILadScanItem.NetContent && ladscan_hittest?.E == Enum_LadScanHitTest.UnitExtra)
+                                    if (hititem0.E == Enum_ILadScanItem.Unit && ladscan_hittest?.E == Enum_LadScanHitTest.UnitExtra)
                                     {
                                         MC.ModifyEx(hititem0.Unit);
                                         break;
@@ -319,7 +316,7 @@ namespace Draverio.View.Programs.Ladders
 
                                     // Any status except None lets a press on an operand open a
                                     // value editor.
-                                    if (Lad.Status != Enum_LadStatus.None && hititem0.E == Enum_ILadScanItem.NetContent)
+                                    if (Lad.Status != Enum_LadStatus.None && hititem0.E == Enum_ILadScanItem.Unit)
                                     {
                                         if (ladscan_hittest?.E == Enum_LadScanHitTest.Value
                                             || ladscan_hittest2?.E == Enum_LadScanHitTest.Value)
@@ -388,7 +385,7 @@ namespace Draverio.View.Programs.Ladders
                                     Keyboard.Focus(this);
                                     // MouseData keeps the pressed item as the anchor for the drag
                                     // that follows.
-                                    MouseStatus = Enum_LadViewMouseStatus.ItemsSelecting;
+                                    MouseStatus = Enum_LadViewMouseStatus.Selecting;
                                     MouseData = hititem0;
                                     CaptureMouse();
                                     break;
@@ -409,12 +406,12 @@ namespace Draverio.View.Programs.Ladders
 
                                     Focus();
                                     Keyboard.Focus(this);
-                                    MouseStatus = Enum_LadViewMouseStatus.ItemsSelecting;
+                                    MouseStatus = Enum_LadViewMouseStatus.Selecting;
                                     MouseData = hititem0;
                                     CaptureMouse();
                                 }
                                     break;
-                                case Enum_ILadScanItem.NetTable:
+                                case Enum_ILadScanItem.Table:
                                 {
                                     if (istablehitleftside)
                                     {
@@ -428,7 +425,7 @@ namespace Draverio.View.Programs.Ladders
                                         // past the last column, so the last one is resized. With
                                         // TableColumnCount 4: left edge of column 2 resizes column
                                         // 1, and tablecolumn -1 resizes column 3.
-                                        MouseStatus = Enum_LadViewMouseStatus.TableResizeing;
+                                        MouseStatus = Enum_LadViewMouseStatus.TableResizing;
                                         MouseData = new TableResizeContext(tablecolumn < 0
                                             ? Lad.TableColumnCount - 1
                                             : tablecolumn - 1, e.GetPosition(this));
@@ -441,7 +438,7 @@ namespace Draverio.View.Programs.Ladders
                                         if (tablecolumn < 0 || tablecolumn >= Lad.TableColumnCount)
                                             break;
 
-                                        MouseStatus = Enum_LadViewMouseStatus.TableResizeing;
+                                        MouseStatus = Enum_LadViewMouseStatus.TableResizing;
                                         MouseData = new TableResizeContext(tablecolumn, e.GetPosition(this));
                                         CaptureMouse();
                                     }
@@ -473,7 +470,7 @@ namespace Draverio.View.Programs.Ladders
                                             break;
 
                                         Lad?.Select?.TableEnter(hititem0.Net, tablecolumn, hititem0.Y);
-                                        MouseStatus = Enum_LadViewMouseStatus.ItemsSelecting;
+                                        MouseStatus = Enum_LadViewMouseStatus.Selecting;
                                         MouseData = hititem0;
                                         CaptureMouse();
                                     }
@@ -485,17 +482,17 @@ namespace Draverio.View.Programs.Ladders
                         {
                             switch (hitstlitem0.E)
                             {
-                                case Enum_IStlScanItem.LadTitle:
-                                case Enum_IStlScanItem.LadNetTitle:
+                                case Enum_IStlScanItem.ProgramTitle:
+                                case Enum_IStlScanItem.NetworkTitle:
                                 {
                                     // There is no status check here, so STL titles open the title
                                     // box in any status.
-                                    if (hitstlitem0.E == Enum_IStlScanItem.LadTitle)
+                                    if (hitstlitem0.E == Enum_IStlScanItem.ProgramTitle)
                                     {
                                         UI_TitleBox.DataContext = hitstlitem0.Stl.Lad;
                                     }
 
-                                    if (hitstlitem0.E == Enum_IStlScanItem.LadNetTitle)
+                                    if (hitstlitem0.E == Enum_IStlScanItem.NetworkTitle)
                                     {
                                         UI_TitleBox.DataContext = hitstlitem0.StlNet.LadNet;
                                     }
@@ -503,13 +500,13 @@ namespace Draverio.View.Programs.Ladders
                                     IsTitleBoxOpened = true;
                                 }
                                     break;
-                                case Enum_IStlScanItem.StlComLine:
+                                case Enum_IStlScanItem.Unit:
                                 case Enum_IStlScanItem.StlUeiLine:
                                 {
                                     // Double-click on a command line away from any operand (VI <
                                     // 0) opens the line text box.
                                     if (e.ClickCount >= 2
-                                        && hitstlitem0.E == Enum_IStlScanItem.StlComLine && hitstlitem0.VI < 0)
+                                        && hitstlitem0.E == Enum_IStlScanItem.Unit && hitstlitem0.VI < 0)
                                     {
                                         IsLineOpened = true;
                                         break;
@@ -517,11 +514,10 @@ namespace Draverio.View.Programs.Ladders
 
                                     // A VI at or past Unit.Count means the press is after the last
                                     // operand. In Edit status that opens the Ex editor of the
-                                    // ladder unit, except for ED commands.
+                                    // ladder unit (the statement list has no end command to leave out).
                                     if (Lad.Status == Enum_LadStatus.Edit
-                                        && hitstlitem0.E == Enum_IStlScanItem.StlComLine && hitstlitem0.Unit != null
-                                        && hitstlitem0.VI >= hitstlitem0.Unit.Count
-                                        && hitstlitem0.Unit.Type.E != Enum_IStlComType.ED)
+                                        && hitstlitem0.E == Enum_IStlScanItem.Unit && hitstlitem0.Unit != null
+                                        && hitstlitem0.VI >= hitstlitem0.Unit.Count)
                                     {
                                         MC.ModifyEx(hitstlitem0.Unit.LadUnit);
                                         break;
@@ -530,7 +526,7 @@ namespace Draverio.View.Programs.Ladders
                                     // VI >= 0 picks an operand of the STL command, which opens a
                                     // value editor as in ladder view.
                                     if (Lad.Status != Enum_LadStatus.None
-                                        && hitstlitem0.E == Enum_IStlScanItem.StlComLine
+                                        && hitstlitem0.E == Enum_IStlScanItem.Unit
                                         && hitstlitem0.Unit != null && hitstlitem0.VI >= 0)
                                     {
                                         var val = hitstlitem0.Unit[hitstlitem0.VI];
@@ -576,19 +572,19 @@ namespace Draverio.View.Programs.Ladders
 
                                     Focus();
                                     Keyboard.Focus(this);
-                                    MouseStatus = Enum_LadViewMouseStatus.ItemsSelecting;
+                                    MouseStatus = Enum_LadViewMouseStatus.Selecting;
                                     MouseData = hititem0;
                                     CaptureMouse();
                                     break;
                                 }
-                                case Enum_IStlScanItem.StlTable:
+                                case Enum_IStlScanItem.Table:
                                 {
                                     if (istablehitleftside)
                                     {
                                         if (tablecolumn == 0)
                                             break;
 
-                                        MouseStatus = Enum_LadViewMouseStatus.TableResizeing;
+                                        MouseStatus = Enum_LadViewMouseStatus.TableResizing;
                                         MouseData = new TableResizeContext(tablecolumn < 0
                                             ? Lad.TableColumnCount - 1
                                             : tablecolumn - 1, e.GetPosition(this));
@@ -599,7 +595,7 @@ namespace Draverio.View.Programs.Ladders
                                         if (tablecolumn < 0 || tablecolumn >= Lad.TableColumnCount)
                                             break;
 
-                                        MouseStatus = Enum_LadViewMouseStatus.TableResizeing;
+                                        MouseStatus = Enum_LadViewMouseStatus.TableResizing;
                                         MouseData = new TableResizeContext(tablecolumn, e.GetPosition(this));
                                         CaptureMouse();
                                     }
@@ -626,7 +622,7 @@ namespace Draverio.View.Programs.Ladders
                                             break;
 
                                         Lad?.Select?.TableEnter(hitstlitem0.StlNet.LadNet, tablecolumn, hitstlitem0.Y);
-                                        MouseStatus = Enum_LadViewMouseStatus.ItemsSelecting;
+                                        MouseStatus = Enum_LadViewMouseStatus.Selecting;
                                         MouseData = hitstlitem0;
                                         CaptureMouse();
                                     }
@@ -638,16 +634,16 @@ namespace Draverio.View.Programs.Ladders
                         {
                             switch (hitfbditem0.E)
                             {
-                                case Enum_IFbdScanItem.LadTitle:
-                                case Enum_IFbdScanItem.LadNetTitle:
+                                case Enum_IFbdScanItem.ProgramTitle:
+                                case Enum_IFbdScanItem.NetworkTitle:
                                 {
                                     // FBD titles also open without a status check.
-                                    if (hitfbditem0.E == Enum_IFbdScanItem.LadTitle)
+                                    if (hitfbditem0.E == Enum_IFbdScanItem.ProgramTitle)
                                     {
                                         UI_TitleBox.DataContext = hitfbditem0.Fbd.Lad;
                                     }
 
-                                    if (hitfbditem0.E == Enum_IFbdScanItem.LadNetTitle)
+                                    if (hitfbditem0.E == Enum_IFbdScanItem.NetworkTitle)
                                     {
                                         UI_TitleBox.DataContext = hitfbditem0.FbdNet.LadNet;
                                     }
@@ -665,7 +661,7 @@ namespace Draverio.View.Programs.Ladders
                                         {
                                             Focus();
                                             Keyboard.Focus(this);
-                                            MouseStatus = Enum_LadViewMouseStatus.FbdAddingParameterLinkDraw;
+                                            MouseStatus = Enum_LadViewMouseStatus.DrawingLine;
                                             MouseData = drawinglineprepare;
                                             CaptureMouse();
                                             break;
@@ -789,12 +785,12 @@ namespace Draverio.View.Programs.Ladders
 
                                     Focus();
                                     Keyboard.Focus(this);
-                                    MouseStatus = Enum_LadViewMouseStatus.ItemsSelecting;
+                                    MouseStatus = Enum_LadViewMouseStatus.Selecting;
                                     MouseData = hititem0;
                                     CaptureMouse();
                                     break;
                                 }
-                                case Enum_IFbdScanItem.NetTable:
+                                case Enum_IFbdScanItem.Table:
                                 {
                                     #region 表格
 
@@ -804,7 +800,7 @@ namespace Draverio.View.Programs.Ladders
                                         if (tablecolumn == 0)
                                             break;
 
-                                        MouseStatus = Enum_LadViewMouseStatus.TableResizeing;
+                                        MouseStatus = Enum_LadViewMouseStatus.TableResizing;
                                         MouseData = new TableResizeContext(tablecolumn < 0
                                             ? Lad.TableColumnCount - 1
                                             : tablecolumn - 1, e.GetPosition(this));
@@ -815,7 +811,7 @@ namespace Draverio.View.Programs.Ladders
                                         if (tablecolumn < 0 || tablecolumn >= Lad.TableColumnCount)
                                             break;
 
-                                        MouseStatus = Enum_LadViewMouseStatus.TableResizeing;
+                                        MouseStatus = Enum_LadViewMouseStatus.TableResizing;
                                         MouseData = new TableResizeContext(tablecolumn, e.GetPosition(this));
                                         CaptureMouse();
                                     }
@@ -842,7 +838,7 @@ namespace Draverio.View.Programs.Ladders
                                             break;
 
                                         Lad?.Select?.TableEnter(hitfbditem0.FbdNet.LadNet, tablecolumn, hitfbditem0.Y);
-                                        MouseStatus = Enum_LadViewMouseStatus.ItemsSelecting;
+                                        MouseStatus = Enum_LadViewMouseStatus.Selecting;
                                         MouseData = hitfbditem0;
                                         CaptureMouse();
                                     }
@@ -861,12 +857,12 @@ namespace Draverio.View.Programs.Ladders
                         symbolprepare = null;
                         if (hititem0 != null)
                         {
-                            if (hititem0.E == Enum_ILadScanItem.NetContent)
+                            if (hititem0.E == Enum_ILadScanItem.Unit)
                             {
                                 // Only operand hits on a right press store a value, which later
                                 // selects the argument text menu.
                                 if (Lad.Status != Enum_LadStatus.None
-                                    && hititem0.E == Enum_ILadScanItem.NetContent)
+                                    && hititem0.E == Enum_ILadScanItem.Unit)
                                 {
                                     if (ladscan_hittest?.E == Enum_LadScanHitTest.Value
                                         || ladscan_hittest2?.E == Enum_LadScanHitTest.Value)
@@ -881,7 +877,7 @@ namespace Draverio.View.Programs.Ladders
                         {
                             // A right press on an STL operand stores it for the argument text
                             // menu; presses away from operands (VI < 0) leave it null.
-                            if (hitstlitem0.E == Enum_IStlScanItem.StlComLine && hitstlitem0.E == Enum_IStlScanItem.StlComLine && hitstlitem0.Unit != null && hitstlitem0.VI >= 0)
+                            if (hitstlitem0.E == Enum_IStlScanItem.Unit && hitstlitem0.E == Enum_IStlScanItem.Unit && hitstlitem0.Unit != null && hitstlitem0.VI >= 0)
                             {
                                 var val = hitstlitem0.Unit[hitstlitem0.VI];
                                 symbolprepare = val;
@@ -904,7 +900,7 @@ namespace Draverio.View.Programs.Ladders
                     }
 
                     break;
-                case Enum_LadViewMouseStatus.CommentTipping:
+                case Enum_LadViewMouseStatus.PrepareEditComment:
                     // A left press while a comment tip is shown opens the comment editor for that
                     // value and ends the tip state. With no value the state is kept.
                     if (e.ChangedButton == MouseButton.Left)
@@ -917,7 +913,7 @@ namespace Draverio.View.Programs.Ladders
                             {
                                 // The state is reset before the editor opens, so the next press
                                 // goes through normal handling.
-                                MouseStatus = Enum_LadViewMouseStatus.None;
+                                MouseStatus = Enum_LadViewMouseStatus.Free;
                                 MouseData = hititem0;
                                 UI_Comment.DataContext = val;
                                 IsCommentOpened = true;
@@ -930,7 +926,7 @@ namespace Draverio.View.Programs.Ladders
                             var con = val?.Parent;
                             if (val != null)
                             {
-                                MouseStatus = Enum_LadViewMouseStatus.None;
+                                MouseStatus = Enum_LadViewMouseStatus.Free;
                                 MouseData = hititem0;
                                 UI_Comment.DataContext = val;
                                 IsCommentOpened = true;
@@ -943,7 +939,7 @@ namespace Draverio.View.Programs.Ladders
                             var con = val?.Parent;
                             if (val != null)
                             {
-                                MouseStatus = Enum_LadViewMouseStatus.None;
+                                MouseStatus = Enum_LadViewMouseStatus.Free;
                                 MouseData = hititem0;
                                 UI_Comment.DataContext = val;
                                 IsCommentOpened = true;

@@ -1302,11 +1302,54 @@ namespace Draverio.Common.Programs.Ladders
         FLTtoSTR, STRtoFLT, RSET, QDRSET, EDLIMIT, EDZONE, 日期和时间_运行时间比较, 日期和时间_天数计算,
         日期和时间_写入时间差数据, 日期和时间_日历数据变换, 日期和时间_日历数据比较_265, 日期和时间_日历数据比较, 日期和时间_日历数据计算, 日期和时间_日历数据减算, DELTA, DDELTA,
         DSPD, PatternCID,
+        // 034's instruction palette: the FBD brace elements it leaves out
+        LeftBrace,
+        RightBrace,
+        // 034: the ladder view's palettes, unit buttons, flow display and drops; the instruction table makes no unit type for them yet
+        占位单元,
+        跳转使用单元,
+        LoadNothing,
+        SAdd,
+        DSAdd,
+        SRel,
+        T467,
+        InputLabel,
+        OutputLabel,
+        RawText,
+        CommandText,
+        OUTPUT_BREAK,
+        PROGRAM_START,
+        PROGRAM_SUBSTART,
+        PROGRAM_CCJMP,
+        PROGRAM_RT_DLL,
+        PROGRAM_RT_COM,
+        PROGRAM_RT_VIEW,
+        BOOL_NEG,
+        BOOL_NAND,
+        BOOL_NOR,
+        BOOL_MINUS,
+        BOOL_PLUS,
+        BOOL_BIT_ON,
+        BOOL_BIT_OFF,
+        AND2,
+        OR2,
+        XOR,
+        XOR2,
+        NEAR,
+        NEAR2,
+        IN,
+        IN2,
+        OUT2,
+        // 034 P2: the one-operand increments and decrements the program compare counts as +1/-1
+        INCDSTOP,
+        DINCDSTOP,
+        DECDSTOP,
+        DDECDSTOP,
         /// <summary>
         /// NULL is the last member and so has the highest implicit value. It marks "no
         /// instruction". Code that treats it as the end of the list depends on it staying last.
         /// </summary>
-        NULL
+        NULL,
     }
 
     /// <summary>
@@ -1354,6 +1397,14 @@ namespace Draverio.Common.Programs.Ladders
         Monitor = 2,
         Normal = Editable,
         Edit = Editable,
+        // 034: the ladder view's run, debug and stop states
+        None = 3,
+        Run = 4,
+        Running = 5,
+        Debug = 6,
+        Stop = 7,
+        StopTest = 8,
+        Ready = 9,
     }
 
     public enum Enum_LadEADirection
@@ -1686,7 +1737,10 @@ namespace Draverio.Common.Programs.Ladders
         HorizontalFirst = 0x1, // 1
         VerticalFirst = 0x2, // 2
         InsertArgumentBefore = 0x4, // 4
-        InsertArgumentAfter = 0x8 // 8
+        InsertArgumentAfter = 0x8, // 8
+        // 034: the ladder view's add-row hints (a row added below or above the start)
+        AddRow_Down = 0x10, // 16
+        AddRow_Up = 0x20 // 32
     }
 
     /// <summary>
@@ -1711,7 +1765,17 @@ namespace Draverio.Common.Programs.Ladders
         ColumnSelecting = 5,
         Dragging = 6,
         TableResizing = 7,
-        DrawingLine = 8
+        DrawingLine = 8,
+        // 034: the ladder view's other mouse states
+        MouseLeftIn = 9,
+        Scan = 10,
+        SelectDrag = 11,
+        SelectDrag_Waiting = 12,
+        NormalRuler = 13,
+        Announce = 14,
+        Drawing = 15,
+        Scrolling = 16,
+        InputingDescription = 17,
     }
 
     /// <summary>
@@ -1747,6 +1811,11 @@ namespace Draverio.Common.Programs.Ladders
         ProgramTitle = 0x4,
 
         NetworkTitle = 0x8,
+
+        // 034: the ladder view's selection mask reaches the right edge of the net
+        EdgeRightComplete = 0x10,
+        // 034 P4: a cell's work value is shown on the cell (the ladder view refreshes it with the flow)
+        ShowOnCell = 0x20,
     }
 
     /// <summary>
@@ -1773,11 +1842,16 @@ namespace Draverio.Common.Programs.Ladders
         Fbd = 0x4,
         Sfc = 0x8,
         CodeSys = 0x10,
+        // 034's interaction list: a function-block network placed in a ladder, spotted as FBD
+        InLadder = 0x80,
         NON = None,
         Ladder = Lad,
         LADDER = Lad,
         STL = Stl,
-        FBD = Fbd
+        FBD = Fbd,
+        // 034: a ladder drawn in the S7 and GX Works3 styles, which the ladder view's frame images tell apart
+        LadS7 = 0x20,
+        LadGX3 = 0x40,
     }
 
     /// <summary>

@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Draverio.Common.UI;
 using System.Windows.Media;
-using Draverio.Common.Planes;
 using System.Windows;
 using Draverio.Common.Programs.Ladders;
-using Draverio.Common.Texts;
 using Draverio.Common.Programs.Converts.Logics;
 using Draverio.Common.Programs.Converts.FBDs;
 using Draverio.Common.Programs.FBDs;
@@ -421,21 +419,22 @@ namespace Draverio.View.Programs.Ladders.Drawings
         /// </summary>
         protected void DisplayAIGenerated(IFbdNet net, Int32Rect wnd, IFbdBlock block)
         {
-            // A null block gives a null E and falls to default. Only InLine, Contact_N and Combo
-            // produce rects.
+            // A null block gives a null E and falls to default. Only units, values and their
+            // And/Branch combinations produce rects.
             switch (block?.E)
             {
-                case Enum_FbdBlock.InLine:
+                case Enum_FbdBlock.Unit:
                     // Single blocks are widened by one column on each side. Example: X 3, Width 2
                     // becomes X 2, Width 4, which covers columns 2 to 5.
                     Int32Rect block0 = new Int32Rect(block.X - 1, block.Y, block.Width + 2, block.Height);
                     this.GenerateMaskRect(net, wnd, block0);
                     return;
-                case Enum_FbdBlock.Contact_N:
+                case Enum_FbdBlock.Value:
                     Int32Rect block1 = new Int32Rect(block.X - 1, block.Y, block.Width + 2, block.Height);
                     this.GenerateMaskRect(net, wnd, block1);
                     return;
-                case Enum_FbdBlock.Combo:
+                case Enum_FbdBlock.And:
+                case Enum_FbdBlock.Branch:
                     break;
                 default:
                     return;
@@ -682,21 +681,21 @@ namespace Draverio.View.Programs.Ladders.Drawings
                 case Enum_ProgramType.Ladder:
                     {
                         // get node-left-area-info
-                        LadScanItem lsi = new LadScanItem(Enum_ILadScanItem.EdgeLeft_1, this.net, this.rectinnet.X, this.rectinnet.Y);
+                        LadScanItem lsi = new LadScanItem(Enum_ILadScanItem.Unit, this.net, this.rectinnet.X, this.rectinnet.Y, 0);
                         int col_left = scanner.GetX(lsi);
                         int row_left = scanner.GetY(lsi);
                         double left_left = scanner.GetLeft(col_left);
                         double top_left = scanner.GetTop(row_left);
 
                         // get node-right-area-info
-                        if ((lad.ShowMode & Enum_LadViewShowMode.EdgeRightComplete) != Enum_LadViewShowMode.NONE)
+                        if ((lad.ShowMode & Enum_ShowMode.EdgeRightComplete) != Enum_ShowMode.None)
                         {
                             // compatible with undefined lad-view's behavior
-                            lsi = new LadScanItem(Enum_ILadScanItem.EdgeRight_3, this.net, this.rectinnet.X + this.rectinnet.Width - 1, this.rectinnet.Y + this.rectinnet.Height - 1);
+                            lsi = new LadScanItem(Enum_ILadScanItem.Unit, this.net, this.rectinnet.X + this.rectinnet.Width - 1, this.rectinnet.Y + this.rectinnet.Height - 1, 0);
                         }
                         else
                         {
-                            lsi = new LadScanItem(Enum_ILadScanItem.EdgeLeft_1, this.net, this.rectinnet.X + this.rectinnet.Width - 1, this.rectinnet.Y + this.rectinnet.Height - 1, 2);
+                            lsi = new LadScanItem(Enum_ILadScanItem.Unit, this.net, this.rectinnet.X + this.rectinnet.Width - 1, this.rectinnet.Y + this.rectinnet.Height - 1, 2);
                         }
                         int col_right = scanner.GetX(lsi);
                         int row_right = scanner.GetY(lsi);
@@ -715,7 +714,7 @@ namespace Draverio.View.Programs.Ladders.Drawings
                 case Enum_ProgramType.STL:
                     {
                         // get node-left-area-info
-                        StlScanItem lsi = new StlScanItem(Enum_IStlScanItem.EdgeLeft_1, this.net.StlNet, 0, this.rectinnet.Y);
+                        StlScanItem lsi = new StlScanItem(Enum_IStlScanItem.Unit, this.net.StlNet, 0, this.rectinnet.Y);
                         // STL spans whole rows: the left edge is column 0 and the right edge is
                         // the last STL column, whatever RectInNet.X and Width hold.
                         int col_left = scanner.GetX(lsi);
@@ -724,14 +723,14 @@ namespace Draverio.View.Programs.Ladders.Drawings
                         double top_left = scanner.GetTop(row_left);
 
                         // get node-right-area-info
-                        if ((lad.ShowMode & Enum_LadViewShowMode.EdgeRightComplete) != Enum_LadViewShowMode.NONE)
+                        if ((lad.ShowMode & Enum_ShowMode.EdgeRightComplete) != Enum_ShowMode.None)
                         {
                             // compatible with undefined lad-view's behavior
-                            lsi = new StlScanItem(Enum_IStlScanItem.EdgeRight_3, this.net.StlNet, this.net.StlNet.Width - 1, this.rectinnet.Y + this.rectinnet.Height - 1);
+                            lsi = new StlScanItem(Enum_IStlScanItem.Unit, this.net.StlNet, this.net.StlNet.Width - 1, this.rectinnet.Y + this.rectinnet.Height - 1);
                         }
                         else
                         {
-                            lsi = new StlScanItem(Enum_IStlScanItem.EdgeLeft_1, this.net.StlNet, this.net.StlNet.Width - 1, this.rectinnet.Y + this.rectinnet.Height - 1);
+                            lsi = new StlScanItem(Enum_IStlScanItem.Unit, this.net.StlNet, this.net.StlNet.Width - 1, this.rectinnet.Y + this.rectinnet.Height - 1);
                         }
                         int col_right = scanner.GetX(lsi);
                         int row_right = scanner.GetY(lsi);
@@ -748,21 +747,21 @@ namespace Draverio.View.Programs.Ladders.Drawings
                 case Enum_ProgramType.FBD:
                     {
                         // get node-left-area-info
-                        FbdScanItem lsi = new FbdScanItem(Enum_IFbdScanItem.EdgeLeft_1, this.net.FbdNet, this.rectinnet.X, this.rectinnet.Y);
+                        FbdScanItem lsi = new FbdScanItem(Enum_IFbdScanItem.Unit, this.net.FbdNet, this.rectinnet.X, this.rectinnet.Y);
                         int col_left = scanner.GetX(lsi);
                         int row_left = scanner.GetY(lsi);
                         double left_left = scanner.GetLeft(col_left);
                         double top_left = scanner.GetTop(row_left);
 
                         // get node-right-area-info
-                        if ((lad.ShowMode & Enum_LadViewShowMode.EdgeRightComplete) != Enum_LadViewShowMode.NONE)
+                        if ((lad.ShowMode & Enum_ShowMode.EdgeRightComplete) != Enum_ShowMode.None)
                         {
                             // compatible with undefined lad-view's behavior
-                            lsi = new FbdScanItem(Enum_IFbdScanItem.EdgeRight_3, this.net.FbdNet, this.rectinnet.X + this.rectinnet.Width - 1, this.rectinnet.Y + this.rectinnet.Height - 1);
+                            lsi = new FbdScanItem(Enum_IFbdScanItem.Unit, this.net.FbdNet, this.rectinnet.X + this.rectinnet.Width - 1, this.rectinnet.Y + this.rectinnet.Height - 1);
                         }
                         else
                         {
-                            lsi = new FbdScanItem(Enum_IFbdScanItem.EdgeLeft_1, this.net.FbdNet, this.rectinnet.X + this.rectinnet.Width - 1, this.rectinnet.Y + this.rectinnet.Height - 1);
+                            lsi = new FbdScanItem(Enum_IFbdScanItem.Unit, this.net.FbdNet, this.rectinnet.X + this.rectinnet.Width - 1, this.rectinnet.Y + this.rectinnet.Height - 1);
                         }
                         int col_right = scanner.GetX(lsi);
                         int row_right = scanner.GetY(lsi);
