@@ -2193,7 +2193,6 @@ namespace Draverio.Common.UI
         CheckProgram, CheckDoubleCoil, CheckParameter, ShowStatement, SelectStatusUp, SelectStatusDown,
         SelectStatusLeft, SelectStatusRight, ShowNote, ShowDeviceComment, ShowLabelComment, ShowAlias,
         ForceOn, ForceOff, ForceToggle,
-<<<<<<< HEAD
         // The program's commands (010 MainCommander, IMCommandLangPath, MainWindow) that no member
         // above means: edit delete, the main tab's previous/next/close, the top line's reset and
         // lock, the project tree's group and network entries, the pulse block dialog, the
@@ -2201,7 +2200,7 @@ namespace Draverio.Common.UI
         Delete, MainTab_Previous, MainTab_Next, MainTab_Close, MainTab_CloseAll,
         ToplineBar_Reset, ToplineBar_Lock, ProjTree_GroupAdd, ProjTree_GroupRemove,
         ProjTree_NetInsert, ProjTree_NetDelete, ProjTree_NetAppend, PlsBlockSetting,
-        ModifyFuncDoxygen, ShowTable,
+        ShowTable,
         // The main window's list commands that its focus routing (DetermineTargetCommand) names
         // and no member above means; nothing executes them yet
         OVERWRITE, GOBACK, SHOWUSAGE, MOVE,
@@ -2209,7 +2208,6 @@ namespace Draverio.Common.UI
         INIT_GOTO, INIT_GOBACK, INIT_SHOWUSAGE,
         MONI_OVERWRITE, MONI_GOTO, MONI_GOBACK, MONI_SHOWUSAGE,
         SFCVIEW_ADD_BLOCK, SFCVIEW_INSERT_BLOCK, SFCVIEW_REMOVE_BLOCK, SFCVIEW_MOVE_BLOCK,
-=======
         // The ladder view's commands that no member above means: its command bindings, menus,
         // symbol, FBD argument, monitor and debug groups (034 Draverio.View)
         pLLink_Buckle, pLUnit_Buckle, pLLink_Break, pLUnit_Break, pLLink_ANDFunction, pFLink_ANDClose, pFUnit_ANDClose,
@@ -2264,6 +2262,5 @@ namespace Draverio.Common.UI
         SFC_LD_Contact_NO, SFC_LD_Contact_NC, SFC_LD_Contact_CncUp, SFC_LD_Coil, SFC_LD_Coil_Set, SFC_LD_Coil_Reset,
         SFC_LD_ShortCircuit, SFC_LD_AppInst, SFC_Drawing_VLH1, SFC_Drawing_VLH2, SFC_Drawing_T, SFC_Drawing_INV,
         SFC_Drawing_Comment, SFC_Drawing_Erase,
->>>>>>> main
     }
 }

@@ -45,12 +45,9 @@ public interface
     void StartAI( IFuncBlock fbk );
     void DisplayAIGenerated( string newcontent );
     bool IsAIPausing();
-<<<<<<< HEAD
     void ShowDoxygenEditor();
-=======
     /// <summary>
     /// Stops the AI generating mode when the chats' answer has ended.
     /// </summary>
     void AutoStopAI();
->>>>>>> main
 }

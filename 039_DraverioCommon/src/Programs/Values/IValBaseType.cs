@@ -37,15 +37,12 @@ namespace Draverio.Common.Programs.Values
 		Lib = 105, Env = 106,
 		// 018: bit variables that the grid ladder editor's value box can only force
 		BOOL_VAR = 107, BOOL_VDB = 108,
-<<<<<<< HEAD
 		// 010: the motion controller's Modbus areas (CommRunner's monitor packages and their addresses)
 		L = 109, B = 110, I = 111, a = 112, b = 113, c = 114, d = 115, e = 116, f = 117, g = 118, i = 119,
 		k = 120, l = 121, m = 122, n = 123, o = 124, p = 125, q = 126, r = 127, x = 128, z = 129,
 		zBR = 130, zIGj = 131,
-=======
 		// A named value (a label), which 034's find patterns tell apart from a register
-		Label = 109,
->>>>>>> main
+		Label = 132,
 	}
   ///<summary> 信号のデータの種類を列挙します。 </summary>
 	public enum Enum_IValDataType
