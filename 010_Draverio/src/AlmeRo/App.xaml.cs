@@ -60,8 +60,6 @@ namespace AlmeRo
 	using Draverio.View.Mains.ErrorLists;
 	using Draverio.View.Mains.LLM;
 	using Draverio.View.Mains.MenuBars;
-	using Draverio.View.Mains.Values;
-	using Draverio.View.Windows.Infos;
 	using Draverio.Wizard;
 
 
@@ -720,7 +718,7 @@ namespace AlmeRo
 					}
 					XDocument doc = XDocument.Load(path);
 					this.LoadKeys(doc.Root);
-					HotKeyPrints.HotKeyPrintImage.DrawingAll();
+					Draverio.View.Images.HotKeyPrints.HotKeyPrintImage.DrawingAll();
 					App.xmlloaded_hotkey = true;
 				}
 				{
@@ -795,7 +793,7 @@ namespace AlmeRo
 					// The tree is stored both as the static default and on the live widget. The
 					// cast requires a real MainWindow, which is why this group is skipped in
 					// backwork.
-					Draverio.View.Mains.MainWindow.MenuBar_DefaultTree = tree;
+					Draverio.MainWindow.MenuBar_DefaultTree = tree;
 					((MainWindow)Draverio.Common.App.MW).widget.MenuBar_DefaultTree = tree;
 					App.xmlloaded_menubar = true;
 				}
@@ -1410,7 +1408,7 @@ namespace AlmeRo
 			}
 			// The trees are refreshed after loading so they pick up the loaded theme.
 			// VirtualMainWindow is skipped.
-			if (Draverio.Common.App.MW is Draverio.View.Mains.MainWindow)
+			if (Draverio.Common.App.MW is Draverio.MainWindow)
 			{
 				((MainWindow)Draverio.Common.App.MW).projtree.NoticeThemeChanged();
 				((MainWindow)Draverio.Common.App.MW).helptree.NoticeThemeChanged();
@@ -1563,14 +1561,14 @@ namespace AlmeRo
 				}
 				// Nothing is written without a default tree, so MenuBar.xml keeps its last
 				// contents.
-				if (Draverio.View.Mains.MainWindow.MenuBar_DefaultTree == null)
+				if (Draverio.MainWindow.MenuBar_DefaultTree == null)
 				{
 					throw new Exception("找不到菜单栏的默认布局树");
 				}
 				string path = string.Format(@"{0}/Xmls/MenuBar.xml", Draverio.Common.App.Path);
 				XDocument doc = new XDocument();
 				XElement xe_root = new XElement("Tree");
-				this.SaveMenuBar(xe_root, Draverio.View.Mains.MainWindow.MenuBar_DefaultTree);
+				this.SaveMenuBar(xe_root, Draverio.MainWindow.MenuBar_DefaultTree);
 				doc.Add(xe_root);
 				doc.Save(path);
 			}
@@ -4127,7 +4125,7 @@ namespace AlmeRo
 			// Other instances are told about the exit before any teardown.
 			Draverio.Common.App.IM?.Post(AppInteractionMessage.Types.CloseApp);
 
-			if (Draverio.Common.App.MW is Draverio.View.Mains.MainWindow)
+			if (Draverio.Common.App.MW is Draverio.MainWindow)
 			{
 				((MainWindow)Draverio.Common.App.MW).Extension = null;
 			}
@@ -4143,7 +4141,7 @@ namespace AlmeRo
 				CompileSystem.DumplicateRTOS(CompileSystem.NDS_Gloss_RTOS);
 			}
 
-			if (Draverio.Common.App.MW is Draverio.View.Mains.MainWindow)
+			if (Draverio.Common.App.MW is Draverio.MainWindow)
 			{
 				Draverio.Common.App.MW.CloseDock();
 			}
@@ -4152,7 +4150,7 @@ namespace AlmeRo
 			// window state is gone.
 			Draverio.Common.App.MC.DownSuper.SaveAll();
 			
-			if (Draverio.Common.App.MW is Draverio.View.Mains.MainWindow)
+			if (Draverio.Common.App.MW is Draverio.MainWindow)
 			{
 				((MainWindow)Draverio.Common.App.MW).widget.SaveToplineSetting();
 			}
