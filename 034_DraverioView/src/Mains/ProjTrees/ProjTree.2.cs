@@ -2,7 +2,6 @@ using Draverio.Common;
 using Draverio.Common.Mains.ProjTrees;
 using Draverio.Common.Properties;
 using Draverio.Common.UI;
-using Draverio.Common.UI.EventArgs;
 using Draverio.Common.UI.TreeViews;
 
 using System.ComponentModel;
@@ -25,96 +24,96 @@ namespace Draverio.View.Mains.ProjTrees
         {
             if (prjentry == null)
             {
-                prjentry = new ProjTreeItem(Enum_ProjTreeItem.create, Enum_ProjTreeFolder.prj, Draverio.Common.Properties.Resources.Project);
+                prjentry = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.Project, Draverio.Common.Properties.Resources.Project);
                 prjentry.View = new MTreeCore(null);
             }
             if (prgentry == null)
             {
-                prgentry = new ProjTreeItem(Enum_ProjTreeItem.create, Enum_ProjTreeFolder.prg, Draverio.Common.Properties.Resources.Program);
+                prgentry = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.Program, Draverio.Common.Properties.Resources.Program);
                 prgentry.View = new MTreeCore(null);
             }
             if (mainentry == null)
             {
-                mainentry = new ProjTreeItem(Enum_ProjTreeItem.create, Enum_ProjTreeFolder.main, Draverio.Common.Properties.Resources.MainProgram);
+                mainentry = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.Main, Draverio.Common.Properties.Resources.MainProgram);
                 mainentry.Data = new ProjTreeFolder(mainentry, Draverio.Common.Properties.Resources.MainProgram);
                 mainentry.View = new MTreeCore(null);
             }
             if (sbrentry == null)
             {
-                sbrentry = new ProjTreeItem(Enum_ProjTreeItem.create, Enum_ProjTreeFolder.sbr, Draverio.Common.Properties.Resources.SubProgram);
+                sbrentry = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.Sub, Draverio.Common.Properties.Resources.SubProgram);
                 sbrentry.Data = new ProjTreeFolder(sbrentry, Draverio.Common.Properties.Resources.SubProgram);
                 sbrentry.View = new MTreeCore(null);
             }
             if (fbkentry == null)
             {
-                fbkentry = new ProjTreeItem(Enum_ProjTreeItem.create, Enum_ProjTreeFolder.fbk, Draverio.Common.Properties.Resources.FuncBlock);
+                fbkentry = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.FuncBlock, Draverio.Common.Properties.Resources.FuncBlock);
                 fbkentry.Data = new ProjTreeFolder(fbkentry, Draverio.Common.Properties.Resources.FuncBlock);
                 fbkentry.View = new MTreeCore(null);
             }
             if (stentry == null)
             {
-                stentry = new ProjTreeItem(Enum_ProjTreeItem.create, Enum_ProjTreeFolder.stc, Draverio.Common.Properties.Resources.STBlock);
+                stentry = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.StBlock, Draverio.Common.Properties.Resources.STBlock);
                 stentry.Data = new ProjTreeFolder(stentry, Draverio.Common.Properties.Resources.STBlock);
                 stentry.View = new MTreeCore(null);
             }
             if (refentry == null)
             {
-                refentry = new ProjTreeItem(Enum_ProjTreeItem.create, Enum_ProjTreeFolder.lib, Draverio.Common.Properties.Resources.Reference);
+                refentry = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.Reference, Draverio.Common.Properties.Resources.Reference);
                 refentry.Data = new ProjTreeFolder(refentry, Draverio.Common.Properties.Resources.Reference);
                 refentry.View = new MTreeCore(null);
             }
             if (mbsentry == null)
             {
-                mbsentry = new ProjTreeItem(Enum_ProjTreeItem.create, Enum_ProjTreeFolder.mbs, Draverio.Common.Properties.Resources.Modbus);
+                mbsentry = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.Modbus, Draverio.Common.Properties.Resources.Modbus);
                 mbsentry.View = new MTreeCore(null);
             }
             if (sdombsentry == null)
             {
-                sdombsentry = new ProjTreeItem(Enum_ProjTreeItem.create, Enum_ProjTreeFolder.sdo, Draverio.Common.Properties.Resources.Modbus_SDO);
+                sdombsentry = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.Modbus_SDO, Draverio.Common.Properties.Resources.Modbus_SDO);
                 sdombsentry.View = new MTreeCore(null);
             }
-            // The three G-code entries all use Enum_ProjTreeFolder.mcg and an empty name, so the
+            // The three G-code entries all use Enum_ProjTreeFolder.GCode and an empty name, so the
             // folder kind alone cannot tell them apart; only the field holding each one does.
             if (mc_gcodeentry == null)
             {
-                mc_gcodeentry = new ProjTreeItem(Enum_ProjTreeItem.create, Enum_ProjTreeFolder.mcg, string.Empty);
+                mc_gcodeentry = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.GCode, string.Empty);
                 mc_gcodeentry.View = new MTreeCore(null);
             }
             if (mc_gcodelocalentry == null)
             {
-                mc_gcodelocalentry = new ProjTreeItem(Enum_ProjTreeItem.create, Enum_ProjTreeFolder.mcg, string.Empty);
+                mc_gcodelocalentry = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.GCode, string.Empty);
                 mc_gcodelocalentry.View = new MTreeCore(null);
             }
             if (mc_gcoderemoteentry == null)
             {
-                mc_gcoderemoteentry = new ProjTreeItem(Enum_ProjTreeItem.create, Enum_ProjTreeFolder.mcg, string.Empty);
+                mc_gcoderemoteentry = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.GCode, string.Empty);
                 mc_gcoderemoteentry.View = new MTreeCore(null);
             }
             // The operator-screen groups also start with an empty name; each has its own folder
             // kind.
             if (udv_prjentry == null)
             {
-                udv_prjentry = new ProjTreeItem(Enum_ProjTreeItem.create, Enum_ProjTreeFolder.udvprj, string.Empty);
+                udv_prjentry = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.UDV_Project, string.Empty);
                 udv_prjentry.View = new MTreeCore(null);
             }
             if (udv_srnentry == null)
             {
-                udv_srnentry = new ProjTreeItem(Enum_ProjTreeItem.create, Enum_ProjTreeFolder.udvscn, string.Empty);
+                udv_srnentry = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.UDV_Screen, string.Empty);
                 udv_srnentry.View = new MTreeCore(null);
             }
             if (udv_wndentry == null)
             {
-                udv_wndentry = new ProjTreeItem(Enum_ProjTreeItem.create, Enum_ProjTreeFolder.udvwnd, string.Empty);
+                udv_wndentry = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.UDV_Window, string.Empty);
                 udv_wndentry.View = new MTreeCore(null);
             }
             if (udv_hisentry == null)
             {
-                udv_hisentry = new ProjTreeItem(Enum_ProjTreeItem.create, Enum_ProjTreeFolder.udvhis, string.Empty);
+                udv_hisentry = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.UDV_History, string.Empty);
                 udv_hisentry.View = new MTreeCore(null);
             }
             if (udv_altentry == null)
             {
-                udv_altentry = new ProjTreeItem(Enum_ProjTreeItem.create, Enum_ProjTreeFolder.udvalt, string.Empty);
+                udv_altentry = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.UDV_Alert, string.Empty);
                 udv_altentry.View = new MTreeCore(null);
             }
 
@@ -138,70 +137,70 @@ namespace Draverio.View.Mains.ProjTrees
             ctxmenu_default = ctx;
 
             // The Add item carries a command as well as a submenu. WPF disables a MenuItem whose
-            // command cannot execute, so when nnstructureadd's CanExecute is false the whole Add
+            // command cannot execute, so when CtxMenu_Add's CanExecute is false the whole Add
             // submenu is unreachable.
             mi_add = new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nnstructureadd ),
+                Command = App.MC.GetCommand(Enum_MUICommand.CtxMenu_Add ),
             };
             // This separator is kept in a field, unlike the one before the property item, so it
             // can still be reached after the menu is built.
             sp_add = new Separator();
             mi_add_program = new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nnadd_program),
+                Command = App.MC.GetCommand(Enum_MUICommand.InsertSub),
             };
             mi_add_network = new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nnadd_network),
+                Command = App.MC.GetCommand(Enum_MUICommand.InsertProjTreeNetwork),
             };
             mi_add_funcblock = new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nnadd_funcblock),
+                Command = App.MC.GetCommand(Enum_MUICommand.InsertFuncBlock),
             };
             mi_add_stblock = new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nnadd_stblock),
+                Command = App.MC.GetCommand(Enum_MUICommand.InsertSTBlock),
             };
             mi_add_modbus = new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nnadd_modbus),
+                Command = App.MC.GetCommand(Enum_MUICommand.InsertModbus),
             };
             mi_add_sdo_modbus = new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nnadd_sdo),
+                Command = App.MC.GetCommand(Enum_MUICommand.InsertSDOModbus),
             };
             mi_add_folder = new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nnadd_pftfolder),
+                Command = App.MC.GetCommand(Enum_MUICommand.CtxMenu_AddFolder),
             };
             mi_add_udv_screen = new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nnadd_udv_screen),
+                Command = App.MC.GetCommand(Enum_MUICommand.UDV_InsertScreen),
             };
             mi_add_udv_window = new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nnadd_udv_window),
+                Command = App.MC.GetCommand(Enum_MUICommand.UDV_InsertWindow),
             };
             mi_add_udv_history = new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nnadd_udv_history),
+                Command = App.MC.GetCommand(Enum_MUICommand.UDV_InsertHistory),
             };
             mi_add_udv_bitalert = new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nnadd_udv_alert_bit),
+                Command = App.MC.GetCommand(Enum_MUICommand.UDV_InsertBitAlert),
             };
             mi_add_udv_cmpalert = new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nnadd_udv_alert_cmp),
+                Command = App.MC.GetCommand(Enum_MUICommand.UDV_InsertCmpAlert),
             };
             mi_add_udv_disalert = new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nnadd_udv_alert_dis),
+                Command = App.MC.GetCommand(Enum_MUICommand.UDV_InsertDisAlert),
             };
             mi_add_mc_plcaxis = new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.mcadd_plcaxis),
+                Command = App.MC.GetCommand(Enum_MUICommand.MC_CreatePlcAxis),
             };
             // The order of these Add calls is the order shown in the submenu.
             mi_add.Items.Add(mi_add_program);
@@ -222,70 +221,70 @@ namespace Draverio.View.Mains.ProjTrees
             ctx.Items.Add(sp_add);
             ctx.Items.Add(new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.projcut),
+                Command = App.MC.GetCommand(Enum_MUICommand.Cut),
             });
             ctx.Items.Add(new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.projcopy),
+                Command = App.MC.GetCommand(Enum_MUICommand.Copy),
             });
             ctx.Items.Add(new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.projpaste),
+                Command = App.MC.GetCommand(Enum_MUICommand.Paste),
             });
             ctx.Items.Add(new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nnparameter),
+                Command = App.MC.GetCommand(Enum_MUICommand.CtxMenu_Rename),
             });
             ctx.Items.Add(new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nndelete),
+                Command = App.MC.GetCommand(Enum_MUICommand.CtxMenu_Delete),
             });
             ctx.Items.Add(new Separator());
             ctx.Items.Add(new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nnproperty),
+                Command = App.MC.GetCommand(Enum_MUICommand.CtxMenu_Properties),
             });
 
             // All bindings share one Executed and one CanExecute handler, so those handlers have
-            // to branch on the command. Of the Add submenu commands, only nnadd_pftfolder is bound
+            // to branch on the command. Of the Add submenu commands, only CtxMenu_AddFolder is bound
             // on this control. The rest bubble up to ancestors, and a command with no binding on
             // the route stays disabled.
             this.CommandBindings.Add(new CommandBinding(
-                App.MC.GetCommand(Enum_MUICommand.projcut),
+                App.MC.GetCommand(Enum_MUICommand.Cut),
                 CommandBinding_Executed,
                 CommandBinding_CanExecute));
             this.CommandBindings.Add(new CommandBinding(
-                App.MC.GetCommand(Enum_MUICommand.projcopy),
+                App.MC.GetCommand(Enum_MUICommand.Copy),
                 CommandBinding_Executed,
                 CommandBinding_CanExecute));
             this.CommandBindings.Add(new CommandBinding(
-                App.MC.GetCommand(Enum_MUICommand.projpaste),
+                App.MC.GetCommand(Enum_MUICommand.Paste),
                 CommandBinding_Executed,
                 CommandBinding_CanExecute));
             this.CommandBindings.Add(new CommandBinding(
-                App.MC.GetCommand(Enum_MUICommand.nnparameter),
+                App.MC.GetCommand(Enum_MUICommand.CtxMenu_Rename),
                 CommandBinding_Executed,
                 CommandBinding_CanExecute));
             this.CommandBindings.Add(new CommandBinding(
-                App.MC.GetCommand(Enum_MUICommand.nndelete),
+                App.MC.GetCommand(Enum_MUICommand.CtxMenu_Delete),
                 CommandBinding_Executed,
                 CommandBinding_CanExecute));
             this.CommandBindings.Add(new CommandBinding(
-                App.MC.GetCommand(Enum_MUICommand.nnproperty),
+                App.MC.GetCommand(Enum_MUICommand.CtxMenu_Properties),
                 CommandBinding_Executed,
                 CommandBinding_CanExecute));
             this.CommandBindings.Add(new CommandBinding(
-                App.MC.GetCommand(Enum_MUICommand.nnstructureadd),
+                App.MC.GetCommand(Enum_MUICommand.CtxMenu_Add),
                 CommandBinding_Executed,
                 CommandBinding_CanExecute));
             this.CommandBindings.Add(new CommandBinding(
-                App.MC.GetCommand(Enum_MUICommand.nnadd_pftfolder),
+                App.MC.GetCommand(Enum_MUICommand.CtxMenu_AddFolder),
                 CommandBinding_Executed,
                 CommandBinding_CanExecute));
-            // nninstadd only appears in ctxmenu_inst, but it is bound here on the control so that
+            // CtxMenu_CreateParamsFunc only appears in ctxmenu_inst, but it is bound here on the control so that
             // menu's item can execute.
             this.CommandBindings.Add(new CommandBinding(
-                App.MC.GetCommand(Enum_MUICommand.nninstadd),
+                App.MC.GetCommand(Enum_MUICommand.CtxMenu_CreateParamsFunc),
                 CommandBinding_Executed,
                 CommandBinding_CanExecute));
             // The default menu is attached to the tree before the ctx variable is reused. The
@@ -298,7 +297,7 @@ namespace Draverio.View.Mains.ProjTrees
             };
             ctx.Items.Add(new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nncompile),
+                Command = App.MC.GetCommand(Enum_MUICommand.Compile),
             });
             // The library folder menu offers only the compile command.
             ctxmenu_libraryfolder = ctx;
@@ -309,7 +308,7 @@ namespace Draverio.View.Mains.ProjTrees
             };
             ctx.Items.Add(new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nnparameter),
+                Command = App.MC.GetCommand(Enum_MUICommand.CtxMenu_Rename),
             });
             ctxmenu_library = ctx;
 
@@ -319,19 +318,19 @@ namespace Draverio.View.Mains.ProjTrees
             };
             ctx.Items.Add(new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nnsyncslavemaste),
+                Command = App.MC.GetCommand(Enum_MUICommand.MC_EnableEtherCat),
             });
             ctx.Items.Add(new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nnopenslavemastereng),
+                Command = App.MC.GetCommand(Enum_MUICommand.MC_CreateEtherCatSlave),
             });
             ctx.Items.Add(new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nnopenslavemasteretg),
+                Command = App.MC.GetCommand(Enum_MUICommand.MC_RemoveAllEtherCatSlave),
             });
             ctx.Items.Add(new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nnproperty),
+                Command = App.MC.GetCommand(Enum_MUICommand.CtxMenu_Properties),
             });
             // The EtherCAT master menu ends with the same property command as the default menu,
             // but in a separate MenuItem.
@@ -343,11 +342,11 @@ namespace Draverio.View.Mains.ProjTrees
             };
             ctx.Items.Add(new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nnparameter),
+                Command = App.MC.GetCommand(Enum_MUICommand.CtxMenu_Rename),
             });
             ctx.Items.Add(new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nnproperty),
+                Command = App.MC.GetCommand(Enum_MUICommand.CtxMenu_Properties),
             });
             ctxmenu_ethercatslave = ctx;
 
@@ -357,7 +356,7 @@ namespace Draverio.View.Mains.ProjTrees
             };
             ctx.Items.Add(new MenuItem()
             {
-                Command = App.MC.GetCommand(Enum_MUICommand.nninstadd),
+                Command = App.MC.GetCommand(Enum_MUICommand.CtxMenu_CreateParamsFunc),
             });
             ctxmenu_inst = ctx;
 

@@ -5,28 +5,12 @@ using Draverio.Common.Programs;
 using Draverio.Common.Programs.CodeSys;
 using Draverio.Common.Programs.GXWorks3;
 using Draverio.Common.Programs.Ladders;
-using Draverio.Common.Programs.Motions;
 using Draverio.Common.Programs.Smart7;
 using Draverio.Common.Programs.Values;
 using Draverio.Common.Properties;
-using Draverio.Common.Settings;
-using Draverio.Core.Files;
-using Draverio.Core.Mains;
-using Draverio.Core.Mains.Monitor;
-using Draverio.Core.Programs.CodeSys;
-using Draverio.Core.Programs.GXWorks3;
 using Draverio.Core.Programs.Ladders;
 using Draverio.Core.Programs.Values;
-using Draverio.Core.ProLads.Interaction;
 using Draverio.View.Mains;
-using Draverio.View.Programs.CodeSys;
-using Draverio.View.Programs.Ladders.S7;
-using Draverio.View.Programs.Sfcs;
-using Draverio.View.Programs.Smart7;
-using Draverio.View.Resources;
-using Draverio.View.Views;
-using Draverio.View.Views.EditTexts;
-using Draverio.View.Views.Prints;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -130,7 +114,7 @@ namespace Draverio.View.Programs.Ladders
             {
                 // Only grid and comment items map to a row. For other kinds, Row, Unit and VLine
                 // are null.
-                if(this.E != Enum_ILadScanItem.UnitGrid && this.E != Enum_ILadScanItem.UnitComment) return null;
+                if(this.E != Enum_ILadScanItem.UnitGrid && this.E != Enum_ILadScanItem.Comment) return null;
                 if(this.net == null) return null;
                 return this.net[this.y];
             }
@@ -279,13 +263,13 @@ namespace Draverio.View.Programs.Ladders
             double h = 0;
             switch(this.e)
             {
-                case Enum_ILadScanItem.Net:
+                case Enum_ILadScanItem.NetworkTitle:
                 case Enum_ILadScanItem.End:
                 case Enum_ILadScanItem.TableBckGrid:
                     // With isout the item spans the whole ladder width; otherwise it is one unit
                     // wide.
                     w = isout ? this.lad.ActualWidth : LadViewItem.UnitWidth;
-                    if(this.e == Enum_ILadScanItem.Net && this.lad != null)
+                    if(this.e == Enum_ILadScanItem.NetworkTitle && this.lad != null)
                         h = this.lad.ActualHeight;
                     if(this.e == Enum_ILadScanItem.End && net != null)
                     {
@@ -309,7 +293,7 @@ namespace Draverio.View.Programs.Ladders
                     h = LadViewItem.UnitHeight;
                     break;
 
-                case Enum_ILadScanItem.UnitComment:
+                case Enum_ILadScanItem.Comment:
                     w = isout ? this.lad.ActualWidth : LadViewItem.UnitWidth;
                     h = row == null ? 0 : row.CommentHeight;
                     break;
@@ -376,13 +360,13 @@ namespace Draverio.View.Programs.Ladders
             if(val?.Store != null)
             {
                 text = val.Store.ShowName;
-                if(App.MC?.Pro?.Status == Enum_LadStatus.Online && !val.Store.IsConst)
+                if(App.MC?.Pro?.Status == Enum_LadStatus.Monitor && !val.Store.IsConst)
                 {
                     // A local whose value is not yet determined shows the unknown marker instead
                     // of a value. Constants never show a live value.
                     if(val.Store.Parent is ILadLocalVal && !((ILadLocalVal)val.Store.Parent).IsValueDetermined)
                         showvalue = Resources.UnknownValue;
-                    else if(val.Type?.Ex == Enum_ILadValTypeEx.ConstString)
+                    else if(val.Type?.Ex == Enum_ILadValTypeEx.ShowAsString)
                         showvalue = this.GetShowString(val);
                     else
                         showvalue = val.Store.ShowValue;
@@ -433,13 +417,13 @@ namespace Draverio.View.Programs.Ladders
                         {
                             switch(((ILadArgVal)unit[0].Store.Parent).SpUse)
                             {
-                                case Enum_LadArgSpecialUse.Ans100Ms:
+                                case Enum_LadArgSpecialUse.Timer100ms:
                                     text += "(100ms)";
                                     break;
-                                case Enum_LadArgSpecialUse.Ans10Ms:
+                                case Enum_LadArgSpecialUse.Timer10ms:
                                     text += "(10ms)";
                                     break;
-                                case Enum_LadArgSpecialUse.Ans1Ms:
+                                case Enum_LadArgSpecialUse.Timer1ms:
                                     text += "(1ms)";
                                     break;
                             }
@@ -510,11 +494,11 @@ namespace Draverio.View.Programs.Ladders
             if(val?.Store != null)
             {
                 text = val.Store.ShowName;
-                if(App.MC?.Pro?.Status == Enum_LadStatus.Online && !val.Store.IsConst)
+                if(App.MC?.Pro?.Status == Enum_LadStatus.Monitor && !val.Store.IsConst)
                 {
                     if(val.Store.Parent is ILadLocalVal && !((ILadLocalVal)val.Store.Parent).IsValueDetermined)
                         showvalue = Resources.UnknownValue;
-                    else if(val.Type?.Ex == Enum_ILadValTypeEx.ConstString)
+                    else if(val.Type?.Ex == Enum_ILadValTypeEx.ShowAsString)
                         showvalue = this.GetShowString(val);
                     else
                         showvalue = val.Store.ShowValue;
@@ -532,11 +516,11 @@ namespace Draverio.View.Programs.Ladders
                 else
                 {
                     // 触点和线圈
-                    if(unit.Type.Shape.E == Enum_ILadUnitShape.Value && val.Type.Dat.E == Enum_IValDataType.Bit)
+                    if(unit.Type.Shape.E == Enum_ILadUnitShape.Value && val.Type.Dat.E == Enum_IValDataType.BOOL)
                     {
 
                     }
-                    else if(unit.Type.Shape.E == Enum_ILadUnitShape.Special && val.Type.Dat.E == Enum_IValDataType.Bit)
+                    else if(unit.Type.Shape.E == Enum_ILadUnitShape.Special && val.Type.Dat.E == Enum_IValDataType.BOOL)
                     {
 
                     }
@@ -560,7 +544,7 @@ namespace Draverio.View.Programs.Ladders
         public string GetLabel(ILadVal val)
         {
             // Online the label is the operand's own ShowName; offline it is the pin type name.
-            if(App.MC?.Pro?.Status == Enum_LadStatus.Online)
+            if(App.MC?.Pro?.Status == Enum_LadStatus.Monitor)
                 return val.ShowName;
             return val.Type.Name;
         }
@@ -654,7 +638,7 @@ namespace Draverio.View.Programs.Ladders
                             break;
                         case Enum_ILadUnitShape.FuncUse:
                             // Comment-type units drawn as blocks give no hit.
-                            if(unit.Type.E == Enum_ILadUnitType.Comment)
+                            if(unit.Type.E == Enum_ILadUnitType.UNITCOMMENT)
                                 return null;
                             // The block name is in sub-row 0 of the origin cell; every other cell
                             // maps through VI.
@@ -691,7 +675,7 @@ namespace Draverio.View.Programs.Ladders
                             maxy = Math.Max(maxy, ea.Y);
                             if(this.Y == unit.Y + ea.Y)
                             {
-                                if(this.YI == 1) return new LadScanHitTest(Enum_LadScanHitTest.Label, null, ea.Type.Name, TextAlignment.Left);
+                                if(this.YI == 1) return new LadScanHitTest(Enum_LadScanHitTest.Label, (ILadVal)null, ea.Type.Name, TextAlignment.Left);
                                 return new LadScanHitTest(Enum_LadScanHitTest.Unit, unit, string.Empty, TextAlignment.Center);
                             }
                         }
@@ -699,7 +683,7 @@ namespace Draverio.View.Programs.Ladders
                         // row.
                         if(this.Y == unit.Y && unit.CountEA == 0)
                         {
-                            if(this.YI == 1) return new LadScanHitTest(Enum_LadScanHitTest.Label, null, "EN", TextAlignment.Left);
+                            if(this.YI == 1) return new LadScanHitTest(Enum_LadScanHitTest.Label, (ILadVal)null, "EN", TextAlignment.Left);
                             return new LadScanHitTest(Enum_LadScanHitTest.Unit, unit, string.Empty, TextAlignment.Left);
                         }
                         // Operand labels follow the last pin row, three per grid row and one per
@@ -734,13 +718,13 @@ namespace Draverio.View.Programs.Ladders
                         {
                             // A right-side pin row offers a link point only in its middle sub-row;
                             // its other sub-rows give no hit.
-                            if(this.YI == 1) return new LadScanHitTest(Enum_LadScanHitTest.LinkPin, null, string.Empty, TextAlignment.Left);
+                            if(this.YI == 1) return new LadScanHitTest(Enum_LadScanHitTest.LinkPin, (ILadVal)null, string.Empty, TextAlignment.Left);
                             return null;
                         }
                     }
                     if(this.Y == netu.Y && netu.CountEA == 0)
                     {
-                        if(this.YI == 1) return new LadScanHitTest(Enum_LadScanHitTest.LinkPin, null, string.Empty, TextAlignment.Left);
+                        if(this.YI == 1) return new LadScanHitTest(Enum_LadScanHitTest.LinkPin, (ILadVal)null, string.Empty, TextAlignment.Left);
                         return null;
                     }
                     vi = (this.Y - netu.Y - maxy - 1) * 3 + this.YI;
@@ -788,13 +772,13 @@ namespace Draverio.View.Programs.Ladders
                         maxy = Math.Max(maxy, ea.Y);
                         if(this.Y == unit.Y + ea.Y)
                         {
-                            if(this.YI == 1) return new LadScanHitTest(Enum_LadScanHitTest.Label, null, ea.Type.Name, TextAlignment.Right);
+                            if(this.YI == 1) return new LadScanHitTest(Enum_LadScanHitTest.Label, (ILadVal)null, ea.Type.Name, TextAlignment.Right);
                             return new LadScanHitTest(Enum_LadScanHitTest.Unit, unit, string.Empty, TextAlignment.Center);
                         }
                     }
                     if(this.Y == unit.Y && unit.CountEA == 0)
                     {
-                        if(this.YI == 1) return new LadScanHitTest(Enum_LadScanHitTest.Label, null, "ENO", TextAlignment.Right);
+                        if(this.YI == 1) return new LadScanHitTest(Enum_LadScanHitTest.Label, (ILadVal)null, "ENO", TextAlignment.Right);
                         return new LadScanHitTest(Enum_LadScanHitTest.Unit, unit, string.Empty, TextAlignment.Right);
                     }
                     int vi = (this.Y - unit.Y - maxy - 1) * 3 + this.YI;
@@ -820,13 +804,13 @@ namespace Draverio.View.Programs.Ladders
                         maxy = Math.Max(maxy, ea.Y);
                         if(this.Y == netu.Y + ea.Y)
                         {
-                            if(this.YI == 1) return new LadScanHitTest(Enum_LadScanHitTest.LinkPin, null, string.Empty, TextAlignment.Right);
+                            if(this.YI == 1) return new LadScanHitTest(Enum_LadScanHitTest.LinkPin, (ILadVal)null, string.Empty, TextAlignment.Right);
                             return null;
                         }
                     }
                     if(this.Y == netu.Y && netu.CountEA == 0)
                     {
-                        if(this.YI == 1) return new LadScanHitTest(Enum_LadScanHitTest.LinkPin, null, string.Empty, TextAlignment.Right);
+                        if(this.YI == 1) return new LadScanHitTest(Enum_LadScanHitTest.LinkPin, (ILadVal)null, string.Empty, TextAlignment.Right);
                         return null;
                     }
                     int vi = (this.Y - netu.Y - maxy - 1) * 3 + this.YI;
@@ -872,7 +856,7 @@ namespace Draverio.View.Programs.Ladders
                     // Only these three operand types count as left-side inputs, kept in operand
                     // order, which the vi index relies on. Top-placed operands are left out
                     // because GetS7Top shows them.
-                    if(val.Type.E == Enum_ILadValType.ToDA || val.Type.E == Enum_ILadValType.ToDG || val.Type.E == Enum_ILadValType.FromD)
+                    if(val.Type.E == Enum_ILadValType.In || val.Type.E == Enum_ILadValType.InPtr || val.Type.E == Enum_ILadValType.En)
                         vs.Add(val);
                 }
             }
@@ -900,7 +884,7 @@ namespace Draverio.View.Programs.Ladders
                 {
                     // The output side takes these three operand types, also in operand order and
                     // without top-placed ones.
-                    if(val.Type.E == Enum_ILadValType.ToTv || val.Type.E == Enum_ILadValType.ToCntU || val.Type.E == Enum_ILadValType.ToD)
+                    if(val.Type.E == Enum_ILadValType.Out || val.Type.E == Enum_ILadValType.InOut || val.Type.E == Enum_ILadValType.Eno)
                         vs.Add(val);
                 }
             }

@@ -40,13 +40,13 @@ namespace Draverio.View.Programs.Ladders
             {
                 // Ladder programs get Link and Unit variants for each element kind, plus one
                 // Link-only AND function shortcut.
-                case Common.Programs.Ladders.Enum_ProgramType.LAD:
-                    AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.pLLink_SwitchNOC));
-                    AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.pLUnit_SwitchNOC));
-                    AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.pLLink_SwitchNOT));
-                    AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.pLUnit_SwitchNOT));
-                    AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.pLLink_Coil));
-                    AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.pLUnit_Coil));
+                case Common.Programs.Ladders.Enum_ProgramType.Lad:
+                    AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.InsertLD));
+                    AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.InsertLD));
+                    AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.InsertLDI));
+                    AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.InsertLDI));
+                    AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.InsertOUT));
+                    AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.InsertOUT));
                     AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.pLLink_Buckle));
                     AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.pLUnit_Buckle));
                     AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.pLLink_Break));
@@ -57,13 +57,13 @@ namespace Draverio.View.Programs.Ladders
                 // Math. LAD shortcuts are not bound here, so keys defined only on LAD commands
                 // have no effect in an FBD program.
                 case Common.Programs.Ladders.Enum_ProgramType.FBD:
-                    AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.pFLink_ANDUnit));
-                    AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.pFUnit_ANDUnit));
+                    AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.FbdInsertAnd));
+                    AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.FbdInsertAnd));
                     AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.pFLink_ANDClose));
                     AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.pFUnit_ANDClose));
                     AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.pFLink_OUTUnit));
                     AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.pFUnit_OUTUnit));
-                    AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.pFLink_ORUnit));
+                    AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.FbdInsertOr));
                     AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.pFUnit_OROpenClose));
                     AddInputBinding(Common.App.MC.GetCommand(Enum_MUICommand.pFUnit_Math));
                     break;
@@ -110,12 +110,12 @@ namespace Draverio.View.Programs.Ladders
             IList NOCNOTBRCOIL = new List<object>();
             int NOCNOTBRCOILIX = 0;
             {
-                NOCNOTBRCOIL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.SWITCH_NOC));
-                NOCNOTBRCOIL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.SWITCH_NOT));
-                NOCNOTBRCOIL.Add(Core.Programs.Ladders.LadUnitOutline.Get(Common.Programs.Ladders.Enum_ILadUnitOutline.OUTPUT_COIL));
-                NOCNOTBRCOIL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.OUTPUT_SET));
-                NOCNOTBRCOIL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.OUTPUT_RST));
-                NOCNOTBRCOIL.Add(Core.Programs.Ladders.LadUnitOutline.Get(Common.Programs.Ladders.Enum_ILadUnitOutline.OUTPUT_ANGLE));
+                NOCNOTBRCOIL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.LD));
+                NOCNOTBRCOIL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.LDI));
+                NOCNOTBRCOIL.Add(Core.Programs.Ladders.LadUnitOutline.Get(Common.Programs.Ladders.Enum_ILadUnitOutline.Coil));
+                NOCNOTBRCOIL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.SET));
+                NOCNOTBRCOIL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.RST));
+                NOCNOTBRCOIL.Add(Core.Programs.Ladders.LadUnitOutline.Get(Common.Programs.Ladders.Enum_ILadUnitOutline.Super));
                 NOCNOTBRCOIL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.OUTPUT_BREAK));
                 NOCNOTBRCOIL.Add(Core.Programs.Ladders.LadUnitShape.Get(Common.Programs.Ladders.Enum_ILadUnitShape.DEFAULT));
             }
@@ -129,12 +129,12 @@ namespace Draverio.View.Programs.Ladders
                 // The FBD palette looks up FbdUnitType with ladder unit-type enum values and mixes
                 // in the And and Or members. It also takes the ladder outline and shape entries,
                 // so it is not limited to FbdUnitType items.
-                FBDIO.Add(Core.Programs.FBDs.FbdUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.PROGRAM_CJMP));
+                FBDIO.Add(Core.Programs.FBDs.FbdUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.CJ_));
                 FBDIO.Add(Core.Programs.FBDs.FbdUnitType.And);
                 FBDIO.Add(Core.Programs.FBDs.FbdUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.PROGRAM_CCJMP));
-                FBDIO.Add(Core.Programs.FBDs.FbdUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.OUTPUT_SET));
-                FBDIO.Add(Core.Programs.FBDs.FbdUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.OUTPUT_RST));
-                FBDIO.Add(Core.Programs.Ladders.LadUnitOutline.Get(Common.Programs.Ladders.Enum_ILadUnitOutline.OUTPUT_ANGLE));
+                FBDIO.Add(Core.Programs.FBDs.FbdUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.SET));
+                FBDIO.Add(Core.Programs.FBDs.FbdUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.RST));
+                FBDIO.Add(Core.Programs.Ladders.LadUnitOutline.Get(Common.Programs.Ladders.Enum_ILadUnitOutline.Super));
                 FBDIO.Add(Core.Programs.FBDs.FbdUnitType.Or);
                 FBDIO.Add(Core.Programs.Ladders.LadUnitShape.Get(Common.Programs.Ladders.Enum_ILadUnitShape.DEFAULT));
             }
@@ -144,16 +144,16 @@ namespace Draverio.View.Programs.Ladders
             int STARTJMPIX = 2;
             {
                 STARTJMP.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.PROGRAM_START));
-                STARTJMP.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.PROGRAM_CALL));
+                STARTJMP.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.CALL));
                 STARTJMP.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.PROGRAM_SUBSTART));
-                STARTJMP.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.PROGRAM_SUBCALL));
-                STARTJMP.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.PROGRAM_LABEL));
-                STARTJMP.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.PROGRAM_JMP));
-                STARTJMP.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.PROGRAM_CJMP));
+                STARTJMP.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.CALLS));
+                STARTJMP.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.LBL));
+                STARTJMP.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.JMP));
+                STARTJMP.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.CJ_));
                 STARTJMP.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.PROGRAM_CCJMP));
-                STARTJMP.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.PROGRAM_RET));
-                STARTJMP.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.PROGRAM_END));
-                STARTJMP.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.PROGRAM_FUNC));
+                STARTJMP.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.RET));
+                STARTJMP.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.FEND));
+                STARTJMP.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.CALL_FUNC));
                 STARTJMP.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.PROGRAM_RT_DLL));
                 STARTJMP.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.PROGRAM_RT_COM));
                 STARTJMP.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.PROGRAM_RT_VIEW));
@@ -163,22 +163,22 @@ namespace Draverio.View.Programs.Ladders
             IList BOOL = new List<object>();
             int BOOLIX = 3;
             {
-                BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.BOOL_TSWITCH));
-                BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.BOOL_FSWITCH));
+                BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.LD));
+                BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.LDI));
                 BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.BOOL_NEG));
-                BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.BOOL_OTL));
-                BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.BOOL_PLS));
-                BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.BOOL_PLF));
-                BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.BOOL_OUT));
-                BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.BOOL_AND));
-                BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.BOOL_OR));
-                BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.BOOL_XOR));
+                BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.SET));
+                BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.PLS));
+                BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.PLF));
+                BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.OUT));
+                BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.BoolAnd));
+                BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.BoolOr));
+                BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.BoolXor));
                 BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.BOOL_NAND));
                 BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.BOOL_NOR));
-                BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.BOOL_NXOR));
+                BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.BoolXnor));
                 BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.BOOL_MINUS));
                 BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.BOOL_PLUS));
-                BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.BOOL_INV));
+                BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.INV));
                 BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.BOOL_BIT_ON));
                 BOOL.Add(Core.Programs.Ladders.LadUnitType.Get(Common.Programs.Ladders.Enum_ILadUnitType.BOOL_BIT_OFF));
             }
@@ -187,12 +187,11 @@ namespace Draverio.View.Programs.Ladders
             IList DRAW = new List<object>();
             int DRAWIX = 4;
             {
-                // This slot follows LadUnitOutline.List in its own order, minus ROOT and NONE. New
+                // This slot follows LadUnitOutline.List in its own order, minus NULL. New
                 // outlines appear here without changes to this method.
                 foreach (var k in Core.Programs.Ladders.LadUnitOutline.List)
                 {
-                    if (k.E == Common.Programs.Ladders.Enum_ILadUnitOutline.ROOT) continue;
-                    if (k.E == Common.Programs.Ladders.Enum_ILadUnitOutline.NONE) continue;
+                    if (k.E == Common.Programs.Ladders.Enum_ILadUnitOutline.NULL) continue;
                     DRAW.Add(k);
                 }
 
@@ -238,25 +237,25 @@ namespace Draverio.View.Programs.Ladders
             // No Header is set on any item, so each entry's enabled state comes from its command's
             // CanExecute.
             editmenu = new System.Windows.Controls.ContextMenu();
-            editmenu.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pLUnit_Cut) });
-            editmenu.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pLUnit_Copy) });
-            editmenu.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pLUnit_Paste) });
+            editmenu.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.UnitCut) });
+            editmenu.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.UnitCopy) });
+            editmenu.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.UnitPaste) });
             editmenu.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pLUnit_PasteBank) });
-            editmenu.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pLUnit_Delete) });
+            editmenu.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.UnitDelete) });
             {
                 // A menu item that has child items opens its submenu when clicked, so this command
                 // mainly supplies the group's enabled state. If its CanExecute is false, the whole
                 // Insert group is disabled and none of the child commands can be reached. The
                 // other grouped entries below follow the same rule.
                 var _mg_insert = new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pM_Insert) };
-                _mg_insert.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pLUnit_InsertAfter) });
-                _mg_insert.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pLUnit_InsertBefore) });
+                _mg_insert.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.InsertColumnAfter) });
+                _mg_insert.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.InsertColumnBefore) });
                 _mg_insert.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pLUnit_InsertNext) });
                 _mg_insert.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pLUnit_InsertPrior) });
-                _mg_insert.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pLUnit_InsertAbove) });
-                _mg_insert.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pLUnit_InsertBelow) });
-                _mg_insert.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pLUnit_AddBranch) });
-                _mg_insert.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pLUnit_AddRow) });
+                _mg_insert.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.InsertRowBefore) });
+                _mg_insert.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.InsertRowAfter) });
+                _mg_insert.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.InsertBranch) });
+                _mg_insert.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.InsertRow) });
                 editmenu.Items.Add(_mg_insert);
             }
             // A separator splits the cut, paste, delete and insert entries from the output,
@@ -264,16 +263,16 @@ namespace Draverio.View.Programs.Ladders
             editmenu.Items.Add(new System.Windows.Controls.Separator());
             {
                 var _mg_output = new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pLUnit_InsertOutput) };
-                _mg_output.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pLOutput_Coil) });
+                _mg_output.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.InsertOUT) });
                 _mg_output.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pLOutput_Buckle) });
                 _mg_output.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pLOutput_Break) });
                 editmenu.Items.Add(_mg_output);
             }
             {
-                var _mg_comment = new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pLUnit_InsertComment) };
-                _mg_comment.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pLLink_Comment) });
+                var _mg_comment = new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.CMD_LAD_EDIT_UNIT_COMMENT) };
+                _mg_comment.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.Comment) });
                 _mg_comment.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pLLink_AliasComment) });
-                _mg_comment.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pLLink_Note) });
+                _mg_comment.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.Note) });
                 editmenu.Items.Add(_mg_comment);
             }
             editmenu.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pLUnit_ConverNocToNot) });
@@ -372,7 +371,7 @@ namespace Draverio.View.Programs.Ladders
             fbdargmenu.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pFUnit_OUTUnit) });
             // A separator splits the AND and OUT entries from the OR and Math entries.
             fbdargmenu.Items.Add(new System.Windows.Controls.Separator());
-            fbdargmenu.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pFLink_ORUnit) });
+            fbdargmenu.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.FbdInsertOr) });
             fbdargmenu.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pFUnit_OROpenClose) });
             fbdargmenu.Items.Add(new System.Windows.Controls.MenuItem() { Command = Common.App.MC.GetCommand(Enum_MUICommand.pFUnit_Math) });
             // A separator splits the placement entries from the search commands.

@@ -1,32 +1,22 @@
 using Draverio.Common;
-using Draverio.Common.App;
-using Draverio.Common.Expressions.Classes;
+using static Draverio.Common.App;
 using Draverio.Common.Programs.FBDs;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.Ladders.ImageBooster;
-using Draverio.Common.Programs.Ladders.Inputs;
 using Draverio.Common.Programs.Ladders.SpotBoards;
 using Draverio.Common.Programs.STLs;
 using Draverio.Common.UI;
-using Draverio.Common.UI.Messages;
-using Draverio.Common.UI.Variables;
-using Draverio.Core.Programs.Commons;
 using Draverio.Core.Programs.Ladders;
 using Draverio.Core.Programs.STLs;
 using Draverio.LLM.Gens;
 using Draverio.MarkDown.Core;
-using Draverio.MarkDown.Intos;
 using Draverio.View.Programs.FBDs;
 using Draverio.View.Programs.Ladders.ImageBooster;
 using Draverio.View.Programs.Ladders.Inputs;
-using Draverio.View.Programs.Ladders.Selects;
 using Draverio.View.Programs.Ladders.SpotBoards;
-using Draverio.View.Programs.Skeleton;
 using Draverio.View.Programs.STs;
 using Draverio.View.Programs.STLs;
 using Draverio.View.UDVs;
-using Draverio.View.UDVs.Flows;
-using Draverio.View.UDVs.Selects;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -47,13 +37,13 @@ namespace Draverio.View.Programs.Ladders
             this.rowmenu = new ContextMenu();
             // Each parent item carries its own command, and the child items are its variants.
             MenuItem row_insert = new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.InsertRow) };
-            row_insert.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.InsertRowAbove) });
-            row_insert.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.InsertRowBelow) });
+            row_insert.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.InsertRowBefore) });
+            row_insert.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.InsertRowAfter) });
             row_insert.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.InsertRowNets) });
             this.rowmenu.Items.Add(row_insert);
             MenuItem row_remove = new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.RemoveRow) };
             row_remove.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.RemoveRowRelate) });
-            row_remove.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.RemoveRowOnly) });
+            row_remove.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.RemoveRow) });
             row_remove.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.RemoveRowWithStep) });
             this.rowmenu.Items.Add(row_remove);
             this.rowmenu.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.RemoveNetworkWithOneRow) });
@@ -68,8 +58,8 @@ namespace Draverio.View.Programs.Ladders
         {
             this.columnmenu = new ContextMenu();
             MenuItem col_insert = new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.InsertColumn) };
-            col_insert.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.InsertColumnLeft) });
-            col_insert.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.InsertColumnRight) });
+            col_insert.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.InsertColumnBefore) });
+            col_insert.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.InsertColumnAfter) });
             this.columnmenu.Items.Add(col_insert);
             this.columnmenu.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.RemoveColumn) });
             this.columnmenu.PlacementTarget = this;
@@ -79,13 +69,13 @@ namespace Draverio.View.Programs.Ladders
         {
             this.networkmenu = new ContextMenu();
             MenuItem net_insert = new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.InsertNetwork) };
-            net_insert.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.InsertNetworkFromTop) });
-            net_insert.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.InsertNetworkFromBottom) });
-            net_insert.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.InsertNetworkFromHere) });
+            net_insert.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.InsertNetworkBefore) });
+            net_insert.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.InsertNetworkAfter) });
+            net_insert.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.InsertNetwork) });
             this.networkmenu.Items.Add(net_insert);
             MenuItem net_remove = new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.RemoveNetwork) };
             net_remove.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.RemoveNetworkWithRelation) });
-            net_remove.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.RemoveNetworkOnly) });
+            net_remove.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.RemoveNetwork) });
             net_remove.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.RemoveNetworkWithStep) });
             this.networkmenu.Items.Add(net_remove);
             this.networkmenu.Items.Add(new MenuItem() { Command = MC.GetCommand(Enum_MUICommand.ExpandNetwork) });
@@ -277,7 +267,7 @@ namespace Draverio.View.Programs.Ladders
             {
                 return null;
             }
-            if (this.Lad.ProgType != Enum_ProgramType.PrgLadder)
+            if (this.Lad.ProgType != Enum_ProgramType.Lad)
             {
                 return null;
             }
@@ -288,19 +278,19 @@ namespace Draverio.View.Programs.Ladders
                 var val = this.UI_ValBox.LadVal;
                 return this.LadScanner.GetLadItem(val);
             }
-            if (this.Lad.Select.E == Enum_ILadSelect.ILadUnit)
+            if (this.Lad.Select.E == Enum_ILadSelect.Single)
             {
-                return new LadScanItem(Enum_ILadScanItem.ILadUnit, this.Lad.Select.Net, this.Lad.Select.X, this.Lad.Select.Y, 0);
+                return new LadScanItem(Enum_ILadScanItem.Unit, this.Lad.Select.Net, this.Lad.Select.X, this.Lad.Select.Y, 0);
             }
-            if (this.Lad.Select.E == Enum_ILadSelect.ILadCable)
+            if (this.Lad.Select.E == Enum_ILadSelect.Table)
             {
-                return new LadScanItem(Enum_ILadScanItem.ILadCable, this.Lad.Select.Net, this.Lad.Select.X, this.Lad.Select.Y, 0);
+                return new LadScanItem(Enum_ILadScanItem.Unit, this.Lad.Select.Net, this.Lad.Select.X, this.Lad.Select.Y, 0);
             }
-            // A row selection gives a unit scan item at the same position. No row kind is used
+            // A range selection (Multi) gives a unit scan item at the same position. No row kind is used
             // here.
-            if (this.Lad.Select.E == Enum_ILadSelect.ILadRow)
+            if (this.Lad.Select.E == Enum_ILadSelect.Multi)
             {
-                return new LadScanItem(Enum_ILadScanItem.ILadUnit, this.Lad.Select.Net, this.Lad.Select.X, this.Lad.Select.Y, 0);
+                return new LadScanItem(Enum_ILadScanItem.Unit, this.Lad.Select.Net, this.Lad.Select.X, this.Lad.Select.Y, 0);
             }
             return null;
         }
@@ -315,22 +305,22 @@ namespace Draverio.View.Programs.Ladders
             {
                 return null;
             }
-            if (this.Lad.ProgType != Enum_ProgramType.PrgStl)
+            if (this.Lad.ProgType != Enum_ProgramType.Stl)
             {
                 return null;
             }
-            // Units and rows both map to an STL row item.
-            if (this.Lad.Select.E == Enum_ILadSelect.ILadUnit)
+            // Single, table and range selections all map to an STL row item.
+            if (this.Lad.Select.E == Enum_ILadSelect.Single)
             {
-                return new StlScanItem(Enum_IStlScanItem.IStlRow, this.Lad.Select.Net.StlNet, this.Lad.Select.X, this.Lad.Select.Y);
+                return new StlScanItem(Enum_IStlScanItem.Unit, this.Lad.Select.Net.StlNet, this.Lad.Select.X, this.Lad.Select.Y);
             }
-            if (this.Lad.Select.E == Enum_ILadSelect.ILadCable)
+            if (this.Lad.Select.E == Enum_ILadSelect.Table)
             {
-                return new StlScanItem(Enum_IStlScanItem.IStlCable, this.Lad.Select.Net.StlNet, this.Lad.Select.X, this.Lad.Select.Y);
+                return new StlScanItem(Enum_IStlScanItem.Unit, this.Lad.Select.Net.StlNet, this.Lad.Select.X, this.Lad.Select.Y);
             }
-            if (this.Lad.Select.E == Enum_ILadSelect.ILadRow)
+            if (this.Lad.Select.E == Enum_ILadSelect.Multi)
             {
-                return new StlScanItem(Enum_IStlScanItem.IStlRow, this.Lad.Select.Net.StlNet, this.Lad.Select.X, this.Lad.Select.Y);
+                return new StlScanItem(Enum_IStlScanItem.Unit, this.Lad.Select.Net.StlNet, this.Lad.Select.X, this.Lad.Select.Y);
             }
             return null;
         }
@@ -345,7 +335,7 @@ namespace Draverio.View.Programs.Ladders
             {
                 return null;
             }
-            if (this.Lad.ProgType != Enum_ProgramType.PrgFbd)
+            if (this.Lad.ProgType != Enum_ProgramType.Fbd)
             {
                 return null;
             }
@@ -361,22 +351,22 @@ namespace Draverio.View.Programs.Ladders
                     {
                         // The value's position is relative to its unit, so the two are added. For
                         // example, a unit at (3,2) with a value at (1,0) gives cell (4,2).
-                        return new FbdScanItem(Enum_IFbdScanItem.IFbdUnit, unit.Parent, unit.X + val.X, unit.Y + val.Y);
+                        return new FbdScanItem(Enum_IFbdScanItem.Unit, unit.Parent, unit.X + val.X, unit.Y + val.Y);
                     }
                 }
             }
-            if (this.Lad.Select.E == Enum_ILadSelect.ILadUnit)
+            if (this.Lad.Select.E == Enum_ILadSelect.Single)
             {
-                return new FbdScanItem(Enum_IFbdScanItem.IFbdUnit, this.Lad.Select.Net.FbdNet, this.Lad.Select.X, this.Lad.Select.Y);
+                return new FbdScanItem(Enum_IFbdScanItem.Unit, this.Lad.Select.Net.FbdNet, this.Lad.Select.X, this.Lad.Select.Y);
             }
-            if (this.Lad.Select.E == Enum_ILadSelect.ILadCable)
+            if (this.Lad.Select.E == Enum_ILadSelect.Table)
             {
-                return new FbdScanItem(Enum_IFbdScanItem.IFbdCable, this.Lad.Select.Net.FbdNet, this.Lad.Select.X, this.Lad.Select.Y);
+                return new FbdScanItem(Enum_IFbdScanItem.Unit, this.Lad.Select.Net.FbdNet, this.Lad.Select.X, this.Lad.Select.Y);
             }
-            // A row selection gives an FBD unit item at the same position.
-            if (this.Lad.Select.E == Enum_ILadSelect.ILadRow)
+            // A range selection (Multi) gives an FBD unit item at the same position.
+            if (this.Lad.Select.E == Enum_ILadSelect.Multi)
             {
-                return new FbdScanItem(Enum_IFbdScanItem.IFbdUnit, this.Lad.Select.Net.FbdNet, this.Lad.Select.X, this.Lad.Select.Y);
+                return new FbdScanItem(Enum_IFbdScanItem.Unit, this.Lad.Select.Net.FbdNet, this.Lad.Select.X, this.Lad.Select.Y);
             }
             return null;
         }
@@ -385,20 +375,20 @@ namespace Draverio.View.Programs.Ladders
         {
             switch (this.Lad?.Select?.E)
             {
-                case Enum_ILadSelect.ILadUnit:
-                case Enum_ILadSelect.ILadRow:
+                case Enum_ILadSelect.Single:
+                case Enum_ILadSelect.Multi:
                     this.ScrollIntoView(this.Lad.Select.Net, this.Lad.Select.X, this.Lad.Select.Y);
                     return;
 
-                case Enum_ILadSelect.ILadCable:
-                case Enum_ILadSelect.IPrgRow:
+                case Enum_ILadSelect.Table:
+                case Enum_ILadSelect.MultiTable:
                     this.TableIntoView(this.Lad.Select.Net, this.Lad.Select.X, this.Lad.Select.Y);
                     return;
 
-                // A network selection scrolls to the top of the network when the network is the N0
+                // A selection across networks scrolls to the top of the network when the network is the N0
                 // end of the selection, and to its bottom (row Height) when it is N1. If both
                 // match, both scrolls run and the bottom one wins.
-                case Enum_ILadSelect.ILadNet:
+                case Enum_ILadSelect.MuitiCross:
                     if (this.Lad.Select.Net != null)
                     {
                         if (this.Lad.Select.Net.ID == this.Lad.Select.N0)
@@ -421,7 +411,7 @@ namespace Draverio.View.Programs.Ladders
         {
             switch (this.Lad?.Select?.E)
             {
-                case Enum_ILadSelect.ILadUnit:
+                case Enum_ILadSelect.Single:
                     this.ScrollCenter(this.Lad.Select.Net, this.Lad.Select.X, this.Lad.Select.Y);
                     return;
             }
@@ -482,13 +472,13 @@ namespace Draverio.View.Programs.Ladders
             // The switch uses this view's program type, not the type of the network's parent.
             switch (this.Lad?.ProgType)
             {
-                case Enum_ProgramType.PrgLadder:
+                case Enum_ProgramType.Lad:
                     {
-                        var item = new LadScanItem(Enum_ILadScanItem.ILadUnit, net, nx, ny, 0);
+                        var item = new LadScanItem(Enum_ILadScanItem.Unit, net, nx, ny, 0);
                         // The last argument picks a point within the row. Two points of the row
                         // are measured, one with 0 and one with 2, so both can be brought into
                         // view.
-                        var item2 = new LadScanItem(Enum_ILadScanItem.ILadUnit, net, nx, ny, 2);
+                        var item2 = new LadScanItem(Enum_ILadScanItem.Unit, net, nx, ny, 2);
                         // Past the last row there is no full row to measure, so the second point
                         // falls back to 0.
                         if (ny >= net.Count)
@@ -515,18 +505,18 @@ namespace Draverio.View.Programs.Ladders
                     }
                     break;
 
-                case Enum_ProgramType.PrgStl:
+                case Enum_ProgramType.Stl:
                     {
-                        var item = new StlScanItem(Enum_IStlScanItem.IStlRow, net.StlNet, nx, ny);
+                        var item = new StlScanItem(Enum_IStlScanItem.Unit, net.StlNet, nx, ny);
                         var x = this.LadScanner.GetX(item);
                         var y = this.LadScanner.GetY(item);
                         this.UI_In.ScrollIntoView(x, y);
                     }
                     break;
 
-                case Enum_ProgramType.PrgFbd:
+                case Enum_ProgramType.Fbd:
                     {
-                        var item = new FbdScanItem(Enum_IFbdScanItem.IFbdUnit, net.FbdNet, nx, ny);
+                        var item = new FbdScanItem(Enum_IFbdScanItem.Unit, net.FbdNet, nx, ny);
                         var x = this.LadScanner.GetX(item);
                         var y = this.LadScanner.GetY(item);
                         this.UI_In.ScrollIntoView(x, y);
@@ -571,28 +561,28 @@ namespace Draverio.View.Programs.Ladders
             }
             switch (this.Lad?.ProgType)
             {
-                case Enum_ProgramType.PrgLadder:
+                case Enum_ProgramType.Lad:
                     {
                         // The argument 1 picks the point that is centred.
-                        var item = new LadScanItem(Enum_ILadScanItem.ILadUnit, net, nx, ny, 1);
+                        var item = new LadScanItem(Enum_ILadScanItem.Unit, net, nx, ny, 1);
                         var x = this.LadScanner.GetX(item);
                         var y = this.LadScanner.GetY(item);
                         this.UI_In.ScrollCenter(x, y);
                     }
                     break;
 
-                case Enum_ProgramType.PrgStl:
+                case Enum_ProgramType.Stl:
                     {
-                        var item = new StlScanItem(Enum_IStlScanItem.IStlRow, net.StlNet, nx, ny);
+                        var item = new StlScanItem(Enum_IStlScanItem.Unit, net.StlNet, nx, ny);
                         var x = this.LadScanner.GetX(item);
                         var y = this.LadScanner.GetY(item);
                         this.UI_In.ScrollCenter(x, y);
                     }
                     break;
 
-                case Enum_ProgramType.PrgFbd:
+                case Enum_ProgramType.Fbd:
                     {
-                        var item = new FbdScanItem(Enum_IFbdScanItem.IFbdUnit, net.FbdNet, nx, ny);
+                        var item = new FbdScanItem(Enum_IFbdScanItem.Unit, net.FbdNet, nx, ny);
                         var x = this.LadScanner.GetX(item);
                         var y = this.LadScanner.GetY(item);
                         this.UI_In.ScrollCenter(x, y);

@@ -9,7 +9,6 @@ using Draverio.Common.UI.VirStacks;
 using Draverio.Core.Programs.FBDs;
 using Draverio.Core.Programs.Ladders;
 using Draverio.View.Mains;
-using Draverio.View.Mains.Monitor;
 using Draverio.View.Programs.Ladders.Inputs;
 using Draverio.View.Programs.Ladders.SpotBoards;
 using System;
@@ -39,14 +38,14 @@ namespace Draverio.View.Programs.Ladders
             this.IvMouseBase(e);
             switch(this.MouseStatus)
             {
-                case Enum_LadViewMouseStatus.Default:
+                case Enum_LadViewMouseStatus.Free:
                     break;
 
-                case Enum_LadViewMouseStatus.Input:
+                case Enum_LadViewMouseStatus.Down:
 
                     if(e.ChangedButton == MouseButton.Left)
                     {
-                        this.MouseStatus = Enum_LadViewMouseStatus.Default;
+                        this.MouseStatus = Enum_LadViewMouseStatus.Free;
                         this.MouseData = this.hit0;
                         this.ReleaseMouseCapture();
                         // MouseData has just been set to hit0, so this compares the hovered item
@@ -69,11 +68,11 @@ namespace Draverio.View.Programs.Ladders
                     }
                     break;
 
-                case Enum_LadViewMouseStatus.Comment:
+                case Enum_LadViewMouseStatus.PrepareEditComment:
 
                     if(e.ChangedButton == MouseButton.Left)
                     {
-                        this.MouseStatus = Enum_LadViewMouseStatus.Default;
+                        this.MouseStatus = Enum_LadViewMouseStatus.Free;
                         this.MouseData = this.hit0;
                         this.ReleaseMouseCapture();
                     }
@@ -83,7 +82,7 @@ namespace Draverio.View.Programs.Ladders
 
                     if(e.ChangedButton == MouseButton.Left)
                     {
-                        this.MouseStatus = Enum_LadViewMouseStatus.Default;
+                        this.MouseStatus = Enum_LadViewMouseStatus.Free;
                         this.MouseData = this.hit0;
                         this.ReleaseMouseCapture();
                     }
@@ -93,7 +92,7 @@ namespace Draverio.View.Programs.Ladders
 
                     if(e.ChangedButton == MouseButton.Left)
                     {
-                        this.MouseStatus = Enum_LadViewMouseStatus.Default;
+                        this.MouseStatus = Enum_LadViewMouseStatus.Free;
                         this.MouseData = this.hit0;
                         this.ReleaseMouseCapture();
                     }
@@ -109,32 +108,32 @@ namespace Draverio.View.Programs.Ladders
                         ILadDrawingLineObject obj = (ILadDrawingLineObject)this.MouseData;
                         if(obj.Net != null)
                         {
-                            if(obj.E == Enum_LadDrawingLineObject.HorizontalLine)
+                            if(obj.E == Enum_LadDrawingLineObject.HorizontalFirst)
                             {
                                 this.Lad.CmdLineHV(obj.Net,obj.SX,obj.SY,obj.TX,obj.TY);
                             }
 
-                            if(obj.E == Enum_LadDrawingLineObject.VerticalLine)
+                            if(obj.E == Enum_LadDrawingLineObject.VerticalFirst)
                             {
                                 this.Lad.CmdLineVH(obj.Net, obj.SX, obj.SY, obj.TX, obj.TY);
                             }
                         }
                         else if(obj.FbdNet != null)
                         {
-                            if(obj.E == Enum_LadDrawingLineObject.HorizontalLine)
+                            if(obj.E == Enum_LadDrawingLineObject.HorizontalFirst)
                             {
                                 this.Lad.CmdLineHV(obj.FbdNet, obj.SX, obj.SY, obj.TX, obj.TY);
                             }
 
-                            if(obj.E == Enum_LadDrawingLineObject.VerticalLine)
+                            if(obj.E == Enum_LadDrawingLineObject.VerticalFirst)
                             {
                                 this.Lad.CmdLineVH(obj.FbdNet, obj.SX, obj.SY, obj.TX, obj.TY);
                             }
-                            if(obj.E == Enum_LadDrawingLineObject.FbdReferenceLine)
+                            if(obj.E == Enum_LadDrawingLineObject.InsertArgumentBefore)
                             {
                                 this.Lad.CmdInsertAB(obj.FbdNet, obj.SX, obj.SY);
                             }
-                            if(obj.E == Enum_LadDrawingLineObject.FbdActionLine)
+                            if(obj.E == Enum_LadDrawingLineObject.InsertArgumentAfter)
                             {
                                 this.Lad.CmdInsertAA(obj.FbdNet, obj.SX, obj.SY);
                             }
@@ -144,7 +143,7 @@ namespace Draverio.View.Programs.Ladders
 
                     // The reset runs even when MouseData is not a line object or has no net, so
                     // the drag never stays in DrawingLine.
-                    this.MouseStatus = Enum_LadViewMouseStatus.Default;
+                    this.MouseStatus = Enum_LadViewMouseStatus.Free;
                     this.MouseData = this.hit0;
                     this.ReleaseMouseCapture();
 
@@ -152,7 +151,7 @@ namespace Draverio.View.Programs.Ladders
 
                 case Enum_LadViewMouseStatus.Scrolling:
 
-                    this.MouseStatus = Enum_LadViewMouseStatus.Default;
+                    this.MouseStatus = Enum_LadViewMouseStatus.Free;
                     this.MouseData = this.hit0;
                     this.ReleaseMouseCapture();
                     break;
@@ -185,7 +184,7 @@ namespace Draverio.View.Programs.Ladders
             this.hititem0 = ((o = this.LadScanner.GetItem(e.X, e.Y)) as LadScanItem);
             // Hovering moves the selection only during an Input drag. A null item leaves the
             // selection unchanged.
-            if(this.MouseStatus == Enum_LadViewMouseStatus.Input)
+            if(this.MouseStatus == Enum_LadViewMouseStatus.Down)
             {
                 Enum_ILadScanItem? itemtype = this.hititem0?.E;
                 if(itemtype.HasValue)
@@ -220,9 +219,9 @@ namespace Draverio.View.Programs.Ladders
             {
                 // Only these spot board kinds close on an outside click. Other kinds stay open
                 // until closed elsewhere.
-                if ((this.SpotBoardCore?.E == Enum_LadSpotBoardCore.Outline || this.SpotBoardCore?.E == Enum_LadSpotBoardCore.UnitType) || 
-                    (this.SpotBoardCore?.E == Enum_LadSpotBoardCore.VariableHead || this.SpotBoardCore?.E == Enum_LadSpotBoardCore.VariableTail) ||
-                    (this.SpotBoardCore?.E == Enum_LadSpotBoardCore.TableHead || this.SpotBoardCore?.E == Enum_LadSpotBoardCore.TableTail))
+                if ((this.SpotBoardCore?.E == Enum_LadSpotBoardCore.Replace || this.SpotBoardCore?.E == Enum_LadSpotBoardCore.AIGen) || 
+                    (this.SpotBoardCore?.E == Enum_LadSpotBoardCore.DlrSimple || this.SpotBoardCore?.E == Enum_LadSpotBoardCore.DlrAdvanced) ||
+                    (this.SpotBoardCore?.E == Enum_LadSpotBoardCore.Interaction))
                 {
                     // A click source that is not a FrameworkElement, such as a content element,
                     // leaves the board open.
@@ -260,17 +259,17 @@ namespace Draverio.View.Programs.Ladders
                 {
                     this.UI_Selector.Enter(Enum_LadInput.Compare, this.inputlists[3]);
                 }
-                else if(this.UI_Selector.E == Inputs.Enum_LadInput.Home && ilo.E == Enum_ILadUnitOutline.Logic)
+                else if(this.UI_Selector.E == Inputs.Enum_LadInput.Home && ilo.E == Enum_ILadUnitOutline.LogicOperation)
                 {
                     this.UI_Selector.Enter(Enum_LadInput.Logic, this.inputlists[2]);
                 }
-                else if(ilo.E == Enum_ILadUnitOutline.Compare || ilo.E == Enum_ILadUnitOutline.Logic)
+                else if(ilo.E == Enum_ILadUnitOutline.Compare || ilo.E == Enum_ILadUnitOutline.LogicOperation)
                 {
                     // For FBD, the offered types are a fixed list added in pairs. The order of the
                     // adds is the order shown.
                     if(this.Lad?.ProgType== Enum_ProgramType.Fbd)
                     {
-                        if(ilo.E == Enum_ILadUnitOutline.Logic)
+                        if(ilo.E == Enum_ILadUnitOutline.LogicOperation)
                         {
                             List<IFbdUnitType> list = new List<IFbdUnitType>();
                             list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.AND));
@@ -284,18 +283,18 @@ namespace Draverio.View.Programs.Ladders
                         else
                         {
                             List<IFbdUnitType> list = new List<IFbdUnitType>();
-                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.EQ));
-                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.EQ2));
-                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.NE));
-                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.NE2));
-                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.GT));
-                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.GT2));
-                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.GE));
-                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.GE2));
-                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.LT));
-                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.LT2));
-                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.LE));
-                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.LE2));
+                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.LDWEQ));
+                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.LDDEQ));
+                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.LDWNE));
+                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.LDDNE));
+                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.LDWG));
+                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.LDDG));
+                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.LDWGE));
+                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.LDDGE));
+                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.LDWL));
+                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.LDDL));
+                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.LDWLE));
+                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.LDDLE));
                             list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.NEAR));
                             list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.NEAR2));
                             list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.OUT));
@@ -324,11 +323,11 @@ namespace Draverio.View.Programs.Ladders
                 ILadUnitShape ilo = (ILadUnitShape)e.Data;
                 // Bx leads to the same list from both Home and Home_Fbd. Any other shape leaves
                 // the picker as it is.
-                if(this.UI_Selector.E == Inputs.Enum_LadInput.Home && ilo.E == Enum_ILadUnitShape.Bx)
+                if(this.UI_Selector.E == Inputs.Enum_LadInput.Home && ilo.E == Enum_ILadUnitShape.OutputRect)
                 {
                     this.UI_Selector.Enter(Enum_LadInput.OutputOutline, this.inputlists[4]);
                 }
-                else if(this.UI_Selector.E == Inputs.Enum_LadInput.Home_Fbd && ilo.E == Enum_ILadUnitShape.Bx)
+                else if(this.UI_Selector.E == Inputs.Enum_LadInput.Home_Fbd && ilo.E == Enum_ILadUnitShape.OutputRect)
                 {
                     this.UI_Selector.Enter(Enum_LadInput.OutputOutline, this.inputlists[4]);
                 }
@@ -345,11 +344,11 @@ namespace Draverio.View.Programs.Ladders
         private void UI_LineBox_Yes(object sender, RoutedEventArgs e)
         {
             if(!this.IsLineOpened) return;
-            // The argument-count check is skipped for the FBD AB and AA types and for the unit
+            // The argument-count check is skipped for the FBD And and Or boxes (which take added pins) and for the unit
             // type codes 507 and 508. Those are the only cases allowed more arguments than
             // UnitType.Count. It runs before the program type is checked, and only when UnitType
             // is not null.
-            if((this.UI_Line.FbdUnitType == null || (this.UI_Line.FbdUnitType.E != Enum_IFbdUnitType.AB && this.UI_Line.FbdUnitType.E != Enum_IFbdUnitType.AA)) && this.UI_Line.UnitType != null && this.UI_Line.Arguments.Count() > this.UI_Line.UnitType.Count && ((int)this.UI_Line.UnitType.E != 507 && (int)this.UI_Line.UnitType.E != 508))
+            if((this.UI_Line.FbdUnitType == null || (this.UI_Line.FbdUnitType.E != Enum_IFbdUnitType.And && this.UI_Line.FbdUnitType.E != Enum_IFbdUnitType.Or)) && this.UI_Line.UnitType != null && this.UI_Line.Arguments.Count() > this.UI_Line.UnitType.Count && ((int)this.UI_Line.UnitType.E != 507 && (int)this.UI_Line.UnitType.E != 508))
             {
                 App.MW.ShowUnder(Draverio.Common.Properties.Resources.Message_ArgumentsOverflow, Enum_MessageBoxIcon.Warning);
                 return;

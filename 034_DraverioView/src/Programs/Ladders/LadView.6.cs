@@ -3,36 +3,26 @@
 namespace Draverio.View.Programs.Ladders
 {
     using Draverio.Common;
-    using Draverio.Common.App;
+    using static Draverio.Common.App;
     using Draverio.Common.Collection;
-    using Draverio.Common.Drawings;
-    using Draverio.Common.Drawings.Gdi;
-    using Draverio.Common.Events;
     using Draverio.Common.Mains.HelpTrees;
     using Draverio.Common.Mains.Monitor;
     using Draverio.Common.Programs;
-    using Draverio.Common.Programs.Concos;
     using Draverio.Common.Programs.FBDs;
     using Draverio.Common.Programs.Ladders;
     using Draverio.Common.Programs.Ladders.SpotBoards;
-    using Draverio.Common.Programs.Ladders.SpotTypes;
     using Draverio.Common.Programs.Smart7;
     using Draverio.Common.Programs.Syncs;
     using Draverio.Common.Programs.Values;
     using Draverio.Common.UI;
     using Draverio.Core;
-    using Draverio.Core.Collection;
-    using Draverio.Core.Mains.Monitor;
     using Draverio.Core.Programs;
     using Draverio.Core.Programs.Ladders;
     using Draverio.LLM.Gens;
     using Draverio.MarkDown.Core;
-    using Draverio.Platform;
-    using Draverio.View.Mains.Monitor;
     using Draverio.View.Programs.FBDs;
     using Draverio.View.Programs.Ladders.Drawings;
     using Draverio.View.Programs.Ladders.SpotBoards;
-    using Draverio.View.Programs.Ladders.SpotBoards.Infos;
     using Draverio.View.Programs.Ladders.Values;
     using System;
     using System.Collections.Generic;
@@ -97,8 +87,8 @@ namespace Draverio.View.Programs.Ladders
                         if(MC.S7Pro != null)
                         {
                             // For this controller family the continuation queue is built in three
-                            // passes. Top-placed values come first in unit order, then Rung, V and
-                            // H values, then Rung2, H2 and V2. A value of any other type is not
+                            // passes. Top-placed values come first in unit order, then the inputs (En, In,
+                            // InPtr), then the outputs (Eno, Out, InOut). A value of any other type is not
                             // queued, so IndexOf gives -1 and input stops after this field.
                             List<ILadVal> lq = new List<ILadVal>();
                             for (int i = 0; i < lunit.Count; i++)
@@ -114,15 +104,15 @@ namespace Draverio.View.Programs.Ladders
                                 ILadVal va = lunit[i];
                                 if (!va.Type.IsPlaceTop)
                                 {
-                                    if (va.Type.E == Enum_ILadValType.Rung)
+                                    if (va.Type.E == Enum_ILadValType.En)
                                     {
                                         lq.Add(va);
                                     }
-                                    if (va.Type.E == Enum_ILadValType.V)
+                                    if (va.Type.E == Enum_ILadValType.In)
                                     {
                                         lq.Add(va);
                                     }
-                                    if (va.Type.E == Enum_ILadValType.H)
+                                    if (va.Type.E == Enum_ILadValType.InPtr)
                                     {
                                         lq.Add(va);
                                     }
@@ -133,15 +123,15 @@ namespace Draverio.View.Programs.Ladders
                                 ILadVal va = lunit[i];
                                 if (!va.Type.IsPlaceTop)
                                 {
-                                    if (va.Type.E == Enum_ILadValType.Rung2)
+                                    if (va.Type.E == Enum_ILadValType.Eno)
                                     {
                                         lq.Add(va);
                                     }
-                                    if (va.Type.E == Enum_ILadValType.H2)
+                                    if (va.Type.E == Enum_ILadValType.Out)
                                     {
                                         lq.Add(va);
                                     }
-                                    if (va.Type.E == Enum_ILadValType.V2)
+                                    if (va.Type.E == Enum_ILadValType.InOut)
                                     {
                                         lq.Add(va);
                                     }
@@ -178,7 +168,7 @@ namespace Draverio.View.Programs.Ladders
                         break;
 
                     // IL
-                    case Enum_ProgramType.IL:
+                    case Enum_ProgramType.Stl:
                         if (this.UI_ValBox.IsMonitor)
                         {
                             break;
@@ -234,7 +224,7 @@ namespace Draverio.View.Programs.Ladders
                         for (int i = 0; i < funit.Count; i++)
                         {
                             IFbdVal va = funit[i];
-                            if (va.Type.E == Enum_IFbdValType.EN && !funit.IsShowEN)
+                            if (va.Type.E == Enum_IFbdValType.En && !funit.IsShowEN)
                             {
                                 continue;
                             }
@@ -246,7 +236,7 @@ namespace Draverio.View.Programs.Ladders
                         for (int i = 0; i < funit.Count; i++)
                         {
                             IFbdVal va = funit[i];
-                            if (va.Type.E == Enum_IFbdValType.ENO && !funit.IsShowENO)
+                            if (va.Type.E == Enum_IFbdValType.Eno && !funit.IsShowENO)
                             {
                                 continue;
                             }
@@ -272,7 +262,7 @@ namespace Draverio.View.Programs.Ladders
             // text.
             if (this.UI_ValBox.IsMonitor)
             {
-                if (lval.Type?.Ex == Enum_ILadValTypeEx.V_Text)
+                if (lval.Type?.Ex == Enum_ILadValTypeEx.ShowAsString)
                 {
                     MC.ComRunner.WriteText(lval.Store, text);
                 }
@@ -489,14 +479,14 @@ namespace Draverio.View.Programs.Ladders
         {
             switch (cmd?.E)
             {
-                case Enum_MUICommand.SymbolAdd:
-                case Enum_MUICommand.SymbolAlt:
-                case Enum_MUICommand.SymbolWriteValueTrue:
-                case Enum_MUICommand.SymbolWriteValueFalse:
-                case Enum_MUICommand.SymbolWriteValueInput:
-                case Enum_MUICommand.SymbolWriteMemoryUnlock:
+                case Enum_MUICommand.SymbolCreate:
+                case Enum_MUICommand.SymbolModify:
+                case Enum_MUICommand.SymbolSwitchOn:
+                case Enum_MUICommand.SymbolSwitchOff:
+                case Enum_MUICommand.SymbolChangeValue:
+                case Enum_MUICommand.SymbolUnforce:
                 case Enum_MUICommand.SymbolWriteMemoryLock:
-                case Enum_MUICommand.SymbolWriteMemoryUnlockAll:
+                case Enum_MUICommand.SymbolUnforceAll:
                     return true;
 
                 default:
@@ -525,35 +515,35 @@ namespace Draverio.View.Programs.Ladders
 
             switch (cmd?.E)
             {
-                case Enum_MUICommand.SymbolAdd:
+                case Enum_MUICommand.SymbolCreate:
                     return this.symbolprepare.Store == null;
 
-                case Enum_MUICommand.SymbolAlt:
+                case Enum_MUICommand.SymbolModify:
                     return this.symbolprepare.Store != null;
 
                 case Enum_MUICommand.SymbolWriteMemoryLock:
                     return true;
 
-                case Enum_MUICommand.SymbolWriteValueInput:
+                case Enum_MUICommand.SymbolChangeValue:
                     return (this.symbolprepare.Store != null)
                         && this.Lad.Status == Enum_LadStatus.Running;
 
-                case Enum_MUICommand.SymbolWriteValueTrue:
-                case Enum_MUICommand.SymbolWriteValueFalse:
+                case Enum_MUICommand.SymbolSwitchOn:
+                case Enum_MUICommand.SymbolSwitchOff:
                     return (this.symbolprepare.Store != null) 
                         && this.Lad.Status == Enum_LadStatus.Running
-                        && this.symbolprepare.Store.Dat.E == Enum_IValDataType.Bit;
+                        && this.symbolprepare.Store.Dat.E == Enum_IValDataType.BOOL;
 
-                case Enum_MUICommand.SymbolWriteMemoryUnlock:
+                case Enum_MUICommand.SymbolUnforce:
                     return (this.symbolprepare.Store != null) 
                         && this.Lad.Status == Enum_LadStatus.Running
-                        && this.symbolprepare.Store.Dat.E == Enum_IValDataType.Bit
+                        && this.symbolprepare.Store.Dat.E == Enum_IValDataType.BOOL
                         && (
                             this.symbolprepare.Store.Bas.E == Enum_IValBaseType.X ||
                             this.symbolprepare.Store.Bas.E == Enum_IValBaseType.Y
                            );
 
-                case Enum_MUICommand.SymbolWriteMemoryUnlockAll:
+                case Enum_MUICommand.SymbolUnforceAll:
                     return (this.symbolprepare.Store != null)
                         && this.Lad.Status == Enum_LadStatus.Running;
 
@@ -576,23 +566,23 @@ namespace Draverio.View.Programs.Ladders
 
             switch (cmd?.E)
             {
-                case Enum_MUICommand.SymbolAdd:
+                case Enum_MUICommand.SymbolCreate:
                     MC.ShowSymbolCreateDialog(this.symbolprepare);
                     break;
 
-                case Enum_MUICommand.SymbolAlt:
+                case Enum_MUICommand.SymbolModify:
                     MC.ShowSymbolEditDialog(this.symbolprepare);
                     break;
 
                 // A bit store gets the on/off buttons, and any other store gets the value box in
                 // monitor mode, which ValBoxEnsure writes on confirm. Both first move the
                 // selection onto the value's unit.
-                case Enum_MUICommand.SymbolWriteValueInput:
+                case Enum_MUICommand.SymbolChangeValue:
                     if (lunit == null || lnet == null || lval.Store == null)
                     {
                         break;
                     }
-                    if(lval.Store.Dat.E == Enum_IValDataType.Bit)
+                    if(lval.Store.Dat.E == Enum_IValDataType.BOOL)
                     {
                         this.Lad?.Select?.Enter(lnet, lunit.X, lunit.Y);
                         this.UI_BoolButton.LadVal = lval;
@@ -614,7 +604,7 @@ namespace Draverio.View.Programs.Ladders
                     }
                     break;
 
-                case Enum_MUICommand.SymbolWriteValueTrue:
+                case Enum_MUICommand.SymbolSwitchOn:
                     if (lval.Store == null)
                     {
                         break;
@@ -622,7 +612,7 @@ namespace Draverio.View.Programs.Ladders
                     MC.ComRunner.Write(lval.Store, true);
                     break;
 
-                case Enum_MUICommand.SymbolWriteValueFalse:
+                case Enum_MUICommand.SymbolSwitchOff:
                     if (lval.Store == null)
                     {
                         break;
@@ -632,11 +622,11 @@ namespace Draverio.View.Programs.Ladders
 
                 // Store is not checked here, because CanExecute enables this command only for a
                 // bit store of base X or Y.
-                case Enum_MUICommand.SymbolWriteMemoryUnlock:
+                case Enum_MUICommand.SymbolUnforce:
                     MC.ComRunner.Unlock(lval.Store);
                     break;
 
-                case Enum_MUICommand.SymbolWriteMemoryUnlockAll:
+                case Enum_MUICommand.SymbolUnforceAll:
                     MC.ComRunner.UnlockAll();
                     break;
             }
@@ -650,10 +640,10 @@ namespace Draverio.View.Programs.Ladders
         {
             switch (cmd?.E)
             {
-                case Enum_MUICommand.FbdArgumentConvPNegative:
-                case Enum_MUICommand.FbdArgumentConvNegative:
-                case Enum_MUICommand.FbdArgumentConvLEdge:
-                case Enum_MUICommand.FbdArgumentConvPEdge:
+                case Enum_MUICommand.FbdConvertImme:
+                case Enum_MUICommand.FbdConvertNot:
+                case Enum_MUICommand.FbdConvertFallingEdge:
+                case Enum_MUICommand.FbdConvertRisingEdge:
                 case Enum_MUICommand.FbdArgumentInsertInCurBase:
                 case Enum_MUICommand.FbdArgumentInsertInNewBase:
                 case Enum_MUICommand.FbdArgumentInsertInNewArg:
@@ -708,14 +698,14 @@ namespace Draverio.View.Programs.Ladders
             }
             switch (cmd?.E)
             {
-                    case Enum_MUICommand.FbdArgumentConvPNegative:
+                    case Enum_MUICommand.FbdConvertImme:
                         // P negation is refused on a value that has a route.
                         if (fbdv.HasRoute)
                         {
                             return false;
                         }
                         return true;
-                    case Enum_MUICommand.FbdArgumentConvNegative:
+                    case Enum_MUICommand.FbdConvertNot:
                         // A right-hand value cannot be negated on a base unit or while it has a
                         // route.
                         if (fbdv.IsRight && fbdv.Parent.IsBase)
@@ -727,8 +717,8 @@ namespace Draverio.View.Programs.Ladders
                             return false;
                         }
                         return true;
-                    case Enum_MUICommand.FbdArgumentConvLEdge:
-                    case Enum_MUICommand.FbdArgumentConvPEdge:
+                    case Enum_MUICommand.FbdConvertFallingEdge:
+                    case Enum_MUICommand.FbdConvertRisingEdge:
                         // Edges and insertions apply only to left-hand values, and insertions also
                         // require a base unit.
                         if (!fbdv.IsLeft)
@@ -815,26 +805,26 @@ namespace Draverio.View.Programs.Ladders
             }
             switch (cmd?.E)
             {
-                    case Enum_MUICommand.FbdArgumentConvPNegative:
+                    case Enum_MUICommand.FbdConvertImme:
                         // Toggles the P flag and clears both edge flags, keeping any other bits.
                         // Example: P|LEdge becomes LEdge after the XOR and None after the mask;
                         // None becomes P.
-                        lad.CmdConv(fbdv, (fbdv.Conv ^ Enum_FbdValConv.P) & ~(Enum_FbdValConv.LEdge | Enum_FbdValConv.PEdge));
+                        lad.CmdConv(fbdv, (fbdv.Conv ^ Enum_FbdValConv.Imme) & ~(Enum_FbdValConv.FallingEdge | Enum_FbdValConv.RisingEdge));
                         break;
-                    case Enum_MUICommand.FbdArgumentConvNegative:
+                    case Enum_MUICommand.FbdConvertNot:
                         // Same rule with N: N|PEdge becomes None, and None becomes N.
-                        lad.CmdConv(fbdv, (fbdv.Conv ^ Enum_FbdValConv.N) & ~(Enum_FbdValConv.LEdge | Enum_FbdValConv.PEdge));
+                        lad.CmdConv(fbdv, (fbdv.Conv ^ Enum_FbdValConv.Not) & ~(Enum_FbdValConv.FallingEdge | Enum_FbdValConv.RisingEdge));
                         break;
-                    case Enum_MUICommand.FbdArgumentConvLEdge:
+                    case Enum_MUICommand.FbdConvertFallingEdge:
                         // An exact LEdge goes back to None. Any other value, including one
                         // carrying P or N, is replaced by LEdge alone, so an edge never combines
                         // with a negation here.
-                        lad.CmdConv(fbdv, fbdv.Conv == Enum_FbdValConv.LEdge?Enum_FbdValConv.None:Enum_FbdValConv.LEdge);
+                        lad.CmdConv(fbdv, fbdv.Conv == Enum_FbdValConv.FallingEdge?Enum_FbdValConv.None:Enum_FbdValConv.FallingEdge);
                         break;
-                    case Enum_MUICommand.FbdArgumentConvPEdge:
+                    case Enum_MUICommand.FbdConvertRisingEdge:
                         // Same rule as LEdge: an exact PEdge goes to None, and anything else
                         // becomes PEdge alone.
-                        lad.CmdConv(fbdv, fbdv.Conv == Enum_FbdValConv.PEdge ? Enum_FbdValConv.None : Enum_FbdValConv.PEdge);
+                        lad.CmdConv(fbdv, fbdv.Conv == Enum_FbdValConv.RisingEdge ? Enum_FbdValConv.None : Enum_FbdValConv.RisingEdge);
                         break;
                     case Enum_MUICommand.FbdArgumentInsertInNewArg:
                         lad.CmdInsertAB(net, x , y);

@@ -31,9 +31,9 @@ namespace Draverio.View.Programs.Ladders
         public static readonly DependencyProperty LadOutScannerProperty = DependencyProperty.Register("LadOutScanner", typeof(LadScanner), typeof(LadView), new PropertyMetadata(null, OnPropertyChanged_LadOutScanner));
         public static readonly DependencyProperty SfcUnitProperty = DependencyProperty.Register("SfcUnit", typeof(ISfcUnit), typeof(LadView), new PropertyMetadata(null, OnPropertyChanged_SfcUnit));
         public static readonly DependencyProperty S7LadProperty = DependencyProperty.Register("S7Lad", typeof(IS7LadCore), typeof(LadView), new PropertyMetadata(null, OnPropertyChanged_S7Lad));
-        public static readonly DependencyProperty MouseStatusProperty = DependencyProperty.Register("MouseStatus", typeof(Enum_LadViewMouseStatus), typeof(LadView), new PropertyMetadata(Enum_LadViewMouseStatus.None, OnPropertyChanged_MouseStatus));
+        public static readonly DependencyProperty MouseStatusProperty = DependencyProperty.Register("MouseStatus", typeof(Enum_LadViewMouseStatus), typeof(LadView), new PropertyMetadata(Enum_LadViewMouseStatus.Free, OnPropertyChanged_MouseStatus));
         public static readonly DependencyProperty MouseDataProperty = DependencyProperty.Register("MouseData", typeof(object), typeof(LadView), new PropertyMetadata(null, OnPropertyChanged_MouseData));
-        public static readonly DependencyProperty KeyStatusProperty = DependencyProperty.Register("KeyStatus", typeof(Enum_LadViewKeyStatus), typeof(LadView), new PropertyMetadata(Enum_LadViewKeyStatus.None, OnPropertyChanged_KeyStatus));
+        public static readonly DependencyProperty KeyStatusProperty = DependencyProperty.Register("KeyStatus", typeof(Enum_LadViewKeyStatus), typeof(LadView), new PropertyMetadata(Enum_LadViewKeyStatus.Free, OnPropertyChanged_KeyStatus));
         public static readonly DependencyProperty KeyDataProperty = DependencyProperty.Register("KeyData", typeof(object), typeof(LadView), new PropertyMetadata(null, OnPropertyChanged_KeyData));
 
         public static readonly DependencyProperty IsSelectorOpenedProperty = DependencyProperty.Register("IsSelectorOpened", typeof(bool), typeof(LadView), new PropertyMetadata(false, OnPropertyChanged_IsSelectorOpened));
@@ -152,7 +152,7 @@ namespace Draverio.View.Programs.Ladders
                                     {
                                         // The value index passed here is val.ID + 1, so value ID 0
                                         // is looked up as item 1.
-                                        StlScanItem si0 = new StlScanItem(Enum_IStlScanItem.Val, net.StlNet, val.ID + 1, unit.StlUnit.ID);
+                                        StlScanItem si0 = new StlScanItem(Enum_IStlScanItem.Unit, net.StlNet, val.ID + 1, unit.StlUnit.ID);
                                         int x = this.LadScanner.GetX(si0);
                                         int y = this.LadScanner.GetY(si0);
                                         UIElement uin = this.UI_In[x, y];
@@ -172,7 +172,7 @@ namespace Draverio.View.Programs.Ladders
                                             // cell is refreshed, and it is told whether or not a
                                             // grid cell exists.
                                             fbdflowviewer.NoticeChange(net.FbdNet, fu.X + fv.X, fu.Y + fv.Y);
-                                            FbdScanItem si = new FbdScanItem(Enum_IFbdScanItem.Val, net.FbdNet, fu.X + fv.X, fu.Y + fv.Y);
+                                            FbdScanItem si = new FbdScanItem(Enum_IFbdScanItem.Unit, net.FbdNet, fu.X + fv.X, fu.Y + fv.Y);
                                             int x = this.LadScanner.GetX(si);
                                             int y = this.LadScanner.GetY(si);
                                             UIElement uin = this.UI_In[x, y];

@@ -372,7 +372,7 @@ namespace Draverio.View.Programs.Ladders
                     {
                         int n = Lad.LastViewport.N0;
                         var net = Lad[n];
-                        var item = new LadScanItem(Enum_ILadScanItem.Start, net, Lad.LastViewport.X0, Lad.LastViewport.Y0, 0);
+                        var item = new LadScanItem(Enum_ILadScanItem.Unit, net, Lad.LastViewport.X0, Lad.LastViewport.Y0, 0);
                         var x = LadScanner.GetX(item);
                         var y = LadScanner.GetY(item);
                         // Scanner coordinates are clamped to 0..XCount-1 and 0..YCount-1. With
@@ -844,7 +844,7 @@ namespace Draverio.View.Programs.Ladders
                 if (!(unit?.Type?.Shape?.E == Enum_ILadUnitShape.Outline))
                     unit = null;
                 // Outline units that take only a bool output get their own list, inputlists[4].
-                if (unit != null && unit.Type.ParamsLayout == Enum_ILadUnitParamsLayout.OnlyBoolOut)
+                if (unit != null && unit.Type.ParamsLayout == Enum_ILadUnitParamsLayout.OutputBit)
                 {
                     UI_Selector.E = Enum_LadInput.OutputOutline;
                     UI_Selector.ItemsSource = inputlists[4];

@@ -387,7 +387,7 @@ namespace Draverio.View.Programs.Ladders
 
         protected void UpdateInternal()
         {
-            var c1 = RS[Enum_ColorUsage.WorkSpace, Enum_ColorStatus.Control];
+            var c1 = RS[Enum_ColorUsage.LadView, Enum_ColorStatus.Background];
             this.Background = c1?.Brush;
 
             // The SFC unit is refreshed before the scanners rebuild, so they see the current
@@ -440,7 +440,7 @@ namespace Draverio.View.Programs.Ladders
             {
                 this.Cursor = null;
             }
-            else if (MouseStatus == Enum_LadViewMouseStatus.DrawingLinePoints)
+            else if (MouseStatus == Enum_LadViewMouseStatus.DrawingLine)
             {
                 this.Cursor = MCursors.Pen;
             }
@@ -456,12 +456,12 @@ namespace Draverio.View.Programs.Ladders
             {
                 this.Cursor = Cursors.SizeWE;
             }
-            else if (MouseStatus != Enum_LadViewMouseStatus.Default)
+            else if (MouseStatus != Enum_LadViewMouseStatus.Free)
             {
                 this.Cursor = null;
             }
-            else if ((ladHitTestResult != null && ladHitTestResult.E == Enum_LadPartsTableHitTest.HitTextBlock)
-                || (ladHitTestResult2 != null && ladHitTestResult2.E == Enum_LadPartsTableHitTest.HitTextBlock))
+            else if ((ladHitTestResult != null && ladHitTestResult.E == Enum_LadScanHitTest.Value)
+                || (ladHitTestResult2 != null && ladHitTestResult2.E == Enum_LadScanHitTest.Value))
             {
                 this.Cursor = Cursors.IBeam;
             }
@@ -473,15 +473,15 @@ namespace Draverio.View.Programs.Ladders
             {
                 this.Cursor = Cursors.IBeam;
             }
-            else if (ladViewItem?.LadScan != null && (ladViewItem.LadScan.E == Enum_ILadScanItem.HitComment || ladViewItem.LadScan.E == Enum_ILadScanItem.HitCode))
+            else if (ladViewItem?.LadScan != null && (ladViewItem.LadScan.E == Enum_ILadScanItem.Comment || ladViewItem.LadScan.E == Enum_ILadScanItem.HitCode))
             {
                 this.Cursor = Cursors.IBeam;
             }
-            else if (ladViewItem?.StlScan != null && (ladViewItem.StlScan.E == Enum_IStlScanItem.HitComment || ladViewItem.StlScan.E == Enum_IStlScanItem.HitCode))
+            else if (ladViewItem?.StlScan != null && (ladViewItem.StlScan.E == Enum_IStlScanItem.Comment || ladViewItem.StlScan.E == Enum_IStlScanItem.HitCode))
             {
                 this.Cursor = Cursors.IBeam;
             }
-            else if (ladViewItem?.FbdScan != null && (ladViewItem.FbdScan.E == Enum_IFbdScanItem.HitComment || ladViewItem.FbdScan.E == Enum_IFbdScanItem.HitCode))
+            else if (ladViewItem?.FbdScan != null && (ladViewItem.FbdScan.E == Enum_IFbdScanItem.Comment || ladViewItem.FbdScan.E == Enum_IFbdScanItem.HitCode))
             {
                 this.Cursor = Cursors.IBeam;
             }

@@ -6,7 +6,7 @@ using System.Windows.Shapes;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.STLs;
 using Draverio.Common.Programs.FBDs;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 
 namespace Draverio.View.Programs.Ladders
 {
@@ -123,17 +123,17 @@ namespace Draverio.View.Programs.Ladders
 					switch (ctx?.ProgType)
 					{
 						case Enum_ProgramType.Ladder:
-							item_Lad = new LadScanItem(Enum_ILadScanItem.Title__Lad, ctx);
+							item_Lad = new LadScanItem(Enum_ILadScanItem.ProgramTitle, ctx);
 							x = LadScanner.GetX(item_Lad);
 							y = LadScanner.GetY(item_Lad);
 							break;
-						case Enum_ProgramType.StList:
-							item_Stl = new Draverio.View.Programs.STLs.StlScanItem(Draverio.Common.Programs.STLs.Enum_IStlScanItem.Title__Stl, ctx.Stl);
+						case Enum_ProgramType.Stl:
+							item_Stl = new Draverio.View.Programs.STLs.StlScanItem(Draverio.Common.Programs.STLs.Enum_IStlScanItem.ProgramTitle, ctx.Stl);
 							x = LadScanner.GetX(item_Stl);
 							y = LadScanner.GetY(item_Stl);
 							break;
 						case Enum_ProgramType.FBD:
-							item_Fbd = new Draverio.View.Programs.FBDs.FbdScanItem(Enum_IFbdScanItem.Title__Fbd, ctx.Fbd);
+							item_Fbd = new Draverio.View.Programs.FBDs.FbdScanItem(Enum_IFbdScanItem.ProgramTitle, ctx.Fbd);
 							x = LadScanner.GetX(item_Fbd);
 							y = LadScanner.GetY(item_Fbd);
 							break;
@@ -146,17 +146,17 @@ namespace Draverio.View.Programs.Ladders
 					switch (Lad?.ProgType)
 					{
 						case Enum_ProgramType.Ladder:
-							item_Lad = new LadScanItem(Enum_ILadScanItem.Title__Net, ctx);
+							item_Lad = new LadScanItem(Enum_ILadScanItem.NetworkTitle, ctx);
 							x = LadScanner.GetX(item_Lad);
 							y = LadScanner.GetY(item_Lad);
 							break;
-						case Enum_ProgramType.StList:
-							item_Stl = new Draverio.View.Programs.STLs.StlScanItem(Draverio.Common.Programs.STLs.Enum_IStlScanItem.Title__Net, ctx.StlNet);
+						case Enum_ProgramType.Stl:
+							item_Stl = new Draverio.View.Programs.STLs.StlScanItem(Draverio.Common.Programs.STLs.Enum_IStlScanItem.NetworkTitle, ctx.StlNet);
 							x = LadScanner.GetX(item_Stl);
 							y = LadScanner.GetY(item_Stl);
 							break;
 						case Enum_ProgramType.FBD:
-							item_Fbd = new Draverio.View.Programs.FBDs.FbdScanItem(Enum_IFbdScanItem.Title__Net, ctx.FbdNet);
+							item_Fbd = new Draverio.View.Programs.FBDs.FbdScanItem(Enum_IFbdScanItem.NetworkTitle, ctx.FbdNet);
 							x = LadScanner.GetX(item_Fbd);
 							y = LadScanner.GetY(item_Fbd);
 							break;
@@ -200,34 +200,34 @@ namespace Draverio.View.Programs.Ladders
 						switch (Lad?.ProgType)
 						{
 							case Enum_ProgramType.Ladder:
-								// For coil units when MC.S7Pro is set, Bit, CoilNormal and
-								// CoilNegate values anchor one column left of the unit and other
+								// For coil units when MC.S7Pro is set, Coil and ErrorCoil
+								// values anchor one column left of the unit and other
 								// values one column right of it. In every other case the anchor is
 								// the unit's own column. The row is always the unit's bottom row.
-								if (MC.S7Pro != null && unit.Type.Shape.E == Enum_ILadUnitShape.Coil)
+								if (MC.S7Pro != null && unit.Type.Shape.E == Enum_ILadUnitShape.Output)
 								{
-									if (ctx.Type.E == Enum_ILadValType.Bit || ctx.Type.E == Enum_ILadValType.CoilNormal || ctx.Type.E == Enum_ILadValType.CoilNegate)
+									if (ctx.Type.E == Enum_ILadValType.Coil || ctx.Type.E == Enum_ILadValType.ErrorCoil)
 									{
-										item_Lad = new LadScanItem(Enum_ILadScanItem.LadVal__Right, net, unit.X - 1, unit.Y + unit.Height - 1, 0);
+										item_Lad = new LadScanItem(Enum_ILadScanItem.Unit, net, unit.X - 1, unit.Y + unit.Height - 1, 0);
 										x = LadScanner.GetX(item_Lad);
 										y = LadScanner.GetY(item_Lad);
 									}
 									else
 									{
-										item_Lad = new LadScanItem(Enum_ILadScanItem.LadVal__Right, net, unit.X + unit.Width, unit.Y + unit.Height - 1, 0);
+										item_Lad = new LadScanItem(Enum_ILadScanItem.Unit, net, unit.X + unit.Width, unit.Y + unit.Height - 1, 0);
 										x = LadScanner.GetX(item_Lad);
 										y = LadScanner.GetY(item_Lad);
 									}
 								}
 								else
 								{
-									item_Lad = new LadScanItem(Enum_ILadScanItem.LadVal__Right, net, unit.X, unit.Y + unit.Height - 1, 0);
+									item_Lad = new LadScanItem(Enum_ILadScanItem.Unit, net, unit.X, unit.Y + unit.Height - 1, 0);
 									x = LadScanner.GetX(item_Lad);
 									y = LadScanner.GetY(item_Lad);
 								}
 								break;
-							case Enum_ProgramType.StList:
-								item_Stl = new Draverio.View.Programs.STLs.StlScanItem(Draverio.Common.Programs.STLs.Enum_IStlScanItem.LadVal__ID, net.StlNet, ctx.ID + 1, unit.StlUnit.ID);
+							case Enum_ProgramType.Stl:
+								item_Stl = new Draverio.View.Programs.STLs.StlScanItem(Draverio.Common.Programs.STLs.Enum_IStlScanItem.Unit, net.StlNet, ctx.ID + 1, unit.StlUnit.ID);
 								x = LadScanner.GetX(item_Stl);
 								y = LadScanner.GetY(item_Stl);
 								break;
@@ -245,7 +245,7 @@ namespace Draverio.View.Programs.Ladders
 						switch (Lad?.ProgType)
 						{
 							case Enum_ProgramType.FBD:
-								item_Fbd = new Draverio.View.Programs.FBDs.FbdScanItem(Enum_IFbdScanItem.FbdVal__Comment, net, unit.X + ctx.X, unit.Y + ctx.Y);
+								item_Fbd = new Draverio.View.Programs.FBDs.FbdScanItem(Enum_IFbdScanItem.Unit, net, unit.X + ctx.X, unit.Y + ctx.Y);
 								x = LadScanner.GetX(item_Fbd);
 								y = LadScanner.GetY(item_Fbd);
 								break;
@@ -269,7 +269,7 @@ namespace Draverio.View.Programs.Ladders
 					UI_Comment.Target = pos;
 				}
 			}
-			if (this.Lad?.Status == Enum_LadStatus.Editing && this.drawinglineprepare != null)
+			if (this.Lad?.Status == Enum_LadStatus.Editable && this.drawinglineprepare != null)
 			{
 				int x = 0;
 				int y = 0;
@@ -277,13 +277,13 @@ namespace Draverio.View.Programs.Ladders
 				{
 					// The last argument is 0 when TY is at or beyond the net's Height, and 1
 					// otherwise.
-					item_Lad = new LadScanItem(Enum_ILadScanItem.DrawingLine, this.drawinglineprepare.Net, this.drawinglineprepare.TX, this.drawinglineprepare.TY, this.drawinglineprepare.TY >= this.drawinglineprepare.Net.Height ? 0 : 1);
+					item_Lad = new LadScanItem(Enum_ILadScanItem.Unit, this.drawinglineprepare.Net, this.drawinglineprepare.TX, this.drawinglineprepare.TY, this.drawinglineprepare.TY >= this.drawinglineprepare.Net.Height ? 0 : 1);
 					x = LadScanner.GetX(item_Lad);
 					y = LadScanner.GetY(item_Lad);
 				}
 				else if (this.drawinglineprepare.FbdNet != null)
 				{
-					item_Fbd = new Draverio.View.Programs.FBDs.FbdScanItem(Enum_IFbdScanItem.DrawingLine, this.drawinglineprepare.FbdNet, this.drawinglineprepare.TX, this.drawinglineprepare.TY);
+					item_Fbd = new Draverio.View.Programs.FBDs.FbdScanItem(Enum_IFbdScanItem.Unit, this.drawinglineprepare.FbdNet, this.drawinglineprepare.TX, this.drawinglineprepare.TY);
 					x = LadScanner.GetX(item_Fbd);
 					y = LadScanner.GetY(item_Fbd);
 				}
@@ -302,7 +302,7 @@ namespace Draverio.View.Programs.Ladders
 					Canvas.SetTop(UI_DrawingLinePointView, pos.Y);
 				}
 			}
-			if (this.Lad?.Status == Enum_LadStatus.Editing && this.MouseStatus == Enum_LadViewMouseStatus.DrawingLine_Place && this.MouseData is ILadDrawingLineObject && ((ILadDrawingLineObject)this.MouseData).E != Enum_LadDrawingLineObject.Point)
+			if (this.Lad?.Status == Enum_LadStatus.Editable && this.MouseStatus == Enum_LadViewMouseStatus.DrawingLine && this.MouseData is ILadDrawingLineObject && ((ILadDrawingLineObject)this.MouseData).E != Enum_LadDrawingLineObject.None)
 			{
 				ILadDrawingLineObject data = (ILadDrawingLineObject)this.MouseData;
 				ILadViewportReport report = this.AnalyzeViewport();
@@ -318,118 +318,118 @@ namespace Draverio.View.Programs.Ladders
 				Point p0 = new Point();
 				Point p1 = new Point();
 				Point p2 = new Point();
-				bool result = data.E != Enum_LadDrawingLineObject.Point;
+				bool result = data.E != Enum_LadDrawingLineObject.None;
 				// Picks the corner of the L-shaped preview. Normally runs horizontally first and
 				// Reversed runs vertically first. For example, with S=(1,2) and T=(5,7), Normally
 				// bends at (5,2) and Reversed bends at (1,7).
-				if (data.E == Enum_LadDrawingLineObject.Normally) gx1 = gx2;
-				if (data.E == Enum_LadDrawingLineObject.Reversed) gy1 = gy2;
+				if (data.E == Enum_LadDrawingLineObject.HorizontalFirst) gx1 = gx2;
+				if (data.E == Enum_LadDrawingLineObject.VerticalFirst) gy1 = gy2;
 				// When the corner is on screen, both ends are clamped to the viewport. An end off
-				// the left edge snaps to column X0 with the Middle attribute. Other ends are
+				// the left edge snaps to column X0 at its centre (no attribute). Other ends are
 				// limited to column X1, or to rows Y0/Y1 in the first and last visible nets.
 				if (report.Inside(t, gx1, gy1, 1))
 				{
-					result &= this.GetGlobalPosition(t, gx1, gy1, 1, Enum_GlobalPositionAttributes.Boundary, out p1);
-					if (data.E == Enum_LadDrawingLineObject.Normally)
+					result &= this.GetGlobalPosition(t, gx1, gy1, 1, Enum_GlobalPositionAttributes.Left, out p1);
+					if (data.E == Enum_LadDrawingLineObject.HorizontalFirst)
 					{
 						if (gx0 < gx1)
 						{
-							if (gx0 < report.X0) result &= this.GetGlobalPosition(t, report.X0, gy0, 1, Enum_GlobalPositionAttributes.Middle, out p0);
-							else result &= this.GetGlobalPosition(t, gx0, gy0, 1, Enum_GlobalPositionAttributes.Boundary, out p0);
+							if (gx0 < report.X0) result &= this.GetGlobalPosition(t, report.X0, gy0, 1, Enum_GlobalPositionAttributes.None, out p0);
+							else result &= this.GetGlobalPosition(t, gx0, gy0, 1, Enum_GlobalPositionAttributes.Left, out p0);
 						}
-						else result &= this.GetGlobalPosition(t, Math.Min(report.X1, gx0), gy0, 1, Enum_GlobalPositionAttributes.Boundary, out p0);
+						else result &= this.GetGlobalPosition(t, Math.Min(report.X1, gx0), gy0, 1, Enum_GlobalPositionAttributes.Left, out p0);
 					}
-					else if (data.E == Enum_LadDrawingLineObject.Reversed)
+					else if (data.E == Enum_LadDrawingLineObject.VerticalFirst)
 					{
 						int ty = gy0;
 						// Rows are clamped only in the first (N0) and last (N1) visible nets. In
 						// any other net gy0 is used unchanged.
 						if (t == report.N0) ty = Math.Max(ty, report.Y0);
 						if (t == report.N1) ty = Math.Min(ty, report.Y1);
-						result &= this.GetGlobalPosition(t, gx0, ty, 1, Enum_GlobalPositionAttributes.Boundary, out p0);
+						result &= this.GetGlobalPosition(t, gx0, ty, 1, Enum_GlobalPositionAttributes.Left, out p0);
 					}
-					if (data.E == Enum_LadDrawingLineObject.Reversed)
+					if (data.E == Enum_LadDrawingLineObject.VerticalFirst)
 					{
 						if (gx2 < gx0)
 						{
-							if (gx2 < report.X0) result &= this.GetGlobalPosition(t, report.X0, gy2, 1, Enum_GlobalPositionAttributes.Middle, out p2);
-							else result &= this.GetGlobalPosition(t, gx2, gy2, 1, Enum_GlobalPositionAttributes.Boundary, out p2);
+							if (gx2 < report.X0) result &= this.GetGlobalPosition(t, report.X0, gy2, 1, Enum_GlobalPositionAttributes.None, out p2);
+							else result &= this.GetGlobalPosition(t, gx2, gy2, 1, Enum_GlobalPositionAttributes.Left, out p2);
 						}
-						else result &= this.GetGlobalPosition(t, Math.Min(report.X1, gx2), gy2, 1, Enum_GlobalPositionAttributes.Boundary, out p2);
+						else result &= this.GetGlobalPosition(t, Math.Min(report.X1, gx2), gy2, 1, Enum_GlobalPositionAttributes.Left, out p2);
 					}
-					else if (data.E == Enum_LadDrawingLineObject.Normally)
+					else if (data.E == Enum_LadDrawingLineObject.HorizontalFirst)
 					{
 						int ty = gy2;
 						if (t == report.N0) ty = Math.Max(ty, report.Y0);
 						if (t == report.N1) ty = Math.Min(ty, report.Y1);
-						result &= this.GetGlobalPosition(t, gx2, ty, 1, Enum_GlobalPositionAttributes.Boundary, out p2);
+						result &= this.GetGlobalPosition(t, gx2, ty, 1, Enum_GlobalPositionAttributes.Left, out p2);
 					}
 				}
-				else if (data.E == Enum_LadDrawingLineObject.Normally &&
+				else if (data.E == Enum_LadDrawingLineObject.HorizontalFirst &&
 					report.InsideY(t, gy1, 1) && report.CompareX(gx0) <= 0 && report.CompareX(gx1) >= 0)
 				{
-					if (report.CompareX(gx0) < 0) result &= this.GetGlobalPosition(t, report.X0, gy0, 1, Enum_GlobalPositionAttributes.Middle, out p0);
-					else result &= this.GetGlobalPosition(t, gx0, gy0, 1, Enum_GlobalPositionAttributes.Boundary, out p0);
-					result &= this.GetGlobalPosition(t, report.X1, gy1, 1, Enum_GlobalPositionAttributes.Boundary, out p1);
+					if (report.CompareX(gx0) < 0) result &= this.GetGlobalPosition(t, report.X0, gy0, 1, Enum_GlobalPositionAttributes.None, out p0);
+					else result &= this.GetGlobalPosition(t, gx0, gy0, 1, Enum_GlobalPositionAttributes.Left, out p0);
+					result &= this.GetGlobalPosition(t, report.X1, gy1, 1, Enum_GlobalPositionAttributes.Left, out p1);
 					// The corner is off screen, so only the first leg is drawn. Setting p2 = p1
 					// gives the second leg zero length.
 					if (result) p2 = p1;
 				}
-				else if (data.E == Enum_LadDrawingLineObject.Normally &&
+				else if (data.E == Enum_LadDrawingLineObject.HorizontalFirst &&
 					report.InsideY(t, gy1, 1) && report.CompareX(gx0) >= 0 && report.CompareX(gx1) <= 0)
 				{
-					result &= this.GetGlobalPosition(t, Math.Min(report.X1, gx0), gy0, 1, Enum_GlobalPositionAttributes.Boundary, out p0);
-					result &= this.GetGlobalPosition(t, report.X0, gy1, 1, Enum_GlobalPositionAttributes.Middle, out p1);
+					result &= this.GetGlobalPosition(t, Math.Min(report.X1, gx0), gy0, 1, Enum_GlobalPositionAttributes.Left, out p0);
+					result &= this.GetGlobalPosition(t, report.X0, gy1, 1, Enum_GlobalPositionAttributes.None, out p1);
 					if (result) p2 = p1;
 				}
-				else if (data.E == Enum_LadDrawingLineObject.Reversed &&
+				else if (data.E == Enum_LadDrawingLineObject.VerticalFirst &&
 					report.InsideX(gx1) && report.CompareY(t, gy0, 1) <= 0 && report.CompareY(t, gy1, 1) >= 0)
 				{
-					result &= this.GetGlobalPosition(t, gx0, Math.Max(report.Y0, gy0), 1, Enum_GlobalPositionAttributes.Boundary, out p0);
-					result &= this.GetGlobalPosition(t, gx1, report.Y1, 1, Enum_GlobalPositionAttributes.Boundary, out p1);
+					result &= this.GetGlobalPosition(t, gx0, Math.Max(report.Y0, gy0), 1, Enum_GlobalPositionAttributes.Left, out p0);
+					result &= this.GetGlobalPosition(t, gx1, report.Y1, 1, Enum_GlobalPositionAttributes.Left, out p1);
 					if (result) p2 = p1;
 				}
-				else if (data.E == Enum_LadDrawingLineObject.Reversed &&
+				else if (data.E == Enum_LadDrawingLineObject.VerticalFirst &&
 					report.InsideX(gx1) && report.CompareY(t, gy0, 1) >= 0 && report.CompareY(t, gy1, 1) <= 0)
 				{
-					result &= this.GetGlobalPosition(t, gx0, Math.Min(report.Y1, gy0), 1, Enum_GlobalPositionAttributes.Boundary, out p0);
-					result &= this.GetGlobalPosition(t, gx1, report.Y0, 1, Enum_GlobalPositionAttributes.Boundary, out p1);
+					result &= this.GetGlobalPosition(t, gx0, Math.Min(report.Y1, gy0), 1, Enum_GlobalPositionAttributes.Left, out p0);
+					result &= this.GetGlobalPosition(t, gx1, report.Y0, 1, Enum_GlobalPositionAttributes.Left, out p1);
 					if (result) p2 = p1;
 				}
-				else if (data.E == Enum_LadDrawingLineObject.Reversed &&
+				else if (data.E == Enum_LadDrawingLineObject.VerticalFirst &&
 					report.InsideY(t, gy1, 1) && report.CompareX(gx2) <= 0 && report.CompareX(gx0) >= 0)
 				{
-					if (report.CompareX(gx2) < 0) result &= this.GetGlobalPosition(t, report.X1, gy2, 1, Enum_GlobalPositionAttributes.Middle, out p2);
-					else result &= this.GetGlobalPosition(t, gx2, gy2, 1, Enum_GlobalPositionAttributes.Boundary, out p2);
-					result &= this.GetGlobalPosition(t, report.X1, gy1, 1, Enum_GlobalPositionAttributes.Boundary, out p1);
+					if (report.CompareX(gx2) < 0) result &= this.GetGlobalPosition(t, report.X1, gy2, 1, Enum_GlobalPositionAttributes.None, out p2);
+					else result &= this.GetGlobalPosition(t, gx2, gy2, 1, Enum_GlobalPositionAttributes.Left, out p2);
+					result &= this.GetGlobalPosition(t, report.X1, gy1, 1, Enum_GlobalPositionAttributes.Left, out p1);
 					// Mirror case: here the first leg is dropped by setting p0 = p1.
 					if (result) p0 = p1;
 				}
-				else if (data.E == Enum_LadDrawingLineObject.Reversed &&
+				else if (data.E == Enum_LadDrawingLineObject.VerticalFirst &&
 					report.InsideY(t, gy1, 1) && report.CompareX(gx2) >= 0 && report.CompareX(gx1) <= 0)
 				{
-					result &= this.GetGlobalPosition(t, Math.Min(report.X1, gx2), gy2, 1, Enum_GlobalPositionAttributes.Boundary, out p2);
-					result &= this.GetGlobalPosition(t, report.X0, gy1, 1, Enum_GlobalPositionAttributes.Middle, out p1);
+					result &= this.GetGlobalPosition(t, Math.Min(report.X1, gx2), gy2, 1, Enum_GlobalPositionAttributes.Left, out p2);
+					result &= this.GetGlobalPosition(t, report.X0, gy1, 1, Enum_GlobalPositionAttributes.None, out p1);
 					if (result) p0 = p1;
 				}
-				else if (data.E == Enum_LadDrawingLineObject.Normally &&
+				else if (data.E == Enum_LadDrawingLineObject.HorizontalFirst &&
 					report.InsideX(gx1) && report.CompareY(t, gy2, 1) <= 0 && report.CompareY(t, gy1, 1) >= 0)
 				{
-					result &= this.GetGlobalPosition(t, gx2, Math.Max(report.Y0, gy2), 1, Enum_GlobalPositionAttributes.Boundary, out p2);
-					result &= this.GetGlobalPosition(t, gx1, report.Y1, 1, Enum_GlobalPositionAttributes.Boundary, out p1);
+					result &= this.GetGlobalPosition(t, gx2, Math.Max(report.Y0, gy2), 1, Enum_GlobalPositionAttributes.Left, out p2);
+					result &= this.GetGlobalPosition(t, gx1, report.Y1, 1, Enum_GlobalPositionAttributes.Left, out p1);
 					if (result) p0 = p1;
 				}
-				else if (data.E == Enum_LadDrawingLineObject.Normally &&
+				else if (data.E == Enum_LadDrawingLineObject.HorizontalFirst &&
 					report.InsideX(gx1) && report.CompareY(t, gy2, 1) >= 0 && report.CompareY(t, gy1, 1) <= 0)
 				{
-					result &= this.GetGlobalPosition(t, gx2, Math.Min(report.Y1, gy2), 1, Enum_GlobalPositionAttributes.Boundary, out p2);
-					result &= this.GetGlobalPosition(t, gx1, report.Y0, 1, Enum_GlobalPositionAttributes.Boundary, out p1);
+					result &= this.GetGlobalPosition(t, gx2, Math.Min(report.Y1, gy2), 1, Enum_GlobalPositionAttributes.Left, out p2);
+					result &= this.GetGlobalPosition(t, gx1, report.Y0, 1, Enum_GlobalPositionAttributes.Left, out p1);
 					if (result) p0 = p1;
 				}
 				// DashTick wraps to 0 after passing DashTickMax, so it stays in 0..DashTickMax.
 				data.DashTick++;
 				if (data.DashTick > data.DashTickMax) data.DashTick = 0;
-				if (data.E == Enum_LadDrawingLineObject.Normally || data.E == Enum_LadDrawingLineObject.Reversed)
+				if (data.E == Enum_LadDrawingLineObject.HorizontalFirst || data.E == Enum_LadDrawingLineObject.VerticalFirst)
 				{
 					this.UI_DrawingLineView.Start = p0;
 					this.UI_DrawingLineView.Middle = p1;
@@ -453,7 +453,7 @@ namespace Draverio.View.Programs.Ladders
 					// AddRow_Up.
 					if (data.E == Enum_LadDrawingLineObject.AddRow_Down) gy--;
 					if (data.E == Enum_LadDrawingLineObject.AddRow_Up) gy++;
-					this.GetGlobalPosition(t, gx, gy, 1, Enum_GlobalPositionAttributes.Middle, out p0);
+					this.GetGlobalPosition(t, gx, gy, 1, Enum_GlobalPositionAttributes.None, out p0);
 					Canvas.SetLeft(this.UI_DrawingHint, p0.X);
 					// Raised half a unit height from the Middle point.
 					Canvas.SetTop(this.UI_DrawingHint, p0.Y - LadViewItem.UnitHeight / 2);
@@ -480,7 +480,7 @@ namespace Draverio.View.Programs.Ladders
 			// UI_BoolButton gets placed at further down.
 			Action timerdragging = delegate()
 			{
-				if (this.Lad?.Status == Enum_LadStatus.Editing && this.MouseStatus == Enum_LadViewMouseStatus.Dragging_Unit)
+				if (this.Lad?.Status == Enum_LadStatus.Editable && this.MouseStatus == Enum_LadViewMouseStatus.Dragging)
 				{
 					if (MouseData is ILadDraggingObject)
 					{
@@ -488,7 +488,7 @@ namespace Draverio.View.Programs.Ladders
 						// If the position lookup fails, the preview keeps its previous location
 						// but stays visible.
 						if (data.Net != null)
-						if (this.GetGlobalPosition(data.Net.ID, data.X, data.Y, 0, Enum_GlobalPositionAttributes.LeftTop, out pos))
+						if (this.GetGlobalPosition(data.Net.ID, data.X, data.Y, 0, Enum_GlobalPositionAttributes.Left | Enum_GlobalPositionAttributes.Up, out pos))
 						{
 							Canvas.SetLeft(this.UI_DraggingView, pos.X);
 							Canvas.SetTop(this.UI_DraggingView, pos.Y);
@@ -503,7 +503,7 @@ namespace Draverio.View.Programs.Ladders
 					{
 						IStlDraggingObject data = (IStlDraggingObject)this.MouseData;
 						if (data.Net != null)
-						if (this.GetGlobalPosition(data.Net.ID, data.X, data.Y, 0, Enum_GlobalPositionAttributes.LeftTop, out pos))
+						if (this.GetGlobalPosition(data.Net.ID, data.X, data.Y, 0, Enum_GlobalPositionAttributes.Left | Enum_GlobalPositionAttributes.Up, out pos))
 						{
 							Canvas.SetLeft(this.UI_DraggingView, pos.X);
 							Canvas.SetTop(this.UI_DraggingView, pos.Y);
@@ -518,7 +518,7 @@ namespace Draverio.View.Programs.Ladders
 					{
 						IFbdDraggingObject data = (IFbdDraggingObject)this.MouseData;
 						if (data.Net != null)
-						if (this.GetGlobalPosition(data.Net.ID, data.X, data.Y, 0, Enum_GlobalPositionAttributes.LeftTop, out pos))
+						if (this.GetGlobalPosition(data.Net.ID, data.X, data.Y, 0, Enum_GlobalPositionAttributes.Left | Enum_GlobalPositionAttributes.Up, out pos))
 						{
 							Canvas.SetLeft(this.UI_DraggingView, pos.X);
 							// FBD units that are not base units are drawn one unit height higher.
@@ -546,13 +546,13 @@ namespace Draverio.View.Programs.Ladders
 			// This only sets or clears Core and never changes the view's Visibility.
 			Action timervaldragging = delegate()
 			{
-				if (Lad?.Status == Enum_LadStatus.Editing && this.MouseStatus == Enum_LadViewMouseStatus.Dragging_Unit)
+				if (Lad?.Status == Enum_LadStatus.Editable && this.MouseStatus == Enum_LadViewMouseStatus.Dragging)
 				{
 					if (this.MouseData is IValDraggingObject)
 					{
 						IValDraggingObject data = (IValDraggingObject)this.MouseData;
 						if (data.DropNet != null)
-						if (this.GetGlobalPosition(data.DropNet.ID, data.X, data.Y, 0, Enum_GlobalPositionAttributes.LeftTop, out pos))
+						if (this.GetGlobalPosition(data.DropNet.ID, data.X, data.Y, 0, Enum_GlobalPositionAttributes.Left | Enum_GlobalPositionAttributes.Up, out pos))
 						{
 							Canvas.SetLeft(this.UI_ValDraggingView, pos.X);
 							Canvas.SetTop(this.UI_ValDraggingView, pos.Y);

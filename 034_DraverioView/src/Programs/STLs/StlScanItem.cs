@@ -4,11 +4,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using Draverio.Common;
-using Draverio.Common.Log;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Programs.STLs;
 using Draverio.Common.Programs.Values;
-using Draverio.Common.UI.Enums;
 using Draverio.View.Programs.Ladders;
 
 
@@ -79,7 +77,7 @@ namespace Draverio.View.Programs.STLs {
         /// </summary>
         public int HI { 
             get {
-                if (this.E == Enum_IStlScanItem.NET) {
+                if (this.E == Enum_IStlScanItem.NetworkTitle) {
                     if (this.stlnet?.LadNet != null && this.stlnet.LadNet.CommentLines.Count > 0) {
                         return this.stlnet.LadNet.CommentLines.Count;
                     }
@@ -95,7 +93,7 @@ namespace Draverio.View.Programs.STLs {
         /// </summary>
         public IStlUnit Unit { 
             get {
-                if (this.stlnet == null || (this.E != Enum_IStlScanItem.UNIT && this.E != Enum_IStlScanItem.ROW)) {
+                if (this.stlnet == null || (this.E != Enum_IStlScanItem.Unit && this.E != Enum_IStlScanItem.Comment)) {
                     return null;
                 }
                 return this.stlnet[this.y];
@@ -113,7 +111,7 @@ namespace Draverio.View.Programs.STLs {
                 if (this.Unit == null) {
                     return -1;
                 }
-                if (this.E != Enum_IStlScanItem.UNIT) {
+                if (this.E != Enum_IStlScanItem.Unit) {
                     return -1;
                 }
                 if (this.Unit.LadUnit?.Ex != null && (this.x - 1) == this.Unit.Count) {
@@ -148,15 +146,15 @@ namespace Draverio.View.Programs.STLs {
             IStlNet item = this.StlNet;
             double aw = 0;
             double ah = 0;
-            if (this.e == Enum_IStlScanItem.LINE
-                || this.e == Enum_IStlScanItem.NET
+            if (this.e == Enum_IStlScanItem.ProgramTitle
+                || this.e == Enum_IStlScanItem.NetworkTitle
                 || this.e == Enum_IStlScanItem.ADD
             ) {
                 aw = isout ? this.stl.Lad.ActualWidth : double.NaN;
-                if (this.e == Enum_IStlScanItem.LINE) {
+                if (this.e == Enum_IStlScanItem.ProgramTitle) {
                     ah = this.stl?.Lad?.ActualHeight ?? 0;
                 }
-                if (this.e == Enum_IStlScanItem.NET) {
+                if (this.e == Enum_IStlScanItem.NetworkTitle) {
                     if (item?.LadNet != null) {
                         if (item.LadNet.CommentLineHeights.Count > 0) {
                             // Yi picks one comment line of the net. An index outside
@@ -180,18 +178,18 @@ namespace Draverio.View.Programs.STLs {
                 }
                 return new Size(aw, ah);
             }
-            if (this.e == Enum_IStlScanItem.UNIT) {
+            if (this.e == Enum_IStlScanItem.Unit) {
                 aw = isout ? this.stl.Lad.ActualWidth : LadViewItem.UnitWidth;
                 ah = LadViewItem.UnitHeight;
                 return new Size(aw, ah);
             }
-            if (this.e == Enum_IStlScanItem.ROW) {
+            if (this.e == Enum_IStlScanItem.Comment) {
                 IStlRow st = item.GetRow(this.y);
                 aw = isout ? this.stl.Lad.ActualWidth : LadViewItem.UnitWidth;
                 ah = st?.CommentHeight ?? 0;
                 return new Size(aw, ah);
             }
-            if (this.e == Enum_IStlScanItem.TABLE) {
+            if (this.e == Enum_IStlScanItem.Table) {
                 aw = isout ? this.stl.Lad.ActualWidth : LadViewItem.UnitWidth;
                 // The margin is added only after the last table or for an out-of-range Y. For
                 // example, with TableCount 3, Y = 2 gets TableHeight + TableMargin, while Y = 0
@@ -217,9 +215,9 @@ namespace Draverio.View.Programs.STLs {
                     // Live values appear only while monitoring, and only for stores that are
                     // neither constant nor local. String values are read from the view cache and
                     // quoted.
-                    if (Draverio.Common.App.MC?.Pro?.Status == Enum_LadStatus.MONITOR) {
+                    if (Draverio.Common.App.MC?.Pro?.Status == Enum_LadStatus.Monitor) {
                         if (!val.Store.IsConst & !val.Store.IsLocal) {
-                            if (val.Type?.Ex == Enum_ILadValTypeEx.STRING) {
+                            if (val.Type?.Ex == Enum_ILadValTypeEx.ShowAsString) {
                                 vstr = this.GetShowString(val);
                             }
                             else {
@@ -242,7 +240,7 @@ namespace Draverio.View.Programs.STLs {
             // except for coils.
             if (this.Unit?.LadUnit?.Ex != null) {
                 if (id == this.Unit.Count) {
-                    if (this.Unit.LadUnit.Type.E != Enum_UdvEx.COIL) {
+                    if (this.Unit.LadUnit.Type.E != Enum_ILadUnitType.OUT) {
                         return Draverio.Common.Properties.Resources.LadEx_More;
                     }
                 }
@@ -265,9 +263,9 @@ namespace Draverio.View.Programs.STLs {
                 string vstr = null;
                 if (val?.Store != null) {
                     zipstring = val.Store.ShowName;
-                    if (Draverio.Common.App.MC?.Pro?.Status == Enum_LadStatus.MONITOR) {
+                    if (Draverio.Common.App.MC?.Pro?.Status == Enum_LadStatus.Monitor) {
                         if (!val.Store.IsConst & !val.Store.IsLocal) {
-                            if (val.Type?.Ex == Enum_ILadValTypeEx.STRING) {
+                            if (val.Type?.Ex == Enum_ILadValTypeEx.ShowAsString) {
                                 vstr = this.GetShowString(val);
                             }
                             else {

@@ -38,8 +38,16 @@ public interface
     /// </summary>
     System.Windows.Threading.Dispatcher Dispatcher { get; }
     void StartAI( IFunc func );
+    /// <summary>
+    /// True while the AI is generating into this view (034's main tab opens no other object then).
+    /// </summary>
+    bool IsAIActiving();
     void StartAI( IFuncBlock fbk );
     void DisplayAIGenerated( string newcontent );
     bool IsAIPausing();
     void ShowDoxygenEditor();
+    /// <summary>
+    /// Stops the AI generating mode when the chats' answer has ended.
+    /// </summary>
+    void AutoStopAI();
 }

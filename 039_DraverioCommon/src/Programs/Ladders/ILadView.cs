@@ -29,6 +29,8 @@ namespace Draverio.Common.Programs.Ladders
 		/// Ladder shown in this view; setting it changes what every scanner and board draws.
 		/// </summary>
 		ILad Lad { get; set; }
+		/// <summary>True while the AI is editing this view's ladder (034's main tab opens no other object then).</summary>
+		bool IsAIActiving();
 		/// <summary>回路図描画上の足場</summary>
 		ILadScanner LadScanner { get; }
 		/// <summary>回路図出力描画上の足場</summary>
@@ -153,6 +155,8 @@ namespace Draverio.Common.Programs.Ladders
 		bool IsAIPausing();
 		void DisplayAIGenerated(ILadNet net, Int32Rect wnd, string comment);
 		void DisplayAIGenerated(ILadNet net, Int32Rect wnd, string comment, Converts.Logics.ILogicDoubleFlower logicflower);
+		/// <summary>Stops the AI generating mode when the chats' answer has ended.</summary>
+		void AutoStopAI();
 	}
 	/// <summary>回路図エディタの閉鎖対象表</summary>
 	public interface ILadViewItem

@@ -1,4 +1,4 @@
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Maths;
 using Draverio.Common.Programs;
 using Draverio.Common.Programs.Values;
@@ -89,7 +89,7 @@ namespace Draverio.View.Mains.ValLists.ValElems
                 // Menu editing is enabled only on the user list tab. It is false when no tab item
                 // is bound.
                 UI_DataGrid.CanMenuEdit =
-                    TabItem?.E == Common.Mains.ValLists.ValElems.Enum_ValElemTabItem.UserList;
+                    TabItem?.E == Common.Mains.ValLists.ValElems.Enum_ValElemTabItem.User;
             }
         }
 
@@ -130,15 +130,15 @@ namespace Draverio.View.Mains.ValLists.ValElems
             {
                 // 検索定型
                 var find = new FindFormat(
-                    Common.Mains.Finds.Enum_FindFormat.Whole,
+                    Common.Mains.Finds.Enum_FindFormat.Text,
                     oldlabel);
                 // 置換定型
                 var replace = new FindFormat(
-                    Common.Mains.Finds.Enum_FindFormat.Whole,
+                    Common.Mains.Finds.Enum_FindFormat.Text,
                     newlabel);
                 // 置換変数
                 var task = new Mains.Finds.ReplaceTask(
-                    new FindRange(Common.Mains.Finds.Enum_FindRange.ThisAnywhere),
+                    new FindRange(Common.Mains.Finds.Enum_FindRange.All),
                     find,
                     replace);
 

@@ -229,14 +229,14 @@ namespace Draverio.View.Programs.Ladders.Inputs
         /// </summary>
         public Enum_ILadUnitShape EnumShape
         {
-            // Precedence: a UnitType with a Shape wins. Otherwise an outline of 设备编号 draws as 横线.
-            // Otherwise UnitShape decides, falling back to 无 when the DataContext is none of
+            // Precedence: a UnitType with a Shape wins. Otherwise a BitOperation outline draws as HLine.
+            // Otherwise UnitShape decides, falling back to Null when the DataContext is none of
             // these.
             get
             {
                 if (UnitType?.Shape != null) return UnitType.Shape.E;
-                if (UnitOutline?.E == Enum_ILadUnitOutline.设备编号) return Enum_ILadUnitShape.横线;
-                return UnitShape?.E ?? Enum_ILadUnitShape.无;
+                if (UnitOutline?.E == Enum_ILadUnitOutline.BitOperation) return Enum_ILadUnitShape.HLine;
+                return UnitShape?.E ?? Enum_ILadUnitShape.Null;
             }
         }
 
@@ -258,11 +258,11 @@ namespace Draverio.View.Programs.Ladders.Inputs
             {
                 switch (EnumShape)
                 {
-                    case Enum_ILadUnitShape.横线:
+                    case Enum_ILadUnitShape.HLine:
                         sgc.BeginFigure(new Point(0, h / 2), false, false);
                         sgc.LineTo(new Point(x, h / 2), true, false);
                         break;
-                    case Enum_ILadUnitShape.线圈:
+                    case Enum_ILadUnitShape.Output:
                         sgc.BeginFigure(new Point(0, h / 2), false, false);
                         // The coil's left lead stops 4 units before x instead of at the bracket
                         // line, because the coil sides are drawn as arcs below.
@@ -278,20 +278,20 @@ namespace Draverio.View.Programs.Ladders.Inputs
                 }
                 // This is the right-hand lead for 横线, running from the box's right edge to the
                 // full width.
-                if (EnumShape == Enum_ILadUnitShape.横线)
+                if (EnumShape == Enum_ILadUnitShape.HLine)
                 {
                     sgc.BeginFigure(new Point(x + h2, h / 2), false, false);
                     sgc.LineTo(new Point(w, h / 2), true, false);
                 }
                 switch (EnumShape)
                 {
-                    case Enum_ILadUnitShape.横线:
+                    case Enum_ILadUnitShape.HLine:
                         sgc.BeginFigure(new Point(x, 0), false, false);
                         sgc.LineTo(new Point(x, h), true, false);
                         sgc.BeginFigure(new Point(x + h2, 0), false, false);
                         sgc.LineTo(new Point(x + h2, h), true, false);
                         break;
-                    case Enum_ILadUnitShape.线圈:
+                    case Enum_ILadUnitShape.Output:
                         sgc.BeginFigure(new Point(x, 0), false, false);
                         sgc.ArcTo(new Point(x, h), new Size(w, h * 2), 0, false, SweepDirection.Counterclockwise, true, false);
                         sgc.BeginFigure(new Point(x + h2, 0), false, false);
@@ -315,7 +315,7 @@ namespace Draverio.View.Programs.Ladders.Inputs
                 }
 
                 //开始绘制FBD语言的单元
-                if (FbdUnitType?.LadType?.E == Enum_ILadUnitType.延迟的触发上升沿 || FbdUnitType?.LadType?.E == Enum_ILadUnitType.延迟的触发下降沿)
+                if (FbdUnitType?.LadType?.E == Enum_ILadUnitType.MEP || FbdUnitType?.LadType?.E == Enum_ILadUnitType.MEF)
                 {
                     // Delayed-edge FBD units get a 50-wide box in row 1 with one input and one
                     // output line. With w = 100 the box spans 25 to 75. This writes into the same
@@ -357,21 +357,21 @@ namespace Draverio.View.Programs.Ladders.Inputs
             //梯形图语言的单元
             switch (UnitOutline?.E)
             {
-                case Enum_ILadUnitOutline.传送: image = Image_Move; break;
-                case Enum_ILadUnitOutline.转换: image = Image_Convert; break;
-                case Enum_ILadUnitOutline.浮点运算: image = Image_FloatCalculation; break;
-                case Enum_ILadUnitOutline.定时器: image = Image_Timer; break;
-                case Enum_ILadUnitOutline.计数器: image = Image_Counter; break;
-                case Enum_ILadUnitOutline.高速计数器: image = Image_HighCounter; break;
-                case Enum_ILadUnitOutline.PID运算: image = Image_PID; break;
-                case Enum_ILadUnitOutline.脉冲输出: image = Image_Pulse; break;
-                case Enum_ILadUnitOutline.程序控制: image = Image_ProgramControl; break;
-                case Enum_ILadUnitOutline.列: image = Image_List; break;
-                case Enum_ILadUnitOutline.实时信息: image = Image_RealTime; break;
-                case Enum_ILadUnitOutline.数据移位: image = Image_Shift; break;
-                case Enum_ILadUnitOutline.中断设定: image = Image_Interruption; break;
-                case Enum_ILadUnitOutline.通信: image = Image_Comm; break;
-                case Enum_ILadUnitOutline.数据控制: image = Image_DataControl; break;
+                case Enum_ILadUnitOutline.Move: image = Image_Move; break;
+                case Enum_ILadUnitOutline.Convert: image = Image_Convert; break;
+                case Enum_ILadUnitOutline.FloatCalculation: image = Image_FloatCalculation; break;
+                case Enum_ILadUnitOutline.Timer: image = Image_Timer; break;
+                case Enum_ILadUnitOutline.Counter: image = Image_Counter; break;
+                case Enum_ILadUnitOutline.HighCount: image = Image_HighCounter; break;
+                case Enum_ILadUnitOutline.PID: image = Image_PID; break;
+                case Enum_ILadUnitOutline.Pulse: image = Image_Pulse; break;
+                case Enum_ILadUnitOutline.ProgramControl: image = Image_ProgramControl; break;
+                case Enum_ILadUnitOutline.List: image = Image_List; break;
+                case Enum_ILadUnitOutline.RealTime: image = Image_RealTime; break;
+                case Enum_ILadUnitOutline.Shift: image = Image_Shift; break;
+                case Enum_ILadUnitOutline.Interrupt: image = Image_Interruption; break;
+                case Enum_ILadUnitOutline.Communication: image = Image_Comm; break;
+                case Enum_ILadUnitOutline.DataControl: image = Image_DataControl; break;
             }
 
             UI_Path.Data = geometry;
@@ -438,95 +438,95 @@ namespace Draverio.View.Programs.Ladders.Inputs
                     case Enum_ILadUnitType.跳转使用单元:
                         TL_Center.Text = string.Empty;
                         break;
-                    case Enum_ILadUnitType.梯形图常开:
-                    case Enum_ILadUnitType.外观单元:
+                    case Enum_ILadUnitType.LDI:
+                    case Enum_ILadUnitType.INV:
                         TL_Center.Text = "/";
                         break;
-                    case Enum_ILadUnitType.梯形图常闭:
-                    case Enum_ILadUnitType.外观常开单元:
+                    case Enum_ILadUnitType.LDIM:
+                    case Enum_ILadUnitType.OUT:
                         TL_Center.Text = "|";
                         break;
-                    case Enum_ILadUnitType.梯形图常闭常开:
+                    case Enum_ILadUnitType.LDIIM:
                         TL_Center.Text = "|/";
                         break;
-                    case Enum_ILadUnitType.触发上升沿:
-                    case Enum_ILadUnitType.延迟的触发上升沿:
+                    case Enum_ILadUnitType.LDP:
+                    case Enum_ILadUnitType.MEP:
                         TL_Center.Text = "↑";
                         break;
-                    case Enum_ILadUnitType.触发下降沿:
-                    case Enum_ILadUnitType.延迟的触发下降沿:
+                    case Enum_ILadUnitType.LDF:
+                    case Enum_ILadUnitType.MEF:
                         TL_Center.Text = "↓";
                         break;
-                    case Enum_ILadUnitType.梯形图常闭触发上升沿:
+                    case Enum_ILadUnitType.INPUT_BU:
                         TL_Center.Text = "/↑";
                         break;
-                    case Enum_ILadUnitType.梯形图常闭触发下降沿:
+                    case Enum_ILadUnitType.INPUT_BD:
                         TL_Center.Text = "/↓";
                         break;
-                    case Enum_ILadUnitType.驱动线圈:
+                    case Enum_ILadUnitType.SET:
                         TL_Center.Text =  "S";
                         break;
-                    case Enum_ILadUnitType.解驱线圈:
+                    case Enum_ILadUnitType.RST:
                         TL_Center.Text =  "R";
                         break;
-                    case Enum_ILadUnitType.直接驱动:
+                    case Enum_ILadUnitType.SETIM:
                         TL_Center.Text =  "SI";
                         break;
-                    case Enum_ILadUnitType.直接解驱:
+                    case Enum_ILadUnitType.RSTIM:
                         TL_Center.Text =  "RI";
                         break;
-                    case Enum_ILadUnitType.字软元件等于比较运算符:
+                    case Enum_ILadUnitType.LDWEQ:
                         TL_Center.Text =  "W=";
                         break;
-                    case Enum_ILadUnitType.字软元件不等于比较运算符:
+                    case Enum_ILadUnitType.LDWNE:
                         TL_Center.Text =  "W<>";
                         break;
-                    case Enum_ILadUnitType.字软元件大于等于比较运算符:
+                    case Enum_ILadUnitType.LDWGE:
                         TL_Center.Text =  "W>=";
                         break;
-                    case Enum_ILadUnitType.字软元件小于等于比较运算符:
+                    case Enum_ILadUnitType.LDWLE:
                         TL_Center.Text =  "W<=";
                         break;
-                    case Enum_ILadUnitType.字软元件大于比较运算符:
+                    case Enum_ILadUnitType.LDWG:
                         TL_Center.Text =  "W>";
                         break;
-                    case Enum_ILadUnitType.字软元件小于比较运算符:
+                    case Enum_ILadUnitType.LDWL:
                         TL_Center.Text =  "W<";
                         break;
-                    case Enum_ILadUnitType.双字软元件等于比较运算符:
+                    case Enum_ILadUnitType.LDDEQ:
                         TL_Center.Text =  "D=";
                         break;
-                    case Enum_ILadUnitType.双字软元件不等于比较运算符:
+                    case Enum_ILadUnitType.LDDNE:
                         TL_Center.Text =  "D<>";
                         break;
-                    case Enum_ILadUnitType.双字软元件大于等于比较运算符:
+                    case Enum_ILadUnitType.LDDGE:
                         TL_Center.Text =  "D>=";
                         break;
-                    case Enum_ILadUnitType.双字软元件小于等于比较运算符:
+                    case Enum_ILadUnitType.LDDLE:
                         TL_Center.Text =  "D<=";
                         break;
-                    case Enum_ILadUnitType.双字软元件大于比较运算符:
+                    case Enum_ILadUnitType.LDDG:
                         TL_Center.Text =  "D>";
                         break;
-                    case Enum_ILadUnitType.双字软元件小于比较运算符:
+                    case Enum_ILadUnitType.LDDL:
                         TL_Center.Text =  "D<";
                         break;
-                    case Enum_ILadUnitType.浮点数等于比较运算符:
+                    case Enum_ILadUnitType.LDFEQ:
                         TL_Center.Text =  "F=";
                         break;
-                    case Enum_ILadUnitType.浮点数不等于比较运算符:
+                    case Enum_ILadUnitType.LDFNE:
                         TL_Center.Text =  "F<>";
                         break;
-                    case Enum_ILadUnitType.浮点数大于等于比较运算符:
+                    case Enum_ILadUnitType.LDFGE:
                         TL_Center.Text =  "F>=";
                         break;
-                    case Enum_ILadUnitType.浮点数小于等于比较运算符:
+                    case Enum_ILadUnitType.LDFLE:
                         TL_Center.Text =  "F<=";
                         break;
-                    case Enum_ILadUnitType.浮点数大于比较运算符:
+                    case Enum_ILadUnitType.LDFG:
                         TL_Center.Text =  "F>";
                         break;
-                    case Enum_ILadUnitType.浮点数小于比较运算符:
+                    case Enum_ILadUnitType.LDFL:
                         TL_Center.Text =  "F<";
                         break;
                     default:
@@ -537,11 +537,11 @@ namespace Draverio.View.Programs.Ladders.Inputs
             }
             else if (UnitOutline != null)
             {
-                if (UnitOutline.E == Enum_ILadUnitOutline.设备编号) TL_Center.Text = "...";
-                else if (UnitOutline.E == Enum_ILadUnitOutline.比较运算) TL_Center.Text = "A > B";
-                else if (UnitOutline.E == Enum_ILadUnitOutline.加法) TL_Center.Text = "1 + 1";
-                else if (UnitOutline.E == Enum_ILadUnitOutline.解码器) TL_Center.Text = "0 1 0 0";
-                else if (UnitOutline.E == Enum_ILadUnitOutline.异或) TL_Center.Text = "ABC_";
+                if (UnitOutline.E == Enum_ILadUnitOutline.BitOperation) TL_Center.Text = "...";
+                else if (UnitOutline.E == Enum_ILadUnitOutline.Compare) TL_Center.Text = "A > B";
+                else if (UnitOutline.E == Enum_ILadUnitOutline.IntegerCalculation) TL_Center.Text = "1 + 1";
+                else if (UnitOutline.E == Enum_ILadUnitOutline.LogicOperation) TL_Center.Text = "0 1 0 0";
+                else if (UnitOutline.E == Enum_ILadUnitOutline.String) TL_Center.Text = "ABC_";
                 else TL_Center.Text = string.Empty;
             }
             else if (UnitShape != null)
