@@ -64,14 +64,6 @@ namespace Draverio.Common.UI
             if (core != null) stack.ScrollIntoView(0, core.GetListIndex());
         }
 
-        /// <summary>
-        /// Puts the selected node into rename mode, as F2 does.
-        /// </summary>
-        public void Rename()
-        {
-            SelectedItem?.View?.BeginRename();
-        }
-
         public Brush GetBrushListItem(int id)
         {
             if (BrushList == null || id < 0 || id >= BrushList.Count) return null;
