@@ -627,7 +627,7 @@ namespace Draverio
         {
             // The home page is the first node of the tree and assumes InitializeHelp has already
             // filled it.
-            return new HelpPage(helptree.Tree[0]);
+            return new HelpPage((HelpTreeItem)helptree.Tree[0]);
         }
 
         /// <summary>
