@@ -68,10 +68,14 @@ namespace Draverio.Common
         TextChanged,
         // The name 008 (EPLSRParams) uses when it rewrites a function's code
         CodeChanged = TextChanged,
+        // AlmeRo piece 2: MainWindow.IvFbk's case for a renamed or moved block
+        IndexOrNameChanged,
     }
     public enum Enum_ILadEvent
     {
-        NetworkChanged
+        NetworkChanged,
+        // AlmeRo piece 2: MainWindow.IvLad resets the ladder's tree node
+        IndexOrNameChanged
     }
     public enum Enum_MainViewState
     {
@@ -137,7 +141,10 @@ namespace Draverio.Common
         SaveRetainHmiNeedBak            = 1 << 14,
         SaveEnergyHmiNeedBak            = 1 << 15,
         PLAINONLINE                     = 1 << 16,
-        ONLINETEST                      = 1 << 17
+        ONLINETEST                      = 1 << 17,
+        // AlmeRo piece 2: the auto-compile timer's flags (MainWindow.6), read by no compile step yet
+        ForceCompileIfError             = 1 << 18,
+        IfErrorThenDeleteHex            = 1 << 19
     }
     public enum Enum_ProjectLoadAttribute
     {
@@ -164,7 +171,9 @@ namespace Draverio.Common
         Export,
         ExtensionDetect,
 		Close,
-		CloseApp
+		CloseApp,
+		// 010 MainCommander's AI fix commands: the compile is followed by the AI error check
+		AIFixError
     }
     /// <summary>
     /// These are bit flags. They are a separate set from Enum_ProjectCompileAttribute, and the bit
@@ -204,7 +213,9 @@ namespace Draverio.Common
         /// <summary>
         /// A save the user asked for, as against one a command makes on its way.
         /// </summary>
-        Physics                 = 1 << 12
+        Physics                 = 1 << 12,
+        // AlmeRo piece 2: cleared by the auto-save timer (MainWindow.6)
+        NoBackup                = 1 << 13
     }
     public enum Enum_ProjectStatus
     {

@@ -2,87 +2,36 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Runtime.Remoting.Proxies;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using Draverio.Common;
 using Draverio.Common.Comm;
-using Draverio.Common.CommonFileds;
-using Draverio.Common.DataPackets;
-using Draverio.Common.DataPackets.Segment;
-using Draverio.Common.DataPackets.Segment.OperationCodes.Short;
-using Draverio.Common.DataPackets.Segment.OperationCodes.Long;
-using Draverio.Common.DataPackets.Segment.StatusCodes;
-using Draverio.Common.Debugs;
-using Draverio.Common.Files.CodeSys;
-using Draverio.Common.Files.GXWorks3;
-using Draverio.Common.IOUses;
-using Draverio.Common.MBCommands;
 using Draverio.Common.MessageBoxs;
-using Draverio.Common.MITCommands;
 using Draverio.Common.MotionControls;
 using Draverio.Common.MotionControls.GCode;
-using Draverio.Common.MotionControls.GCode.Model2D.Coords;
 using Draverio.Common.MotionControls.Parser;
 using Draverio.Common.Mains.ErrorLists;
-using Draverio.Common.Mains.OutPuts;
 using Draverio.Common.Programs;
 using Draverio.Common.Programs.Devices;
-using Draverio.Common.Programs.IOAssinments;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Properties;
-using Draverio.Common.Protocols;
-using Draverio.Common.Searchs;
-using Draverio.Common.Simulates;
-using Draverio.Common.Storages;
-using Draverio.Common.Testings;
 using Draverio.Common.UDVs;
 using Draverio.Common.UDVs.Alerts;
-using Draverio.Common.UDVs.Base;
 using Draverio.Common.UDVs.Editors;
 using Draverio.Common.UDVs.Histories;
 using Draverio.Common.UDVs.Objects;
 using Draverio.Common.UI;
-using Draverio.Common.UserControls.FontSizes;
-using Draverio.Core.Files;
-using Draverio.Core.Files.GXWorks3;
-using Draverio.Core.Merges;
 using Draverio.Core.MotionControls.GCode;
-using Draverio.Core.MotionControls.GCode.Coords;
-using Draverio.Core.MotionControls.Parser.Ethercats.ESIParsers;
-using Draverio.Core.MotionControls.Visions;
 using Draverio.Core.Programs;
 using Draverio.Core.Programs.Devices;
-using Draverio.Core.Programs.Devices.Builds;
-using Draverio.Core.Programs.Devices.Plcs.Inputs;
-using Draverio.Core.Programs.Devices.Plcs.Outputs;
-using Draverio.Core.Programs.Devices.Plcs.Pulses.Inputs;
-using Draverio.Core.Programs.Devices.Plcs.Pulses.Outputs;
 using Draverio.Core.Programs.Ladders;
-using Draverio.Core.Programs.Mitsubishis.GX.Ladders;
-using Draverio.Core.Programs.Projects;
-using Draverio.Core.Protocols.MBProtocols;
-using Draverio.Core.Protocols.MITProtocols;
-using Draverio.Core.Protocols.NorrotorProtocols;
-using Draverio.Core.Protocols.NorrotorProtocols.Packets;
-using Draverio.Core.Protocols.TestProtocols;
-using Draverio.Core.Searchs;
-using Draverio.Core.Simulates;
-using Draverio.Core.Storages;
-using Draverio.Core.Testings;
-using Draverio.Core.UDVs;
-using Draverio.Core.UDVs.Alerts;
-using Draverio.Core.UDVs.Histories;
-using Draverio.Core.UDVs.Objects;
 using Draverio.Dialogs;
 using Draverio.Dialogs.Configs;
-using Draverio.Files.Plcs;
 using Draverio.GCode.Executes;
 using Draverio.Simulate;
 using Draverio.UDVs.Histories;
-using Draverio.UI;
 using Draverio.View;
 using Draverio.View.GCode;
 using Draverio.View.GCode.Routes;
@@ -94,44 +43,8 @@ using Draverio.View.UDVs.Editors.Dialogs;
 using Draverio.View.UDVs.Alerts;
 using Draverio.View.UDVs.Alerts.Dialogs;
 using Draverio.View.UDVs.Visuals;
-using Draverio.View.MainRibbons;
-using Draverio.View.MainRibbons.Mains;
-using Draverio.Common.UDVs.Alerts.Dialogs;
-using Draverio.ViewModels.Plcs;
-using Draverio.Core.MotionControls.Visions.Users;
-using Draverio.View.ScreenConfigers;
-using Draverio.Wizards.NorrotorProjectGenerates;
-using Draverio.View.NorrotorProjectGenerates;
-using Draverio.NorrotorProjectGenerates.Core.ProjectFiles;
-using Draverio.NorrotorProjectGenerates.Core.ProjectFiles.LicenseAttribs;
-using Draverio.MVH.Cores;
-using Draverio.Wizards.PLCUSBBurners;
-using Draverio.View.PLCUSBBurners;
-using Draverio.View.MainRibbons.MotionControls;
-using Draverio.Core.Programs.Devices.Builds.MotionControls;
-using Draverio.Wizards.GCodeParamsSetting;
-using Draverio.Commons.Views.MessageBoxDialogs;
-using Draverio.Common.Utils;
-using Draverio.Views.MainTabs.Document2DViewers.Visions;
-using Draverio.ViewModels.Document2DViewers.Visions;
-using Draverio.Templates.Presenters;
-using Draverio.Core.Programs.Devices.Ports;
-using Draverio.Core.Programs.Devices.Ports.COMPort;
-using Draverio.Core.Programs.Devices.Ports.Ethernet;
-using Draverio.Core.Programs.Devices.Ports.USBDevice;
-using Draverio.Core.Programs.IO;
 using Draverio.Files.SR3;
-using Draverio.Core.Programs.Devices.Ethercats;
-using Draverio.Dialogs.IOAssinments;
-using Draverio.View.Mains.OutPuts;
-using Draverio.Common.Mains.OutPuts.ExecutiveProcesss;
-using Draverio.Core.Mains.OutPuts.ExecutiveProcesss;
-using Draverio.View.MainRibbons.CodeSsioms;
-using Draverio.Core.Programs.CodeSyss;
 using Draverio.View.CodeSys;
-using Draverio.Core.Programs.Ports;
-using Draverio.MotionCtrlPanel.Core;
-using Draverio.UDVs.Core;
 using Draverio.UDVs.Interfaces.Robots;
 using Draverio.Upgrates;
 
@@ -673,13 +586,9 @@ namespace Draverio
                             {
                                 dev = paramsdialog.Core?.NewDevice;
                             }
-                            // Zero means no optional modules are requested; the CAN flag is added
-                            // only when the chosen device attaches a CAN module.
-                            Enum_ExpansionDetectFlag flags = 0;
-                            if (dev != null && dev.AttachCANModule)
-                            {
-                                flags |= Enum_ExpansionDetectFlag.CANModule;
-                            }
+                            // No part is skipped; the detector itself queries the CAN module when
+                            // the device attaches one.
+                            Enum_ExpansionDetectFlag flags = Enum_ExpansionDetectFlag.None;
                             // PlcInfo from the communication test must be set before ExecuteEx.
                             expadector.PlcInfo = comtestor.PlcInfo;
                             expadector.ExecuteEx(flags);
@@ -902,7 +811,7 @@ namespace Draverio
         /// </summary>
         private void DownloadDialog_CommSetting(object sender, RoutedEventArgs e)
         {
-            if (com.UICore.Way == Enum_CommWay.NET_IP)
+            if (com.UICore.Way == Enum_CommWay.Net)
             {
                 netdialog.Params = com.NetParams.Clone();
                 App.MW.DialogEnter(netdialog);
@@ -925,12 +834,12 @@ namespace Draverio
                 configdialog = new AppConfigDialog();
             }
             configdialog.TabToInitialize();
-            Execute(Enum_MUICommand.DICT_GLOBAL_SETTING);
+            Execute(Enum_MUICommand.AppSetting);
         }
 
         private void UploadDialog_CommSetting(object sender, RoutedEventArgs e)
         {
-            if (com.UICore.Way == Enum_CommWay.NET_IP)
+            if (com.UICore.Way == Enum_CommWay.Net)
             {
                 netdialog.Params = com.NetParams.Clone();
                 App.MW.DialogEnter(netdialog);

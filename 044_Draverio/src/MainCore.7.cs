@@ -21,7 +21,7 @@ namespace Draverio
         {
             // The dialog matches the current communication way. It receives a clone, so edits do
             // not touch the live parameters.
-            if (com.UICore.Way == Draverio.Common.Comm.Enum_CommWay.EtherNet)
+            if (com.UICore.Way == Draverio.Common.Comm.Enum_CommWay.Net)
             {
                 netdialog.Params = com.NetParams.Clone();
                 Common.App.MW.DialogEnter(netdialog);
@@ -61,7 +61,7 @@ namespace Draverio
         /// </summary>
         void DownloadDialog_Test(object sender, RoutedEventArgs e)
         {
-            Execute(Enum_MUICommand.TestCommunicate);
+            Execute(Enum_MUICommand.CommTest);
         }
 
         /// <summary>
@@ -69,27 +69,27 @@ namespace Draverio
         /// </summary>
         void DownloadDialog_Detect(object sender, RoutedEventArgs e)
         {
-            Execute(Enum_MUICommand.DetectCommunicate);
+            Execute(Enum_MUICommand.CommDetect);
         }
 
         void DownloadDialog_DetectDevicesInNetworks(object sender, RoutedEventArgs e)
         {
-            Execute(MUICommands.DedectDevInNets);
+            Execute(Enum_MUICommand.CommDetectDevicesInNetwork);
         }
 
         void UploadDialog_Test(object sender, RoutedEventArgs e)
         {
-            Execute(Enum_MUICommand.TestCommunicate);
+            Execute(Enum_MUICommand.CommTest);
         }
 
         void UploadDialog_Detect(object sender, RoutedEventArgs e)
         {
-            Execute(Enum_MUICommand.DetectCommunicate);
+            Execute(Enum_MUICommand.CommDetect);
         }
 
         void UploadDialog_DetectDevicesInNetworks(object sender, RoutedEventArgs e)
         {
-            Execute(MUICommands.DedectDevInNets);
+            Execute(Enum_MUICommand.CommDetectDevicesInNetwork);
         }
 
         /// <summary>
@@ -97,7 +97,7 @@ namespace Draverio
         /// </summary>
         void CommTestDialog_Test(object sender, RoutedEventArgs e)
         {
-            Execute(Enum_MUICommand.TestCommunicate);
+            Execute(Enum_MUICommand.CommTest);
         }
 
         /// <summary>
@@ -105,12 +105,12 @@ namespace Draverio
         /// </summary>
         void CommTestDialog_Detect(object sender, RoutedEventArgs e)
         {
-            Execute(Enum_MUICommand.DetectCommunicate);
+            Execute(Enum_MUICommand.CommDetect);
         }
 
         void CommTestDialog_DetectDevicesInNetworks(object sender, RoutedEventArgs e)
         {
-            Execute(MUICommands.DedectDevInNets);
+            Execute(Enum_MUICommand.CommDetectDevicesInNetwork);
         }
 
         /// <summary>
@@ -129,10 +129,10 @@ namespace Draverio
         /// </summary>
         void ParamsDialog_ExModChecked(object sender, RoutedEventArgs e)
         {
-            // When the project is OnEdit, detection is not run directly. If the user agrees,
+            // When the PLC is being monitored, detection is not run directly. If the user agrees,
             // ProgEndToDo is set to ExtensionDetect before MonitorFinalize starts, so detection
-            // follows from the ExtensionDetect case in IvProgressEnd. Answering No does nothing.
-            if (pro != null && pro.ProjectStatus == Enum_ProjectStatus.OnEdit)
+            // follows from the ExtensionDetect case in OnProjectProgressEnd. Answering No does nothing.
+            if (pro != null && pro.ProjectStatus == Enum_ProjectStatus.MonitorPlc)
             {
                 if (App.MW.ShowYesNo(Resources.Message_MonitorStop2DetectExpansion) == Common.MessageBoxs.Enum_MessageBoxResult.Yes)
                 {
@@ -238,14 +238,14 @@ namespace Draverio
             // shown, and home is entered, before any specific page is opened.
             Draverio.Common.Mains.HelpTrees.IHelpPage item = App.MW.MainTab.Help_First();
             if (item == null) item = App.MW.GetHelpHomePage();
-            App.MW.DockShow(Common.Mains.DockTypes.Enum_MainDockType.TabHelp);
+            App.MW.DockShow(13);
             App.MW.MainTab.Item_Show(item);
             App.MW.MainTab.Help_Home();
             if (!string.IsNullOrEmpty(htmlname))
             {
                 // Simplified Chinese reads from Documents; every other language reads from
                 // Documents_Eng.
-                if (App.LS.Lang == Common.Languages.Enum_LanguageType.ChineseSim)
+                if (App.LS.Lang == 1)
                     htmlname = string.Format("{0}\\Documents\\Inst\\{1}", App.Path, htmlname);
                 else htmlname = string.Format("{0}\\Documents_Eng\\Inst\\{1}", App.Path, htmlname);
                 App.MW.MainTab.Help_Enter(htmlname);
@@ -271,7 +271,7 @@ namespace Draverio
             else if (dialog.Core?.Ex is Core.Programs.Ladders.LadExs.ECAMs.ECAM)
             {
                 Core.Programs.Ladders.LadExs.ECAMs.ECAM ecamex = (Core.Programs.Ladders.LadExs.ECAMs.ECAM)dialog.Core.Ex;
-                if (ecamex.CAMType.E == Core.Programs.Ladders.LadExs.ECAMs.Enum_ECAMType.ECAM_DataChange)
+                if (ecamex.CAMType.E == Core.Programs.Ladders.LadExs.ECAMs.Enum_ECAMType.Custom)
                 {
                     System.Threading.Tasks.Task.Factory.StartNew(() =>
                     {
@@ -286,11 +286,11 @@ namespace Draverio
         {
             Draverio.Common.Mains.HelpTrees.IHelpPage item = App.MW.MainTab.Help_First();
             if (item == null) item = App.MW.GetHelpHomePage();
-            App.MW.DockShow(Common.Mains.DockTypes.Enum_MainDockType.TabHelp);
+            App.MW.DockShow(13);
             App.MW.MainTab.Item_Show(item);
             App.MW.MainTab.Help_Home();
             string htmlname = string.Format("{0}\\Documents\\ProgramKnowledge\\SoftElementNameAndUse\\SoftElementManager\\MultiAdd.md", App.Path);
-            if (App.LS.Lang != Common.Languages.Enum_LanguageType.ChineseSim)
+            if (App.LS.Lang != 1)
                 htmlname = string.Format("{0}\\Documents_Eng\\ProgramKnowledge\\SoftElementNameAndUse\\SoftElementManager\\MultiAdd.md", App.Path);
             App.MW.MainTab.Help_Enter(htmlname);
             // All open dialogs are closed after navigating, so that the help tab is not hidden
@@ -302,11 +302,11 @@ namespace Draverio
         {
             Draverio.Common.Mains.HelpTrees.IHelpPage item = App.MW.MainTab.Help_First();
             if (item == null) item = App.MW.GetHelpHomePage();
-            App.MW.DockShow(Common.Mains.DockTypes.Enum_MainDockType.TabHelp);
+            App.MW.DockShow(13);
             App.MW.MainTab.Item_Show(item);
             App.MW.MainTab.Help_Home();
             string htmlname = string.Format("{0}\\Documents\\Inst\\Pulse\\PlaneSystem.md", App.Path);
-            if (App.LS.Lang != Common.Languages.Enum_LanguageType.ChineseSim)
+            if (App.LS.Lang != 1)
                 htmlname = string.Format("{0}\\Documents_Eng\\Inst\\Pulse\\PlaneSystem.md", App.Path);
             App.MW.MainTab.Help_Enter(htmlname);
             App.MW.DialogCloseAll();
@@ -319,13 +319,13 @@ namespace Draverio
         {
             if (!(sender is DownloadSuperiorDialog)) return;
             DownloadSuperiorDialog downsuperdialog = (DownloadSuperiorDialog)sender;
-            // Targets are rebuilt on every confirmation and entries marked NotDownload are
+            // Targets are rebuilt on every confirmation and entries marked None are
             // dropped. The download starts only if at least one target remains and at least one
             // runner has SuperiorEnabled; otherwise an error is shown.
             downsuper.Targets.Clear();
             foreach (var item in downsuperdialog.Targets)
             {
-                if (item.Target.E == Common.Comm.Downloads.Enum_DownloadTarget.NotDownload) continue;
+                if (item.Target.E == Common.Comm.Downloads.Enum_DownloadTarget.None) continue;
                 downsuper.Targets.Add(item);
             }
             if (downsuper.Targets.Count() == 0)
@@ -346,9 +346,9 @@ namespace Draverio
         /// </summary>
         void DownSuperDialog_TargetExecuted(object sender, Dialogs.Projects.Downloads.DownloadTargetEventArgs e)
         {
-            // Runs a single target. A null target or one marked NotDownload counts as an empty
+            // Runs a single target. A null target or one marked None counts as an empty
             // operation list.
-            if (e.Target == null || e.Target.Target.E == Common.Comm.Downloads.Enum_DownloadTarget.NotDownload)
+            if (e.Target == null || e.Target.Target.E == Common.Comm.Downloads.Enum_DownloadTarget.None)
             {
                 Common.App.MW.ShowError(Resources.Message_DownloadOpeationsEmpty);
                 return;
@@ -366,7 +366,7 @@ namespace Draverio
         {
             // The current dialog is closed before the preview is generated.
             Common.App.MW.DialogClose();
-            Execute(MUICommands.GeneratePrintPreview);
+            Execute(Enum_MUICommand.PrintPreview);
         }
     }
 
@@ -377,11 +377,15 @@ namespace Draverio
         {
             // The translator is given the file from the event before the project loads the
             // library.
+            // CODESYS_V3_READER: the compiled-library translator is built only with its reader of
+            // the other maker's library file, which the code does not hold.
+#if CODESYS_V3_READER
             Common.Translators.IOtherCorpoTranslator tran = new Draverio.Translators.CoDeSys.CsV3CompiledLibraryTranslator()
             {
                 Filename = e.Filename
             };
             Pro.LoadCodeSysLibrary(tran);
+#endif
         }
     }
 
@@ -391,8 +395,9 @@ namespace Draverio
         /// <summary>
         /// 工程进度结束时
         /// </summary>
-        void IvProgressEnd(Common.ProjectProgressEventArgs e)
+        void OnProjectProgressEnd(object sender, Common.ProjectProgressEventArgs e)
         {
+            ProgressEnd?.Invoke(this, e);
             // Maps each known progress type to its follow-up callback and end action. Any other
             // progress type leaves both empty, so nothing further happens.
             System.Action endNext = null;
@@ -401,7 +406,14 @@ namespace Draverio
             {
                 CompileProgress pro = (CompileProgress)e.Progress;
                 endNext = pro.EndNext;
-                if (pro.IsSuccess) todo = pro.EndToDo;
+                // The AI error fix follows the compile whether it succeeded or not, since it
+                // works on the errors the compile left.
+                if (pro.IsSuccess || pro.EndToDo == Common.Enum_ProjectProgressEndToDo.AIFixError) todo = pro.EndToDo;
+            }
+            else if (e.Progress is Draverio.View.Mains.ErrorLists.LLM_ErrorFixProgress)
+            {
+                // The fix run has had every answer: the error list reports what is left.
+                (App.MW as MainWindow)?.errorlist.FixAllErrors_Checkout();
             }
             else if (e.Progress is MonitorFinalizeProgress)
             {
@@ -426,10 +438,10 @@ namespace Draverio
             if (endNext != null) endNext();
             switch (todo)
             {
-                case Enum_ProjectProgressEndToDo.StartSimulate:
+                case Enum_ProjectProgressEndToDo.Simulate:
                     Pro.SimulatePrepare();
                     break;
-                case Enum_ProjectProgressEndToDo.PrepareDownloading:
+                case Enum_ProjectProgressEndToDo.Download:
                     // The download dialog is created once and its handlers are attached only at
                     // creation. This keeps repeated downloads from subscribing the same handler
                     // twice.
@@ -447,35 +459,32 @@ namespace Draverio
                     }
                     Common.App.MW.DialogEnterAsync(downloaddialog);
                     break;
-                case Enum_ProjectProgressEndToDo.StartDownload:
-                    downrunner.EnumTarget = Enum_DownloadTarget.Project;
+                case Enum_ProjectProgressEndToDo.DownloadStart:
+                    downrunner.EnumTarget = Enum_DownloadTarget.PLC;
                     downrunner.AutoDetectWhileCommFailed = GS.IsAutoDetectWhileCommunicationFailed;
                     downrunner.Start();
                     break;
-                case Enum_ProjectProgressEndToDo.Upload:
-                    Execute(Enum_MUICommand.Upload);
-                    break;
-                case Enum_ProjectProgressEndToDo.SuperDownload:
+                case Enum_ProjectProgressEndToDo.DownloadSuperior:
                     Common.App.MW.DialogEnterAsync(downsuperdialog);
                     break;
-                case Enum_ProjectProgressEndToDo.PrepareGenerateUsb:
+                case Enum_ProjectProgressEndToDo.GenerateUsbFile:
                     // HasAppBinary is preset to true and NotClearHolding is seeded from the
                     // current config. After DialogEnter returns, both flags are written back. For
-                    // example, HasAppBinary = false sets OnlyBootloader, and NotClearHolding =
-                    // true sets NotClearHoldingMemory.
+                    // example, HasAppBinary = false clears Program from the download selection, and
+                    // NotClearHolding = true sets NotClearHolding.
                     genusbdialog.HasAppBinary = true;//有应用二进制
                     //是否不擦除
-                    genusbdialog.NotClearHolding = (com.UICore.DownloadConfig & Common.Comm.Downloads.Enum_DownloadConfig.NotClearHoldingMemory) != 0;
+                    genusbdialog.NotClearHolding = (com.UICore.DownloadConfig & Common.Comm.Downloads.Enum_DownloadConfig.NotClearHolding) != 0;
                     Common.App.MW.DialogEnter(genusbdialog);
-                    if (genusbdialog.HasAppBinary) com.UICore.DownloadSelect &= ~Common.Comm.Downloads.Enum_DownloadSelect.OnlyBootloader;
-                    else com.UICore.DownloadSelect |= Common.Comm.Downloads.Enum_DownloadSelect.OnlyBootloader; //下载时候，下载的数据
-                    if (genusbdialog.NotClearHolding) com.UICore.DownloadConfig |= Common.Comm.Downloads.Enum_DownloadConfig.NotClearHoldingMemory;
-                    else com.UICore.DownloadConfig &= ~Common.Comm.Downloads.Enum_DownloadConfig.NotClearHoldingMemory; //下载配置下载之前，是否不清除保持型存储器
+                    if (genusbdialog.HasAppBinary) com.UICore.DownloadSelect |= Common.Comm.Downloads.Enum_DownloadSelect.Program;
+                    else com.UICore.DownloadSelect &= ~Common.Comm.Downloads.Enum_DownloadSelect.Program; //下载时候，下载的数据
+                    if (genusbdialog.NotClearHolding) com.UICore.DownloadConfig |= Common.Comm.Downloads.Enum_DownloadConfig.NotClearHolding;
+                    else com.UICore.DownloadConfig &= ~Common.Comm.Downloads.Enum_DownloadConfig.NotClearHolding; //下载配置下载之前，是否不清除保持型存储器
                     break;
-                case Enum_ProjectProgressEndToDo.MonitorPrepare:
+                case Enum_ProjectProgressEndToDo.Monitor:
                     Pro.MonitorPrepare();
                     break;
-                case Enum_ProjectProgressEndToDo.MP_Export:
+                case Enum_ProjectProgressEndToDo.Export:
                     // ProgEndToDo is reset before the export starts, so that a later progress end
                     // does not repeat this action.
                     Pro.ProgEndToDo = Enum_ProjectProgressEndToDo.None; //改变为正常
@@ -484,12 +493,16 @@ namespace Draverio
                 case Enum_ProjectProgressEndToDo.ExtensionDetect:
                     ExtensionDetect();
                     break;
-                case Enum_ProjectProgressEndToDo.CloseProWin:
+                case Enum_ProjectProgressEndToDo.Close:
                     // ProgEndToDo is reset before the project closes, for the same reason.
                     Pro.ProgEndToDo = Enum_ProjectProgressEndToDo.None; //改变为正常
                     CloseProject();
                     break;
-                case Enum_ProjectProgressEndToDo.CloseSoftWinExit:
+                case Enum_ProjectProgressEndToDo.AIFixError:
+                    // Set by the AI fix commands before they compile (MainCommander).
+                    (App.MW as MainWindow)?.errorlist.FixAllErrors();
+                    break;
+                case Enum_ProjectProgressEndToDo.CloseApp:
                     App.MW.Close();
                     break;
             }
@@ -502,6 +515,7 @@ namespace Draverio
             // Makes WPF re-query CanExecute, so command states update as soon as a progress
             // starts.
             System.Windows.Input.CommandManager.InvalidateRequerySuggested();
+            ProgressStart?.Invoke(this, e);
         }
     }
 }

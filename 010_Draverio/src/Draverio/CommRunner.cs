@@ -8,7 +8,6 @@ namespace Draverio
     using Common;
     using Common.Comm;
     using Common.Comm.Commands.Monitors;
-    using Common.Comm.Commands.Monitors.MotionControls;
     using Common.Comm.Downloads;
     using Common.Comm.Uploads;
     using Common.Collection;
@@ -18,14 +17,16 @@ namespace Draverio
     using Common.Programs.Ladders;
     using Common.Programs.Values;
     using Common.Properties;
-    using Core.ComWays.ComCores;
     using Core.Programs.Devices;
     using Core.Programs.Ladders.LadExs;
     using Core.Programs.Values;
     using Comm;
     using Comm.Commands;
     using Comm.Commands.Monitors;
+    using MonitorValueSegment = Draverio.Comm.Commands.Monitors.MonitorValueSegment;
+    using MonitorImmeDataSegment = Draverio.Comm.Commands.Monitors.MonitorImmeDataSegment;
     using Comm.Commands.Monitors.MotionControls;
+    using Comm.Commands.Monitors.MotionControls.Modbus;
     using Common.Comm.Modbus;
     using Comm.Commands.Monitors.MotionControls.Modbus.Reads;
     using Comm.Commands.Monitors.MotionControls.Modbus.Writes;
@@ -293,7 +294,7 @@ namespace Draverio
             {
                 if (value != null)
                 {
-                    if (store.Dat.E == Enum_IValDataType.Real)
+                    if (store.Dat.E == Enum_IValDataType.FLOAT)
                     {
                         float f = 0;
                         if (float.TryParse(value.ToString(), out f))
@@ -316,8 +317,8 @@ namespace Draverio
                         string ss = value.ToString();
                         switch (store.Dat.E)
                         {
-                            case Enum_IValDataType.Hex:
-                            case Enum_IValDataType.DHex:
+                            case Enum_IValDataType.HEX:
+                            case Enum_IValDataType.DHEX:
                                 // Only a lowercase "0x" prefix is stripped, because HexNumber
                                 // parsing rejects any prefix.
                                 if (ss.StartsWith("0x"))
@@ -334,10 +335,10 @@ namespace Draverio
                                 }
                                 switch (store.Dat.E)
                                 {
-                                    case Enum_IValDataType.Hex:
+                                    case Enum_IValDataType.HEX:
                                         bw = ValueLimit(vi, (ushort)bw);
                                         break;
-                                    case Enum_IValDataType.DHex:
+                                    case Enum_IValDataType.DHEX:
                                         bw = ValueLimit(vi, bw);
                                         break;
                                 }
@@ -368,18 +369,18 @@ namespace Draverio
                                 }
                                 switch (store.Dat.E)
                                 {
-                                    case Enum_IValDataType.Int:
+                                    case Enum_IValDataType.WORD:
                                         bw = (uint)ValueLimit(vi, (short)bw);
                                         break;
                                     case Enum_IValDataType.DWORD:
                                         bw = (uint)ValueLimit(vi, (int)bw);
                                         break;
-                                    case Enum_IValDataType.UInt:
-                                    case Enum_IValDataType.WORD:
+                                    case Enum_IValDataType.UWORD:
+                                    case Enum_IValDataType.BCD:
                                         bw = ValueLimit(vi, (ushort)bw);
                                         break;
-                                    case Enum_IValDataType.UDInt:
-                                    case Enum_IValDataType.DWORD:
+                                    case Enum_IValDataType.UDWORD:
+                                    case Enum_IValDataType.DBCD:
                                         bw = ValueLimit(vi, bw);
                                         break;
                                 }
@@ -394,13 +395,13 @@ namespace Draverio
             }
             switch (store.Dat?.E)
             {
-                case Enum_IValDataType.WORD:
+                case Enum_IValDataType.BCD:
                     // Rewrites the value as packed BCD, one decimal digit per nibble, so 1234
                     // becomes 0x1234. Digits above the fourth are dropped for Word, so 12345
                     // becomes 0x2345.
                     bw = (bw % 10) | ((bw / 10 % 10) << 4) | ((bw / 100 % 10) << 8) | ((bw / 1000 % 10) << 12);
                     break;
-                case Enum_IValDataType.DWORD:
+                case Enum_IValDataType.DBCD:
                     // Eight-digit BCD for DWord. For example, 12345678 becomes 0x12345678; any
                     // digit above the eighth is dropped.
                     bw = (bw % 10) | ((bw / 10 % 10) << 4) | ((bw / 100 % 10) << 8) | ((bw / 1000 % 10) << 12) | ((bw / 10000 % 10) << 16) | ((bw / 100000 % 10) << 20) | ((bw / 1000000 % 10) << 24) | ((bw / 10000000 % 10) << 28);
@@ -636,7 +637,7 @@ namespace Draverio
             }
             else if (value != null)
             {
-                if (store.Dat.E == Enum_IValDataType.Real)
+                if (store.Dat.E == Enum_IValDataType.FLOAT)
                 {
                     float f = 0;
                     if (float.TryParse(value.ToString(), out f))
@@ -725,7 +726,7 @@ namespace Draverio
             int blength = length;
             int psegmentlength = 0x20;
             int pdatalength = 0x40;
-            if (store.Bas.DefaultDataType.E == Enum_IValDataType.Bin)
+            if (store.Bas.DefaultDataType.E == Enum_IValDataType.BOOL)
             {
                 // Bit areas: 8 channels per byte, and 32 bits per segment packed into 4 bytes.
                 blength *= 8;
@@ -801,7 +802,7 @@ namespace Draverio
                 int psclength = psegmentlength;
                 if (i >= segc - 1 && lsegc > 0)
                 {
-                    if (store.Bas.DefaultDataType.E == Enum_IValDataType.Bin)
+                    if (store.Bas.DefaultDataType.E == Enum_IValDataType.BOOL)
                     {
                         // A partial bit segment needs ceil(bits/8) bytes. For example, 9 bits take
                         // (8*4/32)+1 = 2 bytes.
@@ -824,7 +825,7 @@ namespace Draverio
                 segchannel = Math.Min(segchannel, psclength);
                 byte[] lldata = new byte[dlength];
                 Array.Copy(data, datastart + dstart, lldata, 0, dlength);
-                if (store.Bas.DefaultDataType.E != Enum_IValDataType.Bin)
+                if (store.Bas.DefaultDataType.E != Enum_IValDataType.BOOL)
                 {
                     // Swaps each byte pair so that the 16-bit words go out high byte first. An odd
                     // dlength would index past the end, so word data must come in even lengths.
@@ -860,7 +861,7 @@ namespace Draverio
                 {
                     break;
                 }
-                if (store.Bas.DefaultDataType.E == Enum_IValDataType.Bin)
+                if (store.Bas.DefaultDataType.E == Enum_IValDataType.BOOL)
                 {
                     dlength = Math.Min(dlength, (segchannel - 1) * pdatalength / psegmentlength + 1);
                 }
@@ -1060,7 +1061,7 @@ namespace Draverio
                 uabw[1] = tabw;
                 ccb = new MCWriteSingle(ModbusConstant.SlaveNumber, addr, uabw);
             }
-            else if (segment.ValueSegment.Base.Bas.DefaultDataType.E == Enum_IValDataType.Bin)
+            else if (segment.ValueSegment.Base.Bas.DefaultDataType.E == Enum_IValDataType.BOOL)
             {
                 if (segment.ValueSegment.Length == 1)
                 {
@@ -1200,7 +1201,7 @@ namespace Draverio
         {
             if (e == Enum_ICommRunner.Free)
             {
-                e = Enum_ICommRunner.WriteEx;
+                e = Enum_ICommRunner.LadExWrite;
             }
             else
             {
@@ -1231,7 +1232,7 @@ namespace Draverio
         {
             if (e == Enum_ICommRunner.Free)
             {
-                e = Enum_ICommRunner.ReadEx;
+                e = Enum_ICommRunner.LadExRead;
             }
             else
             {
@@ -1262,7 +1263,7 @@ namespace Draverio
         {
             if (e == Enum_ICommRunner.Free)
             {
-                e = Enum_ICommRunner.WriteImmeData;
+                e = Enum_ICommRunner.ImmeDataSegmentsWrite;
             }
             else
             {
@@ -1300,9 +1301,9 @@ namespace Draverio
             {
                 case Enum_ICommRunner.Free:
                     return Resources.CommRunner_Free;
-                case Enum_ICommRunner.ReadEx:
+                case Enum_ICommRunner.LadExRead:
                     return Resources.CommRunner_ReadEx;
-                case Enum_ICommRunner.WriteEx:
+                case Enum_ICommRunner.LadExWrite:
                     return Resources.CommRunner_WriteEx;
                 default:
                     break;
@@ -1321,7 +1322,7 @@ namespace Draverio
             {
                 case Enum_ICommRunner.Free:
                     return 0;
-                case Enum_ICommRunner.ReadEx:
+                case Enum_ICommRunner.LadExRead:
                     if (exr_total == 0)
                     {
                         return 0;
@@ -1331,7 +1332,7 @@ namespace Draverio
                         return (double)exr_done / exr_total;
                     }
                     return 100.0 * (exr_done * progpacks.Count() + progindex) / (exr_total * progpacks.Count());
-                case Enum_ICommRunner.WriteEx:
+                case Enum_ICommRunner.LadExWrite:
                     if (progpacks.Count() == 0)
                     {
                         return 0;
@@ -1363,7 +1364,7 @@ namespace Draverio
             int blength = ler.Data.Length;
             int psegmentlength = 0x20;
             int pdatalength = 0x40;
-            if (vs.Bas.DefaultDataType.E == Enum_IValDataType.Bin)
+            if (vs.Bas.DefaultDataType.E == Enum_IValDataType.BOOL)
             {
                 blength *= 8;
                 pdatalength = 4;
@@ -1466,7 +1467,7 @@ namespace Draverio
 
         protected void _ExReadEnd()
         {
-            if (e == Enum_ICommRunner.ReadEx)
+            if (e == Enum_ICommRunner.LadExRead)
             {
                 e = Enum_ICommRunner.Free;
             }
@@ -1480,7 +1481,7 @@ namespace Draverio
 
         protected void _ExWriteEnd()
         {
-            if (e == Enum_ICommRunner.WriteEx)
+            if (e == Enum_ICommRunner.LadExWrite)
             {
                 e = Enum_ICommRunner.Free;
             }
@@ -1494,11 +1495,11 @@ namespace Draverio
 
         protected void _ImmeSegEnd()
         {
-            if (e == Enum_ICommRunner.WriteImmeSeg)
+            if (e == Enum_ICommRunner.ImmeDataSegmentsWrite)
             {
                 e = Enum_ICommRunner.Free;
             }
-            else if (e == Enum_ICommRunner.WriteImmeData)
+            else if (e == Enum_ICommRunner.ImmeDataSegmentsWrite)
             {
                 e = Enum_ICommRunner.Free;
             }
@@ -1508,7 +1509,7 @@ namespace Draverio
 
         protected void _ExReadFail()
         {
-            if (e == Enum_ICommRunner.ReadEx)
+            if (e == Enum_ICommRunner.LadExRead)
             {
                 e = Enum_ICommRunner.Free;
             }
@@ -1518,7 +1519,7 @@ namespace Draverio
 
         protected void _ExWriteFail()
         {
-            if (e == Enum_ICommRunner.WriteEx)
+            if (e == Enum_ICommRunner.LadExWrite)
             {
                 e = Enum_ICommRunner.Free;
             }
@@ -1528,11 +1529,11 @@ namespace Draverio
 
         protected void _ImmeSegFail()
         {
-            if (e == Enum_ICommRunner.WriteImmeSeg)
+            if (e == Enum_ICommRunner.ImmeDataSegmentsWrite)
             {
                 e = Enum_ICommRunner.Free;
             }
-            else if (e == Enum_ICommRunner.WriteImmeData)
+            else if (e == Enum_ICommRunner.ImmeDataSegmentsWrite)
             {
                 e = Enum_ICommRunner.Free;
             }
@@ -1600,7 +1601,7 @@ namespace Draverio
             }
             if (!App.MC.UpRunner.IsFree)
             {
-                if (App.MC.UpRunner.E != Enum_IUploadRunner.UploadProgramInBackground)
+                if (App.MC.UpRunner.E != Enum_IUploadRunner.UploadProjectOnline)
                 {
                     return;
                 }
@@ -1611,13 +1612,13 @@ namespace Draverio
             }
 
             if (com.Way?.E == Enum_CommWay.Usb &&
-                e.Error?.E == Enum_CommError.RetryEnough)
+                e.Error?.E == Enum_CommError.Timeout)
             {
                 com.Core?.Close();
                 com.Core?.Open();
             }
             else if (com.Way?.E == Enum_CommWay.Usb &&
-                e.E == Enum_CommActionEvent.Failed)
+                e.E == Enum_CommActionEvent.ReTryTimeOut)
             {
                 com.Core?.Close();
                 com.Core?.Open();
@@ -1638,7 +1639,7 @@ namespace Draverio
 
             // Any reply resets both failure counters. Only a reply to the packet currently
             // expected advances progress, so replies arriving out of order are ignored.
-            if (e.E == Enum_CommActionEvent.Recv)
+            if (e.E == Enum_CommActionEvent.ActionSuc)
             {
                 failtotal = 0;
                 relinktotal = 0;
@@ -1689,14 +1690,14 @@ namespace Draverio
                     }
                 }
             }
-            else if (this.e == Enum_ICommRunner.WriteEx)
+            else if (this.e == Enum_ICommRunner.LadExWrite)
             {
             }
-            else if (this.e == Enum_ICommRunner.WriteImmeData)
+            else if (this.e == Enum_ICommRunner.ImmeDataSegmentsWrite)
             {
             }
-            else if (e.E == Enum_CommActionEvent.Failed ||
-                e.E == Enum_CommActionEvent.Timeout)
+            else if (e.E == Enum_CommActionEvent.ReTryTimeOut ||
+                e.E == Enum_CommActionEvent.RetryFail)
             {
                 failtotal++;
                 // Every second failure triggers a reconnect. On the fourth reconnect the pending
@@ -1738,7 +1739,7 @@ namespace Draverio
                     {
                         // The failed packet is re-queued only if it is the one expected next, so
                         // progress order is kept.
-                        e.Action.E = Enum_ICommAction.Preparing;
+                        e.Action.E = Enum_ICommAction.Normal;
                         com.Add(e.Action);
                     }
                 }

@@ -10,7 +10,6 @@ using System.Windows.Threading;
 using Draverio.AIO;
 using Draverio.Common;
 using Draverio.Common.AIO;
-using Draverio.Common.Bindings;
 using Draverio.Common.CAD;
 using Draverio.Common.Collection;
 using Draverio.Common.Comm;
@@ -19,21 +18,15 @@ using Draverio.Common.Comm.Uploads;
 using Draverio.Common.Compares;
 using Draverio.Common.Compile;
 using Draverio.Common.Files;
-using Draverio.Common.Files.CodeSys;
-using Draverio.Common.Files.GXWorks3;
 using Draverio.Common.Files.Serializes;
-using Draverio.Common.GCode;
 using Draverio.Common.IO;
 using Draverio.Common.Programs;
-using Draverio.Common.Programs.Applications;
 using Draverio.Common.Programs.CodeSys;
 using Draverio.Common.Programs.CodeSys.Libraries;
 using Draverio.Common.Programs.CodeSys.Libraries.Compiled;
-using Draverio.Common.Programs.Comments;
 using Draverio.Common.Programs.Devices;
 using Draverio.Common.Programs.GXWorks3;
 using Draverio.Common.Programs.Ladders;
-using Draverio.Common.Programs.Monitors;
 using Draverio.Common.Programs.PlsBlocks;
 using Draverio.Common.Programs.Smart7;
 using Draverio.Common.Programs.Syncs;
@@ -42,35 +35,19 @@ using Draverio.Common.UDVs;
 using Draverio.Common.UDVs.Executes;
 using Draverio.Common.UDVs.Plugins;
 using Draverio.Common.Wizard;
-using Draverio.Core.Authorizes;
 using Draverio.Core.CAD;
 using Draverio.Core.CodeSys;
 using Draverio.Core.CodeSys.Libraries.Compiled;
 using Draverio.Core.Compares;
 using Draverio.Core.Compile;
-using Draverio.Core.Files;
-using Draverio.Core.FuncBlocks;
-using Draverio.Core.FuncBlocks.Generators;
-using Draverio.Core.Invalidates;
 using Draverio.Core.MotionControls;
-using Draverio.Core.MotionControls.Monitors;
 using Draverio.Core.MotionControls.Parser.ESI;
-using Draverio.Core.Programs.CodeSys;
-using Draverio.Core.Programs.Comments;
-using Draverio.Core.Programs.Devices.Vendors;
 using Draverio.Core.Programs.FBDs;
-using Draverio.Core.Programs.GXWorks3;
-using Draverio.Core.Programs.Indexs;
 using Draverio.Core.Programs.Ladders;
-using Draverio.Core.Programs.Monitors;
 using Draverio.Core.Programs.PlsBlocks;
-using Draverio.Core.Programs.Projects;
-using Draverio.Core.Programs.Smart7;
 using Draverio.Core.Programs.STs;
 using Draverio.Core.Programs.Syncs;
 using Draverio.Core.Programs.Values;
-using Draverio.Core.Serializes;
-using Draverio.Core.UDVs;
 using Draverio.Dialogs;
 using Draverio.Dialogs.Applications;
 using Draverio.Dialogs.Authorizes;
@@ -83,7 +60,6 @@ using Draverio.Dialogs.Creators;
 using Draverio.Dialogs.GCodes;
 using Draverio.Dialogs.Libraries;
 using Draverio.Dialogs.Projects;
-using Draverio.Dialogs.Projects.Comms;
 using Draverio.Dialogs.Projects.Detects;
 using Draverio.Dialogs.Projects.Downloads;
 using Draverio.Dialogs.Projects.FuncBlocks;
@@ -92,12 +68,8 @@ using Draverio.Dialogs.Projects.Modbuses;
 using Draverio.Dialogs.Projects.PlsBlocks;
 using Draverio.Dialogs.Projects.STs;
 using Draverio.Dialogs.Projects.Values;
-using Draverio.Dialogs.Projects.Values.Params;
-using Draverio.Dialogs.Projects.Values.Params.ExMods;
-using Draverio.Dialogs.Projects.Values.Reports;
 using Draverio.Dialogs.Toplines;
 using Draverio.Extensions;
-using Draverio.Files.CodeSys;
 using Draverio.Files.SR3;
 using Draverio.GCode;
 using Draverio.LLM.Stls;
@@ -116,13 +88,11 @@ using Draverio.View.GCode;
 using Draverio.View.GCode.Routes;
 using Draverio.View.GXWorks3.Comments;
 using Draverio.View.GXWorks3.Units;
-using Draverio.View.MotionControls.CiA402;
 using Draverio.View.MotionControls.Dialogs;
 using Draverio.View.UDVs;
 using Draverio.View.UDVs.Alerts.Dialogs;
 using Draverio.View.UDVs.Editors.Dialogs;
 using Draverio.View.UDVs.Histories.Dialogs;
-using Draverio.View.UDVs.Lines;
 
 namespace Draverio
 {
@@ -611,7 +581,7 @@ namespace Draverio
             // so the error list, main window, corporate styling and PLC value-type registrations
             // are reset even when no project stays open.
             App.DAS.Clear();
-            App.MW.ApplyErrorItems();
+            App.MW.ApplyErrorItems(new object[0]);
             // MW is App.MW cast with "as", so it is null whenever the main window is not a
             // MainWindow instance. Every MW access in this class is guarded for that reason.
             if (MW != null) MW.Project = value;
@@ -786,11 +756,11 @@ namespace Draverio
                     });
                 });
             }
-            else if (nd.ProgType.E == Draverio.Common.Programs.Ladders.Enum_ProgramType.SFC)
+            else if (nd.ProgType.E == Draverio.Common.Programs.Ladders.Enum_ProgramType.Sfc)
             {
                 // An SFC project keeps its main program typed as LAD and carries the SFC as an
                 // attachment. Auto-activation of the start step is switched on.
-                Pro.Main.ProgType = Draverio.Common.Programs.Ladders.Enum_ProgramType.LAD;
+                Pro.Main.ProgType = Draverio.Common.Programs.Ladders.Enum_ProgramType.Lad;
                 Pro.Main.CreateSfc();
                 Pro.Main.Sfc.IsAutoActiveStart = true;
                 // The main program is trimmed to its first two entries. For example, a Count of 5
@@ -800,7 +770,7 @@ namespace Draverio
                     Pro.Main.RemoveRange(2, Pro.Main.Count - 2);
                 }
             }
-            else if (nd.ProgType.E != Draverio.Common.Programs.Ladders.Enum_ProgramType.LAD)
+            else if (nd.ProgType.E != Draverio.Common.Programs.Ladders.Enum_ProgramType.Lad)
             {
                 ((Draverio.Core.Programs.Ladders.Lad)Pro.Main).CmdSyncConvertProgType(nd.ProgType.E);
             }
@@ -830,9 +800,9 @@ namespace Draverio
                     }
                     Pro.Name = nd.Name;
                     Pro.Filename = outputfile;
-                    // Saving is queued as a Save01 task on the program sync system rather than
+                    // Saving is queued as a Save task on the program sync system rather than
                     // done here, so the file is written asynchronously.
-                    Pss.Add(new ProgramSyncTask(Enum_IProgramSyncTask.Save01) { Lad = Pro.Main });
+                    Pss.Add(new ProgramSyncTask(Enum_IProgramSyncTask.Save) { Lad = Pro.Main });
                     SetRecent();
                 }
                 else
@@ -1401,7 +1371,7 @@ namespace Draverio
             //停止程序编译
             cpl.Abort();
             //停止动画
-            sdp.Send(Draverio.Common.AIO.MitarixDrawPipeEvent.ForceEnd);
+            sdp.Send(Draverio.Common.AIO.MitarixDrawPipeEvent.QUIT);
             //结束线程
             sdp.Abort();
             //结束模拟演示器线程
@@ -1430,5 +1400,401 @@ namespace Draverio
         /// 梯形图视图事件绑定已监听集合
         /// </summary>
         private HashSet<ILadView> _eventlistened_ladviews;
+
+        /// <summary>
+        /// 工程进度开始
+        /// </summary>
+        public event ProjectProgressEventHandler ProgressStart;
+        /// <summary>
+        /// 工程进度结束
+        /// </summary>
+        public event ProjectProgressEventHandler ProgressEnd;
+
+        /// <summary>
+        /// 构造主核心：创建所持有的服务和对话框，并连接它们的事件
+        /// </summary>
+        /// <param name="_backwork">是否由后台处理事项（由伴随程序驱动、无界面启动）</param>
+        public MainCore(bool _backwork)
+        {
+            backwork = _backwork;
+            // Every project made from here on (new, opened, uploaded, compared) gets its
+            // motion-control part, which 030 cannot make itself.
+            Draverio.Core.Project.MCCreator = _pro => new Draverio.Core.MotionControls.ProjectMC(_pro);
+
+            cmds = new List<Draverio.Common.UI.IMCommand>();
+            togglecmds = new List<Draverio.Common.UI.MUIToggleCommand>();
+            // GetCommand indexes this list by the command's number, so there is one command for
+            // every number up to the largest.
+            int cmdcount = Enum.GetValues(typeof(Draverio.Common.UI.Enum_MUICommand)).Cast<int>().Max() + 1;
+            for (int i = 0; i < cmdcount; i++)
+            {
+                var cmd = Draverio.Common.UI.MCommand.Create((Draverio.Common.UI.Enum_MUICommand)i);
+                cmds.Add(cmd);
+                if (cmd is Draverio.Common.UI.MUIToggleCommand)
+                    togglecmds.Add((Draverio.Common.UI.MUIToggleCommand)cmd);
+            }
+            pwfolders = new List<Draverio.Common.Mains.ProjTrees.IProjTreeFolder>();
+            recents = new List<DatedFile>();
+            backups = new List<DatedFile>();
+            unused_gcodeeditors = new List<GCodeTextEditor>();
+            unused_routereplayers = new List<RouteMediaPlayer>();
+            unused_robotreplayers = new List<Draverio.View.GCode.Robots.RobotMediaPlayer>();
+            _eventlistened_gxw3ladviews = new HashSet<IGXW3LadView>();
+            _eventlistened_ladviews = new HashSet<ILadView>();
+
+            gs = new Draverio.Common.GlobalSetting();
+            com = new Draverio.Comm.CommSystem();
+            cpl = new Draverio.Core.Compile.CompileSystem();
+            sim = new SimulateSystem();
+            pss = new Draverio.Core.Programs.Syncs.ProgramSyncSystem();
+            ws = new Draverio.Wizard.WizardSystem();
+            dr = new Draverio.Dialogs.DialogRunner();
+            schedialog = new Draverio.Dialogs.Progresses.ProgressScheduleDialog();
+            comrunner = new CommRunner(com);
+            comviewer = new CommViewer();
+            comtestor = new CommTestor(com);
+            downrunner = new DownloadRunner(com, schedialog);
+            uprunner = new UploadRunner(com, schedialog);
+            downsuper = new DownloadSuperiorSystem();
+            ipsyncer = new IPSynchronizer(com, schedialog);
+            expadector = new ExpansionDetector(com);
+            printerpage = new Draverio.Printers.PrinterPage();
+            hdparams = new Draverio.Printers.HelpDocs.HDParams();
+            cslibs = new Draverio.Core.CodeSys.Libraries.Compiled.CsLibraryResources();
+            exts = new Draverio.Extensions.ExtensionManager();
+            sdp = new MitarixDrawPipe();
+            usbswi = new UsbSwitcher(com);
+            samprobinder = new BinderFromMitarixProIDE();
+            esi = new Draverio.Core.MotionControls.Parser.ESI.ESIResourcesManager();
+            cadmam = new Draverio.Core.CAD.Routes.CADManuActionManager();
+            cadmkm = new Draverio.Core.CAD.Routes.CADManuKnifeManager();
+
+            // The dialogs the core opens; those made on first use (parameters, unit selector,
+            // download, settings, UDV object and alert dialogs, ...) are left null here.
+            newprojdialog = new NewProjectDialog();
+            importdialog = new ImportDialog();
+            exportdialog = new ExportDialog();
+            uploaddialog = new UploadDialog();
+            portdialog = new PortSettingDialog();
+            netdialog = new NetSettingDialog();
+            iapdialog = new IapSettingDialog();
+            netadvancedsettingdialog = new NetAdvancedSettingDialog();
+            commtestdialog = new CommTestDialog();
+            commdetectdialog = new CommDetectDialog();
+            aboutdialog = new AboutDialog();
+            plcinfodialog = new PlcCatchDialog();
+            plchardfaultdialog = new PlcHardfaultDialog();
+            topsetdialog = new ToplineCommandConfigDialog();
+            modbusdialog = new CreateModbusDialog();
+            sdomodbusdialog = new CreateSDOModbusDialog();
+            ladexdialog = new LadExDialog();
+            folderdialog = new FolderDialog();
+            folderpassworddialog = new ProjTreeFolderPasswordInputDialog();
+            openingnoticedialog = new OpeningNoticeDialog();
+            versionmessagedialog = new VersionMessageDialog();
+            planedialog = new Draverio.Dialogs.Projects.Planes.PolylineSystemDialog();
+            plsblkdialog = new PlsBlockDialog();
+            backupdialog = new BackupReloadDialog();
+            ecamselectdialog = new ECAMSelectDialog();
+            tecamselectdialog = new TECAMDataSetSelectDialog();
+            tecamloadcaddialog = new TECAMLoadFromCADDialog();
+            downsuperdialog = new DownloadSuperiorDialog();
+            genusbdialog = new GenerateUsbFileDialog();
+            ladunitparadialog = new LadUnitParamsDialog();
+            ladunitparafuncdialog = new LadUnitParamsFuncDialog();
+            ladunitwvdialog = new LadUnitWriteValueDialog();
+            subcreatedialog = new LadExSubCreateDialog();
+            printerpagedialog = new Draverio.Dialogs.Printers.PrinterPageDialog();
+            printerselectdialog = new PrinterSelectDialog();
+            hdprintdialog = new Draverio.Dialogs.Printers.HelpDocumentPrintSettingDialog();
+            inputpswddialog = new InputPasswordDialog();
+            setpswddialog = new SettingPasswordDialog();
+            nbldialog0 = new LadNetLabelCreateDialog();
+            nbldialog1 = new LadNetLabelEditDialog();
+            newpoudialog = new NewPouDialog();
+            selblkdialog = new SelectBlockDialog();
+            decvardialog = new DeclearVariableDialog();
+            moexpdialog = new MonitorExpressionOperationDialog();
+            cslibdialog0 = new CsLibraryCreateDialog();
+            cslibdialog1 = new CsLibraryCreateDialogEx();
+            cslibdialog2 = new CsLibraryResourcesDialog();
+            gxw3pastemore = new GXW3PasteMore();
+            gxw3commentor = new GXW3Commentor();
+            gxw3linecommentor = new GXW3LineCommentor();
+            gotodialog = new GotoStepDialog();
+            ladattrsdialog = new LadAttributeDialog();
+            fbkattrsdialog = new FuncBlockAttributeDialog();
+            fbkaigendialog = new FuncBlockAIGenDialog();
+            fbkheadrepdialog = new FuncBlockHeaderReplaceDialog();
+            stattrsdialog = new StBlockAttrDialog();
+            viplcloaddialog = new ValInitPlcLoadDialog();
+            searchdialog = new SearchDialog();
+            libpackdialog = new LibraryPackDialog();
+            mbrushdialog = new Draverio.Common.UI.Colors.MBrushDialog();
+            udvprodialog = new Draverio.View.UDVs.Dialogs.UDVProjectSettingDialog();
+            udvscreendialog = new Draverio.View.UDVs.Dialogs.UDVScreenSettingDialog();
+            udvmisdialog = new Draverio.View.UDVs.Editors.Dialogs.UDVMisleadingDetermineDialog();
+            udvmulcpdialog = new Draverio.View.UDVs.Editors.Dialogs.UDVMultiCopyDialog();
+            udvhistorydialog = new Draverio.View.UDVs.Histories.Dialogs.UDVHistoryDialog();
+            udvimageresviewer = new Draverio.View.UDVs.Editors.Dialogs.UDVImageResourceViewer();
+            udvtextresviewer = new Draverio.View.UDVs.Editors.Dialogs.UDVTextResourceViewer();
+            udvtextresadddialog = new Draverio.View.UDVs.Editors.Dialogs.UDVTextResourceAddDialog();
+            udvstopdialog = new Draverio.View.UDVs.Dialogs.StopUDVWithOthersDialog();
+            m2dtrandialog = new Draverio.Dialogs.GCodes.GModel2DTransformDialog();
+            gmexportdialog = new Draverio.Dialogs.GCodes.GMediaExportDialog();
+            ethercatdialog = new Draverio.View.MotionControls.Dialogs.EtherCatSelectDialog();
+            cadwaitdialog = new Draverio.View.CAD.Dialogs.CADImageDrawer2WaitDialog();
+            recentdialog = new Draverio.Dialogs.Projects.RecentFileListDialog();
+            upgratedialog = new Draverio.Upgrates.UpgrateDialog();
+            memaccdialog = new Draverio.Dialogs.Projects.Accessments.MemoryAccessmentDialog();
+            authdialog = new Draverio.Dialogs.Authorizes.RemoteAuthorizeDialog();
+            valmultiadddialog = new Draverio.Dialogs.Projects.Values.ValElemMultiAddDialog();
+            strrwdialog = new StringRWDialog();
+            vimovedialog = new ValInfoMoveDialog();
+            newprojdialog.Yes += (_sender, _e) => _NewDialog_Step0();
+            fbkaigendialog.AIGen += FBKAIGenDialog_AIGen;
+
+            InitializeDialogs();
+            ResetCommunication();
+            ResetCommands();
+            InitializeVersionInfo();
+
+            com.Aborted += OnComAborted;
+            sim.Aborted += OnSimAborted;
+            sim.SimulatePaused += OnSimPaused;
+            comrunner.ExReadCompleted += OnExReadCompleted;
+            comrunner.ExReadFailed += OnExReadFailed;
+            comrunner.ExWriteCompleted += OnExWriteCompleted;
+            comrunner.ExWriteFailed += OnExWriteFailed;
+            expadector.Failed += ExpaDector_Failed;
+            expadector.Completed += ExpaDector_Completed;
+            uprunner.Succeed += UpRunner_Succeed;
+            sdp.OnReceived += OnMitarixDrawPipeReceived;
+            cpl.Event += OnCplEvent;
+            App.LV.CollectionChanged += OnLadViewCollectionChanged;
+            App.PV.CollectionChanged += OnPouViewCollectionChanged;
+            App.GXW3LV.CollectionChanged += OnGXW3LadViewCollectionChanged;
+            App.UDVExec.CollectionChanged += OnUDVExecCollectionChanged;
+            App.STBV.CollectionChanged += OnSTBIndepViewCollectionChanged;
+
+            // The sync and compile loops run for the whole session; Dispose aborts them.
+            pss.Start();
+            cpl.Start();
+        }
+
+        public void OpenProject(string filename)
+        {
+            string _filename = filename;
+
+            // Background mode opens without the save prompt and reports load errors itself,
+            // clearing the backup state. In the interactive branch, load exceptions are not caught
+            // here.
+            if (Backwork)
+            {
+                try
+                {
+                    Pro = new Core.Project();
+                    Pro.Filename = _filename;
+                    Pro.InitializePlane();
+
+                    var saver = new Files.SR3.SR3Loader();
+                    // The SR3 loader is attached only when it accepts the file; otherwise LoadSync
+                    // runs without it.
+                    if (saver.Assert(_filename))
+                    {
+                        Pro.SR3Loader = saver;
+                    }
+
+                    var translator = OtherCorpoTranslator(_filename);
+                    if (translator != null) Pro.LoadOtherCorpo(translator);
+                    else Pro.LoadSync();
+                }
+                catch (Exception exp)
+                {
+                    App.MW.ShowError(exp.Message);
+                    isbackuploaded = false;
+                    backupfile = null;
+                }
+            }
+            else
+            {
+                QuestSave(() =>
+                {
+                    Pro = new Core.Project();
+                    Pro.Filename = _filename;
+                    Pro.InitializePlane();
+
+                    var saver = new Files.SR3.SR3Loader();
+                    if (saver.Assert(_filename))
+                    {
+                        Pro.SR3Loader = saver;
+                    }
+
+                    var translator = OtherCorpoTranslator(_filename);
+                    if (translator != null) Pro.LoadOtherCorpo(translator);
+                    else Pro.LoadSync();
+                }
+                );
+            }
+        }
+
+        /// <summary>
+        /// Another maker's project is told by its file's extension and read through its translator;
+        /// every other file loads as this program's own project.
+        /// </summary>
+        Common.Translators.IOtherCorpoTranslator OtherCorpoTranslator(string filename)
+        {
+            switch (Path.GetExtension(filename)?.ToLowerInvariant())
+            {
+                case ".dvp":
+                case ".isp": return new Translators.Delta.DeltaFinalTranslator();
+                case ".xdp": return new Translators.XD.XDFinalTranslator();
+                case ".pro": return new Translators.CoDeSys.CsFinalTranslator();
+                case ".project": return new Translators.CoDeSys.CsV3FinalTranslator();
+            }
+            return null;
+        }
+
+        public void OpenUpload(string filename)
+        {
+            // This overload opens with an empty attachment list.
+            OpenUpload(filename, new List<FileAttached>());
+        }
+
+        /// <summary>
+        /// 另存为工程的文件对话框：另存为CalnoRioII格式时选择.ssr文件，否则同另存为。
+        /// </summary>
+        public string ShowSaveProjectDialog(out bool result, Draverio.Common.UI.Enum_MUICommand command)
+        {
+            if (command != Draverio.Common.UI.Enum_MUICommand.SaveAsCalnoRioII)
+                return ShowSaveProjectDialog(out result);
+            var dialog = new Microsoft.Win32.SaveFileDialog();
+            dialog.Filter = $"{Draverio.Common.Properties.Resources.OpenDialog_SSRFile_CalnoRioII}|*.ssr";
+            if (!string.IsNullOrEmpty(Pro.Filename))
+            {
+                dialog.InitialDirectory = Path.GetDirectoryName(Pro.Filename);
+                dialog.FileName = Path.GetFileNameWithoutExtension(Pro.Filename) + ".ssr";
+            }
+            else if (!string.IsNullOrEmpty(Pro.Name)) dialog.FileName = Pro.Name;
+            result = dialog.ShowDialog() == true;
+            return dialog.FileName;
+        }
+
+        public IDevice GetDeviceFromCode(int devcode)
+        {
+            return Draverio.Core.Programs.Devices.Device.Get(devcode);
+        }
+
+        /// <summary>
+        /// 打开字符串读写窗口
+        /// </summary>
+        public void ModifyString(Draverio.Common.Programs.Values.IValStore store)
+        {
+            strrwdialog.Store = store;
+            App.MW.DialogEnter(strrwdialog);
+        }
+
+        /// <summary>
+        /// 打开功能块源AI生成窗口（生成、修改源或注释）
+        /// </summary>
+        public void ModifyFuncDoxygen(Draverio.Common.Programs.FuncBlocks.IFunc func)
+        {
+            fbkaigendialog.Func = func;
+            App.MW.DialogEnter(fbkaigendialog);
+        }
+
+        /// <summary>
+        /// 确认功能块头信息的替换，返回是否选择了是
+        /// </summary>
+        public bool ModifyFuncHeaderYesNo(Draverio.Common.Programs.FuncBlocks.IFunc func, string oldhead, string newhead)
+        {
+            fbkheadrepdialog.SetHeaderCouple(oldhead, newhead);
+            return App.MW.DialogEnter(fbkheadrepdialog)?.MessageBoxResult == Draverio.Common.MessageBoxs.Enum_MessageBoxResult.Yes;
+        }
+
+        /// <summary>
+        /// 打开变量移动窗口
+        /// </summary>
+        public void QuestMove(Draverio.Common.Programs.Values.IValInfoMove move)
+        {
+            vimovedialog.Core = move;
+            App.MW.DialogEnter(vimovedialog);
+        }
+
+        /// <summary>
+        /// 打开线注释窗口；aigen时显示AI生成部分
+        /// </summary>
+        public void GXW3LineComment(ILadNet net, bool aigen)
+        {
+            gxw3linecommentor.Net = net;
+            if (aigen) gxw3linecommentor.ShowAIGenerationWidgets();
+            App.MW.DialogEnter(gxw3linecommentor);
+        }
+
+        /// <summary>
+        /// 取得工程从GX Works转换时未能转换的数据
+        /// </summary>
+        public Draverio.Common.Translators.GX.IGXUnconvertedData GXUnconvertedData(IProject pro)
+        {
+            // GX_READER: the GX Works import that keeps these (GXFinalTranslator) is built only with
+            // its reader of the other maker's file, which the code does not hold.
+#if GX_READER
+            Draverio.Translators.GX.GXFinalTranslator.UnconvertedDatas.TryGetValue(pro, out var data);
+            return data;
+#else
+            return null;
+#endif
+        }
+
+        /// <summary>
+        /// 按HMI设备设置PLC设备
+        /// </summary>
+        public void UserSetPdevice(string devicename)
+        {
+            if (pro != null) ChangeHMIModule(devicename);
+        }
+
+        /// <summary>
+        /// 以通信系统的网络参数刷新网络设置窗口
+        /// </summary>
+        public void RefreshNetParams()
+        {
+            netdialog.Params = com.NetParams.Clone();
+        }
+
+        public Draverio.Common.LLM.Gens.ILLM_ChatsCore GetAIChats()
+        {
+            return Draverio.LLM.Gens.LLM_ChatsCore.Instance;
+        }
+
+        public Draverio.Common.LLM.Agents.ILLM_Agent GetAIAgent()
+        {
+            return Draverio.LLM.Agents.LLM_Agent.Instance;
+        }
+
+        public void QA(Draverio.Common.LLM.Gens.ILLM_ChatsCore chats, string question, object aiTodo, bool deepThinking)
+        {
+            QA(chats, question, aiTodo, deepThinking, null);
+        }
+
+        public void QA(Draverio.Common.LLM.Gens.ILLM_ChatsCore chats, string question, object aiTodo, bool deepThinking, IList<Draverio.Common.LLM.Gens.ILLM_ChatsQA> qa_histories)
+        {
+            (chats as Draverio.LLM.Gens.LLM_ChatsCore)?.QA(question, aiTodo as Draverio.LLM.Gens.LLM_WhatCanIDo, deepThinking, qa_histories);
+        }
+
+        public void QAAsync(Draverio.Common.LLM.Gens.ILLM_ChatsCore chats, string question, object aiTodo, bool deepThinking, IList<Draverio.Common.LLM.Gens.ILLM_ChatsQA> qa_histories, object tag)
+        {
+            (chats as Draverio.LLM.Gens.LLM_ChatsCore)?.QAAsync(question, aiTodo as Draverio.LLM.Gens.LLM_WhatCanIDo, deepThinking, qa_histories, tag);
+        }
+
+        /// <summary>
+        /// 启动Agent程序并让它生成回答
+        /// </summary>
+        public void RunAgent(Draverio.Common.LLM.Gens.ILLM_ChatsCore chats, Draverio.Common.LLM.Agents.ILLM_Agent agent, string user_input, object aiTodo)
+        {
+            if (!(agent is Draverio.LLM.Agents.LLM_Agent _agent)) return;
+            _agent.Run();
+            _agent.Generate(user_input);
+        }
     }
 }

@@ -2,17 +2,12 @@ using Draverio.Common;
 using Draverio.Common.CAD;
 using Draverio.Common.Collection;
 using Draverio.Common.Compares;
-using Draverio.Common.CodeSys;
-using Draverio.Common.Handles.Commands;
-using Draverio.Common.Interactives;
 using Draverio.Common.MessageBoxs;
 using Draverio.Common.Simulate;
 using Draverio.Common.UDVs;
 using Draverio.Common.UI;
 using Draverio.Common.UI.Commands;
 using Draverio.Common.UI.Windows;
-using Draverio.Common.Text;
-using Draverio.CAD;
 using RoutedEventArgs = System.Windows.RoutedEventArgs;
 using Draverio.Core;
 using Draverio.Core.Programs;
@@ -109,6 +104,102 @@ namespace Draverio
             }
         }
 
+        /// <summary>
+        /// The progress bar the program's sync tasks reset and hide when a translation ends.
+        /// </summary>
+        public MProgressBar Pp { get; } = new MProgressBar() { Visibility = Visibility.Hidden };
+
+        /// <summary>
+        /// Called after each step while a project loads or translates. ProjectOpeningBegin and
+        /// ProjectOpeningEnd hold the panels' freeze, so a single step changes nothing here.
+        /// </summary>
+        public void SyncLock(IProjectProgress progress)
+        {
+        }
+
+        public void RefreshTreeView()
+        {
+            projtree.Reset();
+        }
+
+        public void RefreshFindResults(IProjectProgress progress)
+        {
+            var task = (progress as Draverio.Core.Progresses.FindProgress)?.Task;
+            if (task != null)
+            {
+                UpdateFind(task);
+            }
+        }
+
+        public void RefreshReplaceResults(IProjectProgress progress)
+        {
+            var task = (progress as Draverio.Core.Progresses.ReplaceProgress)?.Task;
+            if (task != null)
+            {
+                UpdateReplace(task);
+            }
+        }
+
+        /// <summary>
+        /// A reloaded ladder gets its project tree node rebuilt.
+        /// </summary>
+        public void RefreshLogicMachineEdit(Draverio.Common.Programs.Ladders.ILad lad)
+        {
+            if (lad != null)
+            {
+                projtree.Reset(lad);
+            }
+        }
+
+        /// <summary>
+        /// A removed ladder's tab is closed.
+        /// </summary>
+        public void RemoveLogicMachineEdit(Draverio.Common.Programs.Ladders.ILad lad)
+        {
+            if (lad != null)
+            {
+                maintab.Item_Remove(lad);
+            }
+        }
+
+        /// <summary>
+        /// The window shows no disassembly information, so there is nothing to refresh.
+        /// </summary>
+        public void RefreshDAInfoEdit()
+        {
+        }
+
+        /// <summary>
+        /// Labels were applied or collected: every element table shows them again.
+        /// </summary>
+        public void RefreshApplylabels()
+        {
+            foreach (var tab in GetAllValElemTabItems())
+            {
+                tab.Update();
+            }
+        }
+
+        public void RefreshCreateUndefinedLabels()
+        {
+            RefreshApplylabels();
+        }
+
+        public void RefreshCodeSysLib()
+        {
+            UpdateCodeSysTree();
+        }
+
+        public void RefreshCodeSys()
+        {
+            poustree.Reset();
+        }
+
+        public void SetValElemTabItem(Draverio.Common.Mains.ValLists.ValElems.IValElemTabItem item)
+        {
+            valelem.SelectedItem = item;
+        }
+
         #endregion
 
         #region 依赖属性接口
@@ -117,7 +208,7 @@ namespace Draverio
         /// 主视图区域状态依赖属性
         /// </summary>
         public static readonly DependencyProperty MainViewStateProperty = DependencyProperty.Register("MainViewState", typeof(Enum_MainViewState), typeof(MainWindow),
-            new PropertyMetadata(Enum_MainViewState.LD, OnPropertyChanged_MainViewState));
+            new PropertyMetadata(Enum_MainViewState.Ladder, OnPropertyChanged_MainViewState));
         /// <summary>
         /// 全程序组件依赖属性
         /// </summary>

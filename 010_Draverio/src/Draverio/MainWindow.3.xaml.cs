@@ -1,14 +1,10 @@
 #region Includes
 
 using Draverio.Common;
-using Draverio.Common.App;
+using static Draverio.Common.App;
 using Draverio.Common.Collection;
-using Draverio.Common.Control;
-using Draverio.Common.Enums;
-using Draverio.Common.Exts;
 using Draverio.Common.IO;
 using Draverio.Common.Mains;
-using Draverio.Common.Mvvm;
 using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Properties;
 using Draverio.Common.UI;
@@ -18,66 +14,35 @@ using Draverio.Dialogs;
 using Draverio.Dock;
 using Draverio.Extensions.Interfaces;
 using Draverio.Startup;
-using Draverio.View.Top.Windows;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
-using Draverio.View.Mains.Windows.Monitors;
-using Draverio.View.Mains.SimViews;
-using View.CAD;
-using Excepts;
-using View.Mains.Windows;
-using Draverio.View.Mains.Find;
-using Draverio.View.Mains.Windows.LadEditors;
+using Draverio.View.CAD;
 using Draverio.Common.Programs.Values;
-using View.Mains.Views;
-using Draverio.View.Mains.Sfc;
-using Draverio.View.Simulates;
-using Draverio.View.Help.Windows;
 using System.Windows.Controls;
-using Draverio.View.Test;
-using Draverio.View.Debug;
-using Draverio.View.Tools;
-using Draverio.View.OutputConfig;
-using Draverio.View.Compares;
 using Draverio.Core;
-using Draverio.Common.Compares.Outputs;
-using Draverio.View.Mains.Windows.Curves;
-using Draverio.View.Poustules;
-using Draverio.View.UDVs.Views;
-using Draverio.View.CAD.UCs;
-using Draverio.View.CAD.IO;
 using Draverio.UDVs;
 using Draverio.Translators;
-using Draverio.View.Simulates.UCs;
-using Draverio.Core.CodeSys.Windows;
 using Draverio.View.CodeSys;
-using Draverio.Common.CodeSys.Programs;
 using Draverio.View.Mains.Windows;
 using Draverio.View.Mains.ValLists;
 using Draverio.Common.Compares;
-using Draverio.View.Mains.Extends;
-using Draverio.Common.ModBus.Configuration;
-using View.GXWorks3;
-using View.MotionControls;
-using View.Mains.ValLists;
+using Draverio.View.GXWorks3;
+using Draverio.View.MotionControls;
 using Draverio.Common.Mains.ValLists.ValElems;
 using Draverio.Common.Mains.ValLists.ValInits;
 using Draverio.Common.Mains.ValLists.ValMonis;
 using Draverio.Common.Programs.Values;
-using View.Mains.ValLists.ValElems;
-using View.Mains.ValLists.ValInits;
-using View.Mains.ValLists.ValMonis;
+using Draverio.View.Mains.ValLists.ValElems;
+using Draverio.View.Mains.ValLists.ValInits;
+using Draverio.View.Mains.ValLists.ValMonis;
 using Draverio.Common.Mains.ValLists.ValPaths;
-using Draverio.Common.Programs.Ladders.LadVars;
 using Draverio.View.Mains.ValLists.ValPaths;
 using Draverio.Core.MotionControls;
-using View.Mains;
-using Draverio.Common.Mains.VarSelectors;
-using Draverio.View.Mains.Windows.VarSelectors;
+using Draverio.View.Mains;
 using Draverio.Core.Programs.Ladders.LadExs;
 
 #endregion Includes
@@ -172,7 +137,7 @@ namespace Draverio
             // focused view, for example ADD becomes ELEM_ADD while the element list has focus.
             // Only when no such variant exists is the command executed as it arrived.
             var target = this.DetermineTargetCommand( this.GetFocusView(), MCommand.Get( e.Command ) );
-            if ( target != Draverio.Common.UI.Enum_MUICommand.INVALID ) {
+            if ( target != Draverio.Common.UI.Enum_MUICommand.None ) {
                 App.MC.Execute( target );
             } else {
                 App.MC.Execute( e.Command );
@@ -190,12 +155,12 @@ namespace Draverio
             // The null-conditional yields null for a command that has no wrapper, which matches no
             // case, so such a command does nothing here.
             switch ( MCommand.Get( cmd )?.E ) {
-                case Enum_MUICommand.ELEM_INSERT: {
+                case Enum_MUICommand.ValElemItemAdd: {
                         var tab = this.GetValElemTabItem();
                         // The base element tab does not accept inserted rows; the user gets a
                         // message instead and nothing changes.
-                        if ( tab.E == Enum_ValElemTabItem.BASE ) {
-                            this.ShowUnder( Resources.Message_InsertNewItemInBaseElemList );
+                        if ( tab.E == Enum_ValElemTabItem.Base ) {
+                            this.ShowUnder( Draverio.Common.Properties.Resources.Message_InsertNewItemInBaseElemList );
                             return;
                         }
                         var index = this.valelem.GetSelectedIndex();
@@ -206,88 +171,88 @@ namespace Draverio
                         if ( index >= 0 ) this.valelem.SelectIntoView( index );
                         break;
                     }
-                case Enum_MUICommand.INIT_INSERT: {
+                case Enum_MUICommand.ValInitItemAdd: {
                         var tab = this.GetValInitTabItem();
                         var index = this.valinit.GetSelectedIndex();
                         if ( index >= 0 && index < tab.OldList.Count ) tab.InsertAt( index );
                         if ( index >= 0 ) this.valinit.SelectIntoView( index );
                         break;
                     }
-                case Enum_MUICommand.MONI_INSERT: {
+                case Enum_MUICommand.ValMoniItemAdd: {
                         var tab = this.GetValMoniTabItem();
                         var index = this.valmoni.GetSelectedIndex();
                         if ( index >= 0 && index < tab.OldList.Count ) tab.InsertAt( index );
                         if ( index >= 0 ) this.valmoni.SelectIntoView( index );
                         break;
                     }
-                case Enum_MUICommand.LADARGS_ADD:
+                case Enum_MUICommand.LadArgAdd:
                     this.ladargs.Create();
                     break;
-                case Enum_MUICommand.LADARGS_REMOVE:
+                case Enum_MUICommand.LadArgRemove:
                     this.ladargs.RemoveSelection();
                     break;
             }
         }
 
         /// <summary>
-        /// Maps a generic command to the variant for the focused view. INVALID means "no
+        /// Maps a generic command to the variant for the focused view. None means "no
         /// focus-specific variant", and the caller then executes the generic command. The
         /// initial-value list has no OVERWRITE, the ladder network accepts only ADD and REMOVE, and
         /// the device-memory compare view accepts only NEXT.
         /// </summary>
         internal Enum_MUICommand DetermineTargetCommand( Enum_GlobalFocusTarget FocusTargetWindow, IMCommand Mcommand )
         {
-            // Checked first so that an unfocused state never reads Mcommand. In every other branch
-            // Mcommand must not be null.
-            if ( FocusTargetWindow == Enum_GlobalFocusTarget.INVALID ) return Enum_MUICommand.INVALID;
+            // Checked first so that an unfocused state never reads Mcommand. A command without a
+            // program wrapper (MCommand.Get gives null, e.g. the scale bar's) has no variant either.
+            if ( FocusTargetWindow == Enum_GlobalFocusTarget.None || Mcommand == null ) return Enum_MUICommand.None;
 
             switch ( FocusTargetWindow ) {
-                case Enum_GlobalFocusTarget.LADDER_ELEMENT: switch ( Mcommand.E ) {
-                        case Enum_MUICommand.ADD: return Enum_MUICommand.ELEM_ADD;
-                        case Enum_MUICommand.INSERT: return Enum_MUICommand.ELEM_INSERT;
+                case Enum_GlobalFocusTarget.ValElem: switch ( Mcommand.E ) {
+                        case Enum_MUICommand.ItemAdd: return Enum_MUICommand.ValElemItemAdd;
+                        case Enum_MUICommand.DataGrid_Insert: return Enum_MUICommand.ValElemItemAdd;
                         case Enum_MUICommand.OVERWRITE: return Enum_MUICommand.ELEM_OVERWRITE;
-                        case Enum_MUICommand.REMOVE: return Enum_MUICommand.ELEM_REMOVE;
-                        case Enum_MUICommand.GOTO: return Enum_MUICommand.ELEM_GOTO;
+                        case Enum_MUICommand.ItemRemove: return Enum_MUICommand.ValElemItemRemove;
+                        case Enum_MUICommand.Goto: return Enum_MUICommand.ELEM_GOTO;
                         case Enum_MUICommand.GOBACK: return Enum_MUICommand.ELEM_GOBACK;
                         case Enum_MUICommand.SHOWUSAGE: return Enum_MUICommand.ELEM_SHOWUSAGE;
-                        default: return Enum_MUICommand.INVALID;
+                        default: return Enum_MUICommand.None;
                     }
-                case Enum_GlobalFocusTarget.LADDER_INITIAL: switch ( Mcommand.E ) {
-                        case Enum_MUICommand.ADD: return Enum_MUICommand.INIT_ADD;
-                        case Enum_MUICommand.INSERT: return Enum_MUICommand.INIT_INSERT;
-                        case Enum_MUICommand.REMOVE: return Enum_MUICommand.INIT_REMOVE;
-                        case Enum_MUICommand.GOTO: return Enum_MUICommand.INIT_GOTO;
+                case Enum_GlobalFocusTarget.ValInit: switch ( Mcommand.E ) {
+                        case Enum_MUICommand.ItemAdd: return Enum_MUICommand.ValInitItemAdd;
+                        case Enum_MUICommand.DataGrid_Insert: return Enum_MUICommand.ValInitItemAdd;
+                        case Enum_MUICommand.ItemRemove: return Enum_MUICommand.ValInitItemRemove;
+                        case Enum_MUICommand.Goto: return Enum_MUICommand.INIT_GOTO;
                         case Enum_MUICommand.GOBACK: return Enum_MUICommand.INIT_GOBACK;
                         case Enum_MUICommand.SHOWUSAGE: return Enum_MUICommand.INIT_SHOWUSAGE;
-                        default: return Enum_MUICommand.INVALID;
+                        default: return Enum_MUICommand.None;
                     }
-                case Enum_GlobalFocusTarget.LADDER_MONITOR: switch ( Mcommand.E ) {
-                        case Enum_MUICommand.ADD: return Enum_MUICommand.MONI_ADD;
-                        case Enum_MUICommand.INSERT: return Enum_MUICommand.MONI_INSERT;
+                case Enum_GlobalFocusTarget.ValMoni: switch ( Mcommand.E ) {
+                        case Enum_MUICommand.ItemAdd: return Enum_MUICommand.ValMoniItemAdd;
+                        case Enum_MUICommand.DataGrid_Insert: return Enum_MUICommand.ValMoniItemAdd;
                         case Enum_MUICommand.OVERWRITE: return Enum_MUICommand.MONI_OVERWRITE;
-                        case Enum_MUICommand.REMOVE: return Enum_MUICommand.MONI_REMOVE;
-                        case Enum_MUICommand.GOTO: return Enum_MUICommand.MONI_GOTO;
+                        case Enum_MUICommand.ItemRemove: return Enum_MUICommand.ValMoniItemRemove;
+                        case Enum_MUICommand.Goto: return Enum_MUICommand.MONI_GOTO;
                         case Enum_MUICommand.GOBACK: return Enum_MUICommand.MONI_GOBACK;
                         case Enum_MUICommand.SHOWUSAGE: return Enum_MUICommand.MONI_SHOWUSAGE;
-                        default: return Enum_MUICommand.INVALID;
+                        default: return Enum_MUICommand.None;
                     }
-                case Enum_GlobalFocusTarget.LADDER_NETWORK: switch ( Mcommand.E ) {
-                        case Enum_MUICommand.ADD: return Enum_MUICommand.LADVIEW_ADD;
-                        case Enum_MUICommand.REMOVE: return Enum_MUICommand.LADVIEW_REMOVE;
-                        default: return Enum_MUICommand.INVALID;
+                case Enum_GlobalFocusTarget.LadView: switch ( Mcommand.E ) {
+                        case Enum_MUICommand.ItemAdd: return Enum_MUICommand.InsertNetwork;
+                        case Enum_MUICommand.ItemRemove: return Enum_MUICommand.RemoveNetwork;
+                        default: return Enum_MUICommand.None;
                     }
-                case Enum_GlobalFocusTarget.SFC_VIEW: switch ( Mcommand.E ) {
-                        case Enum_MUICommand.ADD: return Enum_MUICommand.SFCVIEW_ADD_BLOCK;
-                        case Enum_MUICommand.INSERT: return Enum_MUICommand.SFCVIEW_INSERT_BLOCK;
-                        case Enum_MUICommand.REMOVE: return Enum_MUICommand.SFCVIEW_REMOVE_BLOCK;
+                case Enum_GlobalFocusTarget.SfcView: switch ( Mcommand.E ) {
+                        case Enum_MUICommand.ItemAdd: return Enum_MUICommand.SFCVIEW_ADD_BLOCK;
+                        case Enum_MUICommand.DataGrid_Insert: return Enum_MUICommand.SFCVIEW_INSERT_BLOCK;
+                        case Enum_MUICommand.ItemRemove: return Enum_MUICommand.SFCVIEW_REMOVE_BLOCK;
                         case Enum_MUICommand.MOVE: return Enum_MUICommand.SFCVIEW_MOVE_BLOCK;
-                        default: return Enum_MUICommand.INVALID;
+                        default: return Enum_MUICommand.None;
                     }
-                case Enum_GlobalFocusTarget.COMPARE_ALL_DETAIL_DEVICE_MEMORY: switch ( Mcommand.E ) {
-                        case Enum_MUICommand.NEXT: return Enum_MUICommand.COMPARE_ALL_DETAIL_DEVICE_MEMORY_SHOW_DIFF;
-                        default: return Enum_MUICommand.INVALID;
+                case Enum_GlobalFocusTarget.CompareAllDetailDeviceMemory: switch ( Mcommand.E ) {
+                        case Enum_MUICommand.ProjectCompareLookingNext: return Enum_MUICommand.ProjectCompareLooking;
+                        default: return Enum_MUICommand.None;
                     }
-                default: return Enum_MUICommand.INVALID;
+                default: return Enum_MUICommand.None;
             }
         }
 
@@ -405,17 +370,17 @@ namespace Draverio
             // then the plain project layout, and finally home. For example, a monitored project
             // containing both CodeSys and SFC gets slot 6, because the CodeSys test comes before
             // the SFC test.
-            if ( this.MainViewState == Enum_MainViewState.RESULTVIEW ) {
+            if ( this.MainViewState == Enum_MainViewState.UDV_Executing ) {
                 this.widget.DockStatus = this.dockstatus[ 10 ];
-            } else if ( this.MainViewState == Enum_MainViewState.RESULTREPORTVIEW ) {
+            } else if ( this.MainViewState == Enum_MainViewState.UDV ) {
                 this.widget.DockStatus = this.dockstatus[ 9 ];
-            } else if ( this.Project?.Status == Enum_LadStatus.REMOTE_MONITOR
+            } else if ( this.Project?.Status == Enum_LadStatus.Monitor
                 && this.Project?.CodeSys != null ) {
                 this.widget.DockStatus = this.dockstatus[ 6 ];    // CodeSys+监控
-            } else if ( this.Project?.Status == Enum_LadStatus.REMOTE_MONITOR 
+            } else if ( this.Project?.Status == Enum_LadStatus.Monitor 
                      && this.Project?.IsExistSfc() == true ) {
                 this.widget.DockStatus = this.dockstatus[ 4 ];    // Sfc监控
-            } else if ( this.Project?.Status == Enum_LadStatus.REMOTE_MONITOR ) {
+            } else if ( this.Project?.Status == Enum_LadStatus.Monitor ) {
                 this.widget.DockStatus = this.dockstatus[ 3 ];    // 监控
             } else if ( this.Comparer != null ) {
                 this.widget.DockStatus = this.dockstatus[ 7 ];   // 比较
@@ -423,10 +388,10 @@ namespace Draverio
                 this.widget.DockStatus = this.dockstatus[ 5 ];    // CodeSys编辑
             } else if ( this.Project?.IsExistSfc() == true ) {
                 this.widget.DockStatus = this.dockstatus[ 2 ];
-            } else if ( this.MainViewState == Enum_MainViewState.CADEDITOR
-                     || this.MainViewState == Enum_MainViewState.CADSELECT
-                     || this.MainViewState == Enum_MainViewState.CADVIEWER
-                     || this.MainViewState == Enum_MainViewState.SIMULATORVIEW ) {
+            } else if ( this.MainViewState == Enum_MainViewState.CAD
+                     || this.MainViewState == Enum_MainViewState.CAD_Route_Select
+                     || this.MainViewState == Enum_MainViewState.CAD_Route
+                     || this.MainViewState == Enum_MainViewState.CAD_Route_Handle ) {
                 this.widget.DockStatus = this.dockstatus[ 8 ];    // 界面
             } else if ( this.Project != null ) {
                 this.widget.DockStatus = this.dockstatus[ 1 ];    // 工程
@@ -577,10 +542,6 @@ namespace Draverio
         public MQuickTendencyBoxCore NewVPSBoxCore() => this.maintab.VphView.NewVPSBoxCore();
 
         /// <summary>
-        /// 等待刷新的元素列表
-        /// </summary>
-        private List<IValElemList> reseting_elemlists = new List<IValElemList>();
-        /// <summary>
         /// 延迟刷新该元素列表
         /// </summary>
         public void DelayReset( IValElemList list )
@@ -619,11 +580,11 @@ namespace Draverio
             // Only these five targets have a focusable control; every other value returns null,
             // and Focus then does nothing.
             switch ( target ) {
-                case Enum_GlobalFocusTarget.MENU: return this.widget.MenuBar;
-                case Enum_GlobalFocusTarget.LADDER_EDITOR: return this.maintab?.LadView;
-                case Enum_GlobalFocusTarget.LADDER_ELEMENT: return this.valelem;
-                case Enum_GlobalFocusTarget.LADDER_INITIAL: return this.valinit;
-                case Enum_GlobalFocusTarget.LADDER_MONITOR: return this.valmoni;
+                case Enum_GlobalFocusTarget.MenuBar: return this.widget.MenuBar;
+                case Enum_GlobalFocusTarget.LadView: return this.maintab?.LadView;
+                case Enum_GlobalFocusTarget.ValElem: return this.valelem;
+                case Enum_GlobalFocusTarget.ValInit: return this.valinit;
+                case Enum_GlobalFocusTarget.ValMoni: return this.valmoni;
                 default: return null;
             }
         }

@@ -20,13 +20,10 @@ namespace Draverio
     using System.Windows.Controls;
     using System.Printing;
     using Core = Draverio.Core;
-    using Common = Draverio.Common;
     using Properties = Draverio.Common.Properties;
-    using LocalData = Draverio.LocalData;
     using WPFExtends = System.Windows.WPFExtends;
     using Draverio.Common.UI.Windows;
     using Draverio.Common.UI;
-    using Draverio.Core.Broadcasts;
     using Draverio.Common.Collection;
     using Draverio.Extensions.Interfaces;
 
@@ -54,7 +51,7 @@ namespace Draverio
                         Draverio.View.GXWorks3.GXW3LadItemView.SetScale(Scale);
                     }
                     break;
-                case Draverio.Common.Enum_MainViewState.FuncBlock:
+                case Draverio.Common.Enum_MainViewState.Funcblock:
                     {
                         Draverio.Common.App.FV.ForEach(_fv =>
                         {
@@ -65,7 +62,7 @@ namespace Draverio
                         compare.SetFuncBlockScale(Scale);
                         break;
                     }
-                case Draverio.Common.Enum_MainViewState.StructuredText:
+                case Draverio.Common.Enum_MainViewState.St:
                     {
                         Draverio.Common.App.STV.ForEach(_stv =>
                         {
@@ -73,7 +70,7 @@ namespace Draverio
                         });
                         break;
                     }
-                case Draverio.Common.Enum_MainViewState.StructuredTextBlock:
+                case Draverio.Common.Enum_MainViewState.STBlock:
                     {
                         Draverio.Common.App.STBV.ForEach(_stbv =>
                         {
@@ -395,7 +392,7 @@ namespace Draverio
                 // Return is always swallowed so the value box never gets a newline. It commits the
                 // highlighted entry only if one exists and was last chosen with the arrow keys,
                 // and otherwise closes the popup without changing the text.
-                if (ladvalpopup.SelectedIndex >= 0 && ladvalpopup.LastDevice == Draverio.View.Programs.Ladders.Lines.Enum_LadTextLinePopup_Device.Select)
+                if (ladvalpopup.SelectedIndex >= 0 && ladvalpopup.LastDevice == Draverio.View.Programs.Ladders.Lines.Enum_LadTextLinePopup_Device.Keyboard)
                 {
                     LadValPopup_Select(ladvalpopup.ItemsSource[ladvalpopup.SelectedIndex]);
                 }
@@ -414,9 +411,9 @@ namespace Draverio
             {
                 e.Handled = true;
                 // Arrow keys mark the selection as made from the keyboard. The Return branch above
-                // only accepts the highlighted item when this mark is set, so the last Select mark
+                // only accepts the highlighted item when this mark is set, so the last Keyboard mark
                 // decides whether Return commits an item or just closes the popup.
-                ladvalpopup.LastDevice = Draverio.View.Programs.Ladders.Lines.Enum_LadTextLinePopup_Device.Select;
+                ladvalpopup.LastDevice = Draverio.View.Programs.Ladders.Lines.Enum_LadTextLinePopup_Device.Keyboard;
                 // Clamping keeps the index inside the list: from 0 it stays at 0, and with 5 items
                 // it stops at 4. If the list is empty the Min gives -1 and the Max lifts it back
                 // to 0, so Up and Down never produce a negative index.
@@ -425,7 +422,7 @@ namespace Draverio
             if (e.Key == Key.Down)
             {
                 e.Handled = true;
-                ladvalpopup.LastDevice = Draverio.View.Programs.Ladders.Lines.Enum_LadTextLinePopup_Device.Select;
+                ladvalpopup.LastDevice = Draverio.View.Programs.Ladders.Lines.Enum_LadTextLinePopup_Device.Keyboard;
                 ladvalpopup.SelectedIndex = Math.Max(0, Math.Min(ladvalpopup.ItemsSource.Count - 1, ladvalpopup.SelectedIndex + 1));
             }
         }
@@ -1068,19 +1065,19 @@ namespace Draverio
             // argument first, as "K" followed by the argument and then the address.
             if (_key != null && _key.Argument >= 0)
             {
-                if (_key.E == Draverio.Common.Programs.Values.Enum_IValInputKey.IncSensitive)
+                if (_key.E == Draverio.Common.Programs.Values.Enum_IValInputKey.V)
                 {
                     LadValBox.Text = string.Format("{0}V{1}", _info.Address, _key.Argument);
                 }
-                if (_key.E == Draverio.Common.Programs.Values.Enum_IValInputKey.DecSensitive)
+                if (_key.E == Draverio.Common.Programs.Values.Enum_IValInputKey.Z)
                 {
                     LadValBox.Text = string.Format("{0}Z{1}", _info.Address, _key.Argument);
                 }
-                if (_key.E == Draverio.Common.Programs.Values.Enum_IValInputKey.SpecHex)
+                if (_key.E == Draverio.Common.Programs.Values.Enum_IValInputKey.BitWord)
                 {
                     LadValBox.Text = string.Format("K{1}{0}", _info.Address, _key.Argument);
                 }
-                if (_key.E == Draverio.Common.Programs.Values.Enum_IValInputKey.BitIndex)
+                if (_key.E == Draverio.Common.Programs.Values.Enum_IValInputKey.WordBit)
                 {
                     LadValBox.Text = string.Format("{0}.{1:X}", _info.Address, _key.Argument);
                 }

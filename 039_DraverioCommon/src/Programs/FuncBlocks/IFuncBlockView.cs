@@ -45,6 +45,7 @@ public interface
     void StartAI( IFuncBlock fbk );
     void DisplayAIGenerated( string newcontent );
     bool IsAIPausing();
+    void ShowDoxygenEditor();
     /// <summary>
     /// Stops the AI generating mode when the chats' answer has ended.
     /// </summary>
