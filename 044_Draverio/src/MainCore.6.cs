@@ -72,12 +72,18 @@ namespace Draverio
             if (udvobjdialog.CanExecute(toolitem))
             {
                 udvobjdialog.Execute(toolitem);
-                App.MW.DialogEnter(udvobjdialog);
+                if (App.MW.DialogEnter(udvobjdialog)?.MessageBoxResult == Enum_MessageBoxResult.Yes)
+                {
+                    UDVObjectDialogYes();
+                }
             }
             else if (udvpaneldialog.CanExecute(toolitem))
             {
                 udvpaneldialog.Execute(toolitem);
-                App.MW.DialogEnter(udvpaneldialog);
+                if (App.MW.DialogEnter(udvpaneldialog)?.MessageBoxResult == Enum_MessageBoxResult.Yes)
+                {
+                    App.UDVEditor.ActivedItem?.PlaceNew(udvpaneldialog.Core);
+                }
             }
             else
             {
@@ -105,7 +111,10 @@ namespace Draverio
         public void UDVProjectSetting(IUDVProject proj)
         {
             udvprodialog.Core = proj;
-            App.MW.DialogEnter(udvprodialog);
+            if (App.MW.DialogEnter(udvprodialog)?.MessageBoxResult == Enum_MessageBoxResult.Yes)
+            {
+                udvprodialog.Apply();
+            }
         }
 
         /// <summary>
@@ -134,12 +143,18 @@ namespace Draverio
             if (udvobjdialog.CanSetting(obj))
             {
                 udvobjdialog.Setting(obj);
-                App.MW.DialogEnter(udvobjdialog);
+                if (App.MW.DialogEnter(udvobjdialog)?.MessageBoxResult == Enum_MessageBoxResult.Yes)
+                {
+                    UDVObjectDialogYes();
+                }
             }
             else if (udvpaneldialog.CanSetting(obj))
             {
                 udvpaneldialog.Setting(obj);
-                App.MW.DialogEnter(udvpaneldialog);
+                if (App.MW.DialogEnter(udvpaneldialog)?.MessageBoxResult == Enum_MessageBoxResult.Yes)
+                {
+                    App.UDVEditor.ActivedItem?.Apply(udvpaneldialog.OldCore, udvpaneldialog.Core, true);
+                }
             }
         }
 
@@ -150,12 +165,36 @@ namespace Draverio
         public void UDVMultiCopy(IEnumerable<IUDVObject> objs)
         {
             udvmulcpdialog.Copieds = objs.ToList();
-            App.MW.DialogEnter(udvmulcpdialog);
+            if (App.MW.DialogEnter(udvmulcpdialog)?.MessageBoxResult == Enum_MessageBoxResult.Yes)
+            {
+                App.UDVEditor.ActivedItem?.Apply(udvmulcpdialog);
+            }
+        }
+
+        /// <summary>
+        /// Hands the object dialog's Core to the active editor: a new object is placed, an edited
+        /// clone is applied to its original. Releasing Core first writes the enable and visibility
+        /// editors into it, and the object becomes the template of its kind.
+        /// </summary>
+        private void UDVObjectDialogYes()
+        {
+            IUDVObject core = udvobjdialog.Core;
+            udvobjdialog.Core = null;
+            udvobjdialog.SaveAsPreviousTemplate(core);
+            if (udvobjdialog.IsNew)
+            {
+                App.UDVEditor.ActivedItem?.PlaceNew(core);
+            }
+            else
+            {
+                App.UDVEditor.ActivedItem?.Apply(udvobjdialog.OldCore, core, true);
+            }
         }
         #endregion
         #region IMainCore:UDVHistory
         public void UDVCreateHistory()
         {
+            udvhistorydialog.OldCore = null;
             udvhistorydialog.Core = new UDVHistory();
             App.MW.DialogEnter(udvhistorydialog);
         }
@@ -187,6 +226,7 @@ namespace Draverio
                 if (udvbitalertdialog == null)
                 {
                     udvbitalertdialog = new UDVBitAlertDialog();
+                    udvbitalertdialog.Yes += (_sender, _e) => _e.Handled = !udvbitalertdialog.Apply();
                 }
                 udvbitalertdialog.OldCore = _alert;
                 udvbitalertdialog.Core = _alert.Clone();
@@ -199,6 +239,7 @@ namespace Draverio
                 if (udvcmpalertdialog == null)
                 {
                     udvcmpalertdialog = new UDVCmpAlertDialog();
+                    udvcmpalertdialog.Yes += (_sender, _e) => _e.Handled = !udvcmpalertdialog.Apply();
                 }
                 udvcmpalertdialog.OldCore = _alert;
                 udvcmpalertdialog.Core = _alert.Clone();
@@ -211,6 +252,7 @@ namespace Draverio
                 if (udvdisalertdialog == null)
                 {
                     udvdisalertdialog = new UDVDisAlertDialog();
+                    udvdisalertdialog.Yes += (_sender, _e) => _e.Handled = !udvdisalertdialog.Apply();
                 }
                 udvdisalertdialog.OldCore = _alert;
                 udvdisalertdialog.Core = _alert.Clone();
@@ -531,10 +573,26 @@ namespace Draverio
         #endregion
 
         #region IMainCore:EtherCAT
+        /// <summary>
+        /// The ESI files are read when the library is still empty (the dialog's Refresh reads them
+        /// again). Yes adds the chosen device, AddNumber times, as a slave of the project's
+        /// EtherCAT master.
+        /// </summary>
         public void ShowEtherCATAddDeviceDialog()
         {
+            if (esi.Files.Count == 0)
+            {
+                esi.Load();
+            }
             ethercatdialog.Core = esi;
-            App.MW.DialogEnter(ethercatdialog);
+            if (App.MW.DialogEnter(ethercatdialog)?.MessageBoxResult == Enum_MessageBoxResult.Yes)
+            {
+                var lbc = (Draverio.Core.MotionControls.Bus.LocalBusConfig)Pro.MC.LBC;
+                for (int i = 0; i < ethercatdialog.AddNumber; i++)
+                {
+                    lbc.EtherCat.Add(new Draverio.Core.MotionControls.Bus.EtherCatSlave(lbc, lbc.EtherCat) { Device = (Draverio.Common.MotionControls.Parser.ESI.IDevice_ESI)ethercatdialog.SelectedItem });
+                }
+            }
         }
         #endregion  
 

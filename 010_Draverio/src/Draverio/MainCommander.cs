@@ -3244,6 +3244,7 @@ namespace Draverio
                 if (mc.udvbitalertdialog == null)
                 {
                     mc.udvbitalertdialog = new View.UDVs.Alerts.Dialogs.UDVBitAlertDialog();
+                    mc.udvbitalertdialog.Yes += (_sender, _e) => _e.Handled = !mc.udvbitalertdialog.Apply();
                 }
 
                 mc.udvbitalertdialog.OldCore = null;
@@ -3263,6 +3264,7 @@ namespace Draverio
                 if (mc.udvcmpalertdialog == null)
                 {
                     mc.udvcmpalertdialog = new View.UDVs.Alerts.Dialogs.UDVCmpAlertDialog();
+                    mc.udvcmpalertdialog.Yes += (_sender, _e) => _e.Handled = !mc.udvcmpalertdialog.Apply();
                 }
 
                 mc.udvcmpalertdialog.OldCore = null;
@@ -3281,6 +3283,7 @@ namespace Draverio
                 if (mc.udvdisalertdialog == null)
                 {
                     mc.udvdisalertdialog = new View.UDVs.Alerts.Dialogs.UDVDisAlertDialog();
+                    mc.udvdisalertdialog.Yes += (_sender, _e) => _e.Handled = !mc.udvdisalertdialog.Apply();
                 }
 
                 mc.udvdisalertdialog.OldCore = null;

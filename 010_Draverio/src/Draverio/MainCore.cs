@@ -1552,6 +1552,10 @@ namespace Draverio
             strrwdialog = new StringRWDialog();
             vimovedialog = new ValInfoMoveDialog();
             newprojdialog.Yes += (_sender, _e) => _NewDialog_Step0();
+            // The screen and history dialogs, which MainCommander opens too, only raise Yes; their
+            // Apply writes the result, and a history that fails its checks keeps the dialog open.
+            udvscreendialog.Yes += (_sender, _e) => udvscreendialog.Apply();
+            udvhistorydialog.Yes += (_sender, _e) => _e.Handled = !udvhistorydialog.Apply();
             fbkaigendialog.AIGen += FBKAIGenDialog_AIGen;
 
             InitializeDialogs();
