@@ -2233,7 +2233,7 @@ namespace Draverio.Common.UI
         CLOSE_PROGRAM, OPEN_PROGRAM_PROPERTY, COPY_PROGRAM_IMAGE, COPY_PROGRAM_TEXT, InsertRowNets, RemoveRowRelate,
         RemoveRowWithStep, RemoveNetworkWithOneRow, RemoveNetworkWithRelation, RemoveNetworkWithStep, ExpandNetwork,
         AIAdvanceDetailNetwork, AIGenerateLadProgram, AIGenerateLadCell, SymbolWriteMemoryLock, FbdArgumentInsertInCurBase,
-        FbdArgumentInsertInNewBase, FbdArgumentInsertInNewArg, FbdArgumentRemove, Monitor_AddValue, Monitor_RemoveValue,
+        FbdArgumentInsertInNewBase, FbdArgumentInsertInNewArg, Monitor_AddValue, Monitor_RemoveValue,
         Edit_HomeOfNet, Edit_EndOfNet, OpenSymbolDatabaseView, OpenSymbolView, NewSymbol, ImportExcelSymbol, RemoveAllSymbol,
         RemoveSymbol, SaveSymbollist, ExportSymbollist, ImportSymbollist, VarSymbolbasic, VarSymbolmodel, VarSymbolusual,
         Symboleditcomment, VarSymboltool, Format1_S, Format2, F2, Format3, F3, TableComment, CrossReference_Comment,
@@ -2253,9 +2253,9 @@ namespace Draverio.Common.UI
         Debug_ReloadProStore3, Debug_Instruction, Debug_Defvar, Debug_Deftag, Debug_Defdev, Debug_Defvard, Debug_ModuleTest,
         Debug_StackTest, Debug_KeyTest, Debug_ObsTest, Debug_XisStopped, Debug_XisNewNet, Debug_XisTableRow, Debug_LetRowToTable,
         Debug_LetNetToTable, Debug_LetNetToRow,
-        // 034 part 2's windows and editors: the entries no member above means (the ladder argument
-        // list, the function's doxygen comment, the project compare window's toolbars)
-        AddArguments, DelArguments, ModifyFuncDoxygen,
+        // 034 part 2's windows and editors: the entries no member above means (the function's
+        // doxygen comment, the project compare window's toolbars)
+        ModifyFuncDoxygen,
         CP_Show_Difference, CP_Show_Difference_Extra, CP_Show_Difference_LadArea, CP_Show_Difference_Error,
         CP_Compare_Program, CP_Compare_Program_Can_Edit, CP_Compare_Program_Can_Not_Edit,
         // 034 part 2's SFC view: its ladder-key and drawing commands that no SfcInsert* member means

@@ -143,8 +143,8 @@ namespace Draverio.View.Mains.Ladders
             {
                 MToolBarTree tree = new MToolBarTree();
                 MToolBarTree g = tree.AddG();
-                g.AddO().Command = App.MC.GetCommand(Enum_MUICommand.AddArguments);
-                g.AddO().Command = App.MC.GetCommand(Enum_MUICommand.DelArguments);
+                g.AddO().Command = App.MC.GetCommand(Enum_MUICommand.LadArgAdd);
+                g.AddO().Command = App.MC.GetCommand(Enum_MUICommand.LadArgRemove);
                 this.UI_ToolBar.Tree = tree;
             }
         }

@@ -647,7 +647,7 @@ namespace Draverio.View.Programs.Ladders
                 case Enum_MUICommand.FbdArgumentInsertInCurBase:
                 case Enum_MUICommand.FbdArgumentInsertInNewBase:
                 case Enum_MUICommand.FbdArgumentInsertInNewArg:
-                case Enum_MUICommand.FbdArgumentRemove:
+                case Enum_MUICommand.FbdRemoveArgument:
                     return true;
 
                 default:
@@ -738,7 +738,7 @@ namespace Draverio.View.Programs.Ladders
                             return false;
                         }
                         return true;
-                    case Enum_MUICommand.FbdArgumentRemove:
+                    case Enum_MUICommand.FbdRemoveArgument:
                         if (!fbdv.IsLeft)
                         {
                             return false;
@@ -832,7 +832,7 @@ namespace Draverio.View.Programs.Ladders
                     case Enum_MUICommand.FbdArgumentInsertInNewBase:
                         lad.CmdInsertAA(net, x, y);
                         break;
-                    case Enum_MUICommand.FbdArgumentRemove:
+                    case Enum_MUICommand.FbdRemoveArgument:
                         lad.CmdRemoveA(net, x, y);
                         break;
             }
