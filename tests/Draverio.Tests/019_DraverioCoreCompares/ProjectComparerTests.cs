@@ -13,6 +13,8 @@ using Xunit;
 
 namespace Draverio.Tests.CoreCompares
 {
+    // 039's BytesPairComparer keeps its DP tables static: the comparer tests run one at a time
+    [Collection("Comparer")]
     public class ProjectComparerTests
     {
         private static ProjectComparer NewComparer(IProjectParams params0, IProjectParams params1)

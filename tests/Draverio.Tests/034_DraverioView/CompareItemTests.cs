@@ -13,6 +13,7 @@ namespace Draverio.Tests.View
     /// them from 019's comparer. The status column reads CompareWindow's statics (a WPF control),
     /// and a program row's name reads 030's Lad (App): both are left to the build.
     /// </summary>
+    [Collection("Comparer")]
     public class CompareItemTests
     {
         [Fact]
