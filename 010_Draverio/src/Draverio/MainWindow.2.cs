@@ -110,11 +110,15 @@ namespace Draverio
         public MProgressBar Pp { get; } = new MProgressBar() { Visibility = Visibility.Hidden };
 
         /// <summary>
-        /// Called after each step while a project loads or translates. ProjectOpeningBegin and
-        /// ProjectOpeningEnd hold the panels' freeze, so a single step changes nothing here.
+        /// Releases the load or translator lock once the sync task that ran under it ends: while
+        /// that progress is still the project's, it is ended, which raises ProgEnd.
         /// </summary>
         public void SyncLock(IProjectProgress progress)
         {
+            var pro = Common.App.MC?.Pro;
+            if (pro != null && pro.Progress == progress
+                && (progress is Core.Progresses.LoadProgress || progress is Core.Progresses.TranslatorProgress))
+                pro.EndProgress();
         }
 
         public void RefreshTreeView()

@@ -740,7 +740,16 @@ namespace Draverio
         /// </summary>
         MProgressBar IMainWindow.Pp => pp ??= new MProgressBar();
 
-        void IMainWindow.SyncLock(IProjectProgress progress) { }
+        /// <summary>
+        /// Releases the load or translator lock as the window does.
+        /// </summary>
+        void IMainWindow.SyncLock(IProjectProgress progress)
+        {
+            var pro = Common.App.MC?.Pro;
+            if (pro != null && pro.Progress == progress
+                && (progress is Draverio.Core.Progresses.LoadProgress || progress is Draverio.Core.Progresses.TranslatorProgress))
+                pro.EndProgress();
+        }
 
         void IMainWindow.RefreshTreeView() { }
 

@@ -5,9 +5,9 @@ namespace Draverio.Common.MessageBoxs
   /// </summary>
   public enum Enum_MessageBoxResult
   {
-    None, Cancel, Yes, No, Waiting, OK,
+    None, Cancel, Yes, No, Waiting,
 
-    // The names the callers use.
-    Default = None, YES = Yes, YESNO_YES = Yes, To_Yes = Yes, Confirmed = OK,
+    // The names the callers use. A dialog's Yes is its OK.
+    Default = None, YES = Yes, YESNO_YES = Yes, To_Yes = Yes, OK = Yes, Confirmed = OK,
   }
 }
