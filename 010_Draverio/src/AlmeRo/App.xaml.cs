@@ -2535,48 +2535,7 @@ namespace AlmeRo
 
 		private void LoadLLM_STLFixer(XElement xe)
 		{
-			LLM_StlFixer.Renames.Clear();
-			LLM_StlFixer.AssistantRules.Clear();
-			foreach (var xc_vals in xe.Elements())
-			{
-				var name = xc_vals.Name.LocalName;
-				switch (name)
-				{
-					case "Renames":
-						{
-							foreach (var xc in xc_vals.Elements())
-							{
-								// A __REPLACE element carries its key in the Name attribute, for
-								// keys that cannot be written as XML element names. Later entries
-								// overwrite earlier ones.
-								if (xc.Name.LocalName == "__REPLACE")
-								{
-									LLM_StlFixer.Renames[xc.Attribute("Name").Value] = xc.Value;
-								}
-								else
-								{
-									LLM_StlFixer.Renames[xc.Name.LocalName] = xc.Value;
-								}
-							}
-							break;
-						}
-					case "Assistents":
-						{
-							foreach (var xc in xc_vals.Elements())
-							{
-								if (xc.Name.LocalName == "__REPLACE")
-								{
-									LLM_StlFixer.AssistantRules[xc.Attribute("Name").Value] = xc.Value;
-								}
-								else
-								{
-									LLM_StlFixer.AssistantRules[xc.Name.LocalName] = xc.Value;
-								}
-							}
-							break;
-						}
-				}
-			}
+			LLM_StlFixer.LoadXml(xe);
 		}
 
 		private void LoadCpus(XElement xe)

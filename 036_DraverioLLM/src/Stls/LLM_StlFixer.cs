@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Xml.Linq;
 using Draverio.Common;
 using Draverio.Common.LLM.Stls;
 using Draverio.Common.Programs.Ladders;
@@ -22,6 +23,55 @@ namespace Draverio.LLM.Stls
         public static Regex Regex_INSTP = new Regex(@"^\s*([^\(]+)\(P\)\s*$", RegexOptions.Compiled);
         public static readonly Dictionary<string, string> Renames = new Dictionary<string, string>();
         public static readonly Dictionary<string, string> AssistantRules = new Dictionary<string, string>();
+
+        /// <summary>
+        /// Reads the renames and the assistant's names of Xmls/LLM_STLFixer.xml (App loads it at the start).
+        /// </summary>
+        public static void LoadXml(XElement xe)
+        {
+            LLM_StlFixer.Renames.Clear();
+            LLM_StlFixer.AssistantRules.Clear();
+            foreach (var xc_vals in xe.Elements())
+            {
+                var name = xc_vals.Name.LocalName;
+                switch (name)
+                {
+                    case "Renames":
+                        {
+                            foreach (var xc in xc_vals.Elements())
+                            {
+                                // A __REPLACE element carries its key in the Name attribute, for
+                                // keys that cannot be written as XML element names. Later entries
+                                // overwrite earlier ones.
+                                if (xc.Name.LocalName == "__REPLACE")
+                                {
+                                    LLM_StlFixer.Renames[xc.Attribute("Name").Value] = xc.Value;
+                                }
+                                else
+                                {
+                                    LLM_StlFixer.Renames[xc.Name.LocalName] = xc.Value;
+                                }
+                            }
+                            break;
+                        }
+                    case "Assistents":
+                        {
+                            foreach (var xc in xc_vals.Elements())
+                            {
+                                if (xc.Name.LocalName == "__REPLACE")
+                                {
+                                    LLM_StlFixer.AssistantRules[xc.Attribute("Name").Value] = xc.Value;
+                                }
+                                else
+                                {
+                                    LLM_StlFixer.AssistantRules[xc.Name.LocalName] = xc.Value;
+                                }
+                            }
+                            break;
+                        }
+                }
+            }
+        }
 
         /// <summary>
         /// 修正单行指令的错误。

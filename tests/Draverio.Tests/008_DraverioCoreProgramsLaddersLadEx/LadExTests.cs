@@ -7,6 +7,8 @@ using System.Text;
 using System.Xml.Linq;
 using Draverio.Common.Compile;
 using Draverio.Common.Programs.Ladders;
+using Draverio.Core.Compile;
+using Draverio.Core.Programs.Ladders;
 using Draverio.Core.Programs.Ladders.LadExs;
 using Draverio.Core.Programs.Ladders.LadExs.EPIDs;
 using Draverio.Core.Programs.Ladders.LadExs.POLYLINEs;
@@ -21,18 +23,30 @@ using Xunit;
 namespace Draverio.Tests.LadEx
 {
     /// <summary>
-    /// Answers an interface's calls through a handler, so CCaller can be given a code builder and
-    /// ladder values without the program's compiler.
+    /// A ladder argument that is passed in the given mode, and a ladder value that answers its C
+    /// read with its name and the mode it is read in. (LadArgVal's constructor reads App.VS, which
+    /// loads WPF, so the arguments are stood in for.)
     /// </summary>
-    public class Fake<T> : DispatchProxy where T : class
+    public class Operand : DispatchProxy
     {
-        private Func<MethodInfo, object[], object> handler;
-        protected override object Invoke(MethodInfo method, object[] args) { return handler(method, args); }
-        public static T Of(Func<MethodInfo, object[], object> handler)
+        public string Name;
+        public Enum_ILadUnitCPara Mode;
+        protected override object Invoke(MethodInfo method, object[] args)
         {
-            var proxy = Create<T, Fake<T>>();
-            ((Fake<T>)(object)proxy).handler = handler;
-            return proxy;
+            switch (method.Name)
+            {
+                case "ToCCallerPara": return new LadUnitCPara(Mode);
+                case "ToCSimuRead": return $"simu:{Name}:{((ILadUnitCPara)args[0]).E}";
+                case "ToCFinalRead": return $"final:{Name}:{((ILadUnitCPara)args[0]).E}";
+                default: return null;
+            }
+        }
+        public static T Of<T>(string name, Enum_ILadUnitCPara mode) where T : class
+        {
+            var operand = Create<T, Operand>();
+            ((Operand)(object)operand).Name = name;
+            ((Operand)(object)operand).Mode = mode;
+            return operand;
         }
     }
 
@@ -55,30 +69,17 @@ namespace Draverio.Tests.LadEx
         [Fact]
         public void CCallerWritesTheEnableThenEachArgumentInTheBuildsForm()
         {
+            var args = new List<ILadArgVal> { Operand.Of<ILadArgVal>(null, Enum_ILadUnitCPara.Constant), Operand.Of<ILadArgVal>(null, Enum_ILadUnitCPara.Auto) };
+            var vals = new[] { Operand.Of<ILadVal>("D10", 0), Operand.Of<ILadVal>("D20", 0) };
             foreach (bool simu in new[] { true, false })
             {
-                var text = new StringBuilder();
-                var cb = Fake<ICCodeBuilder>.Of((m, a) =>
-                {
-                    if (m.Name == "get_IsSimu") return simu;
-                    if (m.Name == "Write" || m.Name == "WriteLine")
-                    {
-                        if (a.Length == 2) text.Append(string.Format((string)a[0], (object[])a[1]));
-                        else if (a.Length == 1) text.Append((string)a[0]);
-                        if (m.Name == "WriteLine") text.Append('\n');
-                    }
-                    return null;
-                });
-                var para = Fake<ILadUnitCPara>.Of((m, a) => null);
-                var arg = Fake<ILadArgVal>.Of((m, a) => m.Name == "ToCCallerPara" ? para : null);
-                var vals = new[] { "D10", "D20" }.Select(name => Fake<ILadVal>.Of((m, a) =>
-                    m.Name == "ToCSimuRead" && a.Length == 1 ? "s" + name : m.Name == "ToCFinalRead" && a.Length == 1 ? "f" + name : null)).ToList();
-
+                var ms = new MemoryStream();
+                using (var cb = new CCodeBuilder(null, new StreamWriter(ms)) { IsSimu = simu })
                 using (var caller = new CCaller())
-                    caller.Call(cb, "_CI_EPID", "M0", new List<ILadArgVal> { arg, arg }, vals);
+                    caller.Call(cb, "_CI_EPID", "M0", args, vals);
 
-                string p = simu ? "s" : "f";
-                Assert.Equal($"_CI_EPID(M0,{p}D10,{p}D20);\n", text.ToString());
+                string p = simu ? "simu" : "final";
+                Assert.Equal($"_CI_EPID(M0,{p}:D10:Constant,{p}:D20:Auto);", Encoding.UTF8.GetString(ms.ToArray()).TrimEnd());
             }
         }
 

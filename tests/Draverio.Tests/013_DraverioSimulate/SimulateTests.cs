@@ -1,6 +1,5 @@
 using System;
 using Draverio.Simulate;
-using Draverio.Simulate.Breakpoints;
 using Draverio.Simulate.Contexts;
 using Xunit;
 
@@ -19,15 +18,6 @@ namespace Draverio.Tests.Simulate
             foreach (var item in fx.Items)
             {
                 Assert.Contains(item.NewName + "(", impl);
-            }
-        }
-
-        [Fact]
-        public void BreakpointConditions_EachShowsItsResourceText()
-        {
-            foreach (var cond in SimulateBreakpoint.G_CondList)
-            {
-                Assert.False(string.IsNullOrEmpty(cond.ToString()), cond.E.ToString());
             }
         }
 

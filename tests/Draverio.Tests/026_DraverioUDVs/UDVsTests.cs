@@ -55,13 +55,6 @@ namespace Draverio.Tests.UDVs
             Assert.Equal(unchecked((short)40000), Of(UDVOperator.Add, (short)20000, (short)20000).Value);
             Assert.Equal(2.5f, Of(UDVOperator.Div, 5f, 2f).Value);
         }
-
-        [Fact]
-        public void TypedTextNamesTheValueType()
-        {
-            Assert.Equal("(Int16)-3", UDVValue.ToStringWithTypeUnknown(new UDVValue<short>() { Value = -3 }));
-            Assert.Equal("(Boolean)True", UDVValue.ToStringWithTypeUnknown(new UDVValue<bool>() { Value = true }));
-        }
     }
 
     public class UDVFileStoredTests

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Draverio.Common.Programs.STs;
+using Draverio.Core.Programs.STs;
 using Draverio.Core.STs;
 using Draverio.Core.STs.Expressions;
 using Draverio.Core.STs.Variables;
@@ -8,8 +9,7 @@ using Xunit;
 namespace Draverio.Tests.STs
 {
     /// <summary>
-    /// The operator type rules of the structured-text front end. Analysing whole programs needs the
-    /// code tree of 030, which is not built yet; these tests go through the checker directly.
+    /// The operator type rules of the structured-text front end, through the checker directly.
     /// </summary>
     public class StErrorCheckerTests
     {
@@ -53,6 +53,26 @@ namespace Draverio.Tests.STs
             Assert.Equal(Enum_StError.Unexpected, error.EnumError);
             Assert.Equal("BOOL", error.ConvertSource.Text);
             Assert.Equal("INT", error.ConvertTarget.Text);
+        }
+    }
+
+    /// <summary>
+    /// The ST front end as 030's St.Compile runs it: the analyzer over the block's code tree.
+    /// </summary>
+    public class StAnalyzerTests
+    {
+        [Fact]
+        public void A_statement_left_open_before_a_block_is_reported_over_its_text()
+        {
+            string code = "a := 1\nIF a > 1 THEN a := 2; END_IF;";
+            var st = new St(null) { Code = code };
+            using (var analyzer = new StAnalyzer(st, code, st.Tree))
+            {
+                analyzer.Analyze();
+                IStError error = Assert.Single(analyzer.Errors);
+                Assert.Equal(Enum_StError.UnknownExpression, error.E);
+                Assert.Equal("a := 1\n", code.Substring(error.Index, error.Length));
+            }
         }
     }
 }

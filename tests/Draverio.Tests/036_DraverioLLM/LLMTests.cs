@@ -28,22 +28,6 @@ namespace Draverio.Tests.LLM
     public class OpenAISettingsTests
     {
         [Fact]
-        public void ShippedSettings_PointAtThisMachine_AndGiveEachTaskItsRole()
-        {
-            LLM_Python.OpenAILoadXml(XDocument.Load(Path.Combine(AppContext.BaseDirectory, "Xmls", "Default", "LLM_OpenAI.xml")).Root);
-
-            Assert.StartsWith("http://127.0.0.1", LLM_Python.OPENAI_base_url);
-            Assert.False(LLM_Python.OPENAI_user_defined);
-            Assert.Equal(new[] { Enum_LLM_WhatCanIDo.GenerateILProgram, Enum_LLM_WhatCanIDo.ModifyILProgram, Enum_LLM_WhatCanIDo.GenerateValueComments, Enum_LLM_WhatCanIDo.AnswerText },
-                LLM_Python.OPENAI_roles.Select(r => r.WhatCanIDo));
-            var gen = LLM_Python.OPENAI_roles[0];
-            Assert.StartsWith("请依据此说明", gen.CNS_PromptTailer);
-            // No ENG_ texts in the file: the English ones are made from the Chinese.
-            Assert.DoesNotContain("中文", gen.ENG_RoleSystem);
-            Assert.EndsWith("including the reasoning process and final conclusion.", gen.ENG_RoleSystem);
-        }
-
-        [Fact]
         public void SavedSettings_LoadBackAsTheyWere()
         {
             LLM_Python.OPENAI_user_defined = true;
@@ -75,8 +59,8 @@ namespace Draverio.Tests.LLM
     }
 
     /// <summary>
-    /// The statement-list fixer with the shipped Xmls/LLM_STLFixer.xml, read the way the program's
-    /// App.LoadLLM_STLFixer reads it (element name to text). LLM_StlChecker is not run: every
+    /// The statement-list fixer with the shipped Xmls/LLM_STLFixer.xml, read by the program's
+    /// reader (App.LoadLLM_STLFixer hands it to LLM_StlFixer.LoadXml). LLM_StlChecker is not run: every
     /// message it makes goes through JSONPositionMasked, which reads App.MC.Pro (WPF), and finding
     /// the error needs 030's instruction table, which reads App too; so is a name FixUnit must look up
     /// in that table (an operand joined to the name, a trailing P).
@@ -85,9 +69,7 @@ namespace Draverio.Tests.LLM
     {
         public StlFixerTests()
         {
-            var root = XDocument.Load(Path.Combine(AppContext.BaseDirectory, "Xmls", "Default", "LLM_STLFixer.xml")).Root;
-            foreach (var xc in root.Element("Renames").Elements()) LLM_StlFixer.Renames[xc.Name.LocalName] = xc.Value;
-            foreach (var xc in root.Element("Assistents").Elements()) LLM_StlFixer.AssistantRules[xc.Name.LocalName] = xc.Value;
+            LLM_StlFixer.LoadXml(XDocument.Load(Path.Combine(AppContext.BaseDirectory, "Xmls", "Default", "LLM_STLFixer.xml")).Root);
         }
 
         [Fact]

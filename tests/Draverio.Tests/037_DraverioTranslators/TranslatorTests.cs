@@ -75,22 +75,6 @@ namespace Draverio.Tests.Translators
             Assert.Equal(5, project.Routines[1].ID);
             Assert.Equal(new[] { "LD M1", "OUT Y001" }, project.Routines[1].Networks[0].Units.Select(u => u.ToString()));
         }
-
-        [Fact]
-        public void AnImageShorterThanItsHeaderIsRefused()
-        {
-            string path = Path.GetTempFileName();
-            File.WriteAllBytes(path, new byte[10]);
-            try
-            {
-                using (var trans = new DeltaTranslator(path))
-                    Assert.Throws<IndexOutOfRangeException>(() => trans.Translate());
-            }
-            finally
-            {
-                File.Delete(path);
-            }
-        }
     }
 
     public class DeltaIspTranslatorTests

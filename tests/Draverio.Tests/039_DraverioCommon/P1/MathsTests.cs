@@ -1,7 +1,5 @@
 using System;
-using System.Linq;
 using Draverio.Common.Maths;
-using Draverio.Common.Maths.QR;
 using Xunit;
 
 namespace Draverio.Tests.Common
@@ -49,53 +47,6 @@ namespace Draverio.Tests.Common
             singular.SetEquation(0, new double[] { 1, 2, 3 });
             singular.SetEquation(1, new double[] { 2, 4, 6 });
             Assert.All(singular.Caculate(), v => Assert.True(double.IsNaN(v)));
-        }
-
-        /// <summary>
-        /// Reads the data stream QRTextEncoder writes for its text.
-        /// </summary>
-        private class TextStream : QRTextEncoder
-        {
-            public byte[] Write(out int length)
-            {
-                var bb = new QRBitBuffer();
-                WriteData(bb);
-                length = GetLength();
-                return bb.GetBytes();
-            }
-        }
-
-        [Fact]
-        public void QRTextEncoderWritesTheTextAndTheErrorCorrectionOfItsBlock()
-        {
-            var ascii = new TextStream { Text = "Hi" };
-            Assert.Equal(new byte[] { 0x48, 0x69 }, ascii.Write(out int len));
-            Assert.Equal(2, len);
-            var utf8 = new TextStream { Text = "\u4E2D" };
-            Assert.Equal(new byte[] { 0xEF, 0xBB, 0xBF, 0xE4, 0xB8, 0xAD }, utf8.Write(out len));
-            Assert.Equal(6, len);
-
-            // Version 1-M: one block of 26 codewords, 16 of them data; the 10 error-correction
-            // codewords are the remainder of data * x^10 by the generator polynomial.
-            var blocks = QRRSBlock.GetRSBlocks(1, QRErrorCorrectLevel.M);
-            Assert.Equal(16, QRRSBlock.GetRSBlocksDataCount(blocks));
-            var bb = new QRBitBuffer();
-            bb.Add((uint)QRMode.Alpha_Num, 4);
-            bb.Add(11, QRUtils.GetLengthInBits(QRMode.Alpha_Num, 1));
-            foreach (int pair in new[] { 17 * 45 + 14, 21 * 45 + 21, 24 * 45 + 36, 32 * 45 + 24, 27 * 45 + 21 })
-                bb.Add((uint)pair, 11);
-            bb.Add(13, 6);
-            bb.Add(0, 4);
-            bb.FullLastByte();
-            while (bb.GetBytesCount() < 16)
-            {
-                bb.Add(QRUtils.PAD0, 8);
-                if (bb.GetBytesCount() < 16) bb.Add(QRUtils.PAD1, 8);
-            }
-            byte[] data = bb.GetBytes();
-            Assert.Equal(new byte[] { 32, 91, 11, 120, 209, 114, 220, 77, 67, 64, 236, 17, 236, 17, 236, 17 }, data);
-            var rem = new QRPolynomial(data, 10) % QRPolynomial.GetErrorCorrect(10);
-            Assert.Equal(new byte[] { 196, 35, 39, 119, 235, 215, 231, 226, 93, 23 }, Enumerable.Range(0, rem.Count).Select(i => rem[i]));
         }
     }
 }

@@ -1,0 +1,29 @@
+using Draverio.Common.Programs.CodeSys.STs;
+using Draverio.Common.Programs.FuncBlocks.Trees;
+using Draverio.Core.CodeSys.STs;
+using Draverio.Core.Programs.FuncBlocks.Trees;
+using Xunit;
+
+namespace Draverio.Tests.CodeSys
+{
+    /// <summary>
+    /// The CODESYS ST analysis as a POU runs it on its code (Pou.PouCodeToSt, over the tree the
+    /// project makes with Project.CreateCodeTree).
+    /// </summary>
+    public class CsStAnalyzerTests
+    {
+        [Fact]
+        public void A_statement_left_open_before_a_block_is_reported_over_its_text()
+        {
+            string code = "a := 1\nIF a > 1 THEN a := 2; END_IF;";
+            var tree = new CodeTree(null, new CodeTreeCultureInfo(Enum_CodeTreeCultureInfo.ST), code, 0);
+            tree.IvReset(code);
+            using (var analyzer = new StAnalyzer(null, code, tree))
+            {
+                analyzer.Analyze();
+                IStError error = Assert.Single(analyzer.Errors);
+                Assert.Equal("a := 1\n", code.Substring(error.Index, error.Length));
+            }
+        }
+    }
+}
