@@ -359,13 +359,17 @@ namespace Draverio.Core
             if (Progress is SaveAuthorizeProgress)
                 _filename = (Progress as SaveAuthorizeProgress).AuthorizeFileName;
             // With no main file name, the backup path becomes the target. With neither, nothing is
-            // saved.
+            // saved; the save progress is still ended.
             if (string.IsNullOrEmpty(_filename))
             {
                 if (!string.IsNullOrEmpty(_backupfilename))
                     _filename = _backupfilename;
                 else
+                {
+                    if (Progress is FormattedFileSaveProgress)
+                        App.MW.DispatcherInvoke(() => { EndSaveProgress(attribute); });
                     return;
+                }
             }
             // A bare file name with no directory part ends the save silently.
             var _directory = Path.GetDirectoryName(_filename);
@@ -1147,6 +1151,8 @@ namespace Draverio.Core
                 {
                     var folderheader = (FolderHeader_Version_2_2_46)Common.Files.FileFormat
                         .GetHeader(lpfolder, FileHeaderTypes.FOLDER);
+                    // Save allocates the folder headers back to back (ProjTree.Save).
+                    lpfolder += folderheader.HeaderSize;
                     var path = Common.Files.FileFormat.GetString(folderheader.spPath);
                     if (path.Count(c => c == '.') == 2)
                     {

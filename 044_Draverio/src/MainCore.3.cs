@@ -296,6 +296,9 @@ namespace Draverio
             portdialog.More += PortDialog_More;
             openingnoticedialog.LowerMore += OpeningNoticeDialog_LowerMore;
             openingnoticedialog.LaterMore += OpeningNoticeDialog_LaterMore;
+            openingnoticedialog.Yes += OpeningNoticeDialog_Yes;
+            openingnoticedialog.No += OpeningNoticeDialog_No;
+            folderpassworddialog.Yes += FolderPasswordDialog_Yes;
             ladunitparadialog.Help += LadUnitParamsDialog_Help;
             ladunitwvdialog.RequestWrite += LadUnitWriteValueDialog_RequestValue;
             ladexdialog.CreateSub += LadExDialog_CreateSub;

@@ -164,6 +164,32 @@ namespace Draverio
             App.MW.DialogEnter(versionmessagedialog);
         }
 
+        /// <summary>
+        /// The notice raises Yes only once its checks pass (licence, PC key, project password), so
+        /// the project it held back loads now. No leaves it unloaded, so it is closed.
+        /// </summary>
+        void OpeningNoticeDialog_Yes(object sender, RoutedEventArgs e)
+        {
+            OpeningNoticeDialog notice = sender as OpeningNoticeDialog;
+            if (notice?.Core != null && notice.Core.Project == Pro) Pro.LoadSync();
+        }
+
+        void OpeningNoticeDialog_No(object sender, RoutedEventArgs e)
+        {
+            OpeningNoticeDialog notice = sender as OpeningNoticeDialog;
+            if (notice?.Core != null && notice.Core.Project == Pro) CloseProjectForce();
+        }
+
+        /// <summary>
+        /// Every folder is unlocked: the action that waited on AssertFolder runs, once.
+        /// </summary>
+        void FolderPasswordDialog_Yes(object sender, RoutedEventArgs e)
+        {
+            Action next = folderpassworddialog.NextAction;
+            folderpassworddialog.NextAction = null;
+            next?.Invoke();
+        }
+
         void LadExDialog_CreateSub(object sender, RoutedEventArgs e)
         {
             if (!(sender is LadExDialog)) return;

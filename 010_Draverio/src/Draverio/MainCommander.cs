@@ -797,6 +797,7 @@ namespace Draverio
                     if (mc.projcreator == null)
                     {
                         mc.projcreator = new ProjectCreator();
+                        mc.projcreator.Yes += (_sender, _e) => mc._NewCreator_Step0();
                     }
                     mw.DialogEnter(mc.projcreator, true);
                 });
@@ -888,15 +889,16 @@ namespace Draverio
 
                 // The project's stored attribute is reused, but the AutoSave, BackUp and SaveAs
                 // bits are cleared so a manual save is not tagged as one of those. All other bits
-                // pass through unchanged. The SSR path then adds SSR and SaveAs.
+                // pass through unchanged. The SSR path then adds SSR and SaveAs (FinishGracefully:
+                // only the .ssr copy is written).
                 Enum_ProjectSaveAttribute attribute = mc.Pro.SaveAttribute;
                 attribute &= ~Enum_ProjectSaveAttribute.CompileBackup;
                 attribute &= ~Enum_ProjectSaveAttribute.SaveToBackup;
-                attribute &= ~Enum_ProjectSaveAttribute.DontSaveOriginFile;
+                attribute &= ~Enum_ProjectSaveAttribute.FinishGracefully;
                 if (ssrCommand != null)
                 {
                     attribute |= Enum_ProjectSaveAttribute.SaveToCalnoRioIIFile;
-                    attribute |= Enum_ProjectSaveAttribute.DontSaveOriginFile;
+                    attribute |= Enum_ProjectSaveAttribute.FinishGracefully;
                     mc.Pro.SSIIFilename = ssrCommand.FileName;
                 }
                 mc.Pro.SaveSync(attribute);
@@ -911,7 +913,7 @@ namespace Draverio
             if (cmd.E == Enum_MUICommand.SaveAs || cmd.E == Enum_MUICommand.SaveAsCalnoRioII)
             {
                 Boolean r = false;
-                String filename = mc.ShowSaveProjectDialog(out r);
+                String filename = mc.ShowSaveProjectDialog(out r, cmd.E);
                 if (!r)
                 {
                     return;
@@ -1111,7 +1113,11 @@ namespace Draverio
             {
                 mc.recentdialog.ItemsSource = mc.Recents;
                 mc.recentdialog.SelectedItem = null;
-                mw.DialogEnter(mc.recentdialog, true);
+                if (mw.DialogEnter(mc.recentdialog, true).MessageBoxResult == Enum_MessageBoxResult.Yes
+                    && mc.recentdialog.SelectedItem is DatedFile recentfile)
+                {
+                    mc.OpenProjectAfterClose(recentfile.Filename);
+                }
                 return;
             }
 

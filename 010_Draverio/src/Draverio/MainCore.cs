@@ -653,6 +653,30 @@ namespace Draverio
         }
 
         /// <summary>
+        /// 新建工程：项目创建器的选择交给新建步骤0。类型键的各段定下设备系列（MotionControl、Bus）、
+        /// 程序类型（PLCOpen 为 CodeSys，European 为 STL，其余梯形图）与 WithUDV；
+        /// 非临时工程存到 ProjectFilename 所在的文件夹与名字。
+        /// </summary>
+        internal void _NewCreator_Step0()
+        {
+            var pc = projcreator;
+            if (pc.SelectedProjectType == null) return;
+            var keys = pc.SelectedProjectType.Key.Split('.');
+            var nd = newprojdialog;
+            var series = keys[0] == "MotionControl" ? Draverio.Core.Programs.Devices.DeviceSeries.MC
+                : keys.Contains("Bus") ? Draverio.Core.Programs.Devices.DeviceSeries.PLC_Bus : null;
+            nd.Device = (IDevice)series?.Devices.FirstOrDefault() ?? Draverio.Core.Programs.Devices.Device.List.FirstOrDefault();
+            nd.ProgType = new ProgramTypeItem(keys.Contains("PLCOpen") ? Enum_ProgramType.CodeSys
+                : keys.Contains("European") ? Enum_ProgramType.Stl : Enum_ProgramType.Lad);
+            nd.IsUDV = keys.Contains("WithUDV");
+            nd.IsPassword = false;
+            nd.IsFile = !pc.IsTemporary;
+            nd.FilePath = Path.GetDirectoryName(pc.ProjectFilename);
+            nd.ProjectName = Path.GetFileNameWithoutExtension(pc.ProjectFilename);
+            _NewDialog_Step0();
+        }
+
+        /// <summary>
         /// 新建工程的步骤0
         /// </summary>
         internal void _NewDialog_Step0()
@@ -798,7 +822,7 @@ namespace Draverio
                     {
                         Pro.SR3Saver = null;
                     }
-                    Pro.Name = nd.Name;
+                    Pro.Name = nd.ProjectName;
                     Pro.Filename = outputfile;
                     // Saving is queued as a Save task on the program sync system rather than
                     // done here, so the file is written asynchronously.
@@ -1597,21 +1621,7 @@ namespace Draverio
             {
                 try
                 {
-                    Pro = new Core.Project();
-                    Pro.Filename = _filename;
-                    Pro.InitializePlane();
-
-                    var saver = new Files.SR3.SR3Loader();
-                    // The SR3 loader is attached only when it accepts the file; otherwise LoadSync
-                    // runs without it.
-                    if (saver.Assert(_filename))
-                    {
-                        Pro.SR3Loader = saver;
-                    }
-
-                    var translator = OtherCorpoTranslator(_filename);
-                    if (translator != null) Pro.LoadOtherCorpo(translator);
-                    else Pro.LoadSync();
+                    OpenProjectFile(_filename);
                 }
                 catch (Exception exp)
                 {
@@ -1624,22 +1634,91 @@ namespace Draverio
             {
                 QuestSave(() =>
                 {
-                    Pro = new Core.Project();
-                    Pro.Filename = _filename;
-                    Pro.InitializePlane();
-
-                    var saver = new Files.SR3.SR3Loader();
-                    if (saver.Assert(_filename))
-                    {
-                        Pro.SR3Loader = saver;
-                    }
-
-                    var translator = OtherCorpoTranslator(_filename);
-                    if (translator != null) Pro.LoadOtherCorpo(translator);
-                    else Pro.LoadSync();
+                    OpenProjectFile(_filename);
                 }
                 );
             }
+        }
+
+        /// <summary>
+        /// Opens a file as the Open command does: an open project is closed first (the Close
+        /// command ends a compare and finalizes monitoring), and the file opens once it is.
+        /// </summary>
+        internal void OpenProjectAfterClose(string filename)
+        {
+            if (Pro == null)
+            {
+                OpenProject(filename);
+                return;
+            }
+            SetCloseToDo(() => OpenProject(filename));
+            Execute(Draverio.Common.UI.Enum_MUICommand.Close);
+        }
+
+        /// <summary>
+        /// Opens by the file's extension: a drawing through OpenCAD, an .udv as the UDV project
+        /// beside a bare project; GX Works, Step7 Smart and SSP files, whose readers the code does
+        /// not hold, are refused with a message and no project. Anything else is a project: another
+        /// maker's through its translator, this program's own after its security preload (which
+        /// also hands SR3Loader its folder). The opening notice (licence, PC key, passwords,
+        /// versions) then holds the load back until its Yes (OpeningNoticeDialog_Yes); in the
+        /// background only a version notice is passed over, as OpenUpload does.
+        /// </summary>
+        void OpenProjectFile(string filename)
+        {
+            var ext = Path.GetExtension(filename)?.ToLowerInvariant();
+            if (ext == ".gxw" || ext == ".smart" || ext == ".ssp")
+            {
+                App.MW.ShowError(Draverio.Common.Properties.Resources.Message_ImportUnsupportedFile);
+                return;
+            }
+            Pro = new Core.Project();
+            Pro.InitializePlane();
+            if (ext == ".dxf" || ext == ".spd")
+            {
+                OpenCAD(filename);
+                return;
+            }
+            if (ext == ".udv")
+            {
+                UDVProjectCreateWithPlcProjectKept(filename, true);
+                return;
+            }
+            Pro.Filename = filename;
+
+            var saver = new Files.SR3.SR3Loader();
+            // The SR3 loader is attached only when it accepts the file; otherwise LoadSync
+            // runs without it.
+            if (saver.Assert(filename))
+            {
+                Pro.SR3Loader = saver;
+            }
+
+            var translator = OtherCorpoTranslator(filename);
+            if (translator != null)
+            {
+                Pro.LoadOtherCorpo(translator);
+                return;
+            }
+            try
+            {
+                Pro.SecurityPreload(filename);
+            }
+            catch (Exception ex)
+            {
+                App.MW.ShowUnder(ex.Message, Draverio.Common.MessageBoxs.Enum_MessageBoxIcon.Error);
+                CloseProjectForce();
+                return;
+            }
+            var core = new OpeningNoticeCore(Pro, filename);
+            var versiononly = Enum_OpeningNoticeDialog.LowerVersion | Enum_OpeningNoticeDialog.LaterVersion;
+            if (core.E != Enum_OpeningNoticeDialog.None && (!Backwork || (core.E & ~versiononly) != 0 || core.IsLaterVersionBarrier))
+            {
+                openingnoticedialog.Core = core;
+                App.MW.DialogEnter(openingnoticedialog);
+                return;
+            }
+            Pro.LoadSync();
         }
 
         /// <summary>

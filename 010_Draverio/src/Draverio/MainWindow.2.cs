@@ -119,7 +119,10 @@ namespace Draverio
 
         public void RefreshTreeView()
         {
+            // The folders' passwords are kept through the rebuild, as ResetProjTree(true) keeps them.
+            projtree.SaveFolders();
             projtree.Reset();
+            projtree.RestoreFolders();
         }
 
         public void RefreshFindResults(IProjectProgress progress)

@@ -342,7 +342,7 @@ namespace Draverio
         private void Filepopup_RecentOpened(object sender, RecentFileEventArgs e)
         {
             this.FilePopup_Hide();
-            App.MC.OpenProject(e.File.Filename);
+            ((MainCore)App.MC).OpenProjectAfterClose(e.File.Filename);
         }
         #endregion
 
@@ -557,7 +557,7 @@ namespace Draverio
         }
         private void MainTab_HomeOpened(object sender, Draverio.View.Mains.Startup.StartupRecentFileClickEventArgs e)
         {
-            App.MC.OpenProject(e.File.Filename);
+            ((MainCore)App.MC).OpenProjectAfterClose(e.File.Filename);
         }
         #endregion
 

@@ -2935,6 +2935,11 @@ namespace Draverio.Core.Programs.Syncs
                     {
                         lad?.Parent?.Load(lad.Parent.Filename);
                         ((Project)lad?.Parent).LoadSbr();
+                        // The tree shows the loaded project, then the folder list its file holds
+                        // (Save writes it through ProjTreeSaveFile), read while FileFormat still
+                        // holds the file. A compare applies it itself (ComparePrepareFinalize).
+                        if ( MC.IsComparePrepare == false)
+                            MW.DispatcherInvoke(()=>{ MW.RefreshTreeView(); MW.ProjTreeLoadFile();});
                     }
 
                    
@@ -2964,6 +2969,10 @@ namespace Draverio.Core.Programs.Syncs
 
                 
 
+                break;
+
+                case Enum_IProgramSyncTask.Close: // queued last by CloseProjectSync, so the tasks before it finish first
+                    MW.DispatcherInvoke(() => { MC.CloseProjectForce(); });
                 break;
                 
 
