@@ -28,8 +28,6 @@ namespace Draverio.Tests.Common.Files
         }
     }
 
-    // FileFormat's file is static: the tests that save or load one run one at a time.
-    [Collection("FileFormat")]
     public class FileFormatTests
     {
         [Fact]
