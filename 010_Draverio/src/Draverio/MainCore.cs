@@ -1670,6 +1670,9 @@ namespace Draverio
             if (ext == ".gxw" || ext == ".smart" || ext == ".ssp")
             {
                 App.MW.ShowError(Draverio.Common.Properties.Resources.Message_ImportUnsupportedFile);
+                // A project still open (a caller that did not close first) is not left standing
+                // in for the refused file.
+                if (Pro != null) CloseProjectForce();
                 return;
             }
             Pro = new Core.Project();
