@@ -156,8 +156,16 @@ namespace Draverio.Wizard
                     this.SetCoreProperty(propsetting.Key, propsetting.Value);
                 }
             }
-            App.MW.DialogEnter(this.view);
+            // A finished wizard (Yes) goes on to the program, which makes its table or entry;
+            // a cancelled one ends here.
+            if (App.MW.DialogEnter(this.view)?.MessageBoxResult == Draverio.Common.MessageBoxs.Enum_MessageBoxResult.Yes)
+                this.Finished?.Invoke(this, core);
         }
+
+        /// <summary>
+        ///     ウィザードが完了したとき、そのコアを渡します
+        /// </summary>
+        public event System.EventHandler<WizardCore> Finished;
 
         /// <summary>
         ///     特定のウィザードコアプロパティを設定します

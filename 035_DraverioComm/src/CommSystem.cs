@@ -148,6 +148,8 @@ namespace Draverio.Comm
             ways.Add(new CommWay(Enum_CommWay.SerialToIAP));
             ways.Add(new CommWay(Enum_CommWay.TcpIp));
             ways.Add(new CommWay(Enum_CommWay.USBToIAP));
+            // The simulation's link: MainCore gives it the simulation as its core.
+            ways.Add(new CommWay(Enum_CommWay.Simulate));
             // The first registered way, Serial, is the default, and setting it also selects that
             // way's core.
             Way = ways.FirstOrDefault();
@@ -554,7 +556,12 @@ namespace Draverio.Comm
                 if (flag)
                     spinlock.Exit();
                 if(action == null)
+                {
+                    // An empty queue is told by Paused, on which the runner queues its next
+                    // monitor reads.
+                    IvPaused();
                     return;
+                }
                 int time;
                 // Each action gets up to Retry attempts; a lost thread forces time to Retry so the
                 // ReTryTimeOut event still fires once for an action that was cut short.

@@ -415,15 +415,40 @@ namespace Draverio
                 // The fix run has had every answer: the error list reports what is left.
                 (App.MW as MainWindow)?.errorlist.FixAllErrors_Checkout();
             }
+            else if (e.Progress is MonitorPrepareProgress)
+            {
+                MonitorPrepareProgress pro = (MonitorPrepareProgress)e.Progress;
+                // The link test leaves the link running; the 10 s fallback ends the progress
+                // without an error after the auto-detect branch has cut it.
+                if (pro.IsSuccess && com.IsAlive)
+                {
+                    MonitorStart(Enum_ProjectStatus.MonitorPlc);
+                }
+                else
+                {
+                    com.AbortForReason(pro.Error);
+                    if (!pro.IsSuccess) App.MW.ShowUnder(pro.Error, Common.MessageBoxs.Enum_MessageBoxIcon.Error);
+                }
+            }
+            else if (e.Progress is SimulatePrepareProgress)
+            {
+                SimulatePrepareProgress pro = (SimulatePrepareProgress)e.Progress;
+                if (pro.IsSuccess) SimulateStart();
+                else App.MW.ShowUnder(pro.Error, Common.MessageBoxs.Enum_MessageBoxIcon.Error);
+            }
             else if (e.Progress is MonitorFinalizeProgress)
             {
                 MonitorFinalizeProgress pro = (MonitorFinalizeProgress)e.Progress;
+                MonitorStop();
                 endNext = pro.EndNext;
                 todo = pro.EndToDo;
             }
             else if (e.Progress is SimulateFinalizeProgress)
             {
                 SimulateFinalizeProgress pro = (SimulateFinalizeProgress)e.Progress;
+                MonitorStop();
+                // The link goes back to the way the user set.
+                com.UIApply();
                 endNext = pro.EndNext;
                 todo = pro.EndToDo;
             }
@@ -507,6 +532,77 @@ namespace Draverio
                     break;
             }
         }
+        /// <summary>
+        /// Runs the built simulation library and monitors it over its own link (the Simulate way,
+        /// whose core is the simulation); a link still monitoring the PLC is cut first.
+        /// </summary>
+        void SimulateStart()
+        {
+            try
+            {
+                sim.Start();
+            }
+            catch (Exception ex)
+            {
+                App.MW.ShowUnder(ex.Message, Common.MessageBoxs.Enum_MessageBoxIcon.Error);
+                return;
+            }
+            if (com.IsAlive)
+            {
+                com.AbortForReason("仿真开始前，关闭监视。");
+                for (int i = 0; i < 50 && com.IsAlive; i++) System.Threading.Thread.Sleep(100);
+            }
+            com.Clear();
+            com.Way = com.Ways.FirstOrDefault(_way => _way.E == Common.Comm.Enum_CommWay.Simulate);
+            com.StartForReason("仿真开始。");
+            App.MW.IsSimulating = true;
+            MonitorStart(Enum_ProjectStatus.Simulating);
+        }
+
+        /// <summary>
+        /// Monitoring begins on the running link: the project and its views go to monitor mode,
+        /// the runner reads the values the open views show and the viewer shows them.
+        /// </summary>
+        void MonitorStart(Enum_ProjectStatus status)
+        {
+            Pro.ProjectStatus = status;
+            Pro.Status = Common.Programs.Ladders.Enum_LadStatus.Monitor;
+            App.MW.IsMonitor = true;
+            // The runner reads them each time the line's queue runs empty (its Paused).
+            comrunner.E = Common.Comm.Enum_ICommRunner.Monitor;
+            comviewer.Start();
+            System.Windows.Input.CommandManager.InvalidateRequerySuggested();
+        }
+
+        /// <summary>
+        /// The link has stopped: the project and its views go back to editing.
+        /// </summary>
+        void MonitorStop()
+        {
+            comviewer.Stop();
+            if (comrunner.E == Common.Comm.Enum_ICommRunner.Monitor) comrunner.E = Common.Comm.Enum_ICommRunner.Free;
+            App.MW.IsMonitor = false;
+            App.MW.IsSimulating = false;
+            if (Pro == null) return;
+            Pro.Status = Common.Programs.Ladders.Enum_LadStatus.Editable;
+            Pro.ProjectStatus = Enum_ProjectStatus.None;
+        }
+
+        /// <summary>
+        /// A finished wizard runs on the sync thread (the Wizard task through a WizardRunner), as
+        /// the project's progress, and makes its table or entry.
+        /// </summary>
+        void OnWizardFinished(object sender, Draverio.Wizard.WizardCore core)
+        {
+            if (Pro == null || Pro.Progress != null) return;
+            var runner = new WizardRunner(core);
+            Pro.StartProgress(runner.Progress);
+            var task = Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.Wizard);
+            task.Lad = Pro.Main;
+            task.Progress = runner.Progress;
+            Pss.Add(task);
+        }
+
         /// <summary>
         /// 工程进度开始时
         /// </summary>

@@ -252,7 +252,8 @@ namespace Draverio
                     case Enum_MUICommand.Monitor:
                         if (mc.Pro == null) { return false; }
                         if (mc.Pro.Progress != null) { return false; }
-                        if (mc.Pro.ProjectStatus == Enum_ProjectStatus.None) { return false; }
+                        // A simulation monitors its own values; the PLC is not monitored beside it.
+                        if (mc.Pro.ProjectStatus == Enum_ProjectStatus.Simulating) { return false; }
                         if (!mc.DownRunner.IsFree) { return false; }
                         if (!mc.UpRunner.IsFree) { return false; }
                         // A dialog that does not exist counts as not visible.

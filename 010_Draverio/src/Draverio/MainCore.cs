@@ -1566,6 +1566,7 @@ namespace Draverio
             com.Aborted += OnComAborted;
             sim.Aborted += OnSimAborted;
             sim.SimulatePaused += OnSimPaused;
+            ws.Finished += OnWizardFinished;
             comrunner.ExReadCompleted += OnExReadCompleted;
             comrunner.ExReadFailed += OnExReadFailed;
             comrunner.ExWriteCompleted += OnExWriteCompleted;

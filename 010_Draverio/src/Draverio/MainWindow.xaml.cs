@@ -470,7 +470,9 @@ namespace Draverio
 
         protected virtual void OnIsMonitorChanged(DependencyPropertyChangedEventArgs e)
         {
-
+            // The element list shows its value columns while monitoring.
+            if (IsMonitor) valelem?.MonitorPrepare();
+            else valelem?.MonitorFinalize();
         }
 
         #endregion

@@ -176,7 +176,7 @@ namespace Draverio
                                         ex_units.Add(_unit);
                                     break;
                                 case Enum_ValElemMode.EPID:
-                                    if (_unit.Type.E == Enum_ILadUnitType.EPID)
+                                    if (_unit.Type.E == Enum_ILadUnitType.MOV)
                                         ex_units.Add(_unit);
                                     break;
                             }
@@ -296,7 +296,7 @@ namespace Draverio
                                         ex_units.Add(_unit);
                                     break;
                                 case Enum_ValInitMode.EPID:
-                                    if (_unit.Type.E == Enum_ILadUnitType.EPID)
+                                    if (_unit.Type.E == Enum_ILadUnitType.MOV)
                                         ex_units.Add(_unit);
                                     break;
                             }
@@ -1099,7 +1099,7 @@ namespace Draverio
                                         ex_units.Add(_unit);
                                     break;
                                 case Enum_ValMoniMode.EPID:
-                                    if (_unit.Type.E == Enum_ILadUnitType.EPID)
+                                    if (_unit.Type.E == Enum_ILadUnitType.MOV)
                                         ex_units.Add(_unit);
                                     break;
                             }

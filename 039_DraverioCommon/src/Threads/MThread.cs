@@ -88,6 +88,14 @@ namespace Draverio.Common.Threads
 			Paused?.Invoke(this, EventArgs.Empty);
 		}
 
+		/// <summary>
+		/// Raises Paused while the worker runs on: it has nothing to do for now.
+		/// </summary>
+		protected void IvPaused()
+		{
+			Paused?.Invoke(this, EventArgs.Empty);
+		}
+
 		public virtual void Abort()
 		{
 			this.thalive = false;

@@ -312,10 +312,10 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_MUICommand.BpActive:
                     if (!App.MC.Sim.IsAlive) return false;
                     if (seltype != Enum_ILadSelect.Single) return false;
-                    // Enable is offered only for an existing breakpoint whose IsActive is true.
-                    if (this.progtype == Enum_ProgramType.LADDER && (selunit == null || selunit.Breakpoint == null || !selunit.Breakpoint.IsActive)) return false;
-                    if (this.progtype == Enum_ProgramType.Stl && (selstl?.LadUnit == null || selstl.LadUnit.Breakpoint == null || !selstl.LadUnit.Breakpoint.IsActive)) return false;
-                    if (this.progtype == Enum_ProgramType.Fbd && (selfbd?.LadUnit == null || selfbd.LadUnit.Breakpoint == null || !selfbd.LadUnit.Breakpoint.IsActive)) return false;
+                    // Enable is offered only for an existing breakpoint whose IsActive is false.
+                    if (this.progtype == Enum_ProgramType.LADDER && (selunit == null || selunit.Breakpoint == null || selunit.Breakpoint.IsActive)) return false;
+                    if (this.progtype == Enum_ProgramType.Stl && (selstl?.LadUnit == null || selstl.LadUnit.Breakpoint == null || selstl.LadUnit.Breakpoint.IsActive)) return false;
+                    if (this.progtype == Enum_ProgramType.Fbd && (selfbd?.LadUnit == null || selfbd.LadUnit.Breakpoint == null || selfbd.LadUnit.Breakpoint.IsActive)) return false;
                     return true;
             }
             // Any command not listed above is reported as not executable.

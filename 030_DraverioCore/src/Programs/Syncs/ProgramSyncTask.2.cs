@@ -2142,6 +2142,15 @@ namespace Draverio.Core.Programs.Syncs
 
                 break;
 
+                // Before monitoring or simulating: the values are read from a device of the
+                // project's model, whose ranges the monitor's overflow check reads.
+                case Enum_IProgramSyncTask.Sim_Pre:
+                    if (lad?.Parent?.VS != null)
+                    {
+                        lad.Parent.VS.Device_Moni = lad.Parent.Device;
+                    }
+                break;
+
 
                 // Every break in this block still runs the finally. GccWorkingLevel is lowered and
                 // IvDownloadDataPrepare runs on every exit, including early ones.
@@ -3196,7 +3205,7 @@ namespace Draverio.Core.Programs.Syncs
 
                     MW.WizardBegin();                    
                     MW.DispatcherInvoke(()=>{
-                        MW.DialogEnter((FrameworkElement)w0.Core.View);
+                        MW.DialogEnterAsync((FrameworkElement)w0.Core.View);
                     });
 
                     // The runner runs on this worker thread between showing and hiding the step.
@@ -3204,6 +3213,8 @@ namespace Draverio.Core.Programs.Syncs
                     MW.DispatcherInvoke(()=>{ MW.DialogClose(); });
 
                     MW.WizardEnd();            
+                    // The program started the wizard's run as the project's progress.
+                    if (lad?.Parent?.Progress == progress) MW.DispatcherInvoke(() => lad.Parent.EndProgress());
                 }
 
                 break;

@@ -1,0 +1,147 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using Draverio.Comm;
+using Draverio.Comm.Commands.Monitors;
+using Draverio.Common.Comm;
+using Draverio.Common.Programs.Values;
+using Draverio.Core.Programs.Values;
+using Draverio.Simulate;
+using Xunit;
+
+namespace Draverio.Tests.Simulate
+{
+    /// <summary>
+    /// The monitor over a running simulation: the comm system's Simulate way, whose core MainCore
+    /// makes the simulation, carries the monitor's read frames to the program's memory, and each
+    /// time the line's queue runs empty (Paused) the monitor queues its next reads.
+    /// </summary>
+    public class SimulateMonitorTests
+    {
+        /// <summary>
+        /// The runtime as GenerateSource writes it (the memory sizes in front of simulib.h); its
+        /// build path lies beside the Windows program, so the test writes the files itself.
+        /// </summary>
+        class Runtime : SimulateSystem
+        {
+            public static string Template(string name)
+            {
+                using (var r = new StreamReader(typeof(SimulateSystem).Assembly.GetManifestResourceStream("Draverio.Simulate.Templates." + name)))
+                    return r.ReadToEnd();
+            }
+
+            public static string Header()
+            {
+                var sb = new StringBuilder();
+                foreach (var block in MemoryBlocks) sb.AppendLine($"#define SIMU_COUNT_{block.Name} {block.Count}");
+                return sb + Template("simulib.h");
+            }
+        }
+
+        /// <summary>
+        /// The runtime with a program that sets D100, built as the program's tcc step builds it.
+        /// </summary>
+        static string BuildLibrary()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "simu_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "simulib.h"), Runtime.Header());
+            foreach (var name in new[] { "simuc.h", "simuf.h", "simulibcs.h", "simulib.c" })
+                File.WriteAllText(Path.Combine(dir, name), Runtime.Template(name));
+            File.WriteAllText(Path.Combine(dir, "simuc_main.c"),
+                "#include \"simulib.h\"\nvoid ClearEdge(void) { }\nvoid RunLadder(void) { ctx.DWord[100] = 1234; }\n");
+            string lib = Path.Combine(dir, "simu.so");
+            var gcc = Process.Start(new ProcessStartInfo("gcc", $"-shared -fPIC -w -o \"{lib}\" -I\"{dir}\" \"{dir}/simulib.c\" \"{dir}/simuc_main.c\"")
+            {
+                UseShellExecute = false,
+                RedirectStandardError = true,
+            });
+            string error = gcc.StandardError.ReadToEnd();
+            gcc.WaitForExit();
+            Assert.True(gcc.ExitCode == 0, error);
+            return lib;
+        }
+
+        /// <summary>
+        /// D100 as the value system gives it to the monitor: its area and index.
+        /// </summary>
+        public class InfoProxy : DispatchProxy
+        {
+            protected override object Invoke(MethodInfo method, object[] args)
+            {
+                if (method.Name == "get_Bas") return ValBaseType.Get(Enum_IValBaseType.D);
+                if (method.Name == "get_Idx") return 100;
+                return method.ReturnType.IsValueType && method.ReturnType != typeof(void) ? Activator.CreateInstance(method.ReturnType) : null;
+            }
+        }
+
+        /// <summary>
+        /// A monitor read frame whose reply is kept as it came: the read package's own parse
+        /// stores the values into the open project's value system (App.VS), which the test has not.
+        /// </summary>
+        class MonitorFrame : ICommPackage
+        {
+            public readonly ReadPackage Read0 = new ReadPackage();
+            public byte[] Reply;
+
+            public ICommSystem Com { get { return Read0.Com; } set { Read0.Com = value; } }
+            public bool IsNeedToWrite { get { return true; } }
+            public bool IsNeedToRead { get { return true; } }
+            public int LastAvailableReadSize { get { return Read0.SizeOfRead; } }
+
+            public ICommError Write(byte[] data, int start, int count, out int nwrite)
+            {
+                return Read0.Write(data, start, count, out nwrite);
+            }
+
+            public ICommError Read(byte[] data, int start, int count)
+            {
+                if (count < Read0.SizeOfRead) return new CommError(Enum_CommError.Pack_Length_Error);
+                Reply = data.Skip(start).Take(count).ToArray();
+                return null;
+            }
+        }
+
+        [Fact]
+        public void The_monitor_reads_the_programs_value_over_the_simulation_way()
+        {
+            var sim = new SimulateSystem { DllPath = BuildLibrary() };
+            var com = new CommSystem();
+            var way = com.Ways.Single(_way => _way.E == Enum_CommWay.Simulate);
+            way.Core = sim;
+            com.Way = way;
+
+            var d100 = DispatchProxy.Create<IValInfo, InfoProxy>();
+            var frame = new MonitorFrame();
+            frame.Read0.Segments.Add(new MonitorSegment(new MonitorImmeDataSegment(d100, 1, new byte[2])));
+            int reads = 0;
+            var read = new ManualResetEventSlim();
+            com.Event += (sender, e) =>
+            {
+                // The first reads may come before the program's first scan.
+                if (e.E == Enum_CommActionEvent.ActionSuc && e.Action.Package == frame && ++reads > 1 && frame.Reply[5] == 0x04) read.Set();
+            };
+            // The runner's part: a read each time the queue has run empty.
+            com.Paused += (sender, e) => { if (com.Count == 0 && !read.IsSet) com.Add(new CommAction(frame)); };
+
+            sim.Start();
+            try
+            {
+                com.Start();
+                Assert.True(com.IsAlive);
+                Assert.True(read.Wait(10000), $"{reads} reads");
+            }
+            finally
+            {
+                com.Abort();
+                sim.Abort();
+            }
+            // station, 0xFE, one segment: D (0x11), one value, 1234 high byte first, CRC.
+            Assert.Equal(new byte[] { 1, 0xFE, 1, 0x11, 1, 0x04, 0xD2 }, frame.Reply.Take(7));
+        }
+    }
+}
