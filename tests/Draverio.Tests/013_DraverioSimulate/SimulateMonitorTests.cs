@@ -2,14 +2,10 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text;
 using System.Threading;
 using Draverio.Comm;
-using Draverio.Comm.Commands.Monitors;
 using Draverio.Common.Comm;
-using Draverio.Common.Programs.Values;
-using Draverio.Core.Programs.Values;
 using Draverio.Simulate;
 using Xunit;
 
@@ -67,40 +63,32 @@ namespace Draverio.Tests.Simulate
         }
 
         /// <summary>
-        /// D100 as the value system gives it to the monitor: its area and index.
-        /// </summary>
-        public class InfoProxy : DispatchProxy
-        {
-            protected override object Invoke(MethodInfo method, object[] args)
-            {
-                if (method.Name == "get_Bas") return ValBaseType.Get(Enum_IValBaseType.D);
-                if (method.Name == "get_Idx") return 100;
-                return method.ReturnType.IsValueType && method.ReturnType != typeof(void) ? Activator.CreateInstance(method.ReturnType) : null;
-            }
-        }
-
-        /// <summary>
-        /// A monitor read frame whose reply is kept as it came: the read package's own parse
-        /// stores the values into the open project's value system (App.VS), which the test has not.
+        /// The monitor's read frame for D100 as 035's ReadPackage writes it (station, 0xFE, one
+        /// segment: D's code 0x11, one value, index 100 low byte first, CRC), with its reply kept
+        /// as it came: the package's own segments read the project's value system (App.VS), which
+        /// loads WPF, so the test writes the same bytes.
         /// </summary>
         class MonitorFrame : ICommPackage
         {
-            public readonly ReadPackage Read0 = new ReadPackage();
             public byte[] Reply;
 
-            public ICommSystem Com { get { return Read0.Com; } set { Read0.Com = value; } }
+            public ICommSystem Com { get; set; }
             public bool IsNeedToWrite { get { return true; } }
             public bool IsNeedToRead { get { return true; } }
-            public int LastAvailableReadSize { get { return Read0.SizeOfRead; } }
+            public int LastAvailableReadSize { get { return 9; } }
 
             public ICommError Write(byte[] data, int start, int count, out int nwrite)
             {
-                return Read0.Write(data, start, count, out nwrite);
+                var frame = new byte[] { 1, 0xFE, 1, 0x11, 1, 100, 0 };
+                Array.Copy(frame, 0, data, start, frame.Length);
+                CRC16.WriteCRC(data, start, frame.Length, data, start + frame.Length);
+                nwrite = frame.Length + 2;
+                return null;
             }
 
             public ICommError Read(byte[] data, int start, int count)
             {
-                if (count < Read0.SizeOfRead) return new CommError(Enum_CommError.Pack_Length_Error);
+                if (count < 9) return new CommError(Enum_CommError.Pack_Length_Error);
                 Reply = data.Skip(start).Take(count).ToArray();
                 return null;
             }
@@ -115,9 +103,7 @@ namespace Draverio.Tests.Simulate
             way.Core = sim;
             com.Way = way;
 
-            var d100 = DispatchProxy.Create<IValInfo, InfoProxy>();
             var frame = new MonitorFrame();
-            frame.Read0.Segments.Add(new MonitorSegment(new MonitorImmeDataSegment(d100, 1, new byte[2])));
             int reads = 0;
             var read = new ManualResetEventSlim();
             com.Event += (sender, e) =>
