@@ -14,8 +14,11 @@ using Draverio.Core.MotionControls.Hardwares;
 using Draverio.Core.MotionControls.LadderAxis;
 using Draverio.Core.MotionControls.Performances;
 using Draverio.Core.MotionControls.PowerOffs;
+using Draverio.Common.Files;
 using System;
+using System.IO;
 using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 
 namespace Draverio.Core.MotionControls
 {
@@ -99,6 +102,9 @@ namespace Draverio.Core.MotionControls
             info.AddValue("MC_LBC", lbc);
             info.AddValue("MC_HWC", hwc);
             info.AddValue("MC_CNC", cnc);
+            info.AddValue("MC_PFC_ScanMode", (int)pfc.ScanMode.E);
+            info.AddValue("MC_PFC_CycleTime", pfc.CycleTime);
+            info.AddValue("MC_PFC_WatchDogTimeout", pfc.WatchDogTimeout);
         }
 
         public void Load(SerializationInfo info)
@@ -128,6 +134,62 @@ namespace Draverio.Core.MotionControls
             cnc = (CNCSystem)info.GetValue("MC_CNC", typeof(CNCSystem));
             cnc.Parent = this;
             cnc.OnDeserialized();
+
+            pfc.ScanMode = new ScanMode((Enum_ScanMode)info.GetInt32("MC_PFC_ScanMode"));
+            pfc.CycleTime = info.GetInt32("MC_PFC_CycleTime");
+            pfc.WatchDogTimeout = info.GetInt32("MC_PFC_WatchDogTimeout");
+        }
+
+        /// <summary>
+        /// The program's save: what Save(info) writes, through the formatter, as bytes in the
+        /// file's free memory.
+        /// </summary>
+        public void Save(ProjectHeader header)
+        {
+            var _header = header as ProjectHeader_V3_21_9;
+            if (_header == null)
+                return;
+            using (var stream = new MemoryStream())
+            {
+                new BinaryFormatter().Serialize(stream, new SavedParts(this));
+                FileFormat.AllocFreeMemory(_header, 0);
+                _header.dwMotionControlSize = (int)stream.Length;
+                FileFormat.FreeWriter.Write(stream.ToArray());
+            }
+        }
+
+        public void Load(ProjectHeader header)
+        {
+            // The project's G-code files: the .nc files under the folder of the project file.
+            string folder = string.IsNullOrEmpty(parent?.Filename) ? null : Path.GetDirectoryName(Path.GetFullPath(parent.Filename));
+            if (!string.IsNullOrEmpty(folder))
+                gcc.LoadLocal(folder);
+            var _header = header as ProjectHeader_V3_21_9;
+            if (_header == null || _header.lpMotionControl < 0)
+                return;
+            FileFormat.FreeReader.BaseStream.Position = _header.lpMotionControl;
+            using (var stream = new MemoryStream(FileFormat.FreeReader.ReadBytes(_header.dwMotionControlSize)))
+            {
+                Load(((SavedParts)new BinaryFormatter().Deserialize(stream)).Info);
+            }
+        }
+
+        /// <summary>
+        /// Carries Save(info)'s values through the formatter; Load(info) reads them once the whole
+        /// graph is back.
+        /// </summary>
+        [Serializable]
+        private class SavedParts : ISerializable
+        {
+            private ProjectMC mc;
+
+            public SavedParts(ProjectMC _mc) { mc = _mc; }
+
+            private SavedParts(SerializationInfo info, StreamingContext context) { Info = info; }
+
+            public SerializationInfo Info { get; private set; }
+
+            public void GetObjectData(SerializationInfo info, StreamingContext context) { mc.Save(info); }
         }
     }
 

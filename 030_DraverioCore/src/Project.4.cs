@@ -959,6 +959,7 @@ namespace Draverio.Core
                 pbks[i].Save((PLSBlockHeader)pbkheaders[i].Header);
             modbus.Save(header);
             sdomodbus.Save(header);
+            mc?.Save(header);
             // The folders of the project tree and their passwords.
             App.MW.ProjTreeSaveFile(header);
         }
@@ -1059,6 +1060,7 @@ namespace Draverio.Core
             }
             modbus.Load(header);
             sdomodbus.Load(header);
+            mc?.Load(header);
             ValInfoRegist();
             if (progress != null)
                 progress.ByteLoaded = progress.ByteLength;

@@ -6,6 +6,7 @@ using Draverio.Common.MotionControls.Hardwares;
 using Draverio.Common.MotionControls.LadderAxis;
 using Draverio.Common.MotionControls.Performances;
 using Draverio.Common.MotionControls.PowerOffs;
+using Draverio.Common.Files;
 using System;
 using System.Runtime.Serialization;
 
@@ -82,5 +83,13 @@ namespace Draverio.Common
         /// Load is the counterpart of Save and should read back exactly the entries Save writes.
         /// </summary>
         void Load(SerializationInfo info);
+        /// <summary>
+        /// The program's save (Project.Save(ProjectHeader)): what Save(info) writes, into the file.
+        /// </summary>
+        void Save(ProjectHeader header);
+        /// <summary>
+        /// The program's load (Project.Load(ProjectHeader)): what Save(header) wrote.
+        /// </summary>
+        void Load(ProjectHeader header);
     }
 }

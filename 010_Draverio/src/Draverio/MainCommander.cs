@@ -3077,6 +3077,12 @@ namespace Draverio
 
             #region 特殊功能
 
+            if (cmd.E == Enum_MUICommand.CodeStatics)
+            {
+                mw.DialogEnter(new Test.CodeStatics.CodeStaticsWindow(), true);
+                return;
+            }
+
             if (cmd.E == Enum_MUICommand.InitializeAuxiliaries)
             {
                 mw.DialogEnter(new Test.InitAuxs.InitAuxWindow(), true);
@@ -3430,6 +3436,11 @@ namespace Draverio
                 // states follow.
                 mc.Pro.MC.LBC.EtherCat.IsEnable = !mc.Pro.MC.LBC.EtherCat.IsEnable;
                 mc.InvalidateToggleCommands();
+                return;
+            }
+            if (cmd.E == Enum_MUICommand.MC_RemoveAllEtherCatSlave)
+            {
+                mc.Pro?.MC?.LBC?.EtherCat?.Clear();
                 return;
             }
 

@@ -317,4 +317,29 @@ namespace Draverio.Common.Files
             fields.Int(ref spPCCode);
         }
     }
+
+    /// <summary>
+    /// The Project section header of files from version 3.21.9 on: the motion-control part
+    /// (ProjectMC.Save), its bytes in the free memory area.
+    /// </summary>
+    public class ProjectHeader_V3_21_9 : ProjectHeader_V3_0_62
+    {
+        public int lpMotionControl = -1;
+        public int dwMotionControlSize;
+
+        public override IFileHeader Create() { return new ProjectHeader_V3_21_9(); }
+        public override FileVersion MinorSupportedVersion() { return new FileVersion(3, 21, 9); }
+
+        public override void SetFreePtr(int id, int lp)
+        {
+            if (id == 0) lpMotionControl = lp;
+        }
+
+        protected override void Exchange(FileHeaderFields fields)
+        {
+            base.Exchange(fields);
+            fields.Int(ref lpMotionControl);
+            fields.Int(ref dwMotionControlSize);
+        }
+    }
 }
