@@ -13,7 +13,9 @@ namespace Draverio.View.CAD
 {
     /// <summary>
     /// Gates and dispatches the drawing editor's commands. Most of them need an active editor item,
-    /// and route commands also need the matching route mode.
+    /// and route commands also need the matching route mode. A command that reaches no editing
+    /// step and no branch here (Unite, Align, Offset, Divide, the start-point moves, the combines,
+    /// CADAdd*) is not executable.
     /// </summary>
     public class CADCommander : IMCommander
     {
@@ -31,8 +33,6 @@ namespace Draverio.View.CAD
                     case Enum_MUICommand.CAD_Save:
                     case Enum_MUICommand.CAD_SaveAs:
                     case Enum_MUICommand.CAD_Close:
-                    case Enum_MUICommand.CADAddSelected:
-                    case Enum_MUICommand.CADAddFinding:
                         return true;
 
                     case Enum_MUICommand.Cut_CAD:
@@ -40,23 +40,18 @@ namespace Draverio.View.CAD
                     case Enum_MUICommand.Paste_CAD:
                     case Enum_MUICommand.Undo_CAD:
                     case Enum_MUICommand.Redo_CAD:
+                        // The drawing runs its own clipboard and stack (CAD.CanExecute/Execute).
+                        return App.CADEditor?.ActivedItem?.Core?.CanExecute(App.MC.GetCommand(ToCADCommand(t.Value))) == true;
+
                     case Enum_MUICommand.Select_All:
                     case Enum_MUICommand.Deselect_All:
-                    case Enum_MUICommand.Unite_CADObjects:
-                    case Enum_MUICommand.Align_CADObjects:
                     case Enum_MUICommand.CAD_Move:
-                    case Enum_MUICommand.Offset_CADObject:
-                    case Enum_MUICommand.AngledOffset_CADObject:
                     case Enum_MUICommand.CAD_Rotate:
                     case Enum_MUICommand.CAD_Mirror:
                     case Enum_MUICommand.CAD_Scale:
-                    case Enum_MUICommand.Divide_CADObjects:
-                    case Enum_MUICommand.Divide_At:
-                    case Enum_MUICommand.HandSelect_StartPoint:
                     case Enum_MUICommand.RouteStartPointSelect:
                     case Enum_MUICommand.CAD_AutoSort:
                     case Enum_MUICommand.CAD_Quit:
-                    case Enum_MUICommand.CADAddAuto:
                     // The drawing and array commands run as editing steps of the editor (CADEditingStep.FirstStep).
                     case Enum_MUICommand.CAD_CreateLine:
                     case Enum_MUICommand.CAD_CreateParallelLines:
@@ -99,19 +94,14 @@ namespace Draverio.View.CAD
                         return App.CADEditor?.ActivedItem?.Core != null;
 
                     case Enum_MUICommand.CAD_HandleSort_ResetStart:
-                    case Enum_MUICommand.MoveStartPointPrevious:
-                    case Enum_MUICommand.MoveStartPointNext:
                     case Enum_MUICommand.CAD_SelectSort:
                     case Enum_MUICommand.CAD_HandleSort:
                         return App.CADEditor?.ActivedItem?.Route != null && App.CADEditor.ActivedItem.IsRouteMode;
 
                     case Enum_MUICommand.CAD_SelectSort_Sort:
-                    case Enum_MUICommand.CAD_SelectSort_Combine:
                         return App.CADEditor?.ActivedItem?.Route != null && App.CADEditor.ActivedItem.IsRouteSelectingMode;
 
-                    case Enum_MUICommand.CADMove:
                     case Enum_MUICommand.CAD_HandleSort_Clip:
-                    case Enum_MUICommand.CAD_HandleSort_Combine:
                         return App.CADEditor?.ActivedItem?.Route != null && App.CADEditor.ActivedItem.IsRouteHandleMode;
 
                     case Enum_MUICommand.CAD_BuildGCode:
@@ -221,8 +211,18 @@ namespace Draverio.View.CAD
                     case Enum_MUICommand.Paste_CAD:
                     case Enum_MUICommand.Undo_CAD:
                     case Enum_MUICommand.Redo_CAD:
+                        App.CADEditor.ActivedItem.Core.Execute(App.MC.GetCommand(ToCADCommand(t.Value)));
+                        break;
                     case Enum_MUICommand.Select_All:
+                        {
+                            var ed = App.CADEditor.ActivedItem;
+                            ed.Select.Clear();
+                            ed.Select.AddMultiply(ed.Core.Objects);
+                        }
+                        break;
                     case Enum_MUICommand.Deselect_All:
+                        App.CADEditor.ActivedItem.Select.Clear();
+                        break;
                     case Enum_MUICommand.Unite_CADObjects:
                     case Enum_MUICommand.Align_CADObjects:
                     case Enum_MUICommand.CAD_Move:
@@ -304,6 +304,20 @@ namespace Draverio.View.CAD
                         App.CADEditor.ActivedItem.OpenLayerManager();
                         break;
                 }
+        }
+        /// <summary>
+        /// The drawing's own command (CAD.Execute) for an editor command of the CAD menu.
+        /// </summary>
+        private static Enum_MUICommand ToCADCommand(Enum_MUICommand e)
+        {
+            switch (e)
+            {
+                case Enum_MUICommand.Cut_CAD: return Enum_MUICommand.Cut;
+                case Enum_MUICommand.Copy_CAD: return Enum_MUICommand.Copy;
+                case Enum_MUICommand.Paste_CAD: return Enum_MUICommand.Paste;
+                case Enum_MUICommand.Undo_CAD: return Enum_MUICommand.Undo;
+                default: return Enum_MUICommand.Redo;
+            }
         }
         /// <summary>
         /// Finishes a save that was deferred while the start point was being picked by hand.

@@ -233,13 +233,14 @@ namespace Draverio.View.Mains.Windows
         public void MenuBar_Default() { ShowMenuBar(menubar_defaulttree); }
 
         /// <summary>
-        /// The CAD editor's menu bar: its file and layer tab and the help tab (the CAD view and
-        /// route tabs name commands no command table holds; they stay out of the build).
+        /// The CAD editor's menu bar: its file and layer tab, the edit and route tabs of the commands
+        /// CADCommander handles, and the help tab (the written CAD view and route tabs name commands
+        /// no command table holds; they stay out of the build).
         /// </summary>
         public void MenuBar_CAD()
         {
             if (menubar_cad == null)
-                menubar_cad = Build(new CADFileMenuBarBuilder(), new HelpMenuBarBuilder());
+                menubar_cad = Build(new CADFileMenuBarBuilder(), new CADEditMenuBarBuilder(), new HelpMenuBarBuilder());
             ShowMenuBar(menubar_cad);
         }
 
