@@ -160,10 +160,6 @@ namespace Draverio.Core.MotionControls
 
         public void Load(ProjectHeader header)
         {
-            // The project's G-code files: the .nc files under the folder of the project file.
-            string folder = string.IsNullOrEmpty(parent?.Filename) ? null : Path.GetDirectoryName(Path.GetFullPath(parent.Filename));
-            if (!string.IsNullOrEmpty(folder))
-                gcc.LoadLocal(folder);
             var _header = header as ProjectHeader_V3_21_9;
             if (_header == null || _header.lpMotionControl < 0)
                 return;
