@@ -996,6 +996,12 @@ namespace Draverio.Comm
                         }
                         break;
                     }
+                // USB has no settings of its own: the way is chosen, its core finds the device.
+                case Enum_CommWay.Usb:
+                    {
+                        Way = Ways.FirstOrDefault(_way => _way.E == Enum_CommWay.Usb);
+                        break;
+                    }
                 case Enum_CommWay.TcpIp:
                     {
                         Way = Ways.FirstOrDefault(_way => _way.E == Enum_CommWay.TcpIp);

@@ -254,8 +254,9 @@ namespace Draverio
         private void ResetCommunication()
         {
             // Gives each communication way a fresh link object. The simulation way reuses the
-            // shared sim instance instead of a new one. Serial and USB serial both use PortCore, and any
-            // way not listed keeps its current Core.
+            // shared sim instance instead of a new one. Serial and USB serial both use PortCore; USB
+            // and serial to CAN (the way the UI takes when "USB" is confirmed instead of a serial
+            // converter) use UsbCore, and any way not listed keeps its current Core.
             foreach(var way in com.Ways)
             {
                 switch (way.E)
@@ -268,6 +269,7 @@ namespace Draverio
                         way.Core = new PortCore();
                         break;
                     case Enum_CommWay.Usb:
+                    case Enum_CommWay.SerialToCan:
                         way.Core = new UsbCore();
                         break;
                     case Enum_CommWay.Net:
@@ -288,6 +290,7 @@ namespace Draverio
             uploaddialog.Test += UploadDialog_Test;
             uploaddialog.Detect += UploadDialog_Detect;
             uploaddialog.DetectDevicesInNetworks += UploadDialog_DetectDevicesInNetworks;
+            uploaddialog.Yes += UploadDialog_Yes;
             commtestdialog.Core = com.UICore;
             commtestdialog.CommSetting += CommTestDialog_CommSetting;
             commtestdialog.Test += CommTestDialog_Test;

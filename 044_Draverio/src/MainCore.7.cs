@@ -77,6 +77,17 @@ namespace Draverio
             Execute(Enum_MUICommand.CommDetectDevicesInNetwork);
         }
 
+        /// <summary>
+        /// 下载：对话框的是。The dialog's choices (DownloadSelect, DownloadConfig) are com.UICore,
+        /// which the runner reads; the target is the PLC, as for the DownloadStart end action.
+        /// </summary>
+        void DownloadDialog_Yes(object sender, RoutedEventArgs e)
+        {
+            downrunner.EnumTarget = Enum_DownloadTarget.PLC;
+            downrunner.AutoDetectWhileCommFailed = GS.IsAutoDetectWhileCommunicationFailed;
+            downrunner.Start();
+        }
+
         void UploadDialog_Test(object sender, RoutedEventArgs e)
         {
             Execute(Enum_MUICommand.CommTest);
@@ -90,6 +101,17 @@ namespace Draverio
         void UploadDialog_DetectDevicesInNetworks(object sender, RoutedEventArgs e)
         {
             Execute(Enum_MUICommand.CommDetectDevicesInNetwork);
+        }
+
+        /// <summary>
+        /// 上传：对话框的是。The runner reads the project from the PLC and opens it as an upload
+        /// (UploadRunner.IvSetupProject); a compare from upload compares it with the open project.
+        /// </summary>
+        void UploadDialog_Yes(object sender, RoutedEventArgs e)
+        {
+            uprunner.EnumTarget = Common.Comm.Uploads.Enum_UploadTarget.PLC;
+            uprunner.AutoDetectWhileCommFailed = GS.IsAutoDetectWhileCommunicationFailed;
+            uprunner.Start();
         }
 
         /// <summary>
@@ -456,6 +478,7 @@ namespace Draverio
                         downloaddialog.Test += DownloadDialog_Test;
                         downloaddialog.Detect += DownloadDialog_Detect;
                         downloaddialog.DetectDevicesInNetworks += DownloadDialog_DetectDevicesInNetworks;
+                        downloaddialog.Yes += DownloadDialog_Yes;
                     }
                     Common.App.MW.DialogEnterAsync(downloaddialog);
                     break;
@@ -475,11 +498,18 @@ namespace Draverio
                     genusbdialog.HasAppBinary = true;//有应用二进制
                     //是否不擦除
                     genusbdialog.NotClearHolding = (com.UICore.DownloadConfig & Common.Comm.Downloads.Enum_DownloadConfig.NotClearHolding) != 0;
-                    Common.App.MW.DialogEnter(genusbdialog);
+                    var usbctx = Common.App.MW.DialogEnter(genusbdialog);
                     if (genusbdialog.HasAppBinary) com.UICore.DownloadSelect |= Common.Comm.Downloads.Enum_DownloadSelect.Program;
                     else com.UICore.DownloadSelect &= ~Common.Comm.Downloads.Enum_DownloadSelect.Program; //下载时候，下载的数据
                     if (genusbdialog.NotClearHolding) com.UICore.DownloadConfig |= Common.Comm.Downloads.Enum_DownloadConfig.NotClearHolding;
                     else com.UICore.DownloadConfig &= ~Common.Comm.Downloads.Enum_DownloadConfig.NotClearHolding; //下载配置下载之前，是否不清除保持型存储器
+                    // Yes writes the download file under the name and folder the dialog holds.
+                    if (usbctx?.MessageBoxResult == Common.MessageBoxs.Enum_MessageBoxResult.Yes)
+                    {
+                        string usbfile = System.IO.Path.Combine(genusbdialog.SavedDirectory ?? string.Empty, genusbdialog.FileNameWithoutDirectory);
+                        if (downrunner.CreateFile(usbfile)) App.MW.ShowUnder(usbfile, Common.MessageBoxs.Enum_MessageBoxIcon.Successful);
+                        else App.MW.ShowError(Resources.MC_Generated_Failed);
+                    }
                     break;
                 case Enum_ProjectProgressEndToDo.Monitor:
                     Pro.MonitorPrepare();

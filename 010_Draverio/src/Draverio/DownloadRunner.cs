@@ -2823,7 +2823,7 @@ namespace Draverio
 					if (superior == null)
 						CommandManager.InvalidateRequerySuggested();        // 通信配置后成功弹窗会导致点击按钮无效。直到运行，强制刷新按钮状态。
 					
-					if (e?.Error?.E == Enum_CommError.CannotRun && DownloadRemainsCountDown() == false)
+					if (e?.Error?.E == Enum_CommError.BadParaCode && DownloadRemainsCountDown() == false)
 						App.MW.DialogCloseAll();
 				}
 				catch (Exception ex)
@@ -3393,8 +3393,10 @@ namespace Draverio
 							IvFail();
 							return;
 						}
+						// An IAP that does not know the packet answers RC_ERR_INVALID_CODE, which the
+						// reply parser gives as BadFunctionCode.
 						if (e.E == Enum_CommActionEvent.RecvAfter &&
-							e.Error?.E == Enum_CommError.FunctionNotSupport)
+							e.Error?.E == Enum_CommError.BadFunctionCode)
 						{
 							// 因为该包的兼容性可能不好，未应答则直接下一步。
 							e.Handle = Enum_CommEventHandle.NextRetry;
@@ -3416,10 +3418,11 @@ namespace Draverio
 						}
 						if (e.E == Enum_CommActionEvent.ReTryTimeOut ||
 							(e.E == Enum_CommActionEvent.RecvAfter &&
-							e.Error?.E == Enum_CommError.PasswordError))
+							e.Error?.E == Enum_CommError.BadPara))
 						{
-							// A wrong password moves the queue on instead of retrying, and wakes
-							// the waiting check with a refusal.
+							// A wrong password (answered RC_ERR_INVALID_PARA, which the reply
+							// parser gives as BadPara) moves the queue on instead of retrying,
+							// and wakes the waiting check with a refusal.
 							e.Handle = Enum_CommEventHandle.NextRetry;
 							passwordaccepted = false;
 							ev.Set();
@@ -3505,10 +3508,11 @@ namespace Draverio
 						}
 						if (e.E == Enum_CommActionEvent.ReTryTimeOut)
 						{
-							// A run-status mismatch during a download is not a failure. The user
+							// A run-status mismatch (answered RC_ERR_INVALID_CMD, which the reply
+							// parser gives as BadParaCode) during a download is not a failure. The user
 							// is told to switch to RUN by hand, and the download goes on to
 							// initialization.
-							if (e.Error?.E != Enum_CommError.CannotRun)
+							if (e.Error?.E != Enum_CommError.BadParaCode)
 								IvFail(e);
 							else
 							{
@@ -3590,7 +3594,7 @@ namespace Draverio
 
 						if (e.Action?.Package is IapBaudrateChangePackage && e.E == Enum_CommActionEvent.RecvAfter)
 						{
-							if (e.Error?.E == Enum_CommError.FunctionNotSupport)
+							if (e.Error?.E == Enum_CommError.BadFunctionCode)
 								e.Handle = Enum_CommEventHandle.NextRetry;
 						}
 						else if (e.Action?.Package is IapBaudrateChangePackage && e.E == Enum_CommActionEvent.ActionSuc)
@@ -3999,7 +4003,7 @@ namespace Draverio
 						}
 						if (e.Action?.Package is IapBaudrateChangePackage && e.E == Enum_CommActionEvent.RecvAfter)
 						{
-							if (e.Error?.E == Enum_CommError.FunctionNotSupport)
+							if (e.Error?.E == Enum_CommError.BadFunctionCode)
 								e.Handle = Enum_CommEventHandle.NextRetry;
 							return;
 						}

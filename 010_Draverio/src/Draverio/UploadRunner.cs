@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -8,6 +9,7 @@ using Draverio.Comm;
 using Draverio.Comm.Commands;
 using Draverio.Comm.Commands.Catchs;
 using Draverio.Comm.Commands.Tools;
+using Draverio.Comm.Commands.Uploads;
 using Draverio.Comm.Datas;
 using Draverio.Comm.Uploads;
 using Draverio.Common;
@@ -18,6 +20,7 @@ using Draverio.Common.Comm.Datas;
 using Draverio.Common.Comm.Uploads;
 using Draverio.Common.MessageBoxs;
 using Draverio.Common.Properties;
+using Draverio.Core.Programs.Devices;
 using Draverio.Dialogs.Progresses;
 using Version = Draverio.Common.Version;
 
@@ -25,8 +28,10 @@ namespace Draverio
 {
 	/// <summary>
 	/// Reads from the controller what the Tool menu asks for: its versions (Information) or its
-	/// crash records (Hardfault). E gives the stage: CommStart (the comm test, whose reply is
-	/// PlcInfo), then LoadInformation or LoadHardfault, then Free again.
+	/// crash records (Hardfault), or, for the upload dialog, its project (PLC). E gives the stage:
+	/// CommStart (the comm test, whose reply is PlcInfo), then LoadInformation or LoadHardfault,
+	/// or UploadProject (the project block read in packets) and SetupProject (the project opened
+	/// as an upload), then Free again.
 	/// </summary>
 	public class UploadRunner : IUploadRunner, IDisposable
 	{
@@ -183,7 +188,9 @@ namespace Draverio
 						if (e.E == Enum_CommActionEvent.ActionSuc)
 						{
 							plcinfo = test;
-							if (EnumTarget == Enum_UploadTarget.Hardfault)
+							if (EnumTarget == Enum_UploadTarget.PLC)
+								IvUploadBegin(Enum_IUploadRunner.UploadProject, Enum_ICommProjectDataType.ProjectFile);
+							else if (EnumTarget == Enum_UploadTarget.Hardfault)
 							{
 								this.e = Enum_IUploadRunner.LoadHardfault;
 								com.Add(new CommAction(new CatchHardfaultPackage() { DeviceIdenCode = plcinfo.DeviceIdenCode }));
@@ -226,7 +233,68 @@ namespace Draverio
 							IvFail(e, Resources.Message_CatchHardfaultFailed);
 					}
 					break;
+				case Enum_IUploadRunner.UploadProject:
+					if (e.E == Enum_CommActionEvent.ReTryTimeOut)
+						IvFail(e, Resources.Message_UploadFailed);
+					else if (e.E == Enum_CommActionEvent.ActionSuc && package is UploadPackageBegin begin)
+					{
+						// The reply gives the block's size: it is read in packets of 1024 bytes,
+						// each stored at its place in Data, and the upload is closed.
+						for (int i = 0; i * 1024 < begin.Count; i++)
+							com.Add(new CommAction(new UploadPackagePort() { DataType = begin.DataType, Data = data, PackNum = i, Start = i * 1024, Count = Math.Min(1024, begin.Count - i * 1024) }));
+						com.Add(new CommAction(new UploadPackageEnd() { DataType = begin.DataType, Data = data, Dev = begin.Dev }));
+					}
+					else if (e.E == Enum_CommActionEvent.ActionSuc && package is UploadPackageEnd)
+						IvSetupProject();
+					break;
 			}
+		}
+
+		/// <summary>
+		/// Opens the upload of one of the project's blocks on the model the PLC reported; an
+		/// unknown model ends the upload.
+		/// </summary>
+		internal void IvUploadBegin(Enum_IUploadRunner stage, Enum_ICommProjectDataType type)
+		{
+			var dev = Device.Get(plcinfo.DeviceIdenCode);
+			if (dev == null)
+			{
+				IvFail(null, string.Format("{0} (0x{1:X4})", Resources.Message_UploadFailed, plcinfo.DeviceIdenCode));
+				return;
+			}
+			this.e = stage;
+			progress.Message = Resources.Message_UploadingProject;
+			data = new CommProjectData() { Device = dev };
+			com.Add(new CommAction(new UploadPackageBegin() { DataType = data.GetType(type), Data = data, Dev = dev }));
+		}
+
+		/// <summary>
+		/// The project file, taken back from the block as the download wrote it
+		/// (CommProjectData.GetProjectFile), is written to a file of its own, which opens as the
+		/// upload (MainCore.OpenUpload); a compare from upload then compares it with the project
+		/// that was open.
+		/// </summary>
+		internal void IvSetupProject()
+		{
+			this.e = Enum_IUploadRunner.SetupProject;
+			var file = data.GetProjectFile();
+			if (file == null)
+			{
+				IvFail(null, Resources.Message_UploadFailed);
+				return;
+			}
+			var filename = Path.GetTempFileName();
+			File.WriteAllBytes(filename, file);
+			IvSuccess(Resources.Message_UploadSuccess, () =>
+			{
+				var mc = (MainCore)App.MC;
+				if (mc.IsCompareUpload)
+				{
+					mc.IsCompareUpload = false;
+					mc.IsComparePrepare = true;
+				}
+				mc.OpenUpload(filename);
+			});
 		}
 
 		/// <summary>
@@ -260,7 +328,6 @@ namespace Draverio
 				CommandManager.InvalidateRequerySuggested();
 			});
 		}
-
 		#endregion
 	}
 }

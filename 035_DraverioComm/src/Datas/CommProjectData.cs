@@ -586,6 +586,35 @@ namespace Draverio.Comm.Datas {
         }
 
         /// <summary>
+        /// 取得工程檔: the project file back from the block LoadProject writes (a 4-byte length,
+        /// which counts the 4-byte header and 2-byte CRC too on a traditional offline CPU, the
+        /// encrypted file, a pad and a CRC), decrypted; null when the block holds none.
+        /// </summary>
+        /// <returns>工程檔</returns>
+        public byte[] GetProjectFile()
+        {
+            this.DataType = this.GetType(Draverio.Common.Comm.Datas.Enum_ICommProjectDataType.ProjectFile);
+            byte[] block = this.GetBytes(0);
+            int length = block.Length < 4 ? -1 : CommByteReader.ReadInt(block, 0);
+
+            if (this.device?.Cpu != null && this.device.Cpu.Tranditional && !this.device.Cpu.OnlineDownloadInTranditional)
+            {
+                length -= 6;
+            }
+            if (length <= 0 || 4 + length > block.Length)
+            {
+                return null;
+            }
+
+            byte[] file = new byte[length];
+            System.Array.Copy(block, 4, file, 0, length);
+
+            // 解密
+            Encryptor.Decrypt(length, file);
+            return file;
+        }
+
+        /// <summary>
         /// 讀取
         /// </summary>
         /// <param name="pro">工程</param>
