@@ -2039,7 +2039,7 @@ namespace Draverio.Core.CodeSys
         /// </summary>
         public void CmdSync(IPouCmd cmd)
         {
-            IProgramSyncTask task = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.CmdExecute);
+            IProgramSyncTask task = App.MC.Pss.CreateTask(Enum_IProgramSyncTask.CodeSysModify);
             task.Lad = origin;
             task.PouCmd = cmd;
             App.MC.Pss.Add(task);

@@ -150,11 +150,34 @@ namespace Draverio.Core.CodeSys
 
         #region file
         /// <summary>
-        /// The network header holds no field, so a network writes nothing into it and reads
-        /// nothing back.
+        /// The elements' headers are laid out one after another first, so that the location of the
+        /// first one can be stored in lpObjs (-1 for an empty network); each element then saves
+        /// its own children behind them.
         /// </summary>
-        public void Save(FileHeader_CodeSys_PouNetwork hd) { }
-        public void Load(FileHeader_CodeSys_PouNetwork hd) { }
+        public void Save(FileHeader_CodeSys_PouNetwork hd)
+        {
+            LocatedFileHeader[] objhds = this.objs.Select(obj => obj.LocatedFileHeader()).ToArray();
+            hd.dwObjsCount = objhds.Length;
+            hd.lpObjs = objhds.FirstOrDefault()?.LPHeader ?? -1;
+            for (int i = 0; i < objhds.Length; i++)
+            {
+                this.objs[i].Save((FileHeader_CodeSys_PouObject)objhds[i].Header);
+            }
+        }
+        /// <summary>
+        /// Reads dwObjsCount element headers back to back from lpObjs, each placed on this network.
+        /// </summary>
+        public void Load(FileHeader_CodeSys_PouNetwork hd)
+        {
+            int lpobj = hd.lpObjs;
+            this.objs.Clear();
+            for (int i = 0; i < hd.dwObjsCount; i++)
+            {
+                FileHeader_CodeSys_PouObject hdobj = (FileHeader_CodeSys_PouObject)FileFormat.GetHeader(lpobj, FileHeaderTypes.CodeSys_PouObject);
+                this.objs.Add(PouObj.LoadFile(lpobj, this, null));
+                lpobj += hdobj.HeaderSize;
+            }
+        }
         #endregion
 
         #region INotifyPropertyChanged

@@ -182,6 +182,19 @@ namespace Draverio
                 App.MW.DialogCloseAll();
             }
         }
+        /// <summary>
+        /// The PLS block dialog's Edit: the block's drawing opens in the CAD editor, and CAD_Save
+        /// loads the route back into the block while EditingImage holds it. A plain confirm leaves
+        /// EditingImage null and opens nothing.
+        /// </summary>
+        void PlsBlockDialog_Yes(object sender, RoutedEventArgs e)
+        {
+            var image = (sender as Dialogs.Projects.PlsBlocks.PlsBlockDialog)?.EditingImage;
+            if (image == null) return;
+            if (CAD != null) App.MW.MainTab.Item_Remove(CAD);
+            EditingImage = image;
+            CreateCAD(); image.Save(CAD); App.MW.MainTab.Item_Show(CAD);
+        }
         public Boolean SaveCADAs(ICAD cad, ILadEx ladex)
         {
             if (ladex is MidParams)
@@ -515,8 +528,13 @@ namespace Draverio
         {
             if (unit.Ex != null) { ModifyEx(unit); return; }
             // The dialog edits a clone, not the unit itself.
+            ladunitparaorigin = unit;
             ladunitparadialog.Core = unit.Clone(unit.Parent); App.MW.DialogEnter(ladunitparadialog);
         }
+        /// <summary>
+        /// The unit whose clone the properties dialog edits; its Yes puts the clone in its place.
+        /// </summary>
+        private ILadUnit ladunitparaorigin;
         public void ModifyValue(ILadUnit unit)
         {
             if (unit.Ex != null) { ModifyEx(unit); return; }

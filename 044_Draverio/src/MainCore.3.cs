@@ -297,12 +297,15 @@ namespace Draverio
             openingnoticedialog.LowerMore += OpeningNoticeDialog_LowerMore;
             openingnoticedialog.LaterMore += OpeningNoticeDialog_LaterMore;
             ladunitparadialog.Help += LadUnitParamsDialog_Help;
+            ladunitparadialog.Yes += LadUnitParamsDialog_Yes;
             ladunitwvdialog.RequestWrite += LadUnitWriteValueDialog_RequestValue;
             ladexdialog.CreateSub += LadExDialog_CreateSub;
             ladexdialog.Read += LadExDialog_Read;
             ladexdialog.Write += LadExDialog_Write;
             ladexdialog.Help += LadExDialog_Help;
+            ladexdialog.Yes += LadExDialog_Yes;
             ladexdialog.IsVisibleChanged += LadExDialog_IsVisibleChanged;
+            plsblkdialog.Yes += PlsBlockDialog_Yes;
             downsuperdialog.Core = downsuper;
             downsuperdialog.Executed += DownSuperDialog_Executed;
             downsuperdialog.TargetExecuted += DownSuperDialog_TargetExecuted;

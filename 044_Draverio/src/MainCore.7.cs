@@ -228,6 +228,16 @@ namespace Draverio
             });
         }
 
+        void LadExDialog_Yes(object sender, RoutedEventArgs e)
+        {
+            if (!(sender is LadExDialog)) return;
+            LadExDialog dialog = (LadExDialog)sender;
+            // The edited clone replaces the unit's extension through an undoable command.
+            if (!(dialog.Core is Core.Programs.Ladders.LadUnit) || dialog.NewEx == null) return;
+            Core.Programs.Ladders.LadUnit unit = (Core.Programs.Ladders.LadUnit)dialog.Core;
+            unit.Parent?.Parent?.CmdSync(new Core.Programs.Ladders.Cmds.LadCmdEx(unit, unit.Ex, dialog.NewEx));
+        }
+
         void LadExDialog_Help(object sender, RoutedEventArgs e)
         {
             if (!(sender is LadExDialog)) return;

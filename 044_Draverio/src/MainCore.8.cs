@@ -419,6 +419,24 @@ namespace Draverio
 
 
         /// <summary>
+        /// The operands' comments go to their registers, and the edited clone takes the unit's place
+        /// in its net through an undoable command.
+        /// </summary>
+        void LadUnitParamsDialog_Yes(object sender, RoutedEventArgs e)
+        {
+            if (!(sender is LadUnitParamsDialog))
+                return;
+            var dialog = (LadUnitParamsDialog)sender;
+            dialog.ApplyCommentModified();
+            if (!(dialog.Core is LadUnit clone) || !(ladunitparaorigin is LadUnit unit) || unit.Parent?.Parent == null)
+                return;
+            var cmd = new Core.Programs.Ladders.Cmds.LadCmdU(unit.Parent);
+            cmd.LadRemoves.Add(unit);
+            cmd.LadAdds.Add(clone);
+            unit.Parent.Parent.CmdSync(cmd);
+        }
+
+        /// <summary>
         /// The first help page is reused, or the home page when none exists. The page is shown and
         /// reset to home before any instruction page is entered.
         /// </summary>

@@ -348,7 +348,13 @@ namespace Draverio.View.Mains.MainTabs
                     ui_gxw3lad.Core = (GXW3LadCore)App.MC.GXW3Pro.Lads?.FirstOrDefault(_gxwlad => _gxwlad.Lad == _lad);
                     _view = ui_gxw3lad;
                 }
-                else { UI_Lad_MakeSureNotNull(); ui_lad.Lad = _lad; _view = ui_lad; }
+                else
+                {
+                    UI_Lad_MakeSureNotNull();
+                    // Under the Siemens style the ladder's S7 core takes the view's edit commands.
+                    ui_lad.S7Lad = App.MC.S7Pro?.Lads?.FirstOrDefault(_s7lad => _s7lad.Lad == _lad);
+                    ui_lad.Lad = _lad; _view = ui_lad;
+                }
             }
             else if (item is IFuncBlock _fbk) { UI_Fbk_MakeSureNotNull(); ui_fbk.Fbk = _fbk; _view = ui_fbk; }
             else if (item is ISt _st) { UI_St_MakeSureNotNull(); ui_st.Core = _st; _view = ui_st; }
