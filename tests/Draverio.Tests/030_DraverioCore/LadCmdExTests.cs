@@ -1,3 +1,4 @@
+using System.Runtime.CompilerServices;
 using Draverio.Core.Programs.Ladders;
 using Draverio.Core.Programs.Ladders.Cmds;
 using Draverio.Core.Programs.Ladders.LadExs.POLYLINEs;
@@ -14,10 +15,12 @@ namespace Draverio.Tests.Core
         [Fact]
         public void LadCmdEx_SwapsTheUnitsExtension_AndUndoPutsTheOldOneBack()
         {
-            var unit = new LadUnit(new LadNet(new Lad()), null);
+            // A net's constructor reads App.MC, whose class loads WPF; the command only needs the
+            // unit to have one.
+            var unit = new LadUnit((LadNet)RuntimeHelpers.GetUninitializedObject(typeof(LadNet)), null);
             var oldex = new LadPolyline(null);
             unit.Ex = oldex;
-            var newex = oldex.Clone(unit);
+            var newex = new LadPolyline(null);
             var cmd = new LadCmdEx(unit, unit.Ex, newex);
 
             Assert.Same(cmd, cmd.Redo());
