@@ -303,12 +303,15 @@ namespace Draverio
             openingnoticedialog.No += OpeningNoticeDialog_No;
             folderpassworddialog.Yes += FolderPasswordDialog_Yes;
             ladunitparadialog.Help += LadUnitParamsDialog_Help;
+            ladunitparadialog.Yes += LadUnitParamsDialog_Yes;
             ladunitwvdialog.RequestWrite += LadUnitWriteValueDialog_RequestValue;
             ladexdialog.CreateSub += LadExDialog_CreateSub;
             ladexdialog.Read += LadExDialog_Read;
             ladexdialog.Write += LadExDialog_Write;
             ladexdialog.Help += LadExDialog_Help;
+            ladexdialog.Yes += LadExDialog_Yes;
             ladexdialog.IsVisibleChanged += LadExDialog_IsVisibleChanged;
+            plsblkdialog.Yes += PlsBlockDialog_Yes;
             downsuperdialog.Core = downsuper;
             downsuperdialog.Executed += DownSuperDialog_Executed;
             downsuperdialog.TargetExecuted += DownSuperDialog_TargetExecuted;
