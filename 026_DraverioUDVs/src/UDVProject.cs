@@ -72,7 +72,29 @@ namespace Draverio.UDVs
         public BitmapSource Icon { get { return icon; } set { icon = value; IvProp(nameof(Icon)); } }
         public string IconUrl { get { return iconurl; } set { iconurl = value; IvProp(nameof(IconUrl)); } }
         public bool Independent { get { return independent; } set { independent = value; IvProp(nameof(Independent)); } }
-        public Enum_UDVProjectStatus Status { get { return status; } set { status = value; IvProp(nameof(Status)); } }
+        /// <summary>
+        /// Running starts the execution on the start screen (UDVExecutionCore.Start); back to editing
+        /// it is aborted and dropped, so the next run installs its clocks and watchers afresh.
+        /// </summary>
+        public Enum_UDVProjectStatus Status
+        {
+            get { return status; }
+            set
+            {
+                status = value;
+                if (value == Enum_UDVProjectStatus.Running)
+                {
+                    ((UDVExecutionCore)Execution).Start();
+                }
+                else if (execution != null)
+                {
+                    execution.Abort();
+                    execution.Dispose();
+                    execution = null;
+                }
+                IvProp(nameof(Status));
+            }
+        }
         public Enum_UDVShowStatus ShowStatus { get { return showstatus; } set { showstatus = value; IvProp(nameof(ShowStatus)); } }
         public Size FullScreenSize { get { return fullscreensize; } set { fullscreensize = value; IvProp(nameof(FullScreenSize)); } }
         public IList<IUDVScreen> Screens { get { return screens; } }

@@ -753,8 +753,41 @@ namespace Draverio
             }
         }
 
+        /// <summary>
+        /// A plug-in is an SR3 package with its screen project attached, read from the plugins
+        /// folder at start (UDVPluginLoadingStart). The package is copied there, so it stays, and
+        /// added to the plug-ins now, which loads it and lists its command; one imported again
+        /// replaces its entry. A .udv file carries no package and is refused.
+        /// </summary>
         public void UDVImportAsPlugin(string filename)
         {
+            if (!filename.EndsWith("sr3", StringComparison.CurrentCultureIgnoreCase))
+            {
+                App.MW.ShowUnder(Common.Properties.Resources.Error_NoImportTarget, Enum_MessageBoxIcon.Error);
+                return;
+            }
+            string pluginpath = System.IO.Path.Combine(App.Path, "plugins");
+            string target = System.IO.Path.Combine(pluginpath, System.IO.Path.GetFileName(filename));
+            try
+            {
+                System.IO.Directory.CreateDirectory(pluginpath);
+                if (System.IO.Path.GetFullPath(filename) != System.IO.Path.GetFullPath(target))
+                {
+                    System.IO.File.Copy(filename, target, true);
+                }
+            }
+            catch (Exception er)
+            {
+                App.MW.ShowUnder(er.Message, Enum_MessageBoxIcon.Error);
+                App.Log.WriteLine(er.Message);
+                return;
+            }
+            IUDVPlugin old = plugins.Plugins.FirstOrDefault(_p => _p.Filename == target);
+            if (old != null)
+            {
+                plugins.Plugins.Remove(old);
+            }
+            plugins.Plugins.Add(new UDVPlugin(target));
         }
 
         public void UDVExecutePlugin(IUDVPlugin plugin)

@@ -1556,6 +1556,14 @@ namespace Draverio
             // Apply writes the result, and a history that fails its checks keeps the dialog open.
             udvscreendialog.Yes += (_sender, _e) => udvscreendialog.Apply();
             udvhistorydialog.Yes += (_sender, _e) => _e.Handled = !udvhistorydialog.Apply();
+            // The UDV stop dialog's Yes stops the simulation or monitoring left ticked, then leaves
+            // debugging through the commander that entered it.
+            udvstopdialog.Yes += (_sender, _e) =>
+            {
+                if (udvstopdialog.IsSimulating && udvstopdialog.IsStopSimulating) Execute(Draverio.Common.UI.Enum_MUICommand.SimulateStop);
+                if (udvstopdialog.IsMonitoring && udvstopdialog.IsStopMonitoring) Execute(Draverio.Common.UI.Enum_MUICommand.Monitor);
+                App.MW.Commanders.OfType<MainCommander>().FirstOrDefault()?.UDVExitDebugForce();
+            };
             fbkaigendialog.AIGen += FBKAIGenDialog_AIGen;
 
             InitializeDialogs();

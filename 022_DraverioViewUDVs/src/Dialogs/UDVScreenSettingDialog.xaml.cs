@@ -358,7 +358,12 @@ namespace Draverio.View.UDVs.Dialogs {
         // The list is picked from the runtime type, so a window never goes into Screens. This
         // matches how the uniqueness checks chose their list.
         if ( core is IUDVWindow ) udv.Windows.Add( core as IUDVWindow );
-        else udv.Screens.Add( core );
+        else {
+          // No dialog or command marks a start screen, so the first screen of a project is its
+          // start screen: a run opens it first, and the main tab opens it when it is added.
+          if ( !udv.Screens.Any( _screen => _screen.IsStartPoint ) ) core.IsStartPoint = true;
+          udv.Screens.Add( core );
+        }
       }
       
     }

@@ -17,7 +17,9 @@ namespace Draverio.UDVs.Commands
       target = _target;
       // The old common settings are captured here, so the command must be built before the target
       // is overwritten, or Undo would restore the new values.
-      loadold = target.CloneCommon();
+      // A panel's children go over through UDVPanelReplaceCommand, so a panel takes the common
+      // settings only; any other object takes the whole edit (action, values, flags, texts).
+      loadold = target is IUDVPanel ? target.CloneCommon() : target.Clone();
       loadnew = _loadnew;
     }
 
@@ -28,12 +30,18 @@ namespace Draverio.UDVs.Commands
     public override void Redo()
     {
       // Redo and Undo only load a stored snapshot, so repeating either gives the same result.
-      target.LoadCommon(loadnew);
+      Load(loadnew);
     }
     /// <summary>アンドゥ</summary>
     public override void Undo()
     {
-      target.LoadCommon(loadold);
+      Load(loadold);
+    }
+
+    private void Load(IUDVObject from)
+    {
+      if (target is IUDVPanel) target.LoadCommon(from);
+      else target.Load(from);
     }
   }
 }

@@ -33,6 +33,8 @@ namespace Draverio.UDVs.Executes
         private Dictionary<UDVTimeFormat, IList<IUDVDateAndTime>> timevalues;
         private DispatcherTimer clock1s;
         private bool _ignore_screenstackchanged;
+        /// <summary>Unhooks the trigger watchers HistoryStart set; Abort runs them.</summary>
+        private List<Action> triggerunhooks = new List<Action>();
 
         public UDVExecutionCore(IUDVProject _udvproject)
         {
@@ -117,6 +119,22 @@ namespace Draverio.UDVs.Executes
             }
         }
 
+        /// <summary>
+        /// Starts a run of the project (its status set to Running): installs the simulators, G-code
+        /// values and date/time values, starts the oscilloscopes, alerts and histories, then Restart
+        /// opens the start screen and starts the clock.
+        /// </summary>
+        public void Start()
+        {
+            InstallSimulator(udvproject);
+            InstallGCodeValue(udvproject);
+            InstallDateAndTime(udvproject);
+            OscilloscopeStart(udvproject);
+            AlertStart(udvproject);
+            HistoryStart(udvproject);
+            Restart();
+        }
+
         public void Restart()
         {
             // Clearing raises ScreenStackChanged before Restarting fires. The start screen is
@@ -151,6 +169,12 @@ namespace Draverio.UDVs.Executes
             screenstack.Clear();
 
             Aborting?.Invoke(this, new EventArgs());
+
+            foreach (Action unhook in triggerunhooks)
+            {
+                unhook();
+            }
+            triggerunhooks.Clear();
 
             //1秒1度タイマーが設定されていたら停止する
             if (clock1s != null)
@@ -323,7 +347,40 @@ namespace Draverio.UDVs.Executes
                     // records.
                     clocksample.TimeSpanLast = clocksample.Minute * 60;
                 }
+                else if (history.SampleMode is Common.UDVs.Histories.IUDVTriggerSample)
+                {
+                    var triggersample = (Common.UDVs.Histories.IUDVTriggerSample)history.SampleMode;
+                    if (triggersample.Trigger != null)
+                    {
+                        triggerunhooks.Add(WatchTrigger(triggersample.Trigger, triggersample.AutoReset, history.InvokeRecord));
+                    }
+                }
             }
+        }
+
+        /// <summary>
+        /// Records when the trigger turns ON (the monitor raises its Value change); an auto-reset
+        /// trigger is set OFF again at once. Returns what unhooks the watch.
+        /// </summary>
+        public static Action WatchTrigger(IUDVValue<bool> trigger, bool autoreset, Action record)
+        {
+            bool last = trigger.Value;
+            PropertyChangedEventHandler handler = (sender, e) =>
+            {
+                bool on = trigger.Value;
+                if (on && !last)
+                {
+                    last = true;
+                    record();
+                    if (autoreset)
+                    {
+                        trigger.Value = on = false;
+                    }
+                }
+                last = on;
+            };
+            trigger.PropertyChanged += handler;
+            return () => trigger.PropertyChanged -= handler;
         }
 
         /// <summary>
