@@ -413,6 +413,11 @@ namespace Draverio.Core
         }
 
         /// <summary>
+        /// The code and authorisations of the authorisation file the project was opened from.
+        /// </summary>
+        private SaveAuthorizeProgress authorize;
+
+        /// <summary>
         /// 自动保存授权文件
         /// </summary>
         /// <param name="filename"></param>
@@ -903,6 +908,9 @@ namespace Draverio.Core
                 project306.dwPCCodeUsed = IsPCKeyCodeEnable ? 1 : 0;
                 FileFormat.AllocHeaderString(project306, 5, PCKeyCode ?? string.Empty);
             }
+            // An authorisation file carries the code and authorisations of its save; a file
+            // opened with them keeps them when saved again.
+            (Progress as SaveAuthorizeProgress ?? authorize)?.Save(header);
             // Programs and function blocks are allocated back to back, so Load steps from the
             // first of each by HeaderSize.
             var ladheaders = lads.Select(_lad => FileFormat.AllocHeader(FileHeaderTypes.LadderDiagram)).ToArray();
@@ -1059,6 +1067,9 @@ namespace Draverio.Core
             }
             modbus.Load(header);
             sdomodbus.Load(header);
+            authorize = new SaveAuthorizeProgress();
+            if (!authorize.Load(header))
+                authorize = null;
             ValInfoRegist();
             if (progress != null)
                 progress.ByteLoaded = progress.ByteLength;

@@ -50,7 +50,16 @@ namespace Draverio
             {
                 folderdialog.SelectedFolder = _folder_;
             }
-            App.MW.DialogEnter(folderdialog);
+            // Yes gives each folder that was changed, and whose password was entered, its new
+            // name and password.
+            if (App.MW.DialogEnter(folderdialog)?.MessageBoxResult == Enum_MessageBoxResult.Yes)
+            {
+                foreach (var _modify in folderdialog.Folders.Where(_modify => _modify.IsModified && _modify.IsAsserted))
+                {
+                    App.MW.SetProjTreeFolder(_modify.OldFolder, _modify.NewFolder);
+                }
+                App.MW.UpdatePathAfterFolderChanged();
+            }
         }
 
         public void ModifyLadderAttributes(ILad lad)
@@ -324,6 +333,9 @@ namespace Draverio
             if (paramsdialog != null) { return; }
             paramsdialog = new Dialogs.Projects.ProjectParamsDialog();
             paramsdialog.ExModChecked += ParamsDialog_ExModChecked;
+            // Every opening (PLC settings, Protect project, the download's project settings) edits a
+            // clone of the project's parameters, which Yes loads back into them.
+            paramsdialog.Yes += (_sender, _e) => Pro?.Para.Load(paramsdialog.Core);
         }
 
         public void MakeSureGXW3UnitSelector()

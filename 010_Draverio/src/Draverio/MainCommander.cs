@@ -1035,7 +1035,10 @@ namespace Draverio
 
             if (cmd.E == Enum_MUICommand.GI_Export)
             {
-                mw.DialogEnter(mc.exportdialog, true);
+                if (mw.DialogEnter(mc.exportdialog, true)?.MessageBoxResult == Enum_MessageBoxResult.Yes)
+                {
+                    mc.ExportDialogYes();
+                }
                 return;
             }
 
@@ -1052,20 +1055,29 @@ namespace Draverio
                 if (cmd.E == Enum_MUICommand.ExportFuncBlock) { mc.exportdialog.SelectedTypePreview = Enum_ExportType.FuncBlock; }
                 if (cmd.E == Enum_MUICommand.ExportInteraction) { mc.exportdialog.SelectedTypePreview = Enum_ExportType.Interaction; }
 
-                mw.DialogEnter(mc.exportdialog, true);
+                if (mw.DialogEnter(mc.exportdialog, true)?.MessageBoxResult == Enum_MessageBoxResult.Yes)
+                {
+                    mc.ExportDialogYes();
+                }
                 return;
             }
 
             if (cmd.E == Enum_MUICommand.ExportAppConfig)
             {
                 mc.configexportdialog = new Dialogs.Configs.Views.ConfigExportDialog();
-                mw.DialogEnter(mc.configexportdialog, true);
+                if (mw.DialogEnter(mc.configexportdialog, true)?.MessageBoxResult == Enum_MessageBoxResult.Yes)
+                {
+                    mc.ConfigExportDialogYes();
+                }
                 return;
             }
 
             if (cmd.E == Enum_MUICommand.GI_Import)
             {
-                mw.DialogEnter(mc.importdialog, true);
+                if (mw.DialogEnter(mc.importdialog, true)?.MessageBoxResult == Enum_MessageBoxResult.Yes)
+                {
+                    mc.ImportDialogYes();
+                }
                 return;
             }
 
@@ -1080,7 +1092,10 @@ namespace Draverio
                 if (cmd.E == Enum_MUICommand.ImportMoniList) { mc.importdialog.SelectedTypePreview = Enum_ImportType.MoniList; }
                 if (cmd.E == Enum_MUICommand.ImportChart) { mc.importdialog.SelectedTypePreview = Enum_ImportType.Chart; }
 
-                mw.DialogEnter(mc.importdialog, true);
+                if (mw.DialogEnter(mc.importdialog, true)?.MessageBoxResult == Enum_MessageBoxResult.Yes)
+                {
+                    mc.ImportDialogYes();
+                }
                 return;
             }
 
@@ -1103,7 +1118,10 @@ namespace Draverio
             if (cmd.E == Enum_MUICommand.ImportAppConfig)
             {
                 mc.configimportdialog = new Dialogs.Configs.Views.ConfigImportDialog();
-                mw.DialogEnter(mc.configimportdialog, true);
+                if (mw.DialogEnter(mc.configimportdialog, true)?.MessageBoxResult == Enum_MessageBoxResult.Yes)
+                {
+                    mc.ConfigImportDialogYes();
+                }
                 return;
             }
 
@@ -1274,7 +1292,10 @@ namespace Draverio
                 }
 
                 mc.libpackdialog.Core = mc.Pro.PresavedLibrary;
-                mw.DialogEnter(mc.libpackdialog, true);
+                if (mw.DialogEnter(mc.libpackdialog, true)?.MessageBoxResult == Enum_MessageBoxResult.Yes)
+                {
+                    mc.Pro.CompileForLibrary(mc.libpackdialog.Core);
+                }
 
                 return;
             }
@@ -1531,7 +1552,10 @@ namespace Draverio
                 }
                 mc.configdialog.LoadThemes();
 
-                mw.DialogEnter(mc.configdialog, true);
+                if (mw.DialogEnter(mc.configdialog, true)?.MessageBoxResult == Enum_MessageBoxResult.Yes)
+                {
+                    mc.AppConfigDialogYes();
+                }
                 return;
             }
 

@@ -77,6 +77,7 @@ namespace Draverio.Common.Files
                     items.Add(new ProjectHeader_V3_0_12());
                     items.Add(new ProjectHeader_V3_0_35());
                     items.Add(new ProjectHeader_V3_0_62());
+                    items.Add(new ProjectHeader_V3_21_9());
                     break;
                 case (int)FileHeaderTypes.LadderDiagram: //梯形图
                     items.Add(new LadderDiagramHeader());

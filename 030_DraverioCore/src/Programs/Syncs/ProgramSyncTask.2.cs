@@ -2919,6 +2919,25 @@ namespace Draverio.Core.Programs.Syncs
 
                 break;
 
+                case Enum_IProgramSyncTask.SaveAuthorize:
+                    // The authorisation file is the project saved under the progress's file name,
+                    // with its code and authorisations (Project.Save(ProjectHeader)). Save ends
+                    // the progress; a save that fails or stops before that ends it here.
+                    MW.ProjectSaveingBegin();
+                    try
+                    {
+                        lad?.Parent?.Save(Enum_ProjectSaveAttribute.None);
+                    }
+                    catch (Exception ex)
+                    {
+                        App.Log.WriteDate("保存时出错：{0}", ex.Message);
+                        App.Log.WriteLine(ex.StackTrace);
+                    }
+                    if (lad?.Parent?.Progress is SaveAuthorizeProgress)
+                        App.MW.DispatcherInvoke(() => ((Project)lad.Parent).EndSaveProgress(Enum_ProjectSaveAttribute.None));
+                    MW.ProjectSaveingEnd();
+                    break;
+
 
                 case Enum_IProgramSyncTask.Load: // 执行加载进度
                 
@@ -3217,8 +3236,31 @@ namespace Draverio.Core.Programs.Syncs
                     MC.Pro.Import(lad);                
                 break;
 
+                case Enum_IProgramSyncTask.Update_Each_Item_Type:
+                    // Queued after the imported programs' Import and Change_ProgramType tasks
+                    // (Project.ImportPrepare): the import is over, its reader is closed and its
+                    // progress ended.
+                    var proimport = (Project)MC.Pro;
+                    if (progress != null && proimport?.Progress == progress)
+                    {
+                        proimport.ImportEnd();
+                        MW.DispatcherInvoke(() => proimport.EndProgress());
+                    }
+                break;
+
                 case Enum_IProgramSyncTask.Export:
                     MC.Pro.Export(lad);
+                break;
+
+                case Enum_IProgramSyncTask.Lad_ExportCheck:
+                    // Queued after the programs' conversion and again after their Export tasks
+                    // (Project.ExportPrepare): the first ends the conversion's progress, whose end
+                    // starts the export (MainCore.OnProjectProgressEnd -> Project.ExportStart); the
+                    // second ends the export, which closes its file (Project.EndProgress ->
+                    // ExportEnd).
+                    var proexport = (Project)MC.Pro;
+                    if (proexport?.Progress != null && (proexport.Progress == progress || proexport.Progress is ExportProgress))
+                        MW.DispatcherInvoke(() => proexport.EndProgress());
                 break;
 
                 case Enum_IProgramSyncTask.ImportLibrary:

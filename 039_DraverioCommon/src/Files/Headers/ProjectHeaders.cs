@@ -317,4 +317,41 @@ namespace Draverio.Common.Files
             fields.Int(ref spPCCode);
         }
     }
+
+    /// <summary>
+    /// The Project section header of files from version 3.21.9 on: the authorisation a file
+    /// carries (Project.SaveAuthorize), its code in string slot 6 and its authorisations one
+    /// after another in the free memory.
+    /// </summary>
+    public class ProjectHeader_V3_21_9 : ProjectHeader_V3_0_62
+    {
+        public int spAuthorizeCode = -1;
+        public int dwAuthorizeCount;
+        public int lpAuthorize = -1;
+
+        public override IFileHeader Create() { return new ProjectHeader_V3_21_9(); }
+        public override FileVersion MinorSupportedVersion() { return new FileVersion(3, 21, 9); }
+
+        public override void SetStrPtr(int id, int sp)
+        {
+            switch (id)
+            {
+                case 6: spAuthorizeCode = sp; break;
+                default: base.SetStrPtr(id, sp); break;
+            }
+        }
+
+        public override void SetFreePtr(int id, int lp)
+        {
+            if (id == 0) lpAuthorize = lp;
+        }
+
+        protected override void Exchange(FileHeaderFields fields)
+        {
+            base.Exchange(fields);
+            fields.Int(ref spAuthorizeCode);
+            fields.Int(ref dwAuthorizeCount);
+            fields.Int(ref lpAuthorize);
+        }
+    }
 }

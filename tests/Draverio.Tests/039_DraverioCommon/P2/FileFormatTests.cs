@@ -28,6 +28,7 @@ namespace Draverio.Tests.Common.Files
         }
     }
 
+    [Collection("FileFormat")]
     public class FileFormatTests
     {
         [Fact]
