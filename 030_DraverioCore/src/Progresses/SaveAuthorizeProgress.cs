@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using Draverio.Common;
 using Draverio.Common.Files;
 using Draverio.Common.Programs.Authorizes;
@@ -56,22 +58,17 @@ namespace Draverio.Core.Progresses
         }
 
         /// <summary>
-        /// Writes the code and the authorisations into the project header of the file being saved:
-        /// each authorisation as its type, whether it limits the downloads, and the download count.
+        /// Writes the code and the authorisations into the project header of the file being saved,
+        /// each authorisation as its type, whether it limits the downloads, and the download count
+        /// ("0,1,3;0,0,5").
         /// </summary>
         public void Save(ProjectHeader header)
         {
             if (!(header is ProjectHeader_V3_21_9 header3219))
                 return;
             FileFormat.AllocHeaderString(header3219, 6, authorizecode);
-            header3219.dwAuthorizeCount = authorizes.Count;
-            FileFormat.AllocFreeMemory(header3219, 0);
-            foreach (DownloadAuthorize authorize in authorizes)
-            {
-                FileFormat.FreeWriter.Write((int)Enum_RemoteAuthorizeType.Download);
-                FileFormat.FreeWriter.Write(authorize.IsTimeLimit ? 1 : 0);
-                FileFormat.FreeWriter.Write(authorize.Time);
-            }
+            FileFormat.AllocHeaderString(header3219, 7, string.Join(";", authorizes.Cast<DownloadAuthorize>().Select(
+                _authorize => $"{(int)Enum_RemoteAuthorizeType.Download},{(_authorize.IsTimeLimit ? 1 : 0)},{_authorize.Time}")));
         }
 
         /// <summary>
@@ -83,16 +80,10 @@ namespace Draverio.Core.Progresses
                 return false;
             authorizecode = FileFormat.GetString(header3219.spAuthorizeCode);
             authorizes.Clear();
-            FileFormat.FreeReader.BaseStream.Position = header3219.lpAuthorize;
-            for (int i = 0; i < header3219.dwAuthorizeCount; i++)
-            {
-                // Download is the one kind of authorisation there is.
-                FileFormat.FreeReader.ReadInt32();
-                var authorize = new DownloadAuthorize();
-                authorize.IsTimeLimit = FileFormat.FreeReader.ReadInt32() != 0;
-                authorize.Time = FileFormat.FreeReader.ReadInt32();
-                authorizes.Add(authorize);
-            }
+            // Download is the one kind of authorisation there is.
+            foreach (var _fields in FileFormat.GetString(header3219.spAuthorizes).Split(';', StringSplitOptions.RemoveEmptyEntries)
+                .Select(_text => _text.Split(',')))
+                authorizes.Add(new DownloadAuthorize { IsTimeLimit = _fields[1] == "1", Time = int.Parse(_fields[2]) });
             return true;
         }
     }

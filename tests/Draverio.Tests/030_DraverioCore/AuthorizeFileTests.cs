@@ -1,4 +1,5 @@
-using System.IO;
+using System;
+using System.Runtime.InteropServices;
 using Draverio.Common.Files;
 using Draverio.Common.Programs.Authorizes;
 using Draverio.Core.Progresses;
@@ -9,8 +10,8 @@ namespace Draverio.Tests.Core
     /// <summary>
     /// Project.SaveAuthorize saves the project under its progress, whose code and authorisations
     /// Project.Save(ProjectHeader) writes into the file's project header and
-    /// Project.Load(ProjectHeader) reads back. The Project itself needs App.MC (WPF), so the header
-    /// is saved and loaded here the way the project does it, through FileFormat.
+    /// Project.Load(ProjectHeader) reads back. The Project itself, and a whole file's save, reach
+    /// App (WPF), so the header is written, passed through its binary form and read here.
     /// </summary>
     [Collection("FileFormat")]
     public class AuthorizeFileTests
@@ -21,35 +22,33 @@ namespace Draverio.Tests.Core
             var saved = new SaveAuthorizeProgress { AuthorizeCode = "PC-1234" };
             saved.Authorizes.Add(new DownloadAuthorize { IsTimeLimit = true, Time = 3 });
             saved.Authorizes.Add(new DownloadAuthorize());
-            var file = Path.GetTempFileName();
+            FileFormat.LoadReset(FileFormat.Flags.Default);
+            var header = new ProjectHeader_V3_21_9();
+            saved.Save(header);
+            var back = new ProjectHeader_V3_21_9();
+            IntPtr p = Marshal.AllocHGlobal(header.HeaderSize);
             try
             {
-                FileFormat.SaveReset(FileFormat.Flags.Default);
-                var located = FileFormat.AllocHeader(FileHeaderTypes.PROJECT);
-                FileFormat.FileHeader.lpProject = located.LPHeader;
-                saved.Save((ProjectHeader)located.Header);
-                FileFormat.SaveFile(file);
-
-                FileFormat.LoadReset(FileFormat.Flags.Default);
-                Assert.True(FileFormat.LoadFile(ref file));
-                var header = (ProjectHeader)FileFormat.GetHeader(FileFormat.FileHeader.lpProject, FileHeaderTypes.PROJECT);
-                var loaded = new SaveAuthorizeProgress();
-                Assert.True(loaded.Load(header));
-
-                Assert.Equal("PC-1234", loaded.AuthorizeCode);
-                Assert.Equal(2, loaded.Authorizes.Count);
-                var first = Assert.IsType<DownloadAuthorize>(loaded.Authorizes[0]);
-                Assert.True(first.IsTimeLimit);
-                Assert.Equal(3, first.Time);
-                Assert.False(((DownloadAuthorize)loaded.Authorizes[1]).IsTimeLimit);
-
-                // A project file saved without an authorisation carries none.
-                Assert.False(new SaveAuthorizeProgress().Load(new ProjectHeader_V3_21_9()));
+                header.Save(p);
+                back.Load(p);
             }
             finally
             {
-                File.Delete(file);
+                Marshal.FreeHGlobal(p);
             }
+
+            var loaded = new SaveAuthorizeProgress();
+            Assert.True(loaded.Load(back));
+            Assert.Equal("PC-1234", loaded.AuthorizeCode);
+            Assert.Equal(2, loaded.Authorizes.Count);
+            var first = Assert.IsType<DownloadAuthorize>(loaded.Authorizes[0]);
+            Assert.True(first.IsTimeLimit);
+            Assert.Equal(3, first.Time);
+            Assert.False(((DownloadAuthorize)loaded.Authorizes[1]).IsTimeLimit);
+            Assert.Equal(5, ((DownloadAuthorize)loaded.Authorizes[1]).Time);
+
+            // A project file saved without an authorisation carries none.
+            Assert.False(new SaveAuthorizeProgress().Load(new ProjectHeader_V3_21_9()));
         }
     }
 }

@@ -320,14 +320,12 @@ namespace Draverio.Common.Files
 
     /// <summary>
     /// The Project section header of files from version 3.21.9 on: the authorisation a file
-    /// carries (Project.SaveAuthorize), its code in string slot 6 and its authorisations one
-    /// after another in the free memory.
+    /// carries (Project.SaveAuthorize), its code in string slot 6 and its authorisations in slot 7.
     /// </summary>
     public class ProjectHeader_V3_21_9 : ProjectHeader_V3_0_62
     {
         public int spAuthorizeCode = -1;
-        public int dwAuthorizeCount;
-        public int lpAuthorize = -1;
+        public int spAuthorizes = -1;
 
         public override IFileHeader Create() { return new ProjectHeader_V3_21_9(); }
         public override FileVersion MinorSupportedVersion() { return new FileVersion(3, 21, 9); }
@@ -337,21 +335,16 @@ namespace Draverio.Common.Files
             switch (id)
             {
                 case 6: spAuthorizeCode = sp; break;
+                case 7: spAuthorizes = sp; break;
                 default: base.SetStrPtr(id, sp); break;
             }
-        }
-
-        public override void SetFreePtr(int id, int lp)
-        {
-            if (id == 0) lpAuthorize = lp;
         }
 
         protected override void Exchange(FileHeaderFields fields)
         {
             base.Exchange(fields);
             fields.Int(ref spAuthorizeCode);
-            fields.Int(ref dwAuthorizeCount);
-            fields.Int(ref lpAuthorize);
+            fields.Int(ref spAuthorizes);
         }
     }
 }
