@@ -3,8 +3,8 @@ using System.Linq;
 using System.Windows;
 using System.Xml.Linq;
 using Draverio.Common;
+using Draverio.Common.UI;
 using Draverio.Common.UI.Themes;
-using Draverio.Common.Programs.Ladders;
 using Draverio.Common.Dialogs.Exports;
 using Draverio.Common.Dialogs.Imports;
 using Draverio.Common.Programs.FuncBlocks;
@@ -127,7 +127,7 @@ namespace Draverio
         /// <summary>
         /// The edited clone of the settings, with the addressing and styles chosen, becomes the
         /// program's; then the chosen theme, the fonts, colours and hotkeys changed and the menu bar
-        /// are applied, and the Xmls files are saved.
+        /// are applied, the Xmls files are saved, and the chosen language is switched to.
         /// </summary>
         internal void AppConfigDialogYes()
         {
@@ -162,6 +162,9 @@ namespace Draverio
             var app = (AlmeRo.App)Application.Current;
             app.ApplyDemoMenuBarTree(configdialog.MenuBarTree);
             app.SaveXmls();
+            // A language other than the current one is switched to by its command.
+            if (configdialog.IsEnglish() && App.LS.Lang != 0) Execute(Enum_MUICommand.LangEng);
+            if (configdialog.IsSimplifyChinese() && App.LS.Lang != 1) Execute(Enum_MUICommand.LangCns);
         }
     }
 }
