@@ -1038,7 +1038,10 @@ namespace Draverio
 
             if (cmd.E == Enum_MUICommand.GI_Export)
             {
-                mw.DialogEnter(mc.exportdialog, true);
+                if (mw.DialogEnter(mc.exportdialog, true)?.MessageBoxResult == Enum_MessageBoxResult.Yes)
+                {
+                    mc.ExportDialogYes();
+                }
                 return;
             }
 
@@ -1055,20 +1058,29 @@ namespace Draverio
                 if (cmd.E == Enum_MUICommand.ExportFuncBlock) { mc.exportdialog.SelectedTypePreview = Enum_ExportType.FuncBlock; }
                 if (cmd.E == Enum_MUICommand.ExportInteraction) { mc.exportdialog.SelectedTypePreview = Enum_ExportType.Interaction; }
 
-                mw.DialogEnter(mc.exportdialog, true);
+                if (mw.DialogEnter(mc.exportdialog, true)?.MessageBoxResult == Enum_MessageBoxResult.Yes)
+                {
+                    mc.ExportDialogYes();
+                }
                 return;
             }
 
             if (cmd.E == Enum_MUICommand.ExportAppConfig)
             {
                 mc.configexportdialog = new Dialogs.Configs.Views.ConfigExportDialog();
-                mw.DialogEnter(mc.configexportdialog, true);
+                if (mw.DialogEnter(mc.configexportdialog, true)?.MessageBoxResult == Enum_MessageBoxResult.Yes)
+                {
+                    mc.ConfigExportDialogYes();
+                }
                 return;
             }
 
             if (cmd.E == Enum_MUICommand.GI_Import)
             {
-                mw.DialogEnter(mc.importdialog, true);
+                if (mw.DialogEnter(mc.importdialog, true)?.MessageBoxResult == Enum_MessageBoxResult.Yes)
+                {
+                    mc.ImportDialogYes();
+                }
                 return;
             }
 
@@ -1083,7 +1095,10 @@ namespace Draverio
                 if (cmd.E == Enum_MUICommand.ImportMoniList) { mc.importdialog.SelectedTypePreview = Enum_ImportType.MoniList; }
                 if (cmd.E == Enum_MUICommand.ImportChart) { mc.importdialog.SelectedTypePreview = Enum_ImportType.Chart; }
 
-                mw.DialogEnter(mc.importdialog, true);
+                if (mw.DialogEnter(mc.importdialog, true)?.MessageBoxResult == Enum_MessageBoxResult.Yes)
+                {
+                    mc.ImportDialogYes();
+                }
                 return;
             }
 
@@ -1106,7 +1121,10 @@ namespace Draverio
             if (cmd.E == Enum_MUICommand.ImportAppConfig)
             {
                 mc.configimportdialog = new Dialogs.Configs.Views.ConfigImportDialog();
-                mw.DialogEnter(mc.configimportdialog, true);
+                if (mw.DialogEnter(mc.configimportdialog, true)?.MessageBoxResult == Enum_MessageBoxResult.Yes)
+                {
+                    mc.ConfigImportDialogYes();
+                }
                 return;
             }
 
@@ -1281,7 +1299,10 @@ namespace Draverio
                 }
 
                 mc.libpackdialog.Core = mc.Pro.PresavedLibrary;
-                mw.DialogEnter(mc.libpackdialog, true);
+                if (mw.DialogEnter(mc.libpackdialog, true)?.MessageBoxResult == Enum_MessageBoxResult.Yes)
+                {
+                    mc.Pro.CompileForLibrary(mc.libpackdialog.Core);
+                }
 
                 return;
             }
@@ -1538,7 +1559,10 @@ namespace Draverio
                 }
                 mc.configdialog.LoadThemes();
 
-                mw.DialogEnter(mc.configdialog, true);
+                if (mw.DialogEnter(mc.configdialog, true)?.MessageBoxResult == Enum_MessageBoxResult.Yes)
+                {
+                    mc.AppConfigDialogYes();
+                }
                 return;
             }
 

@@ -320,12 +320,15 @@ namespace Draverio.Common.Files
 
     /// <summary>
     /// The Project section header of files from version 3.21.9 on: the motion-control part
-    /// (ProjectMC.Save), its bytes in the free memory area.
+    /// (ProjectMC.Save), its bytes in the free memory area; the authorisation a file carries
+    /// (Project.SaveAuthorize), its code in string slot 6 and its authorisations in slot 7.
     /// </summary>
     public class ProjectHeader_V3_21_9 : ProjectHeader_V3_0_62
     {
         public int lpMotionControl = -1;
         public int dwMotionControlSize;
+        public int spAuthorizeCode = -1;
+        public int spAuthorizes = -1;
 
         public override IFileHeader Create() { return new ProjectHeader_V3_21_9(); }
         public override FileVersion MinorSupportedVersion() { return new FileVersion(3, 21, 9); }
@@ -335,11 +338,23 @@ namespace Draverio.Common.Files
             if (id == 0) lpMotionControl = lp;
         }
 
+        public override void SetStrPtr(int id, int sp)
+        {
+            switch (id)
+            {
+                case 6: spAuthorizeCode = sp; break;
+                case 7: spAuthorizes = sp; break;
+                default: base.SetStrPtr(id, sp); break;
+            }
+        }
+
         protected override void Exchange(FileHeaderFields fields)
         {
             base.Exchange(fields);
             fields.Int(ref lpMotionControl);
             fields.Int(ref dwMotionControlSize);
+            fields.Int(ref spAuthorizeCode);
+            fields.Int(ref spAuthorizes);
         }
     }
 }
