@@ -441,9 +441,10 @@ namespace Draverio.Core
                 lad.IsModified = true;
                 lad.IsAccepted = false;
             }
-            // The recompile is queued with the main program after every affected net and ladder is
-            // marked.
-            App.MC.Pss.Add(new ProgramSyncTask(Enum_IProgramSyncTask.Compile_RecompileLads) { Lad = this.Main });
+            // The recompile is queued after every affected net and ladder is marked: each marked
+            // ladder is converted again.
+            foreach (Lad lad in lads)
+                App.MC.Pss.Add(new ProgramSyncTask(Enum_IProgramSyncTask.Convert) { Lad = lad });
         }
         public void NoticeModifyFbkTiny(IFuncBlock fbk)
         {

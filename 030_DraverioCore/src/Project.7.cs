@@ -162,14 +162,6 @@ namespace Draverio.Core
                 {
                     p.IsBackWork = true;
                 }
-                // The safety check for simulation is queued before any save or compile task.
-                if (attribute.HasFlag(Common.Enum_ProjectCompileAttribute.Simulate))
-                {
-                    var ctask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.G_CompileCheckSafeCheckMainR);
-                    ctask.Lad = main;
-                    ctask.Progress = Progress;
-                    App.MC.Pss.Add(ctask);
-                }
                 if (attribute.HasFlag(Common.Enum_ProjectCompileAttribute.SaveBefore))
                 {
                     var ctask = new Programs.Syncs.ProgramSaveSyncTask(this);
@@ -200,39 +192,23 @@ namespace Draverio.Core
                     App.MC.Pss.Add(ctask);
                 }
 
-                // With EditBackWork the checker or source-convert step is skipped, but the link
-                // library tasks further down are still queued. The lock on App.MC.Cpl covers only
-                // the creation and queuing of this one task.
+                // With EditBackWork the checker's reset is skipped, but the compile steps further
+                // down are still queued. The lock on App.MC.Cpl covers only the creation and
+                // queuing of this one task.
                 if (!attribute.HasFlag(Common.Enum_ProjectCompileAttribute.EditBackWork))
                 {
                     lock (App.MC.Cpl)
                     {
-                        if (attribute.HasFlag(Common.Enum_ProjectCompileAttribute.PreCompile))
-                        {
-                            var ctask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.G_CompileForTestSourceConvert);
-                            ctask.Lad = Main;
-                            ctask.Progress = Progress;
-                            App.MC.Pss.Add(ctask);
-                        }
-                        else
-                        {
-                            var ctask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.G_CompileBkupChecker);
-                            ctask.Lad = Main;
-                            ctask.Progress = Progress;
-                            App.MC.Pss.Add(ctask);
-                        }
+                        var ctask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.PreviewCheck);
+                        ctask.Lad = Main;
+                        ctask.Progress = Progress;
+                        App.MC.Pss.Add(ctask);
                     }
                 }
 
                 {
-                    // The selection init step is queued for every compile, in both ladder and POU
-                    // mode.
-                    var ctask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.G_InitiateSelection);
-                    ctask.Lad = Main;
-                    ctask.Progress = Progress;
-                    App.MC.Pss.Add(ctask);
-                    // A POU project gets only these four init tasks. None of the source compile,
-                    // link, trim or download steps below are queued for it.
+                    // A POU project gets only these four tasks. None of the ladder steps below
+                    // are queued for it.
                     if (codesys != null)
                     {
                         var cpoutask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.CodeSys_Check);
@@ -257,48 +233,31 @@ namespace Draverio.Core
                     }
                     else
                     {
-                        #region 扫描预处理器
-                        // Two separate loops queue all G_LadInitCompile tasks before any
-                        // G_LadNoLadInitCompile task. With three ladders the queue gets I0, I1,
-                        // I2, N0, N1, N2 rather than I0, N0, I1, N1 and so on.
+                        // Each step is queued with this compile's progress.
+                        void Queue(Common.Programs.Syncs.Enum_IProgramSyncTask kind, ILad lad)
+                        {
+                            var ltask = App.MC.Pss.CreateTask(kind);
+                            ltask.Lad = lad;
+                            ltask.Progress = Progress;
+                            App.MC.Pss.Add(ltask);
+                        }
+
+                        #region 检查
+                        // Every ladder is converted to its statement list before the checks read
+                        // it: the called programs, the allocated ids, multiple references, the
+                        // function blocks' own compile (whose log Check waits for) and the library
+                        // memory. Check fills the error list and sets IsCompileSuccessed, which
+                        // every generate step below needs.
                         for (int i = 0; i < LadCount; i++)
                         {
-                            var lad = GetLad(i);
-
-                            var lctask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.Convert);
-                            lctask.Lad = lad;
-                            lctask.Progress = Progress;
-                            App.MC.Pss.Add(lctask);
+                            Queue(Common.Programs.Syncs.Enum_IProgramSyncTask.Convert, GetLad(i));
                         }
-                        // The second loop starts only after every ladder already has its init
-                        // task.
-                        for (int i = 0; i < LadCount; i++)
-                        {
-                            var lad = GetLad(i);
+                        Queue(Common.Programs.Syncs.Enum_IProgramSyncTask.DetermineITPR, main);
+                        Queue(Common.Programs.Syncs.Enum_IProgramSyncTask.AllocPulseUsedId, main);
 
-                            var lctask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.G_LadNoLadInitCompile);
-                            lctask.Lad = lad;
-                            lctask.Progress = Progress;
-                            App.MC.Pss.Add(lctask);
-                        }
-                        #endregion
-
-                        #region 扫描引用地址
-                        var cpoutask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.G_AddrRefScan);
-                        cpoutask.Lad = main;
-                        cpoutask.Progress = Progress;
-                        App.MC.Pss.Add(cpoutask);
-
-                        var lpoutask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.G_AddrRefInit);
-                        lpoutask.Lad = main;
-                        lpoutask.Progress = Progress;
-                        App.MC.Pss.Add(lpoutask);
-                        #endregion
-
-                        #region 编译阶梯文件
                         // This is the global App.MC.Backwork setting, not the BackWork compile
-                        // flag. When it is set, an extra save is queued between the address scan
-                        // and the emulation info step.
+                        // flag. When it is set, an extra save is queued between the id
+                        // allocation and the checks.
                         if (App.MC.Backwork)
                         {
                             var stask = new Programs.Syncs.ProgramSaveSyncTask(this);
@@ -325,138 +284,50 @@ namespace Draverio.Core
                             }
                             App.MC.Pss.Add(stask);
                         }
-                        var csstask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.G_EmuInfoCreator);
-                        csstask.Lad = Main;
-                        csstask.Progress = Progress;
-                        App.MC.Pss.Add(csstask);
+                        Queue(Common.Programs.Syncs.Enum_IProgramSyncTask.CheckMultiReference, Main);
+                        Queue(Common.Programs.Syncs.Enum_IProgramSyncTask.CheckFuncBlock, Main);
+                        Queue(Common.Programs.Syncs.Enum_IProgramSyncTask.CheckLibraries, Main);
+                        Queue(Common.Programs.Syncs.Enum_IProgramSyncTask.Check, Main);
                         #endregion
 
-                        #region 编译符号源文件
-                        var csntask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.G_AddrAddSource);
-                        csntask.Lad = Main;
-                        csntask.Progress = Progress;
-                        App.MC.Pss.Add(csntask);
-                        #endregion
-
-                        #region 编译项目源文件
-                        // Each ladder's pre-compile source task runs before the function scan and
-                        // the CPU source compile.
+                        #region 生成
+                        // Each ladder's C file, then its direct assembly once the direct
+                        // assembly system is initialized, the counter reset, sbrk, memory
+                        // protection and interrupt shell sources, the simulation sources, and
+                        // last the binary and the user binary.
                         for (int i = 0; i < LadCount; i++)
                         {
-                            var lad = GetLad(i);
-
-                            var lctask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.G_LadPreCompileSource);
-                            lctask.Lad = lad;
-                            lctask.Progress = Progress;
-                            App.MC.Pss.Add(lctask);
+                            Queue(Common.Programs.Syncs.Enum_IProgramSyncTask.GenerateFile, GetLad(i));
                         }
-
-                        var clatask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.F_ScanFuncs);
-                        clatask.Lad = Main;
-                        clatask.Progress = Progress;
-                        App.MC.Pss.Add(clatask);
-
-                        var csatask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.G_CpuSourceCompile);
-                        csatask.Lad = Main;
-                        csatask.Progress = Progress;
-                        App.MC.Pss.Add(csatask);
-                        #endregion
-
-                        #region 编译阶梯源文件
-                        Common.Programs.Syncs.Enum_IProgramSyncTask t = Common.Programs.Syncs.Enum_IProgramSyncTask.G_CompileSourceCompile;
-                        // PreCompile switches both the project-level step and each ladder's step
-                        // to their pre-compile variants.
-                        if (attribute.HasFlag(Common.Enum_ProjectCompileAttribute.PreCompile))
-                        {
-                            t = Common.Programs.Syncs.Enum_IProgramSyncTask.G_CompilePreCompile;
-                        }
-                        var cetask = App.MC.Pss.CreateTask(t);
-                        cetask.Lad = Main;
-                        cetask.Progress = Progress;
-                        App.MC.Pss.Add(cetask);
-
+                        Queue(Common.Programs.Syncs.Enum_IProgramSyncTask.InitializeDA, Main);
                         for (int i = 0; i < LadCount; i++)
                         {
-                            var lad = GetLad(i);
-
-                            t = Common.Programs.Syncs.Enum_IProgramSyncTask.GenerateFile;
-                            if(attribute.HasFlag(Common.Enum_ProjectCompileAttribute.PreCompile))
-                            {
-                                t = Common.Programs.Syncs.Enum_IProgramSyncTask.G_LadPreCompile;
-                            }
-                            var lctask = App.MC.Pss.CreateTask(t);
-                            lctask.Lad = lad;
-                            lctask.Progress = Progress;
-                            App.MC.Pss.Add(lctask);
+                            Queue(Common.Programs.Syncs.Enum_IProgramSyncTask.GenerateDirectlyAsse, GetLad(i));
                         }
-
-                        var cfatask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.G_FbkSourceCompile);
-                        cfatask.Lad = Main;
-                        cfatask.Progress = Progress;
-                        App.MC.Pss.Add(cfatask);
-
-                        var culectask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.G_UlibSourceCompile);
-                        culectask.Lad = Main;
-                        culectask.Progress = Progress;
-                        App.MC.Pss.Add(culectask);
-                        #endregion
-
-                        #region 编译链接库
-                        // Link library tasks are queued only for a PreCompile or an EditBackWork
-                        // compile.
-                        if (attribute.HasFlag(Common.Enum_ProjectCompileAttribute.PreCompile) ||
-                            attribute.HasFlag(Common.Enum_ProjectCompileAttribute.EditBackWork))
+                        Queue(Common.Programs.Syncs.Enum_IProgramSyncTask.GenerateCounterReset, Main);
+                        Queue(Common.Programs.Syncs.Enum_IProgramSyncTask.GenerateFakeSbrk, Main);
+                        Queue(Common.Programs.Syncs.Enum_IProgramSyncTask.GenerateMemoryProtect, Main);
+                        Queue(Common.Programs.Syncs.Enum_IProgramSyncTask.GenerateItrProgramShell, Main);
+                        for (int i = 0; i < LadCount; i++)
                         {
-                            var culmtask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.G_EmuInfoLibBuilder);
-                            culmtask.Lad = Main;
-                            culmtask.Progress = Progress;
-                            App.MC.Pss.Add(culmtask);
-
-                            var culmetask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.G_AddrLibSourceCompile);
-                            culmetask.Lad = Main;
-                            culmetask.Progress = Progress;
-                            App.MC.Pss.Add(culmetask);
+                            Queue(Common.Programs.Syncs.Enum_IProgramSyncTask.GenerateSimu, GetLad(i));
                         }
-                        #endregion
+                        Queue(Common.Programs.Syncs.Enum_IProgramSyncTask.GenerateSimuItrProgramShell, Main);
 
-                        #region 裁剪
-                        // Build selects the C trimmer and leaves GccWorkingLevel unchanged.
-                        if (attribute.HasFlag(Common.Enum_ProjectCompileAttribute.Build))
+                        // GccWorkingLevel is only ever raised here, never reset, and lowered by
+                        // the two binary steps. One call adds 0, 1 or 2: one unless Build is set,
+                        // one more under the online download strategy.
+                        if (!attribute.HasFlag(Common.Enum_ProjectCompileAttribute.Build))
                         {
-                            var c1atask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.G_EmuInfoCTrimer);
-                            c1atask.Lad = Main;
-                            c1atask.Progress = Progress;
-                            App.MC.Pss.Add(c1atask);
-                        }
-                        else
-                        {
-                            var c2atask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.G_EmuInfoCSTrimer);
-                            c2atask.Lad = Main;
-                            c2atask.Progress = Progress;
-                            App.MC.Pss.Add(c2atask);
-                            // GccWorkingLevel is only ever raised here and at the online-download
-                            // step, never reset. One call adds 0, 1 or 2. A non-Build compile with
-                            // the online download strategy adds 2.
                             GccWorkingLevel++;
                         }
-                        #endregion
-
-                        #region 扩展
-                        // The copy into the download library is only queued under the online
-                        // download strategy. The conversion step after it is always queued.
                         if (Core.Compile.CompileSystem.IsOnlineDownloadStrategy)
                         {
-                            var caatask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.G_AddrCopy2Downlib);
-                            caatask.Lad = Main;
-                            caatask.Progress = Progress;
-                            App.MC.Pss.Add(caatask);
                             GccWorkingLevel++;
                         }
-
-                        var cktask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.G_CompileDownlibToNL);
-                        cktask.Lad = Main;
-                        cktask.Progress = Progress;
-                        App.MC.Pss.Add(cktask);
+                        Queue(Common.Programs.Syncs.Enum_IProgramSyncTask.GenerateBin, Main);
+                        Queue(Common.Programs.Syncs.Enum_IProgramSyncTask.GenerateUserBin, Main);
+                        Queue(Common.Programs.Syncs.Enum_IProgramSyncTask.COMPILE_BIN_USER_EXECONLY, Main);
                         #endregion
                     }
 
@@ -489,13 +360,13 @@ namespace Draverio.Core
                         App.MC.Pss.Add(rtask);
                     }
 
-                    // Simulation instantiation is the last task queued.
-                    if (attribute.HasFlag(Common.Enum_ProjectCompileAttribute.Simulate))
+                    // The progress is ended by the last task queued, in both modes, so the
+                    // end actions see the check's result.
                     {
-                        var mtask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.G_CompileSimulateInstantiate);
-                        mtask.Lad = main;
-                        mtask.Progress = Progress;
-                        App.MC.Pss.Add(mtask);
+                        var etask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.EndProgress);
+                        etask.Lad = main;
+                        etask.Progress = Progress;
+                        App.MC.Pss.Add(etask);
                     }
                     
                     if(codesys == null)
@@ -520,7 +391,8 @@ namespace Draverio.Core
 
         /// <summary>
         /// A library compile counts POUs instead of networks and resets every counter to zero. It
-        /// queues only the four init tasks and does not take the pending end action.
+        /// queues only the four POU tasks and the progress end, and does not take the pending end
+        /// action.
         /// </summary>
         public void CompileCodeSysLibrary(Common.Programs.CodeSys.Libraries.Editable.ICsEditableLibrary library)
         {
@@ -562,6 +434,11 @@ namespace Draverio.Core
                     lmuftask.Lad = Main;
                     lmuftask.Progress = Progress;
                     App.MC.Pss.Add(lmuftask);
+
+                    var letask = App.MC.Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.EndProgress);
+                    letask.Lad = Main;
+                    letask.Progress = Progress;
+                    App.MC.Pss.Add(letask);
                 }
                 #endregion
             }

@@ -157,7 +157,7 @@ namespace Draverio.Core.Programs.Syncs
                 }
                 break;
 
-            case Enum_IProgramSyncTask.CLEAR_CONVERT:
+            case Enum_IProgramSyncTask.PreviewCheck:
                 if (lad != null)
                 {
                     _OtherCorpoStylelizePreview();
@@ -584,7 +584,7 @@ namespace Draverio.Core.Programs.Syncs
                 }
                 break;
 
-                case Enum_IProgramSyncTask.G_FbkSourceCompile:
+                case Enum_IProgramSyncTask.CheckFuncBlock:
                     var curprog = MC.Pro;
 
                     if ( curprog != null)
@@ -599,7 +599,7 @@ namespace Draverio.Core.Programs.Syncs
                             {
                                 if ( Common.App.MC.Pro.CreatingLibrary == null)
                                 {
-                                    // A non-empty marker is written before leaving, so a COMPILE
+                                    // A non-empty marker is written before leaving, so a Check
                                     // task waiting on FbkErrorLog can go on.
                                     curprog.FbkErrorLog = "CALLM not used.";
                                     break;
@@ -720,7 +720,7 @@ namespace Draverio.Core.Programs.Syncs
 
                 break;
 
-                case Enum_IProgramSyncTask.COMPILE_LIBMEM:
+                case Enum_IProgramSyncTask.CheckLibraries:
             
                     var prot =  MC.Pro;
 
@@ -1275,7 +1275,7 @@ namespace Draverio.Core.Programs.Syncs
 
                 break;
 
-                case Enum_IProgramSyncTask.COMPILE:
+                case Enum_IProgramSyncTask.Check:
                 
                     var pc = MC.Pro;
                     var cpur = pc?.Device?.Cpu;
@@ -1285,7 +1285,7 @@ namespace Draverio.Core.Programs.Syncs
                         var mapper = new GccMapper();
                         mapper.LoadMapFromVersion(Common.App.Version_Iap);
                         // This worker polls every 100 ms until FbkErrorLog is non-empty.
-                        // COMPILE_BIN clears the log and only puts text back through a build
+                        // CheckFuncBlock clears the log and only puts text back through a build
                         // result or the markers "CALLM not used." and "Linux". A null or empty log
                         // keeps this loop waiting.
                         while ( string.IsNullOrEmpty(pc.FbkErrorLog))
@@ -1920,6 +1920,8 @@ namespace Draverio.Core.Programs.Syncs
                             // Success means no item other than warnings. Only then is the IST
                             // check run and the state graph rebuilt.
                             var success = items.FirstOrDefault( x => !( x is IWarningItem)) == null;
+                            // The generate steps queued after this one run only on a success.
+                            pc.IsCompileSuccessed = success;
                             if ( success)
                             {
                                 pc.CheckIST();
@@ -1934,6 +1936,12 @@ namespace Draverio.Core.Programs.Syncs
                         }
                     }
 
+                break;
+
+                case Enum_IProgramSyncTask.EndProgress:
+                    // The last task a compile queues ends its progress on the window's thread,
+                    // after the success above, so that the progress end sees it.
+                    MW.DispatcherInvoke(()=>{ tn(); });
                 break;
 
                 case Enum_IProgramSyncTask.UpdateFindList:

@@ -46,16 +46,10 @@ namespace Draverio.Common.Programs.Syncs
 		/// </summary>
 		Change_ProgramType = 70,
 		/// <summary>
-		/// Compile steps.
+		/// Compile steps that the first members have no name for.
 		/// </summary>
-		CLEAR_CONVERT = 71, COMPILE = 72, G_FbkSourceCompile = 73, COMPILE_BIN_USER_EXECONLY = 74,
-		COMPILE_LIBMEM = 75, Compile_RecompileLads = 76, G_CompileCheckSafeCheckMainR = 77,
-		G_CompileForTestSourceConvert = 78, G_CompileBkupChecker = 79, G_InitiateSelection = 80,
-		G_LadNoLadInitCompile = 81, G_AddrRefScan = 82, G_AddrRefInit = 83, G_EmuInfoCreator = 84,
-		G_AddrAddSource = 85, G_LadPreCompileSource = 86, F_ScanFuncs = 87, G_CpuSourceCompile = 88,
-		G_CompileSourceCompile = 89, G_CompilePreCompile = 90, G_LadPreCompile = 91, G_UlibSourceCompile = 92,
-		G_EmuInfoLibBuilder = 93, G_AddrLibSourceCompile = 94, G_EmuInfoCTrimer = 95, G_EmuInfoCSTrimer = 96,
-		G_AddrCopy2Downlib = 97, G_CompileDownlibToNL = 98, G_CompileSimulateInstantiate = 99, Sim_Pre = 100,
+		COMPILE_BIN_USER_EXECONLY = 74,
+		Sim_Pre = 100,
 		DETACH_SHELL_BIN = 101, ProCompileSuccess = 102, ProCompileFailed = 103,
 		/// <summary>
 		/// Project, tree and view updates.
