@@ -297,9 +297,10 @@ namespace Draverio.Core {
 		}
 
 		/// <summary>
-		/// Rebuilds the default ranges. BYTE through UDWORD get blocks 0 to 2, INT and UINT get
-		/// only block 0, and the types in the last case group get none. Any other listed type falls
-		/// to default and gets blocks 0 and 1. Where default sits in the switch does not matter.
+		/// Rebuilds the default ranges by the area's type. The byte and word types (UByte,
+		/// UWord, UInt16, UInt32) get blocks 0 to 2, Int gets only block 0, and the bit and
+		/// floating types in the last case group get none. Any other listed area falls to default
+		/// and gets blocks 0 and 1. Where default sits in the switch does not matter.
 		/// </summary>
 		protected void InitializeRange() {
 			ranges.Clear();
@@ -307,31 +308,22 @@ namespace Draverio.Core {
 				bool flags = true;
 				int block = 0;
 				switch(bas.E) {
-					case Enum_IValBaseType.Y:
-					case Enum_IValBaseType.C:
-					case Enum_IValBaseType.T:
-					case Enum_IValBaseType.D:
-					case Enum_IValBaseType.CV:
-					case Enum_IValBaseType.TV:
+					case Enum_IValBaseType.UByte:
+					case Enum_IValBaseType.UWord:
+					case Enum_IValBaseType.UInt16:
+					case Enum_IValBaseType.UInt32:
 						block = 2;
 						break;
-					case Enum_IValBaseType.V:
-					case Enum_IValBaseType.Z:
+					case Enum_IValBaseType.Int:
 						block = 0;
 						break;
 					default:
 						block = 1;
 						break;
-					case Enum_IValBaseType.SM:
-					case Enum_IValBaseType.LB:
-					case Enum_IValBaseType.LF:
-					case Enum_IValBaseType.LD:
-					case Enum_IValBaseType.LW:
-					case Enum_IValBaseType.ARG:
-					case Enum_IValBaseType.SD:
-					case Enum_IValBaseType.FD:
-					case Enum_IValBaseType.FSD:
-					case Enum_IValBaseType.P:
+					case Enum_IValBaseType.Bool:
+					case Enum_IValBaseType.Real:
+					case Enum_IValBaseType.Float:
+					case Enum_IValBaseType.Double:
 						flags = false;
 						break;
 				}

@@ -1,14 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Text;
+using ELFSharp.ELF;
+using ELFSharp.ELF.Sections;
 
 namespace Draverio.Core.DirectlyAsse.Elfs
 {
     /// <summary>
     /// An ELF32 executable (little-endian, as the compiler writes it for the controller) held in
-    /// memory: its sections can be read and changed in place through streams, and Save writes the
-    /// whole file back.
+    /// memory: its sections, found through ELFSharp, can be read and changed in place through
+    /// streams, and Save writes the whole file back.
     /// </summary>
     public class ElfFile : IDisposable
     {
@@ -20,32 +21,18 @@ namespace Draverio.Core.DirectlyAsse.Elfs
         {
             filename = _filename;
             data = File.ReadAllBytes(_filename);
-            if (data.Length < 0x34 || data[0] != 0x7f || data[1] != (byte)'E' || data[2] != (byte)'L' || data[3] != (byte)'F' || data[4] != 1 || data[5] != 1)
+            ELF<uint> elf;
+            if (!ELFReader.TryLoad<uint>(new MemoryStream(data, false), true, out elf) || elf.Endianess != ELFSharp.Endianess.LittleEndian)
                 throw new InvalidDataException(string.Format("{0} is not a little-endian ELF32 file.", _filename));
-
-            int shoff = (int)BitConverter.ToUInt32(data, 0x20);
-            int shentsize = BitConverter.ToUInt16(data, 0x2e);
-            int shnum = BitConverter.ToUInt16(data, 0x30);
-            int shstrndx = BitConverter.ToUInt16(data, 0x32);
-            if (shoff == 0 || shnum == 0 || shstrndx >= shnum)
-                return;
-            int strtab = (int)BitConverter.ToUInt32(data, shoff + shstrndx * shentsize + 16);
-            for (int i = 0; i < shnum; i++)
+            using (elf)
             {
-                int sh = shoff + i * shentsize;
-                int name = (int)BitConverter.ToUInt32(data, sh);
-                int type = (int)BitConverter.ToUInt32(data, sh + 4);
-                int offset = (int)BitConverter.ToUInt32(data, sh + 16);
-                int size = (int)BitConverter.ToUInt32(data, sh + 20);
-                // SHT_NOBITS sections (.bss) take no room in the file.
-                if (type == 8)
-                    size = 0;
-                int end = strtab + name;
-                while (end < data.Length && data[end] != 0)
-                    end++;
-                string sname = Encoding.ASCII.GetString(data, strtab + name, end - strtab - name);
-                if (!sections.ContainsKey(sname))
-                    sections.Add(sname, new KeyValuePair<int, int>(offset, size));
+                foreach (Section<uint> section in elf.Sections)
+                {
+                    // SHT_NOBITS sections (.bss) take no room in the file.
+                    int size = section.Type == SectionType.NoBits ? 0 : (int)section.Size;
+                    if (!sections.ContainsKey(section.Name))
+                        sections.Add(section.Name, new KeyValuePair<int, int>((int)section.Offset, size));
+                }
             }
         }
 

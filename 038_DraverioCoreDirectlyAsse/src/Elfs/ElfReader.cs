@@ -2,7 +2,8 @@ using Draverio.Common.Compile;
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Text;
+using ELFSharp.ELF;
+using ELFSharp.ELF.Sections;
 using Version = Draverio.Common.Version;
 
 namespace Draverio.Core.DirectlyAsse.Elfs
@@ -14,29 +15,21 @@ namespace Draverio.Core.DirectlyAsse.Elfs
     public class ElfReader : IElfReader
     {
         /// <summary>
-        /// The symbols of the file's .symtab, each named from .strtab; empty when the file has no
+        /// The symbols of the file's .symtab, read through ELFSharp; empty when the file has no
         /// symbol table.
         /// </summary>
         public IList<IElfMemAddress> GetMemAddresses(string filename)
         {
             List<IElfMemAddress> list = new List<IElfMemAddress>();
-            ElfFile elf = new ElfFile(filename);
-            ElfStream symtab = elf.GetStream(".symtab");
-            ElfStream strtab = elf.GetStream(".strtab");
-            if (symtab == null || strtab == null) return list;
-            byte[] strs = strtab.ToArray();
-            BinaryReader reader = new BinaryReader(symtab);
-            // Elf32_Sym: st_name, st_value, st_size (4 bytes each), st_info, st_other, st_shndx.
-            while (symtab.Length - symtab.Position >= 16)
+            using (ELF<uint> elf = ELFReader.Load<uint>(filename))
             {
-                int name = (int)reader.ReadUInt32();
-                uint value = reader.ReadUInt32();
-                uint size = reader.ReadUInt32();
-                reader.ReadUInt32();
-                int end = name;
-                while (end < strs.Length && strs[end] != 0) end++;
-                string sname = name < strs.Length ? Encoding.ASCII.GetString(strs, name, end - name) : string.Empty;
-                list.Add(new ElfMemAddress(sname, value, size));
+                SymbolTable<uint> symtab;
+                Section<uint> section;
+                if (!elf.TryGetSection(".symtab", out section) || (symtab = section as SymbolTable<uint>) == null) return list;
+                foreach (SymbolEntry<uint> entry in symtab.Entries)
+                {
+                    list.Add(new ElfMemAddress(entry.Name ?? string.Empty, entry.Value, entry.Size));
+                }
             }
             return list;
         }
