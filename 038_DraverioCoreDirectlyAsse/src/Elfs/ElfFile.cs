@@ -30,8 +30,10 @@ namespace Draverio.Core.DirectlyAsse.Elfs
                 {
                     // SHT_NOBITS sections (.bss) take no room in the file.
                     int size = section.Type == SectionType.NoBits ? 0 : (int)section.Size;
-                    if (!sections.ContainsKey(section.Name))
-                        sections.Add(section.Name, new KeyValuePair<int, int>((int)section.Offset, size));
+                    // A file without a section name table gives its sections no name.
+                    string name = section.Name ?? string.Empty;
+                    if (!sections.ContainsKey(name))
+                        sections.Add(name, new KeyValuePair<int, int>((int)section.Offset, size));
                 }
             }
         }

@@ -20,6 +20,7 @@ namespace Draverio.Tests.DraverioCoreDirectlyAsse
         {
             var data = new byte[0x48];
             new byte[] { 0x7f, (byte)'E', (byte)'L', (byte)'F', 1, 1, 1 }.CopyTo(data, 0);
+            data[0x14] = 1; // e_version: the current version, as every image holds
             BitConverter.GetBytes(0x20001000u).CopyTo(data, LiteralOffset);
             BitConverter.GetBytes((ushort)0x2005).CopyTo(data, MovOffset);
             File.WriteAllBytes(file, data);
