@@ -10,6 +10,7 @@ namespace Draverio.Tests.CodeSys
     /// The CODESYS ST analysis as a POU runs it on its code (Pou.PouCodeToSt, over the tree the
     /// project makes with Project.CreateCodeTree).
     /// </summary>
+    [Collection("CodeTree")]
     public class CsStAnalyzerTests
     {
         [Fact]

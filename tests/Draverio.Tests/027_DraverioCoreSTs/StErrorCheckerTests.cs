@@ -59,6 +59,7 @@ namespace Draverio.Tests.STs
     /// <summary>
     /// The ST front end as 030's St.Compile runs it: the analyzer over the block's code tree.
     /// </summary>
+    [Collection("CodeTree")]
     public class StAnalyzerTests
     {
         [Fact]
