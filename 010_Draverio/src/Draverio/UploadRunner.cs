@@ -8,6 +8,7 @@ using System.Windows.Input;
 using Draverio.Comm;
 using Draverio.Comm.Commands;
 using Draverio.Comm.Commands.Catchs;
+using Draverio.Comm.Commands.Downloads;
 using Draverio.Comm.Commands.Tools;
 using Draverio.Comm.Commands.Uploads;
 using Draverio.Comm.Datas;
@@ -30,7 +31,7 @@ namespace Draverio
 	/// Reads from the controller what the Tool menu asks for: its versions (Information) or its
 	/// crash records (Hardfault), or, for the upload dialog, its project (PLC). E gives the stage:
 	/// CommStart (the comm test, whose reply is PlcInfo), then LoadInformation or LoadHardfault,
-	/// or UploadProject (the project block read in packets) and SetupProject (the project opened
+	/// or (Quest_UploadPassword first when the PLC has an upload password) UploadProject (the project block read in packets) and SetupProject (the project opened
 	/// as an upload), then Free again.
 	/// </summary>
 	public class UploadRunner : IUploadRunner, IDisposable
@@ -44,6 +45,8 @@ namespace Draverio
 		private ProgressScheduleDialog schedialog;
 		private Enum_UploadTarget enumtarget;
 		private bool autodetectwhilecommfailed;
+		private AutoResetEvent ev;
+		private bool passwordaccepted;
 
 		public UploadRunner(ICommSystem _com, ProgressScheduleDialog _schedialog)
 		{
@@ -54,6 +57,7 @@ namespace Draverio
 			schedialog = _schedialog;
 			enumtarget = Enum_UploadTarget.Information;
 			autodetectwhilecommfailed = false;
+			ev = new AutoResetEvent(false);
 			com.Event += OnComEvent;
 		}
 
@@ -188,7 +192,9 @@ namespace Draverio
 						if (e.E == Enum_CommActionEvent.ActionSuc)
 						{
 							plcinfo = test;
-							if (EnumTarget == Enum_UploadTarget.PLC)
+							if (EnumTarget == Enum_UploadTarget.PLC && plcinfo.HasUploadPassword)
+								IvPassword();
+							else if (EnumTarget == Enum_UploadTarget.PLC)
 								IvUploadBegin(Enum_IUploadRunner.UploadProject, Enum_ICommProjectDataType.ProjectFile);
 							else if (EnumTarget == Enum_UploadTarget.Hardfault)
 							{
@@ -233,6 +239,24 @@ namespace Draverio
 							IvFail(e, Resources.Message_CatchHardfaultFailed);
 					}
 					break;
+				case Enum_IUploadRunner.Quest_UploadPassword:
+					if (package is UploadPasswordPackage)
+					{
+						// Accepted, or refused (RC_ERR_INVALID_PARA, which the reply parser gives as
+						// BadPara, taken once), the waiting check is woken with the answer.
+						if (e.E == Enum_CommActionEvent.ActionSuc)
+							passwordaccepted = true;
+						else if (e.E == Enum_CommActionEvent.ReTryTimeOut ||
+							(e.E == Enum_CommActionEvent.RecvAfter && e.Error?.E == Enum_CommError.BadPara))
+						{
+							e.Handle = Enum_CommEventHandle.NextRetry;
+							passwordaccepted = false;
+						}
+						else
+							return;
+						ev.Set();
+					}
+					break;
 				case Enum_IUploadRunner.UploadProject:
 					if (e.E == Enum_CommActionEvent.ReTryTimeOut)
 						IvFail(e, Resources.Message_UploadFailed);
@@ -248,6 +272,40 @@ namespace Draverio
 						IvSetupProject();
 					break;
 			}
+		}
+
+		/// <summary>
+		/// The upload password stage, as the download runner's: the schedule dialog asks for the
+		/// password, which the PLC checks (UploadPasswordPackage, its MD5); accepted, the dialog
+		/// closes and the project is read, the dialog closed first ends the upload. It runs on a
+		/// worker, since the check blocks on ev until OnComEvent has the reply.
+		/// </summary>
+		internal void IvPassword()
+		{
+			this.e = Enum_IUploadRunner.Quest_UploadPassword;
+			Func<string, bool> access = password =>
+			{
+				if (string.IsNullOrEmpty(password) || password.Length > 24)
+					return false;
+				var package = new UploadPasswordPackage() { Password = password, Password_MD5 = new MD5String(password).Data };
+				passwordaccepted = false;
+				com.Add(new CommAction(package));
+				ev.WaitOne();
+				return passwordaccepted;
+			};
+			Task.Factory.StartNew(() =>
+			{
+				schedialog.Clear();
+				App.MW.DispatcherInvoke(() => schedialog.Schedule = Enum_Schedule.Upload);
+				App.MW.DialogEnterAsync(schedialog);
+				if (schedialog.AppendPassword(Resources.Message_InputUploadPassword, Resources.Message_PasswordError, Resources.Message_PasswordAccept, access))
+				{
+					App.MW.CloseDownLoadDialog();
+					IvUploadBegin(Enum_IUploadRunner.UploadProject, Enum_ICommProjectDataType.ProjectFile);
+				}
+				else
+					IvFail(null, Resources.Message_UploadFailed);
+			});
 		}
 
 		/// <summary>
