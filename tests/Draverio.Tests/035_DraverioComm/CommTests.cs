@@ -36,6 +36,46 @@ namespace Draverio.Tests.Comm
             return frame;
         }
 
+        /// <summary>An F0 F1 F2 reply: length, result byte, then the bytes given, CRC16.</summary>
+        internal static byte[] Reply(byte result, params byte[] body)
+        {
+            var frame = new byte[body.Length + 8];
+            frame[0] = 0xF0; frame[1] = 0xF1; frame[2] = 0xF2;
+            frame[3] = (byte)frame.Length; frame[4] = (byte)(frame.Length >> 8);
+            frame[5] = result;
+            body.CopyTo(frame, 6);
+            CRC16.WriteCRC(frame, 0, frame.Length - 2, frame, frame.Length - 2);
+            return frame;
+        }
+
+        /// <summary>
+        /// A PLC on 127.0.0.1: the listener (stopped by the caller) hands its first client's stream
+        /// to plc on a thread of its own; the comm system returned talks to it over TCP.
+        /// </summary>
+        internal static CommSystem TcpPlc(Action<NetworkStream> plc, out TcpListener listener)
+        {
+            var server = listener = new TcpListener(IPAddress.Loopback, 0);
+            server.Start();
+            new Thread(() =>
+            {
+                try
+                {
+                    using (var client = server.AcceptTcpClient())
+                    using (var stream = client.GetStream())
+                        plc(stream);
+                }
+                catch (Exception) { }
+            }) { IsBackground = true }.Start();
+
+            var com = new CommSystem();
+            com.Ways.First(_way => _way.E == Enum_CommWay.TcpIp).Core = new NetCore();
+            com.NetParams.IPAddress = 0x7F000001; // 127.0.0.1
+            com.NetParams.Port = ((IPEndPoint)server.LocalEndpoint).Port;
+            com.UICore.Way = Enum_CommWay.TcpIp;
+            com.UIApply();
+            return com;
+        }
+
         [Fact]
         public void F0F1F2FramesAreBuiltAndParsedWithTheirCrc()
         {
@@ -114,33 +154,19 @@ namespace Draverio.Tests.Comm
         [Fact]
         public void CommSystemExchangesATestFrameOverTcp()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
             var received = new byte[8];
-            var plc = new Thread(() =>
+            var com = TcpPlc(stream =>
             {
-                using (var client = listener.AcceptTcpClient())
-                using (var stream = client.GetStream())
-                {
-                    int n = 0;
-                    while (n < received.Length)
-                        n += stream.Read(received, n, received.Length - n);
-                    var reply = TestReply(FGs_ERR_CODE.RC_OK);
-                    // Sent in two pieces, as a network may deliver it.
-                    stream.Write(reply, 0, 10);
-                    Thread.Sleep(50);
-                    stream.Write(reply, 10, reply.Length - 10);
-                    Thread.Sleep(200);
-                }
-            }) { IsBackground = true };
-            plc.Start();
-
-            var com = new CommSystem();
-            com.Ways.First(_way => _way.E == Enum_CommWay.TcpIp).Core = new NetCore();
-            com.NetParams.IPAddress = 0x7F000001; // 127.0.0.1
-            com.NetParams.Port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            com.UICore.Way = Enum_CommWay.TcpIp;
-            com.UIApply();
+                int n = 0;
+                while (n < received.Length)
+                    n += stream.Read(received, n, received.Length - n);
+                var reply = TestReply(FGs_ERR_CODE.RC_OK);
+                // Sent in two pieces, as a network may deliver it.
+                stream.Write(reply, 0, 10);
+                Thread.Sleep(50);
+                stream.Write(reply, 10, reply.Length - 10);
+                Thread.Sleep(200);
+            }, out var listener);
 
             var test = new CommTestPackage();
             var done = new ManualResetEventSlim();

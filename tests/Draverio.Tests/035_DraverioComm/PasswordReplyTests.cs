@@ -1,11 +1,7 @@
 using System;
-using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using Draverio.Comm;
 using Draverio.Comm.Commands.Downloads;
-using Draverio.Comm.Core;
 using Draverio.Common.Comm;
 using Xunit;
 
@@ -19,36 +15,17 @@ namespace Draverio.Tests.Comm
         [Fact]
         public void AWrongPasswordReplyIsTakenOnce()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
             int frames = 0;
-            var plc = new Thread(() =>
+            var com = CommTests.TcpPlc(stream =>
             {
-                try
+                var buffer = new byte[64];
+                while (stream.Read(buffer, 0, buffer.Length) > 0)
                 {
-                    using (var client = listener.AcceptTcpClient())
-                    using (var stream = client.GetStream())
-                    {
-                        var buffer = new byte[64];
-                        while (stream.Read(buffer, 0, buffer.Length) > 0)
-                        {
-                            frames++;
-                            var reply = new byte[] { 0xF0, 0xF1, 0xF2, 8, 0, (byte)FGs_ERR_CODE.RC_ERR_INVALID_PARA, 0, 0 };
-                            CRC16.WriteCRC(reply, 0, 6, reply, 6);
-                            stream.Write(reply, 0, reply.Length);
-                        }
-                    }
+                    frames++;
+                    var reply = CommTests.Reply((byte)FGs_ERR_CODE.RC_ERR_INVALID_PARA);
+                    stream.Write(reply, 0, reply.Length);
                 }
-                catch (Exception) { }
-            }) { IsBackground = true };
-            plc.Start();
-
-            var com = new CommSystem();
-            com.Ways.First(_way => _way.E == Enum_CommWay.TcpIp).Core = new NetCore();
-            com.NetParams.IPAddress = 0x7F000001; // 127.0.0.1
-            com.NetParams.Port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            com.UICore.Way = Enum_CommWay.TcpIp;
-            com.UIApply();
+            }, out var listener);
 
             var refused = new ManualResetEventSlim();
             Enum_CommError? error = null;
