@@ -31,8 +31,9 @@ namespace Draverio
 	/// Reads from the controller what the Tool menu asks for: its versions (Information) or its
 	/// crash records (Hardfault), or, for the upload dialog, its project (PLC). E gives the stage:
 	/// CommStart (the comm test, whose reply is PlcInfo), then LoadInformation or LoadHardfault,
-	/// or (Quest_UploadPassword first when the PLC has an upload password) UploadProject (the project block read in packets) and SetupProject (the project opened
-	/// as an upload), then Free again.
+	/// or UploadProject (the project block read in packets, after Quest_UploadPassword when the
+	/// PLC has an upload password) and SetupProject (the project opened as an upload), then Free
+	/// again.
 	/// </summary>
 	public class UploadRunner : IUploadRunner, IDisposable
 	{
