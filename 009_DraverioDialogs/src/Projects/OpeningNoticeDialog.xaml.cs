@@ -33,8 +33,8 @@ namespace Draverio.Dialogs.Projects
         /// <summary>
         /// OK is enabled only when Core is set, no later-version barrier applies, and neither
         /// LicenseInvalid nor PCKeyCodeNotMatch is set in E. Each flag is tested by masking, so
-        /// other flags in E do not affect this. The check runs only when Core is replaced. Changing
-        /// fields of the same Core does not re-evaluate it.
+        /// other flags in E do not affect this. The check runs when Core is replaced and when the
+        /// main-program password is accepted. Changing fields of the same Core does not re-evaluate it.
         /// </summary>
         protected virtual void OnCoreChanged(DependencyPropertyChangedEventArgs e)
         {
@@ -198,10 +198,10 @@ namespace Draverio.Dialogs.Projects
             this.MainProgramPasswordDismatchMessage = Draverio.Common.Properties.Resources.Message_PasswordAccept;
             this.TL_MainPw_Message.Foreground = Brushes.DarkGreen;
             // Once the password is accepted, the check button stays disabled until the dialog is
-            // shown again, and OK is enabled.
+            // shown again, and OK follows the rule of OnCoreChanged.
             this.BN_MainPw_Assert.IsEnabled = false;
             this.Core.IsAssertMainProgramPassword = true;
-            this.BN_Yes.IsEnabled = true;
+            this.OnCoreChanged(default);
         }
     }
 }
