@@ -811,6 +811,7 @@ namespace Draverio
                 MW.MsgBoxYes += OnMessageBoxYes;
                 MW.MsgBoxNo += OnMessageBoxNo;
                 MW.MsgBoxCancel += OnMessageBoxCancel;
+                MW.DialogNo += OnDialogNo;
             }
         }
 
@@ -858,6 +859,16 @@ namespace Draverio
 
         private void OnMessageBoxCancel(object sender, RoutedEventArgs e)
         {
+        }
+
+        /// <summary>
+        /// The window raises DialogNo after a dialog's own No, and alone when the dialog is closed
+        /// with Escape or the window's close button; the notice's No is handed on, and a second
+        /// call finds its project already closed.
+        /// </summary>
+        private void OnDialogNo(object sender, RoutedEventArgs e)
+        {
+            if (sender == openingnoticedialog) OpeningNoticeDialog_No(sender, e);
         }
 
         #endregion
