@@ -77,7 +77,11 @@ namespace Draverio
         }
 
         public void SetCloseToDo(Action action) { closetodo = action; }
-        public void CloseProject() { QuestSave(() => { CloseProjectSync(); }); }
+        /// <summary>
+        /// The pending action is held by the question and set back only when the close goes on,
+        /// so a close cancelled at the question or at the save dialog drops it.
+        /// </summary>
+        public void CloseProject() { Action todo = closetodo; closetodo = null; QuestSave(() => { closetodo = todo; CloseProjectSync(); }); }
         /// <summary>
         /// With no project open, next runs at once and closetodo is left untouched.
         /// </summary>

@@ -637,13 +637,13 @@ namespace Draverio.Dialogs.Creators {
 			// sequence is "New Project(2)", "New Project(3)", and so on; "New Project(1)" is never
 			// produced.
 			var name = "New Project";
-			var path = Path.Combine (Draverio.Common.App.Path, "Projects", "New Project.ssr");
+			var path = Path.Combine (Draverio.Common.App.Path, "Projects", "New Project.sr3");
 			var index = 1;
 			// Only files under the application's Projects folder are checked, and the check runs
 			// only when the dialog is shown.
 			while (File.Exists (path)) {
 				name = string.Format ("New Project({0})", ++index);
-				path = Path.Combine (Draverio.Common.App.Path, "Projects", name + ".ssr");
+				path = Path.Combine (Draverio.Common.App.Path, "Projects", name + ".sr3");
 			}
 			this.ProjectFilename = path;
 			this.ProjectName = name;
@@ -710,10 +710,11 @@ namespace Draverio.Dialogs.Creators {
 			}
 			var _selected = false;
 			var _path = Draverio.Common.App.MC.ShowSaveDialog (this.SelectedProjectType.Key, out _selected);     // 浏览
-			// The path changes only when a file was actually chosen. Cancelling keeps the proposed
-			// path.
+			// The path changes only when a file was actually chosen, and the name follows its file
+			// name as FindNewProjectFilename pairs them. Cancelling keeps the proposed path.
 			if (_selected == true) {      // 如果已选择
 				this.ProjectFilename = _path;
+				this.ProjectName = Path.GetFileNameWithoutExtension (_path);
 			}
 		}
 

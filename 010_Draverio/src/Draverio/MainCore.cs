@@ -655,13 +655,30 @@ namespace Draverio
         /// <summary>
         /// 新建工程：项目创建器的选择交给新建步骤0。类型键的各段定下设备系列（MotionControl、Bus）、
         /// 程序类型（PLCOpen 为 CodeSys，European 为 STL，其余梯形图）与 WithUDV；
-        /// 非临时工程存到 ProjectFilename 所在的文件夹与名字。
+        /// 非临时工程存到 ProjectFilename 所在的文件夹，以名字框的名字。
+        /// A drawing (Visualization.CAD), a UDV project (Visualization.UDV) and an extension each
+        /// go to their own creator, as their commands do.
         /// </summary>
         internal void _NewCreator_Step0()
         {
             var pc = projcreator;
             if (pc.SelectedProjectType == null) return;
             var keys = pc.SelectedProjectType.Key.Split('.');
+            if (pc.SelectedProjectType is ProjectExtensionType _exttype)
+            {
+                var info = (ExtensionPreloadInfo)_exttype.PreloadInfo;
+                info.Preload(); info.LoadAssembly();
+                var extension = info.Creators.Select(_creator => _creator.CreateExtension()).FirstOrDefault(_ext => _ext != null);
+                if (extension == null) return;
+                exts.CurrentPreloadInfo = info; exts.Current = extension;
+                if (MW != null) MW.Extension = extension;
+                return;
+            }
+            if (keys[0] == "Visualization")
+            {
+                if (keys[1] == "CAD") CreateIndependentCAD(); else UDVProjectCreate(null, true);
+                return;
+            }
             var nd = newprojdialog;
             var series = keys[0] == "MotionControl" ? Draverio.Core.Programs.Devices.DeviceSeries.MC
                 : keys.Contains("Bus") ? Draverio.Core.Programs.Devices.DeviceSeries.PLC_Bus : null;
@@ -672,7 +689,7 @@ namespace Draverio
             nd.IsPassword = false;
             nd.IsFile = !pc.IsTemporary;
             nd.FilePath = Path.GetDirectoryName(pc.ProjectFilename);
-            nd.ProjectName = Path.GetFileNameWithoutExtension(pc.ProjectFilename);
+            nd.ProjectName = string.IsNullOrEmpty(pc.ProjectName) ? Path.GetFileNameWithoutExtension(pc.ProjectFilename) : pc.ProjectName;
             _NewDialog_Step0();
         }
 
@@ -1651,7 +1668,8 @@ namespace Draverio
 
         /// <summary>
         /// Opens a file as the Open command does: an open project is closed first (the Close
-        /// command ends a compare and finalizes monitoring), and the file opens once it is.
+        /// command ends a compare and finalizes monitoring), and the file opens once it is. A close
+        /// the command refuses leaves no pending open behind.
         /// </summary>
         internal void OpenProjectAfterClose(string filename)
         {
@@ -1660,6 +1678,7 @@ namespace Draverio
                 OpenProject(filename);
                 return;
             }
+            if (!CanExecute(Draverio.Common.UI.Enum_MUICommand.Close)) return;
             SetCloseToDo(() => OpenProject(filename));
             Execute(Draverio.Common.UI.Enum_MUICommand.Close);
         }
@@ -1667,7 +1686,7 @@ namespace Draverio
         /// <summary>
         /// Opens by the file's extension: a drawing through OpenCAD, an .udv as the UDV project
         /// beside a bare project; GX Works, Step7 Smart and SSP files, whose readers the code does
-        /// not hold, are refused with a message and no project. Anything else is a project: another
+        /// not hold, are refused with a message, the open project kept. Anything else is a project: another
         /// maker's through its translator, this program's own after its security preload (which
         /// also hands SR3Loader its folder). The opening notice (licence, PC key, passwords,
         /// versions) then holds the load back until its Yes (OpeningNoticeDialog_Yes); in the
@@ -1679,16 +1698,22 @@ namespace Draverio
             if (ext == ".gxw" || ext == ".smart" || ext == ".ssp")
             {
                 App.MW.ShowError(Draverio.Common.Properties.Resources.Message_ImportUnsupportedFile);
-                // A project still open (a caller that did not close first) is not left standing
-                // in for the refused file.
-                if (Pro != null) CloseProjectForce();
+                // The open project stays; a compare waiting for this file ends, as when its open
+                // dialog is cancelled.
+                if (IsComparePrepare) { CmpPro = null; IsComparePrepare = false; }
                 return;
             }
             Pro = new Core.Project();
             Pro.InitializePlane();
             if (ext == ".dxf" || ext == ".spd")
             {
-                OpenCAD(filename);
+                // The current drawing is closed through the save question, as CAD_Open does; a
+                // drawing that fails to read is reported.
+                CloseCAD(() =>
+                {
+                    try { OpenCAD(filename); }
+                    catch (Exception ex) { App.MW.ShowUnder(ex.Message, Draverio.Common.MessageBoxs.Enum_MessageBoxIcon.Error); }
+                });
                 return;
             }
             if (ext == ".udv")
