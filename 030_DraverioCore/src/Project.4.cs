@@ -295,9 +295,13 @@ namespace Draverio.Core
         public void Save(Enum_ProjectSaveAttribute attribute)
         {
             // Saving while security details are being preloaded would write a project that is only
-            // partly loaded, so it is skipped.
+            // partly loaded, so it is skipped; its save progress is ended.
             if (IsSecurityPreloading)
+            {
+                if (Progress is FormattedFileSaveProgress)
+                    App.MW.DispatcherInvoke(() => { EndSaveProgress(attribute); });
                 return;
+            }
             // Every open editor writes its code back into the model on the UI thread. This must
             // finish before the project is serialised.
             App.MW.DispatcherInvoke(() =>
@@ -371,10 +375,14 @@ namespace Draverio.Core
                     return;
                 }
             }
-            // A bare file name with no directory part ends the save silently.
+            // A bare file name with no directory part ends the save and its progress.
             var _directory = Path.GetDirectoryName(_filename);
             if (string.IsNullOrEmpty(_directory))
+            {
+                if (Progress is FormattedFileSaveProgress)
+                    App.MW.DispatcherInvoke(() => { EndSaveProgress(attribute); });
                 return;
+            }
             if (!Directory.Exists(_directory))
                 Directory.CreateDirectory(_directory);
             App.Log.WriteDate("Save {0} to \"{1}\" and \"{2}\"",
@@ -401,7 +409,11 @@ namespace Draverio.Core
             {
                 var _backupdirectory = Path.GetDirectoryName(_backupfilename);
                 if (string.IsNullOrEmpty(_backupdirectory))
+                {
+                    if (Progress is FormattedFileSaveProgress)
+                        App.MW.DispatcherInvoke(() => { EndSaveProgress(attribute); });
                     return;
+                }
                 if (!Directory.Exists(_backupdirectory))
                     Directory.CreateDirectory(_backupdirectory);
                 FileExtension.CopyAndLog(_filename, _backupfilename);
