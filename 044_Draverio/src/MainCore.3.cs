@@ -581,7 +581,12 @@ namespace Draverio
             }
             backupdialog.Files = notselfbks.ToArray();
             backupdialog.CancelOpenFile = cancelopenfile;
-            App.MW.DialogEnter(backupdialog);
+            // The dialog is modal: its Yes opens the chosen backup (held as the loaded backup); any
+            // other end opens the file the user asked for, if any.
+            var ctx = App.MW.DialogEnter(backupdialog);
+            if (ctx?.MessageBoxResult == Enum_MessageBoxResult.Yes && backupdialog.SelectedFile != null)
+            { backupfile = backupdialog.SelectedFile; isbackuploaded = true; OpenProject(backupfile.Filename); }
+            else if (string.IsNullOrEmpty(cancelopenfile) == false) { OpenProject(cancelopenfile); }
         }
 
         #endregion
