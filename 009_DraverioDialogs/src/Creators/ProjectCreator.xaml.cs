@@ -309,7 +309,10 @@ namespace Draverio.Dialogs.Creators {
 
 		// 项目名改变时
 		protected virtual void OnProjectNameChanged (DependencyPropertyChangedEventArgs e) {
-
+			// The file follows the typed name, in its folder and with its extension, so the
+			// project is saved under the name the box shows.
+			if (!string.IsNullOrEmpty (this.ProjectName) && !string.IsNullOrEmpty (this.ProjectFilename))
+				this.ProjectFilename = Path.Combine (Path.GetDirectoryName (this.ProjectFilename), this.ProjectName + Path.GetExtension (this.ProjectFilename));
 		}
 
 		// 获取或设置 项目文件路径

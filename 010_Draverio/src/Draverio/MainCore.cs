@@ -655,7 +655,7 @@ namespace Draverio
         /// <summary>
         /// 新建工程：项目创建器的选择交给新建步骤0。类型键的各段定下设备系列（MotionControl、Bus）、
         /// 程序类型（PLCOpen 为 CodeSys，European 为 STL，其余梯形图）与 WithUDV；
-        /// 非临时工程存到 ProjectFilename 所在的文件夹，以名字框的名字。
+        /// 非临时工程存到 ProjectFilename 所在的文件夹与名字。
         /// A drawing (Visualization.CAD), a UDV project (Visualization.UDV) and an extension each
         /// go to their own creator, as their commands do.
         /// </summary>
@@ -689,7 +689,7 @@ namespace Draverio
             nd.IsPassword = false;
             nd.IsFile = !pc.IsTemporary;
             nd.FilePath = Path.GetDirectoryName(pc.ProjectFilename);
-            nd.ProjectName = string.IsNullOrEmpty(pc.ProjectName) ? Path.GetFileNameWithoutExtension(pc.ProjectFilename) : pc.ProjectName;
+            nd.ProjectName = Path.GetFileNameWithoutExtension(pc.ProjectFilename);
             _NewDialog_Step0();
         }
 
