@@ -4,6 +4,7 @@ namespace Draverio.View.Mains.ProjTrees
     using System.Linq;
     using System.Windows.Controls;
     using System.Collections.Generic;
+    using System.Collections.Specialized;
 
     using Draverio.Common;
     using static Draverio.Common.App;
@@ -14,6 +15,7 @@ namespace Draverio.View.Mains.ProjTrees
     using Draverio.Common.Programs.Ladders;
     using Draverio.Common.Programs.FuncBlocks;
     using Draverio.Common.Programs.STs;
+    using Draverio.Common.MotionControls.Bus;
     using Draverio.Dock;
 
     public partial class ProjTree : UserControl, IMDockContent
@@ -314,6 +316,18 @@ namespace Draverio.View.Mains.ProjTrees
 
         public void LoadFile()
         {
+            // Runs after each load: ProjectMC.Load has swapped in a new axis collection and EtherCAT
+            // master, which the tree listens to from now on, and the file name is known, so the
+            // project's G-code files (the .nc files under its folder) are listed.
+            if (Project?.MC != null)
+            {
+                ((INotifyCollectionChanged)Project.MC.LAC).CollectionChanged -= OnLadderAxisCollectionChanged;
+                ((INotifyCollectionChanged)Project.MC.LAC).CollectionChanged += OnLadderAxisCollectionChanged;
+                ((IMasterConfig)Project.MC.LBC.EtherCat).SlavesChanged -= OnEtherCatSlaveCollectionChanged;
+                ((IMasterConfig)Project.MC.LBC.EtherCat).SlavesChanged += OnEtherCatSlaveCollectionChanged;
+                if (!string.IsNullOrEmpty(Project.Filename) && Project.MC.GCC is global::Draverio.Core.MotionControls.GCode.GCodeCollection gcc)
+                    gcc.LoadLocal(System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(Project.Filename)));
+            }
             if (Project?.FormattedFileHeader is ProjectHeader ph)
             {
                 this.Load(ph);

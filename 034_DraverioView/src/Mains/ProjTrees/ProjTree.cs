@@ -541,9 +541,6 @@ namespace Draverio.View.Mains.ProjTrees {
                     newProject.MC.GCC.RemoteFileChanged += OnGRemoteFileCollectionChanged;
                     ((INotifyCollectionChanged)newProject.MC.LAC).CollectionChanged += OnLadderAxisCollectionChanged;
                     ((IMasterConfig)newProject.MC.LBC.EtherCat).SlavesChanged += OnEtherCatSlaveCollectionChanged;
-                    // The project's G-code files: the .nc files under the folder of its file.
-                    if (!string.IsNullOrEmpty(newProject.Filename) && newProject.MC.GCC is global::Draverio.Core.MotionControls.GCode.GCodeCollection gcc)
-                        gcc.LoadLocal(System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(newProject.Filename)));
                 }
             }
             // The tree is reset before the file is loaded. This runs on every change, including a
