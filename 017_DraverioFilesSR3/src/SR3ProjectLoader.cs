@@ -28,6 +28,8 @@ namespace Draverio.Files.SR3
     using Core.Programs.Values;
     using Files;
     using Common.Files;
+    using Core.MotionControls;
+    using System.Runtime.Serialization.Formatters.Binary;
 
     /// <summary>
     /// SR3 Project数据文件加载器。
@@ -285,6 +287,9 @@ namespace Draverio.Files.SR3
                             break;
                         case "FolderList":
                             LoadFolder(fileobj);
+                            break;
+                        case "MotionControl":
+                            if (pro.MC is ProjectMC mc) Load(fileobj, mc);
                             break;
                         default:
                             break;
@@ -1148,6 +1153,16 @@ namespace Draverio.Files.SR3
                         break;
                 }
             }
+        }
+        /// <summary>
+        /// The motion-control part: ProjectMC reads back the bytes its save wrote.
+        /// </summary>
+        internal void Load(SR3FileObject obj, ProjectMC mc)
+        {
+            foreach (var item in obj.Items)
+                if (item.Name == "Data")
+                    using (var stream = new MemoryStream(item.Items.Select(_item => unchecked((byte)_item.GetInt())).ToArray()))
+                        mc.Load(((ProjectMC.SavedParts)new BinaryFormatter().Deserialize(stream)).Info);
         }
         internal void Load(SR3FileObject obj, ModbusSystem ms)
         {

@@ -28,6 +28,8 @@ using Draverio.Core.Programs.FuncBlocks;
 using Draverio.Core.Programs.Modbuses;
 using Draverio.Core.Programs.Values;
 using Draverio.Core.Programs.Strings;
+using Draverio.Core.MotionControls;
+using System.Runtime.Serialization.Formatters.Binary;
 using Draverio.Core.Programs.PlsBlocks;
 
 namespace Draverio.Files.SR3
@@ -161,6 +163,13 @@ namespace Draverio.Files.SR3
                 entry.Items.Add(new SR3SchemaItem("Path", SR3ObjectFormat.String));
                 entry.Items.Add(new SR3SchemaItem("UsePassword", SR3ObjectFormat.Bool));
                 entry.Items.Add(new SR3SchemaItem("Password", SR3ObjectFormat.String));
+                this.schedict.Add(entry);
+            }
+            // The motion-control part: the bytes ProjectMC's own save writes into a project file.
+            if (project.MC != null && !this.schedict.EntryOfGuids.ContainsKey("MotionControl"))
+            {
+                SR3SchemaTableEntry entry = new SR3SchemaTableEntry(0, "MotionControl");
+                entry.Items.Add(new SR3SchemaItem("Data", SR3ObjectFormat.ByteList));
                 this.schedict.Add(entry);
             }
         }
@@ -1079,6 +1088,18 @@ namespace Draverio.Files.SR3
                             obj14.Save(bw14, null, this.worddict, this.schedict);
 
                             bw14.Close();
+                        }
+
+                        if (project.MC is ProjectMC mc)
+                        {
+                            folder = Path.Combine(unarchpath, "motion_control.object");
+                            SR3FileObject obj16 = new SR3FileObject();
+                            BinaryWriter bw16 = new BinaryWriter(File.Create(folder));
+
+                            this.Build(obj16, mc);
+                            obj16.Save(bw16, null, this.worddict, this.schedict);
+
+                            bw16.Close();
                         }
 
                         folder = Path.Combine(unarchpath, "folders.object");
@@ -2742,6 +2763,25 @@ namespace Draverio.Files.SR3
         internal void Build(SR3FileObject obj, StringSystem ss)
         {
             
+        }
+
+        internal void Build(SR3FileObject obj, ProjectMC mc)
+        {
+            IList<SR3SchemaTableEntry> entries = null;
+            SR3SchemaTableEntry entry = null;
+            if (!this.schedict.EntryOfGuids.TryGetValue("MotionControl", out entries))
+                return;
+            if ((entry = entries.FirstOrDefault()) == null)
+                return;
+            obj.Fill(entry);
+
+            using (var stream = new MemoryStream())
+            {
+                new BinaryFormatter().Serialize(stream, new ProjectMC.SavedParts(mc));
+                foreach (SR3FileObject item in obj.Items)
+                    if (item.Name == "Data")
+                        this.BuildBytes(item, stream.ToArray());
+            }
         }
 
         internal void Build(SR3FileObject obj, IEnumerable<IProjTreeFolder> folders)

@@ -172,10 +172,10 @@ namespace Draverio.Core.MotionControls
 
         /// <summary>
         /// Carries Save(info)'s values through the formatter; Load(info) reads them once the whole
-        /// graph is back.
+        /// graph is back. 017's SR3 package stores the same bytes as its motion-control object.
         /// </summary>
         [Serializable]
-        private class SavedParts : ISerializable
+        public class SavedParts : ISerializable
         {
             private ProjectMC mc;
 
