@@ -91,7 +91,16 @@ namespace Draverio.Core.MotionControls.Bus
 
         public void Clear()
         {
+            // The slaves leave the project: each gives its port assignment back to the project's
+            // registry (taken through EtherCatSlave._SetMapped) and is disposed once the list, and
+            // the tree through SlavesChanged, have let it go.
+            var removed = slaves.ToList();
             slaves.Clear();
+            foreach (var slave in removed)
+            {
+                parent?.Parent?.IOMA.ExchangeModel((slave as EtherCatSlave)?.Mapped, null);
+                slave.Dispose();
+            }
         }
 
         private void OnSlaveCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
