@@ -743,6 +743,8 @@ namespace Draverio.Core
 			    // The project CPU follows the device. It becomes null when the device is null or
 			    // its CPU is not a DeviceCpu.
 			    this.Cpu = this.device?.Cpu as DeviceCpu;
+			    // The motion-control hardware modules follow the device (its LocalModule properties).
+			    if (this.device != null) mc?.HWC?.InitializeModules();
 			}
 		}
 
