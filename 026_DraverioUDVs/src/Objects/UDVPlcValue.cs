@@ -125,6 +125,13 @@ namespace Draverio.UDVs.Objects
                 IValStore store = Store;
                 if (store == null) return;
                 store.Value = value;
+                // On a running screen the value goes on to the PLC (or the simulation), as the
+                // monitor views write a register; a string register is written as its text.
+                if (Draverio.Common.App.MC?.UDV?.Status == Draverio.Common.UDVs.Enum_UDVProjectStatus.Running)
+                {
+                    if (value is string) Draverio.Common.App.MC.ComRunner.WriteText(store, (string)(object)value);
+                    else Draverio.Common.App.MC.ComRunner.Write(store, value);
+                }
                 IvProp("Value");
             }
         }
