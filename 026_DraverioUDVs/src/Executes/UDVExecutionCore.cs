@@ -143,8 +143,8 @@ namespace Draverio.UDVs.Executes
 
             Restarting?.Invoke(this, new EventArgs());
 
-            // Only the first start-point screen is opened. If there is none, the stack stays
-            // empty.
+            // Only the first start-point screen is opened. If there is none (the start screen was
+            // deleted, or a file marks none), the first screen is.
             foreach (var i in udvproject.Screens)
             {
                 if (i.IsStartPoint)
@@ -153,6 +153,8 @@ namespace Draverio.UDVs.Executes
                     break;
                 }
             }
+            if (screenstack.Count == 0 && udvproject.Screens.Count > 0)
+                screenstack.Add(udvproject.Screens[0]);
 
             //1秒周期タイマーが未設定なら作成して開始する
             if (clock1s == null)
