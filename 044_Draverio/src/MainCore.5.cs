@@ -451,6 +451,10 @@ namespace Draverio
         {
             if (UDV != null)
             {
+                // A running screen is stopped first, as UDV_ExitDebug leaves it: its run tab closed
+                // and the project back to Editing, which stops its clock and trigger watches.
+                if (UDV.Status == Enum_UDVProjectStatus.Running)
+                    App.MW.Commanders.OfType<MainCommander>().FirstOrDefault()?.UDVExitDebugForce();
                 UDVProject udv = UDV as UDVProject;
                 string templatefile = $"{App.Path}/Xmls/UDVTemplates.xml";
                 string textresourcefile = $"{App.Path}/Xmls/UDVTextResources.xml";
@@ -757,21 +761,27 @@ namespace Draverio
         /// A plug-in is an SR3 package with its screen project attached, read from the plugins
         /// folder at start (UDVPluginLoadingStart). The package is copied there, so it stays, and
         /// added to the plug-ins now, which loads it and lists its command; one imported again
-        /// replaces its entry. A .udv file carries no package and is refused.
+        /// replaces its entry. A .udv file is packed there alone, as SR3Saver.SaveWithoutProject
+        /// packs an independent screen project. A plug-in that fails to load is reported.
         /// </summary>
         public void UDVImportAsPlugin(string filename)
         {
-            if (!filename.EndsWith("sr3", StringComparison.CurrentCultureIgnoreCase))
+            bool isudv = filename.EndsWith("udv", StringComparison.CurrentCultureIgnoreCase);
+            if (!isudv && !filename.EndsWith("sr3", StringComparison.CurrentCultureIgnoreCase))
             {
                 App.MW.ShowUnder(Common.Properties.Resources.Error_NoImportTarget, Enum_MessageBoxIcon.Error);
                 return;
             }
             string pluginpath = System.IO.Path.Combine(App.Path, "plugins");
-            string target = System.IO.Path.Combine(pluginpath, System.IO.Path.GetFileName(filename));
+            string target = System.IO.Path.Combine(pluginpath, System.IO.Path.GetFileName(isudv ? System.IO.Path.ChangeExtension(filename, ".sr3") : filename));
             try
             {
                 System.IO.Directory.CreateDirectory(pluginpath);
-                if (System.IO.Path.GetFullPath(filename) != System.IO.Path.GetFullPath(target))
+                if (isudv)
+                {
+                    new SR3Saver(false).SaveWithoutProject(target, filename);
+                }
+                else if (System.IO.Path.GetFullPath(filename) != System.IO.Path.GetFullPath(target))
                 {
                     System.IO.File.Copy(filename, target, true);
                 }
@@ -782,12 +792,21 @@ namespace Draverio
                 App.Log.WriteLine(er.Message);
                 return;
             }
-            IUDVPlugin old = plugins.Plugins.FirstOrDefault(_p => _p.Filename == target);
-            if (old != null)
+            try
             {
-                plugins.Plugins.Remove(old);
+                IUDVPlugin old = plugins.Plugins.FirstOrDefault(_p => _p.Filename == target);
+                if (old != null)
+                {
+                    plugins.Plugins.Remove(old);
+                }
+                plugins.Plugins.Add(new UDVPlugin(target));
             }
-            plugins.Plugins.Add(new UDVPlugin(target));
+            catch (Exception er)
+            {
+                App.MW.ShowUnder(er.Message, Enum_MessageBoxIcon.Error);
+                App.Log.WriteLine(er.Message);
+                App.Log.WriteLine(er.StackTrace);
+            }
         }
 
         public void UDVExecutePlugin(IUDVPlugin plugin)

@@ -671,7 +671,7 @@ namespace Draverio
                         return true;
 
                     case Enum_MUICommand.UDV_RemoveProject:
-                        return mc.UDV != null;
+                        return mc.UDV != null && mc.UDV.Status != Enum_UDVProjectStatus.Running;
 
                     case Enum_MUICommand.UDV_InsertScreen:
                     case Enum_MUICommand.UDV_InsertWindow:
