@@ -210,6 +210,9 @@ namespace Draverio.Files.SR3
             Project pro = App.MC.Pro as Project;
             string[] objfiles = Directory.GetFiles(unzipdir).Where(_file => _file.EndsWith(".object", StringComparison.CurrentCultureIgnoreCase)).ToArray();
             int objdone = 0;
+            // The motion-control object is read last: the project object sets the device, whose
+            // change rebuilds the hardware modules (Project's device setter).
+            SR3FileObject mcobj = null;
             foreach (var file in objfiles)
             {
                 FileStream fs = null;
@@ -289,7 +292,7 @@ namespace Draverio.Files.SR3
                             LoadFolder(fileobj);
                             break;
                         case "MotionControl":
-                            if (pro.MC is ProjectMC mc) Load(fileobj, mc);
+                            mcobj = fileobj;
                             break;
                         default:
                             break;
@@ -310,6 +313,8 @@ namespace Draverio.Files.SR3
                     objdone++;
                 }
             }
+            try { if (mcobj != null && pro.MC is ProjectMC mc) Load(mcobj, mc); }
+            catch (Exception exce) { App.MW.DispatcherInvoke(() => App.MW.ShowUnder(exce.Message, Common.MessageBoxs.Enum_MessageBoxIcon.Error)); }
         }
         /// <summary>
         /// \~chinese 删除临时文件。
