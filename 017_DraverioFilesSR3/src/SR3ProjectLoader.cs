@@ -28,6 +28,8 @@ namespace Draverio.Files.SR3
     using Core.Programs.Values;
     using Files;
     using Common.Files;
+    using Core.MotionControls;
+    using System.Runtime.Serialization.Formatters.Binary;
 
     /// <summary>
     /// SR3 Project数据文件加载器。
@@ -208,6 +210,9 @@ namespace Draverio.Files.SR3
             Project pro = App.MC.Pro as Project;
             string[] objfiles = Directory.GetFiles(unzipdir).Where(_file => _file.EndsWith(".object", StringComparison.CurrentCultureIgnoreCase)).ToArray();
             int objdone = 0;
+            // The motion-control object is read last: the project object sets the device, whose
+            // change rebuilds the hardware modules (Project's device setter).
+            SR3FileObject mcobj = null;
             foreach (var file in objfiles)
             {
                 FileStream fs = null;
@@ -286,6 +291,9 @@ namespace Draverio.Files.SR3
                         case "FolderList":
                             LoadFolder(fileobj);
                             break;
+                        case "MotionControl":
+                            mcobj = fileobj;
+                            break;
                         default:
                             break;
                     }
@@ -305,6 +313,8 @@ namespace Draverio.Files.SR3
                     objdone++;
                 }
             }
+            try { if (mcobj != null && pro.MC is ProjectMC mc) Load(mcobj, mc); }
+            catch (Exception exce) { App.MW.DispatcherInvoke(() => App.MW.ShowUnder(exce.Message, Common.MessageBoxs.Enum_MessageBoxIcon.Error)); }
         }
         /// <summary>
         /// \~chinese 删除临时文件。
@@ -1148,6 +1158,16 @@ namespace Draverio.Files.SR3
                         break;
                 }
             }
+        }
+        /// <summary>
+        /// The motion-control part: ProjectMC reads back the bytes its save wrote.
+        /// </summary>
+        internal void Load(SR3FileObject obj, ProjectMC mc)
+        {
+            foreach (var item in obj.Items)
+                if (item.Name == "Data")
+                    using (var stream = new MemoryStream(item.Items.Select(_item => unchecked((byte)_item.GetInt())).ToArray()))
+                        mc.Load(((ProjectMC.SavedParts)new BinaryFormatter().Deserialize(stream)).Info);
         }
         internal void Load(SR3FileObject obj, ModbusSystem ms)
         {
