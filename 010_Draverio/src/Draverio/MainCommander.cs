@@ -119,6 +119,13 @@ namespace Draverio
                     return true;
                 }
 
+                // The focused project tree and the UDV editor being edited run the commands their
+                // CommandBindings name (MainWindow.GetCommandView), e.g. the tree's context menu.
+                if (mw.GetCommandView(cmd)?.CanExecute(cmd) == true)
+                {
+                    return true;
+                }
+
                 switch (e)
                 {
                     case Enum_MUICommand.New:
@@ -784,6 +791,13 @@ namespace Draverio
             // a non-null mc.Pro.
             if (!CanExecute(cmd))
             {
+                return;
+            }
+
+            IMCommander view = mw.GetCommandView(cmd);
+            if (view?.CanExecute(cmd) == true)
+            {
+                view.Execute(cmd);
                 return;
             }
 

@@ -88,6 +88,12 @@ namespace Draverio
                 var binding = new CommandBinding( cmd, this.CommandBinding_Executed, this.CommandBinding_CanExecute );
                 this.CommandBindings.Add( binding );
             }
+            // Hot keys: a key that reaches the window unhandled runs the first enabled command whose
+            // gestures (Key.xml, the settings' key page) match it, so a changed key counts at once.
+            this.KeyDown += ( sender, e ) => {
+                var hit = App.MC.GetCommands().Where( cmd => cmd.InputGestures.Cast<InputGesture>().Any( gesture => gesture.Matches( this, e ) ) ).FirstOrDefault( cmd => cmd.CanExecute( null ) );
+                if ( hit != null ) { hit.Execute( null ); e.Handled = true; }
+            };
             // 注册 ApplicationCommands
             this.CommandBindings.Add( new CommandBinding ( ApplicationCommands.New, this.CommandBinding_Executed, this.CommandBinding_CanExecute ) );
             this.CommandBindings.Add( new CommandBinding( ApplicationCommands.Open, this.CommandBinding_Executed, this.CommandBinding_CanExecute ) );
@@ -254,6 +260,18 @@ namespace Draverio
                     }
                 default: return Enum_MUICommand.None;
             }
+        }
+
+        /// <summary>
+        /// The view whose CommandBindings name a program command, which a menu click or hot key (a
+        /// plain ICommand, not routed) never reaches: the focused project tree, else the UDV editor
+        /// of the screen being edited; null when neither binds it.
+        /// </summary>
+        internal IMCommander GetCommandView( IMCommand cmd )
+        {
+            var views = new IMCommander[] { this.GetFocusView() == Enum_GlobalFocusTarget.ProjTree ? this.projtree : null,
+                this.MainViewState == Enum_MainViewState.UDV ? App.UDVEditor.ActivedItem as IMCommander : null };
+            return views.FirstOrDefault( view => ( view as UIElement )?.CommandBindings.Cast<CommandBinding>().Any( binding => binding.Command == cmd ) == true );
         }
 
         #endregion Methods

@@ -25,7 +25,7 @@ using Dock = System.Windows.Controls.Dock;
 /// <summary>
 /// UDVEditor.xaml 的交互逻辑
 /// </summary>
-public partial class UDVEditor : UserControl, IUDVEditor
+public partial class UDVEditor : UserControl, IUDVEditor, IMCommander
 {
 	#region 变量
 
@@ -1344,7 +1344,16 @@ public partial class UDVEditor : UserControl, IUDVEditor
 
 	private void CommandBinding_CanExecute(object sender, CanExecuteRoutedEventArgs e)
 	{
-		switch (MCommand.Get(e.Command)?.E)
+		e.CanExecute = CanExecute(MCommand.Get(e.Command));
+	}
+
+	/// <summary>
+	/// The rules of the editor's own commands; MainCommander asks them for a menu click while a
+	/// screen is edited, as a plain ICommand never reaches this control's CommandBindings.
+	/// </summary>
+	public bool CanExecute(IMCommand cmd)
+	{
+		switch (cmd?.E)
 		{
 			case Enum_MUICommand.G_File:
 			case Enum_MUICommand.UDVReplace:
@@ -1352,34 +1361,35 @@ public partial class UDVEditor : UserControl, IUDVEditor
 			case Enum_MUICommand.GI_Layout:
 			case Enum_MUICommand.UDVSize:
 			case Enum_MUICommand.UDVTooth:
-				e.CanExecute = true;
-				break;
+				return true;
 
 			case Enum_MUICommand.Undo:
-				e.CanExecute = Core?.CanUndo() ?? false;
-				break;
+				return Core?.CanUndo() ?? false;
 
 			case Enum_MUICommand.Redo:
-				e.CanExecute = Core?.CanRedo() ?? false;
-				break;
+				return Core?.CanRedo() ?? false;
 
 			case Enum_MUICommand.Cut:
 			case Enum_MUICommand.Copy:
 			case Enum_MUICommand.Remove:
 			case Enum_MUICommand.UDV_MultiCopy:
-				e.CanExecute = (Core?.CanExecute() ?? false) && SelectedObjects.Count() > 0;
-				break;
+				return (Core?.CanExecute() ?? false) && SelectedObjects.Count() > 0;
 
 			case Enum_MUICommand.Paste:
 			case Enum_MUICommand.UDV_Properties:
-				e.CanExecute = Core?.CanExecute() ?? false;
-				break;
+				return Core?.CanExecute() ?? false;
 		}
+		return false;
 	}
 
 	private void CommandBinding_Executed(object sender, ExecutedRoutedEventArgs e)
 	{
-		switch (MCommand.Get(e.Command)?.E)
+		Execute(MCommand.Get(e.Command));
+	}
+
+	public void Execute(IMCommand cmd)
+	{
+		switch (cmd?.E)
 		{
 			case Enum_MUICommand.Undo:
 				Core?.Undo();

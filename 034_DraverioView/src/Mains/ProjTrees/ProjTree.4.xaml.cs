@@ -25,31 +25,36 @@ namespace Draverio.View.Mains.ProjTrees
     /// <summary>
     /// ProjTree.xaml 的交互逻辑
     /// </summary>
-    public partial class ProjTree : UserControl, IMDockContent, INotifyPropertyChanged
+    public partial class ProjTree : UserControl, IMDockContent, INotifyPropertyChanged, IMCommander
     {
         //私有方法
         private void CommandBinding_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
-            IMCommand _command = MCommand.Get(e.Command);
+            e.CanExecute = CanExecute(MCommand.Get(e.Command));
+        }
+        /// <summary>
+        /// The rules of the tree's own commands; MainCommander asks them for a menu click while the
+        /// tree has focus, as a plain ICommand never reaches this control's CommandBindings.
+        /// </summary>
+        public bool CanExecute(IMCommand _command)
+        {
             List<IMTreeCoreData> _list = UI_Tree.SelectedItems.ToList();
             IProjTreeItem _selecteditem = GetSelectedItem();
             Enum_ProjTreeItem? _fe = null;
             Boolean _canexecute = true;
             if (_list == null)
             {
-                e.CanExecute = false;
-                return;
+                return false;
             }
             if (_list.Count() == 0)
             {
-                e.CanExecute = false;
-                return;
+                return false;
             }
-            // StepRight is allowed for any non-empty selection, with no check of each item.
-            if (_command?.E == Enum_MUICommand.StepRight)
+            // StepRight and the Add submenu's header (shown only with an entry under it) are allowed
+            // for any non-empty selection, with no check of each item.
+            if (_command?.E == Enum_MUICommand.StepRight || _command?.E == Enum_MUICommand.CtxMenu_Add)
             {
-                e.CanExecute = true;
-                return;
+                return true;
             }
             // Every selected item must pass the command's rule, and all of them must resolve to
             // one kind in _fe. A folder counts as the kind it holds, so a Ladder folder can be
@@ -296,12 +301,16 @@ namespace Draverio.View.Mains.ProjTrees
                     _fe = _fe2;
                 }
             }
-            e.CanExecute = _canexecute;
+            return _canexecute;
         }
 
         private void CommandBinding_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            IMCommand _command = MCommand.Get(e.Command);
+            Execute(MCommand.Get(e.Command));
+        }
+
+        public void Execute(IMCommand _command)
+        {
             // Only IProjTreeItem entries are kept. NewFolder, Prop, Rename and InsertStep act on
             // the selected item alone. Delete, Copy, Cut and Paste pass the whole list to the
             // password check.
