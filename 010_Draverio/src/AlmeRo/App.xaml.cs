@@ -3357,7 +3357,8 @@ namespace AlmeRo
 				xe.SetV("Command", mcmd.E.ToString());
 			if (!string.IsNullOrEmpty(tree.AltModeKey))
 				xe.SetV("AltKey", tree.AltModeKey);
-			foreach (MenuBarTree subtree in tree.Children)
+			// The plug-ins' commands are listed at each start (MainWindowWidget.ListPluginCommands), not saved.
+			foreach (MenuBarTree subtree in tree.Children.Where(_tree => MCommand.Get(_tree.Command)?.E != Enum_MUICommand.UDV_ExecutePlugin))
 			{
 				XElement xc = xe.AddC("Tree");
 				this.SaveMenuBar(xc, subtree);

@@ -709,6 +709,7 @@ namespace Draverio
                         CommandBinding_Executed, CommandBinding_CanExecute));
                 }
             }
+            this.widget.ListPluginCommands();
         }
         #endregion
 

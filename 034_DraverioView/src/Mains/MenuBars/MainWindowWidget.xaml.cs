@@ -226,8 +226,28 @@ namespace Draverio.View.Mains.Windows
             {
                 bool shown = UI_MenuBar.Tree != null && UI_MenuBar.Tree == menubar_defaulttree;
                 menubar_defaulttree = value;
+                ListPluginCommands();
                 if (shown || UI_MenuBar.Tree == null) UI_MenuBar.Tree = value;
             }
+        }
+
+        /// <summary>
+        /// Lists each loaded plug-in's command (App.MC.Plugins.PluginCommands, which runs its
+        /// plug-in) in the menu bar's plug-in group, as the plug-in menu builder lists them, in
+        /// place of the group's UDV_ExecutePlugin entries; MainWindow calls it again when the
+        /// plug-ins change.
+        /// </summary>
+        public void ListPluginCommands()
+        {
+            var group = Nodes(menubar_defaulttree).FirstOrDefault(node => MCommand.Get(node.Command)?.E == Enum_MUICommand.GI_Plugin);
+            if (group == null) return;
+            foreach (var node in group.Children.Where(node => MCommand.Get(node.Command)?.E == Enum_MUICommand.UDV_ExecutePlugin).ToList()) group.Remove(node);
+            foreach (var command in App.MC.Plugins.PluginCommands) group.AddO().Command = command;
+        }
+
+        private static IEnumerable<MenuBarTree> Nodes(MenuBarTree tree)
+        {
+            return tree == null ? Enumerable.Empty<MenuBarTree>() : new[] { tree }.Concat(tree.Children.SelectMany(Nodes));
         }
 
         public void MenuBar_Default() { ShowMenuBar(menubar_defaulttree); }
