@@ -49,7 +49,6 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_MUICommand.CMD_LAD_RECORD:
                 case Enum_MUICommand.CMD_LAD_RECORD_INVERSE:
                 case Enum_MUICommand.CMD_LAD_CREATE_RECORDDESCR:
-                case Enum_MUICommand.CMD_LAD_CREATE_NETREMARK:
                 case Enum_MUICommand.ProgramLAD:
                 case Enum_MUICommand.ProgramSTL:
                 case Enum_MUICommand.ProgramFBD:
@@ -90,7 +89,6 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_MUICommand.CMD_LAD_EDIT_UNIT_TITLE:
                 case Enum_MUICommand.CMD_LAD_GOTO_REFER:
                 case Enum_MUICommand.CMD_LAD_CREATE_NETDESCR:
-                case Enum_MUICommand.CMD_LAD_EDIT_UNIT_COMMENT:
                 case Enum_MUICommand.CMD_LAD_EDIT_NET_TITLE:
                 case Enum_MUICommand.CMD_LAD_EDIT_NET_COMMENT:
                 case Enum_MUICommand.UnitPaste:
@@ -137,7 +135,6 @@ namespace Draverio.Core.Programs.Ladders
                 case Enum_MUICommand.InsertLD:
                 case Enum_MUICommand.InsertLDI:
                 case Enum_MUICommand.InsertOUT:
-                case Enum_MUICommand.CMD_LAD_CREATEUNIT_BOX:
                 case Enum_MUICommand.InsertHLine:
                 case Enum_MUICommand.InsertVLine:
                 case Enum_MUICommand.RemoveUnit:
