@@ -655,7 +655,6 @@ namespace Draverio
                         return App.MC.Pro != null && App.MC.Sim.Status == Enum_SimulateStatus.Pause;
 
                     case Enum_MUICommand.CodeSysV3_AddLibrary:
-                    case Enum_MUICommand.CodeSysV3_PlaceFolder:
                     case Enum_MUICommand.CodeSysV3_LibraryResources:
                         if (App.MC.Pro == null) { return false; }
                         if (App.MC.Pro.CodeSys == null) { return false; }
