@@ -119,6 +119,13 @@ namespace Draverio
                     return true;
                 }
 
+                // The focused project tree and the UDV editor being edited run the commands their
+                // CommandBindings name (MainWindow.GetCommandView), e.g. the tree's context menu.
+                if (mw.GetCommandView(cmd)?.CanExecute(cmd) == true)
+                {
+                    return true;
+                }
+
                 switch (e)
                 {
                     case Enum_MUICommand.New:
@@ -648,7 +655,6 @@ namespace Draverio
                         return App.MC.Pro != null && App.MC.Sim.Status == Enum_SimulateStatus.Pause;
 
                     case Enum_MUICommand.CodeSysV3_AddLibrary:
-                    case Enum_MUICommand.CodeSysV3_PlaceFolder:
                     case Enum_MUICommand.CodeSysV3_LibraryResources:
                         if (App.MC.Pro == null) { return false; }
                         if (App.MC.Pro.CodeSys == null) { return false; }
@@ -784,6 +790,13 @@ namespace Draverio
             // a non-null mc.Pro.
             if (!CanExecute(cmd))
             {
+                return;
+            }
+
+            IMCommander view = mw.GetCommandView(cmd);
+            if (view?.CanExecute(cmd) == true)
+            {
+                view.Execute(cmd);
                 return;
             }
 
