@@ -245,6 +245,7 @@ namespace Draverio.Core
                         #region 检查
                         // Every ladder is converted to its statement list before the checks read
                         // it: the called programs, the allocated ids, multiple references, the
+                        // direct assembly system's initialization (which finds the CALLM use), the
                         // function blocks' own compile (whose log Check waits for) and the library
                         // memory. Check fills the error list and sets IsCompileSuccessed, which
                         // every generate step below needs.
@@ -285,21 +286,20 @@ namespace Draverio.Core
                             App.MC.Pss.Add(stask);
                         }
                         Queue(Common.Programs.Syncs.Enum_IProgramSyncTask.CheckMultiReference, Main);
+                        Queue(Common.Programs.Syncs.Enum_IProgramSyncTask.InitializeDA, Main);
                         Queue(Common.Programs.Syncs.Enum_IProgramSyncTask.CheckFuncBlock, Main);
                         Queue(Common.Programs.Syncs.Enum_IProgramSyncTask.CheckLibraries, Main);
                         Queue(Common.Programs.Syncs.Enum_IProgramSyncTask.Check, Main);
                         #endregion
 
                         #region 生成
-                        // Each ladder's C file, then its direct assembly once the direct
-                        // assembly system is initialized, the counter reset, sbrk, memory
+                        // Each ladder's C file, then its direct assembly, the counter reset, sbrk, memory
                         // protection and interrupt shell sources, the simulation sources, and
                         // last the binary and the user binary.
                         for (int i = 0; i < LadCount; i++)
                         {
                             Queue(Common.Programs.Syncs.Enum_IProgramSyncTask.GenerateFile, GetLad(i));
                         }
-                        Queue(Common.Programs.Syncs.Enum_IProgramSyncTask.InitializeDA, Main);
                         for (int i = 0; i < LadCount; i++)
                         {
                             Queue(Common.Programs.Syncs.Enum_IProgramSyncTask.GenerateDirectlyAsse, GetLad(i));
@@ -314,19 +314,12 @@ namespace Draverio.Core
                         }
                         Queue(Common.Programs.Syncs.Enum_IProgramSyncTask.GenerateSimuItrProgramShell, Main);
 
-                        // GccWorkingLevel is only ever raised here, never reset, and lowered by
-                        // the two binary steps. One call adds 0, 1 or 2: one unless Build is set,
-                        // one more under the online download strategy.
-                        if (!attribute.HasFlag(Common.Enum_ProjectCompileAttribute.Build))
-                        {
-                            GccWorkingLevel++;
-                        }
-                        if (Core.Compile.CompileSystem.IsOnlineDownloadStrategy)
-                        {
-                            GccWorkingLevel++;
-                        }
+                        // GccWorkingLevel is raised once for each of the two binary steps, and
+                        // each lowers it once when it has queued its tools.
+                        GccWorkingLevel++;
                         Queue(Common.Programs.Syncs.Enum_IProgramSyncTask.GenerateBin, Main);
                         Queue(Common.Programs.Syncs.Enum_IProgramSyncTask.GenerateUserBin, Main);
+                        GccWorkingLevel++;
                         Queue(Common.Programs.Syncs.Enum_IProgramSyncTask.COMPILE_BIN_USER_EXECONLY, Main);
                         #endregion
                     }
