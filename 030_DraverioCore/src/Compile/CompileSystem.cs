@@ -872,8 +872,12 @@ namespace Draverio.Core.Compile
                                 App.Log.WriteLine(exce.Message);
                                 App.Log.WriteLine(exce.StackTrace);
                             }
-                            string errlog = ptask?.Execute();
+                            string errlog;
                             bool success = true;
+                            // A tool that cannot be started (its compiler missing) fails the task
+                            // through the event, like a build error, and the batch goes on.
+                            try { errlog = ptask?.Execute(); }
+                            catch (Exception exce) { errlog = exce.Message; success = false; }
                             // A parallel task counts as successful only if every target file
                             // exists, .o.d dependency outputs included.
                             foreach (string target in ptask.TargetFiles)
@@ -928,13 +932,15 @@ namespace Draverio.Core.Compile
                         App.Log.WriteLine(exce.StackTrace);
                     }
                     string errlog = null;
+                    bool success = true;
                     // The serial task runs under this instance's monitor, so anything else locking
-                    // this CompileSystem waits for it to finish.
+                    // this CompileSystem waits for it to finish. A tool that cannot be started
+                    // fails the task through the event, as on the parallel path.
                     lock (this)
                     {
-                        errlog = task?.Execute();
+                        try { errlog = task?.Execute(); }
+                        catch (Exception exce) { errlog = exce.Message; success = false; }
                     }
-                    bool success = true;
                     // Unlike the parallel path, the serial path does not require outputs ending in
                     // .o.d to exist.
                     foreach (string target in task.TargetFiles)
