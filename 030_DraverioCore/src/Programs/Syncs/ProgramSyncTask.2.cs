@@ -1940,8 +1940,20 @@ namespace Draverio.Core.Programs.Syncs
 
                 case Enum_IProgramSyncTask.EndProgress:
                     // The last task a compile queues ends its progress on the window's thread,
-                    // after the success above, so that the progress end sees it.
+                    // after the success above, so that the progress end sees it, and queues the
+                    // notice of the compile's result.
                     MW.DispatcherInvoke(()=>{ tn(); });
+                    if ( progress is CompileProgress)
+                    {
+                        var rtask = MC.Pss.CreateTask( MC.Pro.IsCompileSuccessed ? Enum_IProgramSyncTask.ProCompileSuccess : Enum_IProgramSyncTask.ProCompileFailed);
+                        rtask.Lad = lad;
+                        MC.Pss.Add( rtask);
+                    }
+                break;
+
+                case Enum_IProgramSyncTask.ProCompileSuccess:
+                case Enum_IProgramSyncTask.ProCompileFailed:
+                    MW.DispatcherInvoke(new Action( th));
                 break;
 
                 case Enum_IProgramSyncTask.UpdateFindList:

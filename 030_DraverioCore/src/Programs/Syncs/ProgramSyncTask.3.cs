@@ -366,8 +366,10 @@ namespace Draverio.Core.Programs.Syncs
 
         private void tn()
         {
-            // lad and its Parent must both be set, since neither is checked.
-            lad.Parent.EndProgress();
+            // lad and its Parent must both be set, since neither is checked. Only the progress
+            // the task was queued for is ended, as SyncLock does.
+            if (lad.Parent.Progress == progress)
+                lad.Parent.EndProgress();
         }
 
         #endregion
