@@ -745,7 +745,8 @@ namespace LLMCompiler
             pro.ProgEnd += Pro_ProgEnd;
             // Started once per task and aborted in _Finalize. It is not restarted per file.
             pss.Start();
-            // The compile's gcc steps run on this worker.
+            // The compile's gcc steps run on this worker; its events are taken as MainCore takes them.
+            cpl.Event += Cpl_Event;
             cpl.Start();
         }
         /// <summary>
@@ -757,6 +758,7 @@ namespace LLMCompiler
         {
             pss.Abort();
             cpl.Abort();
+            cpl.Event -= Cpl_Event;
             pro.ProgStart -= Pro_ProgStart;
             pro.ProgEnd -= Pro_ProgEnd;
             pro.Dispose();
@@ -796,6 +798,24 @@ namespace LLMCompiler
         }
 
         void Pro_ProgStart(object sender, ProjectProgressEventArgs e) { }
+        /// <summary>
+        /// As MainCore's OnCplEvent: a failed tool clears the compile's success, and the function
+        /// blocks' compile relinks their assembly (the EABI strategy; the fixed model is not an
+        /// HPM one), hands on the relink failures and gives its log (or "Okey"), which the Check
+        /// step waits for.
+        /// </summary>
+        void Cpl_Event(object sender, GccTaskEventArgs e)
+        {
+            if (pro == null || e.Task == null || e.Task.Pro != pro || e.Action == Enum_GccTaskAction.Start) return;
+            if (e.Action == Enum_GccTaskAction.Failed) pro.IsCompileSuccessed = false;
+            if (string.IsNullOrEmpty(pro.FbkCFile) || !e.Task.SourceFiles.Contains(pro.FbkCFile)) return;
+            if (CompileSystem.IsRelinkEabiStrategy && e.Action == Enum_GccTaskAction.Done && File.Exists(pro.FbkSFile))
+                Draverio.Common.App.DAS.EabiRelink(pro.FbkSFile);
+            pro.RelinkFaileds.Clear();
+            foreach (var item in Draverio.Common.App.DAS.RelinkFaileds)
+                pro.RelinkFaileds.Add(item);
+            pro.FbkErrorLog = string.IsNullOrEmpty(e.ErrorLog) ? "Okey" : e.ErrorLog;
+        }
         /// <summary>
         /// Progress kinds are matched by the simple type name as a string, so renaming one of these
         /// progress classes silently stops the event from firing. A null progress, or a progress of
