@@ -564,11 +564,29 @@ namespace Draverio
                     else com.UICore.DownloadSelect &= ~Common.Comm.Downloads.Enum_DownloadSelect.Program; //下载时候，下载的数据
                     if (genusbdialog.NotClearHolding) com.UICore.DownloadConfig |= Common.Comm.Downloads.Enum_DownloadConfig.NotClearHolding;
                     else com.UICore.DownloadConfig &= ~Common.Comm.Downloads.Enum_DownloadConfig.NotClearHolding; //下载配置下载之前，是否不清除保持型存储器
-                    // Yes writes the download file under the name and folder the dialog holds.
+                    // Yes writes the download file under the name and folder the dialog holds, once
+                    // the link and objcopy tasks GenerateBin queued have left the compile system
+                    // (rechecked after each of its events, as the download does), behind the
+                    // waiting dialog; a failed task leaves the compile unsuccessful and no file.
                     if (usbctx?.MessageBoxResult == Common.MessageBoxs.Enum_MessageBoxResult.Yes)
                     {
                         string usbfile = System.IO.Path.Combine(genusbdialog.SavedDirectory ?? string.Empty, genusbdialog.FileNameWithoutDirectory);
-                        if (downrunner.CreateFile(usbfile)) App.MW.ShowUnder(usbfile, Common.MessageBoxs.Enum_MessageBoxIcon.Successful);
+                        var usbprog = new Draverio.Dialogs.Projects.Downloads.GenerateUsbFileProgress { Message = usbfile };
+                        var usbwait = new System.Threading.AutoResetEvent(false);
+                        Common.Compile.GccTaskEventHandler usbev = (_s, _e) => usbwait.Set();
+                        bool usbok = false;
+                        cpl.Event += usbev;
+                        System.Threading.Tasks.Task.Run(() =>
+                        {
+                            try
+                            {
+                                while (cpl.Count > 0 || cpl.IsWorking || Pro.IsGccWorking) usbwait.WaitOne(1000);
+                                usbok = Pro.IsCompileSuccessed && downrunner.CreateFile(usbfile);
+                            }
+                            finally { cpl.Event -= usbev; usbprog.Progress = 100; usbprog.Done = true; }
+                        });
+                        new Draverio.Dialogs.Projects.Downloads.GenerateUsbFileWaitingDialog(usbprog).ShowDialog();
+                        if (usbok) App.MW.ShowUnder(usbfile, Common.MessageBoxs.Enum_MessageBoxIcon.Successful);
                         else App.MW.ShowError(Resources.MC_Generated_Failed);
                     }
                     break;
