@@ -196,7 +196,7 @@ namespace Draverio
 							if (EnumTarget == Enum_UploadTarget.PLC && plcinfo.HasUploadPassword)
 								IvPassword();
 							else if (EnumTarget == Enum_UploadTarget.PLC)
-								IvUploadBegin(Enum_IUploadRunner.UploadProject, Enum_ICommProjectDataType.ProjectFile);
+								IvUploadSelected();
 							else if (EnumTarget == Enum_UploadTarget.Hardfault)
 							{
 								this.e = Enum_IUploadRunner.LoadHardfault;
@@ -259,6 +259,7 @@ namespace Draverio
 					}
 					break;
 				case Enum_IUploadRunner.UploadProject:
+				case Enum_IUploadRunner.UploadConfig:
 					if (e.E == Enum_CommActionEvent.ReTryTimeOut)
 						IvFail(e, Resources.Message_UploadFailed);
 					else if (e.E == Enum_CommActionEvent.ActionSuc && package is UploadPackageBegin begin)
@@ -270,7 +271,10 @@ namespace Draverio
 						com.Add(new CommAction(new UploadPackageEnd() { DataType = begin.DataType, Data = data, Dev = begin.Dev }));
 					}
 					else if (e.E == Enum_CommActionEvent.ActionSuc && package is UploadPackageEnd)
-						IvSetupProject();
+					{
+						if (E == Enum_IUploadRunner.UploadConfig) IvSetupConfig();
+						else IvSetupProject();
+					}
 					break;
 			}
 		}
@@ -302,11 +306,29 @@ namespace Draverio
 				if (schedialog.AppendPassword(Resources.Message_InputUploadPassword, Resources.Message_PasswordError, Resources.Message_PasswordAccept, access))
 				{
 					App.MW.CloseDownLoadDialog();
-					IvUploadBegin(Enum_IUploadRunner.UploadProject, Enum_ICommProjectDataType.ProjectFile);
+					IvUploadSelected();
 				}
 				else
 					IvFail(null, Resources.Message_UploadFailed);
 			});
+		}
+
+		/// <summary>
+		/// The upload dialog's choices (com.UICore.UploadSelect): the program (its All box) reads
+		/// the project block, which carries the comments, initial values and settings as the
+		/// download wrote them; the settings alone read the config block onto the open project.
+		/// Comment and Initialize have no block of their own.
+		/// </summary>
+		internal void IvUploadSelected()
+		{
+			var select = com.UICore.UploadSelect;
+			if ((select & Enum_UploadSelect.Program) == 0 && (select & Enum_UploadSelect.Setting) != 0 && App.MC.Pro != null)
+			{
+				IvUploadBegin(Enum_IUploadRunner.UploadConfig, Enum_ICommProjectDataType.Config);
+				progress.Message = Resources.Message_UploadingConfig;
+			}
+			else
+				IvUploadBegin(Enum_IUploadRunner.UploadProject, Enum_ICommProjectDataType.ProjectFile);
 		}
 
 		/// <summary>
@@ -336,6 +358,12 @@ namespace Draverio
 		internal void IvSetupProject()
 		{
 			this.e = Enum_IUploadRunner.SetupProject;
+			// A project downloaded as "cannot upload" leaves only LoadProject's placeholder.
+			if (data.IsProjectCannotUpload())
+			{
+				IvFail(null, Resources.UploadRunner_CannotUpload);
+				return;
+			}
 			var file = data.GetProjectFile();
 			if (file == null)
 			{
@@ -354,6 +382,18 @@ namespace Draverio
 				}
 				mc.OpenUpload(filename);
 			});
+		}
+
+		/// <summary>
+		/// The config block read back (as CommProjectData.LoadConfig wrote it) gives the open
+		/// project its settings (ProjectParams.Load).
+		/// </summary>
+		internal void IvSetupConfig()
+		{
+			this.e = Enum_IUploadRunner.SetupConfig;
+			try { App.MC.Pro.Para.Load(data); }
+			catch (Exception) { IvFail(null, Resources.Message_UploadFailed); return; }
+			IvSuccess(Resources.Message_UploadSuccess, () => { });
 		}
 
 		/// <summary>

@@ -1054,8 +1054,9 @@ namespace Draverio.Core.Params
 		{
 			
 			IPlcInfo plc = Common.App.MC.UpRunner.PlcInfo;
-			data.DataType = data.GetType(Enum_ICommProjectDataType.ExecutedBinary);//此处不是子程序而是程序数据的读入
-			// Reading starts at offset 6. Bytes before it are not interpreted here.
+			// The config block as CommProjectData.LoadConfig writes it: its 4-byte size, then this
+			// class's own 2-byte one, so the settings start at offset 6.
+			data.DataType = data.GetType(Enum_ICommProjectDataType.Config);
 			data.Index = 6;//high 1
 			data.WriteLog("基本232，485串口通信参数");
 			com232.Load0(data);

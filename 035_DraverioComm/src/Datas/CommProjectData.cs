@@ -586,6 +586,27 @@ namespace Draverio.Comm.Datas {
         }
 
         /// <summary>
+        /// True when the project block is the placeholder LoadProject writes for a project whose
+        /// settings forbid the upload (Para.Password.CannotUpload): 4 zero bytes, 64 on an XHSC
+        /// model, encrypted, and no file.
+        /// </summary>
+        public bool IsProjectCannotUpload()
+        {
+            this.DataType = this.GetType(Draverio.Common.Comm.Datas.Enum_ICommProjectDataType.ProjectFile);
+            byte[] block = this.GetBytes(0);
+            foreach (int n in new int[] { 4, 64 })
+            {
+                byte[] empty = new byte[n];
+                Encryptor.Encrypt(n, empty);
+                if (block.Length >= 4 + n && CommByteReader.ReadInt(block, 0) <= n + 6 && block.Skip(4).Take(n).SequenceEqual(empty))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>
         /// 取得工程檔: the project file back from the block LoadProject writes (a 4-byte length,
         /// which counts the 4-byte header and 2-byte CRC too on a traditional offline CPU, the
         /// encrypted file, a pad and a CRC), decrypted; null when the block holds none.
