@@ -26,8 +26,14 @@ namespace Draverio
             if (e.Task == null) return;
             if (e.Task.Pro != Pro) return;
             if (e.Task.Dev != Pro.Device) return;
-            // A failed tool leaves no complete binary, so the next Compile builds again.
-            if (e.Action == Common.Compile.Enum_GccTaskAction.Failed) Pro.IsCompileSuccessed = false;
+            // A failed tool leaves no complete binary, so the next Compile builds again; a failure
+            // that no kill asked for is reported.
+            if (e.Action == Common.Compile.Enum_GccTaskAction.Failed)
+            {
+                Pro.IsCompileSuccessed = false;
+                if (!e.Task.ToKill)
+                    Common.App.MW.DispatcherInvoke(() => Common.App.MW.ShowUnder(Common.Properties.Resources.MC_Compile_Failed, Common.MessageBoxs.Enum_MessageBoxIcon.Failed));
+            }
             // Non-traditional CPUs get the full patch chain below. Traditional CPUs under the same
             // strategy only get the struct header written, in the next branch.
             if (Draverio.Core.Compile.CompileSystem.IsOnlineDownloadStrategy && !Pro.Device.Cpu.Tranditional)
