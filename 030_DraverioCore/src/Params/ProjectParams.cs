@@ -1390,8 +1390,10 @@ namespace Draverio.Core.Params
 		{
 			ProjectParams that = new ProjectParams(parent);
 			// The copy shares the same parent. Load sets the device first, so port infos are in
-			// place before the values are copied.
+			// place before the values are copied. The project password is the project's own (a
+			// file load sets it there), so the copy shows the project's.
 			that.Load(this);
+			if (parent != null) { that.password.HasProjectPassword = parent.IsPasswordEnable; that.password.MD5Project = parent.MD5Password; }
 			return that;
 		}
 		/// <summary>
@@ -1411,6 +1413,9 @@ namespace Draverio.Core.Params
 			net.Load(that.Net);
 			comcan.Load(that.ComCAN);
 			password.Load(that.Password);
+			// The project's live parameters carry the project password to the project, which
+			// saves it and asks for it on opening.
+			if (parent != null && parent.Para == this) { parent.IsPasswordEnable = password.HasProjectPassword; parent.MD5Password = password.MD5Project; }
 			hold.Load(that.Hold);
 			exmods.Load(that.ExMods);
 			filter.Load(that.Filter);
