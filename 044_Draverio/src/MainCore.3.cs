@@ -51,12 +51,24 @@ namespace Draverio
                 folderdialog.SelectedFolder = _folder_;
             }
             // Yes gives each folder that was changed, and whose password was entered, its new
-            // name and password.
+            // name and password; a new password typed twice differently, or a duplicate or
+            // illegal name (the old folders are put back), changes nothing.
             if (App.MW.DialogEnter(folderdialog)?.MessageBoxResult == Enum_MessageBoxResult.Yes)
             {
-                foreach (var _modify in folderdialog.Folders.Where(_modify => _modify.IsModified && _modify.IsAsserted))
+                var _modifies = folderdialog.Folders.Where(_modify => _modify.IsModified && _modify.IsAsserted).ToList();
+                if (_modifies.Any(_modify => _modify.UsePassword && (_modify.MD5NewPassword == null || _modify.MD5NewPasswordRetry == null || !_modify.MD5NewPassword.Equals(_modify.MD5NewPasswordRetry))))
+                { App.MW.ShowMsgBox(Resources.Message_PasswordDifference); return; }
+                foreach (var _modify in _modifies)
                 {
                     App.MW.SetProjTreeFolder(_modify.OldFolder, _modify.NewFolder);
+                }
+                var _error = App.MW.CheckFolderChange(out var _errorfolder);
+                if (_error != 0)
+                {
+                    foreach (var _modify in _modifies) App.MW.SetProjTreeFolder(_modify.NewFolder, _modify.OldFolder);
+                    App.MW.ShowMsgBox(_error == 1 ? string.Format(Resources.Format_ExistName_0Name, _errorfolder?.Name)
+                        : string.Format(Resources.Format_HasIllegalChar_0Char, _errorfolder?.GetIllegalChar(_errorfolder.Name)));
+                    return;
                 }
                 App.MW.UpdatePathAfterFolderChanged();
             }
@@ -65,7 +77,8 @@ namespace Draverio
         public void ModifyLadderAttributes(ILad lad)
         {
             ladattrsdialog.Lad = lad;
-            App.MW.DialogEnter(ladattrsdialog);
+            if (App.MW.DialogEnter(ladattrsdialog)?.MessageBoxResult == Enum_MessageBoxResult.Yes && lad.Sfc != null)
+                lad.Sfc.IsAutoActiveStart = ladattrsdialog.IsSfcAutoActiveStart;
         }
 
         public void ModifyFuncBlockAttributes(IFuncBlock fbk)

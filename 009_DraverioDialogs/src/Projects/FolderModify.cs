@@ -21,7 +21,7 @@ namespace Draverio.Dialogs.Projects
 
             isasserted = false;
             if (!oldfolder.UsePassword) isasserted = true;
-            this.MD5NewPasswordRetry = this.MD5NewPassword;
+            this.md5newpasswordretry = this.MD5NewPassword;
         }
 
         public override string ToString()
