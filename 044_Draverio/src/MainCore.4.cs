@@ -67,20 +67,24 @@ namespace Draverio
         public void ModbusCreate()
         {
             // A null Core opens the dialog with no existing object; the rename methods pass the
-            // object to edit.
-            modbusdialog.Core = null; App.MW.DialogEnter(modbusdialog);
+            // object to edit. Yes creates the table with the name and comment typed, and shows it.
+            modbusdialog.Core = null; if (App.MW.DialogEnter(modbusdialog)?.MessageBoxResult != Common.MessageBoxs.Enum_MessageBoxResult.Yes) return;
+            Pro.Modbus.Create(modbusdialog.ModbusName, modbusdialog.ModbusComment); App.MW.MainTab.Item_Show(Pro.Modbus);
         }
         public void SDOModbusCreate()
         {
-            sdomodbusdialog.Core = null; App.MW.DialogEnter(sdomodbusdialog);
+            sdomodbusdialog.Core = null; if (App.MW.DialogEnter(sdomodbusdialog)?.MessageBoxResult != Common.MessageBoxs.Enum_MessageBoxResult.Yes) return;
+            Pro.SDOModbus.Create(sdomodbusdialog.ModbusName); App.MW.MainTab.Item_Show(Pro.SDOModbus);
         }
         public void ModbusRename(IModbus modbus)
         {
-            modbusdialog.Core = modbus; App.MW.DialogEnter(modbusdialog);
+            modbusdialog.Core = modbus; if (App.MW.DialogEnter(modbusdialog)?.MessageBoxResult != Common.MessageBoxs.Enum_MessageBoxResult.Yes) return;
+            modbus.Name = modbusdialog.ModbusName; modbus.Comment = modbusdialog.ModbusComment;
         }
         public void SDOModbusRename(ISDOModbus modbus)
         {
-            sdomodbusdialog.Core = modbus; App.MW.DialogEnter(sdomodbusdialog);
+            sdomodbusdialog.Core = modbus; if (App.MW.DialogEnter(sdomodbusdialog)?.MessageBoxResult != Common.MessageBoxs.Enum_MessageBoxResult.Yes) return;
+            modbus.Name = sdomodbusdialog.ModbusName;
         }
         public void ModbusSettingPassword(IModbus modbus)
         {
@@ -609,8 +613,9 @@ namespace Draverio
                 // RecordCurrent comes last so the recorded snapshot holds every value set above.
                 nbldialog0.RecordCurrent();
             }
-            // 显示和是否修改交给外部处理
-            App.MW.DialogEnter(nbldialog0);
+            // Yes binds the row to the address typed, then writes the label and comment into it.
+            if (App.MW.DialogEnter(nbldialog0)?.MessageBoxResult != Common.MessageBoxs.Enum_MessageBoxResult.Yes) return;
+            item.Address = nbldialog0.Address; item.Label = nbldialog0.Label; item.Comment = nbldialog0.Comment;
         }
 
         // 创建
@@ -623,8 +628,11 @@ namespace Draverio
                 nbldialog0.TableList = App.MW.GetAllValElemTabItems().ToList();
                 nbldialog0.RecordCurrent();
             }
-            // 显示和是否修改交给外部处理
-            App.MW.DialogEnter(nbldialog0);
+            // Yes gives the entry at the address typed the symbol's label and comment.
+            if (App.MW.DialogEnter(nbldialog0)?.MessageBoxResult != Common.MessageBoxs.Enum_MessageBoxResult.Yes) return;
+            var info = Pro.VS[nbldialog0.Address];
+            if (info == null) return;
+            info.Label = nbldialog0.Label; info.Comment = nbldialog0.Comment;
         }
 
         // 编辑
@@ -638,8 +646,9 @@ namespace Draverio
                 nbldialog1.Comment = item.Comment;
                 nbldialog1.RecordCurrent();
             }
-            // 显示和是否修改交给外部处理
-            App.MW.DialogEnter(nbldialog1);
+            // Yes binds the row to the address typed, then writes the label and comment into it.
+            if (App.MW.DialogEnter(nbldialog1)?.MessageBoxResult != Common.MessageBoxs.Enum_MessageBoxResult.Yes) return;
+            item.Address = nbldialog1.Address; item.Label = nbldialog1.Label; item.Comment = nbldialog1.Comment;
         }
 
 

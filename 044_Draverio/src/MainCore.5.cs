@@ -60,7 +60,9 @@ namespace Draverio
             // Runs after the fields are filled, so it sees the symbol's current values.
             nbldialog1.RecordCurrent();
 
-            Draverio.Common.App.MW.DialogEnter(nbldialog1);
+            // Yes writes the label and comment into the symbol's entry (its address stays).
+            if (Draverio.Common.App.MW.DialogEnter(nbldialog1)?.MessageBoxResult != Enum_MessageBoxResult.Yes) return;
+            val.Store.Parent.Label = nbldialog1.Label; val.Store.Parent.Comment = nbldialog1.Comment;
         }
 
         public string ShowCreateParamsFuncDialog(ILadUnitType type)
@@ -106,9 +108,13 @@ namespace Draverio
 
         public void CodeSysAddPou()
         {
-            // The dialog is reused, so Lad is cleared to drop a value from an earlier use.
+            // The dialog is reused, so Lad is cleared to drop a value from an earlier use. Yes
+            // adds a program under the name typed (made unique) and gives it the chosen POU.
             newpoudialog.Lad = null;
-            App.MW.DialogEnter(newpoudialog);
+            if (App.MW.DialogEnter(newpoudialog)?.MessageBoxResult != Enum_MessageBoxResult.Yes) return;
+            ILad lad = Pro.AddLad();
+            lad.Name = Pro.Lads.ToList().GetUniqueName(newpoudialog.PouName, _lad => _lad.Name, lad);
+            lad.CreatePou(newpoudialog.SelectedPouType, newpoudialog.SelectedProgStyle);
         }
 
         public void CodeSysSelectBlock(Action<IPou> todo0, Action<ICsOperatorType> todo1)
@@ -239,7 +245,10 @@ namespace Draverio
                 moexpdialog.IsUnforceAndRepair = true;
             }
 
-            App.MW.DialogEnter(moexpdialog);
+            // Yes prepares the value typed for the variable's monitor, or removes the prepared one.
+            if (App.MW.DialogEnter(moexpdialog)?.MessageBoxResult != Enum_MessageBoxResult.Yes) return;
+            if (moexpdialog.CanPrepareValue && moexpdialog.IsPrepareValue) moexpdialog.MonitorObject.PrepareValue = moexpdialog.ValueForPrepare;
+            else if (moexpdialog.CanRemoveValue && moexpdialog.IsRemoveValue) moexpdialog.MonitorObject.PrepareValue = string.Empty;
         }
 
         public void GXW3UnitSelect(string name, IList<string> texts)

@@ -568,7 +568,13 @@ namespace Draverio
         public void Export(IGExecutionMedia media)
         {
             gmexportdialog.Media = media;
-            App.MW.DialogEnter(gmexportdialog);
+            // Yes writes each control's data to the CSV file named in its row, and remembers it.
+            if (App.MW.DialogEnter(gmexportdialog)?.MessageBoxResult != Enum_MessageBoxResult.Yes) return;
+            foreach (var _info in gmexportdialog.GetUDVDataExportInfos().Where(_info => !string.IsNullOrEmpty(_info.Item2)))
+            {
+                _info.Item1.LastExportFilename = _info.Item2;
+                new Draverio.Common.Files.CSVs.CSVWriter(_info.Item2, _info.Item1).WriteToEnd();
+            }
         }
         #endregion
 
@@ -865,19 +871,19 @@ namespace Draverio
         #region 参数设置打印对话框相关
 
         /// <summary>
-        /// The dialogs get clones, so edits in them do not change com's live parameters directly.
+        /// The dialogs get clones, so edits in them reach com's live parameters only on Yes.
         /// </summary>
         private void DownloadDialog_CommSetting(object sender, RoutedEventArgs e)
         {
             if (com.UICore.Way == Enum_CommWay.Net)
             {
                 netdialog.Params = com.NetParams.Clone();
-                App.MW.DialogEnter(netdialog);
+                if (App.MW.DialogEnter(netdialog)?.MessageBoxResult == Enum_MessageBoxResult.Yes) com.NetParams.Load(netdialog.Params);
             }
             else
             {
                 portdialog.Params = com.PortParams.Clone();
-                App.MW.DialogEnter(portdialog);
+                if (App.MW.DialogEnter(portdialog)?.MessageBoxResult == Enum_MessageBoxResult.Yes) com.PortParams.Load(portdialog.Params);
             }
         }
 
@@ -900,12 +906,12 @@ namespace Draverio
             if (com.UICore.Way == Enum_CommWay.Net)
             {
                 netdialog.Params = com.NetParams.Clone();
-                App.MW.DialogEnter(netdialog);
+                if (App.MW.DialogEnter(netdialog)?.MessageBoxResult == Enum_MessageBoxResult.Yes) com.NetParams.Load(netdialog.Params);
             }
             else
             {
                 portdialog.Params = com.PortParams.Clone();
-                App.MW.DialogEnter(portdialog);
+                if (App.MW.DialogEnter(portdialog)?.MessageBoxResult == Enum_MessageBoxResult.Yes) com.PortParams.Load(portdialog.Params);
             }
         }
         #endregion

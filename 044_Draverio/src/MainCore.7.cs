@@ -19,17 +19,17 @@ namespace Draverio
         /// </summary>
         void CommTestDialog_CommSetting(object sender, RoutedEventArgs e)
         {
-            // The dialog matches the current communication way. It receives a clone, so edits do
-            // not touch the live parameters.
+            // The dialog matches the current communication way. It receives a clone, so edits
+            // reach the live parameters only on Yes.
             if (com.UICore.Way == Draverio.Common.Comm.Enum_CommWay.Net)
             {
                 netdialog.Params = com.NetParams.Clone();
-                Common.App.MW.DialogEnter(netdialog);
+                if (Common.App.MW.DialogEnter(netdialog)?.MessageBoxResult == Common.MessageBoxs.Enum_MessageBoxResult.Yes) com.NetParams.Load(netdialog.Params);
             }
             else
             {
                 portdialog.Params = com.PortParams.Clone();
-                Common.App.MW.DialogEnter(portdialog);
+                if (Common.App.MW.DialogEnter(portdialog)?.MessageBoxResult == Common.MessageBoxs.Enum_MessageBoxResult.Yes) com.PortParams.Load(portdialog.Params);
             }
         }
 
@@ -220,7 +220,9 @@ namespace Draverio
             if (!(dialog.NewEx is Common.Programs.Ladders.ILadExSubCreator)) return;
             Common.Programs.Ladders.ILadExSubCreator child = (Common.Programs.Ladders.ILadExSubCreator)dialog.NewEx;
             subcreatedialog.SubCreates = child.GetCreates();
-            App.MW.DialogEnter(subcreatedialog);
+            // Yes creates (or, once confirmed, resets) the subroutines under the names edited.
+            if (App.MW.DialogEnter(subcreatedialog)?.MessageBoxResult == Common.MessageBoxs.Enum_MessageBoxResult.Yes)
+                Pro.CreateSubRoutines(subcreatedialog.SubCreates.ToList());
         }
 
         void LadExDialog_Write(object sender, RoutedEventArgs e)
@@ -323,7 +325,16 @@ namespace Draverio
                 System.Threading.Tasks.Task.Factory.StartNew(() =>
                 {
                     System.Threading.Thread.Sleep(1000);
-                    Common.App.MW.DispatcherInvoke(() => { Common.App.MW.DialogEnter(tecamselectdialog); });
+                    Common.App.MW.DispatcherInvoke(() =>
+                    {
+                        // Yes gives the edited extension the data set of the mode the button names.
+                        tecamselectdialog.Core = dialog.Core;
+                        if (Common.App.MW.DialogEnter(tecamselectdialog)?.MessageBoxResult != Common.MessageBoxs.Enum_MessageBoxResult.Yes) return;
+                        var text = tecamselectdialog.SelectedText;
+                        dialog.NewEx = Core.Programs.Ladders.LadExs.TECAMs.TECAMDataSet.Create(text == Resources.TECAM_FlyKnife ? Core.Programs.Ladders.LadExs.TECAMs.Enum_TECAMDataSet.Fly
+                            : text == Resources.TECAM_FollowKnife ? Core.Programs.Ladders.LadExs.TECAMs.Enum_TECAMDataSet.Follow
+                            : text == Resources.TECAM_Custom ? Core.Programs.Ladders.LadExs.TECAMs.Enum_TECAMDataSet.Free : Core.Programs.Ladders.LadExs.TECAMs.Enum_TECAMDataSet.Middle);
+                    });
                 });
             }
             else if (dialog.Core?.Ex is Core.Programs.Ladders.LadExs.ECAMs.ECAM)
@@ -334,7 +345,15 @@ namespace Draverio
                     System.Threading.Tasks.Task.Factory.StartNew(() =>
                     {
                         System.Threading.Thread.Sleep(1000);
-                        Common.App.MW.DispatcherInvoke(() => { Common.App.MW.DialogEnter(ecamselectdialog); });
+                        Common.App.MW.DispatcherInvoke(() =>
+                        {
+                            // Yes sets the cam type the button names.
+                            ecamselectdialog.Core = dialog.Core;
+                            if (Common.App.MW.DialogEnter(ecamselectdialog)?.MessageBoxResult != Common.MessageBoxs.Enum_MessageBoxResult.Yes) return;
+                            var etype = ecamselectdialog.SelectedText == Resources.TECAM_FlyKnife ? Core.Programs.Ladders.LadExs.ECAMs.Enum_ECAMType.Fly
+                                : ecamselectdialog.SelectedText == Resources.TECAM_FollowKnife ? Core.Programs.Ladders.LadExs.ECAMs.Enum_ECAMType.Follow : Core.Programs.Ladders.LadExs.ECAMs.Enum_ECAMType.Custom;
+                            if (dialog.NewEx is Core.Programs.Ladders.LadExs.ECAMs.ECAM _newex) _newex.CAMType = _newex.CAMTypes.FirstOrDefault(_type => _type.E == etype);
+                        });
                     });
                 }
             }

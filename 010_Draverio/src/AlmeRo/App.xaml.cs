@@ -3675,6 +3675,8 @@ namespace AlmeRo
 			XElement xe = new XElement("Tree");
 			this.SaveMenuBar(xe, tree0);
 			this.LoadMenuBar(xe, tree1);
+			// The static tree that the menu bar's save and export write follows the applied one.
+			Draverio.MainWindow.MenuBar_DefaultTree = tree1;
 			((MainWindow)Draverio.Common.App.MW).widget.MenuBar_DefaultTree = tree1;
 		}
 

@@ -1153,7 +1153,12 @@ namespace Draverio
                     App.MW.MainTab.Preview_Print();
                     return;
                 }
-                mw.DialogEnter(mc.printerselectdialog, true);
+                // Yes prints the chosen pages through the printer dialog.
+                if (mw.DialogEnter(mc.printerselectdialog, true)?.MessageBoxResult == Enum_MessageBoxResult.Yes)
+                {
+                    FlowDocument document = mc.GetPrintingDocument();
+                    if (document != null) mw.ShowPrinterDialog(document, null);
+                }
                 return;
             }
 
@@ -1498,9 +1503,10 @@ namespace Draverio
             if (cmd.E == Enum_MUICommand.PlaneSystem)
             {
                 // The dialog edits clones, so the project's planes stay unchanged while it is
-                // open.
+                // open; Yes copies each edited clone back into its plane.
                 mc.planedialog.Items = mc.Pro.Planes.Select(_plane => _plane.Clone()).ToList();
-                mw.DialogEnter(mc.planedialog, true);
+                if (mw.DialogEnter(mc.planedialog, true)?.MessageBoxResult == Enum_MessageBoxResult.Yes)
+                    foreach (var (_plane, _edit) in mc.Pro.Planes.Zip(mc.planedialog.Items)) _plane.Load(_edit);
                 return;
             }
 
@@ -1510,7 +1516,8 @@ namespace Draverio
                 // The dialog is recreated every time and gets cloned axes, so no state is left
                 // over from a previous session.
                 mc.plsvirtualaxsdialog.Items = mc.Pro.Pvas.Select(_pvas => _pvas.Clone()).ToList();
-                mw.DialogEnter(mc.plsvirtualaxsdialog, true);
+                if (mw.DialogEnter(mc.plsvirtualaxsdialog, true)?.MessageBoxResult == Enum_MessageBoxResult.Yes)
+                    foreach (var (_pvas, _edit) in mc.Pro.Pvas.Zip(mc.plsvirtualaxsdialog.Items)) _pvas.Load(_edit);
                 return;
             }
 
@@ -2068,15 +2075,13 @@ namespace Draverio
 
             if (cmd.E == Enum_MUICommand.InsertModbus)
             {
-                mc.modbusdialog.Core = null;
-                App.MW.DialogEnter(mc.modbusdialog);
+                mc.ModbusCreate();
                 return;
             }
 
             if (cmd.E == Enum_MUICommand.InsertSDOModbus)
             {
-                mc.sdomodbusdialog.Core = null;
-                App.MW.DialogEnter(mc.sdomodbusdialog);
+                mc.SDOModbusCreate();
                 return;
             }
 
@@ -2387,7 +2392,13 @@ namespace Draverio
             if (cmd.E == Enum_MUICommand.ValElemSearch)
             {
                 mc.searchdialog.E = Enum_SearchDialog.ValElemList;
-                mw.DialogEnter(mc.searchdialog, true);
+                // Yes shows the first row shown that holds the text typed.
+                if (mw.DialogEnter(mc.searchdialog, true)?.MessageBoxResult == Enum_MessageBoxResult.Yes && mw.GetValElemTabItem() is Draverio.View.Mains.ValLists.ValElems.ValElemTabItem elemtab)
+                {
+                    var rows = elemtab.List;
+                    var index = mc.SearchDialogYes(rows.Count, mw.valelem.GetSelectedIndex(), i => new[] { rows[i].Address, rows[i].Label, rows[i].Comment });
+                    if (index >= 0) mw.valelem.SelectIntoView(index);
+                }
                 return;
             }
 
@@ -2452,7 +2463,12 @@ namespace Draverio
             if (cmd.E == Enum_MUICommand.ValInitSearch)
             {
                 mc.searchdialog.E = Enum_SearchDialog.ValInitList;
-                mw.DialogEnter(mc.searchdialog, true);
+                if (mw.DialogEnter(mc.searchdialog, true)?.MessageBoxResult == Enum_MessageBoxResult.Yes && mw.GetValInitTabItem() is Draverio.View.Mains.ValLists.ValInits.ValInitTabItem inittab)
+                {
+                    var rows = inittab.List;
+                    var index = mc.SearchDialogYes(rows.Count, mw.valinit.GetSelectedIndex(), i => new[] { rows[i].Name, rows[i].SetValue });
+                    if (index >= 0) mw.valinit.SelectIntoView(index);
+                }
                 return;
             }
 
@@ -2551,7 +2567,12 @@ namespace Draverio
             if (cmd.E == Enum_MUICommand.ValMoniSearch)
             {
                 mc.searchdialog.E = Enum_SearchDialog.ValMoniList;
-                mw.DialogEnter(mc.searchdialog, true);
+                if (mw.DialogEnter(mc.searchdialog, true)?.MessageBoxResult == Enum_MessageBoxResult.Yes && mw.GetValMoniTabItem() is Draverio.View.Mains.ValLists.ValMonis.ValMoniTabItem monitab)
+                {
+                    var rows = monitab.List;
+                    var index = mc.SearchDialogYes(rows.Count, mw.valmoni.GetSelectedIndex(), i => new[] { rows[i].Name, rows[i].SetValue });
+                    if (index >= 0) mw.valmoni.SelectIntoView(index);
+                }
                 return;
             }
 
@@ -2860,7 +2881,12 @@ namespace Draverio
                 }
                 mc.hdprintdialog.LayoutParams = mc.HDParams.Layout;
                 mc.hdprintdialog.CatalogParams = mc.HDParams.Catalog;
-                mw.DialogEnter(mc.hdprintdialog, true);
+                // Yes prints the ticked pages, each page marked by the help document's paginator.
+                if (mw.DialogEnter(mc.hdprintdialog, true)?.MessageBoxResult == Enum_MessageBoxResult.Yes)
+                {
+                    FlowDocument document = mc.GetHelpDocPrintingDocument(out Draverio.Printers.HelpDocs.HDPrinter printer);
+                    mw.ShowPrinterDialog(document, _paginator => new Draverio.Printers.HelpDocs.HDDocumentPaginator(_paginator, printer, printer.Para));
+                }
 
                 return;
             }
@@ -3064,7 +3090,9 @@ namespace Draverio
                                     mc.stfixdialog = new StErrorFixingDialog();
                                 }
                                 mc.stfixdialog.Schemes = schemes;
-                                mw.DialogEnter(mc.stfixdialog, true);
+                                // Yes applies the scheme chosen to the code in error.
+                                if (mw.DialogEnter(mc.stfixdialog, true)?.MessageBoxResult == Enum_MessageBoxResult.Yes && mc.stfixdialog.CurrentScheme != null)
+                                    (stb as IStCore).ApplyFixingScheme(mc.stfixdialog.CurrentScheme);
                                 return;
                             }
                         }
@@ -3154,7 +3182,9 @@ namespace Draverio
 
             if (cmd.E == Enum_MUICommand.GXW3_GotoStep)
             {
-                mw.DialogEnter(mc.gotodialog, true);
+                // Yes selects the step typed in the active grid ladder view.
+                if (mw.DialogEnter(mc.gotodialog, true)?.MessageBoxResult == Enum_MessageBoxResult.Yes)
+                    App.GXW3LV.ActivedItem?.SelectStep(mc.gotodialog.StepNumber);
                 return;
             }
 

@@ -20,7 +20,7 @@ namespace Draverio
     {
         /// <summary>
         /// The chosen files go to a new target of the chosen name, into the chosen existing one,
-        /// or, keeping their own names, to targets named after what they hold.
+        /// or, keeping their own names, to targets named after what they hold (charts, to the chart list).
         /// </summary>
         internal void ImportDialogYes()
         {
@@ -40,6 +40,8 @@ namespace Draverio
                     case IValMoniList monilist: Pro.ImportPrepare(monilist, filenames); break;
                 }
             }
+            else if (importdialog.IsKeepOrigin && type.E == Enum_ImportType.Chart)
+                Pro.ImportPrepare(Pro.VPS[0], filenames);
             else if (importdialog.IsKeepOrigin)
                 Pro.ImportPrepare(type.E, filenames);
         }
@@ -165,6 +167,18 @@ namespace Draverio
             // A language other than the current one is switched to by its command.
             if (configdialog.IsEnglish() && App.LS.Lang != 0) Execute(Enum_MUICommand.LangEng);
             if (configdialog.IsSimplifyChinese() && App.LS.Lang != 1) Execute(Enum_MUICommand.LangCns);
+        }
+
+        /// <summary>
+        /// The search dialog's Yes on a table of count rows: the first row, after the selected
+        /// one (range Current) or from the top (All), one of whose texts holds the text typed
+        /// (case ignored); -1 when none does.
+        /// </summary>
+        internal int SearchDialogYes(int count, int selected, System.Func<int, string[]> texts)
+        {
+            for (var i = searchdialog.Range == Dialogs.Projects.Enum_SearchRange.Current ? System.Math.Max(selected + 1, 0) : 0; i < count; i++)
+                if (texts(i).Any(_text => _text?.IndexOf(searchdialog.Text, System.StringComparison.OrdinalIgnoreCase) >= 0)) return i;
+            return -1;
         }
     }
 }

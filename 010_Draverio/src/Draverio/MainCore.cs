@@ -776,7 +776,8 @@ namespace Draverio
                     App.MW.DispatcherInvoke(() =>
                     {
                         newpoudialog.Lad = Pro.Main;
-                        App.MW.DialogEnter(newpoudialog);
+                        if (App.MW.DialogEnter(newpoudialog)?.MessageBoxResult == Draverio.Common.MessageBoxs.Enum_MessageBoxResult.Yes)
+                            Pro.Main.CreatePou(newpoudialog.SelectedPouType, newpoudialog.SelectedProgStyle);
                     });
                 });
             }
