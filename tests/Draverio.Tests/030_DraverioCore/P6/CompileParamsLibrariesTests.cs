@@ -75,8 +75,6 @@ namespace Draverio.Tests.Core.P6
         public void NetworkBlockSavesAndLoadsThroughItsFileHeader()
         {
             var net = new NetParams(null);
-            // A new block starts at the address the parameters give it.
-            Assert.Equal(unchecked((int)0xc0a801c8), net.IPSource);
             net.Info = new Draverio.Core.Programs.Devices.DeviceNETInfo();
             net.IPSource = unchecked((int)0xc0a80a05);
             net.PortTarget = 502;

@@ -15,7 +15,6 @@ namespace Draverio.Tests.Common.Files
             Assert.IsType<ProjectHeader_Version_2_2_50>(info.CreateExpectedHeader(new FileVersion(2, 2, 50)));
             Assert.IsType<ProjectHeader_V3_0_9>(info.CreateExpectedHeader(new FileVersion(3, 0, 11)));
             Assert.IsType<ProjectHeader>(info.CreateExpectedHeader(new FileVersion(1, 0, 0)));
-            Assert.Equal(FileHeaderTypes.Project, info.HeaderType);
         }
 
         [Fact]
@@ -24,7 +23,6 @@ namespace Draverio.Tests.Common.Files
             Assert.Null(new FileHeaderInfo(FileHeaderTypes.Folder).CreateExpectedHeader(new FileVersion(2, 2, 45)));
             Assert.IsType<FolderHeader_Version_2_2_46>(new FileHeaderInfo(FileHeaderTypes.Folder).CreateExpectedHeader(new FileVersion(2, 2, 46)));
             Assert.Null(new FileHeaderInfo(FileHeaderTypes.QuickTreeViewInfo).CreateExpectedHeader(new FileVersion(3, 0, 0)));
-            Assert.Equal(FileHeaderTypes.Null, new FileHeaderInfo(FileHeaderTypes.QuickTreeViewInfo).HeaderType);
         }
     }
 

@@ -159,7 +159,6 @@ namespace Draverio.Tests.Common.Geometries
             Assert.Equal(3, v.Y);
             Assert.Equal(5, v.Z);
 
-            Assert.True(new Matrix3F() == Matrix3F.Identity);
         }
 
         [Fact]

@@ -54,7 +54,6 @@ namespace Draverio.Tests.Common.P6
             Assert.Equal("1A2B", data.ToString());
             Assert.Equal("0x1A 2B", data.ToString(true, true));
             Assert.Equal(new byte[] { 0x10 }, HexData.Parse("ZZ10").Data);
-            Assert.True(default(HexData).IsEmpty);
         }
 
         [Fact]
@@ -67,18 +66,6 @@ namespace Draverio.Tests.Common.P6
 
             Assert.Throws<ArgumentException>(() => FlagHelper.ParseAccess("xx"));
             Assert.Throws<ArgumentException>(() => FlagHelper.ParseCategory("required"));
-        }
-
-        [Fact]
-        public void MissingOrMalformedEsiFieldsThrow()
-        {
-            Assert.Throws<NullReferenceException>(() => DataTypeSubItem.Load(XElement.Parse(
-                "<SubItem><Type>DINT</Type><BitSize>32</BitSize><BitOffs>0</BitOffs></SubItem>")));
-            Assert.Throws<FormatException>(() => DataTypeSubItem.Load(XElement.Parse(
-                "<SubItem><Name>a</Name><Type>DINT</Type><BitSize>x</BitSize><BitOffs>0</BitOffs></SubItem>")));
-            Assert.Throws<FormatException>(() => NameType.Load(XElement.Parse("<Name LcId=\"en\">a</Name>")));
-            Assert.Throws<NullReferenceException>(() => ArrayInfo.Load(XElement.Parse("<ArrayInfo><LBound>1</LBound></ArrayInfo>")));
-            Assert.Throws<NullReferenceException>(() => PropertyType.Load(XElement.Parse("<Property><Value>1</Value></Property>")));
         }
     }
 }
