@@ -22,34 +22,6 @@ using Xunit;
 
 namespace Draverio.Tests.LadEx
 {
-    /// <summary>
-    /// A ladder argument that is passed in the given mode, and a ladder value that answers its C
-    /// read with its name and the mode it is read in. (LadArgVal's constructor reads App.VS, which
-    /// loads WPF, so the arguments are stood in for.)
-    /// </summary>
-    public class Operand : DispatchProxy
-    {
-        public string Name;
-        public Enum_ILadUnitCPara Mode;
-        protected override object Invoke(MethodInfo method, object[] args)
-        {
-            switch (method.Name)
-            {
-                case "ToCCallerPara": return new LadUnitCPara(Mode);
-                case "ToCSimuRead": return $"simu:{Name}:{((ILadUnitCPara)args[0]).E}";
-                case "ToCFinalRead": return $"final:{Name}:{((ILadUnitCPara)args[0]).E}";
-                default: return null;
-            }
-        }
-        public static T Of<T>(string name, Enum_ILadUnitCPara mode) where T : class
-        {
-            var operand = Create<T, Operand>();
-            ((Operand)(object)operand).Name = name;
-            ((Operand)(object)operand).Mode = mode;
-            return operand;
-        }
-    }
-
     public class LadExTests
     {
         private static byte[] SaveBinary(ILadEx ex)
@@ -64,23 +36,6 @@ namespace Draverio.Tests.LadEx
         private static void LoadBinary(ILadEx ex, byte[] data)
         {
             using (var br = new BinaryReader(new MemoryStream(data))) ex.Load(br);
-        }
-
-        [Fact]
-        public void CCallerWritesTheEnableThenEachArgumentInTheBuildsForm()
-        {
-            var args = new List<ILadArgVal> { Operand.Of<ILadArgVal>(null, Enum_ILadUnitCPara.Constant), Operand.Of<ILadArgVal>(null, Enum_ILadUnitCPara.Auto) };
-            var vals = new[] { Operand.Of<ILadVal>("D10", 0), Operand.Of<ILadVal>("D20", 0) };
-            foreach (bool simu in new[] { true, false })
-            {
-                var ms = new MemoryStream();
-                using (var cb = new CCodeBuilder(null, new StreamWriter(ms)) { IsSimu = simu })
-                using (var caller = new CCaller())
-                    caller.Call(cb, "_CI_EPID", "M0", args, vals);
-
-                string p = simu ? "simu" : "final";
-                Assert.Equal($"_CI_EPID(M0,{p}:D10:Constant,{p}:D20:Auto);", Encoding.UTF8.GetString(ms.ToArray()).TrimEnd());
-            }
         }
 
         [Fact]

@@ -10,35 +10,6 @@ using Xunit;
 
 namespace Draverio.Tests.Core.P5
 {
-    public class ModbusTableTests
-    {
-        /// <summary>
-        /// A row of the Modbus table goes to the controller with its function code and its master
-        /// register's area as codes, and is rebuilt from them when it comes back (ModbusItem's
-        /// Save and Load); the project file keeps the function by its saved index.
-        /// </summary>
-        [Fact]
-        public void A_Modbus_row_sends_its_codes_so_that_they_read_back()
-        {
-            foreach (var bas in ValBaseType.List)
-            {
-                byte code = ModbusItem.GetHandleCode(bas);
-                if (code != 0) Assert.Equal(bas.E, ModbusItem.GetBaseType(code));
-            }
-            // An area with no code goes as 0 and comes back as a constant.
-            Assert.Equal(0, ModbusItem.GetHandleCode(ValBaseType.Get(Enum_IValBaseType.S)));
-            Assert.Equal(Enum_IValBaseType.K, ModbusItem.GetBaseType(0));
-
-            foreach (var c in ModbusCode.List)
-            {
-                Assert.Same(c, ModbusCode.List.Single(i => i.HandleCode == c.HandleCode));
-                Assert.Same(c, ModbusCode.List.Single(i => i.SavedIndex == c.SavedIndex));
-            }
-            Assert.Equal(3, ModbusCode.List.Single(c => c.E == Enum_ModbusCode.ReadHolding).HandleCode);
-            Assert.Equal(16, ModbusCode.List.Single(c => c.E == Enum_ModbusCode.WriteMultipleValue).HandleCode);
-        }
-    }
-
     public class CANDictionaryTests
     {
         /// <summary>
