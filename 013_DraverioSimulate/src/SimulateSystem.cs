@@ -107,7 +107,7 @@ namespace Draverio.Simulate
         /// simug\build beside the program; made when it is missing, since the callers write their
         /// files straight into it.
         /// </summary>
-        public string BuildPath
+        public virtual string BuildPath
         {
             get
             {

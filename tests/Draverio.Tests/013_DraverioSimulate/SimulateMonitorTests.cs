@@ -2,10 +2,12 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Text;
 using System.Threading;
 using Draverio.Comm;
+using Draverio.Comm.Commands.Monitors;
 using Draverio.Common.Comm;
+using Draverio.Common.Comm.Commands.Monitors;
+using Draverio.Common.Mains.Monitor;
 using Draverio.Simulate;
 using Xunit;
 
@@ -13,45 +15,40 @@ namespace Draverio.Tests.Simulate
 {
     /// <summary>
     /// The monitor over a running simulation: the comm system's Simulate way, whose core MainCore
-    /// makes the simulation, carries the monitor's read frames to the program's memory, and each
-    /// time the line's queue runs empty (Paused) the monitor queues its next reads.
+    /// makes the simulation, carries the monitor's read frames (ReadPackage) to the program's
+    /// memory. CommRunner, which queues the reads, is the IDE's and loads WPF, so the test queues
+    /// them itself.
     /// </summary>
     public class SimulateMonitorTests
     {
         /// <summary>
-        /// The runtime as GenerateSource writes it (the memory sizes in front of simulib.h); its
-        /// build path lies beside the Windows program, so the test writes the files itself.
+        /// The simulation with its build folder in a folder of the test's; the program's lies
+        /// beside the Windows program.
         /// </summary>
         class Runtime : SimulateSystem
         {
-            public static string Template(string name)
-            {
-                using (var r = new StreamReader(typeof(SimulateSystem).Assembly.GetManifestResourceStream("Draverio.Simulate.Templates." + name)))
-                    return r.ReadToEnd();
-            }
-
-            public static string Header()
-            {
-                var sb = new StringBuilder();
-                foreach (var block in MemoryBlocks) sb.AppendLine($"#define SIMU_COUNT_{block.Name} {block.Count}");
-                return sb + Template("simulib.h");
-            }
+            public string Dir = Path.Combine(Path.GetTempPath(), "simu_" + Guid.NewGuid().ToString("N"));
+            public override string BuildPath { get { return Dir; } }
         }
 
         /// <summary>
-        /// The runtime with a program that sets D100, built as the program's tcc step builds it.
+        /// The runtime as GenerateSource writes it, with a program that sets D100, built as the
+        /// program's tcc step builds it.
         /// </summary>
-        static string BuildLibrary()
+        static string BuildLibrary(Runtime sim)
         {
-            string dir = Path.Combine(Path.GetTempPath(), "simu_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            File.WriteAllText(Path.Combine(dir, "simulib.h"), Runtime.Header());
-            foreach (var name in new[] { "simuc.h", "simuf.h", "simulibcs.h", "simulib.c" })
-                File.WriteAllText(Path.Combine(dir, name), Runtime.Template(name));
-            File.WriteAllText(Path.Combine(dir, "simuc_main.c"),
+            Directory.CreateDirectory(sim.Dir);
+            foreach (string file in sim.GenerateSource())
+            {
+                // GenerateSource names its files with a Windows separator.
+                string text = File.ReadAllText(file);
+                File.Delete(file);
+                File.WriteAllText(Path.Combine(sim.Dir, file.Substring(file.LastIndexOf('\\') + 1)), text);
+            }
+            File.WriteAllText(Path.Combine(sim.Dir, "simuc_main.c"),
                 "#include \"simulib.h\"\nvoid ClearEdge(void) { }\nvoid RunLadder(void) { ctx.DWord[100] = 1234; }\n");
-            string lib = Path.Combine(dir, "simu.so");
-            var gcc = Process.Start(new ProcessStartInfo("gcc", $"-shared -fPIC -w -o \"{lib}\" -I\"{dir}\" \"{dir}/simulib.c\" \"{dir}/simuc_main.c\"")
+            string lib = Path.Combine(sim.Dir, "simu.so");
+            var gcc = Process.Start(new ProcessStartInfo("gcc", $"-shared -fPIC -w -o \"{lib}\" -I\"{sim.Dir}\" \"{sim.Dir}/simulib.c\" \"{sim.Dir}/simuc_main.c\"")
             {
                 UseShellExecute = false,
                 RedirectStandardError = true,
@@ -63,32 +60,27 @@ namespace Draverio.Tests.Simulate
         }
 
         /// <summary>
-        /// The monitor's read frame for D100 as 035's ReadPackage writes it (station, 0xFE, one
-        /// segment: D's code 0x11, one value, index 100 low byte first, CRC), with its reply kept
-        /// as it came: the package's own segments read the project's value system (App.VS), which
-        /// loads WPF, so the test writes the same bytes.
+        /// The monitor's segment for D100 (D's code 0x11, one value, index 100 low byte first),
+        /// which keeps its reply: MonitorSegment itself reads the project's value system (App.VS),
+        /// which loads WPF.
         /// </summary>
-        class MonitorFrame : ICommPackage
+        class D100 : IMonitorSegment
         {
             public byte[] Reply;
+            public IMonitorPackage Parent { get; set; }
+            public IMonitorValueSegment ValueSegment { get { return null; } }
+            public int SizeOfWrite { get { return 4; } }
+            public int SizeOfRead { get { return 4; } }
+            public void Dispose() { }
 
-            public ICommSystem Com { get; set; }
-            public bool IsNeedToWrite { get { return true; } }
-            public bool IsNeedToRead { get { return true; } }
-            public int LastAvailableReadSize { get { return 9; } }
-
-            public ICommError Write(byte[] data, int start, int count, out int nwrite)
+            public ICommError Write(byte[] data, int start, int count)
             {
-                var frame = new byte[] { 1, 0xFE, 1, 0x11, 1, 100, 0 };
-                Array.Copy(frame, 0, data, start, frame.Length);
-                CRC16.WriteCRC(data, start, frame.Length, data, start + frame.Length);
-                nwrite = frame.Length + 2;
+                new byte[] { 0x11, 1, 100, 0 }.CopyTo(data, start);
                 return null;
             }
 
             public ICommError Read(byte[] data, int start, int count)
             {
-                if (count < 9) return new CommError(Enum_CommError.Pack_Length_Error);
                 Reply = data.Skip(start).Take(count).ToArray();
                 return null;
             }
@@ -97,37 +89,38 @@ namespace Draverio.Tests.Simulate
         [Fact]
         public void The_monitor_reads_the_programs_value_over_the_simulation_way()
         {
-            var sim = new SimulateSystem { DllPath = BuildLibrary() };
+            var sim = new Runtime();
+            sim.DllPath = BuildLibrary(sim);
             var com = new CommSystem();
             var way = com.Ways.Single(_way => _way.E == Enum_CommWay.Simulate);
             way.Core = sim;
             com.Way = way;
 
-            var frame = new MonitorFrame();
-            int reads = 0;
-            var read = new ManualResetEventSlim();
-            com.Event += (sender, e) =>
-            {
-                // The first reads may come before the program's first scan.
-                if (e.E == Enum_CommActionEvent.ActionSuc && e.Action.Package == frame && ++reads > 1 && frame.Reply[5] == 0x04) read.Set();
-            };
-            // The runner's part: a read each time the queue has run empty.
-            com.Paused += (sender, e) => { if (com.Count == 0 && !read.IsSet) com.Add(new CommAction(frame)); };
-
+            var replied = new AutoResetEvent(false);
+            com.Event += (sender, e) => { if (e.E == Enum_CommActionEvent.ActionSuc) replied.Set(); };
+            var segment = new D100();
             sim.Start();
             try
             {
                 com.Start();
                 Assert.True(com.IsAlive);
-                Assert.True(read.Wait(10000), $"{reads} reads");
+                // The first reads may come before the program's first scan.
+                for (int i = 0; i < 50 && segment.Reply?[3] != 0xD2; i++)
+                {
+                    var read = new ReadPackage();
+                    read.Segments.Add(segment);
+                    com.Add(new CommAction(read));
+                    Assert.True(replied.WaitOne(5000), "no reply");
+                }
             }
             finally
             {
                 com.Abort();
                 sim.Abort();
+                Directory.Delete(sim.Dir, true);
             }
-            // station, 0xFE, one segment: D (0x11), one value, 1234 high byte first, CRC.
-            Assert.Equal(new byte[] { 1, 0xFE, 1, 0x11, 1, 0x04, 0xD2 }, frame.Reply.Take(7));
+            // D (0x11), one value, 1234 high byte first.
+            Assert.Equal(new byte[] { 0x11, 1, 0x04, 0xD2 }, segment.Reply);
         }
     }
 }

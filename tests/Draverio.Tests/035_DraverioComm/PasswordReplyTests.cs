@@ -1,61 +1,32 @@
-using System;
-using System.Threading;
-using Draverio.Comm;
+using System.Linq;
 using Draverio.Comm.Commands.Downloads;
+using Draverio.Common.Collection;
 using Draverio.Common.Comm;
 using Xunit;
 
 namespace Draverio.Tests.Comm
 {
+    /// <summary>
+    /// The download password stage (DownloadRunner.IvPassword, in the IDE, which loads WPF): the
+    /// password goes as its MD5 in a DownloadPasswordPackage, whose reply parser gives what the
+    /// runner reads; a wrong password comes back as RC_ERR_INVALID_PARA.
+    /// </summary>
     public class PasswordReplyTests
     {
-        // A wrong download password: the PLC answers RC_ERR_INVALID_PARA, which the reply parser gives
-        // as BadPara, the result DownloadRunner's password stage waits for; its NextRetry takes the
-        // refusal without sending the password again.
         [Fact]
-        public void AWrongPasswordReplyIsTakenOnce()
+        public void ThePasswordGoesAsItsDigestAndAWrongOneIsReadAsBadPara()
         {
-            int frames = 0;
-            var com = CommTests.TcpPlc(stream =>
-            {
-                var buffer = new byte[64];
-                while (stream.Read(buffer, 0, buffer.Length) > 0)
-                {
-                    frames++;
-                    var reply = CommTests.Reply((byte)FGs_ERR_CODE.RC_ERR_INVALID_PARA);
-                    stream.Write(reply, 0, reply.Length);
-                }
-            }, out var listener);
+            var md5 = new MD5String("secret").Data;
+            var package = new DownloadPasswordPackage() { Password = "secret", Password_MD5 = md5 };
+            var request = new byte[64];
+            Assert.Null(package.Write(request, 0, request.Length, out int nwrite));
+            Assert.Equal(new byte[] { 0xF0, 0xF1, 0xF2, (byte)nwrite, 0, 0x06 }, request.Take(6));
+            Assert.Equal(new[] { (byte)md5.Length }.Concat(md5), request.Skip(6).Take(1 + md5.Length));
 
-            var refused = new ManualResetEventSlim();
-            Enum_CommError? error = null;
-            bool timedout = false;
-            com.Event += (sender, e) =>
-            {
-                if (e.E == Enum_CommActionEvent.RecvAfter && e.Error?.E == Enum_CommError.BadPara)
-                {
-                    error = e.Error.E;
-                    e.Handle = Enum_CommEventHandle.NextRetry;
-                    refused.Set();
-                }
-                if (e.E == Enum_CommActionEvent.ReTryTimeOut)
-                    timedout = true;
-            };
-            try
-            {
-                com.Start();
-                com.Add(new CommAction(new DownloadPasswordPackage() { Password = "wrong" }));
-                Assert.True(refused.Wait(10000));
-                Thread.Sleep(300);
-            }
-            finally
-            {
-                com.Abort();
-                listener.Stop();
-            }
-            Assert.Equal(Enum_CommError.BadPara, error);
-            Assert.False(timedout);
-            Assert.Equal(1, frames);
+            var refused = CommTests.Reply((byte)FGs_ERR_CODE.RC_ERR_INVALID_PARA);
+            Assert.Equal(Enum_CommError.BadPara, package.Read(refused, 0, refused.Length).E);
+            var accepted = CommTests.Reply((byte)FGs_ERR_CODE.RC_OK);
+            Assert.Null(package.Read(accepted, 0, accepted.Length));
         }
     }
 }

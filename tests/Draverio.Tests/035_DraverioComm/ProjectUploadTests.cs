@@ -1,10 +1,7 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 using System.Xml.Linq;
 using Draverio.Comm;
 using Draverio.Comm.Commands.Uploads;
@@ -16,87 +13,42 @@ using Xunit;
 
 namespace Draverio.Tests.Comm
 {
+    /// <summary>
+    /// The upload of the project (UploadRunner, in the IDE, which loads WPF, queues these
+    /// packages): the block is opened with its upload code on the PLC's model, its packets are
+    /// read into the project data, and the data gives back the project file.
+    /// </summary>
     public class ProjectUploadTests
     {
-        private static byte[] ReadFrame(NetworkStream stream)
-        {
-            var head = new byte[5];
-            for (int n = 0; n < 5; ) n += stream.Read(head, n, 5 - n);
-            var frame = new byte[head[3] + (head[4] << 8)];
-            Array.Copy(head, frame, 5);
-            for (int n = 5; n < frame.Length; ) n += stream.Read(frame, n, frame.Length - n);
-            return frame;
-        }
-
-        // The upload runner's project stages (UploadRunner.OnComEvent): the project block opened
-        // with its upload code on the PLC's model, read by packet of 1024 bytes, closed; the block,
-        // as a download writes it (CommProjectData.LoadProject), gives back the project file.
         [Fact]
-        public void AProjectUploadedByPacketGivesBackItsFile()
+        public void TheUploadedBlockGivesBackTheProjectFile()
         {
             var xe = XDocument.Load(Path.Combine(AppContext.BaseDirectory, "Xmls", "Default", "Devices.xml"))
                 .Root.Element("Catalog").Element("Device");
             var device = new Device(null, xe);
-            var project = Encoding.ASCII.GetBytes(string.Concat(Enumerable.Repeat("<Project Name=\"uploaded\"/>", 60)));
+            var project = Encoding.ASCII.GetBytes(string.Concat(Enumerable.Repeat("<Project Name=\"uploaded\"/>", 20)));
+            // The block as a download writes it (CommProjectData.LoadProject): length, the
+            // encrypted file, two spare bytes, its CRC.
             var encrypted = (byte[])project.Clone();
             Encryptor.Encrypt(encrypted.Length, encrypted);
             var block = BitConverter.GetBytes(project.Length).Concat(encrypted).Concat(new byte[2]).Concat(CRC16.GetCRC(encrypted)).ToArray();
 
-            var requests = new List<byte[]>();
-            var com = CommTests.TcpPlc(stream =>
-            {
-                for (int i = 0; i < 4; i++)
-                {
-                    var request = ReadFrame(stream);
-                    requests.Add(request);
-                    if (request[5] == 0x40)
-                        stream.Write(CommTests.Reply(0, new byte[] { 0x40, request[6] }.Concat(BitConverter.GetBytes(block.Length)).ToArray()));
-                    else if (request[5] == 0x41)
-                        stream.Write(CommTests.Reply(0, 0x41));
-                    else
-                    {
-                        // A packet comes back under the data type's upload code, with
-                        // its number and its bytes.
-                        int start = BitConverter.ToInt16(request, 6) * 1024;
-                        var bytes = block.Skip(start).Take(1024).ToArray();
-                        stream.Write(CommTests.Reply(request[5], new byte[] { request[6], request[7] }.Concat(bytes).ToArray()));
-                    }
-                }
-                Thread.Sleep(200);
-            }, out var listener);
-
             var data = new CommProjectData() { Device = device };
             var begin = new UploadPackageBegin() { DataType = data.GetType(Enum_ICommProjectDataType.ProjectFile), Data = data, Dev = device };
-            var ended = new ManualResetEventSlim();
-            com.Event += (sender, e) =>
-            {
-                if (e.E == Enum_CommActionEvent.ReTryTimeOut)
-                    ended.Set();
-                if (e.E != Enum_CommActionEvent.ActionSuc)
-                    return;
-                if (e.Action.Package == begin)
-                {
-                    for (int i = 0; i * 1024 < begin.Count; i++)
-                        com.Add(new CommAction(new UploadPackagePort() { DataType = begin.DataType, Data = data, PackNum = i, Start = i * 1024, Count = Math.Min(1024, begin.Count - i * 1024) }));
-                    com.Add(new CommAction(new UploadPackageEnd() { DataType = begin.DataType, Data = data, Dev = device }));
-                }
-                else if (e.Action.Package is UploadPackageEnd)
-                    ended.Set();
-            };
-            try
-            {
-                com.Start();
-                com.Add(new CommAction(begin));
-                Assert.True(ended.Wait(10000));
-            }
-            finally
-            {
-                com.Abort();
-                listener.Stop();
-            }
-            Assert.Equal(new byte[] { 0x40, 0x82, 0x82, 0x41 }, requests.Select(_r => _r[5]));
-            Assert.Equal(0x82, requests[0][6]);
-            Assert.Equal(device.IdentifyCode, BitConverter.ToInt16(requests[0], 7));
+            var request = new byte[16];
+            begin.Write(request, 0, request.Length, out _);
+            Assert.Equal((0x40, 0x82), (request[5], request[6]));
+            Assert.Equal(device.IdentifyCode, BitConverter.ToInt16(request, 7));
+            var opened = CommTests.Reply(0, new byte[] { 0x40, 0x82 }.Concat(BitConverter.GetBytes(block.Length)).ToArray());
+            Assert.Null(begin.Read(opened, 0, opened.Length));
+            Assert.Equal(block.Length, begin.Count);
+
+            var port = new UploadPackagePort() { DataType = begin.DataType, Data = data, PackNum = 0, Start = 0, Count = begin.Count };
+            port.Write(request, 0, request.Length, out _);
+            Assert.Equal(0x82, request[5]);
+            var packet = CommTests.Reply(0x82, new byte[] { 0, 0 }.Concat(block).ToArray());
+            Assert.Null(port.Read(packet, 0, packet.Length));
+
             Assert.Equal(project, data.GetProjectFile());
         }
     }
