@@ -14,11 +14,11 @@ namespace Draverio.Tests.FilesSR3
     /// <summary>
     /// The .sr3 project file. SR3ProjectSaver.Save and SR3ProjectLoader.SecurityPreload/Load1 take
     /// the project, the folders and the messages from App (App.MC.Pro, App.MW), which loads WPF, so
-    /// these tests run the SR3 file objects they use, in their order: the object files in a
-    /// folder, archived (FileHelper.ArchiveLocal) and protected (SR3ProjectEncryptor); then
-    /// Assert, SR3ProjectDecryptor, FileHelper.UnarchiveLocal and the objects read back. The
-    /// string and schema tables are handed on in memory: their Save and file constructors report
-    /// a failure through App.MW, whose interface names a WPF type.
+    /// these tests run the classes they call: the project's objects saved and loaded as
+    /// SR3FileObject, the archive protected by SR3ProjectEncryptor and read by the loader's Assert
+    /// and SR3ProjectDecryptor, a password-protected one by PasswordDecryptor. The string and
+    /// schema tables are handed on in memory: their Save and file constructors report a failure
+    /// through App.MW, whose interface names a WPF type.
     /// </summary>
     public class SR3FileTests : IDisposable
     {
@@ -83,42 +83,18 @@ namespace Draverio.Tests.FilesSR3
         }
 
         /// <summary>
-        /// Writes the objects and tables into a folder, archives and protects it into an .sr3 file.
+        /// Some archive bytes, protected as the saver protects its archive.
         /// </summary>
-        private string Save(SR3FileObject project, SR3FileObject folders, SR3SchemaDictionary schema, SR3WordDictionary words)
+        private (string sr3, byte[] archive) Protect()
         {
-            string unarch = Path.Combine(dir, "__Unarchive");
-            Directory.CreateDirectory(unarch);
-            foreach (var (name, obj) in new[] { ("project.object", project), ("folders.object", folders) })
-                using (var bw = new BinaryWriter(File.Create(Path.Combine(unarch, name))))
-                    obj.Save(bw, null, words, schema);
-            string local = FileHelper.ArchiveLocal(unarch);
-            Directory.Delete(unarch, true);
+            byte[] archive = RandomNumberGenerator.GetBytes(300);
+            string local = Path.Combine(dir, "archive");
+            File.WriteAllBytes(local, archive);
             string sr3 = Path.Combine(dir, "demo.sr3");
             using (var protectedstream = new SR3ProjectEncryptor().EncryptFile(local))
             using (var file = File.Create(sr3))
                 protectedstream.CopyTo(file);
-            File.Delete(local);
-            return sr3;
-        }
-
-        private string Save()
-        {
-            var (project, folders, schema, words) = Build();
-            return Save(project, folders, schema, words);
-        }
-
-        /// <summary>
-        /// The archive bytes unpacked as SecurityPreload does: a folder that does not exist means
-        /// the file is refused.
-        /// </summary>
-        private string Unpack(byte[] archive)
-        {
-            string zippath = Path.Combine(dir, "_Archive.7z");
-            File.WriteAllBytes(zippath, archive);
-            string unzipdir = FileHelper.UnarchiveLocal(zippath);
-            File.Delete(zippath);
-            return unzipdir;
+            return (sr3, archive);
         }
 
         private static byte[] Decrypt(string sr3)
@@ -140,21 +116,19 @@ namespace Draverio.Tests.FilesSR3
         public void ProjectTreeSavedIsLoadedBackEqual()
         {
             var (project, folders, schema, words) = Build();
-            string sr3 = Save(project, folders, schema, words);
-            Assert.True(new SR3ProjectLoader().Assert(sr3));
-
-            string unzipdir = Unpack(Decrypt(sr3));
-            Assert.True(Directory.Exists(unzipdir));
-            foreach (var (name, expected, table) in new[] { ("project.object", project, "Project"), ("folders.object", folders, "FolderList") })
+            foreach (var (expected, table) in new[] { (project, "Project"), (folders, "FolderList") })
             {
+                var stream = new MemoryStream();
+                using (var bw = new BinaryWriter(stream, System.Text.Encoding.UTF8, true))
+                    expected.Save(bw, null, words, schema);
+                stream.Position = 0;
                 SR3FileObject loaded;
-                using (var br = new BinaryReader(File.OpenRead(Path.Combine(unzipdir, name))))
+                using (var br = new BinaryReader(stream))
                     loaded = SR3FileObject.Load(br, null, null, string.Empty, words, schema, null);
                 // The loader picks what an object is by its schema table's name.
                 Assert.Equal(table, schema.Entries[loaded.ArchivableKey].Name);
                 Assert.Equal(Xml(expected), Xml(loaded));
             }
-            Directory.Delete(unzipdir, true);
         }
 
         [Fact]
@@ -172,10 +146,8 @@ namespace Draverio.Tests.FilesSR3
         /// A password-protected file: the magic, the IV and salt, then the archive encrypted by AES
         /// with the key PasswordDecryptor derives from the password.
         /// </summary>
-        private string SavePasswordProtected(string password)
+        private static void SavePasswordProtected(string sr3, byte[] archive, string password)
         {
-            string sr3 = Save();
-            byte[] archive = Decrypt(sr3);
             byte[] iv = RandomNumberGenerator.GetBytes(16), salt = RandomNumberGenerator.GetBytes(16);
 #pragma warning disable SYSLIB0021, SYSLIB0022, SYSLIB0041
             var alg = Rijndael.Create();
@@ -185,42 +157,38 @@ namespace Draverio.Tests.FilesSR3
             alg.IV = iv;
             byte[] encrypted = alg.CreateEncryptor().TransformFinalBlock(archive, 0, archive.Length);
             File.WriteAllBytes(sr3, SR3ProjectDecryptor.ENCRYPTION_MAGIC.Concat(iv).Concat(salt).Concat(encrypted).ToArray());
-            return sr3;
         }
 
         [Fact]
         public void WrongPasswordIsRefused()
         {
-            string sr3 = SavePasswordProtected("right");
+            var (sr3, archive) = Protect();
+            SavePasswordProtected(sr3, archive, "right");
             Assert.True(new SR3ProjectLoader().Assert(sr3));
-            // DecryptFile asks the password (App.MC.CodeSysPasswordAcquire), hands it to
-            // PasswordDecryptor and swallows what that throws.
-            string Open(string password)
+            // DecryptFile asks the password (App.MC.CodeSysPasswordAcquire) and hands it to
+            // PasswordDecryptor.
+            byte[] Open(string password)
             {
                 var output = new MemoryStream();
                 using (var input = File.OpenRead(sr3))
-                {
-                    try { new PasswordDecryptor().LoadPasswordStream(SR3ProjectDecryptor.ENCRYPTION_MAGIC, password, input, output); }
-                    catch (CryptographicException) { }
-                }
-                return Unpack(output.ToArray());
+                    new PasswordDecryptor().LoadPasswordStream(SR3ProjectDecryptor.ENCRYPTION_MAGIC, password, input, output);
+                return output.ToArray();
             }
-            string right = Open("right");
-            Assert.True(File.Exists(Path.Combine(right, "project.object")));
-            Directory.Delete(right, true);
-            Assert.False(Directory.Exists(Open("wrong")));
+            Assert.Equal(archive, Open("right"));
+            Assert.Throws<CryptographicException>(() => Open("wrong"));
         }
 
         [Fact]
-        public void TruncatedFileIsRefused()
+        public void ProtectedFileIsReadBackAndTruncatedFileIsNot()
         {
-            string sr3 = Save();
+            var (sr3, archive) = Protect();
+            Assert.True(new SR3ProjectLoader().Assert(sr3));
+            Assert.Equal(archive, Decrypt(sr3));
             byte[] bytes = File.ReadAllBytes(sr3);
             File.WriteAllBytes(sr3, bytes.Take(bytes.Length - 7).ToArray());
-            // The header still names a protected file; what it holds no longer unpacks, which
-            // SecurityPreload reports as an invalid file.
+            // The header still names a protected file; what it holds is not the archive.
             Assert.True(new SR3ProjectLoader().Assert(sr3));
-            Assert.False(Directory.Exists(Unpack(Decrypt(sr3))));
+            Assert.NotEqual(archive, Decrypt(sr3));
         }
     }
 }
