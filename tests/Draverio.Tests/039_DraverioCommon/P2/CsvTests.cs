@@ -56,3 +56,50 @@ namespace Draverio.Tests.Common.Files
         }
     }
 }
+
+namespace Draverio.Tests.Common.IO
+{
+    using System.IO;
+    using System.Text;
+    using Draverio.Common.IO;
+    using Xunit;
+
+    /// <summary>
+    /// The import and export files: an export writes its rows with CsvWriter, an import of
+    /// several files reads them as one (CsvReader.OpenMulti), row by row.
+    /// </summary>
+    public class CsvReaderWriterTests
+    {
+        [Fact]
+        public void ExportedRowsAreImportedFromSeveralFilesInTheirOrder()
+        {
+            string first = Path.GetTempFileName(), second = Path.GetTempFileName();
+            try
+            {
+                using (var writer = new CsvWriter(first))
+                {
+                    writer.WriteLine("D0", "say \"hi\", then\ngo", 12);
+                    writer.Write("M1");
+                }
+                using (var writer = new CsvWriter(second))
+                    writer.WriteLine("X0", null);
+
+                Assert.Equal(Encoding.UTF8.WebName, CsvReader.GetEncoding(first).WebName);
+                using (var reader = CsvReader.OpenMulti(first, second))
+                {
+                    Assert.Equal(3, reader.Length);
+                    Assert.Equal("D0", reader.Read());
+                    Assert.Equal(new[] { "say \"hi\", then\ngo", "12" }, reader.ReadLine());
+                    Assert.Equal(new[] { "M1" }, reader.ReadLine());
+                    Assert.Equal(new[] { "X0", "" }, reader.ReadLine());
+                    Assert.Null(reader.ReadLine());
+                }
+            }
+            finally
+            {
+                File.Delete(first);
+                File.Delete(second);
+            }
+        }
+    }
+}
