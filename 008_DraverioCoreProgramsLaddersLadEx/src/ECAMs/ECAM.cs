@@ -163,6 +163,7 @@ namespace Draverio.Core.Programs.Ladders.LadExs.ECAMs
         public ILadVal XReverseEnable { get { return xreverseenable; } }
         public ILadVal XYBindLab { get { return xybindlab; } }
         private IEnumerable<ILadVal> Vals { get { return new[] { dcontrol, ynowoffset, ytargetoffset, phaseid, systemreserved, systemreserved1, systemreserved2, xreverseenable, xybindlab }; } }
+        private static readonly string[] ValNames = { nameof(DControl), nameof(YNowOffset), nameof(YTargetOffset), nameof(PhaseID), nameof(SystemReserved), nameof(SystemReserved1), nameof(SystemReserved2), nameof(XReverseEnable), nameof(XYBindLab) };
         #endregion
 
         #region ILadEx
@@ -291,10 +292,44 @@ namespace Draverio.Core.Programs.Ladders.LadExs.ECAMs
             var tree = new LadExTree("ECAM", null);
             tree.Children.Add(new LadExTree("CAMType", (int)camtype.E));
             tree.Children.Add(new LadExTree("CAMUnit", (int)camunit.E));
-            foreach (var item in items) tree.Children.Add(item.GetTree());
+            tree.Children.Add(new LadExTree("IsDControl", isdcontrol));
+            var vals = Vals.ToList();
+            for (int i = 0; i < vals.Count; i++) tree.Children.Add(new LadExTree(ValNames[i], vals[i]?.Text ?? string.Empty));
+            // The point count varies, so the points are a list rather than fixed-length children.
+            var list = new LadExTree("Items", null) { IsConstLength = false };
+            foreach (var item in items) list.Children.Add(item.GetTree());
+            tree.Children.Add(list);
             return tree;
         }
-        public void Load(ILadExTree tree) { }
+        /// <summary>Reads what GetTree writes; missing children keep their values.</summary>
+        public void Load(ILadExTree tree)
+        {
+            var vals = Vals.ToList();
+            for (int i = 0; i < tree.Count; i++)
+            {
+                var child = tree[i];
+                if (child == null) continue;
+                int v = Array.IndexOf(ValNames, child.Name);
+                if (v >= 0) { if (vals[v] != null) vals[v].Text = child.Data?.ToString(); continue; }
+                switch (child.Name)
+                {
+                    case "CAMType": CAMType = G_Types.FirstOrDefault(t => (int)t.E == Convert.ToInt32(child.Data)); break;
+                    case "CAMUnit": CAMUnit = G_Units.FirstOrDefault(u => (int)u.E == Convert.ToInt32(child.Data)); break;
+                    case "IsDControl": isdcontrol = Convert.ToBoolean(child.Data); break;
+                    case "Items":
+                        foreach (var item in items) { item.PropertyChanged -= OnItemPropertyChanged; item.Dispose(); }
+                        items.Clear();
+                        for (int j = 0; j < child.Count; j++)
+                        {
+                            var item = new ECAMEntity(this, j);
+                            Add(item);
+                            item.Load(child[j]);
+                        }
+                        break;
+                }
+            }
+            Update();
+        }
         #endregion
 
         public event PropertyChangedEventHandler PropertyChanged;

@@ -608,6 +608,32 @@ namespace Draverio.Core.Programs.Ladders.LadExs.ECAMs {
                 new LadExTree("DType", DType),
             },
         };
+        /// <summary>
+        /// Reads what GetTree writes; the type is matched by its name, the start of the text GetTree gives.
+        /// </summary>
+        public void Load(ILadExTree tree) {
+            for (int i = 0; i < tree.Count; i++) {
+                var child = tree[i];
+                if (child?.Data == null) continue;
+                switch (child.Name) {
+                    case "X": X = Convert.ToDouble(child.Data); break;
+                    case "Y": Y = Convert.ToDouble(child.Data); break;
+                    case "K": K = Convert.ToDouble(child.Data); break;
+                    case "Type":
+                        var etype = G_Types.FirstOrDefault(t => !string.IsNullOrEmpty(t.Name) && child.Data.ToString().StartsWith(t.Name));
+                        if (etype != null) SetTypeEnum(etype.E);
+                        break;
+                    case "IsDX": IsDX = Convert.ToBoolean(child.Data); break;
+                    case "IsDY": IsDY = Convert.ToBoolean(child.Data); break;
+                    case "IsDK": IsDK = Convert.ToBoolean(child.Data); break;
+                    case "IsDType": IsDType = Convert.ToBoolean(child.Data); break;
+                    case "DX": if (DX != null) DX.Text = child.Data.ToString(); break;
+                    case "DY": if (DY != null) DY.Text = child.Data.ToString(); break;
+                    case "DK": if (DK != null) DK.Text = child.Data.ToString(); break;
+                    case "DType": if (DType != null) DType.Text = child.Data.ToString(); break;
+                }
+            }
+        }
         public event PropertyChangedEventHandler PropertyChanged;
         /// <summary>
         /// Raised for every setter, including UI element and flag changes, whether or not the value

@@ -132,10 +132,26 @@ namespace Draverio.Core.Programs.Ladders.LadExs.EPIDs
         public ILadExTree GetTree()
         {
             var tree = new LadExTree("EPID", null);
-            foreach (var item in items) tree.Children.Add(new LadExTree(item.Name, item.LoopIndex));
+            // The loop count varies, so the loops are a list rather than fixed-length children.
+            var list = new LadExTree("Items", null) { IsConstLength = false };
+            foreach (var item in items) list.Children.Add(LadExHelper.CellTree("Item", EPIDItem.TreeNames, item.Cells()));
+            tree.Children.Add(list);
             return tree;
         }
-        public void Load(ILadExTree tree) { }
+        public void Load(ILadExTree tree)
+        {
+            for (int i = 0; i < tree.Count; i++)
+            {
+                if (tree[i]?.Name != "Items") continue;
+                items.Clear();
+                for (int j = 0; j < tree[i].Count; j++)
+                {
+                    var item = new EPIDItem(this);
+                    LadExHelper.LoadCells(tree[i][j], EPIDItem.TreeNames, item.Cells(), item.Load);
+                    items.Add(item);
+                }
+            }
+        }
         #endregion
 
         public event PropertyChangedEventHandler PropertyChanged;
@@ -272,6 +288,16 @@ namespace Draverio.Core.Programs.Ladders.LadExs.EPIDs
                 ms.Position = 0;
                 using (var br = new BinaryReader(ms)) Load(br);
             }
+        }
+        public static readonly string[] TreeNames = { nameof(LoopIndex), nameof(Name), nameof(VM_ArgStart), nameof(VM_Target), nameof(VM_Measure), nameof(VM_Output),
+            nameof(TS), nameof(KB), nameof(TI), nameof(CI), nameof(TD), nameof(CD), nameof(DZ), nameof(V1), nameof(V0), nameof(CalcVolume), nameof(CalcRange), nameof(SelfSt), nameof(NSP), nameof(SeOutAdj),
+            nameof(Direct), nameof(CtrlMode), nameof(CalcMode), nameof(AdjustSt), nameof(StabCheck), nameof(PIDMode), nameof(OutputType) };
+        /// <summary>The loop's settings in the order Save writes them, named by TreeNames.</summary>
+        internal object[] Cells()
+        {
+            return new object[] { loopindex, name ?? string.Empty, vm_argstart?.Text ?? string.Empty, vm_target?.Text ?? string.Empty, vm_measure?.Text ?? string.Empty, vm_output?.Text ?? string.Empty,
+                TS, KB, TI, CI, TD, CD, DZ, V1, V0, CalcVolume, CalcRange, SelfSt, NSP, SeOutAdj,
+                (int)Direct.E, (int)CtrlMode.E, (int)CalcMode.E, (int)AdjustSt.E, (int)StabCheck.E, (int)PIDMode.E, (int)OutputType.E };
         }
         public void Save(BinaryWriter bw)
         {

@@ -122,8 +122,42 @@ namespace Draverio.Core.Programs.Ladders.LadExs.POLYLINEs
         public ILadExError GetError() { return refaddr?.Error == null ? null : new LadExError(refaddr.Error.ToString()); }
         public void ForEachLadVal(Action<ILadVal> action) { if (action != null && refaddr != null) action(refaddr); }
         public void NoticeDeviceChanged() { }
-        public ILadExTree GetTree() { return new LadExTree("POLYLINE", items.Count); }
-        public void Load(ILadExTree tree) { }
+        /// <summary>The table address, mode and reflect mode, then the segments as a list of their cells.</summary>
+        public ILadExTree GetTree()
+        {
+            var tree = new LadExTree("POLYLINE", null);
+            tree.Children.Add(new LadExTree(nameof(RefAddr), refaddr?.Text ?? string.Empty));
+            tree.Children.Add(new LadExTree(nameof(Mode), (int)mode.E));
+            tree.Children.Add(new LadExTree(nameof(ReflectMode), (int)reflectmode));
+            var list = new LadExTree("Items", null) { IsConstLength = false };
+            foreach (var item in items) list.Children.Add(LadExHelper.CellTree("Item", LadPolylineItem.TreeNames, item.ToCells()));
+            tree.Children.Add(list);
+            return tree;
+        }
+        public void Load(ILadExTree tree)
+        {
+            for (int i = 0; i < tree.Count; i++)
+            {
+                var child = tree[i];
+                if (child?.Data == null && child?.Name != "Items") continue;
+                switch (child.Name)
+                {
+                    case nameof(RefAddr): if (refaddr != null) refaddr.Text = child.Data.ToString(); break;
+                    case nameof(Mode): Mode = G_Modes.FirstOrDefault(m => (int)m.E == Convert.ToInt32(child.Data)); break;
+                    case nameof(ReflectMode): ReflectMode = (Enum_ReflictMode)Convert.ToInt32(child.Data); break;
+                    case "Items":
+                        items.Clear();
+                        for (int j = 0; j < child.Count; j++)
+                        {
+                            var item = new LadPolylineItem();
+                            // The segment's binary form is its cells as doubles.
+                            LadExHelper.LoadCells(child[j], LadPolylineItem.TreeNames, item.ToCells().Select(c => (object)Convert.ToDouble(c)).ToArray(), item.Load);
+                            items.Add(item);
+                        }
+                        break;
+                }
+            }
+        }
         #endregion
 
         public event PropertyChangedEventHandler PropertyChanged;
@@ -157,6 +191,9 @@ namespace Draverio.Core.Programs.Ladders.LadExs.POLYLINEs
         public IList<ArchType> ArchTypeList { get { return G_ArchTypes; } }
         public IList<ArchDirection> ArchDirectionList { get { return G_ArchDirections; } }
         public IList<ArchQuality> ArchQualityList { get { return G_ArchQualities; } }
+        /// <summary>The names of the cells of ToCells, in their order.</summary>
+        public static readonly string[] TreeNames = { nameof(LineType), nameof(X), nameof(Y), nameof(V), nameof(AC), nameof(DC), nameof(ArchType), nameof(ArchDirection), nameof(ArchQuality),
+            nameof(MiddleX), nameof(MiddleY), nameof(CenterX), nameof(CenterY), nameof(Radius) };
 
         public LadPolylineItem Clone()
         {

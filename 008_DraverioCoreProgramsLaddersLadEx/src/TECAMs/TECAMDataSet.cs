@@ -249,9 +249,13 @@ namespace Draverio.Core.Programs.Ladders.LadExs.TECAMs
             ss = cr.ReadLine(); if (ss.Length >= 2) int.TryParse(ss[1], out curveresolution); totalline -= 1;
         }
 
+        /// <summary>
+        /// Named after the mode, so that an .sr3 file keeps one layout a mode (its schema goes by
+        /// the name); an .sr3 file gives the floats back as doubles.
+        /// </summary>
         public virtual ILadExTree GetTree()
         {
-            var tree = new LadExTree("TECAMDataSet", null);
+            var tree = new LadExTree(GetType().Name, null);
             tree.Children.Add(new LadExTree("XRMov", (float)xrmov));
             tree.Children.Add(new LadExTree("XRPls", xrpls));
             tree.Children.Add(new LadExTree("YRPls", yrpls));
@@ -259,6 +263,12 @@ namespace Draverio.Core.Programs.Ladders.LadExs.TECAMs
             tree.Children.Add(new LadExTree("YPower", (float)ypower));
             tree.Children.Add(new LadExTree("CurveType", (int)curvetype));
             tree.Children.Add(new LadExTree("CurveResolution", curveresolution));
+            tree.Children.Add(new LadExTree("YRMov", (float)yrmov));
+            tree.Children.Add(new LadExTree("Unit", unit));
+            tree.Children.Add(new LadExTree("YLimitedVelocity", (float)ylimitedvelocity));
+            tree.Children.Add(new LadExTree("ParaAddr", paraaddr));
+            tree.Children.Add(new LadExTree("DataAddr", dataaddr));
+            tree.Children.Add(new LadExTree("Order", order));
             return tree;
         }
         public virtual void Load(ILadExTree tree)
@@ -269,13 +279,19 @@ namespace Draverio.Core.Programs.Ladders.LadExs.TECAMs
                 if (item == null) continue;
                 switch (item.Name)
                 {
-                    case "XRMov": XRMov = (float)item.Data; break;
-                    case "XRPls": XRPls = (int)item.Data; break;
-                    case "YRPls": YRPls = (int)item.Data; break;
-                    case "XPower": XPower = (float)item.Data; break;
-                    case "YPower": YPower = (float)item.Data; break;
-                    case "CurveType": CurveType = (Enum_LineType)(int)item.Data; break;
-                    case "CurveResolution": CurveResolution = (int)item.Data; break;
+                    case "XRMov": XRMov = Convert.ToSingle(item.Data); break;
+                    case "XRPls": XRPls = Convert.ToInt32(item.Data); break;
+                    case "YRPls": YRPls = Convert.ToInt32(item.Data); break;
+                    case "XPower": XPower = Convert.ToSingle(item.Data); break;
+                    case "YPower": YPower = Convert.ToSingle(item.Data); break;
+                    case "CurveType": CurveType = (Enum_LineType)Convert.ToInt32(item.Data); break;
+                    case "CurveResolution": CurveResolution = Convert.ToInt32(item.Data); break;
+                    case "YRMov": YRMov = Convert.ToSingle(item.Data); break;
+                    case "Unit": Unit = Convert.ToInt32(item.Data); break;
+                    case "YLimitedVelocity": YLimitedVelocity = Convert.ToSingle(item.Data); break;
+                    case "ParaAddr": ParaAddr = Convert.ToInt32(item.Data); break;
+                    case "DataAddr": DataAddr = Convert.ToInt32(item.Data); break;
+                    case "Order": Order = Convert.ToInt32(item.Data); break;
                 }
             }
         }
@@ -354,6 +370,19 @@ namespace Draverio.Core.Programs.Ladders.LadExs.TECAMs
             return this;
         }
         public virtual TECAMDataSet ReadData_KeyPoint_AfterDataProcessed(byte[] data, int bytecount) { return this; }
+        /// <summary>
+        /// The key points of a block laid out as WritePara_KeyPoint writes them, KeyPointSize each.
+        /// </summary>
+        protected unsafe IList<KeyPoint> ReadKeyPoints(byte[] data, int bytecount)
+        {
+            var kps = new List<KeyPoint>();
+            if (bytecount < KeyPointSize) return kps;
+            fixed (byte* pd = &data[0])
+                for (int i = 0; i + KeyPointSize <= bytecount; i += KeyPointSize)
+                    kps.Add(new KeyPoint(i == 0 ? Enum_KeyPoint.Start : Enum_KeyPoint.Free, *(int*)(pd + i), *(int*)(pd + i + 4), *(float*)(pd + i + 12),
+                        (Enum_LineType)(*(int*)(pd + i + 8)), *(int*)(pd + i + 16)));
+            return kps;
+        }
         #endregion
 
         /// <summary>Reads back the parameter block and the data block of the unit this table belongs to.</summary>

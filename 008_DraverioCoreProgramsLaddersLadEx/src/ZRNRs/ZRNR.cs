@@ -172,8 +172,16 @@ namespace Draverio.Core.Programs.Ladders.LadExs.ZRNRs
             foreach (var val in Vals) action(val);
         }
         public void NoticeDeviceChanged() { }
-        public ILadExTree GetTree() { return new LadExTree("ZRNR"); }
-        public void Load(ILadExTree tree) { }
+        private static readonly string[] TreeNames = { nameof(PulseOutput), nameof(PulseDirection), nameof(NearPoint), nameof(OriginSignal), nameof(Direction), nameof(Pole), nameof(ReturnMode),
+            nameof(BackVelocity), nameof(CrewVelocity), nameof(AccelerateTime), nameof(DecelerateTime), nameof(UsePositiveSignal), nameof(UseNegativeSignal), nameof(UseZeroSignal) };
+        /// <summary>The settings in the order Save(BinaryWriter) writes them.</summary>
+        private object[] Cells()
+        {
+            return new object[] { pulseoutput?.Text ?? string.Empty, pulsedirection?.Text ?? string.Empty, nearpoint?.Text ?? string.Empty, originsignal?.Text ?? string.Empty,
+                (int)Direction.E, (int)Pole.E, (int)ReturnMode.E, BackVelocity, CrewVelocity, AccelerateTime, DecelerateTime, UsePositiveSignal, UseNegativeSignal, UseZeroSignal };
+        }
+        public ILadExTree GetTree() { return LadExHelper.CellTree("ZRNR", TreeNames, Cells()); }
+        public void Load(ILadExTree tree) { LadExHelper.LoadCells(tree, TreeNames, Cells(), Load); }
         #endregion
 
         public event PropertyChangedEventHandler PropertyChanged;

@@ -131,6 +131,46 @@ namespace Draverio.Tests.LadEx
             Assert.Equal((5000, true, Enum_ZRNRDirection.Negative), (zrnr2.BackVelocity, zrnr2.UseZeroSignal, zrnr2.Direction.E));
         }
 
+        /// <summary>
+        /// The tree an .sr3 file keeps of each instruction (SR3ProjectSaver.Build from GetTree,
+        /// SR3ProjectLoader's Ex.Load of the tree read back, or TECAMDataSet.Create for a TECAM).
+        /// ECAM's points are WPF objects (their brushes), so ECAM is checked by following the code.
+        /// </summary>
+        [Fact]
+        public void ModelsKeepTheirValuesThroughTheirTree()
+        {
+            var epid = new EPID(null);
+            var loop = new EPIDItem(epid) { LoopIndex = 3, Name = "Loop 3", TS = 250, KB = 1.5f, NSP = 7 };
+            loop.PIDMode = loop.PIDModeList[2];
+            epid.Items.Add(loop);
+            var epid2 = new EPID(null);
+            epid2.Load(epid.GetTree());
+            var back = Assert.Single(epid2.Items);
+            Assert.Equal((3, "Loop 3", 250, 1.5f, 7, Enum_EPIDMode.Suitilize), (back.LoopIndex, back.Name, back.TS, back.KB, back.NSP, back.PIDMode.E));
+
+            var zrnr = new ZRNR(null) { BackVelocity = 5000, UseZeroSignal = true };
+            zrnr.Direction = zrnr.DirectionList[1];
+            var zrnr2 = new ZRNR(null);
+            zrnr2.Load(zrnr.GetTree());
+            Assert.Equal((5000, true, Enum_ZRNRDirection.Negative), (zrnr2.BackVelocity, zrnr2.UseZeroSignal, zrnr2.Direction.E));
+
+            var poly = new LadPolyline(null) { ReflectMode = Enum_ReflictMode.Reflict };
+            poly.Items.Add(new LadPolylineItem { X = 10.5, Y = -3, Radius = 7 });
+            poly.Items[0].ArchDirection = poly.Items[0].ArchDirectionList[1];
+            var poly2 = new LadPolyline(null);
+            poly2.Load(poly.GetTree());
+            var seg = Assert.Single(poly2.Items);
+            Assert.Equal((Enum_ReflictMode.Reflict, 10.5, -3.0, 7.0, Enum_ArchDirection.Clockwise), (poly2.ReflectMode, seg.X, seg.Y, seg.Radius, seg.ArchDirection.E));
+
+            // A free cam table, made anew from its tree as the loader makes a TECAM's.
+            var free = new FreeParams { YRPls = 4000, Order = 2 };
+            free.AddRight(free.KeyPoints[0]);
+            free.KeyPoints[1].Y = 300;
+            var table = Assert.IsType<FreeParams>(TECAMDataSet.Create(free.GetTree()));
+            Assert.Equal((4000, 2), (table.YRPls, table.Order));
+            Assert.Equal(free.KeyPoints.Select(k => (k.X, k.Y)), table.KeyPoints.Select(k => (k.X, k.Y)));
+        }
+
         [Fact]
         public void EPIDReadTakesBackTheBlockEPIDWriteSends()
         {

@@ -558,19 +558,18 @@ namespace Draverio.Core.Programs.Ladders.LadExs.TECAMs.Flys
                     {
                         case "YDiameter":
                             {
-                                // The tree stores values as float, as in GetTree, so unboxing to
-                                // any other type would throw.
-                                this.YDiameter = (float)item.Data;
+                                // GetTree stores floats; an .sr3 file gives them back as doubles.
+                                this.YDiameter = System.Convert.ToSingle( item.Data );
                             }
                             break;
                         case "XTotalLen":
                             {
-                                this.XTotalLen = (float)item.Data;
+                                this.XTotalLen = System.Convert.ToSingle( item.Data );
                             }
                             break;
                         case "SyncDegree":
                             {
-                                this.SyncDegree = (float)item.Data;
+                                this.SyncDegree = System.Convert.ToSingle( item.Data );
                             }
                             break;
                         case "KnifeNumber":
@@ -580,17 +579,17 @@ namespace Draverio.Core.Programs.Ladders.LadExs.TECAMs.Flys
                             break;
                         case "SyncStartDegree":
                             {
-                                this.SyncStartDegree = (float)item.Data;
+                                this.SyncStartDegree = System.Convert.ToSingle( item.Data );
                             }
                             break;
                         case "SyncStartX":
                             {
-                                this.SyncStartX = (float)item.Data;
+                                this.SyncStartX = System.Convert.ToSingle( item.Data );
                             }
                             break;
                         case "StartVelocity":
                             {
-                                this.StartVelocity = (float)item.Data;
+                                this.StartVelocity = System.Convert.ToSingle( item.Data );
                             }
                             break;
                     }

@@ -93,7 +93,44 @@ namespace Draverio.Core.Programs.Ladders.LadExs.TECAMs.Frees
         {
             var tree = (LadExTree)base.GetTree();
             tree.Children.Add(new LadExTree("TypeName", nameof(FreeParams)));
+            // The point count varies, so the points are a list rather than fixed-length children.
+            var list = new LadExTree("KeyPoints", null) { IsConstLength = false };
+            foreach (var kp in keypoints)
+                list.Children.Add(LadExHelper.CellTree("KeyPoint", KeyPointNames, new object[] { kp.X, kp.Y, kp.K, kp.Resolution, (int)(kp.LineType?.E ?? Enum_LineType.Line) }));
+            tree.Children.Add(list);
             return tree;
+        }
+        private static readonly string[] KeyPointNames = { "X", "Y", "K", "Resolution", "LineType" };
+        public override void Load(ILadExTree tree)
+        {
+            base.Load(tree);
+            for (int i = 0; i < tree.Count; i++)
+            {
+                var list = tree[i];
+                if (list?.Name != "KeyPoints" || list.Count < 2) continue;
+                keypoints.Clear();
+                for (int j = 0; j < list.Count; j++)
+                {
+                    var kp = new FreeParamsKeyPoint(this) { IsFreeEdit = true };
+                    for (int c = 0; c < list[j].Count; c++)
+                    {
+                        var cell = list[j][c];
+                        if (cell?.Data == null) continue;
+                        switch (cell.Name)
+                        {
+                            case "X": kp.X = Convert.ToDouble(cell.Data); break;
+                            case "Y": kp.Y = Convert.ToDouble(cell.Data); break;
+                            case "K": kp.K = Convert.ToDouble(cell.Data); break;
+                            case "Resolution": kp.Resolution = Convert.ToInt32(cell.Data); break;
+                            case "LineType": kp.LineType = _G_LineType.FirstOrDefault(l => (int)l.E == Convert.ToInt32(cell.Data)); break;
+                        }
+                    }
+                    keypoints.Add(kp);
+                }
+                Renumber();
+                foreach (var kp in keypoints) kp.IsFreeEdit = false;
+                CurveUpdate();
+            }
         }
 
         public override void Load(TECAMDataSet _that)
@@ -144,6 +181,24 @@ namespace Draverio.Core.Programs.Ladders.LadExs.TECAMs.Frees
         {
             base.ReadPara_KeyPoint_AfterDataProcessed(data, bytecount);
             fixed (byte* pd = &data[0]) { YRMov = *(float*)(pd + 28); }
+            return this;
+        }
+        /// <summary>The data block holds the key points, as many as this table has.</summary>
+        public override int GetReadDataSize_KeyPoint() { return keypoints.Count * KeyPointSize; }
+        public override TECAMDataSet ReadData_KeyPoint_AfterDataProcessed(byte[] data, int bytecount)
+        {
+            var kps = ReadKeyPoints(data, bytecount);
+            if (kps.Count < 2) return this;
+            // The points are views' items, so they change on the main window's dispatcher.
+            Common.App.MW.DispatcherInvoke(() =>
+            {
+                keypoints.Clear();
+                foreach (var t in kps)
+                    keypoints.Add(new FreeParamsKeyPoint(this) { IsFreeEdit = true, X = t.X, Y = t.Y, K = t.K, Resolution = t.Resolution, LineType = _G_LineType.FirstOrDefault(l => l.E == t.LineType) });
+                Renumber();
+                foreach (var kp in keypoints) kp.IsFreeEdit = false;
+                CurveUpdate();
+            });
             return this;
         }
     }

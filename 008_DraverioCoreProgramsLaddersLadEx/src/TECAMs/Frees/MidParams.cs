@@ -98,7 +98,24 @@ namespace Draverio.Core.Programs.Ladders.LadExs.TECAMs.Frees
         {
             var tree = (LadExTree)base.GetTree();
             tree.Children.Add(new LadExTree("TypeName", nameof(MidParams)));
+            // The point count varies, so the points are a list rather than fixed-length children.
+            var list = new LadExTree("Points", null) { IsConstLength = false };
+            foreach (var p in points) list.Children.Add(LadExHelper.CellTree("Point", new[] { "X", "Y" }, new object[] { p.X, p.Y }));
+            tree.Children.Add(list);
             return tree;
+        }
+        public override void Load(ILadExTree tree)
+        {
+            base.Load(tree);
+            for (int i = 0; i < tree.Count; i++)
+            {
+                var list = tree[i];
+                if (list?.Name != "Points" || list.Count < 2) continue;
+                var xys = new List<(double, double)>();
+                for (int j = 0; j < list.Count; j++)
+                    LadExHelper.LoadCells(list[j], new[] { "X", "Y" }, new object[] { 0.0, 0.0 }, br => xys.Add((br.ReadDouble(), br.ReadDouble())));
+                SetPoints(xys);
+            }
         }
 
         public override void Load(TECAMDataSet _that)
@@ -132,6 +149,21 @@ namespace Draverio.Core.Programs.Ladders.LadExs.TECAMs.Frees
         {
             fixed (byte* pd = &data[0]) { *(float*)(pd + 28) = (float)yrmov; }
             return base.WritePara_KeyPoint(data, kps);
+        }
+        public unsafe override TECAMDataSet ReadPara_KeyPoint_AfterDataProcessed(byte[] data, int bytecount)
+        {
+            base.ReadPara_KeyPoint_AfterDataProcessed(data, bytecount);
+            if (bytecount >= ParaHeadSize) fixed (byte* pd = &data[0]) { YRMov = *(float*)(pd + 28); }
+            return this;
+        }
+        /// <summary>The data block holds the points, as many as this table has.</summary>
+        public override int GetReadDataSize_KeyPoint() { return points.Count * KeyPointSize; }
+        public override TECAMDataSet ReadData_KeyPoint_AfterDataProcessed(byte[] data, int bytecount)
+        {
+            var kps = ReadKeyPoints(data, bytecount);
+            // The points are views' items, so they change on the main window's dispatcher.
+            if (kps.Count >= 2) Common.App.MW.DispatcherInvoke(() => SetPoints(kps.Select(k => (k.X, k.Y)).ToList()));
+            return this;
         }
     }
 
