@@ -289,9 +289,12 @@ namespace Draverio.Simulate
         /// count, then code, length and 16-bit index a segment) get the values after each
         /// segment's code and length, and a CRC; monitor writes (0xFF, each segment followed by its
         /// values) are stored and get station, 0xFF and FGs_NO_ERR. Codes: X 0x03, Y 0x02, M 0x09,
-        /// T 0x06, C 0x07 as bits packed from the low bit; D 0x11 as words, high byte first; D from
-        /// 200 (0x13) as two words each, low word first. F0 F1 F2 frames, which the simulation does
-        /// not serve, get RC_ERR_INVALID_CODE.
+        /// T 0x06, C 0x07 and the power coils of M (0x14) and S (0x32) as bits packed from the low
+        /// bit; D 0x11 as words, high byte first; M (MWord 0x10, MMArray_Power 0x15) and S
+        /// (SMArray_Power 0x34) as such words of 16 bits each, word n holding bits 16n to 16n + 15
+        /// from the low bit; D from 200 (0x13) as two words each, low word first. Areas the
+        /// simulation's memory does not hold get FGs_ADDRESS_TYPE_ERR. F0 F1 F2 frames, which the
+        /// simulation does not serve, get RC_ERR_INVALID_CODE.
         /// </summary>
         protected byte[] Answer(byte[] data, int start, int count)
         {
@@ -323,11 +326,15 @@ namespace Draverio.Simulate
                     case 0x09: e = Enum_IValBaseType.M; kind = 1; break;
                     case 0x06: e = Enum_IValBaseType.T; kind = 1; break;
                     case 0x07: e = Enum_IValBaseType.C; kind = 1; break;
+                    case 0x14: e = Enum_IValBaseType.M; kind = 1; break;
+                    case 0x32: e = Enum_IValBaseType.S; kind = 1; break;
+                    case 0x10: case 0x15: e = Enum_IValBaseType.M; kind = 16; break;
+                    case 0x34: e = Enum_IValBaseType.S; kind = 16; break;
                     case 0x11: e = Enum_IValBaseType.D; kind = 2; break;
                     case 0x13: e = Enum_IValBaseType.D; kind = 4; break;
                     default: return new byte[] { station, func, (byte)FGs_ERR_CODE.FGs_ADDRESS_TYPE_ERR };
                 }
-                int bytes = kind == 1 ? (len + 7) >> 3 : len * kind;
+                int bytes = kind == 1 ? (len + 7) >> 3 : kind == 16 ? len * 2 : len * kind;
                 var values = new byte[bytes];
                 if (func == 0xFF)
                 {
@@ -346,6 +353,17 @@ namespace Draverio.Simulate
                     {
                         if (func == 0xFF) TrySet(e, at, false, (short)((values[2 * i] << 8) | values[2 * i + 1]), out step);
                         else if (TryGet(e, at, false, out int v, out step)) { values[2 * i] = (byte)(v >> 8); values[2 * i + 1] = (byte)v; }
+                    }
+                    else if (kind == 16)
+                    {
+                        int word = (values[2 * i] << 8) | values[2 * i + 1];
+                        for (int b = 0; b < 16; b++)
+                        {
+                            if (func == 0xFF) TrySet(e, (idx + i) * 16 + b, false, (word >> b) & 1, out _);
+                            else if (TryGet(e, (idx + i) * 16 + b, false, out int v, out _) && v != 0) word |= 1 << b;
+                        }
+                        values[2 * i] = (byte)(word >> 8);
+                        values[2 * i + 1] = (byte)word;
                     }
                     else
                     {

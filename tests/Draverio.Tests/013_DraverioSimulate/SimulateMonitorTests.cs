@@ -39,7 +39,7 @@ namespace Draverio.Tests.Simulate
         }
 
         /// <summary>
-        /// The runtime with a program that sets D100, built as the program's tcc step builds it.
+        /// The runtime with a program that sets D100 and M17, built as the program's tcc step builds it.
         /// </summary>
         static string BuildLibrary()
         {
@@ -49,7 +49,7 @@ namespace Draverio.Tests.Simulate
             foreach (var name in new[] { "simuc.h", "simuf.h", "simulibcs.h", "simulib.c" })
                 File.WriteAllText(Path.Combine(dir, name), Runtime.Template(name));
             File.WriteAllText(Path.Combine(dir, "simuc_main.c"),
-                "#include \"simulib.h\"\nvoid ClearEdge(void) { }\nvoid RunLadder(void) { ctx.DWord[100] = 1234; }\n");
+                "#include \"simulib.h\"\nvoid ClearEdge(void) { }\nvoid RunLadder(void) { ctx.DWord[100] = 1234; ctx.MBit[17] = 1; }\n");
             string lib = Path.Combine(dir, "simu.so");
             var gcc = Process.Start(new ProcessStartInfo("gcc", $"-shared -fPIC -w -o \"{lib}\" -I\"{dir}\" \"{dir}/simulib.c\" \"{dir}/simuc_main.c\"")
             {
@@ -63,14 +63,15 @@ namespace Draverio.Tests.Simulate
         }
 
         /// <summary>
-        /// The monitor's read frame for D100 as 035's ReadPackage writes it (station, 0xFE, one
-        /// segment: D's code 0x11, one value, index 100 low byte first, CRC), with its reply kept
+        /// The monitor's read frame of one value as 035's ReadPackage writes it (station, 0xFE, one
+        /// segment: the area's code, one value, the index low byte first, CRC), with its reply kept
         /// as it came: the package's own segments read the project's value system (App.VS), which
         /// loads WPF, so the test writes the same bytes.
         /// </summary>
         class MonitorFrame : ICommPackage
         {
             public byte[] Reply;
+            public byte Code, Index;
 
             public ICommSystem Com { get; set; }
             public bool IsNeedToWrite { get { return true; } }
@@ -79,7 +80,7 @@ namespace Draverio.Tests.Simulate
 
             public ICommError Write(byte[] data, int start, int count, out int nwrite)
             {
-                var frame = new byte[] { 1, 0xFE, 1, 0x11, 1, 100, 0 };
+                var frame = new byte[] { 1, 0xFE, 1, Code, 1, Index, 0 };
                 Array.Copy(frame, 0, data, start, frame.Length);
                 CRC16.WriteCRC(data, start, frame.Length, data, start + frame.Length);
                 nwrite = frame.Length + 2;
@@ -94,8 +95,11 @@ namespace Draverio.Tests.Simulate
             }
         }
 
-        [Fact]
-        public void The_monitor_reads_the_programs_value_over_the_simulation_way()
+        [Theory]
+        // D100 (0x11); MWord 1 (0x10), a further area: M16 to M31 from the low bit, of which M17 is set.
+        [InlineData(0x11, 100, 0x04, 0xD2)]
+        [InlineData(0x10, 1, 0x00, 0x02)]
+        public void The_monitor_reads_the_programs_value_over_the_simulation_way(byte code, byte index, byte high, byte low)
         {
             var sim = new SimulateSystem { DllPath = BuildLibrary() };
             var com = new CommSystem();
@@ -103,13 +107,13 @@ namespace Draverio.Tests.Simulate
             way.Core = sim;
             com.Way = way;
 
-            var frame = new MonitorFrame();
+            var frame = new MonitorFrame { Code = code, Index = index };
             int reads = 0;
             var read = new ManualResetEventSlim();
             com.Event += (sender, e) =>
             {
                 // The first reads may come before the program's first scan.
-                if (e.E == Enum_CommActionEvent.ActionSuc && e.Action.Package == frame && ++reads > 1 && frame.Reply[5] == 0x04) read.Set();
+                if (e.E == Enum_CommActionEvent.ActionSuc && e.Action.Package == frame && ++reads > 1 && frame.Reply[5] == high && frame.Reply[6] == low) read.Set();
             };
             // The runner's part: a read each time the queue has run empty.
             com.Paused += (sender, e) => { if (com.Count == 0 && !read.IsSet) com.Add(new CommAction(frame)); };
@@ -126,8 +130,8 @@ namespace Draverio.Tests.Simulate
                 com.Abort();
                 sim.Abort();
             }
-            // station, 0xFE, one segment: D (0x11), one value, 1234 high byte first, CRC.
-            Assert.Equal(new byte[] { 1, 0xFE, 1, 0x11, 1, 0x04, 0xD2 }, frame.Reply.Take(7));
+            // station, 0xFE, one segment: the code, one value, the value high byte first, CRC.
+            Assert.Equal(new byte[] { 1, 0xFE, 1, code, 1, high, low }, frame.Reply.Take(7));
         }
     }
 }
