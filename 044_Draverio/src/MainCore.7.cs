@@ -618,6 +618,13 @@ namespace Draverio
                 com.AbortForReason("仿真开始前，关闭监视。");
                 for (int i = 0; i < 50 && com.IsAlive; i++) System.Threading.Thread.Sleep(100);
             }
+            // A link still running keeps its way, so the simulation is stopped and the switch reported as failed.
+            if (com.IsAlive)
+            {
+                sim.Abort();
+                App.MW.ShowUnder(Resources.Message_SimulatePrepareFailed, Common.MessageBoxs.Enum_MessageBoxIcon.Error);
+                return;
+            }
             com.Clear();
             com.Way = com.Ways.FirstOrDefault(_way => _way.E == Common.Comm.Enum_CommWay.Simulate);
             com.StartForReason("仿真开始。");
@@ -660,7 +667,9 @@ namespace Draverio
         /// </summary>
         void OnWizardFinished(object sender, Draverio.Wizard.WizardCore core)
         {
-            if (Pro == null || Pro.Progress != null) return;
+            if (Pro == null) return;
+            // A running progress refuses the wizard's run; the user is told so.
+            if (Pro.Progress != null) { App.MW.ShowUnder(Resources.Message_BusyBackwork); return; }
             var runner = new WizardRunner(core);
             Pro.StartProgress(runner.Progress);
             var task = Pss.CreateTask(Common.Programs.Syncs.Enum_IProgramSyncTask.Wizard);

@@ -22,6 +22,7 @@ using Draverio.Common.Programs.SFCs.Analyses;
 using Draverio.Common.Programs.SFCs.Analyses2;
 using Draverio.Core.Programs.Ladders.LadExs.DeviceVariables;
 using Draverio.Common.Wizard;
+using Draverio.Common.Wizard.Tancs;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -3241,16 +3242,19 @@ namespace Draverio.Core.Programs.Syncs
 
                     MW.WizardBegin();                    
                     MW.DispatcherInvoke(()=>{
-                        MW.DialogEnterAsync((FrameworkElement)w0.Core.View);
+                        W0.ShowStep(w0);
                     });
 
                     // The runner runs on this worker thread between showing and hiding the step.
+                    try{
                     w0.Runner.Run();
-                    MW.DispatcherInvoke(()=>{ MW.DialogClose(); });
+                    }finally{
+                    MW.DispatcherInvoke(()=>{ W0.Hide(); });
+                    // The program started the wizard's run as the project's progress; it ends when the run throws too.
+                    if (lad?.Parent?.Progress == progress) MW.DispatcherInvoke(() => lad.Parent.EndProgress());
+                    }
 
                     MW.WizardEnd();            
-                    // The program started the wizard's run as the project's progress.
-                    if (lad?.Parent?.Progress == progress) MW.DispatcherInvoke(() => lad.Parent.EndProgress());
                 }
 
                 break;
