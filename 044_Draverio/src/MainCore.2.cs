@@ -553,7 +553,8 @@ namespace Draverio
             // UpdateEx runs before ExView is checked, so the extension is refreshed even when no
             // editor opens.
             LadUnit.UpdateEx(unit); if (unit.Type.ExView == null) return;
-            ladexdialog.Core = unit; App.MW.DialogEnter(ladexdialog);
+            // Cleared first, so that the dialog makes its working copy on every opening, the same unit's too.
+            ladexdialog.Core = null; ladexdialog.Core = unit; App.MW.DialogEnter(ladexdialog);
         }
         #endregion
     }

@@ -315,6 +315,8 @@ namespace Draverio.View.Mains.MainTabs
 			}
 			else if( view is LadView )
 			{
+				// Under the Siemens style the ladder's S7 core takes the view's edit commands, as in MainTab.
+				( (LadView)view ).S7Lad = App.MC.S7Pro?.Lads?.FirstOrDefault( ( _s7lad ) => _s7lad.Lad == obj as ILad );
 				( (LadView)view ).Lad = obj as ILad;
 			}
 			else if( view is FuncBlockEditor )
