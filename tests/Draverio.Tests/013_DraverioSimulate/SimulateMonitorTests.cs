@@ -32,8 +32,8 @@ namespace Draverio.Tests.Simulate
         }
 
         /// <summary>
-        /// The runtime as GenerateSource writes it, with a program that sets D100, built as the
-        /// program's tcc step builds it.
+        /// The runtime as GenerateSource writes it, with a program that sets D100 and M17, built as
+        /// the program's tcc step builds it.
         /// </summary>
         static string BuildLibrary(Runtime sim)
         {
@@ -46,7 +46,7 @@ namespace Draverio.Tests.Simulate
                 File.WriteAllText(Path.Combine(sim.Dir, file.Substring(file.LastIndexOf('\\') + 1)), text);
             }
             File.WriteAllText(Path.Combine(sim.Dir, "simuc_main.c"),
-                "#include \"simulib.h\"\nvoid ClearEdge(void) { }\nvoid RunLadder(void) { ctx.DWord[100] = 1234; }\n");
+                "#include \"simulib.h\"\nvoid ClearEdge(void) { }\nvoid RunLadder(void) { ctx.DWord[100] = 1234; ctx.MBit[17] = 1; }\n");
             string lib = Path.Combine(sim.Dir, "simu.so");
             var gcc = Process.Start(new ProcessStartInfo("gcc", $"-shared -fPIC -w -o \"{lib}\" -I\"{sim.Dir}\" \"{sim.Dir}/simulib.c\" \"{sim.Dir}/simuc_main.c\"")
             {
@@ -60,13 +60,14 @@ namespace Draverio.Tests.Simulate
         }
 
         /// <summary>
-        /// The monitor's segment for D100 (D's code 0x11, one value, index 100 low byte first),
-        /// which keeps its reply: MonitorSegment itself reads the project's value system (App.VS),
-        /// which loads WPF.
+        /// The monitor's segment of one value (the area's code, one value, the index low byte
+        /// first), which keeps its reply: MonitorSegment itself reads the project's value system
+        /// (App.VS), which loads WPF.
         /// </summary>
-        class D100 : IMonitorSegment
+        class Segment : IMonitorSegment
         {
             public byte[] Reply;
+            public byte Code, Index;
             public IMonitorPackage Parent { get; set; }
             public IMonitorValueSegment ValueSegment { get { return null; } }
             public int SizeOfWrite { get { return 4; } }
@@ -75,7 +76,7 @@ namespace Draverio.Tests.Simulate
 
             public ICommError Write(byte[] data, int start, int count)
             {
-                new byte[] { 0x11, 1, 100, 0 }.CopyTo(data, start);
+                new byte[] { Code, 1, Index, 0 }.CopyTo(data, start);
                 return null;
             }
 
@@ -86,8 +87,11 @@ namespace Draverio.Tests.Simulate
             }
         }
 
-        [Fact]
-        public void The_monitor_reads_the_programs_value_over_the_simulation_way()
+        [Theory]
+        // D100 (0x11); MWord 1 (0x10), a further area: M16 to M31 from the low bit, of which M17 is set.
+        [InlineData(0x11, 100, 0x04, 0xD2)]
+        [InlineData(0x10, 1, 0x00, 0x02)]
+        public void The_monitor_reads_the_programs_value_over_the_simulation_way(byte code, byte index, byte high, byte low)
         {
             var sim = new Runtime();
             sim.DllPath = BuildLibrary(sim);
@@ -98,14 +102,14 @@ namespace Draverio.Tests.Simulate
 
             var replied = new AutoResetEvent(false);
             com.Event += (sender, e) => { if (e.E == Enum_CommActionEvent.ActionSuc) replied.Set(); };
-            var segment = new D100();
+            var segment = new Segment { Code = code, Index = index };
             sim.Start();
             try
             {
                 com.Start();
                 Assert.True(com.IsAlive);
                 // The first reads may come before the program's first scan.
-                for (int i = 0; i < 50 && segment.Reply?[3] != 0xD2; i++)
+                for (int i = 0; i < 50 && segment.Reply?[3] != low; i++)
                 {
                     var read = new ReadPackage();
                     read.Segments.Add(segment);
@@ -119,8 +123,8 @@ namespace Draverio.Tests.Simulate
                 sim.Abort();
                 Directory.Delete(sim.Dir, true);
             }
-            // D (0x11), one value, 1234 high byte first.
-            Assert.Equal(new byte[] { 0x11, 1, 0x04, 0xD2 }, segment.Reply);
+            // The code, one value, the value high byte first.
+            Assert.Equal(new byte[] { code, 1, high, low }, segment.Reply);
         }
     }
 }
