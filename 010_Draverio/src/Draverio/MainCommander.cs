@@ -158,15 +158,14 @@ namespace Draverio
                         if (mw.FullExecutedEXT != null) { return false; }
                         return true;
 
-                    case Enum_MUICommand.Cut:
-                    case Enum_MUICommand.Copy:
-                    case Enum_MUICommand.Paste:
-                    case Enum_MUICommand.CtxMenu_Rename:
                     case Enum_MUICommand.Delete:
                     case Enum_MUICommand.CtxMenu_Delete:
-                    case Enum_MUICommand.Expand:
-                        if (mw.GetFocusView() == Enum_GlobalFocusTarget.None) { return false; }
-                        return true;
+                    case Enum_MUICommand.Remove:
+                        // A focused value grid or Modbus table removes its selected rows through the
+                        // variant MainWindow.DetermineTargetCommand names for it (None has no case).
+                        // Cut, copy, paste, rename and expand have no code for those views, so only
+                        // the tree takes them above.
+                        return CanExecute(mc.GetCommand(mw.DetermineTargetCommand(mw.GetFocusView(), cmd)));
 
                     case Enum_MUICommand.GI_Import:
                     case Enum_MUICommand.ImportProject:
@@ -797,6 +796,12 @@ namespace Draverio
             if (view?.CanExecute(cmd) == true)
             {
                 view.Execute(cmd);
+                return;
+            }
+
+            if (cmd.E == Enum_MUICommand.Delete || cmd.E == Enum_MUICommand.CtxMenu_Delete || cmd.E == Enum_MUICommand.Remove)
+            {
+                Execute(mc.GetCommand(mw.DetermineTargetCommand(mw.GetFocusView(), cmd)));
                 return;
             }
 

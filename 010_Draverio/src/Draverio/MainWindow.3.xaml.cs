@@ -217,6 +217,7 @@ namespace Draverio
                         case Enum_MUICommand.ItemAdd: return Enum_MUICommand.ValElemItemAdd;
                         case Enum_MUICommand.DataGrid_Insert: return Enum_MUICommand.ValElemItemAdd;
                         case Enum_MUICommand.OVERWRITE: return Enum_MUICommand.ELEM_OVERWRITE;
+                        case Enum_MUICommand.Remove: case Enum_MUICommand.Delete: case Enum_MUICommand.CtxMenu_Delete:
                         case Enum_MUICommand.ItemRemove: return Enum_MUICommand.ValElemItemRemove;
                         case Enum_MUICommand.Goto: return Enum_MUICommand.ELEM_GOTO;
                         case Enum_MUICommand.GOBACK: return Enum_MUICommand.ELEM_GOBACK;
@@ -226,6 +227,7 @@ namespace Draverio
                 case Enum_GlobalFocusTarget.ValInit: switch ( Mcommand.E ) {
                         case Enum_MUICommand.ItemAdd: return Enum_MUICommand.ValInitItemAdd;
                         case Enum_MUICommand.DataGrid_Insert: return Enum_MUICommand.ValInitItemAdd;
+                        case Enum_MUICommand.Remove: case Enum_MUICommand.Delete: case Enum_MUICommand.CtxMenu_Delete:
                         case Enum_MUICommand.ItemRemove: return Enum_MUICommand.ValInitItemRemove;
                         case Enum_MUICommand.Goto: return Enum_MUICommand.INIT_GOTO;
                         case Enum_MUICommand.GOBACK: return Enum_MUICommand.INIT_GOBACK;
@@ -236,10 +238,16 @@ namespace Draverio
                         case Enum_MUICommand.ItemAdd: return Enum_MUICommand.ValMoniItemAdd;
                         case Enum_MUICommand.DataGrid_Insert: return Enum_MUICommand.ValMoniItemAdd;
                         case Enum_MUICommand.OVERWRITE: return Enum_MUICommand.MONI_OVERWRITE;
+                        case Enum_MUICommand.Remove: case Enum_MUICommand.Delete: case Enum_MUICommand.CtxMenu_Delete:
                         case Enum_MUICommand.ItemRemove: return Enum_MUICommand.ValMoniItemRemove;
                         case Enum_MUICommand.Goto: return Enum_MUICommand.MONI_GOTO;
                         case Enum_MUICommand.GOBACK: return Enum_MUICommand.MONI_GOBACK;
                         case Enum_MUICommand.SHOWUSAGE: return Enum_MUICommand.MONI_SHOWUSAGE;
+                        default: return Enum_MUICommand.None;
+                    }
+                case Enum_GlobalFocusTarget.Modbus:
+                case Enum_GlobalFocusTarget.SDOModbus: switch ( Mcommand.E ) {
+                        case Enum_MUICommand.Remove: case Enum_MUICommand.Delete: case Enum_MUICommand.CtxMenu_Delete: return Enum_MUICommand.ModbusItemRemove;
                         default: return Enum_MUICommand.None;
                     }
                 case Enum_GlobalFocusTarget.LadView: switch ( Mcommand.E ) {
