@@ -90,7 +90,8 @@ namespace Draverio
                 // dialog is shown the same way.
                 if(fbk.IsVisibled == false) { throw new Exception(Resources.Message_CannotSettingPropertiesToAnUnvisibleFuncBlock); }
                 fbkattrsdialog.Core = fbk;
-                App.MW.DialogEnter(fbkattrsdialog);
+                // Yes hides the block when Set Unvisible was ticked.
+                if (App.MW.DialogEnter(fbkattrsdialog)?.MessageBoxResult == Enum_MessageBoxResult.Yes) fbk.IsVisibled = !fbkattrsdialog.IsToUnvisible;
             }
             catch(Exception eee){ App.MW.ShowUnder(eee.Message, Enum_MessageBoxIcon.Tip); }
         }

@@ -282,9 +282,12 @@ namespace Draverio
                     input.Text = texts[ii];
                 }
             }
-            if (MW != null)
+            // Yes sets the unit the selector holds at the active view's cursor, as the line box's
+            // Yes does for a normal unit, and closes the line box.
+            if (MW != null && MW.DialogEnter(gxw3unitselector, true)?.MessageBoxResult == Enum_MessageBoxResult.Yes && App.GXW3LV.ActivedItem is GXW3LadView _view)
             {
-                MW.DialogEnter(gxw3unitselector, true);
+                _view.Core?.SetUnit(gxw3unitselector.GetTextList());
+                _view.IsLineOpened = false;
             }
         }
 
@@ -332,9 +335,10 @@ namespace Draverio
 
             gxw3commentor.InstName = name;
             gxw3commentor.Items = items;
-            if(MW != null)
+            // Yes writes each editable row's comment into its variable.
+            if(MW != null && MW.DialogEnter(gxw3commentor, true)?.MessageBoxResult == Enum_MessageBoxResult.Yes)
             {
-                MW.DialogEnter(gxw3commentor, true);
+                foreach (var item in items.Where(_item => !_item.IsCommentReadonly)) App.VS[item.Name].Comment = item.Comment;
             }
         }
 

@@ -143,7 +143,9 @@ namespace Draverio
             // Both port parameter sets are cloned for the same reason as the main settings.
             iapdialog.Params = com.IapPortParams.Clone();
             iapdialog.Others = com.PortDownloadParams.Clone();
-            App.MW.DialogEnter(iapdialog);
+            if (App.MW.DialogEnter(iapdialog)?.MessageBoxResult != Common.MessageBoxs.Enum_MessageBoxResult.Yes) return;
+            com.IapPortParams.Load(iapdialog.Params);
+            com.PortDownloadParams.Load(iapdialog.Others);
         }
 
         /// <summary>
@@ -275,6 +277,27 @@ namespace Draverio
                     return;
                 }
                 comrunner.Read(exr);
+            });
+        }
+
+        /// <summary>
+        /// The initial-value table picked in ValInitPlcLoadDialog takes the values that the
+        /// project's PLC loads read from the controller (OnExReadCompleted hands them on through
+        /// viplcloader); the link is tested first when it is not alive, as the LadEx read does.
+        /// </summary>
+        internal void ValInitPlcLoadDialogYes()
+        {
+            var loader = viplcloader = new Core.Programs.Values.ValInitPlcLoader(Pro.VS, (Core.Programs.Values.ValInitList)viplcloaddialog.Target);
+            foreach (var load in Pro.VIS.PlcLoads) loader.Loads.Add(load);
+            if (com.IsAlive) comrunner.Read(loader);
+            else ComTestor.Test((bool issuccess) =>
+            {
+                if (issuccess) { comrunner.Read(loader); return; }
+                Common.App.MW.DispatcherInvoke(() =>
+                {
+                    viplcloader = null;
+                    Common.App.MW.ShowUnder(Resources.Message_CommunicateFailed, Common.MessageBoxs.Enum_MessageBoxIcon.Error);
+                });
             });
         }
 

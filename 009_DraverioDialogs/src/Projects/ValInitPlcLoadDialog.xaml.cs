@@ -10,7 +10,8 @@ namespace Draverio.Dialogs.Projects
 {
     /// <summary>
     /// Picks the initial-value table of the project (Core, the project's VIS) that the values
-    /// read from the PLC are loaded into; the table is Target when Yes is raised.
+    /// read from the PLC are loaded into, and edits the project's PLC loads (what is read); the
+    /// table is Target when Yes is raised.
     /// </summary>
     public partial class ValInitPlcLoadDialog : UserControl, IDialog
     {
@@ -41,6 +42,7 @@ namespace Draverio.Dialogs.Projects
             {
                 v.LB_Lists.ItemsSource = v.Core == null ? null : new QListFace<IValInitList>(v.Core);
                 v.Target = v.Core?.Count > 0 ? v.Core[0] : null;
+                v.DG_Loads.ItemsSource = v.Core?.PlcLoads;
             }
         }
 
@@ -53,6 +55,8 @@ namespace Draverio.Dialogs.Projects
         {
             if (Target != null) Yes?.Invoke(this, e);
         }
+
+        private void BN_Add_Click(object sender, RoutedEventArgs e) => Core?.PlcLoads.Add(Core.CreatePlcLoad());
 
         private void BN_No_Click(object sender, RoutedEventArgs e) => No?.Invoke(this, e);
     }

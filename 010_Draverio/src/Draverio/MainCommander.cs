@@ -2081,7 +2081,8 @@ namespace Draverio
                 item.FunctionName = pro.Sts.GetUniqueName(item.FunctionName, _st => _st.FunctionName, item);
                 dialog.IsNew = true;
                 dialog.Core = item;
-                mw.DialogEnter(dialog, true);
+                // Yes adds the block at the root of the ST blocks, as Project.AddSt(path) does.
+                if (mw.DialogEnter(dialog, true)?.MessageBoxResult == Enum_MessageBoxResult.Yes) { item.Path = item.Name; pro.AddSt(item); }
 
                 return;
             }
@@ -2384,7 +2385,18 @@ namespace Draverio
             {
                 mc.valmultiadddialog.BaseList = ValBaseType.ListVar;
                 mc.valmultiadddialog.DataTypeSource = ValDataType.List;
-                mw.DialogEnter(mc.valmultiadddialog, true);
+                // Yes adds AddNumber rows to the open tab, from Base at Offset, AddSpan apart, each
+                // labelled with the alias (and its index) and commented from the dialog's template.
+                var mdlg = mc.valmultiadddialog;
+                if (mw.DialogEnter(mdlg, true)?.MessageBoxResult != Enum_MessageBoxResult.Yes || mdlg.Base == null) return;
+                var mstores = Enumerable.Range(0, mdlg.AddNumber).Select(i => mc.Pro.VS.GetStore(mdlg.Base, mdlg.Offset + i * mdlg.AddSpan, ValBaseType.NULL, 0, mdlg.DataType, ValAccessType.Normal, 0, false)).Where(_store => _store != null).ToList();
+                var mitems = mw.GetValElemTabItem().Create(mstores).OfType<IValElemItem>().ToList();
+                for (int i = 0; i < mitems.Count; i++)
+                {
+                    mitems[i].DataTypeFromUser = mdlg.DataType;
+                    mitems[i].Label = mdlg.IsAliasAppendIndex ? mdlg.Alias + i : mdlg.Alias;
+                    mitems[i].Comment = mdlg.GetComment(i);
+                }
                 return;
             }
 
@@ -2469,7 +2481,7 @@ namespace Draverio
             if (cmd.E == Enum_MUICommand.ValInitLoadPlc)
             {
                 mc.viplcloaddialog.Core = mc.Pro.VIS;
-                mw.DialogEnter(mc.viplcloaddialog, true);
+                if (mw.DialogEnter(mc.viplcloaddialog, true)?.MessageBoxResult == Enum_MessageBoxResult.Yes) mc.ValInitPlcLoadDialogYes();
                 return;
             }
 
@@ -2926,7 +2938,11 @@ namespace Draverio
                 mc.topsetdialog.LeftList = new ObservableCollection<ToplineCommand>(mc.GetCommands().Where(_cmd => _cmd.IsUsed && !_cmd.IsGroup).Select(_cmd => new ToplineCommand(_cmd)));
                 mc.topsetdialog.RightList = new ObservableCollection<ToplineCommand>(mw.widget.GetToplineCommands().Select(_cmd => new ToplineCommand(MCommand.Get(_cmd))));
 
-                mw.DialogEnter(mc.topsetdialog, true);
+                // Yes puts the right list's commands on the title line, in its order (saved at close).
+                if (mw.DialogEnter(mc.topsetdialog, true)?.MessageBoxResult != Enum_MessageBoxResult.Yes) return;
+                var toplines = mw.widget.GetToplineCommands();
+                toplines.Clear();
+                foreach (var topline in mc.topsetdialog.RightList) toplines.Add(topline.Command);
                 return;
             }
 

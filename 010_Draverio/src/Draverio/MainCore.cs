@@ -1849,7 +1849,13 @@ namespace Draverio
         {
             gxw3linecommentor.Net = net;
             if (aigen) gxw3linecommentor.ShowAIGenerationWidgets();
-            App.MW.DialogEnter(gxw3linecommentor);
+            // The box holds the net's comment of the chosen AI task (as a change of task loads it),
+            // and Yes writes it back there.
+            bool ismodify = gxw3linecommentor.AITodo?.E == Draverio.Common.LLM.Gens.Enum_LLM_WhatCanIDo.ModifyILProgram;
+            gxw3linecommentor.Comment = ismodify ? net.ModifyComment : net.Comment;
+            if (App.MW.DialogEnter(gxw3linecommentor)?.MessageBoxResult != Draverio.Common.MessageBoxs.Enum_MessageBoxResult.Yes) return;
+            if (gxw3linecommentor.AITodo?.E == Draverio.Common.LLM.Gens.Enum_LLM_WhatCanIDo.ModifyILProgram) net.ModifyComment = gxw3linecommentor.Comment;
+            else net.Comment = gxw3linecommentor.Comment;
         }
 
         /// <summary>
