@@ -258,6 +258,18 @@ namespace Draverio
         }
 
         /// <summary>
+        /// Under the main window, the report's Apply or Ensure (Yes) and Cancel (No) run
+        /// VirtualMainWindow's handlers, which apply the report to the project or the parameters
+        /// dialog's copy, close the dialog and resume a download; they unhook themselves.
+        /// </summary>
+        void ExModDetectReportDialogHandOn()
+        {
+            if (!(App.MW is MainWindow)) return;
+            exmodreportdialog.Yes -= VirtualMainWindow.OnDialogYes; exmodreportdialog.Yes += VirtualMainWindow.OnDialogYes;
+            exmodreportdialog.No -= VirtualMainWindow.OnDialogNo; exmodreportdialog.No += VirtualMainWindow.OnDialogNo;
+        }
+
+        /// <summary>
         /// The flag is set inside the dispatched lambda and read after DispatcherInvoke returns, so
         /// the download only advances here once that lambda has run. When the report shows
         /// differences, the report dialog is shown and the download is not advanced by this
@@ -284,6 +296,7 @@ namespace Draverio
                         if (exmodreportdialog == null)
                             exmodreportdialog = new ExModDetectReportDialog();
                         exmodreportdialog.Report = r;
+                        ExModDetectReportDialogHandOn();
                         App.MW.DialogEnter(exmodreportdialog);
                     }
                     else
@@ -298,6 +311,7 @@ namespace Draverio
                         if (exmodreportdialog == null)
                             exmodreportdialog = new ExModDetectReportDialog();
                         exmodreportdialog.Report = r;
+                        ExModDetectReportDialogHandOn();
                         App.MW.DialogEnter(exmodreportdialog);
                     }
                 }

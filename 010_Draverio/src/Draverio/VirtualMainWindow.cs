@@ -324,7 +324,7 @@ namespace Draverio
             return context;
         }
 
-        private void OnDialogYes(object sender, RoutedEventArgs e)
+        internal static void OnDialogYes(object sender, RoutedEventArgs e)
         {
             var mc = Common.App.MC as MainCore;
             if (sender is IDialog dialog)
@@ -443,7 +443,7 @@ namespace Draverio
             }
         }
 
-        private void OnDialogNo(object sender, RoutedEventArgs e)
+        internal static void OnDialogNo(object sender, RoutedEventArgs e)
         {
             var mc = Common.App.MC as MainCore;
             if (sender is IDialog dialog)
