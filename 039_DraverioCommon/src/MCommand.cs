@@ -699,8 +699,8 @@ namespace Draverio.Common.
 
         public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
         /// <summary>
-        /// Nothing in this class raises this event except IvCanExecuteChanged, so the code that
-        /// changes App.MC's answer for this command must call that method.
+        /// Nothing in this class raises this event except IvCanExecuteChanged, which MUICommand
+        /// calls whenever CommandManager suggests a requery.
         /// </summary>
         public event EventHandler CanExecuteChanged;
 

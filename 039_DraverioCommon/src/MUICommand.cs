@@ -9,8 +9,17 @@ namespace Draverio.Common.UI
     /// </summary>
     public class MUICommand : MCommand
     {
+        // CommandManager holds RequerySuggested handlers weakly, so the command keeps its own.
+        private readonly System.EventHandler requery;
+
+        /// <summary>
+        /// Raises CanExecuteChanged whenever CommandManager suggests a requery (input, focus,
+        /// InvalidateRequerySuggested), so the controls bound to the command ask App.MC again.
+        /// </summary>
         public MUICommand(Enum_MUICommand _e) : base(_e)
         {
+            requery = (_sender, _args) => IvCanExecuteChanged();
+            System.Windows.Input.CommandManager.RequerySuggested += requery;
         }
     }
 

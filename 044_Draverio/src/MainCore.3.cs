@@ -429,6 +429,9 @@ namespace Draverio
         public bool CanExecute(IMCommand cmd)
         {
             bool isCan = false;
+            // A command asked before the window and its commanders exist (a MenuItem built in
+            // MainWindow's constructor, before App.MW is set) cannot execute yet.
+            if (App.MW?.Commanders == null) { return false; }
             // Asks each commander in turn and stops at the first one that accepts the command.
             // ToArray takes a snapshot, so a commander that changes the Commanders list while
             // being asked does not break the loop.

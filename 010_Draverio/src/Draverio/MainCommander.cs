@@ -158,14 +158,20 @@ namespace Draverio
                         if (mw.FullExecutedEXT != null) { return false; }
                         return true;
 
+                    case Enum_MUICommand.Cut:
+                    case Enum_MUICommand.Copy:
+                    case Enum_MUICommand.Paste:
+                    case Enum_MUICommand.CtxMenu_Rename:
                     case Enum_MUICommand.Delete:
                     case Enum_MUICommand.CtxMenu_Delete:
                     case Enum_MUICommand.Remove:
-                        // A focused value grid or Modbus table removes its selected rows through the
-                        // variant MainWindow.DetermineTargetCommand names for it (None has no case).
-                        // Cut, copy, paste, rename and expand have no code for those views, so only
-                        // the tree takes them above.
-                        return CanExecute(mc.GetCommand(mw.DetermineTargetCommand(mw.GetFocusView(), cmd)));
+                    case Enum_MUICommand.Expand:
+                        // A focused side view claims the edit commands, so none reaches the ladder's
+                        // commanders. Remove/Delete run the view's variant (the tree's delete, a grid's
+                        // or Modbus table's ItemRemove: MainWindow.DetermineTargetCommand) when it
+                        // can execute; the tree takes its own above; the rest do nothing.
+                        if (mw.GetFocusView() == Enum_GlobalFocusTarget.None) { return false; }
+                        return true;
 
                     case Enum_MUICommand.GI_Import:
                     case Enum_MUICommand.ImportProject:

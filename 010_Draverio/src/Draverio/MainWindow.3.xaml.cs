@@ -250,6 +250,10 @@ namespace Draverio
                         case Enum_MUICommand.Remove: case Enum_MUICommand.Delete: case Enum_MUICommand.CtxMenu_Delete: return Enum_MUICommand.ModbusItemRemove;
                         default: return Enum_MUICommand.None;
                     }
+                case Enum_GlobalFocusTarget.ProjTree: switch ( Mcommand.E ) {
+                        case Enum_MUICommand.Remove: case Enum_MUICommand.Delete: return Enum_MUICommand.CtxMenu_Delete;
+                        default: return Enum_MUICommand.None;
+                    }
                 case Enum_GlobalFocusTarget.LadView: switch ( Mcommand.E ) {
                         case Enum_MUICommand.ItemAdd: return Enum_MUICommand.InsertNetwork;
                         case Enum_MUICommand.ItemRemove: return Enum_MUICommand.RemoveNetwork;
