@@ -298,8 +298,7 @@ namespace Draverio.Core
             // partly loaded, so it is skipped; its save progress is ended.
             if (IsSecurityPreloading)
             {
-                if (Progress is FormattedFileSaveProgress)
-                    App.MW.DispatcherInvoke(() => { EndSaveProgress(attribute); });
+                EndUnwrittenSaveProgress(attribute);
                 return;
             }
             // Every open editor writes its code back into the model on the UI thread. This must
@@ -370,8 +369,7 @@ namespace Draverio.Core
                     _filename = _backupfilename;
                 else
                 {
-                    if (Progress is FormattedFileSaveProgress)
-                        App.MW.DispatcherInvoke(() => { EndSaveProgress(attribute); });
+                    EndUnwrittenSaveProgress(attribute);
                     return;
                 }
             }
@@ -379,8 +377,7 @@ namespace Draverio.Core
             var _directory = Path.GetDirectoryName(_filename);
             if (string.IsNullOrEmpty(_directory))
             {
-                if (Progress is FormattedFileSaveProgress)
-                    App.MW.DispatcherInvoke(() => { EndSaveProgress(attribute); });
+                EndUnwrittenSaveProgress(attribute);
                 return;
             }
             if (!Directory.Exists(_directory))
@@ -719,6 +716,18 @@ namespace Draverio.Core
                     });
                 }
             }
+        }
+
+        /// <summary>
+        /// Ends a save that wrote nothing. What waited for it (the close or open after "save
+        /// first?", or the program's close) is dropped, not run, so no change is lost unsaved.
+        /// </summary>
+        void EndUnwrittenSaveProgress(Enum_ProjectSaveAttribute attribute)
+        {
+            if (!(Progress is FormattedFileSaveProgress _progress)) return;
+            _progress.EndNext = null;
+            _progress.EndToDo = Enum_ProjectProgressEndToDo.None;
+            App.MW.DispatcherInvoke(() => { EndSaveProgress(attribute); });
         }
 
         /// <summary>

@@ -870,11 +870,18 @@ namespace Draverio
         /// <summary>
         /// The window raises DialogNo after a dialog's own No, and alone when the dialog is closed
         /// with Escape or the window's close button; the notice's No is handed on, and a second
-        /// call finds its project already closed.
+        /// call finds its project already closed. The expansion report's own Yes and No clear
+        /// exmodreportopen before they close its window, so only a close by the window's button
+        /// runs its No: the close waits, and the No runs once this handler has returned.
         /// </summary>
         private void OnDialogNo(object sender, RoutedEventArgs e)
         {
             if (sender == openingnoticedialog) OpeningNoticeDialog_No(sender, e);
+            else if (sender == exmodreportdialog && exmodreportopen)
+            {
+                e.Handled = true;
+                App.MW.Dispatcher.BeginInvoke(new Action(() => VirtualMainWindow.OnDialogNo(sender, e)));
+            }
         }
 
         #endregion

@@ -190,7 +190,8 @@ namespace Draverio
 
         /// <summary>
         /// The notice raises Yes only once its checks pass (licence, PC key, project password), so
-        /// the project it held back loads now. No leaves it unloaded, so it is closed.
+        /// the project it held back loads now. No leaves it unloaded, so it is closed (in a compare,
+        /// the open project is set back).
         /// </summary>
         void OpeningNoticeDialog_Yes(object sender, RoutedEventArgs e)
         {
@@ -201,7 +202,7 @@ namespace Draverio
         void OpeningNoticeDialog_No(object sender, RoutedEventArgs e)
         {
             OpeningNoticeDialog notice = sender as OpeningNoticeDialog;
-            if (notice?.Core != null && notice.Core.Project == Pro) CloseProjectForce();
+            if (notice?.Core != null && notice.Core.Project == Pro) { if (IsComparePrepare) ComparePrepareCancel(); else CloseProjectForce(); }
         }
 
         /// <summary>

@@ -260,11 +260,13 @@ namespace Draverio
         /// <summary>
         /// Under the main window, the report's Apply or Ensure (Yes) and Cancel (No) run
         /// VirtualMainWindow's handlers, which apply the report to the project or the parameters
-        /// dialog's copy, close the dialog and resume a download; they unhook themselves.
+        /// dialog's copy, close the dialog and resume a download; they unhook themselves and clear
+        /// exmodreportopen, so OnDialogNo runs the No only for a close by the window's button.
         /// </summary>
         void ExModDetectReportDialogHandOn()
         {
             if (!(App.MW is MainWindow)) return;
+            exmodreportopen = true;
             exmodreportdialog.Yes -= VirtualMainWindow.OnDialogYes; exmodreportdialog.Yes += VirtualMainWindow.OnDialogYes;
             exmodreportdialog.No -= VirtualMainWindow.OnDialogNo; exmodreportdialog.No += VirtualMainWindow.OnDialogNo;
         }

@@ -310,9 +310,17 @@ namespace Draverio.Dialogs.Creators {
 		// 项目名改变时
 		protected virtual void OnProjectNameChanged (DependencyPropertyChangedEventArgs e) {
 			// The file follows the typed name, in its folder and with its extension, so the
-			// project is saved under the name the box shows.
-			if (!string.IsNullOrEmpty (this.ProjectName) && !string.IsNullOrEmpty (this.ProjectFilename))
-				this.ProjectFilename = Path.Combine (Path.GetDirectoryName (this.ProjectFilename), this.ProjectName + Path.GetExtension (this.ProjectFilename));
+			// project is saved under the name the box shows. A name whose file exists is kept
+			// free as FindNewProjectFilename keeps the proposed one ("Line1(2)", "Line1(3)"...);
+			// a file chosen with Browse (the save dialog asked before overwriting it) is kept.
+			if (string.IsNullOrEmpty (this.ProjectName) || string.IsNullOrEmpty (this.ProjectFilename))
+				return;
+			var _folder = Path.GetDirectoryName (this.ProjectFilename);
+			var _ext = Path.GetExtension (this.ProjectFilename);
+			var _path = Path.Combine (_folder, this.ProjectName + _ext);
+			for (var _index = 1; _path != this.ProjectFilename && File.Exists (_path);)
+				_path = Path.Combine (_folder, string.Format ("{0}({1}){2}", this.ProjectName, ++_index, _ext));
+			this.ProjectFilename = _path;
 		}
 
 		// 获取或设置 项目文件路径

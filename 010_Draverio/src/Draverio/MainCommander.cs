@@ -856,18 +856,9 @@ namespace Draverio
                             }
                         }
                     }
-                    // With a project already open, the open is queued through SetCloseToDo and the
-                    // close command is run. Opening directly would leave the old project loaded.
-                    if (mc.Pro != null)
-                    {
-                        mc.SetCloseToDo(delegate
-                        {
-                            mc.OpenProject(filename);
-                        });
-                        Execute(mc.GetCommand(Enum_MUICommand.Close));
-                        return;
-                    }
-                    mc.OpenProject(filename);
+                    // A file the program refuses leaves the open project; else an open project is
+                    // closed first, as for a recent file (a refused Close leaves no pending open).
+                    mc.OpenProjectAfterClose(filename);
                     return;
                 }
                 // A cancelled open dialog clears the compare-preparation state, the same way
@@ -2965,11 +2956,12 @@ namespace Draverio
             {
                 // The current project is kept as the comparison base before another one is opened.
                 // IsModified is cleared after the save question, then the chosen file is opened.
-                // Cancelling the file dialog drops the comparison state.
-                mc.CmpPro = mc.Pro;
-                mc.IsComparePrepare = true;
+                // The comparison state is set only once the save question has gone on (a cancel,
+                // or a save that wrote nothing, leaves none), and cancelling the file dialog drops it.
                 App.MC.QuestSave(delegate ()
                 {
+                    mc.CmpPro = mc.Pro;
+                    mc.IsComparePrepare = true;
                     Boolean r = false;
                     String fn = mc.ShowOpenProjectDialog(out r);
                     if (mc.Pro != null)

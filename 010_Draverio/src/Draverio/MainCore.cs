@@ -1090,6 +1090,10 @@ namespace Draverio
         /// 打开扩展模块探索报告
         /// </summary>
         internal Draverio.Dialogs.Projects.Params.ExMods.ExModDetectReportDialog exmodreportdialog;
+        /// <summary>
+        /// Set while the expansion report under the main window has not run its Yes or No.
+        /// </summary>
+        internal bool exmodreportopen;
 
         /// <summary>
         /// 打开打印机页预览窗口
@@ -1668,12 +1672,14 @@ namespace Draverio
         }
 
         /// <summary>
-        /// Opens a file as the Open command does: an open project is closed first (the Close
-        /// command ends a compare and finalizes monitoring), and the file opens once it is. A close
-        /// the command refuses leaves no pending open behind.
+        /// Opens a file as the Open command does: a file the program refuses is refused before
+        /// anything closes; else an open project is closed first (the Close command ends a compare
+        /// and finalizes monitoring), and the file opens once it is. A close the command refuses
+        /// leaves no pending open behind.
         /// </summary>
         internal void OpenProjectAfterClose(string filename)
         {
+            if (RefuseFile(filename)) return;
             if (Pro == null)
             {
                 OpenProject(filename);
@@ -1685,9 +1691,9 @@ namespace Draverio
         }
 
         /// <summary>
-        /// Opens by the file's extension: a drawing through OpenCAD, an .udv as the UDV project
-        /// beside a bare project; GX Works, Step7 Smart and SSP files, whose readers the code does
-        /// not hold, are refused with a message, the open project kept. Anything else is a project: another
+        /// Opens by the file's extension: a drawing through OpenCAD, an .udv as the UDV project,
+        /// each beside the open project or a bare one; GX Works, Step7 Smart and SSP files are
+        /// refused (RefuseFile). Anything else is a project: another
         /// maker's through its translator, this program's own after its security preload (which
         /// also hands SR3Loader its folder). The opening notice (licence, PC key, passwords,
         /// versions) then holds the load back until its Yes (OpeningNoticeDialog_Yes); in the
@@ -1696,20 +1702,16 @@ namespace Draverio
         void OpenProjectFile(string filename)
         {
             var ext = Path.GetExtension(filename)?.ToLowerInvariant();
-            if (ext == ".gxw" || ext == ".smart" || ext == ".ssp")
-            {
-                App.MW.ShowError(Draverio.Common.Properties.Resources.Message_ImportUnsupportedFile);
-                // The open project stays; a compare waiting for this file ends, as when its open
-                // dialog is cancelled.
-                if (IsComparePrepare) { CmpPro = null; IsComparePrepare = false; }
-                return;
-            }
-            Pro = new Core.Project();
-            Pro.InitializePlane();
+            if (RefuseFile(filename)) return;
+            // A drawing or an .udv is no project to compare with: a compare waiting for one ends,
+            // the open project kept, and the file opens beside it.
+            if (IsComparePrepare && (ext == ".dxf" || ext == ".spd" || ext == ".udv")) { CmpPro = null; IsComparePrepare = false; }
             if (ext == ".dxf" || ext == ".spd")
             {
                 // The current drawing is closed through the save question, as CAD_Open does; a
-                // drawing that fails to read is reported.
+                // drawing that fails to read is reported. A bare project is made if none is
+                // open, as CreateIndependentCAD does.
+                if (Pro == null) { Pro = new Core.Project(); Pro.InitializePlane(); }
                 CloseCAD(() =>
                 {
                     try { OpenCAD(filename); }
@@ -1722,6 +1724,8 @@ namespace Draverio
                 UDVProjectCreateWithPlcProjectKept(filename, true);
                 return;
             }
+            Pro = new Core.Project();
+            Pro.InitializePlane();
             Pro.Filename = filename;
 
             var saver = new Files.SR3.SR3Loader();
@@ -1745,7 +1749,7 @@ namespace Draverio
             catch (Exception ex)
             {
                 App.MW.ShowUnder(ex.Message, Draverio.Common.MessageBoxs.Enum_MessageBoxIcon.Error);
-                CloseProjectForce();
+                if (IsComparePrepare) ComparePrepareCancel(); else CloseProjectForce();
                 return;
             }
             var core = new OpeningNoticeCore(Pro, filename);
@@ -1757,6 +1761,36 @@ namespace Draverio
                 return;
             }
             Pro.LoadSync();
+        }
+
+        /// <summary>
+        /// GX Works, Step7 Smart and SSP files, whose readers the code does not hold, are refused
+        /// with a message, the open project kept; a compare waiting for one ends, as when its open
+        /// dialog is cancelled.
+        /// </summary>
+        bool RefuseFile(string filename)
+        {
+            var ext = Path.GetExtension(filename)?.ToLowerInvariant();
+            if (ext != ".gxw" && ext != ".smart" && ext != ".ssp") return false;
+            App.MW.ShowError(Draverio.Common.Properties.Resources.Message_ImportUnsupportedFile);
+            if (IsComparePrepare) { CmpPro = null; IsComparePrepare = false; }
+            return true;
+        }
+
+        /// <summary>
+        /// A compare whose file does not open (its security preload fails, or the opening notice's
+        /// No) does not happen: the flags are cleared first, so the open project, set back, gets
+        /// its unit types and later its disposal as usual; the file's project is dropped and the
+        /// tree's folders, saved by the compare command, restored.
+        /// </summary>
+        internal void ComparePrepareCancel()
+        {
+            var file = Pro;
+            IsComparePrepare = false;
+            Pro = CmpPro;
+            CmpPro = null;
+            file?.Dispose();
+            MW?.projtree.Cmp_RestoreFolders();
         }
 
         /// <summary>

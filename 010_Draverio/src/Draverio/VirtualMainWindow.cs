@@ -327,6 +327,7 @@ namespace Draverio
         internal static void OnDialogYes(object sender, RoutedEventArgs e)
         {
             var mc = Common.App.MC as MainCore;
+            mc.exmodreportopen = false;
             if (sender is IDialog dialog)
             {
                 dialog.Yes -= OnDialogYes;
@@ -446,6 +447,7 @@ namespace Draverio
         internal static void OnDialogNo(object sender, RoutedEventArgs e)
         {
             var mc = Common.App.MC as MainCore;
+            mc.exmodreportopen = false;
             if (sender is IDialog dialog)
             {
                 dialog.Yes -= OnDialogYes;
