@@ -134,8 +134,8 @@ namespace Draverio.Core
                 if (filenames.Length > 0)
                 {
                     // The reader type depends only on the first file's extension, and all files
-                    // are opened with that reader.
-                    if (filenames[0].EndsWith(".csv", StringComparison.CurrentCultureIgnoreCase))
+                    // are opened with that reader. A .txt file holds CSV, as the exports write it.
+                    if (filenames[0].EndsWith(".csv", StringComparison.CurrentCultureIgnoreCase) || filenames[0].EndsWith(".txt", StringComparison.CurrentCultureIgnoreCase))
                     {
                         csvreader = CsvReader.OpenMulti(filenames);
                         jsonreader = null;

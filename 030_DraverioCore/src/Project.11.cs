@@ -476,6 +476,10 @@ namespace Draverio.Core
                         if (_x.Length == 0) continue;
                         if (_x[0].Contains(aes.ValPath_Historical_Data)) break;
                     }
+                    // The curves are read from the rows after that header, as an archive's CSV is
+                    // read; an exported chart has no header, so then they are read from the first row.
+                    if (_x == null) csvreader.Reset();
+                    importpathlists.AddRange(ValPath7z.LoadItemFromCsv((ValPathList)pathlist, csvreader));
                     // 各ファイルを訪問
                     foreach (var vpl in importpathlists) try { this.Import(pathlist, vpl); } catch (Exception exce) { App.MW.DispatcherInvoke(() => App.MW.ShowUnder(string.Format(aes.Format_ErrorHappenAt_0Name_1Error, vpl.Name, exce.Message), Enum_MessageBoxIcon.Error)); }
                     // 終了

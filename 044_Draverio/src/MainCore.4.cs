@@ -408,8 +408,8 @@ namespace Draverio
 
             try
             {
-                // Empty selections are thrown so the single catch shows the message, reopens the
-                // selection dialog and returns null.
+                // Empty selections are thrown so the single catch shows the message and reopens the
+                // selection dialog, whose Yes builds from the new selection; else it returns null.
                 if (extype == null) throw new Exception(Common.Properties.Resources.Message_SelectionEmpty);
 
                 // Print types not listed here leave flowdoc null.
@@ -484,7 +484,8 @@ namespace Draverio
                 if (MW != null)
                 {
                     MW.ShowError(e.Message);
-                    MW.DialogEnter(printerselectdialog, true);
+                    if (MW.DialogEnter(printerselectdialog, true)?.MessageBoxResult == Common.MessageBoxs.Enum_MessageBoxResult.Yes)
+                        return GetPrintingDocument();
                 }
                 return null;
             }
@@ -613,9 +614,11 @@ namespace Draverio
                 // RecordCurrent comes last so the recorded snapshot holds every value set above.
                 nbldialog0.RecordCurrent();
             }
-            // Yes binds the row to the address typed, then writes the label and comment into it.
+            // Yes binds the row to the address typed, then writes the label and comment into it,
+            // and adds the address to the table picked.
             if (App.MW.DialogEnter(nbldialog0)?.MessageBoxResult != Common.MessageBoxs.Enum_MessageBoxResult.Yes) return;
             item.Address = nbldialog0.Address; item.Label = nbldialog0.Label; item.Comment = nbldialog0.Comment;
+            if (item.Info != null) nbldialog0.SelectedTable?.Create(item.Info.GetStore(item.Info.Address, item.Info.DataTypeAsDefault));
         }
 
         // 创建
@@ -628,11 +631,13 @@ namespace Draverio
                 nbldialog0.TableList = App.MW.GetAllValElemTabItems().ToList();
                 nbldialog0.RecordCurrent();
             }
-            // Yes gives the entry at the address typed the symbol's label and comment.
+            // Yes gives the entry at the address typed the symbol's label and comment, and adds
+            // it to the table picked.
             if (App.MW.DialogEnter(nbldialog0)?.MessageBoxResult != Common.MessageBoxs.Enum_MessageBoxResult.Yes) return;
             var info = Pro.VS[nbldialog0.Address];
             if (info == null) return;
             info.Label = nbldialog0.Label; info.Comment = nbldialog0.Comment;
+            nbldialog0.SelectedTable?.Create(info.GetStore(info.Address, info.DataTypeAsDefault));
         }
 
         // 编辑

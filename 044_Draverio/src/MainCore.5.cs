@@ -170,10 +170,13 @@ namespace Draverio
             DeclearVariableDialog dialog = decvardialog;
             dialog.GlobalList = globals;
             dialog.ContextRoot = context;
-            // The dialog opens only when setting ContextRoot produced a Context.
-            if (dialog.Context != null)
+            // The dialog opens only when setting ContextRoot produced a Context. Each Yes declares
+            // the name in the scope, kind and type chosen, and the dialog opens again for the
+            // next name of the expression still to declare.
+            while (dialog.Context != null && App.MW.DialogEnter(dialog)?.MessageBoxResult == Enum_MessageBoxResult.Yes)
             {
-                App.MW.DialogEnter(dialog);
+                Pro.CodeSys?.CreateVariable(dialog.TargetItem, dialog.ClassItem.E, dialog.VariableName, dialog.VariableType, dialog.InitialValue, dialog.Address, dialog.IsConstant, dialog.IsRetain, dialog.IsPersistant);
+                dialog.Context = dialog.GetNextContext(dialog.Context);
             }
         }
 

@@ -607,22 +607,24 @@ namespace Draverio
                     if (genusbdialog.NotClearHolding) com.UICore.DownloadConfig |= Common.Comm.Downloads.Enum_DownloadConfig.NotClearHolding;
                     else com.UICore.DownloadConfig &= ~Common.Comm.Downloads.Enum_DownloadConfig.NotClearHolding; //下载配置下载之前，是否不清除保持型存储器
                     // Yes writes the download file under the name and folder the dialog holds, once
-                    // the link and objcopy tasks GenerateBin queued have left the compile system
-                    // (rechecked after each of its events, as the download does), behind the
-                    // waiting dialog; a failed task leaves the compile unsuccessful and no file.
+                    // the link and objcopy tasks GenerateBin queued have left the compile system,
+                    // behind the waiting dialog; a failed task leaves the compile unsuccessful and
+                    // no file. As the download prepares inside OnCplEvent, the end is found by this
+                    // handler of the last task's event, which runs after OnCplEvent (added later)
+                    // has patched the user binary or cleared the success.
                     if (usbctx?.MessageBoxResult == Common.MessageBoxs.Enum_MessageBoxResult.Yes)
                     {
                         string usbfile = System.IO.Path.Combine(genusbdialog.SavedDirectory ?? string.Empty, genusbdialog.FileNameWithoutDirectory);
                         var usbprog = new Draverio.Dialogs.Projects.Downloads.GenerateUsbFileProgress { Message = usbfile };
                         var usbwait = new System.Threading.AutoResetEvent(false);
-                        Common.Compile.GccTaskEventHandler usbev = (_s, _e) => usbwait.Set();
+                        Common.Compile.GccTaskEventHandler usbev = (_s, _e) => { if (_e.Action != Common.Compile.Enum_GccTaskAction.Start && cpl.Count == 0 && !cpl.IsWorking && !Pro.IsGccWorking) usbwait.Set(); };
                         bool usbok = false;
                         cpl.Event += usbev;
                         System.Threading.Tasks.Task.Run(() =>
                         {
                             try
                             {
-                                while (cpl.Count > 0 || cpl.IsWorking || Pro.IsGccWorking) usbwait.WaitOne(1000);
+                                if (cpl.Count > 0 || cpl.IsWorking || Pro.IsGccWorking) usbwait.WaitOne();
                                 usbok = Pro.IsCompileSuccessed && downrunner.CreateFile(usbfile);
                             }
                             finally { cpl.Event -= usbev; usbprog.Progress = 100; usbprog.Done = true; }

@@ -1942,11 +1942,12 @@ namespace Draverio.Core.Programs.Syncs
                 case Enum_IProgramSyncTask.EndProgress:
                     // The last task a compile queues ends its progress on the window's thread,
                     // after the success above, so that the progress end sees it, and queues the
-                    // notice of the compile's result.
+                    // notice of the compile's result: the progress's own, which the ladder check
+                    // and the POU check both set.
                     MW.DispatcherInvoke(()=>{ tn(); });
-                    if ( progress is CompileProgress)
+                    if ( progress is CompileProgress endprog)
                     {
-                        var rtask = MC.Pss.CreateTask( MC.Pro.IsCompileSuccessed ? Enum_IProgramSyncTask.ProCompileSuccess : Enum_IProgramSyncTask.ProCompileFailed);
+                        var rtask = MC.Pss.CreateTask( endprog.IsSuccess ? Enum_IProgramSyncTask.ProCompileSuccess : Enum_IProgramSyncTask.ProCompileFailed);
                         rtask.Lad = lad;
                         MC.Pss.Add( rtask);
                     }

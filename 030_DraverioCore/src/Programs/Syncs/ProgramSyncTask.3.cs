@@ -122,8 +122,9 @@ namespace Draverio.Core.Programs.Syncs
             if (e == Enum_IProgramSyncTask.ProCompileSuccess ||
                 e == Enum_IProgramSyncTask.ProCompileFailed)
             {
-                // The error dock also opens after a successful compile if error items remain.
-                if (!App.MC.Pro.IsCompileSuccessed || App.MW.GetErrorItems().Count > 0)
+                // The error dock opens after a failed compile (by its progress's result, see
+                // EndProgress), and after a successful one if error items remain.
+                if (e == Enum_IProgramSyncTask.ProCompileFailed || App.MW.GetErrorItems().Count > 0)
                     App.MW.DockShow(5);
             }
 

@@ -212,45 +212,54 @@ namespace Draverio.Core.Programs.Values
 
 		private List<ValPathItem> LoadItemFromCsv( string filename )
 		{
-			var retn = new List<ValPathItem>();
-
 			using( CsvReader cr = new CsvReader( filename ) )
 			{
-				string[] line = null;
-				ValPathItem item = null;
+				return LoadItemFromCsv( this.pathlist, cr );
+			}
+		}
 
-				// A row whose first two cells are numbers is a point added to the last declared
-				// curve, and points before any declaration are dropped. Any other row with two or
-				// more cells declares a curve, and an unrecognized type leaves DataType null. Rows
-				// with fewer than two cells are skipped.
-				while( ( line = cr.ReadLine() ) != null )
+		/// <summary>
+		/// Reads the curves of the rows left in the reader, as the archive's CSV holds them; the
+		/// chart import of a plain CSV file reads them the same way.
+		/// </summary>
+		internal static List<ValPathItem> LoadItemFromCsv( ValPathList pathlist, CsvReader cr )
+		{
+			var retn = new List<ValPathItem>();
+
+			string[] line = null;
+			ValPathItem item = null;
+
+			// A row whose first two cells are numbers is a point added to the last declared
+			// curve, and points before any declaration are dropped. Any other row with two or
+			// more cells declares a curve, and an unrecognized type leaves DataType null. Rows
+			// with fewer than two cells are skipped.
+			while( ( line = cr.ReadLine() ) != null )
+			{
+				double n, x;
+				if( line.Length >= 2 && double.TryParse( line[ 0 ], out n ) && double.TryParse( line[ 1 ], out x ) )
 				{
-					double n, x;
-					if( line.Length >= 2 && double.TryParse( line[ 0 ], out n ) && double.TryParse( line[ 1 ], out x ) )
+					// 正式记录
+					if( item != null )
 					{
-						// 正式记录
-						if( item != null )
-						{
-							item.AddPoint( new Point( n, x ) );
-						}
+						item.AddPoint( new Point( n, x ) );
 					}
-					else if( line.Length >= 2 )
+				}
+				else if( line.Length >= 2 )
+				{
+					// 声明 - -!
+					var ts = line[ 0 ];
+					Enum_IValDataType ts_m = 0;
+					IValDataType dat = null;
+
+					if( Enum.TryParse( line[ 1 ].ToUpper(), out ts_m ) )
 					{
-						// 声明 - -!
-						var ts = line[ 0 ];
-						Enum_IValDataType ts_m = 0;
-						IValDataType dat = null;
-
-						if( Enum.TryParse( line[ 1 ].ToUpper(), out ts_m ) )
-						{
-							dat = ValDataType.Get( ts_m );
-						}
-
-						item = new ValPathItem( this.pathlist );
-						item.Name = ts;
-						item.DataType = dat;
-						retn.Add( item );
+						dat = ValDataType.Get( ts_m );
 					}
+
+					item = new ValPathItem( pathlist );
+					item.Name = ts;
+					item.DataType = dat;
+					retn.Add( item );
 				}
 			}
 
