@@ -454,9 +454,11 @@ namespace Draverio.Files.SR3
             {
                 return SR3ObjectFormat.Null;
             }
+            // An empty list (no EPID loop or polyline segment yet) takes the format of a filled
+            // one, a list of records, so that a schema slot fixed from it keeps later lists.
             if (tree.Count == 0)
             {
-                return GetPreferredFormat(tree.Data);
+                return tree.IsConstLength ? GetPreferredFormat(tree.Data) : SR3ObjectFormat.ArchivableList;
             }
             if (tree.IsConstLength)
             {

@@ -743,24 +743,26 @@ namespace Draverio.Files.SR3
                         }
                         break;
                     case "Ex":
-                        SR3LadExTreeBack extree = SR3LadExTreeBack.Load(item);
-                        // For the RLHW_TBX type a new data set is built from the tree and replaces
-                        // Ex, while other types load the tree into the Ex they already have, or
-                        // skip it if Ex is null.
-                        if (unit.Type.E == Enum_ILadUnitType.TECAM)
-                        {
-                            unit.Ex = TECAMDataSet.Create(extree);
-                        }
-                        else
-                        {
-                            unit.Ex?.Load(extree);
-                        }
+                        unit.Ex = LoadEx(unit.Type.E, unit.Ex, item);
                         break;
                     default:
                         break;
                 }
             }
             return unit;
+        }
+        /// <summary>
+        /// The Ex step of the unit loaders: a TECAM data set unit (whose Ex the select dialog swaps
+        /// for a mode's data set) gets a new data set of the mode the tree names, while other types
+        /// load the tree into the Ex they already have, or skip it if Ex is null. Returns the Ex the
+        /// unit keeps.
+        /// </summary>
+        internal static ILadEx LoadEx(Enum_ILadUnitType? type, ILadEx ex, SR3FileObject item)
+        {
+            SR3LadExTreeBack extree = SR3LadExTreeBack.Load(item);
+            if (type == Enum_ILadUnitType.TECAM_DATASET) return TECAMDataSet.Create(extree);
+            ex?.Load(extree);
+            return ex;
         }
         internal void Load(SR3FileObject obj, StlNet net)
         {
@@ -831,17 +833,7 @@ namespace Draverio.Files.SR3
                         }
                         break;
                     case "Ex":
-                        SR3LadExTreeBack extree = SR3LadExTreeBack.Load(item);
-                        // The null-conditional chain means an STL unit with no underlying ladder
-                        // unit falls into the else branch.
-                        if (unit.LadUnit?.Type?.E == Enum_ILadUnitType.TECAM)
-                        {
-                            unit.LadUnit.Ex = TECAMDataSet.Create(extree);
-                        }
-                        else
-                        {
-                            unit.LadUnit.Ex?.Load(extree);
-                        }
+                        unit.LadUnit.Ex = LoadEx(unit.LadUnit.Type?.E, unit.LadUnit.Ex, item);
                         break;
                     default:
                         break;
@@ -992,15 +984,7 @@ namespace Draverio.Files.SR3
                         }
                         break;
                     case "Ex":
-                        SR3LadExTreeBack extree = SR3LadExTreeBack.Load(item);
-                        if (unit.LadUnit?.Type?.E == Enum_ILadUnitType.TECAM)
-                        {
-                            unit.LadUnit.Ex = TECAMDataSet.Create(extree);
-                        }
-                        else
-                        {
-                            unit.LadUnit?.Ex?.Load(extree);
-                        }
+                        if (unit.LadUnit != null) unit.LadUnit.Ex = LoadEx(unit.LadUnit.Type?.E, unit.LadUnit.Ex, item);
                         break;
                     default:
                         break;

@@ -73,8 +73,10 @@ namespace Draverio.UDVs
         public string IconUrl { get { return iconurl; } set { iconurl = value; IvProp(nameof(IconUrl)); } }
         public bool Independent { get { return independent; } set { independent = value; IvProp(nameof(Independent)); } }
         /// <summary>
-        /// Running starts the execution on the start screen (UDVExecutionCore.Start); back to editing
-        /// it is aborted and dropped, so the next run installs its clocks and watchers afresh.
+        /// Running marks the register values of its screens, histories and alerts as its own (they
+        /// write to the PLC while it runs) and starts the execution on the start screen
+        /// (UDVExecutionCore.Start); back to editing it is aborted and dropped, so the next run
+        /// installs its clocks and watchers afresh.
         /// </summary>
         public Enum_UDVProjectStatus Status
         {
@@ -84,6 +86,9 @@ namespace Draverio.UDVs
                 status = value;
                 if (value == Enum_UDVProjectStatus.Running)
                 {
+                    Action<IUDVValue> own = v => { if (v is UDVPlcValue plc) plc.Project = this; };
+                    ForEachValue(own);
+                    foreach (object o in histories.Concat<object>(alerts)) Walk(o, null, own, new HashSet<object>());
                     ((UDVExecutionCore)Execution).Start();
                 }
                 else if (execution != null)

@@ -565,6 +565,8 @@ namespace Draverio
                         try
                         {
                             UDVPlugin plugin = new UDVPlugin(x);
+                            // A package that fails to load is reported below and not listed.
+                            plugin.Load();
                             plugins.Plugins.Add(plugin);
                         }
                         catch (Exception er)
@@ -812,7 +814,10 @@ namespace Draverio
                 {
                     plugins.Plugins.Remove(old);
                 }
-                plugins.Plugins.Add(new UDVPlugin(target));
+                UDVPlugin plugin = new UDVPlugin(target);
+                // A package that fails to load is reported below and not listed.
+                plugin.Load();
+                plugins.Plugins.Add(plugin);
             }
             catch (Exception er)
             {

@@ -385,12 +385,11 @@ namespace Draverio.Core.Programs.Ladders.LadExs.TECAMs
         }
         #endregion
 
-        /// <summary>Reads back the parameter block and the data block of the unit this table belongs to.</summary>
+        /// <summary>Reads the parameter block and the data block back into this table.</summary>
         public IEnumerable<ILadExRead> GetReads()
         {
-            if (Parent == null) yield break;
-            yield return new TECAMDataSetRead(Parent, Enum_TECAMDataSetRead.Para);
-            yield return new TECAMDataSetRead(Parent, Enum_TECAMDataSetRead.Data);
+            yield return new TECAMDataSetRead(Parent, Enum_TECAMDataSetRead.Para, this);
+            yield return new TECAMDataSetRead(Parent, Enum_TECAMDataSetRead.Data, this);
         }
 
         #region ILadEx

@@ -41,6 +41,9 @@ namespace Draverio.UDVs.Objects
 
         public ILadVal PlcValue { get { return plcvalue; } }
 
+        /// <summary>The screen project the value belongs to, set when that project starts running.</summary>
+        internal Draverio.Common.UDVs.IUDVProject Project { get; set; }
+
         public IValDataType DataType
         {
             get { return datatype; }
@@ -125,9 +128,10 @@ namespace Draverio.UDVs.Objects
                 IValStore store = Store;
                 if (store == null) return;
                 store.Value = value;
-                // On a running screen the value goes on to the PLC (or the simulation), as the
-                // monitor views write a register; a string register is written as its text.
-                if (Draverio.Common.App.MC?.UDV?.Status == Draverio.Common.UDVs.Enum_UDVProjectStatus.Running)
+                // While its screen project (the main one or a plug-in's) runs, the value goes on to
+                // the PLC (or the simulation), as the monitor views write a register; a string
+                // register is written as its text.
+                if (Project?.Status == Draverio.Common.UDVs.Enum_UDVProjectStatus.Running)
                 {
                     if (value is string) Draverio.Common.App.MC.ComRunner.WriteText(store, (string)(object)value);
                     else Draverio.Common.App.MC.ComRunner.Write(store, value);

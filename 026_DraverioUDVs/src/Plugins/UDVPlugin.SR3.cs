@@ -17,40 +17,30 @@ namespace Draverio.UDVs.Plugins
     {
         /// <summary>
         /// Opens the plugin package without loading it as a project and reads each attached plugin
-        /// file. Any failure is only logged, so the plugin can keep null names and icon.
+        /// file. A failure is thrown to the caller, which reports it and does not list the plugin.
         /// </summary>
         partial void LoadPackage()
         {
             var loader = new SR3ProjectLoader() { NotLoadProject = true };
             var progress = new UDVPluginLoadProgress();
             var files = new List<Common.Files.FileAttached>();
-            try
-            {
-                //加载项目。
-                var preloaded = loader.SecurityPreload(filename, progress, files);
-                // Load1 has to run before the attached files are read; the files list passed to
-                // the preload is only inspected after this call.
-                loader.Load1(preloaded, progress);
+            //加载项目。
+            var preloaded = loader.SecurityPreload(filename, progress, files);
+            // Load1 has to run before the attached files are read; the files list passed to
+            // the preload is only inspected after this call.
+            loader.Load1(preloaded, progress);
 
-                //加载插件文件
-                foreach (var file in files)
+            //加载插件文件
+            foreach (var file in files)
+            {
+                if (file.E == Common.Files.Enum_FileAttached.UDVPluginFile)
                 {
-                    if (file.E == Common.Files.Enum_FileAttached.UDVPluginFile)
-                    {
-                        LoadUDVFile(file.Filename);
-                    }
+                    LoadUDVFile(file.Filename);
                 }
+            }
 
-                //转为结果：
-                loader.Load2(preloaded);
-            }
-            catch (Exception err)
-            {
-                // Errors are swallowed here, so callers such as the manager's collection handler
-                // continue with the next plugin.
-                App.Log.WriteLine(err.Message);
-                App.Log.WriteLine(err.StackTrace);
-            }
+            //转为结果：
+            loader.Load2(preloaded);
         }
     }
 }

@@ -57,8 +57,8 @@ namespace Draverio.UDVs.Plugins
             var xdoc = XDocument.Load(filename);
             var xroot = xdoc.Root;
             var xdefs = xroot.Element("DefaultProperties");
-            // Throws a NullReferenceException when Datas or UDVProject is missing; Load catches it
-            // and logs it.
+            // Throws a NullReferenceException when Datas or UDVProject is missing; Load passes it
+            // on to its caller.
             var xdata = xroot.Element("Datas").Element("UDVProject");
             var iconurl = string.Empty;
             foreach (var xpro in xdata.Elements())

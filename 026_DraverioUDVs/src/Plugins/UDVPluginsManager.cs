@@ -71,19 +71,11 @@ namespace Draverio.UDVs.Plugins
         #region FUNC
 
         /// <summary>
-        /// Newly added plugins are loaded synchronously on the thread that changed the collection,
-        /// before the UI work is dispatched.
+        /// Plugins are added loaded (their adder calls Load first and lists only a plugin that
+        /// loaded); the UI work is dispatched.
         /// </summary>
         private void OnPluginsCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            if (e.NewItems != null)
-            {
-                foreach (var item in e.NewItems)
-                {
-                    var plugin = item as IUDVPlugin;
-                    plugin.Load();
-                }
-            }
             App.MW.DispatcherInvoke(() =>
             {
                 PluginsChanged?.Invoke(this, e);

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Text;
 using System.Xml.Linq;
 using Draverio.Common.Compile;
@@ -18,6 +19,7 @@ using Draverio.Core.Programs.Ladders.LadExs.TECAMs.Curves;
 using Draverio.Core.Programs.Ladders.LadExs.TECAMs.Follows;
 using Draverio.Core.Programs.Ladders.LadExs.TECAMs.Frees;
 using Draverio.Core.Programs.Ladders.LadExs.ZRNRs;
+using Draverio.Files.SR3;
 using Xunit;
 
 namespace Draverio.Tests.LadEx
@@ -88,7 +90,7 @@ namespace Draverio.Tests.LadEx
 
         /// <summary>
         /// The tree an .sr3 file keeps of each instruction (SR3ProjectSaver.Build from GetTree,
-        /// SR3ProjectLoader's Ex.Load of the tree read back, or TECAMDataSet.Create for a TECAM).
+        /// SR3ProjectLoader's Ex.Load of the tree read back; a TECAM data set's below).
         /// ECAM's points are WPF objects (their brushes), so ECAM is checked by following the code.
         /// </summary>
         [Fact]
@@ -116,14 +118,75 @@ namespace Draverio.Tests.LadEx
             poly2.Load(poly.GetTree());
             var seg = Assert.Single(poly2.Items);
             Assert.Equal((Enum_ReflictMode.Reflict, 10.5, -3.0, 7.0, Enum_ArchDirection.Clockwise), (poly2.ReflectMode, seg.X, seg.Y, seg.Radius, seg.ArchDirection.E));
+        }
 
-            // A free cam table, made anew from its tree as the loader makes a TECAM's.
+        /// <summary>
+        /// Instructions through an .sr3 file as the project saver and loader take them: the schema
+        /// tables from SR3ProjectSaver.SavePreview of each unit's Ex in program order (an
+        /// unconfigured EPID first), the object Build fills, SR3FileObject's Save and Load, then
+        /// SR3ProjectLoader's Ex step for the unit's type.
+        /// </summary>
+        [Fact]
+        public void InstructionsComeBackFromAnSR3File()
+        {
             var free = new FreeParams { YRPls = 4000, Order = 2 };
             free.AddRight(free.KeyPoints[0]);
             free.KeyPoints[1].Y = 300;
-            var table = Assert.IsType<FreeParams>(TECAMDataSet.Create(free.GetTree()));
+            var epid = new EPID(null);
+            epid.Items.Add(new EPIDItem(epid) { LoopIndex = 3, Name = "Loop 3", TS = 250 });
+            var saver = new SR3ProjectSaver();
+            // The overloads for an Ex (others name WPF types, whose assemblies the tests can't load).
+            MethodInfo Saver(string name, int count) => typeof(SR3ProjectSaver).GetMethods(BindingFlags.NonPublic | BindingFlags.Instance).First(m =>
+            {
+                try { return m.Name == name && m.GetParameters().Length == count && m.GetParameters().Last().ParameterType == typeof(ILadEx); }
+                catch (FileNotFoundException) { return false; }
+            });
+            MethodInfo preview = Saver("SavePreview", 1), build = Saver("Build", 2);
+            foreach (ILadEx ex in new ILadEx[] { new EPID(null), epid, free }) preview.Invoke(saver, new object[] { ex });
+            ILadEx SaveAndLoad(ILadEx saved, Enum_ILadUnitType type, ILadEx unitex)
+            {
+                var obj = new SR3FileObject();
+                build.Invoke(saver, new object[] { obj, saved });
+                var ms = new MemoryStream();
+                using (var bw = new BinaryWriter(ms, Encoding.UTF8, true)) obj.Save(bw, null, saver.WordDict, saver.ScheDict);
+                ms.Position = 0;
+                var back = SR3FileObject.Load(new BinaryReader(ms), null, null, string.Empty, saver.WordDict, saver.ScheDict, null);
+                return (ILadEx)typeof(SR3ProjectLoader).GetMethod("LoadEx", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { type, unitex, back });
+            }
+
+            // A TECAM data set unit, made with an empty data set, gets the table of the mode saved.
+            var table = Assert.IsType<FreeParams>(SaveAndLoad(free, Enum_ILadUnitType.TECAM_DATASET, new TECAMDataSetEmpty()));
             Assert.Equal((4000, 2), (table.YRPls, table.Order));
             Assert.Equal(free.KeyPoints.Select(k => (k.X, k.Y)), table.KeyPoints.Select(k => (k.X, k.Y)));
+            // Other units keep their own Ex, which takes the tree: the loops of an EPID saved after
+            // one with none. (A TECAM instruction's Ex builds its items from App.MC.)
+            var epid2 = new EPID(null);
+            Assert.Same(epid2, SaveAndLoad(epid, Enum_ILadUnitType.EPID, epid2));
+            var loop = Assert.Single(epid2.Items);
+            Assert.Equal((3, "Loop 3", 250), (loop.LoopIndex, loop.Name, loop.TS));
+        }
+
+        /// <summary>
+        /// The LadEx dialog's Read (044 MainCore.LadExDialog_Read hands the comm runner the
+        /// dialog's copy, a clone whose parent is the unit): the parameter block goes into that copy,
+        /// which the dialog shows and its Yes keeps; the unit's table stays as it was.
+        /// </summary>
+        [Fact]
+        public void TECAMReadFillsTheDialogsCopy()
+        {
+            var unit = new LadUnit((LadNet)RuntimeHelpers.GetUninitializedObject(typeof(LadNet)), null);
+            var live = new FreeParams();
+            unit.Ex = live;
+            var copy = (FreeParams)live.Clone(unit);
+            var read = copy.GetReads().First();
+            var sent = new FreeParams { XRPls = 2000, YRPls = 3000 };
+            var block = new byte[TECAMDataSet.ParaHeadSize + sent.GetKeyPoints().Count * TECAMDataSet.KeyPointSize];
+            sent.WritePara_KeyPoint(block, sent.GetKeyPoints());
+            TECAMDataSet.SwapWordBytes(block, block.Length);
+            Array.Copy(block, read.Data, read.Data.Length);
+            read.Read();
+            Assert.Equal((2000, 3000), (copy.XRPls, copy.YRPls));
+            Assert.Equal((10000, 10000), (live.XRPls, live.YRPls));
         }
 
         [Fact]

@@ -8,21 +8,21 @@ using Draverio.Common.Programs.Ladders;
 namespace Draverio.Core.Programs.Ladders.LadExs.TECAMs.Datas
 {
     /// <summary>
-    /// One read request for either the parameter block or the data block of the TECAMDataSet held
-    /// in parent.Ex.
+    /// One read request for either the parameter block or the data block of the TECAMDataSet that
+    /// made it (the LadEx dialog's copy, which its Yes keeps).
     /// </summary>
     public class TECAMDataSetRead : ILadExRead
     {
-        public TECAMDataSetRead(ILadUnit _parent, Enum_TECAMDataSetRead _e)
+        public TECAMDataSetRead(ILadUnit _parent, Enum_TECAMDataSetRead _e, TECAMDataSet _dataset)
         {
             this.parent = _parent;
             this.e = _e;
+            this.dataset = _dataset;
 
             switch (this.e)
             {
                 case Enum_TECAMDataSetRead.Para:
-                    // The constructor needs parent.Ex to be a TECAMDataSet already, since the
-                    // buffer is sized from it.
+                    // The buffer is sized from the data set.
                     this.data = new byte[this.TECAMDataSet.GetReadParaSize_KeyPoint()];
                     break;
                 case Enum_TECAMDataSetRead.Data:
@@ -34,6 +34,7 @@ namespace Draverio.Core.Programs.Ladders.LadExs.TECAMs.Datas
         //field
         private ILadUnit parent;
         private Enum_TECAMDataSetRead e;
+        private TECAMDataSet dataset;
 
         private byte[] data;
 
@@ -41,7 +42,7 @@ namespace Draverio.Core.Programs.Ladders.LadExs.TECAMs.Datas
         public ILadUnit Parent { get { return this.parent; } }
         public Enum_TECAMDataSetRead E { get { return this.e; } }
 
-        public TECAMDataSet TECAMDataSet { get { return this.parent.Ex as TECAMDataSet; } }
+        public TECAMDataSet TECAMDataSet { get { return this.dataset; } }
 
         public IValStore Store
         {
