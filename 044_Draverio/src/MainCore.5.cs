@@ -568,6 +568,8 @@ namespace Draverio
                         try
                         {
                             UDVPlugin plugin = new UDVPlugin(x);
+                            // A package that fails to load is reported below and not listed.
+                            plugin.Load();
                             plugins.Plugins.Add(plugin);
                         }
                         catch (Exception er)
@@ -815,7 +817,10 @@ namespace Draverio
                 {
                     plugins.Plugins.Remove(old);
                 }
-                plugins.Plugins.Add(new UDVPlugin(target));
+                UDVPlugin plugin = new UDVPlugin(target);
+                // A package that fails to load is reported below and not listed.
+                plugin.Load();
+                plugins.Plugins.Add(plugin);
             }
             catch (Exception er)
             {
