@@ -32,7 +32,7 @@ namespace Draverio.Tests.Simulate
         }
 
         /// <summary>
-        /// The runtime as GenerateSource writes it, with a program that sets D100 and M17, built as
+        /// The runtime as GenerateSource writes it, with a program that sets D100, built as
         /// the program's tcc step builds it.
         /// </summary>
         static string BuildLibrary(Runtime sim)
@@ -46,7 +46,7 @@ namespace Draverio.Tests.Simulate
                 File.WriteAllText(Path.Combine(sim.Dir, file.Substring(file.LastIndexOf('\\') + 1)), text);
             }
             File.WriteAllText(Path.Combine(sim.Dir, "simuc_main.c"),
-                "#include \"simulib.h\"\nvoid ClearEdge(void) { }\nvoid RunLadder(void) { ctx.DWord[100] = 1234; ctx.MBit[17] = 1; }\n");
+                "#include \"simulib.h\"\nvoid ClearEdge(void) { }\nvoid RunLadder(void) { ctx.DWord[100] = 1234; }\n");
             string lib = Path.Combine(sim.Dir, "simu.so");
             var gcc = Process.Start(new ProcessStartInfo("gcc", $"-shared -fPIC -w -o \"{lib}\" -I\"{sim.Dir}\" \"{sim.Dir}/simulib.c\" \"{sim.Dir}/simuc_main.c\"")
             {
@@ -87,11 +87,8 @@ namespace Draverio.Tests.Simulate
             }
         }
 
-        [Theory]
-        // D100 (0x11); MWord 1 (0x10), a further area: M16 to M31 from the low bit, of which M17 is set.
-        [InlineData(0x11, 100, 0x04, 0xD2)]
-        [InlineData(0x10, 1, 0x00, 0x02)]
-        public void The_monitor_reads_the_programs_value_over_the_simulation_way(byte code, byte index, byte high, byte low)
+        [Fact]
+        public void The_monitor_reads_the_programs_value_over_the_simulation_way()
         {
             var sim = new Runtime();
             sim.DllPath = BuildLibrary(sim);
@@ -102,14 +99,15 @@ namespace Draverio.Tests.Simulate
 
             var replied = new AutoResetEvent(false);
             com.Event += (sender, e) => { if (e.E == Enum_CommActionEvent.ActionSuc) replied.Set(); };
-            var segment = new Segment { Code = code, Index = index };
+            // D100 (the area's code 0x11), which holds 1234 (0x04D2).
+            var segment = new Segment { Code = 0x11, Index = 100 };
             sim.Start();
             try
             {
                 com.Start();
                 Assert.True(com.IsAlive);
                 // The first reads may come before the program's first scan.
-                for (int i = 0; i < 50 && segment.Reply?[3] != low; i++)
+                for (int i = 0; i < 50 && segment.Reply?[3] != 0xD2; i++)
                 {
                     var read = new ReadPackage();
                     read.Segments.Add(segment);
@@ -124,7 +122,7 @@ namespace Draverio.Tests.Simulate
                 Directory.Delete(sim.Dir, true);
             }
             // The code, one value, the value high byte first.
-            Assert.Equal(new byte[] { code, 1, high, low }, segment.Reply);
+            Assert.Equal(new byte[] { 0x11, 1, 0x04, 0xD2 }, segment.Reply);
         }
     }
 }

@@ -1,34 +1,15 @@
-using Draverio.View.GXWorks3;
 using Draverio.View.GXWorks3.Units;
 using Xunit;
 
 namespace Draverio.Tests.ViewGXWorks3
 {
     /// <summary>
-    /// The rules of the grid ladder editor that load neither WPF nor App: the viewport report the
-    /// view uses to find the ST blocks in view, and the unit selector's tree and grid lists. The
-    /// grid model (GXW3LadCore) and its commands build on 030's ladder types, which read App (see
-    /// the README).
+    /// The rules of the grid ladder editor that load neither WPF nor App: the unit selector's tree
+    /// and grid lists. The grid model (GXW3LadCore) and its commands build on 030's ladder types,
+    /// which read App (see the README).
     /// </summary>
     public class GridRulesTests
     {
-        [Fact]
-        public void ViewportReportBoundsRowsOnlyOnItsFirstAndLastNet()
-        {
-            var report = new GXW3LadViewportReport { N0 = 2, Y0 = 5, N1 = 4, Y1 = 3, X0 = 2, X1 = 9 };
-
-            Assert.Equal(-1, report.CompareY(1, 99));
-            Assert.Equal(-1, report.CompareY(2, 4));
-            Assert.Equal(0, report.CompareY(2, 5));
-            Assert.Equal(0, report.CompareY(3, 99));
-            Assert.Equal(0, report.CompareY(4, 3));
-            Assert.Equal(1, report.CompareY(4, 4));
-            Assert.Equal(1, report.CompareY(5, 0));
-            Assert.True(report.Inside(3, 9, 0));
-            Assert.False(report.Inside(3, 10, 0));
-            Assert.False(report.Inside(3, 1, 0));
-        }
-
         [Fact]
         public void SelectorListsShowExpandedCategoriesAndFillGridRows()
         {

@@ -26,7 +26,7 @@ namespace Draverio.Tests.Comm
             var xe = XDocument.Load(Path.Combine(AppContext.BaseDirectory, "Xmls", "Default", "Devices.xml"))
                 .Root.Element("Catalog").Element("Device");
             var device = new Device(null, xe);
-            var project = Encoding.ASCII.GetBytes(string.Concat(Enumerable.Repeat("<Project Name=\"uploaded\"/>", 20)));
+            var project = Encoding.ASCII.GetBytes(string.Concat(Enumerable.Repeat("<Project Name=\"uploaded\"/>", 60)));
             // The block as a download writes it (CommProjectData.LoadProject): length, the
             // encrypted file, two spare bytes, its CRC.
             var encrypted = (byte[])project.Clone();
@@ -43,11 +43,15 @@ namespace Draverio.Tests.Comm
             Assert.Null(begin.Read(opened, 0, opened.Length));
             Assert.Equal(block.Length, begin.Count);
 
-            var port = new UploadPackagePort() { DataType = begin.DataType, Data = data, PackNum = 0, Start = 0, Count = begin.Count };
-            port.Write(request, 0, request.Length, out _);
-            Assert.Equal(0x82, request[5]);
-            var packet = CommTests.Reply(0x82, new byte[] { 0, 0 }.Concat(block).ToArray());
-            Assert.Null(port.Read(packet, 0, packet.Length));
+            // UploadRunner asks packets of 1024 bytes by number; each is written at its start.
+            for (int i = 0; i * 1024 < begin.Count; i++)
+            {
+                var port = new UploadPackagePort() { DataType = begin.DataType, Data = data, PackNum = i, Start = i * 1024, Count = Math.Min(1024, begin.Count - i * 1024) };
+                port.Write(request, 0, request.Length, out _);
+                Assert.Equal(0x82, request[5]);
+                var packet = CommTests.Reply(0x82, request.Skip(6).Take(2).Concat(block.Skip(BitConverter.ToInt16(request, 6) * 1024).Take(1024)).ToArray());
+                Assert.Null(port.Read(packet, 0, packet.Length));
+            }
 
             Assert.Equal(project, data.GetProjectFile());
         }

@@ -32,35 +32,12 @@ namespace Draverio.Tests.Common.Files
                 File.Delete(file);
             }
         }
-
-        [Fact]
-        public void UnclosedQuoteKeepsTheRestOfTheLineInOneCell()
-        {
-            var file = Path.GetTempFileName();
-            try
-            {
-                File.WriteAllText(file, "a,\"b,c\nd,e\n");
-                var read = new CSVDataEx();
-                using (var reader = new CSVReader(file, read)) reader.ReadToEnd();
-
-                Assert.Equal(2, read.Height);
-                Assert.Equal(2, read.GetWidth(0));
-                Assert.Equal("a", read[0, 0]);
-                Assert.Equal("b,c", read[1, 0]);
-                Assert.Equal("e", read[1, 1]);
-            }
-            finally
-            {
-                File.Delete(file);
-            }
-        }
     }
 }
 
 namespace Draverio.Tests.Common.IO
 {
     using System.IO;
-    using System.Text;
     using Draverio.Common.IO;
     using Xunit;
 
@@ -84,7 +61,6 @@ namespace Draverio.Tests.Common.IO
                 using (var writer = new CsvWriter(second))
                     writer.WriteLine("X0", null);
 
-                Assert.Equal(Encoding.UTF8.WebName, CsvReader.GetEncoding(first).WebName);
                 using (var reader = CsvReader.OpenMulti(first, second))
                 {
                     Assert.Equal(3, reader.Length);

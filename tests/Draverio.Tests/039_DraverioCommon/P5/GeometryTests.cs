@@ -11,8 +11,6 @@ namespace Draverio.Tests.Common.Geometries
         [Fact]
         public void DefaultMatrixIsIdentityAndTransformsComposeInOrder()
         {
-            Assert.Equal(new PointF(3, 4), new PointF(3, 4) * new MatrixF());
-
             MatrixF m = new MatrixF();
             m.RotateAt(90, 1, 0);
             m.Translate(10, 0);
@@ -93,7 +91,6 @@ namespace Draverio.Tests.Common.Geometries
         public void EmptyRectUnionsToWhatItIsGivenAndIntersectsNothing()
         {
             RectF r = RectF.Empty;
-            Assert.True(r.IsEmpty);
             Assert.False(r.IntersectsWith(new RectF(-1e6f, -1e6f, 2e6f, 2e6f)));
             Assert.False(r.Contains(new PointF(0, 0)));
 

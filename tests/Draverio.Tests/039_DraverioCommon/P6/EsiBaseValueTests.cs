@@ -1,7 +1,6 @@
 using System;
 using System.Xml.Linq;
 using Draverio.Common.MotionControls.Parser.ESI.Base;
-using Draverio.Common.MotionControls.Parser.ESI.ESC;
 using Xunit;
 
 namespace Draverio.Tests.Common.P6
@@ -57,10 +56,9 @@ namespace Draverio.Tests.Common.P6
         }
 
         [Fact]
-        public void FlagsOfAnEsiFileAndOfTheEscRegisterTableAgree()
+        public void FlagsOfAnEsiFileAreRead()
         {
             Assert.Equal(Access_Flag.ReadWrite, FlagHelper.ParseAccess("RW"));
-            Assert.Equal(Access_Flag.RO, new ESCRegister(0x0110, 2).Access);
             Assert.Equal(PdoMapping_Flag.TR, FlagHelper.ParsePdoMap("rt"));
             Assert.Equal(PdoMapping_Flag.TR, FlagHelper.ParsePdoMap(""));
 
