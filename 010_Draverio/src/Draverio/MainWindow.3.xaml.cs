@@ -276,13 +276,14 @@ namespace Draverio
 
         /// <summary>
         /// The view whose CommandBindings name a program command, which a menu click or hot key (a
-        /// plain ICommand, not routed) never reaches: the focused project tree, else the UDV editor
-        /// of the screen being edited; null when neither binds it.
+        /// plain ICommand, not routed) never reaches: the focused project tree, else, while no side
+        /// view has focus, the UDV editor of the screen being edited; null when neither binds it.
         /// </summary>
         internal IMCommander GetCommandView( IMCommand cmd )
         {
-            var views = new IMCommander[] { this.GetFocusView() == Enum_GlobalFocusTarget.ProjTree ? this.projtree : null,
-                this.MainViewState == Enum_MainViewState.UDV ? App.UDVEditor.ActivedItem as IMCommander : null };
+            var focus = this.GetFocusView();
+            var views = new IMCommander[] { focus == Enum_GlobalFocusTarget.ProjTree ? this.projtree : null,
+                this.MainViewState == Enum_MainViewState.UDV && focus == Enum_GlobalFocusTarget.None ? App.UDVEditor.ActivedItem as IMCommander : null };
             return views.FirstOrDefault( view => ( view as UIElement )?.CommandBindings.Cast<CommandBinding>().Any( binding => binding.Command == cmd ) == true );
         }
 

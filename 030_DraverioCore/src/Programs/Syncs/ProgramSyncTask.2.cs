@@ -3512,6 +3512,8 @@ namespace Draverio.Core.Programs.Syncs
                 if ( codesys_prog != null)
                 {
                     codesys_prog.IsSuccess = errors.Count() == 0;
+                    // As after the ladder Check, the project keeps the result (Generate USB file reads it).
+                    MC.Pro.IsCompileSuccessed = codesys_prog.IsSuccess;
                 }
 
                 if ( codesys_prog2 != null)
