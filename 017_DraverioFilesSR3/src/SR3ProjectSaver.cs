@@ -407,8 +407,7 @@ namespace Draverio.Files.SR3
             }
 
             string tblname = "ProgramUnit_STL_Ex";
-            // The extension preview here runs only when the Ex table is first created. Extension
-            // trees with other shapes met in later units add no schema of their own.
+            // As for ladder units, every unit's Ex is previewed, so later Ex shapes get their schema.
             if (unit.LadUnit?.Ex == null)
                 tblname = "ProgramUnit_STL";
             if (!this.schedict.EntryOfGuids.ContainsKey(tblname))
@@ -419,9 +418,12 @@ namespace Draverio.Files.SR3
                 if (unit.LadUnit?.Ex != null)
                 {
                     entry.Items.Add(new SR3SchemaItem("Ex", SR3ObjectFormat.Archivable));
-                    this.SavePreview(unit.LadUnit.Ex);
                 }
                 this.schedict.Add(entry);
+            }
+            if (unit.LadUnit?.Ex != null)
+            {
+                this.SavePreview(unit.LadUnit.Ex);
             }
         }
 
@@ -449,9 +451,12 @@ namespace Draverio.Files.SR3
                 if (unit.LadUnit?.Ex != null)
                 {
                     entry.Items.Add(new SR3SchemaItem("Ex", SR3ObjectFormat.Archivable));
-                    this.SavePreview(unit.LadUnit.Ex);
                 }
                 this.schedict.Add(entry);
+            }
+            if (unit.LadUnit?.Ex != null)
+            {
+                this.SavePreview(unit.LadUnit.Ex);
             }
 
             if (!this.schedict.EntryOfGuids.ContainsKey("ProgramArgument_FBD"))

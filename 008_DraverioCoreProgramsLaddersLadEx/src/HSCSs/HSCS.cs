@@ -173,18 +173,24 @@ namespace Draverio.Core.Programs.Ladders.LadExs.HSCSs
         public ILadExTree GetTree()
         {
             var tree = new LadExTree("HSCS");
-            foreach (var item in items) tree.Children.Add(item.GetTree());
+            // The item count varies, so the items are a list rather than fixed-length children.
+            var list = new LadExTree("Items") { IsConstLength = false };
+            foreach (var item in items) list.Children.Add(item.GetTree());
+            tree.Children.Add(list);
             return tree;
         }
         public void Load(ILadExTree tree)
         {
-            ClearItems();
             for (int i = 0; i < tree.Count; i++)
             {
-                if (tree[i] == null) continue;
-                var item = new HSCSItem(this);
-                item.Load(tree[i]);
-                items.Add(item);
+                if (tree[i]?.Name != "Items") continue;
+                ClearItems();
+                for (int j = 0; j < tree[i].Count; j++)
+                {
+                    var item = new HSCSItem(this);
+                    item.Load(tree[i][j]);
+                    items.Add(item);
+                }
             }
         }
         #endregion

@@ -686,7 +686,7 @@ namespace Draverio.Core.Programs.Ladders.LadExs.HSCSs
 						case "Target"		:	target.Text	= child.Data.ToString();																				break;
 						case "Value"		:	value.Text	= child.Data.ToString();																				break;
 
-						case "Argument":
+						case "Arguments":
 							for( int c = 0 ; c < child.Count ; c++ )
 							{
 								ILadExTree arg = child[ c ];

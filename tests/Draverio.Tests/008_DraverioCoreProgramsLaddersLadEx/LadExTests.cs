@@ -12,6 +12,7 @@ using Draverio.Core.Compile;
 using Draverio.Core.Programs.Ladders;
 using Draverio.Core.Programs.Ladders.LadExs;
 using Draverio.Core.Programs.Ladders.LadExs.EPIDs;
+using Draverio.Core.Programs.Ladders.LadExs.HSCSs;
 using Draverio.Core.Programs.Ladders.LadExs.POLYLINEs;
 using Enum_LineType = Draverio.Core.Programs.Ladders.LadExs.TECAMs.Curves.Enum_LineType;
 using Draverio.Core.Programs.Ladders.LadExs.TECAMs;
@@ -123,8 +124,8 @@ namespace Draverio.Tests.LadEx
         /// <summary>
         /// Instructions through an .sr3 file as the project saver and loader take them: the schema
         /// tables from SR3ProjectSaver.SavePreview of each unit's Ex in program order (an
-        /// unconfigured EPID first), the object Build fills, SR3FileObject's Save and Load, then
-        /// SR3ProjectLoader's Ex step for the unit's type.
+        /// unconfigured EPID first, an HSCS before one with more items), the object Build fills,
+        /// SR3FileObject's Save and Load, then SR3ProjectLoader's Ex step for the unit's type.
         /// </summary>
         [Fact]
         public void InstructionsComeBackFromAnSR3File()
@@ -134,36 +135,44 @@ namespace Draverio.Tests.LadEx
             free.KeyPoints[1].Y = 300;
             var epid = new EPID(null);
             epid.Items.Add(new EPIDItem(epid) { LoopIndex = 3, Name = "Loop 3", TS = 250 });
+            HSCS Hscs(int count) { var h = new HSCS(null); while (h.Items.Count < count) h.Items.Add(new HSCSItem(h)); return h; }
+            var hscs = Hscs(2);
             var saver = new SR3ProjectSaver();
-            // The overloads for an Ex (others name WPF types, whose assemblies the tests can't load).
+            // The overloads for an Ex (others name WPF types, whose assemblies the tests can't load;
+            // an STL or FBD unit's read its unit type, whose type list loads WPF).
             MethodInfo Saver(string name, int count) => typeof(SR3ProjectSaver).GetMethods(BindingFlags.NonPublic | BindingFlags.Instance).First(m =>
             {
                 try { return m.Name == name && m.GetParameters().Length == count && m.GetParameters().Last().ParameterType == typeof(ILadEx); }
                 catch (FileNotFoundException) { return false; }
             });
             MethodInfo preview = Saver("SavePreview", 1), build = Saver("Build", 2);
-            foreach (ILadEx ex in new ILadEx[] { new EPID(null), epid, free }) preview.Invoke(saver, new object[] { ex });
-            ILadEx SaveAndLoad(ILadEx saved, Enum_ILadUnitType type, ILadEx unitex)
+            foreach (ILadEx ex in new ILadEx[] { new EPID(null), epid, free, Hscs(1), hscs }) preview.Invoke(saver, new object[] { ex });
+            SR3FileObject SaveAndLoad(ILadEx saved)
             {
                 var obj = new SR3FileObject();
                 build.Invoke(saver, new object[] { obj, saved });
                 var ms = new MemoryStream();
                 using (var bw = new BinaryWriter(ms, Encoding.UTF8, true)) obj.Save(bw, null, saver.WordDict, saver.ScheDict);
                 ms.Position = 0;
-                var back = SR3FileObject.Load(new BinaryReader(ms), null, null, string.Empty, saver.WordDict, saver.ScheDict, null);
-                return (ILadEx)typeof(SR3ProjectLoader).GetMethod("LoadEx", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { type, unitex, back });
+                return SR3FileObject.Load(new BinaryReader(ms), null, null, string.Empty, saver.WordDict, saver.ScheDict, null);
             }
+            ILadEx LoadEx(ILadEx saved, Enum_ILadUnitType unittype, ILadEx unitex) =>
+                (ILadEx)typeof(SR3ProjectLoader).GetMethod("LoadEx", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { unittype, unitex, SaveAndLoad(saved) });
 
             // A TECAM data set unit, made with an empty data set, gets the table of the mode saved.
-            var table = Assert.IsType<FreeParams>(SaveAndLoad(free, Enum_ILadUnitType.TECAM_DATASET, new TECAMDataSetEmpty()));
+            var table = Assert.IsType<FreeParams>(LoadEx(free, Enum_ILadUnitType.TECAM_DATASET, new TECAMDataSetEmpty()));
             Assert.Equal((4000, 2), (table.YRPls, table.Order));
             Assert.Equal(free.KeyPoints.Select(k => (k.X, k.Y)), table.KeyPoints.Select(k => (k.X, k.Y)));
             // Other units keep their own Ex, which takes the tree: the loops of an EPID saved after
             // one with none. (A TECAM instruction's Ex builds its items from App.MC.)
             var epid2 = new EPID(null);
-            Assert.Same(epid2, SaveAndLoad(epid, Enum_ILadUnitType.EPID, epid2));
+            Assert.Same(epid2, LoadEx(epid, Enum_ILadUnitType.EPID, epid2));
             var loop = Assert.Single(epid2.Items);
             Assert.Equal((3, "Loop 3", 250), (loop.LoopIndex, loop.Name, loop.TS));
+            // Every item of an HSCS saved after one with fewer, in the list node HSCS.Load reads.
+            // (An HSCS item loads its operands, 030 LadVals, through App.MC, so the tree is checked.)
+            var items = Assert.Single(SR3LadExTreeBack.Load(SaveAndLoad(hscs)).Children);
+            Assert.Equal(("Items", 2), (items.Name, items.Count));
         }
 
         /// <summary>

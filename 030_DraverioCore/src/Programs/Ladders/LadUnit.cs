@@ -2781,7 +2781,7 @@ namespace Draverio.Core.Programs.Ladders
                 if (val != null) { val.Text = text; }
             }
             br.Enter();
-            if (Type?.E == Enum_ILadUnitType.TECAM)
+            if (Type?.E == Enum_ILadUnitType.TECAM_DATASET)
             {
                 // A TECAM extension is built from the stream itself. Other extensions are loaded
                 // from the operands first and then from the stream.
@@ -2858,7 +2858,7 @@ namespace Draverio.Core.Programs.Ladders
             Y = header.wY;
             if (Ex?.IsFileUsed ?? false)
             {
-                if (Type?.E == Enum_ILadUnitType.TECAM)
+                if (Type?.E == Enum_ILadUnitType.TECAM_DATASET)
                 {
                     if (id < header.lpArgs.Length) { Ex = TECAMDataSet.CreateFromFileHeader(header.lpArgs[id++]); }
                 }
