@@ -158,6 +158,13 @@ namespace Draverio
                         if (mw.FullExecutedEXT != null) { return false; }
                         return true;
 
+                    case Enum_MUICommand.Undo:
+                    case Enum_MUICommand.Redo:
+                    case Enum_MUICommand.SelectAll:
+                        // A screen shown in the main view claims these too, as the ladder opened
+                        // before stays LV.ActivedItem behind it; its editor takes its own above.
+                        return mw.MainViewState == Enum_MainViewState.UDV;
+
                     case Enum_MUICommand.Cut:
                     case Enum_MUICommand.Copy:
                     case Enum_MUICommand.Paste:
@@ -166,11 +173,12 @@ namespace Draverio
                     case Enum_MUICommand.CtxMenu_Delete:
                     case Enum_MUICommand.Remove:
                     case Enum_MUICommand.Expand:
-                        // A focused side view claims the edit commands, so none reaches the ladder's
-                        // commanders. Remove/Delete run the view's variant (the tree's delete, a grid's
-                        // or Modbus table's ItemRemove: MainWindow.DetermineTargetCommand) when it
-                        // can execute; the tree takes its own above; the rest do nothing.
-                        if (mw.GetFocusView() == Enum_GlobalFocusTarget.None) { return false; }
+                        // A focused side view, or a screen shown in the main view, claims the edit
+                        // commands, so none reaches the ladder's commanders. Remove/Delete run the
+                        // view's variant (the tree's delete, a grid's or Modbus table's ItemRemove:
+                        // MainWindow.DetermineTargetCommand) when it can execute; the tree and the
+                        // screen's editor take their own above; the rest do nothing.
+                        if (mw.GetFocusView() == Enum_GlobalFocusTarget.None && mw.MainViewState != Enum_MainViewState.UDV) { return false; }
                         return true;
 
                     case Enum_MUICommand.GI_Import:

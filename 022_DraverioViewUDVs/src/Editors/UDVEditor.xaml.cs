@@ -1491,6 +1491,12 @@ public partial class UDVEditor : UserControl, IUDVEditor, IMCommander
 
 	private void BD_Host_MouseDown(object sender, MouseButtonEventArgs e)
 	{
+		// A right click focuses the editor as a left click does, so the commands of its context
+		// menu, run once the menu gives focus back, reach it (MainWindow.GetCommandView).
+		if (e.ChangedButton == MouseButton.Right)
+		{
+			Keyboard.Focus(this);
+		}
 		if (e.ChangedButton == MouseButton.Left)
 		{
 			Keyboard.Focus(this);
