@@ -922,7 +922,7 @@ namespace Draverio.Core.CodeSys
             foreach (var pou in pous)
                 if (pou.IsAccepted)
                 {
-                    if (!string.IsNullOrEmpty(pou.CSimuFile)) return;
+                    if (!string.IsNullOrEmpty(pou.CSimuFile)) continue;
                     var tagf = $"{Common.App.MC.Sim.BuildPath}\\simuc_{pou.Name}.c";
                     pou.ToCSimu(tagf);
                     pou.CSimuFile = tagf;
@@ -943,7 +943,7 @@ namespace Draverio.Core.CodeSys
             foreach (var pou in pous)
                 if (pou.IsAccepted)
                 {
-                    if (!string.IsNullOrEmpty(pou.CFile)) return;
+                    if (!string.IsNullOrEmpty(pou.CFile)) continue;
                     var fh = $"{Common.App.MC.Cpl.GetBuildingDirectory()}\\downc_{pou.Name}.c";
                     var f0 = $"{Common.App.MC.Cpl.GetBuildingDirectory()}\\downc_{pou.Name}.o";
                     pou.ToCFinal(fh);

@@ -886,6 +886,8 @@ namespace Draverio.Core.CodeSys
         {
             IvProp0("Code");
             code = value;
+            // New text makes the generated files stale, as a command does (IvCmd).
+            CFile = OFile = CSimuFile = null;
             // Same order as for the variable text: breaks and tree first, then the parse that
             // replaces stobjects. sterrors is left as it is until CheckSt runs.
             codelineidxs = CodeLineIndexed(code);
@@ -904,6 +906,7 @@ namespace Draverio.Core.CodeSys
             List<ICsError> errors = new List<ICsError>();
             IvProp0("VariableCode");
             variablecode = value;
+            CFile = OFile = CSimuFile = null;
             // Line breaks are recomputed and the tree reset before VarCodeToList parses, so
             // positions reported during the parse match the new text.
             varcodelineidxs = CodeLineIndexed(variablecode);

@@ -483,7 +483,7 @@ namespace Draverio.Core.Programs.FBDs
                     // Only the argument at index KeyId + 2 is checked; with KeyId 0 that is the
                     // value at index 2. Its text resolves the concrete ladder type. This index is
                     // lower than Count, so the type is replaced before the trailing Ex argument is
-                    // read, and that branch's TECAM test sees the resolved type.
+                    // read, and that branch's TECAM data set test sees the resolved type.
                     if (Type?.LadType != null
                         && Type.LadType.KeyId >= 0
                         && a - 2 == Type.LadType.KeyId)
@@ -496,9 +496,9 @@ namespace Draverio.Core.Programs.FBDs
                 {
                     if (LadUnit?.Ex?.IsFileUsed == true)
                     {
-                        if (LadUnit.Type.E == Enum_ILadUnitType.TECAM)
+                        if (LadUnit.Type.E == Enum_ILadUnitType.TECAM_DATASET)
                         {
-                            // For TECAM, Ex is replaced by a data set built from the header
+                            // For a TECAM data set, Ex is replaced by one built from the header
                             // instead of loading into the existing object.
                             LadUnit.Ex = TECAMDataSet.CreateFromFileHeader(arg.lpText);
                         }

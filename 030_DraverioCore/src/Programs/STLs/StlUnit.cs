@@ -347,7 +347,7 @@ namespace Draverio.Core.Programs.STLs
                 }
                 if (LadUnit?.Ex?.IsFileUsed == true)
                 {
-                    if (Type?.E == Common.Programs.STLs.Enum_IStlUnitType.TECAM)
+                    if (Type?.E == Common.Programs.STLs.Enum_IStlUnitType.TECAM_DATASET)
                         LadUnit.Ex = TECAMDataSet.CreateFromFileHeader(hd.lpArgs[Count]);
                     else
                         LadUnit.Ex.LoadFile(hd.lpArgs[Count]);
