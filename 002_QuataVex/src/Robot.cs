@@ -422,8 +422,8 @@ namespace QuataVex
 			double x = L34A, y = -L34, z = 0;
 			// r is the horizontal reach from the base axis, and its sign sets the elbow flag.
 			double r = a * x + b * y + L23 * c2 + L12;
-			mat.OffsetX = c1 * r - s1 * z;
-			mat.OffsetY = s1 * r + c1 * z;
+			mat.OffsetX = c1 * r - s1 * z + mat.M31 * L45;
+			mat.OffsetY = s1 * r + c1 * z + mat.M32 * L45;
 			mat.OffsetZ = b * x - a * y + L23 * s2 + mat.M33 * L45;
 			mat.M44 = 1;
 
@@ -496,7 +496,7 @@ namespace QuataVex
 
 
 			//肘部解
-			double q345A = RobotHelper.DegreeToRadian(j[2]);//取当前角度，判断误差
+			double q345A = RobotHelper.DegreeToRadian(j2.SpiralLimit.Angle);//取当前角度，判断误差
 			double r1 = c1 * M.OffsetX + s1 * M.OffsetY - L12;//R-L1
 			double r2 = L34A * L34A + L34 * L34;//三角形L3斜边算法。L34
 			double cosq3 = (r1 * r1 + M.OffsetZ * M.OffsetZ - r2 - L23 * L23) / (2 * L23);//求出cosq3  
@@ -537,11 +537,10 @@ namespace QuataVex
 			cosq3 = (M.M31 * r1 + M.M32 * r2 + M.M33 * tmpSin1);
 			sinq3 = (M.M31 * s1 - M.M32 * c1);
 			double q4;
-			// With a wrist singularity q4 cannot be found, so it falls back to j[3], which is
-			// zero.
+			// With a wrist singularity q4 cannot be found, so it keeps the current J3 angle.
 			if (RobotHelper.IsZero(cosq3) && RobotHelper.IsZero(sinq3))
 			{
-				q4 = RobotHelper.DegreeToRadian(j[3]);
+				q4 = RobotHelper.DegreeToRadian(j3.SpiralLimit.Angle);
 			}else
 			{
 				q4 = Math.Atan2(sinq3, -cosq3);//求4轴
