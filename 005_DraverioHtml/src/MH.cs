@@ -223,6 +223,7 @@ namespace Draverio.Html
                                 }
                                 // Children that came from unmatched braces still point at their
                                 // old parent, so every parent link is reset after the move.
+                                if (br_now.element != null)
                                 foreach (MHElement ele in br_now.element.elements)
                                 { /* 自下而上调整所有元素的父是该元素 */
                                     ele.parent = br_now.element;
@@ -233,6 +234,7 @@ namespace Draverio.Html
                                 _do_enter_element();
                                 br_now.element.snap = br_now.snap;
                                 br_now.element.snap_inner = MHStringSnap.Undefined;
+                                if (br_stack.Count() == 0) results.Add(br_now.element);
                             }
                             else
                             { /* 没找到元素结尾表示之后要嵌套 */
@@ -279,7 +281,7 @@ namespace Draverio.Html
                         break;
                     case '"':
                     case '\'': /* 若符号引号则查看是否为字符串 */
-                        if (br_now != null)
+                        if (br_now != null && (br_now.flags & MHBraceFlags.CommentOnly) == 0)
                         {
                             if ((br_now.flags & MHBraceFlags.InputingString) == 0)
                             { /* 不是字符串则开始字符串 */
@@ -310,6 +312,12 @@ namespace Draverio.Html
             }
 
             /* 返回解析结果 */
+            foreach (MHBraceSignal bs in br_stack)
+            {
+                bs.element.snap = bs.snap;
+                bs.element.snap_inner = MHStringSnap.Undefined;
+            }
+            if (br_stack.Count() > 0) results.Add(br_stack.Last().element);
             return results;
         }
 

@@ -49,6 +49,14 @@ namespace Draverio.Tests.Html
         }
 
         [Fact]
+        public void StrayCloseUnclosedRootAndQuoteInCommentKeepEveryTopElement()
+        {
+            MHDocument doc = MHDocument.Parse("<br/><!-- it's --><a>x</a></b><html><body>");
+            Assert.Equal(new[] { "br", "a", "html" }, doc.Elements.Select(e => e.LocalName));
+            Assert.Equal("body", doc.Elements.Last().Elements.Single().LocalName);
+        }
+
+        [Fact]
         public void LoadFromUrlReadsAndParsesTheAddressedPage()
         {
             string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".html");
