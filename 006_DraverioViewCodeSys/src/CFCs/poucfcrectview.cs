@@ -399,7 +399,7 @@ namespace Draverio.View.CodeSys.CFCs
       // Iterate over a copy, because removing from an ObservableCollection inside its own foreach
       // would throw.
       foreach (IPouCfcArgument _arg in selectedarguments.ToArray())
-        if (!Cfc.Caret.Contains(_arg))
+        if (!Cfc.Caret.Contains(_arg) || _arg.Parent != Core)
           selectedarguments.Remove(_arg);
       // Only arguments whose Parent is this Core are tracked, and the Contains check keeps each
       // one once. Every Add or Remove raises OnSelectedArgumentChanged, which calls Update.
