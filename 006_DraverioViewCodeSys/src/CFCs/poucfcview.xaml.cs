@@ -709,8 +709,8 @@ namespace Draverio.View.CodeSys.CFCs
             // scroll offset, plus the scroll viewer's position in that layer.
             Point _p0 = MW.GetPos(4, SV_Main);
             _rect.Width = _obj.Width * PouCfcViewObject.UnitWidth;
-            // The height is scaled by UnitWidth, not UnitHeight, unlike the Y position below.
-            _rect.Height = _obj.Height * PouCfcViewObject.UnitWidth;
+            // The height is scaled by UnitHeight, like the Y position below.
+            _rect.Height = _obj.Height * PouCfcViewObject.UnitHeight;
             _rect.X += _obj.X * PouCfcViewObject.UnitWidth;
             _rect.Y += _obj.Y * PouCfcViewObject.UnitHeight;
             _rect.X -= SV_Main.HorizontalOffset;
