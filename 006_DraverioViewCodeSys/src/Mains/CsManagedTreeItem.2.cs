@@ -156,6 +156,8 @@ namespace Draverio.View.CodeSys.Mains
                 return Enum_CsManagedTreeItem.GVL;
             if (Data is IPou)
                 return Enum_CsManagedTreeItem.Pou;
+            if (Data is ICsOperator)
+                return Enum_CsManagedTreeItem.Operator;
             if (Data is ICsFolder)
                 return Enum_CsManagedTreeItem.Folder;
             if (Data is ICsDevice)

@@ -132,6 +132,7 @@ namespace Draverio.View.CodeSys.Mains {
 			if (Data is ICodeSysProject) return Enum_CsManagedTreeItem.Project;
 			if (Data is ICsGlobal) return Enum_CsManagedTreeItem.GVL;
 			if (Data is IPou) return Enum_CsManagedTreeItem.Pou;
+			if (Data is ICsOperator) return Enum_CsManagedTreeItem.Operator;
 			if (Data is ICsFolder) return Enum_CsManagedTreeItem.Folder;
 			if (Data is ICsDevice) return Enum_CsManagedTreeItem.Device;
 			if (Data is ICsPlcLogic) return Enum_CsManagedTreeItem.PlcLogic;
