@@ -202,7 +202,8 @@ namespace Draverio.View.CodeSys.Mains
             data = value;
             if (data is IPou)
                 (data as IPou).PropertyChanged += OnPouPropertyChanged;
-            IvProp("Pou");
+            IvProp("Data");
+            IvProp("Header");
         }
 
         /// <summary>
@@ -419,7 +420,7 @@ namespace Draverio.View.CodeSys.Mains
                 d.Name = App.MC.Pro.CodeSys.Pous.GetUniqueName(newname, (_pou) => _pou.Name, d);
             }
             else if (E == Enum_PousTreeItem.FOLDER)
-                Data = (Parent as IMTreeCoreDataWithView).View.Children.GetUniqueName(newname, (t) => (t.Data as IMTreeCoreData).Header.ToString(), View);
+                Data = Parent == null ? (Object)newname : (Parent as IMTreeCoreDataWithView).View.Children.GetUniqueName(newname, (t) => (t.Data as IMTreeCoreData).Header.ToString(), View);
         }
 
     }

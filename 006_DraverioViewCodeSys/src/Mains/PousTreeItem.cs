@@ -138,8 +138,8 @@ namespace Draverio.View.CodeSys.Mains
             if ( data is IPou )
                 ((INotifyPropertyChanged)(IPou)data).PropertyChanged += OnPouPropertyChanged;
 
-            // The event is raised with the name "Pou", not "Data".
-            IvProp( "Pou" );
+            IvProp( "Data" );
+            IvProp( "Header" );
         }
 
         protected void _SetView( MTreeCore value )
