@@ -314,7 +314,9 @@ namespace Draverio.View.CodeSys.Mains
             else if ( E == Enum_PousTreeItem.Folder )
             {
                 // フォルダリネーム
-                Data = Parent.View.Children.GetUniqueName( newname, t => t.Data.Header.ToString(), View );
+                Data = Parent == null
+                    ? newname
+                    : Parent.View.Children.GetUniqueName( newname, t => t.Data.Header.ToString(), View );
             }
         }
     }
