@@ -125,6 +125,7 @@ namespace Draverio.View.CodeSys.Monitors
             ContextMenu = ctxmenu;
         }
         CsMonitorTableCtxMenu ctxmenu;
+        List<CsMonitorTableTree> trees = new List<CsMonitorTableTree>();
 
         protected IList CreateList(ICsMonitorObject moniobj)
         {
@@ -134,6 +135,7 @@ namespace Draverio.View.CodeSys.Monitors
         protected MTreeCore CreateTree(MTreeCore parent, ICsMonitorObject moniobj)
         {
             var tree = new CsMonitorTableTree() { Core = moniobj };
+            trees.Add(tree);
             // Only the root gets a parentless MTreeCore. Every other node is created by Add on its
             // parent, so the order of the calls sets the row order.
             var core = parent == null ? new MTreeCore(null) : parent.Add(tree);
@@ -160,6 +162,11 @@ namespace Draverio.View.CodeSys.Monitors
 
         public void Update()
         {
+            foreach (var t in trees)
+            {
+                t.Core = null;
+            }
+            trees.Clear();
             // Pou comes from DataContext, so this rebuilds the whole tree from scratch; expansion
             // state is not kept across updates.
             if (Pou != null)
