@@ -902,9 +902,9 @@ namespace Draverio.View.CodeSys {
                     return Arrive(parallel[location] ?? parallel[0], dir, ref enumcaret);
                 }
                 if (dir == Enum_PouDirection.Left) {
-                    // Entering from the right selects the lower child just above location; this
-                    // assumes location is at least 1.
-                    return Arrive(parallel[location - 1], dir, ref enumcaret);
+                    // Entering from the right selects the lower child just above location; a
+                    // location of 0 selects the first child.
+                    return Arrive(parallel[Math.Max(location - 1, 0)], dir, ref enumcaret);
                 }
                 if (dir == Enum_PouDirection.Right) {
                     return Arrive(parallel[0] ?? parallel[1], dir, ref enumcaret);
@@ -1096,20 +1096,23 @@ namespace Draverio.View.CodeSys {
         #region IMonitorViewport 実装
         /// <summary>
         /// Collects monitor elements only from networks currently shown in pooled views. The
-        /// network is read on the UI dispatcher because this getter may run on another thread.
+        /// views and networks are read on the UI dispatcher because this getter may run on another
+        /// thread.
         /// </summary>
         IEnumerable<IMonitorViewportElement> IMonitorViewport.Visibles {
             get {
                 List<IMonitorViewportElement> list = new List<IMonitorViewportElement>();
-                foreach (PouNetView netview in this.netviews) {
-                    IPouNet net = this.Dispatcher.Invoke(() => netview.Core);
-                    if (net != null) {
-                        for (int c = 0; c < net.Count; c++) {
-                            IPouObj child = net[c];
-                            this._GatherMonitorViewport(list, child);
+                this.Dispatcher.Invoke(() => {
+                    foreach (PouNetView netview in this.netviews) {
+                        IPouNet net = netview.Core;
+                        if (net != null) {
+                            for (int c = 0; c < net.Count; c++) {
+                                IPouObj child = net[c];
+                                this._GatherMonitorViewport(list, child);
+                            }
                         }
                     }
-                }
+                });
                 return list;
             }
         }
