@@ -129,6 +129,10 @@ namespace Draverio.View.CodeSys
                     {
                         obj = parent[1];
                     }
+                    else
+                    {
+                        break;
+                    }
                 }
                 else
                 {

@@ -149,6 +149,8 @@ namespace Draverio.View.CodeSys
 					{
 						obj = sequ[ 1 ];
 					}
+					else
+						break;
 				}
 				else break;
 			}
