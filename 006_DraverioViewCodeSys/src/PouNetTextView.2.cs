@@ -251,7 +251,7 @@ namespace Draverio.View.CodeSys
             for (int i = 0; i < Core.Count; i++)
             {
                 IPouObj obj = Core[i];
-                if (obj == null) continue;
+                if (obj == null || obj.View == null) continue;
                 // Top-level objects are placed at their own view's top-left. Deeper offsets are
                 // added inside Render.
                 Render(ctx, obj.View.Rect.TopLeft, obj);
