@@ -256,7 +256,7 @@ namespace Draverio.View.CodeSys
 			for ( int i = 0; i < this.Core.Count; i++ )
 			{
 				var obj = this.Core[ i ];
-				if ( obj == null )
+				if ( obj == null || obj.View == null )
 					continue;
 
 				// Top-level objects start at their own view position, and everything below is
