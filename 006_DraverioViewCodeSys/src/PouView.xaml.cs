@@ -597,11 +597,11 @@ namespace Draverio.View.CodeSys
             if (!iscorechanging)
                 Core?.IvVarCodeChange(e.Offset, e.RemovalLength, e.InsertionLength - e.RemovalLength, UI_VarCode.CharList);
 
-            if (this.Core != null)
+            if (this.Core != null && !iscorechanging)
                 App.MC.Pro.NoticeModifyLad(this.Core.Origin);
 
             // 予約語大文字化
-            if (!iskeyworduppering)
+            if (!iskeyworduppering && !iscorechanging)
                 Task.Factory.StartNew(() =>
                 {
                     while (true) { 
@@ -611,7 +611,7 @@ namespace Draverio.View.CodeSys
                             this.Dispatcher.Invoke(() => { KeywordUpper(UI_VarCode, e); });
                             break;
                         }
-                        catch (Exception) { continue; }
+                        catch (Exception ex) { App.Log.WriteLine(ex.Message); break; }
                     }
                 });
         }
@@ -625,11 +625,11 @@ namespace Draverio.View.CodeSys
             if (!iscorechanging)
                 Core?.IvCodeChange(e.Offset, e.RemovalLength, e.InsertionLength - e.RemovalLength, UI_PouCode.CharList);
 
-            if (this.Core != null)
+            if (this.Core != null && !iscorechanging)
                 App.MC.Pro.NoticeModifyLad(this.Core.Origin);
 
             // 予約語大文字化
-            if (!iskeyworduppering)
+            if (!iskeyworduppering && !iscorechanging)
                 Task.Factory.StartNew(() =>
                 {
                     while (true)
@@ -640,7 +640,7 @@ namespace Draverio.View.CodeSys
                             this.Dispatcher.Invoke(() => { KeywordUpper(UI_PouCode, e); });
                             break;
                         }
-                        catch (Exception) { continue; }
+                        catch (Exception ex) { App.Log.WriteLine(ex.Message); break; }
                     }
                 });
         }
