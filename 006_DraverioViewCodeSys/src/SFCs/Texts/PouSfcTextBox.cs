@@ -64,7 +64,7 @@ namespace Draverio.View.CodeSys.SFCs.Texts
                 // The popup goes on the side with more room, below when the space under the frame
                 // exceeds the space above. When it docks on top, iy moves up by the popup height
                 // so the text grid stays at the frame.
-                this.GD_Main.HorizontalAlignment = ix < parent.ActualWidth - ix - RectOut.Width ? HorizontalAlignment.Right : HorizontalAlignment.Left;
+                this.GD_Main.HorizontalAlignment = ix < parent.ActualWidth - ix - RectOut.Width ? HorizontalAlignment.Left : HorizontalAlignment.Right;
 
                 //ポップアップ配置であれば位置をずらす
                 if (DockPanel.GetDock(this.UI_Popup) == System.Windows.Controls.Dock.Top)
