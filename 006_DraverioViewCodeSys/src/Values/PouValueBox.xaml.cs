@@ -339,7 +339,7 @@ namespace Draverio.View.CodeSys.Values {
                 // box is smaller than the space under it.
                 DockPanel.SetDock(this.UI_Popup,
                     py < parent.ActualHeight - py - RectOut.Height ? System.Windows.Controls.Dock.Bottom : System.Windows.Controls.Dock.Top);
-                this.GD_Main.HorizontalAlignment = px < parent.ActualWidth - px - RectOut.Width ? System.Windows.HorizontalAlignment.Right : System.Windows.HorizontalAlignment.Left;
+                this.GD_Main.HorizontalAlignment = px < parent.ActualWidth - px - RectOut.Width ? System.Windows.HorizontalAlignment.Left : System.Windows.HorizontalAlignment.Right;
                 // With the popup docked on top, the control moves up by the popup's height so the
                 // text grid still sits at py.
                 if (DockPanel.GetDock(this.UI_Popup) == System.Windows.Controls.Dock.Top) {
