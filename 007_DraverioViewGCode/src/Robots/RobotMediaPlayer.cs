@@ -322,9 +322,9 @@ namespace Draverio.View.GCode.Robots
             Vector3D X = new Vector3D(1, 0, 0);
 
             Matrix3D mat1 = this.RotateV2(mat, vz, Z, X);
-            // The second rotation uses vx and Z after the first rotation, so only the twist about
-            // the aligned Z axis is left. This is valid only when vx is perpendicular to vz.
-            return this.RotateV2(mat1, vx * mat1, X, Z * mat1); //因 vx 必须与 vz 垂直，故上式可用
+            // The second rotation uses vx after the first rotation and falls back to the aligned Z
+            // axis, so only the twist about the aligned Z axis is left. This is valid only when vx is perpendicular to vz.
+            return this.RotateV2(mat1, vx * mat1, X, Z); //因 vx 必须与 vz 垂直，故上式可用
         }
 
         protected Matrix3D RotateV2(Matrix3D mat,
