@@ -144,10 +144,8 @@ namespace Draverio.View.GCode.Routes
             this.Height = 24;
             this.Child = grid;
             this.IsOpen = false;
-            // The 2D marker listens to the 3D panel's events, while its position comes from the 2D
-            // panel.
-            player.UI_Panel.ViewportSizeChanged += OnGLViewportSizeChanged;
-            player.UI_Panel.CameraChanged += OnGLCameraChanged;
+            // The 2D marker follows the 2D panel's viewport, from which its position also comes.
+            System.ComponentModel.DependencyPropertyDescriptor.FromProperty(GLCanvas.ViewportProperty, typeof(GLCanvas)).AddValueChanged(player.UI_Panel2D, OnGLCameraChanged);
             // Places the marker once at the default origin.
             UpdateLocation();
         }
