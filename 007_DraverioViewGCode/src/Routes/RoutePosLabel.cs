@@ -4,6 +4,7 @@ using Draverio.Common.Maths.Geometries;
 using Draverio.GL.Canvas;
 using Draverio.GL.Canvas._3D;
 using Draverio.GL.Spirits._3D;
+using System.Globalization;
 using System.Windows.Media;
 using static Draverio.GL.GLFunc;
 
@@ -66,19 +67,19 @@ namespace Draverio.View.GCode.Routes
 			float sy = charUnitHeight * 0.5f;
 			if (position == null)
 				return;
-			DrawLine(sx, sy, charUnitWidth, charUnitHeight, "X", $"{position.X}");
+			DrawLine(sx, sy, charUnitWidth, charUnitHeight, "X", string.Format(CultureInfo.InvariantCulture, "{0}", position.X));
 			// Each axis line sits 1.2 character heights below the one above, leaving a 0.2 gap
 			// between rows.
 			sy += charUnitHeight * 1.2f;
-			DrawLine(sx, sy, charUnitWidth, charUnitHeight, "Y", $"{position.Y}");
+			DrawLine(sx, sy, charUnitWidth, charUnitHeight, "Y", string.Format(CultureInfo.InvariantCulture, "{0}", position.Y));
 			sy += charUnitHeight * 1.2f;
-			DrawLine(sx, sy, charUnitWidth, charUnitHeight, "Z", $"{position.Z}");
+			DrawLine(sx, sy, charUnitWidth, charUnitHeight, "Z", string.Format(CultureInfo.InvariantCulture, "{0}", position.Z));
 			sy += charUnitHeight * 1.2f;
-			DrawLine(sx, sy, charUnitWidth, charUnitHeight, "A", $"{position.A}");
+			DrawLine(sx, sy, charUnitWidth, charUnitHeight, "A", string.Format(CultureInfo.InvariantCulture, "{0}", position.A));
 			sy += charUnitHeight * 1.2f;
-			DrawLine(sx, sy, charUnitWidth, charUnitHeight, "B", $"{position.B}");
+			DrawLine(sx, sy, charUnitWidth, charUnitHeight, "B", string.Format(CultureInfo.InvariantCulture, "{0}", position.B));
 			sy += charUnitHeight * 1.2f;
-			DrawLine(sx, sy, charUnitWidth, charUnitHeight, "C", $"{position.C}");
+			DrawLine(sx, sy, charUnitWidth, charUnitHeight, "C", string.Format(CultureInfo.InvariantCulture, "{0}", position.C));
 		}
 
 		/// <summary>
