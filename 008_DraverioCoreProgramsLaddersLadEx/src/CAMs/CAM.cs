@@ -596,6 +596,7 @@ namespace Draverio.Core.Programs.Ladders.LadExs.CAMs
 			action?.Invoke( this.counter );
 			action?.Invoke( this.numstore );
 			action?.Invoke( this.target );
+			action?.Invoke( this.refaddr );
 			foreach ( var item in this.items )
 			{
 				action?.Invoke( item.Address );
