@@ -203,11 +203,11 @@ namespace Draverio.Core.Programs.Ladders.LadExs.DVITs
             return new LadExTree("DVIT", null)
             {
                 Children = {
-                    new LadExTree("Freq", Freq.Text),
-                    new LadExTree("Pulse", Pulse.Text),
-                    new LadExTree("Acce", Acce.Text),
-                    new LadExTree("Output", Output.Text),
-                    new LadExTree("Direct", Direct.Text),
+                    new LadExTree("Freq", Freq?.Text),
+                    new LadExTree("Pulse", Pulse?.Text),
+                    new LadExTree("Acce", Acce?.Text),
+                    new LadExTree("Output", Output?.Text),
+                    new LadExTree("Direct", Direct?.Text),
                     new LadExTree("Interruption", (Interruption?.E ?? Enum_DVITInterruption.K0_X0RisingEdge).ToString()),
                 }
             };
@@ -224,11 +224,11 @@ namespace Draverio.Core.Programs.Ladders.LadExs.DVITs
                 if (child == null) continue;
                 switch (child.Name)
                 {
-                    case "Freq": Freq.Text = child.Data.ToString(); continue;
-                    case "Pulse": Pulse.Text = child.Data.ToString(); continue;
-                    case "Acce": Acce.Text = child.Data.ToString(); continue;
-                    case "Output": Output.Text = child.Data.ToString(); continue;
-                    case "Direct": Direct.Text = child.Data.ToString(); continue;
+                    case "Freq": if (Freq != null && child.Data != null) Freq.Text = child.Data.ToString(); continue;
+                    case "Pulse": if (Pulse != null && child.Data != null) Pulse.Text = child.Data.ToString(); continue;
+                    case "Acce": if (Acce != null && child.Data != null) Acce.Text = child.Data.ToString(); continue;
+                    case "Output": if (Output != null && child.Data != null) Output.Text = child.Data.ToString(); continue;
+                    case "Direct": if (Direct != null && child.Data != null) Direct.Text = child.Data.ToString(); continue;
                     case "Interruption": Interruption = InterruptionList.FirstOrDefault(_itrp => _itrp.E.ToString().Equals(child.Data.ToString())); continue;
                     default: continue;
                 }
