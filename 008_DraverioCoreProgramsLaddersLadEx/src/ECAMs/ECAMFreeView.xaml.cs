@@ -492,6 +492,7 @@ namespace Draverio.Core.Programs.Ladders.LadExs.ECAMs
         /// </summary>
         private void GD_Data_CellEditEnding(object sender, DataGridCellEditEndingEventArgs e)
         {
+            if (e.EditAction == DataGridEditAction.Cancel) return;
             if (e.Column == DGC_X)
             {
                 if (!(e.EditingElement is TextBox)) return;

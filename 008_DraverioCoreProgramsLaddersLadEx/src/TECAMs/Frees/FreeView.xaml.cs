@@ -88,6 +88,8 @@ namespace Draverio.Core.Programs.Ladders.LadExs.TECAMs.Frees
 
         private void DataGrid_CellEditEnding(object sender, DataGridCellEditEndingEventArgs e)
         {
+            if (e.EditAction == DataGridEditAction.Cancel)
+                return;
             if (!(e.Row.DataContext is FreeParamsKeyPoint))
                 return;
             var keypoint = (FreeParamsKeyPoint)e.Row.DataContext;
