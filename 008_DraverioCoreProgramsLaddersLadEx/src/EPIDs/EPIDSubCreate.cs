@@ -45,9 +45,9 @@ namespace Draverio.Core.Programs.Ladders.LadExs.EPIDs
             this.valuesymbols = args.ToLookup(_arg => _arg.Addr, _arg => _arg.Name);
             this.valueinitializes = args.ToLookup(_arg => _arg.Addr, _arg => _arg.GetInitialValue());
             this.valuereadonlys = args.ToLookup(_arg => _arg.Addr, _arg => _arg.GetReadonlyValue());
-            // Unlike the lookups, ToDictionary throws ArgumentException if two hex arguments share
-            // an address.
-            this.valuehexs = args.Where(_arg => _arg.IsHex()).ToDictionary(_arg => _arg.Addr, _arg => true);
+            // Unlike the lookups, hex flags are kept once per address, however many hex
+            // arguments share it.
+            this.valuehexs = args.Where(_arg => _arg.IsHex()).Select(_arg => _arg.Addr).Distinct().ToDictionary(_addr => _addr, _addr => true);
         }
 
         public EPID Parent { get { return parent; } }

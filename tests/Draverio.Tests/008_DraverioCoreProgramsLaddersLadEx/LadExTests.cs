@@ -215,6 +215,21 @@ namespace Draverio.Tests.LadEx
             Assert.Equal((Enum_EPIDDirection.Positive, Enum_EPIDControlMode.P, Enum_EPIDCalcMode.IncreasePID), (other.Direct.E, other.CtrlMode.E, other.CalcMode.E));
         }
 
+        /// <summary>
+        /// The initializing sub-program (EPID.GetCreates) of two loops left at one argument start,
+        /// whose registers, the hex configuration word among them, are then the same.
+        /// </summary>
+        [Fact]
+        public void EPIDInitializeTakesLoopsSharingTheirRegisters()
+        {
+            var epid = new EPID(null);
+            epid.Items.Add(new EPIDItem(epid) { LoopIndex = 0 });
+            epid.Items.Add(new EPIDItem(epid) { LoopIndex = 1 });
+            var create = Assert.IsType<EPIDSubCreate>(Assert.Single(epid.GetCreates()));
+            Assert.True(Assert.Single(create.ValueHexs).Value);
+            Assert.Equal(2, create.ValueComments[Assert.Single(create.ValueHexs).Key].Count());
+        }
+
         [Fact]
         public void FollowCurveRunsTheStrokeAndComesBackToZero()
         {
