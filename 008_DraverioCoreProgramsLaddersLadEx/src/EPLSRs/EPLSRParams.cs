@@ -109,6 +109,7 @@ namespace Draverio.Core.Programs.Ladders.LadExs.EPLSRs
         string functionname;
         ILadVal address;
         uint channelmask;
+        string channelcode;
         bool codeloaded;
 
         ObservableCollection<EPLSRParamsItem> items = new ObservableCollection<EPLSRParamsItem>();
@@ -211,6 +212,7 @@ namespace Draverio.Core.Programs.Ladders.LadExs.EPLSRs
             functionname = that.functionname;
             Address.Text = that.Address.Text;
             ChannelMask = that.ChannelMask;
+            channelcode = that.channelcode;
             // Carrying codeloaded over lets a clone write code back in Save(ILadUnit) without
             // loading it first.
             codeloaded = that.codeloaded;
@@ -360,6 +362,9 @@ namespace Draverio.Core.Programs.Ladders.LadExs.EPLSRs
                 newcode.Append(string.Format(Draverio.Common.Properties.Resources.Format_PulseNumber_0Phase, i + 1));
                 newcode.Append("\n");
             }
+            // The channel entries are written back as they were read, so the mask survives the
+            // save and the function keeps its register values.
+            newcode.Append(channelcode);
             newcode.Append("}\n");
 
             // The code text is changed on the dispatcher thread, and each open view reloads it
@@ -434,6 +439,7 @@ namespace Draverio.Core.Programs.Ladders.LadExs.EPLSRs
                 // The mask is rebuilt only from the parsed code. Setting it to 0 raises
                 // PropertyChanged, because the lock affects only the curves.
                 ChannelMask = 0;
+                channelcode = string.Empty;
                 for (int i = 0; i < tree.Count; i++)
                 {
                     var item = tree[i];
@@ -483,6 +489,7 @@ namespace Draverio.Core.Programs.Ladders.LadExs.EPLSRs
                                 {
                                     int bit = index - 8092;
                                     ChannelMask |= (1u << bit);
+                                    channelcode += string.Format("\tDWord[{0}]={1};\n", index, value);
                                 }
                             }
                             else
@@ -619,9 +626,6 @@ namespace Draverio.Core.Programs.Ladders.LadExs.EPLSRs
 
                 data_accel.Add(new Point(acc_time, freq2));
 
-                acc_num += acc2_num;
-                acc_time += item.AccelTime;
-
                 for (int a = 1; a < step; a++)
                 {
                     double t = (item.AccelTime * a / (double)step);
@@ -631,6 +635,9 @@ namespace Draverio.Core.Programs.Ladders.LadExs.EPLSRs
 
                     data_number.Add(new Point(ac_time, no));
                 }
+
+                acc_num += acc2_num;
+                acc_time += item.AccelTime;
 
                 data_number.Add(new Point(acc_time, acc_num));
                 data_freq.Add(new Point(acc_time, freq));
