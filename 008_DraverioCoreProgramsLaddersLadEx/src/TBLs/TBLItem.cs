@@ -51,7 +51,7 @@ namespace Draverio.Core.Programs.Ladders.LadExs.TBLs
             IvProp("WaitEvent");
             // Keeps the condition value's Type in step with the chosen wait event. A null event or
             // one not listed leaves the Type unchanged.
-            switch (waitevent?.E)
+            switch (condition == null ? null : waitevent?.E)
             {
                 case Enum_TBLWaitEvent.Wait:
                     condition.Type = TBL.ValType_Condition_WaitSignal;
