@@ -429,8 +429,9 @@ namespace Draverio.Core.Programs.Ladders.LadExs.TECAMs.Flys
                 {
                     // Without a stop, the end point is taken from the deceleration mirrored about
                     // totalpulse and yR.
-                    this.GetPolygon22_X1Pin( x , y , this.XYRate , x + ( totalpulse - x ) * 2 , y + ( yR - y ) * 2 , this.XYRate , totalpulse , out ky , out kv );
-                    kps.Add( new KeyPoint( Enum_KeyPoint.Fly_Decelerate , totalpulse , (int)System.Math.Round(ky) , kv , this.curvetype , this.curveresolution ) );
+                    double ey , ev;
+                    this.GetPolygon22_X1Pin( x , y , this.XYRate , x + ( totalpulse - x ) * 2 , y + ( yR - y ) * 2 , this.XYRate , totalpulse , out ey , out ev );
+                    kps.Add( new KeyPoint( Enum_KeyPoint.Fly_Decelerate , totalpulse , (int)System.Math.Round(ey) , ev , this.curvetype , this.curveresolution ) );
                 }
                 // This reuses kx and ky from GetPolygon22_A1, so it holds exactly when the waiting
                 // branch above was taken.
