@@ -278,11 +278,9 @@ namespace Draverio.Core.Programs.Ladders.LadExs.TECAMs.Shell
                             _y = kpv;
                             // An all-zero speed would give an empty range; fall back to -1..1
                             // before scaling.
-                            if (minv == 0.0) minv = -1.0;
-                            if (maxv == 0.0) maxv = 1.0;
                             // Example: peak |v| 2.0 gives a range of -2.2 to 2.2.
-                            y0 = minv * 1.1;
-                            y1 = maxv * 1.1;
+                            y0 = (minv == 0.0 ? -1.0 : minv) * 1.1;
+                            y1 = (maxv == 0.0 ? 1.0 : maxv) * 1.1;
                             // The range is rebuilt after every segment, so the last pass holds the
                             // limits over the whole curve.
                             nt.Dimension = new MTendencyRectangle(x0, y0, x1 - x0, y1 - y0);
@@ -339,10 +337,8 @@ namespace Draverio.Core.Programs.Ladders.LadExs.TECAMs.Shell
                             _x = kpx;
                             _y = kpv;
                             // Same zero-range guard and 10% padding as the speed plot.
-                            if (minv == 0.0) minv = -1.0;
-                            if (maxv == 0.0) maxv = 1.0;
-                            y0 = minv * 1.1;
-                            y1 = maxv * 1.1;
+                            y0 = (minv == 0.0 ? -1.0 : minv) * 1.1;
+                            y1 = (maxv == 0.0 ? 1.0 : maxv) * 1.1;
                             nt.Dimension = new MTendencyRectangle(x0, y0, x1 - x0, y1 - y0);
                         }
                     }
