@@ -144,9 +144,9 @@ namespace Draverio.Core.Programs.Ladders.LadExs.TECAMs
                 editstyle = Enum_TECAMEditStyle.Selection;
                 ResetLanguage();
             }
-            // The count spans both ends of the name inclusively, so D32 to D46 is 46 − 32 + 1 = 17
+            // The count spans both ends of the name inclusively, so D32 to D46 is 46 − 32 + 1 = 15
             // registers.
-            if (e == Enum_TECAMItem.D32_D46_Reserved) { isreserved = true; reservedcount = 17; }
+            if (e == Enum_TECAMItem.D32_D46_Reserved) { isreserved = true; reservedcount = 15; }
             if (e == Enum_TECAMItem.D52_D70_Reserved) { isreserved = true; reservedcount = 19; }
             if (e == Enum_TECAMItem.D86_D96_Reserved) { isreserved = true; reservedcount = 11; }
             if (e == Enum_TECAMItem.D112_D126_Reserved) { isreserved = true; reservedcount = 15; }
@@ -202,7 +202,7 @@ namespace Draverio.Core.Programs.Ladders.LadExs.TECAMs
             get
             {
                 // Reserved items show an inclusive range. With DataParamsAddr 100,
-                // D32_D46_Reserved gives D132~D148. Without a parent the base is 0.
+                // D32_D46_Reserved gives D132~D146. Without a parent the base is 0.
                 if (isd && isreserved)
                     return string.Format("D{0}~D{1}", (parent?.DataParamsAddr ?? 0) + offset, (parent?.DataParamsAddr ?? 0) + offset + reservedcount - 1);
                 else if (isreserved)
