@@ -214,9 +214,9 @@ namespace Draverio.Dialogs {
             // frame.
             color.Freeze();
             this.UI_Border.BorderBrush = color;
-            // This runs on every change to Source, Target, Tick or TickMax, so it shows the view
-            // even while IsOpen is false. Only the final frame hides it again.
-            this.Visibility = this.Tick == this.TickMax ? Visibility.Hidden : Visibility.Visible;
+            // This runs on every change to Source, Target, Tick or TickMax. It shows the view
+            // only while IsOpen is true, and the final frame hides it again.
+            this.Visibility = !this.IsOpen || this.Tick == this.TickMax ? Visibility.Hidden : Visibility.Visible;
         }
     }
 }
