@@ -585,17 +585,23 @@ namespace Draverio.Dialogs.CodeSys {
 					// A child that cannot be answered directly is pushed onto the stack and
 					// entered. The loop then descends until it reaches something the user can
 					// answer or runs out of children. The children found while descending are
-					// skipped when solved, but their DataType is not copied here.
+					// skipped when solved, and their DataType is filled in first.
 					while (var != null && !var.CanSolveDirectly()) {
 						var work = var;
 						this.ctxstack.Add(work);
 						var = work.SolveNext(null);
 						while (var != null && var.IsAlreadySolved()) {
+							var.DataType = var.GetSolvedDataType();
 							var = work.SolveNext(var);
 						}
 					}
 					// This may still be null if a pushed context had no open children. In that
-					// case the pushed levels stay on the stack for the next call.
+					// case the walk continues from the deepest pushed level, which is then popped.
+					if (var == null) {
+						last = null;
+						top = ctxstack.LastOrDefault();
+						continue;
+					}
 					return var;
 				} else {
 					// This level is exhausted. It is popped, and it becomes "last", so its parent
