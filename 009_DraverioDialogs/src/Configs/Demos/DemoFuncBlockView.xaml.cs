@@ -67,6 +67,8 @@ namespace Draverio.Dialogs.Configs.Demos
       foldingupdatetimer.Interval = TimeSpan.FromSeconds(0.5);
       foldingupdatetimer.Tick += FoldingUpdateTimer_Tick;
       foldingupdatetimer.Start();
+      this.Unloaded += (s, e) => foldingupdatetimer.Stop();
+      this.Loaded += (s, e) => foldingupdatetimer.Start();
 
       // 폴딩, 인젠테이션
       foldingmanager = FoldingManager.Install(CodeTextBox.TextArea);
