@@ -131,7 +131,7 @@ namespace Draverio.Dialogs.Configs.Demos
 			// shifts every later index.
 			List<Brush> brushList = new List<Brush>();
 			brushList.Add(null);
-			brushList.Add(fUnit.Foreground);
+			brushList.Add(fUnit?.Foreground);
 			// When no colour is configured, ?. puts a null brush in the list instead of throwing.
 			brushList.Add(cfg.GetColor(Enum_ColorUsage.TreeselectedItemBk, Enum_ColorStatus.Hover)?.Brush);
 			brushList.Add(cfg.GetColor(Enum_ColorUsage.TreeselectedItemBk, Enum_ColorStatus.Focused)?.Brush);
