@@ -78,7 +78,7 @@ namespace Draverio.Dialogs.Configs.Demos
             // configured.
             var lstBrush = new List<Brush>();
             lstBrush.Add(null);
-            lstBrush.Add(font.Foreground);
+            lstBrush.Add(font?.Foreground);
             lstBrush.Add(cfg.GetColor(Common.UI.Colors.Enum_ColorUsage.ProjTree_Selected, Common.UI.Colors.Enum_ColorStatus.Normal)?.Brush);
             lstBrush.Add(cfg.GetColor(Common.UI.Colors.Enum_ColorUsage.ProjTree_Selected, Common.UI.Colors.Enum_ColorStatus.Selected)?.Brush);
             lstBrush.Add(cfg.GetColor(Common.UI.Colors.Enum_ColorUsage.ProjTree_Selected_Unfocused, Common.UI.Colors.Enum_ColorStatus.Normal)?.Brush);
