@@ -186,10 +186,11 @@ namespace Draverio.Dialogs.Configs.Demos
             ContextMenuFontWeight = fu.Weight;
             ContextMenuFontStretch = fu.Stretch;
             ContextMenuForeground = fu.Foreground;
-            // These two lookups are overwritten without being read, so the hover and active
-            // context-menu fonts have no effect on the preview.
+            // Only the foreground is taken from the hover and active context-menu fonts.
             fu = cfg.GetFont(Enum_FontUsage.MenuContext, Enum_FontStatus.MouseEnter);
+            ContextMenuForegroundMouseEnter = fu.Foreground;
             fu = cfg.GetFont(Enum_FontUsage.MenuContext, Enum_FontStatus.Active);
+            ContextMenuForegroundMouseDown = fu.Foreground;
             // The panel background covers the whole strip, so the image and the toolbar sit on it.
             // The menu then gets its own background on top.
             cu = cfg.GetColor(Enum_ColorUsage.Panel_Toplist_Toplist, Enum_ColorStatus.Normal);

@@ -434,8 +434,11 @@ namespace Draverio.Dialogs.Configs.Demos
             this.ContextMenuFontStretch = font.Stretch;
             this.ContextMenuForeground = font.Foreground;
 
+            // Only the foreground is taken from the hover and pressed context-menu fonts.
             font = cfg.GetFont(Enum_FontUsage.Submenu, Enum_FontStatus.MouseOver);
+            this.ContextMenuForegroundMouseEnter = font.Foreground;
             font = cfg.GetFont(Enum_FontUsage.Submenu, Enum_FontStatus.MouseDown);
+            this.ContextMenuForegroundMouseDown = font.Foreground;
 
             //SP_Topline
             color = cfg.GetColor(Enum_ColorUsage.Topline, Enum_ColorStatus.Default);
