@@ -145,7 +145,7 @@ namespace Draverio.Dialogs.Configs.Demos.ToolBars
                     return;
                 }
 
-                int index = e.Tree.Parent.Children.IndexOf(e.Tree);
+                int index = e.Tree.Parent.Children.TakeWhile(_t => _t != e.Tree).Count(_t => _t.E == Enum_MToolBarTree.Group);
                 MToolBarGroup _child = heap_tbgroups.Alloc();
                 _child.Tree = e.Tree;
                 ui_groups.Insert(index, _child);
@@ -163,13 +163,16 @@ namespace Draverio.Dialogs.Configs.Demos.ToolBars
                     return;
                 }
 
-                int index = e.Tree.Parent.Children.IndexOf(e.Tree);
+                int index = ui_groups.FindIndex(_g => _g.Tree == e.Tree);
                 // The group is read before it leaves the list, then removed from the list and the
                 // panel at the same index before it is returned to the pool.
-                MToolBarGroup _oldgroup = ui_groups[index];
-                ui_groups.RemoveAt(index);
-                stackpanel.Children.RemoveAt(index);
-                heap_tbgroups.Free(_oldgroup);
+                if (index >= 0)
+                {
+                    MToolBarGroup _oldgroup = ui_groups[index];
+                    ui_groups.RemoveAt(index);
+                    stackpanel.Children.RemoveAt(index);
+                    heap_tbgroups.Free(_oldgroup);
+                }
             }
             // 刷新动作
             else if (e.E == Enum_MTreeBarTreeChangedEvent.Reset)
