@@ -2,6 +2,7 @@ using Draverio.Common;
 using Draverio.Common.UI.Colors;
 using Draverio.Dialogs.Configs.Views;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
@@ -100,9 +101,9 @@ namespace Draverio.Dialogs.Configs.MenuBars
                 // Non-group children are skipped in Reset too, so letting them through here would
                 // shift every later index by one.
                 if (e.Tree.E != Enum_DemoMenuBarTreeStatus.Group) return;
-                // The index comes from the tree after the insert, e.g. a new node at position 2
-                // puts its group at Children[2], ahead of the one that was there.
-                int index = e.Tree.Parent.Children.IndexOf(e.Tree);
+                // The index counts the group nodes before it in the tree after the insert, e.g. a
+                // new group after two groups puts its group at Children[2], ahead of the one there.
+                int index = e.Tree.Parent.Children.TakeWhile(c => c != e.Tree).Count(c => c.E == Enum_DemoMenuBarTreeStatus.Group);
                 DemoMenuBarGroup group = root.heap_mbgroups.Alloc();
                 group.Tree = e.Tree;
                 // Each group follows this bar's IsRemoving one way, so switching remove mode here
@@ -122,10 +123,10 @@ namespace Draverio.Dialogs.Configs.MenuBars
             {
                 if (e.Tree.Parent != Tree) return;
                 if (e.Tree.E != Enum_DemoMenuBarTreeStatus.Group) return;
-                int index = e.Tree.Parent.Children.IndexOf(e.Tree);
-                // ui_groups mirrors the group-status children of Tree in order, so the tree index
-                // is also the index into ui_groups and Children; this holds only if the changed
-                // node is still in Tree.Children when Remove is raised.
+                int index = e.Tree.Parent.Children.TakeWhile(c => c != e.Tree).Count(c => c.E == Enum_DemoMenuBarTreeStatus.Group);
+                // ui_groups mirrors the group-status children of Tree in order, so the count of
+                // group nodes before it is the index into ui_groups and Children; this holds only if
+                // the changed node is still in Tree.Children when Remove is raised.
                 DemoMenuBarGroup group = ui_groups[index];
                 ui_groups.RemoveAt(index);
                 this.Children.RemoveAt(index);

@@ -194,7 +194,12 @@ namespace Draverio.Dialogs.Configs.Demos.ToplineModerns.MenuBars
                     if (e.Tree.E != Enum_MenuBarTreeStatus.Group) break;
                     // The position comes from the tree's own child list, so the new group appears
                     // in the same place as its node.
-                    int i = e.Tree.Parent.Children.IndexOf(e.Tree);
+                    int i = 0;
+                    foreach (var c in e.Tree.Parent.Children)
+                    {
+                        if (c == e.Tree) break;
+                        if (c.E == Enum_MenuBarTreeStatus.Group) i++;
+                    }
                     MenuBarGroup g = new MenuBarGroup() { Tree = e.Tree };
                     ui_groups.Insert(i, g);
                     Children.Insert(i, g);
@@ -204,9 +209,10 @@ namespace Draverio.Dialogs.Configs.Demos.ToplineModerns.MenuBars
 
                     if (e.Tree.Parent != Tree) break;
                     if (e.Tree.E != Enum_MenuBarTreeStatus.Group) break;
-                    // The index is read from the tree at event time. That lookup must still find
-                    // the node for RemoveAt to hit the matching group.
-                    int i1 = e.Tree.Parent.Children.IndexOf(e.Tree);
+                    // The index is found by matching each group's own node, so it does not depend
+                    // on the parent list at event time.
+                    int i1 = ui_groups.FindIndex(x => x.Tree == e.Tree);
+                    if (i1 < 0) break;
                     ui_groups.RemoveAt(i1);
                     Children.RemoveAt(i1);
                     break;
