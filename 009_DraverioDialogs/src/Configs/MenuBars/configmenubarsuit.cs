@@ -370,6 +370,22 @@ namespace Draverio.Dialogs.Configs.MenuBars
         }
 
         /// <summary>
+        /// Only One, OneWithLastChildOccupied and Vertical nodes get a view in SP_0.
+        /// </summary>
+        private static bool HasView(DemoMenuBarTree t)
+        {
+            return t.E == Enum_DemoMenuBarTreeStatus.One || t.E == Enum_DemoMenuBarTreeStatus.OneWithLastChildOccupied || t.E == Enum_DemoMenuBarTreeStatus.Vertical;
+        }
+
+        /// <summary>
+        /// The position in SP_0 of the node's view: the number of earlier siblings with a view.
+        /// </summary>
+        private static int ViewIndexOf(DemoMenuBarTree t)
+        {
+            return t.Parent.Children.TakeWhile(c => c != t).Count(HasView);
+        }
+
+        /// <summary>
         /// 当目录支的状态发生改变时执行。
         /// </summary>
         private void OnTreeNodeChanged(object sender, DemoMenuBarTreeChangedEventArgs e)
@@ -380,12 +396,12 @@ namespace Draverio.Dialogs.Configs.MenuBars
                 // group's tree get a view here. Deeper nodes are handled by the button or vertical
                 // that owns them.
                 if (e.Tree.Parent != Tree) return;
-                // Inserting at the node's own index keeps SP_0 in the same order as Tree.Children.
-                // The add button stays last because this index is never past the existing entries.
-                int ix = e.Tree.Parent.Children.IndexOf(e.Tree);
+                // Inserting after the earlier siblings that have a view keeps SP_0 in the same
+                // order as Tree.Children. The add button stays last because this index is never
+                // past the existing entries.
+                int ix = ViewIndexOf(e.Tree);
                 // One and OneWithLastChildOccupied both appear as a single button. Vertical
-                // appears as a list. Any other status adds nothing, and later indices still line
-                // up only if no such nodes exist.
+                // appears as a list. Any other status adds nothing.
                 if (e.Tree.E == Enum_DemoMenuBarTreeStatus.One || e.Tree.E == Enum_DemoMenuBarTreeStatus.OneWithLastChildOccupied)
                 {
                     var obj = root.heap_mbbuttons.Alloc();
@@ -409,10 +425,11 @@ namespace Draverio.Dialogs.Configs.MenuBars
             if (e.Action == Enum_DemoMenuBarTreeChangeAction.Remove)
             {
                 if (e.Tree.Parent != Tree) return;
-                int ix = e.Tree.Parent.Children.IndexOf(e.Tree);
-                // The control to remove is found by the tree node's position, so SP_0.Children
-                // must stay index-aligned with Tree.Children and the node must still be in its
-                // parent when Remove is raised.
+                // A node without a view has nothing to remove.
+                if (!HasView(e.Tree)) return;
+                int ix = ViewIndexOf(e.Tree);
+                // The control to remove is found by the node's position among the siblings that
+                // have a view, so the node must still be in its parent when Remove is raised.
                 var obj = SP_0.Children[ix];
                 // The element is detached before it is returned to its heap so a later Alloc never
                 // receives a control that still has a parent.

@@ -166,11 +166,15 @@ namespace Draverio.Dialogs.Configs.Demos.ToplineModerns.MenuBars
             if (e.Action == Enum_MenuBarTreeChangeAction.Insert)
             {
                 if (e.Tree.Parent != this.Tree) return;
-                // The index in the tree's child list is used directly as the panel index, so the
-                // panel's children must stay in the same order and count as the tree's children.
-                var idx = e.Tree.Parent.Children.IndexOf(e.Tree);
-                // Children whose status is neither One nor Vertical get no view, which would leave
-                // later panel indexes out of step with the tree.
+                // The panel index counts only the earlier siblings that have a view, so the panel
+                // keeps the same order as the tree's children.
+                var idx = 0;
+                foreach (var sib in e.Tree.Parent.Children)
+                {
+                    if (sib == e.Tree) break;
+                    if (sib.E == Enum_MenuBarTreeStatus.One || sib.E == Enum_MenuBarTreeStatus.Vertical) idx++;
+                }
+                // Children whose status is neither One nor Vertical get no view.
                 if (e.Tree.E == Enum_MenuBarTreeStatus.One)
                 {
                     // The bottom margin of 21 keeps single buttons clear of the 20-pixel caption
@@ -189,9 +193,15 @@ namespace Draverio.Dialogs.Configs.Demos.ToplineModerns.MenuBars
                 // Events are raised for nodes anywhere in the tree; only direct children of this
                 // group change this panel.
                 if (e.Tree.Parent != this.Tree) return;
-                // The index is read from the tree at event time, so the removed node must still be
-                // in its parent's list when Remove is raised.
-                var idx = e.Tree.Parent.Children.IndexOf(e.Tree);
+                // Only children with a view are counted, as on insert; a child without a view
+                // has nothing to remove. The node is still in its parent's list when Remove is raised.
+                if (e.Tree.E != Enum_MenuBarTreeStatus.One && e.Tree.E != Enum_MenuBarTreeStatus.Vertical) return;
+                var idx = 0;
+                foreach (var sib in e.Tree.Parent.Children)
+                {
+                    if (sib == e.Tree) break;
+                    if (sib.E == Enum_MenuBarTreeStatus.One || sib.E == Enum_MenuBarTreeStatus.Vertical) idx++;
+                }
                 this.SP_0.Children.RemoveAt(idx);
             }
             if (e.Action == Enum_MenuBarTreeChangeAction.Reset)
