@@ -88,9 +88,9 @@ namespace Draverio.Dialogs.Configs.Demos.ToplineModerns.MenuBars
                 // in the tree are ignored here.
                 if (e.Tree.Parent != Tree) return;
                 if (e.Tree.E != Enum_MenuBarTreeStatus.Top) return;
-                // The node's position in its parent is used for all three lists, so the tabs keep
-                // the tree's order.
-                int index = e.Tree.Parent.Children.IndexOf(e.Tree);
+                // The node's position among its Top siblings is used for all three lists, so the
+                // tabs keep the tree's order.
+                int index = TopIndexOf(e.Tree);
                 MenuBarTopLabel top = new MenuBarTopLabel() { Header = e.Tree.Name };
                 MenuBar bar = new MenuBar() { Tree = e.Tree, Label = top };
                 top.MouseDown += OnTopLabelMouseDown;
@@ -105,7 +105,9 @@ namespace Draverio.Dialogs.Configs.Demos.ToplineModerns.MenuBars
                 if (e.Tree.E != Enum_MenuBarTreeStatus.Top) return;
                 // The removed node must still be in Parent.Children when Remove is raised, because
                 // its position is what locates the label and bar pair.
-                int index = e.Tree.Parent.Children.IndexOf(e.Tree);
+                int index = TopIndexOf(e.Tree);
+                int selected = SelectedIndex;
+                if (index <= selected) SelectedIndex = -1;
                 MenuBar bar = ui_bars[index];
                 MenuBarTopLabel top = ui_tops[index];
                 top.MouseDown -= OnTopLabelMouseDown;
@@ -113,6 +115,7 @@ namespace Draverio.Dialogs.Configs.Demos.ToplineModerns.MenuBars
                 ui_bars.RemoveAt(index);
                 ui_tops.RemoveAt(index);
                 SP_Top.Children.RemoveAt(index);
+                if (index <= selected) SelectedIndex = index < selected ? selected - 1 : Math.Min(selected, ui_tops.Count - 1);
             }
             else if (e.Action == Enum_MenuBarTreeChangeAction.Reset)
             {
@@ -398,12 +401,29 @@ namespace Draverio.Dialogs.Configs.Demos.ToplineModerns.MenuBars
         /// </summary>
         public void IvLang()
         {
-            // This expects every child of Tree to have a label at the same index in ui_tops.
+            // Each Top child of Tree has a label at its position among the Top children in ui_tops.
+            int j = 0;
             for (int i = 0; i < Tree.Children.Count; i++) 
             {
                 MenuBarTree tree = Tree.Children[i];
-                ui_tops[i].Header = tree.Name;
+                if (tree.E != Enum_MenuBarTreeStatus.Top) continue;
+                ui_tops[j++].Header = tree.Name;
             }
+        }
+
+        /// <summary>
+        /// 節點在同層 Top 節點中的位置
+        /// </summary>
+        int TopIndexOf(MenuBarTree node)
+        {
+            int count = 0;
+            for (int i = 0; i < node.Parent.Children.Count; i++)
+            {
+                MenuBarTree child = node.Parent.Children[i];
+                if (child == node) break;
+                if (child.E == Enum_MenuBarTreeStatus.Top) count++;
+            }
+            return count;
         }
 
         /// <summary>
