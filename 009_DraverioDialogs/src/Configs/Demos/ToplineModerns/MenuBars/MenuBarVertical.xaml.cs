@@ -21,7 +21,7 @@ namespace Draverio.Dialogs.Configs.Demos.ToplineModerns.MenuBars
         /// <summary>
         /// 组件列表
         /// </summary>
-        private List<MenuBarSmallButton> ui_btns;
+        private List<MenuBarSmallButton> ui_btns = new List<MenuBarSmallButton>();
 
         /// <summary>
         /// 初始化组件
@@ -98,9 +98,9 @@ namespace Draverio.Dialogs.Configs.Demos.ToplineModerns.MenuBars
                     return;
                 }
 
-                // The insert event fires after the node is in its parent's list, so IndexOf
-                // returns its final position.
-                int index = e.Tree.Parent.Children.IndexOf(e.Tree);
+                // The insert event fires after the node is in its parent's list, so counting the
+                // type One nodes before it gives its final button position.
+                int index = ButtonIndexOf(e.Tree);
                 MenuBarSmallButton _button = new MenuBarSmallButton()
                 {
                     Tree = e.Tree
@@ -121,9 +121,9 @@ namespace Draverio.Dialogs.Configs.Demos.ToplineModerns.MenuBars
                     return;
                 }
 
-                // The remove event fires before the node leaves its parent's list, so IndexOf
-                // still returns its position.
-                int index = e.Tree.Parent.Children.IndexOf(e.Tree);
+                // The remove event fires before the node leaves its parent's list, so counting the
+                // type One nodes before it still gives its button position.
+                int index = ButtonIndexOf(e.Tree);
                 Children.RemoveAt(index);
                 ui_btns.RemoveAt(index);
                 return;
@@ -167,6 +167,25 @@ namespace Draverio.Dialogs.Configs.Demos.ToplineModerns.MenuBars
                     Children.Add(_mbb);
                 }
             }
+        }
+        /// <summary>
+        /// 按钮位置
+        /// </summary>
+        private int ButtonIndexOf(MenuBarTree tree)
+        {
+            int index = 0;
+            foreach (MenuBarTree _mbr in tree.Parent.Children)
+            {
+                if (_mbr == tree)
+                {
+                    break;
+                }
+                if (_mbr.E == Enum_MenuBarTreeStatus.One)
+                {
+                    index++;
+                }
+            }
+            return index;
         }
         /// <summary>
         /// 更新资源
