@@ -81,9 +81,9 @@ namespace Draverio.Dialogs.Configs.MenuBars
                 // holds a reference to it.
                 if (command != null) command.PropertyChanged -= OnCommandPropertyChanged;
             }
-            // This block runs only when the new value is an ICommand. The else branch below
-            // handles a command that does not resolve to an IMCommand.
-            if (e.NewValue is ICommand)
+            // This block runs when the new value is an ICommand or null. The else branch below
+            // handles a value that does not resolve to an IMCommand.
+            if (e.NewValue is ICommand || e.NewValue == null)
             {
                 ICommand newValue = (ICommand)e.NewValue;
                 if (newValue is IMCommand) command = (IMCommand)newValue;
