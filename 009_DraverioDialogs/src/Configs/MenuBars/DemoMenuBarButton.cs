@@ -711,7 +711,7 @@ namespace Draverio.Dialogs.Configs.MenuBars
     /// <param name="bykeyboard">bykeyboard是否是通过键盘操作而非鼠标</param>
     public void Execute(bool bykeyboard = false)
     {
-      if (Tree.Children.Count() > 0) 
+      if (Tree != null && Tree.Children.Count() > 0) 
       {
         // With children, a mouse press opens the submenu only from the bottom half, the arrow row;
         // Enter opens it from either half. A tree without children does nothing here.
