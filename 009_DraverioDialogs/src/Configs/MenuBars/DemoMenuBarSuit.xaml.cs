@@ -168,10 +168,10 @@ namespace Draverio.Dialogs.Configs.MenuBars
                     return;
                 if (e.Tree.E != Enum_DemoMenuBarTreeStatus.Top)
                     return;
-                // The node is already in Children when Insert is raised, so its index there is the
-                // slot in ui_bars, ui_tops and SP_Labels. All three lists must stay parallel with
-                // the Top children.
-                int index = e.Tree.Parent.Children.IndexOf(e.Tree);
+                // The node is already in Children when Insert is raised, so the Top children before
+                // it give the slot in ui_bars, ui_tops and SP_Labels. All three lists must stay
+                // parallel with the Top children.
+                int index = e.Tree.Parent.Children.TakeWhile(c => c != e.Tree).Count(c => c.E == Enum_DemoMenuBarTreeStatus.Top);
                 var tl = heap_toplabels.Alloc();
                 var mb = heap_menubars.Alloc();
                 mb.Tree = e.Tree;
@@ -193,14 +193,21 @@ namespace Draverio.Dialogs.Configs.MenuBars
                 // On Remove, the index is read while the node is still in Children. For example,
                 // removing the second tab removes element 1 from each parallel list before the bar
                 // and label go back to their pools.
-                int index = e.Tree.Parent.Children.IndexOf(e.Tree);
+                int index = e.Tree.Parent.Children.TakeWhile(c => c != e.Tree).Count(c => c.E == Enum_DemoMenuBarTreeStatus.Top);
                 var mb = ui_bars[index];
                 var tl = ui_tops[index];
+                int sel = SelectedIndex;
+                if (index <= sel)
+                    SelectedIndex = -1;
                 ui_bars.RemoveAt(index);
                 ui_tops.RemoveAt(index);
                 SP_Labels.Children.RemoveAt(index);
                 heap_menubars.Free(mb);
                 heap_toplabels.Free(tl);
+                if (index < sel)
+                    SelectedIndex = sel - 1;
+                else if (index == sel)
+                    SelectedIndex = Math.Min(sel, ui_bars.Count - 1);
             }
             else if (e.Action == Enum_DemoMenuBarTreeChangeAction.Reset)
             {
@@ -487,14 +494,15 @@ namespace Draverio.Dialogs.Configs.MenuBars
         }
 
         /// <summary>
-        /// Refreshes the label headers from the tree names. This assumes every child of Tree is a
-        /// Top node, so the child index matches ui_tops.
+        /// Refreshes the label headers from the tree names. Only the Top children of Tree have a
+        /// label, in the same order as ui_tops.
         /// </summary>
         public void IvLang()
         {
-            for (int i = 0; i < Tree.Children.Count; i++)
+            var tops = Tree.Children.Where(c => c.E == Enum_DemoMenuBarTreeStatus.Top).ToList();
+            for (int i = 0; i < tops.Count; i++)
             {
-                var tree = Tree.Children[i];
+                var tree = tops[i];
                 var label = ui_tops[i];
                 label.Tree = tree;
                 label.Header = tree.Name;
