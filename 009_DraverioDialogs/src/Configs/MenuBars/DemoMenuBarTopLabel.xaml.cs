@@ -28,6 +28,7 @@ namespace Draverio.Dialogs.Configs.MenuBars
         public DemoMenuBarTopLabel(DemoMenuBarTree tree)
         {
             InitializeComponent();
+            Tree = tree;
             InitializeBackground();
             this.Loaded += OnLoaded;
             this.Unloaded += OnUnloaded;
