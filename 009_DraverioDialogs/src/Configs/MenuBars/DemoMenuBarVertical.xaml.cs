@@ -83,9 +83,14 @@ namespace Draverio.Dialogs.Configs.MenuBars
                 if (e.Tree.Parent != this.Tree) { return; }
                 if (e.Tree.E != Enum_DemoMenuBarTreeStatus.One && e.Tree.E != Enum_DemoMenuBarTreeStatus.OneWithLastChildOccupied) { return; }
                 
-                // The node's index in the tree's child list is used directly as its position in
-                // both ui_btns and Children.
-                var index = e.Tree.Parent.Children.IndexOf(e.Tree);
+                // The node's position in both ui_btns and Children is the number of earlier
+                // siblings that also get a small button.
+                var index = 0;
+                foreach (var sib in e.Tree.Parent.Children)
+                {
+                    if (sib == e.Tree) { break; }
+                    if (sib.E == Enum_DemoMenuBarTreeStatus.One || sib.E == Enum_DemoMenuBarTreeStatus.OneWithLastChildOccupied) { index++; }
+                }
                 var btn = this.root.heap_mbsbuttons.Alloc();
                 btn.Tree = e.Tree;
                 // Each button follows this panel's IsRemoving one way. Reset sets the same
@@ -103,9 +108,9 @@ namespace Draverio.Dialogs.Configs.MenuBars
                 if (e.Tree.Parent != this.Tree) { return; }
                 if (e.Tree.E != Enum_DemoMenuBarTreeStatus.One && e.Tree.E != Enum_DemoMenuBarTreeStatus.OneWithLastChildOccupied) { return; }
 
-                // The button is found by the node's position in the tree. It is taken out of both
+                // The button is found by the node it shows. It is taken out of both
                 // lists and then handed back to the root's shared heap.
-                var index = e.Tree.Parent.Children.IndexOf(e.Tree);
+                var index = this.ui_btns.FindIndex(b => b.Tree == e.Tree);
                 var btn = this.Children[index] as DemoMenuBarSmallButton;
                 this.Children.RemoveAt(index);
                 this.ui_btns.RemoveAt(index);
