@@ -222,6 +222,8 @@ namespace Draverio.Dialogs.Configs.Views
             using (var _dialog = new System.Windows.Forms.ColorDialog())
             {
                 var _unit = GetSelectedColor();
+                if (_unit == null)
+                    return;
                 var _color = _unit.GetWinformColor();
                 _dialog.Color = _color;
 
@@ -252,6 +254,8 @@ namespace Draverio.Dialogs.Configs.Views
         private void BN_Alpha_Click(object sender, RoutedEventArgs e)
         {
             var _unit = GetSelectedColor();
+            if (_unit == null)
+                return;
             var _brush = _unit.Brush as SolidColorBrush;
 
             if (_brush == null)
