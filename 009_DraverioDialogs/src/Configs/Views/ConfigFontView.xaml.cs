@@ -95,6 +95,7 @@ namespace Draverio.Dialogs.Configs.Views {
 
 
         public ConfigFontView() {
+            SetCurrentValue(ModifiesProperty, new List<IConfigFontModify>());
             InitializeComponent();
         }
 
