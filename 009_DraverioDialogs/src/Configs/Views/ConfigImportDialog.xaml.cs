@@ -146,6 +146,8 @@ namespace Draverio.Dialogs.Configs.Views
 			ConfigImportType _type = new ConfigImportType(Enum_ImportType.AppConfig);
 			_typeList.Add(_type);
 
+			FilePath = null;
+			IsChecked = false;
 			ConfigTypeList = _typeList;
 			// The list setter has already picked the first entry; this then prefers the entry
 			// matching SelectedTypePreview, and falls back to null if none matches.
