@@ -176,7 +176,7 @@ namespace Draverio.Dialogs.Printers
             {
                 //横向填充
                 ctx.PushTransform(new ScaleTransform(ah / h, ah / h));
-                ctx.PushTransform(new TranslateTransform(((aw - w * ah / h) / 2), 0));
+                ctx.PushTransform(new TranslateTransform(((aw * h / ah - w) / 2), 0));
                 // The pen width is in paper units, and the scale multiplies it by ah/h. This gives
                 // 2 and 1 device units on screen. For example, with h=297 and ah=300 the dash pen
                 // is about 1.98 wide.
@@ -189,7 +189,7 @@ namespace Draverio.Dialogs.Printers
                 ctx.PushTransform(new ScaleTransform(aw / w, aw / w));
                 // Paper is narrower in ratio than the control when w/h < aw/ah. For example,
                 // 210/297≈0.71 < 400/300≈1.33 fits the height, and otherwise the width fills.
-                ctx.PushTransform(new TranslateTransform(0, ((ah - h * aw / w) / 2)));
+                ctx.PushTransform(new TranslateTransform(0, ((ah * w / aw - h) / 2)));
                 pen_dash.Thickness = 2 * w / aw;
                 pen_border.Thickness = 1 * w / aw;
             }

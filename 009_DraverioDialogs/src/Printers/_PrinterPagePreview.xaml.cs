@@ -103,7 +103,7 @@ namespace Draverio.Dialogs.Printers
             if (paper_width / paper_height < width / height)
             {
                 ctx.PushTransform(new ScaleTransform(height / paper_height, height / paper_height));
-                ctx.PushTransform(new TranslateTransform((width - paper_width * height / paper_height) / 2, 0));
+                ctx.PushTransform(new TranslateTransform((width * paper_height / height - paper_width) / 2, 0));
                 // Pens are drawn in paper units, so thicknesses are divided by the scale to come
                 // out near 2 and 1 screen pixels; with the numbers above, 2 * 297 / 300 = 1.98.
                 dash_pen.Thickness = 2 * paper_height / height;
@@ -112,7 +112,7 @@ namespace Draverio.Dialogs.Printers
             else
             {
                 ctx.PushTransform(new ScaleTransform(width / paper_width, width / paper_width));
-                ctx.PushTransform(new TranslateTransform(0, (height - paper_height * width / paper_width) / 2));
+                ctx.PushTransform(new TranslateTransform(0, (height * paper_width / width - paper_height) / 2));
                 dash_pen.Thickness = 2 * paper_width / width;
                 border_pen.Thickness = 1 * paper_width / width;
             }
