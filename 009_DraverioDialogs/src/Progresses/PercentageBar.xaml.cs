@@ -8,7 +8,7 @@ namespace Draverio.Dialogs.Progresses
     {
         #region Percentage
 
-        protected static readonly DependencyProperty PercentageProperty = DependencyProperty.Register("Precentage", typeof(double), typeof(PercentageBar), new PropertyMetadata(0.0, OnPropertyChanged_Percentage));
+        protected static readonly DependencyProperty PercentageProperty = DependencyProperty.Register("Percentage", typeof(double), typeof(PercentageBar), new PropertyMetadata(0.0, OnPropertyChanged_Percentage));
 
         public double Percentage
         {
