@@ -447,7 +447,8 @@ namespace Draverio.Dialogs.Progresses
             }
             switch (this.lastitem.Status)
             {
-                case Enum_ProgressStatus.Done:
+                case Enum_ProgressStatus.Yes:
+                case Enum_ProgressStatus.Finish:
                 case Enum_ProgressStatus.YesNo:
                 case Enum_ProgressStatus.Password:
                     return true;
