@@ -121,8 +121,8 @@ namespace Draverio.Dialogs.Projects
             list.Add(etype);
             {
                 // すべての変数
-                var item = new ExportItem(Enum_ExportItem.TypeList, etype, pro.VES.All);
-                etype.Items.Add(item);
+                var allItem = new ExportItem(Enum_ExportItem.TypeList, etype, pro.VES.All);
+                etype.Items.Add(allItem);
                 for (int i = 0; i < pro.VES.UserCount; i++)
                 {
                     var vall = pro.VES.GetUser(i);
