@@ -387,6 +387,7 @@ namespace Draverio.Dialogs.Projects.Ladders {
             // Font size follows the height, less a margin of 6. For example, h = 24 gives 18. A
             // height of 6 or less gives a size of zero or below.
             var sz = (int)(h - 6);
+            if (sz <= 0) return;
             var font = new Typeface(new FontFamily("Consolas"), FontStyles.Normal, FontWeights.Bold, FontStretches.Normal);
             switch (unit.Type?.E) {
                 case Enum_ILadUnitType.条件合成器_直列:
