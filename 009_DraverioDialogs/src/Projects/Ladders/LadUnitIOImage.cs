@@ -83,6 +83,7 @@ namespace Draverio.Dialogs.Projects.Ladders {
             // The font is 6 units smaller than the control's height, truncated to a whole number.
             // For example, a height of 20.7 gives a size of 14.
             var fontSize = (int)(height - 6);
+            if (fontSize <= 0) return;
             var typeface = new Typeface(new FontFamily("Consolas"), FontStyles.Normal, FontWeights.Bold, FontStretches.Normal);
             // Types not listed leave the symbol null, and no main text is drawn for them.
             switch (unit.Type?.E) {
