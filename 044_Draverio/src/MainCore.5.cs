@@ -74,7 +74,7 @@ namespace Draverio
             {
                 return null;
             }
-            return ladunitparafuncdialog.Name;
+            return ladunitparafuncdialog.FuncName;
         }
 
         public void NoticeBusyBackworkBegin()

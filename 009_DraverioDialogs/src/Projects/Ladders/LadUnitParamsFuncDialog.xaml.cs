@@ -255,9 +255,8 @@ namespace Draverio.Dialogs.Projects.Ladders
             // "SetXParams_1" taken the result is "SetXParams_2".
             while (funcs.FirstOrDefault(_func => _func.Name == _newname) != null)
                 _newname = string.Format("{0}_{1}", _name, ++_index);
-            // This sets the control's Name, not the bound FuncName, so the FuncName text box does
-            // not show the suggestion.
-            Name = _newname;
+            // This sets the bound FuncName, so the FuncName text box shows the suggestion.
+            FuncName = _newname;
             _name = Common.Properties.Resources.MC_Pulse_Params_Setting; _newname = _name; _index = 0;
             // Same suffix scheme for the block name, checked against all blocks including library
             // ones.
