@@ -33,7 +33,7 @@ namespace Draverio.Dialogs.Projects.Ladders
         public static readonly DependencyProperty AccuracyProperty = DependencyProperty.Register(
             "Accuracy",
             typeof(int),
-            typeof(TECAMDataSetSelectDialog),
+            typeof(TECAMLoadFromCADDialog),
             new PropertyMetadata(64));
 
         /// <summary>
