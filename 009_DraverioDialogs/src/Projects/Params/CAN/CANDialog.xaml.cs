@@ -224,6 +224,7 @@ namespace Draverio.Dialogs.Projects.Params.CAN
             var hpath = System.IO.Path.Combine(dir, "p.h");
             var cpath = System.IO.Path.Combine(dir, "p.c");
             var epath = System.IO.Path.Combine(dir, "p.exe");
+            System.IO.File.Delete(epath);
             this.Core.CreatePrintH(hpath);
             this.Core.CreatePrintC(cpath, hpath);
             // -- 运行编译
@@ -256,7 +257,7 @@ namespace Draverio.Dialogs.Projects.Params.CAN
                 err.Append(compiler.StandardError.ReadToEnd());
             }
             // Success is judged by whether the output file exists, not by the exit code. An
-            // executable left over from an earlier run would also pass this check.
+            // executable left over from an earlier run is deleted before compiling.
             if (!System.IO.File.Exists(epath))
             {
                 System.Windows.MessageBox.Show(err.ToString());
@@ -269,6 +270,7 @@ namespace Draverio.Dialogs.Projects.Params.CAN
             // relative name data.bin, and its text output is looked for in that same folder.
             compiler.StartInfo.WorkingDirectory = dir;
             compiler.StartInfo.Arguments = "data.bin";
+            System.IO.File.Delete(System.IO.Path.Combine(dir, "CAN_data_format.txt"));
             compiler.StartInfo.CreateNoWindow = true;
             compiler.StartInfo.UseShellExecute = false;
             compiler.StartInfo.RedirectStandardOutput = true;
