@@ -27,7 +27,7 @@ namespace Draverio.Dialogs.Projects.Params
         
         /// <summary>
         /// One view per slot, reused across Core changes; the list only grows, so views past
-        /// Core.Count keep their old content on the canvas.
+        /// Core.Count are collapsed on the canvas.
         /// </summary>
         private List<ExModUnitView> unitviews;
         private ExModUnitDialog unitdialog;
@@ -84,7 +84,7 @@ namespace Draverio.Dialogs.Projects.Params
                     (core[i] as System.ComponentModel.INotifyPropertyChanged).PropertyChanged += this.OnCoreItemPropertyChanged;
             }
 
-            this.Update();
+            if (this.Core != null) this.Update();
             return;
         }
 
@@ -120,6 +120,7 @@ namespace Draverio.Dialogs.Projects.Params
                 ExModUnitView view = unitviews[id];
                 IExModUnit dev = this.Core[id];
                 view.Core = dev;
+                view.Visibility = Visibility.Visible;
                 view.Update();
                 Canvas.SetLeft(view, left);
                 Canvas.SetTop(view, top);
@@ -128,6 +129,8 @@ namespace Draverio.Dialogs.Projects.Params
                 // For example, IDs 0 to 7 go in row 0 and ID 8 starts at left 0, top th + 4.
                 if ((dev.ID & 7) == 7) { left = 0.0; top += th + 4; }
             }
+            for (int id = this.Core.Count; id < unitviews.Count; id++)
+                unitviews[id].Visibility = Visibility.Collapsed;
             CV_Units.Width = ur * 8;
             // Height is the top of the last row begun. A partial last row that is not closed by an
             // ID ending in 7 adds no height.
