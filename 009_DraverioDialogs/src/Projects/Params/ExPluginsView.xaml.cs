@@ -101,7 +101,7 @@ namespace Draverio.Dialogs.Projects.Params
                 for (int i = 0; i < this.unitviews.Count; i++)
                 {
                     this.CV_Units.Children.Add(this.unitviews[i]);
-                    if (i > this.Core.ExistPluginsCount) break;
+                    if (i + 1 >= this.Core.ExistPluginsCount) break;
                 }
             }
 
@@ -132,7 +132,7 @@ namespace Draverio.Dialogs.Projects.Params
             // The canvas keeps a floor of 600 by 440, so the scroll area has that minimum extent
             // even with few plugins.
             this.CV_Units.Width = Math.Max(ur * 8, 600);
-            this.CV_Units.Height = Math.Max(top, 440);
+            this.CV_Units.Height = Math.Max(left > 0 ? top + th : top, 440);
             this.UpdateEnableds();
         }
 
