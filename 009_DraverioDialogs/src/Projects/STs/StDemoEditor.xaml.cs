@@ -81,6 +81,14 @@ namespace Draverio.Dialogs.Projects.STs
         {
             if (CodeTextBox.ScrollViewer != null)
                 CodeTextBox.ScrollViewer.ScrollChanged += ScrollViewer_ScrollChanged;
+            CodeTextBox.Loaded += (s, e) =>
+            {
+                if (CodeTextBox.ScrollViewer != null)
+                {
+                    CodeTextBox.ScrollViewer.ScrollChanged -= ScrollViewer_ScrollChanged;
+                    CodeTextBox.ScrollViewer.ScrollChanged += ScrollViewer_ScrollChanged;
+                }
+            };
         }
         public void ApplyFontAndColor()
         {
