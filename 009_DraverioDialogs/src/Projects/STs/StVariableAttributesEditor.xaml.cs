@@ -221,6 +221,7 @@ namespace Draverio.Dialogs.Projects.STs
 			}
 
 			// アドレスの競合をチェックする。
+			ConflictedValue = null;
 			CheckConflict();
 		}
 
@@ -520,14 +521,14 @@ namespace Draverio.Dialogs.Projects.STs
 		}
 
 		/// <summary>
-		/// This throws when AddressEntry is null. The clear path removes only a conflict error, so
+		/// This throws when a conflict is set while AddressEntry is null. The clear path removes only a conflict error, so
 		/// any other error already on the entry is kept.
 		/// </summary>
 		private void OnConflictedValueChanged( DependencyPropertyChangedEventArgs e )
 		{
 			if( ConflictedValue != null ) {
 				AddressEntry.Error = new ValueConflictError( ConflictedValue );
-			} else if( AddressEntry.Error is ValueConflictError ) {
+			} else if( AddressEntry?.Error is ValueConflictError ) {
 				AddressEntry.Error = null;
 			}
 			UpdateConflictErrorLabel();
