@@ -265,12 +265,14 @@ namespace Draverio.Dialogs.Projects.Values {
 					break;
 				case '(':
 					// Only the operator depth is stored. Brackets carry no value of their own, and
-					// a ')' just drops the mark so the operators inside can then be reduced
-					// together with the outer ones.
+					// a ')' reduces the operators inside down to a single value and then drops
+					// the mark.
 					brkts.Add(ops.Count());
 					sidx = i + 1;
 					break;
 				case ')':
+					SafeParseVal(i);
+					while (brkts.Count() > 0 && ops.Count() > brkts.LastOrDefault() && vals.Count() == ops.Count() + 1) CalculatVal();
 					if (brkts.Count() > 0) brkts.RemoveAt(brkts.Count() - 1);
 					sidx = i + 1;
 					break;
