@@ -1201,8 +1201,9 @@ namespace AlmeRo
 			// Recovery pass. For each group whose flag is still false, the user's file is
 			// overwritten with its default copy and LoadXmls runs once more with
 			// unloaded_reloading set to true. That second call skips this block, so there is at
-			// most one extra level of recursion. Font, colour and theme are only reset when not in
-			// backwork, because backwork never loads them and their flags stay false.
+			// most one extra level of recursion. Font, colour, theme, key, menu bar and toolbar are
+			// only reset when not in backwork, because backwork never loads them and their flags
+			// stay false.
 			if (!unloaded_reloading)
 			{
 				bool reload_xml = false;
@@ -1266,7 +1267,7 @@ namespace AlmeRo
 					}
 					catch (Exception) { }
 				}
-				if (!App.xmlloaded_hotkey)
+				if (!App.xmlloaded_hotkey && !backwork)
 				{
 					reload_xml = true;
 					try
@@ -1277,7 +1278,7 @@ namespace AlmeRo
 					}
 					catch (Exception) { }
 				}
-				if (!App.xmlloaded_menubar)
+				if (!App.xmlloaded_menubar && !backwork)
 				{
 					reload_xml = true;
 					try
@@ -1288,7 +1289,7 @@ namespace AlmeRo
 					}
 					catch (Exception) { }
 				}
-				if (!App.xmlloaded_toolbar)
+				if (!App.xmlloaded_toolbar && !backwork)
 				{
 					reload_xml = true;
 					try
@@ -2463,6 +2464,7 @@ namespace AlmeRo
 					// Used devices go into the global Device.List together with all their
 					// children. Unused ones are only attached to their series' unused counterpart.
 					Device macro = new Device(null, xe_macro);
+					DeviceSeries ser = serser;
 
 					if (macro.IsUsed)
 					{
@@ -2476,16 +2478,16 @@ namespace AlmeRo
 					}
 					else
 					{
-						serser = unirser;
+						ser = unirser;
 						macro.Series = unirser;
 					}
 
-					if (serser != null)
+					if (ser != null)
 					{
-						serser.Devices.Add(macro);
+						ser.Devices.Add(macro);
 						// A used device is also listed under DeviceSeries.PLC when its series' E
 						// value has any of the low six bits set.
-						if (((int)serser.E & 0x3F) != 0 && macro.IsUsed)
+						if (((int)ser.E & 0x3F) != 0 && macro.IsUsed)
 						{
 							DeviceSeries.PLC.Devices.Add(macro);
 						}
@@ -3048,6 +3050,10 @@ namespace AlmeRo
 				xe.Value = "English";
 			if (Draverio.Common.App.LS.Lang == 1)
 				xe.Value = "Chinese";
+			if (Draverio.Common.App.LS.Lang == 2)
+				xe.Value = "Russian";
+			if (Draverio.Common.App.LS.Lang == 3)
+				xe.Value = "Turkey";
 		}
 
 		private void SaveModules(XElement xe)
