@@ -89,10 +89,18 @@ namespace AlmeRo
 				stringBuilder.Append(string.Join(" ", args));
 				stringBuilder.Append("\"");
 				processStartInfo.Arguments = stringBuilder.ToString();
-				// The runas verb asks Windows for elevation; this process then exits without
-				// running the app.
+				// The runas verb asks Windows for elevation, which only the shell does; this process
+				// then exits without running the app.
+				processStartInfo.UseShellExecute = true;
 				processStartInfo.Verb = "runas";
-				Process.Start(processStartInfo);
+				try
+				{
+					Process.Start(processStartInfo);
+				}
+				catch (System.ComponentModel.Win32Exception)
+				{
+					// Elevation was declined; exit without running the app.
+				}
 			}
 		}
 
