@@ -2605,7 +2605,7 @@ namespace Draverio
 			if (canonlinedownload == true)
 			{
 				var dev = App.MC.Pro.Device;
-				if (dev.IsMini == dev0.IsMini &&								// 型号家族一致
+				if (dev0 != null && dev.IsMini == dev0.IsMini &&								// 型号家族一致
 					dev.Parent == dev0 &&										// 工程型号是设备型号的子型号
 					dev0.CANModule != dev.CANModule)							// 是新型模块
 					canonlinedownload = false;
@@ -3134,7 +3134,7 @@ namespace Draverio
 			{
 				// USB authentication failures reopen the port, with a 1 s pause for XHSC and 500
 				// ms otherwise. USB or HID timeouts do the same, with 1.5 s for HPM.
-				Device d = Device.Get(plcinfo.DeviceIdenCode);					// XHSC DLoad BUG Repair
+				Device d = plcinfo != null ? Device.Get(plcinfo.DeviceIdenCode) : null;	// XHSC DLoad BUG Repair
 				if (d != null && d.IsXHSC == true)
 				{
 					com.Core?.Close();
@@ -3151,7 +3151,7 @@ namespace Draverio
 			else if ((com.Way?.E == Enum_CommWay.Usb || com.Way?.E == Enum_CommWay.Hid) &&
 				e.E == Enum_CommActionEvent.RetryFail)			// 通信口状态断开
 			{
-				Device d = Device.Get(plcinfo.DeviceIdenCode);
+				Device d = plcinfo != null ? Device.Get(plcinfo.DeviceIdenCode) : null;
 				if (d != null && d.IsHPM == true)
 				{
 					com.Core?.Close();
