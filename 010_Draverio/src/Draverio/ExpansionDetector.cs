@@ -331,6 +331,7 @@ namespace Draverio
             }
             else
             {
+                if (attach_can) { num = para.ExMods.Count; }
                 for (; num > 0; num--)
                 {
                     IExModUnit unit = para.ExMods[num - 1];
