@@ -166,6 +166,8 @@ namespace Draverio.Extensions
             {
                 foreach (var dllentry in this.dllentries)
                 {
+                    if (string.IsNullOrEmpty(dllentry))
+                        continue;
                     // An entry that exists as given is loaded as is; otherwise it is taken as
                     // relative to the package folder.
                     if (!File.Exists(dllentry))
