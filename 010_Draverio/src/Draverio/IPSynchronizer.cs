@@ -145,12 +145,13 @@ namespace Draverio
                 this.com.Add(action);
                 // At most two more starts 3 seconds apart; if the link is still down, the run
                 // fails from the worker task.
-                for (int i = 0; this.com.IsConnected == false && i < 2; i++)
+                for (int i = 0; this.IsFree == false && this.com.IsConnected == false && i < 2; i++)
                 {
                     System.Threading.Thread.Sleep(3000);
+                    if (this.IsFree == true) return;
                     com.StartForReason("连接失败，尝试重新连接。");
                 }
-                if (this.com.IsConnected == false)
+                if (this.IsFree == false && this.com.IsConnected == false)
                 {
                     com.AbortForReason("重新连接失败。");
                     this.IvFail();
@@ -346,6 +347,7 @@ namespace Draverio
                                     if (this.com.IsConnected == false)
                                     {
                                         com.AbortForReason("重新连接失败。");
+                                        this.com.NetParams.LoadRestore();
                                         this.IvFail();
                                         // Return is needed because IvFail has already reset the
                                         // state to 空闲; queuing the test package after that would
