@@ -3004,9 +3004,8 @@ namespace Draverio
                         if (App.MC.GXW3Pro != null)
                         {
                             // This mode takes the selected unit from its own ladder record.
-                            // FirstOrDefault followed by a member access needs a matching record
-                            // to exist.
-                            lunitgetter = App.MC.GXW3Pro.Lads.FirstOrDefault(_gxwlad => _gxwlad.Lad == lader).SelectedUnit;
+                            // With no matching record, no unit is selected.
+                            lunitgetter = App.MC.GXW3Pro.Lads.FirstOrDefault(_gxwlad => _gxwlad.Lad == lader)?.SelectedUnit;
                         }
                         string instructionurl = lunitgetter?.Type?.HelpUrl;
                         IHelpPage htgetter = App.MW.MainTab.Help_First();
@@ -3436,7 +3435,7 @@ namespace Draverio
                 case Enum_MUICommand.UDVPluginImport:
                     {
                         OpenFileDialog pluginopener = new OpenFileDialog();
-                        pluginopener.Filter = string.Format("{0}|*.{1};{2}|*.{3}", Draverio.Common.Properties.Resources.OpenDialog_UDVFile, "udv", Draverio.Common.Properties.Resources.OpenDialog_SR3File, "sr3");
+                        pluginopener.Filter = string.Format("{0}|*.{1}|{2}|*.{3}", Draverio.Common.Properties.Resources.OpenDialog_UDVFile, "udv", Draverio.Common.Properties.Resources.OpenDialog_SR3File, "sr3");
                         if (pluginopener.ShowDialog() != true)
                         {
                             break;
