@@ -2840,7 +2840,7 @@ namespace Draverio
                 // entry that matches the active lad.
                 if (App.MC.GXW3Pro != null)
                 {
-                    unit = App.MC.GXW3Pro.Lads.FirstOrDefault(_gxwlad => _gxwlad.Lad == lad).SelectedUnit;
+                    unit = App.MC.GXW3Pro.Lads.FirstOrDefault(_gxwlad => _gxwlad.Lad == lad)?.SelectedUnit;
                 }
                 String url = unit != null ? unit.Type?.HelpUrl : null;
                 var hp = App.MW.MainTab.Help_First();
@@ -3405,7 +3405,7 @@ namespace Draverio
                 //解析文件
                 OpenFileDialog dialog = new OpenFileDialog();
                 // The filter has two entries, one for udv files and one for sr3 files.
-                dialog.Filter = string.Format("{0}|*.{1};{2}|*.{3}", Common.Properties.Resources.OpenDialog_UDVFile, "udv", Common.Properties.Resources.OpenDialog_SR3File, "sr3");
+                dialog.Filter = string.Format("{0}|*.{1}|{2}|*.{3}", Common.Properties.Resources.OpenDialog_UDVFile, "udv", Common.Properties.Resources.OpenDialog_SR3File, "sr3");
                 bool? bResult = dialog.ShowDialog();
                 if (bResult != true)
                 {
