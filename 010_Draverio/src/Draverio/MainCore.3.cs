@@ -183,6 +183,7 @@ namespace Draverio
                         // The list is cleared before copying, so it holds only the failures from
                         // this relink.
                         Pro.RelinkFaileds.Clear();
+                        if (_scb != null)
                         foreach (var item in _scb.RelinkFaileds)
                         {
                             Pro.RelinkFaileds.Add(item);
@@ -546,7 +547,7 @@ namespace Draverio
         }
         /// <summary>
         /// Keeps IUDVExecutor entries in MonitorViewports in step with the collection's add and
-        /// remove events.
+        /// remove events, rebuilt from App.UDVExec on Reset.
         /// </summary>
         private void OnUDVExecCollectionChanged(object sender,
             System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
@@ -562,7 +563,7 @@ namespace Draverio
                             pro.VS.MonitorViewports.Remove(item);
                         }
                     }
-                    foreach (var item in Common.App.PV)
+                    foreach (var item in Common.App.UDVExec)
                     {
                         var _tmp = (Common.UDVs.Executes.IUDVExecutor)item;
                         pro.VS.MonitorViewports.Add(_tmp);
