@@ -791,10 +791,11 @@ namespace Draverio
                     path = string.Format("{0}\\{1}.{2}", dialogx.FilePath, dialogx.ProjectName, extension);
                     var dirname = System.IO.Path.GetDirectoryName(path);
                     if (!System.IO.Directory.Exists(dirname)) { System.IO.Directory.CreateDirectory(dirname); }
-                    var stream = System.IO.File.Create(path);
+                    var existed = System.IO.File.Exists(path);
+                    var stream = existed ? System.IO.File.Open(path, System.IO.FileMode.Open, System.IO.FileAccess.Write) : System.IO.File.Create(path);
                     if (System.IO.File.Exists(path))
                     {
-                        stream.Close(); Draverio.Common.IO.FileExtensions.SafeDelete(path);
+                        stream.Close(); if (!existed) { Draverio.Common.IO.FileExtensions.SafeDelete(path); }
                     }
                     else { throw new System.IO.FileNotFoundException(); }
                 }
