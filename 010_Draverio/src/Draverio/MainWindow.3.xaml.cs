@@ -163,6 +163,7 @@ namespace Draverio
             switch ( MCommand.Get( cmd )?.E ) {
                 case Enum_MUICommand.ValElemItemAdd: {
                         var tab = this.GetValElemTabItem();
+                        if ( tab == null ) break;
                         // The base element tab does not accept inserted rows; the user gets a
                         // message instead and nothing changes.
                         if ( tab.E == Enum_ValElemTabItem.Base ) {
@@ -179,6 +180,7 @@ namespace Draverio
                     }
                 case Enum_MUICommand.ValInitItemAdd: {
                         var tab = this.GetValInitTabItem();
+                        if ( tab == null ) break;
                         var index = this.valinit.GetSelectedIndex();
                         if ( index >= 0 && index < tab.OldList.Count ) tab.InsertAt( index );
                         if ( index >= 0 ) this.valinit.SelectIntoView( index );
@@ -186,6 +188,7 @@ namespace Draverio
                     }
                 case Enum_MUICommand.ValMoniItemAdd: {
                         var tab = this.GetValMoniTabItem();
+                        if ( tab == null ) break;
                         var index = this.valmoni.GetSelectedIndex();
                         if ( index >= 0 && index < tab.OldList.Count ) tab.InsertAt( index );
                         if ( index >= 0 ) this.valmoni.SelectIntoView( index );
