@@ -415,15 +415,15 @@ namespace Draverio
                 // decides whether Return commits an item or just closes the popup.
                 ladvalpopup.LastDevice = Draverio.View.Programs.Ladders.Lines.Enum_LadTextLinePopup_Device.Keyboard;
                 // Clamping keeps the index inside the list: from 0 it stays at 0, and with 5 items
-                // it stops at 4. If the list is empty the Min gives -1 and the Max lifts it back
-                // to 0, so Up and Down never produce a negative index.
-                ladvalpopup.SelectedIndex = Math.Max(0, Math.Min(ladvalpopup.ItemsSource.Count - 1, ladvalpopup.SelectedIndex - 1));
+                // it stops at 4. If the list is empty the Min gives -1, so no item is highlighted
+                // and Return does not commit.
+                ladvalpopup.SelectedIndex = Math.Min(ladvalpopup.ItemsSource.Count - 1, Math.Max(0, ladvalpopup.SelectedIndex - 1));
             }
             if (e.Key == Key.Down)
             {
                 e.Handled = true;
                 ladvalpopup.LastDevice = Draverio.View.Programs.Ladders.Lines.Enum_LadTextLinePopup_Device.Keyboard;
-                ladvalpopup.SelectedIndex = Math.Max(0, Math.Min(ladvalpopup.ItemsSource.Count - 1, ladvalpopup.SelectedIndex + 1));
+                ladvalpopup.SelectedIndex = Math.Min(ladvalpopup.ItemsSource.Count - 1, Math.Max(0, ladvalpopup.SelectedIndex + 1));
             }
         }
 
