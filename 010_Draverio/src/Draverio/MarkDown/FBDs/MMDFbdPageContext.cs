@@ -34,7 +34,7 @@ namespace Draverio.MarkDown.FBDs
         {
             this.pagesize = _pagesize;
             this.fbd = _fbd;
-            this.net = this.fbd[0];
+            this.net = null;
             this.x = 0;
             // A Y of -1 marks the network header as not yet printed. The loop in Print draws it
             // before row 0.
@@ -442,7 +442,6 @@ namespace Draverio.MarkDown.FBDs
                 this.PrintUnit(net.GetU(i, y), i, y, x); this.PrintUnit(net.GetV(i, y), i, y, x);
                 this.PrintUnit(net.GetU(i - 1, y), i, y, x); this.PrintUnit(net.GetU(i + 1, y), i, y, x);
             }
-            this.printedheight += MMDFbdView.UnitHeight;
             return MMDFbdView.UnitHeight;
         }
         // 打印分件
