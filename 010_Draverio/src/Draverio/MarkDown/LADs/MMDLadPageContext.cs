@@ -283,7 +283,7 @@ namespace Draverio.MarkDown.LADs
                         // pass every row of the band prints its remaining columns.
                         for (int i = y; i <= yt; i++)
                         {
-                            printedheight += PrintLine(i, x, next_x, out next);
+                            PrintLine(i, x, next_x, out next);
                             if (next != null)
                             {
                                 return next;
