@@ -143,6 +143,7 @@ namespace Draverio.MarkDown.LADs
                     // The same middle-third clip turns the full-height ellipse into two arcs.
                     ctx.PushClip(new RectangleGeometry(new Rect(x, y + UnitHeight / 3, UnitWidth, UnitHeight / 3)));
                     ctx.DrawLine(Pen_Line, new Point(x, y + UnitHeight / 2), new Point(x + UnitWidth * 0.25, y + UnitHeight / 2));
+                    ctx.DrawLine(Pen_Line, new Point(x + UnitWidth * 0.75, y + UnitHeight / 2), new Point(x + UnitWidth, y + UnitHeight / 2));
                     ctx.DrawEllipse(null, Pen_Line, new Point(x + UnitWidth / 2, y + UnitHeight / 2), UnitWidth * 0.25, UnitHeight / 2);
                     ctx.Pop();
                     break;
@@ -266,7 +267,7 @@ namespace Draverio.MarkDown.LADs
                         // third of UnitHeight lower.
                         int r = (i + 1) % unit.Width;
                         int c = (i + 1) / unit.Width;
-                        if (ux == unit.X + r)
+                        if (ux == unit.X + r && uy == unit.Y)
                         {
                             // If "type:text" is too wide for a cell, only the text is shown. If
                             // that is still too wide and a store is present, its address is shown
