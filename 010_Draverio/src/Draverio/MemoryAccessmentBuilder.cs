@@ -106,7 +106,7 @@ namespace Draverio
             //计算FLASH大小
             uint targetFlashCapacity;
             // Falls back to 128 KiB when the CPU does not declare a flash capacity.
-            if (!project.Device.Cpu.Properties.TryGet<uint>("FlashCapacity", out targetFlashCapacity))
+            if (cpu == null || !cpu.Properties.TryGet<uint>("FlashCapacity", out targetFlashCapacity))
                 accessment.FlashCapacity = 131072;
             else
                 accessment.FlashCapacity = (int)targetFlashCapacity;
@@ -207,13 +207,13 @@ namespace Draverio
 
             // The default BSS window is 0x20000000 to 0x20020000 (128 KiB) when the CPU does not
             // declare one.
-            if (!project.Device.Cpu.Properties.TryGet<uint>("BSS_Min", out bsskeymin))
+            if (cpu == null || !cpu.Properties.TryGet<uint>("BSS_Min", out bsskeymin))
                 bsskeymin = 0x2000_0000;
-            if (!project.Device.Cpu.Properties.TryGet<uint>("BSS_Max", out bsskeymax))
+            if (cpu == null || !cpu.Properties.TryGet<uint>("BSS_Max", out bsskeymax))
                 bsskeymax = 0x2002_0000;
 
             MemoryUsed useram;
-            if (project.Device.Cpu.Tranditional)
+            if (cpu != null && cpu.Tranditional)
             {
                 // In this branch ladderused stays 0, so both entries are reported with zero size
                 // against the whole BSS window.
