@@ -102,12 +102,14 @@ namespace Draverio
             int avl = 0;
             int bleft = 0;
             // Reads only when PeekNamedPipe reports bytes waiting, so ReadFile does not block the
-            // thread on an empty pipe.
-            if (PeekNamedPipe(hi, null, 0, ref bytesread, ref avl, ref bleft) != 0 && avl > 0)
+            // thread on an empty pipe, and no more than the ring has room for; one slot stays
+            // free, so a full ring never looks empty.
+            int room = recvbuf.Length - 1 - ((recvbuf_end - recvbuf_start + recvbuf.Length) % recvbuf.Length);
+            if (room > 0 && PeekNamedPipe(hi, null, 0, ref bytesread, ref avl, ref bleft) != 0 && avl > 0)
             {
-                ReadFile(hi, this.pipebuf, this.pipebuf.Length, ref bytesread, IntPtr.Zero);
+                ReadFile(hi, this.pipebuf, Math.Min(this.pipebuf.Length, room), ref bytesread, IntPtr.Zero);
                 // Each byte is appended at the ring's end index, which wraps to 0 at the buffer
-                // length; nothing checks the end against the start while writing.
+                // length.
                 for (int i = 0; i < bytesread; i++)
                 {
                     recvbuf[recvbuf_end++] = pipebuf[i];
