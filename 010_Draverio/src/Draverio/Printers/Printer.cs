@@ -342,7 +342,7 @@ namespace Draverio.Printers
                section.Blocks.Add( pinstrow );
                // Slot 0 holds the instruction name and slots 1..Count hold the operands, hence
                // Count + 1 passes. An INV unit gives empty slots that still get their tabs.
-               for ( int k = 0; k < unit.Count + 1; k++ )
+               for ( int k = 0; k < (unit?.Count ?? 0) + 1; k++ )
                {
                   string txt = string.Empty;
                   if ( unit != null &&
