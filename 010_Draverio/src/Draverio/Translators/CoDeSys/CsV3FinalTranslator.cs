@@ -724,8 +724,8 @@ namespace Draverio.Translators.CoDeSys
         {
             // The keys are type GUIDs as stored in the files, and the values are the signatures
             // used in the switches and template names. Two different GUIDs both map to "Block".
-            // Adding a key that is already present throws, so this table can be filled only once
-            // per instance.
+            // The table is cleared first, so it can be filled again on the same instance.
+            guidandsignatures.Clear();
             guidandsignatures.Add("225bfe47-7336-4dbc-9419-4105a7c831fa", "Device");
             guidandsignatures.Add("639b491f-5557-464c-af91-1471bac9f549", "Application");
             guidandsignatures.Add("40b404f9-e5dc-42c6-907f-c89f4a517386", "PLC logic");
@@ -2009,9 +2009,9 @@ namespace Draverio.Translators.CoDeSys
         {
             V3FileObjectTemplate _template = default(V3FileObjectTemplate);
 
-            // The output list is cloned from the whole Block template and its OutputItems child
+            // The output list is cloned from the saved list template and its OutputItems child
             // refilled. Every output is kept, null records included.
-            if (!signatureandtemplates.TryGetValue("Block", out _template))
+            if (!signatureandtemplates.TryGetValue("OutputItemsList", out _template))
             {
                 return null;
             }
