@@ -100,9 +100,9 @@ namespace Draverio.Translators.Delta
                             }
                         }
                         // Outputs are stacked in one column that starts at the total input width.
-                        // The offset of 7 makes the network wide enough to hold the output column
-                        // that begins at column 7. For example, an output 3 wide gives a network
-                        // width of at least 10.
+                        // The network is made wide enough to hold the output column where it
+                        // begins, at column 7 or at the input width if wider. For example, an
+                        // output 3 wide gives a network width of at least 10.
                         foreach (var isproinunit in isproang.Outputs)
                         {
                             this._Measure(isproinunit);
@@ -111,7 +111,7 @@ namespace Draverio.Translators.Delta
                                 isprect.X = pw;
                                 isprect.Y = ph;
                                 ph += isprect.H;
-                                pw2 = Math.Max(pw2, 7 + isprect.W);
+                                pw2 = Math.Max(pw2, Math.Max(pw, 7) + isprect.W);
                             }
                         }
                         ph2 = Math.Max(ph2, ph);
