@@ -275,10 +275,10 @@ namespace Draverio.Translators.Step7
                 case "==D": return Common.Programs.Ladders.Enum_ILadUnitType.ComEQBD;
                 case "==R": return Common.Programs.Ladders.Enum_ILadUnitType.ComEQBR;
                 case "==S": return Common.Programs.Ladders.Enum_ILadUnitType.ComEQS;
-                case "<>B": return Common.Programs.Ladders.Enum_ILadUnitType.ComEQB;
-                case "<>I": return Common.Programs.Ladders.Enum_ILadUnitType.ComEQB;
-                case "<>D": return Common.Programs.Ladders.Enum_ILadUnitType.ComEQBD;
-                case "<>R": return Common.Programs.Ladders.Enum_ILadUnitType.ComEQBR;
+                case "<>B": return Common.Programs.Ladders.Enum_ILadUnitType.ComNEB;
+                case "<>I": return Common.Programs.Ladders.Enum_ILadUnitType.ComNEB;
+                case "<>D": return Common.Programs.Ladders.Enum_ILadUnitType.ComNEBD;
+                case "<>R": return Common.Programs.Ladders.Enum_ILadUnitType.ComNEBR;
                 case "<>S": return Common.Programs.Ladders.Enum_ILadUnitType.ComNES;
                 case "<=B": return Common.Programs.Ladders.Enum_ILadUnitType.ComLEB;
                 case "<=I": return Common.Programs.Ladders.Enum_ILadUnitType.ComLEB;
