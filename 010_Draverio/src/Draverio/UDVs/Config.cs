@@ -110,10 +110,21 @@ namespace Draverio.UDVs
                 return default(T);
             }
 
-            object kvalue = obj.GetType().GetProperty(items[start]).GetValue(obj);
+            var kproperty = obj.GetType().GetProperty(items[start]);
+            if (kproperty == null)
+            {
+                return default(T);
+            }
+
+            object kvalue = kproperty.GetValue(obj);
             if (kvalue == null)
             {
                 return default(T);
+            }
+
+            if (start + 1 < items.Length)
+            {
+                return GetProperty<T>(kvalue, items, start + 1);
             }
 
             if (typeof(T).IsAssignableFrom(kvalue.GetType()))
