@@ -61,6 +61,11 @@ namespace Draverio.Upgrates
                     }
                     else
                     {
+                        System.Version kparsed;
+                        if (kversiontext != null && System.Version.TryParse(kversiontext.Trim(), out kparsed))
+                        {
+                            return new LaterVersion(new Draverio.Common.Version(kparsed.Major, kparsed.Minor, Math.Max(kparsed.Build, 0)), kdownloadurl);
+                        }
                         return new LaterVersion(new Draverio.Common.Version(3, 3, 0), kdownloadurl);
                     }
                 }
