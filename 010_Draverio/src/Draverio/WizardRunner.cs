@@ -763,6 +763,8 @@ namespace Draverio
                         if (_core.Lad?.E == Enum_ValMoniLad.Current)
                         {
                             ILad curlad = _core.CurrentLad;
+                            if (curlad != null)
+                            {
                             #region 一つ目のリストを取得
                             int n0 = 0;
                             // By default every network of the current ladder is covered. The
@@ -839,6 +841,7 @@ namespace Draverio
                             }
                             list.IsListObserved = true;
                             #endregion
+                            }
                         }
                         else if (_core.IsOneTable)
                         {
