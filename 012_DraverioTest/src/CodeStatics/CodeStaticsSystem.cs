@@ -114,7 +114,16 @@ namespace Draverio.Test.CodeStatics
                 {
                     selffile = new CodeStaticsFile(this.roottree, _filename, isfile);
                 }
-                foreach (string subfilename in Directory.GetFileSystemEntries(_filename))
+                string[] entries;
+                try
+                {
+                    entries = Directory.GetFileSystemEntries(_filename);
+                }
+                catch (UnauthorizedAccessException)
+                {
+                    entries = new string[0];
+                }
+                foreach (string subfilename in entries)
                 {
                     _Create(selffile, subfilename);
                 }
