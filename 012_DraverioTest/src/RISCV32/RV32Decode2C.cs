@@ -377,6 +377,7 @@ namespace Draverio.Test.RISCV32
                                         i_body = i + 2;
                                         for (; i < content.Length && content[i] != '\r' && content[i] != '\n'; i++) ;
                                         var code = content.Substring(i_body, i - i_body - 1);
+                                        i--;
                                         if (code.Contains("true")) { code = "\treturn 1;"; }
                                         else { code = "\treturn 0;"; }
                                         if (body == ctx.MacType.Name) { code_Support = code; } else { anocs.Code_Support = code; }
@@ -515,6 +516,7 @@ namespace Draverio.Test.RISCV32
                 sw.WriteLine("{");
                 // Only sizes 2 and 4 are tried. Any other size, or no match, leaves inst marked
                 // invalid and returns 0.
+                sw.WriteLine("\tinst->valid = 0;");
                 sw.WriteLine("\tif (size == 2)");
                 sw.WriteLine("\t{");
                 sw.WriteLine("\t\tRV32DEC_DMT_Decode_b2(inst, data);");
@@ -830,9 +832,10 @@ namespace Draverio.Test.RISCV32
                                 || Regex_Null_DARV32Inst.Match(text).Success
                                 || Regex_Assign_DARV32Inst.Match(text).Success)
                             {
-                                // Creating, nulling and returning the inst object are dropped,
-                                // since the C function fills the caller's inst and the Decode
-                                // wrapper adds its own return.
+                                // Nulling and returning the inst object are dropped and creating
+                                // it only marks inst valid, since the C function fills the
+                                // caller's inst and the Decode wrapper adds its own return.
+                                if (!Regex_Null_DARV32Inst.Match(text).Success) { sb.Append("inst->valid = 1;"); }
                                 except = true;
                             }
                             else if (Regex_Ret_DARV32Inst.Match(text).Success)
@@ -962,7 +965,7 @@ namespace Draverio.Test.RISCV32
                 var temp = sb;
                 sb = new StringBuilder();
                 sb.AppendLine("\tchar* osp = RV32DEC_SPool_Malloc();");
-                sb.AppendLine("\tinst->valid = 1;");
+                sb.AppendLine("\tinst->valid = 0;");
                 sb.AppendLine("\tinst->enumInst = dec->enumInst;");
                 sb.AppendLine("\tinst->data = data;");
                 sb.AppendLine("\tinst->size = dec->bytesCount;");
@@ -974,7 +977,7 @@ namespace Draverio.Test.RISCV32
                     sb.AppendLine("\t*(osp++) = 0;");
                 }
                 sb.AppendLine("\tRV32DEC_SPool_Update(osp);");
-                sb.AppendLine("\treturn 1;");
+                sb.AppendLine("\treturn inst->valid;");
             }
             return Tabby(sb.ToString());
         }
