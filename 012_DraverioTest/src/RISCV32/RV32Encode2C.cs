@@ -521,6 +521,8 @@ namespace Draverio.Test.RISCV32
                                         // With a "\r\n" ending this drops the character just
                                         // before '\r', typically the ';'.
                                         string method_code = source.Substring(last_ime_index, i - last_ime_index - 1);
+                                        // Steps back so the line break itself is handled on the next pass.
+                                        i--;
                                         if (method_code.Contains("true"))
                                         {
                                             method_code = "\treturn 1;";
