@@ -227,7 +227,7 @@ namespace Draverio.Simulate.Decrypts
                 data[5] = this.oldcode;
                 CommByteWriter.WriteShort(data, 6, (short)this.oldstat);
                 Array.Copy(this.oldpack.Data, off, data, 8, cmd_length);
-                MC.Com.WriteCRC(data, 0, nread - 2, data, nread);
+                MC.Com.WriteCRC(data, 0, nread - 2, data, nread - 2);
 
                 this.oldstat = -1;
                 return null;
