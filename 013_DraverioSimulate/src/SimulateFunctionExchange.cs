@@ -19,10 +19,10 @@ namespace Draverio.Simulate
             SimulateFunctionExcItem item = null;
             StringBuilder sb = new StringBuilder();
             sb.Clear();
-            // Rounds half up by truncating and adding 1 when the fraction is at least 0.5: 2.5
-            // gives 3. For negatives truncation goes toward zero and the fraction is never
-            // positive, so -2.7 gives -2.
-            sb.Append("int __simulate_round_UNIQUEDNAMEABC123(double in) { return (int)in + ((in - (int)in >= 0.5) ? 1 : 0); }");
+            // Rounds half away from zero by truncating and adding 1 when the fraction is at least
+            // 0.5: 2.5 gives 3. For negatives 1 is subtracted instead when the fraction is at
+            // least 0.5, so -2.7 gives -3.
+            sb.Append("int __simulate_round_UNIQUEDNAMEABC123(double in) { return (in < 0) ? (int)in - (((int)in - in >= 0.5) ? 1 : 0) : (int)in + ((in - (int)in >= 0.5) ? 1 : 0); }");
             item = new SimulateFunctionExcItem();
             item.OldName = "round";
             item.NewName = "__simulate_round_UNIQUEDNAMEABC123";
@@ -30,7 +30,7 @@ namespace Draverio.Simulate
             items.Add(item);
 
             sb.Clear();
-            sb.Append("int __simulate_roundf_UNIQUEDNAMEABC123(float in) { return (int)in + ((in - (int)in >= 0.5) ? 1 : 0); }");
+            sb.Append("int __simulate_roundf_UNIQUEDNAMEABC123(float in) { return (in < 0) ? (int)in - (((int)in - in >= 0.5) ? 1 : 0) : (int)in + ((in - (int)in >= 0.5) ? 1 : 0); }");
             item = new SimulateFunctionExcItem();
             item.OldName = "roundf";
             item.NewName = "__simulate_roundf_UNIQUEDNAMEABC123";

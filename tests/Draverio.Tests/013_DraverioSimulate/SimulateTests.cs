@@ -1,4 +1,6 @@
 using System;
+using System.Diagnostics;
+using System.IO;
 using Draverio.Simulate;
 using Draverio.Simulate.Contexts;
 using Xunit;
@@ -18,6 +20,37 @@ namespace Draverio.Tests.Simulate
             foreach (var item in fx.Items)
             {
                 Assert.Contains(item.NewName + "(", impl);
+            }
+        }
+
+        /// <summary>
+        /// The replacements as the simulation's C build takes them: round goes half away from
+        /// zero on both sides, as the round it replaces.
+        /// </summary>
+        [Fact]
+        public void ImplementCode_RoundsNegativesAsRoundDoes()
+        {
+            var fx = new SimulateFunctionExchange();
+            string dir = Path.Combine(Path.GetTempPath(), "round_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            try
+            {
+                File.WriteAllText(Path.Combine(dir, "r.c"), "#include <stdio.h>\n" + fx.ImplementCode()
+                    + fx.Exchange("int main(void) { printf(\"%d %d %d %d\", round(-2.7), roundf(-2.5f), round(-2.2), round(2.5)); return 0; }\n"));
+                string Run(string file, string args)
+                {
+                    var p = Process.Start(new ProcessStartInfo(file, args) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
+                    string output = p.StandardOutput.ReadToEnd() + p.StandardError.ReadToEnd();
+                    p.WaitForExit();
+                    Assert.True(p.ExitCode == 0, output);
+                    return output;
+                }
+                Run("gcc", $"-w -o \"{dir}/r\" \"{dir}/r.c\"");
+                Assert.Equal("-3 -3 -2 3", Run(Path.Combine(dir, "r"), string.Empty));
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
             }
         }
 
