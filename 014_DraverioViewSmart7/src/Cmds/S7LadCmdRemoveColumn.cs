@@ -91,7 +91,7 @@ namespace Draverio.View.Smart7.Cmds
                 {
                     if (!s && !s1 && (right - left) <= 3)
                         s2 = true;
-                    if (!s || !s1)
+                    if (s || s1)
                     {
                         if ((right - left) <= 2)
                             s2 = true;
