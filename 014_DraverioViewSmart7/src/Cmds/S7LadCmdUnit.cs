@@ -110,7 +110,7 @@ namespace Draverio.View.Smart7.Cmds
 
                         if (Ump != null && Ump != Umm)
                         {
-                            offy = newunit.Y + newunit.Height - y;
+                            offy = Math.Max(offy, newunit.Y + newunit.Height - y);
                         }
                         if (offy > 0)
                             break;
