@@ -250,6 +250,7 @@ namespace Draverio.GL.Canvas
         }
         protected virtual void OnAliasedChanged(DependencyPropertyChangedEventArgs e)
         {
+            if (!isinitialized) return;
             GL.MakeSureCurrentContext(context);
             if (!Aliased) GLFunc.Enable(Define.GL_LINE_SMOOTH);
             else GLFunc.Disable(Define.GL_LINE_SMOOTH);
@@ -560,7 +561,7 @@ namespace Draverio.GL.Canvas
             view.M11 = scalex;
             view.M22 = scaley;
             view.OffsetX = -origin.X * scalex;
-            view.OffsetY = -origin.Y * scalex;
+            view.OffsetY = -origin.Y * scaley;
 
             IvViewportTransformed();
             Viewport = GetViewport();
@@ -636,7 +637,7 @@ namespace Draverio.GL.Canvas
             view.M11 = scalex;
             view.M22 = scaley;
             view.OffsetX = -(center.X - activew * (1 / scalex) * 0.5f) * scalex;
-            view.OffsetY = -(center.Y - activeh * (1 / scaley) * 0.5f) * scalex;
+            view.OffsetY = -(center.Y - activeh * (1 / scaley) * 0.5f) * scaley;
 
             IvViewportTransformed();
             Viewport = GetViewport();
