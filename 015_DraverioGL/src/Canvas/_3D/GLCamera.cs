@@ -486,13 +486,13 @@ namespace Draverio.GL.Canvas._3D
             Vector3F ky = -see;
             float t = see.Length;
             ky.Normalize();
-            // hair is tilted first and then see is turned using the new hair; swapping these steps
-            // changes the result. see keeps its length and the eye stays fixed, so the target
-            // moves.
+            // hair and see are both turned from their values before the call. see keeps its
+            // length and the eye stays fixed, so the target moves.
+            Vector3F h0 = hair * (1 / hair.Length);
             hair = hair * cosA + ky * sinA;
             hair.Normalize();
             see.Normalize();
-            see = see * cosA + hair * sinA;
+            see = see * cosA + h0 * sinA;
             see.Normalize();
             see *= t;
 
