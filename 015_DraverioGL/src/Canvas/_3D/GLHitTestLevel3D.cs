@@ -163,6 +163,7 @@ namespace Draverio.GL.Canvas._3D
 
             // Render
             _CreateResource();
+            Canvas3D_FollowCamera();
             Render();
         }
 
@@ -349,6 +350,7 @@ namespace Draverio.GL.Canvas._3D
             var hit = Dispatcher.Invoke((Func<bool>)(() =>
             {
                 if (Canvas3D == null) return false;
+                ActiveContext();
 
                 // result
                 var vp = new int[4];
@@ -417,6 +419,7 @@ namespace Draverio.GL.Canvas._3D
             {
                 // The SortedSet drops duplicates and returns the ids in ascending order.
                 var result = new SortedSet<uint>();
+                ActiveContext();
 
                 var vp = new int[4];
                 GLFunc.GetIntegerv(NativeMethods.GL_VIEWPORT, vp);
