@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using System.Text;
 
 namespace Draverio.GL
 {
@@ -36,7 +37,7 @@ namespace Draverio.GL
 	/// <summary>
 	/// Offset and size are in bytes and must lie within the buffer's storage.
 	/// </summary>
-	public unsafe delegate void PFNGLBINDBUFFERRANGEPROC(uint target, uint index, uint buffer, int offset, int size);
+	public unsafe delegate void PFNGLBINDBUFFERRANGEPROC(uint target, uint index, uint buffer, IntPtr offset, IntPtr size);
 	/// <summary>
 	/// The driver reads count names from the array, so the array must hold at least first-relative
 	/// count elements.
@@ -326,14 +327,14 @@ namespace Draverio.GL
 	public unsafe delegate void PFNGLGENTRANSFORMFEEDBACKSPROC(int n, [MarshalAs(UnmanagedType.LPArray)]uint[] ids);
 	public unsafe delegate void PFNGLGENVERTEXARRAYSPROC(int n, [MarshalAs(UnmanagedType.LPArray)]uint[] arrays);
 	public unsafe delegate void PFNGLGETACTIVEATOMICCOUNTERBUFFERIVPROC(uint program, uint bufferIndex, uint pname, [MarshalAs(UnmanagedType.LPArray)]int[] _params);
-	public unsafe delegate void PFNGLGETACTIVEATTRIBPROC(uint program, uint index, int bufSize, [MarshalAs(UnmanagedType.LPArray)]int[] length, [MarshalAs(UnmanagedType.LPArray)]int[] size, [MarshalAs(UnmanagedType.LPArray)]uint[] type, [MarshalAs(UnmanagedType.LPStr)]string name);
-	public unsafe delegate void PFNGLGETACTIVESUBROUTINENAMEPROC(uint program, uint shadertype, uint index, int bufsize, [MarshalAs(UnmanagedType.LPArray)]int[] length, [MarshalAs(UnmanagedType.LPStr)]string name);
+	public unsafe delegate void PFNGLGETACTIVEATTRIBPROC(uint program, uint index, int bufSize, [MarshalAs(UnmanagedType.LPArray)]int[] length, [MarshalAs(UnmanagedType.LPArray)]int[] size, [MarshalAs(UnmanagedType.LPArray)]uint[] type, [MarshalAs(UnmanagedType.LPStr)]StringBuilder name);
+	public unsafe delegate void PFNGLGETACTIVESUBROUTINENAMEPROC(uint program, uint shadertype, uint index, int bufsize, [MarshalAs(UnmanagedType.LPArray)]int[] length, [MarshalAs(UnmanagedType.LPStr)]StringBuilder name);
 	public unsafe delegate void PFNGLGETACTIVESUBROUTINEUNIFORMIVPROC(uint program, uint shadertype, uint index, uint pname, [MarshalAs(UnmanagedType.LPArray)]int[] values);
-	public unsafe delegate void PFNGLGETACTIVESUBROUTINEUNIFORMNAMEPROC(uint program, uint shadertype, uint index, int bufsize, [MarshalAs(UnmanagedType.LPArray)]int[] length, [MarshalAs(UnmanagedType.LPStr)]string name);
+	public unsafe delegate void PFNGLGETACTIVESUBROUTINEUNIFORMNAMEPROC(uint program, uint shadertype, uint index, int bufsize, [MarshalAs(UnmanagedType.LPArray)]int[] length, [MarshalAs(UnmanagedType.LPStr)]StringBuilder name);
 	public unsafe delegate void PFNGLGETACTIVEUNIFORMBLOCKIVPROC(uint program, uint uniformBlockIndex, uint pname, [MarshalAs(UnmanagedType.LPArray)]int[] _params);
-	public unsafe delegate void PFNGLGETACTIVEUNIFORMBLOCKNAMEPROC(uint program, uint uniformBlockIndex, int bufSize, [MarshalAs(UnmanagedType.LPArray)]int[] length, [MarshalAs(UnmanagedType.LPStr)]string uniformBlockName);
-	public unsafe delegate void PFNGLGETACTIVEUNIFORMNAMEPROC(uint program, uint uniformIndex, int bufSize, [MarshalAs(UnmanagedType.LPArray)] int[] length, [MarshalAs(UnmanagedType.LPStr)]string uniformName);
-	public unsafe delegate void PFNGLGETACTIVEUNIFORMPROC(uint program, uint index, int bufSize, [MarshalAs(UnmanagedType.LPArray)]int[] length, [MarshalAs(UnmanagedType.LPArray)]int[] size, [MarshalAs(UnmanagedType.LPArray)]uint[] type, [MarshalAs(UnmanagedType.LPStr)]string name);
+	public unsafe delegate void PFNGLGETACTIVEUNIFORMBLOCKNAMEPROC(uint program, uint uniformBlockIndex, int bufSize, [MarshalAs(UnmanagedType.LPArray)]int[] length, [MarshalAs(UnmanagedType.LPStr)]StringBuilder uniformBlockName);
+	public unsafe delegate void PFNGLGETACTIVEUNIFORMNAMEPROC(uint program, uint uniformIndex, int bufSize, [MarshalAs(UnmanagedType.LPArray)] int[] length, [MarshalAs(UnmanagedType.LPStr)]StringBuilder uniformName);
+	public unsafe delegate void PFNGLGETACTIVEUNIFORMPROC(uint program, uint index, int bufSize, [MarshalAs(UnmanagedType.LPArray)]int[] length, [MarshalAs(UnmanagedType.LPArray)]int[] size, [MarshalAs(UnmanagedType.LPArray)]uint[] type, [MarshalAs(UnmanagedType.LPStr)]StringBuilder name);
 	public unsafe delegate void PFNGLGETACTIVEUNIFORMSIVPROC(uint program, int uniformCount, [MarshalAs(UnmanagedType.LPArray)]uint[] uniformIndices, uint pname, [MarshalAs(UnmanagedType.LPArray)]int[] _params);
 	public unsafe delegate void PFNGLGETATTACHEDSHADERSPROC(uint program, int maxCount, [MarshalAs(UnmanagedType.LPArray)]int[] count, [MarshalAs(UnmanagedType.LPArray)]uint[] obj);
 	public unsafe delegate int PFNGLGETATTRIBLOCATIONPROC(uint program, [MarshalAs(UnmanagedType.LPStr)]string name);
@@ -351,7 +352,7 @@ namespace Draverio.GL
 	public unsafe delegate void PFNGLGETBUFFERSUBDATAPROC(uint target, int offset, int size, IntPtr data);
 	public unsafe delegate void PFNGLGETCOMPRESSEDTEXIMAGEPROC(uint target, int level, IntPtr img);
 	public unsafe delegate void PFNGLGETCOMPRESSEDTEXTUREIMAGEPROC(uint texture, int level, int bufSize, IntPtr pixels);
-	public unsafe delegate uint PFNGLGETDEBUGMESSAGELOGARBPROC(uint count, int bufsize, [MarshalAs(UnmanagedType.LPArray)]uint[] sources, [MarshalAs(UnmanagedType.LPArray)]uint[] types, [MarshalAs(UnmanagedType.LPArray)]uint[] ids, [MarshalAs(UnmanagedType.LPArray)]uint[] severities, [MarshalAs(UnmanagedType.LPArray)]int[] lengths, [MarshalAs(UnmanagedType.LPStr)]string messageLog);
+	public unsafe delegate uint PFNGLGETDEBUGMESSAGELOGARBPROC(uint count, int bufsize, [MarshalAs(UnmanagedType.LPArray)]uint[] sources, [MarshalAs(UnmanagedType.LPArray)]uint[] types, [MarshalAs(UnmanagedType.LPArray)]uint[] ids, [MarshalAs(UnmanagedType.LPArray)]uint[] severities, [MarshalAs(UnmanagedType.LPArray)]int[] lengths, [MarshalAs(UnmanagedType.LPStr)]StringBuilder messageLog);
 	public unsafe delegate void PFNGLGETDOUBLEI_VPROC(uint target, uint index, [MarshalAs(UnmanagedType.LPArray)]double[] data);
 	public unsafe delegate void PFNGLGETDOUBLEVPROC(uint pname, [MarshalAs(UnmanagedType.LPArray)]double[] _params);
 	/// <summary>
