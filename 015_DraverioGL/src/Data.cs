@@ -184,7 +184,7 @@ namespace Draverio.GL
 
         public void CopyFrom( IGLData<T> that, int _start, int _count )
         {
-            parent.CopyFrom( that, _start + dataoffset, _count );
+            for ( int i = 0; i < _count; i++ ) this[ i ]  = that[ _start + i ];
         }
 
         public void CopyFrom( int _herestart, IGLData<T> that, int _start, int _count )
