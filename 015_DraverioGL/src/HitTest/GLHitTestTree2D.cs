@@ -162,7 +162,7 @@ namespace Draverio.GL.HitTest
                 case GLPoints.GL_LINE_STRIP:
                     if (pts.UsedIndicsData)
                     {
-                        for (int i = 0; i + 1 < pts.IndicsData.Count; i += 2)
+                        for (int i = 0; i + 1 < pts.IndicsData.Count; i++)
                         {
                             GLPartLine2D part = new GLPartLine2D(null, pts, i);
                             current = current.Add(part);
@@ -176,7 +176,7 @@ namespace Draverio.GL.HitTest
                     }
                     else
                     {
-                        for (int i = 0; i + 2 < pts.Data.Count; i += 4)
+                        for (int i = 0; i + 2 < pts.Data.Count; i += 2)
                         {
                             GLPartLine2D part = new GLPartLine2D(null, pts, i);
                             current = current.Add(part);
@@ -392,7 +392,7 @@ namespace Draverio.GL.HitTest
                 this.partpts.Add(newpart.Target, lst);
             }
             this.parts.Add(newpart);
-            lst.Add(newpart);
+            lst?.Add(newpart);
             // The own-parts rectangle only grows on add; it shrinks only through
             // UpdateBoundaryInside during Remove.
             this.boundaryinside.Union(newpart.Boundary);

@@ -124,5 +124,26 @@ namespace Draverio.Tests.GL
             tree.HitTest(far, new RectF(6, 3, 1, 1), false, 10);
             Assert.Empty(far);
         }
+
+        [Fact]
+        public void HitTestTreeIndexesEverySegmentOfALineStrip()
+        {
+            var line = new GLBezierPoints();
+            line.ControlPoints.Add(new Point3F(0, 0, 0));
+            line.ControlPoints.Add(new Point3F(10, 0, 0));
+            line.IsFrozen = true;
+            line.Accuracy = 4;
+            line.GL_DrawCode = Define.GL_LINE_STRIP;
+            line.IsFrozen = false;
+
+            var tree = new GLHitTestTree2D().Add(line);
+
+            // The strip's second segment, 2.5..5, shares both its vertices with its neighbours.
+            var near = new List<GLPart2D>();
+            tree.HitTest(near, new RectF(3, -0.5f, 1, 1), false, 10);
+            GLPartLine2D hit = Assert.IsType<GLPartLine2D>(Assert.Single(near));
+            AssertNear(2.5f, 0, hit.StartPoint);
+            AssertNear(5, 0, hit.EndPoint);
+        }
     }
 }
