@@ -172,14 +172,14 @@ namespace Draverio.GL.HitTest._3D
 					// and distance t. A ray parallel to the triangle gives NaN and is skipped.
 					double[] ans = new Common.Maths.GaussLinear(new double[][]
 					{
-						new double[]{ v0a.X, v0b.X, -v1.X, start.X - t.P0.X },
-						new double[]{ v0a.Y, v0b.Y, -v1.Y, start.Y - t.P0.Y },
-						new double[]{ v0a.Z, v0b.Z, -v1.Z, start.Z - t.P0.Z },
+						new double[]{ v0a.X, v0b.X, -v1.X, t.P0.X - start.X },
+						new double[]{ v0a.Y, v0b.Y, -v1.Y, t.P0.Y - start.Y },
+						new double[]{ v0a.Z, v0b.Z, -v1.Z, t.P0.Z - start.Z },
 					}).Caculate();
 					// Keeps a and b in 0..1 and t at or past start. t below 0 means the triangle
 					// is behind the ray.
 					if (double.IsNaN(ans[0]) || ans[0] < 0 || ans[0] > 1) continue;
-					if (double.IsNaN(ans[1]) || ans[1] < 0 || ans[1] > 1) continue;
+					if (double.IsNaN(ans[1]) || ans[1] < 0 || ans[1] > 1 || ans[0] + ans[1] > 1) continue;
 					if (double.IsNaN(ans[2]) || ans[2] < 0) continue;
 					if (hit == null || hit_dist > ans[2])
 					{
@@ -241,9 +241,8 @@ namespace Draverio.GL.HitTest._3D
 						{
 							hit = h;
 							hit_dist = d;
-							// Returns on the first child hit closer than this node's own best,
-							// without searching the other child.
-							return true;
+							// Keeps the first child hit closer than this node's own best, and
+							// still searches the other child for a nearer one.
 						}
 					}
 				}
@@ -274,7 +273,6 @@ namespace Draverio.GL.HitTest._3D
 						{
 							hit = h;
 							hit_dist = d;
-							return true;
 						}
 					}
 				}
