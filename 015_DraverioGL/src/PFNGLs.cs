@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using System.Text;
 
 namespace Draverio.GL
 {
@@ -17,10 +18,10 @@ namespace Draverio.GL
   using uchar_t    = System.Byte;
   using ssize_t    = System.IntPtr;
   using sizei_t    = System.Int32;
-  using sizeiptr_t = System.Int32;
+  using sizeiptr_t = System.IntPtr;
   using float_t    = System.Single;
   using double_t   = System.Double;
-  using intptr_t   = System.Int32;
+  using intptr_t   = System.IntPtr;
   using sync_t     = System.IntPtr;
   using vdpauSurface_t = System.IntPtr;
   using GLDEBUGPROC_t = System.IntPtr;
@@ -44,7 +45,7 @@ namespace Draverio.GL
   public delegate void PFNGLGETNAMEDFRAMEBUFFERATTACHMENTPARAMETERIVPROC(uint_t framebuffer, enum_t attachment, enum_t pname, int_t[] _params);
   public delegate void PFNGLGETNAMEDFRAMEBUFFERPARAMETERIVPROC(uint_t framebuffer, enum_t pname, int_t[] param);
   public delegate void PFNGLGETNAMEDRENDERBUFFERPARAMETERIVPROC(uint_t renderbuffer, enum_t pname, int_t[] _params);
-  public delegate void PFNGLGETNAMEDSTRINGARBPROC(sizei_t namelen, [MarshalAs(UnmanagedType.LPStr)] string name, sizei_t bufSize, sizei_t[] stringlen, [MarshalAs(UnmanagedType.LPStr)] string _string);
+  public delegate void PFNGLGETNAMEDSTRINGARBPROC(sizei_t namelen, [MarshalAs(UnmanagedType.LPStr)] string name, sizei_t bufSize, sizei_t[] stringlen, [MarshalAs(UnmanagedType.LPStr)] StringBuilder _string);
   public delegate void PFNGLGETNAMEDSTRINGIVARBPROC(sizei_t namelen, [MarshalAs(UnmanagedType.LPStr)] string name, enum_t pname, int_t[] _params);
   /// <summary>
   /// The bounded "N" queries take bufSize in bytes, not elements. An array too small for the result
@@ -77,8 +78,8 @@ namespace Draverio.GL
   public delegate void PFNGLGETNUNIFORMIVPROC(uint_t program, int_t location, sizei_t bufSize, int_t[] _params);
   public delegate void PFNGLGETNUNIFORMUIVARBPROC(uint_t program, int_t location, sizei_t bufSize, uint_t[] _params);
   public delegate void PFNGLGETNUNIFORMUIVPROC(uint_t program, int_t location, sizei_t bufSize, uint_t[] _params);
-  public delegate void PFNGLGETOBJECTLABELPROC(enum_t identifier, uint_t name, sizei_t bufSize, sizei_t[] length, [MarshalAs(UnmanagedType.LPStr)] string label);
-  public delegate void PFNGLGETOBJECTPTRLABELPROC(void_p ptr, sizei_t bufSize, sizei_t[] length, [MarshalAs(UnmanagedType.LPStr)] string label);
+  public delegate void PFNGLGETOBJECTLABELPROC(enum_t identifier, uint_t name, sizei_t bufSize, sizei_t[] length, [MarshalAs(UnmanagedType.LPStr)] StringBuilder label);
+  public delegate void PFNGLGETOBJECTPTRLABELPROC(void_p ptr, sizei_t bufSize, sizei_t[] length, [MarshalAs(UnmanagedType.LPStr)] StringBuilder label);
   public delegate void PFNGLGETPOINTERVPROC(enum_t pname, void_p[] _params);
   /// <summary>
   /// The format written to binaryFormat[0] has to be kept alongside the bytes to reload them.
@@ -93,7 +94,7 @@ namespace Draverio.GL
   public delegate void PFNGLGETPROGRAMINFOLOGPROC(uint_t program, sizei_t bufSize, sizei_t[] length, uchar_t[] infoLog);
   public delegate void PFNGLGETPROGRAMINTERFACEIVPROC(uint_t program, enum_t programInterface, enum_t pname, int_t[] _params);
   public delegate void PFNGLGETPROGRAMIVPROC(uint_t program, enum_t pname, int_t[] _params);
-  public delegate void PFNGLGETPROGRAMPIPELINEINFOLOGPROC(uint_t pipeline, sizei_t bufSize, sizei_t[] length, [MarshalAs(UnmanagedType.LPStr)] string infoLog);
+  public delegate void PFNGLGETPROGRAMPIPELINEINFOLOGPROC(uint_t pipeline, sizei_t bufSize, sizei_t[] length, [MarshalAs(UnmanagedType.LPStr)] StringBuilder infoLog);
   public delegate void PFNGLGETPROGRAMPIPELINEIVPROC(uint_t pipeline, enum_t pname, int_t[] _params);
   /// <summary>
   /// An unknown name yields the all-ones index 0xFFFFFFFF, not zero. Zero is a valid resource
@@ -110,7 +111,7 @@ namespace Draverio.GL
   /// Returns -1 for a name that is not an active resource with a location.
   /// </summary>
   public delegate int_t PFNGLGETPROGRAMRESOURCELOCATIONPROC(uint_t program, enum_t programInterface, [MarshalAs(UnmanagedType.LPStr)] string name);
-  public delegate void PFNGLGETPROGRAMRESOURCENAMEPROC(uint_t program, enum_t programInterface, uint_t index, sizei_t bufSize, sizei_t[] length, [MarshalAs(UnmanagedType.LPStr)] string name);
+  public delegate void PFNGLGETPROGRAMRESOURCENAMEPROC(uint_t program, enum_t programInterface, uint_t index, sizei_t bufSize, sizei_t[] length, [MarshalAs(UnmanagedType.LPStr)] StringBuilder name);
   public delegate void PFNGLGETPROGRAMSTAGEIVPROC(uint_t program, enum_t shadertype, enum_t pname, int_t[] values);
   /// <summary>
   /// offset is a byte offset into buffer, which must be bound as a query buffer. The result goes
@@ -143,9 +144,9 @@ namespace Draverio.GL
   public delegate void PFNGLGETSHADERINFOLOGPROC(uint_t shader, sizei_t bufSize, sizei_t[] length, uchar_t[] infoLog);
   public delegate void PFNGLGETSHADERIVPROC(uint_t shader, enum_t pname, int_t[] _params);
   public delegate void PFNGLGETSHADERPRECISIONFORMATPROC(enum_t shadertype, enum_t precisiontype, int_t[] range, int_t[] precision);
-  public delegate void PFNGLGETSHADERSOURCEPROC(uint_t shader, sizei_t bufSize, sizei_t[] length, [MarshalAs(UnmanagedType.LPStr)] string source);
+  public delegate void PFNGLGETSHADERSOURCEPROC(uint_t shader, sizei_t bufSize, sizei_t[] length, [MarshalAs(UnmanagedType.LPStr)] StringBuilder source);
   public delegate void_p PFNGLGETSTRINGIPROC(enum_t name, uint_t index);
-  public delegate char_t PFNGLGETSTRINGPROC(enum_t name);
+  public delegate void_p PFNGLGETSTRINGPROC(enum_t name);
   public delegate uint_t PFNGLGETSUBROUTINEINDEXPROC(uint_t program, enum_t shadertype, [MarshalAs(UnmanagedType.LPStr)] string name);
   public delegate int_t PFNGLGETSUBROUTINEUNIFORMLOCATIONPROC(uint_t program, enum_t shadertype, [MarshalAs(UnmanagedType.LPStr)] string name);
   /// <summary>
@@ -179,7 +180,7 @@ namespace Draverio.GL
   public delegate void PFNGLGETTRANSFORMFEEDBACKI64_VPROC(uint_t xfb, enum_t pname, uint_t index, int64_t[] param);
   public delegate void PFNGLGETTRANSFORMFEEDBACKIVPROC(uint_t xfb, enum_t pname, int_t[] param);
   public delegate void PFNGLGETTRANSFORMFEEDBACKI_VPROC(uint_t xfb, enum_t pname, uint_t index, int_t[] param);
-  public delegate void PFNGLGETTRANSFORMFEEDBACKVARYINGPROC(uint_t program, uint_t index, sizei_t bufSize, sizei_t[] length, int_t[] size, enum_t[] type, [MarshalAs(UnmanagedType.LPStr)] string name);
+  public delegate void PFNGLGETTRANSFORMFEEDBACKVARYINGPROC(uint_t program, uint_t index, sizei_t bufSize, sizei_t[] length, int_t[] size, enum_t[] type, [MarshalAs(UnmanagedType.LPStr)] StringBuilder name);
   /// <summary>
   /// Like the resource index query, a missing block returns 0xFFFFFFFF, and index zero is a valid
   /// block.
