@@ -148,26 +148,26 @@ namespace Draverio.GL.Shapes
                         var cc = cclist[i];
 
                         // This drops the crossings between one segment of the pair and the
-                        // neighbours of the other. A crossing on a shared vertex is found by both
-                        // segments that meet there, and this leaves one of them. The != test stops
-                        // a one-segment ring, which is its own neighbour, from removing its own
-                        // crossing.
-                        if (cc.S0.S0 != cc.S0)
+                        // neighbours of the other that lie at the same point. A crossing on a
+                        // shared vertex is found by both segments that meet there, and this
+                        // leaves one of them. The != test stops a one-segment ring, which is its
+                        // own neighbour, from removing its own crossing.
+                        if (cc.S0.S0 != cc.S0 && HasCrossAt(ccs0, cc.S0.S0, cc.S1, cc.P))
                         {
                             RemoveCross(ccs0, ccs1, cc.S0.S0, cc.S1);
                         }
 
-                        if (cc.S0.S1 != cc.S0)
+                        if (cc.S0.S1 != cc.S0 && HasCrossAt(ccs0, cc.S0.S1, cc.S1, cc.P))
                         {
                             RemoveCross(ccs0, ccs1, cc.S0.S1, cc.S1);
                         }
 
-                        if (cc.S1.S0 != cc.S1)
+                        if (cc.S1.S0 != cc.S1 && HasCrossAt(ccs0, cc.S0, cc.S1.S0, cc.P))
                         {
                             RemoveCross(ccs0, ccs1, cc.S0, cc.S1.S0);
                         }
 
-                        if (cc.S1.S1 != cc.S1)
+                        if (cc.S1.S1 != cc.S1 && HasCrossAt(ccs0, cc.S0, cc.S1.S1, cc.P))
                         {
                             RemoveCross(ccs0, ccs1, cc.S0, cc.S1.S1);
                         }
@@ -513,6 +513,13 @@ namespace Draverio.GL.Shapes
         }
 
         public static StringBuilder DetailPrinter = null;
+
+        private static bool HasCrossAt(Dictionary<GLSegment2D, List<GLSegment2D.CrossCouple>> ccs, GLSegment2D s0, GLSegment2D s1, PointF p)
+        {
+            List<GLSegment2D.CrossCouple> cclist;
+            return ccs.TryGetValue(s0, out cclist)
+                && cclist.Any((_cc) => _cc.S1 == s1 && (_cc.P - p).Length <= 0.001);
+        }
 
         /// <summary>
         /// 角度消除时用到的内部类
