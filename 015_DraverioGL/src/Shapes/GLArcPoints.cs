@@ -308,13 +308,11 @@ namespace Draverio.GL.Shapes
             PointF _center = _mid + _center_mid_dire;
 
             VectorF _center_from = _from - _center;
-            VectorF _center_ofs = new VectorF(_center_from.Y, -_center_from.X);
-            PointF _lawerorg = _from;
-            PointF _lawery = _center + _center_ofs;
-            float alpha = (float)(Math.Acos(_center_to_length / _radius) * 2.0f);
+            VectorF _center_ofs = new VectorF(-_center_from.Y, _center_from.X);
+            float alpha = (float)(Math.Acos(_center_to_length / _radius) * 2.0f * 180 / Math.PI);
             center = new Point3F(_center.X, _center.Y, 0);
-            lawerx = new Vector3F(_lawerorg.X, _lawerorg.Y, 0);
-            lawery = new Vector3F(_lawery.X, _lawery.Y, 0);
+            lawerx = new Vector3F(_center_from.X, _center_from.Y, 0);
+            lawery = new Vector3F(_center_ofs.X, _center_ofs.Y, 0);
             alpha_start = 0;
             alpha_closed = false;
             // The sign of alpha_end sets the sweep direction: clockwise arcs end at a negative
@@ -539,9 +537,9 @@ namespace Draverio.GL.Shapes
                     ang *= Math.PI / 180;
                     foreach (var p in list)
                     {
-                        double x = center.X + p.X * Math.Cos(ang) + lawerz.X * Math.Sin(ang);
-                        double y = center.Y + p.Y * Math.Cos(ang) + lawerz.Y * Math.Sin(ang);
-                        double z = center.Z + p.Z * Math.Cos(ang) + lawerz.Z * Math.Sin(ang);
+                        double x = center.X + (p.X - center.X) * Math.Cos(ang) + lawerz.X * Math.Sin(ang);
+                        double y = center.Y + (p.Y - center.Y) * Math.Cos(ang) + lawerz.Y * Math.Sin(ang);
+                        double z = center.Z + (p.Z - center.Z) * Math.Cos(ang) + lawerz.Z * Math.Sin(ang);
                         lists.Add(new Point3F((float)x, (float)y, (float)z));
                     }
                 }
