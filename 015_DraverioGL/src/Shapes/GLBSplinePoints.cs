@@ -86,8 +86,9 @@ namespace Draverio.GL.Shapes
                         b[i - begin, r] = 0;
                         if (i + r < rangestarts.Count())
                         {
-                            b[i - begin, r] += b[i - begin, r - 1] * (t - rangestarts[i]) / (rangestarts[i + r] - rangestarts[i]);
-                            if (i + r + 1 < rangestarts.Count() && i + 1 <= end)
+                            if (rangestarts[i + r] != rangestarts[i])
+                                b[i - begin, r] += b[i - begin, r - 1] * (t - rangestarts[i]) / (rangestarts[i + r] - rangestarts[i]);
+                            if (i + r + 1 < rangestarts.Count() && i + 1 <= end && rangestarts[i + r + 1] != rangestarts[i + 1])
                                 b[i - begin, r] += b[i - begin + 1, r - 1] * (rangestarts[i + r + 1] - t) / (rangestarts[i + r + 1] - rangestarts[i + 1]);
                         }
                     }
@@ -101,12 +102,11 @@ namespace Draverio.GL.Shapes
                     y += _p.Y * b[i - begin, Iteration] * (i < rangeweights.Count() ? rangeweights[i] : 1);
                     if (Dimension >= 3)
                         z += _p.Z * b[i - begin, Iteration] * (i < rangeweights.Count() ? rangeweights[i] : 1);
-                    if (i < rangeweights.Count())
-                        _isum += rangeweights[i];
+                    _isum += b[i - begin, Iteration] * (i < rangeweights.Count() ? rangeweights[i] : 1);
                 }
-                // The sum is divided by the total of the supplied weights in the window. When no
+                // The sum is divided by the total of the weighted basis values in the window. When no
                 // weights are supplied it is left as is.
-                if (_isum > 0)
+                if (rangeweights.Count() > 0 && _isum > 0)
                 {
                     x /= _isum;
                     y /= _isum;
