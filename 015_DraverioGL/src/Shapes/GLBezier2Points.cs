@@ -75,7 +75,7 @@ namespace Draverio.GL.Shapes
                 _combsys1[i] = _combsys1[i - 1] * (deg1 - i + 1) / i;
 
             List<Point3F> pool = new List<Point3F>();
-            for (int i = 0; i < controlpoints.Count(); i += dim0)
+            for (int i = 0; i + dim0 <= controlpoints.Count(); i += dim0)
             {
                 for (int j = 0; j <= Accuracy; j++)
                 {
