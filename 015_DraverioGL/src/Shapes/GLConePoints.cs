@@ -223,9 +223,9 @@ namespace Draverio.GL.Shapes
                     lists.Add(po1 + vc);
                 }
             }
-            // The grid is one outline wide and Accuracy + 1 rows high. The bottom must yield at
-            // least one point.
-            MatrixManage(lists, bottom.Count(), lists.Count() / bottom.Count());
+            // The grid is one outline wide and Accuracy + 1 rows high. A bottom with no points
+            // gives an empty grid.
+            MatrixManage(lists, bottom.Count(), bottom.Count() == 0 ? 0 : lists.Count() / bottom.Count());
             IvUpdated();
         }
     }

@@ -149,9 +149,9 @@ namespace Draverio.GL.Shapes
                 foreach (Point3F pt in surfacedata)
                     data.Add(pt + insertshooter);
             }
-            // Width is the number of points per layer and height is the number of layers. The
-            // outline must have at least one point, since with none this integer division throws.
-            MatrixManage(data, surfacedata.Count(), data.Count() / surfacedata.Count());
+            // Width is the number of points per layer and height is the number of layers. An
+            // outline with no points gives an empty grid.
+            MatrixManage(data, surfacedata.Count(), surfacedata.Count() == 0 ? 0 : data.Count() / surfacedata.Count());
             IvUpdated();
         }
     }
