@@ -312,7 +312,7 @@ namespace Draverio.GL.Shapes
                 case Core.GL_TRIANGLE_STRIP:
                     if (UsedIndicsData)
                     {
-                        Data.Count = pts.Count() * 3;
+                        Data.Count = pts.Count() * 2;
                         IndicsData.Count = (h - 1) * (2 * (w - 1) + 1) + 1;
                         foreach (PointF p in pts)
                             WriteData(ref k, p);
@@ -353,7 +353,7 @@ namespace Draverio.GL.Shapes
                     }
                     else
                     {
-                        Data.Count = ((h - 1) * (2 * (w - 1) + 1) + 1) * 3;
+                        Data.Count = ((h - 1) * (2 * (w - 1) + 1) + 1) * 2;
                         for (int i = 0; i + w < pts.Count(); i += w)
                         {
                             if (i == 0)
@@ -389,7 +389,7 @@ namespace Draverio.GL.Shapes
                     }
                     break;
                 default:
-                    Data.Count = pts.Count() * 3;
+                    Data.Count = pts.Count() * 2;
                     foreach (PointF p in pts)
                         WriteData(ref k, p);
                     if (UsedIndicsData)
