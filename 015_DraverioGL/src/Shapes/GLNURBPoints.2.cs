@@ -104,7 +104,7 @@ namespace Draverio.GL.Shapes
             {
                 // Row 0 reads knots.Count - iteration - 1 control points, so ControlPoints must
                 // hold at least that many.
-                for (j = 0; j < knots.Count() - iteration - 1 + i; j++)
+                for (j = i; j < knots.Count() - iteration - 1 + i; j++)
                 {
                     if (i == 0)
                         p[i, j] = (VectorF)controlpoints[j];
