@@ -155,10 +155,10 @@ namespace Draverio.GL.Shapes
                         P0 = 
                             (p0_included ? 
                             r0.Value : 
-                            p0),
+                            p1),
                         P1 = 
                             (p0_included ? 
-                            p1 : 
+                            p0 : 
                             r0.Value),
                         Flag = Flags.T0_E2 | (p0_included ? p0_flag : p1_flag),
                     };
@@ -169,10 +169,10 @@ namespace Draverio.GL.Shapes
                         P0 = 
                             (p0_included ? 
                             r1.Value : 
-                            p0),
+                            p1),
                         P1 = 
                             (p0_included ? 
-                            p1 : 
+                            p0 : 
                             r1.Value),
                         Flag = Flags.T0_E0 | (p0_included ? p0_flag : p1_flag),
                     };
@@ -183,10 +183,10 @@ namespace Draverio.GL.Shapes
                         P0 = 
                             (p0_included ? 
                             r2.Value : 
-                            p0),
+                            p1),
                         P1 = 
                             (p0_included ? 
-                            p1 : 
+                            p0 : 
                             r2.Value),
                         Flag = Flags.T0_E1 | (p0_included ? p0_flag : p1_flag),
                     };
