@@ -103,7 +103,7 @@ namespace Draverio.GL.Shapes.Texts
             // Width and height are measured from the origin to the far edge of the outline, so
             // they include any left or top space. Height must be set before Build, because every
             // point is flipped against it.
-            width = (float)geo.Bounds.Right;
+            width = geo.Bounds.IsEmpty ? (float)format.WidthIncludingTrailingWhitespace : (float)geo.Bounds.Right;
             height = (float)geo.Bounds.Bottom;
             Build(geo);
         }
@@ -138,6 +138,11 @@ namespace Draverio.GL.Shapes.Texts
             var p0 = pf.StartPoint;
             foreach (var ch in pf.Segments)
                 Build(ch, ref p0);
+            if (pf.IsClosed && p0 != pf.StartPoint)
+            {
+                Build(p0);
+                Build(pf.StartPoint);
+            }
         }
 
         /// <summary>
