@@ -339,8 +339,10 @@ namespace Draverio.GL.Spirits
             { return; }
             GLArrow arrow = (GLArrow)sender;
 
-            // This depends on ID matching the arrow's current index. Edits made while frozen may
-            // leave stale IDs until the next reset.
+            // This depends on ID matching the arrow's current index. Edits made while frozen are
+            // left to the reset that runs on unfreezing.
+            if (IsFrozen == true)
+            { return; }
             arrow.WriteData0(data0, arrow.ID * 2);
             arrow.WriteData1(data1, arrow.ID * 4);
             Update();
