@@ -489,7 +489,7 @@ namespace Draverio.GL.Spirits
                     GLFunc.BufferData(GLFunc.GL_ELEMENT_ARRAY_BUFFER, comindics.Count * sizeof(uint), comindics.Data, GLFunc.GL_DYNAMIC_DRAW);
 
                     GLFunc.EnableVertexAttribArray(0);
-                    GLFunc.VertexAttribPointer(0, 1, GLFunc.GL_INT, 0, sizeof(uint), 0);
+                    GLFunc.VertexAttribPointer(0, 2, GLFunc.GL_FLOAT, 0, sizeof(float) * 2, 0);
                 }
             });
         }
