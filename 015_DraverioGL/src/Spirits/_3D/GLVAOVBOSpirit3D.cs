@@ -724,20 +724,20 @@ namespace Draverio.GL.Spirits._3D
                     var list0 = new List<uint>();
                     GLFunc.BindBuffer(GLFunc.GL_ELEMENT_ARRAY_BUFFER, vbo[1]);
                     GLFunc.EnableVertexAttribArray(0);
-                    GLFunc.VertexAttribPointer(0, 1, GLFunc.GL_INT, 0, sizeof(int), 0);
+                    GLFunc.VertexAttribPointer(0, 3, GLFunc.GL_FLOAT, 0, 3 * sizeof(float), 0);
                     if (!hittest && !without_normal) {
                         GLFunc.EnableVertexAttribArray(1);
-                        // Index blocks sit back to back in the element buffer, in this order:
-                        // positions, normals, texcoords, mouse-over. Each block's byte offset is
-                        // the sum of the counts before it times 4.
-                        GLFunc.VertexAttribPointer(1, 1, GLFunc.GL_INT, 0, sizeof(int), comindics.Count * sizeof(uint));
+                        // The attributes keep the vertex buffer layout set above. Index blocks sit
+                        // back to back in the element buffer, in this order: positions, normals,
+                        // texcoords, mouse-over.
+                        GLFunc.VertexAttribPointer(1, 3, GLFunc.GL_FLOAT, 0, 3 * sizeof(float), offsetnormal);
                         if (Texture != null) {
                             GLFunc.EnableVertexAttribArray(2);
-                            GLFunc.VertexAttribPointer(2, 1, GLFunc.GL_INT, 0, sizeof(int), (comindics.Count + comnormalindicsdata.Count) * sizeof(uint));
+                            GLFunc.VertexAttribPointer(2, 2, GLFunc.GL_FLOAT, 0, 2 * sizeof(float), offsettexcoord);
                         }
                         if (IsMouseOverDisplayed) {
                             GLFunc.EnableVertexAttribArray(3);
-                            GLFunc.VertexAttribPointer(3, 1, GLFunc.GL_INT, 0, sizeof(int), (comindics.Count + comnormalindicsdata.Count + comtexindicsdata.Count) * sizeof(uint));
+                            GLFunc.VertexAttribPointer(3, 1, GLFunc.GL_FLOAT, 0, 1 * sizeof(float), offsetmouseover);
                         }
                     }
                     for (int i = 0; i < comindics.Count; i++) {
@@ -1095,6 +1095,7 @@ namespace Draverio.GL.Spirits._3D
                 foreach (var pt in lugs) {
                     pt.Spirit3D = this;
                     pt.UsedIndicsData = GL_ARRAY_ELEMENT_BUFFER_IsEnabled;
+                    pt.UsedTexture = Texture != null;
                     pt.GL_DrawCode = GL_DrawCode;
                     pt.Updating += OnPointSourcesUpdating;
                     pt.Updated += OnPointSourcesUpdated;
