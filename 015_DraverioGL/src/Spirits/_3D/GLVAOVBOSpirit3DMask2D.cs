@@ -454,9 +454,9 @@ namespace Draverio.GL.Spirits._3D
                     // The element buffer is bound while the VAO is bound, so the VAO records it
                     // for DrawElements.
                     GLFunc.BindBuffer(GLFunc.GL_ELEMENT_ARRAY_BUFFER, vbo[1]);
-                    // Declare attributes indices that can be used in shader.
+                    // Attribute 0 keeps its two-float vertex layout from the vertex buffer.
                     GLFunc.EnableVertexAttribArray(0);
-                    GLFunc.VertexAttribPointer(0, 1, GLFunc.GL_INT, false, 1 * sizeof(int), (IntPtr)0);
+                    GLFunc.VertexAttribPointer(0, 2, GLFunc.GL_FLOAT, false, 2 * sizeof(float), (IntPtr)0);
                     // Determine how to pass data from CPU to GPU buffer
                     GLFunc.BufferData(GLFunc.GL_ELEMENT_ARRAY_BUFFER, comindics.Count * sizeof(uint), comindics.Data, GLFunc.GL_DYNAMIC_DRAW);
                 }
