@@ -1066,11 +1066,12 @@ namespace Draverio.GCode.Executes
                                                             double dist = Math.Sqrt(motionparams.R.Value * motionparams.R.Value - vc.LengthSquared / 4.0);
                                                             // The center lies on the chord's perpendicular
                                                             // bisector, dist from the midpoint, opposite the
-                                                            // cross of chord and normal. Example: XY clockwise
+                                                            // cross of chord and normal for a positive R and
+                                                            // along it for a negative R. Example: XY clockwise
                                                             // from (0,0) to (2,0) with R 1.4142 gives dist 1,
                                                             // cross direction (0,1,0), center (1,-1) and a gap
                                                             // of 90 degrees.
-                                                            center = curpoint + vc / 2 - (dist * cross);
+                                                            center = curpoint + vc / 2 - (Math.Sign(motionparams.R.Value) * dist * cross);
                                                             anglegap = Vector3D.AngleBetween(curpoint - center, nextpoint - center);
                                                             if (motionparams.R.Value < 0)
                                                             {
