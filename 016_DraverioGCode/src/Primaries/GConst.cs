@@ -1,3 +1,4 @@
+using System.Globalization;
 using Draverio.Common.MotionControls.GCode;
 
 namespace Draverio.GCode.Primaries
@@ -12,12 +13,12 @@ namespace Draverio.GCode.Primaries
             return this.text;
         }
         /// <summary>
-        /// Returns 0 when the text does not parse; double.TryParse uses the current culture.
+        /// Returns 0 when the text does not parse; parsing uses the invariant culture.
         /// </summary>
         public double GetDouble()
         {
             double r = 0D;
-            double.TryParse(this.text, out r);
+            double.TryParse(this.text, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out r);
             return r;
         }
 

@@ -2,6 +2,7 @@ using Draverio.Common.MotionControls.GCode;
 using Draverio.GCode;
 using Draverio.GCode.Executes;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Xunit;
 
@@ -161,6 +162,22 @@ namespace Draverio.Tests.GCode
 
             Assert.Equal(11.0, exe.GetValue<double>(((IGAssign)root[3]).Value));
             Assert.Equal(-3.0, exe.GetValue<double>(((IGAssign)root[8]).Value));
+        }
+
+        [Fact]
+        public void GetValue_ReadsDecimalsUnderACommaCulture()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                IGBlock root = (IGBlock)Load("#1 = 2.5\n").Root;
+                Assert.Equal(2.5, new GExecutor().GetValue<double>(((IGAssign)root[0]).Value));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]
