@@ -676,7 +676,7 @@ namespace Draverio.Files.SR3
                     break;
 
                 case SR3ObjectFormat.Bool:
-                    bw.Write((bool)this.value);
+                    bw.Write(this.GetBoolean());
                     break;
 
                 case SR3ObjectFormat.Byte:
@@ -692,7 +692,7 @@ namespace Draverio.Files.SR3
                     break;
 
                 case SR3ObjectFormat.Decimal:
-                    bw.Write((decimal)this.value);
+                    bw.Write(this.value is decimal ? (decimal)this.value : (decimal)this.GetDouble());
                     break;
 
                 case SR3ObjectFormat.Float:

@@ -131,6 +131,28 @@ namespace Draverio.Tests.FilesSR3
             }
         }
 
+        /// <summary>
+        /// Fields that Fill made and the saver left unset keep their empty text, or hold an int.
+        /// </summary>
+        [Fact]
+        public void UnsetBoolAndDecimalFieldsAreSaved()
+        {
+            var (_, _, schema, words) = Build();
+            var flags = new SR3SchemaTableEntry(4, "Flags");
+            foreach (var (name, format) in new[] { ("Unset", SR3ObjectFormat.Bool), ("Set", SR3ObjectFormat.Bool), ("Rate", SR3ObjectFormat.Decimal) })
+                flags.Items.Add(new SR3SchemaItem(name, format));
+            schema.Add(flags);
+            var obj = new SR3FileObject();
+            obj.Fill(flags);
+            obj.Items[1].Value = 1;
+            var stream = new MemoryStream();
+            using (var bw = new BinaryWriter(stream, System.Text.Encoding.UTF8, true))
+                obj.Save(bw, null, words, schema);
+            stream.Position = 0;
+            var loaded = SR3FileObject.Load(new BinaryReader(stream), null, null, string.Empty, words, schema, null);
+            Assert.Equal(new object[] { false, true, 0m }, loaded.Items.Select(i => i.Value));
+        }
+
         [Fact]
         public void UnprotectedArchiveIsNoSR3File()
         {
