@@ -65,18 +65,22 @@ namespace Draverio.Files.SR3 {
         } else if (magic.SequenceEqual(CHECKSUM_MAGIC)) {
           var encryptor = new ChecksumEncryptor();
           encryptor.LoadChecksumStream(magic, file, stream);
+        } else if (magic.SequenceEqual(CERT_ENCRYPTION_MAGIC) || magic.SequenceEqual(DONGLE_MAGIC)) {
+          return null;
         } else {
           var encryptor = new StreamCopier();
+          file.Position = 0;
           encryptor.Copy(file, stream);
         }
       } catch (Exception) {
+        return null;
       } finally {
         if (file != null) {
           file.Close();
         }
       }
-      // The stream is rewound even when reading failed and the catch swallowed the error, so
-      // callers get whatever bytes were written so far (possibly none) rather than an exception.
+      // The stream is rewound so callers read from the start; a failed read returns null
+      // rather than an exception.
       stream.Position = 0;
       return stream;
     }

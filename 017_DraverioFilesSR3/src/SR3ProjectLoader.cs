@@ -88,6 +88,11 @@ namespace Draverio.Files.SR3
             SR3ProjectDecryptor decryptor = new SR3ProjectDecryptor();
             prog.SetValue(10.0);
             Stream fsraw = decryptor.DecryptFile(filename);
+            // A null stream means the file could not be decrypted or the password was not given.
+            if (fsraw == null)
+            {
+                throw new Exception("非法的文件。");
+            }
             byte[] buf = new byte[fsraw.Length];
             // The return value of Read is ignored, so this depends on the decrypted stream
             // returning its whole length in one call.

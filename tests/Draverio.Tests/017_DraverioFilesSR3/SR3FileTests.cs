@@ -188,7 +188,7 @@ namespace Draverio.Tests.FilesSR3
             SavePasswordProtected(sr3, archive, "right");
             Assert.True(new SR3ProjectLoader().Assert(sr3));
             // DecryptFile asks the password (App.MC.CodeSysPasswordAcquire), hands it to
-            // PasswordDecryptor and swallows its error: its caller gets the bytes read so far.
+            // PasswordDecryptor and on its error gives its caller no stream.
             byte[] Open(string password)
             {
                 var output = new MemoryStream();
