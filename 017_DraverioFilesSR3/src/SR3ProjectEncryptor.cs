@@ -18,7 +18,7 @@ namespace Draverio.Files.SR3
 
         /// <summary>
         /// Returns the file wrapped in a checksum stream, rewound to the start. Any failure is
-        /// swallowed, so the stream may be empty or partly written.
+        /// passed on to the caller.
         /// </summary>
         public Stream EncryptFile(string filename)
         {
@@ -35,7 +35,8 @@ namespace Draverio.Files.SR3
             }
             catch (Exception)
             {
-
+                result.Dispose();
+                throw;
             }
             finally
             {
