@@ -176,13 +176,14 @@ namespace Draverio.Files.SR3
                 fs = File.Create(this.filename);
                 bw = new BinaryWriter(fs);
 
-                SR3FileHelper.WriteNumber(fs, this.words.Count());
+                SR3FileHelper.WriteNumber(fs, this.words.Count(w => w != null));
 
                 // Each word is written with its own index, so the loader can rebuild the same ids;
                 // counts are not written and start at 0 after a reload.
                 for (int i = 0; i < this.words.Count(); i++)
                 {
                     string str = this.words[i];
+                    if (str == null) { continue; }
                     byte[] str_bytes = Encoding.UTF8.GetBytes(str);
 
                     SR3FileHelper.WriteNumber(fs, i);
