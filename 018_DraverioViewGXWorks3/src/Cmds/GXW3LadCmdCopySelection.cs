@@ -173,7 +173,7 @@ namespace Draverio.View.GXWorks3.Cmds
                 deltas.Add(delta);
                 if (i == parent1.ID)
                 {
-                    delta += parent1.Height - y0;
+                    delta += parent1.Height;
                 }
                 else
                 {
