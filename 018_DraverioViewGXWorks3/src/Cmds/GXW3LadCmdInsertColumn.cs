@@ -63,12 +63,12 @@ namespace Draverio.View.GXWorks3.Cmds
                 {
                     LadUnit _unit_l = this.net.GetU(_unit.X - 1, _unit.Y) as LadUnit;
                     // An output with nothing but a horizontal line (or nothing) to its left, and
-                    // no vertical line there, is pulled back one step; the line on its left is
-                    // removed to make room.
+                    // no vertical line there, is pulled back one step; the line on its left, when it
+                    // is shifted by the new column as well, is removed to make room.
                     if (!(this.net.GetV(_unit.X - 1, _unit.Y) is LadUnit) && (_unit_l == null || _unit_l.IsHLine))
                     {
                         cmdm_output.Moves.Add(_unit);
-                        if (_unit_l != null)
+                        if (_unit_l != null && _unit.X > this.x)
                         {
                             cmdu_input.LadRemoves.Add(_unit_l);
                         }
