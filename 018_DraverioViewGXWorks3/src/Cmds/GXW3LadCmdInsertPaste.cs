@@ -99,6 +99,7 @@ namespace Draverio.View.GXWorks3.Cmds
             for (_i = i0; _i <= i1; _i++)
             {
                 LadNet __net = this.parent.Nets[_i];
+                if (_i > i0) ys += __net.Height;
                 for (; n0 < this.units.Count() && this.units[n0].Y < ys; n0++)
                 {
                     this.units[n0].Parent = __net;
