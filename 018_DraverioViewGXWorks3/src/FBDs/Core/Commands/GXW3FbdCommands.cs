@@ -107,7 +107,7 @@ namespace Draverio.View.GXWorks3.FBDs.Core.Commands
 								if (r.IsRoute())
 								{
 									var rc = parent.GetRouteContext(r as GXW3FbdRoute);
-									remove.Removes.Add(r); add.Adds.Add(r);
+									remove.Removes.Add(r);
 									parent.Remove(rc.Route); routes.Add(rc);									
 								}
 								else if (r is GXW3FbdRectObject)
@@ -128,6 +128,7 @@ namespace Draverio.View.GXWorks3.FBDs.Core.Commands
 						}
 					}
 					parent.Add(last);
+					add.Adds.Add(last);
 				}
 				// Endpoints are recomputed as offsets from the current positions of the source and
 				// target blocks.
