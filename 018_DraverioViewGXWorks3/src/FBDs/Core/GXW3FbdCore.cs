@@ -257,8 +257,8 @@ namespace Draverio.View.GXWorks3.FBDs.Core
         /// </summary>
         public void ResizeWidth()
         {
-            var pbw = Width / GXW3FbdProgramBlock.BlockSize;
-            var pbh = Height / GXW3FbdProgramBlock.BlockSize;
+            var pbw = (Width + GXW3FbdProgramBlock.BlockSize - 1) / GXW3FbdProgramBlock.BlockSize;
+            var pbh = (Height + GXW3FbdProgramBlock.BlockSize - 1) / GXW3FbdProgramBlock.BlockSize;
             // Scans from the right for the rightmost column holding any horizontal or vertical
             // item. The result is never below MinWidth.
             for (int pbx = pbw - 1; pbx >= 0; pbx--)
@@ -266,7 +266,7 @@ namespace Draverio.View.GXWorks3.FBDs.Core
                 int _resize = -1;
                 for (int pby = 0; pby < pbh; pby++)
                 {
-                    var block = TryBlock(pbx, pby);
+                    var block = TryBlock(pbx * GXW3FbdProgramBlock.BlockSize, pby * GXW3FbdProgramBlock.BlockSize);
                     bool isending = false;
                     // Blocks that are missing or hold nothing (Count 0) are skipped without
                     // scanning their cells.
@@ -298,8 +298,7 @@ namespace Draverio.View.GXWorks3.FBDs.Core
                     return;
                 }
             }
-            // Reached when no occupied cell is found, including when Width is below BlockSize,
-            // which makes pbw 0.
+            // Reached when no occupied cell is found.
             Width = MinWidth;
             return;
         }
@@ -309,14 +308,14 @@ namespace Draverio.View.GXWorks3.FBDs.Core
         /// </summary>
         public void ResizeHeight()
         {
-            var pbw = Width / GXW3FbdProgramBlock.BlockSize;
-            var pbh = Height / GXW3FbdProgramBlock.BlockSize;
+            var pbw = (Width + GXW3FbdProgramBlock.BlockSize - 1) / GXW3FbdProgramBlock.BlockSize;
+            var pbh = (Height + GXW3FbdProgramBlock.BlockSize - 1) / GXW3FbdProgramBlock.BlockSize;
             for (int pby = pbh - 1; pby >= 0; pby--)
             {
                 int resize = -1;
                 for (int pbx = 0; pbx < pbw; pbx++)
                 {
-                    var block = TryBlock(pbx, pby);
+                    var block = TryBlock(pbx * GXW3FbdProgramBlock.BlockSize, pby * GXW3FbdProgramBlock.BlockSize);
                     bool isending = false;
                     if (block == null || block.Count <= 0) continue;
                     for (int gdx = GXW3FbdProgramBlock.BlockSize - 1; gdx >= 0; gdx--)
@@ -363,6 +362,8 @@ namespace Draverio.View.GXWorks3.FBDs.Core
             var y0 = route.Y0;
             // Example: x=5, y=3 gives 3 * 4294967296 + 5.
             var key0 = (((long)y0) << 32) + x0;
+            var xlimit = Math.Max(Width, Math.Max(route.X0, route.X1)) + 2;
+            var ylimit = Math.Max(Height, Math.Max(route.Y0, route.Y1)) + 2;
             point_queue.Enqueue(key0);
             visited_points.Add(key0, 0);
             while (point_queue.Count() > 0)
@@ -395,7 +396,7 @@ namespace Draverio.View.GXWorks3.FBDs.Core
                         }
                     }
                 }
-                if (GetV(x, y) == null)
+                if (y + 1 < ylimit && GetV(x, y) == null)
                 {
                     if ((GetU(x, y)?.IsRoute() ?? true) &&
                         (GetU(x, y + 1)?.IsRoute() ?? true) &&
@@ -423,7 +424,7 @@ namespace Draverio.View.GXWorks3.FBDs.Core
                         if (x - 1 == route.X1 && y == route.Y1) break;
                     }
                 }
-                if (GetU(x + 1, y) == null)
+                if (x + 1 < xlimit && GetU(x + 1, y) == null)
                 {
                     var subkey = (((long)y) << 32) + x + 1;
                     if (!visited_points.ContainsKey(subkey))
@@ -445,6 +446,8 @@ namespace Draverio.View.GXWorks3.FBDs.Core
             var isvertical = step < 3;
             var lx = route.X1;
             var ly = route.Y1;
+            x0 = lx;
+            y0 = ly;
             _StepMove(ref x0, ref y0, step);
             while (x0 != route.X0 || y0 != route.Y0)
             {
@@ -453,7 +456,7 @@ namespace Draverio.View.GXWorks3.FBDs.Core
                 if (!visited_points.TryGetValue(key0, out step) || step == 0) break;
                 // When the move axis changes, the run along the previous axis is stored as a
                 // signed length.
-                if (isvertical ^ (step >= 3))
+                if (isvertical ^ (step < 3))
                 {
                     if (isvertical)
                         paths.Add(ly - y0);
@@ -489,10 +492,10 @@ namespace Draverio.View.GXWorks3.FBDs.Core
             // unchanged.
             switch (step)
             {
-                case 1: x++; break;
-                case 2: x--; break;
-                case 3: y++; break;
-                case 4: y--; break;
+                case 1: y++; break;
+                case 2: y--; break;
+                case 3: x++; break;
+                case 4: x--; break;
             }
         }
 
@@ -590,8 +593,8 @@ namespace Draverio.View.GXWorks3.FBDs.Core
         {
             var result = new GXW3FbdRouteCtx();
             result.Route = route;
-            result.Source = GetRoutesOfPoint(route.X0, route.Y0).FirstOrDefault();
-            result.Target = GetRoutesOfPoint(route.X1, route.Y1).FirstOrDefault();
+            result.Source = GetNonRoutesOfPoints(route.X0, route.Y0).FirstOrDefault();
+            result.Target = GetNonRoutesOfPoints(route.X1, route.Y1).FirstOrDefault();
             // SX/SY and TX/TY stay 0 unless the end object is a rectangle object.
             if (result.Source is GXW3FbdRectObject s_rctObj)
             {
