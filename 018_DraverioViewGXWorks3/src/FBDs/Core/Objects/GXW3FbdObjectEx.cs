@@ -154,7 +154,7 @@ namespace Draverio.View.GXWorks3.FBDs.Core.Objects
 				else
 				{
 					if (line < 0) for (int i = x - 1; i >= x + line; i--) yield return new GXW3FbdPointEx(i, y, false);
-					else for (int i = x; i < x + line; i++) yield return new GXW3FbdPointEx(i, y, true);
+					else for (int i = x; i < x + line; i++) yield return new GXW3FbdPointEx(i, y, false);
 					x += line;
 				}
 				isv = !isv;
