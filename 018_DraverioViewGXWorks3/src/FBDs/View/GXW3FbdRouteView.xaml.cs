@@ -42,13 +42,13 @@ namespace Draverio.View.GXWorks3.FBDs.View
 			if (coreValue != null)
 			{
 				var figure = new PathFigure();
-				// The flag fixes which axis every step moves along; the loop never changes it.
+				// The flag sets the axis of the first step; the loop alternates it after each step.
 				var v = coreValue.IsVerticalFirst;
 				int x_value = coreValue.X0;
 				int y_value = coreValue.Y0;
 				figure.StartPoint = GXW3FbdView.GetPoint(x_value, y_value);
 				// Each entry is a signed step from the previous point. For example, a start of
-				// (2,3), horizontal, with steps 4 and -1 goes to (6,3) and then (5,3).
+				// (2,3), horizontal, with steps 4 and -1 goes to (6,3) and then (6,2).
 				foreach (var p in coreValue.Paths)
 				{
 					if (v)
@@ -60,6 +60,7 @@ namespace Draverio.View.GXWorks3.FBDs.View
 						x_value += p;
 					}
 					figure.Segments.Add(new LineSegment(GXW3FbdView.GetPoint(x_value, y_value), true));
+					v = !v;
 				}
 				geometry.Figures.Add(figure);
 			}
