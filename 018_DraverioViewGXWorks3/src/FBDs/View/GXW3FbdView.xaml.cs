@@ -407,7 +407,14 @@ namespace Draverio.View.GXWorks3.FBDs.View
         private void OnTimer(object sender, EventArgs e)
         {
             var core = Core;
-            if (core == null) return;
+            if (core == null)
+            {
+                foreach (var fe in object2views.Values.ToArray())
+                {
+                    RemoveView(fe);
+                }
+                return;
+            }
             // Nothing is done unless UpdateViewAsync has marked the view as dirty since the last
             // tick.
             if (!_view_delay_updated) return;
