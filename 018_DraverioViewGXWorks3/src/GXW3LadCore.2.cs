@@ -3016,6 +3016,11 @@ namespace Draverio.View.GXWorks3
             // Cells with a bottom border append a new unit with a single "?" operand.
             if ((this.selecteditem.Status & Enum_GXW3LadItemStatus.BorderBottom) != 0)
             {
+                if (unittype == null)
+                {
+                    this.RemoveSelection();
+                    return;
+                }
                 this.AppendUnit(this.selecteditem.X, new string[] { unittype.Name, "?" });
             }
             else
