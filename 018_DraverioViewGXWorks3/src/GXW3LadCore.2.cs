@@ -1295,7 +1295,7 @@ namespace Draverio.View.GXWorks3
             {
                 return false;
             }
-            if (index >= this.nets.Count())
+            if (this.oldnetindics[index] >= this.nets.Count())
             {
                 return false;
             }
@@ -1612,16 +1612,20 @@ namespace Draverio.View.GXWorks3
                 return;
             }
 
-            // The ID offset is used directly as a position in nets, without the ladder-to-draw
-            // mapping in oldnetindics.
+            // oldnetindics maps the ladder network to its drawn network; the target is the drawn
+            // network before or after it.
             int shift = this.oldnetindics.FirstOrDefault();
+            if (net.ID - shift < 0 || net.ID - shift >= this.oldnetindics.Count())
+            {
+                return;
+            }
             if (dir == Enum_GXW3LadDirection.Up)
             {
-                netindex = net.ID - shift - 1;
+                netindex = this.oldnetindics[net.ID - shift] - 1;
             }
             else if (dir == Enum_GXW3LadDirection.Down)
             {
-                netindex = net.ID - shift + 1;
+                netindex = this.oldnetindics[net.ID - shift] + 1;
             }
             // Any direction other than Up or Down leaves netindex at -1 and nothing moves.
             if (netindex < 0)

@@ -751,7 +751,7 @@ namespace Draverio.View.GXWorks3
                 return false;
             if (relateid >= oldnetindics.Count())
                 return false;
-            if (relateid >= nets.Count())
+            if (oldnetindics[relateid] >= nets.Count())
                 return false;
 
             for (int i = 0; i < oldnetindics[relateid]; i++)
@@ -966,13 +966,15 @@ namespace Draverio.View.GXWorks3
             if (oldnetindics.Count() == 0)
                 return;
 
-            // oldnetindics[0] is 0 after Update, so logicnetindex comes out as net.ID minus or
-            // plus 1.
+            // oldnetindics maps the lad net to its displayed net; the target is the displayed
+            // net before or after it.
             int firstnetid = oldnetindics.FirstOrDefault();
+            if (net.ID - firstnetid < 0 || net.ID - firstnetid >= oldnetindics.Count())
+                return;
             if (dir == Enum_GXW3LadDirection.Up)
-                logicnetindex = net.ID - firstnetid - 1;
+                logicnetindex = oldnetindics[net.ID - firstnetid] - 1;
             else if (dir == Enum_GXW3LadDirection.Down)
-                logicnetindex = net.ID - firstnetid + 1;
+                logicnetindex = oldnetindics[net.ID - firstnetid] + 1;
 
             if (logicnetindex < 0)
                 return;
@@ -1991,6 +1993,13 @@ namespace Draverio.View.GXWorks3
             if (selecteditem.CanReselectUnitType() == false)
                 return;
 
+            // A null type removes the selection instead.
+            if (unittype == null)
+            {
+                RemoveSelection();
+                return;
+            }
+
             // On the append cell the new type is appended with a single "?" operand.
             if ((selecteditem.Status & Enum_GXW3LadItemStatus.BorderBottom) != 0)
             {
@@ -1999,12 +2008,6 @@ namespace Draverio.View.GXWorks3
             }
 
 
-            // A null type removes the selection instead.
-            if (unittype == null)
-            {
-                RemoveSelection();
-                return;
-            }
             List<string> texts = new List<string>();
             texts.Add(unittype.Name);
             // The current operand texts carry over in order. SetUnit fills missing ones with "?"
@@ -2569,6 +2572,7 @@ namespace Draverio.View.GXWorks3
                     lad.Nets.Clear();
                     foreach (ISfcUnit sfcunit in sfcunits)
                     {
+                        int oldnetstart = sfcunit.NetStart;
                         sfcunit.NetStart = lad.Count;
                         if (sfcunit.NetCount == 0)
                         {
@@ -2580,7 +2584,7 @@ namespace Draverio.View.GXWorks3
                             continue;
                         }
 
-                        for (int i = sfcunit.NetStart; i < sfcunit.NetStart + sfcunit.NetCount; i++)
+                        for (int i = oldnetstart; i < oldnetstart + sfcunit.NetCount; i++)
                         {
                             LadNet net = oldnets[i];
                             net.ID = lad.Count;
