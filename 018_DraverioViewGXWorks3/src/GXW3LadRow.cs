@@ -109,8 +109,8 @@ namespace Draverio.View.GXWorks3
             var row = this.net[this.y];
             if (row == null) return 0;
             if (this.x < 0) return 0;
-            // Any entry already present counts as cached and is returned without rescanning.
-            if (this.x < row.CommentPartHeights.Count())
+            // A positive entry counts as cached and is returned without rescanning.
+            if (this.x < row.CommentPartHeights.Count() && row.CommentPartHeights[this.x] > 0)
             {
                 return row.CommentPartHeights[this.x];
             }
