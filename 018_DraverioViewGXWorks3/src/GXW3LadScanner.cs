@@ -206,7 +206,7 @@ namespace Draverio.View.GXWorks3
 			}
 
 			if (y < startrow) return -1;
-			if (y >= startrow + height) return -1;
+			if (y >= startrow + height - 1) return -1;
 
 			return y - startrow;
 		}
