@@ -151,7 +151,7 @@ namespace Draverio.View.GXWorks3.ImageBooster
             }
             // Draws on first access or after Reset. source is set only at the end of a successful
             // Drawing.
-            while (this.source == null)
+            if (this.source == null)
             {
                 this.Drawing(new Rect(0, 0, width, height));
             }
@@ -488,14 +488,14 @@ namespace Draverio.View.GXWorks3.ImageBooster
                         }
                         else
                         {
-                            byte a = (byte)(black.Color.A * (pos - black.Offset) / (white.Offset - black.Offset)
-                                + white.Color.A * (white.Offset - pos) / (white.Offset - black.Offset));
-                            byte r = (byte)(black.Color.R * (pos - black.Offset) / (white.Offset - black.Offset)
-                                + white.Color.R * (white.Offset - pos) / (white.Offset - black.Offset));
-                            byte gr = (byte)(black.Color.G * (pos - black.Offset) / (white.Offset - black.Offset)
-                                + white.Color.G * (white.Offset - pos) / (white.Offset - black.Offset));
-                            byte b = (byte)(black.Color.B * (pos - black.Offset) / (white.Offset - black.Offset)
-                                + white.Color.B * (white.Offset - pos) / (white.Offset - black.Offset));
+                            byte a = (byte)(black.Color.A * (white.Offset - pos) / (white.Offset - black.Offset)
+                                + white.Color.A * (pos - black.Offset) / (white.Offset - black.Offset));
+                            byte r = (byte)(black.Color.R * (white.Offset - pos) / (white.Offset - black.Offset)
+                                + white.Color.R * (pos - black.Offset) / (white.Offset - black.Offset));
+                            byte gr = (byte)(black.Color.G * (white.Offset - pos) / (white.Offset - black.Offset)
+                                + white.Color.G * (pos - black.Offset) / (white.Offset - black.Offset));
+                            byte b = (byte)(black.Color.B * (white.Offset - pos) / (white.Offset - black.Offset)
+                                + white.Color.B * (pos - black.Offset) / (white.Offset - black.Offset));
                             col = System.Drawing.Color.FromArgb(a, r, gr, b);
                         }
                     }
