@@ -127,8 +127,8 @@ namespace Draverio.View.GXWorks3.Units
         }
 
         /// <summary>
-        /// Copies formats of collapsed categories too, so the result can hold more than Count
-        /// entries; copying stops silently at the array end.
+        /// Copies formats of expanded categories only, matching Count; copying stops silently
+        /// at the array end.
         /// </summary>
         public void CopyTo(Array array, int index)
         {
@@ -136,6 +136,7 @@ namespace Draverio.View.GXWorks3.Units
             {
                 if (index >= array.Length) return;
                 array.SetValue(item, index++);
+                if (!item.IsExpanded) continue;
                 foreach (GXW3UnitFormat f in item.Items)
                 {
                     if (index >= array.Length) return;
@@ -145,14 +146,14 @@ namespace Draverio.View.GXWorks3.Units
         }
 
         /// <summary>
-        /// Yields every format regardless of expansion, so enumeration and the indexer can
-        /// disagree.
+        /// Yields formats of expanded categories only, so enumeration agrees with the indexer.
         /// </summary>
         public IEnumerator GetEnumerator()
         {
             foreach (GXW3UnitCategory item in items)
             {
                 yield return item;
+                if (!item.IsExpanded) continue;
                 foreach (GXW3UnitFormat f in item.Items)
                     yield return f;
             }

@@ -1,3 +1,4 @@
+using System.Linq;
 using Draverio.View.GXWorks3.Units;
 using Xunit;
 
@@ -27,6 +28,7 @@ namespace Draverio.Tests.ViewGXWorks3
             Assert.Same(formats[2], tree[3]);
             Assert.Same(outputs, tree[4]);
             Assert.Equal(-1, tree.IndexOf(formats[3]));
+            Assert.Equal(new object[] { contacts, formats[0], formats[1], formats[2], outputs }, tree.Cast<object>());
             outputs.IsExpanded = true;
             Assert.Equal(8, tree.Count);
             Assert.Equal(7, tree.IndexOf(formats[5]));
