@@ -100,7 +100,7 @@ namespace Draverio.Core.Compares.FuncBlocks
                 }
                 else
                 {
-                    if (curi + 1 >= this.lineindics.Count) { return -1; }
+                    if (curi + 1 >= this.poss.Length) { return curi; }
                     curi += 1;
                 }
             }

@@ -52,6 +52,16 @@ namespace Draverio.Tests.CoreCompares
         }
 
         [Fact]
+        public void FuncBlocks_OneCharacterBlocks_GiveTheirDifference()
+        {
+            var comparer = NewComparer(Fake.Of<IProjectParams>(), Fake.Of<IProjectParams>());
+            comparer.Compare(Block("a"), Block("b"));
+
+            var diff = comparer.Fbks.Single().GetResults().Single();
+            Assert.Equal((0, 0), (diff.R0.LineStart, diff.R1.LineStart));
+        }
+
+        [Fact]
         public void FuncBlocks_HiddenBlock_IsNotCompared()
         {
             var comparer = NewComparer(Fake.Of<IProjectParams>(), Fake.Of<IProjectParams>());
