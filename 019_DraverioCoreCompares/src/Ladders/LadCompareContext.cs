@@ -163,6 +163,7 @@ namespace Draverio.Core.Compares.Ladders
             else if (y - 1 >= 0)
             {
                 y -= 1;
+                x = standardwidth - 1;
                 return true;
             }
             else
@@ -291,9 +292,9 @@ namespace Draverio.Core.Compares.Ladders
                 {
                     if(y0 > 0)
                     {
-                        // This tail uses the ladder height even for statement-list and
-                        // function-block programs, unlike the end-side check below.
-                        list0.Add(new LadRange(lad, n0, n0, 0, standardwidth - 1, y0, lad[n0].Height - 1));
+                        // This tail uses the height matching the program type, like the
+                        // end-side check below.
+                        list0.Add(new LadRange(lad, n0, n0, 0, standardwidth - 1, y0, ((lad.ProgType == Enum_ProgramType.Stl) ? lad[n0].StlNet.Height : (lad.ProgType == Enum_ProgramType.Fbd) ? lad[n0].FbdNet.Height : lad[n0].Height) - 1));
                         y0 = 0;
                         n0 += 1;
                     }
