@@ -310,8 +310,8 @@ namespace Draverio.Core.Compares.Ladders
 
                 foreach (LadDifference lastresult in this.lastresults)
                 {
-                    var range0 = lastresult.R0s.LastOrDefault();
-                    var range1 = lastresult.R1s.LastOrDefault();
+                    var range0 = lastresult.R0s.FirstOrDefault();
+                    var range1 = lastresult.R1s.FirstOrDefault();
 
                     this.ctx0.GetPositionAfter(beg0, out n0, out s_x0, out s_y0);
                     this.ctx1.GetPositionAfter(beg1, out n1, out s_x1, out s_y1);
@@ -319,8 +319,8 @@ namespace Draverio.Core.Compares.Ladders
                     this.ctx0.GetPositionBefore(range0, out e_n0, out e_x0, out e_y0);
                     this.ctx1.GetPositionBefore(range1, out e_n1, out e_x1, out e_y1);
 
-                    beg0 = range0;
-                    beg1 = range1;
+                    beg0 = lastresult.R0s.LastOrDefault();
+                    beg1 = lastresult.R1s.LastOrDefault();
 
                     while (this.ctx0.ComparePosition(n0, s_x0, s_y0, e_n0, e_x0, e_y0) < 0 &&
                            this.ctx1.ComparePosition(n1, s_x1, s_y1, e_n1, e_x1, e_y1) < 0)
