@@ -121,9 +121,10 @@ namespace Draverio.Core.Compares.Ladders
                     ctx0.GetPosition(diff.Start0, out x0, out y0);
                     //　終了座標も考慮した要素 0
                     int x0e, y0e;
-                    // For an empty side (Count0 is 0), the end index is Start0-1. That puts the
-                    // end before the start, and GetRanges turns it into one empty range.
+                    // For an empty side (Count0 is 0), the end is the cell just before the start.
+                    // That puts the end before the start, and GetRanges turns it into one empty range.
                     ctx0.GetPosition(diff.Start0 + diff.Count0 - 1, out x0e, out y0e);
+                    if (diff.Count0 == 0) { x0e = x0 - 1; y0e = y0; }
                     //　要素 1
                     int x1, y1;
                     // Both contexts share the same standard width, so positions on side 1 use the
@@ -134,6 +135,7 @@ namespace Draverio.Core.Compares.Ladders
                     // The last byte of the span is used, so the end cell is inclusive, matching
                     // the inclusive bounds of SfcRange.
                     ctx1.GetPosition(diff.Start1 + diff.Count1 - 1, out x1e, out y1e);
+                    if (diff.Count1 == 0) { x1e = x1 - 1; y1e = y1; }
 
                     //範囲配列設定 
                     //　要素 0
