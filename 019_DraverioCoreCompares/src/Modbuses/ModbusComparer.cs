@@ -61,12 +61,11 @@ namespace Draverio.Core.Compares.Modbuses
                 if (pd.Count1 == 0) { p11 = p10 - 1; }
 
                 ModbusDifference md = new ModbusDifference(Modbus0, p00, p01 - p00 + 1, Modbus1, p10, p11 - p10 + 1);
-                // A difference is kept only if, on both sides, it reaches outside the last kept
-                // one; spans whose bytes fall within rows already reported are dropped as
-                // duplicates.
+                // A difference is kept unless, on both sides, it lies within the last kept one;
+                // spans whose bytes fall within rows already reported are dropped as duplicates.
                 if (lastmdd == null 
                     || (lastmdd.Start0 > md.Start0 || md.Start0 + md.Count0 > lastmdd.Start0 + lastmdd.Count0) 
-                    && (lastmdd.Start1 > md.Start1 || md.Start1 + md.Count1 > lastmdd.Start1 + lastmdd.Count1))
+                    || (lastmdd.Start1 > md.Start1 || md.Start1 + md.Count1 > lastmdd.Start1 + lastmdd.Count1))
                 {
                     lastmdd = md;
                     list.Add(md);

@@ -55,11 +55,11 @@ namespace Draverio.Core.Compares.Modbuses
                 if (pd.Count1 == 0) { p11 = p10 - 1; }
 
                 SDOModbusDifference md = new SDOModbusDifference(Modbus0, p00, p01 - p00 + 1, Modbus1, p10, p11 - p10 + 1);
-                // Keeps a difference only when, on both sides, it is not contained in the
+                // Keeps a difference unless, on both sides, it is contained in the
                 // previously kept one, so overlapping byte spans in one row are reported once.
                 if (lastmdd == null 
                     || (lastmdd.Start0 > md.Start0 || md.Start0 + md.Count0 > lastmdd.Start0 + lastmdd.Count0) 
-                    && (lastmdd.Start1 > md.Start1 || md.Start1 + md.Count1 > lastmdd.Start1 + lastmdd.Count1))
+                    || (lastmdd.Start1 > md.Start1 || md.Start1 + md.Count1 > lastmdd.Start1 + lastmdd.Count1))
                 {
                     lastmdd = md;
                     list.Add(md);

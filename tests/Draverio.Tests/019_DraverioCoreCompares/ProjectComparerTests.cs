@@ -91,6 +91,15 @@ namespace Draverio.Tests.CoreCompares
             Assert.Equal((2, 1, 2, 1), (diff.Start0, diff.Count0, diff.Start1, diff.Count1));
         }
 
+        [Fact]
+        public void Modbus_InsertedItem_LiesInAReportedRange()
+        {
+            var comparer = NewComparer(Fake.Of<IProjectParams>(), Fake.Of<IProjectParams>());
+            comparer.Compare(Table(5, 5, 5, 5), Table(5, 5, 6, 5, 5));
+
+            Assert.Contains(comparer.Modbuses.Single().GetResults(), d => d.Start1 <= 2 && 2 < d.Start1 + d.Count1);
+        }
+
         private static IProjectParams Params(int station, bool watchdog, int rtcformat, bool monitorpassword)
         {
             var md5 = MD5String.Parse("0:");
