@@ -135,11 +135,11 @@ namespace Draverio.Core.Compares.Params
             {
                 if (enumerator1.Current == null || enumerator2.Current == null)
                     break;
-                // Data is compared, but the message shows each argument's Text, with the Params0
-                // entry first.
+                // Data is compared, but the message shows each argument's Name and Text, with the
+                // Params1 entry first.
                 if (enumerator1.Current.Data != enumerator2.Current.Data)
                     results.Add(new ProjectParamsDifference(p0.Parent, p1.Parent, string.Format("{0},{1},({2}=>{3})",
-                        profix, Resources.ProjectParamsCompare_RetransCount, enumerator1.Current.Text, enumerator2.Current.Text)));
+                        profix, enumerator2.Current.Name, enumerator2.Current.Text, enumerator1.Current.Text)));
             }
         }
 
