@@ -142,7 +142,7 @@ namespace Draverio.Wizard.Core
                 if (IsWb)
                     return 1;
                 if (IsBw)
-                    return Arg;
+                    return Math.Max(Arg, 1);
                 // Z addresses from 200 upward take one address per entry whatever the data type.
                 if (Bas.E == Enum_IValBaseType.Z && Idx >= 200)
                     return 1;
