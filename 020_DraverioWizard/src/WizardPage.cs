@@ -324,7 +324,7 @@ namespace Draverio.Wizard
 		}
 		public IWizardPage	Clone(IWizardPage _parent)
 		{
-			var	rt	=	new WizardPage(this);
+			var	rt	=	_parent==null ? new WizardPage(root) : new WizardPage((WizardPage)_parent);
 			rt.Load(this);
 			return	rt;
 		}
