@@ -515,7 +515,7 @@ namespace Draverio.Wizard
                         this.valuehigh.VerticalAlignment = VerticalAlignment.Center;
                         this.Children.Add(this.valuehigh);
                         {
-                            Binding binding = new Binding(WizardPageItem.PathCombine("Data", this.PageItem.GetArg(9))){ Source = this.PageItem.Parent, Mode = BindingMode.OneWay };
+                            Binding binding = new Binding(WizardPageItem.PathCombine("Data", this.PageItem.GetArg(9))){ Source = this.PageItem.Parent, Mode = BindingMode.TwoWay };
                             if(this.PageItem.E == Enum_WizardPageItem.ValueIntRange)
                             {
                                 this.valuehigh.OnlyInt = true;
