@@ -245,7 +245,8 @@ namespace Draverio.View.MotionControls.Configs
             }
 
             // The button follows the selection to its row.
-            Grid.SetRow(bn_more, SelectedIndex);
+            if (SelectedIndex >= 0)
+                Grid.SetRow(bn_more, SelectedIndex);
             bn_more.Visibility = SelectedIndex >= 0 ? Visibility.Visible : Visibility.Collapsed;
         }
 
