@@ -131,7 +131,8 @@ namespace Draverio.View.MotionControls.Dialogs
                 return;
 
             port.IsEnable = CB_Enable.IsChecked.Value;
-            port.Mode = AnalogOutputMode.List[CB_Mode.SelectedIndex];
+            if (CB_Mode.SelectedIndex >= 0)
+                port.Mode = AnalogOutputMode.List[CB_Mode.SelectedIndex];
             if (port.IsInput)
             {
                 AnalogInputPort input = port as AnalogInputPort;
