@@ -306,6 +306,9 @@ namespace Draverio.View.MotionControls.Dialogs
             if (Core == null)
                 return;
 
+            if (TimeFactor0 <= 0)
+                TimeFactor0 = _G_TimeFactorValues_PositiveIncreased[0];
+
             // In sync unit cycle mode, Core stores the factor with its sign unchanged.
             Core.CycleTime1Factor = TimeFactor0;
         }
