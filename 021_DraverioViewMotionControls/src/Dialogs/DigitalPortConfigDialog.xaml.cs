@@ -76,6 +76,9 @@ namespace Draverio.View.MotionControls.Dialogs
             if (port is MHighOutputPort)
             {
                 var port1 = port as MHighOutputPort;
+                CB_Enable.Visibility = Visibility.Visible;
+                SP_InMode.Visibility = Visibility.Visible;
+                SP_Doubling.Visibility = Visibility.Visible;
                 CB_Enable.IsChecked = port1.IsEnable;
                 CB_OutMode.SelectedItem = port1.PulseOutputMode;
                 CB_InMode.SelectedItem = port1.PulseInputMode;
