@@ -214,7 +214,7 @@ namespace Draverio.View.MotionControls.Dialogs
             try
             {
                 if (s.Length <= 2)
-                    this.Data = BitConverter.GetBytes((Int16)byte.Parse(s, System.Globalization.NumberStyles.HexNumber));
+                    this.Data = new byte[] { byte.Parse(s, System.Globalization.NumberStyles.HexNumber) };
                 else if (s.Length <= 4)
                     this.Data = BitConverter.GetBytes(UInt16.Parse(s, System.Globalization.NumberStyles.HexNumber));
                 else if (s.Length <= 8)
