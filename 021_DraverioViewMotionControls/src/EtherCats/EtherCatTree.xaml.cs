@@ -393,16 +393,31 @@ namespace Draverio.View.MotionControls.EtherCats {
 						this.device2trees.Remove(device);
 					}
 				}
+				// The vendor node stays while another loaded file still shares the vendor.
+				bool shared = false;
+				IESIResourcesManager core = this.Core;
+				if (core != null && esifile.Vendor != null) {
+					foreach (IESIFile other in core.Files) {
+						if (other != null && other != esifile && other.Vendor != null &&
+							this.vendor2trees.Comparer.Compare(other.Vendor, esifile.Vendor) == 0) {
+							shared = true;
+							break;
+						}
+					}
+				}
 				//Group
 				foreach (IGroup_ESI group in esifile.Groups.Values) {
 					MTreeCore node = this.GetGroupNode(esifile.Vendor, group);
-					if (node != null) {
+					// A group that still holds the other file's devices stays; a removed one
+					// leaves the map, so that adding the file again makes a new node.
+					if (node != null && !(shared && node.Children.Count > 0)) {
 						node.Parent?.Remove(node);
+						this.group2trees[esifile.Vendor].Remove(group);
 					}
 				}
 				//Vendor
 				MTreeCore vendor = this.GetVendorNode(esifile.Vendor);
-				if(vendor != null) {
+				if(vendor != null && !shared) {
 					vendor.Parent?.Remove(vendor);
 					// The whole group map for the vendor is dropped with the vendor node, and the
 					// group entries go with it.
