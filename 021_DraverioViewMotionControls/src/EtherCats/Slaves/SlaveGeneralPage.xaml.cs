@@ -36,7 +36,7 @@ namespace Draverio.View.MotionControls.EtherCats.Slaves
             // that OnNavigate ignores.
             if (this.Core?.URL != null)
             {
-                HL_Link.NavigateUri = new Uri(this.Core.URL);
+                HL_Link.NavigateUri = Uri.TryCreate(this.Core.URL, UriKind.Absolute, out var uri) ? uri : null;
                 HL_Link.Inlines.Clear();
                 HL_Link.Inlines.Add(this.Core.URL);
             }
