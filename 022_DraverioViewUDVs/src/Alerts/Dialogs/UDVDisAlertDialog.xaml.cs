@@ -337,7 +337,6 @@ namespace Draverio.View.UDVs.Alerts.Dialogs
                     IUDVDisAlertItem model = itemdialog.Core;
                     // A new entry expands into MultiCount items, each a copy of the model with its
                     // trigger address stepped from the model's address.
-                    IList<IUDVDisAlertItem> items = Core.CreateRange(itemdialog.MultiCount);
                     // These defaults apply when the model has no controller getter: the copies
                     // then keep the model's getter unchanged and only the counters advance.
                     string memory = "D";
@@ -376,6 +375,7 @@ namespace Draverio.View.UDVs.Alerts.Dialogs
                             }
                         }
                     }
+                    IList<IUDVDisAlertItem> items = Core.CreateRange(itemdialog.MultiCount);
                     for (int x = 0; x < items.Count(); x++)
                     {
                         IUDVDisAlertItem item = items[x];
