@@ -21,6 +21,8 @@ namespace Draverio.View.UDVs.Editors.Dialogs
 			InitializeComponent();
 		}
 
+		private bool _isSwitchingCore;
+
 		public Enum_UDVBitTriggerOperation Operation
 		{
 			get { return (Enum_UDVBitTriggerOperation)GetValue(OperationProperty); }
@@ -68,7 +70,15 @@ namespace Draverio.View.UDVs.Editors.Dialogs
 				&& ((e.OldValue as IUDVButton).Flags & Enum_UDVFlag.BitTrigger) != 0)
 			{
 				SaveCore(e.OldValue as IUDVButton);
-				Visibility = Visibility.Collapsed;
+				_isSwitchingCore = true;
+				try
+				{
+					Visibility = Visibility.Collapsed;
+				}
+				finally
+				{
+					_isSwitchingCore = false;
+				}
 			}
 			if (e.NewValue is IUDVButton
 				&& ((e.NewValue as IUDVButton).Flags & Enum_UDVFlag.BitTrigger) != 0)
@@ -379,7 +389,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
 		protected override void OnPropertyChanged(DependencyPropertyChangedEventArgs e)
 		{
 			base.OnPropertyChanged(e);
-			if (e.Property == IsVisibleProperty && (bool)e.OldValue && !(bool)e.NewValue)
+			if (e.Property == IsVisibleProperty && (bool)e.OldValue && !(bool)e.NewValue && !_isSwitchingCore)
 			{
 				SaveCore(Core as IUDVButton);
 			}
