@@ -201,9 +201,9 @@ namespace Draverio.View.UDVs.Editors.Dialogs
 
         protected virtual void OnIsMultiStylesChanged(DependencyPropertyChangedEventArgs e)
         {
-            // Becoming true makes all four margins equal to the left one, in the same way that
-            // switching on UniformMargin does.
-            if (IsMultiStyles)
+            // Becoming true makes all four margins equal to the left one only while UniformMargin
+            // is on, so that the rule of that option still holds.
+            if (IsMultiStyles && UniformMargin)
             {
                 MarginRight = MarginTop = MarginBottom = MarginLeft;
             }
