@@ -97,7 +97,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
                 Visibility = System.Windows.Visibility.Collapsed;
             else if (Core is IUDVMedia)
                 Visibility = System.Windows.Visibility.Collapsed;
-            else if (Core is IUDVText || Core is IUDVImage || Core is IUDVContentControl)
+            else if (Core is IUDVText || Core is IUDVImage || Core is IUDVContentControl || Core is IUDVComboBox)
                 Visibility = System.Windows.Visibility.Visible;
             else Visibility = System.Windows.Visibility.Collapsed;
             // 根据组件类型确定可选的内容类型。
@@ -128,7 +128,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
             else
             {
                 // Text comes first, so a content control that allows both kinds defaults to text
-                // whenever the list is replaced.
+                // when its current content is neither kind.
                 ContentTypeList = new List<UDVContentType>()
                 {
                     new UDVContentType(Enum_UDVContentType.Text),
@@ -350,7 +350,10 @@ namespace Draverio.View.UDVs.Editors.Dialogs
         /// <param name="e"></param>
         protected virtual void OnContentTypeListChanged(DependencyPropertyChangedEventArgs e)
         {
-            ContentType = ContentTypeList.FirstOrDefault();
+            ContentType = ContentTypeList.FirstOrDefault(_ct =>
+                    (_ct.E == Enum_UDVContentType.Text && EditingContent is IUDVText)
+                    || (_ct.E == Enum_UDVContentType.Image && EditingContent is IUDVImage))
+                ?? ContentTypeList.FirstOrDefault();
         }
         /// <summary>
         /// 内容类型。
