@@ -194,7 +194,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
             }
         }
         /// <summary>
-        /// Moves the row above the first selected row to just after it. With row 3 selected, item 2
+        /// Moves the row above the selected block to just after it. With row 3 selected, item 2
         /// is removed and reinserted at index 3, so the selected item is now at 2.
         /// </summary>
         private void BN_RowUp_Click(object sender, RoutedEventArgs e)
@@ -210,14 +210,14 @@ namespace Draverio.View.UDVs.Editors.Dialogs
                 return;
             UDVGridSize one = NewRows[row - 1];
             NewRows.RemoveAt(row - 1);
-            NewRows.Insert(row, one);
+            NewRows.Insert(row + count - 1, one);
             // Reselects rows row-1 through row+count-2, which is the selected block one place
             // higher. Row 3 with count 1 gives rows 2 to 2.
             DG_Rows.Select(0, row - 1);
             DG_Rows.Multi(1, row + count - 2);
         }
         /// <summary>
-        /// Moves the row below the first selected row in front of it. With row 2 selected, item 3
+        /// Moves the row below the selected block in front of it. With row 2 selected, item 3
         /// is reinserted at index 2, so the selected item is now at 3.
         /// </summary>
         private void BN_RowDown_Click(object sender, RoutedEventArgs e)
@@ -229,10 +229,10 @@ namespace Draverio.View.UDVs.Editors.Dialogs
             if (row < 0)
                 return;
             // The last row has nothing below it to swap with.
-            if (row + 1 >= NewRows.Count())
+            if (row + count >= NewRows.Count())
                 return;
-            UDVGridSize one = NewRows[row + 1];
-            NewRows.RemoveAt(row + 1);
+            UDVGridSize one = NewRows[row + count];
+            NewRows.RemoveAt(row + count);
             NewRows.Insert(row, one);
             // Reselects rows row+1 through row+count, which is the selected block one place lower.
             DG_Rows.Select(0, row + 1);
