@@ -16,6 +16,8 @@ namespace Draverio.View.UDVs.Editors.Dialogs
     /// </summary>
     public partial class UDVMultiStatusSetting : UserControl
     {
+        private IUDVObject _shownCore;
+
         public UDVMultiStatusSetting()
         {
             InitializeComponent();
@@ -459,6 +461,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
 
                     foreach (UDVStatusSetting compare in SP_2.Children)
                     {
+                        if (compare.Visibility != Visibility.Visible) continue;
                         ConditionList.Add(compare.GetCondition());
                     }
                     break;
@@ -516,8 +519,8 @@ namespace Draverio.View.UDVs.Editors.Dialogs
                             (IUDVTriggersGroup)null;
             if (triggers_ == null) return;
 
-            // Controls are only added and never removed. Extra ones are collapsed, so
-            // RealizeConditionList and SaveCore, which walk SP_2.Children, still visit them.
+            // Controls are only added and never removed. Extra ones are collapsed, and
+            // RealizeConditionList skips them when it walks SP_2.Children.
             while (SP_2.Children.Count < ConditionList.Count)
             {
                 var child_1 = new UDVStatusSetting();
@@ -571,6 +574,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
             // Resets the source before any early return, so that an object without styles or
             // triggers does not keep the previous source.
             Getter = new UDVValue<Int16>();
+            _shownCore = Core;
 
             var core = Core;
             if (core == null) return;
@@ -808,6 +812,11 @@ namespace Draverio.View.UDVs.Editors.Dialogs
                     {
                         var condition_1 = styles[i].Condition;
 
+                        if (i == styles.Count - 1 && condition_1 != null && condition_1.Equals(new UDVValue<Boolean>() { Value = true, }))
+                        {
+                            break;
+                        }
+
                         ConditionList.Add(condition_1);
                     }
 
@@ -999,7 +1008,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
                 }
                 else
                 {
-                    SaveCore();
+                    SaveCore(_shownCore);
                 }
             }
         }
