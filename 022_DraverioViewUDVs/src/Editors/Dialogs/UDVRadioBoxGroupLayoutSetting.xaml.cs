@@ -62,6 +62,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
                 Visibility = Visibility.Visible;
             else
                 Visibility = Visibility.Collapsed;
+            LoadCore();
         }
 
         #endregion
