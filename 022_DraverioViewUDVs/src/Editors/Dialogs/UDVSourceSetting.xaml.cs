@@ -686,7 +686,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
             Enum_UDVDataType? enumdatatype = null;
             // Unwrapping stops at a BCD node. The type check below then sees the BCD wrapper's own
             // generic type, not the type of the raw register.
-            while (v is IUDVConvert && !(v is IUDVBcdValue))
+            while (v is IUDVConvert && !(v is IUDVBcdValue) && !((v as IUDVConvert).Source is UDVValue<string>))
                 v = (v as IUDVConvert).Source;
             if (v is IUDVValue<ushort>)
             {
@@ -708,6 +708,8 @@ namespace Draverio.View.UDVs.Editors.Dialogs
                 enumdatatype = Enum_UDVDataType.Int;
             else if (v is IUDVValue<float>)
                 enumdatatype = Enum_UDVDataType.Float;
+            else if (v is IUDVValue<double>)
+                enumdatatype = Enum_UDVDataType.Double;
             else if (v is IUDVValue<bool>)
                 enumdatatype = Enum_UDVDataType.Boolean;
             // The list is rebuilt for the current source type before matching. A type that this
@@ -811,11 +813,13 @@ namespace Draverio.View.UDVs.Editors.Dialogs
                 // value that is not also a converter would throw here.
                 v = ((IUDVConvert)convert).Source;
             }
+            IUDVValue typed = v;
             while(v is IUDVConvert)
             {
                 IUDVConvert convert = (IUDVConvert)v;
                 if (convert is IUDVBcdValue)
                     isbcd = true;
+                typed = v;
                 v = convert.Source;
             }
             if (v is IUDVPlcValue)
@@ -853,7 +857,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
                 {
                     return _module.Module?.ExternalPlugin == plugin.Plugin;
                 });
-                PluginObject = PluginObjectList.FirstOrDefault((UDVPluginObject _object) =>
+                PluginObject = PluginObjectList?.FirstOrDefault((UDVPluginObject _object) =>
                 {
                     return _object.PluginObject == plugin.PluginObject;
                 });
@@ -867,6 +871,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
                 SourceType = SourceTypeList.FirstOrDefault((UDVSourceType _st) => { return _st.E == Enum_UDVSourceType.Const; });
                 // This throws if the constant's Value is null.
                 ImmeText = v.Value.ToString();
+                v = typed;
             }
             // The data type is chosen after the source type, because SetDataType picks from the
             // DataTypeList that the source type allows.
