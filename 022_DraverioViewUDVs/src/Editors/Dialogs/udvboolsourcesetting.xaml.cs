@@ -626,7 +626,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
                 // PluginObjectList can be null when the module has no external plugin or
                 // GetObjects returns null, because every step in OnPluginModuleChanged uses null
                 // propagation.
-                PluginObject = PluginObjectList.FirstOrDefault(_object => _object.PluginObject == pom.PluginObject);
+                PluginObject = PluginObjectList?.FirstOrDefault(_object => _object.PluginObject == pom.PluginObject);
                 PluginProp = PluginPropList.FirstOrDefault(_prop => _prop.PropertyInfo == pom.PropertyInfo);
             }
             else
