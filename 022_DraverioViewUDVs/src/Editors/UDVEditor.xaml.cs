@@ -2082,10 +2082,10 @@ public partial class UDVEditor : UserControl, IUDVEditor, IMCommander
 						new Point(control.ActualWidth / 2, control.ActualHeight / 2), CV_Cover);
 					var hitindex = stackpanel.IndexOf(hit);
 
-					// If the mouse is above the hit child's centre, the insert index moves one
+					// If the mouse is below the hit child's centre, the insert index moves one
 					// further; an index past the end shows a 16-pixel strip below the panel, a
 					// negative one a strip above it.
-					if (hitpoint.Y >= MovingPos.Y)
+					if (MovingPos.Y > hitpoint.Y)
 					{
 						++hitindex;
 					}
@@ -2139,7 +2139,7 @@ public partial class UDVEditor : UserControl, IUDVEditor, IMCommander
 						new Rect(hitpoint.X + CV_Cover.ActualWidth / 4, hitpoint.Y - CV_Cover.ActualHeight / 2,
 							CV_Cover.ActualWidth / 4, CV_Cover.ActualHeight));
 				}
-				else if (MovingPos.Y - hitpoint.Y < CV_Cover.ActualHeight / 2)
+				else if (MovingPos.Y - hitpoint.Y < -CV_Cover.ActualHeight / 4)
 				{
 					MovingPlacedCtx = new UDVMovingPlacedContext(2,
 						new Rect(hitpoint.X - CV_Cover.ActualWidth / 2, hitpoint.Y - CV_Cover.ActualHeight / 2,
