@@ -80,6 +80,8 @@ namespace Draverio.View.UDVs.Histories.Dialogs
                 // The flags are set before FullToStop and FullToNotice. Their change handlers
                 // return while those references are still null, so loading a record never alters
                 // its FullHandles.
+                FullToStop = null;
+                FullToNotice = null;
                 IsFullToStop = toStop != null && Core.FullHandles.Contains(toStop);
                 IsFullToNotice = toNotice != null && Core.FullHandles.Contains(toNotice);
                 FullToStop = toStop;
