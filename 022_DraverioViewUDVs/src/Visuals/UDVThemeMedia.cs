@@ -498,8 +498,8 @@ namespace Draverio.View.UDVs.Visuals
                         Vector v = p - c;
                         double radius = v.Length;
                         // In theme R the knife stays on the centre X at distance radius below the
-                        // centre Y. The rotation is the raw Atan2 angle, in the range -180 to 180,
-                        // with no unwrapping.
+                        // centre Y. The rotation is the Atan2 angle, unwrapped against the previous
+                        // point as in theme O.
                         double rotate = Math.Atan2(v.Y, v.X) / Math.PI * 180;
                         double x = material.Center.X;
                         double y = material.Center.Y - radius;
@@ -538,6 +538,10 @@ namespace Draverio.View.UDVs.Visuals
                         if (O_cd.Lines.Count() > 0)
                         {
                             UDVThemeControlData.Line O = O_cd.Lines.LastOrDefault();
+                            for (; rotate - O.StartValue >= 180; rotate -= 360)
+                            { }
+                            for (; rotate - O.StartValue <= -180; rotate += 360)
+                            { }
                             O.EndTime = time;
                             O.EndValue = rotate;
                         }
