@@ -325,6 +325,7 @@ namespace Draverio.View.UDVs.Visuals
                         if (sp is IUDVSetValueSp<bool> spm)
                         {
                             spm.Getter.Value = true;
+                            this.CaptureMouse();
                         }
                         break;
                 }
@@ -342,6 +343,7 @@ namespace Draverio.View.UDVs.Visuals
         protected override void OnMouseLeftButtonUp(MouseButtonEventArgs e)
         {
             base.OnMouseLeftButtonUp(e);
+            if (this.IsMouseCaptured) this.ReleaseMouseCapture();
             this.Update();
             IUDVAction action = this.Core?.Action;
             if (this.executor == null) return;
