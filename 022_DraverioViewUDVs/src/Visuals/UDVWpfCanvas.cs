@@ -44,7 +44,7 @@ namespace Draverio.View.UDVs.Visuals
                 s.Height = Math.Max(s.Height, y + element.DesiredSize.Height);
             }
             // Never reports less than 16 by 16, so an empty canvas still has an area.
-            return base.MeasureOverride(new Size(Math.Max(16, s.Width), Math.Max(16, s.Height)));
+            return new Size(Math.Max(16, s.Width), Math.Max(16, s.Height));
         }
 
         /// <summary>
