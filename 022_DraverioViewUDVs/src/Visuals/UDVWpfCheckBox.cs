@@ -84,6 +84,7 @@ namespace Draverio.View.UDVs.Visuals
                 }
             }
             this.UpdateVisual();
+            this.UpdateTemplate();
             this.UpdateChecked();
             return;
         }
@@ -154,6 +155,7 @@ namespace Draverio.View.UDVs.Visuals
                     {
                         core.Value.PropertyChanged += this.OnCoreValuePropertyChanged;
                     }
+                    this.UpdateChecked();
                     return;
                 // Changes to the template are applied immediately; background changes are applied
                 // only when Core is reassigned.

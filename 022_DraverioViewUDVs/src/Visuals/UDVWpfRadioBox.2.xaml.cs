@@ -151,6 +151,7 @@ namespace Draverio.View.UDVs.Visuals
 						if (item.Value == null)
 							break;
 						item.Value.PropertyChanged += OnCoreValuePropertyChanged;
+						UpdateChecked();
 					}
 					return;
 				case nameof(IUDVCheckBox.Template):

@@ -142,6 +142,7 @@ namespace Draverio.View.UDVs.Visuals
                     {
                         if (box.Value != null)
                             box.Value.PropertyChanged += OnCoreValuePropertyChanged;
+                        UpdateChecked();
                         break;
                     }
                 case nameof(IUDVRadioBox.Template):
