@@ -85,6 +85,7 @@ namespace Draverio.View.UDVs.Visuals
         /// </summary>
         protected virtual void OnCoreChanged(DependencyPropertyChangedEventArgs e)
         {
+            _updating_selection = true;
             if (e.OldValue is IUDVComboBox)
             {
                 IUDVComboBox old = (IUDVComboBox)e.OldValue;
@@ -109,6 +110,7 @@ namespace Draverio.View.UDVs.Visuals
 
                 ItemsSource = new QListFace<IUDVSelectorItem>(new_);
             }
+            _updating_selection = false;
             UpdateVisual();
             UpdateSelection();
             UpdateTemplate();
@@ -229,7 +231,9 @@ namespace Draverio.View.UDVs.Visuals
             if (!(sender is IUDVComboBox)) { return; }
             // A fresh wrapper makes the list read the changed items; selection is then rebuilt
             // against them.
+            _updating_selection = true;
             ItemsSource = new QListFace<IUDVSelectorItem>((IUDVComboBox)sender);
+            _updating_selection = false;
             UpdateSelection();
         }
 
