@@ -1622,6 +1622,7 @@ namespace Draverio.View.UDVs.Visuals
             if (e.PropertyName == "Content")
             {
                 ReselectUDVContent();
+                UpdateStructure();
                 return;
             }
 
