@@ -260,8 +260,8 @@ namespace Draverio.View.UDVs.Visuals
 
                     foreach (var dl in dls)
                     {
-                        var t_p0 = new Point(dl.P0.X.Value, dl.P0.Y.Value);
-                        var t_p1 = new Point(dl.P1.X.Value, dl.P1.Y.Value);
+                        var t_p0 = new Point(dl.P0.X.Value - start_pos.X, dl.P0.Y.Value - start_pos.Y);
+                        var t_p1 = new Point(dl.P1.X.Value - start_pos.X, dl.P1.Y.Value - start_pos.Y);
                         ctx.DrawLine(b_dash, t_p0, t_p1);
                         ctx.DrawLine(w_dash, t_p0, t_p1);
                     }
