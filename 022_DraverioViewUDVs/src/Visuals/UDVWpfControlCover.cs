@@ -277,8 +277,8 @@ namespace Draverio.View.UDVs.Visuals
                     pen_dash_1 = Pen_WhiteDash_HalfVisible;
                     foreach (IUDVShapeDashLine dash in lstDashLines)
                     {
-                        Point p0 = new Point((double)dash.P0.X.Value, (double)dash.P0.Y.Value);
-                        Point p1 = new Point((double)dash.P1.X.Value, (double)dash.P1.Y.Value);
+                        Point p0 = new Point((double)dash.P0.X.Value - tl.X, (double)dash.P0.Y.Value - tl.Y);
+                        Point p1 = new Point((double)dash.P1.X.Value - tl.X, (double)dash.P1.Y.Value - tl.Y);
                         ctx.DrawLine(pen_dash_0, p0, p1);
                         ctx.DrawLine(pen_dash_1, p0, p1);
                     }
