@@ -103,11 +103,11 @@ public class UDVWpfCurve : UserControl, IDisposable
 
     private void OnCorePropertyChanged(object sender, PropertyChangedEventArgs e)
     {
-        if (!(sender is IUDVFreePolygon))
+        if (!(sender is IUDVCurve))
         {
             return;
         }
-        IUDVFreePolygon core = (IUDVFreePolygon)sender;
+        IUDVCurve core = (IUDVCurve)sender;
         switch (e.PropertyName)
         {
             case "Background":
