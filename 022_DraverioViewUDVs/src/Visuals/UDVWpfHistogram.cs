@@ -220,16 +220,16 @@ namespace Draverio.View.UDVs.Visuals
             var columnX = rect.X;
             for (int i = 0; i < histogram.Count; i++)             
             {
-                // Unlike the preparation loop, this assumes the item is not null, since
-                // GetOccupied is called on it directly.
+                // As in the preparation loop, a null item is tolerated; it draws no bar but
+                // keeps its labels and column.
                 var item = histogram[i];
                 // The fill is drawn as a fraction of the frame height from the bottom up; 0.25
                 // with a height of 86 gives a bar 21.5 high whose top sits 64.5 below the frame
                 // top.
-                var col = item.GetOccupied();
+                var col = item?.GetOccupied() ?? 0d;
 
                 // 绘制
-                ctx.DrawRectangle(item.Fill, null, 
+                ctx.DrawRectangle(item?.Fill, null, 
                     new Rect(columnX + 2d, rect.Y + (1 - col) * rect.Height,
                     histogram.ItemWidth - 4d, col * rect.Height));
 
