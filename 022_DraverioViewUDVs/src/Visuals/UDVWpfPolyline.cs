@@ -120,7 +120,7 @@ namespace Draverio.View.UDVs.Visuals
 		}
 		private void OnCorePropertyChanged(object sender, PropertyChangedEventArgs e)
 		{
-			if (!(sender is IUDVFreePolygon core))
+			if (!(sender is IUDVPolyline core))
 				return;
 
 			switch (e.PropertyName)
