@@ -97,6 +97,7 @@ namespace Draverio.View.UDVs.Visuals
 					Content = root.GetOrCreate(nw.Content);
 			}
 			UpdateVisual();
+			UpdateTemplate();
 			UpdateChecked();
 		}
 		public void UpdateVisual()

@@ -51,6 +51,7 @@ namespace Draverio.View.UDVs.Visuals
                     Content = this.root.GetOrCreate(nw.Content);
             }
             UpdateVisual();
+            UpdateTemplate();
             UpdateChecked();
         }
         private static void OnPropertyChanged_Core(DependencyObject d, DependencyPropertyChangedEventArgs e)
