@@ -10,7 +10,7 @@ namespace Draverio.View.UDVs.Visuals
 	/// Holds at most one control and one handler object per data object, plus value overrides that
 	/// take precedence over a value's own.
 	/// </summary>
-	public class UDVWpfRoot
+	public class UDVWpfRoot : INotifyPropertyChanged
 	{
 		private Dictionary<IUDVObject, UDVWpfControl> o2c = new Dictionary<IUDVObject, UDVWpfControl>();
 		private Dictionary<IUDVObject, UDVWpfEventHandlerObject> evs = new Dictionary<IUDVObject, UDVWpfEventHandlerObject>();
