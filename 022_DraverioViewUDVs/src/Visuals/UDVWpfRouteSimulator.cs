@@ -64,7 +64,7 @@ namespace Draverio.View.UDVs.Visuals
             if (root == null) return;
             // While the screen is being edited no player or editor is created; only OnRender's
             // placeholder is drawn.
-            if (root.IsEditing) { InvalidateVisual(); return; }
+            if (root.IsEditing) { this.Content = null; InvalidateVisual(); return; }
             var simulator = this.DataContext as IUDVRouteSimulator;
             if (simulator != null)
             {
@@ -131,8 +131,8 @@ namespace Draverio.View.UDVs.Visuals
                 else if (simulator.Simulated is IUDVRouteTheme)
                 {
                     var simulated = (IUDVRouteTheme)simulator.Simulated;
-                    // A theme only takes over the content when a player is returned; otherwise the
-                    // previous content stays.
+                    // A theme only takes over the content when a player is returned; otherwise only
+                    // a previously shown selector stays.
                     replayer = Common.App.MC.RouteTheme((IUDVRouteSimulator)simulator, simulated.E);
                     if (replayer != null)
                     {
@@ -141,6 +141,11 @@ namespace Draverio.View.UDVs.Visuals
                         themepanel.Media = thememedia;
                         CreateGridIfNull(simulated);
                         this.Content = grid;
+                    }
+                    else if (this.Content != selector)
+                    {
+                        DisposeGrid();
+                        this.Content = null;
                     }
                 }
                 // The watcher is pointed at whatever player this pass made, which may be null.
