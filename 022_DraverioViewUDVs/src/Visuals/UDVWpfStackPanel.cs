@@ -38,7 +38,7 @@ namespace Draverio.View.UDVs.Visuals
                     (stackpanel = new StackPanel());
             }
             // IsWrapped is checked on every call, so toggling it swaps Content between the two
-            // cached panels; the unused one keeps its old children until the next Reset.
+            // cached panels; Reset empties the one left unused.
             if (s.IsWrapped)
             {
                 // Orientation is only set here at creation; later changes reach the panel through
@@ -62,6 +62,11 @@ namespace Draverio.View.UDVs.Visuals
                 return;
             }
             Panel p = GetPanel();
+            Panel old = Content as Panel;
+            if (old != null && old != p)
+            {
+                old.Children.Clear();
+            }
             Content = p;
             // Children are cleared after reassigning Content so the newly chosen panel starts
             // empty even if it was filled earlier.
@@ -130,8 +135,10 @@ namespace Draverio.View.UDVs.Visuals
 
         private void OnCorePropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            Panel p = GetPanel();
-            Content = p;
+            if (Content != GetPanel())
+            {
+                Reset();
+            }
             Update();
         }
 
