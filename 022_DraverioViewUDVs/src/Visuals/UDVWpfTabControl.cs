@@ -46,6 +46,7 @@ namespace Draverio.View.UDVs.Visuals
             // model objects.
             foreach (UDVWpfTabItem i in Items)
             {
+                i.PagesSource = null;
                 i.DataContext = null;
             }
             Items.Clear();
