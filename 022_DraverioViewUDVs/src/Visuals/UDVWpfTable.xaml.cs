@@ -174,7 +174,7 @@ namespace Draverio.View.UDVs.Visuals
                 // The table's background and foreground always replace the theme values here, even
                 // when they are null.
                 brushs[0] = udvModel.Background;
-                brushs[2] = udvModel.Foreground;
+                brushs[1] = udvModel.Foreground;
                 brushs[16] = udvModel.Foreground;
                 if (udvModel != null && udvModel.IsUserDefineVisual)
                 {
@@ -183,12 +183,12 @@ namespace Draverio.View.UDVs.Visuals
                     brushs[15] = udvModel.HeaderBrush;
                     if (udvModel.HeaderTextTemplate != null)
                     {
-                        brushs[1] = udvModel.HeaderTextTemplate.Foreground;
+                        brushs[18] = udvModel.HeaderTextTemplate.Foreground;
                         this.UI_DataGrid.SetRulerFont(udvModel.HeaderTextTemplate.GetTypeface(), udvModel.HeaderTextTemplate.FontSize);
                     }
                     if (udvModel.ItemTextTemplate != null)
                         {
-                            brushs[18] = udvModel.ItemTextTemplate.Foreground;
+                            brushs[1] = udvModel.ItemTextTemplate.Foreground;
                             udvModel.ItemTextTemplate.MakeSameStyle(this);
                     }
                     if (udvModel.HeaderTextLayout != null)
