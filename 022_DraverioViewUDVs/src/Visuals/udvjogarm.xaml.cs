@@ -247,11 +247,14 @@ namespace Draverio.View.UDVs.Visuals
                 catch (Exception ex)
                 {
                     App.MW.ShowUnder(ex.Message, Enum_MessageBoxIcon.Error);
+                    this.SetValue(UDVJogArm.SizeProperty, e.OldValue);
+                    this._ignore_sizechanged = false;
+                    return;
                 }
                 this._ignore_sizechanged = false;
             }
 
-            // Raised even when the arm rejected the value, and also when no arm is bound.
+            // Raised once the arm accepted the value, and also when no arm is bound.
             this.ArmSizeChanged?.Invoke(this, e);
         }
         private bool _ignore_sizechanged = false;
