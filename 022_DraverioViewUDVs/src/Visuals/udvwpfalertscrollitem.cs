@@ -386,11 +386,11 @@ namespace Draverio.View.UDVs.Visuals
 
             // Items are refilled every tick starting from StartIndex and walking in the same
             // order. Example: Count 5, StartIndex 3, order Next gives alerts 3, 4, 0, 1.
-            var ndx = this.StartIndex;
+            var ndx = core.Count > 0 ? this.StartIndex % core.Count : 0;
             for (int i = 0; i < this.items.Count(); i++)
             {
-                // ndx always lies in [0, Count) here, because trimming has already made the item
-                // count no greater than Count.
+                // ndx always lies in [0, Count) here, because the start index is wrapped into
+                // range before the loop and each step below wraps by Count.
                 var item = core[ndx];
                 var target = this.items[i];
 
