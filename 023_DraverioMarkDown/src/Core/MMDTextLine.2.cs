@@ -331,43 +331,43 @@ namespace Draverio.MarkDown.Core
             }
             else if ((match = Regex_Color_FontSize_FontFamily_Alignment.Match(_text)).Success)
             {
-                // If any TryParse fails, these initial values are lost, because an out argument is
-                // always written, with 0 on failure.
-                byte r = 0xff;
-                byte g = 0x00;
-                byte b = 0x00;
-                byte a = 0x00;
-                Int32 font_size = -1;
-                String font_family = null;
-                TextAlignment? alignment = null;
-                TextAlignment t_align = TextAlignment.Center;
-                String text = match.Groups[9].Value;
-
-                byte.TryParse(match.Groups[2].Value, NumberStyles.HexNumber, null, out r);
-                byte.TryParse(match.Groups[3].Value, NumberStyles.HexNumber, null, out g);
-                byte.TryParse(match.Groups[4].Value, NumberStyles.HexNumber, null, out b);
-                byte.TryParse(match.Groups[5].Value, NumberStyles.HexNumber, null, out a);
-                // Digits too large for Int32 make TryParse fail, which leaves font_size at 0
-                // rather than -1.
-                Int32.TryParse(match.Groups[6].Value, out font_size);
-                font_family = match.Groups[7].Value;
-                
-                // Enum.TryParse needs a TextAlignment member name or a number. If that fails,
-                // alignment stays null and is written to the child, replacing any alignment it
-                // inherited.
-                if (Enum.TryParse(match.Groups[8].Value, out t_align))
-                {
-                    alignment = new TextAlignment?(t_align);
-                }
-                // FromArgb takes alpha, red, green, blue in that order, so the four captured bytes
-                // are passed positionally into those slots.
-                System.Windows.Media.Color color = System.Windows.Media.Color.FromArgb(r, g, b, a);
-                Brush brush = new SolidColorBrush(color);
-
-                // The style values are parsed from the first match only, and the same brush and
-                // settings are captured by the lambda for every match in the line.
+                // The style values are parsed inside the lambda, separately for every match in the line.
                 this._GenerateRuns(_text, match, (_m) =>
                 {
+                    // If any TryParse fails, these initial values are lost, because an out argument is
+                    // always written, with 0 on failure.
+                    byte r = 0xff;
+                    byte g = 0x00;
+                    byte b = 0x00;
+                    byte a = 0x00;
+                    Int32 font_size = -1;
+                    String font_family = null;
+                    TextAlignment? alignment = null;
+                    TextAlignment t_align = TextAlignment.Center;
+                    String text = _m.Groups[9].Value;
+
+                    byte.TryParse(_m.Groups[2].Value, NumberStyles.HexNumber, null, out r);
+                    byte.TryParse(_m.Groups[3].Value, NumberStyles.HexNumber, null, out g);
+                    byte.TryParse(_m.Groups[4].Value, NumberStyles.HexNumber, null, out b);
+                    byte.TryParse(_m.Groups[5].Value, NumberStyles.HexNumber, null, out a);
+                    // Digits too large for Int32 make TryParse fail, which leaves font_size at 0
+                    // rather than -1.
+                    Int32.TryParse(_m.Groups[6].Value, out font_size);
+                    font_family = _m.Groups[7].Value;
+
+                    // Enum.TryParse needs a TextAlignment member name or a number. If that fails,
+                    // alignment stays null and is written to the child, replacing any alignment it
+                    // inherited.
+                    if (Enum.TryParse(_m.Groups[8].Value, out t_align))
+                    {
+                        alignment = new TextAlignment?(t_align);
+                    }
+                    // FromArgb takes alpha, red, green, blue in that order, so the four captured bytes
+                    // are passed positionally into those slots.
+                    System.Windows.Media.Color color = System.Windows.Media.Color.FromArgb(r, g, b, a);
+                    Brush brush = new SolidColorBrush(color);
+
+                    this._AddLead(_m);
                     MMDTextLine tl = new MMDTextLine(this);
                     tl.Color = brush;
                     tl.FontSize = font_size;
@@ -382,26 +382,27 @@ namespace Draverio.MarkDown.Core
             }
             else if ((match = Regex_Color_FontSize_FontFamily.Match(_text)).Success)
             {
-                byte r = 0xff;
-                byte g = 0x00;
-                byte b = 0x00;
-                byte a = 0x00;
-                Int32 font_size = -1;
-                String font_family = null;
-                String text = match.Groups[8].Value;
-
-                byte.TryParse(match.Groups[2].Value, NumberStyles.HexNumber, null, out r);
-                byte.TryParse(match.Groups[3].Value, NumberStyles.HexNumber, null, out g);
-                byte.TryParse(match.Groups[4].Value, NumberStyles.HexNumber, null, out b);
-                byte.TryParse(match.Groups[5].Value, NumberStyles.HexNumber, null, out a);
-                Int32.TryParse(match.Groups[6].Value, out font_size);
-                font_family = match.Groups[7].Value;
-
-                System.Windows.Media.Color color = System.Windows.Media.Color.FromArgb(r, g, b, a);
-                Brush brush = new SolidColorBrush(color);
-
                 this._GenerateRuns(_text, match, (_m) =>
                 {
+                    byte r = 0xff;
+                    byte g = 0x00;
+                    byte b = 0x00;
+                    byte a = 0x00;
+                    Int32 font_size = -1;
+                    String font_family = null;
+                    String text = _m.Groups[8].Value;
+
+                    byte.TryParse(_m.Groups[2].Value, NumberStyles.HexNumber, null, out r);
+                    byte.TryParse(_m.Groups[3].Value, NumberStyles.HexNumber, null, out g);
+                    byte.TryParse(_m.Groups[4].Value, NumberStyles.HexNumber, null, out b);
+                    byte.TryParse(_m.Groups[5].Value, NumberStyles.HexNumber, null, out a);
+                    Int32.TryParse(_m.Groups[6].Value, out font_size);
+                    font_family = _m.Groups[7].Value;
+
+                    System.Windows.Media.Color color = System.Windows.Media.Color.FromArgb(r, g, b, a);
+                    Brush brush = new SolidColorBrush(color);
+
+                    this._AddLead(_m);
                     MMDTextLine tl = new MMDTextLine(this);
                     tl.Color = brush;
                     tl.FontSize = font_size;
@@ -413,24 +414,25 @@ namespace Draverio.MarkDown.Core
             }
             else if ((match = Regex_Color_FontSize.Match(_text)).Success)
             {
-                byte r = 0xff;
-                byte g = 0x00;
-                byte b = 0x00;
-                byte a = 0x00;
-                Int32 font_size = -1;
-                String text = match.Groups[7].Value;
-
-                byte.TryParse(match.Groups[2].Value, NumberStyles.HexNumber, null, out r);
-                byte.TryParse(match.Groups[3].Value, NumberStyles.HexNumber, null, out g);
-                byte.TryParse(match.Groups[4].Value, NumberStyles.HexNumber, null, out b);
-                byte.TryParse(match.Groups[5].Value, NumberStyles.HexNumber, null, out a);
-                Int32.TryParse(match.Groups[6].Value, out font_size);
-
-                System.Windows.Media.Color color = System.Windows.Media.Color.FromArgb(r, g, b, a);
-                Brush brush = new SolidColorBrush(color);
-
                 this._GenerateRuns(_text, match, (_m) =>
                 {
+                    byte r = 0xff;
+                    byte g = 0x00;
+                    byte b = 0x00;
+                    byte a = 0x00;
+                    Int32 font_size = -1;
+                    String text = _m.Groups[7].Value;
+
+                    byte.TryParse(_m.Groups[2].Value, NumberStyles.HexNumber, null, out r);
+                    byte.TryParse(_m.Groups[3].Value, NumberStyles.HexNumber, null, out g);
+                    byte.TryParse(_m.Groups[4].Value, NumberStyles.HexNumber, null, out b);
+                    byte.TryParse(_m.Groups[5].Value, NumberStyles.HexNumber, null, out a);
+                    Int32.TryParse(_m.Groups[6].Value, out font_size);
+
+                    System.Windows.Media.Color color = System.Windows.Media.Color.FromArgb(r, g, b, a);
+                    Brush brush = new SolidColorBrush(color);
+
+                    this._AddLead(_m);
                     MMDTextLine tl = new MMDTextLine(this);
                     tl.Color = brush;
                     tl.FontSize = font_size;
@@ -441,22 +443,23 @@ namespace Draverio.MarkDown.Core
             }
             else if ((match  = Regex_Color.Match(_text)).Success)
             {
-                byte r = 0xff;
-                byte g = 0x00;
-                byte b = 0x00;
-                byte a = 0x00;
-                String text = match.Groups[6].Value;
-
-                byte.TryParse(match.Groups[2].Value, NumberStyles.HexNumber, null, out r);
-                byte.TryParse(match.Groups[3].Value, NumberStyles.HexNumber, null, out g);
-                byte.TryParse(match.Groups[4].Value, NumberStyles.HexNumber, null, out b);
-                byte.TryParse(match.Groups[5].Value, NumberStyles.HexNumber, null, out a);
-
-                System.Windows.Media.Color color = System.Windows.Media.Color.FromArgb(r, g, b, a);
-                Brush brush = new SolidColorBrush(color);
-
                 this._GenerateRuns(_text, match, (_m) =>
                 {
+                    byte r = 0xff;
+                    byte g = 0x00;
+                    byte b = 0x00;
+                    byte a = 0x00;
+                    String text = _m.Groups[6].Value;
+
+                    byte.TryParse(_m.Groups[2].Value, NumberStyles.HexNumber, null, out r);
+                    byte.TryParse(_m.Groups[3].Value, NumberStyles.HexNumber, null, out g);
+                    byte.TryParse(_m.Groups[4].Value, NumberStyles.HexNumber, null, out b);
+                    byte.TryParse(_m.Groups[5].Value, NumberStyles.HexNumber, null, out a);
+
+                    System.Windows.Media.Color color = System.Windows.Media.Color.FromArgb(r, g, b, a);
+                    Brush brush = new SolidColorBrush(color);
+
+                    this._AddLead(_m);
                     MMDTextLine tl = new MMDTextLine(this);
                     tl.Color = brush;
                     tl._Analyze(text);
@@ -475,6 +478,7 @@ namespace Draverio.MarkDown.Core
                     // up, for example italic inside bold.
                     newtextline.TextStyle |= Enum_TextStyle.Bold;
                     newtextline.TextStyle |= Enum_TextStyle.Itatic;
+                    this._AddLead(_m);
                     newtextline._Analyze(_m.Groups[2].ToString());
 
                     return newtextline;
@@ -486,6 +490,7 @@ namespace Draverio.MarkDown.Core
                 {
                     MMDTextLine newtextline = new MMDTextLine(this);
                     newtextline.TextStyle |= Enum_TextStyle.Bold;
+                    this._AddLead(_m);
                     newtextline._Analyze(_m.Groups[2].ToString());
                     
                     return newtextline;
@@ -497,6 +502,7 @@ namespace Draverio.MarkDown.Core
                 {
                     MMDTextLine newtextline = new MMDTextLine(this);
                     newtextline.TextStyle |= Enum_TextStyle.Itatic;
+                    this._AddLead(_m);
                     newtextline._Analyze(_m.Groups[2].ToString());
 
                     return newtextline;
@@ -508,6 +514,7 @@ namespace Draverio.MarkDown.Core
                 {
                     MMDTextLine newtextline = new MMDTextLine(this);
                     newtextline.TextStyle |= Enum_TextStyle.DeleteLine;
+                    this._AddLead(_m);
                     newtextline._Analyze(_m.Groups[2].ToString());
 
                     return newtextline;
@@ -519,6 +526,7 @@ namespace Draverio.MarkDown.Core
                 {
                     MMDTextLine newtextline = new MMDTextLine(this);
                     newtextline.TextStyle |= Enum_TextStyle.Underline;
+                    this._AddLead(_m);
                     newtextline._Analyze(_m.Groups[2].ToString());
 
                     return newtextline;
@@ -560,6 +568,17 @@ namespace Draverio.MarkDown.Core
             if (lindex < _text.Length)
             {
                 runs.Add(new MMDTextLine(this, _text.Substring(lindex)));
+            }
+        }
+        /// <summary>
+        /// 辅助 输出样式标记前被第一组捕获的字符
+        /// </summary>
+        /// <param name="_m">匹配</param>
+        private void _AddLead(Match _m)
+        {
+            if (_m.Groups[1].Length > 0)
+            {
+                runs.Add(new MMDTextLine(this, _m.Groups[1].Value));
             }
         }
         /// <summary>
