@@ -255,22 +255,22 @@ namespace Draverio.MarkDown.Core
                 // Enum.TryParse needs a variable even when parsing fails. This start value is
                 // never used unless the parse succeeds.
                 TextAlignment ta_temp = System.Windows.TextAlignment.Center;
-                string text = match.Groups[9].Value;
-                byte.TryParse(match.Groups[2].Value, System.Globalization.NumberStyles.HexNumber, null, out A);
-                byte.TryParse(match.Groups[3].Value, System.Globalization.NumberStyles.HexNumber, null, out R);
-                byte.TryParse(match.Groups[4].Value, System.Globalization.NumberStyles.HexNumber, null, out G);
-                byte.TryParse(match.Groups[5].Value, System.Globalization.NumberStyles.HexNumber, null, out B);
-                // If the digits overflow an int, TryParse writes 0, not -1.
-                int.TryParse(match.Groups[6].Value, out fontsize);
-                fontfamily = match.Groups[7].Value;
-                // Group 8 must parse as a TextAlignment value. Otherwise alignment stays null.
-                if (System.Enum.TryParse(match.Groups[8].Value, out ta_temp)) alignment = ta_temp;
-                System.Windows.Media.Color color = System.Windows.Media.Color.FromArgb(A, R, G, B);
-                // Freezing lets every run built below share this one brush, and makes it usable
-                // from other threads.
-                Brush brush = new SolidColorBrush(color); brush.Freeze();
                 this._GenerateRuns(_text, match, _m =>
                 {
+                    string text = _m.Groups[9].Value;
+                    byte.TryParse(_m.Groups[2].Value, System.Globalization.NumberStyles.HexNumber, null, out A);
+                    byte.TryParse(_m.Groups[3].Value, System.Globalization.NumberStyles.HexNumber, null, out R);
+                    byte.TryParse(_m.Groups[4].Value, System.Globalization.NumberStyles.HexNumber, null, out G);
+                    byte.TryParse(_m.Groups[5].Value, System.Globalization.NumberStyles.HexNumber, null, out B);
+                    // If the digits overflow an int, TryParse writes 0, not -1.
+                    int.TryParse(_m.Groups[6].Value, out fontsize);
+                    fontfamily = _m.Groups[7].Value;
+                    // Group 8 must parse as a TextAlignment value. Otherwise alignment stays null.
+                    alignment = null;
+                    if (System.Enum.TryParse(_m.Groups[8].Value, out ta_temp)) alignment = ta_temp;
+                    System.Windows.Media.Color color = System.Windows.Media.Color.FromArgb(A, R, G, B);
+                    // Freezing makes the brush usable from other threads.
+                    Brush brush = new SolidColorBrush(color); brush.Freeze();
                     MMDTextLine run = new MMDTextLine(this)
                     {
                         Color = brush,
@@ -287,17 +287,17 @@ namespace Draverio.MarkDown.Core
                 byte A = 0xFF, R = 0x00, G = 0x00, B = 0x00;
                 int fontsize = -1;
                 string fontfamily = null;
-                string text = match.Groups[8].Value;
-                byte.TryParse(match.Groups[2].Value, System.Globalization.NumberStyles.HexNumber, null, out A);
-                byte.TryParse(match.Groups[3].Value, System.Globalization.NumberStyles.HexNumber, null, out R);
-                byte.TryParse(match.Groups[4].Value, System.Globalization.NumberStyles.HexNumber, null, out G);
-                byte.TryParse(match.Groups[5].Value, System.Globalization.NumberStyles.HexNumber, null, out B);
-                int.TryParse(match.Groups[6].Value, out fontsize);
-                fontfamily = match.Groups[7].Value;
-                System.Windows.Media.Color color = System.Windows.Media.Color.FromArgb(A, R, G, B);
-                Brush brush = new SolidColorBrush(color); brush.Freeze();
                 this._GenerateRuns(_text, match, _m =>
                 {
+                    string text = _m.Groups[8].Value;
+                    byte.TryParse(_m.Groups[2].Value, System.Globalization.NumberStyles.HexNumber, null, out A);
+                    byte.TryParse(_m.Groups[3].Value, System.Globalization.NumberStyles.HexNumber, null, out R);
+                    byte.TryParse(_m.Groups[4].Value, System.Globalization.NumberStyles.HexNumber, null, out G);
+                    byte.TryParse(_m.Groups[5].Value, System.Globalization.NumberStyles.HexNumber, null, out B);
+                    int.TryParse(_m.Groups[6].Value, out fontsize);
+                    fontfamily = _m.Groups[7].Value;
+                    System.Windows.Media.Color color = System.Windows.Media.Color.FromArgb(A, R, G, B);
+                    Brush brush = new SolidColorBrush(color); brush.Freeze();
                     MMDTextLine run = new MMDTextLine(this)
                     {
                         Color = brush,
@@ -312,16 +312,16 @@ namespace Draverio.MarkDown.Core
             {
                 byte A = 0xFF, R = 0x00, G = 0x00, B = 0x00;
                 int fontsize = -1;
-                string text = match.Groups[7].Value;
-                byte.TryParse(match.Groups[2].Value, System.Globalization.NumberStyles.HexNumber, null, out A);
-                byte.TryParse(match.Groups[3].Value, System.Globalization.NumberStyles.HexNumber, null, out R);
-                byte.TryParse(match.Groups[4].Value, System.Globalization.NumberStyles.HexNumber, null, out G);
-                byte.TryParse(match.Groups[5].Value, System.Globalization.NumberStyles.HexNumber, null, out B);
-                int.TryParse(match.Groups[6].Value, out fontsize);
-                System.Windows.Media.Color color = System.Windows.Media.Color.FromArgb(A, R, G, B);
-                Brush brush = new SolidColorBrush(color); brush.Freeze();
                 this._GenerateRuns(_text, match, _m =>
                 {
+                    string text = _m.Groups[7].Value;
+                    byte.TryParse(_m.Groups[2].Value, System.Globalization.NumberStyles.HexNumber, null, out A);
+                    byte.TryParse(_m.Groups[3].Value, System.Globalization.NumberStyles.HexNumber, null, out R);
+                    byte.TryParse(_m.Groups[4].Value, System.Globalization.NumberStyles.HexNumber, null, out G);
+                    byte.TryParse(_m.Groups[5].Value, System.Globalization.NumberStyles.HexNumber, null, out B);
+                    int.TryParse(_m.Groups[6].Value, out fontsize);
+                    System.Windows.Media.Color color = System.Windows.Media.Color.FromArgb(A, R, G, B);
+                    Brush brush = new SolidColorBrush(color); brush.Freeze();
                     MMDTextLine run = new MMDTextLine(this)
                     {
                         Color = brush,
@@ -334,15 +334,15 @@ namespace Draverio.MarkDown.Core
             else if ((match = Regex_Color.Match(_text)).Success)
             {
                 byte A = 0xFF, R = 0x00, G = 0x00, B = 0x00;
-                string text = match.Groups[6].Value;
-                byte.TryParse(match.Groups[2].Value, System.Globalization.NumberStyles.HexNumber, null, out A);
-                byte.TryParse(match.Groups[3].Value, System.Globalization.NumberStyles.HexNumber, null, out R);
-                byte.TryParse(match.Groups[4].Value, System.Globalization.NumberStyles.HexNumber, null, out G);
-                byte.TryParse(match.Groups[5].Value, System.Globalization.NumberStyles.HexNumber, null, out B);
-                System.Windows.Media.Color color = System.Windows.Media.Color.FromArgb(A, R, G, B);
-                Brush brush = new SolidColorBrush(color); brush.Freeze();
                 this._GenerateRuns(_text, match, _m =>
                 {
+                    string text = _m.Groups[6].Value;
+                    byte.TryParse(_m.Groups[2].Value, System.Globalization.NumberStyles.HexNumber, null, out A);
+                    byte.TryParse(_m.Groups[3].Value, System.Globalization.NumberStyles.HexNumber, null, out R);
+                    byte.TryParse(_m.Groups[4].Value, System.Globalization.NumberStyles.HexNumber, null, out G);
+                    byte.TryParse(_m.Groups[5].Value, System.Globalization.NumberStyles.HexNumber, null, out B);
+                    System.Windows.Media.Color color = System.Windows.Media.Color.FromArgb(A, R, G, B);
+                    Brush brush = new SolidColorBrush(color); brush.Freeze();
                     MMDTextLine run = new MMDTextLine(this)
                     {
                         Color = brush,
@@ -437,9 +437,10 @@ namespace Draverio.MarkDown.Core
             int lastindex = 0;
             for (; _match.Success; _match = _match.NextMatch())
             {
-                if (lastindex < _match.Index)
+                int lead = _match.Groups[1].Index == _match.Index ? _match.Groups[1].Length : 0;
+                if (lastindex < _match.Index + lead)
                 {
-                    this.runs.Add(new MMDTextLine(this, _text.Substring(lastindex, _match.Index - lastindex)));
+                    this.runs.Add(new MMDTextLine(this, _text.Substring(lastindex, _match.Index + lead - lastindex)));
                 }
                 this.runs.Add(_getrun(_match));
                 lastindex = _match.Index + _match.Length;
