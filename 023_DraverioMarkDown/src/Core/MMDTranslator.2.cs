@@ -311,7 +311,7 @@ namespace Draverio.MarkDown.Core
                 }
 
                 //表登録
-                if (cur != null && cur.Items.Count() > 0 && line.IndexOf('|', i) >= 0)
+                if (cur != null && !iscodebox && !isprog && cur.Items.Count() > 0 && line.IndexOf('|', i) >= 0)
                 {
                     if (String.IsNullOrEmpty(columnstr))
                     {
