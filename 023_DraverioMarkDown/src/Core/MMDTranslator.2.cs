@@ -89,7 +89,7 @@ namespace Draverio.MarkDown.Core
                 { }
                 else
                 {
-                    for (; i < line.Length && line[i] == '#'; ++i, ++capital) { }
+                    for (; !iscodebox && i < line.Length && line[i] == '#'; ++i, ++capital) { }
                 }
                 if (capital > 0)
                 {

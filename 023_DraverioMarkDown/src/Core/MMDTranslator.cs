@@ -249,7 +249,7 @@ namespace Draverio.MarkDown.Core
 						||(mt=MMDTextLine.Regex_Color_FontSize.Match(str))!=null&&mt.Success&&mt.Index==0
 						||(mt=MMDTextLine.Regex_Color_FontSize_FontFamily.Match(str))!=null&&mt.Success&&mt.Index==0
 						||(mt=MMDTextLine.Regex_Color_FontSize_FontFamily_Alignment.Match(str))!=null&&mt.Success&&mt.Index==0))
-						while (ind<str.Length&&str[ind]=='#')
+						while (!blockcode&&ind<str.Length&&str[ind]=='#')
 						{
 							ca++;
 							ind++;
@@ -351,7 +351,7 @@ namespace Draverio.MarkDown.Core
 
 					// The first '|' line is held in cs as a caption row. It becomes a table only
 					// when the next line has the same number of '|' and parses as columns.
-					if ((par=pars.LastOrDefault())!=null&&str.IndexOf('|',ind)>=0)
+					if (!blockcode&&(par=pars.LastOrDefault())!=null&&str.IndexOf('|',ind)>=0)
 					{
 						if (table!=null)
 						{
