@@ -335,7 +335,7 @@ namespace Draverio.MarkDown.ImageRedraws
 						// This is the pointer's distance from the left handle's center, in stamp
 						// units. Width shrinks by the same amount X grows, so the right edge stays
 						// put. For example, pointer x 12, handle 4, Scale 2 gives tx 5.
-						var tx = (sp.X - SelectedBorderCornerSize / 2.0) / Scale;
+						var tx = System.Math.Min((sp.X - SelectedBorderCornerSize / 2.0) / Scale, rec.Width);
 						rec.Width -= tx;
 						rec.X += tx;
 					}
@@ -343,18 +343,18 @@ namespace Draverio.MarkDown.ImageRedraws
 					{
 						// Signed distance from the right handle's center to the pointer, in stamp
 						// units.
-						var tx = (sp.X - ActualWidth + SelectedBorderCornerSize / 2.0) / Scale;
+						var tx = System.Math.Max((sp.X - ActualWidth + SelectedBorderCornerSize / 2.0) / Scale, -rec.Width);
 						rec.Width += tx;
 					}
 					if ((MouseStatus & Enum_MMDImageStampMouseStatus.ResizeTop) != 0)
 					{
-						var ty = (sp.Y - SelectedBorderCornerSize / 2.0) / Scale;
+						var ty = System.Math.Min((sp.Y - SelectedBorderCornerSize / 2.0) / Scale, rec.Height);
 						rec.Height -= ty;
 						rec.Y += ty;
 					}
 					else if ((MouseStatus & Enum_MMDImageStampMouseStatus.ResizeBottom) != 0)
 					{
-						var ty = (sp.Y - ActualHeight + SelectedBorderCornerSize / 2.0) / Scale;
+						var ty = System.Math.Max((sp.Y - ActualHeight + SelectedBorderCornerSize / 2.0) / Scale, -rec.Height);
 						rec.Height += ty;
 					}
 					// Shift alone, with no other modifier, keeps the source image's aspect ratio
