@@ -240,7 +240,7 @@ namespace Draverio.MarkDown.View.Booster
                     int removecount = ___start_i;
                     if (elem0 != null && e.CombinedElements.Contains(elem0) && removecount < this.CV_Main.Children.Count)
                     {
-                        removecount--;
+                        removecount++;
 
                         j0 = this.CV_Main.Children.Count - removecount;
                         l = this.CV_Main.Children[j0] as MDVFlowDocumentPage;
