@@ -261,10 +261,10 @@ namespace Draverio.MarkDown.View.Booster
         }
         protected void MeasureColumnsWidthPower( )
         {
-            // Base-4 log of the longest content: 16 chars → 2, 64 → 3, 1 → 0. Only auto columns
-            // are weighted.
+            // Base-4 log of the longest content, counted as at least 2 chars: 16 chars → 2,
+            // 64 → 3, 0 to 2 → 0.5. Only auto columns are weighted.
             foreach ( var column in columns ) if ( column.Width.IsAuto )
-                    column.WidthPower = Math.Log( column.MaxChars , 4 );
+                    column.WidthPower = Math.Log( Math.Max( column.MaxChars , 2 ) , 4 );
         }
 
 
