@@ -172,6 +172,7 @@ namespace Draverio.MarkDown.View.Booster
                     int cell_index = ( r1 - row ) * columns.Count + c1;
                     if ( cell_index >= list_rects.Count ) break;
                     var now_cell_rectc = list_rects[ cell_index ];
+                    if ( now_cell_rectc == null ) continue;
                     if ( r1 == now_cell_rectc.Span.Y + now_cell_rectc.Span.Height - 1 )
                         row_height = Math.Max( row_height , now_cell_rectc.Rect.Bottom - render_y );
                 }
@@ -187,6 +188,7 @@ namespace Draverio.MarkDown.View.Booster
                     int cell_index = ( r1 - row ) * columns.Count + c1;
                     if ( cell_index >= list_rects.Count ) break;
                     var now_cell_rectc = list_rects[ cell_index ];
+                    if ( now_cell_rectc == null || now_cell_rectc.Rect.IsEmpty ) continue;
                     if ( r1 == now_cell_rectc.Span.Y + now_cell_rectc.Span.Height - 1 )
                         now_cell_rectc.Rect.Height = render_y - now_cell_rectc.Rect.Y;
                 }
@@ -215,6 +217,7 @@ namespace Draverio.MarkDown.View.Booster
                     int cell_index = ( r1 - row ) * columns.Count + c1;
                     if ( cell_index >= list_rects.Count ) break;
                     var now_cell_rectc = list_rects[ cell_index ];
+                    if ( now_cell_rectc == null ) continue;
                     if ( r1 != now_cell_rectc.Span.Y + now_cell_rectc.Span.Height - 1 )
                     {
                         if ( sx.HasValue && sy.HasValue )
@@ -253,6 +256,7 @@ namespace Draverio.MarkDown.View.Booster
                     int cell_index = ( r1 - row ) * columns.Count + c1;
                     if ( cell_index >= list_rects.Count ) break;
                     var now_cell_rectc = list_rects[ cell_index ];
+                    if ( now_cell_rectc == null ) continue;
                     if ( c1 != now_cell_rectc.Span.X + now_cell_rectc.Span.Width - 1 )
                     {
                         if ( sx.HasValue && sy.HasValue )
