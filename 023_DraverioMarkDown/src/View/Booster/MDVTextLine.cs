@@ -633,6 +633,7 @@ namespace Draverio.MarkDown.View.Booster
 							x1 -= 3;
 							ctx.DrawRoundedRectangle(bg, null, new Rect(tl.X + x0, my_ytop, x1 - x0, line.Height), 2, 2);
 						}
+						if (tfs.Start + tfs.Count > my_maxi) break;
 					}
 					my_ytop += line.Height;
 					my_index += line.Length;
