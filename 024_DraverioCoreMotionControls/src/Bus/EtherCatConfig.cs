@@ -243,6 +243,10 @@ namespace Draverio.Core.MotionControls.Bus
         protected EtherCatConfig(SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
+            linkstatus = new LinkStatus(Enum_LinkStatus.IP_ADDR_NOT_ASSIGNED);
+            escstatus = new ESCStatus(Enum_ESCStatus.InitializingCtrl);
+            slavewrappers = new ObservableCollection<ISlaveStatusWrapper>();
+            slavewrappers.CollectionChanged += OnSlaveWrappersCollectionChanged;
         }
 
         /// <summary>
