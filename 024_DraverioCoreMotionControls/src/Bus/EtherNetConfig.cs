@@ -155,7 +155,7 @@ namespace Draverio.Core.MotionControls.Bus
             info.AddValue("IPAddress", IPv4ToString(ipaddress));
             info.AddValue("MaskCode", IPv4ToString(maskcode));
             info.AddValue("Port", port);
-            info.AddValue("Type", (byte)protocol.E);
+            info.AddValue("Type", (byte)(protocol?.E ?? default(Enum_ProtocolType)));
             info.AddValue("IsEnable", isenable);
             info.AddValue("Timeout", timeout);
             info.AddValue("RetransCount", retranscount);

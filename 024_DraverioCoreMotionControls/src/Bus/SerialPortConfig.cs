@@ -461,7 +461,7 @@ StreamingContext context
             info.AddValue("SlaveNumber", this.slavenumber);
 
             //添加当前工作类型
-            info.AddValue("Type", (byte)this.protocol.E);
+            info.AddValue("Type", (byte)(this.protocol?.E ?? default(Enum_ProtocolType)));
 
             //添加缓存位
             info.AddValue("BufBit", this.bufferbits.Value);
