@@ -502,6 +502,14 @@ namespace Draverio.Core.MotionControls.CNCs
                 // A stored number with no matching entry leaves Type null; the same holds for
                 // HomeHardLimitProc below.
                 Type = TypeList.FirstOrDefault((_type) => { return _type.E == enum_joint; });
+                // Data without a BackLash entry keeps the current value.
+                try
+                {
+                    BackLash = info.GetDouble("BackLash");
+                }
+                catch (SerializationException)
+                {
+                }
                 MaxFollowDiff = info.GetDouble("FError");
                 MinFollowDiff = info.GetDouble("MinFError");
                 HomeFinalVelocity = info.GetDouble("HomeFinalVer");
