@@ -174,6 +174,7 @@ namespace Draverio.Core.MotionControls.Hardwares
             // return early when this field is null, as on objects built by the normal constructor.
             // This constructor does not call Initialize or InitializeSupportedCategories.
             _serialinfo = info;
+            supportedcategories = new List<SupportedCategory>();
         }
         [SecurityPermission(SecurityAction.Demand, SerializationFormatter = true)]
         public virtual void GetObjectData(SerializationInfo info, StreamingContext context)
