@@ -60,5 +60,14 @@ namespace Draverio.Tests.MotionControls
             Assert.Equal("Inputs", sms[tx.Sm.Value].Value);
             Assert.Equal(16, tx.BitSize);
         }
+
+        [Fact]
+        public void EsiObjectNamesAreRead()
+        {
+            var obj = ObjectType.Load(XElement.Parse(
+                "<Object><Index>#x6040</Index><Name>Controlword</Name><Type>UINT</Type><BitSize>16</BitSize></Object>"));
+
+            Assert.Equal("Controlword", obj.Names.Single().Content);
+        }
     }
 }

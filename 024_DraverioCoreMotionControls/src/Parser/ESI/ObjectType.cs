@@ -140,6 +140,10 @@ namespace Draverio.Core.MotionControls.Parser.ESI
                         v.index = HexDecValue.Parse(e.Value);
                         break;
 
+                    case "Name":
+                        v.names.Add(NameType.Load(e));
+                        break;
+
                     case "Comment":
                         v.comments.Add(NameType.Load(e));
                         break;
