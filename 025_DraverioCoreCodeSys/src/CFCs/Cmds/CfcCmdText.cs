@@ -166,6 +166,11 @@ namespace Draverio.Core.CodeSys.CFCs.Cmds
                         newobj.Operator = null;
                         newobj.CallPou = pou;
                     }
+                    else
+                    {
+                        newobj.Operator = null;
+                        newobj.CallPou = null;
+                    }
 
 
                     // 入出力引数のリストを作成
