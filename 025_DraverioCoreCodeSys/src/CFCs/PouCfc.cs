@@ -291,9 +291,10 @@ namespace Draverio.Core.CodeSys.CFCs
                         int newindex = y * newwidth + x;
                         int oldindex = y * width + x;
 
-                        hs[newindex] = hs[oldindex];
-                        vs[newindex] = vs[oldindex];
-                        os[newindex] = os[oldindex];
+                        bool outside = (x >= width) || (y >= height);
+                        hs[newindex] = outside ? null : hs[oldindex];
+                        vs[newindex] = outside ? null : vs[oldindex];
+                        os[newindex] = outside ? null : os[oldindex];
                     }
                 }
                 width = newwidth;
@@ -301,9 +302,9 @@ namespace Draverio.Core.CodeSys.CFCs
             }
             else if (width > newwidth)
             {
-                Fill(hs, newwidth * newheight);
-                Fill(vs, newwidth * newheight);
-                Fill(os, newwidth * newheight);
+                Fill(hs, width * newheight);
+                Fill(vs, width * newheight);
+                Fill(os, width * newheight);
 
                 for (int y = 0; y < newheight; y++)
                 {
