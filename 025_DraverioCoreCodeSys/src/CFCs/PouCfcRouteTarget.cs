@@ -63,9 +63,10 @@ namespace Draverio.Core.CodeSys.CFCs
             base.Load(_hd);
             if (!(_hd is FileHeader_CodeSys_CfcRouteTarget))
                 return;
-            // Split always yields at least one piece, so an empty string loads as a single 0 move
-            // instead of an empty list.
-            string[] ss = FileFormat.GetString(((FileHeader_CodeSys_CfcRouteTarget)_hd).spMovePath).Split(new char[] { ',' });
+            // Split always yields at least one piece, so an empty string is handled apart and
+            // loads as an empty list.
+            string sPath = FileFormat.GetString(((FileHeader_CodeSys_CfcRouteTarget)_hd).spMovePath);
+            string[] ss = string.IsNullOrEmpty(sPath) ? new string[0] : sPath.Split(new char[] { ',' });
             moves.Clear();
             foreach (var s in ss) {
                 var _id = 0;
