@@ -463,7 +463,9 @@ namespace Draverio.Core.CodeSys.Cmds
 					IPouObj item = sequParent[0];
 					if (item is IPouEmpty)
 					{
+						IPouSequ sequUpper = sequParent.Parent as IPouSequ;
 						insertIndex = RemoveAnywhere((PouObj)sequParent, out inherited);
+						sequParent = sequUpper;
 						continue;
 					}
 
