@@ -159,7 +159,7 @@ namespace Draverio.Core.CodeSys.Cmds
                 {
                     if (place == null)
                     {
-                        return new PouCmdReplace(caret.Net, null, 0, net.Count, newoper).Redo();
+                        return new PouCmdReplace(caret.Net, null, start + count, 0, newoper).Redo();
                     }
                     else
                     {
