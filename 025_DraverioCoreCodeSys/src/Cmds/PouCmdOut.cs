@@ -82,7 +82,7 @@ namespace Draverio.Core.CodeSys.Cmds
             {
                 ipousequ3 = (IPouSequ)ipouobj;
             }
-            else if (caret.Net[0] is IPouSequ)
+            else if (caret.Net.Count > 0 && caret.Net[0] is IPouSequ)
             {
                 ipousequ3 = (IPouSequ)caret.Net[0];
             }
@@ -133,14 +133,14 @@ namespace Draverio.Core.CodeSys.Cmds
                     return this;
                 }
                 // Otherwise the single existing network object is wrapped into a new sequence
-                // together with the output. The object is read from index 0 and the sequence is
-                // added after it.
+                // together with the output. The object is read from index 0 and the sequence
+                // takes its place.
                 PouSequ pousequ2 = new PouSequ(Enum_PouObj.Sequence);
                 PouObj pouobj = caret.Net.Objs[0];
                 pousequ2.Network = caret.Net;
                 pousequ2.Insert(0, pouobj);
                 pousequ2.Insert(1, obj);
-                caret.Net.Objs.Add(pousequ2);
+                caret.Net.Objs[0] = pousequ2;
                 return this;
             }
         }
