@@ -29,7 +29,7 @@ namespace Draverio.Core.CodeSys.Cmds
             place = _place;
             placestart = _placestart;
             placecount = _placecount;
-            replaces = new List<PouObj>() { _replace };
+            replaces = _replace != null ? new List<PouObj>() { _replace } : new List<PouObj>();
             removes = new List<PouObj>();
             // The path is built once, so the same place is found again after other commands
             // rebuild the tree.
