@@ -73,7 +73,7 @@ namespace Draverio.Core.CodeSys.Cmds
                 var arg2 = (PouArg)place;
                 var ex = arg2.Ex as PouObj;
                 arg.Ex = ex;
-                ex.Parent = arg;
+                if (ex != null) ex.Parent = arg;
                 arg2.Ex = block;
                 block.Parent = arg2;
             }
@@ -97,8 +97,9 @@ namespace Draverio.Core.CodeSys.Cmds
             var arg = block[blockindex] as PouArg;
             if (arg == null) return this;
             var ex = arg.Ex as PouObj;
-            // If the argument lost its expression, Undo stops, leaving the block in place.
-            if (ex == null) return this;
+            // If the argument lost its expression, Undo stops, leaving the block in place; a block
+            // put on an empty argument holds none.
+            if (ex == null && !(place is IPouArg)) return this;
             arg.Ex = null;
             if (place is IPouSequ)
             {
@@ -127,7 +128,7 @@ namespace Draverio.Core.CodeSys.Cmds
             {
                 var arg2 = (PouArg)place;
                 arg2.Ex = ex;
-                ex.Parent = arg2;
+                if (ex != null) ex.Parent = arg2;
                 block.Parent = null;
             }
             else if (place == null)
