@@ -259,8 +259,9 @@ namespace Draverio.Core.CodeSys.Compile
 
         public void ActionIf(string cond, object target, ICValueAction action)
         {
-            Write("if ({0}) ", cond);
+            Write("if ({0}) {{ ", cond);
             Action(target, action);
+            WriteLine(" }}");
         }
 
         protected void _Action(IPouArg val, ICValueAction action)
