@@ -190,9 +190,9 @@ namespace Draverio.Core.CodeSys.Compile
 
             if (d != null)
             {
-                // Removes every trailing entry that is the same type object, which undoes the
-                // double entry of a wide push.
-                while (mstackdatatypes.LastOrDefault() == d)
+                // Removes the entries of the top push only, which undoes the double entry of a
+                // wide push.
+                for (int i = d.MemoryOccupied > 4 ? 2 : 1; i > 0; i--)
                 {
                     mstackdatatypes.RemoveAt(
                         mstackdatatypes.Count() - 1);
