@@ -122,6 +122,7 @@ namespace Draverio.Core.CodeSys
             {
                 case Enum_CsOperatorType.ADD:
                 case Enum_CsOperatorType.SUB:
+                case Enum_CsOperatorType.MUL:
                 case Enum_CsOperatorType.DIV:
                 case Enum_CsOperatorType.MOD:
                 case Enum_CsOperatorType.AND:
