@@ -44,10 +44,11 @@ namespace Draverio.Core.CodeSys.Files
         public void Save(BinaryWriter bw)
         {
             byte[] data = Encoding.Default.GetBytes(text);
-            // The length is cast to byte; text longer than 255 encoded bytes writes a wrapped
-            // length and breaks the layout on reload.
-            bw.Write((byte)data.Length);
-            bw.Write(data, 0, data.Length);
+            // The length prefix is one byte; text longer than 255 encoded bytes is cut to 255
+            // bytes so the layout stays intact on reload.
+            int count = data.Length > 255 ? 255 : data.Length;
+            bw.Write((byte)count);
+            bw.Write(data, 0, count);
         }
     }
 }
