@@ -59,6 +59,11 @@ namespace Draverio.Core.CodeSys.Files
                     byte b = br.ReadByte();
                     if (b == 2)
                     {
+                        if (count0 >= 8)
+                        {
+                            --br.BaseStream.Position;
+                            break;
+                        }
                         if (!isprevf)
                             isprevf = true;
                         else
@@ -74,11 +79,10 @@ namespace Draverio.Core.CodeSys.Files
                         else
                         {
                             // A 00 not preceded by 02 after eight or more pairs: it belongs to the
-                            // next field, so step back and drop the trailing 02 already added.
+                            // next field, so it is pushed back for the next read.
                             if (count0 >= 8)
                             {
-                                br.BaseStream.Position -= 2;
-                                lst.RemoveAt(lst.Count() - 1);
+                                --br.BaseStream.Position;
                                 break;
                             }
                             else

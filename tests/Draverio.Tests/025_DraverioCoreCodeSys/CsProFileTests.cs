@@ -29,7 +29,7 @@ namespace Draverio.Tests.CodeSys
         /// <summary>
         /// A container with the five fixed sections and one global variables block.
         /// </summary>
-        private static byte[] Container()
+        private static byte[] Container(string blockname = "Global_Variables")
         {
             using (var ms = new MemoryStream())
             using (var bw = new BinaryWriter(ms))
@@ -49,7 +49,7 @@ namespace Draverio.Tests.CodeSys
                     Separator(bw);
                 }
                 // The block: name, type codes (global variables), predata, then the code.
-                SizedString(bw, "Global_Variables");
+                SizedString(bw, blockname);
                 bw.Write(0);
                 bw.Write(0x06090002);
                 bw.Write(new byte[] { 0x01, 0x03 });
@@ -88,6 +88,18 @@ namespace Draverio.Tests.CodeSys
             Variables globals = Assert.Single(pro.GlobalVariables);
             Assert.Equal(Enum_Variable.Global, globals.E);
             Assert.Equal("Global_Variables", globals.Name.Text);
+            Assert.Equal(GlobalCode, globals.Code.Text);
+        }
+
+        [Fact]
+        public void AFieldThatStartsWithTwoAfterASeparatorIsReadWhole()
+        {
+            // The two-letter name's length, 02 00 00 00, follows the separator that ends the
+            // last evaluation section.
+            CsProFile pro = Read(Container("GV"));
+            Assert.Equal(new byte[] { 0x43 }, pro.EvaConfig.Data2);
+            Variables globals = Assert.Single(pro.GlobalVariables);
+            Assert.Equal("GV", globals.Name.Text);
             Assert.Equal(GlobalCode, globals.Code.Text);
         }
 
