@@ -123,7 +123,7 @@ namespace Draverio.Core.CodeSys.Files
 		/// noblocktail is true only while a block without EN is being read. When it is set,
 		/// LDBuildBlockEN skips its extra output section.
 		/// </summary>
-		private bool noblocktail = true;
+		private bool noblocktail = false;
 		private bool isfbd = true;
 		/// <summary>
 		/// 构建输出
