@@ -124,9 +124,9 @@ namespace Draverio.Core.CodeSys.Files
 				for (int i = start; i <= end; i++)
 				{
 					byte bTail = 0;
-					// A single-element list gets no 0x40 bit. That is correct only for the root,
-					// where the reader returns after the first object.
-					if (i == end && start < end)
+					// The root's single element gets no 0x40 bit, because the reader returns
+					// after the first object there.
+					if (i == end && (start < end || _sequ.E != Enum_PouObj.Root))
 						bTail |= 0x40;
 					if (_sequ[i] is IPouSequ)
 					{
