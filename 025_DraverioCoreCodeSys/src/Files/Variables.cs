@@ -37,6 +37,7 @@ namespace Draverio.Core.CodeSys.Files
             catch(Exception)
             {
                 remains = new byte[0];
+                codeLoadFailed = true;
             }
             finally
             {
@@ -44,6 +45,8 @@ namespace Draverio.Core.CodeSys.Files
                 ms.Close();
             }
         }
+
+        private bool codeLoadFailed;
 
         private Enum_Variable e;
 
@@ -67,8 +70,8 @@ namespace Draverio.Core.CodeSys.Files
         }
 
         /// <summary>
-        /// Fields are written in a fixed order, with Code and Remains between two 16-byte
-        /// separators.
+        /// Fields are written in a fixed order, with Code and Remains (or the original block
+        /// bytes if Code could not be loaded) between two 16-byte separators.
         /// </summary>
         public override void Save(BinaryWriter bw)
         {
@@ -77,8 +80,15 @@ namespace Draverio.Core.CodeSys.Files
             bw.Write(typecode1);
             bw.Write(predata, 0, predata.Length);
             bw.Write(CsProFile.Spliter_0200, 0, 16);
-            code.Save(bw);
-            bw.Write(remains, 0, remains.Length);
+            if (codeLoadFailed)
+            {
+                bw.Write(data, 0, data.Length);
+            }
+            else
+            {
+                code.Save(bw);
+                bw.Write(remains, 0, remains.Length);
+            }
             bw.Write(CsProFile.Spliter_0200, 0, 16);
         }
     }
