@@ -192,7 +192,7 @@ namespace Draverio.Core.CodeSys.Intermaps
         public IPouReferenceLevelTree GetLevelTree(string path)
         {
             // Example: "Main.a.b" looks up tree "Main", then indexes it with "a.b"; "Main" with no
-            // dot indexes the tree with "Main" itself.
+            // dot gives the tree itself.
             int i = path.IndexOf('.');
             string name = path;
             PouReferenceLevelTree res = null;
@@ -203,7 +203,7 @@ namespace Draverio.Core.CodeSys.Intermaps
             }
             if (!leveltrees.TryGetValue(name, out res))
                 return null;
-            return res[path];
+            return res[i >= 0 ? path : string.Empty];
         }
     }
 }

@@ -262,6 +262,10 @@ namespace Draverio.Core.CodeSys.Intermaps
                     entryname = path.SafeSub(0, n);
                     path = path.SafeSub(n + 1);
                 }
+                else
+                {
+                    path = string.Empty;
+                }
                 var child = children.FirstOrDefault(
                     _child => _child.Name.Equals(entryname));
                 if (child == null)
