@@ -148,13 +148,13 @@ namespace Draverio.Core.CodeSys.Memories
             {
                 case Enum_CsMemoryEntry.DWord:
                     // The base plus offset is not checked against the area size.
-                    return ( uint ) ( dL + entry.Offset );
+                    return dL == 0 ? 0U : ( uint ) ( dL + entry.Offset );
 
                 case Enum_CsMemoryEntry.MBit:
-                    return ( uint ) ( dM + entry.Offset );
+                    return dM == 0 ? 0U : ( uint ) ( dM + entry.Offset );
                     
                 case Enum_CsMemoryEntry.ExMemory:
-                    return ( uint ) ( dEx + entry.Offset );
+                    return dEx == 0 ? 0U : ( uint ) ( dEx + entry.Offset );
             }
 
             return 0U;
