@@ -131,8 +131,8 @@ namespace Draverio.Core.CodeSys
             // actions.
             actions.CollectionChanged += OnActionCollectionChanged;
 
-            // Every unit starts with one empty network with ID 0; Load appends the loaded networks
-            // after it.
+            // Every unit starts with one empty network with ID 0; Load replaces it with the loaded
+            // networks when any are stored.
             children.Add(new PouNet(origin.CreateMapNet(), this) { ID = 0 });
             // InitializeVarCode must come after the first network and all collections exist.
             // InitializeSfc gives every unit a default chart, which Load replaces when the stored
@@ -1133,13 +1133,16 @@ namespace Draverio.Core.CodeSys
             Code = FileFormat.GetString(hd.spCode);
             // Network headers are read back to back from lpNetworks, stepping by each header's
             // HeaderSize. Save must keep them adjacent.
+            if (hd.dwNetworksCount > 0)
+            {
+                children.Clear();
+            }
             for (int i = 0; i < hd.dwNetworksCount; i++)
             {
                 FileHeader_CodeSys_PouNetwork net = FileFormat.GetHeader(lppget, FileHeaderTypes.CodeSys_PouNetwork) as FileHeader_CodeSys_PouNetwork;
                 PouNet pounet = new PouNet(origin.CreateMapNet(), this);
-                // IDs follow the current count, so they continue after the network the constructor
-                // created. Example: with that one present, three loaded networks get IDs 1, 2 and
-                // 3.
+                // IDs follow the current count. Example: three loaded networks get IDs 0, 1 and
+                // 2.
                 pounet.ID = children.Count();
                 pounet.Load(net);
                 children.Add(pounet);
@@ -1911,7 +1914,10 @@ namespace Draverio.Core.CodeSys
                     break;
                 // 替换方块。
                 case Enum_MUICommand.Replace_Block:
-                    _Block();
+                    ReplaceBlock();
+                    break;
+                case Enum_MUICommand.Replace_BlockWithEN:
+                    ReplaceBlockWithEN();
                     break;
                 // 增加带EN方块。
                 case Enum_MUICommand.CodeSysV3_InsertFunctionBlockWithEN:
@@ -2916,6 +2922,11 @@ namespace Draverio.Core.CodeSys
             }
             else
             {
+                if (index > idxs[right])
+                {
+                    column = index - idxs[right];
+                    return right + 2;
+                }
                 if (right - 1 >= 0)
                 {
                     column = index - idxs[right - 1];
