@@ -72,8 +72,12 @@ namespace Draverio.Core.CodeSys
             // "2,0,1,Obj" or "0,SequBranch,1:3".
             if (pathnames.Length != 0 && int.TryParse(pathnames[pathindex], out navi))
             {
-                // The first index is used on the network unchecked, so an out-of-range value
-                // throws rather than returning null.
+                // An out-of-range first index finds no element, so the caret falls back to the
+                // network.
+                if (navi < 0 || navi >= net.Count)
+                {
+                    return new PouCaret(Enum_PouCaret.Network, net, null);
+                }
                 obj = net.Objs[navi];
 
                 while (++pathindex < pathnames.Length && int.TryParse(pathnames[pathindex], out navi))
