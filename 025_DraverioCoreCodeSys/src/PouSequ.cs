@@ -724,6 +724,11 @@ namespace Draverio.Core.CodeSys
             {
                 // Convert monitoring shows the first item's value as the output. The later items
                 // are evaluated only so that they can display their own values.
+                if (this.Count == 0)
+                {
+                    this.OutputValue = this.InputValue;
+                    return;
+                }
                 Draverio.Core.CodeSys.PouObj obj1 = this.items[0];
                 obj1.InputValue = this.InputValue;
                 obj1.AnalogMonitor();
