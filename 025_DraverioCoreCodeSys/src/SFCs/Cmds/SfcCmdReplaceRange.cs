@@ -437,7 +437,7 @@ namespace Draverio.Core.CodeSys.SFCs.Cmds
             if (obj is IPouSfcSequ &&
                 obj.E == Enum_PouSfcObj.步_序)
             {
-                SfcCmdReplaceRange cmd = new SfcCmdReplaceRange(parent, obj, 0, 0);
+                SfcCmdReplaceRange cmd = new SfcCmdReplaceRange(parent, obj, ((PouSfcSequ)obj).Items.Count(), 0);
                 if (!obj.IsStepLast())
                 {
                     cmd.Replaces.Add(new PouSfcUnit(Enum_PouSfcObj.动_元));
