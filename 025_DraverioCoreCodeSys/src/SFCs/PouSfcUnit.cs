@@ -98,7 +98,8 @@ namespace Draverio.Core.CodeSys.SFCs
 		{
 			var dest = new Draverio.Core.CodeSys.SFCs.PouSfcUnit( this.e );
 			dest.pou = this.pou;
-			// IsInitial is not copied, so a cloned step always starts as non-initial.
+			// IsInitial is copied, so a cloned step keeps its initial flag.
+			dest.isinitial = this.isinitial;
 			dest.name = this.name;
 			foreach( var item in actions )
 			{
@@ -113,6 +114,7 @@ namespace Draverio.Core.CodeSys.SFCs
 			// FaceApply on the owner to restore them.
 			var dest = new Draverio.Core.CodeSys.SFCs.PouSfcUnit( this.e );
 			dest.pou = this.pou;
+			dest.isinitial = this.isinitial;
 			dest.name = this.name;
 			foreach( var item in actions )
 			{
