@@ -205,6 +205,7 @@ namespace Draverio.Core.CodeSys.STs.Expressions
                                 if (items.Count() < 2)
                                 {
                                     ReportError(errors, Enum_StError.AT_LEAST_TWO_OPERAND);
+                                    return;
                                 }
                                 if (items.Count() > 2)
                                 {
@@ -595,7 +596,7 @@ namespace Draverio.Core.CodeSys.STs.Expressions
                         COffset = sub1.COffset;
                         if (Type?.E == Enum_StType.EXPR)
                         {
-                            CName = string.Format("*(({0}*)({1}))", type.DataType.ToCType(), CName);
+                            CName = string.Format("*(({0}*)({1}+{2}))", type.DataType.ToCType(), CName, COffset);
                             COffset = 0;
                         }
                     }
@@ -693,6 +694,7 @@ namespace Draverio.Core.CodeSys.STs.Expressions
                                     StExpr item2 = items[ind2];
                                     String outputcname = left.CName;
                                     int outputoffset = left.COffset;
+                                    if (item2.Oper?.E == Enum_StOper.CONCLUSION) { continue; }
                                     if (item2.Oper?.E == Enum_StOper.ASSIGN)
                                     {
                                         if (argsbuf.Length > 0) { argsbuf.Append(","); }
@@ -709,7 +711,7 @@ namespace Draverio.Core.CodeSys.STs.Expressions
                                         name.Type = new StType(var.DataType.Clone());
                                         if (name.Type.E == Enum_StType.EXPR)
                                         {
-                                            name.CName = string.Format("*(({0}*)({1}+{2}))", type.DataType.ToCType(), name.CName, name.COffset);
+                                            name.CName = string.Format("*(({0}*)({1}+{2}))", name.Type.DataType.ToCType(), name.CName, name.COffset);
                                             name.COffset = 0;
                                         }
                                         if (argsbuf.Length > 0) { argsbuf.Append(","); }
@@ -805,7 +807,7 @@ namespace Draverio.Core.CodeSys.STs.Expressions
                             if (left.Type == null) { return; }
                             // The flat byte offset follows a Horner scheme over the dimension
                             // lengths, (max-min+1). For int a[0..2,0..3] and a[i,j] the output is
-                            // a+((i)*4+j)*4. Index lower bounds are not subtracted.
+                            // a+((((i)-(0)))*4+((j)-(0)))*4. Each index has its lower bound subtracted.
                             List<ICsDataTypeArray> lens = new List<ICsDataTypeArray>();
                             ICsDataType subtype = left.Type.DataType.Clone();
                             StringBuilder log = new StringBuilder();
@@ -844,7 +846,7 @@ namespace Draverio.Core.CodeSys.STs.Expressions
                                     log.Append(array.Max - array.Min + 1);
                                     log.Append("+");
                                 }
-                                log.Append(item.ToCExpr());
+                                log.Append(string.Format("(({0})-({1}))", item.ToCExpr(), array.Min));
                             }
                             log.Append(")*");
                             log.Append(subtype.MemoryOccupied);
@@ -943,9 +945,9 @@ namespace Draverio.Core.CodeSys.STs.Expressions
                 List<ICsDataTypeArray> lens = new List<ICsDataTypeArray>();
                 ICsDataType subtype = type.DataType.Clone();
 
-                // This loop is bounded by items.Count, not by the array depth. The extra passes
-                // change nothing once the converters run out and the element is not a string.
-                for (int ind = 1; ind < items.Count(); ind++)
+                // This loop runs at least up to items.Count and on until no array converter is left.
+                // The extra passes change nothing once the converters run out and the element is not a string.
+                for (int ind = 1; ind < items.Count() || subtype.Converters.LastOrDefault() is ICsDataTypeArray; ind++)
                 {
                     if (subtype.Converters.LastOrDefault() is ICsDataTypeArray)
                     {
