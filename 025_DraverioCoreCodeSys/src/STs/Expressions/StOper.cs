@@ -109,7 +109,7 @@ namespace Draverio.Core.CodeSys.STs.Expressions
             new Enum_StOper[]{Enum_StOper.And, Enum_StOper.AndThen },
             new Enum_StOper[]{Enum_StOper.Equal, Enum_StOper.NotEqual, Enum_StOper.LessThenOrEqual, Enum_StOper.GreaterThenOrEqual, Enum_StOper.LessThen, Enum_StOper.GreaterThen },
             new Enum_StOper[]{Enum_StOper.Add01, Enum_StOper.Minus0},
-            new Enum_StOper[]{Enum_StOper.Multiply, Enum_StOper.Divide},
+            new Enum_StOper[]{Enum_StOper.Multiply, Enum_StOper.Divide, Enum_StOper.Modulo},
             new Enum_StOper[]{Enum_StOper.Not, Enum_StOper.Neg1},
             new Enum_StOper[]{Enum_StOper.TypeConvertTo},
             new Enum_StOper[]{Enum_StOper.Function},
