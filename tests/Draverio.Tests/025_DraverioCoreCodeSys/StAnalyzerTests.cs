@@ -1,6 +1,10 @@
+using System.IO;
+using System.Text;
 using Draverio.Common.Programs.CodeSys.STs;
 using Draverio.Common.Programs.FuncBlocks.Trees;
 using Draverio.Core.CodeSys.STs;
+using Draverio.Core.CodeSys.Compile;
+using Draverio.Core.CodeSys.STs.Logics;
 using Draverio.Core.Programs.FuncBlocks.Trees;
 using Xunit;
 
@@ -24,6 +28,25 @@ namespace Draverio.Tests.CodeSys
                 analyzer.Analyze();
                 IStError error = Assert.Single(analyzer.Errors);
                 Assert.Equal("a := 1\n", code.Substring(error.Index, error.Length));
+            }
+        }
+
+        [Fact]
+        public void A_FOR_DOWNTO_loop_compiles_to_a_loop_that_counts_down()
+        {
+            string code = "FOR i := 10 DOWNTO 1 DO END_FOR;";
+            var tree = new CodeTree(null, new CodeTreeCultureInfo(Enum_CodeTreeCultureInfo.ST), code, 0);
+            tree.IvReset(code);
+            using (var analyzer = new StAnalyzer(null, code, tree))
+            using (var ms = new MemoryStream())
+            {
+                var loop = Assert.IsType<StFor>(Assert.Single(analyzer.Analyze()));
+                var sw = new StreamWriter(ms);
+                loop.ToCFinal(new CsCCodeBuilder(null, sw), false);
+                sw.Flush();
+                string c = Encoding.UTF8.GetString(ms.ToArray());
+                Assert.Contains(">=", c);
+                Assert.Contains("--", c);
             }
         }
     }

@@ -164,8 +164,9 @@ namespace Draverio.Core.CodeSys.STs.Logics
 
             this.iterator.ToCFinal(cb, inexpr: true);
 
-            // The condition is always <=, so FOR i:=1 TO 10 BY 2 gives for (i=1;i<=10;(i)+=2).
-            cb.Write("<=");
+            // The condition is <=, so FOR i:=1 TO 10 BY 2 gives for (i=1;i<=10;(i)+=2); DOWNTO
+            // uses >= and counts down.
+            cb.Write(this.isdownto ? ">=" : "<=");
 
             this.end.ToCFinal(cb, inexpr: true);
 
@@ -177,11 +178,11 @@ namespace Draverio.Core.CodeSys.STs.Logics
 
             cb.Write(")");
 
-            // Without a BY clause the step is one.
-            if (this.step == null) cb.Write("++");
+            // Without a BY clause the step is one, or minus one for DOWNTO.
+            if (this.step == null) cb.Write(this.isdownto ? "--" : "++");
             else
             {
-                cb.Write("+=");
+                cb.Write(this.isdownto ? "-=" : "+=");
 
                 this.step.ToCFinal(cb, inexpr: true);
             }
