@@ -187,8 +187,12 @@ namespace Draverio.UDVs.Alerts
             {
                 // CompareTo gets the limit as an object; if the limit's runtime type differs from
                 // the reading's (the constructor makes a short limit, the Limit setter a ushort
-                // one), an IComparable such as short throws ArgumentException here.
-                int dcmp = ((IComparable)v1).CompareTo(v2);
+                // one), both are compared as double instead.
+                int dcmp;
+                if (v2 != null && v1.GetType() != v2.GetType() && v1 is IConvertible && v2 is IConvertible)
+                    dcmp = Convert.ToDouble(v1).CompareTo(Convert.ToDouble(v2));
+                else
+                    dcmp = ((IComparable)v1).CompareTo(v2);
                 // Low and low-low both fire when the reading is at or below the limit, high and
                 // high-high at or above it; for example a reading of 10 against a limit of 10
                 // fires under all four types. An unknown or null Type leaves flag false.
