@@ -58,12 +58,12 @@ namespace Draverio.UDVs.Alerts
             }
             set
             {
-                // A null or non-controller set value is replaced by a new ushort value; assigning
+                // A null or non-controller set value is replaced by a new short value; assigning
                 // through UDVCompare raises both notifications, hence the early return.
                 var plc = udvcompare as IUDVPlcValue;
                 if (plc == null)
                 {
-                    plc = new UDVPlcValue<ushort>();
+                    plc = new UDVPlcValue<short>();
                     plc.PlcValue.Text = value;
                     UDVCompare = plc;
                     return;
