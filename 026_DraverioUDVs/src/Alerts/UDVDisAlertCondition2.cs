@@ -123,6 +123,11 @@ namespace Draverio.UDVs.Alerts
             }
             // CompareTo with the limit's boxed value throws if the reading and the limit are of
             // different types, so both must hold the same type.
+            if (e != Enum_UDVDisAlertCondition.RangeValue
+                && e != Enum_UDVDisAlertCondition.OutOfRangeValue)
+            {
+                return base.Alert(getter);
+            }
             int _cmp0 = ((IComparable)_vget).CompareTo(_v0);
             int _cmp1 = ((IComparable)_vget).CompareTo(_v1);
             switch (e)
