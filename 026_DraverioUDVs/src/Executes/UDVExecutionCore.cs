@@ -74,6 +74,13 @@ namespace Draverio.UDVs.Executes
             screenstack.CollectionChanged -= OnScreenStackCollectionChanged;
             screenstack.Clear();
 
+            if (clock1s != null)
+            {
+                clock1s.Tick -= OnClock1sTick;
+                App.MW.DisposeDispatcherTimer(clock1s);
+                clock1s = null;
+            }
+
             udvproject = null;
         }
 
