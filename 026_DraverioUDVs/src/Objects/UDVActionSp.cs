@@ -73,7 +73,7 @@ namespace Draverio.UDVs.Objects
                     }
                     else
                     {
-                        xe.AddC("Value").SetValue(arg.ToString());
+                        xe.AddC("Value").SetValue(arg?.ToString() ?? string.Empty);
                     }
                 }
             }
