@@ -245,8 +245,19 @@ namespace Draverio.UDVs.Objects
             {
                 // The buffer is full, so start moves on to drop the oldest entry before its slot
                 // is reused.
+                UDVAlertScrollItem olditem = this.items[this.itemstart];
+                int had = this.Count;
                 this.itemstart++;
                 this.itemstart %= this.Capacity;
+
+                // The dropped entry was at position 0, counted from the oldest entry; with
+                // Capacity 1 nothing is held, so nothing is dropped.
+                if (had > 0)
+                    this.CollectionChanged?.Invoke(this,
+                        new NotifyCollectionChangedEventArgs(
+                            NotifyCollectionChangedAction.Remove,
+                            olditem,
+                            0));
             }
 
             this.items[this.itemend++] = newitem;
