@@ -119,7 +119,7 @@ namespace Draverio.UDVs.Objects
                 double cy = this.CY?.Value ?? 0f;
                 double rx = this.RX?.Value ?? 0f;
                 double ry = this.RY?.Value ?? 0f;
-                // Normalised into [0, 360) so the axis tests below only need one turn.
+                // Normalised into [0, 360); the axis tests below also check the next turn for sweeps that wrap.
                 double startangle = this.StartAngle?.Value ?? 0f;
                 while (startangle < 0) startangle += 360;
                 while (startangle >= 360) startangle -= 360;
@@ -143,7 +143,7 @@ namespace Draverio.UDVs.Objects
 
                 // Passing 90 degrees reaches the topmost point, because y grows downward and
                 // GetPoint subtracts sin.
-                if (startangle < 90)
+                if (startangle < 90 || endangle > 450)
                 {
                     if (endangle > 90)
                     {
@@ -151,7 +151,7 @@ namespace Draverio.UDVs.Objects
                     }
                 }
 
-                if (startangle < 180)
+                if (startangle < 180 || endangle > 540)
                 {
                     if (endangle > 180)
                     {
@@ -159,7 +159,7 @@ namespace Draverio.UDVs.Objects
                     }
                 }
 
-                if (startangle < 270)
+                if (startangle < 270 || endangle > 630)
                 {
                     if (endangle > 270)
                     {
