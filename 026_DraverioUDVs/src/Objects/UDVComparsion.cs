@@ -258,7 +258,8 @@ namespace Draverio.UDVs.Objects
             set
             {
                 this.oper = value;
-                this.IvProp("Oper");
+                this.IvProp("Operator");
+                this.IvProp("Value");
             }
             get
             {
