@@ -114,6 +114,7 @@ namespace Draverio.UDVs.Objects
             BorderThickness = UDVContentControl.BorderThickness;
             CornerRadius = UDVContentControl.CornerRadius;
             CanScroll = UDVContentControl.CanScroll;
+            Combined = UDVContentControl.Combined;
 
             // Shared settings pass down to the child only when both controls have content;
             // otherwise the child is left unchanged.
