@@ -43,7 +43,7 @@ namespace Draverio.UDVs.Objects
 
                 // The axis tests below follow the arc version; the sweep is measured from the
                 // normalised start.
-                if (startangle < 90)
+                if (startangle < 90 || endangle > 450)
                 {
                     if (endangle > 90)
                     {
@@ -51,7 +51,7 @@ namespace Draverio.UDVs.Objects
                     }
                 }
 
-                if (startangle < 180)
+                if (startangle < 180 || endangle > 540)
                 {
                     if (endangle > 180)
                     {
@@ -59,7 +59,7 @@ namespace Draverio.UDVs.Objects
                     }
                 }
 
-                if (startangle < 270)
+                if (startangle < 270 || endangle > 630)
                 {
                     if (endangle > 270)
                     {
