@@ -159,6 +159,7 @@ namespace Draverio.UDVs.Objects
             if (_that is IUDVHistogram)
             {
                 var d = (IUDVHistogram)_that;
+                ItemWidth = d.ItemWidth;
                 // Templates and items are cloned so the copy shares no instance or subscription
                 // with the source.
                 NameTextTemplate = d.NameTextTemplate?.Clone();
