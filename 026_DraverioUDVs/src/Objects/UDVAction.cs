@@ -69,7 +69,7 @@ namespace Draverio.UDVs.Objects
                             // The match ignores case and accepts both C# aliases and CLR names, so
                             // "Int32", "int" and "INT" all map to int. Save writes typeof(T).Name,
                             // which matches one of these cases.
-                            switch (xchild.GetV("DataType").ToUpper())
+                            switch (xchild.GetV("DataType").ToUpperInvariant())
                             {
                                 case "BOOL":
                                 case "BOOLEAN":
@@ -127,7 +127,7 @@ namespace Draverio.UDVs.Objects
                         }
                     case "UDVSetValueSp":
                         {
-                            switch (xchild.GetV("DataType").ToUpper())
+                            switch (xchild.GetV("DataType").ToUpperInvariant())
                             {
                                 case "BOOL":
                                 case "BOOLEAN":

@@ -66,7 +66,7 @@ namespace Draverio.UDVs.Objects
         /// </summary>
         public static UDVHistogramItem LoadXml(UDVFileStored fs, XElement xe)
         {
-            switch (xe.Name.LocalName.ToUpper())
+            switch (xe.Name.LocalName.ToUpperInvariant())
             {
                 case "USHORT":
                 case "UINT16":

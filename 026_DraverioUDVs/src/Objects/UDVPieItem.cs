@@ -81,7 +81,7 @@ namespace Draverio.UDVs.Objects
         {
             // Names match case-insensitively and accept both the C# keyword and the CLR type name.
             // Save writes the CLR name from XName.
-            var name = xe.Name.LocalName.ToUpper();
+            var name = xe.Name.LocalName.ToUpperInvariant();
             switch (name)
             {
                 case "USHORT":

@@ -174,7 +174,7 @@ namespace Draverio.UDVs.Objects
         public static UDVOscilloscopeItem LoadXml(UDVFileStored fs, XElement xe)
         {
             UDVOscilloscopeItem item;
-            switch (xe.Name.LocalName.ToUpper())
+            switch (xe.Name.LocalName.ToUpperInvariant())
             {
                 case "BOOLEAN": item = new UDVOscilloscopeItem<bool>(); break;
                 case "UINT16": item = new UDVOscilloscopeItem<ushort>(); break;
