@@ -345,11 +345,11 @@ namespace Draverio.UDVs.Objects
             // would throw.
             PointerBrush = fs.PropMostlyOften<UDVEquatableBrush>("UDVInstrumentalClock.PointerBrush").Brush;
             PointerChairBrush = fs.PropMostlyOften<UDVEquatableBrush>("UDVInstrumentalClock.PointerChairBrush").Brush;
-            // Assigns the tally's own object rather than a clone, so every gauge loaded with the
-            // common value shares one Getter, Mininum and Maxinum instance.
-            Getter = fs.PropMostlyOften<IUDVValue>("UDVInstrumentalClock.Getter");
-            Mininum = fs.PropMostlyOften<IUDVValue>("UDVInstrumentalClock.Mininum");
-            Maxinum = fs.PropMostlyOften<IUDVValue>("UDVInstrumentalClock.Maxinum");
+            // Assigns a clone of the tally's object, so gauges loaded with the common value do not
+            // share one Getter, Mininum and Maxinum instance.
+            Getter = fs.PropMostlyOften<IUDVValue>("UDVInstrumentalClock.Getter")?.Clone();
+            Mininum = fs.PropMostlyOften<IUDVValue>("UDVInstrumentalClock.Mininum")?.Clone();
+            Maxinum = fs.PropMostlyOften<IUDVValue>("UDVInstrumentalClock.Maxinum")?.Clone();
             RulerAccuracy = fs.PropMostlyOften<int>("UDVInstrumentalClock.RulerAccuracy");
             // Parsing uses the current culture, as does ToString in Save, so a file written under
             // one decimal separator may fail to parse under another. Unknown attributes are
