@@ -1,5 +1,6 @@
 using Draverio.Common.UDVs.Objects;
 using Draverio.UDVs.Files;
+using System.Globalization;
 using System.Windows;
 using System.Xml.Linq;
 
@@ -39,7 +40,7 @@ namespace Draverio.UDVs.Objects
         /// </summary>
         public void Save(UDVFileStored fs, XElement xe)
         {
-            xe.SetV("Location", location.ToString());
+            xe.SetV("Location", location.ToString(CultureInfo.InvariantCulture));
             if (obj is IUDVFileHandle)
             {
                 var o = (IUDVFileHandle)obj;
