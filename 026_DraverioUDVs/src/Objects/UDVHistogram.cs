@@ -239,7 +239,8 @@ namespace Draverio.UDVs.Objects
                     default:
                         {
                             var item = UDVHistogramItem.LoadXml(fs, subxe);
-                            Add(item);
+                            if (item != null)
+                                Add(item);
                         }
                         break;
 

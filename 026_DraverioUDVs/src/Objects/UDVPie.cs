@@ -176,7 +176,8 @@ namespace Draverio.UDVs.Objects
                     continue;
                 }
                 var item = UDVPieItem.LoadXml(fs, xe2);
-                this.Add(item);
+                if (item != null)
+                    this.Add(item);
             }
         }
         
