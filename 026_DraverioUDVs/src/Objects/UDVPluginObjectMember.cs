@@ -206,6 +206,22 @@ namespace Draverio.UDVs.Objects
                         {
                             Source = new UDVValue<T>() { Value = value },
                         }.Value;
+                    else if (p.PropertyType == typeof(bool))
+                        Value = new UDVConvert<T, bool>
+                        {
+                            Source = new UDVValue<T>() { Value = value },
+                        }.Value;
+                    else if (p.PropertyType.IsEnum)
+                    {
+                        // A name that names no member leaves the value unchanged.
+                        if (!(value is string es))
+                            Value = System.Enum.ToObject(p.PropertyType, new UDVConvert<T, long>
+                            {
+                                Source = new UDVValue<T>() { Value = value },
+                            }.Value);
+                        else if (System.Enum.TryParse(p.PropertyType, es, out object ev))
+                            Value = ev;
+                    }
                 });
             }
         }
