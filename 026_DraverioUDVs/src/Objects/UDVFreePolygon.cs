@@ -117,7 +117,8 @@ namespace Draverio.UDVs.Objects
 
             foreach (var v in that.Points)
             {
-                points.Add(v);
+                // Each point and its coordinates are cloned, so the copy shares none with the source.
+                points.Add(v == null ? null : new UDVPoint() { X = v.X?.Clone(), Y = v.Y?.Clone() });
             }
 
             // A single Reset stands in for per-point events; nothing is raised when the source is

@@ -108,7 +108,8 @@ namespace Draverio.UDVs.Objects
 
             foreach(var v in that.Points)
             {
-                points.Add(v);
+                // Each point and its coordinates are cloned, so the copy shares none with the source.
+                points.Add(v == null ? null : new UDVPoint() { X = v.X?.Clone(), Y = v.Y?.Clone() });
             }
 
             // One Reset covers the whole copy; a source of another type leaves the points
