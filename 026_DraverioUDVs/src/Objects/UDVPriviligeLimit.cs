@@ -59,7 +59,7 @@ namespace Draverio.UDVs.Objects
             GetHashCode()
         {
             int code = 0;
-            foreach (var i in alloweds)
+            foreach (var i in alloweds.Distinct().OrderBy(x => x))
             {
                 code = code << 4;
                 code = code ^ i.GetHashCode();
