@@ -107,6 +107,7 @@ namespace Draverio.UDVs.Objects
         public override void Load(Draverio.UDVs.Files.UDVFileStored fs, XElement xe)
         {
             base.Load(fs, xe);
+            this.orientation = fs.PropMostlyOften<Enum_UDVRadioBoxGroupOrientation>("UDVRadioBoxGroup.Orientation");
             foreach (var xa in xe.Attributes())
             {
                 // A value that cannot be parsed leaves the field at the enum's default (zero), and
