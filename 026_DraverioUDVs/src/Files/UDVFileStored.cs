@@ -127,6 +127,20 @@ namespace Draverio.UDVs.Files
             return TypeDescriptor.GetConverter(value.GetType()).ConvertToInvariantString(value);
         }
 
+        /// <summary>
+        /// Reads a number written with the invariant culture, or, failing that, one an older save
+        /// wrote with the current culture.
+        /// </summary>
+        internal static double ParseNumber(string text)
+        {
+            double d;
+            if (double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out d))
+            {
+                return d;
+            }
+            return double.Parse(text);
+        }
+
         private static object FromText(Type type, string text)
         {
             if (type == typeof(UDVEquatableBrush)) return new UDVEquatableBrush(new QConverter_Brush().ToSource(text));

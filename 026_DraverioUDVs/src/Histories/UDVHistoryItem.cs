@@ -415,10 +415,9 @@ namespace Draverio.UDVs.Histories
             xe.SetI("TotalPoints", TotalPoints);
             xe.SetI("DecimalPoints", DecimalPoints);
             xe.SetB("IsScaled", IsScaled);
-            // ToString uses the current culture, so loading under a different decimal separator
-            // may fail to parse.
-            xe.SetV("Profit", Profit.ToString());
-            xe.SetV("Offset", Offset.ToString());
+            // Written with the invariant culture, so a file loads under any decimal separator.
+            xe.SetV("Profit", Profit.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            xe.SetV("Offset", Offset.ToString(System.Globalization.CultureInfo.InvariantCulture));
         }
 
         public void Load(XElement xe)
@@ -451,8 +450,7 @@ namespace Draverio.UDVs.Histories
                         Enum.TryParse<Enum_UDVHistoryItemShowType>(_attr.Value, out _eshowtype);
                         break;
                     case "TotalPoints":
-                        // Malformed numbers are ignored and the current value is kept. Numbers are
-                        // parsed with the current culture, as Save writes them.
+                        // Malformed numbers are ignored and the current value is kept.
                         try { TotalPoints = int.Parse(_attr.Value); } catch (Exception) { }
                         break;
                     case "DecimalPoints":
@@ -462,10 +460,10 @@ namespace Draverio.UDVs.Histories
                         try { IsScaled = bool.Parse(_attr.Value); } catch (Exception) { }
                         break;
                     case "Profit":
-                        try { Profit = double.Parse(_attr.Value); } catch (Exception) { }
+                        try { Profit = Files.UDVFileStored.ParseNumber(_attr.Value); } catch (Exception) { }
                         break;
                     case "Offset":
-                        try { Offset = double.Parse(_attr.Value); } catch (Exception) { }
+                        try { Offset = Files.UDVFileStored.ParseNumber(_attr.Value); } catch (Exception) { }
                         break;
                 }
             // The enum values are gathered during the loop and applied after it in this order:

@@ -506,15 +506,15 @@ namespace Draverio.UDVs.Objects
             {
                 XElement e = rows.AddC("RowDefinition");
                 e.SetV("Type", r.GridUnitType.ToString());
-                // Size is written with the current culture's number format, and the load side
-                // parses with the current culture too.
-                e.SetV("Size", r.Value.ToString());
+                // Size is written with the invariant culture; the load side also reads a size an
+                // older save wrote with the current culture.
+                e.SetV("Size", r.Value.ToString(System.Globalization.CultureInfo.InvariantCulture));
             }
             foreach (GridLength l in columnsizes)
             {
                 XElement e = columns.AddC("ColumnDefinition");
                 e.SetV("Type", l.GridUnitType.ToString());
-                e.SetV("Size", l.Value.ToString());
+                e.SetV("Size", l.Value.ToString(System.Globalization.CultureInfo.InvariantCulture));
             }
         }
 
@@ -596,7 +596,8 @@ namespace Draverio.UDVs.Objects
                             GridUnitType gu = GridUnitType.Auto;
                             double size = 1;
                             Enum.TryParse<GridUnitType>(ey.GetV("Type"), out gu);
-                            double.TryParse(ey.GetV("Size"), out size);
+                            if (!double.TryParse(ey.GetV("Size"), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out size))
+                                double.TryParse(ey.GetV("Size"), out size);
                             GridLength l = new GridLength(size, gu);
                             rowsizes.Add(l);
                         }
@@ -608,7 +609,8 @@ namespace Draverio.UDVs.Objects
                             GridUnitType gu = GridUnitType.Auto;
                             double size = 1;
                             Enum.TryParse<GridUnitType>(ey.GetV("Type"), out gu);
-                            double.TryParse(ey.GetV("Size"), out size);
+                            if (!double.TryParse(ey.GetV("Size"), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out size))
+                                double.TryParse(ey.GetV("Size"), out size);
                             GridLength l = new GridLength(size, gu);
                             columnsizes.Add(l);
                         }

@@ -179,7 +179,7 @@ namespace Draverio.UDVs.Objects
             base.Save(fs, xe);
             // ItemWidth is written every time, unlike shape settings, which are left out when they
             // match the common value.
-            xe.SetV(nameof(ItemWidth), ItemWidth.ToString());
+            xe.SetV(nameof(ItemWidth), ItemWidth.ToString(System.Globalization.CultureInfo.InvariantCulture));
             // Templates must be UDVTextItem instances, since any other IUDVTextItem makes the cast
             // throw.
             if (NameTextTemplate != null)
@@ -210,7 +210,7 @@ namespace Draverio.UDVs.Objects
                 if (attr.Name.LocalName == nameof(ItemWidth))
                     try
                     {
-                        ItemWidth = double.Parse(attr.Value);
+                        ItemWidth = UDVFileStored.ParseNumber(attr.Value);
                     }
                     catch (Exception)
                     {

@@ -271,11 +271,11 @@ namespace Draverio.UDVs.Objects
             QConverter_Brush qconverter = new QConverter_Brush();
             if (StartAngle != fs.PropMostlyOften<double>("UDVInstrumentalClock.StartAngle"))
             {
-                xe.SetV("StartAngle", StartAngle.ToString());
+                xe.SetV("StartAngle", StartAngle.ToString(System.Globalization.CultureInfo.InvariantCulture));
             }
             if (ContainsAngle != fs.PropMostlyOften<double>("UDVInstrumentalClock.ContainsAngle"))
             {
-                xe.SetV("ContainsAngle", ContainsAngle.ToString());
+                xe.SetV("ContainsAngle", ContainsAngle.ToString(System.Globalization.CultureInfo.InvariantCulture));
             }
             if (IsClockwise != fs.PropMostlyOften<bool>("UDVInstrumentalClock.IsClockwise"))
             {
@@ -317,7 +317,7 @@ namespace Draverio.UDVs.Objects
             // RulerAccuracy is a double but is compared against the tally read as int.
             if (RulerAccuracy != fs.PropMostlyOften<int>("UDVInstrumentalClock.RulerAccuracy"))
             {
-                xe.SetV("RulerAccuracy", RulerAccuracy.ToString());
+                xe.SetV("RulerAccuracy", RulerAccuracy.ToString(System.Globalization.CultureInfo.InvariantCulture));
             }
             // The cast is not checked, so a template of another IUDVTextItem type yields null and
             // the Save call throws.
@@ -351,18 +351,17 @@ namespace Draverio.UDVs.Objects
             Mininum = fs.PropMostlyOften<IUDVValue>("UDVInstrumentalClock.Mininum")?.Clone();
             Maxinum = fs.PropMostlyOften<IUDVValue>("UDVInstrumentalClock.Maxinum")?.Clone();
             RulerAccuracy = fs.PropMostlyOften<int>("UDVInstrumentalClock.RulerAccuracy");
-            // Parsing uses the current culture, as does ToString in Save, so a file written under
-            // one decimal separator may fail to parse under another. Unknown attributes are
-            // ignored.
+            // Save writes numbers with the invariant culture; a number an older save wrote with the
+            // current culture is still read. Unknown attributes are ignored.
             foreach (XAttribute xa in xe.Attributes())
             {
                 switch (xa.Name.LocalName)
                 {
                     case "StartAngle":
-                        StartAngle = double.Parse(xa.Value);
+                        StartAngle = UDVFileStored.ParseNumber(xa.Value);
                         break;
                     case "ContainsAngle":
-                        ContainsAngle = double.Parse(xa.Value);
+                        ContainsAngle = UDVFileStored.ParseNumber(xa.Value);
                         break;
                     case "IsClockwise":
                         IsClockwise = bool.Parse(xa.Value);
@@ -389,7 +388,7 @@ namespace Draverio.UDVs.Objects
                         Maxinum = UDVValue.ParseWithTypeUnknown(xa.Value);
                         break;
                     case "RulerAccuracy":
-                        RulerAccuracy = double.Parse(xa.Value);
+                        RulerAccuracy = UDVFileStored.ParseNumber(xa.Value);
                         break;
                 }
             }

@@ -1,5 +1,6 @@
 using Draverio.Common.UDVs.Objects;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Windows;
 using System.Xml.Linq;
 using Draverio.UDVs.Files;
@@ -93,11 +94,11 @@ namespace Draverio.UDVs.Objects
             // that same value, so Counter has to run over every shape before Save.
             if (RadiusX != fs.PropMostlyOften<double>("RadiusX"))
             {
-                xe.SetV("RadiusX", RadiusX.ToString());
+                xe.SetV("RadiusX", RadiusX.ToString(CultureInfo.InvariantCulture));
             }
             if (RadiusY != fs.PropMostlyOften<double>("RadiusY"))
             {
-                xe.SetV("RadiusY", RadiusY.ToString());
+                xe.SetV("RadiusY", RadiusY.ToString(CultureInfo.InvariantCulture));
             }
         }
         public override void Load(UDVFileStored fs, XElement xe)
@@ -112,13 +113,12 @@ namespace Draverio.UDVs.Objects
                 switch (at.Name.LocalName)
                 {
                     case "RadiusX":
-                        // This uses double.Parse with the current culture, as ToString did in
-                        // Save. A file saved under one culture may fail to load, or load different
-                        // values, under another.
-                        RadiusX = double.Parse(at.Value);
+                        // Save writes with the invariant culture. Values written under the
+                        // current culture by older saves are still read when invariant parsing fails.
+                        RadiusX = UDVFileStored.ParseNumber(at.Value);
                         break;
                     case "RadiusY":
-                        RadiusY = double.Parse(at.Value);
+                        RadiusY = UDVFileStored.ParseNumber(at.Value);
                         break;
                 }
             }

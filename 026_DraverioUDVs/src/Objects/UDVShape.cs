@@ -152,7 +152,7 @@ namespace Draverio.UDVs.Objects
         public override void Save(UDVFileStored fs, XElement xe)
         {
             base.Save(fs, xe);
-            if (Opacity != fs.PropMostlyOften<double>(nameof(Opacity))) xe.SetV(nameof(Opacity), Opacity.ToString());
+            if (Opacity != fs.PropMostlyOften<double>(nameof(Opacity))) xe.SetV(nameof(Opacity), Opacity.ToString(System.Globalization.CultureInfo.InvariantCulture));
             if (StrokeThickness != fs.PropMostlyOften<int>(nameof(StrokeThickness))) xe.SetI(nameof(StrokeThickness), StrokeThickness);
             if (StrokeStyle != fs.PropMostlyOften<int>(nameof(StrokeStyle))) xe.SetI(nameof(StrokeStyle), StrokeStyle);
         }
@@ -173,7 +173,7 @@ namespace Draverio.UDVs.Objects
                 {
                     case nameof(Opacity):
                         // Malformed text makes Parse throw, and there is no fallback value.
-                        Opacity = double.Parse(attr.Value);
+                        Opacity = UDVFileStored.ParseNumber(attr.Value);
                         break;
                     case nameof(StrokeThickness):
                         StrokeThickness = int.Parse(attr.Value);
