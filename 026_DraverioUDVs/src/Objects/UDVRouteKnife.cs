@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Media.Media3D;
 using System.Xml.Linq;
@@ -148,8 +149,8 @@ namespace Draverio.UDVs.Objects
             xe.SetB("IsRegularCenter", IsRegularCenter);
             // A null shape is written as the enum's default value.
             xe.SetV("Shape", (Shape?.E ?? default(Enum_UDVRouteKnifeShape)).ToString());
-            xe.SetV("Size", Size.ToString());
-            xe.SetV("Center", Center.ToString());
+            xe.SetV("Size", Size.ToString(CultureInfo.InvariantCulture));
+            xe.SetV("Center", Center.ToString(CultureInfo.InvariantCulture));
         }
 
         public void Load(XElement xe)

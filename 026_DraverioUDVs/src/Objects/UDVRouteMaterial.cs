@@ -135,8 +135,8 @@ namespace Draverio.UDVs.Objects
             xe.SetB("IsRegularCenter", IsRegularCenter);
 
             xe.SetV("Shape", (Shape == null) ? Enum_UDVRouteMaterialShape.Squire.ToString() : Shape.E.ToString());
-            xe.SetV("Location", Location.ToString());
-            xe.SetV("Center", Center.ToString());
+            xe.SetV("Location", Location.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            xe.SetV("Center", Center.ToString(System.Globalization.CultureInfo.InvariantCulture));
         }
 
         /// <summary>
