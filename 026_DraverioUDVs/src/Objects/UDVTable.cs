@@ -365,8 +365,12 @@ namespace Draverio.UDVs.Objects
             // Capacity 1 start meets end again, so Count stays 0.
             if ((this.itemend + 1) % this.Capacity == this.itemstart)
             {
+                var dropped = this.items[this.itemstart];
+                var had = this.Count;
                 this.itemstart++;
                 this.itemstart %= this.Capacity;
+                if (had > 0)
+                    this.CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, dropped, 0));
             }
             this.items[this.itemend++] = newitem;
             this.itemend %= this.Capacity;
