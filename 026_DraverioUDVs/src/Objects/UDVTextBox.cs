@@ -55,11 +55,11 @@ namespace Draverio.UDVs.Objects
 
         protected void _SetIsReadonly(bool value)
         {
-            // Notifies with "IsReadonly" spelled differently from the property name IsReadOnly, so
-            // listeners matching the property name do not see this change.
-            IvProp0("IsReadonly");
+            // Notifies with the property name IsReadOnly, so listeners matching the property name
+            // see this change.
+            IvProp0("IsReadOnly");
             isreadonly = value;
-            IvProp1("IsReadonly");
+            IvProp1("IsReadOnly");
         }
         protected void _SetBorderThickness(int value)
         {
@@ -156,10 +156,11 @@ namespace Draverio.UDVs.Objects
         {
             base.Load(fs, xe);
 
-            // Only IsReadOnly is seeded from the most common value; BorderThickness and
-            // CornerRadius are not reset here, so an omitted attribute leaves them at their
-            // current value.
+            // IsReadOnly, BorderThickness and CornerRadius are seeded from the most common value,
+            // so an omitted attribute takes that value.
             IsReadOnly = fs.PropMostlyOften<bool>("UDVTextBox.IsReadOnly");
+            BorderThickness = fs.PropMostlyOften<int>("BorderThickness");
+            CornerRadius = fs.PropMostlyOften<int>("CornerRadius");
 
             foreach (XAttribute tcXA in xe.Attributes())
             {
