@@ -76,7 +76,7 @@ namespace Draverio.UDVs.Objects
                     var ord = text.SafeSubE(0, j);
                     try
                     {
-                        switch (ord.ToUpper())
+                        switch (ord.ToUpperInvariant())
                         {
                             // こんばーと
                             case "(BOOL)":
@@ -208,7 +208,7 @@ namespace Draverio.UDVs.Objects
 
                             // Only the first argument selects the source type. The remaining ones
                             // are read by PackUDVToString.
-                            switch (attrs[0].ToUpper())
+                            switch (attrs[0].ToUpperInvariant())
                             {
                                 case "BOOL":
                                 case "BOOLEAN":
@@ -302,7 +302,7 @@ namespace Draverio.UDVs.Objects
                 // When it is a type name, that group is dropped and the rest go to ParseComparsion
                 // together with left. Otherwise every group, the first included, becomes an
                 // operand.
-                switch (strs.FirstOrDefault().ToUpper())
+                switch (strs.FirstOrDefault().ToUpperInvariant())
                 {
                     case "BOOL":
                     case "BOOLEAN":

@@ -41,7 +41,7 @@ namespace Draverio.UDVs.Objects
                     {
                         // Tags are matched without regard to case, and both the C# keyword and the
                         // .NET type name are accepted.
-                        switch (headstring!.ToUpper())
+                        switch (headstring!.ToUpperInvariant())
                         {
                             case "(BOOL)":
                             case "(BOOLEAN)":
