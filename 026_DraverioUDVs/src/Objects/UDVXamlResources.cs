@@ -117,8 +117,14 @@ namespace Draverio.UDVs.Objects
                 // Removal runs before addition so a Replace does not have its new entries deleted
                 // again.
                 if(e.OldItems != null)
+                {
                     foreach(UDVXamlDocument doc in e.OldItems)
                         ObjectDictionaryRemove(doc);
+
+                    // Keys freed by the removal are taken over by the remaining documents.
+                    foreach(UDVXamlDocument doc in documents)
+                        ObjectDictionaryAdd(doc);
+                }
 
                 if(e.NewItems != null)
                     foreach(UDVXamlDocument doc in e.NewItems)
