@@ -71,10 +71,12 @@ namespace Draverio.UDVs.Plugins
 
                     case "Name":
                         name = xpro.Value;
+                        name_en = xpro.Value;
                         break;
 
                     case "Comment":
                         comment = xpro.Value;
+                        comment_en = xpro.Value;
                         break;
 
                     case "IconUrl":
