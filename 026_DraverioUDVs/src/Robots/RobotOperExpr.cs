@@ -77,11 +77,12 @@ namespace Draverio.UDVs.Robots
                     return result;
 
                 default:
-                    // Sub starts from 0 and subtracts every sub, so subs evaluating to 5 and 2
-                    // give -7, not 5 - 2.
+                    // Sub takes the first sub and subtracts every later one, so subs evaluating
+                    // to 5 and 2 give 5 - 2.
                     double result2 = oper == Enum_RobotOper.Mul ? 1 : 0;
-                    foreach (var sub in subs)
+                    for (int i = 0; i < subs.Count(); i++)
                     {
+                        var sub = subs[i];
                         switch (oper)
                         {
                             case Enum_RobotOper.Add:
@@ -89,7 +90,7 @@ namespace Draverio.UDVs.Robots
                                 break;
 
                             case Enum_RobotOper.Sub:
-                                result2 -= sub.GetValue(value);
+                                result2 += i == 0 ? sub.GetValue(value) : -sub.GetValue(value);
                                 break;
 
                             case Enum_RobotOper.Mul:
@@ -118,18 +119,21 @@ namespace Draverio.UDVs.Robots
                     return value;
                 }
 
-                // Neg returns the negated forward value of its first sub rather than calling
-                // GetValueBack on it.
-                return -subs[0].GetValue(value);
+                // Neg inverts its first sub for the negated target.
+                return subs[0].GetValueBack(-value);
             }
 
             // The constant subs are undone first. For Add with constant 3, a target of 10 becomes
             // 7 before it is passed to the variable sub.
             var v = value;
 
+            // When the variable sub is not first, the first sub is the minuend or dividend.
+            bool varLater = subs.Count() > 0 && subs[0].GetInputCount() <= 0 && subs.Any(_sub => _sub.GetInputCount() != 0);
+
             //先做纯数运算。
-            foreach (var sub in subs)
+            for (int i = 0; i < subs.Count(); i++)
             {
+                var sub = subs[i];
                 // Constant subs are evaluated with 0 as input, since their result does not depend
                 // on it.
                 if (sub.GetInputCount() <= 0)
@@ -141,7 +145,7 @@ namespace Draverio.UDVs.Robots
                             break;
 
                         case Enum_RobotOper.Sub:
-                            v += sub.GetValue(0);
+                            v = varLater ? (i == 0 ? sub.GetValue(0) - v : v - sub.GetValue(0)) : v + sub.GetValue(0);
                             break;
 
                         case Enum_RobotOper.Mul:
@@ -150,7 +154,7 @@ namespace Draverio.UDVs.Robots
                             break;
 
                         case Enum_RobotOper.Div:
-                            v *= sub.GetValue(0);
+                            v = varLater ? (i == 0 ? sub.GetValue(0) / v : v / sub.GetValue(0)) : v * sub.GetValue(0);
                             break;
                     }
                 }

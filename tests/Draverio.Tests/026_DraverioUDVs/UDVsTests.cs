@@ -5,6 +5,7 @@ using Draverio.Common.UDVs.Objects;
 using Draverio.UDVs.Files;
 using Draverio.UDVs.Modules;
 using Draverio.UDVs.Objects;
+using Draverio.UDVs.Robots;
 using Xunit;
 
 namespace Draverio.Tests.UDVs
@@ -88,6 +89,22 @@ namespace Draverio.Tests.UDVs
             string dll = Path.GetFullPath(typeof(Draverio.Extensions.Interfaces.IExtension).Assembly.Location);
             var err = Assert.Throws<Exception>(() => UDVModule.Load(dll));
             Assert.EndsWith("Cannot found plugin creator.", err.Message);
+        }
+    }
+
+    /// <summary>
+    /// A robot axis reads its converter with RobotValueExpr.Parse (RobotAxis.ParseConverter), turns
+    /// inputs into outputs with GetValue and its output range back into inputs with GetValueBack.
+    /// </summary>
+    public class RobotValueExprTests
+    {
+        [Fact]
+        public void SubtractionAndNegationComputeAndInvert()
+        {
+            var sub = RobotValueExpr.Parse("y=10-x");
+            Assert.Equal(7, sub.GetValue(3));
+            Assert.Equal(3, sub.GetValueBack(7));
+            Assert.Equal(3, RobotValueExpr.Parse("y=-(2*x)").GetValueBack(-6));
         }
     }
 }
