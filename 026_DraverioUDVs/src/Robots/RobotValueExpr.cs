@@ -57,6 +57,7 @@ namespace Draverio.UDVs.Robots
             // counts as negation.
             bool val = true;
             char? op = null;
+            int opPos = -1;
             if (string.IsNullOrEmpty(text))
             {
                 throw new ArgumentNullException("输入为空");
@@ -103,8 +104,12 @@ namespace Draverio.UDVs.Robots
                         continue;
                     }
                     // Only top-level binary operators reach this line; op ends up as the one with
-                    // the highest priority number, and on a tie the first one is kept.
-                    op = GetMoreTopOperator(op, c);
+                    // the highest priority number, and on a tie the last one is kept.
+                    if (GetOperatorPriotiry(c) >= GetOperatorPriotiry(op))
+                    {
+                        op = c;
+                        opPos = i;
+                    }
                     val = true;
                     continue;
                 default:
@@ -156,9 +161,9 @@ namespace Draverio.UDVs.Robots
                         {
                             continue;
                         }
-                        // The text is split only at top-level, binary copies of the chosen
-                        // operator; for "x+2*3" the parts are "x" and "2*3".
-                        if (op == c && p < i)
+                        // The text is split only at the position of the chosen operator; for
+                        // "x+2*3" the parts are "x" and "2*3".
+                        if (i == opPos && p < i)
                         {
                             subtext = text.SafeSub(p, i - p).Trim();
                             if (string.IsNullOrEmpty(subtext))

@@ -106,5 +106,11 @@ namespace Draverio.Tests.UDVs
             Assert.Equal(3, sub.GetValueBack(7));
             Assert.Equal(3, RobotValueExpr.Parse("y=-(2*x)").GetValueBack(-6));
         }
+
+        [Fact]
+        public void OperatorsOfOnePriorityGroupLeftToRight()
+        {
+            Assert.Equal(11, RobotValueExpr.Parse("y=x-2+3").GetValue(10));
+        }
     }
 }
