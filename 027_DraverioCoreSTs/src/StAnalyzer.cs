@@ -985,6 +985,7 @@ namespace Draverio.Core.STs
                     Enum_StOper enum_min = Enum_StOper.None;
                     List<int> split_min = new List<int>();
                     List<int> split_temp = new List<int>();
+                    int split_other = -1;
                     foreach (Enum_StOper enum1 in enumsew)
                     {
                         // 获得单个Token
@@ -1083,17 +1084,20 @@ namespace Draverio.Core.STs
                         }
                         if (split_temp.Count() > 0)
                         {
-                            // split_temp[0] is the leftmost position for indexing and call too,
-                            // because of the right-to-left scan. The Reverse below puts indexing
-                            // positions back into left-to-right order.
-                            if (split_min.Count() == 0 || split_temp[0] < split_min[0])
+                            // The Reverse below puts indexing positions back into left-to-right
+                            // order. Of several operators on one level the rightmost is split
+                            // first, and only right of the others, so "a * b / c" is (a * b) / c.
+                            if (split_min.Count() == 0 || split_temp.Max() > split_min.Max())
                             {
+                                split_other = Math.Max(split_other, split_min.DefaultIfEmpty(-1).Max());
                                 split_min.Clear();
                                 split_min.AddRange(split_temp);
                                 enum_min = enum1;
                             }
+                            else { split_other = Math.Max(split_other, split_temp.Max()); }
                         }
                     }
+                    split_min.RemoveAll(_i => _i < split_other);
                     if (split_min.Count() > 0)
                     {
                         int tsindex = start;

@@ -49,5 +49,20 @@ namespace Draverio.Tests.CodeSys
                 Assert.Contains("--", c);
             }
         }
+
+        [Theory]
+        [InlineData("x := a - b + c;", "(x)=(((a)-(b))+(c))")]
+        [InlineData("x := a * b / c;", "(x)=(((a)*(b))/(c))")]
+        [InlineData("x := a + -b;", "(x)=((a)+(-(b)))")]
+        [InlineData("a := b + 7 MOD 2;", "(a)=((b)+((7)mod(2)))")]
+        public void Operators_of_one_level_group_from_left_to_right(string code, string expected)
+        {
+            var tree = new CodeTree(null, new CodeTreeCultureInfo(Enum_CodeTreeCultureInfo.ST), code, 0);
+            tree.IvReset(code);
+            using (var analyzer = new StAnalyzer(null, code, tree))
+            {
+                Assert.Equal(expected, Assert.Single(analyzer.Analyze()).ToString());
+            }
+        }
     }
 }

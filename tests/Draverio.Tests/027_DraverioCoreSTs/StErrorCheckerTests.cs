@@ -75,5 +75,17 @@ namespace Draverio.Tests.STs
                 Assert.Equal("a := 1\n", code.Substring(error.Index, error.Length));
             }
         }
+
+        [Theory]
+        [InlineData("a * b / c;", "((a)*(b))/(c)")]
+        [InlineData("a / b * c;", "((a)/(b))*(c)")]
+        public void Multiplication_and_division_group_from_left_to_right(string code, string expected)
+        {
+            var st = new St(null) { Code = code };
+            using (var analyzer = new StAnalyzer(st, code, st.Tree))
+            {
+                Assert.Equal(expected, Assert.Single(analyzer.Analyze()).ToString());
+            }
+        }
     }
 }
