@@ -727,9 +727,9 @@ namespace Draverio.Core.STs
                                     else
                                     {
                                         case_of_ennode = i;
-                                        // The selector is the text before OF. Count i makes OF the
-                                        // end marker.
-                                        stobj.EnterValue = _Build(node, 0, i) as StObject;
+                                        // The selector is the text before OF. Count i + 1 makes OF
+                                        // the end marker.
+                                        stobj.EnterValue = _Build(node, 0, i + 1) as StObject;
                                     }
                                     continue;
                                 case Enum_CodeTreeFormat.EndLine:
@@ -1802,7 +1802,7 @@ namespace Draverio.Core.STs
             {
                 ICodeTree subnode = node[i];
                 if (subnode != null && subnode.Pair != null && subnode.Pair.E == brace
-                && _IsBlank(node, start, i - start + 1) && _IsBlank(node, i + 1, count - i - 1))
+                && _IsBlank(node, start, i - start + 1) && _IsBlank(node, i + 1, start + count - i - 1))
                 {
                     return subnode;
                 }
