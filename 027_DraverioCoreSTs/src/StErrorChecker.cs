@@ -47,7 +47,7 @@ namespace Draverio.Core.STs
 			{
 				if (!right.DataType.IsBoolean())
 				{
-					return CallbackConversionErrorAndReturnNull(left.DataType, right.DataType);
+					return CallbackConversionErrorAndReturnNull(left?.DataType, right.DataType);
 				}
 				return right.Clone();
 			}
@@ -55,7 +55,7 @@ namespace Draverio.Core.STs
 			{
 				if (!right.DataType.IsInteger())
 				{
-					return CallbackConversionErrorAndReturnNull(left.DataType, right.DataType);
+					return CallbackConversionErrorAndReturnNull(left?.DataType, right.DataType);
 				}
 				return right.Clone();
 			}
@@ -403,7 +403,7 @@ namespace Draverio.Core.STs
 								{
 									return CloneToValue(left);
 								}
-								if (right.DataType.IsUnsigned())
+								if (left.DataType.MemoryOccupied == right.DataType.MemoryOccupied && right.DataType.IsUnsigned())
 								{
 									return CloneToValue(left);
 								}
@@ -537,7 +537,7 @@ namespace Draverio.Core.STs
 			}
 			if (data is IStDataTypeArray dataarray && target is IStDataTypeArray targetarray && dataarray.Of != null && targetarray.Of != null)
 			{
-				return CheckAutoConversion(new StType(dataarray.Of), targetarray.Of);
+				return CheckAutoConversion(new StType(dataarray.Of), targetarray.Of) != null ? res : null;
 			}
 			return CallbackConversionErrorAndReturnNull(data, target);
 		}

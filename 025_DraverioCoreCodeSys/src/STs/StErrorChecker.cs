@@ -38,7 +38,7 @@ namespace Draverio.Core.CodeSys.STs
 			{
 				if (!right.DataType.IsBoolean())
 				{
-					return CallbackConversionErrorAndReturnNull(left.DataType, right.DataType);
+					return CallbackConversionErrorAndReturnNull(left?.DataType, right.DataType);
 				}
 				return right.Clone();
 			}
@@ -46,7 +46,7 @@ namespace Draverio.Core.CodeSys.STs
 			{
 				if (!right.DataType.IsInteger())
 				{
-					return CallbackConversionErrorAndReturnNull(left.DataType, right.DataType);
+					return CallbackConversionErrorAndReturnNull(left?.DataType, right.DataType);
 				}
 				return right.Clone();
 			}
@@ -367,7 +367,7 @@ namespace Draverio.Core.CodeSys.STs
 								{
 									return CloneToValue(left);
 								}
-								if (right.DataType.IsUnsigned())
+								if (left.DataType.MemoryOccupied == right.DataType.MemoryOccupied && right.DataType.IsUnsigned())
 								{
 									return CloneToValue(left);
 								}
@@ -498,7 +498,7 @@ namespace Draverio.Core.CodeSys.STs
 			}
 			if (data.IsArray() && target.IsArray())
 			{
-				return CheckAutoConversion(new StType(Inner(data)), Inner(target));
+				return CheckAutoConversion(new StType(Inner(data)), Inner(target)) != null ? res : null;
 			}
 			return CallbackConversionErrorAndReturnNull(data, target);
 		}

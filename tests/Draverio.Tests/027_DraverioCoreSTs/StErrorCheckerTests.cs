@@ -45,6 +45,24 @@ namespace Draverio.Tests.STs
         }
 
         [Fact]
+        public void IntegerArithmeticWithAWiderUnsignedRightTakesTheRight()
+        {
+            var (type, errors) = Middle(Enum_StOper.Plus, "INT", "UDINT");
+            Assert.Empty(errors);
+            Assert.Equal("UDINT", type.DataType.Text);
+        }
+
+        [Fact]
+        public void NotOfAnIntegerReportsTheConversion()
+        {
+            var checker = new StErrorChecker(null);
+            var errors = new List<StErrorCheckerCallbackErrorEventArgs>();
+            checker.Callback += (sender, e) => errors.Add(e);
+            Assert.Null(checker.CheckOperatorMiddle(new StOper(null, Enum_StOper.BoolNot), 0, null, Variable("INT")));
+            Assert.Equal("INT", Assert.Single(errors).ConvertTarget.Text);
+        }
+
+        [Fact]
         public void AddingAnIntegerToABoolReportsTheConversion()
         {
             var (type, errors) = Middle(Enum_StOper.Plus, "BOOL", "INT");
