@@ -81,7 +81,7 @@ namespace Draverio.Core.STs.Variables
                     case "TIME":
                         return 4;
                     case "TIME_OF_DAY":
-                        return 2;
+                        return 4;
                     case "DATE":
                         return 4;
                     case "DATE_AND_TIME":
