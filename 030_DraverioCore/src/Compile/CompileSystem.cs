@@ -1065,15 +1065,16 @@ namespace Draverio.Core.Compile
         }
         public IGccTask CreateLinuxGccTask(IDevice dev)
         {
-            return new GccTask(dev, Arm_GCC);
+            return new GccTask(dev, Linux_GCC);
         }
         public IGccTask CreateGccTask(IDevice dev, IDeviceCpu cpu)
         {
-            // A CPU with its own LadderGcc uses that compiler; otherwise the task falls back to
-            // CreateLinuxGccTask.
+            // A CPU with its own LadderGcc uses that compiler; otherwise a Linux CPU falls back to
+            // CreateLinuxGccTask and any other CPU to the ARM compiler.
             if (!string.IsNullOrEmpty(cpu?.LadderGcc))
             { return new GccTask(dev, cpu.LadderGcc); }
-            return CreateLinuxGccTask(dev);
+            if (cpu?.Platform == Enum_DeviceCpuPlatform.Linux) return CreateLinuxGccTask(dev);
+            return new GccTask(dev, Arm_GCC);
         }
         /// <summary>
         /// Builds a compile task from cpu.LadderConfigs. FI and FO index into SourceFiles and
