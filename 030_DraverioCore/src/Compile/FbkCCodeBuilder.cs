@@ -182,8 +182,8 @@ namespace Draverio.Core.Compile
             this.WriteLine();
         }
         /// <summary>
-        /// IsSimu is true only while this block is written, for the ConvertCType calls inside
-        /// WriteFinal.
+        /// IsSimu is true while this block is written, as in the simulation head, for the
+        /// ConvertCType calls inside WriteFinal.
         /// </summary>
         public void WriteSimu(IFuncBlock fbk)
         {
@@ -241,6 +241,7 @@ namespace Draverio.Core.Compile
         /// </summary>
         protected void WriteHead(bool _issimu)
         {
+            this.issimu = _issimu;
             if (_issimu)
             {
                 this.WriteLine("#include \"simuf.h\"");
@@ -340,6 +341,7 @@ namespace Draverio.Core.Compile
             {
                 this.WriteLine(App.MC.Sim.FuncExch.ImplementCode());
             }
+            this.issimu = false;
         }
         /// <summary>
         /// Emits _callm for CALLM functions with at most four arguments and _callm8 for five to
@@ -371,7 +373,7 @@ namespace Draverio.Core.Compile
             foreach (var func in list4)
             {
                 bool issep = true;
-                Write("case {0} : {1}(", func.CID, ConvertCType(func.Name, this.IsSimu));
+                Write("case {0} : {1}(", func.CID, ConvertCType(func.Name, _issimu));
                 for (int i = 0; i < func.Count; i++)
                 {
                     if (!issep) Write(",");
@@ -393,7 +395,7 @@ namespace Draverio.Core.Compile
             foreach (var func in list8)
             {
                 bool issep = true;
-                Write("case {0} : {1}(", func.CID, ConvertCType(func.Name, this.IsSimu));
+                Write("case {0} : {1}(", func.CID, ConvertCType(func.Name, _issimu));
                 for (int i = 0; i < func.Count; i++)
                 {
                     if (!issep) Write(",");
@@ -431,7 +433,7 @@ namespace Draverio.Core.Compile
                     //save position then skip writing.
                     headblock.OriginLineStart = codelnstart;
                     headblock.LineStart = this.linecount;
-                    this.Write(code.SafeSub(block.Start, block.Length));
+                    this.Write(ConvertCType(code.SafeSub(block.Start, block.Length), this.IsSimu));
                     for (; i < block.Start + block.Length; ++i)
                     {
                         //restore stored text

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Text;
@@ -35,6 +36,28 @@ namespace Draverio.Tests.Core.P6
             string c = Encoding.UTF8.GetString(ms.ToArray()).Replace("\r", "").Replace("\t", "");
 
             Assert.Equal("void RunLadder() {\nif (MBit[0]) {\n_bitset(\n&YBit[0], 2);\n}\n}\n", c);
+        }
+
+        class HeadBuilder : FbkCCodeBuilder
+        {
+            public HeadBuilder(StreamWriter sw) : base(null, sw) { }
+            public void Prehead(string code, int length) => WritePrehead(code, new List<FbkCCodeBlock> { new FbkCCodeBlock(0, length) });
+        }
+
+        /// <summary>
+        /// The head of the function block file declares a block's struct spans, whose members must
+        /// use the type names downf.h defines, as the rest of the block does.
+        /// </summary>
+        [Fact]
+        public void StructSpansInTheHeadUseTheTypeNamesOfDownfH()
+        {
+            var ms = new MemoryStream();
+            var sw = new StreamWriter(ms, new UTF8Encoding(false));
+            string code = "typedef struct { WORD w; FLOAT f; } PAIR;\nvoid f(PAIR p) { }";
+            new HeadBuilder(sw).Prehead(code, code.IndexOf('\n'));
+            sw.Flush();
+
+            Assert.Equal("typedef struct { _WORD w; _FLOAT f; } PAIR;\n", Encoding.UTF8.GetString(ms.ToArray()));
         }
 
         [Fact]
