@@ -73,7 +73,7 @@ namespace Draverio.Core.Compile
         /// <summary>
         /// c++编译器标准
         /// </summary>
-        public static readonly GccArg Std_Cpp11 = new GccArg(null, "-std=g++11");
+        public static readonly GccArg Std_Cpp11 = new GccArg(null, "-std=gnu++11");
         /// <summary>
         /// 浮点指令使用硬件指令
         /// </summary>
