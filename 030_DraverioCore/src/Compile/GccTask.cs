@@ -280,6 +280,10 @@ namespace Draverio.Core.Compile
             sb.Clear();
             // 启动进程
             p.Start();
+            // Both streams are read in the background so that neither pipe can fill up while the
+            // loop waits.
+            var errread = p.StandardError.ReadToEndAsync();
+            var outread = p.StandardOutput.ReadToEndAsync();
             // The loop makes at most 1000 passes with a 10 ms sleep in each, so it sleeps for at
             // most about 10 seconds in total.
             while (!p.HasExited)
@@ -293,14 +297,7 @@ namespace Draverio.Core.Compile
                 }
 
                 // 获取输出
-                sb.Append(p.StandardError.ReadToEnd());
-                // Standard output only goes to Trace. The returned text is built from standard
-                // error alone, which is where GCC writes its diagnostics.
-                data = p.StandardOutput.ReadToEnd();
-                if (!string.IsNullOrEmpty(data))
-                {
-                    Trace.Write(data);
-                }
+                // Output is collected by the background reads after the loop.
 
                 // 等待
                 System.Threading.Thread.Sleep(10);
@@ -308,8 +305,10 @@ namespace Draverio.Core.Compile
                 if ((++errcount) > 1000) break;
             }
             // These reads pick up output left after the process exits or the loop breaks.
-            sb.Append(p.StandardError.ReadToEnd());
-            data = p.StandardOutput.ReadToEnd();
+            // Standard output only goes to Trace. The returned text is built from standard
+            // error alone, which is where GCC writes its diagnostics.
+            sb.Append(errread.Result);
+            data = outread.Result;
             if (!string.IsNullOrEmpty(data))
             {
                 Trace.Write(data);
