@@ -558,7 +558,7 @@ namespace Draverio.Core {
 				machinedata				= new MemoryStream(buffer);
 			}
 			if(hd.dwFuncBlockOFileSize > 0 && hd.dwFuncBlockOFileSize < 524288) {
-				FileFormat.FreeReader.BaseStream.Position	= hd.lpMemory;
+				FileFormat.FreeReader.BaseStream.Position	= (long)hd.lpMemory + hd.dwMemorySize;
 				byte[] buffer = FileFormat.FreeReader.ReadBytes(hd.dwFuncBlockOFileSize);
 				funcblockdata?.Dispose();
 				funcblockdata			= new MemoryStream(buffer);

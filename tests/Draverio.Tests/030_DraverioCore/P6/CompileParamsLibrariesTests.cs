@@ -7,6 +7,7 @@ using Draverio.Common.Compile;
 using Draverio.Common.Files;
 using Draverio.Common.Params;
 using Draverio.Common.Programs.Values;
+using Draverio.Core;
 using Draverio.Core.Compile;
 using Draverio.Core.Libraries.Values;
 using Draverio.Core.Params;
@@ -128,8 +129,45 @@ namespace Draverio.Tests.Core.P6
         }
     }
 
+    [Collection("FileFormat")]
     public class LibrariesTests
     {
+        /// <summary>
+        /// A library file as FileFormat.SaveFile lays it out (its writer loads WPF through App's
+        /// version): file header, header table, the library header, then the free area, where
+        /// Library.Save puts the function block objects right after the machine data.
+        /// </summary>
+        [Fact]
+        public void ImportedLibraryKeepsMachineDataAndFunctionBlockData()
+        {
+            static byte[] Bytes(IFileHeader h)
+            {
+                var bytes = new byte[h.HeaderSize];
+                var handle = GCHandle.Alloc(bytes, GCHandleType.Pinned);
+                try { h.Save(handle.AddrOfPinnedObject()); } finally { handle.Free(); }
+                return bytes;
+            }
+            var hd = new LibraryHeader { lpMemory = 0, dwMemorySize = 3, dwFuncBlockOFileSize = 2 };
+            var table = new FileHeaderEnumerable { dwData = new[] { 0, hd.HeaderSize }, HeaderSize = 8 };
+            var file = new FileHeader { dwMagic = 0x49495243, stFileVersion = new FileVersion(3, 21, 9), lpProject = 0,
+                dwHeadersCount = 1, dwHeadersSize = hd.HeaderSize, dwFreeSize = 5 };
+            string filename = Path.GetTempFileName();
+            var lib = new Library(null);
+            try
+            {
+                File.WriteAllBytes(filename, [.. Bytes(file), .. Bytes(table), .. Bytes(hd), 1, 2, 3, 0xF0, 0xF1]);
+                FileFormat.LoadReset(FileFormat.Flags.ONLY_HEADER);
+                Assert.True(FileFormat.LoadFile(ref filename));
+                lib.Load((LibraryHeader)FileFormat.GetHeader(FileFormat.FileHeader.lpProject, FileHeaderTypes.LIBRARY));
+            }
+            finally
+            {
+                File.Delete(filename);
+            }
+            Assert.Equal(new byte[] { 1, 2, 3 }, lib.MachineData.ToArray());
+            Assert.Equal(new byte[] { 0xF0, 0xF1 }, lib.FuncBlockData.ToArray());
+        }
+
         [Fact]
         public void ValueRangeSavesAndLoadsThroughItsFileHeaderAndKeepsItsCountInRange()
         {
