@@ -534,7 +534,7 @@ namespace Draverio.Core.Params
         /// </summary>
         public void Load(ExpansionUnitAIHeader header)
         {
-            isused = header.bIsEnabled > 0;
+            isused = (header.bIsEnabled & 1) != 0;
             isfixed = (header.bIsEnabled & 2) != 0;
             modeindex = header.bModeIndex;
             samplenumberindex = header.bSampleNumberIndex;
@@ -620,8 +620,8 @@ namespace Draverio.Core.Params
             isfixed = (bIsEnabled & 2) != 0;
             ismodereg = (bIsEnabled & 4) != 0;
             modeindex = data.ReadByte();
-            digitrangehigh = data.ReadUShort();
-            digitrangelow = data.ReadUShort();
+            digitrangehigh = DigitMinimum < 0 ? (int)(short)data.ReadUShort() : data.ReadUShort();
+            digitrangelow = DigitMinimum < 0 ? (int)(short)data.ReadUShort() : data.ReadUShort();
             samplenumberindex = data.ReadByte();
             samplevalue = data.ReadUShort();
             // A 255 is mapped back to the no-filter entry only when the current list has one.
