@@ -122,8 +122,8 @@ namespace Draverio.Core.Params
             uint val = 0x0000;
             val |= (uint)(EnableCycle ? 1 : 0) << 4;
             vs.Write<ushort>(vs["FSD600"], (ushort)val, id);
-            vs.Write<int>(vs["FSD640"], CycleMininum, id * 2);
-            vs.Write<int>(vs["FSD700"], CycleMaxinum, id * 2);
+            vs.Write<int>(vs["FSD619"], CycleMininum, id * 2);
+            vs.Write<int>(vs["FSD657"], CycleMaxinum, id * 2);
         }
 
         #endregion
