@@ -77,8 +77,8 @@ namespace Draverio.Core.Params
         {
             // Matches by base and source address because that's items belong to another params
             // object; with no match the target is null, which resets the channel to itself.
-            // that.TargetItem must not be null.
-            TargetItem = TargetList.FirstOrDefault(_target => _target.IOBase == that.TargetItem.IOBase && _target.SourceAddress == that.TargetItem.SourceAddress);
+            // A null that.TargetItem also resets the channel to itself.
+            TargetItem = that.TargetItem == null ? null : TargetList.FirstOrDefault(_target => _target.IOBase == that.TargetItem.IOBase && _target.SourceAddress == that.TargetItem.SourceAddress);
         }
 
         #region INotifyPropertyChanged
