@@ -103,7 +103,7 @@ namespace Draverio.Core.Params
             }
             for (int index = 0; index < InputLogics.Count(); index++)
             {
-                if (index < hd.dwXLogics.Length)
+                if (index < hd.dwXLogics.Length && inputlogics[index].Reverse != null)
                 {
                     // The logic is stored as the integer value of its enum, and read back by the
                     // same cast.
@@ -153,6 +153,7 @@ namespace Draverio.Core.Params
             }
             foreach (IOLogic item in InputLogics)
             {
+                if (item.Reverse == null) continue;
                 vs.Write<short>(vs["FSD4550"], (short)item.Reverse.E, short.Parse(Common.Converters.Objects.QConverters.SXY.ToSource(item.IOAddress)));
             }
             foreach (IORelinkItem item in Ys)
