@@ -1161,7 +1161,7 @@ namespace Draverio.Core.Params
 			data.WriteLog("网口模块");
 			//是否存在网口模块
 			data.ReadByte();
-			com2.LoadCom2(data);
+			com2rt.LoadCom2(data);
 			net.Load0(data);
 			other.IsHardwareRestore = data.ReadBool();
 			data.WriteLog("一体机模拟量AI");
@@ -1410,6 +1410,7 @@ namespace Draverio.Core.Params
 			com485.Load(that.Com485);
 			com2.Load(that.Com2);
 			com2rt.Load(that.Com2RT);
+			com4.Load(that.Com4);
 			usb.Load(that.Usb);
 			net.Load(that.Net);
 			comcan.Load(that.ComCAN);
