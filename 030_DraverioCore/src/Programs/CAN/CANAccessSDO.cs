@@ -13,7 +13,7 @@ namespace Draverio.Core.Programs.CAN
             Enum_CANAccessSDO result = Enum_CANAccessSDO.ro;
             // Null text throws here. Text that matches no member throws nothing and leaves
             // default(Enum_CANAccessSDO), replacing the R set above.
-            Enum.TryParse<Enum_CANAccessSDO>(text.ToLower(), out result);
+            Enum.TryParse<Enum_CANAccessSDO>(text.ToLowerInvariant(), true, out result);
             return new CANAccessSDO(result);
         }
 
