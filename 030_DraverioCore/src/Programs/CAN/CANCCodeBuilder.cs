@@ -115,7 +115,7 @@ namespace Draverio.Core.Programs.CAN
                             sw.WriteLine("\tstruct {");
                             for (int j = 1; j < node.Count; j++)
                             {
-                                WriteVariable(sw, node, node[j], 2);
+                                if (node[j] != null) WriteVariable(sw, node, node[j], 2);
                             }
                             // "}}" is an escaped brace in the format string, so this emits "}
                             // name;".
