@@ -200,6 +200,7 @@ namespace Draverio.Core.Programs.CAN
                 }
                 // The 12 covers the zero bytes written after the entries.
                 uint od_optional_offset = (rom_cur_id - od_entry_offset) + 12;
+                rom_cur_id += 12;
                 uint od_obj_offset = rom_cur_id;
                 foreach (CANParam param in nodes)
                 {
