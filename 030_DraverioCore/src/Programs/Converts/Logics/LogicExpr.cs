@@ -1160,7 +1160,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                 if (_child.IsSpecial() == true || (_child.IsOutput() == true && _index + 1 < Count))
                 {
                     isconvert = true;
-                    if (firstroute != null)
+                    if (firstroute == null)
                         firstroute = _child;
                     var _tempexpr = new LogicExpr(parent, Enum_ILogicExpr.And) as ILogicExpr;
                     if (_result != null)
