@@ -350,6 +350,8 @@ namespace Draverio.Core.Programs.Converts.Logics
             {
                 // Statement list height is the plain sum of the covered children, whatever the
                 // operator.
+                // A leaf root arrives with the empty range 0..-1, so its own height is used.
+                if (e.Count == 0) { _height += e.Height; }
                 for (int i = i0; i <= i1; i++){ _height += e[i]?.Height ?? 0; }
             });
             height = _height;
