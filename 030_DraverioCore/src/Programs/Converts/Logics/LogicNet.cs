@@ -1500,7 +1500,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                             }
                         }
                         if (slice0.Count == 0) {
-                            exprseqs0.Add(exprseq);
+                            exprseqs.Add(exprseq);
                             continue;
                         }
                         // Single-child wrappers are unwrapped so the shared condition is not
