@@ -245,10 +245,10 @@ namespace Draverio.Core.Programs.Devices
                                 int mininum = i.GetI("Mininum", bas.Start);
                                 int maxinum = i.GetI("Maxinum", bas.End);
                                 int capacity = i.GetI("Capacity", bas.Count);
-                                // The match uses reference equality on Core, so only an item built
-                                // on this same register type object is replaced. Removing it first
+                                // The match compares the register type kind of Core, so an item
+                                // cloned from the parent is replaced as well. Removing it first
                                 // keeps at most one item per holding kind and type.
-                                DeviceHoldingItem hold2 = holding.Items.FirstOrDefault(_hold => _hold.E == ehold && (object)_hold.Core == (object)bas);
+                                DeviceHoldingItem hold2 = holding.Items.FirstOrDefault(_hold => _hold.E == ehold && _hold.Core?.E == ebase);
                                 DeviceHoldingItem hi = new DeviceHoldingItem(ehold, bas);
                                 hi.Start = mininum;
                                 // Both bounds are inclusive: Mininum 100 and Maxinum 199 give

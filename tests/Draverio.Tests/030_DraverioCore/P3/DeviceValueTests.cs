@@ -39,6 +39,23 @@ namespace Draverio.Tests.Core.P3
             // A run of registers must end inside the range it starts in.
             Assert.False(x.Contain(126, 4));
         }
+
+        /// <summary>
+        /// A model nested in another starts from its parent's holding ranges; its own
+        /// HoldingCapability replaces the parent's range of that kind, which the project's
+        /// holding parameters then read.
+        /// </summary>
+        [Fact]
+        public void A_child_models_holding_range_replaces_its_parents()
+        {
+            var xe = XElement.Parse("<Device Name=\"P\" Code=\"1\"><HoldingCapability Name=\"D\" Mininum=\"0\" Maxinum=\"99\"/>"
+                + "<Device Name=\"C\" Code=\"2\"><HoldingCapability Name=\"D\" Mininum=\"100\" Maxinum=\"199\"/></Device></Device>");
+            var child = new Device(null, xe).Children.Single();
+
+            var d = Assert.Single(child.Holding.Items, i => i.Core.E == Enum_IValBaseType.D);
+            Assert.Equal(100, d.Start);
+            Assert.Equal(199, d.End);
+        }
     }
 
     public class ValueTableTests
