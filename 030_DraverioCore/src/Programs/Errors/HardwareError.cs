@@ -15,6 +15,7 @@ namespace Draverio.Core.Programs.Errors
         public HardwareError(ErrorWatchSystem _parent)
         {
             this.parent = _parent;
+            this.errors = new List<ErrorWatchItem>();
         }
         public ErrorWatchSystem Parent
         {
