@@ -37,7 +37,7 @@ namespace Draverio.Core.Programs.FBDs
                 // Without a parent the default is returned uncached, so it is recomputed on every
                 // read.
                 if (parent == null) return height;
-                for (int i = 0; i < parent.Height; i++)
+                for (int i = 0; i < parent.Width; i++)
                 {
                     var c = parent.GetVal(i, this.id);
                     // GetVal2 is consulted only when GetVal yields null for that position.
