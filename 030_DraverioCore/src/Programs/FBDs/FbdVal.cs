@@ -85,7 +85,7 @@ namespace Draverio.Core.Programs.FBDs
             ladinv?.Dispose();
             ladinv = null;
 
-            ladunit?.Dispose();
+            if (!ReferenceEquals(ladunit, parent?.LadUnit)) { ladunit?.Dispose(); }
 
             _SetLadVal(null);
             _SetLadUnit(null);
