@@ -597,7 +597,7 @@ namespace Draverio.Core.Programs.FuncBlocks
                     break;
                 }
             }
-            if(_is_same) {
+            if(_is_same && _document.Args.Count == this.children.Count) {
                 return;
             }
 
