@@ -52,7 +52,7 @@ namespace Draverio.Core.Programs.FuncBlocks.Trees
 		}
 		public CodeTree(CodeTree _parent, CodeTreeCultureInfo _cultureinfo, string _text, int _index)
 		{
-			parent = null;
+			parent = _parent;
 			cultureinfo = _cultureinfo;
 			format = null;
 			pair = null;
