@@ -347,7 +347,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
                         }
                     }
                     { // Line Check (Left)
-                        for (o = x - 1; o >= x; o--)
+                        for (o = x - 1; o >= x - 2; o--)
                         {
                             IFbdUnit unu;
                             IFbdVal valu;
@@ -495,8 +495,8 @@ namespace Draverio.Core.Programs.Ladders.Cmds
                         q++;
                         ii = 1;
                         jj = 0;
-                        vleft = unitadd[1];
-                        vup = unitadd[0];
+                        vleftcur = unitadd[1];
+                        vupcur = unitadd[0];
                     }
                     // Max(o, q) rows are inserted at maxy and the leftover pins take consecutive
                     // rows from there. Example: 3 inputs and 1 output left give 3 rows, with
