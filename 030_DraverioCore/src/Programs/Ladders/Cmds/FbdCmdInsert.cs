@@ -87,7 +87,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
             int ymin, ymax;
             cur = net.GetU(x + 1, y);
             val = cur?.GetValue(x, y);
-            ymin = cur.Y + cur.Height;
+            ymin = cur == null ? 0 : cur.Y + cur.Height;
             ymax = ymin;
             if (val != null)
             {
@@ -140,7 +140,10 @@ namespace Draverio.Core.Programs.Ladders.Cmds
                         neu.Height = maxy - neu.Y + 1;
                         ((IQList<IFbdVal>)neu)[((IQList<IFbdVal>)neu).Count - 1].Y = neu.Height - 1;
                     }
-                    cmdg.Cmds.Add(cr);
+                    else
+                    {
+                        cmdg.Cmds.Add(cr);
+                    }
                     cmdg.Cmds.Add(cu1);
                 }
                 return cmdg.Redo();
@@ -209,7 +212,6 @@ namespace Draverio.Core.Programs.Ladders.Cmds
                     }
                     neu.Height = maxy - neu.Y + 1;
                     ((IQList<IFbdVal>)neu)[((IQList<IFbdVal>)neu).Count - 1].Y = neu.Height - 1;
-                    cmdg.Cmds.Add(cr);
                     cmdg.Cmds.Add(cu1);
                 }
                 return cmdg.Redo();
