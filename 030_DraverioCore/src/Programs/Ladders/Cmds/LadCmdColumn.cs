@@ -317,11 +317,13 @@ namespace Draverio.Core.Programs.Ladders.Cmds
                 // A unit spanning several rows is found once per row. Tick0 marks units already
                 // queued, so each is removed only once.
                 var tick = Common.App.MC.CreateTick();
+                var cp = new LadCmdGroup(parent);
                 var cu = new FbdCmdU(net);
+                for (int cx = x; cx < x - count; cx++)
                 for (int y = 0; y < net.Height; y++)
                 {
-                    var u = net.GetU(x, y);
-                    if (u != null)
+                    var u = net.GetU(cx, y);
+                    if (u != null && (cx == x || net.GetU(cx - 1, y) != u))
                     {
                         if (!u.IsHLine)
                         {
@@ -343,7 +345,9 @@ namespace Draverio.Core.Programs.Ladders.Cmds
                         }
                     }
                 }
-                return cu.Redo();
+                cp.Cmds.Add(cu);
+                cp.Cmds.Add(new FbdCmdC(net, x, count));
+                return cp.Redo();
             }
             return base.Redo();
         }
