@@ -288,6 +288,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
                     }
                     break;
                 case Enum_ILadDirect.Down:
+                    if (x == 0) { return null; }
                     // Blocks are checked on rows y to y + length; links go on rows y to y + length
                     // - 1. With y = 2 and length 2, links at rows 2 and 3 join rows 2 to 4.
                     for (int i = y; i <= y + length; i++)
