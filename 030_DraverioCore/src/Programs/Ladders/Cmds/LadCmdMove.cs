@@ -272,7 +272,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
                         LadUnit v00 = (LadUnit)net.GetV(u.X - 1, u.Y - 1);
                         LadUnit v01 = (LadUnit)net.GetV(u.X - 1, u.Y);
                         LadUnit v10 = (LadUnit)net.GetV(u.X + u.Width - 1, u.Y - 1);
-                        LadUnit v11 = (LadUnit)net.GetV(u.X + u.Width, u.Y - 1);
+                        LadUnit v11 = (LadUnit)net.GetV(u.X + u.Width - 1, u.Y);
                         LadUnit u0 = (LadUnit)net.GetU(u.X - 1, u.Y);
                         LadUnit u1 = (LadUnit)net.GetU(u.X + u.Width, u.Y);
                         // A side neighbour follows unless both vertical lines at that edge are
