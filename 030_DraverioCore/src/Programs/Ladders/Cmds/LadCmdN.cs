@@ -425,12 +425,15 @@ namespace Draverio.Core.Programs.Ladders.Cmds
                         LadCmdN cn = new LadCmdN(parent);
                         cn.Removes.Add(on);
                         cn.RemoveIDs.Add(this.n0);
+                        cg.Cmds.Add(cn);
 
                         // 上側の回路（空の場合は生成されない）
                         if (this.y0 > 0)
                         {
                             // Ladネット
                             LadNet n0 = new LadNet(this.parent);
+                            cn.AddIDs.Add(this.n0 + cn.Adds.Count());
+                            cn.Adds.Add(n0);
                             // Unitの追加コマンド
                             LadCmdUnit cu0 = new LadCmdUnit(n0);
                             cg.Cmds.Add(cu0);
@@ -444,10 +447,12 @@ namespace Draverio.Core.Programs.Ladders.Cmds
                         }
 
                         // 中側の回路（空の場合は生成されない）
-                        if (this.y1 > this.y0)
+                        if (this.y1 >= this.y0)
                         {
                             // Ladネット
                             LadNet n0 = new LadNet(this.parent);
+                            cn.AddIDs.Add(this.n0 + cn.Adds.Count());
+                            cn.Adds.Add(n0);
                             // Unitの追加コマンド
                             LadCmdUnit cu0 = new LadCmdUnit(n0);
                             cg.Cmds.Add(cu0);
@@ -464,6 +469,8 @@ namespace Draverio.Core.Programs.Ladders.Cmds
                         {
                             // Ladネット
                             LadNet n0 = new LadNet(this.parent);
+                            cn.AddIDs.Add(this.n0 + cn.Adds.Count());
+                            cn.Adds.Add(n0);
                             // Unitの追加コマンド
                             LadCmdUnit cu0 = new LadCmdUnit(n0);
                             cg.Cmds.Add(cu0);
