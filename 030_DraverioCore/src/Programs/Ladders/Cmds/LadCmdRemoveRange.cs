@@ -157,6 +157,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
                 // and y0 = 3 gives 2 + 1 <= 3, so it is skipped.
                 if (!unit.IsVLine && unit.Y+unit.Height <= this.y0)
                     continue;
+                if (unit.IsVLine && unit.Y < this.y0) continue;
                 if (unit.IsVLine && unit.X == this.x1) continue;
                 cmd.FbdRemoves.Add((FbdUnit)unit);
             }
