@@ -98,8 +98,8 @@ namespace Draverio.Core.Programs.Ladders.Cmds
                             var ea = unit.GetEA(i);
                             // topea takes an anchor before y, centerea one at or after y - count,
                             // and downea one in between. The loop stops at the first downea.
-                            if (ea.Y < this.y) topea = ea;
-                            else if (ea.Y >= this.y - this.count) centerea = ea;
+                            if (unit.Y + ea.Y < this.y) topea = ea;
+                            else if (unit.Y + ea.Y >= this.y - this.count) centerea = ea;
                             else downea = ea;
                             if (downea != null) break;
                         }
@@ -113,15 +113,15 @@ namespace Draverio.Core.Programs.Ladders.Cmds
                     cmd1.LadRemoves.Add(unit);
                     if (glueUp)
                     {
-                        // clo keeps the height and anchor rows from before this change; the
-                        // changes below apply to unit.
+                        // unit keeps the height and anchor rows from before this change; the
+                        // changes below apply to clo.
                         LadUnit clo = unit.Clone(this.net) as LadUnit;
 
-                        unit.Height += this.count;
-                        for (int i = 0; i < unit.CountEA; i++)
+                        clo.Height += this.count;
+                        for (int i = 0; i < clo.CountEA; i++)
                         {
-                            var ea = unit.GetEA(i);
-                            if (ea.Y > this.y) ea.Y += this.count;
+                            var ea = clo.GetEA(i);
+                            if (clo.Y + ea.Y > this.y) ea.Y += this.count;
                         }
 
                         cmd3.LadAdds.Add(clo);
