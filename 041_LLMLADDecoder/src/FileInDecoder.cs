@@ -688,15 +688,15 @@ namespace LLMLADDecoder
             for (int i = 0; i < type.Count; i++)
             {
                 ILadValType lvt = type[i];
-                // Slots that allow null are always set to "NULL", even when an argument was given
-                // for them.
+                // Slots that allow null and were given no argument are set to "NULL".
                 if (lvt != null && lvt.AllowNull)
                 {
                     while (args.Count() <= i)
                     {
                         args.Add("???");
                     }
-                    args[i] = "NULL";
+                    if (args[i] == "???")
+                        args[i] = "NULL";
                 }
             }
 

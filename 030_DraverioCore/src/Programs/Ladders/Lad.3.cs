@@ -152,7 +152,7 @@ namespace Draverio.Core.Programs.Ladders
             cmd.Removes.Add(n);
             cmd.RemoveIDs.Add(id);
             cmd.Adds.Add(n);
-            cmd.AddIDs.Add(id);
+            cmd.AddIDs.Add(to);
             this.CmdSync(cmd);
         }
 
@@ -206,7 +206,8 @@ namespace Draverio.Core.Programs.Ladders
                     {
                         args.Add("???");
                     }
-                    args[i] = "NULL";
+                    if (args[i] == "???")
+                        args[i] = "NULL";
                 }
             }
 
