@@ -705,6 +705,11 @@ using Draverio.Core.Programs.SFCs;
             {
                 keyid = r.Next();
             }
+            if (!IsMain)
+            {
+                cname = $"Call_{keyid}";
+                cinit = $"Init_{keyid}";
+            }
             parent.VS.Lad = l;
         }
         /// <summary>
