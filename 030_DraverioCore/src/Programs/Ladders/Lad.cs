@@ -1150,9 +1150,9 @@ namespace Draverio.Core.Programs.Ladders
         /// </summary>
         protected void _SetCSimuFile(string value)
         {
-            // Unlike CFile and OFile, the current file is passed to SafeDelete on every set,
-            // including when the new value equals the old one.
-            csimufile.SafeDelete();
+            // The same rule as CFile: a changed or cleared path deletes the old generated file.
+            if ((csimufile != null) && ((value == null) || !(csimufile.Equals(value))))
+                csimufile.SafeDelete();
             IvProp0(nameof(CSimuFile));
             csimufile = value;
             IvProp1(nameof(CSimuFile));
