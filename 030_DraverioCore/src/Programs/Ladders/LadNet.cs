@@ -1658,7 +1658,7 @@ namespace Draverio.Core.Programs.Ladders
             string brief = xe.GetV("Brief");
             string desc = xe.GetV("Description");
             Comment = string.IsNullOrEmpty(brief) ? desc :
-                string.Format("{0}\n{1}", brief, desc);
+                string.Format((desc ?? string.Empty).StartsWith("\n") ? "{0}{1}" : "{0}\n{1}", brief, desc);
             int row = xe.GetI("RowCount");
             // The rows are rebuilt to RowCount before the units are placed.
             rows = new List<LadRow>();
@@ -1730,7 +1730,7 @@ namespace Draverio.Core.Programs.Ladders
             string brief = br.ReadSizedString();
             string desc = br.ReadSizedString();
             Comment = string.IsNullOrEmpty(brief) ? desc :
-                string.Format("{0}\n{1}", brief, desc);
+                string.Format((desc ?? string.Empty).StartsWith("\n") ? "{0}{1}" : "{0}\n{1}", brief, desc);
             rows = new List<LadRow>();
             // The rows are rebuilt to the stored count before units are set. Set still adds rows
             // if a unit reaches further.
