@@ -104,9 +104,9 @@ namespace Draverio.Core.Programs.Ladders {
 				parent?.IvRowWidth0(this);
 
 				while(units.Count() < value) units.Add(null);
-				while(units.Count() > value) units.RemoveAt(units.Count() - 1);
+				while(units.Count() > value) { unitmasks[units.Count() - 1] = false; units.RemoveAt(units.Count() - 1); }
 				while(vlines.Count() < value) vlines.Add(null);
-				while(vlines.Count() > value) vlines.RemoveAt(vlines.Count() - 1);
+				while(vlines.Count() > value) { vlinemasks[vlines.Count() - 1] = false; vlines.RemoveAt(vlines.Count() - 1); }
 
 				parent?.IvRowWidth1(this);
 			}
