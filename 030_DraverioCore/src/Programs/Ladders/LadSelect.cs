@@ -407,7 +407,7 @@ namespace Draverio.Core.Programs.Ladders
             this.istable = true;
             this.iscross = false;
             this.n0 = this.n1 = this.net.ID;
-            this.x = this.x0 = this.x1 = _x;
+            this.xt = this.x0 = this.x1 = _x;
             this.y = this.y0 = this.y1 = _y;
             IvSelect1();
         }
@@ -494,7 +494,7 @@ namespace Draverio.Core.Programs.Ladders
             }
             IvSelect0();
             int nt = this.n0 + this.n1 - this.net.ID;
-            int nx = this.x0 + this.x1 - this.x;
+            int nx = this.x0 + this.x1 - this.xt;
             int ny = this.y0 + this.y1 - this.y;
             this.net = _net as LadNet;
             // This mirrors the diagram case. Coming from the diagram, or landing on another net,
@@ -516,10 +516,10 @@ namespace Draverio.Core.Programs.Ladders
                 this.istable = true;
                 this.iscross = false;
                 this.n0 = this.n1 = this.net.ID;
-                this.x = _x;
+                this.xt = _x;
                 this.y = _y;
-                this.x0 = Math.Min(nx, this.x);
-                this.x1 = Math.Max(nx, this.x);
+                this.x0 = Math.Min(nx, this.xt);
+                this.x1 = Math.Max(nx, this.xt);
                 this.y0 = Math.Min(ny, this.y);
                 this.y1 = Math.Max(ny, this.y);
             }
