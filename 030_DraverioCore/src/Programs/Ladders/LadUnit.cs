@@ -101,7 +101,7 @@ namespace Draverio.Core.Programs.Ladders
                     // Local entries are removed by ValInfoUnregist once empty. So the entry is
                     // looked up again through GetLocal by the operand's text, and the operand
                     // takes that entry's store before being added to it.
-                    if (valinfo.Parent is ILadLocalVal valparent)
+                    if (valinfo is ILadLocalVal valparent)
                     {
                         // Without a parent net and ladder, a local operand is left unregistered.
                         var ladder = unit.Parent?.Parent;
@@ -1690,6 +1690,7 @@ namespace Draverio.Core.Programs.Ladders
                                 // McIndex, and FUNC_TON_END takes the count back down.
                                 cb.Set("_signal", string.Format("{0}||{1}", cb.GetGlobalBit(0), cb.GetEnable()));
                                 cb.Set(cb.GetGlobalBit(0), cb.GetEnable());
+                                cb.Gtx.BitIndex++;
                                 cb.Enter(Enum_ICLevelContext.If, string.Format("{0}||_signal", cb.GetEnable()));
                                 cb.WriteLine("int8_t _mc_{0} = (({1})&&({2}));\n", ++cb.Ltx.McIndex, findA, v1_enable);
                                 break;
@@ -2335,7 +2336,7 @@ namespace Draverio.Core.Programs.Ladders
                                             cb.CallPart(_ctype.CallName, toargs);
                                             //FD变量增加额外的FD索引
                                             if (isfd) { cb.Write(",{0}", val?.ToCIndex()); }
-                                            if (isinlinemody) { cb.Leave(); }
+                                            if (isinlinemody | isfd) { cb.Leave(); }
                                             else { cb.WriteLine(";"); }
                                         }
                                         else
