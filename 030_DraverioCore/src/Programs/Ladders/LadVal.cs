@@ -826,7 +826,7 @@ namespace Draverio.Core.Programs.Ladders
             {
                 if ((np & Enum_ILadUnitCPara.Pointer) == 0)
                 {
-                    c = string.Format("_set_wbit({0}+{1}, {2}, ", _ToCBase(), _ToCIndex(), Store.Arg);
+                    c = string.Format("_set_wbit({0}+{1}, {2}, ", _ToCBase(), _ToCIndexFromBase(), Store.Arg);
                     _iscall = true; return c;
                 }
             }
