@@ -37,6 +37,10 @@ namespace Draverio.Core.Programs.Ladders {
 
         public void Dispose() {
             parent = null;
+            if (info != null) {
+                info.PropertyChanging -= OnInfoPropertyChanging;
+                info.PropertyChanged -= OnInfoPropertyChanged;
+            }
             info = null;
         }
 
