@@ -774,6 +774,9 @@ namespace Draverio.Core.Programs.Modbuses {
                         handlecode == (int)Enum_ModBusHandleCode.PresetMultipleCoils ||
                         handlecode == (int)Enum_ModBusHandleCode.PresetMultipleRegisters) {
                         {
+                            if (data.Length < 23) {
+                                return;
+                            }
                             var chitem = new DataTreeItem();
                             chitem.Name = string.Format(Resources.CommDebugger_StartAddress);
                             chitem.TreeData = string.Format("{0}", (data[16] << 8) + data[18]);
@@ -1090,6 +1093,9 @@ namespace Draverio.Core.Programs.Modbuses {
                         handlecode == (int)Enum_ModBusHandleCode.PresetSingleHoldRegister ||
                         handlecode == (int)Enum_ModBusHandleCode.PresetMultipleCoils ||
                         handlecode == (int)Enum_ModBusHandleCode.PresetMultipleRegisters) {
+                        if (data.Length < 23) {
+                            return;
+                        }
                         if (handlecode == (int)Enum_ModBusHandleCode.PresetSigleCoil) {
                             ParentItem.Children[6].TreeData = string.Format("0X{0:X2}{1:X2}",
                                 data[20], data[22]);
@@ -1098,6 +1104,7 @@ namespace Draverio.Core.Programs.Modbuses {
                                 (data[20] << 8) + data[22]);
                         }
                     } else {
+                        ParentItem.Children[5].TreeData = string.Format("{0}", data[16]);
                         try {
                             int jmpLength = data[16];
                             if (data.Length < Length) {
