@@ -250,8 +250,8 @@ namespace Draverio.Core.Programs.Modbuses
                     break;
                 case Enum_CommDebuggerProtocol.Modbus_Tcp:
                     {
-                        // 8 entries are 4 message bytes.
-                        if(data.Length < 8) return;
+                        // 8 entries are 4 message bytes; codes 4–7 also read entries 8 and 10.
+                        if(data.Length < 8 || (handlecode >= 4 && handlecode <= 7 && data.Length < 11)) return;
                         root.Children.Add(new DataTreeItem()
                         {
                             Name = string.Format(Resources.CommDebugger_Package_StationAddress),
@@ -377,7 +377,7 @@ namespace Draverio.Core.Programs.Modbuses
                     break;
                 case Enum_CommDebuggerProtocol.Modbus_Tcp:
                     {
-                        if (data.Length < 8) return;
+                        if (data.Length < 8 || (handlecode >= 4 && handlecode <= 7 && data.Length < 11)) return;
                         root.Children[0].TreeData = string.Format("{0}", data[0]);
                         root.Children[1].TreeData = string.Format("{0:X2}", data[2]);
                         if (handlecode == 4 || handlecode == 5 || handlecode == 6 || handlecode == 7)
@@ -409,9 +409,9 @@ namespace Draverio.Core.Programs.Modbuses
                             catch
                             {  datatree.Clear(); return; }
                         }
-                        // Only the code 4–7 layout has a fifth node.
-                        if (root.Children.Count >= 5)
-                            root.Children[4].TreeData = string.Format("0x{0:X2}{1:X2}", data[data.Length - 4], data[data.Length - 2]);
+                        // The check bytes are the last node in either layout.
+                        if (root.Children.Count >= 4)
+                            root.Children[root.Children.Count - 1].TreeData = string.Format("0x{0:X2}{1:X2}", data[data.Length - 4], data[data.Length - 2]);
                     }
                     break;
             }

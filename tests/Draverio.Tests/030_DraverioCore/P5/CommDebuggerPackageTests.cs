@@ -39,5 +39,26 @@ namespace Draverio.Tests.Core.P5
             read.Data = reply;
             Assert.Equal("4", read.DataTree[0].Children[5].TreeData);
         }
+
+        /// <summary>
+        /// Modbus TCP on the serial debugger: a coil write cut short before its value is left
+        /// undecoded, and a read reply decoded twice keeps its check bytes in the last row.
+        /// </summary>
+        [Fact]
+        public void A_modbus_tcp_message_cut_short_is_skipped_and_a_redecode_keeps_each_row()
+        {
+            var tcp = new CommDebuggerPackage { Protocol = new CommDebuggerProtocol(Enum_CommDebuggerProtocol.Modbus_Tcp), HandleCode = 4 };
+            tcp.Data = Frame(1, 5, 0, 0x10, 0xFF);
+            Assert.Empty(tcp.DataTree);
+            tcp.Data = Frame(1, 5, 0, 0x10, 0xFF, 0x00, 0xAB, 0xCD);
+            Assert.Equal("0XFF00", tcp.DataTree[0].Children[3].TreeData);
+            tcp.Data = Frame(1, 5, 0, 0x10, 0xFF);
+
+            var read = new CommDebuggerPackage { Protocol = new CommDebuggerProtocol(Enum_CommDebuggerProtocol.Modbus_Tcp), HandleCode = 3 };
+            var answer = Frame(1, 3, 2, 0x12, 0x34, 0xAB, 0xCD);
+            read.Data = answer;
+            read.Data = answer;
+            Assert.Equal("0xABCD", read.DataTree[0].Children.Last().TreeData);
+        }
     }
 }
