@@ -433,7 +433,7 @@ namespace Draverio.Core.Programs.Modbuses
         {
             // The field order here must match Load(BinaryReader) exactly, including slave count
             // before slave address.
-            bw.Write((byte)handlecode.SavedIndex);
+            bw.Write((byte)(handlecode?.SavedIndex ?? 0));
             bw.Write((byte)triggermode.SavedIndex);
             bw.WriteSizedString(slaveport.Text);
             bw.WriteSizedString(slavecount.Text);
@@ -783,7 +783,7 @@ namespace Draverio.Core.Programs.Modbuses
             _GetDeltas(column, _from, _item0, _item1, out v00, out v01, out v10, out v11, out delta0, out delta1);
             // The step between _item0 and _item1 is applied to _from's operand, scaled by
             // multiply.
-            if (v00 == null && delta1 == null) return string.Empty;
+            if (v00?.Store == null || delta1 == null) return string.Empty;
 
             var ret0 = App.VS.GetStore(v00.Store, delta1, multiply);
             if (ret0 == null) return string.Empty;
