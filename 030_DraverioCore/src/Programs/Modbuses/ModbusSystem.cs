@@ -197,6 +197,7 @@ namespace Draverio.Core.Programs.Modbuses
             data.ReadInt();         // 时间戳
             var count = data.ReadByte();
             while (Count < count) children.Add(new Modbus(this));
+            while (Count > count) { children[Count - 1].Dispose(); children.RemoveAt(Count - 1); }
             for (int i = 0; i < count; i++)
             {
                 data.ReadByte();    // 项目序号
