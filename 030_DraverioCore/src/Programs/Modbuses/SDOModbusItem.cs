@@ -238,7 +238,7 @@ namespace Draverio.Core.Programs.Modbuses
     {
       _GetDeltas(column, _from, _item0, _item1, out ILadVal v00, out ILadVal v01, out ILadVal v10, out ILadVal v11, out IValStoreDelta delta0, out IValStoreDelta delta1);
       // This is a no-op for column 1, an unknown column, or when either store is missing.
-      if (v00 == null || v01 == null || delta1 == null) return;
+      if (((IMonitorViewportElement)v00)?.Store == null || v01 == null || delta1 == null) return;
       IValStore _delta = App.VS.GetStore(((IMonitorViewportElement)v00).Store, delta1);
       if (_delta == null) return;
       if (_delta.IsConst && _delta.Dat.E == Enum_IValDataType.FLOAT)
@@ -309,7 +309,7 @@ namespace Draverio.Core.Programs.Modbuses
     {
       _GetDeltas(column, _from, _item0, _item1, out ILadVal v00, out ILadVal v01, out ILadVal v10, out ILadVal v11, out IValStoreDelta delta0, out IValStoreDelta delta1);
       // Column 1 and unknown columns leave everything null and end here.
-      if (v00 == null && delta1 == null) return string.Empty;
+      if (((IMonitorViewportElement)v00)?.Store == null || delta1 == null) return string.Empty;
       IValStore _delta = App.VS.GetStore(((IMonitorViewportElement)v00).Store, delta1, multiply);
       if (_delta == null) return string.Empty;
       if (_delta.IsConst && _delta.Dat.E == Enum_IValDataType.FLOAT)
