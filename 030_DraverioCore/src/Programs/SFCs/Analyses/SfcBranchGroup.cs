@@ -74,7 +74,7 @@ namespace Draverio.Core.Programs.SFCs.Analyses
             // All branch code sits inside a block opened on the source step's bit and closed by
             // the matching Leave below.
             cb.Enter(Common.Compile.Enum_ICLevelContext.If, string.Format("SBit[{0}]", from.Arg0));
-            for (int i = 1; i < children.Count(); i++)
+            for (int i = 0; i < children.Count(); i++)
             {
                 children[i].ToCCode(cb, issimu);
             }
