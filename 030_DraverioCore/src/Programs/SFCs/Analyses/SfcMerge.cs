@@ -64,7 +64,7 @@ namespace Draverio.Core.Programs.SFCs.Analyses
 
         protected void _ToCCode(ICCodeBuilder cb, bool issimu)
         {
-            for(int c = 0; c < Count - 1; c++)
+            for(int c = 0; c < Count; c++)
             {
                 children[c].ToCCode(cb, issimu);
             }
