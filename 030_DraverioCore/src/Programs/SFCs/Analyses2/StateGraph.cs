@@ -197,7 +197,7 @@ namespace Draverio.Core.Programs.SFCs.Analyses2
                                 LadRow row = net[j] as LadRow;
                                 if (row != null)
                                 {
-                                    for(int k = row.Count - 1; k >= 0; k --)
+                                    for(int k = 0; k < row.Count; k ++)
                                     {
                                         LadUnit unit = row[k] as LadUnit;
                                         if (unit != null && unit.Tick1 != tick)
@@ -220,7 +220,7 @@ namespace Draverio.Core.Programs.SFCs.Analyses2
                                     }
                                     // In LD the step is committed at the end of each row, and only
                                     // once both STL and STLE have appeared. Rows are read from
-                                    // right to left.
+                                    // left to right.
                                     _f2();
                                 }
                             }
