@@ -50,7 +50,7 @@ namespace Draverio.Core.Programs.SFCs.Cmds
                 SfcCmdC cmdc = new SfcCmdC(parent, X, (-Count == parent.Width ? Count + 1 : Count));
                 for (int i = 0; i < parent.Height; i++)
                 {
-                    ISfcUnit u0 = parent[X - 1, i], u1 = parent[X + Count, i];
+                    ISfcUnit u0 = parent[X - 1, i], u1 = parent[X - Count, i];
                     // Rows where a horizontal line runs across the gap are left alone. Elsewhere,
                     // a horizontal neighbour linked toward the gap loses that link, or becomes a
                     // vertical line if it had no other horizontal link.
@@ -69,9 +69,9 @@ namespace Draverio.Core.Programs.SFCs.Cmds
                         {
                             cmdu.Remove((SfcUnit)u1);
                             if (!u1.IsLinkTo(Enum_ISfcDirect.Right))
-                                cmdu.Add(new SfcUnit(parent, SfcType.VLine) { X = X + Count, Y = i });
+                                cmdu.Add(new SfcUnit(parent, SfcType.VLine) { X = X - Count, Y = i });
                             else
-                                cmdu.Add(new SfcUnit(parent, (SfcType)u1.Type) { X = X + Count, Y = i, ForceLink = u1.ForceLink & ~Enum_ISfcDirect.Left });
+                                cmdu.Add(new SfcUnit(parent, (SfcType)u1.Type) { X = X - Count, Y = i, ForceLink = u1.ForceLink & ~Enum_ISfcDirect.Left });
                         }
                     }
                 }
