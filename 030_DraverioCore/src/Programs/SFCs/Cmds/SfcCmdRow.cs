@@ -16,12 +16,12 @@ namespace Draverio.Core.Programs.SFCs.Cmds
                 SfcCmdGroup group = new SfcCmdGroup(parent);
                 SfcCmdU cmdu = new SfcCmdU(parent);
                 SfcCmdR cmdc = new SfcCmdR(parent, Y, Count);
-                // Each column whose unit at Y reports a left link gets a vertical line in every
+                // Each column whose unit at Y reports an upward link gets a vertical line in every
                 // new row.
                 for (int i = 0; i < parent.Width; i++)
                 {
                     ISfcUnit unit = parent[i, Y];
-                    if (unit != null && unit.IsLinkTo(Enum_ISfcDirect.Left))
+                    if (unit != null && unit.IsLinkTo(Enum_ISfcDirect.Up))
                     {
                         for (int j = Y; j < Y + Count; j++)
                         {
