@@ -449,8 +449,11 @@ namespace Draverio.Core.Programs.SFCs
             if (ct != 0)
                 parent?._NetChange(this, ct);
 
-            ((Lad)cmd.Parent).IvCmd(back);
-            ((Lad)cmd.Parent).IvRedo(back);
+            if (cmd != null)
+            {
+                ((Lad)cmd.Parent).IvCmd(back);
+                ((Lad)cmd.Parent).IvRedo(back);
+            }
 
             App.VS.Lad = lad;
         }
