@@ -471,7 +471,7 @@ namespace Draverio.Core.Programs.STLs
 
             // On a traditional CPU with online download, every variable defined below is placed in
             // the "ladder_variable" section by the macro written before it.
-            if (cpu.Tranditional && cpu.OnlineDownloadInTranditional)
+            if (cpu != null && cpu.Tranditional && cpu.OnlineDownloadInTranditional)
             {
                 sw.Write("#define SECTION(x)         __attribute__((section(x)))\n");
                 sw.Write("#define ladder_variable    SECTION(\"ladder_variable\")\n");
@@ -481,7 +481,7 @@ namespace Draverio.Core.Programs.STLs
             {
                 if (IsRT1061 || IsHPM)
                 {
-                    if (cpu.Tranditional && cpu.OnlineDownloadInTranditional)
+                    if (cpu != null && cpu.Tranditional && cpu.OnlineDownloadInTranditional)
                     {
                         sw.Write("ladder_variable\n");
                     }
@@ -489,7 +489,7 @@ namespace Draverio.Core.Programs.STLs
                 }
                 else
                 {
-                    if (cpu.Tranditional && cpu.OnlineDownloadInTranditional)
+                    if (cpu != null && cpu.Tranditional && cpu.OnlineDownloadInTranditional)
                     {
                         sw.Write("ladder_variable\n");
                     }
@@ -497,7 +497,7 @@ namespace Draverio.Core.Programs.STLs
                     // word and BitCount 33 needs (32/32)+1 = 2. The pointer declared next is aimed
                     // at their bit-band alias in the init function.
                     sw.Write("static uint32_t GlobalMemory[{0}];\n", ((gtx.BitCount - 1) / 32 + 1));
-                    if (cpu.Tranditional && cpu.OnlineDownloadInTranditional)
+                    if (cpu != null && cpu.Tranditional && cpu.OnlineDownloadInTranditional)
                     {
                         sw.Write("ladder_variable\n");
                     }
@@ -507,7 +507,7 @@ namespace Draverio.Core.Programs.STLs
 
             if (gtx.WordCount > 0)
             {
-                if (cpu.Tranditional && cpu.OnlineDownloadInTranditional)
+                if (cpu != null && cpu.Tranditional && cpu.OnlineDownloadInTranditional)
                 {
                     sw.Write("ladder_variable\n");
                 }
@@ -518,7 +518,7 @@ namespace Draverio.Core.Programs.STLs
             {
                 if (Lad.IsMain)
                 {
-                    if (cpu.Tranditional && cpu.OnlineDownloadInTranditional)
+                    if (cpu != null && cpu.Tranditional && cpu.OnlineDownloadInTranditional)
                     {
                         sw.Write("ladder_variable\n");
                     }
@@ -533,7 +533,7 @@ namespace Draverio.Core.Programs.STLs
             // come from outside this file.
             if (Lad.IsMain && !IsHPM)
             {
-                if (cpu.Tranditional && cpu.OnlineDownloadInTranditional)
+                if (cpu != null && cpu.Tranditional && cpu.OnlineDownloadInTranditional)
                 {
                     sw.Write("ladder_variable\n");
                 }
@@ -545,7 +545,7 @@ namespace Draverio.Core.Programs.STLs
             }
             if (Lad.IsMain)
             {
-                if (cpu.Tranditional && cpu.OnlineDownloadInTranditional)
+                if (cpu != null && cpu.Tranditional && cpu.OnlineDownloadInTranditional)
                 {
                     sw.Write("ladder_variable\n");
                 }
@@ -565,7 +565,7 @@ namespace Draverio.Core.Programs.STLs
                     var type = i < 200 ? "int16_t" : "int32_t";
                     if (Lad.IsMain)
                     {
-                        if (cpu.Tranditional && cpu.OnlineDownloadInTranditional)
+                        if (cpu != null && cpu.Tranditional && cpu.OnlineDownloadInTranditional)
                         {
                             sw.Write("ladder_variable\n");
                         }
@@ -579,7 +579,7 @@ namespace Draverio.Core.Programs.STLs
             }
             if (Lad.IsMain)
             {
-                if (cpu.Tranditional && cpu.OnlineDownloadInTranditional)
+                if (cpu != null && cpu.Tranditional && cpu.OnlineDownloadInTranditional)
                 {
                     sw.Write("ladder_variable\n");
                 }
@@ -591,12 +591,12 @@ namespace Draverio.Core.Programs.STLs
             }
             if (Lad.IsMain)
             {
-                if (cpu.Tranditional && cpu.OnlineDownloadInTranditional)
+                if (cpu != null && cpu.Tranditional && cpu.OnlineDownloadInTranditional)
                 {
                     sw.Write("ladder_variable\n");
                 }
                 sw.Write("float _output_a[64];\n");
-                if (cpu.Tranditional && cpu.OnlineDownloadInTranditional)
+                if (cpu != null && cpu.Tranditional && cpu.OnlineDownloadInTranditional)
                 {
                     sw.Write("ladder_variable\n");
                 }
@@ -614,7 +614,7 @@ namespace Draverio.Core.Programs.STLs
 
             if (Lad.IsMain)
             {
-                if (cpu.Tranditional && cpu.OnlineDownloadInTranditional)
+                if (cpu != null && cpu.Tranditional && cpu.OnlineDownloadInTranditional)
                 {
                     sw.Write("ladder_variable\n");
                 }
