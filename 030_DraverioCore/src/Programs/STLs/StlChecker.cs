@@ -593,6 +593,8 @@ namespace Draverio.Core.Programs.STLs
                     // An argument that is not realized counts as one realized item.
                     if (!i_pos_val.IsRealize || i_pos_val.ArgDat == null || i_pos_val.ArgDat.Dat == null)//没有实现.
                         realize = 1;//至少实现了一个.
+                    if (i_pos_val.ArgDat == null || i_pos_val.ArgDat.Dat == null)//没有参数数据,无法计算字节.
+                        continue;
                     int byte_max = realize * i_pos_val.ArgDat.Dat.SizeOf;//最大字节.
 
                     if (size <= byte_max)//位置格式越界判断.
