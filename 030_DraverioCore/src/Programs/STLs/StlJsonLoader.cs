@@ -298,6 +298,8 @@ namespace Draverio.Core.Programs.STLs
                     // 不定型で作る
                     t_jchildss.Insert( 1, string.Empty );
                     t_jchildss.Insert( 0, "A" );
+                    t_jchildrens.Insert( 1, t_jchildrens[0] );
+                    t_jchildrens.Insert( 0, t_jchildrens[0] );
                     var     t_ltype = LadUnitType.Get( Enum_ILadUnitType.Load_Undefined )
                                 .GetAnnounce( t_jchildss.Count / 2 ) as LadUnitType;
                     t_sunit = LadUnit.Create( net.LadNet, t_ltype ).StlUnit;
@@ -315,7 +317,7 @@ namespace Draverio.Core.Programs.STLs
                     int     t_vid = i / 2;
                     if (t_vid >= t_sunit.Count) break;
                     t_sunit[t_vid].Text = t_jchildss[i];
-                    if (json_locator != null && t_sunit.LadUnit != null) json_textposes_vals[new LadValSTRUCT() { Unit=t_sunit.LadUnit, Id=t_vid }] = t_jchildrens[t_vid].TextIndex;   // テキスト位置を保存
+                    if (json_locator != null && t_sunit.LadUnit != null) json_textposes_vals[new LadValSTRUCT() { Unit=t_sunit.LadUnit, Id=t_vid }] = t_jchildrens[i].TextIndex;   // テキスト位置を保存
                     // KeyId is compared with i - 1 (0, 2, 4, …). On a match, the type is refined
                     // from this operand's text.
                     if (t_sunit.LadUnit != null && (i - 1) == t_sunit.LadUnit.Type.KeyId)
