@@ -384,10 +384,13 @@ namespace Draverio.Core.Programs.STLs
 
                 // 格納庫
                 children.Clear();
+                rows.Clear();
                 for (var id = 0; id < _count; id++)
                 {
                     var unit = StlUnit.Create(this, br);
+                    unit.ID = id;
                     children.Add(unit);
+                    rows.Add(new StlRow(this, id));
                 }
             }
         }
