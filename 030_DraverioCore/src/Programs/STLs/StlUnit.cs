@@ -477,6 +477,8 @@ namespace Draverio.Core.Programs.STLs
                     cb.StackOrBack();
                     break;
                 case Common.Programs.STLs.Enum_IStlUnitType.XOR:
+                    // Folds the top entry into the one beneath it with a logical XOR, then pops.
+                    cb.Set(cb.GetStackValue(-2), string.Format("((!{0})!=(!{1}))", cb.GetStackValue(-2), cb.GetStackValue(-1)));
                     cb.StackBack();
                     break;
                 case Common.Programs.STLs.Enum_IStlUnitType.MPS:
