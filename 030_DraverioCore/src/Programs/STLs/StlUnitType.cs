@@ -199,6 +199,8 @@ namespace Draverio.Core.Programs.STLs {
                 case Enum_IStlUnitType.ORWG:
                 case Enum_IStlUnitType.ORDG:
                 case Enum_IStlUnitType.ORFG:
+                case Enum_IStlUnitType.ORBT:
+                case Enum_IStlUnitType.ORBTI:
                     logic = Enum_StlLogicType.OR; break;
 
                 case Enum_IStlUnitType.ANDB: logic = Enum_StlLogicType.AndBack; break;
