@@ -75,8 +75,7 @@ namespace Draverio.Core.Programs.STs
                 
                 // Names are resolved in this order: method return name, function name, method
                 // variables, class fields, the core's block variables, the parent program's block
-                // variables, and finally device addresses. The first hit wins, except that a class
-                // field overrides a method variable.
+                // variables, and finally device addresses. The first hit wins.
                 IStMethod method = StMethod.CurrentMethod;
                 IStClass cls = StClass.CurrentClass;
 
@@ -119,10 +118,10 @@ namespace Draverio.Core.Programs.STs
                 }
 
                 //- 查找若属于类的话的变量
-                if (cls != null)
+                if (cls != null && blockvar == null)
                 {
-                    // This runs even when a method variable already matched. A class field with
-                    // the same name therefore replaces the method variable found above.
+                    // This runs only when no method variable matched, so a method variable hides
+                    // a class field with the same name.
                     IStVariable blockvarlocal = cls.Fields.FirstOrDefault(_var =>
                     {
                         if (string.IsNullOrEmpty(_var.Name?.Text))
