@@ -363,7 +363,7 @@ namespace Draverio.Core.Programs.STs
 
         public IList<IValLimit> Limits
         {
-            get { return Prototype.Limits; }
+            get { return Prototype?.Limits ?? new List<IValLimit>(); }
         }
 
 
@@ -392,7 +392,7 @@ namespace Draverio.Core.Programs.STs
 
         public IValStore GetStore(string text, IValDataType dat)
         {
-            return Prototype.GetStore(text, dat);
+            return Prototype?.GetStore(text, dat);
         }
 
         public IValStore GetStore(IValBaseType vzb, int vzi, IValDataType dat, IValAccessType acc, int arg, bool ishighhalf)
@@ -456,7 +456,8 @@ namespace Draverio.Core.Programs.STs
 
         public T LimitValue<T>(T value) where T : IComparable<T>
         {
-            return Prototype.LimitValue<T>(value);
+            IValInfo proto = Prototype;
+            return proto != null ? proto.LimitValue<T>(value) : value;
         }
 
 
@@ -796,7 +797,7 @@ namespace Draverio.Core.Programs.STs
 
         public bool IsUartIsRevingFlag
         {
-            get { return Prototype?.IsPulseCount ?? false; }
+            get { return Prototype?.IsUartIsRevingFlag ?? false; }
         }
 
 
