@@ -222,10 +222,10 @@ namespace Draverio.Core.Programs.Syncs
                     for( int i = 0; i < lisda.Count; i++)
                     {
                         var da = lisda[i];
-                        // Nets are walked from N0 up to but not including N1, and on the first net
-                        // rows start at Y0. Example: N0 = 2, N1 = 4, Y0 = 3 visits net 2 from row
-                        // 3 to its full height, then all of net 3.
-                        for( int j = da.N0; j < da.N1; j++)
+                        // Nets are walked from N0 through N1. On the first net rows start at Y0,
+                        // and on the last net rows stop before Y1. Example: N0 = 2, N1 = 4, Y0 = 3
+                        // visits net 2 from row 3 to its full height, all of net 3, then net 4 up to Y1.
+                        for( int j = da.N0; j <= da.N1; j++)
                         {
                             var ln = lad[j];
                             if (ln != null)
@@ -282,7 +282,7 @@ namespace Draverio.Core.Programs.Syncs
                                             var su = ln.StlNet[k];// su StlUnit
                                             if (su != null && su.LadUnit != null)
                                             {
-                                                su.LadUnit.Tick1 = -1;
+                                                su.LadUnit.Tick1 = i;
                                             }
                                         }
                                     break;
@@ -291,7 +291,7 @@ namespace Draverio.Core.Programs.Syncs
                                         {
                                             if (fu.LadUnit != null)
                                             {
-                                                fu.Tick1 = i;
+                                                fu.LadUnit.Tick1 = i;
                                             }
                                         }
                                     break;
@@ -1036,7 +1036,7 @@ namespace Draverio.Core.Programs.Syncs
                         for( int i = 0; i < lisda.Count; i++)
                         {
                             var da = lisda[i];
-                            for( int j = da.N0; j < da.N1; j++)
+                            for( int j = da.N0; j <= da.N1; j++)
                             {
                                 var ln = lad[j];
                                 if (ln != null)
@@ -1086,7 +1086,7 @@ namespace Draverio.Core.Programs.Syncs
                                                 var su = ln.StlNet[k];// su StlUnit
                                                 if (su != null && su.LadUnit != null)
                                                 {
-                                                    su.LadUnit.Tick1 = -1;
+                                                    su.LadUnit.Tick1 = i;
                                                 }
                                             }
                                         break;
@@ -1095,7 +1095,7 @@ namespace Draverio.Core.Programs.Syncs
                                             {
                                                 if (fu.LadUnit != null)
                                                 {
-                                                    fu.Tick1 = i;
+                                                    fu.LadUnit.Tick1 = i;
                                                 }
                                             }
                                         break;
@@ -1794,6 +1794,10 @@ namespace Draverio.Core.Programs.Syncs
                                 {
                                     var fb = (FuncBlock)lad.Parent.GetFbk(i);
                                     var code = fb.Code;
+                                    if ( code == null)
+                                    {
+                                        continue;
+                                    }
                                     var at = -1;
                                     // The name only counts as a whole-word match. With fn "foo",
                                     // "x = foo(" is reported, while "foo_bar(" and "myfoo(" are
@@ -2579,7 +2583,11 @@ namespace Draverio.Core.Programs.Syncs
                                                                 var pathmp3 = string.Format( "{0}.d", pathmp2);
                                                                 if ( File.Exists(pathmp1))
                                                                 {
-                                                                    var gt2001 = MC.Cpl.CreateGccCODTask( Dev, pathmp1, pathmp2, pathmp3) as GccTask;
+                                                                    var gt2001 = MC.Cpl.CreateGccTask( Dev, mppp) as GccTask;
+                                                                    foreach( var it in mppp.LadderConfigs)
+                                                                    {
+                                                                        it.Apply( gt2001, false);
+                                                                    }
                                                                     gt2001.SourceFiles.Add( pathmp1);
                                                                     gt2001.TargetFiles.Add( pathmp2);
                                                                     gt2001.Args.Add( new GccArg( gt2001, "-c"){ FI = gt2001.SourceFiles.Count() - 1, FO = -1});
@@ -2602,7 +2610,11 @@ namespace Draverio.Core.Programs.Syncs
                                                                 pathitrshs1 = string.Format( "{0}\\downc_itrshell.s", CompileSystem.Dir_Build);                                                                                                                                
                                                                 if ( File.Exists(pathitrshs1))
                                                                 {
-                                                                    var gt2001 = MC.Cpl.CreateGccCODTask( Dev, pathitrshs1, pathitrsho2, pathitrsho3) as GccTask;
+                                                                    var gt2001 = MC.Cpl.CreateGccTask( Dev, mppp) as GccTask;
+                                                                    foreach( var it in mppp.LadderConfigs)
+                                                                    {
+                                                                        it.Apply( gt2001, false);
+                                                                    }
                                                                     gt2001.SourceFiles.Add( pathitrshs1);
                                                                     gt2001.TargetFiles.Add( pathitrsho2);
                                                                     gt2001.Args.Add( new GccArg( gt2001, "-c"){ FI = gt2001.SourceFiles.Count() - 1, FO = -1});
@@ -2624,7 +2636,11 @@ namespace Draverio.Core.Programs.Syncs
                                                                 pathists1 = string.Format( "{0}\\ist_callbacks.s", CompileSystem.Dir_Build);
                                                                 if ( File.Exists(pathists1))
                                                                 {
-                                                                    var gt2001 = MC.Cpl.CreateGccCODTask( Dev, pathists1, pathisto2, pathisto3) as GccTask;
+                                                                    var gt2001 = MC.Cpl.CreateGccTask( Dev, mppp) as GccTask;
+                                                                    foreach( var it in mppp.LadderConfigs)
+                                                                    {
+                                                                        it.Apply( gt2001, false);
+                                                                    }
                                                                     gt2001.SourceFiles.Add( pathists1);
                                                                     gt2001.TargetFiles.Add( pathisto2);
                                                                     gt2001.Args.Add( new GccArg( gt2001, "-c"){ FI = gt2001.SourceFiles.Count() - 1, FO = -1});
