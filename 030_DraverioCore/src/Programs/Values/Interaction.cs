@@ -200,23 +200,39 @@ namespace Draverio.Core.Programs.Values
             // enumeration throw.
             Task.Factory.StartNew(() =>
             {
-                csvwriter.Write(Resources.InteractionExcel_Address);
-                csvwriter.Write(Resources.InteractionExcel_Pou);
-                csvwriter.Write(Resources.InteractionExcel_Position);
-                csvwriter.Write(Resources.InteractionExcel_Context);
-                csvwriter.WriteLine();
-                foreach (var ii in this.items)
+                try
                 {
-                    csvwriter.Write(ii.Address);
-                    csvwriter.Write(ii.Pou);
-                    csvwriter.Write(ii.Position);
-                    csvwriter.Write(ii.Context);
+                    csvwriter.Write(Resources.InteractionExcel_Address);
+                    csvwriter.Write(Resources.InteractionExcel_Pou);
+                    csvwriter.Write(Resources.InteractionExcel_Position);
+                    csvwriter.Write(Resources.InteractionExcel_Context);
                     csvwriter.WriteLine();
-                    exportprog.ExportFinished++;
+                    foreach (var ii in this.items)
+                    {
+                        csvwriter.Write(ii.Address);
+                        csvwriter.Write(ii.Pou);
+                        csvwriter.Write(ii.Position);
+                        csvwriter.Write(ii.Context);
+                        csvwriter.WriteLine();
+                        exportprog.ExportFinished++;
+                    }
                 }
-                csvwriter.Close();
-                // Ending the progress is marshalled back to the UI thread.
-                App.MW.DispatcherInvoke(() => this.parent.EndProgress());
+                catch (Exception ex)
+                {
+                    App.MW.DispatcherInvoke(() => App.MW.ShowError(ex.Message));
+                }
+                finally
+                {
+                    try
+                    {
+                        csvwriter.Close();
+                    }
+                    finally
+                    {
+                        // Ending the progress is marshalled back to the UI thread.
+                        App.MW.DispatcherInvoke(() => this.parent.EndProgress());
+                    }
+                }
             });
         }
 
