@@ -79,7 +79,7 @@ namespace Draverio.Core.Programs.Values
             case Enum_ProgramType.FBD:
                 if (fbdnet == null)
                     return string.Empty;
-                return string.Format(Draverio.Common.Properties.Resources.Format_InteractionPosition_0Net_1Y_2X, fbdnet.ID, fbdunit.X, fbdunit.Y);
+                return string.Format(Draverio.Common.Properties.Resources.Format_InteractionPosition_0Net_1Y_2X, fbdnet.ID, fbdunit.Y, fbdunit.X);
             }
 
             return string.Empty;
