@@ -526,11 +526,13 @@ namespace Draverio.Core.Programs.Values
             // is fetched, so after ResetGetters a new enumeration yields the new getters.
             get
             {
-                // Only these four getters are offered to the viewport.
+                // Only these six getters are offered to the viewport.
                 yield return isrunninggetter;
                 yield return periodgetter;
                 yield return maxperiodgetter;
                 yield return errorgetter;
+                yield return xforcemaskgetter;
+                yield return yforcemaskgetter;
             }
         }
 
@@ -553,6 +555,10 @@ namespace Draverio.Core.Programs.Values
             { this.MaxPeriod = maxperiodgetter.GetInt(); }
             if (vs == errorgetter)
             { this.ErrorCode = errorgetter.GetInt(); }
+            if (vs == xforcemaskgetter)
+            { this.XForceMask = xforcemaskgetter.GetInt(); }
+            if (vs == yforcemaskgetter)
+            { this.YForceMask = yforcemaskgetter.GetInt(); }
         }
 
         /// <summary>
