@@ -223,7 +223,7 @@ namespace Draverio.Core.Programs.Values
 		{
 			get
 			{
-				if (string.IsNullOrEmpty(this.address))
+				if (string.IsNullOrEmpty(this.Address))
 				{
 					return false;
 				}
@@ -367,6 +367,10 @@ namespace Draverio.Core.Programs.Values
 		{
 			if (this.info == null)
 			{
+				if (this.IsWordBit)
+				{
+					return string.Format("{0}.{1:X1}", this.address, this.WBIndex);
+				}
 				return this.address;
 			}
 			if (this.IsWordBit)
@@ -460,6 +464,8 @@ namespace Draverio.Core.Programs.Values
 			{
 				// On error, for new rows, or without ValSys, the row is unbound and its own fields
 				// apply.
+				this.IsWordBit = iswordbit;
+				this.WBIndex = wbindex;
 				this.Info = null;
 			}
 			if (!this.IsRealized)
@@ -524,6 +530,10 @@ namespace Draverio.Core.Programs.Values
 			if (this.info != null)
 			{
 				this.info.Label = value;
+				if (!this.IsRealized)
+				{
+					((ValSystem)this.ValSys).IvUnrealizedLabel1(this);
+				}
 				App.MC.Pro?.NoticeModify();
 				return;
 			}
