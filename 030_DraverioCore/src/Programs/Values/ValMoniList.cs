@@ -188,12 +188,13 @@ namespace Draverio.Core.Programs.Values
 		public void Add( IValMoniItem item )
 		{
 			items.Add( (ValMoniItem)item );
+			int id = items.Count - 1;
 			if( islistobserved )
 			{
 				// The event is posted to the main window's dispatcher and runs later on the UI
-				// thread. Items.Count() is read when the event runs, not at the time of the add.
+				// thread. The index is taken at the time of the add, not when the event runs.
 				MW.Dispatcher.BeginInvoke( DispatcherPriority.Normal, new ThreadStart(
-					() => CollectionChanged?.Invoke( this, new NotifyCollectionChangedEventArgs( NotifyCollectionChangedAction.Add, item, Items.Count() ) ) ) );
+					() => CollectionChanged?.Invoke( this, new NotifyCollectionChangedEventArgs( NotifyCollectionChangedAction.Add, item, id ) ) ) );
 			}
 		}
 		public void Insert( int id, IValMoniItem item )
