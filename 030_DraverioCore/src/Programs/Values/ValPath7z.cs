@@ -138,11 +138,9 @@ namespace Draverio.Core.Programs.Values
 			bool unzip_ok = false;
 			try
 			{
-				// Files already in the folder are kept, and the scan below includes them.
-				if( !Directory.Exists( unzipdir ) )
-				{
-					Directory.CreateDirectory( unzipdir );
-				}
+				// Files left in the folder by an earlier import are removed before extraction.
+				unzipdir.SafeDeleteDirectory();
+				Directory.CreateDirectory( unzipdir );
 				FileHelper.DecompressFileAsync( zipfile, unzipdir, String.Empty,
 					new Action<string, double>(
 						( _message, _prec ) => { if( importprog != null ) importprog.UnzipFinished = (int)( _prec * 100 ); }
