@@ -171,7 +171,7 @@ namespace Draverio.Core.Programs.Values
             // A CV address with an index of 200 or above is always fetched as DWord, whatever type
             // the analysis reports.
             Store       = this.ValSys.GetStore(this.name, ((ana.Bas.E == Enum_IValBaseType.CV && ana.Idx >= 200) ? ValDataType.DWord : ana.Dat) );
-            if (DataTypes.Contains(bkdt) == true)   this.DataType   = bkdt;
+            if (DataTypes.Contains(bkdt) == true)   { this.datatype = null; this.DataType   = bkdt; }
             else                                    this.DataType   = DataTypes.FirstOrDefault();
             // The entry stays active only if it was active before and the new name is usable.
             this.IsActive       = IsActive && CanActive;
