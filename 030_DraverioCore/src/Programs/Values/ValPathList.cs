@@ -198,6 +198,7 @@ namespace Draverio.Core.Programs.Values
         {
             if (item == null)
                 return;
+            Int32 id = this.items.Count;
             this.items.Add((ValPathItem)item);
             if (this.islistobserved == true)
             {
@@ -206,7 +207,7 @@ namespace Draverio.Core.Programs.Values
                 MW.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new ThreadStart(() =>
                 {
                     if (CollectionChanged != null)
-                        CollectionChanged(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, item, Items.Count()));
+                        CollectionChanged(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, item, id));
                 }));
             }
         }
