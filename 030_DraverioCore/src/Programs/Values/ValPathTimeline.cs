@@ -103,13 +103,15 @@ namespace Draverio.Core.Programs.Values
                     if (str.StartsWith("%"))
                     {
                         if (!string.IsNullOrEmpty(name))
+                        {
                             if (!tmpmap.ContainsKey(name))
                             {
                                 var down = new MQuickTendencyPath();
                                 down.ResetPoints(item);
                                 tmpmap.Add(name, down);
-                                item.Clear();
                             }
+                            item.Clear();
+                        }
                         name = str.Substring(1).Trim();
                     }
                     else
