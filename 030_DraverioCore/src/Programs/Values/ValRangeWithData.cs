@@ -8,12 +8,8 @@ namespace Draverio.Core.Programs.Values
     {
         public ValRangeWithData(IValInfo _start, int _count) : base(_start, _count)
         {
-            // Allocates SizeOf × Count bytes, but BIT ranges starting above index 200 use 4 bytes
-            // per element.
-            if (Start.Bas.E == Enum_IValBaseType.CV && Start.Idx > 200)
-                this.data = new byte[4 * Count];
-            else
-                this.data = new byte[Start.Bas.DefaultDataType.SizeOf * Count];
+            // Allocates SizeOf × Count bytes, but CV ranges from index 200 use 4 bytes per element.
+            this.data = new byte[ElemSize(this) * Count];
         }
         public ValRangeWithData(IValInfo _start, int _count, byte[] _data) : base(_start, _count)
         {
@@ -25,7 +21,8 @@ namespace Draverio.Core.Programs.Values
 
         /// <summary>
         /// Copies the overlapping bytes of another range with data. The offset is the index
-        /// difference × this base's SizeOf. For example, this range at 100 and that one at 104 with
+        /// difference × the element size of the buffer it indexes (SizeOf, or 4 for CV ranges
+        /// from index 200). For example, this range at 100 and that one at 104 with
         /// SizeOf 2 write from byte 8. If the other range starts earlier, the skip is applied to
         /// its buffer instead.
         /// </summary>
@@ -37,18 +34,25 @@ namespace Draverio.Core.Programs.Values
             int idx;
             if (that.Start.Idx >= Start.Idx)
             {
-                idx = (that.Start.Idx - Start.Idx) * Start.Bas.DefaultDataType.SizeOf;
+                idx = (that.Start.Idx - Start.Idx) * ElemSize(this);
                 if (idx >= Data.Length)
                     return;
                 Array.Copy(that.Data, 0, Data, idx, Math.Min(that.Data.Length, Data.Length - idx));
             }
             else
             {
-                idx = (Start.Idx - that.Start.Idx) * Start.Bas.DefaultDataType.SizeOf;
+                idx = (Start.Idx - that.Start.Idx) * ElemSize(that);
                 if (idx >= that.Data.Length)
                     return;
                 Array.Copy(that.Data, idx, Data, 0, Math.Min(Data.Length, that.Data.Length - idx));
             }
+        }
+
+        private static int ElemSize(IValRangeWithData _range)
+        {
+            if (_range.Start.Bas.E == Enum_IValBaseType.CV && _range.Start.Idx >= 200)
+                return 4;
+            return _range.Start.Bas.DefaultDataType.SizeOf;
         }
     }
 }
