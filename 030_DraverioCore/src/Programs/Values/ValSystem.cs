@@ -1496,6 +1496,7 @@ namespace Draverio.Core.Programs.Values
 				for (int i = 0; i < segtree.Count; i++)
 				{
 					var vi = segtree[(uint)i];
+					if (vi == null) continue;
 					XElement xe_each = new XElement("ValueInfo");
 					xe_each.SetV("Name", vi.Address);
 					xe_each.SetV("Comment", vi.Comment);
@@ -1782,6 +1783,7 @@ namespace Draverio.Core.Programs.Values
 				string k = info.GetString(string.Format("ValueManager_Name{0}", i));
 				// Entries are read by position, from 0 up to the saved count.
 				var vi = this[k];
+				if (vi == null) continue;
 				vi.Comment = info.GetString(string.Format("ValueManager_Comment{0}", i));
 				vi.Label = info.GetString(string.Format("ValueManager_Alias{0}", i));
 			}
@@ -1835,8 +1837,11 @@ namespace Draverio.Core.Programs.Values
 		/// </summary>
 		public void LoadSystem(XElement xe)
 		{
-			shiftuseds.Clear();
-			mathuseds.Clear();
+			if (!xe.Name.LocalName.Equals("Group"))
+			{
+				shiftuseds.Clear();
+				mathuseds.Clear();
+			}
 			foreach (var xe_each in xe.Elements())
 			{
 				// Group elements are read recursively.
@@ -2246,7 +2251,7 @@ namespace Draverio.Core.Programs.Values
 					if (vs.Vzb.E == Enum_IValBaseType.K) vz = (short)vs.Vzi;
 					else { var vzs = GetInfo(vs.Vzb, vs.Vzi); vz = Read<short>(vzs); }
 				}
-				if (offset != 0) vi = GetInfo(vi.Bas, vi.Idx + offset + vz);
+				if (offset != 0 || vz != 0) vi = GetInfo(vi.Bas, vi.Idx + offset + vz);
 				if (vi == null) return default(T);
 				var valu = vi.Binary;
 				// A word-bit store answers only bool; any other type gives the default value.
@@ -2406,7 +2411,7 @@ namespace Draverio.Core.Programs.Values
 					else { var vzs = GetInfo(vs.Vzb, vs.Vzi); vz = Read<short>(vzs); }
 				}
 				vi = vs.Parent;
-				if (offset != 0) vi = GetInfo(vi.Bas, vi.Idx + offset + vz);
+				if (offset != 0 || vz != 0) vi = GetInfo(vi.Bas, vi.Idx + offset + vz);
 				// This is a read-modify-write of one 16-bit word, and only bit Arg changes.
 				// Example: Arg 3 with true turns 0x0001 into 0x0009.
 				var u = Read<ushort>(vi);
@@ -2583,9 +2588,10 @@ namespace Draverio.Core.Programs.Values
 				yield break;
 			}
 			var vi = vs.Parent;
+			short vz = 0;
 			if (vs.IsVz || vs.IsArrayIndex)
 			{
-				short vz = 0;
+				vz = 0;
 				if (vs.Vzb.E != Enum_IValBaseType.K)
 				{
 					var vzs = GetInfo(vs.Vzb, vs.Vzi);
@@ -2603,7 +2609,7 @@ namespace Draverio.Core.Programs.Values
 				for (int i = 0; i < vs.Arg; i++)
 				{
 					vi = vs.Parent;
-					vi = GetInfo(vi.Bas, vi.Idx + i);
+					vi = GetInfo(vi.Bas, vi.Idx + vz + i);
 					if (vi != null)
 					{
 						yield return vi;
@@ -2817,7 +2823,7 @@ namespace Draverio.Core.Programs.Values
 							mve.Store.Value = Read(mve.Store);
 							object newval = mve.Store.Value;
 							if (mve.Tick != lastmonitick) mve.Store.Tick = monitick;
-							else if (oldval.Equals(newval) == false) mve.Store.Tick = monitick;
+							else if (object.Equals(oldval, newval) == false) mve.Store.Tick = monitick;
 							mve.Tick = monitick;
 						}
 					}
@@ -2953,10 +2959,13 @@ namespace Draverio.Core.Programs.Values
 			bool jumin = rmin != null
 				&& vistart.Bas.E == rmin.Start.Bas.E
 				&& !(vistart.Idx > rmin.Start.Idx + rmin.Count);
-			// rmax joins when the new range ends at or after the entry just before rmax starts,
-			// for example a new D0..D9 with rmax starting at D10.
+			// rmax joins when it is not rmin, starts at or after the new start, and the new range
+			// ends at or after the entry just before rmax starts, for example a new D0..D9 with
+			// rmax starting at D10.
 			bool jumax = rmax != null
+				&& rmax != rmin
 				&& viend.Bas.E == rmax.Start.Bas.E
+				&& rmax.Start.Idx >= vistart.Idx
 				&& !(viend.Idx < rmax.Start.Idx - 1);
 			// If any of the three ranges carries data, the joined range carries data too. The data
 			// is copied in the order rmin, range, rmax.
@@ -2976,14 +2985,18 @@ namespace Draverio.Core.Programs.Values
 				jumax = false;
 			}
 
+			int rjend = range.Start.Idx + range.Count;
+			if (jumin) rjend = Math.Max(rjend, rmin.Start.Idx + rmin.Count);
+			if (jumax) rjend = Math.Max(rjend, rmax.Start.Idx + rmax.Count);
+
 			if (jumin && jumax)
 			{
-				// The joined span runs from the start of rmin to the end of rmax, with the new
-				// range in between.
-				rjoin = new ValRange(rmin.Start, rmax.Start.Idx + rmax.Count - rmin.Start.Idx);
+				// The joined span runs from the start of rmin to the furthest end of the three
+				// ranges, with the new range in between.
+				rjoin = new ValRange(rmin.Start, rjend - rmin.Start.Idx);
 				if (withdata)
 				{
-					var rdjoin = new ValRangeWithData(rmin.Start, rmax.Start.Idx + rmax.Count - rmin.Start.Idx);
+					var rdjoin = new ValRangeWithData(rmin.Start, rjend - rmin.Start.Idx);
 					rdjoin.ReadData(rmin);
 					rdjoin.ReadData(range);
 					rdjoin.ReadData(rmax);
@@ -2994,10 +3007,10 @@ namespace Draverio.Core.Programs.Values
 			{
 				if (jumin)
 				{
-					rjoin = new ValRange(rmin.Start, range.Start.Idx + range.Count - rmin.Start.Idx);
+					rjoin = new ValRange(rmin.Start, rjend - rmin.Start.Idx);
 					if (withdata)
 					{
-						var rdjoin = new ValRangeWithData(rmin.Start, range.Start.Idx + range.Count - rmin.Start.Idx);
+						var rdjoin = new ValRangeWithData(rmin.Start, rjend - rmin.Start.Idx);
 						rdjoin.ReadData(rmin);
 						rdjoin.ReadData(range);
 						rjoin = rdjoin;
@@ -3005,10 +3018,10 @@ namespace Draverio.Core.Programs.Values
 				}
 				if (jumax)
 				{
-					rjoin = new ValRange(range.Start, rmax.Start.Idx + rmax.Count - range.Start.Idx);
+					rjoin = new ValRange(range.Start, rjend - range.Start.Idx);
 					if (withdata)
 					{
-						var rdjoin = new ValRangeWithData(range.Start, rmax.Start.Idx + rmax.Count - range.Start.Idx);
+						var rdjoin = new ValRangeWithData(range.Start, rjend - range.Start.Idx);
 						rdjoin.ReadData(range);
 						rdjoin.ReadData(rmax);
 						rjoin = rdjoin;
