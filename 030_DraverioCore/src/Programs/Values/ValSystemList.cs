@@ -255,6 +255,16 @@ namespace Draverio.Core.Programs.Values
             if (core == null) { return -1; }
 
             // 获取区间树结点 返回位置
+            if (ShowCommentedOnly || ShowUsedOnly)
+            {
+                int i = 0;
+                foreach (IValInfo _vi in this)
+                {
+                    if ((uint)_vi.Idx == (uint)item.Idx) { return i; }
+                    i++;
+                }
+                return -1;
+            }
             try
             { return core.IndexOf(core.GetNode((uint)item.Idx)); }
             catch (Exception)
@@ -413,7 +423,7 @@ namespace Draverio.Core.Programs.Values
             // changes covering several items; the change is then sent again as Reset so views
             // reload everything.
             try
-            { CollectionChanged?.Invoke(this, e); }
+            { CollectionChanged?.Invoke(this, (ShowCommentedOnly || ShowUsedOnly) ? new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset) : e); }
             catch (NotSupportedException)
             {
                 // Exceptions from the Reset retry are swallowed so they do not reach the tree that
