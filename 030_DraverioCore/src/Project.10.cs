@@ -92,7 +92,17 @@ namespace Draverio.Core
                 // 指定情報を出力
                 foreach (var vpl in exportpathlists)
                 {
-                    Export(vpl);
+                    try
+                    {
+                        Export(vpl);
+                    }
+                    catch (Exception exce)
+                    {
+                        App.MW.DispatcherInvoke(() =>
+                        {
+                            App.MW.ShowError(exce.Message);
+                        });
+                    }
                     exportprog.ExportFinished += 1;
                 }
                 // 終了したので片付け
