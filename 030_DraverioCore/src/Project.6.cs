@@ -376,7 +376,9 @@ namespace Draverio.Core
 			if ((lib == null))
 				return;
 			UInt32 libstartaddress = 0x08060800;
-			App.MC.Pro.Device.Cpu.Properties.TryGet<UInt32>("ClearEdgeAddress", out libstartaddress);
+			UInt32 cpustartaddress;
+			if (App.MC.Pro.Device.Cpu.Properties.TryGet<UInt32>("ClearEdgeAddress", out cpustartaddress))
+				libstartaddress = cpustartaddress;
 			lib.StartAddress = libstartaddress;
 			lib.Lads.Clear();
 			foreach (var lad in this.lads)
@@ -462,8 +464,10 @@ namespace Draverio.Core
 							var libfuncarg = ctoa(libfunc, argument);
 							libfunc.Args.Add(libfuncarg);
 						}
+						libfbk.Funcs.Add(libfunc);
 					}
 				}
+				lib.Fbks.Add(libfbk);
 			}
 			lib.Relies.Clear();
 			foreach (var _lib in this.libs)
