@@ -464,6 +464,8 @@ namespace Draverio.Core
 
                 System.Threading.Tasks.Task.Factory.StartNew(() =>
                     {  
+                        try
+                        {
                         //产生C源文件
                         var s = App.MC.Sim.GenerateSource();
                         // Only C files from the generated source list are compiled, with the
@@ -521,6 +523,12 @@ namespace Draverio.Core
                             //获得所有的变量地址表，用于计算
                             var dict = App.MC.Sim.GetMemoryEntries();
                             codesys.MemorySystem.CreateMap(dict);
+                        }
+                        }
+                        catch (Exception ex)
+                        {
+                            p.Error = ex.Message;
+                            App.Log.WriteLine("Simulate Error:\n" + p.Error);
                         }
 
                         //引起EndProgress过程
