@@ -432,6 +432,8 @@ namespace Draverio.Core
 
                 if( st == null )
                 {
+                    IvFindCompleted();
+
                     return;
                 }
 
@@ -457,6 +459,8 @@ namespace Draverio.Core
 
                 if( stb == null )
                 {
+                    IvFindCompleted();
+
                     return;
                 }
 
@@ -481,6 +485,8 @@ namespace Draverio.Core
 
                 if( gv == null )
                 {
+                    IvFindCompleted();
+
                     return;
                 }
 
@@ -488,6 +494,8 @@ namespace Draverio.Core
 
                 if( gprog == null )
                 {
+                    IvFindCompleted();
+
                     return;
                 }
 
