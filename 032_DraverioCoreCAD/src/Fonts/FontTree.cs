@@ -8,7 +8,7 @@ namespace Draverio.Core.CAD.Fonts
 {
     /// <summary>
     /// Loads a glyph library into binary tries, one per glyph size, then flattens all tries into
-    /// one unmanaged block of 12-byte records.
+    /// one unmanaged block of records, each three pointer-sized fields (12 bytes in 32-bit).
     /// </summary>
     public class FontTree : IDisposable
     {
@@ -67,7 +67,7 @@ namespace Draverio.Core.CAD.Fonts
                     num7 += keyValuePair.Value.Count();
                 // One allocation holds every node. Each size key maps to the address of its trie's
                 // root record inside this block.
-                IntPtr val1 = this.commonmemory = Marshal.AllocHGlobal(num7 * 12);
+                IntPtr val1 = this.commonmemory = Marshal.AllocHGlobal(num7 * 3 * IntPtr.Size);
                 foreach (KeyValuePair<int, FontTree.Node> keyValuePair in dictionary)
                 {
                     this.size2nodes.Add(keyValuePair.Key, val1);
@@ -163,7 +163,7 @@ namespace Draverio.Core.CAD.Fonts
                 byte* voidPtr = (byte*)(void*)ptr;
 
                 *(int*)voidPtr = (int)this.c;
-                IntPtr ptr1 = ptr + 12;
+                IntPtr ptr1 = ptr + 3 * IntPtr.Size;
                 if (this.left != null)
                 {
                     *(IntPtr*)(voidPtr + sizeof(IntPtr)) = ptr1;
