@@ -5,6 +5,7 @@ using Draverio.Common.CAD.Shapes;
 using Draverio.Common.Maths.Geometries;
 using Draverio.Common.MessageBoxs;
 using System;
+using System.Globalization;
 using System.IO;
 
 namespace Draverio.Core.CAD.GCodes
@@ -123,17 +124,17 @@ namespace Draverio.Core.CAD.GCodes
                         movemode = false;
                         // Record strategies leave Z out so the machine keeps its own height.
                         if ((ctx.Strategy == GCodeStrategy.MachineNativeWithRecord) || (ctx.Strategy == GCodeStrategy.MachineNativeWithRecordAndLaser))
-                            sw.WriteLine($"G01 X{firstpoint.X} Y{firstpoint.Y}");
+                            sw.WriteLine(FormattableString.Invariant($"G01 X{(decimal)firstpoint.X} Y{(decimal)firstpoint.Y}"));
                         else if (origininfo != null)
-                            sw.WriteLine($"G01 X{firstpoint.X} Y{firstpoint.Y} Z{origininfo.RapidZFlat}");
+                            sw.WriteLine(FormattableString.Invariant($"G01 X{(decimal)firstpoint.X} Y{(decimal)firstpoint.Y} Z{(decimal)origininfo.RapidZFlat}"));
                     }
                     else
                     {
                         movemode = false;
                         if ((ctx.Strategy == GCodeStrategy.MachineNativeWithRecord) || (ctx.Strategy == GCodeStrategy.MachineNativeWithRecordAndLaser))
-                            sw.WriteLine($"G00 X{firstpoint.X} Y{firstpoint.Y}");
+                            sw.WriteLine(FormattableString.Invariant($"G00 X{(decimal)firstpoint.X} Y{(decimal)firstpoint.Y}"));
                         else if (origininfo != null)
-                            sw.WriteLine($"G00 X{firstpoint.X} Y{firstpoint.Y} Z{origininfo.RapidZFlat}");
+                            sw.WriteLine(FormattableString.Invariant($"G00 X{(decimal)firstpoint.X} Y{(decimal)firstpoint.Y} Z{(decimal)origininfo.RapidZFlat}"));
                     }
                 }
 
@@ -173,15 +174,15 @@ namespace Draverio.Core.CAD.GCodes
             sw.WriteLine();
             sw.WriteLine($";{obj.ToShowString()}");
             if (infodef != null && infodef.IsSpeedEnabled)
-                sw.WriteLine($"F{infodef.Speed}");
+                sw.WriteLine(FormattableString.Invariant($"F{(decimal)infodef.Speed}"));
             // Outside the record strategies each item sets its own Z: a virtual line lifts to the
             // rapid height, and other items plunge to their configured depth.
             if (ctx.Strategy != GCodeStrategy.MachineNativeWithRecord && ctx.Strategy != GCodeStrategy.MachineNativeWithRecordAndLaser)
             {
                 if (obj.Object is ICADLine && ((ICADLine)obj.Object).IsVirtual && origininfo != null)
-                    sw.WriteLine($"G00 Z{origininfo.RapidZFlat}");
+                    sw.WriteLine(FormattableString.Invariant($"G00 Z{(decimal)origininfo.RapidZFlat}"));
                 else if (infodef != null && infodef.IsZDepthEnabled)
-                    sw.WriteLine($"G01 Z{infodef.ZDepth}");
+                    sw.WriteLine(FormattableString.Invariant($"G01 Z{(decimal)infodef.ZDepth}"));
             }
 
             if (infodef != null)
@@ -210,12 +211,12 @@ namespace Draverio.Core.CAD.GCodes
                 // mode code set just before decides the actual motion.
                 if (SwitchMoveMode(!line.IsVirtual, sw))
                 {
-                    sw.WriteLine("G01 X{1} Y{2}{3}", 0, endpoint.X, endpoint.Y, ctx.GetGCodeAppend());
+                    sw.WriteLine(string.Format(CultureInfo.InvariantCulture, "G01 X{1} Y{2}{3}", 0, (decimal)endpoint.X, (decimal)endpoint.Y, ctx.GetGCodeAppend()));
                 }
                 else
                 {
-                    sw.WriteLine("G0{0} X{1} Y{2}{3}",
-                        line.IsVirtual ? 0 : 1, endpoint.X, endpoint.Y, ctx.GetGCodeAppend());
+                    sw.WriteLine(string.Format(CultureInfo.InvariantCulture, "G0{0} X{1} Y{2}{3}",
+                        line.IsVirtual ? 0 : 1, (decimal)endpoint.X, (decimal)endpoint.Y, ctx.GetGCodeAppend()));
                 }
             }
             else if (obj is ICADArc)
@@ -229,8 +230,8 @@ namespace Draverio.Core.CAD.GCodes
                     {
                         ctx.LengthCount += (arc.LargeRadius * 2 * (float)Math.PI);
                         SwitchMoveMode(true, sw);
-                        sw.WriteLine("G0{0} I{1} J{2}{3}", invert ? 3 : 2,
-                                     ptcen.X, ptcen.Y, ctx.GetGCodeAppend());
+                        sw.WriteLine(string.Format(CultureInfo.InvariantCulture, "G0{0} I{1} J{2}{3}", invert ? 3 : 2,
+                                     (decimal)ptcen.X, (decimal)ptcen.Y, ctx.GetGCodeAppend()));
                     }
                     else
                     {
@@ -242,8 +243,8 @@ namespace Draverio.Core.CAD.GCodes
                         SwitchMoveMode(true, sw);
                         // Direction is G02 or G03. A rising angle means counter-clockwise (G03),
                         // and invert flips it.
-                        sw.WriteLine("G0{0} X{1} Y{2} I{3} J{4}{5}", (invert ^ arc.EndAngle > arc.StartAngle) ? 3 : 2,
-                                     endpoint.X, endpoint.Y, ptcen.X, ptcen.Y, ctx.GetGCodeAppend());
+                        sw.WriteLine(string.Format(CultureInfo.InvariantCulture, "G0{0} X{1} Y{2} I{3} J{4}{5}", (invert ^ arc.EndAngle > arc.StartAngle) ? 3 : 2,
+                                     (decimal)endpoint.X, (decimal)endpoint.Y, (decimal)ptcen.X, (decimal)ptcen.Y, ctx.GetGCodeAppend()));
                     }
                 }
                 else
@@ -297,13 +298,13 @@ namespace Draverio.Core.CAD.GCodes
             {
                 PointF p = Rel2Abs(obj.GetPointOfDist(invert ? (lenth - pos) : (pos)));
                 ctx.LengthCount += acc;
-                sw.WriteLine("G01 X{0} Y{1}{2}", p.X, p.Y, ctx.GetGCodeAppend());
+                sw.WriteLine(string.Format(CultureInfo.InvariantCulture, "G01 X{0} Y{1}{2}", (decimal)p.X, (decimal)p.Y, ctx.GetGCodeAppend()));
 
                 pos += acc;
             }
             PointF endpoint = Rel2Abs(invert ? (obj.StartPoint) : (obj.EndPoint));
             ctx.LengthCount += (lenth - pos + acc);
-            sw.WriteLine("G01 X{0} Y{1}{2}", endpoint.X, endpoint.Y, ctx.GetGCodeAppend());
+            sw.WriteLine(string.Format(CultureInfo.InvariantCulture, "G01 X{0} Y{1}{2}", (decimal)endpoint.X, (decimal)endpoint.Y, ctx.GetGCodeAppend()));
         }
 
         /// <summary>

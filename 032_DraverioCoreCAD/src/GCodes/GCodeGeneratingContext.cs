@@ -1,4 +1,5 @@
 using Draverio.Common.CAD.GCodes;
+using System;
 
 namespace Draverio.Core.CAD.GCodes
 {
@@ -33,7 +34,7 @@ namespace Draverio.Core.CAD.GCodes
             // Only MachineNativeWithRecord adds A and B words that scale the running length by
             // machine variables; every other strategy, including the laser variant, adds nothing.
             if (strategy == GCodeStrategy.MachineNativeWithRecord)
-                return $" A[{lengthcount}*#5700] B[{lengthcount}*#5701]";
+                return FormattableString.Invariant($" A[{(decimal)lengthcount}*#5700] B[{(decimal)lengthcount}*#5701]");
             else
                 return string.Empty;
         }

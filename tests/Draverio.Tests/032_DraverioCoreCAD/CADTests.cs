@@ -1,4 +1,5 @@
 using Draverio.Common.CAD;
+using Draverio.Common.CAD.Shapes;
 using Draverio.Common.CAD.Shapes.Commands;
 using Draverio.Common.Maths.Geometries;
 using Draverio.Core.CAD;
@@ -6,6 +7,7 @@ using Draverio.Core.CAD.GCodes;
 using Draverio.Core.CAD.IO;
 using Draverio.Core.CAD.Shapes;
 using Draverio.Core.CAD.Shapes.Commands;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -184,6 +186,32 @@ namespace Draverio.Tests.CAD
             var lines = File.ReadAllLines(file);
             File.Delete(file);
             Assert.Equal(new[] { "M12", "G01 X10 Y0", "G02 X10 Y0 I-5 J0" }, lines);
+        }
+
+        [Fact]
+        public void GCodeNumbersStayPlainUnderADecimalCommaCulture()
+        {
+            var file = Path.Combine(Path.GetTempPath(), "Draverio.Tests.comma.nc");
+            var culture = CultureInfo.CurrentCulture;
+            var comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+            comma.NumberFormat.NumberDecimalSeparator = ",";
+            CultureInfo.CurrentCulture = comma;
+            try
+            {
+                using (var sw = new StreamWriter(file))
+                using (var descriptor = new GCodeDescriptor())
+                {
+                    descriptor.Save(Line(0, 0, 0.5f, 0.00000001f), false, sw);
+                    descriptor.Save(new CADArc { KeptSquare = true, Center = new PointF(1, 1.5f), LargeRadius = 0.5f, StartAngle = 0, EndAngle = 180 }, false, sw);
+                }
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+            var lines = File.ReadAllLines(file);
+            File.Delete(file);
+            Assert.Equal(new[] { "M12", "G01 X0.5 Y0.000000010", "G03 X0.5 Y1.5 I-0.5 J0" }, lines);
         }
     }
 }
