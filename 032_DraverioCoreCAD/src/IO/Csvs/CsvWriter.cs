@@ -62,7 +62,7 @@ namespace Draverio.Core.CAD.IO.Csvs
                 bool scanstart = true;
                 float span = (float)Config.Span;
 
-                // Union of all item bounds; its width sets the step in point-count mode and its X
+                // Union of all item bounds; its width or height sets the step in point-count mode and its X
                 // or Y is the offset when remapping to zero.
                 RectF bounds = RectF.Empty;
                 for (int i = 0; i < route.Items.Count(); i++)
@@ -73,10 +73,11 @@ namespace Draverio.Core.CAD.IO.Csvs
 
                 if (Config.SizeFrom == Enum_CsvSizeFrom.Number)
                 {
-                    // Point-count mode spreads the points over the route width, so the first and
+                    // Point-count mode spreads the points over the route width (height when
+                    // scanning along Y), so the first and
                     // last land on both edges. Example: width 100 and 11 points give a span of 10.
                     // A PointNumber of 1 divides by zero.
-                    span = bounds.Width / (Config.PointNumber - 1);
+                    span = (config.Orientation == Enum_CsvScanOrientation.Horizontal ? bounds.Width : bounds.Height) / (Config.PointNumber - 1);
                 }
 
                 // Samples one column at scanpoint.X and keeps only the highest-Y crossing. A
