@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
 
 namespace Draverio.Core.CAD.IO.Dxfs
 {
@@ -29,7 +30,7 @@ namespace Draverio.Core.CAD.IO.Dxfs
                 foreach (var stmt in stmts)
                 {
                     float tvalue = 0;
-                    if (float.TryParse(stmt.Data, out tvalue))
+                    if (float.TryParse(stmt.Data, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out tvalue))
                     {
                         if (_attr_invoke.Invoke(stmt.Code, (T)(object)tvalue))
                         {
@@ -44,7 +45,7 @@ namespace Draverio.Core.CAD.IO.Dxfs
                 foreach(var stmt in stmts)
                 {
                     double tvalue = 0;
-                    if(double.TryParse(stmt.Data,out tvalue))
+                    if(double.TryParse(stmt.Data, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out tvalue))
                     {
                         if(_attr_invoke.Invoke(stmt.Code,(T)(object)tvalue))
                         {
