@@ -33,7 +33,7 @@ namespace Draverio.Core.CAD.IO.Dxfs
             // back to text.
             get
             {
-                if (Code >= 0 && Code < 10) return Enum_DxfDataType.String;
+                if (Code < 10) return Enum_DxfDataType.String;
                 if (Code < 60) return Enum_DxfDataType.Double;
                 if (Code < 80) return Enum_DxfDataType.Int16;
                 if (Code < 100) return Enum_DxfDataType.Int32;
