@@ -213,5 +213,20 @@ namespace Draverio.Tests.CAD
             File.Delete(file);
             Assert.Equal(new[] { "M12", "G01 X0.5 Y0.000000010", "G03 X0.5 Y1.5 I-0.5 J0" }, lines);
         }
+
+        [Fact]
+        public void SavedEllipseAxisIsItsLongRadiusAndALinePolylineIsNamed()
+        {
+            var ellipse = new CADArc { KeptSquare = false, Closed = true, Center = new PointF(20, 5), LargeRadius = 4, ShortRadius = 2 };
+            var polyline = new CADSequence(new ICADObject[] { Line(0, 0, 1, 0), Line(1, 0, 1, 1) });
+            var cad = Drawing(ellipse, polyline);
+            var file = Path.Combine(Path.GetTempPath(), "Draverio.Tests.ellipse.dxf");
+            using (var writer = CADWriter.OpenWrite(file)) cad.Save(writer);
+            var lines = File.ReadAllLines(file).Select(_l => _l.Trim()).ToList();
+            File.Delete(file);
+            int at = lines.IndexOf("ELLIPSE");
+            Assert.Equal(new[] { "10", "20", "20", "5", "40", "0.5", "11", "4", "21", "0" }, lines.GetRange(at + 7, 10));
+            Assert.Contains("LWPOLYLINE", lines);
+        }
     }
 }

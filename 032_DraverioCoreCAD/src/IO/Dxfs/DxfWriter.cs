@@ -4,6 +4,7 @@ using Draverio.Common.IO;
 using Draverio.Common.Maths.Geometries;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 
@@ -58,12 +59,12 @@ namespace Draverio.Core.CAD.IO.Dxfs
             if(obj is ICADLine)
             {
                 var line = (ICADLine)obj;
-                // The values are formatted with the current culture. Under a decimal-comma
-                // culture, 1.5 is written as "1,5".
-                var startx = new DxfStmt() { Code = 10, Data = obj.StartPoint.X.ToString() };
-                var starty = new DxfStmt() { Code = 20, Data = obj.StartPoint.Y.ToString() };
-                var endx = new DxfStmt() { Code = 11, Data = obj.EndPoint.X.ToString() };
-                var endy = new DxfStmt() { Code = 21, Data = obj.EndPoint.Y.ToString() };
+                // The values are formatted with the invariant culture, so 1.5 is always
+                // written as "1.5".
+                var startx = new DxfStmt() { Code = 10, Data = obj.StartPoint.X.ToString(CultureInfo.InvariantCulture) };
+                var starty = new DxfStmt() { Code = 20, Data = obj.StartPoint.Y.ToString(CultureInfo.InvariantCulture) };
+                var endx = new DxfStmt() { Code = 11, Data = obj.EndPoint.X.ToString(CultureInfo.InvariantCulture) };
+                var endy = new DxfStmt() { Code = 21, Data = obj.EndPoint.Y.ToString(CultureInfo.InvariantCulture) };
                 dxfent.TypeName = "LINE";
                 dxfent.Stmts.Add(startx);
                 dxfent.Stmts.Add(starty);
@@ -74,9 +75,9 @@ namespace Draverio.Core.CAD.IO.Dxfs
             else if(obj is ICADArc)
             {
                 var arc = (ICADArc)obj;
-                var x = new DxfStmt() { Code = 10, Data = arc.Center.X.ToString() };
-                var y = new DxfStmt() { Code = 20, Data = arc.Center.Y.ToString() };
-                var r = new DxfStmt() { Code = 40, Data = arc.LargeRadius.ToString() };
+                var x = new DxfStmt() { Code = 10, Data = arc.Center.X.ToString(CultureInfo.InvariantCulture) };
+                var y = new DxfStmt() { Code = 20, Data = arc.Center.Y.ToString(CultureInfo.InvariantCulture) };
+                var r = new DxfStmt() { Code = 40, Data = arc.LargeRadius.ToString(CultureInfo.InvariantCulture) };
                 if(arc.Closed && arc.KeptSquare)
                 {
                     dxfent.TypeName = "CIRCLE";
@@ -85,8 +86,8 @@ namespace Draverio.Core.CAD.IO.Dxfs
                     dxfent.Stmts.Add(r);
                 }else if(arc.KeptSquare)
                 {
-                    var sang = new DxfStmt() { Code = 50, Data = arc.StartAngle.ToString() };
-                    var eang = new DxfStmt() { Code = 51, Data = arc.EndAngle.ToString() };
+                    var sang = new DxfStmt() { Code = 50, Data = arc.StartAngle.ToString(CultureInfo.InvariantCulture) };
+                    var eang = new DxfStmt() { Code = 51, Data = arc.EndAngle.ToString(CultureInfo.InvariantCulture) };
                     dxfent.TypeName = "ARC";
                     dxfent.Stmts.Add(x);
                     dxfent.Stmts.Add(y);
@@ -97,22 +98,22 @@ namespace Draverio.Core.CAD.IO.Dxfs
                 else
                 {
                     // For an ellipse, code 40 gets the short-to-long radius ratio. The major axis
-                    // direction is that ratio times the unit vector at RotateAngle. For example,
-                    // radii 2 and 4 at 90° give 40 = 0.5 and axis (0, 0.5).
+                    // endpoint is the long radius times the unit vector at RotateAngle. For example,
+                    // radii 2 and 4 at 90° give 40 = 0.5 and axis (0, 4).
                     var scale = arc.ShortRadius / arc.LargeRadius;
                     var ss = Math.Sin(arc.RotateAngle * Math.PI / 180);
                     var dd = Math.Cos(arc.RotateAngle * Math.PI / 180);
-                    var xaxis = new DxfStmt() { Code = 11, Data = (scale * dd).ToString() };
-                    var yaxis = new DxfStmt() { Code = 12, Data = (scale * ss).ToString() };
+                    var xaxis = new DxfStmt() { Code = 11, Data = (arc.LargeRadius * dd).ToString(CultureInfo.InvariantCulture) };
+                    var yaxis = new DxfStmt() { Code = 21, Data = (arc.LargeRadius * ss).ToString(CultureInfo.InvariantCulture) };
                     // ARC angles are written in degrees, but ELLIPSE parameters are written in
                     // radians. A closed ellipse always spans 0 to 2π.
-                    var sang = new DxfStmt() { Code = 41, Data = (arc.StartAngle * Math.PI / 180).ToString() };
-                    var eang = new DxfStmt() { Code = 42, Data = (arc.EndAngle * Math.PI / 180).ToString() };
-                    r.Data = scale.ToString();
+                    var sang = new DxfStmt() { Code = 41, Data = (arc.StartAngle * Math.PI / 180).ToString(CultureInfo.InvariantCulture) };
+                    var eang = new DxfStmt() { Code = 42, Data = (arc.EndAngle * Math.PI / 180).ToString(CultureInfo.InvariantCulture) };
+                    r.Data = scale.ToString(CultureInfo.InvariantCulture);
                     if (arc.Closed)
                     {
                         sang.Data = 0.ToString();
-                        eang.Data = (2 * Math.PI).ToString();
+                        eang.Data = (2 * Math.PI).ToString(CultureInfo.InvariantCulture);
                     }
                     dxfent.TypeName = "ELLIPSE";
                     dxfent.Stmts.Add(x);
@@ -134,8 +135,8 @@ namespace Draverio.Core.CAD.IO.Dxfs
                 dxfent.Stmts.Add(n);
                 foreach(var item in bz.ControlPoints)
                 {
-                    var xn = new DxfStmt() { Code = 10, Data = item.X.ToString() };
-                    var yn = new DxfStmt() { Code = 20, Data = item.Y.ToString() };
+                    var xn = new DxfStmt() { Code = 10, Data = item.X.ToString(CultureInfo.InvariantCulture) };
+                    var yn = new DxfStmt() { Code = 20, Data = item.Y.ToString(CultureInfo.InvariantCulture) };
                     dxfent.Stmts.Add(xn);
                     dxfent.Stmts.Add(yn);
                 }
@@ -151,9 +152,9 @@ namespace Draverio.Core.CAD.IO.Dxfs
                     // When FitToControlPoints is set, the points are written as fit points (11/21)
                     // instead of control points (10/20).
                     var xt = sp.FitToControlPoints ? 11 : 10;
-                    var xn = new DxfStmt() { Code = xt, Data = item.X.ToString() };
+                    var xn = new DxfStmt() { Code = xt, Data = item.X.ToString(CultureInfo.InvariantCulture) };
                     var yt = sp.FitToControlPoints ? 21 : 20;
-                    var yn = new DxfStmt() { Code = yt, Data = item.Y.ToString() };
+                    var yn = new DxfStmt() { Code = yt, Data = item.Y.ToString(CultureInfo.InvariantCulture) };
                     dxfent.Stmts.Add(xn);
                     dxfent.Stmts.Add(yn);
                 }
@@ -173,11 +174,12 @@ namespace Draverio.Core.CAD.IO.Dxfs
                 }
                 if(allline)
                 {
+                    dxfent.TypeName = "LWPOLYLINE";
                     foreach(var item in se.Items)
                     {
                         var pt = item.StartPoint;
-                        var xn = new DxfStmt() { Code = 10, Data = pt.X.ToString() };
-                        var yn = new DxfStmt() { Code = 20, Data = pt.Y.ToString() };
+                        var xn = new DxfStmt() { Code = 10, Data = pt.X.ToString(CultureInfo.InvariantCulture) };
+                        var yn = new DxfStmt() { Code = 20, Data = pt.Y.ToString(CultureInfo.InvariantCulture) };
                         dxfent.Stmts.Add(xn);
                         dxfent.Stmts.Add(yn);
                     }
@@ -192,8 +194,8 @@ namespace Draverio.Core.CAD.IO.Dxfs
                         // vertices. LastOrDefault returns null on an empty sequence, so the
                         // .EndPoint access would throw.
                         var pt = se.Items.LastOrDefault().EndPoint;
-                        var xn = new DxfStmt() { Code = 10, Data = pt.X.ToString() };
-                        var yn = new DxfStmt() { Code = 20, Data = pt.Y.ToString() };
+                        var xn = new DxfStmt() { Code = 10, Data = pt.X.ToString(CultureInfo.InvariantCulture) };
+                        var yn = new DxfStmt() { Code = 20, Data = pt.Y.ToString(CultureInfo.InvariantCulture) };
                         dxfent.Stmts.Add(xn);
                         dxfent.Stmts.Add(yn);
                     }
