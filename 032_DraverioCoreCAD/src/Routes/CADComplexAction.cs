@@ -30,9 +30,11 @@ namespace Draverio.Core.CAD.Routes
         /// </summary>
         protected void _SetName(string value)
         {
-            (MC.CADMAM as CADManuActionManager).IvName0(this);
+            var mam = MC.CADMAM as CADManuActionManager;
+            bool listed = mam.Actions.Contains(this);
+            if (listed) mam.IvName0(this);
             SetNameWithoutRename(value);
-            (MC.CADMAM as CADManuActionManager).IvName1(this);
+            if (listed) mam.IvName1(this);
         }
         /// <summary>
         /// This sets the name without updating the manager's map; it is used by the manager itself
