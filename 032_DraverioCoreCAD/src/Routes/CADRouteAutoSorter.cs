@@ -362,6 +362,12 @@ namespace Draverio.Core.CAD.Routes
                     // true drops the object at that index.
                     CombineRoute(optsel_obj, true);
                 }
+                else if (dashfrom == null)
+                {
+                    this.routes = this.routecolles[0].Routes;
+                    this.routecolles[0].Visited = true;
+                    foreach (var routed in this.routes) CombineRouteObject(routed);
+                }
                 else
                 {
                     this.routes = this.routecolles[dashfrom.Value.RouteIndex].Routes;
@@ -453,7 +459,11 @@ namespace Draverio.Core.CAD.Routes
                     // stretched to start from the end, otherwise a new one is appended.
                     if ((last_point - first_point).Length > this.ctx.Dash_Tolerance)
                     {
-                        if (first.Object is ICADLine && ((ICADLine)first.Object).IsVirtual) first.Object.StartPoint = last_point;
+                        if (first.Object is ICADLine && ((ICADLine)first.Object).IsVirtual)
+                        {
+                            if (first.Invert) first.Object.EndPoint = last_point;
+                            else first.Object.StartPoint = last_point;
+                        }
                         else comroutes.Add(new CADRoutedObject(route, new CADLine()
                         {
                             StartPoint = last_point,
@@ -510,7 +520,7 @@ namespace Draverio.Core.CAD.Routes
                         comroutes = new List<ICADRoutedObject>();
                         comroutes.Add(dashbridge_routed);
 
-                        CombineRoute(selstart, false);
+                        CombineRoute((selstart + this.routes.Count() - 1) % this.routes.Count(), false);
                         this.routes = this.comroutes;
                     }
                 }
@@ -1204,14 +1214,14 @@ namespace Draverio.Core.CAD.Routes
                     if (P01s.TryGetValue(p.RouteIndex, out CADRoutePoint p01))
                     {
                         var v01 = p01.GetPoint(sorter);
-                        if ((v - cornerrect.TopRight).Length < (v01 - cornerrect.TopRight).Length) P01s[p.RouteIndex] = p;
+                        if ((v - cornerrect.BottomLeft).Length < (v01 - cornerrect.BottomLeft).Length) P01s[p.RouteIndex] = p;
                     }
                     else P01s.Add(p.RouteIndex, p);
 
                     if (P10s.TryGetValue(p.RouteIndex, out CADRoutePoint p10))
                     {
                         var v10 = p10.GetPoint(sorter);
-                        if ((v - cornerrect.BottomLeft).Length < (v10 - cornerrect.BottomLeft).Length) P10s[p.RouteIndex] = p;
+                        if ((v - cornerrect.TopRight).Length < (v10 - cornerrect.TopRight).Length) P10s[p.RouteIndex] = p;
                     }
                     else P10s.Add(p.RouteIndex, p);
 
