@@ -11,6 +11,7 @@ using Draverio.GL;
 using Draverio.GL.Shapes;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Xml.Linq;
@@ -526,6 +527,7 @@ namespace Draverio.Core.CAD.Shapes
                 var dirx = new System.Windows.Vector(LargeRadius * ma0, LargeRadius * mb0);
                 var diry = new System.Windows.Vector(-ShortRadius * mb0, ShortRadius * ma0);
                 double? sin0 = null, sin1 = null;
+                x -= center.X;
                 using (Poly2 poly = new Poly2(new double[]
                 {
                     dirx.X * dirx.X + diry.X * diry.X,
@@ -581,6 +583,7 @@ namespace Draverio.Core.CAD.Shapes
                 var dirx = new System.Windows.Vector(LargeRadius * ma0, LargeRadius * mb0);
                 var diry = new System.Windows.Vector(-ShortRadius * mb0, ShortRadius * ma0);
                 double? sin0 = null, sin1 = null;
+                y -= center.Y;
                 using (Poly2 poly = new Poly2(new double[]
                 {
                     dirx.Y * dirx.Y + diry.Y * diry.Y,
@@ -624,13 +627,13 @@ namespace Draverio.Core.CAD.Shapes
         }
         protected PointF? _HitSinCosOfX(double x, double sin, double cos)
         {
-            // The candidate is kept only if its parameter angle lies between the parameter angles
-            // of StartAngle and EndAngle, both taken from atan2 in −π to π.
+            // For an open shape the candidate is kept only if its parameter angle lies between the
+            // parameter angles of StartAngle and EndAngle, both taken from atan2 in −π to π.
             float angle = (float)Math.Atan2(sin, cos);
             float angl0 = GetAngleT(StartAngle);
             float angl1 = GetAngleT(EndAngle);
-            if (angle < angl0) return null;
-            if (angle > angl1) return null;
+            if (!closed && angle < angl0) return null;
+            if (!closed && angle > angl1) return null;
             var c0 = (float)Math.Cos(rotateangle * Math.PI / 180);
             var s0 = (float)Math.Sin(rotateangle * Math.PI / 180);
             var vx = new VectorF(largeradius * c0, largeradius * s0);
@@ -646,8 +649,8 @@ namespace Draverio.Core.CAD.Shapes
             float angle = (float)Math.Atan2(sin, cos);
             float angl0 = GetAngleT(StartAngle);
             float angl1 = GetAngleT(EndAngle);
-            if (angle < angl0) return null;
-            if (angle > angl1) return null;
+            if (!closed && angle < angl0) return null;
+            if (!closed && angle > angl1) return null;
             var c0 = (float)Math.Cos(rotateangle * Math.PI / 180);
             var s0 = (float)Math.Sin(rotateangle * Math.PI / 180);
             var vx = new VectorF(largeradius * c0, largeradius * s0);
@@ -657,8 +660,8 @@ namespace Draverio.Core.CAD.Shapes
             return center + ret;
         }
         /// <summary>
-        /// A closed shape accepts every point. For an open circle the polar angle of the point, in
-        /// −180 to 180 degrees, must lie within StartAngle to EndAngle.
+        /// A closed shape accepts every point. For an open circle the polar angle of the point, moved
+        /// by whole turns to lie at or past StartAngle, must not pass EndAngle.
         /// </summary>
         protected bool _HitInArc(PointF p)
         {
@@ -667,6 +670,7 @@ namespace Draverio.Core.CAD.Shapes
             {
                 VectorF _p = p - center;
                 var angl = Math.Atan2(_p.Y, _p.X) * 180 / Math.PI;
+                angl = startangle + ((angl - startangle) % 360 + 360) % 360;
                 return angl >= startangle && angl <= endangle;
             }
             return false;
@@ -699,6 +703,7 @@ namespace Draverio.Core.CAD.Shapes
             IvProp0("StartPoint");
             IvProp0("EndPoint");
             center = value;
+            InvalidateDistCounter();
             IvProp1("Center");
             IvProp1("StartPoint");
             IvProp1("EndPoint");
@@ -891,19 +896,19 @@ namespace Draverio.Core.CAD.Shapes
                     case "LargeRadius":
                         // The fields are written directly, so no setter syncing, notification or
                         // cache reset runs. A value that fails to parse leaves the field at 0.
-                        float.TryParse(xs.Value, out largeradius);
+                        float.TryParse(xs.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out largeradius);
                         break;
                     case "ShortRadius":
-                        float.TryParse(xs.Value, out shortradius);
+                        float.TryParse(xs.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out shortradius);
                         break;
                     case "RotateAngle":
-                        float.TryParse(xs.Value, out rotateangle);
+                        float.TryParse(xs.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out rotateangle);
                         break;
                     case "StartAngle":
-                        float.TryParse(xs.Value, out startangle);
+                        float.TryParse(xs.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out startangle);
                         break;
                     case "EndAngle":
-                        float.TryParse(xs.Value, out endangle);
+                        float.TryParse(xs.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out endangle);
                         break;
                 }
             }
