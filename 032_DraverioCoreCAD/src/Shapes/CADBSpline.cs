@@ -153,9 +153,11 @@ namespace Draverio.Core.CAD.Shapes
                 if (controlpoints.Count() > 0)
                 {
                     IvProp0("StartPoint");
-                    // This writes the list directly, so neither the cached curve nor the auxiliary
-                    // line is refreshed here, unlike SetControlPoint.
+                    // This writes the list directly, then refreshes the first auxiliary segment
+                    // and drops the cached curve.
                     controlpoints[0] = value;
+                    if (auxiliaryline.GetItemsCount() > 0) auxiliaryline.GetItem(0).StartPoint = value;
+                    InvalidateDistCounter();
                     IvProp1("StartPoint");
                 }
             }
@@ -169,6 +171,9 @@ namespace Draverio.Core.CAD.Shapes
                 {
                     IvProp0("EndPoint");
                     controlpoints[controlpoints.Count() - 1] = value;
+                    int last = controlpoints.Count() - 2;
+                    if (last >= 0 && last < auxiliaryline.GetItemsCount()) auxiliaryline.GetItem(last).EndPoint = value;
+                    InvalidateDistCounter();
                     IvProp1("EndPoint");
                 }
             }
@@ -227,6 +232,7 @@ namespace Draverio.Core.CAD.Shapes
             auxiliaryline = temp.auxiliaryline.Clone() as CADSequence;
             this.flag = temp.flag;
             this.fittocontrolpoints = temp.fittocontrolpoints;
+            InvalidateDistCounter();
         }
         public override void Save(XElement xe)
         {
