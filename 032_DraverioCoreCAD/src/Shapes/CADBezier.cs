@@ -92,6 +92,9 @@ namespace Draverio.Core.CAD.Shapes {
 					return;
 				this.IvProp0( "StartPoint");
 				this.controlpoints[0] = value;
+				if ( 0 < this.auxiliaryline.GetItemsCount())
+					this.auxiliaryline.GetItem( 0).StartPoint = value;
+				this.InvalidateDistCounter();
 				this.IvProp1( "StartPoint");
 			}
 		}
@@ -102,6 +105,10 @@ namespace Draverio.Core.CAD.Shapes {
 					return;
 				this.IvProp0( "EndPoint");
 				this.controlpoints[this.controlpoints.Count() - 1] = value;
+				var li = this.controlpoints.Count() - 2;
+				if ( li >= 0 && li < this.auxiliaryline.GetItemsCount())
+					this.auxiliaryline.GetItem( li).EndPoint = value;
+				this.InvalidateDistCounter();
 				this.IvProp1( "EndPoint");
 			}
 		}
@@ -143,6 +150,7 @@ namespace Draverio.Core.CAD.Shapes {
 			// Copies the list, so later edits to either curve do not affect the other.
 			this.controlpoints = thisthat.controlpoints.ToList();
 			this.auxiliaryline = thisthat.auxiliaryline.Clone() as CADSequence;
+			this.InvalidateDistCounter();
 		}
 		public override void Save( XElement xe) {
 			base.Save( xe);
