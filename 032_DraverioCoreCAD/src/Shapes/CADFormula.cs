@@ -74,7 +74,11 @@ namespace Draverio.Core.CAD.Shapes
                         oper = CADFormulaOperator.Add;
                         break;
                     case '-':
-                        oper = CADFormulaOperator.Sub;
+                        string before = text.Substring(start, index - start).TrimEnd();
+                        if (before.Length == 0 || "+-*/^".IndexOf(before[before.Length - 1]) < 0)
+                        {
+                            oper = CADFormulaOperator.Sub;
+                        }
                         break;
                     case '*':
                         oper = CADFormulaOperator.Mul;
@@ -280,6 +284,27 @@ namespace Draverio.Core.CAD.Shapes
                         }
                     }
                     break;
+                case 'L':
+                    if (length > 2 &&
+                        char.ToUpper(text[start + 1]) == 'N')
+                    {
+                        CADFormulaExpression expr = new CADFormulaExpression();
+                        expr.Operator = CADFormulaOperator.Ln;
+                        expr.Items.Add(Parse(text, start + 2, length - 2));
+                        return expr;
+                    }
+                    break;
+                case 'E':
+                    if (length > 3 &&
+                        char.ToUpper(text[start + 1]) == 'X' &&
+                        char.ToUpper(text[start + 2]) == 'P')
+                    {
+                        CADFormulaExpression expr = new CADFormulaExpression();
+                        expr.Operator = CADFormulaOperator.Exp;
+                        expr.Items.Add(Parse(text, start + 3, length - 3));
+                        return expr;
+                    }
+                    break;
                 // Only an item with no top-level binary operator gets here, so unary minus binds
                 // tighter than all of them. "-x^2" is (-x)^2, and "-5" is Neg of the constant 5,
                 // not a negative constant.
@@ -451,6 +476,10 @@ namespace Draverio.Core.CAD.Shapes
         /// <returns>常数字符串</returns>
         public override string ToString()
         {
+            if (offset != 0)
+            {
+                return "(x" + (offset < 0 ? "-" + (-offset) : "+" + offset) + ")";
+            }
             return "x";
         }
     }
@@ -488,6 +517,10 @@ namespace Draverio.Core.CAD.Shapes
         /// <returns>常数字符串</returns>
         public override string ToString()
         {
+            if (offset != 0)
+            {
+                return "(y" + (offset < 0 ? "-" + (-offset) : "+" + offset) + ")";
+            }
             return "y";
         }
     }
@@ -577,7 +610,11 @@ namespace Draverio.Core.CAD.Shapes
                 case CADFormulaOperator.Pow:
                     if (items.Count() >= 2)
                     {
-                        result = Math.Pow(items[0].GetY(x), items[1].GetY(x));
+                        result = items[0].GetY(x);
+                        for (int i = 1; i < items.Count(); i++)
+                        {
+                            result = Math.Pow(result, items[i].GetY(x));
+                        }
                     }
                     break;
                 // Angles are in radians, both for the trig arguments and for the inverse results.
@@ -693,7 +730,11 @@ namespace Draverio.Core.CAD.Shapes
                 case CADFormulaOperator.Pow:
                     if (items.Count() >= 2)
                     {
-                        result = Math.Pow(items[0].GetX(y), items[1].GetX(y));
+                        result = items[0].GetX(y);
+                        for (int i = 1; i < items.Count(); i++)
+                        {
+                            result = Math.Pow(result, items[i].GetX(y));
+                        }
                     }
                     break;
                 case CADFormulaOperator.Sin:
@@ -765,6 +806,10 @@ namespace Draverio.Core.CAD.Shapes
                 case CADFormulaOperator.Neg:
                     if (items.Count() > 0)
                     {
+                        if (items[0] is CADFormulaExpression && ((CADFormulaExpression)items[0]).Items.Count() > 1)
+                        {
+                            return "-(" + items[0] + ")";
+                        }
                         return "-" + items[0];
                     }
                     break;
