@@ -171,17 +171,16 @@ namespace Draverio.Core.CAD.Shapes
         {
             fragments.Clear();
             data.Clear();
-            // An empty or reversed range, zero accuracy or a missing formula leaves the data
-            // empty. StartPoint and EndPoint are then not updated.
+            // An empty or reversed range, zero or negative accuracy or a missing formula leaves
+            // the data empty. StartPoint and EndPoint are then not updated.
             if (startvalue >= endvalue) return;
-            if (accuracy == 0) return;
+            if (accuracy <= 0) return;
             if (formula == null) return;
             double lx, ly, x, y;
             lx = ly = 0;
             double minx, maxx, miny, maxy;
             // The sampled axis takes its bounds straight from the range; the other axis is widened
-            // from the computed values. A negative accuracy would leave the loop unrun while these
-            // sentinels stay in place.
+            // from the computed values.
             minx = miny = double.MaxValue;
             maxx = maxy = double.MinValue;
             if (this.IsY2X)
