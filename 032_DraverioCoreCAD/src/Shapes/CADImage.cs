@@ -7,6 +7,7 @@ using Draverio.Core.CAD.IO.Spds;
 using Draverio.Core.CAD.Shapes.Commands;
 using Draverio.Core.CAD.Shapes.Images2;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Media.Imaging;
 using System.Xml.Linq;
@@ -306,10 +307,10 @@ namespace Draverio.Core.CAD.Shapes
                         int.TryParse(ci.Value, out boldline);
                         break;
                     case "Confuse_Range":
-                        float.TryParse(ci.Value, out confuse_range);
+                        float.TryParse(ci.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out confuse_range);
                         break;
                     case "Confuse_Power":
-                        float.TryParse(ci.Value, out confuse_power);
+                        float.TryParse(ci.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out confuse_power);
                         break;
                     case "Intelegent_Connect":
                         int.TryParse(ci.Value, out intelegent_connect);
@@ -387,10 +388,13 @@ namespace Draverio.Core.CAD.Shapes
                 Boundary = lastbound;
             }
 
-            // Start and end come from the first and last stored coordinate pairs. This needs at
-            // least one traced point.
-            StartPoint = new PointF(data[0], data[1]);
-            EndPoint = new PointF(data[data.Count() - 2], data[data.Count() - 1]);
+            // Start and end come from the first and last stored coordinate pairs. When nothing
+            // was traced, they keep their previous values.
+            if (data.Count() >= 2)
+            {
+                StartPoint = new PointF(data[0], data[1]);
+                EndPoint = new PointF(data[data.Count() - 2], data[data.Count() - 1]);
+            }
         }
 
         /// <summary>
