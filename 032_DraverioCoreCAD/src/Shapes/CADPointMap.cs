@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Xml.Linq;
@@ -460,7 +461,8 @@ namespace Draverio.Core.CAD.Shapes
             get
             {
                 MakeDistCounterNotNull ();
-                // An empty table gives a null LastOrDefault, so this throws when there is no data.
+                // The counters are structs, so an empty table gives the default counter and a
+                // length of zero.
                 return distctrs.LastOrDefault ().Dist;
             }
         }
@@ -604,11 +606,12 @@ namespace Draverio.Core.CAD.Shapes
             endpoint = test.endpoint;
             startdirection = test.startdirection;
             enddirection = test.enddirection;
+            InvalidateDistCounter ();
             DataChanged?.Invoke (this, new EventArgs ());
         }
 
         /// <summary>
-        /// Data is written as one comma-separated list of floats, using the current culture's
+        /// Data is written as one comma-separated list of floats, using the invariant culture's
         /// number format.
         /// </summary>
         public override void Save (XElement xe)
@@ -620,7 +623,7 @@ namespace Draverio.Core.CAD.Shapes
                 if (sb.Length > 0) {
                     sb.Append (',');
                 }
-                sb.Append (n);
+                sb.Append (n.ToString (CultureInfo.InvariantCulture));
             }
             foreach (var frag in fragments) {
                 var e_frag = new XElement ("Fragment");
@@ -631,8 +634,8 @@ namespace Draverio.Core.CAD.Shapes
             }
             xe.Add (new XElement ("Data", sb.ToString ()));
             xe.Add (e_frags);
-            // The element name written here is "Bonudary", which does not match the "Boundary"
-            // case in Load, so the saved boundary is not read back by that case.
+            // The element name written here is "Bonudary"; Load reads it straight into the field,
+            // since the saved data already lie in that rectangle.
             xe.Add (RectF.GetData (boundary, "Bonudary"));
             xe.Add (MatrixF.GetData (transform, "Transform"));
         }
@@ -646,11 +649,12 @@ namespace Draverio.Core.CAD.Shapes
                     {
                         var strs = e.Value.Split (',');
                         data.Clear ();
+                        InvalidateDistCounter ();
                         foreach (var str in strs) {
                             var n = 0f;
                             // An entry that fails to parse becomes 0, so the float count and the
                             // fragment offsets stay aligned.
-                            float.TryParse (str, out n);
+                            float.TryParse (str, NumberStyles.Float, CultureInfo.InvariantCulture, out n);
                             data.Add (n);
                         }
                     }
@@ -658,6 +662,7 @@ namespace Draverio.Core.CAD.Shapes
                 case "Fragments":
                     {
                         fragments.Clear ();
+                        InvalidateDistCounter ();
                         foreach (var e_frags in e.Elements ()) {
                             var frag = new CADPointFragment ();
                             foreach (var atr in e_frags.Attributes ()) {
@@ -676,6 +681,9 @@ namespace Draverio.Core.CAD.Shapes
                             fragments.Add (frag);
                         }
                     }
+                    break;
+                case "Bonudary":
+                    boundary = RectF.LoadData (e);
                     break;
                 case "Boundary":
                     // This goes through the Boundary setter, which rescales the data already
