@@ -75,14 +75,17 @@ namespace Draverio.Core.CAD.Shapes
                     return false;
                 });
 
-            // N points give N−1 segments. Fewer than two points give no segments.
-            for (int c = 0; c < points.Count() - 1; c++)
+            // N points give N−1 segments, plus the closing segment when the polyline is closed and
+            // its ends differ. Fewer than two points give no segments.
+            int segments = points.Count() - 1;
+            if (sequ.IsClosed && segments > 0 && points[0] != points[segments]) segments++;
+            for (int c = 0; c < segments; c++)
             {
                 // create segments.
                 var sp = points[c];
-                var ep = points[c + 1];
+                var ep = points[(c + 1) % points.Count()];
 
-                if (convexities[c] == null)
+                if (convexities[c] == null || convexities[c].Value == 0)
                 {
                     // if this curve is linear, add line.
                     var segment = new CADLine();
@@ -101,7 +104,7 @@ namespace Draverio.Core.CAD.Shapes
                     // negative angle and a clockwise arc.
                     double length = Math.Atan(cv) * 4;
                     bool isright = cv < 0;
-                    bool islarge = length > Math.PI;
+                    bool islarge = Math.Abs(length) > Math.PI;
 
                     var delta = ep - sp;
                     // The unit normal is the chord direction turned a quarter turn clockwise. The
@@ -146,7 +149,7 @@ namespace Draverio.Core.CAD.Shapes
 
             // The closing line is added only when the last end does not already meet the first
             // start.
-            if (sequ.IsClosed && sequ.StartPoint != sequ.EndPoint)
+            if (sequ.IsClosed && segments == points.Count() - 1 && sequ.StartPoint != sequ.EndPoint)
             {
                 // when the sequence is closed, line closure if that if not connected yet.
                 PointF cep = sequ.EndPoint;
