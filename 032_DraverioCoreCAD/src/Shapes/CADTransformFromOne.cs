@@ -122,6 +122,7 @@ namespace Draverio.Core.CAD.Shapes
         public override ICADObject Clone()
         {
             CADTransformFromOne that = new CADTransformFromOne();
+            that.transforms.Clear();
             that.Load(this);
             return that;
         }
@@ -134,8 +135,8 @@ namespace Draverio.Core.CAD.Shapes
             if (!(that is ICADTransformFromOne)) return;
 
             ICADTransformFromOne other = (ICADTransformFromOne)that;
-            // The copied transforms are added after this shape's own list. A new shape already
-            // holds Identity, so a clone starts with one extra entry.
+            // The copied transforms are added after this shape's own list. Clone empties the
+            // new shape's list first, so a clone holds the same entries as its source.
             LoadTransform(other, 0, other.GetTransCount());
         }
 
