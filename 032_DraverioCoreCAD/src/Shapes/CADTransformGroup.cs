@@ -219,19 +219,19 @@ namespace Draverio.Core.CAD.Shapes
 		/// <param name="_item">图元</param>
 		public void AddItem(ICADObject _item)
 		{
-			// An item not derived from CADObject becomes null here, and the event below then
-			// throws on it. Save also casts every item to CADObject.
+			// An item not derived from CADObject becomes null here, and is added as null.
+			// Save also casts every item to CADObject.
 			var that = _item as CADObject;
 
 			items.Add(that);
 
-			// The index reported is the item's IndexOfSequence, not its position in this list.
+			// The index reported is the item's position in this list.
 			CollectionChanged?.Invoke(
 				this,
 				new NotifyCollectionChangedEventArgs(
 					NotifyCollectionChangedAction.Add,
 					that,
-					that.IndexOfSequence));
+					items.Count() - 1));
 		}
 
 		/// <summary>
