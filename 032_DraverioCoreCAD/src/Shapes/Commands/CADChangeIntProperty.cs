@@ -85,21 +85,21 @@ namespace Draverio.Core.CAD.Shapes.Commands
                         }
                     }
                     break;
-                // Boldline and Intelegent_Connect read from the base target field, while the two
-                // tolerance settings read from the _target argument.
+                // Boldline and Intelegent_Connect, like the two tolerance settings, read from
+                // the _target argument.
                 case Enum_CADChangeProperty.Boldline:
                     {
-                        if (target is CADImage)
+                        if (_target is CADImage)
                         {
-                            return ((CADImage)target).Boldline;
+                            return ((CADImage)_target).Boldline;
                         }
                     }
                     break;
                 case Enum_CADChangeProperty.Intelegent_Connect:
                     {
-                        if (target is CADImage)
+                        if (_target is CADImage)
                         {
-                            return ((CADImage)target).Intelegent_Connect;
+                            return ((CADImage)_target).Intelegent_Connect;
                         }
                     }
                     break;
@@ -132,21 +132,20 @@ namespace Draverio.Core.CAD.Shapes.Commands
                             }
                         }
                         break;
-                    // As in GetValue, these two kinds write to the base target field rather than
-                    // _target.
+                    // As in GetValue, these two kinds write to the _target argument.
                     case Enum_CADChangeProperty.Boldline:
                         {
-                            if (target is CADImage)
+                            if (_target is CADImage)
                             {
-                                ((CADImage)target).Boldline = v;
+                                ((CADImage)_target).Boldline = v;
                             }
                         }
                         break;
                     case Enum_CADChangeProperty.Intelegent_Connect:
                         {
-                            if (target is CADImage)
+                            if (_target is CADImage)
                             {
-                                ((CADImage)target).Intelegent_Connect = v;
+                                ((CADImage)_target).Intelegent_Connect = v;
                             }
                         }
                         break;
