@@ -64,9 +64,9 @@ namespace Draverio.Core.CAD.Shapes
                 {
                     VectorF d = ctls[i + 1] - ctls[i];
                     float len2 = d.Length;
-                    // Chord mode spaces knots by the square root of each segment's length, not its
-                    // full length.
-                    if (spline.Flag == Enum_CADBSplineFlag.Chord)
+                    // Knots are spaced by each segment's full length; only the centripetal mode
+                    // uses the square root of it.
+                    if (spline.Flag == Enum_CADBSplineFlag.CenterwardParametilize)
                         len2 = (float)Math.Sqrt(len2);
 
                     len += len2;
