@@ -36,7 +36,7 @@ namespace Draverio.View.CAD.Arguments
         /// Defaults to "HMIPLINE", so a dialog opened without a selection already has a type.
         /// </summary>
         public static readonly DependencyProperty SelectedTypeProperty =
-            DependencyProperty.Register("SelectedType", typeof(string), typeof(CADTable),
+            DependencyProperty.Register("SelectedType", typeof(string), typeof(AddArgumentDialog),
                 new PropertyMetadata("HMIPLINE"));
 
         public event RoutedEventHandler Yes;
