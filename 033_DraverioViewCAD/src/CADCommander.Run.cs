@@ -186,7 +186,7 @@ namespace Draverio.View.CAD
 
                         // A drawing with no file name yet goes through SaveAs instead.
                         if (String.IsNullOrEmpty(Common.App.MC.CAD.Filename)) {
-                            this.Execute(Common.App.MC.GetCommand(Enum_MUICommand.SaveAs));
+                            this.Execute(Common.App.MC.GetCommand(Enum_MUICommand.SaveCADAs));
                         } else {
                             Common.App.MC.SaveCAD(Common.App.MC.CAD.Filename);
                         }
