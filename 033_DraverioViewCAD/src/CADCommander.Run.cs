@@ -286,6 +286,8 @@ namespace Draverio.View.CAD
             if (edit.GlobalMode != Common.CAD.CADGlobalMode.None) { return; }
             ICADRoute r = edit.Route;
             if (r == null) { return; }
+            // Cleared before closing so that CloseCAD sees the drawing as unmodified.
+            edit.Core.IsModified = false;
             // The image may have been cleared while waiting, hence the null-conditional call.
             Common.App.MC.EditingImage?.Load(r);
             Common.App.MC.EditingImage = null;

@@ -332,6 +332,8 @@ namespace Draverio.View.CAD
             if (ed.GlobalMode != CADGlobalMode.Normal) return;
             var r = ed.Route;
             if (r == null) return;
+            // Cleared before closing so that CloseCAD sees the drawing as unmodified.
+            ed.Core.IsModified = false;
             App.MC.EditingImage?.Load(r);
             App.MC.EditingImage = null;
             App.MW.MainTab.Item_Remove(ed.Core);
