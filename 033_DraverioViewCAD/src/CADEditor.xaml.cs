@@ -1058,6 +1058,7 @@ namespace Draverio.View.CAD
             }
             foreach (ICADObject obj in core.Objects)
             {
+                this.Event_Remove(obj);
                 this.Event_Add(obj);
             }
         }
@@ -1461,6 +1462,7 @@ namespace Draverio.View.CAD
                             CADObject2GLSpirit sp = new CADObject2GLSpirit(this, line, null, true);
                             sp.TargetIndex = this.dashsp.PointSources.Count();
                             sp.Target = this.dashsp;
+                            this.dash2glsps.Add(sp);
                         }
                     }
                 }
