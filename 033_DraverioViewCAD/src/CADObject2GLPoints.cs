@@ -111,8 +111,8 @@ namespace Draverio.View.CAD
                 var src = (ICADBezier)_obj;
                 var dst = (GLBezierPoints)_pts;
                 dst.IsFrozen = true;
-                // Points are appended to whatever the buffer already holds. The change handler
-                // clears the buffer first.
+                // The buffer is cleared first, so a rebuild replaces the points it already holds.
+                dst.ControlPoints.Clear();
                 foreach (var Point in src.ControlPoints)
                 {
                     dst.ControlPoints.Add(new Point3F(Point.X, Point.Y, 0f));
