@@ -344,9 +344,8 @@ namespace Draverio.View.CAD
                 CADObject2GLPoints newpt = pt.CreateMirror(_newtarget);
                 s.points.Add(newpt);
             }
-            // Here the points go in at index 0, not at the mirror's targetindex recorded just
-            // above.
-            _newtarget.PointSources_AddRange(0, s.points.Select(pt => pt.Target));
+            // The points go in at the mirror's targetindex recorded just above.
+            _newtarget.PointSources_AddRange(s.targetindex, s.points.Select(pt => pt.Target));
             return s;
         }
 
@@ -383,8 +382,8 @@ namespace Draverio.View.CAD
             }
         }
         /// <summary>
-        /// Only the first item of an Add or Remove is handled, and its index is used directly in
-        /// both points and target.PointSources, so both lists must stay in step with the sequence.
+        /// Only the first item of an Add or Remove is handled; its index is used directly in points
+        /// and offset by targetindex in target.PointSources, so both lists must stay in step with the sequence.
         /// Move and Replace are ignored.
         /// </summary>
         private void OnSequenceCollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
@@ -405,7 +404,7 @@ namespace Draverio.View.CAD
                         points.Insert(e.NewStartingIndex, pt2);
                         if (target != null)
                         {
-                            target.PointSources.Insert(e.NewStartingIndex, pt2.Target);
+                            target.PointSources.Insert(targetindex + e.NewStartingIndex, pt2.Target);
                         }
                     }
                     break;
@@ -417,7 +416,7 @@ namespace Draverio.View.CAD
                         points.RemoveAt(e.OldStartingIndex);
                         if (target != null)
                         {
-                            target.PointSources.RemoveAt(e.OldStartingIndex);
+                            target.PointSources.RemoveAt(targetindex + e.OldStartingIndex);
                         }
                         // The removed points object is disposed only after it has left both lists.
                         pt2.Dispose();
@@ -446,7 +445,7 @@ namespace Draverio.View.CAD
                         points.Insert(e.NewStartingIndex, pt2);
                         if (target != null)
                         {
-                            target.PointSources.Insert(e.NewStartingIndex, pt2.Target);
+                            target.PointSources.Insert(targetindex + e.NewStartingIndex, pt2.Target);
                         }
                     }
                     break;
@@ -458,7 +457,7 @@ namespace Draverio.View.CAD
                         points.RemoveAt(e.OldStartingIndex);
                         if (target != null)
                         {
-                            target.PointSources.RemoveAt(e.OldStartingIndex);
+                            target.PointSources.RemoveAt(targetindex + e.OldStartingIndex);
                         }
                         pt2.Dispose();
                     }
