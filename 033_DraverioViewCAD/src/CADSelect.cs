@@ -155,8 +155,8 @@ namespace Draverio.View.CAD
         }
 
         /// <summary>
-        /// The control points decide the handles, so the actions are fetched again and rewritten
-        /// from the object's existing MpIndex.
+        /// The control points decide the handles, so the actions are fetched again and all handles
+        /// are laid out again from offset zero.
         /// </summary>
         private void OnBezierControlPointsChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
@@ -166,10 +166,7 @@ namespace Draverio.View.CAD
             int index = 0;
             if (obj.IsFrozen) return;
             if (!this.selecthash.TryGetValue(obj, out index)) return;
-            CADSelectInternalContext inctx = this.inctxs[index];
-            inctx.UpdateMouseActions(this.editor?.Core);
-            this.UpdateMousePoint(inctx);
-            this.mp_points.UpdateData();
+            this.UpdateAllMousePoints();
         }
 
         private void OnBSplineControlPointsChanged(object sender, NotifyCollectionChangedEventArgs e)
@@ -180,10 +177,7 @@ namespace Draverio.View.CAD
             int index = 0;
             if (obj.IsFrozen) return;
             if (!this.selecthash.TryGetValue(obj, out index)) return;
-            CADSelectInternalContext inctx = this.inctxs[index];
-            inctx.UpdateMouseActions(this.editor?.Core);
-            this.UpdateMousePoint(inctx);
-            this.mp_points.UpdateData();
+            this.UpdateAllMousePoints();
         }
 
         //============================
@@ -365,9 +359,13 @@ namespace Draverio.View.CAD
 
         public void UpdateAllMousePoints()
         {
+            // Outside routing mode the offsets are laid out again from zero in inctxs order.
+            bool relayout = !this.editor.IsRouteMode;
+            if (relayout) this.mp_points.Data.Count = 0;
             foreach (var inctx in this.inctxs)
             {
                 inctx.UpdateMouseActions(this.editor?.Core);
+                if (relayout) inctx.MpIndex = this.mp_points.Data.Count;
                 this.UpdateMousePoint(inctx);
             }
             this.mp_points.UpdateData();
