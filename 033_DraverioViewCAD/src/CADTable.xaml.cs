@@ -111,6 +111,7 @@ namespace Draverio.View.CAD
                 // The checks below are separate ifs, not else-ifs. A property that implements
                 // several of these interfaces gets one box per match, and a property that matches
                 // none gets no box.
+                if (editor != null)
                 foreach (var prop in shape.GetTableProperties(editor.Core))
                 {
                     if (prop is ICADChangeProperty<PointF>)
@@ -250,10 +251,17 @@ namespace Draverio.View.CAD
         {
             editor = this.FindAncestor<CADEditor>();
             if (editor?.select != null) editor.select.CollectionChanged += OnSelectionChanged;
+            if (Core != null)
+            {
+                Core.PropertyChanged -= OnCorePropertyChanged;
+                Core.PropertyChanged += OnCorePropertyChanged;
+            }
+            Update();
         }
         private void OnUnloaded(object sender, RoutedEventArgs e)
         {
             if (editor?.select != null) editor.select.CollectionChanged -= OnSelectionChanged;
+            if (Core != null) Core.PropertyChanged -= OnCorePropertyChanged;
             editor = null;
         }
 
