@@ -79,11 +79,12 @@ namespace Draverio.View.CAD.Dialogs
             // Without a core there is no layer list to extend, so the click does nothing.
             if (this.Core == null) return;
             CADLayer layer = new CADLayer();
-            // The new layer's name and index both come from the count plus one. With three layers,
-            // the new one is named "4" with index 4. After removals this value can repeat an
-            // existing name.
-            layer.Name = (this.Core.Layers.Count() + 1).ToString();
-            layer.Index = this.Core.Layers.Count() + 1;
+            // The new layer's name and index both come from the highest existing index plus one.
+            // With layers 1, 2 and 3, the new one is named "4" with index 4. After removals this
+            // value still differs from every existing index.
+            int nextIndex = this.Core.Layers.Select(l => l.Index).DefaultIfEmpty(0).Max() + 1;
+            layer.Name = nextIndex.ToString();
+            layer.Index = nextIndex;
             this.Core.AddLayer(layer);
         }
         /// <summary>
