@@ -315,8 +315,12 @@ namespace Draverio.View.CAD.Editing.Steps
         /// </summary>
         public override void Cancel()
         {
-            // Cancelling ends the open-ended sequence by adding the spline to the drawing.
-            cad.StackAddObject(target);
+            // Cancelling ends the open-ended sequence by adding the spline to the drawing once a
+            // point has been confirmed.
+            if (step > 0)
+            {
+                cad.StackAddObject(target);
+            }
         }
     }
 }
