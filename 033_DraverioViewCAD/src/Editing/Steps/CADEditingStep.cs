@@ -594,6 +594,7 @@ namespace Draverio.View.CAD.Editing.Steps
             baseline = that.baseline;
             oldpoint = that.oldpoint;
             iscopying = that.iscopying;
+            optionals = that.optionals;
             if (previous != null || next != null)
             {
                 sequence = new CADSequence();

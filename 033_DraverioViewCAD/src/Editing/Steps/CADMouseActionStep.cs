@@ -427,6 +427,7 @@ public class CADMouseActionStep : CADEditingFromBasePointStep
         baseline = that.baseline;
         oldpoint = that.oldpoint;
         iscopying = that.iscopying;
+        optionals = that.optionals;
         if (previous != null || next != null)
         {
             sequence = new CADSequence();
