@@ -256,7 +256,7 @@ namespace Draverio.View.CAD.Editing.Steps
                     // gives 3.
                     if (isanglespandecided)
                     {
-                        itemsnumber = (int)(this.angletotal / anglespan);
+                        itemsnumber = anglespan != 0 ? (int)(this.angletotal / anglespan) : 1;
                     }
                     else
                     {
