@@ -229,8 +229,8 @@ namespace Draverio.View.CAD.Editing.Steps
         {
             get
             {
-                // The mirrored copy is previewed only while the axis end point is being picked.
-                if (Mode == Enum_LineStepMode.ParallelAxisEndPoint)
+                // The mirrored copy is previewed while segment end points are being picked.
+                if (Mode == Enum_LineStepMode.EndPoint && parallelline != null)
                 {
                     return new ICADObject[] { parallelline };
                 }
@@ -459,6 +459,10 @@ namespace Draverio.View.CAD.Editing.Steps
                     nexttarget = new CADLine()
                     {
                         StartPoint = target.EndPoint
+                    };
+                    parallelline = new CADLine()
+                    {
+                        StartPoint = parallelline.EndPoint
                     };
                 }
                 else if (step == 4)
