@@ -430,6 +430,10 @@ namespace Draverio.View.CAD.Editing.Steps
                                 ICADTransformGroup gr = group[0].Clone() as ICADTransformGroup;
                                 group.Add(gr); 
                             }
+                            while (group.Count > rownumber)
+                            {
+                                group.RemoveLast();
+                            }
                         }
                         var transformobj = target as ICADTransformFromOne;
                         if (transformobj != null)
@@ -437,6 +441,10 @@ namespace Draverio.View.CAD.Editing.Steps
                             while (transformobj.GetTransCount() < rownumber)
                             {
                                 transformobj.AddTransform(MatrixF.Identity);
+                            }
+                            while (transformobj.GetTransCount() > rownumber)
+                            {
+                                transformobj.RemoveLastTransform();
                             }
                         }
                         break;
@@ -473,6 +481,10 @@ namespace Draverio.View.CAD.Editing.Steps
                                 ICADTransformGroup gr = group2[0].Clone() as ICADTransformGroup;
                                 group2.Add(gr);
                             }
+                            while (group2.Count > rownumber * columnnumber)
+                            {
+                                group2.RemoveLast();
+                            }
                         }
                         var transformobj2 = target as ICADTransformFromOne;
                         if (transformobj2 != null)
@@ -480,6 +492,10 @@ namespace Draverio.View.CAD.Editing.Steps
                             while (transformobj2.GetTransCount() < rownumber * columnnumber)
                             {
                                 transformobj2.AddTransform(MatrixF.Identity);
+                            }
+                            while (transformobj2.GetTransCount() > rownumber * columnnumber)
+                            {
+                                transformobj2.RemoveLastTransform();
                             }
                         }
                         break;
