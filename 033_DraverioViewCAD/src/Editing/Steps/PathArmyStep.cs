@@ -292,6 +292,7 @@ namespace Draverio.View.CAD.Editing.Steps
                                 break;
                             case Enum_EditingStepInputType.Length:
                                 itemsspan = len;
+                                itemsnumber = 1024;
 
                                 baseline.StartPoint = pathobj.StartPoint;
                                 // Draws a horizontal guide of length len, leftward from the path
