@@ -33,8 +33,8 @@ namespace Draverio.View.CAD.Routes
         private Dictionary<T, GLArrow> object2arrows;
 
         /// <summary>
-        /// Set during AddRange and RemoveRange so the per-item events are skipped and one batched
-        /// event is handled instead.
+        /// Set during AddRange and RemoveRange so the per-item events are skipped; AddRange then
+        /// handles one batched event, RemoveRange one event per removed object, from the end.
         /// </summary>
         private bool _ignore_collectionchanged;
 
@@ -123,7 +123,13 @@ namespace Draverio.View.CAD.Routes
                 }
             }
             this._ignore_collectionchanged = false;
-            this.OnCollectionChanged(this.objects, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, temps.ToList(), 0));
+            for (var i = list.Count - 1; i >= 0; --i)
+            {
+                if (temps.Contains(list[i]) == true)
+                {
+                    this.OnCollectionChanged(this.objects, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, list[i], i));
+                }
+            }
         }
 
         public void Reset()
@@ -134,10 +140,13 @@ namespace Draverio.View.CAD.Routes
             {
                 t.PropertyChanged -= OnObjectPropertyChanged;
             }
-            // Target must be set here. It is frozen while its arrow list is rebuilt in the order
+            // When a target is set, it is frozen while its arrow list is rebuilt in the order
             // of Objects.
-            this.target.IsFrozen = true;
-            this.target.Arrows.Clear();
+            if (this.target != null)
+            {
+                this.target.IsFrozen = true;
+                this.target.Arrows.Clear();
+            }
             this.object2arrows.Clear();
 
             for (var i = 0; i < this.objects.Count(); ++i)
@@ -147,9 +156,15 @@ namespace Draverio.View.CAD.Routes
 
                 t.PropertyChanged += OnObjectPropertyChanged;
                 this.object2arrows.Add(t, arrow);
-                this.target.Arrows.Add(arrow);
+                if (this.target != null)
+                {
+                    this.target.Arrows.Add(arrow);
+                }
             }
-            this.target.IsFrozen = false;
+            if (this.target != null)
+            {
+                this.target.IsFrozen = false;
+            }
         }
         public GLArrow GetArrow(T obj)
         {
