@@ -31,6 +31,7 @@ namespace Draverio.View.CAD.Routes
         FormattedText ft_header;
 
         CADRoutePanel panel;
+        INotifyCollectionChanged subscribedSelect;
 
         public CADRouteItemView() : base()
         {
@@ -79,17 +80,16 @@ namespace Draverio.View.CAD.Routes
             // stop redrawing on selection changes.
             if (e.Property == IsVisibleProperty)
             {
-                var editor = App.CADEditor.ActivedItem;
-                if (editor != null)
+                if (subscribedSelect != null)
                 {
-                    if (IsVisible)
-                    {
-                        editor.Select.CollectionChanged += OnSelectionChanged;
-                    }
-                    else
-                    {
-                        editor.Select.CollectionChanged -= OnSelectionChanged;
-                    }
+                    subscribedSelect.CollectionChanged -= OnSelectionChanged;
+                    subscribedSelect = null;
+                }
+                var editor = App.CADEditor.ActivedItem;
+                if (editor != null && IsVisible)
+                {
+                    subscribedSelect = editor.Select;
+                    subscribedSelect.CollectionChanged += OnSelectionChanged;
                 }
                 if (IsVisible) InvalidateVisual();
             }
@@ -113,6 +113,12 @@ namespace Draverio.View.CAD.Routes
             if (actwidth < 1 || actheight < 1) return;
 
             var editor = App.CADEditor.ActivedItem;
+            if (IsVisible && editor != null && editor.Select != null && !ReferenceEquals(subscribedSelect, editor.Select))
+            {
+                if (subscribedSelect != null) subscribedSelect.CollectionChanged -= OnSelectionChanged;
+                subscribedSelect = editor.Select;
+                subscribedSelect.CollectionChanged += OnSelectionChanged;
+            }
             // Selection outranks hover, so a selected row keeps its blue border under the mouse.
             if (obj != null && editor != null && (editor.Select?.Contains(obj) == true))
             {
