@@ -36,6 +36,7 @@ namespace Draverio.View.CAD.Routes
         {
             if (e.OldValue is ICADRoute) ((ICADRoute)e.OldValue).CollectionChanged -= OnRouteCollectionChanged;
             if (e.NewValue is ICADRoute) ((ICADRoute)e.NewValue).CollectionChanged += OnRouteCollectionChanged;
+            focusobject = null;
             // A new provider is created on every change, which refreshes the list; when Core
             // becomes null the old provider stays.
             if (Core != null) UI_List.ItemProvider = new CADRouteItemViewProvider(Core);
