@@ -38,23 +38,31 @@ namespace Draverio.View.CAD.Routes
         }
         protected void OnPreviewObjectChanged(DependencyPropertyChangedEventArgs e) { }
 
+        private ICADSelect subscribedSelect;
+
         protected override void OnPropertyChanged(DependencyPropertyChangedEventArgs e)
         {
             base.OnPropertyChanged(e);
             // Subscribes to the active editor's selection while visible and unsubscribes when
-            // hidden. The add and the remove must hit the same ActivedItem, or a handler stays
-            // attached to a previous editor.
+            // hidden. The selection subscribed to is kept, so the remove hits it even after
+            // another editor has become active.
             if (e.Property == IsVisibleProperty)
             {
                 if (IsVisible)
                 {
                     if (App.CADEditor.ActivedItem != null)
-                        App.CADEditor.ActivedItem.Select.CollectionChanged += OnSelectionChanged;
+                    {
+                        if (subscribedSelect != null)
+                            subscribedSelect.CollectionChanged -= OnSelectionChanged;
+                        subscribedSelect = App.CADEditor.ActivedItem.Select;
+                        subscribedSelect.CollectionChanged += OnSelectionChanged;
+                    }
                 }
                 else
                 {
-                    if (App.CADEditor.ActivedItem != null)
-                        App.CADEditor.ActivedItem.Select.CollectionChanged -= OnSelectionChanged;
+                    if (subscribedSelect != null)
+                        subscribedSelect.CollectionChanged -= OnSelectionChanged;
+                    subscribedSelect = null;
                 }
                 // Refreshes immediately with a Reset so the panel matches the current selection on
                 // show and on hide. OnSelectionChanged ignores its arguments.
