@@ -273,6 +273,7 @@ namespace Draverio.View.Images.HotKeyPrints
                 bmp1.Width, bmp1.Height), ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
 
             // 像素指针
+            bmp0.Lock();
             IntPtr bmp0Ptr = bmp0.BackBuffer;
             // Format32bppArgb is stored as B, G, R, A bytes, which is why index 0 is blue and
             // index 3 is alpha. The icon's back buffer is assumed to use the same 4-byte order.
@@ -350,6 +351,8 @@ namespace Draverio.View.Images.HotKeyPrints
             }
 
             // 解锁像素
+            bmp0.AddDirtyRect(new System.Windows.Int32Rect(0, 0, bmp0.PixelWidth, bmp0.PixelHeight));
+            bmp0.Unlock();
             bmp1.UnlockBits(bmpData);
         }
     }
