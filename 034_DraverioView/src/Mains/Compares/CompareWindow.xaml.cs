@@ -281,8 +281,8 @@ namespace Draverio.View.Mains.Compares
 		}
 		/// <summary>
 		/// A null Core drops the looked-at items first; each setter runs its own change callback.
-		/// UpdateTargetList may select a new target and rebuild the difference lists before
-		/// UpdateLSYNList reads ProgramDifferenceList.
+		/// The difference lists are rebuilt for the new Core even when UpdateTargetList keeps the
+		/// selected target, before UpdateLSYNList reads ProgramDifferenceList.
 		/// </summary>
 		protected virtual void OnCoreChanged(DependencyPropertyChangedEventArgs e)
 		{
@@ -294,6 +294,10 @@ namespace Draverio.View.Mains.Compares
 			}
 
 			UpdateTargetList();
+			UpdateProgramDifferenceList();
+			UpdateFuncBlockDifferenceList();
+			UpdateModbusDifferenceList();
+			UpdateParamsDifferenceList();
 			UpdateLSYNList();
 		}
 		public IList<CompareSeries> SeriesList
