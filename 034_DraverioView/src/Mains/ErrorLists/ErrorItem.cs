@@ -689,7 +689,7 @@ namespace Draverio.View.Mains.ErrorLists
             {
                 return string.Format(Common.Properties.Resources.Format_ErrorLocation_0Modbus_1Line
                     , this.Modbus.Parent.Name
-                    , this.Modbus.ID
+                    , this.Modbus.ID + 1
                     );
             }
             else if (this.SfcError != null)
