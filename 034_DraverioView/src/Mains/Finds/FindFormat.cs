@@ -454,6 +454,7 @@ namespace Draverio.View.Mains.Finds
                     if (j > 0) sb.Append(' ');
                     sb.Append(replace[j].Text);
                 }
+                while (tc > 1 && (text[i + tc - 1] == ' ' || text[i + tc - 1] == '\t')) tc--;
                 // The minus one offsets the loop's own increment, so scanning resumes just after
                 // the matched characters.
                 i += tc - 1;
