@@ -616,6 +616,8 @@ namespace Draverio.View.Mains.Finds
                     i = (i << 4) + (c - 'A') + 10;
                 else
                 {
+                    if (a == start)
+                        return -1;
                     // Values from 0x80000000 upward become negative in the int cast.
                     i0 = (int)i;
                     return a;
@@ -626,7 +628,8 @@ namespace Draverio.View.Mains.Finds
                     return a;
                 }
             }
-            return -1;
+            i0 = (int)i;
+            return start < text.Length ? text.Length : -1;
         }
 
         //  匹配值
@@ -705,7 +708,7 @@ namespace Draverio.View.Mains.Finds
                 if (Access != Enum_IValAccessType.Const)
                     return false;
 
-                double d0 = StartValue, d1 = EndValue;
+                double d0 = Bas == Enum_IValBaseType.H ? Start : StartValue, d1 = Bas == Enum_IValBaseType.H ? End : EndValue;
                 if (store.Dat.E == Enum_IValDataType.FLOAT)
                 {
                     float f = store.GetFloat();
@@ -959,7 +962,7 @@ namespace Draverio.View.Mains.Finds
                         (int)(StartValue == EndValue ? StartValue : StartValue + valdelta));
                 case Enum_IValBaseType.H:
                     // Written as uppercase hex without padding, so 255 gives "HFF".
-                    return string.Format("H{0:X}", (int)(StartValue == EndValue ? StartValue : StartValue + valdelta));
+                    return string.Format("H{0:X}", Start == End ? Start : Start + valdelta);
                 default:
                     return GetText(val, 0, 0, 0);
             }
@@ -1175,7 +1178,7 @@ namespace Draverio.View.Mains.Finds
             // For integer constants the offset is truncated to int. A find range 10..20 matching
             // 13, with a replacement range 100..110, gives "K103".
             if (this.Bas == Enum_IValBaseType.K || this.Bas == Enum_IValBaseType.H)
-                return replace.GetText(val, (int)(val.Store.GetInt() - StartValue));
+                return replace.GetText(val, (int)(val.Store.GetInt() - (this.Bas == Enum_IValBaseType.H ? Start : StartValue)));
 
             // The matched value's offset inside the find range is carried into the replacement.
             // With a find range of 100..199 and a replacement range of 200..299, a matched index
