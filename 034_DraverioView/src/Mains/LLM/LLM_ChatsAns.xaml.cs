@@ -479,6 +479,9 @@ namespace Draverio.View.Mains.LLM
                 if (lad == null)
                     lad = App.MC.Pro.Main;
                 App.MW.MainTab.Item_Show(lad);
+                ladv = App.LV?.ActivedItem as LadView;
+                if (ladv == null)
+                    return;
                 // 为了让 PLCagent todo 有一个模式区别，在此
                 if (!string.IsNullOrEmpty(qaw.Agent_PLC_JsonFile) )
                 {
