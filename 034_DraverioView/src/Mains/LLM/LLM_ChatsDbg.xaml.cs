@@ -84,6 +84,8 @@ namespace Draverio.View.Mains.LLM
             // 转换使用异步方式进行的。
             var stream = AnswerStream;
             if (stream is null) return;
+            asyncdone = false;
+            md_async_done = 0;
 
             // The stream is read on a thread-pool task while the timer below drains textqueue on
             // the UI thread. The two sides meet only through the locked queue and the flags.
