@@ -124,7 +124,6 @@ namespace Draverio.View.Mains.MainTabs
                 _new_pro.LadChanged += OnLadChanged;
                 _new_pro.FbkChanged += OnFbkChanged;
                 _new_pro.StChanged += OnStChanged;
-                Item_Add(_new_pro.Main);
             }
             Item_Clear();
             var _screen = UDV?.Screens?.FirstOrDefault(_s => _s.IsStartPoint);
