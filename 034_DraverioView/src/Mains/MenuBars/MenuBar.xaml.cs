@@ -116,7 +116,7 @@ namespace Draverio.View.Mains.MenuBars
         if ( e.Tree.E != Enum_MenuBarTreeStatus.Group )
           return;
 
-        int ix = e.Tree.Parent.Children.IndexOf( e.Tree );
+        int ix = GroupIndexOf( e.Tree );
         // Group views come from the root pool, and each Alloc is paired with a Free on remove or
         // reset. root must be set before a tree with Group children is assigned.
         MenuBarGroup uiGroup = root.heap_mbgroups.Alloc();
@@ -131,7 +131,7 @@ namespace Draverio.View.Mains.MenuBars
         if ( e.Tree.E != Enum_MenuBarTreeStatus.Group )
           return;
 
-        int ix = e.Tree.Parent.Children.IndexOf( e.Tree );
+        int ix = GroupIndexOf( e.Tree );
         MenuBarGroup uiGroup = ui_groups[ix];
         ui_groups.RemoveAt( ix );
         Children.RemoveAt( ix );
@@ -145,6 +145,20 @@ namespace Draverio.View.Mains.MenuBars
           return;
         Reset();
       }
+    }
+
+    // Only Group children have views, so a node's view index counts the Group siblings before it.
+    private int GroupIndexOf( MenuBarTree node )
+    {
+      int ix = 0;
+      foreach ( MenuBarTree sibling in node.Parent.Children )
+      {
+        if ( sibling == node )
+          break;
+        if ( sibling.E == Enum_MenuBarTreeStatus.Group )
+          ix++;
+      }
+      return ix;
     }
 
     public MenuBarTopLabel Label
