@@ -184,10 +184,10 @@ namespace Draverio.View.Mains.MenuBars
             if (e.Action == Enum_MenuBarTreeChangeAction.Insert)
             {
                 // Only direct children of this group's tree have controls here; changes deeper in
-                // the tree are ignored. The panel position comes from the node's index among its
-                // siblings, so panel order follows tree order.
+                // the tree are ignored. The panel position comes from the number of earlier
+                // siblings that have controls, so panel order follows tree order.
                 if (e.Tree.Parent != this.Tree) return;
-                int index = e.Tree.Parent.Children.IndexOf(e.Tree);
+                int index = e.Tree.Parent.Children.TakeWhile(c => c != e.Tree).Count(c => c.E == Enum_MenuBarTreeStatus.One || c.E == Enum_MenuBarTreeStatus.OneWithLastChildOccupied || c.E == Enum_MenuBarTreeStatus.Vertical);
                 // One and OneWithLastChildOccupied both become buttons, Vertical becomes a
                 // vertical stack, and any other status gets no control.
                 if (e.Tree.E == Enum_MenuBarTreeStatus.One || e.Tree.E == Enum_MenuBarTreeStatus.OneWithLastChildOccupied)
@@ -209,8 +209,9 @@ namespace Draverio.View.Mains.MenuBars
             if (e.Action == Enum_MenuBarTreeChangeAction.Remove)
             {
                 if (e.Tree.Parent != this.Tree) return;
-                int index = e.Tree.Parent.Children.IndexOf(e.Tree);
-                UIElement ele = SP_0.Children[index];
+                UIElement ele = SP_0.Children.Cast<UIElement>().FirstOrDefault(c => (c as MenuBarButton)?.Tree == e.Tree || (c as MenuBarVertical)?.Tree == e.Tree);
+                if (ele == null) return;
+                int index = SP_0.Children.IndexOf(ele);
                 // Remove the control from the panel before freeing it, so a pooled control is
                 // never still a child here.
                 SP_0.Children.RemoveAt(index);
