@@ -95,9 +95,8 @@ namespace Draverio.View.Mains.MenuBars
                 {
                     return;
                 }
-                // The tree index is used as the panel index. This holds only while every child of
-                // Tree is One or OneWithLastChildOccupied.
-                int id = e.Tree.Parent.Children.IndexOf(e.Tree);
+                // The panel index is the number of One-type siblings that precede this node.
+                int id = PanelIndexOf(e.Tree);
                 var btn = root.heap_mbsbuttons.Alloc();
                 btn.Tree = e.Tree;
                 ui_btns.Insert(id, btn);
@@ -115,7 +114,7 @@ namespace Draverio.View.Mains.MenuBars
                 }
                 // Remove raises Changed while the node is still in the list, so this index is
                 // still valid.
-                int id = e.Tree.Parent.Children.IndexOf(e.Tree);
+                int id = PanelIndexOf(e.Tree);
                 var btn = Children[id] as MenuBarSmallButton;
                 Children.RemoveAt(id);
                 ui_btns.RemoveAt(id);
@@ -131,6 +130,22 @@ namespace Draverio.View.Mains.MenuBars
                 }
                 Reset();
             }
+        }
+        private int PanelIndexOf(MenuBarTree node)
+        {
+            int id = 0;
+            foreach (MenuBarTree child in node.Parent.Children)
+            {
+                if (child == node)
+                {
+                    break;
+                }
+                if (child.E == Enum_MenuBarTreeStatus.One || child.E == Enum_MenuBarTreeStatus.OneWithLastChildOccupied)
+                {
+                    id++;
+                }
+            }
+            return id;
         }
         private void Reset()
         {
