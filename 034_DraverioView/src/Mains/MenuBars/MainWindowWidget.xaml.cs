@@ -365,7 +365,7 @@ namespace Draverio.View.Mains.Windows
         {
             if (UI_KeyCover.Status == Enum_MenuBarKeyCoverStatus.LabelSelecting)
             {
-                UI_MenuBar.SelectedIndex = UI_MenuBar.Tree.Children.IndexOf(tree);
+                UI_MenuBar.SelectedIndex = UI_MenuBar.TopIndexOf(tree);
                 UI_KeyCover.Status = Enum_MenuBarKeyCoverStatus.ContentSelecting;
                 return;
             }

@@ -80,11 +80,10 @@ namespace Draverio.View.Mains.MenuBars
                     }
                     break;
                 case Enum_MenuBarKeyCoverStatus.ContentSelecting:
-                    // Check SelectedIndex before indexing the tree; when it is out of range, the
-                    // badges are left as they are.
-                    if (this.root?.MenuBar?.Tree != null && this.root.MenuBar.SelectedIndex >= 0 && this.root.MenuBar.SelectedIndex < this.root.MenuBar.Tree.Count)
+                    // With no tab selected, the badges are left as they are.
+                    if (this.root?.MenuBar?.SelectedTree != null)
                     {
-                        UpdateMenuBarTree(this.root.MenuBar.Tree[this.root.MenuBar.SelectedIndex], ref i);
+                        UpdateMenuBarTree(this.root.MenuBar.SelectedTree, ref i);
                         while (i < this.Children.Count) HideItem(i++);
                     }
                     break;
@@ -99,8 +98,8 @@ namespace Draverio.View.Mains.MenuBars
                     if (this.root?.MenuBar?.Tree != null) FillTreeList(list, this.root.MenuBar.Tree, keyinputted);
                     break;
                 case Enum_MenuBarKeyCoverStatus.ContentSelecting:
-                    if (this.root?.MenuBar?.Tree != null && this.root.MenuBar.SelectedIndex >= 0 && this.root.MenuBar.SelectedIndex < this.root.MenuBar.Tree.Count)
-                        FillTreeList(list, this.root.MenuBar.Tree[this.root.MenuBar.SelectedIndex], keyinputted);
+                    if (this.root?.MenuBar?.SelectedTree != null)
+                        FillTreeList(list, this.root.MenuBar.SelectedTree, keyinputted);
                     break;
             }
             return list;

@@ -235,7 +235,7 @@ namespace Draverio.View.Mains.MenuBars
                 if (e.Tree.E != Enum_MenuBarTreeStatus.Top) { return; }
 
                 // 切り取った木に対して UI を 作成
-                int index = e.Tree.Parent.Children.IndexOf(e.Tree);
+                int index = this.TopIndexOf(e.Tree);
                 MenuBarTopLabel topLabel = this.heap_toplabels.Alloc();
                 MenuBar tree             = this.heap_menubars.Alloc();
                 tree.Tree     = e.Tree;
@@ -253,7 +253,10 @@ namespace Draverio.View.Mains.MenuBars
                 if (e.Tree.E != Enum_MenuBarTreeStatus.Top) { return; }
 
                 // 切り取った木に対応する UI を 開放
-                int index = e.Tree.Parent.Children.IndexOf(e.Tree);
+                int index = this.TopIndexOf(e.Tree);
+                int selected = this.SelectedIndex;
+                // Deselecting first takes the shown bar out of GD_Main while the lists still match.
+                if (index <= selected) { this.SelectedIndex = -1; }
                 MenuBar       tree   = this.ui_bars[index];
                 MenuBarTopLabel topLabel = this.ui_tops[index];
                 this.ui_bars.RemoveAt(index);
@@ -261,6 +264,8 @@ namespace Draverio.View.Mains.MenuBars
                 this.SP_Top.Children.RemoveAt(index);
                 this.heap_menubars.Free(tree);
                 this.heap_toplabels.Free(topLabel);
+                if (index < selected) { this.SelectedIndex = selected - 1; }
+                else if (index == selected) { this.SelectedIndex = Math.Min(index, this.ui_tops.Count - 1); }
 
                 return;
             }
@@ -547,16 +552,35 @@ namespace Draverio.View.Mains.MenuBars
             foreach (MenuBar bar in this.ui_bars) { bar.ApplyConfig(); }
         }
         /// <summary>
+        /// 親の子のうち、指定した木より前にある Top の数を 返します。
+        /// </summary>
+        internal int TopIndexOf(MenuBarTree t)
+        {
+            int index = 0;
+            foreach (MenuBarTree child in t.Parent.Children)
+            {
+                if (child == t) { break; }
+                if (child.E == Enum_MenuBarTreeStatus.Top) { index++; }
+            }
+            return index;
+        }
+        /// <summary>
+        /// 選択中のタブの 木です。タブが 選択されていなければ null です。
+        /// </summary>
+        internal MenuBarTree SelectedTree => this.SelectedIndex >= 0 && this.SelectedIndex < this.ui_bars.Count ? this.ui_bars[this.SelectedIndex].Tree : null;
+        /// <summary>
         /// 言語を 入れ替えて、UI テキストを 更新します。
         /// </summary>
         public void IvLang()
         {
-            // Tree must be non-null, and ui_tops is indexed by position in Tree.Children, so this
-            // expects one tab per child in the same order.
+            // Tree must be non-null, and ui_tops holds one tab per Top child of Tree, in the same
+            // order.
+            int top = 0;
             for (int i = 0; i < this.Tree.Children.Count; i++)
             {
                 MenuBarTree  mna = this.Tree.Children[i];
-                MenuBarTopLabel content = this.ui_tops [i];
+                if (mna.E != Enum_MenuBarTreeStatus.Top) { mna.IvLang(); continue; }
+                MenuBarTopLabel content = this.ui_tops [top++];
                 
                 mna.IvLang();
                 // SetValue raises no change when the new value equals the current one. Going
