@@ -314,7 +314,7 @@ namespace Draverio.View.Mains.ProjTrees
             }
             ProjTreeItem fbkfolder = new ProjTreeItem
                 (Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.FuncBlock, Common.Properties.Resources.FuncBlock);
-            ProjTreeFolder fbkptf = new ProjTreeFolder(ladfolder, Common.Properties.Resources.FuncBlock);
+            ProjTreeFolder fbkptf = new ProjTreeFolder(fbkfolder, Common.Properties.Resources.FuncBlock);
             fbkfolder.Data = fbkptf;
             MTreeCore mfbktc = tree.Add(fbkfolder);
             mfbktc.IsOrdered = true;
