@@ -400,9 +400,11 @@ namespace Draverio.View.Mains.ProjTrees
                         _ind = _vps.IndexOf('.');
                         if (_ind >= 0)
                         { _vps = _vps.SafeSub(_ind + 1); }
+                        else { _vps = string.Empty; }
                         _ind = _vpc.IndexOf('.');
                         if (_ind >= 0)
                         { _vpc = _vpc.SafeSub(_ind + 1); }
+                        else { _vpc = string.Empty; }
                     }
                     // 拷贝数据
                     while (_cnt-- > 0)
@@ -412,6 +414,14 @@ namespace Draverio.View.Mains.ProjTrees
                         FuncBlock _fbk = new FuncBlock((Project)App.MC.Pro);
                         _fbk.Load(_br);
                         _fbk.Name = _pro.Fbks.GetUniqueName(_fbk.Name, _fbk_ => _fbk_.Name, _fbk);
+                        // 更换集合路径
+                        if (!string.IsNullOrEmpty(_vpc))
+                        {
+                            if (string.IsNullOrEmpty(_vps))
+                            { _fbk.Path = $"{_vpc}.{_fbk.Path}"; }
+                            else
+                            { _fbk.Path = $"{_vpc}{_fbk.Path.SafeSub(_vps.Length)}"; }
+                        }
                         _pro.AddFbk(_fbk);
                     }
                 }
