@@ -150,10 +150,10 @@ namespace Draverio.View.Mains.ProjTrees
             while (item != null)
             {
                 if (item.Parent == null) { break; }
-                // Only the sibling directly before this node is searched at each level; the walk
+                // Every sibling before this node is searched, nearest first, at each level; the walk
                 // then moves up to the parent, and it stops without changing the selection once it
                 // reaches the root.
-                if (item.ID > 0 && _FindLast(item.Parent.Children[item.ID - 1])) { break; }
+                for (int i = item.ID - 1; i >= 0; i--) { if (_FindLast(item.Parent.Children[i])) { return; } }
                 item = item.Parent;
             }
         }
@@ -167,9 +167,9 @@ namespace Draverio.View.Mains.ProjTrees
             while (item != null)
             {
                 if (item.Parent == null) { break; }
-                // Mirrors FindPrevious: only the sibling directly after this node is searched at
+                // Mirrors FindPrevious: every sibling after this node is searched, nearest first, at
                 // each level before moving up to the parent.
-                if (item.ID + 1 < item.Parent.Children.Count() && _FindFirst(item.Parent.Children[item.ID + 1])) { break; }
+                for (int i = item.ID + 1; i < item.Parent.Children.Count(); i++) { if (_FindFirst(item.Parent.Children[i])) { return; } }
                 item = item.Parent;
             }
         }
