@@ -364,7 +364,7 @@ namespace Draverio.View.Mains.ProjTrees
                         t3 = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.StBlock, Common.Properties.Resources.STBlock);
                         t4 = new ProjTreeFolder(t3, Common.Properties.Resources.STBlock);
                         t3.Data = t4;
-                        t5 = t2.Add(t3);
+                        t5.Add(t3);
                         t5.IsOrdered = true;
                         stentry = t3;
                     }
