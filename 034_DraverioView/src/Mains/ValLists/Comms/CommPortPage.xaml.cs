@@ -285,10 +285,16 @@ namespace Draverio.View.Mains.ValLists.Comms
                 // left to the uncheck handler, which writes -1.
                 if(this.Core.HandleCode != null)
                 {
-                    this.Package.HandleCode = (Int32)this.Core.HandleCode.E;
-                    this.NetPortPackage.HandleCode = (Int32)this.Core.HandleCode.E;
-                    this.Package.ReFreshTree();
-                    this.NetPortPackage.ReFreshTree();
+                    if(this.Package != null)
+                    {
+                        this.Package.HandleCode = (Int32)this.Core.HandleCode.E;
+                        this.Package.ReFreshTree();
+                    }
+                    if(this.NetPortPackage != null)
+                    {
+                        this.NetPortPackage.HandleCode = (Int32)this.Core.HandleCode.E;
+                        this.NetPortPackage.ReFreshTree();
+                    }
                 }
                 break;
             }
@@ -606,12 +612,18 @@ namespace Draverio.View.Mains.ValLists.Comms
                 return;
             }
             // The packages use -1 as their unfiltered code, while the core uses null.
-            if(this.IsFilterHandleCode == false && this.Package != null && this.NetPortPackage != null)
+            if(this.IsFilterHandleCode == false)
             {
                 this._old_HandleCode = this.Core.HandleCode;
                 this.Core.HandleCode = null;
-                this.Package.HandleCode = -1;
-                this.NetPortPackage.HandleCode = -1;
+                if(this.Package != null)
+                {
+                    this.Package.HandleCode = -1;
+                }
+                if(this.NetPortPackage != null)
+                {
+                    this.NetPortPackage.HandleCode = -1;
+                }
             }
             else
             {
@@ -1165,21 +1177,24 @@ namespace Draverio.View.Mains.ValLists.Comms
             {
                 // Protocols are compared by E, so an unchanged selection keeps the package's
                 // existing object.
-                if(this.NetPortPackage.Protocol_Net.E != this.ParseNetProtocolType.E)
+                if(this.NetPortPackage != null && this.NetPortPackage.Protocol_Net.E != this.ParseNetProtocolType.E)
                 {
                     this.NetPortPackage.Protocol_Net = this.ParseNetProtocolType;
                 }
-                if(this.Package.Protocol.E != this.ParseSerialProtocolType.E)
+                if(this.Package != null && this.Package.Protocol.E != this.ParseSerialProtocolType.E)
                 {
                     this.Package.Protocol = this.ParseSerialProtocolType;
                 }
-                if(this.Core.HandleCode != null)
+                if(this.Core.HandleCode != null && this.Package != null)
                 {
                     this.Package.HandleCode = (Int32)this.Core.HandleCode.E;
+                }
+                if(this.Core.HandleCode != null && this.NetPortPackage != null)
+                {
                     this.NetPortPackage.HandleCode = (Int32)this.Core.HandleCode.E;
                 }
-                this.Package.IvDataTree();
-                this.NetPortPackage.IvDataTree();
+                this.Package?.IvDataTree();
+                this.NetPortPackage?.IvDataTree();
             }
             // The IsWorking change returns through OnCorePropertyChanged, which updates both start
             // captions.
