@@ -481,7 +481,7 @@ namespace Draverio.View.Mains.ValLists
         protected bool SearchList(string keyword, bool nearest, IList list, int startindex, out InteractionItem hititem, out int hitx, out int hity)
         {
             // 検索対象の一時変数
-            var tarval = this.Core.Parent.VS[keyword];
+            var tarval = this.Core?.Parent.VS[keyword];
 
             // 結果変数を初期化
             hititem = null;
@@ -545,7 +545,7 @@ namespace Draverio.View.Mains.ValLists
         protected bool SearchList(string keyword, bool nearest, IList list, int startindex, out InteractionOccupiedItem hititem, out int hitx, out int hity)
         {
             // 検索対象の一時変数
-            var tarval = this.Core.Parent.VS[keyword];
+            var tarval = this.Core?.Parent.VS[keyword];
 
             // 結果変数を初期化
             bool hit = false;
