@@ -52,7 +52,7 @@ namespace Draverio.View.Mains.ValLists.Interactions {
 				// バイナリサーチが効かないので、基本は全部舐める
 
 				start = -1;
-				// If nothing matches, start and count both stay -1, so Count reports -1.
+				// If nothing matches, start and count are reset to 0 after the scan, so Count reports 0.
 				count = -1;
 				// This finds only the first run of items whose kind equals the filter's kind, and
 				// matches after a gap are left out. For kinds X, D, D, Y, D and filter D, the
@@ -80,6 +80,11 @@ namespace Draverio.View.Mains.ValLists.Interactions {
 					// This handles a run that lasts to the end: with 5 items and start 3, count is
 					// 2.
 					count = core.Count - start;
+				}
+				// 一致なし
+				if( start < 0 ) {
+					start = 0;
+					count = 0;
 				}
 			}
 		}
