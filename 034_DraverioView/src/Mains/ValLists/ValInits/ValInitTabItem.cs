@@ -155,6 +155,8 @@ namespace Draverio.View.Mains.ValLists.ValInits
         /// </summary>
         public object Create(string propname, string text)
         {
+            if (oldlist == null)
+                return null;
             // This assumes the tab holds a ValInitList; any other list type throws
             // InvalidCastException.
             var list = (ValInitList)oldlist;

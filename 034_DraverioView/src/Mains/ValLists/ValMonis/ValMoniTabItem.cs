@@ -108,6 +108,7 @@ namespace Draverio.View.Mains.ValLists.ValMonis
 
         public object Create(string propname, string text)
         {
+            if (!(oldlist is ValMoniList)) { return null; }
             var l = (ValMoniList)oldlist;
             var it = new ValMoniItem(l);
 
