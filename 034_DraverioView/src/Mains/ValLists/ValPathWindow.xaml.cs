@@ -42,7 +42,7 @@ namespace Draverio.View.Mains.ValLists
         {
             // The panel always shows the first list of the core, and clearing Core clears List
             // with it.
-            List = Core != null ? Core[0] : null;
+            List = Core != null && Core.Count > 0 ? Core[0] : null;
             if (Core != null && Core.Count > 0 && SelectedTimeline != null)
             {
                 Core[0].RebrushActiveItems(SelectedTimeline);
