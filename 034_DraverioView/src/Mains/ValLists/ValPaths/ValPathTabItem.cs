@@ -48,6 +48,8 @@ namespace Draverio.View.Mains.ValLists.ValPaths
         public void Create(string propname, string text)
         {
             ValPathList list = (ValPathList)this.oldlist;
+            if (list == null)
+                return;
             ValPathItem item = new ValPathItem(list);
             // Only the Address and DataType columns set a value; any other column creates a blank
             // item. DataType matches by display text, and no match leaves it null.
