@@ -135,6 +135,11 @@ namespace Draverio.View.Mains.ValLists.ValPaths
 
             if (e.Property == ValPathToolTipMask.PaddingProperty || e.Property == ValPathToolTipMask.LogicalViewportProperty || e.Property == ValPathToolTipMask.TimelineProperty || e.Property == ValPathToolTipMask.ToplineMessageProperty || e.Property == ValPathToolTipMask.FontFamilyProperty || e.Property == ValPathToolTipMask.FontWeightProperty || e.Property == ValPathToolTipMask.FontStyleProperty || e.Property == ValPathToolTipMask.FontStretchProperty)
             {
+                // A Timeline change always redraws, so the marker is also cleared when it becomes NaN.
+                if (e.Property == ValPathToolTipMask.TimelineProperty)
+                {
+                    timer2update = true;
+                }
                 Update();
                 return;
             }
@@ -186,6 +191,27 @@ namespace Draverio.View.Mains.ValLists.ValPaths
 
         private void OnItemsCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
+            if (e.Action == NotifyCollectionChangedAction.Reset)
+            {
+                foreach (var item in listeneditems)
+                {
+                    item.PropertyChanged -= OnItemPropertyChanged;
+                }
+
+                listeneditems.Clear();
+
+                if (sender is IEnumerable<ValPathToolTipItem>)
+                {
+                    foreach (var nitem in (IEnumerable<ValPathToolTipItem>)sender)
+                    {
+                        if (listeneditems.Add(nitem))
+                        {
+                            nitem.PropertyChanged += OnItemPropertyChanged;
+                        }
+                    }
+                }
+            }
+
             if (e.OldItems != null)
             {
                 foreach (ValPathToolTipItem entry in e.OldItems)
