@@ -271,8 +271,8 @@ namespace Draverio.View.Programs.FuncBlocks
 
         /// <summary>
         /// ms is elapsed milliseconds; flow_velocity is a double, so 16 ms at 2000 per second adds
-        /// 32 without truncation. Returns true when the segment finished and the index moved on, or
-        /// when no render has built its geometry yet. Returns false otherwise.
+        /// 32 without truncation. Returns true when the segment finished or had no geometry and the
+        /// index moved on, or when the visual lines are not valid yet. Returns false otherwise.
         /// </summary>
         internal bool MoveFlowing(int ms)
         {
@@ -284,7 +284,22 @@ namespace Draverio.View.Programs.FuncBlocks
             //  检查对象。
 
             if (flowing == null)
-                return true;
+            {
+                if (!textview.VisualLinesValid)
+                    return true;
+
+                flowing = CreateGeometryOfSegments(flow_curindex, 1);
+                if (flowing == null)
+                {
+                    flow_curindex++;
+
+                    flow_rects = null;
+                    masked = null;
+
+                    InvalidateVisual();
+                    return true;
+                }
+            }
 
             //  生成矩形列表，失败则停止。
 
