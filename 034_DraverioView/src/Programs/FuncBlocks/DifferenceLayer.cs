@@ -45,6 +45,8 @@ namespace Draverio.View.Programs.FuncBlocks
 
             //  清除监听器。
 
+            if (Fbk is INotifyPropertyChanged)
+                ((INotifyPropertyChanged)Fbk).PropertyChanged -= OnFbkPropertyChanged;
             TextViewWeakEventManager.VisualLinesChanged.RemoveListener(textview, this);
             TextViewWeakEventManager.ScrollOffsetChanged.RemoveListener(textview, this);
 
