@@ -368,14 +368,14 @@ namespace Draverio.View.Programs.FuncBlocks
         /// <returns>单词</returns>
         public string GetCaretWord(out int index)
         {
-            // Starts at the character before the caret. If that character is not a cased letter or
-            // an underscore (a digit included), the caret position itself is used. At caret 0 the
+            // Starts at the character before the caret. If that character is not a letter, a digit
+            // or an underscore, the caret position itself is used. At caret 0 the
             // index stays -1 and the word is empty.
             index = CaretOffset - 1;
             if (index >= 0 && index < CharList.Count())
             {
                 char c = CharList[index];
-                if (!char.IsLower(c) && !char.IsUpper(c) && c != '_')
+                if (!char.IsLetterOrDigit(c) && c != '_')
                     index++;
             }
             return GetWord(ref index);
