@@ -709,7 +709,7 @@ namespace Draverio.View.Programs.Ladders
             }
             else if (this.E == Enum_LadTextLineBox.ArgumentStart)
             {
-                StringBuilder sb = new StringBuilder(this.UnitType.Name);
+                StringBuilder sb = new StringBuilder(this.UnitType.Name + (this.IsRisingEdge ? "P" : string.Empty));
                 // Spaces on both sides are harmless because runs of spaces are parsed as one.
                 foreach (String arg in this.Arguments) { sb.Append(" "); sb.Append(arg); sb.Append(" "); }
                 if (item is IValBaseType)
@@ -753,7 +753,7 @@ namespace Draverio.View.Programs.Ladders
             }
             else if (this.E == Enum_LadTextLineBox.Argument)
             {
-                StringBuilder sb = new StringBuilder(this.UnitType.Name);
+                StringBuilder sb = new StringBuilder(this.UnitType.Name + (this.IsRisingEdge ? "P" : string.Empty));
                 // Every argument except the last, partial one is kept, and the picked item
                 // replaces the partial one.
                 for (int i = 0; i < this.Arguments.Count() - 1; i++) { sb.Append(" "); sb.Append(this.Arguments[i]); }
