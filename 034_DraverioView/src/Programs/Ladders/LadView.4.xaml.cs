@@ -247,6 +247,7 @@ namespace Draverio.View.Programs.Ladders
 								}
 
 								_y -= _ft.Height;
+								_hy += _ft.Height;
 							}
 						}
 
@@ -297,6 +298,7 @@ namespace Draverio.View.Programs.Ladders
 									}
 
 									_y -= _ft.Height;
+									_hy += _ft.Height;
 								}
 
 								if (_comment != null)
