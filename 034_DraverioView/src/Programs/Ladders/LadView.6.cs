@@ -826,6 +826,9 @@ namespace Draverio.View.Programs.Ladders
                         // becomes PEdge alone.
                         lad.CmdConv(fbdv, fbdv.Conv == Enum_FbdValConv.RisingEdge ? Enum_FbdValConv.None : Enum_FbdValConv.RisingEdge);
                         break;
+                    case Enum_MUICommand.FbdArgumentInsertInCurBase:
+                        lad.CmdInsertAE(fbdv.Parent.Parent, fbdv.Parent.X, fbdv.Parent.Y);
+                        break;
                     case Enum_MUICommand.FbdArgumentInsertInNewArg:
                         lad.CmdInsertAB(net, x , y);
                         break;
