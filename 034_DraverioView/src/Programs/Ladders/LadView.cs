@@ -788,8 +788,8 @@ namespace Draverio.View.Programs.Ladders
         #region KeyData
         public object KeyData
         {
-            get { return GetValue(MouseDataProperty); }
-            protected set { SetValue(MouseDataProperty, value); }
+            get { return GetValue(KeyDataProperty); }
+            protected set { SetValue(KeyDataProperty, value); }
         }
 
         static void OnPropertyChanged_KeyData(DependencyObject d, DependencyPropertyChangedEventArgs e)
