@@ -90,7 +90,7 @@ namespace Draverio.View.Programs.Ladders.Values
             BN_OFF.IsPressed = !IsOn;
             // The write happens only from the click handlers or from external setters. Refreshes
             // from LadVal skip it through ismonitorwrite.
-            if (ismonitorwrite)
+            if (ismonitorwrite && LadVal != null)
                 App.MC.ComRunner.Write(LadVal.Store, IsOn);
         }
 
@@ -107,7 +107,11 @@ namespace Draverio.View.Programs.Ladders.Values
             // Re-reads the live bit whenever visibility changes, so a switch that is shown again
             // reflects the current value.
             if (e.Property == UIElement.IsVisibleProperty)
+            {
+                ismonitorwrite = false;
                 IsOn = LadVal?.GetUInt() == 1;
+                ismonitorwrite = true;
+            }
         }
     }
 }
