@@ -90,11 +90,12 @@ namespace Draverio.View.Programs.SFCs.Drawings
             {
                 isLeft = true;
                 // ActualWidth and ActualHeight still hold the size from the previous layout pass,
-                // because the new Text has not been measured yet.
-                Canvas.SetLeft(TL_Text, drawingRc.X - 24 - TL_Text.ActualWidth);
+                // so the new Text is measured here and its DesiredSize is used.
                 // The gap is 24 px. MaxWidth never drops below 32, even when the room left is
                 // smaller.
                 TL_Text.MaxWidth = Math.Max(32, allowL - 24);
+                TL_Text.Measure(new Size(double.PositiveInfinity, double.PositiveInfinity));
+                Canvas.SetLeft(TL_Text, drawingRc.X - 24 - TL_Text.DesiredSize.Width);
             }
             else
             {
@@ -105,8 +106,9 @@ namespace Draverio.View.Programs.SFCs.Drawings
             if (allowU > allowD)
             {
                 isUp = true;
-                Canvas.SetTop(TL_Text, drawingRc.Y - 24 - TL_Text.ActualHeight);
                 TL_Text.MaxHeight = Math.Max(32, allowU - 24);
+                TL_Text.Measure(new Size(double.PositiveInfinity, double.PositiveInfinity));
+                Canvas.SetTop(TL_Text, drawingRc.Y - 24 - TL_Text.DesiredSize.Height);
             }
             else
             {
@@ -129,10 +131,11 @@ namespace Draverio.View.Programs.SFCs.Drawings
             // below the cross, that point is (x1 - 12, y1 - 12).
             using (var context = data.Open())
             {
+                TL_Text.Measure(new Size(double.PositiveInfinity, double.PositiveInfinity));
                 var x1 = Canvas.GetLeft(TL_Text);
                 var y1 = Canvas.GetTop(TL_Text);
-                var x2 = x1 + TL_Text.ActualWidth;
-                var y2 = y1 + TL_Text.ActualHeight;
+                var x2 = x1 + TL_Text.DesiredSize.Width;
+                var y2 = y1 + TL_Text.DesiredSize.Height;
 
                 // The figure is closed and filled, so the top edge back to this start point is
                 // drawn implicitly.
