@@ -5,6 +5,7 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows;
 using System.Windows.Interop;
+using System.Runtime.InteropServices;
 using Drawing = System.Drawing;
 
 namespace Draverio.View.Programs.SFCs.ImageBooster
@@ -18,6 +19,10 @@ namespace Draverio.View.Programs.SFCs.ImageBooster
         private Enum_SfcViewFrameworkImage e;
         private Drawing.Bitmap bitmap;
         private ImageSource source;
+
+        [DllImport("gdi32.dll")]
+        [return: MarshalAs(UnmanagedType.Bool)]
+        private static extern bool DeleteObject(IntPtr hObject);
 
         public static Drawing.Color GetDrawingColor(Color color) =>
             Drawing::Color.FromArgb(color.A, color.R, color.G, color.B);
@@ -356,11 +361,19 @@ namespace Draverio.View.Programs.SFCs.ImageBooster
             }
 
             bitmap = drawing;
-            source = Imaging.CreateBitmapSourceFromHBitmap(
-            drawing.GetHbitmap(),
-            IntPtr.Zero,
-            new Int32Rect(0, 0, drawing.Width, drawing.Height),
-            BitmapSizeOptions.FromEmptyOptions());
+            var hBitmap = drawing.GetHbitmap();
+            try
+            {
+                source = Imaging.CreateBitmapSourceFromHBitmap(
+                hBitmap,
+                IntPtr.Zero,
+                new Int32Rect(0, 0, drawing.Width, drawing.Height),
+                BitmapSizeOptions.FromEmptyOptions());
+            }
+            finally
+            {
+                DeleteObject(hBitmap);
+            }
         }
 
         /// <summary>
