@@ -138,7 +138,7 @@ namespace Draverio.View.Programs.SFCs
                 // Records the scroll position in the outgoing SFC before it is detached. When that
                 // SFC is attached again, the LastViewport branch below uses this record to restore
                 // the position.
-                ss.LastViewport = AnalyzeViewport();
+                ss.LastViewport = _AnalyzeViewport(ss);
                 
                 ss.View = null;
             }
