@@ -124,13 +124,13 @@ namespace Draverio.View.Programs.SFCs
                 // and consumes no ruler row.
                 double uh = (y == this.y && isyc) ? 0 : rv.GetUnitActualHeight(uy++);
                 double ch = parent.IsCommentVisible ? rv.GetUnitActualHeight(uy++) : 0;
-                if (uy == 2 && isyc == false)
+                if (y == this.y && isyc == false)
                 {
                     asy -= uh * rv.VY;
                 }
                 uhs.Add(asy);
                 asy += uh;
-                if (uy == 2 && isyc == true)
+                if (y == this.y && isyc == true)
                 {
                     asy -= ch * rv.VY;
                 }
