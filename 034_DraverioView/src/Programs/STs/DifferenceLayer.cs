@@ -72,6 +72,7 @@ namespace Draverio.View.Programs.STs
                 ICSharpCode.AvalonEdit.Rendering.TextViewWeakEventManager.ScrollOffsetChanged,
                 ICSharpCode.AvalonEdit.Rendering.TextView
                 >.RemoveListener(textview, this);
+            if (this.Core is INotifyPropertyChanged) (this.Core as INotifyPropertyChanged).PropertyChanged -= this.OnCorePropertyChanged;
             // After this point Update must not run, because the segment lists are null.
             this.textview = null;
             this.removeds = null;
@@ -161,9 +162,9 @@ namespace Draverio.View.Programs.STs
             {
                 if (range == null) continue;
                 if (range.IsEmpty()) continue;
-                // The second argument is TextCount minus one. For example, start 5 and count 3
-                // pass (5, 2).
-                yield return new UserSegment(range.TextStart, range.TextCount - 1);
+                // The second argument is TextCount. For example, start 5 and count 3
+                // pass (5, 3).
+                yield return new UserSegment(range.TextStart, range.TextCount);
             }
         }
 
