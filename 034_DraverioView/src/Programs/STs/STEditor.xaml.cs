@@ -1618,7 +1618,7 @@ namespace Draverio.View.Programs.STs
             Point point = Mouse.PrimaryDevice.GetPosition(errorttcontent);
 
             if (point.X >= -8 && point.Y >= -8 &&
-                    point.X <= errortooltip.ActualWidth + 8 && point.Y <= errortooltip.ActualHeight + 8)
+                    point.X <= errorttcontent.ActualWidth + 8 && point.Y <= errorttcontent.ActualHeight + 8)
             {
                 return true;
             }
