@@ -768,7 +768,7 @@ namespace Draverio.Comm
                 }
                 #endregion
                 // 通信过程失败
-                if (_u >= action.RecvRetry)
+                if ((action.Package?.IsNeedToRead ?? false) && _u >= action.RecvRetry)
                 {
                     if(IsHandleCancel(IvEvent(action, Enum_CommActionEvent.RetryFail, 
                         null, time)))

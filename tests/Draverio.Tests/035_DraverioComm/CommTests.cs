@@ -7,6 +7,7 @@ using System.Threading;
 using System.Xml.Linq;
 using Draverio.Comm;
 using Draverio.Comm.Commands;
+using Draverio.Comm.Commands.Monitors.MotionControls.Modbus;
 using Draverio.Comm.Commands.Monitors.MotionControls.Modbus.Reads;
 using Draverio.Comm.Core;
 using Draverio.Comm.Nets;
@@ -194,6 +195,40 @@ namespace Draverio.Tests.Comm
             Assert.Equal(Enum_CommActionEvent.ActionSuc, outcome);
             Assert.Equal(new byte[] { 0xF0, 0xF1, 0xF2, 0x08, 0x00, 0x01, 0x1B, 0x84 }, received);
             Assert.Equal(new Draverio.Common.Version(3, 0, 37), test.AppVersion);
+        }
+
+        [Fact]
+        public void AnActionThatOnlyWritesSucceedsOnceItsFrameIsSent()
+        {
+            var com = TcpPlc(stream =>
+            {
+                var drop = new byte[64];
+                while (stream.Read(drop, 0, drop.Length) > 0) { }
+            }, out var listener);
+
+            var done = new ManualResetEventSlim();
+            Enum_CommActionEvent? outcome = null;
+            com.Event += (sender, e) =>
+            {
+                if (e.E == Enum_CommActionEvent.ActionSuc || e.E == Enum_CommActionEvent.RetryFail)
+                {
+                    outcome = e.E;
+                    done.Set();
+                }
+            };
+            try
+            {
+                com.Start();
+                // Diagnostic 0x0004 expects no reply, so there is nothing to receive.
+                com.Add(new CommAction(new MCDiagnostic(1, 0x0004)) { RecvRetry = 0 });
+                Assert.True(done.Wait(10000));
+            }
+            finally
+            {
+                com.Abort();
+                listener.Stop();
+            }
+            Assert.Equal(Enum_CommActionEvent.ActionSuc, outcome);
         }
     }
 }
