@@ -77,8 +77,8 @@ namespace Draverio.Comm.Commands
                 return new CommError(Enum_CommError.CommBufferLittle);
             if (!CRC16.CheckCRC(data, start, _nread + 8, data, start + _nread + 8))
                 return new CommError(Enum_CommError.CommUncorrect);
-            // A reply must be exactly the read header, with nothing after it.
-            if (_nread != ReadHeader.Length)
+            // A reply must begin with the read header; any body follows it.
+            if (_nread < ReadHeader.Length)
                 return new CommError(Enum_CommError.CommNoFind);
             for (int i = 0; i < ReadHeader.Length; i++)
             {
