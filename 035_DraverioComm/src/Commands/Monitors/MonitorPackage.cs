@@ -37,9 +37,8 @@ namespace Draverio.Comm.Commands.Monitors
             // bytes.
             int packnumber = count / (sect + 2);
             int lastpacknumber = count % (sect + 2);
-            // The buffer is sized with the full tail length, so when a tail exists its last 2
-            // bytes stay zero.
-            byte[] _data = new byte[packnumber * sect + lastpacknumber];
+            // The buffer is sized with the tail length less its 2-byte header.
+            byte[] _data = new byte[packnumber * sect + Math.Max(0, lastpacknumber - 2)];
             for (int i = 0; i < packnumber; ++i)
                 Array.Copy(data, start + 2 + (sect + 2) * i, _data, sect * i, sect);
             // A tail of 2 bytes or fewer holds only a header, so nothing is copied from it.
