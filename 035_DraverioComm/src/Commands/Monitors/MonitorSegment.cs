@@ -120,8 +120,8 @@ namespace Draverio.Comm.Commands.Monitors
                     for (int i = 0; i < valuesegment.Length; ++i)
                     {
                         // Each value is looked up by index from the base; a missing one is treated
-                        // as a cleared bit here but skipped entirely in the word branches, which
-                        // then write fewer bytes than SizeOfWrite.
+                        // as a cleared bit here and as a zero value in the word branches, so
+                        // the written size always matches SizeOfWrite.
                         info_w = vs.TryInfo(bas.Bas, bas.Idx + i);
                         if (info_w != null && info_w.BinaryWrite > 0)
                             btmp |= bget;
@@ -155,6 +155,11 @@ namespace Draverio.Comm.Commands.Monitors
                             data[nstart++] = (byte)(info_w.BinaryWrite >> 24);
                             data[nstart++] = (byte)(info_w.BinaryWrite >> 16);
                         }
+                        else
+                        {
+                            Array.Clear(data, nstart, 4);
+                            nstart += 4;
+                        }
                     }
                 }
                 else
@@ -167,6 +172,11 @@ namespace Draverio.Comm.Commands.Monitors
                         {
                             data[nstart++] = (byte)(info_w.BinaryWrite >> 8);
                             data[nstart++] = (byte)(info_w.BinaryWrite);
+                        }
+                        else
+                        {
+                            Array.Clear(data, nstart, 2);
+                            nstart += 2;
                         }
                     }
                 }
