@@ -119,6 +119,15 @@ namespace Draverio.Tests.Comm
             Assert.Equal(":010300000002FA\r\n", Encoding.ASCII.GetString(data, 0, nwrite));
         }
 
+        [Theory]
+        [InlineData(1)]
+        [InlineData(4)]
+        public void AnAsciiReplyCutShortAsksForMoreBytes(int received)
+        {
+            var reply = Encoding.ASCII.GetBytes(":010304000A000BE3\r\n");
+            Assert.Equal(Enum_CommError.NotFinish, new MCReadHold(1, 0, 2, ModbusMode.ASCII).Read(reply, 0, received).E);
+        }
+
         [Fact]
         public void CommSettingsSurviveSaveAndLoad()
         {

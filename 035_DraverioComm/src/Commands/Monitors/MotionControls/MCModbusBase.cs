@@ -158,7 +158,7 @@ namespace Draverio.Comm.Commands.Monitors.MotionControls
         {
             if (Mode == ModbusMode.ASCII)
             {
-                if (count < 3 && (count % 2) == 0)
+                if (count < 3 || (count % 2) == 0)
                     return new CommError(Enum_CommError.Comm_Lack);
                 // Drops the leading ':' and the trailing CR LF before decoding the hex text.
                 byte[] bases = new byte[count - 3];
