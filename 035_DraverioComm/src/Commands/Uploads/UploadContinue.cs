@@ -65,7 +65,7 @@ namespace Draverio.Comm.Commands.Uploads
         /// </summary>
         public override ICommError Read(byte[] data, int start, int count)
         {
-            Array.Copy(data, start, this.data, start, count);
+            Array.Copy(data, start, this.data, start, Math.Min(count, this.data.Length - start));
             // Same partial rule as UploadAll: a chunk of 60000 bytes or more that is below the
             // required length is accepted as it is.
             if (count >= 60000 && requirelength > count)
