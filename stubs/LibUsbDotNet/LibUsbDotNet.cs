@@ -67,6 +67,7 @@ namespace LibUsbDotNet.Main
         None = 0,
         Win32Error = -1,
         IoCancelled = -2,
+        IoTimedOut = -3,
     }
 
     public enum EndpointType : byte

@@ -491,10 +491,10 @@ namespace Draverio.Comm.Core
                     App.Log.WriteDate("Win32Error : Code={0} Message={1}", UsbDevice.LastErrorNumber, UsbDevice.LastErrorString);
                 }
             }
-            // A timed-out transfer is reported by LibUsbDotNet as IoCancelled, so it maps to a
-            // timeout error.
+            // A timed-out or cancelled transfer maps to a timeout error.
             switch (ec)
             {
+                case ErrorCode.IoTimedOut:
                 case ErrorCode.IoCancelled:
                     return new CommError(Enum_CommError.CommOperationTimeOut);
                 case ErrorCode.Win32Error:
@@ -570,6 +570,8 @@ namespace Draverio.Comm.Core
             catch(Exception exce)
             {
                 App.Log.WriteDate(exce.Message);
+                device?.Close();
+                device = null;
                 return false;
             }
         }
