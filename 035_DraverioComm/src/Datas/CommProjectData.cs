@@ -885,7 +885,7 @@ namespace Draverio.Comm.Datas {
             int off5addr   = (int)writer.BaseStream.Position;
             this.DataType = this.GetType(Draverio.Common.Comm.Datas.Enum_ICommProjectDataType.SDOModbus);
             writer.Write(this.GetBytes().ToArray());
-            int off5size  = (int)(writer.BaseStream.Position - off2addr);
+            int off5size  = (int)(writer.BaseStream.Position - off5addr);
 
             // hash code
             int off6addr   = (int)writer.BaseStream.Position;
@@ -894,9 +894,9 @@ namespace Draverio.Comm.Datas {
             // GetBytes().ToArray() = 含 size_into(4) + data + crc(2)
             //   size_info = data+crc
             //   for combine.bin, need not storage 4 size so output data + crc(2) only
-            byte [] off6bytes = new byte[tbytes.Length - 6];
+            byte [] off6bytes = new byte[tbytes.Length - 4];
             // The 4-byte size field is skipped because the combined image locates sections through
-            // its own address table. The copy length is the slot length minus 6.
+            // its own address table. The copy length is the slot length minus 4.
             System.Array.Copy( tbytes, /*size_info = 4 at first*/ 4, off6bytes, 0, off6bytes.Length);
 
             writer.Write(off6bytes);
@@ -1300,10 +1300,10 @@ namespace Draverio.Comm.Datas {
 
             int i = sizeofbytes;
 
-            // The stored position is the cursor after the header has been read, plus szheader
-            // again, plus the stored size. BlockReadLeave jumps there, so it relies on the same
+            // The stored position is the cursor after the header has been read, plus the stored
+            // size. BlockReadLeave jumps there, so it relies on the same
             // size convention the writer used.
-            this.blockstack.Add(this.index + szheader + i);
+            this.blockstack.Add(this.index + i);
         }
 
         /// <summary>
