@@ -267,6 +267,8 @@ namespace Draverio.LLM.Agents
                     // to SM_CAPACITY, so 4 means empty.
                     sm_acc_i.Write(0, 4);
                     sm_acc_o.Write(0, 4);
+                    sm_probe_i = 4;
+                    sm_buff_i.Clear();
                 }
                 catch (Exception ex)
                 {
