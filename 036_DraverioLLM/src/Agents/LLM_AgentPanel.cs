@@ -302,9 +302,13 @@ namespace Draverio.LLM.Agents
                         {
                             _json = _json.Substring(match.Index + match.Length);
                         }
-                        // A JSON parser error throws here. The catch below then skips setting
-                        // ToolResult entirely.
-                        LLM_AgentJson.LoadJson(_tool_result.MessageArguments, _json);
+                        // A JSON parser error is ignored here, so ToolResult is still set with
+                        // the status, header, seconds and message.
+                        try
+                        {
+                            LLM_AgentJson.LoadJson(_tool_result.MessageArguments, _json);
+                        }
+                        catch (Exception) { }
                     }
                     ToolResult = _tool_result;
                 }

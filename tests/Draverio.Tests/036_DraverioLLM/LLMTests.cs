@@ -161,6 +161,17 @@ namespace Draverio.Tests.LLM
             Assert.Same(failed, record.Result);
             Assert.Null(call.FileContext);
         }
+
+        [Fact]
+        public void AResultWhoseBracesAreNoJson_StillKeepsItsStatusAndMessage()
+        {
+            var result = new LLM_AgentPanel { Content = "✓ my_tool Completed in 0.3s\nbad close } before {" };
+            result.AnalyzeTool();
+
+            Assert.NotNull(result.ToolResult);
+            Assert.Equal(Enum_AgentToolCallResult.Completed, result.ToolResult.Status);
+            Assert.Equal("bad close } before {", result.ToolResult.Message);
+        }
     }
 
     /// <summary>
