@@ -286,6 +286,10 @@ namespace Draverio.LLM.Gens
                     LLM_Python.StreamGetter = null;
                     LLM_Python.CallerGetter = null;
                     LLM_Python.ErrorGetter = null;
+                    lock (this)
+                    {
+                        python_caller = null;
+                    }
                     // Cleared before QA_End is raised, so a listener may start the next question
                     // from QA_End without being turned away as busy.
                     qa_executing = false;
