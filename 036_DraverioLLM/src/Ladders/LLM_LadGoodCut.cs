@@ -87,8 +87,8 @@ namespace Draverio.LLM.Ladders
                         if (row is null || row.IsVLineEmpty(0, network.Width - 1))
                         {
                             int yi0t = yi1 + 1, yi1t = j;
-                            // A fragment begun in an earlier network takes this block from row 0.
-                            if (ni0 < i) yi0t = 0;
+                            // A block following one in an earlier network starts at row 0.
+                            if (ni1 < i) yi0t = 0;
                             var units = network.GetR(0, network.Width - 1, yi0t, yi1t)
                                 .ToList();
                             // 包含编译报错的单元格，则之前必须要切断
@@ -119,6 +119,7 @@ namespace Draverio.LLM.Ladders
                                 // with total = totalt.
                                 if (total >= LadUnitMaximum)
                                 {
+                                    total -= totalt;
                                     commit_cut();
                                     ni0 = i;
                                     yi0 = yi0t;
