@@ -23,7 +23,7 @@ namespace Draverio.LLM.MarkDown
     /// Captures the name inside single quotes before ".c". For example, 'main.c' gives "main". A
     /// name that contains a dot does not match.
     /// </summary>
-    public static readonly Regex Regex_Fbk_FileName = new Regex(@"'([^\.]+)\.c'", RegexOptions.Compiled | RegexOptions.IgnoreCase);
+    public static readonly Regex Regex_Fbk_FileName = new Regex(@"'([^\.']+)\.c'", RegexOptions.Compiled | RegexOptions.IgnoreCase);
 
     private MMDCodeBox codebox;
     private LLM_GenCProgram_RealTime_Exec realtimecoder;
