@@ -435,7 +435,7 @@ namespace Draverio.LLM.MarkDown
                                     }
                                     else
                                     {
-                                        stream.Write(c.ToString());
+                                        break;
                                     }
                                 }
                                 else
@@ -758,9 +758,9 @@ namespace Draverio.LLM.MarkDown
                     {
                         switch (c)
                         {
-                            case 'r': linenow.Remove(linenow.Length - 1, 1); break;
-                            case 'n': linenow.Remove(linenow.Length - 1, 1); lock (this) { lines.Add(linenow.ToString()); } linenow.Clear(); break;
-                            case 't': linenow.Remove(linenow.Length - 1, 1); linenow.Append("\t"); break;
+                            case 'r': linenow.Remove(linenow.Length - 1, 1); continue;
+                            case 'n': linenow.Remove(linenow.Length - 1, 1); lock (this) { lines.Add(linenow.ToString()); } linenow.Clear(); continue;
+                            case 't': linenow.Remove(linenow.Length - 1, 1); linenow.Append("\t"); continue;
                             default: linenow.Append("\\"); break;
                         }
                     }
