@@ -143,8 +143,8 @@ namespace Draverio.LLM.Pythons
 			}
 
 			//重新更新应用配置
-			LLM_Python.OPENAI_base_url = this.TX_ApiUrl.Text.Trim();
-			LLM_Python.OPENAI_default_model = this.TX_Model.Text.Trim();
+			LLM_Python.OPENAI_base_url = LLM_Python.OPENAI_base_url.Trim();
+			LLM_Python.OPENAI_default_model = LLM_Python.OPENAI_default_model.Trim();
 
 
 			//提前准备角色作用字典数据
