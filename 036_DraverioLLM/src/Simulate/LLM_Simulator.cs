@@ -132,9 +132,8 @@ namespace Draverio.LLM.Simulate
             {
                 //枚举遍历
                 IValInfo info = ((IQList<IValInfo>)list)[i];
-                // This is break, not continue: the first empty entry ends the scan, and later
-                // entries up to ind_to are never visited.
-                if (info == null || info.LadVals.Count <= 0) break;
+                // An empty entry is skipped, and later entries up to ind_to are still visited.
+                if (info == null || info.LadVals.Count <= 0) continue;
                 IValDataType dt = info.DataTypeInProgram;
                 Boolean bContinue = false;//匹配成功
                 int tmp_offset = -1;//临时的下标
