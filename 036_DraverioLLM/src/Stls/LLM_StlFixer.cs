@@ -306,6 +306,8 @@ namespace Draverio.LLM.Stls
                     // "MOV K5 D0".
                     if (!args[1].StartsWith("K", System.StringComparison.OrdinalIgnoreCase))
                         break;
+                    if (args[1].Length > 2 && char.IsDigit(args[1][1]) && char.IsLetter(args[1][2]))
+                        break;
                     string tmp_arg = args[0];
                     args[0] = args[1];
                     args[1] = tmp_arg;
