@@ -325,11 +325,11 @@ namespace Draverio.Translators.Delta.DVPs
             List_InstName[0x0265] = new DeltaInstName(0x0265, "FOR<>");
             List_InstName[0x0267] = new DeltaInstName(0x0267, "FOR<=");
             List_InstName[0x0269] = new DeltaInstName(0x0269, "FOR>=");
-            List_InstName[0x0101] = new DeltaInstName(0x0101, "LDP");
+            List_InstName[0x0101] = List_InstName[0x0101] ?? new DeltaInstName(0x0101, "LDP");
             List_InstName[0x0102] = new DeltaInstName(0x0102, "LDF");
-            List_InstName[0x0103] = new DeltaInstName(0x0103, "ANDP");
+            List_InstName[0x0103] = List_InstName[0x0103] ?? new DeltaInstName(0x0103, "ANDP");
             List_InstName[0x0104] = new DeltaInstName(0x0104, "ANDF");
-            List_InstName[0x0105] = new DeltaInstName(0x0105, "ORP");
+            List_InstName[0x0105] = List_InstName[0x0105] ?? new DeltaInstName(0x0105, "ORP");
             List_InstName[0x0106] = new DeltaInstName(0x0106, "ORF");
             List_InstName[0x0212] = new DeltaInstName(0x0212, "LD");
             List_InstName[0x0214] = new DeltaInstName(0x0214, "AND");
@@ -382,7 +382,7 @@ namespace Draverio.Translators.Delta.DVPs
             {
                 // The whole file is held in memory because both passes of unmasking and decoding
                 // index into it by absolute offset.
-                stream = File.Open(this.filename, FileMode.Open);
+                stream = File.Open(this.filename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 bytes = new byte[stream.Length];
                 stream.Read(bytes, 0, bytes.Length);
             }
