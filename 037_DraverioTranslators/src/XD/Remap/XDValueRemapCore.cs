@@ -135,7 +135,7 @@ namespace Draverio.Translators.XD.Remap
                 /// determined any infix spaces
                 for (int i = 0; i + 1 < lst.Count; i++)
                 {
-                    int x = lst[i];
+                    int x = Math.Max(lst[i], estart - 1);
                     int y = lst[i + 1];
                     if (y - x - 1 >= hcount)
                     {
@@ -143,9 +143,10 @@ namespace Draverio.Translators.XD.Remap
                     }
                 }
                 /// determined the last space
-                if (lst.Last() + hcount + 1 <= estart + ecount)
+                int last = Math.Max(lst.Last(), estart - 1);
+                if (last + hcount + 1 <= estart + ecount)
                 {
-                    validspaces.AddRange(new int[2] { lst.Last() + 1, estart + ecount - lst.Last() - 1 });
+                    validspaces.AddRange(new int[2] { last + 1, estart + ecount - last - 1 });
                 }
             }
 
