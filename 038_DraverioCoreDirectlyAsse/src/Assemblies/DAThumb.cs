@@ -129,7 +129,7 @@ namespace Draverio.Core.DirectlyAsse.Assemblies
         CS,
         CC,
         MI,
-        PL = 9,
+        PL,
         VS,
         VC,
         HI,
@@ -196,10 +196,11 @@ namespace Draverio.Core.DirectlyAsse.Assemblies
             if (e == Enum_DAThumb.LABEL) return Operands.FirstOrDefault() + ":";
 
             StringBuilder sb = new StringBuilder();
-            // These two names cannot come from the enum name: the underscore and the leading dot
+            // These names cannot come straight from the enum name: the underscore and the leading dot
             // need spelling out.
             if (e == Enum_DAThumb.VCMP_F32) sb.Append("vcmp.f32");
             else if (e == Enum_DAThumb.WORD) sb.Append(".word");
+            else if (e.ToString().StartsWith("V")) sb.Append(e.ToString().ToLower().Replace('_', '.'));
             else sb.Append(e.ToString().ToLower());
 
             // Suffixes are appended straight after the mnemonic, size before condition, e.g. LDR
