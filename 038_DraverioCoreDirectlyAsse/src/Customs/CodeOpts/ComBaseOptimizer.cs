@@ -47,10 +47,10 @@ namespace Draverio.Core.DirectlyAsse.Customs.CodeOpts
 				var item = prog.Items[i];
 				if (item.JumpTo == null) continue;
 				
-				// The span starts JumpPreparedSize items before the jump. A negative start is
-				// skipped below rather than clamped.
-				bandstart = i - item.JumpPreparedSize;  /* 考虑到前导代码 */
-				bandend = item.JumpTo.Index;
+				// The span starts JumpPreparedSize items before the jump, or at the target of a
+				// backward jump. A negative start is skipped below rather than clamped.
+				bandstart = Math.Min(i - item.JumpPreparedSize, item.JumpTo.Index);  /* 考虑到前导代码 */
+				bandend = Math.Max(i, item.JumpTo.Index);
 				while (bandend >= bitmap.Count)
 				{
 					bitmap.Add(false);
@@ -206,13 +206,16 @@ namespace Draverio.Core.DirectlyAsse.Customs.CodeOpts
 					if (ab - rb > rleng || i + 1 >= items.Count)
 					{
 						/* 超出操作范围，成立地址方案 */
+						var inrange = ab - rb <= rleng;
+						if (inrange && i > 0) rsteps += items[i].Value;
+						var re = inrange ? ab : items[i - 1].Key;
 						var rbase = rb;
 						// The long cast keeps the sum from wrapping in uint.
-						if (rbase + (long)prog.OffsetAboveCapability <= ab)
+						if (rbase + (long)prog.OffsetAboveCapability <= re)
 						{
-							// Example: ab 0x1010 and OffsetAboveCapability 0x100 give 0xF11,
+							// Example: re 0x1010 and OffsetAboveCapability 0x100 give 0xF11,
 							// rounded up to 0xF14.
-							rbase = (uint)(ab - (long)prog.OffsetAboveCapability + 1);
+							rbase = (uint)(re - (long)prog.OffsetAboveCapability + 1);
 							/* 对齐 */
 							while ((rbase & 0x3) != 0) rbase++;
 						}
@@ -220,6 +223,7 @@ namespace Draverio.Core.DirectlyAsse.Customs.CodeOpts
 						if (!meet.ContainsKey(rbase)) meet.Add(rbase, rsteps);
 						rb = ab;
 						rsteps = items[i].Value;
+						if (!inrange && i + 1 >= items.Count && !meet.ContainsKey(rb)) meet.Add(rb, rsteps);
 					}
 					else
 					{
@@ -248,7 +252,7 @@ namespace Draverio.Core.DirectlyAsse.Customs.CodeOpts
 			foreach (var addri in addresses)
 			{
 				var addr = addri.Key;
-				if (addr > best - prog.OffsetBelowCapability && addr < best - prog.OffsetAboveCapability)
+				if (addr > best - prog.OffsetBelowCapability && addr < (long)best + prog.OffsetAboveCapability)
 				{
 					used.AccessableAdddresses.Add(addr);
 					// Every band of the run records the address, so later registers do not count
