@@ -1105,8 +1105,16 @@ namespace Draverio.Core.DirectlyAsse
                 thumb.Operands.Add("{lr}");
                 ts.Add(thumb);
 
+                thumb = new DAThumb(Enum_DAThumb.PUSH);
+                thumb.Operands.Add("{r0, r1}");
+                ts.Add(thumb);
+
                 thumb = new DAThumb(Enum_DAThumb.BL);
                 thumb.Operands.Add("_crst");
+                ts.Add(thumb);
+
+                thumb = new DAThumb(Enum_DAThumb.POP);
+                thumb.Operands.Add("{r0, r1}");
                 ts.Add(thumb);
 
                 // r1 to r3 are pushed after the call to _crst, because that call is made with the
@@ -1408,8 +1416,14 @@ namespace Draverio.Core.DirectlyAsse
             uint start_address = 0x117C008;
             if (App.MC.Pro?.Device?.Cpu?.Properties != null)
             {
-                App.MC.Pro?.Device?.Cpu?.Properties.TryGet<uint>("FLASH_StartAddress", out fstart_address);
-                App.MC.Pro?.Device?.Cpu?.Properties.TryGet<uint>("StartAddress", out start_address);
+                if (App.MC.Pro?.Device?.Cpu?.Properties.TryGet<uint>("FLASH_StartAddress", out fstart_address) != true)
+                {
+                    fstart_address = 0x80100008;
+                }
+                if (App.MC.Pro?.Device?.Cpu?.Properties.TryGet<uint>("StartAddress", out start_address) != true)
+                {
+                    start_address = 0x117C008;
+                }
             }
 
             // File layout: global base and size, then the function addresses, then the program
@@ -2326,8 +2340,14 @@ namespace Draverio.Core.DirectlyAsse
         {
             uint start_address = 0x08060040;
             uint hub_address = 0x08060800;
-            App.MC.Pro.Device.Cpu.Properties.TryGet<uint>("ClearEdgeAddress", out start_address);
-            App.MC.Pro.Device.Cpu.Properties.TryGet<uint>("RunLadderAddress", out hub_address);
+            if (!App.MC.Pro.Device.Cpu.Properties.TryGet<uint>("ClearEdgeAddress", out start_address))
+            {
+                start_address = 0x08060040;
+            }
+            if (!App.MC.Pro.Device.Cpu.Properties.TryGet<uint>("RunLadderAddress", out hub_address))
+            {
+                hub_address = 0x08060800;
+            }
             // Packing starts at the lower of the two fixed addresses, so the reported length
             // covers both the main program's init code and its run code.
             uint address = Math.Min(start_address, hub_address);
@@ -2550,7 +2570,10 @@ namespace Draverio.Core.DirectlyAsse
             uint clear_edge_address = 0x08060040;
             uint run_ladder_address = 0x08060800;
 
-            App.MC.Pro.Device.Cpu.Properties.TryGet<uint>("StartAddress", out address);
+            if (!App.MC.Pro.Device.Cpu.Properties.TryGet<uint>("StartAddress", out address))
+            {
+                address = 0x08060000;
+            }
             App.MC.Pro.Device.Cpu.Properties.TryGet<uint>("ClearEdgeAddress", out clear_edge_address);
             App.MC.Pro.Device.Cpu.Properties.TryGet<uint>("RunLadderAddress", out run_ladder_address);
 
@@ -2595,8 +2618,14 @@ namespace Draverio.Core.DirectlyAsse
             uint run_ladder_address = 0x08060800;
 
             device_cpu.Properties.TryGet<uint>("StartAddress", out address);
-            device_cpu.Properties.TryGet<uint>("ClearEdgeAddress", out clear_edge_address);
-            device_cpu.Properties.TryGet<uint>("RunLadderAddress", out run_ladder_address);
+            if (!device_cpu.Properties.TryGet<uint>("ClearEdgeAddress", out clear_edge_address))
+            {
+                clear_edge_address = 0x08060040;
+            }
+            if (!device_cpu.Properties.TryGet<uint>("RunLadderAddress", out run_ladder_address))
+            {
+                run_ladder_address = 0x08060800;
+            }
 
             uint fla_address = 0x08060000;
             uint fla_clear_edge_address = 0x08060040;

@@ -450,7 +450,10 @@ namespace Draverio.Simulate.Decrypts
                     if (pack2 != null)
                     {
                         uint startaddress = 0x8060000;
-                        this.plcdevice?.Cpu?.Properties?.TryGet<uint>("StartAddress", out startaddress);
+                        if (this.plcdevice?.Cpu?.Properties?.TryGet<uint>("StartAddress", out startaddress) != true)
+                        {
+                            startaddress = 0x8060000;
+                        }
                         var tmp = new MemoryStream(pack2.Data);
                         var tmpbr = new BinaryReader(tmp);
                         tmp.Position = 32;

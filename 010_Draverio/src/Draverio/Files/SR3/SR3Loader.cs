@@ -89,7 +89,10 @@ namespace Draverio.Files.SR3
         {
             // This default start address is kept only when the CPU has no StartAddress property.
             uint startaddress = 0x08060000u;
-            Draverio.Common.App.MC.Pro.Device.Cpu.Properties.TryGet<uint>("StartAddress", out startaddress);
+            if (!Draverio.Common.App.MC.Pro.Device.Cpu.Properties.TryGet<uint>("StartAddress", out startaddress))
+            {
+                startaddress = 0x08060000u;
+            }
             string aminfile = Path.Combine(unzipdir, "disasm_aux.bin");
             string amapfile = Path.Combine(unzipdir, "map_aux.bin");
             // Without the disassembly aux file, the binary is not restored.
