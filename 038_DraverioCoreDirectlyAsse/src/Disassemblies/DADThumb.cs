@@ -78,9 +78,11 @@ namespace Draverio.Core.DirectlyAsse.Disassemblies
             this.enumsize = _that.enumsize;
             this.enumcond = _that.enumcond;
             // Copies the operand list so that edits to the copy do not change the source. Data0
-            // and Data1 are not copied and stay zero.
+            // and Data1 are copied as well.
             this.operands = _that.operands.ToList();
             this.comment = _that.comment;
+            this.data0 = _that.data0;
+            this.data1 = _that.data1;
 
             this.address = _that.address;
             this.occupiedsize = _that.occupiedsize;
@@ -170,9 +172,9 @@ namespace Draverio.Core.DirectlyAsse.Disassemblies
 
             // With addresses hidden, an absolute hex target is printed as a PC-relative decimal:
             // target minus address minus 4, the Thumb PC read-ahead. E.g. 0x00001010 at address
-            // 0x1000 prints #12. The subtraction is unsigned, so a backward target wraps to a
-            // large number.
-            return String.Format("#{0}", realvalue - this.address - 4);
+            // 0x1000 prints #12. The difference is read as signed, so a backward target prints
+            // as a negative offset.
+            return String.Format("#{0}", (Int32)(realvalue - this.address - 4));
         }
 
         public Enum_DAThumb E
@@ -489,7 +491,7 @@ namespace Draverio.Core.DirectlyAsse.Disassemblies
                         this.data0 |= (Byte)imme;
                         return true;
                     }
-                    else if (this.occupiedsize == 4 && this.data0 >= /*0x F04F*/ 61519)
+                    else if (this.occupiedsize == 4 && (this.data0 & 0xFFEF) == /*0x F04F*/ 61519)
                     {
                         // MOV.w Rd,#Imme8 (F04F--)
                         if (imme >= /*0x 100*/ 256) { return false; }
