@@ -668,7 +668,7 @@ namespace Draverio.Core.DirectlyAsse.Disassemblies.Fulls
                             if ((p5 & 0xB0) == 0x30 && (p7 & 0xFD0) == 0xA00)
                             {
                                 UInt16 p1 = (UInt16)(((p7 & 0xF000) >> 11) + ((p5 & 0x40) >> 6));
-                                UInt16 p2 = (UInt16)(((p5 & 0xF) << 1) + ((p7 & 0x800) >> 11));
+                                UInt16 p2 = (UInt16)(((p5 & 0xF) << 1) + ((p7 & 0x80) >> 7));
                                 UInt16 p3 = (UInt16)(((p7 & 0xF) << 1) + ((p7 & 0x20) >> 5));
                                 Invalid.E = Enum_DAThumb.VADD_F32; Invalid.Operands.Clear();
                                 Invalid.Operands.Add(DADThumb.GetSRegister(p1));
@@ -678,7 +678,7 @@ namespace Draverio.Core.DirectlyAsse.Disassemblies.Fulls
                             if ((p5 & 0xB0) == 0x30 && (p7 & 0xFD0) == 0xA40)
                             {
                                 UInt16 p1 = (UInt16)(((p7 & 0xF000) >> 11) + ((p5 & 0x40) >> 6));
-                                UInt16 p2 = (UInt16)(((p5 & 0xF) << 1) + ((p7 & 0x800) >> 11));
+                                UInt16 p2 = (UInt16)(((p5 & 0xF) << 1) + ((p7 & 0x80) >> 7));
                                 UInt16 p3 = (UInt16)(((p7 & 0xF) << 1) + ((p7 & 0x20) >> 5));
                                 Invalid.E = Enum_DAThumb.VSUB_F32; Invalid.Operands.Clear();
                                 Invalid.Operands.Add(DADThumb.GetSRegister(p1));
@@ -688,7 +688,7 @@ namespace Draverio.Core.DirectlyAsse.Disassemblies.Fulls
                             if ((p5 & 0xB0) == 0x20 && (p7 & 0xFD0) == 0xA00)
                             {
                                 UInt16 p1 = (UInt16)(((p7 & 0xF000) >> 11) + ((p5 & 0x40) >> 6));
-                                UInt16 p2 = (UInt16)(((p5 & 0xF) << 1) + ((p7 & 0x800) >> 11));
+                                UInt16 p2 = (UInt16)(((p5 & 0xF) << 1) + ((p7 & 0x80) >> 7));
                                 UInt16 p3 = (UInt16)(((p7 & 0xF) << 1) + ((p7 & 0x20) >> 5));
                                 Invalid.E = Enum_DAThumb.VMUL_F32; Invalid.Operands.Clear();
                                 Invalid.Operands.Add(DADThumb.GetSRegister(p1));
@@ -698,7 +698,7 @@ namespace Draverio.Core.DirectlyAsse.Disassemblies.Fulls
                             if ((p5 & 0xB0) == 0x80 && (p7 & 0xFD0) == 0xA00)
                             {
                                 UInt16 p1 = (UInt16)(((p7 & 0xF000) >> 11) + ((p5 & 0x40) >> 6));
-                                UInt16 p2 = (UInt16)(((p5 & 0xF) << 1) + ((p7 & 0x800) >> 11));
+                                UInt16 p2 = (UInt16)(((p5 & 0xF) << 1) + ((p7 & 0x80) >> 7));
                                 UInt16 p3 = (UInt16)(((p7 & 0xF) << 1) + ((p7 & 0x20) >> 5));
                                 Invalid.E = Enum_DAThumb.VDIV_F32; Invalid.Operands.Clear();
                                 Invalid.Operands.Add(DADThumb.GetSRegister(p1));
