@@ -55,7 +55,7 @@ namespace Draverio.Core.DirectlyAsse.IST
 				IDevice device = pro.Device;
 
 				DAMachineCoder coder = new DAMachineCoder();
-				DAValueAddress addrBit = ((DASystem)App.DAS).ValueMap.Addresses[Enum_IValBaseType.D];
+				DAValueAddress addrBit = ((DASystem)App.DAS).ValueMap.Addresses[Enum_IValBaseType.S];
 				List<DAThumb> outlist = new List<DAThumb>();
 				DAThumb assembly = null;
 
