@@ -325,10 +325,11 @@ namespace Draverio.Core.DirectlyAsse.ItrShells
             }
             catch (Exception e)
             {
-                // Errors are only logged. The assembly file may be left half written, and the
-                // caller is not told.
+                // Errors are logged and then passed on to the caller. The assembly file may be
+                // left half written.
                 Common.App.Log.WriteDate(e.Message);
                 Common.App.Log.WriteDate(e.StackTrace);
+                throw;
             }
             finally { if (sw != null)sw.Close(); }
         }
@@ -349,16 +350,15 @@ namespace Draverio.Core.DirectlyAsse.ItrShells
             StreamWriter sw = null;
             try
             {
-                // The file is opened before its directory is checked, so a missing directory
-                // throws here and an empty list is returned.
-                sw = new StreamWriter(filename, false);
-
-                List<DAMachineCodeProgram> progs = new List<DAMachineCodeProgram>();
-
                 //先获取文件路径
                 var fdi = System.IO.Path.GetDirectoryName(filename);
                 //看文件夹是否存在
                 if (!System.IO.Directory.Exists(fdi)) { System.IO.Directory.CreateDirectory(fdi); }
+
+                // The directory is created before the file is opened.
+                sw = new StreamWriter(filename, false);
+
+                List<DAMachineCodeProgram> progs = new List<DAMachineCodeProgram>();
 
 
                 var dae = new DAMachineCoder();
