@@ -77,7 +77,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             }
             exectx.Spi = 0;
             // On the RISC-V backend r8 is reserved as the working register; every other backend
-            // reserves r4. The closing UsingRegisterEnd near the end always releases "r4".
+            // reserves r4. The closing UsingRegisterEnd near the end releases the same register.
             if (exectx.OtherASM is Draverio.Core.DirectlyAsse.RISCV32.Assemblies.DARV32FromARM)
             {
                 exectx.UsingRegisterBegin(thumblist, "r8");
@@ -927,7 +927,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             // The return label is added with thumblist.Add instead of exectx.Add, so it does not
             // advance the context's thumb index.
             thumblist.Add(ladret);
-            exectx.UsingRegisterEnd(thumblist, "r4");
+            exectx.UsingRegisterEnd(thumblist, exectx.OtherASM is Draverio.Core.DirectlyAsse.RISCV32.Assemblies.DARV32FromARM ? "r8" : "r4");
             if (exectx.LocalSize > 0)
             {
                 exectx.StackPop(thumblist, exectx.LocalSize);
@@ -1064,6 +1064,10 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                         // carries the device's stack limit to SetStackLimit.
                         thumb.Operands.Add(String.Format("#{0}", dev.CStackLimit));
                         initlist.Add(thumb);
+                        if (!DASystem.DirectlyCreateMachineBinary)
+                        {
+                            sw.WriteLine(thumb);
+                        }
 
                         thumb = new DAThumb(
                             Enum_DAThumb.BL,
@@ -1071,6 +1075,10 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                             Enum_DAThumb_Condition.None);
                         thumb.Operands.Add("SetStackLimit");
                         initlist.Add(thumb);
+                        if (!DASystem.DirectlyCreateMachineBinary)
+                        {
+                            sw.WriteLine(thumb);
+                        }
                     }
 
                     #region "清空全局变量区"
@@ -1095,6 +1103,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                 sw.WriteLine(thumb);
                             }
 
+                            int globalbaseindex = initlist.Count;
                             thumb = new DAThumb(
                                 Enum_DAThumb.MOV,
                                 Enum_DAThumb_Size.Default,
@@ -1193,9 +1202,9 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                             }
 
                             DALibThumbInfoRelink relink = DALibThumbInfoRelink.CreateGlobal();
-                            // The relink points at instruction index 2 of the init list, the
-                            // instruction that loads the global base, so the linker can patch it.
-                            relink.ThumbIndex = 2;
+                            // The relink points at the instruction of the init list that loads
+                            // the global base, so the linker can patch it.
+                            relink.ThumbIndex = globalbaseindex;
                             exectx.InitTiRelinks.Add(relink);
                             exectx.IniGPinIndics.Add(1);
                         }
@@ -1321,7 +1330,10 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                     }
                     sw.WriteLine(".size\t{0}, .-{0}", inithub);
                 }
+            }
 
+            if (!DASystem.DirectlyCreateMachineBinary)
+            {
                 sw.WriteLine(".section .text.{0},\"ax\",%progbits", lad.CName);
                 sw.WriteLine(".align 2");
                 sw.WriteLine(".global {0}", lad.CName);

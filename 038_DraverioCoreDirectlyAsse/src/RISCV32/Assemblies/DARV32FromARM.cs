@@ -1447,6 +1447,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
 					assem.Operands.Add(r0);
 					assem.Operands.Add($"#{i4}");
 					list.Add(assem);
+					int globalbaseindex = list.Count;
 					assem = new DAThumb(Enum_DAThumb.MOV, Enum_DAThumb_Size.Default, Enum_DAThumb_Condition.None); // 这是遍历步长，指向从哪里开始
 					assem.Operands.Add(ra1);
 					assem.Operands.Add($"#{exectx.GlobalAddress}");
@@ -1481,7 +1482,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
 					list.Add(assem);
 					DALibThumbInfoRelink tir;
 					tir = DALibThumbInfoRelink.CreateGlobal();
-					tir.ThumbIndex = 2;
+					tir.ThumbIndex = globalbaseindex;
 					exectx.InitTiRelinks.Add(tir);
 					exectx.IniGPinIndics.Add(1);
 				}
