@@ -619,7 +619,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                 if (i == 0)
                                 {
                                     // First output entry.
-                                    eltemp = exetask;
+                                    eltemp = exetask.Clone();
                                 }
                                 else
                                 {
@@ -1022,9 +1022,9 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                     // 先不支持寄存器，因为作用不大。
                                     if (items.Count() > 0)
                                     {
-                                        // The guard test here checks only InputConvert and
-                                        // GlobalSave, not ResetWhileConditionFalse.
-                                        if ((items[0].Flags & Enum_DALadBlock_Flags.InputConvert) == 0 && (items[0].Flags & Enum_DALadBlock_Flags.GlobalSave) == 0 && x0 > 0)
+                                        // The guard test here checks InputConvert, GlobalSave
+                                        // and ResetWhileConditionFalse.
+                                        if ((items[0].Flags & Enum_DALadBlock_Flags.InputConvert) == 0 && (items[0].Flags & Enum_DALadBlock_Flags.GlobalSave) == 0 && (items[0].Flags & Enum_DALadBlock_Flags.ResetWhileConditionFalse) == 0 && x0 > 0)
                                         {
                                             string strRe = ".L{0}";
                                             string strRi = string.Format(strRe, exectx.UsedLabels++);
