@@ -303,7 +303,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 						row.Operands.Add(label_SkipOutputEnd);
 						exectx.Add(list, row);
 
-						BuildThumb(list, exectx, inputtasks[0], this.one, Enum_ILadUnitType.BCD);
+						BuildThumb(list, exectx, inputtasks[1], this.one, Enum_ILadUnitType.BCD);
 
 						row = new DAThumb(Enum_DAThumb.LABEL);
 						row.Operands.Add(label_SkipOutputEnd);
