@@ -539,8 +539,8 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             // (存储值), *(r + v值)
             if (store == null || (!store.IsVz && !store.IsArrayIndex || val_vozitem_add == null))
             {
-                int a = store.Idx + delta;
-                if (store.Vzb?.E == Enum_IValBaseType.vVoMultidimensional)
+                int a = (store?.Idx ?? 0) + delta;
+                if (store?.Vzb?.E == Enum_IValBaseType.vVoMultidimensional)
                 {
                     a += store.Vzi;
                 }
@@ -600,7 +600,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                     ta = new DAThumb(Enum_DAThumb.SUB, Enum_DAThumb_Size.Default, Enum_DAThumb_Condition.None);
                     ta.Operands.Add(string.Format("r{0}", rid));
                     ta.Operands.Add(string.Format("r{0}", rid));
-                    ta.Operands.Add(string.Format("#{0}", delta));
+                    ta.Operands.Add(string.Format("#{0}", -delta));
 
                     // sizeok
                     exectx.Add(list, ta);
