@@ -283,7 +283,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                 {
                     this.net.SetH(this.y0 + nAcmHeight, this.x0, this.x0);
                 }
-                nMaxWidth = Math.Max(nMaxWidth, block_element.X1 - block_element.X0 + 1);
+                nMaxWidth = Math.Max(nMaxWidth, block_element.X1 - this.x0 + 1);
                 nAcmHeight += block_element.Y1 - block_element.Y0 + 1;
             }
             this.x1 = Math.Max(this.x1, this.x0 + nMaxWidth - 1);
