@@ -159,9 +159,9 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                 else if (vvtimme.StartsWith("K", StringComparison.CurrentCultureIgnoreCase) &&
                          vvtimme.Length > 1 && int.TryParse(vvtimme.Substring(1), out vvtdigt))
                 {
-                    // A constant load is printed as a plain number after the base, without
-                    // applying multiply and delta.
-                    return bas + "" + vvtdigt;
+                    // A constant load is printed after the base with multiply and delta
+                    // applied.
+                    return bas + "" + bas.I2S(vvtdigt * multiply + delta);
                 }
 
                 // Any other readable symbol is returned unchanged, without the base prefix.
