@@ -1114,6 +1114,12 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                     thumbreindics.Add(thumbindex + i);
                 return;
             }
+            if (thumb is DAIT)
+            {
+                for (int i = 0; i < 2; i++)
+                    thumbreindics.Add(thumbindex + i);
+                return;
+            }
 
             thumbreindics.Add(thumbindex);
         }
