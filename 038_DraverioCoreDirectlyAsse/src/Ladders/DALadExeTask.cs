@@ -147,14 +147,14 @@ namespace Draverio.Core.DirectlyAsse.Ladders
         }
         /// <summary>
         /// Ends the use of the register that AllocRegister gave to next, taken from the float bank
-        /// when next.FID_Ok is set.
+        /// when next's float register differs from this task's.
         /// </summary>
         public void DeallocRegister(IList<DAThumb> list, DALadExeContext exectx, DALadExeTask next)
         {
             if (exectx.OtherASM?.DeallocRegister(list, exectx, this, next) == true)
                 return;
 
-            if (next.fid_ok == true)
+            if (next.fid != fid)
                 exectx.UsingRegisterEnd(list, $"s{next.fid}");
             else
                 exectx.UsingRegisterEnd(list, $"r{next.rid}");
