@@ -473,9 +473,12 @@ namespace Draverio.Core.DirectlyAsse.Machines {
                     return new DADetailThumbRegister( Enum_DADetailThumbRegister.S, (int)op.ime );
                 case OPA_LABEL: {
                         int id = (int)op.ime;
-                        // Labels come back under a generated name built from the id, not the name
-                        // that was first registered.
+                        // Labels come back under the name that was first registered; ids outside
+                        // the label table keep a generated name built from the id.
                         string name = string.Format( ".L{0}", id );
+                        if( id >= 0 && id < id2labes.Count() ) {
+                            name = id2labes[id];
+                        }
                         optext = name;
                         return null;
                     }
@@ -551,6 +554,9 @@ namespace Draverio.Core.DirectlyAsse.Machines {
                         case OPA_LABEL_OFFSET: {
                                 var id = (int)(op.bas & ~OPA_HIGH_MASK);
                                 var name = string.Format( ".L{0}", id );
+                                if( id >= 0 && id < id2labes.Count() ) {
+                                    name = id2labes[id];
+                                }
                                 optext = string.Format( "{0}+{1}", name, op.ime );
                                 return null;
                             }
