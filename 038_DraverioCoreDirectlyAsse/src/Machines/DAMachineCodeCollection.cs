@@ -80,7 +80,7 @@ namespace Draverio.Core.DirectlyAsse.Machines
 
                 if (item.Status == Enum_DAMachineCodeStatus.NotAccepted) {
                     this.Status = Enum_DAMachineCodeStatus.NotAccepted;
-                } else if (item.Status == Enum_DAMachineCodeStatus.WaitForRelink) {
+                } else if (item.Status == Enum_DAMachineCodeStatus.WaitForRelink && this.Status != Enum_DAMachineCodeStatus.NotAccepted) {
                     this.Status = Enum_DAMachineCodeStatus.WaitForRelink;
                 }
             }
