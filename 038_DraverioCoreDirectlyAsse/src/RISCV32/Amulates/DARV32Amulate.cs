@@ -1621,10 +1621,10 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Amulates
                 && LOAD.Count > 0
                 && ANDS.Count > 0)
             {
-                // CallName may be null when a call target was not resolved, so StartsWith would
-                // throw here for a lone unresolved call.
+                // CallName may be null when a call target was not resolved, and such a call is
+                // not treated as an _assert_ call.
                 if (CALL.Count == 0
-                    || (CALL.Count == 1 && CALL[0].CallName.StartsWith("_assert_")))
+                    || (CALL.Count == 1 && CALL[0].CallName != null && CALL[0].CallName.StartsWith("_assert_")))
                 {
                     DADAmulateValue value = ANDS.LastOrDefault().Items.FirstOrDefault().ToDADValue();
                     DADEntry j_entry = entry.ToDADEntry();
