@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 
 using Draverio.Core.DirectlyAsse.Disassemblies;
 using Draverio.Core.DirectlyAsse.RISCV32.Assemblies;
@@ -48,7 +49,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Amulates
         //
         // 转换成反汇编结果
         //
-        private static Dictionary<DARV32AmulateAction, DADAmulateAction> _Instance2DADs = new Dictionary<DARV32AmulateAction, DADAmulateAction>();
+        private static ConditionalWeakTable<DARV32AmulateAction, DADAmulateAction> _Instance2DADs = new ConditionalWeakTable<DARV32AmulateAction, DADAmulateAction>();
         /// <summary>
         /// Only Call, Jump, Save and Load have a direct counterpart; every other kind maps to
         /// External.
@@ -67,14 +68,14 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Amulates
         public virtual DADAmulateAction ToDADAction()
         {
             DADAmulateAction result = null;
-            // The cache is keyed by reference equality, since Equals and GetHashCode are not
-            // overridden, and entries are never removed. The first call fixes the result, so later
+            // The cache is keyed by reference and holds its keys weakly, so an entry goes away
+            // once its action is no longer reachable. The first call fixes the result, so later
             // changes to CallName, Items, VFPs or RelativeRegister do not reach the converted
             // action.
             if (DARV32AmulateAction._Instance2DADs.TryGetValue(this, out result)) { return result; }
             // The action is cached before its register and values are converted, so the same
             // instance always maps to a single result.
-            DARV32AmulateAction._Instance2DADs[this] = result = new DADAmulateAction(this.ToDADActionEnum());
+            DARV32AmulateAction._Instance2DADs.Add(this, result = new DADAmulateAction(this.ToDADActionEnum()));
             result.DataContext = this;
             result.CallName = this.CallName;
             result.Items.Clear();

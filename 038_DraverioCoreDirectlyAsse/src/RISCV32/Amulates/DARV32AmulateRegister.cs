@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 
 using Draverio.Core.DirectlyAsse.Disassemblies;
 using Draverio.Core.DirectlyAsse.RISCV32.Assemblies;
@@ -40,14 +41,14 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Amulates
         //
         // 转换成反汇编结果
         //
-        private static Dictionary<DARV32AmulateRegister, DADAmulateRegister> _Instance2DADs = new Dictionary<DARV32AmulateRegister, DADAmulateRegister>();
+        private static ConditionalWeakTable<DARV32AmulateRegister, DADAmulateRegister> _Instance2DADs = new ConditionalWeakTable<DARV32AmulateRegister, DADAmulateRegister>();
         public DADAmulateRegister ToDADRegister()
         {
             DADAmulateRegister result = null;
             if (DARV32AmulateRegister._Instance2DADs.TryGetValue(this, out result)) { return result; }
             // The cache is keyed by reference and filled before the value is converted. A register
             // converts only once, so setting Value afterwards does not change the cached result.
-            DARV32AmulateRegister._Instance2DADs[this] = result = new DADAmulateRegister(this.ToDADRegisterName());
+            DARV32AmulateRegister._Instance2DADs.Add(this, result = new DADAmulateRegister(this.ToDADRegisterName()));
             result.DataContext = this;
             result.Value = this.Value?.ToDADValue();
             return result;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.CompilerServices;
 
 using Draverio.Core.DirectlyAsse.Assemblies;
 using Draverio.Core.DirectlyAsse.Disassemblies;
@@ -133,7 +134,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Amulates
         //
         // 转换成反汇编结果
         //
-        private static Dictionary<DARV32AmulateValue, DADAmulateValue> _Instance2DADs = new Dictionary<DARV32AmulateValue, DADAmulateValue>();
+        private static ConditionalWeakTable<DARV32AmulateValue, DADAmulateValue> _Instance2DADs = new ConditionalWeakTable<DARV32AmulateValue, DADAmulateValue>();
         public virtual Enum_DAThumb ToDADEnumOper()
         {
             var result = Enum_DAThumb.UNDEFINED;
@@ -154,10 +155,11 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Amulates
         public virtual DADAmulateValue ToDADValue()
         {
             DADAmulateValue result = null;
-            // The cache is keyed by reference and never cleared. Values that are cloned often
+            // The cache is keyed by reference and holds its keys weakly, so an entry goes away once
+            // its value is no longer reachable. Values that are cloned often
             // create new entries on every conversion.
             if (DARV32AmulateValue._Instance2DADs.TryGetValue(this, out result)) { return result; }
-            DARV32AmulateValue._Instance2DADs[this] = result = new DADAmulateValue(this.ToDADEnumOper());
+            DARV32AmulateValue._Instance2DADs.Add(this, result = new DADAmulateValue(this.ToDADEnumOper()));
             result.DataContext = this;
             result.E = this.E;
             result.Binary = this.Binary;
