@@ -315,7 +315,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
         protected Boolean HasWrite(DAThumb thumb, String rs)
         {
             Int32 opc = this.OpCount(thumb);
-            for (Int32 str = 0; str < thumb.Operands.Count; str++)
+            for (Int32 str = 0; str < opc; str++)
             {
                 Char rw = '\0';
                 String op = null;
