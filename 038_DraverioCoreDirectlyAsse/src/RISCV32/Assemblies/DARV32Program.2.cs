@@ -256,13 +256,13 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                                             if (thumb.E == Enum_DAThumb.PUSH)
                                             {
                                                 // Stores go from the highest register index down.
-                                                // Index j lands at mx_sp - sp + 4j - 4, so the first
+                                                // Index j lands at mx_sp - sp - 4(n - j), so the first
                                                 // listed register gets the lowest address, as in a
                                                 // push. For example, mx_sp 32, sp 8 and three
-                                                // registers give offsets 28, 24 and 20.
+                                                // registers give offsets 20, 16 and 12.
                                                 for (int j = opers.Length - 1; j >= 0; j--)
                                                 {
-                                                    string _oper = string.Format("[sp, #{0}]", mx_sp - sp + j * 4 - 4);
+                                                    string _oper = string.Format("[sp, #{0}]", mx_sp - sp - (opers.Length - j) * 4);
                                                     newthumb = new DAThumb(Enum_DAThumb.STR, Enum_DAThumb_Size.Default, Enum_DAThumb_Condition.None);
                                                     newthumb.Operands.Add(opers[j]);
                                                     newthumb.Operands.Add(_oper);
@@ -283,7 +283,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                                                 sp -= (opers.Length * 4);
                                                 for (int j = 0; j < opers.Length; j++)
                                                 {
-                                                    string _oper = string.Format("[sp, #{0}]", mx_sp - sp + j * 4 - 4);
+                                                    string _oper = string.Format("[sp, #{0}]", mx_sp - sp - (opers.Length - j) * 4);
                                                     newthumb = new DAThumb(Enum_DAThumb.LDR, Enum_DAThumb_Size.Default, Enum_DAThumb_Condition.None);
                                                     newthumb.Operands.Add(opers[j]);
                                                     newthumb.Operands.Add(_oper);
@@ -322,8 +322,8 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                                             }
                                             bool ret = false;
                                             // Popping pc is a function return. It becomes a reload
-                                            // of ra followed by ret, and the pin range covers both
-                                            // instructions.
+                                            // of ra, a release of the frame and ret, and the pin
+                                            // range covers these instructions.
                                             if (thumb.E == Enum_DAThumb.POP && oper == "pc")
                                             {
                                                 oper = "ra";
@@ -338,6 +338,14 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                                             eth = newthumb;
                                             if (ret)
                                             {
+                                                if (ssp > 0)
+                                                {
+                                                    newthumb = new DAThumb(Enum_DAThumb.ADD, Enum_DAThumb_Size.Default, Enum_DAThumb_Condition.None);
+                                                    newthumb.Operands.Add("sp");
+                                                    newthumb.Operands.Add("sp");
+                                                    newthumb.Operands.Add("#" + ssp.ToString());
+                                                    thumbs.Add(newthumb);
+                                                }
                                                 newthumb = new DANamedInst("ret", Enum_DAThumb.UNDEFINED, Enum_DAThumb_Size.Default, Enum_DAThumb_Condition.None);
                                                 thumbs.Add(newthumb);
                                                 eth = newthumb;
