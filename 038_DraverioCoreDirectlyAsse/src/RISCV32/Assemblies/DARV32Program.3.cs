@@ -774,7 +774,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                                 // 按顺序出栈
                                 for (int i = 0; i < regs.Length; i++)
                                 {
-                                    var reg = this.TranslateThumbOperand2RV32(regs[i]);
+                                    var reg = this.TranslateThumbOperand2RV32(regs[i].Trim());
                                     var offset = string.Format("[sp, #{0}]", i * 4);
                                     var code = Enum_DARV32Inst.LW;
                                     if (DARV32Inst.F_ABI_Names.ContainsKey(reg)) code = Enum_DARV32Inst.FLW;
@@ -786,7 +786,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                                     // Popping "pc" is translated to "ra". When that happens, a RET
                                     // follows the stack adjustment, so the pop also returns from
                                     // the function.
-                                    includes_ra |= (regs[i] == "pc" && reg == "ra");
+                                    includes_ra |= (regs[i].Trim() == "pc" && reg == "ra");
                                 }
                                 
                                 // 调整栈指针
