@@ -428,7 +428,9 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                 }
                 // Removes every jump sitting directly before this label that jumps only to it, and
                 // repeats while there are more. After the list changes, the index map is rebuilt.
-                while (newlist.Count() > 0 && sources.Contains(newlist.LastOrDefault()))
+                while (newlist.Count() > 0 && sources.Contains(newlist.LastOrDefault())
+                    && newlist.LastOrDefault().E != Enum_DAThumb.BL
+                    && !(newlist.LastOrDefault() is IDAThumbCollection))
                 {
                     newlist.RemoveAt(newlist.Count() - 1); // 前面紧挨着的人跳我
                 }
