@@ -112,7 +112,8 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
             bin_start = 0x8020_0000u;
             // The value 0x8020_0000 is kept only when the CPU has no "BinaryAddress" property.
             // That property is the load address that file offset 0 maps to.
-            App.MC.Pro.Device.Cpu.Properties.TryGet<uint>("BinaryAddress", out this.bin_start);
+            uint bin_addr;
+            if (App.MC.Pro.Device.Cpu.Properties.TryGet<uint>("BinaryAddress", out bin_addr)) this.bin_start = bin_addr;
         }
         public void CloseExecutableFile()
         {
