@@ -38,7 +38,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies {
             // source register, as in mv a1,a0 followed by mv a0,a1.
             if (origin_rd == origin_rs) return false;
 
-            SetSourceOf(origin_rd, origin_rs);
+            SetSourceOf(rd, origin_rs);
             return true;
         }
         public string SourceOf(string rd) {
