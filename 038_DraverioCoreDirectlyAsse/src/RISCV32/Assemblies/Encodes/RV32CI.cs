@@ -175,6 +175,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes
                                 }
                                 else
                                 {
+                                    if (this.EInst == Enum_DARV32Inst.LUI && imme.Value == 0) { return false; }
                                     if (RV32EncodeBase.CheckImme(imme.Value, 0, 5)) { }
                                     else { return false; }
                                 }
@@ -184,6 +185,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes
                                 if (item is DARV32Reg) { }
                                 else { return false; }
                                 DARV32Reg rx = (DARV32Reg)item;
+                                if (this.EInst == Enum_DARV32Inst.LUI && rx.ToString() == "sp") { return false; }
                                 if (rx.E == Enum_RV32Register.X) { }
                                 else { return false; }
                                 // In the three-operand form the source register must equal the
