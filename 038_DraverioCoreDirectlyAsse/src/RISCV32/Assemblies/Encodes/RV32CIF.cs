@@ -38,7 +38,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes
         public override bool Valid() { return valid; }
         /// <summary>
         /// Accepts only "freg, offset(sp)" with an F register and an unsigned offset checked as
-        /// CheckUImme(offset, 2, 7).
+        /// CheckUImme(offset, 3, 8) for FLD and CheckUImme(offset, 2, 7) for FLW.
         /// </summary>
         public override bool Support(DARV32Inst inst)
         {
@@ -71,7 +71,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes
                         if (aa0.Ofs is DARV32Imm) { }
                         else { return false; }
                         DARV32Imm im0 = (DARV32Imm)aa0.Ofs;
-                        if (RV32EncodeBase.CheckUImme((uint)im0.Value, 2, 7)) { }
+                        if (RV32EncodeBase.CheckUImme((uint)im0.Value, this.EInst == Enum_DARV32Inst.FLD ? 3 : 2, this.EInst == Enum_DARV32Inst.FLD ? 8 : 7)) { }
                         else { return false; }
 
                         return true;
@@ -98,10 +98,11 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes
 
                         source = RV32EncodeBase.Fill(source, r0.Index, 7, 11);
                         // Same offset layout as the sp-relative LW: bit 5 to 12, bits 4:2 to 6:4,
-                        // bits 7:6 to 3:2.
+                        // bits 7:6 to 3:2; FLD also places bit 8 at 4.
                         source = RV32EncodeBase.FillImme(source, imme, 5, 5, 12, 12);
                         source = RV32EncodeBase.FillImme(source, imme, 2, 4, 4, 6);
                         source = RV32EncodeBase.FillImme(source, imme, 6, 7, 2, 3);
+                        if (this.EInst == Enum_DARV32Inst.FLD) { source = RV32EncodeBase.FillImme(source, imme, 8, 8, 4, 4); }
                     }
                     break;
             }
