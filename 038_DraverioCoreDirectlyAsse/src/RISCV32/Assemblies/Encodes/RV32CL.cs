@@ -63,7 +63,8 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes
         public override bool Valid() { return valid; }
         /// <summary>
         /// Accepts "reg, offset(base)" where both registers are x8-x15 (or f8-f15 for the float
-        /// forms) and the offset is unsigned, checked as CheckUImme(offset, 2, 6).
+        /// forms) and the offset is unsigned, checked as CheckUImme(offset, 2, 6), or
+        /// CheckUImme(offset, 3, 7) for FLD and FSD.
         /// </summary>
         public override bool Support(DARV32Inst inst)
         {
@@ -129,8 +130,9 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes
                         if (rb.Index < 16) { }
                         else { return false; }
 
-                        // The same offset rule applies to FLD and FSD as to the word forms.
-                        if (RV32EncodeBase.CheckUImme((uint)imme.Value, 2, 6)) { }
+                        // FLD and FSD take 8-byte scaled offsets; the word forms take 4-byte ones.
+                        bool dbl = this.EInst == Enum_DARV32Inst.FLD || this.EInst == Enum_DARV32Inst.FSD;
+                        if (dbl ? RV32EncodeBase.CheckUImme((uint)imme.Value, 3, 7) : RV32EncodeBase.CheckUImme((uint)imme.Value, 2, 6)) { }
                         else { return false; }
 
                         return true;
@@ -166,10 +168,17 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes
                         source = RV32EncodeBase.Fill(source, rb.Index - 8, 7, 9);
                         source = RV32EncodeBase.Fill(source, rx.Index - 8, 2, 4);
                         // Offset bits 5:3 go to 12:10, bit 2 to 6, bit 6 to 5. Example: offset 4
-                        // sets only bit 6.
+                        // sets only bit 6. For FLD and FSD, bits 7:6 go to 6:5 instead.
                         source = RV32EncodeBase.FillImme(source, imme2, 3, 5, 10, 12);
-                        source = RV32EncodeBase.FillImme(source, imme2, 2, 2, 6, 6);
-                        source = RV32EncodeBase.FillImme(source, imme2, 6, 6, 5, 5);
+                        if (this.EInst == Enum_DARV32Inst.FLD || this.EInst == Enum_DARV32Inst.FSD)
+                        {
+                            source = RV32EncodeBase.FillImme(source, imme2, 6, 7, 5, 6);
+                        }
+                        else
+                        {
+                            source = RV32EncodeBase.FillImme(source, imme2, 2, 2, 6, 6);
+                            source = RV32EncodeBase.FillImme(source, imme2, 6, 6, 5, 5);
+                        }
                     }
                     break;
             }
