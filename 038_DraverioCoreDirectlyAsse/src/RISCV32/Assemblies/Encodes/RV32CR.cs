@@ -126,7 +126,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes
                             DARV32Reg r0 = (DARV32Reg)inst.Details[0];
                             DARV32Reg r1 = (DARV32Reg)inst.Details[1];
                             DARV32Imm ii = (DARV32Imm)inst.Details[2];
-                            if (r0.E == Enum_RV32Register.X && r1.E == Enum_RV32Register.X && ii.Value == 0)
+                            if (r0.E == Enum_RV32Register.X && r1.E == Enum_RV32Register.X && ii.Value == 0 && r1.Index != 0)
                             {
                                 return true;
                             }
