@@ -4,8 +4,8 @@ using System.Linq;
 namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes
 {
     /// <summary>
-    /// Encodes the stack-relative compressed float stores FSW and FSD into 16 bits, with the same
-    /// layout as the integer SW form.
+    /// Encodes the stack-relative compressed float stores FSW and FSD into 16 bits, FSW with the
+    /// same layout as the integer SW form.
     /// </summary>
     public class RV32CSSF : RV32EncodeBase
     {
@@ -81,10 +81,10 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes
                         if (!(aao.Ofs is DARV32Imm)) {
                             return false;
                         }
-                        // Both FSW and FSD use the same offset rule here: a multiple of 4 in
-                        // 0..252. So an FSD offset of 4 is accepted even though doubles are 8
-                        // bytes wide.
-                        if (!CheckUImme((uint)(((DARV32Imm)aao.Ofs).Value), 2, 7)) {
+                        // FSW takes a multiple of 4 in 0..252; FSD takes a multiple of 8 in
+                        // 0..504, since doubles are 8 bytes wide.
+                        var isDouble = EInst == Enum_DARV32Inst.FSD;
+                        if (!CheckUImme((uint)(((DARV32Imm)aao.Ofs).Value), isDouble ? 3 : 2, isDouble ? 8 : 7)) {
                             return false;
                         }
                         return true;
@@ -104,10 +104,15 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes
                         var reg = (DARV32Reg)inst.Details[0];
                         var imme = (uint)(((DARV32Imm)((DARV32AAO)inst.Details[1]).Ofs).Value);
                         bin = Fill(bin, (int)reg.Index, 2, 6);
-                        // The offset is split the same way as the SW form: bits 5:2 go to 12:9 and
-                        // bits 7:6 go to 8:7.
-                        bin = FillImme(bin, imme, 2, 5, 9, 12);
-                        bin = FillImme(bin, imme, 6, 7, 7, 8);
+                        // FSW splits the offset the same way as the SW form: bits 5:2 go to 12:9 and
+                        // bits 7:6 go to 8:7. FSD puts bits 5:3 in 12:10 and bits 8:6 in 9:7.
+                        if (EInst == Enum_DARV32Inst.FSD) {
+                            bin = FillImme(bin, imme, 3, 5, 10, 12);
+                            bin = FillImme(bin, imme, 6, 8, 7, 9);
+                        } else {
+                            bin = FillImme(bin, imme, 2, 5, 9, 12);
+                            bin = FillImme(bin, imme, 6, 7, 7, 8);
+                        }
                         break;
                     }
             }
