@@ -106,7 +106,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Disassemblies.Decodes
                         _v = RV32EncodeBase.FillImme(_v, data, 3, 4, 1, 2);
                         _v = RV32EncodeBase.FillImme(_v, data, 2, 2, 5, 5);
                         // The result is sign-extended from bit 8 for a range of -256..254 bytes.
-                        _v = Signed(_v, 2, 12);
+                        _v = Signed(_v, 0, 8);
                         _r = new DARV32Inst(EInst);
                         // The 3-bit register field covers only registers 8..15, hence the +8.
                         _r.Operands.Add(RegOfId((int)Belt(data, 7, 9) + 8));
