@@ -93,11 +93,20 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Disassemblies.Decodes
                     {
                         UInt32 offset = 0;
 
-                        // The same scaled-by-4 layout as the integer stack-pointer load,
-                        // zero-extended, with offsets 0 to 252.
-                        offset = RV32EncodeBase.FillImme(offset, data, 12, 12, 5, 5);
-                        offset = RV32EncodeBase.FillImme(offset, data, 4, 6, 2, 4);
-                        offset = RV32EncodeBase.FillImme(offset, data, 2, 3, 6, 7);
+                        // FLW uses the same scaled-by-4 layout as the integer stack-pointer load,
+                        // zero-extended, with offsets 0 to 252; FLD scales by 8, with offsets 0 to 504.
+                        if (EInst == Enum_DARV32Inst.FLD)
+                        {
+                            offset = RV32EncodeBase.FillImme(offset, data, 12, 12, 5, 5);
+                            offset = RV32EncodeBase.FillImme(offset, data, 5, 6, 3, 4);
+                            offset = RV32EncodeBase.FillImme(offset, data, 2, 4, 6, 8);
+                        }
+                        else
+                        {
+                            offset = RV32EncodeBase.FillImme(offset, data, 12, 12, 5, 5);
+                            offset = RV32EncodeBase.FillImme(offset, data, 4, 6, 2, 4);
+                            offset = RV32EncodeBase.FillImme(offset, data, 2, 3, 6, 7);
+                        }
 
                         inst = new DARV32Inst(EInst);
                         // Adding 32 selects the floating-point register bank in RegOfId.
