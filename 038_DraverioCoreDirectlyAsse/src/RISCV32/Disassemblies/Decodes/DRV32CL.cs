@@ -136,8 +136,15 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Disassemblies.Decodes
                         UInt32 offset = 0;
 
                         offset = RV32EncodeBase.FillImme(offset, data, 10, 12, 3, 5);
-                        offset = RV32EncodeBase.FillImme(offset, data, 6, 6, 2, 2);
-                        offset = RV32EncodeBase.FillImme(offset, data, 5, 5, 6, 6);
+                        if (EInst == Enum_DARV32Inst.FLD || EInst == Enum_DARV32Inst.FSD)
+                        {
+                            offset = RV32EncodeBase.FillImme(offset, data, 5, 6, 6, 7);
+                        }
+                        else
+                        {
+                            offset = RV32EncodeBase.FillImme(offset, data, 6, 6, 2, 2);
+                            offset = RV32EncodeBase.FillImme(offset, data, 5, 5, 6, 6);
+                        }
 
                         inst = new DARV32Inst(EInst);
                         // Adding 8 maps the short field to the x8 to x15 range, and adding 32
