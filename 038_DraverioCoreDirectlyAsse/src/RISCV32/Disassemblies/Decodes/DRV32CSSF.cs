@@ -5,8 +5,8 @@ using System.Collections.Generic;
 namespace Draverio.Core.DirectlyAsse.RISCV32.Disassemblies.Decodes
 {
     /// <summary>
-    /// Compressed stack-relative float stores. FSW and FSD differ only in the funct3 value they
-    /// emit as a branch.
+    /// Compressed stack-relative float stores. FSW and FSD differ in the funct3 value they emit as
+    /// a branch and in the offset layout.
     /// </summary>
     public class DRV32CSSF : RV32DecodeBase
     {
@@ -62,11 +62,20 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Disassemblies.Decodes
                 case Enum_DARV32Inst.FSD:
                     {
                         uint imme = 0;
-                        // This is the same scaled offset as the compressed SW: bits 9..12 go to
+                        // For FSW this is the same scaled offset as the compressed SW: bits 9..12 go to
                         // 2..5 and bits 7..8 go to 6..7. The result is always a multiple of 4 up
-                        // to 252, for FSD as well as FSW.
-                        imme = RV32EncodeBase.FillImme(imme, data, 9, 12, 2, 5);
-                        imme = RV32EncodeBase.FillImme(imme, data, 7, 8, 6, 7);
+                        // to 252. For FSD bits 10..12 go to 3..5 and bits 7..9 go to 6..8, a
+                        // multiple of 8 up to 504.
+                        if (EInst == Enum_DARV32Inst.FSD)
+                        {
+                            imme = RV32EncodeBase.FillImme(imme, data, 10, 12, 3, 5);
+                            imme = RV32EncodeBase.FillImme(imme, data, 7, 9, 6, 8);
+                        }
+                        else
+                        {
+                            imme = RV32EncodeBase.FillImme(imme, data, 9, 12, 2, 5);
+                            imme = RV32EncodeBase.FillImme(imme, data, 7, 8, 6, 7);
+                        }
                         ret = new DARV32Inst(EInst);
                         // Every decoder here adds 32 to mark a float register. Integer fields go
                         // to RegOfId unchanged.
