@@ -67,13 +67,13 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Disassemblies.Decodes
                     funct3_rm = true;
                     funct7 = 12;
                     break;
-                // FSQRT shares funct7 12 with DIV, and FSQRTD shares 13 with FDIVD. Support tells
-                // each pair apart by bits 20..24.
+                // FSQRT uses funct7 44 and FSQRTD uses 45. Support requires bits 20..24 to be zero
+                // for both.
                 case Enum_DARV32Inst.FSQRT:
                     valid = true;
                     funct3 = 7;
                     funct3_rm = true;
-                    funct7 = 12;
+                    funct7 = 44;
                     break;
                 case Enum_DARV32Inst.FDIVD:
                     valid = true;
@@ -85,7 +85,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Disassemblies.Decodes
                     valid = true;
                     funct3 = 7;
                     funct3_rm = true;
-                    funct7 = 13;
+                    funct7 = 45;
                     break;
                 // Comparisons and sign-injection fix funct3 because EQ/LT/LE, FSGNJ/FSGNJN/FSGNJX
                 // and FMIN/FMAX each share one funct7 and differ only there.
@@ -203,17 +203,8 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Disassemblies.Decodes
         }
         public override bool Support(uint data)
         {
-            // A division word with bits 20..24 all zero is refused here and left to the
-            // square-root decoder, which matches the same branches.
-            if (EInst == Enum_DARV32Inst.DIV || EInst == Enum_DARV32Inst.FDIVD)
-            {
-                if (Belt(data, 20, 24) == 0)
-                {
-                    return false;
-                }
-            }
-            // Square roots accept only words whose bits 20..24 are zero. Any other value belongs
-            // to the division that shares their funct7.
+            // Square roots accept only words whose bits 20..24 are zero. Any other value is not
+            // a square-root word.
             if (EInst == Enum_DARV32Inst.FSQRT || EInst == Enum_DARV32Inst.FSQRTD)
             {
                 if (Belt(data, 20, 24) != 0)
@@ -268,6 +259,12 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Disassemblies.Decodes
                 case Enum_DARV32Inst.FSQRT:
                 case Enum_DARV32Inst.FSQRTD:
                     ret.Operands.Add(RegOfId((int)(Belt(data, 7, 11) + 32)));
+                    ret.Operands.Add(RegOfId((int)(Belt(data, 15, 19) + 32)));
+                    break;
+                // Classification writes an integer register (no +32) and reads one float source.
+                case Enum_DARV32Inst.FCLASS:
+                case Enum_DARV32Inst.FCLASSD:
+                    ret.Operands.Add(RegOfId((int)Belt(data, 7, 11)));
                     ret.Operands.Add(RegOfId((int)(Belt(data, 15, 19) + 32)));
                     break;
                 // All remaining operations print three float registers: the destination, then bits
