@@ -380,6 +380,9 @@ namespace Draverio.Core.DirectlyAsse.STLs
                 t.Operands.Add(i0);
                 exectx.Add(list, t);
 
+                if (rt != null)
+                    this.BuildNormalOutputParagraph(list, exectx, exetasks, lt1, rt, outputstart, outputend);
+                else
                 for (int i = outputstart; i <= outputend; i++)
                 {
                     this.items[i].BuildThumb(list, exectx, exetasks);
@@ -622,9 +625,9 @@ namespace Draverio.Core.DirectlyAsse.STLs
                     code |= 0x80;
                 }
                 ms.WriteByte(code);
-                // This test must match the one that sets 0x80 above, except for the code != 2
-                // part; otherwise the reader would misparse the stream.
-                if (this.one.LadUnit != null && this.one.LadUnit.Type.E != Enum_ILadUnitType.S)
+                // This test must match the one that sets 0x80 above; otherwise the reader would
+                // misparse the stream.
+                if ((code & 0x80) != 0)
                 {
                     this.daunit.Write(ms, exectx);
                 }
