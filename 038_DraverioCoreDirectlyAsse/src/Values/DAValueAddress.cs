@@ -260,7 +260,7 @@ namespace Draverio.Core.DirectlyAsse.Values
 			/* load z index */
 			if (store != null)
 			{
-				if (store.IsVz || store.IsArrayIndex)
+				if (store.IsVz || (store.IsArrayIndex && store.Vzb.E != Enum_IValBaseType.RB_UINT32))
 				{
 					if (vba != null)
 					{
@@ -699,7 +699,7 @@ namespace Draverio.Core.DirectlyAsse.Values
 						}
 						this.BuildThumbAddress(list, exectx, store, r1);
 
-						if (r2.Equals(r2) == false)
+						if (ra.Equals(r2) == false)
 						{
 							if (rv_protect || rv.Equals(r2) == false)
 							{
@@ -740,7 +740,7 @@ namespace Draverio.Core.DirectlyAsse.Values
 								exectx.UsingRegisterEnd(list, r3);
 							}
 						}
-						if (r2.Equals(r2) == false)
+						if (ra.Equals(r2) == false)
 						{
 							if (rv_protect || rv.Equals(r2) == false)
 							{
