@@ -460,13 +460,15 @@ namespace Draverio.Common
                     if (target == 0 || target == serverid) {
                         // Only one BeginWrite may be in flight per stream. Later messages wait in
                         // the queue, and WriteMessage sends them in order.
-                        if (!writing) {
-                            writing = true;
-                            msg.WriteData(bufout, ref len);
-                            smclient.BeginWrite(bufout, 0, len, WriteMessage, new object[] { smclient, msg });
-                        }
-                        else {
-                            writequeue.Enqueue(msg);
+                        lock (writequeue) {
+                            if (!writing) {
+                                writing = true;
+                                msg.WriteData(bufout, ref len);
+                                smclient.BeginWrite(bufout, 0, len, WriteMessage, new object[] { smclient, msg });
+                            }
+                            else {
+                                writequeue.Enqueue(msg);
+                            }
                         }
                     }
                 }
@@ -483,17 +485,19 @@ namespace Draverio.Common
                     foreach (ClientInfo cinfo in ClientInfos.ToArray()) {
                         if (!cinfo.IsDisposed) {
                             if (target == 0 || target == cinfo.AppID) {
-                                if (!cinfo.Writing) {
-                                    cinfo.Writing = true;
-                                    // len is never reset inside the loop. Each further client
-                                    // target is serialized with the len left over from the
-                                    // previous one, so the effect depends on how WriteData uses
-                                    // it.
-                                    msg.WriteData(cinfo.BufOut, ref len);
-                                    cinfo.Stream.BeginWrite(cinfo.BufOut, 0, len, WriteMessage, new object[] { cinfo, msg });
-                                }
-                                else {
-                                    cinfo.WriteQuene.Enqueue(msg);
+                                lock (cinfo.WriteQuene) {
+                                    if (!cinfo.Writing) {
+                                        cinfo.Writing = true;
+                                        // len is never reset inside the loop. Each further client
+                                        // target is serialized with the len left over from the
+                                        // previous one, so the effect depends on how WriteData uses
+                                        // it.
+                                        msg.WriteData(cinfo.BufOut, ref len);
+                                        cinfo.Stream.BeginWrite(cinfo.BufOut, 0, len, WriteMessage, new object[] { cinfo, msg });
+                                    }
+                                    else {
+                                        cinfo.WriteQuene.Enqueue(msg);
+                                    }
                                 }
                             }
                         }
@@ -733,6 +737,13 @@ namespace Draverio.Common
             try
             {
                 this.smserver.EndWaitForConnection(result);
+            }catch(IOException) {
+                // A client that left before the accept completed leaves this stream unusable, so
+                // a fresh one is armed in its place.
+                this.smserver.Close();
+                smserver = NamedPipeServerStreamAcl.Create(PipeName, PipeDirection.InOut, 16, PipeTransmissionMode.Message,PipeOptions.WriteThrough | PipeOptions.Asynchronous, 10000, 10000, CreatePipeSecurity());
+                iarcon = this.smserver.BeginWaitForConnection(ClientConnected, this.smserver);
+                return;
             }catch(Exception) { return; }
             // Odd IDs only: OR-ing with 1 clears zero, which elsewhere means "no ID" or
             // "broadcast", so zero can never be handed out. The loop retries until the value
@@ -802,11 +813,16 @@ namespace Draverio.Common
                 stream = (PipeStream)result.AsyncState;
                 buf = bufin;
             }
-            // EndRead is called only while the stream is still connected. The buffer is parsed
-            // even after a disconnect, so whatever it last held is read again.
+            // EndRead is called only while the stream is still connected. Nothing is parsed when
+            // no bytes were read, so the last message in the buffer is not handled twice.
+            int count = 0;
             if (stream != null && stream.IsConnected) {
-                stream.EndRead(result);
+                count = stream.EndRead(result);
                 stream.Flush();
+            }
+            if (count == 0) {
+                ContinueRead(stream, buf, cinfo);
+                return;
             }
             // len starts at the full buffer size, and ReadData uses it as the bound for parsing.
             int len = buf.Length;
@@ -929,7 +945,13 @@ namespace Draverio.Common
                             if (ind >= 0) {
                                 clientids[ind] = nid;
                             }
+                            bool heirchanged = inheritserverid == cinfo.AppID && nid != cinfo.AppID;
                             cinfo.AppID = nid;
+                            // The heir ID follows the change and is sent to every client again.
+                            if (heirchanged) {
+                                inheritserverid = nid;
+                                Post(AppInteractionMessage.Types.PostAppIDSummaries);
+                            }
                         }
                     }
                     break;
@@ -1011,11 +1033,22 @@ namespace Draverio.Common
             }
             eventargs = new AppInteractionEventArgs(msg);
             Read.Invoke(this, eventargs);
+            ContinueRead(stream, buf, cinfo);
+        }
+
+        /// <summary>
+        /// 继续读取或结束读取。
+        /// </summary>
+        private void ContinueRead(PipeStream stream, byte[] buf, ClientInfo cinfo)
+        {
             // Reading is re-armed with the same buffer and state object. The chain ends once the
-            // stream disconnects.
+            // stream disconnects, and the hub then drops that client.
             this.reading = stream != null && stream.IsConnected;
             if (this.reading) {
                 stream.BeginRead(buf, 0, buf.Length, ReadMessage, cinfo == null ? stream : cinfo);
+            }
+            else if (cinfo != null && clientinfos.Contains(cinfo)) {
+                NoticeClose(cinfo.AppID, cinfo);
             }
         }
 
@@ -1031,7 +1064,7 @@ namespace Draverio.Common
                     return _ci.AppID == closeid;
                 });
             }
-            if(cinfo == null)
+            if(cinfo == null && closeid != serverid)
             {
                 return;
             }
@@ -1114,19 +1147,24 @@ namespace Draverio.Common
                 }
                 AppInteractionEventArgs eventargs = new AppInteractionEventArgs(msg);
                 Writed.Invoke(this, eventargs);
-                // On a disconnect the pending messages are dropped, and the writing flag is left
-                // set.
-                if (stream == null || !stream.IsConnected) queue.Clear();
-                else if (queue.Count() > 0) {
-                    AppInteractionMessage queuemsg = queue.Dequeue();
-                    int len = 0;
-                    queuemsg.WriteData(buf, ref len);
-                    stream.BeginWrite(buf, 0, len, WriteMessage, new object[] { cinfo == null ? stream : cinfo, queuemsg });
-                }
-                else {
-                    // The writing flag is cleared only when the queue is empty, so Post keeps
-                    // queuing while a chain of writes is still running.
-                    flagwriting();
+                // On a disconnect the pending messages are dropped, and the writing flag is
+                // cleared.
+                lock (queue) {
+                    if (stream == null || !stream.IsConnected) {
+                        queue.Clear();
+                        flagwriting();
+                    }
+                    else if (queue.Count() > 0) {
+                        AppInteractionMessage queuemsg = queue.Dequeue();
+                        int len = 0;
+                        queuemsg.WriteData(buf, ref len);
+                        stream.BeginWrite(buf, 0, len, WriteMessage, new object[] { cinfo == null ? stream : cinfo, queuemsg });
+                    }
+                    else {
+                        // The writing flag is cleared only when the queue is empty, so Post keeps
+                        // queuing while a chain of writes is still running.
+                        flagwriting();
+                    }
                 }
             } catch (Exception) { }
         }
