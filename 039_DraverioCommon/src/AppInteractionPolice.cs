@@ -23,8 +23,8 @@ namespace Draverio.Common
         {
             // The timer fires at once and then every 5000 ms on a thread-pool thread, so the
             // callback can run before the constructor returns.
-            parent = _parent; timer = new Timer(Timer_Callback, null, 0, 5000);
-            proc_ids = new List<Int32>();
+            parent = _parent; proc_ids = new List<Int32>();
+            timer = new Timer(Timer_Callback, null, 0, 5000);
         }
 
         /// <summary>
@@ -76,9 +76,10 @@ namespace Draverio.Common
             {
                 foreach (Int32 pid in cleanpid)
                 {
-                    // The process ID is cast to an application ID here. If Dispose has set the
-                    // parent to null and a callback is still running, this call throws.
-                    parent.NoticeClose((UInt32)pid, null);
+                    // The process ID is cast to an application ID here. The call is skipped once
+                    // Dispose has set the parent to null.
+                    AppInteractionManager p = parent;
+                    if (p != null) { p.NoticeClose((UInt32)pid, null); }
                 }
             }
         }
