@@ -125,5 +125,18 @@ namespace Draverio.Common.Collection
         {
             return this.data.SequenceEqual(that.data);
         }
+
+        public override int GetHashCode()
+        {
+            unchecked
+            {
+                int hash = 17;
+                foreach (var b in this.data)
+                {
+                    hash = hash * 31 + b;
+                }
+                return hash;
+            }
+        }
     }
 }
