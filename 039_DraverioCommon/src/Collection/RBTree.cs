@@ -127,6 +127,15 @@ namespace Draverio.Common.Collection {
             rt.Update();
             return rt;
         }
+        /// <summary>
+        /// Blackens every node in the top levels levels of the subtree.
+        /// </summary>
+        private static void _PaintBlack(RBNode<TKey, TValue> node, int levels) {
+            if (node == null || levels <= 0) return;
+            node.SetBlack();
+            _PaintBlack(node.Left, levels - 1);
+            _PaintBlack(node.Right, levels - 1);
+        }
         public RBNode<TKey,TValue> GetNode(TKey key) {
             return futex.Invoke(()=> {
                 return _GetNode(key);
@@ -304,6 +313,11 @@ namespace Draverio.Common.Collection {
         public void Reset(KeyValuePair<TKey,TValue>[] kvps) {
             futex.Invoke(()=> {
                 root = _BuildNode(kvps, 0, kvps.Length);
+                // Every level but the deepest is black, so all paths share one black height.
+                int h = 0;
+                for (int c = kvps.Length; c > 0; c >>= 1) h++;
+                _PaintBlack(root, h - 1);
+                root?.SetBlack();
                 cachenode = root;
                 cacheindex = (root == null) ? -1 : ((root.Left == null) ? 0 : root.Left.Count);
             });
