@@ -203,10 +203,18 @@ namespace Draverio.Common.Collection
                 oldnode = _GetNode(key);
                 oldvalue = oldnode == null ? default(TValue) : oldnode.Value;
                 newnode = oldnode ?? _SetNode(key);
+                if (newnode == null)
+                {
+                    return;
+                }
                 newvalue = (newnode.Value = value);
                 newnode.Update();
                 index = _IndexOf(newnode);
             });
+            if (newnode == null)
+            {
+                return;
+            }
             if (oldnode == null)
             {
                 IvColleAdd(newvalue, index);
