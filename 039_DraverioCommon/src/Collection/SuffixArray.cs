@@ -123,7 +123,9 @@ namespace Draverio.Common.Collection
                 {
                     int i4 = sequ[i3 + 1];
                     int max = Math.Max(0, actual2 - 1);
-                    for (; i2 + max < c && i4 + max < c && com[i2 + max] == com[i4 + max]; max++) ;
+                    if (i2 <= data0.Length) max = Math.Min(max, data0.Length - i2);
+                    if (i4 <= data0.Length) max = Math.Min(max, data0.Length - i4);
+                    for (; i2 + max < c && i4 + max < c && i2 + max != data0.Length && i4 + max != data0.Length && com[i2 + max] == com[i4 + max]; max++) ;
                     maxsame[i3] = actual2 = max;
                 }//O(n)
             }
