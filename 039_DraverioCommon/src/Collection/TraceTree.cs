@@ -1,3 +1,4 @@
+using System;
 using Draverio.Common.Threads;
 
 
@@ -54,13 +55,24 @@ namespace Draverio.Common.Collection
             uint stepvalue = 0;
             fixed (byte* ptrace = &trace[start])
             {
-                stepvalue = *(uint*)ptrace;
+                if (count >= 4)
+                {
+                    stepvalue = *(uint*)ptrace;
+                }
+                else
+                {
+                    for (int i = 0; i < count; i++)
+                    {
+                        ((byte*)&stepvalue)[i] = ptrace[i];
+                    }
+                }
             }
-            // A tail shorter than four bytes is masked: count 1 gives 0xFF000000 and count 2 gives
-            // 0xFFFF0000. The shift parses as (4 - count) << 3.
+            // A tail shorter than four bytes is masked to its first count bytes in memory order:
+            // on little-endian count 1 gives 0x000000FF and count 2 gives 0x0000FFFF, on big-endian
+            // 0xFF000000 and 0xFFFF0000. The shift parses as (4 - count) << 3.
             if (count < 4)
             {
-                stepvalue &= unchecked(((1u << (count << 3)) - 1) << (4 - count << 3));
+                stepvalue &= unchecked(BitConverter.IsLittleEndian ? (1u << (count << 3)) - 1 : ((1u << (count << 3)) - 1) << (4 - count << 3));
             }
             var child = this.children[stepvalue];
             if (child == null)
@@ -85,11 +97,21 @@ namespace Draverio.Common.Collection
             uint stepvalue = 0;
             fixed (byte* ptrace = &trace[start])
             {
-                stepvalue = *(uint*)ptrace;
+                if (count >= 4)
+                {
+                    stepvalue = *(uint*)ptrace;
+                }
+                else
+                {
+                    for (int i = 0; i < count; i++)
+                    {
+                        ((byte*)&stepvalue)[i] = ptrace[i];
+                    }
+                }
             }
             if (count < 4)
             {
-                stepvalue &= unchecked(((1u << (count << 3)) - 1) << (4 - count << 3));
+                stepvalue &= unchecked(BitConverter.IsLittleEndian ? (1u << (count << 3)) - 1 : ((1u << (count << 3)) - 1) << (4 - count << 3));
             }
             var child = this.children[stepvalue];
             if (child == null)
