@@ -209,9 +209,8 @@ namespace Draverio.Common.Comm
         }
         /// <summary>
         /// Compares the display texts, so equality follows ToString and the resource strings. A
-        /// null Text1, such as a Device pair with no setting device, makes this throw
-        /// NullReferenceException.
+        /// null Text1, such as a Device pair with no setting device, counts as a mismatch.
         /// </summary>
-        public bool IsSame { get { return Text1.Equals(Text2); } }
+        public bool IsSame { get { return Text1 != null && Text1.Equals(Text2); } }
     }
 }
