@@ -253,7 +253,12 @@ namespace Draverio.Common
 		[DllImport("kernel32.dll")]
 		public static extern bool DisconnectNamedPipe(IntPtr handle);
 
-		[DllImport("kernel32.dll", CharSet = CharSet.Ansi)]
+		[DllImport("kernel32.dll")]
+		private static extern bool CloseHandle(IntPtr handle);
+
+		private const int ERROR_MORE_DATA = 234;
+
+		[DllImport("kernel32.dll", CharSet = CharSet.Ansi, SetLastError = true)]
 		public static extern bool ReadFile(IntPtr hFile, byte[] lpBuffer, int nNumberOfBytesToRead, ref int lpNumberOfBytesRead, IntPtr lpOverlapped);
 
 		[DllImport("kernel32.dll", CharSet = CharSet.Ansi)]
@@ -330,10 +335,10 @@ namespace Draverio.Common
 						if (ConnectNamedPipe(pipe, IntPtr.Zero))
 						{
 							int nbytes = 0;
-							// Reads 1024 bytes at a time until ReadFile returns false, which
-							// happens when the client closes or a read fails. The error code is
-							// logged below.
-							while (ReadFile(pipe, buff, buff.Length, ref nbytes, IntPtr.Zero))
+							// Reads 1024 bytes at a time until ReadFile returns false with an
+							// error other than more-data, which happens when the client closes or
+							// a read fails. The error code is logged below.
+							while (ReadFile(pipe, buff, buff.Length, ref nbytes, IntPtr.Zero) || Marshal.GetLastWin32Error() == ERROR_MORE_DATA)
 							{
 								Console.WriteLine("Named pipe read {0} byte(s)", nbytes);
 								data.Write(buff, 0, nbytes);
@@ -364,6 +369,11 @@ namespace Draverio.Common
 				}
 				finally
 				{
+					if (pipe != IntPtr.Zero && pipe != new IntPtr(-1))
+					{
+						CloseHandle(pipe);
+						pipe = IntPtr.Zero;
+					}
 					// Completed is raised in every case, even after errors, and it runs on the
 					// worker thread. WPF handlers must go through the dispatcher before touching
 					// UI. GetText holds the full text only after this fires.
@@ -407,7 +417,7 @@ namespace Draverio.Common
 			public int dwSize;
 			public int cntUsage;
 			public int th32ProcessID;
-			public int th32DefaultHeapID;
+			public IntPtr th32DefaultHeapID;
 			public int th32ModuleID;
 			public int cntThreads;
 			public int th32ParentProcessID;
