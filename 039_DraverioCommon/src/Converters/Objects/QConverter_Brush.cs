@@ -36,7 +36,7 @@ namespace Draverio.Common.Converters.Objects {
                 // Gradient stops follow the two points, so they start at item 2.
                 GradientStopCollection colle = _ParseGraidientCollection(items, 2);
                 return App.MW.Dispatcher.Invoke<LinearGradientBrush>(() => {
-                    return new LinearGradientBrush(colle) { StartPoint = p0, EndPoint = p1 };
+                    return new LinearGradientBrush(colle.Clone()) { StartPoint = p0, EndPoint = p1 };
                 });
             }
             if (tgt.StartsWith("Fade1:")) {
@@ -48,7 +48,7 @@ namespace Draverio.Common.Converters.Objects {
                 // Stops follow the center, origin and two radii, so they start at item 4.
                 GradientStopCollection colle = _ParseGraidientCollection(items, 4);
                 return App.MW.Dispatcher.Invoke<RadialGradientBrush>(() => {
-                    return new RadialGradientBrush(colle) { Center = p0, GradientOrigin = p1, RadiusX = rx, RadiusY = ry };
+                    return new RadialGradientBrush(colle.Clone()) { Center = p0, GradientOrigin = p1, RadiusX = rx, RadiusY = ry };
                 });
             }
             return null;
@@ -72,7 +72,7 @@ namespace Draverio.Common.Converters.Objects {
                 LinearGradientBrush linear = (LinearGradientBrush)src;
                 App.MW.Dispatcher.Invoke(() => {
                     sb.Append("Fade0:");
-                    sb.Append(string.Format("{0};{1};", linear.StartPoint, linear.EndPoint));
+                    sb.Append(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0};{1};", linear.StartPoint, linear.EndPoint));
                     _AppendGradientCollection(linear.GradientStops, sb);
                 });
             }
@@ -80,8 +80,9 @@ namespace Draverio.Common.Converters.Objects {
                 RadialGradientBrush radial = (RadialGradientBrush)src;
                 App.MW.Dispatcher.Invoke(() => {
                     sb.Append("Fade1:");
-                    sb.Append(string.Format("{0};{1};{2};{3};",
-                        radial.Center, radial.GradientOrigin, radial.RadiusX, radial.RadiusY));
+                    sb.Append(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0};{1};",
+                        radial.Center, radial.GradientOrigin));
+                    sb.Append(string.Format("{0};{1};", radial.RadiusX, radial.RadiusY));
                     _AppendGradientCollection(radial.GradientStops, sb);
                 });
             }
@@ -117,6 +118,7 @@ namespace Draverio.Common.Converters.Objects {
                     colle.Add(gs);
                 }
             }
+            colle.Freeze();
             return colle;
         }
 
