@@ -97,8 +97,8 @@ namespace Draverio.Common.Converters.Objects
                 else
                 {
                     tmp /= tmp2;
+                    tmp2 = 1.0;
                 }
-                tmp2 = 1.0;
             }
 
             // Emits one digit per pass, with tmp2 as the place value of the current digit; for
@@ -112,17 +112,14 @@ namespace Draverio.Common.Converters.Objects
                 tmp2 = tmp2 / 10;
                 if( i + 1 < N )
                 {
-                    if( i == 0 || tmp >= 1 )
-                    {
-                        if( next < 1 )
-                            sb.Append( "." );
-                    }
+                    if( tmp2 == 0.1 )
+                        sb.Append( "." );
                 }
                 tmp = next;
             }
-            // Trailing zeros, and a dot left alone at the end, are stripped only when the
-            // remainder has dropped below one unit.
-            if( tmp < 1 )
+            // Trailing zeros, and a dot left alone at the end, are stripped only when a dot was
+            // written and the remainder has dropped below one unit.
+            if( tmp < 1 && sb.ToString().IndexOf( '.' ) >= 0 )
             {
                 // "*.0000"
                 String org = sb.ToString();
