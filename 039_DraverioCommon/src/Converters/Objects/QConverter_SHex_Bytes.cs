@@ -26,10 +26,11 @@ namespace Draverio.Common.Converters.Objects
             if( withspace )
             {
                 // With spaces enabled, each token must be valid hex; a bad token throws a
-                // FormatException. A "0x" prefix is not stripped when parsing.
+                // FormatException. With the 0x flag set, a leading "0x" on a token is skipped.
                 foreach( string x in s.Split( new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries ) )
                 {
-                    bs.Add( byte.Parse( x, System.Globalization.NumberStyles.HexNumber ) );
+                    string t = with0x && x.StartsWith( "0x", StringComparison.Ordinal ) ? x.Substring( 2 ) : x;
+                    bs.Add( byte.Parse( t, System.Globalization.NumberStyles.HexNumber ) );
                 }
             }
             else
