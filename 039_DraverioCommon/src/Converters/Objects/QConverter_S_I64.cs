@@ -51,6 +51,8 @@ namespace Draverio.Common.Converters.Objects
                     return false;
                 if( n >= (ulong)nbase )
                     return false;
+                if( t > (ulong.MaxValue - n) / (ulong)nbase )
+                    return false;
                 t *= (ulong)nbase;
                 t += n;
                 b2 = false;
