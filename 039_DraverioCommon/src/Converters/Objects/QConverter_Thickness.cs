@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Globalization;
 using System.Windows;
 
 namespace Draverio.Common.Converters.Objects {
@@ -11,7 +12,7 @@ namespace Draverio.Common.Converters.Objects {
             var tmp = tgt.Split(',')
                 .Select((s) => {
                     double v = 0.0;
-                    if (double.TryParse(s.Trim(), out v))
+                    if (double.TryParse(s.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out v))
                         return v;
                     else return (double?)null;
                 }).ToArray();
@@ -26,7 +27,7 @@ namespace Draverio.Common.Converters.Objects {
         }
 
         public string ToTarget(Thickness src) {
-            return string.Format("{0},{1},{2},{3}", src.Left, src.Top, src.Right, src.Bottom);
+            return string.Format(CultureInfo.InvariantCulture, "{0},{1},{2},{3}", src.Left, src.Top, src.Right, src.Bottom);
         }
     }
 }
