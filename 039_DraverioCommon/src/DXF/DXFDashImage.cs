@@ -42,7 +42,7 @@ namespace Draverio.Common.DXF {
                     }
                 }
 
-                dc.DrawGeometry(null, BlackPen, geom);
+                dc.DrawGeometry(null, DashPen, geom);
             }
         }
 
