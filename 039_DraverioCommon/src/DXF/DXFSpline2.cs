@@ -2,6 +2,7 @@ namespace Draverio.Common.DXF
 {
     using System;
     using System.Collections.Generic;
+    using System.Globalization;
     using System.Linq;
     using System.Windows;
 
@@ -140,28 +141,28 @@ namespace Draverio.Common.DXF
                 switch (this.Parent.Reader.CurrentCode)
                 {
                     case 10:
-                        xs_f.Add(Convert.ToDouble(this.Parent.Reader.CurrentValue));
+                        xs_f.Add(Convert.ToDouble(this.Parent.Reader.CurrentValue, CultureInfo.InvariantCulture));
                         break;
 
                     case 20:
-                        ys_f.Add(Convert.ToDouble(this.Parent.Reader.CurrentValue));
+                        ys_f.Add(Convert.ToDouble(this.Parent.Reader.CurrentValue, CultureInfo.InvariantCulture));
                         break;
 
                     case 11:
-                        xs.Add(Convert.ToDouble(this.Parent.Reader.CurrentValue));
+                        xs.Add(Convert.ToDouble(this.Parent.Reader.CurrentValue, CultureInfo.InvariantCulture));
                         break;
 
                     case 21:
-                        ys.Add(Convert.ToDouble(this.Parent.Reader.CurrentValue));
+                        ys.Add(Convert.ToDouble(this.Parent.Reader.CurrentValue, CultureInfo.InvariantCulture));
                         break;
 
                     case 40:
-                        this.Knots.Add(Convert.ToDouble(this.Parent.Reader.CurrentValue));
+                        this.Knots.Add(Convert.ToDouble(this.Parent.Reader.CurrentValue, CultureInfo.InvariantCulture));
                         this.IsAutoKnot = false;
                         break;
 
                     case 41:
-                        this.Weights.Add(Convert.ToDouble(this.Parent.Reader.CurrentValue));
+                        this.Weights.Add(Convert.ToDouble(this.Parent.Reader.CurrentValue, CultureInfo.InvariantCulture));
                         this.IsUsedWeight = true;
                         break;
 
@@ -688,7 +689,7 @@ namespace Draverio.Common.DXF
                     int n = Controls.Count() - 1;
 
                     Knots.Clear();
-                    for (int i = 0; i < ii + 5; i++)
+                    for (int i = 0; i < n + ii + 2; i++)
                     {
                         Knots.Add(0);
                     }
@@ -714,10 +715,10 @@ namespace Draverio.Common.DXF
                         Knots[j] /= dResult;
                     }
 
-                    Knots[ii + 1] = 1.0;
-                    Knots[ii + 2] = 1.0;
-                    Knots[ii + 3] = 1.0;
-                    Knots[ii + 4] = 1.0;
+                    Knots[Knots.Count - 4] = 1.0;
+                    Knots[Knots.Count - 3] = 1.0;
+                    Knots[Knots.Count - 2] = 1.0;
+                    Knots[Knots.Count - 1] = 1.0;
                 }
             }
 
