@@ -115,7 +115,7 @@ namespace Draverio.Common.Files.CSVs
                 else
                 {
                     if (c == ',' && !quotation) break;
-                    buf.Append(c);
+                    if (c != '"') buf.Append(c);
                 }
                 i++;
             }
