@@ -140,7 +140,7 @@ namespace Draverio.Common.Files.Json
                                 for (; k < brace_end; k++)
                                 {
                                     char ch = reader.text[k];
-                                    if ((!char.IsLetterOrDigit(ch)) && ch != '.') break;
+                                    if ((!char.IsLetterOrDigit(ch)) && ch != '.' && ch != '-' && ch != '+') break;
                                 }
                                 value = new JsonObject(reader, p, k - 1);
                                 value.is_const = true;
@@ -171,6 +171,20 @@ namespace Draverio.Common.Files.Json
                         value = new JsonObject(reader, probe, reader.brace_jumps[probe]);
                         probe = reader.brace_jumps[probe];
                         probe++;
+                        return true;
+                    }
+                    // 是常量
+                    int k = probe;
+                    for (; k < brace_end; k++)
+                    {
+                        char ch = reader.text[k];
+                        if ((!char.IsLetterOrDigit(ch)) && ch != '.' && ch != '-' && ch != '+') break;
+                    }
+                    if (k > probe)
+                    {
+                        value = new JsonObject(reader, probe, k - 1);
+                        value.is_const = true;
+                        probe = k;
                         return true;
                     }
                     probe++;
