@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.IO;
+using System.Globalization;
 namespace Draverio.Common.Files.Json
 {
     /// <summary>
@@ -257,8 +258,9 @@ namespace Draverio.Common.Files.Json
             {
                 StringBuilder sb = new StringBuilder();
                 bool re = false;
-                foreach (char c in text)
+                for (int i = 0; i < text.Length; i++)
                 {
+                    char c = text[i];
                     if (re)
                     {
                         switch (c)
@@ -271,6 +273,23 @@ namespace Draverio.Common.Files.Json
                                 break;
                             case 't':
                                 sb.Append('\t');
+                                break;
+                            case 'b':
+                                sb.Append('\b');
+                                break;
+                            case 'f':
+                                sb.Append('\f');
+                                break;
+                            case 'u':
+                                {
+                                    int code;
+                                    if (i + 4 < text.Length && int.TryParse(text.Substring(i + 1, 4), NumberStyles.AllowHexSpecifier, CultureInfo.InvariantCulture, out code))
+                                    {
+                                        sb.Append((char)code);
+                                        i += 4;
+                                    }
+                                    else sb.Append(c);
+                                }
                                 break;
                             default:
                                 sb.Append(c);
@@ -355,13 +374,13 @@ namespace Draverio.Common.Files.Json
                                 }
                                 else
                                 {
-                                    // A bare token runs over letters, digits and '.'. It stops at
-                                    // any other character, so -1 yields an empty token.
+                                    // A bare token runs over letters, digits, signs and '.'. It
+                                    // stops at any other character.
                                     int commin = tampralily;
                                     for (; commin < brace_end; commin++)
                                     {
                                         char c = reader.text[commin];
-                                        if (!(char.IsLetterOrDigit(c) || c == '.')) break;
+                                        if (!(char.IsLetterOrDigit(c) || c == '.' || c == '-' || c == '+')) break;
                                     }
                                     value = new JsonObject(reader, tampralily, commin - 1);
                                     value.is_const = true;
