@@ -47,6 +47,30 @@ namespace Draverio.Common.Files.Json
             return VV.ToString();
         }
 
+        private static string Escape(string text)
+        {
+            if (text == null) return text;
+            var sb = new StringBuilder();
+            foreach (char c in text)
+            {
+                switch (c)
+                {
+                    case '"': sb.Append("\\\""); break;
+                    case '\\': sb.Append("\\\\"); break;
+                    case '\t': sb.Append("\\t"); break;
+                    case '\b': sb.Append("\\b"); break;
+                    case '\f': sb.Append("\\f"); break;
+                    case '\n': sb.Append("\\n"); break;
+                    case '\r': sb.Append("\\r"); break;
+                    default:
+                        if (c < ' ') sb.Append("\\u").Append(((int)c).ToString("x4"));
+                        else sb.Append(c);
+                        break;
+                }
+            }
+            return sb.ToString();
+        }
+
         /// <summary>
         /// 写
         /// </summary>
@@ -144,7 +168,7 @@ namespace Draverio.Common.Files.Json
             WriteTabs();
             if (!startofitem) Write(",");
             Write("\"");
-            Write(name);
+            Write(Escape(name));
             Write("\"");
             Write(":");
             property = true;
@@ -159,7 +183,7 @@ namespace Draverio.Common.Files.Json
             WriteTabs();
             if (!startofitem && !property) Write(",");
             Write("\"");
-            Write(value);
+            Write(Escape(value));
             if (endline) WriteLine("\"");
             else Write("\"");
             property = false;
