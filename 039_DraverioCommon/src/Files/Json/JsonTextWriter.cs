@@ -60,6 +60,29 @@ namespace Draverio.Common.Files.Json
             }
             return sb.ToString();
         }
+        private static string Escape(string text)
+        {
+            StringBuilder sb = new StringBuilder();
+            foreach (char c in text)
+            {
+                switch (c)
+                {
+                    case '"':
+                        sb.Append("\\\"");
+                        break;
+                    case '\\':
+                        sb.Append("\\\\");
+                        break;
+                    case '\t':
+                        sb.Append("\\t");
+                        break;
+                    default:
+                        sb.Append(c);
+                        break;
+                }
+            }
+            return sb.ToString();
+        }
         private void Write(string text)
         {
             text = Convert(text);
@@ -144,7 +167,7 @@ namespace Draverio.Common.Files.Json
             // A name never follows another name, so only startofitem decides the comma.
             if (!this.startofitem) this.Write(",");
             this.Write("\"");
-            this.Write(name);
+            this.Write(Escape(name));
             this.Write("\"");
             this.Write(":");
             this.property = true;
@@ -157,7 +180,7 @@ namespace Draverio.Common.Files.Json
             this.WriteTabs();
             if(!this.startofitem && !this.property) this.Write(",");
             this.Write("\"");
-            this.Write(value);
+            this.Write(Escape(value));
             if (endline) this.WriteLine("\"");
             else this.Write("\"");
             this.property = false;
