@@ -232,8 +232,9 @@ namespace Draverio.Common.Files.Pys
             }
             finally
             {
+                var exitedproc = proc;
                 Kill();
-                Exited?.Invoke(this, proc);
+                Exited?.Invoke(this, exitedproc);
             }
         }
         public bool Kill()
