@@ -944,6 +944,7 @@ namespace Draverio.Common
 				this.AntiAliased = Performance.GetB("AntiAliased");
 				this.CvTvCommentAsCT = Performance.GetB("CvTvCommentAsCT");
 				this.AutoSaveBeforeCompile = Performance.GetB("AutoSaveBeforeCompile");
+				this.StringCapacity = Performance.GetI("StringCapacity");
 				this.IsCheckNestedCall = Performance.GetB("IsCheckNestedCall");
 			}
 			Other = xe.Element("Other");
