@@ -69,9 +69,9 @@ namespace Draverio.Common.Maths {
                     // repeated and does not anchor a unique position.
                     if (csz < HugePassThreshold) {
                         var q = sa.GetPrevious(c);
-                        int sz = csz;
-                        sz = Math.Min(sz, p.MaxSame);
-                        if (q.Index >= 0) sz = Math.Min(sz, q.MaxSame);
+                        int sz = 0;
+                        sz = Math.Max(sz, Math.Min(csz, p.MaxSame));
+                        if (q.Index >= 0) sz = Math.Max(sz, Math.Min(csz, q.MaxSame));
                         if (sz >= MiddlePassThreshold) continue;
                     }
                     // A run counts only when the adjacent suffix comes from the other array.
