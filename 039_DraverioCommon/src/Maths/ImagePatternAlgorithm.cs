@@ -209,7 +209,10 @@ namespace Draverio.Common.Maths
             int height = src.PixelHeight;
             int srcstride = width * 4;
             byte[] srcdata = new byte[srcstride * height];
-            CopyPixelBgra32(src, srcdata);
+            if (!CopyPixelBgra32(src, srcdata))
+            {
+                CopyPixelBgra32(new FormatConvertedBitmap(src, PixelFormats.Bgra32, null, 0), srcdata);
+            }
             for (int count = 0; count < tasks.Count(); count++)
             {
                 ImagePatternReplaceTask task = tasks[count];
@@ -393,10 +396,10 @@ namespace Draverio.Common.Maths
             else
             {
                 //计算写入底层色
-                byte nb = (byte)((ob * or + (255 - oa) * aa * ab / 255) / 255);
-                byte ng = (byte)((og * or + (255 - oa) * aa * ag / 255) / 255);
+                byte nb = (byte)((ob * oa + (255 - oa) * aa * ab / 255) / 255);
+                byte ng = (byte)((og * oa + (255 - oa) * aa * ag / 255) / 255);
                 byte nr = (byte)((oa * or + (255 - oa) * aa * ar / 255) / 255);
-                byte na = (byte)((65025 - (255 * oa * (255 - aa))) / 65025);
+                byte na = (byte)((65025 - (255 - oa) * (255 - aa)) / 255);
                 px[ii + 0] = nb;
                 px[ii + 1] = ng;
                 px[ii + 2] = nr;
