@@ -17,19 +17,19 @@ namespace Draverio.Common.Maths.QR {
             set { this.encoding = value; }
         }
         /// <summary>
-        /// This must match WriteData. When the encoded length differs from the character count,
+        /// This must match WriteData. When the encoding is UTF-8 and the encoded length differs from the character count,
         /// three extra bytes are written ahead of the text.
         /// </summary>
         protected override int GetLength() {
             int ret = encoding.GetByteCount(this.text);
-            // Any multi-byte text is counted with the three prefix bytes, including text in a
-            // non-UTF-8 encoding.
-            if (ret != this.text.Length) ret += 3;
+            // Multi-byte UTF-8 text is counted with the three prefix bytes; other encodings
+            // get no prefix.
+            if (ret != this.text.Length && this.encoding is UTF8Encoding) ret += 3;
             return ret;
         }
         protected override void WriteData(QRBitBuffer bb) {
             byte[] bts = this.encoding.GetBytes(text);
-            if (bts.Length != text.Length) {
+            if (bts.Length != text.Length && this.encoding is UTF8Encoding) {
                 bb.Add(0xEF, 8);
                 bb.Add(0xBB, 8);
                 bb.Add(0xBF, 8);
