@@ -69,7 +69,7 @@ namespace Draverio.Common.MotionControls.Parser.ESI.Base {
 		}
 
 		public int CompareTo(HexDecValue other) {
-			return (int)(this._value - other._value);
+			return this._value.CompareTo(other._value);
 		}
 
 		/// <summary>
