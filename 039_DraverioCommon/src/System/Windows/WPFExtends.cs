@@ -365,7 +365,7 @@ namespace System.Windows
             if(FrameworkElement.GetFlowDirection(element) == FlowDirection.RightToLeft)
             {
                 Size size = element.TransformActualSizeToAncestor();
-                return new Rect(new Point(size.Width - loc.X, loc.Y), size);
+                return new Rect(new Point(loc.X - size.Width, loc.Y), size);
             }
             return new Rect(loc, element.TransformActualSizeToAncestor());
         }
@@ -456,7 +456,7 @@ namespace System.Windows
 
         public static Point GetMousePointFromApi(this Visual fe)
         {
-            return fe.PointFromScreen(fe.GetMouseWorldPointFromApi());
+            return fe.PointFromScreen(Draverio.Common.Win32Helper.GetMousePosition());
         }
         /// <summary>
         /// Converts the device-pixel cursor position into device-independent units.
