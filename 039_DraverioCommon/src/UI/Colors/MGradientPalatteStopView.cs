@@ -55,7 +55,7 @@ namespace Draverio.Common.UI.Colors
         {
             Width = 8;
             Height = 48;
-            Background = Brushes.Transparent;
+            Background = new SolidColorBrush(Color);
             BorderBrush = Brushes.Black;
             BorderThickness = new Thickness(1);
             SnapsToDevicePixels = true;
