@@ -101,7 +101,7 @@ namespace Draverio.Common.UI.ComboBoxs
                 this.TL_Right.Foreground = Foreground_MouseOver;
 
                 this.TL_Left.Inlines.Clear();
-                this.TL_Left.Text = $"{this.DataContext}";
+                this.TL_Left.Text = Hit != null ? Hit.Parent.Name : $"{this.DataContext}";
                 this.TL_Right.Text = string.Empty;
                 return;
             }
@@ -120,7 +120,7 @@ namespace Draverio.Common.UI.ComboBoxs
                 this.TL_Left.Inlines.Add(new Run() { Text = Hit.Parent.Name.SafeSub(0, Hit.Start) });
                 this.TL_Left.Inlines.Add(new Run() { Text = Hit.Parent.Name.SafeSub(Hit.Start, Hit.Count), FontWeight = FontWeights.Bold });
                 this.TL_Left.Inlines.Add(new Run() { Text = Hit.Parent.Name.SafeSub(Hit.Start + Hit.Count, 10000) });
-                this.TL_Right.Text = Core.Comment;
+                this.TL_Right.Text = Hit.Parent.Comment;
                 return;
             }
             if (Core != null)
