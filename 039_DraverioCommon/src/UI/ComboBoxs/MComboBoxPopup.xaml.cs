@@ -674,7 +674,7 @@ namespace Draverio.Common.UI.ComboBoxs
             {
                 Panel?.LineUp();
             }
-            if (trackv != null)
+            if (trackv != null && Panel != null)
             {
                 trackv.Value = Panel.VerticalOffset;
             }
