@@ -30,7 +30,7 @@ namespace Draverio.Common.UI.DataGrids
             if (_binding is Binding)
             {
                 var binding = (Binding)_binding;
-                this.binding = new Binding(binding.Path.Path) { Source = _source, Mode = BindingMode.OneWay};
+                this.binding = new Binding(binding.Path != null ? binding.Path.Path : null) { Source = _source, Mode = BindingMode.OneWay};
             }
 
             if (this.binding != null)
