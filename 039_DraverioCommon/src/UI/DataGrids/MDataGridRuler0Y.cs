@@ -175,7 +175,7 @@ namespace Draverio.Common.UI.DataGrids
             if (IsSoftDisabled) first = 0;
             // Once the window reaches or passes the last item, OverflowHeight replaces the first
             // row height. With VY = 0.5 and OverflowHeight = 20 the panel moves up by 10.
-            if (Y + VH >= parent.Items.Count) first = OverflowHeight;
+            if (!IsSoftDisabled && Y + VH >= parent.Items.Count) first = OverflowHeight;
             // VY is the scrolled fraction of a row. The panel is moved upward by that fraction of
             // the row height, e.g. VY = 0.25 and FirstHeight = 24 gives Top = -6.
             SetTop(panel, -VY * first);
