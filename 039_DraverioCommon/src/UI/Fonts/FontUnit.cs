@@ -123,6 +123,11 @@ namespace Draverio.Common.UI.Fonts
             QConverter_Brush cb = new QConverter_Brush();
             String fontfamily = xe.GetV("FontFamily");
             FontStyle fontstyle = FontStyles.Normal;
+            String strstyle = xe.GetV("FontStyle");
+            if (strstyle == FontStyles.Italic.ToString())
+                fontstyle = FontStyles.Italic;
+            else if (strstyle == FontStyles.Oblique.ToString())
+                fontstyle = FontStyles.Oblique;
             // Weight and stretch are stored as OpenType integers. For example, Bold is 700 and
             // Normal stretch is 5. FromOpenTypeWeight accepts 1 to 999 and FromOpenTypeStretch
             // accepts 1 to 9. Values outside those ranges throw.
