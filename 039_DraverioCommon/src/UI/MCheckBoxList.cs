@@ -22,8 +22,8 @@ namespace Draverio.Common.UI
         }
 
         /// <summary>
-        /// A private copy of the items. Inverting the selection works against this list, so the
-        /// items must come from a constructor or UpdateItemSource.
+        /// A private copy of the items. Inverting the selection works against this list, or
+        /// against Items when the items did not come from a constructor or UpdateItemSource.
         /// </summary>
         private List<object> _source;
 
@@ -100,7 +100,7 @@ namespace Draverio.Common.UI
         {
             // Selects every held item not currently selected: with A, B, C and only B selected, A
             // and C end up selected.
-            SetSelectedItems(_source.Except(SelectedItems.Cast<object>()));
+            SetSelectedItems((_source ?? Items.Cast<object>().ToList()).Except(SelectedItems.Cast<object>()));
         }
 
         public void SetItems(IEnumerable<object> items)
