@@ -590,7 +590,14 @@ namespace Draverio.Common.UI
 		}
 		private void OnCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
 		{
+			IList old = Items;
 			InvalidateItems();
+			if (ReferenceEquals(old, Items))
+			{
+				scanner?.IvChanged();
+				IvItemsChanged();
+				InvalidateSelectedItem();
+			}
 		}
 		/// <summary>
 		/// After every measure of the grid, the ruler sizes are copied from it so the rulers line
@@ -614,10 +621,16 @@ namespace Draverio.Common.UI
 		/// </summary>
 		protected void IvRuler()
 		{
-			rulerx0.FirstWidth = gridxy.UI_In.GetFirstWidth();
-			rulerx0.OverflowWidth = gridxy.GetOverflowWidth();
-			ruler0y.FirstHeight = gridxy.UI_In.GetFirstHeight();
-			ruler0y.OverflowHeight = gridxy.GetOverflowHeight();
+			if (rulerx0 != null)
+			{
+				rulerx0.FirstWidth = gridxy.UI_In.GetFirstWidth();
+				rulerx0.OverflowWidth = gridxy.GetOverflowWidth();
+			}
+			if (ruler0y != null)
+			{
+				ruler0y.FirstHeight = gridxy.UI_In.GetFirstHeight();
+				ruler0y.OverflowHeight = gridxy.GetOverflowHeight();
+			}
 		}
 
 		internal void IvEditStart(object item)
