@@ -506,6 +506,10 @@ namespace Draverio.Common.UI
             if (this.Command!=null)
             {
                 IMCommand mc = MCommand.Get(this.Command);
+                if (mc == null)
+                {
+                    return;
+                }
                 string cname = mc.FullName?.ToString();
                 if (string.IsNullOrEmpty(cname))
                 {
