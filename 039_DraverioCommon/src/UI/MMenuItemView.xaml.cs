@@ -405,6 +405,7 @@ namespace Draverio.Common.UI
             {
 
                 var c = MCommand.Get(Command);
+                if (c == null) return;
 
                 string name = c.FullName?.ToString();
                 if (string.IsNullOrEmpty(name)) name = c.LangText?.ToString();
