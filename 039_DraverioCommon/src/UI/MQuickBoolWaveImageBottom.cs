@@ -130,9 +130,6 @@ namespace Draverio.Common.UI{
 			viewport.X*=fitx;
 			viewport.Width*=fitx;
 			viewport.Height*=fity;
-			// Mirrors the view so its offset is measured from the right edge of the baked width,
-			// and the translation is taken from that mirrored offset.
-			viewport.X=actualviewport.Width -viewport.X-viewport.Width ;
 			viewport.Y=actualviewport.Height-viewport.Y-viewport.Height;
 			double scalex=actualviewport.Width /viewport.Width ;
 			double scaley=actualviewport.Height/viewport.Height;

@@ -137,7 +137,6 @@ namespace Draverio.Common.UI
             viewport.X *= sx;
             viewport.Width *= sx;
             viewport.Height *= sy;
-            viewport.X = actualviewport.Width - viewport.X - viewport.Width;
             viewport.Y = actualviewport.Height - viewport.Y - viewport.Height;
             // Scale factor between the two viewports. If the current viewport is half the width of
             // the built one, fx is 2.
