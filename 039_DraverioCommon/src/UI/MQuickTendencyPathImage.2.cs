@@ -327,17 +327,18 @@ namespace Draverio.Common.UI
 			double scale_w = this.actualviewport.Width / this.logicalviewport.Width;
 			double scale_h = this.actualviewport.Height / this.logicalviewport.Height;
 			viewport.X -= this.logicalviewport.X;
-			viewport.Y -= this.logicalviewport.Y;
+			viewport.Y = this.logicalviewport.Bottom - viewport.Bottom;
 			viewport.X *= scale_w;
+			viewport.Y *= scale_h;
 			viewport.Width *= scale_w;
 			viewport.Height *= scale_h;
 			//剪辑尺寸转换
 			double sw = this.actualviewport.Width / viewport.Width;
 			double sh = this.actualviewport.Height / viewport.Height;
 			double px = -viewport.X * sw;
-			// Y offset has the opposite sign to X because bitmap rows run downward while logical Y
-			// runs upward.
-			double py = viewport.Y * sh;
+			// viewport.Y is measured down from the top edge of the drawn viewport, because bitmap
+			// rows run downward while logical Y runs upward.
+			double py = -viewport.Y * sh;
 			var xform = new MatrixTransform(sw, 0, 0, sh, px, py);
 			this.transgroup.Children[1] = xform;
 			//更新
