@@ -250,8 +250,9 @@ namespace Draverio.Common.UI
             double scale_y = actualviewport.Height / logicalviewport.Height;
 
             viewport.X -= logicalviewport.X;
-            viewport.Y -= logicalviewport.Y;
+            viewport.Y = logicalviewport.Bottom - viewport.Bottom;
             viewport.X *= scale_x;
+            viewport.Y *= scale_y;
             viewport.Width *= scale_x;
             viewport.Height *= scale_y;
 
@@ -259,9 +260,9 @@ namespace Draverio.Common.UI
             double scale_xp = actualviewport.Width / viewport.Width;
             double scale_yp = actualviewport.Height / viewport.Height;
             double offset_x = -viewport.X * scale_xp;
-            // Pixel rows grow downward while logical Y grows upward, which is why the Y offset
-            // keeps a positive sign.
-            double offset_y = viewport.Y * scale_yp;
+            // Pixel rows grow downward while logical Y grows upward, which is why viewport.Y is
+            // measured down from the top edge of the drawn viewport.
+            double offset_y = -viewport.Y * scale_yp;
             var transform = new MatrixTransform(scale_xp, 0, 0, scale_yp, offset_x, offset_y);
             transgroup.Children[1] = transform;
             Clip = new RectangleGeometry(viewport);
