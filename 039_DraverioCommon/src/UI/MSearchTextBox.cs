@@ -200,6 +200,7 @@ namespace Draverio.Common.UI
         protected void PostFindRequest()
         {
             this.istextfound = true;
+            this.istextchanged = false;
             if (string.IsNullOrEmpty(this.TX_Input.Text)) { return; }
             this.FindRequest?.Invoke(this, new FindRequestEventArgs(this.TX_Input.Text));
             this.IsDropDownOpen = false;
