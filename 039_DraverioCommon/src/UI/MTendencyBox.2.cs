@@ -406,7 +406,7 @@ namespace Draverio.Common.UI
         {
             // Clamp each block index to the valid range, because the viewport can extend past the
             // data and an index outside Blocks would fail. If the core has no blocks, endblock
-            // becomes -1, which is less than startblock, so _ArrangeBlockRange does nothing.
+            // becomes -1, which is less than startblock, so _ArrangeBlockRange only clears the pooled views.
             startblock = Core.GetBlockIndexInside(LogicalViewport.Left);
             endblock = Core.GetBlockIndexInside(LogicalViewport.Right);
             startblock = Math.Max(startblock, 0);
@@ -416,7 +416,11 @@ namespace Draverio.Common.UI
         {
             bool blknew = false;
             if (endblock < startblock)
+            {
+                foreach (MTendencyBlockView bv in blockviews)
+                    bv.Core = null;
                 return;
+            }
             // The block view pool only grows and is never shrunk. Views beyond the visible count
             // are kept, with their Core set to null, so they can be reused on the next scroll or
             // zoom.
