@@ -657,7 +657,13 @@ namespace Draverio.Common.UI
         {
             bool added = false;
             if (endblock < startblock)
+            {
+                foreach (MTendencyBlockView _view in blockviews)
+                {
+                    _view.Core = null;
+                }
                 return;
+            }
             // The view pool only grows. Views beyond the visible range are kept as children and
             // parked with a null Core instead of being removed.
             while (blockviews.Count() < endblock - startblock + 1)
