@@ -260,6 +260,10 @@ namespace Draverio.Common.UI
                 {
                     MTendencyBlock blk = blocks.LastOrDefault();
                     blk.Add(item);
+                    if (!isdimensionlocked)
+                    {
+                        tmp = dimension.Append(item.X, item.Y);
+                    }
                     if (blk.Points.Count() > 256)
                     {
                         IvPreSplit(blocks.Count() - 1);
@@ -268,10 +272,6 @@ namespace Draverio.Common.UI
                         for (int i = 0; i < blocks.Count(); ++i)
                         {
                             blocks[i].ID = i;
-                        }
-                        if (!isdimensionlocked)
-                        {
-                            tmp = dimension.Append(item.X, item.Y);
                         }
                         IvSplit(blocks.Count() - 2);
                         blk.Dispose();
@@ -334,20 +334,26 @@ namespace Draverio.Common.UI
         }
 
         /// <summary>
-        /// The lock is taken on the first MoveNext and released only after the last point has been
-        /// yielded.
+        /// The lock is taken on the first MoveNext and released after the last point has been
+        /// yielded, or when the enumerator is disposed before that.
         /// </summary>
         public IEnumerator<MTendencyPoint> GetEnumerator()
         {
             futex?.Enter();
-            foreach (MTendencyBlock blk in blocks)
+            try
             {
-                foreach (MTendencyPoint point in blk.Points)
+                foreach (MTendencyBlock blk in blocks)
                 {
-                    yield return point;
+                    foreach (MTendencyPoint point in blk.Points)
+                    {
+                        yield return point;
+                    }
                 }
             }
-            futex?.Leave();
+            finally
+            {
+                futex?.Leave();
+            }
         }
 
         IEnumerator IEnumerable.GetEnumerator()
@@ -373,7 +379,7 @@ namespace Draverio.Common.UI
                     MTendencyBlock blk = blocks[mid];
                     if (blk.Dimension.InsideX(x)) return mid;
                     if (x < blk.Dimension.X)
-                        right = mid - 1;
+                        right = mid;
                     else
                         left = mid;
                 }
