@@ -191,6 +191,14 @@ namespace Draverio.Common.UI
                 }
                 this.InvalidateVisual();
             }
+            // On a change to hidden, the paths in the Panel are hidden with this control.
+            else if (e.Property == MTextDecoration.IsVisibleProperty && (bool)e.NewValue == false)
+            {
+                foreach (var tmp in this.paths)
+                {
+                    tmp.Visibility = Visibility.Collapsed;
+                }
+            }
         }
     }
 }
