@@ -102,7 +102,7 @@ namespace Draverio.Common.UI
 					return;
 
 				// 順番を取得
-				int index = e.Tree.Parent.Children.IndexOf(e.Tree);
+				int index = e.Tree.Parent.Children.TakeWhile(x => x != e.Tree).Count(x => x.E == Enum_MToolBarTree.Group);
 
 				// 要素を追加
 				var child1 = this.heap_tbgroups.Alloc();
@@ -128,10 +128,11 @@ namespace Draverio.Common.UI
 					return;
 
 				// 順番を取得して削除する
-				int index = e.Tree.Parent.Children.IndexOf(e.Tree);
-				// Assumes ui_groups mirrors the group children of Tree one to one in order; the
-				// index from Tree.Children is used directly, so a non-group child before this one
-				// would shift the positions.
+				int index = this.ui_groups.FindIndex(x => x.Tree == e.Tree);
+				// The index is looked up in ui_groups by tree, so non-group children of Tree do
+				// not shift the positions.
+				if (index < 0)
+					return;
 				var child1 = this.ui_groups[index];
 				this.ui_groups.RemoveAt(index);
 				this.stackpanel.Children.RemoveAt(index);
