@@ -102,8 +102,8 @@ namespace Draverio.Common.UI {
 					command = null;
 				}
 			}
-			// A null new value is not an ICommand, so clearing Command leaves TL_Name showing the
-			// old command's text until OriginContent changes.
+			// A null new value is not an ICommand, so clearing Command falls through to the final
+			// branch, which shows OriginContent again.
 			if (e.NewValue is ICommand) {
 				ICommand cmd = (ICommand)e.NewValue;
 				if (cmd is IMCommand) {
@@ -135,6 +135,8 @@ namespace Draverio.Common.UI {
 				} else {
 					TL_Name.Content = OriginContent?.ToString() ?? string.Empty;
 				}
+			} else {
+				TL_Name.Content = OriginContent?.ToString() ?? string.Empty;
 			}
 		}
 

@@ -110,7 +110,7 @@ namespace Draverio.Common.UI {
 				else old = null;
 			}
 			// Only a non-null command reaches this branch, because the "is" test fails for null.
-			// Setting Command to null therefore leaves the label text as it was.
+			// Setting Command to null falls through to the OriginContent line below.
 			if(e.NewValue is ICommand) {
 				var nc = (ICommand)e.NewValue;
 				IMCommand mcomm = null;
@@ -142,10 +142,10 @@ namespace Draverio.Common.UI {
 					// plain-content line below.
 					return;
 				}
-				// A command that does not resolve is treated like no command: the label falls back
-				// to OriginContent, or to empty when that is null.
-				this.TL_Name.Content = this.OriginContent?.ToString() ?? string.Empty;
 			}
+			// A command that does not resolve is treated like no command: the label falls back
+			// to OriginContent, or to empty when that is null.
+			this.TL_Name.Content = this.OriginContent?.ToString() ?? string.Empty;
 		}
 
 		#endregion
