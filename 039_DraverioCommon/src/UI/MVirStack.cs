@@ -346,6 +346,8 @@ namespace Draverio.Common.UI
             // use locker
             if (isscrollchanging || isviewportchanging)
             {
+                UpdatePadding();
+                VXChanged?.Invoke(this, e);
                 return;
             }
             isviewportchanging = true;
@@ -403,6 +405,8 @@ namespace Draverio.Common.UI
             // use locker
             if (isscrollchanging || isviewportchanging)
             {
+                UpdatePadding();
+                VYChanged?.Invoke(this, e);
                 return;
             }
             isviewportchanging = true;
@@ -1170,6 +1174,14 @@ namespace Draverio.Common.UI
         {
             if (AttachedCollection == null)
             {
+                if (attachedinners != null)
+                {
+                    foreach (var v_Old in attachedinners)
+                    {
+                        GD_In.Children.Remove((Border)v_Old.Parent);
+                    }
+                    attachedinners.Clear();
+                }
                 return;
             }
             if (attachedinners == null)
