@@ -106,10 +106,11 @@ namespace Draverio.Common.UI.PropTrees
 
         internal void IvCountChanged(int delta)
         {
-            // Each ancestor adds the same delta; only a collapsed ancestor's own Count hides the
-            // change, because it reports 1 anyway.
+            // A collapsed ancestor keeps the delta in its cached count but passes it no further,
+            // because it reports 1 anyway.
             this.count += delta;
-            this.parent?.IvCountChanged(delta);
+            if (this.isexpanded)
+                this.parent?.IvCountChanged(delta);
         }
 
         public void AllocateID()
@@ -124,9 +125,9 @@ namespace Draverio.Common.UI.PropTrees
 
         public void InvalidateCount()
         {
-            // Adds up the children's visible counts. The item's own row is not included, and an
-            // empty item gets 0.
-            this.count = this.items.Sum((_item) => _item.Count);
+            // Adds up the children's visible counts plus the item's own row, so an empty item
+            // gets 1.
+            this.count = 1 + this.items.Sum((_item) => _item.Count);
         }
         int count;
     }
