@@ -223,7 +223,7 @@ namespace Draverio.Common.UI.PropTrees
                 if (core.Binding != null)
                     BindingOperations.SetBinding(tl_1, TextBlock.TextProperty, BindingToString(core.Binding));
                 else
-                    BindingOperations.ClearBinding(tl_1, TextBlock.TextProperty);
+                    tl_1.ClearValue(TextBlock.TextProperty);
             }
         }
 
