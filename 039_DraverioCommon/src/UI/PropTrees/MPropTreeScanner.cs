@@ -138,10 +138,11 @@ namespace Draverio.Common.UI.PropTrees
             }
 
             int count = 0;
-            // Moves the cached cursor toward row y. The count cap stops the walk after 99 steps
-            // and returns the current node, which may not be row y when the target is far away or
-            // the counts are inconsistent.
-            while (this.core != null && this.index != y && (++count) < 100)
+            int limit = this.root == null ? 0 : this.root.Count * 2 + 2;
+            // Moves the cached cursor toward row y. The count cap, sized from the visible row
+            // count, stops the walk and returns the current node only when the counts are
+            // inconsistent.
+            while (this.core != null && this.index != y && (++count) <= limit)
             {
                 //ルートは終点でもあり始点
                 if (this.core.Parent == null)
