@@ -138,9 +138,8 @@ namespace Draverio.Common.UI.Tendencies
 			if (fig == null) return;
 			// When the figure starts at the previous block's point, that start point is not a
 			// segment, so block point i is segment i when there is a previous point and segment
-			// i-1 otherwise; this shift applies the off-by-one exactly as shown. For example, with
-			// a previous point, block point 0 maps to segment 1.
-			if (P != null) id++;
+			// i-1 otherwise. For example, with a previous point, block point 0 maps to segment 0.
+			if (P == null) id--;
 			// Insert allows id equal to the segment count to append at the end.
 			if (id < 0 || id > fig.Segments.Count()) return;
 			fig.Segments.Insert(id, new System.Windows.Media.LineSegment(box.GetPoint(pt.X, pt.Y), true));
@@ -154,9 +153,11 @@ namespace Draverio.Common.UI.Tendencies
 			System.Windows.Media.PathFigure fig = pathgeo.Figures.FirstOrDefault();
 			if (fig == null) return;
 			// Same index shift as in insertion; remove is not checked against the block's points
-			// because the point may already be gone.
-			if (P != null) id++;
-			if (id < 0 || id >= fig.Segments.Count()) return;
+			// because the point may already be gone. Without a previous point, block point 0 is
+			// the figure's start, so the path is rebuilt.
+			if (P == null) id--;
+			if (id < 0) { PathReset(); return; }
+			if (id >= fig.Segments.Count()) return;
 			fig.Segments.RemoveAt(id);
 		}
 
@@ -169,8 +170,9 @@ namespace Draverio.Common.UI.Tendencies
 			System.Windows.Media.PathFigure fig = pathgeo.Figures.FirstOrDefault();
 			MTendencyPoint pt = Core.Points[id];
 			if (fig == null) return;
-			if (P != null) id++;
-			if (id < 0 || id >= fig.Segments.Count()) return;
+			if (P == null) id--;
+			if (id < 0) { PathReset(); return; }
+			if (id >= fig.Segments.Count()) return;
 			fig.Segments[id] = new System.Windows.Media.LineSegment(box.GetPoint(pt.X, pt.Y), true);
 		}
 	}
