@@ -84,8 +84,8 @@ namespace Draverio.Common.UI.Themes
             string colorpath = theme.ColorXmlFile;
             string fontpath = theme.FontXmlFile;
 
-            if (!File.Exists(colorpath)) colorpath = Path.Combine(ThemeStoreDirectory, colorpath);
-            if (!File.Exists(fontpath)) fontpath = Path.Combine(ThemeStoreDirectory, fontpath);
+            if (colorpath != null && !File.Exists(colorpath)) colorpath = Path.Combine(ThemeStoreDirectory, colorpath);
+            if (fontpath != null && !File.Exists(fontpath)) fontpath = Path.Combine(ThemeStoreDirectory, fontpath);
 
             if (File.Exists(colorpath))
             {
