@@ -81,11 +81,15 @@ namespace Draverio.Common.UI.ToolBars {
         }
         private void OnTreeNodeChanged(object sender, MToolBarTreeChangedEventArgs e) {
             // Only direct children of this tree whose kind is One become buttons. The button is
-            // inserted at the child's position in the tree, in both ui_btns and the panel.
+            // inserted at the child's position among the One children, in both ui_btns and the panel.
             if (e.E == Enum_MTreeBarTreeChangedEvent.Add) {
                 if (e.Tree.Parent != this.Tree) { return; }
                 if (e.Tree.E != Enum_MToolBarTree.One) { return; }
-                var i = e.Tree.Parent.Children.IndexOf(e.Tree);
+                var i = 0;
+                foreach (var c in e.Tree.Parent.Children) {
+                    if (c == e.Tree) { break; }
+                    if (c.E == Enum_MToolBarTree.One) { i++; }
+                }
                 var btn = root.heap_tbbuttons.Alloc();
                 btn.Tree = e.Tree;
                 ui_btns.Insert(i, btn);
@@ -93,8 +97,8 @@ namespace Draverio.Common.UI.ToolBars {
             } else if (e.E == Enum_MTreeBarTreeChangedEvent.Remove) {
                 if (e.Tree.Parent != this.Tree) { return; }
                 if (e.Tree.E != Enum_MToolBarTree.One) { return; }
-                var i = e.Tree.Parent.Children.IndexOf(e.Tree);
-                // Relies on ui_btns and the panel sharing indexes with the tree's children. The
+                var i = ui_btns.FindIndex(b => b.Tree == e.Tree);
+                // Relies on ui_btns and the panel sharing indexes. The
                 // button goes back to the pool only after it leaves the panel.
                 var btn = ui_btns[i];
                 ui_btns.RemoveAt(i);
