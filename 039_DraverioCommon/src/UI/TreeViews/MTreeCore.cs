@@ -271,7 +271,7 @@ namespace Draverio.Common.UI.TreeViews
                 i = path.Length;
             }
             var pathitem = path.SafeSubE(start, i - 1);
-            var child = children.FirstOrDefault(_child => _child.Data.Header.ToString().Equals(pathitem));
+            var child = children.FirstOrDefault(_child => _child.Data.Header?.ToString()?.Equals(pathitem) == true);
             if (child == null)
             {
                 // Missing nodes are made from the segment text and go through Add, so ordered
