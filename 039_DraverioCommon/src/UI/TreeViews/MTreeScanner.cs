@@ -110,10 +110,11 @@ namespace Draverio.Common.UI.TreeViews
             }
 
             int count = 0;
+            int limit = root == null ? 0 : root.Count * 2 + 2;
             // The walk starts from the row where the last call stopped, so nearby lookups take few
-            // steps. Each call is capped at 999 steps, and hitting the cap returns whatever row
-            // the cursor reached, which may not be row y.
-            while(core != null && index != y && ++count < 1000)
+            // steps. The cap, sized from the visible row count, stops the walk only when the
+            // counts are inconsistent.
+            while(core != null && index != y && ++count <= limit)
             {
                 // coreがroot
                 if(core.Parent == null)
