@@ -122,8 +122,15 @@ namespace Draverio.Common.UI.Windows
             if (this.IsFullScreenMaximize)
             {
                 _oldState = this.WindowState;
-                _localtion.Location = new Point(this.Left, this.Top);
-                _localtion.Size = new Size(this.ActualWidth, this.ActualHeight);
+                if (this.RestoreBounds.IsEmpty)
+                {
+                    _localtion.Location = new Point(this.Left, this.Top);
+                    _localtion.Size = new Size(this.Width, this.Height);
+                }
+                else
+                {
+                    _localtion = this.RestoreBounds;
+                }
                 this.WindowState = WindowState.Normal;
                 this.ResizeMode = ResizeMode.NoResize;
                 this.WindowStyle = WindowStyle.None;
