@@ -346,6 +346,7 @@ namespace Draverio.Dock
             try
             {
                 p = fe.PointToScreen(new Point(0, 0));
+                p = fe.TransformFromDeviceDPI(p);
             }
             // 此方法在此应用程序已经退出时可能被调
             catch (Exception e) { }
