@@ -605,9 +605,9 @@ namespace Draverio.Dock
         /// <summary> 关联内容显示状态变更事件。</summary>
         private void OnContentIsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
-            // Acts only on a change from hidden to shown, and moves keyboard focus to this
-            // control's own Content.
-            if (e.Property == UIElement.IsVisibleProperty && !(bool)e.OldValue && (bool)e.NewValue && Content is IInputElement element)
+            // Acts only on a change from hidden to shown, and moves keyboard focus to the
+            // hosted content.
+            if (e.Property == UIElement.IsVisibleProperty && !(bool)e.OldValue && (bool)e.NewValue && PART_BorderContainer.Content is IInputElement element)
             {
                 element.Focus();
                 Keyboard.Focus(element);
