@@ -60,8 +60,9 @@ namespace Draverio.Dock
 		public MDockAdorButton() : base()
 		{
 			// InitializeComponent creates UI_Image, which UpdateIcon writes to. No E callback
-			// fires here, because the default value raises none.
+			// fires for the default value, so the None visibility is set here.
 			InitializeComponent();
+			Visibility = E == Enum_MDockAdorButton.None ? Visibility.Collapsed : Visibility.Visible;
 		}
 
 		// -------------------------------------------------------------------------

@@ -14,6 +14,7 @@ namespace Draverio.Dock
         public MDockAdorButton()
         {
             InitializeComponent();
+            Visibility = E == Enum_MDockAdorButton.None ? Visibility.Collapsed : Visibility.Visible;
         }
 
         #region 窗口枚举（依赖属性）
