@@ -865,11 +865,17 @@ namespace Draverio.Dock
                 }
                 // A nested panel hosted in an MWindow is unregistered at MWFloatLevel before its
                 // panel returns to the pool.
+                MDockAdorFloatWindow awnd       = tree.Panel.Parent as MDockAdorFloatWindow;
                 if(tree.Panel.Parent is MWindow)
                 {
                     MWindow mw = (MWindow)tree.Panel.Parent;
                     App.MW.Remove(MWFloatLevel, mw);
                     mw.Content                  = null;
+                }
+                if(awnd != null)
+                {
+                    windows.Remove(awnd);
+                    heap_afws.Free(awnd);
                 }
                 heap_panels.Free(tree.Panel);
             }
