@@ -166,8 +166,9 @@ namespace Draverio.Dock
                 ((IMResizeObject)this).X    = Tree.FloatPos.X;
                 ((IMResizeObject)this).Y    = Tree.FloatPos.Y;
             }
-            // With no tree the frame is never shown as focused.
+            // With no tree the frame is never shown as focused or floating.
             IsDockFocus     = Tree?.IsFocused ?? false;
+            IsFloat         = Tree?.IsSingleFloat() ?? false;
 
             UpdateBase();
             UpdateCollapsed();

@@ -53,8 +53,9 @@ namespace Draverio.Dock
                 if (n.Content is FrameworkElement v1)
                     v1.IsVisibleChanged += OnContentIsVisibleChanged;
             }
-            // Re-reads focus from the new tree, and falls back to false when Tree is null.
+            // Re-reads focus and float state from the new tree, and falls back to false when Tree is null.
             IsDockFocus = Tree?.IsFocused ?? false;
+            IsFloat = Tree?.IsSingleFloat() ?? false;
         }
 
         public static readonly DependencyProperty IsDockFocusProperty = DependencyProperty.Register(
