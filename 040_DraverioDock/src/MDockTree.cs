@@ -352,6 +352,10 @@ namespace Draverio.Dock
                         _RaiseVisibleCountDelta(1);
                     }/*if*/
                 }/*if*/
+                else
+                {
+                    _RaiseVisibleCountDelta(isvisible ? 1 : -1);
+                }/*if*/
 
                 // 変更後通知
                 IvProp1(nameof(IsVisible));
@@ -532,10 +536,13 @@ namespace Draverio.Dock
         protected void _RaiseVisibleCountDelta(int delta)
         {
             // カウントを減算または増加
-            VisibleCount += delta;
-            // The delta goes up one level at a time to the top tree, so every ancestor's count
-            // changes by the same amount.
-            parent?._RaiseVisibleCountDelta(delta);
+            VisibleCount = visiblecount + delta;
+            // The delta goes up one level at a time towards the top tree, stopping at a tree whose
+            // IsVisibleAll is false, so every shown ancestor's count changes by the same amount.
+            if (isvisibleall)
+            {
+                parent?._RaiseVisibleCountDelta(delta);
+            }/*if*/
 
         }/*_RaiseVisibleCountDelta(int)*/
 
@@ -1842,6 +1849,10 @@ namespace Draverio.Dock
 
             // 収納先の親ツリー
             var _relation = GetLogicalRoot();
+            if (_relation == this)
+            {
+                return null;
+            }/*if*/
 
             // 消す要素たち。保存のために保持
             List<MDockTree> treeslist = new List<MDockTree>();
