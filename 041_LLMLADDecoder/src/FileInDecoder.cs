@@ -186,9 +186,9 @@ namespace LLMLADDecoder
                 }
                 else
                 {
-                    // Rows attach to the most recent network. A ladder block is only decoded when
-                    // a non-ladder line ends it, so rows on the last line of the file with no line
-                    // after them are never decoded.
+                    // Rows attach to the most recent network. A ladder block is decoded when a
+                    // non-ladder line ends it, or after the loop when it runs to the end of the
+                    // file.
                     if(net_prog_start >= 0 && net_prog_end >= 0 && net != null)
                     {
                         DecodeLadderProg(net, textlines, net_prog_start, net_prog_end);
@@ -198,6 +198,10 @@ namespace LLMLADDecoder
                 }
 
             }//~foreach (string  in textlines)
+            if(net_prog_start >= 0 && net_prog_end >= 0 && net != null)
+            {
+                DecodeLadderProg(net, textlines, net_prog_start, net_prog_end);
+            }
 
             //获取所有的变量定义表
             if(info_tables != null)
@@ -426,7 +430,7 @@ namespace LLMLADDecoder
                 lines.Add(unitlines);
 
                 //查找线            
-                if (i - 1 >= 0)
+                if (i - 1 >= prog_start)
                 {
                     int unitIdx = 0;
                     List<bool> vls = new List<bool>();
