@@ -796,6 +796,7 @@ namespace LLMCompiler {
 
                 foreach (XElement _xc in ae.Elements()) {
                     Device dev = new Device(null, _xc);
+                    DeviceSeries devseries = series;
                     // Only used devices, with their children, enter Device.List. LoadCpus walks
                     // Device.List, so it never gives an unused device a default CPU. Children take
                     // the parent's series but are not added to series.Devices.
@@ -808,16 +809,16 @@ namespace LLMCompiler {
                             Device.List.Add(child);
                         }
                     } else {
-                        series = usedseries;
+                        devseries = usedseries;
                         dev.Series = usedseries;
                     }
 
-                    if (series != null) {
-                        series.Devices.Add(dev);
+                    if (devseries != null) {
+                        devseries.Devices.Add(dev);
 
                         // A series counts as PLC if its type has the PLC bit set; its used devices
                         // are also gathered in DeviceSeries.PLC.
-                        if ((series.E & Enum_DeviceSeries.PLC) != 0 && dev.IsUsed) {
+                        if ((devseries.E & Enum_DeviceSeries.PLC) != 0 && dev.IsUsed) {
                             DeviceSeries.PLC.Devices.Add(dev);
                         }
                     }

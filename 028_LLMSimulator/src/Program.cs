@@ -1084,6 +1084,7 @@ namespace LLMSimulator
                 foreach (XElement xc2 in xc1.Elements())
                 {
                     var dev = new Device(null, xc2);
+                    DeviceSeries dsDev = dsUsd;
                     if (dev.IsUsed)
                     {
                         // Children are added right after their parent and take the parent's
@@ -1098,15 +1099,15 @@ namespace LLMSimulator
                     }
                     else
                     {
-                        dsUsd = dsUus;
+                        dsDev = dsUus;
                         dev.Series = dsUus;
                     }
-                    if (dsUsd != null)
+                    if (dsDev != null)
                     {
-                        dsUsd.Devices.Add(dev);
+                        dsDev.Devices.Add(dev);
                         // Used devices of any PLC-family series are also collected in the combined
                         // DeviceSeries.PLC.
-                        if ((dsUsd.E & Enum_DeviceSeries.PLC) != 0 && dev.IsUsed)
+                        if ((dsDev.E & Enum_DeviceSeries.PLC) != 0 && dev.IsUsed)
                         {
                             DeviceSeries.PLC.Devices.Add(dev);
                         }

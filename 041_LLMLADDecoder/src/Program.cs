@@ -180,6 +180,7 @@ namespace LLMLADDecoder
                 {
                     //主设备
                     var device = new Device(null, ele);
+                    DeviceSeries target = series;
                     if (device.IsUsed)
                     {
                         Device.List.Add(device);
@@ -194,15 +195,15 @@ namespace LLMLADDecoder
                     else
                     {
                         //停产型号
-                        series = u_series;
+                        target = u_series;
                         device.Series = u_series;
                     }
-                    if (series != null)
+                    if (target != null)
                     {
-                        series.Devices.Add(device);
+                        target.Devices.Add(device);
                         // A series whose code has any of the low six bits set also lists its
                         // in-use devices under the shared PLC series.
-                        if (((int)series.E & PLC_SERIES_MASK) != 0 && device.IsUsed)
+                        if (((int)target.E & PLC_SERIES_MASK) != 0 && device.IsUsed)
                         {
                             DeviceSeries.PLC.Devices.Add(device);
                         }
