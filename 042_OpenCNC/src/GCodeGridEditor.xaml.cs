@@ -181,9 +181,9 @@ namespace OpenCNC
                 foreach (var arg in item.Args)
                 {
                     sb.Append(arg.Key);
-                    // Values are formatted with the current culture, so a comma decimal separator
-                    // can appear in the output.
-                    sb.Append(arg.Value);
+                    // Values are formatted with the invariant culture, so the decimal separator
+                    // is always a period.
+                    sb.Append(arg.Value.ToString(System.Globalization.CultureInfo.InvariantCulture));
                     sb.Append(" ");
                 }
                 sb.AppendLine();
