@@ -842,7 +842,7 @@ namespace Draverio
                     path = "Command.Help";
                     break;
                 case Enum_MUICommand.HelpWeb:
-                    path = "Commnad.Help.Web";
+                    path = "Command.Help.Web";
                     break;
                 case Enum_MUICommand.HelpWebside:
                     path = "Command.Help.Webside";

@@ -193,7 +193,7 @@ namespace Draverio
                     path = "Command.Help";
                     break;
                 case Enum_MUICommand.GI_Web:
-                    path = "Commnad.Help.Web";
+                    path = "Command.Help.Web";
                     break;
                 // The letters N, O, C and S here, and P for Print, are distinct within the File
                 // menu only.
