@@ -183,6 +183,10 @@ namespace Draverio
                     {
                         #region STLの挿入リストに挿入する
                         IValElemTabItem tvtg = GetValElemTabItem();
+                        if (tvtg == null)
+                        {
+                            return;
+                        }
                         // Insertion into the STL list is refused with a message while the selected
                         // tab is the undefined one.
                         if (tvtg.E == Enum_ValElemTabItem.Undefined)
