@@ -132,9 +132,9 @@ namespace Draverio.Translators.Delta
                                 myrec.X = maxlefw;
                                 myrec.Y = maxrigh;
                                 maxrigh += myrec.H;
-                                // The net width reserves 7 columns plus the widest output. It does
-                                // not grow with the total input width.
-                                maxrigw = Math.Max(maxrigw, 7 + myrec.W);
+                                // The net width reserves the larger of 7 columns and the total
+                                // input width, plus the widest output.
+                                maxrigw = Math.Max(maxrigw, Math.Max(7, maxlefw) + myrec.W);
                             }
                         }
 
