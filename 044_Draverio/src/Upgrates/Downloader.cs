@@ -100,10 +100,11 @@ namespace Draverio.Upgrates
                     {
                         (request as System.Net.HttpWebRequest).UserAgent = ExplorerHeaders[0];
                     }
-                    responsestream = request.GetResponse().GetResponseStream();
+                    System.Net.WebResponse response = request.GetResponse();
+                    responsestream = response.GetResponseStream();
                     savestream = System.IO.File.Create(this.savefilename);
 
-                    this.bytessize = responsestream.Length;
+                    this.bytessize = response.ContentLength;
                     this.bytesdone = 0;
                     this.downloadvelocity = 0;
 
@@ -114,10 +115,10 @@ namespace Draverio.Upgrates
                     e = stopwatch.ElapsedMilliseconds;
 
                     // 开始下载！！！
-                    while (responsestream.Position < responsestream.Length)
+                    while (true)
                     {
                         /// 尝试读取一段包
-                        int rcv = (int)Math.Min(buffer.Length, responsestream.Length - responsestream.Position);
+                        int rcv = buffer.Length;
 
                         /// 读取数据
                         int read = responsestream.Read(buffer, 0, rcv);
