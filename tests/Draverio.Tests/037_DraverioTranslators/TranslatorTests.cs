@@ -60,6 +60,20 @@ namespace Draverio.Tests.Translators
         }
 
         [Fact]
+        public void AFloatAddWordIsNamedByItsInstructionTable()
+        {
+            var project = Translate(WriteImage(null,
+                0x00, 0x24,             // LD X0
+                0x00, 0xC5,             // OUT Y0
+                0x01, 0x01,             // DEADD
+                0x0A, 0x80, 0x00, 0x80, // K10
+                0x14, 0x86, 0x00, 0x86, // D10
+                0x0F, 0x00));           // END
+            var units = Assert.Single(project.Routines).Networks.Single().Units.Select(u => u.ToString());
+            Assert.Equal(new[] { "LD X000", "OUT Y000", "DEADD K10 D10" }, units);
+        }
+
+        [Fact]
         public void FourByteKeyUnmasksAndAPLabelOpensASubroutineUpToSRET()
         {
             var project = Translate(WriteImage(new byte[] { 0x01, 0x02, 0x03, 0x04 },

@@ -1,9 +1,12 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using Draverio.Core.DirectlyAsse.Assemblies;
 using Draverio.Core.DirectlyAsse.Disassemblies;
 using Draverio.Core.DirectlyAsse.Machines;
+using Draverio.Core.DirectlyAsse.RISCV32.Amulates;
 using Draverio.Core.DirectlyAsse.RISCV32.Assemblies;
 using Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes;
 using Draverio.Core.DirectlyAsse.RISCV32.Disassemblies;
@@ -102,6 +105,49 @@ namespace Draverio.Tests.DraverioCoreDirectlyAsse
         }
 
         [Fact]
+        public void ABackwardBranchPrintedWithoutAddressesShowsANegativeOffset()
+        {
+            var codes = new List<DAMachineCode>();
+            var back = DADThumb.Load(new BinaryReader(Assemble(new[] { Thumb(Enum_DAThumb.B, "#-2000") }, codes)));
+            back.Address = 0x08010000;
+            back.NormalizeJump();
+
+            Assert.EndsWith("b #-2000", back.ToString(false));
+        }
+
+        /// <summary>
+        /// A pin index held in a MOVW is patched in place: the new value is encoded in the
+        /// instruction's own immediate fields and reads back as the same MOVW.
+        /// </summary>
+        [Fact]
+        public void AMovwImmediateIsPatchedInItsOwnEncoding()
+        {
+            var codes = new List<DAMachineCode>();
+            var back = DADThumb.Load(new BinaryReader(Assemble(new[] { Thumb(Enum_DAThumb.MOV, Enum_DAThumb_Size.W, Enum_DAThumb_Condition.None, "r2", "#4660") }, codes)));
+
+            Assert.True(back.TrySetImme(1, 300));
+            var ms = new MemoryStream();
+            var bw = new BinaryWriter(ms);
+            bw.Write(back.Data0);
+            bw.Write(back.Data1);
+            ms.Position = 0;
+            Assert.Equal("movw r2,#300", new DAThumb(DADThumb.Load(new BinaryReader(ms))).ToString());
+        }
+
+        /// <summary>
+        /// The text the assembler reads: conditions by their own names, and float mnemonics with
+        /// dots, e.g. "vadd.f32".
+        /// </summary>
+        [Fact]
+        public void ConditionsAndFloatMnemonicsPrintAsTheAssemblerReadsThem()
+        {
+            Assert.Equal("bmi .L1", Thumb(Enum_DAThumb.B, Enum_DAThumb_Size.Default, Enum_DAThumb_Condition.MI, ".L1").ToString());
+            Assert.Equal("bpl .L1", Thumb(Enum_DAThumb.B, Enum_DAThumb_Size.Default, Enum_DAThumb_Condition.PL, ".L1").ToString());
+            Assert.Equal("vadd.f32 s0,s1,s2", Thumb(Enum_DAThumb.VADD_F32, "s0", "s1", "s2").ToString());
+            Assert.Equal("vcvt.f32.s32 s0,s0", Thumb(Enum_DAThumb.VCVT_F32_S32, "s0", "s0").ToString());
+        }
+
+        [Fact]
         public void AnOperandNoEncodingHoldsIsRefused()
         {
             var coder = new DAMachineCoder();
@@ -109,6 +155,18 @@ namespace Draverio.Tests.DraverioCoreDirectlyAsse
             var code = coder.Determine(Thumb(Enum_DAThumb.CBZ, "r8", "#40"));
 
             Assert.Equal(Enum_DAMachineCodeStatus.NotAccepted, code.Status);
+        }
+
+        [Fact]
+        public void AGroupWithARefusedPartStaysRefused()
+        {
+            var group = new DAMachineCodeCollection(Thumb(Enum_DAThumb.NOP));
+            group.Items.Add(new DAMachineCode(Thumb(Enum_DAThumb.NOP)) { Status = Enum_DAMachineCodeStatus.NotAccepted });
+            group.Items.Add(new DAMachineCode(Thumb(Enum_DAThumb.BL, "_crst")) { Status = Enum_DAMachineCodeStatus.WaitForRelink });
+
+            group.Update();
+
+            Assert.Equal(Enum_DAMachineCodeStatus.NotAccepted, group.Status);
         }
 
         static DARV32Inst Rv32(Enum_DARV32Inst e, string operands)
@@ -128,6 +186,11 @@ namespace Draverio.Tests.DraverioCoreDirectlyAsse
         [InlineData(Enum_DARV32Inst.LUI, "a0|#4660", 4)]
         [InlineData(Enum_DARV32Inst.JAL, "ra|#2048", 4)]
         [InlineData(Enum_DARV32Inst.MOV, "a0|#3", 2)]
+        [InlineData(Enum_DARV32Inst.LUI, "sp|#1", 4)]
+        [InlineData(Enum_DARV32Inst.ADD, "a0|zero|#0", 4)]
+        [InlineData(Enum_DARV32Inst.FLD, "fs0|[sp, #264]", 2)]
+        [InlineData(Enum_DARV32Inst.FLD, "fs0|[s1, #136]", 2)]
+        [InlineData(Enum_DARV32Inst.FSD, "fs0|[sp, #264]", 2)]
         public void AnRv32InstructionEncodesAndDecodesBackToTheSameText(Enum_DARV32Inst e, string operands, int size)
         {
             var inst = Rv32(e, operands);
@@ -139,6 +202,16 @@ namespace Draverio.Tests.DraverioCoreDirectlyAsse
             Assert.Equal(inst.ToString(), back.ToString());
         }
 
+        [Theory]
+        [InlineData(0xDC65u, 2, "beq s0,#-8")]
+        [InlineData(0x5805F553u, 4, "fsqrt fa0,fa1")]
+        [InlineData(0x1805F553u, 4, "div fa0,fa1,ft0")]
+        [InlineData(0xE0059553u, 4, "fclass a0,fa1")]
+        public void AnRv32WordDecodesToItsInstruction(uint word, int size, string text)
+        {
+            Assert.Equal(text, RV32DecodeDMT.Decode(word, size)?.ToString());
+        }
+
         [Fact]
         public void AnRv32ImmediateOutOfRangeIsRefused()
         {
@@ -147,6 +220,41 @@ namespace Draverio.Tests.DraverioCoreDirectlyAsse
             Assert.False(RV32EncodeBase.CheckValid(inst));
             Assert.False(inst.Valid);
             Assert.Equal(0u, inst.Data);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static WeakReference ConvertOnce()
+        {
+            var sum = new DARV32AmulateValue(2u).Plus(new DARV32AmulateValue(Enum_DARV32Inst.ADD, new DARV32AmulateValue(3u)));
+            Assert.Same(sum.ToDADValue(), sum.ToDADValue());
+            return new WeakReference(sum);
+        }
+
+        /// <summary>
+        /// The disassembler's emulation converts every RV32 value it builds into the Thumb-side
+        /// form; a value that is no longer used is freed with its converted form.
+        /// </summary>
+        [Fact]
+        public void AConvertedRv32ValueIsFreedOnceUnused()
+        {
+            var value = ConvertOnce();
+
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            GC.Collect();
+
+            Assert.False(value.IsAlive);
+        }
+
+        [Fact]
+        public void AnRv32MoveIntoTheSourceOfAnOverwrittenCopyIsKept()
+        {
+            var checker = new DARV32_MOV_LoopChecker();
+
+            Assert.True(checker.Useful(Thumb(Enum_DAThumb.MOV, "a1", "a0")));
+            Assert.True(checker.Useful(Thumb(Enum_DAThumb.MOV, "a1", "a2")));
+            Assert.True(checker.Useful(Thumb(Enum_DAThumb.MOV, "a0", "a2")));
+            Assert.False(checker.Useful(Thumb(Enum_DAThumb.MOV, "a1", "a0")));
         }
 
         [Fact]

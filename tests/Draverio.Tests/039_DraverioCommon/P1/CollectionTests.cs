@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
+using System.Threading.Tasks;
 using Draverio.Common.Collection;
+using Draverio.Common.UI;
 using Xunit;
 
 namespace Draverio.Tests.Common
@@ -75,6 +77,57 @@ namespace Draverio.Tests.Common
             Assert.True(tree.Remove(42));
             Assert.False(tree.ContainsKey(42));
             Assert.Equal("7;300;", ((Span)tree.GetRangeContext(5, 500)).Keys);
+        }
+
+        [Fact]
+        public void SegTreeRefusesSlotsFromTheTopBitUp()
+        {
+            // A negative int key converts to a slot at or above 0x80000000, which is not stored.
+            var tree = new SegTree<int, Span>();
+            tree.Add(7, new Span("7;"));
+            tree[-1] = new Span("-1;");
+            Assert.False(tree.ContainsKey(-1));
+            Assert.Equal(new[] { 7 }, tree.Keys.ToArray());
+        }
+
+        [Fact]
+        public void SuffixArrayCommonPrefixEndsWithTheFirstArray()
+        {
+            // data1 repeats data0 and goes on with 0xFF, the separator's own byte value.
+            using (var sa = new SuffixArray(new byte[] { 1, 2 }, new byte[] { 1, 2, 0xFF }))
+            {
+                Assert.Equal(2, Enumerable.Range(0, sa.Count).Max(i => sa[i].MaxSame));
+            }
+        }
+
+        /// <summary>
+        /// 600 points on y = 2x fill four blocks of the trend list (split at 257 points).
+        /// </summary>
+        private static MTendencyBoxCore Line600()
+        {
+            var core = new MTendencyBoxCore();
+            for (int i = 0; i < 600; i++)
+                core.Add(new MTendencyPoint() { X = i, Y = 2 * i });
+            return core;
+        }
+
+        [Fact]
+        public void TendencyCoreGrowsItsAreaAndInterpolatesAcrossBlockGaps()
+        {
+            var core = Line600();
+            Assert.Equal(599, core.Dimension.X + core.Dimension.W);
+            for (int i = 0; i < 599; i++)
+                Assert.Equal(2 * i + 1, core.GetY(i + 0.5));
+        }
+
+        [Fact]
+        public void TendencyCoreReleasesItsLockWhenEnumerationStopsEarly()
+        {
+            var core = Line600();
+            foreach (MTendencyPoint p in core)
+                break;
+            Assert.True(Task.Run(() => core.Add(new MTendencyPoint() { X = 600, Y = 1200 })).Wait(5000));
+            Assert.Equal(601, core.Count);
         }
     }
 }

@@ -36,5 +36,13 @@ namespace Draverio.Tests.Common
 
             Assert.Equal("hello", QConverters.SB_UTF8.ToSource(QConverters.SB_UTF8.ToTarget("hello")));
         }
+
+        [Fact]
+        public void FloatTextKeepsSevenSignificantDigits()
+        {
+            var conv = new QConverter_F32_S();
+            Assert.Equal("123.456", conv.ToTarget(123.456f));
+            Assert.Equal("1000000", conv.ToTarget(1000000f));
+        }
     }
 }

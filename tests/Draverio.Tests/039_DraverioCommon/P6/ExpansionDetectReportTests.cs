@@ -1,4 +1,5 @@
 using Draverio.Common.Comm;
+using Draverio.Common.Programs.Devices;
 using Xunit;
 
 namespace Draverio.Tests.Common.P6
@@ -22,6 +23,13 @@ namespace Draverio.Tests.Common.P6
             var report = new ExpansionDetectReport2();
             report.ModulePairs.Add(new ExpansionPair(1, 1));
             report.Pairs.Add(new ExpansionPair(1, 2));
+            Assert.False(report.IsAllSame);
+        }
+
+        [Fact]
+        public void DevicePairWithoutASettingDeviceIsAMismatch()
+        {
+            var report = new ExpansionDetectReport2 { DevicePair = new ExpansionPair((IDevice)null, (IDevice)null) };
             Assert.False(report.IsAllSame);
         }
     }
