@@ -142,7 +142,7 @@ namespace Draverio.Common
         SaveEnergyHmiNeedBak            = 1 << 15,
         PLAINONLINE                     = 1 << 16,
         ONLINETEST                      = 1 << 17,
-        // AlmeRo piece 2: the auto-compile timer's flags (MainWindow.6), read by no compile step yet
+        // AlmeRo piece 2: the auto-compile timer's flags (MainWindow.WindowEvents), read by no compile step yet
         ForceCompileIfError             = 1 << 18,
         IfErrorThenDeleteHex            = 1 << 19
     }
@@ -214,7 +214,7 @@ namespace Draverio.Common
         /// A save the user asked for, as against one a command makes on its way.
         /// </summary>
         Physics                 = 1 << 12,
-        // AlmeRo piece 2: cleared by the auto-save timer (MainWindow.6)
+        // AlmeRo piece 2: cleared by the auto-save timer (MainWindow.WindowEvents)
         NoBackup                = 1 << 13
     }
     public enum Enum_ProjectStatus
