@@ -527,7 +527,7 @@ namespace Draverio
         /// <summary>
         /// Pre-increment makes consecutive calls return distinct, increasing values.
         /// </summary>
-        public Int32 CreateTick() { int t = ++tick; return t; }
+        public Int32 CreateTick() { return ++tick; }
         public void ModifyUnit(ILadUnit unit)
         {
             if (unit.Ex != null) { ModifyEx(unit); return; }

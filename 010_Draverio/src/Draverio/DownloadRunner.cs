@@ -888,8 +888,7 @@ namespace Draverio
 				datasize = data.GetBytes()?.Count() ?? 0;
 			var descsize = GetByteSizeFormat(datasize);
 			var descmax = GetByteSizeFormat(data.DataType?.MaxinumCapacity ?? 0);
-			var build = string.Format("{0}({1}/{2})", process, descsize, descmax);
-			return build;
+			return string.Format("{0}({1}/{2})", process, descsize, descmax);
 		}
 		/// <summary>
 		/// 获取成功描述文本。

@@ -647,8 +647,7 @@ namespace Draverio
                 msgbox.EnumIcon = icon;
                 msgbox.Message = message;
                 msgbox.Title = caption;
-                var result = DialogEnter(msgbox).MessageBoxResult;
-                return result;
+                return DialogEnter(msgbox).MessageBoxResult;
             });
         }
         public Enum_MessageBoxResult ShowYesNo(string message)

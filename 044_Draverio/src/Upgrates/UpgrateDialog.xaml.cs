@@ -15,7 +15,7 @@ namespace Draverio.Upgrates
     public partial class UpgrateDialog : UserControl, IDialog
     {
         public static readonly DependencyProperty LaterVersionProperty = DependencyProperty.Register("LaterVersion", typeof(LaterVersion), typeof(UpgrateDialog), new PropertyMetadata((LaterVersion)null, OnPropertyChanged_LaterVersion));
-        public static readonly DependencyProperty IsDownloadingProperty = DependencyProperty.Register("IsDownloading", typeof(bool), typeof(UpgrateDialog), new PropertyMetadata((bool)false, OnPropertyChanged_IsDownloading));
+        public static readonly DependencyProperty IsDownloadingProperty = DependencyProperty.Register("IsDownloading", typeof(bool), typeof(UpgrateDialog), new PropertyMetadata(false, OnPropertyChanged_IsDownloading));
         public static readonly DependencyProperty DownloaderProperty = DependencyProperty.Register("Downloader", typeof(Downloader), typeof(UpgrateDialog), new PropertyMetadata((Downloader)null, OnPropertyChanged_Downloader));
         public static readonly DependencyProperty BytesSizeProperty = DependencyProperty.Register("BytesSize", typeof(long), typeof(UpgrateDialog), new PropertyMetadata((long)0, OnPropertyChanged_BytesSize));
         public static readonly DependencyProperty BytesDoneProperty = DependencyProperty.Register("BytesDone", typeof(long), typeof(UpgrateDialog), new PropertyMetadata((long)0, OnPropertyChanged_BytesDone));
