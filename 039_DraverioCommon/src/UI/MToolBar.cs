@@ -105,15 +105,15 @@ namespace Draverio.Common.UI
 				int index = e.Tree.Parent.Children.TakeWhile(x => x != e.Tree).Count(x => x.E == Enum_MToolBarTree.Group);
 
 				// 要素を追加
-				var child1 = this.heap_tbgroups.Alloc();
-				child1.Orientation = this.Orientation;
-				child1.Tree = e.Tree;
+				var group = this.heap_tbgroups.Alloc();
+				group.Orientation = this.Orientation;
+				group.Tree = e.Tree;
 
 				// 反映する
-				this.ui_groups.Insert(index, child1);
+				this.ui_groups.Insert(index, group);
 				// ui_groups and stackpanel.Children must stay in the same order, since removal
 				// uses one index for both.
-				this.stackpanel.Children.Insert(index, child1);
+				this.stackpanel.Children.Insert(index, group);
 			}
 
 			// 要素が削除された時
@@ -133,10 +133,10 @@ namespace Draverio.Common.UI
 				// not shift the positions.
 				if (index < 0)
 					return;
-				var child1 = this.ui_groups[index];
+				var group = this.ui_groups[index];
 				this.ui_groups.RemoveAt(index);
 				this.stackpanel.Children.RemoveAt(index);
-				this.heap_tbgroups.Free(child1);
+				this.heap_tbgroups.Free(group);
 			}
 
 			// 項目が変更された時
@@ -237,11 +237,11 @@ namespace Draverio.Common.UI
 					continue;
 
 				// グループ追加
-				var child1 = this.heap_tbgroups.Alloc();
-				child1.Orientation = Orientation;
-				child1.Tree = a;
-				this.ui_groups.Add(child1);
-				this.stackpanel.Children.Add(child1);
+				var group = this.heap_tbgroups.Alloc();
+				group.Orientation = Orientation;
+				group.Tree = a;
+				this.ui_groups.Add(group);
+				this.stackpanel.Children.Add(group);
 			}
 			return;
 		}
@@ -265,12 +265,12 @@ namespace Draverio.Common.UI
 			foreach (var a in t.Children)
 			{
 				// メニューアイテムの構造体を生成する
-				var child1 = new MenuItem();
-				child1.Command = a.Command;
+				var item = new MenuItem();
+				item.Command = a.Command;
 
 				// サブメニューを生成する
-				UpdateSubmenu(a, child1);
-				submenu.Items.Add(child1);
+				UpdateSubmenu(a, item);
+				submenu.Items.Add(item);
 			}
 		}
 
@@ -282,12 +282,12 @@ namespace Draverio.Common.UI
 			foreach (var a in t.Children)
 			{
 				// メニューアイテムの構造体を生成する
-				var child1 = new MenuItem();
-				child1.Command = a.Command;
+				var item = new MenuItem();
+				item.Command = a.Command;
 
 				// サブメニューを生成する
-				UpdateSubmenu(a, child1);
-				mi.Items.Add(child1);
+				UpdateSubmenu(a, item);
+				mi.Items.Add(item);
 			}
 		}
 

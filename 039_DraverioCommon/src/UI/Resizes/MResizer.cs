@@ -40,14 +40,14 @@ namespace Draverio.Common.UI.Resizes
             // resizer stays inert.
             if (obj is FrameworkElement)
             {
-                FrameworkElement obj2 = (FrameworkElement)obj;
-                obj2.Loaded += OnLoaded;
-                obj2.Unloaded += OnUnloaded;
-                obj2.MouseEnter += OnMouseEnter;
-                obj2.MouseLeave += OnMouseLeave;
-                obj2.MouseMove += OnMouseMove;
-                obj2.MouseLeftButtonDown += OnMouseLeftButtonDown;
-                obj2.MouseLeftButtonUp += OnMouseLeftButtonUp;
+                FrameworkElement element = (FrameworkElement)obj;
+                element.Loaded += OnLoaded;
+                element.Unloaded += OnUnloaded;
+                element.MouseEnter += OnMouseEnter;
+                element.MouseLeave += OnMouseLeave;
+                element.MouseMove += OnMouseMove;
+                element.MouseLeftButtonDown += OnMouseLeftButtonDown;
+                element.MouseLeftButtonUp += OnMouseLeftButtonUp;
             }
         }
 
@@ -55,14 +55,14 @@ namespace Draverio.Common.UI.Resizes
         {
             if (obj is FrameworkElement)
             {
-                FrameworkElement obj2 = (FrameworkElement)obj;
-                obj2.Loaded -= OnLoaded;
-                obj2.Unloaded -= OnUnloaded;
-                obj2.MouseEnter -= OnMouseEnter;
-                obj2.MouseLeave -= OnMouseLeave;
-                obj2.MouseMove -= OnMouseMove;
-                obj2.MouseLeftButtonDown -= OnMouseLeftButtonDown;
-                obj2.MouseLeftButtonUp -= OnMouseLeftButtonUp;
+                FrameworkElement element = (FrameworkElement)obj;
+                element.Loaded -= OnLoaded;
+                element.Unloaded -= OnUnloaded;
+                element.MouseEnter -= OnMouseEnter;
+                element.MouseLeave -= OnMouseLeave;
+                element.MouseMove -= OnMouseMove;
+                element.MouseLeftButtonDown -= OnMouseLeftButtonDown;
+                element.MouseLeftButtonUp -= OnMouseLeftButtonUp;
             }
             // After Dispose, obj is null and the mouse handlers are gone, so the instance cannot
             // be reused.
