@@ -1395,8 +1395,8 @@ namespace Draverio.View.CodeSys {
             if (string.IsNullOrEmpty(ss)) { return; }
             foreach (IMCommand cmd in this.dropcmds) {
                 string path = $"{cmd.LangText.GetPath()}.ToolBox";
-                string text2 = App.LS[path]?.ToString();
-                if (!string.IsNullOrEmpty(text2) && text2.Equals(ss)) {
+                string toolboxtext = App.LS[path]?.ToString();
+                if (!string.IsNullOrEmpty(toolboxtext) && toolboxtext.Equals(ss)) {
                     this.DropCommand = cmd;
                     break;
                 }

@@ -336,18 +336,18 @@ namespace Draverio.View.GCode.Robots
 
             // Atan2 of the sine and cosine terms gives the angle in the range 0 to pi and stays
             // stable near 0 and pi, where Acos would not.
-            double imda = Math.Atan2(axis.Length, dot); //因为 Cross = |Vz| * |vz| * SinItem，又 Dot = |Vz| * |vz| * CosItem
+            double angle = Math.Atan2(axis.Length, dot); //因为 Cross = |Vz| * |vz| * SinItem，又 Dot = |Vz| * |vz| * CosItem
             // Vectors already aligned within 1e-7 radians give no rotation.
-            if (imda < 1e-7) { return mat; }
+            if (angle < 1e-7) { return mat; }
 
             // Opposite vectors have a zero cross product, so the fallback axis is used for a half
             // turn.
-            if ((Math.Abs(imda - Math.PI) < 1e-7) || (Math.Abs(imda + Math.PI) < 1e-7)) { imda = Math.PI; axis = vn_default; }
+            if ((Math.Abs(angle - Math.PI) < 1e-7) || (Math.Abs(angle + Math.PI) < 1e-7)) { angle = Math.PI; axis = vn_default; }
 
             axis.Normalize();
             // The WPF Quaternion constructor takes degrees, so the angle is converted from
             // radians.
-            Quaternion quat = new Quaternion(axis, RobotHelper.RadianToDegree(imda));
+            Quaternion quat = new Quaternion(axis, RobotHelper.RadianToDegree(angle));
             try { mat.Rotate(quat); } catch (Exception) { }
             return mat;
         }

@@ -50,7 +50,7 @@ namespace Draverio.Dialogs.Projects.Ladders {
         private static void OnPropertyChanged_Label(DependencyObject d, DependencyPropertyChangedEventArgs e) {
             // The static callback is shared by every instance, so it hands the change to the
             // instance's virtual hook, which a subclass can override.
-            if (d is LadNetLabelCreateDialog asted) asted.OnLabelChanged(e);
+            if (d is LadNetLabelCreateDialog dialog) dialog.OnLabelChanged(e);
         }
         /// <summary>LabelプロパティのDependencyPropertyChangedイベントハンドラ</summary>
         protected virtual void OnLabelChanged(DependencyPropertyChangedEventArgs e) { }
@@ -61,7 +61,7 @@ namespace Draverio.Dialogs.Projects.Ladders {
         }
         /// <summary>AddressプロパティのDependencyPropertyChangedイベントリスナ</summary>
         private static void OnPropertyChanged_Address(DependencyObject d, DependencyPropertyChangedEventArgs e) {
-            if (d is LadNetLabelCreateDialog asted) asted.OnAddressChanged(e);
+            if (d is LadNetLabelCreateDialog dialog) dialog.OnAddressChanged(e);
         }
         /// <summary>AddressプロパティのDependencyPropertyChangedイベントハンドラ</summary>
         protected virtual void OnAddressChanged(DependencyPropertyChangedEventArgs e) { }
@@ -72,7 +72,7 @@ namespace Draverio.Dialogs.Projects.Ladders {
         }
         /// <summary>CommentプロパティのDependencyPropertyChangedイベントリスナ</summary>
         private static void OnPropertyChanged_Comment(DependencyObject d, DependencyPropertyChangedEventArgs e) {
-            if (d is LadNetLabelCreateDialog asted) asted.OnCommentChanged(e);
+            if (d is LadNetLabelCreateDialog dialog) dialog.OnCommentChanged(e);
         }
         /// <summary>CommentプロパティのDependencyPropertyChangedイベントハンドラ</summary>
         protected virtual void OnCommentChanged(DependencyPropertyChangedEventArgs e) { }
@@ -83,7 +83,7 @@ namespace Draverio.Dialogs.Projects.Ladders {
         }
         /// <summary>TableListプロパティのDependencyPropertyChangedイベントリスナ</summary>
         private static void OnPropertyChanged_TableList(DependencyObject d, DependencyPropertyChangedEventArgs e) {
-            if (d is LadNetLabelCreateDialog asted) asted.OnTableListChanged(e);
+            if (d is LadNetLabelCreateDialog dialog) dialog.OnTableListChanged(e);
         }
         /// <summary>TableListプロパティのDependencyPropertyChangedイベントハンドラ</summary>
         protected virtual void OnTableListChanged(DependencyPropertyChangedEventArgs e) {
@@ -100,7 +100,7 @@ namespace Draverio.Dialogs.Projects.Ladders {
         }
         /// <summary>SelectedTableプロパティのDependencyPropertyChangedイベントリスナ</summary>
         private static void OnPropertyChanged_SelectedTable(DependencyObject d, DependencyPropertyChangedEventArgs e) {
-            if (d is LadNetLabelCreateDialog asted) asted.OnSelectedTableChanged(e);
+            if (d is LadNetLabelCreateDialog dialog) dialog.OnSelectedTableChanged(e);
         }
         /// <summary>SelectedTableプロパティのDependencyPropertyChangedイベントハンドラ</summary>
         protected virtual void OnSelectedTableChanged(DependencyPropertyChangedEventArgs e) { }

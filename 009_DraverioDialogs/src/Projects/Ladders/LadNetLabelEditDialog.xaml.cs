@@ -39,7 +39,7 @@ namespace Draverio.Dialogs.Projects.Ladders {
         private static void OnPropertyChanged_Label(DependencyObject d, DependencyPropertyChangedEventArgs e) {
             // The shared static callback hands the change to the instance's virtual hook, which a
             // subclass can override.
-            if (d is LadNetLabelEditDialog asted) asted.OnLabelChanged(e);
+            if (d is LadNetLabelEditDialog dialog) dialog.OnLabelChanged(e);
         }
         /// <summary>LabelプロパティのDependencyPropertyChangedイベントハンドラ</summary>
         protected virtual void OnLabelChanged(DependencyPropertyChangedEventArgs e) { }
@@ -50,7 +50,7 @@ namespace Draverio.Dialogs.Projects.Ladders {
         }
         /// <summary>AddressプロパティのDependencyPropertyChangedイベントリスナ</summary>
         private static void OnPropertyChanged_Address(DependencyObject d, DependencyPropertyChangedEventArgs e) {
-            if (d is LadNetLabelEditDialog asted) asted.OnAddressChanged(e);
+            if (d is LadNetLabelEditDialog dialog) dialog.OnAddressChanged(e);
         }
         /// <summary>AddressプロパティのDependencyPropertyChangedイベントハンドラ</summary>
         protected virtual void OnAddressChanged(DependencyPropertyChangedEventArgs e) { }
@@ -61,7 +61,7 @@ namespace Draverio.Dialogs.Projects.Ladders {
         }
         /// <summary>CommentプロパティのDependencyPropertyChangedイベントリスナ</summary>
         private static void OnPropertyChanged_Comment(DependencyObject d, DependencyPropertyChangedEventArgs e) {
-            if (d is LadNetLabelEditDialog asted) asted.OnCommentChanged(e);
+            if (d is LadNetLabelEditDialog dialog) dialog.OnCommentChanged(e);
         }
         /// <summary>CommentプロパティのDependencyPropertyChangedイベントハンドラ</summary>
         protected virtual void OnCommentChanged(DependencyPropertyChangedEventArgs e) { }
