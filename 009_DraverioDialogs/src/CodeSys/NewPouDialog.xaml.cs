@@ -31,7 +31,7 @@ namespace Draverio.Dialogs.CodeSys
         {
             // The static callback only forwards to the instance. The pattern check skips any other
             // DependencyObject type instead of throwing.
-            if (d is NewPouDialog d00) d00.OnLadChanged(e);
+            if (d is NewPouDialog dialog) dialog.OnLadChanged(e);
         }
         protected virtual void OnLadChanged(
           DependencyPropertyChangedEventArgs e
@@ -79,7 +79,7 @@ namespace Draverio.Dialogs.CodeSys
         }
         private static void OnPropertyChanged_PouName(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            if (d is NewPouDialog d00) d00.OnPouNameChanged(e);
+            if (d is NewPouDialog dialog) dialog.OnPouNameChanged(e);
         }
         protected virtual void OnPouNameChanged(DependencyPropertyChangedEventArgs e)
         {
@@ -106,7 +106,7 @@ namespace Draverio.Dialogs.CodeSys
         }
         private static void OnPropertyChanged_SelectedPouType(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            if (d is NewPouDialog d00) d00.OnSelectedPouTypeChanged(e);
+            if (d is NewPouDialog dialog) dialog.OnSelectedPouTypeChanged(e);
         }
         /// <summary>
         /// This keeps the radio buttons in step when SelectedPouType is set from code. Checking a
@@ -151,7 +151,7 @@ namespace Draverio.Dialogs.CodeSys
         }
         private static void OnPropertyChanged_SelectedProgStyle(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            if (d is NewPouDialog d00) d00.OnSelectedProgStyleChanged(e);
+            if (d is NewPouDialog dialog) dialog.OnSelectedProgStyleChanged(e);
         }
         /// <summary>
         /// This mirrors OnSelectedPouTypeChanged for the language group. The round trip through the
@@ -205,7 +205,7 @@ namespace Draverio.Dialogs.CodeSys
         }
         private static void OnPropertyChanged_IsEditablePouType(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            if (d is NewPouDialog d00) d00.OnIsEditablePouTypeChanged(e);
+            if (d is NewPouDialog dialog) dialog.OnIsEditablePouTypeChanged(e);
         }
         /// <summary>
         /// Nothing runs here. The XAML binding alone applies the value.
@@ -235,7 +235,7 @@ namespace Draverio.Dialogs.CodeSys
         }
         private static void OnPropertyChanged_IsEditableProgStyle(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            if (d is NewPouDialog d00) d00.OnIsEditableProgStyleChanged(e);
+            if (d is NewPouDialog dialog) dialog.OnIsEditableProgStyleChanged(e);
         }
         protected virtual void OnIsEditableProgStyleChanged(DependencyPropertyChangedEventArgs e)
         {
