@@ -225,8 +225,7 @@ namespace Draverio.View.CodeSys
         /// </summary>
         private Geometry DrawInverse(Point p)
         {
-            EllipseGeometry geo = new EllipseGeometry(new Rect(p.X - 3, p.Y - 3, 6, 6));
-            return geo;
+            return new EllipseGeometry(new Rect(p.X - 3, p.Y - 3, 6, 6));
         }
 
         /// <summary>

@@ -56,7 +56,7 @@ namespace Draverio.View.MotionControls.EtherCats {
 			DependencyProperty.Register(
 				"IsFreeze", typeof(bool), typeof(EtherCatTree),
 				new PropertyMetadata(
-					(bool)false,
+					false,
 					new PropertyChangedCallback(EtherCatTree.OnPropertyChanged_IsFreeze)));
 		public bool IsFreeze {
 			get { return (bool)GetValue(IsFreezeProperty); }
@@ -82,7 +82,7 @@ namespace Draverio.View.MotionControls.EtherCats {
 			DependencyProperty.Register(
 				"IsFinding", typeof(bool), typeof(EtherCatTree),
 				new PropertyMetadata(
-					(bool)false,
+					false,
 					new PropertyChangedCallback(EtherCatTree.OnPropertyChanged_IsFinding)));
 		public bool IsFinding {
 			get { return (bool)GetValue(IsFindingProperty); }
