@@ -90,15 +90,15 @@ namespace Draverio.View.GCode.Robots
 
             // Every old arm and joint wrapper is disposed. The panel is then rebuilt with only the
             // fixed overlays before the new robot tree is created.
-            foreach (var v1 in this.arm2gls)
+            foreach (var entry in this.arm2gls)
             {
-                this.UI_Panel.Children.Remove(v1.Value);
-                v1.Value.Dispose();
+                this.UI_Panel.Children.Remove(entry.Value);
+                entry.Value.Dispose();
             }
 
-            foreach (var v1 in this.joint2gls)
+            foreach (var entry in this.joint2gls)
             {
-                v1.Value.Dispose();
+                entry.Value.Dispose();
             }
 
             this.arm2gls.Clear();
@@ -155,9 +155,9 @@ namespace Draverio.View.GCode.Robots
             RobotJoint2GL r = new RobotJoint2GL(joint);
             this.joint2gls.Add(joint, r);
 
-            foreach (IRobotArm v1 in joint.Attachs)
+            foreach (IRobotArm arm in joint.Attachs)
             {
-                this.CreateArm2GL(v1);
+                this.CreateArm2GL(arm);
             }
         }
 
@@ -174,9 +174,9 @@ namespace Draverio.View.GCode.Robots
             this.arm2gls.Add(arm, r);
             this.UI_Panel.Children.Add(r);
 
-            foreach (IRobotJoint v1 in arm.Attachs)
+            foreach (IRobotJoint joint in arm.Attachs)
             {
-                this.CreateJoint2GL(v1);
+                this.CreateJoint2GL(joint);
             }
         }
 
@@ -195,9 +195,9 @@ namespace Draverio.View.GCode.Robots
             this.joint2gls.Remove(joint);
             r.Dispose();
 
-            foreach (IRobotArm v1 in joint.Attachs)
+            foreach (IRobotArm arm in joint.Attachs)
             {
-                this.RemoveArm2GL(v1);
+                this.RemoveArm2GL(arm);
             }
         }
 
@@ -215,9 +215,9 @@ namespace Draverio.View.GCode.Robots
             this.arm2gls.Remove(arm);
             r.Dispose();
 
-            foreach (IRobotJoint v1 in arm.Attachs)
+            foreach (IRobotJoint joint in arm.Attachs)
             {
-                this.RemoveJoint2GL(v1);
+                this.RemoveJoint2GL(joint);
             }
         }
 
@@ -251,16 +251,16 @@ namespace Draverio.View.GCode.Robots
             
             r.Transform = mat;
 
-            foreach (IRobotArm v1 in joint.Attachs)
+            foreach (IRobotArm arm in joint.Attachs)
             {
                 // Each arm is aligned by its axes at the joint and shifted by PlacedOfArm. That
                 // product is inverted before it is chained onto the joint matrix.
-                mat1 = this.RotateZX(Matrix3D.Identity, v1.AxisZOfJoint, v1.AxisXOfJoint);
-                mat1 = this.TransformArm(mat1, v1, v1.PlacedOfArm, false);
+                mat1 = this.RotateZX(Matrix3D.Identity, arm.AxisZOfJoint, arm.AxisXOfJoint);
+                mat1 = this.TransformArm(mat1, arm, arm.PlacedOfArm, false);
                 mat1.Invert();
                 mat2 = mat1 * mat;
                 
-                this.RebuildArmTransform(v1, mat2);
+                this.RebuildArmTransform(arm, mat2);
             }
         }
 
@@ -281,15 +281,15 @@ namespace Draverio.View.GCode.Robots
 
             r.Transform = mat1;
             
-            foreach (IRobotJoint v1 in arm.Attachs)
+            foreach (IRobotJoint joint in arm.Attachs)
             {
                 // The shift is built with invert set to true and then inverted again, so it adds
                 // the positive placement offset along the arm.
-                Matrix3D mat1b = this.TransformArm(Matrix3D.Identity, arm, v1.PlacedOfArm, true);
+                Matrix3D mat1b = this.TransformArm(Matrix3D.Identity, arm, joint.PlacedOfArm, true);
                 mat1b.Invert();
                 mat1b *= mat;
                 
-                this.RebuildJointTransform(v1, mat1b);
+                this.RebuildJointTransform(joint, mat1b);
             }
         }
 
@@ -380,9 +380,9 @@ namespace Draverio.View.GCode.Robots
             Point3D p0 = new Point3D(0, 0, 0) * r.Transform;
             boundary = Rect3D.Union(boundary, p0);
 
-            foreach (IRobotArm v1 in joint.Attachs)
+            foreach (IRobotArm arm in joint.Attachs)
             {
-                this.UpdateFullBoundary(v1, ref boundary);
+                this.UpdateFullBoundary(arm, ref boundary);
             }
         }
 
@@ -416,14 +416,14 @@ namespace Draverio.View.GCode.Robots
                 new Point3D(+sy / 2, +sz / 2, sx) * mat
             };
 
-            foreach (var v2 in points)
+            foreach (var corner in points)
             {
-                boundary = Rect3D.Union(boundary, v2);
+                boundary = Rect3D.Union(boundary, corner);
             }
 
-            foreach (IRobotJoint v1 in arm.Attachs)
+            foreach (IRobotJoint joint in arm.Attachs)
             {
-                this.UpdateFullBoundary(v1, ref boundary);
+                this.UpdateFullBoundary(joint, ref boundary);
             }
         }
 
