@@ -37,8 +37,8 @@ namespace Draverio.Dialogs.Projects
             islaterversionbarrier = false;
             isassertpassword = true;
             isassertmainprogrampassword = true;
-            StringBuilder b1 = new StringBuilder();
-            StringBuilder b2 = new StringBuilder();
+            StringBuilder lowertext = new StringBuilder();
+            StringBuilder latertext = new StringBuilder();
 
             // A failed licence check returns at once, so only LicenseInvalid is set, both messages
             // stay empty and both password flags stay true; callers should check MissLicense
@@ -77,14 +77,14 @@ namespace Draverio.Dialogs.Projects
             if (project.Version < App.Version_App)
             {
                 e |= Enum_OpeningNoticeDialog.LowerVersion;
-                b1.Append(string.Format( Resources.Format_VersionCompare_0File_1App, project.Version, App.Version_App));
-                b1.Append("\n");
+                lowertext.Append(string.Format( Resources.Format_VersionCompare_0File_1App, project.Version, App.Version_App));
+                lowertext.Append("\n");
             }
             if (project.Version > App.Version_App)
             {
                 e |= Enum_OpeningNoticeDialog.LaterVersion;
-                b2.Append(string.Format(Resources.Format_VersionCompare_0File_1App, project.Version, App.Version_App));
-                b2.Append("\n");
+                latertext.Append(string.Format(Resources.Format_VersionCompare_0File_1App, project.Version, App.Version_App));
+                latertext.Append("\n");
             }
             // Every entry newer than the project appends its message, with tags expanded, to the
             // lower-version text, one line per entry.
@@ -92,44 +92,44 @@ namespace Draverio.Dialogs.Projects
             {
                 if (info.Version > project.Version)
                 {
-                    // i2 is -1 outside a tag and otherwise holds the index just after the opening
+                    // tagstart is -1 outside a tag and otherwise holds the index just after the opening
                     // '%'. Example: "%AppName% v2" gives App.Name followed by " v2".
-                    int i2 = -1;
+                    int tagstart = -1;
                     string m = info.Message.ToString();
                     for ( int i = 0; i < m.Length; i++ )
                     {
                         char c = m[i];
                         if ( c == '%' )
                         {
-                            if ( i2 == -1 )
+                            if ( tagstart == -1 )
                             {
-                                i2 = i + 1;
+                                tagstart = i + 1;
                                 continue;
                             }
                             // Only AppName and CorpoName are expanded. Any other tag between two
                             // '%' marks is dropped silently, and so is "%%".
-                            string tag = m.SafeSub(i2, i - i2);
-                            i2 = -1;
+                            string tag = m.SafeSub(tagstart, i - tagstart);
+                            tagstart = -1;
                             switch ( tag )
                             {
                                 case "AppName":
-                                    b1.Append(App.Name);
+                                    lowertext.Append(App.Name);
                                     break;
                                 case "CorpoName":
-                                    b1.Append(App.CorpoName);
+                                    lowertext.Append(App.CorpoName);
                                     break;
                             }
                             continue;
                         }
                         // Characters inside a tag are skipped. If a '%' is never closed,
                         // everything after it is lost: "50% off" gives "50".
-                        if ( i2 != -1 )
+                        if ( tagstart != -1 )
                         {
                             continue;
                         }
-                        b1.Append(c);
+                        lowertext.Append(c);
                     }
-                    b1.Append("\n");
+                    lowertext.Append("\n");
                 }
             }
 
@@ -139,13 +139,13 @@ namespace Draverio.Dialogs.Projects
             if ( project.MinorVersion > App.Version_App )
             {
                 islaterversionbarrier = true;
-                b2.Append( project.VersionBarrierReason );
-                b2.Append("\n");
+                latertext.Append( project.VersionBarrierReason );
+                latertext.Append("\n");
             }
 
             // These strings are empty when no check added text. Each added entry ends with "\n".
-            lowerversionmessage = b1.ToString();
-            laterversionmessage = b2.ToString();
+            lowerversionmessage = lowertext.ToString();
+            laterversionmessage = latertext.ToString();
         }
 
         /// <summary>

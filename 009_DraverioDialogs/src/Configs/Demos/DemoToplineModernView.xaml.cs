@@ -335,19 +335,19 @@ namespace Draverio.Dialogs.Configs.Demos
         {
             // All six title properties come from this one font entry, so the title never mixes
             // settings from different usages.
-            var cfg1 = cfg.GetFont(Enum_FontUsage.Topline);
+            var font = cfg.GetFont(Enum_FontUsage.Topline);
 
-            TL_Title.FontSize = cfg1.FontSize;
-            TL_Title.FontFamily = cfg1.Family;
-            TL_Title.FontStyle = cfg1.Style;
-            TL_Title.FontWeight = cfg1.Weight;
-            TL_Title.FontStretch = cfg1.Stretch;
-            TL_Title.Foreground = cfg1.Foreground;
+            TL_Title.FontSize = font.FontSize;
+            TL_Title.FontFamily = font.Family;
+            TL_Title.FontStyle = font.Style;
+            TL_Title.FontWeight = font.Weight;
+            TL_Title.FontStretch = font.Stretch;
+            TL_Title.Foreground = font.Foreground;
 
             // The unselected status of the TopLine usage gives the resting background of the whole
             // bar. BD_Topline wraps the title, the menu bar and the top-left button.
-            var cfg2 = cfg.GetColor(Enum_ColorUsage.Topline, Enum_ColorStatus.Normal);
-            BD_Topline.Background = cfg2.Brush;
+            var color = cfg.GetColor(Enum_ColorUsage.Topline, Enum_ColorStatus.Normal);
+            BD_Topline.Background = color.Brush;
 
             // The menu bar receives the same cfg as the title, so both follow one set of settings.
             UI_MenuBar.Update(cfg);

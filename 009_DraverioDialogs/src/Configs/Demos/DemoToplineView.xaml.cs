@@ -59,9 +59,9 @@ namespace Draverio.Dialogs.Configs.Demos
         /// </summary>
         private static void OnPropertyChanged_ContextMenuBackground(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            if (d is DemoToplineView d1)
+            if (d is DemoToplineView view)
             {
-                d1.OnContextMenuBackgroundChanged(e);
+                view.OnContextMenuBackgroundChanged(e);
             }
         }
         private void OnContextMenuBackgroundChanged(DependencyPropertyChangedEventArgs e)
@@ -81,9 +81,9 @@ namespace Draverio.Dialogs.Configs.Demos
             DependencyProperty.Register("ContextMenuForeground", typeof(Brush), typeof(DemoToplineView), new PropertyMetadata(MUIGlobal.Now.ContextMenuForeground, new PropertyChangedCallback(OnPropertyChanged_ContextMenuForeground)));
         private static void OnPropertyChanged_ContextMenuForeground(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            if (d is DemoToplineView d1)
+            if (d is DemoToplineView view)
             {
-                d1.OnContextMenuForegroundChanged(e);
+                view.OnContextMenuForegroundChanged(e);
             }
         }
         private void OnContextMenuForegroundChanged(DependencyPropertyChangedEventArgs e)
@@ -104,9 +104,9 @@ namespace Draverio.Dialogs.Configs.Demos
             DependencyProperty.Register("ContextMenuForegroundMouseEnter", typeof(Brush), typeof(DemoToplineView), new PropertyMetadata(MUIGlobal.Now.ContextMenuForegroundMouseEnter, new PropertyChangedCallback(OnPropertyChanged_ContextMenuForegroundMouseEnter)));
         private static void OnPropertyChanged_ContextMenuForegroundMouseEnter(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            if (d is DemoToplineView d1)
+            if (d is DemoToplineView view)
             {
-                d1.OnContextMenuForegroundMouseEnterChanged(e);
+                view.OnContextMenuForegroundMouseEnterChanged(e);
             }
         }
         private void OnContextMenuForegroundMouseEnterChanged(DependencyPropertyChangedEventArgs e)
@@ -127,9 +127,9 @@ namespace Draverio.Dialogs.Configs.Demos
             DependencyProperty.Register("ContextMenuForegroundMouseDown", typeof(Brush), typeof(DemoToplineView), new PropertyMetadata(MUIGlobal.Now.ContextMenuForegroundMouseDown, new PropertyChangedCallback(OnPropertyChanged_ContextMenuForegroundMouseDown)));
         private static void OnPropertyChanged_ContextMenuForegroundMouseDown(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            if (d is DemoToplineView d1)
+            if (d is DemoToplineView view)
             {
-                d1.OnContextMenuForegroundMouseDownChanged(e);
+                view.OnContextMenuForegroundMouseDownChanged(e);
             }
         }
         private void OnContextMenuForegroundMouseDownChanged(DependencyPropertyChangedEventArgs e)
@@ -150,9 +150,9 @@ namespace Draverio.Dialogs.Configs.Demos
             DependencyProperty.Register("ContextMenuBorderBrush", typeof(Brush), typeof(DemoToplineView), new PropertyMetadata(MUIGlobal.Now.ContextMenuBorderBrush, new PropertyChangedCallback(OnPropertyChanged_ContextMenuBorderBrush)));
         private static void OnPropertyChanged_ContextMenuBorderBrush(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            if (d is DemoToplineView d1)
+            if (d is DemoToplineView view)
             {
-                d1.OnContextMenuBorderBrushChanged(e);
+                view.OnContextMenuBorderBrushChanged(e);
             }
         }
         private void OnContextMenuBorderBrushChanged(DependencyPropertyChangedEventArgs e)
@@ -173,9 +173,9 @@ namespace Draverio.Dialogs.Configs.Demos
             DependencyProperty.Register("ContextMenuFontFamily", typeof(FontFamily), typeof(DemoToplineView), new PropertyMetadata(MUIGlobal.Now.ContextMenuFontFamily, new PropertyChangedCallback(OnPropertyChanged_ContextMenuFontFamily)));
         private static void OnPropertyChanged_ContextMenuFontFamily(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            if (d is DemoToplineView d1)
+            if (d is DemoToplineView view)
             {
-                d1.OnContextMenuFontFamilyChanged(e);
+                view.OnContextMenuFontFamilyChanged(e);
             }
         }
         private void OnContextMenuFontFamilyChanged(DependencyPropertyChangedEventArgs e)
@@ -200,9 +200,9 @@ namespace Draverio.Dialogs.Configs.Demos
             DependencyProperty.Register("ContextMenuFontSize", typeof(double), typeof(DemoToplineView), new PropertyMetadata(MUIGlobal.Now.ContextMenuFontSize, new PropertyChangedCallback(OnPropertyChanged_ContextMenuFontSize)));
         private static void OnPropertyChanged_ContextMenuFontSize(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            if (d is DemoToplineView d1)
+            if (d is DemoToplineView view)
             {
-                d1.OnContextMenuFontSizeChanged(e);
+                view.OnContextMenuFontSizeChanged(e);
             }
         }
         private void OnContextMenuFontSizeChanged(DependencyPropertyChangedEventArgs e)
@@ -223,9 +223,9 @@ namespace Draverio.Dialogs.Configs.Demos
             DependencyProperty.Register("ContextMenuFontStyle", typeof(FontStyle), typeof(DemoToplineView), new PropertyMetadata(MUIGlobal.Now.ContextMenuFontStyle, new PropertyChangedCallback(OnPropertyChanged_ContextMenuFontStyle)));
         private static void OnPropertyChanged_ContextMenuFontStyle(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            if (d is DemoToplineView d1)
+            if (d is DemoToplineView view)
             {
-                d1.OnContextMenuFontStyleChanged(e);
+                view.OnContextMenuFontStyleChanged(e);
             }
         }
         private void OnContextMenuFontStyleChanged(DependencyPropertyChangedEventArgs e)
@@ -246,9 +246,9 @@ namespace Draverio.Dialogs.Configs.Demos
             DependencyProperty.Register("ContextMenuFontWeight", typeof(FontWeight), typeof(DemoToplineView), new PropertyMetadata(MUIGlobal.Now.ContextMenuFontWeight, new PropertyChangedCallback(OnPropertyChanged_ContextMenuFontWeight)));
         private static void OnPropertyChanged_ContextMenuFontWeight(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            if (d is DemoToplineView d1)
+            if (d is DemoToplineView view)
             {
-                d1.OnContextMenuFontWeightChanged(e);
+                view.OnContextMenuFontWeightChanged(e);
             }
         }
         private void OnContextMenuFontWeightChanged(DependencyPropertyChangedEventArgs e)
@@ -269,9 +269,9 @@ namespace Draverio.Dialogs.Configs.Demos
             DependencyProperty.Register("ContextMenuFontStretch", typeof(FontStretch), typeof(DemoToplineView), new PropertyMetadata(MUIGlobal.Now.ContextMenuFontStretch, new PropertyChangedCallback(OnPropertyChanged_ContextMenuFontStretch)));
         private static void OnPropertyChanged_ContextMenuFontStretch(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            if (d is DemoToplineView d1)
+            if (d is DemoToplineView view)
             {
-                d1.OnContextMenuFontStretchChanged(e);
+                view.OnContextMenuFontStretchChanged(e);
             }
         }
         private void OnContextMenuFontStretchChanged(DependencyPropertyChangedEventArgs e)
@@ -291,9 +291,9 @@ namespace Draverio.Dialogs.Configs.Demos
             DependencyProperty.Register("MenuBackgroundDefault", typeof(Brush), typeof(DemoToplineView), new PropertyMetadata(Brushes.Transparent, new PropertyChangedCallback(OnPropertyChanged_MenuBackgroundDefault)));
         private static void OnPropertyChanged_MenuBackgroundDefault(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            if (d is DemoToplineView d1)
+            if (d is DemoToplineView view)
             {
-                d1.OnMenuBackgroundDefaultChanged(e);
+                view.OnMenuBackgroundDefaultChanged(e);
             }
         }
         private void OnMenuBackgroundDefaultChanged(DependencyPropertyChangedEventArgs e)
@@ -316,9 +316,9 @@ namespace Draverio.Dialogs.Configs.Demos
             DependencyProperty.Register("MenuForegroundDefault", typeof(Brush), typeof(DemoToplineView), new PropertyMetadata(Brushes.Black, new PropertyChangedCallback(OnPropertyChanged_MenuForegroundDefault)));
         private static void OnPropertyChanged_MenuForegroundDefault(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            if (d is DemoToplineView d1)
+            if (d is DemoToplineView view)
             {
-                d1.OnMenuForegroundDefaultChanged(e);
+                view.OnMenuForegroundDefaultChanged(e);
             }
         }
         private void OnMenuForegroundDefaultChanged(DependencyPropertyChangedEventArgs e)
@@ -342,9 +342,9 @@ namespace Draverio.Dialogs.Configs.Demos
             DependencyProperty.Register("MenuBackgroundMouseEnter", typeof(Brush), typeof(DemoToplineView), new PropertyMetadata(MenuBackgroundMouseEnter_Default, new PropertyChangedCallback(OnPropertyChanged_MenuBackgroundMouseEnter)));
         private static void OnPropertyChanged_MenuBackgroundMouseEnter(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            if (d is DemoToplineView d1)
+            if (d is DemoToplineView view)
             {
-                d1.OnMenuBackgroundMouseEnterChanged(e);
+                view.OnMenuBackgroundMouseEnterChanged(e);
             }
         }
         private void OnMenuBackgroundMouseEnterChanged(DependencyPropertyChangedEventArgs e)
@@ -366,9 +366,9 @@ namespace Draverio.Dialogs.Configs.Demos
             DependencyProperty.Register("MenuForegroundMouseEnter", typeof(Brush), typeof(DemoToplineView), new PropertyMetadata(Brushes.Black, new PropertyChangedCallback(OnPropertyChanged_MenuForegroundMouseEnter)));
         private static void OnPropertyChanged_MenuForegroundMouseEnter(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            if (d is DemoToplineView d1)
+            if (d is DemoToplineView view)
             {
-                d1.OnMenuForegroundMouseEnterChanged(e);
+                view.OnMenuForegroundMouseEnterChanged(e);
             }
         }
         private void OnMenuForegroundMouseEnterChanged(DependencyPropertyChangedEventArgs e)
