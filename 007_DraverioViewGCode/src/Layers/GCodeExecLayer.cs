@@ -28,8 +28,7 @@ namespace Draverio.View.GCode.Layers
         {
             // The current motion is cached here, so OnRender does not query the player on every
             // draw.
-            var r0 = this.editor?.MediaPlayer?.GetCurrentMotion();
-            this.motion = r0;
+            this.motion = this.editor?.MediaPlayer?.GetCurrentMotion();
 
             this.InvalidateVisual();
         }

@@ -64,11 +64,11 @@ namespace Draverio.View.GCode.Routes
             } else {
                 // Only non-null data was added, so only that many entries come off the end of
                 // PointSources.
-                int rs0 = 0;
+                int removecount = 0;
                 for (int i = id; i < preid; i++) {
-                    if(this.motion2gls[i].GLPts0 != null) { rs0++; }
+                    if(this.motion2gls[i].GLPts0 != null) { removecount++; }
                 }
-                this.PointSources_RemoveRange(this.PointSources.Count - rs0, rs0);
+                this.PointSources_RemoveRange(this.PointSources.Count - removecount, removecount);
                 for (int i = id; i < preid; i++) {
                     this.motion2gls[i].Dispose();
                 }

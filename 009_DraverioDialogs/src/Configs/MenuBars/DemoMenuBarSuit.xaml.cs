@@ -430,10 +430,10 @@ namespace Draverio.Dialogs.Configs.MenuBars
             mi.Items.Clear();
             foreach (DemoMenuBarTree child in t.Children)
             {
-                var mi1 = new MenuItem();
-                mi1.Command = child.Command;
-                UpdateSubmenu(child, mi1);
-                mi.Items.Add(mi1);
+                var childitem = new MenuItem();
+                childitem.Command = child.Command;
+                UpdateSubmenu(child, childitem);
+                mi.Items.Add(childitem);
             }
         }
 
