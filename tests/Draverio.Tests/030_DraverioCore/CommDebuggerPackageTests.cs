@@ -3,7 +3,7 @@ using Draverio.Common.Programs.Modbuses;
 using Draverio.Core.Programs.Modbuses;
 using Xunit;
 
-namespace Draverio.Tests.Core.P5
+namespace Draverio.Tests.Core
 {
     /// <summary>
     /// The comm debugger's packet trees, decoded as the debugger hands each received frame to

@@ -8,7 +8,7 @@ using Draverio.Core.Programs.Devices;
 using Draverio.Core.Programs.Values;
 using Xunit;
 
-namespace Draverio.Tests.Core.P3
+namespace Draverio.Tests.Core
 {
     public class DeviceRangeTests
     {

@@ -3,7 +3,7 @@ using Draverio.Common.Programs.Ladders;
 using Draverio.Core.Programs.Ladders.LadExs.STBs;
 using Xunit;
 
-namespace Draverio.Tests.Core.P1
+namespace Draverio.Tests.Core
 {
     [Collection("CodeTree")]
     public class STBTests

@@ -14,7 +14,7 @@ using Draverio.Core.Params;
 using Draverio.Core.Programs.Values;
 using Xunit;
 
-namespace Draverio.Tests.Core.P6
+namespace Draverio.Tests.Core
 {
     public class CompileTests
     {

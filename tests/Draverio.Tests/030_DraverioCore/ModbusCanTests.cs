@@ -8,7 +8,7 @@ using Draverio.Core.Programs.Modbuses;
 using Draverio.Core.Programs.Values;
 using Xunit;
 
-namespace Draverio.Tests.Core.P5
+namespace Draverio.Tests.Core
 {
     public class CANDictionaryTests
     {
