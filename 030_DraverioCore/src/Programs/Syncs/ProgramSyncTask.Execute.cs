@@ -1270,7 +1270,7 @@ namespace Draverio.Core.Programs.Syncs
                             }
                         }
 
-                        MW.DispatcherInvoke(new Action( th));
+                        MW.DispatcherInvoke(new Action( _UpdateAfterTask));
                     
                     }
 
@@ -1948,7 +1948,7 @@ namespace Draverio.Core.Programs.Syncs
                     // after the success above, so that the progress end sees it, and queues the
                     // notice of the compile's result: the progress's own, which the ladder check
                     // and the POU check both set.
-                    MW.DispatcherInvoke(()=>{ tn(); });
+                    MW.DispatcherInvoke(()=>{ _EndProgress(); });
                     if ( progress is CompileProgress endprog)
                     {
                         var rtask = MC.Pss.CreateTask( endprog.IsSuccess ? Enum_IProgramSyncTask.ProCompileSuccess : Enum_IProgramSyncTask.ProCompileFailed);
@@ -1959,7 +1959,7 @@ namespace Draverio.Core.Programs.Syncs
 
                 case Enum_IProgramSyncTask.ProCompileSuccess:
                 case Enum_IProgramSyncTask.ProCompileFailed:
-                    MW.DispatcherInvoke(new Action( th));
+                    MW.DispatcherInvoke(new Action( _UpdateAfterTask));
                 break;
 
                 case Enum_IProgramSyncTask.UpdateFindList:
@@ -3237,9 +3237,9 @@ namespace Draverio.Core.Programs.Syncs
 
                     var c = MC.ProComparer;
                     var p = MC.CmpPro;
-                    // The counterpart program in the compared project is found with tf. The SFCs
+                    // The counterpart program in the compared project is found with _IsSameProgram. The SFCs
                     // are compared when both sides have one, and the whole programs otherwise.
-                    var p1 = (ILad) p?.Lads?.FirstOrDefault( tf);
+                    var p1 = p?.Lads?.FirstOrDefault( _IsSameProgram);
 
                     if ( c != null)
                     {

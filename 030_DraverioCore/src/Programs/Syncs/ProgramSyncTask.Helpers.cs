@@ -30,7 +30,7 @@ namespace Draverio.Core.Programs.Syncs
     {
         #region AI
 
-        private void th()
+        private void _UpdateAfterTask()
         {
             if (cmd != null)
             {
@@ -281,7 +281,7 @@ namespace Draverio.Core.Programs.Syncs
         /// <summary>
         /// The counterpart of this task's program in the compared project has the same KeyID.
         /// </summary>
-        private bool tf(ILad other)
+        private bool _IsSameProgram(ILad other)
         {
             return other != null && lad != null && other.KeyID == lad.KeyID;
         }
@@ -365,7 +365,7 @@ namespace Draverio.Core.Programs.Syncs
 
         #region SD
 
-        private void tn()
+        private void _EndProgress()
         {
             // lad and its Parent must both be set, since neither is checked. Only the progress
             // the task was queued for is ended, as SyncLock does.
