@@ -85,20 +85,20 @@ namespace Draverio.Core.Programs.SFCs.Analyses
             {
                 ISfcHorizonContext ctx2 = parent.HorizonAnalyzer(middle).AssertExists(middle.Type);
                 bool tf = ctx2.IsStepToTran(middle.Type);
-                bool flag1 = false, flag2 = false;
+                bool insertBefore = false, insertAfter = false;
                 if (unittype.E == Enum_SfcType.Tran)
                 {
-                    // flag1 and flag2 are always opposites, so one of the two branches below
+                    // insertBefore and insertAfter are always opposites, so one of the two branches below
                     // always returns.
-                    flag1 = !tf;
-                    flag2 = tf;
+                    insertBefore = !tf;
+                    insertAfter = tf;
                 }
                 else
                 {
-                    flag1 = tf;
-                    flag2 = !tf;
+                    insertBefore = tf;
+                    insertAfter = !tf;
                 }
-                if (flag1)
+                if (insertBefore)
                 {
                     ctx.E = Enum_SfcUnitContext.InsertBefore;
                     // Inserting above makes the line the unit below it.
@@ -112,7 +112,7 @@ namespace Draverio.Core.Programs.SFCs.Analyses
                     }
                     return ctx;
                 }
-                if (flag2)
+                if (insertAfter)
                 {
                     ctx.E = Enum_SfcUnitContext.InsertAfter;
                     ctx.Up = new SfcPoint(x, y - 1);

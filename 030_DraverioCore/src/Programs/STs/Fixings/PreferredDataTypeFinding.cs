@@ -171,21 +171,21 @@ namespace Draverio.Core.Programs.STs.Fixings
 
                     for (int ix = 0; ix < expr0.Count; ix++)
                     {
-                        var obj0 = expr0[ix];
+                        var operand = expr0[ix];
                         // Skips the branch that holds the error. The first other operand with a
                         // value type and a data type wins.
-                        if (obj0 == obj_st)
+                        if (operand == obj_st)
                             continue;
 
-                        if (obj0.Type == null)
+                        if (operand.Type == null)
                             continue;
 
-                        if (obj0.Type.E != Enum_StType.Value)
+                        if (operand.Type.E != Enum_StType.Value)
                             continue;
 
-                        if (obj0.Type.DataType != null)
+                        if (operand.Type.DataType != null)
                         {
-                            error.DataType = obj0.Type.DataType;
+                            error.DataType = operand.Type.DataType;
                             return;
                         }
                     }
@@ -216,20 +216,20 @@ namespace Draverio.Core.Programs.STs.Fixings
 
                         for (int ix = 0; ix < exprs.Count; ix++)
                         {
-                            var obj0 = exprs[ix];
+                            var operand = exprs[ix];
 
-                            if (obj0 == obj_st)
+                            if (operand == obj_st)
                                 continue;
 
-                            if (obj0.Type == null)
+                            if (operand.Type == null)
                                 continue;
 
-                            if (obj0.Type.E != Enum_StType.Value)
+                            if (operand.Type.E != Enum_StType.Value)
                                 continue;
 
-                            if (obj0.Type.DataType != null)
+                            if (operand.Type.DataType != null)
                             {
-                                error.DataType = obj0.Type.DataType;
+                                error.DataType = operand.Type.DataType;
                                 return;
                             }
                         }
