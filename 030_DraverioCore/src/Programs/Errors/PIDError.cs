@@ -88,8 +88,7 @@ namespace Draverio.Core.Programs.Errors
 
         public IEnumerable<IErrorWatchItem> GetErrors()
         {
-            List<IErrorWatchItem> result = new List<IErrorWatchItem>();
-            return result;
+            return new List<IErrorWatchItem>();
         }
     }
 }

@@ -752,8 +752,7 @@ namespace Draverio.Core.Programs.Ladders
                 // An out-of-range id returns null instead of throwing. GetU and GetV pass that
                 // null through.
                 if ((id < 0) || (id >= nets.Count())) return null;
-                ILadNet net = nets[id];
-                return net;
+                return nets[id];
             }
         }
 

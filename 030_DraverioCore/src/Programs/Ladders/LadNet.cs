@@ -1615,8 +1615,7 @@ namespace Draverio.Core.Programs.Ladders
         public ILadUnit CreateMapUnit(Enum_ILadUnitType e)
         {
             LadUnitType t = LadUnitType.Get(e);
-            LadUnit u = LadUnit.Create(this, t);
-            return u;
+            return LadUnit.Create(this, t);
         }
 #endregion
 #region * <<保存并加载>>

@@ -151,8 +151,7 @@ namespace Draverio.Core.Programs.Ladders {
 		public ILadUnit this[int id] {
 			get {
 				if(units == null || id < 0 || id >= units.Count()) return null;
-				ILadUnit res = units[id];
-				return res;
+				return units[id];
 			}
 			set {
 				// Negative positions are ignored. Larger ones grow the list with nulls, and
@@ -212,8 +211,7 @@ namespace Draverio.Core.Programs.Ladders {
 		/// <returns>指定した要素を表す <see cref="LadUnit"/> インスタンスを返します。</returns>
 		public ILadUnit GetV(int x) {
 			if(vlines == null || x < 0 || x >= vlines.Count()) return null;
-			ILadUnit res = vlines[x];
-			return res;
+			return vlines[x];
 		}
 		/// <summary>
 		/// 実際に使用しているリストのサイズを含む、指定された幅 "<paramref name="id"/>" に <paramref name="unit"/> 要素を配置します。

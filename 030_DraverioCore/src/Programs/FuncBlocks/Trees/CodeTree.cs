@@ -481,8 +481,7 @@ namespace Draverio.Core.Programs.FuncBlocks.Trees
 			if (format != null)
 			{
 				measurestatus |= Enum_CodeTreeMeasure.LeftDestroy | Enum_CodeTreeMeasure.RightDestroy;
-				var range2 = new CodeRange(Index, Length, 0, _text.Count - 1);
-				return range2;
+				return new CodeRange(Index, Length, 0, _text.Count - 1);
 			}
 			var dist = new CodeRange(_index, _length + _delta, 0, _text.Count - 1);
 			if (range.HasValue)
