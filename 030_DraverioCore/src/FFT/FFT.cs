@@ -98,10 +98,10 @@ namespace Draverio.Core.FFT
             double max = 0x1000000;
 
             uint total = 0;
-            total |= (uint)(((uint)Math.Round(data[0].r / max) & 0xFF));
-            total |= (uint)(((uint)Math.Round(data[0].i / max) & 0xFF) << 8);
-            total |= (uint)(((uint)Math.Round(data[1].r / max) & 0xFF) << 16);
-            total |= (uint)(((uint)Math.Round(data[1].i / max) & 0xFF) << 24);
+            total |= (((uint)Math.Round(data[0].r / max) & 0xFF));
+            total |= (((uint)Math.Round(data[0].i / max) & 0xFF) << 8);
+            total |= (((uint)Math.Round(data[1].r / max) & 0xFF) << 16);
+            total |= (((uint)Math.Round(data[1].i / max) & 0xFF) << 24);
 
             Random rnd = new Random((int)total); // 伪随机数发生器
             for (int i = 2; i < data.Count; i++)

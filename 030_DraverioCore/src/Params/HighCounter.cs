@@ -97,7 +97,7 @@ namespace Draverio.Core.Params
 
         public virtual void Save(HighCounterHeader hd)
         {
-            hd.dwEnableCycle = EnableCycle ? (int)1 : 0;
+            hd.dwEnableCycle = EnableCycle ? 1 : 0;
             hd.dwCycleMininum = CycleMininum;
             hd.dwCycleMaxinum = CycleMaxinum;
         }
@@ -112,8 +112,8 @@ namespace Draverio.Core.Params
             // minimum and maximum are 32-bit, so their index steps by 2 per counter.
             uint val = (uint)vs.Read<ushort>(vs["FSD600"], id);
             EnableCycle = ((val >> 4) & 1) != 0;
-            CycleMininum = (int)vs.Read<int>(vs["FSD619"], id * 2);
-            CycleMaxinum = (int)vs.Read<int>(vs["FSD657"], id * 2);
+            CycleMininum = vs.Read<int>(vs["FSD619"], id * 2);
+            CycleMaxinum = vs.Read<int>(vs["FSD657"], id * 2);
         }
 
         public virtual void Save(IValSystem vs)

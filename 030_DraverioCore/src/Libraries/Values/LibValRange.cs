@@ -59,7 +59,7 @@ namespace Draverio.Core.Libraries.Values
             get
             {
                 // A null bas becomes a null enum, matches no case, and reaches the fallback below.
-                switch( ( Enum_IValBaseType? )bas?.E )
+                switch( bas?.E )
                 {
                 case Enum_IValBaseType.T:
                 case Enum_IValBaseType.TV:
@@ -145,7 +145,7 @@ namespace Draverio.Core.Libraries.Values
         {
             get
             {
-                switch( ( Enum_IValBaseType? )bas?.E )
+                switch( bas?.E )
                 {
                 case Enum_IValBaseType.T:
                 case Enum_IValBaseType.TV: switch( block ) { case 0: return 0; case 1: return 200; case 2: return 250; default: return 0; }
@@ -170,7 +170,7 @@ namespace Draverio.Core.Libraries.Values
         {
             get
             {
-                switch( ( Enum_IValBaseType? )bas?.E )
+                switch( bas?.E )
                 {
                 case Enum_IValBaseType.T:
                 case Enum_IValBaseType.TV: switch( block ) { case 0: return 199; case 1: return 249; case 2: return bas.End; default: return 0; }

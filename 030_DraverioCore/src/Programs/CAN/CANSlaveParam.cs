@@ -115,7 +115,7 @@ namespace Draverio.Core.Programs.CAN
                             bw.Write((byte)AI.ModeIndex);
                             bw.Write(AI.IsModeReg);
                             bw.Write(AI.IsFixed);
-                            bw.Write((bool)false);
+                            bw.Write(false);
                             // 0xFF marks the no-filter choice. The range check keeps the lookup
                             // inside the list.
                             if (AI.SampleNumberIndex >= 0 && AI.SampleNumberIndex < AI.SampleNumberList.Count &&

@@ -29,7 +29,7 @@ namespace Draverio.Core.Programs.Ladders
             var sely = select.Y;
             // A null command becomes a null enum value and matches no case, so it falls through to
             // false.
-            switch ((Enum_MUICommand?)cmd?.E)
+            switch (cmd?.E)
             {
                 case Enum_MUICommand.Redo:
                     return this.CanSyncRedo();

@@ -2181,8 +2181,8 @@ namespace Draverio.Core.Programs.Values
 				if (typeof(T) == typeof(bool)) return (T)(object)((vs.GetUInt() != 0) ? true : false);
 				if (typeof(T) == typeof(short)) return (T)(object)(short)(vs.GetInt());
 				if (typeof(T) == typeof(ushort)) return (T)(object)(ushort)(vs.GetUInt());
-				if (typeof(T) == typeof(int)) return (T)(object)(int)(vs.GetInt());
-				if (typeof(T) == typeof(uint)) return (T)(object)(uint)(vs.GetUInt());
+				if (typeof(T) == typeof(int)) return (T)(object)(vs.GetInt());
+				if (typeof(T) == typeof(uint)) return (T)(object)(vs.GetUInt());
 				if (typeof(T) == typeof(float)) return (T)(object)(float)(vs.GetFloat());
 				if (typeof(T) == typeof(double)) return (T)(object)(double)(vs.GetFloat());
 				if (typeof(T) == typeof(string)) return (T)(object)vs.GetText();
