@@ -926,13 +926,13 @@ namespace Draverio.Files.SR3
                         foreach (Lad lad in project.Lads)
                         {
                             folder = Path.Combine(unarchpath, $"program_{prognum++}.object");
-                            SR3FileObject obj1 = new SR3FileObject();
-                            BinaryWriter bw1 = new BinaryWriter(File.Create(folder));
+                            SR3FileObject ladObject = new SR3FileObject();
+                            BinaryWriter ladWriter = new BinaryWriter(File.Create(folder));
 
-                            this.Build(obj1, lad);
-                            obj1.Save(bw1, null, this.worddict, this.schedict);
+                            this.Build(ladObject, lad);
+                            ladObject.Save(ladWriter, null, this.worddict, this.schedict);
 
-                            bw1.Close();
+                            ladWriter.Close();
                         }
 
                         if ((this.flags & Enum_SR3ProjectSaverFlags.RemoveFunctionBlock) == 0)
@@ -944,13 +944,13 @@ namespace Draverio.Files.SR3
                                 if (!fbk.IsLib)
                                 {
                                     folder = Path.Combine(unarchpath, $"fblock_{fbknum++}.object");
-                                    SR3FileObject obj2 = new SR3FileObject();
-                                    BinaryWriter bw2 = new BinaryWriter(File.Create(folder));
+                                    SR3FileObject fbkObject = new SR3FileObject();
+                                    BinaryWriter fbkWriter = new BinaryWriter(File.Create(folder));
 
-                                    this.Build(obj2, fbk);
-                                    obj2.Save(bw2, null, this.worddict, this.schedict);
+                                    this.Build(fbkObject, fbk);
+                                    fbkObject.Save(fbkWriter, null, this.worddict, this.schedict);
 
-                                    bw2.Close();
+                                    fbkWriter.Close();
                                 }
                             }
                         if ((this.flags & Enum_SR3ProjectSaverFlags.RemovePlaneSystem) == 0)
@@ -959,164 +959,164 @@ namespace Draverio.Files.SR3
                                 // Plane files are named by plane ID. Two planes with the same ID
                                 // would write to the same file, and the later one would replace
                                 // the earlier.
-                                BinaryWriter bw3 = new BinaryWriter(File.Create(Path.Combine(unarchpath,
+                                BinaryWriter planeWriter = new BinaryWriter(File.Create(Path.Combine(unarchpath,
                                     $"plane_system_{ps.ID}.object")));
-                                SR3FileObject obj3 = new SR3FileObject();
+                                SR3FileObject planeObject = new SR3FileObject();
 
-                                this.Build(obj3, ps);
-                                obj3.Save(bw3, null, this.worddict, this.schedict);
+                                this.Build(planeObject, ps);
+                                planeObject.Save(planeWriter, null, this.worddict, this.schedict);
 
-                                bw3.Close();
+                                planeWriter.Close();
                             }
                         if ((this.flags & Enum_SR3ProjectSaverFlags.RemovePulseImage) == 0)
                             foreach (IPlsBlockImage ipbki in project.Pbks)
                             {
                                 PlsBlockImage pbimage = (PlsBlockImage)ipbki;
                                 folder = Path.Combine(unarchpath, $"image_{imgnum++}.object");
-                                SR3FileObject obj4 = new SR3FileObject();
-                                BinaryWriter bw4 = new BinaryWriter(File.Create(folder));
+                                SR3FileObject imageObject = new SR3FileObject();
+                                BinaryWriter imageWriter = new BinaryWriter(File.Create(folder));
 
-                                this.Build(obj4, pbimage);
-                                obj4.Save(bw4, null, this.worddict, this.schedict);
+                                this.Build(imageObject, pbimage);
+                                imageObject.Save(imageWriter, null, this.worddict, this.schedict);
 
-                                bw4.Close();
+                                imageWriter.Close();
                             }
 
                         folder = Path.Combine(unarchpath, "modbus_table.object");
-                        SR3FileObject obj5 = new SR3FileObject();
-                        BinaryWriter bw5 = new BinaryWriter(File.Create(folder));
+                        SR3FileObject modbusObject = new SR3FileObject();
+                        BinaryWriter modbusWriter = new BinaryWriter(File.Create(folder));
 
-                        this.Build(obj5, project.Modbus);
-                        obj5.Save(bw5, null, this.worddict, this.schedict);
+                        this.Build(modbusObject, project.Modbus);
+                        modbusObject.Save(modbusWriter, null, this.worddict, this.schedict);
 
-                        bw5.Close();
+                        modbusWriter.Close();
 
                         folder = Path.Combine(unarchpath, "modbus_table_sdo.object");
-                        SR3FileObject obj6 = new SR3FileObject();
-                        BinaryWriter bw6 = new BinaryWriter(File.Create(folder));
+                        SR3FileObject sdoModbusObject = new SR3FileObject();
+                        BinaryWriter sdoModbusWriter = new BinaryWriter(File.Create(folder));
 
-                        this.Build(obj6, project.SDOModbus);
-                        obj6.Save(bw6, null, this.worddict, this.schedict);
+                        this.Build(sdoModbusObject, project.SDOModbus);
+                        sdoModbusObject.Save(sdoModbusWriter, null, this.worddict, this.schedict);
 
-                        bw6.Close();
+                        sdoModbusWriter.Close();
 
                         if ((this.flags & Enum_SR3ProjectSaverFlags.RemoveProjectParameters) == 0)
                         {
                             folder = Path.Combine(unarchpath, "parameters.object");
-                            SR3FileObject obj7 = new SR3FileObject();
-                            BinaryWriter bw7 = new BinaryWriter(File.Create(folder));
+                            SR3FileObject paraObject = new SR3FileObject();
+                            BinaryWriter paraWriter = new BinaryWriter(File.Create(folder));
 
-                            this.Build(obj7, project.Para);
-                            obj7.Save(bw7, null, this.worddict, this.schedict);
+                            this.Build(paraObject, project.Para);
+                            paraObject.Save(paraWriter, null, this.worddict, this.schedict);
 
-                            bw7.Close();
+                            paraWriter.Close();
                         }
 
                         if ((this.flags & Enum_SR3ProjectSaverFlags.RemoveValueInfomation) == 0)
                         {
                             folder = Path.Combine(unarchpath, "value_system.object");
-                            SR3FileObject obj8 = new SR3FileObject();
-                            BinaryWriter bw8 = new BinaryWriter(File.Create(folder));
+                            SR3FileObject vsObject = new SR3FileObject();
+                            BinaryWriter vsWriter = new BinaryWriter(File.Create(folder));
 
-                            this.Build(obj8, project.VS);
-                            obj8.Save(bw8, null, this.worddict, this.schedict);
+                            this.Build(vsObject, project.VS);
+                            vsObject.Save(vsWriter, null, this.worddict, this.schedict);
 
-                            bw8.Close();
+                            vsWriter.Close();
                         }
 
                         if ((this.flags & Enum_SR3ProjectSaverFlags.RemoveValueElementList) == 0)
                         {
                             folder = Path.Combine(unarchpath, "value_element_system.object");
-                            SR3FileObject obj9 = new SR3FileObject();
-                            BinaryWriter bw9 = new BinaryWriter(File.Create(folder));
+                            SR3FileObject vesObject = new SR3FileObject();
+                            BinaryWriter vesWriter = new BinaryWriter(File.Create(folder));
 
-                            this.Build(obj9, project.VES);
-                            obj9.Save(bw9, null, this.worddict, this.schedict);
+                            this.Build(vesObject, project.VES);
+                            vesObject.Save(vesWriter, null, this.worddict, this.schedict);
 
-                            bw9.Close();
+                            vesWriter.Close();
                         }
 
                         if ((this.flags & Enum_SR3ProjectSaverFlags.RemoveValueInitializeList) == 0)
                         {
                             folder = Path.Combine(unarchpath, "value_initialize_system.object");
-                            SR3FileObject obj10 = new SR3FileObject();
-                            BinaryWriter bw10 = new BinaryWriter(File.Create(folder));
+                            SR3FileObject visObject = new SR3FileObject();
+                            BinaryWriter visWriter = new BinaryWriter(File.Create(folder));
 
-                            this.Build(obj10, project.VIS);
-                            obj10.Save(bw10, null, this.worddict, this.schedict);
+                            this.Build(visObject, project.VIS);
+                            visObject.Save(visWriter, null, this.worddict, this.schedict);
 
-                            bw10.Close();
+                            visWriter.Close();
                         }
 
                         if ((this.flags & Enum_SR3ProjectSaverFlags.RemoveValueMonitorList) == 0)
                         {
                             folder = Path.Combine(unarchpath, "value_monitor_system.object");
-                            SR3FileObject obj11 = new SR3FileObject();
-                            BinaryWriter bw11 = new BinaryWriter(File.Create(folder));
+                            SR3FileObject vmsObject = new SR3FileObject();
+                            BinaryWriter vmsWriter = new BinaryWriter(File.Create(folder));
 
-                            this.Build(obj11, project.VMS);
-                            obj11.Save(bw11, null, this.worddict, this.schedict);
+                            this.Build(vmsObject, project.VMS);
+                            vmsObject.Save(vmsWriter, null, this.worddict, this.schedict);
 
-                            bw11.Close();
+                            vmsWriter.Close();
                         }
                         if ((this.flags & Enum_SR3ProjectSaverFlags.RemoveValueStories) == 0)
                         {
                             folder = Path.Combine(unarchpath, "value_story_system.object");
-                            SR3FileObject obj12 = new SR3FileObject();
-                            BinaryWriter bw12 = new BinaryWriter(File.Create(folder));
+                            SR3FileObject vpsObject = new SR3FileObject();
+                            BinaryWriter vpsWriter = new BinaryWriter(File.Create(folder));
 
-                            this.Build(obj12, project.VPS);
-                            obj12.Save(bw12, null, this.worddict, this.schedict);
+                            this.Build(vpsObject, project.VPS);
+                            vpsObject.Save(vpsWriter, null, this.worddict, this.schedict);
 
-                            bw12.Close();
+                            vpsWriter.Close();
                         }
 
                         if ((this.flags & Enum_SR3ProjectSaverFlags.RemoveValueBoard) == 0)
                         {
                             folder = Path.Combine(unarchpath, "value_board_system.object");
-                            SR3FileObject obj13 = new SR3FileObject();
-                            BinaryWriter bw13 = new BinaryWriter(File.Create(folder));
+                            SR3FileObject vbsObject = new SR3FileObject();
+                            BinaryWriter vbsWriter = new BinaryWriter(File.Create(folder));
 
-                            this.Build(obj13, project.VBS);
-                            obj13.Save(bw13, null, this.worddict, this.schedict);
+                            this.Build(vbsObject, project.VBS);
+                            vbsObject.Save(vbsWriter, null, this.worddict, this.schedict);
 
-                            bw13.Close();
+                            vbsWriter.Close();
                         }
 
                         if ((this.flags & Enum_SR3ProjectSaverFlags.RemoveStringMonitorList) == 0)
                         {
                             folder = Path.Combine(unarchpath, "string_system.object");
-                            SR3FileObject obj14 = new SR3FileObject();
-                            BinaryWriter bw14 = new BinaryWriter(File.Create(folder));
+                            SR3FileObject ssObject = new SR3FileObject();
+                            BinaryWriter ssWriter = new BinaryWriter(File.Create(folder));
 
-                            this.Build(obj14, project.SS);
-                            obj14.Save(bw14, null, this.worddict, this.schedict);
+                            this.Build(ssObject, project.SS);
+                            ssObject.Save(ssWriter, null, this.worddict, this.schedict);
 
-                            bw14.Close();
+                            ssWriter.Close();
                         }
 
                         if (project.MC is ProjectMC mc)
                         {
                             folder = Path.Combine(unarchpath, "motion_control.object");
-                            SR3FileObject obj16 = new SR3FileObject();
-                            BinaryWriter bw16 = new BinaryWriter(File.Create(folder));
+                            SR3FileObject mcObject = new SR3FileObject();
+                            BinaryWriter mcWriter = new BinaryWriter(File.Create(folder));
 
-                            this.Build(obj16, mc);
-                            obj16.Save(bw16, null, this.worddict, this.schedict);
+                            this.Build(mcObject, mc);
+                            mcObject.Save(mcWriter, null, this.worddict, this.schedict);
 
-                            bw16.Close();
+                            mcWriter.Close();
                         }
 
                         folder = Path.Combine(unarchpath, "folders.object");
-                        SR3FileObject obj15 = new SR3FileObject();
-                        BinaryWriter bw15 = new BinaryWriter(File.Create(folder));
+                        SR3FileObject foldersObject = new SR3FileObject();
+                        BinaryWriter foldersWriter = new BinaryWriter(File.Create(folder));
 
                         // The folder list comes from the global tree, not from the project object
                         // passed in.
-                        this.Build(obj15, MW.GetProjTreeFolders());
-                        obj15.Save(bw15, null, this.worddict, this.schedict);
+                        this.Build(foldersObject, MW.GetProjTreeFolders());
+                        foldersObject.Save(foldersWriter, null, this.worddict, this.schedict);
 
-                        bw15.Close();
+                        foldersWriter.Close();
 
                         // The schema dictionary is saved with the word dictionary passed in, and
                         // the word dictionary is saved only afterwards. Anything the schema save

@@ -69,34 +69,34 @@ namespace Draverio.Core.CodeSys.Cmds
                 return _RedoOutput(ipouarg);
             }
             IPouObj ipouobj = caret.Obj;
-            IPouObj ipouobj2 = null;
-            IPouSequ ipousequ3 = null;
-            // Walks up from the caret object until a Sequence is reached; ipouobj2 ends as the
+            IPouObj childInSequ = null;
+            IPouSequ outerSequ = null;
+            // Walks up from the caret object until a Sequence is reached; childInSequ ends as the
             // direct child of that sequence, so the output lands right after it.
             while (ipouobj != null && ipouobj.E != Enum_PouObj.Sequence)
             {
-                ipouobj2 = ipouobj;
+                childInSequ = ipouobj;
                 ipouobj = ipouobj.Parent;
             }
             if (ipouobj is IPouSequ)
             {
-                ipousequ3 = (IPouSequ)ipouobj;
+                outerSequ = (IPouSequ)ipouobj;
             }
             else if (caret.Net.Count > 0 && caret.Net[0] is IPouSequ)
             {
-                ipousequ3 = (IPouSequ)caret.Net[0];
+                outerSequ = (IPouSequ)caret.Net[0];
             }
-            if (ipousequ3 != null)
+            if (outerSequ != null)
             {
                 // An index of 0 means no child was found, or the caret object sat first; both
                 // cases append at the end. For a child at index 2 of a 5-item sequence, the output
                 // goes to index 3.
-                int num2 = (ipouobj2 != null) ? (ipousequ3.IndexOf(ipouobj2) + 1) : 0;
-                if (num2 == 0)
+                int insertAt = (childInSequ != null) ? (outerSequ.IndexOf(childInSequ) + 1) : 0;
+                if (insertAt == 0)
                 {
-                    num2 = ipousequ3.Count;
+                    insertAt = outerSequ.Count;
                 }
-                ipousequ3.Insert(num2, obj);
+                outerSequ.Insert(insertAt, obj);
                 return this;
             }
             else

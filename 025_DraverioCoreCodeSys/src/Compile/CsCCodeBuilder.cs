@@ -205,19 +205,19 @@ namespace Draverio.Core.CodeSys.Compile
         /// </summary>
         public void CallPart(string name, params object[] args)
         {
-            bool flag0 = true;
+            bool first = true;
 
             Write(name);
             Write("(");
 
             foreach (object i in args)
             {
-                if (!flag0)
+                if (!first)
                     Write(",");
 
                 Write(i.ToString());
 
-                flag0 = false;
+                first = false;
             }
 
             Write(")");

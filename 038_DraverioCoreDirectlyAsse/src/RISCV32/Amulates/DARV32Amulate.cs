@@ -942,7 +942,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Amulates
             }
 
 
-            Int32 num1, num2;
+            Int32 imm0, imm1;
             Boolean v0_hex, v1_hex;
             IValAna ana0, ana1;
 
@@ -952,29 +952,29 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Amulates
             ana1 = App.VS.GetAna(v1);
 
 
-            num1 = num2 = 0;
+            imm0 = imm1 = 0;
             if (ana0 != null
-                && ana0.E == Enum_IValAna.Const && ana0.Val != null && Int32.TryParse(ana0.Val.ToString(), out num1))
+                && ana0.E == Enum_IValAna.Const && ana0.Val != null && Int32.TryParse(ana0.Val.ToString(), out imm0))
             {
                 if (v0_hex)
                 {
-                    v0 = String.Format("H{0:X}", num1);
+                    v0 = String.Format("H{0:X}", imm0);
                 }
                 else
                 {
-                    v0 = String.Format("K{0:d}", num1);
+                    v0 = String.Format("K{0:d}", imm0);
                 }
             }
             if (ana1 != null
-                && ana1.E == Enum_IValAna.Const && ana1.Val != null && Int32.TryParse(ana1.Val.ToString(), out num2))
+                && ana1.E == Enum_IValAna.Const && ana1.Val != null && Int32.TryParse(ana1.Val.ToString(), out imm1))
             {
                 if (v1_hex)
                 {
-                    v1 = String.Format("H{0:X}", num2);
+                    v1 = String.Format("H{0:X}", imm1);
                 }
                 else
                 {
-                    v1 = String.Format("K{0:d}", num2);
+                    v1 = String.Format("K{0:d}", imm1);
                 }
             }
 

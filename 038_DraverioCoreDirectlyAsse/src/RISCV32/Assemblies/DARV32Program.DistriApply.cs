@@ -533,19 +533,19 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                     {
                         // The zone's data starts after its jump-over instruction, padded by 2 up
                         // to 4-byte alignment.
-                        uint num = (uint)((long)lastcz.Address + lastcz.JumpToEnd.Size);
-                        if (num % 4 != 0) num += 2;
+                        uint dataStart = (uint)((long)lastcz.Address + lastcz.JumpToEnd.Size);
+                        if (dataStart % 4 != 0) dataStart += 2;
 
                         // The center register points mid-zone, rounded up to 4, so signed 12-bit
                         // offsets reach both halves.
-                        uint num2 = (uint)((long)num + lastcz.Items_TotalSize / 2);
+                        uint center = (uint)((long)dataStart + lastcz.Items_TotalSize / 2);
 
-                        if (num2 % 4 != 0)
+                        if (center % 4 != 0)
                         {
-                            num2 += (uint)(4 - (num2 % 4));
+                            center += (uint)(4 - (center % 4));
                         }
 
-                        auipc7.TargetAddress = num2;
+                        auipc7.TargetAddress = center;
                         auipc7.Invalidate();
                     }
                     continue;
