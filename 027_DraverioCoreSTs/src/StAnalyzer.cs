@@ -1700,9 +1700,9 @@ namespace Draverio.Core.STs
                 if (i >= codelist.Count()) { break; }
                 stb.Append(codelist[i]);
             }
-            string text02 = stb.ToString();
-            if (!string.IsNullOrEmpty(text02)) { text02 = text02.Trim(); }
-            stobj0.Text = text02;
+            string typeText = stb.ToString();
+            if (!string.IsNullOrEmpty(typeText)) { typeText = typeText.Trim(); }
+            stobj0.Text = typeText;
             stobj0.TextIndex = start_length;
             stobj0.TextLength = end_length - start_length;
             return stobj0;

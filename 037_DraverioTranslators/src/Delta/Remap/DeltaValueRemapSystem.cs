@@ -144,44 +144,44 @@ namespace Draverio.Translators.Delta.Remap
 			// Sorting by index hands the fast slots to the lowest-numbered timers. For example,
 			// the third 10 ms timer in index order gets timer 202.
 			list.Sort((DeltaValue v0, DeltaValue v1) => v0.Index.CompareTo(v1.Index));
-			foreach (var item2 in list)
+			foreach (var timer in list)
 			{
-				foreach (var range3 in dev.TimerRanges)
+				foreach (var range in dev.TimerRanges)
 				{
-					if (item2.Index < range3.Start || item2.Index >= range3.Start + range3.Count)
+					if (timer.Index < range.Start || timer.Index >= range.Start + range.Count)
 					{
 						continue;
 					}
-					switch (range3.E)
+					switch (range.E)
 					{
 						case Enum_DeltaTimer.ms_1:
 							if (n1ms < 16)
 							{
-								points.Add(new DeltaValueRemapPoint(Enum_DeltaValue.T, item2.Index, Enum_IValBaseType.T, 240 + n1ms++));
+								points.Add(new DeltaValueRemapPoint(Enum_DeltaValue.T, timer.Index, Enum_IValBaseType.T, 240 + n1ms++));
 							}
 							else
 							{
-								points.Add(new DeltaValueRemapPoint(Enum_DeltaValue.T, item2.Index, Enum_IValBaseType.T, 1000 + item2.Index));
+								points.Add(new DeltaValueRemapPoint(Enum_DeltaValue.T, timer.Index, Enum_IValBaseType.T, 1000 + timer.Index));
 							}
 							break;
 						case Enum_DeltaTimer.ms_10:
 							if (n10ms < 16)
 							{
-								points.Add(new DeltaValueRemapPoint(Enum_DeltaValue.T, item2.Index, Enum_IValBaseType.T, 200 + n10ms++)); 
+								points.Add(new DeltaValueRemapPoint(Enum_DeltaValue.T, timer.Index, Enum_IValBaseType.T, 200 + n10ms++)); 
 							}
 							else
 							{
-								points.Add(new DeltaValueRemapPoint(Enum_DeltaValue.T, item2.Index, Enum_IValBaseType.T, 1000 + item2.Index));
+								points.Add(new DeltaValueRemapPoint(Enum_DeltaValue.T, timer.Index, Enum_IValBaseType.T, 1000 + timer.Index));
 							}
 							break;
 						case Enum_DeltaTimer.ms_100:
 							if (n100ms < 16)
 							{
-								points.Add(new DeltaValueRemapPoint(Enum_DeltaValue.T, item2.Index, Enum_IValBaseType.T, n100ms++));
+								points.Add(new DeltaValueRemapPoint(Enum_DeltaValue.T, timer.Index, Enum_IValBaseType.T, n100ms++));
 							}
 							else
 							{
-								points.Add(new DeltaValueRemapPoint(Enum_DeltaValue.T, item2.Index, Enum_IValBaseType.T, 1000 + item2.Index));
+								points.Add(new DeltaValueRemapPoint(Enum_DeltaValue.T, timer.Index, Enum_IValBaseType.T, 1000 + timer.Index));
 							}
 							break;
 					}
@@ -205,18 +205,18 @@ namespace Draverio.Translators.Delta.Remap
 			if (unit is ISPs.DeltaRect)
 			{
 				ISPs.DeltaRect dr = (ISPs.DeltaRect)unit;
-				foreach (var item2 in dr.Inputs)
+				foreach (var input in dr.Inputs)
 				{
-					if (item2.StartsWith("T", StringComparison.CurrentCultureIgnoreCase) && !existtimers.Contains(item2))
+					if (input.StartsWith("T", StringComparison.CurrentCultureIgnoreCase) && !existtimers.Contains(input))
 					{
-						existtimers.Add(item2);
+						existtimers.Add(input);
 					}
 				}
-				foreach (var item3 in dr.Outputs)
+				foreach (var output in dr.Outputs)
 				{
-					if (item3.StartsWith("T", StringComparison.CurrentCultureIgnoreCase) && !existtimers.Contains(item3))
+					if (output.StartsWith("T", StringComparison.CurrentCultureIgnoreCase) && !existtimers.Contains(output))
 					{
-						existtimers.Add(item3);
+						existtimers.Add(output);
 					}
 				}
 				return;
