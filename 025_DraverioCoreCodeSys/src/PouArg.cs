@@ -964,8 +964,7 @@ namespace Draverio.Core.CodeSys
                     // Conversions apply before the value is handed to the extension element, so
                     // the element receives the negated or edge-detected value.
                     _ToCFinalStackConversion(cb);
-                    string newval = ((PouObj)Ex)._ToCFinalReadStack(cb);
-                    return newval;
+                    return ((PouObj)Ex)._ToCFinalReadStack(cb);
                 }
                 else if (StObject is StExpr)
                 {
