@@ -2001,17 +2001,17 @@ namespace Draverio.View.Programs.Ladders
 
                             if (laditem.GetS7Left(u, l, li) && laditem.GetS7Right(u, r, ri))
                             {
-                                int num = -1;
+                                int leftindex = -1;
                                 for (int i = 0; i < li.Count; i++)
                                 {
                                     if (val == li[i])
                                     {
-                                        num = i;
+                                        leftindex = i;
                                         break;
                                     }
                                 }
 
-                                if (num >= 0)
+                                if (leftindex >= 0)
                                 {
                                     // Left-side values go in the column before the unit. They
                                     // start below the lowest entry of the left list, three to a
@@ -2023,20 +2023,20 @@ namespace Draverio.View.Programs.Ladders
                                         y1 = System.Math.Max(y1, sea.Y);
                                     }
 
-                                    return new LadScanItem(Enum_ILadScanItem.Unit, n, u.X - 1, u.Y + y1 + 1 + num / 3, num % 3);
+                                    return new LadScanItem(Enum_ILadScanItem.Unit, n, u.X - 1, u.Y + y1 + 1 + leftindex / 3, leftindex % 3);
                                 }
 
-                                int num2 = -1;
+                                int rightindex = -1;
                                 for (int i = 0; i < ri.Count; i++)
                                 {
                                     if (val == ri[i])
                                     {
-                                        num2 = i;
+                                        rightindex = i;
                                         break;
                                     }
                                 }
 
-                                if (num2 >= 0)
+                                if (rightindex >= 0)
                                 {
                                     // Right-side values are placed the same way in the column
                                     // after the unit.
@@ -2046,7 +2046,7 @@ namespace Draverio.View.Programs.Ladders
                                         y1 = System.Math.Max(y1, sea.Y);
                                     }
 
-                                    return new LadScanItem(Enum_ILadScanItem.Unit, n, u.X + u.Width, u.Y + y1 + 1 + num2 / 3, num2 % 3);
+                                    return new LadScanItem(Enum_ILadScanItem.Unit, n, u.X + u.Width, u.Y + y1 + 1 + rightindex / 3, rightindex % 3);
                                 }
                             }
                             break;
