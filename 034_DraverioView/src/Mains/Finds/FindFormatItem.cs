@@ -507,7 +507,7 @@ namespace Draverio.View.Mains.Finds
                 return -1;
 
             string s = text.SafeSubE(start, i - 1);
-            if (bas.NBase != (int)10)
+            if (bas.NBase != 10)
             {
                 i0 = new QConverter_S_I32(bas.NBase, bas.NLess).ToTarget(s);
                 return i;

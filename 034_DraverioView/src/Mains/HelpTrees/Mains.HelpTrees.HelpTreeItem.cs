@@ -394,8 +394,7 @@ namespace Draverio.View.Mains.HelpTrees
         IList<System.Windows.Input.ICommand> IMTreeCoreData.GetCommands()
         {
             // An empty list is returned, not null, so callers can enumerate without checking.
-            var result = new List<System.Windows.Input.ICommand>();
-            return result;
+            return new List<System.Windows.Input.ICommand>();
         }
 
         /// <summary>

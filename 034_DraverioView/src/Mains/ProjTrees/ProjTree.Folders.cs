@@ -116,7 +116,7 @@ namespace Draverio.View.Mains.ProjTrees
                             return FileFormat.AllocHeader(FileHeaderTypes.FolderItemHeader, -1);
                         }).ToArray();
 
-                        fh.dwItemsCount = (int)Enumerable.Count(items);
+                        fh.dwItemsCount = Enumerable.Count(items);
                         fh.lpItems = Enumerable.FirstOrDefault(items)?.LPHeader ?? -1;
 
                         for (int a = 0; a < items.Length; a++)

@@ -146,7 +146,7 @@ namespace Draverio.View.Programs.SFCs.Args
             typeof(int),
             typeof(SfcArgTextBox),
             new PropertyMetadata(
-                (int)20,
+                20,
                 new PropertyChangedCallback(OnPropertyChanged_TickMax)));
         /// <summary>
         /// 刻みの最大値
