@@ -1618,7 +1618,7 @@ namespace Draverio.View.Mains.ProjTrees
                     if (_proj != null && _proj.Status == Enum_UDVProjectStatus.Editing)
                     {
                         App.MW.MainTab.Item_Show(_scr);
-                        App.MW.DockShow(16);
+                        App.MW.DockShow(Mains.Windows.DockDefines.ID_UDV_TOOLBOX);
                     }
                 }
                 if (Data is IUDVHistory)
