@@ -53,9 +53,9 @@ namespace Draverio.View.Mains.Compares
             if(e.Property == IsVisibleProperty &&
                 this.IsVisible)
             {
-                bool flag = Draverio.Common.App.MC.GS.UseClassicModbus;
-                this.UI_ClassicDataGrid.Visibility = flag ? Visibility.Visible : Visibility.Collapsed;
-                this.UI_DataGrid.Visibility = flag ? Visibility.Collapsed : Visibility.Visible;
+                bool useclassic = Draverio.Common.App.MC.GS.UseClassicModbus;
+                this.UI_ClassicDataGrid.Visibility = useclassic ? Visibility.Visible : Visibility.Collapsed;
+                this.UI_DataGrid.Visibility = useclassic ? Visibility.Collapsed : Visibility.Visible;
             }
         }
     }

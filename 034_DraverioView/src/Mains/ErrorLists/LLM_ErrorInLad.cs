@@ -78,18 +78,18 @@ namespace Draverio.View.Mains.ErrorLists
             {
                 foreach (var bk in v.GetAll())
                 {
-                    bool flag = false;
+                    bool haserror = false;
                     for (int i = 0; i < bk.Count; i++)
                     {
                         var val = bk[i];
                         if (val != null && val.Error != null)
                         {
                             vs.Add(val);
-                            flag = true;
+                            haserror = true;
                         }
                     }
                     // A unit is listed once even when several of its operands have errors.
-                    if (flag)
+                    if (haserror)
                     {
                         bks.Add(bk);
                     }
