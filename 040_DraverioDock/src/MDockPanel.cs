@@ -1980,11 +1980,11 @@ namespace Draverio.Dock
             // 親のフロートパネルを取得
             MDockTree root     = e.Tree;
             bool isinner       = false;
-            bool flag          = false;
+            bool isdirectfloat = false;
             // Walks up from the event's tree to decide whether it belongs to this panel. A Float
             // node whose parent is not this panel's tree belongs to another panel, so the walk
             // stops with root null and the event is ignored. isinner records that a Float node was
-            // passed on the way up. flag means the event's own tree is a Float node directly under
+            // passed on the way up. isdirectfloat means the event's own tree is a Float node directly under
             // this tree.
             while(root != null && root != this.Tree)
             {
@@ -1992,7 +1992,7 @@ namespace Draverio.Dock
                 {
                     isinner    = true;
                     if(root == e.Tree && root.Parent == this.Tree) 
-                        flag   = true;
+                        isdirectfloat = true;
                 }
                 if(root.E == Enum_MDock.Float && root.Parent != this.Tree)
                         root   = null;
@@ -2006,7 +2006,7 @@ namespace Draverio.Dock
             case Enum_MDockEvent.Insert:
                 // Only direct Float children and trees outside any float are handled here. Changes
                 // deeper inside a float window belong to the nested panel that hosts that window.
-                if(flag || !isinner)
+                if(isdirectfloat || !isinner)
                 {
                     Add(e.Tree);
                     MouseSide = new MDockSide(null, Enum_MDock.Content);
@@ -2015,7 +2015,7 @@ namespace Draverio.Dock
                 break;
 
             case Enum_MDockEvent.Remove:
-                if(flag || !isinner)
+                if(isdirectfloat || !isinner)
                 {
                     Remove(e.Tree);
                     // フォーカスを外す
@@ -2026,7 +2026,7 @@ namespace Draverio.Dock
                 break;
             case Enum_MDockEvent.RemoveOnly:
                 MDockTree dockroot = e.Tree.GetLogicalRoot();
-                if((flag && e.Tree.Count == 0) || !isinner)
+                if((isdirectfloat && e.Tree.Count == 0) || !isinner)
                 {
                     if(e.Tree == this.Tree)
                     {
@@ -2082,7 +2082,7 @@ namespace Draverio.Dock
                     MouseSide       = new MDockSide(null, Enum_MDock.Content);
                     UpdateMininumSize();
                 }
-                else if(flag)
+                else if(isdirectfloat)
                 {
                     // ドラッグ中にツリーをフロートさせたことでルートをスキップした機会は除く
                     if(e.Tree.Children.FirstOrDefault((child)=>child.E != Enum_MDock.Tab) == null)
@@ -2098,7 +2098,7 @@ namespace Draverio.Dock
                 {
                     if(
                         !isinner || // Common
-                        flag && e.Tree.IsSingleFloat()) // One focused FWnd
+                        isdirectfloat && e.Tree.IsSingleFloat()) // One focused FWnd
                     {
                         // フォーカス可能性
                         if(this.Tree != e.Tree || e.Tree.E != Enum_MDock.Float || e.Tree.VisibleCount > 1)
