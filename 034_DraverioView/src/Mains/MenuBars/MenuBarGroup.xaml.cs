@@ -336,7 +336,7 @@ namespace Draverio.View.Mains.MenuBars
                 // On becoming visible, show the non-hover look and restart the fade from step 0.
                 // At 10 ms per tick and 20 steps, a full fade takes about 200 ms. A hidden group
                 // releases its timer so it does no work.
-                if ((bool)this.IsVisible)
+                if (this.IsVisible)
                 {
                     BD_0.Background = Brushes.Transparent;
                     BD_1.Background = BottomBrush_Default;
