@@ -1,17 +1,18 @@
 using System;
+using System.ComponentModel;
 
 namespace Draverio.Common.UDVs.Objects.Timers
 {
-    public interface IUDVTimer : IUDVObject
-    {
-        //-------- --------
-        IUDVValue<bool> Condition { get; set; }
-
-        IUDVAction Action { get; set; }
-
-        /// <summary>
-        /// Span is a plain int, and the interface enforces no unit or range.
-        /// </summary>
-        int Span { get; set; }
-    }
+	/// <summary>
+	/// Timer contract that pairs a boolean condition with an action and a span, and raises property
+	/// change notifications before and after each change.
+	/// </summary>
+	public interface IUDVTimer : IUDVObject, INotifyPropertyChanging, INotifyPropertyChanged, IDisposable
+	{
+		#region
+		IUDVValue<bool> Condition { get; set; }
+		IUDVAction Action { get; set; }
+		int Span { get; set; }
+		#endregion
+	}
 }

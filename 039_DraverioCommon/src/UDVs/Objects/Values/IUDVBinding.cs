@@ -2,14 +2,21 @@ using System.ComponentModel;
 
 namespace Draverio.Common.UDVs.Objects.Values
 {
-    public interface IUDVBinding<T> : IUDVValue<T>, INotifyPropertyChanged
+    /// <summary>
+    /// A value that stands for a named member of a source object, and raises change notifications
+    /// when that member changes.
+    /// </summary>
+    public interface IUDVBinding<T> : IUDVValue<T>, IUDVValue, INotifyPropertyChanged
     {
-        //-------- --------
-        IUDVObject Source { get; set; }
+        #region Interface Members
 
         /// <summary>
-        /// MemberName is a string, so renaming the source member is not caught at compile time.
+        /// Source and MemberName together identify the bound member, so changing either one changes
+        /// what the binding reads.
         /// </summary>
+        IUDVObject Source { get; set; }
         string MemberName { get; set; }
+
+        #endregion
     }
 }
