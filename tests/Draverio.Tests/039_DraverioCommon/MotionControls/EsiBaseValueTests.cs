@@ -3,7 +3,7 @@ using System.Xml.Linq;
 using Draverio.Common.MotionControls.Parser.ESI.Base;
 using Xunit;
 
-namespace Draverio.Tests.Common.P6
+namespace Draverio.Tests.Common.MotionControls
 {
     public class EsiBaseValueTests
     {

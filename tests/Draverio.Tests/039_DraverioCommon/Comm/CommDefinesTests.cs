@@ -2,7 +2,7 @@ using Draverio.Common.Comm;
 using Draverio.Common.Programs.Values;
 using Xunit;
 
-namespace Draverio.Tests.Common.P6
+namespace Draverio.Tests.Common.Comm
 {
     public class CommDefinesTests
     {

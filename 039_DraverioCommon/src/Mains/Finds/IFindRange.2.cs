@@ -1,7 +1,0 @@
-namespace Draverio.Common.Mains.Finds
-{
-    public interface IFindRange
-    {
-        Enum_FindRange E { get; }
-    }
-}
