@@ -519,8 +519,7 @@ namespace Draverio.Common
             commsg = null;
             modbusmsg = null;
             byte[] options = new byte[4];
-            AppInteractionInfo localinfo = new AppInteractionInfo(appid, version, projectname, appinterstatus, commsg, modbusmsg, options);
-            return localinfo;
+            return new AppInteractionInfo(appid, version, projectname, appinterstatus, commsg, modbusmsg, options);
         }
 
         public class Simu_COMLinker {

@@ -45,8 +45,7 @@ namespace Draverio.Common.Collection
                 {
                     if (id < l.Count)
                     {
-                        var ret = l[id];
-                        return ret;
+                        return l[id];
                     }
                     else
                     {
