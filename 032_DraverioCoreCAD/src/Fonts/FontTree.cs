@@ -26,12 +26,12 @@ namespace Draverio.Core.CAD.Fonts
         /// </summary>
         public FontTree(string _libraryfile)
         {
-            FileStream fileStream = (FileStream)null;
-            BinaryReader binaryReader = (BinaryReader)null;
+            FileStream fileStream = null;
+            BinaryReader binaryReader = null;
             Dictionary<int, FontTree.Node> dictionary = new Dictionary<int, FontTree.Node>();
             // Holds the bits of one glyph. Width and height are bytes, so a glyph has at most 255
             // × 255 = 65025 bits, needing (65024 >> 5) + 1 = 2033 of the 2048 ints.
-            int[] numArray = new int[2048];
+            int[] bits = new int[2048];
             try
             {
                 fileStream = File.OpenRead(_libraryfile);
@@ -39,39 +39,39 @@ namespace Draverio.Core.CAD.Fonts
                 string familyName = binaryReader.ReadString();
                 this.typeface = new Typeface(familyName);
                 this.fontsize = binaryReader.ReadDouble();
-                int num1 = binaryReader.ReadInt32();
-                while (num1-- > 0)
+                int glyphcount = binaryReader.ReadInt32();
+                while (glyphcount-- > 0)
                 {
                     char c = binaryReader.ReadChar();
-                    byte num2 = binaryReader.ReadByte();
-                    int num3 = (int)binaryReader.ReadByte();
+                    byte width = binaryReader.ReadByte();
+                    int height = (int)binaryReader.ReadByte();
                     // The key packs the width into the low byte and the height above it: width 12
                     // and height 20 give 12 + 5120 = 5132.
-                    int num4 = (int)num2 + (num3 << 8);
-                    int num5 = (int)num2 * num3;
-                    // Number of ints needed for num5 bits: 240 bits give (239 >> 5) + 1 = 8, and
+                    int sizekey = (int)width + (height << 8);
+                    int bitcount = (int)width * height;
+                    // Number of ints needed for bitcount bits: 240 bits give (239 >> 5) + 1 = 8, and
                     // zero bits give 0.
-                    int num6 = (num5 - 1 >> 5) + 1;
-                    for (int index = 0; index < num6; ++index)
-                        numArray[index] = binaryReader.ReadInt32();
-                    FontTree.Node node = (FontTree.Node)null;
-                    if (!dictionary.TryGetValue(num4, out node))
+                    int wordcount = (bitcount - 1 >> 5) + 1;
+                    for (int index = 0; index < wordcount; ++index)
+                        bits[index] = binaryReader.ReadInt32();
+                    FontTree.Node node = null;
+                    if (!dictionary.TryGetValue(sizekey, out node))
                     {
                         node = new FontTree.Node();
-                        dictionary.Add(num4, node);
+                        dictionary.Add(sizekey, node);
                     }
-                    node.Add(c, num5, 0, numArray);
+                    node.Add(c, bitcount, 0, bits);
                 }
-                int num7 = 0;
+                int nodecount = 0;
                 foreach (KeyValuePair<int, FontTree.Node> keyValuePair in dictionary)
-                    num7 += keyValuePair.Value.Count();
+                    nodecount += keyValuePair.Value.Count();
                 // One allocation holds every node. Each size key maps to the address of its trie's
                 // root record inside this block.
-                IntPtr val1 = this.commonmemory = Marshal.AllocHGlobal(num7 * 3 * IntPtr.Size);
+                IntPtr address = this.commonmemory = Marshal.AllocHGlobal(nodecount * 3 * IntPtr.Size);
                 foreach (KeyValuePair<int, FontTree.Node> keyValuePair in dictionary)
                 {
-                    this.size2nodes.Add(keyValuePair.Key, val1);
-                    val1 = keyValuePair.Value.CopyTo(val1);
+                    this.size2nodes.Add(keyValuePair.Key, address);
+                    address = keyValuePair.Value.CopyTo(address);
                 }
                 return;
             }
@@ -83,8 +83,8 @@ namespace Draverio.Core.CAD.Fonts
             {
                 binaryReader?.Close();
                 fileStream?.Close();
-                binaryReader = (BinaryReader)null;
-                fileStream = (FileStream)null;
+                binaryReader = null;
+                fileStream = null;
             }
         }
 
@@ -94,7 +94,7 @@ namespace Draverio.Core.CAD.Fonts
         /// </summary>
         public void Dispose()
         {
-            this.typeface = (Typeface)null;
+            this.typeface = null;
             this.size2nodes.Clear();
             if (this.commonmemory != IntPtr.Zero)
             {
@@ -137,9 +137,9 @@ namespace Draverio.Core.CAD.Fonts
                 }
                 else
                 {
-                    int num1 = p >> 5;
-                    int num2 = p & 31;
-                    if (((b[num1] >> num2) & 1) != 0)
+                    int word = p >> 5;
+                    int bit = p & 31;
+                    if (((b[word] >> bit) & 1) != 0)
                     {
                         if (this.right == null)
                             this.right = new Node();
@@ -163,22 +163,22 @@ namespace Draverio.Core.CAD.Fonts
                 byte* voidPtr = (byte*)(void*)ptr;
 
                 *(int*)voidPtr = (int)this.c;
-                IntPtr ptr1 = ptr + 3 * IntPtr.Size;
+                IntPtr next = ptr + 3 * IntPtr.Size;
                 if (this.left != null)
                 {
-                    *(IntPtr*)(voidPtr + sizeof(IntPtr)) = ptr1;
-                    ptr1 = this.left.CopyTo(ptr1);
+                    *(IntPtr*)(voidPtr + sizeof(IntPtr)) = next;
+                    next = this.left.CopyTo(next);
                 }
                 else
                     *(IntPtr*)(voidPtr + sizeof(IntPtr)) = IntPtr.Zero;
                 if (this.right != null)
                 {
-                    ((IntPtr*)voidPtr)[2] = ptr1;
-                    ptr1 = this.right.CopyTo(ptr1);
+                    ((IntPtr*)voidPtr)[2] = next;
+                    next = this.right.CopyTo(next);
                 }
                 else
                     ((IntPtr*)voidPtr)[2] = IntPtr.Zero;
-                return ptr1;
+                return next;
             }
         }
     }
