@@ -333,10 +333,10 @@ namespace Draverio.LLM.Pythons
                         // differ only in case collapse, and the last one wins. The regex is not
                         // rebuilt here.
                         OPENAI_replace_words.Clear();
-                        foreach (XElement item2 in item.Elements())
+                        foreach (XElement pair in item.Elements())
                         {
-                            string raw = item2.Attribute("From")?.Value;
-                            string res = item2.Attribute("To")?.Value     ;
+                            string raw = pair.Attribute("From")?.Value;
+                            string res = pair.Attribute("To")?.Value     ;
                             if ((!string.IsNullOrEmpty(raw))&&(!string.IsNullOrEmpty(res)))
                             {
                                 raw = raw.ToUpper();
@@ -351,25 +351,25 @@ namespace Draverio.LLM.Pythons
                         // and duplicate names add several entries, of which OpenAIPythonCode uses
                         // the first.
                         OPENAI_roles.Clear();
-                        foreach (var item3 in item.Elements())
+                        foreach (var rolexe in item.Elements())
                         {
                             Enum_LLM_WhatCanIDo ewhat;
-                            if (Enum.TryParse(item3.Name.LocalName, out ewhat))
+                            if (Enum.TryParse(rolexe.Name.LocalName, out ewhat))
                             {
                                 OpenAI_Roles ori = new OpenAI_Roles();
                                 ori.WhatCanIDo = ewhat;
-                                foreach (var item4 in item3.Elements())
+                                foreach (var textxe in rolexe.Elements())
                                 {
-                                    switch (item4.Name.LocalName)
+                                    switch (textxe.Name.LocalName)
                                     {
                                         case "RoleSystem":
-                                            ori.RoleSystem = item4.Value.Trim();
+                                            ori.RoleSystem = textxe.Value.Trim();
                                             break;
                                         case "PromptHeader":
-                                            ori.PromptHeader = item4.Value.Trim();
+                                            ori.PromptHeader = textxe.Value.Trim();
                                             break;
                                         case "PromptTailer":
-                                            ori.PromptTailer = item4.Value.Trim();
+                                            ori.PromptTailer = textxe.Value.Trim();
                                             break;
                                     }
                                 }
@@ -379,18 +379,18 @@ namespace Draverio.LLM.Pythons
                                 ori.CNS_RoleSystem = ori.RoleSystem;
                                 ori.CNS_PromptHeader = ori.PromptHeader;
                                 ori.CNS_PromptTailer = ori.PromptTailer;
-                                foreach (var item4 in item3.Elements())
+                                foreach (var textxe in rolexe.Elements())
                                 {
-                                    switch (item4.Name.LocalName)
+                                    switch (textxe.Name.LocalName)
                                     {
                                         case "ENG_RoleSystem":
-                                            ori.ENG_RoleSystem = item4.Value.Trim();
+                                            ori.ENG_RoleSystem = textxe.Value.Trim();
                                             break;
                                         case "ENG_PromptHeader":
-                                            ori.ENG_PromptHeader = item4.Value.Trim();
+                                            ori.ENG_PromptHeader = textxe.Value.Trim();
                                             break;
                                         case "ENG_PromptTailer":
-                                            ori.ENG_PromptTailer = item4.Value.Trim();
+                                            ori.ENG_PromptTailer = textxe.Value.Trim();
                                             break;
                                     }
                                 }
