@@ -1582,8 +1582,7 @@ namespace Draverio.UDVs.Interfaces.Robots
         {
             var rotate = new MatrixMxN(new double[,] { { mat.M11, mat.M21, mat.M31 }, { mat.M12, mat.M22, mat.M32 }, { mat.M13, mat.M23, mat.M33 } });
             var move = new MatrixMxN(new double[,] { { mat.OffsetX }, { mat.OffsetY }, { mat.OffsetZ } });
-            var ret = rotate * p + move;
-            return ret;
+            return rotate * p + move;
         }
     }
 }

@@ -138,8 +138,7 @@ namespace Draverio.Core.Programs.Ladders.LadExs.EPIDs
             }
             
             {
-                int ret = this.e.CompareTo(that.e);
-                return ret;
+                return this.e.CompareTo(that.e);
             }
         }
     }

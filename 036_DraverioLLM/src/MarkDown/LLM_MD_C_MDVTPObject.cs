@@ -76,8 +76,7 @@ namespace Draverio.LLM.MarkDown
       // When the child is the code view itself, the base moves past this object. Otherwise the
       // step is delegated into the view.
       if (this.codeview == child) return base.NextLineOfChild(ref p, root, child);
-      var flag = this.codeview.NextLineOfChild(ref p, root, child);
-      return flag;
+      return this.codeview.NextLineOfChild(ref p, root, child);
     }
   }
 }

@@ -412,8 +412,7 @@ namespace Draverio.LLM.MarkDown
             #region Json
             if (LLM_MD_Json.Regex_Json_Start.Match(text).Success)
             {
-                LLM_MD_Json li = new LLM_MD_Json(parent);
-                return li;
+                return new LLM_MD_Json(parent);
             }
             #endregion
 

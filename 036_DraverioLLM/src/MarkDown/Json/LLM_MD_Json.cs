@@ -84,8 +84,7 @@ namespace Draverio.LLM.MarkDown.Json
         RawText = this.RawText,
         RawTextIndex = this.RawTextIndex,
       };
-      var result = new LLM_MD_Json_MDVTPObject(codebox_mmd);
-      return result;
+      return new LLM_MD_Json_MDVTPObject(codebox_mmd);
     }
 
     public override void ContinueUIElement(TextElement uie, ref int subIndex)
