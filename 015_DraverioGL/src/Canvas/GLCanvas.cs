@@ -111,7 +111,7 @@ namespace Draverio.GL.Canvas
         {
             // Background defaults to null. The constructor sets black, and any brush that is not a
             // SolidColorBrush clears to black.
-            if (d is GLCanvas) (((GLCanvas)d) as GLCanvas)?.OnBackgroundChanged(e);
+            if (d is GLCanvas) ((GLCanvas)d)?.OnBackgroundChanged(e);
         }
         protected virtual void OnBackgroundChanged(DependencyPropertyChangedEventArgs e)
         {
@@ -140,7 +140,7 @@ namespace Draverio.GL.Canvas
         }
         private static void OnPropertyChanged_Children(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            if (d is GLCanvas) (((GLCanvas)d) as GLCanvas)?.OnChildrenChanged(e);
+            if (d is GLCanvas) ((GLCanvas)d)?.OnChildrenChanged(e);
         }
         protected virtual void OnChildrenChanged(DependencyPropertyChangedEventArgs e)
         {
@@ -176,7 +176,7 @@ namespace Draverio.GL.Canvas
         }
         private static void OnPropertyChanged_Layers(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            if (d is GLCanvas) (((GLCanvas)d) as GLCanvas)?.OnLayersChanged(e);
+            if (d is GLCanvas) ((GLCanvas)d)?.OnLayersChanged(e);
         }
         protected virtual void OnLayersChanged(DependencyPropertyChangedEventArgs e)
         {
@@ -220,7 +220,7 @@ namespace Draverio.GL.Canvas
         }
         private static void OnPropertyChanged_RenderMode(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            if (d is GLCanvas) (((GLCanvas)d) as GLCanvas)?.OnRenderModeChanged(e);
+            if (d is GLCanvas) ((GLCanvas)d)?.OnRenderModeChanged(e);
         }
         protected virtual void OnRenderModeChanged(DependencyPropertyChangedEventArgs e)
         {
@@ -233,7 +233,7 @@ namespace Draverio.GL.Canvas
         }
         private static void OnPropertyChanged_ResourceMode(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            if (d is GLCanvas) (((GLCanvas)d) as GLCanvas)?.OnResourceModeChanged(e);
+            if (d is GLCanvas) ((GLCanvas)d)?.OnResourceModeChanged(e);
         }
         protected virtual void OnResourceModeChanged(DependencyPropertyChangedEventArgs e)
         {
@@ -246,7 +246,7 @@ namespace Draverio.GL.Canvas
         }
         private static void OnPropertyChanged_Aliased(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            if (d is GLCanvas) (((GLCanvas)d) as GLCanvas)?.OnAliasedChanged(e);
+            if (d is GLCanvas) ((GLCanvas)d)?.OnAliasedChanged(e);
         }
         protected virtual void OnAliasedChanged(DependencyPropertyChangedEventArgs e)
         {
@@ -263,7 +263,7 @@ namespace Draverio.GL.Canvas
         }
         private static void OnPropertyChanged_RenderFrequency(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            if (d is GLCanvas) (((GLCanvas)d) as GLCanvas)?.OnRenderFrequencyChanged(e);
+            if (d is GLCanvas) ((GLCanvas)d)?.OnRenderFrequencyChanged(e);
         }
         protected virtual void OnRenderFrequencyChanged(DependencyPropertyChangedEventArgs e)
         {
@@ -280,7 +280,7 @@ namespace Draverio.GL.Canvas
         }
         private static void OnPropertyChanged_Viewport(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            if (d is GLCanvas) (((GLCanvas)d) as GLCanvas)?.OnViewportChanged(e);
+            if (d is GLCanvas) ((GLCanvas)d)?.OnViewportChanged(e);
         }
         protected virtual void OnViewportChanged(DependencyPropertyChangedEventArgs e)
         {
@@ -294,7 +294,7 @@ namespace Draverio.GL.Canvas
         }
         private static void OnPropertyChanged_ViewportMininum(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            if (d is GLCanvas) (((GLCanvas)d) as GLCanvas)?.OnViewportMininumChanged(e);
+            if (d is GLCanvas) ((GLCanvas)d)?.OnViewportMininumChanged(e);
         }
         protected virtual void OnViewportMininumChanged(DependencyPropertyChangedEventArgs e)
         {
@@ -308,7 +308,7 @@ namespace Draverio.GL.Canvas
         }
         private static void OnPropertyChanged_ViewportMaxinum(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            if (d is GLCanvas) (((GLCanvas)d) as GLCanvas)?.OnViewportMaxinumChanged(e);
+            if (d is GLCanvas) ((GLCanvas)d)?.OnViewportMaxinumChanged(e);
         }
         protected virtual void OnViewportMaxinumChanged(DependencyPropertyChangedEventArgs e)
         {

@@ -203,7 +203,7 @@ namespace Draverio.View.UDVs.Alerts.Dialogs
                 return;
             }
 
-            this.Core.Type = (IUDVCmpAlertType)this.SelectedType;
+            this.Core.Type = this.SelectedType;
         }
 
 
