@@ -50,6 +50,7 @@ using Draverio.UDVs.Histories;
 using Draverio.UDVs.Plugins;
 using Draverio.View.Mains.Compares;
 using Draverio.View.Programs.STs;
+using Draverio.View.Mains.Windows;
 using Draverio.Wizard.Core;
 using System;
 using System.Collections.Generic;
@@ -1519,7 +1520,7 @@ namespace Draverio
             if (cmd.E == Enum_MUICommand.CommDebugger)
             {
                 mw.DockCreateIfNotExists(17, mw.comdbg);
-                mw.DockShow(17);
+                mw.DockShow(DockDefines.ID_COM_DEBUGGER);
                 return;
             }
 
@@ -1920,32 +1921,32 @@ namespace Draverio
             #region 改变视野
             if (cmd.E == Enum_MUICommand.ShowProjTree)
             {
-                mw.DockShow(1);
+                mw.DockShow(DockDefines.ID_PROJTREE);
                 return;
             }
             if (cmd.E == Enum_MUICommand.ShowElemList)
             {
-                mw.DockShow(2);
+                mw.DockShow(DockDefines.ID_ELEMLIST);
                 return;
             }
             if (cmd.E == Enum_MUICommand.ShowInitList)
             {
-                mw.DockShow(3);
+                mw.DockShow(DockDefines.ID_INITLIST);
                 return;
             }
             if (cmd.E == Enum_MUICommand.ShowMoniList)
             {
-                mw.DockShow(4);
+                mw.DockShow(DockDefines.ID_MONILIST);
                 return;
             }
             if (cmd.E == Enum_MUICommand.ShowInteraction)
             {
-                mw.DockShow(15);
+                mw.DockShow(DockDefines.ID_INTERACTION);
                 return;
             }
             if (cmd.E == Enum_MUICommand.ShowVarList)
             {
-                mw.DockShow(7);
+                mw.DockShow(DockDefines.ID_ARGUMENTS);
                 return;
             }
             if (cmd.E == Enum_MUICommand.ShowChart)
@@ -1955,35 +1956,35 @@ namespace Draverio
             }
             if (cmd.E == Enum_MUICommand.ShowCompare)
             {
-                App.MW.DockShow(14);
+                App.MW.DockShow(DockDefines.ID_COMPARE);
                 return;
             }
             if (cmd.E == Enum_MUICommand.ShowErrorList)
             {
-                mw.DockShow(5);
+                mw.DockShow(DockDefines.ID_ERRORLIST);
                 return;
             }
             if (cmd.E == Enum_MUICommand.ShowSfcEditor)
             {
-                mw.DockShow(12);
+                mw.DockShow(DockDefines.ID_SFC);
                 return;
             }
             if (cmd.E == Enum_MUICommand.ShowBreakpoint)
             {
-                mw.DockShow(6);
+                mw.DockShow(DockDefines.ID_BREAKPOINT);
                 return;
             }
 
             if (cmd.E == Enum_MUICommand.Find)
             {
                 GatherFindItem();
-                mw.DockShow(8);
+                mw.DockShow(DockDefines.ID_FIND);
                 return;
             }
             if (cmd.E == Enum_MUICommand.Replace)
             {
                 GatherReplaceItem();
-                mw.DockShow(9);
+                mw.DockShow(DockDefines.ID_REPLACE);
                 return;
             }
             #endregion
@@ -2848,7 +2849,7 @@ namespace Draverio
                 {
                     hp = App.MW.GetHelpHomePage();
                 }
-                App.MW.DockShow(13);
+                App.MW.DockShow(DockDefines.ID_HELPTREE);
                 App.MW.MainTab.Item_Show(hp);
                 // The help tab goes to its home page first. It only moves on to the instruction
                 // page when the selected unit has a help URL.
@@ -2962,7 +2963,7 @@ namespace Draverio
 
             if (cmd.E == Enum_MUICommand.ProjectCompareShowWindow)
             {
-                mw.DockShow(14);
+                mw.DockShow(DockDefines.ID_COMPARE);
                 return;
             }
 

@@ -3267,18 +3267,18 @@ namespace Draverio.Core.Programs.Syncs
                 case Enum_IProgramSyncTask.Wizard:
                 if( progress is IWizardProgress)
                 {
-                    var w0 = (IWizardProgress)progress;
+                    var wizard = (IWizardProgress)progress;
 
                     MW.WizardBegin();                    
                     MW.DispatcherInvoke(()=>{
-                        W0.ShowStep(w0);
+                        WizardStepView.ShowStep(wizard);
                     });
 
                     // The runner runs on this worker thread between showing and hiding the step.
                     try{
-                    w0.Runner.Run();
+                    wizard.Runner.Run();
                     }finally{
-                    MW.DispatcherInvoke(()=>{ W0.Hide(); });
+                    MW.DispatcherInvoke(()=>{ WizardStepView.Hide(); });
                     // The program started the wizard's run as the project's progress; it ends when the run throws too.
                     if (lad?.Parent?.Progress == progress) MW.DispatcherInvoke(() => lad.Parent.EndProgress());
                     }

@@ -7,7 +7,7 @@ namespace Draverio.Common.Wizard.Tancs
     /// The step view of a finished wizard while its runner makes the table or entry (the Wizard
     /// sync task): the progress's message over the main window, taken away by Hide.
     /// </summary>
-    public static class W0
+    public static class WizardStepView
     {
         public static void ShowStep(IWizardProgress progress)
         {
