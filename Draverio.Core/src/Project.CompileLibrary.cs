@@ -177,7 +177,7 @@ namespace Draverio.Core
 		#region Compile
 		public void Compile()
 		{
-			Enum_ProjectCompileAttribute attribute = (Enum_ProjectCompileAttribute)0;
+			Enum_ProjectCompileAttribute attribute = 0;
 			attribute |= Enum_ProjectCompileAttribute.Build;
 			attribute |= Enum_ProjectCompileAttribute.PreCompile;
 			attribute |= Enum_ProjectCompileAttribute.PLAINONLINE;
@@ -195,7 +195,7 @@ namespace Draverio.Core
 		}
 		public void CompileWithoutAutoSave()
 		{
-			Enum_ProjectCompileAttribute attribute = (Enum_ProjectCompileAttribute)0;
+			Enum_ProjectCompileAttribute attribute = 0;
 			attribute |= Enum_ProjectCompileAttribute.Build;
 			attribute |= Enum_ProjectCompileAttribute.PreCompile;
 			attribute |= Enum_ProjectCompileAttribute.PLAINONLINE;

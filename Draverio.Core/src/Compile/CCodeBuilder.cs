@@ -557,7 +557,7 @@ namespace Draverio.Core.Compile
                     if (MC.Pro.Device.IsHPM)
                         isdisp = false;
                     // 是否是双字存储。
-                    var val0st = ((IMonitorViewportElement)val).Store;
+                    var val0st = val.Store;
                     // Double-word writing applies only when the store's base type is D and the
                     // value is not a display output.
                     bool isd = val0st?.Bas?.E == Enum_IValBaseType.D;
@@ -660,7 +660,7 @@ namespace Draverio.Core.Compile
                 // 操作方式是入栈时。
                 case Enum_ICValueAction.ReadToFloatBuffer:
                     // PLC实现：判定为直接访问模式时。
-                    if (((IMonitorViewportElement)val).Store.Acc.E == Enum_IValAccessType.Normal)
+                    if (val.Store.Acc.E == Enum_IValAccessType.Normal)
                         // 编写为缓冲区的相应变量等于取地址引用 的部分。
                         Set(
                             $"*((uint32_t*)(_buffer+{val.ID}))",
@@ -689,8 +689,8 @@ namespace Draverio.Core.Compile
                 // 操作方式是出栈时。
                 case Enum_ICValueAction.WriteFromFloatBuffer:
                     // PLC实现：判定为直接访问模式时。
-                    if (((IMonitorViewportElement)val).Store.Acc.E == Enum_IValAccessType.Normal)
-                        if (((IMonitorViewportElement)val).Store.Bas.E == Enum_IValBaseType.D)
+                    if (val.Store.Acc.E == Enum_IValAccessType.Normal)
+                        if (val.Store.Bas.E == Enum_IValBaseType.D)
                         {
                             // 编写为需要赋地址位运算符优先，否则只要直接赋值引用的部分。
                             val0 = IsSimu
@@ -707,7 +707,7 @@ namespace Draverio.Core.Compile
                                     "((uint16_t)(_buffer[{0}]))",
                                     val.ID);
                             // 如果位值为浮数。
-                            else if (((IMonitorViewportElement)val).Store.Dat.E == Enum_IValDataType.FLOAT)
+                            else if (val.Store.Dat.E == Enum_IValDataType.FLOAT)
                                 Write(
                                     "*((uint32_t*)(&_buffer[{0}]))",
                                     val.ID);
@@ -733,7 +733,7 @@ namespace Draverio.Core.Compile
                             // 获得梯形组件的虚拟变量。
                             var val0is = val.Parent.Type.CTypeSimu?[val.ID];
                             // PLC实现：如果这是浮点数，那么。
-                            if (((IMonitorViewportElement)val).Store?.Bas.E == Enum_IValBaseType.D)
+                            if (val.Store?.Bas.E == Enum_IValBaseType.D)
                             {
                                 // 编写为需要赋地址位运算符优先，否则只要直接赋值引用的部分。
                                 val0 = val.ToCSimuWriteFD();
@@ -788,7 +788,7 @@ namespace Draverio.Core.Compile
                             // 获得梯形组件的虚拟变量。
                             var vali = val.Parent.Type.CTypeFinal?[val.ID];
                             // PLC实现：如果这是浮点数，那么。
-                            if (((IMonitorViewportElement)val).Store?.Bas.E == Enum_IValBaseType.D)
+                            if (val.Store?.Bas.E == Enum_IValBaseType.D)
                             {
                                 // 编写为需要赋地址位运算符优先，否则只要直接赋值引用的部分。
                                 val0 = val.ToCFinalWriteFD();

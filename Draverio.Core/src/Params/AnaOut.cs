@@ -337,7 +337,7 @@ namespace Draverio.Core.Params
             ismodereg = (flags & 0b0000_0100) != 0;
             digit1 = (short)data.ReadUShort();
             digit0 = (short)data.ReadUShort();
-            modeindex = (int)data.ReadByte();
+            modeindex = data.ReadByte();
         }
 
         public void Save1(ICommProjectData data)

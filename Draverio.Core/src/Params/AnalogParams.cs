@@ -49,14 +49,14 @@ namespace Draverio.Core.Params
             {
                 foreach (IAnaIn ai in ais)
                 {
-                    ((IDisposable)ai).Dispose();
+                    ai.Dispose();
                 }
             }
             if (aos != null)
             {
                 foreach (IAnaOut ao in aos)
                 {
-                    ((IDisposable)ao).Dispose();
+                    ao.Dispose();
                 }
             }
             ais?.Clear();
@@ -422,7 +422,7 @@ namespace Draverio.Core.Params
                 else
                 {
                     AnaIn item = ais[a] as AnaIn;
-                    item.ModeReg = (int)data.ReadUShort();
+                    item.ModeReg = data.ReadUShort();
                 }
             }
             for (int a = 0; a < 4; a++)
@@ -434,7 +434,7 @@ namespace Draverio.Core.Params
                 else
                 {
                     AnaOut item = aos[a] as AnaOut;
-                    item.ModeReg = (int)data.ReadUShort();
+                    item.ModeReg = data.ReadUShort();
                 }
             }
         }

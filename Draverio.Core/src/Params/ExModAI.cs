@@ -620,8 +620,8 @@ namespace Draverio.Core.Params
             isfixed = (bIsEnabled & 2) != 0;
             ismodereg = (bIsEnabled & 4) != 0;
             modeindex = data.ReadByte();
-            digitrangehigh = DigitMinimum < 0 ? (int)(short)data.ReadUShort() : data.ReadUShort();
-            digitrangelow = DigitMinimum < 0 ? (int)(short)data.ReadUShort() : data.ReadUShort();
+            digitrangehigh = DigitMinimum < 0 ? (short)data.ReadUShort() : data.ReadUShort();
+            digitrangelow = DigitMinimum < 0 ? (short)data.ReadUShort() : data.ReadUShort();
             samplenumberindex = data.ReadByte();
             samplevalue = data.ReadUShort();
             // A 255 is mapped back to the no-filter entry only when the current list has one.

@@ -691,7 +691,7 @@ namespace Draverio.Core.Params
 				// nothing keeps using the disposed one.
 				if (can != null)
 				{
-					((IDisposable)can).Dispose();
+					can.Dispose();
 					can = null;
 					IvProp(@"CAN");
 				}

@@ -58,11 +58,11 @@ namespace Draverio.Core.Params
             Parent = null;
             if (ais != null)
             {
-                foreach (var p in ais) ((IDisposable)p).Dispose();
+                foreach (var p in ais) p.Dispose();
             }
             if (aos != null)
             {
-                foreach (var p in aos) ((IDisposable)p).Dispose();
+                foreach (var p in aos) p.Dispose();
             }
             ais?.Clear();
             aos?.Clear();
@@ -998,7 +998,7 @@ namespace Draverio.Core.Params
             else
                 data.WriteBool(IsUsed);
             // A null Type is sent as config code 0.
-            data.WriteByte(Type?.GetConfigCode() ?? (byte)0);
+            data.WriteByte(Type?.GetConfigCode() ?? 0);
         }
         /// <summary>读取工程数据（0）</summary>
         public void Load0(ICommProjectData data, bool isplugin)
@@ -1025,9 +1025,9 @@ namespace Draverio.Core.Params
         {
             // The layout is 3 zero bytes, an 8-byte long and a 2-byte filter time index, 13 bytes
             // in all. Load1 skips the first 11.
-            data.WriteByte((byte)0);
-            data.WriteByte((byte)0);
-            data.WriteByte((byte)0);
+            data.WriteByte(0);
+            data.WriteByte(0);
+            data.WriteByte(0);
             data.WriteLong(Draverio.Common.Converters.Objects.QConverters.LDP.ToSource(0d));
             data.WriteShort((short)FilterTimeIndex);
         }
@@ -1084,7 +1084,7 @@ namespace Draverio.Core.Params
             {
                 data.WriteLog(@"扩展模块AI");
                 ai.Load0(data);
-                if (isex) ai.ModeReg = (int)data.ReadUShort();
+                if (isex) ai.ModeReg = data.ReadUShort();
             }
 
             data.ReadInt();
@@ -1092,7 +1092,7 @@ namespace Draverio.Core.Params
             {
                 data.WriteLog(@"扩展模块AO");
                 ao.Load0(data);
-                if (isex) ao.ModeReg = (int)data.ReadUShort();
+                if (isex) ao.ModeReg = data.ReadUShort();
             }
             // Reads the second AO block written by Save2Ex into a temporary ExModAO. This advances
             // the read position without changing aos.
@@ -1101,7 +1101,7 @@ namespace Draverio.Core.Params
                 data.WriteLog(@"扩展模块AO");
                 var u = new ExModAO(this, 0);
                 u.Load0(data);
-                if (isex) u.ModeReg = (int)data.ReadUShort();
+                if (isex) u.ModeReg = data.ReadUShort();
             }
         }
 
@@ -1143,14 +1143,14 @@ namespace Draverio.Core.Params
                 if (i >= ais.Count()) { data.ReadUShort(); continue; }
                 var a = (ExModAI)ais[i];
 
-                a.ModeReg = (int)data.ReadUShort();
+                a.ModeReg = data.ReadUShort();
             }
             for (int i = 0; i < 4; i++)
             {
                 if (i >= aos.Count()) { data.ReadUShort(); continue; }
                 var a = (ExModAO)aos[i];
 
-                a.ModeReg = (int)data.ReadUShort();
+                a.ModeReg = data.ReadUShort();
             }
         }
 
@@ -1166,7 +1166,7 @@ namespace Draverio.Core.Params
             bw.Write(IsUsed);
             bw.Write((byte)(Type?.E ?? 0));
             bw.Write((byte)NodeId);
-            bw.Write(Baudrate?.ConfigIndex ?? (byte)0);
+            bw.Write(Baudrate?.ConfigIndex ?? 0);
             bw.Write((ushort)CAN_Timeout);
             bw.Write((byte)CAN_RetryTime);
             bw.Write((byte)0);
@@ -1284,31 +1284,31 @@ namespace Draverio.Core.Params
                         var a = _ais[i];
 
                         a.IsUsed = data.ReadBool();
-                        a.ModeIndex = (int)data.ReadByte();
+                        a.ModeIndex = data.ReadByte();
                         a.IsModeReg = data.ReadBool();
                         a.IsFixed = data.ReadBool();
-                        a.SampleNumberIndex = (int)data.ReadByte();
+                        a.SampleNumberIndex = data.ReadByte();
                         if (a.SampleNumberIndex == 255 && a.SampleNumberList.Contains(Resources.NoFilter)) a.SampleNumberIndex = a.SampleNumberList.IndexOf(Resources.NoFilter);
                         data.ReadByte();
-                        a.Digit1 = (int)data.ReadUShort();
-                        a.Digit0 = (int)data.ReadUShort();
-                        a.SampleValue = (int)data.ReadUShort();
-                        a.ModeReg = (int)data.ReadUShort();
+                        a.Digit1 = data.ReadUShort();
+                        a.Digit0 = data.ReadUShort();
+                        a.SampleValue = data.ReadUShort();
+                        a.ModeReg = data.ReadUShort();
                     }
                     else if (i < _ais.Count() + _aos.Count())
                     {
                         var a = _aos[i - _ais.Count()];
 
                         a.IsUsed = data.ReadBool();
-                        a.ModeIndex = (int)data.ReadByte();
+                        a.ModeIndex = data.ReadByte();
                         a.IsModeReg = data.ReadBool();
                         a.IsFixed = data.ReadBool();
                         data.ReadByte();
                         data.ReadByte();
-                        a.Digit1 = (int)data.ReadUShort();
-                        a.Digit0 = (int)data.ReadUShort();
-                        a.SampleValue = (int)data.ReadUShort();
-                        a.ModeReg = (int)data.ReadUShort();
+                        a.Digit1 = data.ReadUShort();
+                        a.Digit0 = data.ReadUShort();
+                        a.SampleValue = data.ReadUShort();
+                        a.ModeReg = data.ReadUShort();
                     }
                     else
                     {
@@ -1329,7 +1329,7 @@ namespace Draverio.Core.Params
             {
                 // Skips the 110 zero bytes so the read position matches the 112-byte block written
                 // by Save4.
-                FilterTimeIndex = (int)data.ReadUShort();
+                FilterTimeIndex = data.ReadUShort();
                 data.Index += 110;
             }
         }

@@ -110,7 +110,7 @@ namespace Draverio.Core.Params
         {
             // Bit 4 of this counter's FSD600 word holds EnableCycle, so 0x0010 enables it. The
             // minimum and maximum are 32-bit, so their index steps by 2 per counter.
-            uint val = (uint)vs.Read<ushort>(vs["FSD600"], id);
+            uint val = vs.Read<ushort>(vs["FSD600"], id);
             EnableCycle = ((val >> 4) & 1) != 0;
             CycleMininum = vs.Read<int>(vs["FSD619"], id * 2);
             CycleMaxinum = vs.Read<int>(vs["FSD657"], id * 2);

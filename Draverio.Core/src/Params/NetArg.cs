@@ -42,10 +42,10 @@ namespace Draverio.Core.Params
                     data = unchecked((int)0xc0a80101); // 192.168.1.1
                     break;
                 case Enum_NetArg.LocalPort:
-                    data = unchecked((int)0x000007e6); // 2022
+                    data = unchecked(0x000007e6); // 2022
                     break;
                 case Enum_NetArg.PortGet:
-                    data = unchecked((int)0x000007d1); // 2001
+                    data = unchecked(0x000007d1); // 2001
                     break;
                 case Enum_NetArg.TimeoutConnection:
                 case Enum_NetArg.TimeoutRequest:

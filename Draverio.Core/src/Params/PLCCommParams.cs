@@ -400,15 +400,15 @@ namespace Draverio.Core.Params
         {
             int r = offset / 2;
             vs.Write<short>(vs["FSD0"], (short)comtype, r);
-            vs.Write<short>(vs["FSD0"], (short)(baudrate?.ConfigIndex ?? 0), r + 1);
-            vs.Write<short>(vs["FSD0"], (short)(databits?.ConfigIndex ?? 0), r + 2);
-            vs.Write<short>(vs["FSD0"], (short)(stopbits?.ConfigIndex ?? 0), r + 3);
-            vs.Write<short>(vs["FSD0"], (short)(checkcode?.ConfigIndex ?? 0), r + 4);
+            vs.Write<short>(vs["FSD0"], baudrate?.ConfigIndex ?? 0, r + 1);
+            vs.Write<short>(vs["FSD0"], databits?.ConfigIndex ?? 0, r + 2);
+            vs.Write<short>(vs["FSD0"], stopbits?.ConfigIndex ?? 0, r + 3);
+            vs.Write<short>(vs["FSD0"], checkcode?.ConfigIndex ?? 0, r + 4);
             vs.Write<short>(vs["FSD0"], (short)stationnumber, r + 5);
             vs.Write<short>(vs["FSD0"], (short)timeout, r + 6);
             vs.Write<short>(vs["FSD0"], (short)frameinterval, r + 7);
             vs.Write<short>(vs["FSD0"], (short)retranscount, r + 8);
-            vs.Write<short>(vs["FSD0"], (short)(bufferbits?.ConfigIndex ?? 0), r + 9);
+            vs.Write<short>(vs["FSD0"], bufferbits?.ConfigIndex ?? 0, r + 9);
         }
         public void Load(IValSystem vs, int offset)
         {

@@ -976,7 +976,7 @@ namespace Draverio.Core.Params
 				data.WriteByte((byte)exmods.Children.FirstOrDefault().Type.E);
 			}
 			else {
-				data.WriteByte((byte)0);
+				data.WriteByte(0);
 			}
 			data.WriteLog("扩展模块使用数量");
 			data.WriteByte((byte)exmods.ExistCount);
@@ -985,7 +985,7 @@ namespace Draverio.Core.Params
 			data.WriteUShort((ushort)com485.FrameInterval);
 			data.WriteLog("网口模块");
 			//是否存在网口模块
-			data.WriteByte((byte)1);
+			data.WriteByte(1);
 			com2rt.SaveCom2(data);
 			net.Save0(data);
 			data.WriteBool(other.IsHardwareRestore);
@@ -1246,7 +1246,7 @@ namespace Draverio.Core.Params
 			BinaryWriter nbw = new BinaryWriter(ms);
 			nbw.Write((byte)(parent?.Device?.CANModuleType ?? Enum_IExModUnitType.Custom));
 			nbw.Write((byte)ComCAN.StationNumber);
-			nbw.Write((byte)(ComCAN.BaudRate?.ConfigIndex ?? 0));
+			nbw.Write(ComCAN.BaudRate?.ConfigIndex ?? 0);
 			nbw.Write((byte)0);//m_bCANPermanent
 			nbw.Write((ushort)ComCAN.Timeout);
 			nbw.Write((byte)ComCAN.RetransCount);
@@ -1292,7 +1292,7 @@ namespace Draverio.Core.Params
 					nbw.Write(unit.IsUsed);
 					nbw.Write((byte)(unit.Type?.E ?? 0));
 					nbw.Write((byte)unit.NodeId);
-					nbw.Write((byte)(unit.Baudrate?.ConfigIndex ?? 0));
+					nbw.Write(unit.Baudrate?.ConfigIndex ?? 0);
 				}
 				else {
 					nbw.Write(false);

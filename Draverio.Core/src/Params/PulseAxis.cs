@@ -150,7 +150,7 @@ namespace Draverio.Core.Params
         public void Load(IPulseAxis that)
         {
             IsUsed = that.IsUsed;
-            IQList<IPulseArg> thatlist = (IQList<IPulseArg>)that;
+            IQList<IPulseArg> thatlist = that;
             for (int i = 0; i < Count; i++)
             {
                 if (i < thatlist.Count)

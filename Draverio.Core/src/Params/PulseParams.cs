@@ -74,7 +74,7 @@ namespace Draverio.Core.Params
         /// </summary>
         public void Load(IPulseParams that)
         {
-            IQList<IPulseAxis> thatlist = (IQList<IPulseAxis>)that;
+            IQList<IPulseAxis> thatlist = that;
             for (int i = 0; i < Count; i++)
             {
                 if (i < thatlist.Count)

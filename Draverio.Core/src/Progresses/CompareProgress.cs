@@ -56,15 +56,15 @@ namespace Draverio.Core.Progresses
             // block 1 of 2 with the rest empty gives 0.75 + 0.5 = 1.25.
             double v = 0;
             if (this.laddercount > 0)
-                v += (double)this.ladderfinished / (double)this.laddercount;
+                v += (double)this.ladderfinished / this.laddercount;
             if (this.funcblockcount > 0)
-                v += (double)this.funcblockfinished / (double)this.funcblockcount;
+                v += (double)this.funcblockfinished / this.funcblockcount;
             if (this.modbuscount > 0)
-                v += (double)this.modbusfinished / (double)this.modbuscount;
+                v += (double)this.modbusfinished / this.modbuscount;
             if (this.sdomodbuscount > 0)
-                v += (double)this.sdomodbusfinished / (double)this.sdomodbuscount;
+                v += (double)this.sdomodbusfinished / this.sdomodbuscount;
             if (this.paramscount > 0)
-                v += (double)this.paramsfinished / (double)this.paramscount;
+                v += (double)this.paramsfinished / this.paramscount;
             return v;
         }
 

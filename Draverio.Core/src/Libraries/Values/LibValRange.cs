@@ -214,7 +214,7 @@ namespace Draverio.Core.Libraries.Values
         /// The sum is computed in long so that Maxinum = int.MaxValue does not overflow. For
         /// example, with Maxinum 199 and start 150, a request of 100 gives 50.
         /// </summary>
-        protected void _SetCount( int value ) { count = ( int )Math.Min( ( long )value , ( long )Maxinum - start + 1 ); IvProp( "Count" ); }
+        protected void _SetCount( int value ) { count = ( int )Math.Min( value , ( long )Maxinum - start + 1 ); IvProp( "Count" ); }
         protected void _SetShareMode( LibValRangeShareMode value ) { sharemode = value; IvProp( "ShareMode" ); }
 
         // 読込

@@ -80,7 +80,7 @@ namespace Draverio.Core.Programs.Errors
                 // Store throws NullReferenceException.
                 int result = 0;
                 foreach (ErrorWatchItem i in this.errors)
-                    if (((IMonitorViewportElement)i[0]).Store.GetInt() != 0)
+                    if (i[0].Store.GetInt() != 0)
                         result++;
                 return result;
             }
@@ -94,7 +94,7 @@ namespace Draverio.Core.Programs.Errors
                 // Count − 1 are the valid indexes. With SD1 and SD4 nonzero, [0] gives item 1's
                 // message, [1] gives item 4's, and [2] gives an empty string.
                 foreach (ErrorWatchItem i in this.errors)
-                    if (((IMonitorViewportElement)i[0]).Store.GetInt() != 0)
+                    if (i[0].Store.GetInt() != 0)
                         if (id-- == 0)
                             return i.Message;
                 return string.Empty;

@@ -663,7 +663,7 @@ using Draverio.Core.Programs.SFCs;
                         lu.GMId = h0311.dwData[startoffset++];
                         dwit++;
                     }
-                    startoffset = (int)h0311.dwGmIds;
+                    startoffset = h0311.dwGmIds;
                     dwit = 0;
                     foreach (ILadUnit lu in lus)
                     {
@@ -674,7 +674,7 @@ using Draverio.Core.Programs.SFCs;
                             dwit++;
                         }
                     }
-                    startoffset = (int)(h0311.dwGmIds + h0311.dwPulseIds);
+                    startoffset = h0311.dwGmIds + h0311.dwPulseIds;
                     dwit = 0;
                     foreach (ILadUnit lu in lus)
                     {
@@ -685,7 +685,7 @@ using Draverio.Core.Programs.SFCs;
                             dwit++;
                         }
                     }
-                    startoffset = (int)(h0311.dwGmIds + h0311.dwPulseIds + h0311.dwModbusIds);
+                    startoffset = h0311.dwGmIds + h0311.dwPulseIds + h0311.dwModbusIds;
                     dwit = 0;
                     foreach (ILadUnit lu in lus)
                     {

@@ -711,7 +711,7 @@ namespace Draverio.Core.Programs.Ladders
             if (nets != null) foreach (LadNet net in nets) net.Dispose();
             // Every command must implement IDisposable, and every argument must be a LadArgVal.
             // Otherwise the cast throws and the remaining cleanup is skipped.
-            if (cmds != null) foreach (ILadCmd cmd in cmds) ((IDisposable)cmd).Dispose();
+            if (cmds != null) foreach (ILadCmd cmd in cmds) cmd.Dispose();
             if (locals != null) foreach (LadLocalVal local in locals) local.Dispose();
             // The handler is detached before args.Clear so the Reset raised by Clear does not
             // reach OnLadArgCollectionChanged.
@@ -1526,7 +1526,7 @@ namespace Draverio.Core.Programs.Ladders
         /// </summary>
         public void DisposeVirtual(ILadNet net)
         {
-            if (net != null) ((IDisposable)net).Dispose();
+            if (net != null) net.Dispose();
         }
 
         #endregion

@@ -1644,7 +1644,7 @@ namespace Draverio.Core.Programs.Ladders
             foreach (ILadUnit u in GetAll())
             {
                 XElement xu = xc.AddC("InstEle");
-                (u as IXmlObject).Save(xu);
+                u.Save(xu);
             }
         }
 #endregion
@@ -1706,7 +1706,7 @@ namespace Draverio.Core.Programs.Ladders
             bw.Write(us.Count());
             foreach (ILadUnit u in GetAll())
             {
-                (u as IBinaryObject).Save(bw);
+                u.Save(bw);
             }
         }
 #endregion

@@ -2912,7 +2912,7 @@ namespace Draverio.Core.Programs.Ladders
             // Create with the type builds new linked units. Load then copies size, extension and
             // linked unit content into them.
             var lu = Create((LadNet)_parent, Type);
-            lu.Load((ILadUnit)this);
+            lu.Load(this);
             return lu;
         }
         public virtual void Load(ILadUnit that)
@@ -3054,7 +3054,7 @@ namespace Draverio.Core.Programs.Ladders
                 Description = description,
                 CanRead = canread,
                 CanWrite = canwrite,
-                InstanceInputs = { (IList<string>)instances }
+                InstanceInputs = { instances }
             };
             valtype.InvalidateInstances();
             return valtype;
@@ -3084,14 +3084,14 @@ namespace Draverio.Core.Programs.Ladders
             if (fbdtype != null) { FbdUnit = FbdUnit.CreatePure(parent?.FbdNet, fbdtype); }
             if (StlUnit != null)
             {
-                if (StlUnit.LadUnit != null && (object)StlUnit.LadUnit != this) { StlUnit.LadUnit.Dispose(); }
-                if (StlUnit.FbdUnit != null && (object)StlUnit.FbdUnit != FbdUnit) { StlUnit.FbdUnit.Dispose(); }
+                if (StlUnit.LadUnit != null && StlUnit.LadUnit != this) { StlUnit.LadUnit.Dispose(); }
+                if (StlUnit.FbdUnit != null && StlUnit.FbdUnit != FbdUnit) { StlUnit.FbdUnit.Dispose(); }
                 StlUnit.LadUnit = this;
                 StlUnit.FbdUnit = FbdUnit;
             }
             if (FbdUnit != null)
             {
-                if (FbdUnit.LadUnit != null && (object)FbdUnit.LadUnit != this)
+                if (FbdUnit.LadUnit != null && FbdUnit.LadUnit != this)
                 {
                     // The other unit's links are cleared first, so its V3Dispose does not dispose
                     // the block-diagram unit being taken over.
@@ -3099,7 +3099,7 @@ namespace Draverio.Core.Programs.Ladders
                     FbdUnit.LadUnit.StlUnit = null;
                     FbdUnit.LadUnit.Dispose();
                 }
-                if (FbdUnit.StlUnit != null && (object)FbdUnit.StlUnit != StlUnit)
+                if (FbdUnit.StlUnit != null && FbdUnit.StlUnit != StlUnit)
                 {
                     FbdUnit.StlUnit.FbdUnit = null;
                     FbdUnit.StlUnit.LadUnit = null;

@@ -316,7 +316,7 @@ namespace Draverio.Core.Programs.Ladders
             if (Store == null && that.Store == null) return Text.CompareTo(that.Text);
             if (Store != null && that.Store == null) return 1;
             if (Store == null && that.Store != null) return -1;
-            return ((IComparable)Store).CompareTo(that.Store);
+            return Store.CompareTo(that.Store);
         }
         /// <summary>
         /// 更改连接键。
@@ -456,7 +456,7 @@ namespace Draverio.Core.Programs.Ladders
             // holding this unit while the text is analysed. The finally block puts back the
             // previous ladder on every return and on exceptions. If the grandparent is not an
             // ILad, analysis runs with a null ladder.
-            App.VS.Lad = parent?.Parent?.Parent as ILad;
+            App.VS.Lad = parent?.Parent?.Parent;
             try
             {
                 // Demo values use separate analysis and store lookups. After an analysis error,
@@ -1274,7 +1274,7 @@ namespace Draverio.Core.Programs.Ladders
             if (Store == null && that.Store == null) return Text.CompareTo(that.Text);
             if (Store != null && that.Store == null) return 1;
             if (Store == null && that.Store != null) return -1;
-            return ((IComparable)Store).CompareTo(that.Store);
+            return Store.CompareTo(that.Store);
         }
         /// <summary>
         /// 渐变匹距。

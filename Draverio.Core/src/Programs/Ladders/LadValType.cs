@@ -43,7 +43,7 @@ namespace Draverio.Core.Programs.Ladders
         {
             this.e = _e;
             // Starts at the zero value of the enum, whether or not a named member has that value.
-            this.ex = (Enum_ILadValTypeEx)0;
+            this.ex = 0;
             this.name = _name;
             this.instanceinputs = new List<IList<string>>();
             this.instances = new List<LadVal>();

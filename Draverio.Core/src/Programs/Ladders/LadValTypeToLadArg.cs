@@ -27,8 +27,8 @@ namespace Draverio.Core.Programs.Ladders {
             arg = _arg;
             // The argument must also be an ILadLocalVal, because Dat and Name are read through
             // that view of it.
-            Dat = (arg as Draverio.Common.Programs.Ladders.ILadLocalVal).Dat as Draverio.Core.Programs.Values.ValDataType;
-            Name = (arg as Draverio.Common.Programs.Ladders.ILadLocalVal).Name;
+            Dat = arg.Dat as Draverio.Core.Programs.Values.ValDataType;
+            Name = arg.Name;
             FullName = new Draverio.Common.Langs.LangText(Name);
             Description = new Draverio.Common.Langs.LangText(Name);
 

@@ -562,7 +562,7 @@ namespace Draverio.Core.Programs.Modbuses
                 // The counterpart in the compared project is the first table with the same KeyId.
                 // Without one, nothing is compared.
                 if (modbuses != null)
-                    for (int i = 0; i < ((IQList<IModbus>)modbuses).Count; i++)
+                    for (int i = 0; i < modbuses.Count; i++)
                     {
                         IModbus othermodbus = ((IQList<IModbus>)modbuses)[i];
                         int oldid = othermodbus.KeyId;

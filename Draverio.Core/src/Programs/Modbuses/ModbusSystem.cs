@@ -176,7 +176,7 @@ namespace Draverio.Core.Programs.Modbuses
         {
             // Stream layout: a byte 1, an int 0, then the table count as one byte, then each
             // table's index byte followed by its data. Count and index keep only their low 8 bits.
-            data.WriteByte((byte)1);
+            data.WriteByte(1);
             data.WriteInt(0);
             data.WriteByte((byte)Count);
             for (int i = 0; i < Count; i++)

@@ -216,9 +216,9 @@ namespace Draverio.Core.Programs.Modbuses
           break;
       }
       if (((IMonitorViewportElement)v00)?.Store != null && ((IMonitorViewportElement)v01)?.Store != null)
-        delta0 = ((IMonitorViewportElement)v00).Store.GetDelta(((IMonitorViewportElement)v01).Store);
+        delta0 = v00.Store.GetDelta(v01.Store);
       if (((IMonitorViewportElement)v10)?.Store != null && ((IMonitorViewportElement)v11)?.Store != null)
-        delta1 = ((IMonitorViewportElement)v10).Store.GetDelta(((IMonitorViewportElement)v11).Store);
+        delta1 = v10.Store.GetDelta(v11.Store);
       if (delta0 == null) return false;
       if (delta1 == null) return false;
       return delta0.Equals(delta1);
@@ -239,7 +239,7 @@ namespace Draverio.Core.Programs.Modbuses
       _GetDeltas(column, _from, _item0, _item1, out ILadVal v00, out ILadVal v01, out ILadVal v10, out ILadVal v11, out IValStoreDelta delta0, out IValStoreDelta delta1);
       // This is a no-op for column 1, an unknown column, or when either store is missing.
       if (((IMonitorViewportElement)v00)?.Store == null || v01 == null || delta1 == null) return;
-      IValStore _delta = App.VS.GetStore(((IMonitorViewportElement)v00).Store, delta1);
+      IValStore _delta = App.VS.GetStore(v00.Store, delta1);
       if (_delta == null) return;
       if (_delta.IsConst && _delta.Dat.E == Enum_IValDataType.FLOAT)
       {
@@ -310,7 +310,7 @@ namespace Draverio.Core.Programs.Modbuses
       _GetDeltas(column, _from, _item0, _item1, out ILadVal v00, out ILadVal v01, out ILadVal v10, out ILadVal v11, out IValStoreDelta delta0, out IValStoreDelta delta1);
       // Column 1 and unknown columns leave everything null and end here.
       if (((IMonitorViewportElement)v00)?.Store == null || delta1 == null) return string.Empty;
-      IValStore _delta = App.VS.GetStore(((IMonitorViewportElement)v00).Store, delta1, multiply);
+      IValStore _delta = App.VS.GetStore(v00.Store, delta1, multiply);
       if (_delta == null) return string.Empty;
       if (_delta.IsConst && _delta.Dat.E == Enum_IValDataType.FLOAT)
       {

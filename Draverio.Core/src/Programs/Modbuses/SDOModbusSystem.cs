@@ -209,7 +209,7 @@ namespace Draverio.Core.Programs.Modbuses
           data.WriteUShort((ushort)item.SlaveCount.GetInt());
           data.WriteUShort(CommDefines.GetModbusAddress(item.MasteAddress));
           // For a constant node, -1 becomes 65535, which Load reads as "use the node byte".
-          data.WriteUShort((ushort)(item.NodeId.IsConst ? -1 : ((IMonitorViewportElement)item.NodeId).Store.Idx));
+          data.WriteUShort((ushort)(item.NodeId.IsConst ? -1 : item.NodeId.Store.Idx));
         }
       }
     }

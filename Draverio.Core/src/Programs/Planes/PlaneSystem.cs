@@ -39,7 +39,7 @@ namespace Draverio.Core.Programs.Planes
                 Description = description,
                 CanRead = canread,
                 CanWrite = canwrite,
-                InstanceInputs = { (IList<string>)instances },
+                InstanceInputs = { instances },
             };
             // Called after the initializer, so InstanceInputs is already filled when it runs.
             lvt.InvalidateInstances();

@@ -241,22 +241,22 @@ namespace Draverio.Core.Programs.PlsBlocks
         {
             // The tag 251 marks this block, and Load(ICommProjectData) checks for it first. The
             // write order and the width of every field below must match that Load exactly.
-            data.WriteUShort((ushort)251);
+            data.WriteUShort(251);
             data.WriteInt(this.plsid);
             data.WriteByte((byte)this.axisnum);
             // Only the register index is sent, never its prefix. The two bit values go as shorts,
             // so their M index must fit in a short. All other values go as ints.
-            data.WriteShort((short)(this.enregoffset as IMonitorViewportElement).Store.Idx);
-            data.WriteInt((this.curpos as IMonitorViewportElement).Store.Idx);
-            data.WriteInt((this.targefreq as IMonitorViewportElement).Store.Idx);
-            data.WriteInt((this.initposoffset as IMonitorViewportElement).Store.Idx);
-            data.WriteInt((this.steplen as IMonitorViewportElement).Store.Idx);
-            data.WriteInt((this.acctime as IMonitorViewportElement).Store.Idx);
-            data.WriteInt((this.dcctime as IMonitorViewportElement).Store.Idx);
-            data.WriteInt((this.curfreq as IMonitorViewportElement).Store.Idx);
-            data.WriteShort((short)(this.mandec as IMonitorViewportElement).Store.Idx);
-            data.WriteInt((this.startfreq as IMonitorViewportElement).Store.Idx);
-            data.WriteInt((this.maxfreq as IMonitorViewportElement).Store.Idx);
+            data.WriteShort((short)this.enregoffset.Store.Idx);
+            data.WriteInt(this.curpos.Store.Idx);
+            data.WriteInt(this.targefreq.Store.Idx);
+            data.WriteInt(this.initposoffset.Store.Idx);
+            data.WriteInt(this.steplen.Store.Idx);
+            data.WriteInt(this.acctime.Store.Idx);
+            data.WriteInt(this.dcctime.Store.Idx);
+            data.WriteInt(this.curfreq.Store.Idx);
+            data.WriteShort((short)this.mandec.Store.Idx);
+            data.WriteInt(this.startfreq.Store.Idx);
+            data.WriteInt(this.maxfreq.Store.Idx);
         }
         public void Load(ICommProjectData data)
         {
@@ -481,7 +481,7 @@ namespace Draverio.Core.Programs.PlsBlocks
             this.data = _data;
             this.textlist = new string[] { };
             // The edit style follows the register's base type, not the item's default value.
-            if ((this.ladval as IMonitorViewportElement).Store.Bas.E == Enum_IValBaseType.M)
+            if (this.ladval.Store.Bas.E == Enum_IValBaseType.M)
             {
                 this.editstyle = Enum_PlsVirtualAxisItemEditStyle.Bool;
                 this.textlist = new string[] { "False", "True" };
@@ -503,7 +503,7 @@ namespace Draverio.Core.Programs.PlsBlocks
         /// For example, a word value at index 10002 gives "D10002", and a bit at index 1 gives
         /// "M1".
         /// </summary>
-        public string Address { get { return isd ? string.Format("D{0}", (ladval as IMonitorViewportElement).Store.Idx) : string.Format("M{0}", (ladval as IMonitorViewportElement).Store.Idx); } }
+        public string Address { get { return isd ? string.Format("D{0}", ladval.Store.Idx) : string.Format("M{0}", ladval.Store.Idx); } }
         public int Data { get { return data; } set { _SetData(value); } }
         public IList<string> TextList { get { return this.textlist; } }
         /// <summary>

@@ -327,7 +327,7 @@ namespace Draverio.Core.Programs.STLs
                     // A non-empty comment after an operand goes to its Store, if it has one.
                     if (i + 1 < t_jchildss.Count() && !string.IsNullOrEmpty( t_jchildss[i+1] ))
                     {
-                        var     t_s = ((IMonitorViewportElement)t_sunit[t_vid]).Store;
+                        var     t_s = t_sunit[t_vid].Store;
                         if (t_s != null) t_s.Comment = t_jchildss[i+1];
                     }
                 }

@@ -790,7 +790,7 @@ namespace Draverio.Core.Programs.STs
 
                     if (dtype != null)
                     {
-                        if (dtype.IsString() && (object)csr is IStConst)
+                        if (dtype.IsString() && csr is IStConst)
                         {
                             IStConst cnst = (IStConst)(object)csr;
                             string format = GetSprintfFormat(cnst.ToString());

@@ -316,7 +316,7 @@ namespace Draverio.Core.Programs.STs
 			if(Store == null && that.Store != null) {
 				return -1;
 			}
-			return ((IComparable)Store).CompareTo(that.Store);
+			return Store.CompareTo(that.Store);
 		}
 		int IComparable.CompareTo(object other)
 		{
@@ -331,7 +331,7 @@ namespace Draverio.Core.Programs.STs
 			if(Store == null && that.Store != null) {
 				return -1;
 			}
-			return ((IComparable)Store).CompareTo(that.Store);
+			return Store.CompareTo(that.Store);
 		}
 
 

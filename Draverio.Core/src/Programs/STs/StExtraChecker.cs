@@ -92,7 +92,7 @@ namespace Draverio.Core.Programs.STs
                 if (this.parent != null && this.parent.ProgramType == Common.Programs.STs.Enum_StProgramType.function && !string.IsNullOrEmpty(this.parent.FunctionName) && this.parent.FunctionName.Equals(nametext, StringComparison.CurrentCultureIgnoreCase))
                 {
                     name.DataContext = this.parent;
-                    name.Type = CreateStType((ISt)this.parent, tools);
+                    name.Type = CreateStType(this.parent, tools);
                     return;
                 }
 
@@ -337,7 +337,7 @@ namespace Draverio.Core.Programs.STs
                                 ILadUnit ladunit = this.CreateLadUnit(unittypeh, expr);
                                 expr.DataContext = ladunit;
                                 // An instruction call used as an expression is always typed BOOL.
-                                expr.Type = this.CreateStType((IValDataType)ValDataType.Get(Enum_IValDataType.BOOL), tools);
+                                expr.Type = this.CreateStType(ValDataType.Get(Enum_IValDataType.BOOL), tools);
                                 // The expected element count is the name, plus EN, plus one per
                                 // operand of the instruction. An instruction with 3 operands needs
                                 // exactly 5 elements.
@@ -747,7 +747,7 @@ namespace Draverio.Core.Programs.STs
         /// <returns>梯形图单元</returns>
         protected ILadUnit CreateLadUnit(ILadUnitType unittype)
         {
-            return LadUnit.Create((LadNet)null, unittype as LadUnitType);
+            return LadUnit.Create(null, unittype as LadUnitType);
         }
 
         /// <summary>

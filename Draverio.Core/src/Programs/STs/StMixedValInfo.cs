@@ -486,7 +486,7 @@ namespace Draverio.Core.Programs.STs
             // With a bound prototype the comparison is delegated to it. Two unbound St2ValInfo
             // objects compare as equal. An unbound one compared with a bound St2ValInfo, or with
             // any other IValInfo, returns -1 and so sorts first.
-            if (Prototype != null) return ((IComparable<IValInfo>)Prototype).CompareTo(other);
+            if (Prototype != null) return Prototype.CompareTo(other);
             if (other is St2ValInfo)
             {
                 if (((St2ValInfo)other).Prototype != null) return -1;
@@ -902,7 +902,7 @@ namespace Draverio.Core.Programs.STs
             // Same rule as St2ValInfo: a bound prototype decides the comparison. Two unbound
             // St2ValStore objects compare as 0. An unbound store compared with anything else
             // returns -1.
-            if (Prototype != null) return ((IComparable)Prototype).CompareTo(other);
+            if (Prototype != null) return Prototype.CompareTo(other);
             if (other is St2ValStore)
             {
                 if (((St2ValStore)other).Prototype != null) return -1;

@@ -489,7 +489,7 @@ namespace Draverio.Core.Programs.Values
 					error = new ValError(Enum_IValError.Overflow,
 						talker?.GetMessage(Enum_IValError.Overflow, this, text, vs));
 				}
-				else return vs.Dat.E == Enum_IValDataType.WORD ? (int)(short)valI : (int)(ushort)valI;
+				else return vs.Dat.E == Enum_IValDataType.WORD ? (int)(short)valI : (ushort)valI;
 				break;
 
 			case Enum_IValDataType.DWORD:
@@ -504,7 +504,7 @@ namespace Draverio.Core.Programs.Values
 					error = new ValError(Enum_IValError.Overflow,
 						talker?.GetMessage(Enum_IValError.Overflow, this, text, vs));
 				}
-				else return vs.Dat.E == Enum_IValDataType.UDWORD ? (object)(uint)valI : (int)valI;
+				else return vs.Dat.E == Enum_IValDataType.UDWORD ? (uint)valI : (int)valI;
 				break;
 
 			case Enum_IValDataType.FLOAT:

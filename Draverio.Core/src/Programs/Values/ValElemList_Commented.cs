@@ -209,7 +209,7 @@ public class ValElemList_Commented: IQList<IValElemItem>, IDisposable
 	{
 		// While the controller communication thread is alive, events leave Count and the cursor
 		// untouched.
-		if( ((IMThread)App.MC.Com).IsAlive ){ return; }
+		if( App.MC.Com.IsAlive ){ return; }
 		
 		if(    !(list is ValElemList_All)
 			&& !(list is ValElemList_Base ))

@@ -159,7 +159,7 @@ public class ValElemList_Used: IQList<IValElemItem>, IDisposable
 	{
 		// While the controller communication thread is alive, events are ignored and Count keeps
 		// its last value.
-		if( ((IMThread)App.MC.Com).IsAlive ){ return; }
+		if( App.MC.Com.IsAlive ){ return; }
 		
 		// Every event kind triggers a full recount, and Count is never adjusted incrementally.
 		if( list is ValElemList_All )

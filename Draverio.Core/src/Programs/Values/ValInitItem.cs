@@ -193,7 +193,7 @@ namespace Draverio.Core.Programs.Values {
                 return;
             }
             if (Store.Dat.SizeOf == 4) {
-                cb.WriteLine("*((uint32_t*)(&{0})) = 0x{1:X8};", value, (uint)binarywrite);
+                cb.WriteLine("*((uint32_t*)(&{0})) = 0x{1:X8};", value, binarywrite);
                 return;
             }
         }

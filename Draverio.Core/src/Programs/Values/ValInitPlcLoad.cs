@@ -86,7 +86,7 @@ namespace Draverio.Core.Programs.Values {
             // the first entry.
             Bas = BasList.FirstOrDefault(_bas => _bas.ToString().Equals(bastext)) ?? BasList.FirstOrDefault();
             Dat = DatList.FirstOrDefault(_dat => _dat.ToString().Equals(dattext)) ?? DatList.FirstOrDefault();
-            Start = (int)hd.dwStart; Count = (int)hd.dwCount;
+            Start = hd.dwStart; Count = hd.dwCount;
         }
 
         /// <summary>プロパティが変更された時に発生します。</summary>

@@ -383,15 +383,15 @@ namespace Draverio.Core.Programs.Values
             }
             if (val is short)
             {
-                return (int)((short)val);
+                return (short)val;
             }
             if (val is ushort)
             {
-                return (int)((ushort)val);
+                return (ushort)val;
             }
             if (val is byte)
             {
-                return (int)((byte)val);
+                return (byte)val;
             }
             return 0;
         }
@@ -417,11 +417,11 @@ namespace Draverio.Core.Programs.Values
             }
             if (val is ushort)
             {
-                return (uint)((ushort)val);
+                return (ushort)val;
             }
             if (val is byte)
             {
-                return (uint)((byte)val);
+                return (byte)val;
             }
             return 0U;
         }
@@ -443,7 +443,7 @@ namespace Draverio.Core.Programs.Values
                 return (float)val;
             }
             // Non-float values go through GetInt, so uint values above int.MaxValue turn negative.
-            return (float)GetInt();
+            return GetInt();
         }
         public string GetText()
         {

@@ -82,7 +82,7 @@ namespace Draverio.Core.Programs.Values
 			labeldict = new RBTree<string, IValInfo>();
 			// Each system keeps its own clones of the base types, and _SetDevice loads device data
 			// into these clones rather than into ValBaseType.List. Keys are the base names.
-			basedict = ValBaseType.List.Select(b => b.Clone()).ToDictionary(b => ((IValBaseType)b).ToString());
+			basedict = ValBaseType.List.Select(b => b.Clone()).ToDictionary(b => b.ToString());
 			// A second set of clones for the monitoring device, indexed by base enum value in
 			// ValBaseType.List order.
 			basedict_moni = ValBaseType.List.Select(b => b.Clone()).Cast<IValBaseType>().ToList();
@@ -2146,7 +2146,7 @@ namespace Draverio.Core.Programs.Values
 				ushort u2 = Read<ushort>(vi2);
 				u = (u & 0xFFFF) | ((uint)u2 << 16);
 			}
-			if (typeof(T) == typeof(uint)) return (T)(object)(uint)(u);
+			if (typeof(T) == typeof(uint)) return (T)(object)u;
 			if (typeof(T) == typeof(int)) return (T)(object)(int)(u);
 			if (typeof(T) == typeof(float))
 			{
@@ -2233,7 +2233,7 @@ namespace Draverio.Core.Programs.Values
 				}
 				if (typeof(T) == typeof(ushort)) return (T)(object)(ushort)val;
 				if (typeof(T) == typeof(short)) return (T)(object)(short)val;
-				if (typeof(T) == typeof(uint)) return (T)(object)(uint)val;
+				if (typeof(T) == typeof(uint)) return (T)(object)val;
 				if (typeof(T) == typeof(int)) return (T)(object)(int)val;
 				return default(T);
 			}
@@ -2324,9 +2324,9 @@ namespace Draverio.Core.Programs.Values
 			}
 			else
 			{
-				if (val is byte) { vi.Binary = (uint)(byte)(object)val; return; }
-				if (val is char) { vi.Binary = (uint)(char)(object)val; return; }
-				if (val is ushort) { vi.Binary = (uint)(ushort)(object)val; return; }
+				if (val is byte) { vi.Binary = (byte)(object)val; return; }
+				if (val is char) { vi.Binary = (char)(object)val; return; }
+				if (val is ushort) { vi.Binary = (ushort)(object)val; return; }
 				if (val is short) { vi.Binary = (uint)(short)(object)val; return; }
 				// CV at index 200 and up keeps a whole 32-bit value in one entry, so the write is
 				// not split.
@@ -2807,7 +2807,7 @@ namespace Draverio.Core.Programs.Values
 							var currdata = depends.Select(_depend => _depend.Binary).ToArray();
 							foreach (var vi in depends)
 							{
-								var vs = vi.GetStore((IValBaseType)ValBaseType.NULL, 0, (IValDataType)ValDataType.DWord, (IValAccessType)ValAccessType.Normal, 0, false);
+								var vs = vi.GetStore(ValBaseType.NULL, 0, ValDataType.DWord, ValAccessType.Normal, 0, false);
 								if (vs != null) vs.Value = Read(vs);
 							}
 							// An element that was not read in the previous pass is flagged changed

@@ -1166,7 +1166,7 @@ namespace Draverio.Core.Programs.Converts.Logics
                     if (_result != null)
                         _tempexpr.Add(_result);
                     for (int _i = _initindex; _i <= _index; _i++)
-                        _tempexpr.Add(children[_i] as LogicExpr);
+                        _tempexpr.Add(children[_i]);
                     _result = _tempexpr;
                     _initindex = _index + 1;
                 }

@@ -122,7 +122,7 @@ namespace Draverio.Core.Programs.FuncBlocks.Trees
 		}
 		ICodeTree ICodeTree.Parent
 		{
-			get { return (ICodeTree)Parent; }
+			get { return Parent; }
 			set { Parent = (CodeTree)value; }
 		}
 		public CodeTreeFormat Format

@@ -644,7 +644,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
             {
                 count1 += unitadd[i] != null && unitadd[i].IsLeft ? 1 : 0;
             }
-            for (int i = 2; i < ((IQList<IFbdVal>)that).Count; i++)
+            for (int i = 2; i < that.Count; i++)
             {
                 count2 += ((IQList<IFbdVal>)that)[i] != null && ((IQList<IFbdVal>)that)[i].IsRight ? 1 : 0;
             }
@@ -669,7 +669,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
             {
                 count1 += unitadd[i] != null && unitadd[i].IsRight ? 1 : 0;
             }
-            for (int i = 2; i < ((IQList<IFbdVal>)that).Count; i++)
+            for (int i = 2; i < that.Count; i++)
             {
                 count2 += ((IQList<IFbdVal>)that)[i] != null && ((IQList<IFbdVal>)that)[i].IsLeft ? 1 : 0;
             }

@@ -138,7 +138,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
                         // Stretches the clone down to maxy and puts its last pin on the bottom
                         // row. Example: Y = 2 and maxy = 6 give height 5 and pin Y 4.
                         neu.Height = maxy - neu.Y + 1;
-                        ((IQList<IFbdVal>)neu)[((IQList<IFbdVal>)neu).Count - 1].Y = neu.Height - 1;
+                        ((IQList<IFbdVal>)neu)[neu.Count - 1].Y = neu.Height - 1;
                     }
                     else
                     {
@@ -178,7 +178,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
                 int maxy;
                 int miny;
                 int ymax;
-                valid = ((IQList<IFbdVal>)cur).Count;
+                valid = cur.Count;
                 miny = cur.Y + cur.Height;
                 maxy = miny;
                 ymax = net.Knocker(cur.X, cur.X + cur.Width - 1, cur.Y, cur.Y + cur.Height - 1, Enum_FbdDirection.Up).Y - 1;
@@ -211,7 +211,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
                         cmdg.Cmds.Add(cr);
                     }
                     neu.Height = maxy - neu.Y + 1;
-                    ((IQList<IFbdVal>)neu)[((IQList<IFbdVal>)neu).Count - 1].Y = neu.Height - 1;
+                    ((IQList<IFbdVal>)neu)[neu.Count - 1].Y = neu.Height - 1;
                     cmdg.Cmds.Add(cu1);
                 }
                 return cmdg.Redo();
@@ -248,7 +248,7 @@ namespace Draverio.Core.Programs.Ladders.Cmds
                 return this;
             if (!un.IsBase)
                 return this;
-            if (((IQList<IFbdVal>)un).Count <= 3)
+            if (un.Count <= 3)
                 return this;
             if (v == null)
                 return this;

@@ -23,7 +23,7 @@ namespace  Draverio.Core.Programs.Ladders.Cmds
 			Common.Programs.Ladders.ILad lad = cursys?.Lad;
 			// The value system points at this ladder while the change runs, and the finally block
 			// restores the previous ladder even on an exception.
-			if (cursys != null) { cursys.Lad = (Common.Programs.Ladders.ILad)parent; }
+			if (cursys != null) { cursys.Lad = parent; }
 			try
 			{
 				foreach (LadUnit cu in LadRemoves)

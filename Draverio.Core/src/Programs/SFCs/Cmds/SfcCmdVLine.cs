@@ -44,7 +44,7 @@ namespace Draverio.Core.Programs.SFCs.Cmds
             // The analyzer checks the whole column span before anything is placed; if it rejects
             // the line, nothing is occupied and the base command's Redo result is returned
             // instead.
-            Common.Programs.SFCs.Analyses.ISfcContext c = (Common.Programs.SFCs.Analyses.ISfcContext)parent.VerticalAnalyzer(x, y0, y1).AssertInsert(linetype);
+            Common.Programs.SFCs.Analyses.ISfcContext c = parent.VerticalAnalyzer(x, y0, y1).AssertInsert(linetype);
             if (!c.IsValid) return base.Redo();
 
             // The occupy command spans column x only, from row y0 to row y1, which matches the
