@@ -97,15 +97,15 @@ namespace Draverio.Core.Params
 				if (device.Series.E == Draverio.Common.Programs.Devices.Enum_DeviceSeries.CLK100_LM00)
 					return false;
 				// Valid only if at least one module slot has a non-empty type list.
-				var flag = false;
+				var hastypes = false;
 				foreach (var item in this.children)
 				{
 					if (item.TypeList.Count > 0)
-						flag = true;
-					if (flag)
+						hastypes = true;
+					if (hastypes)
 						break;
 				}
-				return flag;
+				return hastypes;
 			}
 		}
 		public		bool						IsPluginValid

@@ -792,12 +792,11 @@ namespace Draverio.Core.Programs.Values
         protected
             Common.Programs.Values.IValStore _GetNullPtrStore(Common.Programs.Values.IValDataType dat)
         {
-            Common.Programs.Values.IValStore store = new ValStore(this)
+            return new ValStore(this)
             {
                 Dat = dat as ValDataType,
                 Acc = ValAccessType.NullPtr,
             };
-            return store;
         }
         protected
             Common.Programs.Values.IValStore _GetStringStore(string text)

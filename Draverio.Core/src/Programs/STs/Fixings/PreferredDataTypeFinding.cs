@@ -239,10 +239,10 @@ namespace Draverio.Core.Programs.STs.Fixings
                 // Reaching any of these ancestors ends the search with BOOL.
                 if (obj is IStIf || obj is IStIfCase || obj is IStWhile || obj is IStRepeat)
                 {
-                    var type0 = new Draverio.Core.STs.Variables.StDataType(core);
-                    type0.Text = "BOOL";
+                    var booltype = new Draverio.Core.STs.Variables.StDataType(core);
+                    booltype.Text = "BOOL";
 
-                    error.DataType = type0;
+                    error.DataType = booltype;
                     return;
                 }
 
