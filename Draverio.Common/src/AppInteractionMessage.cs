@@ -401,7 +401,7 @@ namespace Draverio.Common
                 case TYPE_NULL:
                     return null;
                 case TYPE_BYTE:
-                    return (Byte)data[rlen++];
+                    return data[rlen++];
                 case TYPE_WORD:
                     // Bytes are reassembled from the highest index down, which reverses the
                     // little-endian write: 34 12 becomes 0x1234.

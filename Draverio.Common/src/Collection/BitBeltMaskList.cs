@@ -87,7 +87,7 @@ namespace Draverio.Common.Collection
             {
                 // The mask is built in long so a full 32-bit span (1L << 32) does not wrap as it
                 // would in uint.
-                return ((long)(masks[il1] >> il2) & ((1L << (jl2 - il2 + 1)) - 1)) != 0;
+                return ((masks[il1] >> il2) & ((1L << (jl2 - il2 + 1)) - 1)) != 0;
             }
             else
             {
@@ -97,7 +97,7 @@ namespace Draverio.Common.Collection
                 {
                     return true;
                 }
-                if (((long)masks[jl1] & ((1L << (jl2 + 1)) - 1)) != 0)
+                if ((masks[jl1] & ((1L << (jl2 + 1)) - 1)) != 0)
                 {
                     return true;
                 }

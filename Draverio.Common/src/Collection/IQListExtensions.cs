@@ -15,7 +15,7 @@ namespace Draverio.Common.Collection
             )
         {
             // Wraps the IQList in a read-only IList view so the IList overload does the search.
-            return GetUniqueName((IList<T>)new QListFace<T>(list), _basename, _getname, _this);
+            return GetUniqueName(new QListFace<T>(list), _basename, _getname, _this);
         }
         public static string GetUniqueName<T>
             ( this List<T> list

@@ -760,7 +760,7 @@ namespace Draverio.Common.DXF
             this.Points.Clear();
             for (int i = 0; i <= Accuracy; i++)
             {
-                var t = (double)i / (double)Accuracy;
+                var t = (double)i / Accuracy;
                 var p = this.Func(t);
                 this.Points.Add(p);
             }

@@ -176,7 +176,7 @@ namespace Draverio.Common.Maths
                         byte srclb = data[(y * srcstride) + (x * 3) + 0];
                         byte srclg = data[(y * srcstride) + (x * 3) + 1];
                         byte srclr = data[(y * srcstride) + (x * 3) + 2];
-                        byte srca = (byte)255;
+                        byte srca = 255;
                         data[(y * srcstride) + (x * 4) + 0] = srclb;
                         data[(y * srcstride) + (x * 4) + 1] = srclg;
                         data[(y * srcstride) + (x * 4) + 2] = srclr;

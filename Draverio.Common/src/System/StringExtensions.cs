@@ -33,7 +33,7 @@ namespace System
             {
                 str_t2 = str_t;
                 // Example: "ab中" counts 1, 1, 2, so the width after each char is 1, 2, 4.
-                str_t += ((((int)s[i]) & 0xFF00) != 0) ? 2 : 1;
+                str_t += (((s[i]) & 0xFF00) != 0) ? 2 : 1;
                 if (str_t > length)
                 {
                     // The cut drops one or two characters before i so the marker has room;

@@ -149,7 +149,7 @@ namespace Draverio.Common.UI
 				nameof(ColumnWidth),
 				typeof(double),
 				typeof(MListGrid),
-				new PropertyMetadata((double)64d, OnPropertyChanged_ColumnWidth));
+				new PropertyMetadata(64d, OnPropertyChanged_ColumnWidth));
 		public double ColumnWidth
 		{
 			get { return (double)GetValue(ColumnWidthProperty); }
@@ -264,7 +264,7 @@ namespace Draverio.Common.UI
 				new PropertyMetadata(null, OnPropertyChanged_SelectedItem));
 		public object SelectedItem
 		{
-			get { return (object)GetValue(SelectedItemProperty); }
+			get { return GetValue(SelectedItemProperty); }
 			private set { SetValue(SelectedItemProperty, value); }
 		}
 		private static void OnPropertyChanged_SelectedItem(DependencyObject d, DependencyPropertyChangedEventArgs e)
@@ -305,7 +305,7 @@ namespace Draverio.Common.UI
 				nameof(SelectedRow),
 				typeof(int),
 				typeof(MListGrid),
-				new PropertyMetadata((int)-1, OnPropertyChanged_SelectedRow));
+				new PropertyMetadata(-1, OnPropertyChanged_SelectedRow));
 		public int SelectedRow
 		{
 			get { return (int)GetValue(SelectedRowProperty); }
@@ -327,7 +327,7 @@ namespace Draverio.Common.UI
 				nameof(SelectedColumn),
 				typeof(int),
 				typeof(MListGrid),
-				new PropertyMetadata((int)-1, OnPropertyChanged_SelectedColumn));
+				new PropertyMetadata(-1, OnPropertyChanged_SelectedColumn));
 		public int SelectedColumn
 		{
 			get { return (int)GetValue(SelectedColumnProperty); }

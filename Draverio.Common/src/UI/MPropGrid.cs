@@ -31,7 +31,7 @@ namespace Draverio.Common.UI
 				new PropertyMetadata(null, OnPropertyChanged_Source));
 		public object Source
 		{
-			get { return (object)GetValue(SourceProperty); }
+			get { return GetValue(SourceProperty); }
 			set { SetValue(SourceProperty, value); }
 		}
 		private static void OnPropertyChanged_Source(DependencyObject d, DependencyPropertyChangedEventArgs e)

@@ -106,7 +106,7 @@ namespace Draverio.Common.UI{
 				if(maximal<1){
 					continue;
 				}//if(maximal<1)
-				SetPixel(ix,0,(byte)255,color);
+				SetPixel(ix,0,255,color);
 			}//ix:logical
 			Int32Rect rect=new Int32Rect(0,0,sizex,sizey);
 			bitmap.Lock();

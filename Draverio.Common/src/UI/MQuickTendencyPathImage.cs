@@ -75,11 +75,11 @@ namespace Draverio.Common.UI
             if (bitmap == null) return;
             int size = iy * bitmap.BackBufferStride + ix * 4;
             byte* pdata = (byte*)bitmap.BackBuffer;
-            byte* pb = (byte*)pdata + size + 0;
-            byte* pg = (byte*)pdata + size + 1;
-            byte* pr = (byte*)pdata + size + 2;
-            byte* pa = (byte*)pdata + size + 3;
-            *pa = *pr = *pg = *pb = (byte)0;
+            byte* pb = pdata + size + 0;
+            byte* pg = pdata + size + 1;
+            byte* pr = pdata + size + 2;
+            byte* pa = pdata + size + 3;
+            *pa = *pr = *pg = *pb = 0;
 
             bitmap.AddDirtyRect(new Int32Rect(ix, iy, 1, 1));
         }
@@ -220,7 +220,7 @@ namespace Draverio.Common.UI
                         }
                         for (int y = iymin0; y <= iymax0; y++)
                         {
-                            SetPixel(i, y, (byte)255, c);
+                            SetPixel(i, y, 255, c);
                         }
                     }
                 }

@@ -50,7 +50,7 @@ namespace Draverio.Common.UI {
 		public static readonly DependencyProperty OriginContentProperty = DependencyProperty.Register("OriginContent", typeof(object), typeof(MTopLeveMenuItemView), new PropertyMetadata(null, OnPropertyChanged_OriginContent));
 		/// <summary>コンテントを取得・設定します。</summary>
 		public object OriginContent {
-			get { return (object)base.GetValue(MTopLeveMenuItemView.OriginContentProperty); }
+			get { return base.GetValue(MTopLeveMenuItemView.OriginContentProperty); }
 			set { base.SetValue(MTopLeveMenuItemView.OriginContentProperty, value); }
 		}
 		/// <summary>元のコンテントプロパティが更新されたときに呼ばれます。</summary>

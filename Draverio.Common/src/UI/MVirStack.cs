@@ -221,7 +221,7 @@ namespace Draverio.Common.UI
             {
                 int v_RangeX = GetHiddenWidth();
                 // The logical bar value is (X + VX) over the number of possible first columns.
-                SB_H.Value = ((int)X + VX) / v_RangeX;
+                SB_H.Value = (X + VX) / v_RangeX;
             }
 
             // unlock
@@ -274,7 +274,7 @@ namespace Draverio.Common.UI
             else
             {
                 int v_RangeH = GetHiddenHeight();
-                SB_V.Value = ((int)Y + VY) / v_RangeH;
+                SB_V.Value = (Y + VY) / v_RangeH;
             }
 
             // unlock
@@ -365,7 +365,7 @@ namespace Draverio.Common.UI
             else
             {
                 int v_RangeX = GetHiddenWidth();
-                SB_H.Value = ((int)X + VX) / v_RangeX;
+                SB_H.Value = (X + VX) / v_RangeX;
             }
 
             // unlock
@@ -424,7 +424,7 @@ namespace Draverio.Common.UI
             else
             {
                 int v_RangeH = GetHiddenHeight();
-                SB_V.Value = ((int)Y + VY) / v_RangeH;
+                SB_V.Value = (Y + VY) / v_RangeH;
             }
 
             // unlock
@@ -1441,8 +1441,8 @@ namespace Draverio.Common.UI
                 // In logical mode the bar value is the fractional first row divided by the number
                 // of possible first rows, so it runs from 0 to 1.
                 int v_HiddenHeight = GetHiddenHeight();
-                SB_V.Value = ((int)Y + VY) / v_HiddenHeight;
-                SB_V.ViewportSize = (double)VH / (double)v_HiddenHeight;
+                SB_V.Value = (Y + VY) / v_HiddenHeight;
+                SB_V.ViewportSize = (double)VH / v_HiddenHeight;
             }
 
 
@@ -1499,8 +1499,8 @@ namespace Draverio.Common.UI
             else
             {
                 int v_HiddenWidth = GetHiddenWidth();
-                SB_H.Value = ((int)X + VX) / v_HiddenWidth;
-                SB_H.ViewportSize = (double)VW / (double)v_HiddenWidth;
+                SB_H.Value = (X + VX) / v_HiddenWidth;
+                SB_H.ViewportSize = (double)VW / v_HiddenWidth;
             }
 
 
@@ -2123,7 +2123,7 @@ namespace Draverio.Common.UI
                         X = v_X2;
                         VX = v_VX;
 
-                        SB_H.Value = (X + VX) / (double)v_HiddenWidth;
+                        SB_H.Value = (X + VX) / v_HiddenWidth;
                     }
 
                     // update padding
@@ -2275,7 +2275,7 @@ namespace Draverio.Common.UI
                         Y = v_Y2;
                         VY = v_VY;
 
-                        SB_V.Value = (Y + VY) / (double)v_HiddenHeight;
+                        SB_V.Value = (Y + VY) / v_HiddenHeight;
                     }
 
                     // update padding

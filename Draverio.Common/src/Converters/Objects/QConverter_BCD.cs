@@ -24,7 +24,7 @@ namespace Draverio.Common.Converters.Objects {
             src %= 100;
             rlt |= (ushort)((byte)(src / 10) << 4);
             src %= 10;
-            rlt |= (ushort)src;
+            rlt |= src;
             return rlt;
         }
     }

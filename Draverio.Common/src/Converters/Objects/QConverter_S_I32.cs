@@ -92,13 +92,13 @@ namespace Draverio.Common.Converters.Objects
                 if( c == '-' )
                     b = true;
                 if( c >= '0' && c <= '9' )
-                    r = (uint)((long)r * nbase + (c - '0'));
+                    r = (uint)(r * nbase + (c - '0'));
                 else if( c >= 'a' && c <= 'z' )
-                    r = (uint)((long)r * nbase + (c - 'a' + 10));
+                    r = (uint)(r * nbase + (c - 'a' + 10));
                 else if( c >= 'A' && c <= 'Z' )
-                    r = (uint)((long)r * nbase + (c - 'A' + 10));
+                    r = (uint)(r * nbase + (c - 'A' + 10));
             }
-            ulong rt = (ulong)r;
+            ulong rt = r;
             int k;
             if( !b )
                 k = 1;
@@ -130,8 +130,8 @@ namespace Draverio.Common.Converters.Objects
             // have been written.
             while( i-- > 0 || n > 0 )
             {
-                int t = (int)((long)n % nbase);
-                n = (uint)((long)n / nbase);
+                int t = (int)(n % nbase);
+                n = (uint)(n / nbase);
                 sb.Append( (char)(t < 10 ? t + '0' : t + 'A' - 10) );
             }
             if( nbase == 10 && target < 0 )

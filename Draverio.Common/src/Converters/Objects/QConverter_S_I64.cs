@@ -86,7 +86,7 @@ namespace Draverio.Common.Converters.Objects
                 else if( c >= 'A' && c <= 'Z' )
                     r = (ulong)((long)r * nbase + (c - 'A' + 10));
             }
-            ulong rt = (ulong)r;
+            ulong rt = r;
             int k;
             if( !b )
                 k = 1;
@@ -113,7 +113,7 @@ namespace Draverio.Common.Converters.Objects
             while( i-- > 0 || n > 0 )
             {
                 int t = (int)(n % (ulong)nbase);
-                n = (ulong)(n / (ulong)nbase);
+                n = (n / (ulong)nbase);
                 sb.Append( (char)(t < 10 ? t + '0' : t + 'A' - 10) );
             }
             if( nbase == 10 && target < 0 )

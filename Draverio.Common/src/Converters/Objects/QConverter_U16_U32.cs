@@ -11,7 +11,7 @@ namespace Draverio.Common.Converters.Objects
     {
         public uint ToTarget( ushort src )
         {
-            return (uint)src;
+            return src;
         }
 
         public ushort ToSource( uint src )

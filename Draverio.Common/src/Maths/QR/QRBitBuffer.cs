@@ -21,7 +21,7 @@ namespace Draverio.Common.Maths.QR {
             if (len == 0) return;
             for (int i = 0; i < len; i++) {
                 bool t = ((bin >> (len - i - 1)) & 1) != 0;
-                if (bitlast == 0) bytes.Add((byte)0);
+                if (bitlast == 0) bytes.Add(0);
                 if (t) bytes[bytes.Count() - 1] |= (byte)(0x80 >> bitlast);
                 this.bitlast = (bitlast + 1) & 7;
             }

@@ -117,9 +117,9 @@ namespace Draverio.Common.Maths.QR {
             }
             // 填充数据流
             while (qb.GetBytesCount() < capacity) {
-                qb.Add((uint)QRUtils.PAD0, 8);
+                qb.Add(QRUtils.PAD0, 8);
                 if (qb.GetBytesCount() >= capacity) break;
-                qb.Add((uint)QRUtils.PAD1, 8);
+                qb.Add(QRUtils.PAD1, 8);
                 if (qb.GetBytesCount() >= capacity) break;
             }
             // 核算纠错码

@@ -290,7 +290,7 @@ namespace System.Windows
                 GradientStop t = nts[i];
                 // Example: tick 3 of tickmax 4 moves each stop's colour 75% of the way from source
                 // to target.
-                t.Color = WPFExtends.ColorGradientTransform(f.Color, t.Color, (double)tick / (double)tickmax);
+                t.Color = WPFExtends.ColorGradientTransform(f.Color, t.Color, (double)tick / tickmax);
             }
 
             LinearGradientBrush linearbrush = null;

@@ -98,7 +98,7 @@ namespace Draverio.Common.UI.Colors
             {
                 SolidColorBrush brush = (SolidColorBrush)Brush;
                 // A is 0..255 and the slider is 0..1. For example, A = 191 gives about 0.749.
-                Alpha = ((float)brush.Color.A) / 255.0;
+                Alpha = (brush.Color.A) / 255.0;
             }
             ignorealphachanged = false;
             //--</Alpha>--
@@ -350,7 +350,7 @@ namespace Draverio.Common.UI.Colors
             if (PalatteStopBrush is SolidColorBrush)
             {
                 SolidColorBrush brush = (SolidColorBrush)PalatteStopBrush;
-                PalatteStopAlpha = ((float)brush.Color.A) / 255.0;
+                PalatteStopAlpha = (brush.Color.A) / 255.0;
             }
             ignorepstopalphachanged = false;
         }

@@ -370,7 +370,7 @@ namespace Draverio.Common.UI.ComboBoxs
                 case HorizontalAlignment.Center:
                     // Example: Dimension.X 10, width 200, popup width 120 gives left = 10 + 80 / 2
                     // = 50.
-                    Canvas.SetLeft(this, Dimension.X + (Dimension.Width - width) / (double)2);
+                    Canvas.SetLeft(this, Dimension.X + (Dimension.Width - width) / 2);
                     break;
             }
             switch (VerticalAlignment)
@@ -382,7 +382,7 @@ namespace Draverio.Common.UI.ComboBoxs
                     Canvas.SetTop(this, Dimension.Bottom - height);
                     break;
                 case VerticalAlignment.Center:
-                    Canvas.SetTop(this, Dimension.Y + (Dimension.Height - height) / (double)2);
+                    Canvas.SetTop(this, Dimension.Y + (Dimension.Height - height) / 2);
                     break;
             }
         }

@@ -69,7 +69,7 @@ namespace Draverio.Common.UI.DataGrids
 		public object Header
 		{
 			set { SetValue(HeaderProperty, value); }
-			get { return (object)GetValue(HeaderProperty); }
+			get { return GetValue(HeaderProperty); }
 		}
 		private static void OnPropertyChanged_Header(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{

@@ -200,7 +200,7 @@ namespace Draverio.Common.UI.DataGrids
         {
             // The grid is looked up in the visual tree each time the ruler loads. A ruler moved to
             // another grid therefore picks up that grid's template and items.
-            parent = (this as DependencyObject).FindAncestor<MDataGrid>();
+            parent = this.FindAncestor<MDataGrid>();
             // Initialize builds the pool only once. On later loads it just rebinds the cells to
             // the current rows.
             panel.Initialize();

@@ -200,7 +200,7 @@ namespace Draverio.Common.UI.DataGrids
         #region UIElement overrides
         void OnLoaded(object sender, RoutedEventArgs e)
         {
-            parent = (this as DependencyObject).FindAncestor<MDataGrid>();
+            parent = this.FindAncestor<MDataGrid>();
             panel.Initialize();
             UpdateInnerMargin();
         }

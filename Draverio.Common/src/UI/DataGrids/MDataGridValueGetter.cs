@@ -13,7 +13,7 @@ namespace Draverio.Common.UI.DataGrids
 		public object Value
 		{
 			set { SetValue(ValueProperty, value); }
-			get { return (object)GetValue(ValueProperty); }
+			get { return GetValue(ValueProperty); }
 		}
 		private static void OnPropertyChanged_Value(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{

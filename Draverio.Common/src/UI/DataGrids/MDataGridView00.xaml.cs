@@ -52,9 +52,9 @@ namespace Draverio.Common.UI.DataGrids
 			// root stays null until OnLoaded, so the constructor call always uses the static
 			// defaults. After load, the grid's brush list entries are used whenever they are
 			// non-null.
-			this.Background = !ismousedown ? (Brush)root?.GetBrushListItem(15) ?? Background_Default : (Brush)root?.GetBrushListItem(17) ?? Background_MouseDown;
+			this.Background = !ismousedown ? root?.GetBrushListItem(15) ?? Background_Default : root?.GetBrushListItem(17) ?? Background_MouseDown;
 			// The pressed border has no grid override and always uses BorderBrush_MouseDown.
-			this.BorderBrush = !ismousedown ? (Brush)root?.GetBrushListItem(16) ?? BorderBrush_Default : BorderBrush_MouseDown;
+			this.BorderBrush = !ismousedown ? root?.GetBrushListItem(16) ?? BorderBrush_Default : BorderBrush_MouseDown;
 			this.BorderThickness = BorderThickness_Default;
 		}
 		protected override void OnPropertyChanged(DependencyPropertyChangedEventArgs e)

@@ -175,7 +175,7 @@ namespace Draverio.Common.UI.ToolBars {
         /// 获取/设置标题。标题可以为UIElement类型。
         /// </summary>
         public object Header {
-            get { return (object)this.GetValue(HeaderProperty); }
+            get { return this.GetValue(HeaderProperty); }
             set { this.SetValue(HeaderProperty, value); }
         }
         /// <summary>
