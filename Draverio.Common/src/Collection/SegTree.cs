@@ -104,12 +104,12 @@ namespace Draverio.Common.Collection
             {
                 return null;
             }
-            uint flag = ubit_max;
+            uint bit = ubit_max;
             SegNode<TValue> now = root;
-            while (flag != 0 && now != null)
+            while (bit != 0 && now != null)
             {
-                now = (ukey & flag) == 0 ? now.Left : now.Right;
-                flag >>= 1;
+                now = (ukey & bit) == 0 ? now.Left : now.Right;
+                bit >>= 1;
             }
             return now;
         }
@@ -138,11 +138,11 @@ namespace Draverio.Common.Collection
                 root = node;
                 root.Update();
             }
-            uint flag = ubit_max;
+            uint bit = ubit_max;
             SegNode<TValue> now = root;
-            while (flag != 0 && now != null)
+            while (bit != 0 && now != null)
             {
-                if ((ukey & flag) == 0)
+                if ((ukey & bit) == 0)
                 {
                     if (now.Left == null)
                     {
@@ -158,7 +158,7 @@ namespace Draverio.Common.Collection
                     }
                     now = now.Right;
                 }
-                flag >>= 1;
+                bit >>= 1;
             }
             // The slot is stored on the leaf so that range searches can compare slots through
             // First and Last.

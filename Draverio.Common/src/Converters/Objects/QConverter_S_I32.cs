@@ -39,15 +39,15 @@ namespace Draverio.Common.Converters.Objects
         public bool Assert( string text )
         {
             ulong t = 0;
-            bool b1 = false;
-            bool b2 = true;
+            bool negative = false;
+            bool noDigits = true;
             foreach( char c in text )
             {
                 if( c == '-' )
                 {
-                    if( !b2 )
+                    if( !noDigits )
                         return false;
-                    b1 = true;
+                    negative = true;
                 }
                 else
                 {
@@ -64,14 +64,14 @@ namespace Draverio.Common.Converters.Objects
                         return false;
                     t *= (ulong)nbase;
                     t += n;
-                    b2 = false;
+                    noDigits = false;
                 }
             }
-            if( b2 )
+            if( noDigits )
                 return false;
             // Any bit at 31 or above is out of range, except exactly 2^31 when the text is
             // negative.
-            if( ((t >> 31) != 0 && !(t == 0x80000000 && b1)) )
+            if( ((t >> 31) != 0 && !(t == 0x80000000 && negative)) )
                 return false;
             return true;
         }

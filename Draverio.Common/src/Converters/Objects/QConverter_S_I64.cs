@@ -29,15 +29,15 @@ namespace Draverio.Common.Converters.Objects
         public bool Assert( string text )
         {
             ulong t = 0;
-            bool b1 = false;
-            bool b2 = true;
+            bool negative = false;
+            bool noDigits = true;
             foreach( char c in text )
             {
                 if( c == '-' )
                 {
-                    if( !b2 )
+                    if( !noDigits )
                         return false;
-                    b1 = true;
+                    negative = true;
                     continue;
                 }
                 ulong n = 0;
@@ -55,12 +55,12 @@ namespace Draverio.Common.Converters.Objects
                     return false;
                 t *= (ulong)nbase;
                 t += n;
-                b2 = false;
+                noDigits = false;
             }
-            if( b2 )
+            if( noDigits )
                 return false;
             // Any bit at 63 is out of range, except exactly 2^63 when the text is negative.
-            if( ((t >> 63) != 0 && !(t == 0x8000000000000000UL && b1)) )
+            if( ((t >> 63) != 0 && !(t == 0x8000000000000000UL && negative)) )
                 return false;
             return true;
         }

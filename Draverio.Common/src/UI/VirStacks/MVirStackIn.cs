@@ -404,7 +404,7 @@ namespace Draverio.Common.UI.VirStacks {
 		protected override Size MeasureOverride (Size sz) {
 			double ww = 0;
 			double hh = 0;
-			bool flag = false;
+			bool measuredByParent = false;
 			// A zero or negative size skips the work and keeps the sizes from the previous pass.
 			if (sz.Width <= 0 || sz.Height <= 0) {
 				return base.MeasureOverride(sz);
@@ -432,7 +432,7 @@ namespace Draverio.Common.UI.VirStacks {
 				// on their own below.
 				if (!Attached.LockHorizontal || !Attached.LockVertical) {
 					if (Attached.LockVertical) {
-						flag = true;
+						measuredByParent = true;
 						for (int h = 0; h < H; h++) {
 							HelperH obj = new HelperH(this, h);
 							Size s = helper.MeasureHelpH(obj, sz);
@@ -441,7 +441,7 @@ namespace Draverio.Common.UI.VirStacks {
 						}
 					}
 					else if (Attached.LockHorizontal) {
-						flag = true;
+						measuredByParent = true;
 						for (int v = 0; v < W; v++) {
 							HelperV obj = new HelperV(this, v);
 							Size s = helper.MeasureHelpV(obj, sz);
@@ -450,7 +450,7 @@ namespace Draverio.Common.UI.VirStacks {
 						}
 					}
 					else {
-						flag = true;
+						measuredByParent = true;
 						Helper2D obj = new Helper2D(this);
 						Size s = helper.MeasureHelp2D(obj, sz);
 						ww = s.Width;
@@ -462,7 +462,7 @@ namespace Draverio.Common.UI.VirStacks {
 				for (int vx = 0; vx < W; vx++) {
 					UIElement el = this[vx, vy];
 					if (el != null) {
-						if (!flag) {
+						if (!measuredByParent) {
 							// Cells get unlimited space, so each one reports its natural size; the
 							// largest in each column and row becomes that track's size.
 							el?.Measure(new Size(double.PositiveInfinity, double.PositiveInfinity));
@@ -472,7 +472,7 @@ namespace Draverio.Common.UI.VirStacks {
 					}
 				}
 			}
-			if (!flag) {
+			if (!measuredByParent) {
 				for (int vx = 0; vx < W; vx++) {
 					if (vx >= uws.Count()) {
 						break;
