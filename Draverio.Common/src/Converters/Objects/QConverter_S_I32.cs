@@ -39,15 +39,15 @@ namespace Draverio.Common.Converters.Objects
         public bool Assert( string text )
         {
             ulong t = 0;
-            bool b1 = false;
-            bool b2 = true;
+            bool negative = false;
+            bool noDigits = true;
             foreach( char c in text )
             {
                 if( c == '-' )
                 {
-                    if( !b2 )
+                    if( !noDigits )
                         return false;
-                    b1 = true;
+                    negative = true;
                 }
                 else
                 {
@@ -64,14 +64,14 @@ namespace Draverio.Common.Converters.Objects
                         return false;
                     t *= (ulong)nbase;
                     t += n;
-                    b2 = false;
+                    noDigits = false;
                 }
             }
-            if( b2 )
+            if( noDigits )
                 return false;
             // Any bit at 31 or above is out of range, except exactly 2^31 when the text is
             // negative.
-            if( ((t >> 31) != 0 && !(t == 0x80000000 && b1)) )
+            if( ((t >> 31) != 0 && !(t == 0x80000000 && negative)) )
                 return false;
             return true;
         }
@@ -92,13 +92,13 @@ namespace Draverio.Common.Converters.Objects
                 if( c == '-' )
                     b = true;
                 if( c >= '0' && c <= '9' )
-                    r = (uint)((long)r * nbase + (c - '0'));
+                    r = (uint)(r * nbase + (c - '0'));
                 else if( c >= 'a' && c <= 'z' )
-                    r = (uint)((long)r * nbase + (c - 'a' + 10));
+                    r = (uint)(r * nbase + (c - 'a' + 10));
                 else if( c >= 'A' && c <= 'Z' )
-                    r = (uint)((long)r * nbase + (c - 'A' + 10));
+                    r = (uint)(r * nbase + (c - 'A' + 10));
             }
-            ulong rt = (ulong)r;
+            ulong rt = r;
             int k;
             if( !b )
                 k = 1;
@@ -130,8 +130,8 @@ namespace Draverio.Common.Converters.Objects
             // have been written.
             while( i-- > 0 || n > 0 )
             {
-                int t = (int)((long)n % nbase);
-                n = (uint)((long)n / nbase);
+                int t = (int)(n % nbase);
+                n = (uint)(n / nbase);
                 sb.Append( (char)(t < 10 ? t + '0' : t + 'A' - 10) );
             }
             if( nbase == 10 && target < 0 )

@@ -29,15 +29,15 @@ namespace Draverio.Common.Converters.Objects
         public bool Assert( string text )
         {
             ulong t = 0;
-            bool b1 = false;
-            bool b2 = true;
+            bool negative = false;
+            bool noDigits = true;
             foreach( char c in text )
             {
                 if( c == '-' )
                 {
-                    if( !b2 )
+                    if( !noDigits )
                         return false;
-                    b1 = true;
+                    negative = true;
                     continue;
                 }
                 ulong n = 0;
@@ -55,12 +55,12 @@ namespace Draverio.Common.Converters.Objects
                     return false;
                 t *= (ulong)nbase;
                 t += n;
-                b2 = false;
+                noDigits = false;
             }
-            if( b2 )
+            if( noDigits )
                 return false;
             // Any bit at 63 is out of range, except exactly 2^63 when the text is negative.
-            if( ((t >> 63) != 0 && !(t == 0x8000000000000000UL && b1)) )
+            if( ((t >> 63) != 0 && !(t == 0x8000000000000000UL && negative)) )
                 return false;
             return true;
         }
@@ -86,7 +86,7 @@ namespace Draverio.Common.Converters.Objects
                 else if( c >= 'A' && c <= 'Z' )
                     r = (ulong)((long)r * nbase + (c - 'A' + 10));
             }
-            ulong rt = (ulong)r;
+            ulong rt = r;
             int k;
             if( !b )
                 k = 1;
@@ -113,7 +113,7 @@ namespace Draverio.Common.Converters.Objects
             while( i-- > 0 || n > 0 )
             {
                 int t = (int)(n % (ulong)nbase);
-                n = (ulong)(n / (ulong)nbase);
+                n = (n / (ulong)nbase);
                 sb.Append( (char)(t < 10 ? t + '0' : t + 'A' - 10) );
             }
             if( nbase == 10 && target < 0 )
