@@ -386,7 +386,7 @@ namespace Draverio.Common.Collection {
         /// Returns the same snapshot as the generic enumerator.
         /// </summary>
         public IEnumerator GetEnumerator() {
-            return (this).Cast<KeyValuePair<TKey, TValue>>().GetEnumerator();
+            return this.Cast<KeyValuePair<TKey, TValue>>().GetEnumerator();
         }
         public int IndexOf(TKey key) {
             return futex.Invoke(()=> {

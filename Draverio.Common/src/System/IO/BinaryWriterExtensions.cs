@@ -53,7 +53,7 @@ namespace System.IO
             bw.BaseStream.Position = loc;
             // The length leaves out the 4 byte field itself, e.g. Enter at 10 and Leave at 50
             // stores 36, matching the reader's boundary at 14 + 36.
-            bw.Write((ori - loc - 4));
+            bw.Write(ori - loc - 4);
             bw.BaseStream.Position = ori;
             mis.RemoveAt(mis.Count() - 1);
         }
