@@ -2495,7 +2495,7 @@ namespace AlmeRo
 				}
 				foreach (var sr in DeviceSeries.List)
 				{
-					((DeviceSeries)sr).SortDevices();
+					(sr).SortDevices();
 				}
 			}
 		}
@@ -2511,7 +2511,7 @@ namespace AlmeRo
 				.Where((dev) => dev != null && dev.IsUsed));
 			foreach (var sr in DeviceSeries.List)
 			{
-				((DeviceSeries)sr).SortDevices();
+				(sr).SortDevices();
 			}
 		}
 
@@ -3757,14 +3757,14 @@ namespace AlmeRo
 			{
 				screen.View.Message = Draverio.Common.Properties.Resources.Startup_LoadingMainCore;
 			}
-			Draverio.Common.App.MC = (IMainCore)new MainCore(needResra);
+			Draverio.Common.App.MC = new MainCore(needResra);
 			if (screen != null)
 			{
 				screen.View.Message = Draverio.Common.Properties.Resources.Startup_LoadingMainWindow;
 			}
 			// MW must be set before LoadXmls, whose menu and toolbar groups cast it to MainWindow.
-			IMainWindow mw = needResra ? (IMainWindow)new VirtualMainWindow() : (IMainWindow)new MainWindow();
-			Draverio.Common.App.MW = mw as IMainWindow;
+			IMainWindow mw = needResra ? new VirtualMainWindow() : new MainWindow();
+			Draverio.Common.App.MW = mw;
 
 			(Draverio.Common.App.MC.DownRunner as DownloadRunner).HookWin32Event();
 

@@ -117,7 +117,7 @@ namespace Draverio
                     MCModbusBase mv = _MonitorReadPackageMC(mvs);
                     if (isusb)
                     {
-                        cpacks.Add(new MCUsbCmdHandleRegPackage(mv as MCRawDataPackage));
+                        cpacks.Add(new MCUsbCmdHandleRegPackage(mv));
                     }
                     else
                     {
@@ -237,11 +237,11 @@ namespace Draverio
                     return;
                 }
                 ILadArgVal la = store.Parent as ILadArgVal;
-                if (!(la as ILadLocalVal).IsValueDetermined)
+                if (!(la).IsValueDetermined)
                 {
                     return;
                 }
-                IValStore vs = (la as ILadLocalVal).GetDeterminedStore(store);
+                IValStore vs = (la).GetDeterminedStore(store);
                 if (vs == null)
                 {
                     return;

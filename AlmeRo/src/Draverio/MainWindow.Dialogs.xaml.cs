@@ -503,8 +503,8 @@ namespace Draverio
             // owned it is activated, so focus returns to the layer underneath.
             if (ctx.BackScreen != null)
             {
-                var wind = ((Window)ctx.BackScreen).Owner;
-                ((Window)ctx.BackScreen).Close();
+                var wind = (ctx.BackScreen).Owner;
+                (ctx.BackScreen).Close();
                 ctx.BackScreen = null;
                 if (wind != null)
                 {

@@ -254,7 +254,7 @@ namespace Draverio
 
                 }
 
-                MaximizeSize = (Size)sizeInfo.NewSize;
+                MaximizeSize = sizeInfo.NewSize;
                 MaximizeTopLeftFixed = (Vector)pnt;
             }
         }

@@ -167,23 +167,23 @@ namespace Draverio
             accessment.FlashUseds.Add(memoryused);
 
             //FLASH剩余空间
-            double steppercent = (double)Math.Min(accessment.StepCount, MemoryAccessmentBuilder.STAYED_STEP_ZEROPOINT) / (double)MemoryAccessmentBuilder.STAYED_STEP_ZEROPOINT;
+            double steppercent = (double)Math.Min(accessment.StepCount, MemoryAccessmentBuilder.STAYED_STEP_ZEROPOINT) / MemoryAccessmentBuilder.STAYED_STEP_ZEROPOINT;
             double stepremain0 = 1.0 - steppercent;
             double stepremain = MemoryAccessmentBuilder.STAYED_STEP_MAX - accessment.StepCount;
             // Scales current steps by the ratio of free flash to the flash taken by the user
             // binary and project file. With usedflashsize zero this divides by zero and the double
             // becomes infinity or NaN before the int cast.
-            double stepremain2 = (double)accessment.StepCount * (double)(flashsize - usedflashsize) / usedflashsize;
+            double stepremain2 = (double)accessment.StepCount * (flashsize - usedflashsize) / usedflashsize;
             stepremain *= stepremain0;
             stepremain2 *= steppercent;
             accessment.StepRemains = (int)(stepremain + stepremain2);
 
             // Same blend as for steps, using STAYED_LINE_ZEROPOINT and STAYED_LINE_MAX. For
             // example 1000 lines gives 0.8*(12000-1000) + 0.2*(1000*free/used).
-            double linepercent = (double)Math.Min(accessment.LineCount, MemoryAccessmentBuilder.STAYED_LINE_ZEROPOINT) / (double)MemoryAccessmentBuilder.STAYED_LINE_ZEROPOINT;
+            double linepercent = (double)Math.Min(accessment.LineCount, MemoryAccessmentBuilder.STAYED_LINE_ZEROPOINT) / MemoryAccessmentBuilder.STAYED_LINE_ZEROPOINT;
             double lineremain0 = 1.0 - linepercent;
             double lineremain = MemoryAccessmentBuilder.STAYED_LINE_MAX - accessment.LineCount;
-            double lineremain2 = (double)accessment.LineCount * (double)(flashsize - usedflashsize) / usedflashsize;
+            double lineremain2 = (double)accessment.LineCount * (flashsize - usedflashsize) / usedflashsize;
             lineremain *= lineremain0;
             lineremain2 *= linepercent;
             accessment.LineRemains = (int)(lineremain + lineremain2);
@@ -282,7 +282,7 @@ namespace Draverio
                     useram.ByteStart = bytestart;
                     // Computed in long because appbssend may fall below bsskeymin plus bytestart.
                     // A negative count is then passed through the int cast.
-                    useram.ByteCount = (int)((long)(appbssend - bsskeymin) - bytestart);
+                    useram.ByteCount = (int)((appbssend - bsskeymin) - bytestart);
                     accessment.UserRamUseds.Add(useram);
                 }
                 else

@@ -154,7 +154,7 @@ namespace Draverio
 					var action = new CommAction(new CommTestPackage());
 					action.Retry = 5;
 					com.Add(action);
-					return (ICommError)null;
+					return null;
 				}
 				catch (Exception)
 				{

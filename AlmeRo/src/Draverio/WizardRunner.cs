@@ -94,7 +94,7 @@ namespace Draverio
             switch (_core?.Mode?.E)
             {
                 case Enum_ValElemMode.NewTable:
-                    MW.DispatcherInvoke((Action)(() => { ves.Create(_core.TableName); }));
+                    MW.DispatcherInvoke((() => { ves.Create(_core.TableName); }));
                     break;
                 case Enum_ValElemMode.NewItem:
                     // prog1 is null when the project's progress is not a WizardProgress, and in
@@ -102,7 +102,7 @@ namespace Draverio
                     // branch.
                     prog1.Length = _core.MultiCount;
                     IValElemTabItem tab = null;
-                    MW.DispatcherInvoke((Action)(() => { tab = MW.GetValElemTabItem(); }));
+                    MW.DispatcherInvoke((() => { tab = MW.GetValElemTabItem(); }));
                     // The tab is fetched on the UI thread. If there is none, nothing is gathered
                     // and the progress length stays as set above.
                     if (tab != null) using (ves.Frozener())
@@ -146,7 +146,7 @@ namespace Draverio
                                     prog1.Done++;
                                 }
                             }
-                            MW.DispatcherInvoke((Action)(() =>
+                            MW.DispatcherInvoke((() =>
                             {
                                 // Rows are added only when neither the old nor the current list of
                                 // the tab is a ValElemList_Base or ValElemList_All. Otherwise the
@@ -187,7 +187,7 @@ namespace Draverio
                     // comments or lists are touched.
                     if (ex_units.Count() == 0)
                     {
-                        MW.DispatcherInvoke((Action)(() => { MW.ShowUnder(Resources.Message_NoRelatedUnit); }));
+                        MW.DispatcherInvoke((() => { MW.ShowUnder(Resources.Message_NoRelatedUnit); }));
                         break;
                     }
                     // Labels and comments are written onto the device infos before the lists are
@@ -209,7 +209,7 @@ namespace Draverio
                         }
                         if (list == null)
                         {
-                            MW.DispatcherInvoke((Action)(() => { list = ves.Create(listname); }));
+                            MW.DispatcherInvoke((() => { list = ves.Create(listname); }));
                         }
                         // Only user lists are cleared and filled. _LadUnit_AddToValElem ignores
                         // any other kind of list, so such a list is left as it is.
@@ -244,14 +244,14 @@ namespace Draverio
             switch (_core?.Mode?.E)
             {
                 case Enum_ValInitMode.NewTable:
-                    MW.DispatcherInvoke((Action)(() => { vis.Create(_core.TableName); }));
+                    MW.DispatcherInvoke((() => { vis.Create(_core.TableName); }));
                     break;
                 case Enum_ValInitMode.NewItem:
                     using (ves.Frozener())
                     {
                         prog1.Length = _core.MultiCount;
                         IValInitTabItem tab = null;
-                        MW.DispatcherInvoke((Action)(() => { tab = MW.GetValInitTabItem(); }));
+                        MW.DispatcherInvoke((() => { tab = MW.GetValInitTabItem(); }));
                         IValBaseType vzb = _core.Vzb;
                         if (!_core.IsVz) vzb = ValBaseType.NULL;
                         List<IValStore> stores = new List<IValStore>();
@@ -280,7 +280,7 @@ namespace Draverio
                                 prog1.Done++;
                             }
                         }
-                        MW.DispatcherInvoke((Action)(() => { tab.Create(stores); }));
+                        MW.DispatcherInvoke((() => { tab.Create(stores); }));
                     }
                     break;
                 case Enum_ValInitMode.TECAM:
@@ -305,7 +305,7 @@ namespace Draverio
                         );
                     if (ex_units.Count() == 0)
                     {
-                        MW.DispatcherInvoke((Action)(() => { MW.ShowUnder(Resources.Message_NoRelatedUnit); }));
+                        MW.DispatcherInvoke((() => { MW.ShowUnder(Resources.Message_NoRelatedUnit); }));
                         break;
                     }
                     if (_core.AutoGenLabel) _LadUnit_AutoGenLabels(ex_units);
@@ -323,7 +323,7 @@ namespace Draverio
                         }
                         if (list == null)
                         {
-                            MW.DispatcherInvoke((Action)(() => { list = vis.Create(listname); }));
+                            MW.DispatcherInvoke((() => { list = vis.Create(listname); }));
                         }
                         // Reusing the list clears all of its earlier entries before the units are
                         // added again.
@@ -362,14 +362,14 @@ namespace Draverio
             switch (_core?.Mode?.E)
             {
                 case Enum_ValMoniMode.NewTable:
-                    MW.DispatcherInvoke((Action)(() => { vms.Create(_core.TableName); }));
+                    MW.DispatcherInvoke((() => { vms.Create(_core.TableName); }));
                     break;
                 case Enum_ValMoniMode.NewItem:
                     using (ves.Frozener())
                     {
                         prog1.Length = _core.MultiCount;
                         IValMoniTabItem tab = null;
-                        MW.DispatcherInvoke((Action)(() => { tab = MW.GetValMoniTabItem(); }));
+                        MW.DispatcherInvoke((() => { tab = MW.GetValMoniTabItem(); }));
                         IValBaseType vzb = _core.Vzb;
                         if (!_core.IsVz) vzb = ValBaseType.NULL;
                         List<IValStore> stores = new List<IValStore>();
@@ -398,7 +398,7 @@ namespace Draverio
                                 prog1.Done++;
                             }
                         }
-                        MW.DispatcherInvoke((Action)(() => { tab.InsertAtSelection(stores); }));
+                        MW.DispatcherInvoke((() => { tab.InsertAtSelection(stores); }));
                     }
                     break;
                 case Enum_ValMoniMode.Quick:
@@ -436,7 +436,7 @@ namespace Draverio
                         // the system always holds at least one list.
                         if (_core.RemoveAll)
                         {
-                            MW.DispatcherInvoke((Action)(() =>
+                            MW.DispatcherInvoke((() =>
                             {
                                 // The lists are copied to an array first, so the collection is not
                                 // changed while it is being looped over.
@@ -782,7 +782,7 @@ namespace Draverio
                             // The network range covers both ends, so N0 = 2 and N1 = 5 gives a
                             // progress length of 4.
                             progress.Length = (n1 - n0) + 1;
-                            MW.DispatcherInvoke((Action)(() => { list = vms.Create(curlad.Name); }));
+                            MW.DispatcherInvoke((() => { list = vms.Create(curlad.Name); }));
                             // Notifications are turned off while rows are added in bulk and turned
                             // back on at the end.
                             list.IsListObserved = false;
@@ -850,7 +850,7 @@ namespace Draverio
                             HashSet<KeyValuePair<IValInfo, int>> vzb_added = new HashSet<KeyValuePair<IValInfo, int>>();
                             HashSet<KeyValuePair<IValInfo, int>> vzw_added = new HashSet<KeyValuePair<IValInfo, int>>();
                             IValMoniList list = null;
-                            MW.DispatcherInvoke((Action)(() => { list = vms.Create(_core.TableName); }));
+                            MW.DispatcherInvoke((() => { list = vms.Create(_core.TableName); }));
                             list.IsListObserved = false;
                             progress.Length = vs.GetInfos().Count();
                             tablelist = list;
@@ -931,7 +931,7 @@ namespace Draverio
                                             // get no list.
                                             if (!lad_list.TryGetValue(lad, out list))
                                             {
-                                                MW.DispatcherInvoke((Action)(() => { list = vms.Create(lad.Name); }));
+                                                MW.DispatcherInvoke((() => { list = vms.Create(lad.Name); }));
                                                 list.IsListObserved = false;
                                                 lad_list.Add(lad, list);
                                             }
@@ -944,7 +944,7 @@ namespace Draverio
                                             if (vzw_lads.Contains(key3) || vzw_devs.Contains(key4)) continue;
                                             if (!lad_list.TryGetValue(lad, out list))
                                             {
-                                                MW.DispatcherInvoke((Action)(() => { list = vms.Create(lad.Name); }));
+                                                MW.DispatcherInvoke((() => { list = vms.Create(lad.Name); }));
                                                 list.IsListObserved = false;
                                                 lad_list.Add(lad, list);
                                             }
@@ -956,7 +956,7 @@ namespace Draverio
                                     {
                                         if (!lad_list.TryGetValue(lad, out list))
                                         {
-                                            MW.DispatcherInvoke((Action)(() => { list = vms.Create(lad.Name); }));
+                                            MW.DispatcherInvoke((() => { list = vms.Create(lad.Name); }));
                                             list.IsListObserved = false;
                                             lad_list.Add(lad, list);
                                         }
@@ -974,7 +974,7 @@ namespace Draverio
                             if (sfc_devs.Count() > 0)
                             {
                                 IValMoniList list = null;
-                                MW.DispatcherInvoke((Action)(() => { list = vms.Create("SFC"); }));
+                                MW.DispatcherInvoke((() => { list = vms.Create("SFC"); }));
                                 list.IsListObserved = false;
                                 foreach (int d in sfc_devs.ToArray())
                                 {
@@ -1017,7 +1017,7 @@ namespace Draverio
                                     _val.Store.Vzb != null &&
                                     _val.Store.Vzb.E != Enum_IValBaseType.NULL
                                 );
-                                MW.DispatcherInvoke((Action)(() =>
+                                MW.DispatcherInvoke((() =>
                                 {
                                     // One list per owner device, named "RTC_" followed by its
                                     // display name. The claimed range matches the offsets used in
@@ -1111,7 +1111,7 @@ namespace Draverio
                         );
                     if (ex_units.Count() == 0)
                     {
-                        MW.DispatcherInvoke((Action)(() => { MW.ShowUnder(Resources.Message_NoRelatedUnit); }));
+                        MW.DispatcherInvoke((() => { MW.ShowUnder(Resources.Message_NoRelatedUnit); }));
                         break;
                     }
                     if (_core.AutoGenLabel) _LadUnit_AutoGenLabels(ex_units);
@@ -1129,7 +1129,7 @@ namespace Draverio
                         }
                         if (list == null)
                         {
-                            MW.DispatcherInvoke((Action)(() => { list = vms.Create(listname); }));
+                            MW.DispatcherInvoke((() => { list = vms.Create(listname); }));
                         }
                         list.Clear();
                         foreach (ILadUnit unit in ex_units)
@@ -1166,7 +1166,7 @@ namespace Draverio
                     {
                         prog1.Length = _core.MultiCount;
                         IValPathTabItem tab = null;
-                        MW.DispatcherInvoke((Action)(() => { tab = MW.GetValPathTabItem(); }));
+                        MW.DispatcherInvoke((() => { tab = MW.GetValPathTabItem(); }));
                         IValBaseType vzb = _core.Vzb;
                         if (!_core.IsVz) vzb = ValBaseType.NULL;
                         List<IValStore> stores = new List<IValStore>();
@@ -1195,7 +1195,7 @@ namespace Draverio
                                 prog1.Done++;
                             }
                         }
-                        MW.DispatcherInvoke((Action)(() => { tab.Create(stores); }));
+                        MW.DispatcherInvoke((() => { tab.Create(stores); }));
                     }
                     break;
             }
@@ -1285,7 +1285,7 @@ namespace Draverio
                     // unit creates is handled.
                     foreach (var valinits in
                         create.ValueInitializes.Concat(
-                        (IEnumerable<IGrouping<string, object>>)
+                        
                         create.ValueReadonlys)
                         )
                     {
@@ -1442,7 +1442,7 @@ namespace Draverio
                 }
                 if (elist == null)
                 {
-                    MW.DispatcherInvoke((Action)(() => { elist = ves.Create(listname); }));
+                    MW.DispatcherInvoke((() => { elist = ves.Create(listname); }));
                 }
                 // A list that already exists with the same name is emptied and filled again, so
                 // running the wizard again replaces its contents instead of adding to them.
@@ -1482,7 +1482,7 @@ namespace Draverio
                 }
                 if (ilist == null)
                 {
-                    MW.DispatcherInvoke((Action)(() => { ilist = vis.Create(listname); }));
+                    MW.DispatcherInvoke((() => { ilist = vis.Create(listname); }));
                 }
                 // Same rule for initial-value lists: the earlier contents are dropped before the
                 // unit is added.
@@ -1522,7 +1522,7 @@ namespace Draverio
                 }
                 if (mlist == null)
                 {
-                    MW.DispatcherInvoke((Action)(() => { mlist = vms.Create(listname); }));
+                    MW.DispatcherInvoke((() => { mlist = vms.Create(listname); }));
                 }
                 // Same rule for monitor lists: the earlier contents are dropped before the unit's
                 // devices are added.

@@ -108,7 +108,7 @@ namespace Draverio.MarkDown
                             foreach (string _input in _inputs)
                             {
                                 // Inputs with no base register, or a NULL base, add nothing.
-                                var _ana = new ValAna((ValSystem)null, _input);
+                                var _ana = new ValAna(null, _input);
                                 if (_ana.Bas == null || _ana.Bas.E == Enum_IValBaseType.NULL)
                                 {
                                     continue;
@@ -702,7 +702,7 @@ namespace Draverio.MarkDown
             }
             // Every other pair of types goes through a full logic build. The cast requires
             // _logiccore to be a LogicCore, and the enum cast does not change the value.
-            var _result = new LogicNet((LogicCore)_logiccore, _net) { TargetType = (Enum_ProgramType)_newtype };
+            var _result = new LogicNet((LogicCore)_logiccore, _net) { TargetType = _newtype };
             _result.Build();
             // The target view is always rebuilt. The view of the current type is also rebuilt when
             // the type is kept (_tochanged false), so both sides stay consistent.
