@@ -190,7 +190,7 @@ namespace Draverio
             var net = (lad as Lad)?.Nets?.FirstOrDefault((_net) => _net.BPIDStart <= bpid && bpid < _net.BPIDStart + _net.BPIDCount);
             // Takes the first child, in order, whose ladder unit has a BPID at or above the paused
             // one. Children without a ladder unit are skipped.
-            var unit = (net?.StlNet as StlNet)?.Children?.FirstOrDefault((_stlunit) => _stlunit?.LadUnit != null && _stlunit.LadUnit.BPID >= bpid);
+            var unit = (net?.StlNet)?.Children?.FirstOrDefault((_stlunit) => _stlunit?.LadUnit != null && _stlunit.LadUnit.BPID >= bpid);
 
             var simspot = Common.Programs.Ladders.SpotBoards.Enum_LadSpotBoardCore.Pause;
             // An exception outranks error IDs 122 and 123. Anything else is an ordinary pause and
