@@ -359,7 +359,7 @@ namespace Draverio.View.Mains.Compares
 
 		public object SelectedTarget
 		{
-			get { return (object)GetValue(SelectedTargetProperty); }
+			get { return GetValue(SelectedTargetProperty); }
 			set { SetValue(SelectedTargetProperty, value); }
 		}
 		private static void OnPropertyChanged_SelectedTarget(DependencyObject d, DependencyPropertyChangedEventArgs e)
@@ -633,7 +633,7 @@ namespace Draverio.View.Mains.Compares
 				if(stb10 != null)
 				{
 					stb10.Difference = stb_diff;
-					stb10.DifferenceList = (IList<Common.Compares.Ladders.ISTBDifference>)stb_diff_list;
+					stb10.DifferenceList = stb_diff_list;
 				}
 			}
 
@@ -652,7 +652,7 @@ namespace Draverio.View.Mains.Compares
 				if(stb11 != null)
 				{
 					stb11.Difference = stb_diff;
-					stb11.DifferenceList = (IList<Common.Compares.Ladders.ISTBDifference>)stb_diff_list;
+					stb11.DifferenceList = stb_diff_list;
 				}
 			}
 

@@ -418,7 +418,7 @@ namespace Draverio.View.Mains.Finds
                 // source value.
                 for (int i = unit.Count; i+1 < replace.Count; i++)
                 {
-                    string t = replace[i + 1].GetText((ILadVal)null);
+                    string t = replace[i + 1].GetText(null);
                     args.Add(t);
                 }
                 return ret;

@@ -74,7 +74,7 @@ namespace Draverio.View.Mains.Finds
                     lad = ladnet == null ? null : ladnet.Parent;
                     // Unknown shapes, or a unit lacking Type or Shape, clear the icon so none from
                     // an earlier result remains.
-                    switch (unit == null ? (Enum_ILadUnitShape?)null : unit.Type?.Shape?.E)
+                    switch (unit == null ? null : unit.Type?.Shape?.E)
                     {
                         case Enum_ILadUnitShape.Input: this.UI_Icon.Source = FindResultView.Icon_UnitIn; break;
                         case Enum_ILadUnitShape.Output: this.UI_Icon.Source = FindResultView.Icon_UnitOut; break;

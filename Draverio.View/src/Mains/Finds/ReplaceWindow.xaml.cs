@@ -102,7 +102,7 @@ namespace Draverio.View.Mains.Finds
         private void Replace(IList<FindResult> results)
         {
             if (App.MC.Pro == null || results.Count == 0) return;
-            var find = (FindFormat)results[0].Format;
+            var find = results[0].Format;
             var replace = new FindFormat(find.E, UI_ReplaceText.Text ?? string.Empty);
             var task = new ReplaceTask(Range, find, replace);
             task.ReplaceItems.AddRange(results);

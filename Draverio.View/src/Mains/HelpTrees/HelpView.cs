@@ -380,11 +380,11 @@ namespace Draverio.View.Mains.HelpTrees
             try
             {
                 var helptree = (HelpTree)sender;
-                var item = (HelpTreeItem)((IMTreeCoreDataWithView)helptree.Tree).View.Root.SelectedItem?.Data;
+                var item = (HelpTreeItem)(helptree.Tree).View.Root.SelectedItem?.Data;
                 // While search results are shown, the selection is taken from the find tree
                 // instead of the full tree.
                 if (helptree.IsFound)
-                    item = (HelpTreeItem)((IMTreeCoreDataWithView)helptree.FindTree).View.Root.SelectedItem?.Data;
+                    item = (HelpTreeItem)(helptree.FindTree).View.Root.SelectedItem?.Data;
 
                 if (item != null)
                 {

@@ -510,22 +510,22 @@ namespace Draverio.View.Mains.LLM
         {
             // The markdown view's events are raised again with this control as sender, so
             // listeners receive the answer panel.
-            Answer_Saved?.Invoke((object)this, e);
+            Answer_Saved?.Invoke(this, e);
         }
 
         private void UI_MD_AIChats_Copied(object sender, RoutedEventArgs e)
         {
-            Answer_Copied?.Invoke((object)this, e);
+            Answer_Copied?.Invoke(this, e);
         }
 
         private void UI_MD_AIChats_Refreshed(object sender, RoutedEventArgs e)
         {
-            Answer_Refreshed?.Invoke((object)this, e);
+            Answer_Refreshed?.Invoke(this, e);
         }
 
         private void UI_MD_AIChats_Removed(object sender, RoutedEventArgs e)
         {
-            Answer_Removed?.Invoke((object)this, e);
+            Answer_Removed?.Invoke(this, e);
         }
     }
 }

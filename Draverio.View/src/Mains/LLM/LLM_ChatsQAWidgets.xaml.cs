@@ -773,7 +773,7 @@ namespace Draverio.View.Mains.LLM
         private void UI_Ans_Answer_Removed(object sender, RoutedEventArgs e)
         {
             LLM_ChatsCore core = App.MC.GetAIChats() as LLM_ChatsCore;
-            LLM_ChatsQA qa = Core as LLM_ChatsQA;
+            LLM_ChatsQA qa = Core;
             if (core == null || qa == null) return;
 
             var showYesNoBox = App.MW.ShowYesNo(Draverio.Common.Properties.Resources.LLM_ShallWeDeleteAnswer);

@@ -533,7 +533,7 @@ namespace Draverio.View.Mains.MainTabs
         /// </summary>
         public object ExecutedItem
         {
-            get { return (object)GetValue(ExecutedItemProperty); }
+            get { return GetValue(ExecutedItemProperty); }
             set { SetValue(ExecutedItemProperty, value); }
         }
         public static readonly DependencyProperty ExecutedItemProperty = DependencyProperty.Register("ExecutedItem", typeof(object), typeof(MainTab),

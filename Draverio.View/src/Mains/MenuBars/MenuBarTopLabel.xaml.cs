@@ -94,7 +94,7 @@ namespace Draverio.View.Mains.MenuBars
         /// </summary>
         public object Header
         {
-            get { return (object)GetValue(HeaderProperty); }
+            get { return GetValue(HeaderProperty); }
             set { SetValue(HeaderProperty, value); }
         }
         private static void OnPropertyChanged_Header(DependencyObject d, DependencyPropertyChangedEventArgs e)

@@ -373,9 +373,9 @@ public partial class ProjTree : UserControl, IMDockContent, INotifyPropertyChang
 
 			foreach( var ch in items )
 			{
-				if( ( ( IMTreeCoreDataWithView )ch ).View != null )
+				if( ( ch ).View != null )
 				{
-					_GatherLads( ( ( IMTreeCoreDataWithView )ch ).View, lads, tick );
+					_GatherLads( ( ch ).View, lads, tick );
 				}
 			}
 
@@ -396,7 +396,7 @@ public partial class ProjTree : UserControl, IMDockContent, INotifyPropertyChang
 
 				foreach( var ch in items )
 				{
-					( ( IMTreeCoreDataWithView )ch ).View?.Parent?.Remove( ( IMTreeCoreData )ch );
+					( ch ).View?.Parent?.Remove( ch );
 				}
 
 				this.IsFreeze = false;
@@ -412,9 +412,9 @@ public partial class ProjTree : UserControl, IMDockContent, INotifyPropertyChang
 
 			foreach( var ch in items )
 			{
-				if( ( ( IMTreeCoreDataWithView )ch ).View != null )
+				if( ( ch ).View != null )
 				{
-					_GatherFbks( ( ( IMTreeCoreDataWithView )ch ).View, fbks, tick );
+					_GatherFbks( ( ch ).View, fbks, tick );
 				}
 			}
 
@@ -429,7 +429,7 @@ public partial class ProjTree : UserControl, IMDockContent, INotifyPropertyChang
 
 				foreach( var ch in items )
 				{
-					( ( IMTreeCoreDataWithView )ch ).View?.Parent?.Remove( ( IMTreeCoreData )ch );
+					( ch ).View?.Parent?.Remove( ch );
 				}
 
 				this.IsFreeze = false;
@@ -445,9 +445,9 @@ public partial class ProjTree : UserControl, IMDockContent, INotifyPropertyChang
 
 			foreach( var ch in items )
 			{
-				if( ( ( IMTreeCoreDataWithView )ch ).View != null )
+				if( ( ch ).View != null )
 				{
-					_GatherSts( ( ( IMTreeCoreDataWithView )ch ).View, sts, tick );
+					_GatherSts( ( ch ).View, sts, tick );
 				}
 			}
 
@@ -462,7 +462,7 @@ public partial class ProjTree : UserControl, IMDockContent, INotifyPropertyChang
 
 				foreach( var ch in items )
 				{
-					( ( IMTreeCoreDataWithView )ch ).View?.Parent?.Remove( ( IMTreeCoreData )ch );
+					( ch ).View?.Parent?.Remove( ch );
 				}
 
 				this.IsFreeze = false;

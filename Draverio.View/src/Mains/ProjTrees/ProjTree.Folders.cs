@@ -321,10 +321,10 @@ namespace Draverio.View.Mains.ProjTrees
             // project's G-code files (the .nc files under its folder) are listed.
             if (Project?.MC != null)
             {
-                ((INotifyCollectionChanged)Project.MC.LAC).CollectionChanged -= OnLadderAxisCollectionChanged;
-                ((INotifyCollectionChanged)Project.MC.LAC).CollectionChanged += OnLadderAxisCollectionChanged;
-                ((IMasterConfig)Project.MC.LBC.EtherCat).SlavesChanged -= OnEtherCatSlaveCollectionChanged;
-                ((IMasterConfig)Project.MC.LBC.EtherCat).SlavesChanged += OnEtherCatSlaveCollectionChanged;
+                (Project.MC.LAC).CollectionChanged -= OnLadderAxisCollectionChanged;
+                (Project.MC.LAC).CollectionChanged += OnLadderAxisCollectionChanged;
+                (Project.MC.LBC.EtherCat).SlavesChanged -= OnEtherCatSlaveCollectionChanged;
+                (Project.MC.LBC.EtherCat).SlavesChanged += OnEtherCatSlaveCollectionChanged;
                 if (!string.IsNullOrEmpty(Project.Filename) && Project.MC.GCC is global::Draverio.Core.MotionControls.GCode.GCodeCollection gcc)
                     gcc.LoadLocal(System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(Project.Filename)));
             }

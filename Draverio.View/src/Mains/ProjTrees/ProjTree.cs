@@ -506,41 +506,41 @@ namespace Draverio.View.Mains.ProjTrees {
             // explicit interface casts throw InvalidCastException if a project does not implement
             // those interfaces.
             if (e.OldValue is IProject oldProject) {
-                ((INotifyPropertyChanging)oldProject).PropertyChanging -= OnProjectPropertyChanging;
-                ((INotifyPropertyChanged)oldProject).PropertyChanged -= OnProjectPropertyChanged;
+                (oldProject).PropertyChanging -= OnProjectPropertyChanging;
+                (oldProject).PropertyChanged -= OnProjectPropertyChanged;
                 oldProject.LadChanged -= OnLadCollectionChanged;
                 oldProject.FbkChanged -= OnFbkCollectionChanged;
                 oldProject.PbkChanged -= OnPbkCollectionChanged;
                 oldProject.LibChanged -= OnLibCollectionChanged;
                 oldProject.StChanged -= OnStCollectionChanged;
-                ((INotifyCollectionChanged)oldProject.Modbus).CollectionChanged -= OnModbusChildrenChanged;
-                ((INotifyCollectionChanged)oldProject.SDOModbus).CollectionChanged -= OnSDOModbusChildrenChanged;
+                (oldProject.Modbus).CollectionChanged -= OnModbusChildrenChanged;
+                (oldProject.SDOModbus).CollectionChanged -= OnSDOModbusChildrenChanged;
                 // MC is optional. When it is null, none of the G-code, axis or EtherCAT events are
                 // hooked. This block must list the same events as the subscribe block below, or a
                 // handler stays attached to a discarded project.
                 if (oldProject.MC != null) {
                     oldProject.MC.GCC.FileChanged -= OnGFileCollectionChanged;
                     oldProject.MC.GCC.RemoteFileChanged -= OnGRemoteFileCollectionChanged;
-                    ((INotifyCollectionChanged)oldProject.MC.LAC).CollectionChanged -= OnLadderAxisCollectionChanged;
-                    ((IMasterConfig)oldProject.MC.LBC.EtherCat).SlavesChanged -= OnEtherCatSlaveCollectionChanged;
+                    (oldProject.MC.LAC).CollectionChanged -= OnLadderAxisCollectionChanged;
+                    (oldProject.MC.LBC.EtherCat).SlavesChanged -= OnEtherCatSlaveCollectionChanged;
                 }
             }
             // Setting Project to null only unsubscribes. Reset and LoadFile still run afterwards.
             if (e.NewValue is IProject newProject) {
-                ((INotifyPropertyChanging)newProject).PropertyChanging += OnProjectPropertyChanging;
-                ((INotifyPropertyChanged)newProject).PropertyChanged += OnProjectPropertyChanged;
+                (newProject).PropertyChanging += OnProjectPropertyChanging;
+                (newProject).PropertyChanged += OnProjectPropertyChanged;
                 newProject.LadChanged += OnLadCollectionChanged;
                 newProject.FbkChanged += OnFbkCollectionChanged;
                 newProject.PbkChanged += OnPbkCollectionChanged;
                 newProject.LibChanged += OnLibCollectionChanged;
                 newProject.StChanged += OnStCollectionChanged;
-                ((INotifyCollectionChanged)newProject.Modbus).CollectionChanged += OnModbusChildrenChanged;
-                ((INotifyCollectionChanged)newProject.SDOModbus).CollectionChanged += OnSDOModbusChildrenChanged;
+                (newProject.Modbus).CollectionChanged += OnModbusChildrenChanged;
+                (newProject.SDOModbus).CollectionChanged += OnSDOModbusChildrenChanged;
                 if (newProject.MC != null) {
                     newProject.MC.GCC.FileChanged += OnGFileCollectionChanged;
                     newProject.MC.GCC.RemoteFileChanged += OnGRemoteFileCollectionChanged;
-                    ((INotifyCollectionChanged)newProject.MC.LAC).CollectionChanged += OnLadderAxisCollectionChanged;
-                    ((IMasterConfig)newProject.MC.LBC.EtherCat).SlavesChanged += OnEtherCatSlaveCollectionChanged;
+                    (newProject.MC.LAC).CollectionChanged += OnLadderAxisCollectionChanged;
+                    (newProject.MC.LBC.EtherCat).SlavesChanged += OnEtherCatSlaveCollectionChanged;
                 }
             }
             // The tree is reset before the file is loaded. This runs on every change, including a
@@ -598,14 +598,14 @@ namespace Draverio.View.Mains.ProjTrees {
             // Same unsubscribe-then-subscribe order as for the main project, so a replaced UDV
             // project no longer raises events into this tree.
             if (e.OldValue is IUDVProject oldProject) {
-                ((INotifyPropertyChanged)oldProject).PropertyChanged -= OnUDVProjectPropertyChanged;
+                (oldProject).PropertyChanged -= OnUDVProjectPropertyChanged;
                 oldProject.ScreensChanged -= OnUDVScreensCollectionChanged;
                 oldProject.WindowsChanged -= OnUDVWindowsCollectionChanged;
                 oldProject.HistoriesChanged -= OnUDVHistoriesCollectionChanged;
                 oldProject.AlertsChanged -= OnUDVAlertsCollectionChanged;
             }
             if (e.NewValue is IUDVProject newProject) {
-                ((INotifyPropertyChanged)newProject).PropertyChanged += OnUDVProjectPropertyChanged;
+                (newProject).PropertyChanged += OnUDVProjectPropertyChanged;
                 newProject.ScreensChanged += OnUDVScreensCollectionChanged;
                 newProject.WindowsChanged += OnUDVWindowsCollectionChanged;
                 newProject.HistoriesChanged += OnUDVHistoriesCollectionChanged;

@@ -114,7 +114,7 @@ namespace Draverio.View.Mains.Windows
             }
             else
             {
-                this.Opacity = (double)(this.tickmax - this.tick) / (double)(this.tickmax - this.tickhide);
+                this.Opacity = (double)(this.tickmax - this.tick) / (this.tickmax - this.tickhide);
             }
 
             // The last tick collapses the ball and releases the timer, so the next Play can start.

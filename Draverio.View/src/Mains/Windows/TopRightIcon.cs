@@ -43,7 +43,7 @@ namespace Draverio.View.Mains.Windows
 
         private void OnLoaded(object sender, RoutedEventArgs e)
         {
-            this.button = this.FindAncestor<TopRightButton>() as TopRightButton;
+            this.button = this.FindAncestor<TopRightButton>();
             this.InvalidateVisual();
         }
 

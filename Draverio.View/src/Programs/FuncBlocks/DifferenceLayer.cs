@@ -46,7 +46,7 @@ namespace Draverio.View.Programs.FuncBlocks
             //  清除监听器。
 
             if (Fbk is INotifyPropertyChanged)
-                ((INotifyPropertyChanged)Fbk).PropertyChanged -= OnFbkPropertyChanged;
+                (Fbk).PropertyChanged -= OnFbkPropertyChanged;
             TextViewWeakEventManager.VisualLinesChanged.RemoveListener(textview, this);
             TextViewWeakEventManager.ScrollOffsetChanged.RemoveListener(textview, this);
 
@@ -88,12 +88,12 @@ namespace Draverio.View.Programs.FuncBlocks
             //  删除。
 
             if (e.OldValue is IFuncBlock)
-                ((INotifyPropertyChanged)(IFuncBlock)e.OldValue).PropertyChanged -= OnFbkPropertyChanged;
+                ((IFuncBlock)e.OldValue).PropertyChanged -= OnFbkPropertyChanged;
 
             //  添加。
 
             if (e.NewValue is IFuncBlock)
-                ((INotifyPropertyChanged)(IFuncBlock)e.NewValue).PropertyChanged += OnFbkPropertyChanged;
+                ((IFuncBlock)e.NewValue).PropertyChanged += OnFbkPropertyChanged;
 
             //  更新。
 

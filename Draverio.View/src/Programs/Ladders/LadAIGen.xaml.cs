@@ -29,7 +29,7 @@ namespace Draverio.View.Programs.Ladders
         }
         public static readonly DependencyProperty IsAbortingProperty =
                DependencyProperty.Register(nameof(IsAborting), typeof(bool), typeof(LadAIGen),
-               new PropertyMetadata((object)false, OnPropertyChanged_IsAborting));
+               new PropertyMetadata(false, OnPropertyChanged_IsAborting));
         public bool IsAborting
         {
             get { return (bool)GetValue(IsAbortingProperty); }
@@ -77,17 +77,17 @@ namespace Draverio.View.Programs.Ladders
         {
             if (this.IsAborting)
             {
-                ((TextBlock)TL_AI_Status).Text = Common.Properties.Resources.AI_GenerationStoping;
+                (TL_AI_Status).Text = Common.Properties.Resources.AI_GenerationStoping;
                 UI_DrawingMask.FlowVelocity = LadDrawingMask.FlowVelocity_Aborting;
             }
             else if (this.Mode == Enum_LadViewAIGeneration.Modify)
             {
-                ((TextBlock)TL_AI_Status).Text = Common.Properties.Resources.AI_Modifing;
+                (TL_AI_Status).Text = Common.Properties.Resources.AI_Modifing;
                 UI_DrawingMask.FlowVelocity = LadDrawingMask.FlowVelocity_Modify;
             }
             else
             {
-                ((TextBlock)TL_AI_Status).Text = Common.Properties.Resources.AI_Generating;
+                (TL_AI_Status).Text = Common.Properties.Resources.AI_Generating;
                 UI_DrawingMask.FlowVelocity = LadDrawingMask.FlowVelocity_Normal;
             }
             if(this.Mode == Enum_LadViewAIGeneration.Modify)

@@ -22,7 +22,7 @@ namespace Draverio.View.Programs.Ladders
         }
         public static readonly DependencyProperty TargetProperty =
             DependencyProperty.Register(nameof(Target), typeof(Point), typeof(LadCommentTextBox),
-              new PropertyMetadata((object)new Point(0, 0), OnPropertyChanged_Target));
+              new PropertyMetadata(new Point(0, 0), OnPropertyChanged_Target));
         public Point Target
         {
             get { return (Point)GetValue(TargetProperty); }

@@ -178,9 +178,9 @@ namespace Draverio.View.Programs.Ladders
 						{
 							switch (unit.Type.E)
 							{
-								case Enum_ILadUnitType.OUT: case Enum_ILadUnitType.OUTPUT_INV: it.TrueRight = ((ILadVal?)unit[0])?.Store?.GetInt() == 1; break;
+								case Enum_ILadUnitType.OUT: case Enum_ILadUnitType.OUTPUT_INV: it.TrueRight = (unit[0])?.Store?.GetInt() == 1; break;
 								// Pulse coils show power when their operand's store reads 0.
-								case Enum_ILadUnitType.PLS: case Enum_ILadUnitType.PLF: it.TrueRight = ((ILadVal?)unit[0])?.Store?.GetInt() == 0; break;
+								case Enum_ILadUnitType.PLS: case Enum_ILadUnitType.PLF: it.TrueRight = (unit[0])?.Store?.GetInt() == 0; break;
 								case Enum_ILadUnitType.NOP: case Enum_ILadUnitType.LoadNothing: it.TrueRight = false; break;
 								case Enum_ILadUnitType.LDWEQ:
 								case Enum_ILadUnitType.LDWNE:
@@ -199,8 +199,8 @@ namespace Draverio.View.Programs.Ladders
 									// leaves the right side unpowered.
 									if (unit.Count < 2) break;
 									{
-										ILadVal? a = (ILadVal?)unit[0];
-										ILadVal? b = (ILadVal?)unit[1];
+										ILadVal? a = unit[0];
+										ILadVal? b = unit[1];
 										if (a?.Store == null || b?.Store == null) break;
 										// The Int16 and Int32 compares both read through GetInt.
 										int ai = a.Store.GetInt();
@@ -227,8 +227,8 @@ namespace Draverio.View.Programs.Ladders
 									it.TrueRight = false;
 									if (unit.Count < 2) break;
 									{
-										ILadVal? a = (ILadVal?)unit[0];
-										ILadVal? b = (ILadVal?)unit[1];
+										ILadVal? a = unit[0];
+										ILadVal? b = unit[1];
 										if (a?.Store == null || b?.Store == null) break;
 										float af = a.Store.GetFloat();
 										float bf = b.Store.GetFloat();

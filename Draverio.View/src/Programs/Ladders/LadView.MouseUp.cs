@@ -272,35 +272,35 @@ namespace Draverio.View.Programs.Ladders
                         if(ilo.E == Enum_ILadUnitOutline.LogicOperation)
                         {
                             List<IFbdUnitType> list = new List<IFbdUnitType>();
-                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.AND));
-                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.AND2));
-                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.OR));
-                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.OR2));
-                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.XOR));
-                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.XOR2));
+                            list.Add(FbdUnitType.Get(Enum_ILadUnitType.AND));
+                            list.Add(FbdUnitType.Get(Enum_ILadUnitType.AND2));
+                            list.Add(FbdUnitType.Get(Enum_ILadUnitType.OR));
+                            list.Add(FbdUnitType.Get(Enum_ILadUnitType.OR2));
+                            list.Add(FbdUnitType.Get(Enum_ILadUnitType.XOR));
+                            list.Add(FbdUnitType.Get(Enum_ILadUnitType.XOR2));
                             this.UI_Selector.Enter(Enum_LadInput.Output, list);
                         }
                         else
                         {
                             List<IFbdUnitType> list = new List<IFbdUnitType>();
-                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.LDWEQ));
-                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.LDDEQ));
-                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.LDWNE));
-                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.LDDNE));
-                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.LDWG));
-                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.LDDG));
-                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.LDWGE));
-                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.LDDGE));
-                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.LDWL));
-                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.LDDL));
-                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.LDWLE));
-                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.LDDLE));
-                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.NEAR));
-                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.NEAR2));
-                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.OUT));
-                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.OUT2));
-                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.IN));
-                            list.Add((IFbdUnitType)FbdUnitType.Get(Enum_ILadUnitType.IN2));
+                            list.Add(FbdUnitType.Get(Enum_ILadUnitType.LDWEQ));
+                            list.Add(FbdUnitType.Get(Enum_ILadUnitType.LDDEQ));
+                            list.Add(FbdUnitType.Get(Enum_ILadUnitType.LDWNE));
+                            list.Add(FbdUnitType.Get(Enum_ILadUnitType.LDDNE));
+                            list.Add(FbdUnitType.Get(Enum_ILadUnitType.LDWG));
+                            list.Add(FbdUnitType.Get(Enum_ILadUnitType.LDDG));
+                            list.Add(FbdUnitType.Get(Enum_ILadUnitType.LDWGE));
+                            list.Add(FbdUnitType.Get(Enum_ILadUnitType.LDDGE));
+                            list.Add(FbdUnitType.Get(Enum_ILadUnitType.LDWL));
+                            list.Add(FbdUnitType.Get(Enum_ILadUnitType.LDDL));
+                            list.Add(FbdUnitType.Get(Enum_ILadUnitType.LDWLE));
+                            list.Add(FbdUnitType.Get(Enum_ILadUnitType.LDDLE));
+                            list.Add(FbdUnitType.Get(Enum_ILadUnitType.NEAR));
+                            list.Add(FbdUnitType.Get(Enum_ILadUnitType.NEAR2));
+                            list.Add(FbdUnitType.Get(Enum_ILadUnitType.OUT));
+                            list.Add(FbdUnitType.Get(Enum_ILadUnitType.OUT2));
+                            list.Add(FbdUnitType.Get(Enum_ILadUnitType.IN));
+                            list.Add(FbdUnitType.Get(Enum_ILadUnitType.IN2));
                             this.UI_Selector.Enter(Enum_LadInput.Output, list);
                         }
                     }

@@ -108,7 +108,7 @@ namespace Draverio.View.Mains.ValLists.ValInits
                 if (oldlist == null)
                     return new List<IValInitItem>();
                 // A new wrapper over the same list is created on every read.
-                return new QListFace<IValInitItem>((IQList<IValInitItem>)oldlist);
+                return new QListFace<IValInitItem>(oldlist);
             }
         }
 

@@ -118,17 +118,17 @@ namespace Draverio.View.Mains.ValLists.ValMonis
 
             if (propname.Equals(Resources.ValMoniExcel_Address))
             {
-                ((ValInitItem)it).Name = text;
+                (it).Name = text;
             }
 
             if (propname.Equals(Resources.ValMoniExcel_SetValue))
             {
-                ((ValInitItem)it).SetValue = text;
+                (it).SetValue = text;
             }
 
             if (propname.Equals(Resources.ValMoniExcel_DataType))
             {
-                ((ValInitItem)it).DataType = ((ValInitItem)it).DataTypes.FirstOrDefault((IValDataType dt) => dt.ToString().Equals(text));
+                (it).DataType = (it).DataTypes.FirstOrDefault((IValDataType dt) => dt.ToString().Equals(text));
             }
 
             it.IsReadOnly = false;

@@ -587,8 +587,8 @@ namespace Draverio.View.Programs.Ladders.Inputs
             // GD_Main is 0.3. Tick is expected to stay within 0..TickMax, otherwise the opacities
             // leave 0..1. A TickMax of 0 makes the double division give NaN or infinity instead of
             // throwing.
-            GD_Old.Opacity = (double)(TickMax - Tick) / (double)TickMax;
-            GD_Main.Opacity = (double)Tick / (double)TickMax;
+            GD_Old.Opacity = (double)(TickMax - Tick) / TickMax;
+            GD_Main.Opacity = (double)Tick / TickMax;
 
             switch (Anim)
             {

@@ -183,9 +183,9 @@ namespace Draverio.View.Programs.Ladders.SpotBoards
 			// zero. Show ramps opacity up and hide ramps it down, e.g. Tick 5 of 20 gives 0.25
 			// when showing and 0.75 when hiding.
 			if (this.Anim.E == Enum_LadSpotBoardAnim.Show)
-				this.Opacity = (double)this.Tick / (double)this.TickMax;
+				this.Opacity = (double)this.Tick / this.TickMax;
 			else if (this.Anim.E == Enum_LadSpotBoardAnim.Hide)
-				this.Opacity = (double)(this.TickMax - this.Tick) / (double)this.TickMax;
+				this.Opacity = (double)(this.TickMax - this.Tick) / this.TickMax;
 			else this.Opacity = 1.0;
 			double left, top, width, height;
 			// Linear blend from Spot0 at tick 0 to Spot1 at TickMax, e.g. Spot0.X 100, Spot1.X
@@ -211,8 +211,8 @@ namespace Draverio.View.Programs.Ladders.SpotBoards
 			// settles on a later tick.
 			if (this.RectPosition != null)
 			{
-				Canvas.SetLeft(this.UI_Rect, ((LadSpotBoardRectPosition)this.RectPosition).P.X);
-				Canvas.SetTop(this.UI_Rect, ((LadSpotBoardRectPosition)this.RectPosition).P.Y);
+				Canvas.SetLeft(this.UI_Rect, (this.RectPosition).P.X);
+				Canvas.SetTop(this.UI_Rect, (this.RectPosition).P.Y);
 			}
 			else if (left >= w / 2)
 			{

@@ -284,8 +284,8 @@ namespace Draverio.View.Programs.SFCs.ImageBooster
                 /// 塗りつぶし矩形の描画
                 var x1 = (int)(SfcItemView.RectMargin);
                 var x2 = (int)(SfcItemView.RectMargin + SfcItemView.RectWidth);
-                var y1 = (int)(hc - 2);
-                var y2 = (int)(hc + 2);
+                var y1 = (hc - 2);
+                var y2 = (hc + 2);
 
                 var fillColor = RectFillColor;
                 if ((e & Enum_SfcViewFrameworkImage.On) != Enum_SfcViewFrameworkImage.None)
