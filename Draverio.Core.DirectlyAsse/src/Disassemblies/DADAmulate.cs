@@ -475,7 +475,7 @@ namespace Draverio.Core.DirectlyAsse.Disassemblies
                                 // PC-relative literal addressing: pc reads as the instruction
                                 // address + 4 and is word-aligned, e.g. 0x1002 with #8 gives
                                 // (0x1002 + 8 + 4) & ~3 = 0x100C.
-                                address = (uint)((long)thumb.Address + offset + 4) & 0xFFFFFFFC;
+                                address = (uint)(thumb.Address + offset + 4) & 0xFFFFFFFC;
                             }
                             else if (this.registers.TryGetValue(second, out offsetreg))
                             {

@@ -266,7 +266,7 @@ namespace Draverio.Core.DirectlyAsse.Disassemblies
                 b &= 0x7f;
                 n += b << m;
                 m += 7;
-                b = (int)this.ReadByte();
+                b = this.ReadByte();
             }
             n += b << m;
             return n;

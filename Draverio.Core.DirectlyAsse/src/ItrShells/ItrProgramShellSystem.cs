@@ -103,16 +103,16 @@ namespace Draverio.Core.DirectlyAsse.ItrShells
 
             // The same net layout is built in BuildHSCS; keep the two in step.
             ILadUnit snd = LadUnit.Create(net, LadUnitType.Get(Enum_ILadUnitType.LD));
-            ((ILadUnit)snd).X = 0;
-            ((ILadUnit)snd).Y = 0;
+            (snd).X = 0;
+            (snd).Y = 0;
             // Each generated program is one net: an M8151 contact at column 0 followed by the call
             // box beside it.
             snd[0].Text = "M8151";
             net.Set(snd);//
 
             ILadUnit _unit = LadUnit.Create(net, LadUnitType.Get(Enum_ILadUnitType.CALLP));
-            ((ILadUnit)_unit).X = snd.X + snd.Width;
-            ((ILadUnit)_unit).Y = 0;
+            (_unit).X = snd.X + snd.Width;
+            (_unit).Y = 0;
             _unit[0].Text = unit[0].Text;
             // The type is re-resolved from the target name so that the cell count and argument
             // slots match the callee.
@@ -134,7 +134,7 @@ namespace Draverio.Core.DirectlyAsse.ItrShells
                 // generated code calls the compiled symbol and not the display name.
                 if (csttype.Called != null)
                 {
-                    ((LadUnitCType)((ILadUnitType)csttype).CTypeFinal).CallName = csttype.Called.CName;
+                    ((LadUnitCType)(csttype).CTypeFinal).CallName = csttype.Called.CName;
                 }
             }
 
@@ -179,14 +179,14 @@ namespace Draverio.Core.DirectlyAsse.ItrShells
             net.Height = 1;
 
             ILadUnit snd = LadUnit.Create(net, LadUnitType.Get(Enum_ILadUnitType.LD));
-            ((ILadUnit)snd).X = 0;
-            ((ILadUnit)snd).Y = 0;
+            (snd).X = 0;
+            (snd).Y = 0;
             snd[0].Text = "M8151";
             net.Set(snd);//
 
             ILadUnit _unit = LadUnit.Create(net, LadUnitType.Get(Enum_ILadUnitType.CALLP));
-            ((ILadUnit)_unit).X = snd.X + snd.Width;
-            ((ILadUnit)_unit).Y = 0;
+            (_unit).X = snd.X + snd.Width;
+            (_unit).Y = 0;
             _unit[0].Text = item.Call.Name;
             _unit.Type = _unit.Type.GetReal(_unit[0].Text) as LadUnitType;
 
@@ -195,7 +195,7 @@ namespace Draverio.Core.DirectlyAsse.ItrShells
                 ILadUnitTypeCallOrAtch csttype = (ILadUnitTypeCallOrAtch)_unit.Type;
                 if (csttype.Called != null)
                 {
-                    ((LadUnitCType)((ILadUnitType)csttype).CTypeFinal).CallName = csttype.Called.CName;
+                    ((LadUnitCType)(csttype).CTypeFinal).CallName = csttype.Called.CName;
                 }
             }
 
@@ -692,7 +692,7 @@ namespace Draverio.Core.DirectlyAsse.ItrShells
 
                             if (lad != null)
                             {
-                                var dal = das.GetOrCreate((ILad)(Lad)lad);
+                                var dal = das.GetOrCreate((Lad)lad);
                                 //进行替代
                                 unit[0].Text = lad.Name;
                                 // Rebuild runs after the target changes and before the argument
@@ -709,13 +709,13 @@ namespace Draverio.Core.DirectlyAsse.ItrShells
                                     if (ifRISCV32)
                                     {
                                         //修正地址
-                                        va.Binary = (uint)((long)va.Binary - dal.ArgCtx.MemoryOccupied);
+                                        va.Binary = (uint)(va.Binary - dal.ArgCtx.MemoryOccupied);
                                     }
                                     var result = DALadDisasmUnit.GetCalledAddressSymbol(va, dal.ArgCtx, dal.ArgCtx.MemoryOccupied);
                                     if (ifRISCV32)
                                     {
                                         //恢复
-                                        va.Binary = (uint)((long)va.Binary + dal.ArgCtx.MemoryOccupied);
+                                        va.Binary = (uint)(va.Binary + dal.ArgCtx.MemoryOccupied);
                                     }
 
                                     bool inva = false;
@@ -741,7 +741,7 @@ namespace Draverio.Core.DirectlyAsse.ItrShells
                                     {
                                         var ct = unit[index];
                                         var ctt = ct.Type as ILadValTypeToLadArg;
-                                        if (ctt?.Arg != null && ((ILadLocalVal)ctt.Arg).Name.Equals(result))
+                                        if (ctt?.Arg != null && (ctt.Arg).Name.Equals(result))
                                         {
                                             string str =
                                                 inva ?

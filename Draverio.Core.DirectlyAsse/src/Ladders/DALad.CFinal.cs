@@ -259,7 +259,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                     if (_unit[1].IsConst == false)
                         return;
 
-                    if (App.MC.Pro.Para.Hold.Contains((_unit[0] as IMonitorViewportElement).Store))
+                    if (App.MC.Pro.Para.Hold.Contains((_unit[0]).Store))
                         return;
 
                     thumb = new DAThumb(
@@ -270,7 +270,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                     thumb.Operands.Add("#" + _unit[1].GetUInt().ToString());
                     exectx.Add(thumblist, thumb);
 
-                    DALadBlock.BuildThumbSave(thumblist, exectx, (_unit[0] as IMonitorViewportElement).Store, int.Parse(r1.SafeSub(1)), int.Parse(r0.SafeSub(1)));
+                    DALadBlock.BuildThumbSave(thumblist, exectx, (_unit[0]).Store, int.Parse(r1.SafeSub(1)), int.Parse(r0.SafeSub(1)));
                 },
                 (_net) =>
                 {

@@ -39,7 +39,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             var pro = MC.Pro;
             var creatinglibrary = pro.CreatingLibrary;
 
-            var devive = pro.Device as IDevice;
+            var devive = pro.Device;
 
             bool CanFreeRegisterProgramming = DASystem.CanFreeRegisterProgramming(this);
             // Keeps a copy of the input list because thumblist is cleared and rebuilt from this
@@ -552,7 +552,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                             }
                                             // The access width comes from the argument's data
                                             // size. Sizes other than 1 and 2 use a full word.
-                                            int dtsp = ((ILadLocalVal)ldarg.Argument).Dat.SizeOf;
+                                            int dtsp = (ldarg.Argument).Dat.SizeOf;
                                             switch (dtsp)
                                             {
                                                 case 1:
@@ -686,7 +686,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                             {
                                                 DALadBlock.BuildThumbArrayIndex(thumblist, exectx, savearg.Store, savearg.AuxRegister, savearg.AuxRegister2);
                                             }
-                                            int dtsp = ((ILadLocalVal)savearg.Argument).Dat.SizeOf;
+                                            int dtsp = (savearg.Argument).Dat.SizeOf;
                                             switch (dtsp)
                                             {
                                                 case 1:
@@ -952,7 +952,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                 var code = machineprogram.Codes[i];
                                 if (code is DAMachineCodeCollection codes)
                                     thumblist.Add(codes.ThumbEx);
-                                else thumblist.Add((DAThumb)code.Thumb);
+                                else thumblist.Add(code.Thumb);
                             }
                             Trace.WriteLine(string.Format("[{0}]{1} normalize THUMB-2 (To be machine) delay {2} ticks({3} ms).", DateTime.Now.ToLongTimeString(), lad.Name, watch.ElapsedTicks, watch.ElapsedMilliseconds));
                             return;

@@ -442,7 +442,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                 // The box is placed to the right of the widest input row, at the block's top row.
                 this.one.X = this.x0 + nMaxWidth;
                 this.one.Y = this.y0;
-                for (int j = 0; j < ((IQList<ILadVal>)this.one).Count; j++)
+                for (int j = 0; j < (this.one).Count; j++)
                 {
                     ILadVal item_element = ((IQList<ILadVal>)this.one)[j];
                     if (!item_element.Type.IsPlaceTop)

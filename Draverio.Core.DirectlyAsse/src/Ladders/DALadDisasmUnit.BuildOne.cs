@@ -270,7 +270,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                         ILadValTypeToLadArg type = ladval.Type as ILadValTypeToLadArg;
                                         if (type != null && type.Arg != null)
                                         {
-                                            if (((ILadLocalVal)type.Arg).Name.Equals(leftaddrsymbol))
+                                            if ((type.Arg).Name.Equals(leftaddrsymbol))
                                             {
                                                 string text = null;
                                                 switch (type.Arg?.ArgDat?.SpUse)
@@ -278,7 +278,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                                     case Enum_LadArgSpecialUse.Timer100ms:
                                                     case Enum_LadArgSpecialUse.Timer10ms:
                                                     case Enum_LadArgSpecialUse.Timer1ms:
-                                                        text = this.GetValueSymbol(0, vValue, entry, net, ((ILadValType)type).Dat.E);
+                                                        text = this.GetValueSymbol(0, vValue, entry, net, (type).Dat.E);
 
                                                         // Timer preset arguments are shown as "TV" plus the
                                                         // number, with a leading K removed regardless of
@@ -292,7 +292,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 
                                                     case Enum_LadArgSpecialUse.CounterWord:
                                                     case Enum_LadArgSpecialUse.CounterDword:
-                                                        text = this.GetValueSymbol(0, vValue, entry, net, ((ILadValType)type).Dat.E);
+                                                        text = this.GetValueSymbol(0, vValue, entry, net, (type).Dat.E);
 
                                                         // Counter preset arguments follow the same rule with
                                                         // a "CV" prefix. For example, "k5" becomes "CV5".
@@ -313,7 +313,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                                         }
                                                         else
                                                         {
-                                                            text = reverse ? GetAddressSymbol(0, vValue, entry, net) : this.GetValueSymbol(0, vValue, entry, net, ((ILadValType)type).Dat.E);
+                                                            text = reverse ? GetAddressSymbol(0, vValue, entry, net) : this.GetValueSymbol(0, vValue, entry, net, (type).Dat.E);
                                                         }
                                                         break;
                                                 }
@@ -1618,8 +1618,8 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                         {
                             #region 搜索左侧指令
                             string
-                                firstvalue = this.GetValueSymbol(0, bic_value.Items[0], entry, net, (ILadUnitCPara)null),
-                                secondvalue = this.GetValueSymbol(0, bic_value.Items[1], entry, net, (ILadUnitCPara)null);
+                                firstvalue = this.GetValueSymbol(0, bic_value.Items[0], entry, net, null),
+                                secondvalue = this.GetValueSymbol(0, bic_value.Items[1], entry, net, null);
 
                             // The operand that starts with "_global" is taken as the power-flow
                             // source, and the other operand becomes the target. If the global is
@@ -1771,7 +1771,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 
                                 if (name == "_get_wbit" || name == "UpdateUartIsRevingFlag")
                                 {
-                                    outsymbol = this.GetValueSymbol(0, action, entry, net, (ILadUnitCPara)null);
+                                    outsymbol = this.GetValueSymbol(0, action, entry, net, null);
                                 }
 
                                 if (!string.IsNullOrEmpty(outsymbol))
@@ -1793,7 +1793,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                             if ((index = callnames.IndexOf("_get_wbit")) >= 0) // 无参数
                             {
                                 DADAmulateAction action = callactions[index];
-                                string outsymbol = this.GetValueSymbol(0, action, entry, net, (ILadUnitCPara)null);
+                                string outsymbol = this.GetValueSymbol(0, action, entry, net, null);
                                 if (amulate.Registers.Values.FirstOrDefault(_register => _register.Value.EnumOper == Enum_DAThumb.LSR) != null)
                                 {
                                     this.BuildOne(net, Enum_ILadUnitType.FOTP, outsymbol);
@@ -1859,7 +1859,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                             continue;
                                         }
 
-                                        outsymbol = this.GetValueSymbol(-1, action, entry, net, (ILadUnitCPara)null);
+                                        outsymbol = this.GetValueSymbol(-1, action, entry, net, null);
                                         valsymbol = this.GetValueSymbol(-1, action.Items[3], entry, net, Enum_IValDataType.WORD);
 
                                         // A set value of K1 is written as a bit save. Other values

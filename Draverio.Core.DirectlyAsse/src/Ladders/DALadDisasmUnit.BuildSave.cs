@@ -369,7 +369,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 		public void BuildPolar(DADEntry entry, DADAmulate amulate, LadNet net, Enum_ILadUnitType enumunittype)
 		{
 			// Cloning keeps the Spi assignment and the replay from changing the caller's emulator.
-			amulate = amulate.Clone() as DADAmulate;
+			amulate = amulate.Clone();
 			amulate.Spi = this.Spi;
 			List<DADAmulateAction> actions = amulate.Amulate(entry, this.thumbindex + 1, this.thumbcount);
 			var savevalues = actions.Where((_action) => { return _action.E == Enum_DADAmulateAction.Save; }).ToList();
@@ -405,7 +405,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 		{
 			LadUnitType type = LadUnitType.Get(Enum_ILadUnitType.CALLM);
 			type = type.GetReal(callname) as LadUnitType;
-			amulate = amulate.Clone() as DADAmulate;
+			amulate = amulate.Clone();
 			amulate.Spi = this.Spi;
 			List<DADAmulateAction> actions = amulate.Amulate(entry, this.thumbindex + 1, this.thumbcount);
 			var savevalues = actions.Where((_action) => { return _action.E == Enum_DADAmulateAction.Save; }).ToList();

@@ -260,7 +260,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             switch (value.EnumOper)
             {
                 case Enum_DAThumb.ADD:
-                    imme = (uint)0;
+                    imme = 0;
                     foreach (var item in value.Items)
                     {
                         var item_imme = (uint)0;
@@ -273,7 +273,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                     return true;
 
                 case Enum_DAThumb.SUB:
-                    imme = (uint)0;
+                    imme = 0;
                     for (Int32 vj = 0; vj < value.Items.Count(); vj++)
                     {
                         var item = value.Items[vj];
@@ -289,7 +289,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 
                 case Enum_DAThumb.LSR:
                     {
-                        imme = (uint)0;
+                        imme = 0;
                         if (value.Items.Count() < 2)
                             return false;
                         var value0 = 0U;
@@ -306,7 +306,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 
                 case Enum_DAThumb.LSL:
                     {
-                        imme = (uint)0;
+                        imme = 0;
                         if (value.Items.Count() < 2)
                             return false;
                         var value0 = 0U;

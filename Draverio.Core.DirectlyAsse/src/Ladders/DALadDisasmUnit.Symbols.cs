@@ -51,7 +51,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 
                 // The output state type follows the base type of the resolved output; other types
                 // leave the default setting.
-                var dat = ((IMonitorViewportElement)exitem.VM_Output).Store?.Bas?.E;
+                var dat = (exitem.VM_Output).Store?.Bas?.E;
                 if (dat is not null)
                 {
                     switch (dat.Value)
@@ -69,10 +69,10 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                 }
 
                 // Addresses that cannot be resolved are stored as 0.
-                exitem.ArgStart = ((IMonitorViewportElement)exitem.VM_ArgStart).Store?.Idx ?? 0;
-                exitem.Target = ((IMonitorViewportElement)exitem.VM_Target).Store?.Idx ?? 0;
-                exitem.Measure = ((IMonitorViewportElement)exitem.VM_Measure).Store?.Idx ?? 0;
-                exitem.OutputAddr = ((IMonitorViewportElement)exitem.VM_Output).Store?.Idx ?? 0;
+                exitem.ArgStart = (exitem.VM_ArgStart).Store?.Idx ?? 0;
+                exitem.Target = (exitem.VM_Target).Store?.Idx ?? 0;
+                exitem.Measure = (exitem.VM_Measure).Store?.Idx ?? 0;
+                exitem.OutputAddr = (exitem.VM_Output).Store?.Idx ?? 0;
                 exunit.Items.Add(exitem);
             }
 

@@ -110,7 +110,7 @@ namespace Draverio.Core.DirectlyAsse.Machines {
         /// label id in the low 28 bits; values up to 0x06 in bas are plain kinds with no high bits
         /// set.
         /// </summary>
-        public const uint OPA_HIGH_MASK = (uint)0xF000_0000;
+        public const uint OPA_HIGH_MASK = 0xF000_0000;
         public const uint OPA_RI_IMME = 0x1000_0000;
         public const uint OPA_SI_IMME = 0x2000_0000;
         public const uint OPA_RI_RI = 0x3000_0000;
@@ -564,7 +564,7 @@ namespace Draverio.Core.DirectlyAsse.Machines {
                                 // The copied size includes the terminating zero, so the decoded
                                 // string ends with a NUL character.
                                 var size = (int)( op.bas & ~OPA_HIGH_MASK );
-                                var address = new IntPtr( (long)op.ime );
+                                var address = new IntPtr( op.ime );
                                 var bytes = new byte[size];
                                 Marshal.Copy( address, bytes, 0, size );
                                 return new DADetailThumbString( Encoding.ASCII.GetString( bytes ) );

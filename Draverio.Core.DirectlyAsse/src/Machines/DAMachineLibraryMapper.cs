@@ -90,7 +90,7 @@ namespace Draverio.Core.DirectlyAsse.Machines
                         case Enum_DAThumb.B:
                             // PC-relative displacement: the instruction address is the stream
                             // position plus the library start, and the PC reads 4 bytes ahead.
-                            val = (int)((long)funcadd.Address - oldpos - lib.StartAddress - 4 + offset);
+                            val = (int)(funcadd.Address - oldpos - lib.StartAddress - 4 + offset);
                             thumb = new DAThumb(listthumb);
                             thumb.Operands[0] = "#" + val.ToString();
                             break;

@@ -399,7 +399,7 @@ namespace Draverio.Core.DirectlyAsse.Protects
                     dwz.Items.Add( string.Format( "{0}", vaData.AddressEx ) );
                     dwz.Items.Add( string.Format( "{0}", vaData.AddressEx + 224 ) );
                 }
-                lis.Add( ( DAThumb ) dwz );
+                lis.Add(  dwz );
                 // The routine name is the task's ToString, so two tasks with the same text would
                 // produce duplicate global symbols.
                 var daMCP = dmc.Create( null, v.ToString( ), lis, false );

@@ -323,7 +323,7 @@ namespace Draverio.Core.DirectlyAsse.STs
                 string exitlabel = string.Format(".L{0}", exectx.UsedLabels++);
                 string conditionlabel = string.Format(".L{0}", exectx.UsedLabels++);
                 DAStBlock conditionchild = this.children[0];
-                DALadExeTask exetask_child = exetask.Clone() as DALadExeTask;
+                DALadExeTask exetask_child = exetask.Clone();
                 {
                     exetask_child.TrueLabel = conditionlabel;
                     exetask_child.FalseLabel = exitlabel;
@@ -369,7 +369,7 @@ namespace Draverio.Core.DirectlyAsse.STs
                 string branchlabel = string.Format(".L{0}", exectx.UsedLabels++);
                 string exitlabel = string.Format(".L{0}", exectx.UsedLabels++);
                 DAStBlock conditionchild = this.children[0];
-                DALadExeTask exetask_child = exetask.Clone() as DALadExeTask;
+                DALadExeTask exetask_child = exetask.Clone();
                 {
                     exetask_child.TrueLabel = branchlabel;
                     exetask_child.FalseLabel = exitlabel;
@@ -415,7 +415,7 @@ namespace Draverio.Core.DirectlyAsse.STs
                 DAStBlock startchild = this.children[1];
                 DAStBlock endchild = this.children[3];
                 DAStBlock stepchild = this.children[2];
-                DALadExeTask exetask_child = exetask.Clone() as DALadExeTask;
+                DALadExeTask exetask_child = exetask.Clone();
                 {
                     exetask_child.TrueLabel = bodylabel;
                     exetask_child.FalseLabel = exitlabel;
@@ -1396,7 +1396,7 @@ namespace Draverio.Core.DirectlyAsse.STs
                     if (datatype == "REAL")
                     {
                         DAThumb thumb = new DAThumb(Enum_DAThumb.MOV_CONST_ADDRESS, Enum_DAThumb_Size.Default, Enum_DAThumb_Condition.None);
-                        float data = (float)i.GetInt();
+                        float data = i.GetInt();
                         uint v = *(uint*)&data;
                         thumb.Operands.Add("r" + exetask.RID.ToString());
                         thumb.Operands.Add(string.Format("#{0}", v));

@@ -140,15 +140,15 @@ namespace Draverio.Core.DirectlyAsse.Values
 			{
 				// The span is widened to Int64 so the product is computed in 64 bits before it is
 				// cut back to 32 bits.
-				val = (UInt32)(this.addressex + (Int64)(span) * (store.Idx - bas.EStart));
+				val = (UInt32)(this.addressex + (span) * (store.Idx - bas.EStart));
 			}
 			else if (store.Bas.E == Enum_IValBaseType.ROM && store.Idx >= 200)
 			{
-				val = (UInt32)(this.addressex + (Int64)(span) * (store.Idx - 200));
+				val = (UInt32)(this.addressex + (span) * (store.Idx - 200));
 			}
 			else
 			{
-				val = (UInt32)(this.address + (Int64)(span) * (store.Idx));
+				val = (UInt32)(this.address + (span) * (store.Idx));
 			}
 
 			// A constant array index is folded into the address here, so callers emit no separate

@@ -211,11 +211,11 @@ namespace Draverio.Core.DirectlyAsse.Customs.CodeOpts
 						var re = inrange ? ab : items[i - 1].Key;
 						var rbase = rb;
 						// The long cast keeps the sum from wrapping in uint.
-						if (rbase + (long)prog.OffsetAboveCapability <= re)
+						if (rbase + prog.OffsetAboveCapability <= re)
 						{
 							// Example: re 0x1010 and OffsetAboveCapability 0x100 give 0xF11,
 							// rounded up to 0xF14.
-							rbase = (uint)(re - (long)prog.OffsetAboveCapability + 1);
+							rbase = (uint)(re - prog.OffsetAboveCapability + 1);
 							/* 对齐 */
 							while ((rbase & 0x3) != 0) rbase++;
 						}
@@ -252,7 +252,7 @@ namespace Draverio.Core.DirectlyAsse.Customs.CodeOpts
 			foreach (var addri in addresses)
 			{
 				var addr = addri.Key;
-				if (addr > best - prog.OffsetBelowCapability && addr < (long)best + prog.OffsetAboveCapability)
+				if (addr > best - prog.OffsetBelowCapability && addr < best + prog.OffsetAboveCapability)
 				{
 					used.AccessableAdddresses.Add(addr);
 					// Every band of the run records the address, so later registers do not count

@@ -151,7 +151,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Amulates
                         }
                         return (_dalad.CallEntry.Name == entry.Name);
                     }
-                    return (Object)_dalad.OtherASM_Exec == entry;
+                    return _dalad.OtherASM_Exec == entry;
                 });
 
                 this.sp_address_zone = 0;
@@ -1534,7 +1534,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Amulates
                     DADEntry entry_1 = entry.ToDADEntry();
 
                     String SC_VAR = DALadDisasmUnit.GetValueIndexSymbol(0,
-                        _value, entry_1, net, val, (Int32)0, (Int32)1);
+                        _value, entry_1, net, val, 0, 1);
 
                     if (!String.IsNullOrEmpty(SC_VAR))
                     {

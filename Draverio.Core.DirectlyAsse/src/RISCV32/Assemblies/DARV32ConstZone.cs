@@ -152,7 +152,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
             }
             if (this.jumptoend.Size == 4)
             {
-                bw.Write((UInt32)this.jumptoend.Data);
+                bw.Write(this.jumptoend.Data);
             }
             else if (this.jumptoend.Size == 2)
             {

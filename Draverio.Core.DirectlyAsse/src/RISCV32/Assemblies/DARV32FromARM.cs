@@ -2241,7 +2241,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
 			byte[] ensures8bytes = BitConverter.GetBytes(0ul);
 			for (int i = 0; i < ensures8bytes.Length; i++)
 			{
-				ensures8bytes[i] = (byte)disasmdata.ReadByte();
+				ensures8bytes[i] = disasmdata.ReadByte();
 			}
 			ulong regs = BitConverter.ToUInt64(ensures8bytes, 0);
 			// Any registers recorded before the read are dropped.

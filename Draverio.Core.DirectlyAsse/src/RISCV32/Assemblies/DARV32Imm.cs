@@ -157,11 +157,11 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
             }
             if (bHex)
             {
-                return String.Format("0x{0:x}", ((UInt32)this.value >> offset) + (UInt32)(bPlusPC ? inst.Address : 0));
+                return String.Format("0x{0:x}", ((UInt32)this.value >> offset) + (bPlusPC ? inst.Address : 0));
             }
             else
             {
-                return (this.value + (UInt32)(bPlusPC ? inst.Address : 0)).ToString();
+                return (this.value + (bPlusPC ? inst.Address : 0)).ToString();
             }
         }
 

@@ -107,7 +107,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                     // A constant zone whose data would start off a 4-byte boundary gets 2 bytes of
                     // padding. Example: a zone at 0x102 with a 4-byte jump ends at 0x106, which is
                     // not a multiple of 4, so the size grows by 2 and the data starts at 0x108.
-                    if ((((long)csinst.Address + csinst.JumpToEnd.Size) % 4) != 0)
+                    if (((csinst.Address + csinst.JumpToEnd.Size) % 4) != 0)
                     {
                         csinst.Size += 2;
                     }

@@ -258,7 +258,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                 {
                     // A value shared across regions is loaded only in the region where its use
                     // starts, so it is never loaded twice.
-                    if ((object)ru.StartRegion != (object)ar) continue;
+                    if (ru.StartRegion != ar) continue;
                     var thumb = new DAThumb(Enum_DAThumb.MOV, Enum_DAThumb_Size.Default, Enum_DAThumb_Condition.None);
                     thumb.Operands.Add("r" + ru.Xi);
                     thumb.Operands.Add("#" + ru.Value);
@@ -267,14 +267,14 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
 
                 foreach (var ru in ar.RegUsed_Vars)
                 {
-                    if ((object)ru.StartRegion != (object)ar) continue;
+                    if (ru.StartRegion != ar) continue;
                     var _thumb = new DALoadMemory("r" + ru.Xi, ru.Value, Enum_DAThumb_Size.Default, Enum_DAThumb_Condition.None);
                     newthumblist.Add(_thumb);
                 }
                 
                 foreach (var ru in ar.RegUsed_CZCs)
                 {
-                    if ((object)ru.StartRegion != (object)ar) continue;
+                    if (ru.StartRegion != ar) continue;
                     var thumb = new DANamedInst("MOV_CENTER_ADDRESS_OF_CONST_ZONE", Enum_DAThumb.UNDEFINED, Enum_DAThumb_Size.Default, Enum_DAThumb_Condition.None);
                     thumb.Operands.Add("r" + ru.Xi);
                     newthumblist.Add(thumb);
@@ -383,14 +383,14 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
             // because they are compared by reference.
             foreach (var ar in aliveregions)
             {
-                if (copat != null && (object)copat == (object)ar.StartThumb)
+                if (copat != null && copat == ar.StartThumb)
                     ar.StartThumb = push_thumb;
-                else if (copdt != null && (object)copdt == (object)ar.StartThumb)
+                else if (copdt != null && copdt == ar.StartThumb)
                     ar.StartThumb = pop_thumb;
                     
-                if (copat != null && (object)copat == (object)ar.EndThumb)
+                if (copat != null && copat == ar.EndThumb)
                     ar.EndThumb = push_thumb;
-                else if (copdt != null && (object)copdt == (object)ar.EndThumb)
+                else if (copdt != null && copdt == ar.EndThumb)
                     ar.EndThumb = pop_thumb;
             }
             
@@ -533,16 +533,16 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                     {
                         // The zone's data starts after its jump-over instruction, padded by 2 up
                         // to 4-byte alignment.
-                        uint dataStart = (uint)((long)lastcz.Address + lastcz.JumpToEnd.Size);
+                        uint dataStart = (uint)(lastcz.Address + lastcz.JumpToEnd.Size);
                         if (dataStart % 4 != 0) dataStart += 2;
 
                         // The center register points mid-zone, rounded up to 4, so signed 12-bit
                         // offsets reach both halves.
-                        uint center = (uint)((long)dataStart + lastcz.Items_TotalSize / 2);
+                        uint center = (uint)(dataStart + lastcz.Items_TotalSize / 2);
 
                         if (center % 4 != 0)
                         {
-                            center += (uint)(4 - (center % 4));
+                            center += (4 - (center % 4));
                         }
 
                         auipc7.TargetAddress = center;
@@ -562,22 +562,22 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                     if (czadr.CZ_LocateMode == DARV32_MOV_CZ_ADDRESS.HowToLocateCZ.Undetermined)
                         czadr.CZ_LocateMode = DARV32_MOV_CZ_ADDRESS.HowToLocateCZ.AUIPC_ADDI;
 
-                    uint cz_addr_base = (uint)((long)cz.Address + cz.JumpToEnd.Size);
+                    uint cz_addr_base = (uint)(cz.Address + cz.JumpToEnd.Size);
                     if (cz_addr_base % 4 != 0) cz_addr_base += 2;
 
                     if (czadr.CZ_LocateMode == DARV32_MOV_CZ_ADDRESS.HowToLocateCZ.AUIPC_ADDI)
                     {
-                        czadr.CZ_Addr = (int)((long)cz_addr_base + label.Offset);
+                        czadr.CZ_Addr = (int)(cz_addr_base + label.Offset);
                         czadr.CZ_Addr_RS = null;
                     }
                     if (czadr.CZ_LocateMode == DARV32_MOV_CZ_ADDRESS.HowToLocateCZ.RegInAliveRegion_ADDI)
                     {
                         // Relative mode uses the same center as the center-address instruction,
                         // giving an offset from that base register.
-                        uint cz_addr_base2 = (uint)((long)cz_addr_base + cz.Items_TotalSize / 2);
-                        if (cz_addr_base2 % 4 != 0) cz_addr_base2 += (uint)(4 - cz_addr_base2 % 4);
+                        uint cz_addr_base2 = (uint)(cz_addr_base + cz.Items_TotalSize / 2);
+                        if (cz_addr_base2 % 4 != 0) cz_addr_base2 += (4 - cz_addr_base2 % 4);
 
-                        int cz_addr = (int)((long)cz_addr_base + label.Offset - cz_addr_base2);
+                        int cz_addr = (int)(cz_addr_base + label.Offset - cz_addr_base2);
                         czadr.CZ_Addr = cz_addr;
                     }
                     czadr.Invalidate();
@@ -591,7 +591,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                     if (!insts_label_obj.TryGetValue(label.Label, out var labelby)) continue;
                     // Offsets are the label address plus the operand's added offset minus this
                     // instruction's address.
-                    int offset = (int)((long)labelby.Address + label.Offset - th.Address);
+                    int offset = (int)(labelby.Address + label.Offset - th.Address);
                     th.Operands[label.Index] = "#" + offset;
                     th.Valid = false;
                     continue;
@@ -608,7 +608,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                     )
                 {
                     if (!insts_label_obj.TryGetValue(label.Label, out var labelby)) continue;
-                    int offset = (int)((long)labelby.Address + label.Offset - th.Address);
+                    int offset = (int)(labelby.Address + label.Offset - th.Address);
                     th.Operands[label.Index] = "#" + offset;
                     th.Valid = false;
 
@@ -698,7 +698,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
             blks_pinrv32s[block] = pin4;
             if (pin4.ThumbStart != null) Blk_PinRV32_ThumbBack_Add(pin4, pin4.ThumbStart);
             // A start and end that are the same object are registered only once.
-            if (pin4.ThumbEnd != null && (object)pin4.ThumbEnd != (object)pin4.ThumbStart) Blk_PinRV32_ThumbBack_Add(pin4, pin4.ThumbEnd);
+            if (pin4.ThumbEnd != null && pin4.ThumbEnd != pin4.ThumbStart) Blk_PinRV32_ThumbBack_Add(pin4, pin4.ThumbEnd);
 
             var progtype = block.Net?.ProgType;
             if (progtype == Enum_ProgramType.STL)
@@ -758,7 +758,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
 
             stl_blks_pinrv32s[block] = pin4;
             if (pin4.ThumbStart != null) Blk_PinRV32_ThumbBack_Add(pin4, pin4.ThumbStart);
-            if (pin4.ThumbEnd != null && (object)pin4.ThumbEnd != (object)pin4.ThumbStart) Blk_PinRV32_ThumbBack_Add(pin4, pin4.ThumbEnd);
+            if (pin4.ThumbEnd != null && pin4.ThumbEnd != pin4.ThumbStart) Blk_PinRV32_ThumbBack_Add(pin4, pin4.ThumbEnd);
             
             foreach (var sblk in block.Items) Blk_PinRV32_Gather(sblk);
         }
@@ -779,7 +779,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
 
             fbd_blks_pinrv32s[block] = pin4;
             if (pin4.ThumbStart != null) Blk_PinRV32_ThumbBack_Add(pin4, pin4.ThumbStart);
-            if (pin4.ThumbEnd != null && (object)pin4.ThumbEnd != (object)pin4.ThumbStart) Blk_PinRV32_ThumbBack_Add(pin4, pin4.ThumbEnd);
+            if (pin4.ThumbEnd != null && pin4.ThumbEnd != pin4.ThumbStart) Blk_PinRV32_ThumbBack_Add(pin4, pin4.ThumbEnd);
             
             foreach (var sblk in block.Items) Blk_PinRV32_Gather(sblk);
         }
@@ -797,7 +797,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
 
             st_blks_pinrv32s[block] = pin4;
             if (pin4.ThumbStart != null) Blk_PinRV32_ThumbBack_Add(pin4, pin4.ThumbStart);
-            if (pin4.ThumbEnd != null && (object)pin4.ThumbEnd != (object)pin4.ThumbStart) Blk_PinRV32_ThumbBack_Add(pin4, pin4.ThumbEnd);
+            if (pin4.ThumbEnd != null && pin4.ThumbEnd != pin4.ThumbStart) Blk_PinRV32_ThumbBack_Add(pin4, pin4.ThumbEnd);
             
             foreach (var sblk in block.Children) Blk_PinRV32_Gather(sblk, stb_insts);
         }

@@ -604,7 +604,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                                                 baslistcs1 -= bgcs[bj];
                                                 bk1set15cs = (int)(bk15.Key - baslist[++bj].Key);
                                             }
-                                            baslistbase60 = (uint)((long)baslist[bj].Key + (bk1set15cs / 2));
+                                            baslistbase60 = (uint)(baslist[bj].Key + (bk1set15cs / 2));
                                             int bk15cs1 = cscost15_conv(bk);
                                             baslistcs1 += bk15cs1;
                                             bgcs.Add(bk15cs1);

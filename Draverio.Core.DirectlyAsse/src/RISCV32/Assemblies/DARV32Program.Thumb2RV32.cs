@@ -69,8 +69,8 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                     {
                         var reg_alive_prev = (AliveRegionForRegisterUsed)null;
                         var reg_alive_next = (AliveRegionForRegisterUsed)null;
-                        var id_reg_alive_prev = (int)-1;
-                        var id_reg_alive_next = (int)-1;
+                        var id_reg_alive_prev = -1;
+                        var id_reg_alive_next = -1;
                         if (arc.BS_FindConstSpan(op.Address, 2048, out reg_alive_prev, out id_reg_alive_prev, out reg_alive_next, out id_reg_alive_next))
                         {
                             for (; id_reg_alive_prev >= 0; id_reg_alive_prev--)
@@ -398,7 +398,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                     }
                     // The load width follows the argument's data SizeOf. A size of 1 gives a byte
                     // and 2 gives a halfword; any other size, including 4, gives a word.
-                    var si = ((ILadLocalVal)op.Argument).Dat.SizeOf;
+                    var si = (op.Argument).Dat.SizeOf;
                     switch (si)
                     {
                         case 1: size = Enum_DAThumb_Size.B; break;
@@ -510,7 +510,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
                     {
                         DALadBlock.BuildThumbArrayIndex(thumbs, exectx, op.Store, op.AuxRegister, op.AuxRegister2);
                     }
-                    var si = ((ILadLocalVal)op.Argument).Dat.SizeOf;
+                    var si = (op.Argument).Dat.SizeOf;
                     switch (si)
                     {
                         case 1: size = Enum_DAThumb_Size.B; break;

@@ -597,7 +597,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies
             }
             // A jump into the function being analysed, such as a loop branch written as j, is not
             // treated as a call and adds nothing.
-            if ((object)func_sortedlist[index] == (object)func_now)
+            if (func_sortedlist[index] == func_now)
             {
                 return false;
             }

@@ -39,7 +39,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies {
 
             // The split rounds up so the low part fits a signed 12-bit addi. For example, an
             // offset of 0x1800 gives auipc 2 and addi -0x800.
-            uint offset = (uint)(TargetAddress - Address);
+            uint offset = (TargetAddress - Address);
             int lui_imm = (int)((long)(offset) & 0xffff_f000u);
             int addi_imm = (int)offset - lui_imm;
             if (addi_imm > 2047) {

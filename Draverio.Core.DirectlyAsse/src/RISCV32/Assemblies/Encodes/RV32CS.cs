@@ -67,7 +67,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes
             if (!valid) {
                 return false;
             }
-            if (!((Enum_DARV32Inst?)(inst?.E) == (Enum_DARV32Inst?)EInst)) {
+            if (!((inst?.E) == (Enum_DARV32Inst?)EInst)) {
                 return false;
             }
             if (inst.Details.Count < 2) {
@@ -142,8 +142,8 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes
             var reg1 = (DARV32Reg)inst.Details.FirstOrDefault();
             var reg2 = (DARV32Reg)inst.Details.LastOrDefault();
             // Subtracting 8 maps x8..x15 onto 0..7, e.g. x10 is stored as 2.
-            bin = Fill(bin, (int)(reg1.Index - 8), 7, 9);
-            bin = Fill(bin, (int)(reg2.Index - 8), 2, 4);
+            bin = Fill(bin, (reg1.Index - 8), 7, 9);
+            bin = Fill(bin, (reg2.Index - 8), 2, 4);
             inst.Data = bin;
             if (s != null) {
                 for (var i = 0; i < 2; i++) {

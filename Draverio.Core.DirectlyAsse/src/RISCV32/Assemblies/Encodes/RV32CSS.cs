@@ -41,7 +41,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes
             if (!valid) {
                 return false;
             }
-            if (!((Enum_DARV32Inst?)(inst?.E) == (Enum_DARV32Inst?)EInst)) {
+            if (!((inst?.E) == (Enum_DARV32Inst?)EInst)) {
                 return false;
             }
             if (EInst == Enum_DARV32Inst.SW) {
@@ -88,7 +88,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes
                 var reg = (DARV32Reg)inst.Details[0];
                 var imme = (uint)(((DARV32Imm)((DARV32AAO)inst.Details[1]).Ofs).Value);
                 // rs2 takes the full 5-bit field in bits 6:2, so any x register can be stored.
-                bin = Fill(bin, (int)reg.Index, 2, 6);
+                bin = Fill(bin, reg.Index, 2, 6);
                 // Offset bits 5:2 go to instruction bits 12:9 and bits 7:6 go to bits 8:7; e.g.
                 // offset 68 (0b1000100) puts 0001 in bits 12:9 and 01 in bits 8:7.
                 bin = FillImme(bin, imme, 2, 5, 9, 12);

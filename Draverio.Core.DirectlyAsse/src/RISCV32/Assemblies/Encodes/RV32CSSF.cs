@@ -49,7 +49,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes
             if (!valid) {
                 return false;
             }
-            if (!((Enum_DARV32Inst?)(inst?.E) == (Enum_DARV32Inst?)EInst)) {
+            if (!((inst?.E) == (Enum_DARV32Inst?)EInst)) {
                 return false;
             }
             switch (EInst) {
@@ -103,7 +103,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes
                     {
                         var reg = (DARV32Reg)inst.Details[0];
                         var imme = (uint)(((DARV32Imm)((DARV32AAO)inst.Details[1]).Ofs).Value);
-                        bin = Fill(bin, (int)reg.Index, 2, 6);
+                        bin = Fill(bin, reg.Index, 2, 6);
                         // FSW splits the offset the same way as the SW form: bits 5:2 go to 12:9 and
                         // bits 7:6 go to 8:7. FSD puts bits 5:3 in 12:10 and bits 8:6 in 9:7.
                         if (EInst == Enum_DARV32Inst.FSD) {

@@ -78,7 +78,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes
             if (!valid) {
                 return false;
             }
-            if (!((Enum_DARV32Inst?)(inst?.E) == (Enum_DARV32Inst?)EInst)) {
+            if (!((inst?.E) == (Enum_DARV32Inst?)EInst)) {
                 return false;
             }
             // Exactly rd and rs1 are required; an explicit rounding-mode operand is not accepted.
@@ -117,8 +117,8 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes
             bin = Fill(bin, this.funct7, 25, 31);
             var reg1 = (DARV32Reg)inst.Details[0];
             var reg2 = (DARV32Reg)inst.Details[1];
-            bin = Fill(bin, (int)reg1.Index, 7, 11);
-            bin = Fill(bin, (int)reg2.Index, 15, 19);
+            bin = Fill(bin, reg1.Index, 7, 11);
+            bin = Fill(bin, reg2.Index, 15, 19);
             inst.Data = bin;
             if (s != null) {
                 for (var i = 0; i < 4; i++) {

@@ -49,7 +49,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes
             if (!valid) {
                 return false;
             }
-            if (!((Enum_DARV32Inst?)(inst?.E) == (Enum_DARV32Inst?)EInst)) {
+            if (!((inst?.E) == (Enum_DARV32Inst?)EInst)) {
                 return false;
             }
             switch (EInst) {
@@ -63,7 +63,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes
                             // Reference identity with the last element marks the memory operand.
                             // Any earlier element must be an f register, so fd must come before
                             // the address.
-                            if ((object)d == (object)inst.Details.LastOrDefault()) {
+                            if (d == inst.Details.LastOrDefault()) {
                                 if (!(d is DARV32AAO)) {
                                     return false;
                                 }
@@ -114,13 +114,13 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes
                                 var aao = (DARV32AAO)inst.Details[i];
                                 var reg = (DARV32Reg)aao.Bas;
                                 var imme = (DARV32Imm)aao.Ofs;
-                                bin = Fill(bin, (int)reg.Index, 15, 19);
+                                bin = Fill(bin, reg.Index, 15, 19);
                                 // A negative offset keeps only its low 12 bits; e.g. -4 is stored
                                 // as 0xFFC in bits 31:20.
                                 bin = FillImme(bin, (uint)imme.Value, 0, 11, 20, 31);
                             } else {
                                 var reg = (DARV32Reg)inst.Details[i];
-                                bin = Fill(bin, (int)reg.Index, 7, 11);
+                                bin = Fill(bin, reg.Index, 7, 11);
                             }
                         }
                         break;
