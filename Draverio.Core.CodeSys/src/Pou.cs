@@ -1187,7 +1187,7 @@ namespace Draverio.Core.CodeSys
         {
             // Selects the network itself, with no object.
             PouNet _net = (PouNet)net;
-            PouCaret caret = new PouCaret(Enum_PouCaret.Network, _net, (PouObj)null);
+            PouCaret caret = new PouCaret(Enum_PouCaret.Network, _net, null);
             this.Caret = caret;
         }
         /// <summary>

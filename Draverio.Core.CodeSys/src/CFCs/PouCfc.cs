@@ -472,7 +472,7 @@ namespace Draverio.Core.CodeSys.CFCs
             {
                 foreach (PouCfcRouteTarget target in ((PouCfcRoute)obj).Targets)
                 {
-                    Set((IPouCfcRouteTarget)target);
+                    Set(target);
                 }
             }
             else
@@ -551,7 +551,7 @@ namespace Draverio.Core.CodeSys.CFCs
             {
                 foreach (PouCfcRouteTarget target in ((PouCfcRoute)obj).Targets)
                 {
-                    Remove((IPouCfcRouteTarget)target);
+                    Remove(target);
                 }
             }
             else

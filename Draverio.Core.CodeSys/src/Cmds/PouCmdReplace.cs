@@ -88,7 +88,7 @@ namespace Draverio.Core.CodeSys.Cmds
                 // An argument holds a single expression, so only the first replacement is used.
                 if (replaces.Count() > 0)
                 {
-                    var re = replaces.FirstOrDefault() as PouObj;
+                    var re = replaces.FirstOrDefault();
                     re.Parent = arg;
                     arg.Ex = re;
                 }
@@ -149,7 +149,7 @@ namespace Draverio.Core.CodeSys.Cmds
                 // took out.
                 if (removes.Count() > 0)
                 {
-                    var re = removes.FirstOrDefault() as PouObj;
+                    var re = removes.FirstOrDefault();
                     re.Parent = arg;
                     arg.Ex = re;
                 }

@@ -324,7 +324,7 @@ namespace Draverio.Core.CodeSys.Compile
         {
             string str = GetStackTop();
 
-            if (((IComparable<ICsDataType>)ltx.GetStackTopDataType()).CompareTo(newdatatype) == 0)
+            if ((ltx.GetStackTopDataType()).CompareTo(newdatatype) == 0)
                 return str;
 
             StackPop();

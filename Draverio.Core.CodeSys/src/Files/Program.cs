@@ -130,7 +130,7 @@ namespace Draverio.Core.CodeSys.Files
 						bTail |= 0x40;
 					if (_sequ[i] is IPouSequ)
 					{
-						IPouObj obj = (IPouObj)(IPouSequ)_sequ[i];
+						IPouObj obj = (IPouSequ)_sequ[i];
 						// 9 and 0xa mark the two kinds of nested sequence, which LDBuildInput
 						// rebuilds recursively.
 						if (obj.E == Enum_PouObj.PositiveOut)
@@ -358,7 +358,7 @@ namespace Draverio.Core.CodeSys.Files
 			if (tail)
 			{
 				// LDBuildBlock reads and discards this int32.
-				bw.Write((int)0);
+				bw.Write(0);
 				if (callen != null)
 				{
 					ByteSizedString text = new ByteSizedString();

@@ -250,7 +250,7 @@ namespace Draverio.Core.CodeSys.Intermaps
                 // An empty path names this node itself, which is also where the recursion ends.
                 if (string.IsNullOrEmpty(path))
                 {
-                    return (IPouReferenceLevelTree)this;
+                    return this;
                 }
                 // first
                 int n = path.IndexOf('.');

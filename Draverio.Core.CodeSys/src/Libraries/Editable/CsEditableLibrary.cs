@@ -359,14 +359,14 @@ namespace Draverio.Core.CodeSys.Libraries.Editable
                 if (converter is ICsDataTypeArray)
                 {
                     ICsDataTypeArray arr = (ICsDataTypeArray)converter;
-                    bw.Write((int)0);
+                    bw.Write(0);
                     bw.Write(arr.Min);
                     bw.Write(arr.Max);
                 }
                 if (converter is ICsDataTypePointer)
                 {
                     ICsDataTypePointer ptr = (ICsDataTypePointer)converter;
-                    bw.Write((int)1);
+                    bw.Write(1);
                 }
             }
         }

@@ -149,7 +149,7 @@ namespace Draverio.Core.CodeSys.SFCs.Cmds
 				newseq.Insert( 0 , new PouSfcTran( ) );
 			}
 			newseq.Insert( 1 , replace );
-			return new Draverio.Core.CodeSys.SFCs.Cmds.SfcCmdReplaceRange( parent , (PouSfcObj) sequ , sequstart , sequcount , ( PouSfcObj ) newseq ).Redo( );
+			return new Draverio.Core.CodeSys.SFCs.Cmds.SfcCmdReplaceRange( parent ,  sequ , sequstart , sequcount ,  newseq ).Redo( );
 		}
 
 
@@ -177,7 +177,7 @@ namespace Draverio.Core.CodeSys.SFCs.Cmds
 			{
 				newseq.Insert( 1 , new PouSfcTran( ) );
 			}
-			return new Draverio.Core.CodeSys.SFCs.Cmds.SfcCmdReplaceRange( parent , ( PouSfcObj ) sequ , sequstart , sequcount , ( PouSfcObj ) newseq ).Redo( );
+			return new Draverio.Core.CodeSys.SFCs.Cmds.SfcCmdReplaceRange( parent ,  sequ , sequstart , sequcount ,  newseq ).Redo( );
 		}
 
 		protected Draverio.Common.Programs.CodeSys.IPouCmd _InsertBefore( PouSfcObj obj )
@@ -187,7 +187,7 @@ namespace Draverio.Core.CodeSys.SFCs.Cmds
 			if( obj is Common.Programs.CodeSys.SFCs.IPouSfcSequ && obj.E != Common.Programs.CodeSys.SFCs.Enum_PouSfcObj.ParallelSequ )
 			{
 				var seq = ( PouSfcSequ ) obj;
-				var cmd = new Draverio.Core.CodeSys.SFCs.Cmds.SfcCmdReplaceRange( parent , ( PouSfcObj ) seq , 0 , 0 );
+				var cmd = new Draverio.Core.CodeSys.SFCs.Cmds.SfcCmdReplaceRange( parent ,  seq , 0 , 0 );
 				if( obj.IsStepFirst( ) )
 				{
 					cmd.Replaces.Add( new PouSfcUnit( Common.Programs.CodeSys.SFCs.Enum_PouSfcObj.SfcUnit ) );
@@ -202,7 +202,7 @@ namespace Draverio.Core.CodeSys.SFCs.Cmds
 			{
 				var seq = ( PouSfcSequ ) obj.Parent;
 				int index = seq.IndexOf( obj );
-				var cmd = new Draverio.Core.CodeSys.SFCs.Cmds.SfcCmdReplaceRange( parent , ( PouSfcObj ) seq , index , 0 );
+				var cmd = new Draverio.Core.CodeSys.SFCs.Cmds.SfcCmdReplaceRange( parent ,  seq , index , 0 );
 				if( obj.IsStepFirst( ) )
 				{
 					cmd.Replaces.Add( new PouSfcUnit( Common.Programs.CodeSys.SFCs.Enum_PouSfcObj.SfcUnit ) );
@@ -242,7 +242,7 @@ namespace Draverio.Core.CodeSys.SFCs.Cmds
 			{
 				var seq = ( PouSfcSequ ) obj;
 				// Inserting at index Count appends after the sequence's last element.
-				var cmd = new Draverio.Core.CodeSys.SFCs.Cmds.SfcCmdReplaceRange( parent , ( PouSfcObj ) seq , seq.Count , 0 );
+				var cmd = new Draverio.Core.CodeSys.SFCs.Cmds.SfcCmdReplaceRange( parent ,  seq , seq.Count , 0 );
 				if( obj.IsStepFirst( ) )
 				{
 					cmd.Replaces.Add( new PouSfcUnit( Common.Programs.CodeSys.SFCs.Enum_PouSfcObj.SfcUnit ) );
@@ -257,7 +257,7 @@ namespace Draverio.Core.CodeSys.SFCs.Cmds
 			{
 				var seq = ( PouSfcSequ ) obj.Parent;
 				int index = seq.IndexOf( obj );
-				var cmd = new Draverio.Core.CodeSys.SFCs.Cmds.SfcCmdReplaceRange( parent , ( PouSfcObj ) seq , index + 1 , 0 );
+				var cmd = new Draverio.Core.CodeSys.SFCs.Cmds.SfcCmdReplaceRange( parent ,  seq , index + 1 , 0 );
 				if( obj.IsStepFirst( ) )
 				{
 					cmd.Replaces.Add( new PouSfcUnit( Common.Programs.CodeSys.SFCs.Enum_PouSfcObj.SfcUnit ) );
