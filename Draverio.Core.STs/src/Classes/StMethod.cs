@@ -145,7 +145,7 @@ namespace Draverio.Core.STs.Classes
                 }
                 // This is a direct cast, not an "as" cast. Every variable group must also be an
                 // IQList of declarations, or an InvalidCastException is thrown here.
-                IQList<IStVariableDeclear> declears = (IQList<IStVariableDeclear>)group;
+                IQList<IStVariableDeclear> declears = group;
                 for (int i = 0; i < declears.Count; i++)
                 {
                     IStVariableDeclear declear = declears[i];

@@ -142,12 +142,12 @@ namespace Draverio.Core.STs.Expressions {
 
         public float GetFloat() {
 
-            return (float)(uint)GetInt();
+            return (uint)GetInt();
         }
 
         public double GetDouble() {
 
-            return (double)(uint)GetInt();
+            return (uint)GetInt();
         }
 
         public string GetString() {
