@@ -61,7 +61,7 @@ namespace Draverio.Translators.Delta.ISPs
 				return null;
 			if (item.Items.Count > 0)
 			{
-				DeltaLogicUnit grid = e == Enum_DeltaUnit.COMBINE_OUT ? (DeltaLogicUnit)new DeltaLogicOutputUnit() : new DeltaLogicBranchUnit();
+				DeltaLogicUnit grid = e == Enum_DeltaUnit.COMBINE_OUT ? new DeltaLogicOutputUnit() : new DeltaLogicBranchUnit();
 				grid.E = e;
 				foreach (var row in item.Items)
 					grid.Rows.Add(row.Items.Count > 0 ? row.Items.Select(Parse).Where(u => u != null).ToList() : new List<DeltaUnit> { Parse(row) }.Where(u => u != null).ToList());
