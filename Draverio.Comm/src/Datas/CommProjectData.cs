@@ -918,18 +918,18 @@ namespace Draverio.Comm.Datas {
                 // size. With base 0x08060000 and a section at offset 0x1200, the address is
                 // 0x08061200.
                 writer.Write((uint)(dwordbase + off1laddr));
-                writer.Write((int)off1lsize);
+                writer.Write(off1lsize);
             }
             writer.Write((uint)(dwordbase + off2addr));
-            writer.Write((int)off2size);
+            writer.Write(off2size);
             writer.Write((uint)(dwordbase + off3addr));
-            writer.Write((int)off3size);
+            writer.Write(off3size);
             writer.Write((uint)(dwordbase + off4addr));
-            writer.Write((int)off4size);
+            writer.Write(off4size);
             writer.Write((uint)(dwordbase + off5addr));
-            writer.Write((int)off5size);
+            writer.Write(off5size);
             writer.Write((uint)(dwordbase + off6addr));
-            writer.Write((int)off6size);
+            writer.Write(off6size);
 
             // 復位
             bytes.Position = bytes.Length;

@@ -240,7 +240,7 @@ namespace Draverio.Comm.Commands.Monitors
                     for (int i = 0; i < valuesegment.Length; ++i)
                     {
                         // Reverses the write order: bytes 33 44 11 22 become 0x11223344.
-                        uint btmp = (uint)data[nstart + 1] + ((uint)data[nstart] << 8) +
+                        uint btmp = data[nstart + 1] + ((uint)data[nstart] << 8) +
                                                           ((uint)data[nstart + 3] << 16) + ((uint)data[nstart + 2] << 24);
                         nstart += 4;
                         vs.Write<uint>(bas, btmp, i);

@@ -212,7 +212,7 @@ namespace Draverio.Comm.Commands.Monitors.MotionControls
 
                     // The exception code is shifted by 0x1F into the error enum, so exception code
                     // 1 maps to 0x20.
-                    int xccode = 0x1F + (int)data[start + 2];
+                    int xccode = 0x1F + data[start + 2];
                     // The check is made only after the length is known to be exact.
                     if (!(IsNetTransport || CheckCRCOrLRC(data, start, count)))
                         return new CommError(Enum_CommError.ModbusChecksum);
