@@ -390,7 +390,7 @@ namespace Draverio.Files.SR3
             }
             if (_percentage_callback != null)
             {
-                _percentage_callback.Invoke((double)br.BaseStream.Position / (double)br.BaseStream.Length);
+                _percentage_callback.Invoke((double)br.BaseStream.Position / br.BaseStream.Length);
             }
             return result;
         }

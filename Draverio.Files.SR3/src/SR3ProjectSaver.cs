@@ -2826,7 +2826,7 @@ namespace Draverio.Files.SR3
                                     // The stored path is the view path of the folder's parent.
                                     // Every parent is expected to be an IMTreeCoreDataWithView;
                                     // any other type makes the cast throw.
-                                    itm.Value = ((IMTreeCoreDataWithView)folder.Parent).View.Path;
+                                    itm.Value = (folder.Parent).View.Path;
                                     break;
                                 case "UsePassword":
                                     itm.Value = folder.UsePassword;

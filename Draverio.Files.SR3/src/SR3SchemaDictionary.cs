@@ -57,7 +57,7 @@ namespace Draverio.Files.SR3
                         {
                             // Reports progress before each record, as a fraction from 0 up to just
                             // under 1; for example, 50 records report 0.0, 0.02, ... 0.98.
-                            _percentage_callback((double)idx / (double)length);
+                            _percentage_callback((double)idx / length);
                         }
 
                         int identify = SR3FileHelper.ReadNumber(fs);

@@ -47,7 +47,7 @@ namespace Draverio.Files.SR3
                     {
                         if (_percentage_callback != null)
                         {
-                            _percentage_callback((double)_i / (double)length);
+                            _percentage_callback((double)_i / length);
                         }
 
                         int id = SR3FileHelper.ReadNumber(fs);
