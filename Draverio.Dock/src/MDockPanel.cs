@@ -826,7 +826,7 @@ namespace Draverio.Dock
             {
                 if(tree.FloatWindow != null)
                 {
-                    MDockAdorFloatWindow w = (MDockAdorFloatWindow)tree.FloatWindow;
+                    MDockAdorFloatWindow w = tree.FloatWindow;
                     windows.Remove(w);
                     heap_afws.Free(w);
                 }
