@@ -443,7 +443,7 @@ namespace Draverio.MarkDown.View.Booster
             if ( ele is MDVTextLine )
             {
                 var textline = ( (MDVTextLine)ele ).Core;
-                return this.GetMaxChars( (MMDInline)textline );
+                return this.GetMaxChars( textline );
             }
             if ( ele is MDVParagraph )
             {
