@@ -45,12 +45,12 @@ namespace Draverio.Core.CAD.Arguments
             }
         }
 
-        public IList<StartupMode> StartupModeList => (IList<StartupMode>)StartupMode.List;
+        public IList<StartupMode> StartupModeList => StartupMode.List;
 
         public event PropertyChangedEventHandler PropertyChanged;
         protected void IvProp(string name)
         {
-            this.PropertyChanged?.Invoke((object)this, new PropertyChangedEventArgs(name));
+            this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
         }
     }
 }

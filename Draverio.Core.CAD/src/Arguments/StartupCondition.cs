@@ -15,7 +15,7 @@ namespace Draverio.Core.CAD.Arguments
     public struct StartupCondition
     {
         private Enum_StartupCondition e;
-        public static readonly List<StartupCondition> List = new List<StartupCondition>((IEnumerable<StartupCondition>)new StartupCondition[3]
+        public static readonly List<StartupCondition> List = new List<StartupCondition>(new StartupCondition[3]
         {
             new StartupCondition(Enum_StartupCondition.Jog),
             new StartupCondition(Enum_StartupCondition.Delay),

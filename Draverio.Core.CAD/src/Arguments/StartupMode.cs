@@ -13,7 +13,7 @@ namespace Draverio.Core.CAD.Arguments
     public struct StartupMode
     {
         private Enum_StartupMode e;
-        public static readonly List<StartupMode> List = new List<StartupMode>((IEnumerable<StartupMode>)new StartupMode[2]
+        public static readonly List<StartupMode> List = new List<StartupMode>(new StartupMode[2]
         {
             new StartupMode(Enum_StartupMode.SpotOnly),
             new StartupMode(Enum_StartupMode.Trajectory)

@@ -35,7 +35,7 @@ namespace Draverio.Core.CAD.Fonts
             try
             {
                 fileStream = File.OpenRead(_libraryfile);
-                binaryReader = new BinaryReader((Stream)fileStream);
+                binaryReader = new BinaryReader(fileStream);
                 string familyName = binaryReader.ReadString();
                 this.typeface = new Typeface(familyName);
                 this.fontsize = binaryReader.ReadDouble();
@@ -44,11 +44,11 @@ namespace Draverio.Core.CAD.Fonts
                 {
                     char c = binaryReader.ReadChar();
                     byte width = binaryReader.ReadByte();
-                    int height = (int)binaryReader.ReadByte();
+                    int height = binaryReader.ReadByte();
                     // The key packs the width into the low byte and the height above it: width 12
                     // and height 20 give 12 + 5120 = 5132.
-                    int sizekey = (int)width + (height << 8);
-                    int bitcount = (int)width * height;
+                    int sizekey = width + (height << 8);
+                    int bitcount = width * height;
                     // Number of ints needed for bitcount bits: 240 bits give (239 >> 5) + 1 = 8, and
                     // zero bits give 0.
                     int wordcount = (bitcount - 1 >> 5) + 1;
@@ -162,7 +162,7 @@ namespace Draverio.Core.CAD.Fonts
             {
                 byte* voidPtr = (byte*)(void*)ptr;
 
-                *(int*)voidPtr = (int)this.c;
+                *(int*)voidPtr = this.c;
                 IntPtr next = ptr + 3 * IntPtr.Size;
                 if (this.left != null)
                 {

@@ -268,7 +268,7 @@ namespace Draverio.Core.CAD.IO.Ssds
             {
                 // A null store still writes 6 bytes, so the fields after it stay in place.
                 this.Write((short)0x0010);
-                this.Write((int)0);
+                this.Write(0);
                 return;
             }
             this.Write(Draverio.Common.Comm.CommDefines.GetPlsTableValue(store.Bas));
@@ -279,7 +279,7 @@ namespace Draverio.Core.CAD.IO.Ssds
             }
             else
             {
-                this.Write((int)store.Idx);
+                this.Write(store.Idx);
             }
         }
 
