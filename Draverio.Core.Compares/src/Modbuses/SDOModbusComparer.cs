@@ -97,7 +97,7 @@ namespace Draverio.Core.Compares.Modbuses
                 ISDOModbusItem _l = modbus[i];
                 // A missing direction is written as 1, so it compares equal to a row whose
                 // direction value is 1.
-                bw.Write((ushort?)_l.RW?.E ?? (ushort)1);
+                bw.Write((ushort?)_l.RW?.E ?? 1);
                 Write(bw, _l.NodeId);
                 Write(bw, _l.SlaveAddress);
                 Write(bw, _l.SlaveCount);
