@@ -118,7 +118,7 @@ namespace Draverio.Core.MotionControls.Bus
         {
             // Returns the live collection, not a copy, so adding or removing through this list
             // still raises CollectionChanged and updates SlaveCount.
-            get { return ((IList<ISlaveStatusWrapper>)slavewrappers); }
+            get { return (slavewrappers); }
         }
 
         public int SlaveCount

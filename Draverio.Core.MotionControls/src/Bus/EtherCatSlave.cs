@@ -834,7 +834,7 @@ namespace Draverio.Core.MotionControls.Bus
             this.equivalency = info.GetDouble("Equivalency");
             this.cmddir = info.GetBoolean("CmdDir");
             // The mapped model is read as the concrete IOMapped type and cast to the interface.
-            this.mapped = (IIOMapped)(IOMapped)info.GetValue("MappedModel", typeof(IOMapped));
+            this.mapped = (IOMapped)info.GetValue("MappedModel", typeof(IOMapped));
 
             this.sms = (List<ISmWrapper>)info.GetValue("SMS", typeof(List<ISmWrapper>));
             this.sms.ForEach(sm => ((SmWrapper)sm).OnDeserialized());

@@ -234,7 +234,7 @@ namespace Draverio.Core.MotionControls.Hardwares
         {
             // Orders by the underlying enum value; for example, values 2 and 5 give -3. Throws
             // NullReferenceException if other is null.
-            return (int)(e - other.E);
+            return (e - other.E);
         }
 
         public override bool Equals(object obj)

@@ -49,7 +49,7 @@ namespace Draverio.Core.MotionControls.LadderAxis
             while (items.Any(x => x.ID == id)) id++;
             var axis = new LadderAxis(this, id);
             items.Add(axis);
-            CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, (object)axis, items.Count - 1));
+            CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, axis, items.Count - 1));
             return axis;
         }
 

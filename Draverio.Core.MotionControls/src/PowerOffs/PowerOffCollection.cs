@@ -48,7 +48,7 @@ namespace Draverio.Core.MotionControls.PowerOffs
             // Inserted after every item that orders before or with it, so the list stays sorted.
             int index = items.Count(x => x.CompareTo(item) <= 0);
             items.Insert(index, item);
-            CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, (object)item, index));
+            CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, item, index));
         }
 
         public void RemoveRange(int start, int count)

@@ -192,7 +192,7 @@ namespace Draverio.Core.MotionControls.Bus.Wrappers
             name = info.GetString("Name");
             index = info.GetUInt32("Index");
             var sub = (uint?)info.GetValue("SubIndex", typeof(uint?));
-            subindex = sub.HasValue ? (HexDecValue?)(HexDecValue)sub.Value : null;
+            subindex = sub.HasValue ? (HexDecValue)sub.Value : null;
             bitsize = info.GetInt32("BitSize");
             datatype = info.GetString("DataType");
             byteoffset = info.GetUInt16("ByteOffset");

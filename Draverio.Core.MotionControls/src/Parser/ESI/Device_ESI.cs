@@ -364,19 +364,19 @@ namespace Draverio.Core.MotionControls.Parser.ESI
                         break;
                     case "Profile":
                         // プロファイルを読み取る
-                        r.profiles.Add((IProfileType)ProfileType.Load(child));
+                        r.profiles.Add(ProfileType.Load(child));
                         break;
                     case "Sm":
                         // SMを読み取る
-                        r.sms.Add((ISM_Device)SM_Device.Load(child));
+                        r.sms.Add(SM_Device.Load(child));
                         break;
                     case "RxPdo":
                         // RxPdoを読み取る
-                        r.rxpdos.Add((IPdoType)PdoType.Load(child));
+                        r.rxpdos.Add(PdoType.Load(child));
                         break;
                     case "TxPdo":
                         // TxPdoを読み取る
-                        r.txpdos.Add((IPdoType)PdoType.Load(child));
+                        r.txpdos.Add(PdoType.Load(child));
                         break;
                     // Slots, Mailbox, Dc and ESC replace the defaults set in the constructor;
                     // without these elements the default objects stay in place.
