@@ -103,7 +103,7 @@ namespace Draverio.Core.Programs.Ladders.LadExs.CAMs
         }
         public void Save(CAMElementHeader header)
         {
-            header.dwTarget = (int)(target.Store?.GetInt() ?? 0);               // ターゲット定数
+            header.dwTarget = (target.Store?.GetInt() ?? 0);               // ターゲット定数
 
             // 構築する
             FileFormat.AllocHeaderString(header, 0, address.Text);

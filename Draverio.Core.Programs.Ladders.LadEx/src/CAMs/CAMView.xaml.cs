@@ -14,7 +14,7 @@ namespace Draverio.Core.Programs.Ladders.LadExs.CAMs
     {
         public static readonly DependencyProperty CoreProperty = DependencyProperty.Register(
             "Core", typeof(CAM), typeof(CAMView), new PropertyMetadata(null, OnPropertyChanged_Core));
-        public CAM Core { get { return (CAM)GetValue(CoreProperty); } set { SetValue(CoreProperty, (CAM)value); } }
+        public CAM Core { get { return (CAM)GetValue(CoreProperty); } set { SetValue(CoreProperty, value); } }
         private static void OnPropertyChanged_Core(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             if (d is CAMView) ((CAMView)(object)d).OnCoreChanged(e);

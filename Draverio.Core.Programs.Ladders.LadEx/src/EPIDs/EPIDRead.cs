@@ -22,7 +22,7 @@ namespace Draverio.Core.Programs.Ladders.LadExs.EPIDs
         }
 
         public EPIDItem Parent { get { return parent; } }
-        public IValStore Store { get { return ((IMonitorViewportElement)parent.VM_ArgStart).Store; } }
+        public IValStore Store { get { return (parent.VM_ArgStart).Store; } }
         public int StoreOffset { get { return 0; } }
         public byte[] Data { get { return data; } }
 

@@ -55,7 +55,7 @@ namespace Draverio.Core.Programs.Ladders.LadExs.EPIDs
         /// <summary>
         /// 格納庫
         /// </summary>
-        public IValStore Store => ((IMonitorViewportElement)parent.VM_ArgStart).Store;
+        public IValStore Store => (parent.VM_ArgStart).Store;
 
         /// <summary>
         /// 格納目カウント

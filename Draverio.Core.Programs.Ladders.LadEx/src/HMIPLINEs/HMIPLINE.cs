@@ -317,7 +317,7 @@ namespace Draverio.Core.Programs.Ladders.LadExs.HMIPLINEs
 		{
 			// This tag must equal the value Load passes to LoadAssertOrThrowException. Load reads
 			// the plane byte right after that call.
-			data.WriteUShort((ushort)248);
+			data.WriteUShort(248);
 			data.WriteInt(this.parent.PlsId);
 			// The plane ID goes out as a single byte, the same width Load reads back with
 			// ReadByte. Only the low 8 bits survive, so an ID above 255 comes back as a different

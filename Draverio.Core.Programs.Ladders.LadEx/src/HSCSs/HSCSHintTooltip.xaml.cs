@@ -61,9 +61,9 @@ namespace Draverio.Core.Programs.Ladders.LadExs.HSCSs
                 StringBuilder b = new StringBuilder();
                 // LadArg is cast to both ILadLocalVal and IValInfo; an argument object lacking
                 // either interface throws here.
-                b.Append(((ILadLocalVal)i.LadArg).Name);
+                b.Append((i.LadArg).Name);
                 b.Append("(");
-                b.Append(((IValInfo)i.LadArg).ShowName);
+                b.Append((i.LadArg).ShowName);
                 b.Append(")=");
                 this.TL_Message.Inlines.Add(b.ToString());
                 // The builder is reused for the value part so the name part and the value part

@@ -398,13 +398,13 @@ namespace Draverio.Core.Programs.Ladders.LadExs.HSCSs
 		/// <param name="hd">格納先を指定します。</param>
 		public void Save( HSCSItemHeader hd )
 		{
-			FileFormat.AllocHeaderString( hd as IFileHeader, 0, target.Text );
+			FileFormat.AllocHeaderString( hd, 0, target.Text );
 
 			// Slot 0 is the target. Slot 1 is "#(SET M0)", "#(RST M0)" or "name(a,b)".
 			switch( operation?.E )
 			{
-				case Enum_HSCSOperation.Set		:	FileFormat.AllocHeaderString( hd as IFileHeader, 1, $@"#(SET {value.Text})" );	return;
-				case Enum_HSCSOperation.Reset	:	FileFormat.AllocHeaderString( hd as IFileHeader, 1, $@"#(RST {value.Text})" );	return;
+				case Enum_HSCSOperation.Set		:	FileFormat.AllocHeaderString( hd, 1, $@"#(SET {value.Text})" );	return;
+				case Enum_HSCSOperation.Reset	:	FileFormat.AllocHeaderString( hd, 1, $@"#(RST {value.Text})" );	return;
 			}
 
 			StringBuilder builder = new StringBuilder();
@@ -433,7 +433,7 @@ namespace Draverio.Core.Programs.Ladders.LadExs.HSCSs
 				builder.Append( @")" );
 			}
 
-			FileFormat.AllocHeaderString( hd as IFileHeader, 1, builder.ToString() );
+			FileFormat.AllocHeaderString( hd, 1, builder.ToString() );
 		}
 
 		/// <summary>

@@ -150,7 +150,7 @@ namespace Draverio.Core.Programs.Ladders.LadExs.TBLs
 		public ILadEx Clone( ILadUnit _parent )
 		{
 			TBL result = new TBL( _parent );
-			result.Load( (ILadEx)this );
+			result.Load( this );
 			return result;
 		}
 
@@ -300,7 +300,7 @@ namespace Draverio.Core.Programs.Ladders.LadExs.TBLs
 		public void Save( ICommProjectData data )
 		{
 			// This tag must match the value Load checks before reading.
-			data.WriteUShort( (ushort)221 );
+			data.WriteUShort( 221 );
 			data.WriteInt( parent.PlsId );
 			// The first three unit operands, which Save(ILadUnit) fills from address, pulse and
 			// direction.

@@ -61,10 +61,10 @@ namespace Draverio.Core.Programs.Ladders.LadExs.TECAMs
             long ata = 0;
             long atb = 0;
             // 计算 i1 * j1 时的高位
-            ata += (long)i0 * (long)j0;
-            atb += (long)i0 * (long)j1;
-            atb += (long)i1 * (long)j0;
-            atb += ((long)i1 * (long)j1) >> 31;
+            ata += (long)i0 * j0;
+            atb += (long)i0 * j1;
+            atb += (long)i1 * j0;
+            atb += ((long)i1 * j1) >> 31;
             i0 = (int)(ata + (atb >> 31));
             i1 = (int)(atb & int.MaxValue);
         }
