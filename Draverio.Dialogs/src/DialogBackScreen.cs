@@ -49,7 +49,7 @@ namespace Draverio.Dialogs
                 handled = true;
             }
 
-            return (IntPtr)0;
+            return 0;
         }
 
         static void WmGetMinMaxInfo(IntPtr hwnd, IntPtr lParam)

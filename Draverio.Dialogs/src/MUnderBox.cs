@@ -198,7 +198,7 @@ namespace Draverio.Dialogs
             // A zero TickMax returns early, so Opacity never becomes NaN or infinity; the bar then
             // keeps its previous look.
             if (TickMax == 0) { return; }
-            Opacity = (double)Tick / (double)TickMax;
+            Opacity = (double)Tick / TickMax;
             // Tick 0 collapses the bar, so a fully faded bar takes no layout space and cannot be
             // clicked.
             Visibility = (Tick == 0) ? Visibility.Collapsed : Visibility.Visible;

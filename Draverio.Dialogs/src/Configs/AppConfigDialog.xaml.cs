@@ -195,11 +195,11 @@ namespace Draverio.Dialogs.Configs
         /// </summary>
         public Draverio.Common.Programs.Ladders.Enum_CompanyStyle? GetNewCompanyStyle()
         {
-            return this.UI_General.SelectedCompanyStyle == null ? (Draverio.Common.Programs.Ladders.Enum_CompanyStyle?)null : this.UI_General.SelectedCompanyStyle.E;
+            return this.UI_General.SelectedCompanyStyle == null ? null : this.UI_General.SelectedCompanyStyle.E;
         }
         public Draverio.Common.Programs.Ladders.Enum_LayoutStyle? GetNewLayoutStyle()
         {
-            return this.UI_General.SelectedLayoutStyle == null ? (Draverio.Common.Programs.Ladders.Enum_LayoutStyle?)null : this.UI_General.SelectedLayoutStyle.E;
+            return this.UI_General.SelectedLayoutStyle == null ? null : this.UI_General.SelectedLayoutStyle.E;
         }
         public void TabToInitialize()
         {

@@ -16,7 +16,7 @@ namespace Draverio.Dialogs.GCodes
     public class GModel2DPlatform : UserControl
     {
         public static Typeface Text_Typeface = new Typeface(new FontFamily(), FontStyles.Normal, FontWeights.Normal, FontStretches.Normal);
-        public static Pen Pen_Border = new Pen((Brush)new SolidColorBrush(Color.FromArgb(255, 128, 128, 128)), 1);
+        public static Pen Pen_Border = new Pen(new SolidColorBrush(Color.FromArgb(255, 128, 128, 128)), 1);
         public static Brush Brush_Text = new SolidColorBrush(Color.FromArgb(255, 128, 128, 128));
 
         static GModel2DPlatform()

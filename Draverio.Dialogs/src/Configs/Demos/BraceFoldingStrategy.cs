@@ -24,7 +24,7 @@ namespace Draverio.Dialogs.Configs.Demos
         {
             // -1 means no error. Unbalanced braces are skipped instead of being reported.
             firstErrorOffset = -1;
-            return CreateNewFoldings((ITextSource)document);
+            return CreateNewFoldings(document);
         }
         public IEnumerable<NewFolding> CreateNewFoldings(ITextSource document)
         {

@@ -36,7 +36,7 @@ namespace Draverio.Dialogs.Configs.MenuBars
 
         public object OriginContent
         {
-            get { return (object)GetValue(OriginContentProperty); }
+            get { return GetValue(OriginContentProperty); }
             set { SetValue(OriginContentProperty, value); }
         }
         public static DependencyProperty OriginContentProperty = DependencyProperty.Register("OriginContent", typeof(object), typeof(DemoContextMenuItem), new PropertyMetadata(null, OnPropertyChanged_OriginContent));

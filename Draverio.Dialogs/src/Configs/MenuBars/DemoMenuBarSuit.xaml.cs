@@ -113,7 +113,7 @@ namespace Draverio.Dialogs.Configs.MenuBars
 
         public static readonly DependencyProperty TreeProperty = DependencyProperty.Register("Tree",
             typeof(DemoMenuBarTree), typeof(DemoMenuBarSuit),
-            new PropertyMetadata((DemoMenuBarTree)null, OnPropertyChanged_Tree));
+            new PropertyMetadata(null, OnPropertyChanged_Tree));
 
         public DemoMenuBarTree Tree
         {

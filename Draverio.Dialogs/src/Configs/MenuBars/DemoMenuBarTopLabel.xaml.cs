@@ -52,7 +52,7 @@ namespace Draverio.Dialogs.Configs.MenuBars
 
         public object Header
         {
-            get { return (object)GetValue(HeaderProperty); }
+            get { return GetValue(HeaderProperty); }
             set { SetValue(HeaderProperty, value); }
         }
         public static readonly DependencyProperty HeaderProperty = DependencyProperty.Register(

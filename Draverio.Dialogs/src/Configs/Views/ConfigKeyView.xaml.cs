@@ -1013,7 +1013,7 @@ namespace Draverio.Dialogs.Configs.Views
                     // Only a prototype that is a different object from the item's own command and
                     // is a RoutedCommand is consulted. The object casts compare references, not
                     // any overloaded equality.
-                    if (_Prototype != null && (object)_Prototype != (object)_NowKeyConfig.Command &&
+                    if (_Prototype != null && (object)_Prototype != _NowKeyConfig.Command &&
                         _Prototype is RoutedCommand)
                     {
                         var _OtherKeyGestures = ((RoutedCommand)_Prototype).InputGestures;

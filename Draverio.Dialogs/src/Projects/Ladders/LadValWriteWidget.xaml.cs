@@ -333,7 +333,7 @@ namespace Draverio.Dialogs.Projects.Ladders
                                 WriteText = "" + uv;
                                 break;
                             case Enum_IValDataType.DBCD:
-                                uv = (UInt32)((uv & 15) + (((uv >> 4) & 15) * 10) + (((uv >> 8) & 15) * 100) + (((uv >> 12) & 15) * 1000)
+                                uv = ((uv & 15) + (((uv >> 4) & 15) * 10) + (((uv >> 8) & 15) * 100) + (((uv >> 12) & 15) * 1000)
                                     + (((uv >> 16) & 15) * 10000) + (((uv >> 20) & 15) * 100000) + (((uv >> 24) & 15) * 1000000) + (((uv >> 28) & 15) * 10000000));
                                 WriteText = "" + uv;
                                 break;

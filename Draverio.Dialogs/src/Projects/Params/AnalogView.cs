@@ -49,14 +49,14 @@ namespace Draverio.Dialogs.Projects.Params
       {
         var projectParams = (IAnalogParams)e.OldValue;
         if (projectParams.Parent != null)
-          ((INotifyPropertyChanged)projectParams.Parent).PropertyChanged -= OnProjectParamsPropertyChanged;
+          (projectParams.Parent).PropertyChanged -= OnProjectParamsPropertyChanged;
       }
       if (e.NewValue is IAnalogParams)
       {
         var projectParams = (IAnalogParams)e.NewValue;
         // The parent must implement INotifyPropertyChanged, or this cast throws.
         if (projectParams.Parent != null)
-          ((INotifyPropertyChanged)projectParams.Parent).PropertyChanged += OnProjectParamsPropertyChanged;
+          (projectParams.Parent).PropertyChanged += OnProjectParamsPropertyChanged;
       }
 
       // The current channels are reset to the first valid ones, and an empty list gives null.

@@ -67,21 +67,21 @@ namespace Draverio.Dialogs.Projects.Params
             if (e.OldValue is IExModParams)
             {
                 IExModParams old = (IExModParams)e.OldValue;
-                (old as System.ComponentModel.INotifyPropertyChanged).PropertyChanged -= this.OnCorePropertyChanged;
-                (old.Parent as System.ComponentModel.INotifyPropertyChanged).PropertyChanged -= this.OnCoreParentPropertyChanged;
+                (old).PropertyChanged -= this.OnCorePropertyChanged;
+                (old.Parent).PropertyChanged -= this.OnCoreParentPropertyChanged;
                 // Items are unhooked by the old Count. Items added to the old Core after it was
                 // hooked are still unhooked here if they were never hooked, which is harmless.
                 for (int i = 0; i < old.Count; i++)
-                    (old[i] as System.ComponentModel.INotifyPropertyChanged).PropertyChanged -= this.OnCoreItemPropertyChanged;
+                    (old[i]).PropertyChanged -= this.OnCoreItemPropertyChanged;
             }
 
             if (e.NewValue is IExModParams)
             {
                 IExModParams core = (IExModParams)e.NewValue;
-                (core as System.ComponentModel.INotifyPropertyChanged).PropertyChanged += this.OnCorePropertyChanged;
-                (core.Parent as System.ComponentModel.INotifyPropertyChanged).PropertyChanged += this.OnCoreParentPropertyChanged;
+                (core).PropertyChanged += this.OnCorePropertyChanged;
+                (core.Parent).PropertyChanged += this.OnCoreParentPropertyChanged;
                 for (int i = 0; i < core.Count; i++)
-                    (core[i] as System.ComponentModel.INotifyPropertyChanged).PropertyChanged += this.OnCoreItemPropertyChanged;
+                    (core[i]).PropertyChanged += this.OnCoreItemPropertyChanged;
             }
 
             if (this.Core != null) this.Update();

@@ -58,19 +58,19 @@ namespace Draverio.Dialogs.Projects.Params
             if (e.OldValue is IExModParams)
             {
                 IExModParams old = (IExModParams)e.OldValue;
-                (old as System.ComponentModel.INotifyPropertyChanged).PropertyChanged -= this.OnCorePropertyChanged;
-                (old.Parent as System.ComponentModel.INotifyPropertyChanged).PropertyChanged -= this.OnCoreParentPropertyChanged;
+                (old).PropertyChanged -= this.OnCorePropertyChanged;
+                (old.Parent).PropertyChanged -= this.OnCoreParentPropertyChanged;
                 for (int i = 0; i < old.Plugins.Count(); i++)
-                    (old.Plugins.ElementAtOrDefault(i) as System.ComponentModel.INotifyPropertyChanged).PropertyChanged -= this.OnCoreItemPropertyChanged;
+                    (old.Plugins.ElementAtOrDefault(i)).PropertyChanged -= this.OnCoreItemPropertyChanged;
             }
 
             if (e.NewValue is IExModParams)
             {
                 IExModParams core = (IExModParams)e.NewValue;
-                (core as System.ComponentModel.INotifyPropertyChanged).PropertyChanged += this.OnCorePropertyChanged;
-                (core.Parent as System.ComponentModel.INotifyPropertyChanged).PropertyChanged += this.OnCoreParentPropertyChanged;
+                (core).PropertyChanged += this.OnCorePropertyChanged;
+                (core.Parent).PropertyChanged += this.OnCoreParentPropertyChanged;
                 for (int i = 0; i < core.Plugins.Count(); i++)
-                    (core.Plugins.ElementAtOrDefault(i) as System.ComponentModel.INotifyPropertyChanged).PropertyChanged += this.OnCoreItemPropertyChanged;
+                    (core.Plugins.ElementAtOrDefault(i)).PropertyChanged += this.OnCoreItemPropertyChanged;
             }
 
             this.Update();

@@ -35,7 +35,7 @@ namespace Draverio.Dialogs.Projects.STs
 
 		public static readonly DependencyProperty ErrorProperty = DependencyProperty.Register(
 			"Error", typeof( IStVariableError ), typeof( StVariableAttributesEditor ),
-			new PropertyMetadata( (object)null, OnPropertyChanged_Error ) );
+			new PropertyMetadata( null, OnPropertyChanged_Error ) );
 
 		public IStVariableError Error
 		{
@@ -89,7 +89,7 @@ namespace Draverio.Dialogs.Projects.STs
 
 		public static readonly DependencyProperty SchemeProperty = DependencyProperty.Register(
 			"Scheme", typeof( IStFixingScheme ), typeof( StVariableAttributesEditor ),
-			new PropertyMetadata( (object)null, OnPropertyChanged_Scheme ) );
+			new PropertyMetadata( null, OnPropertyChanged_Scheme ) );
 
 		public IStFixingScheme Scheme
 		{
@@ -138,7 +138,7 @@ namespace Draverio.Dialogs.Projects.STs
 
 		public static readonly DependencyProperty DataTypeProperty = DependencyProperty.Register(
 			"DataType", typeof( IValDataType ), typeof( StVariableAttributesEditor ),
-			new PropertyMetadata( (object)null, OnPropertyChanged_DataType ) );
+			new PropertyMetadata( null, OnPropertyChanged_DataType ) );
 
 		public IValDataType DataType
 		{
@@ -227,7 +227,7 @@ namespace Draverio.Dialogs.Projects.STs
 
 		public static readonly DependencyProperty StDataTypeProperty = DependencyProperty.Register(
 			"StDataType", typeof( string ), typeof( StVariableAttributesEditor ),
-			new PropertyMetadata( (object)null, OnPropertyChanged_StDataType ) );
+			new PropertyMetadata( null, OnPropertyChanged_StDataType ) );
 
 		public string StDataType
 		{
@@ -275,7 +275,7 @@ namespace Draverio.Dialogs.Projects.STs
 
 		public static readonly DependencyProperty AddressEntryProperty = DependencyProperty.Register(
 			"AddressEntry", typeof( ILadVal ), typeof( StVariableAttributesEditor ),
-			new PropertyMetadata( (object)null, OnPropertyChanged_AddressEntry ) );
+			new PropertyMetadata( null, OnPropertyChanged_AddressEntry ) );
 
 		public ILadVal AddressEntry
 		{
@@ -324,7 +324,7 @@ namespace Draverio.Dialogs.Projects.STs
 
 		public static readonly DependencyProperty InitialValueProperty = DependencyProperty.Register(
 			"InitialValue", typeof( string ), typeof( StVariableAttributesEditor ),
-			new PropertyMetadata( (object)null, OnPropertyChanged_InitialValue ) );
+			new PropertyMetadata( null, OnPropertyChanged_InitialValue ) );
 
 		public string InitialValue
 		{
@@ -348,7 +348,7 @@ namespace Draverio.Dialogs.Projects.STs
 
 		public static readonly DependencyProperty CommentProperty = DependencyProperty.Register(
 			"Comment", typeof( string ), typeof( StVariableAttributesEditor ),
-			new PropertyMetadata( (object)null, OnPropertyChanged_Comment ) );
+			new PropertyMetadata( null, OnPropertyChanged_Comment ) );
 
 		public string Comment
 		{
@@ -505,7 +505,7 @@ namespace Draverio.Dialogs.Projects.STs
 
 		public static readonly DependencyProperty ConflictedValueProperty = DependencyProperty.Register(
 			"ConflictedValue", typeof( IValInfo ), typeof( StVariableAttributesEditor ),
-			new PropertyMetadata( (object)null, OnPropertyChanged_ConflictedValue ) );
+			new PropertyMetadata( null, OnPropertyChanged_ConflictedValue ) );
 
 		public IValInfo ConflictedValue
 		{
@@ -536,7 +536,7 @@ namespace Draverio.Dialogs.Projects.STs
 
 		public static readonly DependencyProperty ConflictedLabelProperty = DependencyProperty.Register(
 			"ConflictedLabel", typeof( string ), typeof( StVariableAttributesEditor ),
-			new PropertyMetadata( (object)null, OnPropertyChanged_ConflictedLabel ) );
+			new PropertyMetadata( null, OnPropertyChanged_ConflictedLabel ) );
 
 		public string ConflictedLabel
 		{

@@ -91,7 +91,7 @@ namespace Draverio.Dialogs.Projects.Exports.Configs
             if (i < 0 || i >= listofenum.Count()) return false;
             // The first item in the chain that matches accepts the value. For example, the chain
             // [Start 0, Count 8] followed by [Start 100, Count 4] accepts indices 0–7 and 100–103.
-            for (ExportValFilterItem f = listofenum[(int)i]; f != null; f = f.Next)
+            for (ExportValFilterItem f = listofenum[i]; f != null; f = f.Next)
             {
                 if (f.Assert(vi)) return true;
             }

@@ -216,7 +216,7 @@ namespace Draverio.Dialogs.Configs.Demos.ToplineModerns.MenuBars
         #region Header
         public object Header
         {
-            get { return (object)GetValue(HeaderProperty); }
+            get { return GetValue(HeaderProperty); }
             set { SetValue(HeaderProperty, value); }
         }
 

@@ -43,7 +43,7 @@ namespace Draverio.Dialogs.Configs.Demos.ToplineModerns.MenuBars
         /// </summary>
         public object Header
         {
-            get { return (object)GetValue(HeaderProperty); }
+            get { return GetValue(HeaderProperty); }
             set { SetValue(HeaderProperty, value); }
         }
 
@@ -129,11 +129,11 @@ namespace Draverio.Dialogs.Configs.Demos.ToplineModerns.MenuBars
             this.UI_Back.Stroke = this.IsKeyboardFocusWithin ? (Brush)this.Resources["Resource_BorderBrush_IsFocused"]
                 : is_selected ? (Brush)this.Resources["Resource_BorderBrush_IsSelected"]
                 : this.IsMouseOver ? (Brush)this.Resources["Resource_BorderBrush_IsMouseOver"]
-                : (Brush)null;
+                : null;
             this.UI_Back.Fill = this.IsKeyboardFocusWithin ? (Brush)this.Resources["Resource_Background_IsFocused"]
                 : is_selected ? (Brush)this.Resources["Resource_Background_IsSelected"]
                 : this.IsMouseOver ? (Brush)this.Resources["Resource_Background_IsMouseOver"]
-                : (Brush)null;
+                : null;
             // Text is black on the selected background and white in every other state, including
             // focus and mouse-over.
             this.TB_0.Foreground = is_selected ? Brushes.Black : Brushes.White;

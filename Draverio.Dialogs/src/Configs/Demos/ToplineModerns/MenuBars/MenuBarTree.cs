@@ -392,7 +392,7 @@ namespace Draverio.Dialogs.Configs.Demos.ToplineModerns.MenuBars
             if (view is MenuBar)
             {
                 // The top of the menu: focus goes to the title label.
-                Keyboard.Focus((IInputElement)((MenuBar)view).Label);
+                Keyboard.Focus(((MenuBar)view).Label);
             }
             else
             {
