@@ -224,9 +224,9 @@ namespace Draverio.GL
                 Shapes.GLPoints     p   = (Shapes.GLPoints)source;
                 
                 // The casts make these comparisons by reference.
-                if ( (object)p.Data == (object)this )   p.IndexStart       = DataOffset / p.Dimension;
-                if ( (object)p.NormalData == (object)this ) p.NormalIndexStart  = DataOffset / p.Dimension;
-                if ( (object)p.TexData == (object)this ) p.TexIndexStart     = DataOffset / 2;
+                if ( (object)p.Data == this )   p.IndexStart       = DataOffset / p.Dimension;
+                if ( (object)p.NormalData == this ) p.NormalIndexStart  = DataOffset / p.Dimension;
+                if ( (object)p.TexData == this ) p.TexIndexStart     = DataOffset / 2;
             }
         }
     }

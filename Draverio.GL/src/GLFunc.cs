@@ -213,7 +213,7 @@ namespace Draverio.GL
         public static void TexImage2D(uint target, int level, int internalformat, int width, int height, int border, uint format, uint type, byte[] pixels)
             => Pinned(pixels, p => glTexImage2D(target, level, internalformat, width, height, border, format, type, p));
         public static void DrawArrays(uint mode, int first, int count) => glDrawArrays(mode, first, count);
-        public static void DrawElements(uint mode, int count, uint type, int offset) => glDrawElements(mode, count, type, (IntPtr)offset);
+        public static void DrawElements(uint mode, int count, uint type, int offset) => glDrawElements(mode, count, type, offset);
         public static void DrawElements(uint mode, int count, uint type, IntPtr offset) => glDrawElements(mode, count, type, offset);
         public static void GenBuffers(int n, uint[] buffers) => glGenBuffers(n, buffers);
         public static void DeleteBuffers(int n, uint[] buffers) => glDeleteBuffers(n, buffers);
@@ -231,7 +231,7 @@ namespace Draverio.GL
         /// <summary>
         /// offset is a byte offset into the bound array buffer.
         /// </summary>
-        public static void VertexAttribPointer(uint index, int size, uint type, byte normalized, int stride, int offset) => glVertexAttribPointer(index, size, type, normalized, stride, (IntPtr)offset);
+        public static void VertexAttribPointer(uint index, int size, uint type, byte normalized, int stride, int offset) => glVertexAttribPointer(index, size, type, normalized, stride, offset);
         public static void VertexAttribPointer(uint index, int size, uint type, bool normalized, int stride, IntPtr offset) => glVertexAttribPointer(index, size, type, (byte)(normalized ? 1 : 0), stride, offset);
         public static uint GetUniformBlockIndex(uint program, string name) => glGetUniformBlockIndex(program, name);
         public static void UniformBlockBinding(uint program, uint index, uint binding) => glUniformBlockBinding(program, index, binding);

@@ -121,9 +121,9 @@ namespace Draverio.GL.Canvas
                 // Converts the sRGB byte to linear light with a 2.2 power, because
                 // GL_FRAMEBUFFER_SRGB is enabled and re-encodes on write. Example: R = 128 gives
                 // (128/255)^2.2 ≈ 0.22, which shows on screen as roughly 128 again.
-                background_red = (float)Math.Pow(((int)color.R / 255f), 2.2);
-                background_green = (float)Math.Pow(((int)color.G / 255f), 2.2);
-                background_blue = (float)Math.Pow(((int)color.B / 255f), 2.2);
+                background_red = (float)Math.Pow((color.R / 255f), 2.2);
+                background_green = (float)Math.Pow((color.G / 255f), 2.2);
+                background_blue = (float)Math.Pow((color.B / 255f), 2.2);
             }
             else
             {

@@ -650,7 +650,7 @@ namespace Draverio.GL.HitTest
                 {
                     // With indices, an index value minus IndexStart gives a vertex number, and the
                     // vertex's x,y sit at twice that number.
-                    int index = (int)((long)this.target.IndicsData[this.dataindex] - this.target.IndexStart);
+                    int index = (int)(this.target.IndicsData[this.dataindex] - this.target.IndexStart);
                     float x = this.target.Data[index * 2];
                     float y = this.target.Data[index * 2 + 1];
                     return new PointF(x, y);
@@ -674,7 +674,7 @@ namespace Draverio.GL.HitTest
                 }
                 if (this.target.UsedIndicsData)
                 {
-                    int index = (int)((long)this.target.IndicsData[this.dataindex + 1] - this.target.IndexStart);
+                    int index = (int)(this.target.IndicsData[this.dataindex + 1] - this.target.IndexStart);
                     float x = this.target.Data[index * 2];
                     float y = this.target.Data[index * 2 + 1];
                     return new PointF(x, y);
@@ -762,7 +762,7 @@ namespace Draverio.GL.HitTest
                 }
                 if (this.target.UsedIndicsData)
                 {
-                    int index = (int)((long)this.target.IndicsData[0] - this.target.IndexStart);
+                    int index = (int)(this.target.IndicsData[0] - this.target.IndexStart);
                     float x = this.target.Data[index * 2];
                     float y = this.target.Data[index * 2 + 1];
                     return new PointF(x, y);
@@ -804,7 +804,7 @@ namespace Draverio.GL.HitTest
                 }
                 if (this.target.UsedIndicsData)
                 {
-                    int index = (int)((long)this.target.IndicsData[this.dataindex] - this.target.IndexStart);
+                    int index = (int)(this.target.IndicsData[this.dataindex] - this.target.IndexStart);
                     float x = this.target.Data[index * 2];
                     float y = this.target.Data[index * 2 + 1];
                     return new PointF(x, y);
@@ -856,12 +856,12 @@ namespace Draverio.GL.HitTest
                 }
                 if (this.target.UsedIndicsData)
                 {
-                    int index = (int)((long)this.target.IndicsData[this.dataindex] - this.target.IndexStart);
+                    int index = (int)(this.target.IndicsData[this.dataindex] - this.target.IndexStart);
                     // For a fan, the first vertex is always the shared first vertex of the shape,
                     // whatever the piece's index.
                     if (this.target.GL_DrawCode == GLPoints.GL_TRIANGLE_FAN)
                     {
-                        index = (int)((long)this.target.IndicsData[0] - this.target.IndexStart);
+                        index = (int)(this.target.IndicsData[0] - this.target.IndexStart);
                     }
                     float x = this.target.Data[index * 2];
                     float y = this.target.Data[index * 2 + 1];
@@ -891,10 +891,10 @@ namespace Draverio.GL.HitTest
                 }
                 if (this.target.UsedIndicsData)
                 {
-                    int index = (int)((long)this.target.IndicsData[this.dataindex + 1] - this.target.IndexStart);
+                    int index = (int)(this.target.IndicsData[this.dataindex + 1] - this.target.IndexStart);
                     if (this.target.GL_DrawCode == GLPoints.GL_TRIANGLE_FAN)
                     {
-                        index = (int)((long)this.target.IndicsData[this.dataindex] - this.target.IndexStart);
+                        index = (int)(this.target.IndicsData[this.dataindex] - this.target.IndexStart);
                     }
                     float x = this.target.Data[index * 2];
                     float y = this.target.Data[index * 2 + 1];
@@ -924,10 +924,10 @@ namespace Draverio.GL.HitTest
                 }
                 if (this.target.UsedIndicsData)
                 {
-                    int index = (int)((long)this.target.IndicsData[this.dataindex + 2] - this.target.IndexStart);
+                    int index = (int)(this.target.IndicsData[this.dataindex + 2] - this.target.IndexStart);
                     if (this.target.GL_DrawCode == GLPoints.GL_TRIANGLE_FAN)
                     {
-                        index = (int)((long)this.target.IndicsData[this.dataindex + 1] - this.target.IndexStart);
+                        index = (int)(this.target.IndicsData[this.dataindex + 1] - this.target.IndexStart);
                     }
                     float x = this.target.Data[index * 2];
                     float y = this.target.Data[index * 2 + 1];

@@ -244,7 +244,7 @@ namespace Draverio.GL.Shapes
                             // p0 is passed only on the entry segment, so that only crossings ahead
                             // of the entry point count as exits there.
                             if ( (inward ? ccs1 : ccs0).TryGetValue(seg, out cclist2)
-                                && (cc_this = GetCross(cc_start, cclist2, seg, first? (PointF?)p0 : null, dir)) != null)
+                                && (cc_this = GetCross(cc_start, cclist2, seg, first? p0 : null, dir)) != null)
                             {
                                 p1 = cc_this.P;
                             }
@@ -606,7 +606,7 @@ namespace Draverio.GL.Shapes
             // With p0 given, only crossings strictly nearer the end than p0 qualify. For example,
             // with p0 6 from the end the limit is 5.999, so a crossing 7 from the end lies behind
             // and is skipped.
-            float? distance_max = p0 == null ? null : (float?)((p1 - p0.Value).Length - 0.001f);
+            float? distance_max = p0 == null ? null : ((p1 - p0.Value).Length - 0.001f);
             GLSegment2D.CrossCouple ret = null;
             float distance = float.MaxValue;
 

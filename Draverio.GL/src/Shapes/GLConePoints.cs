@@ -219,7 +219,7 @@ namespace Draverio.GL.Shapes
                 for (int i = 0; i < bottom.Count(); i++)
                 {
                     Point3F po1 = bottom[i];
-                    Vector3F vc = (top[i] - po1) * ((float)depth / (float)Accuracy);
+                    Vector3F vc = (top[i] - po1) * ((float)depth / Accuracy);
                     lists.Add(po1 + vc);
                 }
             }

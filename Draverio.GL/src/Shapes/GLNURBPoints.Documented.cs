@@ -109,7 +109,7 @@ namespace Draverio.GL.Shapes
                     if (i == 0)
                         p[i, j] = (VectorF)controlpoints[j];
                     else
-                        p[i, j] = (float)(iteration - i + 1) * (p[i - 1, j] - p[i - 1, j - 1]) / (knots[j + iteration + 1 - i] - knots[j]);
+                        p[i, j] = (iteration - i + 1) * (p[i - 1, j] - p[i - 1, j - 1]) / (knots[j + iteration + 1 - i] - knots[j]);
                 }
             }
             List<PointF> points = new List<PointF>();

@@ -181,13 +181,13 @@ namespace Draverio.GL.Canvas._3D
             // A null data pointer only allocates the storage. Its contents stay undefined until
             // BufferSubData writes them.
             GLFunc.BufferData(NativeMethods.GL_UNIFORM_BUFFER
-                , _GetUniformBlockSize(TransformUniformBlockName), (float[])null, NativeMethods.GL_DYNAMIC_DRAW);
+                , _GetUniformBlockSize(TransformUniformBlockName), null, NativeMethods.GL_DYNAMIC_DRAW);
             GLFunc.BindBufferBase(NativeMethods.GL_UNIFORM_BUFFER, 0, TransformBlock);
             GLFunc.BindBuffer(NativeMethods.GL_UNIFORM_BUFFER, 0);
             // Lights
             GLFunc.BindBuffer(NativeMethods.GL_UNIFORM_BUFFER, LightsBlock);
             GLFunc.BufferData(NativeMethods.GL_UNIFORM_BUFFER
-                , _GetUniformBlockSize(LightsUniformBlockName), (float[])null, NativeMethods.GL_STATIC_DRAW);
+                , _GetUniformBlockSize(LightsUniformBlockName), null, NativeMethods.GL_STATIC_DRAW);
             GLFunc.BindBufferBase(NativeMethods.GL_UNIFORM_BUFFER, 1, LightsBlock);
             GLFunc.BindBuffer(NativeMethods.GL_UNIFORM_BUFFER, 0);
         }
@@ -347,7 +347,7 @@ namespace Draverio.GL.Canvas._3D
             var result = 0u;
 
             // render thred
-            var hit = Dispatcher.Invoke((Func<bool>)(() =>
+            var hit = Dispatcher.Invoke((() =>
             {
                 if (Canvas3D == null) return false;
                 ActiveContext();
@@ -400,7 +400,7 @@ namespace Draverio.GL.Canvas._3D
                 GLFunc.glReadBuffer((uint)currentbuf);
 
                 // convert pixel to UID
-                result = (uint)pixels[0];
+                result = pixels[0];
                 result <<= 8;
                 result |= pixels[1];
                 result <<= 8;
@@ -466,7 +466,7 @@ namespace Draverio.GL.Canvas._3D
                         var uid = (uint)0;
 
                         // Translate pixel to UID
-                        uid = (uint)pixels[ecode];
+                        uid = pixels[ecode];
                         uid <<= 8;
                         uid |= pixels[ecode + 1];
                         uid <<= 8;

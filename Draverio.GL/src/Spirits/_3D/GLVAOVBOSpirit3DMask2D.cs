@@ -448,7 +448,7 @@ namespace Draverio.GL.Spirits._3D
                 // Declare attributes that can be used in shader.
                 GLFunc.EnableVertexAttribArray(0);
                 // Each vertex is two floats, with an 8-byte stride.
-                GLFunc.VertexAttribPointer(0, 2, GLFunc.GL_FLOAT, false, 2 * sizeof(float), (IntPtr)0);
+                GLFunc.VertexAttribPointer(0, 2, GLFunc.GL_FLOAT, false, 2 * sizeof(float), 0);
                 if (GL_ARRAY_ELEMENT_BUFFER_IsEnabled)
                 {
                     // The element buffer is bound while the VAO is bound, so the VAO records it
@@ -456,7 +456,7 @@ namespace Draverio.GL.Spirits._3D
                     GLFunc.BindBuffer(GLFunc.GL_ELEMENT_ARRAY_BUFFER, vbo[1]);
                     // Attribute 0 keeps its two-float vertex layout from the vertex buffer.
                     GLFunc.EnableVertexAttribArray(0);
-                    GLFunc.VertexAttribPointer(0, 2, GLFunc.GL_FLOAT, false, 2 * sizeof(float), (IntPtr)0);
+                    GLFunc.VertexAttribPointer(0, 2, GLFunc.GL_FLOAT, false, 2 * sizeof(float), 0);
                     // Determine how to pass data from CPU to GPU buffer
                     GLFunc.BufferData(GLFunc.GL_ELEMENT_ARRAY_BUFFER, comindics.Count * sizeof(uint), comindics.Data, GLFunc.GL_DYNAMIC_DRAW);
                 }
