@@ -30,7 +30,7 @@ namespace Draverio.LLM.Gens
         override protected void OnPropertyChanged(DependencyPropertyChangedEventArgs e)
         {
             base.OnPropertyChanged(e);
-            if ((object)e.Property == IsVisibleProperty)
+            if (e.Property == IsVisibleProperty)
             {
                 if (IsVisible)
                 {

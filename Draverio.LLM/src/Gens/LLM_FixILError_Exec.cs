@@ -57,7 +57,7 @@ namespace Draverio.LLM.Gens
                         // Arguments beyond the instruction's value count are reported as overflow
                         // instead of indexed. Example: 3 arguments against 2 values reports the
                         // third.
-                        if(i >= ((IQList<ILadVal>)inst.Instruction).Count)
+                        if(i >= (inst.Instruction).Count)
                         {
                             sb.AppendFormat(Resources.Format_ArgumentOverflow_0Arg_1Inst, arg, inst);
                             sb.AppendLine();
@@ -124,7 +124,7 @@ namespace Draverio.LLM.Gens
                         error = true;
                     else if(inst.Instruction != null)
                     {
-                        for (int i = 0; i < ((IQList<ILadVal>)inst.Instruction).Count; i++)
+                        for (int i = 0; i < (inst.Instruction).Count; i++)
                         {
                             if (((IQList<ILadVal>)inst.Instruction)[i].Error != null)
                             {

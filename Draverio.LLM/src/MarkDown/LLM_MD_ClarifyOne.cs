@@ -121,7 +121,7 @@ namespace Draverio.LLM.MarkDown
     static LLM_MD_ClarifyOne_VisualProvider()
     {
       BorderPen_Default = new Pen(Brushes.Gray, 1);
-      Background_Default = new SolidColorBrush(Color.FromArgb((byte)0xFF, (byte)0xE0, (byte)0xFC, (byte)0xE0));
+      Background_Default = new SolidColorBrush(Color.FromArgb(0xFF, 0xE0, 0xFC, 0xE0));
       BorderPen_Default.Freeze();
       Background_Default.Freeze();
     }
