@@ -481,7 +481,7 @@ namespace Draverio.UDVs.Histories
                 return;
             // The method returns without change if the getter is not a PLC value, if its store is
             // not an IValStore, or if no value system can be reached.
-            var _oldstore = _getter.Store as IValStore;
+            var _oldstore = _getter.Store;
             if (_oldstore == null)
                 return;
             var _valsystem = _oldstore.Parent?.Parent;

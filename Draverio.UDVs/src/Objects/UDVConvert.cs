@@ -418,7 +418,7 @@ namespace Draverio.UDVs.Objects
             // 到整数
             if (typeof(_T1) == typeof(long))
             {
-                return (_T1)(object)((long)i64);
+                return (_T1)(object)(i64);
             }
             if (typeof(_T1) == typeof(ulong))
             {

@@ -118,7 +118,7 @@ namespace Draverio.UDVs.Objects
 
         private static object ValueOf(IUDVValue<T> operand)
         {
-            return operand == null ? null : (object)operand.Value;
+            return operand == null ? null : operand.Value;
         }
 
         private static bool IsIntegral(Type t)

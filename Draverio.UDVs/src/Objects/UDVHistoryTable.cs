@@ -61,7 +61,7 @@ namespace Draverio.UDVs.Objects
                 Capacity = 1024;
                 listenedhistory.Record -= OnListenedHistoryRecord;
                 listenedhistory.RecordReset -= OnListenedHistoryRecordReset;
-                ((INotifyPropertyChanged)listenedhistory).PropertyChanged -= OnListenedHistoryPropertyChanged;
+                (listenedhistory).PropertyChanged -= OnListenedHistoryPropertyChanged;
             }
             listenedhistory = value;
             // Column visibility is lost on every switch; callers that want to keep it reapply it
@@ -74,7 +74,7 @@ namespace Draverio.UDVs.Objects
                 Capacity = listenedhistory.SampleMaxinum + 1;
                 listenedhistory.Record += OnListenedHistoryRecord;
                 listenedhistory.RecordReset += OnListenedHistoryRecordReset;
-                ((INotifyPropertyChanged)listenedhistory).PropertyChanged += OnListenedHistoryPropertyChanged;
+                (listenedhistory).PropertyChanged += OnListenedHistoryPropertyChanged;
                 for (int i = 0; i < listenedhistory.Count; i++)
                 {
                     var column = new UDVHistoryTableColumn(listenedhistory[i]);
@@ -287,7 +287,7 @@ namespace Draverio.UDVs.Objects
                         IUDVNotice _notice = (IUDVNotice)full;
                         // The ratio is compared with FullPercentage / 100; e.g. 80 rows of 100
                         // against 80 gives 0.8 >= 0.8, so the signal is set to true.
-                        if ((double)Count / (double)listenedhistory.SampleMaxinum >= _notice.FullPercentage / 100)
+                        if ((double)Count / listenedhistory.SampleMaxinum >= _notice.FullPercentage / 100)
                             if (_notice.Signal != null)
                                 _notice.Signal.Value = true;
                     }

@@ -108,13 +108,13 @@ namespace Draverio.UDVs.Objects
         public void SetResource(IUDVImageResourcesTree treenode)
         {
             if (this.restree != null)
-                ((INotifyPropertyChanged)this.restree).PropertyChanged -= this.OnResourceTreePropertyChanged;
+                (this.restree).PropertyChanged -= this.OnResourceTreePropertyChanged;
             this.restree = treenode;
             // The key is never null after this; a missing entry or key becomes an empty string.
             this.ResourceKey = (treenode == null ? null : treenode.ToResourceKey()) ?? string.Empty;
             this.Source = (treenode == null ? null : treenode.Source);
             if (this.restree != null)
-                ((INotifyPropertyChanged)this.restree).PropertyChanged += this.OnResourceTreePropertyChanged;
+                (this.restree).PropertyChanged += this.OnResourceTreePropertyChanged;
         }
         /// <summary>
         /// Rebinds through the current project's library by key. With no project or an empty key it

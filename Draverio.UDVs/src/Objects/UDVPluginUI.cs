@@ -50,7 +50,7 @@ namespace Draverio.UDVs.Objects
             if (this.Plugin != null) xe.SetV("Assembly", this.Plugin.Key);
             // The provider is expected to be an IPluginObject as well, because its key is read
             // through that interface.
-            if (this.Provider != null) xe.SetV("Provider", ((IPluginObject)this.Provider).Key);
+            if (this.Provider != null) xe.SetV("Provider", (this.Provider).Key);
         }
          
         public override void Load(UDVFileStored fs, XElement xe)

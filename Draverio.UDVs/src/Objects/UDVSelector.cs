@@ -111,7 +111,7 @@ namespace Draverio.UDVs.Objects
             {
                 int i = items.Count;
                 UDVSelectorItem item = bits
-                    ? (UDVSelectorItem)new UDVSelectorBitItem(this)
+                    ? new UDVSelectorBitItem(this)
                     : new UDVSelectorWordItem(this) { UDVSetValue = new UDVValue<int>() { Value = i } };
                 item.UDVText = new UDVValue<string>() { Value = string.Format("选项{0}", i + 1) };
                 items.Add(item);

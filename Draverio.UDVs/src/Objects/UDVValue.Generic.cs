@@ -672,7 +672,7 @@ namespace Draverio.UDVs.Objects
                 };
                 return new UDVValue<T>()
                 {
-                    Value = (T)conv.Value,
+                    Value = conv.Value,
                 };
             }
         }

@@ -101,7 +101,7 @@ namespace Draverio.UDVs.Robots
             // Sizes are copied by index 0 to 11, so any size stored outside that range is not
             // carried over.
             for (var i = 0; i < 12; i++)
-                thisarm.SetSize ((int)i, thatarm.GetSize ((int)i));
+                thisarm.SetSize (i, thatarm.GetSize (i));
             foreach (var cthatjoint in thatarm.Attachs)
             {
                 var cthisjoint = CreateJoint (thatarm, cthatjoint.PlacedOfArm, cthatjoint.AxisZOfArm, cthatjoint.AxisXOfArm);
