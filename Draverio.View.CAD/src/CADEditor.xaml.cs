@@ -2199,7 +2199,7 @@ namespace Draverio.View.CAD
                     Task.Factory.StartNew(() =>
                                               {
                                                   System.Threading.Thread.Sleep(200);
-                                                  App.MW.DispatcherInvoke((Action)(() =>
+                                                  App.MW.DispatcherInvoke((() =>
                                                     {
                                                         App.MW.DialogEnter(this.selectp0dialog);
                                                     }));

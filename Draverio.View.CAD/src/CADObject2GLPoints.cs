@@ -72,7 +72,7 @@ namespace Draverio.View.CAD
             if (_obj is ICADLine && _pts is GLPurePoints)
             {
                 var src = _obj as ICADLine;
-                var dst = _pts as GLPoints;
+                var dst = _pts;
                 dst.HitTestPointOnly = false;
                 // A line takes four values: start x,y followed by end x,y.
                 dst.Data.Count = 4;

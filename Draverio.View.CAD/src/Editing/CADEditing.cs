@@ -243,7 +243,7 @@ namespace Draverio.View.CAD.Editing
                 GLMirrorSpirit mirs = mirrors[i];
                 if (i < tfo.GetTransCount())
                 {
-                    mirs.Transform = (MatrixF)tfo.GetTransform(i);
+                    mirs.Transform = tfo.GetTransform(i);
                     mirs.Source = cad2glsp.Target;
                 }
                 else
@@ -288,7 +288,7 @@ namespace Draverio.View.CAD.Editing
                 case System.Collections.Specialized.NotifyCollectionChangedAction.Add: { int index = tfo.GetTransCount(); if (e.OldItems != null) index = Math.Min(index, e.OldStartingIndex); if (e.NewItems != null) index = Math.Min(index, e.NewStartingIndex); index = Math.Max(index, 0); ResetFrom(tfo, index); break; }
                 case System.Collections.Specialized.NotifyCollectionChangedAction.Move: { int index = tfo.GetTransCount(); if (e.OldItems != null) index = Math.Min(index, e.OldStartingIndex); if (e.NewItems != null) index = Math.Min(index, e.NewStartingIndex); index = Math.Max(index, 0); ResetFrom(tfo, index); break; }
                 // Only the transform changes, and the mirror keeps its Source.
-                case System.Collections.Specialized.NotifyCollectionChangedAction.Replace: { mirrors[e.NewStartingIndex].Transform = (MatrixF)tfo.GetTransform(e.NewStartingIndex); break; }
+                case System.Collections.Specialized.NotifyCollectionChangedAction.Replace: { mirrors[e.NewStartingIndex].Transform = tfo.GetTransform(e.NewStartingIndex); break; }
                 case System.Collections.Specialized.NotifyCollectionChangedAction.Remove: { int index = tfo.GetTransCount(); if (e.OldItems != null) index = Math.Min(index, e.OldStartingIndex); if (e.NewItems != null) index = Math.Min(index, e.NewStartingIndex); index = Math.Max(index, 0); ResetFrom(tfo, index); break; }
                 case System.Collections.Specialized.NotifyCollectionChangedAction.Reset: { ResetFrom(tfo, 0); break; }
             }

@@ -153,7 +153,7 @@ namespace Draverio.View.CAD.Editing
                 && align_x.Object == align_y.Object
                 && align_x.E == align_y.E)
             {
-                PointF ap = (PointF)align_x.GetPoint();
+                PointF ap = align_x.GetPoint();
                 PointF newap = ap;
                 this.alignnormalizedx = new CADAlignNormalized(ap, newap, true, true);
                 this.alignnormalizedy = null;
@@ -162,7 +162,7 @@ namespace Draverio.View.CAD.Editing
             {
                 if (align_x != null)
                 {
-                    PointF ap = (PointF)align_x.GetPoint(); PointF newap = new PointF(ap.X, mousepoint.Y);
+                    PointF ap = align_x.GetPoint(); PointF newap = new PointF(ap.X, mousepoint.Y);
                     this.alignnormalizedx = new CADAlignNormalized(ap, newap, true, false);
                 }
                 else
@@ -171,7 +171,7 @@ namespace Draverio.View.CAD.Editing
                 }
                 if (align_y != null)
                 {
-                    PointF ap = (PointF)align_y.GetPoint(); PointF newap = new PointF(mousepoint.X, ap.Y);
+                    PointF ap = align_y.GetPoint(); PointF newap = new PointF(mousepoint.X, ap.Y);
                     this.alignnormalizedy = new CADAlignNormalized(ap, newap, false, true);
                 }
                 else

@@ -189,8 +189,8 @@ namespace Draverio.View.CAD.Routes
         }
         public GLArrow GetArrow(Draverio.Common.Maths.Geometries.PointF p, Draverio.Common.Maths.Geometries.VectorF v)
         {
-            var p2 = (PointF)p;
-            var v2 = (VectorF)v;
+            var p2 = p;
+            var v2 = v;
             // Only the direction is kept. The arrowhead size is fixed at 16 by 10 whatever the
             // vector's length.
             v2.Normalize();

@@ -56,7 +56,7 @@ namespace Draverio.View.CAD.Editing.Steps
                 case Enum_EditingStepInputType.WidthAndHeight:
                     // Width and height are absolute, so dragging in any direction from the base
                     // gives a positive size.
-                    return new object[] { (float)Math.Abs(v.X), (float)Math.Abs(v.Y) };
+                    return new object[] { Math.Abs(v.X), Math.Abs(v.Y) };
             }
             // For other input types the previous input is reused, so the mouse has no effect.
             return InputBack();

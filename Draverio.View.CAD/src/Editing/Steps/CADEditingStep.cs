@@ -39,7 +39,7 @@ namespace Draverio.View.CAD.Editing.Steps
         {
             // This null check lets a null command fall through to the final return instead of
             // throwing.
-            Enum_MUICommand? e = cmd == null ? (Enum_MUICommand?)null : cmd.E;
+            Enum_MUICommand? e = cmd == null ? null : cmd.E;
             if (e != null)
             {
                 switch (e.Value)

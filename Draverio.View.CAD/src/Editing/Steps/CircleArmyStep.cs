@@ -395,7 +395,7 @@ namespace Draverio.View.CAD.Editing.Steps
                     {
                         // A single-shape target is cast to ICADTransformGroup before it is pushed,
                         // so it must implement that interface too.
-                        cad.StackTransform((ICADTransformGroup)oi);
+                        cad.StackTransform(oi);
                     }
                     return null;
             }

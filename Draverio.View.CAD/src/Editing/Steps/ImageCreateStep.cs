@@ -202,7 +202,7 @@ namespace Draverio.View.CAD.Editing.Steps
                 default:
                     // At the size step the mouse sits on the far corner, which mirrors how
                     // Mouse2Input measures the size.
-                    return (PointF)img.Boundary.BottomRight;
+                    return img.Boundary.BottomRight;
             }
         }
         /// <summary>

@@ -291,7 +291,7 @@ namespace Draverio.View.CAD.Editing.Steps
                             {
                                 // Relies on Next having grown the collection to at least rownumber
                                 // items.
-                                ICADTransformGroup tran = group[i] as ICADTransformGroup;
+                                ICADTransformGroup tran = group[i];
                                 MatrixF matrix = MatrixF.Identity;
                                 // Row i is moved i times the spacing; with spacing 5, row 3 sits
                                 // at Y offset 15.
@@ -325,7 +325,7 @@ namespace Draverio.View.CAD.Editing.Steps
                                 {
                                     // Items are stored column by column: with 3 rows, column 1 row
                                     // 2 is item 1*3+2 = 5.
-                                    ICADTransformGroup tran = group[i * rownumber + j] as ICADTransformGroup;
+                                    ICADTransformGroup tran = group[i * rownumber + j];
                                     MatrixF matrix = MatrixF.Identity;
                                     // Each copy is offset by its column times the column spacing
                                     // and its row times the row spacing.
@@ -466,7 +466,7 @@ namespace Draverio.View.CAD.Editing.Steps
                             var transformobj = target as ICADTransformFromOne;
                             if (transformobj != null)
                             {
-                                cad.StackTransform((ICADTransformGroup)transformobj);
+                                cad.StackTransform(transformobj);
                             }
                             return null;
                         }
@@ -513,7 +513,7 @@ namespace Draverio.View.CAD.Editing.Steps
                         var transformobj = target as ICADTransformFromOne;
                         if (transformobj != null)
                         {
-                            cad.StackTransform((ICADTransformGroup)transformobj);
+                            cad.StackTransform(transformobj);
                         }
                         return null;
                     }

@@ -225,9 +225,9 @@ namespace Draverio.View.CAD.Editing.Steps
             switch (Mode)
             {
                 case Enum_MirrorStepMode.LineStart:
-                    return Mouse2Input((PointF)baseline.StartPoint);
+                    return Mouse2Input(baseline.StartPoint);
                 case Enum_MirrorStepMode.LineEnd:
-                    return Mouse2Input((PointF)(baseline.EndPoint));
+                    return Mouse2Input((baseline.EndPoint));
                 case Enum_MirrorStepMode.RemoveOriginYesOrNo:
                     return new object[] { lastinput };
                 default:
@@ -249,7 +249,7 @@ namespace Draverio.View.CAD.Editing.Steps
                 case Enum_EditingStepInputType.LengthAndAngle:
                     // Converts a mouse point into the length and angle-in-degrees pair that
                     // InputModify expects at step 1, measured from the line start.
-                    VectorF dir = p - (PointF)baseline.StartPoint;
+                    VectorF dir = p - baseline.StartPoint;
                     float len = dir.Length;
                     float ang = (float)(Math.Atan2(dir.Y, dir.X) * 180.0 / Math.PI);
 
@@ -266,9 +266,9 @@ namespace Draverio.View.CAD.Editing.Steps
             switch (Mode)
             {
                 case Enum_MirrorStepMode.LineStart:
-                    return (PointF)baseline.StartPoint;
+                    return baseline.StartPoint;
                 case Enum_MirrorStepMode.LineEnd:
-                    return (PointF)baseline.EndPoint;
+                    return baseline.EndPoint;
                 default:
                     return new PointF();
             }

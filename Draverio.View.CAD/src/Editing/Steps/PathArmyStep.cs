@@ -220,7 +220,7 @@ namespace Draverio.View.CAD.Editing.Steps
                 case Enum_PathArmyStepMode.Distance:
                     // Once the copies are being laid out, base-point snapping is measured from the
                     // start of the path rather than from the picked base point.
-                    return (PointF)pathobj.StartPoint;
+                    return pathobj.StartPoint;
             }
             return basepoint;
         }
@@ -482,7 +482,7 @@ namespace Draverio.View.CAD.Editing.Steps
                         // The single-source target is stacked through the transform-group
                         // interface. This assumes it also implements that interface, or the cast
                         // throws.
-                        cad.StackTransform((ICADTransformGroup)tco);
+                        cad.StackTransform(tco);
                     }
                     return null;
             }
