@@ -24,7 +24,7 @@ namespace Draverio.View.CodeSys
         {
             // No error position is reported; -1 tells the folding manager there is none.
             firstErrorOffset = -1;
-            return CreateNewFoldings((ITextSource)document);
+            return CreateNewFoldings(document);
         }
         public IEnumerable<NewFolding> CreateNewFoldings(ITextSource document)
         {

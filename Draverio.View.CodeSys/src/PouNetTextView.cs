@@ -166,7 +166,7 @@ namespace Draverio.View.CodeSys
 								// monitored value shows. Elsewhere the monitored value is appended
 								// in angle brackets, e.g. stored "10" with monitor "12" shows
 								// "10<12>".
-								var txt = ( (IPouObj)arg ).GetValueString();
+								var txt = ( arg ).GetValueString();
 								if ( zone.Obj.Parent is IPouUnit &&
 									 ( zone.Obj.Parent as IPouUnit ).LDBaseLogic.E != Enum_LDBaseLogic.RET )
 									txt = string.Empty;

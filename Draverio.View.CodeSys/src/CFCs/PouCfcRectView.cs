@@ -437,7 +437,7 @@ namespace Draverio.View.CodeSys.CFCs
         case "Y":
         case "Width":
         case "Height":
-          MW.DispatcherInvoke((Action) Update);
+          MW.DispatcherInvoke( Update);
           break;
       }
     }

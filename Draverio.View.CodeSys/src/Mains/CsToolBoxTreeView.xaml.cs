@@ -21,7 +21,7 @@ namespace Draverio.View.CodeSys.Mains
     {
         public static readonly DependencyProperty ProjectProperty = DependencyProperty.Register("Project", typeof(ICodeSysProject), typeof(CsToolBoxTreeView), new PropertyMetadata(null, OnPropertyChanged_Project));
         public static readonly DependencyProperty PouProperty = DependencyProperty.Register("Pou", typeof(IPou), typeof(CsToolBoxTreeView), new PropertyMetadata(null, OnPropertyChanged_Pou));
-        public static readonly DependencyProperty IsFreezeProperty = DependencyProperty.Register("IsFreeze", typeof(Boolean), typeof(CsToolBoxTreeView), new PropertyMetadata((Boolean)false, OnPropertyChanged_IsFreeze));
+        public static readonly DependencyProperty IsFreezeProperty = DependencyProperty.Register("IsFreeze", typeof(Boolean), typeof(CsToolBoxTreeView), new PropertyMetadata(false, OnPropertyChanged_IsFreeze));
         public static readonly DependencyProperty CfcCommandProperty = DependencyProperty.Register("CfcCommand", typeof(ICommand), typeof(CsToolBoxTreeView), new PropertyMetadata(null, OnPropertyChanged_CfcCommand));
 
         /// <summary>

@@ -131,12 +131,12 @@ namespace Draverio.View.CodeSys.Mains
         protected void _SetData( Object value )
         {
             if ( data is IPou )
-                ((INotifyPropertyChanged)(IPou)data).PropertyChanged -= OnPouPropertyChanged;
+                ((IPou)data).PropertyChanged -= OnPouPropertyChanged;
 
             data = value;
 
             if ( data is IPou )
-                ((INotifyPropertyChanged)(IPou)data).PropertyChanged += OnPouPropertyChanged;
+                ((IPou)data).PropertyChanged += OnPouPropertyChanged;
 
             IvProp( "Data" );
             IvProp( "Header" );

@@ -780,7 +780,7 @@ namespace Draverio.View.CodeSys.SFCs
         /// </summary>
         public Draverio.Common.Programs.CodeSys.SFCs.IPouSfcJudgeZone Hit(Point p)
         {
-            IPouSfcViewObject _show = this as IPouSfcViewObject;
+            IPouSfcViewObject _show = this;
 
             if (_show is PouSfcViewObject) 
             {

@@ -202,7 +202,7 @@ namespace Draverio.View.CodeSys.Values {
         /// </summary>
         protected virtual void OnCoreChanged(DependencyPropertyChangedEventArgs e) {
             if (this.Core != null) {
-                this.Unit = ((IPouObj)this.Core).Parent as IPouUnit;
+                this.Unit = (this.Core).Parent as IPouUnit;
                 if (this.Mode == Enum_PouValueBox.Edit) {
                     this.Text = this.Core.Text;
                 }
@@ -316,7 +316,7 @@ namespace Draverio.View.CodeSys.Values {
         /// </summary>
         public void UpdateTick() {
             if (this.IsFreezed) return;
-            this.Opacity = (double)this.Tick / (double)this.TickMax;
+            this.Opacity = (double)this.Tick / this.TickMax;
             this.Visibility = this.Tick == 0
                 ? System.Windows.Visibility.Hidden
                 : System.Windows.Visibility.Visible;
