@@ -1116,7 +1116,7 @@ namespace Draverio.View.GXWorks3
 
 
             // Anything not listed is decided by lad, and still only in an editable mode.
-            return CanSyncExecute() && ((IMCommander)lad).CanExecute(cmd);
+            return CanSyncExecute() && (lad).CanExecute(cmd);
         }
 
 
@@ -1167,7 +1167,7 @@ namespace Draverio.View.GXWorks3
                 case Enum_MUICommand.InsertNetworkBefore: InsertNetwork(1); return;
                 // Inserts at the lad net following the selected one.
                 case Enum_MUICommand.InsertNetworkAfter: if (selectednet == null) return; InsertNetwork(lad[selectednet.Net.ID + 1] as LadNet, 1); return;
-                case Enum_MUICommand.InsertNetworkEnd: InsertNetwork((LadNet)null, 1); return;
+                case Enum_MUICommand.InsertNetworkEnd: InsertNetwork(null, 1); return;
 
                 case Enum_MUICommand.ColDelete: RemoveColumn(); return;
                 case Enum_MUICommand.RemoveColumn: RemoveColumn(); return;
@@ -1203,7 +1203,7 @@ namespace Draverio.View.GXWorks3
             }
 
 
-            ((IMCommander)lad).Execute(cmd);
+            (lad).Execute(cmd);
         }
 
         // 方法：能够同步执行
@@ -1468,7 +1468,7 @@ namespace Draverio.View.GXWorks3
             }
 
             // The unit is created without a net, at row 0, and operands are filled as in SetUnit.
-            LadUnit unit = LadUnit.Create((LadNet)null, unittype);
+            LadUnit unit = LadUnit.Create(null, unittype);
             unit.X = x;
             unit.Y = 0;
             unit.IsRisingEdge = unitformat.IsRisingEdge;

@@ -326,7 +326,7 @@ namespace Draverio.View.GXWorks3
             if (UI_ValueBox.Val == null) return;
             // The raw text is sent as typed. Converting it to the element's value is left to
             // Write.
-            App.MC.ComRunner.Write(((IMonitorViewportElement)UI_ValueBox.Val).Store, UI_ValueBox.TX_Value.Text);
+            App.MC.ComRunner.Write((UI_ValueBox.Val).Store, UI_ValueBox.TX_Value.Text);
             this.IsValueOpened = false;
         }
         private void UI_ValueBox_No(object sender, RoutedEventArgs e)
@@ -345,28 +345,28 @@ namespace Draverio.View.GXWorks3
         {
             if (!IsBoolOpened) return;
             if (UI_BoolBox.Val == null) return;
-            App.MC.ComRunner.Write(((IMonitorViewportElement)UI_BoolBox.Val).Store, true);
+            App.MC.ComRunner.Write((UI_BoolBox.Val).Store, true);
             this.IsBoolOpened = false;
         }
         private void UI_BoolBox_Off(object sender, RoutedEventArgs e)
         {
             if (!IsBoolOpened) return;
             if (UI_BoolBox.Val == null) return;
-            App.MC.ComRunner.Write(((IMonitorViewportElement)UI_BoolBox.Val).Store, false);
+            App.MC.ComRunner.Write((UI_BoolBox.Val).Store, false);
             this.IsBoolOpened = false;
         }
         private void UI_BoolBox_ForceOn(object sender, RoutedEventArgs e)
         {
             if (!IsBoolOpened) return;
             if (UI_BoolBox.Val == null) return;
-            App.MC.ComRunner.Write(((IMonitorViewportElement)UI_BoolBox.Val).Store, true);
+            App.MC.ComRunner.Write((UI_BoolBox.Val).Store, true);
             this.IsBoolOpened = false;
         }
         private void UI_BoolBox_ForceOff(object sender, RoutedEventArgs e)
         {
             if (!IsBoolOpened) return;
             if (UI_BoolBox.Val == null) return;
-            App.MC.ComRunner.Write(((IMonitorViewportElement)UI_BoolBox.Val).Store, false);
+            App.MC.ComRunner.Write((UI_BoolBox.Val).Store, false);
             this.IsBoolOpened = false;
         }
         private void UI_BoolBox_ForceCancel(object sender, RoutedEventArgs e)
@@ -374,7 +374,7 @@ namespace Draverio.View.GXWorks3
             if (!IsBoolOpened) return;
             if (UI_BoolBox.Val == null) return;
             // Unlock releases the forced state instead of writing a value.
-            App.MC.ComRunner.Unlock(((IMonitorViewportElement)UI_BoolBox.Val).Store);
+            App.MC.ComRunner.Unlock((UI_BoolBox.Val).Store);
             this.IsBoolOpened = false;
         }
         private void UI_BoolBox_LostKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)

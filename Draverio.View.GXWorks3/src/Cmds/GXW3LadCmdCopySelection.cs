@@ -151,7 +151,7 @@ namespace Draverio.View.GXWorks3.Cmds
                 // the highest-ID network.
                 if (parent1 == null || parent1.ID > unit.Parent.ID)
                 {
-                    parent1 = unit.Parent as LadNet;
+                    parent1 = unit.Parent;
                     y0 = unit.Y;
                 }
                 else if (parent1 == unit.Parent)
@@ -160,7 +160,7 @@ namespace Draverio.View.GXWorks3.Cmds
                 }
                 if (parent2 == null || parent2.ID < unit.Parent.ID)
                 {
-                    parent2 = unit.Parent as LadNet;
+                    parent2 = unit.Parent;
                 }
             }
             // Row offsets stack the networks vertically, starting at y0 of the first one. For

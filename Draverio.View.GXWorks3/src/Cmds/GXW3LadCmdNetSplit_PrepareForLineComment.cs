@@ -21,7 +21,7 @@ namespace Draverio.View.GXWorks3.Cmds
 		public bool AI_Generating { get { return this.ai_generating; } set { this.ai_generating = value; } }
 		public override ILadCmd Redo()
 		{
-			var cmd = (ILadCmd)base.Redo();
+			var cmd = base.Redo();
 			// Only the first redo whose result adds networks requests the line comment; later
 			// redos skip it.
 			if (!handled && cmd is LadCmdN cmdN && cmdN.Adds.Count > 0) {

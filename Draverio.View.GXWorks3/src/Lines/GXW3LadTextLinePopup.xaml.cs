@@ -55,7 +55,7 @@ namespace Draverio.View.GXWorks3.Lines
         /// <summary>選択項目</summary>
         public object SelectedItem
         {
-            get { return (object)GetValue(SelectedItemProperty); }
+            get { return GetValue(SelectedItemProperty); }
             set { SetValue(SelectedItemProperty, value); }
         }
 

@@ -178,7 +178,7 @@ namespace Draverio.View.GXWorks3.Units
     //---- SelectedItem ----
     public object SelectedItem
     {
-      get { return (object)GetValue(SelectedItemProperty); }
+      get { return GetValue(SelectedItemProperty); }
       set { SetValue(SelectedItemProperty, value); }
     }
     public static readonly DependencyProperty SelectedItemProperty =
