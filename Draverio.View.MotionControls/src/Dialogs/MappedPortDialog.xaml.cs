@@ -74,7 +74,7 @@ namespace Draverio.View.MotionControls.Dialogs {
                 if (_uport.SupportHighSpeed) {
                     if (!(_uport is IMHighOutputPort)) {
                         //判断: 当前端口若为输入端口，则只有偶数端口才有高速功能
-                        if (!_uport.IsInput || _uport.Parent.IndexOf(_uport as IHardwarePort) % 2 == 0) {
+                        if (!_uport.IsInput || _uport.Parent.IndexOf(_uport) % 2 == 0) {
                             //判断完后允许高速功能开关出现
                             CB_HighSpeed.Visibility = Visibility.Visible;
                             CB_HighSpeed.IsChecked = _uport.IsHighSpeed;
@@ -237,7 +237,7 @@ namespace Draverio.View.MotionControls.Dialogs {
                         ILadderAxis _id = new QListFace<ILadderAxis>(App.MC.Pro.MC.LAC).
                             FirstOrDefault(_axis=>_axis.Name.Equals(CB_Item.SelectedItem as string));
                         _new = _id == null ?
-                            IOMapped.NULL : new IOMapped(SupportedCategory.Get(_cat), (int)_id.ID);
+                            IOMapped.NULL : new IOMapped(SupportedCategory.Get(_cat), _id.ID);
                         break;
                     default:
                         // An Esu high-speed input with no other category maps to X at the port's
@@ -414,9 +414,9 @@ namespace Draverio.View.MotionControls.Dialogs {
                             CB_CmdDir.IsChecked = (_src as PdoEntryWrapper).Pdo.Parent.CmdDir;
                         }
                         if (_src.Mapped.Category.E == Enum_SupportedCategory.Joint)
-                            CB_Item.SelectedIndex = (int)_src.Mapped.Index1.Value + 1;
+                            CB_Item.SelectedIndex = _src.Mapped.Index1.Value + 1;
                         if (_src.Mapped.Category.E == Enum_SupportedCategory.LadderAxis)
-                            CB_Item.SelectedIndex = (int)_src.Mapped.Index1.Value;
+                            CB_Item.SelectedIndex = _src.Mapped.Index1.Value;
                         break;
                 }
                 if (_src is HardwarePort) {

@@ -108,7 +108,7 @@ namespace Draverio.View.MotionControls.EtherCats {
 			DependencyProperty.Register(
 				"SelectedItem", typeof(object), typeof(EtherCatTree),
 				new PropertyMetadata(
-					(object)null,
+					null,
 					new PropertyChangedCallback(EtherCatTree.OnPropertyChanged_SelectedItem)));
 		public object SelectedItem {
 			get { return GetValue(SelectedItemProperty); }
