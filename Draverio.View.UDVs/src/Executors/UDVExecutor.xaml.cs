@@ -124,24 +124,24 @@ namespace Draverio.View.UDVs.Executors
                     if (prj == null) return;
                     foreach (IUDVOscillioscope oscillioscope in this.Core.Oscillioscopes)
                     {
-                        for (int i = 0; i < ((IQList<IUDVOscilloscopeItem>)oscillioscope).Count; i++)
+                        for (int i = 0; i < (oscillioscope).Count; i++)
                         {
                             IUDVOscilloscopeItem oscilloscopeItem = ((IQList<IUDVOscilloscopeItem>)oscillioscope)[i];
-                            elems.Add((IMonitorViewportElement)oscilloscopeItem);
+                            elems.Add(oscilloscopeItem);
                         }
                     }
 
                     foreach (IUDVHistory history in prj.Histories)
                     {
-                        for (int i = 0; i < ((IQList<IUDVHistoryItem>)history).Count; i++)
+                        for (int i = 0; i < (history).Count; i++)
                         {
                             IUDVHistoryItem hisitem = ((IQList<IUDVHistoryItem>)history)[i];
                             if (hisitem.Getter is IUDVPlcValue plc)
                             {
-                                elems.Add((IMonitorViewportElement)plc);
+                                elems.Add(plc);
                             }
                         }
-                        if (history.SampleMode is IUDVTriggerSample smp) { if (smp.Trigger is IUDVPlcValue plc) elems.Add((IMonitorViewportElement)plc); }
+                        if (history.SampleMode is IUDVTriggerSample smp) { if (smp.Trigger is IUDVPlcValue plc) elems.Add(plc); }
                     }
                     foreach (IUDVAlertBase alert in prj.Alerts)
                     {
@@ -149,10 +149,10 @@ namespace Draverio.View.UDVs.Executors
                         {
                             // Disabled alert items are left out, so their values are not watched.
                             if (!item.IsEnabled) continue;
-                            item.ForEachValue(value => { if (value is IUDVPlcValue plc) elems.Add((IMonitorViewportElement)plc); });
+                            item.ForEachValue(value => { if (value is IUDVPlcValue plc) elems.Add(plc); });
                         }
                     }
-                    prj.ForEachValue(this.Screen, value => { if (value is IUDVPlcValue plc) elems.Add((IMonitorViewportElement)plc); });
+                    prj.ForEachValue(this.Screen, value => { if (value is IUDVPlcValue plc) elems.Add(plc); });
                 });
                 return elems;
             }

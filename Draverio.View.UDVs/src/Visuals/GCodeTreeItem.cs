@@ -83,7 +83,7 @@ namespace Draverio.View.UDVs.Visuals
         /// <summary>
         /// A file entry shows a null header when no file is set.
         /// </summary>
-        object IMTreeCoreData.Header => this.isfolder ? (object)this.foldername : (this.gfile?.Name);
+        object IMTreeCoreData.Header => this.isfolder ? this.foldername : (this.gfile?.Name);
         ImageSource IMTreeCoreData.Icon => this.isfolder ? Icon_Folder : Icon_GCode;
 
         object IMTreeCoreData.ToolTipPreview => null;

@@ -216,7 +216,7 @@ namespace Draverio.View.UDVs.Visuals
 					{
 						// Model changes may be raised off the UI thread, so redraws are marshalled
 						// to the dispatcher before the shapes are touched.
-						this.Dispatcher.Invoke((Action)this.CoreApply);
+						this.Dispatcher.Invoke(this.CoreApply);
 						break;
 					}
 			}
@@ -224,19 +224,19 @@ namespace Draverio.View.UDVs.Visuals
 
 		void OnX0Changed(object sender, PropertyChangedEventArgs e)
 		{
-			this.Dispatcher.Invoke((Action)this.CoreApply);
+			this.Dispatcher.Invoke(this.CoreApply);
 		}
 		void OnY0Changed(object sender, PropertyChangedEventArgs e)
 		{
-			this.Dispatcher.Invoke((Action)this.CoreApply);
+			this.Dispatcher.Invoke(this.CoreApply);
 		}
 		void OnX1Changed(object sender, PropertyChangedEventArgs e)
 		{
-			this.Dispatcher.Invoke((Action)this.CoreApply);
+			this.Dispatcher.Invoke(this.CoreApply);
 		}
 		void OnY1Changed(object sender, PropertyChangedEventArgs e)
 		{
-			this.Dispatcher.Invoke((Action)this.CoreApply);
+			this.Dispatcher.Invoke(this.CoreApply);
 		}
 	}
 }

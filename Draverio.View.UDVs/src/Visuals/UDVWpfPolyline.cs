@@ -131,7 +131,7 @@ namespace Draverio.View.UDVs.Visuals
 				case nameof(core.StrokeStyle):
 				case nameof(core.Opacity):
 					{
-						this.Dispatcher.Invoke((Action)this.CoreApply);
+						this.Dispatcher.Invoke(this.CoreApply);
 						break;
 					}
 			}
@@ -142,7 +142,7 @@ namespace Draverio.View.UDVs.Visuals
 		/// </summary>
 		private void OnCoreCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
 		{
-			this.Dispatcher.Invoke((Action)this.CoreApply);
+			this.Dispatcher.Invoke(this.CoreApply);
 		}
 	}
 }

@@ -198,7 +198,7 @@ namespace Draverio.View.UDVs.Visuals
             {
                 var gcode = (IUDVRobotSimulateGCode)robot.Simulated;
                 editor = App.MC.GCodeEdit(gcode.CodeFile);
-                replayer = App.MC.SimulateRobot(robot, gcode.CodeFile, editor, ((IUDVRobotSimulated)gcode).Robot);
+                replayer = App.MC.SimulateRobot(robot, gcode.CodeFile, editor, (gcode).Robot);
                 // With no player, the editor is shown alone and made editable with no player
                 // attached; the grid is dropped so it no longer holds the old player or editor as
                 // children.
@@ -245,7 +245,7 @@ namespace Draverio.View.UDVs.Visuals
             else if (robot.Simulated is IUDVRobotJog)
             {
                 var jog = (IUDVRobotJog)robot.Simulated;
-                replayer = App.MC.JogRobot(((IUDVRobotSimulated)jog).Robot);
+                replayer = App.MC.JogRobot((jog).Robot);
                 // If no jog player is produced, Content is left as it was.
                 if (replayer != null)
                 {
@@ -253,7 +253,7 @@ namespace Draverio.View.UDVs.Visuals
                     // gets no media.
                     jogmedia = (replayer.GetMedia() as UDVJogMedia);
                     jogpanel = new UDVJogPanel();
-                    jogpanel.Robot = ((IUDVRobotSimulated)jog).Robot;
+                    jogpanel.Robot = (jog).Robot;
                     jogpanel.Media = jogmedia;
 
                     CreateGridIfNull(jog);
@@ -373,11 +373,11 @@ namespace Draverio.View.UDVs.Visuals
                     // old object no longer triggers resets here, and its watcher lets go of this
                     // control's player.
                     var old = (IUDVRobotSimulator)e.OldValue;
-                    ((INotifyPropertyChanging)old).PropertyChanging -= OnCorePropertyChanging;
-                    ((INotifyPropertyChanged)old).PropertyChanged -= OnCorePropertyChanged;
+                    (old).PropertyChanging -= OnCorePropertyChanging;
+                    (old).PropertyChanged -= OnCorePropertyChanged;
                     if (old.Simulated != null)
                     {
-                        ((INotifyPropertyChanged)old.Simulated).PropertyChanged -= OnSimulatedPropertyChanged;
+                        (old.Simulated).PropertyChanged -= OnSimulatedPropertyChanged;
                     }
                     if (old.GCodeWatcher != null)
                     {
@@ -387,11 +387,11 @@ namespace Draverio.View.UDVs.Visuals
                 if (e.NewValue is IUDVRobotSimulator)
                 {
                     var _new = (IUDVRobotSimulator)e.NewValue;
-                    ((INotifyPropertyChanging)_new).PropertyChanging += OnCorePropertyChanging;
-                    ((INotifyPropertyChanged)_new).PropertyChanged += OnCorePropertyChanged;
+                    (_new).PropertyChanging += OnCorePropertyChanging;
+                    (_new).PropertyChanged += OnCorePropertyChanged;
                     if (_new.Simulated != null)
                     {
-                        ((INotifyPropertyChanged)_new.Simulated).PropertyChanged += OnSimulatedPropertyChanged;
+                        (_new.Simulated).PropertyChanged += OnSimulatedPropertyChanged;
                     }
                     if (_new.GCodeWatcher != null)
                     {
@@ -581,7 +581,7 @@ namespace Draverio.View.UDVs.Visuals
                     // the handler is removed from the object that is about to be dropped.
                     if (simulator.Simulated != null)
                     {
-                        ((INotifyPropertyChanged)simulator.Simulated).PropertyChanged -= OnSimulatedPropertyChanged;
+                        (simulator.Simulated).PropertyChanged -= OnSimulatedPropertyChanged;
                     }
                     break;
                 case nameof(IUDVRobotSimulator.GCodeWatcher):
@@ -614,7 +614,7 @@ namespace Draverio.View.UDVs.Visuals
                     // content is rebuilt for it.
                     if (simulator.Simulated != null)
                     {
-                        ((INotifyPropertyChanged)simulator.Simulated).PropertyChanged += OnSimulatedPropertyChanged;
+                        (simulator.Simulated).PropertyChanged += OnSimulatedPropertyChanged;
                     }
                     Reset();
                     break;

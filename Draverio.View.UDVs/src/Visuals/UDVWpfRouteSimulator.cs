@@ -133,7 +133,7 @@ namespace Draverio.View.UDVs.Visuals
                     var simulated = (IUDVRouteTheme)simulator.Simulated;
                     // A theme only takes over the content when a player is returned; otherwise only
                     // a previously shown selector stays.
-                    replayer = Common.App.MC.RouteTheme((IUDVRouteSimulator)simulator, simulated.E);
+                    replayer = Common.App.MC.RouteTheme(simulator, simulated.E);
                     if (replayer != null)
                     {
                         thememedia = replayer.GetMedia() as UDVThemeMedia;

@@ -49,10 +49,10 @@ namespace Draverio.View.UDVs.Alerts.Dialogs
             // can no longer push updates into this control. The cast assumes every IUDVValue also
             // implements INotifyPropertyChanged.
             if (e.OldValue is IUDVValue)
-                (e.OldValue as IUDVValue as INotifyPropertyChanged).PropertyChanged -= OnCorePropertyChanged;
+                (e.OldValue as IUDVValue).PropertyChanged -= OnCorePropertyChanged;
 
             if (e.NewValue is IUDVValue)
-                (e.NewValue as IUDVValue as INotifyPropertyChanged).PropertyChanged += OnCorePropertyChanged;
+                (e.NewValue as IUDVValue).PropertyChanged += OnCorePropertyChanged;
 
             // A null or non-Boolean core falls to the else branch and shows the numeric box.
             if (Core is IUDVValue<Boolean>)

@@ -53,8 +53,8 @@ namespace Draverio.View.UDVs.Editors.Dialogs
             {
                 // Any value that shares a bit with Flags gets a button. For example, Flags set to
                 // two members ORed together yields one button for each.
-                if (_value == (Enum_UDVMovingPlacedMisleading)0) continue;
-                if ((Flags & _value) == (Enum_UDVMovingPlacedMisleading)0) continue;
+                if (_value == 0) continue;
+                if ((Flags & _value) == 0) continue;
                 MButton _button = new MButton();
                 _button.Width = 100;
                 _button.Height = 24;

@@ -516,7 +516,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
             if (styles == null) return;
             var triggers_ = core is IUDVTriggersGroup ? (IUDVTriggersGroup)core :
                             core is IUDVContentControl && ((IUDVContentControl)core).Content is IUDVTriggersGroup ? (IUDVTriggersGroup)((IUDVContentControl)core).Content :
-                            (IUDVTriggersGroup)null;
+                            null;
             if (triggers_ == null) return;
 
             // Controls are only added and never removed. Extra ones are collapsed, and
@@ -582,7 +582,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
             if (styles == null) return;
             var triggers_ = core is IUDVTriggersGroup ? (IUDVTriggersGroup)core :
                             core is IUDVContentControl && ((IUDVContentControl)core).Content is IUDVTriggersGroup ? (IUDVTriggersGroup)((IUDVContentControl)core).Content :
-                            (IUDVTriggersGroup)null;
+                            null;
             if (triggers_ == null) return;
 
             var getlist = new List<IUDVValue>();
@@ -668,9 +668,9 @@ namespace Draverio.View.UDVs.Editors.Dialogs
 
                         auto = true;
 
-                        if (!getlist.Contains((IUDVValue)value))
+                        if (!getlist.Contains(value))
                         {
-                            getlist.Add((IUDVValue)value);
+                            getlist.Add(value);
                         }
                     }
                     else
@@ -860,7 +860,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
             if (styles == null) return;
             var triggers = core is IUDVTriggersGroup ? (IUDVTriggersGroup)core :
                             core is IUDVContentControl && ((IUDVContentControl)core).Content is IUDVTriggersGroup ? (IUDVTriggersGroup)((IUDVContentControl)core).Content :
-                            (IUDVTriggersGroup)null;
+                            null;
             // When there is no trigger group, one is made only for a content control and stored as
             // its content. Any other object without triggers is left unchanged.
             if (triggers == null)
@@ -870,7 +870,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
                 var control = (IUDVContentControl)core;
                 
                 triggers = new UDVTriggersGroup();
-                control.Content = (IUDVObject)triggers;
+                control.Content = triggers;
             }
 
             // Reads the data source back from its editor first, because RealizeConditionList

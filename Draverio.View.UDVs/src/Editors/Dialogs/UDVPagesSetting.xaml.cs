@@ -115,7 +115,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
             if (e.NewValue is IUDVPagesPanel)
             {
                 IUDVPagesPanel s = (IUDVPagesPanel) e.NewValue;
-                IUDVPanelReplaceCollection r = ((IUDVPanel) s).ReplaceCollection;
+                IUDVPanelReplaceCollection r = ( s).ReplaceCollection;
                 IUDVText padding = s.TitleLayout;
 
                 this.Visibility = Visibility.Visible;

@@ -64,7 +64,7 @@ namespace Draverio.View.UDVs.Histories.Dialogs {
 
         public static readonly DependencyProperty NumberProperty = DependencyProperty.Register(
              "Number", typeof(int), typeof(UDVHistoryItemDialog),
-             new PropertyMetadata((int)1, OnPropertyChanged_Number));
+             new PropertyMetadata(1, OnPropertyChanged_Number));
 
         private static void OnPropertyChanged_Number(DependencyObject d, DependencyPropertyChangedEventArgs e) {
             if (d is UDVHistoryItemDialog s) s.OnNumberChanged(e);
@@ -144,8 +144,8 @@ namespace Draverio.View.UDVs.Histories.Dialogs {
                     // Entries without a PLC getter, or with a null store, are skipped. Stores are
                     // compared with Equals.
                     if (((IMonitorViewportElement)plc.PlcValue)?.Store != null) {
-                        if (store == null) store = ((IMonitorViewportElement)plc.PlcValue).Store;
-                        else if (!store.Equals(((IMonitorViewportElement)plc.PlcValue).Store)) this.Uniform.IsGetterNotUniform = true;
+                        if (store == null) store = (plc.PlcValue).Store;
+                        else if (!store.Equals((plc.PlcValue).Store)) this.Uniform.IsGetterNotUniform = true;
                     }
                 }
                 if (hisitem.DataType != null) {
