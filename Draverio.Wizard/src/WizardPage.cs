@@ -320,7 +320,7 @@ namespace Draverio.Wizard
 				//メソッド
 		public IWizardPage	Clone()
 		{
-			return	Clone((IWizardPage)null);
+			return	Clone(null);
 		}
 		public IWizardPage	Clone(IWizardPage _parent)
 		{

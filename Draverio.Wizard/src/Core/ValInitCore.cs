@@ -294,7 +294,7 @@ namespace Draverio.Wizard.Core
                 case V::Enum_IValDataType.UDWORD:
                     return 0;
                 case V::Enum_IValDataType.WORD:
-                    return (int)Int16.MinValue;
+                    return Int16.MinValue;
                 case V::Enum_IValDataType.DWORD:
                     return Int32.MinValue;
                 }
@@ -310,9 +310,9 @@ namespace Draverio.Wizard.Core
                 switch (dat?.E)
                 {
                 case V::Enum_IValDataType.WORD:
-                    return (int)Int16.MaxValue;
+                    return Int16.MaxValue;
                 case V::Enum_IValDataType.UWORD:
-                    return (int)UInt16.MaxValue;
+                    return UInt16.MaxValue;
                 }
                 return Int32.MaxValue;
             }
