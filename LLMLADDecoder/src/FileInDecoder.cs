@@ -72,7 +72,7 @@ namespace LLMLADDecoder
         {
             // Characters above 255 would fall outside the 256-entry table, so they are rejected
             // before indexing. A cast to byte alone would wrap them onto unrelated table entries.
-            if((ushort)c != (byte)c) { return false; }
+            if(c != (byte)c) { return false; }
             return IsLinkedLineChars[(byte)c];
         }
 
