@@ -539,12 +539,12 @@ namespace Draverio.Core.CodeSys
                 {
                     foreach (var net in pou.Children)
                         foreach (var obj in net.Objs)
-                            (obj).NameApply();
+                            obj.NameApply();
                 }
                 else if (pou.ProgStyle == Enum_PouProgStyle.CFC)
                 {
                     foreach (var item in pou.Cfc.GetAll())
-                        (item).NameApply();
+                        item.NameApply();
                 }
             }
         }

@@ -52,7 +52,7 @@ namespace Draverio.View.CAD
             if (obj != null && other.obj == null) return 1;
             // Both objects are non-null here; the cast throws InvalidCastException if obj does not
             // implement IComparable<ICADObject>.
-            return (obj).CompareTo(other.obj);
+            return obj.CompareTo(other.obj);
         }
 
         public Enum_CADAlignPoint E => e;

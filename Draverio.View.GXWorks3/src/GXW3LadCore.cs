@@ -1116,7 +1116,7 @@ namespace Draverio.View.GXWorks3
 
 
             // Anything not listed is decided by lad, and still only in an editable mode.
-            return CanSyncExecute() && (lad).CanExecute(cmd);
+            return CanSyncExecute() && lad.CanExecute(cmd);
         }
 
 
@@ -1203,7 +1203,7 @@ namespace Draverio.View.GXWorks3
             }
 
 
-            (lad).Execute(cmd);
+            lad.Execute(cmd);
         }
 
         // 方法：能够同步执行

@@ -332,7 +332,7 @@ namespace Draverio.View.GXWorks3
         protected void UI_ValueBox_Open(ILadVal val)
         {
             UI_ValueBox.Val = val;
-            UI_ValueBox.TX_Value.Text = (val).Store?.ShowValue ?? string.Empty;
+            UI_ValueBox.TX_Value.Text = val.Store?.ShowValue ?? string.Empty;
             IsValueOpened = true;
         }
 

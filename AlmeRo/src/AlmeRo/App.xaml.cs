@@ -2495,7 +2495,7 @@ namespace AlmeRo
 				}
 				foreach (var sr in DeviceSeries.List)
 				{
-					(sr).SortDevices();
+					sr.SortDevices();
 				}
 			}
 		}
@@ -2511,7 +2511,7 @@ namespace AlmeRo
 				.Where((dev) => dev != null && dev.IsUsed));
 			foreach (var sr in DeviceSeries.List)
 			{
-				(sr).SortDevices();
+				sr.SortDevices();
 			}
 		}
 

@@ -237,11 +237,11 @@ namespace Draverio
                     return;
                 }
                 ILadArgVal la = store.Parent as ILadArgVal;
-                if (!(la).IsValueDetermined)
+                if (!la.IsValueDetermined)
                 {
                     return;
                 }
-                IValStore vs = (la).GetDeterminedStore(store);
+                IValStore vs = la.GetDeterminedStore(store);
                 if (vs == null)
                 {
                     return;

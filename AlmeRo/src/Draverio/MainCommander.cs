@@ -3123,7 +3123,7 @@ namespace Draverio
 
                         if (stb != null && error != null)
                         {
-                            List<IStFixingScheme> schemes = (stb).GetFixingSchemes(error).ToList();
+                            List<IStFixingScheme> schemes = stb.GetFixingSchemes(error).ToList();
                             if (schemes.Count != 0)
                             {
                                 if (mc.stfixdialog == null)
@@ -3133,7 +3133,7 @@ namespace Draverio
                                 mc.stfixdialog.Schemes = schemes;
                                 // Yes applies the scheme chosen to the code in error.
                                 if (mw.DialogEnter(mc.stfixdialog, true)?.MessageBoxResult == Enum_MessageBoxResult.Yes && mc.stfixdialog.CurrentScheme != null)
-                                    (stb).ApplyFixingScheme(mc.stfixdialog.CurrentScheme);
+                                    stb.ApplyFixingScheme(mc.stfixdialog.CurrentScheme);
                                 return;
                             }
                         }

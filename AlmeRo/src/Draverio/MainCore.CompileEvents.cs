@@ -370,13 +370,13 @@ namespace Draverio
             if (!(_progress is Draverio.Core.Progresses.SimulateFinalizeProgress)) return;
             var progress = _progress as Draverio.Core.Progresses.SimulateFinalizeProgress;
             // 执行命令
-            if (!(com).IsAlive && !(sim).IsAlive)
+            if (!com.IsAlive && !sim.IsAlive)
             {
                 pro?.EndProgress();
                 return;
             }
             com.AbortForReason(nameof(IvSimulateFinalize));
-            (sim).Abort();
+            sim.Abort();
         }
         /// <summary>
         /// Same pattern as above, with only the com thread to wait for.
@@ -386,7 +386,7 @@ namespace Draverio
             var _progress = pro?.Progress;
             if (!(_progress is Draverio.Core.Progresses.MonitorFinalizeProgress)) return;
             var progress = _progress as Draverio.Core.Progresses.MonitorFinalizeProgress;
-            if (!(com).IsAlive)
+            if (!com.IsAlive)
             {
                 pro.EndProgress();
                 return;

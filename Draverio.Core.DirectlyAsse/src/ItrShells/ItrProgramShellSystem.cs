@@ -103,16 +103,16 @@ namespace Draverio.Core.DirectlyAsse.ItrShells
 
             // The same net layout is built in BuildHSCS; keep the two in step.
             ILadUnit snd = LadUnit.Create(net, LadUnitType.Get(Enum_ILadUnitType.LD));
-            (snd).X = 0;
-            (snd).Y = 0;
+            snd.X = 0;
+            snd.Y = 0;
             // Each generated program is one net: an M8151 contact at column 0 followed by the call
             // box beside it.
             snd[0].Text = "M8151";
             net.Set(snd);//
 
             ILadUnit _unit = LadUnit.Create(net, LadUnitType.Get(Enum_ILadUnitType.CALLP));
-            (_unit).X = snd.X + snd.Width;
-            (_unit).Y = 0;
+            _unit.X = snd.X + snd.Width;
+            _unit.Y = 0;
             _unit[0].Text = unit[0].Text;
             // The type is re-resolved from the target name so that the cell count and argument
             // slots match the callee.
@@ -179,14 +179,14 @@ namespace Draverio.Core.DirectlyAsse.ItrShells
             net.Height = 1;
 
             ILadUnit snd = LadUnit.Create(net, LadUnitType.Get(Enum_ILadUnitType.LD));
-            (snd).X = 0;
-            (snd).Y = 0;
+            snd.X = 0;
+            snd.Y = 0;
             snd[0].Text = "M8151";
             net.Set(snd);//
 
             ILadUnit _unit = LadUnit.Create(net, LadUnitType.Get(Enum_ILadUnitType.CALLP));
-            (_unit).X = snd.X + snd.Width;
-            (_unit).Y = 0;
+            _unit.X = snd.X + snd.Width;
+            _unit.Y = 0;
             _unit[0].Text = item.Call.Name;
             _unit.Type = _unit.Type.GetReal(_unit[0].Text) as LadUnitType;
 

@@ -278,7 +278,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                                     case Enum_LadArgSpecialUse.Timer100ms:
                                                     case Enum_LadArgSpecialUse.Timer10ms:
                                                     case Enum_LadArgSpecialUse.Timer1ms:
-                                                        text = this.GetValueSymbol(0, vValue, entry, net, (type).Dat.E);
+                                                        text = this.GetValueSymbol(0, vValue, entry, net, type.Dat.E);
 
                                                         // Timer preset arguments are shown as "TV" plus the
                                                         // number, with a leading K removed regardless of
@@ -292,7 +292,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
 
                                                     case Enum_LadArgSpecialUse.CounterWord:
                                                     case Enum_LadArgSpecialUse.CounterDword:
-                                                        text = this.GetValueSymbol(0, vValue, entry, net, (type).Dat.E);
+                                                        text = this.GetValueSymbol(0, vValue, entry, net, type.Dat.E);
 
                                                         // Counter preset arguments follow the same rule with
                                                         // a "CV" prefix. For example, "k5" becomes "CV5".
@@ -313,7 +313,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                                                         }
                                                         else
                                                         {
-                                                            text = reverse ? GetAddressSymbol(0, vValue, entry, net) : this.GetValueSymbol(0, vValue, entry, net, (type).Dat.E);
+                                                            text = reverse ? GetAddressSymbol(0, vValue, entry, net) : this.GetValueSymbol(0, vValue, entry, net, type.Dat.E);
                                                         }
                                                         break;
                                                 }

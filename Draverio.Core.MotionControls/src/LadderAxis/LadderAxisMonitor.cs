@@ -27,7 +27,7 @@ namespace Draverio.Core.MotionControls.LadderAxis
         /// <summary>Drops the kinds of the project that closed; the next value makes them anew.</summary>
         public static void UninstallPlcValType()
         {
-            foreach (var valtype in plcvaltypes.Values) (valtype).Dispose();
+            foreach (var valtype in plcvaltypes.Values) valtype.Dispose();
             plcvaltypes.Clear();
         }
 

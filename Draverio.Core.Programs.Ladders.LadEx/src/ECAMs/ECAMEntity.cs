@@ -279,8 +279,8 @@ namespace Draverio.Core.Programs.Ladders.LadExs.ECAMs {
         protected string _GetDControlMessage(int offset) {
             if (parent?.IsDControl == true) {
                 var tvad = parent.DControl;
-                if ((tvad).Store?.Parent != null) {
-                    int idx = (tvad).Store.Parent.Idx + id * 8 + offset;
+                if (tvad.Store?.Parent != null) {
+                    int idx = tvad.Store.Parent.Idx + id * 8 + offset;
                     return $"(D{idx})";
                 }
             }

@@ -464,7 +464,7 @@ namespace Draverio.LLM.MarkDown
                     {
                         Thread.Sleep(100);
                     }
-                    return new LLM_MD_Empty((obj).Parent);
+                    return new LLM_MD_Empty(obj.Parent);
                 }
 
                 bool isInstruction = false;
@@ -566,7 +566,7 @@ namespace Draverio.LLM.MarkDown
                     {
                         Thread.Sleep(100);
                     }
-                    return new LLM_MD_Empty((obj).Parent);
+                    return new LLM_MD_Empty(obj.Parent);
                 }
                 // rawtext is stored so the code keeps its original indentation.
                 c.CodeBox.Lines.Add(rawtext);
@@ -599,7 +599,7 @@ namespace Draverio.LLM.MarkDown
                     {
                         Thread.Sleep(100);
                     }
-                    return new LLM_MD_Empty((obj).Parent);
+                    return new LLM_MD_Empty(obj.Parent);
                 }
                 // The untrimmed line is stored as table content.
                 c.AppendLine(rawtext);

@@ -959,7 +959,7 @@ namespace Draverio.LLM.MarkDown
                             break;
                         }
                         
-                        string text2 = (textLine).ToPlainText();
+                        string text2 = textLine.ToPlainText();
                         if (text2 == null)
                         {
                             isJsonEnd = false;

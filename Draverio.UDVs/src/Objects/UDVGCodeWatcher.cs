@@ -88,7 +88,7 @@ namespace Draverio.UDVs.Objects
                 var obj = media.GetValue(pair.Key, time); 
                 foreach (var pair2 in pair.Value)
                 {
-                    (pair2).Value = obj ?? 0d;
+                    pair2.Value = obj ?? 0d;
                 }
             }
             

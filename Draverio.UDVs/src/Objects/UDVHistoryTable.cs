@@ -61,7 +61,7 @@ namespace Draverio.UDVs.Objects
                 Capacity = 1024;
                 listenedhistory.Record -= OnListenedHistoryRecord;
                 listenedhistory.RecordReset -= OnListenedHistoryRecordReset;
-                (listenedhistory).PropertyChanged -= OnListenedHistoryPropertyChanged;
+                listenedhistory.PropertyChanged -= OnListenedHistoryPropertyChanged;
             }
             listenedhistory = value;
             // Column visibility is lost on every switch; callers that want to keep it reapply it
@@ -74,7 +74,7 @@ namespace Draverio.UDVs.Objects
                 Capacity = listenedhistory.SampleMaxinum + 1;
                 listenedhistory.Record += OnListenedHistoryRecord;
                 listenedhistory.RecordReset += OnListenedHistoryRecordReset;
-                (listenedhistory).PropertyChanged += OnListenedHistoryPropertyChanged;
+                listenedhistory.PropertyChanged += OnListenedHistoryPropertyChanged;
                 for (int i = 0; i < listenedhistory.Count; i++)
                 {
                     var column = new UDVHistoryTableColumn(listenedhistory[i]);

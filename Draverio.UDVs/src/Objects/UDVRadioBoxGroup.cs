@@ -77,9 +77,9 @@ namespace Draverio.UDVs.Objects
                 // The item layout adds to the same Margin and alignment counts as ordinary
                 // elements, so Save can leave out values that match the file-wide most common
                 // ones.
-                fs.PropCountUp("Margin", (ItemLayout).Margin);
-                fs.PropCountUp("VerticalAlignment", (ItemLayout).VerticalAlignment);
-                fs.PropCountUp("HorizontalAlignment", (ItemLayout).HorizontalAlignment);
+                fs.PropCountUp("Margin", ItemLayout.Margin);
+                fs.PropCountUp("VerticalAlignment", ItemLayout.VerticalAlignment);
+                fs.PropCountUp("HorizontalAlignment", ItemLayout.HorizontalAlignment);
             }
         }
          
@@ -98,9 +98,9 @@ namespace Draverio.UDVs.Objects
                 // The "ItemLayout" child is always added when a layout exists, even if all three
                 // values match the defaults and no attribute is written.
                 var subxe = xe.AddC("ItemLayout");
-                if ((ItemLayout).Margin != fs.PropMostlyOften<Thickness>("Margin")) subxe.SetV("Margin", convThickness.ToTarget((ItemLayout).Margin));
-                if ((ItemLayout).VerticalAlignment != fs.PropMostlyOften<VerticalAlignment>("VerticalAlignment")) subxe.SetV("VerticalAlignment", (ItemLayout).VerticalAlignment.ToString());
-                if ((ItemLayout).HorizontalAlignment != fs.PropMostlyOften<HorizontalAlignment>("HorizontalAlignment")) subxe.SetV("HorizontalAlignment", (ItemLayout).HorizontalAlignment.ToString());
+                if (ItemLayout.Margin != fs.PropMostlyOften<Thickness>("Margin")) subxe.SetV("Margin", convThickness.ToTarget(ItemLayout.Margin));
+                if (ItemLayout.VerticalAlignment != fs.PropMostlyOften<VerticalAlignment>("VerticalAlignment")) subxe.SetV("VerticalAlignment", ItemLayout.VerticalAlignment.ToString());
+                if (ItemLayout.HorizontalAlignment != fs.PropMostlyOften<HorizontalAlignment>("HorizontalAlignment")) subxe.SetV("HorizontalAlignment", ItemLayout.HorizontalAlignment.ToString());
             }
         }
          

@@ -254,7 +254,7 @@ namespace Draverio.View.CodeSys.Mains {
 		public int CompareTo(ICsManagedTreeItem that) {
 			int ret;
 			if ((ret = _GetE().CompareTo(that.E)) != 0) return ret;
-			if ((ret = _GetHeader().ToString().CompareTo((that).Header.ToString())) != 0) return ret;
+			if ((ret = _GetHeader().ToString().CompareTo(that.Header.ToString())) != 0) return ret;
 			return 0;
 		}
 		int IComparable<IMTreeCoreData>.CompareTo(IMTreeCoreData other) {

@@ -210,7 +210,7 @@ namespace Draverio.View.GXWorks3.Drawings
                         rect.FlowVelocity = value;
                         // Math.Floor truncates on every change, so repeated speed changes can
                         // drift slightly short.
-                        rect.SpendMS = (int)Math.Floor((rect).SpendMS * mul);
+                        rect.SpendMS = (int)Math.Floor(rect.SpendMS * mul);
                     }
                 }
 

@@ -51,7 +51,7 @@ namespace Draverio.View.GXWorks3.Values
 
             // For BOOL_VAR and BOOL_VDB stores only the force buttons are offered; every other
             // store, including a missing one, gets plain ON and OFF.
-            if ((Val).Store?.Bas?.E == Enum_IValBaseType.BOOL_VAR || (Val).Store?.Bas?.E == Enum_IValBaseType.BOOL_VDB)
+            if (Val.Store?.Bas?.E == Enum_IValBaseType.BOOL_VAR || Val.Store?.Bas?.E == Enum_IValBaseType.BOOL_VDB)
             {
                 BN_On.Visibility = Visibility.Collapsed;
                 BN_Off.Visibility = Visibility.Collapsed;

@@ -1066,7 +1066,7 @@ public partial class UDVEditor : UserControl, IUDVEditor, IMCommander
 
 						if (ctrlpt.Shape is IUDVLine lineobj)
 						{
-							var rect = (lineobj).Rect;
+							var rect = lineobj.Rect;
 							var x0 = lineobj.X0?.Value ?? 0f;
 							var x1 = lineobj.X1?.Value ?? 0f;
 							var y0 = lineobj.Y0?.Value ?? 0f;
@@ -1090,7 +1090,7 @@ public partial class UDVEditor : UserControl, IUDVEditor, IMCommander
 						}
 						else if (ctrlpt.Shape is IUDVArc arcobj)
 						{
-							var rect = (arcobj).Rect;
+							var rect = arcobj.Rect;
 							var cx = arcobj.CX?.Value ?? 0f;
 							var cy = arcobj.CY?.Value ?? 0f;
 							var rx = arcobj.RX?.Value ?? 0f;
@@ -2683,13 +2683,13 @@ public partial class UDVEditor : UserControl, IUDVEditor, IMCommander
 
 					if (ctrlpt.Shape is IUDVLine lineobj)
 					{
-						var parent = (lineobj).Parent;
+						var parent = lineobj.Parent;
 
 						if (parent != null)
 						{
 							var pctrl = this.wpfroot.GetOrCreate(parent);
 							var p = CV_Cover.TranslatePoint(MovingPos, pctrl);
-							var rect = (lineobj).Rect;
+							var rect = lineobj.Rect;
 
 							if (ctrlpt.E == Enum_UDVShapeControlPoint.Point)
 							{
@@ -2716,7 +2716,7 @@ public partial class UDVEditor : UserControl, IUDVEditor, IMCommander
 					}
 					else if (ctrlpt.Shape is IUDVArc arcobj)
 					{
-						var parent = (arcobj).Parent;
+						var parent = arcobj.Parent;
 
 						if (parent != null)
 						{

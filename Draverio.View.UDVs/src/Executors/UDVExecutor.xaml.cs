@@ -124,7 +124,7 @@ namespace Draverio.View.UDVs.Executors
                     if (prj == null) return;
                     foreach (IUDVOscillioscope oscillioscope in this.Core.Oscillioscopes)
                     {
-                        for (int i = 0; i < (oscillioscope).Count; i++)
+                        for (int i = 0; i < oscillioscope.Count; i++)
                         {
                             IUDVOscilloscopeItem oscilloscopeItem = ((IQList<IUDVOscilloscopeItem>)oscillioscope)[i];
                             elems.Add(oscilloscopeItem);
@@ -133,7 +133,7 @@ namespace Draverio.View.UDVs.Executors
 
                     foreach (IUDVHistory history in prj.Histories)
                     {
-                        for (int i = 0; i < (history).Count; i++)
+                        for (int i = 0; i < history.Count; i++)
                         {
                             IUDVHistoryItem hisitem = ((IQList<IUDVHistoryItem>)history)[i];
                             if (hisitem.Getter is IUDVPlcValue plc)

@@ -96,11 +96,11 @@ namespace Draverio.View.UDVs.Visuals
                 var oindev = e.OldValue as IUDVDockPanel;
                 // Unhooking the old panel stops its changes from reaching this view once it has
                 // been replaced.
-                if (oindev != null) { (oindev).CollectionChanged -= OnCollectionChanged; }
+                if (oindev != null) { oindev.CollectionChanged -= OnCollectionChanged; }
 
                 // 新しい物を接続
                 var dsdev = e.NewValue as IUDVDockPanel;
-                if (dsdev != null) { (dsdev).CollectionChanged += OnCollectionChanged; }
+                if (dsdev != null) { dsdev.CollectionChanged += OnCollectionChanged; }
 
                 // リセット
                 Reset();

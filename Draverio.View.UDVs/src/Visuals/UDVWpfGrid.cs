@@ -151,8 +151,8 @@ namespace Draverio.View.UDVs.Visuals
                 if (e.OldValue is IUDVGrid)
                 {
                     var uie = (IUDVGrid)e.OldValue;
-                    (uie).PropertyChanged -= OnGridPropertyChanged;
-                    (uie).CollectionChanged -= OnCollectionChanged;
+                    uie.PropertyChanged -= OnGridPropertyChanged;
+                    uie.CollectionChanged -= OnCollectionChanged;
                     uie.RowSizeChanged -= OnRowSizeChanged;
                     uie.ColumnSizeChanged -= OnColumnSizeChanged;
                 }
@@ -163,8 +163,8 @@ namespace Draverio.View.UDVs.Visuals
                     // These four subscriptions must match the four removals above, or a replaced
                     // grid keeps updating this view.
                     var uie = (IUDVGrid)e.NewValue;
-                    (uie).PropertyChanged += OnGridPropertyChanged;
-                    (uie).CollectionChanged += OnCollectionChanged;
+                    uie.PropertyChanged += OnGridPropertyChanged;
+                    uie.CollectionChanged += OnCollectionChanged;
                     uie.RowSizeChanged += OnRowSizeChanged;
                     uie.ColumnSizeChanged += OnColumnSizeChanged;
                 }

@@ -198,7 +198,7 @@ namespace Draverio.View.UDVs.Visuals
             {
                 var gcode = (IUDVRobotSimulateGCode)robot.Simulated;
                 editor = App.MC.GCodeEdit(gcode.CodeFile);
-                replayer = App.MC.SimulateRobot(robot, gcode.CodeFile, editor, (gcode).Robot);
+                replayer = App.MC.SimulateRobot(robot, gcode.CodeFile, editor, gcode.Robot);
                 // With no player, the editor is shown alone and made editable with no player
                 // attached; the grid is dropped so it no longer holds the old player or editor as
                 // children.
@@ -245,7 +245,7 @@ namespace Draverio.View.UDVs.Visuals
             else if (robot.Simulated is IUDVRobotJog)
             {
                 var jog = (IUDVRobotJog)robot.Simulated;
-                replayer = App.MC.JogRobot((jog).Robot);
+                replayer = App.MC.JogRobot(jog.Robot);
                 // If no jog player is produced, Content is left as it was.
                 if (replayer != null)
                 {
@@ -253,7 +253,7 @@ namespace Draverio.View.UDVs.Visuals
                     // gets no media.
                     jogmedia = (replayer.GetMedia() as UDVJogMedia);
                     jogpanel = new UDVJogPanel();
-                    jogpanel.Robot = (jog).Robot;
+                    jogpanel.Robot = jog.Robot;
                     jogpanel.Media = jogmedia;
 
                     CreateGridIfNull(jog);
@@ -373,8 +373,8 @@ namespace Draverio.View.UDVs.Visuals
                     // old object no longer triggers resets here, and its watcher lets go of this
                     // control's player.
                     var old = (IUDVRobotSimulator)e.OldValue;
-                    (old).PropertyChanging -= OnCorePropertyChanging;
-                    (old).PropertyChanged -= OnCorePropertyChanged;
+                    old.PropertyChanging -= OnCorePropertyChanging;
+                    old.PropertyChanged -= OnCorePropertyChanged;
                     if (old.Simulated != null)
                     {
                         (old.Simulated).PropertyChanged -= OnSimulatedPropertyChanged;
@@ -387,8 +387,8 @@ namespace Draverio.View.UDVs.Visuals
                 if (e.NewValue is IUDVRobotSimulator)
                 {
                     var _new = (IUDVRobotSimulator)e.NewValue;
-                    (_new).PropertyChanging += OnCorePropertyChanging;
-                    (_new).PropertyChanged += OnCorePropertyChanged;
+                    _new.PropertyChanging += OnCorePropertyChanging;
+                    _new.PropertyChanged += OnCorePropertyChanged;
                     if (_new.Simulated != null)
                     {
                         (_new.Simulated).PropertyChanged += OnSimulatedPropertyChanged;

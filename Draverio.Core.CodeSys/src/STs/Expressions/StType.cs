@@ -62,7 +62,7 @@ namespace Draverio.Core.CodeSys.STs.Expressions
             // IComparable<ICsDataType>, or the cast throws.
             int c1 = e.CompareTo(that.E);
             if (c1 != 0) { return c1; }
-            return (datatype).CompareTo(that.DataType);
+            return datatype.CompareTo(that.DataType);
         }
     }
 }

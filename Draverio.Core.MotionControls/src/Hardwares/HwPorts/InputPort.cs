@@ -43,7 +43,7 @@ namespace Draverio.Core.MotionControls.Hardwares.HwPorts
                 // The filter time is appended only while the port has a mapping, e.g. "<name>
                 // (<filter time label>:<filter>)".
                 if (IsHighSpeed || mapped == IOMapped.NULL) return base.ShowName;
-                return string.Format("{0} ({1}:{2})", base.ShowName, Draverio.Common.Properties.Resources.ExUnit_FilterTime, (filter).ToString());
+                return string.Format("{0} ({1}:{2})", base.ShowName, Draverio.Common.Properties.Resources.ExUnit_FilterTime, filter.ToString());
             }
         }
 

@@ -38,7 +38,7 @@ namespace Draverio.Core.MotionControls.Parser.ESI
         {
             channelinfos.Dispose();
             channelinfos.Clear();
-            (offlinedictionary).Dispose();
+            offlinedictionary.Dispose();
         }
         /// <summary>
         /// プロファイルNoを取得します。

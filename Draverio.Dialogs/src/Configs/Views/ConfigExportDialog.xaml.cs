@@ -26,7 +26,7 @@ namespace Draverio.Dialogs.Configs.Views
         {
             if (ConfigTypeList != null)
                 foreach (var _item in ConfigTypeList)
-                    (_item).Dispose();
+                    _item.Dispose();
 
             ConfigTypeList = null;
 

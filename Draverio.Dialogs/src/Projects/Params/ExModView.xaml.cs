@@ -67,7 +67,7 @@ namespace Draverio.Dialogs.Projects.Params
             if (e.OldValue is IExModParams)
             {
                 IExModParams old = (IExModParams)e.OldValue;
-                (old).PropertyChanged -= this.OnCorePropertyChanged;
+                old.PropertyChanged -= this.OnCorePropertyChanged;
                 (old.Parent).PropertyChanged -= this.OnCoreParentPropertyChanged;
                 // Items are unhooked by the old Count. Items added to the old Core after it was
                 // hooked are still unhooked here if they were never hooked, which is harmless.
@@ -78,7 +78,7 @@ namespace Draverio.Dialogs.Projects.Params
             if (e.NewValue is IExModParams)
             {
                 IExModParams core = (IExModParams)e.NewValue;
-                (core).PropertyChanged += this.OnCorePropertyChanged;
+                core.PropertyChanged += this.OnCorePropertyChanged;
                 (core.Parent).PropertyChanged += this.OnCoreParentPropertyChanged;
                 for (int i = 0; i < core.Count; i++)
                     (core[i]).PropertyChanged += this.OnCoreItemPropertyChanged;

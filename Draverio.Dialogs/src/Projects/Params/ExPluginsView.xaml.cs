@@ -58,7 +58,7 @@ namespace Draverio.Dialogs.Projects.Params
             if (e.OldValue is IExModParams)
             {
                 IExModParams old = (IExModParams)e.OldValue;
-                (old).PropertyChanged -= this.OnCorePropertyChanged;
+                old.PropertyChanged -= this.OnCorePropertyChanged;
                 (old.Parent).PropertyChanged -= this.OnCoreParentPropertyChanged;
                 for (int i = 0; i < old.Plugins.Count(); i++)
                     (old.Plugins.ElementAtOrDefault(i)).PropertyChanged -= this.OnCoreItemPropertyChanged;
@@ -67,7 +67,7 @@ namespace Draverio.Dialogs.Projects.Params
             if (e.NewValue is IExModParams)
             {
                 IExModParams core = (IExModParams)e.NewValue;
-                (core).PropertyChanged += this.OnCorePropertyChanged;
+                core.PropertyChanged += this.OnCorePropertyChanged;
                 (core.Parent).PropertyChanged += this.OnCoreParentPropertyChanged;
                 for (int i = 0; i < core.Plugins.Count(); i++)
                     (core.Plugins.ElementAtOrDefault(i)).PropertyChanged += this.OnCoreItemPropertyChanged;

@@ -811,7 +811,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
                 }
                 // The to-string layer is cast to IUDVConvert to reach its source. A to-string
                 // value that is not also a converter would throw here.
-                v = (convert).Source;
+                v = convert.Source;
             }
             IUDVValue typed = v;
             while(v is IUDVConvert)

@@ -394,25 +394,25 @@ namespace Draverio.View.Mains.MainTabs
                 // 古いデータからイベント ハンドラを解除する
                 if (e.OldValue is ILad old_lad)
                 {
-                    (old_lad).PropertyChanged -= OnLadPropertyChanged;
+                    old_lad.PropertyChanged -= OnLadPropertyChanged;
                 }
 
                 // 新しいデータにイベント ハンドラを登録する
                 if (e.NewValue is ILad new_lad)
                 {
-                    (new_lad).PropertyChanged += OnLadPropertyChanged;
+                    new_lad.PropertyChanged += OnLadPropertyChanged;
                 }
 
                 // 古いデータからイベント ハンドラを解除する
                 if (e.OldValue is IFuncBlock old_fbk)
                 {
-                    (old_fbk).PropertyChanged -= OnFbkPropertyChanged;
+                    old_fbk.PropertyChanged -= OnFbkPropertyChanged;
                 }
 
                 // 新しいデータにイベント ハンドラを登録する
                 if (e.NewValue is IFuncBlock new_fbk)
                 {
-                    (new_fbk).PropertyChanged += OnFbkPropertyChanged;
+                    new_fbk.PropertyChanged += OnFbkPropertyChanged;
                 }
 
                 // The header shows its data item as its content.

@@ -341,28 +341,28 @@ namespace Draverio.View.Mains.ProjTrees
                                 // The name is made unique among the siblings' headers. If the
                                 // default name is already taken, GetUniqueName returns a different
                                 // one, so two folders side by side never share a header.
-                                _name = (selected).View.Children.GetUniqueName(_name, tree => tree.Data.Header.ToString());
+                                _name = selected.View.Children.GetUniqueName(_name, tree => tree.Data.Header.ToString());
                                 ProjTreeFolder _folder = new ProjTreeFolder((ProjTreeItem)selected, _name);
                                 // The new folder keeps its parent's folder kind, so CanExecute
                                 // maps it to the same item kind as its siblings.
                                 ProjTreeItem _item = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.Sub, _folder);
-                                (selected).View.Add(_item);
+                                selected.View.Add(_item);
                             }
                             if (selected.F == Enum_ProjTreeFolder.FuncBlock)
                             {
                                 String _name = Draverio.Common.Properties.Resources.NewFolder;
-                                _name = (selected).View.Children.GetUniqueName(_name, tree => tree.Data.Header.ToString());
+                                _name = selected.View.Children.GetUniqueName(_name, tree => tree.Data.Header.ToString());
                                 ProjTreeFolder _folder = new ProjTreeFolder((ProjTreeItem)selected, _name);
                                 ProjTreeItem _item = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.FuncBlock, _folder);
-                                (selected).View.Add(_item);
+                                selected.View.Add(_item);
                             }
                             if (selected.F == Enum_ProjTreeFolder.CodeSysPOU)
                             {
                                 String _name = Draverio.Common.Properties.Resources.NewFolder;
-                                _name = (selected).View.Children.GetUniqueName(_name, tree => tree.Data.Header.ToString());
+                                _name = selected.View.Children.GetUniqueName(_name, tree => tree.Data.Header.ToString());
                                 ProjTreeFolder _folder = new ProjTreeFolder((ProjTreeItem)selected, _name);
                                 ProjTreeItem _item = new ProjTreeItem(Enum_ProjTreeItem.Folder, Enum_ProjTreeFolder.CodeSysPOU, _folder);
-                                (selected).View.Add(_item);
+                                selected.View.Add(_item);
                             }
                         }
                     }

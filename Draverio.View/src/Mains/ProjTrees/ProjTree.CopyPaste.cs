@@ -342,7 +342,7 @@ namespace Draverio.View.Mains.ProjTrees
                 {
                     Project _pro = (Project)App.MC.Pro;
                     string _vps = _br.ReadSizedString(); // _vps: 来源公共路径
-                    string _vpc = (selected).View.Path; // 目标路径remote common path
+                    string _vpc = selected.View.Path; // 目标路径remote common path
                     int _cnt = _br.ReadInt32();
                     // 获取通用路径
                     for (int i = 0; i < 3; i++)
@@ -391,7 +391,7 @@ namespace Draverio.View.Mains.ProjTrees
                 {
                     Project _pro = (Project)App.MC.Pro;
                     string _vps = _br.ReadSizedString(); // _vps: 来源公共路径
-                    string _vpc = (selected).View.Path; // 目标路径remote common path
+                    string _vpc = selected.View.Path; // 目标路径remote common path
                     int _cnt = _br.ReadInt32();
                     // 获取通用路径
                     for (int i = 0; i < 3; i++)
@@ -439,7 +439,7 @@ namespace Draverio.View.Mains.ProjTrees
                 {
                     Project _pro = (Project)App.MC.Pro;
                     string _vps = _br.ReadSizedString(); // _vps: 来源公共路径
-                    string _vpc = (selected).View.Path; // 目标路径remote common path
+                    string _vpc = selected.View.Path; // 目标路径remote common path
                     int _cnt = _br.ReadInt32();
                     // 获取通用路径
                     for (int j = 0; j < 3; j++)

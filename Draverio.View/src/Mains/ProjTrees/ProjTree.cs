@@ -506,8 +506,8 @@ namespace Draverio.View.Mains.ProjTrees {
             // explicit interface casts throw InvalidCastException if a project does not implement
             // those interfaces.
             if (e.OldValue is IProject oldProject) {
-                (oldProject).PropertyChanging -= OnProjectPropertyChanging;
-                (oldProject).PropertyChanged -= OnProjectPropertyChanged;
+                oldProject.PropertyChanging -= OnProjectPropertyChanging;
+                oldProject.PropertyChanged -= OnProjectPropertyChanged;
                 oldProject.LadChanged -= OnLadCollectionChanged;
                 oldProject.FbkChanged -= OnFbkCollectionChanged;
                 oldProject.PbkChanged -= OnPbkCollectionChanged;
@@ -527,8 +527,8 @@ namespace Draverio.View.Mains.ProjTrees {
             }
             // Setting Project to null only unsubscribes. Reset and LoadFile still run afterwards.
             if (e.NewValue is IProject newProject) {
-                (newProject).PropertyChanging += OnProjectPropertyChanging;
-                (newProject).PropertyChanged += OnProjectPropertyChanged;
+                newProject.PropertyChanging += OnProjectPropertyChanging;
+                newProject.PropertyChanged += OnProjectPropertyChanged;
                 newProject.LadChanged += OnLadCollectionChanged;
                 newProject.FbkChanged += OnFbkCollectionChanged;
                 newProject.PbkChanged += OnPbkCollectionChanged;
@@ -598,14 +598,14 @@ namespace Draverio.View.Mains.ProjTrees {
             // Same unsubscribe-then-subscribe order as for the main project, so a replaced UDV
             // project no longer raises events into this tree.
             if (e.OldValue is IUDVProject oldProject) {
-                (oldProject).PropertyChanged -= OnUDVProjectPropertyChanged;
+                oldProject.PropertyChanged -= OnUDVProjectPropertyChanged;
                 oldProject.ScreensChanged -= OnUDVScreensCollectionChanged;
                 oldProject.WindowsChanged -= OnUDVWindowsCollectionChanged;
                 oldProject.HistoriesChanged -= OnUDVHistoriesCollectionChanged;
                 oldProject.AlertsChanged -= OnUDVAlertsCollectionChanged;
             }
             if (e.NewValue is IUDVProject newProject) {
-                (newProject).PropertyChanged += OnUDVProjectPropertyChanged;
+                newProject.PropertyChanged += OnUDVProjectPropertyChanged;
                 newProject.ScreensChanged += OnUDVScreensCollectionChanged;
                 newProject.WindowsChanged += OnUDVWindowsCollectionChanged;
                 newProject.HistoriesChanged += OnUDVHistoriesCollectionChanged;

@@ -1794,7 +1794,7 @@ namespace Draverio.View.Mains.ProjTrees
                 // data is cloned under the new name and stored through Data, which rebinds the
                 // change handlers and raises Header. App.MW.UpdatePathAfterFolderChanged runs
                 // after the new data is in place.
-                string name = (Parent).View.Children.GetUniqueName(newname, (t) => { return t.Data.Header.ToString(); }, View);
+                string name = Parent.View.Children.GetUniqueName(newname, (t) => { return t.Data.Header.ToString(); }, View);
                 _folder = _folder.Clone(this);
                 _folder.Name = name;
                 Data = _folder;

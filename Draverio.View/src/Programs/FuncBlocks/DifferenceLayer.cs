@@ -46,7 +46,7 @@ namespace Draverio.View.Programs.FuncBlocks
             //  清除监听器。
 
             if (Fbk is INotifyPropertyChanged)
-                (Fbk).PropertyChanged -= OnFbkPropertyChanged;
+                Fbk.PropertyChanged -= OnFbkPropertyChanged;
             TextViewWeakEventManager.VisualLinesChanged.RemoveListener(textview, this);
             TextViewWeakEventManager.ScrollOffsetChanged.RemoveListener(textview, this);
 

@@ -77,17 +77,17 @@ namespace Draverio.View.Programs.Ladders
         {
             if (this.IsAborting)
             {
-                (TL_AI_Status).Text = Common.Properties.Resources.AI_GenerationStoping;
+                TL_AI_Status.Text = Common.Properties.Resources.AI_GenerationStoping;
                 UI_DrawingMask.FlowVelocity = LadDrawingMask.FlowVelocity_Aborting;
             }
             else if (this.Mode == Enum_LadViewAIGeneration.Modify)
             {
-                (TL_AI_Status).Text = Common.Properties.Resources.AI_Modifing;
+                TL_AI_Status.Text = Common.Properties.Resources.AI_Modifing;
                 UI_DrawingMask.FlowVelocity = LadDrawingMask.FlowVelocity_Modify;
             }
             else
             {
-                (TL_AI_Status).Text = Common.Properties.Resources.AI_Generating;
+                TL_AI_Status.Text = Common.Properties.Resources.AI_Generating;
                 UI_DrawingMask.FlowVelocity = LadDrawingMask.FlowVelocity_Normal;
             }
             if(this.Mode == Enum_LadViewAIGeneration.Modify)

@@ -459,7 +459,7 @@ namespace Draverio.View.Programs.Ladders
 			// Once the string's end has been caught there is nothing left to request, so no
 			// ModifyString call is made.
 			if (inst.CatchEnd == true) { return false; }
-			MC.ModifyString((val).Store);
+			MC.ModifyString(val.Store);
 			return true;
 		}
 		#endregion

@@ -1019,7 +1019,7 @@ namespace Draverio.View.Programs.SFCs
 
             if (!IsArgBoxOpened && !IsSelectorOpened)
             {
-                if (hititem is ISfcScanItem && (hititem).E == Enum_SfcScanItem.Unit
+                if (hititem is ISfcScanItem && hititem.E == Enum_SfcScanItem.Unit
                  && hit.VX * SfcItemView.UnitWidth >= SfcItemView.RectMargin * 2 + SfcItemView.RectWidth
                  && hititem.Unit != null
                  && hititem.Unit.Type.Arg0Mean != Enum_ArgMean.None
@@ -1199,7 +1199,7 @@ namespace Draverio.View.Programs.SFCs
                                     }
                                     else if (e.ClickCount >= 2)
                                     {
-                                        if (hititem is ISfcScanItem && (hititem).E == Enum_SfcScanItem.Unit)
+                                        if (hititem is ISfcScanItem && hititem.E == Enum_SfcScanItem.Unit)
                                         {
                                             IsSelectorOpened = true;
                                             return;

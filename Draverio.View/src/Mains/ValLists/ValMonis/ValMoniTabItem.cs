@@ -118,17 +118,17 @@ namespace Draverio.View.Mains.ValLists.ValMonis
 
             if (propname.Equals(Resources.ValMoniExcel_Address))
             {
-                (it).Name = text;
+                it.Name = text;
             }
 
             if (propname.Equals(Resources.ValMoniExcel_SetValue))
             {
-                (it).SetValue = text;
+                it.SetValue = text;
             }
 
             if (propname.Equals(Resources.ValMoniExcel_DataType))
             {
-                (it).DataType = (it).DataTypes.FirstOrDefault((IValDataType dt) => dt.ToString().Equals(text));
+                it.DataType = it.DataTypes.FirstOrDefault((IValDataType dt) => dt.ToString().Equals(text));
             }
 
             it.IsReadOnly = false;
