@@ -1430,9 +1430,8 @@ namespace Draverio
             {
                 int start = i * 6;
                 int length = 6;
-                // The last packet takes lastcount segments. When the segment count is an exact
-                // multiple of 6, lastcount is 0 and that packet is empty.
-                if (i + 1 == count)
+                // The last packet takes the lastcount segments left over, if any.
+                if (i + 1 == count && lastcount > 0)
                 {
                     length = lastcount;
                 }
