@@ -1475,7 +1475,7 @@ namespace Draverio
 						var flag = Enum_ExpansionDetectFlag.None;
 
 						// 已经初始化过数据即可返回
-						if (superinfo != null)
+						if (superior != null)
 						{
 							IvNextStage(Enum_IDownloadRunner.Quest_DownloadPassword);
 							return;
