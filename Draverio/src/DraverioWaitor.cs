@@ -40,7 +40,7 @@ namespace Draverio
         protected void WriteString(string text)
         {
             byte[] sbt = System.Text.Encoding.UTF8.GetBytes(text);
-            this.process.StandardInput.Write(sbt.Length);
+            this.process.StandardInput.WriteLine(sbt.Length);
             this.process.StandardInput.BaseStream.Write(sbt, 0, sbt.Length);
         }
 

@@ -35,9 +35,8 @@ namespace Draverio
         protected void WriteString(string text)
         {
             var textbyte = Encoding.UTF8.GetBytes(text);
-            // Writes the byte length as decimal text, then the raw UTF-8 bytes with no separator.
-            // The reader must know where the number ends.
-            this.process.StandardInput.Write(textbyte.Length);
+            // Writes the byte length as decimal text on a line of its own, then the raw UTF-8 bytes.
+            this.process.StandardInput.WriteLine(textbyte.Length);
             this.process.StandardInput.BaseStream.Write(textbyte, 0, textbyte.Length);
         }
 
