@@ -650,7 +650,7 @@ namespace Draverio
                         Pro.SR3Saver = new Draverio.Files.SR3.SR3Saver(false);
                     else
                         Pro.SR3Saver = null;
-                    Pro.Name = dia.Name;
+                    Pro.Name = dia.ProjectName;
                     Pro.Filename = filename;
                     // Once the file name is set, a sync task of kind NP is queued for the main
                     // program.

@@ -861,7 +861,7 @@ namespace Draverio
                 {
                     if (dialogx.IsUDV) { this.Pro.SR3Saver = new Draverio.Files.SR3.SR3Saver(false); }
                     else { this.Pro.SR3Saver = null; }
-                    this.Pro.Name = dialogx.Name;
+                    this.Pro.Name = dialogx.ProjectName;
                     this.Pro.Filename = path;
                     this.Pss.Add(new Draverio.Core.Programs.Syncs.ProgramSyncTask(Enum_IProgramSyncTask.PvpSequence) { Lad = this.Pro.Main });
                     this.SetRecent();
