@@ -368,7 +368,7 @@ namespace Draverio
         public IDialogContext DialogEnterAsync(FrameworkElement ui)
         {
             IDialogContext ctx = null;
-            this.Dispatcher.BeginInvoke(new ThreadStart(() =>
+            this.Dispatcher.Invoke(new ThreadStart(() =>
             {
                 ctx = DialogEnter(ui, false);
             }));
