@@ -114,11 +114,11 @@ namespace Draverio.Dialogs.GCodes
             ft.TextAlignment = TextAlignment.Right;
             ft.MaxTextWidth = w;
             ctx.DrawText(ft, new Point(0, (h - ft.Height) / 2));
-            ft = new FormattedText(string.Format("{0:f2}", Bound.Top), uiCulture, FlowDirection.LeftToRight, Text_Typeface, 12, Brush_Text);
+            ft = new FormattedText(string.Format("{0:f2}", Bound.Bottom), uiCulture, FlowDirection.LeftToRight, Text_Typeface, 12, Brush_Text);
             ft.TextAlignment = TextAlignment.Center;
             ft.MaxTextWidth = w;
             ctx.DrawText(ft, new Point(0, 0));
-            ft = new FormattedText(string.Format("{0:f2}", Bound.Bottom), uiCulture, FlowDirection.LeftToRight, Text_Typeface, 12, Brush_Text);
+            ft = new FormattedText(string.Format("{0:f2}", Bound.Top), uiCulture, FlowDirection.LeftToRight, Text_Typeface, 12, Brush_Text);
             ft.TextAlignment = TextAlignment.Center;
             ft.MaxTextWidth = w;
             ctx.DrawText(ft, new Point(0, h - ft.Height));

@@ -153,16 +153,16 @@ namespace Draverio.Dialogs.GCodes
             // alignment pushes it to the right edge.
             ctx.DrawText(text, new Point(0, (height - text.Height) / 2));
 
-            // 上
+            // 上 (Y points up, so the top edge is the bound's largest Y, Rect.Bottom)
             text = new FormattedText(
-                string.Format("{0:f2}", Bound.Top), culture, FlowDirection.LeftToRight, Text_Typeface, 12, Brush_Text);
+                string.Format("{0:f2}", Bound.Bottom), culture, FlowDirection.LeftToRight, Text_Typeface, 12, Brush_Text);
             text.TextAlignment = TextAlignment.Center;
             text.MaxTextWidth = width;
             ctx.DrawText(text, new Point(0, 0));
 
             // 下
             text = new FormattedText(
-                string.Format("{0:f2}", Bound.Bottom), culture, FlowDirection.LeftToRight, Text_Typeface, 12, Brush_Text);
+                string.Format("{0:f2}", Bound.Top), culture, FlowDirection.LeftToRight, Text_Typeface, 12, Brush_Text);
             text.TextAlignment = TextAlignment.Center;
             text.MaxTextWidth = width;
             ctx.DrawText(text, new Point(0, height - text.Height));
