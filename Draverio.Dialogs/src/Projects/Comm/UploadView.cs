@@ -9,6 +9,11 @@ namespace Draverio.Dialogs.Projects.Comm
         #region EnumSelect
 
         /// <summary>
+        /// Set while OnEnumSelectChanged updates the boxes.
+        /// </summary>
+        private bool isupdatingboxes;
+
+        /// <summary>
         /// Flags value mirrored by the four area check boxes; the box handlers rebuild it from
         /// their states, and the change callback pushes it back into the boxes.
         /// </summary>
@@ -34,13 +39,14 @@ namespace Draverio.Dialogs.Projects.Comm
         /// </summary>
         protected virtual void OnEnumSelectChanged(DependencyPropertyChangedEventArgs e)
         {
-            // Each IsChecked assignment can raise Checked or Unchecked, which calls Iv0x and
-            // writes EnumSelect again partway through this method. The boxes updated later still
-            // hold their old states at that moment.
+            // Each IsChecked assignment can raise Checked or Unchecked; Iv0x ignores them while
+            // the boxes are set here, so boxes not yet updated cannot rewrite EnumSelect.
+            isupdatingboxes = true;
             CB_00.IsChecked = (EnumSelect & Enum_UploadSelect.All) != Enum_UploadSelect.None;
             CB_01.IsChecked = (EnumSelect & Enum_UploadSelect.Comment) != Enum_UploadSelect.None;
             CB_02.IsChecked = (EnumSelect & Enum_UploadSelect.Initialize) != Enum_UploadSelect.None;
             CB_03.IsChecked = (EnumSelect & Enum_UploadSelect.Setting) != Enum_UploadSelect.None;
+            isupdatingboxes = false;
 
             CB_00.IsEnabled = !IsComparing;
             CB_01.IsEnabled = !IsComparing && (EnumSelect & Enum_UploadSelect.All) != Enum_UploadSelect.None;
@@ -131,6 +137,8 @@ namespace Draverio.Dialogs.Projects.Comm
         /// </summary>
         private void Iv0x()
         {
+            if (isupdatingboxes)
+                return;
             var value = Enum_UploadSelect.None;
             if (CB_00.IsChecked == true)
                 value |= Enum_UploadSelect.All | Enum_UploadSelect.Comment | Enum_UploadSelect.Initialize | Enum_UploadSelect.Setting;
