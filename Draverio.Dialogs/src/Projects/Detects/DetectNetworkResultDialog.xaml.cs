@@ -305,16 +305,18 @@ namespace Draverio.Dialogs.Projects.Detects {
 							this.Results.Clear();
 							this.Stat = Status.Running;
 							// The runner's own network parameters are swapped for the dialog's
-							// during the scan and restored afterwards. If DetectNetwork throws,
-							// the restore line is skipped.
+							// during the scan and restored afterwards, also when the scan throws.
 							this.task = Task.Factory.StartNew(() => {
 								params_old = this.runner.Com.NetParams.Clone();
-								this.runner.Com.NetParams.Load(params_new);
-								this.runner.Com.UICore.Way = Enum_CommWay.Net;
-								this.runner.Com.UIApplyIgnoreAlive();
-								// Scans the host range 0 to 255 on the selected network.
-								this.runner.DetectNetwork(true, 0, 255);
-								this.runner.Com.NetParams.Load(params_old);
+								try {
+									this.runner.Com.NetParams.Load(params_new);
+									this.runner.Com.UICore.Way = Enum_CommWay.Net;
+									this.runner.Com.UIApplyIgnoreAlive();
+									// Scans the host range 0 to 255 on the selected network.
+									this.runner.DetectNetwork(true, 0, 255);
+								} finally {
+									this.runner.Com.NetParams.Load(params_old);
+								}
 							});
 						}
 					}
