@@ -74,15 +74,15 @@ namespace Draverio.Dialogs.Projects.Imports
         }
 
         /// <summary>
-        /// Chart, FuncBlock and Program_AI_LAD cannot be imported as something new. CanAddInExist
-        /// excludes the same three, so keep the two lists in step.
+        /// Chart, Project and Program_AI_LAD cannot be imported as something new. CanAddInExist
+        /// excludes the same three and FuncBlock.
         /// </summary>
         public bool CanCreate
         {
             get
             {
                 if (e == Enum_ImportType.Chart) return false;
-                if (e == Enum_ImportType.FuncBlock) return false;
+                if (e == Enum_ImportType.Project) return false;
                 if (e == Enum_ImportType.Program_AI_LAD) return false;
                 return true;
             }
@@ -95,6 +95,7 @@ namespace Draverio.Dialogs.Projects.Imports
                 if (e == Enum_ImportType.Chart) return false;
                 if (e == Enum_ImportType.FuncBlock) return false;
                 if (e == Enum_ImportType.Program_AI_LAD) return false;
+                if (e == Enum_ImportType.Project) return false;
                 return true;
             }
         }

@@ -70,8 +70,8 @@ namespace Draverio.Dialogs.Projects.Imports
         IEnumerable<IImportItem> IImportType.Items => Items.Cast<IImportItem>();
 
         /// <summary>
-        /// Charts and function blocks can't be imported as a new target. Only keeping the origin,
-        /// which is always allowed, remains for them.
+        /// Charts and projects can't be imported as a new target, and charts, projects and
+        /// function blocks not into an existing one. Keeping the origin is always allowed.
         /// </summary>
         public bool CanCreate
         {
@@ -79,7 +79,7 @@ namespace Draverio.Dialogs.Projects.Imports
             {
                 if (e == Enum_ImportType.Chart)
                     return false;
-                if (e == Enum_ImportType.FuncBlock)
+                if (e == Enum_ImportType.Project)
                     return false;
 
                 return true;
@@ -92,6 +92,8 @@ namespace Draverio.Dialogs.Projects.Imports
                 if (e == Enum_ImportType.Chart)
                     return false;
                 if (e == Enum_ImportType.FuncBlock)
+                    return false;
+                if (e == Enum_ImportType.Project)
                     return false;
 
                 return true;
