@@ -572,9 +572,9 @@ namespace Draverio.View.MotionControls.Dialogs {
             }
             else if (_start != null && _end != null) {
                 TB_Value.Mininum = _start.Value;
-                // Fixed ranges give a maximum of end − start + 1. For example, SM_In with 0..64 gives
-                // a Maxinum of 65, and MD_In with 0..8 gives 9.
-                TB_Value.Maxinum = _end.Value - _start.Value + 1;
+                // Fixed ranges hold a start and a count, giving a maximum of start + count − 1. For
+                // example, SM_In with 0 and 64 gives a Maxinum of 63, and CV with 200 and 56 gives 255.
+                TB_Value.Maxinum = _start.Value + _end.Value - 1;
                 TB_Value.NBase = 10;
             }
         }
