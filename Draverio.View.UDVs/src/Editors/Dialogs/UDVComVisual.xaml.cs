@@ -94,11 +94,12 @@ namespace Draverio.View.UDVs.Editors.Dialogs
                 }
 
                 // Each of these assignments fires its own change handler, which writes the same
-                // value back into the new Core, because Core is already set at this point. With
-                // UniformMargin on, setting MarginLeft first forces the other three sides to equal
-                // it, so the element's remaining original margins are overwritten.
+                // value back into the new Core, because Core is already set at this point. While
+                // they load, UniformMargin copies no side to the others, so the element keeps its
+                // own margins.
                 ObjectWidth = i.Rect.Width;
                 ObjectHeight = i.Rect.Height;
+                _ignore_uniformmargin = true;
                 MarginLeft = i.Margin.Left;
                 MarginRight = i.Margin.Right;
                 MarginTop = i.Margin.Top;
@@ -108,6 +109,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
 
                 // 選択スタイルコレクションを作る
                 StyleList = new QListFace<IUDVStyle>(i.Styles);
+                _ignore_uniformmargin = false;
 
                 // Only the sections that apply to the element's interface type are shown. A button
                 // matches both SP_Button and SP_ButtonBorder.
@@ -202,8 +204,8 @@ namespace Draverio.View.UDVs.Editors.Dialogs
         protected virtual void OnIsMultiStylesChanged(DependencyPropertyChangedEventArgs e)
         {
             // Becoming true makes all four margins equal to the left one only while UniformMargin
-            // is on, so that the rule of that option still holds.
-            if (IsMultiStyles && UniformMargin)
+            // is on and no new element is loading, so that the rule of that option still holds.
+            if (IsMultiStyles && UniformMargin && !_ignore_uniformmargin)
             {
                 MarginRight = MarginTop = MarginBottom = MarginLeft;
             }
@@ -397,7 +399,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
             // property is set to the value it already has. For example, setting left to 5 sets
             // right, top and bottom to 5, and their handlers see all sides already equal to 5 and
             // do nothing more.
-            if (UniformMargin)
+            if (UniformMargin && !_ignore_uniformmargin)
             {
                 MarginRight = MarginTop = MarginBottom = MarginLeft;
             }
@@ -447,7 +449,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
                 Core.Margin = t;
             }
 
-            if (UniformMargin)
+            if (UniformMargin && !_ignore_uniformmargin)
             {
                 MarginLeft = MarginTop = MarginBottom = MarginRight;
             }
@@ -496,7 +498,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
                 Core.Margin = t;
             }
 
-            if (UniformMargin)
+            if (UniformMargin && !_ignore_uniformmargin)
             {
                 MarginLeft = MarginRight = MarginBottom = MarginTop;
             }
@@ -545,7 +547,7 @@ namespace Draverio.View.UDVs.Editors.Dialogs
                 Core.Margin = t;
             }
 
-            if (UniformMargin)
+            if (UniformMargin && !_ignore_uniformmargin)
             {
                 MarginLeft = MarginRight = MarginTop = MarginBottom;
             }
@@ -554,6 +556,11 @@ namespace Draverio.View.UDVs.Editors.Dialogs
         #endregion
 
         #region UniformMargin
+
+        /// <summary>
+        /// Set while OnCoreChanged loads a new element's values, which UniformMargin must not change.
+        /// </summary>
+        private bool _ignore_uniformmargin;
 
         /// <summary>
         /// オブジェクトの基本余白を一致させるか
