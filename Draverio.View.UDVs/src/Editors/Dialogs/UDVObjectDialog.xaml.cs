@@ -335,9 +335,9 @@ namespace Draverio.View.UDVs.Editors.Dialogs
 					{
 						var core = new UDVContentControl();
 						IUDVObject tmp = null;
-						// The template key is the enum name, e.g. "MultiStatusLight", the key
-						// SaveAsPreviousTemplate stores the multi-status light under.
-						if (udv.PreviousTemplates.TryGetValue(toolitem.E.ToString(), out tmp))
+						// All three kinds look up "MultiStatusLight", the key SaveAsPreviousTemplate
+						// stores every multi-status content control under.
+						if (udv.PreviousTemplates.TryGetValue("MultiStatusLight", out tmp))
 							core.Load(tmp);
 						core.Name = string.Empty;
 						core.Flags = Enum_UDVFlag.MultiStatus;
