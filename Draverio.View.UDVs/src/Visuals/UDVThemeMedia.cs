@@ -411,17 +411,17 @@ namespace Draverio.View.UDVs.Visuals
 
                     if (knife is GSquireKnife)
                     {
-                        // Here minrange is taken from the stock centre X and used as the knife's
-                        // perpendicular offset from the centre. The knife then meets the point
-                        // along a tangent.
+                        // Theme O drives no knife Y, so the knife moves along the line Y = 0, and
+                        // minrange is that line's offset below the stock centre, the centre Y. The
+                        // knife then meets the point along a tangent.
                         Point c = new Point(material.Center.X, material.Center.Y);
                         Vector v = p - c;
                         double radius = v.Length;
-                        double minrange = c.X;
+                        double minrange = c.Y;
 
                         // A point nearer than minrange cannot be reached, and Acos of a ratio
-                        // above 1 would give NaN.
-                        if (radius < minrange)
+                        // above 1 or below -1 would give NaN.
+                        if (radius < Math.Abs(minrange))
                             throw new Exception("存在切不到的向心过进路径。");
 
                         // The angle of the point is shifted by acos(minrange/radius) so that it
