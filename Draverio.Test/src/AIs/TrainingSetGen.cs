@@ -98,8 +98,8 @@ namespace Draverio.Test.AIs
                         {
                             mc.Pro.IsModified = false;
                         }
-                        mc.OpenProject(file);
                         ev.Reset();
+                        mc.OpenProject(file);
                         // Waits up to 20 s for the open to finish. After a timeout the loop
                         // carries on, and a missing project is marked "Failed".
                         ev.WaitOne(20000);
@@ -115,8 +115,8 @@ namespace Draverio.Test.AIs
                             File.WriteAllText(ok, "Ok");
                             continue;
                         }
-                        mc.Pro.ExportPrepare(mynatures, outputfile);
                         ev.Reset();
+                        mc.Pro.ExportPrepare(mynatures, outputfile);
                         // Waits with no timeout, so the loop stays here until a CompileProgress
                         // end arrives after the export.
                         ev.WaitOne();
