@@ -273,9 +273,9 @@ namespace Draverio.Core.Programs.Ladders.LadExs.DVITs
         {
             switch (id)
             {
-                // This matches the raw enum value with no 1000 offset. An unmatched value sets
-                // null.
-                case 0: Interruption = InterruptionList.FirstOrDefault(_itrp => (int)_itrp.E == value); break;
+                // This matches the value as GetCPara reports it, with 1000 taken from values above
+                // 1000. An unmatched value sets null.
+                case 0: Interruption = InterruptionList.FirstOrDefault(_itrp => ((int)_itrp.E > 1000 ? (int)_itrp.E - 1000 : (int)_itrp.E) == value); break;
                 case 1: InterruptionAddress = value; break;
                 case 2: EnableSignal = EnableSignalList.FirstOrDefault(_sign => (int)_sign.E == value); break;
                 case 3: EnableSignalAddress = value; break;
