@@ -727,7 +727,7 @@ namespace Draverio.Core.Programs.Ladders.LadExs.HSCSs
 			if( !CallList.Any( _call => _call.Name.Equals( value.Text ) )
 				&& Operation.E == Enum_HSCSOperation.Call )
 			{
-				return	new LadExError( value.Error.ToString() );
+				return	new LadExError( string.Format( Resources.Format_ConnotFound_0Program, value.Text ) );
 			}
 
 			foreach( HSCSItemArg arg in args )
