@@ -47,7 +47,7 @@ namespace Draverio.GL
 	/// Without MarshalAs these blittable arrays are still passed as pointers to their first
 	/// element.
 	/// </summary>
-	public unsafe delegate void PFNGLBINDBUFFERSRANGEPROC(uint target, uint first, int count, uint[] buffers, int[] offsets, int[] sizes);
+	public unsafe delegate void PFNGLBINDBUFFERSRANGEPROC(uint target, uint first, int count, uint[] buffers, IntPtr[] offsets, IntPtr[] sizes);
 	public delegate void PFNGLBINDFRAGDATALOCATIONINDEXEDPROC(uint program, uint colorNumber, uint index, [MarshalAs(UnmanagedType.LPStr)]string name);
 	public delegate void PFNGLBINDFRAGDATALOCATIONPROC(uint program, uint color, [MarshalAs(UnmanagedType.LPStr)]string name);
 	public unsafe delegate void PFNGLBINDFRAMEBUFFERPROC(uint target, uint framebuffer);
@@ -69,7 +69,7 @@ namespace Draverio.GL
 	/// Offset and stride are in bytes; stride is the distance between consecutive vertices.
 	/// </summary>
 	public unsafe delegate void PFNGLBINDVERTEXBUFFERPROC(uint bindingindex, uint buffer, int offset, int stride);
-	public unsafe delegate void PFNGLBINDVERTEXBUFFERSPROC(uint first, int count, [MarshalAs(UnmanagedType.LPArray)]uint[] buffers, [MarshalAs(UnmanagedType.LPArray)]int[] offsets, [MarshalAs(UnmanagedType.LPArray)]int[] strides);
+	public unsafe delegate void PFNGLBINDVERTEXBUFFERSPROC(uint first, int count, [MarshalAs(UnmanagedType.LPArray)]uint[] buffers, [MarshalAs(UnmanagedType.LPArray)]IntPtr[] offsets, [MarshalAs(UnmanagedType.LPArray)]int[] strides);
 	public unsafe delegate void PFNGLBLENDCOLORPROC(float red, float green, float blue, float alpha);
 	public unsafe delegate void PFNGLBLENDEQUATIONIARBPROC(uint buf, uint mode);
 	public unsafe delegate void PFNGLBLENDEQUATIONIPROC(uint buf, uint mode);

@@ -439,7 +439,7 @@ namespace Draverio.GL
     /// buffers, offsets and strides each need count entries, and entry i applies to binding first +
     /// i.
     /// </summary>
-    public delegate void PFNGLVERTEXARRAYVERTEXBUFFERSPROC(UInt32 vaobj, UInt32 first, Int32 count, UInt32[] buffers, Int32[] offsets, Int32[] strides);
+    public delegate void PFNGLVERTEXARRAYVERTEXBUFFERSPROC(UInt32 vaobj, UInt32 first, Int32 count, UInt32[] buffers, IntPtr[] offsets, Int32[] strides);
 
     public delegate void PFNGLVERTEXATTRIB1DPROC(UInt32 index, Double x);
 
