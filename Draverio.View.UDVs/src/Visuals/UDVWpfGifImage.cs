@@ -123,16 +123,17 @@ namespace Draverio.View.UDVs.Visuals
         /// <summary>加载动话图</summary>
         protected void LoadGif()
         {
-            // Old frames are dropped first, so a non-GIF name, a missing file or a failed decode
-            // leaves no image shown.
+            // Old frames are dropped first, so no Core, a non-GIF name, a missing file or a failed
+            // decode leaves no image shown.
             FreeGif();
-            if (Core == null) return;
-            if (string.IsNullOrEmpty(Core.Filename)) return;
-            if (!Core.Filename.EndsWith(".gif", StringComparison.CurrentCultureIgnoreCase)) return;
-            if (!File.Exists(Core.Filename)) return;
             FileStream stream = null;
             try
             {
+                // Returns here still run finally, which clears Source and stops the old storyboard.
+                if (Core == null) return;
+                if (string.IsNullOrEmpty(Core.Filename)) return;
+                if (!Core.Filename.EndsWith(".gif", StringComparison.CurrentCultureIgnoreCase)) return;
+                if (!File.Exists(Core.Filename)) return;
                 // 使用BitmapDecoder为图片制作相关的数组
                 stream = File.OpenRead(Core.Filename);
                 // OnLoad reads every frame into memory, so the stream can be closed right after
@@ -149,7 +150,8 @@ namespace Draverio.View.UDVs.Visuals
             finally
             {
                 if (stream != null) stream.Close();
-                // Runs on success and on failure, so Source always matches the new frame list.
+                // Runs on success, on failure and on an early return, so Source always matches the new
+                // frame list.
                 LoadFrameOfTick();
                 if (this.IsVisible)
                 {

@@ -110,10 +110,9 @@ namespace Draverio.MarkDown.View.Booster
 			}
 			startindex = GetRawTextIndex(startpointer);
 			endindex = GetRawTextIndex(endpointer);
-			// Only a downward selection steps the end index back by one; an upward selection keeps
-			// the caret's raw index as it is.
-			if (isselectingbelowcaret)
-				endindex--;
+			// The end pointer sits after the last selected character in both directions, so the end
+			// index is stepped back by one to make it inclusive.
+			endindex--;
 			
 			var ssp = startpage?.index ?? -1;
 			var sep = endpage?.index ?? -1;
