@@ -85,10 +85,9 @@ namespace Draverio.UDVs.Robots
             }
             foreach (var cthatarm in thatjoint.Attachs)
             {
-                // The parent given here is thatjoint, the source joint, not thisjoint. CreateArm
-                // therefore adds the new arm to the source joint's attachs while that same list is
-                // being enumerated.
-                var cthisarm = CreateArm (thatjoint, cthatarm.PlacedOfArm, cthatarm.AxisZOfJoint, cthatarm.AxisXOfJoint);
+                // The new arm hangs under thisjoint, the copy, so the source joint's attachs being
+                // enumerated stay unchanged.
+                var cthisarm = CreateArm (thisjoint, cthatarm.PlacedOfArm, cthatarm.AxisZOfJoint, cthatarm.AxisXOfJoint);
                 LoadArm (cthisarm, cthatarm);
             }
         }
@@ -104,7 +103,7 @@ namespace Draverio.UDVs.Robots
                 thisarm.SetSize (i, thatarm.GetSize (i));
             foreach (var cthatjoint in thatarm.Attachs)
             {
-                var cthisjoint = CreateJoint (thatarm, cthatjoint.PlacedOfArm, cthatjoint.AxisZOfArm, cthatjoint.AxisXOfArm);
+                var cthisjoint = CreateJoint (thisarm, cthatjoint.PlacedOfArm, cthatjoint.AxisZOfArm, cthatjoint.AxisXOfArm);
                 LoadJoint (cthisjoint, cthatjoint);
             }
         }

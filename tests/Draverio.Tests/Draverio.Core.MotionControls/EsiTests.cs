@@ -59,6 +59,9 @@ namespace Draverio.Tests.MotionControls
             Assert.Equal("DINT", rx.Entries[1].DataType);
             Assert.Equal("Inputs", sms[tx.Sm.Value].Value);
             Assert.Equal(16, tx.BitSize);
+            // The size follows the entry list after it has been read once.
+            rx.Entries.RemoveAt(1);
+            Assert.Equal(16, rx.BitSize);
         }
 
         [Fact]

@@ -123,28 +123,21 @@ namespace Draverio.Core.MotionControls.Parser.ESI
 
 
         /// <summary>
-        /// -1 marks the size as not yet computed; the sum is cached on first read.
-        /// </summary>
-        private int bitsize = -1;
-        /// <summary>
         /// サイズを取得します。
         /// </summary>
         public int BitSize
         {
             get
             {
-                // After the first read, entries added through Entries do not change the cached
-                // sum. For example, entries of 16 and 32 bits give 48, and it stays 48 after a
-                // third entry is added.
-                if (bitsize < 0)
+                // Summed on every read, so entries added or removed through Entries change the
+                // size. For example, entries of 16 and 32 bits give 48, and 56 after an 8-bit
+                // entry is added.
+                int bitsize = 0;
+                if (entries != null)
                 {
-                    bitsize = 0;
-                    if (entries != null)
+                    foreach (var e in entries)
                     {
-                        foreach (var e in entries)
-                        {
-                            bitsize += e.BitSize;
-                        }
+                        bitsize += e.BitSize;
                     }
                 }
                 return bitsize;
@@ -219,8 +212,8 @@ namespace Draverio.Core.MotionControls.Parser.ESI
         }
 
         /// <summary>
-        /// The clone gets new lists but shares the entry objects. Its bitsize starts again at -1,
-        /// so its size is recomputed on first read.
+        /// The clone gets new lists but shares the entry objects; its size is summed from its own
+        /// entry list.
         /// </summary>
         public PdoType Clone()
         {
