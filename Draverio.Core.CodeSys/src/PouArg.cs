@@ -538,10 +538,10 @@ namespace Draverio.Core.CodeSys
                 hd2.lpEx = -1;
                 if (ex != null)
                 {
-                    // The extension element is cast to PouArg here, so this save path only works
-                    // when Ex is a PouArg.
-                    FileHeader_CodeSys_PouObject hd3 = (FileHeader_CodeSys_PouObject)((PouArg)ex).LocatedFileHeader().Header;
-                    ((PouArg)ex).Save(hd3);
+                    // The extension element is saved under its own header, whose location Load reads.
+                    LocatedFileHeader lhd3 = ((PouObj)ex).LocatedFileHeader();
+                    hd2.lpEx = lhd3.LPHeader;
+                    ((PouObj)ex).Save((FileHeader_CodeSys_PouObject)lhd3.Header);
                 }
             }
         }

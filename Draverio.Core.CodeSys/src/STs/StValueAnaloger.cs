@@ -68,7 +68,7 @@ namespace Draverio.Core.CodeSys.STs
 					return -ToInt(rightvalue);
 				}
 			}
-			if (oper.E == Enum_StOper.OperatorRevert)
+			if (oper.E == Enum_StOper.Tilda)
 			{
 				outputtype = righttype;
 				if (righttype.DataType.MemoryOccupied > 4)

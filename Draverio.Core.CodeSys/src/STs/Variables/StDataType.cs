@@ -23,8 +23,8 @@ namespace Draverio.Core.CodeSys.STs.Variables
 
         /// <summary>
         /// Types are looked up in a fixed order: built-in type names first, then a user POU of kind
-        /// Enum or Function with the same name. Anything else becomes a __NULL data type rather
-        /// than null.
+        /// Enum, Struct or FunctionBlock with the same name. Anything else becomes a __NULL data
+        /// type rather than null.
         /// </summary>
         public virtual ICsDataType ToCsDataType()
         {
@@ -36,7 +36,7 @@ namespace Draverio.Core.CodeSys.STs.Variables
             //ネーミングに対応するユーザーが定義したデータタイプ
             var pou1 = pro.FindPou(this.text);
             // Other POU kinds are not treated as data types here and fall through to __NULL.
-            if (pou1 != null && (pou1.E == Enum_Pou.Enum || pou1.E == Enum_Pou.Function))
+            if (pou1 != null && (pou1.E == Enum_Pou.Enum || pou1.E == Enum_Pou.Struct || pou1.E == Enum_Pou.FunctionBlock))
                 return new CsDataType((Pou)pou1);
 
             //何もない
