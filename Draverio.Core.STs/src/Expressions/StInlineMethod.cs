@@ -90,12 +90,11 @@ namespace Draverio.Core.STs.Expressions
                                 return false;
                             }
 
-                            // If either operand takes 8 bytes, the result is LREAL. Otherwise the
-                            // type is left unchanged.
+                            // If either operand takes 8 bytes, the result is LREAL. Otherwise it
+                            // is REAL.
                             if (expr[1].Type.DataType.MemoryOccupied == 8 || expr[2].Type.DataType.MemoryOccupied == 8)
                                 expr.Type = tools.TypeBuilder.CreateType(Enum_StType.Sigle, tools.TypeBuilder.CreateDataType("LREAL"));
                             else
-                                if (expr[2].Type.DataType.MemoryOccupied == 8)
                                 expr.Type = tools.TypeBuilder.CreateType(Enum_StType.Sigle, tools.TypeBuilder.CreateDataType("REAL"));
                         }
                     }

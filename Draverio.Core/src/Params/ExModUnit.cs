@@ -1340,7 +1340,7 @@ namespace Draverio.Core.Params
             // Register FSD1200 holds the type code. For filter types, FSD1202 holds the filter
             // mode. FSD1203 holds either the time index in Time mode or, in Channel mode, one
             // index per channel written at offset i.
-            vs.Write(vs["FSD1200"], (short)Type.E, offset);
+            vs.Write(vs["FSD1200"], (short)(Type?.E ?? 0), offset);
             if (Type != null)
             {
                 if (Type.HasFilter)
@@ -1378,7 +1378,7 @@ namespace Draverio.Core.Params
         public void Load(IValSystem vs, int offset)
         {
             // Performs the same writes as Save.
-            vs.Write(vs["FSD1200"], (short)Type.E, offset);
+            vs.Write(vs["FSD1200"], (short)(Type?.E ?? 0), offset);
             if (Type != null)
             {
                 if (Type.HasFilter)

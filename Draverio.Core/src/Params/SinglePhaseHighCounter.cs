@@ -124,12 +124,12 @@ namespace Draverio.Core.Params
         {
             base.Load( vs );
             uint param = vs.Read<ushort>( vs["FSD600"] , id );
-            // The direction is kept in the low three bits of this counter's FSD600 word.
-            Direction = ( SinglePhaseHighCounterDirection )DirectionList.FirstOrDefault( _dir => ( uint )_dir.E == ( param & 0x0007 ) );
+            // The direction is kept in the low two bits of this counter's FSD600 word.
+            Direction = ( SinglePhaseHighCounterDirection )DirectionList.FirstOrDefault( _dir => ( uint )_dir.E == ( param & 0x0003 ) );
             // Negative is read only for double-output counters; other types keep their current
-            // value. Shift binds tighter than &, so this reads (param >> 2) & 7.
+            // value. Shift binds tighter than &, so this reads bits 2-3, (param >> 2) & 3.
             if ( E == Enum_HighCounter.SinglePhaseDoubleOutput )
-            { Negative = ( SinglePhaseHighCounterDirection )DirectionList.FirstOrDefault( _dir => ( uint )_dir.E == ( param >> 2 & 0x0007 ) ); }
+            { Negative = ( SinglePhaseHighCounterDirection )DirectionList.FirstOrDefault( _dir => ( uint )_dir.E == ( param >> 2 & 0x0003 ) ); }
         }
 
         // 保存
