@@ -795,7 +795,7 @@ namespace LLMCompiler {
                 }
 
                 foreach (XElement _xc in ae.Elements()) {
-                    Device dev = new Device(null, _xc);
+                    Device dev = new Device(null, _xc, series);
                     DeviceSeries devseries = series;
                     // Only used devices, with their children, enter Device.List. LoadCpus walks
                     // Device.List, so it never gives an unused device a default CPU. Children take

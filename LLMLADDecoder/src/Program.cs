@@ -179,7 +179,7 @@ namespace LLMLADDecoder
                 foreach (var ele in xe1.Elements())
                 {
                     //主设备
-                    var device = new Device(null, ele);
+                    var device = new Device(null, ele, series);
                     DeviceSeries target = series;
                     if (device.IsUsed)
                     {

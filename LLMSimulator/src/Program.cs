@@ -1083,7 +1083,7 @@ namespace LLMSimulator
                 }
                 foreach (XElement xc2 in xc1.Elements())
                 {
-                    var dev = new Device(null, xc2);
+                    var dev = new Device(null, xc2, dsUsd);
                     DeviceSeries dsDev = dsUsd;
                     if (dev.IsUsed)
                     {

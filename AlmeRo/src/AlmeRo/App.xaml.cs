@@ -2463,7 +2463,7 @@ namespace AlmeRo
 				{
 					// Used devices go into the global Device.List together with all their
 					// children. Unused ones are only attached to their series' unused counterpart.
-					Device macro = new Device(null, xe_macro);
+					Device macro = new Device(null, xe_macro, serser);
 					DeviceSeries ser = serser;
 
 					if (macro.IsUsed)

@@ -54,6 +54,10 @@ namespace Draverio.Tests.DraverioCore
 
             Assert.Equal(Enum_CodeTreePair.IF_ZONE, tree[0].Pair?.E);
             Assert.DoesNotContain(Enumerable.Range(1, tree.Count - 1), i => tree[i].Pair?.E == Enum_CodeTreePair.IF_ZONE);
+
+            // The other word keywords too: ELSIFX, EXITS and BYTE are names, not ELSIF, EXIT or BY.
+            tree = Parse(Enum_CodeTreeCultureInfo.ST, "ELSIFX := EXITS; y : BYTE;");
+            Assert.DoesNotContain(Enumerable.Range(0, tree.Count), i => tree[i].Format?.E is Enum_CodeTreeFormat.ELSIF or Enum_CodeTreeFormat.EXIT or Enum_CodeTreeFormat.BY);
         }
     }
 }

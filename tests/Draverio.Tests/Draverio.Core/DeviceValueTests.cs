@@ -41,6 +41,20 @@ namespace Draverio.Tests.Core
         }
 
         /// <summary>
+        /// The loaders build each model with its catalog's series, so a motion controller keeps
+        /// the register types that only it has.
+        /// </summary>
+        [Fact]
+        public void A_motion_controller_keeps_its_own_register_types()
+        {
+            var xe = XDocument.Load(Path.Combine(AppContext.BaseDirectory, "Xmls", "Default", "Devices.xml"))
+                .Root.Elements("Catalog").Single(c => (string)c.Attribute("Name") == "MC").Element("Device");
+            var device = new Device(null, xe, DeviceSeries.MC);
+
+            Assert.Contains(device.Ranges, r => r.Bas.E == Enum_IValBaseType.R);
+        }
+
+        /// <summary>
         /// A model nested in another starts from its parent's holding ranges; its own
         /// HoldingCapability replaces the parent's range of that kind, which the project's
         /// holding parameters then read.

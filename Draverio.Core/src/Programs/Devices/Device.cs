@@ -150,12 +150,14 @@ namespace Draverio.Core.Programs.Devices
         /// Values inherited from the parent are set first, so the elements parsed below can
         /// override them. The IAP version limits, ForceUse, IsXHSC, the network option,
         /// DisableExpansionModule and the HMI modules are not inherited and start at their
-        /// defaults.
+        /// defaults. The series is given here, or taken from the parent, so that the register
+        /// ranges below are built for it.
         /// </summary>
-        public Device(Device _parent, XElement xe)
+        public Device(Device _parent, XElement xe, DeviceSeries _series = null)
         {
             this.isused = xe.GetB("IsUsed", true);
             this.parent = _parent;
+            this.series = _series ?? this.parent?.series;
             // Each model clones its register types, from the parent or from the global list.
             // MemoryCapacity edits therefore never reach the parent or the global list. The Cast
             // throws if an entry is not a ValBaseType.

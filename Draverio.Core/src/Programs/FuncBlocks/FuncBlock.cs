@@ -814,7 +814,7 @@ namespace Draverio.Core.Programs.FuncBlocks
                     }
                     if (_t.Format?.E == Enum_CodeTreeFormat.Divider)
                         break;
-                    if (!_t.CanSpace())
+                    if (!_t.CanSpace() && _t.Format?.E != Enum_CodeTreeFormat.Star && _t.Format?.E != Enum_CodeTreeFormat.Quota)
                         return null;
                 }
             }   //  while (++i1 < this.tree.Count)

@@ -277,6 +277,7 @@ namespace Draverio.Core.Programs.FuncBlocks.Trees
                     case CF.Break:
                     case CF.Continue:
                     case CF.Goto:
+                    case CF.Exit:
                     case CF.PROGRAM:
                     case CF.FUNCTION:
                     case CF.FUNCTION_BLOCK:
@@ -297,14 +298,19 @@ namespace Draverio.Core.Programs.FuncBlocks.Trees
                     case CF.VAR_EXTERNAL:
                     case CF.VAR_INST:
                     case CF.VAR_CONFIG:
+                    case CF.Retain:
+                    case CF.PERSISTANT:
+                    case CF.Constant:
                     case CF.END_VAR:
                     case CF.At:
                     case CF.THEN:
+                    case CF.ELSIF:
                     case CF.END_IF:
                     case CF.END_WHILE:
                     case CF.END_FOR:
                     case CF.CASE:
                     case CF.END_CASE:
+                    case CF.By:
                     case CF.REPEAT:
                     case CF.Until:
                     case CF.END_REPEAT:
