@@ -670,7 +670,9 @@ namespace Draverio.Core.Programs.Ladders
             {
                 if (App.MC.S7Pro != null)
                 {
-                    App.LV.ActivedItem?.S7Lad?.CmdLine(Enum_ILadDirect.Down);
+                    // The S7 line command toggles: it is sent only when there is a line to remove.
+                    if (net.GetV(select.X, select.Y) != null)
+                        App.LV.ActivedItem?.S7Lad?.CmdLine(Enum_ILadDirect.Down);
 
                     return;
                 }

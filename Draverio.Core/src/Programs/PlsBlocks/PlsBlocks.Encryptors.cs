@@ -38,8 +38,8 @@ namespace Draverio.Core.Programs.PlsBlocks
                 case 48192: egt = Enum_IValBaseType.V; break;
                 case 48200: egt = Enum_IValBaseType.Z; break;
             }
-            // K reads its payload as a float only when the operand's data type is Float, and as an
-            // integer otherwise. H always reads an integer.
+            // K and H read their payload as a float when the operand's data type is Float, as the
+            // writer stores it, and as an integer otherwise.
             if (egt == Enum_IValBaseType.K)
                 if (val.Type?.Dat?.E == Enum_IValDataType.FLOAT)
                 {
@@ -53,7 +53,7 @@ namespace Draverio.Core.Programs.PlsBlocks
                 }
             else if (egt == Enum_IValBaseType.H)
             {
-                var fv = br.ReadInt32();
+                var fv = val.Type?.Dat?.E == Enum_IValDataType.FLOAT ? br.ReadSingle() : (object)br.ReadInt32();
                 val.Text = string.Format("K{0}", fv);
             }
             else
