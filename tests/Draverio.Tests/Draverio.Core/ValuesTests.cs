@@ -20,5 +20,19 @@ namespace Draverio.Tests.Core
             Assert.Equal(12, join.Data.Length);
             Assert.Equal(new byte[] { 0, 0, 0, 0, 1, 2, 3, 4, 0, 0, 0, 0 }, join.Data);
         }
+
+        /// <summary>
+        /// ValStore.ToCIndexFromBase adds a V or Z index register once to a CV index, as for any other base.
+        /// </summary>
+        [Fact]
+        public void CV_indexed_by_V_adds_the_register_once()
+        {
+            var store = new ValStore(new ValInfo(null) { Bas = ValBaseType.Get(Enum_IValBaseType.CV), Idx = 5 })
+            {
+                Vzb = ValBaseType.Get(Enum_IValBaseType.V), Vzi = 2
+            };
+
+            Assert.Equal("5+VWord[2]", store.ToCIndexFromBase());
+        }
     }
 }

@@ -588,7 +588,7 @@ namespace Draverio.Core.Programs.Values
             {
                 case Enum_IValBaseType.CV:
                     // Indices into that array are relative to CV200, so CV205 becomes "205-200".
-                    ou = (Idx < 200) ? $"{ToCIndex()}" : $"{ToCIndex()}-200";
+                    ou = (Idx < 200) ? $"{Idx}" : $"{Idx}-200";
                     break;
                 default:
                     // Extended ranges are rebased on Bas.EStart.
