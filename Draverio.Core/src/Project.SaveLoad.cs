@@ -554,6 +554,8 @@ namespace Draverio.Core
         /// <returns></returns>
         public bool LoadAsFormattedFile(string filename)
         {
+            // A header left from an earlier file is dropped, so only this file's header is used.
+            this.formattedfileheader = null;
             try
             {
                 // The encoding flag depends on LoadFileWithoutEx. LoadFile takes the name by ref,
@@ -792,6 +794,8 @@ namespace Draverio.Core
         /// <returns></returns>
         public bool SecurityPreloadAsFormattedFile(string filename)
         {
+            // A header left from an earlier file is dropped, so only this file's header is used.
+            this.formattedfileheader = null;
             try
             {
                 Common.Files.FileFormat.LoadReset(
