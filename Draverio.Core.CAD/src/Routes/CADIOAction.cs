@@ -74,12 +74,12 @@ namespace Draverio.Core.CAD.Routes
             {
                 if (IOType == Enum_CADIOActionType.Digital)
                 {
-                    // IO_OFF writes M62 and every other mode writes M63; this mapping has to stay
-                    // in step with what the controller expects for these ports.
+                    // IO_OFF writes M63 (output off) and every other mode writes M62 (output on);
+                    // this mapping has to stay in step with what the controller expects for these ports.
                     if (Mode == Enum_CADIOMode.Low)
-                        sw.WriteLine("M62 P{0}", port);
-                    else
                         sw.WriteLine("M63 P{0}", port);
+                    else
+                        sw.WriteLine("M62 P{0}", port);
                 }
                 else
                 {

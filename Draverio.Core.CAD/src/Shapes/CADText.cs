@@ -359,9 +359,12 @@ namespace Draverio.Core.CAD.Shapes
 
             // Build(Point) appends X then Y, so data is a flat list of float pairs; the start
             // point is the first pair and the end point is the last pair. Text with no outline,
-            // such as all spaces, leaves data empty and these indexers throw.
-            this.StartPoint = new PointF(data[0], data[1]);
-            this.EndPoint = new PointF(data[data.Count()-2], data[data.Count()-1]);
+            // such as all spaces, leaves data empty and they keep their previous values.
+            if (data.Count() >= 2)
+            {
+                this.StartPoint = new PointF(data[0], data[1]);
+                this.EndPoint = new PointF(data[data.Count()-2], data[data.Count()-1]);
+            }
         }
         /// <summary>設計図を作る</summary>
         /// <param name="geo"></param>

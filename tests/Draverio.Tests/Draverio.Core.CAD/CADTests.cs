@@ -1,10 +1,12 @@
 using Draverio.Common.CAD;
+using Draverio.Common.CAD.Routes;
 using Draverio.Common.CAD.Shapes;
 using Draverio.Common.CAD.Shapes.Commands;
 using Draverio.Common.Maths.Geometries;
 using Draverio.Core.CAD;
 using Draverio.Core.CAD.GCodes;
 using Draverio.Core.CAD.IO;
+using Draverio.Core.CAD.Routes;
 using Draverio.Core.CAD.Shapes;
 using Draverio.Core.CAD.Shapes.Commands;
 using System.Globalization;
@@ -212,6 +214,20 @@ namespace Draverio.Tests.CAD
             var lines = File.ReadAllLines(file);
             File.Delete(file);
             Assert.Equal(new[] { "M12", "G01 X0.5 Y0.000000010", "G03 X0.5 Y1.5 I-0.5 J0" }, lines);
+        }
+
+        [Fact]
+        public void DigitalOutputActionWritesM63ForOffAndM62ForOn()
+        {
+            var file = Path.Combine(Path.GetTempPath(), "Draverio.Tests.io.nc");
+            using (var sw = new StreamWriter(file))
+            {
+                new CADIOAction(Enum_CADManuAction.Output) { IOType = Enum_CADIOActionType.Digital, Mode = Enum_CADIOMode.Low, Port = 3 }.Save(sw, null);
+                new CADIOAction(Enum_CADManuAction.Output) { IOType = Enum_CADIOActionType.Digital, Mode = Enum_CADIOMode.High, Port = 3 }.Save(sw, null);
+            }
+            var lines = File.ReadAllLines(file);
+            File.Delete(file);
+            Assert.Equal(new[] { "M63 P3", "M62 P3" }, lines);
         }
 
         [Fact]
