@@ -241,9 +241,9 @@ namespace Draverio.Core.CAD.Shapes.Commands
                                 // The end point is moved along the current direction so the start
                                 // stays put and the length becomes v; e.g. start (0,0), end (3,4),
                                 // v = 10 gives end (6,8). A zero-length line has no direction, so
-                                // v0.Length is 0 here.
+                                // it is left as it is.
                                 VectorF v0 = tcl.EndPoint - tcl.StartPoint;
-                                v0 *= v / v0.Length;
+                                if (v0.Length > 0) v0 *= v / v0.Length;
                                 tcl.EndPoint = tcl.StartPoint + v0;
                             }
                             if (_target is ICADArc)
@@ -263,8 +263,8 @@ namespace Draverio.Core.CAD.Shapes.Commands
                                     {
                                         // An open arc uses r = L / sweep in radians, with the
                                         // sweep taken from degrees; e.g. L = 10 over 90 degrees
-                                        // gives about 6.366. A zero sweep divides by zero.
-                                        tca.LargeRadius = (float)(v / (Math.Abs(tca.EndAngle - tca.StartAngle) * Math.PI / 180));
+                                        // gives about 6.366. A zero sweep keeps its radius.
+                                        if (tca.EndAngle != tca.StartAngle) tca.LargeRadius = (float)(v / (Math.Abs(tca.EndAngle - tca.StartAngle) * Math.PI / 180));
                                     }
                                     tca.ShortRadius = tca.LargeRadius;
                                 }
