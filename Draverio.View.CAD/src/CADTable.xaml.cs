@@ -312,7 +312,7 @@ namespace Draverio.View.CAD
                 }
                 if(arg != null)
                 {
-                    this.CAD.Argument = arg;
+                    this.Core.Argument = arg.CreateObjectArgument();
                     Update();
                 }
             }

@@ -604,9 +604,8 @@ namespace Draverio.View.CAD.Editing.Steps
                     this.axisstart = p;
                     break;
                 case Enum_EllipseStepMode.AxisEnd:
-                    // This reads the raw entries rather than the analysed values, so it relies on
-                    // ps holding two floats: full length, then angle.
-                    this._SetLengthAndAngle_AxisEnd((float)ps[0], (float)ps[1]);
+                    // The analysed values serve both forms: full length and angle from axisstart.
+                    this._SetLengthAndAngle_AxisEnd(value, deg);
                     break;
                 case Enum_EllipseStepMode.StartAngle: 
                     arc.StartAngle = deg; 
