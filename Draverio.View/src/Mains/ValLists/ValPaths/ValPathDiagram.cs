@@ -183,11 +183,11 @@ namespace Draverio.View.Mains.ValLists.ValPaths
             double x1 = mp.X - this.UI_Tend.Padding.Left, y1 = UI_Tend.LogicalViewport.Left + x1 / (UI_Tend.ActualWidth - UI_Tend.Padding.Left - UI_Tend.Padding.Right) * UI_Tend.LogicalViewport.Width;
             this.UI_ToolTip.Timeline = y1;
             this.UI_ToolTip.ToplineMessage = this.GetTimeMessage(y1);
-            // Keeps one tooltip row per path in this control's core. Row i shows the path at index
+            // Keeps one tooltip row per path in the displayed core. Row i shows the path at index
             // i of the displayed core.
-            while (this.UI_ToolTip.Items.Count < this.core.Paths.Count)
+            while (this.UI_ToolTip.Items.Count < this.UI_Tend.Core.Paths.Count)
                 this.UI_ToolTip.Items.Add(new ValPathToolTipItem());
-            while (this.UI_ToolTip.Items.Count > this.core.Paths.Count)
+            while (this.UI_ToolTip.Items.Count > this.UI_Tend.Core.Paths.Count)
                 this.UI_ToolTip.Items.RemoveAt(this.UI_ToolTip.Items.Count - 1);
             foreach (var item in this.items)
             {
