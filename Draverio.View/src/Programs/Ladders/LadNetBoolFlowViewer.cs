@@ -165,8 +165,8 @@ namespace Draverio.View.Programs.Ladders
 					case Enum_ILadUnitType.LDP:
 					// Pulse contacts always show an unpowered right side.
 					case Enum_ILadUnitType.LDF: it.TrueRight = false; break;
-					case Enum_ILadUnitType.LD: it.TrueRight = update; break;
-					case Enum_ILadUnitType.LDI: it.TrueRight = !update; break;
+					case Enum_ILadUnitType.LD: it.TrueRight = update && (unit[0])?.Store?.GetInt() == 1; break;
+					case Enum_ILadUnitType.LDI: it.TrueRight = update && (unit[0])?.Store?.GetInt() == 0; break;
 					default:
 						// An unpowered left side gives an unpowered right side for every other
 						// type.

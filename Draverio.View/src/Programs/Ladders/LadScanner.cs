@@ -2396,6 +2396,12 @@ namespace Draverio.View.Programs.Ladders
 
                 switch (item.E)
                 {
+                    case Enum_IFbdScanItem.NetworkTitle:
+                        {
+                            ret += item.YI;
+                            break;
+                        }
+
                     case Enum_IFbdScanItem.Unit:
                     case Enum_IFbdScanItem.Comment:
                         {
