@@ -524,9 +524,9 @@ namespace Draverio.Comm
             // 等待操作完成
             if(action.E == Enum_ICommAction.Syn)
             {
-                // A Syn add blocks the caller until IvEvent sees ActionEnd for this action and
-                // sets evsyn; it must not be called from the worker thread itself, which would
-                // wait for its own signal.
+                // A Syn add blocks the caller until the action ends (IvEvent on ActionEnd, or
+                // Handle when it ends otherwise) and evsyn is set; it must not be called from the
+                // worker thread itself, which would wait for its own signal.
                 evsyn.WaitOne();
             }
         }
@@ -584,6 +584,17 @@ namespace Draverio.Comm
                 if (time >= action.Retry)
                 {
                     IvEvent(action, Enum_CommActionEvent.ReTryTimeOut, lasterror, -1);
+                }
+                // A Syn action that ends without ActionEnd (retries spent, cancelled by a listener
+                // or cut short by Abort) releases its caller here.
+                if (action == actionsyn)
+                {
+                    flag = false;
+                    spinlock.Enter(ref flag);
+                    actionsyn = null;
+                    if (flag)
+                        spinlock.Exit();
+                    evsyn.Set();
                 }
             } while(ThAlive && ThActive);
         }
@@ -1149,8 +1160,8 @@ namespace Draverio.Comm
                 // Cancel empties the whole queue, not only the current action.
                 Clear();
             }
-            // This is where a blocked Syn Add is released; it happens only on ActionEnd, so a Syn
-            // action that exits earlier leaves the caller waiting.
+            // This is where a blocked Syn Add is released on ActionEnd; a Syn action that exits
+            // earlier is released by Handle.
             if (_action == actionsyn && _event == Enum_CommActionEvent.ActionEnd)
             {
                 bool flag = false;

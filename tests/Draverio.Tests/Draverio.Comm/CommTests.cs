@@ -9,6 +9,7 @@ using Draverio.Comm;
 using Draverio.Comm.Commands;
 using Draverio.Comm.Commands.Monitors.MotionControls.Modbus;
 using Draverio.Comm.Commands.Monitors.MotionControls.Modbus.Reads;
+using Draverio.Comm.Commands.Uploads.MotionControls;
 using Draverio.Comm.Core;
 using Draverio.Comm.Nets;
 using Draverio.Comm.Ports;
@@ -238,6 +239,45 @@ namespace Draverio.Tests.Comm
                 listener.Stop();
             }
             Assert.Equal(Enum_CommActionEvent.ActionSuc, outcome);
+        }
+
+        [Fact]
+        public void ASynAddReturnsWhenAListenerCancelsTheAction()
+        {
+            var com = TcpPlc(stream =>
+            {
+                var drop = new byte[64];
+                while (stream.Read(drop, 0, drop.Length) > 0) { }
+            }, out var listener);
+            com.Event += (sender, e) =>
+            {
+                if (e.E == Enum_CommActionEvent.SendBefore)
+                    e.Handle = Enum_CommEventHandle.Cancel;
+            };
+            var added = new ManualResetEventSlim();
+            try
+            {
+                com.Start();
+                new Thread(() =>
+                {
+                    com.Add(new CommAction(new CommTestPackage()) { E = Enum_ICommAction.Syn });
+                    added.Set();
+                }) { IsBackground = true }.Start();
+                Assert.True(added.Wait(10000));
+            }
+            finally
+            {
+                com.Abort();
+                listener.Stop();
+            }
+        }
+
+        [Fact]
+        public void AFirmwareUploadStartsWithAnUploadHeader()
+        {
+            var frame = new byte[64];
+            new MCUploadStart(Enum_MCUpload.Firmware, null).Write(frame, 0, frame.Length, out int nwrite);
+            Assert.Equal("up_firmware", Encoding.ASCII.GetString(frame, 8, nwrite - 10));
         }
     }
 }

@@ -58,6 +58,7 @@ namespace Draverio.Common.Comm.MotionControls
 
         public static readonly byte[] USB_CMD_UP_GCODE = Cmd("up_gcode");
         public static readonly byte[] USB_CMD_UP_GCODE_FB = Cmd("up_gcode_fb");
+        public static readonly byte[] USB_CMD_UP_FIRMWARE = Cmd("up_firmware");
         public static readonly byte[] USB_CMD_UP_PLC_PROJ = Cmd("up_plc_proj");
         public static readonly byte[] USB_CMD_UP_PLC_NOTE = Cmd("up_plc_note");
         public static readonly byte[] USB_CMD_UP_PLC_CFG = Cmd("up_plc_cfg");

@@ -793,15 +793,15 @@ namespace Draverio.View.Programs.Ladders
                                 Lad?.Select?.Shift(ladruler.FbdCore.FbdNet.LadNet,
                                     ladruler.FbdCore.FbdNet.Width - 1, ladruler.FbdCore.Y);
                             }
-
-                            this.Focus();
-                            Keyboard.Focus(this);
-                            MouseStatus = Enum_LadViewMouseStatus.NormalRuler;
-                            MouseData = ladruler.FbdCore;
-
-                            this.CaptureMouse();
                         }
                     }
+
+                    this.Focus();
+                    Keyboard.Focus(this);
+                    MouseStatus = Enum_LadViewMouseStatus.NormalRuler;
+                    MouseData = ladruler.FbdCore;
+
+                    this.CaptureMouse();
                 }
             }
         }

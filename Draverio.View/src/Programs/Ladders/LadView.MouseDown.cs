@@ -573,7 +573,7 @@ namespace Draverio.View.Programs.Ladders
                                     Focus();
                                     Keyboard.Focus(this);
                                     MouseStatus = Enum_LadViewMouseStatus.Selecting;
-                                    MouseData = hititem0;
+                                    MouseData = hitstlitem0;
                                     CaptureMouse();
                                     break;
                                 }
@@ -786,7 +786,7 @@ namespace Draverio.View.Programs.Ladders
                                     Focus();
                                     Keyboard.Focus(this);
                                     MouseStatus = Enum_LadViewMouseStatus.Selecting;
-                                    MouseData = hititem0;
+                                    MouseData = hitfbditem0;
                                     CaptureMouse();
                                     break;
                                 }

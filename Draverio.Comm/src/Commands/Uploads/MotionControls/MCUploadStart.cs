@@ -80,7 +80,7 @@ namespace Draverio.Comm.Commands.Uploads.MotionControls
                     case Enum_MCUpload.GCodeFB:
                         return MCCommDefines.USB_CMD_UP_GCODE_FB;
                     case Enum_MCUpload.Firmware:
-                        return MCCommDefines.USB_CMD_DOWN_FIRMWARE;
+                        return MCCommDefines.USB_CMD_UP_FIRMWARE;
                     case Enum_MCUpload.Joint0:
                         return MCCommDefines.USB_CMD_UP_JOINT0_COMP;
                     case Enum_MCUpload.Joint1:
