@@ -89,6 +89,14 @@ namespace Draverio.LLM.Gens
                             }
                             break;
                         }
+                    case Enum_AnswerTodo.GenCProgram:
+                        {
+                            using (var exec = new LLM_GenCProgram_Exec(this, md_root))
+                            {
+                                exec.Exec();
+                            }
+                            break;
+                        }
                 }
                 // Reached only after the executor returns without throwing.
                 Handled = true;

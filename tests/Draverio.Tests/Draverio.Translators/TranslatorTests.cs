@@ -141,6 +141,17 @@ namespace Draverio.Tests.Translators
         }
 
         [Fact]
+        public void DeltaBonOutputsTheWordsBitNumberedByItsThirdOperand()
+        {
+            var vr = new DeltaValueRemapSystem(new Draverio.Translators.Delta.DVPs.DeltaProject());
+            var bon = new DeltaUnit(0x68) { Name = "BON" };
+            bon.Items.Add("D0");
+            bon.Items.Add("M0");
+            bon.Items.Add("K3");
+            Assert.Equal(new[] { "OUT", "D0.3", "M0" }, new DeltaUnitRemapBON().Convert(bon, vr));
+        }
+
+        [Fact]
         public void XDOperandsMapOntoThisProductsBases()
         {
             var vr = new XDValueRemapSystem(new XDProject());
@@ -148,6 +159,28 @@ namespace Draverio.Tests.Translators
             Assert.Equal("M8151", vr.Convert("SM0"));
             Assert.Equal("D8175", vr.Convert("SD10"));
             Assert.Equal("K5", vr.Convert("K5"));
+        }
+
+        [Fact]
+        public void XDTimerWithAnOddTimeBase_ScalesItsPresetOnce()
+        {
+            var vr = new XDValueRemapSystem(new XDProject());
+            var tmr = new XDUnit("TMR", 0, 0);
+            tmr.Args.Add("T0");
+            tmr.Args.Add("K20");
+            tmr.Args.Add("K50");
+            Assert.Equal("K10", new XDTMRRemap("TMR", "TMR").Convert(tmr, vr)[2]);
+        }
+
+        [Fact]
+        public void XDTimerWithA100msTimeBase_KeepsItsPreset()
+        {
+            var vr = new XDValueRemapSystem(new XDProject());
+            var tmr = new XDUnit("TMR", 0, 0);
+            tmr.Args.Add("T0");
+            tmr.Args.Add("K50");
+            tmr.Args.Add("K100");
+            Assert.Equal("K50", new XDTMRRemap("TMR", "TMR").Convert(tmr, vr)[2]);
         }
     }
 }

@@ -498,10 +498,12 @@ namespace Draverio.Translators.Delta.Remap
 		/// <returns></returns>
 		public override string[] Convert(DVPs.DeltaUnit unit, DeltaValueRemapSystem vr)
 		{
-			DeltaValue dv1, dv2;
-			dv1 = new DeltaValue(unit.Items[0]);
-			dv2 = new DeltaValue(unit.Items[1]);
-			return new[] { unit.IsPulse ? target + "P" : target, vr.Convert(unit.Items[0], Enum_IValDataType.BOOL), @"K" + (dv2.Index - dv1.Index + 1) };
+			// Items are the word, the output bit and the bit number, as in "BON D0 M0 K3".
+			DeltaValue dv3;
+			dv3 = new DeltaValue(unit.Items[2]);
+			string tmp = vr.Convert(unit.Items[0], Enum_IValDataType.WORD);
+			tmp = string.Format("{0}.{1}", tmp, dv3.Value);
+			return new[] { unit.IsPulse ? target + "P" : target, tmp, vr.Convert(unit.Items[1], Enum_IValDataType.BOOL) };
 		}
 	}
 

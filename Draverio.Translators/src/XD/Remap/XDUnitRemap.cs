@@ -415,8 +415,8 @@ namespace Draverio.Translators.XD.Remap
                 // If parsing fails, m becomes 0 and ok is false, which leads to the fallback.
                 if (!int.TryParse(unit.Args[2].SafeSub(1), out m))
                     ok = false;
-                // When m is 1, 10 or 100, n stays -1, so the else branch below converts the third
-                // argument as a register.
+                // When m is 1, 10 or 100, n stays -1, so the else branch below converts the second
+                // argument, the preset, as a register.
                 switch (m)
                 {
                     case 1:
@@ -440,7 +440,7 @@ namespace Draverio.Translators.XD.Remap
                                 n *= m;
                                 if (n % 100 == 0)
                                     n /= 100;
-                                if (n % 10 == 0)
+                                else if (n % 10 == 0)
                                     n /= 10;
                             }
                         }
@@ -454,8 +454,6 @@ namespace Draverio.Translators.XD.Remap
                 // parsed.
                 if (n >= 0)
                 {
-                    if (!int.TryParse(unit.Args[2].SafeSub(1), out n))
-                        return this.ConvertDefault(unit, vr);
                     result[0] = "TON";
                     result[1] = vr.Convert(unit.Args[0], Enum_IValDataType.DWORD);
                     result[2] = "K" + n;
@@ -464,7 +462,7 @@ namespace Draverio.Translators.XD.Remap
                 {
                     result[0] = "TON";
                     result[1] = vr.Convert(unit.Args[0], Enum_IValDataType.DWORD);
-                    result[2] = vr.Convert(unit.Args[2], Enum_IValDataType.DWORD);
+                    result[2] = vr.Convert(unit.Args[1], Enum_IValDataType.DWORD);
                 }
 
             }
