@@ -139,8 +139,8 @@ namespace Draverio.Core.DirectlyAsse.Ladders
             label = 0;
             unitlabel = 0;
             valuelabel = 0;
-            // The low two bits of unitlabel hold the operand width used by IsUnitOf (1 for 16-bit,
-            // 2 for DINT, 3 for the REG/DMOV class). Setting any width also sets label bit 6, so
+            // The low two bits of unitlabel hold the operand width used by IsUnitOf (2 for 16-bit,
+            // 3 for DINT and the REG/DMOV class). Setting any width also sets label bit 6, so
             // the width byte gets written.
             switch (one.Type.E)
             {
@@ -156,7 +156,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                 case Enum_ILadUnitType.SR:
                     if (one[0].IsConst && one[1].IsConst)
                     {
-                        label |= 0b_0100_0000; unitlabel |= 0b_0000_0001;
+                        label |= 0b_0100_0000; unitlabel |= 0b_0000_0010;
                     }
                     break;
                 case Enum_ILadUnitType.ANDD:
@@ -170,7 +170,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                 case Enum_ILadUnitType.DXRST:
                     if (one[0].IsConst && one[1].IsConst)
                     {
-                        label |= 0b_0100_0000; unitlabel |= 0b_0000_0010;
+                        label |= 0b_0100_0000; unitlabel |= 0b_0000_0011;
                     }
                     break;
                 case Enum_ILadUnitType.REG:
@@ -178,7 +178,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                     break;
                 case Enum_ILadUnitType.MOV:
                 case Enum_ILadUnitType.XCPY:
-                    label |= 0b_0100_0000; unitlabel |= 0b_0000_0001;
+                    label |= 0b_0100_0000; unitlabel |= 0b_0000_0010;
                     break;
                 case Enum_ILadUnitType.MOVD:
                     label |= 0b_0100_0000; unitlabel |= 0b_0000_0011;

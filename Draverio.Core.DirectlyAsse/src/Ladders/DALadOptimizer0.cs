@@ -744,6 +744,7 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                 {
                     DAThumb th = thumblist[i];
                     bool flagfounded = false, flagpar = false;
+                    int endindex = c.ThumbIndex;
                     // Each range starts with a MOV that loads the base register, placed just
                     // before the first thumb of the range.
                     while (idx_act < acts.Count() && acts[idx_act].ThumbIndex == i)
@@ -766,17 +767,17 @@ namespace Draverio.Core.DirectlyAsse.Ladders
                     {
                         uint msk = 0;
                         // This records that the register dies at the output index where its range
-                        // ends. Ranges that end at the same place have their bits merged into one
-                        // mask.
-                        if (!indics2die.TryGetValue(c.ThumbIndex, out msk))
+                        // ends, before the MOV of any range starting here. Ranges that end at the
+                        // same place have their bits merged into one mask.
+                        if (!indics2die.TryGetValue(endindex, out msk))
                         {
                             msk = 1U << acts2[idx_act2].Register;
-                            indics2die.Add(c.ThumbIndex, msk);
+                            indics2die.Add(endindex, msk);
                         }
                         else
                         {
                             msk |= 1U << acts2[idx_act2].Register;
-                            indics2die[c.ThumbIndex] = msk;
+                            indics2die[endindex] = msk;
                         }
                         idx_act2++;
                     }

@@ -1136,14 +1136,13 @@ namespace Draverio.Core.DirectlyAsse.Machines
                         {
                             while (!merged && zonedistance < 990)
                             {
-                                change_order = true;
                                 // At the end of the list the zone cannot move further, so the loop
-                                // stops there. change_order is already set, so offsets are
-                                // recomputed anyway.
+                                // stops there without marking a change.
                                 if (i + 1 >= ret.Codes.Count())
                                 {
                                     break;
                                 }
+                                change_order = true;
                                 // Two zones that become neighbours are merged by dropping the
                                 // current one, and i is moved back to match. The gap is then not
                                 // reset, so the next zone keeps counting from the previous one.
