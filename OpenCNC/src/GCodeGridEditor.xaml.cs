@@ -174,9 +174,9 @@ namespace OpenCNC
             foreach (var item in Items)
             {
                 sb.Append(item.Type.Head);
-                // The sub index is not written, so G17.1 is saved as G17; grid export loses sub
-                // indices.
+                // A non-zero sub index follows the number, so G17.1 is saved as G17.1.
                 sb.Append(item.Type.Index);
+                if (item.Type.SubIndex != 0) sb.Append('.').Append(item.Type.SubIndex);
                 sb.Append(" ");
                 foreach (var arg in item.Args)
                 {
