@@ -85,7 +85,7 @@ namespace Draverio.Dialogs.Projects.Exports
             get
             {
                 // 表格（基本类型）
-                if (e == Enum_ExportItem.Values)
+                if (e == Enum_ExportItem.TypeList)
                 {
                     if (Data is IValElemList) return Resources.ValElemTab_Base;
                     if (Data is IValInitList) return Resources.ValInitTab_Default;
