@@ -41,7 +41,7 @@ namespace Draverio
         private ILadExReadable exr;
         private IEnumerator<ILadExRead> exr_iter;
         private IList<IMonitorImmeDataSegment> immesegs;
-        private List<MonitorPackage> progpacks;
+        private List<ICommPackage> progpacks;
         private int progindex = -1;
         private int failtotal;
         private int relinktotal;
@@ -52,7 +52,7 @@ namespace Draverio
         public CommRunner(ICommSystem _com)
         {
             com = _com;
-            progpacks = new List<MonitorPackage>();
+            progpacks = new List<ICommPackage>();
             progindex = -1;
             failtotal = 0;
             relinktotal = 0;
@@ -898,6 +898,7 @@ namespace Draverio
                             cpp = new MCUsbCmdHandleRegPackage(cpp as MCRawDataPackage);
                             break;
                     }
+                    progpacks.Add(cpp);
                     CommAction cmac = new CommAction(cpp);
                     com.Add(cmac);
                 }
@@ -906,9 +907,8 @@ namespace Draverio
                     WritePackage cpp = new WritePackage();
                     cpp.StationNumber = StationNumber;
                     cpp.Segments.Add(msv);
-                    // Non-Modbus packets are added to progpacks so that OnCommEvent can count
-                    // progress and detect the end of the block write. Modbus packets are not
-                    // tracked.
+                    // Packets are added to progpacks so that OnCommEvent can count progress and
+                    // detect the end of the block write.
                     progpacks.Add(cpp);
                     CommAction cmac = new CommAction(cpp);
                     cmac.RecvInterval = 5;
@@ -1215,7 +1215,7 @@ namespace Draverio
                 return;
             }
             exw = _exw;
-            progpacks = new List<MonitorPackage>();
+            progpacks = new List<ICommPackage>();
             progindex = 0;
 
             foreach (ILadExWrite load in exw.GetWrites())
@@ -1250,7 +1250,7 @@ namespace Draverio
             exr_total = exr.GetReads().Count();
             exr_done = 0;
             exr_iter = exr.GetReads().GetEnumerator();
-            progpacks = new List<MonitorPackage>();
+            progpacks = new List<ICommPackage>();
             progindex = 0;
 
             if (!_ExReadNext())
@@ -1278,7 +1278,7 @@ namespace Draverio
             }
 
             immesegs = _immesegs.ToList();
-            progpacks = new List<MonitorPackage>();
+            progpacks = new List<ICommPackage>();
             progindex = 0;
 
             foreach (IMonitorImmeDataSegment i in immesegs)

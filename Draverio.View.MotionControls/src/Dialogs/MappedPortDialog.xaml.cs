@@ -171,7 +171,8 @@ namespace Draverio.View.MotionControls.Dialogs {
                 IIOMapped _bak = _src.Mapped;
                 // The source's mapping is cleared before the conflict check and kept in _bak. So
                 // the comparison below is true only when _new is NULL, and clearing a mapping is
-                // never reported as a conflict. On conflict, _bak is put back.
+                // never reported as a conflict. On conflict, or when clearing the partner port is
+                // declined, _bak is put back.
                 _src.Mapped = IOMapped.NULL;
 
                 bool _has_assigned = false;
@@ -275,9 +276,10 @@ namespace Draverio.View.MotionControls.Dialogs {
                                     _new != IOMapped.NULL) {
                                     if ((IOMapped)_hpt.Mapped != IOMapped.NULL) {
                                         var _msg2 = string.Format(Draverio.Common.Properties.Resources.MC_Config_Msg_0, _hpt.ShowName, _hip.ShowName);
-                                        // Declining closes the dialog through No without applying
-                                        // the new mapping.
+                                        // Declining puts the old mapping back and closes the dialog
+                                        // through No without applying the new mapping.
                                         if (App.MW.ShowYesNo(_msg2) != Enum_MessageBoxResult.YES) {
+                                            _src.Mapped = _bak;
                                             No?.Invoke(this, e);
                                             return;
                                         }
@@ -300,6 +302,7 @@ namespace Draverio.View.MotionControls.Dialogs {
                                         if ((IOMapped)_hpt.Mapped != IOMapped.NULL) {
                                             var _msg2 = string.Format(Draverio.Common.Properties.Resources.MC_Config_Msg_0, _hpt.ShowName, _hop.ShowName);
                                             if (App.MW.ShowYesNo(_msg2) != Enum_MessageBoxResult.YES) {
+                                                _src.Mapped = _bak;
                                                 No?.Invoke(this, e);
                                                 return;
                                             }
