@@ -23,7 +23,7 @@ namespace Draverio.View.GXWorks3.Cmds
         /// <summary>
         /// 作成する。
         /// </summary>
-        public GXW3LadCmdInsertNetwork(GXW3LadCore _gxw_parent, LadNet _net, int _count) : base(_net?.Parent)
+        public GXW3LadCmdInsertNetwork(GXW3LadCore _gxw_parent, LadNet _net, int _count) : base(_net?.Parent ?? _gxw_parent?.Lad as Lad)
         {
             this.gxw_parent = _gxw_parent;
             this.net = _net;

@@ -17,12 +17,12 @@ namespace Draverio.View.GXWorks3.Units
         }
 
         /// <summary>
-        /// A true flag selects List1; false falls back to List3, so clearing this toggle always
-        /// lands on List3.
+        /// A true flag selects List1; false leaves the mode as it is, since a toggle is cleared
+        /// when another one is chosen, and that one writes its own mode.
         /// </summary>
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return (value is bool && (bool)value) ? ViewModes.List1 : ViewModes.List3;
+            return (value is bool && (bool)value) ? ViewModes.List1 : Binding.DoNothing;
         }
     }
 
@@ -36,8 +36,8 @@ namespace Draverio.View.GXWorks3.Units
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            // Clearing the Tree toggle falls back to List3, not to the previous mode.
-            return (value is bool && (bool)value) ?ViewModes.Tree : ViewModes.List3;
+            // Clearing the Tree toggle leaves the mode to the toggle that was chosen.
+            return (value is bool && (bool)value) ?ViewModes.Tree : Binding.DoNothing;
         }
     }
 
@@ -51,9 +51,8 @@ namespace Draverio.View.GXWorks3.Units
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            // Clearing the List3 toggle falls back to List1, so IsList1 and IsList3 each point at
-            // the other when unset.
-            return (value is bool && (bool)value) ? ViewModes.List3 : ViewModes.List1;
+            // Clearing the List3 toggle leaves the mode to the toggle that was chosen.
+            return (value is bool && (bool)value) ? ViewModes.List3 : Binding.DoNothing;
         }
     }
 }
