@@ -118,15 +118,14 @@ namespace System.IO
         }
 
         // 判断指针是否仍未越过当前封装体的边界
-        public static bool IsArrive(this BinaryWriter bw)
+        public static bool IsArrive(this BinaryReader br)
         {
-            // This reads the reader's mark stack but takes a writer; with no open block it reports
-            // true.
+            // With no open block it reports true.
             if (mis.Count() <= 0)
                 return true;
 
             int loc = mis.LastOrDefault();
-            int ori = (int)bw.BaseStream.Position;
+            int ori = (int)br.BaseStream.Position;
             return loc >= ori;
         }
 

@@ -9,7 +9,7 @@ namespace Draverio.Common.Programs.CodeSys.Values
         /// <summary>
         /// In the default struct value, Min and Max are both 0.
         /// </summary>
-        int Min { get; set; }
-        int Max { get; set; }
+        public int Min { get; set; }
+        public int Max { get; set; }
     }
 }
