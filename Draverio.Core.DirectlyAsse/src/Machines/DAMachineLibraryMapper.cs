@@ -141,6 +141,9 @@ namespace Draverio.Core.DirectlyAsse.Machines
             var stream = lib.MachineData;
             foreach (var li in lad.InitThumbInfos)
             {
+                // Calls and references into other ranges keep their words.
+                if (!string.IsNullOrEmpty(li.TargetName) || li.Bas?.E != range.Bas.E || li.Block != range.Block)
+                    continue;
                 stream.Position = lad.InitAddress + li.DataOffset;
                 Move(br, bw, li, range, delta, lib, lad);
             }

@@ -191,6 +191,8 @@ namespace Draverio.Tests.DraverioCoreDirectlyAsse
         [InlineData(Enum_DARV32Inst.FLD, "fs0|[sp, #264]", 2)]
         [InlineData(Enum_DARV32Inst.FLD, "fs0|[s1, #136]", 2)]
         [InlineData(Enum_DARV32Inst.FSD, "fs0|[sp, #264]", 2)]
+        [InlineData(Enum_DARV32Inst.FSQRT, "fa0|fa1", 4)]
+        [InlineData(Enum_DARV32Inst.BBS, "a0|#3|#-8", 4)]
         public void AnRv32InstructionEncodesAndDecodesBackToTheSameText(Enum_DARV32Inst e, string operands, int size)
         {
             var inst = Rv32(e, operands);

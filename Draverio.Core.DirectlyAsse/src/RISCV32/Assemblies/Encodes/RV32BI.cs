@@ -13,7 +13,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes
         int funct3 = 0;
         int opcode = 0;
         /// <summary>
-        /// BBC and BBS share funct3 7, so the encoding alone does not tell them apart.
+        /// BBC and BBS share funct3 7; bit 30 tells them apart (0 for BBC, 1 for BBS).
         /// </summary>
         public RV32BI(Enum_DARV32Inst _einst) : base(_einst)
         {
@@ -67,11 +67,12 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes
                 return false;
             var rrs1 = (DARV32Reg)inst.Details[0];
             var imrrs = (DARV32Imm)inst.Details[1];
-            // The offset uses the same 13-bit even range as ordinary branches; the middle
-            // immediate is a 5-bit field.
-            if (!CheckImme(((DARV32Imm)inst.Details[2]).Value, 1, 12))
+            // The offset uses the same 13-bit even range as ordinary branches, save BBC and BBS,
+            // whose bit 30 holds the test, so theirs is 11-bit; the middle immediate is an
+            // unsigned 5-bit field.
+            if (!CheckImme(((DARV32Imm)inst.Details[2]).Value, 1, funct3 == 7 ? 10 : 12))
                 return false;
-            if (!CheckImme(imrrs.Value, 0, 4))
+            if (!CheckUImme((uint)imrrs.Value, 0, 4))
                 return false;
             if (rrs1.E != Enum_RV32Register.X)
                 return false;
@@ -97,6 +98,12 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes
             data = FillImme(data, imme13, 5, 10, 25, 30);
             data = FillImme(data, imme13, 1, 4, 8, 11);
             data = FillImme(data, imme13, 11, 11, 7, 7);
+            // BBC and BBS: bit 30 is the test (1 for BBS), bit 7 is bit 5 of the bit number.
+            if (funct3 == 7)
+            {
+                data = Fill(data, EInst == Enum_DARV32Inst.BBS ? 1 : 0, 30, 30);
+                data = FillImme(data, (uint)imrs.Value, 5, 5, 7, 7);
+            }
             data = Fill(data, rregs.Index, 15, 19);
             // The middle immediate takes the place of the rs2 field, bits 20..24.
             data = Fill(data, imrs.Value, 20, 24);

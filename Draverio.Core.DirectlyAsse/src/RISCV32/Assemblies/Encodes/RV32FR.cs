@@ -38,11 +38,10 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes {
 				case Enum_DARV32Inst.MUL  : this.valid = true; this.funct3 = 0b111;                 this.funct3_rm = true; this.funct7 = 0b0001000; break;
 				case Enum_DARV32Inst.FMULD: this.valid = true; this.funct3 = 0b111;                 this.funct3_rm = true; this.funct7 = 0b0001001; break;
 				case Enum_DARV32Inst.DIV  : this.valid = true; this.funct3 = 0b111;                 this.funct3_rm = true; this.funct7 = 0b0001100; break;
-				// FSQRT shares funct7 with DIV here; the two differ only in operand count, since
-				// FSQRT takes two registers and leaves rs2 at zero.
-				case Enum_DARV32Inst.FSQRT: this.valid = true; this.funct3 = 0b111;                 this.funct3_rm = true; this.funct7 = 0b0001100; break;
+				// FSQRT and FSQRTD take two registers and leave rs2 at zero.
+				case Enum_DARV32Inst.FSQRT: this.valid = true; this.funct3 = 0b111;                 this.funct3_rm = true; this.funct7 = 0b0101100; break;
 				case Enum_DARV32Inst.FDIVD: this.valid = true; this.funct3 = 0b111;                 this.funct3_rm = true; this.funct7 = 0b0001101; break;
-				case Enum_DARV32Inst.FSQRTD:this.valid = true; this.funct3 = 0b111;                 this.funct3_rm = true; this.funct7 = 0b0001101; break;
+				case Enum_DARV32Inst.FSQRTD:this.valid = true; this.funct3 = 0b111;                 this.funct3_rm = true; this.funct7 = 0b0101101; break;
 				// Comparisons write an integer result, so Support requires an X-class rd for EQ,
 				// LT and LE while the sources stay F-class.
 				case Enum_DARV32Inst.EQ   : this.valid = true; this.funct3 = 0b010;                 this.funct3_rm = false;this.funct7 = 0b1010000; break;
@@ -96,8 +95,9 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes {
 			// accepts anything.
 			if (this.valid == false) return false;
 			if (inst?.E != this.EInst) return false;
-			// FSQRT takes rd and rs1 only; every other operation needs exactly three operands.
-			if (this.EInst == Enum_DARV32Inst.FSQRT) {
+			// FSQRT and FSQRTD take rd and rs1 only; every other operation needs exactly three
+			// operands.
+			if (this.EInst == Enum_DARV32Inst.FSQRT || this.EInst == Enum_DARV32Inst.FSQRTD) {
 				if (inst.Details.Count != 2) return false;
 			} else {
 				if (inst.Details.Count != 3) return false;
@@ -150,7 +150,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Assemblies.Encodes {
 			area_data = Fill(area_data, this.opcode, 0, 6);
 			area_data = Fill(area_data, this.funct3, 12, 14);
 			area_data = Fill(area_data, this.funct7, 25, 31);
-			if (this.EInst == Enum_DARV32Inst.FSQRT) {
+			if (this.EInst == Enum_DARV32Inst.FSQRT || this.EInst == Enum_DARV32Inst.FSQRTD) {
 				DARV32Reg area_rd = (DARV32Reg)inst.Details[0];
 				DARV32Reg area_rs1 = (DARV32Reg)inst.Details[1];
 				area_data = Fill(area_data, area_rd.Index, 7, 11);

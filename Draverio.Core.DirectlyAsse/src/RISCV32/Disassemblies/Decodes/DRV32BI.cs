@@ -5,7 +5,7 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Disassemblies.Decodes
     using Assemblies.Encodes;
     /// <summary>
     /// Decodes branches that compare a register with a constant; BBC and BBS share funct3 7 and are
-    /// not told apart by any branch or Support check here.
+    /// told apart by bit 30.
     /// </summary>
     public class DRV32BI : RV32DecodeBase
     {
@@ -49,6 +49,13 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Disassemblies.Decodes
                 _b.Bit1 = 14;
                 _b.Binary = (uint)funct3;
                 yield return _b;
+                if (funct3 == 0x7)
+                {
+                    _b.Bit0 = 30;
+                    _b.Bit1 = 30;
+                    _b.Binary = EInst == Enum_DARV32Inst.BBS ? 1u : 0u;
+                    yield return _b;
+                }
             }
         }
         public override bool Valid()
@@ -66,8 +73,12 @@ namespace Draverio.Core.DirectlyAsse.RISCV32.Disassemblies.Decodes
             _v = RV32EncodeBase.FillImme(_v, data, 25, 30, 5, 10);
             _v = RV32EncodeBase.FillImme(_v, data, 8, 11, 1, 4);
             _v = RV32EncodeBase.FillImme(_v, data, 7, 7, 11, 11);
-            // Same scattered B-type offset as the ordinary branches, even and within -4096..4094.
-            _v = Signed(_v, 1, 12);
+            // Same scattered B-type offset as the ordinary branches, even and within -4096..4094;
+            // BBC and BBS keep bit 30 for the test, so theirs is signed at bit 31 and within
+            // -1024..1022.
+            if (funct3 == 0x7)
+                _v = RV32EncodeBase.FillImme(_v, data, 31, 31, 10, 10);
+            _v = Signed(_v, 1, funct3 == 0x7 ? 10 : 12);
             DARV32Inst _r = new DARV32Inst(EInst);
             _r.Operands.Add(RegOfId((int)Belt(data, 15, 19)));
             // The rs2 field is printed as an unsigned 5-bit constant (0..31) instead of a
