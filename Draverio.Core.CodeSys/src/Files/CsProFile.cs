@@ -191,7 +191,9 @@ namespace Draverio.Core.CodeSys.Files
                 // The folder tree follows the last counted block.
                 directorties.Load(br);
             }
-            catch (Exception)
+            // A file that cannot be opened (missing, locked) throws to the caller; a short file
+            // keeps what was read.
+            catch (Exception) when (fs != null)
             {
             }
             finally

@@ -19,11 +19,10 @@ namespace Draverio.Test.ElfCycleFills
 
 		public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
 		{
-			// HexNumber takes no "0x" prefix, so "0x10" fails to parse; a null value throws on
-			// ToString.
+			// HexNumber takes no "0x" prefix, so "0x10" fails to parse; text that fails leaves the
+			// bound value as it was. A null value throws on ToString.
 			var flag = uint.TryParse(value.ToString(), System.Globalization.NumberStyles.HexNumber, null, out var data);
-			return data;
-			// Does not check if the input is a valid number and directly returns zero.
+			return flag ? (object)data : Binding.DoNothing;
 		}
 	}
 }

@@ -57,7 +57,14 @@ namespace Draverio.Upgrates
                     {
                         return null;
                     }
-                    return new LaterVersion(new Common.Version(3, 3, 0), downloadurl);
+                    System.Version parsed;
+                    if (version_txt == null || !System.Version.TryParse(version_txt.Trim(), out parsed))
+                    {
+                        return null;
+                    }
+                    // 仅当新于当前版本时才提示更新
+                    Common.Version version = new Common.Version(parsed.Major, parsed.Minor, Math.Max(parsed.Build, 0));
+                    return version > Common.App.Version_App ? new LaterVersion(version, downloadurl) : null;
                 }
                 catch (Exception)
                 {

@@ -115,5 +115,12 @@ namespace Draverio.Tests.CodeSys
             Assert.Empty(pro.GlobalVariables);
             Assert.Empty(pro.Programs);
         }
+
+        [Fact]
+        public void AMissingFileThrows()
+        {
+            string filename = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".pro");
+            Assert.Throws<FileNotFoundException>(() => new CsProFile(filename));
+        }
     }
 }

@@ -64,9 +64,11 @@ namespace Draverio.Upgrates
                         System.Version kparsed;
                         if (kversiontext != null && System.Version.TryParse(kversiontext.Trim(), out kparsed))
                         {
-                            return new LaterVersion(new Draverio.Common.Version(kparsed.Major, kparsed.Minor, Math.Max(kparsed.Build, 0)), kdownloadurl);
+                            // offered only when newer than the running version
+                            var kversion = new Draverio.Common.Version(kparsed.Major, kparsed.Minor, Math.Max(kparsed.Build, 0));
+                            return kversion > Draverio.Common.App.Version_App ? new LaterVersion(kversion, kdownloadurl) : null;
                         }
-                        return new LaterVersion(new Draverio.Common.Version(3, 3, 0), kdownloadurl);
+                        return null;
                     }
                 }
                 catch (Exception)
